@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using ContentSystem.Resources;
+
+namespace ContentSystem.Scenes
+{
+    /// <summary>
+    /// Tries each resolved path in order and returns the first scene that loads.
+    /// </summary>
+    public class MultiPathSceneFactory : SceneFactory
+    {
+        private readonly IMultiPathResolver _multiPathResolver;
+
+        public MultiPathSceneFactory(ResourceFactory resourceFactory, IMultiPathResolver multiPathResolver) : base(resourceFactory)
+        {
+            _multiPathResolver = multiPathResolver;
+        }
+
+
+        internal override bool TryCreateResource<T>(string path, bool initialize, out Resource<T> res)
+        {
+            IEnumerable<string> paths = _multiPathResolver.Resolve(path);
+            foreach (string resolvedPath in paths)
+            {
+                if (base.TryCreateResource(resolvedPath, initialize, out res))
+                {
+                    return true;
+                }
+            }
+
+            res = null;
+            return false;
+        }
+    }
+}

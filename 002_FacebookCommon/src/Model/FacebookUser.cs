@@ -1,0 +1,24 @@
+namespace Facebook.Common.Model
+{
+    public class FacebookUser
+    {
+        public Gender Gender;
+        public string Id;
+        public AccessToken AccessToken;
+        public string Name;
+        public string FirstName;
+        public string LastName;
+        public string Email;
+        public int FriendsCount;
+        public int FriendsInAppCount;
+        public string AfterCursor;
+        public string[] LikedPages;
+        public string[] Permissions;
+
+        public override string ToString()
+        {
+            // string.Join throws when Permissions is null.
+            return $"FacebookUser Username: {Name}, Id: {Id}, Permissions: {string.Join(",", Permissions)}";
+        }
+    }
+}

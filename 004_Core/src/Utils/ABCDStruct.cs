@@ -1,0 +1,13 @@
+namespace Core.Utils
+{
+  /// <summary>
+  /// Four unsigned 32-bit fields held together as one value.
+  /// </summary>
+  internal struct ABCDStruct
+  {
+    public uint A;
+    public uint B;
+    public uint C;
+    public uint D;
+  }
+}

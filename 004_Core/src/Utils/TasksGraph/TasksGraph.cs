@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Core.Utils.TasksGraph
+{
+  /// <summary>
+  /// Runs a built set of nodes. Reading each node's Task starts it and, through it, its parents.
+  /// </summary>
+  public class TasksGraph
+  {
+    protected IReadOnlyList<TaskNode> Nodes { get; private set; }
+
+    public TasksGraph(IReadOnlyList<TaskNode> nodes)
+    {
+      Nodes = nodes;
+    }
+
+    public virtual Task RunAllTasks()
+    {
+      // Faults if any node faults.
+      return Task.WhenAll(Nodes.Select(n => n.Task).ToList());
+    }
+    
+    /// <summary>
+    /// Gathers failures from all nodes. The catch covers Task getters that throw on cancellation.
+    /// </summary>
+    public AggregateException GetAggregateException()
+    {
+      var exceptions = new List<Exception>();
+      foreach (var node in Nodes)
+      {
+        try
+        {
+          var task = node.Task;
+          if(task.IsFaulted)
+            exceptions.AddRange(task.Exception.InnerExceptions);
+        }
+        catch (Exception ex)
+        {
+          exceptions.Add(ex);
+        }
+      }
+
+      return new AggregateException(exceptions);
+    }
+  }
+}

@@ -1,0 +1,18 @@
+using BB.Controllers;
+using BB.Slots.Common.Flow.Data;
+using BB.Slots.Common.Machine;
+
+namespace BB.Slots.Common.Controllers.Events
+{
+    /// <summary>
+    /// Stateless signal; the single shared Default instance is used instead of new ones.
+    /// </summary>
+    public class ApparatusActivatedEvent : IEvent
+    {
+        public static readonly ApparatusActivatedEvent Default = new ApparatusActivatedEvent();
+
+        private ApparatusActivatedEvent()
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using BB.Controllers;
+using BB.Slots.Common.Machine;
+using BB.Slots.Common.Networking.Models.SpinResult.PluginResults;
+
+namespace BB.Slots.Common.Controllers.Events
+{
+    /// <summary>
+    /// Stateless signal; the single shared Default instance is used instead of new ones.
+    /// </summary>
+    public class ApparatusDeactivatedEvent : IEvent
+    {
+        public static readonly ApparatusDeactivatedEvent Default = new ApparatusDeactivatedEvent();
+
+        private ApparatusDeactivatedEvent()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using BB.Controllers;
+using BB.Slots.Common.Configs;
+
+namespace BB.Slots.Common.Controllers.Events
+{
+    /// <summary>
+    /// Handled by the machine controller, which completes with an exit result.
+    /// </summary>
+    public class ExitMachineEvent : IEvent
+    {
+        public ExitMachineEvent()
+        {
+        }
+    }
+}

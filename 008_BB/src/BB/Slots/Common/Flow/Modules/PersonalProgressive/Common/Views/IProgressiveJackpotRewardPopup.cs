@@ -1,0 +1,22 @@
+using BB.Assets;
+using BB.Controllers;
+
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views
+{
+	/// <summary>
+	/// Tells whether the popup was closed with sharing or without.
+	/// </summary>
+	public enum ProgressiveJackpotRewardPopupResultType
+	{
+		Close,
+		CloseWithShare
+	}
+
+	/// <summary>
+	/// Takes the amount and whether sharing is offered.
+	/// </summary>
+	public interface IProgressiveJackpotRewardPopup : IContentViewWithResult<ProgressiveJackpotRewardPopupResultType>, ICancallable
+	{
+		void WithParams(long amount, bool share);
+	}
+}

@@ -1,0 +1,9 @@
+namespace BB.Slots.Common.Networking.Models.Machine
+{
+    public class SwappingSymbolModel
+    {
+        public int ReelId;
+        public int FromSymbolId;
+        public int ToSymbolId;
+    }
+}

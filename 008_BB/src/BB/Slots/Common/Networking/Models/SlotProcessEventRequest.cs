@@ -1,0 +1,9 @@
+using BB.Messaging;
+
+namespace BB.Slots.Common.Networking.Models
+{
+    public class SlotProcessEventRequest : MessagingServiceRequest
+    {
+        public string @params;
+    }
+}

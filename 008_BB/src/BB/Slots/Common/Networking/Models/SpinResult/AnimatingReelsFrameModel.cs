@@ -1,0 +1,8 @@
+namespace BB.Slots.Common.Networking.Models.SpinResult
+{
+    public class AnimatingReelsFrameModel : FrameModel
+    {
+        public string AnimationType;
+        public int[] CellGroups;
+    }
+}

@@ -1,0 +1,6 @@
+namespace BB.Slots.Common.Networking.Models.SpinResult
+{
+    public class CheatFrameModel : SpinFrameModel
+    {
+    }
+}

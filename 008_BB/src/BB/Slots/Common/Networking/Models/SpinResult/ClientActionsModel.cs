@@ -1,0 +1,8 @@
+namespace BB.Slots.Common.Networking.Models.SpinResult
+{
+    public class ClientActionsModel
+    {
+        public UpdateCoinMeterModel[] CoinMeterUpdate;
+        public UpdateCoinMeterModel[] BonusMeterUpdate;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Slots.Common.Networking.Models.SpinResult
+{
+    public class ExpandingWildFrameModel : FrameModel
+    {
+        public int[] WildReels;
+    }
+}

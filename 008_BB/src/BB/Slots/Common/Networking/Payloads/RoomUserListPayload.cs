@@ -1,0 +1,7 @@
+namespace BB.Slots.Common.Networking.Payloads
+{
+    public class RoomUserListPayload
+    {
+        public RoomUserInfo[] user_list;
+    }
+}

@@ -1,0 +1,9 @@
+using BB.Slots.Common.Networking.Models.Machine;
+
+namespace BB.Slots.Common.Reels
+{
+    internal interface IApparatusFactory
+    {
+        IApparatus CreateApparatus(ApparatusModel model);
+    }
+}

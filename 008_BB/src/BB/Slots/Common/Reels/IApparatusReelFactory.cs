@@ -1,0 +1,7 @@
+namespace BB.Slots.Common.Reels
+{
+    public interface IApparatusReelFactory
+    {
+        ApparatusReel Create(ApparatusReelParams parameters);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Slots.Common.Reels
+{
+    internal interface IInternalApparatusFactory
+    {
+        IApparatus Create(ApparatusParams parameters);
+    }
+}

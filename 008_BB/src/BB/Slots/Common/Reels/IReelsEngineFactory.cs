@@ -1,0 +1,7 @@
+namespace BB.Slots.Common.Reels
+{
+    public interface IReelsEngineFactory
+    {
+        ReelsEngine Create(ReelsEngineParams parameters);
+    }
+}

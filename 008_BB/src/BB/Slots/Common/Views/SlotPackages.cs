@@ -1,0 +1,17 @@
+namespace BB.Slots.Common.Views
+{
+    public enum SlotPackages
+    {
+        Main,
+        Preloader,
+        Background,
+        Symbols,
+        Sounds,
+        Popups,
+        Collection,
+        Scatter,
+        BonusWheel,
+        MiniGame,
+        IndexedMiniGame
+    }
+}

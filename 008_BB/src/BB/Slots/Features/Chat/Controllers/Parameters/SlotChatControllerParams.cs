@@ -1,0 +1,9 @@
+using BB.Messaging;
+
+namespace BB.Slots.Features.Chat.Controllers.Parameters
+{
+    internal class SlotChatControllerParams
+    {
+        public RoomInfo RoomInfo;
+    }
+}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.ScatterGame.Common.Models.Converters;
+using BB.Slots.Common.Networking.Models.SpinResult;
+
+namespace BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.Converters
+{
+    internal class LuckyLadyScatterConverter : ScatterToPickGameInternalConverter
+    {
+        public LuckyLadyScatterConverter(ScatterGameFrameModel rawModel, bool isRestored)
+            : base(rawModel, isRestored)
+        {
+        }
+        
+        public override PickGameModel Convert()
+        {
+            var result = base.Convert();
+            // The state's rewards feed the prize widgets at non-picking milestones.
+            result.InitialState.MiniGameState = ConvertMiniGameState(RawModel);
+
+            return result;
+        }
+
+        protected MiniGameState ConvertMiniGameState(ScatterGameFrameModel rawModel)
+        {
+            return new MiniGameState
+            {
+                Rewards = ((HybridStateModel) rawModel.ScatterState)?.Rewards
+            };
+        }
+
+        protected override void FillPick(
+            IReadOnlyList<PickItemModel> previousPicks, 
+            PickItemModel pick,
+            IReadOnlyList<PickItemModel> nextPicks)
+        {
+            base.FillPick(previousPicks, pick, nextPicks);
+
+            if (pick.Action == PickAction.Reward)
+            {
+                // A Reward pick grants one extra pick.
+                pick.AfterPickDelta.PicksDelta = 1;
+            }             
+        }
+
+        protected override RoundResult GetRoundResult(IReadOnlyList<PickItemModel> previousPicks, PickItemModel pick,
+            IReadOnlyList<PickItemModel> nextPicks)
+        {
+            switch (pick.Action)
+            {
+                case PickAction.AddCopper:
+                case PickAction.AddBronze:
+                case PickAction.AddSilver:
+                case PickAction.AddGold:
+                    // AddAll counts toward every tier; two earlier matches plus this one make
+                    // three, which wins. Example: Gold, AddAll, then Gold wins.
+                    return previousPicks.Count(p => p.Action == pick.Action || p.Action == PickAction.AddAll) == 2
+                        ? RoundResult.Win
+                        : RoundResult.Continue;
+                
+                case PickAction.AddAll:
+                    // AddAll wins if any single action already appears twice. AddAll picks group
+                    // under their own action and are not added to tier counts.
+                    return previousPicks.GroupBy(p => p.Action).Any(m => m.Count() == 2)
+                        ? RoundResult.Win
+                        : RoundResult.Continue;
+            }
+            
+            return RoundResult.Continue;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Nodes;
+using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Processors;
+using LORNEREX.Slots.Common.Flow.Modules.Common.Components;
+using LORNEREX.Slots.Common.Flow.Graph;
+using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
+
+namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Components
+{
+    internal class ProgressiveOverlayModuleComponent : ModuleComponentBase
+    {
+        public ProgressiveOverlayModuleComponent(IReelsFlowRegistrator flowRegistrator, IFlowProcessorsRegistrator processorsRegistrator) 
+            : base(flowRegistrator, processorsRegistrator)
+        {
+        }
+
+        /// <summary>
+        /// The apply node is registered before the remove node, since removal needs overlays
+        /// already placed.
+        /// </summary>
+        protected override void RegisterFlow()
+        {
+            RegisterNode<ProgressiveOverlayApplyNode, EmptyNodeResult>(ProgressiveOverlayApplyNode.TaskSource);
+            RegisterNode<ProgressiveOverlayRemoveNode, EmptyNodeResult>(ProgressiveOverlayRemoveNode.TaskSource);
+        }
+
+        protected override void RegisterProcessors(IFlowProcessorsRegistrator processorsRegistrator)
+        {
+            // Appends the processor, so overlay data is produced on each spin result alongside the
+            // other processors.
+            processorsRegistrator.AppendProcessor<ProgressiveOverlayProcessor>();
+        }
+    }
+}

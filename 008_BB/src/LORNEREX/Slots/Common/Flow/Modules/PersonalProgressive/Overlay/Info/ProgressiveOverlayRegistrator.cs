@@ -1,0 +1,19 @@
+using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
+using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Components;
+using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Service;
+using LORNEREX.Slots.Common.Info;
+
+namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Info
+{
+    /// <summary>
+    /// Registers the points calculator in addition to the default module services.
+    /// </summary>
+    internal class ProgressiveOverlayRegistrator : DefaultModuleRegistrator<ProgressiveOverlayModuleComponent>
+    {
+        public override void RegisterServices(SlotServiceRegistrar registrar)
+        {
+            base.RegisterServices(registrar);
+            registrar.RegisterService<IProgressiveOverlayTransformPointsCalculator, ProgressiveOverlayTransformPointsCalculator>();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
+using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
+using LORNEREX.Slots.Common.Flow.Modules.PickGame.Data;
+using LORNEREX.Slots.Common.Networking.Dto.Machine;
+using LORNEREX.Slots.Common.Networking.Models.SpinResult;
+
+namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.Processors
+{
+    /// <summary>
+    /// Resumes an unfinished scatter round when the server sends its frame without a spin frame.
+    /// </summary>
+    public class ScatterGameRestoreProcessor : IFlowProcessor
+    {
+        public IFlowProcessorData ProcessData(SpinResultModel data)
+        {
+            var scatterGameFrame = Utils.GetFirstOfTypeOrDefault<ScatterGameFrameModel>(data.Frames);
+
+            var spinFrame = Utils.GetFirstOfTypeOrDefault<SpinFrameModel>(data.Frames);
+            var noSpinFrame = spinFrame == null;
+
+            // Only a scatter round that is neither played nor completed is resumed.
+            if (scatterGameFrame?.ScatterState != null && noSpinFrame && !scatterGameFrame.IsPlayed && !scatterGameFrame.ScatterState.IsCompleted)
+            {
+                return new ScatterGameRestoreData(scatterGameFrame);
+            }
+
+            return EmptyFlowProcessorData.Instance;
+        }
+    }
+}

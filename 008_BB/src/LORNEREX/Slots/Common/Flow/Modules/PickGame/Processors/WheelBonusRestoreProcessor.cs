@@ -1,0 +1,31 @@
+using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
+using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
+using LORNEREX.Slots.Common.Flow.Modules.PickGame.Data;
+using LORNEREX.Slots.Common.Networking.Models.SpinResult;
+
+namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.Processors
+{
+    /// <summary>
+    /// Resumes an unplayed bonus wheel; unlike scatter rounds, no scatter state or completion flag
+    /// is checked.
+    /// </summary>
+    public class WheelBonusRestoreProcessor : IFlowProcessor
+    {
+        public IFlowProcessorData ProcessData(SpinResultModel data)
+        {
+            var wheelBonusFrame = Utils.GetFirstOfTypeOrDefault<BonusWheelFrameModel>(data.Frames);
+
+            var spinFrame = Utils.GetFirstOfTypeOrDefault<SpinFrameModel>(data.Frames);
+            var noSpinFrame = spinFrame == null;
+
+
+            // The absence of a spin frame is what separates a resume from a fresh start.
+            if (wheelBonusFrame != null && !wheelBonusFrame.IsPlayed && noSpinFrame)
+            {
+                return new WheelBonusRestoreData(wheelBonusFrame);
+            }
+
+            return EmptyFlowProcessorData.Instance;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
+using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Components;
+using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Views;
+using LORNEREX.Slots.Common.Info;
+
+namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Info
+{
+    /// <summary>
+    /// Registers the jackpot win popup view for this module.
+    /// </summary>
+    internal class ProgressiveJackpotRegistrator : DefaultModuleRegistrator<ProgressiveJackpotModuleComponent>
+    {
+        public override void RegisterViews(SlotViewsRegistrar registrar)
+        {
+            registrar.RegisterView<IProgressiveJackpotWinPopup, ProgressiveJackpotWinPopup>();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using LORNEREX.Features.Communication.Converters;
+using Newtonsoft.Json;
+
+namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+{
+    public class ApparatusDto
+    {
+        public ApparatusInfoDto info;
+        public RenderRectanglesDto[] renderRectangles;
+        public CellGroupDto[] cellGroups;
+        public PaylineGroupDto[] paylineGroups;
+        public int[] reelsIds;
+    }
+}

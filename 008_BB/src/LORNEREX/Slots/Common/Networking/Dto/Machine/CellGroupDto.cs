@@ -1,0 +1,8 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+{
+    public class CellGroupDto
+    {
+        public CellInfoDto info;
+        public CellDto[] cells;
+    }
+}

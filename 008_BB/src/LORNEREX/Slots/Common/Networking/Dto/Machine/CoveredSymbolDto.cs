@@ -1,0 +1,9 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+{
+    public class CoveredSymbolDto
+    {
+        public int fromSymbolId;
+        public int toSymbolId;
+        public int level;
+    }
+}

@@ -1,0 +1,8 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class AnticipationSymbolDto
+    {
+        public string symbolType;
+        public string animate;
+    }
+}

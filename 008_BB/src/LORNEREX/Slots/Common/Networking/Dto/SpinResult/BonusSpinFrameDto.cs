@@ -1,0 +1,10 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class BonusSpinFrameDto : SpinFrameDto
+    {
+        public int bonusSpinCount;
+        public long bonusSpinWinnings;
+        public int bonusSpinType;
+        public int bonusSpinMultiplier;
+    }
+}

@@ -1,0 +1,8 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class ClientActionsDto
+    {
+        public UpdateCoinMeterDto[] updateCoinMeter;
+        public UpdateCoinMeterDto[] bonusSpinTotalMeter;
+    }
+}

@@ -1,0 +1,7 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class ExpandingWildFrameDto : FrameDto
+    {
+        public int[] reels;
+    }
+}

@@ -1,0 +1,9 @@
+using LORNEREX.Slots.Common.Networking.Dto.Machine;
+
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class MachineUpdateDto
+    {
+        public MachineDto machine;
+    }
+}

@@ -1,0 +1,8 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class PersonalProgressiveActionDto
+    {
+        public int goal;
+        public int currentValue;
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class PickOptionDto
+    {
+        public int label;
+    }
+    
+    public class PickOptionFrameDto : FrameDto
+    {
+        public Dictionary<int, PickOptionDto> pickOptions;
+    }
+}

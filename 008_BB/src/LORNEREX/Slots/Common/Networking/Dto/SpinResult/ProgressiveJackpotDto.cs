@@ -1,0 +1,8 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class ProgressiveJackpotDto
+    {
+        public int jackpotId;
+        public int jackpotWinningAmount;
+    }
+}

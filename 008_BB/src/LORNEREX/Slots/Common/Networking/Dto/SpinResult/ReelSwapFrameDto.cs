@@ -1,0 +1,13 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class ReelSwapDto
+    {
+        public int cellGroupId;
+        public int reelId;
+    }
+    
+    public class ReelSwapFrameDto : FrameDto
+    {
+        public ReelSwapDto[] reels;
+    }
+}

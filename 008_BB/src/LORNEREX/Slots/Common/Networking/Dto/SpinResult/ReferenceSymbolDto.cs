@@ -1,0 +1,8 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class ReferenceSymbolDto
+    {
+        public int id;
+        public int referenceSymbolId;
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Linq;
+using LORNEREX.Features.Communication;
+using LORNEREX.Features.Communication.Rewards.Dto;
+
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    /// <summary>
+    /// Carries only rewards; a null array enumerates as empty.
+    /// </summary>
+    public class RewardsV2FrameDto : FrameDto, IDataEnumerator<RewardDto>
+    {
+        public RewardDto[] rewards;
+
+        public IEnumerable<RewardDto> Enumerate() => rewards ?? Enumerable.Empty<RewardDto>();
+    }
+}

@@ -1,0 +1,9 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class UpdateCoinMeterDto
+    {
+        public float from;
+        public float to;
+        public float goal;
+    }
+}

@@ -1,0 +1,7 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class WildReelsV1FrameDto : SpinFrameDto
+    {
+        public int[] wildCellGroups;
+    }
+}

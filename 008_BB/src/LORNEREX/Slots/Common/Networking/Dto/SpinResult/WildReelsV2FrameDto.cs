@@ -1,0 +1,7 @@
+namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+{
+    public class WildReelsV2FrameDto : FrameDto
+    {
+        public int[] wildCellGroups;
+    }
+}

@@ -1,0 +1,23 @@
+using LORNEREX.Assets;
+using LORNEREX.Features.Rewards;
+using LORNEREX.Slots.Common.Views;
+using Monosyne.Content;
+using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
+
+namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
+{
+    /// <summary>
+    /// Reward row shown in the closing summary, loaded from the scatter package.
+    /// </summary>
+    [SlotResource(SlotPackages.Scatter, resourceName: @"rewards_outrowin.object")]
+    internal class MemoryScatterOutroRewardView : SlotViewBase, IMemoryScatterOutroRewardView
+    {
+        public IControlComponentHolder Control => Content;
+
+        public MemoryScatterOutroRewardView(ContainerNode root, IHierarchicContentManager contentManager)
+            : base(root, contentManager)
+        {
+        }
+    }
+}

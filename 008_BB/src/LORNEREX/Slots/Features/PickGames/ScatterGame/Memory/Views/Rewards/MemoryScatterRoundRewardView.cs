@@ -1,0 +1,23 @@
+using LORNEREX.Assets;
+using LORNEREX.Features.Rewards;
+using LORNEREX.Slots.Common.Views;
+using Monosyne.Content;
+using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
+
+namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
+{
+    /// <summary>
+    /// Reward row shown in the round's prize list, loaded from the scatter package.
+    /// </summary>
+    [SlotResource(SlotPackages.Scatter, resourceName: @"rewards.object")]
+    internal class MemoryScatterRoundRewardView : SlotViewBase, IMemoryScatterRoundRewardView
+    {
+        public IControlComponentHolder Control => Content;
+
+        public MemoryScatterRoundRewardView(ContainerNode root, IHierarchicContentManager contentManager)
+            : base(root, contentManager)
+        {
+        }
+    }
+}

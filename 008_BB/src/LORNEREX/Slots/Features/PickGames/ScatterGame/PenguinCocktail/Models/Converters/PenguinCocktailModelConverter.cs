@@ -1,0 +1,16 @@
+using LORNEREX.Slots.Common.Networking.Models.SpinResult;
+using LORNEREX.Slots.Features.PickGames.Common.Models;
+using LORNEREX.Slots.Features.PickGames.Common.Models.Converters;
+
+namespace LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Models.Converters
+{
+    /// <summary>
+    /// Stateless entry point; each call builds a fresh internal converter, so no state is shared
+    /// between frames.
+    /// </summary>
+    internal class PenguinCocktailModelConverter : IPickGameModelConverter<ScatterGameFrameModel>
+    {
+        public PickGameModel Convert(ScatterGameFrameModel rawModel, bool isRestored)
+            => new PenguinCocktailInternalConverter(rawModel, isRestored).Convert();
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using NUnit.Framework;
+using BB.App.GooglePlay.Payments;
+using BB.Features.Payments.Cash;
+using InAppPurchases.GooglePlay;
+
+namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
+{
+    class GooglePlayExtraProviderTests
+    {
+        [Test()]
+        public void GetDeveloperPayloadTest()
+        {
+            PaymentExtra extrafu = new PaymentExtra
+            {
+                TransactionId = "Fu",
+                UserId = "bar"
+            };
+
+            GooglePlayExtraProvider provider = new GooglePlayExtraProvider();
+
+            String x = provider.GetDeveloperPayload(extrafu);
+
+            // The expected string pins the order: user id, then transaction id.
+            Assert.That(x, Is.EqualTo("bar:Fu"));
+        }
+    }
+}

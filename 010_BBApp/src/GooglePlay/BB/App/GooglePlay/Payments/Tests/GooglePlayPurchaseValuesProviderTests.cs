@@ -1,0 +1,26 @@
+using System;
+using NUnit.Framework;
+using BB.App.GooglePlay.Payments;
+using InAppPurchases.GooglePlay;
+
+namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
+{
+    class GooglePlayPurchaseValuesProviderTests
+    {
+        [Test()]
+        public void GetValidationValuesTest()
+        {
+            GooglePlayPurchase purchase = new GooglePlayPurchase
+            {
+                PurchaseData = "x<x",
+                PurchaseSignature = "i>i"
+            };
+
+            GooglePlayPurchaseValuesProvider provider = new GooglePlayPurchaseValuesProvider();
+            var against = provider.GetValidationValues(purchase);
+
+            // Only the entry count is checked, not the encoded values.
+            Assert.That(2, Is.EqualTo(against.Count));
+        }
+    }
+}

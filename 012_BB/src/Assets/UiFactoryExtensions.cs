@@ -1,0 +1,47 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Core;
+using Core.Utils;
+
+namespace BB.Assets
+{
+	public static class UiFactoryExtensions
+	{
+		public static Task<OperationResult<TView>>
+			CreateOrDisposeAsync<TView>(this IUiFactory uiFactory, string path, CancellationToken token)
+			where TView : IContentView
+		{
+			return CreateOrDisposeAsync<TView>(() => uiFactory.Create<TView>(path), token);
+		}
+
+		public static Task<OperationResult<TView>>
+			CreateOrDisposeAsync<TView>(this IUiFactory uiFactory, CancellationToken token)
+			where TView : IContentView
+		{
+			return CreateOrDisposeAsync<TView>(() => uiFactory.Create<TView>(), token);
+		}
+
+		/// <summary>
+		/// Builds the view on a background thread. If cancellation was requested by the time it
+		/// finishes, the view is disposed so it does not leak.
+		/// </summary>
+		private static async Task<OperationResult<TView>> CreateOrDisposeAsync<TView>(Func<TView> createFunc,
+			CancellationToken token) where TView : IContentView
+		{
+			var result = await AsyncOps.TryOnBackgroundThread<TView>(createFunc, token);
+
+			if (result.IsCompleted)
+			{
+				var view = result.Result;
+				if (token.IsCancellationRequested)
+					view.Dispose();
+				else
+					return new OperationResult<TView>(view);
+			}
+
+			// An empty result covers both failure and cancellation.
+			return new OperationResult<TView>();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace BB.MemoryTracking
+{
+	/// <summary>
+	/// Lets an object report whether it has been disposed.
+	/// </summary>
+	public interface IDisposed
+	{
+		bool IsDisposed { get; }
+	}
+}

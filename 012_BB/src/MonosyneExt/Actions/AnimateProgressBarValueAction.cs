@@ -1,0 +1,63 @@
+using System;
+using Monosyne.Actions.Interval;
+using Monosyne.Scene.V3.Widgets;
+using Monosyne.Utils;
+
+namespace BB.MonosyneExt.Actions
+{
+    public class AnimateProgressBarValueAction : InterpolateIntervalAction<float>
+    {
+        private readonly ProgressBarNode _progressBar;
+        private float _lastValue;
+        /// <summary>
+        /// Minus one means "write every frame", because an absolute difference is never below -1.
+        /// </summary>
+        private readonly float _updateValueDiff = -1;
+
+        public AnimateProgressBarValueAction(ProgressBarNode progressBar,
+            float endValue,
+            float duration,
+            Func<float, float, float, float> interpolationFunction,
+            float? updateValueDiff = null,
+            float? startValue = null)
+        {
+            _progressBar = progressBar;
+            StartValue = startValue ?? _progressBar.Numeric.Value;
+            EndValue = endValue;
+            DurationInMilliseconds = duration;
+            InterpolateFunction = interpolationFunction;
+
+            if (updateValueDiff.HasValue)
+            {
+                // A zero or negative step is rejected when given.
+                if (updateValueDiff.Value <= 0)
+                {
+                    throw new ArgumentException("Value range needs to be positive!");
+                }
+
+                _updateValueDiff = updateValueDiff.Value;
+                _lastValue = StartValue;
+            }
+        }
+
+        protected override bool Update(float elapsedtime, float lastupdatetime)
+        {
+            var returnValue = base.Update(elapsedtime, lastupdatetime);
+
+            if (!returnValue)
+            {
+                // Intermediate values closer than the step to the last written one are skipped.
+                // With a step of 0.1, a move from 0.30 to 0.35 is not shown. The final frame is
+                // always written.
+                if (_updateValueDiff > Math.Abs(Value - _lastValue))
+                {
+                    return returnValue;
+                }
+            }
+
+            _progressBar.Numeric.Value = Value;
+            _lastValue = Value;
+            return returnValue;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace BB.SocialNetwork
+{
+    /// <summary>
+    /// Where a permission request came from. Undefined is 0.
+    /// </summary>
+    public enum SocialNetworkPermissionRequestSource
+    {
+        Undefined,
+        InviteFriends,
+        SendGifts,
+        Email,
+        Sharing
+    }
+}

@@ -1,0 +1,13 @@
+namespace BB.UI.Controls
+{
+    /// <summary>
+    /// Which taps close the tooltip. Anywhere is 0.
+    /// </summary>
+    public enum TooltipTouchType
+    {
+        Anywhere,
+        Outside,
+        Inside,
+        Nowhere
+    }
+}

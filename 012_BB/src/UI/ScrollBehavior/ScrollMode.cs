@@ -1,0 +1,11 @@
+namespace BB.UI.ScrollBehavior
+{
+    /// <summary>
+    /// Scroll axis. Vertical is 0, the default.
+    /// </summary>
+    public enum ScrollMode
+    {
+        Vertical,
+        Horizontal
+    }
+}

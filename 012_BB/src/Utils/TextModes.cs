@@ -1,0 +1,12 @@
+namespace BB.Utils
+{
+    /// <summary>
+    /// Default is listed first, so it is the zero value of the enum.
+    /// </summary>
+    public enum TextModes
+    {
+        Default,
+        Short,
+        Long
+    }
+}

@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace InAppPurchases
+{
+    public interface IProductProvider
+    {
+        /// <summary>
+        /// Looks up a product by its catalog name.
+        /// </summary>
+        Task<Product> GetProduct(string productName);
+    }
+}

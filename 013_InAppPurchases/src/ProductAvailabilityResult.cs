@@ -1,0 +1,13 @@
+namespace InAppPurchases
+{
+    /// <summary>
+    /// Available is the zero default, so an unset result reads as available.
+    /// </summary>
+    public enum ProductAvailabilityResult
+    {
+        Available,
+        NotAvailable,
+        StoreNotInitialized,
+        Failed
+    }
+}

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using LORNEREX.Bingo.Common.Exception;
+using LORNEREX.Bingo.Common.StateMachine;
+using LORNEREX.Bingo.Room.Common.Settings;
+using LORNEREX.Features.BingoGame;
+using LORNEREX.Features.ErrorHandling;
+using LORNEREX.Features.ErrorHandling.ErrorReporter;
+using LORNEREX.Logging;
+using LORNEREX.StateMachine;
+using XLog;
+
+namespace LORNEREX.Bingo.Room.Round.UserStates
+{
+    internal class BingoUserStateMachine : IBingoUserStateMachine
+    {
+        private static readonly Logger Log = LogManager.Default.GetLogger(nameof(BingoUserStateMachine), LogCategory.Bingo);
+
+        public BingoUserState State => _stateMachine.State;
+
+        private readonly IErrorHandler _errorHandler;
+        private readonly IBingoRoomSettings _bingoRoomSettings;
+        private readonly IBingoGameStateManager _bingoGameStateManager;
+        private readonly IStateMachine<BingoUserState> _stateMachine;
+
+        /// <summary>
+        /// Invalid transitions are always reported silently. In hard mode a BingoGameException is
+        /// thrown, and TrySetUserState turns it into a room error. Otherwise the state is forced
+        /// anyway.
+        /// </summary>
+        public void ToState(BingoUserState state)
+        {
+            try
+            {
+                _stateMachine.ToState(state);
+                // The game state manager is told only after the transition succeeded, so it never
+                // sees a rejected state. In soft mode it gets the forced state in the catch.
+                _bingoGameStateManager.SetUserState(state);
+            }
+            catch (InvalidTransitionException ex)
+            {
+                var reportableError = new ReportableError(30026, ex.Message);
+                _errorHandler.HandleSilent(reportableError);
+                if (_bingoRoomSettings.IsHardUserStatesBehaviorActive)
+                {
+                    throw new BingoGameException(30026, ex.Message);
+                }
+                else
+                {
+                    // The state is assigned directly to bypass transition checks. This keeps
+                    // client and server in step at the cost of the registered rules.
+                    _stateMachine.State = state;
+                    _bingoGameStateManager.SetUserState(state);
+                }
+            }
+        }
+
+        /// <summary>
+        /// One direct transition is registered per target, so each allowed source-to-target pair
+        /// has to be listed explicitly.
+        /// </summary>
+        private void RegisterStateTransitions(BingoUserState source, IReadOnlyCollection<BingoUserState> targets)
+        {
+            foreach (var target in targets)
+            {
+                var transition = new DirectTransition<BingoUserState>(source, target);
+                _stateMachine.RegisterTransition(transition);
+            }
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using LORNEREX.Bingo.Room.Common.Events;
+using LORNEREX.Bingo.Room.Common.Promo;
+using LORNEREX.Bingo.Room.Modules.Common.Models;
+using LORNEREX.Bingo.Room.Common.PriorityService;
+using LORNEREX.Bingo.Room.Common.PriorityService.PrioritySets;
+using LORNEREX.Bingo.RoomBasis.Bff.Common;
+using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
+using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
+using LORNEREX.Bingo.RoomModules.Doors.Common;
+using Core;
+
+namespace LORNEREX.Bingo.RoomModules.Doors.BuyCardIndicator
+{
+    /// <summary>
+    /// Buy-card badge for doors. It uses the doors badge priority and only the card-items promo
+    /// type.
+    /// </summary>
+    internal class DoorsBuyCardIndicatorController : BuyCardIndicatorControllerBase
+    {
+        private readonly IDoorsInfoProvider _infoProvider;
+        private readonly IDoorsViewsFactory _viewsFactory;
+
+        protected override IReadOnlyList<PromoType> PromoTypes { get; }
+        protected override BuyCardIndicatorBadgePriority Priority => BuyCardIndicatorBadgePriority.Doors;
+        /// <summary>
+        /// Reports fast initialization to the base class.
+        /// </summary>
+        public override bool HasFastInitialization => true;
+
+        public DoorsBuyCardIndicatorController(IBffModuleInfoProvider bffModuleInfoProvider,
+            BingoEventAggregator bingoEventAggregator,
+            IBingoRoomPromosService cityPromosService,
+            IBingoRoomPriorityService bingoRoomPriorityService,
+            IDoorsInfoProvider infoProvider,
+            IDoorsViewsFactory viewsFactory) : base(bffModuleInfoProvider, bingoEventAggregator, cityPromosService,
+            bingoRoomPriorityService)
+        {
+            _viewsFactory = viewsFactory;
+            _infoProvider = infoProvider;
+            PromoTypes = new[] {PromoType.CardItemsSettings};
+        }
+
+        /// <summary>
+        /// Reads the current round model each time. It assumes RoundModel has been set, or this
+        /// throws.
+        /// </summary>
+        protected override IReadOnlyCollection<RoundItemsModel> GetAvailableItems()
+        {
+            return _infoProvider.RoundModel.ItemsOnCards;
+        }
+
+        /// <summary>
+        /// Passes the base StopToken and ignores the token argument, so the view load is tied to
+        /// the controller's life.
+        /// </summary>
+        protected override Task<IOperationResult<IBuyCardIndicatorBadgeHolderView>> CreateViewAsync(CancellationToken token)
+        {
+            return _viewsFactory.CreateBuyCardIndicatorViewAsync(StopToken);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+{
+    /// <summary>
+    /// Only SkinName is fixed at construction; the other settings are assigned later.
+    /// </summary>
+    internal class DynamicPatternInfoModel
+    {
+        public readonly string SkinName;
+        public bool CollectedSquaresBarEnabled;
+        public int FinishSquaresRequired;
+        public int CardProgressBarMaxItemsAmount;
+
+        public DynamicPatternInfoModel(string skinName)
+        {
+            SkinName = skinName;
+        }
+    }
+}

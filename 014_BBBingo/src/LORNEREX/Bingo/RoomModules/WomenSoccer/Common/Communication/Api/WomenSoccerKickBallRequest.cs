@@ -1,0 +1,16 @@
+using LORNEREX.Features.Communication.Common.Model;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
+{
+    /// <summary>
+    /// The lowercase field names form the JSON wire contract with the server.
+    /// </summary>
+    internal class WomenSoccerKickBallRequest : AuthenticatedRequestBase
+    {
+        // ReSharper disable NotAccessedField.Global
+        public int cityId;
+
+        public int aim;
+        // ReSharper restore NotAccessedField.Global
+    }
+}

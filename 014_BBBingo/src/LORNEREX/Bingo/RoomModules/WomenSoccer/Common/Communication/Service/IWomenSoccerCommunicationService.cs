@@ -1,0 +1,29 @@
+using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
+using LORNEREX.Controllers;
+using LORNEREX.Features.Communication.City.Model;
+using LORNEREX.Features.FeaturedSystem.Features.Model;
+using Core;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
+{
+    /// <summary>
+    /// Server access for the mini game, wrapped so callers get OperationResult values and can
+    /// cancel.
+    /// </summary>
+    internal interface IWomenSoccerCommunicationService
+    {
+        /// <summary>
+        /// goalGatesPoints is the value of the target the player aimed at.
+        /// </summary>
+        Task<OperationResult<WomenSoccerKickResultModel>> GetKickResultAsync(int goalGatesPoints, CancellationToken token);
+        Task<OperationResult<FeatureModel>> GetBuyBoostFeatureAsync(IViewContext viewContext, CancellationToken cancellationToken);
+        Task<OperationResult<CheckUpdateCityResponse>> GetCityUpdatesAsync(CancellationToken token);
+        /// <summary>
+        /// Impression events are fire-and-forget; they return no result to check.
+        /// </summary>
+        Task SendMiniGameShotTooltipImpressionAsync(CancellationToken token);
+        Task SendMiniGameTutorialPopupImpressionAsync(CancellationToken token);
+    }
+}

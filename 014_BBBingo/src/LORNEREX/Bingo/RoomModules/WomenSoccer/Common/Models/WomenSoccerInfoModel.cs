@@ -1,0 +1,20 @@
+using LORNEREX.Features.Communication.Authentication.Dto;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+{
+    /// <summary>
+    /// Skin name and pre-round widget type for the mini-game. The skin name is used as given.
+    /// </summary>
+    internal class WomenSoccerInfoModel
+    {
+        public readonly string SkinName;
+
+        public readonly PreRoundWidgetType PreRoundWidgetType;
+
+        public WomenSoccerInfoModel(string skinName, PreRoundWidgetType preRoundWidgetType)
+        {
+            SkinName = skinName;
+            PreRoundWidgetType = preRoundWidgetType;
+        }
+    }
+}

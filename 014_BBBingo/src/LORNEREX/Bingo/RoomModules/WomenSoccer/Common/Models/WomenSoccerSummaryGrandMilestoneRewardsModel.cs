@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using LORNEREX.Features.Models.Rewards;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+{
+    /// <summary>
+    /// Grand rewards of one tier, shown in the summary.
+    /// </summary>
+    internal class WomenSoccerSummaryGrandMilestoneRewardsModel
+    {
+        public readonly int TierNumber;
+        public readonly IReadOnlyList<RewardModel> ShowingRewards;
+
+        public WomenSoccerSummaryGrandMilestoneRewardsModel(int tierNumber, IReadOnlyList<RewardModel> showingRewards)
+        {
+            TierNumber = tierNumber;
+            ShowingRewards = showingRewards;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+{
+    /// <summary>
+    /// Disposable because the timer keeps ticking until it is released.
+    /// </summary>
+    internal interface IWomenSoccerBoostTimerUnit : IDisposable
+    {
+        void ApplyBoostState(bool isBoostActive);
+    }
+}

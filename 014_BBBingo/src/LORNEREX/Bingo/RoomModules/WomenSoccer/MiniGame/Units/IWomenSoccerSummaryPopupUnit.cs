@@ -1,0 +1,16 @@
+using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
+using LORNEREX.Controllers;
+using Core;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+{
+    /// <summary>
+    /// Shows the end-of-game summary over the given controller.
+    /// </summary>
+    internal interface IWomenSoccerSummaryPopupUnit
+    {
+        Task ShowAsync(ControllerBase controller, CancellationToken token);
+    }
+}

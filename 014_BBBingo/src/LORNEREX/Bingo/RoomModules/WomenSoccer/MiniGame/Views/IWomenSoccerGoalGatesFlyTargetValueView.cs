@@ -1,0 +1,15 @@
+using LORNEREX.Assets;
+using LORNEREX.Bingo.Room.Common.Mods.ModViews;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+{
+    /// <summary>
+    /// Flying label for points won, timed by FlyItemDurationMs.
+    /// </summary>
+    internal interface IWomenSoccerGoalGatesFlyTargetValueView : IModFlyAnimView, IContentView
+    {
+        float FlyItemDurationMs { get; }
+
+        void SetValue(int value);
+    }
+}

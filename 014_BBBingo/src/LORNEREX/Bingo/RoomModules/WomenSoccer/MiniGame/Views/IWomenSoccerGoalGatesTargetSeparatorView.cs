@@ -1,0 +1,12 @@
+using LORNEREX.Assets;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+{
+    /// <summary>
+    /// Separator between goal targets, placed by progress along the goal.
+    /// </summary>
+    internal interface IWomenSoccerGoalGatesTargetSeparatorView : IContentView
+    {
+        void SetProgress(float progress);
+    }
+}

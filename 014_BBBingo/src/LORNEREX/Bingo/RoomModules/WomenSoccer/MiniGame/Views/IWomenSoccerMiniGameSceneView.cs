@@ -1,0 +1,24 @@
+using LORNEREX.Assets;
+using LORNEREX.Bingo.Common.MiniGame.Common;
+using LORNEREX.Controllers;
+using Monosyne;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+{
+    /// <summary>
+    /// Mini-game root; shows one tier at a time, with win popups on top.
+    /// </summary>
+    internal interface IWomenSoccerMiniGameSceneView
+        : IBingoMiniGameView,
+          IContentViewWithResult<Unit>,
+          ICancallable
+    {
+        void AddTierView(IWomenSoccerMiniGameTierView tierView);
+        /// <summary>
+        /// dispose decides whether the removed tier view is destroyed or kept for reuse.
+        /// </summary>
+        void RemoveTier(bool dispose);
+        void AddWinPopupView(IWomenSoccerWinPopupView popupView);
+        void RemoveWinPopupView(IWomenSoccerWinPopupView popupView);
+    }
+}

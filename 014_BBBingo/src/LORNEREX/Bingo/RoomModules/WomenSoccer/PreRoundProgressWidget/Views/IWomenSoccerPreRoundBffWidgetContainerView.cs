@@ -1,0 +1,15 @@
+using LORNEREX.Assets;
+using ContentSystem.Scenes;
+
+namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+{
+    /// <summary>
+    /// Holds the badge view; IsActive toggles whether it is shown.
+    /// </summary>
+    internal interface IWomenSoccerPreRoundBffWidgetContainerView : IContentView
+    {
+        bool IsActive { get; set; }
+        IWomenSoccerPreRoundBffWidgetView BadgeView { get; }
+        void SetBadgeView(IWomenSoccerPreRoundBffWidgetView badgeView);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BB.Bingo.Room.Common.Communication.Models
+{
+	/// <summary>
+	/// Bingo room player; adds nothing to the base user shape.
+	/// </summary>
+	public class BingoUserDataModel : UserDataModel
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
+{
+    /// <summary>
+    /// Members declared later compare greater.
+    /// </summary>
+    internal enum BadBingoAnimationPriority
+    {
+        Default,
+        Bingo90
+    }
+}

@@ -1,0 +1,12 @@
+namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
+{
+    /// <summary>
+    /// Members declared later compare greater.
+    /// </summary>
+    internal enum PreRoundPromoTimerBadgePriority
+    {
+        Default,
+        Pirate,
+        Lightning
+    }
+}

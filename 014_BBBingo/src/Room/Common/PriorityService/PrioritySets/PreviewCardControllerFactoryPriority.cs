@@ -1,0 +1,15 @@
+namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
+{
+    /// <summary>
+    /// Members declared later compare greater.
+    /// </summary>
+    public enum PreviewCardControllerFactoryPriority
+    {
+        Default,
+        Bingo90,
+        DynamicPattern,
+        HiddenItems,
+        Merge,
+        Minions
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
+{
+    /// <summary>
+    /// Members declared later compare greater.
+    /// </summary>
+    public enum StatsViewPriority
+    {
+        Default
+    }
+}

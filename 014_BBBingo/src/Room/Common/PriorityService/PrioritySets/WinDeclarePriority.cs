@@ -1,0 +1,14 @@
+namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
+{
+    /// <summary>
+    /// Members declared later compare greater.
+    /// </summary>
+    public enum WinDeclarePriority
+    {
+        Default,
+        DynamicPattern,
+        DaubAndFill,
+        DaubByColor,
+        Merge
+    }
+}

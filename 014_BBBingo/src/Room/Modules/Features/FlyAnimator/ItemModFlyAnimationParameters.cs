@@ -1,0 +1,25 @@
+using System;
+using BB.Bingo.Room.Common.Mods;
+using Monosyne;
+
+namespace BB.Bingo.Room.Modules.Features.FlyAnimator
+{
+    /// <summary>
+    /// Adds the modifier, which picks both the pooled view and the sound player.
+    /// </summary>
+    internal class ItemModFlyAnimationParameters : ItemFlyAnimationParameters
+    {
+        public readonly BingoModifiers BingoModifier;
+        
+        public ItemModFlyAnimationParameters(BingoModifiers bingoModifier,
+            Vector2D fromPoint, 
+            Vector2D toPoint,
+            int moveItemDurationMs,
+            Vector2D moveItemScale, 
+            Action flyCompletedAction = null) 
+            : base(fromPoint, toPoint, moveItemDurationMs, moveItemScale, flyCompletedAction)
+        {
+            BingoModifier = bingoModifier;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using BB.Utils;
+using BB.Utils.Extensions;
+using BB.Bingo.RoomBasis.Bingo90.Common;
+using BB.Bingo.RoomBasis.Bingo90.Common.Text;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.BingoCards.Card.Animation;
+using ContentSystem.Scenes;
+using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.CloneableFactory;
+
+namespace BB.Bingo.RoomBasis.Bingo90.Card.Views
+{
+	/// <summary>
+	/// Adds only disposable ownership to the shared card cell contract.
+	/// </summary>
+	internal interface IBingo90CardCellView : ICardCellView, IDisposableOwner
+	{
+	}
+
+}

@@ -1,0 +1,17 @@
+namespace BB.Bingo.RoomBasis.BingoCards.Common;
+
+/// <summary>
+/// Who caused a cell press: the player, a power-up, a feature or an automatic rule.
+/// </summary>
+public enum CellPressInitiator {
+    Player,
+    WildDaubPowerUp,
+    AutoDaubFeature,
+    AutoSelectBallFeature,
+    CatchToCollect,
+    Grace,
+    FreeSpace,
+    DaubAndFill,
+    DaubByColor,
+    Minions
+}

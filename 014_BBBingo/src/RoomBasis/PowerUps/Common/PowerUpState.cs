@@ -1,0 +1,14 @@
+namespace BB.Bingo.RoomBasis.PowerUps.Common;
+
+/// <summary>
+/// Power-up button states; ClickToBuy and PurchaseDisabled are the states used for buying.
+/// </summary>
+public enum PowerUpState {
+    Idle,
+    Charging,
+    Ready,
+    InProgress,
+    CoolingDown,
+    ClickToBuy,
+    PurchaseDisabled
+}

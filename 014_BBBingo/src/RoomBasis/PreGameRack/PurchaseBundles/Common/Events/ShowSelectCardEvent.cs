@@ -1,0 +1,16 @@
+using BB.Controllers;
+
+namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Common.Events
+{
+    /// <summary>
+    /// Payload-free event; the private constructor makes Default its only instance.
+    /// </summary>
+    internal class ShowSelectCardEvent : IEvent
+    {
+        private ShowSelectCardEvent()
+        {
+        }
+
+        public static readonly IEvent Default = new ShowSelectCardEvent();
+    }
+}

@@ -1,0 +1,17 @@
+using BB.Controllers;
+
+namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Common.Events
+{
+    internal class ShowEventInfoEvent : IEvent
+    {
+        /// <summary>
+        /// Stateless signal, so one shared instance is used and the private constructor prevents
+        /// others.
+        /// </summary>
+        public static readonly IEvent Default = new ShowEventInfoEvent();
+
+        private ShowEventInfoEvent()
+        {
+        }
+    }
+}

@@ -1,0 +1,98 @@
+namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States
+{
+    /// <summary>
+    /// Summary states in the order they are declared here. Each name maps to a default integer from
+    /// 0 upward, so inserting or moving an entry renumbers every entry after it.
+    /// </summary>
+    internal enum RoundSummaryStateOrder
+    {
+        /// <summary>
+        /// First entry, value 0.
+        /// </summary>
+        DiceMeta,
+        MinionsRoundCreatureRewards,
+        Balloons,
+        DaubOMeter,
+        MatchTwoDaub,
+        CatchToCollect,
+        Trivia,
+        TriviaRewardContainer,
+        LightsOn,
+        Dice,
+        SecretKey,
+        HeartsOrSpades,
+        Gacha,
+        Hammer,
+        HammerBig,
+        GemsCards,
+        DoorsProgress,
+        DoorsWin,
+        DoorsAdditionalProgress,
+        PyramidProgress,
+        PyramidWin,
+        PyramidAdditionalProgress,
+        PirateProgress,
+        PirateSmallWin,
+        PirateTierCompletion,
+        PirateAdditionalProgress,
+        LightningWin,
+        BeeWin,
+        BeeRewardContainers,
+        BeeProgress,
+        CatchAndFireCollectedItems,
+        CatchAndFirePhase,
+        CatchAndFireRewardsDispatcher,
+        MetaChallenge,
+        ScratchCards,
+        PlayerTournament,
+        Blast,
+        Coloring,
+        HiddenObjects,
+        Craft,
+        PickCrab,
+        PickPack,
+        BingoCards,
+        VipXp,
+        Ranks,
+        Bingo90Places,
+        HorseMovesProgress,
+        HorseRaceCompleteMilestone,
+        ThanksgivingProgress,
+        ThanksgivingGrandRewards,
+        ThanksgivingAdditionalLevelProgress,
+        PlainTrailMilestonesRewards,
+        PlainTrailGrandMilestoneRewards,
+        PlainTrailRewardsDispatcher,
+        WomenSoccerProgress,
+        WomenSoccerMilestonesRewards,
+        WomenSoccerGrandMilestoneRewards,
+        WomenSoccerRewardsDispatcher,
+        StoryTrailCollectedMilestones,
+        StoryTrailQuest,
+        StoryTrailGrandRewards,
+        StoryTrailRewardsDispatcher,
+        ObstacleTrailCollectedTools,
+        ObstacleTrailObstaclesRewards,
+        ObstacleTrailLevelRewards,
+        ObstacleTrailRewardsDispatcher,
+        Piggy,
+        DoublePayouts,
+        DaubToCollect,
+        Achievements,
+        CollectionReward,
+        Chests,
+        BrandedChests,
+        BigWin,
+        AlbumItemsWon,
+        Chef,
+        ItemsWon,
+        CollectionCompleted,
+        /// <summary>
+        /// Final comes after the reward and collection states, but Teams and Pvp are declared after
+        /// it.
+        /// </summary>
+        Final,
+        Teams,
+        Pvp
+    }
+}

@@ -1,0 +1,13 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace BB.Bingo.RoomBasis.Stats.Common
+{
+    internal interface IStatsViewPathResolver
+    {
+        /// <summary>
+        /// Never returns a null path.
+        /// </summary>
+        [NotNull]
+        string ResolveTooltipPath();
+    }
+}

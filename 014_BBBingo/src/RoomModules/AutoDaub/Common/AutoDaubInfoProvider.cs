@@ -1,0 +1,47 @@
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomModules.AutoDaub.Common.Models;
+using BB.Features.Communication.Authentication.Dto;
+
+namespace BB.Bingo.RoomModules.AutoDaub.Common
+{
+    /// <summary>
+    /// Collects auto-daub settings from city module data; the module counts as active once game
+    /// options contain bingo cards.
+    /// </summary>
+    internal class AutoDaubInfoProvider : IAutoDaubInfoProvider
+    {
+        private readonly IAutoDaubDataConverter _autoDaubDataConverter;
+
+        public AutoDaubInfoProvider(IAutoDaubDataConverter autoDaubDataConverter) {
+            _autoDaubDataConverter = autoDaubDataConverter;
+        }
+
+        public bool IsActive { get; private set; }
+        public string Id => "auto_daub";
+        public ModuleType Type => ModuleType.PlugIn;
+        /// <summary>
+        /// Turbo mode counts as active whenever a model exists, even when its Enabled flag is
+        /// false.
+        /// </summary>
+        public bool IsTurboModeActive => TurboModeModel != null;
+
+        public TurboModeModel TurboModeModel { get; private set; }
+
+        public CollectResult Collect(CityModuleDto data) {
+
+            // IsActive is only ever set, never reset, so a later collect without cards leaves it
+            // true.
+            if (data.game_options?.bingoCards != null) {
+                IsActive = true;
+            }
+
+            // A missing turbo block keeps the model from an earlier collect.
+            if (data.turbo_bingo != null) {
+                TurboModeModel = _autoDaubDataConverter.ToTurboModeModel(data.turbo_bingo);
+            }
+
+            return new CollectResult(Id, Type, IsActive);
+        }
+    }
+}

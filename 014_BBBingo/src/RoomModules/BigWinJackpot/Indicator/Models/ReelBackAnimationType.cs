@@ -1,0 +1,11 @@
+namespace BB.Bingo.RoomModules.BigWinJackpot.Indicator.Models
+{
+    /// <summary>
+    /// Where a reel rolls back to.
+    /// </summary>
+    enum ReelBackAnimationType
+    {
+        ToPreviousValue,
+        ToEmptyNode
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Bingo.RoomModules.BingoProgressive.Common
+{
+    internal interface IBingoProgressiveAnalytics
+    {
+        void SendOpeningMilestonesTrailBarWidget();
+    }
+}

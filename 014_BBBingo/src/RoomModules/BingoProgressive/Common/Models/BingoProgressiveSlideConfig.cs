@@ -1,0 +1,7 @@
+namespace BB.Bingo.RoomModules.BingoProgressive.Common.Models
+{
+    class BingoProgressiveSlideConfig
+    {
+        public int pagesCount;
+    }
+}

@@ -1,0 +1,20 @@
+using System.Threading.Tasks;
+using BB.Bingo.RoomModules.RoundEvents.Promo.Common.Views;
+
+namespace BB.Bingo.RoomModules.Hammer.RoundBar
+{
+    /// <summary>
+    /// Numeric progress of the round bar.
+    /// </summary>
+    public interface IHammerRoundBarProgressRackComponent
+    {
+        void SetMaxValue(int value);
+
+        /// <summary>
+        /// Completes when the animation from fromValue to toValue ends.
+        /// </summary>
+        Task SetProgressAnimatedAsync(int fromValue, int toValue);
+
+        void SetProgress(int toValue);
+    }
+}

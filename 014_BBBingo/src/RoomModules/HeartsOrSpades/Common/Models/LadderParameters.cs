@@ -1,0 +1,24 @@
+using JetBrains.Annotations;
+using System.Collections.Generic;
+using Monosyne.Renderers;
+
+namespace BB.Bingo.RoomModules.HeartsOrSpades.Common.Models
+{
+    /// <summary>
+    /// Level models are indexed in step with the ladder's level views; text is centred unless the
+    /// caller sets it.
+    /// </summary>
+    internal class LadderParameters
+    {
+        public readonly bool ShowOldRewards;
+        [NotNull]
+        public readonly IReadOnlyList<HosLevelModel> LevelsModels;
+        public HAlignment RewardsTextAlignment = HAlignment.Center;
+
+        public LadderParameters(IReadOnlyList<HosLevelModel> levelsModels, bool showOldRewards)
+        {
+            LevelsModels = levelsModels;
+            ShowOldRewards = showOldRewards;
+        }
+    }
+}

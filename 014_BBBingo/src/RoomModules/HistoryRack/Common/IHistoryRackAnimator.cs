@@ -1,0 +1,10 @@
+namespace BB.Bingo.RoomModules.HistoryRack.Common
+{
+    interface IHistoryRackAnimator
+    {
+        /// <summary>
+        /// Moves the whole history rack up as a single animated step.
+        /// </summary>
+        void MoveUpHistoryRack();
+    }
+}

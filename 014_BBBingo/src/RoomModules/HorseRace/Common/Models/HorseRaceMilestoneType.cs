@@ -1,0 +1,14 @@
+namespace BB.Bingo.RoomModules.HorseRace.Common.Models
+{
+    /// <summary>
+    /// Undefined is 0, so a missing or unknown value falls there rather than into a real size.
+    /// </summary>
+    enum HorseRaceMilestoneType
+    {
+        Undefined = 0,
+        Small = 1,
+        Medium = 2,
+        Big = 3,
+        Finish = 4
+    }
+}

@@ -1,0 +1,8 @@
+using BB.Assets;
+using ContentSystem.Scenes;
+using System.Threading.Tasks;
+namespace BB.Bingo.RoomModules.Pirate.Powerup.Views {
+    public interface IPiratePowerUpBarEffectView : IContentView, IDisposableOwner {
+        Task ShowAsync();
+    }
+}

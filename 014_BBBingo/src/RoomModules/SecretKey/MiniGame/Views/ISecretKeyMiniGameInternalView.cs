@@ -1,0 +1,10 @@
+namespace BB.Bingo.RoomModules.SecretKey.MiniGame.Views
+{
+    /// <summary>
+    /// Marker type for the optional inner view shown on the summary screen.
+    /// </summary>
+    interface ISecretKeyMiniGameInternalView : ISecretKeyMiniGameViewBase
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using BB.Features.Views.Components;
+
+namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget.Views
+{
+    internal interface IThanksgivingProgressWidgetGrandRewardComponent
+    {
+        IRewardsComponent RewardsComponent { get; }
+    }
+}

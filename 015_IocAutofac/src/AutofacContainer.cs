@@ -1,0 +1,126 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Autofac;
+using Autofac.Builder;
+using Autofac.Core;
+
+namespace Ioc.Autofac
+{
+    public class AutofacContainer : IContainer
+    {
+        private ILifetimeScope _container;
+
+        public AutofacContainer()
+        {
+            var builder = new global::Autofac.ContainerBuilder();
+            // Registered as externally owned so disposing the Autofac container does not call back
+            // into this object's Dispose.
+            builder.RegisterInstance<IContainer>(this).ExternallyOwned();
+            // Default modules are excluded, yet dynamic resolution and implicit collections stay
+            // enabled so concrete types and IEnumerable requests still resolve without explicit
+            // registration.
+            _container = builder.Build(ContainerBuildOptions.ExcludeDefaultModules,
+                                       DefaultServiceFlags.AllowDynamicResolution | DefaultServiceFlags.ImplicitCollections);
+        }
+
+        // Constructor for child container
+        private AutofacContainer(bool empty)
+        {
+        }
+
+        public string Tag => (string)_container.Tag;
+
+        public void Dispose()
+        {
+            _container.Dispose();
+        }
+
+        public IContainer OpenScope(string name)
+        {
+            // The child must exist before the scope is built so the scope can register it as its
+            // own IContainer; its field is filled in right after.
+            var child = new AutofacContainer(true);
+            var container = _container.BeginLifetimeScope(name, builder =>
+            {
+                builder.RegisterInstance<IContainer>(child).ExternallyOwned();
+            });
+            child._container = container;
+            return child;
+        }
+
+        public IContainer OpenScope(string name, Action<ContainerBuilder> configurationAction)
+        {
+            var child = new AutofacContainer(true);
+            var container = _container.BeginLifetimeScope(name, builder =>
+            {
+                builder.RegisterInstance<IContainer>(child).ExternallyOwned();
+                var childBuilder = new AutofacContainerBuilder(builder);
+                configurationAction(childBuilder);
+                // Runs inside Autofac's scope configuration callback, so registrations go straight
+                // into the scope builder with no Update call.
+                childBuilder.Build();
+            });
+            child._container = container;
+            return child;
+        }
+
+        public object Resolve(Type type)
+        {
+            return _container.Resolve(type);
+        }
+
+        public object ResolveKeyed(Type type, object key)
+        {
+            return _container.ResolveKeyed(key, type);
+        }
+
+        public object TryResolve(Type type)
+        {
+            return WrapResolve(type, () => _container.ResolveOptional(type));
+        }
+
+        public object TryResolveKeyed(Type type, object key)
+        {
+            return WrapResolve(type, () => _container.ResolveOptionalService(new KeyedService(key, type)));
+        }
+
+        public ContainerBuilder CreateBuilder()
+        {
+            return new AutofacContainerBuilder(_container);
+        }
+
+        public int RegistrationsCount()
+        {
+            return _container.ComponentRegistry.Registrations.Count();
+        }
+
+        /// <summary>
+        /// Returns null, or the default value for value types, only when every nested
+        /// DependencyResolutionException ends without a non-resolution inner cause; any other root
+        /// cause is rethrown.
+        /// </summary>
+        private static object WrapResolve(Type type, Func<object> resolveFunction)
+        {
+            try
+            {
+                return resolveFunction();
+            }
+            catch (DependencyResolutionException e)
+            {
+                var ex = e.InnerException;
+                // Walks past nested resolution failures to find the first exception of another
+                // kind.
+                while (ex != null && ex is DependencyResolutionException)
+                {
+                    ex = ex.InnerException;
+                }
+                if (ex != null)
+                    throw;
+                if (type.GetTypeInfo().IsValueType)
+                    return Activator.CreateInstance(type);
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace BB.App
+{
+    public class GamePlatformSettings
+    {
+        public readonly string DefaultSplashPath;
+
+        public GamePlatformSettings(string defaultSplashPath)
+        {
+            DefaultSplashPath = defaultSplashPath;
+        }
+    }
+}

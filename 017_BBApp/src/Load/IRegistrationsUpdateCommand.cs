@@ -1,0 +1,10 @@
+namespace BB.App.Load
+{
+    /// <summary>
+    /// Contract for a command that refreshes registrations.
+    /// </summary>
+    public interface IRegistrationsUpdateCommand
+    {
+        void Execute();
+    }
+}

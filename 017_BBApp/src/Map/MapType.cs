@@ -1,0 +1,11 @@
+namespace BB.App.Map
+{
+    /// <summary>
+    /// Bingo is 0 and Slots is 1, set by declaration order.
+    /// </summary>
+    public enum MapType
+    {
+        Bingo,
+        Slots
+    }
+}

@@ -1,0 +1,10 @@
+namespace lornerex.App.Location.OpenStreetMaps
+{
+    public enum bbOSMTileState
+    {
+        none,
+        loading,
+        loaded,
+        error
+    }
+}

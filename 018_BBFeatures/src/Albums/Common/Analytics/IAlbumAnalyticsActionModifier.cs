@@ -1,0 +1,10 @@
+namespace BB.Features.Albums.Common.Analytics
+{
+    /// <summary>
+    /// Rewrites an analytics action name before it is sent.
+    /// </summary>
+    internal interface IAlbumAnalyticsActionModifier
+    {
+        string Modify(string action);
+    }
+}

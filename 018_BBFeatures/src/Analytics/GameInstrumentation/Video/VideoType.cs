@@ -1,0 +1,12 @@
+namespace BB.Features.Analytics.GameInstrumentation.Video
+{
+    /// <summary>
+    /// Kind of video being played.
+    /// </summary>
+    public enum VideoType
+    {
+        FeaturedSystemVideo,
+
+        CityVideo
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Appboy
+{
+    /// <summary>
+    /// Passes user data to the Appboy service.
+    /// </summary>
+    public interface IAppboyService
+    {
+        void SetupUserData(AppboyInfo appboyInfo);
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.ApplicationUpdate
+{
+    /// <summary>
+    /// Holds the current update access token.
+    /// </summary>
+    public interface IApplicationUpdateAccessTokenRepository
+    {
+        string AccessToken { get; set; }
+    }
+}

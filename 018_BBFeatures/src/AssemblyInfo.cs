@@ -1,0 +1,12 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using PackageAttributes;
+
+[assembly: AssemblyTitle("BB.Features")]
+[assembly: Guid("b85dc4cf-6779-4b75-8d6f-7c5ebfc3b024")]
+
+[assembly: AssemblyCopyright("Copyright ©  2012")]
+[assembly: AssemblyConfiguration("")]
+[assembly: InternalsVisibleTo("BB.Features.TestHelpers")]
+[assembly: Package("com.telrania.bb.features", "features/")]

@@ -1,0 +1,12 @@
+namespace BB.Features.Assets.Models
+{
+    /// <summary>
+    /// Origin of an asset.
+    /// </summary>
+    public enum AssetType
+    {
+        Client,
+        Regulator,
+        StyleUi
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.BingoPoints.BingoPointsService.Dto
+{
+    class CollectBingoPointsRewardsRequest
+    {
+        public int[] milestoneIds;
+    }
+}

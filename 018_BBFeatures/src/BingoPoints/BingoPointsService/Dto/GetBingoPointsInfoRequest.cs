@@ -1,0 +1,6 @@
+namespace BB.Features.BingoPoints.BingoPointsService.Dto
+{
+    class GetBingoPointsInfoRequest
+    {
+    }
+}

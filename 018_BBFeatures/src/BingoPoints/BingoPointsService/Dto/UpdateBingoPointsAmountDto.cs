@@ -1,0 +1,7 @@
+namespace BB.Features.BingoPoints.BingoPointsService.Dto
+{
+    public class UpdateBingoPointsAmountDto
+    {
+        public int friendPointsAmount;
+    }
+}

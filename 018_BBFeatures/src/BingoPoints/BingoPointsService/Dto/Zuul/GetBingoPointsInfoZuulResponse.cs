@@ -1,0 +1,7 @@
+namespace BB.Features.BingoPoints.BingoPointsService.Dto.Zuul
+{
+    public class GetBingoPointsInfoZuulResponse : GetBingoPointsInfoResponse
+    {
+        public string error;
+    }
+}

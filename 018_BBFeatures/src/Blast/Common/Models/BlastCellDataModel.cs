@@ -1,0 +1,21 @@
+namespace BB.Features.Blast.Common.Models
+{
+  internal class BlastCellDataModel
+  {
+    public readonly int Index;
+    public string ViewType;
+    public bool IsOpened;
+    
+    /// <summary>
+    /// Starts equal to Index and may be changed later, while Index stays fixed.
+    /// </summary>
+    public int OverridenIndex;
+
+    public BlastCellDataModel(int index, string viewType)
+    {
+      Index = index;
+      ViewType = viewType;
+      OverridenIndex = index;
+    }
+  }
+}

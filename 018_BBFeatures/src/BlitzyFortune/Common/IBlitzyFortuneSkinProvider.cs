@@ -1,0 +1,10 @@
+namespace BB.Features.BlitzyFortune.Common
+{
+    /// <summary>
+    /// Supplies the current skin name.
+    /// </summary>
+    internal interface IBlitzyFortuneSkinProvider
+    {
+        string GetSkin();
+    }
+}

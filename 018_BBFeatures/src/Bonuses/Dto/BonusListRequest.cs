@@ -1,0 +1,10 @@
+namespace BB.Features.Bonuses.Dto
+{
+    /// <summary>
+    /// Query sent when listing bonuses; holds bonus types as integers.
+    /// </summary>
+    public class BonusListRequest
+    {
+        public int[] bonusTypeIds;
+    }
+}

@@ -1,0 +1,23 @@
+namespace BB.Features.Boosts.Models
+{
+    /// <summary>
+    /// Values are server identifiers, not sequential; do not renumber.
+    /// </summary>
+    public enum BoostType
+    {
+        Undefined = 0,
+        DaubAlert = 48,
+        DoubleXp = 52,
+        EliteConsumable = 51,
+        SpeedUp = 57,
+        HammerMoreSuperSymbols = 78,
+        BeeFastMode = 116,
+        ThanksgivingProgress = 128,
+        DoubleDice = 131,
+        WomenSoccer = 134,
+        ChefGardenWateringMultiplier = 135,
+        ChefGardenAutoWatering = 137,
+        CardDiscount = 152,
+        Balloons = 153
+    }
+}

@@ -1,0 +1,9 @@
+namespace BB.Features.Bsn.Nfc.Models
+{
+    public enum NewFriendCenterFriendDialogConfirmationType
+    {
+        Default,
+        Facebook,
+        Bingo
+    }
+}

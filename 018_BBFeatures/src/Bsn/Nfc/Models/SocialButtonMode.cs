@@ -1,0 +1,8 @@
+namespace BB.Features.Bsn.Nfc.Models
+{
+    public enum SocialButtonMode
+    {
+        Connect,
+        Sync
+    }
+}

@@ -1,0 +1,12 @@
+#nullable enable
+namespace BB.Features.Bsn.Shared.Models
+{
+    /// <summary>
+    /// Separator kinds that divide new invitations from pending ones in the requests list.
+    /// </summary>
+    public enum SeparatorType
+    {
+        NewInvitation,
+        PendingInvitation
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using BB.Features.Chef.Popup.LeaderBoard;
+
+namespace BB.Features.Chef.Domain.Models
+{
+    /// <summary>
+    /// Leaderboard restricted to friends.
+    /// </summary>
+    internal class FriendsChefLeaderBoardModel : ChefLeaderBoardModel
+    {
+        public FriendsChefLeaderBoardModel(IReadOnlyList<ChefLeaderBoardUserModel> leaders, CurrentChefLeaderBoardUserModel currentUser)
+            : base(leaders, currentUser)
+        {
+        }
+
+        public override ChefLeaderBoardType Type => ChefLeaderBoardType.Friends;
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using BB.Features.Chef.Popup.LeaderBoard;
+
+namespace BB.Features.Chef.Domain.Models
+{
+    /// <summary>
+    /// Leaderboard across all players.
+    /// </summary>
+    internal class GlobalChefLeaderBoardModel : ChefLeaderBoardModel
+    {
+        public GlobalChefLeaderBoardModel(IReadOnlyList<ChefLeaderBoardUserModel> leaders, CurrentChefLeaderBoardUserModel currentUser)
+            : base(leaders, currentUser)
+        {
+        }
+
+        public override ChefLeaderBoardType Type => ChefLeaderBoardType.Global;
+    }
+}

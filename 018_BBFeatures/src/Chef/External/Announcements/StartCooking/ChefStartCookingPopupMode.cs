@@ -1,0 +1,11 @@
+namespace BB.Features.Chef.External.Announcements.StartCooking
+{
+    /// <summary>
+    /// Picks whether the start cooking popup shows info or sends the player to the lobby.
+    /// </summary>
+    public enum ChefStartCookingPopupMode
+    {
+        Info,
+        GoToLobby
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Threading.Tasks;
+using BB.Controllers;
+using BB.Features.Chef.Domain.Models;
+using BB.Features.Chef.Infrastructure;
+using BB.Features.Chef.Infrastructure.Communication;
+using BB.Features.Resources.Remote.Commands;
+using BB.MonosyneExt;
+using Core;
+using Ioc;
+using Monosyne;
+
+namespace BB.Features.Chef.External.TiersTablePopup
+{
+    internal class OpenChefTiersTablePopupCommand : IOpenChefTiersTablePopupCommand
+    {
+        private readonly IContainer _container;
+        private readonly IChefRootModulesFactory _chefRootModulesFactory;
+        private readonly IRequestChefGetTiersTableCommand _getTiersTableCommand;
+        private readonly ICreateControllerCommand _createControllerCommand;
+        private readonly IDownloadRemoteResourceCommand _downloadRemoteResourceCommand;
+        private readonly IChefResourcesPathResolver _chefResourcesPathResolver;
+        private readonly IOverlayFactory _overlayFactory;
+
+        public OpenChefTiersTablePopupCommand(
+            IContainer container,
+            IChefRootModulesFactory chefRootModulesFactory,
+            IRequestChefGetTiersTableCommand getTiersTableCommand,
+            ICreateControllerCommand createControllerCommand,
+            IDownloadRemoteResourceCommand downloadRemoteResourceCommand,
+            IChefResourcesPathResolver chefResourcesPathResolver,
+            IOverlayFactory overlayFactory)
+        {
+            _container = container;
+            _chefRootModulesFactory = chefRootModulesFactory;
+            _getTiersTableCommand = getTiersTableCommand;
+            _createControllerCommand = createControllerCommand;
+            _downloadRemoteResourceCommand = downloadRemoteResourceCommand;
+            _chefResourcesPathResolver = chefResourcesPathResolver;
+            _overlayFactory = overlayFactory;
+        }
+        
+        /// <summary>
+        /// The chef-specific scope stays open for the whole flow, including the popup's lifetime,
+        /// since the controller call is awaited inside it.
+        /// </summary>
+        public async Task<IOperationResult> ExecuteAsync(ControllerBase controller, int chefId, IViewContext viewContext = null, int selectedTierId = -1)
+        {
+            using (_container.OpenScope(builder => OpenScope(builder, chefId)))
+            {
+                var result = await _getTiersTableCommand.ExecuteAsync();
+                var tableModel = result.Result;
+                // The popup path is downloaded only after the tiers table loads. A failed fetch or
+                // a null table returns the fetch result without downloading.
+                if (result.IsSuccess && tableModel != null)
+                {
+                    var resourceName = _chefResourcesPathResolver.GetTiersBenefitsPopupPath(chefId);
+                    var options = new RemoteResourceOptions { ShowOverlay = true, ViewContext = viewContext };
+
+                    // Blocks with a default overlay until the bundle arrives. Any result other
+                    // than Success aborts before the controller is created.
+                    var downloadResult = await _downloadRemoteResourceCommand.ExecuteWithBlockingAsync(
+                        resourceName,
+                        _overlayFactory.WithViewContext(viewContext).CreateDefaultOverlay(),
+                        options);
+                    
+                    if (downloadResult != DownloadResult.Success)
+                        return OperationResult.Fail("Failed to initialize tier table bundle");
+
+                    var parameters = new ChefTiersTablePopupControllerParameters(chefId, tableModel, selectedTierId);
+                    var tiersDialogResult = await _createControllerCommand
+                        .ExecuteAsync<ChefTiersTablePopupController, ChefTiersTablePopupControllerParameters, Unit>(controller, parameters);
+                    return tiersDialogResult;
+                }
+
+                return result.ToUntypedResult();
+            }
+        }
+        
+        private void OpenScope(ContainerBuilder builder, int chefId)
+        {
+            _chefRootModulesFactory.CreateTiersTable(chefId).Load(builder);
+        }
+    }
+}

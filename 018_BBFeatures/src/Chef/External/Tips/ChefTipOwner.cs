@@ -1,0 +1,11 @@
+namespace BB.Features.Chef.External.Tips;
+
+/// <summary>
+/// Where a tip is shown. The resolver uses it to choose the tip layout for each screen.
+/// </summary>
+public enum ChefTipOwner
+{
+    BuyCardsScreen,
+    CollectIngredientsPopup,
+    GardenPage
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Chef.Infrastructure.Communication.Dto
+{
+    /// <summary>
+    /// Carries only the restaurant id from the base class.
+    /// </summary>
+    internal class ChefGetUserIngredientsRequestDto : ChefRequestDtoBase
+    {
+        
+    }
+}

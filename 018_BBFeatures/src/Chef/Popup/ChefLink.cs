@@ -1,0 +1,22 @@
+namespace BB.Features.Chef.Popup
+{
+	public enum ChefLink
+	{
+		/// <summary>
+		/// Only OpenRestaurant is numbered, so inserting a member shifts all later values.
+		/// </summary>
+		OpenRestaurant = 0,
+		OpenCategory,
+		OpenSpecialDish,
+		OpenDish,
+		OpenRules,
+		OpenIngredients,
+		OpenTiersMap,
+		OpenTiersTable,
+		CollectHourlyChest,
+		OpenGoldenPantry,
+		OpenLeaderBoard,
+		OpenGarden,
+		OpenFeatureArea
+	}
+}

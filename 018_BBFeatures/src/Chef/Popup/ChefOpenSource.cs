@@ -1,0 +1,14 @@
+namespace BB.Features.Chef.Popup
+{
+	public enum ChefOpenSource
+	{
+		/// <summary>
+		/// Undefined is zero, so a default source reads as Undefined.
+		/// </summary>
+		Undefined = 0,
+		FeaturedDock = 1,
+		Deeplink = 2,
+		Inventory = 3,
+		RoomTip = 4
+	}
+}

@@ -1,0 +1,16 @@
+#nullable enable
+
+namespace BB.Features.Chef.Popup.Common
+{
+	public enum ChefDataUpdatedEventMode
+	{
+		/// <summary>
+		/// GetDataReceived is zero, the default for an unset mode.
+		/// </summary>
+		GetDataReceived = 0,
+		CookDataReceived = 1,
+		HourlyChestCollected = 2,
+		TiersMapDataReceived = 3,
+		PantryPassIngredientsCollected = 4
+	}
+}

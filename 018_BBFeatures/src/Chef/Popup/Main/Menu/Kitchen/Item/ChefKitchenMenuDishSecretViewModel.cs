@@ -1,0 +1,18 @@
+using BB.Features.Chef.Common;
+using BB.Features.Chef.Domain.Models;
+using BB.Features.Chef.Popup.Common.Menu.Item;
+
+namespace BB.Features.Chef.Popup.Main.Menu.Kitchen.Item
+{
+    /// <summary>
+    /// Separate type only so the table binding maps secret dishes to their own prefab and pool.
+    /// </summary>
+    internal class ChefKitchenMenuDishSecretViewModel : ChefMenuDishViewModel
+    {
+        /// <inheritdoc />
+        public ChefKitchenMenuDishSecretViewModel(DishModel dish
+            , int index) :
+            base(dish, index)
+        { }
+    }
+}

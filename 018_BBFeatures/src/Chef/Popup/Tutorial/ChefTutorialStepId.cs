@@ -1,0 +1,24 @@
+namespace BB.Features.Chef.Popup.Tutorial
+{
+    /// <summary>
+    /// None is the zero value and means no step.
+    /// </summary>
+    internal enum ChefTutorialStepId
+    {
+        None,
+        ShowVideo,
+        ShowWelcomePopup,
+        ShowMenuExplanation,
+        CollectChest,
+        DishReady,
+        MakeDish,
+        ShowRulesPopup,
+        ShowIngredientsRulesPopup,
+        ShowCategoriesAndSetsExplanation,
+        ShowAskForIngredientExplanation,
+        ShowIngredientPopupAskForIngredientExplanation,
+        ShowGoToGardenPopupNewbie,
+        ShowFinishPopupNewbie,
+        ShowFinishPopupOld
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Chef.Popup.Tutorial.Infrastructure
+{
+    internal interface IChefTutorialOverlayFactory
+    {
+        /// <summary>
+        /// Creates the tutorial overlay view.
+        /// </summary>
+        IChefTutorialOverlayView Create();
+    }
+}

@@ -1,0 +1,99 @@
+using ApiCommunication.Exceptions;
+using BB.Controllers;
+using BB.Execution;
+using BB.Features.ChooseYourReward.Common.Communication.Dto;
+using BB.Features.ErrorHandling;
+using BB.Features.ErrorHandling.ErrorReporter;
+using Core;
+using Core.Utils;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BB.Features.ChooseYourReward.Common.Communication
+{
+  /// <summary>
+  /// Sends a reward choice to the server, retrying up to the configured count and, after each
+  /// failed send, asking the server for an already stored result before retrying.
+  /// </summary>
+  internal class ChooseYourRewardCommunicationService :
+    IChooseYourRewardCommunicationService
+  {
+    private readonly Func<INetworkExecutionStrategyBuilder> _networkExecutionStrategyBuilderFactory;
+    private readonly IChooseYouRewardApi _api;
+    private readonly IChooseYourRewardSelectModelConverter _converter;
+    private readonly IChooseYourRewardDynamicConfig _chooseYourRewardDynamicConfig;
+    private readonly IErrorHandler _errorHandler;
+
+    public ChooseYourRewardCommunicationService(
+      Func<INetworkExecutionStrategyBuilder> networkExecutionStrategyBuilderFactory,
+      IChooseYouRewardApi api,
+      IChooseYourRewardSelectModelConverter converter,
+      IChooseYourRewardDynamicConfig chooseYourRewardDynamicConfig,
+      IErrorHandler errorHandler)
+    {
+      this._networkExecutionStrategyBuilderFactory = networkExecutionStrategyBuilderFactory;
+      this._api = api;
+      this._converter = converter;
+      this._chooseYourRewardDynamicConfig = chooseYourRewardDynamicConfig;
+      this._errorHandler = errorHandler;
+    }
+
+    public async Task<IOperationResult<ChooseYourRewardSelectModel>> RequestSelectAsync(
+      string uuid,
+      int setOptionId,
+      IViewContext viewContext,
+      CancellationToken stopToken)
+    {
+      ChooseYourRewardCommunicationService thisContext = this;
+      int retryAttemptNumber = 0;
+      // Linked source so the 410 and recovery handlers can stop the whole loop without cancelling
+      // the caller's token.
+      CancellationTokenSource tokenSource = CancellationTokenSource.CreateLinkedTokenSource(stopToken);
+      CancellationToken token = tokenSource.Token;
+      using (tokenSource)
+      {
+        IExecutionStrategy<ChooseYourRewardSelectResponseDto> strategy = thisContext._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
+        {
+          tokenSource.Cancel();
+          return Task.CompletedTask;
+        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIfRecoverableException(2702).Build<ChooseYourRewardSelectResponseDto>();
+        IExecutionStrategy<ChooseYourRewardSelectResponseDto> recoveryStrategy = thisContext._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
+        {
+          tokenSource.Cancel();
+          return Task.CompletedTask;
+        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIf<ApiResponseException>((Func<ApiResponseException, bool>) (e => e.ErrorCode == 56001L)).ExecuteIfRecoverableException(2703, e =>
+        {
+          tokenSource.Cancel();
+          // Uses stopToken, not the linked token, because the linked token is already cancelled on
+          // the line above.
+          return thisContext._errorHandler.HandleWithErrorPopupAsync(new ReportableError(2703, ""), viewContext, stopToken, "Sorry, we are unable to process reward. Your reward will be recovered later.");
+        }).Build<ChooseYourRewardSelectResponseDto>();
+        // Uses <= so with RequestRetryTimes = 2 there are up to 3 send attempts, each followed by
+        // a recovery query.
+        while (retryAttemptNumber <= thisContext._chooseYourRewardDynamicConfig.RequestRetryTimes)
+        {
+          OperationResult<ChooseYourRewardSelectResponseDto> operationResult1 = await strategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => thisContext._api.SelectAsync(uuid, setOptionId)), token);
+          if (token.IsCancellationRequested)
+            break;
+          if (operationResult1.IsCompleted)
+            return new OperationResult<ChooseYourRewardSelectModel>(thisContext._converter.Convert(operationResult1.Result));
+          // The send may have reached the server even though it failed here, so the stored select
+          // response is fetched before sending again.
+          OperationResult<ChooseYourRewardSelectResponseDto> operationResult2 = await recoveryStrategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => thisContext._api.GetSelectResponseAsync(uuid, setOptionId)), token);
+          if (token.IsCancellationRequested)
+            break;
+          if (operationResult2.IsCompleted)
+            return new OperationResult<ChooseYourRewardSelectModel>(thisContext._converter.Convert(operationResult2.Result));
+          ++retryAttemptNumber;
+          // Without this check a cancel during the delay would start one more attempt.
+          await Task.Delay(thisContext._chooseYourRewardDynamicConfig.RequestRetryDelayMs).WithFastCancellationSafe(token);
+          if (token.IsCancellationRequested)
+            break;
+        }
+      }
+      // An empty result means cancellation, a terminal error or exhausted retries.
+      return new OperationResult<ChooseYourRewardSelectModel>();
+    }
+  }
+}

@@ -1,0 +1,8 @@
+namespace BB.Features.City.Models
+{
+    public enum BingoGameMode
+    {
+        Regular,
+        FtueBcs,
+    }
+}

@@ -1,0 +1,11 @@
+namespace BB.Features.City.Models
+{
+    public enum CityCategory
+    {
+        Unknown,
+        Bingo,
+        Special,
+        Slots,
+        Seasonal,
+    }
+}

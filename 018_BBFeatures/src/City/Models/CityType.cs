@@ -1,0 +1,16 @@
+namespace BB.Features.City.Models
+{
+    /// <summary>
+    /// Unknown is the default value for a city type that was never set.
+    /// </summary>
+    public enum CityType
+    {
+        Unknown,
+
+        Bingo,
+
+        Slots,
+
+        Loteria
+    }
+}

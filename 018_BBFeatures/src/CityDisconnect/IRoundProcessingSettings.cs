@@ -1,0 +1,7 @@
+namespace BB.Features.CityDisconnect
+{
+    public interface IRoundProcessingSettings
+    {
+        bool NewRoundProcessingEnabled { get; }
+    }
+}

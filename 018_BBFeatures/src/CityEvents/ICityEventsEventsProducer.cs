@@ -1,0 +1,9 @@
+using System;
+
+namespace BB.Features.CityEvents
+{
+    public interface ICityEventsEventsProducer
+    {
+        event Action Updated;
+    }
+}

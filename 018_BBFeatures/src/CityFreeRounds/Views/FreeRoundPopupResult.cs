@@ -1,0 +1,8 @@
+namespace BB.Features.CityFreeRounds.Views
+{
+    public enum FreeRoundPopupResult
+    {
+        None,
+        Play
+    }
+}

@@ -1,0 +1,8 @@
+namespace BB.Features.CityTickets.Views
+{
+    public enum CityTicketResult
+    {
+        PlayNow,
+        PlayLater
+    }
+}

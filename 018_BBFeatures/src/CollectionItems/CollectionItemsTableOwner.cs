@@ -1,0 +1,11 @@
+namespace BB.Features.CollectionItems
+{
+    public enum CollectionItemsTableOwner
+    {
+        RoundResults,
+        Inventory,
+        CityTierPopup,
+        HistoryRack,
+        Collectibles,
+    }
+}

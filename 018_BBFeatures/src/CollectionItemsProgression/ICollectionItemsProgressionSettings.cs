@@ -1,0 +1,8 @@
+namespace BB.Features.CollectionItemsProgression
+{
+    public interface ICollectionItemsProgressionSettings
+    {
+        bool Enabled { get; }
+        
+    }
+}

@@ -1,0 +1,9 @@
+using BB.Features.Models.Rewards;
+
+namespace BB.Features.CollectionPass.Common
+{
+    public interface ICollectionPassEventDispatcher
+    {
+        void Give(RewardModel rewardModel);
+    }
+}

@@ -1,0 +1,8 @@
+namespace BB.Features.CollectionPass.ConfirmationPopup.Popup
+{
+    public enum CollectionPassConfirmationPopupResult
+    {
+        UseNow,
+        Cancel
+    }
+}

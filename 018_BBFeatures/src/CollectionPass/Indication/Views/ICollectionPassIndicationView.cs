@@ -1,0 +1,9 @@
+namespace BB.Features.CollectionPass.Indication.Views
+{
+    public interface ICollectionPassIndicationView
+    {
+        void ShowPassIndication();
+        
+        void HidePassIndication();
+    }
+}

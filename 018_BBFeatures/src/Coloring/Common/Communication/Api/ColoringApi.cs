@@ -1,0 +1,184 @@
+using ApiCommunication.API.Infra.Communicators;
+using ApiCommunication.API.Infra.Conveyor;
+using ApiCommunication.Network;
+using BB.Features.Communication;
+using BB.Features.Coloring.Common.Communication.Dto.Drawing;
+using BB.Features.Coloring.Common.Communication.Dto.Root;
+using System.Threading.Tasks;
+
+namespace BB.Features.Coloring.Common.Communication.Api
+{
+    /// <summary>
+    /// Client for the coloring RPCs; every request carries the current session id and the coloring
+    /// id.
+    /// </summary>
+    internal class ColoringApi : IColoringApi
+    {
+        /// <summary>
+        /// Each address is built once per type and shared by all instances, so the path strings
+        /// here must match the server's routes exactly.
+        /// </summary>
+        private static readonly RpcAddress GetStudioDataRpc = new RpcAddress(new ServerCommunicator(), "coloring/getStudioData");
+
+        private static readonly RpcAddress GetDrawingDataRpc = new RpcAddress(new ServerCommunicator(), "coloring/getDrawingData");
+
+        private static readonly RpcAddress SyncDrawingRpc = new RpcAddress(new ServerCommunicator(), "coloring/syncDrawing");
+
+        private static readonly RpcAddress SubmitDrawingRpc = new RpcAddress(new ServerCommunicator(), "coloring/submitDrawing");
+
+        private static readonly RpcAddress CloseDrawingRpc = new RpcAddress(new ServerCommunicator(), "coloring/closeDrawing");
+
+        private static readonly RpcAddress GetPlayersRpc = new RpcAddress(new ServerCommunicator(), "coloring/getPlayers");
+
+        private static readonly RpcAddress GetPlayerGalleryRpc = new RpcAddress(new ServerCommunicator(), "coloring/getPlayerGallery");
+
+        private static readonly RpcAddress CloseStudioRpc = new RpcAddress(new ServerCommunicator(), "coloring/closeStudio");
+
+        private readonly ServerSession _serverSession;
+
+        private readonly IRequestConveyor _requestConveyor;
+
+        public ColoringApi(ServerSession serverSession, IRequestConveyor requestConveyor)
+        {
+            _serverSession = serverSession;
+            _requestConveyor = requestConveyor;
+        }
+
+        public Task<ColoringGetStudioDataResponseDto> GetStudioDataAsync(int coloringId)
+        {
+            RpcAddress rpc = GetStudioDataRpc;
+            // The request body is built inside the delegate, so the session id is read when the
+            // conveyor builds the request rather than when this method is called.
+            return _requestConveyor.MakeRequestAsync<ColoringGetStudioDataResponseDto>(rpc, delegate
+            {
+                ColoringGetStudioDataRequestDto obj = new ColoringGetStudioDataRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                return obj;
+            });
+        }
+
+        /// <summary>
+        /// userId is sent as galleryUserId, so the same call can load a drawing from another
+        /// player's gallery.
+        /// </summary>
+        public Task<ColoringGetDrawingDataResponseDto> GetDrawingDataAsync(int coloringId, int drawingId, string userId)
+        {
+            RpcAddress rpc = GetDrawingDataRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringGetDrawingDataResponseDto>(rpc, delegate
+            {
+                ColoringGetDrawingDataRequestDto obj = new ColoringGetDrawingDataRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                obj.drawingId = drawingId;
+                obj.galleryUserId = userId;
+                return obj;
+            });
+        }
+
+        /// <summary>
+        /// Sync, submit and close all send the same drawing payload and differ only in route and
+        /// response type; keep the three in step when the payload changes.
+        /// </summary>
+        public Task<ColoringSyncDrawingResponseDto> SyncDrawingAsync(int coloringId, int drawingId, ColoringDrawingAreaDto[] areas, int[] autoPaintedAreaIds)
+        {
+            RpcAddress rpc = SyncDrawingRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringSyncDrawingResponseDto>(rpc, delegate
+            {
+                ColoringSyncDrawingRequestDto obj = new ColoringSyncDrawingRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                obj.drawingId = drawingId;
+                // The caller's arrays are passed on as they are, so changing them before the
+                // request is built changes what is sent.
+                obj.drawingData = new ColoringDrawingRequestDto
+                {
+                    areas = areas,
+                    autoPaintedAreaIds = autoPaintedAreaIds
+                };
+                return obj;
+            });
+        }
+
+        public Task<ColoringSubmitDrawingResponseDto> SubmitDrawingAsync(int coloringId, int drawingId, ColoringDrawingAreaDto[] areas, int[] autoPaintedAreaIds)
+        {
+            RpcAddress rpc = SubmitDrawingRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringSubmitDrawingResponseDto>(rpc, delegate
+            {
+                ColoringSubmitDrawingRequestDto obj = new ColoringSubmitDrawingRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                obj.drawingId = drawingId;
+                obj.drawingData = new ColoringDrawingRequestDto
+                {
+                    areas = areas,
+                    autoPaintedAreaIds = autoPaintedAreaIds
+                };
+                return obj;
+            });
+        }
+
+        /// <summary>
+        /// Sends the current painting state along with the close, so unsynced progress travels in
+        /// the same request.
+        /// </summary>
+        public Task<ColoringCloseDrawingResponseDto> ProcessCloseDrawingAsync(int coloringId, int drawingId, ColoringDrawingAreaDto[] areas, int[] autoPaintedAreaIds)
+        {
+            RpcAddress rpc = CloseDrawingRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringCloseDrawingResponseDto>(rpc, delegate
+            {
+                ColoringCloseDrawingRequestDto obj = new ColoringCloseDrawingRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                obj.drawingId = drawingId;
+                obj.drawingData = new ColoringDrawingRequestDto
+                {
+                    areas = areas,
+                    autoPaintedAreaIds = autoPaintedAreaIds
+                };
+                return obj;
+            });
+        }
+
+        public Task<ColoringGetPlayerGalleryResponseDto> GetPlayerGalleryAsync(int coloringId, string userId)
+        {
+            RpcAddress rpc = GetPlayerGalleryRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringGetPlayerGalleryResponseDto>(rpc, delegate
+            {
+                ColoringGetPlayerGalleryRequestDto obj = new ColoringGetPlayerGalleryRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                obj.userId = userId;
+                return obj;
+            });
+        }
+
+        public Task<ColoringGetPlayersResponseDto> GetPlayersAsync(int coloringId)
+        {
+            RpcAddress rpc = GetPlayersRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringGetPlayersResponseDto>(rpc, delegate
+            {
+                ColoringGetPlayersRequestDto obj = new ColoringGetPlayersRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                return obj;
+            });
+        }
+
+        /// <summary>
+        /// The body uses the studio-data request type, since both routes take only the session id
+        /// and the coloring id.
+        /// </summary>
+        public Task<ColoringCloseStudioResponseDto> CloseStudioAsync(int coloringId)
+        {
+            RpcAddress rpc = CloseStudioRpc;
+            return _requestConveyor.MakeRequestAsync<ColoringCloseStudioResponseDto>(rpc, delegate
+            {
+                ColoringGetStudioDataRequestDto obj = new ColoringGetStudioDataRequestDto();
+                obj.sid = _serverSession.SessionId;
+                obj.coloringId = coloringId;
+                return obj;
+            });
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BB.Features.Communication.Authentication.Dto
+{
+    public enum BffBadgeType
+    {
+        None,
+        Album,
+        Chef
+    }
+}

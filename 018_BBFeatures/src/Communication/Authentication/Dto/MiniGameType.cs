@@ -1,0 +1,10 @@
+namespace BB.Features.Communication.Authentication.Dto
+{
+    public enum MiniGameType
+    {
+        Undefined,
+        MoleMiner,
+        MonkeyShakesTheTree,
+        Slots
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+namespace BB.Features.Communication.Authentication.Dto
+{
+    /// <summary>
+    /// Whether the rank list starts collapsed.
+    /// </summary>
+    public class RanksDto
+    {
+        public bool isRankListCollapsed;
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+namespace BB.Features.Communication.Authentication.Dto
+{
+    /// <summary>
+    /// Restaurant id of the special chest.
+    /// </summary>
+    public class SpecialChestDto
+    {
+        public int restaurantId;
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+namespace BB.Features.Communication.Authentication.Dto
+{
+    /// <summary>
+    /// Switch for the boost tooltip.
+    /// </summary>
+    public class ThanksgivingBoostTooltipDto
+    {
+        public bool enabled;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.Communication.Authentication
+{
+    public interface INonVipUserRedirectUriProvider
+    {
+        string GetNonVipUserRedirectUri(string redirectResponse);
+    }
+}

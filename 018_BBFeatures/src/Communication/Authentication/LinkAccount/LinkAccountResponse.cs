@@ -1,0 +1,7 @@
+namespace BB.Features.Communication.Authentication.LinkAccount
+{
+    /// <summary>
+    /// The link response has no fields to read.
+    /// </summary>
+    public class LinkAccountResponse { }
+}

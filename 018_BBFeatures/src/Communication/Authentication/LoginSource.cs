@@ -1,0 +1,33 @@
+namespace BB.Features.Communication.Authentication
+{
+    /// <summary>
+    /// Values are explicit numbers, so keep the existing ones unchanged when adding new entries.
+    /// </summary>
+    public enum LoginSource
+    {
+        Irrelevant = 0,
+        LoginScreen = 1,
+        Inventory = 2,
+        ChefLeaderBoard = 3,
+        FriendsPanel = 4,
+        MenuPanel = 5,
+        ChatPanel = 6,
+        EditAvatarPopup = 7,
+        SetProfilePopup = 8,
+        UserInfoTab = 9,
+        UserInfoPage = 10,
+        SendGift = 11,
+        TournamentPastResult = 12,
+        GiftCenter = 13,
+        Inbox = 14,
+        Feedpost = 15,
+        MapLobby = 16,
+        SetProfileFlow = 17,
+        InboxGifts = 18,
+        DailyBonusWheel = 19,
+        CityPostcard = 20,
+        FeaturedSystem = 21,
+        EliteTab = 22,
+        SaveUpEvent = 23
+    }
+}

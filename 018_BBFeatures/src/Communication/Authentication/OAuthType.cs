@@ -1,0 +1,14 @@
+namespace BB.Features.Communication.Authentication
+{
+    /// <summary>
+    /// Values are explicit numbers; keep them as they are.
+    /// </summary>
+    public enum OAuthType
+    {
+        Guest = 0,
+        Facebook = 1,
+        FacebookLimited = 2,
+        OneConnect = 3,
+        Apple = 4
+    }
+}

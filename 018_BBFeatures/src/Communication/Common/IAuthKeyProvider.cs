@@ -1,0 +1,7 @@
+namespace BB.Features.Communication.Common
+{
+    public interface IAuthKeyProvider
+    {
+        string AuthKey { get; }
+    }
+}

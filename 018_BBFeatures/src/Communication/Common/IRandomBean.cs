@@ -1,0 +1,8 @@
+namespace BB.Features.Communication.Common
+{
+    public interface IRandomBean
+    {
+        uint Seed { get; }
+        uint Rand { get; }
+    }
+}

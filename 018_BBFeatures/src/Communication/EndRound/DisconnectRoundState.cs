@@ -1,0 +1,15 @@
+namespace BB.Features.Communication.EndRound
+{
+    /// <summary>
+    /// States of a round that ended early or finished normally; each one tells whether a purchase
+    /// happened.
+    /// </summary>
+    public enum DisconnectRoundState
+    {
+        DisconnectedAfterPurchase,
+        DisconnectedInRound,
+        ForfeitAfterPurchase,
+        ForfeitInRound,
+        EndGame
+    }
+}

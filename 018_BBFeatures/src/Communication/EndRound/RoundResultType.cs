@@ -1,0 +1,8 @@
+namespace BB.Features.Communication.EndRound
+{
+    public enum RoundResultType
+    {
+        Reward,
+        Refund
+    }
+}

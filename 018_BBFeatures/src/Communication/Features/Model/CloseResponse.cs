@@ -1,0 +1,9 @@
+namespace BB.Features.Communication.Features.Model
+{
+  /// <summary>
+  /// No fields beyond the base.
+  /// </summary>
+  public class CloseResponse : FeaturesResponseBase
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace BB.Features.Communication.Features.Model
+{
+    /// <summary>
+    /// Adds no fields; features come through the shared base enumerator.
+    /// </summary>
+    public class RequestFeatureResponse: FeaturesResponseBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.Communication.GameSettings
+{
+    public interface IGameSettingsSerializer
+    {
+        TResponse Deserialize<TResponse>(object value);
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Communication.GamesStats.Dto
+{
+	/// <summary>
+	/// Stats payload wrapper.
+	/// </summary>
+	public class GamesStatsResponse
+	{
+		public GamesStatsPayloadDto payload;
+	}
+}

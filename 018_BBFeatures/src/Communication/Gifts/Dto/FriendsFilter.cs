@@ -1,0 +1,10 @@
+namespace BB.Features.Communication.Gifts.Dto
+{
+    public enum FriendsFilter
+    {
+        All,
+        Gifters,
+        Receivers,
+        Online
+    }
+}

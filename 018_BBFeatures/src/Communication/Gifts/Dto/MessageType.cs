@@ -1,0 +1,15 @@
+namespace BB.Features.Communication.Gifts.Dto
+{
+    /// <summary>
+    /// Values start at 1.
+    /// </summary>
+    public enum MessageType
+    {
+        Gift = 1,
+        Invite,
+        Request,
+        Generic,
+        Rally,
+        IncentivizedInvites
+    }
+}

@@ -1,0 +1,27 @@
+namespace BB.Features.Communication
+{
+    /// <summary>
+    /// Values start at 1, so 0 is not a valid platform.
+    /// </summary>
+    public enum Platform
+    {
+        Buffalo = 1,
+        Facebook,
+        OneConnect
+    }
+
+    public enum UserType
+    {
+        User,
+        Admin
+    }
+
+    public enum LoginMode
+    {
+        None,
+        Guest,
+        SocialNetwork,
+        OneConnect,
+        Apple
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Communication.Rewards.Dto
+{
+    public enum RewardSize
+    {
+        Undefined,
+        Big,
+        Small,
+        Default
+    }
+}

@@ -1,0 +1,11 @@
+namespace BB.Features.Communication.User
+{
+    /// <summary>
+    /// None is 0, the default of the enum and of the parameter in CheckUpdatesAsync.
+    /// </summary>
+    public enum CheckUpdatesTriggerSource
+    {
+        None = 0,
+        Lobby = 1
+    }
+}

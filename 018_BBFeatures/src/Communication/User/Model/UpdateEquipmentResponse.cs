@@ -1,0 +1,11 @@
+using BB.Features.Services.Purchases.Dto;
+
+namespace BB.Features.Communication.User.Model
+{
+    /// <summary>
+    /// Empty reply body.
+    /// </summary>
+    public class UpdateEquipmentResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BB.Features.Communication.User.Model
+{
+    /// <summary>
+    /// Empty reply body.
+    /// </summary>
+    public class UpdatePrivacyResponse
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace BB.Features.Craft.Common.Models
+{
+    /// <summary>
+    /// Kinds of step in the list that the progress determiner returns and the animator plays.
+    /// </summary>
+    internal enum CraftProgressStepType
+    {
+        TierProgressed,
+        TierCompleted,
+        RoundCompleted,
+        NextRoundReached,
+        LevelCompleted,
+        NextLevelReached
+    }
+}

@@ -1,0 +1,14 @@
+namespace BB.Features.Credits.OutOfCredits
+{
+    /// <summary>
+    /// Undefined is first, so it is the default value.
+    /// </summary>
+    public enum OutOfCreditsSource
+    {
+        Undefined,
+        BffCardsPurchase,
+        LegacyCardsPurchase,
+        DauberPurchase,
+        EmoticonsPurchase
+    }
+}

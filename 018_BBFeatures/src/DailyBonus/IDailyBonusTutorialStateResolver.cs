@@ -1,0 +1,10 @@
+namespace BB.Features.DailyBonus
+{
+    /// <summary>
+    /// Tells whether the daily bonus runs its tutorial.
+    /// </summary>
+    public interface IDailyBonusTutorialStateResolver
+    {
+        DailyBonusTutorialState GetTutorialState();
+    }
+}

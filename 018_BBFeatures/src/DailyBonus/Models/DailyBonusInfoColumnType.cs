@@ -1,0 +1,11 @@
+namespace BB.Features.DailyBonus.Models
+{
+    /// <summary>
+    /// Columns of the info table.
+    /// </summary>
+    public enum DailyBonusInfoColumnType
+    {
+        Credits,
+        Coins
+    }
+}

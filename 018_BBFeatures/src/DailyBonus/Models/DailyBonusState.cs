@@ -1,0 +1,14 @@
+namespace BB.Features.DailyBonus.Models
+{
+    /// <summary>
+    /// Undefined is explicitly zero, so an unset state reads as Undefined.
+    /// </summary>
+    public enum DailyBonusState
+    {
+        Undefined = 0,
+
+        ReadyToCollect,
+        ReadyToSpin,
+        CoolingDown,
+    }
+}

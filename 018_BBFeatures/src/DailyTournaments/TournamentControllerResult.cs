@@ -1,0 +1,8 @@
+namespace BB.Features.DailyTournaments
+{
+    public enum TournamentControllerResult
+    {
+        Close,
+        Play
+    }
+}

@@ -1,0 +1,12 @@
+namespace BB.Features.Decoration
+{
+    /// <summary>
+    /// Lobby places that can be decorated; FeaturedDock is zero, so it is the default.
+    /// </summary>
+    public enum DecorationPlace
+    {
+        FeaturedDock = 0,
+        Map,
+        CityAchievement
+    }
+}

@@ -1,0 +1,17 @@
+using BB.Features.Dice.Common.Views;
+using Core;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BB.Features.Dice.Common.Builders
+{
+    /// <summary>
+    /// Builds the board view, with or without its appear animation.
+    /// </summary>
+    internal interface IBoardViewBuilder
+    {
+        Task<IOperationResult<IBoardView>> BuildAsync(
+            bool withAppearAnimation,
+            CancellationToken token);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.Dice.Common.Views.Popups
+{
+	internal interface IGoalPopupView
+    {
+        void SetGoalId(int goalId);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BB.Features.Dice.Communication.Models.GetData
+{
+	public enum MissionState
+	{
+		Completed,
+		Active,
+		Inactive,
+	}
+}

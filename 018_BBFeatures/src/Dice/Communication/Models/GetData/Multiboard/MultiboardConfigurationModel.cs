@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using BB.Features.Dice.Communication.Models.Common;
+using BB.Features.Dice.Communication.Models.GetData.Actions;
+
+namespace BB.Features.Dice.Communication.Models.GetData.Multiboard
+{
+    /// <summary>
+    /// Multiboard configuration, which adds nothing to the base.
+    /// </summary>
+    public class MultiboardConfigurationModel : ConfigurationBaseModel
+    {
+        public MultiboardConfigurationModel(bool showBoosterPromoIndication,
+            string configurationHash,
+            IReadOnlyList<MissionConfigurationModel> missions,
+            BoardModel board,
+            DiceEventDataModel diceEventData,
+            IReadOnlyList<SideMissionConfigurationModel> sideMissions) : base(showBoosterPromoIndication, configurationHash,
+            missions, board, diceEventData, sideMissions)
+        {
+        }
+    }
+}

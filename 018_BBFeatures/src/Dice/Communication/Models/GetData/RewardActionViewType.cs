@@ -1,0 +1,8 @@
+namespace BB.Features.Dice.Communication.Models.GetData
+{
+    public enum RewardActionViewType
+    {
+        Regular,
+        SurpriseBox
+    }
+}

@@ -1,0 +1,9 @@
+namespace BB.Features.Dice.Communication.Models.Roll.Actions
+{
+    public enum SideMissionCompletionType
+    {
+        NotSpecified,
+        FlyUp,
+        Popup
+    }
+}

@@ -1,0 +1,22 @@
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
+using Monosyne;
+using Monosyne.Utils.Tweeners;
+
+namespace BB.Features.DiceMetaChallange.Minigame.Common
+{
+    /// <summary>
+    /// Moves a node from one node's position to another's at constant speed over durationMs
+    /// milliseconds.
+    /// </summary>
+    public class LinearMoveFromToObjectAction : MoveFromToObjectAction
+    {
+        public LinearMoveFromToObjectAction(AbstractNode target, AbstractNode from, AbstractNode to, int durationMs)
+            : base(target, from, to)
+        {
+            this.WithInterpolateFunction(Vector2D.LinearInterpolationDelegate);
+            this.WithTimeFunction(Linear.LinearOnUnitIntervalDelegate).WithDuration(durationMs);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using BB.Features.Views.Components;
+using Core.OperationResults;
+
+namespace BB.Features.DiceMetaChallange.Minigame.TierRewards
+{
+    /// <summary>
+    /// Tooltip showing the rewards of one tier.
+    /// </summary>
+    internal interface ITierTooltipView
+    {
+        IRewardsComponent RewardsComponent { get; }
+
+        void Configure(int currentTier);
+    }
+}

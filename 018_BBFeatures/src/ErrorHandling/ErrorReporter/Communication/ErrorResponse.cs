@@ -1,0 +1,7 @@
+namespace BB.Features.ErrorHandling.ErrorReporter.Communication
+{
+	public class ErrorResponse
+	{
+		public bool success;
+	}
+}

@@ -1,0 +1,12 @@
+namespace BB.Features.Facelift.Model
+{
+    /// <summary>
+    /// Undefined is the default value of 0, before a style is set.
+    /// </summary>
+    public enum FaceliftType
+    {
+        Undefined,
+        Classic,
+        Modern
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace BB.Features.FasterProgression.Collections.Model
+{
+    /// <summary>
+    /// Blocked collection item ids for one city.
+    /// </summary>
+    internal class FasterProgressionCollection
+    {
+        public readonly int CityId;
+        public readonly IReadOnlyCollection<int> CollectionItems;
+
+        public FasterProgressionCollection(int cityId, IReadOnlyCollection<int> collectionItems)
+        {
+            CityId = cityId;
+            CollectionItems = collectionItems;
+        }
+    }
+}

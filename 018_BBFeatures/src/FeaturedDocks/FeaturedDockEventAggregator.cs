@@ -1,0 +1,42 @@
+using BB.Features.FeaturedDocks.Models;
+using Core.Events;
+
+namespace BB.Features.FeaturedDocks
+{
+	/// <summary>
+	/// Shared bus between the dock controllers and their icons. BonusTabUnlocked is historical, so
+	/// late subscribers still learn of an earlier unlock.
+	/// </summary>
+	public class FeaturedDockEventAggregator
+	{
+		//Collapsed Dock
+
+		public readonly EventSource ShowCollapsedFeaturedDockRequested = new EventSource();
+
+		public readonly EventSource HideCollapsedFeaturedDockRequested = new EventSource();
+
+		public readonly EventSource CollapsedFeaturedDockCompleted = new EventSource();
+
+		public readonly EventSource ShowCollapsedFeaturedDockIconsRequested = new EventSource();
+
+		public readonly EventSource HideCollapsedFeaturedDockIconsRequested = new EventSource();
+
+		public readonly EventSource SwitchCollapsedToExpandedDockRequested = new EventSource();
+
+		//Expanded Dock
+
+		public readonly EventSource ShowExpandedFeaturedDockRequested = new EventSource();
+
+		public readonly EventSource HideExpandedFeaturedDockRequested = new EventSource();
+
+		public readonly EventSource ExpandedFeaturedDockCompleted = new EventSource();
+		
+		public readonly EventSource<ItemType> FeatureIsClosed = new EventSource<ItemType>();
+
+		public readonly EventSource CollapsedItemsUnlocked = new EventSource();
+
+		public readonly EventSource<ItemType> FeatureIconUnlocked = new EventSource<ItemType>();
+
+		public readonly HistoricalEventSource BonusTabUnlocked = new HistoricalEventSource();
+	}
+}

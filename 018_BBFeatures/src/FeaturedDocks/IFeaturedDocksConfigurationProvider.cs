@@ -1,0 +1,22 @@
+using System;
+using BB.Features.City.Models;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BB.Features.FeaturedDocks
+{
+	/// <summary>
+	/// Featured dock configuration for each city type; disposable.
+	/// </summary>
+	public interface IFeaturedDocksConfigurationProvider : IDisposable
+	{
+		event Action ConfigurationUpdated;
+
+		Task<FeaturedDockConfiguration> GetAsync(CityType type, CancellationToken token);
+
+		/// <summary>
+		/// Forces a fresh configuration, which listeners hear about through ConfigurationUpdated.
+		/// </summary>
+		void ForceConfigurationUpdate();
+	}
+}

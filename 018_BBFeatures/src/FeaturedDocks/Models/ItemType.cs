@@ -1,0 +1,24 @@
+namespace BB.Features.FeaturedDocks.Models
+{
+	/// <summary>
+	/// Featured item types; ordinals are implicit, so inserting shifts later values.
+	/// </summary>
+	public enum ItemType
+	{
+		Album,
+		Chef,
+		City,
+		MetaChallenge,
+		PlayerTournament,
+		ScratchCards,
+		Blast,
+		Dice,
+		Coloring,
+		HiddenObjects,
+		PickPack,
+		Craft,
+		Market,
+		PickCrab,
+		Pvp
+	}
+}

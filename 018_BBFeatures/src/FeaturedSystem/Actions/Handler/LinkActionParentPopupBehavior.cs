@@ -1,0 +1,12 @@
+namespace BB.Features.FeaturedSystem.Actions.Handler
+{
+	/// <summary>
+	/// What happens to the popup that launched a link action.
+	/// </summary>
+	public enum LinkActionParentPopupBehavior
+	{
+		Nothing,
+		Close,
+		Interrupt
+	}
+}

@@ -1,0 +1,19 @@
+// ReSharper disable once CheckNamespace
+namespace BB.Features.Ftue.Infrastructure {
+    /// <summary>
+    /// Tutorial steps; Undefined is the fallback when no step applies.
+    /// </summary>
+    public enum FtueTutorialStep {
+        Undefined,
+        PreScriptedRound,
+        ScriptedRound,
+        Bcs,
+        Lobby,
+        FingerOnFirstMilestoneCities,
+        PowerupWidgetByLevel,
+        Store,
+        PowerupWidgetBySingleDaub,
+        PowerupWidgetByDoubleDaub,
+        LobbyPowerupWidget
+    }
+}

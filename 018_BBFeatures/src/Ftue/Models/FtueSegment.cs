@@ -1,0 +1,9 @@
+// ReSharper disable once CheckNamespace
+namespace BB.Features.Ftue.Models {
+    /// <summary>
+    /// Tutorial segment a player is assigned to.
+    /// </summary>
+    public enum FtueSegment {
+        OneRoundTutorial
+    }
+}

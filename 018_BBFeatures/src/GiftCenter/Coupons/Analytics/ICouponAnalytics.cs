@@ -1,0 +1,8 @@
+namespace BB.Features.GiftCenter.Coupons.Analytics {
+    /// <summary>
+    /// Sends an event when a coupon is activated.
+    /// </summary>
+    public interface ICouponAnalytics {
+        void SendCouponActivated();
+    }
+}

@@ -1,0 +1,13 @@
+// ReSharper disable once CheckNamespace
+namespace BB.Features.GiftCenter {
+    /// <summary>
+    /// Outcome of opening the gift center; Failed is the default value.
+    /// </summary>
+    public enum GiftCenterResult {
+        Failed,
+        Completed,
+        GiftSent,
+        NoSocialNetworkPermissions,
+        CityLoadingStarted
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.IdentityVerification
+{
+    /// <summary>
+    /// Switch for the identity verification feature.
+    /// </summary>
+    public interface IIdentityVerificationSettings
+    {
+        bool Enabled { get; }
+    }
+}

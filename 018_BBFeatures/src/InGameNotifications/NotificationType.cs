@@ -1,0 +1,13 @@
+namespace BB.Features.InGameNotifications
+{
+    /// <summary>
+    /// Types used to group and switch notifications off.
+    /// </summary>
+    public enum NotificationType
+    {
+        Bsn,
+        PredefinedNotification,
+        Teams,
+        NfcPlayingFriends
+    }
+}

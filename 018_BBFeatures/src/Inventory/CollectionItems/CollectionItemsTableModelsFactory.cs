@@ -1,0 +1,17 @@
+using BB.Features.Inventory.CollectionItems.Models;
+using BB.UI.ModelView.CollectionItemsTable.Setup;
+
+namespace BB.Features.Inventory.CollectionItems
+{
+    public class CollectionItemsTableModelsFactory : ICollectionItemsTableModelsFactory
+    {
+        /// <summary>
+        /// Only row and column counts are passed on; item and table pixel sizes stay with the
+        /// parameters.
+        /// </summary>
+        public CollectionItemsTableModel Create(CollectionItemsTableParameters tableParameters, CollectionItemViewModel[] viewModels)
+        {
+            return new CollectionItemsTableModel(tableParameters.RowsCount, tableParameters.ColumnsCount, viewModels);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel
+{
+	[SuppressMessage("Style", "IDE1006")]
+	public enum CollectionPuzzleSliderType
+	{
+		/// <summary>
+		/// Small is zero, so it is the default.
+		/// </summary>
+		Small = 0,
+		Big
+	}
+}

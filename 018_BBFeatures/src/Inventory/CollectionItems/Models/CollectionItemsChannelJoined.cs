@@ -1,0 +1,13 @@
+namespace BB.Features.Inventory.CollectionItems.Models
+{
+	public enum CollectionItemsChannelJoined
+	{
+		/// <summary>
+		/// Unknown is zero, so a default value means no channel was recorded.
+		/// </summary>
+		Unknown = 0,
+		Inventory,
+		InRoom,
+		CollectionItemArrow
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace BB.Features.Inventory.CollectionItems.Views
+{
+	/// <summary>
+	/// Bit flags, so options can be combined, for example Gift | Amount.
+	/// </summary>
+	[Flags]
+	public enum CollectionItemViewOptions
+	{
+		CollectionItem = 1 << 0,
+		Gift = 1 << 1,
+		Amount = 1 << 2,
+		OverviewActive = 1 << 3,
+		AccentBadge = 1 << 4,
+	}
+}

@@ -1,0 +1,16 @@
+using BB.Controllers;
+using BB.Features.User.Models;
+using System;
+using System.Threading.Tasks;
+
+namespace BB.Features.Inventory
+{
+	public interface IOpenFriendInventoryCommand
+	{
+		/// <summary>
+		/// Optional arguments default to null or zero, so callers pass only what the chosen tab
+		/// needs.
+		/// </summary>
+		public Task ExecuteAsync(ControllerBase controller, InventoryTab initialTab, UserModel userModel, IViewContext viewContext = default, Action beforeMetaFeatureOpening = default, int cityId = default);
+	}
+}

@@ -1,0 +1,11 @@
+namespace BB.Features.Inventory
+{
+	/// <summary>
+	/// Picks whether the popup shows the player's own inventory or a friend's.
+	/// </summary>
+	public enum InventoryMode
+	{
+		User,
+		Friend
+	}
+}

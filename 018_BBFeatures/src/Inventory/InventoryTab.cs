@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace BB.Features.Inventory
+{
+	[SuppressMessage("Style", "IDE1006")]
+	public enum InventoryTab
+	{
+		UserInfo,
+		CityPostcards,
+		CollectionItems,
+		CustomDaubers,
+		AvatarFrames,
+		UserAchievements,
+		FriendAchievements,
+	}
+}

@@ -1,0 +1,11 @@
+namespace BB.Features.Inventory.Popups.Tiers.Views
+{
+    /// <summary>
+    /// How the city tier popup was left: closed or via the play button.
+    /// </summary>
+    public enum CityTierControllerResult
+    {
+        Closed,
+        PlayClicked
+    }
+}

@@ -1,0 +1,14 @@
+namespace BB.Features.InviteFriends
+{
+    /// <summary>
+    /// Outcomes of the invite popup, including permission and update errors.
+    /// </summary>
+    public enum InviteFriendsPopupResult
+    {
+        NoPermissionsErrorOccurred,
+        UpdateErrorOccurred,
+        InviteSent,
+        InviteErrorOccurred,
+        InviteCanceled
+    }
+}

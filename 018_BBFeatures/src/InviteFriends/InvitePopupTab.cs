@@ -1,0 +1,12 @@
+namespace BB.Features.InviteFriends
+{
+    /// <summary>
+    /// Tabs of the invite popup.
+    /// </summary>
+    public enum InvitePopupTab
+    {
+        InviteFriendsTab,
+        RallyFriendsTab,
+        SearchFriendsTab,
+    }
+}

@@ -1,0 +1,11 @@
+namespace BB.Features.LevelUp.Views
+{
+    /// <summary>
+    /// Continue, with or without sharing.
+    /// </summary>
+    public enum LevelUpPopupResult
+    {
+        Continue,
+        ContinueAndShare
+    }
+}

@@ -1,0 +1,14 @@
+namespace BB.Features.MapMilestones.Models
+{
+    /// <summary>
+    /// Objective tiers. Undefined is the default value, so a tier that was never set reads as
+    /// Undefined.
+    /// </summary>
+    public enum MapMilestoneObjectiveType
+    {
+        Undefined,
+        Bronze,
+        Silver,
+        Gold
+    }
+}

@@ -1,0 +1,29 @@
+using BB.Features.Tutorial.Steps;
+using BB.MonosyneExt;
+
+namespace BB.Features.MapMilestones.Tutorials
+{
+    public class MapMilestoneTutorialFacade : IMapMilestoneTutorialFacade
+    {
+        private readonly ITutorialStepsRepository _tutorialStepsRepository;
+
+        public MapMilestoneTutorialFacade(ITutorialStepsRepository tutorialStepsRepository)
+        {
+            _tutorialStepsRepository = tutorialStepsRepository;
+        }
+
+        /// <summary>
+        /// The popup tutorial is offered until all three steps are completed, and becomes
+        /// unavailable only when every step is done.
+        /// </summary>
+        public bool IsPopupTutorialAvailable 
+            => !(IsStepCompleted(TutorialStepId.BaseTutorial) 
+                && IsStepCompleted(TutorialStepId.AnimatedHand)
+                && IsStepCompleted(TutorialStepId.ObjectiveCompleteRewardsTutorial));
+
+        private bool IsStepCompleted(TutorialStepId stepId)
+        {
+            return _tutorialStepsRepository.IsStepCompleted(stepId);
+        }
+    }
+}

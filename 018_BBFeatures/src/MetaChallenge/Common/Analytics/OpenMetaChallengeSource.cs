@@ -1,0 +1,14 @@
+namespace BB.Features.MetaChallenge.Common.Analytics
+{
+    /// <summary>
+    /// Values are implicit. Unknown is 0, the default.
+    /// </summary>
+    public enum OpenMetaChallengeSource
+    {
+        Unknown,
+        FeaturedDock,
+        DeepLink,
+        ClientMethod,
+        FeaturedSystem
+    }
+}

@@ -1,0 +1,14 @@
+namespace BB.Features.MetaChallenge.Common.Communication.Model
+{
+    /// <summary>
+    /// Unknown is 0, the default for an unset item type.
+    /// </summary>
+    public enum MetaChallengeItemType
+    {
+        Unknown,
+        Normal,
+        Big,
+        Super,
+        Mega
+    }
+}

@@ -1,0 +1,14 @@
+namespace BB.Features.Models.Collections
+{
+    /// <summary>
+    /// Values are item counts per collection, for example Big has 12 items. Unknown is 0.
+    /// </summary>
+    public enum CollectionSize
+    {
+        Unknown = 0,
+        Small = 6,
+        FasterProgression = 9,
+        Big = 12,
+		SmallByTier = 18
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Passport.Analytics
+{
+    /// <summary>
+    /// Reports passport analytics events.
+    /// </summary>
+    public interface IPassportAnalytics
+    {
+        void ReportOpenPassport();
+    }
+}

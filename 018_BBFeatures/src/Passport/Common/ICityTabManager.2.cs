@@ -1,0 +1,26 @@
+namespace BB.Features.Passport.Common
+{
+    using BB.Features.City.Models;
+
+    /// <summary>
+    /// City tabs; Undefined is 0.
+    /// </summary>
+    public enum CityTab
+    {
+        Undefined = 0,
+        BingoMap = 1,
+        BingoSeasonal = 2,
+        BingoBonus = 3,
+        Slots = 4,
+    }
+
+    public interface ICityTabManager
+    {
+        /// <summary>
+        /// True when the city belongs to the expected tab.
+        /// </summary>
+        bool CheckIfSuitable(CityModel cityModel, CityTab expectedCityTab);
+
+        CityTab GetCityTabFrom(CityModel cityModel);
+    }
+}

@@ -1,0 +1,16 @@
+using System.Threading.Tasks;
+using BB.Controllers;
+using BB.Features.Payments.Models;
+using Core;
+
+namespace BB.Features.Payments.Cash
+{
+    /// <summary>
+    /// One synchronous and one awaitable variant; only the async one reports a result.
+    /// </summary>
+    public interface IPaymentFlowResultHandler
+    {
+        void Handle(ControllerBase controller, PaymentTicket paymentTicket);
+        Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket);
+    }
+}

@@ -1,0 +1,12 @@
+using BB.Controllers;
+
+namespace BB.Features.Payments.Cash
+{
+	/// <summary>
+	/// Handles a recovered purchase for the given controller.
+	/// </summary>
+	public interface IPurchaseRecoveryResultHandler
+	{
+		void Handle(ControllerBase controller, PaymentExtra paymentExtra);
+	}
+}

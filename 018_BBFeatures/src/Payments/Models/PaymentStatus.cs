@@ -1,0 +1,26 @@
+namespace BB.Features.Payments.Models
+{
+    /// <summary>
+    /// No explicit values, so the order sets the numbers; insert new members at the end.
+    /// </summary>
+    public enum PaymentStatus
+    {
+        Failed,
+        Canceled,
+        Completed,
+        Error,
+        NeedRecovery,
+        Unrecoverable,
+        RestrictedByClient,
+        RestrictedByServer,
+        RestrictedBySku,
+        InitiateTransactionFailed,
+        Interrupted,
+        SubscriptionTransactionBelongsToAnotherUser,
+        /// <summary>
+        /// Distinct from FacebookPurchaseIsPending: this one means the purchase will be refunded.
+        /// </summary>
+        FacebookPurchaseIsPendingAndWillBeRefunded,
+        FacebookPurchaseIsPending
+    }
+}

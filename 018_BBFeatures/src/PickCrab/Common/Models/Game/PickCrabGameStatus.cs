@@ -1,0 +1,12 @@
+namespace BB.Features.PickCrab.Common.Models.Game
+{
+    internal enum PickCrabGameStatus
+    {
+        /// <summary>
+        /// Zero is the default, so an unset status reads as PickAvailable.
+        /// </summary>
+        PickAvailable = 0,
+        ExtraPickOffer = 1,
+        GameFinished = 2
+    }
+}

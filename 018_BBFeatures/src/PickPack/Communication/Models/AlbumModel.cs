@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using BB.Features.Models.Rewards;
+using BB.Features.PickPack.Communication.Dtos.GetData;
+using BB.Features.PickPack.Communication.Models;
+using BB.Features.PickPack.Communication.Models.Pack;
+using BB.Features.PickPack.Communication.Models.Rewards;
+using BB.Features.Communication.Common.Model;
+using BB.Features.Communication.Rewards.Converters;
+using BB.Features.Communication.Rewards.Model;
+using BB.Features.FeaturedSystem.Features.Converter;
+using BB.Features.PickPack.Communication.Converters.Pack;
+
+namespace BB.Features.PickPack.Communication.Models
+{
+	/// <summary>
+	/// Server album state: stages in the order the server sends them, plus the event-wide rewards.
+	/// </summary>
+	internal class AlbumModel
+	{
+		public readonly IReadOnlyList<StageModel> Stages;
+		public readonly IReadOnlyList<RewardModel> EventRewards;
+
+		public AlbumModel(IReadOnlyList<StageModel> stages,
+						  IReadOnlyList<RewardModel> eventRewards)
+		{
+			Stages = stages;
+			EventRewards = eventRewards;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace BB.Features.Piggy.Common.Data
+{
+    internal interface IPiggyPrsStatusService
+    {
+        event Action PrsTierChanged;
+    }
+}

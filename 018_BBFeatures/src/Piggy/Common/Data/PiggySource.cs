@@ -1,0 +1,12 @@
+namespace BB.Features.Piggy.Common.Data
+{
+	public enum PiggySource
+	{
+		/// <summary>
+		/// Undefined is 0, the default when no source is given.
+		/// </summary>
+		Undefined,
+		Lobby,
+		City
+	}
+}

@@ -1,0 +1,14 @@
+using BB.Framework.Payment4Connect.Core.Marshalling.Attribute;
+
+namespace BB.Features.PlayerTournament.Communication.Model
+{
+	/// <summary>
+	/// Marshalled by name; a pending player has not yet become a participant.
+	/// </summary>
+	[Enum(Marshalling = MarshallAs.String)]
+    public enum PlayerStatus
+    {
+        Pending = 1,
+		Participant = 2
+	}
+}

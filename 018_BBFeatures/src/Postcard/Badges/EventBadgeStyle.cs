@@ -1,0 +1,11 @@
+namespace BB.Features.Postcard.Badges
+{
+    /// <summary>
+    /// Visual style of an event badge on a postcard.
+    /// </summary>
+    public enum EventBadgeStyle
+    {
+        Event,
+        MegaEvent
+    }
+}

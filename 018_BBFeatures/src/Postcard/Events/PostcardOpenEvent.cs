@@ -1,0 +1,14 @@
+using BB.Controllers;
+
+namespace BB.Features.Postcard.Events
+{
+    /// <summary>
+    /// Marker event with no payload.
+    /// </summary>
+    public class PostcardOpenEvent : IEvent
+    {
+        public PostcardOpenEvent()
+        {
+        }
+    }
+}

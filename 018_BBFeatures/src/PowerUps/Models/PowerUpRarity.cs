@@ -1,0 +1,14 @@
+namespace BB.Features.PowerUps.Models
+{
+    /// <summary>
+    /// Rarity tiers of power-ups.
+    /// </summary>
+    public enum PowerUpRarity
+    {
+        Common,
+        Uncommon,
+        Rare,
+        Epic,
+        Seasonal
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.PrivacyPolicy
+{
+	/// <summary>
+	/// Opens the privacy policy.
+	/// </summary>
+	public interface IOpenPrivacyPolicyCommand
+	{
+		void Execute();
+	}
+}

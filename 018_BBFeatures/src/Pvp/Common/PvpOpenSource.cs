@@ -1,0 +1,13 @@
+namespace BB.Features.Pvp.Common
+{
+    /// <summary>
+    /// Unknown is 0, so an unset source reads as Unknown.
+    /// </summary>
+    public enum PvpOpenSource
+    {
+        Unknown = 0,
+        FeaturedDock = 1,
+        BingoRoom = 2,
+        DeepLink = 3,
+    }
+}

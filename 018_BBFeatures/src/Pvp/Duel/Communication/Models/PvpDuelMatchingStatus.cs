@@ -1,0 +1,16 @@
+namespace BB.Features.Pvp.Duel.Communication.Models
+{
+    using BB.Messaging.Models.PvpCommon;
+
+    /// <summary>
+    /// None is the default, before matching starts.
+    /// </summary>
+    internal enum PvpDuelMatchingStatus
+    {
+        None,
+        InProgress,
+        OpponentFound,
+        MatchingTimeout,
+        UserForceQuit
+    }
+}

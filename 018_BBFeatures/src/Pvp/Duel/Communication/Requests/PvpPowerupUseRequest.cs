@@ -1,0 +1,12 @@
+using BB.Messaging;
+
+namespace BB.Features.Pvp.Duel.Communication.Requests {
+    /// <summary>
+    /// Fields are public and lower-case, so they serialize under those exact names.
+    /// </summary>
+    public class PvpPowerupUseRequest : MessagingServiceRequest {
+        public string type;
+        public string roundId;
+        public string userId;
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Pvp.Duel
+{
+	/// <summary>
+	/// Settings for a duel that can change at run time.
+	/// </summary>
+	internal interface IPvpDuelDynamicConfig
+	{
+		bool IsFakeRoundEnabled { get; }
+	}
+}

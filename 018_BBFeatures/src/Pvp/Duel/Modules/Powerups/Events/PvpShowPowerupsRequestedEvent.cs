@@ -1,0 +1,17 @@
+using BB.EventBus;
+
+namespace BB.Features.Pvp.Duel.Modules.Powerups.Events
+{
+    /// <summary>
+    /// A single shared instance is used because the event has no data; it is raised as an async bus
+    /// event.
+    /// </summary>
+    internal class PvpShowPowerupsRequestedEvent : IEventBusAsyncEvent
+    {
+        private PvpShowPowerupsRequestedEvent()
+        {
+        }
+
+        public static readonly PvpShowPowerupsRequestedEvent Default = new PvpShowPowerupsRequestedEvent();
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Quests
+{
+    /// <summary>
+    /// Records a quest image path for later loading.
+    /// </summary>
+    public interface IQuestMainImageRegistrar
+    {
+        void RegisterQuestImage(string path);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.Reels.Systems
+{
+    public interface IAnimationParams
+    {
+        string AnimationName { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.ReelsEngine
+{
+    public interface IEntityCacheProvider
+    {
+        IEntityCache EntityCache { get; }
+    }
+}

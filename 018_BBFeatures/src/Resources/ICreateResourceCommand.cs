@@ -1,0 +1,45 @@
+using BB.Assets;
+using BB.Controllers;
+using BB.Features.Resources.Remote.Models;
+using Core;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace BB.Features.Resources
+{
+    /// <summary>
+    /// Overloads for creating a view resource: with or without an explicit path, an initialize flag
+    /// and a view context.
+    /// </summary>
+    public interface ICreateResourceCommand
+    {
+        /// <summary>
+        /// Overloads without a path leave the choice of resource to the implementation, based on
+        /// TResource.
+        /// </summary>
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(DownloadSettings settings, CancellationToken token)
+            where TResource : IContentView;
+
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(DownloadSettings settings, IViewContext viewContext, CancellationToken token)
+            where TResource : IContentView;
+
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, DownloadSettings settings, CancellationToken token)
+            where TResource : IContentView;
+
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, DownloadSettings settings, IViewContext viewContext, CancellationToken token)
+            where TResource : IContentView;
+
+        /// <summary>
+        /// initialize chooses whether the created view is initialized before it is returned.
+        /// </summary>
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, bool initialize, DownloadSettings settings, CancellationToken token)
+            where TResource : IContentView;
+
+        /// <summary>
+        /// The fullest overload; the shorter ones leave out the path, the initialize flag or the
+        /// view context.
+        /// </summary>
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, bool initialize, DownloadSettings settings, IViewContext viewContext, CancellationToken token)
+            where TResource : IContentView;
+    }
+}

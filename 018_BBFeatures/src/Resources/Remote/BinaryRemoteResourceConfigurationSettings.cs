@@ -1,0 +1,20 @@
+using BB.Assets;
+using BB.Features.Resources.Remote.Models;
+using Core;
+using Core.Extensions;
+using Core.Json;
+using Core.Network;
+using Core.Utils;
+using RemoteResources;
+using Core.Network.Http;
+
+namespace BB.Features.Resources.Remote
+{
+    /// <summary>
+    /// Remote resource configuration that reads its map from the binary file.
+    /// </summary>
+    internal class BinaryRemoteResourceConfigurationSettings : RemoteResourceConfigurationSettingsBase
+    {
+        public override string MapFileName => "resources.bin";
+    }
+}

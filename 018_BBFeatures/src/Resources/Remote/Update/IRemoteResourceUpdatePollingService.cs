@@ -1,0 +1,10 @@
+namespace BB.Features.Resources.Remote.Update
+{
+    /// <summary>
+    /// Starts polling for resource updates.
+    /// </summary>
+    public interface IRemoteResourceUpdatePollingService
+    {
+        void Start();
+    }
+}

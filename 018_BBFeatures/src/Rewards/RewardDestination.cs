@@ -1,0 +1,31 @@
+namespace BB.Features.Rewards
+{
+    /// <summary>
+    /// Tells the view factories where a reward will be shown, so that each screen can use its own
+    /// layout and assets.
+    /// </summary>
+    public enum RewardDestination
+    {
+        /// <summary>
+        /// Used when no destination is passed.
+        /// </summary>
+        Default,
+        QuestV2,
+        RoomBadge,
+        PersonalProgressive,
+        MagicWheel,
+        DaubOMeterSummary,
+        RoundSummary,
+        BingoRoomModuleRegular,
+        BingoRoomModuleDescribed,
+        MetaChallenge,
+        PlayerTournamentDefault,
+        PlayerTournamentExtended,
+        DiceTierRewardsMap,
+        DiceTierBar,
+        DiceTierSummary,
+        MapMilestone,
+        ScratchCardsSummary,
+        LastRoundResult
+    }
+}

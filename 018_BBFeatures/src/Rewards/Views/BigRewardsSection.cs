@@ -1,0 +1,37 @@
+namespace BB.Features.Rewards.Views
+{
+    using Assets;
+    using Content;
+    using ContentSystem.Scenes;
+    using Monosyne;
+    using Monosyne.Scene.V3;
+    using Monosyne.Scene.V3.Layout;
+    using Monosyne.Scene.V3.Widgets;
+    using PackageAttributes;
+    using System.Diagnostics.CodeAnalysis;
+
+    [SuppressMessage("ReSharper", "InconsistentNaming")]
+    [SceneResource("builtin/features/popups/shared/purchase_confirmation", "bg_big.object")]
+    public class BigRewardsSection : RewardsSectionBase, IBigRewardsSection
+    {
+        public BigRewardsSection(ContainerNode rootNode, IHierarchicContentManager contentManager, IUiFactory uiFactory)
+            : base(rootNode, contentManager, uiFactory) { }
+
+        /// <summary>
+        /// Both big and medium sections show a single icon at the big size.
+        /// </summary>
+        public override Size PrefferedIconSize => BigIconSize;
+
+        protected override void InitializeComponents()
+        {
+            _rewards = _rootNode.FindById<LayoutGroupNode>("rewards");
+            _icon_big_bounds = _rootNode.FindById<ControlNode>("icon_big_bounds");
+            _icon_small_bounds = _rootNode.FindById<ControlNode>("icon_small_bounds");
+            base.InitializeComponents();
+        }
+
+        private LayoutGroupNode _rewards;
+        private ControlNode _icon_big_bounds;
+        private ControlNode _icon_small_bounds;
+    }
+}

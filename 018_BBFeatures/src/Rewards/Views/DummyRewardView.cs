@@ -1,0 +1,16 @@
+namespace BB.Features.Rewards.Views
+{
+    using Assets;
+    using Monosyne;
+    using Monosyne.Scene.V3;
+
+    public class DummyRewardView : ContentViewBase
+    {
+        public DummyRewardView(Game game)
+        {
+            Content = new ContainerNode(game);
+        }
+
+        public override ContainerNode Content { get; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace BB.Features.Rewards.Views
+{
+    using Assets;
+    using Monosyne;
+    using Monosyne.Scene.V3;
+
+    public class RewardItemContentView : ContentViewBase, IRewardItemContentView
+    {
+        public RewardItemContentView(ContainerNode content)
+        {
+            Content = content;
+        }
+
+        public override ContainerNode Content { get; }
+    }
+}

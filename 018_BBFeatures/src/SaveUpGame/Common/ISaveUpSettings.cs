@@ -1,0 +1,10 @@
+namespace BB.Features.SaveUpGame.Common
+{
+    /// <summary>
+    /// Settings for the mini-games.
+    /// </summary>
+    public interface ISaveUpSettings
+    {
+        bool IsEliteUiEnabled { get; }
+    }
+}

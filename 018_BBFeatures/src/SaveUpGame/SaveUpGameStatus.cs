@@ -1,0 +1,13 @@
+namespace BB.Features.SaveUpGame
+{
+    /// <summary>
+    /// Status of a mini-game request. It starts at 1, so 0 is not a valid status.
+    /// </summary>
+    public enum SaveUpGameStatus
+    {
+        Success = 1,
+        NotEnoughPoints = 2,
+        Expired = 3,
+        UnderMaintenance = 4,
+    }
+}

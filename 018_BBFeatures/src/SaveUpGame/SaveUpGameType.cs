@@ -1,0 +1,17 @@
+namespace BB.Features.SaveUpGame
+{
+    /// <summary>
+    /// Kinds of save-up mini-game. Values start at 1.
+    /// </summary>
+    public enum SaveUpGameType
+    {
+        ScratchCards = 1,
+        Blast = 2,
+        Dice = 3,
+        Coloring = 4,
+        PickPack = 5,
+        HiddenObjects = 6,
+        Craft = 7,
+        PickCrab = 8
+    }
+}

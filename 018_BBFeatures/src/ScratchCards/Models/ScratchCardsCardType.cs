@@ -1,0 +1,12 @@
+namespace BB.Features.ScratchCards.Models;
+
+public enum ScratchCardsCardType
+{
+    /// <summary>
+    /// Default is the zero value, used when no card tier is available.
+    /// </summary>
+    Default = 0,
+    Bronze = 1,
+    Silver = 2,
+    Gold = 3
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.SecondChance
+{
+    public class SecondChancePurchasedModel
+    {
+        /// <summary>
+        /// Id of the collection item bought through second chance.
+        /// </summary>
+        public int CollectionId;
+    }
+}

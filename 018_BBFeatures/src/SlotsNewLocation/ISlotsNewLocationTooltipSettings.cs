@@ -1,0 +1,7 @@
+namespace BB.Features.SlotsNewLocation
+{
+    public interface ISlotsNewLocationTooltipSettings
+    {
+        bool IsTooltipAvailable { get; set; }
+    }
+}

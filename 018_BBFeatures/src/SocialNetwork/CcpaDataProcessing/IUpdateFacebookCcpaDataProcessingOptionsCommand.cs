@@ -1,0 +1,7 @@
+namespace BB.Features.SocialNetwork.CcpaDataProcessing
+{
+    public interface IUpdateFacebookCcpaDataProcessingOptionsCommand
+    {
+        void Execute();
+    }
+}

@@ -1,0 +1,15 @@
+namespace BB.Features.SocialNetwork.Friends.Events
+{
+    /// <summary>
+    /// Kinds of friend events raised through IBsnFriendsEventProducer.Triggered.
+    /// </summary>
+    public enum BsnFriendsEventType
+    {
+        Added,
+        InvitationSent,
+        InvitationPending,
+        InvitationDeclined,
+        Unfriended,
+        Tutorial
+    }
+}

@@ -1,0 +1,42 @@
+namespace BB.Features.SocialNetwork.Friends.Models
+{
+    using System.Collections.Generic;
+
+    public class FriendsCenterInvitationModel
+    {
+        public readonly FriendsCenterUserModel User;
+        public readonly bool IsViewed;
+
+        public FriendsCenterInvitationModel(FriendsCenterUserModel user, bool isViewed)
+        {
+            User = user;
+            IsViewed = isViewed;
+        }
+    }
+
+    /// <summary>
+    /// The counts come from the server and may be larger than the number of invitations in the
+    /// list.
+    /// </summary>
+    public class FriendsCenterInvitationsData
+    {
+        public readonly IReadOnlyCollection<FriendsCenterInvitationModel> Invitations;
+        public readonly int TotalCount;
+        public readonly int ViewedCount;
+
+        public FriendsCenterInvitationsData(IReadOnlyCollection<FriendsCenterInvitationModel> invitations, int totalCount, int viewedCount)
+        {
+            Invitations = invitations;
+            TotalCount = totalCount;
+            ViewedCount = viewedCount;
+        }
+
+        /// <summary>
+        /// A new empty instance is built on every get, so callers never share one.
+        /// </summary>
+        public static FriendsCenterInvitationsData Empty
+        {
+            get { return new FriendsCenterInvitationsData(new FriendsCenterInvitationModel[0], 0, 0); }
+        }
+    }
+}

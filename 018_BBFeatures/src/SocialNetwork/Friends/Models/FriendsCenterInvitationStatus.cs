@@ -1,0 +1,12 @@
+namespace BB.Features.SocialNetwork.Friends.Models
+{
+    /// <summary>
+    /// None is the default value, meaning no invitation either way.
+    /// </summary>
+    public enum FriendsCenterInvitationStatus
+    {
+        None,
+        Sent,
+        Pending
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace BB.Features.SpecialEvents.Communication
+{
+    internal interface ISpecialEventsApi
+    {
+        Task<GetActiveSpecialEventsResponse> GetActiveSpecialEventsAsync();
+    }
+}

@@ -1,0 +1,7 @@
+namespace BB.Features.SpecialEvents.Infrastructure
+{
+    public interface ISpecialEventsResourcesPathResolver
+    {
+        string GetFeaturedDockIconWrapperPath();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace BB.Features.Stars.Communication
+{
+    public interface IStarsApi
+    {
+        Task FirstTimeUserExperienceImpressionAsync();
+    }
+}

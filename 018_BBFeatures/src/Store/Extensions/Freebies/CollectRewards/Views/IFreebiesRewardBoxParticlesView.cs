@@ -1,0 +1,14 @@
+using BB.Assets;
+using BB.Features.ParticlesTween.Actions;
+using Monosyne.Actions.Interval;
+
+namespace BB.Features.Store.Extensions.Freebies.CollectRewards.Views
+{
+    /// <summary>
+    /// Particle view that plays the fireworks.
+    /// </summary>
+    internal interface IFreebiesRewardBoxParticlesView : IContentView
+    {
+        AbstractIntervalAction GetPlayFireworksAction();
+    }
+}

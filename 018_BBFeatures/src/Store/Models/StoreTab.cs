@@ -1,0 +1,20 @@
+namespace BB.Features.Store.Models
+{
+    /// <summary>
+    /// Defines tabs in store popup
+    /// </summary>
+    public enum StoreTab
+    {
+        /// <summary>
+        /// Undefined default value
+        /// </summary>
+        Undefined = 0,
+        /// <summary>
+        /// Tab values follow Undefined in declaration order, starting at 1.
+        /// </summary>
+        Credits,
+        Coins,
+        PowerUps,
+        Boosts,
+    }
+}

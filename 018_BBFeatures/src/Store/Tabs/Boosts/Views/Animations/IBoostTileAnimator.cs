@@ -1,0 +1,17 @@
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Features.Store.Tiles.FeaturedSystem;
+using Monosyne;
+
+namespace BB.Features.Store.Tabs.Boosts.Views.Animations
+{
+    internal interface IBoostTileAnimator
+    {
+        void Initialize(IFramePulse framePulse);
+        /// <summary>
+        /// purchaseComponentId picks the purchase button on the tile where the particles start.
+        /// </summary>
+        Task PlayParticlesAsync(IFeaturedSystemTileView featuredSystemTileView,
+            ulong purchaseComponentId, Assets.IContentView particlesNode, CancellationToken token);
+    }
+}

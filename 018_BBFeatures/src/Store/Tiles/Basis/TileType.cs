@@ -1,0 +1,9 @@
+namespace BB.Features.Store.Tiles.Basis
+{
+    public enum TileType
+    {
+        FeaturedSystemTile,
+        FreebieTile,
+        VideoAdsTile
+    }
+}

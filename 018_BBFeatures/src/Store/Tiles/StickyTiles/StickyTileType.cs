@@ -1,0 +1,9 @@
+namespace BB.Features.Store.Tiles.StickyTiles
+{
+    internal enum StickyTileType
+    {
+        FeaturedSystem,
+        PowerUpBalance,
+        BoostBalance,
+    }
+}

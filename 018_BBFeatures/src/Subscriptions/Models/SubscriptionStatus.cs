@@ -1,0 +1,16 @@
+namespace BB.Features.Subscriptions.Models
+{
+    /// <summary>
+    /// Defines possible subscription statuses on the backend
+    /// </summary>
+    public enum SubscriptionStatus
+    {
+        /// <summary>
+        /// Default value before the backend status is known.
+        /// </summary>
+        Undefined,
+        Active,
+        Canceled,
+        PaymentFailed
+    }
+}

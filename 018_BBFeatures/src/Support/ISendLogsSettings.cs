@@ -1,0 +1,10 @@
+namespace BB.Features.Support
+{
+    public interface ISendLogsSettings
+    {
+        /// <summary>
+        /// Defines how long to wait for LogId when uploading logs (in milliseconds)
+        /// </summary>
+        int SendLogTimeoutMs { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Support
+{
+    public interface ISupportSettings
+    {
+        /// <summary>
+        /// Defines support link
+        /// </summary>
+        string Link { get; }
+    }
+}

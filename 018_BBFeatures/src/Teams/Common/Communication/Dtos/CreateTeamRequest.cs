@@ -1,0 +1,19 @@
+namespace BB.Features.Teams.Common.Communication.Dtos {
+    public class CreateTeamRequest {
+        public string name;
+        public string description;
+        public string avatarId;
+        public string countryCode;
+        public string type;
+        public TeamJoinRestrictions joinRestrictions;
+
+        /// <summary>
+        /// Defaults keep countryCode set and joinRestrictions non-null even if the caller assigns
+        /// neither.
+        /// </summary>
+        public CreateTeamRequest() {
+            countryCode = "US";
+            joinRestrictions = new TeamJoinRestrictions();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Teams.Common.Communication.Dtos
+{
+    /// <summary>
+    /// Moderated content returned by the server.
+    /// </summary>
+    public class ModerateResponse
+    {
+        public ModerateContentDto content;
+    }
+}

@@ -1,0 +1,12 @@
+namespace BB.Features.Teams.Common.Models
+{
+	/// <summary>
+	/// Outcome of a join or switch attempt.
+	/// </summary>
+	public enum JoinTeamResult
+	{
+		Full,
+		Left,
+		Joined,
+	}
+}

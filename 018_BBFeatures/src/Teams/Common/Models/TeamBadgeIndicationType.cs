@@ -1,0 +1,14 @@
+namespace BB.Features.Teams.Common.Models
+{
+	/// <summary>
+	/// Badge indications that can be switched on or off independently.
+	/// </summary>
+	public enum TeamBadgeIndicationType
+	{
+		CurrentCycleRewards,
+		PrevCycleRewards,
+		ActiveInvitations,
+		ActiveRequests,
+		RequestToTeamApproved,
+	}
+}

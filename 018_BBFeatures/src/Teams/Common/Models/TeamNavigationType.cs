@@ -1,0 +1,21 @@
+namespace BB.Features.Teams.Common.Models
+{
+	/// <summary>
+	/// Screen to open next; None means no further navigation.
+	/// </summary>
+	public enum TeamNavigationType
+	{
+		/// <summary>
+		/// Zero is the default, so an unset value means no navigation.
+		/// </summary>
+		None = 0,
+		FindPopup,
+		JoinPopup,
+		MainPopup,
+		ManagementPopup,
+		InfoPopup,
+		TeamRequestCenter,
+		InviteToTeamPopup,
+		InvitationsTeamRequestCenter
+	}
+}

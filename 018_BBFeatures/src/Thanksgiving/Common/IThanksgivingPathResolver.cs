@@ -1,0 +1,10 @@
+namespace BB.Features.Thanksgiving.Common
+{
+    internal interface IThanksgivingPathResolver
+    {
+        /// <summary>
+        /// Path of the progress boost view.
+        /// </summary>
+        string ResolveProgressBoostViewPath();
+    }
+}

@@ -1,0 +1,25 @@
+using BB.Features.Composition.Infra;
+using BB.Features.TopPanel.Widgets.Boosts.Views;
+using BB.Features.TopPanel.Widgets.CoreWidget;
+using BB.Ioc;
+
+using static BB.Features.Composition.Infra.ContainerExtensions;
+namespace BB.Features.TopPanel.Widgets.Boosts.Composition
+{
+  /// <summary>
+  /// Registers the boosts widget controller, view and path resolver.
+  /// </summary>
+  internal class BoostsWidgetModule : ICompositionModule
+  {
+    public void Load(ContainerBuilder container)
+    {
+      RegisterController<BoostsWidgetController>(container);
+
+      ContainerBuilderExtensions
+        .Register<IBoostsWidgetView, BoostsWidgetView>(container)
+        .ExternallyOwned();
+      
+      ContainerBuilderExtensions.Register<IBoostsWidgetViewPathResolver, BoostsWidgetViewPathResolver>(container);
+    }
+  }
+}

@@ -1,0 +1,34 @@
+using BB.Controllers;
+using BB.Features.Composition.Infra;
+using BB.Features.TopPanel.Widgets.Coins.Views;
+using BB.Features.TopPanel.Widgets.Common.Event;
+using BB.Features.TopPanel.Widgets.CoreWidget;
+using BB.Features.User.Login;
+using BB.Features.Utils;
+using BB.Ioc;
+using BB.MonosyneExt.NodeExtensions;
+using BB.Utils;
+
+using static BB.Features.Composition.Infra.ContainerExtensions;
+
+namespace BB.Features.TopPanel.Widgets.Coins.Composition
+{
+  /// <summary>
+  /// Registers the coins widget controller, view and path resolver.
+  /// </summary>
+  internal class CoinsModule : ICompositionModule
+  {
+    public void Load(ContainerBuilder container)
+    {
+      // The controller's ICountdown dependency is resolved by the name "DailyBonusModule".
+      RegisterController<CoinsWidgetController>(container)
+        .WithResolveNamedParameter<IResolveRegistrationInfo>(typeof(ICountdown), "DailyBonusModule");
+
+      ContainerBuilderExtensions
+        .Register<ICoinsWidgetView, CoinsWidgetView>(container)
+        .ExternallyOwned();
+
+      ContainerBuilderExtensions.Register<ICoinsWidgetViewPathResolver, CoinsWidgetViewPathResolver>(container);
+    }
+  }
+}

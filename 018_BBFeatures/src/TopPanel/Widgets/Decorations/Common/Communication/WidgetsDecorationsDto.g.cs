@@ -1,0 +1,13 @@
+namespace BB.Features.TopPanel.Widgets.Decorations.Common.Communication
+{
+    public class WidgetsDecorationsDto
+    {
+        public WidgetDecorationsDto credits;
+
+        public WidgetDecorationsDto coins;
+
+        public WidgetDecorationsDto powerUps;
+
+        public WidgetDecorationsDto boosts;
+    }
+}

@@ -1,0 +1,13 @@
+namespace BB.Features.TopPanel.Widgets.Decorations.Common
+{
+    /// <summary>
+    /// Widgets that can show decorations.
+    /// </summary>
+    public enum WidgetsSupportingDecorations
+    {
+        Coins,
+        Credits,
+        Boosts,
+        Powerups
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.TopPanel.Widgets
+{
+    /// <summary>
+    /// Path of a widget view.
+    /// </summary>
+    public interface IWidgetViewPathResolver
+    {
+        string GetViewPath();
+    }
+}

@@ -1,0 +1,69 @@
+namespace BB.Features.Tutorial.Steps
+{
+    public enum TutorialStepId
+    {
+        /// <summary>
+        /// Negative sentinel, kept apart from NotSpecified at zero.
+        /// </summary>
+        NestedStep = -1,
+
+        NotSpecified = 0,
+
+        BaseTutorial = 11500,
+        AnimatedHand = 11501,
+
+        ObjectiveCompleteRewardsTutorial = 11502,
+        /// <summary>
+        /// Sub-step ids append a digit to the parent id, for example 11502 then 1 gives 115021.
+        /// </summary>
+        ObjectiveCompleteFirstStepTutorial = 115021,
+        ObjectiveCompleteSecondStepTutorial = 115022,
+        ObjectiveCompleteThirdStepTutorial = 115023,
+        ObjectiveCompleteForthStepTutorial = 115024,
+
+        QuestsNewBadge = 11504,
+
+        ChefGoldenPantryTutorial = 14000,
+        ChefShuffleTutorial = 14100,
+        ChefShuffleTooltipTutorial = 14120,
+        ChefLeaderBoardRulesStep = 14200,
+
+        SetProfileFtue = 15000,
+
+        FriendsCenterTutorialWelcome = 15100,
+        FriendsCenterTutorialCompleted = 15101,
+        SearchFriendsTutorialCompleted = 15102,
+        ChatFriendsTutorialCompleted = 15200,
+
+        NfcTutorialCompleted = 15300,
+        NfcMapTutorialStep = 15301,
+        NfcExistingUserTutorialCompleted = 15302,
+        NfcJoinTutorialCompleted = 15303,
+
+        /// <summary>
+        /// Values are grouped by feature in blocks, so a new id should go inside the block of its
+        /// feature.
+        /// </summary>
+        FtueCatalinaRoomTutorialStarted = 16000,
+        FtueCatalinaRoomTutorialFinished = 16010,
+        FtueLobbyWelcome = 16100,
+        FtueLobbyDailyBonus = 16103,
+        FtueLobbyPowerupWidget = 16106,
+        FtueBcsChooseCardsStep = 16202,
+        FtueBcsRoundAboutToStartStep = 16203,
+        FtueBcsProcessCardsBoughtStep = 16204,
+        FtuePowerupWidgetSun = 16250,
+        FtuePowerupWidgetFinger = 16251,
+        FtueStorePowerupTutorial = 16252,
+        FtueStorePowerupTriggerLevelCompleted = 16253,
+        FtueStorePowerupTriggerSingleDaubCompleted = 16254,
+        FtueStorePowerupTriggerDoubleDaubCompleted = 16255,
+        FtueExpiredDaubAlertTooltip = 16260,
+
+        TeamsFeatureUnlocked = 17000,
+        CreatedTeamTutorialCompleted = 17100,
+
+        BonusTabUnlockedTooltip = 18000,
+        SeasonalTabUnlockedTooltip = 18001,
+    }
+}

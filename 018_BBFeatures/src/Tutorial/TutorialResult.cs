@@ -1,0 +1,15 @@
+namespace BB.Features.Tutorial
+{
+    /// <summary>
+    /// Overall outcome of a tutorial run.
+    /// </summary>
+    public enum TutorialResult
+    {
+        #region Public Constants
+
+        NotAvailable,
+        Completed
+
+        #endregion
+    }
+}

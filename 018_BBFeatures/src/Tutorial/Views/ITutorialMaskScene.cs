@@ -1,0 +1,10 @@
+using BB.Assets;
+using Monosyne.Scene.V3;
+
+namespace BB.Features.Tutorial.Views
+{
+    public interface ITutorialMaskScene : IContentView
+    {
+        MaskTextureNode Mask { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BB.Features.User.Avatar.Models
+{
+    public enum UserAvatarType
+    {
+        /// <summary>
+        /// Stub is the default value, 0.
+        /// </summary>
+        Stub,
+        Embedded,
+        Url,
+        Facebook,
+    }
+}

@@ -1,0 +1,12 @@
+namespace BB.Features.User.Models
+{
+    public enum Privacy
+    {
+        /// <summary>
+        /// Starts at 1, so default(Privacy), which is 0, is not a named member.
+        /// </summary>
+        JustMe = 1,
+        Friends = 2,
+        Public = 3
+    }
+}

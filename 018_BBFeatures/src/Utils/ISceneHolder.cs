@@ -1,0 +1,62 @@
+using System;
+
+namespace BB.Features.Utils
+{
+    /// <summary>
+    /// Tracks the current scene and which feature scenes are open, and raises events when either
+    /// changes.
+    /// </summary>
+    public interface ISceneHolder
+    {
+        event Action<SceneType> SceneChanged;
+
+        string RefId { get; set; }
+
+        SceneType Scene { get; set; }
+
+        event Action<FeatureSceneType> FeatureOpened;
+        event Action<FeatureSceneType> FeatureClosed;
+
+        FeatureSceneType CurrentFeatureScene { get; }
+
+        string SceneString { get; }
+
+        bool IsCityScene { get; }
+
+        bool CheckIfOpened(FeatureSceneType featureSceneType);
+
+        /// <summary>
+        /// SetFeatureOpened and SetFeatureClosed are expected to be called in pairs for the same
+        /// feature scene type.
+        /// </summary>
+        void SetFeatureOpened(FeatureSceneType featureSceneType);
+
+        void SetFeatureClosed(FeatureSceneType featureSceneType);
+
+        /// <summary>
+        /// Disposing the returned handle ends the opened state begun by this call.
+        /// </summary>
+        IDisposable OpenFeature(FeatureSceneType featureSceneType);
+    }
+
+    public enum SceneType
+    {
+        Default,
+        BingoMap,
+        SlotsMap,
+        BingoView,
+        SlotsView,
+        Rotelle,
+        Islands,
+        LoadingScreen,
+        StandaloneLobby,
+        StandaloneRound,
+        StandaloneRoundSummary
+    }
+
+    public enum SearchMode
+    {
+        List,
+        Search
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace BB.Features.Utils.Showing.Views
+{
+    public interface IHidablePopup
+    {
+        Task HideAsync();
+    }
+}

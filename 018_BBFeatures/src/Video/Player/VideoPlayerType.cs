@@ -1,0 +1,8 @@
+namespace BB.Features.Video.Player
+{
+    public enum VideoPlayerType
+    {
+        Bink,
+        Hls
+    }
+}

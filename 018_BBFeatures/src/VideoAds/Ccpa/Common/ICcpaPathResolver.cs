@@ -1,0 +1,9 @@
+namespace BB.Features.VideoAds.Ccpa.Common
+{
+    internal interface ICcpaPathResolver
+    {
+        string GetCcpaPrivacyPolicyAcceptancePopupPath();
+        string GetCcpaPrivacyPolicyAcceptancePopupContentViewPath();
+        string GetCcpaRefuseConfirmationPopupPath();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BB.Features.VideoAds.Rewarding
+{
+    public interface IVideoAdsRewardingRecoveryEventDispatcher
+    {
+        /// <summary>
+        /// Raised when historical rewarding messages need to be processed again.
+        /// </summary>
+        event Action HistoricalMessagesProcessingRequired;
+    }
+}

@@ -1,0 +1,8 @@
+namespace BB.Features.Views
+{
+    public enum AnimationAxis
+    {
+        Vertical,
+        Horizontal
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Views
+{
+    public enum AnimationDirection
+    {
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,11 @@
+namespace BB.Features.Views
+{
+    /// <summary>
+    /// The values start at 1, so default(AppearanceEffect), which is 0, is not a defined member.
+    /// </summary>
+    public enum AppearanceEffect
+    {
+        Animated = 1,
+        Static = 2
+    }
+}

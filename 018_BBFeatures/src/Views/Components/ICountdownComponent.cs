@@ -1,0 +1,11 @@
+using Monosyne;
+
+using BB.Features.Utils;
+
+namespace BB.Features.Views.Components
+{
+    public interface ICountdownComponent : ICountdownView
+    {
+        IFramePulse FramePulse { get; }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.UI;
+using Monosyne;
+using Monosyne.Events;
+using Monosyne.Input;
+using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
+using Point = Monosyne.Point;
+
+namespace BB.Features.Views.Components
+{
+    /// <summary>
+    /// Tooltip that switches named states on show and hide; a null predicate means the default
+    /// behaviour.
+    /// </summary>
+    public class TooltipComponent : TooltipComponentBase
+    {
+        private readonly Func<Point, bool> _isTouchAllowedFunc;
+        private readonly Func<Point, bool> _isWheelAllowedFunc;
+        private readonly Func<AbstractPointerEvent, bool> _isInPointFunc;
+        private readonly string _showState;
+        protected readonly string HideStateName;
+        protected readonly IControlComponentHolder TooltipStates;
+
+        public TooltipComponent(
+            InputManager inputManager,
+            ContainerNode tooltipContainerNode,
+            IControlComponentHolder tooltipStates,
+            Func<Point, bool> isTouchAllowedFunc = null,
+            Func<Point, bool> isWheelAllowedFunc = null,
+            Func<AbstractPointerEvent, bool> isInPointFunc = null,
+            bool shouldAcceptTouchOnHide = false,
+            string showState = "show",
+            string hideState = "default",
+            bool allowMoveEvent = false)
+            : base(inputManager, tooltipContainerNode, shouldAcceptTouchOnHide, allowMoveEvent)
+        {
+            TooltipStates = tooltipStates;
+            _isTouchAllowedFunc = isTouchAllowedFunc;
+            _isWheelAllowedFunc = isWheelAllowedFunc;
+            _isInPointFunc = isInPointFunc;
+            _showState = showState;
+            HideStateName = hideState;
+            // Lets any child raise "hideRequested" to close the tooltip.
+            tooltipContainerNode.AddEventHandler("hideRequested", _ => Hide());
+        }
+
+        protected override void OnShown()
+        {
+            TooltipStates.ToState(_showState);
+        }
+
+        protected override void OnHidden()
+        {
+            TooltipStates.ToState(HideStateName);
+        }
+
+        protected override bool IsTouchAllowed(Point touchPoint)
+        {
+            // With no predicate, every touch is examined.
+            return _isTouchAllowedFunc == null || _isTouchAllowedFunc(touchPoint);
+        }
+
+        protected override bool IsInPoint(AbstractPointerEvent pointerEvent)
+        {
+            if (_isInPointFunc != null)
+            {
+                return _isInPointFunc(pointerEvent);
+            }
+            return base.IsInPoint(pointerEvent);
+        }
+
+        protected override bool IsWheelAllowed(Point touchPoint)
+        {
+            return _isWheelAllowedFunc == null || _isWheelAllowedFunc(touchPoint);
+        }
+    }
+}

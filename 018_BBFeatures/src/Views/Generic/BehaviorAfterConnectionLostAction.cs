@@ -1,0 +1,14 @@
+using Monosyne;
+using Monosyne.Scene.V3.Behaviours;
+
+using BB.Localizations;
+
+namespace BB.Features.Views.Generic
+{
+    public enum BehaviorAfterConnectionLostAction
+    {
+        None,
+        Reconnect,
+        Support
+    }
+}

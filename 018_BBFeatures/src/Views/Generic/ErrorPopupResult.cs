@@ -1,0 +1,11 @@
+using Monosyne;
+
+namespace BB.Features.Views.Generic
+{
+    public enum ErrorPopupResult
+    {
+        Close,
+
+        Support
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+using Monosyne.Behaviours;
+
+using BB.Assets;
+using BB.Common;
+using BB.Features.Enums;
+using BB.Localizations;
+
+namespace BB.Features.Views.Generic
+{
+    public interface IFrameTitleView : IContentView
+    {
+        string Title { set; }
+
+        TitleFontType Type { get; }
+
+        bool IsSupported(string text);
+    }
+
+    /// <summary>
+    /// Creates a title view for the given text.
+    /// </summary>
+    public interface IFrameTitleViewFactory
+    {
+        IFrameTitleView Create(string text);
+    }
+
+    public enum TitleFontType
+    {
+        Bitmap,
+        Ttf
+    }
+}

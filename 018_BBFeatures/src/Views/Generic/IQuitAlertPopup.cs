@@ -1,0 +1,18 @@
+using Monosyne;
+using Monosyne.Scene.V3.Behaviours;
+
+using BB.Assets;
+
+namespace BB.Features.Views.Generic
+{
+    public interface IQuitAlertPopup : IContentViewWithResult<QuitAlertResult>
+    {
+        string Message { get; set; }
+    }
+
+    public enum QuitAlertResult
+    {
+        Quit,
+        Resume
+    }
+}

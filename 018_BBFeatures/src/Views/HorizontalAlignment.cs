@@ -1,0 +1,10 @@
+namespace BB.Features.Views
+{
+    public enum HorizontalAlignment
+    {
+        None,
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace BB.Features.Views
+{
+    public enum VerticalAlignment
+    {
+        None,
+        Top,
+        Center,
+        Bottom
+    }
+}

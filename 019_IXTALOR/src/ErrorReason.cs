@@ -1,0 +1,9 @@
+namespace IXTALOR {
+    /// <summary>
+    /// Reasons passed to IConnectionObserver.ErrorOccurred.
+    /// </summary>
+    public enum ErrorReason {
+        SenderTerminated,
+        ProtocolErrorOccurred
+    }
+}

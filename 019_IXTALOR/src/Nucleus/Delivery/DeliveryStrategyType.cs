@@ -1,0 +1,10 @@
+namespace IXTALOR.Nucleus.Delivery {
+    /// <summary>
+    /// Selects the acknowledgement strategy created by the factory.
+    /// </summary>
+    public enum DeliveryStrategyType {
+        Auto,
+        Individual,
+        Multiple
+    }
+}

@@ -1,0 +1,13 @@
+namespace IXTALOR {
+    /// <summary>
+    /// Why a reconnect failed.
+    /// </summary>
+    public enum ReconnectErrorReason {
+        Unknown,
+        SessionError,
+        NoNetworkConnection,
+        NotResumed,
+        Canceled,
+        Disposed
+    }
+}

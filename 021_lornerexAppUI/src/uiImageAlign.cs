@@ -1,0 +1,12 @@
+namespace lornerex.App.UI;
+
+
+/// <summary>
+/// Image placement along an axis.
+/// </summary>
+public enum uiImageAlign
+{
+    Start,
+    Center,
+    End
+}

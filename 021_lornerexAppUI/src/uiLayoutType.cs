@@ -1,0 +1,19 @@
+namespace lornerex.App.UI;
+
+
+
+
+
+
+/// <summary>
+/// How a container places its children.
+/// </summary>
+public enum uiLayoutType
+{
+    Margin,
+    Dock,
+    Flow,
+    Grid,
+    Tile,
+    Absolute,
+}

@@ -1,0 +1,13 @@
+namespace lornerex.App.UI;
+
+
+/// <summary>
+/// How a control's size is determined.
+/// </summary>
+public enum uiSizeMode
+{
+    Constant,
+    Content,
+    Fit,
+    ContentOrFit,
+}

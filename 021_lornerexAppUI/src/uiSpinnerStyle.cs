@@ -1,0 +1,7 @@
+namespace lornerex.App.UI;
+
+
+/// <summary>
+/// Animation style of a busy indicator.
+/// </summary>
+public enum uiSpinnerStyle { Dots, Ring, Pulse }

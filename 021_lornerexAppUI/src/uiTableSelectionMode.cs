@@ -1,0 +1,12 @@
+namespace lornerex.App.UI;
+
+
+/// <summary>
+/// How many table rows can be selected at once.
+/// </summary>
+public enum uiTableSelectionMode
+{
+    Single,
+    Multi,
+    None,
+}

@@ -1,0 +1,12 @@
+namespace lornerex.App.UI;
+
+
+/// <summary>
+/// Horizontal text placement.
+/// </summary>
+public enum uiTextAlign
+{
+    Start,
+    Center,
+    End,
+}

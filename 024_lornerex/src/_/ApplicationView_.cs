@@ -1,0 +1,482 @@
+using System;
+using System.Linq;
+using 쯒;
+using 쯚;
+using lornerex.App;
+using lornerex.App.Localization;
+using lornerex.App.Reporter;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+using SkiaSharp;
+
+namespace 쯚
+{
+    partial class 쯅 : 쯒.쮻
+    {
+        public override void 쯒(uiObject c)
+        {
+            this.쮜().쯚(쮣, this.쯒, global::쯒.쯟.쯬);
+            this.bfr = this.쮜().쯚(쯎, this.쯚, global::쯒.쯟.쯣);
+            this.쮜().쯚(bed, this.쮲, global::쯒.쯟.쮲);
+            this.쮜().쯣();
+            this.bft = this.쮜().쯚(쯀, this.쮝, global::쯒.쯟.쯶);
+            this.bfs = this.쮜().쯚(쮻, this.쮜, global::쯒.쯟.쮝);
+            this.쮜().쯣();
+            this.bey = this.쮜().쯚(쮓, this.쯪, null);
+            this.bfc = this.쮜().쯚(쮑, this.쯦, null);
+            this.bfd = this.쮜().쯚(쮡, this.쯬, null);
+            this.bev = this.쮜().쯚(쯵, this.쮹, null);
+            this.bew = this.쮜().쯚(쮳, this.쮩, null);
+            this.bex = this.쮜().쯚(쮈, this.쯣, global::쯒.쯟.쯸);
+            this.bez = this.쮜().쯚(쯽, this.쮢, null);
+            this.bfa = this.쮜().쯚(쯾, this.쯛, null);
+            this.bfb = this.쮜().쯚(쮤, this.찀, global::쯒.쯟.쯸);
+            this.찀();
+        }
+
+        void 쯚(uiButton c)
+        {
+            if (this.bfh == null) return;
+            DateTime? date_time_begin = null;
+            DateTime? date_time_end = null;
+            // A time range is passed only when both ends of the timeline selection are set.
+            // Otherwise the whole data set is used.
+            if (bee.SelectionTimeBegin != DateTime.MinValue && bee.SelectionTimeEnd != DateTime.MinValue)
+            {
+                date_time_begin = bee.SelectionTimeBegin;
+                date_time_end = bee.SelectionTimeEnd;
+            }
+            this.쮜()?.쯒(this.bfh, this.bfo, date_time_begin, date_time_end);
+        }
+
+        void 쮉(uiButton c)
+        {
+            if (this.bfh == null) return;
+            DateTime? date_time_begin = null;
+            DateTime? date_time_end = null;
+            if (bee.SelectionTimeBegin != DateTime.MinValue && bee.SelectionTimeEnd != DateTime.MinValue)
+            {
+                date_time_begin = bee.SelectionTimeBegin;
+                date_time_end = bee.SelectionTimeEnd;
+            }
+            this.쮜()?.쯚(this.bfh, this.bfo, date_time_begin, date_time_end);
+        }
+
+        void 쯒(uiTabs c)
+        {
+            this.찀();
+        }
+
+
+        /// <summary>
+        /// The state must be cleared before the toolbar is refreshed, because the visibility rules
+        /// read these fields.
+        /// </summary>
+        public void 쮹()
+        {
+            // Reset current loadfile state
+            this.bfi = true;
+            this.bfj = null;
+            this.bfh = null;
+            this.bfm = null;
+
+            // Reset user interface before loading file
+            base.쯒(쯟.GetText(null));
+            this.찀();
+        }
+
+        void 찀()
+        {
+            // The flag is set by the reset below and marks that no file is currently loaded. Every
+            // load-dependent button is hidden while it is true.
+            var load_failed = this.bfi;
+
+            // Start/cancel loading.
+            if (this.bfr != null)
+                this.bfr.IsVisible = load_failed == false;
+            if (this.bft != null)
+                this.bft.IsVisible = load_failed == true;
+
+            // Export report.
+            if (this.bfs != null)
+                this.bfs.IsVisible = load_failed == false || this.bfj != null;
+
+            // Message/Violation navigation.
+            var message_visble = this.beo.SelectedPage == this.ber && load_failed == false;
+            if (this.bev != null) this.bev.IsVisible = message_visble;
+            if (this.bew != null) this.bew.IsVisible = message_visble;
+            if (this.bex != null) this.bex.IsVisible = message_visble;
+            if (this.bez != null) this.bez.IsVisible = message_visble;
+
+            // Activities navigation.
+            var activities_visble = this.beo.SelectedPage == this.bes && load_failed == false;
+            if (this.bfa != null) this.bfa.IsVisible = activities_visble;
+            if (this.bfb != null) this.bfb.IsVisible = activities_visble;
+
+            // Overview navigation.
+            if (this.bey != null) this.bey.IsVisible = this.beo.SelectedPage == this.bep && load_failed == false;
+
+            // Preferences navigation.
+            var show_preferences = this.beo.SelectedPage == this.beu;
+            if (this.bfc != null) this.bfc.IsVisible = show_preferences;
+            if (this.bfd != null) this.bfd.IsVisible = show_preferences;
+        }
+
+        (DateTime, DateTime)? 쯣()
+        {
+            if (this.bee.SelectionTimeBegin != DateTime.MinValue && this.bee.SelectionTimeEnd != DateTime.MinValue)
+            {
+                return (this.bee.SelectionTimeBegin, this.bee.SelectionTimeEnd);
+            }
+            return null;
+        }
+
+        public override void Animate(uiAnimationContext ac)
+        {
+            base.Animate(ac);
+
+            if (this.bew == null)
+            {
+                return;
+            }
+
+            // Buttons are re-enabled on each animation frame so they follow the grid selection.
+            // The null check on the first button covers the next one, since both are created
+            // together in the setup.
+            var enable = this.bei.SelectedRow != null;
+            this.bew.IsEnabled = enable;
+            this.bex.IsEnabled = enable;
+            if (this.bez != null)
+            {
+                this.bez.IsEnabled = enable;
+            }
+        }
+
+        void 쯒(object sender, GetCellToolTipEventArgs c)
+        {
+            if (c.Row == null || c.Column == null)
+            {
+                return;
+            }
+
+            var value = c.Column.GetValue(c.Row.Data);
+
+            if (c.Column.Name == a.nj.쮝쯔() && value is MessageState message_state)
+            {
+                // Tooltip for State.
+                c.ToolTip = 쯒(message_state);
+            }
+            else if (c.Column.Name == a.nj.쯶쯚() && value is not null && value is MessageSeverity message_severity && message_severity != MessageSeverity.Info)
+            {
+                // Tooltip for Severity.
+                c.ToolTip = 쯒(message_severity);
+            }
+            else if (c.Column.Name == a.nj.쯶쯶() && value is string value_text)
+            {
+                // Tooltip for Document.
+                c.ToolTip = value_text;
+            }
+        }
+
+        void 쯒(object sender, GetCellValueEventArgs c)
+        {
+            if (c.Column?.Name == a.nj.쯶쯶())
+            {
+                var value_text = c.Value as string;
+                // The icon depends only on whether the text equals one fixed localized value.
+                // Non-string values are left alone.
+                if (value_text != null)
+                    c.Value = value_text == bec.GetText() ?
+                        global::쯒.쯟.쮗.Bitmap :
+                        global::쯒.쯟.쮺.Bitmap;
+            }
+
+            if (c.Value is MessageState message_state)
+            {
+                // State
+                if (c.Column?.Name == a.nj.쮝쯔())
+                {
+                    // A null row means a header or tooltip context, so text is returned instead of
+                    // an icon.
+                    c.Value = c.Row != null ?
+                        (message_state == MessageState.Valid ?
+                            global::쯒.쯟.쯑.Bitmap :
+                            global::쯒.쯟.쯰.Bitmap) :
+                        쯒(message_state);
+                }
+            }
+
+            if (c.Value is MessageSeverity message_severity)
+            {
+                // Severity
+                if (c.Column?.Name == a.nj.쯶쯚())
+                {
+                    c.Value = c.Row == null ?
+                        쯒(message_severity)
+                        : message_severity switch
+                        {
+                            MessageSeverity.Debug => global::쯒.쯟.쮺.Bitmap,
+                            MessageSeverity.Warn => global::쯒.쯟.쯏.Bitmap,
+                            MessageSeverity.Danger => global::쯒.쯟.쮗.Bitmap,
+                            MessageSeverity.Fatal => global::쯒.쯟.쯞.Bitmap,
+                            _ => a.nj.쮲(),
+                        };
+                }
+            }
+
+            if (c.Value is DateTime date_time)
+            {
+                // DateTime
+                c.Value = date_time == DateTime.MinValue ?
+                    a.nj.쮉쮉() :
+                    date_time.ToLocalTime().ToString(a.nj.쮉쯪());
+            }
+
+            if (c.Value is TimeSpan time_span)
+            {
+                // TimeSpan
+                c.Value = time_span <= TimeSpan.Zero && c.Column?.Name == a.nj.쯶쮨() ?
+                    a.nj.쮲() :
+                    time_span.ToSmartString(true, 72, false);
+            }
+
+            if (c.Value is DriverDocumentType type)
+            {
+                // Document type
+                if (c.Column?.Name == a.nj.쮝쯃())
+                {
+                    c.Value = global::쯒.쯑.쯒(type);
+                }
+            }
+
+            if (c.Value is MessageClass message_class)
+            {
+                // Message class
+                if (c.Column?.Name == a.nj.쯶쮩())
+                {
+                    c.Value = 쯒(message_class);
+                }
+            }
+        }
+
+        internal static string 쯒(MessageClass message_class) => lornerex.NorvaBex.API.Localization.locMessageClasses.GetText(message_class);
+
+        DriverDataSource 쮲()
+        {
+            var sources = this.bfo?.DriverData?.Sources;
+            if (sources == null)
+            {
+                return null;
+            }
+            // Prefers a file source that has a model. Otherwise it takes the first source, and
+            // returns null when there are no sources.
+            return sources.FirstOrDefault(s => s.Source.SourceType == DriverDataSourceType.File && s.Source.SourceModel != null) ?? sources.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Returns the length of the overlap of [a_dt, a_dt2] and [b_dt, b_dt2]. For example,
+        /// 08:00–12:00 and 10:00–14:00 give 2 h. Disjoint or touching spans give TimeSpan.Zero,
+        /// never a negative value.
+        /// </summary>
+        static TimeSpan 쯒(DateTime a_dt, DateTime a_dt2, DateTime b_dt, DateTime b_dt2)
+        {
+            if (a_dt < b_dt) {
+                a_dt = b_dt;
+            }
+            if (a_dt2 > b_dt2)
+            {
+                a_dt2 = b_dt2;
+            }
+            if (!(a_dt2 > a_dt))
+            {
+                return TimeSpan.Zero;
+            }
+            return a_dt2 - a_dt;
+        }
+
+        static string 쯒(DriverDataSource driver_data_source)
+        {
+            if (driver_data_source.Source.SourceType == DriverDataSourceType.Internal && driver_data_source.Source.SourceName == a.nj.쯶쮺())
+            {
+                return 쯲.GetText();
+            }
+            return driver_data_source.Identity ?? a.nj.쮲();
+        }
+
+        (DriverActivities activities, DriverRegulationEvaluation regulation_evaluation, string text) 쮝()
+        {
+            // Walks up from the selected tree node. The nearest driver-data-source or
+            // regulation-result ancestor decides which activities feed the statistics. Without a
+            // match, the default source is used.
+            for (var anchor_object = this.bee.SelectedNode; anchor_object != null; anchor_object = anchor_object.Parent)
+            {
+                if (anchor_object is global::쯒.쮳.쯦 anchor_object_driver_data_source)
+                {
+                    return (anchor_object_driver_data_source.쯒().ActivitiesInternal, null, 쯒(anchor_object_driver_data_source.쯒()));
+                }
+                if (anchor_object is global::쯒.쮳.쮮 anchor_object_driver_regulation_result)
+                {
+                    return (anchor_object_driver_regulation_result.쯒().ActivitiesInternal, anchor_object_driver_regulation_result.쯒(), global::쯒.쯣.쯬().쯒(anchor_object_driver_regulation_result.쯒().Regulation));
+                }
+            }
+            var driver_data_source = this.쮲();
+            return (driver_data_source?.ActivitiesInternal, null, driver_data_source != null ? 쯒(driver_data_source) : a.nj.쮲());
+        }
+
+        void 쯶()
+        {
+            this.bet.Clear();
+
+            DateTime current_date_time_begin = this.bee.SelectionTimeBegin;
+            DateTime current_date_time_end = this.bee.SelectionTimeEnd;
+            // An unset begin, or an end at or before begin, counts as no selection. Only a
+            // placeholder section is shown and every statistic is skipped.
+            if (current_date_time_begin == DateTime.MinValue || current_date_time_end <= current_date_time_begin)
+            {
+                global::쯒.쯨.쯒(this.bet, 쯿.GetText(), null, false);
+                return;
+            }
+
+
+            #region Timeline Selection.
+            // Compute converted date times.
+            var time_zone_info = this.bee.TimeZone;
+            var date_time_begin = current_date_time_begin;
+            var date_time_end = current_date_time_end;
+            // The selection is held as UTC with an unspecified kind. SpecifyKind marks it as UTC
+            // so the conversion to the timeline's zone is only used for the displayed begin and
+            // end. All filtering below uses the unconverted values.
+            var converted_date_time_begin = TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(current_date_time_begin, DateTimeKind.Utc), time_zone_info);
+            var converted_date_time_end = TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(current_date_time_end, DateTimeKind.Utc), time_zone_info);
+
+            // Selection timespan.
+            var (driver_activities, driver_regulation_evaluation, text_anchor) = this.쮝();
+            var text = 쯧.GetText();
+            var display_name = this.bfo?.PersonalInformation?.FullName?.ToString();
+            if (!string.IsNullOrEmpty(display_name))
+            {
+                text += a.nj.쯶쯰() + display_name;
+            }
+            if (!string.IsNullOrEmpty(text_anchor))
+            {
+                text += a.nj.쯶쯰() + text_anchor;
+            }
+            global::쯒.쯨.쯒(this.bet, text);
+            var record_list = global::쯒.쯨.쮉(this.bet);
+            global::쯒.쯨.쯒(record_list, 쮖.GetText(), converted_date_time_begin.ToString(a.nj.쮉쯪()), null);
+            global::쯒.쯨.쯒(record_list, 쮪.GetText(), converted_date_time_end.ToString(a.nj.쮉쯪()), null);
+            // The duration comes from the raw values, so it does not depend on the display zone.
+            global::쯒.쯨.쯒(record_list, bdo.GetText(), (current_date_time_end - current_date_time_begin).ToSmartString(true, 72, false), null);
+            #endregion
+
+            #region Activities and Modes.
+            var activity_list = this.쯒(driver_activities, driver_regulation_evaluation, date_time_begin, date_time_end);
+            if (activity_list.Count > 0)
+            {
+                global::쯒.쯨.쯒(this.bet, 쮏.GetText());
+                var record_list_activities = global::쯒.쯨.쮉(this.bet);
+                foreach (var activity_info in activity_list)
+                {
+                    global::쯒.쯨.쯒(record_list_activities, activity_info.Item1, activity_info.Item2.ToSmartString(true, 72, false), activity_info.Item3);
+                }
+            }
+            #endregion
+
+            #region Nations.
+            var driver_data_source = this.쮲();
+            if (driver_data_source == null)
+            {
+                return;
+            }
+
+            // Summed time per nation over the selection; nations with zero time are dropped and
+            // the rest are listed longest first.
+            var nation_list = driver_data_source.NationsAndRegionsInternal.Sum((MediumTime)date_time_begin, (MediumTime)date_time_end).Where(k => k.Value > TimeSpan.Zero).OrderByDescending(k => k.Value).ToList();
+            if (nation_list.Count > 0)
+            {
+                global::쯒.쯨.쯒(this.bet, 쯖.GetText());
+                var record_list_nations = global::쯒.쯨.쮉(this.bet);
+                foreach (var nation_n_timespan_pair in nation_list)
+                {
+                    global::쯒.쯨.쯒(record_list_nations, nation_n_timespan_pair.Key.ToAlpha2Code(), nation_n_timespan_pair.Value.ToSmartString(true, 72, false), null);
+                }
+            }
+            #endregion
+
+            #region Vehicle Odometer.
+            long distance_traveled = 0;
+            bool valid_odometer_interval = false;
+            foreach (var vehicle in driver_data_source.Vehicles)
+            {
+                // Start at the extremes so the first odometer reading inside the span becomes both
+                // minimum and maximum. If no reading falls in the span, begin stays uint.MaxValue
+                // and end stays 0, so the check below skips the vehicle.
+                uint odometer_begin = uint.MaxValue;
+                uint odometer_end = uint.MinValue;
+                foreach (var odometer_time_n_value_pair in vehicle.OdometerValuesInternal.Dictionary)
+                {
+                    var odometer_time = (DateTime)odometer_time_n_value_pair.Key;
+                    if (odometer_time < date_time_begin || odometer_time > date_time_end)
+                        continue;
+                    var odometer_value = odometer_time_n_value_pair.Value;
+                    if (odometer_value < odometer_begin)
+                        odometer_begin = odometer_value;
+                    if (odometer_value > odometer_end)
+                        odometer_end = odometer_value;
+                }
+                // A vehicle needs at least two different readings in the span to add distance. For
+                // example, readings 120400 and 120650 add 250. A single reading or equal readings
+                // add nothing.
+                if (odometer_end > odometer_begin)
+                {
+                    // The sum is a long across all vehicles, so adding many uint differences
+                    // cannot overflow. Each difference is non-negative because end > begin.
+                    distance_traveled += odometer_end - odometer_begin;
+                    valid_odometer_interval = true;
+                }
+            }
+            if (valid_odometer_interval)
+            {
+                global::쯒.쯨.쯒(this.bet, 쯈.GetText());
+                var record_list_vehicles = global::쯒.쯨.쮉(this.bet);
+                global::쯒.쯨.쯒(record_list_vehicles, 쮠.GetText(), $"{distance_traveled}{a.nj.쮝쮥()}", null);
+            }
+            #endregion
+        }
+
+        void 쯪(object sender, RowClickEventArgs c)
+        {
+            if (c.Data is Message message)
+            {
+                // The index into the message list drives the previous and next enablement. IndexOf
+                // gives -1 for a message not in the list, which disables "previous".
+                this.bfg = this.bff.IndexOf(message);
+                this.쯒(message);
+            }
+        }
+
+        void 쯒(Message message)
+        {
+            this.bfv = message;
+            this.쮯();
+
+            if (this.bfc != null)
+            {
+                this.bfc.IsEnabled = this.bfg > 0;
+            }
+            if (this.bfd != null)
+            {
+                // "Next" is disabled on the last message, and also when the list is empty.
+                this.bfd.IsEnabled = this.bfg < this.bff.Count - 1;
+            }
+
+            // Messages without both timestamps leave the timeline untouched.
+            if (message.TimeBegin != DateTime.MinValue && message.TimeEnd != DateTime.MinValue)
+            {
+                // The selection is set instantly, while the visible interval is animated.
+                this.bee.SetSelection(message.TimeBegin, message.TimeEnd, 0f);
+                this.bee.SetInterval(message.TimeBegin, message.TimeEnd, 20f);
+            }
+        }
+    }
+}

@@ -1,0 +1,640 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.Reports;
+
+namespace 쯒 {
+	internal class 쯅: uiObject {
+		public uiObject MenuPanel { get; private set; }
+		public uiObject ActionPanel { get; private set; }
+		public uiObject ContentPanel { get; private set; }
+		public uiObject HeaderPanel { get; private set; }
+		private static readonly bbLoc titleDefault = new(a.nj.쯛쮭(), a.nj.쯛쮱(), bbLocalizationPriority.Medium, a.nj.쯛쮕());
+		private static readonly bbLoc menuHome = new(a.nj.쯛쯭(), a.nj.쯛쯃(), bbLocalizationPriority.Medium, a.nj.쯛쯝());
+		private static readonly bbLoc menuDrivers = new(a.nj.쯛쮟(), a.nj.쯛쯡(), bbLocalizationPriority.Medium, a.nj.쯛쯴());
+		private static readonly bbLoc menuVehicles = new(a.nj.쯛쮞(), a.nj.쯛쮴(), bbLocalizationPriority.Medium, a.nj.쯛쯁());
+		private static readonly bbLoc menuMessages = new(a.nj.쯛쯷(), a.nj.쯛쯜(), bbLocalizationPriority.Medium, a.nj.쯛쯂());
+		private static readonly bbLoc menuAnalytics = new(a.nj.쯛쯺(), a.nj.쯛쮵(), bbLocalizationPriority.Medium, a.nj.쯛쮸());
+		private static readonly bbLoc menuSettings = new(a.nj.쯛쮾(), a.nj.쯛쮔(), bbLocalizationPriority.Medium, a.nj.쯛쯆());
+		private static readonly SkiaSharp.SKColor defaultTextColor = SkiaSharp.SKColors.White;
+		private static readonly SkiaSharp.SKColor headerBackColor = SkiaSharp.SKColors.White;
+		private static readonly SkiaSharp.SKColor backgroundColor = SkiaSharp.SKColor.Parse(a.nj.쯛쯇());
+		private static readonly SkiaSharp.SKColor licenseWarningColor = SkiaSharp.SKColor.Parse(a.nj.쯛쯢());
+		private uiText titleText;
+		private uiButton backButton;
+		private const int SlowRefreshSeconds = 10;
+		private const int FastRefreshSeconds = 1;
+		private bool busy;
+		private DateTime fastRefreshUntil = DateTime.MinValue;
+		private DateTime lastRefresh = DateTime.MinValue;
+		private bool refreshing;
+		private 쮻 currentPage;
+		private DateTime lastStatusTime = DateTime.MinValue;
+		private Stack<쮻> history = new();
+		private uiButton licenseButton;
+		private global::쯚.쯕 homePage = new(null, null);
+		private global::쯚.쮓 vehiclesPage = new(null, null);
+		private global::쯚.쯽 driversPage = new(null, null);
+		private global::쯚.쯍 settingsPage = new(null, null);
+		private global::쯚.쮽 auxiliaryPage = new(null, null);
+		private global::쯚.쮊 secondAuxiliaryPage = new(null, null);
+		private global::쯚.쯨 extraPage = new(null, null);
+		private global::쯚.쮚 messagesPage = new(null, null);
+		private global::쯚.쯌 analyticsPage = new(null, null);
+		private global::쯚.쯉 extraRootPage = new(null, null);
+		private global::쯚.쯥 activityPage = new(null, null);
+		private global::쯚.쮰 driverActivityPage = new(null, null);
+		private global::쯚.쮡 fileListPage = new(null, null);
+		private global::쯚.쮑 downloadFilePage = new(null, null);
+		private global::쯚.쯯 secondFileListPage = new(null, null);
+		private global::쯚.쮤 singleItemPage = new(null, null);
+		private global::쯚.쯿 licensePage = new(null, null);
+
+		public 쯅(string c = null, uiStyle g = null): base(c, g) {
+			BuildLayout();
+		}
+
+		public override void Initialize() {
+			base.Initialize();
+			var path = System.IO.Path.Combine(lornerex.App.bbApp.AppInfo.DataPath, a.nj.쯛쯋());
+			var tempPath = System.IO.Path.Combine(lornerex.App.bbApp.AppInfo.DataPath, a.nj.쯛쯋(), a.nj.쯚쮔());
+			lornerex.NorvaBex.Core.Services.bbgServices.Current.Start(path, tempPath);
+			쯒(homePage, false, false);
+		}
+
+
+		private void BuildLayout() {
+			Setup.Layout_Margin_Stretch().ColorBackground(backgroundColor);
+			Add<uiObject>(BuildSidebar);
+			HeaderPanel = Add<uiObject>(BuildHeader);
+			ContentPanel = Add<uiObject>(c => c.Setup.Layout_Dock_Fill().Size_Fit().ColorBackground(backgroundColor));
+			AddMenuButton(menuHome, OnHomeClick, 쯟.쮜);
+			AddMenuButton(menuDrivers, OnDriversClick, 쯟.쯛);
+			AddMenuButton(menuVehicles, OnVehiclesClick, 쯟.찀);
+			AddMenuButton(menuMessages, OnMessagesClick, 쯟.쮹);
+			AddMenuButton(menuAnalytics, OnAnalyticsClick, 쯟.쮲);
+			AddMenuButton(menuSettings, OnSettingsClick, 쯟.쮢);
+		}
+
+		public override void Animate(uiAnimationContext ac) {
+			base.Animate(ac);
+			// While busy or inside the window set by 쯒(int), the dashboard is polled every second,
+			// otherwise every ten seconds; the literals repeat FastRefreshSeconds and
+			// SlowRefreshSeconds, so a change to one must be made to both.
+			var sec = busy || DateTime.UtcNow < fastRefreshUntil ? 1 : 10;
+			// Polling starts only once both 쯣.찀() and 쯣.쮹() are non-null, and never overlaps a
+			// request still in flight, since refreshing stays true until LoadDashboardAsync
+			// finishes.
+			if (global::쯒.쯣.찀() != null && global::쯒.쯣.쮹() != null && !refreshing) {
+				TimeSpan ts = DateTime.UtcNow - lastRefresh;
+				if (ts.TotalSeconds >= sec) {
+					// The timestamp is taken before the request is sent, so the interval runs from
+					// start to start and a slow response does not push the next poll later.
+					lastRefresh = DateTime.UtcNow;
+					// The task is not awaited; failures are swallowed inside LoadDashboardAsync,
+					// so nothing reaches the animation loop.
+					LoadDashboardAsync();
+				}
+			}
+			// The busy flag is recomputed only when the status timestamp from 쯣.쮝() moves, not on
+			// every frame.
+			if (lastStatusTime != global::쯒.쯣.쮝()) {
+				lastStatusTime = global::쯒.쯣.쮝();
+				UpdateBusyState();
+			}
+		}
+
+		private void UpdateBusyState() {
+			// With no status loaded, busy keeps its previous value rather than being reset.
+			var status = global::쯒.쯣.쮲()?.Status;
+			if (status != null)
+				busy = status.UpdateInProgress || status.PreparingFiles || status.FilesToLoad > 0 ||
+					  status.DriversToEvaluate > 0 || status.ReportsToBuild > 0;
+		}
+
+		/// <summary>
+		/// With i set, history is cleared and g is ignored; with g set, the outgoing page is pushed
+		/// so it can be returned to; with neither, history is left as it is.
+		/// </summary>
+		public void 쯒(쮻 c, bool g = false, bool i = false) {
+			if (i)
+				history.Clear();
+			else if (g && currentPage != null)
+				history.Push(currentPage);
+			// The outgoing page is told it is leaving only when a different page takes its place,
+			// so reopening the current page does not trigger that call.
+			if (currentPage != null && currentPage != c)
+				currentPage.쮉();
+			currentPage = c;
+			c.쯚(this);
+			// Content and action panels are rebuilt on every navigation, including a reopen of the
+			// same page.
+			ContentPanel.Clear();
+			ContentPanel.Add(c);
+			쯒(c.쯪());
+			ActionPanel.Clear();
+			c.쯒(ActionPanel);
+			// backButton is null during BuildLayout, before the header exists, so this step is
+			// skipped then.
+			if (backButton != null) {
+				// The back button also shows with an empty history on any page other than home,
+				// where GoBack falls back to home.
+				backButton.IsVisible = history.Count > 0 || currentPage != homePage;
+				backButton.Invalidate_Layout();
+			}
+		}
+
+		private async Task LoadDashboardAsync() {
+			try {
+				// Set inside the try so the finally always clears it, even if the request throws.
+				refreshing = true;
+				var response = await global::쯒.쯣.찀().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
+					Token = global::쯒.쯣.쮹()
+				});
+				// A response carries only the sections that changed; each null section keeps the
+				// cached data untouched.
+				var d = response.Dashboard;
+				if (d != null) {
+					bool changed = false;
+					var cd = global::쯒.쯣.쮲();
+					var t = DateTime.UtcNow;
+					// Each section updated gets its own timestamp t, so pages can tell which part
+					// changed since they last looked.
+					if (d.Status != null) {
+						cd.Status = d.Status;
+						global::쯒.쯣.쯚(t);
+						changed = true;
+
+					}
+					// License is stored without setting a timestamp or the changed flag, so a
+					// license-only reply does not raise the overall change notice.
+					if (d.License != null) {
+						cd.License = d.License;
+					}
+					if (d.Company != null) {
+						cd.Company = d.Company;
+						global::쯒.쯣.쮉(t);
+						changed = true;
+					}
+					if (d.Messages != null) {
+						cd.Messages = d.Messages;
+						global::쯒.쯣.쯛(t);
+						changed = true;
+					}
+					if (d.Drivers != null) {
+						cd.Drivers = d.Drivers;
+						global::쯒.쯣.쯪(t);
+						changed = true;
+					}
+					if (d.Vehicles != null) {
+						cd.Vehicles = d.Vehicles;
+						global::쯒.쯣.쮜(t);
+						changed = true;
+					}
+					if (d.RecentReports != null) {
+						cd.RecentReports = d.RecentReports;
+						changed = true;
+					}
+					// The overall timestamp moves only when at least one flagged section arrived.
+					if (changed)
+						global::쯒.쯣.쯒(t);
+				}
+			} catch {
+			} finally {
+				refreshing = false;
+			}
+		}
+
+		/// <summary>
+		/// Fast polling lasts c seconds from now, 30 by default; a later call replaces the deadline
+		/// rather than extending it.
+		/// </summary>
+		public void 쯒(int c = 30) {
+			fastRefreshUntil = DateTime.UtcNow.AddSeconds(c);
+		}
+
+		public void 쮹() {
+			// Clearing lastRefresh makes the next Animate pass poll at once, since the time since
+			// MinValue always exceeds the interval.
+			lastRefresh = DateTime.MinValue;
+		}
+
+		/// <summary>
+		/// The popped page is prepared before it is shown, and is reopened without pushing, so
+		/// going back does not add to history.
+		/// </summary>
+		public void 쮩() {
+			if (history.Count > 0) {
+				var c = history.Pop();
+				c.쯒();
+				쯒(c, false, false);
+			}
+		}
+
+		public void 쯒(string c) {
+			titleText.Setup.Text(c);
+		}
+
+		/// <summary>
+		/// Only the page being shown may change the title; calls from other pages are ignored.
+		/// </summary>
+		public void 쯒(쮻 c) {
+			if (c == currentPage)
+				쯒(c.쯪());
+		}
+
+		public void 쯚(string c) {
+			global::쯒.쯣.쯪(c);
+		}
+
+		private void GoBack() {
+			if (history.Count > 0) {
+				쮩();
+				return;
+			}
+			// With no history, back leads to home and clears history; on home itself it does
+			// nothing.
+			if (currentPage != homePage)
+				쯒(homePage, false, true);
+		}
+
+		/// <summary>
+		/// A right mouse click anywhere in the window acts as back and is not passed on.
+		/// </summary>
+		public override void Click(uiEvent_Click evt, ref bool handled) {
+			if (evt.Source == uiTouchSource.Mouse_Right) {
+				GoBack();
+				handled = true;
+				return;
+			}
+			base.Click(evt, ref handled);
+		}
+
+		private void OnHomeClick(uiButton c) {
+			쯒(homePage, false, true);
+		}
+
+		private void OnDriversClick(uiButton c) {
+			쯒(driversPage, false, true);
+		}
+
+		private void OnVehiclesClick(uiButton c) {
+			쯒(vehiclesPage, false, true);
+		}
+
+		private void OnMessagesClick(uiButton c) {
+			쯒(messagesPage, false, true);
+		}
+
+		private void OnAnalyticsClick(uiButton c) {
+			쯒(analyticsPage, false, true);
+		}
+
+		/// <summary>
+		/// Unlike the other menu targets, this one keeps the existing history.
+		/// </summary>
+		private void OnAuxiliaryClick(uiButton c) {
+			쯒(auxiliaryPage, false, false);
+		}
+
+		private void OnSettingsClick(uiButton c) {
+			쯒(settingsPage, false, true);
+		}
+
+		private void OnSecondAuxiliaryClick(uiButton c) {
+			쯒(secondAuxiliaryPage, false, true);
+		}
+
+		private void BuildSidebar(uiObject c) {
+			c
+				.Setup.Layout_Dock_Left()
+				.Width(a.nj.쯛쯐(), null, null)
+				.ColorBackground(쯨.쮹);
+			c.Fill = new uiFillLinearGradient(쯨.dqf, 쯨.찀, default(uiGradientDirection));
+			c.Add<uiObject>(logo => {
+				logo.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Padding(a.nj.쯚쯘());
+				logo.Add<uiImage>(img => img.Setup.Layout_Dock_Top(uiAlign.Center).Width_Fit().Height(a.nj.찀쮘(), null, null).Bitmap(쯟.쯚).Mode(uiImageSizeMode.Fit));
+			});
+			licenseButton = c.Add<uiButton>(a.nj.쮜쮱(), SetupLicenseButton);
+			// Called here, after licenseButton is assigned, because the method returns early while
+			// the button is null.
+			쮢();
+			c.Add<uiObject>(BuildMenuArea);
+		}
+
+
+		public void 쮢() {
+			if (licenseButton == null)
+				return;
+			licenseButton.Setup.Caption(쮍.쯚());
+			// The warning colour is used when 쯣.zb() is true, otherwise the normal sidebar colour.
+			licenseButton.ColorNormalFore = (global::쯒.쯣.zb() ? licenseWarningColor : 쯨.쮩);
+		}
+
+		private void SetupLicenseButton(uiButton c) {
+			c
+				.Setup.Layout_Dock_Bottom()
+				.Margin(a.nj.쯛쮂())
+				.FontSize(a.nj.쯛쮙())
+				.IsFocusable(false)
+				.OnClick(OnLicenseClick);
+		}
+
+		private void OnLicenseClick(uiButton c) {
+			쯰();
+		}
+
+		private void BuildMenuArea(uiObject c) {
+			c
+				.Setup.Layout_Dock_Fill()
+				.Padding(a.nj.쯚쮷())
+				.ScrollingV(true);
+			// MenuPanel must exist before BuildLayout adds the menu buttons; the sidebar is built
+			// first for this reason.
+			MenuPanel = c.Add<uiObject>(m => m.Setup.Layout_Dock_Top().Width_Fit().Height_Content());
+			c.Add<uiLine>(l => l.Setup.Layout_Dock_Top());
+			// ActionPanel holds the buttons of the current page and is emptied on each navigation.
+			ActionPanel = c.Add<uiObject>(m => m.Setup.Layout_Dock_Top().Width_Fit().Height_Content());
+		}
+
+		private void BuildHeader(uiObject c) {
+			c
+				.Setup.Layout_Dock_Top()
+				.Width_Fit()
+				.Height(a.nj.쯛쯱(), null, null)
+				.ColorBackground(headerBackColor)
+				.Padding(a.nj.쯚쯳());
+			// The back button starts hidden; navigation decides when it appears.
+			backButton = c.Add<uiButton>(SetupBackButton);
+			titleText = c.Add<uiText>(t => t.Setup.Layout_Dock_Left().Width_Content().Text(titleDefault).FontSize(a.nj.쯞쮃()).FontBold().ContentAlign(uiTextAlign.Right, uiTextAlign.Center));
+		}
+
+		private void SetupBackButton(uiButton c) {
+			c
+				.Setup.Layout_Dock_Left()
+				.Width_Content()
+				.Image(쯟.쮩, a.nj.쯚쮷(), a.nj.쯚쮷())
+				.Border(SkiaSharp.SKColors.Transparent)
+				.ColorNormalBack(SkiaSharp.SKColors.Transparent)
+				.Margin(a.nj.쯛쮛())
+				.IsFocusable(false)
+				.OnClick(OnBackClick)
+				.Hide();
+		}
+
+		private void OnBackClick(uiButton c) {
+			GoBack();
+		}
+
+		private uiButton AddMenuButton(string c, Action<uiButton> g, RES_BITMAP icon = null) {
+			return MenuPanel.Add<uiButton>(a.nj.쮜쮱(), (i) => {
+				i.Setup.Layout_Dock_Top().Caption(c).OnClick(g);
+				if (icon != null)
+					i.Setup.Image(icon, a.nj.쯚쮷(), a.nj.쯚쮷());
+			});
+		}
+
+		private uiButton AddMenuButton(bbLoc c, Action<uiButton> g, RES_BITMAP icon = null) {
+			return MenuPanel.Add<uiButton>(a.nj.쮜쮱(), (i) => {
+				i.Setup.Layout_Dock_Top().Caption(c).OnClick(g);
+				if (icon != null)
+					i.Setup.Image(icon, a.nj.쯚쮷(), a.nj.쯚쮷());
+			});
+		}
+
+		public uiButton 쯚(string c, Action<uiButton> g, RES_BITMAP icon = null) {
+			// Action buttons always get an icon, falling back to a default when none is given.
+			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? 쯟.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
+		}
+
+		public uiButton 쯚(bbLoc c, Action<uiButton> g, RES_BITMAP icon = null) {
+			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? 쯟.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
+		}
+
+		public void 쯣() {
+			ActionPanel.Add<uiLine>(l => l.Setup.Layout_Dock_Top());
+		}
+
+
+
+
+		public void 쯦() {
+			쯒(homePage, false, true);
+		}
+
+		public void 쯬() {
+			쯒(vehiclesPage, false, true);
+		}
+
+		public void 쮲() {
+			쯒(messagesPage, false, true);
+		}
+
+		public void 쮝() {
+			messagesPage.쮩();
+			쯒(messagesPage, false, true);
+		}
+
+		public void 쯶() {
+			messagesPage.쮢();
+			쯒(messagesPage, false, true);
+		}
+
+		public void 쮯() {
+			messagesPage.쯦();
+			쯒(messagesPage, false, true);
+		}
+
+		public void 쮮() {
+			vehiclesPage.쮩();
+			쯒(vehiclesPage, false, true);
+		}
+
+		public void 쯸() {
+			vehiclesPage.쮢();
+			쯒(vehiclesPage, false, true);
+		}
+
+		public void 쮨() {
+			vehiclesPage.쯣();
+			쯒(vehiclesPage, false, true);
+		}
+
+		public void 쮫() {
+			vehiclesPage.쯦();
+			쯒(vehiclesPage, false, true);
+		}
+
+		public void 쯼() {
+			messagesPage.쯣();
+			쯒(messagesPage, false, true);
+		}
+
+		public void 쯻() {
+			쯒(driversPage, true);
+		}
+
+		public void 쯑() {
+			쯒(analyticsPage, false, true);
+		}
+
+		/// <summary>
+		/// Navigation pushes history, so back returns to the page that opened the license view.
+		/// </summary>
+		public void 쯰() {
+			licensePage.쯒();
+			쯒(licensePage, true);
+		}
+
+		public void 쮺() {
+			쯒(extraPage, true);
+		}
+
+		public void 쯏() {
+			쯒(extraRootPage, false, true);
+		}
+
+		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
+			activityPage.쯒(c, preloaded, g, i);
+			쯒(activityPage, true);
+		}
+
+		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Vehicle preloaded = null, DateTime? g = null, DateTime? i = null) {
+			activityPage.쯒(c, preloaded, g, i);
+			쯒(activityPage, true);
+		}
+
+		public void 쯚(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
+			driverActivityPage.쯒(c, preloaded, g, i);
+			쯒(driverActivityPage, true);
+		}
+
+		public void 쯒(string c, string g) {
+			fileListPage.쯒(c, g);
+			쯒(fileListPage, true);
+		}
+
+		public void 쯒(string c, lornerex.NorvaBex.API.Interface.DriverDownloadFileInfo g) {
+			downloadFilePage.쯒(c, g);
+			쯒(downloadFilePage, true);
+		}
+
+		public void 쯚(string c, string g) {
+			secondFileListPage.쯒(c, g);
+			쯒(secondFileListPage, true);
+		}
+
+		public void 쯒(string c, lornerex.NorvaBex.API.Interface.VehicleDownloadFileInfo g) {
+			downloadFilePage.쯒(c, g);
+			쯒(downloadFilePage, true);
+		}
+
+		public void 쮉(string c) {
+			singleItemPage.쯒(c);
+			쯒(singleItemPage, true);
+		}
+
+		public void 쮗() {
+			쯒(new global::쯚.쯟(null, null), true);
+		}
+
+		public void 쯞() {
+			쯒(new global::쯚.쮃(null, null), true);
+		}
+
+		public void 쮄() {
+			var p = new global::쯚.쯧(null, null);
+			p.쮜();
+			쯒(p, true);
+		}
+
+		/// <summary>
+		/// Here the page is prepared after it is shown, unlike 쮄, which prepares it first.
+		/// </summary>
+		public void 쯫() {
+			var p = new global::쯚.쯾(null, null);
+			쯒(p, true);
+			p.쮜();
+		}
+
+		public void 쮣() {
+			쯒(new global::쯚.쮈(null, null), true);
+		}
+
+		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardDriver d) {
+			var p = new global::쯚.쮍(null, null);
+			p.쯒(d);
+			쯒(p, true);
+		}
+
+		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
+			var p = new global::쯚.쮘(null, null);
+			p.쯒(d);
+			쯒(p, true);
+		}
+
+		/// <summary>
+		/// Navigation happens only when the page loads the report; on false the current page and
+		/// history are left unchanged.
+		/// </summary>
+		public async Task<bool> 쯒(lornerex.NorvaBex.API.Interface.ReportInfo rep) {
+			var v = new global::쯚.쯤(null, null);
+			if (await v.쯒(rep)) {
+				쯒(v, true);
+				return true;
+			}
+			return false;
+		}
+
+		public async Task<bool> 쯒(rep_Base rep) {
+			var v = new global::쯚.쯤(null, null);
+			if (await v.쯒(rep)) {
+				쯒(v, true);
+				return true;
+			}
+			return false;
+		}
+
+		public void 쯚(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
+			var p = new global::쯚.쮎(null, null);
+			p.쯒(d);
+			쯒(p, true);
+		}
+
+		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Driver existingDriver = null) {
+			var p = new global::쯚.쯵(null, null);
+			p.쯒(c, existingDriver);
+			쯒(p, true);
+		}
+
+		public void 쯒(string identity, (DateTime from, DateTime to)? period = null, string selectMessageIdentity = null) {
+			var v = new global::쯚.쯅(null, null);
+			v.쯒(identity, period, selectMessageIdentity);
+			쯒(v, true);
+		}
+
+		/// <summary>
+		/// The message page is set up, shown, then given its final step once it is attached.
+		/// </summary>
+		public void 쯎() {
+			var v = new global::쯚.쯅(null, null);
+			v.쮹();
+			쯒(v, true);
+			v.쮩();
+		}
+
+		public void 쯒(string c, string g, 쯀 i = 쯀.쯒) {
+			var p = new global::쯚.쮳(null, null);
+			p.쯒(c, g, i);
+			쯒(p, true);
+		}
+
+		public void 쯪(string c) {
+			var p = new global::쯚.쮼(null, null);
+			p.쯒(c, null);
+			쯒(p, true);
+		}
+	}
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.Reports;
+
+namespace 쯚
+{
+	internal partial class 쯅
+	{
+		private async void AddRegulation()
+		{
+			DriverRegulation? Regulation = this.bek.SelectedRow as DriverRegulation;
+
+			if (Regulation == null)
+			{
+				System.Boolean Noted = await uiDialog_Message.Show(this, 쯌.GetText());
+				return;
+			}
+
+			// Refuses a rule already in the evaluation.
+			if (this.bel.Contains(Regulation))
+			{
+				System.Boolean Noted = await uiDialog_Message.Show(this, 쯤.GetText());
+				return;
+			}
+
+			System.Boolean Accpeted = await uiDialog_Confirm.Show(쯍.GetText(null, new()
+			{
+				bbLocParam.Text(global::쯒.쯣.쯬().쯚(Regulation)), 
+				bbLocParam.Text($"{Regulation.Time.ToLocalTime():dd.MM.yyyy HH:mm}"), 
+			}));
+
+			if (Accpeted)
+			{
+				await this.쯒(bel => bel.Add(Regulation));
+			}
+		}
+
+		private async void SelectInterval()
+		{
+			(Boolean Ok, (DateTime Begin, DateTime End)? Interval) = await uiDialog_DateTimeInterval.ShowWithClear(this.bfm?.Item1, this.bfm?.Item2, this.bee.TimeZone?.Id);
+
+
+			// Returns only when the dialog was dismissed with nothing chosen. A confirmed clear
+			// arrives as Ok with no interval and resets the period to null.
+			if (!Ok && Interval == null)
+				return;
+
+			this.bfm = Interval;
+			this.쮜();
+		}
+
+		private async void PrintEvaluation()
+		{
+			// This method is async void, so failures must be caught here and shown.
+			try
+			{
+				if (this.bfo == null)
+					return;
+
+				String DriverName = this.bfo.PersonalInformation?.FullName?.ToString()
+					?? a.nj.쮲();
+
+				rep_EvaluationPrint Report = new()
+				{
+					Title = 쮃.GetText(null, new()
+					{
+						bbLocParam.Text(DriverName)
+					}),
+					Snapshot = this.bee.쯒(2f),
+				};
+
+				Report.Details.Add((쮘.GetText(), DriverName));
+				Report.Details.Add((쮼.GetText(), this.bfh 
+					?? a.nj.쮲()));
+
+				if (this.bfp != null)
+					Report.Details.Add((쯯.GetText(), $"{this.bfp.Value.Item1.ToLocalTime():dd.MM.yyyy}{a.nj.쮉쮜()}{this.bfp.Value.Item2.ToLocalTime():dd.MM.yyyy}"));
+
+				rep_EvaluationPrint.repPrintTable MessageTable = new()
+				{
+					Title = 쮚.GetText(),
+				};
+				MessageTable.Columns.AddRange(new String[]
+				{
+					bdm.GetText(), bdn.GetText(),
+					bdp.GetText(), bdq.GetText(),
+					bdr.GetText(), 쮚.GetText(),
+				});
+				// Widths pair with the columns above by position and sum to 100, so keep both
+				// lists the same length.
+				MessageTable.ColumnWidths.AddRange(new Single[]
+				{ 11f, 11f, 13f, 10f, 15f, 40f });
+
+
+				// Newest status first. Messages without REF_StatusReg sort as DateTime.MinValue
+				// and so land at the end.
+				foreach (Message Message in this.bff
+					.OrderByDescending(msg => msg.REF_StatusReg != null ? msg.REF_StatusReg.Value : DateTime.MinValue))
+				{
+					MessageTable.Rows.Add(new()
+					{
+						Message.TimeBegin == DateTime.MinValue
+							? a.nj.쮉쮉()
+							: Message.TimeBegin.ToLocalTime().ToString(a.nj.쮉쯪()),
+						Message.TimeEnd == DateTime.MinValue
+							? a.nj.쮉쮉()
+							: Message.TimeEnd.ToLocalTime().ToString(a.nj.쮉쯪()),
+						쯒(Message.Class),
+						Message.GetLegalProvisionText(),
+						Message.GetLegalLawText(),
+						Message.GetText(),
+					});
+				}
+
+				Report.Tables.Add(MessageTable);
+
+
+				rep_EvaluationPrint.repPrintTable EventTable = new()
+				{
+					Title = 쮎.GetText(),
+				};
+				EventTable.Columns.AddRange(new String[]
+				{
+					bdp.GetText(), bdm.GetText(), bdn.GetText(), bdx.GetText(), bdy.GetText(),
+				});
+				// Same rule as the message table: five widths for five columns, summing to 100.
+				EventTable.ColumnWidths.AddRange(new Single[]
+				{ 10f, 13f, 13f, 14f, 50f });
+
+				foreach (DriverCardEventItem Item in global::쯒.쮳.쯒(this.bfo)
+					.OrderByDescending(item => (DateTime)item.Key.TimeBegin))
+				{
+					EventTable.Rows.Add(new()
+					{
+						Item.Key.Type.IsEvent() ? beb.GetText() : bec.GetText(),
+						((DateTime)Item.Key.TimeBegin).ToLocalTime().ToString(a.nj.쮉쯪()),
+						((DateTime)Item.TimeEnd).ToLocalTime().ToString(a.nj.쮉쯪()),
+						Item.VehicleRegistrationIdentification ?? a.nj.쮲(),
+						global::쯒.쯞.쯒(Item.Key.Type),
+					});
+				}
+
+				Report.Tables.Add(EventTable);
+
+				await base.쮜().쯒(Report);
+			}
+			catch (Exception Ex)
+			{
+				await uiDialog_Error.Show(Ex);
+			}
+		}
+
+		private async Task MarkProcessed(Message Message)
+		{
+			Boolean Done = await this.SetMessageState(Message, MessageState.Processed);
+			if (Done)
+				this.쮯();
+		}
+
+		private async Task SaveComment(uiControlText CTX_Comment, Message Message)
+		{
+			Boolean Done = await this.SetMessageState(Message, null, CTX_Comment.Text);
+			// The editor is disposed whether or not the save succeeded.
+			CTX_Comment.Dispose();
+		}
+
+		private async Task<Boolean> SetMessageState(Message Message, MessageState? NewState = null, String? NewComment = null)
+		{
+			// Without a driver identity or a server connection nothing is sent, and the caller
+			// gets false with no dialog.
+			if (this.bfh == null || base.쯛() == null)
+				return false;
+
+			try
+			{
+				await base.쯛().MessageSetState(new()
+				{
+					Token = base.찀(),
+
+					DriverIdentity = this.bfh,
+
+					MessageIdentities = new() { Message.Identity ?? a.nj.쮲(), },
+
+					State = NewState,
+
+					Comment = NewComment,
+				});
+
+
+				// The local copy changes only after the server call returns. A missing context is
+				// created under the message's identity.
+				if (Message.REF_Context == null)
+					Message.REF_Context = new()
+					{
+						Identity = Message.Identity,
+					};
+
+				// A null argument leaves that field as it was, so a comment keeps the state and a
+				// state change keeps the comment.
+				if (NewState != null)
+					Message.REF_Context.State = NewState.Value;
+
+				if (NewComment != null)
+					Message.REF_Context.Comment = NewComment;
+
+
+				global::쯒.쯣.쮫();
+				base.쮜()?.쯒(10);
+
+				this.beg.Invalidate();
+
+				return true;
+			}
+			catch (Exception Ex)
+			{
+				await uiDialog_Error.Show(Ex);
+				return false;
+			}
+		}
+
+	}
+
+}

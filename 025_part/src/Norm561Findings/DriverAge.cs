@@ -1,0 +1,46 @@
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+using Norm561;
+using 돛;
+using System.Runtime.CompilerServices;
+using hb = d.hb;
+
+namespace Norm561Findings
+{
+    /// <summary>
+    /// Driver age finding; its severity is fixed and does not depend on measured values.
+    /// </summary>
+    [뎚]
+    internal class DriverAge : Finding2017
+    {
+        [SpecialName]
+        public override bbLoc 덳()
+        {
+            return locMessages.n_561_2017_msg_VekRidice;
+        }
+
+        [SpecialName]
+        public override ek 돛()
+        {
+            return ek.돛;
+        }
+
+        [SpecialName]
+        public override ej 덷()
+        {
+            return ej.돇;
+        }
+
+        [SpecialName]
+        public override string 돇()
+        {
+            return hb.뎛독();
+        }
+
+        [SpecialName]
+        public override string 돖()
+        {
+            return hb.돏();
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+using Norm561;
+using 돛;
+using System;
+using System.Runtime.CompilerServices;
+using hb = d.hb;
+
+namespace Norm561Findings
+{
+    /// <summary>
+    /// Same message as the wrong shift marking finding, but kept as a separate class because its
+    /// kind and category differ.
+    /// </summary>
+    internal class InternationalShiftMarkingInPeriod : Finding2017
+    {
+        [SpecialName]
+        public override el 돎()
+        {
+            return el.뎙;
+        }
+
+        public InternationalShiftMarkingInPeriod() { }
+
+        public InternationalShiftMarkingInPeriod(DateTime start, DateTime end) {
+            this.덷(start);
+            this.돎(end);
+        }
+
+        [SpecialName]
+        public override bbLoc 덳()
+        {
+            return locMessages.n_561_2017_msg_MezinarodniDopravaChybneZnaceniSmen;
+        }
+
+        [SpecialName]
+        public override ek 돛()
+        {
+            return ek.돎;
+        }
+
+        [SpecialName]
+        public override ej 덷()
+        {
+            return ej.돎;
+        }
+
+        [SpecialName]
+        public override string 돇()
+        {
+            return hb.돢덻();
+        }
+
+        [SpecialName]
+        public override string 돖()
+        {
+            return hb.돢뎢();
+        }
+
+        [SpecialName]
+        public override string 뎜()
+        {
+            return hb.돀뎜();
+        }
+    }
+}

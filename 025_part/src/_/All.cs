@@ -1,0 +1,227 @@
+using App = lornerex.App;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 뎙
+{
+  /// <summary>
+  /// The 돛.뎚 attribute is what lets 뎑.덷(DateTime) offer this type; without it the type is loaded
+  /// but never returned there.
+  /// </summary>
+  [돛.뎚]
+  class 돢 : 돖.돞
+  {
+    /// <summary>
+    /// The only type here that overrides 돎().
+    /// </summary>
+    public override 돛.ei.el 돎() => global::돛.ei.el.덵;
+
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedolozeneRezimyCinnostiRidice;
+
+    /// <summary>
+    /// Serious, so each occurrence adds 10 points to the yearly score.
+    /// </summary>
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.덷;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돢뎁();
+
+    /// <summary>
+    /// The date lookup offers this type only up to this date.
+    /// </summary>
+    public override System.DateTime 뎙() => new System.DateTime(2010, 1, 1);
+  }
+
+  [돛.뎚]
+  class 뎴 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepredlozenSpravnyPocetListyVytisku;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    /// <summary>
+    /// Unlike 돢, which returns 덷, this returns 돇.
+    /// </summary>
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢돧();
+
+    public override string 돖() => d.hb.돎뎯();
+
+    public override System.DateTime 뎙() => new System.DateTime(2010, 1, 1);
+  }
+
+  [돛.뎚]
+  class 뎽 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NespravnyDruhCinnosti;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.뎛독();
+  }
+
+  [돛.뎚]
+  class 돬 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_OsadkaNespravnyList;
+
+    /// <summary>
+    /// Medium severity, worth 5 points in the yearly score.
+    /// </summary>
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돛;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돢뎉();
+  }
+
+  [돛.뎚]
+  class 델 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_DruhyRidicChybneVlozeni;
+
+    /// <summary>
+    /// Medium severity, like 돬, with the same 돇() and 돖() codes.
+    /// </summary>
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돛;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돢뎉();
+  }
+
+  [돛.뎚]
+  class 뎳 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaList;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돢뎁();
+  }
+
+  [돛.뎚]
+  class 덹 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaKartu;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돢뎁();
+
+    /// <summary>
+    /// The only type here that overrides 뎜().
+    /// </summary>
+    public override string 뎜() => d.hb.돀뎜();
+
+    /// <summary>
+    /// Its end bound is earlier than the 2010 bound of the others that set one, so it drops out of
+    /// the date lookup sooner.
+    /// </summary>
+    public override System.DateTime 뎙() => new System.DateTime(2000, 1, 1);
+  }
+
+  [돛.뎚]
+  class 뎺 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiPoskozenychZaznamovychListu;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.뎡뎦();
+  }
+
+  [돛.뎚]
+  class 독 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiZnecistenePoskozeneKarty;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.뎡뎦();
+  }
+
+  [돛.뎚]
+  class 돤 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_ListPouzivanDeleJak24;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돎뎯();
+  }
+
+  [돛.뎚]
+  class 뎔 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepouzityZaznamovyList;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돎뎯();
+  }
+
+  [돛.뎚]
+  class 뎫 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NeopravneneVyjmutiKarty;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돎뎯();
+  }
+
+  [돛.뎚]
+  class 뎇 : 돖.돞
+  {
+    public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_RizeniBezKartyRidice;
+
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+
+    public override string 돇() => d.hb.돢덲();
+
+    public override string 돖() => d.hb.돎뎯();
+  }
+}

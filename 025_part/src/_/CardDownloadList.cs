@@ -1,0 +1,30 @@
+using lornerex.NorvaBex.Tools;
+using System;
+using 돛;
+
+namespace 덷;
+
+/// <summary>
+/// A list of card download entries, built from DownloadTime.
+/// </summary>
+class CardDownloadList : 독<global::돛.뎅>
+{
+	public DateTime DownloadTime { get; set; } = DateTime.MinValue;
+
+	public override 덹 덷()
+	{
+		return 덹.돎;
+	}
+
+	public override global::돛.뎅 돎()
+	{
+		// DownloadTime must be set before any entry is created. The MinValue default causes a
+		// throw.
+		if (this.DownloadTime == DateTime.MinValue)
+		{
+			throw new Exception(d.hb.돎뎟());
+		}
+
+		return new global::돛.뎅(this.DownloadTime, false);
+	}
+} // END class CardDownloadList

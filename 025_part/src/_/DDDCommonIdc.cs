@@ -1,0 +1,154 @@
+namespace 돎
+{
+    /// <summary>
+    /// Byte-backed codes 0 to 3 in declared order.
+    /// </summary>
+    internal enum 뎸 : byte
+    {
+        덷,
+        돎,
+        돛,
+        돇
+    }
+
+    internal enum 덭
+    {
+        덷,
+        돎
+    }
+
+    /// <summary>
+    /// Byte-backed, 21 members numbered 0 to 20 by position.
+    /// </summary>
+    internal enum 덶 : byte
+    {
+        덷,
+        돎,
+        돛,
+        돇,
+        돖,
+        뎜,
+        뎡,
+        뎙,
+        덳,
+        뎛,
+        돏,
+        돀,
+        뎚,
+        뎓,
+        덵,
+        돒,
+        돔,
+        돢,
+        뎴,
+        뎽,
+        돬
+    }
+
+    internal enum 뎏 : byte
+    {
+        덷,
+        돎,
+        돛,
+        돇,
+        돖
+    }
+
+    /// <summary>
+    /// Starts at 1, so zero is no named member and the second member is 2.
+    /// </summary>
+    internal enum 뎕 : byte
+    {
+        덷 = 1,
+        돎
+    }
+
+    /// <summary>
+    /// Byte-backed codes 0 to 7 by position.
+    /// </summary>
+    internal enum 덽 : byte
+    {
+        덷,
+        돎,
+        돛,
+        돇,
+        돖,
+        뎜,
+        뎡,
+        뎙
+    }
+
+    internal enum 뎗
+    {
+        덷,
+        돎
+    }
+
+    internal enum 뎠
+    {
+        덷,
+        돎,
+        돛,
+        돇
+    }
+
+    internal enum 뎈
+    {
+        덷,
+        돎,
+        돛
+    }
+
+    internal enum 뎊
+    {
+        덷,
+        돎,
+        돛,
+        돇
+    }
+
+    internal enum 뎱
+    {
+        덷,
+        돎,
+        돛,
+        돇
+    }
+
+    internal enum 뎍
+    {
+        덷,
+        돎
+    }
+
+    internal enum 뎀
+    {
+        덷,
+        돎,
+        돛,
+        돇,
+        돖
+    }
+}
+
+namespace 돛
+{
+    /// <summary>
+    /// Starts at 1, so a default zero value matches no named member.
+    /// </summary>
+    internal enum 덼
+    {
+        덷 = 1,
+        돎
+    }
+
+    internal enum 뎜
+    {
+        덷,
+        돎,
+        돛,
+        돇,
+        돖,
+        뎜
+    }
+}

@@ -1,0 +1,1098 @@
+using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.Tools;
+using d;
+using System;
+using System.IO;
+
+namespace 돎
+{
+    /// <summary>
+    /// Second generation driver card structure.
+    /// </summary>
+    internal class 뎉
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Application_Identification", true, " : ", "SignatureValue")]
+        public global::돇.뎚 anp = new global::돇.뎚();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_CardMA_Certificate", true, " : ", "SignatureValue")]
+        public global::돇.뎓 anq = new global::돇.뎓();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_CardSign_Certificate", true, " : ", "SignatureValue")]
+        public global::돇.덵 anr = new global::돇.덵();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_CA_Certificate", true, " : ", "SignatureValue")]
+        public global::돇.돒 ans = new global::돇.돒();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Link_Certificate", true, " : ", "SignatureValue")]
+        public global::돇.돔 ant = new global::돇.돔();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Identification", true, " : ", "SignatureValue")]
+        public global::돇.돢 anu = new global::돇.돢();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Card_Download", true, " : ", "SignatureValue")]
+        public global::돇.뎴 anv = new global::돇.뎴();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Driving_Licence_Info", true, " : ", "SignatureValue")]
+        public global::돇.뎽 anw = new global::돇.뎽();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Events_Data", true, " : ", "SignatureValue")]
+        public global::돇.돬 anx = new global::돇.돬();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Faults_Data", true, " : ", "SignatureValue")]
+        public global::돇.델 any = new global::돇.델();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Driver_Activity_Data", true, " : ", "SignatureValue")]
+        public global::돇.뎳 anz = new global::돇.뎳();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Vehicles_Used", true, " : ", "SignatureValue")]
+        public global::돇.덹 aoa = new global::돇.덹();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Places", true, " : ", "SignatureValue")]
+        public global::돇.뎺 aob = new global::돇.뎺();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Current_Usage", true, " : ", "SignatureValue")]
+        public global::돇.독 aoc = new global::돇.독();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Control_Activity_Data", true, " : ", "SignatureValue")]
+        public global::돇.돤 aod = new global::돇.돤();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Specific_Conditions", true, " : ", "SignatureValue")]
+        public global::돇.뎔 aoe = new global::돇.뎔();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_VehicleUnits_Used", true, " : ", "SignatureValue")]
+        public global::돇.뎫 aof = new global::돇.뎫();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_GNSS_Places", true, " : ", "SignatureValue")]
+        public global::돇.뎇 aog = new global::돇.뎇();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Application_Identification_V2", true, " : ", "SignatureValue")]
+        public global::돇.돌 aoh = new global::돇.돌();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Places_Authentication", true, " : ", "SignatureValue")]
+        public global::돇.덿 aoi = new global::돇.덿();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_GNSS_Places_Authentication", true, " : ", "SignatureValue")]
+        public global::돇.돣 aoj = new global::돇.돣();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Border_Crossings", true, " : ", "SignatureValue")]
+        public global::돇.뎵 aok = new global::돇.뎵();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Load_Unload_Operations", true, " : ", "SignatureValue")]
+        public global::돇.뎨 aol = new global::돇.뎨();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_Load_Type_Entries", true, " : ", "SignatureValue")]
+        public global::돇.돝 aom = new global::돇.돝();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("EF_VU_Configuration", true, " : ", "SignatureValue")]
+        public global::돇.뎹 aon = new global::돇.뎹();
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// Registers every second generation file with the shared file set. The order matters: the
+        /// counts handed to later files are read from anp once it has been registered, so anp has
+        /// to stay first.
+        /// </summary>
+        internal 뎉(뎁 structure)
+        {
+            structure.덷(anp, 0x0501, 뎕.돎, true, 0, false, false);
+            // The certificate files pass true as the last argument, unlike the data files.
+            structure.덷(anq, 0xC100, 뎕.돎, false, 0, false, true);
+            structure.덷(anr, 0xC101, 뎕.돎, true, 0, false, true);
+            structure.덷(ans, 0xC108, 뎕.돎, true, 0, false, true);
+            structure.덷(ant, 0xC109, 뎕.돎, false, 0, false, true);
+            structure.덷(anu, 0x0520, 뎕.돎, true, 0, false, false);
+            structure.덷(anv, 0x050E, 뎕.돎, false, 0, false, false);
+            structure.덷(anw, 0x0521, 뎕.돎, false, 0, false, false);
+            // The record count for this file comes from the application identification read above.
+            // Registering it before anp would pass whatever anp held by default.
+            structure.덷(anx, 0x0502, 뎕.돎, true, (int)anp.amo.acn, false, false);
+            structure.덷(any, 0x0503, 뎕.돎, true, (int)anp.amo.돎, false, false);
+            structure.덷(anz, 0x0504, 뎕.돎, true, (int)anp.amo.aco, false, false);
+            structure.덷(aoa, 0x0505, 뎕.돎, true, (int)anp.amo.acp, false, false);
+            structure.덷(aob, 0x0506, 뎕.돎, true, (int)anp.amo.돛, false, false);
+            structure.덷(aoc, 0x0507, 뎕.돎, true, 0, false, false);
+            structure.덷(aod, 0x0508, 뎕.돎, true, 0, false, false);
+            structure.덷(aoe, 0x0522, 뎕.돎, true, (int)anp.amo.돖, false, false);
+            structure.덷(aof, 0x0523, 뎕.돎, true, (int)anp.amo.뎜, false, false);
+            structure.덷(aog, 0x0524, 뎕.돎, true, (int)anp.amo.돇, false, false);
+            // The files from 0x0525 to 0x0530 are registered only when this call returns true for
+            // aoh. Their counts come from aoh.ani, so they cannot be registered before it.
+            if (structure.덷(aoh, 0x0525, 뎕.돎, false, 0, false, false))
+            {
+                // This count is the same one used for EF_Places above (anp.amo.돛), so both files
+                // are sized alike.
+                structure.덷(aoi, 0x0526, 뎕.돎, false, (int)anp.amo.돛, false, false);
+                // This count is the same one used for EF_GNSS_Places above (anp.amo.돇).
+                structure.덷(aoj, 0x0527, 뎕.돎, false, (int)anp.amo.돇, false, false);
+                structure.덷(aok, 0x0528, 뎕.돎, false, (int)aoh.ani.돎, false, false);
+                structure.덷(aol, 0x0529, 뎕.돎, false, (int)aoh.ani.돛, false, false);
+                structure.덷(aom, 0x0530, 뎕.돎, false, (int)aoh.ani.돇, false, false);
+            }
+        }
+        #endregion
+
+        #region Signature
+        /// <summary>
+        /// Checks the certificate chain. The card sign certificate must be signed by the CA
+        /// certificate, and the CA certificate by the root certificate that is built in. If either
+        /// card certificate is missing, the result carries a message. Any exception is turned into
+        /// a failed result that holds the exception message.
+        /// </summary>
+        internal global::덷.덳 덷()
+        {
+            try
+            {
+                global::돛.뎪 signCertificate = anr.amq;
+                global::돛.뎪 caCertificate = ans.amr;
+                if (signCertificate == null)
+                {
+                    return new global::덷.덳(global::덷.뎙.돖, hb.돇덯());
+                }
+                if (caCertificate == null)
+                {
+                    return new global::덷.덳(global::덷.뎙.돖, hb.돇덺());
+                }
+                // Both certificates are run through 돎() before their fields are compared, because
+                // the comparison relies on values that 돎() provides.
+                signCertificate.돎();
+                caCertificate.돎();
+                // The ls value of the signed certificate has to match the lv value of the signer
+                // certificate before the signature is checked. Otherwise the chain is rejected.
+                if (signCertificate.ls.덷() != caCertificate.lv.덷())
+                {
+                    throw new Exception(hb.돇덴());
+                }
+                byte[] body = signCertificate.덷();
+                byte[] signature = signCertificate.돖;
+                // The body and signature of the sign certificate are checked with the CA
+                // certificate. A mismatch is expected to throw, and the catch below reports it.
+                caCertificate.덷(body, signature);
+
+                /* Check the CA certificate against the root certificate. */
+                global::돛.뎪 rootCertificate = new global::돛.뎪();
+                // The root certificate is loaded from embedded data, not from the card.
+                rootCertificate.덷(global::덷.돛.돎.Data);
+                rootCertificate.돎();
+                if (caCertificate.ls.덷() != rootCertificate.lv.덷())
+                {
+                    throw new Exception(hb.돇돨());
+                }
+                body = caCertificate.덷();
+                signature = caCertificate.돖;
+                rootCertificate.덷(body, signature);
+                return global::덷.덳.뎡();
+            }
+            catch (Exception ex)
+            {
+                return new global::덷.덳(global::덷.뎙.돖, ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Checks the signature of a single file. A file without content or without a signature
+        /// gets its own status and is not treated as an error. A file that fails the check returns
+        /// the exception message as the result.
+        /// </summary>
+        public global::덷.덳 덷(뎁 structure, 덲 unit)
+        {
+            try
+            {
+                if (unit.뎜() == null || unit.뎜().Length == 0)
+                {
+                    return global::덷.덳.뎜();
+                }
+                if (unit.돖() == null || unit.돖().Length == 0)
+                {
+                    return global::덷.덳.돖();
+                }
+                if (anr == null || anr.amq == null)
+                {
+                    throw new Exception(hb.돇뎅());
+                }
+                // The check uses the sign certificate, but the data and signature are taken from
+                // anu and not from the unit that was passed in.
+                anr.amq.덷(anu.덷().돖(), anu.덷().뎜());
+                return global::덷.덳.뎡();
+            }
+            catch (Exception ex)
+            {
+                return new global::덷.덳(ex.Message);
+            }
+        }
+        #endregion
+
+        #region Instance methods
+        /// <summary>
+        /// Builds the download file name from the first-name field, the surname and the card
+        /// number, then adds a time stamp from the current local time. The first-name part becomes
+        /// its character at index 1, so a value of length one would throw.
+        /// </summary>
+        public string 돎()
+        {
+            string name = string.Empty;
+            if (anu.amu.abx.돎.us != hb.돏())
+            {
+                name = Convert.ToString(anu.amu.abx.돎.us[1]);
+            }
+            else
+            {
+                name = hb.데();
+            }
+            name = name + hb.돇뎩() + anu.amu.abx.vm.us;
+            name = name + hb.돇뎩() + anu.amt.abq.ul;
+            // The combined name is canonicalized before it is formatted, so that any characters
+            // not allowed in a file name are handled first.
+            name = lornerex.App.String_Extensions.Canonicalize_FileName(name);
+            // The format string gets the year, month, day, hour and minute as placeholders 0 to 4.
+            return string.Format(hb.돇돍() + name + hb.돇돓(),
+                DateTime.Now.Year,
+                DateTime.Now.Month,
+                DateTime.Now.Day,
+                DateTime.Now.Hour,
+                DateTime.Now.Minute);
+        }
+
+        /// <summary>
+        /// Returns the earliest activity record date. With no records the result is 2099-01-01,
+        /// which callers can compare against.
+        /// </summary>
+        public DateTime 돛()
+        {
+            DateTime earliest = new DateTime(2099, 1, 1);
+            foreach (뎲 record in anz.amz.adr)
+            {
+                if (record.ado.돛 < earliest)
+                {
+                    earliest = record.ado.돛;
+                }
+            }
+            return earliest;
+        }
+
+        /// <summary>
+        /// Returns the latest activity date, or the download date if that is later. Download dates
+        /// from 2050 onward are ignored. With no data the result is DateTime.MinValue.
+        /// </summary>
+        public DateTime 돇()
+        {
+            DateTime latest = DateTime.MinValue;
+            foreach (뎲 record in anz.amz.adr)
+            {
+                if (record.ado.돛 > latest)
+                {
+                    latest = record.ado.돛;
+                }
+            }
+            if (anv.amv.돛 < new DateTime(2050, 1, 1)
+                && anv.amv.돛 > latest)
+            {
+                latest = anv.amv.돛;
+            }
+            return latest;
+        }
+        #endregion
+
+        #region System.Object overrides
+        public override string ToString()
+        {
+            return hb.돇뎑() + anu.amu.abx.ToString();
+        }
+        #endregion
+    }
+}
+
+namespace 돇
+{
+    internal class 뎹 : global::돎.뎌
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("VuConfiguration", false, " = ", null)]
+        public global::돎.동 ano = new global::돎.동();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.ano.덷(stream, count);
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Represents the standard tachograph driver card.
+    /// </summary>
+    internal class 뎧 : global::돎.돜
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]
+        public global::돎.돧 aoo;
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("G2", false, " = ", null)]
+        public global::돎.뎉 aop;
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// Builds the first generation part, the second generation part or both, depending on which
+        /// generation has file 0x0501. A card that has neither is rejected.
+        /// </summary>
+        public 뎧(global::돎.뎁 structure) : base(structure)
+        {
+            if (structure.덷(0x0501, global::돎.뎕.덷) != null)
+            {
+                aoo = new global::돎.돧(structure);
+            }
+            if (structure.덷(0x0501, global::돎.뎕.돎) != null)
+            {
+                aop = new global::돎.뎉(structure);
+            }
+            if (aoo == null && aop == null)
+            {
+                throw new Exception(hb.덵돀());
+            }
+        }
+        #endregion
+
+        #region Instance methods
+        /// <summary>
+        /// The second generation data is used whenever it is present. The first generation data is
+        /// read only when there is no second generation part.
+        /// </summary>
+        public override TachoCardInfo 돖()
+        {
+            if (aop != null)
+            {
+                // Translate from the G2 structures.
+                TachoCardInfo info = new TachoCardInfo();
+                info.CardIdentification.CardType = TachoCardType.DriverCard;
+                info.CardIssuingMemberState = (Nation)aop.anu.amt.abp.tx;
+                info.CardIssuingAuthorityName = aop.anu.amt.abr.us;
+                info.CardIssueDate = aop.anu.amt.abt.돛;
+                info.CardValidityBegin = aop.anu.amt.돎.돛;
+                info.CardExpiry = aop.anu.amt.돛.돛;
+                info.CardIdentification.CardIssuingMemberState = (Nation)aop.anu.amt.abp.tx;
+                info.CardIdentification.CardNumber = aop.anu.amt.abq.ul;
+                info.CardIdentification.CardReplacementIndex = aop.anu.amt.abq.um.ui;
+                info.CardIdentification.CardRenewalIndex = aop.anu.amt.abq.un.uj;
+                // The address is always set from hb.돏(), because no address is read from the card
+                // here.
+                info.CardHolder.Address = hb.돏();
+                info.CardHolder.FirstName = aop.anu.amu.abx.돎.us;
+                info.CardHolder.Surname = aop.anu.amu.abx.vm.us;
+                info.CardHolder.PreferredLanguage = aop.anu.amu.abz.abw;
+                info.CardHolder.BirthDate = aop.anu.amu.aby.덷();
+                info.CardHolder.DrivingLicenseInfo.DrivingLicenseNumber = aop.anw.amw.adg;
+                info.CardHolder.DrivingLicenseInfo.DrivingLicenseIssuingNation = (Nation)aop.anw.amw.adf.tx;
+                info.CardHolder.DrivingLicenseInfo.DrivingLicenseIssuingAuthority = aop.anw.amw.ade.us;
+                return info;
+            }
+            else if (aoo != null)
+            {
+                // Translate from the G1 structures.
+                TachoCardInfo info = new TachoCardInfo();
+                info.CardIdentification.CardType = TachoCardType.DriverCard;
+                info.CardIssuingMemberState = (Nation)aoo.amb.alm.abp.tx;
+                info.CardIssuingAuthorityName = aoo.amb.alm.abr.us;
+                info.CardIssueDate = aoo.amb.alm.abt.돛;
+                info.CardValidityBegin = aoo.amb.alm.돎.돛;
+                info.CardExpiry = aoo.amb.alm.돛.돛;
+                info.CardIdentification.CardIssuingMemberState = (Nation)aoo.amb.alm.abp.tx;
+                info.CardIdentification.CardNumber = aoo.amb.alm.abq.ul;
+                info.CardIdentification.CardReplacementIndex = aoo.amb.alm.abq.um.ui;
+                info.CardIdentification.CardRenewalIndex = aoo.amb.alm.abq.un.uj;
+                info.CardHolder.Address = hb.돏();
+                info.CardHolder.FirstName = aoo.amb.aln.abx.돎.us;
+                info.CardHolder.Surname = aoo.amb.aln.abx.vm.us;
+                info.CardHolder.PreferredLanguage = aoo.amb.aln.abz.abw;
+                info.CardHolder.BirthDate = aoo.amb.aln.aby.덷();
+                info.CardHolder.DrivingLicenseInfo.DrivingLicenseNumber = aoo.amd.alp.adg;
+                info.CardHolder.DrivingLicenseInfo.DrivingLicenseIssuingNation = (Nation)aoo.amd.alp.adf.tx;
+                info.CardHolder.DrivingLicenseInfo.DrivingLicenseIssuingAuthority = aoo.amd.alp.ade.us;
+                return info;
+            }
+            else
+            {
+                throw new Exception(hb.덵뎚());
+            }
+        }
+
+        public Driver 뎜()
+        {
+            lornerex.NorvaBex.API.Interface.TachoCardInfo info = 돖();
+            lornerex.NorvaBex.API.Interface.Driver driver =
+                new lornerex.NorvaBex.API.Interface.Driver
+                {
+                    Identity = info.CardIdentification.ToDriverIdentity(),
+                    PersonalInformation =
+                    {
+                        FullName =
+                        {
+                            Surname = info.CardHolder.Surname,
+                            FirstName = info.CardHolder.FirstName
+                        },
+                        DateOfBirth = info.CardHolder.BirthDate
+                    },
+                    DrivingLicenseInfo = info.CardHolder.DrivingLicenseInfo
+                };
+            return driver;
+        }
+
+        /// <summary>
+        /// Returns the later of the current usage dates of the two generations. A generation is
+        /// counted only when its 덷() check passes. If neither passes, the result is
+        /// DateTime.MinValue.
+        /// </summary>
+        public DateTime 뎡()
+        {
+            DateTime latest = DateTime.MinValue;
+            if (aoo != null
+                && aoo.amj.alv.agb.덷())
+            {
+                DateTime candidate = aoo.amj.alv.agb.돛;
+                if (candidate > latest)
+                {
+                    latest = candidate;
+                }
+            }
+            if (aop != null
+                && aop.aoc.anc.agb.덷())
+            {
+                DateTime candidate = aop.aoc.anc.agb.돛;
+                if (candidate > latest)
+                {
+                    latest = candidate;
+                }
+            }
+            return latest;
+        }
+
+        /// <summary>
+        /// Returns the latest activity change time taken from both generations, using only records
+        /// whose 덷() check passes. The result is then raised to the download date or the usage date
+        /// if either is later.
+        /// </summary>
+        public DateTime 뎙()
+        {
+            DateTime latest = DateTime.MinValue;
+            if (aoo != null)
+            {
+                foreach (global::돎.뎲 record in aoo.amg.als.adr)
+                {
+                    if (record.ado.덷())
+                    {
+                        foreach (global::돛.뎅 change in record.adp)
+                        {
+                            if (change.wr > latest)
+                            {
+                                latest = change.wr;
+                            }
+                        }
+                    }
+                }
+            }
+            if (aop != null)
+            {
+                foreach (global::돎.뎲 record in aop.anz.amz.adr)
+                {
+                    if (record.ado.덷())
+                    {
+                        foreach (global::돛.뎅 change in record.adp)
+                        {
+                            if (change.wr > latest)
+                            {
+                                latest = change.wr;
+                            }
+                        }
+                    }
+                }
+            }
+            DateTime download = this.덳();
+            if (download > latest)
+            {
+                latest = download;
+            }
+            DateTime usage = 뎡();
+            if (usage > latest)
+            {
+                latest = usage;
+            }
+            return latest;
+        }
+
+        /// <summary>
+        /// The first generation download date wins when it is before 2050. Dates from 2050 onward
+        /// count as unset, and then the second generation date is tried next. If neither qualifies,
+        /// the result is DateTime.MinValue.
+        /// </summary>
+        public DateTime 덳()
+        {
+            DateTime result = DateTime.MinValue;
+            if (aoo != null)
+            {
+                if (aoo.amc.alo.돛 < new DateTime(2050, 1, 1))
+                {
+                    return aoo.amc.alo.돛;
+                }
+            }
+            if (aop != null)
+            {
+                if (aop.anv.amv.돛 < new DateTime(2050, 1, 1))
+                {
+                    return aop.anv.amv.돛;
+                }
+            }
+            return result;
+        }
+
+        public override string 돎()
+        {
+            if (aop != null)
+            {
+                return aop.돎();
+            }
+            // This line is reached only when aop is null. The constructor ensures that aoo is then
+            // set.
+            return aoo.돇();
+        }
+
+        /// <summary>
+        /// The two generations are merged by taking the later of their latest dates. A generation
+        /// that is absent counts as DateTime.MinValue.
+        /// </summary>
+        public override DateTime 돇()
+        {
+            DateTime first = DateTime.MinValue;
+            if (aoo != null)
+            {
+                first = aoo.뎜();
+            }
+            DateTime second = DateTime.MinValue;
+            if (aop != null)
+            {
+                second = aop.돇();
+            }
+            if (first > second)
+            {
+                return first;
+            }
+            else
+            {
+                return second;
+            }
+        }
+
+        /// <summary>
+        /// The earliest date of the two is taken. A generation that is absent counts as
+        /// DateTime.MaxValue, so it never wins.
+        /// </summary>
+        public override DateTime 돛()
+        {
+            DateTime first = DateTime.MaxValue;
+            if (aoo != null)
+            {
+                first = aoo.돖();
+            }
+            DateTime second = DateTime.MaxValue;
+            if (aop != null)
+            {
+                second = aop.돛();
+            }
+            if (first < second)
+            {
+                return first;
+            }
+            else
+            {
+                return second;
+            }
+        }
+
+        /// <summary>
+        /// The whole-card chain check exists only for the second generation part. Without it, the
+        /// default status is returned.
+        /// </summary>
+        protected override global::덷.덳 덷()
+        {
+            if (aop != null)
+            {
+                return aop.덷();
+            }
+            else
+            {
+                return global::덷.덳.돇();
+            }
+        }
+        #endregion
+
+        #region Advanced methods
+        /// <summary>
+        /// The signature check for a unit is sent to the generation the unit belongs to. If that
+        /// generation's part is missing, or the generation is unknown, an exception is thrown.
+        /// </summary>
+        protected override global::덷.덳 덷(global::돎.덲 unit)
+        {
+            if (unit.돇() == global::돎.뎕.덷)
+            {
+                if (aoo == null)
+                {
+                    throw new Exception(hb.덵뎓());
+                }
+                else
+                {
+                    return aoo.덷(base.뎙(), unit);
+                }
+            }
+            else if (unit.돇() == global::돎.뎕.돎)
+            {
+                if (aop == null)
+                {
+                    throw new Exception(hb.덵덵());
+                }
+                else
+                {
+                    return aop.덷(base.뎙(), unit);
+                }
+            }
+            throw new Exception(hb.덵돒());
+        }
+        #endregion
+
+        #region System.Object overrides
+        public override string ToString()
+        {
+            string text = hb.돏();
+            if (aoo != null)
+            {
+                text = aoo.ToString();
+            }
+            if (aop != null)
+            {
+                text = aop.ToString();
+            }
+            // When both generations are present, the second generation text replaces the first.
+            return text + hb.돇돈() + base.덳()?.ToString();
+        }
+        #endregion
+    }
+
+    internal class 뎣 : global::돎.뎌
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardApplicationIdentification", false, " = ", null)]
+        public global::돎.뎧 aoq = new global::돎.뎧();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.aoq.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎥 : global::돎.뎌
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("CardCertificate", false, " = ", null)]
+        public global::돛.뎩 aor = new global::돛.뎩();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count = 0)
+        {
+            this.aor.돎(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎘 : global::돎.뎌
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("MemberStateCertificate", false, " = ", null)]
+        public global::돛.돓 aos = new global::돛.돓();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count = 0)
+        {
+            this.aos.돎(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎝 : global::돎.뎌
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardControlActivityData", false, " = ", null)]
+        public global::돎.돂 aot = new global::돎.돂();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.aot.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal abstract class 뎾 : global::돎.돜
+    {
+        #region Structure
+        public 뎣 aou = new 뎣();
+        public 뎥 aov = new 뎥();
+        public 뎘 aow = new 뎘();
+        public 뎝 aox = new 뎝();
+        #endregion
+
+        #region constructor
+        /// <summary>
+        /// Registers the four first generation files in order. The count for 1292 depends on aoq,
+        /// which is read from file 1281, so 1281 has to be registered first.
+        /// </summary>
+        protected 뎾(global::돎.뎁 structure) : base(structure)
+        {
+            structure.덷(this.aou, 1281, global::돎.뎕.덷, true, 0, false, false);
+            structure.덷(this.aov, 49408, global::돎.뎕.덷, true, 0, false, false);
+            structure.덷(this.aow, 49416, global::돎.뎕.덷, true, 0, false, false);
+            structure.덷(this.aox, 1292, global::돎.뎕.덷, true, (int)this.aou.aoq.adb, false, false);
+        }
+        #endregion
+
+        #region Advanced methods
+        protected override global::덷.덳 덷()
+        {
+            return global::덷.덳.돇();
+        }
+        #endregion
+
+        #region System.Object overrides
+        public override string ToString()
+        {
+            return hb.덵돔();
+        }
+        #endregion
+    }
+
+    internal class 데 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.돝 aoy = new global::돎.돝();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.aoy.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎲 : global::돎.뎌
+    {
+        #region Structure
+        [lornerex.NorvaBex.Tools.bbTreezNode("CardCertificate", false, " = ", null)]
+        public global::돛.뎩 aoz = new global::돛.뎩();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count = 0)
+        {
+            this.aoz.돎(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎮 : global::돎.뎌
+    {
+        #region Stucture
+        [lornerex.NorvaBex.Tools.bbTreezNode("MemberStateCertificate", false, " = ", null)]
+        public global::돛.돓 apa = new global::돛.돓();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count = 0)
+        {
+            this.apa.돎(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎆 : global::돎.뎌
+    {
+        #region Stucture
+        [lornerex.NorvaBex.Tools.bbTreezNode("CardIdentification", false, " = ", null)]
+        public global::돎.독 apb = new global::돎.독();
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("WorkshopCardHolderIdentification", false, " = ", null)]
+        public global::돎.뎇 apc = new global::돎.뎇();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.apb.덷(stream);
+            this.apc.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎭 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.뎣 apd = new global::돎.뎣();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            apd.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 뎿 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.덺 ape = new global::돎.덺();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            ape.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal class 돞 : global::돎.뎌
+    {
+        #region Structure
+        public global::돛.돋 apf = new global::돛.돋();
+        #endregion
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            apf.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 돪 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.뎝 apg = new global::돎.뎝();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.apg.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal class 덼 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.데 aph = new global::돎.데();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.aph.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal class 덱 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.뎆 api = new global::돎.뎆();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.api.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal class 뎎 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.덱 apj = new global::돎.덱();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.apj.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal class 뎋 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.돓 apk = new global::돎.돓();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            this.apk.덷(stream, count);
+        }
+        #endregion
+    }
+
+    internal class 돥 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.덾 apl = new global::돎.덾();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            apl.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 돉 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.뎻 apm = new global::돎.뎻();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            apm.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 돑 : global::돎.뎌
+    {
+        #region Structure
+        public global::덷.뎃 apn = new global::덷.뎃();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            apn.덷(stream);
+        }
+        #endregion
+    }
+
+    internal abstract class 돈 : global::돎.돜
+    {
+        #region Structure
+        public 데 apo = new 데();
+        public 뎲 app = new 뎲();
+        public 뎮 apq = new 뎮();
+        public 뎆 apr = new 뎆();
+        public 뎭 aps = new 뎭();
+        public 뎿 apt = new 뎿();
+        public 돞 apu = new 돞();
+        public 돪 apv = new 돪();
+        public 덼 apw = new 덼();
+        public 덱 apx = new 덱();
+        public 뎎 apy = new 뎎();
+        public 뎋 apz = new 뎋();
+        public 돥 aqa = new 돥();
+        public 돉 aqb = new 돉();
+        public 돑 aqc = new 돑();
+        #endregion
+
+        #region constructor
+        protected 돈(global::돎.뎁 structure) : base(structure)
+        {
+        }
+        #endregion
+
+        #region 돜 overrides
+        protected override global::덷.덳 덷()
+        {
+            return global::덷.덳.돇();
+        }
+
+        /// <summary>
+        /// Dates on or before 1995-01-01 are ignored. With no qualifying record the result is
+        /// 2099-01-01.
+        /// </summary>
+        public override DateTime 돛()
+        {
+            DateTime earliest = new DateTime(2099, 1, 1);
+            foreach (global::돎.도 record in apt.ape.afu)
+            {
+                if ((record.afo.돛 > new DateTime(1995, 1, 1))
+                    && (record.afo.돛 < earliest))
+                {
+                    earliest = record.afo.돛;
+                }
+            }
+            return earliest;
+        }
+
+        /// <summary>
+        /// Dates from 2050 onward are ignored. With no qualifying record the result is
+        /// DateTime.MinValue.
+        /// </summary>
+        public override DateTime 돇()
+        {
+            DateTime latest = DateTime.MinValue;
+            foreach (global::돎.도 record in apt.ape.afu)
+            {
+                if ((record.afo.돛 < new DateTime(2050, 1, 1))
+                    && (record.afo.돛 > latest))
+                {
+                    latest = record.afo.돛;
+                }
+            }
+            return latest;
+        }
+        #endregion
+
+        #region System.Object overrides
+        public override string ToString()
+        {
+            return hb.덵돢();
+        }
+        #endregion
+    }
+
+    internal class 뎦 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.뎺 aqd = new global::돎.뎺();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            aqd.덷(stream);
+        }
+        #endregion
+    }
+
+    internal class 돩 : global::돎.뎌
+    {
+        #region Structure
+        public global::돎.돌 aqe = new global::돎.돌();
+        #endregion
+
+        #region Interpretation
+        public override void 덷(Stream stream, int count)
+        {
+            aqe.덷(stream);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,166 @@
+using lornerex.NorvaBex.API.Interface;
+using d;
+using System;
+using System.IO;
+
+namespace 돎
+{
+    /// <summary>
+    /// The root class of all EU tachograph cards.
+    /// </summary>
+    internal abstract class 돜
+    {
+        #region Card properties
+        private 뎊 cardType;
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public 뎊 뎜()
+        {
+            return cardType;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public void 덷(뎊 value)
+        {
+            cardType = value;
+        }
+
+        private 뎕 generation = 뎕.덷;
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public 뎕 뎡()
+        {
+            return generation;
+        }
+
+        private 뎁 files = new 뎁();
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public 뎁 뎙()
+        {
+            return files;
+        }
+
+        private global::덷.덳 signatureStatus = global::덷.덳.돇();
+        [System.Runtime.CompilerServices.SpecialName]
+        public global::덷.덳 덳()
+        {
+            return signatureStatus;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public void 덷(global::덷.덳 value)
+        {
+            signatureStatus = value;
+        }
+
+        /// <summary>
+        /// Harmonize the signature status symbols with the certification status of the units.
+        /// </summary>
+        public void 뎛()
+        {
+            /* Compute the validity of the signature over the whole card. */
+            signatureStatus = this.덷();
+            /* Compute the validity of all the units. */
+            foreach (덲 unit in files.덷())
+            {
+                switch (unit.덷())
+                {
+                    // Files 0x0005, 0x0002, 0x2F00 and 0x2F01 are given the default status without
+                    // a signature check. They also do not affect the card status.
+                    case 0x0005:
+                    case 0x0002:
+                    case 0x2F00:
+                    case 0x2F01:
+                        unit.덷(global::덷.덳.돇());
+                        break;
+                    default:
+                        unit.덷(this.덷(unit));
+                        /* Adjust the signature status symbol of the card. */
+                        signatureStatus.덷(unit.뎡());
+                        break;
+                }
+            }
+        }
+        #endregion
+
+        #region Structure
+        public global::돇.뎦 aqo = new global::돇.뎦();
+
+        public global::돇.돩 aqp = new global::돇.돩();
+        #endregion
+
+        #region Constructor
+        protected 돜(뎁 structure)
+        {
+            files = structure;
+            cardType = structure.돛();
+            generation = structure.돇();
+            // Files 2 and 5 are registered as first generation files with the second-to-last flag
+            // set, unlike the card-specific files.
+            structure.덷(aqo, 2, 뎕.덷, false, 0, true, false);
+            structure.덷(aqp, 5, 뎕.덷, false, 0, true, false);
+        }
+        #endregion
+
+        #region Static methods
+        static public bool 덷(Stream stream)
+        {
+            return 뎁.돇(stream);
+        }
+
+        /// <summary>
+        /// Parses the file set from the stream and builds a card object from it. Card type 0 is the
+        /// only supported kind, and any other kind throws.
+        /// </summary>
+        public static 돜 돎(Stream stream)
+        {
+            뎁 structure = new 뎁();
+            structure.뎜(stream);
+            뎊 kind = structure.돛();
+            // The returned generation value is not used here.
+            structure.돇();
+            switch (kind)
+            {
+                case 0:
+                    return new global::돇.뎧(structure);
+                default:
+                    throw new Exception(hb.돇돃());
+            }
+        }
+
+        public static 돜 덷(byte[] data)
+        {
+            using (MemoryStream stream = new MemoryStream(data))
+            {
+                return 돎(stream);
+            }
+        }
+        #endregion
+
+        #region Instance methods
+        public byte[] 돏()
+        {
+            return files.돎();
+        }
+
+        public abstract lornerex.NorvaBex.API.Interface.TachoCardInfo 돖();
+
+        public abstract string 돎();
+
+        public abstract System.DateTime 돛();
+
+        public abstract System.DateTime 돇();
+
+        public static lornerex.App.bbVersionText aqf = new lornerex.App.bbVersionText(hb.돇뎟(), hb.돇돡(), hb.돇돆());
+        public static lornerex.App.bbVersionText aqg = new lornerex.App.bbVersionText(hb.돇뎰(), hb.돇뎃(), hb.돇돋());
+        public static lornerex.App.bbVersionText aqh = new lornerex.App.bbVersionText(hb.돇뎄(), hb.돇돗(), hb.돇덮());
+        public static lornerex.App.bbVersionText aqi = new lornerex.App.bbVersionText(hb.돇돐(), hb.돇덻(), hb.돇돫());
+        public static lornerex.App.Localization.bbLoc aqj = new lornerex.App.Localization.bbLoc(hb.돇돟(), hb.돖덷(), lornerex.App.Localization.bbLocalizationPriority.Normal, null);
+
+        protected abstract global::덷.덳 덷();
+
+        protected abstract global::덷.덳 덷(덲 unit);
+        #endregion
+    }
+}

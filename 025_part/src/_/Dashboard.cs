@@ -1,0 +1,26 @@
+using lornerex.NorvaBex.API.Interface;
+
+namespace 돛;
+
+/// <summary>
+/// Provides dashboard status snapshots.
+/// </summary>
+class Dashboard
+{
+    /// <summary>
+    /// Builds a <see cref="DashboardStatus"/> snapshot from the pending work counts
+    /// and the running state of the update workers.
+    /// </summary>
+    public async Task<lornerex.NorvaBex.API.Interface.DashboardStatus> GetStatusAsync(뎆 Database)
+    {
+        var dashboard = new DashboardStatus {
+            UtcUpToDate = DateTime.UtcNow,
+            PreparingFiles = Database.ecz.dbe.돛(),
+            FilesToLoad = await Database.ecz.dbe.돎(),
+            DriversToEvaluate = await Database.ecz.dbf.돛(),
+            ReportsToBuild = Database.ecz.dbg.돛(),
+            UpdateInProgress = Database.덷().덷() || Database.돎().덷() || Database.돛().덷() || Database.돇().덷() || Database.돖().덷()
+        };
+        return dashboard;
+    }
+}

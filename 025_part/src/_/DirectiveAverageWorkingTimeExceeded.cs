@@ -1,0 +1,82 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 뎙;
+
+/// <summary>
+/// Four-month average above 48 hours per week under the directive.
+/// </summary>
+internal class DirectiveAverageWorkingTimeExceeded : 돖.DirectiveViolation
+{
+	private double minutes;
+
+	public override 돛.ei.el 돎()
+	{
+		return global::돛.ei.el.돀;
+	}
+
+	public double Minutes()
+	{
+		return minutes;
+	}
+
+	public void SetMinutes(double value)
+	{
+		minutes = value;
+	}
+
+	public DirectiveAverageWorkingTimeExceeded()
+	{
+	}
+
+	public DirectiveAverageWorkingTimeExceeded(DateTime start, DateTime end, double duration)
+	{
+		base.덷(start);
+		this.돎(end);
+		SetMinutes(duration);
+		뎔().Add(bbLocParam.MinToHMShort(duration));
+	}
+
+	public override bbLoc 덳()
+	{
+		return locMessages.n_2002_15_ES_msg_PrumernaPracDobaZa4MesiceViceNez48Hodin;
+	}
+
+	/// <summary>
+	/// Below 2940 (49 h) lowest, below 3120 (52 h) middle, else highest.
+	/// </summary>
+	public override 돛.ei.ek 돛()
+	{
+		if (Minutes() < 2940.0)
+		{
+			return global::돛.ei.ek.돎;
+		}
+		if (Minutes() < 3120.0)
+		{
+			return global::돛.ei.ek.돛;
+		}
+		return global::돛.ei.ek.돇;
+	}
+
+	public override 돛.ei.ej 덷()
+	{
+		return global::돛.ei.ej.덷;
+	}
+
+	public override string 돇()
+	{
+		return d.hb.돢뎉();
+	}
+
+	public override string 돖()
+	{
+		return d.hb.돏();
+	}
+
+	public override string 뎜()
+	{
+		return d.hb.뎓덷();
+	}
+}

@@ -1,0 +1,45 @@
+namespace 돎
+{
+	/// <summary>
+	/// Tracks per-reader card state; Processed is kept separately from CardPresent.
+	/// </summary>
+	internal class ReaderSlot
+	{
+		public bool CardPresent { get; set; }
+
+		public bool Processed { get; set; }
+
+		public string ReaderName { get; }
+
+		public 덶 CardKind { get; set; }
+
+		public 뎺 Identification { get; set; } = new 뎺();
+
+		public 돌 CardData { get; set; } = new 돌();
+
+		public ReaderSlot(string readerName)
+		{
+			ReaderName = readerName;
+		}
+	}
+
+	internal class CardEntry
+	{
+		/// <summary>
+		/// Compares two values on both sides; a throw occurs if other or either nested object is
+		/// null.
+		/// </summary>
+		public bool IsSameCard(CardEntry other)
+		{
+			return Identification.abl.zp == other.Identification.abl.zp && CardData.ace == other.CardData.ace;
+		}
+
+		public string ReaderName { get; set; }
+
+		public 덶 CardKind { get; set; }
+
+		public 뎺 Identification { get; set; } = new 뎺();
+
+		public 돌 CardData { get; set; } = new 돌();
+	}
+}

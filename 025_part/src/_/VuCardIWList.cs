@@ -1,0 +1,15 @@
+using lornerex.NorvaBex.Tools;
+using 돛;
+
+namespace 덷;
+
+/// <summary>
+/// A list of card insertion and withdrawal records. 덷() returns the list kind 뎓.
+/// </summary>
+class VuCardIWList : 독<VuCardIWRecord>
+{
+    public override 덹 덷()
+    {
+        return 덹.뎓;
+    }
+} // END class VuCardIWList

@@ -1,0 +1,15 @@
+using lornerex.NorvaBex.Tools;
+using 돛;
+
+namespace 덷;
+
+/// <summary>
+/// A list of coupled external GNSS sensors. 덷() returns the list kind 뎵.
+/// </summary>
+class VuSensorExternalGnssCoupledList : 독<VuSensorExternalGnssCoupledRecord>
+{
+    public override 덹 덷()
+    {
+        return 덹.뎵;
+    }
+} // END class VuSensorExternalGnssCoupledList

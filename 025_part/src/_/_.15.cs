@@ -1,0 +1,44 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 덳
+{
+    /// <summary>Nepovolený odpočinek před nebo po Zvláštní podmínce dopravy.</summary>
+    internal class 뎒 : 돖.뎂
+    {
+        /// <summary>
+        /// Measured rest in minutes, shown in the message only; no limit is recorded and grading
+        /// ignores it.
+        /// </summary>
+        private double duration;
+
+        public override 돛.ei.el 돎() => 돛.ei.el.뎙;
+
+        public double 돢() => duration;
+        public void 덷(double value) => duration = value;
+
+        public 뎒() { }
+        public 뎒(DateTime start, DateTime end, double restDuration)
+        {
+            this.덷(start);
+            this.돎(end);
+            this.덷(restDuration);
+
+            this.뎔().Add(bbLocParam.MinToHMShort(restDuration));
+        }
+
+        public override bbLoc 덳() => locMessages.n_AETR_msg_NenalezenaNahradaOdpocinku;
+
+        /// <summary>
+        /// Always the middle grade, whatever the duration.
+        /// </summary>
+        public override 돛.ei.ek 돛() => 돛.ei.ek.돛;
+
+        public override 돛.ei.ej 덷() => 돛.ei.ej.덷;
+
+        public override string 돇() => d.hb.돢덻();
+
+        public override string 돖() => d.hb.돢뎢();
+    }
+}

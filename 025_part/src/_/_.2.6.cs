@@ -1,0 +1,26 @@
+using lornerex.App.Localization;
+using 돎;
+
+namespace 돖;
+
+/// <summary>
+/// Entry type whose action is ei.ej.돖; its display strings are built from ckp and the base text.
+/// </summary>
+[돛.뎚]
+internal class 뎸 : 돛.ei
+{
+    public override string 뎛() => ckp;
+    public override 돛.ei.ej 덷() => global::돛.ei.ej.돖;
+    public override 돛.ei.ek 돛() => global::돛.ei.ek.덷;
+    public override string 돇() => d.hb.돏();
+    public override string 돖() => d.hb.돏();
+    public override string 돏() => d.hb.돔돦();
+	public override lornerex.App.Localization.bbLoc 덳() => new lornerex.App.Localization.bbLoc(d.hb.돔뎼(), 뎫());
+	public override string 뎚() => d.hb.돏();
+    /// <summary>
+    /// Falls back to the default string when the base lookup returns null.
+    /// </summary>
+    public override string 덵() => base.덷((string)null) ?? d.hb.돏();
+    public override string 뎓() => 뎛() + d.hb.돇돈();
+    public override string 돒() => 뎓() + base.덷((string)null);
+}

@@ -1,0 +1,121 @@
+namespace 돛
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// Everything computed for one entity. Collections start empty, not null. FourthPeriods has no
+    /// setter, so it is always the instance created here.
+    /// </summary>
+    internal class EntityData
+    {
+        public 뎴 Entity { get; set; } = null;
+
+        public global::돖.뎈 DayRecords { get; set; } = new global::돖.뎈();
+
+        public global::돖.뎐 Events { get; set; } = new global::돖.뎐();
+
+        public global::돖.뎕 Places { get; set; } = new global::돖.뎕();
+
+        public global::돎.덮 FirstPeriods { get; set; } = new global::돎.덮();
+
+        public global::돎.덮 SecondPeriods { get; set; } = new global::돎.덮();
+
+        public global::돎.덮 ThirdPeriods { get; set; } = new global::돎.덮();
+
+        public global::돎.덮 FourthPeriods { get; } = new global::돎.덮();
+
+        public 돛 Summary { get; set; } = new 돛();
+
+        public WeekList Weeks { get; set; } = new WeekList();
+
+        public global::돖.RestPeriodList RestPeriods { get; set; } = new global::돖.RestPeriodList();
+
+        public 돒 Extras { get; set; } = new 돒();
+
+        public 뎓 Alerts { get; set; } = new 뎓();
+
+        public EntityData(뎴 entity)
+        {
+            Entity = entity;
+        }
+    }
+
+    internal class EntityDataList : List<EntityData>
+    {
+        /// <summary>
+        /// Replaces the contents. Skips null entities, those whose 뎙() is true, and those whose
+        /// 덷(context) yields null.
+        /// </summary>
+        public void Load(global::돎.뎅 context)
+        {
+            this.Clear();
+            foreach (뎴 entity in context.bzx.GetEntities(context))
+            {
+                if (entity != null && entity.뎙() == false)
+                {
+                    EntityData data = entity.덷(context);
+                    if (data != null)
+                    {
+                        this.Add(data);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Alerts of kind ei.ej.돖 whose 돤().덷(date) holds, gathered across all entities in list
+        /// order.
+        /// </summary>
+        public ei[] GetPrimaryAlerts(DateTime date)
+        {
+            List<ei> alerts = new List<ei>();
+            foreach (EntityData data in this)
+            {
+                foreach (ei alert in data.Alerts)
+                {
+                    if (alert.덷() == ei.ej.돖 && alert.돤().덷(date) == true)
+                    {
+                        alerts.Add(alert);
+                    }
+                }
+            }
+            return alerts.ToArray();
+        }
+
+        /// <summary>
+        /// As GetPrimaryAlerts, for kind ei.ej.돇.
+        /// </summary>
+        public ei[] GetSecondaryAlerts(DateTime date)
+        {
+            List<ei> alerts = new List<ei>();
+            foreach (EntityData data in this)
+            {
+                foreach (ei alert in data.Alerts)
+                {
+                    if (alert.덷() == ei.ej.돇 && alert.돤().덷(date) == true)
+                    {
+                        alerts.Add(alert);
+                    }
+                }
+            }
+            return alerts.ToArray();
+        }
+
+        /// <summary>
+        /// Finds the entity whose Alerts holds this alert, matching with ==; null if none.
+        /// </summary>
+        public EntityData FindOwner(ei alert)
+        {
+            foreach (EntityData data in this)
+            {
+                foreach (ei item in data.Alerts)
+                {
+                    if (item == alert) return data;
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 뎙;
+
+/// <summary>
+/// Over 6 h of work without the 45-minute break required once the shift holds more than 9 hours of
+/// work.
+/// </summary>
+internal class DirectiveMissingBreakLongShift : 돖.DirectiveViolation
+{
+	private double minutes;
+
+	public override 돛.ei.el 돎()
+	{
+		return global::돛.ei.el.뎜;
+	}
+
+	public double Minutes()
+	{
+		return minutes;
+	}
+
+	public void SetMinutes(double value)
+	{
+		minutes = value;
+	}
+
+	public DirectiveMissingBreakLongShift()
+	{
+	}
+
+	public DirectiveMissingBreakLongShift(DateTime start, DateTime end, double duration)
+	{
+		base.덷(start);
+		this.돎(end);
+		SetMinutes(duration);
+		뎔().Add(bbLocParam.MinToHMShort(duration));
+	}
+
+	public override bbLoc 덳()
+	{
+		return locMessages.n_2002_15_ES_msg_NeposkytnutiPrestavkyVPraciSmena9Hodin;
+	}
+
+	/// <summary>
+	/// Below 390 (6.5 h) lowest, below 420 (7 h) middle, else highest.
+	/// </summary>
+	public override 돛.ei.ek 돛()
+	{
+		if (Minutes() < 390.0)
+		{
+			return global::돛.ei.ek.돎;
+		}
+		if (Minutes() < 420.0)
+		{
+			return global::돛.ei.ek.돛;
+		}
+		return global::돛.ei.ek.돇;
+	}
+
+	public override 돛.ei.ej 덷()
+	{
+		return global::돛.ei.ej.덷;
+	}
+
+	public override string 돇()
+	{
+		return d.hb.뎛독();
+	}
+
+	public override string 돖()
+	{
+		return d.hb.돎뎯();
+	}
+}
+
+/// <summary>
+/// Over 6 h of work without the 30-minute break required when the shift holds at most 9 hours of
+/// work.
+/// </summary>
+internal class DirectiveMissingBreakShortShift : 돖.DirectiveViolation
+{
+	private double minutes;
+
+	public override 돛.ei.el 돎()
+	{
+		return global::돛.ei.el.뎜;
+	}
+
+	public double Minutes()
+	{
+		return minutes;
+	}
+
+	public void SetMinutes(double value)
+	{
+		minutes = value;
+	}
+
+	public DirectiveMissingBreakShortShift()
+	{
+	}
+
+	public DirectiveMissingBreakShortShift(DateTime start, DateTime end, double duration)
+	{
+		base.덷(start);
+		this.돎(end);
+		SetMinutes(duration);
+		뎔().Add(bbLocParam.MinToHMShort(duration));
+	}
+
+	public override bbLoc 덳()
+	{
+		return locMessages.n_2002_15_ES_msg_NeposkytnutiPrestavkyVPraciSmenaPod9Hodin;
+	}
+
+	/// <summary>
+	/// Same bands as the long-shift case: 6.5 h and 7 h.
+	/// </summary>
+	public override 돛.ei.ek 돛()
+	{
+		if (Minutes() < 390.0)
+		{
+			return global::돛.ei.ek.돎;
+		}
+		if (Minutes() < 420.0)
+		{
+			return global::돛.ei.ek.돛;
+		}
+		return global::돛.ei.ek.돇;
+	}
+
+	public override 돛.ei.ej 덷()
+	{
+		return global::돛.ei.ej.덷;
+	}
+
+	public override string 돇()
+	{
+		return d.hb.뎛독();
+	}
+
+	public override string 돖()
+	{
+		return d.hb.돎뎯();
+	}
+}

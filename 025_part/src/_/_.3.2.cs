@@ -1,0 +1,81 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 뎙
+{
+    class 뎄 : 돖.뎦
+    {
+        private double minutes;
+
+        public override 돛.ei.el 돎()
+        {
+            return global::돛.ei.el.돀;
+        }
+
+        public double 돢()
+        {
+            return minutes;
+        }
+
+        public void 덷(double value)
+        {
+            minutes = value;
+        }
+
+        public 뎄()
+        {
+        }
+
+        /// <summary>
+        /// Stores the period and average minutes and adds the value in hours and minutes as a
+        /// message parameter.
+        /// </summary>
+        public 뎄(DateTime start, DateTime end, double value)
+        {
+            this.덷(start);
+            this.돎(end);
+            this.덷(value);
+            this.뎔().Add(bbLocParam.MinToHMShort(value));
+        }
+
+        public override bbLoc 덳()
+        {
+            return locMessages.n_462_MHD_PD_msg_PrumernaPracovniDobaZa4MesiceViceNez48Hodin;
+        }
+
+        /// <summary>
+        /// Severity by weekly average: under 2940 minutes (49 h) lowest, under 3120 (52 h) middle,
+        /// otherwise highest.
+        /// </summary>
+        public override 돛.ei.ek 돛()
+        {
+            if (this.돢() < 2940)
+            {
+                return global::돛.ei.ek.돎;
+            }
+
+            if (this.돢() < 3120)
+            {
+                return global::돛.ei.ek.돛;
+            }
+
+            return global::돛.ei.ek.돇;
+        }
+
+        public override 돛.ei.ej 덷()
+        {
+            return global::돛.ei.ej.덷;
+        }
+
+        public override string 돇()
+        {
+            return d.hb.돢덴();
+        }
+
+        public override string 돖()
+        {
+            return d.hb.뎛독();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 덳
+{
+    /// <summary>Doba do vyhovuje.</summary>
+    internal class 뎏 : 돖.뎂
+    {
+        /// <summary>
+        /// Measured daily rest in minutes; a smaller value is a worse breach.
+        /// </summary>
+        private double duration;
+
+        public override 돛.ei.el 돎() => 돛.ei.el.뎡;
+
+        public double 돢() => duration;
+        public void 덷(double value) => duration = value;
+
+        public 뎏() { }
+        ///<param name="start">Začátek pověření</param>
+        ///<param name="end">Konec pověření</param>
+        /// <param name="restDuration">Délka</param>
+        public 뎏(DateTime start, DateTime end, double restDuration)
+        {
+            this.덷(start);
+            this.돎(end);
+            this.덷(restDuration);
+            // 540 minutes is the 9-hour rest the message names.
+            this.덷(540, restDuration);
+            this.뎔().Add(bbLocParam.MinToHMShort(restDuration));
+        }
+
+
+        public override bbLoc 덳() => locMessages.n_AETR_msg_DobaDobaOdpocinkuMene9Hodin;
+
+        public override 돛.ei.ek 돛()
+        {
+            // Grading runs downward: 480 minutes or more is lightest, 420 or more is middle,
+            // anything shorter is heaviest.
+            if (this.돢() >= 480)
+                return 돛.ei.ek.돎;
+            else if (this.돢() >= 420)
+                return 돛.ei.ek.돛;
+            else
+                return 돛.ei.ek.돇;
+        }
+        public override 돛.ei.ej 덷() => 돛.ei.ej.덷;
+
+        public override string 돇() => d.hb.돢덻();
+
+        public override string 돖() => d.hb.뎡뎦();
+    }
+}

@@ -1,0 +1,30 @@
+using 덳;
+
+namespace 덳;
+
+class 돕 : 돖.뎻
+{
+    double length;
+
+    public override el 돎() { return el.돀; }
+    public double 돢() { return length; }
+    public void 덷(double value) { length = value; }
+
+    public 돕() { }
+    public 돕(DateTime from, DateTime to, double minutes) : this()
+    {
+        this.덷(from);
+        this.돎(to);
+        this.덷(minutes);
+        this.뎔().Add(lornerex.App.Localization.bbLocParam.MinToHMShort(minutes));
+    }
+
+    public override lornerex.App.Localization.bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_PD_HUN_msg_PracDobaVTydnuViceNez60Hodin; }
+    /// <summary>
+    /// Severity steps at 3660 and 4200 minutes, i.e. sixty-one and seventy hours.
+    /// </summary>
+    public override ek 돛() { return 돢() < 3660 ? ek.돎 : 돢() < 4200 ? ek.돛 : ek.돇; }
+    public override ej 덷() { return global::돛.ei.ej.덷; }
+    public override string 돇() { return d.hb.뎴덹(); }
+    public override string 돖() { return d.hb.뎛독(); }
+}

@@ -1,0 +1,53 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 덳
+{
+    /// <summary>Doba do vyhovuje (zkrácený odpočinek).</summary>
+    internal class 뎐 : 돖.뎂
+    {
+        /// <summary>
+        /// Measured rest in minutes for the shortened-rest case.
+        /// </summary>
+        private double duration;
+
+        public override 돛.ei.el 돎() => 돛.ei.el.뎡;
+
+        public double 돢() => duration;
+        public void 덷(double value) => duration = value;
+
+        public 뎐() { }
+        ///<param name="start">Začátek pověření</param>
+        ///<param name="end">Konec pověření</param>
+        /// <param name="restDuration">Délka</param>
+        public 뎐(DateTime start, DateTime end, double restDuration)
+        {
+            this.덷(start);
+            this.돎(end);
+            this.덷(restDuration);
+            // Same 540-minute limit as 뎏, but a different message and paragraph text.
+            this.덷(540, restDuration);
+            this.뎔().Add(bbLocParam.MinToHMShort(restDuration));
+        }
+
+
+        public override bbLoc 덳() => locMessages.n_AETR_msg_DobaOdpocinku30Pod9Hodin;
+
+        public override 돛.ei.ek 돛()
+        {
+            // Same 480 and 420 minute steps as 뎏, so both shortened-rest kinds grade alike.
+            if (this.돢() >= 480)
+                return 돛.ei.ek.돎;
+            else if (this.돢() >= 420)
+                return 돛.ei.ek.돛;
+            else
+                return 돛.ei.ek.돇;
+        }
+        public override 돛.ei.ej 덷() => 돛.ei.ej.덷;
+
+        public override string 돇() => d.hb.돢덻();
+
+        public override string 돖() => d.hb.돢뎁();
+    }
+}

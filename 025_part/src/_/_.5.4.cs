@@ -1,0 +1,61 @@
+using 돛;
+using 돖;
+using System;
+using System.Collections.Generic;
+
+namespace 돎
+{
+    /// <summary>
+    /// A run of consecutive entries. The two sums add up the entry values, the start is taken from
+    /// the first entry, and 돇() returns the entry after the last one. The start and next-entry
+    /// calls require a non-empty list.
+    /// </summary>
+    class 돋
+    {
+        public List<뎃> chj = new List<뎃>();
+        public double 덷()
+        {
+            double 구한값 = 0;
+            foreach (var 표본 in chj) 구한값 += 표본.chi;
+            return 구한값;
+        }
+
+        public double 돎()
+        {
+            double 구한값 = 0;
+            foreach (var 표본 in chj) 구한값 += 표본.돎;
+            return 구한값;
+        }
+
+        public DateTime 돛()
+        {
+            return ((돐)chj[0].덷).덷();
+        }
+
+        public 뎶 돇()
+        {
+            return chj[chj.Count - 1].덷.뎜();
+        }
+
+        public void 덷(뎶 항목, double 첫값, double 둘째값)
+        {
+            chj.Add(new 뎃(항목, 첫값, 둘째값));
+        }
+
+        /// <summary>
+        /// Picks the entry with the latest start. On equal starts the first one wins.
+        /// </summary>
+        public 뎃 돖()
+        {
+            뎃 구한값 = null;
+            foreach (var 표본 in chj)
+            {
+                if (구한값 == null)
+                    구한값 = 표본;
+                else if (((돐)구한값.덷).덷() < ((돐)표본.덷).덷())
+                    구한값 = 표본;
+            }
+            return 구한값;
+        }
+    }
+}

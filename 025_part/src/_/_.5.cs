@@ -1,0 +1,81 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 뎙
+{
+    class 덮 : 돖.뎦
+    {
+        private double minutes;
+
+        public override 돛.ei.el 돎()
+        {
+            return global::돛.ei.el.뎜;
+        }
+
+        public double 돢()
+        {
+            return minutes;
+        }
+
+        public void 덷(double value)
+        {
+            minutes = value;
+        }
+
+        public 덮()
+        {
+        }
+
+        /// <summary>
+        /// The value is the minutes worked when the break requirement was missed, added as hours
+        /// and minutes to the message.
+        /// </summary>
+        public 덮(DateTime start, DateTime end, double value)
+        {
+            this.덷(start);
+            this.돎(end);
+            this.덷(value);
+            this.뎔().Add(bbLocParam.MinToHMShort(value));
+        }
+
+        public override bbLoc 덳()
+        {
+            return locMessages.n_462_MHD_PD_msg_NeposkytnutiPrestavkyVPraciSmena9Hodin;
+        }
+
+        /// <summary>
+        /// Severity by those minutes: under 390 (6.5 h) lowest, under 420 (7 h) middle, otherwise
+        /// highest.
+        /// </summary>
+        public override 돛.ei.ek 돛()
+        {
+            if (this.돢() < 390)
+            {
+                return global::돛.ei.ek.돎;
+            }
+
+            if (this.돢() < 420)
+            {
+                return global::돛.ei.ek.돛;
+            }
+
+            return global::돛.ei.ek.돇;
+        }
+
+        public override 돛.ei.ej 덷()
+        {
+            return global::돛.ei.ej.덷;
+        }
+
+        public override string 돇()
+        {
+            return d.hb.돢덴();
+        }
+
+        public override string 돖()
+        {
+            return d.hb.돢뎢();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 덳
+{
+    /// <summary>Porušena doba odpočinku řízením.</summary>
+    internal class 돁 : 돖.뎂
+    {
+        public override 돛.ei.el 돎() => 돛.ei.el.뎡;
+
+        /// <summary>
+        /// The parameterless constructor also creates the dr comment, so a new instance always
+        /// carries it.
+        /// </summary>
+        public 돁()
+        {
+            this.ckq = new dr();
+        }
+        public 돁(DateTime start, DateTime end, double drivingDuration)
+        {
+            this.덷(start);
+            this.돎(end);
+
+            // Driving minutes are only shown in the message; the grade works from 뎺 instead.
+            this.뎔().Add(bbLocParam.MinToDHM(drivingDuration));
+            this.ckq = new dr();
+        }
+
+        public override bbLoc 덳() => locMessages.n_AETR_msg_PorusenaOsadkaRizenim;
+
+        public override 돛.ei.ek 돛()
+        {
+            // Over 60 gives the heaviest grade, over 30 the middle one, 30 or less the lightest.
+            if (this.뎺() > 60)
+                return 돛.ei.ek.돇;
+            else if (this.뎺() > 30)
+                return 돛.ei.ek.돛;
+            else
+                return 돛.ei.ek.돎;
+        }
+
+        public override 돛.ei.ej 덷() => 돛.ei.ej.덷;
+
+        public override string 돇() => d.hb.돎뎯();
+
+        public override string 돖() => d.hb.돏();
+
+        public override string 뎜() => d.hb.뎚뎐();
+
+        /// <summary>
+        /// Comment attached to this infringement type, returning the controller-decision text.
+        /// </summary>
+        public class dr : 돛.돀
+        {
+            public override string 덷() => locMessages.n_AETR_cmt_RozhodnutiKontrolora;
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API.Localization;
+
+namespace 덳
+{
+    /// <summary>Překročena povolená doba mezi TOD - dva posunuté TOD <= 168 hodin (víkendový odpočinek).</summary>
+    internal class 뎶 : 돖.뎂
+    {
+        /// <summary>
+        /// Minutes between the two rests; grading measures how far this exceeds 8640.
+        /// </summary>
+        private double interval;
+
+        public override 돛.ei.el 돎() => 돛.ei.el.뎙;
+
+        public double 돢() => interval;
+        public void 덷(double value) => interval = value;
+
+        public 뎶() { }
+        public 뎶(DateTime start, DateTime end, double restInterval, double otherInterval)
+        {
+            this.덷(start);
+            this.돎(end);
+            // Set directly, so no limit pair is recorded through 덷 as the driving and rest types
+            // do.
+            interval = restInterval;
+
+            // Both intervals go into the message in this order: the rest interval, then the other.
+            this.뎔().Add(bbLocParam.MinToDHM(restInterval));
+            this.뎔().Add(bbLocParam.MinToDHM(otherInterval));
+        }
+
+        public override bbLoc 덳() => locMessages.n_AETR_msg_PrekrocenaDobaMeziTOD;
+
+        public override 돛.ei.ek 돛()
+        {
+            // 8640 minutes is 144 hours; a 9000-minute interval gives excess 360, the middle
+            // grade.
+            double excess = this.돢() - 8640;
+            if (excess < 180)
+                return 돛.ei.ek.돎;
+            else if (excess < 720)
+                return 돛.ei.ek.돛;
+            else
+                return 돛.ei.ek.돇;
+        }
+
+        public override 돛.ei.ej 덷() => 돛.ei.ej.덷;
+
+        public override string 돇() => d.hb.돢덻();
+
+        public override string 돖() => d.hb.돢뎢();
+
+        public override string 뎜() => d.hb.뎓덷();
+    }
+}

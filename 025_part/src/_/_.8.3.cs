@@ -1,0 +1,19 @@
+namespace 돖;
+
+/// <summary>
+/// Practice norm whose checks are all empty; 덷 always returns null.
+/// </summary>
+class 뎀 : 돛.뎴
+{
+    public override string 돇() { return d.hb.돒돬(); }
+    public override string 덷() { return d.hb.뎚돧(); }
+    public override string 뎜() { return (string)lornerex.NorvaBex.API.Localization.locMessages.n_PRAX_norma; }
+    public override 돛.돔 뎡() { return new 뎭(); }
+    public override bool 뎙() { return true; }
+
+    public override 돛.돎 덷(돎.뎅 context, 돛.독 data, DateTime day) { return null; }
+
+    public override void 돇(돎.뎅 context, 돛.독 data, 돛.돎 item) { }
+    public override void 돎(돎.뎅 context, 돛.독 data, 덲 item) { }
+    public override void 덷(돎.뎅 context, 돛.독 data, 덲 item) { }
+}

@@ -1,0 +1,57 @@
+using System;
+using lornerex.App;
+using lornerex.NorvaBex.API.Localization;
+using 돖;
+
+namespace 돖;
+
+/// <summary>
+/// Regulation entry for this norm. Every offence type is defined separately as a subclass of
+/// Sk462Violation, so this class carries only identity, display name, version and factory members.
+/// </summary>
+internal class Sk462Norm : 돛.뎴
+{
+    public override string 돇()
+    {
+        return d.hb.돒뎘();
+    }
+
+    public override string 덷()
+    {
+        return d.hb.돛뎭();
+    }
+
+    public override bool 돛()
+    {
+        return true;
+    }
+
+    public override string 뎜()
+    {
+        return (string)locMessages.n_462SK_norma;
+    }
+
+    public override 돛.돔 뎡()
+    {
+        return new 뎭();
+    }
+
+    public override 돛.돎 덷(global::돎.뎅 context, 돛.독 document, DateTime jízda)
+    {
+        return null;
+    }
+
+    public override void 돇(global::돎.뎅 context, 돛.독 document, 돛.돎 file)
+    {
+    }
+
+    public override void 돎(global::돎.뎅 context, 돛.독 document, 덲 jezdci)
+    {
+    }
+
+    public override void 덷(global::돎.뎅 context, 돛.독 document, 덲 jezdci)
+    {
+    }
+
+    public static bbVersionText Version = new bbVersionText(d.hb.돒뎝(), d.hb.돒뎾(), d.hb.돒데());
+}

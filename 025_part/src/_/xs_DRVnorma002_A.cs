@@ -1,0 +1,31 @@
+using d;
+
+using lornerex.NorvaBex.API.SmartCard;
+
+namespace 덳;
+
+/// <summary>
+/// Report entry for a second driver's card inserted wrongly; it has a middle severity level.
+/// </summary>
+[돛.뎚]
+class 돡
+    : 덳.뎍
+{
+    public override lornerex.App.Localization.bbLoc 덳()
+        => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_DruhyRidicChybneVlozeni;
+
+    public override 돛.ei.ek 돛()
+        => 돛.ei.ek.돛;
+
+    public override 돛.ei.ej 덷()
+        => 돛.ei.ej.돇;
+
+    public override string 돇()
+        => d.hb.뎴돎();
+
+    public override string 돖()
+        => d.hb.뎡뎦();
+    
+    public override string 뎜()
+        => d.hb.뎓덷();
+}

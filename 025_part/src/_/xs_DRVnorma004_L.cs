@@ -1,0 +1,59 @@
+using d;
+
+using lornerex.NorvaBex.API.SmartCard;
+using lornerex.NorvaBex.API.Tacho;
+
+using 돎;
+
+using 돛;
+
+namespace 돖;
+
+/// <summary>
+/// Placeholder for this standard: it reports that it applies and provides its settings, but it runs
+/// no checks and finds nothing.
+/// </summary>
+class 돂
+    : 돛.뎴
+{
+    public override string 돇()
+        => hb.돒뎽();
+
+    public override string 덷()
+        => hb.뎚돧();
+
+    public override string 뎜()
+        => lornerex.NorvaBex.API.Localization.locMessages.n_DRVX_norma;
+
+
+    public override 돛.돔 뎡()
+        => new 뎆();
+
+    public override bool 뎙()
+        => true;
+
+
+
+    /// <summary>
+    /// Always returns null, so this standard never yields a result.
+    /// </summary>
+    public override 돛.돎? 덷(돎.뎅 ridic, 돛.독 kniha, DateTime order)
+    {
+        return null;
+    }
+
+    public override void 돇(돎.뎅 ridic, 돛.독 kniha, 돛.돎 urad)
+    {
+       
+    }
+
+    public override void 돎(돎.뎅 ridic, 돛.독 kniha, 덲 urad)
+    {
+        
+    }
+
+    public override void 덷(돎.뎅 ridic, 돛.독 kniha, 덲 urad)
+    {
+        
+    }
+}

@@ -1,0 +1,29 @@
+using d;
+
+using lornerex.NorvaBex.API.SmartCard;
+
+
+namespace 덳;
+
+/// <summary>
+/// Report entry for using a dirty or damaged card.
+/// </summary>
+[돛.뎚]
+class 뎃
+    : 덳.뎍
+{
+    public override lornerex.App.Localization.bbLoc 덳()
+        => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_PouzitiZnecistenePoskozeneKarty;
+
+    public override 돛.ei.ek 돛()
+        => 돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷()
+        => 돛.ei.ej.돇;
+
+    public override string 돇()
+        => d.hb.뎴돎();
+
+    public override string 돖()
+        => d.hb.돎뎯();
+}

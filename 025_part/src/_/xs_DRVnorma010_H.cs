@@ -1,0 +1,34 @@
+using lornerex.NorvaBex.API.SmartCard;
+
+
+using d;
+
+
+
+namespace 덳;
+
+/// <summary>
+/// Report entry for driving without a driver card.
+/// </summary>
+[돛.뎚]
+class 덮
+    : 덳.뎍
+{
+    public override lornerex.App.Localization.bbLoc 덳()
+        => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_RizeniBezKartyRidice;
+
+    public override 돛.ei.ek 돛()
+        => 돛.ei.ek.돇;
+
+    public override 돛.ei.ej 덷()
+        => 돛.ei.ej.돇;
+
+    public override string 돇()
+        => d.hb.뎴돎();
+
+    public override string 돖()
+        => d.hb.뎡뎦();
+
+    public override string 뎜()
+        => d.hb.뎓덷();
+}

@@ -1,0 +1,67 @@
+using System.Xml.Serialization;
+using lornerex.App;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Localization;
+using lornerex.NorvaBex.Core.Evaluation;
+using lornerex.NorvaBex.Core.Legal;
+using lornerex.NorvaBex.Core.Violations;
+
+namespace lornerex.NorvaBex.Core.Violations.Removed
+{
+	/// <summary>
+	/// Retired manual violation type that pairs the message key below with Serious severity. Its
+	/// legal provision is Provision01 and its penalty provision is Provision12, both taken from
+	/// LegalProvisions.
+	/// </summary>
+	[ViolationType]
+	internal class Tachograf_201v01 : ViolationBase
+	{
+		/// <summary>
+		/// No state is set, so every instance reports the same fixed values.
+		/// </summary>
+		public Tachograf_201v01()
+		{
+		}
+
+		public override bbLoc Message
+		{
+			get
+			{
+				return locMessages.n_165_msg_VytiskyVeSpatnemStavu;
+			}
+		}
+
+		public override ViolationInfo.SeverityLevel Severity
+		{
+			get
+			{
+				return ViolationInfo.SeverityLevel.Serious;
+			}
+		}
+
+		public override ViolationInfo.DetectionKind Detection
+		{
+			get
+			{
+				return ViolationInfo.DetectionKind.Manual;
+			}
+		}
+
+		public override string LegalProvision
+		{
+			get
+			{
+				return LegalProvisions.Provision01();
+			}
+		}
+
+		public override string PenaltyProvision
+		{
+			get
+			{
+				return LegalProvisions.Provision12();
+			}
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System.Xml.Serialization;
+using lornerex.App;
+using lornerex.App.Localization;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Localization;
+using lornerex.NorvaBex.Reports;
+using lornerex.NorvaBex.Core.Evaluation;
+using lornerex.NorvaBex.Core.Legal;
+using lornerex.NorvaBex.Core.Violations;
+
+namespace lornerex.NorvaBex.Core.Violations.Removed
+{
+	/// <summary>
+	/// Retired manual violation type rated Minor. It cites Provision08 as the legal provision and
+	/// Provision15 as the penalty provision, the same pairing as Tachograf_257v01 and
+	/// Tachograf_259v01.
+	/// </summary>
+	[ViolationType]
+	internal class Tachograf_256v01 : ViolationBase
+	{
+		/// <summary>
+		/// No state is set, so every instance reports the same fixed values, unlike
+		/// Tachograf_255v01.
+		/// </summary>
+		public Tachograf_256v01()
+		{
+		}
+
+		public override bbLoc Message
+		{
+			get
+			{
+				return locMessages.n_165_msg_NebylyVlozenySymbolyZemi;
+			}
+		}
+
+		public override ViolationInfo.SeverityLevel Severity
+		{
+			get
+			{
+				return ViolationInfo.SeverityLevel.Minor;
+			}
+		}
+
+		public override ViolationInfo.DetectionKind Detection
+		{
+			get
+			{
+				return ViolationInfo.DetectionKind.Manual;
+			}
+		}
+
+		public override string LegalProvision
+		{
+			get
+			{
+				return LegalProvisions.Provision08();
+			}
+		}
+
+		public override string PenaltyProvision
+		{
+			get
+			{
+				return LegalProvisions.Provision15();
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using lornerex.App.Web;
+
+namespace lornerex.NorvaBex.API.Interface
+{
+	/// <summary>
+	/// Driver stays null unless the handler assigns it.
+	/// </summary>
+	public class API_DriverEvaluateCustom_Response : bbHttpAPIResponse
+	{
+		public Driver Driver { get; set; }
+	}
+}

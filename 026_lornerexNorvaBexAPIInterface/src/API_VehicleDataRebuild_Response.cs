@@ -1,0 +1,12 @@
+using lornerex.App.Web;
+
+namespace lornerex.NorvaBex.API.Interface
+{
+	/// <summary>
+	/// FilesLoaded is an int and defaults to zero.
+	/// </summary>
+	public class API_VehicleDataRebuild_Response : bbHttpAPIResponse
+	{
+		public int FilesLoaded { get; set; }
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using lornerex.App.Web;
+
+namespace lornerex.NorvaBex.API.Interface
+{
+	/// <summary>
+	/// TimeBegin and TimeEnd default to DateTime.MinValue, which marks a bound the caller left
+	/// unset.
+	/// </summary>
+	public class API_VehicleDownloadsLoad_Request : bbHttpAPIRequest
+	{
+		public string Token { get; set; } = "";
+		public string VehicleIdentity { get; set; } = "";
+		public DateTime TimeBegin { get; set; } = DateTime.MinValue;
+		public DateTime TimeEnd { get; set; } = DateTime.MinValue;
+	}
+}

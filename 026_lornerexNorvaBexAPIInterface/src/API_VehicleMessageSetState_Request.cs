@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using lornerex.App.Web;
+using lornerex.NorvaBex.Tachographs;
+
+namespace lornerex.NorvaBex.API.Interface
+{
+	/// <summary>
+	/// State is nullable, so null means no state was given, which differs from any enum value.
+	/// </summary>
+	public class API_VehicleMessageSetState_Request : bbHttpAPIRequest
+	{
+		public string Token { get; set; } = "";
+		public string VehicleIdentity { get; set; } = "";
+		/// <summary>
+		/// MessageIdentities starts as an empty list; with no entries, no message is named.
+		/// </summary>
+		public List<string> MessageIdentities { get; set; } = new List<string>();
+		public MessageState? State { get; set; }
+		public string Comment { get; set; } = "";
+	}
+}

@@ -1,0 +1,10 @@
+namespace lornerex.NorvaBex.API.Interface;
+
+public enum SettingScope
+{
+	/// <summary>
+	/// User is zero, so a default-initialised scope means per-user.
+	/// </summary>
+	User = 0,
+	Company = 1
+}

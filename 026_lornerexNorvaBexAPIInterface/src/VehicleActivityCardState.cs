@@ -1,0 +1,10 @@
+namespace lornerex.NorvaBex.API.Interface;
+
+public enum VehicleActivityCardState : byte
+{
+	/// <summary>
+	/// Inserted is zero, so a default value reads as inserted.
+	/// </summary>
+	Inserted = 0,
+	Removed = 1
+}

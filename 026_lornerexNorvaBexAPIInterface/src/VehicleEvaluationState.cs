@@ -1,0 +1,18 @@
+namespace lornerex.NorvaBex.API.Interface;
+
+/// <summary>
+/// No explicit numbers, so declaration order sets them and inserting a member renumbers later ones.
+/// </summary>
+public enum VehicleEvaluationState
+{
+	/// <summary>Update check should be run first</summary>
+	UpdateRequired,
+
+	/// <summary>Update check in progress</summary>
+	UpdateInProgress,
+
+	/// <summary>Update check failed.</summary>
+	UpdateFailed,
+
+	UpToDate
+}

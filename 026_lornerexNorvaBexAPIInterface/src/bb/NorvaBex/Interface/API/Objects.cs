@@ -1,0 +1,18 @@
+using bb.NorvaBex.API.Interface;
+namespace bb.NorvaBex.Interface.API {
+  /// <summary>
+  /// Placeholder type with only an empty constructor; it holds no state.
+  /// </summary>
+  public class Objects {
+
+    #region constructors and destructors
+
+    /// <summary>
+    /// Konstruktor.
+    /// </summary>
+    public Objects() {
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,6 @@
+namespace lornerex.NorvaBex.API.Localization
+{
+    public partial class locMessages
+    {
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+
+namespace PackageAttributes
+{
+    /// <summary>
+    /// Applies only to fields, so each package is declared as a field, presumably inside a type
+    /// marked with PackageListAttribute.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class PackageAttribute : Attribute
+    {
+        /// <summary>
+        /// The version of the package, this is a key
+        /// (lets you have multiple versions of the same package in prod and creative)
+        /// </summary>
+        public string Version { get; set; }
+
+        /// <summary>
+        /// The origin of the package, this is a key
+        /// (lets you have one version of the package with multiple origins)
+        /// </summary>
+        public string Origin { get; set; }
+
+        /// <summary>
+        /// If set and the package isn't downloaded already, it will download at that point in the app flow
+        /// Use sparingly
+        /// </summary>
+        public Checkpoints Checkpoint { get; set; }
+
+        /// <summary>
+        /// If true, it will download at the first checkpoint and stay in memory throught the session
+        /// Only put small assetbundles here like atlases
+        /// </summary>
+        public bool AutoDownload { get; set; }
+    }
+
+    /// <summary>
+    /// Marks classes or structs that hold package fields. It carries no data of its own.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
+    public class PackageListAttribute : Attribute
+    { }
+
+    /// <summary>
+    /// Has no AttributeUsage, so the defaults apply: any target, one per target, and it is
+    /// inherited.
+    /// </summary>
+    public class SceneResourceAttribute : Attribute
+    {
+        /// <summary>
+        /// If no resource name is given, it defaults to "scene.object".
+        /// </summary>
+        public SceneResourceAttribute(string package, string resource = "scene.object")
+        {
+            Package = package;
+            Resource = resource;
+        }
+        public string Package { get; }
+        public string Resource { get; }
+
+        public virtual string GetPath(object tag)
+        {
+            // A null or empty package yields the resource name alone, with no leading slash.
+            if (string.IsNullOrEmpty(Package))
+            {
+                return Resource;
+            }
+            // For example, Package "hud" with the default resource gives "hud/scene.object".
+            return Package + "/" + Resource;
+        }
+    }
+
+    /// <summary>
+    /// Each member is a single bit, so values can be combined. An unset Checkpoint property holds
+    /// 0, which matches no named member, so it is not the same as None.
+    /// </summary>
+    [Flags]
+    public enum Checkpoints
+    {
+        None                             = 1 << 1,
+        Builtin                          = 1 << 2,
+        External                         = 1 << 3,
+        Initial                          = 1 << 4,
+        GiftCenter                       = 1 << 5,
+        Inventory                        = 1 << 6,
+        Quests                           = 1 << 7,
+        FeaturedDock                     = 1 << 8,
+        FriendsPanel                     = 1 << 9,
+        Tournament                       = 1 << 10,
+        TournamentService                = 1 << 11,
+        Bingo                            = 1 << 12,
+        Slots                            = 1 << 13,
+        Woo                              = 1 << 14,
+        QuestComplete                    = 1 << 15,
+        CityTier                         = 1 << 16,
+        CollectionComplete               = 1 << 17,
+        BigSizeRewards                   = 1 << 18,
+        PlayerTournament                 = 1 << 19,
+        PlayerTournamentRoundSummary     = 1 << 20,
+        RoundResultsPopup                = 1 << 21,
+        Login                            = 1 << 22,
+        Notifications                    = 1 << 23,
+        FtueFastLogin                    = 1 << 24,
+        Teams                            = 1 << 25,
+        FriendsCenter                    = 1 << 26,
+        NewFriendsCenter                 = 1 << 27,
+        /// <summary>
+        /// The bits stop at 1 &lt;&lt; 30 for an int enum. 1 &lt;&lt; 31 would be negative.
+        /// </summary>
+        Store                            = 1 << 28,
+        
+    }
+}

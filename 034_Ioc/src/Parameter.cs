@@ -1,0 +1,9 @@
+namespace Ioc
+{
+    /// <summary>
+    /// Base for the constructor argument kinds added through WithParameter.
+    /// </summary>
+    public abstract class Parameter
+    {
+    }
+}
