@@ -1,0 +1,262 @@
+// Stand-in for the Monosyne game engine: game components (the base of scene nodes) and how they are removed.
+using System;
+
+namespace Monosyne.Components
+{
+    /// <summary>
+    /// A part of the game that is updated each frame: it has an id, a draw order, visibility and an
+    /// active flag, and is initialized once before its first use.
+    /// </summary>
+    public abstract class GameComponent : IDisposable
+    {
+        private bool _visible = true;
+
+
+        protected GameComponent(Game game)
+        {
+            Game = game;
+        }
+
+
+        public event Action Disposed;
+
+
+        public Game Game { get; }
+
+        public string Id { get; set; }
+
+        public int DrawOrder { get; set; }
+
+        public bool Active { get; set; } = true;
+
+        public bool IsInitialized { get; private set; }
+
+        public bool IsDisposed { get; private set; }
+
+
+        public virtual bool Visible
+        {
+            get => _visible;
+            set => _visible = value;
+        }
+
+
+        public bool Hidden
+        {
+            get => !Visible;
+            set => Visible = !value;
+        }
+
+
+        public void Initialize()
+        {
+            if (IsInitialized)
+            {
+                return;
+            }
+
+            IsInitialized = true;
+            OnInitialize();
+        }
+
+
+        public void Deinitialize()
+        {
+            if (!IsInitialized)
+            {
+                return;
+            }
+
+            IsInitialized = false;
+            OnDeinitialize();
+        }
+
+
+        /// <summary>Deinitializes and initializes again.</summary>
+        public void ReInitialize()
+        {
+            Deinitialize();
+            Initialize();
+        }
+
+
+        public virtual void Update(GameTime gameTime)
+        {
+        }
+
+
+        public void Dispose()
+        {
+            if (IsDisposed)
+            {
+                return;
+            }
+
+            Deinitialize();
+            Dispose(true);
+            IsDisposed = true;
+            Disposed?.Invoke();
+            GC.SuppressFinalize(this);
+        }
+
+
+        public void DisposeIfNotNull() => Dispose();
+
+
+        protected virtual void OnInitialize()
+        {
+        }
+
+
+        protected virtual void OnDeinitialize()
+        {
+        }
+
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+
+
+    /// <summary>How a component leaves its parent. The game names many modes; the ones that say so dispose it.</summary>
+    public enum ComponentRemoveMode
+    {
+        Detach,
+        Dispose,
+        Destroy,
+        Deinitialize,
+        None,
+        Immediate,
+        Deactivating,
+        Forgot,
+        Remove,
+        ImmediateCallDispose,
+        DefaultAndDispose,
+        RemoveWithChildren,
+        RemoveNode,
+        Animated,
+        DiscardComponentAndAllChildren,
+        Kill,
+        Legacy,
+        SkipCallback,
+        MANUAL,
+        DETACH,
+        Normal,
+        Silent,
+        WithPendingEvents,
+        Name,
+        DisposeOnlyRelations,
+        DisposeAndDestroy,
+        KeepInMemory,
+        DestroyWaiting,
+        DisposeComponent,
+        Keep,
+        PopAll,
+        Release,
+        StopComponents,
+        Permanently,
+        InNextFrame,
+        CompletelyDestroy,
+        WithoutDisposing,
+        Prune,
+        Deferred,
+        DisableOnly,
+        WithNodeDispose,
+        DisposeSafe,
+        EaseShow,
+        DestroyPeer,
+        View,
+        Unload,
+        AutoDespose,
+        AndDisposeChildren,
+        JustRemove,
+        IgnoreHolder,
+        Collapse,
+        Hide,
+        DisposeAndUnload,
+        HideAndDispose,
+        KeepOwnership,
+        ReleaseOwnership,
+        ReleaseChildren,
+        DetachFromParentNode,
+        HideContent,
+        DisposeContent,
+        ViewOnly,
+        Standard,
+        WithDispose,
+        DisposeChildren,
+        LeaveNoSideEffect,
+        ByIndex,
+        DisposeIfHasNoOwner,
+        NoDispose,
+        KeepAlive,
+        Default,
+        DisposeNoNotify,
+        DisposeBeforeDestroy,
+        RemoveSoft,
+        DisposeImmediately,
+        TryToDispose,
+        RemoveAndDispose,
+        ClearAsync,
+        RemoveFromParentAndDispose,
+        RemoveFromParent,
+        Leak,
+        Delete,
+        OneStep,
+        ReleaseUnmanaged,
+        ReAttachable,
+        DisposeIfNeeded,
+        WithDisposing,
+        Instant,
+        WithView,
+        DetachImmediately,
+        DelayedAndDilate,
+        RemoveAndJoinChildren,
+        DontNotify,
+        ChangeParent,
+        ChangeParentAndDispose,
+        MarkForRemoval,
+        KeepProperties,
+        DestroyGameObject,
+        Deactivate,
+        PermanentRemove,
+        Safe,
+        WithOwnerDispose,
+        KeepEntireTree,
+        AddedComponentsOnly,
+        SuppressExceptions,
+        DisposeChild,
+        JustRemoveFromList,
+        AddedComponentsWithDependencies,
+        TransformAtCurrent,
+        Deep,
+        DisposeDescendants,
+        Automatically,
+        WithDisposal,
+        DisposeUnused,
+        Disposing,
+        LogError,
+        PutInTrash,
+        Delay,
+        DisposeComponents,
+        DisposeAndRemoveOwnership,
+        DisposeOwnership
+    }
+
+
+    public static class ComponentRemoveModeExtensions
+    {
+        /// <summary>Whether the removed component is disposed: modes whose name asks for disposing or destroying.</summary>
+        public static bool Disposes(this ComponentRemoveMode mode)
+        {
+            string name = mode.ToString();
+            if (name.StartsWith("Without") || name.StartsWith("No") || name.StartsWith("Keep"))
+            {
+                return false;
+            }
+
+            return name.Contains("Dispos") || name.Contains("Destroy") || name.Contains("Delete") || name.Contains("Kill");
+        }
+    }
+}

@@ -1,0 +1,311 @@
+// Stand-in for the Monosyne game engine: hierarchic state machine (states, transitions, events).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Monosyne.Actions;
+using Monosyne.Actions.Interval;
+using Monosyne.Events;
+
+namespace Monosyne.Fsm
+{
+    public enum StateStatus
+    {
+        Inactive,
+        Entering,
+        Entered,
+        Current,
+        Exited,
+        Deactivated,
+        Completed
+    }
+
+
+    /// <summary>
+    /// A state with child states. An event sent to a state goes to its active children first; a
+    /// transition whose test accepts it moves from its source to its target state.
+    /// </summary>
+    public abstract class BaseState
+    {
+        private readonly List<BaseState> _children = new List<BaseState>();
+        private readonly List<AbstractTransition> _transitions = new List<AbstractTransition>();
+        private BaseState _parentState;
+
+
+        protected BaseState(string id = null)
+        {
+            Id = id;
+        }
+
+
+        public event Action EnterActionDone;
+
+        public event Action<Event> EventPosted;
+
+
+        public string Id { get; set; }
+
+        public StateStatus Status { get; protected set; }
+
+        public bool Entered => Status == StateStatus.Entered || Status == StateStatus.Current;
+
+        public bool Entering => Status == StateStatus.Entering;
+
+        public bool IsActive => Status != StateStatus.Inactive && Status != StateStatus.Exited;
+
+        public IFramePulse FramePulse { get; set; }
+
+        public AbstractIntervalAction EnterAction { get; set; }
+
+        public IReadOnlyList<BaseState> Children => _children;
+
+        public IReadOnlyList<BaseState> States => _children;
+
+        public IReadOnlyList<AbstractTransition> Transitions => _transitions;
+
+
+        public BaseState ParentState
+        {
+            get => _parentState;
+            set
+            {
+                _parentState?._children.Remove(this);
+                _parentState = value;
+                value?._children.Add(this);
+            }
+        }
+
+
+        public void AddState(BaseState state) => state.ParentState = this;
+
+        public void AddTransition(AbstractTransition transition) => _transitions.Add(transition);
+
+
+        public BaseState FindStateById(string id)
+        {
+            if (Id == id)
+            {
+                return this;
+            }
+
+            return _children.Select(c => c.FindStateById(id)).FirstOrDefault(s => s != null);
+        }
+
+
+        public IEnumerable<BaseState> GetActiveStates()
+        {
+            foreach (BaseState child in _children.Where(c => c.IsActive))
+            {
+                yield return child;
+                foreach (BaseState state in child.GetActiveStates())
+                {
+                    yield return state;
+                }
+            }
+        }
+
+
+        public void SendEvent(string name) => SendEvent(new Event(name));
+
+
+        public virtual void SendEvent(Event e)
+        {
+            EventPosted?.Invoke(e);
+            foreach (BaseState child in _children.Where(c => c.IsActive).ToList())
+            {
+                child.SendEvent(e);
+            }
+
+            foreach (BaseState child in _children.ToList())
+            {
+                if (child.Id != null && child.Id == e.Name && !child.IsActive)
+                {
+                    foreach (BaseState other in _children.Where(c => c != child && c.IsActive).ToList())
+                    {
+                        other.DoExit(e);
+                    }
+
+                    child.DoEntering(e);
+                }
+            }
+
+            AbstractTransition transition = _transitions.FirstOrDefault(t => t.EventTest(e));
+            if (transition != null && IsActive)
+            {
+                DoExit(e);
+                transition.Action?.Begin();
+                transition.TargetState?.DoEntering(e);
+            }
+        }
+
+
+        public Task SendEventAsync(string name)
+        {
+            SendEvent(name);
+            return Task.CompletedTask;
+        }
+
+
+        public Task SendEventAsync(Event e)
+        {
+            SendEvent(e);
+            return Task.CompletedTask;
+        }
+
+
+        public void Start() => DoEntering(null);
+
+        public void Stop() => DoExit(null);
+
+
+        public void Restart()
+        {
+            Stop();
+            Start();
+        }
+
+
+        public void DoEntering() => DoEntering(null);
+
+
+        public void DoEntering(Event e)
+        {
+            Status = StateStatus.Entering;
+            OnEntering(e);
+            EnterAction?.Begin();
+            Status = StateStatus.Entered;
+            OnEntered(e);
+            EnterActionDone?.Invoke();
+        }
+
+
+        public void DoExit(Event e)
+        {
+            foreach (BaseState child in _children.Where(c => c.IsActive).ToList())
+            {
+                child.DoExit(e);
+            }
+
+            Status = StateStatus.Exited;
+            OnExit(e);
+        }
+
+
+        protected virtual void OnEntering(Event e)
+        {
+        }
+
+
+        protected virtual void OnEntered(Event e)
+        {
+        }
+
+
+        protected virtual void OnExit(Event e)
+        {
+        }
+    }
+
+
+    public abstract class AbstractState : BaseState
+    {
+        protected AbstractState(string id = null) : base(id)
+        {
+        }
+
+
+        public new AbstractState ParentState
+        {
+            get => base.ParentState as AbstractState;
+            set => base.ParentState = value;
+        }
+
+
+        public new AbstractState FindStateById(string id) => base.FindStateById(id) as AbstractState;
+
+        public new IEnumerable<AbstractState> GetActiveStates() => base.GetActiveStates().OfType<AbstractState>();
+    }
+
+
+    /// <summary>All child states are active together.</summary>
+    public class ParallelState : AbstractState
+    {
+        public ParallelState(string id = null) : base(id)
+        {
+        }
+    }
+
+
+    /// <summary>One child state is active at a time.</summary>
+    public class ExclusiveState : AbstractState
+    {
+        public ExclusiveState(string id = null) : base(id)
+        {
+        }
+    }
+
+
+    /// <summary>A state that ends the flow: it raises Finished when it is done.</summary>
+    public class FinalState : AbstractState
+    {
+        public FinalState(string id) : base(id)
+        {
+        }
+
+
+        public event Action Finished;
+
+        public event Action Exited;
+
+
+        public void DoFinish()
+        {
+            Status = StateStatus.Completed;
+            Finished?.Invoke();
+        }
+
+
+        /// <summary>Waits the given milliseconds of the state's frame pulse (or of real time without one).</summary>
+        public Task Wait(float milliseconds)
+        {
+            return FramePulse == null ? Task.Delay(TimeSpan.FromMilliseconds(milliseconds)) : GameTimer.Wait(milliseconds, FramePulse);
+        }
+
+
+        protected override void OnExit(Event e)
+        {
+            base.OnExit(e);
+            Exited?.Invoke();
+        }
+    }
+
+
+    /// <summary>Moves from the source state to the target state when its test accepts an event.</summary>
+    public abstract class AbstractTransition
+    {
+        protected AbstractTransition(AbstractState targetState, BaseState sourceState)
+        {
+            TargetState = targetState;
+            SourceState = sourceState;
+        }
+
+
+        public AbstractState TargetState { get; }
+
+        public BaseState SourceState { get; }
+
+        public AbstractIntervalAction Action { get; set; }
+
+        public abstract bool EventTest(Event e);
+    }
+
+
+    /// <summary>The root state machine of a control node.</summary>
+    public class StateMachine : ParallelState
+    {
+        public StateMachine(IFramePulse framePulse) : base("root")
+        {
+            FramePulse = framePulse;
+        }
+    }
+}

@@ -1,0 +1,275 @@
+// Stand-in for the Monosyne game engine: glyph maps (fonts), glyph providers and text editing. No font is read; a glyph map answers what its subclass gives.
+using System;
+using System.Collections.Generic;
+using Monosyne.Graphics;
+using Monosyne.Input;
+using Monosyne.Scene.V3.Widgets;
+
+namespace Monosyne.Glyph
+{
+    public class Glyph
+    {
+        public Glyph(char id, Rectangle sourceRectangle, Vector2D offset, Size size, float advance, float kerning)
+        {
+            Id = id;
+            SourceRectangle = sourceRectangle;
+            Offset = offset;
+            Width = size.Width;
+            Height = size.Height;
+            Advance = advance;
+            Kerning = kerning;
+        }
+
+
+        public char Id { get; }
+
+        public Rectangle SourceRectangle { get; }
+
+        public Vector2D Offset { get; }
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        public float Advance { get; }
+
+        public float Kerning { get; }
+    }
+
+
+    /// <summary>A font: maps the characters of a text to glyphs.</summary>
+    public abstract class AbstractGlyphMap : IDisposable
+    {
+        public event Action Changed;
+
+
+        public abstract int LineHeight { get; }
+
+        public abstract int BaseOffset { get; }
+
+        public virtual int SubLayersCount => 1;
+
+        public abstract Texture2D Texture { get; }
+
+
+        /// <summary>The glyph of each character of the text; null where the map has none.</summary>
+        public Glyph[] GetGlyphs(string text)
+        {
+            text = text ?? string.Empty;
+            var glyphs = new Glyph[text.Length];
+            var subGlyphs = new SubGlyph[text.Length, Math.Max(1, SubLayersCount)];
+            GetGlyphsInternal(text, glyphs, subGlyphs);
+            return glyphs;
+        }
+
+
+        public abstract int GetKerningValue(int first, int second);
+
+        public void DoChange() => Changed?.Invoke();
+
+        public void DisposeIfNotNull() => Dispose();
+
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+
+        protected abstract int GetGlyphsInternal(string text, Glyph[] glyphs, SubGlyph[,] subGlyphs);
+
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+
+
+    /// <summary>A TrueType glyph map; no font file is read, so it has no glyphs.</summary>
+    public class TtfGlyphMap : AbstractGlyphMap
+    {
+        public object Context { get; set; }
+
+        public override int LineHeight => 0;
+
+        public override int BaseOffset => 0;
+
+        public override Texture2D Texture => null;
+
+        public override int GetKerningValue(int first, int second) => 0;
+
+        protected override int GetGlyphsInternal(string text, Glyph[] glyphs, SubGlyph[,] subGlyphs) => 0;
+    }
+
+
+    /// <summary>Lays out glyphs of a text.</summary>
+    public abstract class BaseGlyphProvider
+    {
+        public string Text { get; set; }
+
+        public AbstractGlyphMap GlyphMap { get; set; }
+    }
+
+
+    public class GlyphLineProvider : BaseGlyphProvider
+    {
+    }
+
+
+    public class GlyphBlockProvider : BaseGlyphProvider
+    {
+        public GlyphBlockProvider(object markup, object justifier, RectangleF bounds, object creator)
+        {
+            Markup = markup;
+            Justifier = justifier;
+            Bounds = bounds;
+            Creator = creator;
+        }
+
+
+        public object Markup { get; }
+
+        public object Justifier { get; }
+
+        public object Creator { get; }
+
+        public RectangleF Bounds { get; set; }
+
+        public RenderGlyphBlock GetGlyphBlock() => new RenderGlyphBlock();
+    }
+
+
+    public class RenderGlyphLine
+    {
+        public object Metrics { get; set; }
+
+        public RectangleF Bounds { get; set; }
+
+        public Vector2D Offset { get; set; }
+    }
+
+
+    public class RenderGlyphBlock
+    {
+        public IReadOnlyList<RenderGlyphLine> RenderGlyphLines { get; set; } = new RenderGlyphLine[0];
+
+        public Texture2D Texture { get; set; }
+    }
+
+
+    public class TextLine
+    {
+        public string Text { get; set; }
+    }
+
+
+    public static class MarkUpCollection
+    {
+        public static readonly object[] DefaultMarkup = { new object(), new object() };
+    }
+
+
+    /// <summary>The caret of a text editor over a glyph provider.</summary>
+    public abstract class AbstractVisualCursor<TGlyphProvider> where TGlyphProvider : BaseGlyphProvider
+    {
+        public TGlyphProvider GlyphProvider { get; set; }
+
+        public int Position { get; set; }
+    }
+
+
+    public class VisualLineCursor : AbstractVisualCursor<GlyphLineProvider>
+    {
+    }
+
+
+    public class VisualBlockCursor : AbstractVisualCursor<GlyphBlockProvider>
+    {
+    }
+
+
+    /// <summary>The text a text editor edits.</summary>
+    public class EditableText
+    {
+        private string _text = string.Empty;
+
+
+        public event Action<string> TextChanged;
+
+
+        public int MaxLength { get; set; }
+
+
+        public string Text
+        {
+            get => _text;
+            set => SetText(value);
+        }
+
+
+        public void SetText(string text)
+        {
+            text = text ?? string.Empty;
+            if (MaxLength > 0 && text.Length > MaxLength)
+            {
+                text = text.Substring(0, MaxLength);
+            }
+
+            if (text == _text)
+            {
+                return;
+            }
+
+            _text = text;
+            TextChanged?.Invoke(text);
+        }
+    }
+
+
+    /// <summary>A widget that edits a text with a cursor; the soft keyboard is asked for and never shown.</summary>
+    public abstract class AbstractTextEditorNode<TCursor, TGlyphProvider> : WidgetNode
+        where TCursor : AbstractVisualCursor<TGlyphProvider>, new()
+        where TGlyphProvider : BaseGlyphProvider
+    {
+        protected AbstractTextEditorNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public EditableText EditableText { get; } = new EditableText();
+
+        public TCursor TextCursor { get; } = new TCursor();
+
+        public TCursor VisualCursor => TextCursor;
+
+        public Scene.V3.AbstractTextRendererNode View { get; set; }
+
+        public SoftInputType SoftInputType { get; set; }
+
+        public ActionButtonType ActionButtonType { get; set; }
+
+        public void ShowSoftInput()
+        {
+        }
+    }
+
+
+    public enum SoftInputType
+    {
+        Text,
+        Email,
+        Number,
+        Search,
+        Send
+    }
+
+
+    public enum ActionButtonType
+    {
+        Done,
+        Send,
+        Search,
+        Next
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for the Monosyne game engine: effects and effect nodes (glow, blur, mask, colour offset). They hold settings; nothing is drawn.
+using Monosyne.Renderers;
+using Monosyne.Scene.V3;
+
+namespace Monosyne.Graphics.Effects
+{
+    public class ColorOffset : Effect
+    {
+        public const int InterfaceMask = 2;
+
+
+        public ColorOffset(RenderSupport renderSupport)
+        {
+        }
+    }
+
+
+    public class Mask : Effect
+    {
+        public Mask(RenderSupport renderSupport)
+        {
+        }
+    }
+
+
+    public class Saturation : Effect
+    {
+        public Saturation(RenderSupport renderSupport)
+        {
+        }
+    }
+
+
+    public class EffectRegistrator
+    {
+        public static readonly EffectRegistrator DefaultEffectRegistrator = new EffectRegistrator();
+    }
+
+
+    public class GlowNode : RenderStatesNode
+    {
+        public GlowNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public RenderTargetRenderer Renderer { get; } = new RenderTargetRenderer();
+    }
+
+
+    public class BlurNode : RenderStatesNode
+    {
+        public BlurNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public RenderTargetRenderer Renderer { get; } = new RenderTargetRenderer();
+    }
+}

@@ -1,0 +1,309 @@
+// Stand-in for the Monosyne game engine: rendering support. Nothing is drawn; the objects only hold their settings.
+using System;
+using System.Collections.Generic;
+using Monosyne.Graphics.Batching;
+using Monosyne.Graphics.States;
+
+namespace Monosyne.Graphics
+{
+    public enum TextureFilter
+    {
+        Point,
+        Linear,
+        Anisotropic
+    }
+
+
+    public enum TextureAddressMode
+    {
+        Clamp,
+        Wrap,
+        Mirror
+    }
+
+
+    [Flags]
+    public enum ClearPlane
+    {
+        None = 0,
+        Color = 1,
+        Depth = 2,
+        Stencil = 4,
+        All = Color | Depth | Stencil
+    }
+
+
+    public class Texture2D : IDisposable
+    {
+        public Texture2D(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+
+    public class SamplerDescription
+    {
+        public TextureAddressMode AddressModeU { get; set; }
+
+        public TextureAddressMode AddressModeV { get; set; }
+
+        public TextureFilter MinFilter { get; set; }
+
+        public TextureFilter MagFilter { get; set; }
+
+        public float MipLodBias { get; set; }
+    }
+
+
+    public class SamplerState
+    {
+        public SamplerState(SamplerDescription description)
+        {
+            Description = description;
+        }
+
+
+        public SamplerDescription Description { get; }
+    }
+
+
+    public class BlendState
+    {
+        public BlendState(string name)
+        {
+            Name = name;
+        }
+
+
+        public string Name { get; }
+    }
+
+
+    public class BlendStatesManager
+    {
+        public BlendState AlphaBlend { get; } = new BlendState(nameof(AlphaBlend));
+
+        public BlendState NonPremultAlphaBlend { get; } = new BlendState(nameof(NonPremultAlphaBlend));
+
+        public BlendState Additive { get; } = new BlendState(nameof(Additive));
+
+        public BlendState Opaque { get; } = new BlendState(nameof(Opaque));
+    }
+
+
+    public class SamplerStatesManager
+    {
+        public SamplerState GetResource(ref SamplerDescription description) => new SamplerState(description);
+    }
+
+
+    public class RasterizerStatesManager
+    {
+    }
+
+
+    public abstract class Effect
+    {
+    }
+
+
+    public class EffectFactory
+    {
+        public Effect CreateEffect(string name) => null;
+    }
+
+
+    public class TextureManager
+    {
+    }
+
+
+    /// <summary>The render states a node applies to its subtree.</summary>
+    public class RenderStates
+    {
+        public Effect Effect { get; set; }
+
+        public BlendState BlendState { get; set; }
+
+        public SamplerState SamplerState { get; set; }
+    }
+
+
+    /// <summary>The game's rendering services; they hold states and create nothing that draws.</summary>
+    public class RenderSupport
+    {
+        public BlendStatesManager BlendStatesManager { get; } = new BlendStatesManager();
+
+        public SamplerStatesManager SamplerStatesManager { get; } = new SamplerStatesManager();
+
+        public RasterizerStatesManager RasterizerStatesManager { get; } = new RasterizerStatesManager();
+
+        public EffectFactory EffectFactory { get; } = new EffectFactory();
+
+        public TextureManager TextureManager { get; } = new TextureManager();
+
+        public ProjectionState DefaultProjectionState { get; } = new ProjectionState(new ProjectionDescription(new RectangleF(0, 0, 1280, 720)));
+
+        public RasterizerContext DefaultRasterizerContext { get; } = new RasterizerContext(new ViewPort(0, 0, 1280, 720));
+    }
+
+
+    public class DeviceContext
+    {
+        public void Clear(ClearPlane planes, Color color)
+        {
+        }
+    }
+
+
+    /// <summary>What a frame is drawn with; drawing does nothing.</summary>
+    public class RenderContext
+    {
+        public DeviceContext DeviceContext { get; } = new DeviceContext();
+
+        public IQuadBatch QuadBatch { get; } = new QuadBatch();
+
+        public object MeshBatch { get; } = new object();
+
+        public object BatchStateManager { get; } = new object();
+    }
+
+
+    public struct RenderQuad
+    {
+        public float X1;
+        public float Y1;
+        public float X2;
+        public float Y2;
+    }
+
+
+    public struct ViewPort
+    {
+        public ViewPort(int left, int top, int width, int height)
+        {
+            Left = left;
+            Top = top;
+            Width = width;
+            Height = height;
+        }
+
+
+        public int Left { get; set; }
+
+        public int Top { get; set; }
+
+        public int Width { get; set; }
+
+        public int Height { get; set; }
+
+        public static ViewPort CreateViewPort(int left, int top, int width, int height) => new ViewPort(left, top, width, height);
+    }
+
+
+    public struct SubGlyph
+    {
+        public static readonly SubGlyph EmptySubGlyph = default;
+
+        public int Layer;
+    }
+
+
+    /// <summary>The game's audio services; no sound is played.</summary>
+    public class AudioSupport
+    {
+        public Audio.VoiceManager VoiceManager { get; } = new Audio.VoiceManager();
+
+        public Audio.VoiceManager SubmixVoiceManager { get; } = new Audio.VoiceManager();
+    }
+}
+
+
+namespace Monosyne.Graphics.States
+{
+    public class ProjectionDescription
+    {
+        public ProjectionDescription(RectangleF planes)
+        {
+            Planes = planes;
+        }
+
+
+        public RectangleF Planes { get; set; }
+
+        public static ProjectionDescription Orthogonal(RectangleF planes) => new ProjectionDescription(planes);
+    }
+
+
+    public class ProjectionState
+    {
+        public ProjectionState(ProjectionDescription description)
+        {
+            Description = description;
+        }
+
+
+        public ProjectionDescription Description { get; set; }
+    }
+
+
+    public class RasterizerContext
+    {
+        public RasterizerContext(ViewPort viewPort)
+        {
+            ViewPort = viewPort;
+        }
+
+
+        public ViewPort ViewPort { get; set; }
+    }
+
+
+    public enum ScreenOrientation
+    {
+        Portrait,
+        LandscapeLeft,
+        LandscapeRight
+    }
+}
+
+
+namespace Monosyne.Graphics.Batching
+{
+    /// <summary>Collects quads to draw; the stand-in drops them.</summary>
+    public interface IQuadBatch
+    {
+        void BeginBatch(Texture2D texture);
+
+        void AddQuad(ref RenderQuad quad, Color color);
+
+        void AddGlyphs(params object[] glyphs);
+    }
+
+
+    internal class QuadBatch : IQuadBatch
+    {
+        public void BeginBatch(Texture2D texture)
+        {
+        }
+
+        public void AddQuad(ref RenderQuad quad, Color color)
+        {
+        }
+
+        public void AddGlyphs(params object[] glyphs)
+        {
+        }
+    }
+}

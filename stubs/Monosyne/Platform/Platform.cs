@@ -1,0 +1,71 @@
+// Stand-in for the Monosyne game engine: the platform the game runs on (threads, view, input, files).
+using System;
+using Monosyne.Input;
+using Monosyne.Storage;
+using Monosyne.Threading;
+
+namespace Monosyne.Platform
+{
+    public class DisplayMode
+    {
+        public DisplayMode(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        public Size Size => new Size(Width, Height);
+    }
+
+
+    /// <summary>The view the game is shown in; it tells when the display mode changes.</summary>
+    public interface IGameView : IDisposable
+    {
+        event Action<DisplayMode> DisplayModeChange;
+
+        DisplayMode CurrentDisplayMode { get; }
+
+        bool KeepScreenOn { get; set; }
+
+        bool Fullscreen { get; set; }
+    }
+
+
+    public interface IFileSystem
+    {
+        IFileStorage AssetStorage { get; }
+
+        IFileStorage LocalStorage { get; }
+    }
+
+
+    public interface IDeviceInfo
+    {
+        string Manufacturer { get; }
+
+        string Model { get; }
+    }
+
+
+    public interface IPlatform
+    {
+        IThreadEnvironment MainThreadEnvironment { get; }
+
+        IThreadEnvironment GameThreadEnvironment { get; }
+
+        IGameView GameView { get; }
+
+        IKeyboard Keyboard { get; }
+
+        ISoftInput SoftInput { get; }
+
+        IFileSystem FileSystem { get; }
+
+        IDeviceInfo DeviceInfo { get; }
+    }
+}

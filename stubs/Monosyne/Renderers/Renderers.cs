@@ -1,0 +1,381 @@
+// Stand-in for the Monosyne game engine: renderers of text, sprites and textures. They hold what is shown; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using Monosyne.Glyph;
+using Monosyne.Graphics;
+using Monosyne.Sprite;
+
+namespace Monosyne.Renderers
+{
+    /// <summary>Shows a text with a glyph map inside a size.</summary>
+    public interface ITextRenderer
+    {
+        event Action VisualTextChanged;
+
+        string Text { get; set; }
+
+        /// <summary>The text as shown (after formatting).</summary>
+        string VisualText { get; }
+
+        string Format { get; set; }
+
+        string Watermark { get; set; }
+
+        object Number { get; set; }
+
+        AbstractGlyphMap GlyphMap { get; set; }
+
+        object VisualTextProcessor { get; set; }
+
+        Size Size { get; set; }
+
+        RectangleF TextBounds { get; }
+
+        HAlignment HorizontalAlignment { get; set; }
+
+        VAlignment VerticalAlignment { get; set; }
+
+        StretchMode StretchMode { get; set; }
+    }
+
+
+    public interface ITextLineRenderer : ITextRenderer
+    {
+        string DecoratedText { get; }
+
+        GlyphLineProvider GlyphLineProvider { get; }
+
+        GlyphLineProvider RenderGlyphLineProvider { get; }
+    }
+
+
+    public interface IRenderGlyphLineRenderer
+    {
+    }
+
+
+    /// <summary>A text renderer: keeps the text and works out its bounds from the glyph map's line height.</summary>
+    public class TextRenderer : ITextRenderer
+    {
+        private string _text = string.Empty;
+        private object _number;
+
+
+        public event Action VisualTextChanged;
+
+
+        public string Text
+        {
+            get => _text;
+            set
+            {
+                _text = value ?? string.Empty;
+                VisualTextChanged?.Invoke();
+            }
+        }
+
+
+        public object Number
+        {
+            get => _number;
+            set
+            {
+                _number = value;
+                Text = value?.ToString();
+            }
+        }
+
+
+        public string VisualText => string.IsNullOrEmpty(Format) ? Text : string.Format(Format, Text);
+
+        public string Format { get; set; }
+
+        public string Watermark { get; set; }
+
+        public AbstractGlyphMap GlyphMap { get; set; }
+
+        public object VisualTextProcessor { get; set; }
+
+        public Size Size { get; set; }
+
+        public RectangleF TextBounds => new RectangleF(0, 0, VisualText.Length * (GlyphMap?.LineHeight ?? 0) / 2f, GlyphMap?.LineHeight ?? 0);
+
+        public HAlignment HorizontalAlignment { get; set; }
+
+        public VAlignment VerticalAlignment { get; set; }
+
+        public StretchMode StretchMode { get; set; }
+    }
+
+
+    public class TextLineRenderer : TextRenderer, ITextLineRenderer
+    {
+        public string DecoratedText => VisualText;
+
+        public GlyphLineProvider GlyphLineProvider { get; } = new GlyphLineProvider();
+
+        public GlyphLineProvider RenderGlyphLineProvider => GlyphLineProvider;
+    }
+
+
+    public class TextBlockRenderer : TextRenderer
+    {
+        public GlyphBlockProvider GlyphBlockProvider { get; } = new GlyphBlockProvider(null, null, RectangleF.Empty, 0);
+
+        public GlyphBlockProvider RenderGlyphBlockProvider => GlyphBlockProvider;
+
+        public object MarkupCreator { get; set; }
+
+        public RectangleF FormatBounds { get; set; }
+    }
+
+
+    public class GlyphBlockLine
+    {
+        public IReadOnlyList<Glyph.Glyph> Glyphs { get; set; } = new Glyph.Glyph[0];
+
+        public int Count => Glyphs.Count;
+    }
+
+
+    /// <summary>Shows one frame of a sprite sheet.</summary>
+    public class AbstractSpriteRenderer
+    {
+        public SpriteFrameSheet SpriteFrameSheet { get; set; }
+
+        public int Frame { get; set; }
+
+        public Size Size { get; set; }
+
+        public HAlignment HorizontalAlignment { get; set; }
+
+        public VAlignment VerticalAlignment { get; set; }
+
+        public StretchMode StretchMode { get; set; }
+
+        public StretchDirection StretchDirection { get; set; }
+    }
+
+
+    public class NinePatchRenderer : AbstractSpriteRenderer
+    {
+    }
+
+
+    /// <summary>Draws a scene into a texture; the texture is never made.</summary>
+    public class RenderTargetRenderer
+    {
+        public event Action TextureReady;
+
+        public Size Size { get; set; }
+
+        public RenderTargetRendererMode Mode { get; set; }
+
+        public Rectangle CoordinateSystem { get; set; }
+
+        public RectangleF CoordinateSystemF { get; set; }
+
+        public Texture2D Texture { get; set; }
+
+        public float HorizontalRadius { get; set; }
+
+        public float VerticalRadius { get; set; }
+
+        internal void RaiseTextureReady() => TextureReady?.Invoke();
+    }
+
+
+    public static class Stretch
+    {
+        /// <summary>The scale that fits <paramref name="source"/> into <paramref name="target"/> by the mode, limited by the direction.</summary>
+        public static void CalculateScale(StretchMode mode, StretchDirection direction, SizeF target, SizeF source, out Vector2D result)
+        {
+            float sx = source.Width == 0 ? 1 : target.Width / source.Width;
+            float sy = source.Height == 0 ? 1 : target.Height / source.Height;
+            switch (mode)
+            {
+                case StretchMode.None:
+                    sx = sy = 1;
+                    break;
+                case StretchMode.Fill:
+                    break;
+                case StretchMode.UniformToFill:
+                    sx = sy = Math.Max(sx, sy);
+                    break;
+                default:
+                    sx = sy = Math.Min(sx, sy);
+                    break;
+            }
+
+            if (direction == StretchDirection.UpOnly)
+            {
+                sx = Math.Max(1, sx);
+                sy = Math.Max(1, sy);
+            }
+            else if (direction == StretchDirection.DownOnly)
+            {
+                sx = Math.Min(1, sx);
+                sy = Math.Min(1, sy);
+            }
+
+            result = new Vector2D(sx, sy);
+        }
+    }
+
+
+    public enum StretchMode
+    {
+        None,
+        Fill,
+        Uniform,
+        UniformToFill,
+        KeepAspectFitOutside,
+        FitToScreen,
+        Inside,
+        UNIFORM,
+        Stretch,
+        FixedAllDirections,
+        Contain,
+        LongestSide,
+        Shorthand,
+        BestFit,
+        WorldSpace,
+        KeepAspectRatio,
+        KeepInside,
+        Independent,
+        Cover,
+        Fit,
+        Max,
+        Proportional,
+        Strict,
+        Complete,
+        FitAndCenter,
+        Centered,
+        Inscribe,
+        Shrink,
+        FitOut,
+        FitAll,
+        FillRatio,
+        FitInside,
+        KeepAspect,
+        FillInside,
+        FitWidthLimited,
+        ToFit,
+        AspectFit,
+        AdaptToHeight,
+        ZoomToFill,
+        Center,
+        AutoFit,
+        FitXY,
+        Up,
+        ZoomFromCenter,
+        AspectFill,
+        Original,
+        Outter,
+        FitToHeight,
+        UniformScale,
+        Exact,
+        AspectFilled,
+        Normal,
+        FitBest,
+        Height,
+        CenterOutside,
+        FitContain,
+        FitShortSide,
+        Outer,
+        Keep,
+        Scale,
+        Classic,
+        SameAspectAndFill,
+        Morph,
+        FitBoth,
+        ScaleToFill,
+        PreserveAspect,
+        ShrinkToFit,
+        LetterBox,
+        FitInsideIgnoreAspect,
+        AspectFitFromLeftTop,
+        ScaleToFitInnerRect,
+        MinStretch,
+        MaintainAspect,
+        FitOutside,
+        Iso,
+        Loosely,
+        ScaleToTarget,
+        Best,
+        ContentWidth
+    }
+
+
+    public enum StretchDirection
+    {
+        Both,
+        UpOnly,
+        DownOnly,
+        BOTH,
+        UpDown,
+        BothWays,
+        Down,
+        Forward,
+        TopLeft,
+        StretchMore,
+        Decrease,
+        UniformToFit,
+        Avr,
+        Min,
+        Horizontal,
+        Up,
+        BothAxes,
+        Uniform,
+        Out,
+        UpOrDown,
+        None,
+        UpAndDown,
+        Any,
+        ByMin
+    }
+
+
+    public enum HAlignment
+    {
+        Left,
+        Center,
+        Right,
+        NONE,
+        CENTER
+    }
+
+
+    public enum VAlignment
+    {
+        Top,
+        Center,
+        Bottom,
+        Middle,
+        NONE,
+        CENTER
+    }
+
+
+    public enum RenderTargetRendererMode
+    {
+        ImmediateOnce,
+        MultiFrame,
+        Release,
+        PreserveAspectRatioBlend,
+        OnDemand,
+        Static
+    }
+}
+
+
+namespace Monosyne.Renderers
+{
+    /// <summary>The TrueType font a text node uses.</summary>
+    public class TtfGlyphMapComponent
+    {
+        public string FontName { get; set; }
+
+        public object Context { get; set; }
+    }
+}

@@ -1,0 +1,554 @@
+// Stand-in for the Monosyne game engine: the scene tree (nodes keep parent, children, id, visibility, bounds, components).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Monosyne.Actions;
+using Monosyne.Components;
+using Monosyne.Events;
+using Monosyne.Events.Filters;
+using Monosyne.Fsm;
+using Monosyne.Graphics;
+using Monosyne.Models;
+
+namespace Monosyne.Scene.V3
+{
+    /// <summary>
+    /// A node of the scene tree. It keeps its parent and children, an id, visibility, bounds, a
+    /// transform, the disposables it owns, and passes updates and events down to its children.
+    /// Drawing does nothing.
+    /// </summary>
+    public abstract class AbstractNode : GameComponent, IEventListener
+    {
+        public static readonly AbstractModel[] EmptyModelCollection = new AbstractModel[0];
+
+        private readonly List<AbstractNode> _children = new List<AbstractNode>();
+        private readonly List<IDisposable> _ownerships = new List<IDisposable>();
+        private readonly List<object> _components = new List<object>();
+        private AbstractNode _parent;
+
+
+        protected AbstractNode(Game game) : base(game)
+        {
+        }
+
+
+        public event Action<object> ComponentAdded;
+
+        public event Action<object> ComponentRemoved;
+
+        public event Action<bool> VisibleChanged;
+
+
+        public AbstractNode Parent
+        {
+            get => _parent;
+            set
+            {
+                if (ReferenceEquals(_parent, value))
+                {
+                    return;
+                }
+
+                _parent?.RemoveChild(this, ComponentRemoveMode.Detach);
+                value?.AddChild(this);
+            }
+        }
+
+
+        public AbstractNode Root => _parent == null ? this : _parent.Root;
+
+        public IReadOnlyList<AbstractNode> Children => _children;
+
+        public IReadOnlyList<AbstractNode> SortedChildren => _children.OrderBy(c => c.DrawOrder).ToList();
+
+        public Rectangle BoundingRect { get; set; }
+
+        public Rectangle Rect => BoundingRect;
+
+        public Size Size => BoundingRect.Size();
+
+        public TransformModel TransformModel { get; set; } = new TransformModel();
+
+        public TransformModel ParentTransformModel { get; set; }
+
+        public bool BlockEvents { get; set; }
+
+        public int RenderPriority { get; set; }
+
+        public int RenderOrder { get; set; }
+
+        public bool DirtyState { get; set; }
+
+        public List<AbstractEventFilter> EventFilters { get; } = new List<AbstractEventFilter>();
+
+        public IReadOnlyList<object> ActiveComponents => _components;
+
+        public Func<Color, Color> TextureFunction { get; set; }
+
+
+        public override bool Visible
+        {
+            get => base.Visible;
+            set
+            {
+                if (base.Visible != value)
+                {
+                    base.Visible = value;
+                    VisibleChanged?.Invoke(value);
+                }
+            }
+        }
+
+
+        public virtual void AddChild(AbstractNode child)
+        {
+            if (child == null)
+            {
+                throw new ArgumentNullException(nameof(child));
+            }
+
+            if (ReferenceEquals(child._parent, this))
+            {
+                return;
+            }
+
+            child._parent?.RemoveChild(child, ComponentRemoveMode.Detach);
+            _children.Add(child);
+            child._parent = this;
+            child.OnParentChanged();
+            OnChildAdded(child);
+        }
+
+
+        public void AddChild(AbstractNode child, int drawOrder)
+        {
+            child.DrawOrder = drawOrder;
+            AddChild(child);
+        }
+
+
+        public void InsertChild(int index, AbstractNode child)
+        {
+            AddChild(child);
+            _children.Remove(child);
+            _children.Insert(Math.Min(index, _children.Count), child);
+        }
+
+
+        public bool RemoveChild(AbstractNode child) => RemoveChild(child, ComponentRemoveMode.Detach);
+
+
+        /// <summary>Takes the child out of the tree; modes that dispose also dispose it.</summary>
+        public virtual bool RemoveChild(AbstractNode child, ComponentRemoveMode mode)
+        {
+            if (child == null || !_children.Remove(child))
+            {
+                return false;
+            }
+
+            child._parent = null;
+            child.OnParentChanged();
+            OnChildRemoved(child, mode);
+            if (mode.Disposes())
+            {
+                child.Dispose();
+            }
+
+            return true;
+        }
+
+
+        public void RemoveAllChildren() => RemoveAllChildren(ComponentRemoveMode.Detach);
+
+
+        public void RemoveAllChildren(ComponentRemoveMode mode)
+        {
+            foreach (AbstractNode child in _children.ToList())
+            {
+                RemoveChild(child, mode);
+            }
+        }
+
+
+        /// <summary>Removes every child but the given ones.</summary>
+        public void RemoveExclusions(IEnumerable<AbstractNode> exclusions)
+        {
+            var keep = new HashSet<AbstractNode>(exclusions);
+            foreach (AbstractNode child in _children.ToList())
+            {
+                if (!keep.Contains(child))
+                {
+                    RemoveChild(child);
+                }
+            }
+        }
+
+
+        public void RemoveExclusions(params AbstractNode[] exclusions) => RemoveExclusions((IEnumerable<AbstractNode>) exclusions);
+
+
+        public void RemoveFromParent() => _parent?.RemoveChild(this);
+
+
+        /// <summary>All nodes below this one, depth first, in child order.</summary>
+        public IEnumerable<AbstractNode> Descendants()
+        {
+            foreach (AbstractNode child in _children.ToList())
+            {
+                yield return child;
+                foreach (AbstractNode descendant in child.Descendants())
+                {
+                    yield return descendant;
+                }
+            }
+        }
+
+
+        private IEnumerable<AbstractNode> SelfAndDescendants() => new[] { this }.Concat(Descendants());
+
+
+        /// <summary>The first node with the id in this subtree (this node included) that is a <typeparamref name="T"/>, or null.</summary>
+        public T FindById<T>(string id) where T : class
+        {
+            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().FirstOrDefault();
+        }
+
+
+        public List<T> FindAllById<T>(string id) where T : class
+        {
+            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
+        }
+
+
+        public List<T> FindByType<T>() where T : class
+        {
+            return SelfAndDescendants().OfType<T>().ToList();
+        }
+
+
+        /// <summary>Breadth-first search for a node with the id that is a <typeparamref name="T"/>.</summary>
+        public T BfSearch<T>(string id) where T : class
+        {
+            var queue = new Queue<AbstractNode>();
+            queue.Enqueue(this);
+            while (queue.Count > 0)
+            {
+                AbstractNode node = queue.Dequeue();
+                if (node.Id == id && node is T found)
+                {
+                    return found;
+                }
+
+                foreach (AbstractNode child in node._children)
+                {
+                    queue.Enqueue(child);
+                }
+            }
+
+            return null;
+        }
+
+
+        /// <summary>The node with the id, or an exception naming the id when the subtree holds none.</summary>
+        public AbstractNode VerifyElementNotNull(string id) => VerifyElementNotNull<AbstractNode>(id);
+
+
+        public T VerifyElementNotNull<T>(string id) where T : class
+        {
+            T node = FindById<T>(id);
+            if (node == null)
+            {
+                throw new InvalidOperationException($"Element '{id}' of type {typeof(T).Name} not found under '{Id}'.");
+            }
+
+            return node;
+        }
+
+
+        public void AddOwnership(IDisposable disposable)
+        {
+            if (disposable != null && !_ownerships.Contains(disposable))
+            {
+                _ownerships.Add(disposable);
+            }
+        }
+
+
+        public void AddOwnership(object owned)
+        {
+            if (owned is IDisposable disposable)
+            {
+                AddOwnership(disposable);
+            }
+        }
+
+
+        public void RemoveOwnership(IDisposable disposable) => _ownerships.Remove(disposable);
+
+        public void RemoveOwnership(object owned) => _ownerships.Remove(owned as IDisposable);
+
+        public void RemoveOwnership<T>(T owned) where T : class => _ownerships.Remove(owned as IDisposable);
+
+
+        public void AddComponent(object component)
+        {
+            _components.Add(component);
+            ComponentAdded?.Invoke(component);
+        }
+
+
+        public void RemoveComponent(object component)
+        {
+            if (_components.Remove(component))
+            {
+                ComponentRemoved?.Invoke(component);
+            }
+        }
+
+
+        public T GetComponent<T>() where T : class => _components.OfType<T>().FirstOrDefault();
+
+        public bool HasComponent<T>() where T : class => _components.OfType<T>().Any();
+
+
+        public Vector2D CalculateLocalToWorld(Vector2D local)
+        {
+            Vector2D world = local;
+            for (AbstractNode node = this; node != null; node = node._parent)
+            {
+                world = node.TransformModel.LocalToParent(world);
+            }
+
+            return world;
+        }
+
+
+        public Vector2D CalculateWorldToLocal(Vector2D world)
+        {
+            var chain = new List<AbstractNode>();
+            for (AbstractNode node = this; node != null; node = node._parent)
+            {
+                chain.Add(node);
+            }
+
+            Vector2D local = world;
+            for (int i = chain.Count - 1; i >= 0; i--)
+            {
+                local = chain[i].TransformModel.ParentToLocal(local);
+            }
+
+            return local;
+        }
+
+
+        public Vector2D CalculateLocalToWorld() => CalculateLocalToWorld(Vector2D.Zero);
+
+
+        public virtual bool IsInPoint(Vector2D worldPoint)
+        {
+            Vector2D local = CalculateWorldToLocal(worldPoint);
+            return Visible && BoundingRect.Contains(local);
+        }
+
+
+        public Rectangle CalculateBounds() => BoundingRect;
+
+        public Rectangle CalculateBounds(Utils.Tweeners.BoundsCalculateOption option) => BoundingRect;
+
+        public Size GetSize() => BoundingRect.Size();
+
+        public virtual void CalculateTransformModel()
+        {
+        }
+
+        public virtual void CalculateModels()
+        {
+        }
+
+
+        /// <summary>Hands the event to the node's filters, then to the node and its children.</summary>
+        public virtual void SendEvent(Event @event)
+        {
+            foreach (AbstractEventFilter filter in EventFilters.ToList())
+            {
+                if (filter.Active && filter.FilterEvent(this, @event))
+                {
+                    return;
+                }
+            }
+
+            DispatchEvent(@event);
+        }
+
+
+        public virtual void DispatchEvent(Event @event)
+        {
+            if (BlockEvents)
+            {
+                return;
+            }
+
+            foreach (AbstractNode child in _children.ToList())
+            {
+                if (@event.IsAccepted)
+                {
+                    break;
+                }
+
+                child.SendEvent(@event);
+            }
+        }
+
+
+        public override void Update(GameTime gameTime)
+        {
+            Update(gameTime, ParentTransformModel, EmptyModelCollection);
+        }
+
+
+        public virtual void Update(GameTime gameTime, TransformModel parentTransformModel, params AbstractModel[] models)
+        {
+            if (!Active)
+            {
+                return;
+            }
+
+            foreach (AbstractNode child in _children.ToList())
+            {
+                child.Update(gameTime, TransformModel, models);
+            }
+        }
+
+
+        public virtual void Draw(RenderContext renderContext)
+        {
+        }
+
+
+        protected virtual void OnChildAdded(AbstractNode child)
+        {
+        }
+
+
+        protected virtual void OnChildRemoved(AbstractNode child, ComponentRemoveMode mode)
+        {
+        }
+
+
+        protected virtual void OnParentChanged()
+        {
+            if (_parent != null && !IsInitialized)
+            {
+                Initialize();
+            }
+        }
+
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _parent?.RemoveChild(this, ComponentRemoveMode.Detach);
+                foreach (AbstractNode child in _children.ToList())
+                {
+                    child.Dispose();
+                }
+
+                _children.Clear();
+                foreach (IDisposable owned in _ownerships.ToList())
+                {
+                    owned.Dispose();
+                }
+
+                _ownerships.Clear();
+            }
+
+            base.Dispose(disposing);
+        }
+    }
+
+
+    /// <summary>A plain node that groups children.</summary>
+    public class ContainerNode : AbstractNode
+    {
+        public ContainerNode(Game game) : base(game)
+        {
+        }
+
+
+        public ContainerNode(Game game, int drawOrder) : base(game)
+        {
+            DrawOrder = drawOrder;
+        }
+    }
+
+
+    /// <summary>
+    /// A node with a state machine, named actions and its own frame pulse, which pulses on each update.
+    /// </summary>
+    public class ControlNode : ContainerNode, Components.IControlComponentHolder
+    {
+        private readonly FramePulse _framePulse = new FramePulse();
+
+
+        public ControlNode(Game game) : base(game)
+        {
+            StateMachine = new StateMachine(_framePulse);
+        }
+
+
+        public ControlNode(Game game, int drawOrder) : this(game)
+        {
+            DrawOrder = drawOrder;
+        }
+
+
+        public IFramePulse FramePulse => _framePulse;
+
+        public StateMachine StateMachine { get; }
+
+        /// <summary>The node's named actions (its animations).</summary>
+        public Dictionary<string, AbstractAction> Actions { get; } = new Dictionary<string, AbstractAction>();
+
+        public IDictionary<string, AbstractAction> ActionsCollection => Actions;
+
+        public ControlNode CurrentControl => this;
+
+        public bool RestartStateMachine { get; set; }
+
+
+        public Task SendEventAsync(string name) => StateMachine.SendEventAsync(name);
+
+
+        public void RestartStateMachineNow() => StateMachine.Restart();
+
+
+        public override void Update(GameTime gameTime, TransformModel parentTransformModel, params AbstractModel[] models)
+        {
+            if (!Active)
+            {
+                return;
+            }
+
+            float elapsed = (float) gameTime.ElapsedTime.TotalMilliseconds;
+            _framePulse.Pulsate(elapsed);
+            base.Update(gameTime, parentTransformModel, models);
+        }
+    }
+
+
+    /// <summary>Passes events on to the tree under the root it was made with.</summary>
+    public class EventPropagator
+    {
+        public EventPropagator(AbstractNode root)
+        {
+            Root = root;
+        }
+
+
+        public AbstractNode Root { get; }
+
+        public void SendEvent(Event @event) => Root.SendEvent(@event);
+    }
+}

@@ -1,0 +1,417 @@
+// Stand-in for the Monosyne game engine: scene nodes that show text, sprites, textures and sound. They keep their renderers and models; nothing is drawn or played.
+using System;
+using Monosyne.Audio;
+using Monosyne.AudioPlayers;
+using Monosyne.Content;
+
+using Monosyne.Glyph;
+using Monosyne.Graphics;
+using Monosyne.Graphics.Effects;
+using Monosyne.Models;
+using Monosyne.Renderers;
+using Monosyne.Scene;
+using Monosyne.Sprite;
+using Monosyne.Video;
+
+namespace Monosyne.Scene.V3
+{
+    /// <summary>A node that shows a text.</summary>
+    public abstract class AbstractTextRendererNode : ContainerNode
+    {
+        protected AbstractTextRendererNode(Game game, ITextRenderer textRenderer, int drawOrder = 0) : base(game, drawOrder)
+        {
+            TextRenderer = textRenderer;
+        }
+
+
+        public ITextRenderer TextRenderer { get; }
+
+        public Color WatermarkColor { get; set; } = Color.Gray;
+
+        public SubLayersModel SubLayersModel { get; } = new SubLayersModel();
+    }
+
+
+    /// <summary>A one-line text.</summary>
+    public class TextRendererNode : AbstractTextRendererNode
+    {
+        public TextRendererNode(Game game, ITextLineRenderer textLineRenderer = null, int drawOrder = 0)
+            : base(game, textLineRenderer ?? new TextLineRenderer(), drawOrder)
+        {
+        }
+
+
+        public ITextLineRenderer TextLineRenderer => (ITextLineRenderer) TextRenderer;
+    }
+
+
+    /// <summary>A text block of several lines.</summary>
+    public class TextBlockRendererNode : AbstractTextRendererNode
+    {
+        public TextBlockRendererNode(Game game, int drawOrder = 0) : base(game, new TextBlockRenderer(), drawOrder)
+        {
+        }
+
+
+        public TextBlockRenderer TextBlockRenderer => (TextBlockRenderer) TextRenderer;
+    }
+
+
+    public class BitmapTextNode : TextRendererNode
+    {
+        public BitmapTextNode(Game game, int drawOrder = 0) : base(game, null, drawOrder)
+        {
+        }
+
+
+        public string FontName { get; set; }
+    }
+
+
+    public class BitmapTextNode2 : BitmapTextNode
+    {
+        public BitmapTextNode2(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+    }
+
+
+    public class MultilineBitmapTextNode : TextBlockRendererNode
+    {
+        public MultilineBitmapTextNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public string FontName { get; set; }
+    }
+
+
+    public class LayeredTextRendererNode : TextRendererNode
+    {
+        public LayeredTextRendererNode(Game game, int drawOrder = 0) : base(game, null, drawOrder)
+        {
+        }
+    }
+
+
+    public class LayeredTextBlockRendererNode : TextBlockRendererNode
+    {
+        public LayeredTextBlockRendererNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+    }
+
+
+    public class TtfTextNode : LayeredTextRendererNode
+    {
+        public TtfTextNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public TtfGlyphMapComponent TtfGlyphMapComponent { get; } = new TtfGlyphMapComponent();
+    }
+
+
+    public class TtfTextNode2 : TtfTextNode
+    {
+        public TtfTextNode2(Game game, IHierarchicContentManager contentManager = null) : base(game)
+        {
+            ContentManager = contentManager;
+        }
+
+
+        public IHierarchicContentManager ContentManager { get; }
+    }
+
+
+    public class MultilineTtfTextNode : LayeredTextBlockRendererNode
+    {
+        public MultilineTtfTextNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public TtfGlyphMapComponent TtfGlyphMapComponent { get; } = new TtfGlyphMapComponent();
+    }
+
+
+    public class MultilineTtfTextNode2 : MultilineTtfTextNode
+    {
+        public MultilineTtfTextNode2(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+    }
+
+
+    /// <summary>A node that plays a named sound from its content manager (silently).</summary>
+    public class SoundNode : ContainerNode
+    {
+        public SoundNode(Game game, IHierarchicContentManager contentManager, ComponentLifeMode lifeMode = ComponentLifeMode.Default) : base(game)
+        {
+            ContentManager = contentManager;
+            LifeMode = lifeMode;
+        }
+
+
+        public IHierarchicContentManager ContentManager { get; }
+
+        public ComponentLifeMode LifeMode { get; }
+
+        public string SoundName { get; set; }
+
+        public AbstractPlayer SoundPlayer { get; set; } = new AbstractPlayer();
+
+        public AbstractPlayer Player => SoundPlayer;
+
+        public void Play() => SoundPlayer?.Play();
+
+        public void Stop() => SoundPlayer?.Stop();
+    }
+
+
+    public class SoundPlayerNode : ContainerNode
+    {
+        public SoundPlayerNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public AbstractPlayer Player { get; } = new AbstractPlayer();
+
+        public SoundModel SoundModel { get; } = new SoundModel();
+
+        public void Play() => Player.Play();
+
+        public void Stop() => Player.Stop();
+    }
+
+
+    public class ColorCorrectionModel : AbstractModel
+    {
+        public ColorF ColorOffset { get; set; }
+
+        public float Saturation { get; set; } = 1f;
+    }
+
+
+    /// <summary>A node whose subtree is drawn with its render states.</summary>
+    public class RenderStatesNode : ContainerNode
+    {
+        public RenderStatesNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public RenderStates RenderStates { get; set; } = new RenderStates();
+
+        public RenderSupport RenderSupport => Game?.RenderSupport;
+    }
+
+
+    public class ColorCorrectionNode : RenderStatesNode
+    {
+        public ColorCorrectionNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public ColorCorrectionModel ColorCorrectionModel { get; set; } = new ColorCorrectionModel();
+    }
+
+
+    public class RasterizerModel : AbstractModel
+    {
+        public Rectangle Scissor { get; set; }
+
+        public bool ScissorEnable { get; set; }
+    }
+
+
+    /// <summary>A node that clips its subtree to a scissor rectangle.</summary>
+    public class RasterizerNode : RenderStatesNode
+    {
+        public RasterizerNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public RasterizerModel RasterizerModel { get; set; } = new RasterizerModel();
+    }
+
+
+    /// <summary>A node that draws its subtree into a texture.</summary>
+    public class RenderTargetNode : RenderStatesNode
+    {
+        public RenderTargetNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public RenderTargetRenderer Renderer { get; set; } = new RenderTargetRenderer();
+    }
+
+
+    public class SpriteRendererNode : ContainerNode
+    {
+        public SpriteRendererNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public AbstractSpriteRenderer SpriteRenderer { get; protected set; } = new AbstractSpriteRenderer();
+    }
+
+
+    public class SpriteNode : SpriteRendererNode
+    {
+        public SpriteNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public AbstractSpriteRenderer NormalSpriteRenderer => SpriteRenderer;
+    }
+
+
+    public class NinePatchNode : SpriteRendererNode
+    {
+        public NinePatchNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+            SpriteRenderer = new NinePatchRenderer();
+        }
+
+
+        public NinePatchRenderer NinePatchRenderer => (NinePatchRenderer) SpriteRenderer;
+    }
+
+
+    /// <summary>A sprite node that shows a sprite sheet it refers to.</summary>
+    public class SpriteReferenceNode : SpriteNode
+    {
+        public SpriteReferenceNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public SpriteFrameSheet SpriteFrameSheetReference { get; set; }
+
+        public new AbstractSpriteRenderer NormalSpriteRenderer
+        {
+            get => SpriteRenderer;
+            set => SpriteRenderer = value;
+        }
+    }
+
+
+    public class TextureRendererNode : ContainerNode
+    {
+        public TextureRendererNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public TextureRenderer TextureRenderer { get; set; } = new TextureRenderer();
+    }
+
+
+    public class TextureNode : TextureRendererNode
+    {
+        public TextureNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+    }
+
+
+    public class MaskModel : AbstractModel
+    {
+        public Vector2D Scale { get; set; } = Vector2D.One;
+    }
+
+
+    public class MaskTextureNode : TextureRendererNode
+    {
+        public MaskTextureNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public MaskModel MaskModel { get; } = new MaskModel();
+    }
+
+
+    /// <summary>A node that passes its children's additions and removals to <see cref="OnChildAdded"/> and <see cref="OnChildRemoved"/>.</summary>
+    public class ReferenceModelNode : ContainerNode
+    {
+        public ReferenceModelNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+    }
+
+
+    /// <summary>The vertex-colour effect.</summary>
+    public class VertexColor : Effect
+    {
+        public const int InterfaceMask = 1;
+
+
+        public VertexColor(RenderSupport renderSupport)
+        {
+            RenderSupport = renderSupport;
+        }
+
+
+        public RenderSupport RenderSupport { get; }
+
+        public TextureFunction TextureFunction { get; set; }
+    }
+
+
+    public enum TextureFunction
+    {
+        Modulate,
+        Add,
+        Replace
+    }
+
+
+    /// <summary>A view part that loads its content when asked.</summary>
+    public interface IDynamicViewComponent<T>
+    {
+        void BeginLoad(T context);
+
+        void Unload();
+    }
+
+
+    /// <summary>A node that streams a video into a texture; no video is decoded.</summary>
+    public class VideoBufferedStreamingNode : TextureRendererNode
+    {
+        public VideoBufferedStreamingNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        {
+        }
+
+
+        public event Action<bool> BufferingChanged;
+
+        public event Action<Exception> ExceptionOccured;
+
+        public event Action LastFrameReached;
+
+
+        public VideoDescription VideoDescription { get; set; }
+
+        public AbstractVideoFrame VideoFrame { get; set; }
+
+        public System.IO.Stream BufferedStream { get; set; }
+
+        public bool IsDecoderInitialized { get; private set; }
+
+        public bool IsBuffering { get; private set; }
+
+        public float Volume { get; set; } = 1f;
+
+        public bool Paused { get; set; }
+    }
+}

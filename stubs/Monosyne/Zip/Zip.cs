@@ -1,0 +1,36 @@
+// Stand-in for the Monosyne game engine: zip archives read from a storage (over System.IO.Compression).
+using System;
+using System.IO;
+using System.IO.Compression;
+
+namespace Monosyne.Zip
+{
+    /// <summary>A zip archive whose entries are opened by name.</summary>
+    public class ZipArchive : IDisposable
+    {
+        private readonly System.IO.Compression.ZipArchive _archive;
+
+
+        public ZipArchive(Stream stream)
+        {
+            _archive = new System.IO.Compression.ZipArchive(stream, ZipArchiveMode.Read);
+        }
+
+
+        public Stream OpenStream(string name) => _archive.GetEntry(name)?.Open();
+
+        public bool StreamExists(string name) => _archive.GetEntry(name) != null;
+
+        public void DisposeIfNotNull() => Dispose();
+
+        public void Dispose() => _archive.Dispose();
+    }
+}
+
+
+namespace Monosyne.Zip.Linq
+{
+    internal static class Namespace
+    {
+    }
+}
