@@ -4,6 +4,7 @@ using System.Reflection;
 using Autofac;
 using Autofac.Builder;
 using Autofac.Core;
+using Autofac.Features.ResolveAnything;
 
 namespace Ioc.Autofac
 {
@@ -17,11 +18,11 @@ namespace Ioc.Autofac
             // Registered as externally owned so disposing the Autofac container does not call back
             // into this object's Dispose.
             builder.RegisterInstance<IContainer>(this).ExternallyOwned();
-            // Default modules are excluded, yet dynamic resolution and implicit collections stay
-            // enabled so concrete types and IEnumerable requests still resolve without explicit
-            // registration.
-            _container = builder.Build(ContainerBuildOptions.ExcludeDefaultModules,
-                                       DefaultServiceFlags.AllowDynamicResolution | DefaultServiceFlags.ImplicitCollections);
+            // Dynamic resolution and implicit collections are enabled so concrete types and
+            // IEnumerable requests resolve without explicit registration; the default modules
+            // bring the collection support.
+            builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource());
+            _container = builder.Build();
         }
 
         // Constructor for child container

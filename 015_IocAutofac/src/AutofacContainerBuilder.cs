@@ -42,7 +42,7 @@ namespace Ioc.Autofac
                     _builder.Register(r => creator(r.Resolve<IComponentContext>()))
                         .BuildRegistration(info);
                 }
-                else if (info.ResolveType == ResolveType.Type)
+                else if (info.ResolveType == ResolveType.Resolve)
                 {
                     if (!info.IsGeneric)
                     {

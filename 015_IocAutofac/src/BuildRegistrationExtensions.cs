@@ -28,17 +28,16 @@ namespace Ioc.Autofac
 
             switch (info.Reuse)
             {
-                case Reuse.Transient:
+                case Reuse.None:
                     break;
-                case Reuse.Singleton:
+                case Reuse.SingleInstance:
                     builder.SingleInstance();
                     break;
-                // PerRequest maps to one instance per lifetime scope, so each opened scope gets
-                // its own instance.
-                case Reuse.PerRequest:
+                // One instance per lifetime scope, so each opened scope gets its own instance.
+                case Reuse.InstancePerLifetimeScope:
                     builder.InstancePerLifetimeScope();
                     break;
-                case Reuse.PerScope:
+                case Reuse.InstancePerMatchingLifetimeScope:
                     // Resolving outside a scope tagged with ScopeName fails in Autofac.
                     builder.InstancePerMatchingLifetimeScope(info.ScopeName);
                     break;

@@ -18,6 +18,8 @@ namespace Ioc
 
         IContainer OpenScope(string name, Action<ContainerBuilder> configurationAction);
 
+        int RegistrationsCount();
+
         object Resolve(Type type);
 
         object ResolveKeyed(Type type, object key);
