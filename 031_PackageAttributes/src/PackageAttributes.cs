@@ -108,6 +108,34 @@ namespace PackageAttributes
         /// The bits stop at 1 &lt;&lt; 30 for an int enum. 1 &lt;&lt; 31 would be negative.
         /// </summary>
         Store                            = 1 << 28,
-        
+
+        // Values the package list names by weight: the sum of the flags above.
+        WEIGHT_2 = 2,
+        WEIGHT_4 = 4,
+        WEIGHT_8 = 8,
+        WEIGHT_16 = 16,
+        WEIGHT_24 = 24,
+        WEIGHT_40 = 40,
+        WEIGHT_64 = 64,
+        WEIGHT_128 = 128,
+        WEIGHT_256 = 256,
+        WEIGHT_512 = 512,
+        WEIGHT_1024 = 1024,
+        WEIGHT_2048 = 2048,
+        WEIGHT_4096 = 4096,
+        WEIGHT_4160 = 4160,
+        WEIGHT_5184 = 5184,
+        WEIGHT_8192 = 8192,
+        WEIGHT_12296 = 12296,
+        WEIGHT_12352 = 12352,
+        WEIGHT_32768 = 32768,
+        WEIGHT_65536 = 65536,
+        WEIGHT_73728 = 73728,
+        WEIGHT_262152 = 262152,
+        WEIGHT_524296 = 524296,
+        WEIGHT_2097152 = 2097152,
+        WEIGHT_2101248 = 2101248,
+        WEIGHT_2322496 = 2322496,
+        WEIGHT_16777216 = 16777216,
     }
 }
