@@ -20,7 +20,7 @@ using System;
 using System.Threading.Tasks;
 using BB.Features.Ftue.PartLoading;
 using Monosyne.Threading;
-using Telrania.BB.Ioc;
+using Ioc;
 using BB.Utils;
 
 namespace BB.App.Login

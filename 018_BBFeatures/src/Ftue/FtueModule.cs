@@ -11,7 +11,7 @@ using BB.Features.Ftue.PowerupStore;
 using BB.Features.Ftue.Tips;
 using BB.Features.Rewards;
 using BB.Features.TopPanel.Widgets.Decorations;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Ftue
 {

@@ -49,7 +49,7 @@ using BB.Features.QuestsV2.Results.RewardAnimations;
 using BB.Features.QuestsV2.Settings;
 using BB.Features.Seasons.QuestsV2;
 using BB.Features.TournamentsQuests;
-using BB.Ioc;
+using Ioc;
 using BB.Localization;
 using BB.IXTALOR.Communications;
 using BB.IxtalorClient;

@@ -1,4 +1,4 @@
-using BB.Ioc;
+using Ioc;
 using Core.Settings;
 using SecureStorage;
 

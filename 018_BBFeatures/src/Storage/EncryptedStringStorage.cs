@@ -1,7 +1,7 @@
 using System;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
-using BB.Ioc;
+using Ioc;
 using JetBrains.Annotations;
 using SecureStorage;
 

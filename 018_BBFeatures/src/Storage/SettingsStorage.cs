@@ -1,4 +1,4 @@
-using BB.Ioc;
+using Ioc;
 using BB.SettingsStorage;
 
 namespace BB.Features.Storage

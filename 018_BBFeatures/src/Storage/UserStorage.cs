@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BB.Ioc;
+using Ioc;
 using BB.Storage;
 
 namespace BB.Features.Storage

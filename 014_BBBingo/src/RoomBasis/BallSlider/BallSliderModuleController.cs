@@ -2,7 +2,7 @@ using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.BallSlider.BallSliderRoundBar;
 using BB.Commands;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomBasis.BallSlider
 {

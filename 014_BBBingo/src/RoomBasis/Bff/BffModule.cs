@@ -7,7 +7,7 @@ using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Features.City.Models;
 using BB.Features.Composition.Infra;
 using BB.Features.Composition.Modules;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomBasis.Bff
 {

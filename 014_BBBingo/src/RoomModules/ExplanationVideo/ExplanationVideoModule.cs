@@ -4,7 +4,7 @@ using BB.Bingo.RoomModules.ExplanationVideo.Common;
 using BB.Bingo.RoomModules.ExplanationVideo.Tooltip;
 using BB.Bingo.RoomModules.ExplanationVideo.VideoPopup;
 using BB.Features.Composition.Infra;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.ExplanationVideo
 {

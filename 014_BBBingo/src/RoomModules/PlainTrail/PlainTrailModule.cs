@@ -15,7 +15,7 @@ using BB.Bingo.RoomModules.PlainTrail.RoundSummary;
 using BB.Bingo.RoomModules.PlainTrail.RoundSummary.Views;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Features.Composition.Infra;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.PlainTrail
 {

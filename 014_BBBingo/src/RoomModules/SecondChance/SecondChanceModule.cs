@@ -11,7 +11,7 @@ using BB.Bingo.RoomModules.SecondChance.Common;
 using BB.Bingo.RoomModules.SecondChance.PreRoundBadge;
 using BB.Bingo.RoomModules.SecondChance.PreRoundBadge.View;
 using BB.Features.Composition.Infra;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.SecondChance
 {

@@ -13,7 +13,7 @@ using BB.Bingo.RoomModules.SecondChance.PreRoundBadge;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.FeaturedSystem.Triggering;
-using BB.Ioc;
+using Ioc;
 using BB.Logging;
 using Monosyne.Scene.V3;
 using XLog;

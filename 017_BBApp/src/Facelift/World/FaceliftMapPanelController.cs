@@ -63,7 +63,7 @@ using BB.Features.SocialNetwork.Friends.Events;
 using BB.Features.Teams.Common;
 using BB.Features.Utils;
 using BB.Features.Views.Generic;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt;
 using BB.Tutorial.Events;
 using BB.UI.ShowingBehavior;

@@ -21,7 +21,7 @@ using BB.Features.GameStates;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.Utils;
-using BB.Ioc;
+using Ioc;
 using BB.Features.LoadingMonitoring;
 using Core;
 using Core.Utils;

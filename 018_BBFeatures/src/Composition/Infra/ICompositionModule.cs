@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Composition.Infra
 {

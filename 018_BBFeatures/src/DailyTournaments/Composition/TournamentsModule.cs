@@ -6,7 +6,7 @@ using BB.Features.User.Avatar.Views;
 using BB.Features.User.Profile;
 using BB.PlayChat.Frames.Factories;
 using BB.Environment;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.DailyTournaments.Composition
 {

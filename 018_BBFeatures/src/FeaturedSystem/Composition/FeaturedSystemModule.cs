@@ -44,7 +44,7 @@ using BB.Features.FeaturedSystem.SocialLogin;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.FeaturedSystem.Views;
 using BB.Features.Utils;
-using BB.Ioc;
+using Ioc;
 using BB.Utils;
 
 namespace BB.Features.FeaturedSystem.Composition

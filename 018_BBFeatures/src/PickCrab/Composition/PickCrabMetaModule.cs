@@ -23,7 +23,7 @@ using BB.Features.Shared.Components.ProgressPassComponent.Application.Views;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Repository;
 using BB.Features.Shared.Components.ProgressPassComponent.Infrastructure;
 using BB.Features.Shared.Components.ProgressPassComponent.Infrastructure.Repositories;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.PickCrab.Composition
 {

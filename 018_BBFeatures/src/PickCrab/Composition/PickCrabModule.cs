@@ -4,7 +4,7 @@ using BB.Features.FeaturedDocks.Views;
 using BB.Features.PickCrab.Common;
 using BB.Features.PickCrab.Common.Resources;
 using BB.Features.PickCrab.FeaturedDocks;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.PickCrab.Composition
 {

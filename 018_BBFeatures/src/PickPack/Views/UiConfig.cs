@@ -1,4 +1,4 @@
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.PickPack.Views
 {

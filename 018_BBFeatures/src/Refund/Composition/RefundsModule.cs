@@ -1,6 +1,6 @@
 using BB.Features.Composition.Infra;
 using BB.Features.Refund.Communication;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Refund.Composition
 {

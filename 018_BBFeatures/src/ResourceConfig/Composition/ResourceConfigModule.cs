@@ -1,5 +1,5 @@
 using BB.Features.Composition.Infra;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.ResourceConfig.Composition
 {

@@ -24,7 +24,7 @@ using BB.Features.ScratchCards.Models;
 using BB.Features.ScratchCards.ProgressMap.Models;
 using BB.Features.ScratchCards.Views;
 using BB.Features.Views.Components;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt;
 using BB.UI.ShowingBehavior;
 using BB.UnitOfWork;

@@ -22,7 +22,7 @@ using BB.Features.Store.Tabs.PowerUps;
 using BB.Features.Store.Tiles.FeaturedSystem;
 using BB.Features.Store.Tiles.StickyTiles;
 using BB.Features.Store.TilesLine;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Store.Composition
 {

@@ -19,7 +19,7 @@ using BB.Utils;
 using Core;
 using Monosyne;
 using Monosyne.Scene.V3;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Teams.CollectMilestones
 {

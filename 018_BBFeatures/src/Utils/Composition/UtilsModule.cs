@@ -12,7 +12,7 @@ using BB.Features.TimeService;
 using BB.Features.Utils.TimeServices.Device;
 using BB.Features.UIPerformanceWatchers;
 using BB.Features.Utils;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Utils.Composition
 {

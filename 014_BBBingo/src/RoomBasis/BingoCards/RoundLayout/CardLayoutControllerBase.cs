@@ -29,7 +29,7 @@ using BB.Components;
 using BB.Controllers;
 using BB.Features.BingoGame;
 using BB.Features.FreezeMonitor;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt.Utils;
 using BB.Threading;
 using BB.UI.ScrollBehavior;

@@ -1,4 +1,4 @@
-using Telrania.BB.Ioc;
+using Ioc;
 using Monosyne;
 using System;
 using System.Threading.Tasks;

@@ -10,7 +10,7 @@ using BB.Features.Rewards.Converters;
 using BB.Monosyne.Utils;
 using BB.MonosyneExt;
 using BB.Utils;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.Dice.Common
 {

@@ -3,7 +3,7 @@ using BB.Bingo.Room.Modules.Common.Models;
 using BB.Bingo.RoomModules.Dice.Common.Models;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Dice.Communication.Models.Common;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.Dice.Common
 {

@@ -3,7 +3,7 @@ using BB.Bingo.Room.Common.AssetsLoader;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Utils;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.Dice.Common
 {

@@ -14,7 +14,7 @@ using BB.Features.Resources.Remote.Models;
 using BB.UnitOfWork;
 using BB.Utils;
 using Core;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.Dice.Common
 {

@@ -11,7 +11,7 @@ using BB.Features.SaveUpGame;
 using BB.Features.SaveUpGame.Commands;
 using BB.Utils;
 using Core;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.Dice.PreRoundTopWidget
 {

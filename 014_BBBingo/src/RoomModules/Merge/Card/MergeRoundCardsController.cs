@@ -8,7 +8,7 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
-using BB.Ioc;
+using Ioc;
 using BB.UnitOfWork;
 using BB.Utils;
 using Core;

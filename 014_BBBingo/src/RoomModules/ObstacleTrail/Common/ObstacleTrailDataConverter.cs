@@ -7,7 +7,7 @@ using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Converters;
 using BB.Utils;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.ObstacleTrail.Common
 {

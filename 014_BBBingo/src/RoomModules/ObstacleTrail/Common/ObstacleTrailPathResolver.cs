@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BB.Utils;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.ObstacleTrail.Common
 {

@@ -16,7 +16,7 @@ using BB.Bingo.RoomModules.Thanksgiving.MiniGame.Views;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Boosts.Models;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

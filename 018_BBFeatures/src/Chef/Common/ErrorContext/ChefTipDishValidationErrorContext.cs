@@ -1,4 +1,4 @@
-using Telrania.BB.Ioc;
+using Ioc;
 using BB.Features.Chef.External.Tips.Models;
 using BB.Features.Chef.Popup.Infrastructure.Context;
 using BB.ThirdPartyServices.Firebase.Crashlytics;

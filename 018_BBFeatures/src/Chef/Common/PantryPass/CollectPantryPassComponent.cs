@@ -6,7 +6,7 @@ using Core.Settings;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Chef.Common.PantryPass
 {

@@ -51,7 +51,7 @@ using BB.Features.Composition.Infra;
 using BB.Features.GiftCenter;
 using BB.Features.GiftCenter.Views;
 using BB.Features.User.Avatar.Views;
-using BB.Ioc;
+using Ioc;
 using ContentSystem;
 
 namespace BB.Features.Chef.Popup.Composition

@@ -12,7 +12,7 @@ using BB.Features.Chef.Popup.IngredientsGifting;
 using BB.Features.GiftCenter;
 using BB.Features.GiftCenter.InboxTimers;
 using BB.Features.ShareWithFriends;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Chef.Popup.IngredientInfoPopup {
     /// <summary>

@@ -15,7 +15,7 @@ using BB.Features.Chef.Popup.Main.Infrastructure;
 using BB.Features.Chef.Popup.Main.Navigation;
 using BB.Features.Chef.Popup.Main.SpecialDish;
 using BB.Features.Chef.Popup.Main.SpecialDish.Logo;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Components;

@@ -1,7 +1,7 @@
 using BB.Features.Composition.Infra;
 using BB.Features.FeaturedSystem.GameLinks;
 
-using BB.Ioc;
+using Ioc;
 using BB.Utils;
 
 namespace BB.Features.City.GameLinks.Composition

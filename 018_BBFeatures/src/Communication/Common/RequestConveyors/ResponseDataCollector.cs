@@ -24,7 +24,7 @@ using Core.Utils;
 using Core;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
-using BB.Ioc;
+using Ioc;
 using XLog;
 using BB.Features.Communication.Authentication;
 using Core.Cache;

@@ -4,7 +4,7 @@ using BB.Features.FeaturedSystem.Features.Content.Binding;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Components;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Preloading;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Views;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.FeaturedSystem.Modules.StyledUi
 {

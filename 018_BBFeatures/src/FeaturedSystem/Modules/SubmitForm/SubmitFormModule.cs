@@ -5,7 +5,7 @@ using BB.Features.FeaturedSystem.Components.Factory;
 using BB.Features.FeaturedSystem.Features.Content.Binding;
 using BB.Features.FeaturedSystem.Modules.SubmitForm.Actions;
 using BB.Features.FeaturedSystem.Modules.SubmitForm.Components;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.FeaturedSystem.Modules.SubmitForm
 {

@@ -8,7 +8,7 @@ using Monosyne.Scene.Common.V3;
 using BB.Assets;
 using BB.Features.Communication.StaticData.Dto;
 using PackageAttributes;
-using Telrania.BB.Ioc;
+using Ioc;
 using SceneResourceAttribute = PackageAttributes.SceneResourceAttribute;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Fsm;

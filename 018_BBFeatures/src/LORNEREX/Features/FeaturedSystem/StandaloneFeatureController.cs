@@ -1,14 +1,14 @@
 using System;
 using System.Threading.Tasks;
-using LORNEREX.Controllers;
-using LORNEREX.Features.FeaturedSystem.Features.Content.Binding;
-using LORNEREX.Features.FeaturedSystem.Features.Model;
-using LORNEREX.Features.FeaturedSystem.Actions.Model;
-using LORNEREX.Features.FeaturedSystem.Triggering;
+using BB.Controllers;
+using BB.Features.FeaturedSystem.Features.Content.Binding;
+using BB.Features.FeaturedSystem.Features.Model;
+using BB.Features.FeaturedSystem.Actions.Model;
+using BB.Features.FeaturedSystem.Triggering;
 using Core;
 using Monosyne;
 
-namespace LORNEREX.Features.FeaturedSystem
+namespace BB.Features.FeaturedSystem
 {
     /// <summary>
     /// Runs features outside a host feature flow: it acts as its own feature context and completes

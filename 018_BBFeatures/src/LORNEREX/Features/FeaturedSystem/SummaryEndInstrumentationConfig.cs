@@ -1,6 +1,6 @@
-using LORNEREX.Features.FeaturedSystem.Dto;
+using BB.Features.FeaturedSystem.Dto;
 
-namespace LORNEREX.Features.FeaturedSystem
+namespace BB.Features.FeaturedSystem
 {
     /// <summary>
     /// Game setting that switches summary end instrumentation on or off.

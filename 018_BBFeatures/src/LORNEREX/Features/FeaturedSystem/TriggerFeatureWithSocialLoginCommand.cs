@@ -1,9 +1,9 @@
 using System.Threading.Tasks;
-using LORNEREX.Controllers;
-using LORNEREX.Features.Communication.Authentication;
-using LORNEREX.Features.FeaturedSystem.Triggering;
+using BB.Controllers;
+using BB.Features.Communication.Authentication;
+using BB.Features.FeaturedSystem.Triggering;
 
-namespace LORNEREX.Features.FeaturedSystem
+namespace BB.Features.FeaturedSystem
 {
     /// <summary>
     /// Triggers features while a social login scope for the given source is open.

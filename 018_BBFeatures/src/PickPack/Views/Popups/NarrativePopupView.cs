@@ -1,4 +1,4 @@
-using BB.Ioc;
+using Ioc;
 using BB.Assets;
 using ContentSystem.Scenes;
 using Monosyne;

@@ -3,7 +3,7 @@ using BB.Assets;
 using BB.Controllers;
 using BB.Features.PickPack.Communication;
 using BB.Features.Utils.Showing.Views;
-using BB.Ioc;
+using Ioc;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

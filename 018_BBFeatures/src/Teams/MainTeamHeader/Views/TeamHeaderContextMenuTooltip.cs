@@ -10,7 +10,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Teams.MainTeamHeader.Views
 {

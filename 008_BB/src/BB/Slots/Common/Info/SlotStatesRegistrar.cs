@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Slots.Common.Flow.StateMachine.States;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Slots.Common.Info
 {

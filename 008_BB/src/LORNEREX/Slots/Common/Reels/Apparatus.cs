@@ -3,19 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Networking.Models.Machine;
-using LORNEREX.Slots.Common.Reels.Anticipator;
-using LORNEREX.Slots.Common.Reels.Units;
-using LORNEREX.Slots.Common.Sounds;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Utils;
+using BB.MonosyneExt;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Networking.Models.Machine;
+using BB.Slots.Common.Reels.Anticipator;
+using BB.Slots.Common.Reels.Units;
+using BB.Slots.Common.Sounds;
+using BB.Slots.Common.Views;
+using BB.Utils;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Reels
+namespace BB.Slots.Common.Reels
 {
     /// <summary>
     /// Reel machine built from the model's symbol and swap data. Call Initialize before Activate,

@@ -3,9 +3,9 @@ using Monosyne;
 using Monosyne.Graphics;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
-using static LORNEREX.MonosyneExt.TypeExtensions;
+using static BB.MonosyneExt.TypeExtensions;
 
-namespace LORNEREX.Slots.Common.Reels
+namespace BB.Slots.Common.Reels
 {
     /// <summary>
     /// Pair of off-screen render target and two texture nodes. The animation layer and the shadow

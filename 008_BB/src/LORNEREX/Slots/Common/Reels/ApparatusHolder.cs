@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Reels.Units;
-using LORNEREX.Slots.Common.Sounds;
-using LORNEREX.Slots.Common.Views;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Reels.Units;
+using BB.Slots.Common.Sounds;
+using BB.Slots.Common.Views;
 using Monosyne;
 using Monosyne.Scene.V3;
-using LORNEREX.Slots.Common.Networking.Models.Machine;
+using BB.Slots.Common.Networking.Models.Machine;
 
-namespace LORNEREX.Slots.Common.Reels
+namespace BB.Slots.Common.Reels
 {
     /// <summary>
     /// Forwards every member to a replaceable IApparatus and re-raises its events. This lets

@@ -2,20 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Common.Interfaces;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card;
-using LORNEREX.Bingo.RoomBasis.Bff.Common;
-using LORNEREX.Bingo.RoomModules.Balloons.BffBadge;
-using LORNEREX.Bingo.RoomModules.Balloons.Common;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.Common;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.RoomModules.Balloons.Round;
-using LORNEREX.Commands;
-using LORNEREX.Controllers;
+using BB.Bingo.Common.Interfaces;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.Bff.Common;
+using BB.Bingo.RoomModules.Balloons.BffBadge;
+using BB.Bingo.RoomModules.Balloons.Common;
+using BB.Bingo.RoomBasis.PreGameRack.Common;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.RoomModules.Balloons.Round;
+using BB.Commands;
+using BB.Controllers;
 
-namespace LORNEREX.Bingo.RoomModules.Balloons
+namespace BB.Bingo.RoomModules.Balloons
 {
     /// <summary>
     /// Room add-on that owns the balloon round controller and the pre-round partner badge, creating

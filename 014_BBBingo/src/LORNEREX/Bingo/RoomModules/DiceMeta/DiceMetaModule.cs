@@ -1,17 +1,17 @@
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.Room.Common.Mods.PathResolvers;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States;
-using LORNEREX.Bingo.RoomModules.DiceMeta.BffWidget;
-using LORNEREX.Bingo.RoomModules.DiceMeta.BffWidget.Views;
-using LORNEREX.Bingo.RoomModules.DiceMeta.Common;
-using LORNEREX.Bingo.RoomModules.DiceMeta.RoundSummary;
-using LORNEREX.Bingo.RoomModules.DiceMeta.RoundSummary.Views;
-using LORNEREX.Bingo.RoomModules.DiceMeta.TicketsIndicatorBadge;
-using LORNEREX.Features.Composition.Infra;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Common.Mods.PathResolvers;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomModules.DiceMeta.BffWidget;
+using BB.Bingo.RoomModules.DiceMeta.BffWidget.Views;
+using BB.Bingo.RoomModules.DiceMeta.Common;
+using BB.Bingo.RoomModules.DiceMeta.RoundSummary;
+using BB.Bingo.RoomModules.DiceMeta.RoundSummary.Views;
+using BB.Bingo.RoomModules.DiceMeta.TicketsIndicatorBadge;
+using BB.Features.Composition.Infra;
 using Ioc;
 
-namespace LORNEREX.Bingo.RoomModules.DiceMeta
+namespace BB.Bingo.RoomModules.DiceMeta
 {
     /// <summary>
     /// Wiring for the dice side-game: controllers, path resolvers, views and summary states.

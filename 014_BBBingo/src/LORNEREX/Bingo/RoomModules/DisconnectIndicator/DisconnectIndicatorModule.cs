@@ -1,11 +1,11 @@
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.DisconnectIndicator.Common;
-using LORNEREX.Bingo.RoomModules.DisconnectIndicator.Indicator.Views;
-using LORNEREX.Features.Composition.Infra;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.DisconnectIndicator.Common;
+using BB.Bingo.RoomModules.DisconnectIndicator.Indicator.Views;
+using BB.Features.Composition.Infra;
 using Ioc;
 
-namespace LORNEREX.Bingo.RoomModules.DisconnectIndicator
+namespace BB.Bingo.RoomModules.DisconnectIndicator
 {
     /// <summary>
     /// Wiring for the disconnect indicator. One info provider is shared per "Bingo" scope, so the

@@ -1,14 +1,14 @@
 using System;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.Room.Modules.Features.FreezeDetector;
-using LORNEREX.Bingo.RoomModules.DisconnectIndicator.Indicator.Views;
-using LORNEREX.Logging;
+using BB.Assets;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Features.FreezeDetector;
+using BB.Bingo.RoomModules.DisconnectIndicator.Indicator.Views;
+using BB.Logging;
 using Monosyne.Scene.V3;
 using XLog;
 
-namespace LORNEREX.Bingo.RoomModules.DisconnectIndicator
+namespace BB.Bingo.RoomModules.DisconnectIndicator
 {
     /// <summary>
     /// Shows the connection warning while a round freeze lasts, and hides it on release.

@@ -1,19 +1,19 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Common.Interfaces;
-using LORNEREX.Bingo.Common.PriorityItemsService;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.ObservableRepository;
-using LORNEREX.Bingo.Room.Common.PriorityService;
-using LORNEREX.Bingo.Room.Common.PriorityService.PrioritySets;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.DynamicPattern.Card;
-using LORNEREX.Bingo.RoomModules.DynamicPattern.Common;
-using LORNEREX.Bingo.RoomModules.DynamicPattern.Stats;
-using LORNEREX.Commands;
-using LORNEREX.Controllers;
+using BB.Bingo.Common.Interfaces;
+using BB.Bingo.Common.PriorityItemsService;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.ObservableRepository;
+using BB.Bingo.Room.Common.PriorityService;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.DynamicPattern.Card;
+using BB.Bingo.RoomModules.DynamicPattern.Common;
+using BB.Bingo.RoomModules.DynamicPattern.Stats;
+using BB.Commands;
+using BB.Controllers;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern
+namespace BB.Bingo.RoomModules.DynamicPattern
 {
     /// <summary>
     /// Top-level controller of the add-on: owns the priority items and shared data entry for its

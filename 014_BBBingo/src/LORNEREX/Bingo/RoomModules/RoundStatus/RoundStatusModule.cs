@@ -1,24 +1,24 @@
-using LORNEREX.Bingo.Common.Composition;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Common;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Common.Models;
-using LORNEREX.Bingo.RoomModules.RoundStatus.PreRound;
-using LORNEREX.Bingo.RoomModules.RoundStatus.PreRound.Views;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Round;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Round.Views;
-using LORNEREX.Commands;
-using LORNEREX.Controllers;
-using LORNEREX.Features.Composition.Infra;
+using BB.Bingo.Common.Composition;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.RoundStatus.Common;
+using BB.Bingo.RoomModules.RoundStatus.Common.Models;
+using BB.Bingo.RoomModules.RoundStatus.PreRound;
+using BB.Bingo.RoomModules.RoundStatus.PreRound.Views;
+using BB.Bingo.RoomModules.RoundStatus.Round;
+using BB.Bingo.RoomModules.RoundStatus.Round.Views;
+using BB.Commands;
+using BB.Controllers;
+using BB.Features.Composition.Infra;
 using Ioc;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Features.ResourceConfig;
-using LORNEREX.Bingo.Common.Interfaces;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.Layout;
+using BB.Features.ResourceConfig;
+using BB.Bingo.Common.Interfaces;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Layout;
 
-namespace LORNEREX.Bingo.RoomModules.RoundStatus
+namespace BB.Bingo.RoomModules.RoundStatus
 {
     /// <summary>
     /// Two-stage registration: Load registers only what must exist up front, and LoadAtBootstrap

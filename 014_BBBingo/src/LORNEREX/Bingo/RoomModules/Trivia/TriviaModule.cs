@@ -1,23 +1,23 @@
-using LORNEREX.Bingo.Common.Composition;
-using LORNEREX.Bingo.Common.Extentions;
-using LORNEREX.Bingo.RoomBasis.RoundMiniGames.Common;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.Room.Common.Mods.PathResolvers;
-using LORNEREX.Bingo.Room.Common.Promo;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.Trivia.Common;
-using LORNEREX.Bingo.RoomModules.Trivia.Common.Communication;
-using LORNEREX.Bingo.RoomModules.Trivia.MiniGame;
-using LORNEREX.Bingo.RoomModules.Trivia.MiniGame.Views;
-using LORNEREX.Bingo.RoomModules.Trivia.RoundSummary;
-using LORNEREX.Bingo.RoomModules.Trivia.RoundSummary.Views;
-using LORNEREX.Features.CityEvents.Models;
-using LORNEREX.Features.Composition.Infra;
-using LORNEREX.Features.Resources;
+using BB.Bingo.Common.Composition;
+using BB.Bingo.Common.Extentions;
+using BB.Bingo.RoomBasis.RoundMiniGames.Common;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.Room.Common.Mods.PathResolvers;
+using BB.Bingo.Room.Common.Promo;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.Trivia.Common;
+using BB.Bingo.RoomModules.Trivia.Common.Communication;
+using BB.Bingo.RoomModules.Trivia.MiniGame;
+using BB.Bingo.RoomModules.Trivia.MiniGame.Views;
+using BB.Bingo.RoomModules.Trivia.RoundSummary;
+using BB.Bingo.RoomModules.Trivia.RoundSummary.Views;
+using BB.Features.CityEvents.Models;
+using BB.Features.Composition.Infra;
+using BB.Features.Resources;
 using Ioc;
 
-namespace LORNEREX.Bingo.RoomModules.Trivia
+namespace BB.Bingo.RoomModules.Trivia
 {
   /// <summary>
   /// Composition module for the trivia mini-game; most services are deferred to the bootstrap phase

@@ -1,10 +1,10 @@
-using LORNEREX.Bingo.Common.Interfaces;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.Trivia.Common;
+using BB.Bingo.Common.Interfaces;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.Trivia.Common;
 using System.Threading.Tasks;
 using System.Threading;
 
-namespace LORNEREX.Bingo.RoomModules.Trivia
+namespace BB.Bingo.RoomModules.Trivia
 {
   /// <summary>
   /// Room module controller whose only lifecycle work is loading the trivia assets; the other hooks

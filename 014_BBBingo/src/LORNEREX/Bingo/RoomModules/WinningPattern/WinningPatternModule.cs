@@ -1,12 +1,12 @@
-using LORNEREX.Bingo.Common.Composition;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Card;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common.Communication.Services;
-using LORNEREX.Features.Composition.Infra;
+using BB.Bingo.Common.Composition;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.WinningPattern.Card;
+using BB.Bingo.RoomModules.WinningPattern.Common;
+using BB.Bingo.RoomModules.WinningPattern.Common.Communication.Services;
+using BB.Features.Composition.Infra;
 using Ioc;
 
-namespace LORNEREX.Bingo.RoomModules.WinningPattern
+namespace BB.Bingo.RoomModules.WinningPattern
 {
     /// <summary>
     /// Only the bootstrapper, info provider and converter are registered at load time. The

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.ObservableRepository;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Card;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common;
-using LORNEREX.Commands;
-using LORNEREX.Controllers;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.ObservableRepository;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.WinningPattern.Card;
+using BB.Bingo.RoomModules.WinningPattern.Common;
+using BB.Commands;
+using BB.Controllers;
 
-namespace LORNEREX.Bingo.RoomModules.WinningPattern
+namespace BB.Bingo.RoomModules.WinningPattern
 {
     /// <summary>
     /// Highlights winning patterns by creating the round cards controller when cards are bought and

@@ -4,7 +4,7 @@ using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList;
 using BB.Controllers;
-using BB.Ioc;
+using Ioc;
 using BB.Utils;
 using Core.Utils;
 using Monosyne.Components;

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;

@@ -4,7 +4,7 @@ using BB.Features.Chef.Popup.Leaderboard.Tabs;
 using BB.Features.Composition;
 using BB.Features.Composition.Infra;
 using BB.Features.Utils;
-using BB.Ioc;
+using Ioc;
 using Ioc;
 
 namespace BB.Features.Chef.Popup.Leaderboard.Composition

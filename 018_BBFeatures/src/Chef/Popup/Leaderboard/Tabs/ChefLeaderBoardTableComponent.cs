@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Chef.Popup.Common.LeaderBoard;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;

@@ -8,7 +8,7 @@ using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Main.CookingFlow.Infrastructure;
 using BB.Features.Chef.Popup.Main.SpecialDish.Logo;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure.TutorialViewInformers;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Chef.Popup.Main.Background {
     /// <summary>

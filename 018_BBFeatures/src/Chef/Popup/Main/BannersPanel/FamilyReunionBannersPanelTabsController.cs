@@ -10,7 +10,7 @@ using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Main.SpecialDish.Logo;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
-using BB.Ioc;
+using Ioc;
 using BB.Services;
 using Monosyne.Events;
 using Monosyne.Scene.V3;

@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Features.FeaturedSystem.Views
+namespace BB.Features.FeaturedSystem.Views
 {
     /// <summary>
     /// Raised when an expected node is missing from a feature layout.

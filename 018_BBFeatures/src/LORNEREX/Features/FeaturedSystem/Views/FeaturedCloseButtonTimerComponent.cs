@@ -1,16 +1,16 @@
 using System;
 using System.Threading;
-using LORNEREX.Features.FeaturedSystem.Features.Model;
-using LORNEREX.Features.Communication.StaticData;
-using LORNEREX.Features.Utils;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Utils;
+using BB.Features.FeaturedSystem.Features.Model;
+using BB.Features.Communication.StaticData;
+using BB.Features.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Features.FeaturedSystem.Views
+namespace BB.Features.FeaturedSystem.Views
 {
     /// <summary>
     /// Shows the close button after a delay, either with a visible countdown or by hiding it and

@@ -1,11 +1,11 @@
 using System;
 using System.Threading;
-using LORNEREX.Features.FeaturedSystem.Features.Model;
-using LORNEREX.MonosyneExt;
-using LORNEREX.Utils;
+using BB.Features.FeaturedSystem.Features.Model;
+using BB.MonosyneExt;
+using BB.Utils;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Features.FeaturedSystem.Views
+namespace BB.Features.FeaturedSystem.Views
 {
     internal class FeaturedClosePopupComponent : IFeaturedClosePopupComponent
     {

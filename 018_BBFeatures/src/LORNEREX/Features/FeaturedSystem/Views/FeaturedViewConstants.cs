@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Features.FeaturedSystem.Components.Model;
+using BB.Features.FeaturedSystem.Components.Model;
 
-namespace LORNEREX.Features.FeaturedSystem.Views
+namespace BB.Features.FeaturedSystem.Views
 {
     /// <summary>
     /// Element naming rules for feature layouts: the prefixes mark component nodes, and the plain

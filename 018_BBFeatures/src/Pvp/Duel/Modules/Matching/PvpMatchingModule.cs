@@ -3,7 +3,7 @@ using BB.Features.Pvp.Core.Modules;
 using BB.Features.Pvp.Duel.Modules.Matching.Controllers;
 using BB.Features.Pvp.Duel.Modules.Matching.Factories;
 using BB.Features.Pvp.Duel.Modules.Matching.Views;
-using BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Pvp.Duel.Modules.Matching
 {

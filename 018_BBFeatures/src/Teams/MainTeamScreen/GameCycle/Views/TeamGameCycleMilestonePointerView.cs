@@ -20,7 +20,7 @@ using Monosyne.Scene.V3.Text;
 using Monosyne.Scene.V3.Transform;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Tools;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Features.Teams.MainTeamScreen.GameCycle.Views
 {

@@ -1,7 +1,7 @@
 using BB.Features.Composition.Infra;
 using BB.Features.TopPanel.Widgets.Boosts.Views;
 using BB.Features.TopPanel.Widgets.CoreWidget;
-using BB.Ioc;
+using Ioc;
 
 using static BB.Features.Composition.Infra.ContainerExtensions;
 namespace BB.Features.TopPanel.Widgets.Boosts.Composition

@@ -5,7 +5,7 @@ using BB.Features.TopPanel.Widgets.Common.Event;
 using BB.Features.TopPanel.Widgets.CoreWidget;
 using BB.Features.User.Login;
 using BB.Features.Utils;
-using BB.Ioc;
+using Ioc;
 using BB.MonosyneExt.NodeExtensions;
 using BB.Utils;
 

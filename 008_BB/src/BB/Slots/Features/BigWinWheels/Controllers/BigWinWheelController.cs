@@ -10,7 +10,7 @@ using BB.Slots.Features.BigWinWheels.Controllers.Parameters;
 using BB.Slots.Features.BigWinWheels.Views;
 using BB.Features.Utils.Wheel;
 using Monosyne.Scene.V3;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Slots.Features.BigWinWheels.Controllers
 {

@@ -1,8 +1,8 @@
-using LORNEREX.Slots.Common.Info;
-using LORNEREX.Slots.Common.Networking.Models.Machine;
-using LORNEREX.Slots.Common.Reels;
+using BB.Slots.Common.Info;
+using BB.Slots.Common.Networking.Models.Machine;
+using BB.Slots.Common.Reels;
 
-namespace LORNEREX.Slots.Common.Components.Framework
+namespace BB.Slots.Common.Components.Framework
 {
     /// <summary>
     /// Builds reel sets from machine data. Subclasses can replace the params or the whole creation.

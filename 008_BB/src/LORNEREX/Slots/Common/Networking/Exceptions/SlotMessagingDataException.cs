@@ -1,7 +1,7 @@
 using System;
 using Core;
 
-namespace LORNEREX.Slots.Common.Networking.Exceptions
+namespace BB.Slots.Common.Networking.Exceptions
 {
     /// <summary>
     /// Raised when slot messaging data cannot be used, carrying the numeric error code alongside

@@ -1,18 +1,18 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using LORNEREX.Messaging;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Common.Logging;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Networking.Models;
-using LORNEREX.Slots.Common.Networking.Payloads;
-using LORNEREX.Utils;
+using BB.Messaging;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Common.Logging;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Networking.Models;
+using BB.Slots.Common.Networking.Payloads;
+using BB.Utils;
 using Core.Utils;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
-using Validator = LORNEREX.Messaging.Validator;
+using Validator = BB.Messaging.Validator;
 
-namespace LORNEREX.Slots.Common.Networking.Services
+namespace BB.Slots.Common.Networking.Services
 {
     /// <summary>
     /// Turns messaging-service jackpot messages into data models and raises them as events.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Services
+namespace BB.Slots.Common.Networking.Services
 {
     /// <summary>
     /// Carries city ids and a friend id for a reconnect, as set by

@@ -1,6 +1,6 @@
-using LORNEREX.Messaging;
+using BB.Messaging;
 
-namespace LORNEREX.Slots.Common.Networking.Services
+namespace BB.Slots.Common.Networking.Services
 {
     /// <summary>
     /// Outcome of a room connection. It is either the shared Canceled instance or a successful

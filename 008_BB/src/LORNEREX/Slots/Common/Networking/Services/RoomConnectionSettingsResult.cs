@@ -1,6 +1,6 @@
-using LORNEREX.Utils;
+using BB.Utils;
 
-namespace LORNEREX.Slots.Common.Networking.Services
+namespace BB.Slots.Common.Networking.Services
 {
     /// <summary>
     /// Outcome of the room connection settings step. There are three states: Canceled (not

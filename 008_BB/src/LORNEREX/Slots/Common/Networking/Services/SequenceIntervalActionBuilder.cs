@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
-using LORNEREX.Slots.Common.Sounds;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Utils;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Common.Views;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
+using BB.Slots.Common.Sounds;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Utils;
+using BB.Slots.Features.PickGames.ScatterGame.Common.Views;
+using BB.Utils;
 using JetBrains.Annotations;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Networking.Services
+namespace BB.Slots.Common.Networking.Services
 {
     /// <summary>
     /// Gathers interval actions and builds them into one sequence or parallel action. The list is

@@ -1,6 +1,6 @@
 using DynamicConfig;
 
-namespace LORNEREX.Slots.Common.Networking.Services
+namespace BB.Slots.Common.Networking.Services
 {
     /// <summary>
     /// Messaging retry settings, read once from dynamic config at construction. Later config

@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom
+namespace BB.Slots.Common.Ui.Bottom
 {
     /// <summary>
     /// State for a bet increase or decrease button; the button is shown disabled when either flag

@@ -1,12 +1,12 @@
 using System;
-using LORNEREX.Commands;
-using LORNEREX.Controllers;
-using LORNEREX.Slots.Common.Components.Loose;
-using LORNEREX.Slots.Common.Data;
+using BB.Commands;
+using BB.Controllers;
+using BB.Slots.Common.Components.Loose;
+using BB.Slots.Common.Data;
 using Ioc;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom
+namespace BB.Slots.Common.Ui.Bottom
 {
     /// <summary>
     /// Chooses the bottom panel controller by the slot's UI version and adds it under the given

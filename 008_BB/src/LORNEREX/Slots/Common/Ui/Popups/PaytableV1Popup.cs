@@ -1,12 +1,12 @@
-using LORNEREX.Assets;
-using LORNEREX.Controllers;
-using LORNEREX.Slots.Common.Ui.Popups.Base;
-using LORNEREX.Slots.Common.Views;
+using BB.Assets;
+using BB.Controllers;
+using BB.Slots.Common.Ui.Popups.Base;
+using BB.Slots.Common.Views;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Ui.Popups
+namespace BB.Slots.Common.Ui.Popups
 {
     /// <summary>
     /// Popup bound to the paytable layout in the popups package; it closes with a result that tells

@@ -1,15 +1,15 @@
 using System;
 using System.Threading;
-using LORNEREX.Assets;
-using LORNEREX.Controllers;
-using LORNEREX.Conversion;
-using LORNEREX.Logging;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.MonosyneExt.Views;
-using LORNEREX.Slots.Common.Ui.Popups.Base;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.Controllers;
+using BB.Conversion;
+using BB.Logging;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.MonosyneExt.Views;
+using BB.Slots.Common.Ui.Popups.Base;
+using BB.Slots.Common.Views;
+using BB.Utils;
 using Core.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
@@ -19,7 +19,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Tools;
 
-namespace LORNEREX.Slots.Common.Ui.Popups
+namespace BB.Slots.Common.Ui.Popups
 {
     /// <summary>
     /// Paytable popup with paged paytable states and payline pages built in the background after

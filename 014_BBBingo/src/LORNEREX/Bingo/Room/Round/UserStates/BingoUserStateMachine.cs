@@ -1,15 +1,15 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Common.Exception;
-using LORNEREX.Bingo.Common.StateMachine;
-using LORNEREX.Bingo.Room.Common.Settings;
-using LORNEREX.Features.BingoGame;
-using LORNEREX.Features.ErrorHandling;
-using LORNEREX.Features.ErrorHandling.ErrorReporter;
-using LORNEREX.Logging;
-using LORNEREX.StateMachine;
+using BB.Bingo.Common.Exception;
+using BB.Bingo.Common.StateMachine;
+using BB.Bingo.Room.Common.Settings;
+using BB.Features.BingoGame;
+using BB.Features.ErrorHandling;
+using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Logging;
+using BB.StateMachine;
 using XLog;
 
-namespace LORNEREX.Bingo.Room.Round.UserStates
+namespace BB.Bingo.Room.Round.UserStates
 {
     internal class BingoUserStateMachine : IBingoUserStateMachine
     {

@@ -1,13 +1,13 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.City.Models;
-using LORNEREX.Features.Inventory.CollectionItems.Views;
-using LORNEREX.MonosyneExt;
+using BB.Assets;
+using BB.Features.City.Models;
+using BB.Features.Inventory.CollectionItems.Views;
+using BB.MonosyneExt;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using PackageAttributes;
 
-namespace LORNEREX.Bingo.RoomBasis.BingoCards.Card
+namespace BB.Bingo.RoomBasis.BingoCards.Card
 {
     /// <summary>
     /// View bound to the item_achieved scene object; the node ids looked up in InitializeComponents

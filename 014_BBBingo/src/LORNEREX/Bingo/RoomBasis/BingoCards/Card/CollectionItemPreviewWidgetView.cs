@@ -1,11 +1,11 @@
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
+using BB.Assets;
+using BB.MonosyneExt;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using PackageAttributes;
 
-namespace LORNEREX.Bingo.RoomBasis.BingoCards.Card
+namespace BB.Bingo.RoomBasis.BingoCards.Card
 {
     /// <summary>
     /// View bound to the item_achive_preview scene object; the id spelling must match the resource

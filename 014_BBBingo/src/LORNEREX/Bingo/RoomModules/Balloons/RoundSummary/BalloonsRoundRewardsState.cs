@@ -1,22 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Round.Common;
-using LORNEREX.Bingo.RoomModules.Balloons.Common;
-using LORNEREX.Bingo.RoomModules.Balloons.RoundSummary.Views;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Commands.ShowRewards;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Views;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.Bingo.Room.Round.Common;
+using BB.Bingo.RoomModules.Balloons.Common;
+using BB.Bingo.RoomModules.Balloons.RoundSummary.Views;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Commands.ShowRewards;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Views;
+using BB.Features.Models.Rewards;
+using BB.Utils;
 using Core.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.Balloons.RoundSummary
+namespace BB.Bingo.RoomModules.Balloons.RoundSummary
 {
     /// <summary>
     /// Round summary step that shows the balloon rewards screen and exits once the reward list and

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Round.Common;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States;
-using LORNEREX.Bingo.RoomModules.Balloons.Common;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Utils;
+using BB.Bingo.Room.Round.Common;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomModules.Balloons.Common;
+using BB.Features.Models.Rewards;
+using BB.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.Balloons.RoundSummary
+namespace BB.Bingo.RoomModules.Balloons.RoundSummary
 {
     internal class BalloonsStatesFactory : IRoundSummaryStatesSetFactory
     {

@@ -1,18 +1,18 @@
-namespace LORNEREX.Bingo.RoomModules.Bee.MiniGame
+namespace BB.Bingo.RoomModules.Bee.MiniGame
 {
 	using System;
 	using System.Threading.Tasks;
-	using LORNEREX.Bingo.Common.MiniGame.Common;
-	using LORNEREX.Bingo.Common.Sounds;
-	using LORNEREX.Bingo.Room.Common.Sounds;
-	using LORNEREX.Bingo.RoomBasis.RoundMiniGames.Common;
-	using LORNEREX.Bingo.RoomModules.Bee.Common.Models;
-	using LORNEREX.Bingo.RoomModules.Bee.MiniGame.Views;
-	using LORNEREX.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame;
-	using LORNEREX.Bingo.Room.Common.Promo;
-	using LORNEREX.Bingo.Room.Common.Mods;
-	using LORNEREX.Commands;
-	using LORNEREX.Controllers;
+	using BB.Bingo.Common.MiniGame.Common;
+	using BB.Bingo.Common.Sounds;
+	using BB.Bingo.Room.Common.Sounds;
+	using BB.Bingo.RoomBasis.RoundMiniGames.Common;
+	using BB.Bingo.RoomModules.Bee.Common.Models;
+	using BB.Bingo.RoomModules.Bee.MiniGame.Views;
+	using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame;
+	using BB.Bingo.Room.Common.Promo;
+	using BB.Bingo.Room.Common.Mods;
+	using BB.Commands;
+	using BB.Controllers;
 	using Monosyne;
 	using System.Threading;
 

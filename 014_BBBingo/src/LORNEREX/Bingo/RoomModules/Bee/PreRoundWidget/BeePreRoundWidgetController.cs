@@ -1,25 +1,25 @@
-namespace LORNEREX.Bingo.RoomModules.Bee.PreRoundWidget
+namespace BB.Bingo.RoomModules.Bee.PreRoundWidget
 {
     using System;
     using System.Linq;
     using System.Threading;
 	using System.Threading.Tasks;
-    using LORNEREX.Bingo.Common.Sounds;
-	using LORNEREX.Bingo.Room.Common.Boosts;
-	using LORNEREX.Bingo.Room.Common.Events;
-	using LORNEREX.Bingo.Room.Common.Layout;
-	using LORNEREX.Bingo.Room.Common.Mods;
-	using LORNEREX.Bingo.Room.Common.Promo;
-	using LORNEREX.Bingo.RoomBasis.Bff.Badges;
-	using LORNEREX.Bingo.RoomBasis.Bff.Common;
-	using LORNEREX.Bingo.RoomBasis.Ranks.LeaderBoard.Top;
-	using LORNEREX.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout;
-	using LORNEREX.Bingo.RoomModules.Bee.Common;
-	using LORNEREX.Bingo.RoomModules.Bee.Common.Models;
-	using LORNEREX.Bingo.RoomModules.Bee.Map;
-	using LORNEREX.Commands;
-	using LORNEREX.Controllers;
-	using LORNEREX.Features.Boosts.Models;
+    using BB.Bingo.Common.Sounds;
+	using BB.Bingo.Room.Common.Boosts;
+	using BB.Bingo.Room.Common.Events;
+	using BB.Bingo.Room.Common.Layout;
+	using BB.Bingo.Room.Common.Mods;
+	using BB.Bingo.Room.Common.Promo;
+	using BB.Bingo.RoomBasis.Bff.Badges;
+	using BB.Bingo.RoomBasis.Bff.Common;
+	using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top;
+	using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout;
+	using BB.Bingo.RoomModules.Bee.Common;
+	using BB.Bingo.RoomModules.Bee.Common.Models;
+	using BB.Bingo.RoomModules.Bee.Map;
+	using BB.Commands;
+	using BB.Controllers;
+	using BB.Features.Boosts.Models;
 	using Core;
 	using Monosyne;
 	using Monosyne.Scene.V3;

@@ -1,15 +1,15 @@
-namespace LORNEREX.Bingo.RoomModules.Bee.PreRoundWidget
+namespace BB.Bingo.RoomModules.Bee.PreRoundWidget
 {
 	using System;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using LORNEREX.Assets;
-	using LORNEREX.Bingo.Room.Common.Boosts;
-	using LORNEREX.Bingo.RoomBasis.Bff.Badges;
-	using LORNEREX.Features.Common.Extension;
-	using LORNEREX.Features.Views.Components;
-	using LORNEREX.MonosyneExt;
-	using LORNEREX.MonosyneExt.Utils;
+	using BB.Assets;
+	using BB.Bingo.Room.Common.Boosts;
+	using BB.Bingo.RoomBasis.Bff.Badges;
+	using BB.Features.Common.Extension;
+	using BB.Features.Views.Components;
+	using BB.MonosyneExt;
+	using BB.MonosyneExt.Utils;
 	using Monosyne.Content;
 	using Monosyne.Scene.Components;
 	using Monosyne.Scene.V3;

@@ -1,8 +1,8 @@
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Bingo.RoomModules.DisconnectIndicator.Common
+namespace BB.Bingo.RoomModules.DisconnectIndicator.Common
 {
     /// <summary>
     /// Turns the disconnect indicator on or off from the server module data.

@@ -1,18 +1,18 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.Promo;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Bingo.Room.Common.PriorityService;
-using LORNEREX.Bingo.Room.Common.PriorityService.PrioritySets;
-using LORNEREX.Bingo.RoomBasis.Bff.Common;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
-using LORNEREX.Bingo.RoomModules.Doors.Common;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Promo;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.Room.Common.PriorityService;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
+using BB.Bingo.RoomBasis.Bff.Common;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
+using BB.Bingo.RoomModules.Doors.Common;
 using Core;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.BuyCardIndicator
+namespace BB.Bingo.RoomModules.Doors.BuyCardIndicator
 {
     /// <summary>
     /// Buy-card badge for doors. It uses the doors badge priority and only the card-items promo

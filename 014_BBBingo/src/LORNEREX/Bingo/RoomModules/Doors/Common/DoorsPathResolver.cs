@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Common.AssetsLoader;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.Room.Common.Mods.PathResolvers;
+using BB.Bingo.Room.Common.AssetsLoader;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.Room.Common.Mods.PathResolvers;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.Common
+namespace BB.Bingo.RoomModules.Doors.Common
 {
     /// <summary>
     /// Builds asset paths for the doors feature from the skin name. All paths hang off three bundle

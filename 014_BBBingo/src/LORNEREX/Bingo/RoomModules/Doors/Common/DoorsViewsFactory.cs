@@ -1,17 +1,17 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
-using LORNEREX.Bingo.RoomModules.Doors.MiniGame.StateMachine.Views;
-using LORNEREX.Bingo.RoomModules.Doors.PreRoundProgressBar;
-using LORNEREX.Bingo.RoomModules.Doors.RoundProgressBar;
-using LORNEREX.Bingo.RoomModules.Doors.RoundSummary.Views;
-using LORNEREX.Features.Resources;
-using LORNEREX.Features.Resources.Remote.Models;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
+using BB.Bingo.RoomModules.Doors.MiniGame.StateMachine.Views;
+using BB.Bingo.RoomModules.Doors.PreRoundProgressBar;
+using BB.Bingo.RoomModules.Doors.RoundProgressBar;
+using BB.Bingo.RoomModules.Doors.RoundSummary.Views;
+using BB.Features.Resources;
+using BB.Features.Resources.Remote.Models;
 using Core;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.Common
+namespace BB.Bingo.RoomModules.Doors.Common
 {
     /// <summary>
     /// Creates the doors views, each from the path the resolver gives. Every call passes its token

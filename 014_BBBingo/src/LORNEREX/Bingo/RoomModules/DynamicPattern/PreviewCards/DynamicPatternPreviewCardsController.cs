@@ -1,23 +1,23 @@
-using LORNEREX.Bingo.Common.Extentions;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Common;
-using LORNEREX.Bingo.RoomBasis.PreviewCards.Common;
-using LORNEREX.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget.Views;
-using LORNEREX.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
-using LORNEREX.Bingo.RoomModules.DynamicPattern.Common;
+using BB.Bingo.Common.Extentions;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.RoomBasis.BingoCards.Common;
+using BB.Bingo.RoomBasis.PreviewCards.Common;
+using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget.Views;
+using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
+using BB.Bingo.RoomModules.DynamicPattern.Common;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.Utils;
 using System.Collections.Generic;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.BingoCards.Card;
 using System.Linq;
 using System;
 using Monosyne.Scene.V3;
-using LORNEREX.MonosyneExt;
-using LORNEREX.Bingo.RoomModules.DynamicPattern.PreviewCards.Views;
+using BB.MonosyneExt;
+using BB.Bingo.RoomModules.DynamicPattern.PreviewCards.Views;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.PreviewCards
+namespace BB.Bingo.RoomModules.DynamicPattern.PreviewCards
 {
     /// <summary>
     /// Mobile-only preview cards controller that shows dynamic pattern preview views in a switcher

@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.BingoPatterns;
-using LORNEREX.Bingo.RoomBasis.Stats.StatsTable.Views;
-using LORNEREX.Bingo.RoomModules.DynamicPattern.Common;
-using LORNEREX.Controllers;
-using static LORNEREX.MonosyneExt.NodeExtensions;
+using BB.Assets;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.RoomBasis.PreGameRack.BingoPatterns;
+using BB.Bingo.RoomBasis.Stats.StatsTable.Views;
+using BB.Bingo.RoomModules.DynamicPattern.Common;
+using BB.Controllers;
+using static BB.MonosyneExt.NodeExtensions;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Stats
+namespace BB.Bingo.RoomModules.DynamicPattern.Stats
 {
     /// <summary>
     /// Puts the dynamic pattern view into the stats table's patterns placeholder once the room

@@ -1,12 +1,12 @@
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.GemsCards.Common.Communication.Dtos;
-using LORNEREX.Bingo.RoomModules.GemsCards.Common.Models;
-using LORNEREX.Features.Communication.Authentication.Dto;
-using LORNEREX.Features.Rewards.Converters;
-using LORNEREX.Utils;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.GemsCards.Common.Communication.Dtos;
+using BB.Bingo.RoomModules.GemsCards.Common.Models;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.Rewards.Converters;
+using BB.Utils;
 using System.Linq;
 
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common
+namespace BB.Bingo.RoomModules.GemsCards.Common
 {
     /// <summary>
     /// Extension methods that map server DTOs for this feature into immutable models; none of them

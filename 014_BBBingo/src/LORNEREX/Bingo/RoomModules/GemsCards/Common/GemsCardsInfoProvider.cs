@@ -1,12 +1,12 @@
 using System;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Bingo.RoomModules.GemsCards.Common.Communication.Dtos;
-using LORNEREX.Bingo.RoomModules.GemsCards.Common.Models;
-using LORNEREX.Features.Communication.Authentication.Dto;
-using LORNEREX.Features.GemsCards;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomModules.GemsCards.Common.Communication.Dtos;
+using BB.Bingo.RoomModules.GemsCards.Common.Models;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.GemsCards;
 
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common
+namespace BB.Bingo.RoomModules.GemsCards.Common
 {
     /// <summary>
     /// Holds the latest feature state from the room data and keeps the gem balance in sync with

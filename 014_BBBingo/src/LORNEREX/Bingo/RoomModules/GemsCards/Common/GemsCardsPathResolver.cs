@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Common.AssetsLoader;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.Room.Common.Mods.PathResolvers;
+using BB.Bingo.Room.Common.AssetsLoader;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.Room.Common.Mods.PathResolvers;
 using Packages;
 
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common
+namespace BB.Bingo.RoomModules.GemsCards.Common
 {
     /// <summary>
     /// Builds asset paths for the feature from the skin name, in three bundles: main, pre-round and

@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Bingo.RoomBasis.Bff.Common;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
-using LORNEREX.Bingo.RoomModules.GemsCards.BuyCardsScreen.ProgressBar;
-using LORNEREX.Bingo.RoomModules.GemsCards.RoundProgressBar;
-using LORNEREX.Features.Resources;
-using LORNEREX.Features.Resources.Remote.Models;
-using LORNEREX.UnitOfWork;
-using LORNEREX.Utils;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomBasis.Bff.Common;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
+using BB.Bingo.RoomModules.GemsCards.BuyCardsScreen.ProgressBar;
+using BB.Bingo.RoomModules.GemsCards.RoundProgressBar;
+using BB.Features.Resources;
+using BB.Features.Resources.Remote.Models;
+using BB.UnitOfWork;
+using BB.Utils;
 using Core;
 
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common
+namespace BB.Bingo.RoomModules.GemsCards.Common
 {
     /// <summary>
     /// Loads the feature views; the buy-card badge count follows the number of bundles in the

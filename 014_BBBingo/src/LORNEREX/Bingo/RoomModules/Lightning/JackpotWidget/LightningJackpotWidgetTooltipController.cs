@@ -4,18 +4,18 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Common.Events;
-using LORNEREX.Bingo.RoomBasis.Bff.Common;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.RoomModules.Lightning.Common;
-using LORNEREX.Bingo.RoomModules.Lightning.Common.Communication.Services;
-using LORNEREX.Bingo.RoomModules.Lightning.Common.Models;
-using LORNEREX.Bingo.RoomModules.Lightning.JackpotWidget.Views;
+using BB.Bingo.Common.Events;
+using BB.Bingo.RoomBasis.Bff.Common;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.RoomModules.Lightning.Common;
+using BB.Bingo.RoomModules.Lightning.Common.Communication.Services;
+using BB.Bingo.RoomModules.Lightning.Common.Models;
+using BB.Bingo.RoomModules.Lightning.JackpotWidget.Views;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Events;
 
-namespace LORNEREX.Bingo.RoomModules.Lightning.JackpotWidget
+namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
 {
     using Controllers;
     using MonosyneExt;

@@ -1,6 +1,6 @@
-using LORNEREX.Controllers;
+using BB.Controllers;
 
-namespace LORNEREX.Bingo.RoomModules.Lightning.JackpotWidget
+namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
 {
     /// <summary>
     /// Dispatched once per card completed by a power-up, so the card's progress bar can run its fly

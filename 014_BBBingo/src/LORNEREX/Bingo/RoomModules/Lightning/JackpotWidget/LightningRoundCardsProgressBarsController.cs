@@ -3,25 +3,25 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card;
-using LORNEREX.Bingo.RoomModules.Lightning.Common.Communication.Services;
-using LORNEREX.Bingo.RoomModules.Lightning.Common.Models;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomModules.Lightning.Common.Communication.Services;
+using BB.Bingo.RoomModules.Lightning.Common.Models;
 using Core;
-using LORNEREX.Features.ErrorHandling.ErrorReporter;
+using BB.Features.ErrorHandling.ErrorReporter;
 using XLog;
-using LORNEREX.Commands;
-using LORNEREX.Bingo.Common.Events;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.RoomModules.Lightning.Common;
-using LORNEREX.Bingo.Common.Utils;
-using LORNEREX.Logging;
-using LORNEREX.UnitOfWork;
-using LORNEREX.Features.ErrorHandling;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Utils;
+using BB.Commands;
+using BB.Bingo.Common.Events;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.RoomModules.Lightning.Common;
+using BB.Bingo.Common.Utils;
+using BB.Logging;
+using BB.UnitOfWork;
+using BB.Features.ErrorHandling;
+using BB.MonosyneExt.Utils;
+using BB.Utils;
 using Monosyne;
 
-namespace LORNEREX.Bingo.RoomModules.Lightning.JackpotWidget
+namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
 {
     using Controllers;
     

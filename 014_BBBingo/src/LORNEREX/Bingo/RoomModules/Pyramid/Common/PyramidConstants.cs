@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Common.Mods;
+using BB.Bingo.Room.Common.Mods;
 
-namespace LORNEREX.Bingo.RoomModules.Pyramid.Common
+namespace BB.Bingo.RoomModules.Pyramid.Common
 {
     /// <summary>
     /// The order matters where callers take the first match, as the fly animation picks the first

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Bingo.RoomModules.Pyramid.Common.Models;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Features.Rewards.Converters;
-using LORNEREX.Utils;
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Bingo.RoomModules.Pyramid.Common.Models;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Features.Models.Rewards;
+using BB.Features.Rewards.Converters;
+using BB.Utils;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Bingo.RoomModules.Pyramid.Common
+namespace BB.Bingo.RoomModules.Pyramid.Common
 {
     internal static class PyramidDataConverter
     {

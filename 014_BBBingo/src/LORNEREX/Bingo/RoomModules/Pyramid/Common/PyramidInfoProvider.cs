@@ -1,9 +1,9 @@
-using LORNEREX.Bingo.RoomModules.Pyramid.Common.Models;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Bingo.RoomModules.Pyramid.Common.Models;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.Room.Modules.Common;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Bingo.RoomModules.Pyramid.Common
+namespace BB.Bingo.RoomModules.Pyramid.Common
 {
     /// <summary>
     /// The first payload carrying pyramid data sets the info model; later payloads update the

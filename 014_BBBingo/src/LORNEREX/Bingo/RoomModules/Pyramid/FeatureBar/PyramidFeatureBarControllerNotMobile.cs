@@ -1,15 +1,15 @@
 using System;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Common.Session;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.Room.Modules.Features.FlyAnimator;
-using LORNEREX.Bingo.RoomModules.Pyramid.Common;
-using LORNEREX.Bingo.RoomModules.RoundEvents.Promo.Badges.Round;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Common.Session;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.Room.Modules.Features.FlyAnimator;
+using BB.Bingo.RoomModules.Pyramid.Common;
+using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.Round;
 
-namespace LORNEREX.Bingo.RoomModules.Pyramid.FeatureBar
+namespace BB.Bingo.RoomModules.Pyramid.FeatureBar
 {
     /// <summary>
     /// On this layout the top rank places are hidden while the bar is shown and restored after it

@@ -1,8 +1,8 @@
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
+using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Content;
@@ -13,7 +13,7 @@ using Monosyne.Utils;
 using System.Threading.Tasks;
 using Parallel = Monosyne.Actions.Parallel;
 
-namespace LORNEREX.Bingo.RoomModules.Pyramid.FeatureBar
+namespace BB.Bingo.RoomModules.Pyramid.FeatureBar
 {
     internal class PyramidFeatureBarView : UiControl, IPyramidFeatureBarView
     {

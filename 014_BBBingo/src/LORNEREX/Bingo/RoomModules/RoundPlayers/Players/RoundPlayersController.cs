@@ -3,34 +3,34 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.City.Common.Events;
-using LORNEREX.Bingo.Common.Extentions;
-using LORNEREX.Bingo.Common.Session;
-using LORNEREX.Bingo.Common.Utils;
-using LORNEREX.Bingo.Room.Common.Communication.Models;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Bingo.Room.Common.Sounds;
-using LORNEREX.Bingo.RoomModules.RoundPlayers.Common;
-using LORNEREX.Bingo.RoomModules.RoundPlayers.Common.Models;
-using LORNEREX.Bingo.RoomModules.RoundPlayers.Players.Table;
-using LORNEREX.Bingo.RoomModules.RoundPlayers.Players.Views;
-using LORNEREX.Bingo.RoomModules.RoundPlayers.Players.Winners;
-using LORNEREX.Controllers;
-using LORNEREX.Device;
-using LORNEREX.Features;
-using LORNEREX.Features.BingoGame;
-using LORNEREX.MonosyneExt;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.Bingo.City.Common.Events;
+using BB.Bingo.Common.Extentions;
+using BB.Bingo.Common.Session;
+using BB.Bingo.Common.Utils;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Common.Sounds;
+using BB.Bingo.RoomModules.RoundPlayers.Common;
+using BB.Bingo.RoomModules.RoundPlayers.Common.Models;
+using BB.Bingo.RoomModules.RoundPlayers.Players.Table;
+using BB.Bingo.RoomModules.RoundPlayers.Players.Views;
+using BB.Bingo.RoomModules.RoundPlayers.Players.Winners;
+using BB.Controllers;
+using BB.Device;
+using BB.Features;
+using BB.Features.BingoGame;
+using BB.MonosyneExt;
+using BB.Utils;
 using Core;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
-using LORNEREX.Features.Events;
-using LORNEREX.UnitOfWork;
+using BB.Features.Events;
+using BB.UnitOfWork;
 
-namespace LORNEREX.Bingo.RoomModules.RoundPlayers.Players
+namespace BB.Bingo.RoomModules.RoundPlayers.Players
 {
     internal class RoundPlayersController : ControllerBase
     {

@@ -1,22 +1,22 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Common.Communication.Models;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.RoomBasis.Bingo90.Common.FlowBuilder;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Common;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Common.Models;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Round.Views;
-using LORNEREX.Features.BingoGame;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card;
-using LORNEREX.Bingo.Room.Common.Layout;
-using LORNEREX.Controllers;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.RoomBasis.Bingo90.Common.FlowBuilder;
+using BB.Bingo.RoomModules.RoundStatus.Common;
+using BB.Bingo.RoomModules.RoundStatus.Common.Models;
+using BB.Bingo.RoomModules.RoundStatus.Round.Views;
+using BB.Features.BingoGame;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.Room.Common.Layout;
+using BB.Controllers;
+using BB.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.RoundStatus.Round
+namespace BB.Bingo.RoomModules.RoundStatus.Round
 {
     partial class RoundStatusController : ControllerBase
     {

@@ -1,15 +1,15 @@
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.RoomModules.Trivia.Common;
-using LORNEREX.Bingo.RoomModules.Trivia.RoundSummary.Views;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Features.Resources;
-using LORNEREX.Features.Resources.Remote.Models;
-using LORNEREX.UnitOfWork;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.RoomModules.Trivia.Common;
+using BB.Bingo.RoomModules.Trivia.RoundSummary.Views;
+using BB.Features.Models.Rewards;
+using BB.Features.Resources;
+using BB.Features.Resources.Remote.Models;
+using BB.UnitOfWork;
 using Core;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.Trivia.RoundSummary
+namespace BB.Bingo.RoomModules.Trivia.RoundSummary
 {
   /// <summary>
   /// Builds the trivia mod summary animation view together with the reward subview that goes inside

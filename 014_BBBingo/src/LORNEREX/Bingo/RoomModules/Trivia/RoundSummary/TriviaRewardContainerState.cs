@@ -1,22 +1,22 @@
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Common.Sounds;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.RoomModules.Trivia.Common;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Features.TotalRewards;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.Bingo.Common.Sounds;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.RoomModules.Trivia.Common;
+using BB.Features.Models.Rewards;
+using BB.Features.TotalRewards;
+using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.Trivia.RoundSummary
+namespace BB.Bingo.RoomModules.Trivia.RoundSummary
 {
   /// <summary>
   /// Round-summary state that shows the trivia reward container and then flies the styled rewards

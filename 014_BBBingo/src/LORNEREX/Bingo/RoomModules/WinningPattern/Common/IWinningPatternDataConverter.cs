@@ -1,8 +1,8 @@
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common.Communication.Dtos;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common.Models;
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Bingo.RoomModules.WinningPattern.Common.Communication.Dtos;
+using BB.Bingo.RoomModules.WinningPattern.Common.Models;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Bingo.RoomModules.WinningPattern.Common
+namespace BB.Bingo.RoomModules.WinningPattern.Common
 {
     /// <summary>
     /// Maps winning-pattern transfer objects into the room's own models, so views never depend on

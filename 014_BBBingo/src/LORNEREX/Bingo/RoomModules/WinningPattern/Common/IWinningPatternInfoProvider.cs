@@ -1,7 +1,7 @@
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common.Models;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.WinningPattern.Common.Models;
 
-namespace LORNEREX.Bingo.RoomModules.WinningPattern.Common
+namespace BB.Bingo.RoomModules.WinningPattern.Common
 {
     /// <summary>
     /// Exposes the winning-pattern info model next to module and skin info, for consumers that need

@@ -1,8 +1,8 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Features.Communication.Authentication.Dto.RoomModules.WomenSoccer;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Api;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Features.Communication.Authentication.Dto.RoomModules.WomenSoccer;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common
+namespace BB.Bingo.RoomModules.WomenSoccer.Common
 {
     /// <summary>
     /// Turns one soccer transfer object into the several models each part of the module reads.

@@ -1,7 +1,7 @@
-using LORNEREX.Bingo.Room.Modules.Common;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common
+namespace BB.Bingo.RoomModules.WomenSoccer.Common
 {
     /// <summary>
     /// Single source of soccer module state; the config and summary models are settable because

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common
+namespace BB.Bingo.RoomModules.WomenSoccer.Common
 {
     /// <summary>
     /// Maps each soccer view and the config to an asset path.

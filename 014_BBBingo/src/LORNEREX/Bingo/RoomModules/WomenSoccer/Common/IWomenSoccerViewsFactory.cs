@@ -1,18 +1,18 @@
-using LORNEREX.Bingo.Common;
-using LORNEREX.Bingo.Common.Commands.RewardsSummaryPopup;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundSideWidget.Views;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.RoundFeatureBar.Views;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.RoundSummary.Views;
-using LORNEREX.Features.Models.Rewards;
+using BB.Bingo.Common;
+using BB.Bingo.Common.Commands.RewardsSummaryPopup;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views;
+using BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views;
+using BB.Bingo.RoomModules.WomenSoccer.PreRoundSideWidget.Views;
+using BB.Bingo.RoomModules.WomenSoccer.RoundFeatureBar.Views;
+using BB.Bingo.RoomModules.WomenSoccer.RoundSummary.Views;
+using BB.Features.Models.Rewards;
 using Core;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common
+namespace BB.Bingo.RoomModules.WomenSoccer.Common
 {
     /// <summary>
     /// Creates soccer views; async creators report failure through OperationResult instead of

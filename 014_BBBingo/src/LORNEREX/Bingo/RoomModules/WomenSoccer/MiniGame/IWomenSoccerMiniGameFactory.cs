@@ -1,10 +1,10 @@
-using LORNEREX.Bingo.Common.MiniGame.Common;
-using LORNEREX.Controllers;
+using BB.Bingo.Common.MiniGame.Common;
+using BB.Controllers;
 using Core;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame
 {
     /// <summary>
     /// Builds the soccer mini game for a controller.

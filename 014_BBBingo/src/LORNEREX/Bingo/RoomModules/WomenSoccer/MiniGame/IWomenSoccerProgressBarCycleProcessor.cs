@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame
 {
     /// <summary>
     /// Drives the aim arrow back and forth until stopped.

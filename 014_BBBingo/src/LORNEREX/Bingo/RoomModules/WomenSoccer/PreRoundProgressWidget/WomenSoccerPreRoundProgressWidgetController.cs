@@ -1,18 +1,18 @@
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views;
-using LORNEREX.Commands;
-using LORNEREX.Controllers;
-using LORNEREX.UI.ShowingBehavior;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.RoomModules.WomenSoccer.Common;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views;
+using BB.Commands;
+using BB.Controllers;
+using BB.UI.ShowingBehavior;
+using BB.Utils;
 using ContentSystem.Scenes;
 using Core.Utils;
 using Monosyne.Components;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
 {
     /// <summary>
     /// Progress-only variant: tier strip plus enlarged popup, with no boost purchase or teaser.

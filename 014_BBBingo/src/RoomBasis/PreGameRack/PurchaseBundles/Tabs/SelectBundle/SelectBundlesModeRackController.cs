@@ -27,7 +27,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem;
 using BB.Features.Models.Rewards;
 using BB.Features.SelectBundles;
-using BB.Ioc;
+using Ioc;
 using Monosyne;
 using Monosyne.Scene.V3;
 

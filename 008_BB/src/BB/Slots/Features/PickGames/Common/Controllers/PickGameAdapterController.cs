@@ -14,7 +14,7 @@ using BB.Slots.Features.PickGames.ScatterGame.Common;
 using BB.Slots.Features.PickGames.WheelBonus.Common;
 using BB.Slots.Features.SelectionGames.Info;
 using Core.Utils;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Slots.Features.PickGames.Common.Controllers {
     /// <summary>

@@ -50,7 +50,7 @@ using BB.Slots.Features.PickGames.WheelBonus.Common.Composition;
 using BB.Slots.Features.PickGames.WheelBonus.Common.Controllers;
 using BB.Slots.Features.PickGames.WheelBonus.Common.Models.Converters;
 using BB.Slots.Features.PickGames.WheelBonus.Common.Views;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Slots.Features.PickGames.Common.Info {
     /// <summary>

@@ -1,8 +1,8 @@
-using LORNEREX.Features.Communication.Converters;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
+using BB.Features.Communication.Converters;
+using BB.Slots.Common.Networking.Converters.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     public class ClientBehaviorDto
     {

@@ -1,6 +1,6 @@
-using LORNEREX.Slots.Common.Networking.Dto.SpinResult;
+using BB.Slots.Common.Networking.Dto.SpinResult;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     public class LockedPositionDto
     {

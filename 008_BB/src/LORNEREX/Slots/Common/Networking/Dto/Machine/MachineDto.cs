@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
-using LORNEREX.Slots.Common.Networking.Models;
+using BB.Slots.Common.Networking.Converters.Dto;
+using BB.Slots.Common.Networking.Models;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     /// <summary>
     /// Full machine description; betIntervals is keyed by int.

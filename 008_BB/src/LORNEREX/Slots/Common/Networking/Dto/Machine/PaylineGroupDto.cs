@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     /// <summary>
     /// Short JSON names g, cg, co and o bind the fields; the long-named properties are read-only

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
+using BB.Slots.Common.Networking.Converters.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     public class PersonalProgressiveDto
     {

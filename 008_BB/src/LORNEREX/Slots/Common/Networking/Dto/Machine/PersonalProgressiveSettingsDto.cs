@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     public class PersonalProgressiveSettingsDto
     {

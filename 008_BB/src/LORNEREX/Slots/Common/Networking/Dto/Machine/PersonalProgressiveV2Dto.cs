@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.Machine
+namespace BB.Slots.Common.Networking.Dto.Machine
 {
     public class PersonalProgressivesV2Dto
     {

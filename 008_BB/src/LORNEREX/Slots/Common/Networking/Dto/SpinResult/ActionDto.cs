@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Rewards.Dto;
-using LORNEREX.Features.Feed.Dto;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Rewards.Dto;
+using BB.Features.Feed.Dto;
+using BB.Slots.Common.Networking.Converters.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Per-spin side actions; only xpRewards and progressionRewards are exposed as rewards through

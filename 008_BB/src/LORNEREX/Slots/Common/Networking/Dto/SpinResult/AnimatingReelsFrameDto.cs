@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// One reel animation; cellGroups lists the cell groups it applies to.

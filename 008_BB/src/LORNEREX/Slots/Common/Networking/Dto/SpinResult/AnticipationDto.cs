@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Anticipation settings for one entry of the anticipation dictionary, including the symbols

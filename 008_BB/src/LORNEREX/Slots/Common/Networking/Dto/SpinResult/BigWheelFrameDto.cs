@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Rewards.Dto;
-using LORNEREX.Features.FeaturedSystem.Dto;
-using LORNEREX.Features.LootInformation.Dtos;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Rewards.Dto;
+using BB.Features.FeaturedSystem.Dto;
+using BB.Features.LootInformation.Dtos;
+using BB.Slots.Common.Networking.Converters.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Deserialized through a custom converter rather than default field mapping.

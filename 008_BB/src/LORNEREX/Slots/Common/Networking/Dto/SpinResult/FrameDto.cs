@@ -1,6 +1,6 @@
 using Newtonsoft.Json.Linq;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Base of every frame; data keeps the raw JSON payload as a JObject.

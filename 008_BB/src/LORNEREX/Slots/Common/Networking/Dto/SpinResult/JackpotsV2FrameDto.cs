@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Keyed by jackpot id; values and currency nest a second int key per jackpot.

@@ -1,6 +1,6 @@
-using LORNEREX.Slots.Common.Networking.Dto.Machine;
+using BB.Slots.Common.Networking.Dto.Machine;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     public class MachineUpdateDto
     {

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Converters;
-using LORNEREX.Features.Communication.Rewards.Dto;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Converters;
+using BB.Features.Communication.Rewards.Dto;
+using BB.Slots.Common.Networking.Converters.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// State shared across a mini game's stages; stage counts up toward stageCount.

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Rewards.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Rewards.Dto;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Payline wins for a step; a null rewards array enumerates as empty.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Slots.Common.Networking.Dto.Machine;
+using BB.Slots.Common.Networking.Dto.Machine;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Note the field spelling winingJackpots; renaming it would break JSON binding.

@@ -1,6 +1,6 @@
-using LORNEREX.Slots.Common.Networking.Dto.Machine;
+using BB.Slots.Common.Networking.Dto.Machine;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Adds cell group shifts and covered symbols on top of the V1 frame's fields.

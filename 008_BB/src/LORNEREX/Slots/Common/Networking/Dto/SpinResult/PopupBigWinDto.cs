@@ -1,6 +1,6 @@
-using LORNEREX.Features.Feed.Model;
+using BB.Features.Feed.Model;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     public class PopupBigWinDto
     {

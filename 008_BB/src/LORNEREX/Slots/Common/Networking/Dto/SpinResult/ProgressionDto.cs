@@ -1,6 +1,6 @@
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Same shape as CityProgressDto, under a spin-result name.

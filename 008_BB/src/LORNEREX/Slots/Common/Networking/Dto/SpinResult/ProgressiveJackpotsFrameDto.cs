@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Adds nothing to SpinFrameDto; the distinct type only separates this frame kind.

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Authentication.Dto;
-using LORNEREX.Features.Communication.Rewards.Dto;
-using LORNEREX.Slots.Common.Networking.Converters.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.Communication.Rewards.Dto;
+using BB.Slots.Common.Networking.Converters.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     public class SpinFrameDataPaylineDto
     {

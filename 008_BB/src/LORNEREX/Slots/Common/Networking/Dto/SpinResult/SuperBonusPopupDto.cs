@@ -1,7 +1,7 @@
-using LORNEREX.Features.Communication.Converters;
+using BB.Features.Communication.Converters;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     public class SuperBonusPopupDto
     {

@@ -1,7 +1,7 @@
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Rewards.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Rewards.Dto;
 
-namespace LORNEREX.Slots.Common.Networking.Dto.SpinResult
+namespace BB.Slots.Common.Networking.Dto.SpinResult
 {
     /// <summary>
     /// Adds the wheel position to a standard reward.

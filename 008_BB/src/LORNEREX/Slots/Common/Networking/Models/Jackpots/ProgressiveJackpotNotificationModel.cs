@@ -1,6 +1,6 @@
-using LORNEREX.Features.User.Avatar.Models;
+using BB.Features.User.Avatar.Models;
 
-namespace LORNEREX.Slots.Common.Networking.Models.Jackpots
+namespace BB.Slots.Common.Networking.Models.Jackpots
 {
     /// <summary>
     /// Announces a progressive jackpot win by a player, with the amount and avatar to show.

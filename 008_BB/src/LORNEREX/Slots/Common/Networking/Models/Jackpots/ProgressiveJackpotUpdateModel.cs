@@ -1,6 +1,6 @@
-using LORNEREX.Features.Models.Rewards;
+using BB.Features.Models.Rewards;
 
-namespace LORNEREX.Slots.Common.Networking.Models.Jackpots
+namespace BB.Slots.Common.Networking.Models.Jackpots
 {
     /// <summary>
     /// One jackpot's value change; PreviousValue and CurrentValue give the range to animate

@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Models.Jackpots
+namespace BB.Slots.Common.Networking.Models.Jackpots
 {
     /// <summary>
     /// Wraps a batch of progressive jackpot value updates from one message.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Models.Machine
+namespace BB.Slots.Common.Networking.Models.Machine
 {
     /// <summary>
     /// Symbol asset data plus the shared pixel size that applies to every entry in Data.

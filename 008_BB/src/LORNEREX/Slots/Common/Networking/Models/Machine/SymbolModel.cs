@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Models.Machine
+namespace BB.Slots.Common.Networking.Models.Machine
 {
     /// <summary>
     /// One placed symbol, linking a symbol id to a reel and its order on that reel.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Models.Machine
+namespace BB.Slots.Common.Networking.Models.Machine
 {
     /// <summary>
     /// Maps a numeric symbol type id to its text label.

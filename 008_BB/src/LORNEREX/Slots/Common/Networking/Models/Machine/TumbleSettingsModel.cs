@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Networking.Models.Machine
+namespace BB.Slots.Common.Networking.Models.Machine
 {
     /// <summary>
     /// Tumble animation tuning as plain integers; units and scale are left to whoever reads them.

@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom.States
+namespace BB.Slots.Common.Ui.Bottom.States
 {
     /// <summary>
     /// Auto-spin button state; InternalState Stop means auto-spins are running.

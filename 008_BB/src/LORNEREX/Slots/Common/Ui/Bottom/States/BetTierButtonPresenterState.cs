@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom.States
+namespace BB.Slots.Common.Ui.Bottom.States
 {
     /// <summary>
     /// Bet tier button state, with a flag to show the gifted spins view on the button.

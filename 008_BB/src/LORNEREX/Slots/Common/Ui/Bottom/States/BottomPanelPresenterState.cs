@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom.States
+namespace BB.Slots.Common.Ui.Bottom.States
 {
     /// <summary>
     /// Panel-level state holding only whether the bonus spins view is shown.

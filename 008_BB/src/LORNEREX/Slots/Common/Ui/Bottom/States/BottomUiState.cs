@@ -1,4 +1,4 @@
-namespace LORNEREX.Slots.Common.Ui.Bottom.States
+namespace BB.Slots.Common.Ui.Bottom.States
 {
     /// <summary>
     /// Full state of the bottom panel; each field is a separate object that one presenter reads.

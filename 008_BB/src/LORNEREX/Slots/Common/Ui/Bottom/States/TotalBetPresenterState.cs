@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom.States
+namespace BB.Slots.Common.Ui.Bottom.States
 {
     /// <summary>
     /// Total bet display state, holding only whether the gifted spins view is shown.

@@ -1,19 +1,19 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Common.Nodes;
-using LORNEREX.Bingo.Common.Views;
-using LORNEREX.Bingo.Room.Factories;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card.Cell;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card.Common.Models;
-using LORNEREX.Bingo.Room.Common.Mods.Factories;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
+using BB.Assets;
+using BB.Bingo.Common.Nodes;
+using BB.Bingo.Common.Views;
+using BB.Bingo.Room.Factories;
+using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
+using BB.Bingo.RoomBasis.BingoCards.Card.Common.Models;
+using BB.Bingo.Room.Common.Mods.Factories;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
 using Core;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
 
-namespace LORNEREX.Bingo.RoomBasis.BingoCards.Card.ModApplier
+namespace BB.Bingo.RoomBasis.BingoCards.Card.ModApplier
 {
     /// <summary>
     /// Revoke animation that fetches its own hide view and disposes it after play.

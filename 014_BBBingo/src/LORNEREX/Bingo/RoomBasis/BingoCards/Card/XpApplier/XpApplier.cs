@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Common.Nodes;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Card.Cell;
-using LORNEREX.Bingo.RoomBasis.BingoCards.Common;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Features.PowerUps.Models;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.Bingo.Common.Nodes;
+using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
+using BB.Bingo.RoomBasis.BingoCards.Common;
+using BB.Bingo.Room.Common.Events;
+using BB.Features.PowerUps.Models;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
@@ -15,7 +15,7 @@ using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using PackageAttributes;
 
-namespace LORNEREX.Bingo.RoomBasis.BingoCards.Card.XpApplier
+namespace BB.Bingo.RoomBasis.BingoCards.Card.XpApplier
 {
     using System;
     using System.Threading;

@@ -3,11 +3,11 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using System;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.RoomBasis.RoundSummary.Common;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Bingo.RoomBasis.RoundSummary.Common;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.Balloons.RoundSummary.Views
+namespace BB.Bingo.RoomModules.Balloons.RoundSummary.Views
 {
     /// <summary>
     /// Summary view bound to nodes with ids "summary" and "rewards_list_ph"; missing nodes fail

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Common.Sounds;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.RoomModules.DaubOMeter.Common;
-using LORNEREX.Components;
-using LORNEREX.Events;
-using LORNEREX.Monosyne;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.Bingo.Common.Sounds;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.RoomModules.DaubOMeter.Common;
+using BB.Components;
+using BB.Events;
+using BB.Monosyne;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Actions.Interval;
@@ -21,7 +21,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
+namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
 {
   /// <summary>
   /// Bundles the marker's state transitions as delegates with the marker node, its own progress bar

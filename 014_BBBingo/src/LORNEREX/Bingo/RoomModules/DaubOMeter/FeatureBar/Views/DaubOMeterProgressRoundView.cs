@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LORNEREX.Actions.Interval;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.Room.Common.Promo;
-using LORNEREX.Events;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Actions.Interval;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.Room.Common.Promo;
+using BB.Events;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Actions.Interval;
@@ -18,7 +18,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
+namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
 {
   /// <summary>
   /// Adds the click button, target and multiplier animations, the promotion timer and an animated

@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
+namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
 {
   /// <summary>
   /// One tier's actions for the win colour, fill colour and level point, chosen by tier from the

@@ -1,14 +1,14 @@
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Monosyne;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.Monosyne;
+using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
+namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
 {
   /// <summary>
   /// Hosts a node inside "object_ph" and plays show and hide states around it.

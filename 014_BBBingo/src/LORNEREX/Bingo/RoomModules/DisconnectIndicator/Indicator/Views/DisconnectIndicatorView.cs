@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
 using ContentSystem.Scenes;
-using LORNEREX.Assets;
+using BB.Assets;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using PackageAttributes;
-using LORNEREX;
+using BB;
 
-namespace LORNEREX.Bingo.RoomModules.DisconnectIndicator.Indicator.Views
+namespace BB.Bingo.RoomModules.DisconnectIndicator.Indicator.Views
 {
     /// <summary>
     /// Loads the view from this built-in scene resource. The folder and file names must match the

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Models
+namespace BB.Bingo.RoomModules.Doors.Common.Models
 {
     /// <summary>
     /// Holds the skin name, which picks the doors bundle folders.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Models
+namespace BB.Bingo.RoomModules.Doors.Common.Models
 {
     /// <summary>
     /// One door's multiplier. OldMultiplier is null when there is no earlier value to show.

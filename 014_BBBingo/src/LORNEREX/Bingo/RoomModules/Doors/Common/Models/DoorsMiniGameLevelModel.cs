@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Models
+namespace BB.Bingo.RoomModules.Doors.Common.Models
 {
     /// <summary>
     /// One level of the minigame, with its door items in list order.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Models
+namespace BB.Bingo.RoomModules.Doors.Common.Models
 {
     /// <summary>
     /// TimeLimitMs holds milliseconds, while the constructor takes seconds.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Models
+namespace BB.Bingo.RoomModules.Doors.Common.Models
 {
     /// <summary>
     /// One step of the minigame: its multiplier, reward state and promo flag.

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Features.Models.Rewards;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Features.Models.Rewards;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Models
+namespace BB.Bingo.RoomModules.Doors.Common.Models
 {
     /// <summary>
     /// Round data: items on the cards and the round bar. The first Treasure reward of the bar

@@ -1,10 +1,10 @@
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.MiniGame.Views
+namespace BB.Bingo.RoomModules.Doors.MiniGame.Views
 {
     /// <summary>
     /// Short click effect shown where the player tapped a door.

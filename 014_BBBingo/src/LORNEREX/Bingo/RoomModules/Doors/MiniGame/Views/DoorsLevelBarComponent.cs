@@ -1,11 +1,11 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt.Utils;
 using Core.Utils;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.MiniGame.Views
+namespace BB.Bingo.RoomModules.Doors.MiniGame.Views
 {
     public class DoorsLevelBarComponent : IDoorsLevelBarComponent
     {

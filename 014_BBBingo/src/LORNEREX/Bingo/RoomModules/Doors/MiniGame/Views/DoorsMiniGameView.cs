@@ -1,17 +1,17 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Common.MiniGame.Common;
-using LORNEREX.Bingo.Common.MiniGame.Timer;
-using LORNEREX.Bingo.Common.Sounds;
-using LORNEREX.Bingo.Room.Common.Mods;
-using LORNEREX.Bingo.RoomModules.Doors.Common;
-using LORNEREX.Controllers;
-using LORNEREX.Features.Utils;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.Bingo.Common.MiniGame.Common;
+using BB.Bingo.Common.MiniGame.Timer;
+using BB.Bingo.Common.Sounds;
+using BB.Bingo.Room.Common.Mods;
+using BB.Bingo.RoomModules.Doors.Common;
+using BB.Controllers;
+using BB.Features.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Content;
@@ -19,7 +19,7 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.MiniGame.Views
+namespace BB.Bingo.RoomModules.Doors.MiniGame.Views
 {
     internal class DoorsMiniGameView : BingoMiniGameViewBase, IDoorsMiniGameView
     {

@@ -1,11 +1,11 @@
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.MiniGame.Views
+namespace BB.Bingo.RoomModules.Doors.MiniGame.Views
 {
     /// <summary>
     /// One flying multiplier, drawn in either a promo style or a default style.

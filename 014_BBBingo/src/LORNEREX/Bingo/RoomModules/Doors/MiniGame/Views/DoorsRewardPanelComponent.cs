@@ -4,11 +4,11 @@ using Monosyne.Actions.Interval;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.MiniGame.Views
+namespace BB.Bingo.RoomModules.Doors.MiniGame.Views
 {
     public class DoorsRewardPanelComponent : IDoorsRewardPanelComponent
     {

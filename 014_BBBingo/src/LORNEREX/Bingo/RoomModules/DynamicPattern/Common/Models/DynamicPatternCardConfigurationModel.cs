@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Utils;
+using BB.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 {
     /// <summary>
     /// Immutable card setup; the squares list is shared with the caller, not copied.

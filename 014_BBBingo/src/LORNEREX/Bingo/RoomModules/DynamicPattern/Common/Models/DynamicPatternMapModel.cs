@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 {
     internal class DynamicPatternMapModel
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 {
     internal class DynamicPatternPathModel
     {

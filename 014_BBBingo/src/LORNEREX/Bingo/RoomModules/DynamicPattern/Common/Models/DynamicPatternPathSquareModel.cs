@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Common.PathFinders.LeeAlgorithm;
+using BB.Bingo.Common.PathFinders.LeeAlgorithm;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 {
     /// <summary>
     /// A grid cell for path finding. It can hold several squares and is marked once collected.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 {
     internal class DynamicPatternRoundAssetConfigModel
     {

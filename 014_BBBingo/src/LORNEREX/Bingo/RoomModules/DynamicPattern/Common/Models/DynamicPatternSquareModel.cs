@@ -1,7 +1,7 @@
-using LORNEREX.Utils;
+using BB.Utils;
 using System;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.Common.Models
+namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 {
     internal class DynamicPatternSquareModel
     {

@@ -1,9 +1,9 @@
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.DynamicPattern.PreviewCards.Views
+namespace BB.Bingo.RoomModules.DynamicPattern.PreviewCards.Views
 {
 	/// <summary>
 	/// Wraps three state holders of a preview tile: tile, finish mark and item, each switched by

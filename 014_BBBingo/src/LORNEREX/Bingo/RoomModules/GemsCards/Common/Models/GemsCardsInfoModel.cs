@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common.Models
+namespace BB.Bingo.RoomModules.GemsCards.Common.Models
 {
     /// <summary>
     /// Feature settings from the room data: the skin that picks the asset paths, and whether the

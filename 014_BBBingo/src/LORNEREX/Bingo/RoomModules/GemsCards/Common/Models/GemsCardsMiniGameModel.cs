@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common.Models
+namespace BB.Bingo.RoomModules.GemsCards.Common.Models
 {
     /// <summary>
     /// Cards offered in the minigame, in the order the server sent them.

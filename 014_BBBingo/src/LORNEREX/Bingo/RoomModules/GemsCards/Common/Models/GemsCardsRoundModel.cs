@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.Room.Modules.Common.Models;
 
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common.Models
+namespace BB.Bingo.RoomModules.GemsCards.Common.Models
 {
     /// <summary>
     /// Items on the player's cards for the current round and how many have been collected so far.

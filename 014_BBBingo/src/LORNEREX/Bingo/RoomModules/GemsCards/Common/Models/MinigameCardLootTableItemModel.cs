@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.GemsCards.Common.Models
+namespace BB.Bingo.RoomModules.GemsCards.Common.Models
 {
     /// <summary>
     /// One loot table row, wrapping the payout for a set of tiles.

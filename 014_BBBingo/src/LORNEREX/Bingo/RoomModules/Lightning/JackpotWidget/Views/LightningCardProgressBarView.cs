@@ -1,8 +1,8 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt.Actions;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Assets;
+using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
+using BB.Assets;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;
@@ -11,7 +11,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
 
-namespace LORNEREX.Bingo.RoomModules.Lightning.JackpotWidget.Views
+namespace BB.Bingo.RoomModules.Lightning.JackpotWidget.Views
 {
     internal class LightningCardProgressBarView : UiControl, ILightningCardProgressBarView
     {

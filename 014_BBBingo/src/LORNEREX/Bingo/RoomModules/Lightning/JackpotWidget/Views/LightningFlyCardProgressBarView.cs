@@ -1,14 +1,14 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Assets;
+using BB.MonosyneExt.Utils;
+using BB.Assets;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.Lightning.JackpotWidget.Views
+namespace BB.Bingo.RoomModules.Lightning.JackpotWidget.Views
 {
     internal class LightningFlyCardProgressBarView : UiControl, ILightningFlyCardProgressBarView
     {

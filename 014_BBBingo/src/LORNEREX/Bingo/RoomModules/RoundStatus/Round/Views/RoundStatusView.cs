@@ -1,12 +1,12 @@
-using LORNEREX.Assets;
-using LORNEREX.Bingo.RoomModules.RoundStatus.Common.Models;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.Bingo.RoomModules.RoundStatus.Common.Models;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.RoundStatus.Round.Views
+namespace BB.Bingo.RoomModules.RoundStatus.Round.Views
 {
     /// <summary>
     /// View states are addressed by string names that must exist in the loaded scene.

@@ -1,19 +1,19 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Room.Common.Events;
-using LORNEREX.Bingo.Room.Common.Promo;
-using LORNEREX.Bingo.RoomBasis.Bff.Common;
-using LORNEREX.Bingo.RoomModules.ScratchCards.Common;
-using LORNEREX.Bingo.Room.Common.PriorityService;
-using LORNEREX.Bingo.Room.Common.PriorityService.PrioritySets;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
-using LORNEREX.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
-using LORNEREX.Bingo.RoomModules.ScratchCards.Common.Models;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Promo;
+using BB.Bingo.RoomBasis.Bff.Common;
+using BB.Bingo.RoomModules.ScratchCards.Common;
+using BB.Bingo.Room.Common.PriorityService;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
+using BB.Bingo.RoomModules.ScratchCards.Common.Models;
 using Core;
 
-namespace LORNEREX.Bingo.RoomModules.ScratchCards.BuyCardsScreen.IndicatorBadge
+namespace BB.Bingo.RoomModules.ScratchCards.BuyCardsScreen.IndicatorBadge
 {
     /// <summary>
     /// Buy-card badge for scratch cards; the base class decides when to show it, this type only

@@ -1,9 +1,9 @@
-using LORNEREX.Features.Communication.Authentication.Dto;
-using LORNEREX.Features.SaveUpGame;
-using LORNEREX.Features.ScratchCards.Models;
-using LORNEREX.MonosyneExt;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.SaveUpGame;
+using BB.Features.ScratchCards.Models;
+using BB.MonosyneExt;
 
-namespace LORNEREX.Bingo.RoomModules.ScratchCards.Common.Models
+namespace BB.Bingo.RoomModules.ScratchCards.Common.Models
 {
     /// <summary>
     /// Immutable snapshot of one scratch-card offer; all fields are fixed at construction.

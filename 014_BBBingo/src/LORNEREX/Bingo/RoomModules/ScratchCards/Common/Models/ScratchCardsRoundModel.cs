@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Room.Modules.Common.Models;
-using LORNEREX.Features.Models.Rewards;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Features.Models.Rewards;
 
-namespace LORNEREX.Bingo.RoomModules.ScratchCards.Common.Models
+namespace BB.Bingo.RoomModules.ScratchCards.Common.Models
 {
     /// <summary>
     /// Holds one round's scratch-card data; the collections are stored as given, not copied.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 // ReSharper disable UnassignedField.Global
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Snapshot of one tier touched by a kick, holding its points before and after plus the

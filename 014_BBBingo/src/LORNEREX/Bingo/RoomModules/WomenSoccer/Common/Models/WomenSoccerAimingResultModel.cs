@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Aim result compared by value, so two results with equal points and target number count as

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     // ReSharper disable once ClassNeverInstantiated.Global
     public class WomenSoccerBallFlyDurationModel

@@ -1,6 +1,6 @@
-using LORNEREX.Features.FeaturedSystem.Features.Model;
+using BB.Features.FeaturedSystem.Features.Model;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Wraps the feature used to offer the boost purchase. The feature may be null.

@@ -1,6 +1,6 @@
 using System;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Mini-game timings and limits. Durations are in milliseconds.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Display durations, in milliseconds, for the entry and summary popups shown after a

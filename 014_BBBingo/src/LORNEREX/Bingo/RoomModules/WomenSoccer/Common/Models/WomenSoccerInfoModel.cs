@@ -1,6 +1,6 @@
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Skin name and pre-round widget type for the mini-game. The skin name is used as given.

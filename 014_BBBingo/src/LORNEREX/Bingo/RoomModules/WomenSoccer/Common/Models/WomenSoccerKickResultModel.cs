@@ -1,6 +1,6 @@
 // ReSharper disable UnassignedField.Global
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Client-side result of one kick, built from the server response.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Features.Models.Rewards;
+using BB.Features.Models.Rewards;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Milestone within a tier, covering the points range from StartPoints to GoalPoints.

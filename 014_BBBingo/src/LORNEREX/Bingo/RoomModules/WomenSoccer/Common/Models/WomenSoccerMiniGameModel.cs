@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// State of the live mini-game. Kicks, aim speed, current tier and targets are settable so each

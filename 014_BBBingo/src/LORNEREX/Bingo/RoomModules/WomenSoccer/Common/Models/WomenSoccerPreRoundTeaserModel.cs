@@ -1,6 +1,6 @@
-using LORNEREX.Features.Communication.Authentication.Dto;
+using BB.Features.Communication.Authentication.Dto;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// How long the pre-round teaser stays up, in milliseconds, and whether its tooltip is shown.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// The shot tooltip appears only when Enabled is set, and it depends on how many auto shots

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using LORNEREX.Features.Models.Rewards;
+using BB.Features.Models.Rewards;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// Grand rewards of one tier, shown in the summary.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// A goal target. BoostValue is the value that applies while a boost is active.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Features.Models.Rewards;
+using BB.Features.Models.Rewards;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Models
 {
     /// <summary>
     /// One progression tier together with its milestones.

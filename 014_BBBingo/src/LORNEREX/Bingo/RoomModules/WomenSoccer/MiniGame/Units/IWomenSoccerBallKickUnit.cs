@@ -1,9 +1,9 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
 using Monosyne.Scene.V3;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 {
     /// <summary>
     /// Runs the kick sequence: show the ball, aim, then hit.

@@ -1,4 +1,4 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
 using Monosyne;
 using Monosyne.Scene.V3;
 using System;
@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 {
     /// <summary>
     /// Owns the goal targets, maps aim progress to a target, and plays goal or rebound effects.

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 {
     /// <summary>
     /// Animates the goalkeeper reacting to each kick.

@@ -2,7 +2,7 @@ using Monosyne;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 {
     /// <summary>
     /// Animates points flying into the tier bar and the bar filling up.

@@ -1,10 +1,10 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Controllers;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Controllers;
 using Core;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 {
     /// <summary>
     /// Shows the end-of-game summary over the given controller.

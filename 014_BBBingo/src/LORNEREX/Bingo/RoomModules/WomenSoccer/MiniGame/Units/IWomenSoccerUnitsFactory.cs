@@ -1,7 +1,7 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Units
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 {
     /// <summary>
     /// Builds the units for one tier view; create them again for each new tier view.

@@ -1,4 +1,4 @@
-using LORNEREX.Bingo.Common.MiniGame.Timer;
+using BB.Bingo.Common.MiniGame.Timer;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
@@ -6,7 +6,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Kick area: ball, kick button and aim arrow, plus the mini-game timer.

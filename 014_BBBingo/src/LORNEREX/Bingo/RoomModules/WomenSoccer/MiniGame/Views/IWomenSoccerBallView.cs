@@ -1,11 +1,11 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using ContentSystem.Scenes;
 using Monosyne.Scene.V3;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Ball visual; raises ReadyToKickBall once it can be kicked again.

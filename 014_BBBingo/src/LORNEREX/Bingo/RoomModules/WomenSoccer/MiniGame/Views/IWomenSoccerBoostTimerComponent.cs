@@ -1,6 +1,6 @@
-using LORNEREX.Bingo.Room.Common.Boosts;
+using BB.Bingo.Room.Common.Boosts;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Boost timer view that also switches between its boosted and normal look.

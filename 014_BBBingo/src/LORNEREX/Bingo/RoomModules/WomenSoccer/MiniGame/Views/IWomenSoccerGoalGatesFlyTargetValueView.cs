@@ -1,7 +1,7 @@
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Common.Mods.ModViews;
+using BB.Assets;
+using BB.Bingo.Room.Common.Mods.ModViews;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Flying label for points won, timed by FlyItemDurationMs.

@@ -1,6 +1,6 @@
-using LORNEREX.Assets;
+using BB.Assets;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Separator between goal targets, placed by progress along the goal.

@@ -1,9 +1,9 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using ContentSystem.Scenes;
 using Monosyne;
 using System;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Label showing a target's points; StartFlyValueWorldPosition is where the flying label

@@ -1,8 +1,8 @@
-using LORNEREX.Assets;
-using LORNEREX.Controllers;
+using BB.Assets;
+using BB.Controllers;
 using Monosyne;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Disconnection popup that shows how many kicks remain; it can be cancelled.

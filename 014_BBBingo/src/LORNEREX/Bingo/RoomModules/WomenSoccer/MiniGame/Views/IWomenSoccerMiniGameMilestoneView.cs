@@ -1,9 +1,9 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using ContentSystem.Scenes;
 using Monosyne;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// A milestone on the tier progress bar with its reward.

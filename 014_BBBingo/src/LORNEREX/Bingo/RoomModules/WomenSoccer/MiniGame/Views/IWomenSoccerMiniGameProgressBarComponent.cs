@@ -2,7 +2,7 @@ using Monosyne;
 using Monosyne.Scene.V3;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Tier progress bar; its length and height are used to place milestone views.

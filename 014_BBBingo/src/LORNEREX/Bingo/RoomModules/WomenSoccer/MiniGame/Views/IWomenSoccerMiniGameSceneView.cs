@@ -1,9 +1,9 @@
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Common.MiniGame.Common;
-using LORNEREX.Controllers;
+using BB.Assets;
+using BB.Bingo.Common.MiniGame.Common;
+using BB.Controllers;
 using Monosyne;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Mini-game root; shows one tier at a time, with win popups on top.

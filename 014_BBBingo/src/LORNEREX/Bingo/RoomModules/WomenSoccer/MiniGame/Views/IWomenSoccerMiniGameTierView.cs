@@ -1,8 +1,8 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.Views.Components;
+using BB.Assets;
+using BB.Features.Views.Components;
 using ContentSystem.Scenes;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// One tier screen holding every component the units drive.

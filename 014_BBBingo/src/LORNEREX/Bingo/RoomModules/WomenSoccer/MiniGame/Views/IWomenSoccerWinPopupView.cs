@@ -1,10 +1,10 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.Views.Components;
+using BB.Assets;
+using BB.Features.Views.Components;
 using ContentSystem.Scenes;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.MiniGame.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views
 {
     /// <summary>
     /// Win popup for a tier, with win and unlock animations.

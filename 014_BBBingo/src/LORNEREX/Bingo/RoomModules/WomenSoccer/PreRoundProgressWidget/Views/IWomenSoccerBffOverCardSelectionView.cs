@@ -1,7 +1,7 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using ContentSystem.Scenes;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Mode selection fly items shown over the cards.

@@ -1,7 +1,7 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using ContentSystem.Scenes;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Holds the badge view; IsActive toggles whether it is shown.

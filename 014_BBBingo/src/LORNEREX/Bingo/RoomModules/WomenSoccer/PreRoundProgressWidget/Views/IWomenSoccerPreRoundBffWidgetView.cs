@@ -1,11 +1,11 @@
-using LORNEREX.Assets;
-using LORNEREX.Bingo.Room.Common.Boosts;
+using BB.Assets;
+using BB.Bingo.Room.Common.Boosts;
 using Monosyne.Scene.V3;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Pre-round badge with a boost timer, a buy button and a mini-game button.

@@ -1,7 +1,7 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using Monosyne;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// A reward milestone shown on the maximized widget.

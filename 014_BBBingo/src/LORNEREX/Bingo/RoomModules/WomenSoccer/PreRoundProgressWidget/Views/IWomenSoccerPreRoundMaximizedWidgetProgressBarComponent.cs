@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Maximized widget progress bar; the placeholder size is used to position milestones.

@@ -1,10 +1,10 @@
-using LORNEREX.Assets;
-using LORNEREX.Controllers;
-using LORNEREX.Features.Views.Components;
+using BB.Assets;
+using BB.Controllers;
+using BB.Features.Views.Components;
 using Monosyne;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Expanded pre-round widget that the player can scroll and close.

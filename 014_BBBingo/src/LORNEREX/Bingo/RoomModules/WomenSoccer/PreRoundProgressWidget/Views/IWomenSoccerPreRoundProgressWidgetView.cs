@@ -1,7 +1,7 @@
-using LORNEREX.Assets;
+using BB.Assets;
 using System.Collections.Generic;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Pre-round widget with one progress component per tier.

@@ -1,12 +1,12 @@
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Assets;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Overlay above card selection animating between purchase modes through named component

@@ -1,11 +1,11 @@
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
+using BB.Assets;
+using BB.MonosyneExt;
 using ContentSystem.Scenes;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
+namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget.Views
 {
     /// <summary>
     /// Wrapper that hosts the badge inside the "minigame_btn_ph" placeholder.

@@ -1,14 +1,14 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Features.Chef.Domain.Models;
-using LORNEREX.Features.Chef.Domain.Sessions;
-using LORNEREX.Features.Chef.Popup.Common;
-using LORNEREX.Features.Chef.Popup.Main.CookingFlow.Infrastructure;
-using LORNEREX.Utils;
+using BB.Features.Chef.Domain.Models;
+using BB.Features.Chef.Domain.Sessions;
+using BB.Features.Chef.Popup.Common;
+using BB.Features.Chef.Popup.Main.CookingFlow.Infrastructure;
+using BB.Utils;
 using Core.Utils;
 using Flow = Core.Utils.Flow;
 
-namespace LORNEREX.Features.Chef.Popup.Main.CookingFlow
+namespace BB.Features.Chef.Popup.Main.CookingFlow
 {
     internal class ChefCookingFlowFactory : IChefCookingFlowFactory
     {

@@ -5,7 +5,7 @@ namespace BB.Slots.Common.Flow.Modules.Spin.Components
 	using BB.Slots.Common.Flow.Modules.Common.Processors;
 	using BB.Slots.Common.Flow.Modules.Spin.Nodes;
 	using BB.Slots.Common.Flow.Modules.Spin.Processors;
-	using Telrania.BB.Ioc;
+	using Ioc;
 
 	class SpinModuleComponent : ModuleComponentBase
 	{

@@ -10,7 +10,7 @@ namespace BB.Slots.Common.Flow.Modules.Spin.Info
 	using BB.Slots.Common.Flow.Modules.Spin.States;
 	using BB.Slots.Common.Flow.StateMachine.Common;
 	using BB.Slots.Common.Info;
-	using Telrania.BB.Ioc;
+	using Ioc;
 
 	/// <summary>
 	/// Regular spins can be entered from slot entry, bonus spins, the pick game and big win wheels.

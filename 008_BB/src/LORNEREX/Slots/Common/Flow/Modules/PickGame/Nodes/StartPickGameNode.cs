@@ -1,16 +1,16 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.BonusSpin.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Data;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Events;
-using LORNEREX.Slots.Common.Flow.StateMachine;
-using LORNEREX.Slots.Common.Reels;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.BonusSpin.Data;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.PickGame.Data;
+using BB.Slots.Common.Flow.Modules.PickGame.Events;
+using BB.Slots.Common.Flow.StateMachine;
+using BB.Slots.Common.Reels;
 using Core;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.Nodes
+namespace BB.Slots.Common.Flow.Modules.PickGame.Nodes
 {
     /// <summary>
     /// Flow node that runs after new spin data arrives and enters the pick-game state when that

@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Data;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.PickGame.Data;
+using BB.Slots.Common.Networking.Models.SpinResult;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.Processors
+namespace BB.Slots.Common.Flow.Modules.PickGame.Processors
 {
     /// <summary>
     /// Starts a bonus wheel only when a spin in the same result triggered it.

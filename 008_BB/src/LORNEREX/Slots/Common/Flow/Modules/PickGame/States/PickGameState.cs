@@ -1,34 +1,34 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.BigWinPopup.Data;
-using LORNEREX.Slots.Common.Flow.Modules.BigWinPopup.Events;
-using LORNEREX.Slots.Common.Flow.Modules.BigWinPopup.Services;
-using LORNEREX.Slots.Common.Flow.Modules.BigWinWheels.Events;
-using LORNEREX.Slots.Common.Flow.Modules.BonusSpin.Events;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Events;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Services;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Views;
-using LORNEREX.Slots.Common.Flow.StateMachine;
-using LORNEREX.Slots.Common.Flow.StateMachine.States;
-using LORNEREX.Slots.Common.Networking;
-using LORNEREX.Slots.Common.Networking.Dto.Machine;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common;
-using LORNEREX.Slots.Features.PickGames.MiniGame.Common;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Common;
-using LORNEREX.Slots.Features.PickGames.WheelBonus.Common;
-using LORNEREX.Slots.Common.Ui.Popups.Base;
+using BB.Features.Models.Rewards;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow.Modules.BigWinPopup.Data;
+using BB.Slots.Common.Flow.Modules.BigWinPopup.Events;
+using BB.Slots.Common.Flow.Modules.BigWinPopup.Services;
+using BB.Slots.Common.Flow.Modules.BigWinWheels.Events;
+using BB.Slots.Common.Flow.Modules.BonusSpin.Events;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.PickGame.Events;
+using BB.Slots.Common.Flow.Modules.PickGame.Services;
+using BB.Slots.Common.Flow.Modules.PickGame.Views;
+using BB.Slots.Common.Flow.StateMachine;
+using BB.Slots.Common.Flow.StateMachine.States;
+using BB.Slots.Common.Networking;
+using BB.Slots.Common.Networking.Dto.Machine;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Views;
+using BB.Slots.Features.PickGames.Common;
+using BB.Slots.Features.PickGames.MiniGame.Common;
+using BB.Slots.Features.PickGames.ScatterGame.Common;
+using BB.Slots.Features.PickGames.WheelBonus.Common;
+using BB.Slots.Common.Ui.Popups.Base;
 using Core;
 using Monosyne;
 using Monosyne.Events;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.States
+namespace BB.Slots.Common.Flow.Modules.PickGame.States
 {
     /// <summary>
     /// Plays one pick round (scatter, bonus wheel or mini game), claims its wins, then sends the
@@ -208,7 +208,7 @@ namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.States
 
             await _slotPopupsFactory.ShowSlotPopupAsync<IPickGameStartPopup, Unit>(
                 shouldCloseAllOtherPopups: false,
-                showingBehaviors: LORNEREX.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                showingBehaviors: BB.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
 
             // Closing the popup can outlast a cancellation; an empty result is then treated as
             // cancelled by the caller.
@@ -341,7 +341,7 @@ namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.States
 
             await _slotPopupsFactory.ShowSlotPopupAsync<IPickGameStartPopup, Unit>(
                 shouldCloseAllOtherPopups: false,
-                showingBehaviors: LORNEREX.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                showingBehaviors: BB.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
 
             if (Token.IsCancellationRequested)
             {

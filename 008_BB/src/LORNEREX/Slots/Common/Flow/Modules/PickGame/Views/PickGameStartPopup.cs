@@ -1,15 +1,15 @@
-using LORNEREX.Assets;
-using LORNEREX.Slots.Common.Flow.Modules.PickGame.Views;
-using LORNEREX.Slots.Common.Ui.Popups;
-using LORNEREX.Slots.Common.Ui.Popups.Attributes;
-using LORNEREX.Slots.Common.Views;
+using BB.Assets;
+using BB.Slots.Common.Flow.Modules.PickGame.Views;
+using BB.Slots.Common.Ui.Popups;
+using BB.Slots.Common.Ui.Popups.Attributes;
+using BB.Slots.Common.Views;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PickGame.Views
+namespace BB.Slots.Common.Flow.Modules.PickGame.Views
 {
     /// <summary>
     /// The start popup's layout comes from this popup-package resource and carries no result, so it

@@ -1,7 +1,7 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Networking.Models.Machine;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Networking.Models.Machine;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Data
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Data
 {
     /// <summary>
     /// Holds the jackpot win details from one spin's result.

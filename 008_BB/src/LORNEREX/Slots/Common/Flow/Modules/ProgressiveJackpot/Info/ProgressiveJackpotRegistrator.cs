@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
-using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Components;
-using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Views;
-using LORNEREX.Slots.Common.Info;
+using BB.Slots.Common.Flow.Modules.Common.Info;
+using BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Components;
+using BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views;
+using BB.Slots.Common.Info;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Info
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Info
 {
     /// <summary>
     /// Registers the jackpot win popup view for this module.

@@ -1,15 +1,15 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Data;
-using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Services;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Reels;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Data;
+using BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Services;
+using BB.Features.Models.Rewards;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Reels;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Nodes
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Nodes
 {
     /// <summary>
     /// Flow node that announces a jackpot winner and then claims the jackpot-win rewards.

@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Data;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Data;
+using BB.Slots.Common.Networking.Models.SpinResult;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Processors
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Processors
 {
     /// <summary>
     /// Turns a spin result into jackpot flow data, or into the shared empty data when there is no

@@ -1,7 +1,7 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.User.Avatar.Views;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Networking.Dto.Machine;
+using BB.Assets;
+using BB.Features.User.Avatar.Views;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Networking.Dto.Machine;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
@@ -10,7 +10,7 @@ using Monosyne.Scene.V3.Animation;
 using Monosyne.Scene.V3.Widgets;
 using System.Collections.Generic;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
 {
     /// <summary>
     /// Holds one widget view per jackpot id. Each is built on first request and kept until Dispose.

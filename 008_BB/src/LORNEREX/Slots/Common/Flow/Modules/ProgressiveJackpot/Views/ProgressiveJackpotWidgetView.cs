@@ -1,9 +1,9 @@
-using LORNEREX.Assets;
-using LORNEREX.Encryption;
-using LORNEREX.Features.Communication.StaticData;
-using LORNEREX.Features.User.Avatar.Views;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Networking.Dto.Machine;
+using BB.Assets;
+using BB.Encryption;
+using BB.Features.Communication.StaticData;
+using BB.Features.User.Avatar.Views;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Networking.Dto.Machine;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.Components;
@@ -16,7 +16,7 @@ using Monosyne.UI.Content;
 using System;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
 {
     /// <summary>
     /// One jackpot pod: switches states for eligibility, shows the amount, and shows a winner's

@@ -1,13 +1,13 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.Assets.Common;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Views;
+using BB.Assets;
+using BB.Features.Assets.Common;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Views;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
+namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
 {
     /// <summary>
     /// Jackpot win popup. Closing it reports Share or Cancel depending on the share checkbox.

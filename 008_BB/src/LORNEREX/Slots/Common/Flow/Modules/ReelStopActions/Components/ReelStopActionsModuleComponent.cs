@@ -1,16 +1,16 @@
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Components;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Services;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Reels.AnimationBehaviors;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Components;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.ReelStopActions.Nodes;
+using BB.Slots.Common.Flow.Modules.ReelStopActions.Processors;
+using BB.Slots.Common.Flow.Modules.ReelStopActions.Services;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Reels.AnimationBehaviors;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Components
+namespace BB.Slots.Common.Flow.Modules.ReelStopActions.Components
 {
     /// <summary>
     /// Gathers reel-stop animation batches from every registered stop behaviour and registers the

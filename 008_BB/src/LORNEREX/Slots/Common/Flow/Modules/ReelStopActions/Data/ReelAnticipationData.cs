@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Data
+namespace BB.Slots.Common.Flow.Modules.ReelStopActions.Data
 {
     /// <summary>
     /// Anticipation settings for one reel; Index is the position in the spin's model list, Reel is

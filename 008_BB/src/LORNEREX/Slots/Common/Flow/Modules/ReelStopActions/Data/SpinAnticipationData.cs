@@ -1,11 +1,11 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Utils;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Data
+namespace BB.Slots.Common.Flow.Modules.ReelStopActions.Data
 {
     /// <summary>
     /// Per-spin anticipation settings, looked up by reel id.

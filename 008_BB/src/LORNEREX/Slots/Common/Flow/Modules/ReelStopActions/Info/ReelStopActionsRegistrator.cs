@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
-using LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Components;
-using LORNEREX.Slots.Common.Info;
-using LORNEREX.Slots.Common.Reels.AnimationBehaviors;
+using BB.Slots.Common.Flow.Modules.Common.Info;
+using BB.Slots.Common.Flow.Modules.ReelStopActions.Components;
+using BB.Slots.Common.Info;
+using BB.Slots.Common.Reels.AnimationBehaviors;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.ReelStopActions.Info
+namespace BB.Slots.Common.Flow.Modules.ReelStopActions.Info
 {
     /// <summary>
     /// Module registrator that wires the reel-stop actions component and its stop-animation

@@ -1,10 +1,10 @@
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Flow;
-using LORNEREX.Slots.Common.Ui.Bottom.Presenters.Common;
-using LORNEREX.Slots.Common.Ui.Bottom.States;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Flow;
+using BB.Slots.Common.Ui.Bottom.Presenters.Common;
+using BB.Slots.Common.Ui.Bottom.States;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Ui.Bottom.Presenters.V2
+namespace BB.Slots.Common.Ui.Bottom.Presenters.V2
 {
     /// <summary>
     /// V2 bet increase button; it reads the increase state and raises the increase event on click.

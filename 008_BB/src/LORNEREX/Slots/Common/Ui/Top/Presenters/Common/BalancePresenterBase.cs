@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
-using LORNEREX.Features.User.Inventory.Coins;
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.Slots.Common.Ui.Top.States;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.Features.User.Inventory.Coins;
+using BB.Monosyne.Utils;
+using BB.Slots.Common.Ui.Top.States;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.Common
+namespace BB.Slots.Common.Ui.Top.Presenters.Common
 {
     /// <summary>
     /// Shows the coin balance. Increases roll up over 1000 ms; decreases and equal values are set

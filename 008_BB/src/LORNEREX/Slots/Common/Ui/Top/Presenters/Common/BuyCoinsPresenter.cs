@@ -1,9 +1,9 @@
 using System;
-using LORNEREX.Slots.Common.Flow;
-using LORNEREX.Slots.Common.Ui.Top.States;
+using BB.Slots.Common.Flow;
+using BB.Slots.Common.Ui.Top.States;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.Common
+namespace BB.Slots.Common.Ui.Top.Presenters.Common
 {
     /// <summary>
     /// Forwards buy clicks to BuyClicked and disables the button while collections are shown. The

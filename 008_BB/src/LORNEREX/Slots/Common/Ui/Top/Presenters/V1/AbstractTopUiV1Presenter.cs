@@ -1,9 +1,9 @@
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
-using LORNEREX.Slots.Common.Ui.Top.States;
+using BB.Monosyne.Utils;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Slots.Common.Ui.Top.States;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V1
+namespace BB.Slots.Common.Ui.Top.Presenters.V1
 {
     /// <summary>
     /// Base for V1 top bar parts. It exposes the container as ContainerNode, which works only if

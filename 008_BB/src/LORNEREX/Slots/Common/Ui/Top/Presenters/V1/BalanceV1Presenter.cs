@@ -1,11 +1,11 @@
 using System.Threading.Tasks;
-using LORNEREX.Features.User.Inventory.Coins;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Features.User.Inventory.Coins;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
 using Monosyne;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V1
+namespace BB.Slots.Common.Ui.Top.Presenters.V1
 {
     /// <summary>
     /// Adds the coin animation state on top of the base rolling balance.

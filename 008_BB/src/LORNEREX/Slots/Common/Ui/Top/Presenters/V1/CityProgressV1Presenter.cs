@@ -2,20 +2,20 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
-using LORNEREX.Features.City.Models;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Flow;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
-using LORNEREX.Slots.Common.Ui.Top.States;
+using BB.Features.City.Models;
+using BB.Features.Models.Rewards;
+using BB.Monosyne.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Flow;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Slots.Common.Ui.Top.States;
 using Monosyne;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V1
+namespace BB.Slots.Common.Ui.Top.Presenters.V1
 {
     /// <summary>
     /// Shows city level, progress percent and the next level's reward. Its buttons are disabled

@@ -1,15 +1,15 @@
-using LORNEREX.Features.Models.Collections;
-using LORNEREX.Features.Rewards;
-using LORNEREX.Features.User.Inventory.Collections;
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Features.Models.Collections;
+using BB.Features.Rewards;
+using BB.Features.User.Inventory.Collections;
+using BB.Monosyne.Utils;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V1
+namespace BB.Slots.Common.Ui.Top.Presenters.V1
 {
     /// <summary>
     /// Keeps separate regular and bonus variants of each show, hide and static state. The variant

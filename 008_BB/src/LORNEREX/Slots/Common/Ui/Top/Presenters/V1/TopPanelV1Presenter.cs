@@ -1,8 +1,8 @@
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Monosyne.Utils;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V1
+namespace BB.Slots.Common.Ui.Top.Presenters.V1
 {
     /// <summary>
     /// Top panel with regular and bonus colour variants, tinted in Adjust.

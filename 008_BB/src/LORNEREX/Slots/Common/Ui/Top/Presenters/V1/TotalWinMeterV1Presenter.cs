@@ -1,16 +1,16 @@
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Sounds;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
-using LORNEREX.Slots.Common.Ui.Top.States;
-using LORNEREX.Slots.Common.Ui.WinMeter;
+using BB.Monosyne.Utils;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Sounds;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Slots.Common.Ui.Top.States;
+using BB.Slots.Common.Ui.WinMeter;
 using Monosyne;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V1
+namespace BB.Slots.Common.Ui.Top.Presenters.V1
 {
     internal class TotalWinMeterV1Presenter : AbstractTopUiV1Presenter<ControlNode>
     {

@@ -1,24 +1,24 @@
 using System.Linq;
-using LORNEREX.Assets;
-using LORNEREX.Features.City.Models;
-using LORNEREX.Features.Models.Collections;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Features.Rewards;
-using LORNEREX.Monosyne.Utils;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V2.Data;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services;
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Assets;
+using BB.Features.City.Models;
+using BB.Features.Models.Collections;
+using BB.Features.Models.Rewards;
+using BB.Features.Rewards;
+using BB.Monosyne.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Data;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
 using Monosyne;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
-using IColorDataProvider = LORNEREX.Monosyne.Utils.IColorDataProvider;
+using IColorDataProvider = BB.Monosyne.Utils.IColorDataProvider;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V2
+namespace BB.Slots.Common.Ui.Top.Presenters.V2
 {
     /// <summary>
     /// Tooltip panel driven by four state ids: "show", "hide", "static" and "default". Each must

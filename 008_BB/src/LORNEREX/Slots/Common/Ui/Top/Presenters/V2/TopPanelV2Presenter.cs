@@ -1,7 +1,7 @@
-using LORNEREX.Slots.Common.Ui.Top.Presenters.Common;
+using BB.Slots.Common.Ui.Top.Presenters.Common;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Ui.Top.Presenters.V2
+namespace BB.Slots.Common.Ui.Top.Presenters.V2
 {
     /// <summary>
     /// Adds nothing to the base; the panel is passed straight through.

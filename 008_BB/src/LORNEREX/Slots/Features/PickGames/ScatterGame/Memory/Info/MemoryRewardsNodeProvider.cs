@@ -1,16 +1,16 @@
 using System;
-using LORNEREX.Assets;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Features.Rewards;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards;
+using BB.Assets;
+using BB.Features.Models.Rewards;
+using BB.Features.Rewards;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Views;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Info
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Info
 {
     internal class MemoryRewardsNodeProvider
     {

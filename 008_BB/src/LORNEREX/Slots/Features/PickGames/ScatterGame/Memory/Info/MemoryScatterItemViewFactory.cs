@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
-using LORNEREX.Assets;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Features.Rewards;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Items;
+using BB.Assets;
+using BB.Features.Models.Rewards;
+using BB.Features.Rewards;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items;
 using Monosyne;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Info
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Info
 {
     internal class MemoryScatterItemViewFactory
     {

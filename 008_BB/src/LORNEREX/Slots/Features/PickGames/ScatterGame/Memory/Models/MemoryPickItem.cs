@@ -1,9 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Items;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Models
 {
     /// <summary>
     /// Runtime pick item pairing a memory model with its view and tracking whether it is revealed.

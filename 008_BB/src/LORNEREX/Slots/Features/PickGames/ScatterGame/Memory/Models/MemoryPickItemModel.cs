@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Models;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Models
 {
     /// <summary>
     /// Memory-game view of a pick item, reduced to one reward.

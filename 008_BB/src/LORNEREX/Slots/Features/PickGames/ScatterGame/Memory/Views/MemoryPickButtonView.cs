@@ -1,8 +1,8 @@
 using System.Threading.Tasks;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.Common.Views;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views
 {
     /// <summary>
     /// Pick button with the extra memory-game states for resetting and matching.

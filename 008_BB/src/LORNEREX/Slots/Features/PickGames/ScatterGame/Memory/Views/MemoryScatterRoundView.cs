@@ -1,18 +1,18 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Views.Widgets;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Info;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Utils;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.Common.Views.Widgets;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Info;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views
 {
     /// <summary>
     /// Round view for the memory game: prize list updates, the outro reward list and state-driven

@@ -1,18 +1,18 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.Assets.Common;
-using LORNEREX.Features.Rewards;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Views.Widgets;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Info;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets;
+using BB.Assets;
+using BB.Features.Assets.Common;
+using BB.Features.Rewards;
+using BB.Slots.Common.Views;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.Common.Views.Widgets;
+using BB.Slots.Features.PickGames.ScatterGame.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Info;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views
 {
     /// <summary>
     /// Scatter game view for the memory game; adds the grand prize display and memory widgets.

@@ -1,16 +1,16 @@
 using System.Threading.Tasks;
-using LORNEREX.Commands;
-using LORNEREX.Features.Feed;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Sounds;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Controllers;
-using LORNEREX.Slots.Features.PickGames.Common.Controllers.Results;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Views;
+using BB.Commands;
+using BB.Features.Feed;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Sounds;
+using BB.Slots.Common.Views;
+using BB.Slots.Features.PickGames.Common.Controllers;
+using BB.Slots.Features.PickGames.Common.Controllers.Results;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Views;
 using Core;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
+namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
 {
     /// <summary>
     /// Top-level Penguin Cocktail scatter controller; only customises which round controller runs

@@ -1,28 +1,28 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.Commands;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Networking.Services;
-using LORNEREX.Slots.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Communication;
-using LORNEREX.Slots.Features.PickGames.Common.Controllers;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Views;
+using BB.Assets;
+using BB.Commands;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Networking.Services;
+using BB.Slots.Common.Views;
+using BB.Slots.Features.PickGames.Common.Communication;
+using BB.Slots.Features.PickGames.Common.Controllers;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Utils;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Views;
 using Core;
 using Core.Utils;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
-using LORNEREX.Slots.Common.Networking;
+using BB.Slots.Common.Networking;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
+namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
 {
     /// <summary>
     /// Adds Penguin Cocktail presentation to the shared round flow: intro popup, instruction hint,

@@ -1,6 +1,6 @@
-using LORNEREX.Messaging;
+using BB.Messaging;
 
-namespace LORNEREX.Bingo.RoomModules.Doors.Common.Communication.Services
+namespace BB.Bingo.RoomModules.Doors.Common.Communication.Services
 {
     /// <summary>
     /// Sends messages about the doors feature through the messenger.

@@ -1,8 +1,8 @@
-using LORNEREX.Bingo.RoomModules.WinningPattern.Common.Models;
+using BB.Bingo.RoomModules.WinningPattern.Common.Models;
 using Core.Events;
 using System;
 
-namespace LORNEREX.Bingo.RoomModules.WinningPattern.Common.Communication.Services
+namespace BB.Bingo.RoomModules.WinningPattern.Common.Communication.Services
 {
     /// <summary>
     /// Disposable because it holds event subscriptions; dispose it with the room module.

@@ -1,4 +1,4 @@
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Analytics
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Analytics
 {
     /// <summary>
     /// Analytics events for the soccer module.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using LORNEREX.Bingo.Common.Session;
-using LORNEREX.Features.Analytics.GameInstrumentation;
+using BB.Bingo.Common.Session;
+using BB.Features.Analytics.GameInstrumentation;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Analytics
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Analytics
 {
     /// <summary>
     /// Sends mini-game analytics under the event name "aim", with the city id sent as a string.

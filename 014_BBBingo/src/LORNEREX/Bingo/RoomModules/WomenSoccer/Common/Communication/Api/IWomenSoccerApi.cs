@@ -1,7 +1,7 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
 {
     /// <summary>
     /// Raw server calls; the communication service wraps these in OperationResult.

@@ -2,12 +2,12 @@ using System.Threading.Tasks;
 using ApiCommunication.API.Infra.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
-using LORNEREX.Bingo.Common.Session;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto;
-using LORNEREX.Features.Communication;
-using LORNEREX.Features.Communication.Common.Model;
+using BB.Bingo.Common.Session;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto;
+using BB.Features.Communication;
+using BB.Features.Communication.Common.Model;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
 {
     /// <summary>
     /// Raw RPC calls for the mini-game. The addresses are static and shared by every instance.

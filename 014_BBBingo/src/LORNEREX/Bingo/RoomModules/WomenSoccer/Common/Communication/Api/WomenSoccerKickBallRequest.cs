@@ -1,6 +1,6 @@
-using LORNEREX.Features.Communication.Common.Model;
+using BB.Features.Communication.Common.Model;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
 {
     /// <summary>
     /// The lowercase field names form the JSON wire contract with the server.

@@ -1,6 +1,6 @@
-using LORNEREX.Features.Communication.Authentication.Dto.RoomModules.WomenSoccer;
+using BB.Features.Communication.Authentication.Dto.RoomModules.WomenSoccer;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Api
 {
     /// <summary>
     /// Lowercase fields match the server JSON. Missing values deserialize to their defaults.

@@ -1,6 +1,6 @@
-using LORNEREX.Features.Communication.Common.Model;
+using BB.Features.Communication.Common.Model;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto
 {
     /// <summary>
     /// Request body. The field name is the JSON key the server expects, so it must not be renamed.

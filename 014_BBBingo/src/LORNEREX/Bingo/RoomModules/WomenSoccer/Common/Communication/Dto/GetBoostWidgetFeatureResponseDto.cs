@@ -1,7 +1,7 @@
-using LORNEREX.Features.FeaturedSystem.Dto;
+using BB.Features.FeaturedSystem.Dto;
 using Newtonsoft.Json;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Dto
 {
     /// <summary>
     /// The feature field may be null when the server has nothing to offer.

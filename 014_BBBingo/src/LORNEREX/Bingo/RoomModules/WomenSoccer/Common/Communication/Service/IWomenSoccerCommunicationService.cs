@@ -1,12 +1,12 @@
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Controllers;
-using LORNEREX.Features.Communication.City.Model;
-using LORNEREX.Features.FeaturedSystem.Features.Model;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Controllers;
+using BB.Features.Communication.City.Model;
+using BB.Features.FeaturedSystem.Features.Model;
 using Core;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
 {
     /// <summary>
     /// Server access for the mini game, wrapped so callers get OperationResult values and can

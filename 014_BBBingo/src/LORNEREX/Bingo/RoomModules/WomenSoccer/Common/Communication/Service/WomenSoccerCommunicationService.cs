@@ -1,17 +1,17 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Bingo.Common.Session;
-using LORNEREX.Bingo.Room.Common.Communication;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Api;
-using LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Models;
-using LORNEREX.Features.Communication.City;
-using LORNEREX.Features.Communication.City.Model;
-using LORNEREX.Features.ErrorHandling;
-using LORNEREX.Features.FeaturedSystem.Features;
-using LORNEREX.Features.FeaturedSystem.Features.Model;
+using BB.Bingo.Common.Session;
+using BB.Bingo.Room.Common.Communication;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Api;
+using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
+using BB.Features.Communication.City;
+using BB.Features.Communication.City.Model;
+using BB.Features.ErrorHandling;
+using BB.Features.FeaturedSystem.Features;
+using BB.Features.FeaturedSystem.Features.Model;
 using Core;
 
-namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
+namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
 {
     /// <summary>
     /// Wraps the mini-game server calls in the network execution strategy. When a call is
@@ -65,7 +65,7 @@ namespace LORNEREX.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
         }
 
         public async Task<OperationResult<FeatureModel>> GetBuyBoostFeatureAsync(
-            LORNEREX.Controllers.IViewContext viewContext,
+            BB.Controllers.IViewContext viewContext,
             CancellationToken cancellationToken)
         {
             OperationResult<Dto.GetBoostWidgetFeatureResponseDto> response = await _executionStrategyFactory()

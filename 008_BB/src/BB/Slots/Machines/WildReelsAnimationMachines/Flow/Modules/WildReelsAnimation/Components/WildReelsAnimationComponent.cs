@@ -10,7 +10,7 @@ using BB.Slots.Machines.WildReelsAnimationMachines.Flow.Modules.WildReelsAnimati
 using Core.Utils;
 using Monosyne;
 using Monosyne.Scene.V3;
-using Telrania.BB.Ioc;
+using Ioc;
 
 namespace BB.Slots.Machines.WildReelsAnimationMachines.Flow.Modules.WildReelsAnimation.Components
 {

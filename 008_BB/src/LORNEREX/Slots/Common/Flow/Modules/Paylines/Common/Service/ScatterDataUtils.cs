@@ -1,11 +1,11 @@
 using System.Linq;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Data;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Utils;
+using BB.Features.Models.Rewards;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Data;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Utils;
 using Monosyne;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Service
+namespace BB.Slots.Common.Flow.Modules.Paylines.Common.Service
 {
     /// <summary>
     /// Builds scatter win data from a spin's payline info.

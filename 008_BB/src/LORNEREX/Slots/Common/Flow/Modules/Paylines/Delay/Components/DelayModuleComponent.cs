@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Components;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Delay.Nodes;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Components;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.Paylines.Delay.Nodes;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Delay.Components
+namespace BB.Slots.Common.Flow.Modules.Paylines.Delay.Components
 {
     /// <summary>
     /// Adds only the delay step to the flow; it needs no data processor.

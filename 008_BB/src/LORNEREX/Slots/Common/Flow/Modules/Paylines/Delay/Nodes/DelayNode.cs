@@ -1,16 +1,16 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Data;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Ui.Bottom;
-using LORNEREX.Slots.Common.Ui.Bottom.States;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Data;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Ui.Bottom;
+using BB.Slots.Common.Ui.Bottom.States;
 using Core.Utils;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Delay.Nodes
+namespace BB.Slots.Common.Flow.Modules.Paylines.Delay.Nodes
 {
     /// <summary>
     /// Pause between automatic or bonus spins that had no payline win; the player can cut it short

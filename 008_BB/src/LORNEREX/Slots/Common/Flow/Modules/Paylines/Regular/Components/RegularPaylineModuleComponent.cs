@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Components;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Nodes;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Components;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.Paylines.Regular.Nodes;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Components
+namespace BB.Slots.Common.Flow.Modules.Paylines.Regular.Components
 {
     /// <summary>
     /// Adds the regular payline win and loop steps to the flow and the processor that builds their

@@ -1,7 +1,7 @@
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Data;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Data;
 using System.Collections.Generic;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Data
+namespace BB.Slots.Common.Flow.Modules.Paylines.Regular.Data
 {
     /// <summary>
     /// Payline data for regular, non-bonus spins, told apart from bonus data by type.

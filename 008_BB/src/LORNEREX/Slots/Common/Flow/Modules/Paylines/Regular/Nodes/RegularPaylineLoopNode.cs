@@ -1,17 +1,17 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Data.Betting;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Bonus.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Data;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Ui.Bottom;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Data.Betting;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.Paylines.Bonus.Data;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.Paylines.Regular.Data;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Ui.Bottom;
 using Core.Utils;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Nodes
+namespace BB.Slots.Common.Flow.Modules.Paylines.Regular.Nodes
 {
     /// <summary>
     /// Win loop for regular paylines, which during autospins only runs while the spin manager is

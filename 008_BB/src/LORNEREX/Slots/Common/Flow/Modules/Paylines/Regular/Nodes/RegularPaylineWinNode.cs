@@ -1,10 +1,10 @@
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Bonus.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Data;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.Paylines.Bonus.Data;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.Paylines.Regular.Data;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Nodes
+namespace BB.Slots.Common.Flow.Modules.Paylines.Regular.Nodes
 {
     /// <summary>
     /// Shows regular payline wins; the execution logic comes from the base node.

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Common.Service;
-using LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Data;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Data;
+using BB.Slots.Common.Flow.Modules.Paylines.Common.Service;
+using BB.Slots.Common.Flow.Modules.Paylines.Regular.Data;
+using BB.Slots.Common.Networking.Models.SpinResult;
 using XLog;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.Paylines.Regular.Processors
+namespace BB.Slots.Common.Flow.Modules.Paylines.Regular.Processors
 {
     public class RegularPaylineProcessor: IFlowProcessor
     {

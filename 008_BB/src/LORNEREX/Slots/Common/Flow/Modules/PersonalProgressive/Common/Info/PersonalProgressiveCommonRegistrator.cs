@@ -1,11 +1,11 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Common.Services;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
-using LORNEREX.Slots.Common.Flow.StateMachine.Common;
-using LORNEREX.Slots.Common.Info;
-using LORNEREX.Slots.Common.ServiceResolving;
+using BB.Slots.Common.Flow.Modules.Common.Info;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Services;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
+using BB.Slots.Common.Flow.StateMachine.Common;
+using BB.Slots.Common.Info;
+using BB.Slots.Common.ServiceResolving;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Common.Info
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Info
 {
     /// <summary>
     /// Module registrator that adds only progress views and a default personal progressive data

@@ -1,10 +1,10 @@
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Components;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Nodes;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Processors;
+using BB.Slots.Common.Flow.Modules.Common.Components;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Components
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Components
 {
     internal class ProgressiveOverlayModuleComponent : ModuleComponentBase
     {

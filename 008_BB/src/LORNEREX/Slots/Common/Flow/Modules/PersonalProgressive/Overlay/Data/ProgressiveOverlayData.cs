@@ -1,11 +1,11 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Networking.Models.Machine;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Utils;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Networking.Models.Machine;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Utils;
 using System;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data
 {
     /// <summary>
     /// Overlay data for one spin. The array fields default to empty arrays, so they are not null

@@ -1,9 +1,9 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Components;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Service;
-using LORNEREX.Slots.Common.Info;
+using BB.Slots.Common.Flow.Modules.Common.Info;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Components;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Service;
+using BB.Slots.Common.Info;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Info
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Info
 {
     /// <summary>
     /// Registers the points calculator in addition to the default module services.

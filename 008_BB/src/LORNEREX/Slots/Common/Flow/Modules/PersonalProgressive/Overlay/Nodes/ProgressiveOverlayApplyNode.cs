@@ -1,12 +1,12 @@
 using System.Threading;
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Reels.Units;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Reels.Units;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Nodes
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Nodes
 {
     internal class ProgressiveOverlayApplyNode : IFlowNode<EmptyNodeResult>
     {

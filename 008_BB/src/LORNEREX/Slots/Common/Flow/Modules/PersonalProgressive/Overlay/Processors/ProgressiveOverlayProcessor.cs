@@ -1,11 +1,11 @@
 using System.Linq;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Utils;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Utils;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Processors
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Processors
 {
     /// <summary>
     /// Builds overlay data only when a spin result has both a personal progressive frame and a spin

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Reels.Units;
-using LORNEREX.Utils;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Data;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Reels.Units;
+using BB.Utils;
 using Monosyne;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Service
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Service
 {
     /// <summary>
     /// Finds the reel cells whose overlay symbols later fly reward items to the quest widgets. Each

@@ -1,13 +1,13 @@
 using System.Threading.Tasks;
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services;
+using BB.Assets;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 {
     /// <summary>
     /// Progress bar widget; _progress tracks the last value shown, so an animation starts from

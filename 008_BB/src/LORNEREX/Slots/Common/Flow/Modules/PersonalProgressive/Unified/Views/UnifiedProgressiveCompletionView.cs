@@ -1,8 +1,8 @@
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt.Utils;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 {
     internal class UnifiedProgressiveCompletionView : UnifiedProgressiveWidgetView, IUnifiedProgressiveCompletionView
     {

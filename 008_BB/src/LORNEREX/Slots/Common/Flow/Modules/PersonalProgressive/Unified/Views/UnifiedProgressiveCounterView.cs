@@ -1,8 +1,8 @@
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 {
     internal class UnifiedProgressiveCounterView : UnifiedProgressiveWidgetView, IUnifiedProgressiveCounterView
     {

@@ -1,9 +1,9 @@
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt.Utils;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 {
     internal class UnifiedProgressiveFinishView : UnifiedProgressiveWidgetView, IUnifiedProgressiveFinishView
     {

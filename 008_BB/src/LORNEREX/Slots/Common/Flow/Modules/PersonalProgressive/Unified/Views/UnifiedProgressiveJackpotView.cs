@@ -1,11 +1,11 @@
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 {
     internal class UnifiedProgressiveJackpotView : UnifiedProgressiveWidgetView, IUnifiedProgressiveJackpotView
     {

@@ -1,11 +1,11 @@
 using System.Linq;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 {
     internal class UnifiedProgressiveLabelView : UnifiedProgressiveWidgetView, IUnifiedProgressiveLabelView
     {

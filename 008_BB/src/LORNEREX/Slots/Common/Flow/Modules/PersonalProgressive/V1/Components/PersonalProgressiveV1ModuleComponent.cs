@@ -1,14 +1,14 @@
 using System;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Components;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Processors;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Services;
-using LORNEREX.Slots.Common.Reels;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Components;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Processors;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Services;
+using BB.Slots.Common.Reels;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Components
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Components
 {
     /// <summary>
     /// Компонент модуля персонального прогрессивного ядра версии 1 - вспомогательного игрового режима, расширяющего основной.

@@ -1,7 +1,7 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Processors;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Processors;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Data
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Data
 {
     /// <summary>
     /// Данные обработчика персонального прогрессивного ядра версии 1.

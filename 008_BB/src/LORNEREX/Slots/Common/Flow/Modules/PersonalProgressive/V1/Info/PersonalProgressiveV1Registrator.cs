@@ -1,10 +1,10 @@
-using LORNEREX.Slots.Common.Flow.Modules.Common.Info;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Services;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Components;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Services;
-using LORNEREX.Slots.Common.Info;
+using BB.Slots.Common.Flow.Modules.Common.Info;
+using BB.Slots.Common.Flow.Modules.Common.Services;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Components;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Services;
+using BB.Slots.Common.Info;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Info
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Info
 {
     /// <summary>
     /// Регистратор персонального прогрессивного ядра версии 1.

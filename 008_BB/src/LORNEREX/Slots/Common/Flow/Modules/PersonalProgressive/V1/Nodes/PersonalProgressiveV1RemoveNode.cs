@@ -13,22 +13,22 @@ using System.Threading.Tasks;
 using Core;
 using Core.Utils;
 using XLog;
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Common.Data;
-using LORNEREX.Slots.Common.Flow.Graph;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Common.Nodes;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Data;
-using LORNEREX.Slots.Common.Flow.Modules.Spin.Data;
-using LORNEREX.Slots.Common.Reels;
-using LORNEREX.Slots.Common.Reels.Units;
-using LORNEREX.Slots.Common.Sounds;
-using LORNEREX.Slots.Common.Views;
+using BB.Assets;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow.Graph;
+using BB.Slots.Common.Flow.Modules.Common.Data;
+using BB.Slots.Common.Flow.Modules.Common.Nodes;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Data;
+using BB.Slots.Common.Flow.Modules.Spin.Data;
+using BB.Slots.Common.Reels;
+using BB.Slots.Common.Reels.Units;
+using BB.Slots.Common.Sounds;
+using BB.Slots.Common.Views;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes
 {
     /// <summary>
     /// Персональное прогрессивное ядро версии 1.

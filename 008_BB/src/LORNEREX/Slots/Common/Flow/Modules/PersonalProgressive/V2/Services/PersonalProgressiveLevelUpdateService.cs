@@ -1,9 +1,9 @@
 using System.Threading.Tasks;
-using LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
-using LORNEREX.Slots.Common.Ui.Popups.Base;
+using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
+using BB.Slots.Common.Ui.Popups.Base;
 using Monosyne;
 
-namespace LORNEREX.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services
+namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services
 {
     internal class PersonalProgressiveLevelUpdateService : IPersonalProgressiveLevelUpdateService
     {

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Features.Models.Rewards;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Models.Converters;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Common.Models.Converters;
+using BB.Features.Models.Rewards;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Models.Converters;
+using BB.Slots.Features.PickGames.ScatterGame.Common.Models.Converters;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models.Converters
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Models.Converters
 {
     internal class MemoryScatterModelConverter : IPickGameModelConverter<ScatterGameFrameModel>
     {

@@ -1,9 +1,9 @@
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
 {
     /// <summary>
     /// Numeric item that also switches its coins node to a reward state chosen beforehand.

@@ -1,13 +1,13 @@
 using System;
-using LORNEREX.Assets;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
-using LORNEREX.Utils;
+using BB.Assets;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.Utils;
 using Monosyne;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
 {
     /// <summary>
     /// Numeric item that also shows a collection reward, built by a supplied factory from the

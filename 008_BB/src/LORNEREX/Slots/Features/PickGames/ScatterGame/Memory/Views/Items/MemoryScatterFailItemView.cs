@@ -1,7 +1,7 @@
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
 {
     /// <summary>
     /// Item view for a failed pick; it always shows the "fail" win type whatever the model holds.

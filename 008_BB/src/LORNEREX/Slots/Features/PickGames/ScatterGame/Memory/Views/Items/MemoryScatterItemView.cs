@@ -1,10 +1,10 @@
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
 {
     /// <summary>
     /// Item view for the memory pick game, adding reset and match animations on top of the common

@@ -1,11 +1,11 @@
-using LORNEREX.Assets;
-using LORNEREX.Features.Rewards;
-using LORNEREX.Slots.Common.Views;
+using BB.Assets;
+using BB.Features.Rewards;
+using BB.Slots.Common.Views;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
 {
     /// <summary>
     /// Reward row shown in the round's prize list, loaded from the scatter package.

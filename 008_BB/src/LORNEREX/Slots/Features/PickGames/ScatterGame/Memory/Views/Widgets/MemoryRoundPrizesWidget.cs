@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LORNEREX.MonosyneExt;
-using LORNEREX.MonosyneExt.Utils;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Views.Widgets;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Info;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Models;
+using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Views.Widgets;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Info;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Models;
 using Core.Utils;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets
 {
     /// <summary>
     /// Lists the round's prizes, one row per reward type, updating the amount in place on repeat

@@ -1,12 +1,12 @@
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Views;
-using LORNEREX.Slots.Features.PickGames.Common.Views.Widgets;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Info;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Views;
+using BB.Slots.Features.PickGames.Common.Views.Widgets;
+using BB.Slots.Features.PickGames.ScatterGame.Memory.Info;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets
+namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Widgets
 {
     /// <summary>
     /// Widget provider that adds the memory round prizes widget to the shared widgets.

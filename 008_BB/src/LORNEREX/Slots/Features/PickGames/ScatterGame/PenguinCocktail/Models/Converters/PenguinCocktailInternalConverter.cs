@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Models.Converters;
-using LORNEREX.Slots.Features.PickGames.ScatterGame.Common.Models.Converters;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Models.Converters;
+using BB.Slots.Features.PickGames.ScatterGame.Common.Models.Converters;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Models.Converters
+namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Models.Converters
 {
     /// <summary>
     /// Converts a scatter frame into the pick game model with Penguin Cocktail rules: three picks

@@ -1,8 +1,8 @@
-using LORNEREX.Slots.Common.Networking.Models.SpinResult;
-using LORNEREX.Slots.Features.PickGames.Common.Models;
-using LORNEREX.Slots.Features.PickGames.Common.Models.Converters;
+using BB.Slots.Common.Networking.Models.SpinResult;
+using BB.Slots.Features.PickGames.Common.Models;
+using BB.Slots.Features.PickGames.Common.Models.Converters;
 
-namespace LORNEREX.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Models.Converters
+namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Models.Converters
 {
     /// <summary>
     /// Stateless entry point; each call builds a fresh internal converter, so no state is shared
