@@ -10,6 +10,8 @@ using BB.Features.Communication.Common;
 using BB.Features.Settings;
 using BB.Logging;
 using Core.Http;
+using Telrania.Http;
+using Telrania.Http.Request;
 using Core.Utils;
 using DynamicConfig;
 using DynamicConfigTokenizer.YML;

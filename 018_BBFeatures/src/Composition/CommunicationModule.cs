@@ -6,6 +6,7 @@ using ApiCommunication.Network;
 using BB.ApiCommunication;
 
 using Core.Http;
+using Telrania.Http;
 
 using Ioc;
 

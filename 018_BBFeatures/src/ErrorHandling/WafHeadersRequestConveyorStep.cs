@@ -6,6 +6,7 @@ using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 
 namespace BB.Features.ErrorHandling
 {

@@ -2,6 +2,8 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.Http;
+using Telrania.Http;
+using Telrania.Http.Request;
 using Newtonsoft.Json;
 
 namespace BB.Features.Gdpr

@@ -18,7 +18,7 @@ namespace BB.Features.LinkTrackerService
         private static readonly ZuulRpcAddress GetInviteFriendsLinkRpc = new ZuulRpcAddress(
             "api/v1/links",
             Core.Http.RequestPlacement.Body,
-            Core.Http.HttpMethod.POST);
+            Telrania.Http.Request.HttpMethod.POST);
 
         private readonly GameSession _gameSession;
         private readonly IZuulRequestConveyor _zuulRequestConveyor;

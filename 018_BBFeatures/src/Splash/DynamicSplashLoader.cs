@@ -7,13 +7,14 @@ using BB.Features.Models.Preloader;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote;
 using BB.Features.Splash;
-using Core.Http;
+using Telrania.Http;
+using Telrania.Http.Request;
 using Core.Storage;
 using Core.Utils;
 using DynamicConfig;
 using Monosyne;
 using XLog;
-using HttpMethod = Core.Http.HttpMethod;
+using HttpMethod = Telrania.Http.Request.HttpMethod;
 using IFile = Core.Storage.IFile;
 
 namespace BB.Features.Splash

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Core.Http;
+using Telrania.Http.Request;
 
 namespace BB.Features.Zuul
 {

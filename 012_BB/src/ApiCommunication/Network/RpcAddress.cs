@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ApiCommunication.API.Infra.Communicators;
 using Core.Http;
+using Telrania.Http.Request;
 
 namespace ApiCommunication.Network
 {

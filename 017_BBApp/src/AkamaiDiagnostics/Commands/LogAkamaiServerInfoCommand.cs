@@ -4,6 +4,8 @@ using BB.App.AkamaiDiagnostics.Common;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using Core.Http;
+using Telrania.Http;
+using Telrania.Http.Request;
 using XLog;
 
 namespace BB.App.AkamaiDiagnostics.Commands

@@ -5,6 +5,7 @@ using BB.App.DynamicConfig;
 using BB.Features.Composition.Infra;
 using BB.Features.Resources.Remote;
 using Core.Http;
+using Telrania.Http;
 using Ioc;
 using System.Net.Http;
 

@@ -3,6 +3,7 @@ using BB.Features.Zuul;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core.Http;
+using Telrania.Http.Request;
 using IXTALOR;
 using System.Threading.Tasks;
 

@@ -7,6 +7,7 @@ using BB.Features.Communication.Utils;
 using BB.Features.Ruid;
 using BB.Networking;
 using Core.Http;
+using Telrania.Http.Request;
 using Monosyne.Serialization.Serializers.Json;
 using System;
 using System.Threading.Tasks;

@@ -1,6 +1,7 @@
 using System;
 using ApiCommunication.Exceptions;
 using Core.Http;
+using Telrania.Http.Request;
 using BB.Features.Communication.User.Model;
 using BB.Features.Zuul;
 using ContentSystem.Monosyne;

@@ -3,6 +3,7 @@ using BB.Features.PlayerTournament.Communication.Dto;
 using BB.Features.PlayerTournament.Communication.Model;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 
 
 namespace BB.Features.PlayerTournament.Communication

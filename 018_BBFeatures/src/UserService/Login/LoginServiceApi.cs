@@ -64,8 +64,8 @@ namespace BB.Features.UserService.Login
         /// <summary>
         /// Both endpoints send the body placed in the URL through a POST with a 30-second timeout.
         /// </summary>
-        private static readonly RpcAddress LoginRpcAddress = new RpcAddress(new PlainServerCommunicator(), "login-service/v2/login", Core.Http.RequestPlacement.Url, Core.Http.HttpMethod.POST).WithTimeout(TimeSpan.FromSeconds(30));
-        private static readonly RpcAddress RefreshRpcAddress = new RpcAddress(new PlainServerCommunicator(), "login-service/v2/refresh", Core.Http.RequestPlacement.Url, Core.Http.HttpMethod.POST).WithTimeout(TimeSpan.FromSeconds(30));
+        private static readonly RpcAddress LoginRpcAddress = new RpcAddress(new PlainServerCommunicator(), "login-service/v2/login", Core.Http.RequestPlacement.Url, Telrania.Http.Request.HttpMethod.POST).WithTimeout(TimeSpan.FromSeconds(30));
+        private static readonly RpcAddress RefreshRpcAddress = new RpcAddress(new PlainServerCommunicator(), "login-service/v2/refresh", Core.Http.RequestPlacement.Url, Telrania.Http.Request.HttpMethod.POST).WithTimeout(TimeSpan.FromSeconds(30));
         
         private readonly IRequestConveyor _conveyor;
     }

@@ -11,6 +11,9 @@ using BB;
 using BB.ApiCommunication;
 using Core;
 using Core.Http;
+using Telrania.Http;
+using Telrania.Http.Exceptions;
+using Telrania.Http.Request;
 using Core.Network;
 using EventStream;
 using HttpMethod = System.Net.Http.HttpMethod;
@@ -85,17 +88,17 @@ namespace ApiCommunication.API.Infra
         /// Any other method throws NotSupportedException before the try block, so it reaches the
         /// caller instead of the response.
         /// </summary>
-        private static HttpMethod NetHttpMethod(Core.Http.HttpMethod method)
+        private static HttpMethod NetHttpMethod(Telrania.Http.Request.HttpMethod method)
         {
             switch (method)
             {
-                case Core.Http.HttpMethod.GET:
+                case Telrania.Http.Request.HttpMethod.GET:
                     return HttpMethod.Get;
-                case Core.Http.HttpMethod.POST:
+                case Telrania.Http.Request.HttpMethod.POST:
                     return HttpMethod.Post;
-                case Core.Http.HttpMethod.PUT:
+                case Telrania.Http.Request.HttpMethod.PUT:
                     return HttpMethod.Put;
-                case Core.Http.HttpMethod.DELETE:
+                case Telrania.Http.Request.HttpMethod.DELETE:
                     return HttpMethod.Delete;
                 default:
                     throw new NotSupportedException();

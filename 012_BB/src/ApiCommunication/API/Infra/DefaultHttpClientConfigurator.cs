@@ -19,7 +19,7 @@ namespace ApiCommunication.API.Infra
             {
                 client.Timeout = rpcAddress.Timeout;
             }
-            if (rpcAddress.HttpMethod == Core.Http.HttpMethod.GET)
+            if (rpcAddress.HttpMethod == Telrania.Http.Request.HttpMethod.GET)
             {
                 // Every GET carries If-Modified-Since set to the current UTC time.
                 client.DefaultRequestHeaders.IfModifiedSince = DateTime.UtcNow;

@@ -4,6 +4,7 @@ using BB.Features.BingoPoints.BingoPointsService.Dto;
 using BB.Features.BingoPoints.BingoPointsService.Dto.Zuul;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 
 namespace BB.Features.BingoPoints.BingoPointsService.Zuul
 {

@@ -13,6 +13,7 @@ using BB.Features.Communication;
 using BB.Features.Communication.Common.Model;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 using Newtonsoft.Json;
 
 namespace BB.Features.Chef.Infrastructure.Communication {

@@ -7,6 +7,7 @@ using BB.Features.GiftCenter.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,6 +5,7 @@ using BB.Features.Teams.Chat.Models;
 using BB.Features.Teams.Common.Communication.Dtos;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 
 namespace BB.Features.Teams.Chat.Communication
 {

@@ -9,6 +9,7 @@ using BB.Features.Teams.Common.Communication.Dtos;
 using BB.Features.Teams.Common.Models;
 using BB.Features.Zuul;
 using Core.Http;
+using Telrania.Http.Request;
 
 #endregion
 

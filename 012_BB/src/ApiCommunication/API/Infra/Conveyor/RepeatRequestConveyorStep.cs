@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using ApiCommunication.Network;
 using Core;
-using Core.Http;
+using Telrania.Http.Exceptions;
 using Core.Network;
 using Core.Utils;
 

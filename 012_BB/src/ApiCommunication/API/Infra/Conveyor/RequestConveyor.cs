@@ -6,6 +6,8 @@ using ApiCommunication.API.Infra;
 using ApiCommunication.Network;
 using Core;
 using Core.Http;
+using Telrania.Http.Exceptions;
+using Telrania.Http.Request;
 using Core.Utils;
 
 namespace ApiCommunication.API.Infra.Conveyor

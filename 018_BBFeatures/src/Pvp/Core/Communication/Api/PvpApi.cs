@@ -5,6 +5,7 @@ using BB.Features.Pvp.Core.Communication.Dtos.Impressions;
 using BB.Features.Zuul;
 
 using Core.Http;
+using Telrania.Http.Request;
 
 namespace BB.Features.Pvp.Core.Communication.Api
 {
