@@ -3,7 +3,7 @@ namespace BB.App.Load
     using BB.Device;
     using BB.Features.Communication;
     using BB.Features.Settings;
-    using DynamicConfig;
+    using global::DynamicConfig;
     using Monosyne;
     using System.Linq;
     using XLog;

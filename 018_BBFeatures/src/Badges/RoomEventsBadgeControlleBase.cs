@@ -1,7 +1,7 @@
 namespace BB.Features.Badges
 {
     using System;
-    using Assets;
+    using BB.Assets;
     using CityEvents;
     using CityEvents.Models;
     using Controllers;

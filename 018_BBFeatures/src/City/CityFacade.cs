@@ -10,7 +10,7 @@ namespace BB.Features.City
     using Models;
     using Tiers;
     using LockInfo;
-    using DynamicConfig;
+    using global::DynamicConfig;
     using CityEvents;
     using Stars;
     using FeaturedSystem;

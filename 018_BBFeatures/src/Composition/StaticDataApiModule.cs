@@ -1,6 +1,6 @@
 namespace BB.Features.Composition
 {
-    using ApiCommunication.API.Infra;
+    using global::ApiCommunication.API.Infra;
     using BB.Features.Communication;
     using BB.Features.Communication.Authentication;
     using BB.Features.Communication.Common;
@@ -9,7 +9,7 @@ namespace BB.Features.Composition
     using BB.Features.Communication.StaticData;
     using BB.Features.Composition.Infra;
     using BB.Networking;
-    using DynamicConfig;
+    using global::DynamicConfig;
     using Ioc;
 
     /// <summary>

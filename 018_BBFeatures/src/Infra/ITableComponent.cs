@@ -11,7 +11,7 @@ namespace BB.Features.Infra
         TDataModel TableModel { get; set; }
     }
 
-    public interface ITableView : Assets.IContentView
+    public interface ITableView : BB.Assets.IContentView
     {
         IDataModel TableModel { get; set; }
     }

@@ -3,7 +3,7 @@ namespace BB.Features.OneConnect
     using BB.Device;
     using BB.Features.OneConnect.Model;
     
-    using DynamicConfig;
+    using global::DynamicConfig;
     
     using global::OneConnect;
     

@@ -4,7 +4,7 @@ namespace BB.Features.OneReward
     
     using BB.Features.Communication;
 
-    using DynamicConfig;
+    using global::DynamicConfig;
 
     /// <summary>
     /// Reads remote config and session data once, when the object is constructed. It also serves as

@@ -1,6 +1,6 @@
 namespace BB.Features.PrivacyPolicy
 {
-    using DynamicConfig;
+    using global::DynamicConfig;
 
     public class PrivacyPolicySettings
     {

@@ -4,7 +4,7 @@ namespace BB.Features.StyleUi
     using System.Threading;
     using System.Threading.Tasks;
 
-    using Assets;
+    using BB.Assets;
 
     using Common.Models;
     using Common.Settings;

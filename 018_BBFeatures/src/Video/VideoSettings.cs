@@ -1,7 +1,7 @@
 namespace BB.Features.Video
 {
     using BB.Features.Settings;
-    using DynamicConfig;
+    using global::DynamicConfig;
 
     public class VideoSettings
     {

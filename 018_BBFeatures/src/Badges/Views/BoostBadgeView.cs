@@ -1,6 +1,6 @@
 namespace BB.Features.Badges.Views
 {
-    using Assets;
+    using BB.Assets;
     using ContentSystem.Scenes;
     using Monosyne.Content;
     using Monosyne.Scene.V3;

@@ -1,7 +1,7 @@
 namespace BB.Features.Badges.Views
 {
     using System;
-    using Assets;
+    using BB.Assets;
     using ContentSystem.Scenes;
     using Monosyne.Content;
     using Monosyne.Scene.V3;

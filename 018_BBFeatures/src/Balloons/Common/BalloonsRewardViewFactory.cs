@@ -1,7 +1,7 @@
 namespace BB.Features.Balloons.Common
 {
-    using Assets;
-    using Assets.Download;
+    using BB.Assets;
+    using BB.Assets.Download;
     using Features.Resources.Remote;
     using Monosyne;
     using Monosyne.Scene.V3;

@@ -1,7 +1,7 @@
 namespace BB.Features.Balloons.Composition
 {
     using Balloons.Common;
-    using Composition.Infra;
+    using BB.Features.Composition.Infra;
     using Ioc;
 
     internal class BalloonsModule : ICompositionModule

@@ -26,12 +26,12 @@ namespace BB.Features.CustomGlyph.Rewards
             Enum.TryParse(keyword, true, out Models.Rewards.RewardType rewardType) &&
             _rewardViewFactory.IsSupported(rewardType);
 
-        public Assets.IContentView Create(CustomGlyphModel model)
+        public BB.Assets.IContentView Create(CustomGlyphModel model)
         {
             // Parse cannot fail for keywords that passed IsKeywordSupported; any other keyword
             // throws here.
             var rewardType = (Models.Rewards.RewardType) Enum.Parse(typeof(Models.Rewards.RewardType), model.Keyword, true);
-            Assets.IContentView view;
+            BB.Assets.IContentView view;
             // StatusPoints gets its icon from the tier view factory instead of the reward factory.
             if (rewardType == Models.Rewards.RewardType.StatusPoints)
             {

@@ -23,7 +23,7 @@ namespace BB.Features.DailyWheel.Views
     using System.Threading;
     using System.Threading.Tasks;
     using Fireworks;
-    using Assets;
+    using BB.Assets;
     using Assets.Commands;
     using BB.Assets;
     using BB.Assets.Download;

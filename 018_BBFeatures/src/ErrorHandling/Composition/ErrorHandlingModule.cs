@@ -50,7 +50,7 @@ namespace BB.Features.ErrorHandling.Composition
 
 			container.Register<IErrorDescriptionToErrorCodeConverter, ReconnectRequiredErrorDescriptionToErrorCodeConverter>();
 
-			container.RegisterDelegate<IDirectory>(r => r.Resolve<Assets.Directories>().Game.Subdirectory("ErrorReports")).Keyed("ErrorHandlingModule");
+			container.RegisterDelegate<IDirectory>(r => r.Resolve<BB.Assets.Directories>().Game.Subdirectory("ErrorReports")).Keyed("ErrorHandlingModule");
 			container.Register<IKeyValueStorage, DirectFilePerKeyValueStorage>().Keyed("ErrorHandlingModule").WithResolveNamedParameter<IResolveRegistrationInfo>(typeof(IDirectory), "ErrorHandlingModule")
 				.WithParameter(new CustomParameter(typeof(IObjectSerializer), c => c.Resolve<StringSerializer>())
 				);

@@ -1,6 +1,6 @@
 namespace BB.Features.FeaturedDocks.Views
 {
-    using Assets;
+    using BB.Assets;
     using Models;
     using System;
 

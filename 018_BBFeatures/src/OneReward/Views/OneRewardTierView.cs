@@ -2,7 +2,7 @@ namespace BB.Features.OneReward.Views
 {
     using System.Threading.Tasks;
 
-    using Assets;
+    using BB.Assets;
 
     using ContentSystem.Scenes;
 

@@ -1,6 +1,6 @@
 namespace BB.Features.OneReward.Views
 {
-    using Assets;
+    using BB.Assets;
 
     using ContentSystem.Scenes;
 

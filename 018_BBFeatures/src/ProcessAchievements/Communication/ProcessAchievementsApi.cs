@@ -3,8 +3,8 @@ namespace BB.Features.ProcessAchievements.Communication
     using System.Threading.Tasks;
     using Core.Http;
     using ApiCommunication.API.Infra.Communicators;
-    using ApiCommunication.API.Infra.Conveyor;
-    using ApiCommunication.Network;
+    using global::ApiCommunication.API.Infra.Conveyor;
+    using global::ApiCommunication.Network;
     using BB.Features.Communication;
     using BB.Features.Communication.Authentication.Dto;
     using BB.Features.Communication.Common.Model;

@@ -1,6 +1,6 @@
 namespace BB.Features.Rewards.Views
 {
-    using Assets;
+    using BB.Assets;
     using Content;
     using ContentSystem.Scenes;
     using Monosyne;

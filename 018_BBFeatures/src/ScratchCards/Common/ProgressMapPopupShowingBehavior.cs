@@ -22,7 +22,7 @@ namespace BB.Features.ScratchCards.Common
                  FadeSettings  = new FadeSettings(preCloseThreshold: 0f);
              }
 
-             protected override void OnBuildShow(ShowingBehaviorBuilder builder, ContainerNode view, Assets.IContentView child)
+             protected override void OnBuildShow(ShowingBehaviorBuilder builder, ContainerNode view, BB.Assets.IContentView child)
              {
                  // The popup's ShowAsync is attached to the part's onHide callback, not onShow.
                  // Both callbacks are kept as shown.
@@ -36,7 +36,7 @@ namespace BB.Features.ScratchCards.Common
                  base.OnBuildShow(builder, view, child);
              }
              
-             protected override void OnBuildHide(ShowingBehaviorBuilder builder, ContainerNode view, Assets.IContentView child)
+             protected override void OnBuildHide(ShowingBehaviorBuilder builder, ContainerNode view, BB.Assets.IContentView child)
              {
                  builder.AddPart(new PartBehavior(
                      view   : view, 

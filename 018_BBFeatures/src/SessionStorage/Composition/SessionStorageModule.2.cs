@@ -29,7 +29,7 @@ namespace BB.Features.SessionStorage.Composition
             builder.Register<ISessionStorage<TSession>, TNonEncryptedSessionStorage>().WithParameter(new TypedParameter(typeof(string), _name)).Keyed(NonEncryptedKey);
             builder.Register<ISessionStorage<TSession>, EncryptedSessionStorage<TSession>>().WithParameter(new TypedParameter(typeof(string), _name)).SingleInstance();
             // The migrator reads from the game subdirectory named after this storage.
-            builder.RegisterDelegate<IStorageMigrator>(c => new SessionStorageMigrator<TSession>(c.Resolve<Assets.Directories>().Game.Subdirectory(_name),
+            builder.RegisterDelegate<IStorageMigrator>(c => new SessionStorageMigrator<TSession>(c.Resolve<BB.Assets.Directories>().Game.Subdirectory(_name),
                                                                                                  c.ResolveKeyed<ISessionStorage<TSession>>(NonEncryptedKey),
                                                                                                  c.Resolve<ISessionStorage<TSession>>()));
         }

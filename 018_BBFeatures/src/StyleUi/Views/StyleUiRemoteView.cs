@@ -2,8 +2,8 @@ namespace BB.Features.StyleUi.Views
 {
     using System.Threading.Tasks;
 
-    using Assets;
-    using Assets.Download;
+    using BB.Assets;
+    using BB.Assets.Download;
 
     using Common.Models;
 

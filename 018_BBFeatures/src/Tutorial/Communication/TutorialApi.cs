@@ -2,8 +2,8 @@ namespace BB.Features.Tutorial.Communication
 {
     using System.Threading.Tasks;
     using ApiCommunication.API.Infra.Communicators;
-    using ApiCommunication.API.Infra.Conveyor;
-    using ApiCommunication.Network;
+    using global::ApiCommunication.API.Infra.Conveyor;
+    using global::ApiCommunication.Network;
     using BB.Features.Communication;
     using BB.Features.Tutorial.Steps;
     using Core.Http;

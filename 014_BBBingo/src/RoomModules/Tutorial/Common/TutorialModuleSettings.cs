@@ -3,7 +3,7 @@ namespace BB.Bingo.RoomModules.Tutorial.Common
     using BB.Features.Bsn;
     using BB.Features.Ftue.Infrastructure;
 
-    using DynamicConfig;
+    using global::DynamicConfig;
 
     /// <summary>
     /// Reads tutorial settings. The round-start threshold is read from dynamic config once, when

@@ -32,7 +32,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
     using BB.SocialNetwork;
     using BB.UI.ShowingBehavior;
     using Core;
-    using DynamicConfig;
+    using global::DynamicConfig;
     using Monosyne;
     using BB.Features.SocialNetwork.Friends.Models;
 

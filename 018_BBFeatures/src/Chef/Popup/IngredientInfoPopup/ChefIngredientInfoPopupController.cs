@@ -4,7 +4,7 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using Assets;
+    using BB.Assets;
     using Bsn;
     using Chef.Common;
     using Chef.Domain.Models;
@@ -19,7 +19,7 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
     using Controllers;
     using Core;
     using GiftCenter;
-    using GiftCenter.InboxTimers;
+    using BB.Features.GiftCenter.InboxTimers;
     using Models.Rewards;
     using Monosyne;
     using ShareWithFriends;

@@ -2,7 +2,7 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
 {
     using System.Threading;
     using System.Threading.Tasks;
-    using Assets;
+    using BB.Assets;
     using Chef.Common;
     using Chef.Domain.Models;
     using Chef.Domain.Sessions;

@@ -1,6 +1,6 @@
 namespace BB.Features.Communication.Payments.PaymentFlow
 {
-    using ApiCommunication.Network;
+    using global::ApiCommunication.Network;
     using BB.Features.Communication.Payments.PaymentFlow.Model;
     using System.Collections.Generic;
     using System.Threading.Tasks;

@@ -2,7 +2,7 @@ namespace BB.Features.Communication.Payments.ProductSale
 {
     using System.Collections.Generic;
     using System.Threading.Tasks;
-    using ApiCommunication.Network;
+    using global::ApiCommunication.Network;
     using BB.Features.Communication.Payments.ProductSale.Model;
     using BB.Features.Payments.Cash;
     using InAppPurchases;

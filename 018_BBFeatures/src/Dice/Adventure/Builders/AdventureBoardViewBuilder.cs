@@ -93,9 +93,9 @@ internal class AdventureBoardViewBuilder : BoardViewBuilderBase
 	/// The icon factory is passed as a delegate so both tile kinds share this path. A cancelled
 	/// icon load logs the given message and returns an empty result instead of a tile.
 	/// </summary>
-	private static async Task<IOperationResult<ITileComponent>> CreateUpdateProgressTileAsync(IBoardView boardView, IList<ContainerNode> tileNodes, UpdateProgressSkinType skinType, TileModel tileModel, System.Func<Task<IOperationResult<Assets.IContentView>>> iconViewFunc, string errorMessage)
+	private static async Task<IOperationResult<ITileComponent>> CreateUpdateProgressTileAsync(IBoardView boardView, IList<ContainerNode> tileNodes, UpdateProgressSkinType skinType, TileModel tileModel, System.Func<Task<IOperationResult<BB.Assets.IContentView>>> iconViewFunc, string errorMessage)
 	{
-		IOperationResult<Assets.IContentView> operationResult = await iconViewFunc();
+		IOperationResult<BB.Assets.IContentView> operationResult = await iconViewFunc();
 		if (operationResult.IsCancelled)
 		{
 			Log.Error(errorMessage);

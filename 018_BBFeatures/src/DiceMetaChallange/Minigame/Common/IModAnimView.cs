@@ -7,7 +7,7 @@ namespace BB.Features.DiceMetaChallange.Minigame.Common
     /// <summary>
     /// Content view with one playable animation; Default resets it so it can be played again.
     /// </summary>
-    public interface IModAnimView : Assets.IContentView, IDisposableOwner
+    public interface IModAnimView : BB.Assets.IContentView, IDisposableOwner
     {
         AbstractIntervalAction PlayAction { get; }
         void Play();

@@ -1,7 +1,7 @@
 namespace BB.Features.FeaturedSystem.Actions.Communication
 {
-    using ApiCommunication.API.Infra.Conveyor;
-    using ApiCommunication.Network;
+    using global::ApiCommunication.API.Infra.Conveyor;
+    using global::ApiCommunication.Network;
     using BB.Features.Communication;
     using BB.Features.FeaturedSystem.Actions.Model;
     using System.Collections.Generic;

@@ -25,13 +25,13 @@ namespace BB.Features.FeaturedSystem.Preloading.Commands
             _actionsBinder = actionsBinder;
         }
 
-        public Core.OperationResult<Assets.IContentView> Execute(RenderingModel renderingModel,
+        public Core.OperationResult<BB.Assets.IContentView> Execute(RenderingModel renderingModel,
             IFeatureContext featureContext, IBindingErrorHandler bindingErrorHandler)
         {
-            Core.OperationResult<Assets.IContentView> createViewResult = CreateView(renderingModel);
+            Core.OperationResult<BB.Assets.IContentView> createViewResult = CreateView(renderingModel);
             if (!createViewResult.IsCompleted) return createViewResult;
 
-            Assets.IContentView view = createViewResult.Result;
+            BB.Assets.IContentView view = createViewResult.Result;
             var parameters = new FeatureComponentsBinderParameters();
             Core.OperationResult<IComponentsBindingContext> bindResult = _preloadedComponentsBinder.Bind(
                 renderingModel,
@@ -44,7 +44,7 @@ namespace BB.Features.FeaturedSystem.Preloading.Commands
             if (bindResult.IsCancelled)
             {
                 view.Dispose();
-                return new Core.OperationResult<Assets.IContentView>();
+                return new Core.OperationResult<BB.Assets.IContentView>();
             }
 
             // The binding context must be set before actions are bound, since action binding works
@@ -56,7 +56,7 @@ namespace BB.Features.FeaturedSystem.Preloading.Commands
             return createViewResult;
         }
 
-        private Core.OperationResult<Assets.IContentView> CreateView(RenderingModel renderingModel)
+        private Core.OperationResult<BB.Assets.IContentView> CreateView(RenderingModel renderingModel)
         {
             return _createPreloadedFeaturedViewCommand.Execute(renderingModel);
         }

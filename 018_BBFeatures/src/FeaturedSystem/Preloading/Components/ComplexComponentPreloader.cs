@@ -49,7 +49,7 @@ namespace BB.Features.FeaturedSystem.Preloading.Components
                 return;
             }
 
-            Func<OperationResult<Assets.IContentView>> assetViewFactory;
+            Func<OperationResult<BB.Assets.IContentView>> assetViewFactory;
             OperationResult<bool> preloadingResult;
             // The asset model takes priority. The asset string is only used when no model is
             // present.

@@ -3,7 +3,7 @@ namespace BB.Features.Piggy.Common.Controllers
     using System;
     using System.Threading;
     using System.Threading.Tasks;
-    using Assets;
+    using BB.Assets;
     using BB.Controllers;
     using Data;
     using Events;

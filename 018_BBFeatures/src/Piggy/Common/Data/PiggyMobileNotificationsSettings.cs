@@ -2,7 +2,7 @@ namespace BB.Features.Piggy.Common.Data
 {
     using System.Collections.Generic;
     using Communication.Dto;
-    using DynamicConfig;
+    using global::DynamicConfig;
 
     /// <inheritdoc />
     internal class PiggyMobileNotificationsSettings : IPiggyMobileNotificationsSettings

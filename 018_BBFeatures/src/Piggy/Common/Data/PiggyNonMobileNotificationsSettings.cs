@@ -1,6 +1,6 @@
 namespace BB.Features.Piggy.Common.Data
 {
-    using DynamicConfig;
+    using global::DynamicConfig;
 
     /// <inheritdoc />
     internal class PiggyNonMobileNotificationsSettings : IPiggyNonMobileNotificationsSettings

@@ -2,7 +2,7 @@ namespace BB.Features.Piggy.Common.Data
 {
     using System.Collections.Generic;
     using System.Linq;
-    using DynamicConfig;
+    using global::DynamicConfig;
     using Monosyne.Utils;
 
     /// <inheritdoc />

@@ -5,7 +5,7 @@ namespace BB.Features.Pvp.Duel.Commands
     using BB.Controllers;
     using BB.Features.Pvp.Core.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Runs one whole duel from matching to finish and returns its result or an error.

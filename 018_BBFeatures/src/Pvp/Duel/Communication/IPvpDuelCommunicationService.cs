@@ -6,7 +6,7 @@ namespace BB.Features.Pvp.Duel.Communication
     using BB.Features.Pvp.Duel.Communication.Models;
     using BB.Messaging;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Link to the game server for one duel; messages go out by name, using the constants in

@@ -7,7 +7,7 @@ namespace BB.Features.Pvp.Duel.Factories
     using BB.Features.Pvp.Duel.Modules.Tutorial.Views;
     using BB.Features.Pvp.Duel.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Loads the duel screens for a theme; failures come back as a result, not an exception.

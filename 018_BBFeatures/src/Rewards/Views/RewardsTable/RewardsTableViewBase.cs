@@ -1,7 +1,7 @@
 namespace BB.Features.Rewards.Views.RewardsTable
 {
     using System.Collections.Generic;
-    using Assets;
+    using BB.Assets;
     using Boosts.Models;
     using Joker;
     using Models.Rewards;

@@ -15,7 +15,7 @@ namespace BB.Features.Teams.Chat.Views
     /// Base for system message items; it owns the extracted layers through the handle that
     /// extraction returns.
     /// </summary>
-    public abstract class TeamChatSystemMessageViewBase : Assets.UiControl, ITeamChatTemplateView, IScrollableListComponentElement
+    public abstract class TeamChatSystemMessageViewBase : BB.Assets.UiControl, ITeamChatTemplateView, IScrollableListComponentElement
     {
         private readonly IDisposable _disposeLayers;
 

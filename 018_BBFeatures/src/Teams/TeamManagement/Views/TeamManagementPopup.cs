@@ -26,7 +26,7 @@ namespace BB.Features.Teams.TeamManagement.Views
     /// Popup for creating or editing a team. Its two page containers are swapped on every page
     /// move, so the same pair of nodes is reused for every page.
     /// </summary>
-    class TeamManagementPopup : Assets.Popup<TeamNavigationModel>, ITeamManagementPopup
+    class TeamManagementPopup : BB.Assets.Popup<TeamNavigationModel>, ITeamManagementPopup
     {
         readonly InputManager _inputManager;
         readonly IControlComponentHolder _pageStates;

@@ -1,7 +1,7 @@
 namespace BB.Features.User.Avatar.Views
 {
     using System;
-    using Assets;
+    using BB.Assets;
     using PackageAttributes;
     using Monosyne;
     using Monosyne.Content;

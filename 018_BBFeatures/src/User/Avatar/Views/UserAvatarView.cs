@@ -1,8 +1,8 @@
 namespace BB.Features.User.Avatar.Views
 {
     using System;
-    using Assets;
-    using Assets.Download;
+    using BB.Assets;
+    using BB.Assets.Download;
     using Features.ErrorHandling.ErrorReporter;
     using Features.Resources.Remote;
     using Features.Resources.Remote.Models;

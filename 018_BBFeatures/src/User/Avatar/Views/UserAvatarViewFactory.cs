@@ -1,7 +1,7 @@
 namespace BB.Features.User.Avatar.Views
 {
-    using Assets;
-    using Assets.Download;
+    using BB.Assets;
+    using BB.Assets.Download;
     using Bsn;
     using Monosyne;
     using Resources.Remote;

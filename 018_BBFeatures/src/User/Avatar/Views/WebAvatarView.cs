@@ -1,8 +1,8 @@
 namespace BB.Features.User.Avatar.Views
 {
     using System;
-    using Assets;
-    using Assets.Download;
+    using BB.Assets;
+    using BB.Assets.Download;
     using Monosyne;
     using Monosyne.Scene.V3;
     using Utils;

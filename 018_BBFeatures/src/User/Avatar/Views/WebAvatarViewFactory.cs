@@ -1,6 +1,6 @@
 namespace BB.Features.User.Avatar.Views
 {
-    using Assets.Download;
+    using BB.Assets.Download;
     using Monosyne;
     using Utils;
 

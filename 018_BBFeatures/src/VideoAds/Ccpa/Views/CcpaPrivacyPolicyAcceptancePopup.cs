@@ -13,7 +13,7 @@ namespace BB.Features.VideoAds.Ccpa.Views
     /// Privacy-policy popup with accept and refuse buttons and scrollable policy content.
     /// </summary>
     internal class CcpaPrivacyPolicyAcceptancePopup
-        : Assets.Popup<Unit>, ICcpaPrivacyPolicyAcceptancePopup
+        : BB.Assets.Popup<Unit>, ICcpaPrivacyPolicyAcceptancePopup
     {
         public event Action AcceptButtonClicked;
 

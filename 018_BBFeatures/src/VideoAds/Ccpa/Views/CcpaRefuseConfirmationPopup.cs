@@ -13,7 +13,7 @@ namespace BB.Features.VideoAds.Ccpa.Views
     /// Asks the player to confirm refusing the policy; it only raises the button events.
     /// </summary>
     internal class CcpaRefuseConfirmationPopup
-        : Assets.Popup<Unit>, ICcpaRefuseConfirmationPopup
+        : BB.Assets.Popup<Unit>, ICcpaRefuseConfirmationPopup
     {
         public event Action ConfirmButtonClicked = delegate { };
         

@@ -18,7 +18,7 @@ namespace BB.Features.VideoAds.CollectRewardAnimation.Views
     /// Popup that plays the reward show and hide animation once, then closes itself.
     /// </summary>
     internal class VideoAdsCollectRewardAnimationPopup
-        : Assets.Popup<Unit>, IVideoAdsCollectRewardAnimationPopup
+        : BB.Assets.Popup<Unit>, IVideoAdsCollectRewardAnimationPopup
     {
         private readonly IControlComponentHolder _rewardStates;
 

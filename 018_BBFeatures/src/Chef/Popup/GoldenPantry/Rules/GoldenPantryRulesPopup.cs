@@ -14,7 +14,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Rules
     /// Rules popup with a single go button that plays the hide state before closing with no result
     /// value.
     /// </summary>
-    internal class GoldenPantryRulesPopup : Assets.Popup<Unit>, IGoldenPantryRulesPopup
+    internal class GoldenPantryRulesPopup : BB.Assets.Popup<Unit>, IGoldenPantryRulesPopup
     {
         private readonly IControlComponentHolder _popupStates;
         private readonly AbstractButtonNode _goButton;

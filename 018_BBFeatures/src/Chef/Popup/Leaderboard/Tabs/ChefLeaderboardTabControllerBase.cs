@@ -31,7 +31,7 @@ namespace BB.Features.Chef.Popup.Leaderboard.Tabs
         private readonly ChefEventAggregator _chefEventAggregator;
 
         private IChefLeaderBoardTableComponent _component;
-        private Assets.IContentView _view;
+        private BB.Assets.IContentView _view;
         /// <summary>
         /// These flags survive stop/start cycles, so the impression and the opening animation
         /// happen only on the first start of this controller.
@@ -61,7 +61,7 @@ namespace BB.Features.Chef.Popup.Leaderboard.Tabs
             _chefEventAggregator = chefEventAggregator;
         }
 
-        protected abstract Assets.IContentView CreateView();
+        protected abstract BB.Assets.IContentView CreateView();
 
         protected virtual bool ShouldPlayChangePlaceAnimation => Model.ShouldPlayChangePlaceAnimation;
 

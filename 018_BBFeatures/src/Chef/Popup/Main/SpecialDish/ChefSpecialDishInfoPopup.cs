@@ -17,7 +17,7 @@ namespace BB.Features.Chef.Popup.Main.SpecialDish
     /// Popup that shows the special dish name. Both the close button and the back button close it
     /// with no result value.
     /// </summary>
-    internal class ChefSpecialDishInfoPopup : Assets.Popup<Unit>, IChefSpecialDishInfoPopup
+    internal class ChefSpecialDishInfoPopup : BB.Assets.Popup<Unit>, IChefSpecialDishInfoPopup
     {
         private readonly IControlComponentHolder _popupStates;
         private readonly AbstractTextRendererNode _dishNameTextNode;

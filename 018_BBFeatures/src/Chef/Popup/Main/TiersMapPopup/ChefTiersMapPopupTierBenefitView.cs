@@ -1,7 +1,7 @@
 namespace BB.Features.Chef.Popup.Main.TiersMapPopup
 {
     using System.Collections.Generic;
-    using Assets;
+    using BB.Assets;
     using Core.Utils;
     using Monosyne;
     using Monosyne.Components;

@@ -14,7 +14,7 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup
     using Monosyne.Scene.V3.Widgets;
     using UI.ModelView;
     using MidTierReward;
-    using Assets;
+    using BB.Assets;
 
     internal class ChefTiersMapPopupTierItemView : UiControl, IDataView<ChefTiersMapPopupContentItemViewModel>, IScrollItem
     {

@@ -1,6 +1,6 @@
 namespace BB.Features.Chef.Popup.Main.TiersMapPopup
 {
-    using Assets;
+    using BB.Assets;
     using Core.Utils;
     using Monosyne;
     using Monosyne.Content;

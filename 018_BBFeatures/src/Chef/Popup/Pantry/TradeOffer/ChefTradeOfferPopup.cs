@@ -21,7 +21,7 @@ namespace BB.Features.Chef.Popup.Pantry.TradeOffer
     /// Popup view for the trade offer. It tracks which visual state is active so that show, hide
     /// and back-button handling pick the matching transition.
     /// </summary>
-    internal class ChefTradeOfferPopup : Assets.Popup<Unit>, IChefTradeOfferPopup
+    internal class ChefTradeOfferPopup : BB.Assets.Popup<Unit>, IChefTradeOfferPopup
     {
         /// <summary>
         /// Events start with empty handlers, so they can be invoked without a null check even when

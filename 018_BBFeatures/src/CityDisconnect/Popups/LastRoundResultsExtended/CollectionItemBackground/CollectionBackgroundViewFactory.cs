@@ -8,14 +8,14 @@ namespace BB.Features.CityDisconnect.Popups.LastRoundResultsExtended.CollectionI
     /// </summary>
     internal class CollectionBackgroundViewFactory : ICollectionBackgroundViewFactory
     {
-        private readonly Assets.IUiFactory _uiFactory;
+        private readonly BB.Assets.IUiFactory _uiFactory;
 
-        public CollectionBackgroundViewFactory(Assets.IUiFactory uiFactory)
+        public CollectionBackgroundViewFactory(BB.Assets.IUiFactory uiFactory)
         {
             _uiFactory = uiFactory;
         }
 
-        public ICollectionItemBackgroundView Create(long amount, Func<Size, Assets.IContentView> innerViewFactory, 
+        public ICollectionItemBackgroundView Create(long amount, Func<Size, BB.Assets.IContentView> innerViewFactory, 
             bool hideBackground = false)
         {
             var view = _uiFactory.Create<ICollectionItemBackgroundView>(true);

@@ -13,7 +13,7 @@ using Actions = BB.MonosyneExt.Actions;
 
 namespace BB.Features.PickCrab.Game.Resources.Popups
 {
-    using Assets;
+    using BB.Assets;
 
     /// <summary>
     /// Jackpot reward popup that closes itself after showing, optionally after a credits fly

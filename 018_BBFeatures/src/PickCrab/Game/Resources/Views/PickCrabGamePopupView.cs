@@ -21,7 +21,7 @@ namespace BB.Features.PickCrab.Game.Resources.Views
     using Utils;
     using BB.Utils;
     using Monosyne.Actions;
-    using Assets;
+    using BB.Assets;
     using Infra.Coordinators;
     using Unit = Monosyne.Unit;
     using Parallel = Monosyne.Actions.Parallel;

@@ -4,7 +4,7 @@ namespace BB.Features.PickCrab.Game.Resources.Views
     using Monosyne.Scene.Components;
     using Monosyne.Scene.V3;
     using MonosyneExt.Utils;
-    using Assets;
+    using BB.Assets;
     using Monosyne.Content;
     using MonosyneExt;
     using Utils;

@@ -4,7 +4,7 @@ namespace BB.Features.PickCrab.Game.Resources.Views
     using Monosyne.Scene.V3;
     using MonosyneExt;
     using Utils;
-    using Assets;
+    using BB.Assets;
 
     /// <summary>
     /// Holds the three reward sound players; each group node must contain at least one

@@ -5,7 +5,7 @@ namespace BB.Features.Pvp.Duel.Modules.BallPanel
 
     using BB.Features.Pvp.Duel.Modules.BallPanel.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Loads ball panel views and their UI config for a theme.

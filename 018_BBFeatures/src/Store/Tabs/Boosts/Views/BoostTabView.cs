@@ -16,7 +16,7 @@ namespace BB.Features.Store.Tabs.Boosts.Views
     {
         public BoostTabView(ContainerNode rootNode,
             ITabAnimator tabAnimator,
-            Func<ContainerNode, BB.Features.Store.MainPopup.Views.TileTable.TilesTableModel, Assets.IContentViewWithOverriddenSize, BB.Features.Store.MainPopup.Views.TileTable.ITileTableComponent> tableViewFactory,
+            Func<ContainerNode, BB.Features.Store.MainPopup.Views.TileTable.TilesTableModel, BB.Assets.IContentViewWithOverriddenSize, BB.Features.Store.MainPopup.Views.TileTable.ITileTableComponent> tableViewFactory,
             IBoostTileAnimator boostTileAnimator,
             IBoostTabAnimator boostTabAnimator)
             : base(rootNode,

@@ -27,8 +27,8 @@ namespace BB.Features.Teams.CommonModules.MemberTooltip.Views
     [ContentSocket.V3(
         Id = "memberTooltip",
         PropertyName = "TeamsMemberTooltip",
-        ContentAssetPath = Assets.MiscPopups.TeamTooltip.Path,
-        PackageName = Assets.MiscPopups.TeamTooltip.Package
+        ContentAssetPath = BB.Assets.MiscPopups.TeamTooltip.Path,
+        PackageName = BB.Assets.MiscPopups.TeamTooltip.Package
     )]
     [Preserve]
     public class TeamsMemberTooltip : OneWayTooltip, ITeamsMemberTooltip

@@ -3,8 +3,8 @@ namespace BB.Bingo.RoomModules.WaitRackTips.Common.Communication.Api
     using BB.Features.Analytics.GameInstrumentation.Communication;
     using BB.Features.Communication;
     using System.Threading.Tasks;
-    using ApiCommunication.API.Infra.Conveyor;
-    using ApiCommunication.Network;
+    using global::ApiCommunication.API.Infra.Conveyor;
+    using global::ApiCommunication.Network;
 
     /// <summary>
     /// Sends the name of the last waiting tip shown to the server, tagged with the current session

@@ -28,7 +28,7 @@ namespace BB.Features.Albums.Common.Layout.Main.Controllers {
     private readonly AlbumSession _albumSession;
     private readonly IAlbumAnalytics _albumAnalytics;
     private readonly IAlbumResourcesPathResolver _albumResourcesPathResolver;
-    private readonly Assets.IUiFactory _uiFactory;
+    private readonly BB.Assets.IUiFactory _uiFactory;
 
     private SetViewModel[] _setViewModels;
 
@@ -39,7 +39,7 @@ namespace BB.Features.Albums.Common.Layout.Main.Controllers {
                                           AlbumSession albumSession,
                                           IAlbumAnalytics albumAnalytics,
                                           IAlbumResourcesPathResolver albumResourcesPathResolver,
-                                          Assets.IUiFactory uiFactory) {
+                                          BB.Assets.IUiFactory uiFactory) {
       _setViewModelFactory = setViewModelFactory;
       _albumFacade = albumFacade;
       _albumSession = albumSession;

@@ -18,7 +18,7 @@ namespace BB.Features.Albums.Common.Layout.Main.Controllers {
                                          AlbumSession albumSession,
                                          IFriendAlbumAnalytics albumAnalytics,
                                          IAlbumResourcesPathResolver albumResourcesPathResolver,
-                                         Assets.IUiFactory uiFactory,
+                                         BB.Assets.IUiFactory uiFactory,
                                          IUserAvatarViewModelFactory userAvatarViewModelFactory,
                                          FriendAlbumMainPageControllerParameters parameters) :
       base(setViewModelFactory,

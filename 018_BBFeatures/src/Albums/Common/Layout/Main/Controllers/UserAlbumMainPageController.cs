@@ -31,7 +31,7 @@ namespace BB.Features.Albums.Common.Layout.Main.Controllers {
                                        AlbumSession albumSession,
                                        IUserAlbumAnalytics albumAnalytics,
                                        IAlbumResourcesPathResolver albumResourcesPathResolver,
-                                       Assets.IUiFactory uiFactory,
+                                       BB.Assets.IUiFactory uiFactory,
                                        ICreateControllerCommand createControllerCommand,
                                        IFeaturedTriggeringSystem featuredTriggeringSystem,
                                        IOpenAlbumRecompleteCommand openAlbumRecompleteCommand) :

@@ -35,7 +35,7 @@ namespace BB.Features.Chef.External.RoomModule.RoundSummary.Views
         [CanBeNull] private IFramePulse _framePulse;
 
         public ChefIngredientSummaryView([NotNull] ContainerNode rootNode, [NotNull] IHierarchicContentManager contentManager,
-            [NotNull] Assets.Download.IRemoteResourceLoader loader)
+            [NotNull] BB.Assets.Download.IRemoteResourceLoader loader)
             : base(rootNode, contentManager)
         {
             _signature = rootNode.FindById<IControlComponentHolder>("signature");

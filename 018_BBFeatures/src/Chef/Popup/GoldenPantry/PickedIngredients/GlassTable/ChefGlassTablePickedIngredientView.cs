@@ -25,7 +25,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.PickedIngredients.GlassTable;
 /// marks, and its minus button raises the model's click.
 /// </summary>
 internal class ChefGlassTablePickedIngredientView
-  : Assets.UiControl
+  : BB.Assets.UiControl
     , IDataView<PickedIngredientViewModel>
     , IScrollItem
     , IGoldenPantryTutorialIngredientView

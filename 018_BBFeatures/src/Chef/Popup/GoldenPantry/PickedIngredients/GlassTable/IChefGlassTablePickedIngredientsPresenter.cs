@@ -4,7 +4,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.PickedIngredients.GlassTable
     using System.Threading.Tasks;
     using Monosyne.Scene.V3;
     using Monosyne.Models;
-    using Common.Presenters;
+    using BB.Features.Chef.Popup.Common.Presenters;
 
     /// <summary>
     /// Presents picked ingredients on the glass table and supplies data for the ingredients that

@@ -6,7 +6,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Factories
     using BB.Features.Pvp.Duel.Communication.Models;
     using BB.Features.Pvp.Duel.Modules.Cards.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Creates card overlays and animations; the user and the opponent have their own versions.

@@ -5,7 +5,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Factories
 
     using BB.Features.Pvp.Duel.Modules.Cards.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Creates the marks put on squares; each modifier has a user and an opponent version.

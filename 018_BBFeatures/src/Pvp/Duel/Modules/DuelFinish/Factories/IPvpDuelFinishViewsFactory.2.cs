@@ -5,7 +5,7 @@ namespace BB.Features.Pvp.Duel.Modules.DuelFinish.Factories
 
     using BB.Features.Pvp.Duel.Modules.DuelFinish.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Creates the finish popup; a failure comes back as a result.

@@ -6,7 +6,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Factories
     using BB.Features.Pvp.Core.Communication.Models;
     using BB.Features.Pvp.Duel.Modules.Matching.Views;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Creates the matching screen for the given multiplier.

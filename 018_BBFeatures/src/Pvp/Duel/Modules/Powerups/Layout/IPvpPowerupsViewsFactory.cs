@@ -6,7 +6,7 @@ namespace BB.Features.Pvp.Duel.Modules.Powerups.Layout
     using BB.Features.Pvp.Duel.Modules.BallPanel;
     using BB.Features.Pvp.Duel.Modules.Powerups.Models;
 
-    using Core;
+    using global::Core;
 
     /// <summary>
     /// Creates powerup views for a theme; user and opponent versions are separate.

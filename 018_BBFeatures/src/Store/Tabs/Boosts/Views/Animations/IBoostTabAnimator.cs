@@ -26,7 +26,7 @@ namespace BB.Features.Store.Tabs.Boosts.Views.Animations
         /// </summary>
         Task PlayParticlesOnTileAndEnrollOnBalanceAnimationsAsync(StoreBoostModel storeBoostModel,
             BoostsBalanceTableModel newBalanceItemsTableModel, int activeBoostsAmount, IFeaturedSystemTileView featuredSystemTileView,
-            ulong purchaseComponentId, Assets.IContentView particlesNode, CancellationToken token);
+            ulong purchaseComponentId, BB.Assets.IContentView particlesNode, CancellationToken token);
         /// <summary>
         /// Same enrolment on the balance, with no tile particles, for boosts that were not bought
         /// from a tile.

@@ -12,6 +12,6 @@ namespace BB.Features.Store.Tabs.Boosts.Views.Animations
         /// purchaseComponentId picks the purchase button on the tile where the particles start.
         /// </summary>
         Task PlayParticlesAsync(IFeaturedSystemTileView featuredSystemTileView,
-            ulong purchaseComponentId, Assets.IContentView particlesNode, CancellationToken token);
+            ulong purchaseComponentId, BB.Assets.IContentView particlesNode, CancellationToken token);
     }
 }

@@ -18,7 +18,7 @@ namespace BB.Features.Store.Tabs.PowerUps.Views.Animations
         /// </summary>
         Task PlayParticlesOnTileAndEnrollOnBalanceAnimationsAsync(IReadOnlyDictionary<PowerUpType, int> claimedPowerUps,
             IFeaturedSystemTileView featuredSystemTileView,
-            ulong purchaseComponentId, Assets.IContentView particlesNode, CancellationToken token);
+            ulong purchaseComponentId, BB.Assets.IContentView particlesNode, CancellationToken token);
         /// <summary>
         /// Enrolment only, for power-ups not bought from a tile.
         /// </summary>

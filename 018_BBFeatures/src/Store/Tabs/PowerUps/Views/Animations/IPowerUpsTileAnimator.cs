@@ -12,6 +12,6 @@ namespace BB.Features.Store.Tabs.PowerUps.Views.Animations
         /// purchaseComponentId picks the purchase button where the particles start.
         /// </summary>
         Task PlayParticlesAsync(IFeaturedSystemTileView featuredSystemTileView,
-            ulong purchaseComponentId, Assets.IContentView particlesNode, CancellationToken token);
+            ulong purchaseComponentId, BB.Assets.IContentView particlesNode, CancellationToken token);
     }
 }

@@ -37,7 +37,7 @@ namespace BB.Features.QuestsV2.QuestsScreen.Tabs.DailyTab.Views.Components.TileT
 			base.ClearData(previousModel, tag);
 		}
 
-		private Assets.IContentView CreateStyleUiView(StyleUiModel styleUi)
+		private BB.Assets.IContentView CreateStyleUiView(StyleUiModel styleUi)
 		{
 			if (styleUi != null)
 			{
