@@ -6,10 +6,6 @@ using Environment = Monosyne.Environment;
 
 namespace BB.Utils
 {
-    public interface IDelayService
-    {
-        Task WaitSafeAsync(float milliseconds, CancellationToken cancellationToken);
-    }
 
     public class DelayService : IDelayService
     {

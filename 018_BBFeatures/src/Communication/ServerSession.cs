@@ -8,10 +8,6 @@ using BB.MonosyneExt;
 
 namespace BB.Features.Communication
 {
-  internal interface IServerSessionFactory
-  {
-    ServerSession Create(AuthenticationResponse response);
-  }
 
   internal class ServerSessionFactory : IServerSessionFactory
   {

@@ -13,10 +13,6 @@ using EventStream;
 
 namespace BB.Features.Payments
 {
-    public interface IShowPurchaseCompleteCommand
-    {
-        Task<IOperationResult> ExecuteAsync(RewardModel[] rewards, IViewContext viewContext, CancellationToken token);
-    }
     
     public class ShowPurchaseCompleteCommand : IShowPurchaseCompleteCommand
     {

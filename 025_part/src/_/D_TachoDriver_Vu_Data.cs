@@ -254,9 +254,6 @@ namespace 돛
 	{
 	}
 
-	internal class SensorSerialNumber : 돎.ExtendedSerialNumber
-	{
-	}
 }
 
 namespace 돎

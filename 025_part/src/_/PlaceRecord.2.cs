@@ -3,7 +3,7 @@ using lornerex.NorvaBex.Tools;
 
 namespace 덷
 {
-  class PlaceRecord
+  class PlaceRecordGen1
   {
     [bbTreezNode("EntryTime", true, " = ", null)]
     public global::돛.뎬 EntryTime = new global::돛.뎬();

@@ -9,7 +9,7 @@ namespace 덷
     public 뎯 FullCardNumber;
 
     [bbTreezNode("PlaceRecord", false, " = ", null)]
-    public PlaceRecord Place;
+    public PlaceRecordGen1 Place;
 
     public override string ToString()
     {
@@ -27,7 +27,7 @@ namespace 덷
     public VuPlaceDailyWorkPeriodRecord()
     {
       FullCardNumber = new 뎯();
-      Place = new PlaceRecord();
+      Place = new PlaceRecordGen1();
     }
   }
 }

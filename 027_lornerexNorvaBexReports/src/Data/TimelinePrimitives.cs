@@ -10,14 +10,6 @@ namespace lornerex.NorvaBex.Reports.Data
         public TimeSpan Length => To > From ? To - From : TimeSpan.Zero;
     }
 
-    public enum WorkActivity
-    {
-        Availability,
-        OtherWork,
-        Driving,
-        Break,
-        Rest,
-    }
 
     /// <summary>Činnosť v časovom intervale.</summary>
     public readonly record struct ActivityInterval(

@@ -3,14 +3,6 @@ using System.Collections.Generic;
 namespace BB.Features.Bsn.RoomFriendInviteBlocking
 {
     
-    /// <summary>
-    /// Keeps per-user cooldown expiry times for room friend requests.
-    /// </summary>
-    public interface IInviteBlockingRoomRepository
-    {
-        void SetCooldown(string userId, System.DateTime time);
-        bool TryGetCooldown(string userId, out System.DateTime time);
-    }
 
     public class InviteBlockingRoomRepository : IInviteBlockingRoomRepository
     {

@@ -4,12 +4,6 @@ using BB.Features.Communication;
 
 namespace BB.Features.City.LockStrategies
 {
-    public interface ICityLockChecker
-    {
-        bool LockedByStars(int cityId);
-        bool LockedByLevel(int cityId);
-        bool LockedByLevel(ICityFacade cityFacade);
-    }
     
     /// <summary>
     /// Decides city locks from the session's city tickets and the city's level unlock.

@@ -10,10 +10,6 @@ using Monosyne;
 
 namespace BB.Features.LoginRewards.Common
 {
-    internal interface IHandleLoginRewardsCommand
-    {
-        Task ExecuteAsync(ControllerBase controller);
-    }
 
     /// <summary>
     /// Shows the login reward popup while the game holds the modal BlockFeaturedSystem state.

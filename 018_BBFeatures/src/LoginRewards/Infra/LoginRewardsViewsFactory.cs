@@ -9,14 +9,6 @@ using Core;
 
 namespace BB.Features.LoginRewards.Infra
 {
-    internal interface ILoginRewardsViewsFactory
-    {
-        Task<OperationResult<ILoginRewardsView>> CreateLoginRewardsViewAsync(CancellationToken token);
-        Task<OperationResult<IReadOnlyList<ILoginRewardFlyView>>> CreateCreditsAsync(int creditsCount, CancellationToken token);
-        Task<OperationResult<IReadOnlyList<ILoginRewardFlyView>>> CreatePowerupsAsync(int powerupCount, CancellationToken token);
-        Task<OperationResult<ILoginRewardsWidgetStarsView>> CreateCreditStarsAsync(CancellationToken token);
-        Task<OperationResult<ILoginRewardsWidgetStarsView>> CreatePowerupStarsAsync(CancellationToken token);
-    }
 
     /// <summary>
     /// Loads login reward views through the resource command, using default download settings

@@ -18,19 +18,6 @@ using Core;
 
 namespace BB.Features.MapMilestones.Views
 {
-    internal interface IMapMilestoneViewsFactory
-    {
-        Task<OperationResult<IMapMilestonePopup>> CreatePopupAsync(MapMilestoneProgressInfo info, CancellationToken token);
-        Task<OperationResult<IMapMilestoneLockedPopup>> CreateLockedPopupAsync(MapMilestoneProgressInfo info, CancellationToken token);
-        IMapMilestoneGrandPrizeLineView CreateGrandPrizeLineView();
-        IMapMilestoneRewardView CreateRewardView(RewardModel reward);
-        IMapMilestoneGrandRewardView CreateGrandRewardView(RewardModel reward);
-        IMapMilestoneGroupedRewardsObjectiveTooltip CreateGroupedRewardsObjectiveTooltip();
-        IMapMilestoneDailyBonusPanelView CreateDailyBonusPanelView();
-        IMapMilestoneObjectiveView CreateObjectiveView(MapMilestoneObjectiveViewModel objectiveViewModel);
-        IMapMilestoneProgressSeparatorView CreateProgressSeparatorView();
-        IMapMilestoneObjectiveFlyRewardView CreateObjectiveFlyRewardView(RewardModel rewardModel);
-    }
 
     /// <summary>
     /// Builds every milestone view from prefab paths given by the path resolver; each synchronous

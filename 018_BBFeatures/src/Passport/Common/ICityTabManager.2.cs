@@ -14,13 +14,4 @@ namespace BB.Features.Passport.Common
         Slots = 4,
     }
 
-    public interface ICityTabManager
-    {
-        /// <summary>
-        /// True when the city belongs to the expected tab.
-        /// </summary>
-        bool CheckIfSuitable(CityModel cityModel, CityTab expectedCityTab);
-
-        CityTab GetCityTabFrom(CityModel cityModel);
-    }
 }

@@ -5,10 +5,6 @@ using BB.Features.Views.Components;
 
 namespace BB.Features.PickPack.Views
 {
-    internal interface IPickPackTimerCountdownComponent : ITimerCountdownComponent
-    {
-        void Hide(bool withAnimation);
-    }
     
     internal class PickPackTimerCountdownComponent : TimerCountdownComponent, IPickPackTimerCountdownComponent
     {

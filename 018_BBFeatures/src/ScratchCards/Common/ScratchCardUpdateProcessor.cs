@@ -21,11 +21,6 @@ namespace BB.Features.ScratchCards.Common
         void Give(RewardModel reward);
     }
 
-    public interface IScratchCardsDataUpdater
-    {
-        void UpdateAvailableCardType(ScratchCardsCardType cardType);
-        void UpdateBalance(int                  value);
-    }
     
     /// <summary>
     /// Keeps the card balance and available card type in one place. It also mirrors card-type

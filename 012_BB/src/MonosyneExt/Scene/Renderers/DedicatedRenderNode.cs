@@ -8,16 +8,11 @@ using Monosyne.Scene.V3.Widgets;
 
 namespace BB.MonosyneExt.Scene.Renderers
 {
-    public interface IWidgetsExclusion : IDedicatedRenderExclusion
-    {
-        IReadOnlyList<WidgetNode> Widgets { get; }
-    }
 
     public class DedicatedRenderNode : ContainerNode
     {
         private readonly DedicatedEventsFilter _filter;
         private readonly List<IDedicatedRenderExclusion> _exclusions;
-
 
         public DedicatedRenderNode(Game game) : base(game)
         {

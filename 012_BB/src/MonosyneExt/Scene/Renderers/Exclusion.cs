@@ -4,15 +4,6 @@ using Monosyne.Scene.V3.Widgets;
 
 namespace BB.MonosyneExt.Scene.Renderers
 {
-    /// <summary>
-    /// An exclusion names a node drawn above the dedicated layer and says whether it still takes
-    /// clicks.
-    /// </summary>
-    public interface IDedicatedRenderExclusion
-    {
-        AbstractNode Node { get; }
-        bool IsClickable { get; }
-    }
 
     public class WidgetExclusion : IWidgetsExclusion
     {

@@ -9,21 +9,6 @@ using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.GoldenPantry
 {
-    /// <summary>
-    /// Интерфейс страницы Chef:<список/таблица ингредиентов/готовый рецепт> для конечного рецепта.
-    /// </summary>
-    interface IChefGoldenPantryPage : IChefPage
-    {
-        /// <summary>
-        /// Container handed to the lazy menu controller; every other child controller is attached
-        /// to the page content instead.
-        /// </summary>
-        ContainerNode LazyMenuContainer { get; }
-
-        System.Threading.Tasks.Task WaitForPageShowedAsync();
-
-        System.Threading.Tasks.Task WaitForDoorsOpenedAsync();
-    }
 
     class ChefGoldenPantryPage : ChefPageBase, IChefGoldenPantryPage
     {

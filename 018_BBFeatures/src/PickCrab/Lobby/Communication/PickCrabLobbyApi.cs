@@ -11,17 +11,6 @@ using Core.Infra.ProcessingAbortion;
 
 namespace BB.Features.PickCrab.Lobby.Communication
 {
-    internal interface IPickCrabLobbyApi
-    {
-        /// <summary>
-        /// Asks the server to open the lobby for the given game id.
-        /// </summary>
-        Task<PickCrabOpenLobbyResponse> OpenAsync(int pickCrabId);
-        /// <summary>
-        /// Asks the server to close the game for the given game id.
-        /// </summary>
-        Task<PickCrabCloseGameResponse> CloseAsync(int pickCrabId);
-    }
     
     internal class PickCrabLobbyApi : IPickCrabLobbyApi
     {

@@ -15,11 +15,6 @@ using Core;
 
 namespace BB.Features.PickCrab.Lobby.Communication
 {
-    internal interface IPickCrabLobbyCommunicationService
-    {
-        Task<IOperationResult<SaveUpDataModel<PickCrabOpenLobbyModel>>> OpenLobbyAsync(int pickCrabId, IViewContext viewContext, CancellationToken token = default);
-        Task<IOperationResult<SaveUpDataModel<FeatureModel[]>>> CloseGameAsync(int pickCrabId, CancellationToken token = default);
-    }
     
     internal class PickCrabLobbyCommunicationService: SaveUpCommunicationServiceBase, IPickCrabLobbyCommunicationService
     {

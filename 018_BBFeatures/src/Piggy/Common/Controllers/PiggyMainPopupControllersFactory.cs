@@ -10,18 +10,6 @@ using Monosyne;
 
 namespace BB.Features.Piggy.Common.Controllers
 {
-    internal interface IPiggyMainPopupControllersFactory
-    {
-        /// <summary>
-        /// Each method returns an empty, non-completed result when creation did not complete.
-        /// Callers only check IsCancelled or IsCompleted.
-        /// </summary>
-        Task<OperationResult<ControllerBase>> CreateInfoPagesControllerAsync(ControllerBase parent, IPiggyMainPopupPagesControl pagesControl);
-
-        Task<OperationResult<ControllerBase>> CreateBreakButtonControllerAsync(ControllerBase parent, IPiggyMainPopup popup);
-
-        Task<OperationResult<ControllerWithResultBase<Unit>>> CreateBreakControllerAsync(ControllerBase parent, PiggyBreakPopupController.PiggyBreakPopupParams parameters, IViewContext viewContext);
-    }
     
     internal class PiggyMainPopupControllersFactory : IPiggyMainPopupControllersFactory
     {

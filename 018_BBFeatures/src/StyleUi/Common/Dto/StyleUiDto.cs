@@ -2,16 +2,6 @@ using Newtonsoft.Json;
 
 namespace BB.Features.StyleUi.Common.Dto
 {
-	/// <summary>
-	/// Sent by the server as the numeric value; the validator checks it against NoErrors and
-	/// MinorErrors.
-	/// </summary>
-	public enum StyleConfigConstructionStatus
-	{
-		NoErrors = 0,
-		MinorErrors = 1,
-		CriticalErrors = 2
-	}
 	
     ///<summary>
     /// This is a root dto structure of StyleUi.

@@ -34,24 +34,6 @@ using TableNode = Monosyne.Scene.V3.Widgets.TableNode;
 
 namespace BB.Features.Teams.TeamInfo.Views
 {
-    /// <summary>
-    /// Contract between the team info popup and its controller: the view raises button and member
-    /// events, and the controller pushes team data and the member list into it.
-    /// </summary>
-    internal interface ITeamInfoView : IContentViewWithResult<TeamNavigationModel>
-    {
-        ContainerNode ContentPlaceholder { get; }
-        event Action OnLeaveClicked;
-        event Action OnJoinClicked;
-        event Action OnAskToJoinClicked;
-        event Action OnEditClicked;
-        event Action OnCancelClicked;
-        event Action<ITeamMemberTemplateView, TeamMemberModel> OnMemberClicked;
-        void SetupView(TeamInfoModel info);
-        void SetupFriends(TeamMemberModel[] users);
-        Task ScrollToAsync(IScrollableListComponentElement template, CancellationToken token);
-        TeamMemberTooltipTemplatePosition GetTemplatePosition(IScrollableListComponentElement template);
-    }
 
     /// <summary>
     /// Popup showing one team's details and member list. Scene nodes are looked up by id in the
@@ -376,7 +358,6 @@ namespace BB.Features.Teams.TeamInfo.Views
             _infoButton.Clicked += () => Clicked(this, _model);
             avatarPlaceholder.AddChild(_userAvatarView);
         }
-
 
         public event Action<TeamMemberTemplateView, TeamMemberModel> Clicked = (a,b) => {};
 

@@ -6,7 +6,7 @@ namespace BB.Features.VideoAds.Ccpa.Common
     /// Only this assembly can raise the event, because the invoke method is internal; subscribers
     /// outside the assembly can only listen.
     /// </summary>
-    public class CcpaEventAggregator
+    public partial class CcpaEventAggregator
     {
         public event Action PrivacyPolicyAcceptedChanged;
         

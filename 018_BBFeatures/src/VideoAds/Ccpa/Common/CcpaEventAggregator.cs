@@ -5,7 +5,7 @@ namespace BB.Features.VideoAds.Ccpa.Common
     /// <summary>
     /// Shared per authenticated scope so UI and settings see the same events.
     /// </summary>
-    public class CcpaEventAggregator
+    public partial class CcpaEventAggregator
     {
         /// <summary>
         /// Bool parameter is a value of ccpa acceptance

@@ -7,7 +7,7 @@ namespace BB.Bingo.RoomBasis.Bingo90.Card.Views
     /// <summary>
     /// A 90-ball cell view; its events carry no cell, unlike those of IBingo90CardCell.
     /// </summary>
-    internal interface IBingo90CardCellView : ICardCellView
+    internal partial interface IBingo90CardCellView : ICardCellView
     {
         event System.Action<Bingo90CellBackgroundStyle> CellBackgroundChanged;
         event System.Action<Color> ChangeCellTextToBingoRequested;

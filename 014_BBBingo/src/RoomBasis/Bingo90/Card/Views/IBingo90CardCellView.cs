@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomBasis.Bingo90.Card.Views
 	/// <summary>
 	/// Adds only disposable ownership to the shared card cell contract.
 	/// </summary>
-	internal interface IBingo90CardCellView : ICardCellView, IDisposableOwner
+	internal partial interface IBingo90CardCellView : ICardCellView, IDisposableOwner
 	{
 	}
 

@@ -40,13 +40,4 @@ namespace BB.Bingo.RoomBasis.PowerUps.RoundBadge.Views
         }
     }
 
-    /// <summary>
-    /// Lets a factory add optional parts to a badge after construction.
-    /// </summary>
-    internal interface IPowerUpBadgeComponentSetup
-    {
-        void SetupRegularCooldownComponent();
-        void SetupZeroCooldownComponent();
-        void SetupAutoReleaseComponent();
-    }
 }

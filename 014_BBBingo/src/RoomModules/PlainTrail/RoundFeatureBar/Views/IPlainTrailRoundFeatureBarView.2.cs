@@ -9,11 +9,8 @@ namespace BB.Bingo.RoomModules.PlainTrail.RoundFeatureBar.Views
     /// <summary>
     /// Round feature bar. Flying items land at FlyingItemFlyEndWordPosition.
     /// </summary>
-    internal interface IPlainTrailRoundFeatureBarView : IContentView, IDisposableOwner
+    internal partial interface IPlainTrailRoundFeatureBarView : IContentView, IDisposableOwner
     {
-        Vector2D FlyingItemFlyEndWordPosition { get; }
-
         void SetMode(int modeIndex);
-        void SetBingoCount(int bingosCount);
     }
 }

@@ -4,7 +4,7 @@ using Monosyne;
 
 namespace BB.Bingo.RoomModules.PlainTrail.RoundFeatureBar.Views
 {
-    internal interface IPlainTrailRoundFeatureBarView : IRankTopPlaceView
+    internal partial interface IPlainTrailRoundFeatureBarView : IRankTopPlaceView
     {
         /// <summary>
         /// World-space target where flying bingo items land.

@@ -6,7 +6,7 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame.Views
     /// <summary>
     /// Представление внутреннего слоя мини-игры секретного ключа
     /// </summary>
-    public interface ISecretKeyMiniGameInternalView : IContentView, IDisposable
+    internal partial interface ISecretKeyMiniGameInternalView : IContentView, IDisposable
     {
         /// <summary>
         /// Запускает анимацию, показывая внутренний слой

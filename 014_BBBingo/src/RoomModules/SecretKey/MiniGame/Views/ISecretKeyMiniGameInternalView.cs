@@ -3,7 +3,7 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame.Views
     /// <summary>
     /// Marker type for the optional inner view shown on the summary screen.
     /// </summary>
-    interface ISecretKeyMiniGameInternalView : ISecretKeyMiniGameViewBase
+    partial interface ISecretKeyMiniGameInternalView : ISecretKeyMiniGameViewBase
     {
 
     }

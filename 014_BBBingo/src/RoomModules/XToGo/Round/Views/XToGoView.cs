@@ -25,11 +25,14 @@ namespace BB.Bingo.RoomModules.XToGo.Round.Views
         /// </summary>
         private readonly Dictionary<int, TimeSpan>  _canChangeStateDic = new Dictionary<int, TimeSpan>(7);
 
+        protected readonly IControlComponentHolder ViewStates;
+
         public XToGoView(ContainerNode              rootNode,
                          Monosyne.Content.IHierarchicContentManager  contentManager,
                          IXToGoInfoProvider         xToGoInfoProvider)
             : base(rootNode, contentManager)
         {
+            ViewStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("xtg");
             _xToGoInfoProvider = xToGoInfoProvider;
         }
 

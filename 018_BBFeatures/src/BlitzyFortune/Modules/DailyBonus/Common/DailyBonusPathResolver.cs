@@ -2,12 +2,6 @@ using BB.Features.BlitzyFortune.Common;
 
 namespace BB.Features.BlitzyFortune.Modules.DailyBonus.Common
 {
-    internal interface IDailyBonusPathResolver
-    {
-        string GetPopupPath();
-        string GetFlyItemViewPath();
-        string GetConfigPath();
-    }
     
     /// <summary>
     /// Every path sits under one folder per skin, so a skin must supply the popup, the fly item and

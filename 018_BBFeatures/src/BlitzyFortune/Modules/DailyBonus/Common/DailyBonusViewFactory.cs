@@ -5,12 +5,6 @@ using BB.Features.ResourceConfig;
 
 namespace BB.Features.BlitzyFortune.Modules.DailyBonus.Common
 {
-    internal interface IDailyBonusViewFactory
-    {
-        IDailyBonusView CreateDailyBonusView();
-        DailyBonusViewConfig CreateDailyBonusViewConfig();
-        IFlyItemView[] CreateFlyItemsViews<TView>(FlyItemViewConfig[] flyItemsConfigs) where TView : IFlyItemView;
-    }
     
     /// <summary>
     /// Builds the popup, its config and the fly item views from the current skin's asset paths.

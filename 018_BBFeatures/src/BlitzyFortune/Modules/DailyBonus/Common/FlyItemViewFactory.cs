@@ -3,10 +3,6 @@ using BB.Features.BlitzyFortune.Modules.DailyBonus.Views.FlyItemView;
 
 namespace BB.Features.BlitzyFortune.Modules.DailyBonus.Common
 {
-    internal interface IFlyItemViewFactory
-    {
-        TView Create<TView>(string path, FlyItemViewConfig flyItemViewConfig) where TView : IFlyItemView;
-    }
     
     internal class FlyItemViewFactory : IFlyItemViewFactory
     {

@@ -100,18 +100,6 @@ namespace BB.Features.FeaturedSystem.Modules.StyledUi.Views
 
 namespace BB.Features.FeaturedSystem.Modules.MultiReward.Views
 {
-    public interface IMultiRewardViewPresenter
-    {
-        /// <summary>
-        /// Same pattern as the styled UI presenter: an async present for live models and a
-        /// synchronous Setup for preloaded ones.
-        /// </summary>
-        Task PresentRewardAsync(AbstractNode rewardNode,
-                                MultiRewardViewComponent rewardViewComponent,
-                                System.Threading.CancellationToken token);
-
-        void Setup(AbstractNode rootNode, Preloading.PreloadMultiRewardViewComponentModel preloadComponentModel);
-    }
 }
 
 namespace BB.Features.FeaturedSystem.Modules.RewardView.Views

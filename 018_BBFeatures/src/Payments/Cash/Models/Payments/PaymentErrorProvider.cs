@@ -4,10 +4,6 @@ using InAppPurchases;
 
 namespace BB.Features.Payments.Cash.Models.Payments
 {
-    interface IPaymentErrorProvider
-    {
-        PaymentErrorModel GetErrorFrom(IPayment<PaymentExtra> failedPayment, PurchaseModel purchaseModel);
-    }
 
     class PaymentErrorProvider : IPaymentErrorProvider
     {

@@ -3,10 +3,6 @@ using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash.Models.Payments
 {
-    interface IPaymentModelProvider
-    {
-        PaymentModel GetModelFrom(IPayment<PaymentExtra> sdkPayment);
-    }
 
     class PaymentModelProvider : IPaymentModelProvider
     {

@@ -4,10 +4,6 @@ using XLog;
 
 namespace BB.Features.Payments.Cash.Subscriptions.Communication
 {
-    interface ISubscriptionProductInfoConverter
-    {
-        IReadOnlyList<SubscriptionProductInfo> Convert(IEnumerable<SubscriptionProductInfoDto> dtos);
-    }
 
     class SubscriptionProductInfoConverter : ISubscriptionProductInfoConverter
     {

@@ -7,11 +7,6 @@ namespace BB.Features.PickCrab.Lobby.Resources.Components
     using BB.MonosyneExt.Actions;
     using Monosyne.Utils;
 
-    internal interface IPickCrabLobbyBalanceComponent
-    {
-        void SetBalance(int value);
-        AbstractAction GetUpdateBalanceAction(int prevValue, int currentValue, int durationMs);
-    }
 
     internal class PickCrabLobbyBalanceComponent : IPickCrabLobbyBalanceComponent
     {

@@ -7,14 +7,6 @@ using Monosyne.Scene.V3.Widgets;
 
 namespace BB.Features.PickCrab.Lobby.Resources.Components
 {
-    internal interface IPickCrabLobbyCastleComponent
-    {
-        event Action Clicked;
-        int Index { get; }
-        IRewardsComponent RewardsComponent { get; }
-        ITooltipComponent NotEnoughPointsTooltipComponent { get; }
-        void SetPrice(int price);
-    }
     
     internal class PickCrabLobbyCastleComponent : IPickCrabLobbyCastleComponent
     {

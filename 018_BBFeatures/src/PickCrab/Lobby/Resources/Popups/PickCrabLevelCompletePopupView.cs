@@ -8,15 +8,6 @@ using Monosyne.Scene.V3;
 
 namespace BB.Features.PickCrab.Lobby.Resources.Popups
 {
-    internal interface IPickCrabLevelCompletePopupView : ISaveUpAnimPopupView
-    {
-        /// <summary>
-        /// Number of idle placeholders found in the layout; callers size the idle view list from
-        /// this.
-        /// </summary>
-        int IdleCrabViewsCount { get; }
-        void SetCrabViews(IContentView crabView, IReadOnlyList<IContentView> idleCrabViews);
-    }
     
     internal class PickCrabLevelCompletePopupView : SaveUpAnimPopupView, IPickCrabLevelCompletePopupView
     {

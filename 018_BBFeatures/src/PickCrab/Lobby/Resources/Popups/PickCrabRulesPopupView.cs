@@ -10,14 +10,6 @@ using Monosyne.Scene.V3;
 
 namespace BB.Features.PickCrab.Lobby.Resources.Popups
 {
-    internal interface IPickCrabRulesPopupView : IContentViewWithResult<Unit>, ICancallable
-    {
-        /// <summary>
-        /// Number of crab placeholders in the layout; callers build this many views.
-        /// </summary>
-        int CrabsCount { get; }
-        void SetupCrabs(IReadOnlyList<IContentView> crabView);
-    }
 
     internal class PickCrabRulesPopupView : PopupViewBase<Unit>, IPickCrabRulesPopupView
     {

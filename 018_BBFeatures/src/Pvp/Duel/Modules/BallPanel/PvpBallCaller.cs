@@ -12,16 +12,6 @@ using BB.Utils;
 using XLog;
 
 namespace BB.Features.Pvp.Duel.Modules.BallPanel {
-    internal interface IPvpBallsQueueStatusProvider {
-        bool IsBallPushed(int ballNumber);
-        bool IsEmpty();
-    }
-
-    internal interface IPvpBallCaller {
-        void Setup(int ballCallInterval);
-        void Start();
-        void Stop();
-    }
 
     /// <summary>
     /// Schedules server balls on the duel timer: each ball gets a push time, is pushed once that

@@ -9,13 +9,6 @@ using BB.Utils;
 using Core;
 
 namespace BB.Features.Pvp.Duel.Modules.BallPanel {
-    internal interface IPvpBallPanelViewsFactory {
-        Task<IOperationResult<IPvpBallView>> CreateBallViewAsync(string themeName, int ballNumber,
-            CancellationToken token);
-
-        Task<IOperationResult<IPvpBallPanelView>> CreateBallPanelViewAsync(string themeName, CancellationToken token);
-        Task<PvpBallPanelUiConfig> LoadConfigAsync(string themeName, CancellationToken token);
-    }
 
     internal class PvpBallPanelViewsFactory : IPvpBallPanelViewsFactory {
         private readonly ICreateResourceCommand _createResourceCommand;

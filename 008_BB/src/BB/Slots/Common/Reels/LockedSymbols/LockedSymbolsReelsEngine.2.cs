@@ -29,12 +29,6 @@ namespace BB.Slots.Common.Reels.LockedSymbols
         }
     }
 
-    internal interface ILockedSymbolsUnit : IApparatusUnit
-    {
-        void PinSymbol(int reel, int row);
-
-        void UnpinSymbol(int reel, int row);
-    }
 
     internal class LockedSymbolsUnit : ApparatusUnitBase, ILockedSymbolsUnit
     {

@@ -8,13 +8,11 @@ namespace BB.Features.Albums.BlitzysTale.Layout.Set.Views
     /// <summary>
     /// Set page with tabs and a countdown. TabClicked carries an int argument.
     /// </summary>
-    public interface IBlitzysTaleSetPageView : IAlbumSetPageView, ICountdownView
+    internal partial interface IBlitzysTaleSetPageView : IAlbumSetPageView, ICountdownView
     {
         event Action<int> TabClicked;
 
         void AnimateBackground();
-
-        void SetProgressAnimation(SetViewModel viewModel);
 
         /// <summary>
         /// The flag sets or clears the completed mark on the tab of this set.

@@ -6,7 +6,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout.Set.Views
     /// <summary>
     /// Adds the progress and just-completed animations to the common set page view.
     /// </summary>
-    internal interface IBlitzysTaleSetPageView : IAlbumSetPageView
+    internal partial interface IBlitzysTaleSetPageView : IAlbumSetPageView
     {
         void SetProgressAnimation(SetViewModel viewModel);
         void ShowJustCompletedAnimation(SetViewModel viewModel);

@@ -19,52 +19,6 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Widgets;
 
-    /// <summary>
-    /// Banner contract for the regular wheel: regular and elite reward slots, the elite lock
-    /// overlay, and the tooltip that invites players to join elite.
-    /// </summary>
-    internal interface IRegularSummaryBannerView : ISummaryBannerView
-    {
-        event Action JoinEliteButtonClicked;
-
-        event Action InfoButtonClicked;
-
-        /// <summary>
-        /// Reward icon position relative to the banner's Content node, used as the start point for
-        /// a flying reward.
-        /// </summary>
-        Vector2D RegularFlyingRewardPosition { get; }
-
-        Vector2D EliteFlyingRewardPosition { get; }
-
-        void SetRegularSimpleReward(IContentView rewardView, string amount);
-
-        void SetRegularStyleUiReward(IContentView rewardView);
-
-        void SetEliteSimpleReward(IContentView rewardView, string amount);
-
-        void SetEliteStyleUiReward(IContentView rewardView);
-
-        void HideLock();
-
-        void ShowLock();
-
-        /// <summary>
-        /// Returned actions only run when the caller executes them, and complete once the target
-        /// state has been reached.
-        /// </summary>
-        AbstractAction GetOpenAndHideLockAction();
-
-        AbstractAction GetUnlockEliteRewardAction();
-
-        void ShowTopRewardsEliteTooltip();
-
-        void ShowJoinEliteTooltip();
-
-        AbstractAction GetRegularRewardParticlesAnimation();
-
-        AbstractAction GetEliteRewardParticlesAnimation();
-    }
 
     /// <summary>
     /// All nodes are looked up by id in the constructor, so a missing id fails at construction
