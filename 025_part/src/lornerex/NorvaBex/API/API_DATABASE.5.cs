@@ -115,15 +115,6 @@ namespace lornerex.NorvaBex.API
             await Db.SaveAsync(cnn, CompanyPath + d.hb.돔뎩() + Column + d.hb.돔뎕(), (object)oMC, saveOption);
         }
 
-        /// <summary>
-        /// The returned connection is owned by the caller, who must dispose it.
-        /// </summary>
-        public async Task<mmConnection> OpenConnectionAsync()
-        {
-            var Result = await Db.OpenConnectionAsync();
-
-            return Result;
-        }
 
         //Read
         public async Task<SettingRecord> LoadSetting(mmConnection cnn, SettingScope scope, string Identity, string Key)

@@ -48,12 +48,6 @@ namespace lornerex.NorvaBex.API
             if (!bbApp.Crypto.VerifyPassword(password, user.Password))
                 throw new Exception(d.hb.돔뎁());
         }
-        public async Task UserSave(mmConnection connection, CompanyUser user)
-        {
-            // The save is an upsert, so saving a user whose identity already exists replaces the
-            // stored record.
-            await Database.SaveAsync(connection, ColName + d.hb.돔뎶(), user, mmSaveOptions.Upsert);
-        }
         public async Task<List<CompanyUser>> UserLoad(mmConnection connection)
         {
             var query = new mmQuery().From(ColName + d.hb.돔돧());

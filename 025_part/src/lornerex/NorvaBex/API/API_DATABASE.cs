@@ -9,7 +9,7 @@ namespace lornerex.NorvaBex.API
     /// <summary>
     /// High-level persistence API for NORVABEX.
     /// </summary>
-    public class API_DATABASE
+    public partial class API_DATABASE
     {
         private mmDB database;
         private string companyId;

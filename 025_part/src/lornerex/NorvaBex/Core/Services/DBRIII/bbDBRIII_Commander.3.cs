@@ -142,44 +142,6 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                 return data;
             }
 
-            /// <summary>
-            /// Cita data z terminalu
-            /// </summary>
-            /// <param name="vehicle"></param>
-            /// <param name="sleep">int: sekundy</param>
-            /// <param name="timeout">int: sekundy</param>
-            /// <returns>string: precitane data</returns>
-            /// <exception cref="Exception"></exception>
-            private async Task<string> DBR_Read(VehicleInfo vehicle, int sleep = 1, int timeout = 20)
-            {
-                string ret;
-
-                // The deadline is fixed in UTC before polling starts; with the defaults (sleep 1,
-                // timeout 20) roughly twenty reads are made before the exception.
-                DateTime subor = DateTime.UtcNow.AddSeconds(timeout);
-
-                while (true)
-                {
-                    ReadResult result = await API_Read(vehicle.ServerUser, vehicle.ServerPassword, vehicle.VehicleIndex);
-                    // A new reply is recognised only by differing from vehicle.LastCommand, so a
-                    // reply identical to the last command sent is never returned and ends in the
-                    // timeout.
-                    if (result.Value != vehicle.LastCommand)
-                    {
-                        ret = result.Value;
-                        Progress.WriteDebug("DBR00 <" + result.Value, null, bbEvents.Write, System.ConsoleColor.DarkGray);
-                        return ret;
-                    }
-
-                    // The deadline is checked after the delay, so at least one read always happens
-                    // even with a timeout of zero, and the call can overrun the timeout by up to
-                    // one sleep interval.
-                    await Task.Delay(1000 * sleep);
-
-                    if (subor.CompareTo(DateTime.UtcNow) < 0)
-                        throw new Exception("DBR00 nastal timeout");
-                }
-            }
         }
     }
 }
