@@ -4,7 +4,7 @@ using 쯒;
 using 쯚;
 using lornerex.App;
 using lornerex.App.Localization;
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using SkiaSharp;

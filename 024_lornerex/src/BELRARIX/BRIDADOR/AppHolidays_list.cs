@@ -1,6 +1,6 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
-using bb.NorvaBex.API.Interface;
+using lornerex.NorvaBex.API.Interface;
 
 using a = BELRARIX.BRIDADOR.App;
 

@@ -1,9 +1,9 @@
 using lornerex.App;
 using lornerex.App.Localization;
 using lornerex.App.UI;
-using bb.NorvaBex.API.Interface;
-using bb.NorvaBex.API.Localization;
-using bb.NorvaBex.Core;
+using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.API.Localization;
+using lornerex.NorvaBex.Core;
 
 using a = BELRARIX.BRIDADOR.App;
 

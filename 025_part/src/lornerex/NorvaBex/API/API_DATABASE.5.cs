@@ -1,4 +1,4 @@
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 using lornerex.MishmashDB;
 using lornerex.NorvaBex.API.Interface;
 using System;

@@ -4,12 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using lornerex.App.Localization;
 using lornerex.App.ReporterEngine;
-using bb.NorvaBex.API.Interface;
-using bb.NorvaBex.API.Localization;
-using bb.NorvaBex.Reports.Data;
+using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.API.Localization;
+using lornerex.NorvaBex.Reports.Data;
 using SkiaSharp;
 
-namespace bb.NorvaBex.Reports
+namespace lornerex.NorvaBex.Reports
 {
     /// <summary>
     /// Prints drivers' documents within a UTC time interval as attestation of activities forms,

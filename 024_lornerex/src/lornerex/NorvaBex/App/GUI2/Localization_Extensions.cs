@@ -2,7 +2,7 @@ using lornerex.App;
 using lornerex.App.Data;
 using lornerex.App.Events;
 using lornerex.App.Localization;
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Events;
 using lornerex.NorvaBex.API.Extensions;

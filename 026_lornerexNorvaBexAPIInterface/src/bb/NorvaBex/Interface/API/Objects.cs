@@ -1,5 +1,5 @@
-using bb.NorvaBex.API.Interface;
-namespace bb.NorvaBex.Interface.API {
+using lornerex.NorvaBex.API.Interface;
+namespace lornerex.NorvaBex.Interface.API {
   /// <summary>
   /// Placeholder type with only an empty constructor; it holds no state.
   /// </summary>
