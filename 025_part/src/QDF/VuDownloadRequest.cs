@@ -6,6 +6,8 @@ using System.Xml.Serialization;
 using lornerex.NorvaBex.Tools;
 using QDF.Common;
 using QDF.Elements;
+using TachoData;
+using TachoData.Vu;
 
 namespace QDF
 {

@@ -5,6 +5,7 @@ using QDF.Common;
 using QDF.Download;
 using QDF.Elements;
 using QDF.Resources;
+using TachoData.Vu;
 
 namespace QDF
 {
