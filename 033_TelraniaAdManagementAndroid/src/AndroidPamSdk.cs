@@ -213,24 +213,24 @@ namespace Telrania.AdManagement.Android
     internal static class NativeToManagedEnumExtensions
     {
         /// <summary>
-        /// Every managed network must be listed here, or the default branch throws. Facebook goes
+        /// Every managed network must be listed here, or the default branch throws. Fan (Facebook) goes
         /// to the native Fan value.
         /// </summary>
         internal static Com.Telrania.Sdk.Mediation.AdNetworkType ToNative(this AdNetworkType adNetworkType)
         {
             switch (adNetworkType)
             {
-                case AdNetworkType.Facebook:
+                case AdNetworkType.Fan:
                     return Com.Telrania.Sdk.Mediation.AdNetworkType.Fan;
-                case AdNetworkType.Admob:
+                case AdNetworkType.AdMob:
                     return Com.Telrania.Sdk.Mediation.AdNetworkType.Admob;
                 case AdNetworkType.Unity:
                     return Com.Telrania.Sdk.Mediation.AdNetworkType.Unity;
                 case AdNetworkType.Vungle:
                     return Com.Telrania.Sdk.Mediation.AdNetworkType.Vungle;
-                case AdNetworkType.Applovin:
+                case AdNetworkType.AppLovin:
                     return Com.Telrania.Sdk.Mediation.AdNetworkType.Applovin;
-                case AdNetworkType.Ironsource:
+                case AdNetworkType.IronSource:
                     return Com.Telrania.Sdk.Mediation.AdNetworkType.Ironsource;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(adNetworkType), adNetworkType, null);
@@ -257,14 +257,14 @@ namespace Telrania.AdManagement.Android
         internal static Telrania.AdManagement.AdState ToManaged(this Com.Telrania.Sdk.Mediation.AdState adState)
         {
             // The native enums are compared with == in guards rather than as constant patterns.
-            // Every state other than Available becomes NotAvailable, including states added to the
+            // Every state other than Available becomes Unavailable, including states added to the
             // SDK later.
             switch (adState)
             {
                 case Com.Telrania.Sdk.Mediation.AdState _ when adState == Com.Telrania.Sdk.Mediation.AdState.Available:
                     return Telrania.AdManagement.AdState.Available;
                 default:
-                    return Telrania.AdManagement.AdState.NotAvailable;
+                    return Telrania.AdManagement.AdState.Unavailable;
             }
         }
 
@@ -277,7 +277,7 @@ namespace Telrania.AdManagement.Android
                 case Com.Telrania.Sdk.Mediation.AdType _ when adType == Com.Telrania.Sdk.Mediation.AdType.Interstitial:
                     return Telrania.AdManagement.AdType.Interstitial;
                 default:
-                    return Telrania.AdManagement.AdType.Rewarded;
+                    return Telrania.AdManagement.AdType.RewardedVideo;
             }
         }
 
