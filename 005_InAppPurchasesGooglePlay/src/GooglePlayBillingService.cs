@@ -10,6 +10,8 @@ using InAppPurchases.GooglePlay.Extension;
 
 namespace InAppPurchases.GooglePlay
 {
+	using Purchase = global::Android.BillingClient.Api.Purchase;
+
 	/// <summary>
 	/// Public entry point that turns billing results into exceptions and observer events and keeps
 	/// product details cached in Inventory.

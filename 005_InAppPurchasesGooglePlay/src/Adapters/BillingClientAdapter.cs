@@ -10,6 +10,8 @@ using JetBrains.Annotations;
 
 namespace InAppPurchases.GooglePlay.Adapters
 {
+    using Purchase = global::Android.BillingClient.Api.Purchase;
+
     /// <summary>
     /// Thin wrapper over the Android billing client that turns its callbacks into tasks.
     /// </summary>

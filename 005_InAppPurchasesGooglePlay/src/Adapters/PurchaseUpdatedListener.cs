@@ -5,6 +5,8 @@ using Android.Runtime;
 
 namespace InAppPurchases.GooglePlay.Adapters
 {
+    using Purchase = global::Android.BillingClient.Api.Purchase;
+
     /// <summary>
     /// Every store purchase update passes through this single listener; each billing flow
     /// subscribes to it and unsubscribes itself.
