@@ -32,8 +32,8 @@ namespace lornerex.App.ReporterEngine {
         /// <summary>
         /// Alignment is applied only when painting, so wrapping is not redone.
         /// </summary>
-        public static T WithAlignment<T>(this T item, Align horizontal, Align vertical = Align.Start) where T : TextItem {
-            item.HorizontalAlignment = horizontal;
+        public static T WithAlignment<T>(this T item, Align alignment, Align vertical = Align.Start) where T : TextItem {
+            item.HorizontalAlignment = alignment;
             item.VerticalAlignment = vertical;
             return item;
         }

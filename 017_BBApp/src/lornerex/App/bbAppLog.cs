@@ -31,7 +31,18 @@ namespace lornerex.App
             begin,
             end,
 
-            action
+            action,
+
+            // Capitalised names used by the UI parts, same values.
+            Error = error,
+            Warning = warning,
+            Message = message,
+            Debug = debug,
+            Progress = progress,
+            Counter = counter,
+            Begin = begin,
+            End = end,
+            Action = action
         }
 
         public DateTime Time { get; }

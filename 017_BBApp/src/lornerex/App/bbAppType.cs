@@ -7,13 +7,24 @@ namespace lornerex.App
     {
         Embedded,
         File,
-        Web
+        Web,
+
+        // Names used by the application parts.
+        ASSETS,
+        Content,
+        REF,
+        Resource = Embedded,
+        EmbeddedResource = Embedded,
+        WebAddress = Web,
+        FILE_PHYSICAL = File
     }
 
     public enum bbAppType
     {
         Desktop,
-        Server
+        Server,
+        PortableApp,
+        J_Welmerio_140
     }
 
     public interface IbbAppManifestProvider
@@ -46,7 +57,8 @@ namespace lornerex.App
     {
         Loading,
         Loaded,
-        Error
+        Error,
+        Pending
     }
 
     public enum bbRuntime
