@@ -207,7 +207,7 @@ namespace lornerex.App.UI
         /// lineStart and lineEnd are always written, so calling Layout_Flow without them clears any
         /// earlier true values, while a null h or v keeps the current alignment.
         /// </summary>
-        public T Layout_Flow(uiAlign? h = null, uiAlign? v = null, bool lineStart = false, bool lineEnd = false) { parent.LayoutBehavior.LayoutType = uiLayoutType.Flow; if (h is not null) parent.LayoutBehavior.HAlign = h.Value; if (v is not null) parent.LayoutBehavior.VAlign = v.Value; parent.LayoutBehavior.Flow.LineStart = lineStart; parent.LayoutBehavior.Flow.LineEnd = lineEnd; parent.Invalidate_Layout(); return (T)this; }
+        public T Layout_Flow(uiAlign? align = null, uiAlign? valign = null, bool lineStart = false, bool lineEnd = false) { parent.LayoutBehavior.LayoutType = uiLayoutType.Flow; if (align is not null) parent.LayoutBehavior.HAlign = align.Value; if (valign is not null) parent.LayoutBehavior.VAlign = valign.Value; parent.LayoutBehavior.Flow.LineStart = lineStart; parent.LayoutBehavior.Flow.LineEnd = lineEnd; parent.Invalidate_Layout(); return (T)this; }
         /// <summary>
         /// Vertical alignment is fixed to BaselineOrCenter; both line flags reset to false through
         /// Layout_Flow's defaults.
@@ -218,7 +218,7 @@ namespace lornerex.App.UI
         /// Places this element in its container's grid; the column and row structure itself is set
         /// on the container with Grid. Spans default to one cell.
         /// </summary>
-        public T Layout_Grid(int column = 0, int row = 0, int columnSpan = 1, int rowSpan = 1, uiAlign? h = null, uiAlign? v = null) { parent.LayoutBehavior.LayoutType = uiLayoutType.Grid; parent.LayoutBehavior.Grid.Column = column; parent.LayoutBehavior.Grid.Row = row; parent.LayoutBehavior.Grid.ColumnSpan = columnSpan; parent.LayoutBehavior.Grid.RowSpan = rowSpan; if (h is not null) parent.LayoutBehavior.HAlign = h.Value; if (v is not null) parent.LayoutBehavior.VAlign = v.Value; parent.Invalidate_Layout(); return (T)this; }
+        public T Layout_Grid(int column = 0, int row = 0, int columnSpan = 1, int rowSpan = 1, uiAlign? align = null, uiAlign? valign = null) { parent.LayoutBehavior.LayoutType = uiLayoutType.Grid; parent.LayoutBehavior.Grid.Column = column; parent.LayoutBehavior.Grid.Row = row; parent.LayoutBehavior.Grid.ColumnSpan = columnSpan; parent.LayoutBehavior.Grid.RowSpan = rowSpan; if (align is not null) parent.LayoutBehavior.HAlign = align.Value; if (valign is not null) parent.LayoutBehavior.VAlign = valign.Value; parent.Invalidate_Layout(); return (T)this; }
         /// <summary>
         /// Reset rebuilds every column and row from the shared mode and value, so any GridCol or
         /// GridRow tweaks must come after this call. The alignments are changed only when given;

@@ -1,7 +1,7 @@
 using System.Text;
 using SkiaSharp;
 using lornerex.App.Localization;
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 
 namespace lornerex.App.UI;
 

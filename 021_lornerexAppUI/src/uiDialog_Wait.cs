@@ -1,5 +1,5 @@
 using lornerex.App.Localization;
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 using SkiaSharp;
 using System;
 using System.Threading.Tasks;

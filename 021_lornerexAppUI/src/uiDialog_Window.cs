@@ -43,6 +43,8 @@ namespace lornerex.App.UI
             dialog.AddButton(caption, image, onClick);
             return this;
         }
+
+        public uiDialog_WindowSetup Button(string caption, Action<uiButton> button) => Button(caption, null, button);
     }
 
     [dataComponent("Dialog_Window", "")]

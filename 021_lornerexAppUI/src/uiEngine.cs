@@ -1,5 +1,5 @@
 using SkiaSharp;
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 using static lornerex.App.UI.uiEngine;
 
 

@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using lornerex.App.Reporter;
+using lornerex.App.ReporterEngine;
 
 
 namespace lornerex.App.UI;

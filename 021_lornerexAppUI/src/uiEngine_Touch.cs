@@ -45,6 +45,17 @@ public enum uiTouchSource
     MouseForward,
     MouseBack,
     Keyboard,
+
+    // Names used by the desktop window and the controls.
+    None,
+    Mouse,
+    Wheel,
+    MouseMove = CursorMove,
+    Key = Keyboard,
+    MouseMiddle = MouseMid,
+    Mouse_Right = MouseRight,
+    MouseButton4 = MouseBack,
+    MouseButton5 = MouseForward,
 }
 
 

@@ -7,5 +7,6 @@ namespace lornerex.App.UI;
 public enum uiNumericType
 {
     Integer,
-    Decimal
+    Decimal,
+    Int = Integer
 }

@@ -8,5 +8,6 @@ public enum uiRepeatMode
 {
     None,
     Constant,
-    Accelerating
+    Accelerating,
+    Single
 }

@@ -59,7 +59,7 @@ public class uiReportCanvas : uiView2D
         if (report is null) return;
 
         // only mouse movement updates the hover
-        if (evt.Source != uiEvent_Move.enSource.Mouse) return;
+        if (evt.Source != uiTouchSource.CursorMove) return;
 
         report.CanvasHover(ScreenToWorld(evt.EndPosition));
     }

@@ -123,7 +123,7 @@ namespace lornerex.App.UI
     //-----------------------------------------------------------------------
     public class RES_BITMAP : RES<uiBitmapResource>
     {  
-        public RES_BITMAP(RES_SOURCE source, string path, bool keepReference) : base(source, path, keepReference) { }
+        public RES_BITMAP(RES_SOURCE source, string path, bool keepReference = false) : base(source, path, keepReference) { }
         //-------------------------------------------------------------------
         protected override uiBitmapResource LoadValue()
         {

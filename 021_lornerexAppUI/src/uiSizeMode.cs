@@ -10,4 +10,5 @@ public enum uiSizeMode
     Content,
     Fit,
     ContentOrFit,
+    Fixed = Constant,
 }

@@ -55,7 +55,7 @@ public class uiSwitch : uiTile
             .ColorHoverBack(SKColors.Transparent)
             .ColorPressedBack(SKColors.Transparent)
             .ColorDisabledBack(SKColors.Transparent)
-            .Border(SKColors.Transparent, 0f, l: true, t: true, r: true, b: true);
+            .Border(SKColors.Transparent, 0f, left: true, top: true, right: true, bottom: true);
 
         Style.Apply(this, classes);
     }

@@ -9,4 +9,8 @@ public enum uiTableSelectionMode
     Single,
     Multi,
     None,
+
+    // Names used by the application parts, same values.
+    Row = Single,
+    Multiple = Multi,
 }

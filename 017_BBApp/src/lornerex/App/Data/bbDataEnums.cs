@@ -4,7 +4,13 @@ namespace lornerex.App.Data
     {
         Start,
         Center,
-        End
+        End,
+
+        // Names used by the application parts, same values.
+        Left = Start,
+        Right = End,
+        CENTER = Center,
+        RIGHT = End
     }
 
     public enum bbDataFilterType
@@ -13,7 +19,15 @@ namespace lornerex.App.Data
         String,
         Number,
         DateTime,
-        EnumOrBool
+        EnumOrBool,
+
+        // Names used by the application parts: Enum is the enum/bool list filter; Custom, LIST,
+        // Picklist and Select pick from listed values.
+        Enum = EnumOrBool,
+        Custom,
+        LIST,
+        Picklist,
+        Select
     }
 
     public enum bbDataSortDirection

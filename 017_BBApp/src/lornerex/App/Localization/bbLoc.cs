@@ -28,12 +28,12 @@ public class bbLoc
 
     public bbLoc() { }
 
-    public bbLoc(string id, string originalText, bbLocalizationPriority priority = bbLocalizationPriority.Optional, string description = "")
+    public bbLoc(string id, string originalText, bbLocalizationPriority priority = bbLocalizationPriority.Optional, string notes = "")
     {
         ID = id ?? "";
         OriginalText = originalText ?? "";
         Priority = priority;
-        Description = description ?? "";
+        Description = notes ?? "";
     }
 
     public bbLoc(string code, string id, string originalText, bbLocalizationPriority priority, string description)

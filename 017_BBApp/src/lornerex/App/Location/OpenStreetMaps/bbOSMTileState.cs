@@ -5,6 +5,12 @@ namespace lornerex.App.Location.OpenStreetMaps
         none,
         loading,
         loaded,
-        error
+        error,
+
+        // Capitalised names used by the map control, same values.
+        None = none,
+        Loading = loading,
+        Loaded = loaded,
+        Error = error
     }
 }
