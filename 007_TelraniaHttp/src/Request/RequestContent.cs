@@ -8,5 +8,12 @@ namespace Telrania.Http.Request
         /// Kept apart from MediaType so the text encoding can be stated on its own.
         /// </summary>
         public readonly string Charset;
+
+        public RequestContent(byte[] content, string mediaType, string charset = null)
+        {
+            Content = content;
+            MediaType = mediaType;
+            Charset = charset;
+        }
     }
 }

@@ -30,5 +30,9 @@ namespace Telrania.Http.Response
         /// Taken as given, with no range check on the code.
         /// </summary>
         public int StatusCode { get; }
+
+        public HttpRequest Request => _request;
+
+        public IDictionary<string, ICollection<string>> Headers => _headers;
     }
 }

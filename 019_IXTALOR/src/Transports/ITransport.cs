@@ -15,6 +15,7 @@ namespace IXTALOR.Transports
     {
         Binary = 0x01,
         Text = 0x02,
+        Udp = 0x04,
     }
     
     /// <summary>

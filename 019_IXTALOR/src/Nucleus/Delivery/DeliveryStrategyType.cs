@@ -5,6 +5,10 @@ namespace IXTALOR.Nucleus.Delivery {
     public enum DeliveryStrategyType {
         Auto,
         Individual,
-        Multiple
+        Multiple,
+        /// <summary>
+        /// Messages are sent without a delivery task and without asking for a receipt.
+        /// </summary>
+        FireAndForgetWithoutConfirmation
     }
 }

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using IXTALOR.Authorization;
+using IXTALOR.Matching;
+using IXTALOR.Nucleus;
+using IXTALOR.Nucleus.Delivery;
+using IXTALOR.Nucleus.Endpoint;
+using IXTALOR.Stomp.Protocols;
+using IXTALOR.Transports;
+using Xunit;
+
+namespace IXTALOR.Tests
+{
+    public class MessagingClientTests
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+        private readonly JsonFormatter _formatter = new JsonFormatter();
+        private readonly Observer _observer = new Observer();
+
+        private Func<IConnection<Message<string>>> ConnectionFactory =>
+            () => new Connection<Message<string>>(new WebSocketTransportFactory(), new StompProtocolFactory(), new SessionStorage());
+
+        private MessagingClient CreateMessagingClient(LoopbackNode node)
+        {
+            return new MessagingClient(
+                new MessagingMatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
+                ConnectionFactory,
+                new MessagingClientSettings(TransportType.WebSocket, TransferMode.Text),
+                new AuthorizationService(() => new HttpClient(), _formatter),
+                _observer,
+                _observer);
+        }
+
+        private static string MatchFor(LoopbackNode node, string destination) =>
+            $"{{\"token\":\"tok\",\"address\":\"{node.BaseUrl}/node\",\"destination\":\"{destination}\"}}";
+
+        /// <summary>
+        /// Plays the node's side of the STOMP start handshake and returns the socket.
+        /// </summary>
+        private static async Task<WebSocket> AcceptStomp(LoopbackNode node, string destination)
+        {
+            var socket = node.TakeSocket();
+            var connect = await LoopbackNode.ReceiveText(socket);
+            Assert.StartsWith("CONNECT\n", connect);
+            Assert.Contains("session:s-1\n", connect);
+            await LoopbackNode.SendText(socket, "CONNECTED\nversion:1.2\nheart-beat:0,0\n\n\0");
+            var subscribe = await LoopbackNode.ReceiveText(socket);
+            Assert.StartsWith("SUBSCRIBE\n", subscribe);
+            Assert.Contains($"destination:{destination}\n", subscribe);
+            return socket;
+        }
+
+        [Fact]
+        public async Task ClientMatchesSignsInConnectsAndReceivesAMessageFromTheNode()
+        {
+            using var node = new LoopbackNode();
+            node.MatchResponse = MatchFor(node, "/game/room-00042");
+            using var client = CreateMessagingClient(node);
+            var connected = new TaskCompletionSource<string>();
+            var received = new TaskCompletionSource<Message<string>>();
+            client.Connected += id => connected.TrySetResult(id);
+            client.Received += m => { received.TrySetResult(m); return Task.CompletedTask; };
+
+            var connecting = client.Connect(new Dictionary<string, string> { { "X-Player", "ann" } }, CancellationToken.None);
+            var socket = await AcceptStomp(node, "/game/room-00042");
+            await connecting.WaitAsync(Timeout);
+
+            Assert.Equal("/game/room-00042", await connected.Task.WaitAsync(Timeout));
+            Assert.True(client.IsConnected);
+            Assert.Equal("s-1", client.SessionId);
+            Assert.Equal(new[] { "POST /match player=ann", "POST /node/auth player=", "GET /node/websocket?socket_session=s-1 player=" },
+                node.Requests.ToArray());
+
+            await LoopbackNode.SendText(socket,
+                "MESSAGE\nsubscription:0\nmessage-id:7\ndestination:/game/room-00042\nMessage-Entity-Type:hello\n\n{\"x\":1}\0");
+            var message = await received.Task.WaitAsync(Timeout);
+            Assert.Equal("{\"x\":1}", message.Payload);
+            Assert.Equal("hello", message.Headers["Message-Entity-Type"]);
+        }
+
+        [Fact]
+        public async Task GuaranteedSendCompletesOnlyWithTheNodesReceiptAndDisconnectClosesGracefully()
+        {
+            using var node = new LoopbackNode();
+            var settings = new NucleusClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, false,
+                DeliveryStrategyType.Individual, false, 0, 0, 0, 100, 1f, 0, null);
+            using var client = new NucleusClient(ConnectionFactory, settings,
+                new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+            var endpoint = new DefaultConnectionEndpoint(node.BaseUrl + "/node", "tok", null, "/game/room-1", "/auth");
+
+            var connecting = client.Connect(endpoint, CancellationToken.None);
+            var socket = await AcceptStomp(node, "/game/room-1");
+            await connecting.WaitAsync(Timeout);
+
+            var sending = client.Send(new Message<string>("{\"bet\":5}",
+                new Dictionary<string, string> { { "Message-Entity-Type", "bet" } }), CancellationToken.None);
+            var send = await LoopbackNode.ReceiveText(socket);
+            Assert.StartsWith("SEND\n", send);
+            Assert.Contains("Message-Entity-Type:bet\n", send);
+            Assert.Contains("destination:/game/room-1\n", send);
+            Assert.EndsWith("\n\n{\"bet\":5}\0", send);
+            var receipt = Regex.Match(send, "receipt:(.*)\n").Groups[1].Value;
+
+            await Task.Delay(200);
+            Assert.False(sending.IsCompleted);
+            await LoopbackNode.SendText(socket, "RECEIPT\nreceipt-id:other\n\n\0");
+            await LoopbackNode.SendText(socket, $"RECEIPT\nreceipt-id:{receipt}\n\n\0");
+            await sending.WaitAsync(Timeout);
+
+            var disconnecting = client.Disconnect();
+            var disconnect = await LoopbackNode.ReceiveText(socket);
+            Assert.StartsWith("DISCONNECT\n", disconnect);
+            await LoopbackNode.SendText(socket, "RECEIPT\nreceipt-id:disconnect\n\n\0");
+            Assert.Null(await LoopbackNode.ReceiveText(socket));
+            await disconnecting.WaitAsync(Timeout);
+            Assert.Equal(NucleusClientState.Disconnected, client.State);
+        }
+
+        [Fact]
+        public async Task NodeClosingTheSocketMakesTheClientRenewItsSessionAndReconnect()
+        {
+            using var node = new LoopbackNode();
+            node.MatchResponse = MatchFor(node, "/game/room-2");
+            using var client = CreateMessagingClient(node);
+            var events = new List<string>();
+            var reconnected = new TaskCompletionSource<bool>();
+            client.ConnectionInterrupted += () => events.Add("interrupted");
+            client.Reconnecting += () => events.Add("reconnecting");
+            client.Reconnected += () => reconnected.TrySetResult(true);
+
+            var connecting = client.Connect(new Dictionary<string, string>(), CancellationToken.None);
+            var socket = await AcceptStomp(node, "/game/room-2");
+            await connecting.WaitAsync(Timeout);
+
+            await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
+            await AcceptStomp(node, "/game/room-2");
+            await reconnected.Task.WaitAsync(Timeout);
+
+            Assert.Equal(new[] { "interrupted", "reconnecting" }, events);
+            Assert.Contains("POST /node/auth?socket_session=s-1 player=", node.Requests);
+            Assert.Contains("Reconnect TransportStopped", _observer.Events);
+            Assert.True(client.IsConnected);
+        }
+
+        [Fact]
+        public async Task MatchWithoutDestinationIsRejected()
+        {
+            using var node = new LoopbackNode { MatchResponse = "{\"token\":\"tok\",\"address\":\"http://127.0.0.1:1\"}" };
+            using var client = CreateMessagingClient(node);
+
+            await Assert.ThrowsAsync<MessagingMatchingException>(() =>
+                client.Connect(new Dictionary<string, string>(), CancellationToken.None));
+            Assert.Contains("Match InvalidResponse", _observer.Events);
+        }
+
+        [Fact]
+        public async Task RefusedSignInIsUnauthorizedAndOpensNoSocket()
+        {
+            using var node = new LoopbackNode { AuthStatus = 401 };
+            node.MatchResponse = MatchFor(node, "/game/room-3");
+            using var client = CreateMessagingClient(node);
+
+            await Assert.ThrowsAsync<UnauthorizedAccessException>(() =>
+                client.Connect(new Dictionary<string, string>(), CancellationToken.None));
+            Assert.Empty(node.Sockets);
+            Assert.False(client.IsConnected);
+        }
+    }
+}
