@@ -38,6 +38,7 @@ namespace IXTALOR.Tests
             "{\"socketSession\":\"s-1\",\"transports\":[{\"type\":\"websocket\",\"subProtocols\":[{\"type\":\"stomp\",\"version\":\"1.2\",\"qualifiedName\":\"v12.stomp\"}]}]}";
 
         public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
+        public ConcurrentQueue<string> Bodies { get; } = new ConcurrentQueue<string>();
         public BlockingCollection<WebSocket> Sockets { get; } = new BlockingCollection<WebSocket>();
 
         private async Task Serve()
@@ -61,6 +62,11 @@ namespace IXTALOR.Tests
                     var ws = await context.AcceptWebSocketAsync("v12.stomp");
                     Sockets.Add(ws.WebSocket);
                     continue;
+                }
+
+                using (var reader = new System.IO.StreamReader(request.InputStream))
+                {
+                    Bodies.Enqueue(await reader.ReadToEndAsync());
                 }
 
                 var (status, body) = request.Url.AbsolutePath == "/match" ? (200, MatchResponse) : (AuthStatus, AuthResponse);

@@ -149,6 +149,33 @@ namespace IXTALOR.Tests
         }
 
         [Fact]
+        public async Task GameClientMatchesByGameTypeConnectsToTheGameAndSends()
+        {
+            using var node = new LoopbackNode();
+            node.MatchResponse = $"{{\"gameAccessToken\":\"tok\",\"gameId\":\"bingo-00042\",\"gameServerAddress\":\"{node.BaseUrl}/node\"}}";
+            var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, null, false, 0,
+                null, Migration.MigrationMode.Primary, DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0, 0, 0,
+                100, 1f, 0, null);
+            using var client = new IxtalorClient(
+                new MatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
+                ConnectionFactory, settings, new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+
+            var connecting = client.Connect("bingo", new Dictionary<string, object> { { "accessToken", "player-token" } },
+                CancellationToken.None, false);
+            var socket = await AcceptStomp(node, "bingo-00042");
+            Assert.Equal("bingo-00042", await connecting.WaitAsync(Timeout));
+            var match = Newtonsoft.Json.Linq.JObject.Parse(node.Bodies.First());
+            Assert.Equal("bingo", (string)match["gameType"]);
+            Assert.Equal("player-token", (string)match["accessToken"]);
+
+            await client.Send(new Message<string>("{\"daub\":3}"), CancellationToken.None);
+            var send = await LoopbackNode.ReceiveText(socket);
+            Assert.StartsWith("SEND\n", send);
+            Assert.DoesNotContain("receipt:", send);
+            Assert.EndsWith("\n\n{\"daub\":3}\0", send);
+        }
+
+        [Fact]
         public async Task MatchWithoutDestinationIsRejected()
         {
             using var node = new LoopbackNode { MatchResponse = "{\"token\":\"tok\",\"address\":\"http://127.0.0.1:1\"}" };

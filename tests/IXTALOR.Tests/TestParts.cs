@@ -36,7 +36,7 @@ namespace IXTALOR.Tests
         }
     }
 
-    internal sealed class Observer : IConnectionObserver, IDeliveryObserver, IMessagingMatchingApiObserver,
+    internal sealed class Observer : IConnectionObserver, IDeliveryObserver, IMessagingMatchingApiObserver, IMatchingApiObserver,
         IWebSocketConnectorObserver, IHttpCommunicatorObserver
     {
         public ConcurrentQueue<string> Events { get; } = new ConcurrentQueue<string>();
@@ -47,6 +47,7 @@ namespace IXTALOR.Tests
         public void DeliveryError(DeliveryErrorReason reason, string message = null, Exception e = null) => Events.Enqueue($"DeliveryError {reason}");
         public void Terminated(string message = null, Exception e = null) => Events.Enqueue("Terminated");
         public void Error(MessagingMatchingApiError error, string message = null, Exception e = null) => Events.Enqueue($"Match {error}");
+        public void Error(MatchingApiError error, string message = null, Exception e = null) => Events.Enqueue($"Match {error}");
         public void Error(WebSocketConnectError error, string message = null, Exception e = null) => Events.Enqueue($"Connect {error}");
         public void TunnelError(HttpTunnelError error, string message = null, Exception e = null) => Events.Enqueue($"Tunnel {error}");
         public void HandshakeError(HttpHandshakeError error, string message = null, Exception e = null) => Events.Enqueue($"Handshake {error}");
