@@ -26,11 +26,11 @@ namespace IXTALOR.Tests
         private Func<IConnection<Message<string>>> ConnectionFactory =>
             () => new Connection<Message<string>>(new WebSocketTransportFactory(), new StompProtocolFactory(), new SessionStorage());
 
-        private MessagingClient CreateMessagingClient(LoopbackNode node)
+        private MessagingClient CreateMessagingClient(LoopbackNode node, Func<IConnection<Message<string>>> connectionFactory = null)
         {
             return new MessagingClient(
                 new MessagingMatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
-                ConnectionFactory,
+                connectionFactory ?? ConnectionFactory,
                 new MessagingClientSettings(TransportType.WebSocket, TransferMode.Text),
                 new AuthorizationService(() => new HttpClient(), _formatter),
                 _observer,
@@ -123,25 +123,36 @@ namespace IXTALOR.Tests
         }
 
         [Fact]
-        public async Task NodeClosingTheSocketMakesTheClientRenewItsSessionAndReconnect()
+        public async Task NodeClosingTheSocketMakesTheClientRenewItsSessionReconnectAndSkipRepeatedMessages()
         {
             using var node = new LoopbackNode();
             node.MatchResponse = MatchFor(node, "/game/room-2");
-            using var client = CreateMessagingClient(node);
+            var history = new StompMessageHistory();
+            using var client = CreateMessagingClient(node, () => new Connection<Message<string>>(
+                new WebSocketTransportFactory(), new StompProtocolFactory(history), new SessionStorage()));
             var events = new List<string>();
             var reconnected = new TaskCompletionSource<bool>();
+            var payloads = new System.Collections.Concurrent.BlockingCollection<string>();
             client.ConnectionInterrupted += () => events.Add("interrupted");
             client.Reconnecting += () => events.Add("reconnecting");
             client.Reconnected += () => reconnected.TrySetResult(true);
+            client.Received += m => { payloads.Add(m.Payload); return Task.CompletedTask; };
 
             var connecting = client.Connect(new Dictionary<string, string>(), CancellationToken.None);
             var socket = await AcceptStomp(node, "/game/room-2");
             await connecting.WaitAsync(Timeout);
+            await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:7\n\nfirst\0");
+            Assert.True(payloads.TryTake(out var first, Timeout));
+            Assert.Equal("first", first);
 
             await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
-            await AcceptStomp(node, "/game/room-2");
+            socket = await AcceptStomp(node, "/game/room-2");
             await reconnected.Task.WaitAsync(Timeout);
+            await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:7\n\nfirst\0");
+            await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:8\n\nsecond\0");
+            Assert.True(payloads.TryTake(out var next, Timeout));
 
+            Assert.Equal("second", next);
             Assert.Equal(new[] { "interrupted", "reconnecting" }, events);
             Assert.Contains("POST /node/auth?socket_session=s-1 player=", node.Requests);
             Assert.Contains("Reconnect TransportStopped", _observer.Events);

@@ -20,16 +20,19 @@ namespace IXTALOR.Stomp.Protocols {
 
         private readonly ChannelConnection<byte[], Job<byte[]>> _channel;
         private readonly ConnectionRequest _request;
+        private readonly StompMessageHistory _history;
 
         private readonly TaskCompletionSource<StompFrame> _connected =
             new TaskCompletionSource<StompFrame>(TaskCreationOptions.RunContinuationsAsynchronously);
         private readonly TaskCompletionSource<bool> _disconnected =
             new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
-        public StompProtocol(ChannelConnection<byte[], Job<byte[]>> channel, ConnectionRequest request)
+        public StompProtocol(ChannelConnection<byte[], Job<byte[]>> channel, ConnectionRequest request,
+                             StompMessageHistory history = null)
             : base(StopHandshakeTimeout) {
             _channel = channel;
             _request = request;
+            _history = history;
         }
 
         protected override StompFrame Encode(Message<string> message) {
@@ -55,7 +58,16 @@ namespace IXTALOR.Stomp.Protocols {
                 : null;
         }
 
-        protected override bool Validate(Message<string> message) => message != null;
+        /// <summary>
+        /// A message whose id is already in the history is a repeat and is not raised again.
+        /// </summary>
+        protected override bool Validate(Message<string> message) {
+            if (message == null) {
+                return false;
+            }
+
+            return _history == null || !message.Headers.TryGetValue("message-id", out var id) || _history.Add(id);
+        }
 
         protected override async Task SendOther(StompFrame frame, CancellationToken cancellationToken) {
             var job = new Job<byte[]>(frame.ToBytes());
@@ -177,9 +189,15 @@ namespace IXTALOR.Stomp.Protocols {
     /// Creates the STOMP protocol of a connection.
     /// </summary>
     public class StompProtocolFactory : IProtocolFactory<Message<string>, ConnectionRequest> {
+        private readonly StompMessageHistory _history;
+
+        public StompProtocolFactory(StompMessageHistory history = null) {
+            _history = history;
+        }
+
         public IProtocol<Message<string>> Create(ChannelConnection<byte[], Job<byte[]>> channel, ConnectionRequest request,
                                                  ISessionStorage sessionStorage) {
-            return new StompProtocol(channel, request);
+            return new StompProtocol(channel, request, _history);
         }
     }
 }
