@@ -154,7 +154,12 @@ namespace IXTALOR.Stomp.Protocols {
                 while (await _channel.Input.WaitToReadAsync().ConfigureAwait(false)) {
                     while (_channel.Input.TryRead(out var payload)) {
                         foreach (var frame in StompFrame.Parse(payload)) {
-                            await OnReceived(frame).ConfigureAwait(false);
+                            try {
+                                await OnReceived(frame).ConfigureAwait(false);
+                            } catch (Exception ex) {
+                                // A failing handler loses its message, not the connection.
+                                Log.Error("ConnectionId " + ConnectionId + ": Handling " + frame + " failed", ex);
+                            }
                         }
                     }
                 }
