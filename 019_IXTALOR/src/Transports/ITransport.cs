@@ -8,7 +8,10 @@ namespace IXTALOR.Transports
     public enum TransportType
     {
         WebSocket,
-        HttpLongPolling
+        HttpLongPolling,
+        Unknown,
+        LongPolling,
+        Stompws
     }
 
     public enum TransferMode

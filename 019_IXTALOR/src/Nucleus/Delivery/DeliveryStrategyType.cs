@@ -9,6 +9,9 @@ namespace IXTALOR.Nucleus.Delivery {
         /// <summary>
         /// Messages are sent without a delivery task and without asking for a receipt.
         /// </summary>
-        FireAndForgetWithoutConfirmation
+        FireAndForgetWithoutConfirmation,
+        AtLeastOnce,
+        AtMostOnce,
+        ExactlyOnce
     }
 }
