@@ -49,6 +49,32 @@ namespace Telrania.Http.Tests
         }
 
         [Fact]
+        public async Task PostSendsItsContentWithMediaTypeAndExposesTheResponseHeaders()
+        {
+            var url = $"http://127.0.0.1:{FreePort()}/";
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var served = Task.Run(async () =>
+            {
+                var context = await listener.GetContextAsync();
+                using var reader = new System.IO.StreamReader(context.Request.InputStream);
+                var body = Encoding.UTF8.GetBytes(context.Request.ContentType + " " + await reader.ReadToEndAsync());
+                context.Response.Headers["X-Session"] = "s-7";
+                await context.Response.OutputStream.WriteAsync(body);
+                context.Response.Close();
+            });
+
+            var request = new HttpRequest(Request.HttpMethod.Post, url + "views",
+                new RequestContent(Encoding.UTF8.GetBytes("{\"a\":1}"), "application/json", "utf-8"));
+            var response = await new HttpService(() => new HttpClient()).GetStringResponseAsync(request, CancellationToken.None);
+            await served;
+
+            Assert.Equal("application/json; charset=utf-8 {\"a\":1}", response.Content);
+            Assert.Equal(new[] { "s-7" }, response.Headers["X-Session"]);
+        }
+
+        [Fact]
         public async Task RefusedConnectionIsReportedAsNoResponse()
         {
             var request = new HttpRequest(Request.HttpMethod.Get, $"http://127.0.0.1:{FreePort()}/");
