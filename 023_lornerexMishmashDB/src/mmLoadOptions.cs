@@ -270,6 +270,8 @@ namespace lornerex.MishmashDB
             DefaultIncludeObjects = true
         };
 
+        public static mmLoadOptions LoadAll => Complete;
+
         /// <summary>
         /// Vrací true pokud nejsou defaultně načítány žáda data a join rules neobsahují žádný to typ data.
         /// </summary>

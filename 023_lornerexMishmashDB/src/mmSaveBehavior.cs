@@ -24,5 +24,10 @@ public enum mmSaveBehavior
     /// Reads the current database row and applies the in-memory value to the database object.
     /// This flushes any value at that location and makes the in-memory value the current database value.
     /// </summary>
-    Synchronize = 3
+    Synchronize = 3,
+
+    /// <summary>
+    /// Leaves the database as it is: nothing of this kind is written or removed.
+    /// </summary>
+    Skip = 4
 }

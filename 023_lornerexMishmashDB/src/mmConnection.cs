@@ -1,0 +1,79 @@
+namespace lornerex.MishmashDB;
+
+/// <summary>
+/// A connection to one database of mmDB (mmDB.OpenConnectionAsync). Dispose it when done;
+/// an open transaction is rolled back then.
+/// </summary>
+public abstract class mmConnection : IDisposable, IAsyncDisposable
+{
+	public abstract string DatabaseID { get; }
+	public abstract bool HasActiveTransaction { get; }
+
+	/// <summary>
+	/// The database this connection belongs to.
+	/// </summary>
+	public mmDB DB { get; internal set; }
+
+	/// <summary>
+	/// Who works on this connection (lock owner).
+	/// </summary>
+	public string User { get; internal set; } = "";
+
+	public abstract Task OpenAsync();
+	public abstract Task BeginTransactionAsync();
+	public abstract Task CommitAsync();
+	public abstract Task RollbackAsync();
+
+	/// <summary>
+	/// Throws unless the connection belongs to an open database.
+	/// </summary>
+	public void Fn00_Assert_Open()
+	{
+		if (DB == null || disposed)
+			throw new InvalidOperationException($"mmConnection: connection '{DatabaseID}' is not open");
+	}
+
+	/// <summary>
+	/// Takes the lock folder\name\identity; it lives until the returned lock is disposed.
+	/// </summary>
+	public async Task<mmLock> LockCreateAsync(string folder, string name, string identity, mmLockLifetime lifetime)
+	{
+		Fn00_Assert_Open();
+		return await DB.LockAcquireAsync(mmDB.Combine(folder, name), identity, null, User);
+	}
+
+	private bool disposed;
+
+	protected void ThrowIfDisposed()
+	{
+		if (disposed) throw new ObjectDisposedException(GetType().Name);
+	}
+
+	public void Dispose()
+	{
+		Dispose(true);
+		GC.SuppressFinalize(this);
+	}
+
+	public async ValueTask DisposeAsync()
+	{
+		await DisposeAsyncCore();
+		Dispose(false);
+		Released();
+		GC.SuppressFinalize(this);
+	}
+
+	protected virtual ValueTask DisposeAsyncCore() => ValueTask.CompletedTask;
+
+	protected virtual void Dispose(bool disposing)
+	{
+		if (disposing) Released();
+	}
+
+	private void Released()
+	{
+		if (disposed) return;
+		disposed = true;
+		DB?.Forget(this);
+	}
+}
