@@ -1,5 +1,5 @@
 using lornerex.App.Web;
-using lornerex.NorvaBex.Tachographs;
+using lornerex.NorvaBex.API.Interface;
 
 namespace lornerex.NorvaBex.API.Interface
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using lornerex.App.Web;
-using lornerex.NorvaBex.Tachographs;
+using lornerex.NorvaBex.API.Interface;
 
 namespace lornerex.NorvaBex.API.Interface
 {

@@ -24,20 +24,35 @@ namespace lornerex.NorvaBex.API.Interface
 	public enum DriverActivitySlot : byte
 	{
 		Driver = 0,
-		CoDriver = 1
+		CoDriver = 1,
+
+		// values used by the callers
+		Undefined = 2,
 	}
 
 	public enum DriverActivityWorkMode : byte
 	{
 		SoloDriver = 0,
-		Crew = 1
+		Crew = 1,
+
+		// values used by the callers
+		Co_Driver = 2,
+		MANUAL = 3,
+		Single = 4,
 	}
 
 	public enum DriverActivityCardState : byte
 	{
 		Inserted = 0,
 		Manual = 1,
-		Unknown = 2
+		Unknown = 2,
+
+		// values used by the callers
+		ActivityInterrupted = 3,
+		IN = 4,
+		NotInserted = 5,
+		OUT = 6,
+		Present = 7,
 	}
 
 	public enum DriverActivityType : byte
@@ -55,7 +70,45 @@ namespace lornerex.NorvaBex.API.Interface
 		CWI = 10,
 		AVA_T = 11,
 		WRK_T = 12,
-		DRI_T = 13
+		DRI_T = 13,
+
+		// values used by the callers
+		Availability = 14,
+		Available = 15,
+		Break = 16,
+		BreakRest = 17,
+		Custody = 18,
+		Drive = 19,
+		Driving = 20,
+		Dynamic = 21,
+		Ferry = 22,
+		FerryTrane = 23,
+		IllegalDynamic = 24,
+		IllegalStandby = 25,
+		IllegalWork = 26,
+		MultipleTeam1st = 27,
+		MultipleTeam2nd = 28,
+		MultipleTeamDriver = 29,
+		MultipleTeamRest = 30,
+		OutOfScope = 31,
+		OutOfScopeBreak = 32,
+		OutOfScopeRest = 33,
+		OutOfScopeWork = 34,
+		Personal = 35,
+		Rest = 36,
+		Rest9h = 37,
+		Rest9h3 = 38,
+		Rest9hr = 39,
+		Sick = 40,
+		Standby = 41,
+		Unavailable = 42,
+		Undefined = 43,
+		Undocumented = 44,
+		Unknown = 45,
+		Unsupported = 46,
+		Vacation = 47,
+		Work = 48,
+		Working = 49,
 	}
 
 	#endregion
@@ -72,6 +125,13 @@ namespace lornerex.NorvaBex.API.Interface
 		Analog = 3,
 		Software = 4,
 		System = 5,
+
+		// values used by the callers
+		Declaration = 6,
+		External = 7,
+		File = 8,
+		Internal = 9,
+		Merged = 10,
 	}
 
 	public enum DriverDataSourceGeneration : byte
@@ -87,6 +147,15 @@ namespace lornerex.NorvaBex.API.Interface
 		UpdateInProgress = 1,
 		UpdateFailed = 2,
 		UpToDate = 3,
+
+		// values used by the callers
+		Complete = 4,
+		Evaluated = 5,
+		Evaluating = 6,
+		None = 7,
+		NotEvaluated = 8,
+		Ok = 9,
+		waiting = 10,
 	}
 
 	public enum DriverWorkPeriodType : byte
@@ -99,6 +168,19 @@ namespace lornerex.NorvaBex.API.Interface
 		EndByVU = 5,
 		BeginByGNSS = 6,
 		EndByGNSS = 7,
+
+		// values used by the callers
+		Available = 8,
+		Break = 9,
+		Break_Or_Rest = 10,
+		Driving = 11,
+		Error = 12,
+		Invalid = 13,
+		Other = 14,
+		Ready = 15,
+		Rest = 16,
+		Unknown = 17,
+		Working = 18,
 	}
 
 	#endregion
@@ -135,6 +217,16 @@ namespace lornerex.NorvaBex.API.Interface
 		ActiveEvent = 0x07,
 		ReservedForFuture = 0x08,
 		ManufacturerSpecific = 0x80,
+
+		// values used by the callers
+		FirstAfterCalibration = 129,
+		FiveLongestLastYear = 130,
+		FiveMostSeriousLastYear = 131,
+		LastOfLastTenDays = 132,
+		LongestLastTenDays = 133,
+		MostSeriousLastTenDays = 134,
+		Ongoing = 135,
+		TenMostRecent = 136,
 	}
 
 	public enum EventFaultType : byte
@@ -186,7 +278,56 @@ namespace lornerex.NorvaBex.API.Interface
 		ITSInterfaceFault = 0x39,
 		InternalSensorFault = 0x3A,
 		NoFurtherDetails_Card = 0x40,
-		ReservedForFutureUse = 0xFF
+		ReservedForFutureUse = 0xFF,
+
+		// values used by the callers
+		CalculatedDestinationInvalidOrUnreachable = 29,
+		CanceledByTarca = 30,
+		CarouselMoveRggRweNotAllowed = 31,
+		ContainerIdNotFound = 38,
+		ContainerTypeNotFound = 39,
+		DestinationForLoadMarkedAsFull = 40,
+		DestinationMotrhRouteNotSaved = 41,
+		DestinationMotrhRoutingRejected = 42,
+		HoistCoordinateInvalid = 43,
+		InvalidContainerType = 44,
+		InvalidDestination = 45,
+		InvalidReduceContainerDstPointId = 46,
+		InvalidRequestId = 47,
+		InvalidSource = 59,
+		ManualDimensionCheckFailed = 60,
+		ManualGrabFromDestination = 61,
+		ManualMessage = 62,
+		ManualNotAllowedRoute = 63,
+		ManualRepeatedly = 65,
+		ManualUnknownFromSelection = 66,
+		ManualUnloadDestFull = 67,
+		ManualWeightCheckFailed = 68,
+		MotrhConnectionLost = 69,
+		MotrhOperationFailed = 70,
+		None = 71,
+		PowerTrackNotReachedPosition = 72,
+		ProxyStationTimeout = 73,
+		RequestDestinationInvalid = 74,
+		RequestInvalidType = 75,
+		RequestNotFound = 76,
+		RequestPortNotAllowed = 77,
+		RequestPortRebased = 78,
+		RequestSourceSameAsDestination = 79,
+		RequestsTimeout = 80,
+		RobinsonContainerFound = 81,
+		RobinsonRequestSuccessful = 82,
+		TargetElevationForGrabInvalid = 83,
+		TargetPc01CheckFailed = 84,
+		TargetRfidCheckFailed = 85,
+		TargetWelmerioDimensionCheckFailed = 86,
+		TargetWelmerioPointCheckFailed = 87,
+		TargetWelmerioRfidIdMismatch = 88,
+		TargetWelmerioScanCheckFailed = 89,
+		TargetWelmerioTypeMismatch = 90,
+		TargetWelmerioWeightCheckFailed = 91,
+		TruckModeReset = 92,
+		TruckServerCommunicationNotSuccessfull = 93,
 	}
 
 	#endregion
@@ -201,7 +342,16 @@ namespace lornerex.NorvaBex.API.Interface
 		OutOfRegulation561AETR = 3,
 		OtherWorkThanDriving = 4,
 		OnCallForWork = 5,
-		NotEmployed = 6
+		NotEmployed = 6,
+
+		// values used by the callers
+		Accompany = 7,
+		DailyManualEntries = 8,
+		Holiday = 9,
+		HolidayRequested = 10,
+		Other = 11,
+		Sick = 12,
+		Training = 13,
 	}
 
 	#endregion
@@ -220,7 +370,15 @@ namespace lornerex.NorvaBex.API.Interface
 	{
 		Accepted,
 		ServerBusy,
-		FileTooLarge
+		FileTooLarge,
+
+		// values used by the callers
+		Busy = 3,
+		Duplicate = 4,
+		Error = 5,
+		Pending = 6,
+		StorageFull = 7,
+		Success = 8,
 	}
 
 	#endregion
@@ -261,6 +419,34 @@ namespace lornerex.NorvaBex.API.Interface
 		Unload = 10,
 		UnloadLoad = 11,
 		Border = 12,
+
+		// values used by the callers
+		CSV = 13,
+		CSV_Other = 14,
+		Card = 15,
+		DAE = 16,
+		Gen1_File_Activity = 17,
+		Gen1_File_CalibrationLog = 18,
+		Gen1_File_Card = 19,
+		Gen1_File_DriverPrefs = 20,
+		Gen1_File_Event = 21,
+		Gen1_File_Fault = 22,
+		Gen1_File_GNSS = 23,
+		Gen1_File_Identification = 24,
+		Gen1_File_Vehicle = 25,
+		Gen2_DDD_Activity = 26,
+		Gen2_DDD_GNSS = 27,
+		Gen2_DDD_Identification = 28,
+		I4gPkg = 29,
+		Invalid = 30,
+		Mobile = 31,
+		OTA = 32,
+		RestedCard = 33,
+		RestedCardOdometer = 34,
+		RestedCardVersionCorrection = 35,
+		VDO = 36,
+		VXR = 37,
+		Vehicle = 38,
 	}
 
 	#endregion
@@ -273,6 +459,11 @@ namespace lornerex.NorvaBex.API.Interface
 		Exclude = 1,
 		AddWeekly = 2,
 		ExcludeWeekly = 3,
+
+		// values used by the callers
+		Remove = 4,
+		RemoveWeekday = 5,
+		Weekly = 6,
 	}
 
 	#endregion
@@ -292,7 +483,10 @@ namespace lornerex.NorvaBex.API.Interface
 		Unknown = 0,
 		Load = 1,
 		Unload = 2,
-		UnloadLoad = 3
+		UnloadLoad = 3,
+
+		// values used by the callers
+		LoadAndUnload = 4,
 	}
 
 	#endregion
@@ -364,6 +558,9 @@ namespace lornerex.NorvaBex.API.Interface
 		SpecialFD = 253,
 		SpecialFE = 254,
 		SpecialFF = 255,
+
+		// values used by the callers
+		Unknown = 57,
 	}
 
 	public enum NationAndRegionSource
@@ -381,7 +578,48 @@ namespace lornerex.NorvaBex.API.Interface
 		/// The explicit 12 skips 9..11 so that Border matches GNSSSource.Border. The earlier
 		/// members count up implicitly from 0.
 		/// </summary>
-		Border = 12
+		Border = 12,
+
+		// values used by the callers
+		BeginFromCard = 13,
+		BeginFromImport = 14,
+		BeginFromVehicleUnit = 15,
+		BeginManual = 16,
+		BorderCrossing = 17,
+		Card = 18,
+		Card2C = 19,
+		Card2CVU = 20,
+		CardVU = 21,
+		CardVU2C = 22,
+		CardVU2CVU = 23,
+		EndFromCard = 24,
+		EndFromImport = 25,
+		EndFromVehicleUnit = 26,
+		EndManual = 27,
+		Gen1_File_Activity = 28,
+		Gen1_File_CalibrationLog = 29,
+		Gen1_File_Card = 30,
+		Gen1_File_DriverPrefs = 31,
+		Gen1_File_Event = 32,
+		Gen1_File_Fault = 33,
+		Gen1_File_Identification = 34,
+		Gen1_File_Vehicle = 35,
+		Gen2_DDD_Identification = 36,
+		GnssBegin = 37,
+		GnssEnd = 38,
+		Manual = 39,
+		ManualInput = 40,
+		NationIsCoDriver = 41,
+		NationIsDriver = 42,
+		Null = 43,
+		RegionIsCoDriver = 44,
+		RegionIsCompany = 45,
+		RegionIsDriver = 46,
+		RegionIsOwner = 47,
+		UNDEFINED = 48,
+		VU = 49,
+		VehicleUnitBegin = 50,
+		VehicleUnitEnd = 51,
 	}
 
 	public enum Region : byte
@@ -432,14 +670,44 @@ namespace lornerex.NorvaBex.API.Interface
 		WeeklyNightWorkTime = 0x0C,
 		ThreeWeekRest = 0x0D,
 		ActivityDocumentation = 0x0E,
-		TachographRecords = 0x0F
+		TachographRecords = 0x0F,
+
+		// values used by the callers
+		DriverCalendarProblematic = 16,
+		Environment = 17,
+		Manufacturer = 18,
+		Narrative = 19,
+		Other = 20,
+		OutOfScope = 21,
+		PreviousCompany = 22,
+		PreviousDriver = 23,
+		RegulationSelection = 24,
+		RestCompensation = 25,
+		SafetyRest = 26,
+		SafetyRestCalculation = 27,
+		Scheduler = 28,
+		TachoCalculation = 29,
+		TachoSpeed = 30,
+		TachoTimeDate = 31,
+		Undefined = 32,
+		Unknown = 33,
 	}
 
 	public enum MessageType
 	{
 		Error,
 		Warning,
-		Information
+		Information,
+
+		// values used by the callers
+		ERROR = 3,
+		INFO = 4,
+		Info = 5,
+		Offence = 6,
+		Standard = 7,
+		Undefined = 8,
+		Violation = 9,
+		WARNING = 10,
 	}
 
 	/// <summary>
@@ -452,6 +720,21 @@ namespace lornerex.NorvaBex.API.Interface
 		Serious = 2,
 		VerySevere = 3,
 		MostSevere =4,
+
+		// values used by the callers
+		Critical = 5,
+		Danger = 6,
+		Debug = 7,
+		Error = 8,
+		Fatal = 9,
+		Fault = 10,
+		Felony = 11,
+		Info = 12,
+		Note = 13,
+		Offence = 14,
+		Undefined = 15,
+		Warn = 16,
+		Warning = 17,
 	}
 
 	public enum MessageState : byte
@@ -459,6 +742,27 @@ namespace lornerex.NorvaBex.API.Interface
 		Active = 0,
 		InProgress = 1,
 		Solved = 2,
+
+		// values used by the callers
+		Accepted = 3,
+		Acknowledged = 4,
+		Confirmed = 5,
+		Donotfind = 6,
+		Ignored = 7,
+		Justified = 8,
+		MessageReadRecipient = 9,
+		MessageSentOnce = 10,
+		MessageSentScheduled = 11,
+		None = 12,
+		Open = 13,
+		Present = 14,
+		Processed = 15,
+		REF_Checked = 16,
+		REF_New = 17,
+		REF_Read = 18,
+		Undefined = 19,
+		Unset = 20,
+		Valid = 21,
 	}
 
 	#endregion
@@ -472,7 +776,23 @@ namespace lornerex.NorvaBex.API.Interface
 	public enum RegulationScope
 	{
 		EU = 1,
-		OUT = 2
+		OUT = 2,
+
+		// values used by the callers
+		Car = 3,
+		Company = 4,
+		Driver = 5,
+		DriverCard = 6,
+		DriverRegulation_Week = 7,
+		Excluded = 8,
+		InRegulation = 9,
+		Local = 10,
+		MaximumPeriod = 11,
+		NSV = 12,
+		Primary = 13,
+		Reference = 14,
+		Secondary = 15,
+		Settlement = 16,
 	}
 
 	public enum RegulationGroup
@@ -480,6 +800,32 @@ namespace lornerex.NorvaBex.API.Interface
 		Unk,
 		Work,
 		WorkTime,
+
+		// values used by the callers
+		CalendarDay = 3,
+		CalendarWeek = 4,
+		Common = 5,
+		Contextual = 6,
+		Default = 7,
+		Driver = 8,
+		Driving = 9,
+		DrivingTime = 10,
+		EU = 11,
+		Eec = 12,
+		Invalid = 13,
+		Other = 14,
+		Others = 15,
+		Part = 16,
+		Primary = 17,
+		R561 = 18,
+		Reported = 19,
+		Since = 20,
+		Time10 = 21,
+		Total = 22,
+		Unknown = 23,
+		Until = 24,
+		Working = 25,
+		WorkingTime = 26,
 	}
 
 	#endregion
@@ -490,7 +836,10 @@ namespace lornerex.NorvaBex.API.Interface
 	{
 		PDF = 1,
 
-		ZIP = 2
+		ZIP = 2,
+
+		// values used by the callers
+		Excel = 3,
 	}
 
 	#endregion

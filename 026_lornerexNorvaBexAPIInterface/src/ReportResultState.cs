@@ -7,5 +7,14 @@ public enum ReportResultState
 	/// </summary>
 	Processing = 0,
 	Success = 1,
-	Error = 2
+	Error = 2,
+
+	// values used by the callers
+	Complete = 3,
+	Failed = 4,
+	Finished = 5,
+	Loading = 6,
+	None = 7,
+	Pending = 8,
+	Ready = 9,
 }

@@ -6,5 +6,9 @@ public enum VehicleActivityCardState : byte
 	/// Inserted is zero, so a default value reads as inserted.
 	/// </summary>
 	Inserted = 0,
-	Removed = 1
+	Removed = 1,
+
+	// values used by the callers
+	None = 2,
+	OUT = 3,
 }

@@ -6,5 +6,8 @@ public enum VehicleActivitySlot : byte
 	/// Byte-backed; the default value is the driver slot.
 	/// </summary>
 	Driver = 0,
-	CoDriver = 1
+	CoDriver = 1,
+
+	// values used by the callers
+	Codriver = 2,
 }

@@ -18,5 +18,16 @@ public enum VehicleActivityType : byte
 	WRK = 3,
 
 	///<summary>Driving: DRI</summary>
-	DRI = 4
+	DRI = 4,
+
+	// values used by the callers
+	Availability = 5,
+	Drive = 6,
+	Driving = 7,
+	None = 8,
+	OutOfScopeRest = 9,
+	OutOfScopeWork = 10,
+	Rest = 11,
+	Unavailable = 12,
+	Work = 13,
 }

@@ -6,5 +6,10 @@ public enum VehicleActivityWorkMode : byte
 	/// Zero means solo driving unless crew is set.
 	/// </summary>
 	SoloDriver = 0,
-	Crew = 1
+	Crew = 1,
+
+	// values used by the callers
+	MANUAL = 2,
+	Solo = 3,
+	Team = 4,
 }

@@ -14,5 +14,12 @@ public enum VehicleEvaluationState
 	/// <summary>Update check failed.</summary>
 	UpdateFailed,
 
-	UpToDate
+	UpToDate,
+
+	// values used by the callers
+	Evaluated = 4,
+	Evaluating = 5,
+	NotEvaluated = 6,
+	ReadyForWork = 7,
+	waiting = 8,
 }

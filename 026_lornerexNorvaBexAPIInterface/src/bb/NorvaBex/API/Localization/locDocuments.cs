@@ -1,7 +1,7 @@
 using lornerex.App;
 using lornerex.App.Localization;
-using bb.NorvaBex.API.Interface;
-namespace bb.NorvaBex.API.Localization {
+using lornerex.NorvaBex.API.Interface;
+namespace lornerex.NorvaBex.API.Localization {
   /// <summary>
   /// Texty potvrzení cinností a důvodů odchylek řidiče (dokladů).
   /// </summary>

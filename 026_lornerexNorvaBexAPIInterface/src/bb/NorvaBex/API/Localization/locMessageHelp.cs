@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using lornerex.App;
 using lornerex.App.Localization;
-using bb.NorvaBex.API.Interface;
-namespace bb.NorvaBex.API.Localization {
+using lornerex.NorvaBex.API.Interface;
+namespace lornerex.NorvaBex.API.Localization {
   /// <summary>
   /// Oficiální znění ustanovení regulace (z EUR-Lex), na kterých je porušení založeno.
   /// </summary>

@@ -1,4 +1,4 @@
-using bb.NorvaBex.API.Interface;
+using lornerex.NorvaBex.API.Interface;
 namespace bb.NorvaBex.Interface.API {
   /// <summary>
   /// Placeholder type with only an empty constructor; it holds no state.

@@ -1,0 +1,324 @@
+namespace lornerex.NorvaBex.API.Interface;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// A driver of the company: master data, regulations, documents, cards, data and evaluation.
+/// </summary>
+public class Driver
+{
+	[DBIdentity]
+	public string Identity { get; set; } = "";
+
+	[DB]
+	public bool Archived { get; set; }
+
+	[DB]
+	public DateTime ArchivedTime { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public string TimeZoneID { get; set; } = "";
+
+	[DB]
+	public PersonalInformation PersonalInformation { get; set; } = new();
+
+	[DB]
+	public DriverCompanyInformation CompanyInformation { get; set; } = new();
+
+	[DB]
+	public DrivingLicenseInfo DrivingLicenseInfo { get; set; } = new();
+
+	[DB]
+	public DriverDocuments PersonalDocuments { get; set; } = new();
+
+	[DB]
+	public List<DriverRegulation> Regulations { get; set; } = new();
+
+	/// <summary>
+	/// Regulations taken over from the company, and the ones in force (own and inherited); both
+	/// are worked out when the driver is loaded.
+	/// </summary>
+	public List<DriverRegulation> InheritedRegulations { get; set; } = new();
+	public List<DriverRegulation> EffectiveRegulations { get; set; } = new();
+
+	[DBFolder]
+	public List<DriverDocument> Documents { get; set; } = new();
+
+	[DBFolder]
+	public List<DriverCard> DriverCards { get; set; } = new();
+
+	[DBObject]
+	public DriverData DriverData { get; set; } = new();
+
+	[DBObject]
+	public DriverEvaluation Evaluation { get; set; }
+
+	public string Root { get; set; } = "";
+	public string Url { get; set; } = "";
+}
+
+public class DriverCompanyInformation
+{
+	public bool IsConfigured { get; set; }
+	public DateTime? EmploymentEndDate { get; set; }
+}
+
+public class DrivingLicenseInfo
+{
+	public string DrivingLicenseNumber { get; set; } = "";
+}
+
+/// <summary>
+/// Validity of the driver's personal documents.
+/// </summary>
+public class DriverDocuments
+{
+}
+
+/// <summary>
+/// A document of a driver's time (leave, sickness, ...), covering TimeBegin to TimeEnd.
+/// </summary>
+public class DriverDocument
+{
+	[DBIdentity]
+	public string Identity { get; set; } = "";
+
+	[DB]
+	public DriverDocumentType Type { get; set; }
+
+	[DB]
+	public DateTime TimeBegin { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public DateTime TimeEnd { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public string CardDriverFileName_Raw { get; set; } = "";
+
+	public DateTime Key => TimeBegin;
+}
+
+/// <summary>
+/// All data of a driver, one source per card or declaration.
+/// </summary>
+public class DriverData
+{
+	[DBIdentity]
+	public string Identity { get; set; } = nameof(DriverData);
+
+	[DBFolder]
+	public List<DriverDataSource> Sources { get; set; } = new();
+
+	public string Root { get; set; } = "";
+
+	public void SetRoot(string root) => Root = root;
+}
+
+public class DriverDataSourceIdentification
+{
+	public DriverDataSourceType SourceType { get; set; }
+	public DriverDataSourceGeneration SourceGeneration { get; set; }
+	public string SourceName { get; set; } = "";
+
+	public string Identity => $"{SourceType}_{SourceName}";
+}
+
+/// <summary>
+/// The data of one source (card, vehicle unit, declaration): activities, periods and records.
+/// </summary>
+public class DriverDataSource
+{
+	[DBIdentity]
+	public string Identity { get; set; } = "";
+
+	[DB]
+	public DriverDataSourceIdentification Source { get; set; } = new();
+
+	[DB]
+	public DateTime LastDownload { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public DateTime TimeEnd { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public List<DriverDataVehicle> Vehicles { get; set; } = new();
+
+	public DriverActivities ActivitiesInternal { get; set; } = new();
+	public SmallTimeIntervals DocumentedPeriodsInternal { get; set; } = new();
+	public DriverWorkPeriods WorkPeriodsInternal { get; set; } = new();
+	public GNSSPositions GNSSPositionsInternal { get; set; } = new();
+	public NationsAndRegions NationsAndRegionsInternal { get; set; } = new();
+	public LoadUnloadOperations LoadUnloadOperationsInternal { get; set; } = new();
+	public LoadTypeEntries LoadTypeEntriesInternal { get; set; } = new();
+	public DriverCardEvents DriverCardEventsInternal { get; set; } = new();
+	public SpecificConditions SpecificConditionsInternal { get; set; } = new();
+
+	public string Root { get; set; } = "";
+	public string Url { get; set; } = "";
+
+	public void SetRoot(string root) => Root = root;
+
+	/// <summary>
+	/// Empties all records; identification and times stay.
+	/// </summary>
+	public void Clear()
+	{
+		Vehicles.Clear();
+		ActivitiesInternal = new();
+		DocumentedPeriodsInternal = new();
+		WorkPeriodsInternal = new();
+		GNSSPositionsInternal = new();
+		NationsAndRegionsInternal = new();
+		LoadUnloadOperationsInternal = new();
+		LoadTypeEntriesInternal = new();
+		DriverCardEventsInternal = new();
+		SpecificConditionsInternal = new();
+	}
+
+	/// <summary>
+	/// The vehicle the driver had a card in at time, allowing toleranceMinutes around its use.
+	/// </summary>
+	public DriverDataVehicle? FindVehicle(DateTime time, int toleranceMinutes)
+	{
+		MediumTime t = time;
+		foreach (var v in Vehicles)
+		{
+			var sorted = v.CardInsertionsInternal.Dictionary.OrderBy(kv => kv.Key).ToList();
+			for (int i = 0; i < sorted.Count; i++)
+			{
+				if (!sorted[i].Value) continue;
+				DateTime begin = ((DateTime)sorted[i].Key).AddMinutes(-toleranceMinutes);
+				DateTime end = i + 1 < sorted.Count ? ((DateTime)sorted[i + 1].Key).AddMinutes(toleranceMinutes) : DateTime.MaxValue;
+				if (begin <= time && time < end) return v;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Card insertions over all vehicles, in time order.
+	/// </summary>
+	public List<DriverCardInsertion> GetCardInsertions()
+	{
+		var result = new List<DriverCardInsertion>();
+		foreach (var v in Vehicles)
+		{
+			var sorted = v.CardInsertionsInternal.Dictionary.OrderBy(kv => kv.Key).ToList();
+			for (int i = 0; i < sorted.Count; i++)
+			{
+				if (!sorted[i].Value) continue;
+				result.Add(new DriverCardInsertion
+				{
+					Vehicle = v,
+					TimeBegin = sorted[i].Key,
+					TimeEnd = i + 1 < sorted.Count ? sorted[i + 1].Key : MediumTime.MaxValue
+				});
+			}
+		}
+		return result.OrderBy(i => i.TimeBegin).ToList();
+	}
+}
+
+public class DriverCardInsertion
+{
+	public DriverDataVehicle Vehicle { get; set; }
+	public MediumTime TimeBegin { get; set; }
+	public MediumTime TimeEnd { get; set; }
+}
+
+/// <summary>
+/// A vehicle the driver used, as the source records it.
+/// </summary>
+public class DriverDataVehicle
+{
+	public string Identity { get; set; } = "";
+	public string VehicleNumber { get; set; } = "";
+	public string VehicleIdentificationNumber { get; set; } = "";
+	public string VehicleRegistrationNation { get; set; } = "";
+	public DriverCardInsertions CardInsertionsInternal { get; set; } = new();
+	public VehicleOdometerValues OdometerValuesInternal { get; set; } = new();
+}
+
+public readonly struct DriverActivity
+{
+	public DriverActivityType Type { get; }
+	public DriverActivitySlot Slot { get; }
+	public DriverActivityCardState CardState { get; }
+	public DriverActivityWorkMode WorkMode { get; }
+	public bool IsSessionOpen { get; }
+
+	public DriverActivity(DriverActivityType type, DriverActivitySlot slot, DriverActivityCardState cardState, DriverActivityWorkMode workMode, bool isSessionOpen)
+	{
+		Type = type;
+		Slot = slot;
+		CardState = cardState;
+		WorkMode = workMode;
+		IsSessionOpen = isSessionOpen;
+	}
+}
+
+public class DriverActivityItem
+{
+	public SmallTime Time { get; set; }
+	public DriverActivity Activity { get; set; }
+}
+
+/// <summary>
+/// Activities by their start minute; each lasts until the next one starts.
+/// </summary>
+public class DriverActivities
+{
+	public Dictionary<SmallTime, DriverActivity> Dictionary { get; set; } = [];
+
+	public List<DriverActivityItem> GetSortedActivities()
+		=> Dictionary.OrderBy(kv => kv.Key).Select(kv => new DriverActivityItem { Time = kv.Key, Activity = kv.Value }).ToList();
+}
+
+/// <summary>
+/// Activities of one slot of a vehicle unit.
+/// </summary>
+public class VehicleActivities : DriverActivities
+{
+	public byte[] ToBytes()
+	{
+		using var ms = new System.IO.MemoryStream();
+		new CollectionSerializer(new BinarySerializer(ms, true)).SerializeDictionary(Dictionary, "VEHACTS",
+			(s, k) => s.WriteInt32(k.Value),
+			(s, v) =>
+			{
+				s.WriteByte((byte)v.Type);
+				s.WriteByte((byte)v.Slot);
+				s.WriteByte((byte)v.CardState);
+				s.WriteByte((byte)v.WorkMode);
+				s.WriteByte((byte)(v.IsSessionOpen ? 1 : 0));
+			});
+		return ms.ToArray();
+	}
+
+	public static VehicleActivities FromBytes(byte[] data)
+	{
+		if (data == null) return new VehicleActivities();
+		using var ms = new System.IO.MemoryStream(data);
+		return new VehicleActivities
+		{
+			Dictionary = new CollectionSerializer(new BinarySerializer(ms, true)).DeserializeDictionary("VEHACTS",
+				s => new SmallTime(s.ReadInt32()),
+				s => new DriverActivity((DriverActivityType)s.ReadByte(), (DriverActivitySlot)s.ReadByte(), (DriverActivityCardState)s.ReadByte(), (DriverActivityWorkMode)s.ReadByte(), s.ReadByte() != 0))
+		};
+	}
+}
+
+public readonly record struct EventFaultKey(MediumTime TimeBegin, EventFaultType Type);
+
+public class DriverCardEvent
+{
+	public MediumTime TimeEnd { get; set; }
+	public string VehicleRegistrationIdentification { get; set; } = "";
+}
+
+public class DriverCardEvents
+{
+	public Dictionary<EventFaultKey, DriverCardEvent> Dictionary { get; set; } = [];
+}

@@ -1,0 +1,122 @@
+namespace lornerex.NorvaBex.API.Interface;
+
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// The evaluation of a driver: overview, one evaluation per regulation, undocumented periods.
+/// </summary>
+public class DriverEvaluation
+{
+	[DBIdentity]
+	public string Identity { get; } = "Evaluation";
+
+	[DB]
+	public DateTime Time { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public int EvaluationVersion { get; set; }
+
+	[DB]
+	public DriverEvaluationState State { get; set; }
+
+	[DBObject]
+	public DriverEvaluationOverview Overview { get; set; } = new();
+
+	[DBFolder]
+	public List<DriverRegulationEvaluation> RegulationEvaluations { get; set; } = new();
+
+	public SmallTimeIntervals UndocumentedPeriodsInternal { get; set; } = new();
+}
+
+public class DriverEvaluationOverview
+{
+	[DBIdentity]
+	public string Identity { get; } = "Overview";
+
+	[DB]
+	public DateTime LastCardDownload { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public DateTime CardExpiry { get; set; } = DateTime.MinValue;
+
+	[DB]
+	public DateTime UndocumentedEdge { get; set; } = DateTime.MinValue;
+
+	/// <summary>
+	/// -1 until worked out, as VehicleEvaluationOverview.
+	/// </summary>
+	[DB]
+	public int UndocumentedOpenState { get; set; } = -1;
+
+	[DB]
+	public int ErrorsActive { get; set; }
+
+	[DB]
+	public int UnknownActive { get; set; }
+
+	[DB]
+	public int UnknownInprogress { get; set; }
+
+	[DB]
+	public int UnknownSolved { get; set; }
+}
+
+public class DriverEvaluationContext
+{
+	[DBContext]
+	public string? DBContext { get; set; }
+
+	[DBIdentity]
+	public string Identity { get; } = "EvaluationContext";
+
+	[DBFolder]
+	public List<MessageContext> Messages { get; set; } = new();
+}
+
+/// <summary>
+/// The evaluation of a driver against one regulation.
+/// </summary>
+public class DriverRegulationEvaluation
+{
+	[DBIdentity]
+	public string Identity { get; set; } = "";
+
+	[DB]
+	public DriverRegulation Regulation { get; set; } = new();
+
+	[DBFolder]
+	public List<Message> Messages { get; set; } = new();
+
+	public DriverActivities ActivitiesInternal { get; set; } = new();
+	public AetrDayIntervals AetrDaysInternal { get; set; } = new();
+	public SmallTimeIntervals CrewPeriodsInternal { get; set; } = new();
+	public SmallTimeIntervals NightPeriodsInternal { get; set; } = new();
+	public SmallTimeIntervals SafetyRestsInternal { get; set; } = new();
+	public WeeklyRestIntervals WeeklyRestsInternal { get; set; } = new();
+	public WeeklyRestCompensations RestCompensationsInternal { get; set; } = new();
+}
+
+/// <summary>
+/// A driver with its data in text rows, for an evaluation run on request (DriverEvaluateCustom).
+/// </summary>
+public class DriverEvaluationExport
+{
+	public Driver Driver { get; set; } = new();
+	public DriverEvaluationExportData Data { get; set; } = new();
+	public DateTime EvaluationTime { get; set; } = DateTime.MinValue;
+	public List<DriverRegulation> Regulations { get; set; } = new();
+}
+
+public class DriverEvaluationExportData
+{
+	public List<DriverEvaluationExportSource> Sources { get; set; } = new();
+
+	public DriverData ToDriverData()
+	{
+		var data = new DriverData();
+		foreach (var s in Sources)
+			data.Sources.Add(s.ToSource());
+		return data;
+	}
+}

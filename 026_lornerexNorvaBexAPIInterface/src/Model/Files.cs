@@ -1,0 +1,33 @@
+namespace lornerex.NorvaBex.API.Interface;
+
+using System;
+
+/// <summary>
+/// A file handed to the API: its name and content.
+/// </summary>
+public class FileData
+{
+	public string FileName { get; set; } = "";
+	public byte[] Bytes { get; set; } = Array.Empty<byte>();
+}
+
+/// <summary>
+/// What an import found in a file: a driver card or a vehicle unit download.
+/// </summary>
+public class FileInfo
+{
+	public string Filename { get; set; } = "";
+	public bool Succeeded { get; set; }
+	public DriverCardFileInfo? DriverCardFileInfo { get; set; }
+	public VehicleFileInfo? VehicleFileInfo { get; set; }
+}
+
+public class DriverCardFileInfo
+{
+	public DateTime LastCardDownload { get; set; }
+}
+
+public class VehicleFileInfo
+{
+	public DateTime LastVehicleDownload { get; set; }
+}
