@@ -3,6 +3,7 @@ namespace lornerex.NorvaBex.API.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Serialization;
 
 /// <summary>
 /// A driver of the company: master data, regulations, documents, cards, data and evaluation.
@@ -62,19 +63,34 @@ public class Driver
 public class DriverCompanyInformation
 {
 	public bool IsConfigured { get; set; }
+	public DateTime? EmploymentStartDate { get; set; }
 	public DateTime? EmploymentEndDate { get; set; }
 }
 
 public class DrivingLicenseInfo
 {
 	public string DrivingLicenseNumber { get; set; } = "";
+	public string DrivingLicenseIssuingAuthority { get; set; }
+	public Nation DrivingLicenseIssuingNation { get; set; }
 }
 
 /// <summary>
-/// Validity of the driver's personal documents.
+/// Numbers and validity of the driver's personal documents.
 /// </summary>
 public class DriverDocuments
 {
+	public string AdrNumber { get; set; } = "";
+	public DateTime? AdrValidUntil { get; set; }
+	public string ProfessionalCardNumber { get; set; } = "";
+	public DateTime? ProfessionalCardValidUntil { get; set; }
+	public DateTime? DrivingLicenseValidUntil { get; set; }
+	public string IdCardNumber { get; set; } = "";
+	public DateTime? IdCardValidUntil { get; set; }
+	public string PassportNumber { get; set; } = "";
+	public DateTime? PassportValidUntil { get; set; }
+	public DateTime? MedicalExamValidUntil { get; set; }
+	public DateTime? PsychoTestValidUntil { get; set; }
+	public DateTime? NightWorkExamValidUntil { get; set; }
 }
 
 /// <summary>
@@ -107,6 +123,9 @@ public class DriverData
 {
 	[DBIdentity]
 	public string Identity { get; set; } = nameof(DriverData);
+
+	[DB]
+	public int BuildVersion { get; set; }
 
 	[DBFolder]
 	public List<DriverDataSource> Sources { get; set; } = new();
@@ -209,11 +228,15 @@ public class DriverDataSource
 			for (int i = 0; i < sorted.Count; i++)
 			{
 				if (!sorted[i].Value) continue;
+				var end = i + 1 < sorted.Count ? sorted[i + 1].Key : MediumTime.MaxValue;
 				result.Add(new DriverCardInsertion
 				{
 					Vehicle = v,
+					VehicleRegistrationNumber = v.VehicleNumber,
 					TimeBegin = sorted[i].Key,
-					TimeEnd = i + 1 < sorted.Count ? sorted[i + 1].Key : MediumTime.MaxValue
+					TimeEnd = end,
+					OdometerBegin = v.OdometerValuesInternal.GetOdometerValueAtOrBefore(sorted[i].Key, -1),
+					OdometerEnd = i + 1 < sorted.Count ? v.OdometerValuesInternal.GetOdometerValueAtOrBefore(end, -1) : -1
 				});
 			}
 		}
@@ -221,11 +244,17 @@ public class DriverDataSource
 	}
 }
 
+/// <summary>
+/// One stay of the card in a vehicle; odometer values are -1 where none was recorded.
+/// </summary>
 public class DriverCardInsertion
 {
 	public DriverDataVehicle Vehicle { get; set; }
+	public string VehicleRegistrationNumber { get; set; } = "";
 	public MediumTime TimeBegin { get; set; }
 	public MediumTime TimeEnd { get; set; }
+	public long OdometerBegin { get; set; } = -1;
+	public long OdometerEnd { get; set; } = -1;
 }
 
 /// <summary>
@@ -237,7 +266,11 @@ public class DriverDataVehicle
 	public string VehicleNumber { get; set; } = "";
 	public string VehicleIdentificationNumber { get; set; } = "";
 	public string VehicleRegistrationNation { get; set; } = "";
+
+	[JsonIgnore]
 	public DriverCardInsertions CardInsertionsInternal { get; set; } = new();
+
+	[JsonIgnore]
 	public VehicleOdometerValues OdometerValuesInternal { get; set; } = new();
 }
 
@@ -321,4 +354,16 @@ public class DriverCardEvent
 public class DriverCardEvents
 {
 	public Dictionary<EventFaultKey, DriverCardEvent> Dictionary { get; set; } = [];
+
+	public void Add(MediumTime timeBegin, EventFaultType type, MediumTime timeEnd, string vehicleRegistrationIdentification)
+		=> Dictionary[new EventFaultKey(timeBegin, type)] = new DriverCardEvent { TimeEnd = timeEnd, VehicleRegistrationIdentification = vehicleRegistrationIdentification ?? "" };
+
+	public List<DriverCardEventItem> ToSortedList()
+		=> Dictionary.OrderBy(kv => kv.Key.TimeBegin).Select(kv => new DriverCardEventItem
+		{
+			Key = kv.Key,
+			TimeBegin = kv.Key.TimeBegin,
+			TimeEnd = kv.Value.TimeEnd,
+			VehicleRegistrationIdentification = kv.Value.VehicleRegistrationIdentification
+		}).ToList();
 }

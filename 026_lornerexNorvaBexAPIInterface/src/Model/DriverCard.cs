@@ -24,6 +24,7 @@ public class DriverCard
 public class DriverCardInformations
 {
 	public DateTime CardExpiry { get; set; } = DateTime.MinValue;
+	public FullName CardHolder { get; set; }
 }
 
 /// <summary>
@@ -62,8 +63,8 @@ public class DriverCardEventItem
 {
 	public EventFaultKey Key { get; set; }
 	public EventFaultType EventType => Key.Type;
-	public DateTime TimeBegin { get; set; }
-	public DateTime TimeEnd { get; set; }
+	public DateTime? TimeBegin { get; set; }
+	public DateTime? TimeEnd { get; set; }
 	public string VehicleRegistrationIdentification { get; set; } = "";
 	public string LastVehicleNumberSign { get; set; } = "";
 	public string LastVehicleType { get; set; } = "";

@@ -53,6 +53,12 @@ public class DriverEvaluationOverview
 	public int ErrorsActive { get; set; }
 
 	[DB]
+	public int ErrorsInprogress { get; set; }
+
+	[DB]
+	public int ErrorsSolved { get; set; }
+
+	[DB]
 	public int UnknownActive { get; set; }
 
 	[DB]
@@ -83,7 +89,10 @@ public class DriverRegulationEvaluation
 	public string Identity { get; set; } = "";
 
 	[DB]
-	public DriverRegulation Regulation { get; set; } = new();
+	public RegulationInfo Regulation { get; set; } = new();
+
+	[DB]
+	public RegulationScope RegulationScope { get; set; }
 
 	[DBFolder]
 	public List<Message> Messages { get; set; } = new();

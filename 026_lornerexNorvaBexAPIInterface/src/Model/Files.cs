@@ -24,10 +24,19 @@ public class FileInfo
 
 public class DriverCardFileInfo
 {
+	public string FileName { get; set; } = "";
+	public bool SignatureOK { get; set; }
+	public string SignatureMessage { get; set; } = "";
+	public DriverCardInformations CardInformations { get; set; }
 	public DateTime LastCardDownload { get; set; }
 }
 
 public class VehicleFileInfo
 {
+	public string FileName { get; set; } = "";
+	public bool SignatureOK { get; set; }
+	public string SignatureMessage { get; set; } = "";
+	public Vehicle Vehicle { get; set; }
+	public string VIN { get; set; } = "";
 	public DateTime LastVehicleDownload { get; set; }
 }

@@ -38,6 +38,10 @@ public readonly struct MediumTime : IEquatable<MediumTime>, IComparable<MediumTi
 
 	public DateTime ToDateTime() => Epoch.AddMinutes(Minutes).AddSeconds(Seconds);
 
+	public DateTime Value => ToDateTime();
+
+	public MediumTime AddMinutes(double minutes) => new MediumTime(ToDateTime().AddMinutes(minutes));
+
 	private long TotalSeconds => (long)Minutes * 60 + Seconds;
 
 	public static implicit operator MediumTime(DateTime dateTime) => new MediumTime(dateTime);

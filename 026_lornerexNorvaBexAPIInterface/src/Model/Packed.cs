@@ -82,6 +82,7 @@ public class GNSSPosition
 
 	public double Latitude => LatitudeInt / 1e7 - 90;
 	public double Longitude => LongitudeInt / 1e7 - 180;
+	public float Accuracy => AccuracyByte;
 }
 
 public class GNSSPositions
@@ -116,13 +117,41 @@ public class SpecificConditions
 {
 	public Dictionary<MediumTime, SpecificConditionType> Dictionary { get; set; } = [];
 
+	public List<(MediumTime TimeBegin, MediumTime TimeEnd)> GetOutOfScopeIntervals() => Intervals(SpecificConditionType.OutOfScopeBegin, SpecificConditionType.OutOfScopeEnd);
+	public List<(MediumTime TimeBegin, MediumTime TimeEnd)> GetFerryTrainIntervals() => Intervals(SpecificConditionType.FerryTrainCrossingBegin, SpecificConditionType.FerryTrainCrossingEnd);
+
+	/// <summary>
+	/// From each begin entry to the next end entry; a begin without end stays open (MaxValue).
+	/// </summary>
+	private List<(MediumTime, MediumTime)> Intervals(SpecificConditionType begin, SpecificConditionType end)
+	{
+		var result = new List<(MediumTime, MediumTime)>();
+		MediumTime? open = null;
+		foreach (var kv in Dictionary.OrderBy(kv => kv.Key))
+		{
+			if (kv.Value == begin) open ??= kv.Key;
+			else if (kv.Value == end && open.HasValue) { result.Add((open.Value, kv.Key)); open = null; }
+		}
+		if (open.HasValue) result.Add((open.Value, MediumTime.MaxValue));
+		return result;
+	}
+
 	public byte[] ToBytes() => Packing.ToBytes(Dictionary, "SPECCON", (s, v) => s.WriteByte((byte)v));
 	public static SpecificConditions FromBytes(byte[] data) => new() { Dictionary = Packing.FromBytes(data, "SPECCON", s => (SpecificConditionType)s.ReadByte()) };
+}
+
+public class LoadUnloadOperationItem
+{
+	public MediumTime Time { get; set; }
+	public LoadUnloadOperation Operation { get; set; }
 }
 
 public class LoadUnloadOperations
 {
 	public Dictionary<MediumTime, LoadUnloadOperation> Dictionary { get; set; } = [];
+
+	public List<LoadUnloadOperationItem> ToSortedList()
+		=> Dictionary.OrderBy(kv => kv.Key).Select(kv => new LoadUnloadOperationItem { Time = kv.Key, Operation = kv.Value }).ToList();
 
 	public byte[] ToBytes() => Packing.ToBytes(Dictionary, "LOADUNL", (s, v) => s.WriteByte((byte)v));
 	public static LoadUnloadOperations FromBytes(byte[] data) => new() { Dictionary = Packing.FromBytes(data, "LOADUNL", s => (LoadUnloadOperation)s.ReadByte()) };

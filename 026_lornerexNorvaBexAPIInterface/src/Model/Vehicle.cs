@@ -39,6 +39,15 @@ public class VehicleIdentification
 	public string VehicleIdentificationNumber { get; set; } = "";
 	public Nation VehicleRegistrationNation { get; set; }
 	public string ManufacturerName { get; set; } = "";
+	public string ManufacturerAddress { get; set; } = "";
+	public string VehiclePartNumber { get; set; } = "";
+	public string VehicleSerialNumber { get; set; } = "";
+	public VehicleSoftwareIdentification SoftwareIdentification { get; set; } = new();
+	public DateTime VehicleManufacturingDate { get; set; } = DateTime.MinValue;
+	public string VehicleApprovalNumber { get; set; } = "";
+	public string VehicleGeneration { get; set; } = "";
+	public int VehicleAbility { get; set; }
+	public string VehicleDigitalMapVersion { get; set; } = "";
 
 	public override string ToString() => VehicleRegistrationNumber;
 }
@@ -97,22 +106,99 @@ public class VehicleCard
 	public DriverWorkPeriods WorkPeriodsInternal { get; set; } = new();
 }
 
+public class VehicleSoftwareIdentification
+{
+	public string VehicleSoftwareVersion { get; set; } = "";
+	public DateTime VehicleSoftInstallationDate { get; set; } = DateTime.MinValue;
+}
+
 public class VehicleCardInfo
 {
+	public FullName CardHolder { get; set; }
 }
 
 public class VehicleEventsAndFaults
 {
 	public List<VehicleEvent> Events { get; set; } = new();
 	public List<VehicleFault> Faults { get; set; } = new();
+	public List<VehicleOverSpeedingControlData> OverSpeedingControls { get; set; } = new();
+	public List<VehicleOverSpeedingEvent> OverSpeedingEvents { get; set; } = new();
+	public List<VehicleTimeAdjustment> TimeAdjustments { get; set; } = new();
+	public List<VehicleTimeAdjustmentGNSS> TimeAdjustmentsGNSS { get; set; } = new();
+}
+
+/// <summary>
+/// A fault (VehicleEvent: an event) recorded by the vehicle unit, with the cards in the slots at its begin and end.
+/// </summary>
+public class VehicleFault
+{
+	public string Identity { get; set; } = "";
+	public EventFaultType Type { get; set; }
+	public EventFaultRecordPurpose Purpose { get; set; }
+	public DateTime TimeBegin { get; set; }
+	public DateTime TimeEnd { get; set; }
+	public string DriverCardBegin { get; set; } = "";
+	public string DriverCardEnd { get; set; } = "";
+	public string CoDriverCardBegin { get; set; } = "";
+	public string CoDriverCardEnd { get; set; } = "";
+	public VehicleManufacturerCode ManufacturerCode { get; set; }
+	public int ManufacturerSpecificErrorCode { get; set; }
 }
 
 public class VehicleEvent
 {
+	public string Identity { get; set; } = "";
+	public EventFaultType Type { get; set; }
+	public EventFaultRecordPurpose Purpose { get; set; }
+	public DateTime TimeBegin { get; set; }
+	public DateTime TimeEnd { get; set; }
+	public string DriverCardBegin { get; set; } = "";
+	public string DriverCardEnd { get; set; } = "";
+	public string CoDriverCardBegin { get; set; } = "";
+	public string CoDriverCardEnd { get; set; } = "";
+	public VehicleManufacturerCode ManufacturerCode { get; set; }
+	public int ManufacturerSpecificErrorCode { get; set; }
+	public int SimilarEventsNumber { get; set; }
 }
 
-public class VehicleFault
+public class VehicleOverSpeedingControlData
 {
+	public string Identity { get; set; } = "";
+	public DateTime FirstOverspeedSince { get; set; }
+	public int NumberOfOverspeedingSince { get; set; }
+}
+
+public class VehicleOverSpeedingEvent
+{
+	public string Identity { get; set; } = "";
+	public EventFaultType Type { get; set; }
+	public EventFaultRecordPurpose Purpose { get; set; }
+	public DateTime TimeBegin { get; set; }
+	public DateTime TimeEnd { get; set; }
+	public int MaxSpeedValue { get; set; }
+	public int AverageSpeedValue { get; set; }
+	public int SimilarEventsNumber { get; set; }
+	public string DriverCardBegin { get; set; } = "";
+}
+
+/// <summary>
+/// A change of the vehicle unit's clock (by a workshop, or from GNSS).
+/// </summary>
+public class VehicleTimeAdjustment
+{
+	public string Identity { get; set; } = "";
+	public DateTime OldTimeValue { get; set; }
+	public DateTime NewTimeValue { get; set; }
+	public string WorkshopName { get; set; } = "";
+	public string WorkshopAddress { get; set; } = "";
+	public string WorkshopCard { get; set; } = "";
+}
+
+public class VehicleTimeAdjustmentGNSS
+{
+	public string Identity { get; set; } = "";
+	public DateTime OldTimeValue { get; set; }
+	public DateTime NewTimeValue { get; set; }
 }
 
 public class VehicleTechnicalData
