@@ -274,13 +274,13 @@ public class DriverDataVehicle
 	public VehicleOdometerValues OdometerValuesInternal { get; set; } = new();
 }
 
-public readonly struct DriverActivity
+public struct DriverActivity
 {
-	public DriverActivityType Type { get; }
-	public DriverActivitySlot Slot { get; }
-	public DriverActivityCardState CardState { get; }
-	public DriverActivityWorkMode WorkMode { get; }
-	public bool IsSessionOpen { get; }
+	public DriverActivityType Type { get; set; }
+	public DriverActivitySlot Slot { get; set; }
+	public DriverActivityCardState CardState { get; set; }
+	public DriverActivityWorkMode WorkMode { get; set; }
+	public bool IsSessionOpen { get; set; }
 
 	public DriverActivity(DriverActivityType type, DriverActivitySlot slot, DriverActivityCardState cardState, DriverActivityWorkMode workMode, bool isSessionOpen)
 	{
@@ -310,10 +310,32 @@ public class DriverActivities
 }
 
 /// <summary>
-/// Activities of one slot of a vehicle unit.
+/// An activity change recorded by a vehicle unit.
 /// </summary>
-public class VehicleActivities : DriverActivities
+public class VehicleActivity
 {
+	public VehicleActivityType Type { get; set; }
+	public VehicleActivitySlot Slot { get; set; }
+	public VehicleActivityCardState CardState { get; set; }
+	public VehicleActivityWorkMode WorkMode { get; set; }
+}
+
+public class VehicleActivityItem
+{
+	public SmallTime Time { get; set; }
+	public VehicleActivity Activity { get; set; }
+}
+
+/// <summary>
+/// Activities of one slot of a vehicle unit, by their start minute.
+/// </summary>
+public class VehicleActivities
+{
+	public Dictionary<SmallTime, VehicleActivity> Dictionary { get; set; } = [];
+
+	public List<VehicleActivityItem> GetSortedActivities()
+		=> Dictionary.OrderBy(kv => kv.Key).Select(kv => new VehicleActivityItem { Time = kv.Key, Activity = kv.Value }).ToList();
+
 	public byte[] ToBytes()
 	{
 		using var ms = new System.IO.MemoryStream();
@@ -325,7 +347,6 @@ public class VehicleActivities : DriverActivities
 				s.WriteByte((byte)v.Slot);
 				s.WriteByte((byte)v.CardState);
 				s.WriteByte((byte)v.WorkMode);
-				s.WriteByte((byte)(v.IsSessionOpen ? 1 : 0));
 			});
 		return ms.ToArray();
 	}
@@ -338,7 +359,7 @@ public class VehicleActivities : DriverActivities
 		{
 			Dictionary = new CollectionSerializer(new BinarySerializer(ms, true)).DeserializeDictionary("VEHACTS",
 				s => new SmallTime(s.ReadInt32()),
-				s => new DriverActivity((DriverActivityType)s.ReadByte(), (DriverActivitySlot)s.ReadByte(), (DriverActivityCardState)s.ReadByte(), (DriverActivityWorkMode)s.ReadByte(), s.ReadByte() != 0))
+				s => new VehicleActivity { Type = (VehicleActivityType)s.ReadByte(), Slot = (VehicleActivitySlot)s.ReadByte(), CardState = (VehicleActivityCardState)s.ReadByte(), WorkMode = (VehicleActivityWorkMode)s.ReadByte() })
 		};
 	}
 }

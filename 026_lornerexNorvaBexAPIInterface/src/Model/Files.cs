@@ -27,7 +27,7 @@ public class DriverCardFileInfo
 	public string FileName { get; set; } = "";
 	public bool SignatureOK { get; set; }
 	public string SignatureMessage { get; set; } = "";
-	public DriverCardInformations CardInformations { get; set; }
+	public TachoCardInfo CardInformations { get; set; }
 	public DateTime LastCardDownload { get; set; }
 }
 

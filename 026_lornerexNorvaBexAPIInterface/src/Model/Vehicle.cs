@@ -99,7 +99,7 @@ public class VehicleCard
 	public string FullCardNumber { get; set; } = "";
 
 	[DB]
-	public VehicleCardInfo CardInfo { get; set; } = new();
+	public TachoCardInfo CardInfo { get; set; } = new();
 
 	public MediumTimeIntervals DriverSlotCardInsertionsInternal { get; set; } = new();
 	public MediumTimeIntervals CoDriverSlotCardInsertionsInternal { get; set; } = new();
@@ -110,11 +110,6 @@ public class VehicleSoftwareIdentification
 {
 	public string VehicleSoftwareVersion { get; set; } = "";
 	public DateTime VehicleSoftInstallationDate { get; set; } = DateTime.MinValue;
-}
-
-public class VehicleCardInfo
-{
-	public FullName CardHolder { get; set; }
 }
 
 public class VehicleEventsAndFaults
