@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class DashBoard
 {
-	public DashBoardStatus Status { get; set; } = new();
+	public DashboardStatus Status { get; set; } = new();
 	public DashBoardLicense? License { get; set; }
 	public DashBoardCompany? Company { get; set; }
 	public List<DashBoardDriver> Drivers { get; set; } = new();
@@ -18,8 +18,13 @@ public class DashBoard
 	public List<LogMessage> Messages { get; set; } = new();
 }
 
-public class DashBoardStatus
+/// <summary>
+/// The state of the background work at UtcUpToDate.
+/// </summary>
+public class DashboardStatus
 {
+	public DateTime UtcUpToDate { get; set; } = DateTime.MinValue;
+	public bool UpdateInProgress { get; set; }
 	public bool PreparingFiles { get; set; }
 	public int FilesToLoad { get; set; }
 	public int DriversToEvaluate { get; set; }

@@ -1,6 +1,7 @@
 namespace lornerex.NorvaBex.API.Interface;
 
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// A file handed to the API: its name and content.
@@ -28,6 +29,7 @@ public class DriverCardFileInfo
 	public bool SignatureOK { get; set; }
 	public string SignatureMessage { get; set; } = "";
 	public TachoCardInfo CardInformations { get; set; }
+	public StringTree DetailedInformations { get; set; }
 	public DateTime LastCardDownload { get; set; }
 }
 
@@ -38,5 +40,15 @@ public class VehicleFileInfo
 	public string SignatureMessage { get; set; } = "";
 	public Vehicle Vehicle { get; set; }
 	public string VIN { get; set; } = "";
+	public StringTree DetailedInformations { get; set; }
 	public DateTime LastVehicleDownload { get; set; }
+}
+
+/// <summary>
+/// The decoded content of a file as a tree of texts, for display.
+/// </summary>
+public class StringTree
+{
+	public string Value { get; set; } = "";
+	public List<StringTree> Children { get; set; } = new();
 }
