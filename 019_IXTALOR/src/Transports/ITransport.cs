@@ -8,13 +8,17 @@ namespace IXTALOR.Transports
     public enum TransportType
     {
         WebSocket,
-        HttpLongPolling
+        HttpLongPolling,
+        Unknown,
+        LongPolling,
+        Stompws
     }
 
     public enum TransferMode
     {
         Binary = 0x01,
         Text = 0x02,
+        Udp = 0x04,
     }
     
     /// <summary>
