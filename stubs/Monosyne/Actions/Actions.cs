@@ -14,6 +14,8 @@ namespace Monosyne.Actions
     /// </summary>
     public abstract class AbstractAction
     {
+        public event Action Beginning;
+
         public event Action Done;
 
 
@@ -32,6 +34,7 @@ namespace Monosyne.Actions
             IsStarted = true;
             IsDone = false;
             ElapsedTime = 0;
+            Beginning?.Invoke();
         }
 
 

@@ -110,7 +110,7 @@ namespace Monosyne.Actions.Interval
 
         protected override bool Update(float elapsedTime, float lastUpdateTime)
         {
-            float fraction = DurationInMilliseconds <= 0 ? 1f : Math.Min(1f, elapsedTime / DurationInMilliseconds);
+            float fraction = DurationInMilliseconds <= 0 ? 1f : MathF.Min(1f, elapsedTime / DurationInMilliseconds);
             float amount = TimeFunction?.Invoke(fraction) ?? fraction;
             SetValue(fraction >= 1f ? EndValue : InterpolateFunction != null ? InterpolateFunction(StartValue, EndValue, amount) : EndValue);
             return fraction >= 1f;
@@ -212,7 +212,7 @@ namespace Monosyne.Actions.Interval
 
         protected override bool Update(float elapsedTime, float lastUpdateTime)
         {
-            float fraction = DurationInMilliseconds <= 0 ? 1f : Math.Min(1f, elapsedTime / DurationInMilliseconds);
+            float fraction = DurationInMilliseconds <= 0 ? 1f : MathF.Min(1f, elapsedTime / DurationInMilliseconds);
             _step?.Invoke(fraction);
             return fraction >= 1f;
         }

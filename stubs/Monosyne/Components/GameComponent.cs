@@ -1,5 +1,7 @@
 // Stand-in for the Monosyne game engine: game components (the base of scene nodes) and how they are removed.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Monosyne.Components
 {
@@ -9,6 +11,7 @@ namespace Monosyne.Components
     /// </summary>
     public abstract class GameComponent : IDisposable
     {
+        private readonly List<IDisposable> _ownerships = new List<IDisposable>();
         private bool _visible = true;
 
 
@@ -85,6 +88,30 @@ namespace Monosyne.Components
         }
 
 
+        /// <summary>The component owns the disposable: it is disposed with the component.</summary>
+        public void AddOwnership(IDisposable disposable)
+        {
+            if (disposable != null && !_ownerships.Contains(disposable))
+            {
+                _ownerships.Add(disposable);
+            }
+        }
+
+
+        public void AddOwnership(object owned)
+        {
+            if (owned is IDisposable disposable)
+            {
+                AddOwnership(disposable);
+            }
+        }
+
+
+        public void RemoveOwnership(IDisposable disposable) => _ownerships.Remove(disposable);
+
+        public void RemoveOwnership(object owned) => _ownerships.Remove(owned as IDisposable);
+
+
         public void Dispose()
         {
             if (IsDisposed)
@@ -94,6 +121,12 @@ namespace Monosyne.Components
 
             Deinitialize();
             Dispose(true);
+            foreach (IDisposable owned in _ownerships.ToList())
+            {
+                owned.Dispose();
+            }
+
+            _ownerships.Clear();
             IsDisposed = true;
             Disposed?.Invoke();
             GC.SuppressFinalize(this);
@@ -148,6 +181,7 @@ namespace Monosyne.Components
         Name,
         DisposeOnlyRelations,
         DisposeAndDestroy,
+        RemoveThenDispose,
         KeepInMemory,
         DestroyWaiting,
         DisposeComponent,
@@ -163,6 +197,7 @@ namespace Monosyne.Components
         Deferred,
         DisableOnly,
         WithNodeDispose,
+        DisposeChild,
         DisposeSafe,
         EaseShow,
         DestroyPeer,
@@ -175,6 +210,7 @@ namespace Monosyne.Components
         Collapse,
         Hide,
         DisposeAndUnload,
+        Suspend,
         HideAndDispose,
         KeepOwnership,
         ReleaseOwnership,
@@ -190,6 +226,7 @@ namespace Monosyne.Components
         ByIndex,
         DisposeIfHasNoOwner,
         NoDispose,
+        Self,
         KeepAlive,
         Default,
         DisposeNoNotify,
@@ -218,15 +255,17 @@ namespace Monosyne.Components
         ChangeParentAndDispose,
         MarkForRemoval,
         KeepProperties,
+        Free,
         DestroyGameObject,
         Deactivate,
+        Reset,
         PermanentRemove,
+        Unfreeze,
         Safe,
         WithOwnerDispose,
         KeepEntireTree,
         AddedComponentsOnly,
         SuppressExceptions,
-        DisposeChild,
         JustRemoveFromList,
         AddedComponentsWithDependencies,
         TransformAtCurrent,

@@ -161,10 +161,29 @@ namespace Monosyne.Content
     }
 
 
-    /// <summary>A loaded scene file.</summary>
-    public class SceneResource
+    /// <summary>A node of the content tree with no content of its own: loads go to its parent.</summary>
+    public class ContentManagerNode : HierarchicContentManager
     {
-        public string Name { get; set; }
+        public ContentManagerNode(IHierarchicContentManager parent) : base(parent, null)
+        {
+        }
+    }
+
+
+    /// <summary>Names the scene file (and object in it) a view is made from.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = true)]
+    public class SceneResourceAttribute : Attribute
+    {
+        public SceneResourceAttribute(string path, string objectName = null)
+        {
+            Path = path;
+            ObjectName = objectName;
+        }
+
+
+        public string Path { get; }
+
+        public string ObjectName { get; }
     }
 
 

@@ -27,9 +27,9 @@ namespace Monosyne.Fsm
     /// </summary>
     public abstract class BaseState
     {
-        private readonly List<BaseState> _children = new List<BaseState>();
+        private readonly List<AbstractState> _children = new List<AbstractState>();
         private readonly List<AbstractTransition> _transitions = new List<AbstractTransition>();
-        private BaseState _parentState;
+        private AbstractState _parentState;
 
 
         protected BaseState(string id = null)
@@ -57,47 +57,47 @@ namespace Monosyne.Fsm
 
         public AbstractIntervalAction EnterAction { get; set; }
 
-        public IReadOnlyList<BaseState> Children => _children;
+        public IReadOnlyList<AbstractState> Children => _children;
 
-        public IReadOnlyList<BaseState> States => _children;
+        public IReadOnlyList<AbstractState> States => _children;
 
         public IReadOnlyList<AbstractTransition> Transitions => _transitions;
 
 
-        public BaseState ParentState
+        public AbstractState ParentState
         {
             get => _parentState;
             set
             {
-                _parentState?._children.Remove(this);
+                _parentState?._children.Remove((AbstractState) this);
                 _parentState = value;
-                value?._children.Add(this);
+                value?._children.Add((AbstractState) this);
             }
         }
 
 
-        public void AddState(BaseState state) => state.ParentState = this;
+        public void AddState(AbstractState state) => state.ParentState = (AbstractState) this;
 
         public void AddTransition(AbstractTransition transition) => _transitions.Add(transition);
 
 
-        public BaseState FindStateById(string id)
+        public AbstractState FindStateById(string id)
         {
             if (Id == id)
             {
-                return this;
+                return this as AbstractState;
             }
 
             return _children.Select(c => c.FindStateById(id)).FirstOrDefault(s => s != null);
         }
 
 
-        public IEnumerable<BaseState> GetActiveStates()
+        public IEnumerable<AbstractState> GetActiveStates()
         {
-            foreach (BaseState child in _children.Where(c => c.IsActive))
+            foreach (AbstractState child in _children.Where(c => c.IsActive))
             {
                 yield return child;
-                foreach (BaseState state in child.GetActiveStates())
+                foreach (AbstractState state in child.GetActiveStates())
                 {
                     yield return state;
                 }
@@ -111,16 +111,16 @@ namespace Monosyne.Fsm
         public virtual void SendEvent(Event e)
         {
             EventPosted?.Invoke(e);
-            foreach (BaseState child in _children.Where(c => c.IsActive).ToList())
+            foreach (AbstractState child in _children.Where(c => c.IsActive).ToList())
             {
                 child.SendEvent(e);
             }
 
-            foreach (BaseState child in _children.ToList())
+            foreach (AbstractState child in _children.ToList())
             {
                 if (child.Id != null && child.Id == e.Name && !child.IsActive)
                 {
-                    foreach (BaseState other in _children.Where(c => c != child && c.IsActive).ToList())
+                    foreach (AbstractState other in _children.Where(c => c != child && c.IsActive).ToList())
                     {
                         other.DoExit(e);
                     }
@@ -181,7 +181,7 @@ namespace Monosyne.Fsm
 
         public void DoExit(Event e)
         {
-            foreach (BaseState child in _children.Where(c => c.IsActive).ToList())
+            foreach (AbstractState child in _children.Where(c => c.IsActive).ToList())
             {
                 child.DoExit(e);
             }
@@ -212,18 +212,6 @@ namespace Monosyne.Fsm
         protected AbstractState(string id = null) : base(id)
         {
         }
-
-
-        public new AbstractState ParentState
-        {
-            get => base.ParentState as AbstractState;
-            set => base.ParentState = value;
-        }
-
-
-        public new AbstractState FindStateById(string id) => base.FindStateById(id) as AbstractState;
-
-        public new IEnumerable<AbstractState> GetActiveStates() => base.GetActiveStates().OfType<AbstractState>();
     }
 
 

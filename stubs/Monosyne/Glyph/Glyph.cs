@@ -57,10 +57,14 @@ namespace Monosyne.Glyph
         {
             text = text ?? string.Empty;
             var glyphs = new Glyph[text.Length];
-            var subGlyphs = new SubGlyph[text.Length, Math.Max(1, SubLayersCount)];
+            var subGlyphs = new SubGlyph[text.Length, global::System.Math.Max(1, SubLayersCount)];
             GetGlyphsInternal(text, glyphs, subGlyphs);
             return glyphs;
         }
+
+
+        /// <summary>Fills the arrays with the glyphs of the text; returns how many were found.</summary>
+        public int GetGlyphs(string text, Glyph[] glyphs, SubGlyph[,] subGlyphs) => GetGlyphsInternal(text ?? string.Empty, glyphs, subGlyphs);
 
 
         public abstract int GetKerningValue(int first, int second);
@@ -89,7 +93,7 @@ namespace Monosyne.Glyph
     /// <summary>A TrueType glyph map; no font file is read, so it has no glyphs.</summary>
     public class TtfGlyphMap : AbstractGlyphMap
     {
-        public object Context { get; set; }
+        public Renderers.TtfFontContext Context { get; } = new Renderers.TtfFontContext();
 
         public override int LineHeight => 0;
 
@@ -114,6 +118,8 @@ namespace Monosyne.Glyph
 
     public class GlyphLineProvider : BaseGlyphProvider
     {
+        /// <summary>The line laid out; the stand-in places no glyphs.</summary>
+        public RenderGlyphLine GetRenderGlyphLine() => new RenderGlyphLine { RenderGlyphs = new RenderGlyph[0], Scale = Vector2D.One };
     }
 
 
@@ -140,21 +146,48 @@ namespace Monosyne.Glyph
     }
 
 
-    public class RenderGlyphLine
+    /// <summary>A glyph placed for drawing.</summary>
+    public struct RenderGlyph
     {
-        public object Metrics { get; set; }
+        public Glyph Glyph;
 
-        public RectangleF Bounds { get; set; }
-
-        public Vector2D Offset { get; set; }
+        public Vector2D Position;
     }
 
 
+    public struct LineMetrics
+    {
+        public int Ascender;
+
+        public int Descender;
+    }
+
+
+    /// <summary>A laid-out line of glyphs.</summary>
+    public struct RenderGlyphLine
+    {
+        public RenderGlyph[] RenderGlyphs;
+
+        public LineMetrics Metrics;
+
+        public RectangleF Bounds;
+
+        public Vector2D Offset;
+
+        public Vector2D Scale;
+
+        public int Length => RenderGlyphs?.Length ?? 0;
+    }
+
+
+    /// <summary>Laid-out lines of a text block.</summary>
     public class RenderGlyphBlock
     {
-        public IReadOnlyList<RenderGlyphLine> RenderGlyphLines { get; set; } = new RenderGlyphLine[0];
+        public RenderGlyphLine[] RenderGlyphLines { get; set; } = new RenderGlyphLine[0];
 
         public Texture2D Texture { get; set; }
+
+        public Vector2D Scale { get; set; } = Vector2D.One;
     }
 
 
@@ -232,7 +265,7 @@ namespace Monosyne.Glyph
         where TCursor : AbstractVisualCursor<TGlyphProvider>, new()
         where TGlyphProvider : BaseGlyphProvider
     {
-        protected AbstractTextEditorNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        protected AbstractTextEditorNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 

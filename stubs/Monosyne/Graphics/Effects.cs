@@ -17,6 +17,9 @@ namespace Monosyne.Graphics.Effects
 
     public class Mask : Effect
     {
+        public const int InterfaceMask = 4;
+
+
         public Mask(RenderSupport renderSupport)
         {
         }
@@ -39,7 +42,7 @@ namespace Monosyne.Graphics.Effects
 
     public class GlowNode : RenderStatesNode
     {
-        public GlowNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public GlowNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -50,7 +53,7 @@ namespace Monosyne.Graphics.Effects
 
     public class BlurNode : RenderStatesNode
     {
-        public BlurNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public BlurNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 

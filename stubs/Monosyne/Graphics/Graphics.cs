@@ -108,13 +108,30 @@ namespace Monosyne.Graphics
     }
 
 
+    public class RasterizerState
+    {
+        public RasterizerState(string name)
+        {
+            Name = name;
+        }
+
+
+        public string Name { get; }
+    }
+
+
     public class RasterizerStatesManager
     {
+        public RasterizerState ScissorDisableViewPortEnable { get; } = new RasterizerState(nameof(ScissorDisableViewPortEnable));
+
+        public RasterizerState ScissorEnableViewPortEnable { get; } = new RasterizerState(nameof(ScissorEnableViewPortEnable));
     }
 
 
     public abstract class Effect
     {
+        /// <summary>The shader interfaces the effect implements, as a bit mask.</summary>
+        public virtual int? ImplementedInterfacesMask => null;
     }
 
 
@@ -126,6 +143,8 @@ namespace Monosyne.Graphics
 
     public class TextureManager
     {
+        /// <summary>A texture of the described size; its pixels are not made.</summary>
+        public Texture2D GetResource(ref Primitives.TextureDescription description) => new Texture2D(description.Size.Width, description.Size.Height);
     }
 
 
@@ -174,9 +193,55 @@ namespace Monosyne.Graphics
 
         public IQuadBatch QuadBatch { get; } = new QuadBatch();
 
-        public object MeshBatch { get; } = new object();
+        public MeshBatch MeshBatch { get; } = new MeshBatch();
 
-        public object BatchStateManager { get; } = new object();
+        public BatchStateManager BatchStateManager { get; } = new BatchStateManager();
+    }
+
+
+    /// <summary>The render states in force, as a stack.</summary>
+    public class BatchStateManager
+    {
+        private readonly Stack<RenderStates> _states = new Stack<RenderStates>();
+
+
+        public void Begin() => _states.Clear();
+
+        public void End() => _states.Clear();
+
+        public void Flush()
+        {
+        }
+
+        public RenderStates PeekStates() => _states.Count > 0 ? _states.Peek() : new RenderStates();
+
+        public void PushStates(RenderStates states) => _states.Push(states);
+
+        public void PopStates() => _states.Pop();
+    }
+
+
+    /// <summary>Collects meshes to draw; the stand-in drops them.</summary>
+    public class MeshBatch
+    {
+        public void BeginBatch()
+        {
+        }
+
+
+        public void BeginBatch(int primitiveType, Texture2D texture, int indexCount, int vertexCount)
+        {
+        }
+
+
+        public void AddMesh<TVertex>(short[] indices, TVertex[] vertices, Vector2D position, Vector2D origin, Matrix2D transform, Color color)
+        {
+        }
+
+
+        public void AddQuad(RectangleF rectangle, float u1, float v1, float u2, float v2, Vector2D origin, Matrix2D transform, Color color)
+        {
+        }
     }
 
 
@@ -260,6 +325,16 @@ namespace Monosyne.Graphics.States
 
     public class RasterizerContext
     {
+        public RasterizerState RasterizerState { get; set; }
+
+
+        public RasterizerContext(RasterizerState rasterizerState, ViewPort viewPort)
+        {
+            RasterizerState = rasterizerState;
+            ViewPort = viewPort;
+        }
+
+
         public RasterizerContext(ViewPort viewPort)
         {
             ViewPort = viewPort;
@@ -281,28 +356,44 @@ namespace Monosyne.Graphics.States
 
 namespace Monosyne.Graphics.Batching
 {
-    /// <summary>Collects quads to draw; the stand-in drops them.</summary>
+    /// <summary>Collects quads and glyphs to draw; the stand-in drops them.</summary>
     public interface IQuadBatch
     {
-        void BeginBatch(Texture2D texture);
+        void BeginBatch();
 
-        void AddQuad(ref RenderQuad quad, Color color);
+        void BeginBatch(Texture2D texture, int count);
 
-        void AddGlyphs(params object[] glyphs);
+        void AddQuad(ref RenderQuad quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color);
+
+        void AddQuad(RectangleF rectangle, float u1, float v1, float u2, float v2, Vector2D origin, Matrix2D transform, Color color);
+
+        void AddGlyphs(Glyph.RenderGlyph[] glyphs, int offset, int count, ref Vector2D position, ref Vector2D origin, ref Matrix2D transform, ref Color color);
     }
 
 
     internal class QuadBatch : IQuadBatch
     {
-        public void BeginBatch(Texture2D texture)
+        public void BeginBatch()
         {
         }
 
-        public void AddQuad(ref RenderQuad quad, Color color)
+
+        public void BeginBatch(Texture2D texture, int count)
         {
         }
 
-        public void AddGlyphs(params object[] glyphs)
+
+        public void AddQuad(ref RenderQuad quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color)
+        {
+        }
+
+
+        public void AddQuad(RectangleF rectangle, float u1, float v1, float u2, float v2, Vector2D origin, Matrix2D transform, Color color)
+        {
+        }
+
+
+        public void AddGlyphs(Glyph.RenderGlyph[] glyphs, int offset, int count, ref Vector2D position, ref Vector2D origin, ref Matrix2D transform, ref Color color)
         {
         }
     }

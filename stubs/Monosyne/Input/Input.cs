@@ -4,28 +4,38 @@ using Monosyne.Events;
 
 namespace Monosyne.Input
 {
-    /// <summary>One touch: its id, where it is and when.</summary>
+    public enum TouchDeviceType
+    {
+        Touch,
+        Mouse,
+        Pen
+    }
+
+
+    /// <summary>One touch: the device, whether it is the primary one, its id, where it is and when (milliseconds).</summary>
     public class Touch
     {
-        public Touch(int id, Vector2D location, Vector2D previousLocation, TimeSpan time, int pointerType)
+        public Touch(TouchDeviceType deviceType, bool isPrimary, int id, Vector2D location, long time)
         {
+            DeviceType = deviceType;
+            IsPrimary = isPrimary;
             Id = id;
             Location = location;
-            PreviousLocation = previousLocation;
             Time = time;
-            PointerType = pointerType;
         }
 
 
+        public TouchDeviceType DeviceType { get; }
+
+        public bool IsPrimary { get; }
+
         public int Id { get; }
+
+        public int TouchId => Id;
 
         public Vector2D Location { get; }
 
-        public Vector2D PreviousLocation { get; }
-
-        public TimeSpan Time { get; }
-
-        public int PointerType { get; }
+        public long Time { get; }
     }
 
 
@@ -112,7 +122,7 @@ namespace Monosyne.Input
                 return;
             }
 
-            SwipeDirection direction = Math.Abs(delta.X) >= Math.Abs(delta.Y)
+            SwipeDirection direction = MathF.Abs(delta.X) >= MathF.Abs(delta.Y)
                 ? (delta.X > 0 ? SwipeDirection.Right : SwipeDirection.Left)
                 : (delta.Y > 0 ? SwipeDirection.Bottom : SwipeDirection.Top);
             Swipe?.Invoke(touch, direction);
@@ -164,8 +174,11 @@ namespace Monosyne.Input
         Escape,
         ENTER,
         Back,
+        Up,
+        Down,
         Tab,
         Return,
+        BACK,
         DpadUp,
         DpadDown,
         Enter,

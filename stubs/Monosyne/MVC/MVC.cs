@@ -1,6 +1,7 @@
 // Stand-in for the Monosyne game engine: table models, their indexes and the binding of data to scroll items.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Monosyne.Components;
 
 namespace Monosyne.MVC
@@ -32,6 +33,12 @@ namespace Monosyne.MVC
         public override int GetHashCode() => HashCode.Combine(Row, Column);
 
         public override string ToString() => $"({Row}, {Column})";
+
+
+        /// <summary>A component index of the entity engine is the row of an index.</summary>
+        public static implicit operator Index(System.Index index) => new Index(index.Value);
+
+        public static implicit operator System.Index(Index index) => new System.Index(index.Row);
     }
 
 
@@ -41,13 +48,13 @@ namespace Monosyne.MVC
         public VisualIndex(Index index, Rectangle rect)
         {
             Index = index;
-            Rect = rect;
+            VisualRect = rect;
         }
 
 
         public Index Index { get; }
 
-        public Rectangle Rect { get; }
+        public Rectangle VisualRect { get; }
     }
 
 
@@ -120,6 +127,107 @@ namespace Monosyne.MVC
 
 
     /// <summary>
+    /// A binding of data types to scroll item types: subclasses say which item type shows a data
+    /// type, how to make an item and how to fill it.
+    /// </summary>
+    public abstract class DataViewBinding : IDataViewBinding
+    {
+        private readonly Dictionary<Type, Stack<IScrollItem>> _cache = new Dictionary<Type, Stack<IScrollItem>>();
+
+
+        public event Action<IScrollItem, Size> ItemSizeChanged;
+
+
+        public virtual Size SizeHint(Index index, Type dataType) => Size.Empty;
+
+
+        public ScrollItemContext CreateItemContext(Index index, object data)
+        {
+            ScrollItemContext context = CreateContextByType(DataTypeToItemType(data?.GetType(), index), index);
+            if (context.ScrollItem != null)
+            {
+                SetData(index, context.ScrollItem, data);
+            }
+
+            return context;
+        }
+
+
+        public bool SetData(Index index, IScrollItem item, object data, int role = 0)
+        {
+            if (item == null || data == null || item.GetType() != DataTypeToItemType(data.GetType(), index))
+            {
+                return false;
+            }
+
+            SetDataInternal(item, index, data, role);
+            return true;
+        }
+
+
+        /// <summary>Keeps the context's item for reuse by the next context of its type.</summary>
+        public void CacheItemContext(ScrollItemContext context)
+        {
+            if (context.ScrollItem == null)
+            {
+                return;
+            }
+
+            Type type = context.ScrollItem.GetType();
+            if (!_cache.TryGetValue(type, out Stack<IScrollItem> items))
+            {
+                items = new Stack<IScrollItem>();
+                _cache[type] = items;
+            }
+
+            items.Push(context.ScrollItem);
+        }
+
+
+        public void Initialize()
+        {
+        }
+
+
+        public void Deinitialize()
+        {
+        }
+
+
+        public void Dispose()
+        {
+            foreach (IScrollItem item in _cache.Values.SelectMany(s => s))
+            {
+                item.Dispose();
+            }
+
+            _cache.Clear();
+        }
+
+
+        protected ScrollItemContext CreateContextByType(Type type, Index index)
+        {
+            IScrollItem item = null;
+            if (type != null)
+            {
+                item = _cache.TryGetValue(type, out Stack<IScrollItem> items) && items.Count > 0 ? items.Pop() : CreateItemByType(type);
+            }
+
+            return new ScrollItemContext(index, item);
+        }
+
+
+        protected void OnItemSizeChanged(IScrollItem item, Size size) => ItemSizeChanged?.Invoke(item, size);
+
+        protected abstract Type DataTypeToItemType(Type dataType, Index index);
+
+        protected abstract IScrollItem CreateItemByType(Type itemType);
+
+        protected abstract void SetDataInternal(IScrollItem item, Index index, object data, int role);
+    }
+
+
+    /// <summary>
     /// A table model: subclasses give the counts and the data; changes are announced with
     /// <see cref="OnDataChanged"/>, <see cref="OnRowsInserted"/> and <see cref="OnRowsRemoved"/>.
     /// </summary>
@@ -154,7 +262,7 @@ namespace Monosyne.MVC
 
         public virtual int OrderRole(Index index) => 0;
 
-        public virtual int GetLinearIndex(Index index) => index.Row * Math.Max(1, ColumnsCount) + index.Column;
+        public virtual int GetLinearIndex(Index index) => index.Row * global::System.Math.Max(1, ColumnsCount) + index.Column;
 
         public Index CreateIndex(int row, int column = 0) => new Index(row, column);
 

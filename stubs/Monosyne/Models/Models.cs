@@ -10,12 +10,24 @@ namespace Monosyne.Models
     }
 
 
+    [Flags]
+    public enum DirtyState
+    {
+        None = 0,
+        Transform = 1,
+        Color = 2,
+        Mask = 4
+    }
+
+
     /// <summary>A node's transform in world space: the matrix, and the position, scale, angle and colour it gives.</summary>
     public class WorldTransform
     {
         public Matrix2D Transform = Matrix2D.Identity;
 
         public Vector2D Position;
+
+        public Vector2D Origin;
 
         public Vector2D Scale = Vector2D.One;
 
@@ -60,7 +72,7 @@ namespace Monosyne.Models
 
         public WorldTransform WorldTransform { get; } = new WorldTransform();
 
-        public bool WorldDirty { get; set; } = true;
+        public DirtyState WorldDirty { get; set; } = DirtyState.Transform;
 
 
         public float AngleInRadians
@@ -110,8 +122,8 @@ namespace Monosyne.Models
         {
             get
             {
-                float cos = (float) Math.Cos(Angle);
-                float sin = (float) Math.Sin(Angle);
+                float cos = (float) MathF.Cos(Angle);
+                float sin = (float) MathF.Sin(Angle);
                 var scaleRotate = new Matrix2D(Scale.X * cos, Scale.X * sin, -Scale.Y * sin, Scale.Y * cos, 0, 0);
                 Vector2D offset = Matrix2D.Multiply(scaleRotate, -Origin) + Position;
                 return new Matrix2D(scaleRotate.M11, scaleRotate.M12, scaleRotate.M21, scaleRotate.M22, offset.X, offset.Y);
@@ -134,7 +146,7 @@ namespace Monosyne.Models
             WorldTransform.Angle = Angle + (parent?.WorldTransform.Angle ?? 0);
             WorldColor = Color;
             WorldTransform.Color = Color;
-            WorldDirty = false;
+            WorldDirty = DirtyState.None;
         }
 
 
@@ -169,6 +181,11 @@ namespace Monosyne.Models
     /// <summary>A sound player: it keeps its state; no sound is made.</summary>
     public class AbstractPlayer
     {
+        public event Action PlayingFinished;
+
+
+        public Audio.VoiceCategory VoiceCategory { get; set; }
+
         public PlayerState State { get; private set; } = PlayerState.Stopped;
 
         public bool Looping { get; set; }
@@ -177,7 +194,16 @@ namespace Monosyne.Models
 
         public void Play() => State = PlayerState.PlayingSound;
 
-        public void Stop() => State = PlayerState.Stopped;
+        public void Stop()
+        {
+            if (State == PlayerState.Stopped)
+            {
+                return;
+            }
+
+            State = PlayerState.Stopped;
+            PlayingFinished?.Invoke();
+        }
 
         public void Pause() => State = State == PlayerState.PlayingSound ? PlayerState.Paused : State;
 

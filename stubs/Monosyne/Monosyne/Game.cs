@@ -59,6 +59,7 @@ namespace Monosyne
         public enum TimerMode
         {
             Normal,
+            Default,
             OneShot,
             ElapseOnce,
             Countdown,
@@ -79,6 +80,7 @@ namespace Monosyne
 
         private readonly IFramePulse _framePulse;
         private float _interval;
+        private float? _nextInterval;
         private float _passed;
         private bool _running;
 
@@ -88,6 +90,13 @@ namespace Monosyne
             _interval = interval;
             _framePulse = framePulse;
             Mode = mode;
+        }
+
+
+        /// <summary>A timer whose first interval differs from the ones after it.</summary>
+        public GameTimer(float firstInterval, float otherIntervals, IFramePulse framePulse, TimerMode mode = TimerMode.Normal) : this(firstInterval, framePulse, mode)
+        {
+            _nextInterval = otherIntervals;
         }
 
 
@@ -108,7 +117,7 @@ namespace Monosyne
         public bool IsRunning => _running;
 
         /// <summary>Milliseconds left until the timer elapses.</summary>
-        public float Left => Math.Max(0, _interval - _passed);
+        public float Left => MathF.Max(0, _interval - _passed);
 
 
         /// <summary>Completes after the pulse has counted <paramref name="milliseconds"/>, or is cancelled with the token.</summary>
@@ -192,6 +201,11 @@ namespace Monosyne
             }
 
             _passed = 0;
+            if (_nextInterval.HasValue)
+            {
+                _interval = _nextInterval.Value;
+            }
+
             if (Mode == TimerMode.OneShot || Mode == TimerMode.ElapseOnce || Mode == TimerMode.Countdown)
             {
                 Stop();
@@ -205,7 +219,7 @@ namespace Monosyne
     /// <summary>Runs actions on the game thread environment.</summary>
     public static class ContextMarshaller
     {
-        public static Task MarshalAsync(this IThreadEnvironment environment, Action action)
+        public static Task MarshalAsync(IThreadEnvironment environment, Action action)
         {
             if (environment?.SynchronizationContext == null || SynchronizationContext.Current == environment.SynchronizationContext)
             {
@@ -230,15 +244,15 @@ namespace Monosyne
         }
 
 
-        public static Task<T> MarshalAsync<T>(this IThreadEnvironment environment, Func<T> func)
+        public static Task<T> MarshalAsync<T>(IThreadEnvironment environment, Func<T> func)
         {
             T result = default;
-            return environment.MarshalAsync(() => { result = func(); }).ContinueWith(_ => result, TaskContinuationOptions.ExecuteSynchronously);
+            return MarshalAsync(environment, () => { result = func(); }).ContinueWith(_ => result, TaskContinuationOptions.ExecuteSynchronously);
         }
     }
 
 
-    public enum GameState
+    public enum GameLifecycleState
     {
         Created,
         Initialized,
@@ -287,7 +301,7 @@ namespace Monosyne
 
         public Random Random { get; } = new Random();
 
-        public GameState GameState { get; private set; } = GameState.Created;
+        public GameLifecycleState GameState { get; private set; } = GameLifecycleState.Created;
 
         public TimeSpan TotalTime => _totalTime;
 
@@ -301,7 +315,7 @@ namespace Monosyne
         /// <summary>Pulses driven once a frame; one-shot pulsers remove themselves.</summary>
         public List<IManualFramePulse> PulserPass { get; } = new List<IManualFramePulse>();
 
-        public bool IsTerminated => GameState == GameState.Terminated;
+        public bool IsTerminated => GameState == GameLifecycleState.Terminated;
 
 
         public static RectangleF GetCurrentProjection(Game game) => game.RenderSupport.DefaultProjectionState.Description.Planes;
@@ -332,20 +346,20 @@ namespace Monosyne
         /// <summary>Starts the game: <see cref="OnInitialize"/> runs once.</summary>
         public void Initialize()
         {
-            if (GameState != GameState.Created)
+            if (GameState != GameLifecycleState.Created)
             {
                 return;
             }
 
             OnInitialize();
-            GameState = GameState.Running;
+            GameState = GameLifecycleState.Running;
         }
 
 
         /// <summary>One frame: next-frame actions, pulses, component updates, then rendering.</summary>
         public void Tick(TimeSpan elapsed)
         {
-            if (GameState != GameState.Running)
+            if (GameState != GameLifecycleState.Running)
             {
                 return;
             }
@@ -374,12 +388,12 @@ namespace Monosyne
 
         public void Pause()
         {
-            if (GameState != GameState.Running)
+            if (GameState != GameLifecycleState.Running)
             {
                 return;
             }
 
-            GameState = GameState.Paused;
+            GameState = GameLifecycleState.Paused;
             OnPause();
             Paused?.Invoke();
         }
@@ -387,12 +401,12 @@ namespace Monosyne
 
         public void Resume()
         {
-            if (GameState != GameState.Paused)
+            if (GameState != GameLifecycleState.Paused)
             {
                 return;
             }
 
-            GameState = GameState.Running;
+            GameState = GameLifecycleState.Running;
             OnResume();
             Resumed?.Invoke();
         }
@@ -400,12 +414,12 @@ namespace Monosyne
 
         public void Terminate()
         {
-            if (GameState == GameState.Terminated)
+            if (GameState == GameLifecycleState.Terminated)
             {
                 return;
             }
 
-            GameState = GameState.Terminated;
+            GameState = GameLifecycleState.Terminated;
             OnTerminate();
         }
 

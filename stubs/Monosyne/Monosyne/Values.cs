@@ -32,7 +32,7 @@ namespace Monosyne
 
         public static Vector2D One => new Vector2D(1, 1);
 
-        public float Length => (float) Math.Sqrt(X * X + Y * Y);
+        public float Length => (float) MathF.Sqrt(X * X + Y * Y);
 
 
         public static Vector2D LinearInterpolation(Vector2D from, Vector2D to, float amount)
@@ -49,7 +49,7 @@ namespace Monosyne
         /// <summary>Angle of the line from <paramref name="from"/> to <paramref name="to"/>, in radians.</summary>
         public static float Angle(ref Vector2D from, ref Vector2D to)
         {
-            return (float) Math.Atan2(to.Y - from.Y, to.X - from.X);
+            return (float) MathF.Atan2(to.Y - from.Y, to.X - from.X);
         }
 
 
@@ -68,8 +68,8 @@ namespace Monosyne
         /// <summary>Rotates the vector by <paramref name="radians"/>.</summary>
         public static Vector2D Rotate(Vector2D value, float radians)
         {
-            float cos = (float) Math.Cos(radians);
-            float sin = (float) Math.Sin(radians);
+            float cos = (float) MathF.Cos(radians);
+            float sin = (float) MathF.Sin(radians);
             return new Vector2D(value.X * cos - value.Y * sin, value.X * sin + value.Y * cos);
         }
 
@@ -119,6 +119,10 @@ namespace Monosyne
 
         public static Point Zero => new Point(0, 0);
 
+        public static implicit operator Vector2D(Point point) => new Vector2D(point.X, point.Y);
+
+        public static implicit operator Point(Vector2D vector) => new Point((int) vector.X, (int) vector.Y);
+
         public static bool operator ==(Point a, Point b) => a.Equals(b);
 
         public static bool operator !=(Point a, Point b) => !a.Equals(b);
@@ -159,6 +163,10 @@ namespace Monosyne
         public static Size Empty => new Size(0, 0);
 
         public bool IsValueZero() => Width == 0 && Height == 0;
+
+        public static bool IsValueZero(in Size size) => size.IsValueZero();
+
+        public static bool Equals(in Size a, in Size b) => a.Equals(b);
 
         public Vector2D GetMidpoint() => new Vector2D(Width / 2f, Height / 2f);
 
@@ -206,6 +214,11 @@ namespace Monosyne
 
 
         public SizeF(float side) : this(side, side)
+        {
+        }
+
+
+        public SizeF(Size size) : this(size.Width, size.Height)
         {
         }
 
@@ -284,6 +297,10 @@ namespace Monosyne
 
         public bool Contains(Vector2D point) => point.X >= X && point.X < X + Width && point.Y >= Y && point.Y < Y + Height;
 
+        public static void ToSize(in Rectangle rectangle, out Size size) => size = rectangle.Size();
+
+        public static bool IsValueEmpty(in Rectangle rectangle) => rectangle.IsEmpty();
+
         public static bool operator ==(Rectangle a, Rectangle b) => a.Equals(b);
 
         public static bool operator !=(Rectangle a, Rectangle b) => !a.Equals(b);
@@ -361,10 +378,10 @@ namespace Monosyne
             float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
             foreach (Vector2D point in points)
             {
-                minX = Math.Min(minX, point.X);
-                minY = Math.Min(minY, point.Y);
-                maxX = Math.Max(maxX, point.X);
-                maxY = Math.Max(maxY, point.Y);
+                minX = MathF.Min(minX, point.X);
+                minY = MathF.Min(minY, point.Y);
+                maxX = MathF.Max(maxX, point.X);
+                maxY = MathF.Max(maxY, point.Y);
             }
 
             return new RectangleF(minX, minY, maxX - minX, maxY - minY);
@@ -379,9 +396,9 @@ namespace Monosyne
 
         public static void Union(ref RectangleF a, ref RectangleF b, out RectangleF result)
         {
-            float x = Math.Min(a.X, b.X);
-            float y = Math.Min(a.Y, b.Y);
-            result = new RectangleF(x, y, Math.Max(a.Right(), b.Right()) - x, Math.Max(a.Bottom(), b.Bottom()) - y);
+            float x = MathF.Min(a.X, b.X);
+            float y = MathF.Min(a.Y, b.Y);
+            result = new RectangleF(x, y, MathF.Max(a.Right(), b.Right()) - x, MathF.Max(a.Bottom(), b.Bottom()) - y);
         }
 
 
@@ -569,7 +586,7 @@ namespace Monosyne
 
         public static Vector2D ExtractScale(Matrix2D m)
         {
-            return new Vector2D((float) Math.Sqrt(m.M11 * m.M11 + m.M12 * m.M12), (float) Math.Sqrt(m.M21 * m.M21 + m.M22 * m.M22));
+            return new Vector2D((float) MathF.Sqrt(m.M11 * m.M11 + m.M12 * m.M12), (float) MathF.Sqrt(m.M21 * m.M21 + m.M22 * m.M22));
         }
 
 

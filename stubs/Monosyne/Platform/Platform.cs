@@ -33,6 +33,8 @@ namespace Monosyne.Platform
         bool KeepScreenOn { get; set; }
 
         bool Fullscreen { get; set; }
+
+        Graphics.States.ScreenOrientation SupportedOrientation { get; set; }
     }
 
 
@@ -44,7 +46,7 @@ namespace Monosyne.Platform
     }
 
 
-    public interface IDeviceInfo
+    public interface IPlatformDeviceInfo
     {
         string Manufacturer { get; }
 
@@ -66,6 +68,12 @@ namespace Monosyne.Platform
 
         IFileSystem FileSystem { get; }
 
-        IDeviceInfo DeviceInfo { get; }
+        IPlatformDeviceInfo DeviceInfo { get; }
+
+        /// <summary>Where touches come from.</summary>
+        object TouchPanel { get; }
+
+        /// <summary>The platform's provider of a media service (an image decoder, ...), or null.</summary>
+        object GetMediaProvider(Type providerType);
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Monosyne.Glyph;
 using Monosyne.Graphics;
+using Monosyne.Graphics.Batching;
 using Monosyne.Sprite;
 
 namespace Monosyne.Renderers
@@ -49,8 +50,14 @@ namespace Monosyne.Renderers
     }
 
 
+    /// <summary>Draws a laid-out line of glyphs.</summary>
     public interface IRenderGlyphLineRenderer
     {
+        void Render(in RenderGlyphLine renderGlyphLine, int offset, int count, int subLayersCount, ref Vector2D position,
+            ref Vector2D origin, ref Matrix2D transform, ref Color color, IQuadBatch quadBatch);
+
+        void Render(in RenderGlyphLine renderGlyphLine, int offset, int count, int subLayersCount, ref Vector2D position,
+            Vector2D[] subLayerPositions, ref Vector2D origin, ref Matrix2D transform, ref Color color, Color[] subLayerColors, IQuadBatch quadBatch);
     }
 
 
@@ -181,12 +188,27 @@ namespace Monosyne.Renderers
 
         public float VerticalRadius { get; set; }
 
+        public Color Color { get; set; } = Color.White;
+
+        public float AlphaMultiplier { get; set; } = 1f;
+
+        public float HorizontalMultiplier { get; set; } = 1f;
+
+        public float VerticalMultiplier { get; set; } = 1f;
+
         internal void RaiseTextureReady() => TextureReady?.Invoke();
     }
 
 
     public static class Stretch
     {
+        public static Vector2D CalculateScale(StretchMode mode, StretchDirection direction, ref SizeF target, ref SizeF source)
+        {
+            CalculateScale(mode, direction, target, source, out Vector2D result);
+            return result;
+        }
+
+
         /// <summary>The scale that fits <paramref name="source"/> into <paramref name="target"/> by the mode, limited by the direction.</summary>
         public static void CalculateScale(StretchMode mode, StretchDirection direction, SizeF target, SizeF source, out Vector2D result)
         {
@@ -200,22 +222,22 @@ namespace Monosyne.Renderers
                 case StretchMode.Fill:
                     break;
                 case StretchMode.UniformToFill:
-                    sx = sy = Math.Max(sx, sy);
+                    sx = sy = MathF.Max(sx, sy);
                     break;
                 default:
-                    sx = sy = Math.Min(sx, sy);
+                    sx = sy = MathF.Min(sx, sy);
                     break;
             }
 
             if (direction == StretchDirection.UpOnly)
             {
-                sx = Math.Max(1, sx);
-                sy = Math.Max(1, sy);
+                sx = MathF.Max(1, sx);
+                sy = MathF.Max(1, sy);
             }
             else if (direction == StretchDirection.DownOnly)
             {
-                sx = Math.Min(1, sx);
-                sy = Math.Min(1, sy);
+                sx = MathF.Min(1, sx);
+                sy = MathF.Min(1, sy);
             }
 
             result = new Vector2D(sx, sy);
@@ -238,6 +260,7 @@ namespace Monosyne.Renderers
         Contain,
         LongestSide,
         Shorthand,
+        ScaleToInner,
         BestFit,
         WorldSpace,
         KeepAspectRatio,
@@ -246,12 +269,14 @@ namespace Monosyne.Renderers
         Cover,
         Fit,
         Max,
+        Resize,
         Proportional,
         Strict,
         Complete,
         FitAndCenter,
         Centered,
         Inscribe,
+        NoStretch,
         Shrink,
         FitOut,
         FitAll,
@@ -266,10 +291,13 @@ namespace Monosyne.Renderers
         ZoomToFill,
         Center,
         AutoFit,
+        FitHeight,
         FitXY,
         Up,
+        ScaleToFit,
         ZoomFromCenter,
         AspectFill,
+        ScaleIn,
         Original,
         Outter,
         FitToHeight,
@@ -280,6 +308,7 @@ namespace Monosyne.Renderers
         FitBest,
         Height,
         CenterOutside,
+        AspectUniform,
         FitContain,
         FitShortSide,
         Outer,
@@ -296,6 +325,7 @@ namespace Monosyne.Renderers
         FitInsideIgnoreAspect,
         AspectFitFromLeftTop,
         ScaleToFitInnerRect,
+        FillAndIgnoreAspect,
         MinStretch,
         MaintainAspect,
         FitOutside,
@@ -359,11 +389,14 @@ namespace Monosyne.Renderers
 
     public enum RenderTargetRendererMode
     {
+        DrawOncePerFrame,
         ImmediateOnce,
         MultiFrame,
+        Source,
         Release,
         PreserveAspectRatioBlend,
         OnDemand,
+        PreservedContent,
         Static
     }
 }
@@ -376,6 +409,13 @@ namespace Monosyne.Renderers
     {
         public string FontName { get; set; }
 
-        public object Context { get; set; }
+        public TtfFontContext Context { get; } = new TtfFontContext();
+    }
+
+
+    /// <summary>How a TrueType font is rasterized.</summary>
+    public class TtfFontContext
+    {
+        public int Size { get; set; } = 16;
     }
 }

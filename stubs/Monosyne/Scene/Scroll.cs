@@ -105,7 +105,7 @@ namespace Monosyne.Scene
         {
             newVelocity = velocity * Damping;
             newPosition = Clamp(position + velocity * time);
-            return Math.Abs(newVelocity.X) > AccelEpsilon || Math.Abs(newVelocity.Y) > AccelEpsilon;
+            return MathF.Abs(newVelocity.X) > AccelEpsilon || MathF.Abs(newVelocity.Y) > AccelEpsilon;
         }
 
 
@@ -125,9 +125,9 @@ namespace Monosyne.Scene
 
         private Vector2D Clamp(Vector2D position)
         {
-            float minX = Math.Min(0, _scrollSize.Width - _contentSize.Width);
-            float minY = Math.Min(0, _scrollSize.Height - _contentSize.Height);
-            return new Vector2D(Math.Max(minX, Math.Min(0, position.X)), Math.Max(minY, Math.Min(0, position.Y)));
+            float minX = MathF.Min(0, _scrollSize.Width - _contentSize.Width);
+            float minY = MathF.Min(0, _scrollSize.Height - _contentSize.Height);
+            return new Vector2D(MathF.Max(minX, MathF.Min(0, position.X)), MathF.Max(minY, MathF.Min(0, position.Y)));
         }
     }
 
@@ -258,6 +258,7 @@ namespace Monosyne.Scene
         Default,
         ScrollArea,
         Mono,
+        Dynamic,
         Revealable,
         ShiftedMain,
         TopRight,

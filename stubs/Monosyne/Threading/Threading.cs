@@ -1,5 +1,6 @@
 // Stand-in for the Monosyne game engine: thread environments (where game and main thread code runs).
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,6 +15,9 @@ namespace Monosyne.Threading
         SynchronizationContext SynchronizationContext { get; }
 
         int ManagedThreadId { get; }
+
+        /// <summary>Runs the action on this environment's thread; the task completes when it has run.</summary>
+        Task MarshalAsync(Action action);
     }
 
 
@@ -24,7 +28,7 @@ namespace Monosyne.Threading
         {
             SynchronizationContext = SynchronizationContext.Current;
             TaskScheduler = SynchronizationContext == null ? TaskScheduler.Default : TaskScheduler.FromCurrentSynchronizationContext();
-            ManagedThreadId = Environment.CurrentManagedThreadId;
+            ManagedThreadId = global::System.Environment.CurrentManagedThreadId;
         }
 
 
@@ -33,10 +37,35 @@ namespace Monosyne.Threading
         public SynchronizationContext SynchronizationContext { get; }
 
         public int ManagedThreadId { get; }
+
+        public Task MarshalAsync(Action action) => ContextMarshaller.MarshalAsync(this, action);
     }
 
 
     /// <summary>Awaiting it continues on the given environment.</summary>
+    public readonly struct NextFrameAwaiter : INotifyCompletion
+    {
+        private readonly List<Action> _nextFramePass;
+
+
+        public NextFrameAwaiter(List<Action> nextFramePass)
+        {
+            _nextFramePass = nextFramePass;
+        }
+
+
+        public bool IsCompleted => false;
+
+        public NextFrameAwaiter GetAwaiter() => this;
+
+        public void GetResult()
+        {
+        }
+
+        public void OnCompleted(Action continuation) => _nextFramePass.Add(continuation);
+    }
+
+
     public readonly struct SwitchContext : INotifyCompletion
     {
         private readonly IThreadEnvironment _environment;
@@ -51,6 +80,9 @@ namespace Monosyne.Threading
         public bool IsCompleted => _environment?.SynchronizationContext == null || SynchronizationContext.Current == _environment.SynchronizationContext;
 
         public static SwitchContext To(IThreadEnvironment environment) => new SwitchContext(environment);
+
+        /// <summary>Continues at the start of the next frame (through the game's next-frame actions).</summary>
+        public static NextFrameAwaiter To(List<Action> nextFramePass) => new NextFrameAwaiter(nextFramePass);
 
         public SwitchContext GetAwaiter() => this;
 
@@ -70,13 +102,5 @@ namespace Monosyne.Threading
                 _environment.SynchronizationContext.Post(_ => continuation(), null);
             }
         }
-    }
-
-
-    public class ProxyStatus
-    {
-        public string Host { get; set; }
-
-        public int Port { get; set; }
     }
 }

@@ -20,19 +20,19 @@ namespace Monosyne.Utils
 
         public static float LinearInterpolation(float from, float to, float amount) => from + (to - from) * amount;
 
-        public static int LinearInterpolation(int from, int to, float amount) => (int) Math.Round(from + (to - from) * amount);
+        public static int LinearInterpolation(int from, int to, float amount) => (int) MathF.Round(from + (to - from) * amount);
 
-        public static long LinearInterpolation(long from, long to, float amount) => (long) Math.Round(from + (to - from) * (double) amount);
+        public static long LinearInterpolation(long from, long to, float amount) => (long) global::System.Math.Round(from + (to - from) * (double) amount);
 
-        public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
+        public static float Clamp(float value, float min, float max) => MathF.Max(min, MathF.Min(max, value));
 
-        public static int Clamp(int value, int min, int max) => Math.Max(min, Math.Min(max, value));
+        public static int Clamp(int value, int min, int max) => global::System.Math.Max(min, global::System.Math.Min(max, value));
 
-        public static int Round(float value) => (int) Math.Round(value);
+        public static int Round(float value) => (int) MathF.Round(value);
 
-        public static float ToDegrees(float radians) => (float) (radians * 180 / Math.PI);
+        public static float ToDegrees(float radians) => (float) (radians * 180 / MathF.PI);
 
-        public static float ToRadians(float degrees) => (float) (degrees * Math.PI / 180);
+        public static float ToRadians(float degrees) => (float) (degrees * MathF.PI / 180);
     }
 
 
@@ -177,6 +177,7 @@ namespace Monosyne.Utils
         Add,
         LimitMax,
         CountPerElement,
+        MatchParent,
         CenterOnParent,
         SmallChildOnBig,
         ToContent,
@@ -184,6 +185,7 @@ namespace Monosyne.Utils
         FitToParent,
         NONE,
         HugContent,
+        Max,
         Static,
         FullResize,
         Fix,
@@ -195,6 +197,7 @@ namespace Monosyne.Utils
         ResizeToParent,
         FixedSize,
         AutoSize,
+        FILL,
         StretchToFit,
         KeepSize,
         HasContent,
@@ -246,7 +249,7 @@ namespace Monosyne.Utils.Tweeners
 
     public static class Sine
     {
-        public static float EaseOut(float t, float start, float change) => start + change * (float) Math.Sin(t * Math.PI / 2);
+        public static float EaseOut(float t, float start, float change) => start + change * (float) MathF.Sin(t * MathF.PI / 2);
     }
 
 
@@ -259,7 +262,7 @@ namespace Monosyne.Utils.Tweeners
                 return t <= 0 ? 0 : 1;
             }
 
-            return (float) (Math.Pow(2, -10 * t) * Math.Sin((t - period / 4) * (2 * Math.PI) / period) + 1);
+            return (float) (MathF.Pow(2, -10 * t) * MathF.Sin((t - period / 4) * (2 * MathF.PI) / period) + 1);
         }
 
 
@@ -296,12 +299,12 @@ namespace Monosyne.Utils.Tweeners
 
     public static class Circ
     {
-        public static float EaseIn(float t, float start, float change) => start - change * ((float) Math.Sqrt(1 - t * t) - 1);
+        public static float EaseIn(float t, float start, float change) => start - change * ((float) MathF.Sqrt(1 - t * t) - 1);
 
         public static float EaseOut(float t, float start, float change)
         {
             t -= 1;
-            return start + change * (float) Math.Sqrt(1 - t * t);
+            return start + change * (float) MathF.Sqrt(1 - t * t);
         }
     }
 

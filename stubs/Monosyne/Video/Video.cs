@@ -21,7 +21,7 @@ namespace Monosyne.Video
 
     public class VideoFrameNode : ContainerNode
     {
-        public VideoFrameNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public VideoFrameNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -32,7 +32,7 @@ namespace Monosyne.Video
 
     public class VideoStreamingNode : ContainerNode
     {
-        public VideoStreamingNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public VideoStreamingNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -43,7 +43,7 @@ namespace Monosyne.Video
 
     public class VideoFrameSourceNode : ContainerNode
     {
-        public VideoFrameSourceNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public VideoFrameSourceNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -55,7 +55,7 @@ namespace Monosyne.Video
     /// <summary>A node kept inside the projection bounds.</summary>
     public class ProjectionBoundsNode : ContainerNode
     {
-        public ProjectionBoundsNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public ProjectionBoundsNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -67,7 +67,7 @@ namespace Monosyne.Video
     /// <summary>A text editor view of one line.</summary>
     public abstract class AbstractTextEditNode : ContainerNode
     {
-        protected AbstractTextEditNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        protected AbstractTextEditNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 

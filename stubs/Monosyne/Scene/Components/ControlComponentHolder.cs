@@ -15,9 +15,5 @@ namespace Monosyne.Scene.Components
         IDictionary<string, AbstractAction> ActionsCollection { get; }
 
         ControlNode CurrentControl { get; }
-
-        AbstractNode VerifyElementNotNull(string id);
-
-        T VerifyElementNotNull<T>(string id) where T : class;
     }
 }

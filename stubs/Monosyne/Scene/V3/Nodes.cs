@@ -23,7 +23,6 @@ namespace Monosyne.Scene.V3
         public static readonly AbstractModel[] EmptyModelCollection = new AbstractModel[0];
 
         private readonly List<AbstractNode> _children = new List<AbstractNode>();
-        private readonly List<IDisposable> _ownerships = new List<IDisposable>();
         private readonly List<object> _components = new List<object>();
         private AbstractNode _parent;
 
@@ -76,9 +75,11 @@ namespace Monosyne.Scene.V3
 
         public int RenderPriority { get; set; }
 
+        public RenderSupport RenderSupport => Game?.RenderSupport;
+
         public int RenderOrder { get; set; }
 
-        public bool DirtyState { get; set; }
+        public DirtyState DirtyState { get; set; }
 
         public List<AbstractEventFilter> EventFilters { get; } = new List<AbstractEventFilter>();
 
@@ -132,7 +133,7 @@ namespace Monosyne.Scene.V3
         {
             AddChild(child);
             _children.Remove(child);
-            _children.Insert(Math.Min(index, _children.Count), child);
+            _children.Insert(global::System.Math.Min(index, _children.Count), child);
         }
 
 
@@ -250,47 +251,6 @@ namespace Monosyne.Scene.V3
         }
 
 
-        /// <summary>The node with the id, or an exception naming the id when the subtree holds none.</summary>
-        public AbstractNode VerifyElementNotNull(string id) => VerifyElementNotNull<AbstractNode>(id);
-
-
-        public T VerifyElementNotNull<T>(string id) where T : class
-        {
-            T node = FindById<T>(id);
-            if (node == null)
-            {
-                throw new InvalidOperationException($"Element '{id}' of type {typeof(T).Name} not found under '{Id}'.");
-            }
-
-            return node;
-        }
-
-
-        public void AddOwnership(IDisposable disposable)
-        {
-            if (disposable != null && !_ownerships.Contains(disposable))
-            {
-                _ownerships.Add(disposable);
-            }
-        }
-
-
-        public void AddOwnership(object owned)
-        {
-            if (owned is IDisposable disposable)
-            {
-                AddOwnership(disposable);
-            }
-        }
-
-
-        public void RemoveOwnership(IDisposable disposable) => _ownerships.Remove(disposable);
-
-        public void RemoveOwnership(object owned) => _ownerships.Remove(owned as IDisposable);
-
-        public void RemoveOwnership<T>(T owned) where T : class => _ownerships.Remove(owned as IDisposable);
-
-
         public void AddComponent(object component)
         {
             _components.Add(component);
@@ -354,7 +314,7 @@ namespace Monosyne.Scene.V3
 
         public Rectangle CalculateBounds() => BoundingRect;
 
-        public Rectangle CalculateBounds(Utils.Tweeners.BoundsCalculateOption option) => BoundingRect;
+        public Rectangle CalculateBounds(Monosyne.Utils.Tweeners.BoundsCalculateOption option) => BoundingRect;
 
         public Size GetSize() => BoundingRect.Size();
 
@@ -456,12 +416,6 @@ namespace Monosyne.Scene.V3
                 }
 
                 _children.Clear();
-                foreach (IDisposable owned in _ownerships.ToList())
-                {
-                    owned.Dispose();
-                }
-
-                _ownerships.Clear();
             }
 
             base.Dispose(disposing);
@@ -477,9 +431,15 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public ContainerNode(Game game, int drawOrder) : base(game)
+        public ContainerNode(Game game, int sortingLayer) : base(game)
         {
-            DrawOrder = drawOrder;
+            DrawOrder = sortingLayer;
+        }
+
+
+        public ContainerNode(Game game, TransformModel transformModel) : base(game)
+        {
+            TransformModel = transformModel;
         }
     }
 
@@ -487,7 +447,7 @@ namespace Monosyne.Scene.V3
     /// <summary>
     /// A node with a state machine, named actions and its own frame pulse, which pulses on each update.
     /// </summary>
-    public class ControlNode : ContainerNode, Components.IControlComponentHolder
+    public class ControlNode : ContainerNode, Monosyne.Scene.Components.IControlComponentHolder
     {
         private readonly FramePulse _framePulse = new FramePulse();
 
@@ -498,9 +458,9 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public ControlNode(Game game, int drawOrder) : this(game)
+        public ControlNode(Game game, int sortingLayer) : this(game)
         {
-            DrawOrder = drawOrder;
+            DrawOrder = sortingLayer;
         }
 
 
@@ -534,6 +494,21 @@ namespace Monosyne.Scene.V3
             float elapsed = (float) gameTime.ElapsedTime.TotalMilliseconds;
             _framePulse.Pulsate(elapsed);
             base.Update(gameTime, parentTransformModel, models);
+        }
+    }
+
+
+    public static class ElementVerification
+    {
+        /// <summary>The element itself; an exception naming it when it is null (a scene element that was not found).</summary>
+        public static T VerifyElementNotNull<T>(this T element, string name)
+        {
+            if (element == null)
+            {
+                throw new InvalidOperationException($"Element '{name}' of type {typeof(T).Name} not found.");
+            }
+
+            return element;
         }
     }
 

@@ -12,13 +12,14 @@ using Monosyne.Renderers;
 using Monosyne.Scene;
 using Monosyne.Sprite;
 using Monosyne.Video;
+using ColorOptions = Monosyne.Scene.V3.Widgets.ColorOptions;
 
 namespace Monosyne.Scene.V3
 {
     /// <summary>A node that shows a text.</summary>
     public abstract class AbstractTextRendererNode : ContainerNode
     {
-        protected AbstractTextRendererNode(Game game, ITextRenderer textRenderer, int drawOrder = 0) : base(game, drawOrder)
+        protected AbstractTextRendererNode(Game game, ITextRenderer textRenderer, int sortingLayer = 0) : base(game, sortingLayer)
         {
             TextRenderer = textRenderer;
         }
@@ -35,8 +36,8 @@ namespace Monosyne.Scene.V3
     /// <summary>A one-line text.</summary>
     public class TextRendererNode : AbstractTextRendererNode
     {
-        public TextRendererNode(Game game, ITextLineRenderer textLineRenderer = null, int drawOrder = 0)
-            : base(game, textLineRenderer ?? new TextLineRenderer(), drawOrder)
+        public TextRendererNode(Game game, ITextLineRenderer textLineRenderer = null, int sortingLayer = 0)
+            : base(game, textLineRenderer ?? new TextLineRenderer(), sortingLayer)
         {
         }
 
@@ -48,7 +49,7 @@ namespace Monosyne.Scene.V3
     /// <summary>A text block of several lines.</summary>
     public class TextBlockRendererNode : AbstractTextRendererNode
     {
-        public TextBlockRendererNode(Game game, int drawOrder = 0) : base(game, new TextBlockRenderer(), drawOrder)
+        public TextBlockRendererNode(Game game, int sortingLayer = 0) : base(game, new TextBlockRenderer(), sortingLayer)
         {
         }
 
@@ -59,7 +60,7 @@ namespace Monosyne.Scene.V3
 
     public class BitmapTextNode : TextRendererNode
     {
-        public BitmapTextNode(Game game, int drawOrder = 0) : base(game, null, drawOrder)
+        public BitmapTextNode(Game game, int sortingLayer = 0) : base(game, null, sortingLayer)
         {
         }
 
@@ -70,7 +71,7 @@ namespace Monosyne.Scene.V3
 
     public class BitmapTextNode2 : BitmapTextNode
     {
-        public BitmapTextNode2(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public BitmapTextNode2(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -78,7 +79,7 @@ namespace Monosyne.Scene.V3
 
     public class MultilineBitmapTextNode : TextBlockRendererNode
     {
-        public MultilineBitmapTextNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public MultilineBitmapTextNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -89,7 +90,7 @@ namespace Monosyne.Scene.V3
 
     public class LayeredTextRendererNode : TextRendererNode
     {
-        public LayeredTextRendererNode(Game game, int drawOrder = 0) : base(game, null, drawOrder)
+        public LayeredTextRendererNode(Game game, int sortingLayer = 0) : base(game, null, sortingLayer)
         {
         }
     }
@@ -97,7 +98,7 @@ namespace Monosyne.Scene.V3
 
     public class LayeredTextBlockRendererNode : TextBlockRendererNode
     {
-        public LayeredTextBlockRendererNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public LayeredTextBlockRendererNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -105,7 +106,7 @@ namespace Monosyne.Scene.V3
 
     public class TtfTextNode : LayeredTextRendererNode
     {
-        public TtfTextNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public TtfTextNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -116,19 +117,19 @@ namespace Monosyne.Scene.V3
 
     public class TtfTextNode2 : TtfTextNode
     {
-        public TtfTextNode2(Game game, IHierarchicContentManager contentManager = null) : base(game)
+        public TtfTextNode2(Game game, IContentManager contentManager = null) : base(game)
         {
             ContentManager = contentManager;
         }
 
 
-        public IHierarchicContentManager ContentManager { get; }
+        public IContentManager ContentManager { get; }
     }
 
 
     public class MultilineTtfTextNode : LayeredTextBlockRendererNode
     {
-        public MultilineTtfTextNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public MultilineTtfTextNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -139,52 +140,50 @@ namespace Monosyne.Scene.V3
 
     public class MultilineTtfTextNode2 : MultilineTtfTextNode
     {
-        public MultilineTtfTextNode2(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public MultilineTtfTextNode2(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
 
 
-    /// <summary>A node that plays a named sound from its content manager (silently).</summary>
-    public class SoundNode : ContainerNode
+    public class SoundPlayerNode : ContainerNode
     {
-        public SoundNode(Game game, IHierarchicContentManager contentManager, ComponentLifeMode lifeMode = ComponentLifeMode.Default) : base(game)
+        public SoundPlayerNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
+        {
+        }
+
+
+        public AbstractPlayer Player { get; set; } = new AbstractPlayer();
+
+        public SoundModel SoundModel { get; } = new SoundModel();
+
+        public void Play() => Player?.Play();
+
+        public void Stop() => Player?.Stop();
+    }
+
+
+    /// <summary>A node that plays a named sound from its content manager (silently).</summary>
+    public class SoundNode : SoundPlayerNode
+    {
+        public SoundNode(Game game, IContentManager contentManager, ComponentLifeMode lifeMode = ComponentLifeMode.Default) : base(game)
         {
             ContentManager = contentManager;
             LifeMode = lifeMode;
         }
 
 
-        public IHierarchicContentManager ContentManager { get; }
+        public IContentManager ContentManager { get; }
 
         public ComponentLifeMode LifeMode { get; }
 
         public string SoundName { get; set; }
 
-        public AbstractPlayer SoundPlayer { get; set; } = new AbstractPlayer();
-
-        public AbstractPlayer Player => SoundPlayer;
-
-        public void Play() => SoundPlayer?.Play();
-
-        public void Stop() => SoundPlayer?.Stop();
-    }
-
-
-    public class SoundPlayerNode : ContainerNode
-    {
-        public SoundPlayerNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public AbstractPlayer SoundPlayer
         {
+            get => Player;
+            set => Player = value;
         }
-
-
-        public AbstractPlayer Player { get; } = new AbstractPlayer();
-
-        public SoundModel SoundModel { get; } = new SoundModel();
-
-        public void Play() => Player.Play();
-
-        public void Stop() => Player.Stop();
     }
 
 
@@ -199,22 +198,30 @@ namespace Monosyne.Scene.V3
     /// <summary>A node whose subtree is drawn with its render states.</summary>
     public class RenderStatesNode : ContainerNode
     {
-        public RenderStatesNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public RenderStatesNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
 
-        public RenderStates RenderStates { get; set; } = new RenderStates();
+        public Monosyne.Graphics.RenderStates RenderStates { get; set; } = new Monosyne.Graphics.RenderStates();
 
-        public RenderSupport RenderSupport => Game?.RenderSupport;
     }
 
 
     public class ColorCorrectionNode : RenderStatesNode
     {
-        public ColorCorrectionNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public ColorCorrectionNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
+
+
+        public ColorCorrectionNode(Game game, ColorOptions colorOptions) : base(game)
+        {
+            ColorOptions = colorOptions;
+        }
+
+
+        public ColorOptions ColorOptions { get; }
 
 
         public ColorCorrectionModel ColorCorrectionModel { get; set; } = new ColorCorrectionModel();
@@ -232,7 +239,7 @@ namespace Monosyne.Scene.V3
     /// <summary>A node that clips its subtree to a scissor rectangle.</summary>
     public class RasterizerNode : RenderStatesNode
     {
-        public RasterizerNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public RasterizerNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -244,7 +251,7 @@ namespace Monosyne.Scene.V3
     /// <summary>A node that draws its subtree into a texture.</summary>
     public class RenderTargetNode : RenderStatesNode
     {
-        public RenderTargetNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public RenderTargetNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -255,7 +262,7 @@ namespace Monosyne.Scene.V3
 
     public class SpriteRendererNode : ContainerNode
     {
-        public SpriteRendererNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public SpriteRendererNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -266,7 +273,7 @@ namespace Monosyne.Scene.V3
 
     public class SpriteNode : SpriteRendererNode
     {
-        public SpriteNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public SpriteNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -277,7 +284,7 @@ namespace Monosyne.Scene.V3
 
     public class NinePatchNode : SpriteRendererNode
     {
-        public NinePatchNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public NinePatchNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
             SpriteRenderer = new NinePatchRenderer();
         }
@@ -290,7 +297,7 @@ namespace Monosyne.Scene.V3
     /// <summary>A sprite node that shows a sprite sheet it refers to.</summary>
     public class SpriteReferenceNode : SpriteNode
     {
-        public SpriteReferenceNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public SpriteReferenceNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -307,7 +314,7 @@ namespace Monosyne.Scene.V3
 
     public class TextureRendererNode : ContainerNode
     {
-        public TextureRendererNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public TextureRendererNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -318,7 +325,7 @@ namespace Monosyne.Scene.V3
 
     public class TextureNode : TextureRendererNode
     {
-        public TextureNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public TextureNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -332,7 +339,7 @@ namespace Monosyne.Scene.V3
 
     public class MaskTextureNode : TextureRendererNode
     {
-        public MaskTextureNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public MaskTextureNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -344,7 +351,7 @@ namespace Monosyne.Scene.V3
     /// <summary>A node that passes its children's additions and removals to <see cref="OnChildAdded"/> and <see cref="OnChildRemoved"/>.</summary>
     public class ReferenceModelNode : ContainerNode
     {
-        public ReferenceModelNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public ReferenceModelNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -388,7 +395,7 @@ namespace Monosyne.Scene.V3
     /// <summary>A node that streams a video into a texture; no video is decoded.</summary>
     public class VideoBufferedStreamingNode : TextureRendererNode
     {
-        public VideoBufferedStreamingNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public VideoBufferedStreamingNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 

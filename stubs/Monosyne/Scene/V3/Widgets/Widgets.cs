@@ -38,7 +38,7 @@ namespace Monosyne.Scene.V3.Widgets
         private bool _checked;
 
 
-        public WidgetNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public WidgetNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -153,7 +153,7 @@ namespace Monosyne.Scene.V3.Widgets
     /// <summary>A widget that raises <see cref="Clicked"/> when a touch ends on it.</summary>
     public abstract class AbstractButtonNode : WidgetNode
     {
-        protected AbstractButtonNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        protected AbstractButtonNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -191,7 +191,7 @@ namespace Monosyne.Scene.V3.Widgets
 
     public class ButtonNode : AbstractButtonNode
     {
-        public ButtonNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public ButtonNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -199,7 +199,7 @@ namespace Monosyne.Scene.V3.Widgets
 
     public class CheckBoxNode : ButtonNode
     {
-        public CheckBoxNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public CheckBoxNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
             ToggleMode = true;
         }
@@ -225,7 +225,7 @@ namespace Monosyne.Scene.V3.Widgets
             get => _value;
             set
             {
-                float clamped = Math.Max(Min, Math.Min(Max, value));
+                float clamped = MathF.Max(Min, MathF.Min(Max, value));
                 if (_value != clamped)
                 {
                     _value = clamped;
@@ -247,7 +247,7 @@ namespace Monosyne.Scene.V3.Widgets
     /// <summary>Shows a numeric value; raises ValueChange when it changes.</summary>
     public class ProgressBarNode : WidgetNode
     {
-        public ProgressBarNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public ProgressBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
             Numeric.ValueChanged += v => ValueChange?.Invoke(v);
         }
@@ -304,7 +304,7 @@ namespace Monosyne.Scene.V3.Widgets
 
     public abstract class AbstractScrollBarNode : WidgetNode
     {
-        protected AbstractScrollBarNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        protected AbstractScrollBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -330,7 +330,7 @@ namespace Monosyne.Scene.V3.Widgets
 
     public class SpriteScrollBarNode : AbstractScrollBarNode
     {
-        public SpriteScrollBarNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public SpriteScrollBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
 
@@ -341,7 +341,7 @@ namespace Monosyne.Scene.V3.Widgets
 
     public class SpriteContentScrollBarNode : SpriteScrollBarNode
     {
-        public SpriteContentScrollBarNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public SpriteContentScrollBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -357,14 +357,68 @@ namespace Monosyne.Scene.V3.Widgets
 
         public float Threshold { get; set; }
 
-        protected void OnPointTouch(Vector2D point) => PointTouch?.Invoke(point);
 
-        protected void OnPointTouchUp(Vector2D point) => PointTouchUp?.Invoke(point);
+        public virtual void OnDown(Vector2D point)
+        {
+        }
+
+
+        public virtual void OnMove(Vector2D start, Vector2D end)
+        {
+        }
+
+
+        public virtual void OnUp(Vector2D point)
+        {
+        }
+
+
+        public virtual void OnCancel(Vector2D point)
+        {
+        }
+
+
+        protected void RaisePointTouch(Vector2D point) => PointTouch?.Invoke(point);
+
+        protected void RaisePointTouchUp(Vector2D point) => PointTouchUp?.Invoke(point);
     }
 
 
+    /// <summary>A touch that goes up within the threshold (squared distance) of where it went down is a tap.</summary>
     public class DefaultTapBehaviour : TapBehaviour
     {
+        private Vector2D? _down;
+
+
+        public override void OnDown(Vector2D point)
+        {
+            _down = point;
+            RaisePointTouch(point);
+        }
+
+
+        public override void OnMove(Vector2D start, Vector2D end)
+        {
+            Vector2D delta = end - start;
+            if (delta.X * delta.X + delta.Y * delta.Y > Threshold)
+            {
+                _down = null;
+            }
+        }
+
+
+        public override void OnUp(Vector2D point)
+        {
+            if (_down.HasValue)
+            {
+                RaisePointTouchUp(point);
+            }
+
+            _down = null;
+        }
+
+
+        public override void OnCancel(Vector2D point) => _down = null;
     }
 
 
@@ -377,7 +431,7 @@ namespace Monosyne.Scene.V3.Widgets
         private Size _viewportSize;
 
 
-        public ScrollAreaNode(Game game, Size contentSize = default, int drawOrder = 0) : base(game, drawOrder)
+        public ScrollAreaNode(Game game, Size contentSize = default, int sortingLayer = 0) : base(game, sortingLayer)
         {
             ContentView = new ContainerNode(game) { BoundingRect = new Rectangle(contentSize) };
             AddChild(ContentView);
@@ -385,6 +439,9 @@ namespace Monosyne.Scene.V3.Widgets
             ScrollToBehaviour = new InterpolateScrollToBehavior(FramePulse);
             TapBehaviour = new DefaultTapBehaviour();
         }
+
+
+        public event Action<Vector2D> Scroll;
 
 
         public ContainerNode ContentView { get; }
@@ -402,7 +459,7 @@ namespace Monosyne.Scene.V3.Widgets
         public SizeMode SizeMode { get; set; }
 
 
-        public ScrollBehavior ScrollBehaviour
+        public Monosyne.Scene.ScrollBehavior ScrollBehaviour
         {
             get => _scrollBehaviour;
             set
@@ -440,7 +497,7 @@ namespace Monosyne.Scene.V3.Widgets
         }
 
 
-        private ScrollBehavior _scrollBehaviour;
+        private Monosyne.Scene.ScrollBehavior _scrollBehaviour;
         private ScrollToBehavior _scrollToBehaviour;
 
 
@@ -506,7 +563,11 @@ namespace Monosyne.Scene.V3.Widgets
         protected virtual void ContentChanging(in Size size) => ScrollBehaviour?.SetParams(in _viewportSize, in size);
 
 
-        private void OnScrollPositionChanged(Vector2D position) => ContentOffset = position;
+        private void OnScrollPositionChanged(Vector2D position)
+        {
+            ContentOffset = position;
+            Scroll?.Invoke(position);
+        }
     }
 
 
@@ -522,7 +583,7 @@ namespace Monosyne.Scene.V3.Widgets
         private Rectangle _padding;
 
 
-        public TableNode(Game game, IDataViewBinding binding = null, int drawOrder = 0) : base(game, default, drawOrder)
+        public TableNode(Game game, IDataViewBinding binding = null, int sortingLayer = 0) : base(game, default, sortingLayer)
         {
             Binding = binding;
         }
@@ -539,9 +600,9 @@ namespace Monosyne.Scene.V3.Widgets
 
         public int DefaultRowHeight { get; set; }
 
-        public Utils.ResizeMode DefaultRowResizeMode { get; set; }
+        public Monosyne.Utils.ResizeMode DefaultRowResizeMode { get; set; }
 
-        public Utils.ResizeMode DefaultColumnResizeMode { get; set; }
+        public Monosyne.Utils.ResizeMode DefaultColumnResizeMode { get; set; }
 
         public IReadOnlyCollection<IScrollItem> CurrentVisibleItems => _items.Values;
 
@@ -565,24 +626,24 @@ namespace Monosyne.Scene.V3.Widgets
 
         public int RowHeight(int row) => DefaultRowHeight;
 
-        public int RowVisualPos(int row) => _padding.Y + Enumerable.Range(0, Math.Max(0, row)).Sum(RowHeight);
+        public int RowVisualPos(int row) => _padding.Y + Enumerable.Range(0, global::System.Math.Max(0, row)).Sum(RowHeight);
 
-        public int ColumnVisualPos(int column) => _padding.X + Enumerable.Range(0, Math.Max(0, column)).Sum(ColumnWidth);
+        public int ColumnVisualPos(int column) => _padding.X + Enumerable.Range(0, global::System.Math.Max(0, column)).Sum(ColumnWidth);
 
         public Rectangle VisualRect(Index index) => new Rectangle(ColumnVisualPos(index.Column), RowVisualPos(index.Row), ColumnWidth(index.Column), RowHeight(index.Row));
 
 
         public int RowAt(float y)
         {
-            int height = Math.Max(1, DefaultRowHeight);
-            return Math.Max(0, (int) ((y - _padding.Y) / height));
+            int height = global::System.Math.Max(1, DefaultRowHeight);
+            return global::System.Math.Max(0, (int) ((y - _padding.Y) / height));
         }
 
 
         public int ColumnAt(float x)
         {
-            int width = Math.Max(1, DefaultColumnWidth);
-            return Math.Max(0, (int) ((x - _padding.X) / width));
+            int width = global::System.Math.Max(1, DefaultColumnWidth);
+            return global::System.Math.Max(0, (int) ((x - _padding.X) / width));
         }
 
 
@@ -594,7 +655,7 @@ namespace Monosyne.Scene.V3.Widgets
 
 
         /// <summary>Makes the items again after the model changed.</summary>
-        public virtual void EndUpdateContent() => OnModelChanged();
+        protected virtual void EndUpdateContent() => OnModelChanged();
 
 
         protected virtual void OnModelChanged()
@@ -611,7 +672,7 @@ namespace Monosyne.Scene.V3.Widgets
                 return;
             }
 
-            int columns = Math.Max(1, _dataModel.ColumnsCount);
+            int columns = global::System.Math.Max(1, _dataModel.ColumnsCount);
             for (int row = 0; row < _dataModel.RowsCount; row++)
             {
                 for (int column = 0; column < columns; column++)
@@ -669,7 +730,7 @@ namespace Monosyne.Scene.V3.Widgets
     /// <summary>A one-line text editor.</summary>
     public class TextLineEditorNode : AbstractTextEditorNode<VisualLineCursor, GlyphLineProvider>
     {
-        public TextLineEditorNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public TextLineEditorNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -678,7 +739,7 @@ namespace Monosyne.Scene.V3.Widgets
     /// <summary>A text editor of several lines.</summary>
     public class TextBlockEditorNode : AbstractTextEditorNode<VisualBlockCursor, GlyphBlockProvider>
     {
-        public TextBlockEditorNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public TextBlockEditorNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }
@@ -686,7 +747,7 @@ namespace Monosyne.Scene.V3.Widgets
 
     public class TileNode : ContainerNode
     {
-        public TileNode(Game game, int drawOrder = 0) : base(game, drawOrder)
+        public TileNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
     }

@@ -1,0 +1,82 @@
+// Stand-in for the Monosyne game engine: image decoding and textures read from streams. No image is decoded; the images and textures are empty.
+using System;
+using System.IO;
+using System.Net.Http;
+using Monosyne.Content;
+using Monosyne.Graphics;
+using Monosyne.Platform;
+
+namespace Monosyne.Media
+{
+    public struct ImageOption
+    {
+        public bool Premultiply { get; set; }
+    }
+
+
+    /// <summary>Decodes and encodes images of one format.</summary>
+    public interface IImageProvider
+    {
+        Image Decode(Stream stream, ImageOption options);
+
+        void Encode(Image image, Stream stream);
+    }
+
+
+    public static class TextureReader
+    {
+        /// <summary>The texture of an image in the stream; the stand-in decodes nothing and gives an empty texture.</summary>
+        public static Texture2D ReadTexture(Stream stream, IImageProvider provider, IPlatform platform, string name, ImageOption options, bool generateMipMaps)
+        {
+            return new Texture2D(0, 0);
+        }
+    }
+
+
+    /// <summary>An HTTP handler that would answer from a cache; it passes every request on.</summary>
+    public class CacheDelegatingHandler : DelegatingHandler
+    {
+        public CacheDelegatingHandler(object cacheManager, TimeSpan expiredIn, bool forceReload)
+            : base(new HttpClientHandler())
+        {
+            CacheManager = cacheManager;
+            ExpiredIn = expiredIn;
+            ForceReload = forceReload;
+        }
+
+
+        public object CacheManager { get; }
+
+        public TimeSpan ExpiredIn { get; }
+
+        public bool ForceReload { get; }
+    }
+}
+
+
+namespace Monosyne.Images
+{
+    public class BitmapImage : IDisposable
+    {
+        public BitmapImage(object format, int width, int height, byte[] dataBlock)
+        {
+            Format = format;
+            Width = width;
+            Height = height;
+            DataBlock = dataBlock;
+        }
+
+
+        public object Format { get; }
+
+        public int Width { get; }
+
+        public int Height { get; }
+
+        public byte[] DataBlock { get; }
+
+        public void Dispose()
+        {
+        }
+    }
+}
