@@ -170,23 +170,6 @@ namespace Monosyne.Content
     }
 
 
-    /// <summary>Names the scene file (and object in it) a view is made from.</summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = true)]
-    public class SceneResourceAttribute : Attribute
-    {
-        public SceneResourceAttribute(string path, string objectName = null)
-        {
-            Path = path;
-            ObjectName = objectName;
-        }
-
-
-        public string Path { get; }
-
-        public string ObjectName { get; }
-    }
-
-
     public class Image
     {
         public static event Action<string> ImageLoaded;

@@ -2,10 +2,32 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Index = Monosyne.MVC.Index;
 
 namespace Monosyne.Entities
 {
+    /// <summary>The index the engine gives a component name.</summary>
+    public readonly struct Index : IEquatable<Index>
+    {
+        public Index(int value)
+        {
+            Value = value;
+        }
+
+
+        public int Value { get; }
+
+        public static implicit operator MVC.Index(Index index) => new MVC.Index(index.Value);
+
+        public static implicit operator Index(MVC.Index index) => new Index(index.Row);
+
+        public bool Equals(Index other) => Value == other.Value;
+
+        public override bool Equals(object obj) => obj is Index other && Equals(other);
+
+        public override int GetHashCode() => Value;
+    }
+
+
     /// <summary>Holds a live array (read again on each access).</summary>
     public interface IArrayHolder<T>
     {
@@ -113,28 +135,38 @@ namespace Monosyne.Entities
         private readonly Dictionary<int, object> _components = new Dictionary<int, object>();
 
 
+        /// <summary>A new entity of the engine; filters see it once it is registered.</summary>
         public Entity(Engine engine)
         {
             _engine = engine;
-            engine.Entities.Add(this);
         }
 
 
-        public void AddComponent(string name, object value) => _components[_engine.GetComponentIndex(name).Row] = value;
+        /// <summary>Puts the entity into its engine, so filters select it.</summary>
+        public void Register()
+        {
+            if (!_engine.Entities.Contains(this))
+            {
+                _engine.Entities.Add(this);
+            }
+        }
 
-        public void RemoveComponent(string name) => _components.Remove(_engine.GetComponentIndex(name).Row);
 
-        public void Set<T>(Index index, T value) => _components[index.Row] = value;
+        public void AddComponent(string name, object value) => _components[_engine.GetComponentIndex(name).Value] = value;
 
-        public T Get<T>(Index index) => (T) _components[index.Row];
+        public void RemoveComponent(string name) => _components.Remove(_engine.GetComponentIndex(name).Value);
+
+        public void Set<T>(Index index, T value) => _components[index.Value] = value;
+
+        public T Get<T>(Index index) => (T) _components[index.Value];
 
         /// <summary>Whether the entity has the component; <paramref name="throwIfMissing"/> throws instead of answering false.</summary>
         public bool TryGetEntityIndex(Index index, bool throwIfMissing)
         {
-            bool has = _components.ContainsKey(index.Row);
+            bool has = _components.ContainsKey(index.Value);
             if (!has && throwIfMissing)
             {
-                throw new KeyNotFoundException($"Entity has no component {index.Row}.");
+                throw new KeyNotFoundException($"Entity has no component {index.Value}.");
             }
 
             return has;

@@ -53,10 +53,12 @@ namespace Monosyne.Events
     }
 
 
+    /// <summary>An event carrying a value; a string value is also the event's name.</summary>
     public class ParamEvent<T> : Event
     {
-        public ParamEvent(string name) : base(name)
+        public ParamEvent(T param) : base(param as string)
         {
+            Param = param;
         }
 
 

@@ -105,7 +105,7 @@ namespace Monosyne.Fsm
         }
 
 
-        public void SendEvent(string name) => SendEvent(new Event(name));
+        public void SendEvent(string name) => SendEvent(new ParamEvent<string>(name));
 
 
         public virtual void SendEvent(Event e)

@@ -328,6 +328,12 @@ namespace Monosyne.Graphics.States
         public RasterizerState RasterizerState { get; set; }
 
 
+        public RasterizerContext(RasterizerState rasterizerState)
+        {
+            RasterizerState = rasterizerState;
+        }
+
+
         public RasterizerContext(RasterizerState rasterizerState, ViewPort viewPort)
         {
             RasterizerState = rasterizerState;
@@ -363,7 +369,7 @@ namespace Monosyne.Graphics.Batching
 
         void BeginBatch(Texture2D texture, int count);
 
-        void AddQuad(ref RenderQuad quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color);
+        void AddQuad(ref RectangleF quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color);
 
         void AddQuad(RectangleF rectangle, float u1, float v1, float u2, float v2, Vector2D origin, Matrix2D transform, Color color);
 
@@ -383,7 +389,7 @@ namespace Monosyne.Graphics.Batching
         }
 
 
-        public void AddQuad(ref RenderQuad quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color)
+        public void AddQuad(ref RectangleF quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color)
         {
         }
 

@@ -33,19 +33,13 @@ namespace Monosyne.MVC
         public override int GetHashCode() => HashCode.Combine(Row, Column);
 
         public override string ToString() => $"({Row}, {Column})";
-
-
-        /// <summary>A component index of the entity engine is the row of an index.</summary>
-        public static implicit operator Index(System.Index index) => new Index(index.Value);
-
-        public static implicit operator System.Index(Index index) => new System.Index(index.Row);
     }
 
 
     /// <summary>An index with the rectangle its item takes in the table.</summary>
     public struct VisualIndex
     {
-        public VisualIndex(Index index, Rectangle rect)
+        public VisualIndex(Index index, RectangleF rect)
         {
             Index = index;
             VisualRect = rect;
@@ -54,7 +48,7 @@ namespace Monosyne.MVC
 
         public Index Index { get; }
 
-        public Rectangle VisualRect { get; }
+        public RectangleF VisualRect { get; }
     }
 
 
@@ -233,6 +227,17 @@ namespace Monosyne.MVC
     /// </summary>
     public abstract class AbstractTableModel : IDataModel
     {
+        /// <summary>Which roles of the data changed, as bits.</summary>
+        [Flags]
+        public enum ModelDataChangedRoles
+        {
+            None = 0,
+            Data = 1,
+            Type = 2,
+            Order = 4
+        }
+
+
         public static class Roles
         {
             public const int Data = 0;
@@ -303,6 +308,8 @@ namespace Monosyne.MVC
         public bool RemoveColumn(int column) => DoRemoveColumns(column, 1);
 
         protected void OnDataChanged(Index from, Index to, int role) => DataChanged?.Invoke(from, to, role);
+
+        protected void OnDataChanged(Index from, Index to, ModelDataChangedRoles roles) => DataChanged?.Invoke(from, to, (int) roles);
 
         protected void OnRowsInserted(int row, int count) => RowsInserted?.Invoke(row, count);
 

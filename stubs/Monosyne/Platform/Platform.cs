@@ -6,6 +6,19 @@ using Monosyne.Threading;
 
 namespace Monosyne.Platform
 {
+    /// <summary>The part of the screen a display cutout (notch) takes, as insets from the edges.</summary>
+    public class DisplayCutout
+    {
+        public int SafeInsetLeft { get; set; }
+
+        public int SafeInsetTop { get; set; }
+
+        public int SafeInsetRight { get; set; }
+
+        public int SafeInsetBottom { get; set; }
+    }
+
+
     public class DisplayMode
     {
         public DisplayMode(int width, int height)
@@ -20,6 +33,8 @@ namespace Monosyne.Platform
         public int Height { get; }
 
         public Size Size => new Size(Width, Height);
+
+        public DisplayCutout Cutout { get; set; } = new DisplayCutout();
     }
 
 

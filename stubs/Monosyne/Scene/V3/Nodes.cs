@@ -318,8 +318,12 @@ namespace Monosyne.Scene.V3
 
         public Size GetSize() => BoundingRect.Size();
 
-        public virtual void CalculateTransformModel()
+        /// <summary>Works out the node's world transform from its ancestors' and returns the model.</summary>
+        public TransformModel CalculateTransformModel()
         {
+            TransformModel parent = _parent?.CalculateTransformModel();
+            TransformModel.CalculateWorldParams(parent);
+            return TransformModel;
         }
 
         public virtual void CalculateModels()
@@ -374,6 +378,7 @@ namespace Monosyne.Scene.V3
                 return;
             }
 
+            TransformModel.CalculateWorldParams(parentTransformModel);
             foreach (AbstractNode child in _children.ToList())
             {
                 child.Update(gameTime, TransformModel, models);

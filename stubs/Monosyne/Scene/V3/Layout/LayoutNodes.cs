@@ -246,35 +246,3 @@ namespace Monosyne.Scene.V3.Layout
         }
     }
 }
-
-
-namespace Monosyne.Layouts.Segments
-{
-    using Monosyne.Scene.V3;
-    using Monosyne.Scene.V3.Layout;
-
-
-    public class HorizontalLayoutGroupNode : LinearLayoutGroupNode
-    {
-        public HorizontalLayoutGroupNode(Game game, int sortingLayer = 0) : base(game, null, null, sortingLayer)
-        {
-        }
-    }
-
-
-    /// <summary>A row that wraps.</summary>
-    public class HFlowLayoutGroupNode : LayoutGroupNode
-    {
-        public HFlowLayoutGroupNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
-        {
-        }
-    }
-
-
-    public class NinePatchScrollBarNode : Monosyne.Scene.V3.Widgets.SpriteScrollBarNode
-    {
-        public NinePatchScrollBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
-        {
-        }
-    }
-}

@@ -577,9 +577,9 @@ namespace Monosyne.Scene.V3.Widgets
     /// </summary>
     public class TableNode : ScrollAreaNode
     {
-        private readonly Dictionary<Index, IScrollItem> _items = new Dictionary<Index, IScrollItem>();
+        private readonly Dictionary<Index, ScrollItemContext> _items = new Dictionary<Index, ScrollItemContext>();
         private readonly Dictionary<int, int> _columnWidths = new Dictionary<int, int>();
-        private IDataModel _dataModel;
+        private AbstractTableModel _dataModel;
         private Rectangle _padding;
 
 
@@ -604,10 +604,10 @@ namespace Monosyne.Scene.V3.Widgets
 
         public Monosyne.Utils.ResizeMode DefaultColumnResizeMode { get; set; }
 
-        public IReadOnlyCollection<IScrollItem> CurrentVisibleItems => _items.Values;
+        public IReadOnlyCollection<ScrollItemContext> CurrentVisibleItems => _items.Values;
 
 
-        public IDataModel DataModel
+        public AbstractTableModel DataModel
         {
             get => _dataModel;
             set
@@ -630,7 +630,7 @@ namespace Monosyne.Scene.V3.Widgets
 
         public int ColumnVisualPos(int column) => _padding.X + Enumerable.Range(0, global::System.Math.Max(0, column)).Sum(ColumnWidth);
 
-        public Rectangle VisualRect(Index index) => new Rectangle(ColumnVisualPos(index.Column), RowVisualPos(index.Row), ColumnWidth(index.Column), RowHeight(index.Row));
+        public RectangleF VisualRect(Index index) => new RectangleF(ColumnVisualPos(index.Column), RowVisualPos(index.Row), ColumnWidth(index.Column), RowHeight(index.Row));
 
 
         public int RowAt(float y)
@@ -660,9 +660,9 @@ namespace Monosyne.Scene.V3.Widgets
 
         protected virtual void OnModelChanged()
         {
-            foreach (IScrollItem item in _items.Values)
+            foreach (ScrollItemContext context in _items.Values)
             {
-                item.Dispose();
+                context.ScrollItem.Dispose();
             }
 
             _items.Clear();
@@ -678,14 +678,14 @@ namespace Monosyne.Scene.V3.Widgets
                 for (int column = 0; column < columns; column++)
                 {
                     var index = new Index(row, column);
-                    IScrollItem item = Binding.CreateItemContext(index, _dataModel.Data(index))?.ScrollItem;
-                    if (item == null)
+                    ScrollItemContext context = Binding.CreateItemContext(index, _dataModel.Data(index));
+                    if (context?.ScrollItem == null)
                     {
                         continue;
                     }
 
-                    _items[index] = item;
-                    foreach (AbstractNode view in item.Views.OfType<AbstractNode>())
+                    _items[index] = context;
+                    foreach (AbstractNode view in context.ScrollItem.Views.OfType<AbstractNode>())
                     {
                         ContentView.AddChild(view);
                     }
