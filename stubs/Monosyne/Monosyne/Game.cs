@@ -328,6 +328,10 @@ namespace Monosyne
         }
 
 
+        /// <summary>Runs the action on the game thread; the task completes when it has run.</summary>
+        public Task MarshalAsync(Action action) => ContextMarshaller.MarshalAsync(GameThreadEnvironment, action);
+
+
         public void AddComponent(GameComponent component)
         {
             if (!_children.Contains(component))

@@ -318,6 +318,16 @@ namespace Monosyne.Scene.V3
 
         public Size GetSize() => BoundingRect.Size();
 
+
+        /// <summary>Restarts the state machines of the control nodes in this subtree (this node included).</summary>
+        public void RestartStateMachine()
+        {
+            foreach (ControlNode control in FindByType<ControlNode>())
+            {
+                control.StateMachine.Restart();
+            }
+        }
+
         /// <summary>Works out the node's world transform from its ancestors' and returns the model.</summary>
         public TransformModel CalculateTransformModel()
         {
@@ -480,13 +490,7 @@ namespace Monosyne.Scene.V3
 
         public ControlNode CurrentControl => this;
 
-        public bool RestartStateMachine { get; set; }
-
-
         public Task SendEventAsync(string name) => StateMachine.SendEventAsync(name);
-
-
-        public void RestartStateMachineNow() => StateMachine.Restart();
 
 
         public override void Update(GameTime gameTime, TransformModel parentTransformModel, params AbstractModel[] models)
