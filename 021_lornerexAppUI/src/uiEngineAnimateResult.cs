@@ -7,5 +7,6 @@ namespace lornerex.App.UI;
 public enum uiEngineAnimateResult
 {
     Ignored,
-    Repaint
+    Repaint,
+    Paintable = Repaint
 }

@@ -29,6 +29,11 @@ public enum uiTouchAction
     Pressed,
     Moved,
     Released,
+
+    // Names used by the desktop window, same values.
+    Press = Pressed,
+    Move = Moved,
+    Release = Released,
 }
 
 
@@ -98,4 +103,10 @@ public enum uiKeys
 
     NumLock, NumDivide, NumMultiply, NumMinus, NumAdd, NumEnter, NumDot,
     Num0, Num1, Num2, Num3, Num4, Num5, Num6, Num7, Num8, Num9,
+
+    // Names used by the desktop window, same values.
+    Esc = Escape, Del = Delete,
+    NumPad0 = Num0, NumPad1 = Num1, NumPad2 = Num2, NumPad3 = Num3, NumPad4 = Num4,
+    NumPad5 = Num5, NumPad6 = Num6, NumPad7 = Num7, NumPad8 = Num8, NumPad9 = Num9,
+    NumSubstract = NumMinus, NumDevide = NumDivide, NumDecimal = NumDot,
 }

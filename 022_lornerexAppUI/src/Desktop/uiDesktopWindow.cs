@@ -165,7 +165,10 @@ public class uiDesktopWindow : IDisposable
 		{
 			_glInterface?.Dispose();
 			_grContext?.Dispose();
-			_glInterface = GRGlInterface.Create();
+			// GL functions come from the window's context. With GLX every name resolves to a stub, and
+			// Skia would call eglQueryString through one and crash, so egl* names resolve to nothing.
+			var gl = _window.GLContext;
+			_glInterface = GRGlInterface.Create(name => name.StartsWith("egl", StringComparison.Ordinal) ? IntPtr.Zero : gl.GetProcAddress(name));
 			_grContext = GRContext.CreateGl(_glInterface);
 		}
 

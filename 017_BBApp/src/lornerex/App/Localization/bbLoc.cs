@@ -62,8 +62,6 @@ public class bbLoc
         return Fill(text ?? "", parameters, lang);
     }
 
-    public string GetText(string? language, params bbLocParam[] parameters) => GetText(language, new List<bbLocParam>(parameters));
-
     private static string Fill(string text, List<bbLocParam> parameters, string? language)
     {
         // Without a language (bbApp not initialised) the values are formatted invariantly.
