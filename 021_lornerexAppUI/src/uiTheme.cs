@@ -394,6 +394,9 @@ namespace lornerex.App.UI
                 // Lowercasing makes "2X" equal to "2x"; units are checked only by suffix.
                 value = value.Trim().ToLowerInvariant();
                 if (value == "") return defValue;
+                // Device independent and plain pixels are pixels here.
+                if (value.EndsWith("dip")) value = value.Substring(0, value.Length - 3).TrimEnd();
+                else if (value.EndsWith("px")) value = value.Substring(0, value.Length - 2).TrimEnd();
                 if (value.EndsWith("x"))
                 {
                     return float.Parse(value.Substring(0, value.Length - 1),
