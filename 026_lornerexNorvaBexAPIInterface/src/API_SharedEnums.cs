@@ -132,6 +132,8 @@ namespace lornerex.NorvaBex.API.Interface
 		File = 8,
 		Internal = 9,
 		Merged = 10,
+		PostProcessingEvaluate = 11,
+		T_DDD = 12,
 	}
 
 	public enum DriverDataSourceGeneration : byte
@@ -156,6 +158,7 @@ namespace lornerex.NorvaBex.API.Interface
 		NotEvaluated = 8,
 		Ok = 9,
 		waiting = 10,
+		FinishedData = 11,
 	}
 
 	public enum DriverWorkPeriodType : byte
@@ -352,6 +355,13 @@ namespace lornerex.NorvaBex.API.Interface
 		Other = 11,
 		Sick = 12,
 		Training = 13,
+		AbsencePeriod = 14,
+		CheckIn = 15,
+		CheckOut = 16,
+		DailyWorkReport = 17,
+		DriverCertificate = 18,
+		Evaluation = 19,
+		WeeklyRestPeriod = 20,
 	}
 
 	#endregion
@@ -464,6 +474,7 @@ namespace lornerex.NorvaBex.API.Interface
 		Remove = 4,
 		RemoveWeekday = 5,
 		Weekly = 6,
+		RemoveWeekly = 7,
 	}
 
 	#endregion
@@ -691,6 +702,7 @@ namespace lornerex.NorvaBex.API.Interface
 		TachoTimeDate = 31,
 		Undefined = 32,
 		Unknown = 33,
+		Undocumented = 34,
 	}
 
 	public enum MessageType
@@ -763,6 +775,7 @@ namespace lornerex.NorvaBex.API.Interface
 		Undefined = 19,
 		Unset = 20,
 		Valid = 21,
+		Messages = 22,
 	}
 
 	#endregion

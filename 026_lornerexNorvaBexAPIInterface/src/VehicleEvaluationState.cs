@@ -22,4 +22,5 @@ public enum VehicleEvaluationState
 	NotEvaluated = 6,
 	ReadyForWork = 7,
 	waiting = 8,
+	NoData = 9,
 }

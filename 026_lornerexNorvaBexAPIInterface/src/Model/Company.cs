@@ -12,6 +12,24 @@ public class Company
 	public string Identity { get; set; } = "";
 
 	[DB]
+	public string Name { get; set; } = "";
+
+	[DB]
+	public string Address { get; set; } = "";
+
+	[DB]
+	public string Email { get; set; } = "";
+
+	[DB]
+	public string Phone { get; set; } = "";
+
+	[DB]
+	public string TaxNumber { get; set; } = "";
+
+	[DB]
+	public string VATNumber { get; set; } = "";
+
+	[DB]
 	public string CountryCode { get; set; } = "";
 
 	[DB]

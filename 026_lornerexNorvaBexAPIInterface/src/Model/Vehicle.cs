@@ -84,6 +84,7 @@ public class VehicleDownloadFileInfo
 {
 	public string FileName { get; set; } = "";
 	public string FileHash { get; set; } = "";
+	public DateTime DownloadTime { get; set; } = DateTime.MinValue;
 }
 
 public class VehicleCompany

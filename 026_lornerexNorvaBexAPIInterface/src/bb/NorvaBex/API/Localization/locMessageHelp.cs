@@ -22,6 +22,10 @@ namespace lornerex.NorvaBex.API.Localization {
     public string SourceUrl { get; set; } = "";
     public string SourceName { get; set; } = "";
     /// <summary>
+    /// The law code of the source the text is taken from; empty for a citation without a source.
+    /// </summary>
+    public string SourceId { get; set; } = "";
+    /// <summary>
     /// True when the shown text or linked page is in an official language of the source; Citations
     /// sets it from the law code and the language.
     /// </summary>
@@ -132,6 +136,7 @@ namespace lornerex.NorvaBex.API.Localization {
           bool official = EuLanguages.Contains(lang);
           item.Official = official;
           item.SourceName = "EUR-Lex";
+          item.SourceId = provision.LawCode;
           // Official stays false for a language outside EuLanguages even though the English page
           // is linked.
           item.SourceUrl = "https://eur-lex.europa.eu/legal-content/" + (official ? lang : "en").ToUpperInvariant() + "/TXT/?uri=CELEX:" + celex;
@@ -139,6 +144,7 @@ namespace lornerex.NorvaBex.API.Localization {
           // národní předpis - úřední text je pouze v originálním jazyce
           item.Official = lang == source.Lang;
           item.SourceName = source.Name;
+          item.SourceId = provision.LawCode;
           item.SourceUrl = source.Url;
           // The literal source wording replaces the translated text only when the display language
           // is the source's own language and such wording exists.
