@@ -11,4 +11,14 @@ public enum uiAlign
     Center,
     Stretch,
     BaselineOrCenter,
+
+    // Names used by the application parts, same values.
+    Begin = Start,
+    Near = Start,
+    Left = Start,
+    Top = Start,
+    MiddleLeft = Start,
+    Far = End,
+    CenterHori = Center,
+    CenterVert = Center,
 }

@@ -8,4 +8,5 @@ public enum uiControlCaptionPosition
 {
     Top,
     Left,
+    Above = Top,
 }
