@@ -52,6 +52,11 @@ public class LocalizationTests
         Assert.True(File.Exists(Path.Combine(bbApp.AppInfo.DataPath, "loc", "de.json")));
         bbApp.Loc.ReloadLanguage("de");
         Assert.Equal("Guten Tag, Eva!", LOC_Greeting.GetText("de", [bbLocParam.Text("Eva")]));
+
+        // A text given per language (no key): the language asked for, else the original language.
+        var comments = new bbLoc { cs = "Komentáře", en = "Comments" };
+        Assert.Equal("Comments", comments.GetText("en"));
+        Assert.Equal("Komentáře", comments.GetText("de"));
     }
 
     [Fact]

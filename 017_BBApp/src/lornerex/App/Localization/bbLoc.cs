@@ -16,7 +16,8 @@ public class bbLoc
     public string ID { get; init; } = "";
 
     /// <summary>Default text in the application's original language.</summary>
-    public string OriginalText { get; init; } = "";
+    public string OriginalText { get => originalText; init => originalText = value ?? ""; }
+    private string originalText = "";
 
     public bbLocalizationPriority Priority { get; init; } = bbLocalizationPriority.Optional;
 
@@ -27,6 +28,29 @@ public class bbLoc
     public string? Code { get; init; }
 
     public bbLoc() { }
+
+    // Texts given per language in the initialiser ({ cs = ..., en = ..., it = ... }), used by texts
+    // without a key: GetText picks the language asked for, else the original language, else the first.
+    private Dictionary<string, string>? byLanguage;
+
+    public string cs { get => LanguageText("cs"); init => SetLanguageText("cs", value); }
+    public string en { get => LanguageText("en"); init => SetLanguageText("en", value); }
+    public string it { get => LanguageText("it"); init => SetLanguageText("it", value); }
+
+    private string LanguageText(string language) => byLanguage != null && byLanguage.TryGetValue(language, out var t) ? t : "";
+
+    private void SetLanguageText(string language, string text)
+    {
+        (byLanguage ??= new Dictionary<string, string>())[language] = text ?? "";
+        if (string.IsNullOrEmpty(originalText)) originalText = text ?? "";
+    }
+
+    private string TextForLanguage(string? language)
+    {
+        if (!string.IsNullOrEmpty(language) && byLanguage!.TryGetValue(language, out var t)) return t;
+        if (bbApp.IsInitialized && byLanguage!.TryGetValue(bbApp.Loc.OriginalLanguage, out t)) return t;
+        return OriginalText;
+    }
 
     public bbLoc(string id, string originalText, bbLocalizationPriority priority = bbLocalizationPriority.Optional, string notes = "")
     {
@@ -50,11 +74,11 @@ public class bbLoc
     {
         string lang = language;
         string text;
-        if (bbApp.IsInitialized)
-        {
-            if (string.IsNullOrEmpty(lang)) lang = bbApp.Loc.CurrentLanguage;
+        if (bbApp.IsInitialized && string.IsNullOrEmpty(lang)) lang = bbApp.Loc.CurrentLanguage;
+        if (byLanguage != null && string.IsNullOrEmpty(ID))
+            text = TextForLanguage(lang);
+        else if (bbApp.IsInitialized)
             text = string.IsNullOrEmpty(ID) ? OriginalText : bbApp.Loc.GetText(lang, ID, OriginalText);
-        }
         else
             text = OriginalText;
 
