@@ -925,7 +925,7 @@ namespace BB.MonosyneExt
 			return new List<Vector2D>();
 		}
 
-		public static Rectangle ResolveSize(AbstractNode node)
+		public static Rectangle ResolveSize(this AbstractNode node)
 		{
 			return SizeResolvers
 				.Select(resolver => resolver.Resolve(node))

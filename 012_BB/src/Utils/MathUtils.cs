@@ -47,7 +47,7 @@ namespace BB.Utils
         /// Compute the area under function f, between points a and b using trapezium integration.
         /// Adjust intervalSize to make this computation faster or more precise
         /// </summary>
-        public static float IntegrateByTrapeziumMethod(Func<float, float> function, float lowerLimit, float upperLimit, float intervalSize = 0.0001f)
+        public static float IntegrateByTrapeziumMethod(this Func<float, float> function, float lowerLimit, float upperLimit, float intervalSize = 0.0001f)
         {
             
             // Inner sample points start one step in from each end; the endpoints are counted at

@@ -27,7 +27,7 @@ namespace BB.Utils
             }
         }
 
-        public static string ToShort(int number)
+        public static string ToShort(this int number)
         {
             return ToShort((long) number);
         }
@@ -36,7 +36,7 @@ namespace BB.Utils
         /// Abbreviates by truncating, never rounding up, so 1999 becomes "1.9K", 1500000 becomes
         /// "1.5M", and 2000 becomes "2K".
         /// </summary>
-        public static string ToShort(long number)
+        public static string ToShort(this long number)
         {
             // Negative numbers are always below 1000, so they are returned in full with no suffix.
             if (number < 1000L) return number.ToString();

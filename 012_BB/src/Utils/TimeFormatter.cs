@@ -169,7 +169,7 @@ namespace BB.Utils {
             return ToShortDescriptionString(TimeSpan.FromSeconds(seconds), settings);
         }
 
-        public static string ToMajorDescriptionString(long seconds, Settings settings)
+        public static string ToMajorDescriptionString(this long seconds, Settings settings)
         {
             return ToMajorDescriptionString(TimeSpan.FromSeconds(seconds), settings);
         }
@@ -282,7 +282,7 @@ namespace BB.Utils {
         /// Returns only the largest non-zero unit, with no rounding. For example, 7199 seconds
         /// gives "1h".
         /// </summary>
-        public static string ToMajorDescriptionString(TimeSpan timeSpan, Settings settings)
+        public static string ToMajorDescriptionString(this TimeSpan timeSpan, Settings settings)
         {
             string days    = GetTimeUnitText(timeSpan.Days,    settings.DaysDescription,    settings.Format, settings.AllowZeroValue);
             string hours   = GetTimeUnitText(timeSpan.Hours,   settings.HoursDescription,   settings.Format, settings.AllowZeroValue);
@@ -405,7 +405,7 @@ namespace BB.Utils {
         /// 172800 s (48 h), hours are counted in total. For example, 5400 gives "90m" and 7200
         /// gives "2h".
         /// </summary>
-        public static string ToMarketingDescriptionString(long seconds, Settings settings)
+        public static string ToMarketingDescriptionString(this long seconds, Settings settings)
         {
             if(seconds == 0)
             {
@@ -550,7 +550,7 @@ namespace BB.Utils {
         /// Rounds leftover seconds and minutes up into the displayed units. The format then depends
         /// on length: below 25 h it is hh:mm, below 8 days dd:hh, and otherwise ww:dd.
         /// </summary>
-        public static string ToMajorAndMinorWithRoundingDescriptionString(TimeSpan timeSpan)
+        public static string ToMajorAndMinorWithRoundingDescriptionString(this TimeSpan timeSpan)
         {
             var sb = new StringBuilder();
 
@@ -723,7 +723,7 @@ namespace BB.Utils {
         /// Spans of a day or more show the target calendar date as month/day instead of a
         /// countdown.
         /// </summary>
-        public static string ToDateOrCountdown(TimeSpan timeSpan)
+        public static string ToDateOrCountdown(this TimeSpan timeSpan)
         {
             if(timeSpan.Days > 0)
             {

@@ -5,7 +5,7 @@ namespace BB.Utils {
         /// Returns true when the duration is an exact number of its largest unit. For example, 7200
         /// is true, 5400 is false, and any value under 60 is true.
         /// </summary>
-        public static bool IsSingleUnitTime(int totalSeconds)
+        public static bool IsSingleUnitTime(this int totalSeconds)
         {
             if(totalSeconds < 0)
             {

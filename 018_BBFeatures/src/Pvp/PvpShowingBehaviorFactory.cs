@@ -50,7 +50,7 @@ namespace BB.Features.Pvp
         /// <summary>
         /// ORs into the existing options, so it adds to the defaults instead of replacing them.
         /// </summary>
-        public static void SetupFadeInOut(GenericShowingBehavior behavior)
+        public static void SetupFadeInOut(this GenericShowingBehavior behavior)
         {
             behavior.ShowOptions |= ShowingBehaviorOptions.ShowFade;
             behavior.HideOptions |= ShowingBehaviorOptions.HideFade | ShowingBehaviorOptions.FullyHideParent;

@@ -51,7 +51,7 @@ namespace BB.Features.Utils
         /// Matching is exact and case-sensitive: "Male", null or any unknown text all yield
         /// NotSelected rather than throwing.
         /// </summary>
-        public static GenderType ToGenderType(string gender)
+        public static GenderType ToGenderType(this string gender)
         {
             switch (gender)
             {

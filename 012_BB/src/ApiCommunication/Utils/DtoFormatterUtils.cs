@@ -15,7 +15,7 @@ namespace BB.ApiCommunication.Utils
         /// Deserializes through TaskUtils.Run and returns default(T) on any error, so callers must
         /// check for null or default instead of catching.
         /// </summary>
-        public static async Task<T> DeserializeSafeAsync<T>(IDtoFormatter dtoFormatter, string strData)
+        public static async Task<T> DeserializeSafeAsync<T>(this IDtoFormatter dtoFormatter, string strData)
         {
             try
             {

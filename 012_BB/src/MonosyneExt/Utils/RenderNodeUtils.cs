@@ -38,7 +38,7 @@ namespace BB.MonosyneExt.Utils
             return new DisposableSource(() => dedicatedRenderer.RemoveExclusions(exclusions));
         }
 
-        public static IDisposable HighlightWidgets(DedicatedRenderNode dedicatedRenderer, params WidgetNode[] widgetNodes)
+        public static IDisposable HighlightWidgets(this DedicatedRenderNode dedicatedRenderer, params WidgetNode[] widgetNodes)
         {
             // The same as Highlight, but it builds widget exclusions with the flag set to true.
             var exclusions = widgetNodes.SelectArray<WidgetNode, IDedicatedRenderExclusion>(node => new WidgetsFromRegularExclusion(node, true));

@@ -35,7 +35,7 @@ namespace BB.Features.Common.Extension
         /// Treats timeMs as Unix epoch milliseconds; the result is UTC, e.g. 86400000 becomes
         /// 1970-01-02 00:00 UTC.
         /// </summary>
-        public static DateTime GetTimeFromMilliseconds(long timeMs)
+        public static DateTime GetTimeFromMilliseconds(this long timeMs)
         {
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(timeMs);
         }

@@ -38,7 +38,7 @@ namespace BB.Features.Coloring.Common.Utils
 		/// <summary>
 		/// Returns only painted areas, keeping each painter and whether it was auto painted.
 		/// </summary>
-		public static ColoringDrawingAreaModel[] CollectPaintedAreas(IColoringDrawingTouchView drawingView)
+		public static ColoringDrawingAreaModel[] CollectPaintedAreas(this IColoringDrawingTouchView drawingView)
 		{
 			return drawingView.GetDrawingAreaComponents()
 				.Where(a => a.IsPainted)

@@ -70,7 +70,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common
         /// The target is the progress point of the wheel. It spins +360 degrees here, while the
         /// accrue flights spin -360.
         /// </summary>
-        public static MovementParams GetWooProgressCollectionFlyParams(IRoundSummaryView view,Vector2D fromPoint)
+        public static MovementParams GetWooProgressCollectionFlyParams(this IRoundSummaryView view,Vector2D fromPoint)
         {
             var toPoint = view.WheelProgressComponent.CalculateProgressCoordinates();
             

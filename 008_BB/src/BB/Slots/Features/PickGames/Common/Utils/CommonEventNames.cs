@@ -104,7 +104,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// <summary>
         /// The template is "{0}", so the name is returned as given.
         /// </summary>
-        public static string GetRoundEventName(string eventName)
+        public static string GetRoundEventName(this string eventName)
         {
             return string.Format(RoundEventTemplate, eventName);
         }

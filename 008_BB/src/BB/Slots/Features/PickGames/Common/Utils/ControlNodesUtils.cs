@@ -25,7 +25,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// Matches a node whose Id equals id once every "_postfix" is removed, e.g.
         /// "btn_collect_ctrl" matches "btn_collect" with postfix "ctrl".
         /// </summary>
-        public static T FindNodeWithoutPostfixes<T>(AbstractNode container, string id, params string[] allPostfixes) where T : AbstractNode
+        public static T FindNodeWithoutPostfixes<T>(this AbstractNode container, string id, params string[] allPostfixes) where T : AbstractNode
         {
             // Adding the underscore keeps a postfix that is only part of a word, such as "ctrl"
             // inside "ctrlx", from being removed.
