@@ -14,7 +14,7 @@ namespace BB.Assets
         /// <summary>
         /// Throws if the type has no scene resource attribute, rather than returning an empty path.
         /// </summary>
-        public static SceneMetadata GetResourceMetadata(Type t)
+        public static SceneMetadata GetResourceMetadata(this Type t)
         {
             var attribute = t.GetSceneAttribute();
             if (attribute == null)
@@ -31,7 +31,7 @@ namespace BB.Assets
                 attrType.GetTypeInfo().IsAssignableFrom(a.GetType().GetTypeInfo()));
         }
 
-        public static string GetContentNodeKey(string path)
+        public static string GetContentNodeKey(this string path)
         {
             return ContentSystem.PathUtils.GetFolderPath(path);
         }

@@ -14,7 +14,7 @@ namespace BB.UnitOfWork
         /// and calling the delegate again does not restart it.
         /// </summary>
         public static Func<Task<OperationResult<T>>>[] WrapTasksWithFunc<T>(
-            IEnumerable<Task<OperationResult<T>>> loadingTasks)
+            this IEnumerable<Task<OperationResult<T>>> loadingTasks)
         {
             var result = new List<Func<Task<OperationResult<T>>>>();
             foreach (var loadingTask in loadingTasks)
@@ -27,7 +27,7 @@ namespace BB.UnitOfWork
         }
 
         public static Func<Task<IOperationResult<T>>>[] WrapTasksWithFunc<T>(
-            IEnumerable<Task<IOperationResult<T>>> loadingTasks)
+            this IEnumerable<Task<IOperationResult<T>>> loadingTasks)
         {
             return loadingTasks
                 .SelectArray<Task<IOperationResult<T>>, Func<Task<IOperationResult<T>>>>

@@ -32,7 +32,7 @@ namespace BB.Utils
         /// <summary>
         /// Clamps value to the range; if minValue is greater than maxValue, minValue wins.
         /// </summary>
-        public static float GetInRange(float value, float minValue, float maxValue)
+        public static float GetInRange(this float value, float minValue, float maxValue)
         {
             if (value <= minValue)
                 return minValue;

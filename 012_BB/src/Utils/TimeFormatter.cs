@@ -148,23 +148,23 @@ namespace BB.Utils {
         /// <summary>
         /// Wraps the format in Settings with a " " separator and zero values allowed.
         /// </summary>
-        public static string ToShortDescriptionString(long seconds, string format)
+        public static string ToShortDescriptionString(this long seconds, string format)
         {
             Settings settings = new Settings(format);
             return ToShortDescriptionString(TimeSpan.FromSeconds(seconds), settings);
         }
 
-        public static string ToShortDescriptionString(TimeSpan timeSpan)
+        public static string ToShortDescriptionString(this TimeSpan timeSpan)
         {
             return ToShortDescriptionString(timeSpan, Settings.Default);
         }
 
-        public static string ToShortDescriptionString(long seconds)
+        public static string ToShortDescriptionString(this long seconds)
         {
             return ToShortDescriptionString(TimeSpan.FromSeconds(seconds), Settings.Default);
         }
 
-        public static string ToShortDescriptionString(long seconds, Settings settings)
+        public static string ToShortDescriptionString(this long seconds, Settings settings)
         {
             return ToShortDescriptionString(TimeSpan.FromSeconds(seconds), settings);
         }
@@ -178,7 +178,7 @@ namespace BB.Utils {
         /// Lists every unit from the largest non-zero one down to seconds. For example, 90061
         /// seconds gives "1d 1h 1m 1s".
         /// </summary>
-        public static string ToShortDescriptionString(TimeSpan timeSpan, Settings settings)
+        public static string ToShortDescriptionString(this TimeSpan timeSpan, Settings settings)
         {
             // Durations under one second, including negative ones, render only the seconds
             // component. With AllowZeroValue false, zero gives "".
@@ -214,23 +214,23 @@ namespace BB.Utils {
             return sb.ToString();
         }
 
-        public static string ToMajorAndMinorDescriptionString(long seconds, string format)
+        public static string ToMajorAndMinorDescriptionString(this long seconds, string format)
         {
             Settings settings = new Settings(format);
             return ToMajorAndMinorDescriptionString(TimeSpan.FromSeconds(seconds), settings);
         }
 
-        public static string ToMajorAndMinorDescriptionString(long seconds)
+        public static string ToMajorAndMinorDescriptionString(this long seconds)
         {
             return ToMajorAndMinorDescriptionString(TimeSpan.FromSeconds(seconds), Settings.Default);
         }
 
-        public static string ToMajorAndMinorDescriptionString(TimeSpan timeSpan)
+        public static string ToMajorAndMinorDescriptionString(this TimeSpan timeSpan)
         {
             return ToMajorAndMinorDescriptionString(timeSpan, Settings.Default);
         }
 
-        public static string ToMajorAndMinorDescriptionString(long seconds, Settings settings)
+        public static string ToMajorAndMinorDescriptionString(this long seconds, Settings settings)
         {
             return ToMajorAndMinorDescriptionString(TimeSpan.FromSeconds(seconds), settings);
         }
@@ -239,7 +239,7 @@ namespace BB.Utils {
         /// Returns the largest non-zero unit plus the next one down. For example, 90061 seconds
         /// gives "1d 1h".
         /// </summary>
-        public static string ToMajorAndMinorDescriptionString(TimeSpan timeSpan, Settings settings)
+        public static string ToMajorAndMinorDescriptionString(this TimeSpan timeSpan, Settings settings)
         {
             string days    = GetTimeUnitText(timeSpan.Days,    settings.DaysDescription,    settings.Format, settings.AllowZeroValue);
             string hours   = GetTimeUnitText(timeSpan.Hours,   settings.HoursDescription,   settings.Format, settings.AllowZeroValue);
@@ -394,7 +394,7 @@ namespace BB.Utils {
         /// Uses the "hh" component, so days are dropped. A negative span is formatted from its
         /// absolute parts with "-" added in front.
         /// </summary>
-        public static string ToSignedHoursAndMinutesString(TimeSpan timeSpan)
+        public static string ToSignedHoursAndMinutesString(this TimeSpan timeSpan)
         {
             var time = timeSpan.ToString("hh\\:mm");
             return timeSpan >= TimeSpan.Zero ? $"+{time}" : $"-{time}";
@@ -498,7 +498,7 @@ namespace BB.Utils {
         /// and hours when requested or non-zero. For example, 3661 s without zero hours gives
         /// "01:01:01".
         /// </summary>
-        public static string ToCountdown(TimeSpan timeSpan, bool includeZeroHours)
+        public static string ToCountdown(this TimeSpan timeSpan, bool includeZeroHours)
         {
             var sb = new StringBuilder();
             if (timeSpan.TotalDays >= 1)
@@ -513,7 +513,7 @@ namespace BB.Utils {
             return sb.ToString();
         }
 
-        public static string ToCountdown(TimeSpan timeSpan)
+        public static string ToCountdown(this TimeSpan timeSpan)
         {
             return ToCountdown(timeSpan, true);
         }
@@ -522,7 +522,7 @@ namespace BB.Utils {
         /// A leading unit is shown only once the total reaches it, so 59 s gives "59" and 61 s
         /// gives "01:01". preserveMinutes forces "00:59".
         /// </summary>
-        public static string ToShortCountdown(TimeSpan timeSpan, bool preserveMinutes = false)
+        public static string ToShortCountdown(this TimeSpan timeSpan, bool preserveMinutes = false)
         {
             var sb = new StringBuilder();
 
@@ -630,7 +630,7 @@ namespace BB.Utils {
         }
 
 
-        public static string ToWeeklyCountdown(TimeSpan timeSpan)
+        public static string ToWeeklyCountdown(this TimeSpan timeSpan)
         {
             return ToWeeklyCountdown(timeSpan, Settings.Default);
         }
@@ -639,7 +639,7 @@ namespace BB.Utils {
         /// Shows the two largest units from weeks down to seconds. For example, 10 days gives "1w
         /// 3d" and 90 minutes gives "1h 30m".
         /// </summary>
-        public static string ToWeeklyCountdown(TimeSpan timeSpan, Settings settings)
+        public static string ToWeeklyCountdown(this TimeSpan timeSpan, Settings settings)
         {
             var sb = new StringBuilder();
 
@@ -733,7 +733,7 @@ namespace BB.Utils {
             return ToCountdown(timeSpan);
         }
 
-        public static string ToDaysLeftOrCountdown(TimeSpan timeSpan)
+        public static string ToDaysLeftOrCountdown(this TimeSpan timeSpan)
         {
             if (timeSpan.Days > 0)
             {

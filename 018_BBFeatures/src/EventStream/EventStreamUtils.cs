@@ -25,7 +25,7 @@ namespace BB.Features.EventStream
         /// Turns each double quote into a backslash and a quote, so the value can sit inside a
         /// quoted string; for example, a"b becomes a\"b.
         /// </summary>
-        public static string AddExtraEscapeToQuotes(string value)
+        public static string AddExtraEscapeToQuotes(this string value)
         {
             if (!string.IsNullOrEmpty(value))
             {

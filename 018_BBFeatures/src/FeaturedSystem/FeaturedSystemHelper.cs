@@ -17,7 +17,7 @@ namespace BB.Features.FeaturedSystem
 
         private const string VideoExtension = ".bik";
 
-        public static string AsLibraryScene(string asset)
+        public static string AsLibraryScene(this string asset)
         {
             // The asset must start with LIB_, or be at least that long, or Substring throws.
             // Example: "LIB_My Icon" becomes "external/features/lib/myicon.object".
@@ -42,7 +42,7 @@ namespace BB.Features.FeaturedSystem
             return $"{FeaturedFolder}/{asset}";
         }
 
-        public static string StripSwfPostfixIfAny(string asset)
+        public static string StripSwfPostfixIfAny(this string asset)
         {
             if (asset.EndsWith(SwfPostfix))
             {

@@ -28,7 +28,7 @@ namespace BB.Features.SaveUpGame
         }
 
         public static Dictionary<int, TComponent> CreateDictionary<TComponent>(
-            ContainerNode              rootNode,
+            this ContainerNode              rootNode,
             string                     prefix,
             Func<int, AbstractNode, TComponent> componentFactory,
             Action<int, TComponent>    componentSetup = null)

@@ -17,7 +17,7 @@ namespace BB.Features.Tutorial
         /// <summary>
         /// Returns null when either the canvas or the button is missing.
         /// </summary>
-        public static ButtonNode FindInCanvas(ContainerNode node, string canvas, string id)
+        public static ButtonNode FindInCanvas(this ContainerNode node, string canvas, string id)
         {
             return node.FindById<ContainerNode>(canvas)?.FindById<ButtonNode>(id);
         }
@@ -28,7 +28,7 @@ namespace BB.Features.Tutorial
         /// <param name="container">The root node.</param>
         /// <param name="lookup">A function to look up in root node.</param>
         public static async Task<OperationResult<TNode>> WaitForNodeAsync<TNode>(
-            ContainerNode container,
+            this ContainerNode container,
             IFramePulse framePulse,
             Func<ContainerNode, TNode> lookup,
             int interval = 16,

@@ -39,7 +39,7 @@ namespace BB.Features.Utils
             return new Disposable(() => unsubscribe(OnEventReceived));
         }
         
-        public static IDisposable RegisterClickHandler(AbstractButtonNode button, Action handler)
+        public static IDisposable RegisterClickHandler(this AbstractButtonNode button, Action handler)
         {
             // A null button yields a handle that does nothing.
             return button != null ? RegisterEventHandler(a => button.Clicked += a, a => button.Clicked -= a, handler) : Disposable.NullDisposable;

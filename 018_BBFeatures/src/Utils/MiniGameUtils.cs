@@ -15,7 +15,7 @@ namespace BB.Features.Utils
         /// up inside rootNode, so they must name nodes under it.
         /// </summary>
         public static ContainerNode WrapByStateDependsOnAspectRatioNode(
-            ContainerNode rootNode, 
+            this ContainerNode rootNode, 
             string minigameNodeId = "minigame",
             string screenNodeId = "minigame_screen",
             bool alignToParent = true)
@@ -27,7 +27,7 @@ namespace BB.Features.Utils
         }
 
         public static void AddProgressBarScale(
-            ContainerNode rootNode, 
+            this ContainerNode rootNode, 
             float[] scales = null, 
             float[] ratios = null,
             string progressBarNodesId = "scale_pbar")

@@ -12,7 +12,7 @@ namespace BB.Features.Zuul.Composition
     /// </summary>
     public static class GatewayCompositionUtils
     {
-        public static void RegisterGatewayHttpClientComponents(ContainerBuilder container, string key)
+        public static void RegisterGatewayHttpClientComponents(this ContainerBuilder container, string key)
         {
             container
                 .Register<IHttpMessageHandlerFactory, Communication.Gateway.GatewayHttpMessageHandlerFactoryDecorator>()

@@ -13,7 +13,7 @@ namespace BB.Bingo.Room.Modules.Common
     {
         [NotNull]
         [ItemNotNull]
-        public static IReadOnlyList<RoundItemsModel> ToRoundItemsModels([NotNull] Dictionary<int, Dictionary<int, ItemsOnCardsDto>> itemsDto)
+        public static IReadOnlyList<RoundItemsModel> ToRoundItemsModels([NotNull] this Dictionary<int, Dictionary<int, ItemsOnCardsDto>> itemsDto)
         {
             // Dictionary order is not guaranteed, so the result is sorted by mode and then bundle,
             // e.g. (2,5),(1,9),(1,3) becomes (1,3),(1,9),(2,5).

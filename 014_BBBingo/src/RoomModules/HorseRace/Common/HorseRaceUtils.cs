@@ -30,7 +30,7 @@ namespace BB.Bingo.RoomModules.HorseRace.Common
 			}
 		}
 
-		public static string GetRandomText(IReadOnlyList<string> texts)
+		public static string GetRandomText(this IReadOnlyList<string> texts)
 		{
 			if (!texts.Any())
 			{

@@ -7,7 +7,7 @@ namespace BB.Slots.Common.Views
 {
     public static class SlotSceneUtils
     {
-        public static string GetPathPattern(Type type)
+        public static string GetPathPattern(this Type type)
         {
             // Needs the attribute's exact type; an attribute derived from SlotResourceAttribute
             // isn't matched, and a missing one throws.

@@ -11,7 +11,7 @@ namespace BB.Features.Chef.Popup.Main.Common
         /// ready dishes once every one has been cooked. Returns an empty array when nothing is
         /// ready.
         /// </summary>
-        public static DishModel[] GetDishesForLightSwipe(IReadOnlyList<DishModel> dishModels)
+        public static DishModel[] GetDishesForLightSwipe(this IReadOnlyList<DishModel> dishModels)
         {
             DishModel[] readyToCookDishes =
                 dishModels.Where(d => d.ReadyToCook)

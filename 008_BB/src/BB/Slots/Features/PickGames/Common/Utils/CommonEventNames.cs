@@ -55,7 +55,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// <summary>
         /// "intro" with index 3 gives "intro_3".
         /// </summary>
-        public static string GetIndexedEventName(string name, int index)
+        public static string GetIndexedEventName(this string name, int index)
         {
             return string.Format(IndexedEventTemplate, name, index);
         }

@@ -61,7 +61,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// Unlike the single-node version this has no prefix fallback and returns an empty array
         /// when nothing matches.
         /// </summary>
-        public static T[] FindNodesWithoutPostfixes<T>(AbstractNode container, string id, params string[] allPostfixes) where T : AbstractNode
+        public static T[] FindNodesWithoutPostfixes<T>(this AbstractNode container, string id, params string[] allPostfixes) where T : AbstractNode
         {
             allPostfixes = allPostfixes.Select(p => $"_{p}").ToArray();
 
@@ -93,7 +93,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// "star_1_rnd" falls under "rnd"; one node can fall under several postfixes, and every
         /// given postfix has a list even if it stays empty.
         /// </summary>
-        public static IDictionary<string, IList<ContainerNode>> GetNodesWithPostfixes(ContainerNode container, params string[] postfixes)
+        public static IDictionary<string, IList<ContainerNode>> GetNodesWithPostfixes(this ContainerNode container, params string[] postfixes)
         {
             // Duplicate postfixes make ToDictionary throw ArgumentException.
             var result = postfixes.ToDictionary(p => p, p => (IList<ContainerNode>)new List<ContainerNode>());
@@ -121,7 +121,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// Executors start inactive, so they ignore events until PostControlEventAsync turns them
         /// on for a single send.
         /// </summary>
-        public static IList<ControlEventExecutor> AppendControlEventExecutors(IEnumerable<ContainerNode> nodes)
+        public static IList<ControlEventExecutor> AppendControlEventExecutors(this IEnumerable<ContainerNode> nodes)
         {
             return nodes.Select(c =>
             {
@@ -133,7 +133,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
             }).ToArray();
         }
 
-        public static IList<RandomEventExecutor> AppendRandomEventExecutors(IEnumerable<ContainerNode> nodes)
+        public static IList<RandomEventExecutor> AppendRandomEventExecutors(this IEnumerable<ContainerNode> nodes)
         {
             return nodes.Select(c =>
             {
@@ -149,7 +149,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// Sends the event synchronously and waits for the longest duration any executor reports;
         /// if none report or all report 0 or less, it completes at once.
         /// </summary>
-        public static Task PostControlEventAsync(AbstractNode node, IList<AbstractEventExecutor> executors, ControlEvent e, IFramePulse pulse)
+        public static Task PostControlEventAsync(this AbstractNode node, IList<AbstractEventExecutor> executors, ControlEvent e, IFramePulse pulse)
         {
             var duration = 0;
 
