@@ -8,19 +8,6 @@ using BB.Utils;
 
 namespace BB.Features.ScratchCards.Common
 {
-    public interface IScratchCardsEventDispatcher
-    {
-        ScratchCardsCardType AvailableCardType { get; }
-        int Balance { get; }
-        event Action<ScratchCardsCardType> AvailableCardChanged;
-        event Action<int> BalanceUpdated;
-    }
-    
-    public interface IScratchCardsEventProducer
-    {
-        void Give(RewardModel reward);
-    }
-
     
     /// <summary>
     /// Keeps the card balance and available card type in one place. It also mirrors card-type
