@@ -6,6 +6,7 @@ using BB.Logging;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core;
+using Telrania.Http.Exceptions;
 using DynamicConfig;
 using Facebook.Common;
 using Facebook.Common.Exceptions;

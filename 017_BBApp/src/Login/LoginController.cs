@@ -14,6 +14,7 @@ using BB.Features.Settings;
 using BB.Features.Session;
 using BB.MonosyneExt;
 using Core;
+using Telrania.Http.Exceptions;
 using EventStream;
 using BB.SocialNetwork;
 using System;

@@ -4,6 +4,7 @@ using BB.Features.Communication.Authentication.Exceptions;
 using BB.Features.Communication.Authentication.Model;
 using BB.SocialNetwork;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using OneConnect;
 using OneConnect.Exceptions;

@@ -25,6 +25,7 @@ using BB.Features.Rewards.Converters;
 using BB.Features.Views.Generic;
 using BB.Utils;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using EventStream;
 using Monosyne;

@@ -10,6 +10,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Views.Generic;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using Monosyne;
 

@@ -18,6 +18,7 @@ using BB.Networking;
 using BB.SocialNetwork;
 using BB.UI.ShowingBehavior;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using AppException = Core.AppException;
 using BadResponseException = ApiCommunication.Exceptions.BadResponseException;

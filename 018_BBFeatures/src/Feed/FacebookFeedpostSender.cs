@@ -12,6 +12,7 @@ using BB.Logging;
 using BB.SocialNetwork;
 using BB.Utils;
 using Core;
+using Telrania.Http.Exceptions;
 using XLog;
 
 namespace BB.Features.Feed

@@ -4,6 +4,7 @@ using BB.Features.UpdateAcessToken;
 using BB.Logging;
 using BB.SocialNetwork;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using System;
 using System.Threading;

@@ -8,6 +8,7 @@ using BB.MonosyneExt;
 using BB.SocialNetwork;
 using BB.Utils;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using Facebook.Common;
 using Facebook.Common.Exceptions;

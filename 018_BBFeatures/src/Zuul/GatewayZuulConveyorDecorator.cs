@@ -8,6 +8,7 @@ using BB.Features.Communication;
 using BB.Features.UserService.Login;
 using BB.Features.Zuul.Gateway;
 using Core;
+using Telrania.Http.Exceptions;
 
 namespace BB.Features.Zuul
 {

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Utils;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 
 namespace BB.Features.BlitzyFortune.Communication

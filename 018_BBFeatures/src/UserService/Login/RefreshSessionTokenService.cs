@@ -15,6 +15,7 @@ using ApiCommunication.API.Response.ResponseStatus;
 using ApiCommunication.Exceptions;
 using ApiCommunication.Network;
 using Core;
+using Telrania.Http.Exceptions;
 using EventStream;
 using XLog;
 using static BB.ApiCommunication.Utils.DtoFormatterUtils;

@@ -8,6 +8,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Utils;
 using Core;
+using Telrania.Http.Exceptions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -6,6 +6,7 @@ using BB.Features.ErrorHandling;
 using RemoteResources;
 using XLog;
 using Core;
+using Telrania.Http.Exceptions;
 
 namespace BB.Features.Resources.Remote.Update
 {

@@ -5,6 +5,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.UserService.Login.Model;
 using BB.Features.Session;
 using Core;
+using Telrania.Http.Exceptions;
 using System;
 using System.Net;
 using System.Threading.Tasks;

@@ -26,6 +26,7 @@ using BB.Features.Rewards;
 using BB.Features.Store.Impression;
 using BB.Logging;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using XLog;
 using BB.Execution;

@@ -11,6 +11,7 @@ using BB.Features.Pvp.Core.Communication.Models;
 using BB.Features.Pvp.Core.ErrorContexts;
 using BB.Features.Pvp.Duel;
 using Core;
+using Telrania.Http.Exceptions;
 
 namespace BB.Features.Pvp.Core.Communication.Api
 {

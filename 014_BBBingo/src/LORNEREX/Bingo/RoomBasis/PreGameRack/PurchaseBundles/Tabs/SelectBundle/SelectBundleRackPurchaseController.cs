@@ -32,6 +32,7 @@ using BB.Features.Rewards;
 using BB.Features.Store.Impression;
 using BB.Logging;
 using Core;
+using Telrania.Http.Exceptions;
 using Core.Utils;
 using XLog;
 
