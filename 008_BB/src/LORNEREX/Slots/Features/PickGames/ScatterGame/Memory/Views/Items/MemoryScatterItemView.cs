@@ -6,19 +6,6 @@ using Monosyne.Scene.V3;
 
 namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Items
 {
-    /// <summary>
-    /// Item view for the memory pick game, adding reset and match animations on top of the common
-    /// pick item view.
-    /// </summary>
-    internal interface IMemoryScatterItemView : IPickItemView
-    {
-        Task ResetAsync();
-
-        Task MatchAsync();
-
-        IPickItemView WithModel(MemoryPickItemModel model);
-    }
-
     internal abstract class MemoryScatterItemView : PickItemView, IMemoryScatterItemView
     {
         private readonly IMemoryPickButtonView _button;
