@@ -25,6 +25,7 @@ using Xamarin.Facebook.Share.Model;
 using Xamarin.Facebook.Share;
 using AccessToken = Xamarin.Facebook.AccessToken;
 using FacebookDialogBase = Xamarin.Facebook.Internal.FacebookDialogBase;
+using FacebookException = Facebook.Common.Exceptions.FacebookException;
 
 namespace Facebook.XA
 {
@@ -169,8 +170,8 @@ namespace Facebook.XA
                     "public_profile"
                 };
 
-            var readPermissions = permissions.GetRead();
-            var writePermissions = permissions.GetWrite();
+            var readPermissions = Permissions.GetRead(permissions);
+            var writePermissions = Permissions.GetWrite(permissions);
 
             Log.Info($"Authenticate with permissions read = [{string.Join(", ", readPermissions)}], write = [{string.Join(", ", writePermissions)}]");
             var currentAccessToken = AccessToken.CurrentAccessToken;
@@ -232,8 +233,8 @@ namespace Facebook.XA
         public async Task<HashSet<string>> RequestNewPermissions(IEnumerable<string> permissions)
         {
             var p = permissions.ToArray();
-            var readPermissions = p.GetRead();
-            var writePermissions = p.GetWrite();
+            var readPermissions = Permissions.GetRead(p);
+            var writePermissions = Permissions.GetWrite(p);
 
             if (readPermissions.Length > 0)
             {

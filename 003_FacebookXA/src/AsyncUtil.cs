@@ -21,6 +21,12 @@ namespace Facebook.XA
 			return await clb.Result;
 		}
 
+		public static Task<TResponse> Asynchronize<TResponse>(FacebookCallback<TResponse> clb, Action<FacebookCallback<TResponse>> func)
+			where TResponse : Java.Lang.Object
+		{
+			return Asynchronize<FacebookCallback<TResponse>, TResponse>(clb, func);
+		}
+
 		public static async Task<TResponse> AsynchronizeWithTimeout<TCallback, TResponse>(TimeSpan timeout, TCallback clb, Action<TCallback> func)
 			where TCallback : IFacebookCallback<TResponse>
 		{

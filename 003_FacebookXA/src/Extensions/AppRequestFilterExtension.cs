@@ -13,9 +13,9 @@ namespace Facebook.XA.Extensions
 		{
 			switch (@this)
 			{
-				case Common.AppRequestFilter.AppUsers:
+				case Common.AppRequestFilter.AppUser:
 					return GameRequestContent.Filters.AppUsers;
-				case Common.AppRequestFilter.AppNonUsers:
+				case Common.AppRequestFilter.AppNonUser:
 					return GameRequestContent.Filters.AppNonUsers;
 				default:
                     return null;
