@@ -125,6 +125,15 @@ namespace Android.Content
         public string ClassName { get; }
     }
 
+    /// <summary>Flags of PackageManager queries; the app's callers name them from Android.Content.</summary>
+    [Flags]
+    public enum PackageInfoFlags
+    {
+        Activities = 0x1,
+        MetaData = 0x80,
+        MatchDefaultOnly = 0x10000
+    }
+
     [Flags]
     public enum ActivityFlags
     {
@@ -440,14 +449,6 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-    [Flags]
-    public enum PackageInfoFlags
-    {
-        Activities = 0x1,
-        MetaData = 0x80,
-        MatchDefaultOnly = 0x10000
-    }
-
     public enum Permission
     {
         Denied = -1,

@@ -80,3 +80,14 @@ namespace Android.Runtime
         }
     }
 }
+
+namespace Android
+{
+    /// <summary>The framework's own resource ids; none is used by number here.</summary>
+    public sealed partial class Resource
+    {
+        public sealed class Drawable
+        {
+        }
+    }
+}
