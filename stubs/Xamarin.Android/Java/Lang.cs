@@ -240,7 +240,7 @@ namespace Java.Lang
         {
             switch (key)
             {
-                case "os.name": return System.Runtime.InteropServices.RuntimeInformation.OSDescription.Split(' ')[0];
+                case "os.name": return System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Linux) ? "Linux" : System.Runtime.InteropServices.RuntimeInformation.OSDescription;
                 case "os.version": return System.Environment.OSVersion.Version.ToString();
                 case "line.separator": return System.Environment.NewLine;
                 default: return null;
