@@ -16,7 +16,7 @@ namespace InAppPurchases.GooglePlay
 		{
 		}
 
-		public override PurchaseType PurchaseType => PurchaseType.Google;
+		public override PurchaseType PurchaseType => PurchaseType.GooglePlay;
 
 		/// <summary>
 		/// Valid only when the JSON, signature and token are all non-empty; OrderId is not checked.

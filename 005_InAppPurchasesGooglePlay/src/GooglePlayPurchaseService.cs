@@ -37,7 +37,7 @@ namespace InAppPurchases.GooglePlay
             _purchaseObserver = purchaseObserver;
         }
 
-        public PurchaseType PurchaseType => PurchaseType.Consumable;
+        public PurchaseType PurchaseType => PurchaseType.GooglePlay;
         public bool CanMakePayments => true;
 
         public async Task<bool> Initialize()
@@ -101,8 +101,8 @@ namespace InAppPurchases.GooglePlay
                 Log.Error(
                     $"Purchase product '{purchase.ProductName}' failed, billing '{requiredCapabilities}' is unavailable.");
 
-                purchase.Status = PurchaseStatus.Error;
-                purchase.Error = PurchaseError.BillingUnavailable;
+                purchase.Status = PurchaseStatus.Failed;
+                purchase.Error = PurchaseError.GooglePlayStoreOutdated;
                 return purchase;
             }
 
@@ -118,14 +118,14 @@ namespace InAppPurchases.GooglePlay
                 // Only the purchased state counts as success; pending and any other state end up
                 // as an error status.
                 purchase.Status = googlePlayPurchase.PurchaseState == Google.PurchaseState.Purchased
-                    ? PurchaseStatus.Success
-                    : PurchaseStatus.Error;
+                    ? PurchaseStatus.Purchased
+                    : PurchaseStatus.Failed;
 
                 // Pending keeps the error status but is tagged so callers can tell it apart from a
                 // failed payment.
                 if (googlePlayPurchase.PurchaseState == Google.PurchaseState.Pending)
                 {
-                    purchase.Error = PurchaseError.PurchasePending;
+                    purchase.Error = PurchaseError.GooglePlayPurchasePending;
                     Log.Debug($"Purchase product '{purchase.ProductName}' is in pending state.");
                 }
 
@@ -135,27 +135,27 @@ namespace InAppPurchases.GooglePlay
             catch (PurchaseCanceledException ex)
             {
                 Log.Debug($"Purchase product '{purchase.ProductName}' canceled {ex.Result}.", ex);
-                purchase.Status = PurchaseStatus.Canceled;
+                purchase.Status = PurchaseStatus.UserCanceled;
             }
             catch (PurchaseAlreadyOwnedException ex)
             {
                 Log.Error($"Purchase product '{purchase.ProductName}' failed, product is already owned {ex.Result}.");
-                purchase.Status = PurchaseStatus.Error;
-                purchase.Error = PurchaseError.ProductUnavailable;
+                purchase.Status = PurchaseStatus.Failed;
+                purchase.Error = PurchaseError.ProductIsNotAvalable;
                 purchase.ErrorDescription = ex.Result.BillingResult.DebugMessage;
             }
             catch (PurchaseResponseException ex)
             {
                 Log.Error($"Purchase product '{purchase.ProductName}' failed with result {ex.Result}.", ex);
-                purchase.Status = PurchaseStatus.Error;
-                purchase.Error = PurchaseError.PaymentFailed;
+                purchase.Status = PurchaseStatus.Failed;
+                purchase.Error = PurchaseError.GooglePlayStoreError;
                 purchase.ErrorDescription = ex.Result.BillingResult.DebugMessage;
             }
             catch (BillingException ex)
             {
                 Log.Error($"Purchase product '{purchase.ProductName}' failed.", ex);
-                purchase.Status = PurchaseStatus.Error;
-                purchase.Error = PurchaseError.PaymentFailed;
+                purchase.Status = PurchaseStatus.Failed;
+                purchase.Error = PurchaseError.GooglePlayStoreError;
                 purchase.ErrorDescription = ex.ToString();
             }
 
@@ -205,7 +205,7 @@ namespace InAppPurchases.GooglePlay
 
             // Pending or failed purchases must not be consumed or acknowledged, so they stop here
             // without notifying the observer.
-            if (purchase.Status != PurchaseStatus.Success)
+            if (purchase.Status != PurchaseStatus.Purchased)
             {
                 Log.Warn(
                     $"Fulfill product '{purchase.ProductName}' failed, purchase state is {purchase.Status}, and could not be acknowledged.");
@@ -319,12 +319,12 @@ namespace InAppPurchases.GooglePlay
                     OrderId = purchase.OrderId,
                     
                     Status = purchase.PurchaseState == Google.PurchaseState.Purchased
-                        ? PurchaseStatus.Success
-                        : PurchaseStatus.Error,
+                        ? PurchaseStatus.Purchased
+                        : PurchaseStatus.Failed,
                     
                     Error = purchase.PurchaseState == Google.PurchaseState.Pending
-                        ? PurchaseError.PurchasePending
-                        : PurchaseError.NoError,
+                        ? PurchaseError.GooglePlayPurchasePending
+                        : PurchaseError.None,
                     
                     SkuType = type.ToSkuType(),
                     AutoRenewableSubscription = purchase.IsAutoRenewing
