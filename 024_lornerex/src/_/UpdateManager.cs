@@ -5,7 +5,7 @@ using lornerex.App.Server.Update.API;
 using lornerex.App.UI;
 using System;
 using System.Threading.Tasks;
-using 쯒.a;
+using a;
 
 namespace 쯒;
 

@@ -1,6 +1,6 @@
 using lornerex.App;
 using lornerex.App.Localization;
-using 쯒.a;
+using a;
 
 
 namespace 쯒;

@@ -8,7 +8,7 @@ using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static a;
+using a;
 
 namespace 쯚 {
 	internal partial class 쮼 : 쯒.쮻 {

@@ -1,7 +1,7 @@
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App;
 using System.Text.Json.Serialization;
-using 쯒.a;
+using a;
 
 namespace lornerex.NorvaBex.App;
 

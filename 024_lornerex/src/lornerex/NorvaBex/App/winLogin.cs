@@ -168,9 +168,9 @@ public class winLogin : uiObject, IbbAppManifestProvider
       .Hide() );
 
     loginStatusButton = CreateStatusButton( locButtonInit, _ => OpenLogin() );
-    initButton = CreateStatusButton( locButtonInitLogin, _ => _ = SelectServer() );
+    initButton = CreateStatusButton( locButtonInitLogin, b => _ = SelectServer() );
     serverButton = CreateStatusButton( locButtonServer, _ => OpenServerSettings() );
-    continueButton = CreateStatusButton( locStatusClose, _ => _ = InitLogin() );
+    continueButton = CreateStatusButton( locStatusClose, b => _ = InitLogin() );
     continueButton.Setup
       .ColorNormalBack( AppColors.AccentNormal )
       .ColorHoverBack( AppColors.AccentHover )
@@ -279,7 +279,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
       .ColorHoverBack( Theme.Color_Selection.WithAlpha( 64 ) )
       .ColorNormalFore( SKColors.Gray )
       .IsFocusable( false )
-      .OnClick( _ => _ = ShowVersion() ) );
+      .OnClick( b => _ = ShowVersion() ) );
 
     serverSetupButton = uiButtonPanel.Add<uiButton>( q =>
     {
@@ -292,7 +292,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
         .ColorHoverBack( Theme.Color_Selection.WithAlpha( 64 ) )
         .ColorNormalFore( SKColors.Gray )
         .Hide()
-        .OnClick( _ => _ = SetupServer() );
+        .OnClick( b => _ = SetupServer() );
       q.LocBind( locSetServer, v => q.Setup.Caption( v ) );
     } );
 
@@ -490,6 +490,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
   void OpenLogin()
   {
     ServerConnection.OpenLogin();
+    _ = SetLoginMode( true );
   }
 
   async Task SelectServer()
