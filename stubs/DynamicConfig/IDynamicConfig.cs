@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace DynamicConfig
 {
     /// <summary>
-    /// Values read by key path, the map keys from the root joined with ':' (e.g. "http:timeout").
+    /// Values read by key (a path: the map keys from the root joined with ':', e.g. "http:timeout").
     /// Get gives the type's default for a missing key, GetArrayOf an empty array, TryGet false.
     /// Build applies the device's options to the values read.
     /// </summary>
@@ -14,10 +14,10 @@ namespace DynamicConfig
 
         void Build(DynamicConfigOptions options);
 
-        T Get<T>(string keyPath);
+        T Get<T>(string key);
 
-        TItem[] GetArrayOf<TItem>(string keyPath);
+        TItem[] GetArrayOf<TItem>(string key);
 
-        bool TryGet<T>(string keyPath, out T value);
+        bool TryGet<T>(string key, out T value);
     }
 }

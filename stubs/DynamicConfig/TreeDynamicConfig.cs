@@ -78,22 +78,22 @@ namespace DynamicConfig
             Flatten(merged);
         }
 
-        public T Get<T>(string keyPath)
+        public T Get<T>(string key)
         {
-            if (!_values.TryGetValue(keyPath, out var raw)) {
+            if (!_values.TryGetValue(key, out var raw)) {
                 return default;
             }
 
             if (!TryConvert(raw, typeof(T), out var value)) {
-                throw new FormatException($"Config value '{keyPath}' = '{raw}' is not a {typeof(T).Name}.");
+                throw new FormatException($"Config value '{key}' = '{raw}' is not a {typeof(T).Name}.");
             }
 
             return (T) value;
         }
 
-        public TItem[] GetArrayOf<TItem>(string keyPath)
+        public TItem[] GetArrayOf<TItem>(string key)
         {
-            if (!_values.TryGetValue(keyPath, out var raw) || raw == null) {
+            if (!_values.TryGetValue(key, out var raw) || raw == null) {
                 return new TItem[0];
             }
 
@@ -101,7 +101,7 @@ namespace DynamicConfig
             var result = new TItem[items.Count];
             for (var i = 0; i < items.Count; i++) {
                 if (!TryConvert(items[i], typeof(TItem), out var item)) {
-                    throw new FormatException($"Config value '{keyPath}[{i}]' = '{items[i]}' is not a {typeof(TItem).Name}.");
+                    throw new FormatException($"Config value '{key}[{i}]' = '{items[i]}' is not a {typeof(TItem).Name}.");
                 }
 
                 result[i] = (TItem) item;
@@ -110,9 +110,9 @@ namespace DynamicConfig
             return result;
         }
 
-        public bool TryGet<T>(string keyPath, out T value)
+        public bool TryGet<T>(string key, out T value)
         {
-            if (_values.TryGetValue(keyPath, out var raw) && TryConvert(raw, typeof(T), out var converted)) {
+            if (_values.TryGetValue(key, out var raw) && TryConvert(raw, typeof(T), out var converted)) {
                 value = (T) converted;
                 return true;
             }

@@ -1,4 +1,6 @@
 // Replaces the RemoteResources library's resource base class (stand-in written from the game's callers).
+using System;
+
 namespace RemoteResources
 {
     /// <summary>
@@ -12,7 +14,26 @@ namespace RemoteResources
 
         public abstract string Url { get; }
 
-        public int Size { get; set; }
+        private int _size;
+
+        /// <summary>
+        /// Raised when Size takes a new value (e.g. once a download learns it).
+        /// </summary>
+        public event Action<RemoteResource<TBundleId>> SizeChanged;
+
+        public int Size
+        {
+            get => _size;
+            set
+            {
+                if (_size == value) {
+                    return;
+                }
+
+                _size = value;
+                SizeChanged?.Invoke(this);
+            }
+        }
 
         public int Offset { get; set; }
 

@@ -23,6 +23,7 @@ namespace XLog
 
         public static void Init(LogConfig config)
         {
+            config.CategoryRegistrar?.TakeOver(Default.Config.CategoryRegistrar);
             Default.Config = config;
         }
 
@@ -37,14 +38,30 @@ namespace XLog
         }
 
         /// <summary>
+        /// A logger tagged with the name of the calling class, as GetCurrentClassLogger.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Logger GetLogger()
+        {
+            return GetLogger(CallingTypeName());
+        }
+
+        /// <summary>
         /// A logger tagged with the name of the class whose code calls this (in a static field
         /// initializer, the class being initialized).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Logger GetCurrentClassLogger()
         {
-            var type = new StackFrame(1, false).GetMethod()?.DeclaringType;
-            return GetLogger(type?.Name ?? nameof(LogManager));
+            return GetLogger(CallingTypeName());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string CallingTypeName()
+        {
+            // Frame 0 is this method, frame 1 the GetLogger overload, frame 2 its caller.
+            var type = new StackFrame(2, false).GetMethod()?.DeclaringType;
+            return type?.Name ?? nameof(LogManager);
         }
 
         public void Flush()

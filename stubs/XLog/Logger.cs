@@ -1,6 +1,7 @@
 // Replaces the XLog logging library's logger (stand-in written from the game's callers).
 using System;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 
 namespace XLog
 {
@@ -46,7 +47,10 @@ namespace XLog
             Write(level, category, message, exception);
         }
 
-        public void Trace(string message)
+        /// <summary>
+        /// Without a message, the name of the calling member is logged.
+        /// </summary>
+        public void Trace([CallerMemberName] string message = "")
         {
             Write(LogLevel.Trace, _category, message, null);
         }

@@ -33,6 +33,30 @@ namespace XLog.Categories
         }
 
         /// <summary>
+        /// Takes over the categories of another registrar with the same bits, when this one has
+        /// none yet (categories registered before the manager's Init keep their bits).
+        /// </summary>
+        internal void TakeOver(LogCategoryRegistrar other)
+        {
+            if (other == null || other == this) {
+                return;
+            }
+
+            lock (_syncRoot) {
+                if (_bitsByName.Count > 0) {
+                    return;
+                }
+
+                lock (other._syncRoot) {
+                    foreach (var entry in other._bitsByName) {
+                        _bitsByName.Add(entry.Key, entry.Value);
+                        _namesByBit.Add(entry.Value, entry.Key);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// The name registered for a single category bit, or null when none is.
         /// </summary>
         public string Get(long category)
