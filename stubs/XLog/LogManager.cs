@@ -38,6 +38,14 @@ namespace XLog
         }
 
         /// <summary>
+        /// A logger tagged with the name of T.
+        /// </summary>
+        public Logger GetLogger<T>(long category)
+        {
+            return GetLogger(typeof(T).Name, category);
+        }
+
+        /// <summary>
         /// A logger tagged with the name of the calling class, as GetCurrentClassLogger.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
