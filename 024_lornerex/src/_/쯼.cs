@@ -1,0 +1,36 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+
+namespace 쯒;
+
+/// <summary>
+/// Dialog base of the 024 dialogs: a caption, a cancel and an accept button; accept runs
+/// <see cref="쯒()"/>, which decides whether the dialog is accepted.
+/// </summary>
+internal class 쯼 : uiDialog_Window
+{
+	private static readonly bbLoc locCancel = new("쯒.쯼.cancel", "Cancel", bbLocalizationPriority.Normal);
+	private static readonly bbLoc locAccept = new("쯒.쯼.ok", "OK", bbLocalizationPriority.Normal);
+
+	private readonly uiButton acceptButton;
+
+	public 쯼(string caption, string classes = null, uiStyle style = null) : base(classes, style)
+	{
+		Setup.Caption(caption);
+		CancelButton = AddButton(locCancel, null, _ => DialogResult.Cancel());
+		acceptButton = AddButton(locAccept, null, _ => 쯒());
+		AcceptButton = acceptButton;
+	}
+
+	/// <summary>The accept button.</summary>
+	public uiButton 쯚() => acceptButton;
+
+	/// <summary>Lets the window take the whole free size (dialogs with a table).</summary>
+	public void 쯪() => WindowControl.Setup.Width_Fit().Height_Fit();
+
+	/// <summary>Accept: checks and takes the values; accepts by default.</summary>
+	protected virtual void 쯒() => DialogResult.Accept();
+
+	/// <summary>Shows the dialog; true when it was accepted.</summary>
+	public static Task<bool> 쯒(쯼 dialog) => uiEngine.Root.ShowDialog(dialog);
+}
