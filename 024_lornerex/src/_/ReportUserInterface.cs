@@ -46,7 +46,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
         }
     }
 
-    public Task<(DateTime begin, DateTime end)?> PickInterval(DateTime? begin = null, DateTime? end = null,
+    public Task<(DateTime From, DateTime To)?> PickInterval(DateTime? begin = null, DateTime? end = null,
         string timeZoneId = null) => uiDialog_DateTimeInterval.Show(begin, end, timeZoneId);
 
     public Task<string> PickTimeZone(string timeZoneId = null) => uiDialog_TimeZone.Show(timeZoneId);

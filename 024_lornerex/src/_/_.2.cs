@@ -324,7 +324,7 @@ namespace 쯚
         /// Renaming, resizing or touching a file changes the key, so the file is sent again. Moving
         /// the root folder keeps the keys as long as the relative paths stay the same.
         /// </summary>
-        static string Get_FileKey(FileInfo file, string root)
+        static string Get_FileKey(System.IO.FileInfo file, string root)
         {
             var _name = Path.GetRelativePath(root, file.FullName).ToLowerInvariant();
             return $"{_name}{a.nj.쮨쯆()}{file.Length}{a.nj.쮨쯆()}{file.LastWriteTimeUtc.Ticks}";

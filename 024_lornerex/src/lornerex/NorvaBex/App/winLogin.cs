@@ -748,11 +748,10 @@ public class winLogin : uiObject, IbbAppManifestProvider
   {
     StartupTrace.LoginStarted();
 
-    // Core-API erzeugen
-    var core = await API_WELMERIO_CORE.CreateAsync( Session.UseLocalApi() );
-
-    if( !loginMode && ServerConnection.HasInitDatabase() )
-      core.Prms( ServerConnection.InitDatabaseName(), ServerConnection.InitDatabaseFolder() );
+    // Core-API erzeugen (auf der Init-Datenbank des Servers, wenn eine vorhanden ist)
+    var core = await API_WELMERIO_CORE.CreateAsync( !loginMode && ServerConnection.HasInitDatabase()
+      ? ServerConnection.InitDatabaseFolder()
+      : Session.UseLocalApi() );
 
     // API-Login bzw. Init durchführen
     var API_Login_Response = await core.Login( new API_Login_Request() { CompanyID = company, User = user, Password = password, EnableCreateCompany = true } );

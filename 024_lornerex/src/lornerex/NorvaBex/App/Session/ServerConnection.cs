@@ -77,12 +77,10 @@ internal static class ServerConnection
     }
   }
 
-  /// <summary>A folder server holds the init database.</summary>
+  /// <summary>A folder server holds the init database (the core opens it in place of the local one).</summary>
   internal static bool HasInitDatabase() => IsConnected() && !IsHttp( serverAddress ) && Directory.Exists( serverAddress );
 
   internal static string InitDatabaseFolder() => serverAddress;
-
-  internal static string InitDatabaseName() => serverName;
 
   internal static DateTime InitDatabaseDate() => Directory.GetLastWriteTimeUtc( serverAddress );
 

@@ -1,0 +1,66 @@
+using lornerex.App;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯒;
+
+/// <summary>
+/// Page base of the main shell (<see cref="쯅"/>): the page's title, its action buttons, the
+/// steps the shell calls on navigation, and the session's API and token.
+/// </summary>
+internal class 쮻 : uiObject
+{
+	private 쯅 shell;
+	private string title = "";
+
+	public 쮻(string c = null, uiStyle g = null) : base(c, g)
+	{
+	}
+
+	public override void Initialize()
+	{
+		base.Initialize();
+		bbApp.Loc.Changed += 쯚;
+		쯚();
+	}
+
+	/// <summary>The shell that shows the page.</summary>
+	public 쯅 쮜() => shell;
+
+	/// <summary>Called by the shell when it shows the page.</summary>
+	public void 쯚(쯅 c) => shell = c;
+
+	/// <summary>The page's title.</summary>
+	public string 쯪() => title;
+
+	/// <summary>Sets the title; the shell shows it while the page is current.</summary>
+	public void 쯒(string c)
+	{
+		title = c ?? "";
+		shell?.쯒(this);
+	}
+
+	/// <summary>Prepares the page before it is shown again.</summary>
+	public virtual void 쯒()
+	{
+	}
+
+	/// <summary>The page is left for another.</summary>
+	public virtual void 쮉()
+	{
+	}
+
+	/// <summary>Adds the page's buttons to the shell's action panel.</summary>
+	public virtual void 쯒(uiObject c)
+	{
+	}
+
+	/// <summary>The language changed: texts are set again.</summary>
+	protected virtual void 쯚()
+	{
+	}
+
+	public API_WELMERIO_INTERFACE 쯛() => AppState.Api;
+
+	public string 찀() => AppState.AccessToken;
+}
