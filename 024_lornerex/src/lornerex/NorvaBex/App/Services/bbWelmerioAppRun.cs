@@ -228,7 +228,7 @@ namespace lornerex.NorvaBex.App.Services
             }
         }
 
-        public static global::쯒.쮩 MessageCode => global::쯒.쮢.쮮();
+        public static lornerex.App.Server.Licensing.bbLicenseMessageCode MessageCode => global::쯒.쮢.쮮();
         public static bool IsLicensed => global::쯒.쮢.쮝();
         public static bool IsActivated => global::쯒.쮢.쯶();
         public static bool IsServerLicense => global::쯒.쮢.쮯();

@@ -1,0 +1,8 @@
+namespace 쯒;
+
+/// <summary>The kind of an import source (<c>ImportItem.Type</c>); 쯚 is marked in the list.</summary>
+internal enum 쮄
+{
+	쯒,
+	쯚
+}
