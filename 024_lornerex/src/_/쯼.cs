@@ -22,6 +22,9 @@ internal class 쯼 : uiDialog_Window
 		AcceptButton = acceptButton;
 	}
 
+	/// <summary>The cancel button.</summary>
+	public uiButton 쮉() => CancelButton;
+
 	/// <summary>The accept button.</summary>
 	public uiButton 쯚() => acceptButton;
 
