@@ -98,6 +98,17 @@ namespace Core.Tests
         }
 
         [Fact]
+        public async Task Waiting_stops_at_cancellation_or_timeout_without_the_task()
+        {
+            var never = new TaskCompletionSource<int>().Task;
+            var cts = new CancellationTokenSource(20);
+            Assert.Equal(0, await never.WithFastCancellationSafe(cts.Token));
+            await Assert.ThrowsAsync<OperationCanceledException>(() => never.WithFastCancellation(new CancellationToken(true)));
+            await Assert.ThrowsAsync<TimeoutException>(() => never.WithTimeout(TimeSpan.FromMilliseconds(20)));
+            Assert.Equal(5, await Task.FromResult(5).WithTimeout(TimeSpan.FromSeconds(5)));
+        }
+
+        [Fact]
         public void Query_builder_appends_encoded_arguments()
         {
             var uri = new UriQueryBuilder("https://host/path")
@@ -106,8 +117,12 @@ namespace Core.Tests
                 .AppendArgument("count", 3)
                 .Build();
             Assert.Equal("https://host/path?scope=name%20email&count=3", uri);
-            Assert.Equal("link://x?a=1&b=c d", new UriQueryBuilder("link://x?a=1", false).AppendArgument("b", "c d").Build());
-            Assert.Equal("Id=5&Name=n", UriQueryBuilder.Build(new { Id = 5, Name = "n", Missing = (string) null }, true));
+            Assert.Equal("link://x?a=1&b=c%26d", new UriQueryBuilder("link://x?a=1", false).AppendArgument("b", "c&d").Build());
+            Assert.Equal("Id=5&Name=a+b", UriQueryBuilder.Build(new { Id = 5, Name = "a b", Missing = (string) null }, true));
+
+            var parsed = Core.Http.UriUtil.ParseQueryString(uri, false);
+            Assert.Equal("name email", parsed["scope"]);
+            Assert.Equal("3", parsed["count"]);
         }
     }
 }

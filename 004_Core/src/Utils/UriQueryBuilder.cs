@@ -9,18 +9,19 @@ namespace Core.Utils
 {
   /// <summary>
   /// Appends key=value arguments to a uri (or builds a bare query when no uri is given). Keys and
-  /// values are percent-encoded when encode is true; null values are left out.
+  /// values are percent-encoded, a space as '+' when spaceAsPlus is set (form bodies) and as %20
+  /// otherwise; null values are left out.
   /// </summary>
   public class UriQueryBuilder : IDisposable
   {
     private readonly StringBuilder _builder;
-    private readonly bool _encode;
+    private readonly bool _spaceAsPlus;
     private bool _hasArguments;
 
-    public UriQueryBuilder(string uri, bool encode = true)
+    public UriQueryBuilder(string uri, bool spaceAsPlus = false)
     {
       _builder = new StringBuilder(uri ?? string.Empty);
-      _encode = encode;
+      _spaceAsPlus = spaceAsPlus;
       _hasArguments = uri != null && uri.IndexOf('?') >= 0;
     }
 
@@ -62,23 +63,23 @@ namespace Core.Utils
       _builder.Clear();
     }
 
-    public static string Build(IEnumerable<KeyValuePair<string, string>> arguments, bool encode)
+    public static string Build(IEnumerable<KeyValuePair<string, string>> arguments, bool spaceAsPlus)
     {
-      return Build(null, arguments, encode);
+      return Build(null, arguments, spaceAsPlus);
     }
 
-    public static string Build(object arguments, bool encode)
+    public static string Build(object arguments, bool spaceAsPlus)
     {
-      return Build(null, arguments, encode);
+      return Build(null, arguments, spaceAsPlus);
     }
 
     /// <summary>
     /// Takes the arguments from a dictionary, or else from the public fields and properties of
     /// the object.
     /// </summary>
-    public static string Build(string uri, object arguments, bool encode)
+    public static string Build(string uri, object arguments, bool spaceAsPlus)
     {
-      var builder = new UriQueryBuilder(uri, encode);
+      var builder = new UriQueryBuilder(uri, spaceAsPlus);
       if (arguments is IDictionary dictionary)
       {
         foreach (DictionaryEntry entry in dictionary)
@@ -106,7 +107,8 @@ namespace Core.Utils
 
     private string Encode(string text)
     {
-      return _encode ? Uri.EscapeDataString(text) : text;
+      var escaped = Uri.EscapeDataString(text);
+      return _spaceAsPlus ? escaped.Replace("%20", "+") : escaped;
     }
 
     private static string Format(object value)
