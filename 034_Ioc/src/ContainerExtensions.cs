@@ -1,3 +1,5 @@
+using System;
+
 namespace Ioc
 {
     public static class ContainerExtensions
@@ -27,6 +29,15 @@ namespace Ioc
         public static TService TryResolveKeyed<TService>(this IContainer container, object key)
         {
             return (TService) container.TryResolveKeyed(typeof(TService), key);
+        }
+
+        /// <summary>
+        /// Opens a child container without a name of its own; it gets a unique one, so no
+        /// named-scope registration matches it.
+        /// </summary>
+        public static IContainer OpenScope(this IContainer container, Action<ContainerBuilder> configurationAction)
+        {
+            return container.OpenScope(Guid.NewGuid().ToString("N"), configurationAction);
         }
     }
 }

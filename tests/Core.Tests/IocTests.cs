@@ -43,6 +43,8 @@ namespace Core.Tests
                     Assert.Same(scope.Resolve<Session>(), scope.Resolve<Session>());
                     Assert.Equal("scoped", scope.Resolve<string>());
                 }
+                using (var unnamed = container.OpenScope(b => b.RegisterInstance("unnamed")))
+                    Assert.Equal("unnamed", unnamed.Resolve<string>());
                 // Outside its named scope the session can't be resolved.
                 Assert.Null(container.TryResolve<Session>());
             }
