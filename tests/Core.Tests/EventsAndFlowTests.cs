@@ -35,6 +35,17 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void Disposables_run_once_and_together()
+        {
+            var log = new List<string>();
+            var composite = new CompositeDisposable(new Disposable(() => log.Add("a")), new Disposable(() => log.Add("b")));
+            composite.Dispose();
+            composite.Dispose();
+            composite.Add(new Disposable(() => log.Add("late")));
+            Assert.Equal(new[] { "a", "b", "late" }, log);
+        }
+
+        [Fact]
         public async Task Waiting_for_an_event_gives_its_value_or_cancellation()
         {
             var source = new EventSource<string>();
