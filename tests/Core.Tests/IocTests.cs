@@ -42,6 +42,13 @@ namespace Core.Tests
                     Assert.Same(scope, scope.Resolve<IContainer>());
                     Assert.Same(scope.Resolve<Session>(), scope.Resolve<Session>());
                     Assert.Equal("scoped", scope.Resolve<string>());
+
+                    // A built scope takes later registrations of its own; the root doesn't see them.
+                    var update = scope.CreateBuilder();
+                    update.Register<IPlugin, PluginA>();
+                    update.Build();
+                    Assert.IsType<PluginA>(scope.Resolve<IPlugin>());
+                    Assert.Null(container.TryResolve<IPlugin>());
                 }
                 using (var unnamed = container.OpenScope(b => b.RegisterInstance("unnamed")))
                     Assert.Equal("unnamed", unnamed.Resolve<string>());
