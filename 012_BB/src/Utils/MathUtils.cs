@@ -32,7 +32,7 @@ namespace BB.Utils
         /// <summary>
         /// Clamps value to the range; if minValue is greater than maxValue, minValue wins.
         /// </summary>
-        public static float GetInRange(float value, float minValue, float maxValue)
+        public static float GetInRange(this float value, float minValue, float maxValue)
         {
             if (value <= minValue)
                 return minValue;
@@ -47,7 +47,7 @@ namespace BB.Utils
         /// Compute the area under function f, between points a and b using trapezium integration.
         /// Adjust intervalSize to make this computation faster or more precise
         /// </summary>
-        public static float IntegrateByTrapeziumMethod(Func<float, float> function, float lowerLimit, float upperLimit, float intervalSize = 0.0001f)
+        public static float IntegrateByTrapeziumMethod(this Func<float, float> function, float lowerLimit, float upperLimit, float intervalSize = 0.0001f)
         {
             
             // Inner sample points start one step in from each end; the endpoints are counted at
