@@ -112,6 +112,7 @@ namespace IXTALOR.Tests
             await LoopbackNode.SendText(socket, "RECEIPT\nreceipt-id:other\n\n\0");
             await LoopbackNode.SendText(socket, $"RECEIPT\nreceipt-id:{receipt}\n\n\0");
             await sending.WaitAsync(Timeout);
+            Assert.Contains("DeliveryError WrongOrder", _observer.Events);
 
             var disconnecting = client.Disconnect();
             var disconnect = await LoopbackNode.ReceiveText(socket);
