@@ -37,6 +37,12 @@ namespace IXTALOR.Tests
         public string AuthResponse { get; set; } =
             "{\"socketSession\":\"s-1\",\"transports\":[{\"type\":\"websocket\",\"subProtocols\":[{\"type\":\"stomp\",\"version\":\"1.2\",\"qualifiedName\":\"v12.stomp\"}]}]}";
 
+        /// <summary>
+        /// Answers a poll (GET /node/poll): a message, or 204 when null.
+        /// </summary>
+        public Func<string> Polled { get; set; } = () => null;
+        public Action<string> Posted { get; set; } = _ => { };
+
         public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
         public ConcurrentQueue<string> Bodies { get; } = new ConcurrentQueue<string>();
         public BlockingCollection<WebSocket> Sockets { get; } = new BlockingCollection<WebSocket>();
@@ -64,9 +70,29 @@ namespace IXTALOR.Tests
                     continue;
                 }
 
+                string requestBody;
                 using (var reader = new System.IO.StreamReader(request.InputStream))
                 {
-                    Bodies.Enqueue(await reader.ReadToEndAsync());
+                    requestBody = await reader.ReadToEndAsync();
+                    Bodies.Enqueue(requestBody);
+                }
+
+                if (request.Url.AbsolutePath == "/node/poll")
+                {
+                    var polled = request.HttpMethod == "GET" ? Polled() : null;
+                    if (request.HttpMethod == "POST")
+                    {
+                        Posted(requestBody);
+                    }
+                    else if (polled == null)
+                    {
+                        await Task.Delay(50);
+                    }
+
+                    context.Response.StatusCode = polled == null ? 204 : 200;
+                    await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(polled ?? string.Empty));
+                    context.Response.Close();
+                    continue;
                 }
 
                 var (status, body) = request.Url.AbsolutePath == "/match" ? (200, MatchResponse) : (AuthStatus, AuthResponse);
