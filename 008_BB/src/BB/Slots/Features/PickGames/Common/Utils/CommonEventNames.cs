@@ -55,7 +55,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// <summary>
         /// "intro" with index 3 gives "intro_3".
         /// </summary>
-        public static string GetIndexedEventName(string name, int index)
+        public static string GetIndexedEventName(this string name, int index)
         {
             return string.Format(IndexedEventTemplate, name, index);
         }
@@ -104,7 +104,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         /// <summary>
         /// The template is "{0}", so the name is returned as given.
         /// </summary>
-        public static string GetRoundEventName(string eventName)
+        public static string GetRoundEventName(this string eventName)
         {
             return string.Format(RoundEventTemplate, eventName);
         }
