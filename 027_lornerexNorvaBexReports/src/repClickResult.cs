@@ -9,6 +9,8 @@ namespace lornerex.NorvaBex.Reports
         Handled,
         Repaint,
         Rebuild,
-        Deferred
+        Deferred,
+        Refresh,
+        Close
     }
 }

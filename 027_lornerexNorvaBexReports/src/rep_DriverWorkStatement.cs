@@ -721,7 +721,7 @@ public class rep_DriverWorkStatement : rep_Base
             c.WriteLine("");
             // A missing or unavailable evaluation is reported in red, but the table is still
             // written from the data available.
-            if (driverTimeline.Status != EvaluationStatus.Available)
+            if (driverTimeline.Status != EvaluationStatus.UpToDate)
             {
                 document.BeginItem(true, true);
                 document.Cursor.Font = FontSmall;

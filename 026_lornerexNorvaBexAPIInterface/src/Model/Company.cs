@@ -15,7 +15,7 @@ public class Company
 	public string Name { get; set; } = "";
 
 	[DB]
-	public string Address { get; set; } = "";
+	public Address Address { get; set; } = new();
 
 	[DB]
 	public string Email { get; set; } = "";
@@ -43,12 +43,29 @@ public class Company
 }
 
 /// <summary>
+/// A postal address; empty when no part is filled.
+/// </summary>
+public class Address
+{
+	public string Street { get; set; } = "";
+	public string City { get; set; } = "";
+	public string ZipCode { get; set; } = "";
+	public string CountryCode { get; set; } = "";
+
+	public bool IsEmpty => string.IsNullOrWhiteSpace(Street) && string.IsNullOrWhiteSpace(City) && string.IsNullOrWhiteSpace(ZipCode) && string.IsNullOrWhiteSpace(CountryCode);
+
+	/// <summary>One line: street, zip and city, country; empty parts are left out.</summary>
+	public override string ToString()
+		=> string.Join(", ", new[] { Street, (ZipCode + " " + City).Trim(), CountryCode }.Where(s => !string.IsNullOrWhiteSpace(s)));
+}
+
+/// <summary>
 /// The company's master data as the API hands it out.
 /// </summary>
 public class CompanyDetails
 {
 	public string Name { get; set; } = "";
-	public string Address { get; set; } = "";
+	public Address Address { get; set; } = new();
 	public string CountryCode { get; set; } = "";
 	public string Email { get; set; } = "";
 	public string Phone { get; set; } = "";

@@ -251,8 +251,8 @@ public class DriverCardInsertion
 {
 	public DriverDataVehicle Vehicle { get; set; }
 	public string VehicleRegistrationNumber { get; set; } = "";
-	public MediumTime TimeBegin { get; set; }
-	public MediumTime TimeEnd { get; set; }
+	public DateTime TimeBegin { get; set; }
+	public DateTime TimeEnd { get; set; }
 	public long OdometerBegin { get; set; } = -1;
 	public long OdometerEnd { get; set; } = -1;
 }

@@ -5,6 +5,7 @@ using lornerex.App.Tools;
 using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.Database.Interface;
+using RegulationPeriodService = lornerex.NorvaBex.Reports.Timeline.ReportRegulationPeriods;
 
 namespace lornerex.NorvaBex.Reports.Data
 {

@@ -10,5 +10,5 @@ public enum WorkActivity
 
 public enum ShiftSelection      { StartsInRange, Overlapping }
 public enum DayAttribution      { Overlap, WholeByStart }
-public enum ActivitySource      { Evaluation, Raw }
+public enum ActivitySource      { Evaluation, Raw, Analog }
 public enum EvaluationStatus    { UpToDate, Outdated, Missing }

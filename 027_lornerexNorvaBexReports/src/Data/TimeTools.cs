@@ -10,7 +10,7 @@ namespace lornerex.NorvaBex.Reports.Data
     /// </summary>
     public static class TimeTools
     {
-        public static List<TimeInterval> Clip(IEnumerable<TimeInterval> intervals, DateTime from, DateTime to)
+        public static List<TimeInterval> Clip(this IEnumerable<TimeInterval> intervals, DateTime from, DateTime to)
         {
             var result = new List<TimeInterval>();
             foreach (var i in intervals)
@@ -26,7 +26,7 @@ namespace lornerex.NorvaBex.Reports.Data
         /// Sorts by start and joins ranges that overlap or touch, so [8,10) and [10,12) become
         /// [8,12). Empty or inverted inputs are discarded first.
         /// </summary>
-        public static List<TimeInterval> Merge(IEnumerable<TimeInterval> intervals)
+        public static List<TimeInterval> Merge(this IEnumerable<TimeInterval> intervals)
         {
             var sorted = intervals.Where(i => i.To > i.From).OrderBy(i => i.From).ToList();
             var result = new List<TimeInterval>();
@@ -44,7 +44,7 @@ namespace lornerex.NorvaBex.Reports.Data
             return result;
         }
 
-        public static List<TimeInterval> Intersect(IEnumerable<TimeInterval> a, IEnumerable<TimeInterval> b)
+        public static List<TimeInterval> Intersect(this IEnumerable<TimeInterval> a, IEnumerable<TimeInterval> b)
         {
             var x = Merge(a);
             var y = Merge(b);
@@ -66,7 +66,7 @@ namespace lornerex.NorvaBex.Reports.Data
         /// Returns the parts of a not covered by b. Both sides are merged first so the cut list is
         /// sorted and disjoint, which the early break relies on.
         /// </summary>
-        public static List<TimeInterval> Subtract(IEnumerable<TimeInterval> a, IEnumerable<TimeInterval> b)
+        public static List<TimeInterval> Subtract(this IEnumerable<TimeInterval> a, IEnumerable<TimeInterval> b)
         {
             var cut = Merge(b);
             var result = new List<TimeInterval>();
@@ -86,7 +86,7 @@ namespace lornerex.NorvaBex.Reports.Data
             return result;
         }
 
-        public static TimeSpan Sum(IEnumerable<TimeInterval> intervals)
+        public static TimeSpan Sum(this IEnumerable<TimeInterval> intervals)
         {
             var sum = TimeSpan.Zero;
             // Merging first keeps overlapping inputs from being counted twice: [8,10) plus [9,11)
@@ -95,7 +95,7 @@ namespace lornerex.NorvaBex.Reports.Data
             return sum;
         }
 
-        public static TimeSpan SumOverlap(IEnumerable<TimeInterval> intervals, IEnumerable<TimeInterval> windows)
+        public static TimeSpan SumOverlap(this IEnumerable<TimeInterval> intervals, IEnumerable<TimeInterval> windows)
         {
             return Sum(Intersect(intervals, windows));
         }
@@ -146,7 +146,7 @@ namespace lornerex.NorvaBex.Reports.Data
             return result;
         }
 
-        public static DateTime LocalDate(DateTime utc, TimeZoneInfo zone)
+        public static DateTime LocalDate(this DateTime utc, TimeZoneInfo zone)
         {
             return TimeZoneInfo.ConvertTimeFromUtc(utc, zone).Date;
         }

@@ -76,6 +76,8 @@ namespace lornerex.NorvaBex.Reports.Timeline
          return TimeZoneInfo.Utc;
       }
 
+      public TimeZoneInfo GetZone(DateTime time) => GetTimeZone(time);
+
       private static bool TryGetTimeZone(string id, out TimeZoneInfo timeZone)
       {
          // An empty or null id gives false with UTC in the out value.

@@ -47,10 +47,10 @@ namespace lornerex.NorvaBex.Reports.Timeline
                if (from < period.From || from >= period.To)
                   continue;
 
-               // OverlappingInterval keeps only shifts that start inside the range. The other
+               // StartsInRange keeps only shifts that start inside the range. The other
                // selection keeps any shift whose work part, from "from" to the rest begin,
                // overlaps the range.
-               bool select = selection == ShiftSelection.OverlappingInterval ? from >= timeFrom && from < timeTo : to > timeFrom && from < timeTo;
+               bool select = selection == ShiftSelection.StartsInRange ? from >= timeFrom && from < timeTo : to > timeFrom && from < timeTo;
                if (select)
                   shifts.Add(new Shift(from, to, end, period.RegulationName));
             }
