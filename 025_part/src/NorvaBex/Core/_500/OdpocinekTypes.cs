@@ -7,7 +7,6 @@ using lornerex.NorvaBex.API.Infringement;
 using NorvaBex.Core.Prestupky;
 using static NorvaBex.Core.Prestupky.Infringement;
 
-using d = lornerex.NorvaBex.API.Localization.locDescription;
 
 namespace NorvaBex.Core._500
 {

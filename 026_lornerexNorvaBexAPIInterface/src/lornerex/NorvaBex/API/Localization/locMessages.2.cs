@@ -4,6 +4,17 @@ namespace lornerex.NorvaBex.API.Localization
 {
     public partial class locMessages
     {
+        /// <summary>
+        /// The part that gives the keys their texts is not in the sources: every key left unset
+        /// gets a bbLoc whose ID and text are the key's own name.
+        /// </summary>
+        static locMessages()
+        {
+            foreach (var field in typeof(locMessages).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                if (field.FieldType == typeof(bbLoc) && field.GetValue(null) == null)
+                    field.SetValue(null, new bbLoc(field.Name, field.Name));
+        }
+
         // Keys the findings, norms and event texts read; declared like the keys in locMessages.cs.
         public static bbLoc grpPraceRidice;
         public static bbLoc grpPracovniDoba;

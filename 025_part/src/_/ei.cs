@@ -1,0 +1,109 @@
+using lornerex.App.Localization;
+
+namespace 돛
+{
+    /// <summary>
+    /// Marks a finding class the evaluation reports (attribute on the finding types).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    internal sealed class 뎚Attribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// Base of every finding an evaluation reports: the interval it covers, the limit and the value
+    /// measured, the text parameters, the findings it is built from, and the norm, severity,
+    /// category and kind each finding type gives.
+    /// </summary>
+    internal abstract class ei
+    {
+        /// <summary>Severity grade of a finding.</summary>
+        public enum ek { 돎, 돛, 돇, 돖, 덷 }
+
+        /// <summary>Category of a finding.</summary>
+        public enum ej { 돇, 덷, 돎, 돛, 돖 }
+
+        /// <summary>Kind of a finding.</summary>
+        public enum el { 돇, 돎, 돛, 돖, 돏, 돀, 뎙, 뎡, 뎜, 뎛, 덵 }
+
+        private DateTime begin;
+        private DateTime end;
+        private double limit;
+        private double value;
+        private readonly List<bbLocParam> parameters = new();
+
+        /// <summary>The findings this one is built from.</summary>
+        protected readonly List<ei> ckx = new();
+
+        public List<ei> Findings() => ckx;
+
+        /// <summary>Start of the interval the finding covers.</summary>
+        public DateTime 뎳() => begin;
+
+        public void 덷(DateTime time) => begin = time;
+
+        /// <summary>End of the interval the finding covers.</summary>
+        public DateTime 덹() => end;
+
+        public void 돎(DateTime time) => end = time;
+
+        /// <summary>The limit and the value measured against it.</summary>
+        public void 덷(double limitValue, double measured)
+        {
+            limit = limitValue;
+            value = measured;
+        }
+
+        public double 돢() => value;
+
+        public double 뎶() => limit;
+
+        /// <summary>Parameters of the finding's text.</summary>
+        public List<bbLocParam> 뎔() => parameters;
+
+        /// <summary>The finding's text.</summary>
+        public abstract bbLoc 덳();
+
+        /// <summary>Severity grade.</summary>
+        public abstract ek 돛();
+
+        /// <summary>Category.</summary>
+        public abstract ej 덷();
+
+        /// <summary>Kind.</summary>
+        public virtual el 돎() => el.돇;
+
+        /// <summary>Hidden code of the finding.</summary>
+        public abstract string 돇();
+
+        /// <summary>Hidden reference of the legal provision.</summary>
+        public abstract string 돖();
+
+        /// <summary>Hidden note of the finding.</summary>
+        public virtual string 뎜() => "";
+
+        /// <summary>Name of the norm the finding belongs to.</summary>
+        public virtual string 뎛() => "";
+
+        /// <summary>Hidden key of the norm.</summary>
+        public virtual string 돏() => "";
+
+        /// <summary>Date from which the norm applies.</summary>
+        public virtual DateTime 뎡() => DateTime.MinValue;
+    }
+}
+
+namespace 돛
+{
+    /// <summary>
+    /// A variant (sub-norm) of an evaluation norm: its hidden key and its display name.
+    /// </summary>
+    internal abstract class 뎽
+    {
+        /// <summary>Hidden key of the variant.</summary>
+        public abstract string 덷();
+
+        /// <summary>Display name of the variant.</summary>
+        public abstract string 돎();
+    }
+}
