@@ -54,10 +54,6 @@ namespace 돛
             value = measured;
         }
 
-        public double 돢() => value;
-
-        public double 뎶() => limit;
-
         /// <summary>Parameters of the finding's text.</summary>
         public List<bbLocParam> 뎔() => parameters;
 
@@ -90,6 +86,12 @@ namespace 돛
 
         /// <summary>Date from which the norm applies.</summary>
         public virtual DateTime 뎡() => DateTime.MinValue;
+
+        /// <summary>Date until which the finding type applies.</summary>
+        public virtual DateTime 뎙() => DateTime.MaxValue;
+
+        /// <summary>Code the finding type is looked up by: its hidden code.</summary>
+        public virtual string 돢() => 돇();
     }
 }
 
