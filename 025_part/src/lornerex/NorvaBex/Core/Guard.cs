@@ -2,7 +2,6 @@ using System;
 
 using lornerex.App.Tools;
 
-using d = lornerex.NorvaBex.Texts.Define;
 
 namespace lornerex.NorvaBex.Core {
  /// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using d = lornerex.NorvaBex.Texts.Define;
 
 namespace lornerex.NorvaBex.Core {
  internal class GuardForExcess: System.Collections.Generic.List<Guard>

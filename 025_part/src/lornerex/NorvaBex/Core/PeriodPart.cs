@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using lornerex.App.Localization;
 using lornerex.NorvaBex.API.Localization;
 
-using d = lornerex.NorvaBex.Texts.Define;
 
 namespace lornerex.NorvaBex.Core {
  /// <summary>

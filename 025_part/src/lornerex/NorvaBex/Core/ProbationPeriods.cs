@@ -1,6 +1,5 @@
 using System.Collections;
 
-using d = lornerex.NorvaBex.Texts.Define;
 
 namespace lornerex.NorvaBex.Core {
  /// <summary>

@@ -1,6 +1,5 @@
 using System;
 
-using d = lornerex.NorvaBex.Texts.Define;
 using Part = lornerex.App.Localization.bbLoc;
 
 namespace lornerex.NorvaBex.Core {

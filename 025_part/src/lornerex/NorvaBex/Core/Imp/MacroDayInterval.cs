@@ -1,6 +1,5 @@
 using System;
 
-using d = lornerex.NorvaBex.Texts.Define;
 
 using List = 돎.덻;
 

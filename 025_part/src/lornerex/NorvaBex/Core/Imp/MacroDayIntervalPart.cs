@@ -1,6 +1,5 @@
 using System;
 
-using d = lornerex.NorvaBex.Texts.Define;
 
 namespace lornerex.NorvaBex.Core.Imp {
  internal class MacroDayIntervalPart: 돎.돐
