@@ -1,0 +1,92 @@
+using System.IO;
+using lornerex.NorvaBex.Core;
+
+namespace 덷
+{
+    /// <summary>
+    /// The stream reader of the record decoders under its obfuscated name; the work is done by
+    /// BinaryStreamHelper.
+    /// </summary>
+    internal class 뎜 : BinaryStreamHelper
+    {
+        public static void 덷(Stream stream, out byte value) => Read(stream, out value);
+
+        public static void 덷(Stream stream, out byte[] value, int count) => Read(stream, out value, count);
+
+        public static void 덷(Stream stream, out ushort value) => Read(stream, out value);
+
+        public static void 덷(Stream stream, out uint value) => Read(stream, out value);
+
+        public static void 덷(Stream stream, out int value) => Read(stream, out value);
+
+        public static void 덷(Stream stream, out char value) => Read(stream, out value);
+
+        public static void 덷(Stream stream, byte[] value, int count) => Write(stream, value, count);
+
+        /// <summary>The bytes as one formatted string.</summary>
+        public static string 덷(byte[] data) => FormatBytes(data);
+
+        /// <summary>Text in the given code page (-1: the default).</summary>
+        public static string 덷(byte[] data, int codePage) => DecodeText(data, codePage);
+
+        /// <summary>The 16 bits as a binary string.</summary>
+        public static string 덷(ushort value) => ToBinaryString(value);
+    }
+
+    /// <summary>
+    /// The base of the times the records hold: 1970-01-01 00:00 UTC.
+    /// </summary>
+    internal static class 뎡
+    {
+        public static readonly DateTime 덷 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+    }
+
+    /// <summary>
+    /// Base of a record the decoders read from a stream; length is the record's size where the
+    /// format gives one.
+    /// </summary>
+    internal abstract class 뎺
+    {
+        public abstract void 덷(Stream stream, int length = -1);
+    }
+}
+
+namespace 돛
+{
+    /// <summary>
+    /// A time record (4 bytes, seconds since 1970) under its obfuscated name: the readable
+    /// TachoData.Vu.TimeReal.
+    /// </summary>
+    internal class 뎬 : TachoData.Vu.TimeReal
+    {
+    }
+
+    /// <summary>
+    /// A record array: the record type byte, the size of one record, the number of records, then
+    /// the records. 덷() names the record type the array holds.
+    /// </summary>
+    internal abstract class 독<T> : 덷.뎺 where T : 덷.뎺, new()
+    {
+        public 덷.덹 RecordType;
+        public ushort RecordSize;
+        public List<T> Records = new();
+
+        /// <summary>The record type the array is meant to hold.</summary>
+        public abstract 덷.덹 덷();
+
+        public override void 덷(Stream stream, int length = -1)
+        {
+            global::덷.뎜.덷(stream, out byte type);
+            RecordType = (덷.덹)type;
+            global::덷.뎜.덷(stream, out RecordSize);
+            global::덷.뎜.덷(stream, out ushort count);
+            Records = new List<T>(count);
+            for (int i = 0; i < count; i++)
+            {
+                var record = new T();
+                record.덷(stream, RecordSize);
+                Records.Add(record);
+            }
+        }
+    }
+}
