@@ -30,7 +30,7 @@ namespace lornerex.NorvaBex.API.Interface
 		Task<string> PickTimeZone(string? timeZoneId = null);
 		Task<List<Driver>?> PickDrivers(List<string> selectedIdentities);
 		Task<List<Vehicle>?> PickVehicles(List<string> selectedIdentities);
-		Task<string?> PickOption(string caption, IReadOnlyList<ReportOption> options, string? selectedKey = null);
+		Task<string?> PickOption(string title, IReadOnlyList<ReportOption> options, string? currentKey = null);
 		Task<List<string>?> PickOptions(string caption, IReadOnlyList<ReportOption> options, IEnumerable<string> selectedKeys);
 		Task<bool> DocumentDriverPeriod(Driver driver, DateTime from, DateTime to);
 		Task<bool> Confirm(string caption, string text);

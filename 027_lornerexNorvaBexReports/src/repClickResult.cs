@@ -11,6 +11,14 @@ namespace lornerex.NorvaBex.Reports
         Rebuild,
         Deferred,
         Refresh,
-        Close
+        Close,
+        Search,
+
+        // names the older reports use for the values above
+        Nothing = None,
+        Unknown = None,
+        Finished = Handled,
+        ReloadClick = Rebuild,
+        UpdateReport = Rebuild
     }
 }

@@ -15,7 +15,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
 {
     public enum DateTimeFmt { DateTime, Full, TwoLines, YMD, YMDHM }
 
-    public enum DriversLayout { Together, Separate }
+    public enum DriversLayout { Together, Separate, PerDocument = Separate }
 
     public const string PRM_TIME_ZONE = "TIME_ZONE";
     public const string PRM_LANGUAGE = "LANGUAGE";
@@ -33,6 +33,37 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     public const string PRM_TABLE_TITLE = "TABLE_TITLE";
     public const string PRM_COMPANY_NAME = "COMPANY_NAME";
     public const string PRM_COMPANY_ADDRESS = "COMPANY_ADDRESS";
+    public const string PRM_VEHICLES = "VEHICLES";
+    public const string PRM_DRIVER_GROUPS = "DRIVER_GROUPS";
+    public const string PRM_VEHICLE_GROUPS = "VEHICLE_GROUPS";
+    public const string PRM_INCLUDE_INACTIVE = "INCLUDE_INACTIVE";
+    public const string PRM_DRIVERS_SEPARATE = "DRIVERS_SEPARATE";
+    public const string PRM_SHOW_COMMENTS = "SHOW_COMMENTS";
+    public const string PRM_DOCUMENT_LAYOUT = "DOCUMENT_LAYOUT";
+    public const string PRM_FROM_DATE = PRM_UTC_TIME_BEGIN;
+    public const string PRM_TO_DATE = PRM_UTC_TIME_END;
+    public const string PRM_TIME_BEGIN = PRM_UTC_TIME_BEGIN;
+    public const string PRM_TIME_END = PRM_UTC_TIME_END;
+
+    /// <summary>Separators and prefixes of the keys the reports build for their rows and clicks.</summary>
+    public const string PRM_SEP = ";";
+    public const string PRM_KEY_SEP = "|";
+    public const string PRM_MARK = "\u2022 ";
+    public const string PRM_DRIVER_PREFIX = "DRIVER:";
+    public const string PRM_EVENT_PREFIX = "VEHICLE:";
+    public const string PRM_EVENT_LINK_PREFIX = "LINK:";
+
+    public const string HEADER_DEFAULT = "";
+    public const string HEADER_PERSONAL_DATA = "";
+    public const string TAG_CONTENT = "CONTENT";
+    public const string TEXT_EMPTY = "";
+    public const string OP_2SP = "  ";
+    public const string RPRM_YES = YES;
+    public const string RPRM_NO = NO;
+    public const string ITEM_DRIVERS = CLICK_DRIVERS;
+    public const string ITEM_DRIVERS_LAYOUT = CLICK_DRIVERS_LAYOUT;
+    public const string ITEM_INTERVAL = PRM_UTC_TIME_INTERVAL;
+    public const string CLICK_INTERVAL = PRM_UTC_TIME_INTERVAL;
 
     public const string CLICK_DRIVERS = "CLICK_DRIVERS";
     public const string CLICK_DRIVERS_LAYOUT = "CLICK_DRIVERS_LAYOUT";
@@ -56,6 +87,10 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     public static readonly bbLoc LOC_ParamInterval = new("", "", bbLocalizationPriority.Highest, "");
     public static readonly bbLoc LOC_DriversLayout = new("", "", bbLocalizationPriority.Highest, "");
     public static readonly bbLoc LOC_Header = new("", "", bbLocalizationPriority.Highest, "");
+    public static readonly bbLoc LOC_ParamVehicles = new("", "", bbLocalizationPriority.Highest, "");
+    private static readonly bbLoc LOC_AllVehicles = new("", "", bbLocalizationPriority.Highest, "");
+    private static readonly bbLoc LOC_GroupTasks = new("", "", bbLocalizationPriority.Highest, "");
+    private static readonly bbLoc LOC_GroupCompanyReports = new("", "", bbLocalizationPriority.Highest, "");
     private static readonly bbLoc LOC_TimeZone = new("", "", bbLocalizationPriority.Highest, "");
     private static readonly bbLoc LOC_Update = new("", "", bbLocalizationPriority.Highest, "");
     private static readonly bbLoc LOC_NoRecords = new("", "", bbLocalizationPriority.Highest, "");
@@ -90,6 +125,12 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     public string CompanyName { get; private set; } = "";
 
     public string Caption { get; private set; } = "";
+
+    /// <summary>The time the build started (UTC).</summary>
+    public DateTime UtcTime { get; private set; } = DateTime.UtcNow;
+
+    /// <summary>The report's ID: its type name.</summary>
+    public string PROGID => GetName();
 
     protected virtual bool ShowLanguageStrip => true;
 
@@ -140,6 +181,20 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     /// <summary>The report's ID: its type name.</summary>
     public string GetName() => GetType().Name;
 
+    /// <summary>Puts the report into the tasks group.</summary>
+    protected void GRP_UKOLY(ReportInfo info, string? language)
+    {
+        info.GroupName = LOC_GroupTasks.GetText(language);
+        info.GroupSortOrder = 20;
+    }
+
+    /// <summary>Puts the report into the company reports group.</summary>
+    protected void GRP_FIREMNI_VYKAZY(ReportInfo info, string? language)
+    {
+        info.GroupName = LOC_GroupCompanyReports.GetText(language);
+        info.GroupSortOrder = 30;
+    }
+
     /// <summary>Puts the report into the working-time group.</summary>
     protected void GRP_PRACOVNI_DOBA(ReportInfo info, string? language)
     {
@@ -186,6 +241,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         Token = apiToken ?? "";
         parameters = prms ?? new List<ReportParam>();
         IsParamsView = false;
+        UtcTime = DateTime.UtcNow;
         var reporter = new Reporter();
         fontsOf = reporter;
         fontSmall = fontNormal = fontBold = fontCaption = null;
@@ -205,7 +261,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         return reporter;
     }
 
-    protected void SetReportCaption(string caption, string detail, bool done = true)
+    protected void SetReportCaption(string caption, string detail, bool sensitive = true)
     {
         Caption = string.IsNullOrEmpty(detail) ? caption ?? "" : $"{caption} - {detail}";
     }
@@ -235,6 +291,29 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         if (value == NO) return false;
         return bool.TryParse(value, out var b) ? b : defaultValue;
     }
+
+    /// <summary>A yes/no parameter; a required one that is missing throws.</summary>
+    public bool P_BOOL(string name, bool defaultValue, bool required)
+    {
+        if (required && P(name) == null) throw new ArgumentException(name);
+        return P_BOOL(name, defaultValue);
+    }
+
+    /// <summary>A whole-number parameter; a required one that is missing throws.</summary>
+    public int P_INT(string name, int defaultValue, bool required = false)
+    {
+        var value = P(name);
+        if (value == null)
+        {
+            if (required) throw new ArgumentException(name);
+            return defaultValue;
+        }
+        return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : defaultValue;
+    }
+
+    public bool P_SHOW_COMMENTS() => P_BOOL(PRM_SHOW_COMMENTS);
+
+    public bool P_DRIVERS_SEPARATE() => P_BOOL(PRM_DRIVERS_SEPARATE);
 
     public DateTime P_UTC_TIME_BEGIN() => P_UTC(PRM_UTC_TIME_BEGIN);
 
@@ -287,6 +366,9 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
 
     public string FMT(DateTime? utc, DateTimeFmt fmt = DateTimeFmt.DateTime) => utc.HasValue ? FMT(utc.Value, fmt) : "";
 
+    /// <summary>An enumeration value as its name.</summary>
+    public string FMT(Enum value) => value?.ToString() ?? "";
+
     public string FMT_INTERVAL(DateTime utcFrom, DateTime utcTo) => FMT(utcFrom, DateTimeFmt.YMDHM) + " - " + FMT(utcTo, DateTimeFmt.YMDHM);
 
     /// <summary>The zone at a time as its UTC offset, e.g. "UTC+01:00".</summary>
@@ -301,6 +383,15 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         var count = (P(PRM_DRIVERS) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).Length;
         return count == 0 ? L(LOC_AllDrivers) : count.ToString(CultureInfo.InvariantCulture);
     }
+
+    protected string VehiclesRowText()
+    {
+        var count = (P(PRM_VEHICLES) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).Length;
+        return count == 0 ? L(LOC_AllVehicles) : count.ToString(CultureInfo.InvariantCulture);
+    }
+
+    protected string GetVehiclesDescriptionForCaption()
+        => string.Join(", ", (P(PRM_VEHICLES) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries));
 
     protected async Task<string> GetDriversDescriptionForCaption()
     {
@@ -444,6 +535,19 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
 
     #region Clicks
 
+    /// <summary>
+    /// Lets the user pick one of the options (key, text, description) for the parameter name; the
+    /// pick is stored and the report rebuilt.
+    /// </summary>
+    protected async Task<repClickResult> PickOption(string name, string caption, string currentKey, params (string Key, string Text, string Description)[] options)
+    {
+        if (UI == null) return repClickResult.None;
+        var picked = await UI.PickOption(caption, options.Select(o => new ReportOption { Key = o.Key, Text = o.Text, Description = o.Description }).ToList(), currentKey);
+        if (picked == null) return repClickResult.None;
+        SetParam(name, picked);
+        return repClickResult.Rebuild;
+    }
+
     /// <summary>Clicks on the rows every report shares: interval, drivers, layout, header, time zone, update.</summary>
     protected async Task<repClickResult> OnBaseItemClick(repClickContext ctx)
     {
@@ -505,4 +609,7 @@ public static class rep_Extensions
     public static void NewLine(this Cursor c, float spaceMM) => c.NewLine(null, spaceMM);
 
     public static TextItem Write(this Cursor c, string text, MM? width = null, Align align = Align.Start) => c.Write(text, width, null, align);
+
+    /// <summary>A horizontal line of the given thickness in millimetres.</summary>
+    public static void WriteLineItem(this Cursor c, float widthMm) => c.WriteLineItem(widthMm, null, null, null);
 }

@@ -1,0 +1,10 @@
+namespace lornerex.NorvaBex.Core.Reports;
+
+/// <summary>
+/// IDs of the core's reports: each report's type name, the ID the report factory registers it
+/// under.
+/// </summary>
+internal static class rep
+{
+    public const string rep_UnknownTime_00 = nameof(rep_UnknownTime_00);
+}
