@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using BB.MonosyneExt.Content;
 using Ioc;
 using PackageAttributes;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Content;
 using ContentSystem.Scenes;
 using Monosyne.Scene.V3;
 using PackageAttributes;
@@ -20,7 +19,7 @@ namespace BB.Assets
             if (attribute == null)
                 throw new InvalidOperationException(
                     $"Type \"{t.Name}\" has no {typeof(SceneResourceAttribute).Name} defined");
-            return new SceneMetadata(attribute.GetPath());
+            return new SceneMetadata(attribute.GetPath(null));
         }
 
         public static SceneResourceAttribute GetSceneAttribute(this Type t)

@@ -16,8 +16,8 @@ namespace BB.IxtalorMessaging
     public class IxtalorMessagingHistoricalMessagesAggregator : IIxtalorMessagingHistoricalMessagesAggregator
     {
         private readonly IIxtalorMessagingListener _listener;
-        private readonly ConcurrentDictionary<string, List<object>> _messagesStore = new ConcurrentDictionary<string, List<object>>();
-        private readonly ConcurrentDictionary<string, List<object>> _subscribersStore = new ConcurrentDictionary<string, List<object>>();
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, List<object>> _messagesStore = new System.Collections.Concurrent.ConcurrentDictionary<string, List<object>>();
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, List<object>> _subscribersStore = new System.Collections.Concurrent.ConcurrentDictionary<string, List<object>>();
 
         public IxtalorMessagingHistoricalMessagesAggregator(IIxtalorMessagingListener listener)
         {

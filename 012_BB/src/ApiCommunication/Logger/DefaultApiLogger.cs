@@ -13,7 +13,7 @@ namespace ApiCommunication.Logger
     /// </summary>
     public class DefaultApiLogger: IApiLogger
     {
-        private static readonly Logger Log = LogManager.Default.GetLogger("ApiRequestManager");
+        private static readonly XLog.Logger Log = LogManager.Default.GetLogger("ApiRequestManager");
 
         public void OnStart(RpcAddress rpcAddress, object request)
         {

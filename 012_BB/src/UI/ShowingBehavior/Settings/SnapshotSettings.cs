@@ -1,4 +1,3 @@
-using BB.Events;
 
 namespace BB.UI.ShowingBehavior.Settings
 {
