@@ -2,6 +2,7 @@ using System;
 using BB.MemoryTracking;
 using ContentSystem.Scenes;
 using Monosyne;
+using Core.Utils;
 using Monosyne.Scene.V3;
 
 namespace BB.Assets

@@ -1,6 +1,7 @@
 using System;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
+using Monosyne;
 using Monosyne.Glyph;
 using Monosyne.Input;
 using Monosyne.Models;

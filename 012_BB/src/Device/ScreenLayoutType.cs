@@ -7,6 +7,10 @@ namespace BB.Device
     {
         Mobile,
         Tablet,
-        Desktop
+        Desktop,
+        Phone,
+        NonMobile,
+        PhoneLandscape,
+        WideXScreen
     }
 }

@@ -24,7 +24,7 @@ namespace BB.Ixtalor
     /// Wraps an IXTALOR client as the messaging service: tracks state across connect, drops and
     /// reconnects, and hands decoded messages to subscribers on the game thread.
     /// </summary>
-    public class IxtalorMessagingService : IMessagingService
+    public class IxtalorMessagingService : IMessagingService, IMessenger, IMessageServiceLifecycle
     {
         private static readonly Logger Log = LogManager.Default.GetLogger("IxtalorMessagingService");
         
@@ -270,7 +270,7 @@ namespace BB.Ixtalor
         /// One set per message type; an equal subscription (same handler and types) added twice is
         /// kept once.
         /// </summary>
-        public SubscriptionToken<TPayload> Subscribe<TPayload>(Action<Message<TPayload>> asyncHandler, string messageType)
+        public SubscriptionToken<TPayload> Subscribe<TPayload>(Action<BB.Messaging.Message<TPayload>> asyncHandler, string messageType)
         {
             VerifyDispose();
 
@@ -279,7 +279,7 @@ namespace BB.Ixtalor
                 var subscriptionSet = EnsureHasSubscriptionSetForType(messageType);
                 subscriptionSet.Add(new Subscription(
                     asyncHandler, 
-                    typeof(Message<TPayload>),
+                    typeof(BB.Messaging.Message<TPayload>),
                     typeof(TPayload)));
             }
             
@@ -290,7 +290,7 @@ namespace BB.Ixtalor
         /// Removes the handler from only the first type set that holds it; if it is registered for
         /// more than one type, the others keep it.
         /// </summary>
-        public void Unsubscribe<TPayload>(Action<Message<TPayload>> asyncHandler)
+        public void Unsubscribe<TPayload>(Action<BB.Messaging.Message<TPayload>> asyncHandler)
         {
             Delegate removeWhat = asyncHandler;
             lock (_subscriptionsLock)

@@ -34,7 +34,7 @@ namespace BB.IxtalorMessaging
         private readonly IThreadEnvironment _threadEnvironment;
         private readonly IMessageCoder<string> _messageCoder;
         private readonly IIxtalorMessagingListenerObserver _ixtalorMessagingListenerObserver;
-        private readonly Dictionary<string, List<Action<Message<string>>>> _subscriptions = new Dictionary<string, List<Action<Message<string>>>>();
+        private readonly Dictionary<string, List<Action<IXTALOR.Message<string>>>> _subscriptions = new Dictionary<string, List<Action<IXTALOR.Message<string>>>>();
         private readonly System.Threading.CancellationTokenSource _disposeTokenSource = new System.Threading.CancellationTokenSource();
         private readonly System.Threading.CancellationToken _disposeToken;
 
@@ -97,13 +97,13 @@ namespace BB.IxtalorMessaging
 
             // The wrapper is a fresh delegate per call, so removal on dispose targets only this
             // subscription.
-            void ActionWrapper(Message<string> message) => OnMessageReceived(action, message);
+            void ActionWrapper(IXTALOR.Message<string> message) => OnMessageReceived(action, message);
 
             lock (_subscriptionsLock)
             {
                 if (!_subscriptions.TryGetValue(type, out var subscriptions))
                 {
-                    subscriptions = new List<Action<Message<string>>>();
+                    subscriptions = new List<Action<IXTALOR.Message<string>>>();
                     _subscriptions.Add(type, subscriptions);
                 }
 
@@ -368,7 +368,7 @@ namespace BB.IxtalorMessaging
             }
         }
 
-        private System.Threading.Tasks.Task OnReceivedAsync(Message<string> message)
+        private System.Threading.Tasks.Task OnReceivedAsync(IXTALOR.Message<string> message)
         {
             var payload = message.Payload;
 
@@ -386,7 +386,7 @@ namespace BB.IxtalorMessaging
                 return System.Threading.Tasks.Task.CompletedTask;
             }
 
-            Action<Message<string>>[] subscriptions = null;
+            Action<IXTALOR.Message<string>>[] subscriptions = null;
 
             lock (_subscriptionsLock)
             {
@@ -414,7 +414,7 @@ namespace BB.IxtalorMessaging
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
-        private void OnMessageReceived<T>(Action<T> action, Message<string> message)
+        private void OnMessageReceived<T>(Action<T> action, IXTALOR.Message<string> message)
         {
             var payload = message.Payload;
 

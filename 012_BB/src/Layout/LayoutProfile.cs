@@ -1,11 +1,13 @@
 namespace BB.Layout
 {
     /// <summary>
-    /// Only two profiles exist, so code may treat them as an exhaustive pair.
+    /// Layout profile of the device's screen.
     /// </summary>
     public enum LayoutProfile
     {
         Mobile,
-        NotMobile
+        NotMobile,
+        Phone,
+        Tablet
     }
 }

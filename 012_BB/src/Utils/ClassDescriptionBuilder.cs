@@ -108,7 +108,7 @@ namespace BB.Utils
 
         public ClassDescriptionBuilder WithNewLine()
         {
-            _builder.Append(Environment.NewLine);
+            _builder.Append(System.Environment.NewLine);
             // A new line starts without a leading separator.
             _dirty = false;
             return this;

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Monosyne;
-using BB.MonosyneExt.MonosyneExtensions;
 
 namespace BB.Utils
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using BB.MonosyneExt.MonosyneExtensions.SceneV3;
 using Monosyne.Scene.V3;
 
 namespace BB.Utils

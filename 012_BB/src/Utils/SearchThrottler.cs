@@ -1,6 +1,5 @@
 using System;
 using Monosyne;
-using BB.MonosyneExt.MonosyneExtensions;
 
 namespace BB.Utils
 {

@@ -1,5 +1,4 @@
 using BB.Assets.Nodes;
-using BB.MonosyneExt.MonosyneExtensions;
 using Monosyne;
 using Monosyne.Scene.V3;
 

@@ -7,6 +7,6 @@ namespace BB.Utils
 		/// <summary>
 		/// Taken from the running platform, so it may be one or two characters depending on the OS.
 		/// </summary>
-		public static readonly String NewLine = Environment.NewLine;
+		public static readonly String NewLine = System.Environment.NewLine;
 	}
 }

@@ -29,7 +29,7 @@ namespace BB.Utils
 
         public ThreadType GetThreadType()
         {
-            var currentManagedThreadId = Environment.CurrentManagedThreadId;
+            var currentManagedThreadId = System.Environment.CurrentManagedThreadId;
             // Game is checked before Main, so when both environments share one thread id that
             // thread reports as Game.
             if (currentManagedThreadId == _gameThread.ManagedThreadId)
@@ -53,7 +53,7 @@ namespace BB.Utils
             if (!IsEnabled)
                 return;
 
-            var currentManagedThreadId = Environment.CurrentManagedThreadId;
+            var currentManagedThreadId = System.Environment.CurrentManagedThreadId;
 
             switch (threadType)
             {

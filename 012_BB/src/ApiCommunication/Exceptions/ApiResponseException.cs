@@ -21,6 +21,10 @@ namespace ApiCommunication.Exceptions
             if (string.IsNullOrWhiteSpace(message)) throw new ArgumentException("message shouldn't be empty");
         }
         
+        public ApiResponseException(string message, Exception inner) : base(message, inner)
+        {
+        }
+
         public ApiResponseException(string message, string uri) : base(message)
         {
             Uri = uri;

@@ -3,6 +3,7 @@ using System.Linq;
 using BB.MonosyneExt;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 

@@ -69,7 +69,7 @@ namespace BB.Controllers.MultiTab
         {
             var controllerResult = await CreateAndAddNewControllerAsync(tabKey);
 
-            if (!controllerResult.IsSuccessful)
+            if (!controllerResult.IsCompleted)
             {
                 return;
             }
@@ -82,7 +82,7 @@ namespace BB.Controllers.MultiTab
             // Stops the current tab only after the new one exists, so a failed creation leaves the
             // current tab active.
             StopAndCacheActiveController();
-            _activeController = controllerResult.Value;
+            _activeController = controllerResult.Result;
             ActiveTab = tabKey;
 
             // A cached controller is restarted here, not rebuilt.

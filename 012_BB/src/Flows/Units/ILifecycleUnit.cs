@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Core.Utils;
+using AsyncEvent = Facebook.Common.AsyncEvent;
 
 namespace BB.Flows.Units
 {

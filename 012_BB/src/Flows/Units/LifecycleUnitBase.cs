@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using BB.Logging;
 using Core.Utils;
+using AsyncEvent = Facebook.Common.AsyncEvent;
 using XLog;
 
 namespace BB.Flows.Units

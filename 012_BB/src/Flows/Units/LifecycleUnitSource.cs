@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.Utils;
+using AsyncEvent = Facebook.Common.AsyncEvent;
 
 namespace BB.Flows.Units
 {

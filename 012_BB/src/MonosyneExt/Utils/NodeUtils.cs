@@ -1,5 +1,4 @@
 using System;
-using FormData;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
@@ -9,7 +8,6 @@ using Monosyne.Scene.V3.Widgets;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Utils;
-using FormData.Base;
 using Monosyne.Graphics;
 using Monosyne.Items;
 using Monosyne.Platform;

@@ -1,8 +1,6 @@
 using System;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.Utils;
-using FormData;
-using FormData.Base;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -7,6 +7,7 @@ using BB.Utils;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Events;
 using Monosyne.Fsm;

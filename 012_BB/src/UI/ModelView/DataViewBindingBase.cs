@@ -1,6 +1,8 @@
 using System;
 using Monosyne;
+using Core.Utils;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.UI.ModelView
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.UI.ModelView
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3.Widgets;
 
 namespace BB.UI.ModelView

@@ -12,7 +12,7 @@ namespace BB.UI.ScrollBehavior
     /// Snaps scrolling to windows of _windowSize along one axis. Window index i maps to offset
     /// i*_windowSize, clamped to the maximum offset.
     /// </summary>
-    public class FixedWindowScrollBehaviour : ScrollBehavior
+    public class FixedWindowScrollBehaviour : Monosyne.Scene.ScrollBehavior
     {
         private readonly ScrollMode _scrollMode;
 

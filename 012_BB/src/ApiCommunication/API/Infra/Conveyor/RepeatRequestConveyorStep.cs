@@ -5,6 +5,7 @@ using ApiCommunication.Network;
 using Core;
 using Telrania.Http.Exceptions;
 using Core.Network;
+using Core.Http;
 using Core.Utils;
 
 namespace ApiCommunication.API.Infra.Conveyor

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace BB.MonosyneExt
+{
+    /// <summary>
+    /// Small helpers the game calls with extension syntax on plain .NET values: disposing,
+    /// weak references, unix times, sizes and number formatting.
+    /// </summary>
+    public static class CommonExtensions
+    {
+        private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        public static void DisposeIfNotNull<T>(this T disposable) where T : IDisposable
+        {
+            if (disposable != null)
+                disposable.Dispose();
+        }
+
+        /// <summary>
+        /// Disposes every item of a copy of the sequence, so items may leave the source meanwhile.
+        /// </summary>
+        public static void DisposeAll<T>(this IEnumerable<T> disposables) where T : IDisposable
+        {
+            foreach (var disposable in disposables.ToList())
+                disposable.DisposeIfNotNull();
+        }
+
+        /// <summary>
+        /// The target, or an exception once it has been collected.
+        /// </summary>
+        public static T GetUnsafe<T>(this WeakReference<T> reference) where T : class
+        {
+            if (reference.TryGetTarget(out var target))
+                return target;
+            throw new InvalidOperationException("Target of the weak reference is collected: " + typeof(T).Name);
+        }
+
+        public static T GetValueOrDefault<T>(this WeakReference<T> reference, T defaultValue) where T : class
+        {
+            return reference.TryGetTarget(out var target) ? target : defaultValue;
+        }
+
+        /// <summary>
+        /// Seconds since 1970-01-01 UTC as a UTC time.
+        /// </summary>
+        public static DateTime ToDateTime(this long unixSeconds)
+        {
+            return UnixEpoch.AddSeconds(unixSeconds);
+        }
+
+        public static DateTime MillisecondsToDateTime(this long unixMilliseconds)
+        {
+            return UnixEpoch.AddMilliseconds(unixMilliseconds);
+        }
+
+        /// <summary>
+        /// Whole seconds since 1970-01-01 UTC; a local time is converted to UTC first.
+        /// </summary>
+        public static long ToUnixTime(this DateTime dateTime)
+        {
+            return (long)(dateTime.ToUniversalTime() - UnixEpoch).TotalSeconds;
+        }
+
+        public static double BytesToMb(this long bytes)
+        {
+            return bytes / (1024.0 * 1024.0);
+        }
+
+        /// <summary>
+        /// Groups of three digits separated by commas, e.g. 1234567 gives "1,234,567".
+        /// </summary>
+        public static string ToCommaSeparatedString(this long value)
+        {
+            return value.ToString("#,0", CultureInfo.InvariantCulture);
+        }
+
+        public static string ToCommaSeparatedString(this int value)
+        {
+            return ((long)value).ToCommaSeparatedString();
+        }
+    }
+}
