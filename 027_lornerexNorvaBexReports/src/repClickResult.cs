@@ -9,6 +9,16 @@ namespace lornerex.NorvaBex.Reports
         Handled,
         Repaint,
         Rebuild,
-        Deferred
+        Deferred,
+        Refresh,
+        Close,
+        Search,
+
+        // names the older reports use for the values above
+        Nothing = None,
+        Unknown = None,
+        Finished = Handled,
+        ReloadClick = Rebuild,
+        UpdateReport = Rebuild
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Content;
 using ContentSystem.Scenes;
 using Monosyne.Scene.V3;
 using PackageAttributes;
@@ -14,13 +13,13 @@ namespace BB.Assets
         /// <summary>
         /// Throws if the type has no scene resource attribute, rather than returning an empty path.
         /// </summary>
-        public static SceneMetadata GetResourceMetadata(Type t)
+        public static SceneMetadata GetResourceMetadata(this Type t)
         {
             var attribute = t.GetSceneAttribute();
             if (attribute == null)
                 throw new InvalidOperationException(
                     $"Type \"{t.Name}\" has no {typeof(SceneResourceAttribute).Name} defined");
-            return new SceneMetadata(attribute.GetPath());
+            return new SceneMetadata(attribute.GetPath(null));
         }
 
         public static SceneResourceAttribute GetSceneAttribute(this Type t)
@@ -31,7 +30,7 @@ namespace BB.Assets
                 attrType.GetTypeInfo().IsAssignableFrom(a.GetType().GetTypeInfo()));
         }
 
-        public static string GetContentNodeKey(string path)
+        public static string GetContentNodeKey(this string path)
         {
             return ContentSystem.PathUtils.GetFolderPath(path);
         }

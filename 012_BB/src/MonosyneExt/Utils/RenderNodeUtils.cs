@@ -1,8 +1,6 @@
 using System;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.Utils;
-using FormData;
-using FormData.Base;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
@@ -38,7 +36,7 @@ namespace BB.MonosyneExt.Utils
             return new DisposableSource(() => dedicatedRenderer.RemoveExclusions(exclusions));
         }
 
-        public static IDisposable HighlightWidgets(DedicatedRenderNode dedicatedRenderer, params WidgetNode[] widgetNodes)
+        public static IDisposable HighlightWidgets(this DedicatedRenderNode dedicatedRenderer, params WidgetNode[] widgetNodes)
         {
             // The same as Highlight, but it builds widget exclusions with the flag set to true.
             var exclusions = widgetNodes.SelectArray<WidgetNode, IDedicatedRenderExclusion>(node => new WidgetsFromRegularExclusion(node, true));
