@@ -93,7 +93,11 @@ namespace Monosyne.Actions
         private readonly Action _action;
 
 
-        public FuncAction(Action action, bool once = false)
+        /// <summary>
+        /// An action calling <paramref name="action"/>. With <paramref name="once"/> it is called on
+        /// the first run only; the other flags are accepted and change nothing here.
+        /// </summary>
+        public FuncAction(Action action, bool once = false, bool applyStrongType = false, bool throwException = false)
         {
             _action = action;
             Once = once;

@@ -41,11 +41,32 @@ namespace Monosyne.Events
 
         public bool IsCaptured { get; private set; }
 
+        public object Acceptor { get; private set; }
+
+        public object Captor { get; private set; }
+
         public void Accept() => IsAccepted = true;
+
+
+        /// <summary>Accepts the event for the given listener, which stops it going further.</summary>
+        public void Accept(object acceptor)
+        {
+            Acceptor = acceptor;
+            IsAccepted = true;
+        }
+
 
         public void Ignore() => IsAccepted = false;
 
         public void Capture() => IsCaptured = true;
+
+
+        /// <summary>The listener takes the following events of this touch.</summary>
+        public void Capture(object captor)
+        {
+            Captor = captor;
+            IsCaptured = true;
+        }
 
         public Event WithNotNull(string key, object value) => value == null ? this : this;
 

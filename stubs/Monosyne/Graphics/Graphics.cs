@@ -137,7 +137,23 @@ namespace Monosyne.Graphics
 
     public class EffectFactory
     {
-        public Effect CreateEffect(string name) => null;
+        /// <summary>An effect implementing the shader interfaces of the mask; nothing is compiled.</summary>
+        public Effect CreateEffect(int interfaceMask) => new MaskedEffect(interfaceMask);
+
+
+        private sealed class MaskedEffect : Effect
+        {
+            private readonly int _interfaceMask;
+
+
+            public MaskedEffect(int interfaceMask)
+            {
+                _interfaceMask = interfaceMask;
+            }
+
+
+            public override int? ImplementedInterfacesMask => _interfaceMask;
+        }
     }
 
 
@@ -274,6 +290,8 @@ namespace Monosyne.Graphics
         public int Height { get; set; }
 
         public static ViewPort CreateViewPort(int left, int top, int width, int height) => new ViewPort(left, top, width, height);
+
+        public static ViewPort CreateViewPort(int left, int top, int width, int height, ref RectangleF projection) => new ViewPort(left, top, width, height);
     }
 
 

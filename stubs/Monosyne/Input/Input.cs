@@ -101,14 +101,15 @@ namespace Monosyne.Input
 
         public void Begin(Touch touch) => _start = touch;
 
-        public void Move(Touch touch)
+        public void Move(Touch start, Touch current)
         {
         }
 
-        public void Cancel() => _start = null;
+        public void Cancel(Touch touch) => _start = null;
 
 
-        public void End(Touch touch)
+        /// <summary>Ends the gesture: a move mostly along one axis is a swipe that way.</summary>
+        public void End(Touch start, Touch touch)
         {
             if (_start == null)
             {

@@ -120,6 +120,12 @@ namespace Monosyne
         public float Left => MathF.Max(0, _interval - _passed);
 
 
+        public static Task Wait(TimeSpan time, IFramePulse framePulse, CancellationToken token = default)
+        {
+            return Wait((float) time.TotalMilliseconds, framePulse, token);
+        }
+
+
         /// <summary>Completes after the pulse has counted <paramref name="milliseconds"/>, or is cancelled with the token.</summary>
         public static Task Wait(float milliseconds, IFramePulse framePulse, CancellationToken token = default)
         {

@@ -86,6 +86,9 @@ namespace Monosyne.Threading
 
         public SwitchContext GetAwaiter() => this;
 
+        /// <summary>Awaiting the result continues at the start of the next frame.</summary>
+        public static NextFrameAwaiter GetAwaiter(List<Action> nextFramePass) => new NextFrameAwaiter(nextFramePass);
+
         public void GetResult()
         {
         }

@@ -312,6 +312,10 @@ namespace Monosyne.Scene.V3
         }
 
 
+        /// <summary>Whether the world point falls in the given rectangle of this node's space.</summary>
+        public bool IsInPoint(Vector2D worldPoint, Rectangle localRectangle) => localRectangle.Contains(CalculateWorldToLocal(worldPoint));
+
+
         public Rectangle CalculateBounds() => BoundingRect;
 
         public Rectangle CalculateBounds(Monosyne.Utils.Tweeners.BoundsCalculateOption option) => BoundingRect;

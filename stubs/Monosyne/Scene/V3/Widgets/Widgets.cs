@@ -18,7 +18,7 @@ namespace Monosyne.Scene.V3.Widgets
         private readonly Dictionary<string, Delegate> _setters = new Dictionary<string, Delegate>();
 
 
-        public void Register<TNode, TValue>(string name, Func<TNode, TValue> getter, Action<TNode, TValue> setter)
+        public void Register<TNode, TValue>(string name, Action<TNode, TValue> setter, Func<TNode, TValue> getter, TValue defaultValue = default)
         {
             _setters[name] = setter;
         }
