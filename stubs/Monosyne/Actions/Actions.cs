@@ -125,10 +125,10 @@ namespace Monosyne.Actions
     }
 
 
-    /// <summary>Calls a function once and finishes; with <c>dontWait</c> false it is the same as <see cref="FuncAction"/>.</summary>
+    /// <summary>Calls a function once and finishes, like <see cref="FuncAction"/>; the flags change nothing here.</summary>
     public class FuncIntervalAction : FuncAction
     {
-        public FuncIntervalAction(Action action, bool dontWait = false) : base(action)
+        public FuncIntervalAction(Action action, bool dontWait = false, bool executeWhenOff = false) : base(action)
         {
         }
     }

@@ -30,6 +30,9 @@ namespace Monosyne.Audio
         public VoiceCategory Category { get; }
 
         public float Volume { get; set; } = 1f;
+
+        /// <summary>Whether the voice plays; nothing plays, so it stays stopped.</summary>
+        public SourceVoiceState State { get; set; } = SourceVoiceState.Stopped;
     }
 
 

@@ -194,11 +194,38 @@ namespace Monosyne.Graphics
     }
 
 
+    public class FrameStatistic
+    {
+        public int DrawCallsCount { get; set; }
+    }
+
+
+    /// <summary>The device's drawing context; nothing is drawn and no pixels are read.</summary>
     public class DeviceContext
     {
+        public FrameStatistic FrameStatistic { get; } = new FrameStatistic();
+
+
         public void Clear(ClearPlane planes, Color color)
         {
         }
+
+
+        public void CopyToDataBlock(Texture2D texture, Rectangle source, byte[] dataBlock)
+        {
+        }
+    }
+
+
+    /// <summary>The graphics device; it is ready at once and raises DeviceReady when told it was restored.</summary>
+    public class GraphicsDevice
+    {
+        public event Action DeviceReady;
+
+
+        public DeviceContext ImmediateContext { get; } = new DeviceContext();
+
+        public void RaiseDeviceReady() => DeviceReady?.Invoke();
     }
 
 

@@ -40,7 +40,7 @@ namespace Monosyne.Layouts
 
         public VAlignment VAlignment { get; set; }
 
-        public float FreeSpacePart { get; set; }
+        public Size FreeSpacePart { get; set; }
 
         public ILayoutElement LayoutElementInterface => this;
 

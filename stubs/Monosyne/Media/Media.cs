@@ -1,7 +1,6 @@
 // Stand-in for the Monosyne game engine: image decoding and textures read from streams. No image is decoded; the images and textures are empty.
 using System;
 using System.IO;
-using System.Net.Http;
 using Monosyne.Content;
 using Monosyne.Graphics;
 using Monosyne.Platform;
@@ -30,26 +29,6 @@ namespace Monosyne.Media
         {
             return new Texture2D(0, 0);
         }
-    }
-
-
-    /// <summary>An HTTP handler that would answer from a cache; it passes every request on.</summary>
-    public class CacheDelegatingHandler : DelegatingHandler
-    {
-        public CacheDelegatingHandler(object cacheManager, TimeSpan expiredIn, bool forceReload)
-            : base(new HttpClientHandler())
-        {
-            CacheManager = cacheManager;
-            ExpiredIn = expiredIn;
-            ForceReload = forceReload;
-        }
-
-
-        public object CacheManager { get; }
-
-        public TimeSpan ExpiredIn { get; }
-
-        public bool ForceReload { get; }
     }
 }
 

@@ -136,8 +136,8 @@ namespace Monosyne.Models
         public Vector2D ParentToLocal(Vector2D parent) => Matrix2D.Transform(parent, Matrix2D.Invert(LocalTransform));
 
 
-        /// <summary>Works out the world transform from the parent's.</summary>
-        public void CalculateWorldParams(TransformModel parent)
+        /// <summary>Works out the world transform from the parent's (the model's own alone without one).</summary>
+        public void CalculateWorldParams(TransformModel parent = null)
         {
             Matrix2D world = parent == null ? LocalTransform : Matrix2D.Multiply(LocalTransform, parent.WorldTransform.Transform);
             WorldTransform.Transform = world;

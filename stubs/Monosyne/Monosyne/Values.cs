@@ -388,6 +388,19 @@ namespace Monosyne
         }
 
 
+        /// <summary>The bounds of a rectangle moved by the origin, transformed and placed at the position.</summary>
+        public static void BoundingRectangle(Vector2D position, Vector2D origin, Rectangle rectangle, Matrix2D transform, ref RectangleF result)
+        {
+            Vector2D Corner(float x, float y) => Matrix2D.Multiply(transform, new Vector2D(x - origin.X, y - origin.Y)) + position;
+
+            result = BoundingRectangle(
+                Corner(rectangle.X, rectangle.Y),
+                Corner(rectangle.Right(), rectangle.Y),
+                Corner(rectangle.Right(), rectangle.Bottom()),
+                Corner(rectangle.X, rectangle.Bottom()));
+        }
+
+
         public static Rectangle ToRectangle(RectangleF rectangle)
         {
             return new Rectangle((int) rectangle.X, (int) rectangle.Y, (int) rectangle.Width, (int) rectangle.Height);
@@ -547,6 +560,14 @@ namespace Monosyne
 
 
         public static Matrix2D Identity => new Matrix2D(1, 0, 0, 1, 0, 0);
+
+        public float A => M11;
+
+        public float B => M12;
+
+        public float C => M21;
+
+        public float D => M22;
 
         public Vector2D Translation => new Vector2D(M31, M32);
 

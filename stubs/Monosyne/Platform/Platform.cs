@@ -85,6 +85,8 @@ namespace Monosyne.Platform
 
         IPlatformDeviceInfo DeviceInfo { get; }
 
+        Graphics.GraphicsDevice GraphicsDevice { get; }
+
         /// <summary>Where touches come from.</summary>
         object TouchPanel { get; }
 

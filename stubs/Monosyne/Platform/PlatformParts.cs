@@ -139,6 +139,8 @@ namespace Monosyne.Platform
 
         public IPlatformDeviceInfo DeviceInfo { get; } = new PlatformDeviceInfo("generic", "generic");
 
+        public Graphics.GraphicsDevice GraphicsDevice { get; } = new Graphics.GraphicsDevice();
+
         public object TouchPanel { get; } = new object();
 
         public object GetMediaProvider(Type providerType) => null;

@@ -133,7 +133,7 @@ namespace Monosyne.Renderers
 
         public object MarkupCreator { get; set; }
 
-        public RectangleF FormatBounds { get; set; }
+        public Size FormatBounds { get; set; }
     }
 
 

@@ -29,6 +29,10 @@ namespace Monosyne.Sprite
 
         public IReadOnlyList<SpriteFrame> FrameArray { get; }
 
+
+        /// <summary>A sheet of one frame covering the whole texture.</summary>
+        public static SpriteFrameSheet Create(Graphics.Texture2D texture) => new SpriteFrameSheet(new[] { new SpriteFrame(texture.Width, texture.Height) });
+
         public void DisposeIfNotNull() => Dispose();
 
         public void Dispose()

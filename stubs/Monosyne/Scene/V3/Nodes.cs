@@ -216,15 +216,15 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public List<T> FindAllById<T>(string id) where T : class
+        public T[] FindAllById<T>(string id) where T : class
         {
-            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
+            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToArray();
         }
 
 
-        public List<T> FindByType<T>() where T : class
+        public T[] FindByType<T>() where T : class
         {
-            return SelfAndDescendants().OfType<T>().ToList();
+            return SelfAndDescendants().OfType<T>().ToArray();
         }
 
 

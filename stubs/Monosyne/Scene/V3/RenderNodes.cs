@@ -383,15 +383,6 @@ namespace Monosyne.Scene.V3
     }
 
 
-    /// <summary>A view part that loads its content when asked.</summary>
-    public interface IDynamicViewComponent<T>
-    {
-        void BeginLoad(T context);
-
-        void Unload();
-    }
-
-
     /// <summary>A node that streams a video into a texture; no video is decoded.</summary>
     public class VideoBufferedStreamingNode : TextureRendererNode
     {
