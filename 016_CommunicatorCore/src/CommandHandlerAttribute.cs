@@ -15,6 +15,14 @@ namespace Communicator.Core
         private readonly Type _commandType;
 
         /// <summary>
+        /// Marks a handler of commands of the given type.
+        /// </summary>
+        public CommandHandlerAttribute(Type commandType)
+        {
+            _commandType = commandType;
+        }
+
+        /// <summary>
         /// Gets the command type.
         /// </summary>
         public Type CommandType { get { return _commandType; } }
