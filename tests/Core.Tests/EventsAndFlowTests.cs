@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Core.Events;
+using Core.Http;
 using Core.Utils;
 using Xunit;
 
@@ -131,7 +132,7 @@ namespace Core.Tests
             Assert.Equal("link://x?a=1&b=c%26d", new UriQueryBuilder("link://x?a=1", false).AppendArgument("b", "c&d").Build());
             Assert.Equal("Id=5&Name=a+b", UriQueryBuilder.Build(new { Id = 5, Name = "a b", Missing = (string) null }, true));
 
-            var parsed = Core.Http.UriUtil.ParseQueryString(uri, false);
+            var parsed = UriUtil.ParseQueryString(uri, false);
             Assert.Equal("name email", parsed["scope"]);
             Assert.Equal("3", parsed["count"]);
         }

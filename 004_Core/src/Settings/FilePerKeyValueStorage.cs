@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Settings;
+using Core.Storage;
 using XLog;
 
-namespace Core.Storage
+namespace Core.Settings
 {
   /// <summary>
   /// Keeps each key in its own file of the directory, the file name being the escaped key, so any

@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Text;
 
-namespace Core.Utils
+namespace Core.Http
 {
   /// <summary>
   /// Appends key=value arguments to a uri (or builds a bare query when no uri is given). Keys and
