@@ -10,7 +10,7 @@ namespace Core.Utils
   /// its token is cancelled or a step throws FlowCanceledException; both end Run without an
   /// exception. Other exceptions of a step end the flow and reach the caller of Run.
   /// </summary>
-  public class Flow
+  public class Flow : IFlow
   {
     private readonly CancellationToken _token;
     private readonly List<KeyValuePair<string, Func<Task>>> _steps = new List<KeyValuePair<string, Func<Task>>>();
@@ -61,6 +61,16 @@ namespace Core.Utils
           return;
         }
       }
+    }
+
+    IFlow IFlow.WithTask(Func<Task> task, string name)
+    {
+      return WithTask(task, name);
+    }
+
+    IFlow IFlow.WithVoid(Action action, string name)
+    {
+      return WithVoid(action, name);
     }
 
     public override string ToString()
