@@ -43,6 +43,8 @@ namespace IXTALOR.Tests
         public Func<string> Polled { get; set; } = () => null;
         public Action<string> Posted { get; set; } = _ => { };
 
+        public string LastConnectFrame { get; set; }
+
         public ConcurrentQueue<string> Requests { get; } = new ConcurrentQueue<string>();
         public ConcurrentQueue<string> Bodies { get; } = new ConcurrentQueue<string>();
         public BlockingCollection<WebSocket> Sockets { get; } = new BlockingCollection<WebSocket>();

@@ -43,13 +43,14 @@ namespace IXTALOR.Tests
         /// <summary>
         /// Plays the node's side of the STOMP start handshake and returns the socket.
         /// </summary>
-        private static async Task<WebSocket> AcceptStomp(LoopbackNode node, string destination)
+        private static async Task<WebSocket> AcceptStomp(LoopbackNode node, string destination, string heartbeat = "0,0")
         {
             var socket = node.TakeSocket();
             var connect = await LoopbackNode.ReceiveText(socket);
+            node.LastConnectFrame = connect;
             Assert.StartsWith("CONNECT\n", connect);
             Assert.Contains("session:s-1\n", connect);
-            await LoopbackNode.SendText(socket, "CONNECTED\nversion:1.2\nheart-beat:0,0\n\n\0");
+            await LoopbackNode.SendText(socket, $"CONNECTED\nversion:1.2\nheart-beat:{heartbeat}\n\n\0");
             var subscribe = await LoopbackNode.ReceiveText(socket);
             Assert.StartsWith("SUBSCRIBE\n", subscribe);
             Assert.Contains($"destination:{destination}\n", subscribe);
@@ -158,6 +159,31 @@ namespace IXTALOR.Tests
             Assert.Contains("POST /node/auth?socket_session=s-1 player=", node.Requests);
             Assert.Contains("Reconnect TransportStopped", _observer.Events);
             Assert.True(client.IsConnected);
+        }
+
+        [Fact]
+        public async Task SilentNodeLosesTheHeartbeatAndTheClientReconnects()
+        {
+            using var node = new LoopbackNode();
+            var settings = new NucleusClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, false,
+                DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0, 0, 300, 20, 1f, 0, null);
+            using var client = new NucleusClient(ConnectionFactory, settings,
+                new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+            var lost = new TaskCompletionSource<bool>();
+            var reconnected = new TaskCompletionSource<bool>();
+            client.HeartbeatLost += () => lost.TrySetResult(true);
+            client.Reconnected += () => reconnected.TrySetResult(true);
+
+            var connecting = client.Connect(
+                new DefaultConnectionEndpoint(node.BaseUrl + "/node", "tok", null, "/game/room-4", "/auth"), CancellationToken.None);
+            var socket = await AcceptStomp(node, "/game/room-4", "100,0");
+            Assert.Contains("heart-beat:0,300\n", node.LastConnectFrame);
+            await connecting.WaitAsync(Timeout);
+
+            await lost.Task.WaitAsync(Timeout);
+            await AcceptStomp(node, "/game/room-4");
+            await reconnected.Task.WaitAsync(Timeout);
+            Assert.Contains("Reconnect HeartbeatLost", _observer.Events);
         }
 
         [Fact]
