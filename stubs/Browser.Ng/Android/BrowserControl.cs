@@ -1,4 +1,4 @@
-// Replaces the Browser.Ng library's Android browser view: a stand-in that loads no page and reports each navigation as done.
+// Replaces the Browser.Ng library's Android browser view: a stand-in that loads no page: with no network, each navigation fails.
 using System;
 using Browser.Ng.Dialogs;
 
@@ -6,7 +6,7 @@ namespace Browser.Ng.Android
 {
     /// <summary>
     /// NavigateTo asks the UrlNavigating handlers first; unless one handles it, the URL becomes
-    /// the current one and UrlNavigated is raised.
+    /// the current one and UrlNavigationFailed is raised, as no page can load here.
     /// </summary>
     internal sealed class BrowserControl : IBrowserControl
     {
@@ -27,7 +27,7 @@ namespace Browser.Ng.Android
             }
 
             Url = url;
-            UrlNavigated?.Invoke(url);
+            UrlNavigationFailed?.Invoke();
         }
     }
 }

@@ -59,8 +59,8 @@ namespace lornerex.App.Location.OpenStreetMaps
     /// </summary>
     public static class bbOSMTileServer
     {
-        /// <summary>URL pattern of the tile server: {z}, {x}, {y}.</summary>
-        public static string UrlPattern { get; set; } = "https://tile.openstreetmap.org/{z}/{x}/{y}.png";
+        /// <summary>URL pattern of the tile server: {z}, {x}, {y}; a setting, on this machine by default.</summary>
+        public static string UrlPattern { get; set; } = "http://127.0.0.1/osm/{z}/{x}/{y}.png";
 
         private static readonly SemaphoreSlim downloads = new SemaphoreSlim(4);
         private static readonly bbPath CacheFolder = new bbPath("osm", "tiles");
@@ -117,7 +117,7 @@ namespace lornerex.App.Location.OpenStreetMaps
     /// </summary>
     public class bbOSRMClient
     {
-        public static string Server { get; set; } = "https://router.project-osrm.org/";
+        public static string Server { get; set; } = "http://127.0.0.1/osrm/";
 
         private static readonly bbPath CacheFolder = new bbPath("osm", "routes");
 
