@@ -60,7 +60,7 @@ namespace 돛 {
     public string SlotText => (Slot switch
           {
             돎.뎗.덷 => (string)global::덷.돖.뎓, 돎.뎗.돎 => (string)global::덷.돖.뎚,
-            _ => (d.hb).뎓뎑()
+            _ => d.hb.뎓뎑()
           });
 
     /// <summary>
@@ -73,8 +73,8 @@ namespace 돛 {
                   돎.뎠.덷 => (string)global::덷.돖.kb,
                   돎.뎠.돇 => (string)global::덷.돖.뎜,
                   돎.뎠.돎 => (string)global::덷.돖.돛,
-                  _ => (d.hb).뎓돃()
-                }) : (d.hb).돛돩());
+                  _ => d.hb.뎓돃()
+                }) : d.hb.돛돩());
 
     /// <summary>
     /// This text follows CrewCardStatus, which combines the card and crew bits, not CardStatus
@@ -84,7 +84,7 @@ namespace 돛 {
           {
             돎.뎱.덷 => (string)global::덷.돖.돀, 돎.뎱.돎 => (string)global::덷.돖.돏,
             돎.뎱.돛 => (string)global::덷.돖.뎛, 돎.뎱.돇 => (string)global::덷.돖.덳,
-            _ => (d.hb).뎓뎟()
+            _ => d.hb.뎓뎟()
           });
 
     public string DrivingStatusText => ((!SingleDriving) ? (string)(global::덷.돖.뎡) : (string)(global::덷.돖.뎙));
@@ -96,38 +96,38 @@ namespace 돛 {
     private string DetailedString()
     {
       StringBuilder stringBuilder = new StringBuilder();
-      stringBuilder.Append($"{(global::덷.뎜.덷(Value))}{(d.hb).돎덮()}{Time.ToString((d.hb).뎓돡())}{(d.hb).뎓돆()}");
+      stringBuilder.Append($"{(global::덷.뎜.덷(Value))}{d.hb.돎덮()}{Time.ToString(d.hb.뎓돡())}{d.hb.뎓돆()}");
       stringBuilder.Append(SlotText.PadRight(16, '.'));
-      stringBuilder.Append((d.hb).뎓돆());
+      stringBuilder.Append(d.hb.뎓돆());
       stringBuilder.Append(ActivityText);
-      stringBuilder.Append((d.hb).뎓돆());
+      stringBuilder.Append(d.hb.뎓돆());
       stringBuilder.Append(CardStatusText.PadRight(16, '.'));
-      stringBuilder.Append((d.hb).뎓돆());
+      stringBuilder.Append(d.hb.뎓돆());
       stringBuilder.Append(DrivingStatusText.PadRight(18, '.'));
-      stringBuilder.Append((d.hb).뎓돆());
-      stringBuilder.Append($"{(d.hb).뎚뎘()}{SlotBit}{(d.hb).뎓뎰()}{CardBit}{(d.hb).뎓뎃()}{CrewBit}{(d.hb).뎓돋()}{ActivityBits}{(d.hb).뎓뎄()}{SequenceNumber}");
+      stringBuilder.Append(d.hb.뎓돆());
+      stringBuilder.Append($"{d.hb.뎚뎘()}{SlotBit}{d.hb.뎓뎰()}{CardBit}{d.hb.뎓뎃()}{CrewBit}{d.hb.뎓돋()}{ActivityBits}{d.hb.뎓뎄()}{SequenceNumber}");
       return stringBuilder.ToString();
     }
 
-    public override string ToString() => (Detailed ? DetailedString() : $"{(global::덷.뎜.덷(Value))}{(d.hb).돎덮()}{Time.ToString()}"
-      + ((Activity == 돎.뎠.덷) ? $"{(d.hb).돎덮()}{(string)(global::덷.돖.kb)}{(d.hb).돎덮()}" : "")
-      + ((Activity == 돎.뎠.돎) ? $"{(d.hb).돎덮()}{(string)(global::덷.돖.돛)}{(d.hb).돎덮()}" : "")
-      + ((Activity == 돎.뎠.돛) ? $"{(d.hb).돎덮()}{(string)(global::덷.돖.돇)}{(d.hb).돎덮()}" : "")
-      + ((Activity == 돎.뎠.돇) ? $"{(d.hb).돎덮()}{(string)(global::덷.돖.뎜)}{(d.hb).돎덮()}" : "")
-      + ((Slot == 돎.뎗.덷) ? $"{(d.hb).돎덮()}{(string)(global::덷.돖.뎓)}{(d.hb).돛돡()}" : $"{(d.hb).돎덮()}{(string)(global::덷.돖.뎚)}{(d.hb).돛돡()}")
-      + ((CardStatus == 돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{(d.hb).뎚덶()}" : "")
-      + ((CardStatus == 돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{(d.hb).뎚덶()}" : "")
-      + ((CardStatus == 돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{(d.hb).뎚덶()}" : "")
-      + ((CardStatus == 돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{(d.hb).뎚덶()}" : "")
-      + ((CrewCardStatus == 돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{(d.hb).뎓돗()}" : "")
-      + ((CrewCardStatus == 돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{(d.hb).뎓돗()}" : "")
-      + ((CrewCardStatus == 돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{(d.hb).뎓돗()}" : "")
-      + ((CrewCardStatus == 돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{(d.hb).뎓돗()}" : "")
-      + ((!SingleDriving) ? $"{(string)(global::덷.돖.뎡)}{(d.hb).돛돡()}" : $"{(string)(global::덷.돖.뎙)}{(d.hb).돛돡()}")
-      + $"{(d.hb).뎚덶()}{SequenceNumber}{(d.hb).뎡돥()}"
-      + (OutOfOrder ? $"{(d.hb).뎓덮()}" : "")
-      + (ResetToMidnight ? $"{(d.hb).뎓돐()}" : "")
-      + $"{(d.hb).뎓덻()}{SlotBit}{(d.hb).뎓돫()}{CardBit}{(d.hb).뎓돟()}{CrewBit}{(d.hb).덵덷()}{ActivityBits}{(d.hb).덵돎()}{Minutes}");
+    public override string ToString() => (Detailed ? DetailedString() : $"{(global::덷.뎜.덷(Value))}{d.hb.돎덮()}{Time.ToString()}"
+      + ((Activity == 돎.뎠.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.kb)}{d.hb.돎덮()}" : "")
+      + ((Activity == 돎.뎠.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
+      + ((Activity == 돎.뎠.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
+      + ((Activity == 돎.뎠.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
+      + ((Slot == 돎.뎗.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
+      + ((CardStatus == 돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == 돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == 돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == 돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎚덶()}" : "")
+      + ((CrewCardStatus == 돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == 돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == 돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == 돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎓돗()}" : "")
+      + ((!SingleDriving) ? $"{(string)(global::덷.돖.뎡)}{d.hb.돛돡()}" : $"{(string)(global::덷.돖.뎙)}{d.hb.돛돡()}")
+      + $"{d.hb.뎚덶()}{SequenceNumber}{d.hb.뎡돥()}"
+      + (OutOfOrder ? $"{d.hb.뎓덮()}" : "")
+      + (ResetToMidnight ? $"{d.hb.뎓돐()}" : "")
+      + $"{d.hb.뎓덻()}{SlotBit}{d.hb.뎓돫()}{CardBit}{d.hb.뎓돟()}{CrewBit}{d.hb.덵덷()}{ActivityBits}{d.hb.덵돎()}{Minutes}");
 
     /// <summary>
     /// Reads two bytes, big-endian. Example: high 0x09, low 0x3C give Value 2364, which is 316
@@ -184,13 +184,13 @@ namespace 돛 {
 
     public string ActivitySymbol => (Activity switch
     {
-      돎.뎠.돎 => (d.hb).돋(),
-      돎.뎠.돛 => (d.hb).돗(),
-      돎.뎠.돇 => (d.hb).돫(),
-      _ => (d.hb).돐(),
+      돎.뎠.돎 => d.hb.돋(),
+      돎.뎠.돛 => d.hb.돗(),
+      돎.뎠.돇 => d.hb.돫(),
+      _ => d.hb.돐(),
     });
 
-    public string SlotSymbol => (Slot == 돎.뎗.덷) ? (d.hb).돛돔() : (d.hb).돛뎖();
+    public string SlotSymbol => (Slot == 돎.뎗.덷) ? d.hb.돛돔() : d.hb.돛뎖();
 
     public bool CardCrewInserted => CardStatus == 돎.뎱.돇;
 

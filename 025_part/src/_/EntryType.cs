@@ -6,21 +6,21 @@ namespace 덷
   class EntryType
   {
     public 돎.덽 Type;
-    public static bbLoc EntryText1 = new bbLoc((d.hb).돛돆(), (d.hb).돛뎰());
+    public static bbLoc EntryText1 = new bbLoc(d.hb.돛돆(), d.hb.돛뎰());
 
-    public static bbLoc EntryText2 = new bbLoc((d.hb).돛뎃(), (d.hb).돛돋());
+    public static bbLoc EntryText2 = new bbLoc(d.hb.돛뎃(), d.hb.돛돋());
 
-    public static bbLoc EntryText3 = new bbLoc((d.hb).돛뎄(), (d.hb).돛돗());
+    public static bbLoc EntryText3 = new bbLoc(d.hb.돛뎄(), d.hb.돛돗());
 
-    public static bbLoc EntryText4 = new bbLoc((d.hb).돛덮(), (d.hb).돛돐());
+    public static bbLoc EntryText4 = new bbLoc(d.hb.돛덮(), d.hb.돛돐());
 
-    public static bbLoc EntryText5 = new bbLoc((d.hb).돛덻(), (d.hb).돛돫());
+    public static bbLoc EntryText5 = new bbLoc(d.hb.돛덻(), d.hb.돛돫());
 
-    public static bbLoc EntryText6 = new bbLoc((d.hb).돛돟(), (d.hb).돇덷());
+    public static bbLoc EntryText6 = new bbLoc(d.hb.돛돟(), d.hb.돇덷());
 
-    public static bbLoc EntryText7 = new bbLoc((d.hb).돇돎(), (d.hb).돇돛());
+    public static bbLoc EntryText7 = new bbLoc(d.hb.돇돎(), d.hb.돇돛());
 
-    public static bbLoc EntryText8 = new bbLoc((d.hb).돇돇(), (d.hb).돇돖());
+    public static bbLoc EntryText8 = new bbLoc(d.hb.돇돇(), d.hb.돇돖());
 
     /// <summary>
     /// Values with no case keep the default text. The order of the cases does not follow the
@@ -28,7 +28,7 @@ namespace 덷
     /// </summary>
     public override string ToString()
     {
-      string text = (d.hb).돉();
+      string text = d.hb.돉();
       switch (Type)
       {
         case 돎.덽.덷:

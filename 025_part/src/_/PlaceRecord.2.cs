@@ -36,7 +36,7 @@ namespace 덷
     public override string ToString()
     {
       // Only the time and country are shown; the other fields are left out.
-      return $"{EntryTime}{(d.hb).돈()}{DailyWorkPeriodCountry}";
+      return $"{EntryTime}{d.hb.돈()}{DailyWorkPeriodCountry}";
     }
   }
 }

@@ -59,6 +59,8 @@ namespace 돛
     /// </summary>
     internal class 뎬 : TachoData.Vu.TimeReal
     {
+        /// <summary>The time read.</summary>
+        public DateTime 돛 => Value;
     }
 
     /// <summary>

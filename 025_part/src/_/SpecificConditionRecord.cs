@@ -13,20 +13,20 @@ namespace 돛
     [bbTreezNode("EntryTime", true, " = ", null)]
     public 뎬 EntryTime = new 뎬();
 
-    public static bbLoc ConditionText1 = new bbLoc((d.hb).덵돛(), (d.hb).덵돇());
+    public static bbLoc ConditionText1 = new bbLoc(d.hb.덵돛(), d.hb.덵돇());
 
-    public static bbLoc ConditionText2 = new bbLoc((d.hb).덵돖(), (d.hb).덵뎜());
+    public static bbLoc ConditionText2 = new bbLoc(d.hb.덵돖(), d.hb.덵뎜());
 
-    public static bbLoc ConditionText3 = new bbLoc((d.hb).덵뎡(), (d.hb).덵뎙());
+    public static bbLoc ConditionText3 = new bbLoc(d.hb.덵뎡(), d.hb.덵뎙());
 
-    public static bbLoc ConditionText4 = new bbLoc((d.hb).덵덳(), (d.hb).덵뎛());
+    public static bbLoc ConditionText4 = new bbLoc(d.hb.덵덳(), d.hb.덵뎛());
 
     /// <summary>
     /// Types that match no case show the default text.
     /// </summary>
     public override string ToString()
     {
-      string text = (d.hb).돉();
+      string text = d.hb.돉();
       switch (ConditionType)
       {
         case 돎.뎏.돎:

@@ -13,7 +13,7 @@ namespace 덷
 
     public override string ToString()
     {
-      return (d.hb).돇뎽();
+      return d.hb.돇뎽();
     }
 
     public void Read(Stream stream)

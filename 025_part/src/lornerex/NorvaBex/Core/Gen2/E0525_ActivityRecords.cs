@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using lornerex.NorvaBex.Tools;
 using lornerex.NorvaBex.Core.Data;
+using 덷;
+using 돛;
 
 namespace lornerex.NorvaBex.Core.Gen2
 {
@@ -42,8 +44,8 @@ namespace lornerex.NorvaBex.Core.Gen2
             while (stream.Position < start + activityRecordLength)
             {
                 ActivityChangeInfo changeInfo = new ActivityChangeInfo(activityRecordDate.時間値, true);
-                changeInfo.readFromStream(stream, 0);
-                activityChangeInfos.addChangeInfo(changeInfo);
+                changeInfo.덷(stream, 0);
+                activityChangeInfos.AddChange(changeInfo);
             }
         }
 
@@ -75,7 +77,7 @@ namespace lornerex.NorvaBex.Core.Gen2
             {
                 foreach (ActivityChangeInfo changeInfo in record.activityChangeInfos)
                 {
-                    changeInfo.sequenceNumber = number++;
+                    changeInfo.SequenceNumber = number++;
                 }
             }
         }
