@@ -23,6 +23,6 @@ namespace lornerex.NorvaBex.Core.Gen2
         public static void copyStream(Stream target, Stream source, int count) => Copy(target, source, count);
 
         /// <summary>The first count bytes (all for -1) as one formatted string.</summary>
-        public static string toHex(byte[] data, int count) => FormatBytes(count < 0 || count >= data.Length ? data : data[..count]);
+        public static string toHex(byte[] data, int count = -1) => FormatBytes(count < 0 || count >= data.Length ? data : data[..count]);
     }
 }
