@@ -167,7 +167,7 @@ namespace TachoData
         /// </summary>
         public override string ToString()
         {
-            return lornerex.NorvaBex.API.Localization.locNations.Get(Value).GetText();
+            return lornerex.NorvaBex.API.Localization.locNations.Get((lornerex.NorvaBex.API.Interface.Nation)Value).GetText();
         }
     }
 }

@@ -29,6 +29,9 @@ namespace 덷
         /// <summary>Text in the given code page (-1: the default).</summary>
         public static string 덷(byte[] data, int codePage) => DecodeText(data, codePage);
 
+        /// <summary>Whether the text is a valid identifier.</summary>
+        public static bool 덷(string text) => IsValidIdentifier(text);
+
         /// <summary>The 16 bits as a binary string.</summary>
         public static string 덷(ushort value) => ToBinaryString(value);
     }
@@ -39,6 +42,15 @@ namespace 덷
     internal static class 뎡
     {
         public static readonly DateTime 덷 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+    }
+
+    /// <summary>
+    /// A full card number (card type, issuing nation, number) under its obfuscated name: the
+    /// readable TachoData.FullCardNumber.
+    /// </summary>
+    internal class 뎯 : TachoData.FullCardNumber
+    {
+        public void 덷(Stream stream) => Read(stream);
     }
 
     /// <summary>
