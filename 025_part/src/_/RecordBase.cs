@@ -53,6 +53,18 @@ namespace 덷
         public void 덷(Stream stream) => Read(stream);
     }
 
+    /// <summary>A name (code page and 35 bytes) under its obfuscated name: TachoData.NameRecord.</summary>
+    internal class 뎊 : TachoData.NameRecord
+    {
+        public void 덷(Stream stream) => Read(stream);
+    }
+
+    /// <summary>An address (code page and 35 bytes) under its obfuscated name: TachoData.AddressRecord.</summary>
+    internal class 뎕 : TachoData.AddressRecord
+    {
+        public void 덷(Stream stream) => Read(stream);
+    }
+
     /// <summary>
     /// Base of a record the decoders read from a stream; length is the record's size where the
     /// format gives one.
