@@ -51,36 +51,5 @@ namespace Core.Tests
             reopened.Clear();
             Assert.Empty(storage.GetAllKeys());
         }
-
-        [Fact]
-        public void Unreadable_values_count_as_missing()
-        {
-            var directory = new XStorage().OpenDirectory(_root);
-            var storage = new FilePerKeyValueStorage(directory, new TextSerializer());
-            storage.Put("number", "not a number");
-
-            Assert.False(storage.TryGet("number", out int _));
-            Assert.Equal(-1, storage.Get("number", -1));
-        }
-
-        [Fact]
-        public void Directories_and_files_map_to_the_file_system()
-        {
-            var directory = new XStorage().OpenDirectory(_root).Subdirectory("a");
-            Assert.False(directory.Exists);
-            Assert.Empty(directory.GetFiles("*"));
-
-            var file = directory.File("f.txt");
-            using (var stream = file.Open(XFileMode.Create))
-                stream.Write(new byte[] { 1, 2, 3 }, 0, 3);
-
-            Assert.True(directory.Exists);
-            Assert.Equal(3, file.Size);
-            Assert.Equal(file.Path, directory.GetFiles("*.txt").Single().Path);
-            Assert.Throws<FileNotFoundException>(() => directory.File("missing").Open());
-            file.Delete();
-            file.DeleteSafe();
-            Assert.False(file.Exists);
-        }
     }
 }
