@@ -292,7 +292,7 @@ internal class 쯽 : global::쯒.쮻
 				try
 				{
 					log.WriteProgress($"-- {success + 1} / {total}: {fileName}", 0d, total, success, ConsoleColor.DarkYellow);
-					long fileSize = new FileInfo(path).Length;
+					long fileSize = new System.IO.FileInfo(path).Length;
 					// The limit is 32 MiB, which is 33554432 bytes. Larger files are skipped with
 					// a warning and do not count as a success. The size is shown in whole MiB by
 					// integer division, so a file of 40.5 MiB shows as 40.

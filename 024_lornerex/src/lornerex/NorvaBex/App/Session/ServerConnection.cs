@@ -25,11 +25,19 @@ internal static class ServerConnection
   static ServerConnectionState state = ServerConnectionState.Unknown;
   static int attempts;
 
+  static Task loading = Task.CompletedTask;
+
+  /// <summary>Loads the saved server (asynchronously: the caller is the UI thread); <see cref="CheckAsync"/> waits for it.</summary>
   internal static void Initialize()
   {
-    serverName = settingServerName.GetValue() ?? "";
-    serverAddress = settingServerAddress.GetValue() ?? "";
     state = ServerConnectionState.Unknown;
+    loading = LoadAsync();
+  }
+
+  static async Task LoadAsync()
+  {
+    serverName = await settingServerName.GetValueAsync() ?? "";
+    serverAddress = await settingServerAddress.GetValueAsync() ?? "";
   }
 
   internal static ServerConnectionState State() => state;
@@ -48,6 +56,7 @@ internal static class ServerConnection
   internal static async Task<bool> CheckAsync()
   {
     attempts++;
+    await loading;
 
     if( string.IsNullOrWhiteSpace( serverAddress ) )
     {
@@ -90,8 +99,8 @@ internal static class ServerConnection
   {
     serverName = name ?? "";
     serverAddress = address ?? "";
-    settingServerName.SetValueAsync( serverName ).GetAwaiter().GetResult();
-    settingServerAddress.SetValueAsync( serverAddress ).GetAwaiter().GetResult();
+    _ = settingServerName.SetValueAsync( serverName );
+    _ = settingServerAddress.SetValueAsync( serverAddress );
   }
 
   /// <summary>A folder server must exist.</summary>

@@ -1,0 +1,17 @@
+using lornerex.App.UI;
+
+namespace lornerex.NorvaBex.Core;
+
+/// <summary>
+/// The overview the login opens: the main shell <see cref="쯒.쯅"/> (which starts on its home
+/// page), told which user logged in.
+/// </summary>
+internal class coUebersicht : 쯒.쯅
+{
+	public coUebersicht(string c = null, uiStyle g = null) : base(c, g)
+	{
+	}
+
+	/// <summary>Called by the login window with the user that logged in.</summary>
+	public void winLogin_FormLogin(string user) => 쯚(user);
+}
