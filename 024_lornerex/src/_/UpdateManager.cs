@@ -1,6 +1,6 @@
 using lornerex.App;
 using lornerex.App.Localization;
-using lornerex.App.Progress;
+
 using lornerex.App.Server.Update.API;
 using lornerex.App.UI;
 using System;

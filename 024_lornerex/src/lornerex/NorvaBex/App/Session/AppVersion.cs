@@ -4,28 +4,20 @@ using 쯒;
 
 namespace lornerex.NorvaBex.App;
 
-/// <summary>The version shown on the login window, and the update check behind it.</summary>
+/// <summary>The version shown on the login window and the update behind it (<see cref="UpdateManager"/>).</summary>
 internal static class AppVersion
 {
   /// <summary>Asks the update server; a failure is only logged (the server may be unreachable).</summary>
-  internal static async Task RefreshAsync()
-  {
-    try
-    {
-      AppState.UpdateCheck = await bbApp.Server.Updating.CheckAsync();
-    }
-    catch( Exception ex )
-    {
-      bbApp.Progress.WriteWarning( "Update: " + ex.Message, ConsoleColor.Yellow );
-    }
-  }
+  internal static Task RefreshAsync() => UpdateManager.CheckForUpdatesAsync();
 
-  static string Current() => AppState.ReleaseVersion is { Length: > 0 } v ? v : bbApp.Version.Current.Version.ToString();
+  internal static string Caption() => UpdateManager.GetVersionText();
 
-  internal static string Caption() => AppState.IsUpdateAvailable ? $"{Current()} → {AppState.UpdateCheck.Version}" : Current();
-
+  /// <summary>Offers an available update; without one, shows the version.</summary>
   internal static async Task ShowAsync( uiObject caller )
   {
-    await uiDialog_Message.Show( caller, Caption(), bbApp.AppInfo.Name );
+    if( 쯣.zb() )
+      await UpdateManager.InstallUpdateAsync( caller );
+    else
+      await uiDialog_Message.Show( caller, Caption(), bbApp.AppInfo.Name );
   }
 }
