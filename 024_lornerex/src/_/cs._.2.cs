@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using lornerex.App;
-using lornerex.App.Drawing;
+
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using SkiaSharp;

@@ -1,6 +1,6 @@
 using System;
 using lornerex.App;
-using lornerex.App.Drawing;
+
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
