@@ -164,12 +164,12 @@ namespace 쯚
             if (c.Column.Name == a.nj.쮝쯔() && value is MessageState message_state)
             {
                 // Tooltip for State.
-                c.ToolTip = 쯒(message_state);
+                c.ToolTip = GetLocText(message_state);
             }
             else if (c.Column.Name == a.nj.쯶쯚() && value is not null && value is MessageSeverity message_severity && message_severity != MessageSeverity.Info)
             {
                 // Tooltip for Severity.
-                c.ToolTip = 쯒(message_severity);
+                c.ToolTip = GetLocText(message_severity);
             }
             else if (c.Column.Name == a.nj.쯶쯶() && value is string value_text)
             {
@@ -202,7 +202,7 @@ namespace 쯚
                         (message_state == MessageState.Valid ?
                             global::쯒.쯟.쯑.Bitmap :
                             global::쯒.쯟.쯰.Bitmap) :
-                        쯒(message_state);
+                        GetLocText(message_state);
                 }
             }
 
@@ -212,7 +212,7 @@ namespace 쯚
                 if (c.Column?.Name == a.nj.쯶쯚())
                 {
                     c.Value = c.Row == null ?
-                        쯒(message_severity)
+                        GetLocText(message_severity)
                         : message_severity switch
                         {
                             MessageSeverity.Debug => global::쯒.쯟.쮺.Bitmap,
@@ -370,7 +370,7 @@ namespace 쯚
             #endregion
 
             #region Activities and Modes.
-            var activity_list = this.쯒(driver_activities, driver_regulation_evaluation, date_time_begin, date_time_end);
+            var activity_list = ActivityStats(driver_activities, driver_regulation_evaluation, date_time_begin, date_time_end);
             if (activity_list.Count > 0)
             {
                 global::쯒.쯨.쯒(this.bet, 쮏.GetText());

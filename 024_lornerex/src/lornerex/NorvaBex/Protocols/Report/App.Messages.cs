@@ -8,9 +8,10 @@ using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.API.Localization;
 using SkiaSharp;
 
-namespace lornerex.NorvaBex.Protocols.Report;
+namespace 쯚;
 
-internal partial class App_Messages : bb_App_Protocol
+// The message part of the page 쯚.쯅 (its other parts: _/ApplicationView_.cs, _/_.xal.cs, _/_.Async.cs).
+internal partial class 쯅
 {
     /// <summary>
     /// Builds the rows of the activity table for the message period [tb, te]: recorded activities
