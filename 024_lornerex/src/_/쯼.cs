@@ -9,8 +9,8 @@ namespace 쯒;
 /// </summary>
 internal class 쯼 : uiDialog_Window
 {
-	private static readonly bbLoc locCancel = new("쯒.쯼.cancel", "Cancel", bbLocalizationPriority.Normal);
-	private static readonly bbLoc locAccept = new("쯒.쯼.ok", "OK", bbLocalizationPriority.Normal);
+	private static readonly bbLoc locCancel = new("쯒.쯼.cancel", nameof(locCancel), bbLocalizationPriority.Normal);
+	private static readonly bbLoc locAccept = new("쯒.쯼.ok", nameof(locAccept), bbLocalizationPriority.Normal);
 
 	private readonly uiButton acceptButton;
 
