@@ -87,10 +87,10 @@ namespace Monosyne.Actions
     }
 
 
-    /// <summary>Calls a function once and finishes.</summary>
+    /// <summary>Calls a function and finishes.</summary>
     public class FuncAction : AbstractIntervalAction
     {
-        private readonly Action _action;
+        private bool _called;
 
 
         /// <summary>
@@ -99,17 +99,17 @@ namespace Monosyne.Actions
         /// </summary>
         public FuncAction(Action action, bool once = false, bool applyStrongType = false, bool throwException = false)
         {
-            _action = action;
+            Action = action;
             Once = once;
         }
 
 
         public bool Once { get; }
 
-        private bool _called;
+        protected Action Action { get; }
 
 
-        protected virtual void DoFunction() => _action?.Invoke();
+        protected virtual void DoFunction() => Action?.Invoke();
 
 
         protected override bool Update(float elapsedTime, float lastUpdateTime)

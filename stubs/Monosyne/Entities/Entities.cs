@@ -72,6 +72,10 @@ namespace Monosyne.Entities
         internal List<Entity> Entities { get; }
 
 
+        /// <summary>Starts the engine: it begins with no entities.</summary>
+        public void Initialize() => Entities.Clear();
+
+
         public Index GetComponentIndex(string name)
         {
             if (!_componentIndexes.TryGetValue(name, out Index index))

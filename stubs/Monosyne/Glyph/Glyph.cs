@@ -119,7 +119,7 @@ namespace Monosyne.Glyph
     public class GlyphLineProvider : BaseGlyphProvider
     {
         /// <summary>The line laid out; the stand-in places no glyphs.</summary>
-        public RenderGlyphLine GetRenderGlyphLine() => new RenderGlyphLine { RenderGlyphs = new RenderGlyph[0], Scale = Vector2D.One };
+        public RenderGlyphLine GetRenderGlyphLine() => new RenderGlyphLine { RenderGlyphs = new RenderQuad[0], Scale = Vector2D.One };
     }
 
 
@@ -142,16 +142,10 @@ namespace Monosyne.Glyph
 
         public RectangleF Bounds { get; set; }
 
-        public RenderGlyphBlock GetGlyphBlock() => new RenderGlyphBlock();
-    }
+        /// <summary>The text laid out in lines; the stand-in reads no font, so there are none.</summary>
+        public Renderers.GlyphBlock GetGlyphBlock() => new Renderers.GlyphBlock();
 
-
-    /// <summary>A glyph placed for drawing.</summary>
-    public struct RenderGlyph
-    {
-        public Glyph Glyph;
-
-        public Vector2D Position;
+        public RenderGlyphBlock GetRenderGlyphBlock() => new RenderGlyphBlock();
     }
 
 
@@ -166,7 +160,8 @@ namespace Monosyne.Glyph
     /// <summary>A laid-out line of glyphs.</summary>
     public struct RenderGlyphLine
     {
-        public RenderGlyph[] RenderGlyphs;
+        /// <summary>The quads of the line's glyphs.</summary>
+        public RenderQuad[] RenderGlyphs;
 
         public LineMetrics Metrics;
 

@@ -418,7 +418,7 @@ namespace Monosyne.Graphics.Batching
 
         void AddQuad(RectangleF rectangle, float u1, float v1, float u2, float v2, Vector2D origin, Matrix2D transform, Color color);
 
-        void AddGlyphs(Glyph.RenderGlyph[] glyphs, int offset, int count, ref Vector2D position, ref Vector2D origin, ref Matrix2D transform, ref Color color);
+        void AddGlyphs(RenderQuad[] glyphs, int offset, int count, ref Vector2D position, ref Vector2D origin, ref Matrix2D transform, ref Color color);
     }
 
 
@@ -444,7 +444,7 @@ namespace Monosyne.Graphics.Batching
         }
 
 
-        public void AddGlyphs(Glyph.RenderGlyph[] glyphs, int offset, int count, ref Vector2D position, ref Vector2D origin, ref Matrix2D transform, ref Color color)
+        public void AddGlyphs(RenderQuad[] glyphs, int offset, int count, ref Vector2D position, ref Vector2D origin, ref Matrix2D transform, ref Color color)
         {
         }
     }

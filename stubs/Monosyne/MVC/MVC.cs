@@ -98,6 +98,8 @@ namespace Monosyne.MVC
         int ColumnsCount { get; }
 
         object Data(Index index);
+
+        Index Index(int row, int column) => new Index(row, column);
     }
 
 

@@ -299,6 +299,14 @@ namespace Monosyne
 
         public IFramePulse FramePulse => _framePulse;
 
+
+        /// <summary>How fast game time runs (the frame pulse's scale).</summary>
+        public float TimeScale
+        {
+            get => _framePulse.TimeScale;
+            set => _framePulse.TimeScale = value;
+        }
+
         public RenderSupport RenderSupport { get; } = new RenderSupport();
 
         public RenderContext RenderContext { get; } = new RenderContext();

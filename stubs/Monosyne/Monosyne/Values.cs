@@ -45,6 +45,8 @@ namespace Monosyne
 
         public float Distance(Vector2D other) => (this - other).Length;
 
+        public Vector2D Normalized() => Length > 0 ? new Vector2D(X / Length, Y / Length) : Zero;
+
 
         /// <summary>Angle of the line from <paramref name="from"/> to <paramref name="to"/>, in radians.</summary>
         public static float Angle(ref Vector2D from, ref Vector2D to)
@@ -175,6 +177,8 @@ namespace Monosyne
         public int GetArea() => Width * Height;
 
         public Vector2D ToVector2D() => new Vector2D(Width, Height);
+
+        public Rectangle ToRectangle() => new Rectangle(this);
 
         public static Size operator +(Size a, Size b) => new Size(a.Width + b.Width, a.Height + b.Height);
 

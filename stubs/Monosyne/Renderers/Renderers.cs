@@ -139,9 +139,16 @@ namespace Monosyne.Renderers
 
     public class GlyphBlockLine
     {
-        public IReadOnlyList<Glyph.Glyph> Glyphs { get; set; } = new Glyph.Glyph[0];
+        public Glyph.Glyph[] Glyphs { get; set; } = new Glyph.Glyph[0];
 
-        public int Count => Glyphs.Count;
+        public int Count => Glyphs.Length;
+    }
+
+
+    /// <summary>A text block laid out in lines of glyphs.</summary>
+    public class GlyphBlock
+    {
+        public GlyphBlockLine[] GlyphsLines { get; set; } = new GlyphBlockLine[0];
     }
 
 

@@ -47,10 +47,4 @@ namespace Monosyne.Resource.Package
         Success,
         Failed
     }
-
-
-    public interface IDownloadable<T>
-    {
-        string BundleId { get; }
-    }
 }

@@ -216,9 +216,9 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public T[] FindAllById<T>(string id) where T : class
+        public List<T> FindAllById<T>(string id) where T : class
         {
-            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToArray();
+            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
         }
 
 

@@ -69,11 +69,14 @@ namespace Monosyne.Scene.V3
     }
 
 
-    public class BitmapTextNode2 : BitmapTextNode
+    public class BitmapTextNode2 : TextRendererNode
     {
-        public BitmapTextNode2(Game game, int sortingLayer = 0) : base(game, sortingLayer)
+        public BitmapTextNode2(Game game, int sortingLayer = 0) : base(game, null, sortingLayer)
         {
         }
+
+
+        public string FontName { get; set; }
     }
 
 
@@ -115,12 +118,15 @@ namespace Monosyne.Scene.V3
     }
 
 
-    public class TtfTextNode2 : TtfTextNode
+    public class TtfTextNode2 : LayeredTextRendererNode
     {
         public TtfTextNode2(Game game, IContentManager contentManager = null) : base(game)
         {
             ContentManager = contentManager;
         }
+
+
+        public TtfGlyphMapComponent TtfGlyphMapComponent { get; } = new TtfGlyphMapComponent();
 
 
         public IContentManager ContentManager { get; }
@@ -138,11 +144,14 @@ namespace Monosyne.Scene.V3
     }
 
 
-    public class MultilineTtfTextNode2 : MultilineTtfTextNode
+    public class MultilineTtfTextNode2 : LayeredTextBlockRendererNode
     {
         public MultilineTtfTextNode2(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
+
+
+        public TtfGlyphMapComponent TtfGlyphMapComponent { get; } = new TtfGlyphMapComponent();
     }
 
 

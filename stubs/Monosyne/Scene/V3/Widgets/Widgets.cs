@@ -579,7 +579,7 @@ namespace Monosyne.Scene.V3.Widgets
     {
         private readonly Dictionary<Index, ScrollItemContext> _items = new Dictionary<Index, ScrollItemContext>();
         private readonly Dictionary<int, int> _columnWidths = new Dictionary<int, int>();
-        private AbstractTableModel _dataModel;
+        private IDataModel _dataModel;
         private Rectangle _padding;
 
 
@@ -607,7 +607,7 @@ namespace Monosyne.Scene.V3.Widgets
         public IReadOnlyCollection<ScrollItemContext> CurrentVisibleItems => _items.Values;
 
 
-        public AbstractTableModel DataModel
+        public IDataModel DataModel
         {
             get => _dataModel;
             set
