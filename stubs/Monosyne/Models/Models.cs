@@ -150,6 +150,18 @@ namespace Monosyne.Models
         }
 
 
+        /// <summary>Maps a world point into this model's space (through its world transform).</summary>
+        public Vector2D InvertTransformVector(Vector2D worldPoint) => Matrix2D.Transform(worldPoint, Matrix2D.Invert(WorldTransform.Transform));
+
+
+        /// <summary>Maps a world point into this model's space; false when the transform cannot be inverted.</summary>
+        public bool InvertTransformVector(ref Vector2D worldPoint, out Vector2D localPoint)
+        {
+            localPoint = InvertTransformVector(worldPoint);
+            return WorldTransform.Transform.Determinant() != 0;
+        }
+
+
         /// <summary>Maps a world point into the space the world transform leads from.</summary>
         public static void InvertTransformVector(WorldTransform transform, in Vector2D point, out Vector2D result)
         {
