@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -27,6 +29,60 @@ namespace Telrania.Http
 		public async Task<HttpResponseWithStringContent> GetStringResponseAsync(HttpRequest request, CancellationToken cancellationToken)
 		{
 			return await SendAsync(request, CreateResponseWithStringContent, cancellationToken).ConfigureAwait(false);
+		}
+
+		public Task<HttpResponse<string>> GetStringResponse(HttpRequest request, CancellationToken cancellationToken = default, Action<HttpClient> configureClient = null)
+		{
+			return GetResponseAsync(request, c => c.ReadAsStringAsync(), cancellationToken, configureClient);
+		}
+
+		public Task<HttpResponse<string>> GetStringResponse(Request.HttpMethod method, string uri, object nonEncodedBody = null)
+		{
+			return GetStringResponse(new HttpRequest(method, uri, nonEncodedBody, ensureSuccessStatusCode: true));
+		}
+
+		public Task<HttpResponse<Stream>> GetStreamResponse(HttpRequest request, CancellationToken cancellationToken = default, Action<HttpClient> configureClient = null)
+		{
+			return GetResponseAsync<Stream>(request, async c => new MemoryStream(await c.ReadAsByteArrayAsync().ConfigureAwait(false)), cancellationToken, configureClient);
+		}
+
+		public Task<HttpResponse<Stream>> GetStreamResponse(Request.HttpMethod method, string uri, object nonEncodedBody = null)
+		{
+			return GetStreamResponse(new HttpRequest(method, uri, nonEncodedBody, ensureSuccessStatusCode: true));
+		}
+
+		public Task<HttpResponse<byte[]>> GetByteArrayResponse(HttpRequest request, CancellationToken cancellationToken = default, Action<HttpClient> configureClient = null)
+		{
+			return GetResponseAsync(request, c => c.ReadAsByteArrayAsync(), cancellationToken, configureClient);
+		}
+
+		/// <summary>
+		/// Catches every failure into the response, with the status and headers if they arrived.
+		/// </summary>
+		private async Task<HttpResponse<T>> GetResponseAsync<T>(HttpRequest request, Func<HttpContent, Task<T>> read, CancellationToken cancellationToken, Action<HttpClient> configureClient)
+		{
+			var stopwatch = Stopwatch.StartNew();
+			System.Net.HttpStatusCode? statusCode = null;
+			Core.Http.HttpResponseHeaders headers = null;
+			try
+			{
+				using (var response = await SendAsyncImpl(request, cancellationToken, configureClient).ConfigureAwait(false))
+				{
+					statusCode = response.StatusCode;
+					headers = new Core.Http.HttpResponseHeaders(response.Headers.Concat(response.Content.Headers));
+					var result = await read(response.Content).ConfigureAwait(false);
+					if (request.EnsureSuccessStatusCode)
+					{
+						response.EnsureSuccessStatusCode();
+					}
+
+					return new HttpResponse<T>(request, result, stopwatch.ElapsedMilliseconds, statusCode, headers);
+				}
+			}
+			catch (Exception e)
+			{
+				return new HttpResponse<T>(request, e, stopwatch.ElapsedMilliseconds, statusCode, headers);
+			}
 		}
 
 		private async Task<TResponse> SendAsync<TResponse>(HttpRequest request, Func<HttpRequest, HttpResponseMessage, IDictionary<string, ICollection<string>>, Task<TResponse>> createResponseWithContent, CancellationToken cancellationToken)
@@ -90,7 +146,7 @@ namespace Telrania.Http
 			}
 		}
 
-		private async Task<HttpResponseMessage> SendAsyncImpl(HttpRequest request, CancellationToken cancellationToken)
+		private async Task<HttpResponseMessage> SendAsyncImpl(HttpRequest request, CancellationToken cancellationToken, Action<HttpClient> configureClient = null)
 		{
 			var message = new HttpRequestMessage
 			{
@@ -103,6 +159,7 @@ namespace Telrania.Http
 			using (var client = _createClient())
 			using (var content = CreateContent(request.Content))
 			{
+				configureClient?.Invoke(client);
 				message.Content = content;
 
 				foreach (var h in request.Headers)

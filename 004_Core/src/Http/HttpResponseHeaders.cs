@@ -38,6 +38,13 @@ namespace Core.Http
       return found;
     }
 
+    public bool Contains(string name)
+    {
+      return _headers.ContainsKey(name);
+    }
+
+    public IReadOnlyList<string> this[string name] => _headers[name];
+
     public override string ToString()
     {
       return string.Join("; ", _headers.Select(h => h.Key + ": " + string.Join(", ", h.Value)));

@@ -1,6 +1,7 @@
 using Telrania.Http.Response;
 
 using System;
+using System.Net;
 
 namespace Telrania.Http.Exceptions
 {
@@ -23,8 +24,30 @@ namespace Telrania.Http.Exceptions
     /// </summary>
     public class NoResponseException : Exception
     {
+        public NoResponseException(string message) : base(message)
+        {
+        }
+
         public NoResponseException(string message, Exception innerException) : base(message, innerException)
         {
         }
+
+        /// <summary>
+        /// Also names the address, whether the failure was local (no status arrived) and the
+        /// status, if any.
+        /// </summary>
+        public NoResponseException(string message, Exception innerException, string uri, bool isLocalException = false, HttpStatusCode? statusCode = null)
+            : base(message, innerException)
+        {
+            Uri = uri;
+            IsLocalException = isLocalException;
+            StatusCode = statusCode;
+        }
+
+        public string Uri { get; }
+
+        public bool IsLocalException { get; }
+
+        public HttpStatusCode? StatusCode { get; }
     }
 }
