@@ -29,6 +29,9 @@ namespace 덷
         /// <summary>Text in the given code page (-1: the default).</summary>
         public static string 덷(byte[] data, int codePage) => DecodeText(data, codePage);
 
+        /// <summary>Whether the text is a valid identifier.</summary>
+        public static bool 덷(string text) => IsValidIdentifier(text);
+
         /// <summary>The 16 bits as a binary string.</summary>
         public static string 덷(ushort value) => ToBinaryString(value);
     }
@@ -39,6 +42,27 @@ namespace 덷
     internal static class 뎡
     {
         public static readonly DateTime 덷 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+    }
+
+    /// <summary>
+    /// A full card number (card type, issuing nation, number) under its obfuscated name: the
+    /// readable TachoData.FullCardNumber.
+    /// </summary>
+    internal class 뎯 : TachoData.FullCardNumber
+    {
+        public void 덷(Stream stream) => Read(stream);
+    }
+
+    /// <summary>A name (code page and 35 bytes) under its obfuscated name: TachoData.NameRecord.</summary>
+    internal class 뎊 : TachoData.NameRecord
+    {
+        public void 덷(Stream stream) => Read(stream);
+    }
+
+    /// <summary>An address (code page and 35 bytes) under its obfuscated name: TachoData.AddressRecord.</summary>
+    internal class 뎕 : TachoData.AddressRecord
+    {
+        public void 덷(Stream stream) => Read(stream);
     }
 
     /// <summary>
@@ -59,6 +83,8 @@ namespace 돛
     /// </summary>
     internal class 뎬 : TachoData.Vu.TimeReal
     {
+        /// <summary>The time read.</summary>
+        public DateTime 돛 => Value;
     }
 
     /// <summary>
