@@ -1,5 +1,6 @@
 using Telrania.Http.Request;
 using Telrania.Http.Response;
+using Core.Http;
 
 using System;
 using System.IO;

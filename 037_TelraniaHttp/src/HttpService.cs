@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Telrania.Http.Exceptions;
 using Telrania.Http.Request;
 using Telrania.Http.Response;
+using Core.Http;
 
 namespace Telrania.Http
 {

@@ -5,7 +5,8 @@ using System.Runtime.ExceptionServices;
 using Core.Http;
 using Telrania.Http.Request;
 
-namespace Telrania.Http.Response
+// In Core.Http, where its callers name it; it lives here beside the HttpRequest it carries.
+namespace Core.Http
 {
     /// <summary>
     /// A reply read as T, or the failure that stopped it, with the status, headers and time in
