@@ -93,7 +93,11 @@ namespace Monosyne.Actions
         private readonly Action _action;
 
 
-        public FuncAction(Action action, bool once = false)
+        /// <summary>
+        /// An action calling <paramref name="action"/>. With <paramref name="once"/> it is called on
+        /// the first run only; the other flags are accepted and change nothing here.
+        /// </summary>
+        public FuncAction(Action action, bool once = false, bool applyStrongType = false, bool throwException = false)
         {
             _action = action;
             Once = once;
@@ -121,10 +125,10 @@ namespace Monosyne.Actions
     }
 
 
-    /// <summary>Calls a function once and finishes; with <c>dontWait</c> false it is the same as <see cref="FuncAction"/>.</summary>
+    /// <summary>Calls a function once and finishes, like <see cref="FuncAction"/>; the flags change nothing here.</summary>
     public class FuncIntervalAction : FuncAction
     {
-        public FuncIntervalAction(Action action, bool dontWait = false) : base(action)
+        public FuncIntervalAction(Action action, bool dontWait = false, bool executeWhenOff = false) : base(action)
         {
         }
     }
