@@ -1,5 +1,8 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using BB.Assets;
+using BB.Commands;
 using BB.Controllers;
 using Ioc;
 using Ioc.Autofac;
@@ -87,6 +90,55 @@ namespace BB.Tests
             protected override void OnDispose()
             {
             }
+        }
+
+        public class AskController : ControllerWithResultBase<int>
+        {
+            public void Answer(int value) => Complete(value);
+
+            public void Decline() => Cancel();
+
+            protected override void OnInitialize()
+            {
+            }
+
+            protected override void OnStart()
+            {
+            }
+
+            protected override void OnStop()
+            {
+            }
+
+            protected override void OnDispose()
+            {
+            }
+        }
+
+        [Fact]
+        public async Task Command_runs_a_controller_with_result_under_its_parent_until_it_answers()
+        {
+            var command = new CreateControllerCommand(new ControllerFactory(null), null);
+            var root = new RootController();
+            root.Initialize();
+            root.Start();
+
+            var ask = new AskController();
+            ask.Initialize();
+            var answered = command.AddAndRemoveControllerAsync(root, ask, CancellationToken.None);
+            Assert.Equal(ControllerState.Running, ask.State);
+            ask.Answer(42);
+            var result = await answered;
+            Assert.True(result.IsCompleted);
+            Assert.Equal(42, result.Result);
+            Assert.Equal(ControllerState.Disposed, ask.State);
+
+            var declined = new AskController();
+            declined.Initialize();
+            var cancelled = command.AddAndRemoveControllerAsync(root, declined, CancellationToken.None);
+            declined.Decline();
+            Assert.False((await cancelled).IsCompleted);
+            Assert.Equal(ControllerState.Disposed, declined.State);
         }
 
         [Fact]
