@@ -30,6 +30,16 @@ namespace BB.MonosyneExt.Scene.Renderers
             _filter.Exclusions.AddRange(exclusions.OfType<IWidgetsExclusion>());
         }
 
+        public void RemoveExclusions(params IDedicatedRenderExclusion[] exclusions)
+        {
+            foreach (var exclusion in exclusions)
+            {
+                _exclusions.Remove(exclusion);
+                if (exclusion is IWidgetsExclusion widgetsExclusion)
+                    _filter.Exclusions.Remove(widgetsExclusion);
+            }
+        }
+
         public void ClearExclusions()
         {
             _exclusions.Clear();
