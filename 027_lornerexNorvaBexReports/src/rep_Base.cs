@@ -440,6 +440,10 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
 
     /// <summary>Page header of a built report: company, title, caption, interval and the parameter lines ("label;value").</summary>
     protected Header WriteTitleHeader(Document doc, string companyName, string title, string caption, DateTime utcFrom, DateTime utcTo, (string Text, string? Tip)[] lines)
+        => WriteTitleHeader(doc, companyName, title, caption, FMT_INTERVAL(utcFrom, utcTo), lines);
+
+    /// <summary>Page header with a ready text (e.g. when the report was generated) in place of the interval.</summary>
+    protected Header WriteTitleHeader(Document doc, string companyName, string title, string caption, string intervalText, (string Text, string? Tip)[] lines)
     {
         var header = new Header(doc);
         var c = header.Cursor;
@@ -452,7 +456,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         c.Font = FontBold;
         c.WriteLine(caption ?? "", null, 100f);
         c.Font = FontNormal;
-        c.WriteLine(FMT_INTERVAL(utcFrom, utcTo), null, 100f);
+        c.WriteLine(intervalText ?? "", null, 100f);
         c.Font = FontSmall;
         foreach (var (text, tip) in lines)
         {

@@ -7,7 +7,8 @@ namespace lornerex.App.Localization
         Number,
         String,
         DateTime,
-        Bool
+        Bool,
+        Text
     }
 
     /// <summary>

@@ -17,6 +17,25 @@ namespace lornerex.NorvaBex.Core.Reports
       public const string PRM_GROUP = "GROUP";
       public const string PRM_HIDDEN_KINDS = "HIDDEN_KINDS";
       const string PRM_KINDS = "kinds";
+      // Task keys: the part of a per-task exclusion key after PRM_KEY_SEP.
+      const string PRM_KIND_VIOLATIONS = "KIND_VIOLATIONS";
+      const string PRM_KIND_OFFLINE = "KIND_OFFLINE";
+      const string PRM_KIND_DEPARTURE = "KIND_DEPARTURE";
+      const string PRM_KIND_CARD_DOWNLOAD = "KIND_CARD_DOWNLOAD";
+      const string PRM_KIND_CONFIG = "KIND_CONFIG";
+      const string PRM_KIND_CARD_EXPIRY = "KIND_CARD_EXPIRY";
+      const string PRM_KIND_DRV_ADR = "KIND_DRV_ADR";
+      const string PRM_KIND_DRV_RIDICCARD = "KIND_DRV_RIDICCARD";
+      const string PRM_KIND_DRV_DRIVER_LICENSE = "KIND_DRV_DRIVER_LICENSE";
+      const string PRM_KIND_DRV_IDENTITY_CARD = "KIND_DRV_IDENTITY_CARD";
+      const string PRM_KIND_DRV_PASSPORT = "KIND_DRV_PASSPORT";
+      const string PRM_KIND_DRV_EXAMINATION = "KIND_DRV_EXAMINATION";
+      const string PRM_KIND_DRV_PSYCHO_TEST = "KIND_DRV_PSYCHO_TEST";
+      const string PRM_KIND_DRV_NIGHT_WORK_EXAMINATION = "KIND_DRV_NIGHT_WORK_EXAMINATION";
+      const string PRM_KIND_VEH_CALIBRATION = "KIND_VEH_CALIBRATION";
+      const string PRM_KIND_VEH_STK = "KIND_VEH_STK";
+      const string PRM_KIND_VEH_EMISSION = "KIND_VEH_EMISSION";
+      const string PRM_KIND_VEH_SERVICE = "KIND_VEH_SERVICE";
       const string MODE_ENTITY = "ENTITY";
       const string MODE_TASK = "TASK";
       public const string PRM_LIMIT_CARD_DOWNLOAD_WARN = "LIMIT_CARD_DOWNLOAD_WARN";
