@@ -1,4 +1,5 @@
 using lornerex.NorvaBex.Core.Gen2;
+using lornerex.NorvaBex.Tools.Tacho;
 using Xunit;
 
 namespace lornerex.NorvaBex.Core.Tests;
@@ -10,8 +11,17 @@ public class CardDecodeTests
     /// <summary>An activity change: slot, card and crew bits clear, activity in bits 11-12, minutes of the day.</summary>
     private static int Change(int activity, int minutes) => (activity << 11) | minutes;
 
+    /// <summary>One record of a card download file: file identifier, record type (2 Gen2 data, 3 Gen2 signature), length, body.</summary>
+    private static void Record(MemoryStream s, int fileId, byte type, byte[] body)
+    {
+        Word(s, fileId);
+        s.WriteByte(type);
+        Word(s, body.Length);
+        s.Write(body);
+    }
+
     [Fact]
-    public void DriverActivityFile_IsDecodedIntoTheDaysActivities()
+    public void DriverCardFile_IsDecodedIntoTheDaysActivities()
     {
         // EF_Driver_Activity_Data: oldest and newest day pointers, then the cyclic buffer holding
         // one daily record (previous length, length, date as seconds since 1970, presence counter,
@@ -27,15 +37,31 @@ public class CardDecodeTests
         Word(record, 250);
         foreach (var c in changes) Word(record, c);
         var buffer = record.ToArray();
+        var activityFile = new MemoryStream();
+        Word(activityFile, 0);
+        Word(activityFile, 0);
+        activityFile.Write(buffer);
 
-        var file = new MemoryStream();
-        Word(file, 0);
-        Word(file, 0);
-        file.Write(buffer);
-        file.Position = 0;
+        // The card file: EF_Application_Identification (first byte 1: driver card) and the
+        // activity file with its signature, all second generation.
+        var applicationIdentification = new byte[17];
+        applicationIdentification[0] = 1;
+        var cardFile = new MemoryStream();
+        Record(cardFile, 0x0501, 2, applicationIdentification);
+        Record(cardFile, 0x0504, 2, activityFile.ToArray());
+        Record(cardFile, 0x0504, 3, new byte[64]);
+        cardFile.Position = 0;
 
+        Assert.True(bbTacho_File.IsTachoFile(cardFile));
+        var tachoFile = new bbTacho_File();
+        tachoFile.Read_From_File(cardFile);
+        Assert.Equal(bbTacho_CardType.Driver, tachoFile.Get_Card_Type());
+        Assert.Equal(bbTacho_DataType.Gen2, tachoFile.Get_Data_Generation());
+
+        var activitySet = tachoFile.Get_Matching_Structure_Of(bbTacho_File.Gen2_Driver_EF_Driver_Activity_Data, bbTacho_DataType.Gen2);
+        Assert.Equal(64, activitySet.Signature.Length);
         var activity = new CardDriverActivity();
-        activity.readFromStream(file, buffer.Length);
+        activity.readFromStream(new MemoryStream(activitySet.Binary), activitySet.Binary.Length - 4);
 
         var daily = Assert.Single(activity.activityDailyRecords);
         Assert.Equal(day, daily.activityRecordDate.時間値);
@@ -47,5 +73,8 @@ public class CardDecodeTests
             (day.AddHours(7), 돎.뎠.돇),
             (day.AddHours(11.5), 돎.뎠.덷)
         }, decoded);
+
+        // A vehicle unit download starts with a TREP header (0x76 0x01), no card file identifier.
+        Assert.False(bbTacho_File.IsTachoFile(new MemoryStream(new byte[] { 0x76, 0x01, 0, 0, 0, 0, 0, 0 })));
     }
 }

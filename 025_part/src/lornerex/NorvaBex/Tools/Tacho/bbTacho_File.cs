@@ -3,10 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using d = lornerex.NorvaBex.Tools.Tacho.bbTacho_Defaults;
-
 namespace lornerex.NorvaBex.Tools.Tacho
 {
+    // Inside the namespace, so that it hides the hidden-string namespace d.
+    using d = lornerex.NorvaBex.Tools.Tacho.bbTacho_Defaults;
+
     /// <summary>
     /// Holds the record sets read from one card download file and writes them back out in the same
     /// record layout. Each set pairs a file identifier and data generation with its data block and
