@@ -232,10 +232,38 @@ namespace lornerex.App.UI
 			Invalidate_Layout();
 		}
 
+		void DesignRightCaption ()
+		{
+			// Three columns in one row: input, caption after it, and description.
+			Setup.Grid(3, 1, uiSizeMode.Content, uiSizeMode.Content, 1, 1).GridCol(1, uiSizeMode.ContentOrFit, 1f);
+
+			Input.Setup.
+				Layout_Grid(0, 0);
+
+			CaptionControl.Setup.
+				Layout_Grid(1, 0).
+				Width_Content().
+				Height_Content().
+				ColorForeground(Theme.Color_ControlCaption).
+				Padding(Theme.ControlCaptionLeftPadding).
+				SingleLine(!captionMultiline);
+
+			DescriptionControl.Setup.
+				Layout_Grid(2, 0).
+				Width_Content().
+				Height_Content().
+				ColorForeground(Theme.Color_ControlDescription).
+				SingleLine(true);
+
+			Invalidate_Layout();
+		}
+
 		protected virtual void UpdateControlLayout ()
 		{
 			if (captionPosition==uiControlCaptionPosition.Top)
 				DesignTopCaption();
+			else if (captionPosition==uiControlCaptionPosition.Right)
+				DesignRightCaption();
 			else
 				DesignLeftCaption();
 		}

@@ -9,4 +9,5 @@ public enum uiControlCaptionPosition
     Top,
     Left,
     Above = Top,
+    Right,
 }

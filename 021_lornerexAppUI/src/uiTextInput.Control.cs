@@ -86,6 +86,13 @@ namespace lornerex.App.UI
             }
         }
 
+        /// <summary>The text entered (the same as Text).</summary>
+        public string Value
+        {
+            get => Text;
+            set => Text = value;
+        }
+
         protected override string GetDisplayText() => isPassword ? new string('•', text.Length) : text;
 
         public int CursorPosition => cursor.Position;

@@ -1,5 +1,5 @@
 using lornerex.App.UI;
-using a = lornerex.NorvaBex.쯚;
+using 쯒;
 
 namespace lornerex.NorvaBex.App
 {
