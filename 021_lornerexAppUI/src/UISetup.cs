@@ -226,6 +226,7 @@ namespace lornerex.App.UI
         /// </summary>
         public T Grid(int cols, int rows, uiSizeMode colMode = uiSizeMode.Content, uiSizeMode rowMode = uiSizeMode.Content, float colValue = 1f, float rowValue = 1f, uiAlign? hAlign = null, uiAlign? vAlign = null) { parent.LayoutSettings.Grid.Reset(cols, rows, colMode, rowMode, colValue, rowValue); if (hAlign is not null) parent.LayoutSettings.Grid.HAlign = hAlign.Value; if (vAlign is not null) parent.LayoutSettings.Grid.VAlign = vAlign.Value; parent.Invalidate_Layout(); return (T)this; }
         public T Grid(int cols, int rows, uiSizeMode colMode, uiSizeMode rowMode, string colValue, string rowValue, uiAlign? hAlign = null, uiAlign? vAlign = null) => Grid(cols, rows, colMode, rowMode, parent.ParseValue(colValue), parent.ParseValue(rowValue), hAlign, vAlign);
+        public T Grid(int cols) => Grid(cols, 1);
         public T GridCol(int col, uiSizeMode mode, float value = 1f, float min = 0f, float max = float.MaxValue, bool isStretched = false) { parent.LayoutSettings.Grid.Col(col, mode, value, min, max, isStretched); parent.Invalidate_Layout(); return (T)this; }
         /// <summary>
         /// A null min or max falls back to 0 and float.MaxValue, the same bounds the float overload

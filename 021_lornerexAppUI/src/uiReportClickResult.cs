@@ -10,4 +10,6 @@ public enum uiReportClickResult
     Repaint,
     Rebuild,
     Deferred,
+    Refresh,
+    Close,
 }

@@ -9,4 +9,5 @@ public enum uiTextAlign
     Start,
     Center,
     End,
+    Right = End,
 }

@@ -233,6 +233,11 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     }
 
     /// <summary>
+    /// Prints the report's built documents (in reporter) as PDF to stream.
+    /// </summary>
+    public void PrintToStream(Reporter reporter, Stream stream) => reporter.PrintToPdf(stream);
+
+    /// <summary>
     /// Builds the report into a new Reporter (the viewer shows it, the API prints it).
     /// </summary>
     public async Task<Reporter> BuildToReporter(API_WELMERIO_INTERFACE api, string apiToken, List<ReportParam> prms, ReportResult? result)

@@ -86,7 +86,7 @@ internal class 쯥 : global::쯒.쮻
     {
         base.쯒((string)TitleUnavailableText);
 
-        uiObject side = Add<uiObject>(c => c.Setup.Layout_Dock_Right(uiAlign.Stretch).Width(a.nj.쮄쯟(), null, null).Height_Fit(null, null));
+        uiObject side = Add<uiObject>(c => c.Setup.Layout_Dock_Right(uiAlign.Stretch).Width(a.nj.쮄쯟(), null, null).Height_Fit());
         periodButton = global::쯒.쯨.쯒(side, (string)EntirePeriodText, OnPeriodClick, true, false, false, false);
 
         intervalData = new bbDataSource();
@@ -118,7 +118,7 @@ internal class 쯥 : global::쯒.쮻
         intervalTable.SetDataSource(intervalData);
         intervalTable.GetCellValue += OnGetCellValue;
         intervalTable.OnRowClick += OnIntervalRowClick;
-        intervalTable.SelectionChanged += OnSelectionChanged;
+        intervalTable.OnSelectionChanged += OnSelectionChanged;
 
         Add<uiSplitter>(c => c.Setup.Layout_Dock_Right(uiAlign.Stretch));
         map = Add<uiMap>(SetupMap);
@@ -580,7 +580,7 @@ internal class 쯥 : global::쯒.쮻
                 if ((point.Time - last.Time).TotalMinutes <= DuplicateWindowMinutes)
                 {
                     bbCoordinates lastCoordinates = new(last.Position.Longitude, last.Position.Latitude, 0);
-                    if (lastCoordinates.DistanceTo(point.Position.Longitude, point.Position.Latitude) <= DuplicateDistanceMeters)
+                    if (lastCoordinates.DistanceTo(new bbCoordinates(point.Position.Longitude, point.Position.Latitude, 0)) <= DuplicateDistanceMeters)
                     {
                         // A card reading (priority 0) is replaced by a close non-card reading
                         // (priority 1), never the other way round; between equal priorities the

@@ -33,6 +33,8 @@ namespace lornerex.App.Data
     public enum bbDataSortDirection
     {
         Ascending,
-        Descending
+        Descending,
+        ASCENDING = Ascending,
+        DESCENDING = Descending
     }
 }

@@ -8,5 +8,8 @@ namespace lornerex.App.Server.Update.API
         Tester = 0,
         Insider = 1,
         User = 2,
+        Test = Tester,
+        Production = User,
+        None = 3,
     }
 }
