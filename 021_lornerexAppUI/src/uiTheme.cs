@@ -394,6 +394,19 @@ namespace lornerex.App.UI
                 // Lowercasing makes "2X" equal to "2x"; units are checked only by suffix.
                 value = value.Trim().ToLowerInvariant();
                 if (value == "") return defValue;
+                // "windowwidth / 3 -16dip": the window's width, then each operator with the value
+                // after it, from left to right.
+                if (value.StartsWith("windowwidth"))
+                {
+                    var parts = System.Text.RegularExpressions.Regex.Split(value.Substring(11), @"([+\-*/])");
+                    float result = uiEngine.Root.Width.Size;
+                    for (int i = 1; i + 1 < parts.Length; i += 2)
+                    {
+                        float operand = ParseValue(parts[i + 1], defValue, customFont);
+                        result = parts[i] switch { "+" => result + operand, "-" => result - operand, "*" => result * operand, _ => result / operand };
+                    }
+                    return result;
+                }
                 // Device independent and plain pixels are pixels here.
                 if (value.EndsWith("dip")) value = value.Substring(0, value.Length - 3).TrimEnd();
                 else if (value.EndsWith("px")) value = value.Substring(0, value.Length - 2).TrimEnd();
