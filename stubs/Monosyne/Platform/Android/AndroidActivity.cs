@@ -1,6 +1,7 @@
 // Stand-in for the Monosyne game engine: the Android activity that hosts the game (the engine's part of its lifecycle).
 using System;
 using System.IO;
+using Bundle = global::Android.OS.Bundle;
 
 namespace Monosyne.Platform.Android
 {
@@ -26,14 +27,11 @@ namespace Monosyne.Platform.Android
 
 
     /// <summary>
-    /// The activity the game runs in. When it starts the first time it asks for the platform
-    /// options, makes the platform, asks the subclass for the game (<see cref="CreateGame"/>) and
-    /// initializes it; it resumes and pauses the game with itself and terminates it when destroyed.
-    /// The Android base class and the lifecycle methods that take Android types (OnCreate(Bundle),
-    /// OnNewIntent, OnActivityResult, ...) come from the Android host, which this stand-in does not
-    /// reference.
+    /// The activity the game runs in. When it is created it asks for the platform options, makes
+    /// the platform, asks the subclass for the game (<see cref="CreateGame"/>) and initializes it;
+    /// it resumes and pauses the game with itself and terminates it when destroyed.
     /// </summary>
-    public abstract class AndroidActivity
+    public abstract class AndroidActivity : global::Android.App.Activity
     {
         private Game _game;
 
@@ -49,8 +47,9 @@ namespace Monosyne.Platform.Android
         public void Tick(TimeSpan elapsed) => _game?.Tick(elapsed);
 
 
-        protected virtual void OnStart()
+        protected override void OnCreate(Bundle savedInstanceState)
         {
+            base.OnCreate(savedInstanceState);
             if (_game != null)
             {
                 return;
@@ -64,18 +63,22 @@ namespace Monosyne.Platform.Android
         }
 
 
-        protected virtual void OnResume() => _game?.Resume();
-
-        protected virtual void OnPause() => _game?.Pause();
-
-
-        protected virtual void OnStop()
+        protected override void OnResume()
         {
+            base.OnResume();
+            _game?.Resume();
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            _game?.Pause();
         }
 
 
-        protected virtual void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             _game?.Terminate();
             _game?.Dispose();
             _game = null;
