@@ -1,3 +1,4 @@
+using 돗 = 돎.돗;
 using NorvaBex.Time;
 namespace NorvaBex.Views;
 /// <summary>
