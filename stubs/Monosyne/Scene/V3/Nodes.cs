@@ -216,15 +216,15 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public List<T> FindAllById<T>(string id) where T : class
+        public T[] FindAllById<T>(string id) where T : class
         {
-            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
+            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToArray();
         }
 
 
-        public List<T> FindByType<T>() where T : class
+        public T[] FindByType<T>() where T : class
         {
-            return SelfAndDescendants().OfType<T>().ToList();
+            return SelfAndDescendants().OfType<T>().ToArray();
         }
 
 
@@ -312,14 +312,32 @@ namespace Monosyne.Scene.V3
         }
 
 
+        /// <summary>Whether the world point falls in the given rectangle of this node's space.</summary>
+        public bool IsInPoint(Vector2D worldPoint, Rectangle localRectangle) => localRectangle.Contains(CalculateWorldToLocal(worldPoint));
+
+
         public Rectangle CalculateBounds() => BoundingRect;
 
         public Rectangle CalculateBounds(Monosyne.Utils.Tweeners.BoundsCalculateOption option) => BoundingRect;
 
         public Size GetSize() => BoundingRect.Size();
 
-        public virtual void CalculateTransformModel()
+
+        /// <summary>Restarts the state machines of the control nodes in this subtree (this node included).</summary>
+        public void RestartStateMachine()
         {
+            foreach (ControlNode control in FindByType<ControlNode>())
+            {
+                control.StateMachine.Restart();
+            }
+        }
+
+        /// <summary>Works out the node's world transform from its ancestors' and returns the model.</summary>
+        public TransformModel CalculateTransformModel()
+        {
+            TransformModel parent = _parent?.CalculateTransformModel();
+            TransformModel.CalculateWorldParams(parent);
+            return TransformModel;
         }
 
         public virtual void CalculateModels()
@@ -374,6 +392,7 @@ namespace Monosyne.Scene.V3
                 return;
             }
 
+            TransformModel.CalculateWorldParams(parentTransformModel);
             foreach (AbstractNode child in _children.ToList())
             {
                 child.Update(gameTime, TransformModel, models);
@@ -475,13 +494,7 @@ namespace Monosyne.Scene.V3
 
         public ControlNode CurrentControl => this;
 
-        public bool RestartStateMachine { get; set; }
-
-
         public Task SendEventAsync(string name) => StateMachine.SendEventAsync(name);
-
-
-        public void RestartStateMachineNow() => StateMachine.Restart();
 
 
         public override void Update(GameTime gameTime, TransformModel parentTransformModel, params AbstractModel[] models)
