@@ -1,0 +1,36 @@
+namespace 돖
+{
+    /// <summary>
+    /// One activity entry of the evaluation's activity list: a change point of 돎.덻 with the time it
+    /// was recorded and a mark the evaluators set on entries they have taken into account.
+    /// </summary>
+    internal class 뎶 : global::돎.돐
+    {
+        private readonly DateTime 기록시각;
+
+        private bool 표시;
+
+        public 뎶(global::돎.덻 소유자, DateTime 시작, DateTime 기록, string 구간코드) : base(소유자, 시작, 구간코드)
+        {
+            기록시각 = 기록;
+        }
+
+        public DateTime 돇() => 기록시각;
+
+        public new bool 돎() => 표시;
+
+        public void 덷(bool 값) => 표시 = 값;
+
+        public new 뎶 뎜() => base.뎜() as 뎶;
+
+        public new 뎶 뎡() => base.뎡() as 뎶;
+
+        /// <summary>Minutes of this entry that fall inside from..to.</summary>
+        public double 덷(DateTime 시작, DateTime 끝)
+        {
+            DateTime s = ((global::돎.돐)this).덷() > 시작 ? ((global::돎.돐)this).덷() : 시작;
+            DateTime e = 돛() < 끝 ? 돛() : 끝;
+            return e > s ? global::돎.돟.덷(s, e) : 0d;
+        }
+    }
+}
