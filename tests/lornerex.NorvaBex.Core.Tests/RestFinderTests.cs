@@ -22,3 +22,21 @@ public class RestFinderTests
         Assert.True(new 돎.뎄(first, 24, 600.0).돎());
     }
 }
+
+public class EvaluationDataTests
+{
+    [Fact]
+    public void LongestRest_JoinsAdjacentRestEntriesAndIsCutByDrivingAndTheWindow()
+    {
+        // Rest 2 h then another rest code 3 h (one run of 5 h), driving 1 h, rest 4 h, driving.
+        var t = new DateTime(2026, 1, 5, 0, 0, 0);
+        var data = new 돛.독();
+        var list = data.돎();
+        void Add(double hours, string code) => list.덷(new 돖.뎶(list, t.AddHours(hours), t, code));
+        Add(0, d.hb.돐()); Add(2, d.hb.뎚뎴()); Add(5, d.hb.돫()); Add(6, d.hb.돐()); Add(10, d.hb.돫()); Add(11, d.hb.돫());
+
+        Assert.Equal(300.0, 돎.돆.덷(data, t, t.AddHours(11)));
+        Assert.Equal(240.0, 돎.돆.덷(data, t.AddHours(1), t.AddHours(11)));
+        Assert.Equal(540.0, list.덷(t, t.AddHours(11), new[] { d.hb.돐(), d.hb.뎚뎴() }, string.Empty));
+    }
+}

@@ -84,6 +84,8 @@ namespace 돛
         /// <summary>Hidden key of the norm.</summary>
         public virtual string 돏() => "";
 
+        public virtual string 돀() => "";
+
         /// <summary>Date from which the norm applies.</summary>
         public virtual DateTime 뎡() => DateTime.MinValue;
 
