@@ -8,5 +8,9 @@ namespace 돎
 
         /// <summary>A length in minutes.</summary>
         public static double 덷(TimeSpan 길이) => 길이.TotalMinutes;
+
+        /// <summary>A UTC time (as the tachograph records it) as the local time of the zone.</summary>
+        public static DateTime 돎(DateTime 시각, TimeZoneInfo 시간대)
+            => TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(시각, DateTimeKind.Utc), 시간대);
     }
 }
