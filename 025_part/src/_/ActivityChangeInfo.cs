@@ -28,14 +28,14 @@ namespace 돛 {
     public long SequenceNumber;
     public bool OutOfOrder;
     public bool ResetToMidnight;
-    public 돎.뎗 Slot;
+    public global::돎.뎗 Slot;
 
-    public 돎.뎱 CardStatus;
-    public 돎.뎱 CrewCardStatus;
+    public global::돎.뎱 CardStatus;
+    public global::돎.뎱 CrewCardStatus;
 
     public bool SingleDriving;
 
-    public 돎.뎠 Activity;
+    public global::돎.뎠 Activity;
 
     /// <summary>
     /// Activity Change Time
@@ -59,20 +59,20 @@ namespace 돛 {
 
     public string SlotText => (Slot switch
           {
-            돎.뎗.덷 => (string)global::덷.돖.뎓, 돎.뎗.돎 => (string)global::덷.돖.뎚,
+            global::돎.뎗.덷 => (string)global::덷.돖.뎓, global::돎.뎗.돎 => (string)global::덷.돖.뎚,
             _ => d.hb.뎓뎑()
           });
 
     /// <summary>
-    /// The activity name is shown only when CrewCardStatus is not 돎.뎱.돛; in that case a fixed text
+    /// The activity name is shown only when CrewCardStatus is not global::돎.뎱.돛; in that case a fixed text
     /// stands in for it.
     /// </summary>
-    public string ActivityText => ((CrewCardStatus != 돎.뎱.돛) ? (Activity switch
+    public string ActivityText => ((CrewCardStatus != global::돎.뎱.돛) ? (Activity switch
                 {
-                  돎.뎠.돛 => (string)global::덷.돖.돇,
-                  돎.뎠.덷 => (string)global::덷.돖.kb,
-                  돎.뎠.돇 => (string)global::덷.돖.뎜,
-                  돎.뎠.돎 => (string)global::덷.돖.돛,
+                  global::돎.뎠.돛 => (string)global::덷.돖.돇,
+                  global::돎.뎠.덷 => (string)global::덷.돖.kb,
+                  global::돎.뎠.돇 => (string)global::덷.돖.뎜,
+                  global::돎.뎠.돎 => (string)global::덷.돖.돛,
                   _ => d.hb.뎓돃()
                 }) : d.hb.돛돩());
 
@@ -82,8 +82,8 @@ namespace 돛 {
     /// </summary>
     public string CardStatusText => (CrewCardStatus switch
           {
-            돎.뎱.덷 => (string)global::덷.돖.돀, 돎.뎱.돎 => (string)global::덷.돖.돏,
-            돎.뎱.돛 => (string)global::덷.돖.뎛, 돎.뎱.돇 => (string)global::덷.돖.덳,
+            global::돎.뎱.덷 => (string)global::덷.돖.돀, global::돎.뎱.돎 => (string)global::덷.돖.돏,
+            global::돎.뎱.돛 => (string)global::덷.돖.뎛, global::돎.뎱.돇 => (string)global::덷.돖.덳,
             _ => d.hb.뎓뎟()
           });
 
@@ -110,19 +110,19 @@ namespace 돛 {
     }
 
     public override string ToString() => (Detailed ? DetailedString() : $"{(global::덷.뎜.덷(Value))}{d.hb.돎덮()}{Time.ToString()}"
-      + ((Activity == 돎.뎠.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.kb)}{d.hb.돎덮()}" : "")
-      + ((Activity == 돎.뎠.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
-      + ((Activity == 돎.뎠.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
-      + ((Activity == 돎.뎠.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
-      + ((Slot == 돎.뎗.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
-      + ((CardStatus == 돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
-      + ((CardStatus == 돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
-      + ((CardStatus == 돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎚덶()}" : "")
-      + ((CardStatus == 돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎚덶()}" : "")
-      + ((CrewCardStatus == 돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎓돗()}" : "")
-      + ((CrewCardStatus == 돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎓돗()}" : "")
-      + ((CrewCardStatus == 돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎓돗()}" : "")
-      + ((CrewCardStatus == 돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎓돗()}" : "")
+      + ((Activity == global::돎.뎠.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.kb)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.뎠.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.뎠.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.뎠.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
+      + ((Slot == global::돎.뎗.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
+      + ((CardStatus == global::돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == global::돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == global::돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == global::돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎚덶()}" : "")
+      + ((CrewCardStatus == global::돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == global::돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == global::돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == global::돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎓돗()}" : "")
       + ((!SingleDriving) ? $"{(string)(global::덷.돖.뎡)}{d.hb.돛돡()}" : $"{(string)(global::덷.돖.뎙)}{d.hb.돛돡()}")
       + $"{d.hb.뎚덶()}{SequenceNumber}{d.hb.뎡돥()}"
       + (OutOfOrder ? $"{d.hb.뎓덮()}" : "")
@@ -144,26 +144,26 @@ namespace 돛 {
       // The activity sits in bits 3 and 4 of the high byte, which are bits 11 and 12 of Value.
       byte activity = (byte)((high & 0x18) >> 3);
       ushort minutes = (ushort)(Value & 0x7FF);
-      Slot = (slotSet ? 돎.뎗.돎 : 돎.뎗.덷);
-      CardStatus = (cardSet ? 돎.뎱.돎 : 돎.뎱.덷);
+      Slot = (slotSet ? global::돎.뎗.돎 : global::돎.뎗.덷);
+      CardStatus = (cardSet ? global::돎.뎱.돎 : global::돎.뎱.덷);
       // The four card/crew combinations map to four states, so CardCrewInserted needs both bits
       // set.
       CrewCardStatus = (crewSet switch
       {
-        false when !cardSet => 돎.뎱.덷,
-        false when cardSet => 돎.뎱.돎,
-        true when !cardSet => 돎.뎱.돛,
-        _ => 돎.뎱.돇,
+        false when !cardSet => global::돎.뎱.덷,
+        false when cardSet => global::돎.뎱.돎,
+        true when !cardSet => global::돎.뎱.돛,
+        _ => global::돎.뎱.돇,
       });
       SingleDriving = !crewSet;
       // Two bits always give 0..3, so the fallback arm that keeps the old Activity is never
       // reached.
       Activity = activity switch
       {
-        0 => 돎.뎠.덷,
-        1 => 돎.뎠.돎,
-        2 => 돎.뎠.돛,
-        3 => 돎.뎠.돇,
+        0 => global::돎.뎠.덷,
+        1 => global::돎.뎠.돎,
+        2 => global::돎.뎠.돛,
+        3 => global::돎.뎠.돇,
         _ => Activity,
       };
       // DayStart must be set by the constructor first, otherwise times are counted from
@@ -184,23 +184,23 @@ namespace 돛 {
 
     public string ActivitySymbol => (Activity switch
     {
-      돎.뎠.돎 => d.hb.돋(),
-      돎.뎠.돛 => d.hb.돗(),
-      돎.뎠.돇 => d.hb.돫(),
+      global::돎.뎠.돎 => d.hb.돋(),
+      global::돎.뎠.돛 => d.hb.돗(),
+      global::돎.뎠.돇 => d.hb.돫(),
       _ => d.hb.돐(),
     });
 
-    public string SlotSymbol => (Slot == 돎.뎗.덷) ? d.hb.돛돔() : d.hb.돛뎖();
+    public string SlotSymbol => (Slot == global::돎.뎗.덷) ? d.hb.돛돔() : d.hb.돛뎖();
 
-    public bool CardCrewInserted => CardStatus == 돎.뎱.돇;
+    public bool CardCrewInserted => CardStatus == global::돎.뎱.돇;
 
-    public bool CrewCardCrewInserted => CrewCardStatus == 돎.뎱.돇;
+    public bool CrewCardCrewInserted => CrewCardStatus == global::돎.뎱.돇;
 
-    public bool CardInserted => CardStatus == 돎.뎱.돎;
+    public bool CardInserted => CardStatus == global::돎.뎱.돎;
 
-    public bool CrewCardInserted => CrewCardStatus == 돎.뎱.돎;
+    public bool CrewCardInserted => CrewCardStatus == global::돎.뎱.돎;
 
-    public bool CrewCardNotInserted => CrewCardStatus == 돎.뎱.돛;
+    public bool CrewCardNotInserted => CrewCardStatus == global::돎.뎱.돛;
 
     /// <summary>
     /// Orders by time, then by SequenceNumber for equal times. Throws if obj is null or not an

@@ -63,11 +63,11 @@ namespace 돎
 
 namespace 돛
 {
-	internal class SpeedMax : 돎.Speed
+	internal class SpeedMax : global::돎.Speed
 	{
 	}
 
-	internal class SpeedAverage : 돎.Speed
+	internal class SpeedAverage : global::돎.Speed
 	{
 	}
 }

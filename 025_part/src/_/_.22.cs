@@ -8,8 +8,16 @@ namespace 돛
     /// One change point in a timeline: from ValidFrom on, the owner is on Target in TimeZoneId
     /// until the next entry starts. Sorting compares ValidFrom only.
     /// </summary>
-    internal class AssignmentEntry : IComparable
+    internal class AssignmentEntry : 델, IComparable
     {
+        public override long 덷() => Id;
+
+        public override DateTime 돎() => ValidFrom;
+
+        public override 돢 돛() => Target;
+
+        public override string 돇() => TimeZoneId;
+
         public long Id { get; set; }
 
         public DateTime ValidFrom { get; set; } = DateTime.MinValue;

@@ -6,7 +6,7 @@ namespace 돛
     /// Marks a finding class the evaluation reports (attribute on the finding types).
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    internal sealed class 뎚Attribute : Attribute
+    internal sealed class 뎚 : Attribute
     {
     }
 
@@ -32,8 +32,43 @@ namespace 돛
         private double value;
         private readonly List<bbLocParam> parameters = new();
 
+        private long id;
+        private string note = "";
+        private ei parent;
+        private bool enabled = true;
+
         /// <summary>The findings this one is built from.</summary>
-        protected readonly List<ei> ckx = new();
+        protected internal readonly List<ei> ckx = new();
+
+        /// <summary>Stored id of the finding.</summary>
+        public void 덷(long value) => id = value;
+
+        /// <summary>Note of the finding.</summary>
+        public void 돎(string value) => note = value;
+
+        /// <summary>The group finding this one is listed under, or null.</summary>
+        public ei 뎽() => parent;
+
+        public void 덷(ei group) => parent = group;
+
+        private bool escalated;
+        private bool keepMembers;
+
+        /// <summary>Whether a group finding holds a violation of its own rank (it then stands for its members).</summary>
+        public bool 돬() => escalated;
+
+        public void 덷(bool value) => escalated = value;
+
+        /// <summary>Whether a group finding keeps its lesser members listed.</summary>
+        public bool 델() => keepMembers;
+
+        public void 돎(bool value) => keepMembers = value;
+
+        /// <summary>Whether the finding is taken into the result.</summary>
+        public bool 돝() => enabled;
+
+        /// <summary>Whether the finding is of a highlighted grade (the two highest).</summary>
+        public bool 뎧() => 돛() == ek.덷 || 돛() == ek.돖;
 
         public List<ei> Findings() => ckx;
 

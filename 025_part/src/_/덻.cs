@@ -41,6 +41,9 @@ namespace 돎
         public double 돖() => 돟.덷(시작시각, 돛());
 
         public int CompareTo(object 다른) => 시작시각.CompareTo(((돐)다른).시작시각);
+
+        /// <summary>A copy of the part bound to the given list.</summary>
+        public virtual 돐 덷(덻 소유자) => new 돐(소유자, 시작시각, 코드);
     }
 
     /// <summary>
@@ -106,6 +109,48 @@ namespace 돎
 
         /// <summary>The first part that starts after the time (or at it, if 포함).</summary>
         public 돐 돎(DateTime 시각, bool 포함) => Find(구간 => 구간.덷() > 시각 || (포함 && 구간.덷() == 시각));
+
+        /// <summary>A new part of the list's kind.</summary>
+        protected virtual 돐 돛(DateTime 시작, string 구간코드) => new 돐(this, 시작, 구간코드);
+
+        /// <summary>
+        /// Cuts the list to [시작, 끝): the part in force at the start is moved to it, parts from the end
+        /// on are dropped and, if any were, a base-code part closes the list at the end.
+        /// </summary>
+        public void 덷(DateTime 시작, DateTime 끝)
+        {
+            돛();
+            돐 앞 = null;
+            bool 끝자름 = false;
+            for (int 첨자 = 0; 첨자 < Count;)
+            {
+                돐 구간 = this[첨자];
+                if (구간.덷() <= 시작)
+                {
+                    앞 = 구간;
+                    Remove(구간);
+                }
+                else if (구간.덷() >= 끝)
+                {
+                    Remove(구간);
+                    끝자름 = true;
+                }
+                else
+                {
+                    첨자++;
+                }
+            }
+            if (앞 != null)
+            {
+                앞.덷(시작);
+                덷(0, 앞);
+            }
+            if (끝자름)
+            {
+                덷(돛(끝, d.hb.돐()));
+            }
+            돛();
+        }
 
         /// <summary>Called for each stretch of 덷(from, to, target); part is null where no part applies.</summary>
         protected virtual void 덷(돐 구간, TimeSpan 길이, object 대상)

@@ -17,6 +17,9 @@ namespace 돖
 
         public DateTime 돇() => 기록시각;
 
+        /// <summary>A copy of the part bound to the given list.</summary>
+        public override 뎶 덷(global::돎.덻 소유자) => new 뎶(소유자, ((global::돎.돐)this).덷(), 기록시각, ((global::돎.돐)this).돎()) { 표시 = 표시 };
+
         public new bool 돎() => 표시;
 
         public void 덷(bool 값) => 표시 = 값;

@@ -5,30 +5,111 @@ namespace 돛
     /// <summary>
     /// The data one evaluation runs on: the driver's activity list and the weeks it covers.
     /// </summary>
-    internal class 독
+    internal partial class 독
     {
-        private readonly 돖.뎈 활동목록 = new 돖.뎈();
+        private readonly global::돖.뎈 활동목록 = new global::돖.뎈();
 
         private readonly 덿목록 주목록 = new 덿목록();
 
-        public 돖.뎈 돎() => 활동목록;
+        private readonly 돎목록 일목록 = new 돎목록();
 
+        private readonly global::돖.뎁 휴식목록 = new global::돖.뎁();
+
+        private readonly 돒 보상 = new 돒();
+
+        private readonly global::돖.뎐 휴게목록 = new global::돖.뎐();
+
+        private readonly global::돎.덮 출타구간 = new global::돎.덮();
+
+        private readonly global::돎.덮 연장구간 = new global::돎.덮();
+
+        private readonly global::돎.덮 제외운전 = new global::돎.덮();
+
+        private readonly global::돎.덮 이월운전 = new global::돎.덮();
+
+        private readonly List<ei> 위반목록 = new List<ei>();
+
+        public 독()
+        {
+        }
+
+        /// <summary>The activities the norm evaluates.</summary>
+        public global::돖.뎈 돎() => 활동목록;
+
+        /// <summary>The weeks of the evaluated span.</summary>
         public 덿목록 뎛() => 주목록;
+
+        /// <summary>The days (duty periods) of the evaluated span.</summary>
+        public 돎목록 덳() => 일목록;
+
+        /// <summary>The rest periods (weekly rest candidates).</summary>
+        public global::돖.뎁 돏() => 휴식목록;
+
+        /// <summary>The rest compensations owed and the surplus rest that can cover them.</summary>
+        public 돒 돀() => 보상;
+
+        /// <summary>The breaks the break check counted.</summary>
+        public global::돖.뎐 돛() => 휴게목록;
+
+        /// <summary>The off-duty windows of the norm.</summary>
+        public global::돎.덮 돇() => 출타구간;
+
+        /// <summary>The periods of an allowed longer gap between weekly rests.</summary>
+        public global::돎.덮 뎙() => 연장구간;
+
+        /// <summary>Driving left out of the daily and weekly sums.</summary>
+        public global::돎.덮 뎜() => 제외운전;
+
+        /// <summary>Driving carried over to the next day.</summary>
+        public global::돎.덮 뎡() => 이월운전;
+
+        /// <summary>The findings of the norm.</summary>
+        public List<ei> 뎚() => 위반목록;
     }
 
-    /// <summary>A week of the evaluation, from its start to seven days later.</summary>
-    internal class 덿
+    /// <summary>The days of an evaluation in time order.</summary>
+    internal class 돎목록 : List<돎>
     {
-        private readonly DateTime 시작시각;
+        /// <summary>The days that lie wholly between the two times.</summary>
+        public 돎[] 덷(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.cjb() <= 끝).ToArray();
+
+        /// <summary>The days that start within [시작, 끝).</summary>
+        public 돎[] 돎(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
+    }
+
+    internal partial class 덿
+    {
+        private DateTime 시작시각;
+
+        private DateTime 끝시각;
+
+        private bool 보상필요;
+
+        private bool 보상됨;
 
         public 덿(DateTime 시작)
         {
             시작시각 = 시작;
+            끝시각 = 시작.AddDays(7);
         }
 
         public DateTime 덷() => 시작시각;
 
-        public DateTime 돎() => 시작시각.AddDays(7);
+        public void 덷(DateTime 시각) => 시작시각 = 시각;
+
+        public DateTime 돎() => 끝시각;
+
+        public void 돎(DateTime 시각) => 끝시각 = 시각;
+
+        /// <summary>Whether the week's reduced rest belongs to a pair that needs compensation.</summary>
+        public bool 돖() => 보상필요;
+
+        public void 덷(bool 값) => 보상필요 = 값;
+
+        /// <summary>Whether that compensation was found.</summary>
+        public bool 돇() => 보상됨;
+
+        public void 돎(bool 값) => 보상됨 = 값;
     }
 
     /// <summary>The weeks of an evaluation in time order.</summary>
@@ -60,6 +141,168 @@ namespace 돖
         public new 뎶 돎(DateTime 시각, bool 포함) => base.돎(시각, 포함) as 뎶;
 
         public 뎶 돎(int 첨자) => this[첨자] as 뎶;
+
+        public new 뎶 돛(global::돎.돐 구간) => base.돛(구간) as 뎶;
+
+        protected override global::돎.돐 돛(DateTime 시작, string 구간코드) => new 뎶(this, 시작, 시작, 구간코드);
+
+        /// <summary>A copy whose parts are copies bound to it.</summary>
+        public new 뎈 덷()
+        {
+            뎈 복사본 = new 뎈();
+            foreach (뎶 구간 in this)
+            {
+                ((global::돎.덻)복사본).덷(구간.덷(복사본));
+            }
+            return 복사본;
+        }
+
+        /// <summary>
+        /// Registers a change to the code at the time, recorded at the given time; an existing change
+        /// at that time is kept (보존) or replaced when this record is not older.
+        /// </summary>
+        public void 덷(DateTime 시각, DateTime 기록, string 구간코드, bool 보존)
+        {
+            뎶 구간 = base.덷(시각) as 뎶;
+            if (구간 != null)
+            {
+                if (보존)
+                {
+                    return;
+                }
+                if (기록 >= 구간.돇())
+                {
+                    ((global::돎.돐)구간).덷(구간코드);
+                }
+                return;
+            }
+            ((global::돎.덻)this).덷(new 뎶(this, 시각, 기록, 구간코드));
+        }
+
+        /// <summary>Sorts, merges neighbours of equal code and drops leading base-code parts.</summary>
+        public void 덷(bool 병합) => 덷(병합, true, false, 0, d.hb.돐());
+
+        /// <summary>
+        /// Optionally sorts, gives the last part the closing code, turns the two rest codes into the
+        /// base code from the index on, and merges neighbours of equal code (dropping leading
+        /// base-code parts).
+        /// </summary>
+        public void 덷(bool 병합, bool 정렬, bool 코드정리, int 시작첨자, string 끝코드)
+        {
+            if (정렬)
+            {
+                Sort();
+            }
+            if (Count > 0 && this[Count - 1].돎() != 끝코드)
+            {
+                this[Count - 1].덷(끝코드);
+            }
+            if (코드정리)
+            {
+                for (int 첨자 = 시작첨자; 첨자 < Count; 첨자++)
+                {
+                    if (this[첨자].돎() == d.hb.뎚돬() || this[첨자].돎() == d.hb.뎚뎴())
+                    {
+                        this[첨자].덷(d.hb.돐());
+                    }
+                }
+            }
+            if (병합)
+            {
+                for (int 첨자 = 시작첨자; 첨자 < Count - 1;)
+                {
+                    if (this[첨자].돎() == this[첨자 + 1].돎())
+                    {
+                        base.돎(this[첨자 + 1]);
+                    }
+                    else
+                    {
+                        첨자++;
+                    }
+                }
+                while (Count > 0 && this[0].돎() == d.hb.돐())
+                {
+                    base.돎(this[0]);
+                }
+            }
+        }
+
+        /// <summary>Turns the old code into the new one within [시작, 끝], splitting parts at the window's edges.</summary>
+        public void 덷(string 이전코드, string 새코드, DateTime 시작, DateTime 끝)
+        {
+            if (이전코드 == 새코드 || Count == 0 || 끝 < ((global::돎.덻)this).덷() || 시작 > ((global::돎.덻)this).돎())
+            {
+                return;
+            }
+            뎶 구간 = 덷(시작, true);
+            if (구간 != null)
+            {
+                if (((global::돎.돐)구간).돎() == 이전코드)
+                {
+                    if (((global::돎.돐)구간).덷() < 시작)
+                    {
+                        구간 = new 뎶(this, 시작, 구간.돇(), 새코드);
+                        ((global::돎.덻)this).덷(구간);
+                    }
+                    if (구간.돛() > 끝)
+                    {
+                        뎶 뒤 = new 뎶(this, 끝, 구간.돇(), 이전코드);
+                        ((global::돎.덻)this).덷(뒤);
+                    }
+                }
+            }
+            else
+            {
+                구간 = this[0] as 뎶;
+            }
+            while (구간.돛() <= 끝)
+            {
+                if (((global::돎.돐)구간).돎() == 이전코드)
+                {
+                    ((global::돎.돐)구간).덷(새코드);
+                }
+                구간 = 구간.뎜();
+                if (구간 == null)
+                {
+                    return;
+                }
+            }
+            if (((global::돎.돐)구간).덷() < 끝 && ((global::돎.돐)구간).돎() == 이전코드 && 구간.돛() > 끝)
+            {
+                ((global::돎.덻)this).덷(new 뎶(this, 끝, 구간.돇(), 이전코드));
+                ((global::돎.돐)구간).덷(새코드);
+            }
+        }
+
+        /// <summary>Sets the code over [시작, 끝], keeping what follows from 끝 on.</summary>
+        public void 덷(string 구간코드, DateTime 시작, DateTime 끝)
+        {
+            if (시작 >= ((global::돎.덻)this).돎() || 끝 <= ((global::돎.덻)this).덷())
+            {
+                return;
+            }
+            뎶 처음 = 덷(시작, true);
+            뎶 마지막 = 덷(끝, true);
+            if (마지막 == null || 처음 == 마지막)
+            {
+                return;
+            }
+            for (int 첨자 = 0; 첨자 < Count;)
+            {
+                if (this[첨자].덷() >= 시작 && this[첨자].덷() <= 끝)
+                {
+                    base.덷(첨자);
+                }
+                else
+                {
+                    첨자++;
+                }
+            }
+            ((global::돎.덻)this).덷(new 뎶(this, 시작, DateTime.MinValue, 구간코드));
+            ((global::돎.돐)마지막).덷(끝);
+            ((global::돎.덻)this).덷(마지막);
+            덷(true, true, true, 0, d.hb.돐());
+        }
 
         /// <summary>
         /// Minutes of the given codes inside from..to; stretches no entry covers count under the

@@ -9,8 +9,21 @@ namespace 돎
         /// <summary>A length in minutes.</summary>
         public static double 덷(TimeSpan 길이) => 길이.TotalMinutes;
 
-        /// <summary>A UTC time (as the tachograph records it) as the local time of the zone.</summary>
+        /// <summary>Start (Monday 00:00 local time in the zone) of the week holding the UTC time, as UTC.</summary>
         public static DateTime 돎(DateTime 시각, TimeZoneInfo 시간대)
+        {
+            DateTime 주시작 = 뎜(덷(시각, 시간대));
+            return TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(주시작, DateTimeKind.Unspecified), 시간대);
+        }
+
+        /// <summary>A UTC time (as the tachograph records it) as the local time of the zone.</summary>
+        public static DateTime 덷(DateTime 시각, TimeZoneInfo 시간대)
             => TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(시각, DateTimeKind.Utc), 시간대);
+
+        /// <summary>Monday 00:00 of the week holding the time.</summary>
+        public static DateTime 뎜(DateTime 시각) => 시각.Date.AddDays(-(((int)시각.DayOfWeek + 6) % 7));
+
+        /// <summary>The day (00:00) holding the time.</summary>
+        public static DateTime 돖(DateTime 시각) => 시각.Date;
     }
 }

@@ -1,0 +1,54 @@
+namespace 돖
+{
+    /// <summary>
+    /// A rest period of an evaluation (from chn to cho) among the rests of its data (독.돏());
+    /// cne marks it as assigned to a week.
+    /// </summary>
+    internal class 덲 : global::돎.돗
+    {
+        public bool cne;
+
+        public 덲(DateTime 시작, DateTime 끝) : base(시작, 끝)
+        {
+        }
+
+        public override global::돎.돗 덷() => new 덲(chn, cho);
+
+        /// <summary>The last rest of the data that starts before this one, or null.</summary>
+        public 덲 돎(global::돛.독 자료)
+        {
+            덲 이전 = null;
+            foreach (global::돎.돗 구간 in 자료.돏().덷())
+            {
+                if (구간.chn < chn && 구간 is 덲 휴식)
+                {
+                    이전 = 휴식;
+                }
+            }
+            return 이전;
+        }
+
+        /// <summary>
+        /// The place entry of the rest: the one within a day of the activity in force four hours
+        /// into the rest, or null.
+        /// </summary>
+        public global::돛.뎔 덷(global::돎.뎅 체계, global::돛.독 자료)
+        {
+            뎶 기록 = 자료.돎().덷(chn.AddMinutes(240.0), true);
+            if (기록 == null)
+            {
+                return null;
+            }
+            DateTime 시각 = ((global::돎.돐)기록).덷();
+            global::돛.뎔 구한값 = null;
+            foreach (global::돛.뎔 항목 in 체계.뎜())
+            {
+                if (Math.Abs((시각 - 항목.cna).TotalMinutes) < 1440)
+                {
+                    구한값 = 항목;
+                }
+            }
+            return 구한값;
+        }
+    }
+}

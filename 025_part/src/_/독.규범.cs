@@ -1,0 +1,23 @@
+namespace 돛
+{
+    internal partial class 독
+    {
+        private readonly 뎴 규범;
+
+        /// <summary>The evaluation data of the norm.</summary>
+        public 독(뎴 규범값)
+        {
+            규범 = 규범값;
+        }
+    }
+
+    internal partial class 덿
+    {
+        private global::돖.덲 주휴식;
+
+        /// <summary>The weekly rest the week is assigned to, or null.</summary>
+        public global::돖.덲 뎜() => 주휴식;
+
+        public void 덷(global::돖.덲 휴식) => 주휴식 = 휴식;
+    }
+}

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+
+namespace 돛
+{
+    /// <summary>
+    /// A period the driver reported outside the recorded activities (its kind says how the
+    /// evaluation treats it), with its text and note; 덷(bool) marks it as taken into the
+    /// assignments.
+    /// </summary>
+    internal class 돇
+    {
+        public enum eh { 돎, 돛, 뎡 }
+
+        private DateTime 시작시각;
+        private DateTime 끝시각;
+        private readonly eh 종류;
+        private readonly string 내용;
+        private readonly string 비고;
+        private bool 반영;
+
+        public 돇(DateTime 시작, DateTime 끝, eh 종류값, string 내용값, string 비고값)
+        {
+            시작시각 = 시작;
+            끝시각 = 끝;
+            종류 = 종류값;
+            내용 = 내용값;
+            비고 = 비고값;
+        }
+
+        public DateTime 덷() => 시작시각;
+
+        public DateTime 돎() => 끝시각;
+
+        public eh 돛() => 종류;
+
+        public bool 뎜() => 반영;
+
+        public void 덷(bool 값) => 반영 = 값;
+    }
+
+    /// <summary>The reported periods of an evaluation.</summary>
+    internal class 돖 : List<돇>
+    {
+        /// <summary>Whether a period of the kind overlaps the window.</summary>
+        public bool 덷(DateTime 시작, DateTime 끝, 돇.eh 종류) => Exists(기간 => 기간.돛() == 종류 && 기간.덷() < 끝 && 기간.돎() > 시작);
+    }
+
+    /// <summary>
+    /// A shift of the driver from 돎() to 돛(), with its label and kind; the evaluation widens it
+    /// (뎚()..뎓()) to the activities it covers.
+    /// </summary>
+    internal class 뎡
+    {
+        private DateTime 시작시각;
+        private DateTime 끝시각;
+        private DateTime 덮인시작;
+        private DateTime 덮인끝;
+        private string 이름 = d.hb.돏();
+        private 뎜 종류 = global::돛.뎜.덷;
+
+        public string ckg = d.hb.돏();
+
+        public DateTime 돎() => 시작시각;
+
+        public DateTime 돛() => 끝시각;
+
+        public DateTime 뎚() => 덮인시작;
+
+        public void 돇(DateTime 시각) => 덮인시작 = 시각;
+
+        public DateTime 뎓() => 덮인끝;
+
+        public void 돖(DateTime 시각) => 덮인끝 = 시각;
+
+        public string 뎜() => 이름;
+
+        public 뎜 뎛() => 종류;
+    }
+
+    /// <summary>The shifts of an evaluation.</summary>
+    internal class 뎙 : List<뎡>
+    {
+    }
+
+    /// <summary>A place entry of the driver: its time, place and whether it was entered at the start of a day.</summary>
+    internal class 뎔 : IComparable<뎔>
+    {
+        public DateTime cna = DateTime.MinValue;
+        public string cnc = d.hb.돏();
+        private bool 시작;
+
+        public bool 덷() => 시작;
+
+        public int CompareTo(뎔 다른) => cna.CompareTo(다른.cna);
+    }
+
+    /// <summary>The place entries of an evaluation.</summary>
+    internal class 뎫 : List<뎔>
+    {
+    }
+
+    /// <summary>The evaluation's further settings.</summary>
+    internal class 돌
+    {
+    }
+}

@@ -1,0 +1,23 @@
+namespace 돛
+{
+    /// <summary>The results of an evaluation, one per norm that applies to the driver.</summary>
+    internal class 돤 : List<독>
+    {
+        /// <summary>Evaluates every norm assigned to the driver in the recorded span.</summary>
+        public void 덷(global::돎.뎅 체계)
+        {
+            Clear();
+            foreach (뎴 규범 in 체계.bzx.GetEntities(체계))
+            {
+                if (규범 != null && !규범.뎙())
+                {
+                    독 결과 = 규범.덷(체계);
+                    if (결과 != null)
+                    {
+                        Add(결과);
+                    }
+                }
+            }
+        }
+    }
+}
