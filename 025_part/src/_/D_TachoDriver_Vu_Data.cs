@@ -156,7 +156,7 @@ namespace 돎
 		public VuSoftwareVersion VuSoftwareVersion = new VuSoftwareVersion();
 
 		[bbTreezNode("VuSoftInstallationDate")]
-		public 뎡.VuSoftInstallationDate VuSoftInstallationDate = new 뎡.VuSoftInstallationDate();
+		public global::뎡.VuSoftInstallationDate VuSoftInstallationDate = new global::뎡.VuSoftInstallationDate();
 
 		public void Read(Stream stream)
 		{
@@ -207,7 +207,7 @@ namespace 돎
 		public VuSoftwareIdentification VuSoftwareIdentification = new VuSoftwareIdentification();
 
 		[bbTreezNode("VuManufacturingDate")]
-		public 뎡.VuManufacturingDate VuManufacturingDate = new 뎡.VuManufacturingDate();
+		public global::뎡.VuManufacturingDate VuManufacturingDate = new global::뎡.VuManufacturingDate();
 
 		[bbTreezNode("VuApprovaNumber")]
 		public VuApprovalNumber VuApprovalNumber = new VuApprovalNumber();
@@ -293,7 +293,7 @@ namespace 돎
 		public SensorApprovalNumber SensorApprovalNumber = new SensorApprovalNumber();
 
 		[bbTreezNode("SensorPairingDateFirst")]
-		public 뎡.SensorPairingDateFirst SensorPairingDateFirst = new 뎡.SensorPairingDateFirst();
+		public global::뎡.SensorPairingDateFirst SensorPairingDateFirst = new global::뎡.SensorPairingDateFirst();
 
 		public void Read(Stream stream)
 		{

@@ -12,6 +12,29 @@ namespace 덷
         public void 돎(Stream stream) => Write(stream);
     }
 
+    /// <summary>A card generation number (one byte).</summary>
+    internal class 덾
+    {
+        public byte th;
+
+        public void 덷(Stream stream) => 뎜.덷(stream, out th);
+
+        public override string ToString() => th.ToString();
+    }
+
+    /// <summary>A full card number followed by its generation byte.</summary>
+    internal class 뎻
+    {
+        public 뎯 ti = new 뎯();
+        public 덾 tj = new 덾();
+
+        public void 덷(Stream stream)
+        {
+            ti.덷(stream);
+            tj.덷(stream);
+        }
+    }
+
     /// <summary>An equipment type (one byte) under its obfuscated name: TachoData.EquipmentType.</summary>
     internal class 돁 : TachoData.EquipmentType
     {
@@ -24,5 +47,20 @@ namespace 돛
     /// <summary>An odometer value (three bytes) under its obfuscated name: TachoData.Vu.OdometerShort.</summary>
     internal class 덴 : TachoData.Vu.OdometerShort
     {
+    }
+}
+
+namespace 돎
+{
+    /// <summary>A manufacturer code (one byte) under its obfuscated name: 돎.ManufacturerCode.</summary>
+    internal class 뎡 : ManufacturerCode
+    {
+        public void 덷(Stream stream) => Read(stream);
+    }
+
+    /// <summary>A VU software version (four characters) under its obfuscated name: 돎.VuSoftwareVersion.</summary>
+    internal class 덳 : VuSoftwareVersion
+    {
+        public void 덷(Stream stream) => Read(stream);
     }
 }
