@@ -73,6 +73,35 @@ namespace 덷
     {
         public abstract void 덷(Stream stream, int length = -1);
     }
+
+    /// <summary>
+    /// A record array: the record type byte, the size of one record, the number of records, then
+    /// the records. 덷() names the record type the array holds.
+    /// </summary>
+    internal abstract class 독<T> : 뎺 where T : 뎺, new()
+    {
+        public global::덷.덹 RecordType;
+        public ushort RecordSize;
+        public List<T> Records = new();
+
+        /// <summary>The record type the array is meant to hold.</summary>
+        public abstract global::덷.덹 덷();
+
+        public override void 덷(Stream stream, int length = -1)
+        {
+            global::덷.뎜.덷(stream, out byte type);
+            RecordType = (global::덷.덹)type;
+            global::덷.뎜.덷(stream, out RecordSize);
+            global::덷.뎜.덷(stream, out ushort count);
+            Records = new List<T>(count);
+            for (int i = 0; i < count; i++)
+            {
+                var record = new T();
+                record.덷(stream, RecordSize);
+                Records.Add(record);
+            }
+        }
+    }
 }
 
 namespace 돛
@@ -85,34 +114,5 @@ namespace 돛
     {
         /// <summary>The time read.</summary>
         public DateTime 돛 => Value;
-    }
-
-    /// <summary>
-    /// A record array: the record type byte, the size of one record, the number of records, then
-    /// the records. 덷() names the record type the array holds.
-    /// </summary>
-    internal abstract class 독<T> : 덷.뎺 where T : 덷.뎺, new()
-    {
-        public 덷.덹 RecordType;
-        public ushort RecordSize;
-        public List<T> Records = new();
-
-        /// <summary>The record type the array is meant to hold.</summary>
-        public abstract 덷.덹 덷();
-
-        public override void 덷(Stream stream, int length = -1)
-        {
-            global::덷.뎜.덷(stream, out byte type);
-            RecordType = (덷.덹)type;
-            global::덷.뎜.덷(stream, out RecordSize);
-            global::덷.뎜.덷(stream, out ushort count);
-            Records = new List<T>(count);
-            for (int i = 0; i < count; i++)
-            {
-                var record = new T();
-                record.덷(stream, RecordSize);
-                Records.Add(record);
-            }
-        }
     }
 }
