@@ -35,6 +35,25 @@ namespace 덷
         }
     }
 
+    /// <summary>
+    /// A first generation previous vehicle record (registration, card withdrawal time) under its
+    /// obfuscated name: TachoData.PreviousVehicleInfo, holding its fields as their obfuscated types.
+    /// </summary>
+    internal class 돘 : TachoData.PreviousVehicleInfo
+    {
+        public 돘()
+        {
+            VehicleRegistration = new global::돛.뎢();
+            CardWithdrawalTime = new global::돛.뎬();
+        }
+
+        public global::돛.뎢 vo => (global::돛.뎢)VehicleRegistration;
+
+        public global::돛.뎬 vp => (global::돛.뎬)CardWithdrawalTime;
+
+        public void 덷(Stream stream) => Read(stream);
+    }
+
     /// <summary>An equipment type (one byte) under its obfuscated name: TachoData.EquipmentType.</summary>
     internal class 돁 : TachoData.EquipmentType
     {
@@ -46,6 +65,11 @@ namespace 돛
 {
     /// <summary>An odometer value (three bytes) under its obfuscated name: TachoData.Vu.OdometerShort.</summary>
     internal class 덴 : TachoData.Vu.OdometerShort
+    {
+    }
+
+    /// <summary>A vehicle registration (nation and 14 bytes) under its obfuscated name: TachoData.Vu.VehicleRegistrationIdentification.</summary>
+    internal class 뎢 : TachoData.Vu.VehicleRegistrationIdentification
     {
     }
 }
@@ -62,5 +86,13 @@ namespace 돎
     internal class 덳 : VuSoftwareVersion
     {
         public void 덷(Stream stream) => Read(stream);
+    }
+}
+
+namespace 뎡
+{
+    /// <summary>A sensor pairing date (a time record) under its obfuscated name.</summary>
+    internal class 뎁 : 돛.뎬
+    {
     }
 }
