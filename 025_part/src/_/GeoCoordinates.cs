@@ -16,6 +16,8 @@ class GeoCoordinates
     // double
     [bbTreezNode("Longitude", true)]
     public double Longitude;
+    public double nk => Latitude;
+    public double nl => Longitude;
     public double ToDegrees(double Degree, double Minute, double Second)
     {
         return Degree + Minute / 60 + Second / 3600;

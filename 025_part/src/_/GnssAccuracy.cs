@@ -9,6 +9,7 @@ namespace 덷;
 class GnssAccuracy
 {
     public byte Value;
+    public byte nm => Value;
     public void Read(Stream stream)
     {
         뎜.덷(stream, out Value);

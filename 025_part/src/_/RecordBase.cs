@@ -19,6 +19,9 @@ namespace 덷
 
         public static void 덷(Stream stream, out int value) => Read(stream, out value);
 
+        /// <summary>A three byte signed value (the GNSS coordinates).</summary>
+        public static void 돎(Stream stream, out int value) => ReadInt24(stream, out value);
+
         public static void 덷(Stream stream, out char value) => Read(stream, out value);
 
         public static void 덷(Stream stream, byte[] value, int count) => Write(stream, value, count);
@@ -114,5 +117,8 @@ namespace 돛
     {
         /// <summary>The time read.</summary>
         public DateTime 돛 => Value;
+
+        /// <summary>Whether the time is set.</summary>
+        public bool 덷() => IsValid();
     }
 }

@@ -54,6 +54,26 @@ namespace 덷
         public void 덷(Stream stream) => Read(stream);
     }
 
+    /// <summary>A GNSS place record under its obfuscated name: GnssPlaceRecord.</summary>
+    internal class 뎧 : GnssPlaceRecord
+    {
+        public global::돛.뎬 nn => TimeStamp;
+        public GnssAccuracy no => Accuracy;
+        public GeoCoordinates np => Coordinates;
+
+        public void 덷(Stream stream) => Read(stream);
+    }
+
+    /// <summary>An authenticated GNSS place record under its obfuscated name: GnssPlaceAuthRecord.</summary>
+    internal class 뎥 : GnssPlaceAuthRecord
+    {
+        public global::돛.뎬 nr => TimeStamp;
+        public GnssAccuracy ns => Accuracy;
+        public GeoCoordinates nt => Coordinates;
+
+        public void 덷(Stream stream) => Read(stream);
+    }
+
     /// <summary>An equipment type (one byte) under its obfuscated name: TachoData.EquipmentType.</summary>
     internal class 돁 : TachoData.EquipmentType
     {

@@ -72,6 +72,18 @@ public class SmallTimeIntervals
 
 public class GNSSPosition
 {
+	public GNSSPosition() { }
+
+	/// <summary>A position in degrees, its accuracy and where it comes from.</summary>
+	public GNSSPosition(double latitude, double longitude, float accuracy, GNSSSource source)
+	{
+		LatitudeInt = (int)Math.Round((latitude + 90) * 1e7);
+		// Up to 3.6e9: stored as the int of the same 32 bits.
+		LongitudeInt = unchecked((int)(long)Math.Round((longitude + 180) * 1e7));
+		AccuracyByte = (byte)accuracy;
+		Source = source;
+	}
+
 	/// <summary>
 	/// Degrees offset by +90 (latitude) and +180 (longitude), times 1e7.
 	/// </summary>
