@@ -28,6 +28,9 @@ namespace 덷
         public static readonly bbLoc 뎜 = new(nameof(뎜), nameof(뎜));
         public static readonly bbLoc 뎝 = new(nameof(뎝), nameof(뎝));
         public static readonly bbLoc 뎡 = new(nameof(뎡), nameof(뎡));
+        public static readonly bbLoc 뎣 = new(nameof(뎣), nameof(뎣));
+        public static readonly bbLoc 뎥 = new(nameof(뎥), nameof(뎥));
+        public static readonly bbLoc 뎧 = new(nameof(뎧), nameof(뎧));
         public static readonly bbLoc 뎨 = new(nameof(뎨), nameof(뎨));
         public static readonly bbLoc 뎫 = new(nameof(뎫), nameof(뎫));
         public static readonly bbLoc 뎭 = new(nameof(뎭), nameof(뎭));
