@@ -6,6 +6,9 @@ namespace 덷
   class EntryType
   {
     public 돎.덽 Type;
+    public 돎.덽 wv => Type;
+
+    public void 덷(Stream stream) => Read(stream);
     public static bbLoc EntryText1 = new bbLoc(d.hb.돛돆(), d.hb.돛뎰());
 
     public static bbLoc EntryText2 = new bbLoc(d.hb.돛뎃(), d.hb.돛돋());

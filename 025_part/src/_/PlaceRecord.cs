@@ -57,7 +57,7 @@ class PlaceRecord: IComparable<PlaceRecord>
     [bbTreezNode("EntryTime", true)]
     public global::돛.뎬 EntryTime = new();
     [bbTreezNode("EntryTypeDailyWorkPeriod", true)]
-    public 뎬 EntryType = new();
+    public EntryType EntryType = new();
     [bbTreezNode("DailyWorkPeriodCountry", true)]
     public 돠 Country = new();
     [bbTreezNode("DailyWorkPeriodRegion", true)]

@@ -74,6 +74,30 @@ namespace 덷
         public void 덷(Stream stream) => Read(stream);
     }
 
+    /// <summary>A region (one byte) under its obfuscated name: Region.</summary>
+    internal class 뎖 : Region
+    {
+        public void 덷(Stream stream) => Read(stream);
+    }
+
+    /// <summary>
+    /// A first generation place record under its obfuscated name: PlaceRecordGen1, holding its
+    /// region as the obfuscated type.
+    /// </summary>
+    internal class 덯 : PlaceRecordGen1
+    {
+        public 덯()
+        {
+            DailyWorkPeriodRegion = new 뎖();
+        }
+
+        public global::돛.뎬 wy => EntryTime;
+        public EntryType wz => EntryTypeDailyWorkPeriod;
+        public 돠 xa => DailyWorkPeriodCountry;
+        public 뎖 xb => (뎖)DailyWorkPeriodRegion;
+        public global::돛.덴 xc => VehicleOdometerValue;
+    }
+
     /// <summary>An equipment type (one byte) under its obfuscated name: TachoData.EquipmentType.</summary>
     internal class 돁 : TachoData.EquipmentType
     {
