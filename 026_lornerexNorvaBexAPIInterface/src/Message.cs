@@ -89,6 +89,10 @@ public class MessageContext
     public string Comment { get; set; } = "";
 
     #endregion
+
+    /// <summary>The stored file of the context and the object holding it (set by the store).</summary>
+    public MediaDataRef? MediaDataRef { get; set; }
+    public object? Parent { get; set; }
 }
 
 #endregion

@@ -1287,5 +1287,6 @@ namespace @d
 		public static string 돛돟() => nameof(돛돟);
 		public static string 돛돫() => nameof(돛돫);
 		public static string 뎠뎖뇠뗡돬 => nameof(뎠뎖뇠뗡돬);
+		public static string 뎖뎢() => nameof(뎖뎢);
 	}
 }

@@ -40,6 +40,9 @@ public class Company
 	/// </summary>
 	public string Root { get; set; } = "";
 	public string Url { get; set; } = "";
+
+	/// <summary>The company's own record, as the store saves its metadata.</summary>
+	public Company Metadata => this;
 }
 
 /// <summary>

@@ -114,6 +114,26 @@ public class DriverDocument
 	public string CardDriverFileName_Raw { get; set; } = "";
 
 	public DateTime Key => TimeBegin;
+
+	/// <summary>The stored file of the document and the object holding it (set by the store).</summary>
+	public MediaDataRef? MediaDataRef { get; set; }
+	public object? Parent { get; set; }
+}
+
+/// <summary>
+/// A document of the driver kept in the newer document layout.
+/// </summary>
+public class DriverNeuDocument : DriverDocument
+{
+}
+
+/// <summary>
+/// Where a stored file sits (path below the media folder) and the object it belongs to.
+/// </summary>
+public class MediaDataRef
+{
+	public string FullPath { get; set; } = "";
+	public object? Parent { get; set; }
 }
 
 /// <summary>
@@ -133,6 +153,14 @@ public class DriverData
 	public string Root { get; set; } = "";
 
 	public void SetRoot(string root) => Root = root;
+
+	/// <summary>Takes identity and root of other (to address the same stored object).</summary>
+	public void Set(DriverData? other)
+	{
+		if (other == null) return;
+		Identity = other.Identity;
+		Root = other.Root;
+	}
 }
 
 public class DriverDataSourceIdentification
@@ -178,6 +206,10 @@ public class DriverDataSource
 	public string Url { get; set; } = "";
 
 	public void SetRoot(string root) => Root = root;
+
+	/// <summary>The stored file of the source and the object holding it (set by the store).</summary>
+	public MediaDataRef? MediaDataRef { get; set; }
+	public object? Parent { get; set; }
 
 	/// <summary>
 	/// Empties all records; identification and times stay.

@@ -104,6 +104,10 @@ public class DriverCard_Download
 
 	[DBData]
 	public byte[] Data { get; set; }
+
+	/// <summary>The stored file of the download and the object holding it (set by the store).</summary>
+	public MediaDataRef? MediaDataRef { get; set; }
+	public object? Parent { get; set; }
 }
 
 /// <summary>

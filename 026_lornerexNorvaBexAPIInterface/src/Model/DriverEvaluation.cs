@@ -26,6 +26,9 @@ public class DriverEvaluation
 	[DBFolder]
 	public List<DriverRegulationEvaluation> RegulationEvaluations { get; set; } = new();
 
+	/// <summary>The identities of the regulation evaluations held (none when loaded as metadata only).</summary>
+	public List<string> RegulationEvaluationOids => RegulationEvaluations.Select(r => r.Identity).ToList();
+
 	public SmallTimeIntervals UndocumentedPeriodsInternal { get; set; } = new();
 }
 

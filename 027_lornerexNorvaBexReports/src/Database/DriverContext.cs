@@ -13,6 +13,15 @@ namespace lornerex.NorvaBex.Database.Interface
       public string Root { get; set; } = "";
       public List<DriverDataSource> DataSources { get; set; } = new();
 
+      /// <summary>The stored parts of the driver, as the database layer reads them to delete the driver.</summary>
+      public List<DriverDataSource> DataSourceInfoList { get; set; } = new();
+      public DriverData DriverData { get; set; } = new();
+      public List<DriverCard_Download> CardDownloadList { get; set; } = new();
+      public object? MediaData { get; set; }
+      public List<DriverDocument> DocumentList { get; set; } = new();
+      public object? MediaCollection { get; set; }
+      public MessageContext DriverMessageContext { get; set; } = new();
+
       /// <summary>Raw activities of every data source, cut to from..to.</summary>
       public List<ActivityInterval> BuildActivityIntervals(DateTime from, DateTime to)
       {

@@ -2,6 +2,7 @@ using lornerex.App;
 using lornerex.MishmashDB;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.Core;
+using lornerex.NorvaBex.Database.Interface;
 using static lornerex.NorvaBex.API.API_DATABASE_Internal;
 
 namespace lornerex.NorvaBex.API
@@ -63,7 +64,10 @@ namespace lornerex.NorvaBex.API
             {
                 // open company
 
-                await me.CompanyLoad(con, me.CompanyID);
+                if (await me.CompanyLoad(con, me.CompanyID) == null && enableCreateCompany)
+                    await me.CompanySave(con, new Company() { Identity = me.CompanyID });
+
+                await me.UserLoginAsync(con, companyUser, companyUserPassword, enableCreateCompany);
             }
 
             return me;
