@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using lornerex.MishmashDB;
 using lornerex.NorvaBex.API.Interface;
-using d = lornerex.NorvaBex.API.Interface.Constants;
 
 namespace lornerex.NorvaBex.API;
 
@@ -35,9 +34,9 @@ public async Task<List<Vehicle_Download>> GetVehicle_Downloads(mmConnection con,
     var r = await database.LoadAsync<Vehicle>(con, Top, vehicleIdentity, mmLoadOptions.LoadAll);
     // A vehicle without downloads yields null rather than an empty list, and callers check for
     // null before iterating.
-    if (false == hm.exists(r.downloads))
+    if (false == hm.exists(r.Downloads))
         return null;
-    return r.downloads.evaluate<Vehicle_Download>();
+    return r.Downloads.evaluate<Vehicle_Download>();
 }
 
 public async Task<List<Vehicle_Download>> VehicleLoadDownloadsInfo(mmConnection con, string vehicleIdentity)
@@ -54,7 +53,7 @@ public async Task<Vehicle_Download> VehicleLoadDownload(mmConnection con, string
     {
         // The first download whose hash matches is returned, so with duplicate hashes the later
         // entries are never reached; no match gives null.
-        if (cs.anyof(item.hash, fileHash))
+        if (cs.anyof(item.FileHash, fileHash))
             return item;
     }
 
@@ -73,30 +72,30 @@ public async Task<Vehicle> VehicleLoadMetadataOnly(mmConnection con, string iden
         await database.DeleteAsync(con, Top + identity);
     }
 
-    public async Task<VehicleEvaluation> VehicleLoadEvaluationMetadata(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluation>(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION, mmLoadOptions.MetadataOnly);
+    public async Task<VehicleEvaluation> VehicleLoadEvaluationMetadata(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluation>(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION, mmLoadOptions.MetadataOnly);
 
     /// <summary>
     /// Saving only metadata leaves the stored evaluation body untouched; use
     /// VehicleSaveEvaluationComplete to replace the body as well.
     /// </summary>
-    public async Task VehicleSaveEvaluationMetadata(mmConnection con, string vehicleIdentity, VehicleEvaluation eval) => await database.SaveAsync(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION, eval, mmSaveOptions.MetadataOnly);
+    public async Task VehicleSaveEvaluationMetadata(mmConnection con, string vehicleIdentity, VehicleEvaluation eval) => await database.SaveAsync(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION, eval, mmSaveOptions.MetadataOnly);
 
 
-    public async Task<VehicleEvaluationOverview> VehicleLoadEvaluationOverview(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluationOverview>(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION_OVERVIEW, mmLoadOptions.LoadAll);
+    public async Task<VehicleEvaluationOverview> VehicleLoadEvaluationOverview(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluationOverview>(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION_OVERVIEW, mmLoadOptions.LoadAll);
 
-    public async Task VehicleSaveEvaluationOverview(mmConnection con, string vehicleIdentity, VehicleEvaluationOverview overview) => await database.SaveAsync(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION_OVERVIEW, overview, mmSaveOptions.Upsert);
+    public async Task VehicleSaveEvaluationOverview(mmConnection con, string vehicleIdentity, VehicleEvaluationOverview overview) => await database.SaveAsync(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION_OVERVIEW, overview, mmSaveOptions.Upsert);
 
-    public async Task<VehicleData> VehicleLoadData(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleData>(con, Top + vehicleIdentity + d.VEHICLE_DATA, mmLoadOptions.LoadAll);
-    public async Task<VehicleEvaluation> VehicleLoadEvaluation(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluation>(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION, mmLoadOptions.LoadAll);
-    public async Task VehicleSaveEvaluationComplete(mmConnection con, string vehicleIdentity, VehicleEvaluation eval) => await database.SaveAsync(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION, eval, mmSaveOptions.Upsert);
+    public async Task<VehicleData> VehicleLoadData(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleData>(con, Top + vehicleIdentity + Constants.VEHICLE_DATA, mmLoadOptions.LoadAll);
+    public async Task<VehicleEvaluation> VehicleLoadEvaluation(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluation>(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION, mmLoadOptions.LoadAll);
+    public async Task VehicleSaveEvaluationComplete(mmConnection con, string vehicleIdentity, VehicleEvaluation eval) => await database.SaveAsync(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION, eval, mmSaveOptions.Upsert);
 
-    public async Task<VehicleEvaluationContext> VehicleLoadEvaluationContextMetadata(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluationContext>(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION_CONTEXT, mmLoadOptions.MetadataOnly);
+    public async Task<VehicleEvaluationContext> VehicleLoadEvaluationContextMetadata(mmConnection con, string vehicleIdentity) => await database.LoadAsync<VehicleEvaluationContext>(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION_CONTEXT, mmLoadOptions.MetadataOnly);
 
-    public async Task<MessageContext> VehicleMessageLoadContextMetadata(mmConnection con, string vehicleIdentity, string messageIdentity) => await database.LoadAsync<MessageContext>(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION_MESSAGE + messageIdentity, mmLoadOptions.MetadataOnly);
+    public async Task<MessageContext> VehicleMessageLoadContextMetadata(mmConnection con, string vehicleIdentity, string messageIdentity) => await database.LoadAsync<MessageContext>(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION_MESSAGE + messageIdentity, mmLoadOptions.MetadataOnly);
     /// <summary>
-    /// The storage key comes from ctx.identity, so the context must carry its identity before
+    /// The storage key comes from ctx.Identity, so the context must carry its identity before
     /// saving, or it lands under a different key.
     /// </summary>
-    public async Task VehicleMessageSaveContextMetadata(mmConnection con, string vehicleIdentity, MessageContext ctx) => await database.SaveAsync(con, Top + vehicleIdentity + d.VEHICLE_EVALUATION_MESSAGE + ctx.identity, ctx, mmSaveOptions.MetadataOnly);
+    public async Task VehicleMessageSaveContextMetadata(mmConnection con, string vehicleIdentity, MessageContext ctx) => await database.SaveAsync(con, Top + vehicleIdentity + Constants.VEHICLE_EVALUATION_MESSAGE + ctx.Identity, ctx, mmSaveOptions.MetadataOnly);
 
 }

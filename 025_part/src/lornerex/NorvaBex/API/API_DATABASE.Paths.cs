@@ -23,6 +23,9 @@ namespace lornerex.NorvaBex.API
         private string cnv => companyFolder + "\\";
         private string ColName => cnv;
 
+        /// <summary>The vehicles' folder as a prefix of their identities.</summary>
+        private string Top => ColName + d.hb.돔뎈() + "\\";
+
         private string SettingPath(SettingScope scope, string userIdentity) => GetSettingFolder(scope, userIdentity);
 
         private static void ValidateCompanyID(ref string companyID)
@@ -30,5 +33,23 @@ namespace lornerex.NorvaBex.API
             AssertAndTrim(ref companyID);
             API_DATABASE_Internal.AssertDBName(companyID, nameof(companyID));
         }
+    }
+
+    /// <summary>Whether a list holds anything.</summary>
+    internal static class hm
+    {
+        public static bool exists<T>(ICollection<T>? items) => items != null && items.Count > 0;
+    }
+
+    /// <summary>Whether a text equals one of the others.</summary>
+    internal static class cs
+    {
+        public static bool anyof(string? value, params string?[] others) => others.Any(o => string.Equals(value, o, StringComparison.Ordinal));
+    }
+
+    internal static class API_DATABASE_ListExtensions
+    {
+        /// <summary>The items of type T, as a new list.</summary>
+        public static List<T> evaluate<T>(this System.Collections.IEnumerable items) => items.OfType<T>().ToList();
     }
 }
