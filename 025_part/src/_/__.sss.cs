@@ -46,7 +46,7 @@ namespace 돛
 				dbb = core
 			};
 			// Log in before the setup calls below run on the new instance.
-			result.dbc = await API_DATABASE.FROM_COMPANY_LOGIN(core.dqi, company, userName, password, option);
+			result.dbc = await API_DATABASE.FROM_COMPANY_LOGIN(core.Database, company, userName, password, option);
 			result.돛();
 			result.돛(context);
 			return result;
@@ -69,7 +69,7 @@ namespace 돛
 			return FileSaveResult.Success;
 		}
 
-		private async Task<Holidays> LoadHolidays()
+		internal async Task<Holidays> LoadHolidays()
 		{
 			mmConnection connection = await dbc.OpenConnectionAsync();
 			try

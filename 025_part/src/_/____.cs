@@ -9,7 +9,7 @@ namespace 돛 {
         /// Applies one state/comment update to several messages of one vehicle inside a single
         /// transaction, so either every message changes or none does.
         /// </summary>
-        private async Task SetVehicleMessageStateAsync(API_VehicleMessageSetState_Request request) {
+        internal async Task SetVehicleMessageStateAsync(API_VehicleMessageSetState_Request request) {
             using (mmConnection connection = await dbc.OpenConnectionAsync()) {
                 await connection.BeginTransactionAsync();
                 try {

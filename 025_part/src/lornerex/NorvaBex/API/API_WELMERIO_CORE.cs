@@ -23,9 +23,9 @@ namespace lornerex.NorvaBex.API
         internal void Prms(int MaxDriverCardFileSize, int MaxVehicleUnitFileSize) { MaxDriverCardFileSize_Value = MaxDriverCardFileSize; MaxVehicleUnitFileSize_Value = MaxVehicleUnitFileSize; }
 
         internal readonly Registration.ReportRegistry reportRegistry =  new Registration.ReportRegistry();
-        private Domain.Company company = null;
+        private 돛.돝 company = null;
         private string companyId;
-        private readonly Domain.EvaluationCache evaluationCache = new();
+        private readonly 돛.뎨 evaluationCache = new();
 
         private readonly Domain.SessionStore sessions = new();
 
@@ -73,12 +73,12 @@ namespace lornerex.NorvaBex.API
             if (company is null)
             {
                 companyId = request.CompanyID;
-                company = await Domain.Company.Create(this, request.CompanyID, request.User, request.Password, request.EnableCreateCompany, null);
+                company = await 돛.돝.Create(this, request.CompanyID, request.User, request.Password, request.EnableCreateCompany, null);
                 progress.WriteMessage($"{d.hb.돔뎄()}{request.CompanyID}{d.hb.돔돗()}{request.User}{d.hb.돛뎑()}", ConsoleColor.White);
             }
             else
             {
-                await company.Login(request.User, request.Password, false);
+                await company.Services_Agent_Login_Account(request.User, request.Password, false);
                 progress.WriteMessage($"{d.hb.돔덮()}{request.User}{d.hb.돛뎑()}", ConsoleColor.White);
             }
 
@@ -101,7 +101,7 @@ namespace lornerex.NorvaBex.API
         {
             var response = new API_RegulationsLoad_Response
             {
-                Regulations = company.GetRegulations()
+                Regulations = company.돖()
             };
             return Task.FromResult(response);
         }
@@ -110,7 +110,7 @@ namespace lornerex.NorvaBex.API
         {
             var response = new API_RegulationsDefaultLoad_Response
             {
-                Regulations = company.GetDefaultRegulations(request.CountryCode)
+                Regulations = company.돖(request.CountryCode)
             };
             return Task.FromResult(response);
         }
@@ -119,47 +119,47 @@ namespace lornerex.NorvaBex.API
         public async Task<Interface.API_DashBoardLoad_Response> DashBoardLoad(Interface.API_DashBoardLoad_Request request)
         {
             var response = new Interface.API_DashBoardLoad_Response();
-            response.Dashboard = await company.GetDashBoard(request.UtcSince);
+            response.Dashboard = await company.CompanyGetDashboard(request.UtcSince);
             return response;
         }
 
         public async Task<Interface.API_FileSave_Response> FileSave(Interface.API_FileSave_Request request)
         {
             var response = new Interface.API_FileSave_Response();
-            response.Result = await company.FileSave(request.Data);
+            response.Result = await company.SaveFile(request.Data);
             return response;
         }
 
         public async Task<Interface.API_FileSaveFinalize_Response> FileSaveFinalize(Interface.API_FileSaveFinalize_Request request)
         {
-            await company.FileSaveFinalize();
+            await company.뎙();
             return new Interface.API_FileSaveFinalize_Response();
         }
 
         public async Task<Interface.API_DriverLoad_Response> DriverLoad(Interface.API_DriverLoad_Request request)
         {
             var response = new Interface.API_DriverLoad_Response();
-            response.Driver = await company.DriverLoad(request.DriverIdentity, request.Documents, request.Data, request.Evaluation, request.ForceReevaluation);
+            response.Driver = await company.LoadDriverAsync(request.DriverIdentity, request.Documents, request.Data, request.Evaluation, request.ForceReevaluation);
             return response;
         }
 
         public async Task<Interface.API_DriverSave_Response> DriverSave(Interface.API_DriverSave_Request request)
         {
-            await company.DriverSave(request.Driver, true);
+            await company.SaveDriverAsync(request.Driver, true);
             return new Interface.API_DriverSave_Response();
         }
         public Task<Interface.API_DriverEvaluateCustom_Response> DriverEvaluateCustom(Interface.API_DriverEvaluateCustom_Request request)
         {
             return Task.FromResult(new Interface.API_DriverEvaluateCustom_Response
             {
-                Driver = Domain.Company.EvaluateCustom(evaluationCache, request.Export)
+                Driver = 돛.돝.덷(evaluationCache, request.Export)
             });
         }
 
         public async Task<Interface.API_CompanyLoad_Response> CompanyLoad(Interface.API_CompanyLoad_Request request)
         {
             var response = new Interface.API_CompanyLoad_Response();
-            response.Company = await company.CompanyDetailsLoad();
+            response.Company = await company.CompanyLoadMetadata();
             return response;
         }
 
@@ -167,7 +167,7 @@ namespace lornerex.NorvaBex.API
         {
             if (request.Company == null)
                 throw new ArgumentException(d.hb.돔뎑());
-            await company.CompanySave(request.Company);
+            await company.CompanySaveMetadata(request.Company);
             return new Interface.API_CompanySave_Response();
         }
 
@@ -175,13 +175,13 @@ namespace lornerex.NorvaBex.API
         {
             var session = sessions.User(request.Token) ?? throw new Exception(d.hb.돔돫());
             var response = new Interface.API_UserLoad_Response();
-            response.User = await company.UserLoad(session.User);
+            response.User = await company.Services_Agent_User_Info_Load(session.User);
             return response;
         }
         public async Task<Interface.API_UserSave_Response> UserSave(Interface.API_UserSave_Request request)
         {
             var session = sessions.User(request.Token) ?? throw new Exception(d.hb.돔돟());
-            await company.UserSave(session.User, request.FullName, request.Position);
+            await company.Services_Agent_User_Info(session.User, request.FullName, request.Position);
             return new Interface.API_UserSave_Response();
         }
 
@@ -189,14 +189,14 @@ namespace lornerex.NorvaBex.API
         public async Task<Interface.API_SettingLoad_Response> SettingLoad(Interface.API_SettingLoad_Request request)
         {
             var token = sessions.User(request.Token) ?? throw new Exception(d.hb.돔돐());
-            var load = await company.SettingLoad(request.Scope, token.User, request.GUID);
+            var load = await company.Services_Agent_Setting_Load(request.Scope, token.User, request.GUID);
             return new Interface.API_SettingLoad_Response { Json = load?.Json };
         }
 
         public async Task<Interface.API_SettingSave_Response> SettingSave(Interface.API_SettingSave_Request request)
         {
             var token = sessions.User(request.Token) ?? throw new Exception(d.hb.돔덻());
-            await company.SettingSave(request.Scope, token.User, new Interface.SettingRecord { GUID = request.GUID, Json = request.Json });
+            await company.Services_Agent_Setting_Save(request.Scope, token.User, new Interface.SettingRecord { GUID = request.GUID, Json = request.Json });
             return new Interface.API_SettingSave_Response();
         }
 
@@ -214,7 +214,7 @@ namespace lornerex.NorvaBex.API
         public async Task<Interface.API_HolidaysLoad_Response> HolidaysLoad(Interface.API_HolidaysLoad_Request request)
         {
             var token = sessions.User(request.Token) ?? throw new Exception(d.hb.돔돋());
-            var overridesList = await company.SettingLoadHolidays();
+            var overridesList = await company.LoadHolidays();
             var overrides = overridesList.Find(request.Country);
             var holidays = HolidayCalendar_ths.Current.GetHolidays(request.Country, request.Region, request.From, request.To, request.IncludeWeekly, overrides?.Overrides);
             return new Interface.API_HolidaysLoad_Response
@@ -230,7 +230,7 @@ namespace lornerex.NorvaBex.API
 
             return new Interface.API_HolidayOverridesLoad_Response
             {
-                Holidays = await company.SettingLoadHolidays()
+                Holidays = await company.LoadHolidays()
             };
         }
 
@@ -239,7 +239,7 @@ namespace lornerex.NorvaBex.API
             if (sessions.User(request.Token) is null)
                 throw new Exception(d.hb.돔뎃());
 
-            await company.SettingSaveHolidays(request.Holidays);
+            await company.SaveHolidays(request.Holidays);
             return new Interface.API_HolidayOverridesSave_Response();
         }
 
@@ -258,7 +258,7 @@ namespace lornerex.NorvaBex.API
 
         public async Task<Interface.API_DriverFilesLoadInfo_Response> DriverFilesLoadInfo(Interface.API_DriverFilesLoadInfo_Request request)
         {
-            var files = await company.GetDriverCardFilesInfo(request.DriverIdentity);
+            var files = await company.LoadCardDownloadFilesAsync(request.DriverIdentity);
             return new Interface.API_DriverFilesLoadInfo_Response
             {
                 Files = files
@@ -287,7 +287,7 @@ namespace lornerex.NorvaBex.API
 
         public async Task<API_VehicleFilesLoadInfo_Response> VehicleFilesLoadInfo(API_VehicleFilesLoadInfo_Request request)
         {
-            var files = await company.GetVehicleUnitFilesInfo(request.VehicleIdentity);
+            var files = await company.GetVehicleDownloadsInfo(request.VehicleIdentity);
             return new API_VehicleFilesLoadInfo_Response
             {
                 Files = files
@@ -316,14 +316,14 @@ namespace lornerex.NorvaBex.API
 
         public async Task<API_VehicleMessageSetState_Response> VehicleMessageSetState(API_VehicleMessageSetState_Request request)
         {
-            await company.MessageSetState(request);
+            await company.SetVehicleMessageStateAsync(request);
             return new API_VehicleMessageSetState_Response();
         }
 
 
         public async Task<API_VehicleDownloadsLoad_Response> VehicleDownloadsLoad(API_VehicleDownloadsLoad_Request request)
         {
-            var downloads = await company.GetVehicleUnitDownloads(
+            var downloads = await company.GetVehicleDownloads(
                 request.VehicleIdentity,
                 request.TimeBegin,
                 request.TimeEnd
@@ -352,7 +352,7 @@ namespace lornerex.NorvaBex.API
         public async Task<API_VehicleArchive_Response> VehicleArchive(API_VehicleArchive_Request request)
         {
             // Mark as archived (true) or unarchived (false)
-            await company.VehicleUnitArchive(request.VehicleIdentity, request.Archived);
+            await company.Services_Agent_Account_Archive(request.VehicleIdentity, request.Archived);
             return new API_VehicleArchive_Response();
         }
 
@@ -360,7 +360,7 @@ namespace lornerex.NorvaBex.API
 
         public async Task<API_VehicleDocumentsSave_Response> VehicleDocumentsSave(API_VehicleDocumentsSave_Request request)
         {
-            await company.VehicleUnitDocumentsSave(request.VehicleIdentity, request.Documents);
+            await company.VehicleSaveDocuments(request.VehicleIdentity, request.Documents);
             return new API_VehicleDocumentsSave_Response();
         }
 
@@ -423,7 +423,7 @@ namespace lornerex.NorvaBex.API
         }
         public async Task<API_MessageSetState_Response> MessageSetState(API_MessageSetState_Request request)
         {
-            await company.MessageSetState(request);
+            await company.SetMessageState(request);
             return new API_MessageSetState_Response();
         }
 
