@@ -131,7 +131,7 @@ internal class RegulationSelector
 
 	private async Task ChooseAsync()
 	{
-		string text = await global::쯚.쮩.쯒(Regulations, Group, selectedName, Options, Title);
+		string text = await global::tagm.uiDialog_RegulationSelect.Show(Regulations, Group, selectedName, Options, Title);
 		// A null result or the same name as before leaves the selection unchanged and raises no
 		// event.
 		if (text != null && !(text == selectedName))

@@ -55,7 +55,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
     {
         // A null selection means cancelled and yields null; an empty selection yields an empty
         // list.
-        List<DashBoardDriver> list = await global::쯚.쯬.쯒(selectedIdentities);
+        List<DashBoardDriver> list = await global::Dialogs.DriverSelectDialog.Show(selectedIdentities);
         if (list == null)
         {
             return null;
@@ -87,7 +87,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
 
     public async Task<List<Vehicle>> PickVehicles(List<string> selectedIdentities)
     {
-        List<DashBoardVehicle> list = await global::쯚.쮝.쯒(selectedIdentities);
+        List<DashBoardVehicle> list = await global::lornerex.NorvaBex.App.GUI2.SelectVehiclesDialog.Show(selectedIdentities);
         if (list == null)
         {
             return null;
@@ -114,7 +114,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
     }
 
     public Task<string> PickOption(string caption, IReadOnlyList<ReportOption> options, string selectedKey = null)
-        => global::쯚.쮲.쯒(caption, options.Select(option => (option.Key, option.Text, option.Description)), selectedKey);
+        => global::Dialogs.ChoiceDialog.Show(caption, options.Select(option => (option.Key, option.Text, option.Description)), selectedKey);
 
     public async Task<List<string>> PickOptions(string caption, IReadOnlyList<ReportOption> options,
         IEnumerable<string> selectedKeys)

@@ -89,7 +89,7 @@ internal class VersionPage : 쯒.쮻
             global::쯒.쯨.쯒(this.infoPanel, UpdateAvailableText.GetText((string?)null, new List<bbLocParam>(2)
             {
                 bbLocParam.Text(response.Version.ToString()),
-                bbLocParam.Text(global::쯒.쮍.쯒(response.FileSize))
+                bbLocParam.Text(global::쯒.UpdateManager.FormatMegabytes(response.FileSize))
             }), this.UpdateButton_Click, false, true, false, false);
         }
         else if (global::쯒.쯣.b_?.OK ?? false)
@@ -185,7 +185,7 @@ internal class VersionPage : 쯒.쮻
                 // leaves this.channel at its old value and the error dialog below reports it.
                 await bbApp.Server.Updating.SetChannelAsync(newChannel);
                 this.channel = newChannel;
-                await global::쯒.쮍.쯒();
+                await global::쯒.UpdateManager.CheckForUpdatesAsync();
                 this.RefreshInfo();
                 쮜()?.쮢();
             }
@@ -265,6 +265,6 @@ internal class VersionPage : 쯒.쮻
 
     private void UpdateButton_Click(uiButton c)
     {
-        global::쯒.쮍.쯒(this);
+        global::쯒.UpdateManager.InstallUpdateAsync(this);
     }
 }

@@ -150,7 +150,7 @@ namespace 쯚
         public async void 쯒(string guid)
         {
             // If the item is not found, the panel is closed instead of showing empty settings.
-            item = await global::쯒.쯫.쯒(guid);
+            item = await global::lornerex.NorvaBex.App.Services.ImportListStore.FindAsync(guid);
             if (item == null)
             {
                 base.쮜()?.쮩();
@@ -165,7 +165,7 @@ namespace 쯚
         async Task Save_Tool()
         {
             if (item == null) return;
-            await global::쯒.쯫.쯒(item);
+            await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
             Refresh_Tool();
         }
 
@@ -201,7 +201,7 @@ namespace 쯚
             bool _val = await uiDialog_Confirm.Show(locDeleteConfirm.GetText(null, [bbLocParam.Text(item.Name)]), locDeleteYes.GetText(), locDeleteNo.GetText());
             if (_val)
             {
-                await global::쯒.쯫.쯚(item.GUID);
+                await global::lornerex.NorvaBex.App.Services.ImportListStore.RemoveAsync(item.GUID);
                 base.쮜()?.쮩();
             }
         }
@@ -224,7 +224,7 @@ namespace 쯚
         async void Select_SourceMode(uiButton button)
         {
             if (item == null) return;
-            var _val = await global::쯚.쮲.쯒(쯽.쮫.GetText(),
+            var _val = await global::Dialogs.ChoiceDialog.Show(쯽.쮫.GetText(),
                     new uiComboItem[]
                     {
                         new uiComboItem(a.nj.쯚쯠(), 쯽.쯼.GetText()),
@@ -375,7 +375,7 @@ namespace 쯚
             var imported = 0;
             var total = 0;
             var errorMessage = a.nj.쮲();
-            global::쯒.쮣 sftp = null;
+            global::lornerex.NorvaBex.App.Services.SftpImportClient sftp = null;
             try
             {
                 try
@@ -418,28 +418,28 @@ namespace 쯚
                     else
                     {
                         progress.WriteBegin(string.Concat(a.nj.쯫쯫(), item.SftpServer, a.nj.쯚쮙()), ConsoleColor.DarkMagenta);
-                        sftp = new global::쯒.쮣(item);
+                        sftp = new global::lornerex.NorvaBex.App.Services.SftpImportClient(item);
                         progress.WriteMessage(a.nj.쯫쮣(), ConsoleColor.White);
                         // Captured by the deferred read and delete actions. These run while the
                         // connection is still open, before the Dispose in the finally block.
                         var client = sftp;
-                        foreach (var file in client.쯒(item.SftpPath, item.Recursive))
+                        foreach (var file in client.ListFiles(item.SftpPath, item.Recursive))
                         {
                             // The remote key follows the same shape as Get_FileKey: lower-cased
                             // path, size and modification ticks. A change to any part makes the
                             // file count as new.
-                            var key = $"{file.쯒().ToLowerInvariant()}{a.nj.쮨쯆()}{file.쮉()}{a.nj.쮨쯆()}{file.쯪().Ticks}";
+                            var key = $"{file.FullName.ToLowerInvariant()}{a.nj.쮨쯆()}{file.Length}{a.nj.쮨쯆()}{file.LastWriteTimeUtc.Ticks}";
                             foundKeys.Add(key);
                             if (force || !sentKeys.Contains(key))
                             {
-                                var remotePath = file.쯒();
+                                var remotePath = file.FullName;
                                 items.Add(new ImportFile()
                                 {
                                     Key = key,
-                                    Name = file.쯚(),
-                                    Size = file.쮉(),
-                                    ReadBytes = () => client.쯒(remotePath),
-                                    AfterImport = item.SftpDeleteAfter ? () => client.쯚(remotePath) : null,
+                                    Name = file.Name,
+                                    Size = file.Length,
+                                    ReadBytes = () => client.Download(remotePath),
+                                    AfterImport = item.SftpDeleteAfter ? () => client.Delete(remotePath) : null,
                                 });
                             }
                         }
@@ -586,7 +586,7 @@ namespace 쯚
                 if (string.IsNullOrEmpty(errorMessage) && !progress.CancelRequest)
                     item.LastRun = time;
                 item.LastError = errorMessage;
-                await global::쯒.쯫.쯒(item);
+                await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
             }
             // The wait dialog is closed and importRunning is cleared only here. This happens after
             // the save, so a new run cannot start while results are still being written.

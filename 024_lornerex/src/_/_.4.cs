@@ -185,7 +185,7 @@ namespace 쯚
 			}
 			this.report = d;
 			this.쯒(c.Name);
-			this.report.UI = new global::쯒.쮅(this);
+			this.report.UI = new global::쯒.ReportUserInterface(this);
 			// Reports that build on open skip the parameter view on the first build.
 			this.report.IsParamsPrepared = d.BuildOnOpen;
 			// Parameters are copied so values edited here never change the ReportInfo they came
@@ -246,7 +246,7 @@ namespace 쯚
 			this.canEditParams = false;
 			lornerex.NorvaBex.API.Interface.ReportInfo f = this.report.GetReportInfo(null);
 			this.쯒(f.Name);
-			this.report.UI = new global::쯒.쮅(this);
+			this.report.UI = new global::쯒.ReportUserInterface(this);
 			// Marked prepared so the first build goes straight to the result instead of the
 			// parameter view.
 			this.report.IsParamsPrepared = true;
@@ -653,7 +653,7 @@ namespace 쯚
 						(a.nj.쮄쮡(), modeDuplexTitle.GetText(), modeDuplexDescription.GetText()),
 						(a.nj.쮄쮓(), modeZipTitle.GetText(), modeZipDescription.GetText())
 					};
-					string selected = await global::쯚.쮲.쯒(printModeText.GetText(), modes, await this.LoadPrintMode());
+					string selected = await global::Dialogs.ChoiceDialog.Show(printModeText.GetText(), modes, await this.LoadPrintMode());
 					if (selected == null)
 					{
 						return;

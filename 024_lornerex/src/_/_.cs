@@ -138,7 +138,7 @@ internal class 쯽 : global::쯒.쮻
 	private async Task RefreshImportsAsync()
 	{
 		if (importsPanel == null) return;
-		List<ImportItem> items = await global::쯒.쯫.쯒();
+		List<ImportItem> items = await global::lornerex.NorvaBex.App.Services.ImportListStore.LoadAsync();
 		// The key covers every displayed field, so the panel is rebuilt only when one changes.
 		// This lets the one-second poll in Animate run cheaply.
 		string key = string.Join("\n", items.Select(c =>
@@ -252,14 +252,14 @@ internal class 쯽 : global::쯒.쮻
 
 	private async void OnNewImportClicked(uiButton b)
 	{
-		string? result = await global::쯚.쮲.쯒(쮹.GetText(), [new uiComboItem("SCC 1.x", cau.GetText()), new uiComboItem("SCC 2.c", cav.GetText())], "SCC 1.x");
+		string? result = await global::Dialogs.ChoiceDialog.Show(쮹.GetText(), [new uiComboItem("SCC 1.x", cau.GetText()), new uiComboItem("SCC 2.c", cav.GetText())], "SCC 1.x");
 		if (result != null)
 		{
 			ImportItem item = new()
 			{
 				Type = result == "SCC 2.c" ? global::쯒.쮄.쯚 : default
 			};
-			await global::쯒.쯫.쯒(item);
+			await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
 			쮜()?.쮉(item.GUID);
 		}
 	}
@@ -451,7 +451,7 @@ internal class 쯽 : global::쯒.쮻
 	private async void OnModeClicked(uiButton b)
 	{
 		int mode = await global::쯒.쯣.ym.GetValueAsync();
-		string? result = await global::쯚.쮲.쯒(쮫.GetText(), [new uiComboItem("0", 쯼.GetText()), new uiComboItem("1", 쯻.GetText()), new uiComboItem("2", 쯑.GetText())], mode.ToString());
+		string? result = await global::Dialogs.ChoiceDialog.Show(쮫.GetText(), [new uiComboItem("0", 쯼.GetText()), new uiComboItem("1", 쯻.GetText()), new uiComboItem("2", 쯑.GetText())], mode.ToString());
 		// The choice is saved only if the user picked an item and it parses as an integer.
 		if (result != null && int.TryParse(result, out int newMode))
 		{
