@@ -60,6 +60,9 @@ internal class 쮻 : uiObject
 	{
 	}
 
+	/// <summary>The dashboard the shell keeps loaded.</summary>
+	public DashBoard 쮹() => AppState.Dashboard;
+
 	public API_WELMERIO_INTERFACE 쯛() => AppState.Api;
 
 	public string 찀() => AppState.AccessToken;

@@ -41,6 +41,9 @@ internal static class 쯣
 
 	internal static WatchLimitsSettings 쮜() => AppState.WatchLimits;
 
+	/// <summary>Keeps the limits just loaded or saved (the watch limits page).</summary>
+	internal static void 쯒(WatchLimitsSettings c) => AppState.WatchLimits = c;
+
 	internal static 쯰 쯬() => AppState.Session;
 
 	internal static DateTime 쮝() => statusTime;
