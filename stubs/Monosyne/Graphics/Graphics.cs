@@ -137,7 +137,23 @@ namespace Monosyne.Graphics
 
     public class EffectFactory
     {
-        public Effect CreateEffect(string name) => null;
+        /// <summary>An effect implementing the shader interfaces of the mask; nothing is compiled.</summary>
+        public Effect CreateEffect(int interfaceMask) => new MaskedEffect(interfaceMask);
+
+
+        private sealed class MaskedEffect : Effect
+        {
+            private readonly int _interfaceMask;
+
+
+            public MaskedEffect(int interfaceMask)
+            {
+                _interfaceMask = interfaceMask;
+            }
+
+
+            public override int? ImplementedInterfacesMask => _interfaceMask;
+        }
     }
 
 
@@ -178,11 +194,38 @@ namespace Monosyne.Graphics
     }
 
 
+    public class FrameStatistic
+    {
+        public int DrawCallsCount { get; set; }
+    }
+
+
+    /// <summary>The device's drawing context; nothing is drawn and no pixels are read.</summary>
     public class DeviceContext
     {
+        public FrameStatistic FrameStatistic { get; } = new FrameStatistic();
+
+
         public void Clear(ClearPlane planes, Color color)
         {
         }
+
+
+        public void CopyToDataBlock(Texture2D texture, Rectangle source, byte[] dataBlock)
+        {
+        }
+    }
+
+
+    /// <summary>The graphics device; it is ready at once and raises DeviceReady when told it was restored.</summary>
+    public class GraphicsDevice
+    {
+        public event Action DeviceReady;
+
+
+        public DeviceContext ImmediateContext { get; } = new DeviceContext();
+
+        public void RaiseDeviceReady() => DeviceReady?.Invoke();
     }
 
 
@@ -274,6 +317,8 @@ namespace Monosyne.Graphics
         public int Height { get; set; }
 
         public static ViewPort CreateViewPort(int left, int top, int width, int height) => new ViewPort(left, top, width, height);
+
+        public static ViewPort CreateViewPort(int left, int top, int width, int height, ref RectangleF projection) => new ViewPort(left, top, width, height);
     }
 
 
@@ -328,6 +373,12 @@ namespace Monosyne.Graphics.States
         public RasterizerState RasterizerState { get; set; }
 
 
+        public RasterizerContext(RasterizerState rasterizerState)
+        {
+            RasterizerState = rasterizerState;
+        }
+
+
         public RasterizerContext(RasterizerState rasterizerState, ViewPort viewPort)
         {
             RasterizerState = rasterizerState;
@@ -363,7 +414,7 @@ namespace Monosyne.Graphics.Batching
 
         void BeginBatch(Texture2D texture, int count);
 
-        void AddQuad(ref RenderQuad quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color);
+        void AddQuad(ref RectangleF quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color);
 
         void AddQuad(RectangleF rectangle, float u1, float v1, float u2, float v2, Vector2D origin, Matrix2D transform, Color color);
 
@@ -383,7 +434,7 @@ namespace Monosyne.Graphics.Batching
         }
 
 
-        public void AddQuad(ref RenderQuad quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color)
+        public void AddQuad(ref RectangleF quad, float u1, float v1, float u2, float v2, ref Vector2D origin, ref Matrix2D transform, ref Color color)
         {
         }
 
