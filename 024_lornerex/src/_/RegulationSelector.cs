@@ -101,8 +101,8 @@ internal class RegulationSelector
 		}
 	}
 
-	public RegulationSelector(쮯 owner, bbLoc label, RegulationGroup group)
-		: this(owner.쯒(label, null), group)
+	public RegulationSelector(global::NorvaBex.App.Layout.iduLayoutSection owner, bbLoc label, RegulationGroup group)
+		: this(owner.AddTextField(label, null), group)
 	{
 	}
 

@@ -16,31 +16,31 @@ class WatchLimitsPage : 쯒.쮻 {
 
     private void InitializeControls() {
         this.쯒((string)WatchLimitsPage.TitleLoc);
-        this.layout = new 쯒.쯶(this);
-        쯒.쮯 cardGroup = this.layout.쯒(WatchLimitsPage.CardGroupLoc, null, false, false);
+        this.layout = new global::NorvaBex.App.Layout.iduLayout(this);
+        global::NorvaBex.App.Layout.iduLayoutSection cardGroup = this.layout.AddSection(WatchLimitsPage.CardGroupLoc, null, false, false);
         this.cardDownloadWarn = WatchLimitsPage.CreateDayField(cardGroup, WatchLimitsPage.DownloadWarnLoc);
         this.cardDownloadError = WatchLimitsPage.CreateDayField(cardGroup, WatchLimitsPage.DownloadErrorLoc);
         this.cardExpiryWarn = WatchLimitsPage.CreateDayField(cardGroup, WatchLimitsPage.ExpiryWarnLoc);
         this.cardExpiryError = WatchLimitsPage.CreateDayField(cardGroup, WatchLimitsPage.ExpiryErrorLoc);
         // The document group is the only group with a hint text.
-        쯒.쮯 documentGroup = this.layout.쯒(WatchLimitsPage.DocumentGroupLoc, WatchLimitsPage.DocumentHintLoc, false, false);
+        global::NorvaBex.App.Layout.iduLayoutSection documentGroup = this.layout.AddSection(WatchLimitsPage.DocumentGroupLoc, WatchLimitsPage.DocumentHintLoc, false, false);
         this.documentWarn = WatchLimitsPage.CreateDayField(documentGroup, WatchLimitsPage.DocumentWarnLoc);
-        쯒.쮯 vehicleGroup = this.layout.쯒(WatchLimitsPage.VehicleGroupLoc, null, false, false);
+        global::NorvaBex.App.Layout.iduLayoutSection vehicleGroup = this.layout.AddSection(WatchLimitsPage.VehicleGroupLoc, null, false, false);
         // Vehicle fields reuse the card download captions; the group title tells them apart.
         this.vehicleDownloadWarn = WatchLimitsPage.CreateDayField(vehicleGroup, WatchLimitsPage.DownloadWarnLoc);
         this.vehicleDownloadError = WatchLimitsPage.CreateDayField(vehicleGroup, WatchLimitsPage.DownloadErrorLoc);
         this.calibrationWarn = WatchLimitsPage.CreateDayField(vehicleGroup, WatchLimitsPage.CalibrationWarnLoc);
         this.calibrationError = WatchLimitsPage.CreateDayField(vehicleGroup, WatchLimitsPage.CalibrationErrorLoc);
-        this.layout.쯒(WatchLimitsPage.ResetLoc, delegate(lornerex.App.UI.uiButton c) {
+        this.layout.AddButton(WatchLimitsPage.ResetLoc, delegate(lornerex.App.UI.uiButton c) {
             // Reset only fills the fields with default-constructed limits; nothing is stored until
             // Save is pressed.
             this.ApplySettings(new WatchLimitsSettings());
         }, nj.쮢쯥());
-        this.layout.쯒(WatchLimitsPage.CancelLoc, delegate(lornerex.App.UI.uiButton c) {
+        this.layout.AddButton(WatchLimitsPage.CancelLoc, delegate(lornerex.App.UI.uiButton c) {
             // Null-conditional: cancelling does nothing if the page has no owner.
             base.쮜()?.쮩();
         }, nj.쮢쯥());
-        this.layout.쯒(WatchLimitsPage.SaveLoc, delegate(lornerex.App.UI.uiButton c) {
+        this.layout.AddButton(WatchLimitsPage.SaveLoc, delegate(lornerex.App.UI.uiButton c) {
             this.SaveClicked(c);
         }, nj.쯦쮊());
     }
@@ -49,7 +49,7 @@ class WatchLimitsPage : 쯒.쮻 {
     /// Creates an integer-only day field limited to 1 through 3650, so zero or negative days cannot
     /// be entered.
     /// </summary>
-    private static lornerex.App.UI.uiControlNumber CreateDayField(쯒.쮯 group, lornerex.App.Localization.bbLoc loc) {
+    private static lornerex.App.UI.uiControlNumber CreateDayField(global::NorvaBex.App.Layout.iduLayoutSection group, lornerex.App.Localization.bbLoc loc) {
         return group.쯒<lornerex.App.UI.uiControlNumber>(loc, delegate(lornerex.App.UI.uiControlNumber c) {
             int num = 1;
             int num2 = 3650;
@@ -213,5 +213,5 @@ class WatchLimitsPage : 쯒.쮻 {
 
     private lornerex.App.UI.uiControlNumber calibrationError;
 
-    private 쯒.쯶 layout;
+    private global::NorvaBex.App.Layout.iduLayout layout;
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using SkiaSharp;
+using 쯒;
 
 namespace NorvaBex.App.Layout;
 

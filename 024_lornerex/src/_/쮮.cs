@@ -1,0 +1,26 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+
+namespace 쯒;
+
+/// <summary>The subtitle of a form section (<c>iduLayoutSection.AddSubtitle</c>): a text line below the section's title.</summary>
+internal class 쮮 : uiText
+{
+	public 쮮(string c = null, uiStyle g = null) : base(c, g)
+	{
+	}
+
+	public static 쮮 쯒(uiObject c, bbLoc? text)
+	{
+		var subtitle = c.Add<쮮>(t => t.Setup
+			.Layout_Dock_Top(uiAlign.Stretch)
+			.Width_Fit()
+			.Height_Content()
+			.ColorForeground(쯨.쯣)
+			.Wrap(true)
+			.Padding(c.ParseValue(NorvaBex.App.Layout.iduLayout.SubtitleSpacing)));
+		if (text is not null)
+			subtitle.LocBind(text, value => subtitle.Text = value);
+		return subtitle;
+	}
+}
