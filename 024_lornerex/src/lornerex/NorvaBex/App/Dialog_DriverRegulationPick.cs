@@ -107,7 +107,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   /// <summary>
   /// A group whose time-zone combo has no value reports the machine's local zone.
   /// </summary>
-  public List<(RegulationGroup Group, string DisplayText, string TimeZoneID)> SelectedRegulations => _combo_1.Select((DriverRegulationComboModel rg) => (rg.Group, rg.Text.쮉, rg.Combo.Value ?? TimeZoneInfo.Local.Id)).ToList();
+  public List<(RegulationGroup Group, string DisplayText, string TimeZoneID)> SelectedRegulations => _combo_1.Select((DriverRegulationComboModel rg) => (rg.Group, rg.Text.Selected, rg.Combo.Value ?? TimeZoneInfo.Local.Id)).ToList();
 
   /// <summary>
   /// A non-null until switches the dialog to two-group mode: it shows the title variant, the second
@@ -196,20 +196,20 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   {
     DriverRegulationComboModel model = new() { Group = group };
     Setup_AddLabel(parent, question);
-    model.Text = new global::쯒.쯦(parent.Add(delegate (uiControlText t)
+    model.Text = new global::쯒.RegulationSelector(parent.Add(delegate (uiControlText t)
     {
       ((uiObjectSetupBase<uiControlTextSetup>)t.Setup).Layout_Flow().Width_Content();
     }), group);
 
-    model.Text.쯒(_api_Regulations);
+    model.Text.Regulations = _api_Regulations;
 
-    model.Text.쯒 = companyCountry;
+    model.Text.Title = companyCountry;
 
     // Adds an extra option keyed the same as the company-scope fallback text used in
     // Setup_OnValueChanged.
-    model.Text.쯚.Add((a.nj.쮲(), _loc10.GetText()));
+    model.Text.Options.Add((a.nj.쮲(), _loc10.GetText()));
 
-    model.Text.쮹();
+    model.Text.Refresh();
     Setup_AddLabel(parent, a.nj.쮲());
     model.Combo = parent.Add(delegate (uiControlCombo c)
     {
@@ -243,7 +243,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
       DriverRegulation? actualRegulation = global::쯒.쯏.쯒(_driverRegulation_OldRecords, dateTime.Value, Scope, item.Group, _api_Locale);
       if (actualRegulation != null)
       {
-        item.Text.쮉 = actualRegulation.RegulationName;
+        item.Text.Selected = actualRegulation.RegulationName;
 
         item.Combo.Value = Add_TimeZoneToCombo(item.Combo, actualRegulation.TimeZoneID);
       }
@@ -251,7 +251,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
       {
         // With no matching record, driver scope falls back to a per-group default, while company
         // scope gets the same value the extra "none"-style option was registered with.
-        item.Text.쮉 = ((Scope == RegulationScope.Driver) ? global::쯒.쯏.쯒(item.Group) : a.nj.쮲());
+        item.Text.Selected = ((Scope == RegulationScope.Driver) ? global::쯒.쯏.쯒(item.Group) : a.nj.쮲());
 
         item.Combo.Value = Add_TimeZoneToCombo(item.Combo, TimeZoneInfo.Local.Id);
       }
@@ -328,7 +328,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   {
     public RegulationGroup Group;
 
-    public global::쯒.쯦 Text;
+    public global::쯒.RegulationSelector Text;
 
     public uiControlCombo Combo;
   }
