@@ -216,7 +216,7 @@ namespace 쯚
                 }) ?? new List<ReportParam>());
 
                 // A negative answer from the dialog cancels the run without sending anything.
-                if (c2.Count > 0 && !await 쮢.쯒(c.Name, c2)) return;
+                if (c2.Count > 0 && !await global::tagm.uiDialog_ReportParams.Show(c.Name, c2)) return;
 
                 var req = new API_ReportBuild_Request
                 {

@@ -67,7 +67,7 @@ internal static class 쯨
 	/// A button: <paramref name="selected"/> shows it as chosen, <paramref name="warning"/> in the
 	/// warning colour, <paramref name="danger"/> in the error colour, <paramref name="disabled"/> greyed.
 	/// </summary>
-	public static uiButton 쯒(uiObject c, string caption, Action<uiButton> onClick, bool selected, bool warning, bool danger = false, bool disabled = false)
+	public static uiButton 쯒(uiObject c, string caption, Action<uiButton> onClick, bool selected, bool warning = false, bool danger = false, bool disabled = false)
 	{
 		var button = c.Add<uiButton>(b =>
 		{
