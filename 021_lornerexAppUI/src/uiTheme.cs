@@ -399,7 +399,8 @@ namespace lornerex.App.UI
                 if (value.StartsWith("windowwidth"))
                 {
                     var parts = System.Text.RegularExpressions.Regex.Split(value.Substring(11), @"([+\-*/])");
-                    float result = uiEngine.Root.Width.Size;
+                    // The window's size from its last paint; before the first paint, the root's.
+                    float result = uiEngine.ViewInfo_ths.Width > 0 ? uiEngine.ViewInfo_ths.Width : uiEngine.Root.Width.Size;
                     for (int i = 1; i + 1 < parts.Length; i += 2)
                     {
                         float operand = ParseValue(parts[i + 1], defValue, customFont);
