@@ -473,12 +473,12 @@ namespace 쯚 {
 
 			object value = c.Column.GetValue(c.Row.Data);
 			if (c.Column.Name == nj.쮝쯔() && value is MessageState state) {
-				c.ToolTip = 쯅.쯒(state);
+				c.ToolTip = 쯅.GetLocText(state);
 				return;
 			}
 
 			if (c.Column.Name == nj.쯶쯚() && value is MessageSeverity severity && severity != MessageSeverity.None) {
-				c.ToolTip = 쯅.쯒(severity);
+				c.ToolTip = 쯅.GetLocText(severity);
 				return;
 			}
 
@@ -509,13 +509,13 @@ namespace 쯚 {
 				if (c.Row != null) {
 					c.Value = state != MessageState.Acknowledged ? global::쯒.쯟.쯰.Bitmap : global::쯒.쯟.쯑.Bitmap;
 				} else {
-					c.Value = 쯅.쯒(state);
+					c.Value = 쯅.GetLocText(state);
 				}
 			}
 
 			if (c.Value is MessageSeverity severity && c.Column?.Name == nj.쯶쯚()) {
 				if (c.Row == null) {
-					c.Value = 쯅.쯒(severity);
+					c.Value = 쯅.GetLocText(severity);
 				} else {
 					switch (severity) {
 						case MessageSeverity.Info:
