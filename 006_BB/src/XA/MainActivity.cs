@@ -20,6 +20,7 @@ using Monosyne;
 using Monosyne.Graphics;
 using Monosyne.Platform.Android;
 using Java.Lang;
+using Monosyne.Platform;
 using Exception = System.Exception;
 
 namespace BB.XA

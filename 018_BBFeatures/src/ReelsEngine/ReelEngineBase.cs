@@ -5,6 +5,7 @@ using BB.Features.ReelsEngine.Systems;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Boolean = System.Boolean;
 
 namespace BB.Features.ReelsEngine

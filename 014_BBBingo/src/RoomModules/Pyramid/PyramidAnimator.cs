@@ -9,6 +9,7 @@ using BB.Bingo.RoomModules.Pyramid.Common.Models;
 using BB.Bingo.RoomModules.Pyramid.MiniGame.Views;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Components;
 using Monosyne.Scene.V3;

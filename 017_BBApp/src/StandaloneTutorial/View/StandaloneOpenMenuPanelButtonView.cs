@@ -3,6 +3,7 @@ using BB.Assets;
 using BB.Controllers;
 using BB.MonosyneExt;
 using Monosyne.Content;
+using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.V3;
 
 namespace BB.App.StandaloneTutorial.View

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BB.Features.User.Avatar;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Chat.Moderation
 {

@@ -5,6 +5,7 @@ namespace BB.Features.DailyBonus.Models
     using System.Linq;
 
     using Monosyne.MVC;
+    using Index = Monosyne.MVC.Index;
 
     /// <summary>
     /// Two-column table: items are split by column type, and the shorter column is padded with null

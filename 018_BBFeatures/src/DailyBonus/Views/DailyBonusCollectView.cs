@@ -11,6 +11,7 @@ using BB.ScreenTracking;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Components;
 using Monosyne.Components.Controls;
 using Monosyne.Content;

@@ -6,6 +6,7 @@ using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;
 using Monosyne;
+using Monosyne.Scene.Components;
 using Monosyne.Scene;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -5,6 +5,7 @@ using BB.Features.DailyTournaments.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.User.Avatar.Views;
 using ContentSystem.Scenes;
+using Monosyne;
 using System;
 using System.Threading.Tasks;
 

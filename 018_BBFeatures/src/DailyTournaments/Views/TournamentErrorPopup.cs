@@ -9,6 +9,7 @@ namespace BB.Features.DailyTournaments.Views
     using Monosyne.Content;
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Widgets;
+    using Monosyne;
     using PackageAttributes;
 
     /// <summary>

@@ -14,6 +14,7 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 using Monosyne.Scene.V3.Widgets;
+using Monosyne;
 using PackageAttributes;
 
 namespace BB.Features.FeaturedDocks.Views

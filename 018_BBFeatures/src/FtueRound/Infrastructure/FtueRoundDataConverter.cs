@@ -3,6 +3,7 @@ using BB.Features.PowerUps.Models;
 using BB.Features.User.Models;
 using BB.Utils;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,7 @@
 using System;
 using BB.Utils;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.FtueRound.Models
 {

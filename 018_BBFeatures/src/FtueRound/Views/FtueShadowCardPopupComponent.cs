@@ -6,6 +6,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.FtueRound.Views

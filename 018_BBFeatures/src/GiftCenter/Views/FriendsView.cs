@@ -20,6 +20,7 @@ using Monosyne.Fsm;
 using Monosyne.Glyph;
 using Monosyne.Input;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;

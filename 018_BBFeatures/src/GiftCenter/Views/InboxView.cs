@@ -15,6 +15,7 @@ using BB.UI;
 using BB.UI.CommonSprites;
 using BB.UI.ScrollBehavior;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene;

@@ -30,6 +30,7 @@ using Monosyne.Input;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
+using Monosyne;
 using PackageAttributes;
 using IContentManager = Monosyne.Content.IHierarchicContentManager;
 

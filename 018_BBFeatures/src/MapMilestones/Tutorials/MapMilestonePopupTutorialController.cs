@@ -11,6 +11,7 @@ using BB.Features.Tutorial.Steps;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using Core;
+using Monosyne.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.MapMilestones.Tutorials

@@ -7,6 +7,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.MVC;
 using Monosyne.Renderers;

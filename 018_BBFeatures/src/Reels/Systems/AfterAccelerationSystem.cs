@@ -3,6 +3,7 @@ using BB.Features.ReelsEngine;
 using BB.Features.ReelsEngine.Components;
 using Monosyne;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Monosyne.Utils;
 
 namespace BB.Features.Reels.Systems

@@ -6,6 +6,7 @@ using BB.Features.ReelsEngine.Components;
 using BB.Features.ReelsEngine;
 using Monosyne;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Monosyne.Utils;
 
 namespace BB.Features.Reels.Systems

@@ -6,6 +6,7 @@ using BB.Features.ReelsEngine.Systems;
 using BB.Tools;
 using Monosyne;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Monosyne.Utils;
 using XLog;
 

@@ -2,6 +2,7 @@ using System;
 using BB.Features.ReelsEngine.Components;
 using Monosyne;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Monosyne.Utils;
 
 namespace BB.Features.ReelsEngine.Systems

@@ -15,6 +15,8 @@ namespace BB.Features.Rewards.Views
     using System.Threading.Tasks;
     using System;
     using Features.Views.Generic;
+    using Monosyne.Content;
+    using Monosyne.Renderers;
     using Utils;
     using System.Linq;
     using System.Diagnostics.CodeAnalysis;

@@ -4,6 +4,7 @@ namespace BB.Features.Rewards.Views
     using Content;
     using ContentSystem.Scenes;
     using Monosyne;
+    using Monosyne.Content;
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Layout;
     using PackageAttributes;

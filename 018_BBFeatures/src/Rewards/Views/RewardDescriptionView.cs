@@ -3,6 +3,8 @@ namespace BB.Features.Rewards.Views
     using BB.Assets;
     using Content;
     using ContentSystem.Scenes;
+    using Monosyne.Content;
+    using Monosyne.Renderers;
     using MonosyneExt;
     using Monosyne;
     using Monosyne.Scene.V3;

@@ -6,6 +6,8 @@ namespace BB.Features.Rewards.Views
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Layout;
     using ContentSystem.Scenes;
+    using Monosyne.Content;
+    using Monosyne.Renderers;
     using Monosyne.Utils;
     using System;
 

@@ -1,7 +1,7 @@
 using Monosyne.Components;
 using JetBrains.Annotations;
 using Monosyne.Events;
-using Monosyne.Game;
+using Monosyne;
 using Monosyne.Input;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

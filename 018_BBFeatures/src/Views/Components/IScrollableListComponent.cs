@@ -7,6 +7,7 @@ using BB.Features.Bsn.Nfc.Views;
 using BB.Features.Models.Data.Bsn.NfcDrones;
 
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Views.Components
 {

@@ -12,6 +12,7 @@ namespace BB.Features.Views.Components
     using Core.Utils;
     using Monosyne;
     using Monosyne.MVC;
+    using Index = Monosyne.MVC.Index;
     using Monosyne.Scene;
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Widgets;

@@ -192,6 +192,9 @@ namespace Monosyne.Scene.V3
         public void RemoveFromParent() => _parent?.RemoveChild(this);
 
 
+        public void RemoveFromParent(ComponentRemoveMode mode) => _parent?.RemoveChild(this, mode);
+
+
         /// <summary>All nodes below this one, depth first, in child order.</summary>
         public IEnumerable<AbstractNode> Descendants()
         {

@@ -4,6 +4,7 @@ using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList.Views;
 using BB.Bingo.RoomBasis.Ranks.Common.Models;
 using Core;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

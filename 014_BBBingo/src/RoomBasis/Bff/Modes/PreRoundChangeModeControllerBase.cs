@@ -7,6 +7,7 @@ using BB.Bingo.RoomBasis.PreGameRack.Common;
 using BB.Controllers;
 using BB.Utils;
 using Core;
+using Monosyne.Components;
 
 namespace BB.Bingo.RoomBasis.Bff.Modes
 {

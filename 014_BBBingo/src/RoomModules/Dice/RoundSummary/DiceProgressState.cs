@@ -11,6 +11,7 @@ using BB.Utils;
 using BB.UnitOfWork;
 using Core.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Utils;
 using System.Collections.Generic;

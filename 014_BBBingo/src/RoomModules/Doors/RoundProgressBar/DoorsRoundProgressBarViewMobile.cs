@@ -9,6 +9,7 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

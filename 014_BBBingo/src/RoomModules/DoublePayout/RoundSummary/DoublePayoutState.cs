@@ -8,6 +8,7 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 
 namespace BB.Bingo.RoomModules.DoublePayout.RoundSummary

@@ -9,6 +9,7 @@ using BB.Features.Rewards;
 using BB.Features.User.Inventory.Levels;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;

@@ -14,6 +14,7 @@ using BB.MonosyneExt.Utils;
 using Core;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;

@@ -16,6 +16,7 @@ using Monosyne.Scene.V3;
 using System.Collections.Generic;
 using System.Threading;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using System.Linq;
 

@@ -17,6 +17,7 @@ using Core;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 

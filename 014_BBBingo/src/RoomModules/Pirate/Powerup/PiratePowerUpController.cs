@@ -12,6 +12,7 @@ using BB.Features.PowerUps.Models;
 using BB.Scene;
 using BB.Controllers;
 using Core;
+using Monosyne.Components;
 
 namespace BB.Bingo.RoomModules.Pirate.Powerup
 {

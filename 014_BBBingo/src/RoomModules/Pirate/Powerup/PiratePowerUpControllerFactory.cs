@@ -7,6 +7,7 @@ using BB.Features.PowerUps.Models;
 using BB.Scene;
 using BB.Controllers;
 using Core;
+using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.Pirate.Powerup
 {

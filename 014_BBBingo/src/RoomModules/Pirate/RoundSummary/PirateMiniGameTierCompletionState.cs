@@ -21,6 +21,7 @@ using Core;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
 

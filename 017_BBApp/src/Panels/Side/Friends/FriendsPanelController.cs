@@ -23,6 +23,7 @@ using BB.Features.Infra;
 using BB.Features.InviteFriends;
 using BB.Features.Events;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.App.Panels.Side.Friends
 {

@@ -13,6 +13,7 @@ using BB.Utils;
 using Monosyne;
 using Monosyne.Actions.Interval;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using System;
 using System.Linq;
 

@@ -26,6 +26,7 @@ using BB.Features.Session;
 using BB.Features.LoadingMonitoring;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using BB.UI.ShowingBehavior;
 using BB.Features.User.Models;
 using BB.Utils;

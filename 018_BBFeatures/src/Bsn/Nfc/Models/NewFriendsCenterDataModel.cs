@@ -3,6 +3,7 @@ using BB.Features.SocialNetwork.Friends.Models;
 using BB.UI.ModelView;
 using BB.Utils;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Bsn.Nfc.Models
 {

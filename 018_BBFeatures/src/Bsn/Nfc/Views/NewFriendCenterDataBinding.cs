@@ -3,6 +3,7 @@ using BB.UI.ModelView;
 using System;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Bsn.Nfc.Views
 {

@@ -14,6 +14,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;
+using Monosyne.Scene;
 
 using Vec2 = Monosyne.Vector2D;
 

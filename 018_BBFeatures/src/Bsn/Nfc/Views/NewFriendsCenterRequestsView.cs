@@ -13,6 +13,7 @@ using BB.Features.Bsn.Shared.Views;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
+using Monosyne;
 
 using Rect = Monosyne.Rect;
 using Vec2 = Monosyne.Vector2D;

@@ -18,6 +18,7 @@ using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Input;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

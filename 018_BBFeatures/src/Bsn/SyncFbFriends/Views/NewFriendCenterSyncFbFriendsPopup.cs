@@ -15,6 +15,7 @@ using Monosyne.Content;
 using Monosyne.Glyph;
 using Monosyne.Input;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

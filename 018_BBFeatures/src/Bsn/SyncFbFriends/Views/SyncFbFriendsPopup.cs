@@ -16,6 +16,7 @@ using Monosyne;
 using Monosyne.Content;
 using Monosyne.Input;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;

@@ -4,6 +4,7 @@ using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Chat.Messages.Views
 {

@@ -10,6 +10,8 @@ using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Glyph;
+using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.ModelView.Input;
 using Monosyne.Placeholders;
 using Monosyne.Scene.V3;

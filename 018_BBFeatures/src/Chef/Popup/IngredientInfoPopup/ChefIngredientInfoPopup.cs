@@ -8,6 +8,7 @@ using BB.UI.ScrollBehavior;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using ContentSystem.Scenes;

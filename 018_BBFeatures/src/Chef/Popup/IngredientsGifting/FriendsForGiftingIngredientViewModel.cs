@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Features.GiftCenter.Models;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Chef.Popup.IngredientsGifting
 {

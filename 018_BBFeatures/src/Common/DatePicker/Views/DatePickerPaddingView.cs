@@ -5,6 +5,7 @@ using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;
+using Monosyne.MVC;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Common.DatePicker.Views

@@ -12,6 +12,7 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Core;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 
 namespace BB.Features.Craft.MiniGame.Common

@@ -2,6 +2,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne;
+using Monosyne.Scene.V3;
 using Monosyne.Utils.Tweeners;
 
 namespace BB.Features.Dice.Common.Animators

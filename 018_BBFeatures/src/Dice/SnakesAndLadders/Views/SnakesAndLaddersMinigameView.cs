@@ -10,6 +10,7 @@ using BB.MonosyneExt.Nodes;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Content;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;
@@ -19,6 +20,7 @@ using System;
 using System.Threading;
 using BB.Assets.Nodes;
 using BB.Controllers;
+using Monosyne.Components;
 
 namespace BB.Features.Dice.SnakesAndLadders.Views
 {

@@ -6,6 +6,7 @@ using BB.Features.Models.Rewards;
 using BB.MonosyneExt.Actions;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.V3;
 using System.Threading;
 using System.Threading.Tasks;

@@ -16,6 +16,7 @@ using BB.UnitOfWork;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Components;
 using Monosyne.Renderers;

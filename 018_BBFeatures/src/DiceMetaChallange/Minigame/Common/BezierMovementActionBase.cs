@@ -6,6 +6,7 @@ using Monosyne.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using BB.MonosyneExt.Actions;
+using Monosyne.Components;
 
 namespace BB.Features.DiceMetaChallange.Minigame.Common
 {

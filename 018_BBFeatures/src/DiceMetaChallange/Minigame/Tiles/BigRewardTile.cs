@@ -16,6 +16,7 @@ using BB.MonosyneExt.Utils;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 
 namespace BB.Features.DiceMetaChallange.Minigame.Tiles

@@ -13,6 +13,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Components;
 using Monosyne.Renderers;

@@ -17,6 +17,7 @@ using BB.MonosyneExt.Utils;
 using BB.UnitOfWork;
 using Core;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Utils;
 

@@ -12,6 +12,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Core.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.DiceMetaChallange.Minigame.Tiles

@@ -11,6 +11,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Core.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 

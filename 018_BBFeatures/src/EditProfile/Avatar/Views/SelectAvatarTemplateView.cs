@@ -6,6 +6,7 @@ using BB.Features.User.Avatar.Views;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.MVC;
 using Monosyne.Scene;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BB.Features.Facelift.SlotsArena.Views;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 
 namespace BB.Features.Facelift.SlotsArena.Common

@@ -4,6 +4,7 @@ namespace BB.Features.Inventory.Achievements.Views
     using BB.Features.Infra;
     using Monosyne.Content;
     using Monosyne.MVC;
+    using Index = Monosyne.MVC.Index;
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Widgets;
     using Monosyne.Utils;

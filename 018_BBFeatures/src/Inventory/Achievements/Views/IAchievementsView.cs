@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Features.Infra;
 using ContentSystem.Scenes;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System;
 
 namespace BB.Features.Inventory.Achievements.Views

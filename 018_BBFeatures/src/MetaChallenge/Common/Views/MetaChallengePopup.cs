@@ -14,6 +14,7 @@ using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Content;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;

@@ -2,6 +2,7 @@ using BB.Assets;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using Monosyne;
 
 namespace BB.Features.MetaChallenge.Common.Views
 {

@@ -9,6 +9,7 @@ using BB.MonosyneExt.Scene;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Renderers;
 using Monosyne.Scene;

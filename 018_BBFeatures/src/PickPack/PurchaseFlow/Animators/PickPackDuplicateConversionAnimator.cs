@@ -18,6 +18,7 @@ namespace BB.Features.PickPack.PurchaseFlow.Animators
     using global::BB.MonosyneExt.Utils;
     using Monosyne;
     using Monosyne.Actions;
+    using Parallel = Monosyne.Actions.Parallel;
     using Monosyne.Actions.Interval;
     using Monosyne.Utils;
     using Monosyne.Utils.Tweeners;

@@ -15,6 +15,7 @@ using BB.Features.Rewards.Command;
 using BB.Utils;
 using Monosyne.Components;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -15,6 +15,7 @@ using BB.Utils;
 using Core;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 using Monosyne.Utils.Tweeners;

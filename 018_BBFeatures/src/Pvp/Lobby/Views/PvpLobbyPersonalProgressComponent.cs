@@ -4,6 +4,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -3,6 +3,7 @@ using BB.Features.Teams.Chat.Models;
 using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene;
 
 namespace BB.Features.Teams.Chat.Views

@@ -10,6 +10,7 @@ using Monosyne.Layouts.Elements;
 using Monosyne.MVC;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
+using Monosyne;
 
 namespace BB.Features.Teams.Chat.Views
 {

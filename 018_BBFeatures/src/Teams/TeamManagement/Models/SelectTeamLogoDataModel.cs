@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Teams.TeamManagement.Models
 {

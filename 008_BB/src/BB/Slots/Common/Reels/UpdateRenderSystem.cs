@@ -8,6 +8,7 @@ using BB.Features.ReelsEngine.Systems;
 using Core;
 using Monosyne;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Monosyne.Scene.V3;
 
 namespace BB.Slots.Common.Reels

@@ -5,6 +5,7 @@ using BB.MonosyneExt.Utils;
 using BB.Slots.Features.BigWinWheels.Views;
 using BB.Utils;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Drawables;
 using Monosyne.Scene.V3.Tasks;

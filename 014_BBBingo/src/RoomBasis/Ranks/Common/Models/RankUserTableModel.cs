@@ -5,6 +5,7 @@ using BB.Bingo.Room.Rank.Common;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top;
 using BB.Utils;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Bingo.RoomBasis.Ranks.Common.Models
 {

@@ -3,6 +3,7 @@ using BB.Bingo.RoomBasis.Ranks.Common.Models;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList.Views;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList
 {

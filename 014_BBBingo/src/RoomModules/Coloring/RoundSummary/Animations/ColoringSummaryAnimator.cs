@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using BB.Assets;
 using BB.MonosyneExt.Actions;

@@ -17,6 +17,7 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Content;
 using Monosyne.Scene.Common;
 using Monosyne.Scene.Components;

@@ -10,6 +10,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using ContentSystem;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

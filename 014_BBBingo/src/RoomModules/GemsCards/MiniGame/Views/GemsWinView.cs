@@ -4,6 +4,7 @@ using BB.MonosyneExt.Utils;
 using ContentSystem;
 using Monosyne;
 using Monosyne.Actions;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

@@ -10,6 +10,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using Monosyne.Scene.V3;

@@ -17,6 +17,7 @@ using Monosyne.Scene.V3;
 using BB.MonosyneExt;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.Components;
 

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Content;
 using BB.Assets;
 using BB.MonosyneExt.Actions;

@@ -5,6 +5,7 @@ using BB.MonosyneExt.Utils;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.Pirate.Powerup.Views
 {

@@ -5,6 +5,7 @@ using BB.MonosyneExt.Utils;
 using BB.Scene;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
 using System.Threading.Tasks;
 
 namespace BB.Bingo.RoomModules.Pirate.RoundSummary.Views

@@ -10,6 +10,7 @@ using BB.MonosyneExt.Utils;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -6,6 +6,7 @@ using Monosyne.Actions.Interval;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.Pirate.RoundSummary.Views
 {

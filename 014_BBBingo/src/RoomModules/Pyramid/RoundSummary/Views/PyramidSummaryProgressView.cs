@@ -4,6 +4,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

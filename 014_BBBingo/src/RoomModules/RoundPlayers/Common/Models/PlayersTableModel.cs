@@ -6,6 +6,7 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
     using BB.Bingo.RoomModules.RoundPlayers.Players.Winners;
     using BB.Utils;
     using Monosyne.MVC;
+    using Index = Monosyne.MVC.Index;
 
     /// <summary>
     /// One-column table model listing winners first, in the strategy's order, then all non-winner

@@ -2,6 +2,7 @@ using System;
 using BB.Bingo.RoomModules.RoundPlayers.Common.Models;
 using BB.Bingo.RoomModules.RoundPlayers.Players.Views;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
 {

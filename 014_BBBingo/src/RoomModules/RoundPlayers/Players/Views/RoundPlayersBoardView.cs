@@ -12,6 +12,7 @@ using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using JetBrains.Annotations;
+using Monosyne.Scene.Components;
 
 namespace BB.Bingo.RoomModules.RoundPlayers.Players.Views
 {

@@ -6,7 +6,9 @@ using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.Utils;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Content;
+using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.StoryTrail.MiniGame.Views

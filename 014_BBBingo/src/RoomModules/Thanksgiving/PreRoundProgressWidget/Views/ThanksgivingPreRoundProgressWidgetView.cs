@@ -3,6 +3,7 @@ using BB.Assets;
 using BB.Bingo.RoomModules.Thanksgiving.MiniGame.Views;
 using Monosyne.Content;
 using Monosyne.Scene.V3.Widgets;
+using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget.Views
 {

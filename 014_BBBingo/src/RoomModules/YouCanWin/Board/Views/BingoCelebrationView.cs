@@ -5,6 +5,7 @@ using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

@@ -6,6 +6,7 @@ using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne.Components;
 using Monosyne.Content;
+using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.App.Facelift.World.Islands.Views

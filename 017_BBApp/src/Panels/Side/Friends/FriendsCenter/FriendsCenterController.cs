@@ -31,6 +31,7 @@ using Core;
 using Core.Utils;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter
 {

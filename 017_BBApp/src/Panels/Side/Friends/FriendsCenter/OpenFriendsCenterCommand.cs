@@ -24,6 +24,7 @@ using BB.App.Tutorial.Common.Friends.Bsn;
 using BB.App.Tutorial.Common.Friends.Nfc;
 using Core.Logging;
 using Monosyne.Scene.V3.Widgets;
+using Monosyne;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter
 {

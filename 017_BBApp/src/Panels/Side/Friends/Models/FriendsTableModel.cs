@@ -1,5 +1,6 @@
 using BB.Features.Infra;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.App.Panels.Side.Friends.Models
 {

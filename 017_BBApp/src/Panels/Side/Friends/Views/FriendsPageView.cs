@@ -11,6 +11,7 @@ using ContentSystem.Scenes;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;

@@ -2,6 +2,7 @@ using System;
 using BB.Assets;
 using BB.Features.Infra;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.App.Panels.Side.Friends.Views
 {

@@ -13,6 +13,7 @@ using Monosyne.Scene.V3.Widgets;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.MonosyneExt;
+using Monosyne.Components;
 
 namespace BB.Features.Albums.BlitzysTale.Stickers.Views
 {

@@ -1,6 +1,7 @@
 using System;
 using BB.Features.Albums.Common.Models;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Albums.Common.Layout.Crafting {
   /// <summary>

@@ -11,6 +11,7 @@ using BB.MonosyneExt.Utils.Actions;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Geometry;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

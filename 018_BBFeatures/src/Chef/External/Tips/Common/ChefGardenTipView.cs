@@ -2,6 +2,7 @@ using System;
 using BB.Features.Chef.External.Tips.Models;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

@@ -5,6 +5,7 @@ using BB.MonosyneExt;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

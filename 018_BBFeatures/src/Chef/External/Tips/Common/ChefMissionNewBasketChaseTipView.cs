@@ -5,6 +5,7 @@ using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using ContentSystem.Scenes;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

@@ -1,5 +1,6 @@
 using BB.Features.Chef.External.Tips.Models;
 using ContentSystem.Scenes;
+using Monosyne.Content;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.External.Tips.Common

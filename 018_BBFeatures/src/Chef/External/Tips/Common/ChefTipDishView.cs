@@ -6,6 +6,7 @@ using BB.Features.StyleUi.Common.Models;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

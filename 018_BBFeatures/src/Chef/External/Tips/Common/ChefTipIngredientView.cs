@@ -5,6 +5,7 @@ using BB.Features.Chef.External.Tips.Models;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

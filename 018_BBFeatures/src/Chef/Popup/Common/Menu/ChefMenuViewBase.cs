@@ -11,6 +11,7 @@ using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -8,6 +8,7 @@ using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
+using Monosyne.Renderers;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 

@@ -7,6 +7,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Components;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

@@ -23,6 +23,7 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 

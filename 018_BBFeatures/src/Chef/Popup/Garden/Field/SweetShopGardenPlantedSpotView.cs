@@ -4,6 +4,7 @@ using BB.Features.Chef.Popup.Garden.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Renderers;
 using Monosyne.Scene.Components;

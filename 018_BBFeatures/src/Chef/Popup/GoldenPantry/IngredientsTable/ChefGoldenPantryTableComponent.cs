@@ -9,6 +9,7 @@ using BB.UI.ScrollBehavior;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

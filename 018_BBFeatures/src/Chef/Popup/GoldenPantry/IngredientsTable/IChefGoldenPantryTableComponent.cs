@@ -3,6 +3,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.IngredientsTable
     using System;
     using System.Threading.Tasks;
     using Monosyne.MVC;
+    using Index = Monosyne.MVC.Index;
 
     /// <summary>
     /// Ingredient shelves in the golden pantry.

@@ -1,5 +1,6 @@
 using System;
 using BB.MonosyneExt;
+using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.GoldenPantry.Navigation

@@ -1,5 +1,6 @@
 using System;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Chef.Popup.IngredientInfoPopup.Table
 {

@@ -8,6 +8,7 @@ using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.MVC;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

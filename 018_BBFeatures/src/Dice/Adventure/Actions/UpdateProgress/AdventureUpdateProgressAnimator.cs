@@ -7,6 +7,7 @@ using BB.Features.Dice.Adventure.Views;
 using BB.Features.Dice.Communication.Dtos.GetData.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;

@@ -6,6 +6,7 @@ using BB.Features.Dice.Common.Views;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
 

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using BB.MonosyneExt;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.DiceMetaChallange.Minigame.Common.Nodes

@@ -1,5 +1,6 @@
 using Monosyne.Renderers;
 using Monosyne.Scene.V3.Layout;
+using Monosyne;
 
 namespace BB.Features.DiceMetaChallange.Minigame.TierRewards.Layout
 {

@@ -6,6 +6,7 @@ using BB.UI;
 using Monosyne;
 using Monosyne.Actions.Interval;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

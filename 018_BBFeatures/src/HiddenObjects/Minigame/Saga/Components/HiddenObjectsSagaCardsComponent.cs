@@ -6,6 +6,7 @@ using BB.Features.HiddenObjects.Minigame.Saga.Common;
 using BB.Assets.Nodes;
 using Core.Utils;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

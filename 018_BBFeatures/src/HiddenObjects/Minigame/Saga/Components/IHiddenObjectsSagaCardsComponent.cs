@@ -1,6 +1,7 @@
 using BB.Features.Infra;
 using BB.Features.HiddenObjects.Minigame.Saga.Common;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System.Threading;
 using System.Threading.Tasks;
 using System;

@@ -12,6 +12,7 @@ using BB.MonosyneExt.Utils;
 using BB.UI;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Renderers;

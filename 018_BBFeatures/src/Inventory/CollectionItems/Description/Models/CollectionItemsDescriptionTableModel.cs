@@ -2,6 +2,7 @@ using System;
 using BB.Features.Inventory.CollectionItems.Models;
 using BB.Features.Infra;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Inventory.CollectionItems.Description.Models
 {

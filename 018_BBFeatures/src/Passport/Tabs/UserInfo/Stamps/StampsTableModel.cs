@@ -1,5 +1,6 @@
 using BB.Features.Passport.Common;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System;
 
 namespace BB.Features.Passport.Tabs.UserInfo.Stamps

@@ -8,6 +8,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -6,6 +6,7 @@ using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;
+using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.PickCrab.Lobby.Resources.Popups

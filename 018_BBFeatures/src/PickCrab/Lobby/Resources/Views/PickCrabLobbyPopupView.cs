@@ -23,6 +23,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Monosyne.Actions;
+using Monosyne.Content;
 
 namespace BB.Features.PickCrab.Lobby.Resources.Views
 {

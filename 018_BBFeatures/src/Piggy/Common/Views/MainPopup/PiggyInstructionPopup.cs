@@ -13,6 +13,7 @@ namespace BB.Features.Piggy.Common.Views.MainPopup
     using BB.Assets;
     using BB.MonosyneExt;
     using Models.Piggy;
+    using Monosyne.Scene.V3.Widgets;
 
     /// <summary>
     /// Popup describing how the piggy works; closing it returns Unit.Nothing.

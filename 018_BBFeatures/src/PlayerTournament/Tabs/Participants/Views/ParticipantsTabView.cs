@@ -24,6 +24,7 @@ using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;

@@ -13,6 +13,7 @@ using Core.Utils;
 using CoreUtils.Enterprise;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;

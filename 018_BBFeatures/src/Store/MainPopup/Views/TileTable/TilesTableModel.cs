@@ -5,6 +5,7 @@ using BB.Features.Store.Tabs.Basis.Views;
 using BB.Utils;
 using Monosyne.Components;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using Monosyne;
 using Monosyne.Entities;
+using Index = Monosyne.Entities.Index;
 using Monosyne.Utils;
 using BB.Features.Reels.Symbols;
 using BB.Features.ReelsEngine;

@@ -24,6 +24,7 @@ using BB.Slots.Features.Common.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
+using Monosyne.Layouts.Segments;
 
 namespace BB.Slots.Features.BigWinWheels.Controllers
 {

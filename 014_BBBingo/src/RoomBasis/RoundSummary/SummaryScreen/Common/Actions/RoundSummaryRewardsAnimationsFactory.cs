@@ -27,12 +27,14 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.Components;
 using Monosyne.Utils;
 using BB.Features.Chef.External.RoomModule.RoundSummary.Views;
+using Monosyne.Components;
 
 namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 {

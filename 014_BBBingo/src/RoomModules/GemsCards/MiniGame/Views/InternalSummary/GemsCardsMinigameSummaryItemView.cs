@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using ContentSystem;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;

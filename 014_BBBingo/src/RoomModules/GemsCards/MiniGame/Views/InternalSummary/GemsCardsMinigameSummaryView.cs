@@ -8,6 +8,7 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using ContentSystem;
 using Monosyne.Components;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;

@@ -15,6 +15,7 @@ namespace BB.Bingo.RoomModules.HiddenItems.RoundFeatureBar.Card.Views
 	using Monosyne.Actions.Interval;
 	using Monosyne.Content;
 	using Monosyne.Scene.Components;
+	using Monosyne.Scene.V3.Widgets;
 	using Monosyne.Scene.V3;
 
 

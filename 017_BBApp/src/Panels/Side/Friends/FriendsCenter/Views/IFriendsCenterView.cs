@@ -7,6 +7,7 @@ using BB.Controllers;
 using BB.Features.SocialNetwork.Friends.Models;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter.Views

@@ -11,6 +11,7 @@ using BB.MonosyneExt.Extensions;
 using Core;
 using Core.Utils;
 using Monosyne.Scene.V3.Widgets;
+using Monosyne.Scene.V3;
 using Monosyne.Utils;
 
 namespace BB.App.Tutorial.Common.Friends.Bsn.Steps

@@ -4,6 +4,7 @@ using BB.Features.Tutorial.Views;
 using BB.MonosyneExt.Extensions;
 using Monosyne;
 using Monosyne.Scene.V3.Widgets;
+using Monosyne.Scene.V3;
 using Monosyne.Utils;
 
 namespace BB.App.Tutorial.Common.Friends.Bsn.Steps

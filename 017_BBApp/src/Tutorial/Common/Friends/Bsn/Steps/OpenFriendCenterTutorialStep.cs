@@ -10,6 +10,7 @@ using BB.MonosyneExt.Utils;
 using Core;
 using Core.Utils;
 using Monosyne;
+using Monosyne.Scene.Components;
 
 namespace BB.App.Tutorial.Common.Friends.Bsn.Steps
 {

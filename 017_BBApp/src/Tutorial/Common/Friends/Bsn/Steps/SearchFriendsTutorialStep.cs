@@ -14,6 +14,7 @@ using BB.MonosyneExt.Utils;
 using Core;
 using Core.Utils;
 using Monosyne;
+using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;

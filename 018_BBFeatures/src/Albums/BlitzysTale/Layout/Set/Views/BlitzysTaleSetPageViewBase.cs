@@ -17,6 +17,7 @@ using BB.Utils;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

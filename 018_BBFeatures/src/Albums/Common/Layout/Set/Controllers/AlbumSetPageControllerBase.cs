@@ -17,6 +17,7 @@ using Core.Utils;
 using Monosyne.Content;
 using Monosyne.Events;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.Transitions;

@@ -9,6 +9,7 @@ using BB.Features.Utils;
 using BB.Features.Views;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Albums.Common.Layout.Set.Views
 {

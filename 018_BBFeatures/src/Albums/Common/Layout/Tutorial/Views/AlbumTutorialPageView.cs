@@ -12,6 +12,7 @@ using Core.Extensions;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Events;
+using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils.Tweeners;

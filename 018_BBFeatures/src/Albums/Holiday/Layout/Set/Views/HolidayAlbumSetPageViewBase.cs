@@ -9,6 +9,7 @@ using BB.Features.Views;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Content;

@@ -12,6 +12,7 @@ using BB.UI.ScrollBehavior;
 using BB.Utils;
 using ContentSystem;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.MVC;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;

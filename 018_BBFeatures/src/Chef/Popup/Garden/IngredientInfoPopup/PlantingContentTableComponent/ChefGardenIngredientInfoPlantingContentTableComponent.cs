@@ -11,6 +11,7 @@ using BB.Utils;
 
 using Monosyne;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 

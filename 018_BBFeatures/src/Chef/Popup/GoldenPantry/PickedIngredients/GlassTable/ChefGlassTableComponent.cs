@@ -17,6 +17,7 @@ using BB.UI.ScrollBehavior;
 using Monosyne;
 using Monosyne.Models;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

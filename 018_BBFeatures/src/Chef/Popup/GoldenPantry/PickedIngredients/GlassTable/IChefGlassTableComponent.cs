@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BB.Features.Chef.Domain.Models;
 using Monosyne.Models;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Chef.Popup.GoldenPantry.PickedIngredients.GlassTable
 {

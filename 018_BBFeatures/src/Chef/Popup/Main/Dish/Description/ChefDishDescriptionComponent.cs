@@ -9,6 +9,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
+using Monosyne.Components;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -19,6 +19,7 @@ using BB.Features.Chef.Popup.Main.Menu.Kitchen.Item;
 using BB.Features.Chef.Popup.Main.Menu.Main;
 using BB.Features.Infra;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Chef.Popup.Main.Menu.Kitchen
 {

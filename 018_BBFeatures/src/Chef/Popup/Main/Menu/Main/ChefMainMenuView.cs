@@ -19,6 +19,7 @@ using Core.Utils;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;

@@ -7,6 +7,7 @@ using BB.UI;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using System;
 using System.Collections.Generic;
 using System.Threading;

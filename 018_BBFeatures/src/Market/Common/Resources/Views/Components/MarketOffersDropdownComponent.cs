@@ -6,6 +6,7 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;
 using Monosyne.Events;
+using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Market.Common.Resources.Views.Components

@@ -12,6 +12,7 @@ using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

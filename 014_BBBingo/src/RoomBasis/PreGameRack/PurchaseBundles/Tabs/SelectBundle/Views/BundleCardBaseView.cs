@@ -10,6 +10,7 @@ using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.Common;
 using Monosyne.Scene.Components.Attributes;
+using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views

@@ -8,6 +8,7 @@ using Monosyne.Scene.V3;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Scene.Components;
 using Monosyne.Utils;
 using MsStateUtils = BB.MonosyneExt.Utils.StateUtils;

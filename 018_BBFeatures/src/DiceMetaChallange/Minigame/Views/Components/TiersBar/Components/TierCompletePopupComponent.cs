@@ -15,6 +15,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
 using BB.Features.Common.Extension;
+using Monosyne.Actions;
 
 namespace BB.Features.DiceMetaChallange.Minigame.Views.Components.TiersBar.Components
 {

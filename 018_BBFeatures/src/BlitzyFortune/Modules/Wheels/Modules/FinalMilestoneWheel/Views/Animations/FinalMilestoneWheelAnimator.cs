@@ -10,6 +10,7 @@ using BB.Utils;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;

@@ -18,6 +18,7 @@ using BB.Utils;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
+using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
 using Monosyne.Components;
 using Monosyne.Scene.V3;

@@ -5,6 +5,7 @@ using BB.Utils;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.MVC;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.QuestsV2.QuestsScreen.Tabs.DailyTab.Views.Components.TileTable
 {
