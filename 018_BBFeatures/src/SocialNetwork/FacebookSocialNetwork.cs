@@ -14,6 +14,7 @@ using Facebook.Common;
 using Facebook.Common.Exceptions;
 using Facebook.Common.Model;
 using Monosyne;
+using Unit = Monosyne.Unit;
 using XLog;
 
 namespace BB.Features.SocialNetwork

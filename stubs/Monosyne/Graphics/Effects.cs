@@ -4,6 +4,13 @@ using Monosyne.Scene.V3;
 
 namespace Monosyne.Graphics.Effects
 {
+    public abstract class Effect
+    {
+        /// <summary>The shader interfaces the effect implements, as a bit mask.</summary>
+        public virtual int? ImplementedInterfacesMask => null;
+    }
+
+
     public class ColorOffset : Effect
     {
         public const int InterfaceMask = 2;

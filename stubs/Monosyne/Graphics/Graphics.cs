@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Monosyne.Graphics.Batching;
+using Monosyne.Graphics.Effects;
 using Monosyne.Graphics.States;
 
 namespace Monosyne.Graphics
@@ -125,13 +126,6 @@ namespace Monosyne.Graphics
         public RasterizerState ScissorDisableViewPortEnable { get; } = new RasterizerState(nameof(ScissorDisableViewPortEnable));
 
         public RasterizerState ScissorEnableViewPortEnable { get; } = new RasterizerState(nameof(ScissorEnableViewPortEnable));
-    }
-
-
-    public abstract class Effect
-    {
-        /// <summary>The shader interfaces the effect implements, as a bit mask.</summary>
-        public virtual int? ImplementedInterfacesMask => null;
     }
 
 

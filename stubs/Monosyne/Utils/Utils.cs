@@ -106,57 +106,6 @@ namespace Monosyne.Utils
     }
 
 
-    public class RemoteResourceDownloaderSettings
-    {
-    }
-
-
-    public class RemoteResourceDownloadQueueSettings
-    {
-        public bool CancelDownloadsInLimitedMode { get; set; }
-    }
-
-
-    public class DownloadWorkerSettings
-    {
-        public DownloadWorkerSettings(int workersCount, int retryCount, TimeSpan retryDelay, TimeSpan timeout, ResourceSizeCheckPolicy sizeCheckPolicy, bool limitedMode)
-        {
-            WorkersCount = workersCount;
-            RetryCount = retryCount;
-            RetryDelay = retryDelay;
-            Timeout = timeout;
-            SizeCheckPolicy = sizeCheckPolicy;
-            LimitedMode = limitedMode;
-        }
-
-
-        public int WorkersCount { get; }
-
-        public int RetryCount { get; }
-
-        public TimeSpan RetryDelay { get; }
-
-        public TimeSpan Timeout { get; }
-
-        public ResourceSizeCheckPolicy SizeCheckPolicy { get; }
-
-        public bool LimitedMode { get; }
-    }
-
-
-    /// <summary>Downloads resources; the stand-in has no network and downloads nothing.</summary>
-    public class DownloadWorker
-    {
-        public DownloadWorker(DownloadWorkerSettings settings)
-        {
-            Settings = settings;
-        }
-
-
-        public DownloadWorkerSettings Settings { get; }
-    }
-
-
     public enum ResizeMode
     {
         None,
@@ -204,11 +153,6 @@ namespace Monosyne.Utils
         Manual
     }
 
-
-    public enum ResourceSizeCheckPolicy
-    {
-        None
-    }
 }
 
 

@@ -4,6 +4,7 @@ namespace BB.Features.GiftCenter.Bindings
 	using BB.Features.GiftCenter.Models;
 	using BB.Features.GiftCenter.Views;
 	using BB.UI.ModelView;
+	using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 
 	using Core.Utils;
 

@@ -10,6 +10,7 @@ using BB.Features.Albums.Common.Stickers.Views;
 using BB.Features.Albums.Holiday.Stickers.Views;
 using BB.Features.Common;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using Core.Utils;
 using Monosyne;
 using Monosyne.MVC;

@@ -6,6 +6,7 @@ using BB.Features.Albums.Common.Stickers;
 using BB.Features.Albums.Common.Stickers.Views;
 using BB.Features.Albums.Holiday.Stickers.Views;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using Core.Utils;
 using Monosyne;
 using Monosyne.MVC;

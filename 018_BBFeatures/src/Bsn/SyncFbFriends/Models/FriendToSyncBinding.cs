@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Features.Bsn.SyncFbFriends.Infrastructure;
 using BB.Features.Bsn.SyncFbFriends.Views;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 
 using Core.Utils;
 

@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Features.Inventory.Achievements.Friend.Models;
 using BB.Features.Inventory.Achievements.Friend.Views;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using Core.Utils;
 using Monosyne.MVC;
 

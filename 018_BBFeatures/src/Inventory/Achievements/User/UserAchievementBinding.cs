@@ -4,6 +4,7 @@ namespace BB.Features.Inventory.Achievements.User
     using BB.Features.Inventory.Achievements.User.Models;
     using BB.Features.Inventory.Achievements.User.Views;
     using BB.UI.ModelView;
+    using DataViewBinding = BB.UI.ModelView.DataViewBinding;
     using Core.Utils;
     using Monosyne.MVC;
 

@@ -8,6 +8,7 @@ using BB.Features.Joker.Views.Items.Data;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using ContentSystem.Scenes;
 using Core.Utils;
 using Monosyne;

@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Features.CityDisconnect.Popups.LastRoundResultsExtended.Views;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using Core.Utils;
 using Monosyne.MVC;
 

@@ -3,6 +3,7 @@ using BB.Features.Passport.Popups.Inventory.CityPostcards.Models;
 using BB.Features.Passport.Popups.Inventory.CityPostcards.Views;
 using BB.UI;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using Core.Utils;
 using Monosyne.MVC;
 

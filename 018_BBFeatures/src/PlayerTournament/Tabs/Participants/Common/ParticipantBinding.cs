@@ -2,6 +2,7 @@ using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Tabs.Participants.Models;
 using BB.Features.PlayerTournament.Tabs.Participants.Views;
 using BB.UI.ModelView;
+using DataViewBinding = BB.UI.ModelView.DataViewBinding;
 using Core.Utils;
 using Monosyne.MVC;
 

@@ -5,6 +5,7 @@ namespace BB.Features.Coloring.Common.DrawingEditor.GalleryWidget.Common
     using BB.Features.Coloring.Common.DrawingEditor.GalleryWidget.Views;
     using BB.Features.Coloring.Common.Resources;
     using BB.UI.ModelView;
+    using DataViewBinding = BB.UI.ModelView.DataViewBinding;
     using Core.Utils;
     using Monosyne.MVC;
 
