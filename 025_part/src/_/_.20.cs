@@ -131,9 +131,9 @@ namespace 돎
         /// that no entry straddles a span edge. Entries starting inside a span are retyped. An
         /// empty log is returned if either end entry is missing.
         /// </summary>
-        protected 뎈 덷(뎅 구간정보, 독 일단위자료, global::돛.돎 주기간)
+        protected 돖.뎈 덷(뎅 구간정보, 독 일단위자료, global::돛.돎 주기간)
         {
-            뎈 로그 = new 뎈();
+            돖.뎈 로그 = new 돖.뎈();
             뎶 멈춤로그 = 일단위자료.돎().덷(주기간.덷(), true);
             뎶 다음로그 = 일단위자료.돎().덷(주기간.돤(), true);
 
@@ -173,7 +173,7 @@ namespace 돎
         /// Splits the entry that covers 시각 into two at that moment. Nothing happens when no entry
         /// is found or when the entry already ends at or before 시각.
         /// </summary>
-        private static void 덷(뎈 로그, DateTime 시각)
+        private static void 덷(돖.뎈 로그, DateTime 시각)
         {
             뎶 찾은항목 = 로그.덷(시각, false);
             if (찾은항목 == null || ((돐)찾은항목).돛() <= 시각)
@@ -207,7 +207,7 @@ namespace 돎
         /// </summary>
         public void 덷(뎅 구간정보, 뎴 기록, 독 일단위자료, 뎐 결과, global::돛.돎 주기간, bool 시작조건)
         {
-            뎈 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
+            돖.뎈 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
             뎶 현재항목 = null;
             돎 분할기록 = new 돎();
             ea 상태 = new ea();

@@ -1,4 +1,5 @@
 using d;
+using 돚 = Norm561.IrregularNorm2017;
 
 namespace 돖
 {
@@ -448,7 +449,7 @@ namespace 돖
 				// reduced week is reported.
 				if (firstPlace == null || secondPlace == null)
 				{
-					this.덷(analysis, result, new 덳.뎚(first.덷(), second.돎()));
+					this.덷(analysis, result, new Norm561Findings.InternationalWrongShiftMarking(first.덷(), second.돎()));
 					placeCheckDone = true;
 				}
 			}
@@ -478,7 +479,7 @@ namespace 돖
 				// place, is reported unless a place check was done.
 				if (thirdPlace == null || thirdPlace == firstPlace || thirdPlace == secondPlace)
 				{
-					this.덷(analysis, result, new 덳.돀(first.덷(), third.돎()));
+					this.덷(analysis, result, new Norm561Findings.InternationalShiftMarkingInPeriod(first.덷(), third.돎()));
 					return;
 				}
 			}
@@ -488,14 +489,14 @@ namespace 돖
 			cz thirdRest = third.뎜() as cz;
 			if (thirdRest.뎜() < requiredMinutes)
 			{
-				this.덷(analysis, result, new 덳.뎓(first.덷(), third.돎()));
+				this.덷(analysis, result, new Norm561Findings.InternationalUnplacedCompensation(first.덷(), third.돎()));
 				return;
 			}
 			// The compensation must end within the third week, starting from the start of the
 			// third rest.
 			if (thirdRest.chn.AddMinutes(requiredMinutes) > third.돎())
 			{
-				this.덷(analysis, result, new 덳.덵(first.덷(), third.돎()));
+				this.덷(analysis, result, new Norm561Findings.InternationalUnplacedCompensationOutsideRest(first.덷(), third.돎()));
 				return;
 			}
 			first.덷(true);
@@ -533,18 +534,18 @@ namespace 돖
 			{
 				if (!allowed)
 				{
-					this.덷(analysis, result, new 덳.뎴(previous.cho, next.chn, gapMinutes));
+					this.덷(analysis, result, new Norm561Findings.ExceededTimeBetweenWeeklyRests6(previous.cho, next.chn, gapMinutes));
 					return;
 				}
 				next.덷(true);
 				if (gapMinutes > 17280.0)
 				{
-					this.덷(analysis, result, new 덳.뎽(previous.cho, next.chn, gapMinutes));
+					this.덷(analysis, result, new Norm561Findings.ExceededTimeBetweenWeeklyRests12(previous.cho, next.chn, gapMinutes));
 				}
 				// 4140 minutes is 2700 plus 1440, the rest required after an allowed extended gap.
 				if (((돎.돗)next).돛() < 4140.0)
 				{
-					this.덷(analysis, result, new 덳.뎳(next.chn, next.cho));
+					this.덷(analysis, result, new Norm561Findings.InsufficientWeeklyRest69(next.chn, next.cho));
 				}
 				result.뎙().덷(new 돎.돗(previous.cho, next.cho));
 			}
@@ -743,7 +744,7 @@ namespace 돖
 		public override void 덷(돎.뎅 analysis, 돛.독 result, 돛.돎[] days, 돎.돗 previousRest, 돎.돗 nextRest)
 		{
 			System.Collections.Generic.List<돛.ei> reducedRests = new System.Collections.Generic.List<돛.ei>();
-			덳.dh group = new 덳.dh();
+			Norm561Findings.RestPeriodsGroup group = new Norm561Findings.RestPeriodsGroup();
 			group.덷(previousRest.cho);
 			group.돎(nextRest.chn);
 			group.덷(false);
@@ -945,7 +946,7 @@ namespace 돖
 				double previousRest = GetRestMinutesOrDefault(previous);
 				if (currentRest == 0.0)
 				{
-					this.덷(analysis, result, new 덳.돢(week.덷(), week.돎()));
+					this.덷(analysis, result, new Norm561Findings.WeeklyRestNotFound(week.덷(), week.돎()));
 				}
 				else if (previousRest < 2700.0)
 				{
@@ -953,17 +954,17 @@ namespace 돖
 					{
 						if (!week.돇())
 						{
-							this.덷(analysis, result, new 덳.델(week.덷(), week.돎(), currentRest));
+							this.덷(analysis, result, new Norm561Findings.InsufficientWeeklyRest45(week.덷(), week.돎(), currentRest));
 						}
 						else
 						{
-							this.덷(analysis, result, new 덳.돏(previous.덷(), week.돎()));
+							this.덷(analysis, result, new Norm561Findings.EvaluatedAsInternationalTransport(previous.덷(), week.돎()));
 						}
 					}
 				}
 				else if (currentRest < 1440.0)
 				{
-					this.덷(analysis, result, new 덳.돬(week.덷(), week.돎(), currentRest));
+					this.덷(analysis, result, new Norm561Findings.InsufficientWeeklyRest24(week.덷(), week.돎(), currentRest));
 				}
 			}
 			if (analysis.bzx.돎(this.뎡().덷(), d.hb.뎚뎗(), week.덷(), week.돎()) > 7200.0)
@@ -988,7 +989,7 @@ namespace 돖
 				}
 				돛.돎[] days = result.덳().돎(week.덷(), week.돎());
 				System.Collections.Generic.List<돛.ei> extendedDays = new System.Collections.Generic.List<돛.ei>();
-				덳.뎛 group = new 덳.뎛();
+				Norm561Findings.DrivingTimesGroup group = new Norm561Findings.DrivingTimesGroup();
 				group.덷(week.덷());
 				group.돎(week.돎());
 				group.덷(false);
@@ -1022,7 +1023,7 @@ namespace 돖
 					}
 					else if (dailyDriving > 540.0)
 					{
-						돛.ei tooManyExtended = new 덳.독(day.덷(), day.돤(), dailyDriving, day.뎙(), extendedDays);
+						돛.ei tooManyExtended = new Norm561Findings.DailyDrivingOver9Hours(day.덷(), day.돤(), dailyDriving, day.뎙(), extendedDays);
 						this.덷(analysis, result, tooManyExtended);
 						tooManyExtended.덷(group);
 						group.ckx.돇();
@@ -1605,7 +1606,7 @@ namespace 돖
 
 			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.돡.ea state)
 			{
-				rule.덷(analysis, result, new 덳.덹(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+				rule.덷(analysis, result, new Norm561Findings.BreakNotTaken(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
 			}
 		}
 
@@ -1667,7 +1668,7 @@ namespace 돖
 
 			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.돡.ea state)
 			{
-				덳.뎺 warning = new 덳.뎺(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
+				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
 			}
 		}
@@ -1749,7 +1750,7 @@ namespace 돖
 
 			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.돡.ea state)
 			{
-				덳.뎺 warning = new 덳.뎺(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
+				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
 			}
 		}

@@ -24,6 +24,13 @@ namespace 돖
 
         public void 덷(bool 값) => 표시 = 값;
 
+        private bool 강제;
+
+        /// <summary>Whether the entry ends a break block whatever its length (it was recorded as a break).</summary>
+        public bool 뎙() => 강제;
+
+        public void 돎(bool 값) => 강제 = 값;
+
         public new 뎶 뎜() => base.뎜() as 뎶;
 
         public new 뎶 뎡() => base.뎡() as 뎶;
