@@ -33,6 +33,19 @@ namespace 돖
 
         public new 뎶 뎜() => base.뎜() as 뎶;
 
+        /// <summary>This part or the first after it with the code, or null.</summary>
+        public new 뎶 덷(string 구간코드)
+        {
+            for (뎶 구간 = this; 구간 != null; 구간 = 구간.뎜())
+            {
+                if (((global::돎.돐)구간).돎() == 구간코드)
+                {
+                    return 구간;
+                }
+            }
+            return null;
+        }
+
         public new 뎶 뎡() => base.뎡() as 뎶;
 
         /// <summary>Minutes of this entry that fall inside from..to.</summary>

@@ -179,6 +179,31 @@ namespace 돖
             ((global::돎.덻)this).덷(new 뎶(this, 시각, 기록, 구간코드));
         }
 
+        /// <summary>The last parts with the code before the time, cut to the given minutes in all.</summary>
+        public global::돎.덮 덷(DateTime 시각, string 구간코드, double 분)
+        {
+            global::돎.덮 구한값 = new global::돎.덮();
+            double 남은분 = 분;
+            for (int 첨자 = Count - 1; 첨자 >= 0 && 남은분 > 0; 첨자--)
+            {
+                global::돎.돐 구간 = this[첨자];
+                if (구간.돎() != 구간코드 || 구간.덷() >= 시각)
+                {
+                    continue;
+                }
+                DateTime 끝 = 구간.돛() < 시각 ? 구간.돛() : 시각;
+                double 길이 = global::돎.돟.덷(구간.덷(), 끝);
+                if (길이 <= 0)
+                {
+                    continue;
+                }
+                double 취함 = 길이 < 남은분 ? 길이 : 남은분;
+                구한값.덷(new global::돎.돗(끝.AddMinutes(-취함), 끝));
+                남은분 -= 취함;
+            }
+            return 구한값;
+        }
+
         /// <summary>Sorts, merges neighbours of equal code and drops leading base-code parts.</summary>
         public void 덷(bool 병합) => 덷(병합, true, false, 0, d.hb.돐());
 

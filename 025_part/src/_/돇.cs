@@ -35,6 +35,9 @@ namespace 돛
 
         public bool 뎜() => 반영;
 
+        /// <summary>The text the driver gave the period.</summary>
+        public string 덳() => 내용;
+
         public void 덷(bool 값) => 반영 = 값;
     }
 
@@ -43,6 +46,9 @@ namespace 돛
     {
         /// <summary>Whether a period of the kind overlaps the window.</summary>
         public bool 덷(DateTime 시작, DateTime 끝, 돇.eh 종류) => Exists(기간 => 기간.돛() == 종류 && 기간.덷() < 끝 && 기간.돎() > 시작);
+
+        /// <summary>Whether a period with the text overlaps the window.</summary>
+        public bool 덷(DateTime 시작, DateTime 끝, string 내용) => Exists(기간 => 기간.덳() == 내용 && 기간.덷() < 끝 && 기간.돎() > 시작);
     }
 
     /// <summary>
