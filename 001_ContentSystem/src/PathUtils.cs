@@ -8,7 +8,7 @@ namespace ContentSystem
         /// Assumes childPath starts with parentPath; only the length is used. E.g. "C:/a/b" and
         /// "C:/a" give "b".
         /// </summary>
-        public static string GetSubPath(string childPath, string parentPath)
+        public static string GetSubPath(this string childPath, string parentPath)
         {
             return childPath.Substring(parentPath.Length).Trim('\\', '/');
         }
@@ -23,7 +23,7 @@ namespace ContentSystem
         }
 
 
-        public static string NormalizeSlashes(string resourcePath)
+        public static string NormalizeSlashes(this string resourcePath)
         {
             return resourcePath.Replace('\\', '/');
         }

@@ -511,11 +511,12 @@ namespace BB.MonosyneExt
 			return (int) Math.Ceiling((1d * node.TextRenderer.TextBounds.Height) / node.TextRenderer.GlyphMap.LineHeight);
 		}
 
-		public static void PositionToProjectionMidpoint(this AbstractNode node)
+		public static T PositionToProjectionMidpoint<T>(this T node) where T : AbstractNode
 		{
 			var midpoint = node.Game.GetCurrentProjection().GetMidpoint();
 			node.TransformModel.Position = midpoint;
 			node.TransformModel.Origin = midpoint;
+			return node;
 		}
 
 		public static bool IsNodeWillMatchScreenInPlaceholder(this ContainerNode content, AbstractNode placeholder)

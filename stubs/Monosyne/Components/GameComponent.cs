@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Monosyne.Models;
 
 namespace Monosyne.Components
 {
@@ -35,6 +36,8 @@ namespace Monosyne.Components
         public bool IsInitialized { get; private set; }
 
         public bool IsDisposed { get; private set; }
+
+        public TransformModel TransformModel { get; set; } = new TransformModel();
 
 
         public virtual bool Visible
@@ -88,28 +91,27 @@ namespace Monosyne.Components
         }
 
 
-        /// <summary>The component owns the disposable: it is disposed with the component.</summary>
-        public void AddOwnership(IDisposable disposable)
+        /// <summary>The component owns the object, if disposable: it is disposed with the component.</summary>
+        public T AddOwnership<T>(T owned)
         {
-            if (disposable != null && !_ownerships.Contains(disposable))
+            if (owned is IDisposable disposable && !_ownerships.Contains(disposable))
             {
                 _ownerships.Add(disposable);
             }
+
+            return owned;
         }
 
 
-        public void AddOwnership(object owned)
+        public T RemoveOwnership<T>(T owned)
         {
             if (owned is IDisposable disposable)
             {
-                AddOwnership(disposable);
+                _ownerships.Remove(disposable);
             }
+
+            return owned;
         }
-
-
-        public void RemoveOwnership(IDisposable disposable) => _ownerships.Remove(disposable);
-
-        public void RemoveOwnership(object owned) => _ownerships.Remove(owned as IDisposable);
 
 
         public void Dispose()

@@ -93,6 +93,19 @@ namespace Monosyne.Events
     }
 
 
+    /// <summary>A named signal from a sender, carrying a value.</summary>
+    public class SignalEvent<T> : ParamEvent<T>
+    {
+        public SignalEvent(object sender, string name, T param) : base(name, param)
+        {
+            Sender = sender;
+        }
+
+
+        public object Sender { get; }
+    }
+
+
     public abstract class AbstractPointerEvent : Event
     {
         protected AbstractPointerEvent(Touch touch)

@@ -157,8 +157,8 @@ namespace Monosyne.Glyph
     }
 
 
-    /// <summary>A laid-out line of glyphs.</summary>
-    public struct RenderGlyphLine
+    /// <summary>A laid-out line of glyphs (a class: renderers take it by reference and pass its fields on by ref).</summary>
+    public class RenderGlyphLine
     {
         /// <summary>The quads of the line's glyphs.</summary>
         public RenderQuad[] RenderGlyphs;

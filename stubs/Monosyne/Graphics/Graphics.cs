@@ -188,9 +188,9 @@ namespace Monosyne.Graphics
 
         public TextureManager TextureManager { get; } = new TextureManager();
 
-        public ProjectionState DefaultProjectionState { get; } = new ProjectionState(new ProjectionDescription(new RectangleF(0, 0, 1280, 720)));
+        public ProjectionState DefaultProjectionState { get; set; } = new ProjectionState(new ProjectionDescription(new RectangleF(0, 0, 1280, 720)));
 
-        public RasterizerContext DefaultRasterizerContext { get; } = new RasterizerContext(new ViewPort(0, 0, 1280, 720));
+        public RasterizerContext DefaultRasterizerContext { get; set; } = new RasterizerContext(new ViewPort(0, 0, 1280, 720));
     }
 
 

@@ -133,15 +133,17 @@ namespace Monosyne.Input
 
     public class GesturesTranslator : AbstractTouchTranslator, IDisposable
     {
-        public GesturesTranslator(object gesturesGroup, object coordinateSystem, Graphics.ViewPort viewPort)
+        public GesturesTranslator(object touchPanel, object coordinateSystem, Graphics.ViewPort viewPort)
         {
-            GesturesGroup = gesturesGroup;
+            TouchPanel = touchPanel;
             CoordinateSystem = coordinateSystem;
             ViewPort = viewPort;
         }
 
 
-        public object GesturesGroup { get; }
+        public object TouchPanel { get; }
+
+        public GesturesGroup GesturesGroup { get; } = new GesturesGroup();
 
         public object CoordinateSystem { get; set; }
 
@@ -150,6 +152,34 @@ namespace Monosyne.Input
         public void Dispose()
         {
         }
+    }
+
+
+    /// <summary>The gestures a translator can recognise; each is on while retained more often than released.</summary>
+    public class GesturesGroup
+    {
+        public Gesture LongTap { get; } = new Gesture();
+
+        public Gesture Swipe { get; } = new Gesture();
+
+        public Gesture Tap { get; } = new Gesture();
+
+        public Gesture Pinch { get; } = new Gesture();
+
+        public Gesture DragDrop { get; } = new Gesture();
+    }
+
+
+    /// <summary>A reference-counted gesture switch.</summary>
+    public class Gesture
+    {
+        public int RetainCount { get; private set; }
+
+        public bool Enabled => RetainCount > 0;
+
+        public void Retain() => RetainCount++;
+
+        public void Release() => RetainCount = global::System.Math.Max(0, RetainCount - 1);
     }
 
 

@@ -190,9 +190,9 @@ namespace Monosyne.Graphics.Primitives
         }
 
 
-        public int Width { get; }
+        public int Width { get; private set; }
 
-        public int Height { get; }
+        public int Height { get; private set; }
 
         public Color From { get; private set; }
 
@@ -206,6 +206,14 @@ namespace Monosyne.Graphics.Primitives
             From = from;
             To = to;
             Angle = angle;
+        }
+
+
+        public void SetGradient(float width, float height, Color from, Color to, float angle)
+        {
+            Width = (int) width;
+            Height = (int) height;
+            SetGradient(from, to, angle);
         }
     }
 

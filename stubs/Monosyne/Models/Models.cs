@@ -20,23 +20,6 @@ namespace Monosyne.Models
     }
 
 
-    /// <summary>A node's transform in world space: the matrix, and the position, scale, angle and colour it gives.</summary>
-    public class WorldTransform
-    {
-        public Matrix2D Transform = Matrix2D.Identity;
-
-        public Vector2D Position;
-
-        public Vector2D Origin;
-
-        public Vector2D Scale = Vector2D.One;
-
-        public float Angle;
-
-        public Color Color = Color.White;
-    }
-
-
     /// <summary>Position, origin, scale, skew, angle (radians) and colour of a node relative to its parent.</summary>
     public class TransformModel : AbstractModel
     {
@@ -68,9 +51,12 @@ namespace Monosyne.Models
 
         public Color Color { get; set; } = Color.White;
 
-        public Color WorldColor { get; set; } = Color.White;
+        private Color _worldColor = Color.White;
 
-        public WorldTransform WorldTransform { get; } = new WorldTransform();
+        /// <summary>By reference, so renderers can take it by ref.</summary>
+        public ref Color WorldColor => ref _worldColor;
+
+        public readonly TransformOrigin2D WorldTransform = new TransformOrigin2D();
 
         public DirtyState WorldDirty { get; set; } = DirtyState.Transform;
 
@@ -163,7 +149,7 @@ namespace Monosyne.Models
 
 
         /// <summary>Maps a world point into the space the world transform leads from.</summary>
-        public static void InvertTransformVector(WorldTransform transform, in Vector2D point, out Vector2D result)
+        public static void InvertTransformVector(TransformOrigin2D transform, in Vector2D point, out Vector2D result)
         {
             result = Matrix2D.Transform(point, Matrix2D.Invert(transform.Transform));
         }
@@ -220,5 +206,32 @@ namespace Monosyne.Models
         public void Pause() => State = State == PlayerState.PlayingSound ? PlayerState.Paused : State;
 
         public void Resume() => State = State == PlayerState.Paused ? PlayerState.PlayingSound : State;
+    }
+}
+
+
+namespace Monosyne
+{
+    /// <summary>A node's transform in world space: the matrix, and the position, scale, angle and colour it gives.</summary>
+    public class TransformOrigin2D
+    {
+        public Matrix2D Transform = Matrix2D.Identity;
+
+        public Vector2D Position;
+
+        public Vector2D Origin;
+
+        public Vector2D Scale = Vector2D.One;
+
+        public float Angle;
+
+        public Color Color = Color.White;
+
+
+        /// <summary>Maps a world point into the space the transform leads from.</summary>
+        public static void InvertTransformVector(in TransformOrigin2D transform, in Vector2D point, out Vector2D result)
+        {
+            result = Matrix2D.Transform(point, Matrix2D.Invert(transform.Transform));
+        }
     }
 }

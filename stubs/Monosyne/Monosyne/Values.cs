@@ -98,6 +98,8 @@ namespace Monosyne
 
         public bool Equals(Vector2D other) => X == other.X && Y == other.Y;
 
+        public static bool Equals(in Vector2D a, in Vector2D b) => a.Equals(b);
+
         public override bool Equals(object obj) => obj is Vector2D other && Equals(other);
 
         public override int GetHashCode() => HashCode.Combine(X, Y);
@@ -417,6 +419,9 @@ namespace Monosyne
             float y = MathF.Min(a.Y, b.Y);
             result = new RectangleF(x, y, MathF.Max(a.Right(), b.Right()) - x, MathF.Max(a.Bottom(), b.Bottom()) - y);
         }
+
+
+        public static bool Equals(ref RectangleF a, ref RectangleF b) => a.Equals(b);
 
 
         public static bool operator ==(RectangleF a, RectangleF b) => a.Equals(b);

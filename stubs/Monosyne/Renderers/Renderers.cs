@@ -42,7 +42,7 @@ namespace Monosyne.Renderers
 
     public interface ITextLineRenderer : ITextRenderer
     {
-        string DecoratedText { get; }
+        DecoratedText DecoratedText { get; }
 
         GlyphLineProvider GlyphLineProvider { get; }
 
@@ -115,9 +115,27 @@ namespace Monosyne.Renderers
     }
 
 
+    /// <summary>The text as laid out, with the size of its font.</summary>
+    public class DecoratedText
+    {
+        public DecoratedText(string text, float fontSize)
+        {
+            Text = text;
+            FontSize = fontSize;
+        }
+
+
+        public string Text { get; }
+
+        public float FontSize { get; }
+
+        public override string ToString() => Text;
+    }
+
+
     public class TextLineRenderer : TextRenderer, ITextLineRenderer
     {
-        public string DecoratedText => VisualText;
+        public DecoratedText DecoratedText => new DecoratedText(VisualText, GlyphMap?.LineHeight ?? 0);
 
         public GlyphLineProvider GlyphLineProvider { get; } = new GlyphLineProvider();
 
@@ -179,7 +197,7 @@ namespace Monosyne.Renderers
     /// <summary>Draws a scene into a texture; the texture is never made.</summary>
     public class RenderTargetRenderer
     {
-        public event Action TextureReady;
+        public event Action<Texture2D> TextureReady;
 
         public Size Size { get; set; }
 
@@ -203,7 +221,7 @@ namespace Monosyne.Renderers
 
         public float VerticalMultiplier { get; set; } = 1f;
 
-        internal void RaiseTextureReady() => TextureReady?.Invoke();
+        internal void RaiseTextureReady() => TextureReady?.Invoke(Texture);
     }
 
 

@@ -154,7 +154,7 @@ namespace BB.Assets.Download {
         /// background thread.
         /// </summary>
         private Task<Stream> LoadInternalInBackgroundAsync(string url, CancellationToken cancellationToken, bool forceReload, TimeSpan? expiredIn) {
-            return TaskUtils.Run(() => LoadInternalAsync(url, cancellationToken, forceReload, expiredIn), cancellationToken).Unwrap();
+            return TaskUtils.Run(() => LoadInternalAsync(url, cancellationToken, forceReload, expiredIn), cancellationToken);
         }
 
         private async Task<Stream> LoadInternalAsync(string url, CancellationToken cancellationToken, bool forceReload, TimeSpan? expiredIn) {

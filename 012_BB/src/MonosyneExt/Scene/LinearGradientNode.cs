@@ -6,6 +6,7 @@ using Monosyne.Renderers;
 using Monosyne.Scene.V3;
 using Monosyne.Models;
 using Monosyne.Platform;
+using Monosyne.Utils;
 
 namespace BB.MonosyneExt.Scene
 {

@@ -50,7 +50,7 @@ namespace BB.MonosyneExt.Utils
 
         public Task StartAsync()
         {
-            var task = TaskUtils.FromEvent<Action>(e => Finished += e, e => Finished -= e);
+            var task = TaskUtils.FromEvent(e => Finished += e, e => Finished -= e);
             Start();
             return task;
         }

@@ -113,7 +113,7 @@ namespace BB.MonosyneExt.Utils
         {
             // Subscribing happens before Start, so a completion raised during Start is still
             // caught.
-            var task = TaskUtils.FromEvent<Action>(a => animator.Done += a, a => animator.Done -= a);
+            var task = TaskUtils.FromEvent(a => animator.Done += a, a => animator.Done -= a);
             animator.Start();
             return task;
         }

@@ -32,9 +32,11 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public event Action<object> ComponentAdded;
+        /// <summary>Raised when a child node is added.</summary>
+        public event Action<AbstractNode> ComponentAdded;
 
-        public event Action<object> ComponentRemoved;
+        /// <summary>Raised when a child node is taken out, with how it was removed.</summary>
+        public event Action<AbstractNode, ComponentRemoveMode> ComponentRemoved;
 
         public event Action<bool> VisibleChanged;
 
@@ -61,13 +63,14 @@ namespace Monosyne.Scene.V3
 
         public IReadOnlyList<AbstractNode> SortedChildren => _children.OrderBy(c => c.DrawOrder).ToList();
 
-        public Rectangle BoundingRect { get; set; }
+        private Rectangle _boundingRect;
+
+        /// <summary>By reference, so callers can pass it on with in/ref.</summary>
+        public ref Rectangle BoundingRect => ref _boundingRect;
 
         public Rectangle Rect => BoundingRect;
 
         public Size Size => BoundingRect.Size();
-
-        public TransformModel TransformModel { get; set; } = new TransformModel();
 
         public TransformModel ParentTransformModel { get; set; }
 
@@ -77,15 +80,14 @@ namespace Monosyne.Scene.V3
 
         public RenderSupport RenderSupport => Game?.RenderSupport;
 
-        public int RenderOrder { get; set; }
+        public RenderOrder RenderOrder { get; set; }
 
         public DirtyState DirtyState { get; set; }
 
         public List<AbstractEventFilter> EventFilters { get; } = new List<AbstractEventFilter>();
 
-        public IReadOnlyList<object> ActiveComponents => _components;
-
-        public Func<Color, Color> TextureFunction { get; set; }
+        /// <summary>The child nodes taking part in updates.</summary>
+        public ActiveComponentCollection ActiveComponents => new ActiveComponentCollection(_children);
 
 
         public override bool Visible
@@ -119,6 +121,7 @@ namespace Monosyne.Scene.V3
             child._parent = this;
             child.OnParentChanged();
             OnChildAdded(child);
+            ComponentAdded?.Invoke(child);
         }
 
 
@@ -151,6 +154,7 @@ namespace Monosyne.Scene.V3
             child._parent = null;
             child.OnParentChanged();
             OnChildRemoved(child, mode);
+            ComponentRemoved?.Invoke(child, mode);
             if (mode.Disposes())
             {
                 child.Dispose();
@@ -189,7 +193,25 @@ namespace Monosyne.Scene.V3
         public void RemoveExclusions(params AbstractNode[] exclusions) => RemoveExclusions((IEnumerable<AbstractNode>) exclusions);
 
 
-        public void RemoveFromParent() => _parent?.RemoveChild(this);
+        /// <summary>Takes the node out of its parent; disposing the result puts it back where it was, if it has no parent then.</summary>
+        public IDisposable RemoveFromParent()
+        {
+            AbstractNode parent = _parent;
+            if (parent == null)
+            {
+                return new Monosyne.Utils.DisposableSource(() => { });
+            }
+
+            int index = parent._children.IndexOf(this);
+            parent.RemoveChild(this);
+            return new Monosyne.Utils.DisposableSource(() =>
+            {
+                if (_parent == null && !IsDisposed && !parent.IsDisposed)
+                {
+                    parent.InsertChild(index, this);
+                }
+            });
+        }
 
 
         /// <summary>All nodes below this one, depth first, in child order.</summary>
@@ -254,16 +276,12 @@ namespace Monosyne.Scene.V3
         public void AddComponent(object component)
         {
             _components.Add(component);
-            ComponentAdded?.Invoke(component);
         }
 
 
         public void RemoveComponent(object component)
         {
-            if (_components.Remove(component))
-            {
-                ComponentRemoved?.Invoke(component);
-            }
+            _components.Remove(component);
         }
 
 
@@ -483,6 +501,12 @@ namespace Monosyne.Scene.V3
         }
 
 
+        public ControlNode(Game game, RenderOrder renderOrder) : this(game)
+        {
+            RenderOrder = renderOrder;
+        }
+
+
         public IFramePulse FramePulse => _framePulse;
 
         public StateMachine StateMachine { get; }
@@ -526,6 +550,19 @@ namespace Monosyne.Scene.V3
     }
 
 
+    /// <summary>A view of a node's active children.</summary>
+    public class ActiveComponentCollection
+    {
+        public ActiveComponentCollection(IReadOnlyList<AbstractNode> collection)
+        {
+            Collection = collection;
+        }
+
+
+        public IReadOnlyList<AbstractNode> Collection { get; }
+    }
+
+
     /// <summary>Passes events on to the tree under the root it was made with.</summary>
     public class EventPropagator
     {
@@ -538,5 +575,13 @@ namespace Monosyne.Scene.V3
         public AbstractNode Root { get; }
 
         public void SendEvent(Event @event) => Root.SendEvent(@event);
+    }
+
+
+    /// <summary>Whether a node is drawn before (below) or after (above) its siblings.</summary>
+    public enum RenderOrder
+    {
+        Below,
+        Above
     }
 }

@@ -411,7 +411,7 @@ namespace Monosyne.Scene.V3
 
         public AbstractVideoFrame VideoFrame { get; set; }
 
-        public System.IO.Stream BufferedStream { get; set; }
+        public VideoStreamBuffer BufferedStream { get; } = new VideoStreamBuffer();
 
         public bool IsDecoderInitialized { get; private set; }
 
@@ -420,5 +420,14 @@ namespace Monosyne.Scene.V3
         public float Volume { get; set; } = 1f;
 
         public bool Paused { get; set; }
+    }
+
+
+    /// <summary>The stream a video node plays from; it can be pointed at another stream (or none).</summary>
+    public class VideoStreamBuffer
+    {
+        public System.IO.Stream Source { get; private set; }
+
+        public void ReAssign(System.IO.Stream source) => Source = source;
     }
 }
