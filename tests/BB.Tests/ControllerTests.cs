@@ -24,30 +24,11 @@ namespace BB.Tests
         /// <summary>
         /// A view over one node of the engine stand-in's scene.
         /// </summary>
-        private class HudView : IContentView
+        private class HudView : ContentView
         {
-            public HudView(Game game)
+            public HudView(Game game) : base(new ContainerNode(game) { Id = "hud" }, null)
             {
-                Content = new ContainerNode(game) { Id = "hud" };
             }
-
-            public ContainerNode Content { get; }
-
-            public bool IsDisposed => Content.IsDisposed;
-
-            public T AddOwnership<T>(T obj) where T : IDisposable
-            {
-                Content.AddOwnership(obj);
-                return obj;
-            }
-
-            public T RemoveOwnership<T>(T obj) where T : IDisposable
-            {
-                Content.RemoveOwnership(obj);
-                return obj;
-            }
-
-            public void Dispose() => Content.Dispose();
         }
 
         public class HudController : ControllerBase
