@@ -214,6 +214,9 @@ namespace Monosyne.Scene.V3
         }
 
 
+        public void RemoveFromParent(ComponentRemoveMode mode) => _parent?.RemoveChild(this, mode);
+
+
         /// <summary>All nodes below this one, depth first, in child order.</summary>
         public IEnumerable<AbstractNode> Descendants()
         {
