@@ -193,8 +193,11 @@ namespace Monosyne.Scene.V3
         public void RemoveExclusions(params AbstractNode[] exclusions) => RemoveExclusions((IEnumerable<AbstractNode>) exclusions);
 
 
-        /// <summary>Takes the node out of its parent; disposing the result puts it back where it was, if it has no parent then.</summary>
-        public IDisposable RemoveFromParent()
+        public IDisposable RemoveFromParent() => RemoveFromParent(ComponentRemoveMode.Detach);
+
+
+        /// <summary>Takes the node out of its parent; disposing the result puts it back where it was, if it has no parent then and is not disposed.</summary>
+        public IDisposable RemoveFromParent(ComponentRemoveMode mode)
         {
             AbstractNode parent = _parent;
             if (parent == null)
@@ -203,7 +206,7 @@ namespace Monosyne.Scene.V3
             }
 
             int index = parent._children.IndexOf(this);
-            parent.RemoveChild(this);
+            parent.RemoveChild(this, mode);
             return new Monosyne.Utils.DisposableSource(() =>
             {
                 if (_parent == null && !IsDisposed && !parent.IsDisposed)
@@ -212,9 +215,6 @@ namespace Monosyne.Scene.V3
                 }
             });
         }
-
-
-        public void RemoveFromParent(ComponentRemoveMode mode) => _parent?.RemoveChild(this, mode);
 
 
         /// <summary>All nodes below this one, depth first, in child order.</summary>
