@@ -5,6 +5,8 @@ using System.Threading.Tasks;
 using lornerex.MishmashDB;
 using lornerex.App;
 using lornerex.NorvaBex.API.Interface;
+using 뎿 = lornerex.NorvaBex.Core.LockManager;
+using 뎭 = lornerex.NorvaBex.Core.LockEntry;
 
 namespace 돛
 {
@@ -52,7 +54,7 @@ namespace 돛
             // Queued driver entries plus one for each item that is running now. Both running slots
             // are set only inside the processing paths and cleared in their finally blocks.
             int result = 0;
-            result += await DriverLocks.덷();
+            result += await DriverLocks.GetCountAsync();
 
             if (currentDriverId != null) result++;
             if (currentVehicleId != null) result++;
@@ -62,26 +64,26 @@ namespace 돛
 
         public async Task 덷(string driverId)
         {
-            await DriverLocks.덷(driverId);
+            await DriverLocks.AddAsync(driverId);
         }
 
         public async Task 돎(string vehicleId)
         {
-            await VehicleLocks.덷(vehicleId);
+            await VehicleLocks.AddAsync(vehicleId);
         }
 
         public async Task<bool> 돛(string driverId)
         {
             // An id counts as known if it is queued or is the one being processed now. This lets
             // callers avoid scheduling the same driver twice.
-            if (await DriverLocks.돎(driverId))
+            if (await DriverLocks.ContainsAsync(driverId))
                 return true;
             return currentDriverId == driverId;
         }
 
         public async Task<bool> 돇(string vehicleId)
         {
-            if (await VehicleLocks.돎(vehicleId))
+            if (await VehicleLocks.ContainsAsync(vehicleId))
                 return true;
             return currentVehicleId == vehicleId;
         }
@@ -151,11 +153,11 @@ namespace 돛
                         try
                         {
                             뎭 entry = new 뎭();
-                            entry.덷(driver.Identity);
+                            entry.SetId(driver.Identity);
                             // The processing lock is taken before the evaluation lock. The release
                             // code disposes the entry's locks in its own order after the run.
-                            entry.덷(await owner.dbc.DriverOpenDataProcessingLockAsync(driver.Identity));
-                            entry.돎(await owner.dbc.DriverOpenEvaluationLockAsync(driver.Identity));
+                            entry.SetDataProcessingLock(await owner.dbc.DriverOpenDataProcessingLockAsync(driver.Identity));
+                            entry.SetEvaluationLock(await owner.dbc.DriverOpenEvaluationLockAsync(driver.Identity));
                             return entry;
                         }
                         catch (Exception e)
@@ -193,9 +195,9 @@ namespace 돛
                         try
                         {
                             뎭 entry = new 뎭();
-                            entry.덷(vehicle.Identity);
-                            entry.덷(await owner.dbc.VehicleOpenDataProcessingLockAsync(vehicle.Identity));
-                            entry.돎(await owner.dbc.VehicleOpenEvaluationLockAsync(vehicle.Identity));
+                            entry.SetId(vehicle.Identity);
+                            entry.SetDataProcessingLock(await owner.dbc.VehicleOpenDataProcessingLockAsync(vehicle.Identity));
+                            entry.SetEvaluationLock(await owner.dbc.VehicleOpenEvaluationLockAsync(vehicle.Identity));
                             return entry;
                         }
                         catch (Exception e)
@@ -222,24 +224,24 @@ namespace 돛
             {
                 // Returns null when nothing is queued. In that case the pass goes on without
                 // changing the schedule.
-                뎭? entry = await DriverLocks.덷(owner.dbc);
+                뎭? entry = await DriverLocks.TryLockNextDriverAsync(owner.dbc);
                 if (entry != null)
                 {
                     try
                     {
                         // The id is set for the whole run so that the pending count and lookups
                         // report it as busy.
-                        currentDriverId = entry.돎();
-                        await RunDriverAsync(entry.돎());
+                        currentDriverId = entry.GetId();
+                        await RunDriverAsync(entry.GetId());
                     }
                     finally
                     {
                         // The running id is cleared first and the locks are released after it. The
                         // owner is told last, once the locks are free.
                         currentDriverId = null;
-                        await entry.돇().DisposeAsync();
-                        await entry.돛().DisposeAsync();
-                        await owner.dbh.덷().덷(entry.돎());
+                        await entry.GetEvaluationLock().DisposeAsync();
+                        await entry.GetDataProcessingLock().DisposeAsync();
+                        await owner.dbh.덷().덷(entry.GetId());
                         // Resumed work pushes the next search back by 3 seconds. This happens even
                         // if the run failed, because the finally block still runs.
                         nextRunUtc = DateTime.UtcNow.AddSeconds(3);
@@ -257,20 +259,20 @@ namespace 돛
             try
             {
                 // Same as the driver path, but with the vehicle collection and vehicle locks.
-                뎭? entry = await VehicleLocks.돎(owner.dbc);
+                뎭? entry = await VehicleLocks.TryLockNextVehicleAsync(owner.dbc);
                 if (entry != null)
                 {
                     try
                     {
-                        currentVehicleId = entry.돎();
-                        await RunVehicleAsync(entry.돎());
+                        currentVehicleId = entry.GetId();
+                        await RunVehicleAsync(entry.GetId());
                     }
                     finally
                     {
                         currentVehicleId = null;
-                        await entry.돇().DisposeAsync();
-                        await entry.돛().DisposeAsync();
-                        await owner.dbh.돎().덷(entry.돎());
+                        await entry.GetEvaluationLock().DisposeAsync();
+                        await entry.GetDataProcessingLock().DisposeAsync();
+                        await owner.dbh.돎().덷(entry.GetId());
                         nextRunUtc = DateTime.UtcNow.AddSeconds(3);
                     }
                 }
@@ -298,17 +300,17 @@ namespace 돛
                         // Set before the run, so a failed evaluation still counts as work done and
                         // keeps the short 3-second interval.
                         processed = true;
-                        currentDriverId = entry.돎();
-                        await RunDriverAsync(entry.돎());
+                        currentDriverId = entry.GetId();
+                        await RunDriverAsync(entry.GetId());
                     }
                     finally
                     {
                         currentDriverId = null;
-                        await entry.돇().DisposeAsync();
-                        await entry.돛().DisposeAsync();
+                        await entry.GetEvaluationLock().DisposeAsync();
+                        await entry.GetDataProcessingLock().DisposeAsync();
                         // The search scan does not reschedule here. Work sets nextRunUtc from the
                         // returned flag.
-                        await owner.dbh.덷().덷(entry.돎());
+                        await owner.dbh.덷().덷(entry.GetId());
                     }
                 }
             }
@@ -331,15 +333,15 @@ namespace 돛
                     try
                     {
                         processed = true;
-                        currentVehicleId = entry.돎();
-                        await RunVehicleAsync(entry.돎());
+                        currentVehicleId = entry.GetId();
+                        await RunVehicleAsync(entry.GetId());
                     }
                     finally
                     {
                         currentVehicleId = null;
-                        await entry.돇().DisposeAsync();
-                        await entry.돛().DisposeAsync();
-                        await owner.dbh.돎().덷(entry.돎());
+                        await entry.GetEvaluationLock().DisposeAsync();
+                        await entry.GetDataProcessingLock().DisposeAsync();
+                        await owner.dbh.돎().덷(entry.GetId());
                     }
                 }
             }

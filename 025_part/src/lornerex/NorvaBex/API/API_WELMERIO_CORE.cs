@@ -17,6 +17,9 @@ namespace lornerex.NorvaBex.API
         private lornerex.App.bbAppProgress_ths progress = new(d.hb.뎓뎝(), null);
 #pragma warning restore CS0618 // Type or member is obsolete
 
+        /// <summary>Company the login window offers first and the init login opens (any folder-safe name passes API_DATABASE.AssertDBName).</summary>
+        public const string DB_DEFAULT_KUPRO_ID = "default";
+
         internal readonly MishmashDB.mmDB Database;
         private readonly string ioFolder;
 
