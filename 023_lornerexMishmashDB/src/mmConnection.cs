@@ -42,6 +42,36 @@ public abstract class mmConnection : IDisposable, IAsyncDisposable
 		return await DB.LockAcquireAsync(mmDB.Combine(folder, name), identity, null, User);
 	}
 
+	#region Tables (the older table API: a table is a folder of objects saved under their [DBIdentity])
+
+	/// <summary>
+	/// The first object of the table that match accepts; null when there is none. The template is
+	/// not read: the type comes from T.
+	/// </summary>
+	public async Task<T?> SelectAsync<T>(string table, T? template, Func<T, bool> match) where T : class
+		=> (await SelectListAsync(table, template, match)).FirstOrDefault();
+
+	/// <summary>
+	/// The objects of the table that match accepts.
+	/// </summary>
+	public async Task<List<T>> SelectListAsync<T>(string table, T? template, Func<T, bool> match) where T : class
+	{
+		Fn00_Assert_Open();
+		return (await DB.LoadAsync<T>(this, new mmQuery().From(table), null)).Where(match).ToList();
+	}
+
+	/// <summary>
+	/// Adds the object to the table; an object with the same identity there is an error.
+	/// </summary>
+	public Task InsertAsync(string table, object obj) => DB.SaveAsync(this, table, obj, new mmSaveOptions { InsertOnly = true });
+
+	/// <summary>
+	/// Writes the object over the one with the same identity in the table (adds it when missing).
+	/// </summary>
+	public Task ReplaceAsync(string table, object obj) => DB.SaveAsync(this, table, obj, mmSaveOptions.Upsert);
+
+	#endregion
+
 	private bool disposed;
 
 	protected void ThrowIfDisposed()
