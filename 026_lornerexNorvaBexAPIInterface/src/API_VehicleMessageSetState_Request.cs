@@ -17,5 +17,11 @@ namespace lornerex.NorvaBex.API.Interface
 		public List<string> MessageIdentities { get; set; } = new List<string>();
 		public MessageState? State { get; set; }
 		public string Comment { get; set; } = "";
+
+		/// <summary>The older names of VehicleIdentity and State.</summary>
+		[System.Text.Json.Serialization.JsonIgnore]
+		public string LicensePlate { get => VehicleIdentity; set => VehicleIdentity = value; }
+		[System.Text.Json.Serialization.JsonIgnore]
+		public MessageState? HandlingState { get => State; set => State = value; }
 	}
 }

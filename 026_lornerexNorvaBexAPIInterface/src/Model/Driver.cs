@@ -13,6 +13,12 @@ public class Driver
 	[DBIdentity]
 	public string Identity { get; set; } = "";
 
+	/// <summary>The driver's key under its older names (the older core looks drivers up by PersonID and files them by UID).</summary>
+	[JsonIgnore]
+	public string PersonID { get => Identity; set => Identity = value; }
+	[JsonIgnore]
+	public string UID { get => Identity; set => Identity = value; }
+
 	[DB]
 	public bool Archived { get; set; }
 

@@ -11,6 +11,10 @@ public class Vehicle
 	[DBIdentity]
 	public string Identity { get; set; } = "";
 
+	/// <summary>The vehicle's key under its older name (the older core keys vehicles by plate).</summary>
+	[System.Text.Json.Serialization.JsonIgnore]
+	public string LicensePlate { get => Identity; set => Identity = value; }
+
 	[DB]
 	public bool Archived { get; set; }
 
