@@ -19,6 +19,13 @@ namespace 돛
 		/// </summary>
 		private API_DATABASE bmNorvaBexDB => dbc;
 
+		private string backupFolder;
+
+		/// <summary>
+		/// Takes the backup folder the program's settings name (sent after each login).
+		/// </summary>
+		public void EnableBackupFolderSetAPI(string folder) => backupFolder = folder;
+
 		public async Task DriverArchive(string driverIdentity, bool archived)
 		{
 			using (mmConnection connection = await dbc.OpenConnectionAsync())

@@ -18,7 +18,7 @@ class Dashboard
             PreparingFiles = Database.ecz.dbe.돛(),
             FilesToLoad = await Database.ecz.dbe.돎(),
             DriversToEvaluate = await Database.ecz.dbf.돛(),
-            ReportsToBuild = Database.ecz.dbg.돛(),
+            ReportsToBuild = Database.ecz.dbg.QueueCount(),
             UpdateInProgress = Database.덷().덷() || Database.돎().덷() || Database.돛().덷() || Database.돇().덷() || Database.돖().덷()
         };
         return dashboard;

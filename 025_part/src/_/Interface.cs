@@ -11,7 +11,7 @@ namespace 돛
             string origin,
             API_ReportBuild_Request request)
         {
-            await _Agent_Report.Build(origin, d.hb.돔뎬(), request.Token, request.RequestID, request.ReportID, request.Params);
+            await dbg.EnqueueReport(origin, d.hb.돔뎬(), request.Token, request.RequestID, request.ReportID, request.Params);
         }
 
         public async Task<SettingRecord> Services_Agent_Setting_Load(SettingScope scope, string key, string subKey = "")

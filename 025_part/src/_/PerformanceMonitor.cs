@@ -74,7 +74,7 @@ class PerformanceMonitor {
             try {
                 // The reload runs outside the lock so readers are not blocked while the reports
                 // are fetched; only the swap below takes it.
-                var reports = await Database.dbg.덷(Database.dbc.CompanyID, d.hb.돔뎬());
+                var reports = await Database.dbg.GetReportResults(Database.dbc.CompanyID, d.hb.돔뎬());
                 await _lock.WaitAsync();
                 try {
                     _reports = reports;

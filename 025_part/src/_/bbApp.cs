@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using 돩 = 돛.ReportQueueWorker;
 
 namespace 돛
 {
@@ -76,7 +77,7 @@ namespace 돛
             dbf = new 돞(this);
             dbf.Run();
 
-            dbg = new 돩(this, dbb.덷());
+            dbg = new 돩(this, dbb.IOfolder);
             dbg.Run();
 
             dbh = new 뎆(this);

@@ -406,7 +406,7 @@ namespace lornerex.NorvaBex.API
         public async Task<API_VehicleLoad_Response> VehicleLoad(API_VehicleLoad_Request request)
         {
             var response = new API_VehicleLoad_Response();
-            response.Vehicle = await company.VehicleUnitLoad(request.VehicleIdentity, request.Data, request.Evaluation, request.ForceReevaluation);
+            response.Vehicle = await company.LoadVehicle(request.VehicleIdentity, false, request.Data, request.Evaluation);
             return response;
         }
         public Task<API_ReportsList_Response> ReportsList(API_ReportsList_Request request)
@@ -421,7 +421,7 @@ namespace lornerex.NorvaBex.API
         public async Task<API_ReportBuild_Response> ReportBuild(API_ReportBuild_Request request)
         {
             string user = sessions.User(request.Token)?.User ?? d.hb.돔뎬();
-            await company.ReportBuild(companyId, user, request);
+            await company.Services_Agent_Report(companyId, request);
             return new API_ReportBuild_Response();
         }
         public async Task<API_MessageSetState_Response> MessageSetState(API_MessageSetState_Request request)
