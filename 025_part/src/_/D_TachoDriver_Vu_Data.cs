@@ -114,7 +114,7 @@ namespace 돎
 
 namespace 돛
 {
-	internal class VuSerialNumber : 돎.ExtendedSerialNumber
+	internal class VuSerialNumber : global::돎.ExtendedSerialNumber
 	{
 	}
 }
@@ -250,7 +250,7 @@ namespace 돎
 
 namespace 돛
 {
-	internal class VuTDesSessionKey : 돎.TDesSessionKey
+	internal class VuTDesSessionKey : global::돎.TDesSessionKey
 	{
 	}
 
@@ -451,7 +451,7 @@ namespace 돎
 
 namespace 돛
 {
-	internal class SpeedAuthorised : 돎.Speed
+	internal class SpeedAuthorised : global::돎.Speed
 	{
 	}
 }

@@ -17,11 +17,34 @@ namespace 돖
 
         public DateTime 돇() => 기록시각;
 
+        /// <summary>A copy of the part bound to the given list.</summary>
+        public override 뎶 덷(global::돎.덻 소유자) => new 뎶(소유자, ((global::돎.돐)this).덷(), 기록시각, ((global::돎.돐)this).돎()) { 표시 = 표시 };
+
         public new bool 돎() => 표시;
 
         public void 덷(bool 값) => 표시 = 값;
 
+        private bool 강제;
+
+        /// <summary>Whether the entry ends a break block whatever its length (it was recorded as a break).</summary>
+        public bool 뎙() => 강제;
+
+        public void 돎(bool 값) => 강제 = 값;
+
         public new 뎶 뎜() => base.뎜() as 뎶;
+
+        /// <summary>This part or the first after it with the code, or null.</summary>
+        public new 뎶 덷(string 구간코드)
+        {
+            for (뎶 구간 = this; 구간 != null; 구간 = 구간.뎜())
+            {
+                if (((global::돎.돐)구간).돎() == 구간코드)
+                {
+                    return 구간;
+                }
+            }
+            return null;
+        }
 
         public new 뎶 뎡() => base.뎡() as 뎶;
 
