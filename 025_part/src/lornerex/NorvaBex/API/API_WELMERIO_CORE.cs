@@ -17,6 +17,9 @@ namespace lornerex.NorvaBex.API
         private lornerex.App.bbAppProgress_ths progress = new(d.hb.뎓뎝(), null);
 #pragma warning restore CS0618 // Type or member is obsolete
 
+        /// <summary>Company the login window offers first and the init login opens (any folder-safe name passes API_DATABASE.AssertDBName).</summary>
+        public const string DB_DEFAULT_KUPRO_ID = "default";
+
         internal readonly MishmashDB.mmDB Database;
         private readonly string ioFolder;
 
@@ -403,7 +406,7 @@ namespace lornerex.NorvaBex.API
         public async Task<API_VehicleLoad_Response> VehicleLoad(API_VehicleLoad_Request request)
         {
             var response = new API_VehicleLoad_Response();
-            response.Vehicle = await company.VehicleUnitLoad(request.VehicleIdentity, request.Data, request.Evaluation, request.ForceReevaluation);
+            response.Vehicle = await company.LoadVehicle(request.VehicleIdentity, false, request.Data, request.Evaluation);
             return response;
         }
         public Task<API_ReportsList_Response> ReportsList(API_ReportsList_Request request)
@@ -418,7 +421,7 @@ namespace lornerex.NorvaBex.API
         public async Task<API_ReportBuild_Response> ReportBuild(API_ReportBuild_Request request)
         {
             string user = sessions.User(request.Token)?.User ?? d.hb.돔뎬();
-            await company.ReportBuild(companyId, user, request);
+            await company.Services_Agent_Report(companyId, request);
             return new API_ReportBuild_Response();
         }
         public async Task<API_MessageSetState_Response> MessageSetState(API_MessageSetState_Request request)
