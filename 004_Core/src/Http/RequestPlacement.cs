@@ -1,16 +1,18 @@
 namespace Core.Http
 {
   /// <summary>
-  /// Where a request's arguments go: the request body, or the query string of the url. The
-  /// names after the first five are other spellings and destinations the callers use.
+  /// Where a request's arguments go: the request body, or the query string of the url (Url, Uri,
+  /// Query and UrlQuery are other spellings of QueryString). The names after those are other
+  /// destinations the callers use.
   /// </summary>
   public enum RequestPlacement
   {
     Body,
-    Url,
-    Uri,
-    Query,
     QueryString,
+    Url = QueryString,
+    Uri = QueryString,
+    Query = QueryString,
+    UrlQuery = QueryString,
     Auto,
     Base,
     Cookies,
@@ -24,14 +26,13 @@ namespace Core.Http
     InRequestBody,
     Marvin,
     MergerJson,
-    NEW,
+    NEW_ARCH,
     Path,
     RequestBody,
     RequestObjectQuery,
     ServiceApi,
     ToCurrentShard,
     Unspecified,
-    UrlQuery,
     Web,
     Zuul,
     normal,
