@@ -18,7 +18,6 @@ namespace lornerex.App.UI
         private bbDataSource dataSource;
         private string lastClickId;
         private long lastClickTime;
-        private int fontVersion = -1;
         private uiFont font;
 
         public uiTable(string classes = null, uiStyle style = null) : base(classes, style)

@@ -31,7 +31,6 @@ public class mmLoadJoinRule
 
 	public bool ShouldLoadBlob(string name) => BlobNames.Count > 0 ? mmLoadChildrenMask.Matches(BlobNames, name) : IncludeBlobs.GetValueOrDefault();
 	public bool ShouldEnterFolder(string name) => FolderNames.Count > 0 ? mmLoadChildrenMask.Matches(FolderNames, name) : IncludeFolders.GetValueOrDefault();
-	public bool ShouldLoadObject(string name) => ObjectNames.Count > 0 ? mmLoadChildrenMask.Matches(ObjectNames, name) : IncludeObjects.GetValueOrDefault();
 }
 
 /// <summary>

@@ -70,8 +70,6 @@ namespace 돛
         /// <summary>Whether the finding is of a highlighted grade (the two highest).</summary>
         public bool 뎧() => 돛() == ek.덷 || 돛() == ek.돖;
 
-        public List<ei> Findings() => ckx;
-
         /// <summary>Start of the interval the finding covers.</summary>
         public DateTime 뎳() => begin;
 
