@@ -1,4 +1,4 @@
-// Stand-in for the AppsFlyer Android SDK binding (Com.Appsflyer): a per-install id is kept, events are dropped, and with no network the conversion data request fails.
+// Stand-in for the AppsFlyer Android SDK binding (Com.Appsflyer): an id made for the run is kept, events are dropped, and with no network the conversion data request fails.
 using System;
 using System.Collections.Generic;
 using Android.Content;

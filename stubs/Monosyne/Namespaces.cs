@@ -1896,54 +1896,6 @@ namespace Monosyne.WindowsPhone.Scene.Components
 }
 
 
-namespace MonosyneExt
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-
-namespace MonosyneExt.AbstractTextRendererNodeExtensions
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-
-namespace MonosyneExt.Actions
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-
-namespace MonosyneExt.Scene.Renderers
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-
-namespace MonosyneExt.SubLayersModelExtensions
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-
-namespace MonosyneExt.Utils
-{
-    internal static class NamespacePlaceholder
-    {
-    }
-}
-
-
 namespace MonosyneExtenison
 {
     internal static class NamespacePlaceholder
