@@ -57,6 +57,7 @@ namespace TachoData.Vu
             }
         }
         public string Text = string.Empty;
+        public string ua => Text;
         public override string ToString()
         {
             return this.Text;

@@ -11,6 +11,12 @@ namespace 덷
     {
         public static void 덷(Stream stream, out byte value) => Read(stream, out value);
 
+        /// <summary>One byte, returned.</summary>
+        public static byte 돎(Stream stream) { Read(stream, out byte value); return value; }
+
+        /// <summary>A two byte big-endian value, returned.</summary>
+        public static ushort 돛(Stream stream) { Read(stream, out ushort value); return value; }
+
         public static void 덷(Stream stream, out byte[] value, int count) => Read(stream, out value, count);
 
         public static void 덷(Stream stream, out ushort value) => Read(stream, out value);
@@ -54,6 +60,9 @@ namespace 덷
     internal class 뎯 : TachoData.FullCardNumber
     {
         public void 덷(Stream stream) => Read(stream);
+
+        /// <summary>The card number part.</summary>
+        public TachoData.CardNumber uq => Number;
     }
 
     /// <summary>A name (code page and 35 bytes) under its obfuscated name: TachoData.NameRecord.</summary>
@@ -104,6 +113,8 @@ namespace 덷
                 Records.Add(record);
             }
         }
+        /// <summary>The last record, or null when the array is empty.</summary>
+        public T 돛() => Records.Count > 0 ? Records[Records.Count - 1] : null;
     }
 }
 

@@ -115,6 +115,14 @@ namespace 돛
     /// <summary>A vehicle registration (nation and 14 bytes) under its obfuscated name: TachoData.Vu.VehicleRegistrationIdentification.</summary>
     internal class 뎢 : TachoData.Vu.VehicleRegistrationIdentification
     {
+        public 뎢()
+        {
+            Nation = new global::덷.돠();
+        }
+
+        public global::덷.돠 ub => (global::덷.돠)Nation;
+
+        public TachoData.Vu.VehicleRegistrationNumber uc => Number;
     }
 }
 

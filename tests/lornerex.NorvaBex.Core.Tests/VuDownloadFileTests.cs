@@ -1,0 +1,80 @@
+using System.Text;
+using Xunit;
+
+namespace lornerex.NorvaBex.Core.Tests;
+
+public class VuDownloadFileTests
+{
+    private static void Word(MemoryStream s, int v) { s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v); }
+
+    private static void Time(MemoryStream s, DateTime t) { uint v = (uint)(t - DateTime.UnixEpoch).TotalSeconds; Word(s, (int)(v >> 16)); Word(s, (int)(v & 0xFFFF)); }
+
+    private static void Odometer(MemoryStream s, int km) { s.WriteByte((byte)(km >> 16)); Word(s, km & 0xFFFF); }
+
+    /// <summary>Text padded with spaces, optionally after a code page byte (1 = ISO 8859-1).</summary>
+    private static void Text(MemoryStream s, string text, int length, bool codePage = true)
+    {
+        if (codePage) { s.WriteByte(1); length--; }
+        s.Write(Encoding.ASCII.GetBytes(text.PadRight(length)));
+    }
+
+    private static void Registration(MemoryStream s, byte nation, string number) { s.WriteByte(nation); Text(s, number, 14); }
+
+    [Fact]
+    public void VehicleUnitDownload_IsDecodedIntoOverviewAndDailyActivities()
+    {
+        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+        var file = new MemoryStream();
+
+        // First generation overview (0x7601): two certificates, then the signed body and signature.
+        file.WriteByte(0x76); file.WriteByte(0x01);
+        file.Write(new byte[194 * 2]);
+        Text(file, "WDB9066351S123456", 17, false);
+        Registration(file, 0x1A, "1AB2345");
+        Time(file, now);
+        Time(file, day); Time(file, now);                     // downloadable period
+        file.WriteByte(0x11);                                 // card slots status
+        Time(file, now); file.Write(new byte[18]); Text(file, "", 36); // last download
+        file.WriteByte(0); file.WriteByte(0);                 // no company locks, no controls
+        file.Write(new byte[128]);
+
+        // First generation activities of one day (0x7602).
+        file.WriteByte(0x76); file.WriteByte(0x02);
+        Time(file, day);
+        Odometer(file, 120000);
+        Word(file, 1);                                        // one card insertion
+        Text(file, "NOVAK", 36); Text(file, "JAN", 36);
+        file.WriteByte(1); file.WriteByte(0x1A); Text(file, "CZ12345678901200", 16, false);
+        Time(file, new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+        Time(file, day.AddHours(6)); Odometer(file, 120000);
+        file.WriteByte(0);                                    // driver slot
+        Time(file, day.AddHours(15)); Odometer(file, 120450);
+        Registration(file, 0x1A, "9Z99999"); Time(file, day.AddDays(-1));
+        file.WriteByte(0);                                    // no manual input
+        int[] changes = { 0, (3 << 11) | 360, (2 << 11) | 600, (3 << 11) | 645, 900 };
+        Word(file, changes.Length);
+        foreach (int c in changes) Word(file, c);
+        file.WriteByte(0);                                    // no places
+        Word(file, 0);                                        // no specific conditions
+        file.Write(new byte[128]);
+
+        file.Position = 0;
+        Assert.True(global::돎.VuDownloadFile.IsVehicleUnitFile(file));
+        var vu = new global::돎.VuDownloadFile();
+        vu.Load(file);
+
+        Assert.Equal("WDB9066351S123456", vu.GetVehicle().Identification.VehicleIdentificationNumber);
+        // The number is built on a hidden-string prefix (a placeholder here), so only its end is fixed.
+        Assert.EndsWith("1AB2345", vu.GetVehicle().Identification.VehicleRegistrationNumber);
+        Assert.Equal(now, vu.GetDownloadDate());
+        var activity = Assert.Single(vu.Activities);
+        Assert.Equal(day, vu.GetPeriodBegin());
+        var insertion = Assert.Single(activity.CardIWRecords);
+        Assert.Equal("NOVAK", insertion.vr.Surname.Text);
+        Assert.Equal(day.AddHours(6), insertion.돎.돛);
+        Assert.Equal(120450u, insertion.vw.Value);
+        Assert.Equal(changes.Length, activity.ActivityChanges.Count);
+        Assert.Equal(vu.RawContent.Length, file.Length);
+    }
+}
