@@ -84,6 +84,9 @@ namespace 덷
     internal abstract class 뎺
     {
         public abstract void 덷(Stream stream, int length = -1);
+
+        /// <summary>The readable name of 덷(stream, length).</summary>
+        public void Read(Stream stream, int length) => 덷(stream, length);
     }
 
     /// <summary>

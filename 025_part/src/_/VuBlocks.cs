@@ -176,6 +176,18 @@ namespace 덷
         public override 덹 덷() => 덹.뎹;
     }
 
+    /// <summary>VuDownloadablePeriodRecordArray.</summary>
+    internal class VuDownloadablePeriodRecordArray : 독<TachoData.Vu.VuDownloadablePeriod>
+    {
+        public override 덹 덷() => 덹.뎽;
+    }
+
+    /// <summary>CardSlotsStatusRecordArray.</summary>
+    internal class CardSlotsStatusRecordArray : 독<TachoData.Vu.CardSlotsStatus>
+    {
+        public override 덹 덷() => 덹.돛;
+    }
+
     /// <summary>OdometerValueMidnightRecordArray.</summary>
     internal class VuOdometerRecordArray : 독<global::돛.덴>
     {
@@ -344,9 +356,9 @@ namespace 뎡
         [bbTreezNode("CurrentDateTimeRecordArray", false)]
         public global::덷.VuTimeRecordArray ahc = new(global::덷.덹.돇);
         [bbTreezNode("VuDownloadablePeriodRecordArray", false)]
-        public global::덷.VuRawRecordArray DownloadablePeriod = new(global::덷.덹.뎽);
+        public global::덷.VuDownloadablePeriodRecordArray DownloadablePeriod = new();
         [bbTreezNode("CardSlotsStatusRecordArray", false)]
-        public global::덷.VuRawRecordArray CardSlotsStatus = new(global::덷.덹.돛);
+        public global::덷.CardSlotsStatusRecordArray CardSlotsStatus = new();
         [bbTreezNode("VuDownloadActivityDataRecordArray", false)]
         public global::덷.VuRawRecordArray DownloadActivityData = new(global::덷.덹.돬);
         [bbTreezNode("VuCompanyLocksRecordArray", false)]
@@ -387,9 +399,9 @@ namespace 뎡
         [bbTreezNode("CurrentDateTimeRecordArray", false)]
         public global::덷.VuTimeRecordArray ahm = new(global::덷.덹.돇);
         [bbTreezNode("VuDownloadablePeriodRecordArray", false)]
-        public global::덷.VuRawRecordArray DownloadablePeriod = new(global::덷.덹.뎽);
+        public global::덷.VuDownloadablePeriodRecordArray DownloadablePeriod = new();
         [bbTreezNode("CardSlotsStatusRecordArray", false)]
-        public global::덷.VuRawRecordArray CardSlotsStatus = new(global::덷.덹.돛);
+        public global::덷.CardSlotsStatusRecordArray CardSlotsStatus = new();
         [bbTreezNode("VuDownloadActivityDataRecordArray", false)]
         public global::덷.VuRawRecordArray DownloadActivityData = new(global::덷.덹.돬);
         [bbTreezNode("VuCompanyLocksRecordArray", false)]

@@ -27,6 +27,7 @@ namespace TachoData.Vu
         /// A fresh instance is invalid until read, since it starts at MinValidTime.
         /// </summary>
         public System.DateTime Value = MinValidTime;
+        public System.DateTime time { get => this.Value; set => this.Value = value; }
         public bool IsValid()
         {
             return this.Value > MinValidTime && this.Value < MaxValidTime;

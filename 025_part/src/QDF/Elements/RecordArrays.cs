@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using 덷;
+
+namespace QDF.Elements
+{
+    // The record arrays of the second generation blocks (record type, record size, number of
+    // records, records), under the names of the VU download reader. Those whose records the
+    // decoders know are the typed arrays of namespace 덷; the others keep each record's bytes.
+
+    internal class MemberStateCertificateRecordArray : VuMemberStateCertificateRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuCertificateRecordArray : 덷.VuCertificateRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VehicleIdentificationNumberRecordArray : VuVinRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VehicleRegistrationNumberRecordArray : VuRegistrationNumberRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VehicleRegistrationIdentificationRecordArray : VuRegistrationRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class CurrentDateTimeRecordArray : VuTimeRecordArray
+    {
+        public CurrentDateTimeRecordArray() : base(덹.돇) { }
+
+        public void Read(Stream stream) => 덷(stream);
+    }
+
+    internal class DateOfDayDownloadedRecordArray : VuTimeRecordArray
+    {
+        public DateOfDayDownloadedRecordArray() : base(덹.뎡) { }
+
+        /// <summary>The last day of the array (an unset time while nothing is read).</summary>
+        public TachoData.Vu.TimeReal timeRealRecordLast => 돛() ?? new global::돛.뎬();
+
+        public void Read(Stream stream) => 덷(stream);
+    }
+
+    internal class VuDownloadablePeriodRecordArray : 덷.VuDownloadablePeriodRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class CardSlotsStatusRecordArray : 덷.CardSlotsStatusRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class OdometerMidnightRecordsArray : VuOdometerRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuCardIWRecordsArray : VuCardIWList { public void Read(Stream stream) => 덷(stream); }
+
+    /// <summary>The activity changes of the day downloaded; Read(day) sets the day they are timed against.</summary>
+    internal class ActivityDailyRecordArray : VuActivityChangeRecordArray
+    {
+        public void Read(DateTime day) => Day = day;
+
+        public void Read(Stream stream) => 덷(stream);
+    }
+
+    internal class VuPlaceRecordArray : VuPlaceDailyWorkPeriodList { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuPlaceRecordArray2 : VuPlaceAuthDailyWorkPeriodList { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuSpecificConditionRecordArray : 덷.VuSpecificConditionRecordArray { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuSensorPairedRecordArray : VuSensorPairedList { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuSensorExternalGNSSCoupledRecordArray : VuSensorExternalGnssCoupledList { public void Read(Stream stream) => 덷(stream); }
+
+    internal class VuCalibrationRecordArray : VuCalibrationList { public void Read(Stream stream) => 덷(stream); }
+
+    /// <summary>A record array whose records are kept as their bytes.</summary>
+    internal class RawRecordArray : VuRawRecordArray
+    {
+        public RawRecordArray(덹 type) : base(type) { }
+
+        public void Read(Stream stream) => 덷(stream);
+    }
+
+    internal class VuDownloadActivityDataRecordArray : RawRecordArray { public VuDownloadActivityDataRecordArray() : base(덹.돬) { } }
+
+    internal class VuCompanyLocksRecordArray : RawRecordArray { public VuCompanyLocksRecordArray() : base(덹.돔) { } }
+
+    internal class VuControlActivityRecordArray : RawRecordArray { public VuControlActivityRecordArray() : base(덹.돢) { } }
+
+    internal class VuGNSSRecords : RawRecordArray { public VuGNSSRecords() : base(덹.뎳) { } }
+
+    internal class VuGNSSRecords2 : RawRecordArray { public VuGNSSRecords2() : base(덹.뎳) { } }
+
+    internal class VuFaultRecordsArray : RawRecordArray { public VuFaultRecordsArray() : base(덹.뎺) { } }
+
+    internal class VuEventRecordsArray : RawRecordArray { public VuEventRecordsArray() : base(덹.델) { } }
+
+    internal class VuOverspeedingControlRecordsArray : RawRecordArray { public VuOverspeedingControlRecordsArray() : base(덹.돤) { } }
+
+    internal class VuOverspeedingEventRecordArray : RawRecordArray { public VuOverspeedingEventRecordArray() : base(덹.뎔) { } }
+
+    internal class VuTimeAdjustmentRecordsArray : RawRecordArray { public VuTimeAdjustmentRecordsArray() : base(덹.돌) { } }
+
+    internal class VuTimeAdjustmentGNSSRecordArray : RawRecordArray { public VuTimeAdjustmentGNSSRecordArray() : base(덹.뎇) { } }
+
+    internal class VuDetailedSpeedBlockRecordArray : RawRecordArray { public VuDetailedSpeedBlockRecordArray() : base(덹.뎴) { } }
+
+    internal class VuIdentificationRecordArray : RawRecordArray { public VuIdentificationRecordArray() : base(덹.독) { } }
+
+    internal class VuCardRecordArray : RawRecordArray { public VuCardRecordArray() : base(덹.덵) { } }
+
+    internal class VuITSConsentRecordArray : RawRecordArray { public VuITSConsentRecordArray() : base(덹.덹) { } }
+
+    internal class VuPowerSupplyInterruptionRecordArray : RawRecordArray { public VuPowerSupplyInterruptionRecordArray() : base(덹.덿) { } }
+
+    /// <summary>A record array of records read by their own Read(stream).</summary>
+    internal abstract class RecordArray<T> : List<T> where T : new()
+    {
+        public 덹 recordType;
+        public ushort recordSize;
+        public ushort noOfRecords;
+
+        protected abstract void ReadRecord(T record, Stream stream);
+
+        public void Read(Stream stream)
+        {
+            recordType = (덹)Common.RecordField.ReadByte(stream);
+            recordSize = Common.RecordField.ReadUshort(stream);
+            noOfRecords = Common.RecordField.ReadUshort(stream);
+            for (int i = 0; i < noOfRecords; i++)
+            {
+                T record = new();
+                ReadRecord(record, stream);
+                Add(record);
+            }
+        }
+    }
+
+    internal class VuBorderCrossingRecordArray : RecordArray<VuBorderCrossingRecord>
+    {
+        protected override void ReadRecord(VuBorderCrossingRecord record, Stream stream) => record.Read(stream);
+    }
+
+    internal class VuLoadUnloadRecordArray : RecordArray<VuLoadUnloadRecord>
+    {
+        protected override void ReadRecord(VuLoadUnloadRecord record, Stream stream) => record.Read(stream);
+    }
+}
