@@ -20,6 +20,67 @@ public class VuDownloadFileTests
 
     private static void Registration(MemoryStream s, byte nation, string number) { s.WriteByte(nation); Text(s, number, 14); }
 
+    /// <summary>A second generation record array: record type, record size, number of records, records.</summary>
+    private static void Records(MemoryStream s, byte type, int size, int count, Action<MemoryStream> records)
+    {
+        s.WriteByte(type); Word(s, size); Word(s, count);
+        for (int i = 0; i < count; i++) records(s);
+    }
+
+    private static void Empty(MemoryStream s, byte type) => Records(s, type, 0, 0, _ => { });
+
+    [Fact]
+    public void SecondGenerationDownload_IsDecodedFromItsRecordArrays()
+    {
+        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+        var file = new MemoryStream();
+
+        // Overview, second version (0x7631).
+        file.WriteByte(0x76); file.WriteByte(0x31);
+        Empty(file, 0x04); Empty(file, 0x0F);                 // certificates
+        Records(file, 0x0A, 17, 1, s => Text(s, "YS2R4X20005399401", 17, false));
+        Records(file, 0x24, 15, 1, s => Registration(s, 0x1A, "2BC4567"));
+        Records(file, 0x03, 4, 1, s => Time(s, now));
+        Records(file, 0x13, 8, 1, s => { Time(s, day); Time(s, now); });
+        Records(file, 0x02, 1, 1, s => s.WriteByte(0));
+        Empty(file, 0x14); Empty(file, 0x10); Empty(file, 0x11);
+        Records(file, 0x08, 64, 1, s => s.Write(new byte[64]));
+
+        // Activities of one day, second version (0x7632).
+        file.WriteByte(0x76); file.WriteByte(0x32);
+        Records(file, 0x06, 4, 1, s => Time(s, day));
+        Records(file, 0x05, 3, 1, s => Odometer(s, 5000));
+        Records(file, 0x0D, 131, 1, s =>
+        {
+            Text(s, "SVOBODA", 36); Text(s, "PETR", 36);
+            s.WriteByte(1); s.WriteByte(0x1A); Text(s, "CZ00000000000100", 16, false); s.WriteByte(2);
+            Time(s, new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc));
+            Time(s, day.AddHours(5)); Odometer(s, 5000);
+            s.WriteByte(0);
+            Time(s, day.AddHours(14)); Odometer(s, 5300);
+            Registration(s, 0x1A, "2BC4567"); Time(s, day.AddDays(-1)); s.WriteByte(2);
+            s.WriteByte(0);
+        });
+        int[] changes = { 0, (3 << 11) | 300, 840 };
+        file.WriteByte(0x01); Word(file, 2); Word(file, changes.Length);
+        foreach (int c in changes) Word(file, c);
+        Empty(file, 0x1C); Empty(file, 0x16); Empty(file, 0x09); Empty(file, 0x22); Empty(file, 0x23);
+        Records(file, 0x08, 64, 1, s => s.Write(new byte[64]));
+
+        file.Position = 0;
+        var vu = new global::돎.VuDownloadFile();
+        vu.Load(file);
+
+        Assert.Equal("YS2R4X20005399401", vu.GetVehicle().Identification.VehicleIdentificationNumber);
+        Assert.Equal(now, vu.GetDownloadDate());
+        var activity = Assert.Single(vu.ActivitiesG2_2);
+        Assert.Equal(day, vu.GetPeriodBegin());
+        var insertion = Assert.Single(activity.CardIWRecords.Records);
+        Assert.Equal(day.AddHours(14), insertion.CardWithdrawalTime.돛);
+        Assert.Equal(changes.Length, activity.ActivityChanges.Changes.Count);
+    }
+
     [Fact]
     public void VehicleUnitDownload_IsDecodedIntoOverviewAndDailyActivities()
     {

@@ -32,6 +32,9 @@ namespace 덷
 
         public static void 덷(Stream stream, byte[] value, int count) => Write(stream, value, count);
 
+        /// <summary>Writes one byte.</summary>
+        public static void 돎(Stream stream, byte value) => Write(stream, value);
+
         /// <summary>The bytes as one formatted string.</summary>
         public static string 덷(byte[] data) => FormatBytes(data);
 
@@ -130,7 +133,10 @@ namespace 돛
     internal class 뎬 : TachoData.Vu.TimeReal
     {
         /// <summary>The time read.</summary>
-        public DateTime 돛 => Value;
+        public DateTime 돛 { get => Value; set => Value = value; }
+
+        /// <summary>Writes the time (4 bytes).</summary>
+        public void 덷(Stream stream) => Write(stream);
 
         /// <summary>Whether the time is set.</summary>
         public bool 덷() => IsValid();

@@ -87,12 +87,12 @@ namespace 돛
     {
         protected 덻(byte type, byte subType) : base(type, subType) { }
 
-        public global::덷.VuRawRecordArray Signature = new(global::덷.덹.덳);
+        public global::덷.RecordEntryC Signature = new();
 
         protected override void ReadSignature(Stream stream)
         {
             Signature.덷(stream);
-            if (Signature.Records.Count > 0) { SignatureValue = Signature.Records[0].Data; }
+            SignatureValue = Signature.돛()?.Value ?? new byte[0];
         }
 
         public global::덷.덳 덷(global::뎡.뎯 certificate)
@@ -164,30 +164,6 @@ namespace 덷
         public override 덹 덷() => 덹.돏;
     }
 
-    /// <summary>VehicleRegistrationNumberRecordArray.</summary>
-    internal class VuRegistrationNumberRecordArray : 독<TachoData.Vu.VehicleRegistrationNumber>
-    {
-        public override 덹 덷() => 덹.돀;
-    }
-
-    /// <summary>VehicleRegistrationIdentificationRecordArray.</summary>
-    internal class VuRegistrationRecordArray : 독<global::돛.뎢>
-    {
-        public override 덹 덷() => 덹.뎹;
-    }
-
-    /// <summary>VuDownloadablePeriodRecordArray.</summary>
-    internal class VuDownloadablePeriodRecordArray : 독<TachoData.Vu.VuDownloadablePeriod>
-    {
-        public override 덹 덷() => 덹.뎽;
-    }
-
-    /// <summary>CardSlotsStatusRecordArray.</summary>
-    internal class CardSlotsStatusRecordArray : 독<TachoData.Vu.CardSlotsStatus>
-    {
-        public override 덹 덷() => 덹.돛;
-    }
-
     /// <summary>OdometerValueMidnightRecordArray.</summary>
     internal class VuOdometerRecordArray : 독<global::돛.덴>
     {
@@ -240,8 +216,8 @@ namespace 덷
         }
     }
 
-    /// <summary>VuIdentificationRecordArray.</summary>
-    internal class 돦 : VuRawRecordArray { public 돦() : base(덹.독) { } }
+    /// <summary>VuIdentificationRecordArray of the second version.</summary>
+    internal class 돦 : VuIdentificationGen2V2Entry { }
 
     /// <summary>VuSensorPairedRecordArray.</summary>
     internal class 돉 : VuSensorPairedList { }
@@ -262,14 +238,12 @@ namespace 덷
     internal class 돤 : VuRawRecordArray { public 돤() : base(덹.덿) { } }
 
     /// <summary>
-    /// The content of the download block that ends a file (its length is the byte before it),
-    /// kept as read.
+    /// The download block that ends a file: the selection of what was downloaded (its length is
+    /// the byte before it) under its obfuscated name.
     /// </summary>
-    internal class 덽 : 뎺
+    internal class 덽 : DownloadSelection
     {
-        public byte[] Data = new byte[0];
-
-        public override void 덷(System.IO.Stream stream, int length = -1) => 뎜.덷(stream, out Data, length);
+        public void 덷(System.IO.Stream stream, int length) => Read(stream, length);
     }
 }
 
@@ -352,19 +326,19 @@ namespace 뎡
         [bbTreezNode("VehicleIdentificationNumberRecordArray", false)]
         public global::덷.VuVinRecordArray aha = new();
         [bbTreezNode("VehicleRegistrationNumberRecordArray", false)]
-        public global::덷.VuRegistrationNumberRecordArray ahb = new();
+        public global::덷.RecordEntryF ahb = new();
         [bbTreezNode("CurrentDateTimeRecordArray", false)]
-        public global::덷.VuTimeRecordArray ahc = new(global::덷.덹.돇);
+        public global::덷.RecordEntryH ahc = new();
         [bbTreezNode("VuDownloadablePeriodRecordArray", false)]
-        public global::덷.VuDownloadablePeriodRecordArray DownloadablePeriod = new();
+        public global::덷.RecordEntryE DownloadablePeriod = new();
         [bbTreezNode("CardSlotsStatusRecordArray", false)]
-        public global::덷.CardSlotsStatusRecordArray CardSlotsStatus = new();
+        public global::덷.RecordEntryD CardSlotsStatus = new();
         [bbTreezNode("VuDownloadActivityDataRecordArray", false)]
-        public global::덷.VuRawRecordArray DownloadActivityData = new(global::덷.덹.돬);
+        public global::덷.VuDownloadActivityGen2Entry DownloadActivityData = new();
         [bbTreezNode("VuCompanyLocksRecordArray", false)]
-        public global::덷.VuRawRecordArray CompanyLocks = new(global::덷.덹.돔);
+        public global::덷.VuCompanyLocksGen2Entry CompanyLocks = new();
         [bbTreezNode("VuControlActivityRecordArray", false)]
-        public global::덷.VuRawRecordArray ControlActivity = new(global::덷.덹.돢);
+        public global::덷.VuControlActivityGen2Entry ControlActivity = new();
 
         protected override void ReadUnsigned(Stream stream)
         {
@@ -395,19 +369,19 @@ namespace 뎡
         [bbTreezNode("VehicleIdentificationNumberRecordArray", false)]
         public global::덷.VuVinRecordArray ahk = new();
         [bbTreezNode("VehicleRegistrationIdentificationRecordArray", false)]
-        public global::덷.VuRegistrationRecordArray ahl = new();
+        public global::덷.RecordEntryG ahl = new();
         [bbTreezNode("CurrentDateTimeRecordArray", false)]
-        public global::덷.VuTimeRecordArray ahm = new(global::덷.덹.돇);
+        public global::덷.RecordEntryH ahm = new();
         [bbTreezNode("VuDownloadablePeriodRecordArray", false)]
-        public global::덷.VuDownloadablePeriodRecordArray DownloadablePeriod = new();
+        public global::덷.RecordEntryE DownloadablePeriod = new();
         [bbTreezNode("CardSlotsStatusRecordArray", false)]
-        public global::덷.CardSlotsStatusRecordArray CardSlotsStatus = new();
+        public global::덷.RecordEntryD CardSlotsStatus = new();
         [bbTreezNode("VuDownloadActivityDataRecordArray", false)]
-        public global::덷.VuRawRecordArray DownloadActivityData = new(global::덷.덹.돬);
+        public global::덷.VuDownloadActivityGen2Entry DownloadActivityData = new();
         [bbTreezNode("VuCompanyLocksRecordArray", false)]
-        public global::덷.VuRawRecordArray CompanyLocks = new(global::덷.덹.돔);
+        public global::덷.VuCompanyLocksGen2Entry CompanyLocks = new();
         [bbTreezNode("VuControlActivityRecordArray", false)]
-        public global::덷.VuRawRecordArray ControlActivity = new(global::덷.덹.돢);
+        public global::덷.VuControlActivityGen2Entry ControlActivity = new();
 
         protected override void ReadUnsigned(Stream stream)
         {
@@ -520,15 +494,15 @@ namespace 뎡
         }
 
         [bbTreezNode("VuBorderCrossingRecordArray", false)]
-        public global::덷.VuRawRecordArray BorderCrossings = new(global::덷.덹.뎨);
+        public QDF.Elements.VuBorderCrossingRecordArray BorderCrossings = new();
         [bbTreezNode("VuLoadUnloadRecordArray", false)]
-        public global::덷.VuRawRecordArray LoadUnloadOperations = new(global::덷.덹.돝);
+        public QDF.Elements.VuLoadUnloadRecordArray LoadUnloadOperations = new();
 
         public override void 돎(Stream stream)
         {
             base.돎(stream);
-            BorderCrossings.덷(stream);
-            LoadUnloadOperations.덷(stream);
+            BorderCrossings.Read(stream);
+            LoadUnloadOperations.Read(stream);
         }
     }
 
@@ -566,15 +540,15 @@ namespace 뎡
         protected 뎬(byte subType) : base(0x76, subType) { }
 
         [bbTreezNode("VuFaultRecordArray", false)]
-        public global::덷.VuRawRecordArray Faults = new(global::덷.덹.뎺);
+        public global::덷.VuFaultGen2Entry Faults = new();
         [bbTreezNode("VuEventRecordArray", false)]
-        public global::덷.VuRawRecordArray Events = new(global::덷.덹.델);
+        public global::덷.VuEventGen2Entry Events = new();
         [bbTreezNode("VuOverSpeedingControlDataRecordArray", false)]
-        public global::덷.VuRawRecordArray OverSpeedingControl = new(global::덷.덹.돤);
+        public global::덷.RecordEntryB OverSpeedingControl = new();
         [bbTreezNode("VuOverSpeedingEventRecordArray", false)]
-        public global::덷.VuRawRecordArray OverSpeedingEvents = new(global::덷.덹.뎔);
+        public global::덷.VuOverSpeedingEventGen2Entry OverSpeedingEvents = new();
         [bbTreezNode("VuTimeAdjustmentRecordArray", false)]
-        public global::덷.VuRawRecordArray TimeAdjustments = new(global::덷.덹.돌);
+        public global::덷.VuTimeAdjustmentGen2Entry TimeAdjustments = new();
 
         public override void 돎(Stream stream)
         {
@@ -618,7 +592,7 @@ namespace 뎡
         public 덴() : base(0x76, 0x24) { }
 
         [bbTreezNode("VuDetailedSpeedBlockRecordArray", false)]
-        public global::덷.VuRawRecordArray Blocks = new(global::덷.덹.뎴);
+        public global::덷.RecordEntryA Blocks = new();
 
         public override void 돎(Stream stream) => Blocks.덷(stream);
     }
@@ -655,7 +629,7 @@ namespace 뎡
         public 뎑() : base(0x76, 0x25) { }
 
         [bbTreezNode("VuIdentificationRecordArray")]
-        public global::덷.돦 IdentificationRecords = new();
+        public global::덷.VuIdentificationGen2Entry IdentificationRecords = new();
         [bbTreezNode("VuSensorPairedRecordArray")]
         public global::덷.돉 SensorPairedRecords = new();
         [bbTreezNode("VuSensorExternalGNSSCoupledRecordArray")]

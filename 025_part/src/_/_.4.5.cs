@@ -15,7 +15,7 @@ internal class 돒
 	/// <summary>
 	/// 공제 대상 구간
 	/// </summary>
-	public 덮 clk = new();
+	public global::돎.덮 clk = new();
 
 	/// <summary>
 	/// 보상시간 공제

@@ -20,13 +20,13 @@ namespace 돛
         [bbTreezNode("manufakturerAddress", true, " = ", null)]
         public 뎰 ManufacturerAddress = new 뎰();
         [bbTreezNode("vuPartNumber", true, " = ", null)]
-        public 돎.뎜 PartNumber = new 돎.뎜();
+        public global::돎.뎜 PartNumber = new global::돎.뎜();
         [bbTreezNode("vuSerialNumber", false, " = ", null)]
         public 뎸 SerialNumber = new 뎸();
         [bbTreezNode("vuSoftwareIdentification", false, " = ", null)]
-        public 돎.뎛 SoftwareIdentification = new 돎.뎛();
+        public global::돎.뎛 SoftwareIdentification = new global::돎.뎛();
         [bbTreezNode("vuManufacturingDate", true, " = ", null)]
-        public 뎡.덲 ManufacturingDate = new 뎡.덲();
+        public global::뎡.덲 ManufacturingDate = new global::뎡.덲();
         [bbTreezNode("vuApproproavalNumnber", true, " = ", null)]
         public 덷.돩 ApprovalNumber = new 덷.돩();
         [bbTreezNode("vuGeneration", true, " = ", null)]
@@ -56,7 +56,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuIdentificationGen2Entry : 독<돛.VuIdentificationGen2> { public override 덹 덷() { return 덹.독; } }
+    class VuIdentificationGen2Entry : 독<global::돛.VuIdentificationGen2> { public override 덹 덷() { return 덹.독; } }
 }
 
 namespace 돛
@@ -73,13 +73,13 @@ namespace 돛
         [bbTreezNode("manufakturerAddress", true, " = ", null)]
         public 뎰 ManufacturerAddress = new 뎰();
         [bbTreezNode("vuPartNumber", true, " = ", null)]
-        public 돎.뎜 PartNumber = new 돎.뎜();
+        public global::돎.뎜 PartNumber = new global::돎.뎜();
         [bbTreezNode("vuSerialNumber", false, " = ", null)]
         public 뎸 SerialNumber = new 뎸();
         [bbTreezNode("vuSoftwareIdentification", false, " = ", null)]
-        public 돎.뎛 SoftwareIdentification = new 돎.뎛();
+        public global::돎.뎛 SoftwareIdentification = new global::돎.뎛();
         [bbTreezNode("vuManufacturingDate", true, " = ", null)]
-        public 뎡.덲 ManufacturingDate = new 뎡.덲();
+        public global::뎡.덲 ManufacturingDate = new global::뎡.덲();
         [bbTreezNode("vuApproproavalNumnber", true, " = ", null)]
         public 덷.돩 ApprovalNumber = new 덷.돩();
         [bbTreezNode("vuGeneration", true, " = ", null)]
@@ -111,12 +111,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuIdentificationGen2V2Entry : 독<돛.VuIdentificationGen2V2> { public override 덹 덷() { return 덹.독; } }
+    class VuIdentificationGen2V2Entry : 독<global::돛.VuIdentificationGen2V2> { public override 덹 덷() { return 덹.독; } }
 }
 
 namespace 덷
 {
-    class RecordEntryA : 독<돛.덮> { public override 덹 덷() { return 덹.뎴; } }
+    class RecordEntryA : 독<global::돛.덮> { public override 덹 덷() { return 덹.뎴; } }
 }
 
 namespace 돛
@@ -145,7 +145,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuTimeAdjustmentGnssEntry : 독<돛.VuTimeAdjustmentGnssRecord> { public override 덹 덷() { return 덹.뎇; } }
+    class VuTimeAdjustmentGnssEntry : 독<global::돛.VuTimeAdjustmentGnssRecord> { public override 덹 덷() { return 덹.뎇; } }
 }
 
 namespace 돛
@@ -185,7 +185,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuTimeAdjustmentGen2Entry : 독<돛.VuTimeAdjustmentRecordGen2> { public override 덹 덷() { return 덹.돌; } }
+    class VuTimeAdjustmentGen2Entry : 독<global::돛.VuTimeAdjustmentRecordGen2> { public override 덹 덷() { return 덹.돌; } }
 }
 
 namespace 돛
@@ -234,12 +234,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuOverSpeedingEventGen2Entry : 독<돛.VuOverSpeedingEventRecordGen2> { public override 덹 덷() { return 덹.뎔; } }
+    class VuOverSpeedingEventGen2Entry : 독<global::돛.VuOverSpeedingEventRecordGen2> { public override 덹 덷() { return 덹.뎔; } }
 }
 
 namespace 덷
 {
-    class RecordEntryB : 독<돛.돃> { public override 덹 덷() { return 덹.돤; } }
+    class RecordEntryB : 독<global::돛.돃> { public override 덹 덷() { return 덹.돤; } }
 }
 
 namespace 돛
@@ -294,7 +294,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuEventGen2Entry : 독<돛.VuEventRecordGen2> { public override 덹 덷() { return 덹.델; } }
+    class VuEventGen2Entry : 독<global::돛.VuEventRecordGen2> { public override 덹 덷() { return 덹.델; } }
 }
 
 namespace 덷
@@ -366,12 +366,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuFaultGen2Entry : 독<돛.VuFaultRecordGen2> { public override 덹 덷() { return 덹.뎺; } }
+    class VuFaultGen2Entry : 독<global::돛.VuFaultRecordGen2> { public override 덹 덷() { return 덹.뎺; } }
 }
 
 namespace 덷
 {
-    class RecordEntryC : 독<돛.덺> { public override 덹 덷() { return 덹.덳; } }
+    class RecordEntryC : 독<global::돛.덺> { public override 덹 덷() { return 덹.덳; } }
 }
 
 namespace 돛
@@ -428,7 +428,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuControlActivityGen2Entry : 독<돛.VuControlActivityRecordGen2> { public override 덹 덷() { return 덹.돢; } }
+    class VuControlActivityGen2Entry : 독<global::돛.VuControlActivityRecordGen2> { public override 덹 덷() { return 덹.돢; } }
 }
 
 namespace 돛
@@ -482,7 +482,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuCompanyLocksGen2Entry : 독<돛.VuCompanyLocksRecordGen2> { public override 덹 덷() { return 덹.돔; } }
+    class VuCompanyLocksGen2Entry : 독<global::돛.VuCompanyLocksRecordGen2> { public override 덹 덷() { return 덹.돔; } }
 }
 
 namespace 덷
@@ -577,32 +577,32 @@ namespace 돛
 
 namespace 덷
 {
-    class VuDownloadActivityGen2Entry : 독<돛.VuDownloadActivityDataGen2> { public override 덹 덷() { return 덹.돬; } }
+    class VuDownloadActivityGen2Entry : 독<global::돛.VuDownloadActivityDataGen2> { public override 덹 덷() { return 덹.돬; } }
 }
 
 namespace 덷
 {
-    class RecordEntryD : 독<돛.덯> { public override 덹 덷() { return 덹.돛; } }
+    class RecordEntryD : 독<global::돛.덯> { public override 덹 덷() { return 덹.돛; } }
 }
 
 namespace 덷
 {
-    class RecordEntryE : 독<돛.뎖> { public override 덹 덷() { return 덹.뎽; } }
+    class RecordEntryE : 독<global::돛.뎖> { public override 덹 덷() { return 덹.뎽; } }
 }
 
 namespace 덷
 {
-    class RecordEntryF : 독<돛.돊> { public override 덹 덷() { return 덹.돀; } }
+    class RecordEntryF : 독<global::돛.돊> { public override 덹 덷() { return 덹.돀; } }
 }
 
 namespace 덷
 {
-    class RecordEntryG : 독<돛.뎢> { public override 덹 덷() { return 덹.뎹; } }
+    class RecordEntryG : 독<global::돛.뎢> { public override 덹 덷() { return 덹.뎹; } }
 }
 
 namespace 덷
 {
-    class RecordEntryH : 독<뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
+    class RecordEntryH : 독<global::뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
 }
 
 namespace 덷
@@ -610,7 +610,7 @@ namespace 덷
     class ActivityDateEntry
     {
         public byte Kind;
-        public 돛.뎬 Time = new 돛.뎬();
+        public global::돛.뎬 Time = new global::돛.뎬();
 
         /// <summary>
         /// Kinds 1, 2 and 3 are a single activity day, a period start and a period end; any other

@@ -51,9 +51,9 @@ namespace QDF.Common
     /// <summary>A second generation block signature: a signature record array of one record.</summary>
     internal class SignatureGen2
     {
-        public global::덷.VuRawRecordArray array = new(global::덷.덹.덳);
+        public global::덷.RecordEntryC array = new();
 
-        public Signature Value => new() { bytes = array.돛()?.Data ?? new byte[0] };
+        public Signature Value => new() { bytes = array.돛()?.Value ?? new byte[0] };
 
         public void Read(Stream stream) => array.덷(stream);
     }

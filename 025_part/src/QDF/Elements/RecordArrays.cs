@@ -15,16 +15,11 @@ namespace QDF.Elements
 
     internal class VehicleIdentificationNumberRecordArray : VuVinRecordArray { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VehicleRegistrationNumberRecordArray : VuRegistrationNumberRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class VehicleRegistrationNumberRecordArray : RecordEntryF { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VehicleRegistrationIdentificationRecordArray : VuRegistrationRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class VehicleRegistrationIdentificationRecordArray : RecordEntryG { public void Read(Stream stream) => 덷(stream); }
 
-    internal class CurrentDateTimeRecordArray : VuTimeRecordArray
-    {
-        public CurrentDateTimeRecordArray() : base(덹.돇) { }
-
-        public void Read(Stream stream) => 덷(stream);
-    }
+    internal class CurrentDateTimeRecordArray : RecordEntryH { public void Read(Stream stream) => 덷(stream); }
 
     internal class DateOfDayDownloadedRecordArray : VuTimeRecordArray
     {
@@ -36,9 +31,9 @@ namespace QDF.Elements
         public void Read(Stream stream) => 덷(stream);
     }
 
-    internal class VuDownloadablePeriodRecordArray : 덷.VuDownloadablePeriodRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class VuDownloadablePeriodRecordArray : RecordEntryE { public void Read(Stream stream) => 덷(stream); }
 
-    internal class CardSlotsStatusRecordArray : 덷.CardSlotsStatusRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class CardSlotsStatusRecordArray : RecordEntryD { public void Read(Stream stream) => 덷(stream); }
 
     internal class OdometerMidnightRecordsArray : VuOdometerRecordArray { public void Read(Stream stream) => 덷(stream); }
 
@@ -72,31 +67,31 @@ namespace QDF.Elements
         public void Read(Stream stream) => 덷(stream);
     }
 
-    internal class VuDownloadActivityDataRecordArray : RawRecordArray { public VuDownloadActivityDataRecordArray() : base(덹.돬) { } }
+    internal class VuDownloadActivityDataRecordArray : VuDownloadActivityGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuCompanyLocksRecordArray : RawRecordArray { public VuCompanyLocksRecordArray() : base(덹.돔) { } }
+    internal class VuCompanyLocksRecordArray : VuCompanyLocksGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuControlActivityRecordArray : RawRecordArray { public VuControlActivityRecordArray() : base(덹.돢) { } }
+    internal class VuControlActivityRecordArray : VuControlActivityGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
     internal class VuGNSSRecords : RawRecordArray { public VuGNSSRecords() : base(덹.뎳) { } }
 
     internal class VuGNSSRecords2 : RawRecordArray { public VuGNSSRecords2() : base(덹.뎳) { } }
 
-    internal class VuFaultRecordsArray : RawRecordArray { public VuFaultRecordsArray() : base(덹.뎺) { } }
+    internal class VuFaultRecordsArray : VuFaultGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuEventRecordsArray : RawRecordArray { public VuEventRecordsArray() : base(덹.델) { } }
+    internal class VuEventRecordsArray : VuEventGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuOverspeedingControlRecordsArray : RawRecordArray { public VuOverspeedingControlRecordsArray() : base(덹.돤) { } }
+    internal class VuOverspeedingControlRecordsArray : RecordEntryB { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuOverspeedingEventRecordArray : RawRecordArray { public VuOverspeedingEventRecordArray() : base(덹.뎔) { } }
+    internal class VuOverspeedingEventRecordArray : VuOverSpeedingEventGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuTimeAdjustmentRecordsArray : RawRecordArray { public VuTimeAdjustmentRecordsArray() : base(덹.돌) { } }
+    internal class VuTimeAdjustmentRecordsArray : VuTimeAdjustmentGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuTimeAdjustmentGNSSRecordArray : RawRecordArray { public VuTimeAdjustmentGNSSRecordArray() : base(덹.뎇) { } }
+    internal class VuTimeAdjustmentGNSSRecordArray : VuTimeAdjustmentGnssEntry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuDetailedSpeedBlockRecordArray : RawRecordArray { public VuDetailedSpeedBlockRecordArray() : base(덹.뎴) { } }
+    internal class VuDetailedSpeedBlockRecordArray : RecordEntryA { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuIdentificationRecordArray : RawRecordArray { public VuIdentificationRecordArray() : base(덹.독) { } }
+    internal class VuIdentificationRecordArray : VuIdentificationGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
     internal class VuCardRecordArray : RawRecordArray { public VuCardRecordArray() : base(덹.덵) { } }
 
