@@ -1,0 +1,35 @@
+using lornerex.MishmashDB;
+using lornerex.NorvaBex.API.Interface;
+
+namespace lornerex.NorvaBex.API
+{
+    /// <summary>
+    /// The names the API_DATABASE partials .3 (driver cache) and .7 (vehicles by their number)
+    /// use for the store and its folders.
+    /// </summary>
+    public partial class API_DATABASE
+    {
+        /// <summary>The object store, under its type's name (.3 calls its loads through it).</summary>
+        private mmDB mmDB => database;
+
+        /// <summary>The company's folder, the root of the driver paths of .3.</summary>
+        private string String_CachePath => companyFolder;
+
+        /// <summary>The vehicles' folder (a vehicle's number follows).</summary>
+        private static string db순번 => d.hb.돔뎈() + "\\";
+
+        /// <summary>Below a vehicle: the contexts of its evaluation's messages.</summary>
+        private const string db인증정보 = Constants.VEHICLE_EVALUATION_MESSAGE;
+
+        /// <summary>Below a vehicle: the overview of its evaluation.</summary>
+        private const string db평가요약 = Constants.VEHICLE_EVALUATION_OVERVIEW;
+
+        /// <summary>The vehicles' folder, where vehicles are saved and listed.</summary>
+        private static string db지역 => d.hb.돔뎈();
+        private static string db사령실 => d.hb.돔뎈();
+
+        /// <summary>The lock folders (as acquireLockAsync and acquireTimedLockAsync of .4 take them).</summary>
+        private static string db락 => d.hb.돔덽();
+        private static string db락블럭 => d.hb.돔뎏();
+    }
+}
