@@ -24,3 +24,10 @@ public class DBFolderAttribute : Attribute { }
 
 [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 public class DBDataAttribute : Attribute { }
+
+/// <summary>
+/// Names the object's row in a table of the older table API (mmConnection.InsertAsync/ReplaceAsync)
+/// where its [DBIdentity] is the same for every object of the type.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+public class DBTableKeyAttribute : Attribute { }

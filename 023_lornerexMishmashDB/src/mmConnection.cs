@@ -42,7 +42,7 @@ public abstract class mmConnection : IDisposable, IAsyncDisposable
 		return await DB.LockAcquireAsync(mmDB.Combine(folder, name), identity, null, User);
 	}
 
-	#region Tables (the older table API: a table is a folder of objects saved under their [DBIdentity])
+	#region Tables (the older table API: a table is a folder of objects saved under their [DBTableKey], else their [DBIdentity])
 
 	/// <summary>
 	/// The first object of the table that match accepts; null when there is none. The template is
@@ -61,14 +61,15 @@ public abstract class mmConnection : IDisposable, IAsyncDisposable
 	}
 
 	/// <summary>
-	/// Adds the object to the table; an object with the same identity there is an error.
+	/// Adds the object to the table; a row with the same key there stays as it is (the older core
+	/// inserts a vehicle's row each time it handles the vehicle).
 	/// </summary>
-	public Task InsertAsync(string table, object obj) => DB.SaveAsync(this, table, obj, new mmSaveOptions { InsertOnly = true });
+	public Task InsertAsync(string table, object obj) => DB.SaveRowAsync(this, table, obj, mmSaveBehavior.Ignore);
 
 	/// <summary>
-	/// Writes the object over the one with the same identity in the table (adds it when missing).
+	/// Writes the object over the row with the same key in the table (adds it when missing).
 	/// </summary>
-	public Task ReplaceAsync(string table, object obj) => DB.SaveAsync(this, table, obj, mmSaveOptions.Upsert);
+	public Task ReplaceAsync(string table, object obj) => DB.SaveRowAsync(this, table, obj, mmSaveBehavior.Upsert);
 
 	#endregion
 

@@ -51,6 +51,11 @@ public abstract class mmDB
 		lock (connections) return connections.ToList();
 	}
 
+	/// <summary>
+	/// The connection the database was opened with (the older core's db0).
+	/// </summary>
+	public mmConnection db0 => EnumerateConnections().First();
+
 	internal void Forget(mmConnection con)
 	{
 		lock (connections) connections.Remove(con);
@@ -148,6 +153,22 @@ public abstract class mmDB
 			?? throw new InvalidOperationException($"mmDB.SaveAsync: folder '{folder}' does not exist");
 		var behavior = options.InsertOnly ? mmSaveBehavior.InsertOnly : mmSaveBehavior.Upsert;
 		await SaveObjectAsync(con, parent.ID, identity, obj, behavior, options);
+	}
+
+	/// <summary>
+	/// Saves the object as a row of the table (a folder, made when missing) under its
+	/// [DBTableKey], else its [DBIdentity].
+	/// </summary>
+	internal async Task SaveRowAsync(mmConnection con, string table, object obj, mmSaveBehavior behavior)
+	{
+		con.Fn00_Assert_Open();
+		if (obj == null) throw new ArgumentNullException(nameof(obj));
+		var key = obj.GetType().GetMembers().FirstOrDefault(m => m.IsDefined(typeof(DBTableKeyAttribute), true));
+		var name = key != null ? Convert.ToString(mmObjectInfo.Get(key, obj)) : mmObjectInfo.FromObject(obj).GetIdentity(obj);
+		if (string.IsNullOrEmpty(name))
+			throw new InvalidOperationException($"mmDB.SaveRowAsync: object of type '{obj.GetType().Name}' has no key in table '{table}'");
+		var parent = await ResolveAsync(con, table, true);
+		await SaveObjectAsync(con, parent!.ID, name, obj, behavior, mmSaveOptions.Upsert);
 	}
 
 	private async Task SaveObjectAsync(mmConnection con, long parentId, string name, object obj, mmSaveBehavior behavior, mmSaveOptions options)

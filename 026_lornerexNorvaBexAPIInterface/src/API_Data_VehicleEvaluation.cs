@@ -46,6 +46,10 @@ namespace lornerex.NorvaBex.API.Interface
 		[DBIdentity]
 		public string Identity { get; } = "Evaluation";
 
+		/// <summary>The vehicle the evaluation belongs to, its key in the older core's evaluation table.</summary>
+		[DB, DBTableKey]
+		public string LicensePlate { get; set; }
+
 		[DB]
 		public DateTime Time { get; set; } = DateTime.MinValue;
 

@@ -362,6 +362,7 @@ namespace lornerex.NorvaBex.API.Interface
 		DriverCertificate = 18,
 		Evaluation = 19,
 		WeeklyRestPeriod = 20,
+		CompanyDetails = 21,
 	}
 
 	#endregion

@@ -23,5 +23,15 @@ namespace lornerex.NorvaBex.API.Interface
 		public string LicensePlate { get => VehicleIdentity; set => VehicleIdentity = value; }
 		[System.Text.Json.Serialization.JsonIgnore]
 		public MessageState? HandlingState { get => State; set => State = value; }
+
+		/// <summary>
+		/// The older core's form: one message (Identity; null makes a new handling for the messages
+		/// of UID_Array, the older name of MessageIdentities) of the evaluation of ReferenceDate, and its class.
+		/// </summary>
+		public string Identity { get; set; }
+		public DateTime ReferenceDate { get; set; } = DateTime.MinValue;
+		public MessageClass Class { get; set; }
+		[System.Text.Json.Serialization.JsonIgnore]
+		public List<string> UID_Array { get => MessageIdentities; set => MessageIdentities = value; }
 	}
 }

@@ -16,6 +16,10 @@ namespace lornerex.NorvaBex.API.Interface
         public string RegulationName { get; set; } = "561";
         public RegulationScope RegulationScope { get; set; } = RegulationScope.EU;
 
+        /// <summary>The regulation's name under the older core's name.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public string ProviderID => RegulationName;
+
         //---------------------------------------------------------------
 
         public override string ToString()

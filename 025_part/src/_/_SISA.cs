@@ -134,7 +134,7 @@ namespace 돛
         internal async Task MessageStoreState(API_MessageSetState_Request set)
         {
             var mensagem = await dbm.MessageLoad(set.MessageID);
-            MessageState state = set.State;
+            MessageState state = set.State.GetValueOrDefault();
             mensagem.State = state;
             switch (state)
             {

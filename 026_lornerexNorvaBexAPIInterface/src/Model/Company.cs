@@ -85,6 +85,10 @@ public class CompanyUser
 	[DBIdentity]
 	public string Identity { get; set; } = "";
 
+	/// <summary>The user's key under the older core's name.</summary>
+	[System.Text.Json.Serialization.JsonIgnore]
+	public string UID { get => Identity; set => Identity = value; }
+
 	[DB]
 	public string DatabaseID { get; set; } = "";
 

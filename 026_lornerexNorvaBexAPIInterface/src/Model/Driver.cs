@@ -64,6 +64,15 @@ public class Driver
 
 	public string Root { get; set; } = "";
 	public string Url { get; set; } = "";
+
+	/// <summary>The file the driver's data came from last, and its kind (the older core keeps the file beside the driver).</summary>
+	[DB]
+	public string LastDriverDataSourceFile { get; set; } = "";
+	[DB]
+	public DriverDataSourceType LastDriverDataSourceType { get; set; }
+
+	/// <summary>The driver's data (made when missing).</summary>
+	public DriverData ToDriverData() => DriverData ??= new();
 }
 
 public class DriverCompanyInformation
@@ -121,6 +130,20 @@ public class DriverDocument
 
 	public DateTime Key => TimeBegin;
 
+	/// <summary>The uploaded file the document keeps, when and by whom it may be seen, and the driver it belongs to (none for company documents).</summary>
+	[DB]
+	public string FileUploadName { get; set; } = "";
+	[DB]
+	public DateTime FileUploadDateTime { get; set; } = DateTime.MinValue;
+	[DB]
+	public Document_Access Access { get; set; }
+	[DB]
+	public DriverIDType DriverIDType { get; set; }
+	[DB]
+	public string DriverIDNumber { get; set; }
+	[DB]
+	public string DriverUID { get; set; }
+
 	/// <summary>The stored file of the document and the object holding it (set by the store).</summary>
 	public MediaDataRef? MediaDataRef { get; set; }
 	public object? Parent { get; set; }
@@ -160,6 +183,9 @@ public class DriverData
 
 	public void SetRoot(string root) => Root = root;
 
+	/// <summary>The data as the older core writes it (this model keeps one form).</summary>
+	public DriverData ToDriverDataTyped() => this;
+
 	/// <summary>Takes identity and root of other (to address the same stored object).</summary>
 	public void Set(DriverData? other)
 	{
@@ -176,6 +202,9 @@ public class DriverDataSourceIdentification
 	public string SourceName { get; set; } = "";
 
 	public string Identity => $"{SourceType}_{SourceName}";
+
+	/// <summary>Whether the source is the one this identifies (same type and name).</summary>
+	public bool 동(DriverDataSource? source) => source?.Source != null && source.Source.SourceType == SourceType && source.Source.SourceName == SourceName;
 }
 
 /// <summary>

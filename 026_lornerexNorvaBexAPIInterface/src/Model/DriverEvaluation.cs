@@ -11,6 +11,10 @@ public class DriverEvaluation
 	[DBIdentity]
 	public string Identity { get; } = "Evaluation";
 
+	/// <summary>The driver the evaluation belongs to, its key in the older core's evaluation table.</summary>
+	[DB, DBTableKey]
+	public string UID { get; set; }
+
 	[DB]
 	public DateTime Time { get; set; } = DateTime.MinValue;
 

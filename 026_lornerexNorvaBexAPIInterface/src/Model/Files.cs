@@ -10,6 +10,13 @@ public class FileData
 {
 	public string FileName { get; set; } = "";
 	public byte[] Bytes { get; set; } = Array.Empty<byte>();
+
+	public FileData() { }
+	public FileData(string fileName, byte[] data) { FileName = fileName; Bytes = data; }
+
+	/// <summary>The content under the older core's name.</summary>
+	[System.Text.Json.Serialization.JsonIgnore]
+	public byte[] Data { get => Bytes; set => Bytes = value; }
 }
 
 /// <summary>

@@ -1,0 +1,92 @@
+using lornerex.MishmashDB;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 돛
+{
+    /// <summary>
+    /// The helpers the older-generation jobs of the core (bbApp.cs) call: the no-data state of
+    /// an evaluation, the message handlings of a driver's evaluation, the driver's data beside its
+    /// files, and the time filter and regulation key under the names those jobs use.
+    /// </summary>
+    internal partial class 돝
+    {
+        /// <summary>A driver none of whose sources holds a download has no data: its evaluation takes the given state.</summary>
+        private static void Ģ(Driver driver, DriverEvaluationState noDataState)
+        {
+            driver.Evaluation ??= new DriverEvaluation();
+            if (driver.DriverData?.Sources.All(s => s.LastDownload == DateTime.MinValue) ?? true)
+                driver.Evaluation.State = noDataState;
+        }
+
+        /// <summary>A vehicle with no known download has no data: its evaluation takes the given state.</summary>
+        private static void Ĝ(Vehicle vehicle, VehicleEvaluationState noDataState)
+        {
+            vehicle.Evaluation ??= new VehicleEvaluation();
+            if (vehicle.Evaluation.Overview.LastVehicleDownload == DateTime.MinValue)
+                vehicle.Evaluation.State = noDataState;
+        }
+
+        /// <summary>
+        /// Gives the messages of the driver's evaluation their stored handlings and counts the
+        /// overview anew from them.
+        /// </summary>
+        private async Task η(mmConnection db, string driverUID, DriverEvaluation eval)
+        {
+            foreach (var message in eval.RegulationEvaluations.SelectMany(r => r.Messages))
+            {
+                var context = await dbc.MessageLoadContextMetadata(db, driverUID, message.Identity);
+                if (context != null) message.REF_Context = context;
+            }
+
+            덷(eval, eval.Overview);
+        }
+
+        /// <summary>
+        /// Makes each file of the driver's folder a source of its data (a file already there is
+        /// taken again only with refreshFromSourceNotParsed).
+        /// </summary>
+        private static void əβ음(mmConnection db, string folder, DriverData data, bool refreshFromSourceNotParsed)
+        {
+            foreach (var file in Directory.EnumerateFiles(folder))
+            {
+                var id = new DriverDataSourceIdentification { SourceType = DriverDataSourceType.File, SourceName = Path.GetFileName(file) };
+                var source = data.Sources.FirstOrDefault(id.동);
+                if (source != null && !refreshFromSourceNotParsed) continue;
+                if (source == null) data.Sources.Add(source = new DriverDataSource { Identity = id.Identity, Source = id });
+                source.LastDownload = File.GetLastWriteTimeUtc(file);
+            }
+        }
+
+        /// <summary>Writes the data as the driver's data.</summary>
+        private void xrβ음(mmConnection db, string personID, DriverData data)
+        {
+            Task.Run(async () =>
+            {
+                var driver = await dbc.DriverLoadMetadataOnly(db, personID);
+                if (driver == null) return;
+                driver.DriverData = data;
+                await dbc.DriverSaveAsync(db, driver, mmSaveOptions.Upsert);
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>Stores the vehicle's evaluation in the older table and rebuilds its overview (RefreshEvaluationOverviewAsync).</summary>
+        private Task 돎(mmConnection db, string licensePlate) => RefreshEvaluationOverviewAsync(db, licensePlate);
+
+        /// <summary>
+        /// A change of the company's country or default regulations changes the regulations its
+        /// drivers inherit: every driver is handed to the processing queue to be evaluated anew.
+        /// </summary>
+        private async Task ConfigUpdateSerial()
+        {
+            List<Driver> drivers;
+            using (var connection = await dbc.OpenConnectionAsync())
+                drivers = await dbc.DriversLoad(connection);
+            foreach (var driver in drivers)
+                await dbf.덷(driver.Identity);
+        }
+
+        private static string 덷(DriverRegulation regulation) => RegulationToString(regulation);
+
+        private static List<T> 덷<T>(IEnumerable<T> items, Func<T, DateTime> timeOf, DateTime from, DateTime to) => FilterByTime(items, timeOf, from, to);
+    }
+}
