@@ -10,6 +10,9 @@ namespace 돛
     /// </summary>
     internal class CompanyDashboardCache
     {
+        // The name the dashboard calls.
+        public bool 덷() => IsRefreshing();
+
         private int _dirty;
         private bool _dirtyPending;
         private readonly SemaphoreSlim _sem = new SemaphoreSlim(1, 1);

@@ -10,6 +10,11 @@ namespace 돛;
 
 internal class DashboardDriverCache
 {
+	// The names the core and the dashboard call.
+	public bool 덷() => IsUpdating;
+
+	public Task 덷(string identity) => MarkDirtyAsync(identity);
+
 	private int updatingCount;
 
 	private bool reloadRequested;

@@ -11,6 +11,13 @@ namespace 돛
 {
     internal class DashboardVehicleCache
     {
+        // The names the core and the dashboard call.
+        public bool 덷() => IsUpdating;
+
+        public Task 덷(string id) => EnqueueAsync(id);
+
+        public Task Refresh(string id) => EnqueueAsync(id);
+
         private readonly SemaphoreSlim syncLock = new SemaphoreSlim(1, 1);
         private readonly Dictionary<string, DashBoardVehicle> vehicles = new Dictionary<string, DashBoardVehicle>();
         private readonly HashSet<string> pendingIds = new HashSet<string>();

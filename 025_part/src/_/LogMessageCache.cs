@@ -5,6 +5,11 @@ namespace 돛
 {
     internal class LogMessageCache
     {
+        // The names the core and the dashboard call.
+        public bool 덷() => IsRefreshing();
+
+        public Task 돎() => MarkDirtyAsync();
+
         private int _dirty;
         private bool _dirtyPending;
         private readonly SemaphoreSlim _sem = new SemaphoreSlim(1, 1);

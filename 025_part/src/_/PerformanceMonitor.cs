@@ -4,6 +4,11 @@ namespace 돛;
 /// Caches the report results and guards them against concurrent access while they are reloaded.
 /// </summary>
 class PerformanceMonitor {
+    // The names the core and the dashboard call.
+    public bool 덷() => IsUpdating();
+
+    public Task 돎() => RequestUpdateAsync();
+
     private readonly SemaphoreSlim _lock = new(1, 1);
     private List<lornerex.NorvaBex.API.Interface.ReportResult> _reports = [];
     private DateTime _reportsUtc = DateTime.MinValue;

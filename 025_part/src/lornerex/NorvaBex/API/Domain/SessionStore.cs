@@ -48,5 +48,12 @@ namespace lornerex.NorvaBex.API.Registration
         public void Add(Assembly assembly) => ExtractEngines(assembly);
 
         public List<ReportInfo> Get(string? language) => GetReportInfos(language);
+
+        /// <summary>The reports in the default language, under the name the report queue worker calls.</summary>
+        public List<ReportInfo> 덷() => GetReportInfos(null);
+
+        /// <summary>Builds a report, under the name the report queue worker calls; the token is the one the report reads its data with.</summary>
+        public Task 덷(string reportId, Interface.API_WELMERIO_INTERFACE api, string token, List<ReportParam> prms, System.IO.Stream stream, ReportResult result)
+            => BuildAsync(reportId, api, token, prms, stream, result);
     }
 }
