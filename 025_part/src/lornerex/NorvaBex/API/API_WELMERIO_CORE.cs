@@ -20,8 +20,8 @@ namespace lornerex.NorvaBex.API
         /// <summary>Company the login window offers first and the init login opens (any folder-safe name passes API_DATABASE.AssertDBName).</summary>
         public const string DB_DEFAULT_KUPRO_ID = "default";
 
-        internal readonly MishmashDB.mmDB Database;
-        private readonly string ioFolder;
+        internal MishmashDB.mmDB Database;
+        private string ioFolder;
 
         internal void Prms(int MaxDriverCardFileSize, int MaxVehicleUnitFileSize) { MaxDriverCardFileSize_Value = MaxDriverCardFileSize; MaxVehicleUnitFileSize_Value = MaxVehicleUnitFileSize; }
 
@@ -49,6 +49,22 @@ namespace lornerex.NorvaBex.API
 
             reportRegistry.Add(typeof(API_WELMERIO_CORE).Assembly);
             reportRegistry.Add(typeof(Reports.rep_Base).Assembly);
+        }
+
+        /// <summary>
+        /// The older generation's start (the old core 돝's 덷): a core with no database yet; 덷 then
+        /// opens the database in the folder and logs the company's user in.
+        /// </summary>
+        internal API_WELMERIO_CORE() : this(null, null)
+        {
+        }
+
+        internal async Task<API_DATABASE> 덷(string databaseFolder, string companyId, string user, string password, bool enableCreateCompany, bool vehicleSettings, 돛.WelmerioSettings settings, object regulations)
+        {
+            Registration.TypeRegistry.Init();
+            Database = await MishmashDB.mmDB_SQLite.CreateAsync(System.IO.Path.Combine(databaseFolder, d.hb.돔뎟()), d.hb.돔돡());
+            ioFolder = databaseFolder;
+            return await API_DATABASE.FROM_COMPANY_LOGIN(Database, companyId, user, password, enableCreateCompany);
         }
 
         public static async Task<API_WELMERIO_CORE> CreateAsync(string databaseFolder)
