@@ -129,18 +129,3 @@ namespace 돛
         public virtual string 돢() => 돇();
     }
 }
-
-namespace 돛
-{
-    /// <summary>
-    /// A variant (sub-norm) of an evaluation norm: its hidden key and its display name.
-    /// </summary>
-    internal abstract class 뎽
-    {
-        /// <summary>Hidden key of the variant.</summary>
-        public abstract string 덷();
-
-        /// <summary>Display name of the variant.</summary>
-        public abstract string 돎();
-    }
-}
