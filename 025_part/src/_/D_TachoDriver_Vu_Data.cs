@@ -453,5 +453,7 @@ namespace 돛
 {
 	internal class SpeedAuthorised : global::돎.Speed
 	{
+		public void yw(Stream stream) => Read(stream);
+
 	}
 }

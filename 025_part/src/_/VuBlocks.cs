@@ -83,9 +83,9 @@ namespace 돛
     /// A second generation block: record arrays, then a signature record array; the signature is
     /// checked with the vehicle unit certificate of the overview.
     /// </summary>
-    internal abstract class 덻 : VuBlock
+    internal abstract class VuBlockGen2 : VuBlock
     {
-        protected 덻(byte type, byte subType) : base(type, subType) { }
+        protected VuBlockGen2(byte type, byte subType) : base(type, subType) { }
 
         public global::덷.RecordEntryC Signature = new();
 
@@ -317,7 +317,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation overview (0x7621).</summary>
-    internal class 돘 : global::돛.덻
+    internal class 돘 : global::돛.VuBlockGen2
     {
         public 돘() : base(0x76, 0x21) { }
 
@@ -360,7 +360,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation version 2 overview (0x7631): the registration carries its nation.</summary>
-    internal class 돕 : global::돛.덻
+    internal class 돕 : global::돛.VuBlockGen2
     {
         public 돕() : base(0x76, 0x31) { }
 
@@ -446,7 +446,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation activities of one day (0x7622).</summary>
-    internal class 뎷 : global::돛.덻
+    internal class 뎷 : global::돛.VuBlockGen2
     {
         public 뎷() : this(0x22) { }
 
@@ -533,7 +533,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation events and faults (0x7623).</summary>
-    internal class 뎬 : global::돛.덻
+    internal class 뎬 : global::돛.VuBlockGen2
     {
         public 뎬() : this(0x23) { }
 
@@ -587,7 +587,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation detailed speed (0x7624).</summary>
-    internal class 덴 : global::돛.덻
+    internal class 덴 : global::돛.VuBlockGen2
     {
         public 덴() : base(0x76, 0x24) { }
 
@@ -624,7 +624,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation technical data (0x7625).</summary>
-    internal class 뎑 : global::돛.덻
+    internal class 뎑 : global::돛.VuBlockGen2
     {
         public 뎑() : base(0x76, 0x25) { }
 

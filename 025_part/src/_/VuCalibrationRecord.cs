@@ -100,7 +100,7 @@ class VuCalibrationRecord : 덷.뎺
     [bbTreezNode("TyreSize", true)]
     public global::돎.뎽 TyreSize = new();
     [bbTreezNode("AuthorizedSpeed", true)]
-    public 덷.돗 AuthorizedSpeed = new();
+    public SpeedAuthorised AuthorizedSpeed = new();
     [bbTreezNode("OldOdometerValue", true)]
     public 덴 OldOdometerValue = new();
     [bbTreezNode("NewOdometerValue", true)]

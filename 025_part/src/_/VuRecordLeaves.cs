@@ -2,11 +2,6 @@ using System.IO;
 
 namespace 덷
 {
-    /// <summary>The authorised speed (one byte) under its obfuscated name: 돛.SpeedAuthorised.</summary>
-    internal class 돗 : global::돛.SpeedAuthorised
-    {
-        public void yw(Stream stream) => Read(stream);
-    }
 
     /// <summary>A card holder name (surname, first name) under its obfuscated name: TachoData.HolderName.</summary>
     internal class 뎉 : TachoData.HolderName
@@ -129,7 +124,7 @@ namespace 돎
         public 돢 aax = new();
         public 뎴 aay = new();
         public 뎽 aaz = new();
-        public global::덷.돗 aba = new();
+        public global::돛.SpeedAuthorised aba = new();
         public global::돛.덴 abb = new();
         public global::돛.덴 돎 = new();
         public global::돛.뎬 abc = new();
