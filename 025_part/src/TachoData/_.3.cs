@@ -95,6 +95,7 @@ namespace TachoData
     class CardReplacementIndex
     {
         public char Value;
+        public char ui => Value;
         public void CopyFrom(CardReplacementIndex a)
         {
             this.Value = a.Value;
@@ -112,6 +113,7 @@ namespace TachoData
      class CardRenewalIndex
     {
         public char Value;
+        public char uj => Value;
         /// <summary>
         /// The parameter is a CardReplacementIndex, so this copies from a replacement index and not
         /// from another renewal index.
@@ -148,6 +150,9 @@ namespace TachoData
         public CardReplacementIndex ReplacementIndex;
         [lornerex.NorvaBex.Tools.bbTreezNode("CardRenewalIndex", true, " = ")]
         public CardRenewalIndex RenewalIndex;
+        public string ul => DriverIdentification;
+        public CardReplacementIndex um => ReplacementIndex;
+        public CardRenewalIndex un => RenewalIndex;
         public void CopyFrom(CardNumber a)
         {
             this.DriverIdentification = a.DriverIdentification;
@@ -219,6 +224,7 @@ namespace TachoData
     class NameRecord
     {
         public string Text = string.Empty;
+        public string us => Text;
         public void CopyFrom(NameRecord a)
         {
             this.CodePageId=a.CodePageId;
@@ -272,6 +278,7 @@ namespace TachoData
     {
         public byte CodePageId;
         public string Text = string.Empty;
+        public string ux => Text;
         public void CopyFrom(AddressRecord a)
         {
             this.CodePageId = a.CodePageId;

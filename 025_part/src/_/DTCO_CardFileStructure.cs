@@ -173,7 +173,7 @@ namespace 돎
                 /* Check the CA certificate against the root certificate. */
                 global::돛.뎪 rootCertificate = new global::돛.뎪();
                 // The root certificate is loaded from embedded data, not from the card.
-                rootCertificate.덷(global::덷.돛.돎.Data);
+                rootCertificate.덷(lornerex.NorvaBex.Tools.Tacho.bbTacho_Resources.Data_Gen2);
                 rootCertificate.돎();
                 if (caCertificate.ls.덷() != rootCertificate.lv.덷())
                 {
@@ -195,7 +195,7 @@ namespace 돎
         /// gets its own status and is not treated as an error. A file that fails the check returns
         /// the exception message as the result.
         /// </summary>
-        public global::덷.덳 덷(뎁 structure, 덲 unit)
+        public global::덷.덳 덷(뎁 structure, lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
             try
             {
@@ -211,9 +211,7 @@ namespace 돎
                 {
                     throw new Exception(hb.돇뎅());
                 }
-                // The check uses the sign certificate, but the data and signature are taken from
-                // anu and not from the unit that was passed in.
-                anr.amq.덷(anu.덷().돖(), anu.덷().뎜());
+                anr.amq.덷(unit.돖(), unit.뎜());
                 return global::덷.덳.뎡();
             }
             catch (Exception ex)
@@ -631,7 +629,7 @@ namespace 돇
         /// The signature check for a unit is sent to the generation the unit belongs to. If that
         /// generation's part is missing, or the generation is unknown, an exception is thrown.
         /// </summary>
-        protected override global::덷.덳 덷(global::돎.덲 unit)
+        protected override global::덷.덳 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
             if (unit.돇() == global::돎.뎕.덷)
             {

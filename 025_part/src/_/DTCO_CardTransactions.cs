@@ -62,7 +62,7 @@ namespace 돎
             /* Compute the validity of the signature over the whole card. */
             signatureStatus = this.덷();
             /* Compute the validity of all the units. */
-            foreach (덲 unit in files.덷())
+            foreach (lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit in files.덷())
             {
                 switch (unit.덷())
                 {
@@ -160,7 +160,7 @@ namespace 돎
 
         protected abstract global::덷.덳 덷();
 
-        protected abstract global::덷.덳 덷(덲 unit);
+        protected abstract global::덷.덳 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit);
         #endregion
     }
 }

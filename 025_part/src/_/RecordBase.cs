@@ -26,6 +26,9 @@ namespace 덷
 
         public static void 덷(Stream stream, byte[] value, int count) => Write(stream, value, count);
 
+        /// <summary>Whether both arrays hold the same bytes.</summary>
+        public static bool 덷(byte[] first, byte[] second) => AreEqual(first, second);
+
         /// <summary>The bytes as one formatted string.</summary>
         public static string 덷(byte[] data) => FormatBytes(data);
 
@@ -53,6 +56,15 @@ namespace 덷
     /// </summary>
     internal class 뎯 : TachoData.FullCardNumber
     {
+        public 뎯()
+        {
+            IssuingMemberState = new 돠();
+        }
+
+        public 돠 up => (돠)IssuingMemberState;
+
+        public TachoData.CardNumber uq => Number;
+
         public void 덷(Stream stream) => Read(stream);
     }
 
@@ -90,6 +102,9 @@ namespace 덷
         /// <summary>The record type the array is meant to hold.</summary>
         public abstract global::덷.덹 덷();
 
+        /// <summary>Creates one record before it is read; a list may hand each record its context.</summary>
+        public virtual T 돎() => new T();
+
         public override void 덷(Stream stream, int length = -1)
         {
             global::덷.뎜.덷(stream, out byte type);
@@ -99,7 +114,7 @@ namespace 덷
             Records = new List<T>(count);
             for (int i = 0; i < count; i++)
             {
-                var record = new T();
+                var record = 돎();
                 record.덷(stream, RecordSize);
                 Records.Add(record);
             }

@@ -124,6 +124,8 @@ namespace 덷
     #endregion
     #endregion
 
+    public string 덷() => Text();
+
     public override string ToString()
     {
       return Text();
@@ -412,12 +414,12 @@ namespace 덷
     }
 
     /// <summary>
-    /// Reads the root public key from the start of 돛.덷.Data. Only the first key's bytes are
+    /// Reads the root public key from the start of bbTacho_Resources.Data. Only the first key's bytes are
     /// consumed.
     /// </summary>
     private PublicKey RootKey()
     {
-      using (var MemoryStream = new MemoryStream(돛.덷.Data))
+      using (var MemoryStream = new MemoryStream(lornerex.NorvaBex.Tools.Tacho.bbTacho_Resources.Data))
       {
         var CAPublicKeyPart = new PublicKey();
         CAPublicKeyPart.Read(MemoryStream);

@@ -67,6 +67,22 @@ namespace lornerex.NorvaBex.Tools.Tacho
         {
             Signature = aBytes;
         }
+
+        // The calls of the card model under their obfuscated names.
+        private global::덷.덳 m_Status = global::덷.덳.돇();
+
+        public ushort 덷() => Type_First;
+
+        public global::돎.뎕 돇() => global::돎.뎁.덷(Type_Last);
+
+        public byte[] 돖() => Binary;
+
+        public byte[] 뎜() => Signature;
+
+        /// <summary>The signature status of the set.</summary>
+        public global::덷.덳 뎡() => m_Status;
+
+        public void 덷(global::덷.덳 status) => m_Status = status;
     }
 
     /// <summary>

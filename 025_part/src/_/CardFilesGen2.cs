@@ -1,0 +1,274 @@
+using System.IO;
+
+// The readers of the second generation driver card files (DTCO_CardFileStructure registers them
+// with the card file set); each reads its file into its record.
+
+namespace 돇
+{
+    /// <summary>EF_Application_Identification.</summary>
+    internal class 뎚 : global::돎.뎌
+    {
+        public global::돎.DriverCardApplicationIdentification amo = new global::돎.DriverCardApplicationIdentification(true);
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amo.덷(stream);
+        }
+    }
+
+    /// <summary>EF_CardMA_Certificate.</summary>
+    internal class 뎓 : global::돎.뎌
+    {
+        public global::돛.뎪 amp = new global::돛.뎪();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amp.Read(stream, count);
+        }
+    }
+
+    /// <summary>EF_CardSign_Certificate.</summary>
+    internal class 덵 : global::돎.뎌
+    {
+        public global::돛.뎪 amq = new global::돛.뎪();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amq.Read(stream, count);
+        }
+    }
+
+    /// <summary>EF_CA_Certificate.</summary>
+    internal class 돒 : global::돎.뎌
+    {
+        public global::돛.뎪 amr = new global::돛.뎪();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amr.Read(stream, count);
+        }
+    }
+
+    /// <summary>EF_Link_Certificate.</summary>
+    internal class 돔 : global::돎.뎌
+    {
+        public global::돛.뎪 ams = new global::돛.뎪();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ams.Read(stream, count);
+        }
+    }
+
+    /// <summary>EF_Card_Download.</summary>
+    internal class 뎴 : global::돎.뎌
+    {
+        public global::돛.뎬 amv = new global::돛.뎬();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amv.덷(stream);
+        }
+    }
+
+    /// <summary>EF_Driving_Licence_Info.</summary>
+    internal class 뎽 : global::돎.뎌
+    {
+        public global::뎡.뎌 amw = new global::뎡.뎌();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amw.덷(stream);
+        }
+    }
+
+    /// <summary>EF_Events_Data.</summary>
+    internal class 돬 : global::돎.뎌
+    {
+        public global::돎.뎝 amx = new global::돎.뎝();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amx.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Faults_Data.</summary>
+    internal class 델 : global::돎.뎌
+    {
+        public global::돎.데 amy = new global::돎.데();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amy.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Driver_Activity_Data.</summary>
+    internal class 뎳 : global::돎.뎌
+    {
+        public global::돎.뎆 amz = new global::돎.뎆();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amz.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Vehicles_Used.</summary>
+    internal class 덹 : global::돎.뎌
+    {
+        public global::돎.덱 ana = new global::돎.덱(true);
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ana.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Places.</summary>
+    internal class 뎺 : global::돎.뎌
+    {
+        public global::돎.돓 anb = new global::돎.돓(true);
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anb.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Current_Usage.</summary>
+    internal class 독 : global::돎.뎌
+    {
+        public global::돎.덾 anc = new global::돎.덾();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anc.덷(stream);
+        }
+    }
+
+    /// <summary>EF_Control_Activity_Data.</summary>
+    internal class 돤 : global::돎.뎌
+    {
+        public global::돎.뎻 anh = new global::돎.뎻();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anh.덷(stream);
+        }
+    }
+
+    /// <summary>EF_Specific_Conditions.</summary>
+    internal class 뎔 : global::돎.뎌
+    {
+        public global::돎.CardSpecificConditions ane = new global::돎.CardSpecificConditions();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ane.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_VehicleUnits_Used.</summary>
+    internal class 뎫 : global::돎.뎌
+    {
+        public global::돎.CardVehicleUnitsUsed anf = new global::돎.CardVehicleUnitsUsed();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anf.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_GNSS_Places.</summary>
+    internal class 뎇 : global::돎.뎌
+    {
+        public global::돎.CardGnssAccumulatedDriving ang = new global::돎.CardGnssAccumulatedDriving();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ang.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Application_Identification_V2.</summary>
+    internal class 돌 : global::돎.뎌
+    {
+        public global::돎.DriverCardApplicationIdentificationV2 ani = new global::돎.DriverCardApplicationIdentificationV2();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ani.덷(stream);
+        }
+    }
+
+    /// <summary>EF_Places_Authentication.</summary>
+    internal class 덿 : global::돎.뎌
+    {
+        public global::돎.CardAuthenticationRecords anj = new global::돎.CardAuthenticationRecords();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anj.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_GNSS_Places_Authentication.</summary>
+    internal class 돣 : global::돎.뎌
+    {
+        public global::돎.CardAuthenticationRecords ank = new global::돎.CardAuthenticationRecords();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ank.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Border_Crossings.</summary>
+    internal class 뎵 : global::돎.뎌
+    {
+        public global::돎.CardBorderCrossings anl = new global::돎.CardBorderCrossings();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anl.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Load_Unload_Operations.</summary>
+    internal class 뎨 : global::돎.뎌
+    {
+        public global::돎.CardLoadUnloadOperations anm = new global::돎.CardLoadUnloadOperations();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            anm.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Load_Type_Entries.</summary>
+    internal class 돝 : global::돎.뎌
+    {
+        public global::돎.CardLoadTypeEntries ann = new global::돎.CardLoadTypeEntries();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            ann.덷(stream, count);
+        }
+    }
+
+    /// <summary>EF_Identification: the card identification and the driver card holder identification.</summary>
+    internal class 돢 : global::돎.뎌
+    {
+        public global::돎.독 amt = new global::돎.독();
+
+        public global::돎.DriverCardHolderIdentification amu = new global::돎.DriverCardHolderIdentification();
+
+        public override void 덷(Stream stream, int count = 0)
+        {
+            amt.덷(stream);
+            amu.덷(stream);
+        }
+    }
+}

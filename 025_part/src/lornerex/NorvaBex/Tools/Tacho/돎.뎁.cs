@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.IO;
+using lornerex.NorvaBex.Tools.Tacho;
+
+namespace 돎
+{
+    /// <summary>
+    /// The card file set under its obfuscated name: bbTacho_File, with the calls of the card model
+    /// (register a file reader, look up a set, card type, generation, read, write).
+    /// </summary>
+    internal class 뎁 : bbTacho_File
+    {
+        internal static bbTacho_DataType 덷(뎕 generation) => generation == 뎕.돎 ? bbTacho_DataType.Gen2 : bbTacho_DataType.Gen1;
+
+        internal static 뎕 덷(bbTacho_DataType generation) => generation == bbTacho_DataType.Gen2 ? 뎕.돎 : 뎕.덷;
+
+        /// <summary>Attempt_Apply_V1C_Data: reads the set into the reader; false when it is absent and not mandatory.</summary>
+        public bool 덷(뎌 reader, ushort fileId, 뎕 generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
+            => Attempt_Apply_V1C_Data(reader, fileId, 덷(generation), mandatory, count, anyGeneration, fullLength);
+
+        /// <summary>The set of this identifier and generation, or null.</summary>
+        public Tacho_StructureSet 덷(ushort fileId, 뎕 generation) => Get_Matching_Structure_Of(fileId, 덷(generation));
+
+        /// <summary>All sets in file order.</summary>
+        public IEnumerable<Tacho_StructureSet> 덷() => StructureSets;
+
+        public 뎊 돛() => (뎊)Get_Card_Type();
+
+        public 뎕 돇() => 덷(Get_Data_Generation());
+
+        public static bool 돇(Stream stream) => IsTachoFile(stream);
+
+        public void 뎜(Stream stream) => Read_From_File(stream);
+
+        public byte[] 돎() => To_Binary();
+    }
+
+    /// <summary>
+    /// The reader of one card file under its obfuscated name: V1C_Wrapper, whose Read the
+    /// obfuscated readers implement as 덷.
+    /// </summary>
+    internal abstract class 뎌 : V1C_Wrapper
+    {
+        public abstract void 덷(Stream stream, int count = 0);
+
+        public override void Read(Stream oStream, int iCount = 0) => 덷(oStream, iCount);
+
+        /// <summary>The set the reader was read from.</summary>
+        public Tacho_StructureSet 덷() => StructureSet;
+    }
+}
