@@ -151,6 +151,7 @@ namespace TachoData
         [lornerex.NorvaBex.Tools.bbTreezNode("CardRenewalIndex", true, " = ")]
         public CardRenewalIndex RenewalIndex;
         public string ul => DriverIdentification;
+        public string Value => DriverIdentification;
         public CardReplacementIndex um => ReplacementIndex;
         public CardRenewalIndex un => RenewalIndex;
         public void CopyFrom(CardNumber a)
@@ -225,6 +226,7 @@ namespace TachoData
     {
         public string Text = string.Empty;
         public string us => Text;
+        public string Value => Text;
         public void CopyFrom(NameRecord a)
         {
             this.CodePageId=a.CodePageId;

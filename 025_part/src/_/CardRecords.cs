@@ -15,6 +15,10 @@ namespace 덷
 
         public TachoData.NameRecord 돎 => FirstName;
 
+        public TachoData.NameRecord PROP_HolderSurname => Surname;
+
+        public TachoData.NameRecord PROP_HolderFirstNames => FirstName;
+
         public void 덷(Stream stream) => Read(stream);
     }
 }
@@ -316,6 +320,9 @@ namespace 돎
         public ushort ads;
         public List<뎲> adr = new List<뎲>();
 
+        /// <summary>Creates one day record before it is read.</summary>
+        protected virtual 뎲 NewRecord() => new 뎲();
+
         public void 덷(Stream stream, int count)
         {
             global::덷.뎜.덷(stream, out adq);
@@ -338,7 +345,7 @@ namespace 돎
             using var data = new MemoryStream(ordered);
             while (data.Position <= newest && data.Position < data.Length)
             {
-                var record = new 뎲();
+                var record = NewRecord();
                 record.덷(data);
                 adr.Add(record);
                 if (record.adl == 0)

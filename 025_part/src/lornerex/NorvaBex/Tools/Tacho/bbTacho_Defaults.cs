@@ -32,5 +32,11 @@ namespace lornerex.NorvaBex.Tools.Tacho
         /// <summary>Year, month, day, hour and minute as placeholders 0 to 4.</summary>
         public const string Fns_DateTime = "_{0:0000}{1:00}{2:00}_{3:00}{4:00}.DDD";
         public const string ToString_V1C_Card = "Driver card: ";
+
+        public const string s_Loc_Key_Signature_Invalid = "Card signature invalid";
+        public const string s_Loc_Text_Signature_Invalid = "The signature does not match the data.";
+        public const string s_Sure_Real = "Real";
+        public const string s_Sure_Needs_Sign = "Needs signature";
+        public const string s_Sure_Needs_Data = "Needs data";
     }
 }

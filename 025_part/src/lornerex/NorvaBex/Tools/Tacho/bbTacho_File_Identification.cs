@@ -4,11 +4,12 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 
-using d = lornerex.NorvaBex.Tools.Tacho.bbTacho_Defaults;
-using loc = lornerex.NorvaBex.Tools.Tacho.bbTacho_Structures.bbTacho_Values_Localized;
-
 namespace lornerex.NorvaBex.Tools.Tacho
 {
+    // Inside the namespace, so that it hides the hidden-string namespace d.
+    using d = lornerex.NorvaBex.Tools.Tacho.bbTacho_Defaults;
+    using loc = lornerex.NorvaBex.Tools.Tacho.bbTacho_Structures.bbTacho_Values_Localized;
+
     #region V1C Specific File-Tools.
 
     /// <summary>
@@ -351,7 +352,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
 
                 // Raw RSA: signature to the power of the card exponent, modulo the card modulus,
                 // computed on the big integer value.
-                byte[] aDecrypted = oBigint.modPow(oCertCard_Ver.Cpr_MODULUS.I, oCertCard_Ver.Cpr_EXPONENT.I).getBytes();
+                byte[] aDecrypted = oBigint.modPow(oCertCard_Ver.Cpr_EXPONENT.I, oCertCard_Ver.Cpr_MODULUS.I).getBytes();
 
                 // Only the trailing 20 bytes are compared, the size of a SHA-1 digest. If the
                 // decrypted value has fewer than 20 bytes, Array.Copy throws and the catch turns

@@ -30,6 +30,9 @@ namespace 돎
 
         public static bool 돇(Stream stream) => IsTachoFile(stream);
 
+        /// <summary>Whether the identifier is a known card file identifier.</summary>
+        public static bool 덷(ushort fileId) => Is_Known_File_Identifier(fileId);
+
         public void 뎜(Stream stream) => Read_From_File(stream);
 
         public byte[] 돎() => To_Binary();
