@@ -72,9 +72,9 @@ namespace lornerex.NorvaBex.Core.Internal
             {
                 using (System.IO.MemoryStream Stream = new System.IO.MemoryStream())
                 {
-                    bbgCardRead cardReader = new bbgCardRead();
+                    TachographCardDownloader cardReader = new TachographCardDownloader();
 
-                    cardReader.Read(SmartCard, Stream, true);
+                    cardReader.Download(SmartCard, Stream, true);
 
                     base.Progress.WriteAction("aDataCardv001", Stream.ToArray(), bbasname.Name, ConsoleColor.DarkGreen);
                 }

@@ -7,6 +7,7 @@ namespace lornerex.NorvaBex.Core.Services
     {
         Company = 0,
         Driver,
-        Other
+        Other,
+        Unknown
     }
 }

@@ -168,7 +168,7 @@ namespace lornerex.NorvaBex.Core.Services
 
                             // The final slot value, such as DriverCard or CompanyCard, comes from
                             // the card itself and replaces the Connected placeholder.
-                            bbgCard.SetCardChipSn(bbgCardRead.ReadCardSlot(SmartCard));
+                            bbgCard.SetCardChipSn(TachographCardDownloader.GetCardType(SmartCard));
 
                             aCardReader CardInfo = new aCardReader();
 
@@ -317,11 +317,11 @@ namespace lornerex.NorvaBex.Core.Services
             {
                 using (MemoryStream DataOut = new MemoryStream())
                 {
-                    bbgCardRead cardReader = new bbgCardRead();
+                    TachographCardDownloader cardReader = new TachographCardDownloader();
 
                     cardReader.SetProgress(progress);
 
-                    cardReader.Read(SmartCard, DataOut, true);
+                    cardReader.Download(SmartCard, DataOut, true);
 
                     byte[] dataIn = DataOut.ToArray();
 
