@@ -295,6 +295,21 @@ namespace lornerex.App
             Write(bbAppLogMessage.enType.end, message, string.Empty, 0, color);
         }
 
+        private int indent;
+
+        /// <summary>Indents the messages WriteInfo writes by one more level (two spaces).</summary>
+        public void Indent() { lock (lockObj) indent++; }
+
+        public void Outdent() { lock (lockObj) if (indent > 0) indent--; }
+
+        /// <summary>A message at the current indent level.</summary>
+        public void WriteInfo(string message, ConsoleColor color = ConsoleColor.White)
+        {
+            int level;
+            lock (lockObj) level = indent;
+            WriteMessage(new string(' ', 2 * level) + message, color);
+        }
+
         public void WriteMessage(string message, ConsoleColor color = ConsoleColor.White)
         {
             Write(bbAppLogMessage.enType.message, message, string.Empty, 0, color);

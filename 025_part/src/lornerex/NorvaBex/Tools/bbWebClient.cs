@@ -225,4 +225,43 @@ public class bbWebClient
         }
     }
 
+    public const string UserNameElement = "UserName";
+
+    public const string PasswordElement = "Password";
+
+    /// <summary>
+    /// Calls a method of an ASMX web service by HTTP POST (form fields) and returns its result:
+    /// text, bytes (Base64), a number, a flag or a company info, by the reply's root element.
+    /// </summary>
+    public async System.Threading.Tasks.Task<object> WebServiceAsync(string service, string method, params WebParm[] parms)
+    {
+        var fields = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
+        foreach (var parm in parms)
+        {
+            fields.Add(new System.Collections.Generic.KeyValuePair<string, string>(parm.Name, parm.ValueText));
+        }
+        string xml;
+        using (var response = await SharedHttpClient.PostAsync(CompleteUri(service + "/" + method), new System.Net.Http.FormUrlEncodedContent(fields)))
+        {
+            xml = await response.Content.ReadAsStringAsync();
+            if (!response.IsSuccessStatusCode)
+            {
+                throw new Exception(d.hb.돑() + response.ReasonPhrase + d.hb.돈() + xml);
+            }
+        }
+        var doc = new System.Xml.XmlDocument();
+        doc.LoadXml(xml);
+        var root = doc.DocumentElement;
+        switch (root.LocalName)
+        {
+            case "string": return root.InnerText;
+            case "base64Binary": return Convert.FromBase64String(root.InnerText);
+            case "int": return int.Parse(root.InnerText, System.Globalization.CultureInfo.InvariantCulture);
+            case "boolean": return bool.Parse(root.InnerText);
+            case nameof(lornerex.DBR00.Server.API.CompanyInfo):
+                return new System.Xml.Serialization.XmlSerializer(typeof(lornerex.DBR00.Server.API.CompanyInfo), root.NamespaceURI).Deserialize(new System.Xml.XmlNodeReader(root));
+            default: return null;
+        }
+    }
+
 }

@@ -33,7 +33,8 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         ACC,
         PASS,
         UNK,
-        ERR
+        ERR,
+        OFF
     }
 
     /// <summary>

@@ -363,7 +363,7 @@ public class bbDBRIIIDownloader_ths : bbBackgroundTask_ths
             try
             {
                 // ukaž poslední stav defaultně
-                if (Firma.Mode == enDowloaderFirmaMode.Active) await this.Work1();
+                if (Firma.Mode == bbDBRIIICompanyMode.active) await this.Work1();
                 else
                 {
                     this.State = "Stažení dat z tachokarty je pozastaveno";

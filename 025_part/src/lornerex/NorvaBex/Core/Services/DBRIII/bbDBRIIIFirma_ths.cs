@@ -36,9 +36,11 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
    [System.ComponentModel.Browsable(false)]
    internal bbDBRIII_ths f_ => this.dbr;
 
-   internal bbDBRIIIDatabase DB => this.f_.DB;
+   internal DbrFileStore DB => this.f_.DB;
 
    public bbDBRIIIDownloader_ths Downloader => this.downloader;
+
+   public DB_DBRIII_VANInfos_ths UkazVAN { get; } = new DB_DBRIII_VANInfos_ths();
 
    bbDBRIIICompanyMode mode = bbDBRIIICompanyMode.passive;
 
@@ -278,11 +280,11 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
      // existing row is replaced.
      if (this.dbFirma.ID==null)
       {
-      this.DB.DBInsert(this.dbFirma);
+      this.DB.AddCompany(this.dbFirma);
       }
      else
       {
-      this.DB.DBReplace(this.dbFirma);
+      this.DB.UpdateCompany(this.dbFirma);
       }
      }
     Progress.WriteMessage(d.hb.돀뎪(), ConsoleColor.White);
@@ -339,14 +341,15 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
     {
     lock (this.locker)
      {
-     // Deletion is refused unless the vehicle's connection state is OK1, and refused if the
+     // Deletion is refused unless the server no longer lists the vehicle (a listed one would come
+     // back with the next company info), and refused if the
      // vehicle is not in this company's list.
-     if (vozidlo.ConnectionState!=bbDBRIIIVozidloConnectionState.OK1) throw new Exception(d.hb.돀돨());
+     if (vozidlo.ConnectionState!=bbDBRIIIVozidloConnectionState.notConfiguredOnServer) throw new Exception(d.hb.돀돨());
      if (this.vozidla.IndexOf(vozidlo)==-1) throw new Exception(d.hb.돀돂());
 
      this.vozidla.Remove(vozidlo);
 
-     this.DB.DBDelete(vozidlo.Firma.ID_DBRIII_FIRMA,vozidlo.ID_DBRIII_VOZIDLO);
+     this.DB.DeleteVehicle(vozidlo.Firma.ID_DBRIII_FIRMA,vozidlo.ID_DBRIII_VOZIDLO);
 
      Progress.WriteMessage(d.hb.돀덾()+vozidlo.Index.ToString(), ConsoleColor.White);
      Progress.WriteAction(d.hb.돀덺(), null, d.hb.돏(), ConsoleColor.DarkGreen);
@@ -364,7 +367,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
      foreach (var item in this.vozidla)
       {
       if (item.Enabled==false) continue;
-      if (item.DownloadState.State!=bbDBRIIIDownloadStates.pracuje) continue;
+      if (item.DownloadState.State!=bbDBRIIIDownloadState_ths.enState.sleeping) continue;
 
       bool isdelayok = item.DownloadState.NextDownload<=DateTime.UtcNow;
       bool ismanualdelayok = item.Request.IsManualRequest; // ručně zadaný se nečeká
@@ -434,7 +437,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
      {
      this.vozidla.Clear();
 
-     foreach (var item in this.DB.DBSelectCompanyVozidla(this.ID_DBRIII_FIRMA!))
+     foreach (var item in this.DB.GetVehicles(this.ID_DBRIII_FIRMA!))
       {
       var voz = new bbDBRIIIVozidlo_ths(this, item);
       this.vozidla.Add(voz);
@@ -701,7 +704,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
     {
     if (item.Enabled==false) return;
     if (item.IGNORE) return;
-    if (item.DownloadState.State!=bbDBRIIIDownloadStates.pracuje) return;
+    if (item.DownloadState.State!=bbDBRIIIDownloadState_ths.enState.sleeping) return;
 
     string value = item.Value;
 
@@ -900,7 +903,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
      {
      this.karty.Clear();
 
-     foreach (var item in this.DB.DBSelectCompanyKarty(this.ID_DBRIII_FIRMA!))
+     foreach (var item in this.DB.GetCards(this.ID_DBRIII_FIRMA!))
       {
       var card = new bbDBRIIIKarta_ths(this, item);
       this.karty.Add(card);

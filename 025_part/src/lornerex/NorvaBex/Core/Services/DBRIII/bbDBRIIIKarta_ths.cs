@@ -21,7 +21,7 @@ public class bbDBRIIIKarta_ths : IComparable<bbDBRIIIKarta_ths>
     private readonly bbDBRIIIFirma_ths firma;
     public bbDBRIIIFirma_ths Firma => firma;
 
-    internal bbDataProvider_THS DB => this.Firma.DB;
+    internal DbrFileStore DB => this.Firma.DB;
 
     private bool enabled = false;
     public bool Enabled
@@ -92,12 +92,12 @@ public class bbDBRIIIKarta_ths : IComparable<bbDBRIIIKarta_ths>
             if (data.ID != null)
             {
                 // update
-                DB.Update(Firma.ID_DBRIII_FIRMA, data);
+                DB.UpdateCard(Firma.ID_DBRIII_FIRMA, data);
             }
             else
             {
                 // insert
-                DB.Insert(Firma.ID_DBRIII_FIRMA, data);
+                DB.AddCard(Firma.ID_DBRIII_FIRMA, data);
             }
         }
         this.LOG.WriteMessage(lornerex.NorvaBex.Core.Translation.bb_ServiceDBRii_006a, ConsoleColor.White);
@@ -107,7 +107,7 @@ public class bbDBRIIIKarta_ths : IComparable<bbDBRIIIKarta_ths>
         lock (locker)
         {
             // delete
-            DB.Delete(Firma.ID_DBRIII_FIRMA, data.ID);
+            DB.DeleteCard(Firma.ID_DBRIII_FIRMA, data.ID);
         }
         this.LOG.WriteMessage(lornerex.NorvaBex.Core.Translation.bb_ServiceDBRii_006b, ConsoleColor.White);
     }
@@ -150,7 +150,7 @@ public class bbDBRIIIKarta_ths : IComparable<bbDBRIIIKarta_ths>
             record.DAT_DOWNLOAD = lastCardDownload;
             record.FILENAME = filename;
             record.DATA = bindata;
-            DB.Insert(this.Firma.ID_DBRIII_FIRMA, this.ID_DBRIII_KARTA, record);
+            DB.AddCardData(this.Firma.ID_DBRIII_FIRMA, this.ID_DBRIII_KARTA, record);
 
             this.LOG.WriteMessage(lornerex.NorvaBex.Core.Translation.bb_ServiceDBRii_006d + filename + lornerex.NorvaBex.Core.Translation.bb_ServiceDBRii_006e, ConsoleColor.White);
         }

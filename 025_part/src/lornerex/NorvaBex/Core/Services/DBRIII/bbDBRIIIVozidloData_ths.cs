@@ -13,7 +13,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
 	{
 		public bbAppProgress_ths LOG { get; }
 		public bbDBRIIIVozidlo_ths Vozidlo { get; }
-		internal 돎.뎖 Db() => Vozidlo.덷();
+		internal DbrFileStore Db() => Vozidlo.DB;
 
 		private readonly object LOCK = new object();
 		private bbDBRIII_VOZIDLO_DATA dat;
@@ -51,11 +51,11 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
 				// updated.
 				if (dat.ID == null)
 				{
-					this.Db().덷(Vozidlo.Firma.ID_DBRIII_FIRMA, Vozidlo.ID_DBRIII_VOZIDLO, dat);
+					this.Db().AddVehicleData(Vozidlo.Firma.ID_DBRIII_FIRMA, Vozidlo.ID_DBRIII_VOZIDLO, dat);
 				}
 				else
 				{
-					this.Db().돎(Vozidlo.Firma.ID_DBRIII_FIRMA, Vozidlo.ID_DBRIII_VOZIDLO, dat);
+					this.Db().UpdateVehicleData(Vozidlo.Firma.ID_DBRIII_FIRMA, Vozidlo.ID_DBRIII_VOZIDLO, dat);
 				}
 			}
 

@@ -22,7 +22,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
 
     public bbDBRIIIFirma_ths Firma { get; }
 
-    internal 돎.뎖 DB => Firma.돎();
+    internal DbrFileStore DB => Firma.DB;
 
     public int CompareTo(bbDBRIIIVozidlo_ths? other)
     {
@@ -178,11 +178,11 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             // updated.
             if (__dbVozidlo.ID == null)
             {
-                DB.덷(Firma.ID_DBRIII_FIRMA, __dbVozidlo);
+                DB.AddVehicle(Firma.ID_DBRIII_FIRMA, __dbVozidlo);
             }
             else
             {
-                DB.돎(Firma.ID_DBRIII_FIRMA, __dbVozidlo);
+                DB.UpdateVehicle(Firma.ID_DBRIII_FIRMA, __dbVozidlo);
             }
         }
         LOG.WriteMessage(hb.돏뎐(), ConsoleColor.White);
@@ -215,7 +215,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             }
             // The in-memory list is checked first, so each period is loaded or created in the
             // database at most once per instance.
-            var dbData = DB.덷(Firma.ID_DBRIII_FIRMA, ID_DBRIII_VOZIDLO, period);
+            var dbData = DB.GetVehicleDataByPeriod(Firma.ID_DBRIII_FIRMA, ID_DBRIII_VOZIDLO, period);
             bool dbCreated = false;
             if (dbData == null)
             {
@@ -452,7 +452,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
         DriverCardNumber = driverCard;
         if (DriverCardNumber != hb.돏())
         {
-            bbDBRIIIKarta_ths driverKarta = Firma.FindOrCreateCard(DriverCardNumber, updateRZ: false);
+            bbDBRIIIKarta_ths driverKarta = Firma.FindOrCreateCard(DriverCardNumber, create: false);
             if (driverKarta != null)
             {
                 driverName = driverKarta.RIDIC;
@@ -466,7 +466,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
         CoDriverCardNumber = coDriverCard;
         if (CoDriverCardNumber != hb.돏())
         {
-            bbDBRIIIKarta_ths coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, updateRZ: false);
+            bbDBRIIIKarta_ths coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, create: false);
             if (coDriverKarta != null)
             {
                 coDriverName = coDriverKarta.RIDIC;
@@ -847,7 +847,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             bbDBRIIIKarta_ths driverKarta = null;
             if (DriverCardNumber != hb.돏())
             {
-                driverKarta = Firma.FindOrCreateCard(DriverCardNumber, updateRZ: true);
+                driverKarta = Firma.FindOrCreateCard(DriverCardNumber, create: true);
             }
             // A slot is requested only when that card's next download time has passed. When no
             // card is found, the previous slot flag stays as it is.
@@ -858,7 +858,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             bbDBRIIIKarta_ths coDriverKarta = null;
             if (CoDriverCardNumber != hb.돏())
             {
-                coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, updateRZ: true);
+                coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, create: true);
             }
             if (coDriverKarta != null)
             {

@@ -48,16 +48,16 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         return protocol;
       }
 
-      byte[] TransmitCommand(bbSmartCard card, bbDBRIIIVozidlo_ths vehicle, int protocol, 돛 command)
+      byte[] TransmitCommand(bbSmartCard card, bbDBRIIIVozidlo_ths vehicle, int protocol, APDU command)
       {
-        var data = command.bjs(); var commandProtocol = GetCommandProtocol(data);
+        var data = command.APDUC(); var commandProtocol = GetCommandProtocol(data);
         // A command built for the other protocol is never sent. The vehicle switches protocol and
         // the exception makes the caller retry the command in the new form.
         if (commandProtocol != -1 && commandProtocol != protocol) { vehicle.SwitchProtocol(); throw new Exception(hb.돏돥()); }
         try
         {
-          Progress.WriteDebug($"{hb.돏돉()}{protocol}{hb.돏돑()}{command.돎()}", null, hb.돏(), ConsoleColor.DarkGray);
-          var response = card.Transmit(command.bjs());
+          Progress.WriteDebug($"{hb.돏돉()}{protocol}{hb.돏돑()}{command}", null, hb.돏(), ConsoleColor.DarkGray);
+          var response = card.Transmit(command.APDUC());
           Progress.WriteDebug($"{hb.돏돈()}{protocol}{hb.돏돑()}{bbString.ByteArrayToString(response)}", null, hb.돏(), ConsoleColor.DarkGray);
           // A bare 0x67 0x00 status word is a wrong-length reply from the card. It is treated as a
           // protocol mismatch, so it gets the same switch and throw as a mismatched command.

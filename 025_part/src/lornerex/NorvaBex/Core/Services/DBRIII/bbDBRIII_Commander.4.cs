@@ -140,6 +140,14 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                 return result;
             }
 
+            /// <summary>The company's info from the DBR-01 server.</summary>
+            public async Task<bbDBRIII_CompanyInfos> GetCompanyInfos(bbDBRIIIFirma_ths firma, bool refreshFolderInfo)
+            {
+                var infos = new bbDBRIII_CompanyInfos();
+                infos.Info01 = await API_GetCompanyInfo(firma.ServerUser, firma.ServerPassword, refreshFolderInfo);
+                return infos;
+            }
+
             bbHttpSharedClient http;
             readonly bbAppProgress_ths progress;
         }

@@ -194,9 +194,9 @@ public partial class bbDBRIII_Commander
 
         try
         {
-            infos.Info00 = await _dbr00Api.API_GetCompanyInfo(userName: firma.ServerUser,
-                userPassword: firma.ServerPassword,
-                getUserFirms: getUserFirms);
+            infos.Info00 = await _dbr00Api.API_GetCompanyInfo(firma.ServerUser,
+                firma.ServerPassword,
+                getUserFirms);
 
             firma.DBR00 = bbDBRIIIServerState.OK;
         }
@@ -232,9 +232,9 @@ public partial class bbDBRIII_Commander
 
         try
         {
-            infos.Info01 = await _dbr01Api.API_GetCompanyInfo(userName: firma.ServerUser,
-                userPassword: firma.ServerPassword,
-                getUserFirms: getUserFirms);
+            infos.Info01 = await _dbr01Api.API_GetCompanyInfo(firma.ServerUser,
+                firma.ServerPassword,
+                getUserFirms);
 
             firma.DBR01 = bbDBRIIIServerState.OK;
         }

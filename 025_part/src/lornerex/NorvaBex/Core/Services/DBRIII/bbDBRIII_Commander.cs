@@ -89,6 +89,9 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             {
                 Command = cmd;
             }
+            /// <summary>The unit's status the command came with.</summary>
+            public string Status() => Command;
+            public string ToHex() => Value;
             public APDU(string cmd, string val)
             {
                 Command = cmd;

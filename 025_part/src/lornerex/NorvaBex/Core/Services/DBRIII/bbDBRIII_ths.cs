@@ -20,8 +20,8 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         /// companies can be added or removed while the list is read.
         /// </summary>
         readonly object refFirmyLock = new object();
-        private bbDBRIII_DB _QDB;
-        internal bbDBRIII_DB DB
+        private DbrFileStore _QDB;
+        internal DbrFileStore DB
         {
             get { return _QDB; }
             set { _QDB = value; }
@@ -38,6 +38,9 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             get { return _QFolder; }
             private set { _QFolder = value; }
         }
+
+        /// <summary>The folder downloaded files are saved to.</summary>
+        internal string TachoDataPath => Folder;
 
         private List<bbDBRIIIFirma_ths> refFirmy = new List<bbDBRIIIFirma_ths>();
 
@@ -60,9 +63,9 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         /// Order matters. DB must exist before LoadFirmy reads it, and Cards and Folder are set
         /// first because each loaded company starts running at once.
         /// </summary>
-        internal void Run(bbgCards Cards, string guid, string foldername)
+        internal void Start(bbgCards Cards, string guid, string foldername)
         {
-            DB = new bbDBRIII_DB(guid);
+            DB = new DbrFileStore(guid);
             this.Cards = Cards;
             Folder = foldername;
             LoadFirmy();
@@ -123,7 +126,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         /// </summary>
         private void LoadFirmy()
         {
-            foreach (bbDBRIII_FIRMA firma in DB.FIRMA())
+            foreach (bbDBRIII_FIRMA firma in DB.GetCompanies())
             {
                 AddFirma(firma);
             }
@@ -155,18 +158,18 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             lock (refFirmyLock)
                 refFirmy.Remove(firma);
 
-            // The company's vehicle rows are deleted only after it has left the list.
-            DB.VOZIDLO_Delete(firma.ID_DBRIII_FIRMA);
+            // The company's rows (its vehicles and cards below it) are deleted only after it has left the list.
+            DB.DeleteCompany(firma.ID_DBRIII_FIRMA);
         }
 
         public List<bbDBRIII_VOZIDLO_DATA> LoadVozidloData(bbDBRIIIVozidlo_ths vozidlo, DateTime startdate)
         {
-            return DB.VOZIDLO_DATA_Load(vozidlo.Firma.ID_DBRIII_FIRMA, vozidlo.ID_DBRIII_VOZIDLO, startdate);
+            return DB.GetVehicleDataSince(vozidlo.Firma.ID_DBRIII_FIRMA, vozidlo.ID_DBRIII_VOZIDLO, startdate);
         }
 
         public List<bbDBRIII_KARTA_DATA> LoadKartaData(bbDBRIIIKarta_ths karta, DateTime startdate)
         {
-            return DB.KARTA_DATA_Load(karta.Firma.ID_DBRIII_FIRMA, karta.ID_DBRIII_KARTA, startdate);
+            return DB.GetCardDataSince(karta.Firma.ID_DBRIII_FIRMA, karta.ID_DBRIII_KARTA, startdate);
         }
 
         // task :)
