@@ -35,6 +35,9 @@ namespace 덷
         /// <summary>Writes one byte.</summary>
         public static void 돎(Stream stream, byte value) => Write(stream, value);
 
+        /// <summary>Whether both arrays hold the same bytes.</summary>
+        public static bool 덷(byte[] first, byte[] second) => AreEqual(first, second);
+
         /// <summary>The bytes as one formatted string.</summary>
         public static string 덷(byte[] data) => FormatBytes(data);
 
@@ -62,10 +65,16 @@ namespace 덷
     /// </summary>
     internal class 뎯 : TachoData.FullCardNumber
     {
-        public void 덷(Stream stream) => Read(stream);
+        public 뎯()
+        {
+            IssuingMemberState = new 돠();
+        }
 
-        /// <summary>The card number part.</summary>
+        public 돠 up => (돠)IssuingMemberState;
+
         public TachoData.CardNumber uq => Number;
+
+        public void 덷(Stream stream) => Read(stream);
     }
 
     /// <summary>A name (code page and 35 bytes) under its obfuscated name: TachoData.NameRecord.</summary>
@@ -105,6 +114,9 @@ namespace 덷
         /// <summary>The record type the array is meant to hold.</summary>
         public abstract global::덷.덹 덷();
 
+        /// <summary>Creates one record before it is read; a list may hand each record its context.</summary>
+        public virtual T 돎() => new T();
+
         public override void 덷(Stream stream, int length = -1)
         {
             global::덷.뎜.덷(stream, out byte type);
@@ -114,11 +126,12 @@ namespace 덷
             Records = new List<T>(count);
             for (int i = 0; i < count; i++)
             {
-                var record = new T();
+                var record = 돎();
                 record.덷(stream, RecordSize);
                 Records.Add(record);
             }
         }
+
         /// <summary>The last record, or null when the array is empty.</summary>
         public T 돛() => Records.Count > 0 ? Records[Records.Count - 1] : null;
     }
@@ -134,9 +147,6 @@ namespace 돛
     {
         /// <summary>The time read.</summary>
         public DateTime 돛 { get => Value; set => Value = value; }
-
-        /// <summary>Writes the time (4 bytes).</summary>
-        public void 덷(Stream stream) => Write(stream);
 
         /// <summary>Whether the time is set.</summary>
         public bool 덷() => IsValid();

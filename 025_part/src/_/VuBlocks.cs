@@ -158,10 +158,10 @@ namespace 덷
         public override 덹 덷() => type;
     }
 
-    /// <summary>VehicleIdentificationNumberRecordArray.</summary>
-    internal class VuVinRecordArray : 독<global::돛.돍>
+    /// <summary>VehicleIdentificationNumberRecordArray; 돛() is its last record.</summary>
+    internal class VuVinRecordArray : DddBlock
     {
-        public override 덹 덷() => 덹.돏;
+        public global::돛.돍 돛() => records.Count > 0 ? Last() : null;
     }
 
     /// <summary>OdometerValueMidnightRecordArray.</summary>
@@ -176,16 +176,20 @@ namespace 덷
         public override 덹 덷() => 덹.뎛;
     }
 
-    /// <summary>MemberStateCertificateRecordArray.</summary>
-    internal class VuMemberStateCertificateRecordArray : 독<global::뎡.뎞>
+    /// <summary>MemberStateCertificateRecordArray; 돛() is its last certificate.</summary>
+    internal class VuMemberStateCertificateRecordArray : DataRecordBlock<global::뎡.뎞>
     {
-        public override 덹 덷() => 덹.돖;
+        public override 덹 Tag() => 덹.돖;
+
+        public global::뎡.뎞 돛() => records.Count > 0 ? Last() : null;
     }
 
-    /// <summary>VuCertificateRecordArray.</summary>
-    internal class VuCertificateRecordArray : 독<global::뎡.뎯>
+    /// <summary>VuCertificateRecordArray; 돛() is its last certificate.</summary>
+    internal class VuCertificateRecordArray : DataRecordBlock<global::뎡.뎯>
     {
-        public override 덹 덷() => 덹.돒;
+        public override 덹 Tag() => 덹.돒;
+
+        public global::뎡.뎯 돛() => records.Count > 0 ? Last() : null;
     }
 
     /// <summary>
@@ -342,13 +346,13 @@ namespace 뎡
 
         protected override void ReadUnsigned(Stream stream)
         {
-            agy.덷(stream);
-            agz.덷(stream);
+            agy.Read(stream);
+            agz.Read(stream);
         }
 
         public override void 돎(Stream stream)
         {
-            aha.덷(stream);
+            aha.Read(stream);
             ahb.덷(stream);
             ahc.덷(stream);
             DownloadablePeriod.덷(stream);
@@ -385,13 +389,13 @@ namespace 뎡
 
         protected override void ReadUnsigned(Stream stream)
         {
-            ahi.덷(stream);
-            ahj.덷(stream);
+            ahi.Read(stream);
+            ahj.Read(stream);
         }
 
         public override void 돎(Stream stream)
         {
-            ahk.덷(stream);
+            ahk.Read(stream);
             ahl.덷(stream);
             ahm.덷(stream);
             DownloadablePeriod.덷(stream);

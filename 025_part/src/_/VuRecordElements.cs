@@ -126,24 +126,6 @@ namespace 덷
         public override string ToString() => Value;
     }
 
-    /// <summary>An event or fault type under its obfuscated name.</summary>
-    internal class 돋 : EventFaultType
-    {
-        public void 덷(Stream stream) => Read(stream);
-    }
-
-    /// <summary>An event or fault record purpose under its obfuscated name.</summary>
-    internal class 뎄 : EventFaultRecordPurpose
-    {
-        public void 덷(Stream stream) => Read(stream);
-    }
-
-    /// <summary>The number of similar events under its obfuscated name.</summary>
-    internal class 돐 : SimilarEventsNumber
-    {
-        public void 덷(Stream stream) => Read(stream);
-    }
-
     /// <summary>A control type under its obfuscated name: TachoData.ControlType.</summary>
     internal class 덲 : TachoData.ControlType
     {

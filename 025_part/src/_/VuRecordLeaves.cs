@@ -3,12 +3,6 @@ using System.IO;
 namespace 덷
 {
 
-    /// <summary>A card holder name (surname, first name) under its obfuscated name: TachoData.HolderName.</summary>
-    internal class 뎉 : TachoData.HolderName
-    {
-        public void 덷(Stream stream) => Read(stream);
-    }
-
     /// <summary>A card slot number (one byte) under its obfuscated name: TachoData.CardSlotNumber.</summary>
     internal class 돜 : TachoData.CardSlotNumber
     {
@@ -56,24 +50,6 @@ namespace 덷
     }
 }
 
-namespace 돛
-{
-    /// <summary>
-    /// A vehicle identification number (17 bytes) under its obfuscated name; tw is its text.
-    /// </summary>
-    internal class 돍 : 덷.뎺
-    {
-        public string tw = string.Empty;
-
-        public override void 덷(Stream stream, int length = 17)
-        {
-            global::덷.뎜.덷(stream, out byte[] bytes, 17);
-            tw = global::덷.뎜.덷(bytes, -1).Trim();
-        }
-
-        public override string ToString() => tw;
-    }
-}
 
 namespace 돎
 {

@@ -1,49 +1,47 @@
 namespace 덷
 {
     /// <summary>
-    /// The outcome of a signature check under its obfuscated name (the level 뎙: 덷 valid, 돎 not
-    /// checked, 돛 warning, 돇 invalid, 돖 a message). 덷(other) folds another outcome in: the higher
-    /// level wins and brings its text.
+    /// The signature status of a card and its files under its obfuscated name: ValidationResult.
     /// </summary>
-    internal class 덳
+    class 덳 : ValidationResult
     {
-        private 뎙 level;
-        private string message;
-
-        public 덳(string message) : this(뎙.돖, message) { }
-
-        public 덳(뎙 level, string message)
+        public 덳(string message) : base(message)
         {
-            this.level = level;
-            this.message = message;
         }
 
-        /// <summary>Valid.</summary>
-        public static 덳 뎡() => new(뎙.덷, nameof(뎡));
+        public 덳(뎙 level, string message) : base(level, message)
+        {
+        }
 
-        /// <summary>Not checked: the state before any check, and of files that carry no signature by design.</summary>
-        public static 덳 돇() => new(뎙.돎, nameof(돇));
+        /// <summary>Checked and valid.</summary>
+        public static 덳 뎡() => new 덳(뎙.덷, ValidText);
 
-        /// <summary>No signature to check.</summary>
-        public static 덳 돖() => new(뎙.돛, nameof(돖));
+        /// <summary>Not checked (the default).</summary>
+        public static 덳 돇() => new 덳(뎙.돎, UncheckedText);
 
-        /// <summary>No content to check.</summary>
-        public static 덳 뎜() => new(뎙.돛, nameof(뎜));
+        /// <summary>A file that carries no signature: nothing to check.</summary>
+        public static 덳 뎜() => new 덳(뎙.돎, UncheckedText);
 
-        public 뎙 Level => level;
+        /// <summary>A signature without data: a warning.</summary>
+        public static 덳 돖() => new 덳(뎙.돛, WarningText);
+
+        /// <summary>Keeps the worse of the two.</summary>
+        public void 덷(덳 other) => Merge(other);
 
         /// <summary>Whether the outcome is not a failure (neither invalid nor an error message).</summary>
-        public bool 돛() => level < 뎙.돇;
+        public bool 돛() => Level() < 뎙.돇;
+    }
+}
 
-        public void 덷(덳 other)
-        {
-            if (other != null && level < other.level)
-            {
-                level = other.level;
-                message = other.message;
-            }
-        }
+namespace lornerex.NorvaBex.Tools.Tacho
+{
+    // Placeholder: the first commit holds no root key data (Data: the European root public key of
+    // the first generation; Data_Gen2: the root certificate of the second); with empty data a chain
+    // check fails with its message.
+    internal static class bbTacho_Resources
+    {
+        public static byte[] Data = System.Array.Empty<byte>();
 
-        public override string ToString() => message;
+        public static byte[] Data_Gen2 = System.Array.Empty<byte>();
     }
 }

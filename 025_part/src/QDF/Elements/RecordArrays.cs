@@ -9,11 +9,11 @@ namespace QDF.Elements
     // records, records), under the names of the VU download reader. Those whose records the
     // decoders know are the typed arrays of namespace 덷; the others keep each record's bytes.
 
-    internal class MemberStateCertificateRecordArray : VuMemberStateCertificateRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class MemberStateCertificateRecordArray : VuMemberStateCertificateRecordArray { }
 
-    internal class VuCertificateRecordArray : 덷.VuCertificateRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class VuCertificateRecordArray : 덷.VuCertificateRecordArray { }
 
-    internal class VehicleIdentificationNumberRecordArray : VuVinRecordArray { public void Read(Stream stream) => 덷(stream); }
+    internal class VehicleIdentificationNumberRecordArray : VuVinRecordArray { }
 
     internal class VehicleRegistrationNumberRecordArray : RecordEntryF { public void Read(Stream stream) => 덷(stream); }
 
