@@ -6,13 +6,11 @@ using lornerex.App.Data;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
-using lornerex.NorvaBex.App.Data;
-using lornerex.NorvaBex.App.Support;
-namespace DriverViews;
+namespace 쯚;
 
-internal partial class DriverTimetableView : global::쯒.쮻
+internal partial class 쯅 : global::쯒.쮻
 {
-    private global::쯒.쮳 timeline;
+    private lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline timeline;
     private bbDataSource messageSource;
     private uiTable messageTable;
     private bbDataSource documentSource;
@@ -57,17 +55,17 @@ internal partial class DriverTimetableView : global::쯒.쮻
     private string regulationNodePrefix;
     private Message currentMessage;
 
-    public DriverTimetableView(string name = null, uiStyle style = null)
+    public 쯅(string name = null, uiStyle style = null)
       : base(name, style)
     {
       this.쯒((string) bdc);
-      this.timeline = this.Add<global::쯒.쮳>((Action<global::쯒.쮳>) (c =>
+      this.timeline = this.Add<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>((Action<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>) (c =>
       {
         c.ShowLegend = new bool?(true);
-        c.LegendLeft = global::쯒.쮳.LegendPosition.Left;
+        c.LegendLeft = lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.LegendPosition.Left;
         c.IntervalFormat = "g";
       }));
-      this.timeline.eei = new Func<(DateTime start, DateTime end)?>(this.쮮);
+      this.timeline.GetFitInterval = new Func<(DateTime start, DateTime end)?>(this.쮮);
       this.Add<uiSplitter>((Action<uiSplitter>) (c => c.LeftRightDock(true, "0.3*")));
       this.tabs = this.Add<uiTabs>((Action<uiTabs>) (c =>
       {
@@ -149,8 +147,8 @@ internal partial class DriverTimetableView : global::쯒.쮻
       this.documentTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnDocumentRowClick);
       this.regulationSource = new bbDataSource();
       bbDataHeader header3 = this.regulationSource.Header;
-      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) DriverTimetableView.쯒(c.Regulation.Requirement)));
-      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) DriverTimetableView.쯚(c.Regulation.Requirement)));
+      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) 쯒(c.Regulation.Requirement)));
+      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) 쯚(c.Regulation.Requirement)));
       // Hour % 24 is zero only when Hour is 0, so results at midnight are shown as a date without
       // a time.
       header3.AddColumn<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.Time.Hour % 24 == 0 ? c.Time.Date : c.Time)), "Item_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithSort(bbDataSortDirection.None);
@@ -264,7 +262,7 @@ internal partial class DriverTimetableView : global::쯒.쮻
       this.쯪();
     }
 
-    private void SelectPendingMessage(global::쯒.쮳.my tree)
+    private void SelectPendingMessage(lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.DriverNode tree)
     {
       string messageIdentity = this.selectMessageIdentity;
       // The pending identity is cleared before any early return, so a message that cannot be found
@@ -356,7 +354,7 @@ internal partial class DriverTimetableView : global::쯒.쮻
         return;
       // The timeline gets the same period as the tables, so the chart and the lists filter
       // identically.
-      this.timeline.쯒 = this.period;
+      this.timeline.FocusInterval = this.period;
       // Messages are flattened from all regulation evaluations, with null entries removed, before
       // the period filter runs. If there is no evaluation, the list is empty rather than null, so
       // later IndexOf and FirstOrDefault calls are safe to make.

@@ -16,50 +16,50 @@ namespace 쯚
         public override void 쯒(uiObject c)
         {
             this.쮜().쯚(쮣, this.쯒, global::쯒.쯟.쯬);
-            this.bfr = this.쮜().쯚(쯎, this.쯚, global::쯒.쯟.쯣);
+            this.button10 = this.쮜().쯚(쯎, this.쯚, global::쯒.쯟.쯣);
             this.쮜().쯚(bed, this.쮲, global::쯒.쯟.쮲);
             this.쮜().쯣();
-            this.bft = this.쮜().쯚(쯀, this.쮝, global::쯒.쯟.쯶);
-            this.bfs = this.쮜().쯚(쮻, this.쮜, global::쯒.쯟.쮝);
+            this.button12 = this.쮜().쯚(쯀, this.쮝, global::쯒.쯟.쯶);
+            this.button11 = this.쮜().쯚(쮻, this.쮜, global::쯒.쯟.쮝);
             this.쮜().쯣();
-            this.bey = this.쮜().쯚(쮓, this.쯪, null);
-            this.bfc = this.쮜().쯚(쮑, this.쯦, null);
-            this.bfd = this.쮜().쯚(쮡, this.쯬, null);
-            this.bev = this.쮜().쯚(쯵, this.쮹, null);
-            this.bew = this.쮜().쯚(쮳, this.쮩, null);
-            this.bex = this.쮜().쯚(쮈, this.쯣, global::쯒.쯟.쯸);
-            this.bez = this.쮜().쯚(쯽, this.쮢, null);
-            this.bfa = this.쮜().쯚(쯾, this.쯛, null);
-            this.bfb = this.쮜().쯚(쮤, this.찀, global::쯒.쯟.쯸);
+            this.button4 = this.쮜().쯚(쮓, this.쯪, null);
+            this.button8 = this.쮜().쯚(쮑, this.쯦, null);
+            this.button9 = this.쮜().쯚(쮡, this.쯬, null);
+            this.button1 = this.쮜().쯚(쯵, this.쮹, null);
+            this.button2 = this.쮜().쯚(쮳, this.쮩, null);
+            this.button3 = this.쮜().쯚(쮈, this.쯣, global::쯒.쯟.쯸);
+            this.button5 = this.쮜().쯚(쯽, this.쮢, null);
+            this.button6 = this.쮜().쯚(쯾, this.쯛, null);
+            this.button7 = this.쮜().쯚(쮤, this.찀, global::쯒.쯟.쯸);
             this.찀();
         }
 
         void 쯚(uiButton c)
         {
-            if (this.bfh == null) return;
+            if (this.driverIdentity == null) return;
             DateTime? date_time_begin = null;
             DateTime? date_time_end = null;
             // A time range is passed only when both ends of the timeline selection are set.
             // Otherwise the whole data set is used.
-            if (bee.SelectionTimeBegin != DateTime.MinValue && bee.SelectionTimeEnd != DateTime.MinValue)
+            if (timeline.SelectionTimeBegin != DateTime.MinValue && timeline.SelectionTimeEnd != DateTime.MinValue)
             {
-                date_time_begin = bee.SelectionTimeBegin;
-                date_time_end = bee.SelectionTimeEnd;
+                date_time_begin = timeline.SelectionTimeBegin;
+                date_time_end = timeline.SelectionTimeEnd;
             }
-            this.쮜()?.쯒(this.bfh, this.bfo, date_time_begin, date_time_end);
+            this.쮜()?.쯒(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
         void 쮉(uiButton c)
         {
-            if (this.bfh == null) return;
+            if (this.driverIdentity == null) return;
             DateTime? date_time_begin = null;
             DateTime? date_time_end = null;
-            if (bee.SelectionTimeBegin != DateTime.MinValue && bee.SelectionTimeEnd != DateTime.MinValue)
+            if (timeline.SelectionTimeBegin != DateTime.MinValue && timeline.SelectionTimeEnd != DateTime.MinValue)
             {
-                date_time_begin = bee.SelectionTimeBegin;
-                date_time_end = bee.SelectionTimeEnd;
+                date_time_begin = timeline.SelectionTimeBegin;
+                date_time_end = timeline.SelectionTimeEnd;
             }
-            this.쮜()?.쯚(this.bfh, this.bfo, date_time_begin, date_time_end);
+            this.쮜()?.쯚(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
         void 쯒(uiTabs c)
@@ -75,10 +75,10 @@ namespace 쯚
         public void 쮹()
         {
             // Reset current loadfile state
-            this.bfi = true;
-            this.bfj = null;
-            this.bfh = null;
-            this.bfm = null;
+            this.showsExport = true;
+            this.export = null;
+            this.driverIdentity = null;
+            this.period = null;
 
             // Reset user interface before loading file
             base.쯒(쯟.GetText(null));
@@ -89,44 +89,44 @@ namespace 쯚
         {
             // The flag is set by the reset below and marks that no file is currently loaded. Every
             // load-dependent button is hidden while it is true.
-            var load_failed = this.bfi;
+            var load_failed = this.showsExport;
 
             // Start/cancel loading.
-            if (this.bfr != null)
-                this.bfr.IsVisible = load_failed == false;
-            if (this.bft != null)
-                this.bft.IsVisible = load_failed == true;
+            if (this.button10 != null)
+                this.button10.IsVisible = load_failed == false;
+            if (this.button12 != null)
+                this.button12.IsVisible = load_failed == true;
 
             // Export report.
-            if (this.bfs != null)
-                this.bfs.IsVisible = load_failed == false || this.bfj != null;
+            if (this.button11 != null)
+                this.button11.IsVisible = load_failed == false || this.export != null;
 
             // Message/Violation navigation.
-            var message_visble = this.beo.SelectedPage == this.ber && load_failed == false;
-            if (this.bev != null) this.bev.IsVisible = message_visble;
-            if (this.bew != null) this.bew.IsVisible = message_visble;
-            if (this.bex != null) this.bex.IsVisible = message_visble;
-            if (this.bez != null) this.bez.IsVisible = message_visble;
+            var message_visble = this.tabs.SelectedPage == this.documentsPage && load_failed == false;
+            if (this.button1 != null) this.button1.IsVisible = message_visble;
+            if (this.button2 != null) this.button2.IsVisible = message_visble;
+            if (this.button3 != null) this.button3.IsVisible = message_visble;
+            if (this.button5 != null) this.button5.IsVisible = message_visble;
 
             // Activities navigation.
-            var activities_visble = this.beo.SelectedPage == this.bes && load_failed == false;
-            if (this.bfa != null) this.bfa.IsVisible = activities_visble;
-            if (this.bfb != null) this.bfb.IsVisible = activities_visble;
+            var activities_visble = this.tabs.SelectedPage == this.regulationsPage && load_failed == false;
+            if (this.button6 != null) this.button6.IsVisible = activities_visble;
+            if (this.button7 != null) this.button7.IsVisible = activities_visble;
 
             // Overview navigation.
-            if (this.bey != null) this.bey.IsVisible = this.beo.SelectedPage == this.bep && load_failed == false;
+            if (this.button4 != null) this.button4.IsVisible = this.tabs.SelectedPage == this.messagesPage && load_failed == false;
 
             // Preferences navigation.
-            var show_preferences = this.beo.SelectedPage == this.beu;
-            if (this.bfc != null) this.bfc.IsVisible = show_preferences;
-            if (this.bfd != null) this.bfd.IsVisible = show_preferences;
+            var show_preferences = this.tabs.SelectedPage == this.messageDetailPage;
+            if (this.button8 != null) this.button8.IsVisible = show_preferences;
+            if (this.button9 != null) this.button9.IsVisible = show_preferences;
         }
 
         (DateTime, DateTime)? 쯣()
         {
-            if (this.bee.SelectionTimeBegin != DateTime.MinValue && this.bee.SelectionTimeEnd != DateTime.MinValue)
+            if (this.timeline.SelectionTimeBegin != DateTime.MinValue && this.timeline.SelectionTimeEnd != DateTime.MinValue)
             {
-                return (this.bee.SelectionTimeBegin, this.bee.SelectionTimeEnd);
+                return (this.timeline.SelectionTimeBegin, this.timeline.SelectionTimeEnd);
             }
             return null;
         }
@@ -135,7 +135,7 @@ namespace 쯚
         {
             base.Animate(ac);
 
-            if (this.bew == null)
+            if (this.button2 == null)
             {
                 return;
             }
@@ -143,12 +143,12 @@ namespace 쯚
             // Buttons are re-enabled on each animation frame so they follow the grid selection.
             // The null check on the first button covers the next one, since both are created
             // together in the setup.
-            var enable = this.bei.SelectedRow != null;
-            this.bew.IsEnabled = enable;
-            this.bex.IsEnabled = enable;
-            if (this.bez != null)
+            var enable = this.documentTable.SelectedRow != null;
+            this.button2.IsEnabled = enable;
+            this.button3.IsEnabled = enable;
+            if (this.button5 != null)
             {
-                this.bez.IsEnabled = enable;
+                this.button5.IsEnabled = enable;
             }
         }
 
@@ -245,7 +245,7 @@ namespace 쯚
                 // Document type
                 if (c.Column?.Name == a.nj.쮝쯃())
                 {
-                    c.Value = global::쯒.쯑.쯒(type);
+                    c.Value = lornerex.NorvaBex.API.Localization.locDocuments.GetText(type);
                 }
             }
 
@@ -263,7 +263,7 @@ namespace 쯚
 
         DriverDataSource 쮲()
         {
-            var sources = this.bfo?.DriverData?.Sources;
+            var sources = this.driver?.DriverData?.Sources;
             if (sources == null)
             {
                 return null;
@@ -308,15 +308,15 @@ namespace 쯚
             // Walks up from the selected tree node. The nearest driver-data-source or
             // regulation-result ancestor decides which activities feed the statistics. Without a
             // match, the default source is used.
-            for (var anchor_object = this.bee.SelectedNode; anchor_object != null; anchor_object = anchor_object.Parent)
+            for (var anchor_object = this.timeline.SelectedNode; anchor_object != null; anchor_object = anchor_object.Parent)
             {
-                if (anchor_object is global::쯒.쮳.쯦 anchor_object_driver_data_source)
+                if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.DriverDataSourceNode anchor_object_driver_data_source)
                 {
-                    return (anchor_object_driver_data_source.쯒().ActivitiesInternal, null, 쯒(anchor_object_driver_data_source.쯒()));
+                    return (anchor_object_driver_data_source.DataSource.ActivitiesInternal, null, 쯒(anchor_object_driver_data_source.DataSource));
                 }
-                if (anchor_object is global::쯒.쮳.쮮 anchor_object_driver_regulation_result)
+                if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.RegulationEvaluationNode anchor_object_driver_regulation_result)
                 {
-                    return (anchor_object_driver_regulation_result.쯒().ActivitiesInternal, anchor_object_driver_regulation_result.쯒(), global::쯒.쯣.쯬().쯒(anchor_object_driver_regulation_result.쯒().Regulation));
+                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.쯣.쯬().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
                 }
             }
             var driver_data_source = this.쮲();
@@ -325,22 +325,22 @@ namespace 쯚
 
         void 쯶()
         {
-            this.bet.Clear();
+            this.additionalPage.Clear();
 
-            DateTime current_date_time_begin = this.bee.SelectionTimeBegin;
-            DateTime current_date_time_end = this.bee.SelectionTimeEnd;
+            DateTime current_date_time_begin = this.timeline.SelectionTimeBegin;
+            DateTime current_date_time_end = this.timeline.SelectionTimeEnd;
             // An unset begin, or an end at or before begin, counts as no selection. Only a
             // placeholder section is shown and every statistic is skipped.
             if (current_date_time_begin == DateTime.MinValue || current_date_time_end <= current_date_time_begin)
             {
-                global::쯒.쯨.쯒(this.bet, 쯿.GetText(), null, false);
+                global::쯒.쯨.쯒(this.additionalPage, 쯿.GetText(), null, false);
                 return;
             }
 
 
             #region Timeline Selection.
             // Compute converted date times.
-            var time_zone_info = this.bee.TimeZone;
+            var time_zone_info = this.timeline.TimeZone;
             var date_time_begin = current_date_time_begin;
             var date_time_end = current_date_time_end;
             // The selection is held as UTC with an unspecified kind. SpecifyKind marks it as UTC
@@ -352,7 +352,7 @@ namespace 쯚
             // Selection timespan.
             var (driver_activities, driver_regulation_evaluation, text_anchor) = this.쮝();
             var text = 쯧.GetText();
-            var display_name = this.bfo?.PersonalInformation?.FullName?.ToString();
+            var display_name = this.driver?.PersonalInformation?.FullName?.ToString();
             if (!string.IsNullOrEmpty(display_name))
             {
                 text += a.nj.쯶쯰() + display_name;
@@ -361,8 +361,8 @@ namespace 쯚
             {
                 text += a.nj.쯶쯰() + text_anchor;
             }
-            global::쯒.쯨.쯒(this.bet, text);
-            var record_list = global::쯒.쯨.쮉(this.bet);
+            global::쯒.쯨.쯒(this.additionalPage, text);
+            var record_list = global::쯒.쯨.쮉(this.additionalPage);
             global::쯒.쯨.쯒(record_list, 쮖.GetText(), converted_date_time_begin.ToString(a.nj.쮉쯪()), null);
             global::쯒.쯨.쯒(record_list, 쮪.GetText(), converted_date_time_end.ToString(a.nj.쮉쯪()), null);
             // The duration comes from the raw values, so it does not depend on the display zone.
@@ -373,8 +373,8 @@ namespace 쯚
             var activity_list = ActivityStats(driver_activities, driver_regulation_evaluation, date_time_begin, date_time_end);
             if (activity_list.Count > 0)
             {
-                global::쯒.쯨.쯒(this.bet, 쮏.GetText());
-                var record_list_activities = global::쯒.쯨.쮉(this.bet);
+                global::쯒.쯨.쯒(this.additionalPage, 쮏.GetText());
+                var record_list_activities = global::쯒.쯨.쮉(this.additionalPage);
                 foreach (var activity_info in activity_list)
                 {
                     global::쯒.쯨.쯒(record_list_activities, activity_info.Item1, activity_info.Item2.ToSmartString(true, 72, false), activity_info.Item3);
@@ -394,8 +394,8 @@ namespace 쯚
             var nation_list = driver_data_source.NationsAndRegionsInternal.Sum((MediumTime)date_time_begin, (MediumTime)date_time_end).Where(k => k.Value > TimeSpan.Zero).OrderByDescending(k => k.Value).ToList();
             if (nation_list.Count > 0)
             {
-                global::쯒.쯨.쯒(this.bet, 쯖.GetText());
-                var record_list_nations = global::쯒.쯨.쮉(this.bet);
+                global::쯒.쯨.쯒(this.additionalPage, 쯖.GetText());
+                var record_list_nations = global::쯒.쯨.쮉(this.additionalPage);
                 foreach (var nation_n_timespan_pair in nation_list)
                 {
                     global::쯒.쯨.쯒(record_list_nations, nation_n_timespan_pair.Key.ToAlpha2Code(), nation_n_timespan_pair.Value.ToSmartString(true, 72, false), null);
@@ -437,8 +437,8 @@ namespace 쯚
             }
             if (valid_odometer_interval)
             {
-                global::쯒.쯨.쯒(this.bet, 쯈.GetText());
-                var record_list_vehicles = global::쯒.쯨.쮉(this.bet);
+                global::쯒.쯨.쯒(this.additionalPage, 쯈.GetText());
+                var record_list_vehicles = global::쯒.쯨.쮉(this.additionalPage);
                 global::쯒.쯨.쯒(record_list_vehicles, 쮠.GetText(), $"{distance_traveled}{a.nj.쮝쮥()}", null);
             }
             #endregion
@@ -450,32 +450,32 @@ namespace 쯚
             {
                 // The index into the message list drives the previous and next enablement. IndexOf
                 // gives -1 for a message not in the list, which disables "previous".
-                this.bfg = this.bff.IndexOf(message);
+                this.selectedMessageIndex = this.messages.IndexOf(message);
                 this.쯒(message);
             }
         }
 
         void 쯒(Message message)
         {
-            this.bfv = message;
+            this.currentMessage = message;
             this.쮯();
 
-            if (this.bfc != null)
+            if (this.button8 != null)
             {
-                this.bfc.IsEnabled = this.bfg > 0;
+                this.button8.IsEnabled = this.selectedMessageIndex > 0;
             }
-            if (this.bfd != null)
+            if (this.button9 != null)
             {
                 // "Next" is disabled on the last message, and also when the list is empty.
-                this.bfd.IsEnabled = this.bfg < this.bff.Count - 1;
+                this.button9.IsEnabled = this.selectedMessageIndex < this.messages.Count - 1;
             }
 
             // Messages without both timestamps leave the timeline untouched.
             if (message.TimeBegin != DateTime.MinValue && message.TimeEnd != DateTime.MinValue)
             {
                 // The selection is set instantly, while the visible interval is animated.
-                this.bee.SetSelection(message.TimeBegin, message.TimeEnd, 0f);
-                this.bee.SetInterval(message.TimeBegin, message.TimeEnd, 20f);
+                this.timeline.SetSelection(message.TimeBegin, message.TimeEnd, 0f);
+                this.timeline.SetInterval(message.TimeBegin, message.TimeEnd, 20f);
             }
         }
     }

@@ -20,8 +20,8 @@ namespace 쯒 {
 		private static readonly bbLoc menuSettings = new(a.nj.쯛쮾(), a.nj.쯛쮔(), bbLocalizationPriority.Medium, a.nj.쯛쯆());
 		private static readonly SkiaSharp.SKColor defaultTextColor = SkiaSharp.SKColors.White;
 		private static readonly SkiaSharp.SKColor headerBackColor = SkiaSharp.SKColors.White;
-		private static readonly SkiaSharp.SKColor backgroundColor = SkiaSharp.SKColor.Parse(a.nj.쯛쯇());
-		private static readonly SkiaSharp.SKColor licenseWarningColor = SkiaSharp.SKColor.Parse(a.nj.쯛쯢());
+		private static readonly SkiaSharp.SKColor backgroundColor = uiTheme.Default.ParseColor(a.nj.쯛쯇());
+		private static readonly SkiaSharp.SKColor licenseWarningColor = uiTheme.Default.ParseColor(a.nj.쯛쯢());
 		private uiText titleText;
 		private uiButton backButton;
 		private const int SlowRefreshSeconds = 10;
@@ -35,14 +35,14 @@ namespace 쯒 {
 		private Stack<쮻> history = new();
 		private uiButton licenseButton;
 		private global::쯚.쯕 homePage = new(null, null);
-		private global::쯚.쮓 vehiclesPage = new(null, null);
+		private lornerex.NorvaBex.App.CustomUICommands.VehicleStatus vehiclesPage = new(null, null);
 		private global::쯚.쯽 driversPage = new(null, null);
 		private global::쯚.쯍 settingsPage = new(null, null);
 		private global::쯚.쮽 auxiliaryPage = new(null, null);
 		private global::쯚.쮊 secondAuxiliaryPage = new(null, null);
 		private global::쯚.쯨 extraPage = new(null, null);
 		private global::쯚.쮚 messagesPage = new(null, null);
-		private global::쯚.쯌 analyticsPage = new(null, null);
+		private global::쯚.screen_reportsList analyticsPage = new(null, null);
 		private global::쯚.쯉 extraRootPage = new(null, null);
 		private global::쯚.쯥 activityPage = new(null, null);
 		private global::쯚.쮰 driverActivityPage = new(null, null);
@@ -50,7 +50,7 @@ namespace 쯒 {
 		private global::쯚.쮑 downloadFilePage = new(null, null);
 		private global::쯚.쯯 secondFileListPage = new(null, null);
 		private global::쯚.쮤 singleItemPage = new(null, null);
-		private global::쯚.쯿 licensePage = new(null, null);
+		private global::쯚.VersionPage licensePage = new(null, null);
 
 		public 쯅(string c = null, uiStyle g = null): base(c, g) {
 			BuildLayout();
@@ -328,7 +328,7 @@ namespace 쯒 {
 		public void 쮢() {
 			if (licenseButton == null)
 				return;
-			licenseButton.Setup.Caption(쮍.쯚());
+			licenseButton.Setup.Caption(UpdateManager.GetVersionText());
 			// The warning colour is used when 쯣.zb() is true, otherwise the normal sidebar colour.
 			licenseButton.ColorNormalFore = (global::쯒.쯣.zb() ? licenseWarningColor : 쯨.쮩);
 		}
@@ -448,22 +448,22 @@ namespace 쯒 {
 		}
 
 		public void 쮮() {
-			vehiclesPage.쮩();
+			vehiclesPage.SortByLastDownload();
 			쯒(vehiclesPage, false, true);
 		}
 
 		public void 쯸() {
-			vehiclesPage.쮢();
+			vehiclesPage.SortByCalibration();
 			쯒(vehiclesPage, false, true);
 		}
 
 		public void 쮨() {
-			vehiclesPage.쯣();
+			vehiclesPage.SortByDocuments();
 			쯒(vehiclesPage, false, true);
 		}
 
 		public void 쮫() {
-			vehiclesPage.쯦();
+			vehiclesPage.SortByErrors();
 			쯒(vehiclesPage, false, true);
 		}
 
@@ -545,7 +545,7 @@ namespace 쯒 {
 		}
 
 		public void 쮄() {
-			var p = new global::쯚.쯧(null, null);
+			var p = new global::쯚.WatchLimitsPage(null, null);
 			p.쮜();
 			쯒(p, true);
 		}
@@ -554,7 +554,7 @@ namespace 쯒 {
 		/// Here the page is prepared after it is shown, unlike 쮄, which prepares it first.
 		/// </summary>
 		public void 쯫() {
-			var p = new global::쯚.쯾(null, null);
+			var p = new lornerex.NorvaBex.App.LogView(null, null);
 			쯒(p, true);
 			p.쮜();
 		}

@@ -13,7 +13,7 @@ namespace 쯚
 	{
 		private async void AddRegulation()
 		{
-			DriverRegulation? Regulation = this.bek.SelectedRow as DriverRegulation;
+			DriverRegulation? Regulation = this.regulationTable.SelectedRow as DriverRegulation;
 
 			if (Regulation == null)
 			{
@@ -22,7 +22,7 @@ namespace 쯚
 			}
 
 			// Refuses a rule already in the evaluation.
-			if (this.bel.Contains(Regulation))
+			if (this.regulationSet.Contains(Regulation))
 			{
 				System.Boolean Noted = await uiDialog_Message.Show(this, 쯤.GetText());
 				return;
@@ -30,19 +30,19 @@ namespace 쯚
 
 			System.Boolean Accpeted = await uiDialog_Confirm.Show(쯍.GetText(null, new()
 			{
-				bbLocParam.Text(global::쯒.쯣.쯬().쯚(Regulation)), 
+				bbLocParam.Text(global::쯒.쯣.쯬().GetText(Regulation)), 
 				bbLocParam.Text($"{Regulation.Time.ToLocalTime():dd.MM.yyyy HH:mm}"), 
 			}));
 
 			if (Accpeted)
 			{
-				await this.쯒(bel => bel.Add(Regulation));
+				await this.쯒(regulationSet => regulationSet.Add(Regulation));
 			}
 		}
 
 		private async void SelectInterval()
 		{
-			(Boolean Ok, (DateTime Begin, DateTime End)? Interval) = await uiDialog_DateTimeInterval.ShowWithClear(this.bfm?.Item1, this.bfm?.Item2, this.bee.TimeZone?.Id);
+			(Boolean Ok, (DateTime Begin, DateTime End)? Interval) = await uiDialog_DateTimeInterval.ShowWithClear(this.period?.Item1, this.period?.Item2, this.timeline.TimeZone?.Id);
 
 
 			// Returns only when the dialog was dismissed with nothing chosen. A confirmed clear
@@ -50,7 +50,7 @@ namespace 쯚
 			if (!Ok && Interval == null)
 				return;
 
-			this.bfm = Interval;
+			this.period = Interval;
 			this.쮜();
 		}
 
@@ -59,10 +59,10 @@ namespace 쯚
 			// This method is async void, so failures must be caught here and shown.
 			try
 			{
-				if (this.bfo == null)
+				if (this.driver == null)
 					return;
 
-				String DriverName = this.bfo.PersonalInformation?.FullName?.ToString()
+				String DriverName = this.driver.PersonalInformation?.FullName?.ToString()
 					?? a.nj.쮲();
 
 				rep_EvaluationPrint Report = new()
@@ -71,15 +71,15 @@ namespace 쯚
 					{
 						bbLocParam.Text(DriverName)
 					}),
-					Snapshot = this.bee.쯒(2f),
+					Snapshot = this.timeline.RenderImage(2f),
 				};
 
 				Report.Details.Add((쮘.GetText(), DriverName));
-				Report.Details.Add((쮼.GetText(), this.bfh 
+				Report.Details.Add((쮼.GetText(), this.driverIdentity 
 					?? a.nj.쮲()));
 
-				if (this.bfp != null)
-					Report.Details.Add((쯯.GetText(), $"{this.bfp.Value.Item1.ToLocalTime():dd.MM.yyyy}{a.nj.쮉쮜()}{this.bfp.Value.Item2.ToLocalTime():dd.MM.yyyy}"));
+				if (this.evaluationPeriod != null)
+					Report.Details.Add((쯯.GetText(), $"{this.evaluationPeriod.Value.Item1.ToLocalTime():dd.MM.yyyy}{a.nj.쮉쮜()}{this.evaluationPeriod.Value.Item2.ToLocalTime():dd.MM.yyyy}"));
 
 				rep_EvaluationPrint.repPrintTable MessageTable = new()
 				{
@@ -99,7 +99,7 @@ namespace 쯚
 
 				// Newest status first. Messages without REF_StatusReg sort as DateTime.MinValue
 				// and so land at the end.
-				foreach (Message Message in this.bff
+				foreach (Message Message in this.messages
 					.OrderByDescending(msg => msg.REF_StatusReg != null ? msg.REF_StatusReg.Value : DateTime.MinValue))
 				{
 					MessageTable.Rows.Add(new()
@@ -132,7 +132,7 @@ namespace 쯚
 				EventTable.ColumnWidths.AddRange(new Single[]
 				{ 10f, 13f, 13f, 14f, 50f });
 
-				foreach (DriverCardEventItem Item in global::쯒.쮳.쯒(this.bfo)
+				foreach (DriverCardEventItem Item in lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.CollectEvents(this.driver)
 					.OrderByDescending(item => (DateTime)item.Key.TimeBegin))
 				{
 					EventTable.Rows.Add(new()
@@ -141,7 +141,7 @@ namespace 쯚
 						((DateTime)Item.Key.TimeBegin).ToLocalTime().ToString(a.nj.쮉쯪()),
 						((DateTime)Item.TimeEnd).ToLocalTime().ToString(a.nj.쮉쯪()),
 						Item.VehicleRegistrationIdentification ?? a.nj.쮲(),
-						global::쯒.쯞.쯒(Item.Key.Type),
+						Item.Key.Type.ToLocalizedText(),
 					});
 				}
 
@@ -173,7 +173,7 @@ namespace 쯚
 		{
 			// Without a driver identity or a server connection nothing is sent, and the caller
 			// gets false with no dialog.
-			if (this.bfh == null || base.쯛() == null)
+			if (this.driverIdentity == null || base.쯛() == null)
 				return false;
 
 			try
@@ -182,7 +182,7 @@ namespace 쯚
 				{
 					Token = base.찀(),
 
-					DriverIdentity = this.bfh,
+					DriverIdentity = this.driverIdentity,
 
 					MessageIdentities = new() { Message.Identity ?? a.nj.쮲(), },
 
@@ -212,7 +212,7 @@ namespace 쯚
 				global::쯒.쯣.쮫();
 				base.쮜()?.쯒(10);
 
-				this.beg.Invalidate();
+				this.messageTable.Invalidate();
 
 				return true;
 			}

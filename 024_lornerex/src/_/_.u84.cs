@@ -217,7 +217,7 @@ namespace 쯚
 				}
 				if (isInherited)
 				{
-					text = text + a.nj.쯶쯰() + global::쯒.쯰.aow.GetText(null, null);
+					text = text + a.nj.쯶쯰() + TextResources.CommonTexts.Inherited.GetText(null, null);
 				}
 				return text;
 			}

@@ -103,7 +103,7 @@ internal partial class 쯅 : 쮻
     /// <summary>
     /// Exposes the chosen time range. A null result means no range has been chosen.
     /// </summary>
-    private (DateTime, DateTime)? 쮮() => bfp;
+    private (DateTime, DateTime)? 쮮() => evaluationPeriod;
     /// <summary>
     /// Two handler shapes, one and two arguments, so the same refresh can be attached to events
     /// with different delegate signatures. The arguments are never read.
@@ -120,23 +120,23 @@ internal partial class 쯅 : 쮻
         {
             // The page is switched first so that the refresh triggered on the next line runs with
             // the new page already selected.
-            beo.SelectedPage = beu;
+            tabs.SelectedPage = messageDetailPage;
             // Passing the page control only picks the one-argument overload; that overload
             // discards its argument and calls the same refresh as every other handler here.
-            쯒(beo);
+            쯒(tabs);
         }
     }
     /// <summary>
-    /// Builds the display text for a regulation. Regulations contained in bel get the shared
+    /// Builds the display text for a regulation. Regulations contained in regulationSet get the shared
     /// localized text appended between two fixed pieces. All others get only their plain name, so
     /// both branches start with the same base text.
     /// </summary>
     private object 쯒(DriverRegulation c)
     {
         // Membership is tested with Contains, so the mark depends on how DriverRegulation defines
-        // equality. If bel is replaced or changed, already rendered rows keep their old text until
+        // equality. If regulationSet is replaced or changed, already rendered rows keep their old text until
         // they are formatted again.
-        return bel.Contains(c) ? $"{쯣.쯬().쯚(c)}{a.nj.찀쯹()}{쯰.aow.GetText(null, null)}{a.nj.쯊()}" : 쯣.쯬().쯚(c);
+        return regulationSet.Contains(c) ? $"{쯣.쯬().GetText(c)}{a.nj.찀쯹()}{TextResources.CommonTexts.Inherited.GetText(null, null)}{a.nj.쯊()}" : 쯣.쯬().GetText(c);
     }
     /// <summary>
     /// Message filter predicate. A message is kept only when its begin/end pair passes the shared

@@ -75,11 +75,11 @@ namespace 쯚 {
 
 			// ]쯪 Timeline
 
-			timeline = Add<global::쯒.쮳>(delegate(global::쯒.쮳 control) {
+			timeline = Add<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>(delegate(lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline control) {
 				control.Setup.Layout_Dock_Top(uiAlign.Top).Height(nj.쯞쮌());
 			});
-			timeline.eei = GetDataPeriod;
-			timeline.eej = PrintReport;
+			timeline.GetFitInterval = GetDataPeriod;
+			timeline.ExtraAction = PrintReport;
 
 			// ]쯪 Splitter
 
@@ -211,7 +211,7 @@ namespace 쯚 {
 						vehicle = response.Vehicle;
 
 						timeline.Nodes.Clear();
-						timeline.쯒(response.Vehicle);
+						timeline.AddVehicle(response.Vehicle);
 
 						// The cached driver activities must be sorted, because SumActivities reads
 						// each item's end from the next item.
@@ -376,7 +376,7 @@ namespace 쯚 {
 			}
 
 			// ]쯪 Timeline graph
-			timeline.쯒 = filter;
+			timeline.FocusInterval = filter;
 
 			// ]쯪 Table messages
 			if (true) {
@@ -548,7 +548,7 @@ namespace 쯚 {
 			}
 
 			if (c.Value is EventFaultType eventType && c.Column?.Name == nj.쮝쯃()) {
-				c.Value = global::쯒.쯞.쯒(eventType);
+				c.Value = eventType.ToLocalizedText();
 			}
 
 			if (c.Value is EventFaultRecordPurpose purpose && c.Column?.Name == nj.쯏쯚()) {
@@ -585,14 +585,14 @@ namespace 쯚 {
 		private (List<VehicleActivityItem>, string) GetSelectedActivities() {
 			// Walks up from the selected timeline node to the nearest driver or other group node.
 			// With no selection, or no such ancestor, it falls back to the driver activities.
-			uiTimelineTree<global::쯒.쮳.mx>.Node node = timeline.SelectedNode;
+			uiTimelineTree<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.TimelineContext>.Node node = timeline.SelectedNode;
 			while (node != null) {
-				if (node is global::쯒.쮳.쮨 driverNode) {
-					return (driverNode.쯚(), locDriverGroup.GetText());
+				if (node is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.DriverSlotNode driverNode) {
+					return (driverNode.Activities, locDriverGroup.GetText());
 				}
 
-				if (node is global::쯒.쮳.쮫 otherNode) {
-					return (otherNode.쯚(), locOtherGroup.GetText());
+				if (node is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.CoDriverSlotNode otherNode) {
+					return (otherNode.Activities, locOtherGroup.GetText());
 				}
 
 				node = node.Parent;
@@ -691,7 +691,7 @@ namespace 쯚 {
 
 					uiObject group = global::쯒.쯨.쮉(summaryPage);
 					foreach (KeyValuePair<VehicleActivityType, TimeSpan> total in totals) {
-						global::쯒.쯨.쯒(group, global::쯒.쯻.쯚(total.Key), total.Value.ToSmartString(true, 72, false), global::쯒.쯻.쯒(total.Key));
+						global::쯒.쯨.쯒(group, lornerex.NorvaBex.App.GUI2.Localization_Extensions.ToLocalString(total.Key), total.Value.ToSmartString(true, 72, false), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(total.Key));
 					}
 				}
 			}
@@ -756,7 +756,7 @@ namespace 쯚 {
 			try {
 				rep_EvaluationPrint report = new rep_EvaluationPrint() {
 					Title = nj.쮄쮴() + vehicle.Identity,
-					Snapshot = timeline.쯒(2f)
+					Snapshot = timeline.RenderImage(2f)
 				};
 
 				report.Details.Add((nj.쯶쯭(), vehicle.Identification?.ToString() ?? vehicle.Identity ?? nj.쮲()));
@@ -778,7 +778,7 @@ namespace 쯚 {
 						item.IsEvent ? nj.쯶쯜() : nj.쯶쮵(),
 						item.TimeBegin == DateTime.MinValue ? nj.쮉쮉() : item.TimeBegin.ToLocalTime().ToString(nj.쮉쯪()),
 						item.TimeEnd == DateTime.MinValue ? nj.쮉쮉() : item.TimeEnd.ToLocalTime().ToString(nj.쮉쯪()),
-						global::쯒.쯞.쯒(item.EventType),
+						item.EventType.ToLocalizedText(),
 						GetPurposeText(item.Purpose)
 					});
 				}
@@ -871,7 +871,7 @@ namespace 쯚 {
 
 		private List<VehicleActivityItem> driverActivities;
 
-		private global::쯒.쮳 timeline;
+		private lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline timeline;
 		private bbDataSource eventsSource;
 		private uiTable eventsTable;
 		private bbDataSource messagesSource;

@@ -95,9 +95,9 @@ namespace 쯚
 
         private void AddReportButton(uiObject c, ReportInfo g)
         {
-            쯨.쯒(c, g.Name, i => RunReport(g), true);
+            global::쯒.쯨.쯒(c, g.Name, i => RunReport(g), true);
             if (!string.IsNullOrEmpty(g.Description))
-                쯨.쯒(c, g.Description, null, true);
+                global::쯒.쯨.쯒(c, g.Description, null, true);
         }
 
         private void BuildList()
@@ -115,14 +115,14 @@ namespace 쯚
 
             foreach (var group in list)
             {
-                쯨.쯒(this, group.Key);
-                var a = 쯨.쯒(this);
+                global::쯒.쯨.쯒(this, group.Key);
+                var a = global::쯒.쯨.쯒(this);
                 foreach (var item in group.OrderBy(x => x.SortOrder).ThenBy(x => x.Name))
                     AddReportButton(a, item);
             }
 
-            recentHeader = 쯨.쯒(this, locRecent.GetText());
-            recentList = 쯨.쯒(this);
+            recentHeader = global::쯒.쯨.쯒(this, locRecent.GetText());
+            recentList = global::쯒.쯨.쯒(this);
             // Resetting the stamp makes the next Animate call refill the recent list, which
             // Clear() has just removed along with its container.
             lastRecentUpdate = DateTime.MinValue;
@@ -151,7 +151,7 @@ namespace 쯚
                 // Failed entries get a prefix and are drawn in the error style, and clicking one
                 // shows the stored error instead of opening a file.
                 if (b) a2 = nj.쯑쯰() + a2;
-                쯨.쯒(recentList, a2, i => OpenRecentReport(item), false, b);
+                global::쯒.쯨.쯒(recentList, a2, i => OpenRecentReport(item), false, b);
             }
         }
 

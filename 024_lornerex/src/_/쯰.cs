@@ -1,6 +1,6 @@
 namespace 쯒;
 
-/// <summary>The session and locale the screens hand to the regulation lookups (AppState.Session); its callers read no member.</summary>
-internal class 쯰
+/// <summary>The session's regulation catalog (AppState.Session) under its obfuscated name; the screens hand it to the regulation lookups.</summary>
+internal class 쯰 : lornerex.NorvaBex.API.Reporter.RegulationCatalog
 {
 }

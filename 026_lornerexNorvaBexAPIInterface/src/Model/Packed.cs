@@ -129,13 +129,14 @@ public class SpecificConditions
 {
 	public Dictionary<MediumTime, SpecificConditionType> Dictionary { get; set; } = [];
 
-	public List<(MediumTime TimeBegin, MediumTime TimeEnd)> GetOutOfScopeIntervals() => Intervals(SpecificConditionType.OutOfScopeBegin, SpecificConditionType.OutOfScopeEnd);
-	public List<(MediumTime TimeBegin, MediumTime TimeEnd)> GetFerryTrainIntervals() => Intervals(SpecificConditionType.FerryTrainCrossingBegin, SpecificConditionType.FerryTrainCrossingEnd);
+	public List<(MediumTime TimeBegin, MediumTime TimeEnd)> GetOutOfScopeIntervals(MediumTime? until = null) => Intervals(SpecificConditionType.OutOfScopeBegin, SpecificConditionType.OutOfScopeEnd, until);
+	public List<(MediumTime TimeBegin, MediumTime TimeEnd)> GetFerryTrainIntervals(MediumTime? until = null) => Intervals(SpecificConditionType.FerryTrainCrossingBegin, SpecificConditionType.FerryTrainCrossingEnd, until);
 
 	/// <summary>
-	/// From each begin entry to the next end entry; a begin without end stays open (MaxValue).
+	/// From each begin entry to the next end entry; a begin without end stays open (MaxValue), or
+	/// ends at <paramref name="until"/> when given.
 	/// </summary>
-	private List<(MediumTime, MediumTime)> Intervals(SpecificConditionType begin, SpecificConditionType end)
+	private List<(MediumTime, MediumTime)> Intervals(SpecificConditionType begin, SpecificConditionType end, MediumTime? until)
 	{
 		var result = new List<(MediumTime, MediumTime)>();
 		MediumTime? open = null;
@@ -144,7 +145,7 @@ public class SpecificConditions
 			if (kv.Value == begin) open ??= kv.Key;
 			else if (kv.Value == end && open.HasValue) { result.Add((open.Value, kv.Key)); open = null; }
 		}
-		if (open.HasValue) result.Add((open.Value, MediumTime.MaxValue));
+		if (open.HasValue) result.Add((open.Value, until ?? MediumTime.MaxValue));
 		return result;
 	}
 

@@ -1,22 +1,16 @@
 using lornerex.App;
 using lornerex.App.Data;
-using lornerex.App.Events;
 using lornerex.App.Localization;
 using lornerex.App.ReporterEngine;
 using lornerex.App.UI;
-using lornerex.NorvaBex.API.Events;
-using lornerex.NorvaBex.API.Extensions;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.API.Localization;
-using lornerex.NorvaBex.API.Reports.DriverDetail;
 using lornerex.NorvaBex.Core;
-using lornerex.NorvaBex.Reports.Localization;
 using SkiaSharp;
 using System.Data.SqlTypes;
 using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using static lornerex.NorvaBex.API.Constants.MessageConstants;
 using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace lornerex.NorvaBex.App.GUI2

@@ -54,11 +54,12 @@ internal static class Session
     currentUser = response.User;
   }
 
-  /// <summary>Loads what the screens share: the watch limits and the backup folder.</summary>
+  /// <summary>Loads what the screens share: the watch limits, the backup folder and the regulation catalog.</summary>
   internal static async Task LoadAsync()
   {
     await AppState.LoadWatchLimitsAsync();
     await AppState.UpdateBackupFolderAsync();
+    await AppState.Session.LoadAsync( AppState.Api, AppState.AccessToken );
   }
 
   internal static SessionModules Modules() => modules;

@@ -299,7 +299,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 if (hit)
                 {
                     string vehicle = string.IsNullOrEmpty(item.VehicleRegistrationIdentification) ? StringTable.UnknownVehicle() : item.VehicleRegistrationIdentification;
-                    ctx.Timeline.ToolTipManager.Write($"{FormatInterval(ctx, (DateTime)item.Key.TimeBegin, (DateTime)item.TimeEnd)}{StringTable.TextSeparator()}{EventFaultTexts.GetText(item.Key.Type)}{StringTable.TextSeparator()}{vehicle}", item.Key.Type.IsFault() ? SKColors.Red : SKColors.Orange);
+                    ctx.Timeline.ToolTipManager.Write($"{FormatInterval(ctx, (DateTime)item.Key.TimeBegin, (DateTime)item.TimeEnd)}{StringTable.TextSeparator()}{(global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(item.Key.Type))}{StringTable.TextSeparator()}{vehicle}", item.Key.Type.IsFault() ? SKColors.Red : SKColors.Orange);
                 }
             }
         }
@@ -666,7 +666,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                             y = bottom - 3f * row;
                             break;
                         case MessageType.Warning:
-                            color = TachoFormat.GetColor(message);
+                            color = lornerex.NorvaBex.App.GUI2.Localization_Extensions.Color(message);
                             y = bottom - 2f * row;
                             break;
                         default:
@@ -721,11 +721,11 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     if (!item.Activity.IsSessionOpen && AxisX.TransformSize(begin, finish) >= minWidth)
                     {
                         TimeSpan duration = finish - begin;
-                        FillRectangle(TachoFormat.GetColor(type), begin, top, finish, bottom, duration.ToSmartString(true, 72, true), GetTextColor(type), GetShortDuration(duration), minWidth);
+                        FillRectangle(lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(type), begin, top, finish, bottom, duration.ToSmartString(true, 72, true), GetTextColor(type), GetShortDuration(duration), minWidth);
                     }
                     else
                     {
-                        FillRectangle(TachoFormat.GetColor(type), begin, top, finish, bottom);
+                        FillRectangle(lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(type), begin, top, finish, bottom);
                     }
                     if (item.Activity.WorkMode == DriverActivityWorkMode.Crew)
                         DrawLine(SKColors.Black, begin, top + LineHeight / 4f, finish, top + LineHeight / 4f);
@@ -787,11 +787,11 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     if (AxisX.TransformSize(begin, finish) >= minWidth)
                     {
                         TimeSpan duration = finish - begin;
-                        FillRectangle(TachoFormat.GetColor(type), begin, top, finish, bottom, duration.ToSmartString(true, 72, true), GetTextColor(type), GetShortDuration(duration), minWidth);
+                        FillRectangle(lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(type), begin, top, finish, bottom, duration.ToSmartString(true, 72, true), GetTextColor(type), GetShortDuration(duration), minWidth);
                     }
                     else
                     {
-                        FillRectangle(TachoFormat.GetColor(type), begin, top, finish, bottom);
+                        FillRectangle(lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(type), begin, top, finish, bottom);
                     }
                     if (item.Activity.WorkMode == VehicleActivityWorkMode.Crew)
                         DrawLine(SKColors.Black, begin, top + LineHeight / 4f, finish, top + LineHeight / 4f);
@@ -1146,7 +1146,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                         end = Activities[index + 1].Time;
                     if (item.Time <= time && end > time)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(item, (DateTime)end, ctx.TimeZone), TachoFormat.GetColor(item.Activity.Type));
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(item, (DateTime)end, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(item.Activity.Type));
                         break;
                     }
                 }
@@ -1374,7 +1374,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 foreach (DriverDocument document in Driver.Documents)
                 {
                     if (document.TimeBegin <= timeUniversal && document.TimeEnd >= timeUniversal)
-                        ctx.Timeline.ToolTipManager.Write($"{ctx.Loc(document.TimeBegin).ToString(StringTable.DateTimeFormat())}{StringTable.RangeSeparator()}{ctx.Loc(document.TimeEnd).ToString(StringTable.DateTimeFormat())}{StringTable.TextSeparator()}{DocumentTexts.GetText(document.Type)}", SKColors.SkyBlue);
+                        ctx.Timeline.ToolTipManager.Write($"{ctx.Loc(document.TimeBegin).ToString(StringTable.DateTimeFormat())}{StringTable.RangeSeparator()}{ctx.Loc(document.TimeEnd).ToString(StringTable.DateTimeFormat())}{StringTable.TextSeparator()}{lornerex.NorvaBex.API.Localization.locDocuments.GetText(document.Type)}", SKColors.SkyBlue);
                 }
             }
         }
@@ -1526,7 +1526,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 foreach (Message message in Evaluation.Messages)
                 {
                     if (message.TimeBegin <= timeUniversal && message.TimeEnd >= timeUniversal)
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(message, ctx.TimeZone), TachoFormat.GetColor(message));
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(message, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.Color(message));
                 }
             }
 
@@ -1556,7 +1556,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 bool odd = true;
                 foreach (AetrDayInterval day in Evaluation.AetrDaysInternal.Items)
                 {
-                    ctx.FillRectangle(odd ? SKColors.Pink : SKColors.MistyRose, ctx.Loc((DateTime)((SmallTimeInterval)day).TimeBegin), dayTop, ctx.Loc((DateTime)((SmallTimeInterval)day).TimeEnd), dayBottom);
+                    ctx.FillRectangle(odd ? SKColors.Pink : SKColors.MistyRose, ctx.Loc((DateTime)day.TimeBegin), dayTop, ctx.Loc((DateTime)day.TimeEnd), dayBottom);
                     odd = !odd;
                 }
                 float nightTop = dayTop + ctx.LineHeight * 0.125f;
@@ -1608,7 +1608,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     DriverActivityItem next = Activities[index + 1];
                     if ((DateTime)item.Time <= timeUniversal && (DateTime)next.Time > timeUniversal)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(item, (DateTime)next.Time, ctx.TimeZone), TachoFormat.GetColor(item.Activity.Type));
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(item, (DateTime)next.Time, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(item.Activity.Type));
                         break;
                     }
                 }
@@ -1616,7 +1616,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 {
                     if ((DateTime)interval.TimeBegin <= timeUniversal && (DateTime)interval.TimeEnd > timeUniversal)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(interval, ctx.TimeZone) + StringTable.RangeSeparator() + TimelineTexts.SafetyRest.GetText(null, null), SKColors.Green);
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(interval, ctx.TimeZone) + StringTable.RangeSeparator() + TimelineTexts.SafetyRest.GetText(null, null), SKColors.Green);
                         break;
                     }
                 }
@@ -1624,7 +1624,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 {
                     if ((DateTime)interval.TimeBegin <= timeUniversal && (DateTime)interval.TimeEnd > timeUniversal)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(interval, ctx.TimeZone) + StringTable.RangeSeparator() + TimelineTexts.CrewPeriod.GetText(null, null), SKColors.White);
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(interval, ctx.TimeZone) + StringTable.RangeSeparator() + TimelineTexts.CrewPeriod.GetText(null, null), SKColors.White);
                         break;
                     }
                 }
@@ -1632,14 +1632,14 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 {
                     foreach (AetrDayInterval day in Evaluation.AetrDaysInternal.Items)
                     {
-                        if ((DateTime)((SmallTimeInterval)day).TimeBegin <= timeUniversal && (DateTime)((SmallTimeInterval)day).TimeEnd > timeUniversal)
+                        if ((DateTime)day.TimeBegin <= timeUniversal && (DateTime)day.TimeEnd > timeUniversal)
                         {
-                            ctx.Timeline.ToolTipManager.Write(TimelineTexts.AetrWork.GetText(null, null) + StringTable.LabelSeparator() + TachoFormat.GetText(new SmallTimeInterval(((SmallTimeInterval)day).TimeBegin, day.RestBegin), ctx.TimeZone), SKColors.Pink);
+                            ctx.Timeline.ToolTipManager.Write(TimelineTexts.AetrWork.GetText(null, null) + StringTable.LabelSeparator() + lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(new SmallTimeInterval(day.TimeBegin, day.RestBegin), ctx.TimeZone), SKColors.Pink);
                             // The rest part is reported only when the rest begins before the day
                             // ends.
-                            if (!(day.RestBegin < ((SmallTimeInterval)day).TimeEnd))
+                            if (!(day.RestBegin < day.TimeEnd))
                                 break;
-                            ctx.Timeline.ToolTipManager.Write(TimelineTexts.AetrRest.GetText(null, null) + StringTable.LabelSeparator() + TachoFormat.GetText(new SmallTimeInterval(day.RestBegin, ((SmallTimeInterval)day).TimeEnd), ctx.TimeZone), SKColors.White);
+                            ctx.Timeline.ToolTipManager.Write(TimelineTexts.AetrRest.GetText(null, null) + StringTable.LabelSeparator() + lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(new SmallTimeInterval(day.RestBegin, day.TimeEnd), ctx.TimeZone), SKColors.White);
                             break;
                         }
                     }
@@ -1648,7 +1648,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 {
                     if ((DateTime)interval.TimeBegin <= timeUniversal && (DateTime)interval.TimeEnd > timeUniversal)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(interval, ctx.TimeZone) + StringTable.RangeSeparator() + TimelineTexts.NightPeriod.GetText(null, null), SKColors.LightSteelBlue);
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(interval, ctx.TimeZone) + StringTable.RangeSeparator() + TimelineTexts.NightPeriod.GetText(null, null), SKColors.LightSteelBlue);
                         break;
                     }
                 }
@@ -1906,7 +1906,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                         foreach (Message message in evaluation.Messages)
                         {
                             if (message.Type == MessageType.Error && message.TimeBegin <= timeUniversal && message.TimeEnd >= timeUniversal)
-                                ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(message, ctx.TimeZone), TachoFormat.GetColor(message));
+                                ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(message, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.Color(message));
                         }
                     }
                 }
@@ -1990,7 +1990,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                         end = Activities[index + 1].Time;
                     if (item.Time <= time && end > time)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(item, (DateTime)end, ctx.TimeZone), TachoFormat.GetColor(item.Activity.Type));
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(item, (DateTime)end, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(item.Activity.Type));
                         return;
                     }
                 }
@@ -2049,7 +2049,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                         end = Activities[index + 1].Time;
                     if (item.Time <= time && end > time)
                     {
-                        ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(item, (DateTime)end, ctx.TimeZone), TachoFormat.GetColor(item.Activity.Type));
+                        ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(item, (DateTime)end, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(item.Activity.Type));
                         return;
                     }
                 }
@@ -2170,7 +2170,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     foreach (Message message in Vehicle.Evaluation.Messages)
                     {
                         if (message.Type == MessageType.Error && message.TimeBegin <= timeUniversal && message.TimeEnd >= timeUniversal)
-                            ctx.Timeline.ToolTipManager.Write(TachoFormat.GetText(message, ctx.TimeZone), TachoFormat.GetColor(message));
+                            ctx.Timeline.ToolTipManager.Write(lornerex.NorvaBex.App.GUI2.Localization_Extensions.ForReports(message, ctx.TimeZone), lornerex.NorvaBex.App.GUI2.Localization_Extensions.Color(message));
                     }
                 }
                 VehicleEventsAndFaults eventsAndFaults = Vehicle.VehicleData?.EventsAndFaults;
@@ -2181,7 +2181,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     foreach (VehicleEvent vehicleEvent in eventsAndFaults.Events)
                     {
                         if (IsHit(vehicleEvent.TimeBegin, vehicleEvent.TimeEnd))
-                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, vehicleEvent.TimeBegin, vehicleEvent.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleEvent.GetText(null, new List<bbLocParam> { bbLocParam.Text(EventFaultTexts.GetText(vehicleEvent.Type)) }), SKColors.Orange);
+                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, vehicleEvent.TimeBegin, vehicleEvent.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleEvent.GetText(null, new List<bbLocParam> { bbLocParam.Text(global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(vehicleEvent.Type)) }), SKColors.Orange);
                     }
                 }
                 if (eventsAndFaults.Faults != null)
@@ -2189,7 +2189,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     foreach (VehicleFault fault in eventsAndFaults.Faults)
                     {
                         if (IsHit(fault.TimeBegin, fault.TimeEnd))
-                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, fault.TimeBegin, fault.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleFault.GetText(null, new List<bbLocParam> { bbLocParam.Text(EventFaultTexts.GetText(fault.Type)) }), SKColors.Yellow);
+                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, fault.TimeBegin, fault.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleFault.GetText(null, new List<bbLocParam> { bbLocParam.Text(global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(fault.Type)) }), SKColors.Yellow);
                     }
                 }
 

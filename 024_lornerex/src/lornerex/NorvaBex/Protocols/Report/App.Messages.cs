@@ -126,40 +126,40 @@ internal partial class 쯅
 
     private void ShowMessageInfo()
     {
-        bfe.Clear();
-        var m = bfv;
+        messageDetail.Clear();
+        var m = currentMessage;
 
         if (m is null)
         {
-            bfe.TextLine(쯩.GetText(), null, false);
+            messageDetail.TextLine(쯩.GetText(), null, false);
             return;
         }
 
         var ti = new Messages.InfoTableInfo();
-        // The archive, edit, restore and anonymize actions are wired only when bfi is false;
+        // The archive, edit, restore and anonymize actions are wired only when showsExport is false;
         // otherwise the table is shown without them.
-        if (!bfi)
+        if (!showsExport)
         {
             ti.ArchiveAsync = Archive;
             ti.EditAsync = Edit;
             ti.RestoreAsync = Restore;
             ti.AnonymizeAsync = Anonymize;
         }
-        Messages.FillRows(bfe, m, ti);
+        Messages.FillRows(messageDetail, m, ti);
 
         // DateTime.MinValue marks an unset bound; without both bounds there is no period to total
         // activities over.
         if (m.TimeBegin != DateTime.MinValue && m.TimeEnd != DateTime.MinValue)
         {
-            var d_evaluation = bfo?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.PeriodName == m.TimePeriod);
+            var d_evaluation = driver?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.PeriodName == m.TimePeriod);
             // Activities from the evaluation matching the message period take precedence;
             // FirstArchive is the fallback when none matches.
             var d_activities = d_evaluation?.ActivitiesInternal ?? FirstArchive()?.ActivitiesInternal;
             var stats = ActivityStats(d_activities, d_evaluation, m.TimeBegin, m.TimeEnd);
             if (stats.Count > 0)
             {
-                bfe.TextLabel(쮏.GetText());
-                var t = bfe.TableGrid();
+                messageDetail.TextLabel(쮏.GetText());
+                var t = messageDetail.TableGrid();
                 foreach (var (label, value, color) in stats)
                 {
                     t.TextRow(label, value.ToSmartString(true, 72), color);
@@ -170,8 +170,8 @@ internal partial class 쯅
         var citations = locMessageHelp.Citations(m.MessageID, null);
         if (citations.Count > 0)
         {
-            bfe.TextLabel(쯹.GetText());
-            var t = bfe.TableList();
+            messageDetail.TextLabel(쯹.GetText());
+            var t = messageDetail.TableList();
             foreach (var c in citations)
             {
                 t.TextLine(c.Provision, Theme.GridFontColor, false);
@@ -208,11 +208,11 @@ internal partial class 쯅
     /// </summary>
     void Info_Prev(uiButton c)
     {
-        // Moves only while an earlier message exists, so the index stays within bff.
-        if (bfg > 0)
+        // Moves only while an earlier message exists, so the index stays within messages.
+        if (selectedMessageIndex > 0)
         {
-            bfg--;
-            ShowMessage(bff[bfg]);
+            selectedMessageIndex--;
+            ShowMessage(messages[selectedMessageIndex]);
         }
     }
 
@@ -221,10 +221,10 @@ internal partial class 쯅
     /// </summary>
     void Info_Next(uiButton c)
     {
-        if (bfg < bff.Count - 1)
+        if (selectedMessageIndex < messages.Count - 1)
         {
-            bfg++;
-            ShowMessage(bff[bfg]);
+            selectedMessageIndex++;
+            ShowMessage(messages[selectedMessageIndex]);
         }
     }
 }

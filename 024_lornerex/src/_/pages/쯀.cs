@@ -1,0 +1,9 @@
+namespace 쯒;
+
+/// <summary>Which of a driver's evaluation errors the error page shows: solved, open errors, unknown.</summary>
+internal enum 쯀
+{
+	쯒,
+	쯚,
+	쮉
+}

@@ -1,0 +1,33 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// The documents of one vehicle (shell: 쯚(DashBoardVehicle)): each document with the date it is
+/// valid until, in the warning colour within the warning days of the watch limits.
+/// </summary>
+internal class 쮎 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private uiObject panel;
+
+	public 쮎(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		panel = global::쯒.쯨.쯒(this);
+	}
+
+	public void 쯒(DashBoardVehicle c)
+	{
+		base.쯒($"{title.GetText()} {c.Identification?.VehicleRegistrationNumber ?? c.Identity}");
+		panel.Clear();
+		var list = global::쯒.쯨.쮉(panel);
+		foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(c.Documents))
+		{
+			var warn = (validUntil - DateTime.UtcNow).TotalDays <= global::쯒.쯣.쮜().DocumentWarnDays;
+			global::쯒.쯨.쯒(list, name, validUntil.ToLocalTime().ToString("d"), warn ? global::쯒.쯨.쯬 : null);
+		}
+	}
+}

@@ -1,0 +1,55 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// One downloaded file of a driver or vehicle (shell: 쯒(identity, DriverDownloadFileInfo /
+/// VehicleDownloadFileInfo)): the file is analysed and its name, time, signature check and message shown.
+/// </summary>
+internal class 쮑 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private static readonly bbLoc fileLoc = new(nameof(fileLoc), nameof(fileLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc timeLoc = new(nameof(timeLoc), nameof(timeLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc signatureLoc = new(nameof(signatureLoc), nameof(signatureLoc), bbLocalizationPriority.Default);
+	private uiObject panel;
+
+	public 쮑(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		panel = global::쯒.쯨.쯒(this);
+	}
+
+	public async void 쯒(string c, DriverDownloadFileInfo g)
+	{
+		Show(g.FileName, g.DownloadTime, null);
+		if (쯛() == null)
+			return;
+		var response = await 쯛().DriverFileAnalyze(new API_DriverFileAnalyze_Request { Token = 찀(), DriverIdentity = c, FullCardNumber = g.FullCardNumber, FileHash = g.FileHash });
+		var info = response.FileInfo?.DriverCardFileInfo;
+		Show(g.FileName, g.DownloadTime, info == null ? null : (info.SignatureOK, info.SignatureMessage));
+	}
+
+	public async void 쯒(string c, VehicleDownloadFileInfo g)
+	{
+		Show(g.FileName, g.DownloadTime, null);
+		if (쯛() == null)
+			return;
+		var response = await 쯛().VehicleFileAnalyze(new API_VehicleFileAnalyze_Request { Token = 찀(), VehicleIdentity = c, FileHash = g.FileHash });
+		var info = response.FileInfo?.VehicleFileInfo;
+		Show(g.FileName, g.DownloadTime, info == null ? null : (info.SignatureOK, info.SignatureMessage));
+	}
+
+	private void Show(string file, DateTime time, (bool ok, string message)? signature)
+	{
+		base.쯒($"{title.GetText()} {file}");
+		panel.Clear();
+		var list = global::쯒.쯨.쮉(panel);
+		global::쯒.쯨.쯒(list, fileLoc.GetText(), file);
+		global::쯒.쯨.쯒(list, timeLoc.GetText(), global::쯒.쯨.쯒(time) ? time.ToLocalTime().ToString("g") : "-");
+		if (signature.HasValue)
+			global::쯒.쯨.쯒(list, signatureLoc.GetText(), signature.Value.message, signature.Value.ok ? global::쯒.쯨.dqa : global::쯒.쯨.쯦);
+	}
+}

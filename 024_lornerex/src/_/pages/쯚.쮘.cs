@@ -1,0 +1,49 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// One vehicle of the vehicle list (shell: 쯒(DashBoardVehicle)): its identification, last download
+/// and calibration, and the ways on to its downloaded files and its events.
+/// </summary>
+internal class 쮘 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private static readonly bbLoc registrationLoc = new(nameof(registrationLoc), nameof(registrationLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc vinLoc = new(nameof(vinLoc), nameof(vinLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc lastDownloadLoc = new(nameof(lastDownloadLoc), nameof(lastDownloadLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc calibrationLoc = new(nameof(calibrationLoc), nameof(calibrationLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc filesLoc = new(nameof(filesLoc), nameof(filesLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc eventsLoc = new(nameof(eventsLoc), nameof(eventsLoc), bbLocalizationPriority.Default);
+	private DashBoardVehicle vehicle;
+	private uiObject panel;
+
+	public 쮘(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		panel = global::쯒.쯨.쯒(this);
+	}
+
+	public void 쯒(DashBoardVehicle c)
+	{
+		vehicle = c;
+		var registration = c.Identification?.VehicleRegistrationNumber ?? c.Identity;
+		base.쯒($"{title.GetText()} {registration}");
+		panel.Clear();
+		var list = global::쯒.쯨.쮉(panel);
+		global::쯒.쯨.쯒(list, registrationLoc.GetText(), registration);
+		global::쯒.쯨.쯒(list, vinLoc.GetText(), c.Identification?.VehicleIdentificationNumber ?? "");
+		global::쯒.쯨.쯒(list, lastDownloadLoc.GetText(), Date(c.EvaluationOverview?.LastVehicleDownload));
+		global::쯒.쯨.쯒(list, calibrationLoc.GetText(), Date(c.EvaluationOverview?.NextCalibrationDate));
+	}
+
+	private static string Date(DateTime? c) => c.HasValue && global::쯒.쯨.쯒(c.Value) ? c.Value.ToLocalTime().ToString("d") : "-";
+
+	public override void 쯒(uiObject c)
+	{
+		쮜()?.쯚(filesLoc, _ => { if (vehicle != null) 쮜()?.쯚(vehicle.Identity, vehicle.Identification?.VehicleRegistrationNumber ?? vehicle.Identity); });
+		쮜()?.쯚(eventsLoc, _ => { if (vehicle != null) 쮜()?.쯪(vehicle.Identity); });
+	}
+}

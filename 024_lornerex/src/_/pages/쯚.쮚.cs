@@ -1,0 +1,64 @@
+using lornerex.App.Data;
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// The messages of the dashboard (time, kind, text); the shell's ways in show all of them
+/// (쮩), or only the errors (쮢), warnings (쯦) or information (쯣).
+/// </summary>
+internal class 쮚 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private static readonly bbLoc timeLoc = new(nameof(timeLoc), nameof(timeLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc typeLoc = new(nameof(typeLoc), nameof(typeLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc textLoc = new(nameof(textLoc), nameof(textLoc), bbLocalizationPriority.Default);
+	private readonly bbDataSource dataSource = new();
+	private MessageType? filter;
+	private DateTime lastDataChange = DateTime.MinValue;
+
+	public 쮚(string c = null, uiStyle g = null) : base(c, g)
+	{
+		base.쯒(title.GetText());
+		dataSource.Header.AddColumn(nameof(timeLoc)).WithCaption(timeLoc).WithWidth(ParseValue("160dip")).WithGetValue((LogMessage m) => m.Time);
+		dataSource.Header.AddColumn(nameof(typeLoc)).WithCaption(typeLoc).WithWidth(ParseValue("120dip")).WithGetValue((LogMessage m) => m.Type);
+		dataSource.Header.AddColumn(nameof(textLoc)).WithCaption(textLoc).WithFillWidth(true).WithGetValue((LogMessage m) => m.Text);
+		dataSource.Header.Sort(nameof(timeLoc), bbDataSortDirection.Descending);
+		var table = Add<uiTable>(t => t.Setup.Layout_Dock_Fill().Size_Fit());
+		table.SetDataSource(dataSource);
+		쯒();
+	}
+
+	public void 쮩() => Show(null);
+
+	public void 쮢() => Show(MessageType.Error);
+
+	public void 쯦() => Show(MessageType.Warning);
+
+	public void 쯣() => Show(MessageType.Information);
+
+	private void Show(MessageType? c)
+	{
+		filter = c;
+		쯒();
+	}
+
+	public override void Animate(uiAnimationContext ac)
+	{
+		base.Animate(ac);
+		if (global::쯒.쯣.쮝() != lastDataChange)
+		{
+			lastDataChange = global::쯒.쯣.쮝();
+			쯒();
+		}
+	}
+
+	public override void 쯒()
+	{
+		var messages = 쮹()?.Messages;
+		if (messages != null)
+			dataSource.Load(messages.Where(m => filter == null || m.Type == filter).ToList());
+	}
+}

@@ -1,0 +1,43 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// A driver's card downloads in a period (shell: 쯚(identity, Driver, from, to), opened from the
+/// driver's message page with the timeline selection).
+/// </summary>
+internal class 쮰 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private string identity;
+	private DateTime? from;
+	private DateTime? to;
+	private uiObject list;
+
+	public 쮰(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		list = global::쯒.쯨.쯒(this);
+	}
+
+	public void 쯒(string c, Driver preloaded, DateTime? g, DateTime? i)
+	{
+		identity = c;
+		from = g;
+		to = i;
+		base.쯒($"{title.GetText()} {preloaded?.PersonalInformation?.FullName}");
+		쯒();
+	}
+
+	public override async void 쯒()
+	{
+		list.Clear();
+		if (identity == null || 쯛() == null)
+			return;
+		var response = await 쯛().DriverDownloadsLoad(new API_DriverDownloadsLoad_Request { Token = 찀(), DriverIdentity = identity, TimeBegin = from ?? DateTime.MinValue, TimeEnd = to ?? DateTime.MinValue });
+		foreach (var download in response.Downloads)
+			global::쯒.쯨.쯒(list, $"{download.LastCardDownload.ToLocalTime():g} {download.FileName}", null, false);
+	}
+}

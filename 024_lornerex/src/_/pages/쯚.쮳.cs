@@ -1,0 +1,56 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// A driver's evaluation messages of one kind (shell: 쯒(identity, name, 쯀)): solved ones, open
+/// errors, or open unknown (undocumented) periods, as the driver page counts them; a message opens
+/// the driver's message page on it.
+/// </summary>
+internal class 쮳 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private string identity;
+	private global::쯒.쯀 kind;
+	private uiObject list;
+
+	public 쮳(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		list = global::쯒.쯨.쯒(this);
+	}
+
+	public void 쯒(string c, string g, global::쯒.쯀 i)
+	{
+		identity = c;
+		kind = i;
+		base.쯒($"{title.GetText()} {g}");
+		쯒();
+	}
+
+	private bool Shows(Message c)
+	{
+		var state = c.REF_Context?.State ?? default;
+		if (kind == global::쯒.쯀.쯒)
+			return state == MessageState.Solved;
+		if (state == MessageState.Solved)
+			return false;
+		return (c.Class == MessageClass.Undocumented) == (kind == global::쯒.쯀.쮉);
+	}
+
+	public override async void 쯒()
+	{
+		list.Clear();
+		if (identity == null || 쯛() == null)
+			return;
+		var driver = (await 쯛().DriverLoad(new API_DriverLoad_Request { Token = 찀(), DriverIdentity = identity, Evaluation = true })).Driver;
+		var messages = driver?.Evaluation?.RegulationEvaluations?.SelectMany(r => r.Messages).Where(m => m != null && Shows(m)).OrderByDescending(m => m.TimeBegin) ?? Enumerable.Empty<Message>();
+		foreach (var message in messages)
+		{
+			var m = message;
+			global::쯒.쯨.쯒(list, $"{m.TimeBegin.ToLocalTime():g} {m.GetText()}", _ => 쮜()?.쯒(identity, null, m.Identity), false);
+		}
+	}
+}

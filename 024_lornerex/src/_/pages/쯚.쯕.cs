@@ -1,0 +1,88 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// The home page the shell starts on: the company and the state of the background work from the
+/// dashboard, the counts of drivers, vehicles and messages, and the ways on to the lists (the
+/// shell's navigation: drivers, vehicles by last download / calibration / documents / errors,
+/// messages by kind, import, reports).
+/// </summary>
+internal class 쯕 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private static readonly bbLoc companyLoc = new(nameof(companyLoc), nameof(companyLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc upToDateLoc = new(nameof(upToDateLoc), nameof(upToDateLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc busyLoc = new(nameof(busyLoc), nameof(busyLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc driversLoc = new(nameof(driversLoc), nameof(driversLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc vehiclesLoc = new(nameof(vehiclesLoc), nameof(vehiclesLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc messagesLoc = new(nameof(messagesLoc), nameof(messagesLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc lastDownloadLoc = new(nameof(lastDownloadLoc), nameof(lastDownloadLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc calibrationLoc = new(nameof(calibrationLoc), nameof(calibrationLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc documentsLoc = new(nameof(documentsLoc), nameof(documentsLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc errorsLoc = new(nameof(errorsLoc), nameof(errorsLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc warningsLoc = new(nameof(warningsLoc), nameof(warningsLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc informationLoc = new(nameof(informationLoc), nameof(informationLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc importLoc = new(nameof(importLoc), nameof(importLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc reportsLoc = new(nameof(reportsLoc), nameof(reportsLoc), bbLocalizationPriority.Default);
+	private readonly uiObject panel;
+	private DateTime shown = DateTime.MaxValue;
+
+	public 쯕(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		panel = global::쯒.쯨.쯒(this);
+	}
+
+	protected override void 쯚()
+	{
+		base.쯒(title.GetText());
+		shown = DateTime.MaxValue;
+	}
+
+	public override void Animate(uiAnimationContext ac)
+	{
+		base.Animate(ac);
+		if (shown != global::쯒.쯣.쮮())
+		{
+			shown = global::쯒.쯣.쮮();
+			Build();
+		}
+	}
+
+	private void Build()
+	{
+		panel.Clear();
+		var d = 쮹();
+		if (d == null)
+			return;
+		var list = global::쯒.쯨.쮉(panel);
+		global::쯒.쯨.쯒(list, companyLoc.GetText(), d.Company?.Name ?? "");
+		var s = d.Status;
+		var busy = s != null && (s.UpdateInProgress || s.PreparingFiles || s.FilesToLoad > 0 || s.DriversToEvaluate > 0 || s.ReportsToBuild > 0);
+		global::쯒.쯨.쯒(list, busy ? busyLoc.GetText() : upToDateLoc.GetText(), s != null && global::쯒.쯨.쯒(s.UtcUpToDate) ? s.UtcUpToDate.ToLocalTime().ToString("g") : "-");
+
+		var drivers = d.Drivers.Count(x => !x.Archived);
+		global::쯒.쯨.쯒(panel, driversLoc.GetText());
+		global::쯒.쯨.쯒(panel, $"{driversLoc.GetText()}: {drivers}", _ => 쮜()?.쮺(), false);
+		global::쯒.쯨.쯒(panel, importLoc.GetText(), _ => 쮜()?.쯻(), false);
+
+		var vehicles = d.Vehicles.Where(x => !x.Archived).ToList();
+		global::쯒.쯨.쯒(panel, $"{vehiclesLoc.GetText()}: {vehicles.Count}");
+		global::쯒.쯨.쯒(panel, lastDownloadLoc.GetText(), _ => 쮜()?.쮮(), false);
+		global::쯒.쯨.쯒(panel, calibrationLoc.GetText(), _ => 쮜()?.쯸(), false);
+		global::쯒.쯨.쯒(panel, documentsLoc.GetText(), _ => 쮜()?.쮨(), false, vehicles.Any(lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.HasDocumentWarning));
+		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => 쮜()?.쮫(), false, false, vehicles.Any(v => lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetErrorCount(v) > 0));
+
+		global::쯒.쯨.쯒(panel, $"{messagesLoc.GetText()}: {d.Messages.Count}");
+		global::쯒.쯨.쯒(panel, messagesLoc.GetText(), _ => 쮜()?.쮝(), false);
+		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => 쮜()?.쯶(), false, false, d.Messages.Any(m => m.Type == MessageType.Error));
+		global::쯒.쯨.쯒(panel, warningsLoc.GetText(), _ => 쮜()?.쮯(), false, d.Messages.Any(m => m.Type == MessageType.Warning));
+		global::쯒.쯨.쯒(panel, informationLoc.GetText(), _ => 쮜()?.쯼(), false);
+
+		global::쯒.쯨.쯚(panel);
+		global::쯒.쯨.쯒(panel, reportsLoc.GetText(), _ => 쮜()?.쯑(), false);
+	}
+}

@@ -1,0 +1,51 @@
+using lornerex.App.Data;
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// The drivers of the dashboard (shell: 쮺(), opened when an import is done): a table of the
+/// drivers not archived; a row opens the driver's page (shell: 쯒(DashBoardDriver)).
+/// </summary>
+internal class 쯨 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc lastUpdateLoc = new(nameof(lastUpdateLoc), nameof(lastUpdateLoc), bbLocalizationPriority.Default);
+	private readonly bbDataSource dataSource = new();
+	private DateTime lastDataChange = DateTime.MinValue;
+
+	public 쯨(string c = null, uiStyle g = null) : base(c, g)
+	{
+		base.쯒(title.GetText());
+		dataSource.Header.AddColumn(nameof(nameLoc)).WithCaption(nameLoc).WithWidth(ParseValue("300dip")).WithGetValue((DashBoardDriver d) => d.FullName);
+		dataSource.Header.AddColumn(nameof(lastUpdateLoc)).WithCaption(lastUpdateLoc).WithWidth(ParseValue("160dip")).WithGetValue((DashBoardDriver d) => d.LastUpdate);
+		var table = Add<uiTable>(t => t.Setup.Layout_Dock_Fill().Size_Fit());
+		table.SetDataSource(dataSource);
+		table.OnRowActivate += (_, e) =>
+		{
+			if (e.Data is DashBoardDriver driver)
+				쮜()?.쯒(driver);
+		};
+		쯒();
+	}
+
+	public override void Animate(uiAnimationContext ac)
+	{
+		base.Animate(ac);
+		if (global::쯒.쯣.쮝() != lastDataChange)
+		{
+			lastDataChange = global::쯒.쯣.쮝();
+			쯒();
+		}
+	}
+
+	public override void 쯒()
+	{
+		var drivers = 쮹()?.Drivers;
+		if (drivers != null)
+			dataSource.Load(drivers.Where(d => !d.Archived).ToList());
+	}
+}

@@ -1,0 +1,44 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// The downloaded files of one vehicle (shell: 쯚(identity, name)); a file opens its page
+/// (shell: 쯒(identity, VehicleDownloadFileInfo)).
+/// </summary>
+internal class 쯯 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private string identity;
+	private string name;
+	private uiObject list;
+
+	public 쯯(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		list = global::쯒.쯨.쯒(this);
+	}
+
+	public void 쯒(string c, string g)
+	{
+		identity = c;
+		name = g;
+		base.쯒($"{title.GetText()} {name}");
+		쯒();
+	}
+
+	public override async void 쯒()
+	{
+		list.Clear();
+		if (identity == null || 쯛() == null)
+			return;
+		var response = await 쯛().VehicleFilesLoadInfo(new API_VehicleFilesLoadInfo_Request { Token = 찀(), VehicleIdentity = identity });
+		foreach (var file in response.Files)
+		{
+			var f = file;
+			global::쯒.쯨.쯒(list, $"{f.DownloadTime.ToLocalTime():g} {f.FileName}", _ => 쮜()?.쯒(identity, f), false);
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+
+namespace 쯚;
+
+/// <summary>
+/// A driver's personal data (shell: 쯒(identity, Driver)); the driver is loaded unless the caller
+/// already has it.
+/// </summary>
+internal class 쯵 : global::쯒.쮻
+{
+	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
+	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc birthLoc = new(nameof(birthLoc), nameof(birthLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc emailLoc = new(nameof(emailLoc), nameof(emailLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc phoneLoc = new(nameof(phoneLoc), nameof(phoneLoc), bbLocalizationPriority.Default);
+	private uiObject panel;
+
+	public 쯵(string c = null, uiStyle g = null) : base(c, g)
+	{
+		Setup.ScrollingV(true);
+		panel = global::쯒.쯨.쯒(this);
+	}
+
+	public async void 쯒(string c, Driver g = null)
+	{
+		base.쯒(title.GetText());
+		if (g == null && 쯛() != null)
+			g = (await 쯛().DriverLoad(new API_DriverLoad_Request { Token = 찀(), DriverIdentity = c })).Driver;
+		panel.Clear();
+		var info = g?.PersonalInformation;
+		if (info == null)
+			return;
+		base.쯒($"{title.GetText()} {info.FullName}");
+		var list = global::쯒.쯨.쮉(panel);
+		global::쯒.쯨.쯒(list, nameLoc.GetText(), info.FullName?.ToString());
+		global::쯒.쯨.쯒(list, birthLoc.GetText(), global::쯒.쯨.쯒(info.DateOfBirth) ? info.DateOfBirth.ToString("d") : "-");
+		global::쯒.쯨.쯒(list, emailLoc.GetText(), info.Email);
+		global::쯒.쯨.쯒(list, phoneLoc.GetText(), info.Phone);
+	}
+}
