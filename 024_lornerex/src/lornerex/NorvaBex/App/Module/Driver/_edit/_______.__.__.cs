@@ -12,6 +12,7 @@ using lornerex.NorvaBex.Core;
 using lornerex.NorvaBex.Core.Localization;
 
 namespace lornerex.NorvaBex.App.Module.Driver._edit;
+using Driver = lornerex.NorvaBex.API.Interface.Driver;
 
 internal partial class DialogEdit : uiDialog_BaseNorvaBex
 {
