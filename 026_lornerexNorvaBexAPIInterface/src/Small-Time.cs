@@ -21,6 +21,8 @@ public readonly struct SmallTime : IEquatable<SmallTime>, IComparable<SmallTime>
     /// One day is 1440 minutes; no range check is made here, unlike the DateTime constructor.
     /// </summary>
     public SmallTime AddDays(int days) => new SmallTime(_value + (days * 1440));
+    /// <summary>The time moved by <paramref name="minutes"/>, as DateTime.AddMinutes gives it (fractions kept).</summary>
+    public DateTime AddMinutes(double minutes) => ToDateTime().AddMinutes(minutes);
 
     private readonly int _value;
 

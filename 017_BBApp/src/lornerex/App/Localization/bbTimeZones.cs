@@ -14,6 +14,9 @@ namespace lornerex.App.Localization
 	/// Seznam časových pásem dle Internet Assigned Numbers Authority (IANA)</seealso>
 	public static class bbTimeZones
 	{
+		/// <summary>Format of a date and time shown in the user's time zone (day, month, year, hours and minutes).</summary>
+		public const string DisplayFormat = "dd.MM.yyyy HH:mm";
+
 		/// <summary>
 		/// Identifikátory evropských časových pásem pro .NET (např. „Central Europe Standard Time").
 		/// </summary>
