@@ -1,2 +1,5 @@
 // Other names of 026 model types used by the screens.
 global using TachoCardFileInfo = lornerex.NorvaBex.API.Interface.DriverCardFileInfo;
+global using uiDialog_CheckMessages = Dialogs.CommentDialog;
+global using UI_Downloads_Export_Drivers = Dialogs.DriverSelectDialog;
+global using UI_Downloads_Export_Vehicles = lornerex.NorvaBex.App.GUI2.SelectVehiclesDialog;

@@ -115,8 +115,11 @@ internal class bbDialogBuilderPanel
 
   private readonly bool horizontalFlow;
 
+  /// <summary>Adds a text field captioned <paramref name="label"/>.</summary>
+  public uiControlText Text(bbLoc label, Action<uiControlText>? configure) => Add(label, configure);
+
   /// <summary>Adds a control captioned <paramref name="label"/>.</summary>
-  public T Add<T>(bbLoc label, Action<T> configure) where T : uiControlBase
+  public T Add<T>(bbLoc label, Action<T>? configure) where T : uiControlBase
   {
     return items.Add<T>(c =>
     {
