@@ -17,5 +17,9 @@ namespace lornerex.NorvaBex.API.Interface
 		public List<string> MessageIdentities { get; set; } = new List<string>();
 		public MessageState? State { get; set; }
 		public string Comment { get; set; } = "";
+
+		/// <summary>The older form: one message sent to a recipient, and a new time for its download.</summary>
+		public string MessageID { get; set; }
+		public DateTime? TimeToDownloadSet { get; set; }
 	}
 }

@@ -17,5 +17,11 @@ namespace lornerex.NorvaBex.API.Interface
 		/// Params starts empty, so a report with no parameters sends an empty list, not null.
 		/// </summary>
 		public List<ReportParam> Params { get; set; } = new List<ReportParam>();
+
+		/// <summary>Who the built report goes to, in the older form of the request.</summary>
+		public List<string> Vehicles { get; set; } = new List<string>();
+		public List<string> Drivers { get; set; } = new List<string>();
+		public List<string> Recipients { get; set; } = new List<string>();
+		public List<string> Templates { get; set; } = new List<string>();
 	}
 }

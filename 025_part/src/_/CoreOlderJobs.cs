@@ -69,9 +69,6 @@ namespace 돛
             }).GetAwaiter().GetResult();
         }
 
-        /// <summary>Stores the vehicle's evaluation in the older table and rebuilds its overview (RefreshEvaluationOverviewAsync).</summary>
-        private Task 돎(mmConnection db, string licensePlate) => RefreshEvaluationOverviewAsync(db, licensePlate);
-
         /// <summary>
         /// A change of the company's country or default regulations changes the regulations its
         /// drivers inherit: every driver is handed to the processing queue to be evaluated anew.
@@ -83,6 +80,29 @@ namespace 돛
                 drivers = await dbc.DriversLoad(connection);
             foreach (var driver in drivers)
                 await dbf.덷(driver.Identity);
+        }
+
+        /// <summary>
+        /// Gives a message handling of the older context table the state the download service
+        /// reported and stores it; the handling is handed back when asked for.
+        /// </summary>
+        private async Task<MessageContext> 돎(mmConnection db, MessageContext context, MessageState state, bool returnMessage = true)
+        {
+            if (context is not Message_External row) return null;
+            row.State = state;
+            await db.ReplaceAsync(lornerex.NorvaBex.API.API.ContextTable, row);
+            return returnMessage ? row : null;
+        }
+
+        /// <summary>The store of the messages sent to recipients (the company database).</summary>
+        private lornerex.NorvaBex.API.API_DATABASE dbm => dbc;
+
+        /// <summary>Keeps who a built report goes to under the request's hash, beside the company's files.</summary>
+        internal async Task ReportHtmlStore(string requestHash, List<string> vehicles, List<string> drivers, List<string> recipients, List<string> templates)
+        {
+            Directory.CreateDirectory(dbc.MediaPath);
+            var text = System.Text.Json.JsonSerializer.Serialize(new { vehicles, drivers, recipients, templates });
+            await File.WriteAllTextAsync(Path.Combine(dbc.MediaPath, $"{requestHash}.json"), text);
         }
 
         private static string 덷(DriverRegulation regulation) => RegulationToString(regulation);

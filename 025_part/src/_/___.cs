@@ -15,6 +15,9 @@ namespace 돛 {
 
         public static readonly DateTime dpq = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        /// <summary>All regulations (the registry's entries), as the older core's start loads them.</summary>
+        public static IEnumerable<뎴> 돛() => global::돎.뎑.돛();
+
         private static readonly Dictionary<string, string> dpt = new Dictionary<string, string>
         {
             [d.hb.뎓뎡()] = d.hb.뎓뎙(),

@@ -18,6 +18,25 @@ namespace lornerex.NorvaBex.API.Interface
 	}
 
 	/// <summary>
+	/// A message sent to a recipient (a vehicle unit or driver), with the time its download is due
+	/// and the data it carries until it is sent or read.
+	/// </summary>
+	public class RecipientMessage
+	{
+		[DBIdentity]
+		public string ID { get; set; } = "";
+
+		[DB]
+		public MessageState State { get; set; }
+
+		[DB]
+		public DateTime _time { get; set; } = DateTime.MinValue;
+
+		[DBData]
+		public byte[] Data { get; set; }
+	}
+
+	/// <summary>
 	/// How a document names its driver; company documents name none.
 	/// </summary>
 	public enum DriverIDType

@@ -82,6 +82,25 @@ public class Vehicle_Download
 
 	[DBData]
 	public byte[] Data { get; set; }
+
+	/// <summary>
+	/// The download as the vehicle-unit download service describes it: the vehicle's location id and
+	/// VIN, the event that made it, who took it, and when the file was made, taken and uploaded
+	/// (an upload still open has no end time).
+	/// </summary>
+	[DB] public string OPERLOC { get; set; } = "";
+	[DB] public string C_VIN { get; set; } = "";
+	[DB] public string Event_Name { get; set; } = "";
+	[DB] public string Event_Type { get; set; } = "";
+	[DB] public string Model { get; set; } = "";
+	[DB] public string RefferedLocationWithHashTags { get; set; } = "";
+	[DB] public string User_Id { get; set; } = "";
+	[DB] public DateTime DownloadDate { get; set; } = DateTime.MinValue;
+	[DB] public DateTime FileCreateTime { get; set; } = DateTime.MinValue;
+	[DB] public long FileSize { get; set; }
+	[DB] public DateTime? FileUploadStartTime { get; set; }
+	[DB] public DateTime? FileUploadEndTime { get; set; }
+	[DB] public DateTime UploadAvailableTime { get; set; } = DateTime.MinValue;
 }
 
 public class VehicleDownloadFileInfo
@@ -89,6 +108,32 @@ public class VehicleDownloadFileInfo
 	public string FileName { get; set; } = "";
 	public string FileHash { get; set; } = "";
 	public DateTime DownloadTime { get; set; } = DateTime.MinValue;
+
+	/// <summary>The download service's description of the file (see Vehicle_Download).</summary>
+	public string OPERLOC { get; set; } = "";
+	public string C_VIN { get; set; } = "";
+	public string Event_Name { get; set; } = "";
+	public string Event_Type { get; set; } = "";
+	public string Model { get; set; } = "";
+	public string RefferedLocationWithHashTags { get; set; } = "";
+	public string User_Id { get; set; } = "";
+	public DateTime FileCreateTime { get; set; } = DateTime.MinValue;
+	public long FileSize { get; set; }
+	public DateTime? FileUploadEndTime { get; set; }
+	public DateTime? FileUploadStartTime { get; set; }
+	public DateTime UploadAvailableTime { get; set; } = DateTime.MinValue;
+	public int Index { get; set; }
+
+	public VehicleDownloadFileInfo() { }
+
+	public VehicleDownloadFileInfo(string operloc, string vin, string eventName, string eventType, string model, string refferedLocationWithHashTags, string userId,
+		DateTime downloadDate, DateTime fileCreateTime, string fileName, long fileSize, DateTime? fileUploadEndTime, DateTime? fileUploadStartTime, DateTime uploadAvailableTime,
+		string fileHash, int index)
+	{
+		OPERLOC = operloc; C_VIN = vin; Event_Name = eventName; Event_Type = eventType; Model = model; RefferedLocationWithHashTags = refferedLocationWithHashTags; User_Id = userId;
+		DownloadTime = downloadDate; FileCreateTime = fileCreateTime; FileName = fileName; FileSize = fileSize; FileUploadEndTime = fileUploadEndTime; FileUploadStartTime = fileUploadStartTime;
+		UploadAvailableTime = uploadAvailableTime; FileHash = fileHash; Index = index;
+	}
 }
 
 public class VehicleCompany

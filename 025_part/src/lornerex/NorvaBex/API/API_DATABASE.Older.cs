@@ -33,6 +33,26 @@ namespace lornerex.NorvaBex.API
         /// <summary>The folder of the files the older API keeps (downloads, document contents).</summary>
         internal string MediaPath => Path.Combine(companyPath, "Media");
 
+        /// <summary>The handling of a vehicle's message by its id (the older context table).</summary>
+        public async Task<MessageContext> MessageContextLoad(mmConnection con, string messageId)
+            => await con.SelectAsync<Message_External>(API.ContextTable, null, t => t.ID == messageId);
+
+        /// <summary>A message sent to a recipient, by its id (null when there is none).</summary>
+        public async Task<RecipientMessage> MessageLoad(string id)
+        {
+            using var con = await OpenConnectionAsync();
+            return await con.SelectAsync<RecipientMessage>(MessagesFolder, null, t => t.ID == id);
+        }
+
+        public async Task MessageSave(string id, RecipientMessage message)
+        {
+            using var con = await OpenConnectionAsync();
+            message.ID = id;
+            await con.ReplaceAsync(MessagesFolder, message);
+        }
+
+        private string MessagesFolder => cnv + nameof(RecipientMessage);
+
         /// <summary>The store folder of the company's own documents.</summary>
         internal string DocumentsFolder => cnv + "Documents";
     }
