@@ -70,6 +70,27 @@ namespace 돛
         }
 
         /// <summary>
+        /// Evaluates a driver (the evaluation worker's driver job): each of its data sources against
+        /// its effective regulations, then the overview; the evaluation is stored up to date. The
+        /// vehicle job (돇) calls it too, where the identity finds no driver and nothing is done.
+        /// </summary>
+        internal async Task 돎(mmConnection connection, string driverIdentity)
+        {
+            Driver driver = await dbc.DriverLoadWithDocuments(connection, driverIdentity);
+            if (driver == null) return;
+            driver.DriverData = await dbc.DriverLoadData(connection, driverIdentity) ?? new DriverData();
+            Company company = await dbc.CompanyLoad(connection, dbc.CompanyID);
+            var regulations = 뎹.덷(driver, company);
+            var evaluation = new DriverEvaluation { Time = DateTime.UtcNow, State = DriverEvaluationState.UpToDate };
+            foreach (DriverDataSource source in driver.DriverData.Sources)
+            {
+                dbd.돎(driver, source, evaluation, regulations);
+            }
+            덷(evaluation, evaluation.Overview);
+            await dbc.DriverSaveEvaluationComplete(connection, driverIdentity, evaluation);
+        }
+
+        /// <summary>
         /// A change of the company's country or default regulations changes the regulations its
         /// drivers inherit: every driver is handed to the processing queue to be evaluated anew.
         /// </summary>
