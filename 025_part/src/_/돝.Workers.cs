@@ -8,7 +8,7 @@ namespace 돛
 {
     /// <summary>
     /// The jobs of the core that its workers and the API reach under these names: the dashboard's
-    /// loads, the evaluation of one driver (evaluation worker 돞), decoding and re-importing the
+    /// loads, decoding and re-importing the
     /// stored files (evaluator 뎨, import worker 돉).
     /// </summary>
     internal partial class 돝
@@ -21,26 +21,6 @@ namespace 돛
 
         internal Task<Vehicle> 덷(string identity, bool checkAvailable, bool loadData, bool loadEvaluation)
             => LoadVehicle(identity, checkAvailable, loadData, loadEvaluation);
-
-        /// <summary>
-        /// Evaluates a driver: each of its data sources against its effective regulations, then
-        /// the overview; the evaluation is stored up to date.
-        /// </summary>
-        internal async Task 돎(mmConnection connection, string driverIdentity)
-        {
-            Driver driver = await dbc.DriverLoadWithDocuments(connection, driverIdentity);
-            if (driver == null) return;
-            driver.DriverData = await dbc.DriverLoadData(connection, driverIdentity) ?? new DriverData();
-            Company company = await dbc.CompanyLoad(connection, dbc.CompanyID);
-            var regulations = 뎹.덷(driver, company);
-            var evaluation = new DriverEvaluation { Time = DateTime.UtcNow, State = DriverEvaluationState.UpToDate };
-            foreach (DriverDataSource source in driver.DriverData.Sources)
-            {
-                dbd.돎(driver, source, evaluation, regulations);
-            }
-            덷(evaluation, evaluation.Overview);
-            await dbc.DriverSaveEvaluationComplete(connection, driverIdentity, evaluation);
-        }
 
         public async Task<FileInfo> GetDriverCardDecodedData(string driverIdentity, string fullCardNumber, string fileHash)
         {
