@@ -1,36 +1,42 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using lornerex.App;
 using lornerex.MishmashDB;
 using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.Core.GdsWorker;
 using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
 
 namespace 돛
 {
     /// <summary>
     /// The file import worker of the core 돝 (its readable form is lornerex.NorvaBex.Core.ExportWorker):
-    /// saved driver-card and vehicle-unit files wait in a queue until no new file came for ten
-    /// seconds (or until the upload is finalized, or the queue holds over 64 MiB), then each is
-    /// decoded by the evaluator 뎨 and stored with its driver card or vehicle as a download, and
-    /// the driver or vehicle is marked for evaluation.
+    /// a saved driver-card or vehicle-unit file is decoded by the evaluator 뎨 and queued in the
+    /// GdsDataAggregator by driver or vehicle; once no new file came for ten seconds (or the
+    /// upload is finalized, or the queue holds over 64 MiB) the groups are imported one at a time
+    /// under the driver's or vehicle's data-processing lock: each file is stored with its card or
+    /// vehicle as a download, and the driver or vehicle is marked for evaluation.
     /// </summary>
     internal class 돉 : bbBackgroundTask_ths
     {
         private const long MaxMemoryTransferBound = 64L * 1024L * 1024L;
 
         private readonly 돝 core;
-        private readonly Queue<(FileData File, bool Rebuild)> queue = new();
-        private long queuedBytes;
+        private readonly GdsDataAggregator queue = new();
         private volatile int activeImports;
         private volatile int pendingFiles;
-        private DateTime lastFileIndexed = DateTime.MinValue;
+        private long lastFileIndexedTicks = DateTime.MinValue.Ticks;
 
         public 돉(돝 core, bbAppProgress_ths progress = null) : base(nameof(돉), progress)
         {
             this.core = core;
+        }
+
+        private DateTime LastFileIndexed
+        {
+            get => new DateTime(Interlocked.Read(ref lastFileIndexedTicks), DateTimeKind.Utc);
+            set => Interlocked.Exchange(ref lastFileIndexedTicks, value.Ticks);
         }
 
         /// <summary>Starts the worker; the task ends when the worker is cancelled.</summary>
@@ -40,79 +46,67 @@ namespace 돛
             return WaitAsync();
         }
 
-        /// <summary>Queues a file (rebuild: a file already stored as a download, imported again).</summary>
-        public Task 덷(FileData file, bool rebuild)
+        /// <summary>Decodes a file and queues it (rebuild: a file already stored as a download, imported again).</summary>
+        public async Task 덷(FileData file, bool rebuild)
         {
             Interlocked.Increment(ref activeImports);
             try
             {
-                lock (queue)
-                {
-                    queue.Enqueue((file, rebuild));
-                    queuedBytes += file?.Bytes?.Length ?? 0;
-                    lastFileIndexed = DateTime.UtcNow.AddSeconds(10);
-                }
+                FileInfo info = core.dbd.덷(file, new 뎨.ep());
+                await queue.AddAsync(new 덱(file, info), rebuild);
+                LastFileIndexed = DateTime.UtcNow.AddSeconds(10);
+            }
+            catch (Exception ex)
+            {
+                core.돎(file?.FileName + ": " + ex.Message);
+                Progress.WriteError(file?.FileName + ": " + ex.Message, d.hb.돏(), ConsoleColor.Red);
             }
             finally
             {
                 Interlocked.Decrement(ref activeImports);
             }
-            return Task.CompletedTask;
         }
 
         /// <summary>True while the queued files hold more than 64 MiB.</summary>
-        public bool 덷()
-        {
-            lock (queue) return queuedBytes > MaxMemoryTransferBound;
-        }
+        public bool 덷() => queue.TotalBytes > MaxMemoryTransferBound;
 
         /// <summary>Lets the queued files be imported right away.</summary>
-        public void 돇()
-        {
-            lock (queue) lastFileIndexed = DateTime.UtcNow;
-        }
+        public void 돇() => LastFileIndexed = DateTime.UtcNow;
 
-        /// <summary>True while files are being added to the queue.</summary>
+        /// <summary>True while files are being decoded and queued.</summary>
         public bool 돛() => activeImports > 0;
 
         /// <summary>The files queued or still waiting in the batch being imported.</summary>
-        public Task<int> 돎()
-        {
-            lock (queue) return Task.FromResult(queue.Count + pendingFiles);
-        }
+        public async Task<int> 돎() => await queue.CountAsync() + pendingFiles;
 
         protected override async Task Work()
         {
             while (!IsCanceled)
             {
-                List<(FileData File, bool Rebuild)> batch = null;
-                lock (queue)
+                DateTime lastIndexed = LastFileIndexed;
+                if ((lastIndexed == DateTime.MinValue || DateTime.UtcNow < lastIndexed) && !덷())
                 {
-                    bool settled = lastFileIndexed != DateTime.MinValue && DateTime.UtcNow >= lastFileIndexed;
-                    if (queue.Count > 0 && (settled || queuedBytes > MaxMemoryTransferBound))
-                    {
-                        batch = new List<(FileData, bool)>(queue);
-                        queue.Clear();
-                        queuedBytes = 0;
-                        pendingFiles = batch.Count;
-                    }
+                    await Task.Delay(100);
+                    continue;
                 }
 
+                pendingFiles = 0;
+                뎋 batch = await queue.TakeNextAsync(core.dbc);
                 if (batch != null)
                 {
-                    foreach (var (file, rebuild) in batch)
+                    try
                     {
-                        try
+                        뎎 group = batch.돛();
+                        pendingFiles = group.돇().Count;
+                        foreach (덱 item in group.돇())
                         {
-                            await Import(file, rebuild);
-                            core.덷(file.FileName);
+                            await Import(group, item);
+                            pendingFiles = pendingFiles - 1;
                         }
-                        catch (Exception ex)
-                        {
-                            core.돎(file.FileName + ": " + ex.Message);
-                            Progress.WriteError(file.FileName + ": " + ex.Message, d.hb.돏(), ConsoleColor.Red);
-                        }
-                        pendingFiles = pendingFiles - 1;
+                    }
+                    finally
+                    {
+                        await batch.돇().DisposeAsync();
                     }
                 }
 
@@ -120,28 +114,27 @@ namespace 돛
             }
         }
 
-        private async Task Import(FileData file, bool rebuild)
+        /// <summary>Imports one file in its own transaction, so one bad file is rolled back alone.</summary>
+        private async Task Import(뎎 group, 덱 item)
         {
-            FileInfo info = core.dbd.덷(file, new 뎨.ep());
+            FileData file = item.덷();
             using (mmConnection connection = await core.dbc.OpenConnectionAsync())
             {
-                await connection.BeginTransactionAsync();
                 try
                 {
-                    if (info.DriverCardFileInfo != null)
-                    {
-                        await ImportDriverFile(connection, info.DriverCardFileInfo, file, rebuild);
-                    }
-                    else if (info.VehicleFileInfo != null)
-                    {
-                        await ImportVehicleFile(connection, info.VehicleFileInfo, file, rebuild);
-                    }
+                    await connection.BeginTransactionAsync();
+                    if (group.돎() == 덼.덷)
+                        await ImportDriverFile(connection, item.돎().DriverCardFileInfo, file, group.돛());
+                    else
+                        await ImportVehicleFile(connection, item.돎().VehicleFileInfo, file, group.돛());
                     await connection.CommitAsync();
+                    core.덷(file.FileName);
                 }
-                catch
+                catch (Exception ex)
                 {
                     await connection.RollbackAsync();
-                    throw;
+                    core.돎(file.FileName + ": " + ex.Message);
+                    Progress.WriteError(file.FileName + ": " + ex.Message, d.hb.돏(), ConsoleColor.Red);
                 }
             }
         }
@@ -172,8 +165,7 @@ namespace 돛
 
         private async Task ImportVehicleFile(mmConnection connection, VehicleFileInfo info, FileData file, bool rebuild)
         {
-            string vin = info.VIN;
-            Vehicle vehicle = await core.dbc.VehicleLoadMetadataOnly(connection, vin) ?? info.Vehicle;
+            Vehicle vehicle = await core.dbc.VehicleLoadMetadataOnly(connection, info.Vehicle.Identity) ?? info.Vehicle;
             if (!rebuild)
             {
                 vehicle.Downloads.Add(new Vehicle_Download

@@ -144,7 +144,7 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                     try
                     {
                         result.덷(n);
-                        var mmLock = await database.DriverOpenDataProcessingLockAsync(n.덷());
+                        var mmLock = await database.VehicleOpenDataProcessingLockAsync(n.덷());
                         result.덷(mmLock);
                         this.VehicleGroups.Remove(n);
                         this.SubtractBytes(n);

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using lornerex.MishmashDB;
+using lornerex.NorvaBex.API.Interface;
+using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
+
+// The namespace GdsDataAggregator imports; it holds no type the aggregator uses (the group kind is 돛.덼).
+namespace lornerex.NorvaBex.API.Database.Define { }
+
+namespace 돛
+{
+    /// <summary>A file waiting for import, with what its decoding found (the import worker 돉 queues it).</summary>
+    internal class 덱(FileData file, FileInfo info)
+    {
+        public FileData 덷() => file;
+
+        public FileInfo 돎() => info;
+    }
+
+    /// <summary>The queued files of one driver or vehicle, imported as one batch (rebuild: files already stored, imported again).</summary>
+    internal class 뎎
+    {
+        private readonly List<덱> files = new();
+        private 덼 kind;
+        private string identity;
+        private bool rebuild;
+
+        public void 덷(덼 value) => kind = value;
+
+        public void 덷(string value) => identity = value;
+
+        public void 덷(bool value) => rebuild = value;
+
+        public string 덷() => identity;
+
+        public bool 돛() => rebuild;
+
+        public List<덱> 돇() => files;
+
+        public 덼 돎() => kind;
+    }
+
+    /// <summary>A group taken from the queue together with the data-processing lock held for its driver or vehicle.</summary>
+    internal class 뎋
+    {
+        private 뎎 group;
+        private mmLock processingLock;
+
+        public void 덷(뎎 value) => group = value;
+
+        public void 덷(mmLock value) => processingLock = value;
+
+        public 뎎 돛() => group;
+
+        public mmLock 돇() => processingLock;
+    }
+}
