@@ -176,6 +176,10 @@ namespace 돛 {
     /// </summary>
     public DateTime DayStart = DateTime.MinValue;
 
+    public ActivityChangeInfo() : this(DateTime.MinValue, false)
+    {
+    }
+
     public ActivityChangeInfo(DateTime day, bool detailed)
     {
       DayStart = lornerex.App.Tools.bbDateTime.StartOfTheDay(day);
@@ -197,6 +201,19 @@ namespace 돛 {
     public bool CrewCardCrewInserted => CrewCardStatus == global::돎.뎱.돇;
 
     public bool CardInserted => CardStatus == global::돎.뎱.돎;
+
+    /// <summary>The slot: 0 driver, 1 co-driver.</summary>
+    public int wm => SlotBit;
+
+    /// <summary>The card bit: set when no card was inserted.</summary>
+    public bool wp => CardBit == 1;
+
+    public global::돎.뎠 wq => Activity;
+
+    public DateTime wr => Time;
+
+    /// <summary>Whether the driving status is crew.</summary>
+    public bool 돒() => !SingleDriving;
 
     public bool CrewCardInserted => CrewCardStatus == global::돎.뎱.돎;
 

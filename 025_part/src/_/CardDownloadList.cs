@@ -7,7 +7,7 @@ namespace 덷;
 /// <summary>
 /// A list of card download entries, built from DownloadTime.
 /// </summary>
-class CardDownloadList : 독<global::돛.뎅>
+class CardDownloadList : 독<global::돛.ActivityChangeInfo>
 {
 	public DateTime DownloadTime { get; set; } = DateTime.MinValue;
 
@@ -16,7 +16,7 @@ class CardDownloadList : 독<global::돛.뎅>
 		return 덹.돎;
 	}
 
-	public override global::돛.뎅 돎()
+	public override global::돛.ActivityChangeInfo 돎()
 	{
 		// DownloadTime must be set before any entry is created. The MinValue default causes a
 		// throw.
@@ -25,6 +25,6 @@ class CardDownloadList : 독<global::돛.뎅>
 			throw new Exception(d.hb.돎뎟());
 		}
 
-		return new global::돛.뎅(this.DownloadTime, false);
+		return new global::돛.ActivityChangeInfo(this.DownloadTime, false);
 	}
 } // END class CardDownloadList

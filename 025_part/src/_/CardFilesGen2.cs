@@ -261,7 +261,7 @@ namespace 돇
     /// <summary>EF_Identification: the card identification and the driver card holder identification.</summary>
     internal class 돢 : global::돎.뎌
     {
-        public global::돎.독 amt = new global::돎.독();
+        public global::돎.CardIdentification amt = new global::돎.CardIdentification();
 
         public global::돎.DriverCardHolderIdentification amu = new global::돎.DriverCardHolderIdentification();
 

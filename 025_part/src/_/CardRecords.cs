@@ -80,7 +80,7 @@ namespace 돎
     /// The identification of a card: issuing state, card number, issuing authority, issue date,
     /// validity begin and expiry date (65 bytes).
     /// </summary>
-    class 독
+    class CardIdentification
     {
         [bbTreezNode("CardIssuingMemberState", true, " = ")]
         public global::덷.돠 abp = new global::덷.돠();
@@ -288,7 +288,7 @@ namespace 돎
         public global::돛.뎬 ado = new global::돛.뎬();
         public ushort adm;
         public ushort adn;
-        public List<global::돛.뎅> adp = new List<global::돛.뎅>();
+        public List<global::돛.ActivityChangeInfo> adp = new List<global::돛.ActivityChangeInfo>();
 
         public void 덷(Stream stream)
         {
@@ -300,7 +300,7 @@ namespace 돎
             global::덷.뎜.덷(stream, out adn);
             while (stream.Position < start + adl)
             {
-                var change = new global::돛.뎅(ado.돛, false);
+                var change = new global::돛.ActivityChangeInfo(ado.돛, false);
                 change.덷(stream);
                 adp.Add(change);
             }

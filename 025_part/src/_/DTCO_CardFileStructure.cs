@@ -480,7 +480,7 @@ namespace 돇
                 {
                     if (record.ado.덷())
                     {
-                        foreach (global::돛.뎅 change in record.adp)
+                        foreach (global::돛.ActivityChangeInfo change in record.adp)
                         {
                             if (change.wr > latest)
                             {
@@ -496,7 +496,7 @@ namespace 돇
                 {
                     if (record.ado.덷())
                     {
-                        foreach (global::돛.뎅 change in record.adp)
+                        foreach (global::돛.ActivityChangeInfo change in record.adp)
                         {
                             if (change.wr > latest)
                             {
@@ -821,7 +821,7 @@ namespace 돇
     {
         #region Stucture
         [lornerex.NorvaBex.Tools.bbTreezNode("CardIdentification", false, " = ", null)]
-        public global::돎.독 apb = new global::돎.독();
+        public global::돎.CardIdentification apb = new global::돎.CardIdentification();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("WorkshopCardHolderIdentification", false, " = ", null)]
         public global::돎.뎇 apc = new global::돎.뎇();

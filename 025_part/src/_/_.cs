@@ -105,7 +105,7 @@ internal static partial class 덴
     /// <summary>
     /// Maps one activity change record to a slot, card state, work mode and activity type.
     /// </summary>
-    private static VehicleActivity 덷(global::돛.뎅 record)
+    private static VehicleActivity 덷(global::돛.ActivityChangeInfo record)
     {
         var slot = new VehicleActivity();
         // Only the value 0 means the driver slot; any other value is treated as the co-driver.

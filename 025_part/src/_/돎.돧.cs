@@ -19,7 +19,7 @@ namespace 돇
     /// <summary>EF_Identification of a first generation driver card.</summary>
     internal class DriverIdentificationG1 : global::돎.뎌
     {
-        public global::돎.독 alm = new global::돎.독();
+        public global::돎.CardIdentification alm = new global::돎.CardIdentification();
 
         public global::돎.DriverCardHolderIdentification aln = new global::돎.DriverCardHolderIdentification();
 

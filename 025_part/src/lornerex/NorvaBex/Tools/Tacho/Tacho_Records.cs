@@ -51,7 +51,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public void Read(Stream oStream) => 덷(oStream);
     }
 
-    internal class Tacho_CardIdentification : 돎.독
+    internal class Tacho_CardIdentification : 돎.CardIdentification
     {
         public void Read(Stream oStream) => 덷(oStream);
 
