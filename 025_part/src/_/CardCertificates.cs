@@ -37,6 +37,8 @@ namespace 돛
         public void 덷(byte[] data, byte[] signedHash) => VerifySignature(data, signedHash);
 
         public void 덷(byte[] data) => Read(data);
+
+        public void 덷(Stream stream, int length) => Read(stream, length);
     }
 
     /// <summary>The sensor installation data of a workshop card (the 16 byte key data).</summary>

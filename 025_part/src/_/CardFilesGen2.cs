@@ -67,7 +67,7 @@ namespace 돇
 
         public override void 덷(Stream stream, int count = 0)
         {
-            amv.덷(stream);
+            amv.덷(stream, 4);
         }
     }
 

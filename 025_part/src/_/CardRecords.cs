@@ -105,9 +105,9 @@ namespace 돎
             abp.덷(stream);
             abq.Read(stream);
             abr.Read(stream);
-            abt.덷(stream);
-            돎.덷(stream);
-            돛.덷(stream);
+            abt.덷(stream, 4);
+            돎.덷(stream, 4);
+            돛.덷(stream, 4);
         }
 
         public override string ToString() => abq.ToString();
@@ -295,7 +295,7 @@ namespace 돎
             long start = stream.Position;
             global::덷.뎜.덷(stream, out adk);
             global::덷.뎜.덷(stream, out adl);
-            ado.덷(stream);
+            ado.덷(stream, 4);
             global::덷.뎜.덷(stream, out adm);
             global::덷.뎜.덷(stream, out adn);
             while (stream.Position < start + adl)
@@ -370,8 +370,8 @@ namespace 돎
         public void 덷(Stream stream)
         {
             aff.Read(stream);
-            afg.덷(stream);
-            afh.덷(stream);
+            afg.덷(stream, 4);
+            afh.덷(stream, 4);
             afi.덷(stream);
         }
     }
@@ -438,8 +438,8 @@ namespace 돎
         {
             agc.덷(stream);
             agd.덷(stream);
-            age.덷(stream);
-            agf.덷(stream);
+            age.덷(stream, 4);
+            agf.덷(stream, 4);
             agg.덷(stream);
             global::덷.뎜.덷(stream, out agh);
             if (gen2)
@@ -502,7 +502,7 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            agl.덷(stream);
+            agl.덷(stream, 4);
             global::덷.뎜.덷(stream, out agm);
             agn.덷(stream);
             ago.덷(stream);
@@ -563,7 +563,7 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            agb.덷(stream);
+            agb.덷(stream, 4);
             aga.덷(stream);
         }
     }
@@ -584,11 +584,11 @@ namespace 돎
         public void 덷(Stream stream)
         {
             agt.Read(stream);
-            agu.덷(stream);
+            agu.덷(stream, 4);
             agv.덷(stream);
             agw.덷(stream);
-            agx.덷(stream);
-            agy.덷(stream);
+            agx.덷(stream, 4);
+            agy.덷(stream, 4);
         }
     }
 
@@ -600,7 +600,7 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            agz.덷(stream);
+            agz.덷(stream, 4);
             global::덷.뎜.덷(stream, out aha);
         }
     }
@@ -661,7 +661,7 @@ namespace 돎
     {
         protected override void Read(CardVehicleUnitUsedRecord record, Stream stream)
         {
-            record.ahf.덷(stream);
+            record.ahf.덷(stream, 4);
             record.ahg.덷(stream);
             global::덷.뎜.덷(stream, out record.ahh);
             record.ahi.덷(stream);
@@ -680,7 +680,7 @@ namespace 돎
     {
         protected override void Read(CardGnssRecord record, Stream stream)
         {
-            record.ahj.덷(stream);
+            record.ahj.덷(stream, 4);
             record.ahk.덷(stream);
             record.ahl.덷(stream);
         }
@@ -697,7 +697,7 @@ namespace 돎
     {
         protected override void Read(CardAuthenticationRecord record, Stream stream)
         {
-            record.ahm.덷(stream);
+            record.ahm.덷(stream, 4);
             global::덷.뎜.덷(stream, out record.ahn);
         }
     }
@@ -735,7 +735,7 @@ namespace 돎
     {
         protected override void Read(CardLoadUnloadRecord record, Stream stream)
         {
-            record.ahs.덷(stream);
+            record.ahs.덷(stream, 4);
             global::덷.뎜.덷(stream, out record.aht);
             record.ahu.덷(stream);
             record.ahv.덷(stream);
@@ -753,7 +753,7 @@ namespace 돎
     {
         protected override void Read(CardLoadTypeRecord record, Stream stream)
         {
-            record.ahw.덷(stream);
+            record.ahw.덷(stream, 4);
             global::덷.뎜.덷(stream, out record.ahx);
         }
     }
@@ -815,9 +815,9 @@ namespace 돎
             global::덷.뎜.덷(stream, out afh);
             afi.덷(stream);
             afj.덷(stream);
-            afk.덷(stream);
-            afo.덷(stream);
-            afl.덷(stream);
+            afk.덷(stream, 4);
+            afo.덷(stream, 4);
+            afl.덷(stream, 4);
             global::덷.뎜.덷(stream, out byte[] partNumber, 16);
             afm = global::덷.뎜.덷(partNumber, -1).Trim();
             afn.Read(stream);

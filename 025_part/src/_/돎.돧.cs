@@ -37,7 +37,7 @@ namespace 돇
 
         public override void 덷(Stream stream, int count = 0)
         {
-            alo.덷(stream);
+            alo.덷(stream, 4);
         }
     }
 
