@@ -42,9 +42,18 @@ namespace 돎
 
 namespace 돛
 {
-    /// <summary>A record of a data block kept as its bytes.</summary>
-    class 돍 : RawRecord
+    /// <summary>A vehicle identification number (17 characters); tw is its text.</summary>
+    class 돍 : global::덷.DataRecord
     {
+        public string tw = string.Empty;
+
+        public override void Read(Stream FileData, int Length)
+        {
+            global::덷.뎜.덷(FileData, out byte[] bytes, 17);
+            tw = global::덷.뎜.덷(bytes, -1).Trim();
+        }
+
+        public override string ToString() => tw;
     }
 
     /// <summary>
