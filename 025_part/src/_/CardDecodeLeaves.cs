@@ -42,18 +42,13 @@ namespace 돎
 
 namespace 돛
 {
-    /// <summary>A vehicle identification number (17 characters); tw is its text.</summary>
-    class 돍 : global::덷.DataRecord
+    /// <summary>A record of a data block kept as its bytes.</summary>
+    class 돍 : RawRecord
     {
-        public string tw = string.Empty;
+        /// <summary>The record as text (a vehicle identification number).</summary>
+        public string tw => data == null ? string.Empty : global::덷.뎜.덷(data, -1).Trim();
 
-        public override void Read(Stream FileData, int Length)
-        {
-            global::덷.뎜.덷(FileData, out byte[] bytes, 17);
-            tw = global::덷.뎜.덷(bytes, -1).Trim();
-        }
-
-        public override string ToString() => tw;
+        public void 덷(Stream stream, int length = 17) => Read(stream, length);
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ namespace 덷
         /// <summary>Keeps the worse of the two.</summary>
         public void 덷(덳 other) => Merge(other);
 
-        /// <summary>Whether the outcome is not a failure (neither invalid nor a message).</summary>
+        /// <summary>Whether the outcome is not a failure (neither invalid nor an error message).</summary>
         public bool 돛() => Level() < 뎙.돇;
     }
 }
