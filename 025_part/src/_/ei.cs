@@ -38,7 +38,7 @@ namespace 돛
         private bool enabled = true;
 
         /// <summary>The findings this one is built from.</summary>
-        protected internal readonly List<ei> ckx = new();
+        protected internal readonly 뎓 ckx = new();
 
         /// <summary>Stored id of the finding.</summary>
         public void 덷(long value) => id = value;

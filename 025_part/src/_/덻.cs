@@ -152,12 +152,12 @@ namespace 돎
             돛();
         }
 
-        /// <summary>Called for each stretch of 덷(from, to, target); part is null where no part applies.</summary>
+        /// <summary>Called for each stretch of 덷(from, to, target); part is null before the first part.</summary>
         protected virtual void 덷(돐 구간, TimeSpan 길이, object 대상)
         {
         }
 
-        /// <summary>Walks from..to and hands each part's share of it, and the uncovered stretches, to the callback.</summary>
+        /// <summary>Walks from..to and hands each part's share of it, and the stretch before the first part, to the callback.</summary>
         public void 덷(DateTime 시작, DateTime 끝, object 대상)
         {
             if (Count == 0 || 끝 <= this[0].덷())
@@ -181,10 +181,11 @@ namespace 돎
                     덷(구간, e - s, 대상);
                 }
             }
+            // The last part is where the data ends: it runs on past the list's end.
             DateTime 목록끝 = 돎() > 시작 ? 돎() : 시작;
             if (끝 > 목록끝)
             {
-                덷(null, 끝 - 목록끝, 대상);
+                덷(this[Count - 1], 끝 - 목록끝, 대상);
             }
         }
     }

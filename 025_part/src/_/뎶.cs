@@ -48,11 +48,14 @@ namespace 돖
 
         public new 뎶 뎡() => base.뎡() as 뎶;
 
-        /// <summary>Minutes of this entry that fall inside from..to.</summary>
+        /// <summary>
+        /// Minutes of this entry that fall inside from..to; the last entry (where the data ends) runs
+        /// on, so a rest still going on when the data ends counts up to the window's end.
+        /// </summary>
         public double 덷(DateTime 시작, DateTime 끝)
         {
             DateTime s = ((global::돎.돐)this).덷() > 시작 ? ((global::돎.돐)this).덷() : 시작;
-            DateTime e = 돛() < 끝 ? 돛() : 끝;
+            DateTime e = 뎜() != null && 돛() < 끝 ? 돛() : 끝;
             return e > s ? global::돎.돟.덷(s, e) : 0d;
         }
     }

@@ -45,7 +45,21 @@ namespace 돛
         /// <summary>The daily rest runs the norm found for the day.</summary>
         public global::돎.뎄 뎽() => 휴식;
 
-        public void 덷(global::돎.뎄 휴식값) => 휴식 = 휴식값;
+        /// <summary>
+        /// Keeps the daily rest the norm found and marks its entries with the daily-rest code, the
+        /// code the per-day rest sums count and later day searches pass over.
+        /// </summary>
+        public void 덷(global::돎.뎄 휴식값)
+        {
+            foreach (global::돎.돋 구간 in 휴식값.덷())
+            {
+                foreach (global::돎.뎃 항목 in 구간.chj)
+                {
+                    ((global::돎.돐)항목.덷).덷(d.hb.뎚뎴());
+                }
+            }
+            휴식 = 휴식값;
+        }
 
         /// <summary>End of the duty: where the daily rest (its latest run) starts, or the day's end.</summary>
         public DateTime 돤()
@@ -66,5 +80,103 @@ namespace 돛
 
         /// <summary>Whether the day runs to the end of the recorded activities.</summary>
         public bool 덿() => 끝시각 >= ((global::돎.덻)소유자.돎()).돎();
+
+        // The per-day values the 561 norm sets once the days are built (돖.돩.덷(뎅, 독, 돎)) and its
+        // checks read: duty, rest within 24/25/30 hours, whether the whole day ran under the
+        // irregular variant, the day's driving, and the driving split into the part the day's rest
+        // allows and the rest carried over.
+        private double 근무분;
+        private double 휴식24;
+        private double 휴식25;
+        private double 휴식30;
+        private bool 변형일;
+        private double 운전분;
+        private double 일운전분;
+        private double 인정운전분;
+        private double 초과운전분;
+
+        /// <summary>Minutes of the duty: from the first activity to where the daily rest starts.</summary>
+        public double 덹() => global::돎.돟.덷(시작시각, 돤());
+
+        /// <summary>Duty minutes as set for the checks.</summary>
+        public double 돀() => 근무분;
+
+        public void 돇(double 값) => 근무분 = 값;
+
+        /// <summary>Rest minutes within 24 hours of the start.</summary>
+        public double 뎚() => 휴식24;
+
+        public void 돖(double 값) => 휴식24 = 값;
+
+        /// <summary>Rest minutes within 25 hours of the start.</summary>
+        public double 뎓() => 휴식25;
+
+        public void 뎜(double 값) => 휴식25 = 값;
+
+        public void 뎡(double 값) => 휴식30 = 값;
+
+        /// <summary>Whether the whole day ran under the norm's irregular variant.</summary>
+        public bool 뎜() => 변형일;
+
+        public void 돛(bool 값) => 변형일 = 값;
+
+        /// <summary>Driving minutes of the day.</summary>
+        public double 뎙() => 운전분;
+
+        public void 뎙(double 값) => 운전분 = 값;
+
+        /// <summary>Driving minutes of the day the daily and weekly checks count.</summary>
+        public double 돒() => 일운전분;
+
+        public void 뎛(double 값) => 일운전분 = 값;
+
+        /// <summary>The part of the day's driving its rest allows.</summary>
+        public double 독() => 인정운전분;
+
+        public void cjb(double 값) => 인정운전분 = 값;
+
+        /// <summary>Minutes left over past that part, carried at the day's end.</summary>
+        public double 돔() => 초과운전분;
+
+        public void 돛(double 값) => 초과운전분 = 값;
+
+        /// <summary>First part of a split daily rest: all the runs but the latest.</summary>
+        public double 덳() => 휴식 == null ? 0d : 휴식.뎚() - 뎛();
+
+        /// <summary>Latest part of a split daily rest.</summary>
+        public double 뎛() => 휴식?.뎡() == null ? 0d : 휴식.뎡().덷();
+
+        /// <summary>Minutes of the codes within the day.</summary>
+        public double 덷(string[] 코드들) => 합계(끝시각, 코드들);
+
+        /// <summary>Minutes of the codes within 24 hours of the start, up to the next day's start.</summary>
+        public double cjb(string[] 코드들) => 합계(시작시각.AddHours(24), 코드들);
+
+        /// <summary>The same within 25 hours.</summary>
+        public double 돛(string[] 코드들) => 합계(시작시각.AddHours(25), 코드들);
+
+        /// <summary>The same within 30 hours.</summary>
+        public double 돇(string[] 코드들) => 합계(시작시각.AddHours(30), 코드들);
+
+        private double 합계(DateTime 끝, string[] 코드들)
+        {
+            int 위치 = 소유자.덳().IndexOf(this);
+            if (위치 >= 0 && 위치 + 1 < 소유자.덳().Count && 소유자.덳()[위치 + 1].덷() < 끝)
+            {
+                끝 = 소유자.덳()[위치 + 1].덷();
+            }
+            return 소유자.돎().덷(시작시각, 끝, 코드들, string.Empty);
+        }
+
+        /// <summary>
+        /// Takes the day's driving anew from the activity list as it now stands (the checks before
+        /// may have changed it) and splits it again into the part the rest allows and the part over.
+        /// </summary>
+        public void 뎴()
+        {
+            일운전분 = 운전분 = 덷(new string[] { d.hb.돫() });
+            인정운전분 = Math.Min(휴식24, 운전분);
+            초과운전분 = Math.Max(0d, 휴식24 - 운전분);
+        }
     }
 }

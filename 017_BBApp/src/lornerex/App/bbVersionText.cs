@@ -22,7 +22,9 @@ namespace lornerex.App
 
 		public bbVersionText(string locID, string dateYYYY_MM_DD, string text) : base(locID, text, lornerex.App.Localization.bbLocalizationPriority.Optional)
 		{
-			date = DateTime.Parse(dateYYYY_MM_DD, CultureInfo.InvariantCulture);
+			// The date comes from the hidden-string class: an accessor not yet resolved to text
+			// (it returns its own name) leaves the date unset instead of failing the type's start.
+			DateTime.TryParse(dateYYYY_MM_DD, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
 		}
 
 		public bbVersionText(string locID, DateTime date, string text) : base(locID, text, lornerex.App.Localization.bbLocalizationPriority.Optional)
@@ -32,7 +34,7 @@ namespace lornerex.App
 
 			public bbVersionText(string locID, string dateYYYY_MM_DD, string text, lornerex.App.Localization.bbLocalizationPriority priority, string description) : base(locID, text, priority, description)
 		{
-			date = DateTime.Parse(dateYYYY_MM_DD, CultureInfo.InvariantCulture);
+			DateTime.TryParse(dateYYYY_MM_DD, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
 		}
 
 		public int CompareTo(bbVersionText other)
