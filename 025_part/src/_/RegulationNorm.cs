@@ -15,21 +15,21 @@ internal class RegulationNorm : 돛.뎴
 	/// <summary>
 	/// Break check for shifts of at most 9 hours of work: 30 minutes, or two parts of at least 15.
 	/// </summary>
-	private class ShortShiftBreakCheck : 돎.돡
+	private class ShortShiftBreakCheck : global::돎.돡
 	{
 		protected override bool 덷(string activityType, bool flag)
 		{
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.독 evaluation, 돎.돡.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.독 evaluation, global::돎.돡.ea state, 뎶 activity, out bool exceeded)
 		{
-			if (((돎.돐)activity).돎() == d.hb.돗())
+			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
-				double workMinutes = ((돎.돐)activity).돖();
+				double workMinutes = ((global::돎.돐)activity).돖();
 				// Exceeded once the running work total passes 360 minutes (6 h).
 				exceeded = state.돖() + workMinutes > 360.0;
-				return ((돎.돐)activity).돖();
+				return ((global::돎.돐)activity).돖();
 			}
 			exceeded = state.돖() > 360.0;
 			return 0.0;
@@ -39,7 +39,7 @@ internal class RegulationNorm : 돛.뎴
 		/// Maps a rest to break credit. A 15–29 min rest counts only if an earlier counted part
 		/// already holds at least 15 minutes, so 15 + 15 makes up 30.
 		/// </summary>
-		protected override double 덷(돎.돡.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
+		protected override double 덷(global::돎.돡.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
 		{
 			if (fullRest)
 			{
@@ -68,7 +68,7 @@ internal class RegulationNorm : 돛.뎴
 		/// Keeps the break parts that satisfy the rule: one of 30+ minutes, or else the two
 		/// largest, the second credited as 15.
 		/// </summary>
-		protected override void 덷(돎.덮 intervals)
+		protected override void 덷(global::돎.덮 intervals)
 		{
 			if (intervals.덷().Count <= 1)
 			{
@@ -84,35 +84,35 @@ internal class RegulationNorm : 돛.뎴
 			intervals.덷()[1].돎(15.0);
 		}
 
-		protected override void 덷(돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, 돎.돡.ea state)
+		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.돡.ea state)
 		{
-			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((돎.돐)state.뎙()).덷(), ((돎.돐)state.덳()).돛(), state.돖()));
+			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
 	}
 
 	/// <summary>
 	/// Break check for shifts over 9 hours of work: 45 minutes, or parts of at least 15.
 	/// </summary>
-	private class LongShiftBreakCheck : 돎.돡
+	private class LongShiftBreakCheck : global::돎.돡
 	{
 		protected override bool 덷(string activityType, bool flag)
 		{
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.독 evaluation, 돎.돡.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.독 evaluation, global::돎.돡.ea state, 뎶 activity, out bool exceeded)
 		{
-			if (((돎.돐)activity).돎() == d.hb.돗())
+			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
-				double workMinutes = ((돎.돐)activity).돖();
+				double workMinutes = ((global::돎.돐)activity).돖();
 				exceeded = state.돖() + workMinutes > 360.0;
-				return ((돎.돐)activity).돖();
+				return ((global::돎.돐)activity).돖();
 			}
 			exceeded = state.돖() > 360.0;
 			return 0.0;
 		}
 
-		protected override double 덷(돎.돡.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
+		protected override double 덷(global::돎.돡.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
 		{
 			if (fullRest)
 			{
@@ -149,7 +149,7 @@ internal class RegulationNorm : 돛.뎴
 		/// Keeps one 45+ part, or two parts summing to 45, or else three parts each credited 15 (3
 		/// × 15 = 45).
 		/// </summary>
-		protected override void 덷(돎.덮 intervals)
+		protected override void 덷(global::돎.덮 intervals)
 		{
 			if (intervals.덷().Count <= 1)
 			{
@@ -177,9 +177,9 @@ internal class RegulationNorm : 돛.뎴
 			}
 		}
 
-		protected override void 덷(돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, 돎.돡.ea state)
+		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.돡.ea state)
 		{
-			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((돎.돐)state.뎙()).덷(), ((돎.돐)state.덳()).돛(), state.돖()));
+			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
 	}
 
@@ -207,11 +207,11 @@ internal class RegulationNorm : 돛.뎴
 		return new 뎭();
 	}
 
-	protected override void 덷(돎.뎅 analysis, 돛.독 evaluation)
+	protected override void 덷(global::돎.뎅 analysis, 돛.독 evaluation)
 	{
-		돎.덮 intervals = new 돎.덮();
-		돎.돐 shiftStart = null;
-		foreach (돎.돐 activity in analysis.caa)
+		global::돎.덮 intervals = new global::돎.덮();
+		global::돎.돐 shiftStart = null;
+		foreach (global::돎.돐 activity in analysis.caa)
 		{
 			if (shiftStart == null && activity.돎() != d.hb.돐() && activity.돎() != d.hb.돋())
 			{
@@ -221,7 +221,7 @@ internal class RegulationNorm : 돛.뎴
 			// shift.
 			if (shiftStart != null && ((activity.돎() == d.hb.돐() && activity.돖() >= 15.0) || activity.돎() == d.hb.돋()))
 			{
-				intervals.덷(new 돎.돗(shiftStart.덷(), activity.덷()));
+				intervals.덷(new global::돎.돗(shiftStart.덷(), activity.덷()));
 				shiftStart = null;
 			}
 		}
@@ -230,11 +230,11 @@ internal class RegulationNorm : 돛.뎴
 		if (shiftStart != null && analysis.caa.Count > 0)
 		{
 			뎶 lastActivity = analysis.caa.돎(analysis.caa.Count - 1);
-			intervals.덷(new 돎.돗(shiftStart.덷(), (((돎.돐)lastActivity).돎() == d.hb.돐()) ? ((돎.돐)lastActivity).덷() : ((돎.돐)lastActivity).돛()));
+			intervals.덷(new global::돎.돗(shiftStart.덷(), (((global::돎.돐)lastActivity).돎() == d.hb.돐()) ? ((global::돎.돐)lastActivity).덷() : ((global::돎.돐)lastActivity).돛()));
 		}
 		evaluation.돎().Clear();
 		intervals.돛(true);
-		foreach (돎.돗 interval in intervals.덷())
+		foreach (global::돎.돗 interval in intervals.덷())
 		{
 			evaluation.돎().덷(interval.chn, interval.chn, d.hb.돗(), bl: false);
 			evaluation.돎().덷(interval.cho, interval.chn, d.hb.돐(), bl: true);
@@ -256,21 +256,21 @@ internal class RegulationNorm : 돛.뎴
 		evaluation.돎().덷(true);
 	}
 
-	public override void 돎(돎.뎅 analysis, 돛.독 evaluation)
+	public override void 돎(global::돎.뎅 analysis, 돛.독 evaluation)
 	{
 		evaluation.덳().Clear();
-		돎.덮 intervals = new 돎.덮();
+		global::돎.덮 intervals = new global::돎.덮();
 		foreach (돛.독 otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is 뎆)
 			{
 				foreach (돛.돎 otherShift in otherEvaluation.덳())
 				{
-					intervals.덷(new 돎.돗(otherShift.덷(), otherShift.돤()));
+					intervals.덷(new global::돎.돗(otherShift.덷(), otherShift.돤()));
 				}
 			}
 		}
-		foreach (돎.돗 interval in intervals.덷())
+		foreach (global::돎.돗 interval in intervals.덷())
 		{
 			돛.돎 shift = new 돛.돎(evaluation, interval.chn);
 			shift.cjb(interval.cho);
@@ -279,7 +279,7 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 돛(돎.뎅 analysis, 돛.독 evaluation)
+	public override void 돛(global::돎.뎅 analysis, 돛.독 evaluation)
 	{
 	}
 
@@ -304,15 +304,15 @@ internal class RegulationNorm : 돛.뎴
 		return true;
 	}
 
-	public override void 돎(돎.뎅 analysis, 돛.독 evaluation, 돛.돎 shift)
+	public override void 돎(global::돎.뎅 analysis, 돛.독 evaluation, 돛.돎 shift)
 	{
 		// Both 돫 and 돗 count towards the 9-hour shift length that picks the break rule.
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), new string[] { d.hb.돫(), d.hb.돗() }, d.hb.돐());
-		돎.돡 breakCheck = ((!(shiftWork > 540.0)) ? new ShortShiftBreakCheck() : new LongShiftBreakCheck());
+		global::돎.돡 breakCheck = ((!(shiftWork > 540.0)) ? new ShortShiftBreakCheck() : new LongShiftBreakCheck());
 		breakCheck.덷(analysis, this, evaluation, evaluation.돛(), shift, false);
 	}
 
-	public override void 덷(돎.뎅 analysis, 돛.독 evaluation, 돛.덿 week)
+	public override void 덷(global::돎.뎅 analysis, 돛.독 evaluation, 돛.덿 week)
 	{
 		double workMinutes = evaluation.돎().덷(week.덷(), week.돎(), new string[] { d.hb.돗() }, d.hb.돐());
 		if (workMinutes > 3600.0)
@@ -321,11 +321,11 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(돎.뎅 analysis, 돛.독 evaluation, 돛.덵 period)
+	public override void 덷(global::돎.뎅 analysis, 돛.독 evaluation, 돛.덵 period)
 	{
 	}
 
-	public override void 돇(돎.뎅 analysis, 돛.독 evaluation)
+	public override void 돇(global::돎.뎅 analysis, 돛.독 evaluation)
 	{
 		base.돇(analysis, evaluation);
 		// 17 weeks at a 2880-minute (48 h) average limit.

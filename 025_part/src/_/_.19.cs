@@ -126,7 +126,7 @@ class 덾 : global::돛.뎴
         // hours.
         if (data.돎().덷(intervals, new string[] { d.hb.돗() }, d.hb.돐()) > 0 && minutes > 600)
         {
-            덷(context, data, new 돍(item.덷(), item.돤(), minutes));
+            덷(context, data, new 덳.돍(item.덷(), item.돤(), minutes));
         }
 
         // More than 540 minutes (nine hours) of work needs the 45-minute break rules; exactly 540

@@ -346,9 +346,9 @@ namespace 돎
             구간목록.Sort(new ee(오름순여부));
         }
 
-        public void 돛(bool 오름순여부)
+        public void 돛(bool bl)
         {
-            구간목록.Sort(new ef(오름순여부));
+            구간목록.Sort(new ef(bl));
         }
 
         public class ee : IComparer<돗>

@@ -33,6 +33,9 @@ namespace 돖
 
         public new 뎶 뎜() => base.뎜() as 뎶;
 
+        /// <summary>Whether the entry is part of a daily rest (it carries the daily-rest code).</summary>
+        public new bool 돛() => ((global::돎.돐)this).돎() == d.hb.뎚뎴();
+
         /// <summary>This part or the first after it with the code, or null.</summary>
         public new 뎶 덷(string 구간코드)
         {
@@ -55,7 +58,7 @@ namespace 돖
         public double 덷(DateTime 시작, DateTime 끝)
         {
             DateTime s = ((global::돎.돐)this).덷() > 시작 ? ((global::돎.돐)this).덷() : 시작;
-            DateTime e = 뎜() != null && 돛() < 끝 ? 돛() : 끝;
+            DateTime e = 뎜() != null && ((global::돎.돐)this).돛() < 끝 ? ((global::돎.돐)this).돛() : 끝;
             return e > s ? global::돎.돟.덷(s, e) : 0d;
         }
     }

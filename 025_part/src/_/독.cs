@@ -159,14 +159,14 @@ namespace 돖
 
         /// <summary>
         /// Registers a change to the code at the time, recorded at the given time; an existing change
-        /// at that time is kept (보존) or replaced when this record is not older.
+        /// at that time is kept (bl) or replaced when this record is not older.
         /// </summary>
-        public void 덷(DateTime 시각, DateTime 기록, string 구간코드, bool 보존)
+        public void 덷(DateTime 시각, DateTime 기록, string 구간코드, bool bl)
         {
             뎶 구간 = base.덷(시각) as 뎶;
             if (구간 != null)
             {
-                if (보존)
+                if (bl)
                 {
                     return;
                 }
@@ -269,7 +269,7 @@ namespace 돖
                         구간 = new 뎶(this, 시작, 구간.돇(), 새코드);
                         ((global::돎.덻)this).덷(구간);
                     }
-                    if (구간.돛() > 끝)
+                    if (((global::돎.돐)구간).돛() > 끝)
                     {
                         뎶 뒤 = new 뎶(this, 끝, 구간.돇(), 이전코드);
                         ((global::돎.덻)this).덷(뒤);
@@ -280,7 +280,7 @@ namespace 돖
             {
                 구간 = this[0] as 뎶;
             }
-            while (구간.돛() <= 끝)
+            while (((global::돎.돐)구간).돛() <= 끝)
             {
                 if (((global::돎.돐)구간).돎() == 이전코드)
                 {
@@ -292,7 +292,7 @@ namespace 돖
                     return;
                 }
             }
-            if (((global::돎.돐)구간).덷() < 끝 && ((global::돎.돐)구간).돎() == 이전코드 && 구간.돛() > 끝)
+            if (((global::돎.돐)구간).덷() < 끝 && ((global::돎.돐)구간).돎() == 이전코드 && ((global::돎.돐)구간).돛() > 끝)
             {
                 ((global::돎.덻)this).덷(new 뎶(this, 끝, 구간.돇(), 이전코드));
                 ((global::돎.돐)구간).덷(새코드);
@@ -344,6 +344,17 @@ namespace 돖
                 {
                     구한값 += 분;
                 }
+            }
+            return 구한값;
+        }
+
+        /// <summary>Minutes of the given codes inside each span of the set.</summary>
+        public double 덷(global::돎.덮 구간들, string[] 코드들, string 기본코드)
+        {
+            double 구한값 = 0;
+            foreach (global::돎.돗 구간 in 구간들.덷())
+            {
+                구한값 += 덷(구간.chn, 구간.cho, 코드들, 기본코드);
             }
             return 구한값;
         }

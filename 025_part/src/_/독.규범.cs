@@ -9,6 +9,9 @@ namespace 돛
         {
             규범 = 규범값;
         }
+
+        /// <summary>The norm the data is evaluated under.</summary>
+        public 뎴 덷() => 규범;
     }
 
     internal partial class 덿

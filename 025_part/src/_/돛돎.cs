@@ -39,8 +39,10 @@ namespace 돛
 
         public void cjb(bool 값) => 다인승무 = 값;
 
-        /// <summary>Whether the day is left out of the per-day checks.</summary>
+        /// <summary>Whether the day is left out of the per-day checks (a day copied from another norm's days).</summary>
         public bool 뎺() => 휴무;
+
+        public void 덷(bool bl) => 휴무 = bl;
 
         /// <summary>The daily rest runs the norm found for the day.</summary>
         public global::돎.뎄 뎽() => 휴식;

@@ -1,19 +1,19 @@
-namespace 돎
+namespace 돖
 {
     /// <summary>
-    /// A break counted by a break check: from its start for the minutes counted, with the end of
-    /// the activity entry it was taken in.
+    /// A break counted by a break check: from its start for the minutes counted, and whether the
+    /// activity entry it was taken in is part of a daily rest.
     /// </summary>
-    internal class 돠 : 돗
+    internal class 돠 : global::돎.돗
     {
-        private readonly DateTime 항목끝;
+        private readonly bool 일휴식;
 
-        public 돠(DateTime 시작, double 분, DateTime 항목끝값) : base(시작, 분)
+        public 돠(DateTime 시작, double 분, bool 일휴식값) : base(시작, 분)
         {
-            항목끝 = 항목끝값;
+            일휴식 = 일휴식값;
         }
 
-        /// <summary>End of the activity entry the break was taken in.</summary>
-        public new DateTime 돎() => 항목끝;
+        /// <summary>Whether the break was taken in a daily rest entry.</summary>
+        public new bool 돎() => 일휴식;
     }
 }
