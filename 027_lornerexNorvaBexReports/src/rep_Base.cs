@@ -250,10 +250,11 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         var reporter = new Reporter();
         fontsOf = reporter;
         fontSmall = fontNormal = fontBold = fontCaption = null;
+        Result = result;
         CompanyName = P(PRM_COMPANY_NAME) ?? "";
         if (string.IsNullOrEmpty(CompanyName) && api != null)
         {
-            try { CompanyName = (await api.CompanyLoad(new API_CompanyLoad_Request { Token = Token })).Company?.Name ?? ""; }
+            try { Company = (await api.CompanyLoad(new API_CompanyLoad_Request { Token = Token })).Company; CompanyName = Company?.Name ?? ""; }
             catch { CompanyName = ""; }
         }
         await PrepareSectionAsync();

@@ -7,4 +7,5 @@ namespace lornerex.NorvaBex.Core.Reports;
 internal static class rep
 {
     public const string rep_UnknownTime_00 = nameof(rep_UnknownTime_00);
+    public const string rep_DrivingWithoutCard_00 = nameof(rep_DrivingWithoutCard_00);
 }
