@@ -158,6 +158,9 @@ public static class bbApp
     /// <summary>Log a diagnostika.</summary>
     public static bbAppProgress_ths Progress => _progress;
 
+    /// <summary>The application's log: its root progress object.</summary>
+    public static bbAppProgress_ths Log => _progress;
+
     /// <summary>Desktop UI a přizpůsobení.</summary>
     public static bbUI UI { get { CheckInitialized(); return _ui; } }
 

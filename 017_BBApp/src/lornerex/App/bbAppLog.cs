@@ -42,7 +42,10 @@ namespace lornerex.App
             Counter = counter,
             Begin = begin,
             End = end,
-            Action = action
+            Action = action,
+
+            // A request the services send to their views (written as an action).
+            bbdbc_SendRequest = action
         }
 
         public DateTime Time { get; }
@@ -632,6 +635,12 @@ namespace lornerex.App
         public bbAppLogReader(string id, bool history = false):base(id,history)
         {
 
+        }
+
+        /// <summary>A reader of one log and the logs below it.</summary>
+        public bbAppLogReader(bbAppLogBase_ths log, bool history = false):base(log.Class, history)
+        {
+            Filter.SetSource(log);
         }
 
         public long Lost { get { lock (lockObj) return lost; } }

@@ -60,6 +60,16 @@ public class bbLoc
         Description = notes ?? "";
     }
 
+    /// <summary>
+    /// A text known only by the ids of the hidden text table (not in the sources): the ids, in hex,
+    /// stand as its key and text.
+    /// </summary>
+    public bbLoc(int id, int check)
+        : this(id.ToString("x4", System.Globalization.CultureInfo.InvariantCulture) + check.ToString("x4", System.Globalization.CultureInfo.InvariantCulture),
+               id.ToString("x4", System.Globalization.CultureInfo.InvariantCulture) + check.ToString("x4", System.Globalization.CultureInfo.InvariantCulture))
+    {
+    }
+
     public bbLoc(string code, string id, string originalText, bbLocalizationPriority priority, string description)
         : this(id, originalText, priority, description)
     {

@@ -24,7 +24,7 @@ namespace lornerex.NorvaBex.App {
         private static readonly bbLoc aNATHTitle = new bbLoc( "NATH.DAT", "L#Data#Daten", bbLocalizationPriority.pDBRIII_Main );
         private static readonly bbLoc aNATHInfo = new bbLoc( "UPLOAD_FILE__INFO", "L#Uloženo souborů#Gespeicherte Dateien", bbLocalizationPriority.pDBRIII_Main );
 
-        private pDBRIII_MainData aLoad;
+        private DbrStatusPanel aLoad;
 
         private uiButton aNewButton;
         private uiButton aRemButton;
@@ -35,12 +35,12 @@ namespace lornerex.NorvaBex.App {
 
         public pDBRIII_Main( string name = null, uiStyle style = null ) : base( name, style ) {
             SetTitle( "DBRIII.MAIN" );
-            aLoad = Add<pDBRIII_MainData>( d => d.Setup.Layout_Dock_Fill() );
+            aLoad = Add<DbrStatusPanel>( d => d.Setup.Layout_Dock_Fill() );
         }
 
         public override void Initialize() {
             base.Initialize();
-            aLoad.Load();
+            aLoad.Start();
         }
 
         public override void CreateToolbar( uiObject parent ) {
@@ -63,7 +63,7 @@ namespace lornerex.NorvaBex.App {
             // Every action, including creating a company, requires a company card reader; without
             // one all buttons are disabled.
             bool reader = HasCompanyCardReader;
-            object obj = aLoad.SelectedObject;
+            object obj = aLoad.SelectedData;
             bool isFirma = obj is bbDBRIIIFirma_ths;
             bool isVozidlo = obj is bbDBRIIIVozidlo_ths;
             bool isKarta = obj is bbDBRIIIKarta_ths;
@@ -102,10 +102,10 @@ namespace lornerex.NorvaBex.App {
                 bbDBRIIIFirma_ths fir = dbr.NovaFirma();
                 // The new company is added to the store only after the edit dialog is confirmed;
                 // cancelling discards it.
-                if ( !await pPDBRIIIFirma.DoDBRIII_Firma_Edit( this, pDBRIII_Main.aNew.GetText(), fir ) )
+                if ( !await Dialogs.DBRIIIFirmaDialog.ShowAsync( this, pDBRIII_Main.aNew.GetText(), fir ) )
                     return;
                 dbr.PridejFirmu( fir );
-                aLoad.DBUpdate();
+                aLoad.RefreshTree();
             } catch ( System.Exception e ) {
                 await uiDialog_Error.Show( e );
             }
@@ -117,7 +117,7 @@ namespace lornerex.NorvaBex.App {
         /// </summary>
         private async void DoDataUvolni( uiButton ac ) {
             bbDBRIII_ths dbr = bbgServices.Current.DBR;
-            object obj = aLoad.SelectedObject;
+            object obj = aLoad.SelectedData;
             try {
                 switch ( obj ) {
                     case bbDBRIIIKarta_ths ka: {
@@ -146,21 +146,21 @@ namespace lornerex.NorvaBex.App {
 
                 // Reloads the list after any of the cases, including a selection matching none of
                 // them.
-                aLoad.DBUpdate();
+                aLoad.RefreshTree();
             } catch ( System.Exception e ) {
                 await uiDialog_Error.Show( e );
             }
         }
 
         private async void DoDataRemove( uiButton ac ) {
-            if ( !( aLoad.SelectedObject is bbDBRIIIFirma_ths fir ) )
+            if ( !( aLoad.SelectedData is bbDBRIIIFirma_ths fir ) )
                 return;
             try {
                 // The company is written back and the list reloaded only when the edit dialog
                 // reports confirmation.
-                if ( await pPDBRIIIFirma.DoDBRIII_Firma_Edit( this, pDBRIII_Main.aRemFirma.GetText(), fir ) ) {
+                if ( await Dialogs.DBRIIIFirmaDialog.ShowAsync( this, pDBRIII_Main.aRemFirma.GetText(), fir ) ) {
                     fir.DBUpdate();
-                    aLoad.DBUpdate();
+                    aLoad.RefreshTree();
                 }
             } catch ( System.Exception e ) {
                 await uiDialog_Error.Show( e );
@@ -168,12 +168,12 @@ namespace lornerex.NorvaBex.App {
         }
 
         private async void DoVozidloInfo( uiButton ac ) {
-            if ( !( aLoad.SelectedObject is bbDBRIIIVozidlo_ths voz ) )
+            if ( !( aLoad.SelectedData is bbDBRIIIVozidlo_ths voz ) )
                 return;
             try {
-                await pPDBRIIIVozidlo.DoDBRIII_Vozidlo_Info( this, voz );
+                await global::NorvaBex.Windows.uiMessage_DriverCard.Show( this, voz );
                 // Reloaded after the info page closes, as it may have changed the vehicle.
-                aLoad.DBUpdate();
+                aLoad.RefreshTree();
             } catch ( System.Exception e ) {
                 await uiDialog_Error.Show( e );
             }
@@ -188,7 +188,7 @@ namespace lornerex.NorvaBex.App {
             string karcteId = null;
             bool ok = false;
 
-            switch ( aLoad.SelectedObject ) {
+            switch ( aLoad.SelectedData ) {
                 case bbDBRIII_ths:
                     ok = true;
                     break;
@@ -228,7 +228,7 @@ namespace lornerex.NorvaBex.App {
             if ( !ok )
                 return;
 
-            pPDBRIIINATH mode = await pPDBRIIINATH.DoModeSelect( this, null );
+            Dialogs.DBRIIIPeriodDialog mode = await Dialogs.DBRIIIPeriodDialog.ShowAsync( this, null );
             // A null mode means the user cancelled the mode selection.
             if ( mode == null )
                 return;
@@ -236,7 +236,7 @@ namespace lornerex.NorvaBex.App {
             try {
                 // Runs synchronously on the calling thread; the count shown is the number of files
                 // written.
-                int c = UploadData( dbr, FirmaID, vozidloId, dataId, karcteId, mode.Directory, mode.LastDays );
+                int c = UploadData( dbr, FirmaID, vozidloId, dataId, karcteId, mode.InputText, mode.Days );
                 await uiDialog_Window.Show( pDBRIII_Main.aNATHInfo.GetText( null, new List<bbLocParam> { bbLocParam.Count( c ) } ), pDBRIII_Main.aNATHTitle.GetText() );
             } catch ( System.Exception e ) {
                 await uiDialog_Error.Show( e );
@@ -303,7 +303,7 @@ namespace lornerex.NorvaBex.App {
 
         private async void DoDataSwitchIgnore( uiButton ac ) {
             try {
-                switch ( aLoad.SelectedObject ) {
+                switch ( aLoad.SelectedData ) {
                     case bbDBRIIIVozidlo_ths vozidlo: {
                             vozidlo.SwitchIgnore();
                             break;
@@ -323,7 +323,7 @@ namespace lornerex.NorvaBex.App {
                             break;
                         }
                 }
-                aLoad.DBUpdate();
+                aLoad.RefreshTree();
             } catch ( System.Exception e ) {
                 await uiDialog_Error.Show( e );
             }

@@ -137,7 +137,7 @@ namespace lornerex.NorvaBex.App.Dialogs
         {
             this.infoText = infoText;
             Setup.Caption(locCaption);
-            if (!string.IsNullOrWhiteSpace(infoText)) Content.Add<uiText>((r) => r.Setup.Layout_Flow(hSpacing: true).Width_Fit().Text(infoText).ColorBackground(SkiaSharp.SKColors.LightYellow).Padding(a.nj.쮜쯎()).Margin(a.nj.쮉쯒()));
+            if (!string.IsNullOrWhiteSpace(infoText)) Content.Add<uiText>((r) => r.Setup.Layout_Flow(null, null, true, true).Width_Fit().Text(infoText).ColorBackground(SkiaSharp.SKColors.LightYellow).Padding(a.nj.쮜쯎()).Margin(a.nj.쮉쯒()));
             Content.Add<uiControlText>((r) => { txtInput = r; r.Setup.Caption(locInputText); });
             Content.Add<uiControlNumber>((r) => { numDays = r; r.Setup.Caption(locDays).Value(lastDays).Range(1, 365); });
 

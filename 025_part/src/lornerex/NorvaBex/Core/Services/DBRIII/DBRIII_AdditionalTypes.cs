@@ -5,9 +5,14 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
     /// </summary>
     public enum bbDBRIIISystemState : int
     {
+        /// <summary>No connection at all (below error).</summary>
+        Disconnected = -1,
         error,
         warning,
-        ok
+        ok,
+
+        // names the status panel uses
+        Error = error
     }
     
     /// <summary>
@@ -20,7 +25,11 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         unawailable,
         sleeping,
         awake,
-        online
+        online,
+
+        // name the company page uses: a vehicle its server no longer lists, the only one that may
+        // be deleted
+        None = notConfiguredOnServer
     }
 
     /// <summary>
@@ -34,7 +43,12 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         PASS,
         UNK,
         ERR,
-        OFF
+        OFF,
+
+        // names the status panel uses: an error, a server off (warning) and one not reached yet
+        Error = ERR,
+        Warning = OFF,
+        Connecting = UNK
     }
 
     /// <summary>
@@ -53,7 +67,12 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         /// <summary>
         /// Načítání dat proběhlo správně a data existují
         /// </summary>
-        ok
+        ok,
+
+        // names the status panel uses
+        Error = error,
+        Waiting = missing,
+        Downloaded = ok
     }
 
     /// <summary>
@@ -69,6 +88,11 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         /// Vozidla nejsou svázána s firmou ve V UR, ale stahují se při pravidelné agregaci pro V UR.
         /// Stejně tak příslušné pokuty.
         /// </summary>
-        passive        
+        passive,
+
+        // names the status panel uses: an active company dispatches the downloads with its card
+        // (its lists are not loaded), a passive one takes the data its units upload
+        Dispatcher = active,
+        DataUpload = passive
     }
 }
