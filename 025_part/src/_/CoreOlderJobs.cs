@@ -69,8 +69,26 @@ namespace 돛
             }).GetAwaiter().GetResult();
         }
 
-        /// <summary>Stores the vehicle's evaluation in the older table and rebuilds its overview (RefreshEvaluationOverviewAsync).</summary>
-        private Task 돎(mmConnection db, string licensePlate) => RefreshEvaluationOverviewAsync(db, licensePlate);
+        /// <summary>
+        /// Evaluates a driver (the evaluation worker's driver job): each of its data sources against
+        /// its effective regulations, then the overview; the evaluation is stored up to date. The
+        /// vehicle job (돇) calls it too, where the identity finds no driver and nothing is done.
+        /// </summary>
+        internal async Task 돎(mmConnection connection, string driverIdentity)
+        {
+            Driver driver = await dbc.DriverLoadWithDocuments(connection, driverIdentity);
+            if (driver == null) return;
+            driver.DriverData = await dbc.DriverLoadData(connection, driverIdentity) ?? new DriverData();
+            Company company = await dbc.CompanyLoad(connection, dbc.CompanyID);
+            var regulations = 뎹.덷(driver, company);
+            var evaluation = new DriverEvaluation { Time = DateTime.UtcNow, State = DriverEvaluationState.UpToDate };
+            foreach (DriverDataSource source in driver.DriverData.Sources)
+            {
+                dbd.돎(driver, source, evaluation, regulations);
+            }
+            덷(evaluation, evaluation.Overview);
+            await dbc.DriverSaveEvaluationComplete(connection, driverIdentity, evaluation);
+        }
 
         /// <summary>
         /// A change of the company's country or default regulations changes the regulations its
@@ -83,6 +101,29 @@ namespace 돛
                 drivers = await dbc.DriversLoad(connection);
             foreach (var driver in drivers)
                 await dbf.덷(driver.Identity);
+        }
+
+        /// <summary>
+        /// Gives a message handling of the older context table the state the download service
+        /// reported and stores it; the handling is handed back when asked for.
+        /// </summary>
+        private async Task<MessageContext> 돎(mmConnection db, MessageContext context, MessageState state, bool returnMessage = true)
+        {
+            if (context is not Message_External row) return null;
+            row.State = state;
+            await db.ReplaceAsync(lornerex.NorvaBex.API.API.ContextTable, row);
+            return returnMessage ? row : null;
+        }
+
+        /// <summary>The store of the messages sent to recipients (the company database).</summary>
+        private lornerex.NorvaBex.API.API_DATABASE dbm => dbc;
+
+        /// <summary>Keeps who a built report goes to under the request's hash, beside the company's files.</summary>
+        internal async Task ReportHtmlStore(string requestHash, List<string> vehicles, List<string> drivers, List<string> recipients, List<string> templates)
+        {
+            Directory.CreateDirectory(dbc.MediaPath);
+            var text = System.Text.Json.JsonSerializer.Serialize(new { vehicles, drivers, recipients, templates });
+            await File.WriteAllTextAsync(Path.Combine(dbc.MediaPath, $"{requestHash}.json"), text);
         }
 
         private static string 덷(DriverRegulation regulation) => RegulationToString(regulation);
