@@ -86,6 +86,12 @@ public class uiControlText : uiControlBase
         return this.Add<uiInputText>(o => o.Setup.Width_ContentOrFit().Height_Content());
     }
 
+    /// <summary>The text entered (the same as <see cref="Value"/>).</summary>
+    public string Text { get => Value; set => Value = value; }
+
+    /// <summary>The editor is taken out of its parent.</summary>
+    public void Dispose() => Remove();
+
     public string Value
     {
         get => TextInput?.Value ?? string.Empty;

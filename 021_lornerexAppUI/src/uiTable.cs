@@ -91,6 +91,9 @@ namespace lornerex.App.UI
 
         public List<T> GetSelectedData<T>() where T : class => dataSource?.GetSelectedRowsData<T>() ?? new List<T>();
 
+        /// <summary>The data of the selected row (null with none).</summary>
+        public object? SelectedRow => dataSource?.SelectedData;
+
         #region Geometry
 
         private uiFont CurrentFont => Theme.Font;

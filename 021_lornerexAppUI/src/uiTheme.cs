@@ -109,6 +109,8 @@ namespace lornerex.App.UI
         public SKColor Color_Background { get; set; } = SKColors.White;
         public SKColor Color_BackgroundSecondary { get; set; } = new SKColor(245, 245, 245);
         public SKColor Color_Foreground { get; set; } = SKColors.Black;
+        /// <summary>The text colour of grids and tables: the foreground.</summary>
+        public SKColor GridFontColor => Color_Foreground;
 
         public SKColor Color_Accent { get; set; } = new SKColor(0, 120, 215);
         public SKColor Color_Border { get; set; } = SKColors.Gray;

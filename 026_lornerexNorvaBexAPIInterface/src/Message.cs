@@ -61,6 +61,8 @@ public class Message
     /// message's own properties.
     /// </summary>
     public MessageContext REF_Context { get; set; } = new();
+    /// <summary>When the message's state was last registered (null: never).</summary>
+    public DateTime? REF_StatusReg { get; set; }
 
     public string GetText(string language = null) => locMessages.Localize(MessageID, Params, language);
     public string GetLegalReferenceText(string language = null) => locMessages.LocalizeLong(LegalReference, language);

@@ -42,7 +42,7 @@ internal partial class 쯅 : global::쯒.쮻
     private string driverIdentity;
     private bool showsExport;
     private DriverEvaluationExport export;
-    private string exportName = bbApp.Globals.CurrentUserName;
+    private string exportName = lornerex.NorvaBex.App.Session.User;
     private bool expandOnLoad;
     private (DateTime start, DateTime end)? period;
     private bool loadedOnce;
@@ -61,20 +61,13 @@ internal partial class 쯅 : global::쯒.쮻
       this.쯒((string) bdc);
       this.timeline = this.Add<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>((Action<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>) (c =>
       {
-        c.ShowLegend = new bool?(true);
-        c.LegendLeft = lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.LegendPosition.Left;
-        c.IntervalFormat = "g";
+        c.Setup.Layout_Dock_Top(uiAlign.Top).Height("300dip");
       }));
       this.timeline.GetFitInterval = new Func<(DateTime start, DateTime end)?>(this.쮮);
-      this.Add<uiSplitter>((Action<uiSplitter>) (c => c.LeftRightDock(true, "0.3*")));
+      this.Add<uiSplitter>((Action<uiSplitter>) (c => c.Setup.Layout_Dock_Top(uiAlign.Top)));
       this.tabs = this.Add<uiTabs>((Action<uiTabs>) (c =>
       {
-        c.Dock("0,0,0,-1");
-        c.ShowCaptions = true;
-        c.ShowIcons = false;
-        c.ShowMaximize = false;
-        c.Caption = "컴포넌트";
-        c.TabPosition = uiTabs.TabPosition.Top;
+        c.Setup.Layout_Dock_Fill();
       }));
       this.tabs.OnTabClick += new Action<uiTabs>(this.쯒);
       this.messagesPage = this.tabs.AddPage((string) bde, (uiBitmapResource) global::쯒.쯟.쮄);
@@ -89,44 +82,29 @@ internal partial class 쯅 : global::쯒.쮻
       this.쯶();
       this.messageSource = new bbDataSource();
       bbDataHeader header1 = this.messageSource.Header;
-      header1.AddColumn(nameof (Type)).WithCaption(bdr).WithWidth((float) (int) base.ParseValue("240")).WithGetValue<Message>((Func<Message, object>) (c => (object) Support.getMessagelocalizedName(c))).WithGroup(true);
+      header1.AddColumn(nameof (Type)).WithCaption(bdr).WithWidth((float) (int) base.ParseValue("240")).WithGetValue<Message>((Func<Message, object>) (c => (object) c.GetLegalLawText())).WithGroup(true);
       header1.AddColumn("Severity").WithCaption(bdq).WithWidth((float) (int) base.ParseValue("210")).WithGetValue<Message>((Func<Message, object>) (c => (object) c.Severity));
-      header1.AddColumn(nameof (State)).WithCaption(bdk).WithWidth((float) (int) base.ParseValue("160")).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<Message>((Func<Message, object>) (c => (object) c.State)).WithFilterType(bbDataFilterType.Custom, typeof (MessageState));
+      header1.AddColumn("State").WithCaption(bdk).WithWidth((float) (int) base.ParseValue("160")).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<Message>((Func<Message, object>) (c => (object) c.REF_Context.State)).WithFilterType(bbDataFilterType.Custom, typeof (MessageState));
       // Counts only the issues that have a description. Driver and vehicle messages keep their
       // issues in different collections, so the type decides which one is counted. Any other
       // message type would fail the cast to IMessageVehicle.
-      header1.AddColumn("Message_0").WithCaption(bdl).WithWidth((float) (int) (base.ParseValue("145") + base.ParseValue("140"))).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<Message>((Func<Message, object>) (c => c is IMessageDriver messageDriver ? (object) ((IEnumerable<IDriverIssue>) messageDriver.AsReadOnly()).Count<IDriverIssue>((Func<IDriverIssue, bool>) (q => !string.IsNullOrEmpty(q.Description))) : (object) ((IEnumerable<IVehicleIssue>) ((IMessageVehicle) c).AsReadOnly()).Count<IVehicleIssue>((Func<IVehicleIssue, bool>) (q => !string.IsNullOrEmpty(q.Description))))).WithFilterType(bbDataFilterType.Custom, typeof (MessageSeverity));
-      header1.AddColumn<Message>((Func<Message, object>) (c => (object) c is IMessageDriver ? ((IEnumerable<IDriverIssue>) ((IMessageDriver) c).AsReadOnly()).Count<IDriverIssue>() : ((IEnumerable<IVehicleIssue>) ((IMessageVehicle) c).AsReadOnly()).Count<IVehicleIssue>()), "Message_1").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
-      header1.AddColumn<Message>((Func<Message, object>) (c => (object) (DateTime) c.TimeBegin), "Message_2").WithCaption(bdn).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
+      header1.AddColumn("Message_0").WithCaption(bdl).WithWidth((float) (int) (base.ParseValue("145") + base.ParseValue("140"))).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<Message>((Func<Message, object>) (c => (object) c.Severity)).WithFilterType(bbDataFilterType.Custom, typeof (MessageSeverity));
+      header1.AddColumn<Message>((Func<Message, object>) (c => (object) c.TimeBegin), "Message_1").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
+      header1.AddColumn<Message>((Func<Message, object>) (c => (object) (DateTime) c.TimeEnd), "Message_2").WithCaption(bdn).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
       header1.AddColumn("Message_3").WithCaption(bdo).WithWidth((float) (int) (base.ParseValue("160") + base.ParseValue("140"))).WithGetValue<Message>((Func<Message, object>) (c => (object) (c.TimeEnd - c.TimeBegin)));
-      header1.AddColumn<Message>((Func<Message, object>) (c =>
-      {
-        // A message that is not a vehicle message is treated as a driver message, and its speed is
-        // looked up from the fleet. If the unit is not in the fleet, the lookup throws.
-        if (!(c is IMessageVehicle messageVehicle))
-          return (object) (float) (double) Support.GetWelmerioFleet().Drivers[c.Unit].CurrentTotalSpeed;
-        MessageState state = messageVehicle.State;
-        MessageState messageState = MessageState.Acknowledged;
-        // An acknowledged vehicle message shows the speed recorded with the message. Otherwise the
-        // current fleet speed is used where the unit is known.
-        if ((int) state == (int) messageState)
-          return (object) (float) (double) messageVehicle.LastVelocity;
-        return Support.GetWelmerioFleet().Drivers.TryGetValue(c.Unit, out Driver _) ? (object) (float) (double) Support.GetWelmerioFleet().Drivers[c.Unit].CurrentTotalSpeed : (object) (float) (double) messageVehicle.LastVelocity;
-      }), "Message_4").WithCaption(bdp).WithWidth((float) (int) base.ParseValue("180"));
-      // Integer division drops the remainder. For example, 2500 is shown as 2.
-      header1.AddColumn("Message_5").WithCaption(bds).WithFillWidth(true).WithGetValue<Message>((Func<Message, object>) (c => c.NetworkSpeed == 0 ? (object) 0 : (object) (c.NetworkSpeed / 1000)));
+      header1.AddColumn<Message>((Func<Message, object>) (c => (object) c.Class), "Message_4").WithCaption(bdp).WithWidth((float) (int) base.ParseValue("180"));
+      header1.AddColumn("Message_5").WithCaption(bds).WithFillWidth(true).WithGetValue<Message>((Func<Message, object>) (c => (object) c.GetText()));
       this.messageSource.Header.Sort("Message_2", bbDataSortDirection.Descending);
       this.messageDetailPage.Setup.ScrollingV(true);
-      this.messageDetail = this.messageDetailPage.Add<uiObject>((Action<uiObject>) (c => c.Dock("쯫.c/60")));
-      this.쮯();
+      this.messageDetail = this.messageDetailPage.Add<uiObject>((Action<uiObject>) (c => c.Setup.Layout_Dock_Top().Width_Fit().Height_Content()));
+      this.ShowMessageInfo();
       this.messageTable = this.messagesPage.Add<uiTable>((Action<uiTable>) (c =>
       {
-        c.Dock("0,0,0,0");
+        c.Setup.Layout_Dock_Fill().Size_Fit();
         c.Name = "messages";
       }));
       this.messageTable.SetDataSource(this.messageSource);
       this.messageTable.SelectionMode = uiTableSelectionMode.Row;
-      this.messageTable.RowClickChecks = false;
       this.messageTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.쯒);
       this.messageTable.GetCellToolTip += new EventHandler<GetCellToolTipEventArgs>(this.쯒);
       this.messageTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.쯪);
@@ -139,7 +117,7 @@ internal partial class 쯅 : global::쯒.쮻
       header2.Sort("Message_1", bbDataSortDirection.Descending);
       this.documentTable = this.documentsPage.Add<uiTable>((Action<uiTable>) (c =>
       {
-        c.Dock("0,0,0,0");
+        c.Setup.Layout_Dock_Fill().Size_Fit();
         c.Name = "documents";
       }));
       this.documentTable.SetDataSource(this.documentSource);
@@ -147,16 +125,16 @@ internal partial class 쯅 : global::쯒.쮻
       this.documentTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnDocumentRowClick);
       this.regulationSource = new bbDataSource();
       bbDataHeader header3 = this.regulationSource.Header;
-      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) 쯒(c.Regulation.Requirement)));
-      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) 쯚(c.Regulation.Requirement)));
+      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::쯒.쯣.쯬().GetText(c)));
+      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::쯒.쯣.쯬().Find(c.RegulationName)?.Group ?? default)));
       // Hour % 24 is zero only when Hour is 0, so results at midnight are shown as a date without
       // a time.
       header3.AddColumn<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.Time.Hour % 24 == 0 ? c.Time.Date : c.Time)), "Item_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithSort(bbDataSortDirection.None);
-      header3.AddColumn("Computed").WithCaption(bdv).WithWidth((float) (int) base.ParseValue("160")).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.Computed + "")));
-      header3.AddColumn("Regulation.Name").WithCaption(bdw).WithFillWidth(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) c.Regulation.Name));
+      header3.AddColumn("Computed").WithCaption(bdv).WithWidth((float) (int) base.ParseValue("160")).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.RegulationScope + "")));
+      header3.AddColumn("Regulation.Name").WithCaption(bdw).WithFillWidth(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) c.RegulationName));
       this.regulationTable = this.regulationsPage.Add<uiTable>((Action<uiTable>) (c =>
       {
-        c.Dock("0,0,0,0");
+        c.Setup.Layout_Dock_Fill().Size_Fit();
         c.Name = "regulations";
       }));
       this.regulationTable.SetDataSource(this.regulationSource);
@@ -164,7 +142,7 @@ internal partial class 쯅 : global::쯒.쮻
       this.regulationTable.OnRowClick += new EventHandler<RowClickEventArgs>(OnRegulationRowClick);
       this.eventSource = new bbDataSource();
       bbDataHeader header4 = this.eventSource.Header;
-      header4.AddColumn("Type").WithCaption(bdp).WithWidth((float) (int) base.ParseValue("180")).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) Enums.Localized(c.EventType))).WithFilterType(bbDataFilterType.Custom, typeof (string));
+      header4.AddColumn("Type").WithCaption(bdp).WithWidth((float) (int) base.ParseValue("180")).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(c.EventType))).WithFilterType(bbDataFilterType.Custom, typeof (string));
       header4.AddColumn("Event_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) (DateTime) c.Key.TimeBegin));
       header4.AddColumn("TimeEnd").WithCaption(bdn).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) (DateTime) c.TimeEnd));
       header4.AddColumn("Event_2").WithCaption(bdo).WithWidth((float) (int) (base.ParseValue("160") + base.ParseValue("140"))).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) (c.TimeEnd - c.TimeBegin)));
@@ -173,7 +151,7 @@ internal partial class 쯅 : global::쯒.쮻
       header4.Sort("Event_0", bbDataSortDirection.Descending);
       this.eventTable = this.eventsPage.Add<uiTable>((Action<uiTable>) (c =>
       {
-        c.Dock("0,0,0,0");
+        c.Setup.Layout_Dock_Fill().Size_Fit();
         c.Name = "events";
       }));
       this.eventTable.SetDataSource(this.eventSource);
@@ -323,7 +301,7 @@ internal partial class 쯅 : global::쯒.쮻
       this.additionalPage.Caption = bdj.GetText();
       this.tabs.UpdateState();
       this.쯶();
-      this.쮯();
+      this.ShowMessageInfo();
     }
 
     /// <summary>
@@ -391,7 +369,7 @@ internal partial class 쯅 : global::쯒.쮻
         return;
       // In export mode the title names the export. Otherwise it shows the driver's full name, or
       // the current user's name if the card holds no name.
-      base.쯒(this.showsExport ? 쮅.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.exportName) }) : bdd.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.driver.PersonalInformation?.FullName?.ToString() ?? bbApp.Globals.CurrentUserName) }));
+      base.쯒(this.showsExport ? 쮅.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.exportName) }) : bdd.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.driver.PersonalInformation?.FullName?.ToString() ?? lornerex.NorvaBex.App.Session.User) }));
       if (this.period.HasValue)
       {
         TimeZoneInfo timeZone = this.timeline.TimeZone;

@@ -458,7 +458,7 @@ namespace 쯚
         void 쯒(Message message)
         {
             this.currentMessage = message;
-            this.쮯();
+            this.ShowMessageInfo();
 
             if (this.button8 != null)
             {

@@ -126,7 +126,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
 
     public async Task<bool> DocumentDriverPeriod(Driver driver, DateTime from, DateTime to)
     {
-        (DriverDocument document, bool save) = await global::쯚.쯪.쯚(new DriverDocument
+        (DriverDocument document, bool save) = await global::lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.DialogToAdd(new DriverDocument
         {
             TimeBegin = from,
             TimeEnd = to
@@ -139,7 +139,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
 
         // A false result here abandons the document before an identity is assigned or anything is
         // saved.
-        if (!await global::쯚.쯪.쯒(driver, document))
+        if (!await global::lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.AskForConflict_UndocumentedPeriod(driver, document))
         {
             return false;
         }

@@ -611,7 +611,7 @@ namespace 쯒 {
 
 		public void 쯒(string identity, (DateTime from, DateTime to)? period = null, string selectMessageIdentity = null) {
 			var v = new global::쯚.쯅(null, null);
-			v.쯒(identity, period, selectMessageIdentity);
+			v.ShowDriver(identity, period, selectMessageIdentity);
 			쯒(v, true);
 		}
 

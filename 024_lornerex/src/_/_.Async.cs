@@ -141,7 +141,7 @@ namespace 쯚
 						((DateTime)Item.Key.TimeBegin).ToLocalTime().ToString(a.nj.쮉쯪()),
 						((DateTime)Item.TimeEnd).ToLocalTime().ToString(a.nj.쮉쯪()),
 						Item.VehicleRegistrationIdentification ?? a.nj.쮲(),
-						Item.Key.Type.ToLocalizedText(),
+						global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(Item.Key.Type),
 					});
 				}
 
@@ -159,7 +159,7 @@ namespace 쯚
 		{
 			Boolean Done = await this.SetMessageState(Message, MessageState.Processed);
 			if (Done)
-				this.쮯();
+				this.ShowMessageInfo();
 		}
 
 		private async Task SaveComment(uiControlText CTX_Comment, Message Message)

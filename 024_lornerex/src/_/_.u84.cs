@@ -474,7 +474,7 @@ namespace 쯚
 
 			if (!employmentEnded)
 			{
-				foreach (var (name, validUntil) in global::쯚.쮓.쯒(documents))
+				foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(documents))
 				{
 					// The cast truncates, so a document valid for less than one more day shows the
 					// zero-day wording rather than a count.

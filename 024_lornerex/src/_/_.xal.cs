@@ -136,7 +136,7 @@ internal partial class 쯅 : 쮻
         // Membership is tested with Contains, so the mark depends on how DriverRegulation defines
         // equality. If regulationSet is replaced or changed, already rendered rows keep their old text until
         // they are formatted again.
-        return regulationSet.Contains(c) ? $"{쯣.쯬().GetText(c)}{a.nj.찀쯹()}{TextResources.CommonTexts.Inherited.GetText(null, null)}{a.nj.쯊()}" : 쯣.쯬().GetText(c);
+        return regulationSet.Contains(c) ? $"{(global::쯒.쯣.쯬().GetText(c))}{a.nj.찀쯹()}{TextResources.CommonTexts.Inherited.GetText(null, null)}{a.nj.쯊()}" : global::쯒.쯣.쯬().GetText(c);
     }
     /// <summary>
     /// Message filter predicate. A message is kept only when its begin/end pair passes the shared
@@ -144,7 +144,7 @@ internal partial class 쯅 : 쮻
     /// </summary>
     private bool 쯪(Message c)
     {
-        return 쯒(c.TimeBegin, c.TimeEnd);
+        return IsInPeriod(c.TimeBegin, c.TimeEnd);
     }
     /// <summary>
     /// Document counterpart of the message filter. It keeps the check in one place, so a change to
@@ -152,7 +152,7 @@ internal partial class 쯅 : 쮻
     /// </summary>
     private bool 쯒(DriverDocument c)
     {
-        return 쯒(c.TimeBegin, c.TimeEnd);
+        return IsInPeriod(c.TimeBegin, c.TimeEnd);
     }
     /// <summary>
     /// Button handlers ignore which button raised them; each button maps to one fixed action.

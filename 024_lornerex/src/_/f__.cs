@@ -548,7 +548,7 @@ namespace 쯚 {
 			}
 
 			if (c.Value is EventFaultType eventType && c.Column?.Name == nj.쮝쯃()) {
-				c.Value = eventType.ToLocalizedText();
+				c.Value = global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(eventType);
 			}
 
 			if (c.Value is EventFaultRecordPurpose purpose && c.Column?.Name == nj.쯏쯚()) {
@@ -778,7 +778,7 @@ namespace 쯚 {
 						item.IsEvent ? nj.쯶쯜() : nj.쯶쮵(),
 						item.TimeBegin == DateTime.MinValue ? nj.쮉쮉() : item.TimeBegin.ToLocalTime().ToString(nj.쮉쯪()),
 						item.TimeEnd == DateTime.MinValue ? nj.쮉쮉() : item.TimeEnd.ToLocalTime().ToString(nj.쮉쯪()),
-						item.EventType.ToLocalizedText(),
+						global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(item.EventType),
 						GetPurposeText(item.Purpose)
 					});
 				}

@@ -200,6 +200,8 @@ public class DriverDataSourceIdentification
 	public DriverDataSourceType SourceType { get; set; }
 	public DriverDataSourceGeneration SourceGeneration { get; set; }
 	public string SourceName { get; set; } = "";
+	/// <summary>The model of the device the source was read with, where known.</summary>
+	public string? SourceModel { get; set; }
 
 	public string Identity => $"{SourceType}_{SourceName}";
 
@@ -374,6 +376,29 @@ public class DriverActivities
 
 	public List<DriverActivityItem> GetSortedActivities()
 		=> Dictionary.OrderBy(kv => kv.Key).Select(kv => new DriverActivityItem { Time = kv.Key, Activity = kv.Value }).ToList();
+
+	/// <summary>
+	/// Time per activity type within [begin, end]: each activity lasts until the next one starts,
+	/// the last one until now.
+	/// </summary>
+	public Dictionary<DriverActivityType, TimeSpan> Sum(DateTime begin, DateTime end)
+	{
+		var totals = new Dictionary<DriverActivityType, TimeSpan>();
+		var items = GetSortedActivities();
+		for (int i = 0; i < items.Count; i++)
+		{
+			DateTime b = (DateTime)items[i].Time;
+			DateTime e = i < items.Count - 1 ? (DateTime)items[i + 1].Time : DateTime.UtcNow;
+			if (b < begin) b = begin;
+			if (e > end) e = end;
+			if (e > b)
+			{
+				totals.TryGetValue(items[i].Activity.Type, out var total);
+				totals[items[i].Activity.Type] = total + (e - b);
+			}
+		}
+		return totals;
+	}
 }
 
 /// <summary>

@@ -35,6 +35,7 @@ namespace lornerex.App.Data
         Ascending,
         Descending,
         ASCENDING = Ascending,
-        DESCENDING = Descending
+        DESCENDING = Descending,
+        None = 2
     }
 }

@@ -188,7 +188,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
     parent.Add(delegate (uiText t)
     {
       ((uiObjectSetupBase<uiTextSetup>)t.Setup).Layout_Flow(null, uiAlign.Center, false, false).Width(a.nj.쯞쮔()).Text(text)
-        .SingleLine(value: false);
+        .SingleLine(false);
     });
   }
 
@@ -213,7 +213,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
     Setup_AddLabel(parent, a.nj.쮲());
     model.Combo = parent.Add(delegate (uiControlCombo c)
     {
-      ((uiObjectSetupBase<uiControlComboSetup>)((uiObjectSetupBase<uiControlComboSetup>)c.Setup).Layout_Flow().Width_Content()).Hint((string)_loc11);
+      ((uiObjectSetupBase<uiControlComboSetup>)c.Setup).Layout_Flow().Width_Content().Hint((string)_loc11);
       foreach (string timeZoneId in bbTimeZones.EuropeIds)
       {
         c.Items.Add(new uiComboItem(timeZoneId, bbTimeZones.GetDisplayName(timeZoneId, null)));

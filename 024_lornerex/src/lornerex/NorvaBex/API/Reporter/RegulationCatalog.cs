@@ -21,6 +21,9 @@ internal class RegulationCatalog
 
 	public RegulationInfo Find(string name) => regulations.FirstOrDefault(r => r.Name == name);
 
+	/// <summary>The group's default regulation (the catalog marks it as the country default).</summary>
+	public RegulationInfo DefaultFor(RegulationGroup group) => regulations.FirstOrDefault(r => r.Group == group && r.IsCountryDefault);
+
 	public string GetCaption(RegulationInfo c) => string.IsNullOrEmpty(c?.Description) ? c?.Name ?? "" : c.Description;
 
 	public string GetText(DriverRegulation c) => Find(c.RegulationName) is RegulationInfo info ? GetCaption(info) : c.RegulationName;

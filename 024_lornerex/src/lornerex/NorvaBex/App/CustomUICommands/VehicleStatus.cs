@@ -285,6 +285,27 @@ internal class VehicleStatus : global::쯒.쮻
         }
     }
 
+    private static readonly bbLoc AdrDocumentLoc = new(nameof(AdrDocumentLoc), nameof(AdrDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc ProfessionalCardDocumentLoc = new(nameof(ProfessionalCardDocumentLoc), nameof(ProfessionalCardDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc DrivingLicenseDocumentLoc = new(nameof(DrivingLicenseDocumentLoc), nameof(DrivingLicenseDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc IdCardDocumentLoc = new(nameof(IdCardDocumentLoc), nameof(IdCardDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc PassportDocumentLoc = new(nameof(PassportDocumentLoc), nameof(PassportDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc MedicalExamDocumentLoc = new(nameof(MedicalExamDocumentLoc), nameof(MedicalExamDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc PsychoTestDocumentLoc = new(nameof(PsychoTestDocumentLoc), nameof(PsychoTestDocumentLoc), bbLocalizationPriority.Default);
+    private static readonly bbLoc NightWorkExamDocumentLoc = new(nameof(NightWorkExamDocumentLoc), nameof(NightWorkExamDocumentLoc), bbLocalizationPriority.Default);
+
+    /// <summary>The driver's documents that have a validity date (the driver page warns of them as of the vehicles').</summary>
+    public static IEnumerable<(string Name, DateTime ValidUntil)> GetDocuments(DriverDocuments? c)
+    {
+        if (c == null)
+            yield break;
+        foreach (var (loc, date) in new[] { (AdrDocumentLoc, c.AdrValidUntil), (ProfessionalCardDocumentLoc, c.ProfessionalCardValidUntil), (DrivingLicenseDocumentLoc, c.DrivingLicenseValidUntil), (IdCardDocumentLoc, c.IdCardValidUntil), (PassportDocumentLoc, c.PassportValidUntil), (MedicalExamDocumentLoc, c.MedicalExamValidUntil), (PsychoTestDocumentLoc, c.PsychoTestValidUntil), (NightWorkExamDocumentLoc, c.NightWorkExamValidUntil) })
+        {
+            if (date.HasValue && date.Value != DateTime.MinValue)
+                yield return (Name: loc.GetText(), ValidUntil: date.Value);
+        }
+    }
+
     public void SortByRegistrationNumber()
     {
         this.dataSource.Header.Sort(a.nj.쯏쮂(), bbDataSortDirection.ASCENDING);

@@ -29,8 +29,8 @@ internal partial class 쯅
             var activity_items = activities.Sum(tb, te).Where(a => a.Value > TimeSpan.Zero).OrderByDescending(a => a.Value);
             foreach (var kvp in activity_items)
             {
-                // label = kvp.Key.GetLocString(), value = kvp.Value, color = kvp.Key.GetColor()
-                stats.Add((kvp.Key.GetLocString(), kvp.Value, kvp.Key.GetColor()));
+                // label = lornerex.NorvaBex.App.GUI2.Localization_Extensions.ToLocalString(kvp.Key), value = kvp.Value, color = lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(kvp.Key)
+                stats.Add((lornerex.NorvaBex.App.GUI2.Localization_Extensions.ToLocalString(kvp.Key), kvp.Value, lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(kvp.Key)));
             }
         }
 
@@ -41,7 +41,7 @@ internal partial class 쯅
             // period adds just its overlapping span.
             foreach (var sb in evaluation.SafetyRestsInternal.Items)
             {
-                d_sb += Overlap((DateTime)sb.TimeBegin, (DateTime)sb.TimeEnd, tb, te);
+                d_sb += 쯒((DateTime)sb.TimeBegin, (DateTime)sb.TimeEnd, tb, te);
             }
 
             System.TimeSpan d_wr = System.TimeSpan.Zero;
@@ -51,9 +51,9 @@ internal partial class 쯅
                 // Rest items that are not week rests are totalled as daily rest, so one list feeds
                 // two rows.
                 if (wr.IsWeekRest)
-                    d_wr += Overlap((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
+                    d_wr += 쯒((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
                 else
-                    d_dr += Overlap((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
+                    d_dr += 쯒((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
             }
 
             // Evaluated rests are added only when non-zero, so an evaluation with no overlapping
@@ -131,7 +131,7 @@ internal partial class 쯅
 
         if (m is null)
         {
-            messageDetail.TextLine(쯩.GetText(), null, false);
+            global::쯒.쯨.쯒(messageDetail, 쯩.GetText(), null, false);
             return;
         }
 
@@ -151,18 +151,18 @@ internal partial class 쯅
         // activities over.
         if (m.TimeBegin != DateTime.MinValue && m.TimeEnd != DateTime.MinValue)
         {
-            var d_evaluation = driver?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.PeriodName == m.TimePeriod);
+            var d_evaluation = driver?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.Messages != null && e.Messages.Contains(m));
             // Activities from the evaluation matching the message period take precedence;
             // FirstArchive is the fallback when none matches.
-            var d_activities = d_evaluation?.ActivitiesInternal ?? FirstArchive()?.ActivitiesInternal;
+            var d_activities = d_evaluation?.ActivitiesInternal ?? 쮲()?.ActivitiesInternal;
             var stats = ActivityStats(d_activities, d_evaluation, m.TimeBegin, m.TimeEnd);
             if (stats.Count > 0)
             {
-                messageDetail.TextLabel(쮏.GetText());
-                var t = messageDetail.TableGrid();
+                global::쯒.쯨.쯒(messageDetail, 쮏.GetText());
+                var t = global::쯒.쯨.쮉(messageDetail);
                 foreach (var (label, value, color) in stats)
                 {
-                    t.TextRow(label, value.ToSmartString(true, 72), color);
+                    global::쯒.쯨.쯒(t, label, value.ToSmartString(true, 72), color);
                 }
             }
         }
@@ -170,19 +170,19 @@ internal partial class 쯅
         var citations = locMessageHelp.Citations(m.MessageID, null);
         if (citations.Count > 0)
         {
-            messageDetail.TextLabel(쯹.GetText());
-            var t = messageDetail.TableList();
+            global::쯒.쯨.쯒(messageDetail, 쯹.GetText());
+            var t = global::쯒.쯨.쮉(messageDetail);
             foreach (var c in citations)
             {
-                t.TextLine(c.Provision, Theme.GridFontColor, false);
-                t.TextLine(c.Text, null, true);
+                global::쯒.쯨.쯒(t, c.Provision, Theme.GridFontColor, false);
+                global::쯒.쯨.쯒(t, c.Text, null, true);
             }
 
             // One shared line is shown once for all citations without a source id, since those get
             // no source button.
             if (citations.Any(c => string.IsNullOrEmpty(c.SourceId)))
             {
-                t.TextLine(쮧.GetText(), null, false);
+                global::쯒.쯨.쯒(t, 쮧.GetText(), null, false);
             }
 
             // Grouping by SourceId gives one button per source, even when several provisions cite
@@ -194,7 +194,7 @@ internal partial class 쯅
                 // source.
                 var sid = sg.Key;
                 var c1 = sg.First();
-                t1.Actions(쮋.GetText(null, new List<bbLocParam> { bbLocParam.Text(c1.SourceName) }), (uiButton b) =>
+                global::쯒.쯨.쯒(t1, 쮋.GetText(null, new List<bbLocParam> { bbLocParam.Text(c1.SourceName) }), (uiButton b) =>
                 {
                     ShowRegulationSource(sid);
                 }, false, false, false, true);
@@ -212,7 +212,7 @@ internal partial class 쯅
         if (selectedMessageIndex > 0)
         {
             selectedMessageIndex--;
-            ShowMessage(messages[selectedMessageIndex]);
+            쯒(messages[selectedMessageIndex]);
         }
     }
 
@@ -224,7 +224,7 @@ internal partial class 쯅
         if (selectedMessageIndex < messages.Count - 1)
         {
             selectedMessageIndex++;
-            ShowMessage(messages[selectedMessageIndex]);
+            쯒(messages[selectedMessageIndex]);
         }
     }
 }

@@ -1,0 +1,210 @@
+using lornerex.App;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.App.TimelinePages;
+
+namespace 쯚;
+
+// The parts of the message page 쯚.쯅 that no file holds: loading the driver (live) or an
+// evaluation export (from a file), and the handlers of its action buttons (ApplicationView_ 쯒(uiObject)).
+internal partial class 쯅
+{
+	private static readonly lornerex.App.Localization.bbLoc saveCommentLoc = new(nameof(saveCommentLoc), nameof(saveCommentLoc), lornerex.App.Localization.bbLocalizationPriority.Default);
+
+	/// <summary>Loads the driver named by driverIdentity with documents, data and evaluation, and shows it.</summary>
+	private async void 쯪()
+	{
+		if (driverIdentity == null || 쯛() == null)
+			return;
+		try
+		{
+			var response = await 쯛().DriverLoad(new API_DriverLoad_Request { Token = base.찀(), DriverIdentity = driverIdentity, Documents = true, Data = true, Evaluation = true });
+			Show(response.Driver);
+		}
+		catch (Exception ex)
+		{
+			await uiDialog_Error.Show(ex);
+		}
+	}
+
+	/// <summary>Evaluates the loaded export with the page's regulations and shows the result.</summary>
+	private async void 쮢()
+	{
+		if (export == null || 쯛() == null)
+			return;
+		try
+		{
+			export.Regulations = regulationSet.ToList();
+			var response = await 쯛().DriverEvaluateCustom(new API_DriverEvaluateCustom_Request { Token = base.찀(), Export = export });
+			Show(response.Driver);
+		}
+		catch (Exception ex)
+		{
+			await uiDialog_Error.Show(ex);
+		}
+	}
+
+	/// <summary>Picks an evaluation export (the API's DriverEvaluationExport as JSON) and evaluates it.</summary>
+	internal async void 쮩()
+	{
+		string[] files = await bbApp.Storage.PickFilesAsync(bdc.GetText(), ["*"], false);
+		if (files == null || files.Length == 0)
+			return;
+		try
+		{
+			export = System.Text.Json.JsonSerializer.Deserialize<DriverEvaluationExport>(await File.ReadAllTextAsync(files[0]));
+			exportName = Path.GetFileName(files[0]);
+			showsExport = true;
+			regulationSet.Clear();
+			foreach (var regulation in export?.Regulations ?? new List<DriverRegulation>())
+				regulationSet.Add(regulation);
+			expandOnLoad = true;
+			this.찀();
+			쮢();
+		}
+		catch (Exception ex)
+		{
+			await uiDialog_Error.Show(ex);
+		}
+	}
+
+	/// <summary>Shows a loaded driver: the timeline tree, the evaluation period, the tables and the pending message.</summary>
+	private void Show(Driver c)
+	{
+		driver = c;
+		if (driver == null)
+			return;
+		if (!showsExport)
+		{
+			regulationSet.Clear();
+			foreach (var regulation in driver.Regulations)
+				regulationSet.Add(regulation);
+		}
+		regulationSource.Load(regulationSet.Cast<object>().ToList());
+		eventSource.Load(WelmerioTimeline.CollectEvents(driver).Where(e => IsInPeriod((DateTime)e.Key.TimeBegin, e.TimeEnd ?? DateTime.MinValue)).Cast<object>().ToList());
+		var evaluated = driver.Evaluation?.RegulationEvaluations?.SelectMany(r => r.Messages).Where(m => m != null && m.TimeBegin != DateTime.MinValue).ToList();
+		evaluationPeriod = evaluated != null && evaluated.Count > 0 ? (evaluated.Min(m => m.TimeBegin), evaluated.Max(m => m.TimeEnd == DateTime.MinValue ? m.TimeBegin : m.TimeEnd)) : null;
+		regulationNodePrefix = TextResources.StringTable.RegulationEvaluationIdPrefix();
+		timeline.Nodes.Clear();
+		var node = timeline.AddDriver(driver);
+		loadedOnce = true;
+		LoadEvaluation();
+		SelectPendingMessage(node);
+		쯶();
+		this.찀();
+	}
+
+	/// <summary>The message rows' ways on (overview tab): the selected message is opened in the detail tab.</summary>
+	private void 쯪(uiButton c)
+	{
+		if (messageTable.SelectedRow is not Message message)
+			return;
+		selectedMessageIndex = messages.IndexOf(message);
+		쯒(message);
+		tabs.SelectedPage = messageDetailPage;
+		쯒(tabs);
+	}
+
+	private void 쯦(uiButton c) => Info_Prev(c);
+
+	private void 쯬(uiButton c) => Info_Next(c);
+
+	private void 쮜(uiButton c) => PrintEvaluation();
+
+	private void 쯬() => SelectInterval();
+
+	/// <summary>The selected document's period is shown on the timeline.</summary>
+	private void 쮹(uiButton c)
+	{
+		if (documentTable.SelectedRow is DriverDocument document)
+			OnDocumentRowClick(this, new RowClickEventArgs { Data = document });
+	}
+
+	/// <summary>The selected document is edited and saved.</summary>
+	private async void 쮩(uiButton c)
+	{
+		if (documentTable.SelectedRow is not DriverDocument document || driverIdentity == null)
+			return;
+		var edited = await lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.DialogToEdit(document);
+		if (edited == null)
+			return;
+		await 쯛().DriverDocumentSave(new API_DriverDocumentSave_Request { Token = base.찀(), DriverIdentity = driverIdentity, Document = edited });
+		쯒();
+	}
+
+	/// <summary>The selected document is deleted after a confirmation.</summary>
+	private async void 쯣(uiButton c)
+	{
+		if (documentTable.SelectedRow is not DriverDocument document || driverIdentity == null)
+			return;
+		if (!await uiDialog_Confirm.Show(lornerex.NorvaBex.API.Localization.locDocuments.GetText(document.Type)))
+			return;
+		await 쯛().DriverDocumentDelete(new API_DriverDocumentDelete_Request { Token = base.찀(), DriverIdentity = driverIdentity, DocumentIdentity = document.Identity });
+		쯒();
+	}
+
+	/// <summary>A document is added for the selected document's period (checked against the undocumented periods).</summary>
+	private async void 쮢(uiButton c)
+	{
+		if (documentTable.SelectedRow is not DriverDocument selected || driverIdentity == null || driver == null)
+			return;
+		var (document, _) = await lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.DialogToAdd(new DriverDocument { TimeBegin = selected.TimeBegin, TimeEnd = selected.TimeEnd });
+		if (document == null || !await lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.AskForConflict_UndocumentedPeriod(driver, document))
+			return;
+		document.Identity = Guid.NewGuid().ToString();
+		await 쯛().DriverDocumentSave(new API_DriverDocumentSave_Request { Token = base.찀(), DriverIdentity = driverIdentity, Document = document });
+		쯒();
+	}
+
+	private void 쯛(uiButton c) => AddRegulation();
+
+	/// <summary>The selected regulation is taken out of the evaluation.</summary>
+	private async void 찀(uiButton c)
+	{
+		if (regulationTable.SelectedRow is DriverRegulation regulation)
+			await 쯒(set => set.Remove(regulation));
+	}
+
+	/// <summary>Changes the regulations of the evaluation and evaluates the driver (or the export) with them.</summary>
+	private async Task 쯒(Action<HashSet<DriverRegulation>> change)
+	{
+		change(regulationSet);
+		if (export == null && driver != null)
+			export = new DriverEvaluationExport { Driver = driver, EvaluationTime = DateTime.UtcNow };
+		쮢();
+		await Task.CompletedTask;
+	}
+
+	/// <summary>Message action: the message is marked processed.</summary>
+	private Task Archive(Message m) => MarkProcessed(m);
+
+	/// <summary>Message action: the message is set active again.</summary>
+	private async Task Restore(Message m)
+	{
+		if (await SetMessageState(m, MessageState.Active))
+			ShowMessageInfo();
+	}
+
+	/// <summary>Message action: the comment is cleared.</summary>
+	private async Task Anonymize(Message m)
+	{
+		if (await SetMessageState(m, null, ""))
+			ShowMessageInfo();
+	}
+
+	/// <summary>Message action: an editor for the comment is shown under the rows; its button saves it.</summary>
+	private Task Edit(Message m)
+	{
+		var editor = messageDetail.Add<uiControlText>(t => t.Setup.Layout_Dock_Top().Width_Fit().Value(m.REF_Context?.Comment ?? ""));
+		global::쯒.쯨.쯒(messageDetail, saveCommentLoc.GetText(), async _ => { await SaveComment(editor, m); ShowMessageInfo(); }, false);
+		return Task.CompletedTask;
+	}
+
+	/// <summary>The source of a citation (the regulation's official text) is opened in the browser.</summary>
+	private void ShowRegulationSource(string sourceId)
+	{
+		var citation = currentMessage == null ? null : lornerex.NorvaBex.API.Localization.locMessageHelp.Citations(currentMessage.MessageID, null).FirstOrDefault(c => c.SourceId == sourceId);
+		if (!string.IsNullOrEmpty(citation?.SourceUrl))
+			bbApp.Media.OpenLink(citation.SourceUrl);
+	}
+}
