@@ -15,6 +15,9 @@ internal class 쮻 : uiObject
 
 	public 쮻(string c = null, uiStyle g = null) : base(c, g)
 	{
+		// A page fills the shell's content panel and scrolls vertically (a page that lays out a
+		// stretched child, as the log page, turns the scrolling off).
+		Setup.Layout_Margin_Stretch().ScrollingV(true);
 	}
 
 	public override void Initialize()
