@@ -124,6 +124,8 @@ namespace 덷
     #endregion
     #endregion
 
+    public string 덷() => Text();
+
     public override string ToString()
     {
       return Text();
@@ -412,12 +414,12 @@ namespace 덷
     }
 
     /// <summary>
-    /// Reads the root public key from the start of 돛.덷.Data. Only the first key's bytes are
+    /// Reads the root public key from the start of bbTacho_Resources.Data. Only the first key's bytes are
     /// consumed.
     /// </summary>
     private PublicKey RootKey()
     {
-      using (var MemoryStream = new MemoryStream(돛.덷.Data))
+      using (var MemoryStream = new MemoryStream(lornerex.NorvaBex.Tools.Tacho.bbTacho_Resources.Data))
       {
         var CAPublicKeyPart = new PublicKey();
         CAPublicKeyPart.Read(MemoryStream);
@@ -800,9 +802,12 @@ namespace 돛
 
 namespace 덷
 {
-  abstract class DataRecord
+  abstract class DataRecord : 뎺
   {
     public abstract void Read(Stream FileData, int Length);
+
+    /// <summary>A data record is also a record of the record arrays (독&lt;T&gt;).</summary>
+    public override void 덷(Stream stream, int length = -1) => Read(stream, length);
   }
 
   /// <summary>
