@@ -2,7 +2,6 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-using a = BELRARIX.BRIDADOR.App;
 
 namespace BELRARIX.BRIDADOR;
 

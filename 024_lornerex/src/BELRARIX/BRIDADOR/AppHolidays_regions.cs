@@ -1,7 +1,6 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
 
-using a = BELRARIX.BRIDADOR.App;
 
 namespace BELRARIX.BRIDADOR;
 

@@ -5,7 +5,6 @@ using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.API.Localization;
 using lornerex.NorvaBex.Core;
 
-using a = BELRARIX.BRIDADOR.App;
 
 namespace BELRARIX.BRIDADOR;
 

@@ -1,8 +1,9 @@
-// Namespaces imported by the screens (GUI2, Tag3Client/GUI); no type of them is used by those files.
+// Namespaces imported by the screens (GUI2, CompanyAdd); no type of them is used by those files.
 namespace lornerex.App.Events { }
 namespace lornerex.NorvaBex.API.Events { }
 namespace lornerex.NorvaBex.API.Extensions { }
 namespace lornerex.NorvaBex.API.Reports.DriverDetail { }
+namespace lornerex.NorvaBex.App.Utils { }
 
 namespace lornerex.NorvaBex.API.Constants
 {

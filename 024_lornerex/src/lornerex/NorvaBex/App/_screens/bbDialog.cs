@@ -1,6 +1,7 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.App;
 using 쯒;
 
 namespace lornerex.App;
@@ -114,6 +115,31 @@ internal class bbDialogBuilderPanel
   }
 
   private readonly bool horizontalFlow;
+
+  /// <summary>A text field captioned <paramref name="label"/>, with <paramref name="hint"/> as its hint.</summary>
+  public uiControlText AddText(bbLoc label, bbLoc? hint)
+    => Add<uiControlText>(label, c => { if (hint != null) c.LocBind(hint, s => c.Hint = s); });
+
+  /// <summary>A choice captioned <paramref name="label"/>, with <paramref name="hint"/> as its hint.</summary>
+  public uiControlCombo AddCombo(bbLoc label, bbLoc? hint = null)
+    => Add<uiControlCombo>(label, c => { if (hint != null) c.LocBind(hint, s => c.Hint = s); });
+
+  /// <summary>A note (a line of text) in the panel; without a text it starts empty.</summary>
+  public uiNote AddNote(bbLoc? text) => new uiNote(items, text);
+
+  /// <summary>Two controls side by side in one row captioned <paramref name="label"/>.</summary>
+  public (T1, T2) Add<T1, T2>(bbLoc label, Action<T1>? configure1, Action<T2>? configure2) where T1 : uiControlBase where T2 : uiControlBase
+  {
+    T1? first = null;
+    T2? second = null;
+    items.Add<uiObject>(row =>
+    {
+      row.Setup.Layout_Dock_Top(uiAlign.Stretch).Width_Fit().Height_Content().Spacing("0.25h");
+      first = row.Add<T1>(c => { c.Setup.Layout_Flow(null, null, false, false); c.LocBind(label, s => c.CaptionText = s); configure1?.Invoke(c); });
+      second = row.Add<T2>(c => { c.Setup.Layout_Flow(null, null, false, false); configure2?.Invoke(c); });
+    });
+    return (first!, second!);
+  }
 
   /// <summary>Adds a text field captioned <paramref name="label"/>.</summary>
   public uiControlText Text(bbLoc label, Action<uiControlText>? configure) => Add(label, configure);
