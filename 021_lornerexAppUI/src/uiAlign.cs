@@ -21,4 +21,5 @@ public enum uiAlign
     Far = End,
     CenterHori = Center,
     CenterVert = Center,
+    MinSize = Start,
 }
