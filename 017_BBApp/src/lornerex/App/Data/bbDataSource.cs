@@ -40,6 +40,11 @@ public class bbDataHeader {
 		return column;
 	}
 
+	/// <summary>A column keyed by a number (the number is its name; the vehicle downloads list keys its columns so).</summary>
+	public bbDataColumn AddColumn(int propertyName, string? name = null) => AddColumn(propertyName.ToString(System.Globalization.CultureInfo.InvariantCulture), name);
+
+	public bbDataColumn AddColumn<T>(Func<T, object> getter, int name) => AddColumn(getter, name.ToString(System.Globalization.CultureInfo.InvariantCulture));
+
 	public bbDataColumn AddColumn(string propertyName, string? name = null) {
 		var column = bbDataColumn.Create(propertyName, name);
 		CheckDuplicateName(column);
@@ -154,6 +159,8 @@ public class bbDataHeader {
 	/// Unlike ToggleSort, this promotes group columns as well, but NormalizeOrder resets their
 	/// SortOrder to -1 straight after.
 	/// </summary>
+	public void Sort(int columnName, bbDataSortDirection direction = bbDataSortDirection.Descending) => Sort(columnName.ToString(System.Globalization.CultureInfo.InvariantCulture), direction);
+
 	public void Sort(string columnName, bbDataSortDirection direction = bbDataSortDirection.Descending) {
 		var column = FindByName(columnName);
 		if (column == null) return;

@@ -60,6 +60,15 @@ public class bbLoc
         Description = notes ?? "";
     }
 
+    /// <summary>
+    /// A text given by its number in a hidden text table (table, entry, description entry): the key is "table.entry",
+    /// and the text, not readable here, is the key itself.
+    /// </summary>
+    public bbLoc(int table, int id, bbLocalizationPriority priority, int notes)
+        : this(table + "." + id, table + "." + id, priority, table + "." + notes)
+    {
+    }
+
     public bbLoc(string code, string id, string originalText, bbLocalizationPriority priority, string description)
         : this(id, originalText, priority, description)
     {

@@ -123,6 +123,25 @@ internal class MainPage : uiObject
     Invalidate_Layout();
   }
 
+  /// <summary>Adds a button to the current page's tool bar.</summary>
+  public uiButton AddButton(bbLoc caption, Action<uiButton> onClick, RES_BITMAP? image)
+  {
+    uiButton button = AddViewButton(caption, onClick);
+    if (image != null) button.Setup.Image(image);
+    return button;
+  }
+
+  /// <summary>Builds the tool bar of <paramref name="page"/> again (its subject changed).</summary>
+  public void Set_ActionPanel(PageBase page)
+  {
+    if (page != current) return;
+    toolBar.Clear();
+    page.BuildToolPanel(toolBar);
+  }
+
+  /// <summary>Opens the detail page of a vehicle's downloaded file (see <see cref="Open(string, VehicleDownloadFileInfo)"/>).</summary>
+  public void OnShowWeb(string vehicleIdentity, VehicleDownloadFileInfo file) => Open(vehicleIdentity, file);
+
   /// <summary>Opens the detail page of a driver's downloaded file.</summary>
   public void Open(string driverIdentity, DriverDownloadFileInfo file)
     => Show(new DriverDownloadFileDetailPage()).SetFileInfo(driverIdentity, file);
