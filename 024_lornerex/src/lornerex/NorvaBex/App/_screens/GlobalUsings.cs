@@ -4,3 +4,4 @@ global using uiDialog_CheckMessages = Dialogs.CommentDialog;
 global using UI_Downloads_Export_Drivers = Dialogs.DriverSelectDialog;
 global using UI_Downloads_Export_Vehicles = lornerex.NorvaBex.App.GUI2.SelectVehiclesDialog;
 global using AppPopup = lornerex.NorvaBex.App.uiWnd;
+global using uiDialog_Select_Vehicles = Dialogs.ValueSelectDialog;

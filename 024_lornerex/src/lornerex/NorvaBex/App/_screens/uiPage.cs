@@ -192,6 +192,13 @@ internal class RequestForm : uiObject
     return true;
   }
 
+  /// <summary>Shows <paramref name="header"/> as the form's header.</summary>
+  public void SetContent(string header)
+  {
+    titleText.Text = header ?? string.Empty;
+    Invalidate_Layout();
+  }
+
   internal void ShowTitle(uiPage page)
   {
     if (page != current) return;
