@@ -71,6 +71,11 @@ public readonly struct SmallTime : IEquatable<SmallTime>, IComparable<SmallTime>
     public static bool operator >(SmallTime a, SmallTime b) => a._value > b._value;
     public static bool operator <=(SmallTime a, SmallTime b) => a._value <= b._value;
     public static bool operator >=(SmallTime a, SmallTime b) => a._value >= b._value;
+    // Against a DateTime (which SmallTime converts to and from) the comparison is made on the DateTime.
+    public static bool operator <(SmallTime a, DateTime b) => a.ToDateTime() < b;
+    public static bool operator >(SmallTime a, DateTime b) => a.ToDateTime() > b;
+    public static bool operator <=(SmallTime a, DateTime b) => a.ToDateTime() <= b;
+    public static bool operator >=(SmallTime a, DateTime b) => a.ToDateTime() >= b;
 
     public bool Equals(SmallTime other) => _value == other._value;
 

@@ -24,7 +24,7 @@ public class CardModelTests
     /// each cyclic file; the second generation has more event groups, longer vehicle and place
     /// records, two-byte place counts and pointers, and its own cyclic files.
     /// </summary>
-    private static byte[] DriverCardFile(bool gen2, Func<int, byte[], byte[]?>? sign = null, byte[]? cardCertificate = null, byte[]? caCertificate = null)
+    internal static byte[] DriverCardFile(bool gen2, Func<int, byte[], byte[]?>? sign = null, byte[]? cardCertificate = null, byte[]? caCertificate = null)
     {
         int[] changes = { 0, (3 << 11) | (7 * 60), 11 * 60 + 30 };
         var dayRecord = Body(s =>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using lornerex.NorvaBex.API.Interface;
 using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
@@ -6,13 +5,11 @@ using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
 namespace 돛
 {
     /// <summary>
-    /// The evaluator of the core 돝 (its readable form is lornerex.NorvaBex.Core.bbWelmerio_Core_Engine_API):
-    /// lists the regulations, decodes driver-card and vehicle-unit files, evaluates a driver's data
-    /// against the regulations. The tachograph engine all of these run on (namespaces
-    /// lornerex.NorvaBex.Mishmash, Cards, analyzer, Messages) is in no file yet: no regulation is
-    /// registered, and decoding and evaluating refuse with a NotSupportedException until it is.
+    /// The evaluator of the core 돝 under the names the core calls: its readable form
+    /// lornerex.NorvaBex.Core.bbWelmerio_Core_Engine_API (lists the regulations, decodes driver-card
+    /// and vehicle-unit files, evaluates a driver's data against the regulations).
     /// </summary>
-    internal class 뎨
+    internal class 뎨 : lornerex.NorvaBex.Core.bbWelmerio_Core_Engine_API
     {
         /// <summary>What a file decoding hands back besides the file info.</summary>
         internal class ep
@@ -21,20 +18,19 @@ namespace 돛
             public bool 덷;
         }
 
-        private static NotSupportedException EngineMissing(string job)
-            => new NotSupportedException($"{job}: the tachograph engine (lornerex.NorvaBex.Mishmash) is not part of this build.");
+        /// <summary>Loads the norm registry the engine runs on (once per process): the core's regulation lists read it from its start on.</summary>
+        internal 뎨()
+        {
+            global::돎.뎅.덷();
+        }
 
-        /// <summary>The regulations the engine supports; none while the engine is missing.</summary>
-        internal RegulationInfo[] 덷() => Array.Empty<RegulationInfo>();
+        internal RegulationInfo[] 덷() => GetSupportedRegulations();
 
-        /// <summary>Decodes a driver-card or vehicle-unit file.</summary>
-        internal FileInfo 덷(FileData file, ep state) => throw EngineMissing(file?.FileName ?? nameof(FileData));
+        internal FileInfo 덷(FileData file, ep state) => GetFileInfo(file, new GetState { GetDetailedInformations = state.덷 });
 
-        /// <summary>Extends a loaded driver's undocumented periods to the end of employment.</summary>
-        internal void 덷(Driver driver, DriverEvaluation evaluation) => throw EngineMissing(driver?.Identity ?? nameof(Driver));
+        internal void 덷(Driver driver, DriverEvaluation evaluation) => ExtendUndocumentedPeriods(driver, evaluation);
 
-        /// <summary>Evaluates one data source of a driver against the regulations, adding to the evaluation.</summary>
         internal void 돎(Driver driver, DriverDataSource source, DriverEvaluation evaluation, List<DriverRegulation> regulations)
-            => throw EngineMissing(driver?.Identity ?? nameof(Driver));
+            => Evaluate(driver, source, evaluation, regulations);
     }
 }

@@ -143,7 +143,12 @@ namespace 돛
         {
             string identity = info.CardInformations.CardIdentification.ToDriverIdentity();
             string fullCardNumber = info.CardInformations.CardIdentification.ToFullCardNumber();
-            Driver driver = await core.dbc.DriverLoadWithDocuments(connection, identity) ?? new Driver { Identity = identity };
+            // The card's activities go into the driver's data (a file that reads as no driver card is refused).
+            var cardFile = lornerex.NorvaBex.Mishmash.bbCardFile.Parse(new MemoryStream(file.Bytes)) as lornerex.NorvaBex.Cards.bbCardFileGen1
+                ?? throw new InvalidDataException(file.FileName);
+            Driver driver = await core.dbc.DriverLoadWithDocuments(connection, identity);
+            if (driver != null) driver.DriverData = await core.dbc.DriverLoadData(connection, identity) ?? new DriverData();
+            driver ??= cardFile.Card.뎜();
             DriverCard card = await core.dbc.DriverCardLoadAsync(connection, identity, fullCardNumber)
                 ?? new DriverCard { FullCardNumber = fullCardNumber, CardInformations = info.CardInformations };
             if (card.LastCardDownload < info.LastCardDownload)
@@ -159,6 +164,7 @@ namespace 돛
                 });
             }
             driver.DriverCards.Add(card);
+            DriverCardData.Merge(driver.DriverData ??= new DriverData(), cardFile.Card, fullCardNumber, info.LastCardDownload);
             await core.dbc.DriverSaveAsync(connection, driver, null);
             await core.SaveEvaluationStateAsync(connection, identity, DriverEvaluationState.waiting);
         }

@@ -239,6 +239,16 @@ public class DriverDataSource
 	public DriverCardEvents DriverCardEventsInternal { get; set; } = new();
 	public SpecificConditions SpecificConditionsInternal { get; set; } = new();
 
+	/// <summary>
+	/// The activities and documented periods packed for the store, as VehicleData packs its records
+	/// (each read packs the internal object anew, each write replaces it).
+	/// </summary>
+	[DBData]
+	public byte[] Activities { get => ActivitiesInternal.ToBytes(); set => ActivitiesInternal = DriverActivities.FromBytes(value); }
+
+	[DBData]
+	public byte[] DocumentedPeriods { get => DocumentedPeriodsInternal.ToBytes(); set => DocumentedPeriodsInternal = SmallTimeIntervals.FromBytes(value); }
+
 	public string Root { get; set; } = "";
 	public string Url { get; set; } = "";
 
@@ -376,6 +386,34 @@ public class DriverActivities
 
 	public List<DriverActivityItem> GetSortedActivities()
 		=> Dictionary.OrderBy(kv => kv.Key).Select(kv => new DriverActivityItem { Time = kv.Key, Activity = kv.Value }).ToList();
+
+	public byte[] ToBytes()
+	{
+		using var ms = new System.IO.MemoryStream();
+		new CollectionSerializer(new BinarySerializer(ms, true)).SerializeDictionary(Dictionary, "DRVACTS",
+			(s, k) => s.WriteInt32(k.Value),
+			(s, v) =>
+			{
+				s.WriteByte((byte)v.Type);
+				s.WriteByte((byte)v.Slot);
+				s.WriteByte((byte)v.CardState);
+				s.WriteByte((byte)v.WorkMode);
+				s.WriteByte(v.IsSessionOpen ? (byte)1 : (byte)0);
+			});
+		return ms.ToArray();
+	}
+
+	public static DriverActivities FromBytes(byte[] data)
+	{
+		if (data == null) return new DriverActivities();
+		using var ms = new System.IO.MemoryStream(data);
+		return new DriverActivities
+		{
+			Dictionary = new CollectionSerializer(new BinarySerializer(ms, true)).DeserializeDictionary("DRVACTS",
+				s => new SmallTime(s.ReadInt32()),
+				s => new DriverActivity((DriverActivityType)s.ReadByte(), (DriverActivitySlot)s.ReadByte(), (DriverActivityCardState)s.ReadByte(), (DriverActivityWorkMode)s.ReadByte(), s.ReadByte() == 1))
+		};
+	}
 
 	/// <summary>
 	/// Time per activity type within [begin, end]: each activity lasts until the next one starts,

@@ -111,6 +111,10 @@ public class DriverRegulationEvaluation
 	public SmallTimeIntervals SafetyRestsInternal { get; set; } = new();
 	public WeeklyRestIntervals WeeklyRestsInternal { get; set; } = new();
 	public WeeklyRestCompensations RestCompensationsInternal { get; set; } = new();
+
+	/// <summary>The evaluated activities packed for the store (as DriverDataSource packs its activities).</summary>
+	[DBData]
+	public byte[] Activities { get => ActivitiesInternal.ToBytes(); set => ActivitiesInternal = DriverActivities.FromBytes(value); }
 }
 
 /// <summary>

@@ -55,6 +55,11 @@ public readonly struct MediumTime : IEquatable<MediumTime>, IComparable<MediumTi
 	public static bool operator >(MediumTime a, MediumTime b) => a.TotalSeconds > b.TotalSeconds;
 	public static bool operator <=(MediumTime a, MediumTime b) => a.TotalSeconds <= b.TotalSeconds;
 	public static bool operator >=(MediumTime a, MediumTime b) => a.TotalSeconds >= b.TotalSeconds;
+	// Against a DateTime (which MediumTime converts to and from) the comparison is made on the DateTime.
+	public static bool operator <(MediumTime a, DateTime b) => a.ToDateTime() < b;
+	public static bool operator >(MediumTime a, DateTime b) => a.ToDateTime() > b;
+	public static bool operator <=(MediumTime a, DateTime b) => a.ToDateTime() <= b;
+	public static bool operator >=(MediumTime a, DateTime b) => a.ToDateTime() >= b;
 
 	public bool Equals(MediumTime other) => TotalSeconds == other.TotalSeconds;
 	public int CompareTo(MediumTime other) => TotalSeconds.CompareTo(other.TotalSeconds);

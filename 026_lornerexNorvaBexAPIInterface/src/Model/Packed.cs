@@ -30,6 +30,10 @@ public class SmallTimeIntervals
 	public SmallTime TimeBegin { get; set; } = SmallTime.MinValue;
 	public SmallTime TimeEnd { get; set; } = SmallTime.MinValue;
 
+	public SmallTimeIntervals() { }
+
+	public SmallTimeIntervals(SmallTime timeBegin, SmallTime timeEnd) { TimeBegin = timeBegin; TimeEnd = timeEnd; }
+
 	public void Add(SmallTime timeBegin, SmallTime timeEnd) => Items.Add(new SmallTimeInterval(timeBegin, timeEnd));
 
 	/// <summary>

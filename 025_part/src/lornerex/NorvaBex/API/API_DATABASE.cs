@@ -459,8 +459,10 @@ namespace lornerex.NorvaBex.API
         {
             var con = this.database.EnumerateConnections().First();
 
+            // A key of its own beside the data-processing lock (as the vehicle's evaluation lock
+            // has): the evaluation worker holds both at once.
             var r = await con.LockCreateAsync(
-                this.companyFolder, d.hb.뎠뎖뇠뗡돬, driverIdentity, mmLockLifetime.Persistent);
+                this.companyFolder, d.hb.뎠뎖뇠뗡돬, driverIdentity + "/evaluation", mmLockLifetime.Persistent);
 
             return r;
         }

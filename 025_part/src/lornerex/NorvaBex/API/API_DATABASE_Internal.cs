@@ -274,11 +274,13 @@ namespace lornerex.NorvaBex.API
             /// <summary>The folder of the driver's locks.</summary>
             public string LocksFolder => Below(driver, "Locks");
 
+            /// <summary>A driver not stored (null) has no documents: null, as the callers of DriverLoadWithDocuments expect.</summary>
             public async Task<List<DriverDocument>> LoadDocumentsAsync()
-                => driver.Documents = await LoadListAsync<DriverDocument>(ConnectionOf(driver), Below(driver, nameof(Driver.Documents)));
+                => driver == null ? null : driver.Documents = await LoadListAsync<DriverDocument>(ConnectionOf(driver), Below(driver, nameof(Driver.Documents)));
 
+            /// <summary>A driver not stored (null) has no card: null.</summary>
             public async Task<DriverCard?> CardLoadAsync(string cardIdentity)
-                => await LoadTypedAsync<DriverCard>(ConnectionOf(driver), Below(driver, nameof(Driver.DriverCards)), cardIdentity);
+                => driver == null ? null : await LoadTypedAsync<DriverCard>(ConnectionOf(driver), Below(driver, nameof(Driver.DriverCards)), cardIdentity);
 
             public async Task<List<DriverCard>> CardLoadListAsync()
                 => await LoadListAsync<DriverCard>(ConnectionOf(driver), Below(driver, nameof(Driver.DriverCards)));

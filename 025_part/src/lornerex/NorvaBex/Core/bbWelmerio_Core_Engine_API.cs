@@ -6,6 +6,7 @@ using lornerex.NorvaBex.Mishmash;
 using lornerex.NorvaBex.Cards;
 using lornerex.NorvaBex.analyzer;
 using lornerex.NorvaBex.Messages;
+using TachoCardFileInfo = lornerex.NorvaBex.API.Interface.DriverCardFileInfo;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

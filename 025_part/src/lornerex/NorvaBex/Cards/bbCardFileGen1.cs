@@ -1,0 +1,21 @@
+namespace lornerex.NorvaBex.Cards
+{
+    /// <summary>
+    /// A driver card file under the name the evaluator's readable form uses: the driver card model 돇.뎧.
+    /// </summary>
+    internal class bbCardFileGen1 : lornerex.NorvaBex.Mishmash.bbCardFile
+    {
+        internal bbCardFileGen1(global::돇.뎧 model) : base(model)
+        {
+        }
+
+        internal global::돇.뎧 Card => (global::돇.뎧)Model;
+
+        public string GetName() => Card.돎();
+
+        /// <summary>The card's last download (EF_Card_Download).</summary>
+        public System.DateTime GetDownloadPeriod() => Card.덳();
+
+        public lornerex.NorvaBex.API.Interface.TachoCardInfo GetInformations() => Card.돖();
+    }
+}

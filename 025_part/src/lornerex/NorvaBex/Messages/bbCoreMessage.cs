@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using lornerex.App.Localization;
+
+namespace lornerex.NorvaBex.Messages
+{
+    internal enum bbCoreMessageType
+    {
+        Undefined,
+        Info,
+        Offence
+    }
+
+    internal enum bbCoreMessageClass
+    {
+        Unknown,
+        Environment,
+        Manufacturer,
+        OutOfScope,
+        PreviousCompany,
+        PreviousDriver,
+        RegulationSelection,
+        RestCompensation,
+        SafetyRestCalculation,
+        SafetyRest,
+        Scheduler,
+        TachoCalculation,
+        TachoSpeed,
+        TachoTimeDate,
+        WeeklyRest,
+        Narrative
+    }
+
+    /// <summary>In rising order.</summary>
+    internal enum bbCoreMessageSeverity
+    {
+        Info,
+        Warning,
+        Fault,
+        Offence,
+        Felony
+    }
+
+    /// <summary>
+    /// A message of an evaluation under the name the evaluator's readable form
+    /// (bbWelmerio_Core_Engine_API) uses: its code, interval, kind, class, severity, text
+    /// parameters and legal reference.
+    /// </summary>
+    internal abstract class bbCoreMessage
+    {
+        private DateTime timeBegin;
+        private DateTime timeEnd;
+
+        public DateTime GetTimeBegin() => timeBegin;
+
+        public void SetTimeBegin(DateTime time) => timeBegin = time;
+
+        public DateTime GetTimeEnd() => timeEnd;
+
+        public void SetTimeEnd(DateTime time) => timeEnd = time;
+
+        public abstract string GetCode();
+
+        public abstract bbCoreMessageType GetMessageType();
+
+        public abstract bbCoreMessageClass GetClass();
+
+        public abstract bbCoreMessageSeverity GetSeverity();
+
+        public virtual List<bbLocParam> GetParams() => new();
+
+        public virtual string GetLawCode() => "";
+
+        public virtual string GetSection() => "";
+
+        public virtual string GetSubsection() => "";
+
+        public virtual string GetPoint() => "";
+    }
+
+    /// <summary>
+    /// A finding of the evaluation engine (돛.ei) as a message: an offence computed from the
+    /// tachograph data, its grade (돎 lowest … 덷 highest) as the severity, its hidden legal
+    /// reference as the law code.
+    /// </summary>
+    internal class bbCoreMessageFinding : bbCoreMessage
+    {
+        private readonly global::돛.ei finding;
+
+        public bbCoreMessageFinding(global::돛.ei finding)
+        {
+            this.finding = finding;
+            SetTimeBegin(finding.뎳());
+            SetTimeEnd(finding.덹());
+        }
+
+        public override string GetCode() => finding.돇();
+
+        public override bbCoreMessageType GetMessageType() => bbCoreMessageType.Offence;
+
+        public override bbCoreMessageClass GetClass() => bbCoreMessageClass.TachoCalculation;
+
+        public override bbCoreMessageSeverity GetSeverity() => finding.돛() switch
+        {
+            global::돛.ei.ek.돎 => bbCoreMessageSeverity.Warning,
+            global::돛.ei.ek.돛 => bbCoreMessageSeverity.Fault,
+            global::돛.ei.ek.돇 => bbCoreMessageSeverity.Offence,
+            _ => bbCoreMessageSeverity.Felony,
+        };
+
+        public override List<bbLocParam> GetParams() => finding.뎔();
+
+        public override string GetLawCode() => finding.돖();
+    }
+
+    /// <summary>A period of the driver's employment no record documents (a missing weekly rest's gap).</summary>
+    internal class bbCoreMessageUndocumented : bbCoreMessage
+    {
+        public override string GetCode() => nameof(bbCoreMessageUndocumented);
+
+        public override bbCoreMessageType GetMessageType() => bbCoreMessageType.Info;
+
+        public override bbCoreMessageClass GetClass() => bbCoreMessageClass.WeeklyRest;
+
+        public override bbCoreMessageSeverity GetSeverity() => bbCoreMessageSeverity.Warning;
+    }
+}

@@ -1,0 +1,68 @@
+using lornerex.App;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Interface;
+using Xunit;
+
+namespace lornerex.NorvaBex.Core.Tests;
+
+/// <summary>
+/// A driver-card file saved through the core as the program saves it (FileSave, then
+/// FileSaveFinalize): the import worker decodes it with the evaluator 뎨, stores it with the
+/// driver and its activities, and the evaluation worker evaluates the driver against the
+/// regulations.
+/// </summary>
+public class CoreFileImportTests : IDisposable
+{
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-import-" + Guid.NewGuid().ToString("N"));
+
+    public CoreFileImportTests()
+    {
+        lock (typeof(bbApp))
+        {
+            if (!bbApp.IsInitialized)
+            {
+                bbApp.Initialize(new bbAppManifest
+                {
+                    App = new bbAppManifest_App { ID = "lornerex-norvabex-core-tests", Name = "Tests", Folder = "lornerex-norvabex-core-tests-" + Guid.NewGuid().ToString("N"), Type = bbAppType.Desktop, Language = "de" },
+                });
+            }
+        }
+        Directory.CreateDirectory(folder);
+    }
+
+    public void Dispose()
+    {
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+    }
+
+    [Fact]
+    public async Task SavedDriverCardFile_BecomesTheDriversActivitiesAndEvaluation()
+    {
+        var data = CardModelTests.DriverCardFile(false);
+        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var saved = await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
+        Assert.Equal(FileSaveResult.Success, saved.Result);
+        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+
+        // The evaluation worker looks for waiting drivers every 30 seconds.
+        Driver driver = null;
+        for (int i = 0; i < 450 && driver?.Evaluation?.State != DriverEvaluationState.UpToDate; i++)
+        {
+            await Task.Delay(100);
+            driver = (await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Data = true, Evaluation = true })).Driver;
+        }
+
+        Assert.Equal(DriverEvaluationState.UpToDate, driver?.Evaluation?.State);
+        Assert.Equal("Mustermann", driver.PersonalInformation.FullName.Surname);
+        var source = Assert.Single(driver.DriverData.Sources);
+        Assert.Equal(new[] { (day, DriverActivityType.Break), (day.AddHours(7), DriverActivityType.Driving), (day.AddHours(11.5), DriverActivityType.Break) },
+            source.ActivitiesInternal.GetSortedActivities().Select(a => ((DateTime)a.Time, a.Activity.Type)).ToArray());
+        var regulation = Assert.Single(driver.Evaluation.RegulationEvaluations);
+        Assert.Equal(DriverActivityType.Driving, regulation.ActivitiesInternal.Dictionary[day.AddHours(7)].Type);
+    }
+}
