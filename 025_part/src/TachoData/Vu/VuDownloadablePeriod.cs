@@ -21,6 +21,10 @@ namespace TachoData.Vu
             this.MinDownloadableTime.덷(a, 4);
             this.MaxDownloadableTime.덷(a, 4);
         }
+        /// <summary>The begin of the period.</summary>
+        public System.DateTime 돛() => this.MinDownloadableTime.Value;
+        /// <summary>The end of the period.</summary>
+        public System.DateTime 돇() => this.MaxDownloadableTime.Value;
         public override string ToString()
         {
             return d.hb.뎓덯();
