@@ -81,11 +81,13 @@ public class VuDownloadFileTests
         Assert.Equal(changes.Length, activity.ActivityChanges.Changes.Count);
     }
 
-    [Fact]
-    public void VehicleUnitDownload_IsDecodedIntoOverviewAndDailyActivities()
+    /// <summary>
+    /// A first generation download: overview (VIN WDB9066351S123456, plate 1AB2345, downloaded at
+    /// now) and one day of activities with one card insertion (NOVAK JAN, driver slot, 06:00 to 15:00)
+    /// and five activity changes.
+    /// </summary>
+    internal static MemoryStream FirstGenerationDownload(DateTime now, DateTime day)
     {
-        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
-        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
         var file = new MemoryStream();
 
         // First generation overview (0x7601): two certificates, then the signed body and signature.
@@ -121,6 +123,16 @@ public class VuDownloadFileTests
         file.Write(new byte[128]);
 
         file.Position = 0;
+        return file;
+    }
+
+    [Fact]
+    public void VehicleUnitDownload_IsDecodedIntoOverviewAndDailyActivities()
+    {
+        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+        var file = FirstGenerationDownload(now, day);
+
         Assert.True(global::돎.VuDownloadFile.IsVehicleUnitFile(file));
         var vu = new global::돎.VuDownloadFile();
         vu.Load(file);
@@ -135,7 +147,7 @@ public class VuDownloadFileTests
         Assert.Equal("NOVAK", insertion.vr.Surname.Text);
         Assert.Equal(day.AddHours(6), insertion.돎.돛);
         Assert.Equal(120450u, insertion.vw.Value);
-        Assert.Equal(changes.Length, activity.ActivityChanges.Count);
+        Assert.Equal(5, activity.ActivityChanges.Count);
         Assert.Equal(vu.RawContent.Length, file.Length);
     }
 }

@@ -7,7 +7,7 @@ namespace TachoData
     /// <summary>
     /// Card or equipment type read from one byte.
     /// </summary>
-    class EquipmentType
+    partial class EquipmentType
     {
         public 돎.덶 Value;
 
@@ -136,7 +136,7 @@ namespace TachoData
     /// A 14 byte identification followed by one replacement character and one renewal character, 16
     /// bytes in all.
     /// </summary>
-    class CardNumber
+    partial class CardNumber
     {
         public CardNumber()
         {
@@ -369,7 +369,7 @@ namespace TachoData
             // Read does not clear Records, so calling it twice appends to what is already there.
             for (int i = 1; i <= this.NoOfLocks; ++i)
             {
-                t = new VuCompanyLocksRecord();
+                t = new global::덷.뎌();
                 t.Read(a);
                 this.Records.Add(t);
             }
@@ -463,7 +463,7 @@ namespace TachoData
 
             for (int i = 1; i <= this.NoOfControls; ++i)
             {
-                t = new VuControlActivityRecord();
+                t = new global::덷.뎁();
                 t.Read(a);
                 this.Records.Add(t);
             }

@@ -11,7 +11,7 @@ namespace 덷
 	/// One-byte event or fault code shared by fault, event and overspeeding records; the category
 	/// comes from the code's block of sixteen and the detail from the exact value.
 	/// </summary>
-	internal class EventFaultType
+	internal partial class EventFaultType
 	{
 		public byte Value;
 
@@ -278,7 +278,7 @@ namespace 덷
 	/// One-byte reason the unit kept this record, such as one of the ten most recent or the longest
 	/// in ten days.
 	/// </summary>
-	internal class EventFaultRecordPurpose
+	internal partial class EventFaultRecordPurpose
 	{
 		public byte Value;
 
@@ -340,7 +340,7 @@ namespace 덷
 	/// One stored fault. Read consumes the fields in a fixed order, so the field order in Read must
 	/// match the stream layout.
 	/// </summary>
-	internal class VuFaultRecord
+	internal partial class VuFaultRecord
 	{
 		[bbTreezNode("FaultType")]
 		public EventFaultType FaultType = new EventFaultType();
@@ -414,7 +414,7 @@ namespace 덷
 		}
 	}
 
-	internal class SimilarEventsNumber
+	internal partial class SimilarEventsNumber
 	{
 		public byte Value;
 
@@ -433,7 +433,7 @@ namespace 덷
 	/// Like VuFaultRecord but with a trailing similar-events count, so an event record is one byte
 	/// longer than a fault record.
 	/// </summary>
-	internal class VuEventRecord
+	internal partial class VuEventRecord
 	{
 		[bbTreezNode("EventType")]
 		public EventFaultType EventType = new EventFaultType();

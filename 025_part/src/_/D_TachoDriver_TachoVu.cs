@@ -45,7 +45,7 @@ namespace 돎
 	/// One-byte speed shown as its raw number with no unit conversion; SpeedMax, SpeedAverage and
 	/// SpeedAuthorised only rename it.
 	/// </summary>
-	internal class Speed
+	internal partial class Speed
 	{
 		public byte Value;
 
@@ -78,7 +78,7 @@ namespace 돎
 	/// Overspeeding record. Unlike VuEventRecord it holds maximum and average speed and only the
 	/// driver-slot card at the start.
 	/// </summary>
-	internal class VuOverSpeedingEventRecord
+	internal partial class VuOverSpeedingEventRecord
 	{
 		[bbTreezNode("EventType")]
 		public 덷.EventFaultType EventType = new 덷.EventFaultType();
@@ -167,7 +167,7 @@ namespace 돎
 	/// One clock adjustment: old and new four-byte times, then the workshop name, address and card
 	/// number read by their own types.
 	/// </summary>
-	internal class VuTimeAdjustmentRecord
+	internal partial class VuTimeAdjustmentRecord
 	{
 		[bbTreezNode("OldTimeValue")]
 		public 뎬 OldTimeValue = new 뎬();

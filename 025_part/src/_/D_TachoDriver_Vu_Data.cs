@@ -10,7 +10,7 @@ namespace 돎
 	/// Fixed sixteen-byte field that is always consumed in full whatever text it holds, so the next
 	/// field starts at a fixed offset.
 	/// </summary>
-	internal class VuPartNumber
+	internal partial class VuPartNumber
 	{
 		public string Value = string.Empty;
 
@@ -30,7 +30,7 @@ namespace 돎
 	/// One-byte manufacturer code. Listed codes get their own text and any other value gets the
 	/// default text instead of throwing.
 	/// </summary>
-	internal class ManufacturerCode
+	internal partial class ManufacturerCode
 	{
 		public byte Value;
 
@@ -80,7 +80,7 @@ namespace 돎
 	/// Serial number block: four-byte serial, two-byte month/year, one-byte type, then the
 	/// manufacturer code.
 	/// </summary>
-	internal class ExtendedSerialNumber
+	internal partial class ExtendedSerialNumber
 	{
 		[bbTreezNode("SerialNumber")]
 		public uint SerialNumber;
@@ -124,7 +124,7 @@ namespace 돎
 	/// <summary>
 	/// Fixed four-byte version text.
 	/// </summary>
-	internal class VuSoftwareVersion
+	internal partial class VuSoftwareVersion
 	{
 		public string Value = string.Empty;
 
@@ -150,7 +150,7 @@ namespace 뎡
 
 namespace 돎
 {
-	internal class VuSoftwareIdentification
+	internal partial class VuSoftwareIdentification
 	{
 		[bbTreezNode("VuSoftwareVersion")]
 		public VuSoftwareVersion VuSoftwareVersion = new VuSoftwareVersion();
@@ -178,7 +178,7 @@ namespace 돎
 	/// <summary>
 	/// Fixed eight-byte approval text. Unlike the other text types it has no ToString override.
 	/// </summary>
-	internal class VuApprovalNumber
+	internal partial class VuApprovalNumber
 	{
 		public string Value = string.Empty;
 
@@ -189,7 +189,7 @@ namespace 돎
 		}
 	}
 
-	internal class VuIdentification
+	internal partial class VuIdentification
 	{
 		[bbTreezNode("VuManufacturerName")]
 		public VuManufacturerName VuManufacturerName = new VuManufacturerName();
@@ -258,7 +258,7 @@ namespace 돛
 
 namespace 돎
 {
-	internal class SensorApprovalNumber
+	internal partial class SensorApprovalNumber
 	{
 		public string Value = string.Empty;
 
@@ -284,7 +284,7 @@ namespace 뎡
 
 namespace 돎
 {
-	internal class SensorPaired
+	internal partial class SensorPaired
 	{
 		[bbTreezNode("SensorSerialNumber", false)]
 		public 돛.SensorSerialNumber SensorSerialNumber = new 돛.SensorSerialNumber();
@@ -307,7 +307,7 @@ namespace 돎
 	/// One-byte calibration purpose turned into localized text. ToString returns a bbLoc, so it
 	/// relies on the conversion from bbLoc to string.
 	/// </summary>
-	internal class CalibrationPurpose
+	internal partial class CalibrationPurpose
 	{
 		public static bbLoc LocReservedValue = new bbLoc(hb.돇뎵(), hb.돇뎨(), bbLocalizationPriority.Normal);
 
@@ -376,7 +376,7 @@ namespace 돎
 	/// <summary>
 	/// Two-byte value stored high byte first. For example, bytes 0x1F, 0x40 give 8000.
 	/// </summary>
-	internal class WVehicleCharacteristicConstant
+	internal partial class WVehicleCharacteristicConstant
 	{
 		public ushort Value;
 
@@ -395,7 +395,7 @@ namespace 돎
 		}
 	}
 
-	internal class KConstantOfRecordingEquipment
+	internal partial class KConstantOfRecordingEquipment
 	{
 		public ushort Value;
 
@@ -432,7 +432,7 @@ namespace 돎
 	/// <summary>
 	/// Fixed fifteen-byte tyre size text.
 	/// </summary>
-	internal class TyreSize
+	internal partial class TyreSize
 	{
 		public string Value = string.Empty;
 

@@ -9,7 +9,7 @@ namespace 덷;
 /// <summary>
 /// used for sensors
 /// </summary>
-class ExtendedSerialNumber
+partial class ExtendedSerialNumber
 {
     [bbTreezNode("serialNumber", true)]
     public uint SerialNumber = 0;

@@ -12,27 +12,16 @@ namespace 덷
         public void 돎(Stream stream) => Write(stream);
     }
 
-    /// <summary>A card generation number (one byte).</summary>
-    internal class 덾
+    /// <summary>A card generation number (one byte) under its obfuscated name: GenerationNumber.</summary>
+    internal class 덾 : GenerationNumber
     {
-        public byte th;
-
-        public void 덷(Stream stream) => 뎜.덷(stream, out th);
-
-        public override string ToString() => th.ToString();
+        public void 덷(Stream stream) => Read(stream);
     }
 
-    /// <summary>A full card number followed by its generation byte.</summary>
-    internal class 뎻
+    /// <summary>A full card number followed by its generation byte under its obfuscated name: FullCardNumberAndGeneration.</summary>
+    internal class 뎻 : FullCardNumberAndGeneration
     {
-        public 뎯 ti = new 뎯();
-        public 덾 tj = new 덾();
-
-        public void 덷(Stream stream)
-        {
-            ti.덷(stream);
-            tj.덷(stream);
-        }
+        public void 덷(Stream stream) => Read(stream);
     }
 
     /// <summary>

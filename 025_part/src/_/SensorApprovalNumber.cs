@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// The approval number is decoded from 16 bytes. It stays empty until Read runs.
 /// </summary>
-class SensorApprovalNumber
+partial class SensorApprovalNumber
 {
 	public string Value = string.Empty;
 

@@ -602,7 +602,7 @@ namespace 뎡
     }
 
     /// <summary>First generation technical data (0x7605): identification, paired sensor, calibrations.</summary>
-    internal class 뎅 : global::돛.VuBlockGen1
+    internal partial class 뎅 : global::돛.VuBlockGen1
     {
         public 뎅() : base(0x76, 0x05) { }
 
@@ -628,7 +628,7 @@ namespace 뎡
     }
 
     /// <summary>Second generation technical data (0x7625).</summary>
-    internal class 뎑 : global::돛.VuBlockGen2
+    internal partial class 뎑 : global::돛.VuBlockGen2
     {
         public 뎑() : base(0x76, 0x25) { }
 

@@ -89,7 +89,7 @@ namespace 뎡
 namespace 덷
 {
     /// <summary>A second generation VU approval number (16 characters).</summary>
-    internal class 돩
+    internal partial class 돩
     {
         public string Value = string.Empty;
 
@@ -103,7 +103,7 @@ namespace 덷
     }
 
     /// <summary>The VU abilities (one byte; bit 0 set: the unit supports the second generation).</summary>
-    internal class 돈
+    internal partial class 돈
     {
         public byte Value;
 
@@ -113,7 +113,7 @@ namespace 덷
     }
 
     /// <summary>The digital map version (two characters).</summary>
-    internal class 뎦
+    internal partial class 뎦
     {
         public string Value = string.Empty;
 

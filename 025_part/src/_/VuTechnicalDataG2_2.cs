@@ -3,7 +3,7 @@ namespace 뎡;
 /// <summary>
 /// VuTechnicalData Data Record (G2 v2)
 /// </summary>
-internal class VuTechnicalDataG2_2 : 돛.VuBlockGen2
+internal partial class VuTechnicalDataG2_2 : 돛.VuBlockGen2
 {
     /// <summary>
     /// VuIdentificationRecordArray

@@ -8,7 +8,7 @@ using lornerex.NorvaBex.Tools;
 
 namespace 돛
 {
-    class VuIdentificationGen2 : 덷.뎺
+    partial class VuIdentificationGen2 : 덷.뎺
     {
         public override string ToString()
         {
@@ -61,7 +61,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuIdentificationGen2V2 : 덷.뎺
+    partial class VuIdentificationGen2V2 : 덷.뎺
     {
         public override string ToString()
         {
@@ -121,7 +121,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuTimeAdjustmentGnssRecord : 덷.뎺
+    partial class VuTimeAdjustmentGnssRecord : 덷.뎺
     {
         public override string ToString()
         {
@@ -150,7 +150,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuTimeAdjustmentRecordGen2 : 덷.뎺
+    partial class VuTimeAdjustmentRecordGen2 : 덷.뎺
     {
         [bbTreezNode("oldTimeValue", true, " = ", null)]
         public 뎬 OldTimeValue = new 뎬();
@@ -190,7 +190,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuOverSpeedingEventRecordGen2 : 덷.뎺
+    partial class VuOverSpeedingEventRecordGen2 : 덷.뎺
     {
         public override string ToString()
         {
@@ -244,7 +244,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuEventRecordGen2 : 덷.뎺
+    partial class VuEventRecordGen2 : 덷.뎺
     {
         public override string ToString()
         {
@@ -299,7 +299,7 @@ namespace 덷
 
 namespace 덷
 {
-    class ManufacturerSpecificEventFaultData
+    partial class ManufacturerSpecificEventFaultData
     {
         [bbTreezNode("manufacturerCode", true, " = ", null)]
         public global::돎.뎡 ManufacturerCode = new global::돎.뎡();
@@ -319,7 +319,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuFaultRecordGen2 : 덷.뎺
+    partial class VuFaultRecordGen2 : 덷.뎺
     {
         public override string ToString()
         {
@@ -433,7 +433,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuCompanyLocksRecordGen2 : 덷.뎺
+    partial class VuCompanyLocksRecordGen2 : 덷.뎺
     {
         public override string ToString()
         {
@@ -487,7 +487,7 @@ namespace 덷
 
 namespace 덷
 {
-    class GenerationNumber
+    partial class GenerationNumber
     {
         public byte Value;
         
@@ -505,7 +505,7 @@ namespace 덷
 
 namespace 덷
 {
-    class FullCardNumberAndGeneration
+    partial class FullCardNumberAndGeneration
     {
         [bbTreezNode("FullCardNumber", false, " = ", null)]
         public 뎯 FullCardNumber = new 뎯();

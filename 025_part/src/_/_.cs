@@ -30,7 +30,7 @@ internal static partial class 덴
     /// <summary>
     /// Adds the card generation on top of the basic card identification.
     /// </summary>
-    private static TachoCardInfo 덷(global::덷.뎻 card)
+    private static TachoCardInfo 덷(global::덷.FullCardNumberAndGeneration card)
     {
         var cardInfo = 덷(card.ti);
         cardInfo.Generation = (TachoCardGeneration)card.tj.th;
@@ -38,7 +38,7 @@ internal static partial class 덴
         return cardInfo;
     }
 
-    private static TachoCardInfo 덷(global::돛.덽 card)
+    private static TachoCardInfo 덷(global::돛.VuCardIWRecord card)
     {
         TachoCardInfo cardInfo = 덷(card.ot);
         cardInfo.CardHolder.FirstName = card.os.돎.us;
@@ -67,7 +67,7 @@ internal static partial class 덴
         return cardInfo;
     }
 
-    private static TachoCardInfo 덷(global::돛.돘 card)
+    private static TachoCardInfo 덷(global::돛.VuCompanyLocksRecordGen2 card)
     {
         TachoCardInfo cardInfo = 덷(card.tg);
         cardInfo.CardHolder.OrganizationName = card.te.us;
@@ -270,7 +270,7 @@ internal static partial class 덴
         return 덷(vehicle.VehicleData.Cards, info).FullCardNumber;
     }
 
-    private static string 덷(Vehicle vehicle, global::덷.뎻 card)
+    private static string 덷(Vehicle vehicle, global::덷.FullCardNumberAndGeneration card)
     {
         if (card.ti.uq.uk)
         {
@@ -281,7 +281,7 @@ internal static partial class 덴
         return 덷(vehicle.VehicleData.Cards, info).FullCardNumber;
     }
 
-    private static VehicleFault 덷(Vehicle vehicle, global::덷.돗 record)
+    private static VehicleFault 덷(Vehicle vehicle, global::덷.VuFaultRecord record)
     {
         var fault = new VehicleFault();
         fault.Type = (EventFaultType)record.yc.ya;
@@ -297,7 +297,7 @@ internal static partial class 덴
         return fault;
     }
 
-    private static VehicleFault 덷(Vehicle vehicle, 돛.뎉 record)
+    private static VehicleFault 덷(Vehicle vehicle, 돛.VuFaultRecordGen2 record)
     {
         var fault = new VehicleFault();
         fault.Type = (EventFaultType)record.su.ya;
@@ -313,7 +313,7 @@ internal static partial class 덴
         return fault;
     }
 
-    private static VehicleEvent 덷(Vehicle vehicle, global::덷.덻 record)
+    private static VehicleEvent 덷(Vehicle vehicle, global::덷.VuEventRecord record)
     {
         var @event = new VehicleEvent();
         @event.Type = (EventFaultType)record.yk.ya;
@@ -328,7 +328,7 @@ internal static partial class 덴
         return @event;
     }
 
-    private static VehicleEvent 덷(Vehicle vehicle, 돛.돧 record)
+    private static VehicleEvent 덷(Vehicle vehicle, 돛.VuEventRecordGen2 record)
     {
         var @event = new VehicleEvent();
         @event.Type = (EventFaultType)record.sl.ya;
@@ -360,7 +360,7 @@ internal static partial class 덴
         return @event;
     }
 
-    private static VehicleOverSpeedingEvent 덷(Vehicle vehicle, 돎 record)
+    private static VehicleOverSpeedingEvent 덷(Vehicle vehicle, VuOverSpeedingEventRecord record)
     {
         var overEvent = new VehicleOverSpeedingEvent();
         overEvent.Type = (EventFaultType)record.yx.ya;
@@ -376,7 +376,7 @@ internal static partial class 덴
         return overEvent;
     }
 
-    private static VehicleOverSpeedingEvent 덷(Vehicle vehicle, 돛.뎁 record)
+    private static VehicleOverSpeedingEvent 덷(Vehicle vehicle, 돛.VuOverSpeedingEventRecordGen2 record)
     {
         var overEvent = new VehicleOverSpeedingEvent();
         overEvent.Type = (EventFaultType)record.se.ya;
@@ -390,7 +390,7 @@ internal static partial class 덴
         return overEvent;
     }
 
-    private static VehicleTimeAdjustment 덷(Vehicle vehicle, 돇 record) => new VehicleTimeAdjustment
+    private static VehicleTimeAdjustment 덷(Vehicle vehicle, VuTimeAdjustmentRecord record) => new VehicleTimeAdjustment
     {
         OldTimeValue = record.zh.돛,
         NewTimeValue = record.돎.돛,
@@ -399,7 +399,7 @@ internal static partial class 덴
         WorkshopCard = 덷(vehicle, record.zk)
     };
 
-    private static VehicleTimeAdjustment 덷(Vehicle vehicle, 돛.덲 record) => new VehicleTimeAdjustment
+    private static VehicleTimeAdjustment 덷(Vehicle vehicle, 돛.VuTimeAdjustmentRecordGen2 record) => new VehicleTimeAdjustment
     {
         OldTimeValue = record.sa.돛,
         NewTimeValue = record.돎.돛,
@@ -408,7 +408,7 @@ internal static partial class 덴
         WorkshopCard = 덷(vehicle, record.sd)
     };
 
-    private static VehicleTimeAdjustmentGNSS 덷(Vehicle vehicle, 돛.뎒 record) => new VehicleTimeAdjustmentGNSS
+    private static VehicleTimeAdjustmentGNSS 덷(Vehicle vehicle, 돛.VuTimeAdjustmentGnssRecord record) => new VehicleTimeAdjustmentGNSS
     {
         OldTimeValue = record.rz.돛,
         NewTimeValue = record.돎.돛
@@ -539,7 +539,7 @@ internal static partial class 덴
     /// This serial format carries no equipment type, so it is set to byte.MaxValue, a value outside
     /// the known types.
     /// </summary>
-    private static ExtendedSerialNumber 덷(뎙 serial) => new ExtendedSerialNumber
+    private static global::lornerex.NorvaBex.API.Interface.ExtendedSerialNumber 덷(ExtendedSerialNumber serial) => new global::lornerex.NorvaBex.API.Interface.ExtendedSerialNumber
     {
         SerialNumber = serial.zp.ToString(),
         MonthYear = serial.zq.ToString(),
@@ -547,7 +547,7 @@ internal static partial class 덴
         ManufacturerCode = (VehicleManufacturerCode)serial.zs.zo
     };
 
-    private static ExtendedSerialNumber 덷(global::덷.돑 serial) => new ExtendedSerialNumber
+    private static global::lornerex.NorvaBex.API.Interface.ExtendedSerialNumber 덷(global::덷.ExtendedSerialNumber serial) => new global::lornerex.NorvaBex.API.Interface.ExtendedSerialNumber
     {
         SerialNumber = serial.qz.ToString(),
         MonthYear = serial.ra.ToString(),
@@ -562,7 +562,7 @@ internal static partial class 덴
     private static VehicleCalibration 덷(돬 record)
     {
         var calibration = new VehicleCalibration();
-        calibration.Purpose = (CalibrationPurpose)record.aap.aak;
+        calibration.Purpose = (global::lornerex.NorvaBex.API.Interface.CalibrationPurpose)record.aap.aak;
         calibration.WorkshopName = record.aaq.us;
         calibration.WorkshopAddress = record.aar.ux;
         calibration.WorkshopCard = 덷(record.aas);
@@ -584,10 +584,10 @@ internal static partial class 덴
         return calibration;
     }
 
-    private static VehicleCalibration 덷(global::돛.뎐 record)
+    private static VehicleCalibration 덷(global::돛.VuCalibrationRecord record)
     {
         var calibration = new VehicleCalibration();
-        calibration.Purpose = (CalibrationPurpose)record.pg.aak;
+        calibration.Purpose = (global::lornerex.NorvaBex.API.Interface.CalibrationPurpose)record.pg.aak;
         calibration.WorkshopName = record.ph.us;
         calibration.WorkshopAddress = record.pi.ux;
         calibration.WorkshopCard = 덷(record.pj);
@@ -610,10 +610,10 @@ internal static partial class 덴
     /// <summary>
     /// This is the only calibration format that carries a real calibration country and timestamp.
     /// </summary>
-    private static VehicleCalibration 덷(global::돛.돁 record)
+    private static VehicleCalibration 덷(global::돛.VuCalibrationRecordV2 record)
     {
         var calibration = new VehicleCalibration();
-        calibration.Purpose = (CalibrationPurpose)record.pw.aak;
+        calibration.Purpose = (global::lornerex.NorvaBex.API.Interface.CalibrationPurpose)record.pw.aak;
         calibration.WorkshopName = record.px.us;
         calibration.WorkshopAddress = record.py.ux;
         calibration.WorkshopCard = 덷(record.pz);
@@ -633,23 +633,23 @@ internal static partial class 덴
         return calibration;
     }
 
-    private static VehicleSensorPaired 덷(덵 record) => new VehicleSensorPaired
+    private static VehicleSensorPaired 덷(SensorPaired record) => new VehicleSensorPaired
     {
-        SensorSerialNumber = 덷((뎙)record.aag),
+        SensorSerialNumber = 덷((global::덷.ExtendedSerialNumber)record.aag),
         SensorApprovalNumber = record.aah.aaf,
         SensorPairingDate = record.aai.돛
     };
 
-    private static VehicleSensorPaired 덷(돛.뎊 record) => new VehicleSensorPaired
+    private static VehicleSensorPaired 덷(돛.VuSensorPairedRecord record) => new VehicleSensorPaired
     {
-        SensorSerialNumber = 덷((global::덷.돑)record.qw),
+        SensorSerialNumber = 덷((global::덷.ExtendedSerialNumber)record.qw),
         SensorApprovalNumber = record.qx.qv,
         SensorPairingDate = record.qy.돛
     };
 
-    private static VehicleSensorExternalGNSSCoupled 덷(돛.뎞 record) => new VehicleSensorExternalGNSSCoupled
+    private static VehicleSensorExternalGNSSCoupled 덷(돛.VuSensorExternalGnssCoupledRecord record) => new VehicleSensorExternalGNSSCoupled
     {
-        SensorCoupled = 덷((global::덷.돑)record.qs),
+        SensorCoupled = 덷((global::덷.ExtendedSerialNumber)record.qs),
         SensorApprovalNumber = record.qt.ToString(),
         SensorCouplingDate = record.qu.돛
     };
@@ -662,14 +662,14 @@ internal static partial class 덴
     {
         if (download.akl != null)
         {
-            vehicle.VehicleData.TechnicalData.Identification.ManufacturerName = download.akl.덷.zx.us;
-            vehicle.VehicleData.TechnicalData.Identification.ManufacturerAddress = download.akl.덷.zy.ux;
-            vehicle.VehicleData.TechnicalData.Identification.VehiclePartNumber = download.akl.덷.zz.zn;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleSerialNumber = 덷((뎙)download.akl.덷.aaa);
-            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftwareVersion = download.akl.덷.aab.zu.zt;
-            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftInstallationDate = download.akl.덷.aab.zv.돛;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleManufacturingDate = download.akl.덷.aac.돛;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleApprovalNumber = download.akl.덷.aad.zw;
+            vehicle.VehicleData.TechnicalData.Identification.ManufacturerName = download.akl.Identification.zx.us;
+            vehicle.VehicleData.TechnicalData.Identification.ManufacturerAddress = download.akl.Identification.zy.ux;
+            vehicle.VehicleData.TechnicalData.Identification.VehiclePartNumber = download.akl.Identification.zz.zn;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleSerialNumber = 덷((ExtendedSerialNumber)download.akl.Identification.aaa);
+            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftwareVersion = download.akl.Identification.aab.zu.zt;
+            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftInstallationDate = download.akl.Identification.aab.zv.돛;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleManufacturingDate = download.akl.Identification.aac.돛;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleApprovalNumber = download.akl.Identification.aad.zw;
             vehicle.VehicleData.TechnicalData.Identification.VehicleGeneration = d.hb.뎚돛();
             // This format has no ability field, so it is stored as 0.
             vehicle.VehicleData.TechnicalData.Identification.VehicleAbility = 0;
@@ -678,32 +678,32 @@ internal static partial class 덴
 
         if (download.akm != null)
         {
-            vehicle.VehicleData.TechnicalData.Identification.ManufacturerName = download.akm.덷.돇().rg.us;
-            vehicle.VehicleData.TechnicalData.Identification.ManufacturerAddress = download.akm.덷.돇().rh.ux;
-            vehicle.VehicleData.TechnicalData.Identification.VehiclePartNumber = download.akm.덷.돇().ri.zn;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleSerialNumber = 덷((global::덷.돑)download.akm.덷.돇().rj);
-            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftwareVersion = download.akm.덷.돇().rk.zu.zt;
-            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftInstallationDate = download.akm.덷.돇().rk.zv.돛;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleManufacturingDate = download.akm.덷.돇().rl.돛;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleApprovalNumber = download.akm.덷.돇().rm.rf;
+            vehicle.VehicleData.TechnicalData.Identification.ManufacturerName = download.akm.IdentificationRecords.돛().rg.us;
+            vehicle.VehicleData.TechnicalData.Identification.ManufacturerAddress = download.akm.IdentificationRecords.돛().rh.ux;
+            vehicle.VehicleData.TechnicalData.Identification.VehiclePartNumber = download.akm.IdentificationRecords.돛().ri.zn;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleSerialNumber = 덷((ExtendedSerialNumber)download.akm.IdentificationRecords.돛().rj);
+            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftwareVersion = download.akm.IdentificationRecords.돛().rk.zu.zt;
+            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftInstallationDate = download.akm.IdentificationRecords.돛().rk.zv.돛;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleManufacturingDate = download.akm.IdentificationRecords.돛().rl.돛;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleApprovalNumber = download.akm.IdentificationRecords.돛().rm.rf;
             vehicle.VehicleData.TechnicalData.Identification.VehicleGeneration = d.hb.뎚돇();
-            vehicle.VehicleData.TechnicalData.Identification.VehicleAbility = (VehicleAbility)download.akm.덷.돇().ro.rd;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleAbility = (VehicleAbility)download.akm.IdentificationRecords.돛().ro.rd;
             vehicle.VehicleData.TechnicalData.Identification.VehicleDigitalMapVersion = d.hb.돉();
         }
 
         if (download.akn != null)
         {
-            vehicle.VehicleData.TechnicalData.Identification.ManufacturerName = download.akn.덷.돇().rp.us;
-            vehicle.VehicleData.TechnicalData.Identification.ManufacturerAddress = download.akn.덷.돇().rq.ux;
-            vehicle.VehicleData.TechnicalData.Identification.VehiclePartNumber = download.akn.덷.돇().rr.zn;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleSerialNumber = 덷((global::덷.돑)download.akn.덷.돇().rs);
-            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftwareVersion = download.akn.덷.돇().rt.zu.zt;
-            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftInstallationDate = download.akn.덷.돇().rt.zv.돛;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleManufacturingDate = download.akn.덷.돇().ru.돛;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleApprovalNumber = download.akn.덷.돇().rv.rf;
+            vehicle.VehicleData.TechnicalData.Identification.ManufacturerName = download.akn.IdentificationRecords.돛().rp.us;
+            vehicle.VehicleData.TechnicalData.Identification.ManufacturerAddress = download.akn.IdentificationRecords.돛().rq.ux;
+            vehicle.VehicleData.TechnicalData.Identification.VehiclePartNumber = download.akn.IdentificationRecords.돛().rr.zn;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleSerialNumber = 덷((ExtendedSerialNumber)download.akn.IdentificationRecords.돛().rs);
+            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftwareVersion = download.akn.IdentificationRecords.돛().rt.zu.zt;
+            vehicle.VehicleData.TechnicalData.Identification.SoftwareIdentification.VehicleSoftInstallationDate = download.akn.IdentificationRecords.돛().rt.zv.돛;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleManufacturingDate = download.akn.IdentificationRecords.돛().ru.돛;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleApprovalNumber = download.akn.IdentificationRecords.돛().rv.rf;
             vehicle.VehicleData.TechnicalData.Identification.VehicleGeneration = d.hb.뎚돇();
-            vehicle.VehicleData.TechnicalData.Identification.VehicleAbility = (VehicleAbility)download.akn.덷.돇().rx.rd;
-            vehicle.VehicleData.TechnicalData.Identification.VehicleDigitalMapVersion = download.akn.덷.돇().ry.re;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleAbility = (VehicleAbility)download.akn.IdentificationRecords.돛().rx.rd;
+            vehicle.VehicleData.TechnicalData.Identification.VehicleDigitalMapVersion = download.akn.IdentificationRecords.돛().ry.re;
         }
     }
 

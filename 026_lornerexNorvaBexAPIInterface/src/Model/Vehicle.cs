@@ -45,12 +45,12 @@ public class VehicleIdentification
 	public string ManufacturerName { get; set; } = "";
 	public string ManufacturerAddress { get; set; } = "";
 	public string VehiclePartNumber { get; set; } = "";
-	public string VehicleSerialNumber { get; set; } = "";
+	public ExtendedSerialNumber VehicleSerialNumber { get; set; } = new();
 	public VehicleSoftwareIdentification SoftwareIdentification { get; set; } = new();
 	public DateTime VehicleManufacturingDate { get; set; } = DateTime.MinValue;
 	public string VehicleApprovalNumber { get; set; } = "";
 	public string VehicleGeneration { get; set; } = "";
-	public int VehicleAbility { get; set; }
+	public VehicleAbility VehicleAbility { get; set; }
 	public string VehicleDigitalMapVersion { get; set; } = "";
 
 	public override string ToString() => VehicleRegistrationNumber;
@@ -249,4 +249,7 @@ public class VehicleTimeAdjustmentGNSS
 public class VehicleTechnicalData
 {
 	public VehicleIdentification Identification { get; set; } = new();
+	public List<VehicleCalibration> Calibrations { get; set; } = new();
+	public List<VehicleSensorPaired> SensorsPaired { get; set; } = new();
+	public List<VehicleSensorExternalGNSSCoupled> SensorsExternalGNSSCoupled { get; set; } = new();
 }
