@@ -277,54 +277,54 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
 
     public void LoadData(byte[] bindata, string filename)
     {
-        돎.뎯 file = new 돎.뎯();
+        돎.VuDownloadFile file = new 돎.VuDownloadFile();
         using (MemoryStream inStream = new MemoryStream(bindata))
         {
-            file.돇(inStream);
+            file.Load(inStream);
         }
         // The registration read from the file replaces the stored one whenever it differs. This
         // runs before the file is validated, so even a file rejected below can still change RZ.
-        if (file.aka != null && file.aka.agr.uc.ua != null && file.aka.agr.uc.ua != RZ)
+        if (file.Overview != null && file.Overview.agr.uc.ua != null && file.Overview.agr.uc.ua != RZ)
         {
-            RZ = file.aka.agr.uc.ua;
+            RZ = file.Overview.agr.uc.ua;
             LOG.WriteMessage(hb.돏돁() + Index.ToString() + hb.돏뎶() + RZ, ConsoleColor.White);
             DBUpdate();
         }
-        if (file.akb != null && file.akb.ahb.돛() != null && file.akb.ahb.돛().ua != RZ)
+        if (file.OverviewG2 != null && file.OverviewG2.ahb.돛() != null && file.OverviewG2.ahb.돛().ua != RZ)
         {
-            RZ = file.akb.ahb.돛().ua;
+            RZ = file.OverviewG2.ahb.돛().ua;
             LOG.WriteMessage(hb.돏돁() + Index.ToString() + hb.돏뎶() + RZ, ConsoleColor.White);
             DBUpdate();
         }
-        if (file.akc != null && file.akc.ahl.돛() != null && file.akc.ahl.돛().uc.ua != RZ)
+        if (file.OverviewG2_2 != null && file.OverviewG2_2.ahl.돛() != null && file.OverviewG2_2.ahl.돛().uc.ua != RZ)
         {
-            RZ = file.akc.ahl.돛().uc.ua;
+            RZ = file.OverviewG2_2.ahl.돛().uc.ua;
             LOG.WriteMessage(hb.돏돁() + Index.ToString() + hb.돏뎶() + RZ, ConsoleColor.White);
             DBUpdate();
         }
-        돎.뎶 header = file.돎();
+        돎.VuDownloadBlock header = file.DownloadBlock;
         if (header == null)
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎞(), ConsoleColor.Yellow);
             return;
         }
         bool valid = true;
-        if (file.aka == null && file.akb == null && file.akc == null)
+        if (file.Overview == null && file.OverviewG2 == null && file.OverviewG2_2 == null)
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎯(), ConsoleColor.Yellow);
             valid = false;
         }
-        if (file.akd == null && file.ake == null && file.akf == null)
+        if (file.Activities.Count == 0 && file.ActivitiesG2.Count == 0 && file.ActivitiesG2_2.Count == 0)
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎊(), ConsoleColor.Yellow);
             valid = false;
         }
-        if (file.akg == null && file.akh == null && file.aki == null)
+        if (file.EventsAndFaults == null && file.EventsAndFaultsG2 == null && file.EventsAndFaultsG2_2 == null)
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎸(), ConsoleColor.Yellow);
             valid = false;
         }
-        if (file.akl == null && file.akm == null && file.akn == null)
+        if (file.TechnicalData == null && file.TechnicalDataG2 == null && file.TechnicalDataG2_2 == null)
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎕(), ConsoleColor.Yellow);
             valid = false;
@@ -334,8 +334,8 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎌(), ConsoleColor.Yellow);
             return;
         }
-        DateTime ts = header.ajn.돛();
-        DateTime ts2 = header.ajn.돇();
+        DateTime ts = header.Content.GetPeriodStart();
+        DateTime ts2 = header.Content.GetPeriodEnd();
         if (ts < new DateTime(2000, 1, 1))
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎒(), ConsoleColor.Yellow);
@@ -383,7 +383,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
                 // content.
                 if (!item.DOWNLOADED && item.PERIOD >= periodFrom && item.PERIOD <= periodTo)
                 {
-                    item.UpdateData(file.덷(), filename);
+                    item.UpdateData(file.RawContent, filename);
                     updated = true;
                 }
             }

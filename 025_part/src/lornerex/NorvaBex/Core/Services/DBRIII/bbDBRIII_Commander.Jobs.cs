@@ -72,41 +72,44 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         private byte[] DBR_APDU_Write(App.SmartCard.bbSmartCard card, bbDBRIIIVozidlo_ths vehicle, int protocol, APDU apdu) => SCR_Read(card, vehicle, protocol, apdu);
 
         /// <summary>Downloads from the unit what the condition asks for, authenticated by the company card in the reader.</summary>
-        public Task ReadData(string reader, bbDBRIIIVozidlo_ths vozidlo, GetDataCondition condition) => Download(vozidlo, reader, new DbrTypes.FinalCommand(condition));
+        internal Task ReadData(string reader, bbDBRIIIVozidlo_ths vozidlo, GetDataCondition condition) => Download(vozidlo, reader, new DbrTypes.FinalCommand(condition));
 
         /// <summary>
-        /// What a download asks of the unit: overview, activities of a day range, events and
-        /// faults, detailed speed, technical data and the cards in slots 1 and 2.
+        /// What a download asks of the unit, under the downloader's names: a download selection
+        /// (overview, activities from a period start to its end, events and faults, detailed
+        /// speed, technical data, the cards in slots 1 and 2).
         /// </summary>
-        public class GetDataCondition
+        internal class GetDataCondition : global::덷.DownloadSelection
         {
-            public DateTime DayStart { get; private set; } = DateTime.MinValue;
-            public DateTime DayEnd { get; private set; } = DateTime.MinValue;
-            public bool Overwiev { get; set; }
-            public bool Events { get; set; }
-            public bool Technical { get; set; }
-            public bool Speed { get; set; }
-            public bool Slot1 { get; set; }
-            public bool Slot2 { get; set; }
+            public bool Overwiev { get => Overview; set => Overview = value; }
+            public bool Events { get => EventsAndFaults; set => EventsAndFaults = value; }
+            public bool Technical { get => TechnicalData; set => TechnicalData = value; }
+            public bool Speed { get => DetailedSpeed; set => DetailedSpeed = value; }
+            public bool Slot1 { get => CardDownloadDriverSlot; set => CardDownloadDriverSlot = value; }
+            public bool Slot2 { get => CardDownloadCodriverSlot; set => CardDownloadCodriverSlot = value; }
 
-            /// <summary>Periods are months as yyyyMM: from the first day of the first to the last day of the second.</summary>
+            /// <summary>Periods are months as yyyyMM: from the first day of the first to the first day after the second.</summary>
             public void SetRange(int periodStart, int periodEnd)
             {
-                DayStart = new DateTime(periodStart / 100, periodStart % 100, 1);
-                DayEnd = new DateTime(periodEnd / 100, periodEnd % 100, 1).AddMonths(1).AddDays(-1);
+                SetRange(new DateTime(periodStart / 100, periodStart % 100, 1));
+                SetRangeEnd(new DateTime(periodEnd / 100, periodEnd % 100, 1).AddMonths(1));
             }
 
-            public void SetRange(DateTime dayStart)
+            /// <summary>The start of the activity period (a period start entry).</summary>
+            public void SetRange(DateTime dayStart) => SetDate(2, dayStart);
+
+            /// <summary>The end of the activity period (a period end entry).</summary>
+            public void SetRangeEnd(DateTime dayEnd) => SetDate(3, dayEnd);
+
+            private void SetDate(byte kind, DateTime time)
             {
-                DayStart = dayStart.Date;
-                if (DayEnd < DayStart) DayEnd = DayStart;
+                ActivityDates.RemoveAll(entry => entry.Kind == kind);
+                var entry = new global::덷.ActivityDateEntry { Kind = kind };
+                entry.Time.Value = DateTime.SpecifyKind(time, DateTimeKind.Utc);
+                ActivityDates.Add(entry);
             }
 
-            public void SetRangeEnd(DateTime dayEnd) => DayEnd = dayEnd.Date;
-
-            public bool HasRange => DayStart > DateTime.MinValue && DayEnd >= DayStart;
-
-            public bool IsEmpty => !HasRange && !Overwiev && !Events && !Technical && !Speed && !Slot1 && !Slot2;
+            public new bool IsEmpty => base.IsEmpty();
         }
     }
 }
