@@ -133,7 +133,9 @@ public abstract class mmDB
 	}
 
 	/// <summary>
-	/// Saves the object into the folder under its [DBIdentity].
+	/// Saves the object into the folder under its [DBIdentity]. A folder path that ends in that
+	/// identity names the object itself (its place, as LoadAsync(path) reads it): the object is
+	/// saved there, not one level below.
 	/// </summary>
 	public async Task SaveAsync(mmConnection con, string folder, object obj, mmSaveOptions? options = null)
 	{
@@ -149,6 +151,8 @@ public abstract class mmDB
 			identity = Guid.NewGuid().ToString("N");
 			mmObjectInfo.Set(info.Identity, obj, identity);
 		}
+		var steps = Split(folder);
+		if (steps.Length > 0 && steps[^1] == identity) folder = string.Join("\\", steps.Take(steps.Length - 1));
 		var parent = await ResolveAsync(con, folder, options.EnableCreatePath)
 			?? throw new InvalidOperationException($"mmDB.SaveAsync: folder '{folder}' does not exist");
 		var behavior = options.InsertOnly ? mmSaveBehavior.InsertOnly : mmSaveBehavior.Upsert;

@@ -6,13 +6,14 @@ namespace lornerex.NorvaBex.API.Localization
     {
         /// <summary>
         /// The part that gives the keys their texts is not in the sources: every key left unset
-        /// gets a bbLoc whose ID and text are the key's own name.
+        /// gets a bbLoc whose data code, ID and text are the key's own name (messages store the
+        /// code, as the core's undocumented vehicle period does, and are found by it).
         /// </summary>
         static locMessages()
         {
             foreach (var field in typeof(locMessages).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
                 if (field.FieldType == typeof(bbLoc) && field.GetValue(null) == null)
-                    field.SetValue(null, new bbLoc(field.Name, field.Name));
+                    field.SetValue(null, new bbLoc(field.Name, field.Name, field.Name, bbLocalizationPriority.Optional, ""));
         }
 
         // Keys the findings, norms and event texts read; declared like the keys in locMessages.cs.

@@ -1,0 +1,90 @@
+using lornerex.MishmashDB;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Interface;
+using Xunit;
+
+namespace lornerex.NorvaBex.Core.Tests;
+
+/// <summary>
+/// Jobs of the core (API_WELMERIO_CORE) that run through the old core's older-generation code
+/// (bbApp.cs): a message's handling is counted in the driver's overview (the core files the
+/// evaluation in its evaluation table and gives the messages their stored handlings), and a
+/// vehicle loaded with its evaluation gets the open undocumented period since its last download.
+/// </summary>
+public class OlderCoreJobsTests : IDisposable
+{
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-older-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+    }
+
+    /// <summary>A core logged in to a new company, and the company's database to fill it.</summary>
+    private async Task<(API_WELMERIO_CORE core, API_DATABASE db)> LoginAsync()
+    {
+        var core = new API_WELMERIO_CORE();
+        var db = await core.덷(folder, "ACME", "anna", "secret", true, false, null, null);
+        await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret" });
+        return (core, db);
+    }
+
+    private static Message Error(string identity, DateTime begin) => new() { Identity = identity, Type = MessageType.Error, TimeBegin = begin, TimeEnd = begin.AddHours(5) };
+
+    [Fact]
+    public async Task MessageHandlingIsCountedInTheDriversOverview()
+    {
+        var (core, db) = await LoginAsync();
+        using (var con = await db.OpenConnectionAsync())
+        {
+            await con.BeginTransactionAsync();
+            foreach (var id in new[] { "D1", "D2" })
+            {
+                await db.DriverSaveAsync(con, new Driver { Identity = id }, mmSaveOptions.Upsert);
+                await db.DriverSaveEvaluationComplete(con, id, new DriverEvaluation
+                {
+                    Time = new DateTime(2024, 3, 1, 0, 0, 0, DateTimeKind.Utc),
+                    State = DriverEvaluationState.UpToDate,
+                    RegulationEvaluations = { new DriverRegulationEvaluation { Identity = "561", Messages = { Error("M1", new DateTime(2024, 2, 1)) } } }
+                });
+            }
+            await con.CommitAsync();
+        }
+
+        // Both drivers' evaluations are filed in the core's one evaluation table.
+        await core.MessageSetState(new API_MessageSetState_Request { DriverIdentity = "D1", MessageIdentities = { "M1" }, State = MessageState.Solved });
+        await core.MessageSetState(new API_MessageSetState_Request { DriverIdentity = "D2", MessageIdentities = { "M1" }, State = MessageState.InProgress });
+
+        using (var con = await db.OpenConnectionAsync())
+        {
+            var d1 = await db.DriverLoadEvaluationOverview(con, "D1");
+            var d2 = await db.DriverLoadEvaluationOverview(con, "D2");
+            Assert.Equal((0, 0, 1), (d1.ErrorsActive, d1.ErrorsInprogress, d1.ErrorsSolved));
+            Assert.Equal((0, 1, 0), (d2.ErrorsActive, d2.ErrorsInprogress, d2.ErrorsSolved));
+        }
+    }
+
+    [Fact]
+    public async Task VehicleLoadedWithEvaluationGetsTheOpenUndocumentedPeriod()
+    {
+        var (core, db) = await LoginAsync();
+        var download = DateTime.UtcNow.AddDays(-10);
+        using (var con = await db.OpenConnectionAsync())
+        {
+            await con.BeginTransactionAsync();
+            await db.VehicleSave(con, new Vehicle { Identity = "V1" }, mmSaveOptions.Upsert);
+            var evaluation = new VehicleEvaluation { Time = DateTime.UtcNow.AddDays(-1), Messages = { Error("M1", DateTime.UtcNow.AddDays(-20)) } };
+            evaluation.Overview.LastVehicleDownload = download;
+            await db.VehicleSaveEvaluationComplete(con, "V1", evaluation);
+            await con.CommitAsync();
+        }
+
+        var vehicle = (await core.VehicleLoad(new API_VehicleLoad_Request { VehicleIdentity = "V1", Evaluation = true })).Vehicle;
+
+        var period = Assert.Single(vehicle.Evaluation.Messages, m => m.Class == MessageClass.Undocumented);
+        Assert.Equal(download, period.TimeBegin, TimeSpan.FromSeconds(1));
+        Assert.True(period.IsDynamic);
+        Assert.Equal(2, vehicle.Evaluation.Overview.ErrorsActive);
+    }
+}
