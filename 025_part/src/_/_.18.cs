@@ -11,11 +11,11 @@ class du
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_NepredlozenaKartaRidiceDigi;
 
-    public override 돛.ei.ek 돛()
-        => 돛.ei.ek.돇;
+    public override global::돛.ei.ek 돛()
+        => global::돛.ei.ek.돇;
 
-    public override 돛.ei.ej 덷()
-        => 돛.ei.ej.돇;
+    public override global::돛.ei.ej 덷()
+        => global::돛.ei.ej.돇;
 
     public override string 돇()
         => d.hb.뎴돎();
@@ -37,11 +37,11 @@ class 돎
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_RidicNezajistilFungovaniAPouziti;
 
-    public override 돛.ei.ek 돛()
-        => 돛.ei.ek.돇;
+    public override global::돛.ei.ek 돛()
+        => global::돛.ei.ek.돇;
 
-    public override 돛.ei.ej 덷()
-        => 돛.ei.ej.돇;
+    public override global::돛.ei.ej 덷()
+        => global::돛.ei.ej.돇;
 
     public override string 돇()
         => d.hb.뎚돟();
@@ -60,11 +60,11 @@ class dv
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_DopravceNepredlozilPozadovaneZaznamy;
 
-    public override 돛.ei.ek 돛()
-        => 돛.ei.ek.돇;
+    public override global::돛.ei.ek 돛()
+        => global::돛.ei.ek.돇;
 
-    public override 돛.ei.ej 덷()
-        => 돛.ei.ej.돇;
+    public override global::돛.ei.ej 덷()
+        => global::돛.ei.ej.돇;
 
     public override string 돇()
         => d.hb.뎴뎔();

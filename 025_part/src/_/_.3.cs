@@ -11,7 +11,7 @@ namespace 뎙
 {
     #region 9_13
     [돛.뎚]
-    class 돕 : 돥
+    class 돕 : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_ZarizeniNesplnujePodminky; }
 
@@ -31,7 +31,7 @@ namespace 뎙
 
     #region 9_16
     [돛.뎚]
-    class 돍 : 돥
+    class 돍 : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_TydenniOdpocinekVeVozidle; }
 
@@ -49,7 +49,7 @@ namespace 뎙
 
     #region 9_19
     [돛.뎚]
-    class 뎷 : 돥
+    class 뎷 : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_NavratDoMistaBydliste; }
 
@@ -67,7 +67,7 @@ namespace 뎙
 
     #region 9_22
     [돛.뎚]
-    class 돊 : 돥
+    class 돊 : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_Kabotaz; }
 
@@ -84,7 +84,7 @@ namespace 뎙
     #endregion
     #region 9_23
     [돛.뎚]
-    class 뎢 : 돥
+    class 뎢 : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_NeprokazaniTotoznosti; }
 
@@ -548,7 +548,7 @@ namespace 돖
         }   
     }
 
-    internal abstract class 돑 : 돛.ei
+    internal abstract class 돑 : global::돛.ei
     {
         public override string 뎛()
         {

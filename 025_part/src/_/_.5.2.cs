@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override 돛.ei.el 돎() => 돛.ei.el.뎡;
+        public override global::돛.ei.el 돎() => global::돛.ei.el.뎡;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -34,17 +34,17 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaOdpocinku30Pod9Hodin;
 
-        public override 돛.ei.ek 돛()
+        public override global::돛.ei.ek 돛()
         {
             // Same 480 and 420 minute steps as 뎏, so both shortened-rest kinds grade alike.
             if (this.돢() >= 480)
-                return 돛.ei.ek.돎;
+                return global::돛.ei.ek.돎;
             else if (this.돢() >= 420)
-                return 돛.ei.ek.돛;
+                return global::돛.ei.ek.돛;
             else
-                return 돛.ei.ek.돇;
+                return global::돛.ei.ek.돇;
         }
-        public override 돛.ei.ej 덷() => 돛.ei.ej.덷;
+        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
 
         public override string 돇() => d.hb.돢덻();
 

@@ -7,7 +7,7 @@ namespace 덳
     {
         private double minutes;
 
-        public override 돛.ei.el 돎()
+        public override global::돛.ei.el 돎()
         {
             return global::돛.ei.el.뎛;
         }
@@ -42,7 +42,7 @@ namespace 덳
         /// <summary>
         /// Severity by shift length: under 840 min (14 h), under 960 min (16 h), or above.
         /// </summary>
-        public override 돛.ei.ek 돛()
+        public override global::돛.ei.ek 돛()
         {
             if (돢() < 840.0)
             {
@@ -57,7 +57,7 @@ namespace 덳
             return global::돛.ei.ek.돇;
         }
 
-        public override 돛.ei.ej 덷()
+        public override global::돛.ei.ej 덷()
         {
             return global::돛.ei.ej.덷;
         }
@@ -76,7 +76,7 @@ namespace 덳
     {
         private double minutes;
 
-        public override 돛.ei.el 돎()
+        public override global::돛.ei.el 돎()
         {
             return global::돛.ei.el.돏;
         }
@@ -111,7 +111,7 @@ namespace 덳
         /// <summary>
         /// Night-shift severity: under 660 min (11 h), under 780 min (13 h), or above.
         /// </summary>
-        public override 돛.ei.ek 돛()
+        public override global::돛.ei.ek 돛()
         {
             if (돢() < 660.0)
             {
@@ -126,7 +126,7 @@ namespace 덳
             return global::돛.ei.ek.돇;
         }
 
-        public override 돛.ei.ej 덷()
+        public override global::돛.ei.ej 덷()
         {
             return global::돛.ei.ej.덷;
         }
@@ -145,7 +145,7 @@ namespace 덳
     {
         private double minutes;
 
-        public override 돛.ei.el 돎()
+        public override global::돛.ei.el 돎()
         {
             return global::돛.ei.el.돀;
         }
@@ -180,7 +180,7 @@ namespace 덳
         /// <summary>
         /// Severity of the 26-week average: under 2940 min (49 h), under 3120 min (52 h), or above.
         /// </summary>
-        public override 돛.ei.ek 돛()
+        public override global::돛.ei.ek 돛()
         {
             if (돢() < 2940.0)
             {
@@ -195,7 +195,7 @@ namespace 덳
             return global::돛.ei.ek.돇;
         }
 
-        public override 돛.ei.ej 덷()
+        public override global::돛.ei.ej 덷()
         {
             return global::돛.ei.ej.덷;
         }
@@ -1091,7 +1091,7 @@ namespace 돖
             }
         }
 
-        private class BreakChecker : 돎.돡
+        private class BreakChecker : global::돎.돡
         {
             public int ReportCount;
 
@@ -1099,9 +1099,9 @@ namespace 돖
             /// The irregular limit applies only from 1 Jan 2014, only when the state's flag is set
             /// and its other flag is clear, and only when irregular time has been accumulated.
             /// </summary>
-            protected bool IsIrregularNorm(돛.독 data, 돎.돡.ea state)
+            protected bool IsIrregularNorm(돛.독 data, global::돎.돡.ea state)
             {
-                if (state.뎙() != null && ((돎.돐)state.뎙()).덷() < new System.DateTime(2014, 1, 1))
+                if (state.뎙() != null && ((global::돎.돐)state.뎙()).덷() < new System.DateTime(2014, 1, 1))
                 {
                     return false;
                 }
@@ -1135,14 +1135,14 @@ namespace 돖
             /// irregular norm. Non-driving activities add nothing and are checked only once a run
             /// has started.
             /// </summary>
-            protected override double 덷(돛.독 data, 돎.돡.ea state, 뎶 activity, out bool exceeded)
+            protected override double 덷(돛.독 data, global::돎.돡.ea state, 뎶 activity, out bool exceeded)
             {
-                if (((돎.돐)activity).돎() == d.hb.돫())
+                if (((global::돎.돐)activity).돎() == d.hb.돫())
                 {
-                    double duration = ((돎.돐)activity).돖();
+                    double duration = ((global::돎.돐)activity).돖();
                     if (state.돛())
                     {
-                        state.덷(state.돇() + data.돇().돇(((돎.돐)activity).덷(), ((돎.돐)activity).돛()));
+                        state.덷(state.돇() + data.돇().돇(((global::돎.돐)activity).덷(), ((global::돎.돐)activity).돛()));
                     }
 
                     if (!IsIrregularNorm(data, state))
@@ -1154,7 +1154,7 @@ namespace 돖
                         exceeded = state.돖() + duration > 180.0;
                     }
 
-                    return ((돎.돐)activity).돖();
+                    return ((global::돎.돐)activity).돖();
                 }
 
                 if (state.뎙() != null)
@@ -1181,7 +1181,7 @@ namespace 돖
             /// 30-minute break counts only after an earlier part of at least 15 min, giving the 15
             /// + 30 split. A 15-minute part does not reset the total on its own.
             /// </summary>
-            protected override double 덷(돎.돡.ea state, double breakMinutes, bool forced, out bool counts, out bool complete)
+            protected override double 덷(global::돎.돡.ea state, double breakMinutes, bool forced, out bool counts, out bool complete)
             {
                 if (forced)
                 {
@@ -1220,7 +1220,7 @@ namespace 돖
             /// With two or more breaks, a first break of at least 45 min stands alone. Otherwise
             /// two parts are kept and the second is set to 15 min.
             /// </summary>
-            protected override void 덷(돎.덮 breaks)
+            protected override void 덷(global::돎.덮 breaks)
             {
                 if (breaks.덷().Count <= 1)
                 {
@@ -1242,16 +1242,16 @@ namespace 돖
             /// Reports the exceeded driving under the irregular or the regular norm, using the same
             /// test as the limit itself.
             /// </summary>
-            protected override void 덷(돎.뎅 context, 돛.뎴 norm, 돛.독 data, 돎.돡.ea state)
+            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.돡.ea state)
             {
                 ReportCount++;
                 if (IsIrregularNorm(data, state))
                 {
-                    norm.덷(context, data, new 덳.뎱(((돎.돐)state.뎙()).덷(), ((돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                    norm.덷(context, data, new 덳.뎱(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
                     return;
                 }
 
-                norm.덷(context, data, new 덳.뎗(((돎.돐)state.뎙()).덷(), ((돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                norm.덷(context, data, new 덳.뎗(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }
         }
     }
@@ -1267,7 +1267,7 @@ namespace 돖
             return (string)locMessages.n_AETR_norma_nepravidelna;
         }
     }
-    internal abstract class 뎂 : 돛.ei
+    internal abstract class 뎂 : global::돛.ei
     {
         public override string 뎛()
         {
@@ -1295,7 +1295,7 @@ namespace 덳
 
         private double extraMinutes;
 
-        public override 돛.ei.el 돎()
+        public override global::돛.ei.el 돎()
         {
             return global::돛.ei.el.돖;
         }
@@ -1342,7 +1342,7 @@ namespace 덳
         /// <summary>
         /// Severity of uninterrupted driving: under 300 min (5 h), under 360 min (6 h), or above.
         /// </summary>
-        public override 돛.ei.ek 돛()
+        public override global::돛.ei.ek 돛()
         {
             if (돢() < 300.0)
             {
@@ -1357,7 +1357,7 @@ namespace 덳
             return global::돛.ei.ek.돇;
         }
 
-        public override 돛.ei.ej 덷()
+        public override global::돛.ei.ej 덷()
         {
             return global::돛.ei.ej.덷;
         }
@@ -1378,7 +1378,7 @@ namespace 덳
 
         private double extraMinutes;
 
-        public override 돛.ei.el 돎()
+        public override global::돛.ei.el 돎()
         {
             return global::돛.ei.el.돖;
         }
@@ -1426,7 +1426,7 @@ namespace 덳
         /// The irregular variant has no lowest level: under 270 min it is the middle level,
         /// otherwise the highest.
         /// </summary>
-        public override 돛.ei.ek 돛()
+        public override global::돛.ei.ek 돛()
         {
             if (돢() < 270.0)
             {
@@ -1436,7 +1436,7 @@ namespace 덳
             return global::돛.ei.ek.돇;
         }
 
-        public override 돛.ei.ej 덷()
+        public override global::돛.ei.ej 덷()
         {
             return global::돛.ei.ej.덷;
         }

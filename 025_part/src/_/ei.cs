@@ -40,6 +40,15 @@ namespace 돛
         /// <summary>The findings this one is built from.</summary>
         protected internal readonly 뎓 ckx = new();
 
+        /// <summary>The comment attached to the finding type, or null.</summary>
+        protected internal 돀 ckq;
+
+        /// <summary>Minutes of the interval the finding covers.</summary>
+        public double 뎺() => (덹() - 뎳()).TotalMinutes;
+
+        /// <summary>Description of the finding.</summary>
+        public virtual string 돔() => ToString();
+
         /// <summary>Stored id of the finding.</summary>
         public void 덷(long value) => id = value;
 

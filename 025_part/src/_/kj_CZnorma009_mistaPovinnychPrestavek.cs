@@ -31,7 +31,7 @@ class 덲 : 돖.돩
     /// Runs the break check for this standard; recommendations are switched off, so only violations
     /// are produced.
     /// </summary>
-    public override void 돎(돎.뎅 ridic, 돛.독 kniha, 돛.돎 urad)
+    public override void 돎(global::돎.뎅 ridic, 돛.독 kniha, 돛.돎 urad)
     {
         덲.KontrolaPrestavek t = new();
 
@@ -48,7 +48,7 @@ class 덲 : 돖.돩
     /// After the base processing, report entries of the excluded types are dropped from the book so
     /// this standard does not list them.
     /// </summary>
-    public override void 돇(돎.뎅 ridic, 돛.독 kniha)
+    public override void 돇(global::돎.뎅 ridic, 돛.독 kniha)
     {
         base.돇(ridic, kniha);
 
@@ -66,7 +66,7 @@ class 덲 : 돖.돩
     /// at least 15 minutes.
     /// </summary>
     class KontrolaPrestavek
-        : 돎.돡
+        : global::돎.돡
     {
         /// <summary>
         /// Only these four check values count; the last one counts only before corrections are
@@ -82,17 +82,17 @@ class 덲 : 돖.돩
         /// Returns the day total only when its kind matches; the fill flag is set once the driving
         /// time, plus that total where it counts, exceeds 270 minutes.
         /// </summary>
-        protected override double 덷(돛.독 kniha, 돎.돡.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
+        protected override double 덷(돛.독 kniha, global::돎.돡.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
         {
-            if (((돎.돐)celkem_dny).돎() == hb.돫())
+            if (((global::돎.돐)celkem_dny).돎() == hb.돫())
             {
-                double pp = ((돎.돐)celkem_dny).돖();
+                double pp = ((global::돎.돐)celkem_dny).돖();
 
                 // Example: 250 minutes of driving plus a 30 minute total gives 280, above 270, so
                 // filling in is needed.
                 zda_dopln = primarni_nastaveni.돖() + pp > 270;
 
-                return ((돎.돐)celkem_dny).돖();
+                return ((global::돎.돐)celkem_dny).돖();
             }
 
             zda_dopln = primarni_nastaveni.돖() > 270;
@@ -105,7 +105,7 @@ class 덲 : 돖.돩
         /// An error always counts as a full 45 minute break; otherwise a part under 15 minutes
         /// counts as zero.
         /// </summary>
-        protected override double 덷(돎.돡.ea primarni_nastaveni, double nepl_vstup, bool chyba, out bool hod_bez_kor, out bool dop)
+        protected override double 덷(global::돎.돡.ea primarni_nastaveni, double nepl_vstup, bool chyba, out bool hod_bez_kor, out bool dop)
         {
             if (chyba)
             {
@@ -139,7 +139,7 @@ class 덲 : 돖.돩
         /// Trims the break parts so that they add up to exactly 45 minutes; parts after the one
         /// that reaches 45 are dropped.
         /// </summary>
-        protected override void 덷(돎.덮 primarni_vstup)
+        protected override void 덷(global::돎.덮 primarni_vstup)
         {
             double del = 0;
 
@@ -147,7 +147,7 @@ class 덲 : 돖.돩
 
             for (int i = 0; i < primarni_vstup.덷().Count; i++)
             {
-                돎.돗 ri = primarni_vstup.덷()[i];
+                global::돎.돗 ri = primarni_vstup.덷()[i];
                 del += ri.돛();
 
                 // The first part that brings the sum to 45 is kept, and everything after it is
@@ -170,7 +170,7 @@ class 덲 : 돖.돩
 
             for (int i = 0; i < primarni_vstup.덷().Count; i++)
             {
-                돎.돗 ri = primarni_vstup.덷()[i];
+                global::돎.돗 ri = primarni_vstup.덷()[i];
 
                 if (ri.돛() - od_smaz >= 15)
                 {
@@ -195,9 +195,9 @@ class 덲 : 돖.돩
         /// Turns the result into a report entry carrying the period start, start time, driving
         /// minutes and break minutes.
         /// </summary>
-        protected override void 덷(돎.뎅 ridic, 돛.뎴 kategorie, 돛.독 kniha, 돎.돡.ea uprava)
+        protected override void 덷(global::돎.뎅 ridic, 돛.뎴 kategorie, 돛.독 kniha, global::돎.돡.ea uprava)
         {
-            kategorie.덷(ridic, kniha, new 뎁(((돎.돐)uprava.뎙()).덷(), ((돎.돐)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
+            kategorie.덷(ridic, kniha, new 뎁(((global::돎.돐)uprava.뎙()).덷(), ((global::돎.돐)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
         }
     }
 }

@@ -14,6 +14,25 @@ namespace 돖
 
         public override global::돎.돗 덷() => new 덲(chn, cho);
 
+        /// <summary>
+        /// End of what precedes this rest: the previous rest's end, else the start of the data, else
+        /// this rest's start; never later than this rest's start.
+        /// </summary>
+        public DateTime 돛(global::돛.독 자료)
+        {
+            덲 이전 = 돎(자료);
+            DateTime 끝 = chn;
+            if (이전 != null)
+            {
+                끝 = 이전.cho;
+            }
+            else if (((global::돎.덻)자료.돎()).덷() != DateTime.MinValue)
+            {
+                끝 = ((global::돎.덻)자료.돎()).덷();
+            }
+            return 끝 >= chn ? chn : 끝;
+        }
+
         /// <summary>The last rest of the data that starts before this one, or null.</summary>
         public 덲 돎(global::돛.독 자료)
         {

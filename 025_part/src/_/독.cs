@@ -27,7 +27,7 @@ namespace 돛
 
         private readonly global::돎.덮 이월운전 = new global::돎.덮();
 
-        private readonly List<ei> 위반목록 = new List<ei>();
+        private readonly 뎓 위반목록 = new 뎓();
 
         public 독()
         {
@@ -64,7 +64,7 @@ namespace 돛
         public global::돎.덮 뎡() => 이월운전;
 
         /// <summary>The findings of the norm.</summary>
-        public List<ei> 뎚() => 위반목록;
+        public 뎓 뎚() => 위반목록;
     }
 
     /// <summary>The days of an evaluation in time order.</summary>
@@ -115,6 +115,9 @@ namespace 돛
     /// <summary>The weeks of an evaluation in time order.</summary>
     internal class 덿목록 : List<덿>
     {
+        /// <summary>The week the rest is assigned to as its weekly rest, or null.</summary>
+        public 덿 덷(global::돖.덲 휴식) => Find(주 => 주.뎜() == 휴식);
+
         /// <summary>The week before the given one, or null.</summary>
         public 덿 덷(덿 주)
         {

@@ -80,6 +80,12 @@ namespace 돛
         /// <summary>The whole rest from the end of the duty to the next duty period.</summary>
         public global::돎.돗 돬() => new global::돎.돗(돤(), 끝시각);
 
+        /// <summary>Start of that rest.</summary>
+        public DateTime 뎔() => 돬().chn;
+
+        /// <summary>Minutes of that rest.</summary>
+        public double 뎳() => 돬().돛();
+
         /// <summary>Whether the day runs to the end of the recorded activities.</summary>
         public bool 덿() => 끝시각 >= ((global::돎.덻)소유자.돎()).돎();
 

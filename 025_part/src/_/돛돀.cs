@@ -1,0 +1,8 @@
+namespace 돛
+{
+    /// <summary>A comment attached to a finding type (ei.ckq): its text.</summary>
+    internal abstract class 돀
+    {
+        public abstract string 덷();
+    }
+}
