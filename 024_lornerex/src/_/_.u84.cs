@@ -217,7 +217,7 @@ namespace 쯚
 				}
 				if (isInherited)
 				{
-					text = text + a.nj.쯶쯰() + global::쯒.쯰.aow.GetText(null, null);
+					text = text + a.nj.쯶쯰() + TextResources.CommonTexts.Inherited.GetText(null, null);
 				}
 				return text;
 			}
@@ -474,7 +474,7 @@ namespace 쯚
 
 			if (!employmentEnded)
 			{
-				foreach (var (name, validUntil) in global::쯚.쮓.쯒(documents))
+				foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(documents))
 				{
 					// The cast truncates, so a document valid for less than one more day shows the
 					// zero-day wording rather than a count.

@@ -511,7 +511,7 @@ internal partial class VuDownloadFile
                 // The intermediate certificate is checked against the built-in root rather than a
                 // list of known intermediates, so an intermediate that has not been seen before
                 // can still be accepted if the root signed it.
-                dtRootEC.덷(global::덷.돛.돎.Data);//#di default con la EC su file
+                dtRootEC.덷(lornerex.NorvaBex.Tools.Tacho.bbTacho_Resources.Data_Gen2);//#di default con la EC su file
                 dtRootEC.돎();// step 1
                 if (from_Rotation.ls.덷() != dtRootEC.lv.덷()) { throw new Exception(d.hb.돇돨()); }
 
@@ -565,7 +565,7 @@ internal partial class VuDownloadFile
                 //#Nella lettura del file scaricato dalla Vu potrei non conoscere eventuali nuovi certificati broker
                 //#Quindi lo verifico con la Root EC
                 global::돛.뎪 dtRootEC = new();
-                dtRootEC.덷(global::덷.돛.돎.Data);//#di default con la EC su file
+                dtRootEC.덷(lornerex.NorvaBex.Tools.Tacho.bbTacho_Resources.Data_Gen2);//#di default con la EC su file
                 dtRootEC.돎();// step 1
                 if (from_Rotation.ls.덷() != dtRootEC.lv.덷()) { throw new Exception(d.hb.돇돨()); }
 

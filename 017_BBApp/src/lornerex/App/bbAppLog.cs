@@ -42,7 +42,10 @@ namespace lornerex.App
             Counter = counter,
             Begin = begin,
             End = end,
-            Action = action
+            Action = action,
+
+            // A request the services send to their views (written as an action).
+            bbdbc_SendRequest = action
         }
 
         public DateTime Time { get; }
@@ -293,6 +296,21 @@ namespace lornerex.App
         public void WriteEnd(string message, ConsoleColor color = ConsoleColor.DarkMagenta)
         {
             Write(bbAppLogMessage.enType.end, message, string.Empty, 0, color);
+        }
+
+        private int indent;
+
+        /// <summary>Indents the messages WriteInfo writes by one more level (two spaces).</summary>
+        public void Indent() { lock (lockObj) indent++; }
+
+        public void Outdent() { lock (lockObj) if (indent > 0) indent--; }
+
+        /// <summary>A message at the current indent level.</summary>
+        public void WriteInfo(string message, ConsoleColor color = ConsoleColor.White)
+        {
+            int level;
+            lock (lockObj) level = indent;
+            WriteMessage(new string(' ', 2 * level) + message, color);
         }
 
         public void WriteMessage(string message, ConsoleColor color = ConsoleColor.White)
@@ -617,6 +635,12 @@ namespace lornerex.App
         public bbAppLogReader(string id, bool history = false):base(id,history)
         {
 
+        }
+
+        /// <summary>A reader of one log and the logs below it.</summary>
+        public bbAppLogReader(bbAppLogBase_ths log, bool history = false):base(log.Class, history)
+        {
+            Filter.SetSource(log);
         }
 
         public long Lost { get { lock (lockObj) return lost; } }
