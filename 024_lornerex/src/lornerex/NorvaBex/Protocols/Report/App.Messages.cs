@@ -10,7 +10,8 @@ using SkiaSharp;
 
 namespace 쯚;
 
-// The message part of the page 쯚.쯅 (its other parts: _/ApplicationView_.cs, _/_.xal.cs, _/_.Async.cs).
+// The message part of the page 쯚.쯅 (its other parts: _/ApplicationView_.cs, _/_.xal.cs, _/_.Async.cs,
+// DriverViews/DriverTimetableView.cs with its constructor and fields, _/pages/쯚.쯅.cs).
 internal partial class 쯅
 {
     /// <summary>
