@@ -58,7 +58,7 @@ internal partial class 쯅 : global::쯒.쮻
     public 쯅(string name = null, uiStyle style = null)
       : base(name, style)
     {
-      this.쯒((string) bdc);
+      base.쯒((string) bdc);
       this.timeline = this.Add<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>((Action<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>) (c =>
       {
         c.Setup.Layout_Dock_Top(uiAlign.Top).Height("300dip");
@@ -287,7 +287,7 @@ internal partial class 쯅 : global::쯒.쮻
 
     protected override void 쯚()
     {
-      this.쯒((string) bdc);
+      base.쯒((string) bdc);
       // This can be called while the base constructor is still running, before the tabs exist.
       // Only the title is set then.
       if (this.tabs == null)
