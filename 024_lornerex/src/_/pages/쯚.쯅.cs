@@ -47,11 +47,11 @@ internal partial class 쯅
 	/// <summary>Picks an evaluation export (the API's DriverEvaluationExport as JSON) and evaluates it.</summary>
 	internal async void 쮩()
 	{
-		string[] files = await bbApp.Storage.PickFilesAsync(bdc.GetText(), ["*"], false);
-		if (files == null || files.Length == 0)
-			return;
 		try
 		{
+			string[] files = await bbApp.Storage.PickFilesAsync(bdc.GetText(), ["*"], false);
+			if (files == null || files.Length == 0)
+				return;
 			export = System.Text.Json.JsonSerializer.Deserialize<DriverEvaluationExport>(await File.ReadAllTextAsync(files[0]));
 			exportName = Path.GetFileName(files[0]);
 			showsExport = true;
