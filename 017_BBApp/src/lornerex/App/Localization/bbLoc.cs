@@ -60,6 +60,25 @@ public class bbLoc
         Description = notes ?? "";
     }
 
+    /// <summary>
+    /// A text known only by the ids of the hidden text table (not in the sources): the ids, in hex,
+    /// stand as its key and text.
+    /// </summary>
+    public bbLoc(int id, int check)
+        : this(id.ToString("x4", System.Globalization.CultureInfo.InvariantCulture) + check.ToString("x4", System.Globalization.CultureInfo.InvariantCulture),
+               id.ToString("x4", System.Globalization.CultureInfo.InvariantCulture) + check.ToString("x4", System.Globalization.CultureInfo.InvariantCulture))
+    {
+    }
+
+    /// <summary>
+    /// A text given by its number in a hidden text table (table, entry, description entry): the key is "table.entry",
+    /// and the text, not readable here, is the key itself.
+    /// </summary>
+    public bbLoc(int table, int id, bbLocalizationPriority priority, int notes)
+        : this(table + "." + id, table + "." + id, priority, table + "." + notes)
+    {
+    }
+
     public bbLoc(string code, string id, string originalText, bbLocalizationPriority priority, string description)
         : this(id, originalText, priority, description)
     {
