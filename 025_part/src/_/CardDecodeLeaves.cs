@@ -45,6 +45,10 @@ namespace 돛
     /// <summary>A record of a data block kept as its bytes.</summary>
     class 돍 : RawRecord
     {
+        /// <summary>The record as text (a vehicle identification number).</summary>
+        public string tw => data == null ? string.Empty : global::덷.뎜.덷(data, -1).Trim();
+
+        public void 덷(Stream stream, int length = 17) => Read(stream, length);
     }
 
     /// <summary>

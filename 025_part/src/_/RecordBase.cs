@@ -11,6 +11,12 @@ namespace 덷
     {
         public static void 덷(Stream stream, out byte value) => Read(stream, out value);
 
+        /// <summary>One byte, returned.</summary>
+        public static byte 돎(Stream stream) { Read(stream, out byte value); return value; }
+
+        /// <summary>A two byte big-endian value, returned.</summary>
+        public static ushort 돛(Stream stream) { Read(stream, out ushort value); return value; }
+
         public static void 덷(Stream stream, out byte[] value, int count) => Read(stream, out value, count);
 
         public static void 덷(Stream stream, out ushort value) => Read(stream, out value);
@@ -25,6 +31,9 @@ namespace 덷
         public static void 덷(Stream stream, out char value) => Read(stream, out value);
 
         public static void 덷(Stream stream, byte[] value, int count) => Write(stream, value, count);
+
+        /// <summary>Writes one byte.</summary>
+        public static void 돎(Stream stream, byte value) => Write(stream, value);
 
         /// <summary>Whether both arrays hold the same bytes.</summary>
         public static bool 덷(byte[] first, byte[] second) => AreEqual(first, second);
@@ -87,6 +96,9 @@ namespace 덷
     internal abstract class 뎺
     {
         public abstract void 덷(Stream stream, int length = -1);
+
+        /// <summary>The readable name of 덷(stream, length).</summary>
+        public void Read(Stream stream, int length) => 덷(stream, length);
     }
 
     /// <summary>
@@ -119,6 +131,9 @@ namespace 덷
                 Records.Add(record);
             }
         }
+
+        /// <summary>The last record, or null when the array is empty.</summary>
+        public T 돛() => Records.Count > 0 ? Records[Records.Count - 1] : null;
     }
 }
 
@@ -131,7 +146,7 @@ namespace 돛
     internal class 뎬 : TachoData.Vu.TimeReal
     {
         /// <summary>The time read.</summary>
-        public DateTime 돛 => Value;
+        public DateTime 돛 { get => Value; set => Value = value; }
 
         /// <summary>Whether the time is set.</summary>
         public bool 덷() => IsValid();

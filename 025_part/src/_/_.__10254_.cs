@@ -20,13 +20,13 @@ namespace 돛
         [bbTreezNode("manufakturerAddress", true, " = ", null)]
         public 뎰 ManufacturerAddress = new 뎰();
         [bbTreezNode("vuPartNumber", true, " = ", null)]
-        public 돎.뎜 PartNumber = new 돎.뎜();
+        public global::돎.뎜 PartNumber = new global::돎.뎜();
         [bbTreezNode("vuSerialNumber", false, " = ", null)]
         public 뎸 SerialNumber = new 뎸();
         [bbTreezNode("vuSoftwareIdentification", false, " = ", null)]
-        public 돎.뎛 SoftwareIdentification = new 돎.뎛();
+        public global::돎.뎛 SoftwareIdentification = new global::돎.뎛();
         [bbTreezNode("vuManufacturingDate", true, " = ", null)]
-        public 뎡.덲 ManufacturingDate = new 뎡.덲();
+        public global::뎡.덲 ManufacturingDate = new global::뎡.덲();
         [bbTreezNode("vuApproproavalNumnber", true, " = ", null)]
         public 덷.돩 ApprovalNumber = new 덷.돩();
         [bbTreezNode("vuGeneration", true, " = ", null)]
@@ -73,13 +73,13 @@ namespace 돛
         [bbTreezNode("manufakturerAddress", true, " = ", null)]
         public 뎰 ManufacturerAddress = new 뎰();
         [bbTreezNode("vuPartNumber", true, " = ", null)]
-        public 돎.뎜 PartNumber = new 돎.뎜();
+        public global::돎.뎜 PartNumber = new global::돎.뎜();
         [bbTreezNode("vuSerialNumber", false, " = ", null)]
         public 뎸 SerialNumber = new 뎸();
         [bbTreezNode("vuSoftwareIdentification", false, " = ", null)]
-        public 돎.뎛 SoftwareIdentification = new 돎.뎛();
+        public global::돎.뎛 SoftwareIdentification = new global::돎.뎛();
         [bbTreezNode("vuManufacturingDate", true, " = ", null)]
-        public 뎡.덲 ManufacturingDate = new 뎡.덲();
+        public global::뎡.덲 ManufacturingDate = new global::뎡.덲();
         [bbTreezNode("vuApproproavalNumnber", true, " = ", null)]
         public 덷.돩 ApprovalNumber = new 덷.돩();
         [bbTreezNode("vuGeneration", true, " = ", null)]
@@ -602,7 +602,7 @@ namespace 덷
 
 namespace 덷
 {
-    class RecordEntryH : 독<뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
+    class RecordEntryH : 독<global::뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
 }
 
 namespace 덷
@@ -636,7 +636,7 @@ namespace 덷
         public void Write(Stream a)
         {
             뎜.돎(a, Kind);
-            Time.덷(a);
+            Time.Write(a);
         }
     }
 }

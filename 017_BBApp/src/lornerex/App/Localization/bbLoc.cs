@@ -61,11 +61,21 @@ public class bbLoc
     }
 
     /// <summary>
-    /// A text given by its number in a hidden text table (table, entry, description entry): the key is "table.entry",
-    /// and the text, not readable here, is the key itself.
+    /// A text known only by the ids of the hidden text table (not in the sources): the ids, in hex,
+    /// stand as its key and text.
+    /// </summary>
+    public bbLoc(int id, int check)
+        : this(id.ToString("x4", System.Globalization.CultureInfo.InvariantCulture) + check.ToString("x4", System.Globalization.CultureInfo.InvariantCulture),
+               id.ToString("x4", System.Globalization.CultureInfo.InvariantCulture) + check.ToString("x4", System.Globalization.CultureInfo.InvariantCulture))
+    {
+    }
+
+    /// <summary>
+    /// The same for a text given by table, entry and description entry: the table and entry ids, in hex, stand as its
+    /// key and text, the description entry's as its description.
     /// </summary>
     public bbLoc(int table, int id, bbLocalizationPriority priority, int notes)
-        : this(table + "." + id, table + "." + id, priority, table + "." + notes)
+        : this(new bbLoc(table, id).ID, new bbLoc(table, id).ID, priority, new bbLoc(table, notes).ID)
     {
     }
 
