@@ -160,10 +160,18 @@ internal class bbDialogBuilderPanel
 /// <summary>Reloads the dashboard the screens share (<see cref="AppState.Dashboard"/>).</summary>
 internal static class bbDashBoard
 {
+  /// <summary>Loads the dashboard in the background; a failure is shown, the cached dashboard stays.</summary>
   public static async void Reload()
   {
-    var response = await AppState.Api.DashBoardLoad(new API_DashBoardLoad_Request { Token = AppState.AccessToken });
-    if (response.Dashboard != null) AppState.Dashboard = response.Dashboard;
-    AppState.MarkChanged();
+    try
+    {
+      var response = await AppState.Api.DashBoardLoad(new API_DashBoardLoad_Request { Token = AppState.AccessToken });
+      if (response.Dashboard != null) AppState.Dashboard = response.Dashboard;
+      AppState.MarkChanged();
+    }
+    catch (Exception ex)
+    {
+      await uiDialog_Error.Show(ex);
+    }
   }
 }
