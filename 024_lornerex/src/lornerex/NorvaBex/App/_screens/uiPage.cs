@@ -127,6 +127,19 @@ internal class uiPage : uiObject
     RequestForm()?.Do(FormRequest.Refresh);
   }
 
+  /// <summary>After <paramref name="delayMs"/>, the pages load their data again (see <see cref="RefreshList"/>).</summary>
+  public void reloadData(int delayMs) => RefreshList(delayMs);
+
+  /// <summary>Forgets the item chosen in the page's list; a page without a choice has none.</summary>
+  public virtual void removeSelectedItem() { }
+
+  /// <summary>Closes the detail shown over this page: the form goes back to it.</summary>
+  public void closeDetail()
+  {
+    RequestForm? form = RequestForm();
+    if (form?.Current != null && form.Previous == this) form.GoBack();
+  }
+
   /// <summary>Builds the report and shows it in the form.</summary>
   public Task<bool> Print(rep_Base report) => RequestForm()?.ShowReport(report) ?? Task.FromResult(false);
 }
@@ -162,6 +175,9 @@ internal class RequestForm : uiObject
   }
 
   public uiPage? Current => current;
+
+  /// <summary>The page shown before the current one (back leads to it), or null.</summary>
+  public uiPage? Previous => history.Count > 0 ? history.Peek() : null;
 
   /// <summary>Shows <paramref name="page"/>; the current page is kept for <see cref="GoBack"/>.</summary>
   public T Show<T>(T page) where T : uiPage
