@@ -71,11 +71,11 @@ public class bbLoc
     }
 
     /// <summary>
-    /// The same for a text given by table, entry and description entry: the table and entry ids, in hex, stand as its
-    /// key and text, the description entry's as its description.
+    /// A text given by its number in a hidden text table (table, entry, description entry): the key is "table.entry",
+    /// and the text, not readable here, is the key itself.
     /// </summary>
     public bbLoc(int table, int id, bbLocalizationPriority priority, int notes)
-        : this(new bbLoc(table, id).ID, new bbLoc(table, id).ID, priority, new bbLoc(table, notes).ID)
+        : this(table + "." + id, table + "." + id, priority, table + "." + notes)
     {
     }
 
