@@ -135,7 +135,7 @@ internal class uiWnd : uiObject
   }
 }
 
-/// <summary>A dialog that shows a <see cref="uiWnd"/>; closing it ends the dialog.</summary>
+/// <summary>A dialog that shows a <see cref="uiWnd"/>; the window closes it (after saving or cancelling).</summary>
 internal class uiWndDialog : uiDialog_Window
 {
   public uiWndDialog(uiWnd window) : base()
@@ -147,6 +147,6 @@ internal class uiWndDialog : uiDialog_Window
 
   public override void Close() => DialogResult.Accept();
 
-  /// <summary>Shows <paramref name="window"/> in a dialog until it closes it.</summary>
-  public static Task<bool> Show(uiWnd window) => uiEngine.Root.ShowDialog(new uiWndDialog(window));
+  /// <summary>Shows <paramref name="window"/> in a dialog; completes when the window closes it.</summary>
+  public static Task Show(uiWnd window) => uiEngine.Root.ShowDialog(new uiWndDialog(window));
 }
