@@ -13,6 +13,11 @@ namespace 돛
         // The name the dashboard calls.
         public bool 덷() => IsRefreshing();
 
+        // The dashboard monitor's names (NorvaBex.Receiver).
+        public Task<DashBoardCompany?> GetSinceAsync(DateTime since) => GetIfNewerAsync(since);
+        public Task ReloadAsync() => MarkDirtyAsync();
+        public Task UpdateAsync(돝 context) => RefreshAsync(context);
+
         private int _dirty;
         private bool _dirtyPending;
         private readonly SemaphoreSlim _sem = new SemaphoreSlim(1, 1);

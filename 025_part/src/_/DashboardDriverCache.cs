@@ -15,6 +15,12 @@ internal class DashboardDriverCache
 
 	public Task 덷(string identity) => MarkDirtyAsync(identity);
 
+	// The dashboard monitor's names (NorvaBex.Receiver).
+	public Task<int> CountAsync() => GetCountAsync();
+	public Task<List<DashBoardDriver>?> GetSinceAsync(DateTime since) => GetDriversIfChangedAsync(since);
+	public Task ReloadAsync() => RequestReloadAsync();
+	public Task UpdateAsync(돝 context) => RefreshAsync(context);
+
 	private int updatingCount;
 
 	private bool reloadRequested;

@@ -18,6 +18,12 @@ namespace 돛
 
         public Task Refresh(string id) => EnqueueAsync(id);
 
+        // The dashboard monitor's names (NorvaBex.Receiver).
+        public Task<int> CountAsync() => GetCountAsync();
+        public Task<List<DashBoardVehicle>> GetSinceAsync(DateTime since) => GetChangedSinceAsync(since);
+        public Task ReloadAsync() => RequestRefreshAsync();
+        public Task UpdateAsync(돝 context) => RefreshAsync(context);
+
         private readonly SemaphoreSlim syncLock = new SemaphoreSlim(1, 1);
         private readonly Dictionary<string, DashBoardVehicle> vehicles = new Dictionary<string, DashBoardVehicle>();
         private readonly HashSet<string> pendingIds = new HashSet<string>();

@@ -10,6 +10,11 @@ namespace 돛
 
         public Task 돎() => MarkDirtyAsync();
 
+        // The dashboard monitor's names (NorvaBex.Receiver).
+        public Task<List<LogMessage>?> GetSinceAsync(DateTime since) => GetIfNewerAsync(since);
+        public Task ReloadAsync() => MarkDirtyAsync();
+        public Task UpdateAsync(돝 context) => RefreshAsync(context);
+
         private int _dirty;
         private bool _dirtyPending;
         private readonly SemaphoreSlim _sem = new SemaphoreSlim(1, 1);

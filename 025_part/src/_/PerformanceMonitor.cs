@@ -9,6 +9,10 @@ class PerformanceMonitor {
 
     public Task 돎() => RequestUpdateAsync();
 
+    // The dashboard monitor's names (NorvaBex.Receiver).
+    public Task<List<lornerex.NorvaBex.API.Interface.ReportResult>?> GetSinceAsync(DateTime since) => GetReportsAsync(since);
+    public Task ReloadAsync() => RequestUpdateAsync();
+
     private readonly SemaphoreSlim _lock = new(1, 1);
     private List<lornerex.NorvaBex.API.Interface.ReportResult> _reports = [];
     private DateTime _reportsUtc = DateTime.MinValue;

@@ -67,6 +67,9 @@ namespace 돛
             await DriverLocks.AddAsync(driverId);
         }
 
+        /// <summary>Marks the driver for evaluation (as CalculationTriggers calls it).</summary>
+        public Task TriggerDriverAsync(string driverId) => 덷(driverId);
+
         public async Task 돎(string vehicleId)
         {
             await VehicleLocks.AddAsync(vehicleId);

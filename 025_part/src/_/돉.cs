@@ -26,6 +26,8 @@ namespace 돛
         private readonly GdsDataAggregator queue = new();
         private volatile int activeImports;
         private volatile int pendingFiles;
+        /// <summary>The driver and vehicle count check, kept across batches until the queue runs empty.</summary>
+        private IdentityLimitGuard limits;
         private long lastFileIndexedTicks = DateTime.MinValue.Ticks;
 
         public 돉(돝 core, bbAppProgress_ths progress = null) : base(nameof(돉), progress)
@@ -79,6 +81,11 @@ namespace 돛
         /// <summary>The files queued or still waiting in the batch being imported.</summary>
         public async Task<int> 돎() => await queue.CountAsync() + pendingFiles;
 
+        // The names the vehicle service (VehicleService.rec) calls.
+        public bool IsBusy() => 돛();
+        public Task Import(FileData file, bool rebuild) => 덷(file, rebuild);
+        public void Finish() => 돇();
+
         protected override async Task Work()
         {
             while (!IsCanceled)
@@ -94,6 +101,7 @@ namespace 돛
                 뎋 batch = await queue.TakeNextAsync(core.dbc);
                 if (batch != null)
                 {
+                    limits ??= new IdentityLimitGuard(core);
                     try
                     {
                         뎎 group = batch.돛();
@@ -109,6 +117,11 @@ namespace 돛
                         await batch.돇().DisposeAsync();
                     }
                 }
+                else
+                {
+                    // An empty queue drops the check, so the next batch counts from the database anew.
+                    limits = null;
+                }
 
                 await Task.Delay(100);
             }
@@ -123,11 +136,20 @@ namespace 돛
                 try
                 {
                     await connection.BeginTransactionAsync();
-                    if (group.돎() == 덼.덷)
+                    bool driver = group.돎() == 덼.덷;
+                    // A new driver or vehicle beyond the licence's count is refused (not on a rebuild).
+                    if (!group.돛() && limits != null)
+                    {
+                        if (driver) await limits.CheckDriverAsync(connection, group.덷());
+                        else await limits.CheckVehicleAsync(connection, group.덷());
+                    }
+                    if (driver)
                         await ImportDriverFile(connection, item.돎().DriverCardFileInfo, file, group.돛());
                     else
                         await ImportVehicleFile(connection, item.돎().VehicleFileInfo, file, group.돛());
                     await connection.CommitAsync();
+                    if (driver) limits?.AddDriver(group.덷());
+                    else limits?.AddVehicle(group.덷());
                     core.덷(file.FileName);
                 }
                 catch (Exception ex)

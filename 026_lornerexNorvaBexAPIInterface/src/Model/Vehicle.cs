@@ -101,6 +101,9 @@ public class Vehicle_Download
 	[DB] public DateTime? FileUploadStartTime { get; set; }
 	[DB] public DateTime? FileUploadEndTime { get; set; }
 	[DB] public DateTime UploadAvailableTime { get; set; } = DateTime.MinValue;
+
+	/// <summary>The download's time as the download service records it (the vehicle service orders the service's files by it).</summary>
+	public DateTime dbDateTime => DownloadDate;
 }
 
 public class VehicleDownloadFileInfo
@@ -249,4 +252,7 @@ public class VehicleTimeAdjustmentGNSS
 public class VehicleTechnicalData
 {
 	public VehicleIdentification Identification { get; set; } = new();
+
+	/// <summary>The calibrations of the vehicle unit (the vehicle service reads the latest).</summary>
+	public List<VehicleCalibration> VehicleCalibrations { get; set; } = new();
 }

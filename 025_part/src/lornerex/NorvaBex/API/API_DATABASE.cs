@@ -760,6 +760,9 @@ namespace lornerex.NorvaBex.API
             return await con.DriverCardLoadListAsync(driverIdentity);
         }
 
+        /// <summary>The driver's card list, under the name the calculation triggers call.</summary>
+        internal Task<List<DriverCard>> DriverLoadCards(mmConnection con, string driverIdentity) => DriverCardLoadListAsync(con, driverIdentity);
+
         #endregion
 
         #region Driver fleet

@@ -40,6 +40,13 @@ namespace lornerex.NorvaBex.API
         internal int MaxDriverCardFileSize { get => MaxDriverCardFileSize_Value; private set => MaxDriverCardFileSize_Value = value; }
         internal int MaxVehicleUnitFileSize { get => MaxVehicleUnitFileSize_Value; private set => MaxVehicleUnitFileSize_Value = value; }
 
+        /// <summary>
+        /// The licence's driver and vehicle count limits (IdentityLimitGuard, the dashboard's licence
+        /// part). Nothing hands the core a limit, so none holds: int.MaxValue, as an unset limit reads.
+        /// </summary>
+        internal int MaxDrivers() => int.MaxValue;
+        internal int MaxVehicles() => int.MaxValue;
+
         internal string IOfolder => ioFolder;
 
         private API_WELMERIO_CORE(MishmashDB.mmDB mishmashDB, string iofolder)
