@@ -30,7 +30,7 @@ internal static partial class 덴
         if (download.akl != null) calibrations.AddRange(download.akl.Calibrations.Select(덷));
         if (download.akm != null) calibrations.AddRange(download.akm.CalibrationRecords.Records.Select(덷));
         if (download.akn != null) calibrations.AddRange(download.akn.CalibrationRecords.Records.Select(덷));
-        vehicle.VehicleData.TechnicalData.Calibrations = calibrations;
+        vehicle.VehicleData.TechnicalData.VehicleCalibrations = calibrations;
     }
 
     /// <summary>The motion sensors paired with the unit.</summary>

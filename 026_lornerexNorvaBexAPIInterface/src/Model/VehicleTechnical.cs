@@ -37,6 +37,9 @@ public class VehicleCalibration
 	public long OldOdomaterValue { get; set; }
 	public long NewOdomaterValue { get; set; }
 	public DateTime NextCalibrationDate { get; set; } = DateTime.MinValue;
+
+	/// <summary>The date the vehicle's evaluation overview takes as its next calibration date.</summary>
+	public DateTime Date => NextCalibrationDate;
 	public Nation CalibrationCountry { get; set; }
 	public DateTime CalibrationCountryTimeStamp { get; set; } = DateTime.MinValue;
 }
