@@ -11,10 +11,10 @@ internal class 뎟
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_OsadkaNespravnyList;
 
     public override 돛.ei.ek 돛()
-        => 돛.ei.ek.돛;
+        => global::돛.ei.ek.돛;
 
     public override 돛.ei.ej 덷()
-        => 돛.ei.ej.돇;
+        => global::돛.ei.ej.돇;
 
     public override string 돇()
         => d.hb.뎴돎();
