@@ -6,6 +6,13 @@ using 덳;
 
 using 돛;
 
+// The EU 561 findings the list below hides, under their readable names (the evaluator 돖.돩 creates
+// them under these; the extended-driving aggregate is created by nothing yet).
+using de = Norm561Findings.ExtendedDrivingOverTwiceWeekly;
+using 독 = Norm561Findings.DailyDrivingOver9Hours;
+using 덹 = Norm561Findings.BreakNotTaken;
+using 뎺 = Norm561Findings.BreakNotTakenIrregular;
+
 
 
 namespace 덳;
@@ -35,7 +42,7 @@ class 덲 : 돖.돩
     {
         덲.KontrolaPrestavek t = new();
 
-        t.덷(ridic, this, kniha, kniha.돛(), urad, delat_doporuceni: false);
+        t.덷(ridic, this, kniha, kniha.돛(), urad, /* delat_doporuceni: */ false);
     }
 
 
