@@ -8,7 +8,7 @@ namespace lornerex.App.UI
     /// helper, so every call returns (T)this and a chain keeps members a subclass adds. A subclass
     /// must pass itself as T, or the cast in every return fails at run time.
     /// </summary>
-    public class uiObjectSetupBase<T> where T : uiObjectSetupBase<T>
+    public partial class uiObjectSetupBase<T> where T : uiObjectSetupBase<T>
     {
         protected uiObject parent;
         public uiObjectSetupBase(uiObject parent) { this.parent = parent; }

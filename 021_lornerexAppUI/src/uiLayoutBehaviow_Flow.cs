@@ -20,6 +20,12 @@ public class uiLayoutBehaviow_Flow
 
     uiLayoutFlowItemFlags flowFlags = uiLayoutFlowItemFlags.Current;
 
+    /// <summary>
+    /// On a flow container: an item that does not fit the line starts a new one; when false,
+    /// lines break only at LineStart/LineEnd.
+    /// </summary>
+    public bool Wrap { get; set; } = true;
+
     public bool LineStart
     {
         get

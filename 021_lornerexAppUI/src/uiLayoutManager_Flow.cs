@@ -294,7 +294,8 @@ class uiLayoutManager_Flow : uiLayoutManager
             IEnumerable<uiObject> objects,
             float lineSpacing,
             float itemSpacing,
-            float maxWidth)
+            float maxWidth,
+            bool wrap = true)
         {
             Items = new List<Line>();
 
@@ -314,7 +315,7 @@ class uiLayoutManager_Flow : uiLayoutManager
                 // line limit.
                 currentLineItem.UpdateWidth(maxWidth);
 
-                if (!currentLine.CanAddItem(currentLineItem))
+                if (wrap && !currentLine.CanAddItem(currentLineItem))
                 {
                     lineEnded = true;
                 }
@@ -457,12 +458,13 @@ class uiLayoutManager_Flow : uiLayoutManager
         float offsetY, 
         float clientWidth, 
         float clientHeight, 
-        bool placeItems)
+        bool placeItems,
+        bool wrap = true)
     {
         SKRect result = new SKRect();
 
         // Note the argument order: line spacing is vSpacing and item spacing is hSpacing.
-        Lines lines = new Lines(objects, vSpacing, hSpacing, clientWidth);
+        Lines lines = new Lines(objects, vSpacing, hSpacing, clientWidth, wrap);
 
         // --- stretch the items's height and position them ---
         if (placeItems)
@@ -506,7 +508,8 @@ class uiLayoutManager_Flow : uiLayoutManager
             0f, 
             width, 
             availableHeight.Value, 
-            false);
+            false,
+            parent.LayoutBehavior.Flow.Wrap);
 
         return new uiMeasureResult(rc.Width, rc.Height, -1);
     }
@@ -533,7 +536,8 @@ class uiLayoutManager_Flow : uiLayoutManager
             offsetY, 
             width, 
             height, 
-            true);
+            true,
+            parent.LayoutBehavior.Flow.Wrap);
 
         return new uiMeasureResult(rc.Width, rc.Height, -1);
     }

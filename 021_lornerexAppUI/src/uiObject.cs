@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace lornerex.App.UI;
 
-public class uiObject
+public partial class uiObject
 {
     public uiObjectSetup Setup { get; }
 
@@ -1897,7 +1897,7 @@ public class uiObject
             p.IsStroke = false;
 
             if(Rounding > 0)
-                c.DrawRoundRect(rect, Rounding, Rounding, p);
+                using(var rr = RoundRect(rect)) c.DrawRoundRect(rr, p);
             else
                 c.DrawRect(rect, p);
         }
@@ -1920,17 +1920,17 @@ public class uiObject
             p.Color = ColorBorder;
             p.StrokeWidth = BorderWidth;
             p.IsStroke = true;
-            // The dash pattern is on = BorderDash and off = two thirds of it; BorderDash = 6 gives
-            // 6 drawn and 4 blank. When BorderDash is 0 or less the effect is null and the line is
-            // solid.
-            using(var dashEffect = this.BorderDash > 0 ? SKPathEffect.CreateDash(new float[] { BorderDash, BorderDash * 2 / 3 }, 0) : null)
+            // The dash pattern is on = BorderDash and off = BorderDashGap, or two thirds of the dash
+            // when no gap is set; BorderDash = 6 gives 6 drawn and 4 blank. When BorderDash is 0 or
+            // less the effect is null and the line is solid.
+            using(var dashEffect = this.BorderDash > 0 ? SKPathEffect.CreateDash(new float[] { BorderDash, BorderDashGap > 0 ? BorderDashGap : BorderDash * 2 / 3 }, 0) : null)
             {
                 p.PathEffect = dashEffect;
 
                 // A rounded border is always drawn on all sides. Borders is only honored when
                 // Rounding is 0.
                 if(Rounding > 0)
-                    c.DrawRoundRect(rect, Rounding, Rounding, p);
+                    using(var rr = RoundRect(rect)) c.DrawRoundRect(rr, p);
                 else if(Borders == uiBorderFlags.all)
                     c.DrawRect(rect, p);
                 else // Selective Borders
@@ -1958,7 +1958,7 @@ public class uiObject
 
         if(Rounding > 0)
         {
-            var rr = new SKRoundRect(this.GetClientRect(), Rounding);
+            var rr = RoundRect(this.GetClientRect());
             c.ClipRoundRect(rr, SKClipOperation.Intersect, IsAntialiasClip);
         }
         else

@@ -78,7 +78,7 @@ public class uiTextLine
 	}
 }
 
-public class uiTextSetup : uiObjectSetupBase<uiTextSetup>
+public partial class uiTextSetup : uiObjectSetupBase<uiTextSetup>
 {
     private uiText textControl;
 
