@@ -6,7 +6,7 @@ namespace lornerex.App.UI
     /// <summary>
     /// Ein globales Theme, das Schriftart, Farben und XSize definiert.
     /// </summary>
-    public class uiTheme
+    public partial class uiTheme
     {
         /// <summary>
         /// Shared fallback theme; replacing it only affects objects that read it afterwards, since
