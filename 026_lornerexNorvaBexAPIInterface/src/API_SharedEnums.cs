@@ -72,15 +72,16 @@ namespace lornerex.NorvaBex.API.Interface
 		WRK_T = 12,
 		DRI_T = 13,
 
-		// values used by the callers
+		// values used by the callers; the callers' names for one activity share its number (the
+		// writers write Driving, Work, Availability and Break), Rest stays apart from Break
 		Availability = 14,
-		Available = 15,
+		Available = Availability,
 		Break = 16,
-		BreakRest = 17,
+		BreakRest = Break,
 		Custody = 18,
-		Drive = 19,
+		Drive = Driving,
 		Driving = 20,
-		Dynamic = 21,
+		Dynamic = Driving,
 		Ferry = 22,
 		FerryTrane = 23,
 		IllegalDynamic = 24,
@@ -100,7 +101,7 @@ namespace lornerex.NorvaBex.API.Interface
 		Rest9h3 = 38,
 		Rest9hr = 39,
 		Sick = 40,
-		Standby = 41,
+		Standby = Availability,
 		Unavailable = 42,
 		Undefined = 43,
 		Undocumented = 44,
@@ -108,7 +109,7 @@ namespace lornerex.NorvaBex.API.Interface
 		Unsupported = 46,
 		Vacation = 47,
 		Work = 48,
-		Working = 49,
+		Working = Work,
 	}
 
 	#endregion
