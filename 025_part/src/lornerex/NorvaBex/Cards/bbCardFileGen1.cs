@@ -11,6 +11,13 @@ namespace lornerex.NorvaBex.Cards
 
         internal global::돇.뎧 Card => (global::돇.뎧)Model;
 
+        /// <summary>The card's generation parts, shown in the file's tree (bbTreezualizerNode) as the card model shows them.</summary>
+        [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]
+        public global::돎.돧 G1 => Card.aoo;
+
+        [lornerex.NorvaBex.Tools.bbTreezNode("G2", false, " = ", null)]
+        public global::돎.뎉 G2 => Card.aop;
+
         public string GetName() => Card.돎();
 
         /// <summary>The card's last download (EF_Card_Download).</summary>
