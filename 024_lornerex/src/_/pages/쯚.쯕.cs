@@ -64,22 +64,23 @@ internal class 쯕 : global::쯒.쮻
 		var busy = s != null && (s.UpdateInProgress || s.PreparingFiles || s.FilesToLoad > 0 || s.DriversToEvaluate > 0 || s.ReportsToBuild > 0);
 		global::쯒.쯨.쯒(list, busy ? busyLoc.GetText() : upToDateLoc.GetText(), s != null && global::쯒.쯨.쯒(s.UtcUpToDate) ? s.UtcUpToDate.ToLocalTime().ToString("g") : "-");
 
-		var drivers = d.Drivers.Count(x => !x.Archived);
+		var drivers = d.Drivers?.Count(x => !x.Archived) ?? 0;
 		global::쯒.쯨.쯒(panel, driversLoc.GetText());
 		global::쯒.쯨.쯒(panel, $"{driversLoc.GetText()}: {drivers}", _ => 쮜()?.쮺(), false);
 		global::쯒.쯨.쯒(panel, importLoc.GetText(), _ => 쮜()?.쯻(), false);
 
-		var vehicles = d.Vehicles.Where(x => !x.Archived).ToList();
+		var vehicles = d.Vehicles?.Where(x => !x.Archived).ToList() ?? new List<DashBoardVehicle>();
 		global::쯒.쯨.쯒(panel, $"{vehiclesLoc.GetText()}: {vehicles.Count}");
 		global::쯒.쯨.쯒(panel, lastDownloadLoc.GetText(), _ => 쮜()?.쮮(), false);
 		global::쯒.쯨.쯒(panel, calibrationLoc.GetText(), _ => 쮜()?.쯸(), false);
 		global::쯒.쯨.쯒(panel, documentsLoc.GetText(), _ => 쮜()?.쮨(), false, vehicles.Any(lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.HasDocumentWarning));
 		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => 쮜()?.쮫(), false, false, vehicles.Any(v => lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetErrorCount(v) > 0));
 
-		global::쯒.쯨.쯒(panel, $"{messagesLoc.GetText()}: {d.Messages.Count}");
+		var messages = d.Messages ?? new List<LogMessage>();
+		global::쯒.쯨.쯒(panel, $"{messagesLoc.GetText()}: {messages.Count}");
 		global::쯒.쯨.쯒(panel, messagesLoc.GetText(), _ => 쮜()?.쮝(), false);
-		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => 쮜()?.쯶(), false, false, d.Messages.Any(m => m.Type == MessageType.Error));
-		global::쯒.쯨.쯒(panel, warningsLoc.GetText(), _ => 쮜()?.쮯(), false, d.Messages.Any(m => m.Type == MessageType.Warning));
+		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => 쮜()?.쯶(), false, false, messages.Any(m => m.Type == MessageType.Error));
+		global::쯒.쯨.쯒(panel, warningsLoc.GetText(), _ => 쮜()?.쮯(), false, messages.Any(m => m.Type == MessageType.Warning));
 		global::쯒.쯨.쯒(panel, informationLoc.GetText(), _ => 쮜()?.쯼(), false);
 
 		global::쯒.쯨.쯚(panel);

@@ -213,7 +213,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
         .Height( "32dip " )
         .Margin( "6dip " )
         .Value( lornerex.NorvaBex.API.API_WELMERIO_CORE.DB_DEFAULT_KUPRO_ID );
-      q.LocBind( locUsername, v => q.Setup.Hint( v ) );
+      q.LocBind( locCompanyId, v => q.Setup.Hint( v ) );
     } );
 
     userInput = loginPanel.Add<uiTextInput>( q =>
@@ -222,7 +222,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
         .Layout_Dock_Top( uiAlign.Stretch )
         .Height( "32dip " )
         .Margin( "6dip " );
-      q.LocBind( locPassword, v => q.Setup.Hint( v ) );
+      q.LocBind( locUsername, v => q.Setup.Hint( v ) );
     } );
 
     passwordInput = loginPanel.Add<uiTextInput>( q =>
@@ -232,7 +232,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
         .Password()
         .Height( "32dip " )
         .Margin( "6dip " );
-      q.LocBind( locNewPassword, v => q.Setup.Hint( v ) );
+      q.LocBind( locPassword, v => q.Setup.Hint( v ) );
     } );
 
     errorText = loginPanel.Add<uiText>( q => q.Setup
