@@ -90,7 +90,7 @@ internal static class 쯨
 		return c.Add<uiObject>(r =>
 		{
 			r.Setup.Layout_Dock_Top().Width_Fit().Height_Content();
-			r.Add<uiText>(x => x.Setup.Layout_Dock_Left().Width("40%").Height_Content().Text(label ?? "").ColorForeground(쮢));
+			r.Add<uiText>(x => x.Setup.Layout_Dock_Left().Width("12f").Height_Content().Text(label ?? "").ColorForeground(쮢));
 			r.Add<uiText>(x =>
 			{
 				x.Setup.Layout_Dock_Fill().Height_Content().Text(value ?? "");
