@@ -12,6 +12,10 @@ namespace 돖
         {
         }
 
+        public 덲(global::돎.돗 구간) : base(구간.chn, 구간.cho)
+        {
+        }
+
         public override global::돎.돗 덷() => new 덲(chn, cho);
 
         /// <summary>

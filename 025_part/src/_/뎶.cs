@@ -36,10 +36,10 @@ namespace 돖
         /// <summary>Whether the entry is part of a daily rest (it carries the daily-rest code).</summary>
         public new bool 돛() => ((global::돎.돐)this).돎() == d.hb.뎚뎴();
 
-        /// <summary>This part or the first after it with the code, or null.</summary>
+        /// <summary>The first part after this one with the code, or null.</summary>
         public new 뎶 덷(string 구간코드)
         {
-            for (뎶 구간 = this; 구간 != null; 구간 = 구간.뎜())
+            for (뎶 구간 = 뎜(); 구간 != null; 구간 = 구간.뎜())
             {
                 if (((global::돎.돐)구간).돎() == 구간코드)
                 {

@@ -75,6 +75,13 @@ namespace 돛
 
         /// <summary>The days that start within [시작, 끝).</summary>
         public 돎[] 돎(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
+
+        /// <summary>The day after the given one, or null.</summary>
+        public 돎 돎(돎 일)
+        {
+            int 첨자 = IndexOf(일);
+            return 첨자 >= 0 && 첨자 + 1 < Count ? this[첨자 + 1] : null;
+        }
     }
 
     internal partial class 덿

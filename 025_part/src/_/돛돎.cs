@@ -86,6 +86,16 @@ namespace 돛
         /// <summary>Minutes of that rest.</summary>
         public double 뎳() => 돬().돛();
 
+        /// <summary>End of the 24 hours from the start, the window the daily-rest checks read.</summary>
+        public DateTime 돛() => 시작시각.AddHours(24);
+
+        private bool 단축휴식;
+
+        /// <summary>Whether the rest within those 24 hours was a reduced one (set by the norm's check).</summary>
+        public bool 뎡() => 단축휴식;
+
+        public void 돇(bool 값) => 단축휴식 = 값;
+
         /// <summary>Whether the day runs to the end of the recorded activities.</summary>
         public bool 덿() => 끝시각 >= ((global::돎.덻)소유자.돎()).돎();
 
