@@ -263,7 +263,7 @@ internal class DirectiveNorm : 돛.뎴
 		this.CheckAverageWorkingTime(analysis, evaluation);
 	}
 
-	private void CheckAverageWorkingTime(돎.뎅 analysis, 돛.독 evaluation)
+	protected virtual void CheckAverageWorkingTime(돎.뎅 analysis, 돛.독 evaluation)
 	{
 		// 17 weeks is about four months; 2880 minutes is the 48-hour weekly average limit.
 		foreach (var period in global::돎.뎰.덷(evaluation, 17, 2880.0, new string[] { d.hb.돗() }))
