@@ -7,6 +7,8 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.Reports;
 using DesktopCore;
+using lornerex.NorvaBex.App.Framework;
+using DocumentDialog = lornerex.NorvaBex.App.uiDialog_DriverDocument;
 
 internal partial class EvaluationPage : PageBase
 {
@@ -77,7 +79,7 @@ internal partial class EvaluationPage : PageBase
                         // A saved document changes the evaluation, so the next load must force
                         // reevaluation and must not reuse cached documents.
                         forceReevaluation = true;
-                        DocumentCache.Reset();
+                        lornerex.NorvaBex.App.DriverCache.Invalidate();
 
                         Reporter()?.Advance(10);
 

@@ -122,6 +122,11 @@ public class DriverEvaluationExport
 	public DriverEvaluationExportData Data { get; set; } = new();
 	public DateTime EvaluationTime { get; set; } = DateTime.MinValue;
 	public List<DriverRegulation> Regulations { get; set; } = new();
+	/// <summary>The period the exporting view showed (an evaluation file keeps it).</summary>
+	public DateTime? ViewBegin { get; set; }
+	public DateTime? ViewEnd { get; set; }
+	/// <summary>A note kept with the export.</summary>
+	public string? Note { get; set; }
 }
 
 public class DriverEvaluationExportData

@@ -232,6 +232,9 @@ namespace lornerex.App
         {
         }
 
+        /// <summary>A note on the work (e.g. the note of the evaluation being loaded).</summary>
+        public string? Note { get; set; }
+
         private CancellationTokenSource? cancelSource;
         private bool cancelRequest;
         public bool CancelRequest 

@@ -142,6 +142,24 @@ internal class MainPage : uiObject
   /// <summary>Opens the detail page of a vehicle's downloaded file (see <see cref="Open(string, VehicleDownloadFileInfo)"/>).</summary>
   public void OnShowWeb(string vehicleIdentity, VehicleDownloadFileInfo file) => Open(vehicleIdentity, file);
 
+  /// <summary>After <paramref name="delayMs"/>, the current page loads its data again.</summary>
+  public async void Advance(int delayMs)
+  {
+    await Task.Delay(delayMs);
+    Invalidate(PageInvalidates.Data);
+  }
+
+  /// <summary>Builds the report and shows it in a window; completes when the window closes.</summary>
+  public async Task Print(lornerex.NorvaBex.Reports.rep_Base report)
+  {
+    var reporter = await report.BuildToReporter(AppState.Api, AppState.AccessToken, new List<ReportParam>(), null);
+    var dialog = new uiDialog_Window();
+    dialog.Setup.Caption(report.GetReportInfo(null).Name);
+    dialog.WindowControl.Setup.Width_Fit().Height_Fit();
+    dialog.Content.Add<uiReportView>(v => { v.Setup.Layout_Dock_Fill().Size_Fit(); v.SetReporter(reporter); });
+    await uiEngine.Root.ShowDialog(dialog);
+  }
+
   /// <summary>Opens the detail page of a driver's downloaded file.</summary>
   public void Open(string driverIdentity, DriverDownloadFileInfo file)
     => Show(new DriverDownloadFileDetailPage()).SetFileInfo(driverIdentity, file);
