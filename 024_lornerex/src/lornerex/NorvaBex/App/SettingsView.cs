@@ -8,6 +8,7 @@ using lornerex.App.Localization;
 using lornerex.App.Location.OpenStreetMaps;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
+using ImportStore = lornerex.NorvaBex.App.Services.ImportListStore;
 
 namespace lornerex.NorvaBex.App
 {
