@@ -88,9 +88,13 @@ internal partial class EvaluationPage
         Invalidate_Layout();
     }
 
-    /// <summary>The messages of every regulation evaluation; with a view range, those that overlap it.</summary>
+    /// <summary>
+    /// The messages of every regulation evaluation; with a view range, those that overlap it (as the driver detail
+    /// view's date filter: both ends exclusive, a missing begin or end never excludes).
+    /// </summary>
     internal static IEnumerable<Message> VisibleMessages(Driver driver, (DateTime Begin, DateTime End)? range)
         => (driver.Evaluation?.RegulationEvaluations ?? new List<DriverRegulationEvaluation>())
             .SelectMany(e => e.Messages)
-            .Where(m => range == null || (m.TimeBegin < range.Value.End && (m.TimeEnd == DateTime.MinValue ? m.TimeBegin : m.TimeEnd) >= range.Value.Begin));
+            .Where(m => range == null
+                || ((m.TimeEnd == DateTime.MinValue || m.TimeEnd > range.Value.Begin) && (m.TimeBegin == DateTime.MinValue || m.TimeBegin < range.Value.End)));
 }
