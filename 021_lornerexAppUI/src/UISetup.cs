@@ -258,8 +258,8 @@ namespace lornerex.App.UI
         public T ColorBorder(string color) { parent.ColorBorder = parent.ParseColor(color); return (T)this; }
         public T BorderWidth(float width) { parent.BorderWidth = width; return (T)this; }
         public T BorderWidth(string width) { parent.BorderWidth = parent.ParseValue(width); return (T)this; }
-        public T BorderDash(float length) { parent.BorderDash = length; return (T)this; }
-        public T BorderDash(string length) { parent.BorderDash = parent.ParseValue(length); return (T)this; }
+        public T BorderDash(float length) { parent.BorderDash = length; parent.BorderDashGap = 0; return (T)this; }
+        public T BorderDash(string length) { parent.BorderDash = parent.ParseValue(length); parent.BorderDashGap = 0; return (T)this; }
         /// <summary>
         /// Starts from no sides and adds only the requested ones, so sides set by an earlier call
         /// are dropped rather than merged. Colour and thickness apply to every enabled side.
@@ -275,8 +275,8 @@ namespace lornerex.App.UI
         /// ParseValue like any other string, so it is read in the element's own units.
         /// </summary>
         public T Border(string color, string thickness = "1", bool left = true, bool top = true, bool right = true, bool bottom = true) { parent.Borders = uiBorderFlags.none; if (left) parent.Borders |= uiBorderFlags.left; if (top) parent.Borders |= uiBorderFlags.top; if (right) parent.Borders |= uiBorderFlags.right; if (bottom) parent.Borders |= uiBorderFlags.bottom; parent.ColorBorder = parent.ParseColor(color); parent.BorderWidth = parent.ParseValue(thickness); return (T)this; }
-        public T Rounding(float radius) { parent.Rounding = radius; return (T)this; }
-        public T Rounding(string radius) { parent.Rounding = parent.ParseValue(radius); return (T)this; }
+        public T Rounding(float radius) { parent.Rounding = radius; parent.RoundingCorners = null; return (T)this; }
+        public T Rounding(string radius) { parent.Rounding = parent.ParseValue(radius); parent.RoundingCorners = null; return (T)this; }
 
         /// <summary>
         /// Both directions are written each call; passing nothing enables both.
