@@ -459,8 +459,10 @@ namespace lornerex.NorvaBex.API
         {
             var con = this.database.EnumerateConnections().First();
 
+            // A key of its own beside the data-processing lock (as the vehicle's evaluation lock
+            // has): the evaluation worker holds both at once.
             var r = await con.LockCreateAsync(
-                this.companyFolder, d.hb.뎠뎖뇠뗡돬, driverIdentity, mmLockLifetime.Persistent);
+                this.companyFolder, d.hb.뎠뎖뇠뗡돬, driverIdentity + "/evaluation", mmLockLifetime.Persistent);
 
             return r;
         }
@@ -759,6 +761,9 @@ namespace lornerex.NorvaBex.API
         {
             return await con.DriverCardLoadListAsync(driverIdentity);
         }
+
+        /// <summary>The driver's card list, under the name the calculation triggers call.</summary>
+        internal Task<List<DriverCard>> DriverLoadCards(mmConnection con, string driverIdentity) => DriverCardLoadListAsync(con, driverIdentity);
 
         #endregion
 
