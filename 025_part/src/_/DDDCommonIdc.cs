@@ -139,7 +139,10 @@ namespace 돛
     internal enum 덼
     {
         덷 = 1,
-        돎
+        돎,
+        // The names the readable import worker (ExportWorker) compares with.
+        Driver = 덷,
+        Vehicle = 돎
     }
 
     internal enum 뎜

@@ -15,6 +15,8 @@ internal class DashboardDriverCache
 
 	public Task 덷(string identity) => MarkDirtyAsync(identity);
 
+	public Task Publish(string identity) => MarkDirtyAsync(identity);
+
 	// The dashboard monitor's names (NorvaBex.Receiver).
 	public Task<int> CountAsync() => GetCountAsync();
 	public Task<List<DashBoardDriver>?> GetSinceAsync(DateTime since) => GetDriversIfChangedAsync(since);

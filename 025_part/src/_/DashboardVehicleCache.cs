@@ -18,6 +18,8 @@ namespace 돛
 
         public Task Refresh(string id) => EnqueueAsync(id);
 
+        public Task Publish(string id) => EnqueueAsync(id);
+
         // The dashboard monitor's names (NorvaBex.Receiver).
         public Task<int> CountAsync() => GetCountAsync();
         public Task<List<DashBoardVehicle>> GetSinceAsync(DateTime since) => GetChangedSinceAsync(since);

@@ -122,6 +122,12 @@ namespace 돛
             }
         }
 
+        // The names the readable import worker (lornerex.NorvaBex.Core.ExportWorker) calls.
+        public Task PrepareDriver(mmConnection connection, string identity) => CheckDriverAsync(connection, identity);
+        public Task PrepareVehicle(mmConnection connection, string identity) => CheckVehicleAsync(connection, identity);
+        public void DriverImported(string identity) => AddDriver(identity);
+        public void VehicleImported(string identity) => AddVehicle(identity);
+
         /// <summary>
         ///        Конструктор.
         /// </summary>

@@ -70,6 +70,10 @@ namespace 돛
         /// <summary>Marks the driver for evaluation (as CalculationTriggers calls it).</summary>
         public Task TriggerDriverAsync(string driverId) => 덷(driverId);
 
+        /// <summary>Marks the driver or vehicle for evaluation (as the readable import worker ExportWorker calls it).</summary>
+        public Task QueueDriver(string driverId) => 덷(driverId);
+        public Task QueueVehicle(string vehicleId) => 돎(vehicleId);
+
         public async Task 돎(string vehicleId)
         {
             await VehicleLocks.AddAsync(vehicleId);

@@ -707,6 +707,9 @@ internal static partial class 덴
         }
     }
 
+    /// <summary>The entry point under the name the readable import worker (ExportWorker) calls: VehicleDataMerger.MergeAsync.</summary>
+    internal static Task MergeAsync(API_DATABASE database, mmConnection connection, Vehicle vehicle, 뎯 download) => 덷(database, connection, vehicle, download);
+
     /// <summary>
     /// Entry point: loads the stored vehicle data, merges one parsed download into it and leaves
     /// saving to the caller. If nothing is stored yet, it starts from an empty VehicleData, so

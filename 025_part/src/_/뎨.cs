@@ -18,6 +18,15 @@ namespace 돛
             public bool 덷;
         }
 
+        /// <summary>
+        /// The options under the name the readable import worker (ExportWorker) uses. The file info
+        /// holds the identification and download metadata only, so the load flags change nothing.
+        /// </summary>
+        internal class Options : ep
+        {
+            public bool LoadActivities, LoadEvents, LoadPlaces;
+        }
+
         /// <summary>Loads the norm registry the engine runs on (once per process): the core's regulation lists read it from its start on.</summary>
         internal 뎨()
         {
@@ -27,6 +36,8 @@ namespace 돛
         internal RegulationInfo[] 덷() => GetSupportedRegulations();
 
         internal FileInfo 덷(FileData file, ep state) => GetFileInfo(file, new GetState { GetDetailedInformations = state.덷 });
+
+        internal FileInfo Analyze(FileData file, ep state) => 덷(file, state);
 
         internal void 덷(Driver driver, DriverEvaluation evaluation) => ExtendUndocumentedPeriods(driver, evaluation);
 

@@ -497,6 +497,9 @@ namespace lornerex.NorvaBex.API
             await ContextDelete(con, o);
         }
 
+        /// <summary>The card load under the name the readable import worker (Core.ExportWorker) calls.</summary>
+        internal Task<DriverCard> LoadDriverCard(mmConnection con, string driverIdentity, string cardIdentity) => DriverCardLoadAsync(con, driverIdentity, cardIdentity);
+
         /// <summary>
         /// Make shure that the current database file's connection still has write access ... we have a lock.
         /// Get the driver data and return the save card.

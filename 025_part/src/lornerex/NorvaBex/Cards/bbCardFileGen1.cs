@@ -24,5 +24,11 @@ namespace lornerex.NorvaBex.Cards
         public System.DateTime GetDownloadPeriod() => Card.덳();
 
         public lornerex.NorvaBex.API.Interface.TachoCardInfo GetInformations() => Card.돖();
+
+        // The names the readable import worker (Core.ExportWorker) calls on its DriverCardFile.
+        public lornerex.NorvaBex.API.Interface.TachoCardInfo GetCardInformations() => GetInformations();
+
+        /// <summary>The card holder as a new driver (identity, name, birth date, driving licence).</summary>
+        public lornerex.NorvaBex.API.Interface.Driver CreateDriver() => Card.뎜();
     }
 }

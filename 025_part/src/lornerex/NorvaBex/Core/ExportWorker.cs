@@ -9,6 +9,17 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
+// The core's generation of the names this worker uses (its running form is the import worker 돛.돉).
+using CoreService = 돛.돝;
+using ExportHandler = 돛.IdentityLimitGuard;
+using FileAnalyzer = 돛.뎨;
+using ImportFileQueue = lornerex.NorvaBex.Core.GdsWorker.GdsDataAggregator;
+using QueuedFile = 돛.덱;
+using ImportBatch = 돛.뎋;
+using ImportKind = 돛.덼;
+using DriverCardFile = lornerex.NorvaBex.Cards.bbCardFileGen1;
+using VehicleUnitFile = 돎.뎯;
+using VehicleDataMerger = 돎.덴;
 
 namespace lornerex.NorvaBex.Core
 {

@@ -21,6 +21,12 @@ namespace lornerex.NorvaBex.Core.GdsWorker
 
         private long totalBytes;
         public long TotalBytes => Interlocked.Read(ref totalBytes);
+
+        // The names the readable import worker (ExportWorker) calls.
+        public long GetQueuedBytes() => TotalBytes;
+        public Task EnqueueAsync(덱 data, bool rebuild) => AddAsync(data, rebuild);
+        public Task<뎋> DequeueAsync(API_DATABASE database) => TakeNextAsync(database);
+
         private List<뎎> DriverGroups
         {
             get => driverGroups;

@@ -14,6 +14,11 @@ namespace 돛
         public FileData 덷() => file;
 
         public FileInfo 돎() => info;
+
+        // The readable import worker (ExportWorker) fills a queued file by name.
+        public 덱() : this(null, null) { }
+        public FileData Data { get => file; set => file = value; }
+        public FileInfo Info { get => info; set => info = value; }
     }
 
     /// <summary>The queued files of one driver or vehicle, imported as one batch (rebuild: files already stored, imported again).</summary>
@@ -37,6 +42,12 @@ namespace 돛
         public List<덱> 돇() => files;
 
         public 덼 돎() => kind;
+
+        // The names the readable import worker (ExportWorker) reads.
+        public 덼 Kind => kind;
+        public string Identity => identity;
+        public bool Rebuild => rebuild;
+        public List<덱> Files => files;
     }
 
     /// <summary>A group taken from the queue together with the data-processing lock held for its driver or vehicle.</summary>
@@ -52,5 +63,9 @@ namespace 돛
         public 뎎 돛() => group;
 
         public mmLock 돇() => processingLock;
+
+        // The names the readable import worker (ExportWorker) reads.
+        public 뎎 Group => group;
+        public mmLock Lease => processingLock;
     }
 }
