@@ -66,3 +66,44 @@ public class CoreFileImportTests : IDisposable
         Assert.Equal(DriverActivityType.Driving, regulation.ActivitiesInternal.Dictionary[day.AddHours(7)].Type);
     }
 }
+
+/// <summary>
+/// A vehicle-unit download saved through the core the same way: the import worker decodes it and
+/// merges the download into the vehicle's data (identification, the day's activities).
+/// </summary>
+public class CoreVehicleFileImportTests : IDisposable
+{
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-vu-import-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+    }
+
+    [Fact]
+    public async Task SavedVehicleUnitFile_BecomesTheVehiclesData()
+    {
+        using var _ = new CoreFileImportTests();
+        Directory.CreateDirectory(folder);
+        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+        var data = VuDownloadFileTests.FirstGenerationDownload(now, day).ToArray();
+
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var saved = await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("vehicle.ddd", data) });
+        Assert.Equal(FileSaveResult.Success, saved.Result);
+        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+
+        Vehicle vehicle = null;
+        for (int i = 0; i < 100 && vehicle?.VehicleData?.LastVehicleDownload != now; i++)
+        {
+            await Task.Delay(100);
+            vehicle = (await core.VehicleLoad(new API_VehicleLoad_Request { Token = token, VehicleIdentity = "WDB9066351S123456", Data = true })).Vehicle;
+        }
+
+        Assert.Equal(now, vehicle?.VehicleData?.LastVehicleDownload);
+        Assert.Equal(VehicleActivityType.Drive, vehicle.VehicleData.DriverActivitiesInternal.Dictionary[day.AddHours(6)].Type);
+    }
+}

@@ -204,6 +204,10 @@ namespace 돛
                     Data = file.Bytes
                 });
             }
+            // The download's identification, activities and technical data go into the vehicle's data.
+            var unitFile = new global::돎.뎯();
+            unitFile.돇(new MemoryStream(file.Bytes));
+            await global::돎.덴.MergeAsync(core.dbc, connection, vehicle, unitFile);
             await core.dbc.VehicleSave(connection, vehicle, null);
             VehicleEvaluation evaluation = await core.dbc.VehicleLoadEvaluationMetadata(connection, vehicle.Identity) ?? new VehicleEvaluation();
             evaluation.State = VehicleEvaluationState.waiting;

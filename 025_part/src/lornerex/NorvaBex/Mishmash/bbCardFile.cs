@@ -42,6 +42,14 @@ namespace lornerex.NorvaBex.Mishmash
         public global::덷.ValidationResult Verification => VerificationResult;
 
         public System.DateTime GetDate() => GetDownloadDate();
+
+        /// <summary>The vehicle of the download, keyed by its VIN (the import loads the vehicle by the VIN it reads).</summary>
+        public new lornerex.NorvaBex.API.Interface.Vehicle GetVehicle()
+        {
+            var vehicle = base.GetVehicle();
+            vehicle.Identity = vehicle.Identification.VehicleIdentificationNumber;
+            return vehicle;
+        }
     }
 
     /// <summary>The outcome of a signature check, in the order of the levels of ValidationResult.</summary>
