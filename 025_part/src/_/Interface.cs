@@ -32,7 +32,7 @@ namespace 돛
             await posConnection.CommitAsync();
         }
 
-        public async Task Services_Agent_User_Info(string userId, string fullName = "", string position = "")
+        public async Task Services_Agent_User_Info(string userId, string fullName = "", string position = "", string password = "")
         {
             using var posConnection = await bmNorvaBexDB.OpenConnectionAsync();
 
@@ -46,6 +46,8 @@ namespace 돛
             // clears it rather than keeping the stored value.
             user.FullName = fullName;
             user.Position = position;
+            // A new password is stored the way the login stores and checks it (UserLoginAsync).
+            if (!string.IsNullOrEmpty(password)) user.Set(user.Identity, password);
 
             await bmNorvaBexDB.UserSave(posConnection, user);
 

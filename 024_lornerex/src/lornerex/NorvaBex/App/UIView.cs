@@ -60,6 +60,9 @@ namespace lornerex.NorvaBex.App
 			if (await ProfileDialog.Show())
 				shell.Reload();
 		}
+
+		/// <summary>Changes the user's password (<see cref="PasswordDialog"/>).</summary>
+		public static void ChangePassword(this 쯅 shell) => _ = PasswordDialog.Show();
 	}
 
 	/// <summary>The user's name and position, saved by UserSave.</summary>

@@ -209,7 +209,7 @@ namespace lornerex.NorvaBex.API
         public async Task<Interface.API_UserSave_Response> UserSave(Interface.API_UserSave_Request request)
         {
             var session = sessions.User(request.Token) ?? throw new Exception(d.hb.돔돟());
-            await company.Services_Agent_User_Info(session.User, request.FullName, request.Position);
+            await company.Services_Agent_User_Info(session.User, request.FullName, request.Position, request.Password);
             return new Interface.API_UserSave_Response();
         }
 
