@@ -1,0 +1,75 @@
+using lornerex.App.Localization;
+using lornerex.App.UI;
+using lornerex.NorvaBex.API.Interface;
+using 쯒;
+
+namespace Shell
+{
+	/// <summary>A page of the shell generation "Shell" (P0_Home), joined to the main shell's page <see cref="쮻"/>.</summary>
+	internal class ShellPage : 쮻
+	{
+		public ShellPage(string? c = null, uiStyle? g = null) : base(c, g)
+		{
+		}
+
+		/// <summary>Adds the page's buttons to the shell's action panel.</summary>
+		public virtual void Select(uiObject c)
+		{
+		}
+
+		/// <summary>The language changed: texts are set again.</summary>
+		protected virtual void OnUpdateLanguage()
+		{
+		}
+
+		public override void 쯒(uiObject c) => Select(c);
+
+		protected override void 쯚() => OnUpdateLanguage();
+
+		protected void Set_Title(bbLoc c) => 쯒(c.GetText());
+
+		/// <summary>The host that opens the other pages: the main shell.</summary>
+		protected 쯅? GetT0() => 쮜();
+
+		protected API_WELMERIO_INTERFACE GetAPI() => 쯛();
+
+		protected string GetToken() => 찀();
+
+		protected DashBoard Get_DashBoard() => 쮹();
+	}
+
+	/// <summary>What the "Shell" pages ask of their host (GetT0()), by the main shell's navigation.</summary>
+	internal static class ShellHost
+	{
+		public static uiButton Add_ToolButton(this 쯅 c, bbLoc text, Action<uiButton> onClick, RES_BITMAP? icon) => c.쯚(text, onClick, icon);
+
+		public static Task<bool> Open_Report(this 쯅 c, ReportInfo report) => c.쯒(report);
+
+		public static void Open_CompanyEdit(this 쯅 c) => lornerex.NorvaBex.App.ShellCommands.EditCompany(c);
+
+		public static void Open_UserEdit(this 쯅 c) => lornerex.NorvaBex.App.ShellCommands.EditProfile(c);
+
+		/// <summary>The import (card readers and files).</summary>
+		public static void Open_Download(this 쯅 c) => c.쯻();
+
+		public static void Open_HotPlug(this 쯅 c) => c.쯻();
+
+		/// <summary>The drivers' list (the only driver list of the shell).</summary>
+		public static void Open_DriverDownloads(this 쯅 c) => c.쮺();
+
+		public static void Open_DriverInfringements(this 쯅 c) => c.쮺();
+
+		public static void Open_DriverCardExpiry(this 쯅 c) => c.쮺();
+
+		public static void Open_DriverWarnings(this 쯅 c) => c.쮺();
+
+		/// <summary>The vehicles' list, sorted by last download, errors, calibration or documents.</summary>
+		public static void Open_VehicleDownloads(this 쯅 c) => c.쮮();
+
+		public static void Open_VehicleEvents(this 쯅 c) => c.쮫();
+
+		public static void Open_VehicleCalibration(this 쯅 c) => c.쯸();
+
+		public static void Open_VehicleWarnings(this 쯅 c) => c.쮨();
+	}
+}
