@@ -20,6 +20,17 @@ namespace lornerex.NorvaBex.API.Interface
         [System.Text.Json.Serialization.JsonIgnore]
         public string ProviderID => RegulationName;
 
+        // A row of the regulation report of the driver's documents view (DriverDocumentsView.LoadRegulations):
+        // the period, the regulation's reset time, the sources behind it, the card event in it, the card and the
+        // vehicle unit. Shown only, not stored.
+        [System.Text.Json.Serialization.JsonIgnore] public DateTime TimeFrom { get; set; }
+        [System.Text.Json.Serialization.JsonIgnore] public DateTime TimeTo { get; set; }
+        [System.Text.Json.Serialization.JsonIgnore] public DateTime ResetTime { get; set; }
+        [System.Text.Json.Serialization.JsonIgnore] public DriverRegulationFlags Flags { get; set; }
+        [System.Text.Json.Serialization.JsonIgnore] public EventFaultType? Event { get; set; }
+        [System.Text.Json.Serialization.JsonIgnore] public string CardNumber { get; set; } = "";
+        [System.Text.Json.Serialization.JsonIgnore] public string ExtendedSerialNumber { get; set; } = "";
+
         //---------------------------------------------------------------
 
         public override string ToString()
