@@ -12,13 +12,13 @@ using lornerex.NorvaBex.App.Framework;
 /// </summary>
 internal partial class EvaluationPage
 {
-    private static readonly bbLoc locTitle = new("EvaluationPage.Title", "Evaluation", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locImport = new("EvaluationPage.Import", "Import", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locLoad = new("EvaluationPage.Load", "Load", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locExport = new("EvaluationPage.Export", "Export", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locPassword = new("EvaluationPage.Password", "Password", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locLoading = new("EvaluationPage.Loading", "Loading", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locExported = new("EvaluationPage.Exported", "Exported", bbLocalizationPriority.Normal);
+    private static readonly bbLoc locTitle = new(nameof(locTitle), nameof(locTitle), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locImport = new(nameof(locImport), nameof(locImport), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locLoad = new(nameof(locLoad), nameof(locLoad), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locExport = new(nameof(locExport), nameof(locExport), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locPassword = new(nameof(locPassword), nameof(locPassword), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locLoading = new(nameof(locLoading), nameof(locLoading), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locExported = new(nameof(locExported), nameof(locExported), bbLocalizationPriority.Normal);
 
     private const string ImportPickerKey = nameof(ImportPickerKey);
     private const string ExportPickerKey = nameof(ExportPickerKey);

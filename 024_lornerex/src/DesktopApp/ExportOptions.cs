@@ -6,11 +6,11 @@ using lornerex.App.UI;
 /// <summary>The choices of an evaluation export: the evaluation's details, anonymized, compressed, password-protected.</summary>
 internal class ExportOptions : uiDialogWindow
 {
-    private static readonly bbLoc locCaption = new("ExportOptions.Caption", "Export", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locDetails = new("ExportOptions.Details", "Include the evaluation", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locAnonymize = new("ExportOptions.Anonymize", "Anonymize", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locCompress = new("ExportOptions.Compress", "Compress", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locProtect = new("ExportOptions.Protect", "Protect with a password", bbLocalizationPriority.Normal);
+    private static readonly bbLoc locCaption = new(nameof(locCaption), nameof(locCaption), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locDetails = new(nameof(locDetails), nameof(locDetails), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locAnonymize = new(nameof(locAnonymize), nameof(locAnonymize), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locCompress = new(nameof(locCompress), nameof(locCompress), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locProtect = new(nameof(locProtect), nameof(locProtect), bbLocalizationPriority.Normal);
 
     private readonly uiCheckText details, anonymize, compress, protect;
 

@@ -1,8 +1,8 @@
 namespace Common;
 
 /// <summary>
-/// Texts and name parts of the evaluation page's files and progress. The texts are not in the sources: each returns
-/// its own name; the separators, the time stamp format and the blank are what their names say.
+/// Texts and name parts of the evaluation page's files and progress. They are not in the sources: each returns its own
+/// name (the time stamp format too, which DateTime.ToString takes without error).
 /// </summary>
 internal static class Literals
 {
@@ -15,8 +15,8 @@ internal static class Literals
     public static string LoadEnd() => nameof(LoadEnd);
     public static string LoadError() => nameof(LoadError);
 
-    public static string Blank() => string.Empty;
-    public static string ExtensionSeparator() => ".";
-    public static string ExportNameSeparator() => "_";
-    public static string ExportTimestampFormat() => "yyyyMMdd_HHmmss";
+    public static string Blank() => nameof(Blank);
+    public static string ExtensionSeparator() => nameof(ExtensionSeparator);
+    public static string ExportNameSeparator() => nameof(ExportNameSeparator);
+    public static string ExportTimestampFormat() => nameof(ExportTimestampFormat);
 }

@@ -12,21 +12,21 @@ namespace lornerex.NorvaBex.App
     /// </summary>
     partial class DriverDocumentsView
     {
-        private static readonly bbLoc txtTitle = new("DriverDocumentsView.Title", "Documents", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtManualEntriesNoPrint = new("DriverDocumentsView.ManualEntriesNoPrint", "Daily manual entries cannot be printed.", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtDeleteConfirm = new("DriverDocumentsView.DeleteConfirm", "Delete the document?", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtAdd = new("DriverDocumentsView.Add", "Add", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtEdit = new("DriverDocumentsView.Edit", "Edit", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtPrint = new("DriverDocumentsView.Print", "Print", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtDelete = new("DriverDocumentsView.Delete", "Delete", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtRegulations = new("DriverDocumentsView.Regulations", "Regulations", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtType = new("DriverDocumentsView.Type", "Type", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtFrom = new("DriverDocumentsView.From", "From", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtTo = new("DriverDocumentsView.To", "To", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtTime = new("DriverDocumentsView.Time", "Time", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtSources = new("DriverDocumentsView.Sources", "Sources", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtEvent = new("DriverDocumentsView.Event", "Event", bbLocalizationPriority.Normal);
-        private static readonly bbLoc txtCard = new("DriverDocumentsView.Card", "Card", bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtTitle = new(nameof(txtTitle), nameof(txtTitle), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtManualEntriesNoPrint = new(nameof(txtManualEntriesNoPrint), nameof(txtManualEntriesNoPrint), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtDeleteConfirm = new(nameof(txtDeleteConfirm), nameof(txtDeleteConfirm), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtAdd = new(nameof(txtAdd), nameof(txtAdd), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtEdit = new(nameof(txtEdit), nameof(txtEdit), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtPrint = new(nameof(txtPrint), nameof(txtPrint), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtDelete = new(nameof(txtDelete), nameof(txtDelete), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtRegulations = new(nameof(txtRegulations), nameof(txtRegulations), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtType = new(nameof(txtType), nameof(txtType), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtFrom = new(nameof(txtFrom), nameof(txtFrom), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtTo = new(nameof(txtTo), nameof(txtTo), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtTime = new(nameof(txtTime), nameof(txtTime), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtSources = new(nameof(txtSources), nameof(txtSources), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtEvent = new(nameof(txtEvent), nameof(txtEvent), bbLocalizationPriority.Normal);
+        private static readonly bbLoc txtCard = new(nameof(txtCard), nameof(txtCard), bbLocalizationPriority.Normal);
 
         private readonly uiTimeline Timeline;
         private readonly uiTable DocumentsGrid;

@@ -7,8 +7,8 @@ namespace lornerex.NorvaBex.App
 	/// <summary>The user's new password, saved by UserSave with the user's name and position as they are.</summary>
 	internal class PasswordDialog : uiDialogWindow
 	{
-		private static readonly bbLoc locCaption = new("PasswordDialog.Caption", "Password", bbLocalizationPriority.Normal);
-		private static readonly bbLoc locNewPassword = new("PasswordDialog.NewPassword", "New password", bbLocalizationPriority.Normal);
+		private static readonly bbLoc locCaption = new(nameof(locCaption), nameof(locCaption), bbLocalizationPriority.Normal);
+		private static readonly bbLoc locNewPassword = new(nameof(locNewPassword), nameof(locNewPassword), bbLocalizationPriority.Normal);
 
 		private readonly CompanyUser? user;
 		private readonly uiControlText password;

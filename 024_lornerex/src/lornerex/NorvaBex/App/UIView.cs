@@ -68,9 +68,9 @@ namespace lornerex.NorvaBex.App
 	/// <summary>The user's name and position, saved by UserSave.</summary>
 	internal class ProfileDialog : uiDialogWindow
 	{
-		private static readonly bbLoc locCaption = new("ProfileDialog.Caption", "Profile", bbLocalizationPriority.Normal);
-		private static readonly bbLoc locFullName = new("ProfileDialog.FullName", "Name", bbLocalizationPriority.Normal);
-		private static readonly bbLoc locPosition = new("ProfileDialog.Position", "Position", bbLocalizationPriority.Normal);
+		private static readonly bbLoc locCaption = new(nameof(locCaption), nameof(locCaption), bbLocalizationPriority.Normal);
+		private static readonly bbLoc locFullName = new(nameof(locFullName), nameof(locFullName), bbLocalizationPriority.Normal);
+		private static readonly bbLoc locPosition = new(nameof(locPosition), nameof(locPosition), bbLocalizationPriority.Normal);
 
 		private readonly uiControlText fullName, position;
 

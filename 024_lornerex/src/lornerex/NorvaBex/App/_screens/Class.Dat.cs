@@ -5,26 +5,26 @@ internal static class Class
 {
   internal static class Dat
   {
-    internal const string uiFontDefault = "Arial";
-    internal const string bbFontSizeMedium = "1.1f";
-    internal const string bbFontSizeTitle = "1.3f";
-    internal const string bbClassUi_List = "ui-list";
-    internal const string bbClassUi_Input = "ui-input";
-    internal const string bbPaddingControl = "0.5h";
-    internal const string bbPaddingPanel = "0.5h";
-    internal const string bbMarginHorizontal = "0 1x";
-    internal const string bbMarginLine = "0.5x";
-    internal const string bbEdge = "1x";
-    internal const string bbSpacing = "0.25h";
-    internal const string bbSizeHeight_Item = "2h";
-    internal const string bbSizeWidth_Label = "12x";
-    internal const string bbWidthStatusInformations = "40x";
-    internal const string bbRelative_5_100 = "5x";
-    internal const string bb__ = "0.25h";
-    internal const string bb__2 = "0.25h";
-    internal const string bb__4 = "0.25h";
-    internal const string bb__5 = "0.5h";
-    internal const string bb2__ = "0.5h 0 0.25h 0";
-    internal const string bb4_30 = "30x";
+    internal const string uiFontDefault = nameof(uiFontDefault);
+    internal const string bbFontSizeMedium = nameof(bbFontSizeMedium);
+    internal const string bbFontSizeTitle = nameof(bbFontSizeTitle);
+    internal const string bbClassUi_List = nameof(bbClassUi_List);
+    internal const string bbClassUi_Input = nameof(bbClassUi_Input);
+    internal const string bbPaddingControl = nameof(bbPaddingControl);
+    internal const string bbPaddingPanel = nameof(bbPaddingPanel);
+    internal const string bbMarginHorizontal = nameof(bbMarginHorizontal);
+    internal const string bbMarginLine = nameof(bbMarginLine);
+    internal const string bbEdge = nameof(bbEdge);
+    internal const string bbSpacing = nameof(bbSpacing);
+    internal const string bbSizeHeight_Item = nameof(bbSizeHeight_Item);
+    internal const string bbSizeWidth_Label = nameof(bbSizeWidth_Label);
+    internal const string bbWidthStatusInformations = nameof(bbWidthStatusInformations);
+    internal const string bbRelative_5_100 = nameof(bbRelative_5_100);
+    internal const string bb__ = nameof(bb__);
+    internal const string bb__2 = nameof(bb__2);
+    internal const string bb__4 = nameof(bb__4);
+    internal const string bb__5 = nameof(bb__5);
+    internal const string bb2__ = nameof(bb2__);
+    internal const string bb4_30 = nameof(bb4_30);
   }
 }

@@ -17,9 +17,9 @@ internal class FormHost : uiObject
 internal static class Defines
 {
   /// <summary>The key of a panel that was given none.</summary>
-  internal static string DefaultKey() => "default";
+  internal static string DefaultKey() => nameof(DefaultKey);
 
-  internal static string FieldPads() => "0.5h";
+  internal static string FieldPads() => nameof(FieldPads);
 
-  internal static string FieldSpacing() => "0.25h";
+  internal static string FieldSpacing() => nameof(FieldSpacing);
 }

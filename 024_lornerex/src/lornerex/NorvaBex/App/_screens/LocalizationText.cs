@@ -30,34 +30,34 @@ internal static class EnLocalizationText
   public const string Default_Missing = nameof(Default_Missing);
 }
 
-/// <summary>Czech default texts of the drivers dashboard.</summary>
+/// <summary>Keys of the drivers dashboard's Czech texts (the key is the name).</summary>
 internal static class CsLocalizationText
 {
-  public const string Řidiči_přehled = "Řidiči – přehled";
-  public const string Sloupec_Jmeno_ridice = "Jméno řidiče";
-  public const string Sloupec_Osobni_cislo = "Osobní číslo";
-  public const string Sloupec_Chyby = "Chyby";
-  public const string Sloupec_Neznamy = "Neznámé";
-  public const string Sloupec_Posledni_kontrola_karet = "Poslední kontrola karty";
-  public const string Sloupec_Dokumenty = "Dokumenty";
-  public const string Sloupec_Karta = "Karta";
-  public const string Sloupec_Stav = "Stav";
-  public const string Tlacitko_Vybrat = "Vybrat";
-  public const string Tlacitko_Zobrazit = "Zobrazit archivované";
-  public const string Tlacitko_Schovat = "Schovat archivované";
-  public const string Button_ShowDrivers_NoArchive = "Bez archivovaných";
-  public const string Tlacitko_Archivace = "Archivovat";
-  public const string Button_Archive_Confirmation = "Archivovat řidiče {0}?";
-  public const string Button_Archived = "Archivace";
-  public const string Tlacitko_Odstranit = "Odstranit";
-  public const string Button_Delete_UN_Archived = "Obnovit řidiče {0} z archivu?";
-  public const string Button_Delete_UN_Archived2 = "Obnovení z archivu";
-  public const string Tlacitko_Potvrdit = "Potvrdit";
-  public const string Button_Delete_Confirmation = "Odstranit řidiče {0}?";
-  public const string Button_Delete_Success = "Odstranit řidiče se všemi jeho daty? Tento krok nelze vrátit.";
-  public const string Button_Delete_Title = "Odstranění";
-  public const string Driver_Archived_Info = "{0} (archiv)";
-  public const string Default_Chybi = "-";
-  public const string DownloadName_Nikdy = "nikdy";
-  public const string Operator_Plus = "+";
+  public const string Řidiči_přehled = nameof(Řidiči_přehled);
+  public const string Sloupec_Jmeno_ridice = nameof(Sloupec_Jmeno_ridice);
+  public const string Sloupec_Osobni_cislo = nameof(Sloupec_Osobni_cislo);
+  public const string Sloupec_Chyby = nameof(Sloupec_Chyby);
+  public const string Sloupec_Neznamy = nameof(Sloupec_Neznamy);
+  public const string Sloupec_Posledni_kontrola_karet = nameof(Sloupec_Posledni_kontrola_karet);
+  public const string Sloupec_Dokumenty = nameof(Sloupec_Dokumenty);
+  public const string Sloupec_Karta = nameof(Sloupec_Karta);
+  public const string Sloupec_Stav = nameof(Sloupec_Stav);
+  public const string Tlacitko_Vybrat = nameof(Tlacitko_Vybrat);
+  public const string Tlacitko_Zobrazit = nameof(Tlacitko_Zobrazit);
+  public const string Tlacitko_Schovat = nameof(Tlacitko_Schovat);
+  public const string Button_ShowDrivers_NoArchive = nameof(Button_ShowDrivers_NoArchive);
+  public const string Tlacitko_Archivace = nameof(Tlacitko_Archivace);
+  public const string Button_Archive_Confirmation = nameof(Button_Archive_Confirmation);
+  public const string Button_Archived = nameof(Button_Archived);
+  public const string Tlacitko_Odstranit = nameof(Tlacitko_Odstranit);
+  public const string Button_Delete_UN_Archived = nameof(Button_Delete_UN_Archived);
+  public const string Button_Delete_UN_Archived2 = nameof(Button_Delete_UN_Archived2);
+  public const string Tlacitko_Potvrdit = nameof(Tlacitko_Potvrdit);
+  public const string Button_Delete_Confirmation = nameof(Button_Delete_Confirmation);
+  public const string Button_Delete_Success = nameof(Button_Delete_Success);
+  public const string Button_Delete_Title = nameof(Button_Delete_Title);
+  public const string Driver_Archived_Info = nameof(Driver_Archived_Info);
+  public const string Default_Chybi = nameof(Default_Chybi);
+  public const string DownloadName_Nikdy = nameof(DownloadName_Nikdy);
+  public const string Operator_Plus = nameof(Operator_Plus);
 }

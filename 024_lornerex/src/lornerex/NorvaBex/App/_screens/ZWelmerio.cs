@@ -35,9 +35,9 @@ internal static class ZWelmerio
 
   internal static class ResTools
   {
-    private static readonly bbLoc locInfo = new("uiKartaTool.INFO", "OK", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locWarn = new("uiKartaTool.WARN", "Warning", bbLocalizationPriority.Normal);
-    private static readonly bbLoc locError = new("uiKartaTool.ERROR", "Error", bbLocalizationPriority.Normal);
+    private static readonly bbLoc locInfo = new(nameof(locInfo), nameof(locInfo), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locWarn = new(nameof(locWarn), nameof(locWarn), bbLocalizationPriority.Normal);
+    private static readonly bbLoc locError = new(nameof(locError), nameof(locError), bbLocalizationPriority.Normal);
 
     /// <summary>The text of a card state (tooltip and filter entry).</summary>
     public static string Resource_include_Karta(uiKartaTool state) => state switch

@@ -13,19 +13,19 @@ namespace lornerex.NorvaBex.App.Tag3Client.GUI
     /// </summary>
     internal partial class Dialog_DriverLoad
     {
-        private static readonly bbLoc loc_Caption = new("Dialog_DriverLoad.Caption", "Driver", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Regulations = new("Dialog_DriverLoad.Regulations", "Regulations", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Events = new("Dialog_DriverLoad.Events", "Events", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Evaluation = new("Dialog_DriverLoad.Evaluation", "Evaluation", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Evaluating = new("Dialog_DriverLoad.Evaluating", "Evaluating", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Saved = new("Dialog_DriverLoad.Saved", "Saved", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Time = new("Dialog_DriverLoad.Time", "Time", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Regulation = new("Dialog_DriverLoad.Regulation", "Regulation", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Scope = new("Dialog_DriverLoad.Scope", "Scope", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Inherited = new("Dialog_DriverLoad.Inherited", "Inherited", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Event = new("Dialog_DriverLoad.Event", "Event", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_End = new("Dialog_DriverLoad.End", "End", bbLocalizationPriority.Normal);
-        private static readonly bbLoc loc_Vehicle = new("Dialog_DriverLoad.Vehicle", "Vehicle", bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Caption = new(nameof(loc_Caption), nameof(loc_Caption), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Regulations = new(nameof(loc_Regulations), nameof(loc_Regulations), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Events = new(nameof(loc_Events), nameof(loc_Events), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Evaluation = new(nameof(loc_Evaluation), nameof(loc_Evaluation), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Evaluating = new(nameof(loc_Evaluating), nameof(loc_Evaluating), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Saved = new(nameof(loc_Saved), nameof(loc_Saved), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Time = new(nameof(loc_Time), nameof(loc_Time), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Regulation = new(nameof(loc_Regulation), nameof(loc_Regulation), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Scope = new(nameof(loc_Scope), nameof(loc_Scope), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Inherited = new(nameof(loc_Inherited), nameof(loc_Inherited), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Event = new(nameof(loc_Event), nameof(loc_Event), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_End = new(nameof(loc_End), nameof(loc_End), bbLocalizationPriority.Normal);
+        private static readonly bbLoc loc_Vehicle = new(nameof(loc_Vehicle), nameof(loc_Vehicle), bbLocalizationPriority.Normal);
 
         /// <summary>The driver the dialog loads.</summary>
         public string? DriverIdentity { get; set; }
