@@ -10,6 +10,7 @@ namespace 쯚;
 internal partial class 쯅
 {
 	private static readonly lornerex.App.Localization.bbLoc saveCommentLoc = new(nameof(saveCommentLoc), nameof(saveCommentLoc), lornerex.App.Localization.bbLocalizationPriority.Default);
+	private static readonly lornerex.App.Localization.bbLoc passwordLoc = new(nameof(passwordLoc), nameof(passwordLoc), lornerex.App.Localization.bbLocalizationPriority.Default);
 
 	/// <summary>Loads the driver named by driverIdentity with documents, data and evaluation, and shows it.</summary>
 	private async void 쯪()
@@ -44,15 +45,19 @@ internal partial class 쯅
 		}
 	}
 
-	/// <summary>Picks an evaluation export (the API's DriverEvaluationExport as JSON) and evaluates it.</summary>
+	/// <summary>Picks an evaluation file (as the evaluation page writes it: <see cref="DesktopCore.EvaluationFile"/>) and evaluates it.</summary>
 	internal async void 쮩()
 	{
 		try
 		{
-			string[] files = await bbApp.Storage.PickFilesAsync(bdc.GetText(), ["*"], false);
+			string[] files = await bbApp.Storage.PickFilesAsync(bdc.GetText(), [Common.Literals.FileExtension(), Common.Literals.ProtectedFileExtension()], false);
 			if (files == null || files.Length == 0)
 				return;
-			export = System.Text.Json.JsonSerializer.Deserialize<DriverEvaluationExport>(await File.ReadAllTextAsync(files[0]));
+			var data = await File.ReadAllBytesAsync(files[0]);
+			string? password = null;
+			if (DesktopCore.EvaluationFile.IsProtected(data) && (password = await uiDialog_Input.ShowPassword(passwordLoc.GetText(), null)) == null)
+				return;
+			export = await DesktopCore.EvaluationFile.Open(data, password);
 			exportName = Path.GetFileName(files[0]);
 			showsExport = true;
 			regulationSet.Clear();
@@ -170,7 +175,7 @@ internal partial class 쯅
 	{
 		change(regulationSet);
 		if (export == null && driver != null)
-			export = new DriverEvaluationExport { Driver = driver, EvaluationTime = DateTime.UtcNow };
+			export = new DriverEvaluationExport { Driver = driver, Data = new DriverEvaluationExportData { Sources = driver.DriverData.Sources.Select(DriverEvaluationExportSource.FromSource).ToList() }, EvaluationTime = DateTime.UtcNow };
 		쮢();
 		await Task.CompletedTask;
 	}
