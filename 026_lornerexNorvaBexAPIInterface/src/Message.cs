@@ -48,6 +48,10 @@ public class Message
     [DB]
     public LegalReference LegalReference { get; set; } = new();
 
+    /// <summary>The <see cref="DriverRegulationEvaluation.PeriodName"/> of the evaluation that found the message.</summary>
+    [DB]
+    public string TimePeriod { get; set; }
+
     #endregion
 
     #region Other properties

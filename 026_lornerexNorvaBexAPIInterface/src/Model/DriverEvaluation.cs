@@ -101,6 +101,10 @@ public class DriverRegulationEvaluation
 	[DB]
 	public RegulationScope RegulationScope { get; set; }
 
+	/// <summary>The name of the evaluation's period, given to its messages (<see cref="Message.TimePeriod"/>).</summary>
+	[DB]
+	public string PeriodName { get; set; }
+
 	[DBFolder]
 	public List<Message> Messages { get; set; } = new();
 

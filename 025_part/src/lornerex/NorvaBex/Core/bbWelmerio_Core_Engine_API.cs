@@ -451,6 +451,8 @@ namespace lornerex.NorvaBex.Core
             {
                 ret.Messages.Add(ConvertMessage(item));
             }
+            ret.PeriodName = ret.Identity;
+            ret.Messages.ForEach(message => message.TimePeriod = ret.PeriodName);
             return ret;
         }
 

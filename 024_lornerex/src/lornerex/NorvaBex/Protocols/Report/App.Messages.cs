@@ -152,7 +152,7 @@ internal partial class 쯅
         // activities over.
         if (m.TimeBegin != DateTime.MinValue && m.TimeEnd != DateTime.MinValue)
         {
-            var d_evaluation = driver?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.Messages != null && e.Messages.Contains(m));
+            var d_evaluation = driver?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.PeriodName == m.TimePeriod);
             // Activities from the evaluation matching the message period take precedence;
             // FirstArchive is the fallback when none matches.
             var d_activities = d_evaluation?.ActivitiesInternal ?? 쮲()?.ActivitiesInternal;
