@@ -88,6 +88,8 @@ internal partial class 쯅 : global::쯒.쮻
       // Counts only the issues that have a description. Driver and vehicle messages keep their
       // issues in different collections, so the type decides which one is counted. Any other
       // message type would fail the cast to IMessageVehicle.
+      // No type in the project holds a message's issues, its unit's fleet speed or a network speed
+      // (IMessageDriver/IMessageVehicle, Support.GetWelmerioFleet): Message_0 to Message_5 show the message's own fields.
       header1.AddColumn("Message_0").WithCaption(bdl).WithWidth((float) (int) (base.ParseValue("145") + base.ParseValue("140"))).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<Message>((Func<Message, object>) (c => (object) c.Severity)).WithFilterType(bbDataFilterType.Custom, typeof (MessageSeverity));
       header1.AddColumn<Message>((Func<Message, object>) (c => (object) c.TimeBegin), "Message_1").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
       header1.AddColumn<Message>((Func<Message, object>) (c => (object) (DateTime) c.TimeEnd), "Message_2").WithCaption(bdn).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
