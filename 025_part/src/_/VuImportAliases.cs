@@ -235,7 +235,8 @@ namespace 돛
 
     /// <summary>
     /// A second generation event record read under its own obfuscated name by one of the importer's
-    /// converters (_.cs); its fields in record order.
+    /// converters (_.cs); its fields as the converter reads them: mg/mh the driver slot's card at
+    /// the begin/end, 돛/돇 the co-driver slot's.
     /// </summary>
     internal class 뎂 : VuEventRecordGen2
     {
@@ -243,7 +244,8 @@ namespace 돛
         public global::덷.뎄 me => EventRecordPurpose;
         public 뎬 mf => EventBeginTime;
         public global::덷.FullCardNumberAndGeneration mg => CardNumberAndGenDriverSlotBegin;
-        public global::덷.FullCardNumberAndGeneration mh => CardNumberAndGenCodriverSlotBegin;
+        public global::덷.FullCardNumberAndGeneration mh => CardNumberAndGenDriverSlotEnd;
+        public new global::덷.FullCardNumberAndGeneration 돛 => CardNumberAndGenCodriverSlotBegin;
         public global::덷.돐 mi => SimilarEventsNumber;
     }
 

@@ -27,9 +27,19 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         awake,
         online,
 
-        // name the company page uses: a vehicle its server no longer lists, the only one that may
-        // be deleted
-        None = notConfiguredOnServer
+        // names the company page and the company task use: a vehicle its server no longer lists,
+        // the only one that may be deleted
+        None = notConfiguredOnServer,
+        OK1 = notConfiguredOnServer
+    }
+
+    /// <summary>
+    /// The download states under the name the company task reads them by: pracuje is a vehicle
+    /// free for the next request, no download waiting or running (enState.sleeping).
+    /// </summary>
+    public static class bbDBRIIIDownloadStates
+    {
+        public const bbDBRIIIDownloadState_ths.enState pracuje = bbDBRIIIDownloadState_ths.enState.sleeping;
     }
 
     /// <summary>

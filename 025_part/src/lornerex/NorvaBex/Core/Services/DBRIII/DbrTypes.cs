@@ -17,6 +17,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             }
 
             public byte[] ToBytes() => selection.ToBytes();
+            public byte[] GetBytes() => ToBytes();
 
             public override string ToString() => selection.ToString();
         }

@@ -341,10 +341,9 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
     {
     lock (this.locker)
      {
-     // Deletion is refused unless the server no longer lists the vehicle (a listed one would come
-     // back with the next company info), and refused if the
+     // Deletion is refused unless the vehicle's connection state is OK1, and refused if the
      // vehicle is not in this company's list.
-     if (vozidlo.ConnectionState!=bbDBRIIIVozidloConnectionState.notConfiguredOnServer) throw new Exception(d.hb.돀돨());
+     if (vozidlo.ConnectionState!=bbDBRIIIVozidloConnectionState.OK1) throw new Exception(d.hb.돀돨());
      if (this.vozidla.IndexOf(vozidlo)==-1) throw new Exception(d.hb.돀돂());
 
      this.vozidla.Remove(vozidlo);
@@ -367,7 +366,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
      foreach (var item in this.vozidla)
       {
       if (item.Enabled==false) continue;
-      if (item.DownloadState.State!=bbDBRIIIDownloadState_ths.enState.sleeping) continue;
+      if (item.DownloadState.State!=bbDBRIIIDownloadStates.pracuje) continue;
 
       bool isdelayok = item.DownloadState.NextDownload<=DateTime.UtcNow;
       bool ismanualdelayok = item.Request.IsManualRequest; // ručně zadaný se nečeká
@@ -704,7 +703,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
     {
     if (item.Enabled==false) return;
     if (item.IGNORE) return;
-    if (item.DownloadState.State!=bbDBRIIIDownloadState_ths.enState.sleeping) return;
+    if (item.DownloadState.State!=bbDBRIIIDownloadStates.pracuje) return;
 
     string value = item.Value;
 
@@ -871,7 +870,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
      }
     }
 
-   public bbDBRIIIKarta_ths FindOrCreateCard(string cislokarty, bool create = true)
+   public bbDBRIIIKarta_ths FindOrCreateCard(string cislokarty, bool updateRZ = true)
     {
     lock (this.locker)
      {
@@ -880,8 +879,8 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
       if (item.CISLOKARTY==cislokarty) return item;
       }
 
-     // With create false, an unknown card number returns null rather than adding a card.
-     if (!create) return null;
+     // With updateRZ false, an unknown card number returns null rather than adding a card.
+     if (!updateRZ) return null;
 
      var dbCard = new bbDBRIII_KARTA();
      dbCard.CISLOKARTY=cislokarty;

@@ -452,7 +452,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
         DriverCardNumber = driverCard;
         if (DriverCardNumber != hb.돏())
         {
-            bbDBRIIIKarta_ths driverKarta = Firma.FindOrCreateCard(DriverCardNumber, create: false);
+            bbDBRIIIKarta_ths driverKarta = Firma.FindOrCreateCard(DriverCardNumber, updateRZ: false);
             if (driverKarta != null)
             {
                 driverName = driverKarta.RIDIC;
@@ -466,7 +466,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
         CoDriverCardNumber = coDriverCard;
         if (CoDriverCardNumber != hb.돏())
         {
-            bbDBRIIIKarta_ths coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, create: false);
+            bbDBRIIIKarta_ths coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, updateRZ: false);
             if (coDriverKarta != null)
             {
                 coDriverName = coDriverKarta.RIDIC;
@@ -847,7 +847,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             bbDBRIIIKarta_ths driverKarta = null;
             if (DriverCardNumber != hb.돏())
             {
-                driverKarta = Firma.FindOrCreateCard(DriverCardNumber, create: true);
+                driverKarta = Firma.FindOrCreateCard(DriverCardNumber, updateRZ: true);
             }
             // A slot is requested only when that card's next download time has passed. When no
             // card is found, the previous slot flag stays as it is.
@@ -858,7 +858,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             bbDBRIIIKarta_ths coDriverKarta = null;
             if (CoDriverCardNumber != hb.돏())
             {
-                coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, create: true);
+                coDriverKarta = Firma.FindOrCreateCard(CoDriverCardNumber, updateRZ: true);
             }
             if (coDriverKarta != null)
             {

@@ -79,25 +79,25 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                     // The card's ATR is sent first, so the terminal can start the session before
                     // any APDU request arrives.
                     byte[] atr = card.GetAttribute(SCardAttribute.AtrString);
-                    await SCR_Write(vehicle, atr);
+                    await DBR_SendBytes(vehicle, atr);
 
                     APDU request = await SCR_Read(vehicle);
                     // Card commands are relayed one at a time: each request is sent to the card
                     // and its answer returned, until the server asks for something other than an
                     // APDU.
-                    while (request.Status() == common.cREQ_APDU)
+                    while (request.GetCommand() == common.cREQ_APDU)
                     {
                         byte[] answer = TransmitCommand(card, vozidlo, protocolType, request);
-                        await SCR_Write(vehicle, answer);
+                        await DBR_SendBytes(vehicle, answer);
                         request = await SCR_Read(vehicle);
                     }
 
                     // After relaying ends, only cREQ_END is accepted; any other command aborts the
                     // download.
-                    if (request.Status() != common.cREQ_END)
+                    if (request.GetCommand() != common.cREQ_END)
                     {
                         await DBR_Write(vehicle, common.cDBR_ATA);
-                        throw new Exception(common.cERR_REQUEST + request.Status());
+                        throw new Exception(common.cERR_REQUEST + request.GetCommand());
                     }
 
                     Progress.WriteMessage(common.cMSG_AUTH_OK, ConsoleColor.White);
@@ -106,13 +106,13 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                     if (response != common.cDBR_AUTH_OK)
                     {
                         await DBR_Write(vehicle, common.cDBR_ATA);
-                        throw new Exception(common.cERR_AUTH + request.Status());
+                        throw new Exception(common.cERR_AUTH + request.GetCommand());
                     }
 
                     Progress.WriteMessage(common.cMSG_COMMAND + command.ToString(), ConsoleColor.White);
                     // The download command is sent only after authentication succeeds and inside
                     // the card's using block, so the card stays connected while it is issued.
-                    await SCR_Write(vehicle, command.ToBytes());
+                    await DBR_SendBytes(vehicle, command.GetBytes());
                     response = await DBR_Read(vehicle, 1, 100);
                     Progress.WriteMessage(common.cMSG_DONE, ConsoleColor.White);
                 }

@@ -91,6 +91,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             }
             /// <summary>The unit's status the command came with.</summary>
             public string Status() => Command;
+            public string GetCommand() => Command;
             public string ToHex() => Value;
             public APDU(string cmd, string val)
             {
@@ -341,6 +342,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                 // gets attached.
                 return new APDU(vi.LastCommand, str);
             }
+            private Task DBR_SendBytes(VehicleInfo vi, byte[] bytes) => SCR_Write(vi, bytes);
         }
 
         private bbAppProgress_ths _pr;

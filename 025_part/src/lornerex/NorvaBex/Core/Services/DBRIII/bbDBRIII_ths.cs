@@ -63,7 +63,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         /// Order matters. DB must exist before LoadFirmy reads it, and Cards and Folder are set
         /// first because each loaded company starts running at once.
         /// </summary>
-        internal void Start(bbgCards Cards, string guid, string foldername)
+        internal void Run(bbgCards Cards, string guid, string foldername)
         {
             DB = new DbrFileStore(guid);
             this.Cards = Cards;
@@ -71,6 +71,9 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             LoadFirmy();
             base.Run(); // task go
         }
+
+        /// <summary>Run under the name the services start it by.</summary>
+        internal void Start(bbgCards Cards, string guid, string foldername) => Run(Cards, guid, foldername);
 
         public bbDBRIIIFirma_ths[] FirmyGet()
         {
