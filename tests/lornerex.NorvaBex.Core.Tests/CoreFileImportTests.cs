@@ -69,7 +69,7 @@ public class CoreFileImportTests : IDisposable
 
 /// <summary>
 /// A vehicle-unit download saved through the core the same way: the import worker decodes it and
-/// merges the download into the vehicle's data (identification, the day's activities).
+/// merges the download into the vehicle's data (identification, the day's activities, the downloaded day).
 /// </summary>
 public class CoreVehicleFileImportTests : IDisposable
 {
@@ -104,6 +104,12 @@ public class CoreVehicleFileImportTests : IDisposable
         }
 
         Assert.Equal(now, vehicle?.VehicleData?.LastVehicleDownload);
+        Assert.Equal("WDB9066351S123456", vehicle.Identification.VehicleIdentificationNumber);
+        // The five activity changes of the day, all in the driver slot: driving from 06:00.
+        Assert.Equal(5, vehicle.VehicleData.DriverActivitiesInternal.Dictionary.Count);
         Assert.Equal(VehicleActivityType.Drive, vehicle.VehicleData.DriverActivitiesInternal.Dictionary[day.AddHours(6)].Type);
+        Assert.Empty(vehicle.VehicleData.CoDriverActivitiesInternal.Dictionary);
+        var period = Assert.Single(vehicle.VehicleData.DownloadedPeriodsInternal.Items);
+        Assert.Equal(day, (DateTime)period.TimeBegin);
     }
 }
