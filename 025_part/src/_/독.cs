@@ -51,7 +51,7 @@ namespace 돛
         /// <summary>The breaks the break check counted.</summary>
         public global::돖.뎐 돛() => 휴게목록;
 
-        /// <summary>The off-duty windows of the norm.</summary>
+        /// <summary>The night windows the norm gives each day (the directive norms read them as such).</summary>
         public global::돎.덮 돇() => 출타구간;
 
         /// <summary>The periods of an allowed longer gap between weekly rests.</summary>

@@ -49,9 +49,9 @@ namespace lornerex.NorvaBex.Mishmash
         }
 
         /// <summary>
-        /// Adds the activities to the context, prepares it and evaluates each norm assigned to the
-        /// driver in the recorded span (as the context's record list does), keeping which norm gave
-        /// which result.
+        /// Adds the activities, the undocumented periods (context.돇()) and the places (context.뎜())
+        /// to the context, prepares it and evaluates each norm assigned to the driver in the
+        /// recorded span (as the context's record list does), keeping which norm gave which result.
         /// </summary>
         public void Finish()
         {
@@ -62,6 +62,8 @@ namespace lornerex.NorvaBex.Mishmash
                 context.덷(bbDriverActivityTypes.ToCode(sorted[i].Type), sorted[i].Time, sorted[i + 1].Time, false);
                 if (sorted[i].CoDriver) crewPeriods.AddInterval(new bbDriverActivity(sorted[i].Time, sorted[i + 1].Time));
             }
+            foreach (bbDriverActivity gap in undocumented.GetIntervals()) context.돇().덷(new global::돎.돗(gap.IntervalBegin, gap.IntervalEnd));
+            foreach (bbTachographNationAndRegionItem place in nationsAndRegions) context.뎜().Add(new global::돛.뎔 { cna = place.Time, cnc = place.Nation });
             context.덷(false);
             var records = new global::돛.돤();
             evaluations.Clear();
@@ -203,17 +205,34 @@ namespace lornerex.NorvaBex.Mishmash
         public List<lornerex.NorvaBex.Messages.bbCoreMessage> GetMessages()
             => result.뎚().Select(finding => (lornerex.NorvaBex.Messages.bbCoreMessage)new lornerex.NorvaBex.Messages.bbCoreMessageFinding(finding)).ToList();
 
-        // The engine's results keep no weekly-rest templates, compensations placed, AETR days,
-        // safety rests or night periods in these forms: they come back empty.
-        public lornerex.NorvaBex.analyzer.bbDriverWeeklyRests GetWeeklyRests() => new();
+        /// <summary>The result's rests (독.돏()); a rest counts as the week's rest when a week (독.뎛()) is assigned it.</summary>
+        public lornerex.NorvaBex.analyzer.bbDriverWeeklyRests GetWeeklyRests()
+        {
+            var rests = new lornerex.NorvaBex.analyzer.bbDriverWeeklyRests();
+            foreach (global::돖.덲 rest in result.돏().덷().OfType<global::돖.덲>())
+                rests.GetTemplates().Add(new lornerex.NorvaBex.analyzer.bbDriverWeeklyRest { IntervalBegin = rest.chn, IntervalEnd = rest.cho, Done = result.뎛().덷(rest) != null });
+            return rests;
+        }
 
-        public bbDriverWeeklyRestCompensations GetWeeklyRestCompensations() => new();
+        /// <summary>The result's compensations owed (독.돀().clj) and where they were placed.</summary>
+        public bbDriverWeeklyRestCompensations GetWeeklyRestCompensations() => new()
+        {
+            Items = result.돀().clj.Select(owed => new bbDriverWeeklyRestCompensation { TimeBegin = owed.clc, TimeEnd = owed.clf, Time = owed.cle, Intervals = owed.cli.Select(part => new bbDriverActivity(part.chn, part.cho)).ToList() }).ToList()
+        };
 
+        // Empty: 독 keeps no AETR days with their criterion end.
         public List<bbDriverAetrDay> GetAETRDays() => new();
 
+        // Empty: 독 keeps no safety rests.
         public bbDriverActivityList GetSafetyRests() => new();
 
-        public bbDriverActivityList GetNightPeriods() => new();
+        /// <summary>The norm's night windows (독.돇()).</summary>
+        public bbDriverActivityList GetNightPeriods()
+        {
+            var nights = new bbDriverActivityList();
+            foreach (global::돎.돗 night in result.돇().덷()) nights.AddInterval(new bbDriverActivity(night.chn, night.cho));
+            return nights;
+        }
     }
 
     internal class bbDriverRegulationIdentity
