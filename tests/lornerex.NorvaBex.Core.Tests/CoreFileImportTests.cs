@@ -64,6 +64,7 @@ public class CoreFileImportTests : IDisposable
             source.ActivitiesInternal.GetSortedActivities().Select(a => ((DateTime)a.Time, a.Activity.Type)).ToArray());
         var regulation = Assert.Single(driver.Evaluation.RegulationEvaluations);
         Assert.Equal(DriverActivityType.Driving, regulation.ActivitiesInternal.Dictionary[day.AddHours(7)].Type);
+        Assert.Contains(regulation.WeeklyRestsInternal.Items, r => r.IsWeekRest && (DateTime)r.TimeBegin == day.AddHours(11.5));
     }
 }
 

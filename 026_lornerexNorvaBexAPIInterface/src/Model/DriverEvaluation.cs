@@ -116,9 +116,27 @@ public class DriverRegulationEvaluation
 	public WeeklyRestIntervals WeeklyRestsInternal { get; set; } = new();
 	public WeeklyRestCompensations RestCompensationsInternal { get; set; } = new();
 
-	/// <summary>The evaluated activities packed for the store (as DriverDataSource packs its activities).</summary>
+	/// <summary>The evaluated activities and the evaluation's periods packed for the store (as DriverDataSource packs its activities).</summary>
 	[DBData]
 	public byte[] Activities { get => ActivitiesInternal.ToBytes(); set => ActivitiesInternal = DriverActivities.FromBytes(value); }
+
+	[DBData]
+	public byte[] AetrDays { get => AetrDaysInternal.ToBytes(); set => AetrDaysInternal = AetrDayIntervals.FromBytes(value); }
+
+	[DBData]
+	public byte[] CrewPeriods { get => CrewPeriodsInternal.ToBytes(); set => CrewPeriodsInternal = SmallTimeIntervals.FromBytes(value); }
+
+	[DBData]
+	public byte[] NightPeriods { get => NightPeriodsInternal.ToBytes(); set => NightPeriodsInternal = SmallTimeIntervals.FromBytes(value); }
+
+	[DBData]
+	public byte[] SafetyRests { get => SafetyRestsInternal.ToBytes(); set => SafetyRestsInternal = SmallTimeIntervals.FromBytes(value); }
+
+	[DBData]
+	public byte[] WeeklyRests { get => WeeklyRestsInternal.ToBytes(); set => WeeklyRestsInternal = WeeklyRestIntervals.FromBytes(value); }
+
+	[DBData]
+	public byte[] RestCompensations { get => RestCompensationsInternal.ToBytes(); set => RestCompensationsInternal = WeeklyRestCompensations.FromBytes(value); }
 }
 
 /// <summary>
