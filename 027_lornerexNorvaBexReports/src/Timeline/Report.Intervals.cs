@@ -30,6 +30,8 @@ namespace lornerex.NorvaBex.Reports.Timeline
 
       public DateTime DataEnd => dataEnd;
 
+      public List<DriverDataSource> Sources => sources;
+
       public List<ActivityInterval> GetActivities(DateTime from, DateTime to)
       {
          List<ActivityInterval> activities = new List<ActivityInterval>();
