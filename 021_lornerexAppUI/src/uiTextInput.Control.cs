@@ -95,9 +95,6 @@ namespace lornerex.App.UI
 
         protected override string GetDisplayText() => isPassword ? new string('•', text.Length) : text;
 
-        public int CursorPosition => cursor.Position;
-        public int SelectionStart => cursor.SelectionStart;
-        public int SelectionLength => cursor.SelectionLength;
         public string SelectedText => text.Substring(cursor.SelectionStart, cursor.SelectionLength);
 
         public void SelectAll()

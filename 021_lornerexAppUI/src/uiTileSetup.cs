@@ -4,8 +4,8 @@ using SkiaSharp;
 namespace lornerex.App.UI
 {
     /// <summary>
-    /// Fluent setup of a tile (and of the controls built on it): state colours, click, check and
-    /// repeat behaviour. Every method returns the setup so calls chain.
+    /// Fluent setup of a tile (and of the controls built on it): state colours, click and check.
+    /// Every method returns the setup so calls chain.
     /// </summary>
     public class uiTileSetup<T> : uiObjectSetupBase<T> where T : uiTileSetup<T>
     {
@@ -45,10 +45,6 @@ namespace lornerex.App.UI
         }
 
         public T Checked(bool isChecked = true) { tile.IsChecked = isChecked; return (T)this; }
-
-        public T AutoCheck(bool autoCheck = true) { tile.IsAutoCheckOn = autoCheck; return (T)this; }
-
-        public T Repeat(uiRepeatMode mode) { tile.RepeatMode = mode; return (T)this; }
     }
 
     /// <summary>Setup of a plain tile.</summary>
