@@ -606,22 +606,9 @@ namespace 돎
     }
 
     /// <summary>The second generation specific conditions: the pointer to the newest record, then count records.</summary>
-    class CardSpecificConditions
+    class CardSpecificConditions : CardCyclicRecords<CardSpecificConditionRecord>
     {
-        public ushort ahb;
-        public List<CardSpecificConditionRecord> ahc = new List<CardSpecificConditionRecord>();
-
-        public void 덷(Stream stream, int count)
-        {
-            global::덷.뎜.덷(stream, out ahb);
-            ahc.Clear();
-            for (int i = 0; i < count; i++)
-            {
-                var record = new CardSpecificConditionRecord();
-                record.덷(stream);
-                ahc.Add(record);
-            }
-        }
+        protected override void Read(CardSpecificConditionRecord record, Stream stream) => record.덷(stream);
     }
 
     /// <summary>
@@ -850,22 +837,9 @@ namespace 돎
     }
 
     /// <summary>The control activity file of a control card: pointer to the newest record, then count records.</summary>
-    class 돂
+    class 돂 : CardCyclicRecords<뎻>
     {
-        public ushort afv;
-        public List<뎻> afw = new List<뎻>();
-
-        public void 덷(Stream stream, int count)
-        {
-            global::덷.뎜.덷(stream, out afv);
-            afw.Clear();
-            for (int i = 0; i < count; i++)
-            {
-                var record = new 뎻();
-                record.덷(stream);
-                afw.Add(record);
-            }
-        }
+        protected override void Read(뎻 record, Stream stream) => record.덷(stream);
     }
 
     /// <summary>
