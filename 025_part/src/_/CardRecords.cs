@@ -396,21 +396,9 @@ namespace 돎
         }
     }
 
-    /// <summary>The faults file of a card: the fault records of both type groups.</summary>
-    class 데
+    /// <summary>The faults file of a card: the fault records of both type groups, read as the events file.</summary>
+    class 데 : 뎝
     {
-        public List<CardEventFaultRecord> afk = new List<CardEventFaultRecord>();
-
-        public void 덷(Stream stream, int count)
-        {
-            afk.Clear();
-            while (stream.Position < stream.Length)
-            {
-                var record = new CardEventFaultRecord();
-                record.덷(stream);
-                afk.Add(record);
-            }
-        }
     }
 
     /// <summary>
