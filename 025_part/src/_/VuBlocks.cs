@@ -611,19 +611,13 @@ namespace 뎡
         [bbTreezNode("SensorPaired", false)]
         public global::돎.SensorPaired SensorPaired = new();
         [bbTreezNode("VuCalibrationData", false)]
-        public List<global::돎.돬> Calibrations = new();
+        public QDF.Elements.VuCalibrationRecords Calibrations = new();
 
         public override void 돎(Stream stream)
         {
             Identification.Read(stream);
             SensorPaired.Read(stream);
-            global::덷.뎜.덷(stream, out byte count);
-            for (int i = 0; i < count; i++)
-            {
-                global::돎.돬 record = new();
-                record.덷(stream);
-                Calibrations.Add(record);
-            }
+            Calibrations.Read(stream);
         }
     }
 
