@@ -9,16 +9,8 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// The company login the core's login rests on (API_DATABASE.FROM_COMPANY_LOGIN over the MishmashDB
 /// store): a first login creates company and user, a wrong password is refused.
 /// </summary>
-public class CompanyLoginTests : IDisposable
+public class CompanyLoginTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-login-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { }
-    }
-
     [Fact]
     public async Task FirstLoginCreatesCompanyAndUser_WrongPasswordIsRefused()
     {

@@ -1,4 +1,3 @@
-using lornerex.App;
 using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
 using Xunit;
@@ -11,31 +10,8 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// driver and its activities, and the evaluation worker evaluates the driver against the
 /// regulations.
 /// </summary>
-public class CoreFileImportTests : IDisposable
+public class CoreFileImportTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-import-" + Guid.NewGuid().ToString("N"));
-
-    public CoreFileImportTests()
-    {
-        lock (typeof(bbApp))
-        {
-            if (!bbApp.IsInitialized)
-            {
-                bbApp.Initialize(new bbAppManifest
-                {
-                    App = new bbAppManifest_App { ID = "lornerex-norvabex-core-tests", Name = "Tests", Folder = "lornerex-norvabex-core-tests-" + Guid.NewGuid().ToString("N"), Type = bbAppType.Desktop, Language = "de" },
-                });
-            }
-        }
-        Directory.CreateDirectory(folder);
-    }
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-    }
-
     [Fact]
     public async Task SavedDriverCardFile_BecomesTheDriversActivitiesAndEvaluation()
     {
@@ -72,21 +48,11 @@ public class CoreFileImportTests : IDisposable
 /// A vehicle-unit download saved through the core the same way: the import worker decodes it and
 /// merges the download into the vehicle's data (identification, the day's activities, the downloaded day).
 /// </summary>
-public class CoreVehicleFileImportTests : IDisposable
+public class CoreVehicleFileImportTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-vu-import-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-    }
-
     [Fact]
     public async Task SavedVehicleUnitFile_BecomesTheVehiclesData()
     {
-        using var _ = new CoreFileImportTests();
-        Directory.CreateDirectory(folder);
         var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
         var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
         var data = VuDownloadFileTests.FirstGenerationDownload(now, day).ToArray();

@@ -1,4 +1,3 @@
-using lornerex.App;
 using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
 using Xunit;
@@ -10,31 +9,8 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// folder, then Login): a new company and user are created with a session, a wrong password is
 /// refused both by a new core and by the core already logged in.
 /// </summary>
-public class CoreLoginTests : IDisposable
+public class CoreLoginTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-login-" + Guid.NewGuid().ToString("N"));
-
-    public CoreLoginTests()
-    {
-        lock (typeof(bbApp))
-        {
-            if (!bbApp.IsInitialized)
-            {
-                bbApp.Initialize(new bbAppManifest
-                {
-                    App = new bbAppManifest_App { ID = "lornerex-norvabex-core-tests", Name = "Tests", Folder = "lornerex-norvabex-core-tests-" + Guid.NewGuid().ToString("N"), Type = bbAppType.Desktop, Language = "de" },
-                });
-            }
-        }
-        Directory.CreateDirectory(folder);
-    }
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-    }
-
     [Fact]
     public async Task LoginCreatesCompanyUserAndSession_WrongPasswordIsRefused()
     {

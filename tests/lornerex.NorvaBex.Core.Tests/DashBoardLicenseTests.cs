@@ -1,4 +1,3 @@
-using lornerex.App;
 using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
 using Xunit;
@@ -9,31 +8,8 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// The dashboard as the main view polls it (DashBoardLoad after a login): its licence part counts
 /// the company's drivers, sent again when the count changes after a driver is saved.
 /// </summary>
-public class DashBoardLicenseTests : IDisposable
+public class DashBoardLicenseTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-dashboard-" + Guid.NewGuid().ToString("N"));
-
-    public DashBoardLicenseTests()
-    {
-        lock (typeof(bbApp))
-        {
-            if (!bbApp.IsInitialized)
-            {
-                bbApp.Initialize(new bbAppManifest
-                {
-                    App = new bbAppManifest_App { ID = "lornerex-norvabex-core-tests", Name = "Tests", Folder = "lornerex-norvabex-core-tests-" + Guid.NewGuid().ToString("N"), Type = bbAppType.Desktop, Language = "de" },
-                });
-            }
-        }
-        Directory.CreateDirectory(folder);
-    }
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-    }
-
     [Fact]
     public async Task DashBoardLicenseCountsTheSavedDriver()
     {

@@ -11,16 +11,8 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// evaluation in its evaluation table and gives the messages their stored handlings), and a
 /// vehicle loaded with its evaluation gets the open undocumented period since its last download.
 /// </summary>
-public class OlderCoreJobsTests : IDisposable
+public class OlderCoreJobsTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-older-" + Guid.NewGuid().ToString("N"));
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-    }
-
     /// <summary>A core logged in to a new company, and the company's database to fill it.</summary>
     private async Task<(API_WELMERIO_CORE core, API_DATABASE db)> LoginAsync()
     {

@@ -1,4 +1,3 @@
-using lornerex.App;
 using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
 using Xunit;
@@ -6,31 +5,8 @@ using Xunit;
 namespace lornerex.NorvaBex.Core.Tests;
 
 /// <summary>The settings' password change (UserSave with a password): the new password logs in, the old one is refused.</summary>
-public class PasswordChangeTests : IDisposable
+public class PasswordChangeTests : CoreFolderTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "core-welmerio-password-" + Guid.NewGuid().ToString("N"));
-
-    public PasswordChangeTests()
-    {
-        lock (typeof(bbApp))
-        {
-            if (!bbApp.IsInitialized)
-            {
-                bbApp.Initialize(new bbAppManifest
-                {
-                    App = new bbAppManifest_App { ID = "lornerex-norvabex-core-tests", Name = "Tests", Folder = "lornerex-norvabex-core-tests-" + Guid.NewGuid().ToString("N"), Type = bbAppType.Desktop, Language = "de" },
-                });
-            }
-        }
-        Directory.CreateDirectory(folder);
-    }
-
-    public void Dispose()
-    {
-        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
-        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-    }
-
     [Fact]
     public async Task AChangedPasswordLogsIn_TheOldOneIsRefused()
     {

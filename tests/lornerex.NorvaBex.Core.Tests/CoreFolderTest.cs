@@ -1,0 +1,30 @@
+using lornerex.App;
+
+namespace lornerex.NorvaBex.Core.Tests;
+
+/// <summary>A test of the core on a database folder of its own (removed afterwards), with bbApp initialised once for the process.</summary>
+public abstract class CoreFolderTest : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected CoreFolderTest()
+    {
+        lock (typeof(bbApp))
+        {
+            if (!bbApp.IsInitialized)
+            {
+                bbApp.Initialize(new bbAppManifest
+                {
+                    App = new bbAppManifest_App { ID = "lornerex-norvabex-core-tests", Name = "Tests", Folder = "lornerex-norvabex-core-tests-" + Guid.NewGuid().ToString("N"), Type = bbAppType.Desktop, Language = "de" },
+                });
+            }
+        }
+        Directory.CreateDirectory(folder);
+    }
+
+    public void Dispose()
+    {
+        Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+        try { Directory.Delete(folder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+    }
+}
