@@ -107,26 +107,10 @@ public class GNSSPositions
 
 	public void Add(MediumTime time, GNSSPosition position) => Dictionary[time] = position;
 
-	public byte[] ToBytes()
-	{
-		using var ms = new MemoryStream();
-		new CollectionSerializer(new BinarySerializer(ms, true)).SerializeDictionary(Dictionary, "GNSSPOS",
-			(s, k) => { s.WriteInt32(k.Minutes); s.WriteByte(k.Seconds); },
-			(s, v) => { s.WriteInt32(v.LatitudeInt); s.WriteInt32(v.LongitudeInt); s.WriteByte(v.AccuracyByte); s.WriteByte((byte)v.Source); });
-		return ms.ToArray();
-	}
-
-	public static GNSSPositions FromBytes(byte[] data)
-	{
-		if (data == null) return new GNSSPositions();
-		using var ms = new MemoryStream(data);
-		return new GNSSPositions
-		{
-			Dictionary = new CollectionSerializer(new BinarySerializer(ms, true)).DeserializeDictionary("GNSSPOS",
-				s => new MediumTime(s.ReadInt32(), s.ReadByte()),
-				s => new GNSSPosition { LatitudeInt = s.ReadInt32(), LongitudeInt = s.ReadInt32(), AccuracyByte = s.ReadByte(), Source = (GNSSSource)s.ReadByte() })
-		};
-	}
+	public byte[] ToBytes() => Packing.ToBytes(Dictionary, "GNSSPOS",
+		(s, v) => { s.WriteInt32(v.LatitudeInt); s.WriteInt32(v.LongitudeInt); s.WriteByte(v.AccuracyByte); s.WriteByte((byte)v.Source); });
+	public static GNSSPositions FromBytes(byte[] data) => new() { Dictionary = Packing.FromBytes(data, "GNSSPOS",
+		s => new GNSSPosition { LatitudeInt = s.ReadInt32(), LongitudeInt = s.ReadInt32(), AccuracyByte = s.ReadByte(), Source = (GNSSSource)s.ReadByte() }) };
 }
 
 public class SpecificConditions
