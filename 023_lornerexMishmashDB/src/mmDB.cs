@@ -25,8 +25,6 @@ public abstract class mmDB
 	/// </summary>
 	public string Url { get; protected set; } = "";
 
-	public abstract mmDatabaseType DatabaseType { get; }
-
 	private readonly List<mmConnection> connections = new();
 
 	#region Connections

@@ -37,8 +37,6 @@ INSERT OR IGNORE INTO mm_node (id, parent_id, node_type, name, created_utc, modi
 
 	private readonly string connectionString;
 
-	public override mmDatabaseType DatabaseType => mmDatabaseType.SQLite;
-
 	private mmDB_SQLite(string path, string name)
 	{
 		Name = name;
