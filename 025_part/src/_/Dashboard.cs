@@ -25,18 +25,8 @@ class Dashboard
     }
 
     /// <summary>
-    /// The same snapshot for the dashboard monitor (its context is the core, its collectors the
-    /// dashboard caches), as the monitor asks for it.
+    /// The same snapshot for the dashboard monitor, as the monitor asks for it: the only monitor is
+    /// the core's dashboard worker 뎆 (its context the core, its collectors the dashboard caches).
     /// </summary>
-    public async Task<DashboardStatus> GetStatusAsync(NorvaBex.Receiver.DashBoardMonitor monitor)
-    {
-        return new DashboardStatus {
-            UtcUpToDate = DateTime.UtcNow,
-            PreparingFiles = monitor.context.dbe.돛(),
-            FilesToLoad = await monitor.context.dbe.돎(),
-            DriversToEvaluate = await monitor.context.dbf.돛(),
-            ReportsToBuild = monitor.context.dbg.QueueCount(),
-            UpdateInProgress = monitor.Drivers.덷() || monitor.Vehicles.덷() || monitor.Company.덷() || monitor.Reports.덷() || monitor.Messages.덷()
-        };
-    }
+    public Task<DashboardStatus> GetStatusAsync(NorvaBex.Receiver.DashBoardMonitor monitor) => GetStatusAsync((뎆)monitor);
 }
