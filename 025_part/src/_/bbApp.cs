@@ -6,13 +6,15 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using 돩 = 돛.ReportQueueWorker;
+// The older name of the product's namespaces (bb.NorvaBex is lornerex.NorvaBex).
+using bb = lornerex;
 
 namespace 돛
 {
     internal partial class 돝
     { 
-        internal lornerex.NorvaBex.API.API_WELMERIO_CORE dbb;
-        internal lornerex.NorvaBex.API.API_DATABASE dbc;
+        internal bb.NorvaBex.API.API_WELMERIO_CORE dbb;
+        internal bb.NorvaBex.API.API_DATABASE dbc;
         internal 뎨 dbd;
         internal 돉 dbe;
         internal 돞 dbf;
@@ -22,17 +24,17 @@ namespace 돛
         /// <summary>
         /// Only the most recent 64 log messages are kept; older entries are dropped.
         /// </summary>
-        private readonly lornerex.App.Collections.bbCircularBuffer_ths<lornerex.NorvaBex.API.Interface.LogMessage> daz = new lornerex.App.Collections.bbCircularBuffer_ths<lornerex.NorvaBex.API.Interface.LogMessage>(64);
+        private readonly lornerex.App.Collections.bbCircularBuffer_ths<bb.NorvaBex.API.Interface.LogMessage> daz = new lornerex.App.Collections.bbCircularBuffer_ths<bb.NorvaBex.API.Interface.LogMessage>(64);
 
         internal lornerex.App.bbAppProgress_ths day = new lornerex.App.bbAppProgress_ths(d.hb.뎚덮());  // 진행도표시기
 
 
-        internal lornerex.App.Collections.bbCircularBuffer_ths<lornerex.NorvaBex.API.Interface.LogMessage> 덷()  {  return daz;  }
+        internal lornerex.App.Collections.bbCircularBuffer_ths<bb.NorvaBex.API.Interface.LogMessage> 덷()  {  return daz;  }
 
 
         internal void 덷(string text)
         {
-            덷().Add(new() { Time = DateTime.UtcNow,  Type = lornerex.NorvaBex.API.Interface.MessageType.Info,     Text = text });
+            덷().Add(new() { Time = DateTime.UtcNow,  Type = bb.NorvaBex.API.Interface.MessageType.Info,     Text = text });
             // The log view, if created, is refreshed after every entry so new messages show right
             // away.
             dbh?.돖().돎();
@@ -40,7 +42,7 @@ namespace 돛
 
         internal void 돎(string text)
         {
-            덷().Add(new() { Time = DateTime.UtcNow,  Type = lornerex.NorvaBex.API.Interface.MessageType.Error,    Text = text });
+            덷().Add(new() { Time = DateTime.UtcNow,  Type = bb.NorvaBex.API.Interface.MessageType.Error,    Text = text });
             dbh?.돖().돎();
         }
 
@@ -96,7 +98,7 @@ namespace 돛
 
 
 
-        public static async Task<돝>  덷(lornerex.NorvaBex.API.API_WELMERIO_CORE api_core, string ini, string company, string user, bool vehicleSettings = false, string context = null)
+        public static async Task<돝>  덷(bb.NorvaBex.API.API_WELMERIO_CORE api_core, string ini, string company, string user, bool vehicleSettings = false, string context = null)
         { 
 
             // Load all regulations data
@@ -116,7 +118,7 @@ namespace 돛
             var sett = WelmerioSettings.Merge(WelmerioSettings.Merge(WelmerioSettings.Merge(sett_default, sett_common), sett_admin), sett_min);
 
             // Create the core
-            var core = new lornerex.NorvaBex.API.API_WELMERIO_CORE();
+            var core = new bb.NorvaBex.API.API_WELMERIO_CORE();
 
             // And the data provider
             var provider = await core.덷(ini, company, user, null, false, vehicleSettings, sett, regulations_data);
@@ -130,12 +132,12 @@ namespace 돛
             return me;
         }
 
-        public lornerex.NorvaBex.API.Interface.RegulationInfo[] 돖()
+        public bb.NorvaBex.API.Interface.RegulationInfo[] 돖()
         {
             return dbd.덷();
         }
 
-        public System.Collections.Generic.List<lornerex.NorvaBex.API.Interface.DriverRegulation> 돖(string countryCode)
+        public System.Collections.Generic.List<bb.NorvaBex.API.Interface.DriverRegulation> 돖(string countryCode)
         {
             return 뎹.덷(countryCode);
         }
@@ -158,7 +160,7 @@ namespace 돛
             if (!dir.Exists) dir.Create();
 
             driver.LastDriverDataSourceFile  = mediaId;
-            driver.LastDriverDataSourceType  = lornerex.NorvaBex.API.Interface.DriverDataSourceType.T_DDD;
+            driver.LastDriverDataSourceType  = bb.NorvaBex.API.Interface.DriverDataSourceType.T_DDD;
 
             // 3. Download and save the file if forced or not yet present
             if (forceDownload || !File.Exists(Path.Combine(dir.FullName, mediaId)))
@@ -176,13 +178,13 @@ namespace 돛
             await dbc.API.driver_set(personalID, driver);
         }
 
-        public async Task<lornerex.NorvaBex.API.Interface.CompanyDetails> 뎜()
+        public async Task<bb.NorvaBex.API.Interface.CompanyDetails> 뎜()
         {
             var r = await dbc.API.company_description_get();
             return r.핑1;
         }
 
-        public async Task 덷(lornerex.NorvaBex.API.Interface.CompanyDetails data)
+        public async Task 덷(bb.NorvaBex.API.Interface.CompanyDetails data)
         {
             if (data == null) return;
 
@@ -190,12 +192,12 @@ namespace 돛
             var dir = new DirectoryInfo(Path.Combine(lornerex.App.ViewerApp.MainDirectory, relativeDir));
             if (!dir.Exists) dir.Create();
 
-            var doc = new lornerex.NorvaBex.API.Interface.DriverDocument
+            var doc = new bb.NorvaBex.API.Interface.DriverDocument
             {
                 FileUploadDateTime = DateTime.UtcNow,
-                Type = lornerex.NorvaBex.API.Document_Type.document_company_details,
-                Access = lornerex.NorvaBex.API.Document_Access.document_access_company,
-                DriverIDType = lornerex.NorvaBex.API.Interface.DriverIDType.Unassigned,
+                Type = bb.NorvaBex.API.Document_Type.document_company_details,
+                Access = bb.NorvaBex.API.Document_Access.document_access_company,
+                DriverIDType = bb.NorvaBex.API.Interface.DriverIDType.Unassigned,
                 DriverIDNumber = null,
                 DriverUID = null
             };
@@ -205,7 +207,7 @@ namespace 돛
 
             // A new random name is used each time, so repeated saves of company details never
             // overwrite an earlier file.
-            string newMediaId = $"{Guid.NewGuid():N}{lornerex.NorvaBex.API.API.mediaSuffix}";
+            string newMediaId = $"{Guid.NewGuid():N}{bb.NorvaBex.API.API.mediaSuffix}";
             string filePath = Path.Combine(dir.FullName, newMediaId);
 
             string fileContent = dbc.API.덵(data);
@@ -218,7 +220,7 @@ namespace 돛
             var entryResult = dbc.API.cache_add_text_entry(fileContent, doc);
         }
 
-        private static string 덷(List<lornerex.NorvaBex.API.Interface.DriverRegulation> regulations)
+        private static string 덷(List<bb.NorvaBex.API.Interface.DriverRegulation> regulations)
         {
             // Ids are sorted so the joined key does not depend on list order; a null list gives an
             // empty string.
@@ -227,7 +229,7 @@ namespace 돛
         }
 
 
-        public async Task<lornerex.NorvaBex.API.Interface.CompanyUser> 뎜(string personalID)
+        public async Task<bb.NorvaBex.API.Interface.CompanyUser> 뎜(string personalID)
         {
             var r = await dbc.API.companyuser_get(personalID);
             return r.핑1;
@@ -263,14 +265,14 @@ namespace 돛
                     File.WriteAllBytes(Path.Combine(dir.FullName, mediaId), r.핑1.Data);
 
                     // Add a document entry for this file
-                    var doc = new lornerex.NorvaBex.API.Interface.DriverDocument
+                    var doc = new bb.NorvaBex.API.Interface.DriverDocument
                     {
-                        DriverIDType          = lornerex.NorvaBex.API.Interface.DriverIDType.Unassigned,
+                        DriverIDType          = bb.NorvaBex.API.Interface.DriverIDType.Unassigned,
                         DriverIDNumber        = null,
                         FileUploadName        = fileUploadName,
                         FileUploadDateTime    = DateTime.UtcNow,
-                        Type                  = lornerex.NorvaBex.API.Document_Type.document_general_other,
-                        Access                = lornerex.NorvaBex.API.Document_Access.document_access_company,
+                        Type                  = bb.NorvaBex.API.Document_Type.document_general_other,
+                        Access                = bb.NorvaBex.API.Document_Access.document_access_company,
                         DriverUID             = null,
                     };
                     
@@ -279,30 +281,30 @@ namespace 돛
             }
         }
 
-        public async Task<lornerex.NorvaBex.API.Interface.SettingRecord>  덷(lornerex.NorvaBex.API.Interface.SettingScope target, string path, string key)
+        public async Task<bb.NorvaBex.API.Interface.SettingRecord>  덷(bb.NorvaBex.API.Interface.SettingScope target, string path, string key)
         {
             var r = await dbc.API.cfg_get(target, path, key);
             return r.핑1;
         }
 
-        public async Task 덷(lornerex.NorvaBex.API.Interface.SettingScope target, string path, lornerex.NorvaBex.API.Interface.SettingRecord value)
+        public async Task 덷(bb.NorvaBex.API.Interface.SettingScope target, string path, bb.NorvaBex.API.Interface.SettingRecord value)
         {
             await dbc.API.cfg_set(target, path, value);
         }
 
 
-        public async Task<lornerex.NorvaBex.API.Interface.Holidays> 뎡()
+        public async Task<bb.NorvaBex.API.Interface.Holidays> 뎡()
         {
             var r = await dbc.API.holidays_get();
             return r.핑1;
         }
 
-        public async Task 덷(lornerex.NorvaBex.API.Interface.Holidays holidays)
+        public async Task 덷(bb.NorvaBex.API.Interface.Holidays holidays)
         {
             await dbc.API.holidays_set(holidays);
         }
 
-        public async Task<lornerex.NorvaBex.API.Interface.FileSaveResult> 덷(lornerex.NorvaBex.API.Interface.FileData file)
+        public async Task<bb.NorvaBex.API.Interface.FileSaveResult> 덷(bb.NorvaBex.API.Interface.FileData file)
         {
             var r = await dbc.API.file_save(file);
             return r.핑1;
@@ -314,7 +316,7 @@ namespace 돛
             return Task.CompletedTask;
         }
 
-        internal async Task 덷(lornerex.MishmashDB.mmConnection db, string personalID, lornerex.NorvaBex.API.Interface.DriverEvaluationState NoDataState)
+        internal async Task 덷(lornerex.MishmashDB.mmConnection db, string personalID, bb.NorvaBex.API.Interface.DriverEvaluationState NoDataState)
         {
             var r = await dbc.API.driver_get(personalID);
 
@@ -326,15 +328,15 @@ namespace 돛
             await 덷(db, driver.UID, driver.Evaluation);
         }
 
-        private async Task 덷(lornerex.MishmashDB.mmConnection db, string driverUID, lornerex.NorvaBex.API.Interface.DriverEvaluation eval)
+        private async Task 덷(lornerex.MishmashDB.mmConnection db, string driverUID, bb.NorvaBex.API.Interface.DriverEvaluation eval)
         {
             await 돎(db, driverUID, eval);
             await η(db, driverUID, eval);
         }
 
-        private async Task 돎(lornerex.MishmashDB.mmConnection db, string driverUID, lornerex.NorvaBex.API.Interface.DriverEvaluation eval)
+        private async Task 돎(lornerex.MishmashDB.mmConnection db, string driverUID, bb.NorvaBex.API.Interface.DriverEvaluation eval)
         {
-            var p = await db.SelectAsync<lornerex.NorvaBex.API.Interface.DriverEvaluation>("Evaluation_PerDriver_A", eval, t => t.UID == driverUID);
+            var p = await db.SelectAsync<bb.NorvaBex.API.Interface.DriverEvaluation>("Evaluation_PerDriver_A", eval, t => t.UID == driverUID);
 
             if (p == null)
             {
@@ -355,9 +357,9 @@ namespace 돛
             }
         }
 
-        internal async Task 돛(lornerex.MishmashDB.mmConnection db, string personalID, lornerex.NorvaBex.API.Interface.DriverEvaluation eval)
+        internal async Task 돛(lornerex.MishmashDB.mmConnection db, string personalID, bb.NorvaBex.API.Interface.DriverEvaluation eval)
         {
-            var driver = await db.SelectAsync<lornerex.NorvaBex.API.Interface.Driver>("Driver_A", null, t => t.PersonID == personalID);
+            var driver = await db.SelectAsync<bb.NorvaBex.API.Interface.Driver>("Driver_A", null, t => t.PersonID == personalID);
 
             if (driver == null) return;
 
@@ -366,11 +368,11 @@ namespace 돛
 
         internal async Task 덷(lornerex.MishmashDB.mmConnection db, string licensePlate)
         {
-            var eval = await db.SelectAsync<lornerex.NorvaBex.API.Interface.VehicleEvaluation>("Evaluation_PerVehicle_A", null, t => t.LicensePlate == licensePlate);
+            var eval = await db.SelectAsync<bb.NorvaBex.API.Interface.VehicleEvaluation>("Evaluation_PerVehicle_A", null, t => t.LicensePlate == licensePlate);
 
             if (eval == null) return;
 
-            var messages = await db.SelectListAsync<lornerex.NorvaBex.API.Interface.Message_External>("Context_Message_A", null, t => t.LicensePlate == licensePlate);
+            var messages = await db.SelectListAsync<bb.NorvaBex.API.Interface.Message_External>("Context_Message_A", null, t => t.LicensePlate == licensePlate);
 
             foreach (var r in messages)
             {
@@ -395,7 +397,7 @@ namespace 돛
         /// <summary>
         /// ビジネスロジック層：ドライバー情報変更時のコールバック
         /// </summary>
-        public async Task 덷(lornerex.NorvaBex.API.Interface.Driver driver, bool suppressEvaluationReset = true)
+        public async Task 덷(bb.NorvaBex.API.Interface.Driver driver, bool suppressEvaluationReset = true)
         {
             if (driver == null) return;
 
@@ -438,7 +440,7 @@ namespace 돛
             xrβ음(dbc.API.dbc0.dbe0.db0, driver.PersonID, driver.ToDriverData().ToDriverDataTyped());
         }
 
-        private static bool 덷(lornerex.NorvaBex.API.Interface.Driver previous, lornerex.NorvaBex.API.Interface.Driver current)
+        private static bool 덷(bb.NorvaBex.API.Interface.Driver previous, bb.NorvaBex.API.Interface.Driver current)
         {
             if (previous.CompanyInformation.EmploymentStartDate != current.CompanyInformation.EmploymentStartDate) return true;
 
@@ -450,19 +452,19 @@ namespace 돛
 
             // Regulation ids are sorted before comparing, so a reordered list alone is not a
             // change.
-            var previousIds = (previous.Regulations ?? new List<lornerex.NorvaBex.API.Interface.DriverRegulation>()).Select(덷).OrderBy(s => s);
-            var currentIds  = (current.Regulations ?? new List<lornerex.NorvaBex.API.Interface.DriverRegulation>()).Select(덷).OrderBy(s => s);
+            var previousIds = (previous.Regulations ?? new List<bb.NorvaBex.API.Interface.DriverRegulation>()).Select(덷).OrderBy(s => s);
+            var currentIds  = (current.Regulations ?? new List<bb.NorvaBex.API.Interface.DriverRegulation>()).Select(덷).OrderBy(s => s);
 
             return !previousIds.SequenceEqual(currentIds);
         }
 
-        internal static lornerex.NorvaBex.API.Interface.Driver 덷(뎨 evaluator, lornerex.NorvaBex.API.Interface.DriverEvaluationExport export)
+        internal static bb.NorvaBex.API.Interface.Driver 덷(뎨 evaluator, bb.NorvaBex.API.Interface.DriverEvaluationExport export)
         {
             var driver = export.Driver;
 
             driver.DriverData = export.Data.ToDriverData();
 
-            var identification = new lornerex.NorvaBex.API.Interface.DriverDataSourceIdentification() { SourceType = DriverDataSourceType.PostProcessingEvaluate, SourceName = d.hb.뎚덻() };
+            var identification = new bb.NorvaBex.API.Interface.DriverDataSourceIdentification() { SourceType = DriverDataSourceType.PostProcessingEvaluate, SourceName = d.hb.뎚덻() };
 
             // Only the post-processing evaluate source is accepted; an export without it throws
             // instead of evaluating against another source.
@@ -475,7 +477,7 @@ namespace 돛
 
             // Every export is marked FinishedData with evaluation version 24, whatever it held
             // before.
-            var evaluation = new lornerex.NorvaBex.API.Interface.DriverEvaluation() { Time = export.EvaluationTime, State = DriverEvaluationState.FinishedData, EvaluationVersion = 24 };
+            var evaluation = new bb.NorvaBex.API.Interface.DriverEvaluation() { Time = export.EvaluationTime, State = DriverEvaluationState.FinishedData, EvaluationVersion = 24 };
 
             evaluator.돎(driver, src, evaluation, export.Regulations);
 
@@ -491,7 +493,7 @@ namespace 돛
             return driver;
         }
 
-        internal async Task 덷(lornerex.MishmashDB.mmConnection db, string licensePlate, lornerex.NorvaBex.API.Interface.VehicleEvaluationState NoDataState)
+        internal async Task 덷(lornerex.MishmashDB.mmConnection db, string licensePlate, bb.NorvaBex.API.Interface.VehicleEvaluationState NoDataState)
         {
             var r = await dbc.API.vehicle_get(licensePlate);
 
@@ -503,9 +505,9 @@ namespace 돛
             await 덷(db, vehicle.LicensePlate, vehicle.Evaluation);
         }
 
-        private async Task 덷(lornerex.MishmashDB.mmConnection db, string licensePlate, lornerex.NorvaBex.API.Interface.VehicleEvaluation eval)
+        private async Task 덷(lornerex.MishmashDB.mmConnection db, string licensePlate, bb.NorvaBex.API.Interface.VehicleEvaluation eval)
         {
-            var p = await db.SelectAsync<lornerex.NorvaBex.API.Interface.VehicleEvaluation>("Evaluation_PerVehicle_A", eval, t => t.LicensePlate == licensePlate);
+            var p = await db.SelectAsync<bb.NorvaBex.API.Interface.VehicleEvaluation>("Evaluation_PerVehicle_A", eval, t => t.LicensePlate == licensePlate);
 
             if (p == null)
             {
@@ -524,16 +526,16 @@ namespace 돛
             }
         }
 
-        internal async Task 돎(lornerex.MishmashDB.mmConnection db, string licensePlate, lornerex.NorvaBex.API.Interface.VehicleEvaluation eval)
+        internal async Task 돎(lornerex.MishmashDB.mmConnection db, string licensePlate, bb.NorvaBex.API.Interface.VehicleEvaluation eval)
         {
-            var vehicle = await db.SelectAsync<lornerex.NorvaBex.API.Interface.Vehicle>("Vehicle_A", null, t => t.LicensePlate == licensePlate);
+            var vehicle = await db.SelectAsync<bb.NorvaBex.API.Interface.Vehicle>("Vehicle_A", null, t => t.LicensePlate == licensePlate);
 
             if (vehicle == null) return;
 
             await 덷(db, vehicle.LicensePlate, eval);
         }
 
-        private static void 덷(lornerex.NorvaBex.API.Interface.VehicleEvaluation evaluation, lornerex.NorvaBex.API.Interface.VehicleEvaluationOverview overview)
+        private static void 덷(bb.NorvaBex.API.Interface.VehicleEvaluation evaluation, bb.NorvaBex.API.Interface.VehicleEvaluationOverview overview)
         {
             // Counters are reset first because this recount may run again on an overview that
             // already holds totals.
@@ -541,20 +543,20 @@ namespace 돛
             overview.ErrorsInprogress = 0;
             overview.ErrorsSolved = 0;
 
-            lornerex.NorvaBex.API.Interface.Message undocumentedPeriod = null;
+            bb.NorvaBex.API.Interface.Message undocumentedPeriod = null;
 
             foreach (var r in evaluation.Messages)
             {
                 // A message without context, or with the default state, counts as active.
                 var t = r.REF_Context?.State ?? default;
 
-                if (t == lornerex.NorvaBex.API.Interface.MessageState.InProgress)
+                if (t == bb.NorvaBex.API.Interface.MessageState.InProgress)
                     overview.ErrorsInprogress++;
-                else if (t == lornerex.NorvaBex.API.Interface.MessageState.Solved)
+                else if (t == bb.NorvaBex.API.Interface.MessageState.Solved)
                     overview.ErrorsSolved++;
                 else overview.ErrorsActive++;
 
-                if (r.Class == lornerex.NorvaBex.API.Interface.MessageClass.Undocumented)
+                if (r.Class == bb.NorvaBex.API.Interface.MessageClass.Undocumented)
                 {
                     if (undocumentedPeriod == null || r.TimeEnd > undocumentedPeriod.TimeEnd)
                     {
@@ -568,7 +570,7 @@ namespace 돛
             overview.UndocumentedOpenState = 뎧.덷(undocumentedPeriod, evaluation.Time.AddDays(-90));
         }
 
-        private static void 덷(lornerex.NorvaBex.API.Interface.DriverEvaluation evaluation, lornerex.NorvaBex.API.Interface.DriverEvaluationOverview overview)
+        private static void 덷(bb.NorvaBex.API.Interface.DriverEvaluation evaluation, bb.NorvaBex.API.Interface.DriverEvaluationOverview overview)
         {
             overview.ErrorsActive = 0;
             overview.ErrorsInprogress = 0;
@@ -578,28 +580,28 @@ namespace 돛
             overview.UnknownInprogress = 0;
             overview.UnknownSolved = 0;
 
-            lornerex.NorvaBex.API.Interface.Message undocumentedPeriod = null;
+            bb.NorvaBex.API.Interface.Message undocumentedPeriod = null;
 
             foreach (var r in evaluation.RegulationEvaluations)
             {
                 foreach(var a in r.Messages)
                 {
                     // Only Error messages are counted; warnings and info are ignored.
-                    if (a.Type != lornerex.NorvaBex.API.Interface.MessageType.Error) continue;
+                    if (a.Type != bb.NorvaBex.API.Interface.MessageType.Error) continue;
 
                     // Undocumented errors go to the Unknown counters and the other errors to the
                     // Errors counters, each split by handling state.
-                    var u = a.Class == lornerex.NorvaBex.API.Interface.MessageClass.Undocumented;
+                    var u = a.Class == bb.NorvaBex.API.Interface.MessageClass.Undocumented;
                     // A message without context counts as active, because the default state is
                     // neither InProgress nor Solved.
                     var t = a.REF_Context?.State ?? default;
 
-                    if (t == lornerex.NorvaBex.API.Interface.MessageState.InProgress)
+                    if (t == bb.NorvaBex.API.Interface.MessageState.InProgress)
                     {
                         if (u) overview.UnknownInprogress++;
                         else overview.ErrorsInprogress++;
                     }
-                    else if (t == lornerex.NorvaBex.API.Interface.MessageState.Solved)
+                    else if (t == bb.NorvaBex.API.Interface.MessageState.Solved)
                     {
                         if (u) overview.UnknownSolved++;
                         else overview.ErrorsSolved++;
@@ -634,7 +636,7 @@ namespace 돛
 
         internal async Task 돛(lornerex.MishmashDB.mmConnection db, string licensePlate)
         {
-            await db.InsertAsync("Vehicle_A", new lornerex.NorvaBex.API.Interface.Vehicle() { LicensePlate = licensePlate });
+            await db.InsertAsync("Vehicle_A", new bb.NorvaBex.API.Interface.Vehicle() { LicensePlate = licensePlate });
 
             await 덷(db, licensePlate, VehicleEvaluationState.NoData);
             await 덷(db, licensePlate);
@@ -652,7 +654,7 @@ namespace 돛
             }
         }
 
-        internal async Task 덷(lornerex.NorvaBex.API.Interface.API_VehicleMessageSetState_Request request)
+        internal async Task 덷(bb.NorvaBex.API.Interface.API_VehicleMessageSetState_Request request)
         {
             if (request.Identity == null)
             {
@@ -679,11 +681,11 @@ namespace 돛
             catch { }
         }
 
-        private static lornerex.NorvaBex.API.Interface.Message 덷(DateTime begin, DateTime end)
+        private static bb.NorvaBex.API.Interface.Message 덷(DateTime begin, DateTime end)
         {
-            var code = lornerex.NorvaBex.API.Localization.locMessages.CodeOf(lornerex.NorvaBex.API.Localization.locMessages.msg_VehicleUndocumentedPeriod);
+            var code = bb.NorvaBex.API.Localization.locMessages.CodeOf(bb.NorvaBex.API.Localization.locMessages.msg_VehicleUndocumentedPeriod);
 
-            return new lornerex.NorvaBex.API.Interface.Message()
+            return new bb.NorvaBex.API.Interface.Message()
             {
                 Identity = $"{code}{d.hb.돇덱()}{begin:yyyy-MM-dd-HH-mm-ss}{d.hb.뎾()}{end:yyyy-MM-dd-HH-mm-ss}",
 
@@ -695,11 +697,11 @@ namespace 돛
                 Class = MessageClass.Undocumented,
                 Severity = MessageSeverity.Critical,
 
-                LegalReference = new lornerex.NorvaBex.API.Interface.LegalReference() { LawCode = d.hb.뎚뎗(), Section = d.hb.뎚돟(), Subsection = d.hb.뎛독(), Point = d.hb.뎓덷() }
+                LegalReference = new bb.NorvaBex.API.Interface.LegalReference() { LawCode = d.hb.뎚뎗(), Section = d.hb.뎚돟(), Subsection = d.hb.뎛독(), Point = d.hb.뎓덷() }
             };
         }
 
-        private static void 덷(lornerex.NorvaBex.API.Interface.Vehicle o)
+        private static void 덷(bb.NorvaBex.API.Interface.Vehicle o)
         {
             var evaluation = o.Evaluation;
 
@@ -722,11 +724,11 @@ namespace 돛
             if (download == DateTime.MinValue) return;
             if (download >= now) return;
 
-            lornerex.NorvaBex.API.Interface.Message period = null;
+            bb.NorvaBex.API.Interface.Message period = null;
 
             foreach (var r in evaluation.Messages)
             {
-                if (r.Class == lornerex.NorvaBex.API.Interface.MessageClass.Undocumented)
+                if (r.Class == bb.NorvaBex.API.Interface.MessageClass.Undocumented)
                 {
                     if (period == null || r.TimeEnd > period.TimeEnd)
                     {
@@ -765,7 +767,7 @@ namespace 돛
             period.IsDynamic = true;
             // The context is replaced with a fresh one carrying only the identity, so the overview
             // recount below counts this period as active.
-            period.REF_Context = new lornerex.NorvaBex.API.Interface.MessageContext() { Identity = period.Identity };
+            period.REF_Context = new bb.NorvaBex.API.Interface.MessageContext() { Identity = period.Identity };
 
             // Counters are recomputed after the message list or the end time changed, so the
             // overview matches the messages.
