@@ -14,7 +14,7 @@ namespace lornerex.NorvaBex.API
     public class API_WELMERIO_CORE : lornerex.NorvaBex.API.Interface.API_WELMERIO_INTERFACE
     {
 #pragma warning disable CS0618 // Type or member is obsolete
-        private lornerex.App.bbAppProgress_ths progress = new(d.hb.뎓뎝(), null);
+        private App.bbAppProgress_ths progress = new(d.hb.뎓뎝(), null);
 #pragma warning restore CS0618 // Type or member is obsolete
 
         /// <summary>Company the login window offers first and the init login opens (any folder-safe name passes API_DATABASE.AssertDBName).</summary>
@@ -76,11 +76,11 @@ namespace lornerex.NorvaBex.API
 
         public static async Task<API_WELMERIO_CORE> CreateAsync(string databaseFolder)
         {
-            if (lornerex.App.bbApp.AppInfo.AppType == lornerex.App.bbAppType.J_Welmerio_140) Startup.Launcher.Launch();
+            if (lornerex.App.bbApp.AppInfo.AppType == App.bbAppType.J_Welmerio_140) Startup.Launcher.Launch();
 
             // Vypíš do konzoly cestu DB
 #pragma warning disable CS0618 // Type or member is obsolete
-            lornerex.App.bbAppProgress_ths _progress = new(d.hb.뎓뎝(), null);
+            App.bbAppProgress_ths _progress = new(d.hb.뎓뎝(), null);
             _progress.WriteMessage($"{d.hb.돔돃()}{databaseFolder}", ConsoleColor.White);
 
             Registration.TypeRegistry.Init();
