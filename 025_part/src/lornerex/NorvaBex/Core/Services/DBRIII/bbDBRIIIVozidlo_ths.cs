@@ -244,7 +244,7 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
     {
         lock (__cs)
         {
-            DateTime startOfTheMonth = lornerex.App.Tools.bbDateTime.StartOfTheMonth(DateTime.Now);
+            DateTime startOfTheMonth = App.Tools.bbDateTime.StartOfTheMonth(DateTime.Now);
             // This covers the twelve whole months before the current one, and never the current
             // month. In any month of 2024 after January, the first period is the same month of
             // 2023.
@@ -351,11 +351,11 @@ public class bbDBRIIIVozidlo_ths : IComparable<bbDBRIIIVozidlo_ths>
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏뎁(), ConsoleColor.Yellow);
             return;
         }
-        ts = lornerex.App.Tools.bbDateTime.StartOfTheDay(ts);
-        ts2 = lornerex.App.Tools.bbDateTime.StartOfTheDay(ts2);
+        ts = App.Tools.bbDateTime.StartOfTheDay(ts);
+        ts2 = App.Tools.bbDateTime.StartOfTheDay(ts2);
         // The start of the file must fall on the first day of a month, because periods are whole
         // months and a partial first month cannot be stored as a complete period.
-        if (ts != lornerex.App.Tools.bbDateTime.StartOfTheMonth(ts))
+        if (ts != App.Tools.bbDateTime.StartOfTheMonth(ts))
         {
             LOG.WriteWarning(hb.돏뎈() + filename + hb.돏돧(), ConsoleColor.Yellow);
             return;
