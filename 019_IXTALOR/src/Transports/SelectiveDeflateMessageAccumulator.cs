@@ -2,20 +2,16 @@ using System;
 using System.Buffers;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 
 namespace IXTALOR.Transports
 {
     /// <summary>
-    /// Collects the frames of a message in pooled buffers and hands out the whole message,
-    /// inflating it when it arrived compressed (raw deflate, RFC 7692). The sockets of this library
-    /// inflate on their own and report frames uncompressed; a compressed frame from another socket
-    /// is inflated here on its own, so it must not use the context of earlier messages.
+    /// Collects the frames of a message in pooled buffers and hands out the whole message. The
+    /// sockets of this library inflate on their own and report frames uncompressed, so the message
+    /// is handed out as received.
     /// </summary>
     internal sealed class SelectiveDeflateMessageAccumulator : IMessageAccumulator
     {
-        private static readonly byte[] DeflateTail = {0x00, 0x00, 0xFF, 0xFF};
-
         private readonly int _bufferSize;
         private readonly List<byte[]> _rented = new List<byte[]>();
         private readonly MemoryStream _message = new MemoryStream();
@@ -52,23 +48,7 @@ namespace IXTALOR.Transports
         {
             var bytes = _message.ToArray();
             _message.SetLength(0);
-            return isCompressed ? Inflate(bytes) : bytes;
-        }
-
-        private static byte[] Inflate(byte[] compressed)
-        {
-            var input = new MemoryStream();
-            input.Write(compressed, 0, compressed.Length);
-            input.Write(DeflateTail, 0, DeflateTail.Length);
-            input.Position = 0;
-
-            var output = new MemoryStream();
-            using (var inflater = new DeflateStream(input, CompressionMode.Decompress))
-            {
-                inflater.CopyTo(output);
-            }
-
-            return output.ToArray();
+            return bytes;
         }
 
         private void ReturnBuffers()
