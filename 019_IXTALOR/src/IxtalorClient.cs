@@ -47,13 +47,11 @@ namespace IXTALOR
     }
 
     /// <summary>
-    /// Adds the reconnect retry delays and the node switch settings to the inner client's.
+    /// Adds the reconnect retry delays and the migration mode to the inner client's.
     /// </summary>
     public class IxtalorClientSettings : NucleusClientSettings
     {
         public readonly int[] ReconnectRetryDelaysMs;
-        public readonly int SwitchDelayMs;
-        public readonly int[] SwitchRetryDelaysMs;
         public readonly MigrationMode MigrationMode;
 
         public IxtalorClientSettings(
@@ -81,8 +79,6 @@ namespace IXTALOR
                 heartbeatTolerance, heartbeatLossToleranceCount, clientInfo)
         {
             ReconnectRetryDelaysMs = reconnectRetryDelaysMs ?? new int[0];
-            SwitchDelayMs = switchDelayMs;
-            SwitchRetryDelaysMs = switchRetryDelaysMs ?? new int[0];
             MigrationMode = migrationMode;
         }
     }
