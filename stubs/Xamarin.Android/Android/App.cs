@@ -1,4 +1,4 @@
-// Stand-in for Android.App of Xamarin.Android: Application and Activity whose lifecycle runs through Instrumentation and reaches registered lifecycle callbacks; services, manifest attributes, dialogs and notifications without a screen.
+// Stand-in for Android.App of Xamarin.Android: Application and Activity whose lifecycle reaches registered lifecycle callbacks; services, manifest attributes, dialogs and notifications without a screen.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -43,14 +43,6 @@ namespace Android.App
             lock (_callbacks)
             {
                 _callbacks.Add(callback);
-            }
-        }
-
-        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
-        {
-            lock (_callbacks)
-            {
-                _callbacks.Remove(callback);
             }
         }
 
@@ -169,27 +161,6 @@ namespace Android.App
         }
     }
 
-    /// <summary>Drives the lifecycle as the system would: the host (or a test) calls these in order.</summary>
-    public class Instrumentation : Java.Lang.Object
-    {
-        public void CallApplicationOnCreate(Application app) => app.OnCreate();
-        public void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.OnCreate(icicle);
-        public void CallActivityOnStart(Activity activity) => activity.OnStart();
-        public void CallActivityOnResume(Activity activity) => activity.OnResume();
-        public void CallActivityOnPause(Activity activity) => activity.OnPause();
-        public void CallActivityOnStop(Activity activity) => activity.OnStop();
-        public void CallActivityOnDestroy(Activity activity) => activity.OnDestroy();
-        public void CallActivityOnSaveInstanceState(Activity activity, Bundle outState) => activity.OnSaveInstanceState(outState);
-
-        public void CallActivityOnNewIntent(Activity activity, Intent intent)
-        {
-            activity.Intent = intent;
-            activity.OnNewIntent(intent);
-        }
-
-        public void CallActivityOnResult(Activity activity, int requestCode, Result resultCode, Intent data) => activity.OnActivityResult(requestCode, resultCode, data);
-    }
-
     public class Service : ContextWrapper
     {
         public Service()
@@ -224,7 +195,6 @@ namespace Android.App
         public string RoundIcon { get; set; }
         public string Theme { get; set; }
         public bool Debuggable { get; set; }
-        public bool AllowBackup { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -235,11 +205,9 @@ namespace Android.App
         public string RoundIcon { get; set; }
         public string Theme { get; set; }
         public string Name { get; set; }
-        public bool MainLauncher { get; set; }
         public bool Exported { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-        public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -260,10 +228,6 @@ namespace Android.App
 
         public string[] Actions { get; }
         public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public string DataPathPrefix { get; set; }
-        public bool AutoVerify { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
@@ -442,17 +406,5 @@ namespace Android.Content.PM
         SensorLandscape = 6,
         SensorPortrait = 7,
         FullSensor = 10
-    }
-
-    [Flags]
-    public enum ConfigChanges
-    {
-        Keyboard = 0x10,
-        KeyboardHidden = 0x20,
-        Orientation = 0x80,
-        ScreenLayout = 0x100,
-        UiMode = 0x200,
-        ScreenSize = 0x400,
-        SmallestScreenSize = 0x800
     }
 }

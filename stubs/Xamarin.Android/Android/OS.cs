@@ -35,8 +35,6 @@ namespace Android.OS
         public void Remove(string key) => _values.Remove(key);
         public void PutString(string key, string value) => _values[key] = value;
         public void PutInt(string key, int value) => _values[key] = value;
-        public void PutLong(string key, long value) => _values[key] = value;
-        public void PutBoolean(string key, bool value) => _values[key] = value;
         public void PutParcelable(string key, IParcelable value) => _values[key] = value;
 
         public void PutAll(Bundle bundle)
@@ -51,8 +49,6 @@ namespace Android.OS
         public string GetString(string key) => Get(key) as string;
         public string GetString(string key, string defaultValue) => GetString(key) ?? defaultValue;
         public int GetInt(string key, int defaultValue = 0) => Get(key) is int value ? value : defaultValue;
-        public long GetLong(string key, long defaultValue = 0) => Get(key) is long value ? value : defaultValue;
-        public bool GetBoolean(string key, bool defaultValue = false) => Get(key) is bool value ? value : defaultValue;
 
         public override string ToString() => "Bundle[{" + string.Join(", ", _values.Select(p => p.Key + "=" + p.Value)) + "}]";
     }

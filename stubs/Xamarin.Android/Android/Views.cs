@@ -48,8 +48,5 @@ namespace Android.Views
     public class WindowInsets : Java.Lang.Object
     {
         public int StableInsetTop => 0;
-        public int StableInsetBottom => 0;
-        public int StableInsetLeft => 0;
-        public int StableInsetRight => 0;
     }
 }

@@ -73,8 +73,6 @@ namespace AndroidX.Work
             }
 
             public static Result InvokeSuccess() => new Result("Success");
-            public static Result InvokeFailure() => new Result("Failure");
-            public static Result InvokeRetry() => new Result("Retry");
 
             public override string ToString() => _kind;
         }

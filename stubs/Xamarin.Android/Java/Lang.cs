@@ -246,8 +246,6 @@ namespace Java.Lang
                 default: return null;
             }
         }
-
-        public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
     }
 
     public class Throwable : System.Exception
