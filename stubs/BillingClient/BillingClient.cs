@@ -66,7 +66,6 @@ namespace Android.BillingClient.Api
         public string Sku { get; set; }
         public string OrderId { get; set; }
         public string PurchaseToken { get; set; }
-        public long PurchaseTime { get; set; }
         public bool IsAcknowledged { get; set; }
         public PurchaseState PurchaseState { get; set; }
         public bool IsAutoRenewing { get; set; }

@@ -7,7 +7,5 @@ namespace NotificationBadgeService
     {
         /// <summary>Returns whether the launcher took the count; there is no launcher here.</summary>
         public static bool ApplyCount(Context context, int badgeCount) => false;
-
-        public static bool RemoveCount(Context context) => false;
     }
 }

@@ -36,7 +36,6 @@ namespace PCSC
         public string ReaderName { get; set; }
         public SCRState CurrentState { get; set; }
         public SCRState EventState { get; set; }
-        public byte[] Atr { get; set; } = Array.Empty<byte>();
     }
 
     public interface ISCardReader : IDisposable

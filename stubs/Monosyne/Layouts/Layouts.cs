@@ -105,8 +105,6 @@ namespace Monosyne.Layouts
 
         public void RemoveElementAt(int index) => _elements.RemoveAt(index);
 
-        public bool RemoveElement(ILayoutElement element) => _elements.Remove(element);
-
 
         public void GetElementInfo(out ElementInfo info)
         {

@@ -178,8 +178,6 @@ namespace Monosyne
 
         public int GetArea() => Width * Height;
 
-        public Vector2D ToVector2D() => new Vector2D(Width, Height);
-
         public Rectangle ToRectangle() => new Rectangle(this);
 
         public static Size operator +(Size a, Size b) => new Size(a.Width + b.Width, a.Height + b.Height);
