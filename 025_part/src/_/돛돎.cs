@@ -178,10 +178,10 @@ namespace 돛
 
         private double 합계(DateTime 끝, string[] 코드들)
         {
-            int 위치 = 소유자.덳().IndexOf(this);
-            if (위치 >= 0 && 위치 + 1 < 소유자.덳().Count && 소유자.덳()[위치 + 1].덷() < 끝)
+            돎 다음 = 소유자.덳().돎(this);
+            if (다음 != null && 다음.덷() < 끝)
             {
-                끝 = 소유자.덳()[위치 + 1].덷();
+                끝 = 다음.덷();
             }
             return 소유자.돎().덷(시작시각, 끝, 코드들, string.Empty);
         }
