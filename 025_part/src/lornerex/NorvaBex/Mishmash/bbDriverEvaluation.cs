@@ -51,7 +51,7 @@ namespace lornerex.NorvaBex.Mishmash
         /// <summary>
         /// Adds the activities, the undocumented periods (context.돇()) and the places (context.뎜())
         /// to the context, prepares it and evaluates each norm assigned to the driver in the
-        /// recorded span (as the context's record list does), keeping which norm gave which result.
+        /// recorded span through the context's own record list (context.뎛()), each result with its norm (독.덷()).
         /// </summary>
         public void Finish()
         {
@@ -65,17 +65,9 @@ namespace lornerex.NorvaBex.Mishmash
             foreach (bbDriverActivity gap in undocumented.GetIntervals()) context.돇().덷(new global::돎.돗(gap.IntervalBegin, gap.IntervalEnd));
             foreach (bbTachographNationAndRegionItem place in nationsAndRegions) context.뎜().Add(new global::돛.뎔 { cna = place.Time, cnc = place.Nation });
             context.덷(false);
-            var records = new global::돛.돤();
+            context.뎛();
             evaluations.Clear();
-            foreach (global::돛.뎴 norm in context.bzx.GetEntities(context))
-            {
-                if (norm == null || norm.뎙()) continue;
-                global::돛.독 result = norm.덷(context);
-                if (result == null) continue;
-                records.Add(result);
-                evaluations.Add(new bbDriverRegulationEvaluation(norm, result));
-            }
-            context.덷(records);
+            foreach (global::돛.독 result in context.덳()) evaluations.Add(new bbDriverRegulationEvaluation(result.덷(), result));
         }
 
         public List<bbDriverRegulationEvaluation> GetRegulationEvaluations() => evaluations;
