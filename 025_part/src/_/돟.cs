@@ -11,10 +11,7 @@ namespace 돎
 
         /// <summary>Start (Monday 00:00 local time in the zone) of the week holding the UTC time, as UTC.</summary>
         public static DateTime 돎(DateTime 시각, TimeZoneInfo 시간대)
-        {
-            DateTime 주시작 = 뎜(덷(시각, 시간대));
-            return TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(주시작, DateTimeKind.Unspecified), 시간대);
-        }
+            => global::NorvaBex.Time.ClockUtil.StartOfWeekUtc(DateTime.SpecifyKind(시각, DateTimeKind.Utc), 시간대);
 
         /// <summary>A UTC time (as the tachograph records it) as the local time of the zone.</summary>
         public static DateTime 덷(DateTime 시각, TimeZoneInfo 시간대)
