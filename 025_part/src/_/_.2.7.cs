@@ -40,6 +40,11 @@ namespace 돛
         {
             Entity = entity;
         }
+
+        /// <summary>The summary of the entity's data (nothing reads more of it than its presence).</summary>
+        internal class 돛
+        {
+        }
     }
 
     internal class EntityDataList : List<EntityData>

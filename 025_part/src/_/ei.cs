@@ -136,5 +136,26 @@ namespace 돛
 
         /// <summary>Code the finding type is looked up by: its hidden code.</summary>
         public virtual string 돢() => 돇();
+
+        /// <summary>The interval the finding covers.</summary>
+        public global::돎.돗 돤() => new global::돎.돗(뎳(), 덹());
+
+        /// <summary>Name a finding type that carries its own name is listed under (see 뎛()).</summary>
+        protected internal string ckp = "";
+
+        /// <summary>Original text of a finding type that carries its own text (none here).</summary>
+        public virtual string 뎫() => "";
+
+        /// <summary>The finding's text in the language (null: the current one) with its parameters.</summary>
+        protected string 덷(string language) => 덳().GetText(language, 뎔());
+
+        /// <summary>Further display texts of the finding type: short name, description, prefix and title.</summary>
+        public virtual string 뎚() => "";
+
+        public virtual string 덵() => "";
+
+        public virtual string 뎓() => "";
+
+        public virtual string 돒() => "";
     }
 }

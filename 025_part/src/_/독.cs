@@ -3,38 +3,25 @@ using System.Collections.Generic;
 namespace 돛
 {
     /// <summary>
-    /// The data one evaluation runs on: the driver's activity list and the weeks it covers.
+    /// The data one evaluation runs on (the first commit's EntityData): the driver's activity list and
+    /// the weeks it covers. Its weeks, days and rests are lists of the engine's own types; the
+    /// EntityData lists of other types (Weeks, RestPeriods, Places) stay empty. The four named
+    /// period sets are EntityData's four unnamed ones in their order of declaration.
     /// </summary>
-    internal partial class 독
+    internal partial class 독 : EntityData
     {
-        private readonly global::돖.뎈 활동목록 = new global::돖.뎈();
-
         private readonly 덿목록 주목록 = new 덿목록();
 
         private readonly 돎목록 일목록 = new 돎목록();
 
         private readonly global::돖.뎁 휴식목록 = new global::돖.뎁();
 
-        private readonly 돒 보상 = new 돒();
-
-        private readonly global::돖.뎐 휴게목록 = new global::돖.뎐();
-
-        private readonly global::돎.덮 출타구간 = new global::돎.덮();
-
-        private readonly global::돎.덮 연장구간 = new global::돎.덮();
-
-        private readonly global::돎.덮 제외운전 = new global::돎.덮();
-
-        private readonly global::돎.덮 이월운전 = new global::돎.덮();
-
-        private readonly 뎓 위반목록 = new 뎓();
-
-        public 독()
+        public 독() : base(null)
         {
         }
 
         /// <summary>The activities the norm evaluates.</summary>
-        public global::돖.뎈 돎() => 활동목록;
+        public global::돖.뎈 돎() => DayRecords;
 
         /// <summary>The weeks of the evaluated span.</summary>
         public 덿목록 뎛() => 주목록;
@@ -46,25 +33,25 @@ namespace 돛
         public global::돖.뎁 돏() => 휴식목록;
 
         /// <summary>The rest compensations owed and the surplus rest that can cover them.</summary>
-        public 돒 돀() => 보상;
+        public 돒 돀() => Extras;
 
         /// <summary>The breaks the break check counted.</summary>
-        public global::돖.뎐 돛() => 휴게목록;
+        public global::돖.뎐 돛() => Events;
 
         /// <summary>The night windows the norm gives each day (the directive norms read them as such).</summary>
-        public global::돎.덮 돇() => 출타구간;
+        public global::돎.덮 돇() => FirstPeriods;
 
         /// <summary>The periods of an allowed longer gap between weekly rests.</summary>
-        public global::돎.덮 뎙() => 연장구간;
+        public global::돎.덮 뎙() => SecondPeriods;
 
         /// <summary>Driving left out of the daily and weekly sums.</summary>
-        public global::돎.덮 뎜() => 제외운전;
+        public global::돎.덮 뎜() => ThirdPeriods;
 
         /// <summary>Driving carried over to the next day.</summary>
-        public global::돎.덮 뎡() => 이월운전;
+        public global::돎.덮 뎡() => FourthPeriods;
 
         /// <summary>The findings of the norm.</summary>
-        public 뎓 뎚() => 위반목록;
+        public 뎓 뎚() => Alerts;
     }
 
     /// <summary>The days of an evaluation in time order.</summary>

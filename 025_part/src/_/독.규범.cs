@@ -2,16 +2,13 @@ namespace 돛
 {
     internal partial class 독
     {
-        private readonly 뎴 규범;
-
         /// <summary>The evaluation data of the norm.</summary>
-        public 독(뎴 규범값)
+        public 독(뎴 규범값) : base(규범값)
         {
-            규범 = 규범값;
         }
 
         /// <summary>The norm the data is evaluated under.</summary>
-        public 뎴 덷() => 규범;
+        public 뎴 덷() => Entity;
     }
 
     internal partial class 덿

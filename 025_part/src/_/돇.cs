@@ -88,20 +88,20 @@ namespace 돛
     {
     }
 
-    /// <summary>A place entry of the driver: its time, place and whether it was entered at the start of a day.</summary>
-    internal class 뎔 : IComparable<뎔>
+    /// <summary>A place entry of the driver (a Marker): its time, place and whether it was entered at the start of a day.</summary>
+    internal class 뎔 : Marker
     {
-        public DateTime cna = DateTime.MinValue;
-        public string cnc = d.hb.돏();
+        public 뎔() : base(DateTime.MinValue, d.hb.돏(), d.hb.돛뎪(), d.hb.돏()) { }
+
+        public DateTime cna { get => Time; set => Time = value; }
+        public string cnc { get => Code; set => Code = value; }
         private bool 시작;
 
         public bool 덷() => 시작;
-
-        public int CompareTo(뎔 다른) => cna.CompareTo(다른.cna);
     }
 
     /// <summary>The place entries of an evaluation.</summary>
-    internal class 뎫 : List<뎔>
+    internal class 뎫 : MarkerList
     {
     }
 
