@@ -39,4 +39,25 @@ public class EvaluationDataTests
         Assert.Equal(240.0, 돎.돆.덷(data, t.AddHours(1), t.AddHours(11)));
         Assert.Equal(540.0, list.덷(t, t.AddHours(11), new[] { d.hb.돐(), d.hb.뎚뎴() }, string.Empty));
     }
+
+    [Fact]
+    public void RestPlace_IsTheLastPlaceEntryWithinADayOfTheActivityFourHoursIntoTheRest()
+    {
+        // Driving from 00:00, a rest from 10:00; the activity in force at 14:00 started at 10:00.
+        // Of the places 20 h before, 23 h after and 25 h after it, the last within a day counts.
+        var t = new DateTime(2026, 1, 5, 0, 0, 0);
+        var data = new 돛.독();
+        var list = data.돎();
+        list.덷(new 돖.뎶(list, t, t, d.hb.돫()));
+        list.덷(new 돖.뎶(list, t.AddHours(10), t, d.hb.돐()));
+        돎.뎅.덷();
+        var context = new 돎.뎅();
+        var rest = new 돖.덲(t.AddHours(10), t.AddHours(21));
+        Assert.Null(rest.덷(context, data));
+
+        context.뎜().Add(new 돛.뎔 { cna = t.AddHours(-10), cnc = "CZ" });
+        context.뎜().Add(new 돛.뎔 { cna = t.AddHours(33), cnc = "SK" });
+        context.뎜().Add(new 돛.뎔 { cna = t.AddHours(35), cnc = "AT" });
+        Assert.Equal("SK", rest.덷(context, data).cnc);
+    }
 }

@@ -62,16 +62,7 @@ namespace 돖
             {
                 return null;
             }
-            DateTime 시각 = ((global::돎.돐)기록).덷();
-            global::돛.뎔 구한값 = null;
-            foreach (global::돛.뎔 항목 in 체계.뎜())
-            {
-                if (Math.Abs((시각 - 항목.cna).TotalMinutes) < 1440)
-                {
-                    구한값 = 항목;
-                }
-            }
-            return 구한값;
+            return 체계.뎜().FindNear(((global::돎.돐)기록).덷(), 1440) as global::돛.뎔;
         }
     }
 }

@@ -141,6 +141,9 @@ namespace 돖
 
         public new 뎶 돛(global::돎.돐 구간) => base.돛(구간) as 뎶;
 
+        /// <summary>The entries that start within [시작, 끝).</summary>
+        public 뎶[] 돎(DateTime 시작, DateTime 끝) => FindAll(구간 => 구간.덷() >= 시작 && 구간.덷() < 끝).ConvertAll(구간 => 구간 as 뎶).ToArray();
+
         protected override global::돎.돐 돛(DateTime 시작, string 구간코드) => new 뎶(this, 시작, 시작, 구간코드);
 
         /// <summary>A copy whose parts are copies bound to it.</summary>

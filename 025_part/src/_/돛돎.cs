@@ -1,17 +1,13 @@
 namespace 돛
 {
     /// <summary>
-    /// A day of an evaluation: a duty period from its first activity (덷()) to the start of the
-    /// next one (cjb()), with the daily rest its norm found (뎽()) and whether it was driven by a
+    /// A day of an evaluation (the first commit's Day): a duty period from its first activity (덷(),
+    /// the Day's Date) to the start of the next one (cjb(), its End), with the daily rest its norm found (뎽()) and whether it was driven by a
     /// crew (돖()).
     /// </summary>
-    internal class 돎
+    internal class 돎 : global::NorvaBex.Core.Day
     {
         private readonly 독 소유자;
-
-        private readonly DateTime 시작시각;
-
-        private DateTime 끝시각;
 
         private bool 다인승무;
 
@@ -19,20 +15,19 @@ namespace 돛
 
         private global::돎.뎄 휴식;
 
-        public 돎(독 자료, DateTime 시작)
+        public 돎(독 자료, DateTime 시작) : base(자료, 시작)
         {
             소유자 = 자료;
-            시작시각 = 시작;
-            끝시각 = 시작;
+            End = 시작;
         }
 
         /// <summary>Start of the duty period.</summary>
-        public DateTime 덷() => 시작시각;
+        public DateTime 덷() => Date;
 
         /// <summary>End of the day: where the next duty period starts.</summary>
-        public DateTime cjb() => 끝시각;
+        public DateTime cjb() => End;
 
-        public void cjb(DateTime 시각) => 끝시각 = 시각;
+        public void cjb(DateTime 시각) => End = 시각;
 
         /// <summary>Whether the day was driven with more than one driver.</summary>
         public bool 돖() => 다인승무;
@@ -67,7 +62,7 @@ namespace 돛
         public DateTime 돤()
         {
             global::돎.돋 마지막 = 휴식?.뎡();
-            return 마지막 == null ? 끝시각 : 마지막.돛();
+            return 마지막 == null ? End : 마지막.돛();
         }
 
         /// <summary>The daily rest: its latest run as far as the norm's search window reached.</summary>
@@ -78,7 +73,7 @@ namespace 돛
         }
 
         /// <summary>The whole rest from the end of the duty to the next duty period.</summary>
-        public global::돎.돗 돬() => new global::돎.돗(돤(), 끝시각);
+        public global::돎.돗 돬() => new global::돎.돗(돤(), End);
 
         /// <summary>Start of that rest.</summary>
         public DateTime 뎔() => 돬().chn;
@@ -87,7 +82,7 @@ namespace 돛
         public double 뎳() => 돬().돛();
 
         /// <summary>End of the 24 hours from the start, the window the daily-rest checks read.</summary>
-        public DateTime 돛() => 시작시각.AddHours(24);
+        public DateTime 돛() => Date.AddHours(24);
 
         private bool 단축휴식;
 
@@ -97,7 +92,7 @@ namespace 돛
         public void 돇(bool 값) => 단축휴식 = 값;
 
         /// <summary>Whether the day runs to the end of the recorded activities.</summary>
-        public bool 덿() => 끝시각 >= ((global::돎.덻)소유자.돎()).돎();
+        public bool 덿() => End >= ((global::돎.덻)소유자.돎()).돎();
 
         // The per-day values the 561 norm sets once the days are built (돖.돩.덷(뎅, 독, 돎)) and its
         // checks read: duty, rest within 24/25/30 hours, whether the whole day ran under the
@@ -114,7 +109,7 @@ namespace 돛
         private double 초과운전분;
 
         /// <summary>Minutes of the duty: from the first activity to where the daily rest starts.</summary>
-        public double 덹() => global::돎.돟.덷(시작시각, 돤());
+        public double 덹() => global::돎.돟.덷(Date, 돤());
 
         /// <summary>Duty minutes as set for the checks.</summary>
         public double 돀() => 근무분;
@@ -165,16 +160,16 @@ namespace 돛
         public double 뎛() => 휴식?.뎡() == null ? 0d : 휴식.뎡().덷();
 
         /// <summary>Minutes of the codes within the day.</summary>
-        public double 덷(string[] 코드들) => 합계(끝시각, 코드들);
+        public double 덷(string[] 코드들) => 합계(End, 코드들);
 
         /// <summary>Minutes of the codes within 24 hours of the start, up to the next day's start.</summary>
-        public double cjb(string[] 코드들) => 합계(시작시각.AddHours(24), 코드들);
+        public double cjb(string[] 코드들) => 합계(Date.AddHours(24), 코드들);
 
         /// <summary>The same within 25 hours.</summary>
-        public double 돛(string[] 코드들) => 합계(시작시각.AddHours(25), 코드들);
+        public double 돛(string[] 코드들) => 합계(Date.AddHours(25), 코드들);
 
         /// <summary>The same within 30 hours.</summary>
-        public double 돇(string[] 코드들) => 합계(시작시각.AddHours(30), 코드들);
+        public double 돇(string[] 코드들) => 합계(Date.AddHours(30), 코드들);
 
         private double 합계(DateTime 끝, string[] 코드들)
         {
@@ -183,7 +178,7 @@ namespace 돛
             {
                 끝 = 다음.덷();
             }
-            return 소유자.돎().덷(시작시각, 끝, 코드들, string.Empty);
+            return 소유자.돎().덷(Date, 끝, 코드들, string.Empty);
         }
 
         /// <summary>

@@ -1,5 +1,13 @@
 using NorvaBex.Time;
 using NorvaBex.Views;
+using 독 = 돛.독;
+using 뎄 = 돎.뎄;
+using 돋 = 돎.돋;
+using 뎃 = 돎.뎃;
+using 돐 = 돎.돐;
+using 뎶 = 돖.뎶;
+using 덲 = 돖.덲;
+using 돗 = 돎.돗;
 namespace NorvaBex.Core;
 /// <summary>
 /// One workday in an owner's day list, with its time span, minute counters and planned steps.
@@ -129,27 +137,27 @@ internal class Day
         if (thresh <= 0d)
             thresh = 45d * 60d;
 
-        var changeset = owner.돎.돎(this.Date, End);
+        var changeset = owner.돎().돎(this.Date, End);
         뎶? shortpunch = null;
         foreach (뎶 current in changeset)
-            if (((Punch)current).Name == UtlDB.ss_btn_shortpunch)
+            if (((돐)current).돎() == UtlDB.ss_btn_shortpunch)
                 shortpunch = current;
 
         if (shortpunch == null)
             return;
 
-        var today = ((Punch)shortpunch).End;
+        var today = ((돐)shortpunch).돛();
         var fromtimesegment = today.AddMinutes(-120);
         var tilltimesegment = today.AddMinutes(-60);
         var fromcompare = false;
         foreach (뎶 current in changeset)
         {
-            if (((Punch)current).Name != UtlDB.ss_btn_checkin)
+            if (((돐)current).돎() != UtlDB.ss_btn_checkin)
                 continue;
-            if (((Punch)current).Duration.TotalMinutes < 30)
+            if (((돐)current).돖() < 30)
                 continue;
 
-            var dur = ((Punch)current).End;
+            var dur = ((돐)current).돛();
 
             if (dur >= fromtimesegment & dur <= tilltimesegment)
             {
@@ -191,7 +199,7 @@ internal class Day
             if (steps == null)
                 return 0;
 
-            return steps.뎜.돎();
+            return steps.뎜().돎();
         }
     }
     public double RemainingMinutes
@@ -203,7 +211,7 @@ internal class Day
         get
         {
             var thistimesegment = this.WorkSegment;
-            foreach (덲 timeframe in owner.돏.덷())
+            foreach (덲 timeframe in owner.돏().덷())
                 if (thistimesegment.덷(timeframe.chn, timeframe.cho))
                     return true;
 
@@ -212,7 +220,7 @@ internal class Day
     }
     public double GetMinutes(string[] names)
     {
-        return owner.돎.덷(this.Date, End, names, UtlDB.ss_workingsegment_f);
+        return owner.돎().덷(this.Date, End, names, UtlDB.ss_workingsegment_f);
     }
 
     /// <summary>
@@ -226,7 +234,7 @@ internal class Day
             if (this.Next.Date < nextdate)
                 nextdate = this.Next.Date;
 
-        return owner.돎.덷(this.Date, nextdate, names, UtlDB.ss_workingsegment_f);
+        return owner.돎().덷(this.Date, nextdate, names, UtlDB.ss_workingsegment_f);
     }
 
     public double GetMinutes25(string[] names)
@@ -236,7 +244,7 @@ internal class Day
             if (this.Next.Date < nextdate)
                 nextdate = this.Next.Date;
 
-        return owner.돎.덷(this.Date, nextdate, names, UtlDB.ss_workingsegment_f);
+        return owner.돎().덷(this.Date, nextdate, names, UtlDB.ss_workingsegment_f);
     }
 
     public double GetMinutes30(string[] names)
@@ -246,7 +254,7 @@ internal class Day
             if (this.Next.Date < nextdate)
                 nextdate = this.Next.Date;
 
-        return owner.돎.덷(this.Date, nextdate, names, UtlDB.ss_workingsegment_f);
+        return owner.돎().덷(this.Date, nextdate, names, UtlDB.ss_workingsegment_f);
     }
 
     public double GetWorkedMinutes()
@@ -263,11 +271,11 @@ internal class Day
             if (steps == null)
                 return End;
 
-            var firstrange = steps.뎡;
-            if (steps.뎡 == null)
+            var firstrange = steps.뎡();
+            if (steps.뎡() == null)
                 return End;
 
-            return firstrange.돛;
+            return firstrange.돛();
         }
     }
     public DateTime LastStepStart
@@ -277,19 +285,19 @@ internal class Day
             if (steps == null)
                 return End;
 
-            var lastrange = steps.뎜;
+            var lastrange = steps.뎜();
             if (lastrange == null)
                 return End;
 
-            return lastrange.돛;
+            return lastrange.돛();
         }
     }
     public bool HasNext
     {
         get
         {
-            var currindex = owner.덳.IndexOf(this);
-            return currindex < owner.돎.Count - 1;
+            var currindex = owner.덳().IndexOf(this as 돛.돎);
+            return currindex < owner.돎().Count - 1;
         }
     }
 
@@ -300,12 +308,12 @@ internal class Day
     {
         get
         {
-            var currindex = owner.덳.IndexOf(this);
+            var currindex = owner.덳().IndexOf(this as 돛.돎);
             if (currindex == -1)
                 throw new Exception(UtlDB.ss_tagdate_notfound);
 
-            if (currindex + 1 < owner.덳.Count)
-                return owner.덳[currindex + 1];
+            if (currindex + 1 < owner.덳().Count)
+                return owner.덳()[currindex + 1];
 
             return null;
         }
@@ -314,12 +322,12 @@ internal class Day
     {
         get
         {
-            var currindex = owner.덳.IndexOf(this);
+            var currindex = owner.덳().IndexOf(this as 돛.돎);
             if (currindex == -1)
                 throw new Exception(UtlDB.ss_tagdate_notfound);
 
             if (currindex > 0)
-                return owner.덳[currindex - 1];
+                return owner.덳()[currindex - 1];
 
             return null;
         }
@@ -328,14 +336,14 @@ internal class Day
     {
         get
         {
-            return owner.덳.Count > 0 && (object)owner.덳[owner.덳.Count - 1] == (object)this;
+            return owner.덳().Count > 0 && (object)owner.덳()[owner.덳().Count - 1] == (object)this;
         }
     }
     public bool IsFirst
     {
         get
         {
-            return owner.덳.Count > 0 && (object)owner.덳[0] == (object)this;
+            return owner.덳().Count > 0 && (object)owner.덳()[0] == (object)this;
         }
     }
     /// <summary>
@@ -346,11 +354,11 @@ internal class Day
     {
         foreach (돋 tr in aSet.덷())
             foreach (뎃 ss in tr.chj)
-                ((Punch)ss.덷).Name = UtlDB.ss_workingsegment_f;
+                ((돐)ss.덷).덷(UtlDB.ss_workingsegment_f);
 
         steps = aSet;
-        if (aSet.돛 == true)
-            this.PlannedMinutes = aSet.뎙.돎();
+        if (aSet.돛() == true)
+            this.PlannedMinutes = aSet.뎙().돎();
     }
     public Day(독 tm, DateTime date)
     {
