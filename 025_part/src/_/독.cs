@@ -4,8 +4,8 @@ namespace 돛
 {
     /// <summary>
     /// The data one evaluation runs on (the first commit's EntityData): the driver's activity list and
-    /// the weeks it covers. Its weeks, days and rests are lists of the engine's own types; the
-    /// EntityData lists of other types (Weeks, RestPeriods, Places) stay empty. The four named
+    /// the weeks it covers. Its rests are the RestPeriods; its weeks and days are lists of the
+    /// engine's own types, so EntityData's Weeks (and its Places) stay empty. The four named
     /// period sets are EntityData's four unnamed ones in their order of declaration.
     /// </summary>
     internal partial class 독 : EntityData
@@ -14,9 +14,7 @@ namespace 돛
 
         private readonly 돎목록 일목록 = new 돎목록();
 
-        private readonly global::돖.뎁 휴식목록 = new global::돖.뎁();
-
-        public 독() : base(null)
+        public 독() : this(null)
         {
         }
 
@@ -30,7 +28,7 @@ namespace 돛
         public 돎목록 덳() => 일목록;
 
         /// <summary>The rest periods (weekly rest candidates).</summary>
-        public global::돖.뎁 돏() => 휴식목록;
+        public global::돖.뎁 돏() => (global::돖.뎁)RestPeriods;
 
         /// <summary>The rest compensations owed and the surplus rest that can cover them.</summary>
         public 돒 돀() => Extras;
@@ -71,29 +69,24 @@ namespace 돛
         }
     }
 
-    internal partial class 덿
+    /// <summary>A week of an evaluation (the first commit's Week): from its start (덷()) to its end (돎()).</summary>
+    internal partial class 덿 : Week
     {
-        private DateTime 시작시각;
-
-        private DateTime 끝시각;
-
         private bool 보상필요;
 
         private bool 보상됨;
 
-        public 덿(DateTime 시작)
+        public 덿(DateTime 시작) : base(시작)
         {
-            시작시각 = 시작;
-            끝시각 = 시작.AddDays(7);
         }
 
-        public DateTime 덷() => 시작시각;
+        public DateTime 덷() => Start;
 
-        public void 덷(DateTime 시각) => 시작시각 = 시각;
+        public void 덷(DateTime 시각) => Start = 시각;
 
-        public DateTime 돎() => 끝시각;
+        public DateTime 돎() => End;
 
-        public void 돎(DateTime 시각) => 끝시각 = 시각;
+        public void 돎(DateTime 시각) => End = 시각;
 
         /// <summary>Whether the week's reduced rest belongs to a pair that needs compensation.</summary>
         public bool 돖() => 보상필요;

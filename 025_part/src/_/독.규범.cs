@@ -5,6 +5,7 @@ namespace 돛
         /// <summary>The evaluation data of the norm.</summary>
         public 독(뎴 규범값) : base(규범값)
         {
+            RestPeriods = new global::돖.뎁();
         }
 
         /// <summary>The norm the data is evaluated under.</summary>
@@ -13,11 +14,9 @@ namespace 돛
 
     internal partial class 덿
     {
-        private global::돖.덲 주휴식;
-
         /// <summary>The weekly rest the week is assigned to, or null.</summary>
-        public global::돖.덲 뎜() => 주휴식;
+        public global::돖.덲 뎜() => WeeklyRest as global::돖.덲;
 
-        public void 덷(global::돖.덲 휴식) => 주휴식 = 휴식;
+        public void 덷(global::돖.덲 휴식) => WeeklyRest = 휴식;
     }
 }
