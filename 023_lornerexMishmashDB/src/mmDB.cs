@@ -154,7 +154,20 @@ public abstract class mmDB
 		var parent = await ResolveAsync(con, folder, options.EnableCreatePath)
 			?? throw new InvalidOperationException($"mmDB.SaveAsync: folder '{folder}' does not exist");
 		var behavior = options.InsertOnly ? mmSaveBehavior.InsertOnly : mmSaveBehavior.Upsert;
-		await SaveObjectAsync(con, parent.ID, identity, obj, behavior, options);
+		// The object and all below it are saved as one change, so no other connection reads the
+		// object without its items (outside a transaction of the caller's, one of its own).
+		bool own = !con.HasActiveTransaction;
+		if (own) await con.BeginTransactionAsync();
+		try
+		{
+			await SaveObjectAsync(con, parent.ID, identity, obj, behavior, options);
+			if (own) await con.CommitAsync();
+		}
+		catch
+		{
+			if (own) await con.RollbackAsync();
+			throw;
+		}
 	}
 
 	/// <summary>

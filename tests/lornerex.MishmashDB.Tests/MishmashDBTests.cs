@@ -40,6 +40,18 @@ public sealed class MishmashDBTests : IDisposable
 	}
 
 	[Fact]
+	public async Task Save_that_fails_on_an_item_leaves_nothing_of_the_object()
+	{
+		var db = await OpenAsync();
+		await using var con = await db.OpenConnectionAsync();
+		var driver = new Driver { Identity = "D-1", Documents = { new DriverDocument { Identity = "" } } };
+
+		await Assert.ThrowsAsync<InvalidOperationException>(() => db.SaveAsync(con, @"ACME\Drivers", driver, mmSaveOptions.Upsert.WithAutoCreatePath()));
+
+		Assert.Null(await db.LoadAsync<Driver>(con, @"ACME\Drivers", "D-1", mmLoadOptions.Complete));
+	}
+
+	[Fact]
 	public async Task Company_with_driver_is_saved_and_loaded_back()
 	{
 		var db = await OpenAsync();
