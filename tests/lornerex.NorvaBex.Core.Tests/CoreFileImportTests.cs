@@ -6,7 +6,7 @@ namespace lornerex.NorvaBex.Core.Tests;
 
 /// <summary>
 /// A driver-card file saved through the core as the program saves it (FileSave, then
-/// FileSaveFinalize): the import worker decodes it with the evaluator 뎨, stores it with the
+/// FileSaveFinalize): the import worker analyses it with the evaluator 뎨, stores it with the
 /// driver and its activities, and the evaluation worker evaluates the driver against the
 /// regulations.
 /// </summary>
@@ -25,7 +25,7 @@ public class CoreFileImportTests : CoreFolderTest
         Assert.Equal(FileSaveResult.Success, saved.Result);
         await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
 
-        // The evaluation worker looks for waiting drivers every 30 seconds.
+        // The import worker hands the imported driver to the evaluation worker's queue.
         Driver driver = null;
         for (int i = 0; i < 450 && driver?.Evaluation?.State != DriverEvaluationState.UpToDate; i++)
         {
@@ -41,6 +41,30 @@ public class CoreFileImportTests : CoreFolderTest
         var regulation = Assert.Single(driver.Evaluation.RegulationEvaluations);
         Assert.Equal(DriverActivityType.Driving, regulation.ActivitiesInternal.Dictionary[day.AddHours(7)].Type);
         Assert.Contains(regulation.WeeklyRestsInternal.Items, r => r.IsWeekRest && (DateTime)r.TimeBegin == day.AddHours(11.5));
+    }
+
+    [Fact]
+    public async Task CardFileSavedAfterAnImportedOne_IsImportedAndEvaluatedToo()
+    {
+        var data = CardModelTests.DriverCardFile(false);
+        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+
+        DateTime evaluated = DateTime.MinValue;
+        foreach (var name in new[] { "first.ddd", "second.ddd" })
+        {
+            await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData(name, data) });
+            await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+            DriverEvaluation evaluation = null;
+            for (int i = 0; i < 450 && !(evaluation?.State == DriverEvaluationState.UpToDate && evaluation.Time > evaluated); i++)
+            {
+                await Task.Delay(100);
+                evaluation = (await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Evaluation = true })).Driver?.Evaluation;
+            }
+            Assert.True(evaluation?.State == DriverEvaluationState.UpToDate && evaluation.Time > evaluated, name);
+            evaluated = evaluation.Time;
+        }
     }
 }
 

@@ -506,7 +506,7 @@ namespace lornerex.NorvaBex.API
         /// </summary>
         internal async Task<DriverCard> DriverCardLoadAsync(mmConnection con, string driverIdentity, string cardIdentity)
         {
-            await con.CommitAsync();
+            AssertMMLock(con, nameof(con));
 
             var dr = await DriverLoadMetadataOnly(con, driverIdentity);
 

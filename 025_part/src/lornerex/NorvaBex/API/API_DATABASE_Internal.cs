@@ -308,7 +308,7 @@ namespace lornerex.NorvaBex.API
                 => await LoadTypedAsync<DriverDataSource>(ConnectionOf(driver), Below(driver, Combine(nameof(DriverData), nameof(DriverData.Sources))), dataSourceIdentity);
 
             public async Task<DriverData?> DataLoadAsync()
-                => await LoadTypedAsync<DriverData>(ConnectionOf(driver), PathOf(driver)!, nameof(DriverData));
+                => driver == null ? null : await LoadTypedAsync<DriverData>(ConnectionOf(driver), PathOf(driver)!, nameof(DriverData));
 
             public async Task<DriverEvaluation> EvaluationLoadAsync()
                 => await LoadTypedAsync<DriverEvaluation>(ConnectionOf(driver), PathOf(driver)!, new DriverEvaluation().Identity, false) ?? new DriverEvaluation();
