@@ -103,4 +103,26 @@ public class CoreVehicleFileImportTests : CoreFolderTest
         var period = Assert.Single(vehicle.VehicleData.DownloadedPeriodsInternal.Items);
         Assert.Equal(day, (DateTime)period.TimeBegin);
     }
+
+    [Fact]
+    public async Task SavedVehicleUnitFile_IsEvaluated()
+    {
+        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
+        var data = VuDownloadFileTests.FirstGenerationDownload(now, now.Date.AddDays(-1)).ToArray();
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("vehicle.ddd", data) });
+        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+
+        // The import worker hands the imported vehicle to the evaluation worker's queue.
+        VehicleEvaluation evaluation = null;
+        for (int i = 0; i < 150 && evaluation?.State != VehicleEvaluationState.Evaluated; i++)
+        {
+            await Task.Delay(100);
+            evaluation = (await core.VehicleLoad(new API_VehicleLoad_Request { Token = token, VehicleIdentity = "WDB9066351S123456", Evaluation = true })).Vehicle?.Evaluation;
+        }
+
+        Assert.Equal(VehicleEvaluationState.Evaluated, evaluation?.State);
+        Assert.Equal(now, evaluation.Overview.LastVehicleDownload);
+    }
 }

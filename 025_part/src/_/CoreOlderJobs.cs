@@ -72,12 +72,17 @@ namespace 돛
         /// <summary>
         /// Evaluates a driver (the evaluation worker's driver job): each of its data sources against
         /// its effective regulations, then the overview; the evaluation is stored up to date. The
-        /// vehicle job (돇) calls it too, where the identity finds no driver and nothing is done.
+        /// vehicle job (돇) calls it too, with a vehicle's identity: the vehicle service evaluates
+        /// that vehicle.
         /// </summary>
         internal async Task 돎(mmConnection connection, string driverIdentity)
         {
             Driver driver = await dbc.DriverLoadWithDocuments(connection, driverIdentity);
-            if (driver == null) return;
+            if (driver == null)
+            {
+                await EvaluateVehicleAsync(connection, driverIdentity);
+                return;
+            }
             driver.DriverData = await dbc.DriverLoadData(connection, driverIdentity) ?? new DriverData();
             Company company = await dbc.CompanyLoad(connection, dbc.CompanyID);
             var regulations = 뎹.덷(driver, company);
@@ -88,6 +93,19 @@ namespace 돛
             }
             덷(evaluation, evaluation.Overview);
             await dbc.DriverSaveEvaluationComplete(connection, driverIdentity, evaluation);
+        }
+
+        /// <summary>
+        /// Evaluates a stored vehicle now (VehicleService.VehicleEvaluateLock: the gaps between its
+        /// downloads, its overview), its evaluation stamped as the vehicle service stamps one.
+        /// </summary>
+        private async Task EvaluateVehicleAsync(mmConnection connection, string vehicleIdentity)
+        {
+            if (await dbc.VehicleLoadMetadataOnly(connection, vehicleIdentity) == null) return;
+            VehicleEvaluation evaluation = await dbc.VehicleLoadEvaluationMetadata(connection, vehicleIdentity) ?? new VehicleEvaluation();
+            evaluation.Time = DateTime.UtcNow;
+            evaluation.EvaluationVersion = 24;
+            await dbj.VehicleEvaluateLock(connection, vehicleIdentity, evaluation);
         }
 
         /// <summary>

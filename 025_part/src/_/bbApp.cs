@@ -76,6 +76,10 @@ namespace 돛
             dbe = new 돉(this);
             _ = dbe.RunAsync();
 
+            // The vehicle service evaluates the vehicles for the evaluation worker (no file
+            // storage is handed in: the core keeps a vehicle's files in its database).
+            dbj = new VehicleService(this, null);
+
             dbf = new 돞(this);
             dbf.Run();
 

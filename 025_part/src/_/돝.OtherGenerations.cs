@@ -8,6 +8,9 @@ namespace 돛
     /// </summary>
     internal partial class 돝
     {
+        /// <summary>The vehicle service, which evaluates a vehicle (created with the workers).</summary>
+        internal VehicleService dbj;
+
         internal static Message CreateMissingDownloadMessage(DateTime begin, DateTime end) => 덷(begin, end);
 
         internal static void CalculateOverview(VehicleEvaluation evaluation, VehicleEvaluationOverview overview) => 덷(evaluation, overview);
