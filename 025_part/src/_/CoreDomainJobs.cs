@@ -26,19 +26,8 @@ namespace 돛
 		/// </summary>
 		public void EnableBackupFolderSetAPI(string folder) => backupFolder = folder;
 
-		public async Task DriverArchive(string driverIdentity, bool archived)
-		{
-			using (mmConnection connection = await dbc.OpenConnectionAsync())
-			{
-				await connection.BeginTransactionAsync();
-				Driver driver = await dbc.DriverLoadMetadataOnly(connection, driverIdentity);
-				API_DATABASE_Internal.Throw.IfNull(driver);
-				driver.Archived = archived;
-				driver.ArchivedTime = archived ? DateTime.UtcNow : DateTime.MinValue;
-				await dbc.DriverSaveAsync(connection, driver, mmSaveOptions.MetadataOnly);
-				await connection.CommitAsync();
-			}
-		}
+		/// <summary>Sets or clears the driver's archived state and queues it for evaluation (CalculationTriggers).</summary>
+		public Task DriverArchive(string driverIdentity, bool archived) => dbi.SetDriverArchived(driverIdentity, archived);
 
 		public async Task DriverDelete(string driverIdentity)
 		{

@@ -76,6 +76,9 @@ namespace 돛
             dbe = new 돉(this);
             _ = dbe.RunAsync();
 
+            // The driver triggers (archiving a driver queues it for evaluation).
+            dbi = new lornerex.NorvaBex.Core.CalculationTriggers(this);
+
             // The vehicle service evaluates the vehicles for the evaluation worker (no file
             // storage is handed in: the core keeps a vehicle's files in its database).
             dbj = new VehicleService(this, null);

@@ -8,6 +8,9 @@ namespace 돛
     /// </summary>
     internal partial class 돝
     {
+        /// <summary>The driver calculation triggers (created with the workers).</summary>
+        internal lornerex.NorvaBex.Core.CalculationTriggers dbi;
+
         /// <summary>The vehicle service, which evaluates a vehicle (created with the workers).</summary>
         internal VehicleService dbj;
 
