@@ -71,7 +71,9 @@ namespace 돛
 
         /// <summary>
         /// Evaluates a driver (the evaluation worker's driver job): each of its data sources against
-        /// its effective regulations, then the overview; the evaluation is stored up to date. The
+        /// its effective regulations, then its messages get their stored handlings and the overview
+        /// is counted from them (as CalculationTriggers.EvaluateDriver resolves the message contexts
+        /// before it saves); the evaluation is stored up to date. The
         /// vehicle job (돇) calls it too, with a vehicle's identity: the vehicle service evaluates
         /// that vehicle.
         /// </summary>
@@ -91,7 +93,7 @@ namespace 돛
             {
                 dbd.돎(driver, source, evaluation, regulations);
             }
-            덷(evaluation, evaluation.Overview);
+            await η(connection, driverIdentity, evaluation);
             await dbc.DriverSaveEvaluationComplete(connection, driverIdentity, evaluation);
         }
 
