@@ -41,6 +41,8 @@ public class CoreFileImportTests : CoreFolderTest
         var regulation = Assert.Single(driver.Evaluation.RegulationEvaluations);
         Assert.Equal(DriverActivityType.Driving, regulation.ActivitiesInternal.Dictionary[day.AddHours(7)].Type);
         Assert.Contains(regulation.WeeklyRestsInternal.Items, r => r.IsWeekRest && (DateTime)r.TimeBegin == day.AddHours(11.5));
+        // The overview holds the card's last download and expiry.
+        Assert.Equal((day.AddDays(1), day.AddYears(4)), (driver.Evaluation.Overview.LastCardDownload, driver.Evaluation.Overview.CardExpiry));
     }
 
     [Fact]

@@ -71,7 +71,8 @@ namespace 돛
 
         /// <summary>
         /// Evaluates a driver (the evaluation worker's driver job): each of its data sources against
-        /// its effective regulations, then its messages get their stored handlings and the overview
+        /// its effective regulations; the overview takes its cards' last download and expiry
+        /// (CalculationTriggers), then its messages get their stored handlings and the overview
         /// is counted from them (as CalculationTriggers.EvaluateDriver resolves the message contexts
         /// before it saves); the evaluation is stored up to date. The
         /// vehicle job (돇) calls it too, with a vehicle's identity: the vehicle service evaluates
@@ -93,6 +94,7 @@ namespace 돛
             {
                 dbd.돎(driver, source, evaluation, regulations);
             }
+            await dbi.CalculateCardOverview(connection, driverIdentity, evaluation);
             await η(connection, driverIdentity, evaluation);
             await dbc.DriverSaveEvaluationComplete(connection, driverIdentity, evaluation);
         }

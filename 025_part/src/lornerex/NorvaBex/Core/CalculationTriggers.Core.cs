@@ -19,6 +19,10 @@ namespace lornerex.NorvaBex.Core
             reporter = core.dbd;
         }
 
+        /// <summary>The overview with the driver's cards' last download and expiry, as the core's driver evaluation (돝.돎) calls it.</summary>
+        internal global::System.Threading.Tasks.Task CalculateCardOverview(lornerex.MishmashDB.mmConnection connection, string driverID, DriverEvaluation evaluation)
+            => CalculateOverview(connection, driverID, evaluation);
+
         private static void InitializeOverview(DriverEvaluation evaluation, DriverEvaluationOverview overview) => 돛.돝.InitializeOverview(evaluation, overview);
 
         /// <summary>The driver's effective regulations: its own, else its company's defaults.</summary>
