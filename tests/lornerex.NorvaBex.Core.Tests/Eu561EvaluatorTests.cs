@@ -51,4 +51,48 @@ public class Eu561EvaluatorTests
         var finding = Assert.Single(findings.OfType<덳.돤>());
         Assert.Equal(Monday.AddDays(2).AddHours(6), finding.뎳());
     }
+
+    /// <summary>
+    /// Monday to Thursday as above; Friday 270 min driving, 45 min break, 270 min driving, 45 min
+    /// break and 120 min driving (660 min), then a regular weekly rest to Sunday 18:00 and 4 h more
+    /// driving. With a
+    /// reported period of the kind eh.뎡 on Friday, the 120 minutes driven after the break to reach
+    /// the weekly rest are left out of Friday's driving (540 min: neither the 10-hour nor the
+    /// extended-day finding); without it the 10-hour finding stays.
+    /// </summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void LastDayBeforeRegularWeeklyRest_ReportedPeriodLeavesTheLastTwoHoursOut(bool reported)
+    {
+        돎.뎅.덷();
+        var context = new 돎.뎅();
+        context.bzx.RebuildDefault();
+        DateTime t = Monday.AddHours(6);
+        void Add(DateTime to, string code) { context.덷(code, t, to, false); t = to; }
+        for (int day = 0; day < 4; day++)
+        {
+            Add(t.AddHours(4), d.hb.돫());
+            Add(t.AddMinutes(45), d.hb.돐());
+            Add(t.AddHours(4), d.hb.돫());
+            Add(Monday.AddDays(day + 1).AddHours(6), d.hb.돐());
+        }
+        DateTime friday = t;
+        Add(t.AddMinutes(270), d.hb.돫());
+        Add(t.AddMinutes(45), d.hb.돐());
+        Add(t.AddMinutes(270), d.hb.돫());
+        Add(t.AddMinutes(45), d.hb.돐());
+        Add(t.AddMinutes(120), d.hb.돫());
+        if (reported)
+            context.덷(friday, t, 돛.돇.eh.뎡, string.Empty, string.Empty);
+        Add(Monday.AddDays(6).AddHours(18), d.hb.돐());
+        Add(t.AddHours(4), d.hb.돫());
+        Add(Monday.AddDays(8), d.hb.돐());
+        context.덷(true);
+        var findings = context.돏().ToList();
+
+        Assert.Equal(!reported, findings.OfType<덳.돤>().Any(f => f.뎳() == friday));
+        if (reported)
+            Assert.DoesNotContain(findings.OfType<덳.뎔>(), f => f.뎳() == friday);
+    }
 }

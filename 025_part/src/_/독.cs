@@ -55,8 +55,8 @@ namespace 돛
     /// <summary>The days of an evaluation in time order.</summary>
     internal class 돎목록 : List<돎>
     {
-        /// <summary>The days that lie wholly between the two times.</summary>
-        public 돎[] 덷(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.cjb() <= 끝).ToArray();
+        /// <summary>The days that start within [시작, 끝) (the first commit's DayList.GetStartingBetween): between two rests, the last runs into the later one.</summary>
+        public 돎[] 덷(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
 
         /// <summary>The days that start within [시작, 끝).</summary>
         public 돎[] 돎(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();

@@ -96,8 +96,8 @@ namespace 돛
 
         // The per-day values the 561 norm sets once the days are built (돖.돩.덷(뎅, 독, 돎)) and its
         // checks read: duty, rest within 24/25/30 hours, whether the whole day ran under the
-        // irregular variant, the day's driving, and the driving split into the part the day's rest
-        // allows and the rest carried over.
+        // irregular variant, the day's driving, the smaller of 뎚() and 뎙() and the part of 뎚()
+        // over 뎙() (which 뎴() replaces by the driving the day may run over to reach a weekly rest).
         private double 근무분;
         private double 휴식24;
         private double 휴식25;
@@ -143,12 +143,15 @@ namespace 돛
 
         public void 뎛(double 값) => 일운전분 = 값;
 
-        /// <summary>The part of the day's driving its rest allows.</summary>
+        /// <summary>The smaller of 뎚() and 뎙(), as the norm sets it when the day is built.</summary>
         public double 독() => 인정운전분;
 
         public void cjb(double 값) => 인정운전분 = 값;
 
-        /// <summary>Minutes left over past that part, carried at the day's end.</summary>
+        /// <summary>
+        /// The driving the day may run over to reach a weekly rest, as 뎴() sets it (the norm sets it
+        /// first, when the day is built, to the part of 뎚() over 뎙()).
+        /// </summary>
         public double 돔() => 초과운전분;
 
         public void 돛(double 값) => 초과운전분 = 값;
@@ -182,14 +185,35 @@ namespace 돛
         }
 
         /// <summary>
-        /// Takes the day's driving anew from the activity list as it now stands (the checks before
-        /// may have changed it) and splits it again into the part the rest allows and the part over.
+        /// The driving the day may run over its limits to reach a weekly rest (the first commit's
+        /// Day.CalculateBreak with the norm's codes): none unless the rest after the duty meets a rest
+        /// period of the evaluation and the day has driving; else 60 minutes, or 120 when the day's
+        /// longest rest run reaches 2700 minutes (none found counts as 2700) and a break of at least
+        /// 30 minutes ended 60 to 120 minutes before the last driving ended.
         /// </summary>
         public void 뎴()
         {
-            일운전분 = 운전분 = 덷(new string[] { d.hb.돫() });
-            인정운전분 = Math.Min(휴식24, 운전분);
-            초과운전분 = Math.Max(0d, 휴식24 - 운전분);
+            초과운전분 = 0d;
+            global::돎.돗 남은휴식 = 돬();
+            if (!소유자.돏().덷().Exists(주휴 => 남은휴식.덷(주휴.chn, 주휴.cho)))
+            {
+                return;
+            }
+            double 기준 = 휴식?.뎜()?.돎() ?? 0d;
+            if (기준 <= 0d)
+            {
+                기준 = 2700d;
+            }
+            global::돖.뎶[] 구간들 = 소유자.돎().돎(Date, End);
+            global::돖.뎶 마지막운전 = Array.FindLast(구간들, 구간 => ((global::돎.돐)구간).돎() == d.hb.돫());
+            if (마지막운전 == null)
+            {
+                return;
+            }
+            DateTime 운전끝 = ((global::돎.돐)마지막운전).돛();
+            bool 휴게후 = Array.Exists(구간들, 구간 => ((global::돎.돐)구간).돎() == d.hb.돐() && ((global::돎.돐)구간).돖() >= 30
+                && ((global::돎.돐)구간).돛() >= 운전끝.AddMinutes(-120) && ((global::돎.돐)구간).돛() <= 운전끝.AddMinutes(-60));
+            초과운전분 = 기준 >= 2700d && 휴게후 ? 120d : 60d;
         }
     }
 }
