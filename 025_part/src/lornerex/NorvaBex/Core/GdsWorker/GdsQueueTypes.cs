@@ -9,16 +9,15 @@ namespace lornerex.NorvaBex.API.Database.Define { }
 namespace 돛
 {
     /// <summary>A file waiting for import, with what its decoding found (the import worker 돉 queues it).</summary>
-    internal class 덱(FileData file, FileInfo info)
+    internal class 덱
     {
-        public FileData 덷() => file;
+        public FileData 덷() => Data;
 
-        public FileInfo 돎() => info;
+        public FileInfo 돎() => Info;
 
         // The readable import worker (ExportWorker) fills a queued file by name.
-        public 덱() : this(null, null) { }
-        public FileData Data { get => file; set => file = value; }
-        public FileInfo Info { get => info; set => info = value; }
+        public FileData Data { get; set; }
+        public FileInfo Info { get; set; }
     }
 
     /// <summary>The queued files of one driver or vehicle, imported as one batch (rebuild: files already stored, imported again).</summary>
@@ -41,8 +40,6 @@ namespace 돛
 
         public List<덱> 돇() => files;
 
-        public 덼 돎() => kind;
-
         // The names the readable import worker (ExportWorker) reads.
         public 덼 Kind => kind;
         public string Identity => identity;
@@ -59,10 +56,6 @@ namespace 돛
         public void 덷(뎎 value) => group = value;
 
         public void 덷(mmLock value) => processingLock = value;
-
-        public 뎎 돛() => group;
-
-        public mmLock 돇() => processingLock;
 
         // The names the readable import worker (ExportWorker) reads.
         public 뎎 Group => group;
