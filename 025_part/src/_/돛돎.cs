@@ -13,8 +13,6 @@ namespace 돛
 
         private bool 휴무;
 
-        private global::돎.뎄 휴식;
-
         public 돎(독 자료, DateTime 시작) : base(자료, 시작)
         {
             소유자 = 자료;
@@ -39,38 +37,20 @@ namespace 돛
 
         public void 덷(bool bl) => 휴무 = bl;
 
-        /// <summary>The daily rest runs the norm found for the day.</summary>
-        public global::돎.뎄 뎽() => 휴식;
+        /// <summary>The daily rest runs the norm found for the day (the Day's Steps).</summary>
+        public global::돎.뎄 뎽() => Steps;
 
         /// <summary>
         /// Keeps the daily rest the norm found and marks its entries with the daily-rest code, the
-        /// code the per-day rest sums count and later day searches pass over.
+        /// code the per-day rest sums count and later day searches pass over (Day.SetSteps).
         /// </summary>
-        public void 덷(global::돎.뎄 휴식값)
-        {
-            foreach (global::돎.돋 구간 in 휴식값.덷())
-            {
-                foreach (global::돎.뎃 항목 in 구간.chj)
-                {
-                    ((global::돎.돐)항목.덷).덷(d.hb.뎚뎴());
-                }
-            }
-            휴식 = 휴식값;
-        }
+        public void 덷(global::돎.뎄 휴식값) => SetSteps(휴식값);
 
-        /// <summary>End of the duty: where the daily rest (its latest run) starts, or the day's end.</summary>
-        public DateTime 돤()
-        {
-            global::돎.돋 마지막 = 휴식?.뎡();
-            return 마지막 == null ? End : 마지막.돛();
-        }
+        /// <summary>End of the duty: where the daily rest (its latest run) starts, or the day's end (Day.FirstStepStart).</summary>
+        public DateTime 돤() => FirstStepStart;
 
         /// <summary>The daily rest: its latest run as far as the norm's search window reached.</summary>
-        public global::돎.돗 델()
-        {
-            global::돎.돋 마지막 = 휴식?.뎡();
-            return new global::돎.돗(돤(), 마지막 == null ? 0d : 마지막.덷());
-        }
+        public global::돎.돗 델() => new global::돎.돗(돤(), Steps.뎡()?.덷() ?? 0d);
 
         /// <summary>The whole rest from the end of the duty to the next duty period.</summary>
         public global::돎.돗 돬() => new global::돎.돗(돤(), End);
@@ -106,7 +86,6 @@ namespace 돛
         private double 운전분;
         private double 일운전분;
         private double 인정운전분;
-        private double 초과운전분;
 
         /// <summary>Minutes of the duty: from the first activity to where the daily rest starts.</summary>
         public double 덹() => global::돎.돟.덷(Date, 돤());
@@ -149,18 +128,18 @@ namespace 돛
         public void cjb(double 값) => 인정운전분 = 값;
 
         /// <summary>
-        /// The driving the day may run over to reach a weekly rest, as 뎴() sets it (the norm sets it
-        /// first, when the day is built, to the part of 뎚() over 뎙()).
+        /// The driving the day may run over to reach a weekly rest, as 뎴() sets it (the Day's
+        /// BreakMinutes; the norm sets it first, when the day is built, to the part of 뎚() over 뎙()).
         /// </summary>
-        public double 돔() => 초과운전분;
+        public double 돔() => BreakMinutes;
 
-        public void 돛(double 값) => 초과운전분 = 값;
+        public void 돛(double 값) => BreakMinutes = 값;
 
         /// <summary>First part of a split daily rest: all the runs but the latest.</summary>
-        public double 덳() => 휴식 == null ? 0d : 휴식.뎚() - 뎛();
+        public double 덳() => Steps.뎚() - 뎛();
 
         /// <summary>Latest part of a split daily rest.</summary>
-        public double 뎛() => 휴식?.뎡() == null ? 0d : 휴식.뎡().덷();
+        public double 뎛() => Steps.뎡()?.덷() ?? 0d;
 
         /// <summary>Minutes of the codes within the day.</summary>
         public double 덷(string[] 코드들) => 합계(End, 코드들);
@@ -185,35 +164,12 @@ namespace 돛
         }
 
         /// <summary>
-        /// The driving the day may run over its limits to reach a weekly rest (the first commit's
-        /// Day.CalculateBreak with the norm's codes): none unless the rest after the duty meets a rest
-        /// period of the evaluation and the day has driving; else 60 minutes, or 120 when the day's
-        /// longest rest run reaches 2700 minutes (none found counts as 2700) and a break of at least
-        /// 30 minutes ended 60 to 120 minutes before the last driving ended.
+        /// The driving the day may run over its limits to reach a weekly rest (Day.CalculateBreak, read
+        /// as 돔()): none unless the rest after the duty meets a rest period of the evaluation and the
+        /// day has driving; else 60 minutes, or 120 when the day's longest rest run reaches 2700 minutes
+        /// (none found counts as 2700) and a break of at least 30 minutes ended 60 to 120 minutes before
+        /// the last driving ended.
         /// </summary>
-        public void 뎴()
-        {
-            초과운전분 = 0d;
-            global::돎.돗 남은휴식 = 돬();
-            if (!소유자.돏().덷().Exists(주휴 => 남은휴식.덷(주휴.chn, 주휴.cho)))
-            {
-                return;
-            }
-            double 기준 = 휴식?.뎜()?.돎() ?? 0d;
-            if (기준 <= 0d)
-            {
-                기준 = 2700d;
-            }
-            global::돖.뎶[] 구간들 = 소유자.돎().돎(Date, End);
-            global::돖.뎶 마지막운전 = Array.FindLast(구간들, 구간 => ((global::돎.돐)구간).돎() == d.hb.돫());
-            if (마지막운전 == null)
-            {
-                return;
-            }
-            DateTime 운전끝 = ((global::돎.돐)마지막운전).돛();
-            bool 휴게후 = Array.Exists(구간들, 구간 => ((global::돎.돐)구간).돎() == d.hb.돐() && ((global::돎.돐)구간).돖() >= 30
-                && ((global::돎.돐)구간).돛() >= 운전끝.AddMinutes(-120) && ((global::돎.돐)구간).돛() <= 운전끝.AddMinutes(-60));
-            초과운전분 = 기준 >= 2700d && 휴게후 ? 120d : 60d;
-        }
+        public void 뎴() => CalculateBreak();
     }
 }
