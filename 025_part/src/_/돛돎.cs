@@ -13,8 +13,6 @@ namespace 돛
 
         private bool 휴무;
 
-        private global::돎.뎄 휴식;
-
         public 돎(독 자료, DateTime 시작) : base(자료, 시작)
         {
             소유자 = 자료;
@@ -39,38 +37,20 @@ namespace 돛
 
         public void 덷(bool bl) => 휴무 = bl;
 
-        /// <summary>The daily rest runs the norm found for the day.</summary>
-        public global::돎.뎄 뎽() => 휴식;
+        /// <summary>The daily rest runs the norm found for the day (the Day's Steps).</summary>
+        public global::돎.뎄 뎽() => Steps;
 
         /// <summary>
         /// Keeps the daily rest the norm found and marks its entries with the daily-rest code, the
-        /// code the per-day rest sums count and later day searches pass over.
+        /// code the per-day rest sums count and later day searches pass over (Day.SetSteps).
         /// </summary>
-        public void 덷(global::돎.뎄 휴식값)
-        {
-            foreach (global::돎.돋 구간 in 휴식값.덷())
-            {
-                foreach (global::돎.뎃 항목 in 구간.chj)
-                {
-                    ((global::돎.돐)항목.덷).덷(d.hb.뎚뎴());
-                }
-            }
-            휴식 = 휴식값;
-        }
+        public void 덷(global::돎.뎄 휴식값) => SetSteps(휴식값);
 
-        /// <summary>End of the duty: where the daily rest (its latest run) starts, or the day's end.</summary>
-        public DateTime 돤()
-        {
-            global::돎.돋 마지막 = 휴식?.뎡();
-            return 마지막 == null ? End : 마지막.돛();
-        }
+        /// <summary>End of the duty: where the daily rest (its latest run) starts, or the day's end (Day.FirstStepStart).</summary>
+        public DateTime 돤() => FirstStepStart;
 
         /// <summary>The daily rest: its latest run as far as the norm's search window reached.</summary>
-        public global::돎.돗 델()
-        {
-            global::돎.돋 마지막 = 휴식?.뎡();
-            return new global::돎.돗(돤(), 마지막 == null ? 0d : 마지막.덷());
-        }
+        public global::돎.돗 델() => new global::돎.돗(돤(), Steps.뎡()?.덷() ?? 0d);
 
         /// <summary>The whole rest from the end of the duty to the next duty period.</summary>
         public global::돎.돗 돬() => new global::돎.돗(돤(), End);
@@ -96,8 +76,8 @@ namespace 돛
 
         // The per-day values the 561 norm sets once the days are built (돖.돩.덷(뎅, 독, 돎)) and its
         // checks read: duty, rest within 24/25/30 hours, whether the whole day ran under the
-        // irregular variant, the day's driving, and the driving split into the part the day's rest
-        // allows and the rest carried over.
+        // irregular variant, the day's driving, the smaller of 뎚() and 뎙() and the part of 뎚()
+        // over 뎙() (which 뎴() replaces by the driving the day may run over to reach a weekly rest).
         private double 근무분;
         private double 휴식24;
         private double 휴식25;
@@ -106,7 +86,6 @@ namespace 돛
         private double 운전분;
         private double 일운전분;
         private double 인정운전분;
-        private double 초과운전분;
 
         /// <summary>Minutes of the duty: from the first activity to where the daily rest starts.</summary>
         public double 덹() => global::돎.돟.덷(Date, 돤());
@@ -143,21 +122,24 @@ namespace 돛
 
         public void 뎛(double 값) => 일운전분 = 값;
 
-        /// <summary>The part of the day's driving its rest allows.</summary>
+        /// <summary>The smaller of 뎚() and 뎙(), as the norm sets it when the day is built.</summary>
         public double 독() => 인정운전분;
 
         public void cjb(double 값) => 인정운전분 = 값;
 
-        /// <summary>Minutes left over past that part, carried at the day's end.</summary>
-        public double 돔() => 초과운전분;
+        /// <summary>
+        /// The driving the day may run over to reach a weekly rest, as 뎴() sets it (the Day's
+        /// BreakMinutes; the norm sets it first, when the day is built, to the part of 뎚() over 뎙()).
+        /// </summary>
+        public double 돔() => BreakMinutes;
 
-        public void 돛(double 값) => 초과운전분 = 값;
+        public void 돛(double 값) => BreakMinutes = 값;
 
         /// <summary>First part of a split daily rest: all the runs but the latest.</summary>
-        public double 덳() => 휴식 == null ? 0d : 휴식.뎚() - 뎛();
+        public double 덳() => Steps.뎚() - 뎛();
 
         /// <summary>Latest part of a split daily rest.</summary>
-        public double 뎛() => 휴식?.뎡() == null ? 0d : 휴식.뎡().덷();
+        public double 뎛() => Steps.뎡()?.덷() ?? 0d;
 
         /// <summary>Minutes of the codes within the day.</summary>
         public double 덷(string[] 코드들) => 합계(End, 코드들);
@@ -182,14 +164,12 @@ namespace 돛
         }
 
         /// <summary>
-        /// Takes the day's driving anew from the activity list as it now stands (the checks before
-        /// may have changed it) and splits it again into the part the rest allows and the part over.
+        /// The driving the day may run over its limits to reach a weekly rest (Day.CalculateBreak, read
+        /// as 돔()): none unless the rest after the duty meets a rest period of the evaluation and the
+        /// day has driving; else 60 minutes, or 120 when the day's longest rest run reaches 2700 minutes
+        /// (none found counts as 2700) and a break of at least 30 minutes ended 60 to 120 minutes before
+        /// the last driving ended.
         /// </summary>
-        public void 뎴()
-        {
-            일운전분 = 운전분 = 덷(new string[] { d.hb.돫() });
-            인정운전분 = Math.Min(휴식24, 운전분);
-            초과운전분 = Math.Max(0d, 휴식24 - 운전분);
-        }
+        public void 뎴() => CalculateBreak();
     }
 }
