@@ -56,7 +56,7 @@ namespace 돛
     internal class 돎목록 : List<돎>
     {
         /// <summary>The days that start within [시작, 끝) (the first commit's DayList.GetStartingBetween): between two rests, the last runs into the later one.</summary>
-        public 돎[] 덷(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
+        public 돎[] 덷(DateTime 시작, DateTime 끝) => 돎(시작, 끝);
 
         /// <summary>The days that start within [시작, 끝).</summary>
         public 돎[] 돎(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
