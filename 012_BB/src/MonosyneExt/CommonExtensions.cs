@@ -9,7 +9,7 @@ namespace BB.MonosyneExt
     /// Small helpers the game calls with extension syntax on plain .NET values: disposing,
     /// weak references, unix times, sizes and number formatting.
     /// </summary>
-    public static class CommonExtensions
+    public static partial class TypeExtensions
     {
         private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 

@@ -5,9 +5,9 @@ using Core;
 using Core.Threading;
 using Core.Utils;
 
-namespace BB.Utils
+namespace BB.MonosyneExt
 {
-	public static class TaskUtilsEx
+	public static partial class TypeExtensions
 	{
 		/// <summary>
 		/// Cancellation yields an empty result instead of throwing; other exceptions still

@@ -2,6 +2,7 @@ using System;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.PlayerTournament.Common;
+using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Events;
 using BB.Features.PlayerTournament.Popups.Paytable;

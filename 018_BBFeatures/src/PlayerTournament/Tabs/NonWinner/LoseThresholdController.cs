@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.PlayerTournament.Common;
+using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Events;
 using BB.Features.PlayerTournament.Tabs.NonWinner.Views;

@@ -5,6 +5,7 @@ using BB.Assets;
 using BB.Features.CustomGlyph;
 using BB.MonosyneExt;
 using BB.Features.PlayerTournament.Common;
+using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 using BB.Features.PlayerTournament.Common.RewardGlyphText;
 using BB.Features.PlayerTournament.Common.ViewBuilding;
 using ContentSystem.Scenes;

@@ -4,7 +4,7 @@ using BB.Features.TopPanel.Widgets.Coins.Views;
 using BB.Features.TopPanel.Widgets.Decorations.Common;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Views;
 using BB.MonosyneExt.NodeExtensions;
-using BB.MonosyneExt.TypeExtensions;
+using static BB.MonosyneExt.TypeExtensions;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using ContentSystem.Scenes;

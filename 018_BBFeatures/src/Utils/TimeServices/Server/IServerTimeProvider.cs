@@ -1,0 +1,12 @@
+using System;
+
+namespace BB.Features.Utils.TimeServices.Server
+{
+    /// <summary>
+    /// The current time as the server counts it.
+    /// </summary>
+    public interface IServerTimeProvider
+    {
+        DateTime Now { get; }
+    }
+}
