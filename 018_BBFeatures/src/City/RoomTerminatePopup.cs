@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Features.Views.Generic;
 using BB.Features.Postcard.Views;
 using BB.MonosyneExt;
-using BB.Monosyne.Components.Layouts;
 using ContentSystem.Scenes;
 using System.Threading.Tasks;
 using BB.Features.Utils;

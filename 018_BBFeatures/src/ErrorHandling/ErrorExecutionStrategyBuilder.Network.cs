@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ApiCommunication.Exceptions;
-using BB.Cast.Common.Errors;
 using BB.Commands;
 using BB.Controllers;
 using BB.Execution;

@@ -1,5 +1,4 @@
 using BB.Features.FeatureFlags;
-using BB.Static;
 
 namespace BB.Features.GiftCenter
 {

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.GiftCenter.Views;
-using BB.Static;
 
 namespace BB.Features.GiftCenter
 {

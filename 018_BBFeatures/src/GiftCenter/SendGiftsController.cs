@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
-using BB.Controllers.Attributes;
 using BB.Execution;
 using BB.Features.Bsn;
 using BB.Features.Communication.Authentication;

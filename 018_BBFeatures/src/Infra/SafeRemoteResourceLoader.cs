@@ -7,7 +7,6 @@ using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote;
 using Core;
-using ErrorCodes.Error;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Infra

@@ -7,7 +7,6 @@ using BB.Features.GiftCenter.Models;
 using BB.Features.InGameNotifications;
 using BB.Features.InviteFriends.Views;
 using BB.Features.SocialNetwork.Friends.Analytics;
-using BB.Linq;
 using BB.MonosyneExt;
 using BB.SocialNetwork;
 using BB.Utils;

@@ -1,7 +1,5 @@
 using BB.MonosyneExt;
 using BB.UI.Controls;
-using BB.UI.Models.Texts;
-using BB.UI.Views.Texts;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

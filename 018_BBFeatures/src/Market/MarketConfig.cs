@@ -1,4 +1,3 @@
-using BB.Config.Behaviors;
 
 namespace BB.Features.Market
 {

@@ -8,7 +8,6 @@ using BB.MonosyneExt.Scene;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.MonosyneExt.Utils;
 using BB.Networking;
-using BB.ScenesExtensions.Perf;
 using BB.Utils;
 using Core.Utils;
 using Monosyne;

@@ -9,7 +9,6 @@ using BB.Features.Postcard.Builders;
 using BB.Features.Postcard.Common;
 using BB.Features.Postcard.Views;
 using BB.Features.Utils;
-using BB.Tutorial2.Controller;
 using Core;
 using EventStream;
 

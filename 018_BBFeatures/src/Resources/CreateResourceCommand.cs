@@ -6,7 +6,6 @@ using BB.Features.Resources.Remote;
 using BB.Features.Resources.Remote.Models;
 using ContentSystem;
 using Core;
-using Core.Extensions;
 using Monosyne.Threading;
 using RemoteResources;
 using XLog;

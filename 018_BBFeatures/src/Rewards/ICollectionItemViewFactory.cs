@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Features.City.Models;
 using BB.Features.Inventory.CollectionItems.Views;
-using BB.UI.Views;
 using Core;
 using Monosyne;
 using System.Threading;

@@ -1,20 +1,13 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using BB.Analytics;
-using BB.Analytics.Events;
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Campaigns.Events;
 using BB.Features.Events;
-using BB.Features.Tutorial.Analytics;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Utils;
-using BB.Firebase.Analytics;
 using BB.Utils;
 using Core;
-using Core.Analytics;
-using Core.Campaigns.Analytics;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Tutorial

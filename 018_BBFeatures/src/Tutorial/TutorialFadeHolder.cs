@@ -4,7 +4,6 @@ using BB.Features.Tutorial.Steps;
 using BB.MonosyneExt.Scene;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.MonosyneExt.Utils;
-using BB.Tween;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;

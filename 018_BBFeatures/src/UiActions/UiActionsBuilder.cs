@@ -7,7 +7,6 @@ using BB.Features.UiActions.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.Utils;
-using BB.Utils.Dynamic;
 using Monosyne.Actions.Interval;
 
 namespace BB.Features.UiActions

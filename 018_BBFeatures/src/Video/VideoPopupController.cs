@@ -3,7 +3,6 @@ namespace BB.Features.Video
     using BB.Assets;
     using BB.Commands;
     using BB.Controllers;
-    using BB.ExceptionHandling;
     using BB.Features.GameBehavior;
     using BB.UI;
     using Monosyne;

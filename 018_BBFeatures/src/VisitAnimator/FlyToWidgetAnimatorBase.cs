@@ -10,7 +10,6 @@ using BB.Features.VisitAnimator.View;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
-using Core.Tools;
 using Core.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.V3;

@@ -2,7 +2,6 @@ using System;
 using BB.MonosyneExt;
 using BB.Utils;
 using EventStream;
-using IXTALOR.EventStream;
 
 namespace BB.Features.ActivityTracking.Common
 {

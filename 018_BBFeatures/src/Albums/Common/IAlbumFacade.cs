@@ -1,4 +1,3 @@
-using BB.Features.Albums.Common.BackendCommon;
 using BB.Features.Albums.Common.Communication;
 using BB.Features.Albums.Common.Models;
 using BB.Features.Albums.Common.Status;

@@ -1,5 +1,4 @@
 using BB.Device;
-using CampaignMetrics.Providers;
 
 namespace BB.Features.Analytics.Campaign
 {

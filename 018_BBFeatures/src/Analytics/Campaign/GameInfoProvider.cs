@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BB.Features.Communication;
 using BB.Device;
-using CampaignMetrics.Providers;
 
 namespace BB.Features.Analytics.Campaign
 {

@@ -1,5 +1,4 @@
 using BB.Features.Communication;
-using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Firebase
 {

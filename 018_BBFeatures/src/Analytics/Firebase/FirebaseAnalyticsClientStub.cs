@@ -1,5 +1,4 @@
 using System;
-using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Firebase
 {

@@ -1,4 +1,3 @@
-using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Firebase
 {

@@ -6,7 +6,6 @@ namespace BB.Features.Badges.Views
     using Monosyne.Scene.V3;
     using MonosyneExt;
     using PackageAttributes;
-    using BB.Config.Boosts;
 
     /// <summary>
     /// Boost badge with a coloured background, an icon slot and one- or two-line text.

@@ -1,6 +1,5 @@
 #nullable enable
 using BB.Features.Bsn.SyncFbFriends.Views;
-using BB.Factory;
 
 namespace BB.Features.Bsn.SyncFbFriends
 {

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Asset.Infra.Extensions;
 using BB.Controllers;
 using BB.MonosyneExt;
 using BB.Features.Chat.Views;

@@ -1,4 +1,3 @@
-using BB.Scene.Extender.Nodes;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chat.Behaviors

@@ -4,13 +4,10 @@ using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Execution;
-using BB.Execution.Events;
 using BB.Features.ErrorHandling;
 using BB.Features.User.Avatar;
-using BB.Profiles;
 using BB.UI.ShowingBehavior;
 using Core;
-using Core.ResultErrors;
 
 namespace BB.Features.Chat.Moderation
 {

@@ -2,7 +2,6 @@ using BB.Features.Chat.Emoticons.Views;
 using BB.Features.Chat.Messages.Views;
 using BB.Features.Chat.Moderation.Views;
 using BB.Features.Chat.Settings.Views;
-using BB.Factory;
 
 namespace BB.Features.Chat.Views
 {

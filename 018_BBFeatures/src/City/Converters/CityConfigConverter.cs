@@ -1,4 +1,3 @@
-using BB.Extensions;
 using BB.Features.City.Models;
 using BB.Features.Communication.StaticData.Dto;
 

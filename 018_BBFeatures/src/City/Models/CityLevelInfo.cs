@@ -3,7 +3,6 @@ using System.Linq;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Converters;
-using BB.Progression;
 using BB.Utils;
 
 namespace BB.Features.City.Models

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using ApiCommunication.API.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
 using BB.Device;

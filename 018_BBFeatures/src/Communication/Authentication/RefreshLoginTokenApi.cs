@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using ApiCommunication.API.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
 using BB.Features.Communication.Authentication.Model;

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
 using BB.Features.Communication.Common.Model;
-using BB.Localization;
 using Facebook;
 using XLog;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using BB.Assets;
-using BB.Assets.Scenes;
 using BB.Controllers;
 using BB.Environment;
 using BB.Utils;

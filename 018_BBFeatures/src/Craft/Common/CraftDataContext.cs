@@ -1,7 +1,6 @@
 using System;
 using BB.Features.Craft.Common.Models;
 using BB.Features.FeaturedDocks;
-using BB.Features.Rewards.Providers.MetaGame;
 using BB.Utils;
 using static BB.Features.FeaturedDocks.FeaturedDocksRepositoryExtensions;
 using ItemType = BB.Features.FeaturedDocks.Models.ItemType;

@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Components;
 using BB.Features.Craft.Common;
 using BB.Features.Craft.Common.Models;
 using BB.Features.Views.Components;

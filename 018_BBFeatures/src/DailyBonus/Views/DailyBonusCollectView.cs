@@ -1,9 +1,7 @@
 using System;
 using BB.Assets;
-using BB.Common.RemoteResources;
 using System.Threading.Tasks;
 using BB.Features.DailyBonus.Models;
-using BB.Features.DailyBonus.ViewModels;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BB.Assets;
 using BB.Features.DailyBonus.Models;
-using BB.Install;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;

@@ -4,7 +4,6 @@ using System.Linq;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Ui.Constants;
 
 namespace BB.Features.DailyWheel.Views
 {

@@ -7,7 +7,6 @@ namespace BB.Features.DailyWheel.Views
     using Monosyne.Scene.V3;
     using OneReward;
     using OneReward.Views;
-    using Telrania.Logger.Log;
     using Resources.Remote;
     using Monosyne.Scene.V3.Widgets;
     using Monosyne.Actions;
@@ -31,14 +30,12 @@ namespace BB.Features.DailyWheel.Views
     using BB.Features;
     using BB.Features.DailyWheel.Communication.Dto;
     using BB.Features.Models.Rewards;
-    using BB.Features.ThirdParty.Campaigns.Tracking;
     using BB.Features.Utils;
     using BB.MonosyneExt;
     using BB.MonosyneExt.Actions;
     using BB.MonosyneExt.Utils;
     using BB.Utils;
     using Core;
-    using Core.Logger.Log;
     using Core.Utils;
     using LootInformation;
     using Monosyne.Scene.Components;

@@ -1,9 +1,6 @@
 using System;
 using BB.Assets;
-using BB.Features.Messages.Attributes;
 using BB.Features.Models.Rewards;
-using BB.Models.Airship.Models;
-using BB.Models.Rewards;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
@@ -11,7 +8,6 @@ using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
-using Telrania.BB.EventStream;
 
 namespace BB.Features.DailyWheel.Views
 {

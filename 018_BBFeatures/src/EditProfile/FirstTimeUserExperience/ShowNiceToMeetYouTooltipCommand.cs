@@ -1,10 +1,8 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
-using BB.EditProfile.FirstTimeUserExperience.Assets;
 using BB.Features.EditProfile.Analytics;
 using BB.Features.EditProfile.FirstTimeUserExperience.Views;
-using BB.Monosyne.Extensions;
 using BB.Utils;
 using Core;
 using Monosyne.Scene.V3;

@@ -1,6 +1,5 @@
 using BB.Features.Models.Rewards;
 using BB.Features.User.Models;
-using BB.Models;
 
 namespace BB.Features.EditProfile.Models
 {

@@ -5,7 +5,6 @@ using BB.Features.FeaturedDocks.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
-using Core.Log;
 using Monosyne.Renderers;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

@@ -1,7 +1,6 @@
 using System;
 using BB.Features.FeaturedDocks.Models;
 using Core.Events;
-using Core.Log;
 using Core.Utils;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

@@ -1,5 +1,4 @@
 using System;
-using BB.Components;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -1,7 +1,6 @@
 using System;
 using BB.Assets;
 using BB.Assets.Download;
-using BB.Components;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.FeaturedDocks.Views

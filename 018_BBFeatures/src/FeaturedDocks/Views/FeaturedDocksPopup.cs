@@ -20,7 +20,6 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using PackageAttributes;
-using SyntaxSugar;
 using Tab = BB.Features.FeaturedDocks.Models.Tab;
 
 namespace BB.Features.FeaturedDocks.Views

@@ -8,7 +8,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.ResourceConfig;
 using BB.Features.Rewards;
 using BB.Features.Tutorial;
-using BB.GameModel.Common;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ShowingBehavior;

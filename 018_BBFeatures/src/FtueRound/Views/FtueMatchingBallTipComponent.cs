@@ -5,7 +5,6 @@ namespace BB.Features.FtueRound.Views
     using System.Threading.Tasks;
     using BB.MonosyneExt;
     using BB.MonosyneExt.Utils;
-    using Core.Operations;
     using Core.Utils;
     using Models;
     using Monosyne;

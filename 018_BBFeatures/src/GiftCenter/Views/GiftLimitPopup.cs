@@ -5,7 +5,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Utils;
 using BB.Features.Views.Generic;
 using BB.MonosyneExt.Utils;
-using BB.Services.Assets;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

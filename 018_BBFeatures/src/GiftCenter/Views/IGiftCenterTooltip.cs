@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Controllers;
 using BB.Features.GiftCenter.Models;
 using BB.UI.Controls;
-using BB.UI.Scenes;
 using Monosyne;
 
 namespace BB.Features.GiftCenter.Views

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Controllers;
-using BB.UI.Scenes;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Scene.V3;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Models.Rewards;
-using BB.UI.Scenes;
 using ContentSystem.Scenes;
 using Monosyne;
 using System;

@@ -1,4 +1,3 @@
-using BB.Common;
 using BB.Features.Chef.External.FeaturedDocks;
 using BB.Features.City.FeaturedDock;
 using BB.Features.Communication;

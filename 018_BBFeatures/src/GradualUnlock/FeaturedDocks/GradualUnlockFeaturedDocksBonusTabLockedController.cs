@@ -1,5 +1,4 @@
 using System;
-using BB.Analytics;
 using BB.Controllers;
 using BB.Features.FeaturedDocks;
 using BB.Features.FeaturedDocks.Events;

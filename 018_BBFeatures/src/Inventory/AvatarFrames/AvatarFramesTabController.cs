@@ -17,7 +17,6 @@ namespace BB.Features.Inventory.AvatarFrames
     using BB.Features.Models.Rewards;
     using BB.Features.Subscriptions;
     using BB.Features.Subscriptions.Models;
-    using BB.Infra;
 
     /// <summary>
     /// Lists the avatar frames the player may see, marks which are owned and which is selected, and

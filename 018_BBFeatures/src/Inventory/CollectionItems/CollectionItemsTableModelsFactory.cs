@@ -1,5 +1,4 @@
 using BB.Features.Inventory.CollectionItems.Models;
-using BB.UI.ModelView.CollectionItemsTable.Setup;
 
 namespace BB.Features.Inventory.CollectionItems
 {

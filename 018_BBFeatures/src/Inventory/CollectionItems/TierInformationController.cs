@@ -1,6 +1,5 @@
 using BB.Commands;
 using BB.Controllers;
-using BB.Domain;
 using BB.Features.City;
 using BB.Features.City.Models;
 using BB.Features.City.Tiers;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Controllers;
-using BB.Domain;
 using BB.Features.City;
 using BB.Features.Communication;
 using BB.Features.Inventory.CollectionItems.Tournament;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Assets.Binding;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.City;
@@ -13,7 +12,6 @@ using BB.Features.Rewards;
 using BB.Features.Rewards.Views.RewardsTable;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
-using BB.Views.Table;
 using System;
 using System.Linq;
 using BB.Features.City.Tiers;

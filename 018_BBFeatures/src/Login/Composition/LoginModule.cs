@@ -5,45 +5,22 @@ using BB.Features.Communication.Authentication.LinkAccount;
 using BB.Features.Communication.Authentication.Model;
 using Core.Http;
 using BB.Commands;
-using BB.CommandSystem;
-using BB.EventAggregator;
-using BB.Facebook;
-using BB.Settings;
-using PlayChat;
 using BB.Features.Session;
 using ContentSystem;
 using BB.Assets;
-using BB.Features.Communication.ServerCommunicationProvider;
-using BB.Features.Communication.Settings;
-using BB.Network;
 using BB.Environment;
-using BB.Features.Communication.Authentication.IdTokenDataProviders;
-using BB.Features.Communication.DataStorage;
 using BB.Features.Composition.Infra;
-using BB.Features.Communication.Diagnostic;
-using BB.Features.DynamicSettings;
-using BB.Features.Communication.Settings.Migration;
-using BB.Features.Communication.Resources.DownloadSettings;
-using BB.Features.Communication.Authentication.SingleAccountValidation;
 using BB.Features.Login.Common;
-using BB.Features.Resources.Queue;
 using BB.SocialNetwork;
-using BB.SocialNetwork.AppleSignIn;
-using Core.Http.Base;
 using Monosyne.Http;
 
-using ContentSystem.Diagnostic;
 using Monosyne.Content;
 using Package = PackageAttributes.Package;
 using PackageNamespace = PackageAttributes.PackageNamespace;
 
 
-using BB.Common.Navigation;
 using BB.Controllers;
 using BB.Features.Composition;
-using BB.Features.Composition.Infra.Ext;
-using BB.Features.Debug.Diagnostic;
-using BB.Features.LocaKit;
 using BB.Features.Login.Views;
 using ContentSystem.Scenes;
 

@@ -1,4 +1,3 @@
-using BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.Models.Rewards
 {

@@ -3,11 +3,6 @@ using Browser.Ng.Dialogs;
 using DynamicConfig;
 using Ioc;
 using OneConnect;
-using OneConnect.DTO.Inapps;
-using OneConnect.Events;
-using OneConnect.Managers.TicketReader;
-using OneConnect.Model.PurchaseMethod;
-using OneConnect.Services;
 using BB.OneConnect;
 
 namespace BB.Features.OneConnect.Composition

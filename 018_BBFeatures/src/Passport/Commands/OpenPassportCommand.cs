@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Controllers.Shared;
 using BB.Features.ErrorHandling;
 using BB.Features.Inventory;
 using BB.Features.Passport.Controllers;
@@ -10,7 +9,6 @@ using BB.Features.Passport.Tabs;
 using BB.Features.Communication.User;
 using Core;
 using BB.Features.Communication;
-using Network;
 
 namespace BB.Features.Passport.Commands
 {

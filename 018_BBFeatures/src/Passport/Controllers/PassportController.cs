@@ -9,9 +9,6 @@ using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Passport.Analytics;
 using BB.Features.Passport.DataProviders;
 using BB.Features.Passport.Events;
-using BB.Features.Passport.Popups.AvatarFrames.Controllers;
-using BB.Features.Passport.Popups.Daubers.Controllers;
-using BB.Features.Passport.Popups.Flags.Controllers;
 using BB.Features.Passport.Popups.Inventory.Commands;
 using BB.Features.Passport.Tabs;
 using BB.Features.Passport.Tabs.Achievements;
@@ -23,7 +20,6 @@ using BB.Features.Subscriptions;
 using BB.Features.Subscriptions.Models;
 using BB.UI.ShowingBehavior;
 using Core;
-using ContentSystem.Controllers;
 using XLog;
 
 namespace BB.Features.Passport.Controllers

@@ -1,7 +1,6 @@
 using BB.Controllers;
 using BB.Features.Piggy.Common.Communication.Dto;
 using BB.Features.Piggy.Common.Data;
-using BB.ViewContexts;
 using System.Threading.Tasks;
 
 namespace BB.Features.Piggy.Common

@@ -9,7 +9,6 @@ using BB.Features.CityEvents.Models;
 using BB.Features.CityFreeRounds;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt.Actions;
-using BB.MonosyneExt.Assets;
 using BB.MonosyneExt.Utils;
 using Core;
 using Ioc;

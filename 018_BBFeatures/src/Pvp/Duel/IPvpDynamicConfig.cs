@@ -1,7 +1,5 @@
 namespace BB.Features.Pvp.Duel
 {
-    using BB.DynamicConfig.Managers;
-    using BB.DynamicConfig.Models;
 
     /// <summary>
     /// Settings for retrying the processing of duel results after a failure.

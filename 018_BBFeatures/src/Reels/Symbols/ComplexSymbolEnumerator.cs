@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Features.ReelsEngine;
-using BB.Tools;
 using Monosyne;
 using XLog;
 

@@ -3,7 +3,6 @@ using BB.Features.Reels.Symbols;
 using BB.Features.ReelsEngine;
 using BB.Features.ReelsEngine.Components;
 using BB.Features.ReelsEngine.Systems;
-using BB.Tools;
 using Monosyne;
 using Monosyne.Entities;
 using Index = Monosyne.Entities.Index;

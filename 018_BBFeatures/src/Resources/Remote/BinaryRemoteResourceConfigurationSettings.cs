@@ -1,12 +1,9 @@
 using BB.Assets;
 using BB.Features.Resources.Remote.Models;
 using Core;
-using Core.Extensions;
-using Core.Json;
 using Core.Network;
 using Core.Utils;
 using RemoteResources;
-using Core.Network.Http;
 
 namespace BB.Features.Resources.Remote
 {

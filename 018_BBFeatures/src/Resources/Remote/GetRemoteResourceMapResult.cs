@@ -1,6 +1,4 @@
 using BB.Features.Resources.Remote.Models;
-using Core.Json;
-using Core.Network.Http;
 using Core.Storage;
 using Monosyne.Cryptography;
 using RemoteResources;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Device;
-using BB.Resources;
 using DynamicConfig;
 
 namespace BB.Features.Resources.Remote

@@ -1,7 +1,6 @@
 namespace BB.Features.Rewards.Views
 {
     using BB.Assets;
-    using Content;
     using ContentSystem.Scenes;
     using Monosyne.Content;
     using Monosyne.Renderers;

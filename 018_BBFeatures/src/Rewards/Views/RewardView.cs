@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Fsm.States;
 using BB.MonosyneExt;
 using Monosyne;
 using Monosyne.Content;

@@ -1,7 +1,6 @@
 namespace BB.Features.Rewards.Views
 {
     using BB.Assets;
-    using Content;
     using Monosyne;
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Layout;

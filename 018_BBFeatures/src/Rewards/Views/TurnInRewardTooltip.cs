@@ -1,4 +1,3 @@
-using BB.Assets.Factories.UIFactory;
 using BB.MonosyneExt;
 using BB.UI;
 using BB.UI.Controls;

@@ -1,7 +1,6 @@
 namespace BB.Features.Rewards.Views
 {
     using BB.Assets;
-    using BB.Utils.Texts;
     using Monosyne;
     using Monosyne.Content;
     using Monosyne.Scene.V3;

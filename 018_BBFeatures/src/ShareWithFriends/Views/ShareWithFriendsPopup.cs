@@ -1,11 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Features.Overlays.NetworkErrorOverlays.Factories;
 using BB.Features.Views.Generic;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;
-using CoreUtils.Enterprise.Extensions;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;

@@ -1,5 +1,4 @@
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.SpecialEvents.Common
 {

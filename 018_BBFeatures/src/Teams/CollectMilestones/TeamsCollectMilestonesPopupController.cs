@@ -12,7 +12,6 @@ using BB.Features.Teams.CollectMilestones.Views;
 using BB.Features.Teams.Common;
 using BB.Features.Teams.Common.Events;
 using BB.Features.Teams.Common.Models;
-using BB.Monosyne;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Monosyne;

@@ -7,7 +7,6 @@ using BB.Features.Resources;
 using BB.Features.Rewards;
 using BB.Features.Teams.CollectMilestones.Views;
 using BB.Features.Models.Rewards;
-using BB.Monosyne;
 using BB.MonosyneExt;
 using BB.UnitOfWork;
 using BB.Utils;

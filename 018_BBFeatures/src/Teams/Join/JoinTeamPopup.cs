@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Controllers.Decorators;
 using BB.Features.Teams.Common.Analytics;
 using BB.Features.Teams.Common.Models;
 using BB.Features.Teams.Common.Views;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Collections;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Communication;

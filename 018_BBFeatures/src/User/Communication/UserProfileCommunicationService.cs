@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Core;
 using BB.Controllers;
 using BB.Execution;
-using BB.ErrorHandling;
 using BB.Features.EditProfile.Models;
 using BB.Features.Communication;
 using BB.Features.Communication.User;

@@ -1,7 +1,6 @@
 using Monosyne;
 using Monosyne.Scene.V3.Behaviours;
 
-using BB.Localizations;
 
 namespace BB.Features.Views.Generic
 {

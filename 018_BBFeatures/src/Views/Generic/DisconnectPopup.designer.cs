@@ -19,7 +19,6 @@ using BB.Features.Utils;
 using BB.UI;
 using BB.UI.Controls;
 using BB.MonosyneExt;
-using BB.Rewards;
 using BB.Features.Communication.StaticData;
 using Core.Utils;
 using PackageAttributes;

@@ -3,7 +3,6 @@ using Monosyne.Content;
 using Monosyne.Scene.V3;
 using BB;
 using BB.Assets;
-using BB.Renderers;
 using BB.UI;
 using BB.UI.Controls;
 using BB.MonosyneExt;

@@ -3,7 +3,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 using BB.Assets;
 using BB.Features.Assets.Common;
-using BB.Renderers;
 using BB.MonosyneExt;
 using PackageAttributes;
 using Monosyne;

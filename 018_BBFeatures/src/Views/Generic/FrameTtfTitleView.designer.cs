@@ -3,7 +3,6 @@ using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 using BB.Assets;
-using BB.Renderers;
 using BB.MonosyneExt;
 using PackageAttributes;
 using System.Threading.Tasks;

@@ -3,9 +3,6 @@ using System;
 using Monosyne.Behaviours;
 
 using BB.Assets;
-using BB.Common;
-using BB.Features.Enums;
-using BB.Localizations;
 
 namespace BB.Features.Views.Generic
 {

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
 using BB.MonosyneExt;
-using ContentSystem.Attributes;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using ContentSystem.Attributes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

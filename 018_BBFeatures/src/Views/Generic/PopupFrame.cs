@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using ContentSystem.Attributes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

@@ -4,7 +4,6 @@ using BB.Controllers;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using ContentSystem.Attributes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 
-using BB.Features.VipChat.Models;
 
 namespace BB.Features.VipChat.Api
 {

@@ -1,4 +1,3 @@
-using BB.Features.VipChat.Models;
 
 namespace BB.Features.VipChat.Views
 {

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Bsn.Nfc.Actions;
 using BB.Features.Bsn.Nfc.Views;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;
@@ -8,7 +7,6 @@ using BB.Features.Tutorial.Steps;
 using BB.Features.User.Models;
 using BB.Utils;
 using Core;
-using Core.Logging;
 using Monosyne;
 using System;
 using System.Threading;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Config;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.V3;

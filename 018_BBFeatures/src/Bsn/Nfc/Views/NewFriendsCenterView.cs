@@ -11,7 +11,6 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;
-using BB.UI.Utils;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Components;

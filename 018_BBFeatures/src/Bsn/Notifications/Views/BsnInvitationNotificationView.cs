@@ -1,11 +1,7 @@
 using System;
-using BB.Config;
 using BB.Features.Bsn.Notifications.Models;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Config;
 using BB.MonosyneExt.Utils;
-using BB.Nodes.DefaultNodes;
-using BB.Nodes.Widgets;
 using Monosyne.Config;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

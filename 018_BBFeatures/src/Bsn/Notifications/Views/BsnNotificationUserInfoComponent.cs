@@ -1,10 +1,8 @@
 using BB.Assets;
-using BB.Config;
 using BB.Features.Bsn.Notifications.Models;
 using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Views;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Config;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Components;

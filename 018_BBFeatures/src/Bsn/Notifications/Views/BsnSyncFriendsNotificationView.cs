@@ -1,9 +1,6 @@
-using BB.Config;
 using BB.Features.Bsn.Notifications.Models;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Config;
 using BB.MonosyneExt.Utils;
-using BB.Nodes.Widgets;
 using Monosyne.Config;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

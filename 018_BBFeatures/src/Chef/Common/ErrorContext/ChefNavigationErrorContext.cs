@@ -1,5 +1,3 @@
-using BB.ApplicationLayer;
-using BB.ThirdPartyServices.Firebase.Crashlytics;
 
 namespace BB.Features.Chef.Common.ErrorContext
 {

@@ -1,7 +1,6 @@
 using Ioc;
 using BB.Features.Chef.External.Tips.Models;
 using BB.Features.Chef.Popup.Infrastructure.Context;
-using BB.ThirdPartyServices.Firebase.Crashlytics;
 
 namespace BB.Features.Chef.Common.ErrorContext
 {

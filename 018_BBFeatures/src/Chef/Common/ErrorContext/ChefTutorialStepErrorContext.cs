@@ -1,6 +1,4 @@
-using BB.ApplicationLayer;
 using BB.Features.Chef.Popup.Tutorial;
-using BB.ThirdPartyServices.Firebase.Crashlytics;
 
 namespace BB.Features.Chef.Common.ErrorContext
 {

@@ -1,5 +1,4 @@
 using BB.Features.Chef.Common.Indicators;
-using BB.Monosyne.Common.Scene.Nodes.Widgets;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.External.FeaturedDocks

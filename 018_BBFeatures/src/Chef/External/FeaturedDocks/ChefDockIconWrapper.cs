@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using BB.Features.Chef.External.FeaturedDocks.View;
 using BB.Features.FeaturedDocks.Models;
 using BB.Features.FeaturedDocks.Views;
-using BB.Monosyne.Common.Helpers;
-using BB.Monosyne.Common.Models;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.External.FeaturedDocks

@@ -16,7 +16,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Resources.Remote.Assets;
 using BB.Features.Resources.Remote.Models;
 using BB.MonosyneExt.Components;
-using BB.Popups;
 using BB.Utils;
 using Monosyne;
 using XLog;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Chef;
 using BB.Features.Chef.Common.PantryPass;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -10,7 +10,6 @@ using BB.Features.Chef.Popup;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources.Remote.Assets;
 using BB.Features.Resources.Remote.Models;
-using BB.Monosyne.Common.Controllers;
 using XLog;
 
 namespace BB.Features.Chef.External.PantryPass

@@ -1,7 +1,6 @@
 using System;
 using BB.Assets;
 using BB.Commands;
-using BB.Common;
 using BB.Controllers;
 using BB.Features.Chef.Common;
 using BB.Features.Chef.Domain.Models;

@@ -20,7 +20,6 @@ using BB.Features.FeaturedDocks;
 using BB.Features.FeaturedDocks.Models;
 using BB.Utils;
 using Core;
-using Core.FastApi;
 using Core.Settings;
 
 namespace BB.Features.Chef.Infrastructure.Communication

@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Threading;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.ErrorHandling;
-using BB.Log;
 using Newtonsoft.Json;
 
 namespace BB.Features.Chef.Infrastructure.Communication

@@ -7,7 +7,6 @@ using BB.Controllers;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Infrastructure.Communication.Dto;
 using BB.Features.ErrorHandling;
-using BB.Log;
 using Core;
 using Newtonsoft.Json;
 

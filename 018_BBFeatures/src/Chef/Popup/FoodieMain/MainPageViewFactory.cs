@@ -7,7 +7,6 @@ using BB.Features.Chef.Popup.FoodieMain.Menu;
 using BB.Features.Chef.Popup.FoodieMain.Menu.CategoryRewardsArea;
 using BB.Features.Chef.Popup.FoodieMain.Menu.Item;
 using BB.Features.Resources.Remote;
-using BB.UI.ListArea;
 using BB.UI.ModelView;
 using BB.Utils;
 using Monosyne.MVC;

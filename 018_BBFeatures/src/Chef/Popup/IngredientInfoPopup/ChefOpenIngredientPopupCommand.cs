@@ -14,7 +14,6 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
     using Monosyne;
     using Resources.Remote.Commands;
     using Resources.Remote.Models;
-    using Scene.V3;
     internal class ChefOpenIngredientPopupCommand : IChefOpenIngredientPopupCommand
     {
         private readonly ICreateControllerCommand _createControllerCommand;

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Fabrics;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Popup.Common;

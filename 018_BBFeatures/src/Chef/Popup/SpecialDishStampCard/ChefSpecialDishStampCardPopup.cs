@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.LinqExt;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne;

@@ -7,7 +7,6 @@ using BB.Features.Chef.Popup.Tutorial.Infrastructure;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure.StepInitializers;
 using BB.Features.Chef.Domain.Sessions;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Scene.Animations.Extensions;
 using BB.MonosyneExt.Utils;
 using JetBrains.Annotations;
 using Monosyne;

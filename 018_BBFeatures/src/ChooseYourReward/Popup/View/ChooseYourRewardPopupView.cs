@@ -10,7 +10,6 @@ using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
-using BB.Services;
 using BB.Utils;
 using Monosyne.Events;
 

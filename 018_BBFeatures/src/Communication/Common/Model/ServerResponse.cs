@@ -1,4 +1,3 @@
-using ApiCommunication.Wrappers;
 
 namespace BB.Features.Communication.Common.Model
 {

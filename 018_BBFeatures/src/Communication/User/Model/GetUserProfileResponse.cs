@@ -1,6 +1,5 @@
 using BB.Features.Zuul;
 using Core.Http;
-using ContentSystem.Monosyne;
 using Monosyne.Net.Http;
 using Monosyne.Threads.Extensions;
 using XLog;

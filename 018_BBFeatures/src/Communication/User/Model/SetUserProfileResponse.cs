@@ -2,7 +2,6 @@ using BB.Features.Zuul;
 using System.Collections.Generic;
 using BB.Features.Communication.User.Dto;
 using BB.Utils;
-using ContentSystem.Monosyne;
 using Monosyne.Net.Http;
 using Monosyne.Serialization.Serializers.Json;
 using Monosyne.Threads.Extensions;

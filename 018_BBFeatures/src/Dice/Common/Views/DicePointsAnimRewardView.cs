@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.MonosyneExt.Scenes;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Features.Common.Extension;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Scenes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Cult;

@@ -4,7 +4,6 @@ using BB.Features.Dice.Common.Views;
 using BB.Features.Dice.Multiboard.Views.Components;
 using BB.Features.Infra.Coordinators;
 using BB.MonosyneExt.Utils;
-using BB.Utils.Disposables;
 using ContentSystem.Scenes;
 using Monosyne.Components;
 using Monosyne.Content;

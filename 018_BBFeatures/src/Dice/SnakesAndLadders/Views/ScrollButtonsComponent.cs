@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.MonosyneExt.Nodes;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Dice.Common.Views;
 using BB.Features.Dice.SnakesAndLadders.Views.Teleports;
-using BB.MonosyneExt.Nodes;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;

@@ -6,7 +6,6 @@ using BB.Features.Dice.SnakesAndLadders.Data;
 using BB.Features.Dice.SnakesAndLadders.Sounds;
 using BB.Features.Dice.SnakesAndLadders.Views.Components;
 using BB.Features.Infra.Coordinators;
-using BB.MonosyneExt.Nodes;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;

@@ -1,5 +1,4 @@
 using BB.Features.Views.Components;
-using Core.OperationResults;
 
 namespace BB.Features.DiceMetaChallange.Minigame.TierRewards
 {

@@ -1,8 +1,5 @@
 using System;
-using BB.Glyph;
-using BB.Input;
 using BB.MonosyneExt;
-using BB.MonosyneExt.TypeConverters;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using ContentSystem;

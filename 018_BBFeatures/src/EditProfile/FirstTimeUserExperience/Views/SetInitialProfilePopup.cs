@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
-using BB.EditProfile.FirstTimeUserExperience.Assets;
 using BB.Features.EditProfile.Avatar.Models;
 using BB.Features.EditProfile.Avatar.Views;
 using BB.Features.Inventory.UserInfo.Country;

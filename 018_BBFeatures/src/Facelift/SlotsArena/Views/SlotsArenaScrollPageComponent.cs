@@ -4,7 +4,6 @@ using BB.Features.Facelift.SlotsArena.Common.Models;
 using BB.Features.Infra;
 using BB.Features.Inventory;
 using BB.UI.ModelView;
-using BB.UI.ModelView.Views;
 using JetBrains.Annotations;
 using Monosyne.Content;
 using Monosyne.MVC;

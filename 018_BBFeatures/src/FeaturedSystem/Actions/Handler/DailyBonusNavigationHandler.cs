@@ -1,5 +1,3 @@
-using BB.Api;
-using BB.Api.Analytics;
 using BB.Controllers;
 using BB.Features.FeaturedSystem.Actions.Model;
 using BB.Features.DailyBonus.Commands;

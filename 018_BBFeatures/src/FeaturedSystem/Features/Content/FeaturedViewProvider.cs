@@ -7,7 +7,6 @@ using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.FeaturedSystem.Features.Model;
 using BB.Utils;
-using BB.Utils.Extensions;
 using Core;
 using XLog;
 

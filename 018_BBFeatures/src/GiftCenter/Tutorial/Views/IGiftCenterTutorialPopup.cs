@@ -1,6 +1,5 @@
 using BB.Controllers;
 using BB.Assets;
-using BB.UI.Scenes;
 
 namespace BB.Features.GiftCenter.Tutorial.Views
 {

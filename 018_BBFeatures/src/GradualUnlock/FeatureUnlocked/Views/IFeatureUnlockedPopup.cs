@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.GradualUnlock.Model;
-using BB.UI.Scenes;
 using ContentSystem.Scenes;
 using System;
 

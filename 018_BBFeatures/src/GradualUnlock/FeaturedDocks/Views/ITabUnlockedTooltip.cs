@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.UI.Controls;
-using BB.UI.Scenes;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.GradualUnlock.FeaturedDocks.Views

@@ -2,7 +2,6 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.Inventory.Popups.Collections.Views;
 using BB.Features.Models.Rewards;
-using BB.Unity;
 using BB.Utils;
 using Monosyne;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Controllers.Popup;
 using BB.Features.City;
 using BB.Features.City.Tiers;
 using BB.Features.Inventory.Popups.Tiers.Views;

@@ -20,7 +20,6 @@ using BB.Features.VisitAnimator;
 using BB.MonosyneExt.Utils;
 using BB.UI.ShowingBehavior;
 using BB.UI.ShowingBehavior.Settings;
-using BB.Unity;
 using BB.UnitOfWork;
 using BB.Utils;
 using Core;

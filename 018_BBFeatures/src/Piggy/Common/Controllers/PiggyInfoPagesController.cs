@@ -9,7 +9,6 @@ using BB.Features.Piggy.Common.Views;
 using BB.Features.Piggy.Common.Views.MainPopup;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Unity;
 using Core.Utils;
 using JetBrains.Annotations;
 using Monosyne;

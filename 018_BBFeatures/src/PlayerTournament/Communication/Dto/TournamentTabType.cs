@@ -1,4 +1,3 @@
-using BB.Framework.Payment4Connect.Core.Marshalling.Attribute;
 
 namespace BB.Features.PlayerTournament.Communication.Dto
 {

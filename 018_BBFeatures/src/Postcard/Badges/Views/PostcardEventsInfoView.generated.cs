@@ -31,7 +31,6 @@ using Monosyne.Utils;
 using System.Threading.Tasks;
 using BB.Features.Badges;
 using BB.Features.Badges.Views;
-using ContentSystem.Environment;
 using BB.Features.Views;
 
 namespace BB.Features.Postcard.Badges.Views

@@ -6,7 +6,6 @@ using BB.Features.Utils.Showing.Views;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Rewards;
 using BB.UI;
 using Monosyne;
 using Monosyne.Scene.Components;

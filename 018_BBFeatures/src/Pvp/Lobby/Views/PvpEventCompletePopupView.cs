@@ -4,7 +4,6 @@ using BB.Features.Pvp.Core.Views;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Rewards;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Content;

@@ -4,7 +4,6 @@ using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
-using BB.Rewards;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions.Instant;

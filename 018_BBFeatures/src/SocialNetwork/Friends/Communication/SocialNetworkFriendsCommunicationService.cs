@@ -4,7 +4,6 @@ using BB.Features.Bsn.Invitations;
 using BB.Features.ErrorHandling;
 using BB.Features.SocialNetwork.Friends.Communication.Models;
 using BB.Features.SocialNetwork.Friends.Models;
-using BB.Framework;
 using Core;
 using JetBrains.Annotations;
 using System;

@@ -1,6 +1,5 @@
 namespace BB.Features.SocialNetwork.Friends.Models
 {
-    using PlayTable.Common.Time;
     using System;
 
     public class FriendsCenterSyncInfoModel

@@ -6,7 +6,6 @@ using BB.Features.Store.Common;
 using BB.Features.Store.Tabs.PowerUps.Models;
 using BB.Features.Store.Tabs.PowerUps.Views;
 using BB.Utils;
-using BB.Utils.Logging;
 using Core;
 
 namespace BB.Features.Store.Tabs.PowerUps

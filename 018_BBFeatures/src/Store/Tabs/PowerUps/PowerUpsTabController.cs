@@ -21,7 +21,6 @@ using BB.Features.Store.Tiles.FeaturedSystem;
 using BB.Features.User.Inventory.PowerUps;
 using BB.MonosyneExt;
 using BB.Utils;
-using BB.Utils.Logging;
 using Core;
 using Monosyne.Scene.V3;
 

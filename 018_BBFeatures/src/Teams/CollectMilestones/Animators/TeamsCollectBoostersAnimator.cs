@@ -1,4 +1,3 @@
-using BB.Domain.Models.Clans.Rewards;
 using BB.Features.Models.Rewards;
 using BB.Features.Teams.CollectMilestones.Models;
 using BB.Features.TopPanel.Widgets.Boosts.Views;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Domain.Utils.UnitExtensions;
 using BB.Features.Models.Rewards;
 using BB.Features.Teams.CollectMilestones.Models;
 using BB.Features.Teams.CollectMilestones.Views;

@@ -13,7 +13,6 @@ using BB.Features.TopPanel.Widgets.Common;
 using BB.Features.TopPanel.Widgets.Common.Views;
 using BB.MonosyneExt;
 using BB.Utils;
-using Core.Extensions;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Utils;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
-using BB.Domain.Utils.UnitExtensions;
 using BB.Features.Teams.CollectMilestones.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

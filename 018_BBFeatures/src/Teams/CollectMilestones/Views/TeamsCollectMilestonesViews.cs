@@ -2,8 +2,6 @@ using ContentSystem.Scenes;
 using BB.Assets;
 using BB.Features.Rewards;
 using BB.Features.Teams.CollectMilestones.Views;
-using BB.Monosyne;
-using BB.Monosyne.MonosyneHelpers;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Features.StyleUi.Views;

@@ -6,7 +6,6 @@ using BB.Features.Teams.Common.Communication;
 using BB.Features.Teams.Common.Events;
 using BB.Features.Teams.TeamInfo;
 using Core;
-using Core.Communication.Http;
 using Monosyne;
 
 namespace BB.Features.Teams.CommonModules.Leave

@@ -18,7 +18,6 @@ using Core;
 using Monosyne;
 using Monosyne.Scene.V3;
 using BB.UI;
-using UnityEngine.Scripting;
 
 namespace BB.Features.Teams.CommonModules.MemberTooltip
 {  

@@ -9,7 +9,6 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;
 using BB.UI.Controls;
-using BB.UI.Tooltips;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

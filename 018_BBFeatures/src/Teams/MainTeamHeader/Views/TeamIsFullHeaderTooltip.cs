@@ -4,7 +4,6 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;
 using BB.UI.Controls;
-using BB.UI.Tooltips;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

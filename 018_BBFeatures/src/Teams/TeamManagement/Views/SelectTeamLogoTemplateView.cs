@@ -5,7 +5,6 @@ using BB.Features.Resources.Remote;
 using BB.Features.Teams.TeamManagement.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.UI.Loaders;
 using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.Components;

@@ -1,6 +1,5 @@
 namespace BB.Features.TopPanel.Widgets.Composition
 {
-    using App.Global.Ui;
     using BB.Features.Composition.Infra;
     using BB.Features.TopPanel.Widgets.Boosts.Composition;
     using BB.Features.TopPanel.Widgets.Coins.Composition;

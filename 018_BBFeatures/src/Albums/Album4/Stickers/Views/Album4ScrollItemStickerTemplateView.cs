@@ -13,7 +13,6 @@ using Monosyne.MVC;
 using Monosyne.Renderers;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
-using BB.MonosyneExt.Core;
 
 namespace BB.Features.Albums.Album4.Stickers.Views
 {

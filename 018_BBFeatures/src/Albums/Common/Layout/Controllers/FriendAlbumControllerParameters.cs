@@ -1,6 +1,5 @@
 using BB.Features.Albums.Common.Analytics;
 using BB.Features.User.Models;
-using BB.Navigation;
 
 namespace BB.Features.Albums.Common.Layout.Controllers
 {

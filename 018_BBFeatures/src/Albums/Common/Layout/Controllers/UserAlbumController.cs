@@ -10,7 +10,6 @@ using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Commands;
-using BB.Navigation;
 using Core;
 
 namespace BB.Features.Albums.Common.Layout.Controllers

@@ -6,7 +6,6 @@ namespace BB.Features.Chef.External.CollectIngredients.FromChest
     using System.Threading;
     using System.Threading.Tasks;
 
-    using BB.CommandExtensions;
     using BB.Controllers;
     using BB.Execution;
     using BB.Features.Chef.External.CollectIngredients.Common;

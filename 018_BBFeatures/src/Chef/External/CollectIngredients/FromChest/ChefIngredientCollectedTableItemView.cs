@@ -10,7 +10,6 @@ using ContentSystem.Scenes;
 
 using Core.Utils;
 
-using Game.RenderSupport;
 
 using Monosyne;
 using Monosyne.Components;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BB.Assets;
 using BB.Features.Chef.External.NewIngredients.Common;
-using BB.UI.ModelView.Views;
 using Monosyne;
 using Monosyne.Scene.V3;
 

@@ -1,5 +1,4 @@
 using BB.Features.Chef.External.NewIngredients.Common;
-using BB.UI.ModelView.Views;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

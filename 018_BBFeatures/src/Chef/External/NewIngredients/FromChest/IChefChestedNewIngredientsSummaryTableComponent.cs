@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Chef.External.NewIngredients.Common;
 using BB.Features.Models.Rewards;
-using BB.UI.ModelView.Views;
 using Monosyne;
 using Monosyne.MVC;
 using Monosyne.Scene.V3;

@@ -1,7 +1,6 @@
 using BB.Features.Chef.External.NewIngredients.Common;
 using BB.Features.Models.Rewards;
 using BB.UI.ModelView;
-using BB.UI.ModelView.Views;
 using Monosyne;
 using Monosyne.MVC;
 

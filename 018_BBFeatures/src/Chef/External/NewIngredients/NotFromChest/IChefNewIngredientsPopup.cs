@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Chef.External.NewIngredients.Common;
-using BB.UI.ModelView.Views;
 using Monosyne;
 using Monosyne.Scene.V3;
 

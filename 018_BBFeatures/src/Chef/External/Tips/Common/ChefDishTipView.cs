@@ -7,7 +7,6 @@ using BB.Features.StyleUi.Common.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.MonosyneExt.Utils.Actions;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

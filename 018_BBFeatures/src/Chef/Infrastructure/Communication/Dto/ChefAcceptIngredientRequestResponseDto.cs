@@ -1,4 +1,3 @@
-using BB.Core.Serialize;
 using BB.Features.Communication.Rewards.Dto;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Core.Serialize;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto
 {

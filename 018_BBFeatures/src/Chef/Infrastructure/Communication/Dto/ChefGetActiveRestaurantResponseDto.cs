@@ -1,4 +1,3 @@
-using BB.Core.Serialize;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Core.Serialize;
 using BB.Features.Communication;
 using BB.Features.Communication.Gifts.Dto;
 using BB.Features.GiftCenter.Models;

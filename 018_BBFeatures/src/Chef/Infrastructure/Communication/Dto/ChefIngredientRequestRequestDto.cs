@@ -1,9 +1,7 @@
-using BB.Features.Chef.External.DecideAction.ReceiveRequest;
 using BB.Features.Communication.Common.Model;
 using BB.Features.Communication.Gifts.Dto;
 using BB.Features.GiftCenter.Models;
 using BB.Features.User.Avatar.Dtos;
-using Core.Navigation;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto
 {

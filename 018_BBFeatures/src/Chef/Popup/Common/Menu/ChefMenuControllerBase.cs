@@ -7,7 +7,6 @@ using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Popup.Common.Menu.Navigation;
 using BB.Features.Chef.Popup.Main.Menu.Main;
-using BB.Ioc.Monosyne;
 using Monosyne.MVC;
 
 namespace BB.Features.Chef.Popup.Common.Menu

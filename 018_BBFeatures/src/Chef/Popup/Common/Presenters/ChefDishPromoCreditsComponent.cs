@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
-using BB.Content;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 

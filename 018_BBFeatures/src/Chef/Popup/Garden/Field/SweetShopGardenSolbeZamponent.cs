@@ -6,7 +6,6 @@ using BB.Features.Chef.Common;
 using BB.Features.Chef.Popup.Garden.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.MonosyneExt.Utils.Extensions;
 using BB.UI;
 using BB.Utils;
 using Monosyne.Actions;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using ContentSystem.NodeCreators.Contexts;
 using ContentSystem.Scenes;
 using Monosyne.Components;
 using Monosyne.Content;

@@ -7,7 +7,6 @@ using BB.Features.User.Avatar.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
-using Game.RenderSupport;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;

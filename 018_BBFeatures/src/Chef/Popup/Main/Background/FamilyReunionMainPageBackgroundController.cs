@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Assets.Utils;
 using BB.Commands;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Infrastructure;

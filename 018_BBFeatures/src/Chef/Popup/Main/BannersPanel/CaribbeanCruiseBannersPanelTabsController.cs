@@ -1,4 +1,3 @@
-using BB.Assets.Extensions;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Sessions;
@@ -9,7 +8,6 @@ using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
 using BB.Features.Chef.Popup.Main.SpecialDish.Logo;
-using EnumerableExtension;
 using Ioc;
 using Monosyne.Scene.V3;
 

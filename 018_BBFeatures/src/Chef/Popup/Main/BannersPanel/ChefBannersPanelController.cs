@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Assets.Extensions;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Models;
@@ -10,7 +9,6 @@ using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Main.Common;
 using BB.Features.Chef.Popup.Main.Infrastructure;
-using BB.Features.Levels;
 using BB.Features.Views;
 using Core;
 using Ioc;

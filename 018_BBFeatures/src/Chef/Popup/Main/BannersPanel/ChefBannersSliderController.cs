@@ -16,7 +16,6 @@ using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Infra.Coordinators;
 using BB.Features.Utils;
 using BB.MonosyneExt;
-using BB.Rx;
 using BB.Utils;
 using Core;
 using Monosyne.Scene.V3;

@@ -11,7 +11,6 @@ using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Main.SpecialDish.Logo;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
 using Ioc;
-using BB.Services;
 using Monosyne.Events;
 using Monosyne.Scene.V3;
 

@@ -7,7 +7,6 @@ using BB.Features.Chef.Infrastructure.Communication;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
-using BB.Services;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.Main.BannersPanel {

@@ -12,7 +12,6 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Scene;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.MonosyneExt.Utils;
-using BB.MonosyneExt.Utils.SceneGraph.Ext;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;

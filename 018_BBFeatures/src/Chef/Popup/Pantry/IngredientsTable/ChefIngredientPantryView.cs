@@ -6,7 +6,6 @@ using BB.Features.Chef.Common.Indicators;
 using BB.Features.Chef.Popup.Common.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene.Widgets;
 using BB.UI.ModelView;
 using Monosyne.Components;
 using Monosyne.Content;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene.Widgets;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

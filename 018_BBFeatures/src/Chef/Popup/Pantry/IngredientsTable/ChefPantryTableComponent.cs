@@ -5,7 +5,6 @@ using BB.Assets;
 using BB.Assets.Nodes;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene.Widgets;
 using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.Components;

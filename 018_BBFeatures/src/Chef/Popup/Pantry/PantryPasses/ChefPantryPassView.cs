@@ -4,7 +4,6 @@ using BB.Assets;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene.Widgets;
 using BB.UI.ModelView;
 using BB.Utils;
 using Monosyne.Components;

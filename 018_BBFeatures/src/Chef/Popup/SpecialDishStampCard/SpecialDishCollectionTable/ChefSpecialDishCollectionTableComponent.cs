@@ -3,7 +3,6 @@ using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.Com
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.ViewModels;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.Views;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Ext;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;

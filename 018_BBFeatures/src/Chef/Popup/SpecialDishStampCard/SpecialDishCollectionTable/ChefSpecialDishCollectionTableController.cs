@@ -11,7 +11,6 @@ using BB.Features.Chef.Popup.SpecialDishStampCard.Animator;
 using BB.Features.Chef.Popup.SpecialDishStampCard.Models;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.ViewModels;
 using BB.Utils;
-using BB.Utils.Optional;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable

@@ -5,7 +5,6 @@ using BB.Features.Chef.Popup.Tutorial.Infrastructure.StepInitializers;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Utils;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Scene.Animations.Extensions;
 using JetBrains.Annotations;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Models;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Checks;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Communication;

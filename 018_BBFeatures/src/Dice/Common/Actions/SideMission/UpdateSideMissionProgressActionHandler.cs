@@ -6,7 +6,6 @@ using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Common.Views;
 using BB.Features.Dice.Communication.Models.Roll.Actions;
 using BB.MonosyneExt.Utils;
-using BB.UI.Container;
 
 namespace BB.Features.Dice.Common.Actions.SideMission
 {

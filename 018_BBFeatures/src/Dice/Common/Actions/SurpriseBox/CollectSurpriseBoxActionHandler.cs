@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Commands;
-using BB.Common.Playing.Base.PlayParams;
 using BB.Controllers;
 using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Common.Factories;

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Common.Playing.Base.PlayParams;
 using BB.Features.Dice.Common.Views;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.Dice.Common.Controllers.Models;
 using BB.Features.Utils;
 using Monosyne;
 using Monosyne.Content;

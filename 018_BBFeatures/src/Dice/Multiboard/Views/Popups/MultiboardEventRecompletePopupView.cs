@@ -4,7 +4,6 @@ using BB.Features.Utils;
 using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Utils.Disposables;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

@@ -4,7 +4,6 @@ using BB.Features.Dice.Common.Views.Popups;
 using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Utils.Disposables;
 using ContentSystem.Scenes;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

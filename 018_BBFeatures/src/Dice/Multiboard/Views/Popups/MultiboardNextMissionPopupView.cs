@@ -3,7 +3,6 @@ using BB.Features.Dice.Common.Views.Popups;
 using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Utils.Disposables;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

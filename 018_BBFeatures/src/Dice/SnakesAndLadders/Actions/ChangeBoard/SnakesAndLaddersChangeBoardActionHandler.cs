@@ -10,7 +10,6 @@ using BB.Features.Dice.SnakesAndLadders.Data;
 using BB.Features.Dice.SnakesAndLadders.Views;
 using System.Threading;
 using System.Threading.Tasks;
-using Core.Extensions;
 using Core.Utils;
 
 namespace BB.Features.Dice.SnakesAndLadders.Actions.ChangeBoard

@@ -14,7 +14,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
-using Core.Extensions;
 using Monosyne;
 using System;
 using System.Security;

@@ -11,7 +11,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
-using Core.Extensions;
 using System.Security;
 using System.Threading;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.Dice.Common.Views.Components;
 using BB.MonosyneExt.Utils;
-using BB.Sound;
 using JetBrains.Annotations;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

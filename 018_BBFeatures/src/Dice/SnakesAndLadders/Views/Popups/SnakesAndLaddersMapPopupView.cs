@@ -5,7 +5,6 @@ using BB.Features.Common.Extension;
 using BB.Features.Dice.Common.Views.Popups;
 using BB.Features.Utils.Showing.Views;
 using BB.Features.Views.Components;
-using BB.Managers;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using JetBrains.Annotations;

@@ -1,5 +1,4 @@
 using BB.Features.DiceMetaChallange.Infrastructure.Models;
-using BB.MonosyneExt.TypeMapping;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,7 +1,6 @@
 using System;
 using BB.Features.DiceMetaChallange.Infrastructure.Models;
 using BB.MonosyneExt.Actions;
-using BB.MonosyneExt.TypeMapping;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;

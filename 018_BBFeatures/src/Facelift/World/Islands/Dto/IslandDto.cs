@@ -1,5 +1,4 @@
 using System;
-using Core.Json.UnitySerializerAdapter;
 
 namespace BB.Features.Facelift.World.Islands.Dto
 {

@@ -12,7 +12,6 @@ using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;
-using BB.UI.Components;
 using BB.UI.Controls;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;

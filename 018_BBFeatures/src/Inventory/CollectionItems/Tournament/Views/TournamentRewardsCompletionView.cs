@@ -8,7 +8,6 @@ using BB.MonosyneExt;
 using BB.Features;
 using BB.Utils;
 using PackageAttributes;
-using BB.Services.Tournaments;
 using System.Threading.Tasks;
 using Monosyne.Fsm;
 using BB.UI;

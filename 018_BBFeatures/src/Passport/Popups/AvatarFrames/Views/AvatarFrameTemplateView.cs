@@ -8,7 +8,6 @@ using BB.Features.Resources.Remote;
 using BB.MonosyneExt;
 using BB.UI.ModelView;
 using BB.Utils;
-using ContentSystem.Controllers;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;

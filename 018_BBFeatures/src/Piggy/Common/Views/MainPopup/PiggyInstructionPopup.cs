@@ -1,4 +1,3 @@
-using BB.Scene.XmlModel.SceneProvider.Attributes;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Monosyne;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,6 +1,5 @@
 namespace BB.Features.Pvp.Duel.Communication.Models
 {
-    using BB.Messaging.Models.PvpCommon;
 
     /// <summary>
     /// None is the default, before matching starts.

@@ -1,4 +1,3 @@
-using Aspects;
 using BB.Features.Pvp.Core.Modules;
 using BB.Features.Pvp.Duel.Modules.DuelFinish.Controllers;
 using BB.Features.Pvp.Core;

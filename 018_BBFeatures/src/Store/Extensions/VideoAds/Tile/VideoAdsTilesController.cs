@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
 using Monosyne.Scene;
-using BB.Communication.Events;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.Models;

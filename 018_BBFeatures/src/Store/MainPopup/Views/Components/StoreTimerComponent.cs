@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using BB.Core;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

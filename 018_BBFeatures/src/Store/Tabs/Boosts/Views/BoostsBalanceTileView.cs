@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.UI.View;
 using ContentSystem.Scenes;
 using JetBrains.Annotations;
 using Monosyne;

@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Components.Clickable;
 using BB.Features.Store.Tabs.PowerUps.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -6,7 +6,6 @@ using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Content;
 using Monosyne.Scene.V3.Widgets;
-using UnityEngine.Scripting;
 
 namespace BB.Features.Teams.CommonModules.MemberTooltip.Views
 {

@@ -20,7 +20,6 @@ using ContentSystem.Scenes.Sockets;
 using System;
 using BB.MonosyneExt.Utils;
 using JetBrains.Annotations;
-using UnityEngine.Scripting;
 
 namespace BB.Features.Teams.CommonModules.MemberTooltip.Views
 {

@@ -1,6 +1,5 @@
 namespace BB.Features.TopPanel.Widgets.Credits.Composition
 {
-    using App.Global.Ui;
     using BB.Features.Composition.Infra;
     using BB.Features.TopPanel.Widgets.Credits.Views;
     using BB.Features.Utils;

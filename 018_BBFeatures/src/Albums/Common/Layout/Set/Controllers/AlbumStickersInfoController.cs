@@ -7,7 +7,6 @@ using BB.Features.GiftCenter.InboxTimers;
 using BB.Features.Models.Rewards;
 using BB.Features.Utils;
 using BB.MonosyneExt.Utils;
-using BB.ShowingBehavior;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using BB.Features.Communication.Gifts.Dto;

@@ -6,7 +6,6 @@ using BB.Features.Albums.Common.Models;
 using BB.Features.Albums.Common.Stickers;
 using BB.Features.Views;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Extensions;
 using BB.MonosyneExt.Utils;
 using BB.UI.Controls;
 using BB.UI.ScrollBehavior;

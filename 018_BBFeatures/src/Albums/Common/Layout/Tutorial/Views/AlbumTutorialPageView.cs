@@ -8,7 +8,6 @@ using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
-using Core.Extensions;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Events;

@@ -1,4 +1,3 @@
-using BB.Core.Utils;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

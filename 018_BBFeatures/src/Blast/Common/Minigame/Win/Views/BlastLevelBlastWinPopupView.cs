@@ -1,4 +1,3 @@
-using BB.Core.Utils;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

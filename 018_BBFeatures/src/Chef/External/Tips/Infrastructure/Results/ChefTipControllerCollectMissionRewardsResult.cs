@@ -1,4 +1,3 @@
-using BB.BBD;
 using BB.Controllers;
 using BB.Utils;
 using Core;

@@ -11,8 +11,6 @@ using Monosyne;
 using Monosyne.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Services.Assets.Layers;
-using BB.Services.Localization;
 using Monosyne.Content;
 using Monosyne.MVC;
 using Monosyne.Scene.Components;

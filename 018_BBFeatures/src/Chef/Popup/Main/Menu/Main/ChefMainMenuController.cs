@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Assets.Components;
 using BB.Commands;
-using BB.Events;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Infrastructure;

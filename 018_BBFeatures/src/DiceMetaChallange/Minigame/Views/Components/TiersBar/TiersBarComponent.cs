@@ -5,7 +5,6 @@ using BB.Features.Common.Extension;
 using BB.Features.DiceMetaChallange.Infrastructure.Models;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
-using BB.MonosyneExt.TypeMapping;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne.Scene.Components;

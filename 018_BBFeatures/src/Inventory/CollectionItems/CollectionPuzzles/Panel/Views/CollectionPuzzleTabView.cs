@@ -1,11 +1,9 @@
 using System;
 using BB.Assets;
-using BB.Assets.Fonts.Factory;
 using BB.Features.Assets.Common;
 using BB.Features.City.Tiers;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel.Puzzle;
 using BB.Features.Inventory.CollectionItems.Models;
-using BB.Features.Inventory.CollectionItems.Models.Views;
 using BB.Features.Inventory.CollectionItems.Views;
 using BB.Features.Models.Collections;
 using BB.Features.Views;

@@ -9,7 +9,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Communication.Authentication.Model;
 using BB.Features.City;
 using BB.Features.City.Tiers;
-using BB.Unity;
 
 namespace BB.Features.Inventory.Popups.Tiers.Puzzles.Common
 {

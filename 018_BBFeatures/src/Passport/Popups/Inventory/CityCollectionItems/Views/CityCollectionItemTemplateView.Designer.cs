@@ -1,9 +1,7 @@
 using BB.Assets;
 using BB.Assets.Download;
-using BB.Assets.Transitions;
 using BB.Features.Passport.Popups.Inventory.CityCollectionItems.Models;
 using BB.Features.Resources.Remote;
-using BB.Monosyne_;
 using BB.MonosyneExt;
 using BB.UI.ModelView;
 using Monosyne;

@@ -10,10 +10,8 @@ using Monosyne.Transition2;
 
 using PackageAttributes;
 using BB.Features.Infra;
-using BB.Features.Passport.Launcher.Models.Enums;
 using BB.Features.Models.Collections;
 using BB.Features.Passport.Popups.Inventory.CityCollectionItems.Models;
-using BB.Monosyne_.V3.Widgets;
 
 namespace BB.Features.Passport.Popups.Inventory.CityCollectionItems.Views
 {

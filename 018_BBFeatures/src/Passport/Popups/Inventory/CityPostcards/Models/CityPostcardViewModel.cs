@@ -11,7 +11,6 @@ using BB.Features.Resources.Remote.Models;
 using BB.Features.Stars;
 using BB.Features.Stars.Models;
 using BB.Features.Stars.Views;
-using Core.Cache.Caches;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Actions;
 using BB.Assets;
 using BB.Features.Pvp.Core.Views;
 using BB.Features.Utils;

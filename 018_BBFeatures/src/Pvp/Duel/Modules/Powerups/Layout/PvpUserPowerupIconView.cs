@@ -1,5 +1,4 @@
 using System;
-using BB.Assets.Data;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -15,7 +15,6 @@ using BB.Features.Pvp.Duel.Modules.Tutorial.Events.Handlers;
 using BB.Features.Pvp.Duel.Modules.Tutorial.Views;
 using BB.MonosyneExt;
 using BB.Utils;
-using ContentSystem.Assets;
 using Core;
 
 

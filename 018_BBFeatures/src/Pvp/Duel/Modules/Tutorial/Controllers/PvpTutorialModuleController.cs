@@ -1,22 +1,17 @@
 using System;
 using System.Threading.Tasks;
 using BB.Commands;
-using BB.Controllers.Configs;
 using BB.EventBus;
 using BB.Features.Pvp.Core;
 using BB.Features.Pvp.Core.Commands;
-using BB.Features.Pvp.Core.Controllers.Configs;
 using BB.Features.Pvp.Core.Controllers.Events;
-using BB.Features.Pvp.Core.Interfaces;
 using BB.Features.Pvp.Core.Modules;
-using BB.Features.Pvp.Core.Session.Events;
 using BB.Features.Pvp.Duel.Commands;
 using BB.Features.Pvp.Duel.Communication;
 using BB.Features.Pvp.Duel.Events;
 using BB.Features.Pvp.Duel.Flow;
 using BB.Features.Pvp.Duel.Timer;
 using BB.Features.Pvp.Duel.Views;
-using BB.Models;
 using BB.Utils;
 
 

@@ -17,8 +17,6 @@ using BB.Utils;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Models.Rewards;
-using BB.Modules.Audio;
-using BB.Modules.Audio.Sound;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 

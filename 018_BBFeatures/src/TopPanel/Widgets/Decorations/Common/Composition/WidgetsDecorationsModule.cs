@@ -1,6 +1,5 @@
 namespace BB.Features.TopPanel.Widgets.Decorations.Common.Composition
 {
-    using App.Global.Ui;
     using BB.Features.Communication;
     using BB.Features.Composition.Infra;
     using BB.Features.Resources;

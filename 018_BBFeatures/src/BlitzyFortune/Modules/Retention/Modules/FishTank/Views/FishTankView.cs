@@ -6,7 +6,6 @@ using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Communication
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
-using BB.Views;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
