@@ -72,4 +72,49 @@ namespace Facebook.Common
             }
         }
     }
+    /// <summary>
+    ///     Asynchronous event that hands each handler a value; handlers run one after another.
+    /// </summary>
+    public class AsyncEvent<T>
+    {
+        private Func<T, Task> _fired = _ => Task.FromResult(Unit.Nothing);
+
+        public event Func<T, Task> Fired
+        {
+            add
+            {
+                Func<T, Task> original;
+                var current = _fired;
+                do
+                {
+                    original = current;
+                    var changed = (Func<T, Task>)Delegate.Combine(original, value);
+                    current = Interlocked.CompareExchange(ref _fired, changed, original);
+                }
+                while (current != original);
+            }
+
+            remove
+            {
+                Func<T, Task> original;
+                var current = _fired;
+                do
+                {
+                    original = current;
+                    var changed = (Func<T, Task>)Delegate.Remove(original, value);
+                    current = Interlocked.CompareExchange(ref _fired, changed, original);
+                }
+                while (current != original);
+            }
+        }
+
+        public async Task Fire(T value)
+        {
+            var fired = _fired.GetInvocationList().Cast<Func<T, Task>>();
+            foreach (var func in fired)
+            {
+                await func.Invoke(value);
+            }
+        }
+    }
 }

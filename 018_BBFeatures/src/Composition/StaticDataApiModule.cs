@@ -89,7 +89,7 @@ namespace BB.Features.Composition
                 resolver.ResolveKeyed<IValidator>(StaticDataServiceKey));
         }
 
-        private static CreateServerRequestConveyorDecorator ResolveCreateServerDecorator(ApiCommunication.API.Infra.Conveyor.IRequestConveyor requestConveyor, IContainer resolver)
+        private static CreateServerRequestConveyorDecorator ResolveCreateServerDecorator(global::ApiCommunication.API.Infra.Conveyor.IRequestConveyor requestConveyor, IContainer resolver)
         {
             return new CreateServerRequestConveyorDecorator(
                 requestConveyor,

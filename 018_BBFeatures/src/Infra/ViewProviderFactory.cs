@@ -1,4 +1,5 @@
 using Ioc;
+using BB.Assets;
 
 namespace BB.Features.Infra
 {

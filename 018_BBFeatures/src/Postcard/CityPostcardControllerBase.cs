@@ -54,7 +54,7 @@ namespace BB.Features.Postcard
 		private readonly IShowingBehaviorBuilder _showingBehaviorBuilder;
 		private readonly IOpenUserInventoryCommand _openUserInventoryCommand;
 		private readonly IFillPostcardDynamicInfoCommand _fillPostcardDynamicInfoCommand;
-		private readonly EventStream.IEventStream _eventStream;
+		private readonly global::EventStream.IEventStream _eventStream;
 		private readonly ILoadCityAssetsCommand _loadCityAssetsCommand;
 		private readonly ICreateControllerCommand _createControllerCommand;
 
@@ -78,7 +78,7 @@ namespace BB.Features.Postcard
 			ILocker locker, IShowingBehaviorBuilder showingBehaviorBuilder,
 			IOpenUserInventoryCommand openUserInventoryCommand,
 			IFillPostcardDynamicInfoCommand fillPostcardDynamicInfoCommand,
-			EventStream.IEventStream eventStream, ILoadCityAssetsCommand loadCityAssetsCommand,
+			global::EventStream.IEventStream eventStream, ILoadCityAssetsCommand loadCityAssetsCommand,
 			ICreateControllerCommand createControllerCommand)
 		{
 			_parameters = parameters;

@@ -21,7 +21,7 @@ namespace BB.Features.Bonuses.Messaging
 
         public BonusProcessor(
             IFeatureBonusProcessor[] featureBonusProcessors,
-            IxtalorMessaging.IIxtalorMessagingListener ixtalorMessagingListener,
+            BB.IxtalorMessaging.IIxtalorMessagingListener ixtalorMessagingListener,
             IBonusServiceSettings bonusServiceSettings)
         {
             _featureBonusProcessors = featureBonusProcessors;

@@ -25,7 +25,7 @@ namespace BB.Features.Communication.Utils
     /// The timestamp is seconds since app start as a float. Modes without a button give default,
     /// which callers must check for.
     /// </summary>
-    public static EventStream.Event ToButtonClickLaunchEvent(this LoginMode loginMode)
+    public static global::EventStream.Event ToButtonClickLaunchEvent(this LoginMode loginMode)
     {
       float timestamp = (float)Time.SinceAppStart.TotalSeconds;
       switch (loginMode)

@@ -88,7 +88,7 @@ namespace BB.Features.DailyBonus.Controllers
         private readonly IOneRewardService _oneRewardService;
         private readonly Func<INetworkExecutionStrategyBuilder> _executionStrategyBuilderFactory;
         private readonly IDailyWheelSettings _dailyWheelSettings;
-        private readonly EventStream.IEventStream _eventStream;
+        private readonly global::EventStream.IEventStream _eventStream;
         private readonly ISceneHolder _sceneHolder;
         private readonly LoadingMonitoringEventAggregator _loadingMonitoringEventAggregator;
         
@@ -117,7 +117,7 @@ namespace BB.Features.DailyBonus.Controllers
             IOneRewardService oneRewardService,
             Func<INetworkExecutionStrategyBuilder> executionStrategyBuilderFactory,
             IDailyWheelSettings dailyWheelSettings,
-            EventStream.IEventStream eventStream,
+            global::EventStream.IEventStream eventStream,
             ISceneHolder sceneHolder,
             LoadingMonitoringEventAggregator loadingMonitoringEventAggregator
         ) : base(new DailyBonusPopupTabConfigurationsProvider())

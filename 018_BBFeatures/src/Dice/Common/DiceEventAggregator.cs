@@ -1,5 +1,6 @@
 using Core.Events;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.Dice.Common
 {

@@ -27,6 +27,7 @@ using Monosyne;
 using JetBrains.Annotations;
 using BB.Features.MetaChallenge.Common;
 using BB.Features.DiceMetaChallange.Minigame.Views.Components;
+using Facebook.Common;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

@@ -7,6 +7,7 @@ using BB.Features.DiceMetaChallange.Infrastructure.Models;
 using BB.Features.Models.Rewards;
 using BB.UI.ShowingBehavior;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

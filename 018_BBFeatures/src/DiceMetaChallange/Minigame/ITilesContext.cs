@@ -1,5 +1,6 @@
 using Core;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

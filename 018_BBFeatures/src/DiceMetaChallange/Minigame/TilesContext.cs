@@ -1,5 +1,6 @@
 using BB.Features.DiceMetaChallange.Infrastructure;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

@@ -7,6 +7,7 @@ using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Sprite;
+using BB.Assets;
 
 namespace BB.Features.FeaturedDocks.Views
 {

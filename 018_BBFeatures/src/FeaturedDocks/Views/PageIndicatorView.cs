@@ -6,6 +6,7 @@ using Monosyne.Scene;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
+using PackageAttributes;
 
 namespace BB.Features.FeaturedDocks.Views
 {

@@ -8,6 +8,7 @@ using Monosyne.Scene.V3.Widgets;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
+using PackageAttributes;
 
 namespace BB.Features.FeaturedDocks.Views
 {

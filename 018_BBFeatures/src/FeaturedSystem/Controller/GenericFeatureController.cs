@@ -10,6 +10,7 @@ using BB.Features.FeaturedSystem.Views;
 using BB.ScreenTracking;
 using BB.UI.ShowingBehavior;
 using Core;
+using BB.Assets;
 
 namespace BB.Features.FeaturedSystem.Controller
 {

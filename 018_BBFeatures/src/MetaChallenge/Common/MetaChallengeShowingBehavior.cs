@@ -3,6 +3,7 @@ using BB.UI.ShowingBehavior;
 using BB.UI.ShowingBehavior.Settings;
 using ContentSystem.Scenes;
 using Monosyne.Scene.V3;
+using BB.Assets;
 
 namespace BB.Features.MetaChallenge.Common
 {

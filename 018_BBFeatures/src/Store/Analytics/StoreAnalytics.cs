@@ -16,9 +16,9 @@ namespace BB.Features.Store.Analytics
     internal class StoreAnalytics : IStoreAnalytics
     {
         private readonly IStoreLogImpressionCommand _storeLogImpressionCommand;
-        private readonly EventStream.IEventStream _eventStream;
+        private readonly global::EventStream.IEventStream _eventStream;
 
-        public StoreAnalytics(IStoreLogImpressionCommand storeLogImpressionCommand, EventStream.IEventStream eventStream)
+        public StoreAnalytics(IStoreLogImpressionCommand storeLogImpressionCommand, global::EventStream.IEventStream eventStream)
         {
             _storeLogImpressionCommand = storeLogImpressionCommand;
             _eventStream = eventStream;

@@ -1,7 +1,7 @@
 namespace BB.Features.Tutorial.Communication
 {
     using System.Threading.Tasks;
-    using ApiCommunication.API.Infra.Communicators;
+    using global::ApiCommunication.API.Infra.Communicators;
     using global::ApiCommunication.API.Infra.Conveyor;
     using global::ApiCommunication.Network;
     using BB.Features.Communication;

@@ -16,11 +16,11 @@ namespace BB.Features.Bsn.Notifications.Communication
         private const string InvitationReceivedMessageType = "FRIEND_INVITATION_SENT";
         private const string InvitationAcceptedMessageType = "FRIEND_INVITATION_ACCEPTED";
 
-        private readonly IxtalorMessaging.IIxtalorMessagingListener _ixtalorMessagingListener;
+        private readonly BB.IxtalorMessaging.IIxtalorMessagingListener _ixtalorMessagingListener;
         private readonly IBsnFriendsEventDispatcher _eventDispatcher;
         private IDisposable[] _subscriptions;
 
-        public BsnNotificationsCommunicationService(IxtalorMessaging.IIxtalorMessagingListener ixtalorMessagingListener, IBsnFriendsEventDispatcher eventDispatcher)
+        public BsnNotificationsCommunicationService(BB.IxtalorMessaging.IIxtalorMessagingListener ixtalorMessagingListener, IBsnFriendsEventDispatcher eventDispatcher)
         {
             _ixtalorMessagingListener = ixtalorMessagingListener;
             _eventDispatcher = eventDispatcher;

@@ -3,6 +3,7 @@ using ContentSystem.Scenes;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 
 namespace BB.Features.Bsn.Notifications.Views
 {

@@ -6,6 +6,7 @@ using BB.Features.Chef.Popup.Main.BannersPanel;
 using BB.Utils;
 using Core.Events;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.Chef.Popup.Common
 {

@@ -16,6 +16,7 @@ using Core;
 using Core.Utils;
 using Monosyne.Scene.V3;
 using XLog;
+using BB.Assets;
 
 namespace BB.Features.Dice.Common.Builders
 {

@@ -102,7 +102,7 @@ namespace BB.Features.Resources.Remote.Update
             }
         }
 
-        private void OnErrorHandled(ErrorReporter.ReportableError error)
+        private void OnErrorHandled(ErrorHandling.ErrorReporter.ReportableError error)
         {
             // Only this error code counts; every other reported error is ignored.
             if (error.ErrorCode == 15004)

@@ -18,7 +18,7 @@ namespace BB.Features.Resources.Remote.Update
 
         private readonly IRemoteResourceSynchronizationContext _context;
         private readonly IRemoteResourceUpdateSettings _settings;
-        private readonly EventStream.IEventStream _eventStream;
+        private readonly global::EventStream.IEventStream _eventStream;
 
         #endregion
 
@@ -27,7 +27,7 @@ namespace BB.Features.Resources.Remote.Update
         public RemoteResourceUpdateLoggerWrapper(
             IRemoteResourceSynchronizationContext context,
             IRemoteResourceUpdateSettings settings,
-            EventStream.IEventStream eventStream)
+            global::EventStream.IEventStream eventStream)
         {
             _context = context;
             _settings = settings;

@@ -7,6 +7,7 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System.Linq;
+using BB.Assets;
 
 namespace BB.Features.Albums.BlitzysTale.Stickers.Views
 {

@@ -20,6 +20,7 @@ using Monosyne.Renderers;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
+using PackageAttributes;
 
 namespace BB.Features.CityDisconnect.Popups.LastRoundResultsExtended.Views
 {

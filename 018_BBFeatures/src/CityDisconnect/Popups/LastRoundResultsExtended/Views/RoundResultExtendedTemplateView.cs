@@ -12,6 +12,7 @@ using Monosyne.MVC;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
+using PackageAttributes;
 
 namespace BB.Features.CityDisconnect.Popups.LastRoundResultsExtended.Views
 {

@@ -7,6 +7,7 @@ using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
 using XLog;
+using BB.Assets;
 
 namespace BB.Features.Inventory.CollectionItems.Views.CollectionItemComponents
 {

@@ -13,6 +13,7 @@ using Monosyne.Components;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using BB.Assets;
 
 namespace BB.Features.Chef.Popup.Main.Dish.Description
 {
