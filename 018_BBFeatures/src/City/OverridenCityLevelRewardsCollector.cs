@@ -1,6 +1,7 @@
 using System.Linq;
 using BB.Features.City.Models;
 using BB.Features.Communication;
+using BB.Features.Communication.Processor.Pump;
 
 namespace BB.Features.City
 {

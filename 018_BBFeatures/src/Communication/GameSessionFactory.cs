@@ -7,6 +7,7 @@ using BB.Features.Assets.Dto;
 using BB.Features.CityPreview.Dtos;
 using BB.Features.CityPreview.Models;
 using BB.Features.CollectionItems;
+using BB.Features.Collections.Dto;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Authentication.Model;

@@ -1,4 +1,5 @@
 using BB.Features.Bootstrap;
+using BB.Features.Bootstrap.Notifications;
 using BB.Features.Composition.Infra;
 using Core;
 using Core.App;

@@ -1,4 +1,5 @@
 using EventStream;
+using Generated_Events;
 
 namespace BB.Features.LoadingMonitoring
 {

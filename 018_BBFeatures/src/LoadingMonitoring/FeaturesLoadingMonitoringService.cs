@@ -3,6 +3,7 @@ using BB.Controllers;
 using BB.Features.EventStream;
 using BB.Features.Utils.ControllerInitializer;
 using EventStream;
+using Generated_Events;
 using Monosyne;
 using Monosyne.Utils;
 using XLog;

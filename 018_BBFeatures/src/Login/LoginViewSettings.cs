@@ -1,3 +1,4 @@
+using BB.Features.LoginView;
 using DynamicConfig;
 
 namespace BB.Features.Login

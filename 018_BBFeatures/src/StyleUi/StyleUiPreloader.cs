@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Resources.Remote;
+using BB.Features.Resources.Remote.Extensions;
 using BB.Features.Resources.Remote.Models;
 using BB.Features.StyleUi.Common.ErrorReporter;
 using BB.Features.StyleUi.Common.Models;

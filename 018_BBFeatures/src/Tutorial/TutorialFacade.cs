@@ -1,5 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Features.Campaigns;
 using BB.Features.Tutorial.Steps;
 using Core;
 

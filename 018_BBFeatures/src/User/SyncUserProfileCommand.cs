@@ -6,6 +6,7 @@ using BB.Features.User.Avatar;
 using BB.Features.User.Communication;
 using BB.Features.User.Models;
 using Core;
+using Telrania.Ioc.Contract.Attributes;
 using System.Threading.Tasks;
 
 namespace BB.Features.User

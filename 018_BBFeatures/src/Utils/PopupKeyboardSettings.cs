@@ -1,3 +1,4 @@
+using BB.Features.PopupPage.Structs;
 
 namespace BB.Features.Utils
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
+using BB.Features.VipChat.Models;
 
 namespace BB.Features.VipChat
 {

@@ -1,6 +1,7 @@
 using System;
 using BB.Features.Albums.Common.CompletedItems.Models;
 using BB.Features.Albums.Common.Layout;
+using BB.Features.Albums.Common.Layout.Main.Models;
 using BB.Features.Rewards;
 
 namespace BB.Features.Albums.Common

@@ -1,3 +1,4 @@
+using BB.Features.Albums.Common.BackendCommon;
 using BB.Features.Albums.Common.Communication;
 using BB.Features.Albums.Common.Models;
 using BB.Features.Albums.Common.Status;

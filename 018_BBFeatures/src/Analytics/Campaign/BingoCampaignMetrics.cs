@@ -1,5 +1,7 @@
 using System;
 using System.Threading.Tasks;
+using CampaignMetrics;
+using CampaignMetrics.Models;
 using XLog;
 
 namespace BB.Features.Analytics.Campaign

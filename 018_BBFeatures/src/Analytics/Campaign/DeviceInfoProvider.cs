@@ -1,4 +1,5 @@
 using BB.Device;
+using CampaignMetrics.Providers;
 
 namespace BB.Features.Analytics.Campaign
 {

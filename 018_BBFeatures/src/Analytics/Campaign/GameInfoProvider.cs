@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using BB.Features.Communication;
 using BB.Device;
+using CampaignMetrics.Providers;
 
 namespace BB.Features.Analytics.Campaign
 {

@@ -2,8 +2,11 @@ using BB.Features.Analytics.Campaign;
 using BB.Features.Analytics.Firebase;
 using BB.Features.Composition.Infra;
 using BB.Features.Analytics.GameInstrumentation;
+using CampaignMetrics;
+using CampaignMetrics.Providers;
 using DynamicConfig;
 using EventStream;
+using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Composition
 {

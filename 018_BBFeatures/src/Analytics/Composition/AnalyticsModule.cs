@@ -17,6 +17,7 @@ using BB.Features.Ruid;
 using BB.Features.Utils.ControllerInitializer;
 using BB.Features.Analytics.Firebase;
 using Ioc;
+using Telrania.Firebase.Analytics;
 using BB.Features.Analytics.AppSee;
 
 namespace BB.Features.Analytics.Composition

@@ -1,4 +1,5 @@
 using BB.Features.Communication;
+using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Firebase
 {

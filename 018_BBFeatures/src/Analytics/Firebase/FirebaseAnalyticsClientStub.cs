@@ -1,4 +1,5 @@
 using System;
+using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Firebase
 {

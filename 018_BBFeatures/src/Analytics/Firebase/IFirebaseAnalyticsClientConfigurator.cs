@@ -1,3 +1,4 @@
+using Telrania.Firebase.Analytics;
 
 namespace BB.Features.Analytics.Firebase
 {

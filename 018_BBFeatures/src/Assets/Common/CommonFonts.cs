@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BB.Features.Assets.Models;
+using BB.Features.Assets.Utils;
 using Monosyne.Scene.V3;
 using BB.Assets;
 using Monosyne.Content;

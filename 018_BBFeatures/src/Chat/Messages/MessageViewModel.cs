@@ -3,6 +3,7 @@ using System.Text;
 using BB.Features.Chat.Emoticons;
 using BB.Features.Chat.Messages.Views.GlyphMap;
 using BB.Features.Chat.Messenger;
+using BB.Features.Utilities;
 using Monosyne;
 using Monosyne.Glyph;
 using BB.Features.CustomGlyph;

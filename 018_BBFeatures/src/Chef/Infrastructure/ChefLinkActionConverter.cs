@@ -1,3 +1,4 @@
+using BB.Features.ChangeTheme.Chef;
 using BB.Features.Chef.Popup;
 using BB.Features.Chef.Popup.Leaderboard;
 using BB.Features.Chef.Popup.Main;

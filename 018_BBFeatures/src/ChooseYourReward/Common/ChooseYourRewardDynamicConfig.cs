@@ -1,3 +1,4 @@
+using BB.Features.BaseDynamicConfig;
 using DynamicConfig;
 using BB.Utils;
 

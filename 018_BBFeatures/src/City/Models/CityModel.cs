@@ -1,4 +1,5 @@
 using System;
+using BB.Features.Collection.Models;
 using BB.Utils;
 
 namespace BB.Features.City.Models

@@ -1,6 +1,7 @@
 using System;
 using BB.Features.Craft.Common.Models;
 using BB.Features.FeaturedDocks;
+using BB.Features.Rewards.Providers.MetaGame;
 using BB.Utils;
 using static BB.Features.FeaturedDocks.FeaturedDocksRepositoryExtensions;
 using ItemType = BB.Features.FeaturedDocks.Models.ItemType;

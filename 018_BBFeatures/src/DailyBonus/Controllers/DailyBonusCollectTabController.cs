@@ -5,6 +5,7 @@ using BB.Controllers;
 using BB.Execution;
 using BB.Features.DailyBonus.Exceptions;
 using BB.Features.DailyBonus.Views;
+using BB.Features.Models.Resources;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources;
 using BB.Features.TopPanel.Widgets.Coins.Views;

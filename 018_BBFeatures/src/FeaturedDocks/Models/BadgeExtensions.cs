@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Badges;
 
 namespace BB.Features.FeaturedDocks.Models
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets;
+using BB.Features.CollectionAlbum.Models;
 using BB.Features.FtueRound.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.User.Models;

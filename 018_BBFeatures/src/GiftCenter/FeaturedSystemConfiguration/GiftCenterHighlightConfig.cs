@@ -1,4 +1,5 @@
 using BB.Features.Communication.Converters;
+using BB.Features.Communication.FeatureConfigurations;
 using BB.Features.FeaturedSystem.Dto;
 using Newtonsoft.Json;
 

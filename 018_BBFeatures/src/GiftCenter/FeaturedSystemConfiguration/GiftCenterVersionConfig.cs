@@ -1,3 +1,4 @@
+using BB.Features.Communication.FeatureConfigurations;
 using BB.Features.FeaturedSystem.Dto;
 using Newtonsoft.Json;
 

@@ -1,3 +1,4 @@
+using BB.Features.Analytics.HostFacade;
 using BB.Features.Composition.Infra;
 using BB.Features.GradualUnlock.Infrastructure;
 using BB.Features.LevelUp.Animators;

@@ -1,4 +1,5 @@
 using BB.Features.FeaturedSystem.Dto;
+using BB.Tutorial;
 using Monosyne.Common.Attributes;
 using Newtonsoft.Json;
 

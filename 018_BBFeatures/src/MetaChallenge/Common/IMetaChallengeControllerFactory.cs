@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
+using BB.Features.MetaChallenge.Common.Models;
 using Core;
 using Ioc;
 

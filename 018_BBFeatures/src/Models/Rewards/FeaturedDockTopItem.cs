@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.Models.Rewards
 {

@@ -1,3 +1,4 @@
+using BB.Features.Composition.Helper;
 using BB.Features.Composition.Infra;
 using Core.Network;
 using Ioc;

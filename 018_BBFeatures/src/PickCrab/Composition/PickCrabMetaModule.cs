@@ -20,6 +20,7 @@ using BB.Features.Shared.Common;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Factories;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Services;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Views;
+using BB.Features.Shared.Components.ProgressPassComponent.Domain.Repository;
 using BB.Features.Shared.Components.ProgressPassComponent.Infrastructure;
 using BB.Features.Shared.Components.ProgressPassComponent.Infrastructure.Repositories;
 using Ioc;

@@ -1,5 +1,6 @@
 using BB.Assets;
 using BB.Assets.Download;
+using BB.Features.Rewards.Data;
 using BB.Features.Rewards.Views;
 using BB.Features.Resources.Remote;
 using Monosyne;

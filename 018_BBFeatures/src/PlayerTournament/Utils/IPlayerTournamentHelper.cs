@@ -1,4 +1,5 @@
 using BB.Features.PlayerTournament.Common;
+using BB.Features.PlayerTournament.Common.Dto;
 using BB.Features.PlayerTournament.Communication.Dto;
 
 namespace BB.Features.PlayerTournament.Utils

@@ -1,3 +1,4 @@
+using BB.Features.CustomPowerUps.Models;
 
 namespace BB.Features.PowerUps.Models
 {

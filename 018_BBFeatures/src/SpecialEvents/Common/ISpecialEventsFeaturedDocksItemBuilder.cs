@@ -1,4 +1,5 @@
 using BB.Features.FeaturedDocks.Models;
+using BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.SpecialEvents.Common
 {

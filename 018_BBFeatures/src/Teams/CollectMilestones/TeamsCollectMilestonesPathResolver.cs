@@ -1,4 +1,6 @@
 using BB.Features.Teams.Common;
+using BB.Features.Teams.Common.Configuration;
+using BB.Features.Teams.Common.Features;
 using BB.Features.Teams.CollectMilestones;
 
 namespace BB.Features.Teams.CollectMilestones

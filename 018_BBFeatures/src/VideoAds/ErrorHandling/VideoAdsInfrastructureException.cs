@@ -1,5 +1,6 @@
 using System;
 using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.ErrorHandling.Platform;
 using Core;
 using Monosyne.Functional;
 

@@ -1,4 +1,5 @@
 using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.ErrorHandling.Platform;
 using Core;
 using Monosyne.Functional;
 

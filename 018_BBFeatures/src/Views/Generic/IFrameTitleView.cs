@@ -3,6 +3,7 @@ using System;
 using Monosyne.Behaviours;
 
 using BB.Assets;
+using BB.Features.Enums;
 
 namespace BB.Features.Views.Generic
 {

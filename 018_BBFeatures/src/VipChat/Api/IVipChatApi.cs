@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 
+using BB.Features.VipChat.Models;
 
 namespace BB.Features.VipChat.Api
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Features.VipChat.Models;
 using BB.Features.VipChat.Views;
 
 namespace BB.Features.VipChat.Infrastructure

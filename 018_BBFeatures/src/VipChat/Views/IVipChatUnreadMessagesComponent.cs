@@ -1,3 +1,4 @@
+using BB.Features.VipChat.Models;
 
 namespace BB.Features.VipChat.Views
 {

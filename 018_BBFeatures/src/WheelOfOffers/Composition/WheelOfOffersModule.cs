@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using BB.Features.Resources.Models;
 using BB.Features.WheelOfOffers.Api;
 using BB.Features.WheelOfOffers.Controller;
 using BB.Features.WheelOfOffers.Infra;

@@ -1,3 +1,4 @@
+using BB.Features.Resources.Views.Strings;
 using BB.Features.SocialNetwork.Friends.Models;
 using BB.Features.Views;
 using BB.MonosyneExt;

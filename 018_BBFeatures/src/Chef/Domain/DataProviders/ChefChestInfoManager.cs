@@ -1,3 +1,4 @@
+using BB.Features.Chef.Domain.Data;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Infrastructure.Communication;
 using BB.Features.Chef.Infrastructure.Communication.Dto;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BB.Features.Chef.Popup.LeaderBoard;
 
 namespace BB.Features.Chef.Domain.Models
 {

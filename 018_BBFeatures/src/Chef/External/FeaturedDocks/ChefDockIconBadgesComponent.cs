@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using BB.Features.Chef.Common.Indicators;
+using BB.Features.Chef.Infrastructure.Rendering;
 using BB.Features.FeaturedDocks.Models;
+using BB.Features.FeaturedDocks.Models.CardInfo;
+using BB.Features.Rendering.Infrastructure;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

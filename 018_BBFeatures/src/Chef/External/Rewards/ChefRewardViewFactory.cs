@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Chef.Common;
 using BB.Features.Chef.Infrastructure;
+using BB.Features.Modules;
 using BB.Features.Resources.Remote;
 using BB.Features.Rewards;
 using BB.Features.Rewards.Views;

@@ -1,4 +1,5 @@
 using BB.Features.Chef.Domain.Models;
+using BB.Features.Chef.Domain.Services.MachineStatus;
 using BB.Features.Chef.Popup.Common;
 
 namespace BB.Features.Chef.Popup.Leaderboard

@@ -11,6 +11,7 @@ using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.Components;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.ViewModels;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.Views;
+using BB.Features.Chef.Popup.SpecialDishStampCard.Views;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Infra.Coordinators;

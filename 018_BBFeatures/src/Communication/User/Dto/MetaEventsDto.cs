@@ -1,3 +1,4 @@
+using BB.Features.Achievements.Containers.Data;
 using BB.Features.Blast.Common.Communication.Dto;
 
 namespace BB.Features.Communication.User.Dto

@@ -6,6 +6,7 @@ using BB.Features.Communication.Gifts.Dto;
 using BB.Features.Communication.Rewards;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Communication.StaticData.Dto;
+using BB.Features.Communication.StyleUi.Communication.Dto;
 using BB.Features.Communication.User.Dto;
 using BB.Features.FeaturedDocks.Dtos;
 using BB.Features.FeaturedSystem.Dto;

@@ -1,3 +1,4 @@
+using BB.Features.Services.Purchases.Dto;
 
 namespace BB.Features.Communication.User.Model
 {

@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.Features.Messages.Attributes;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

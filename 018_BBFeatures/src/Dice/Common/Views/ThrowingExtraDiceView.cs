@@ -1,6 +1,9 @@
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
+using BB.Features.Dice.Common.Controllers;
+using BB.Features.Dice.Common.Controllers.Models;
+using BB.Features.Dice.Common.Views.Models;
 using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Dice.Common.Views

@@ -1,5 +1,6 @@
 using BB.Environment;
 using BB.Features.FeaturedSystem.Actions.Model;
+using BB.Features.FeaturedSystem.Models;
 
 namespace BB.Features.FeaturedSystem.Actions.Handler
 {

@@ -1,3 +1,4 @@
+using BB.Features.FeaturedSystem.ContractsFromGames.Dto;
 using BB.Features.FeaturedSystem.Modules.VideoAds.Actions;
 using BB.Features.Quests;
 

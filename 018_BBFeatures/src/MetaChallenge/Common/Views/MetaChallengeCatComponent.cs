@@ -1,3 +1,4 @@
+using BB.Features.Views.Sfx;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;

@@ -1,3 +1,5 @@
+using BB.Features.Communication.Abtesting.Experiments;
+using BB.Features.Communication.Abtesting.Experiments.Dto.Payloads;
 using Core;
 using Core.Utils;
 

@@ -1,3 +1,4 @@
+using BB.Features.Communication.Rewards.Converters;
 using BB.Features.PickPack.Communication.Models;
 using BB.Features.PickPack.Communication.Dtos.GetData;
 

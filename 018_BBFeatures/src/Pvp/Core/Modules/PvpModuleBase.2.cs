@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using BB.Features.Pvp.Base.Modules;
 using BB.Features.Pvp.Core.Communication.Models;
 using Ioc;
 

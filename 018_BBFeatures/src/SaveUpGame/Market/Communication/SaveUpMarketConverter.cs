@@ -7,6 +7,7 @@ using BB.Features.SaveUpGame.Market.Communication.Dto;
 using BB.Features.SaveUpGame.Market.Models;
 using BB.Features.SaveUpGame.Market.Models.Discounts;
 using BB.Features.SaveUpGame.Market.Models.Promotions;
+using BB.Ioc.Attributes;
 using BB.MonosyneExt;
 using BB.Utils;
 using JetBrains.Annotations;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BB.Features.Models.Rewards;
+using BB.Features.User.Progression.Model;
 
 namespace BB.Features.Teams.Common.Models
 {

@@ -18,6 +18,7 @@ using Core;
 using Monosyne;
 using Monosyne.Scene.V3;
 using BB.UI;
+using UnityEngine.Scripting;
 
 namespace BB.Features.Teams.CommonModules.MemberTooltip
 {  

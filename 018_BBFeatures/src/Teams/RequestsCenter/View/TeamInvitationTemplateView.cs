@@ -5,6 +5,7 @@ using BB.Assets.Download;
 using BB.Controllers;
 using BB.Features.Resources.Remote;
 using BB.Features.Teams.Common.Models;
+using BB.Features.Teams.Common.Presentation;
 using BB.Features.Teams.Common.Views;
 using BB.Features.Teams.RequestsCenter.Models;
 using BB.Features.Teams.TeamManagement;

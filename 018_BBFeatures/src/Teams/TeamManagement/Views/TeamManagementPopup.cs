@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.Features.Teams.Common.Models;
+using BB.Features.Teams.Common.TeamData;
 using BB.Features.Teams.Common.Views;
 using BB.Features.Teams.TeamManagement.Components;
 using BB.Features.Teams.TeamManagement.Models;

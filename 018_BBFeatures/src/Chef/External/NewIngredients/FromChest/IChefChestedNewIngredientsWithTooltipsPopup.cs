@@ -1,4 +1,5 @@
 using BB.Controllers;
+using BB.Features.Chef.Exceptions;
 using BB.Features.Chef.External.NewIngredients.Common;
 
 namespace BB.Features.Chef.External.NewIngredients.FromChest {

@@ -1,3 +1,4 @@
+using BB.Features.Chef.Leaderboards.Pagination;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto
 {

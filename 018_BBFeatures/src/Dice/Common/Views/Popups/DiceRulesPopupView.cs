@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.Features.Dice.Common.Controllers.Models;
 using BB.Features.Utils;
 using Monosyne;
 using Monosyne.Content;

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using BB.Features.Dice.Communication.Models.Common;
+using BB.Features.FeaturedSystem.Features.MoneyRibbon.Model;
 using BB.Features.FeaturedSystem.Features.Model;
+using BB.Features.Models.Wheel;
 
 namespace BB.Features.Dice.Communication.Models.GetData
 {

@@ -1,4 +1,5 @@
 using System;
+using Core.Json.UnitySerializerAdapter;
 
 namespace BB.Features.Facelift.World.Islands.Dto
 {

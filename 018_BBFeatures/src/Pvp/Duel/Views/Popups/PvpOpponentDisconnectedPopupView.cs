@@ -4,6 +4,7 @@ using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Controllers;
+using BB.Features.Pvp.Core.Modules.UserBalance;
 using BB.Features.Pvp.Duel.Views.Popups;
 using Monosyne;
 using Monosyne.Content;

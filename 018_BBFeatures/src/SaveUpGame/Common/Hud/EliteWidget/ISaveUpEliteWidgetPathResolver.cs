@@ -1,3 +1,4 @@
+using BB.Features.SaveUpGame.Gameplay;
 
 namespace BB.Features.SaveUpGame.Common.Hud.EliteWidget;
 

@@ -6,6 +6,7 @@ using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Content;
 using Monosyne.Scene.V3.Widgets;
+using UnityEngine.Scripting;
 
 namespace BB.Features.Teams.CommonModules.MemberTooltip.Views
 {

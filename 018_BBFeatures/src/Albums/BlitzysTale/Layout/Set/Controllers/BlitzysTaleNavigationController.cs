@@ -6,6 +6,7 @@ using BB.Features.Albums.Common.Layout;
 using BB.Features.Albums.Common.Layout.Infra;
 using BB.Features.Albums.Common.Layout.Set.Controllers;
 using BB.Features.Albums.Common.Models;
+using BB.Features.Albums.Common.Utils;
 
 namespace BB.Features.Albums.BlitzysTale.Layout.Set.Controllers
 {

@@ -8,6 +8,7 @@ using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System;
+using BB.Features.User.Avatar.Views.Components;
 using SizeExtension = BB.Assets.SizeExtension;
 using BB.Assets;
 

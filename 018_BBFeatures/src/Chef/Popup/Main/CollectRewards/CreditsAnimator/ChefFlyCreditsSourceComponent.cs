@@ -1,3 +1,4 @@
+using BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator.Api;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator

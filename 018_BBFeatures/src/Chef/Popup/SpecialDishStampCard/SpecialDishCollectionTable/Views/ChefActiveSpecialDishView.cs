@@ -1,4 +1,5 @@
 using BB.Assets.Download;
+using BB.Features.Chef.Common.Extensions;
 using BB.Features.Chef.Common.Indicators;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.ViewModels;

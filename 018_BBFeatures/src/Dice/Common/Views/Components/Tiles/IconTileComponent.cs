@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.Features.Dice.Common.Controllers;
 using BB.Features.Dice.Communication.Models.GetData;
 using BB.MonosyneExt;
 using Monosyne.Renderers;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BB.Features.Dice.Communication.Models.Common;
 using BB.Features.FeaturedSystem.Features.Model;
+using BB.Features.Models.Wheel;
 
 namespace BB.Features.Dice.Communication.Models.GetData.Adventure
 {

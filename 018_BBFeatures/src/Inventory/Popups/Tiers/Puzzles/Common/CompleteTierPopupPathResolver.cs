@@ -1,3 +1,4 @@
+using BB.Features.Resources.Exceptions;
 
 namespace BB.Features.Inventory.Popups.Tiers.Puzzles.Common
 {

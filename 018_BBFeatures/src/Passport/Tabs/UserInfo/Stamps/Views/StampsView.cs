@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.Features.City.Common.StampDistributor;
 using BB.Features.Passport.Common;
 using BB.Features.Resources.Remote;
 using BB.MonosyneExt;

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Model;
+using BB.Features.Shared.Components.ProgressPassComponent.Domain.Repository;
 using BB.Features.Shared.Common;
 using Core;
 

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Model;
+using BB.Features.Shared.Components.ProgressPassComponent.Domain.Repository;
 using Core;
 
 namespace BB.Features.Shared.Components.ProgressPassComponent.Infrastructure.Repositories

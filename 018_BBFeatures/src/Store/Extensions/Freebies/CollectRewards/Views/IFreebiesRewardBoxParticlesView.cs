@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.Features.ParticlesTween.Actions;
 using Monosyne.Actions.Interval;
 
 namespace BB.Features.Store.Extensions.Freebies.CollectRewards.Views
