@@ -81,5 +81,19 @@ namespace BB.MonosyneExt
         {
             return ((long)value).ToCommaSeparatedString();
         }
+
+        /// <summary>
+        /// A server time (seconds since 1970-01-01 UTC) on the local clock: the server's now that came
+        /// with it counts as the local Time.Now.
+        /// </summary>
+        public static DateTime ToServerAdjustedDateTime(this long unixSeconds, DateTime serverNow)
+        {
+            return unixSeconds.ToDateTime() + (Time.Now - serverNow);
+        }
+
+        public static DateTime ToServerAdjustedDateTime(this long unixSeconds, long serverTimestamp)
+        {
+            return unixSeconds.ToServerAdjustedDateTime(serverTimestamp.ToDateTime());
+        }
     }
 }

@@ -1,6 +1,6 @@
 using BB.Features.Chef.Domain.Models;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.FeaturedDocks
 {

@@ -1,6 +1,6 @@
 using BB.Assets.Download;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.FeaturedDocks.Views

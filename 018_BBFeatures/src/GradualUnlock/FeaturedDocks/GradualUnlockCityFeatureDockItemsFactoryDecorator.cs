@@ -1,7 +1,7 @@
 using BB.Features.City.FeaturedDock;
 using BB.Features.City.Models;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.GradualUnlock.Model;
 
 namespace BB.Features.GradualUnlock.FeaturedDocks

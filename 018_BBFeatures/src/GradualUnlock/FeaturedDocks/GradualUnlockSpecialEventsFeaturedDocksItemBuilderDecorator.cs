@@ -1,7 +1,7 @@
 using System;
 using BB.Assets;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.GradualUnlock.Model;
 using BB.Features.SpecialEvents.Common;
 using BB.Utils;

@@ -1,6 +1,6 @@
 using BB.Assets.Download;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.FeaturedDocks.Views;
 using Monosyne.Scene.V3;
 using System;

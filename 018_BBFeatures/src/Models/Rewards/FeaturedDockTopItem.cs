@@ -1,4 +1,4 @@
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.Models.Rewards
 {

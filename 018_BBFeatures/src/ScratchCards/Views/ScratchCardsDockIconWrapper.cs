@@ -2,7 +2,7 @@ using Core.Events;
 using BB.Assets.Download;
 using BB.Features.FeaturedDocks.Events;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.FeaturedDocks.Views;
 using BB.Utils;
 using IXTALOR;

@@ -1,5 +1,5 @@
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.SpecialEvents.Common
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BB.Features.Chef.Common.Indicators;
 using BB.Features.Chef.Infrastructure.Rendering;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Rendering.Infrastructure;
 using BB.Features.Utils;
 using BB.Monosyne.Common.Scene.Nodes.Widgets;

@@ -3,7 +3,7 @@ using BB.Features.Chef.External.PantryPass;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Features.FeaturedDocks.Models;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 

@@ -1,7 +1,7 @@
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.External.Tips.Models;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Utils;
 
 namespace BB.Features.Chef.Infrastructure.Analytics

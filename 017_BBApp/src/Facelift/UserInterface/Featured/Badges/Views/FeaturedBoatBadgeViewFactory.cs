@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;
 using BB.App.Facelift.UserInterface.Common;

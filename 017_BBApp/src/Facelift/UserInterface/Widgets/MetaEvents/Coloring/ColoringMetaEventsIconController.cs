@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using BB.App.Facelift.UserInterface.Widgets.MetaEvents.Views;
 using BB.Features.Facelift.UserInterface.Featured.Models;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.SaveUpGame;
 using BB.Features.SaveUpGame.Common;
 

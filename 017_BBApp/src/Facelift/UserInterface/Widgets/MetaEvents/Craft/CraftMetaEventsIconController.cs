@@ -5,7 +5,7 @@ using BB.Features.Craft.Common;
 using BB.Features.Craft.Common.Models;
 using BB.Features.Facelift.UserInterface.Featured.Models;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.SaveUpGame;
 using BB.Features.SaveUpGame.Common;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using BB.Features.Chef.Common;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Models.CardInfo;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
