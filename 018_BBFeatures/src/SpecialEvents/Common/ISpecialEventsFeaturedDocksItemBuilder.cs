@@ -1,4 +1,5 @@
 using BB.Features.FeaturedDocks.Models;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 
 namespace BB.Features.SpecialEvents.Common
 {

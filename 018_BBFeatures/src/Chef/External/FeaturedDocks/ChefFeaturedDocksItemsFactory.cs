@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BB.Features.Chef.External.PantryPass;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.FeaturedDocks.Models;
+using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 
