@@ -133,7 +133,10 @@ namespace lornerex.App.UI
                 return uiBitmapResource.FromFile(Path);
             if (Source == RES_SOURCE.WebAddress)
                 return uiBitmapResource.FromWeb(Path);
-            // Only embedded, file and web sources are handled; any other source throws.
+            // Content: a file among the program's own files; a missing one stays an empty (blank) bitmap.
+            if (Source == RES_SOURCE.Content)
+                return uiBitmapResource.FromFile(System.IO.Path.Combine(AppContext.BaseDirectory, Path));
+            // Only embedded, file, web and content sources are handled; any other source throws.
             throw new Exception($"RES_BITMAP '{Source}' not found !");
         }
         //-------------------------------------------------------------------

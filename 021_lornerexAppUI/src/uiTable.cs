@@ -230,6 +230,11 @@ namespace lornerex.App.UI
                     };
                     if (!row.IsGroup) DrawCell?.Invoke(this, args);
                     if (args.Handled) continue;
+                    if (args.Value is uiBitmapResource bitmap)
+                    {
+                        if (bitmap.Image != null) c.DrawImage(bitmap.Image, bitmap.GetScaledRectAspect(bounds));
+                        continue;
+                    }
                     string text = row.IsGroup && ci == 0 ? new string(' ', row.GroupLevel * 2) + (dataSource.IsExpanded(row.Id) ? "▾ " : "▸ ") + row.Id : Format(args.Value);
                     DrawText(c, nf, paint, text, bounds, column.Alignment, args.DefaultForeColor);
                 }
