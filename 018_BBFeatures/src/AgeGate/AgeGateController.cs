@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Features.Albums.Common.Utils;
 using BB.Features.AgeGate.View;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;

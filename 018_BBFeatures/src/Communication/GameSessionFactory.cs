@@ -7,7 +7,6 @@ using BB.Features.Assets.Dto;
 using BB.Features.CityPreview.Dtos;
 using BB.Features.CityPreview.Models;
 using BB.Features.CollectionItems;
-using BB.Features.Collections.Dto;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Authentication.Model;
@@ -31,6 +30,7 @@ using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core.Utils;
+using CollectionDto = BB.Features.Communication.Authentication.Dto.CollectionDto;
 
 namespace BB.Features.Communication
 {

@@ -1,5 +1,4 @@
 using BB.Features.Bootstrap;
-using BB.Features.Bootstrap.Notifications;
 using BB.Features.Composition.Infra;
 using Core;
 using Core.App;

@@ -13,4 +13,12 @@ namespace BB.Features.Infra
     {
         Task<OperationResult<TView>> GetAsync(TKey id);
     }
+
+    /// <summary>
+    /// A view provider whose views are found by their integer id.
+    /// </summary>
+    public interface IViewProvider<TView> : IViewProvider<int, TView>
+        where TView : IContentView
+    {
+    }
 }

@@ -3,7 +3,6 @@ using BB.Controllers;
 using BB.Features.EventStream;
 using BB.Features.Utils.ControllerInitializer;
 using EventStream;
-using Generated_Events;
 using Monosyne;
 using Monosyne.Utils;
 using XLog;

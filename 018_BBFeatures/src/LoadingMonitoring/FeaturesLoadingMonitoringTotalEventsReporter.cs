@@ -1,5 +1,4 @@
 using EventStream;
-using Generated_Events;
 
 namespace BB.Features.LoadingMonitoring
 {

@@ -5,7 +5,6 @@ using BB.Controllers;
 using BB.Features.Communication;
 using BB.Features.Communication.Authentication;
 using BB.Features.Login.Views;
-using BB.Features.RemoteResources;
 using Core;
 using EventStream;
 using RemoteResources;

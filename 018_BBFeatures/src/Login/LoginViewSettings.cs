@@ -1,4 +1,3 @@
-using BB.Features.LoginView;
 using DynamicConfig;
 
 namespace BB.Features.Login

@@ -1,7 +1,6 @@
 using BB.Environment;
 using BB.Features.Composition.Infra;
 using Ioc;
-using BB.Features.Composition.Helper;
 
 namespace BB.Features.Notifications
 {

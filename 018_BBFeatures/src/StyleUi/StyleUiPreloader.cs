@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Resources.Remote;
-using BB.Features.Resources.Remote.Extensions;
 using BB.Features.Resources.Remote.Models;
 using BB.Features.StyleUi.Common.ErrorReporter;
 using BB.Features.StyleUi.Common.Models;

@@ -12,7 +12,7 @@ namespace BB.Features.Support
     {
         private readonly string _baseUri;
 
-        public FromDynamicConfigSupportUriProvider(IContainer container, IDeviceInfo deviceInfo, DynamicConfig.IDynamicConfig dynamicConfig)
+        public FromDynamicConfigSupportUriProvider(IContainer container, IDeviceInfo deviceInfo, global::DynamicConfig.IDynamicConfig dynamicConfig)
             : base(container, deviceInfo)
         {
             _baseUri = dynamicConfig.Get<string>("links:support");

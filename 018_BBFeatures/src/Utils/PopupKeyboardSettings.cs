@@ -1,4 +1,3 @@
-using BB.Features.PopupPage.Structs;
 
 namespace BB.Features.Utils
 {

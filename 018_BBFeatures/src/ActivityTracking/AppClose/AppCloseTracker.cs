@@ -1,5 +1,6 @@
 using System;
 using BB.Features.ActivityTracking.Common;
+using BB.Features.Bootstrap;
 
 namespace BB.Features.ActivityTracking.AppClose
 {

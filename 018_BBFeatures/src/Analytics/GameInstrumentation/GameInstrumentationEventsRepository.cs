@@ -118,7 +118,7 @@ namespace BB.Features.Analytics.GameInstrumentation
             }
         }
 
-        public (string eventName, IReadOnlyDictionary<string, object> parameters)[] RemoveInstrumentEvents()
+        public (string eventName, IReadOnlyDictionary<string, object> eventParameters)[] RemoveInstrumentEvents()
         {
             lock (_instrumentEventsCache)
             {

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using BB.Features.Assets.Models;
-using BB.Features.Assets.Utils;
 using Monosyne.Scene.V3;
 using BB.Assets;
 using Monosyne.Content;
 using Monosyne.Glyph;
 using PackageAttributes;
 using XLog;
+using BB.Features.Assets.Utils;
 
 namespace BB.Features.Assets.Common
 {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using ApiCommunication.API.Infra.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
-using BB.Features.Analytics.SessionReporting;
 using BB.Features.Communication.Friends.Dto;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.Communication.Gifts.Dto;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Features.Communication.StaticData.Dto;
-using BB.Features.Trace.Util;
 using BB.MonosyneExt;
 using Monosyne.Scene.V3;
 using XLog;

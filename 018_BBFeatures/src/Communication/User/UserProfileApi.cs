@@ -16,7 +16,6 @@ using BB.Features.Communication.Converters;
 using BB.Features.Communication.User.Dto;
 using BB.Features.Payments.Flows.Modules.InGameCurrency.Models;
 using System.Threading.Tasks;
-using BB.Features.Communication.StyleUi.Communication.Dto;
 using BB.Features.FeaturedSystem.Dto;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.CityEvents;

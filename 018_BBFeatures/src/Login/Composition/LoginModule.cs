@@ -8,32 +8,17 @@ using BB.Commands;
 using BB.Features.Session;
 using ContentSystem;
 using BB.Assets;
-using BB.Features.Communication.ServerCommunicationProvider;
-using BB.Features.Communication.Settings;
 using BB.Environment;
-using BB.Features.Communication.Authentication.IdTokenDataProviders;
-using BB.Features.Communication.DataStorage;
 using BB.Features.Composition.Infra;
-using BB.Features.Communication.Diagnostic;
-using BB.Features.DynamicSettings;
-using BB.Features.Communication.Settings.Migration;
-using BB.Features.Communication.Resources.DownloadSettings;
-using BB.Features.Communication.Authentication.SingleAccountValidation;
 using BB.Features.Login.Common;
-using BB.Features.Resources.Queue;
 using BB.SocialNetwork;
 using Monosyne.Http;
 
 using Monosyne.Content;
-using Package = PackageAttributes.Package;
-using PackageNamespace = PackageAttributes.PackageNamespace;
 
 
 using BB.Controllers;
 using BB.Features.Composition;
-using BB.Features.Composition.Infra.Ext;
-using BB.Features.Debug.Diagnostic;
-using BB.Features.LocaKit;
 using BB.Features.Login.Views;
 using ContentSystem.Scenes;
 

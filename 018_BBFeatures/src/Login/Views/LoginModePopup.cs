@@ -15,7 +15,6 @@ using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.V3.Tyrano;
 using Monosyne.Scene.V3.Wheel;
 using BB.Assets;
-using BB.Features.DebugWindow;
 using PackageAttributes;
 using BB.Features.Communication;
 

@@ -1,4 +1,3 @@
-using BB.Features.Composition.Helper;
 using BB.Features.Composition.Infra;
 using Core.Network;
 using Ioc;

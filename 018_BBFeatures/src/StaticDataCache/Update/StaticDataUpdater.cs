@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.LaunchFromCache;
-using BB.Features.Sound;
 using BB.Utils;
 using Core.Utils;
 using EventStream;

@@ -1,6 +1,4 @@
 using BB.Features.Composition.Infra;
-using BB.Features.Layouts.Conditions;
-using BB.Features.Layouts.Dtos;
 using BB.Features.UiActions.Dtos;
 using Ioc;
 

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using BB.ApiCommunication;
-using BB.Features.Analytics.Common.Events;
 using BB.Features.Communication;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Authentication.Model;

@@ -1,16 +1,12 @@
 using BB.Commands;
 using BB.Device;
-using BB.Features.ApplicationPauses;
 using BB.Features.Composition.Infra;
 using BB.Features.Utils.Input;
 using BB.Features.Utils.Showing;
 using BB.Features.Utils.TransformInteractions;
 using BB.Features.Utils.TransformInteractions.Common;
-using BB.Features.Loading;
 using BB.Features.Resources.Loader;
-using BB.Features.TimeService;
 using BB.Features.Utils.TimeServices.Device;
-using BB.Features.UIPerformanceWatchers;
 using BB.Features.Utils;
 using Ioc;
 

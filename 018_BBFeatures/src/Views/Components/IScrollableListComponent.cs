@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using BB.Features.Bsn.Nfc.Views;
-using BB.Features.Models.Data.Bsn.NfcDrones;
 
 using Monosyne.MVC;
 using Index = Monosyne.MVC.Index;

@@ -3,7 +3,6 @@ using System;
 using Monosyne.Behaviours;
 
 using BB.Assets;
-using BB.Features.Enums;
 
 namespace BB.Features.Views.Generic
 {

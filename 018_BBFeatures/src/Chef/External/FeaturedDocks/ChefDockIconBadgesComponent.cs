@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BB.Features.Chef.Common.Indicators;
-using BB.Features.Chef.Infrastructure.Rendering;
 using BB.Features.FeaturedDocks.Models;
 using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Rendering.Infrastructure;

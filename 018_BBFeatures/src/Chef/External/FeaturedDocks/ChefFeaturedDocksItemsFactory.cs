@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BB.Features.Chef.External.PantryPass;
 using BB.Features.Chef.Infrastructure;
-using BB.Features.Features.FeaturedDocks.Models;
 using BB.Features.FeaturedDocks.Models;
 using static BB.Features.FeaturedDocks.Models.CardInfo;
 using BB.Features.Utils;

@@ -1,7 +1,6 @@
 using BB.Features.CityEvents.Events;
 using BB.Features.CityEvents.Models;
 using BB.Features.Communication.Converters;
-using BB.Features.CoreApi.Rewards;
 using Newtonsoft.Json;
 
 namespace BB.Features.Communication.Authentication.Dto

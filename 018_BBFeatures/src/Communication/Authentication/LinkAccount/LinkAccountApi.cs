@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Features.Communication.Authentication.Model;
 using BB.Features.Communication.Common;
 using BB.Features.Communication.Utils;
-using BB.Features.GameSettings;
 using BB.Networking;
 using ApiCommunication.API.Infra.Communicators;
 using ApiCommunication.API.Infra.Conveyor;

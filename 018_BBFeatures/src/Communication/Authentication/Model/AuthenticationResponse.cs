@@ -14,6 +14,7 @@ using BB.Features.Teams.Common.Communication.Dtos;
 using BB.Features.Tutorial.Steps;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Communication;
 using BB.Utils;
+using GradualUnlockDto = BB.Features.Communication.Authentication.Dto.GradualUnlockDto;
 
 namespace BB.Features.Communication.Authentication.Model
 {

@@ -1,3 +1,4 @@
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 namespace BB.Features.Communication.Payments.ProductSale
 {
     using System.Collections.Generic;

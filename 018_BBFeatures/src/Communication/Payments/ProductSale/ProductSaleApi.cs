@@ -8,6 +8,7 @@ using BB.Features.Communication.Payments.ProductSale.Model;
 using BB.Features.Payments.Cash;
 using Core.Http;
 using InAppPurchases;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Communication.Payments.ProductSale
 {

@@ -1,4 +1,3 @@
-using BB.Features.Achievements.Containers.Data;
 using BB.Features.Blast.Common.Communication.Dto;
 
 namespace BB.Features.Communication.User.Dto

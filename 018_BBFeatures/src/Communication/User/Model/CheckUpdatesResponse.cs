@@ -6,7 +6,6 @@ using BB.Features.Communication.Gifts.Dto;
 using BB.Features.Communication.Rewards;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Communication.StaticData.Dto;
-using BB.Features.Communication.StyleUi.Communication.Dto;
 using BB.Features.Communication.User.Dto;
 using BB.Features.FeaturedDocks.Dtos;
 using BB.Features.FeaturedSystem.Dto;
@@ -14,6 +13,7 @@ using BB.Features.Models.Rewards;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Communication;
 using BB.Features.Communication.EndRound.Dto;
 using BB.Features.Albums.Common.Communication;
+using HeaderDto = BB.Features.Communication.User.Dto.HeaderDto;
 
 namespace BB.Features.Communication.User.Model
 {

@@ -1,4 +1,3 @@
-using BB.Features.Services.Purchases.Dto;
 
 namespace BB.Features.Communication.User.Model
 {

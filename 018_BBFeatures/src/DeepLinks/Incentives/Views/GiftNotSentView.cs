@@ -1,7 +1,5 @@
 using BB.Assets;
-using BB.Features.Bindings;
 using BB.Features.User.Avatar.Models;
-using BB.Features.User.Avatar.Utils;
 using BB.Features.User.Avatar.Views;
 using BB.Features.Utils;
 using BB.Features.Views.Generic;

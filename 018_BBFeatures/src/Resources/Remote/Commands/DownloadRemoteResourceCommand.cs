@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
-using BB.Features.Resources.Remote.Facades.ResourceDownloader;
 using BB.Features.Resources.Remote.Models;
 
 namespace BB.Features.Resources.Remote.Commands

@@ -3,7 +3,7 @@ using BB.Features.Resources.Remote.Models;
 using ContentSystem;
 using EventStream;
 using System;
-using static BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.ErrorHandling.ErrorReporter;
 
 namespace BB.Features.Resources.Remote.Update
 {

@@ -7,6 +7,7 @@ using RemoteResources;
 using XLog;
 using Core;
 using Telrania.Http.Exceptions;
+using BB.Features.Resources.Remote.Models;
 
 namespace BB.Features.Resources.Remote.Update
 {

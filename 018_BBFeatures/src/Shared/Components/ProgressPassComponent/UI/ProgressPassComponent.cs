@@ -7,7 +7,6 @@ using BB.Features.Shared.Components.ProgressPassComponent.Application.Views;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Model;
 using BB.Features.Shared.Components.ProgressPassComponent.UI.ViewModels;
 using BB.Features.Shared.Components.ProgressPassComponent.UI.Views;
-using BB.Features.Utils.Helpers;
 using BB.MonosyneExt;
 using Core.Utils;
 using Monosyne;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.Rewards.Command;
-using BB.Features.Rewards.Command.Agruments;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Views;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Model;
 using BB.UI.ModelView;

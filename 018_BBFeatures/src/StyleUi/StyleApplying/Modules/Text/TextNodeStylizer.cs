@@ -12,7 +12,7 @@ namespace BB.Features.StyleUi.StyleApplying.Modules.Text
     using Monosyne.Models;
     using Monosyne.Scene.V3;
 
-    using Utils;
+    using BB.Utils;
     using AbstractTextRendererNodeExtensions = MonosyneExt.AbstractTextRendererNodeExtensions;
     using SubLayersModelExtensions = MonosyneExt.SubLayersModelExtensions;
 
