@@ -28,7 +28,7 @@ namespace NativeFileDialogSharp
 
     /// <summary>
     /// The four dialogs. A filter list is "png,jpg;pdf": groups separated by ';', extensions of a
-    /// group by ','. Cancel gives IsCancelled; a missing zenity or display gives IsError.
+    /// group by ','; "*" is all files. Cancel gives IsCancelled; a missing zenity or display gives IsError.
     /// </summary>
     public static class Dialog
     {
@@ -54,7 +54,7 @@ namespace NativeFileDialogSharp
             {
                 foreach (string group in filterList.Split(';', StringSplitOptions.RemoveEmptyEntries))
                 {
-                    var globs = group.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(e => "*." + e.Trim().TrimStart('*', '.'));
+                    var globs = group.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(e => e.Trim().TrimStart('*', '.')).Select(e => e.Length == 0 ? "*" : "*." + e);
                     args.Add("--file-filter=" + string.Join(" ", globs));
                 }
             }
