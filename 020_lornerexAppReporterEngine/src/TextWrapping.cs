@@ -62,7 +62,6 @@ namespace lornerex.App.ReporterEngine {
 
             var lines = new System.Collections.Generic.List<TextLine>();
             bool truncated = false;
-            if (text.Length == 0) return new TextWrapResult(lines.ToArray(), false, 0, 0);
 
             int pos = 0;
             while (pos <= text.Length && !truncated) {

@@ -259,6 +259,8 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         }
         await PrepareSectionAsync();
         await Build(reporter);
+        // A report leaves its last item open; printing closes it, the viewer shows the pages as they are.
+        foreach (var document in reporter.Documents) document.EndItem();
         if (result != null)
         {
             result.Caption = Caption;
@@ -513,6 +515,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     /// <summary>A parameter row: label and value; a row with a click name is active so the viewer passes clicks on it to OnItemClick.</summary>
     protected void WriteParamRow(Cursor c, string label, string? value, string? clickName, float indentPercent = 0f, bool highlightEmpty = false, string? tip = null)
     {
+        var left = c.Left;
         if (indentPercent > 0) c.WriteSpace(null, null, indentPercent);
         c.Font = FontNormal;
         c.ForeColor = SKColors.Black;
@@ -523,6 +526,8 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
         item.Name = clickName;
         item.IsActive = clickName != null && UI != null;
         item.ToolTip = tip;
+        // WriteLine returns Left to where the value began; the next row begins where this one did.
+        c.Left = left;
         c.ForeColor = SKColors.Black;
         c.Font = FontNormal;
     }
