@@ -81,24 +81,24 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     public const string GUARD_C = "\u0001";
     public const string GUARD_D = "\u00a0";
 
-    public static readonly bbLoc LOC_No = new("", "", bbLocalizationPriority.Highest, "");
-    public static readonly bbLoc LOC_Yes = new("", "", bbLocalizationPriority.Highest, "");
-    public static readonly bbLoc LOC_ParamDrivers = new("", "", bbLocalizationPriority.Highest, "");
-    public static readonly bbLoc LOC_ParamInterval = new("", "", bbLocalizationPriority.Highest, "");
-    public static readonly bbLoc LOC_DriversLayout = new("", "", bbLocalizationPriority.Highest, "");
-    public static readonly bbLoc LOC_Header = new("", "", bbLocalizationPriority.Highest, "");
-    public static readonly bbLoc LOC_ParamVehicles = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_AllVehicles = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_GroupTasks = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_GroupCompanyReports = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_TimeZone = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_Update = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_NoRecords = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_Together = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_Separate = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_AllDrivers = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_GroupWorkingTime = new("", "", bbLocalizationPriority.Highest, "");
-    private static readonly bbLoc LOC_Printed = new("", "", bbLocalizationPriority.Highest, "");
+    public static readonly bbLoc LOC_No = new() { cs = "Ne", en = "No" };
+    public static readonly bbLoc LOC_Yes = new() { cs = "Ano", en = "Yes" };
+    public static readonly bbLoc LOC_ParamDrivers = new() { cs = "Řidiči", en = "Drivers" };
+    public static readonly bbLoc LOC_ParamInterval = new() { cs = "Období", en = "Period" };
+    public static readonly bbLoc LOC_DriversLayout = new() { cs = "Rozložení řidičů", en = "Drivers layout" };
+    public static readonly bbLoc LOC_Header = new() { cs = "Záhlaví", en = "Header" };
+    public static readonly bbLoc LOC_ParamVehicles = new() { cs = "Vozidla", en = "Vehicles" };
+    private static readonly bbLoc LOC_AllVehicles = new() { cs = "Všechna vozidla", en = "All vehicles" };
+    private static readonly bbLoc LOC_GroupTasks = new() { cs = "Úkoly", en = "Tasks" };
+    private static readonly bbLoc LOC_GroupCompanyReports = new() { cs = "Firemní výkazy", en = "Company reports" };
+    private static readonly bbLoc LOC_TimeZone = new() { cs = "Časové pásmo", en = "Time zone" };
+    private static readonly bbLoc LOC_Update = new() { cs = "Aktualizovat", en = "Update" };
+    private static readonly bbLoc LOC_NoRecords = new() { cs = "Žádné záznamy", en = "No records" };
+    private static readonly bbLoc LOC_Together = new() { cs = "Společně", en = "Together" };
+    private static readonly bbLoc LOC_Separate = new() { cs = "Každý zvlášť", en = "Separately" };
+    private static readonly bbLoc LOC_AllDrivers = new() { cs = "Všichni řidiči", en = "All drivers" };
+    private static readonly bbLoc LOC_GroupWorkingTime = new() { cs = "Pracovní doba", en = "Working time" };
+    private static readonly bbLoc LOC_Printed = new() { cs = "Vytištěno", en = "Printed" };
 
     private List<ReportParam> parameters = new();
 
