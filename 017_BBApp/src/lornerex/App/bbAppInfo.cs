@@ -72,7 +72,7 @@ public class bbAppInfo
         {
             // Desktop/Mobile: %LOCALAPPDATA%\\{folderName}
             dataPath = Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
                 folderName);
         }
 
