@@ -4,6 +4,7 @@ namespace IXTALOR {
     /// </summary>
     public enum DeliveryErrorReason {
         WrongOrder,
-        RejectFailed
+        RejectFailed,
+        Unknown
     }
 }

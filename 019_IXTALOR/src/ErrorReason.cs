@@ -4,6 +4,8 @@ namespace IXTALOR {
     /// </summary>
     public enum ErrorReason {
         SenderTerminated,
-        ProtocolErrorOccurred
+        ProtocolErrorOccurred,
+        PingTimeout,
+        Unknown
     }
 }

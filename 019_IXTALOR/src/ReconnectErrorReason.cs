@@ -8,6 +8,7 @@ namespace IXTALOR {
         NoNetworkConnection,
         NotResumed,
         Canceled,
-        Disposed
+        Disposed,
+        MaxReconnectsReached
     }
 }

@@ -137,5 +137,6 @@ namespace PackageAttributes
         WEIGHT_2101248 = 2101248,
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
+        General = Initial
     }
 }

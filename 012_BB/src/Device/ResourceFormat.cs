@@ -9,6 +9,8 @@ namespace BB.Device
     public enum ResourceFormat
     {
         Default,
-        SupportsDx = 1 << 0
+        SupportsDx = 1 << 0,
+        Png = Default,
+        DirectX = SupportsDx
     }
 }

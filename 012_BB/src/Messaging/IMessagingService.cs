@@ -66,6 +66,10 @@ namespace BB.Messaging
         RoomJoinBadData,
         RoomJoinError,
         RoomRemove,
-        SocketError
+        SocketError,
+        MessagingServiceConnectionLost = ConnectionLost,
+        LoginFailed = LoginError,
+        NoBingoRoomFound = RoomJoinError,
+        InvalidServerData = RoomJoinBadData
     }
 }

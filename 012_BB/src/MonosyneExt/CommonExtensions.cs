@@ -64,6 +64,14 @@ namespace BB.MonosyneExt
             return (long)(dateTime.ToUniversalTime() - UnixEpoch).TotalSeconds;
         }
 
+        /// <summary>
+        /// Whole milliseconds since 1970-01-01 UTC; a local time is converted to UTC first.
+        /// </summary>
+        public static long ToUnixMillisecondsTime(this DateTime dateTime)
+        {
+            return (long)(dateTime.ToUniversalTime() - UnixEpoch).TotalMilliseconds;
+        }
+
         public static double BytesToMb(this long bytes)
         {
             return bytes / (1024.0 * 1024.0);

@@ -7,6 +7,7 @@ namespace BB.Notifications
     {
         Unknown = -1,
         Disabled,
-        Enabled
+        Enabled,
+        NotDetermined = Unknown
     }
 }

@@ -10,6 +10,7 @@ namespace IXTALOR.Matching
         ReadResponseFailed,
         DeserializeFailed,
         NonSuccessResponse,
-        InvalidResponse
+        InvalidResponse,
+        WafRejected
     }
 }

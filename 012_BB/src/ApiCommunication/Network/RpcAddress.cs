@@ -35,6 +35,14 @@ namespace ApiCommunication.Network
         /// </summary>
         public long[] AllowedErrorCodes = Array.Empty<long>();
 
+        /// <summary>
+        /// A POST whose request goes in the body.
+        /// </summary>
+        public RpcAddress(IServerCommunicator serverCommunicator, string rpcMethod)
+            : this(serverCommunicator, rpcMethod, RequestPlacement.Body)
+        {
+        }
+
         public RpcAddress(IServerCommunicator serverCommunicator, string rpcMethod, RequestPlacement requestPlacement)
             : this(serverCommunicator, rpcMethod, requestPlacement, HttpMethod.POST)
         {

@@ -23,7 +23,7 @@ namespace BB.Features.Analytics.Campaign
 
         public void LogLevelUp(int level)
         {
-            WrapAction(() => _campaignMetrics.LogLevelUpAsync(new LevelUp {Level = level}));
+            WrapAction(() => _campaignMetrics.LogLevelUpAsync(new global::CampaignMetrics.Models.LevelUp {Level = level}));
         }
 
         /// <summary>

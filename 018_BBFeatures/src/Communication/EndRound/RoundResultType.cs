@@ -3,6 +3,7 @@ namespace BB.Features.Communication.EndRound
     public enum RoundResultType
     {
         Reward,
-        Refund
+        Refund,
+        RoundReport
     }
 }

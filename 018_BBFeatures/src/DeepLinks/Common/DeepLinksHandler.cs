@@ -82,7 +82,7 @@ namespace BB.Features.DeepLinks.Common
         private void OnDeepLinkReceived(string link)
         {
             // While external input is ignored, incoming links are discarded, not deferred.
-            if (_gameStateManager.CurrentState == GameState.IgnoreExternalInput)
+            if (_gameStateManager.CurrentState == GameStates.GameState.IgnoreExternalInput)
             {
                 return;
             }

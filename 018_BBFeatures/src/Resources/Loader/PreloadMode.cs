@@ -9,6 +9,7 @@ namespace BB.Features.Resources.Loader
         TryOnce,
         AskForRetry,
         AskForRetryMandatory,
-        TryUntilSuccess
+        TryUntilSuccess,
+        None
     }
 }

@@ -11,12 +11,12 @@ namespace ApiCommunication.API.Infra.Conveyor
     public interface IRequestConveyor
     {
         Task<T> MakeRequestAsync<T>(RpcAddress rpcAddress, Func<object> requestDtoFactory,
-            RequestExecutionParams reqParams, CancellationToken cancellationToken = default) where T : class;
+            RequestExecutionParams reqParams = default, CancellationToken cancellationToken = default) where T : class;
 
         Task<UniformResponse<T>> MakeRequestSafeAsync<T>(RpcAddress rpcAddress, Func<object> requestDtoFactory,
-            RequestExecutionParams reqParams, CancellationToken cancellationToken = default) where T : class;
+            RequestExecutionParams reqParams = default, CancellationToken cancellationToken = default) where T : class;
 
         Task<ApiResponse<T>> MakeRawRequestAsync<T>(RpcAddress rpcAddress, Func<object> requestDtoFactory,
-            RequestExecutionParams reqParams, CancellationToken cancellationToken = default) where T : class;
+            RequestExecutionParams reqParams = default, CancellationToken cancellationToken = default) where T : class;
     }
 }
