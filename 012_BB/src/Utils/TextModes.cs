@@ -7,6 +7,8 @@ namespace BB.Utils
     {
         Default,
         Short,
-        Long
+        Long,
+        Singular_Text,
+        Plural
     }
 }

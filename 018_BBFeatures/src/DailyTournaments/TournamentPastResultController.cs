@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using BB.Api;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;

@@ -7,7 +7,6 @@ using BB.Features.PlayerTournament.Models;
 using BB.Features.PlayerTournament.Tabs;
 using BB.Features.StyleUi.Common.Models;
 using BB.Controllers;
-using BB.Framework.Payment4Connect.Util.Threading;
 using Core;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using BB.Features.ScratchCards.Infrastructure;
-using BB.Infra;
 
 namespace BB.Features.ScratchCards;
 

@@ -20,14 +20,14 @@ namespace BB.Features.BlitzyFortune.Communication
         private readonly Model.IBlitzyFortuneConverter _blitzyFortuneConverter;
         private readonly Modules.Wheels.Communication.Models.IWheelsConverter _wheelsConverter;
         private readonly Modules.Retention.Communication.Models.IRetentionConverter _retentionConverter;
-        private readonly Func<ErrorHandling.INetworkExecutionStrategyBuilder> _networkExecutionStrategyBuilderFactory;
+        private readonly Func<Features.ErrorHandling.INetworkExecutionStrategyBuilder> _networkExecutionStrategyBuilderFactory;
 
         public BlitzyFortuneCommunicationService(
             IBlitzyFortuneApi blitzyFortuneApi,
             Model.IBlitzyFortuneConverter blitzyFortuneConverter,
             Modules.Wheels.Communication.Models.IWheelsConverter wheelsConverter,
             Modules.Retention.Communication.Models.IRetentionConverter retentionConverter,
-            Func<ErrorHandling.INetworkExecutionStrategyBuilder> networkExecutionStrategyBuilderFactory)
+            Func<Features.ErrorHandling.INetworkExecutionStrategyBuilder> networkExecutionStrategyBuilderFactory)
         {
             _blitzyFortuneApi = blitzyFortuneApi;
             _blitzyFortuneConverter = blitzyFortuneConverter;
@@ -37,7 +37,7 @@ namespace BB.Features.BlitzyFortune.Communication
         }
 
         public Task<IOperationResult<Model.OpenBlitzyFortuneModel>> OpenBlitzyFortuneAsync(
-            Controllers.IViewContext viewContext,
+            BB.Controllers.IViewContext viewContext,
             CancellationToken token)
         {
             // Error code shown by the popup when opening the feature fails. Each request in this
@@ -53,7 +53,7 @@ namespace BB.Features.BlitzyFortune.Communication
 
         public Task<IOperationResult<Modules.Wheels.Communication.Models.SpinResultModel>> SpinWheelsAsync(
             Modules.Wheels.Communication.Models.WheelModel[] wheelModels,
-            Controllers.IViewContext viewContext,
+            BB.Controllers.IViewContext viewContext,
             CancellationToken token)
         {
             // The context is built before the strategy, so it is built once even if the strategy
@@ -73,7 +73,7 @@ namespace BB.Features.BlitzyFortune.Communication
 
         public Task<IOperationResult<Modules.Wheels.Communication.Models.CollectResultModel>> CollectSpinRewardsAsync(
             Modules.Wheels.Communication.Models.WonWedgeModel[] wonWedges,
-            Controllers.IViewContext viewContext,
+            BB.Controllers.IViewContext viewContext,
             CancellationToken token)
         {
             var context = GetCollectRequestContext(wonWedges);
@@ -182,7 +182,7 @@ namespace BB.Features.BlitzyFortune.Communication
 
         private Execution.IExecutionStrategy<TResponse> CreateExecutionStrategyWithErrorPopup<TResponse>(
             int errorCode,
-            Controllers.IViewContext viewContext,
+            BB.Controllers.IViewContext viewContext,
             CancellationToken token,
             string message = null)
         {

@@ -4,7 +4,6 @@ using BB.Features.DailyTournaments.Models;
 using BB.Features.DailyTournaments.Views;
 using BB.Features.User.Avatar.Views;
 using BB.Features.User.Profile;
-using BB.PlayChat.Frames.Factories;
 using BB.Environment;
 using Ioc;
 

@@ -2,7 +2,6 @@ namespace BB.Features.DailyTournaments.Views
 {
     using BB.Assets;
     using BB.Controllers;
-    using BB.Core.Utils;
     using BB.Features.DailyTournaments.Models;
     using BB.Features.Models.Rewards;
     using BB.Features.User.Avatar;

@@ -15,7 +15,7 @@ using PackageAttributes;
 
 namespace BB.Features.DailyTournaments.Views
 {
-    [SceneResource(package: "builtin/features/tournaments/start", scene: "winners.object")]
+    [SceneResource(package: "builtin/features/tournaments/start", resource: "winners.object")]
     public class TournamentWinnerControl : UiControl, ITournamentWinnerControl
     {
         private readonly IUserAvatarView _avatarView;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ApiCommunication.Exceptions;
-using BB.Communication;
 using BB.Features.Communication;
 using BB.Features.ErrorHandling;
 using BB.Features.Feed.Model;

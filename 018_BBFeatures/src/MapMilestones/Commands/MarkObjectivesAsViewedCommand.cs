@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using ApiCommunication.Exceptions;
-using BB.Communication;
 using BB.Features.Communication;
 using BB.Features.Communication.StaticData;
 using BB.Features.ErrorHandling;

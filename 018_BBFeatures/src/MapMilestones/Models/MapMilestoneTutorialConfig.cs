@@ -1,5 +1,4 @@
 using BB.Features.FeaturedSystem.Dto;
-using BB.Tutorial;
 using Monosyne.Common.Attributes;
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.UI.Views;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.MVC;

@@ -1,14 +1,10 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Api;
 using BB.Assets;
-using BB.Content.Common;
-using BB.Features.MapMilestones.Common;
 using BB.Features.MapMilestones.Models;
 using BB.Features.MapMilestones.Popups;
 using BB.Features.Models.Rewards;
-using BB.Features.MapMilestones.Popups.ObjectivesPopup;
 using BB.Features.Resources.Remote.Models;
 using BB.Features.Resources;
 using BB.Features.Rewards;

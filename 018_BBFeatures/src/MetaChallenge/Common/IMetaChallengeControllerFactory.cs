@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
-using BB.Features.MetaChallenge.Common.Models;
 using Core;
 using Ioc;
 

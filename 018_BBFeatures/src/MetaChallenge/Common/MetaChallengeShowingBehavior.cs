@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.MetaChallenge.Common.Views;
 using BB.UI.ShowingBehavior;
 using BB.UI.ShowingBehavior.Settings;

@@ -3,7 +3,6 @@ using BB.Features.Infra;
 using BB.Features.MetaChallenge.Common;
 using BB.Features.MetaChallenge.Common.Analytics;
 using BB.Features.MetaChallenge.Common.Communication;
-using BB.Features.MetaChallenge.Common.Iap;
 using BB.Features.MetaChallenge.Common.Views;
 using Ioc;
 

@@ -32,7 +32,6 @@ using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
 using Core.Utils;
-using Domain.Rewards;
 using Monosyne;
 
 namespace BB.Features.PickCrab.Lobby

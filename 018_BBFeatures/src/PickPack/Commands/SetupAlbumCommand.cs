@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using BB.Features.PickPack.Album;
 using BB.Features.PickPack.Album.ViewModels;
 using BB.Features.PickPack.Communication.Models;
-using BB.Features.PickPack.Communication.Models.Views;
 using BB.Features.PickPack.Data;
 using BB.Features.PickPack.Factories;
 using BB.Features.PickPack.Views;

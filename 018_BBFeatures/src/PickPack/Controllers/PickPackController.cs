@@ -9,7 +9,6 @@ using BB.Features.PickPack.Communication.Models;
 using BB.Features.PickPack.Data;
 using BB.Features.SaveUpGame;
 using BB.Features.SaveUpGame.Common;
-using BB.Scene;
 using BB.Utils;
 using Core;
 using Ioc;

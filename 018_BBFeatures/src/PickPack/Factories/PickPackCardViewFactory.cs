@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Features.PickPack.Communication.Dtos.Cards;
 using BB.Features.PickPack.Communication.Models;
 using BB.Features.PickPack.Data;
 using BB.Features.PickPack.Views;

@@ -14,6 +14,8 @@ namespace BB.Features.PickPack.Views
         /// </summary>
         public ContainerNode Content { get; }
 
+        public bool IsDisposed => false;
+
         public void SetAmount(int amount)
         {
 

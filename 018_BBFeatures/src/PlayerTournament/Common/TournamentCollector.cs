@@ -4,6 +4,7 @@ using BB.Features.FeaturedSystem;
 using BB.Features.PlayerTournament.Communication.Dto;
 using BB.Features.RoomModules.GemsCards;
 using BB.Utils;
+using PlayerTournamentDto = BB.Features.Communication.Authentication.Dto.PlayerTournamentDto;
 namespace BB.Features.PlayerTournament.Common
 {
     internal class TournamentCollector : IRequestCollector<PlayerTournamentDto>

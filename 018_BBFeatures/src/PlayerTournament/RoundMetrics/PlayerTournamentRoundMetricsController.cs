@@ -1,8 +1,5 @@
 using BB.Controllers;
-using BB.Extensions;
 using BB.Features.PlayerTournament.Communication.Services;
-using BB.Metrics.AI;
-using BB.TimeServices;
 using BB.Utils;
 using EventStream;
 using Monosyne.Utils.Task;

@@ -1,5 +1,4 @@
 using BB.Features.PlayerTournament.Common;
-using BB.Features.PlayerTournament.Common.Dto;
 using BB.Features.PlayerTournament.Communication.Dto;
 
 namespace BB.Features.PlayerTournament.Utils

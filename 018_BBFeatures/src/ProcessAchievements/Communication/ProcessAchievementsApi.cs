@@ -2,7 +2,6 @@ namespace BB.Features.ProcessAchievements.Communication
 {
     using System.Threading.Tasks;
     using Core.Http;
-    using ApiCommunication.API.Infra.Communicators;
     using global::ApiCommunication.API.Infra.Conveyor;
     using global::ApiCommunication.Network;
     using BB.Features.Communication;

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Audio;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.FeaturedSystem.Actions.Handler;

@@ -10,6 +10,7 @@ using BB.Features.GameStates;
 using BB.Features.SaveUpGame.Infrastructure;
 using BB.Features.Utils;
 using BB.Utils;
+using IAsyncDisposable = BB.Utils.IAsyncDisposable;
 using Core;
 using Ioc;
 using XLog;

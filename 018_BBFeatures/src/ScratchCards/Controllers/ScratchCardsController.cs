@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Commands;
-using BB.Communication;
 using BB.Controllers;
 using BB.Features.Communication;
 using BB.Features.FeaturedSystem.Features.Model;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Featured.Dto;
 using BB.Features.FeaturedSystem.Dto;
 using BB.Features.FeaturedSystem.Features.Model;
 using BB.Features.ScratchCards.Communication;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.ScratchCards.Rewards.Models;
 using BB.Features.Views.Components;
 using BB.Features.Rewards;
 using Monosyne;

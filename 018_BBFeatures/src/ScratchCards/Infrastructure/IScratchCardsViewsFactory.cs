@@ -5,7 +5,6 @@ using BB.Controllers;
 using BB.Features.ScratchCards.Models;
 using BB.Features.ScratchCards.ProgressMap;
 using BB.Features.ScratchCards.ProgressMap.Models;
-using BB.Features.ScratchCards.Rewards.Models;
 using BB.Features.ScratchCards.Views;
 using BB.Features.Models.Rewards;
 using Core;

@@ -1,4 +1,3 @@
-using BB.Universal.Internal;
 
 namespace BB.Features.ScratchCards.Infrastructure {
 	/// <summary>

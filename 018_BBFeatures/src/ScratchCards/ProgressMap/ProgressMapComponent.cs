@@ -45,6 +45,20 @@ namespace BB.Features.ScratchCards.ProgressMap
 			_useCustomMilestoneStyles = true;
 		}
 
+		/// <summary>
+		/// Appends the milestones and their views, in the same order, and shows the views in the
+		/// progress items holder.
+		/// </summary>
+		public void AddMilestones(IReadOnlyCollection<ProgressMilestoneModel> milestones, IReadOnlyCollection<IMilestoneItemView> milestoneViews)
+		{
+			_milestones.AddRange(milestones);
+			_milestoneViews.AddRange(milestoneViews);
+			foreach (var view in milestoneViews)
+			{
+				_progressItemsHolder.AddChild(view);
+			}
+		}
+
 		public void ClearMilestones()
 		{
 			_milestones.Clear();

@@ -17,7 +17,6 @@ using BB.Features.ScratchCards.ProgressMap.Models;
 using BB.Features.Views.Components;
 using BB.Utils;
 using BB.MonosyneExt;
-using BB.MonosyneExt.NodeStates;
 using BB.MonosyneExt.Utils;
 
 namespace BB.Features.ScratchCards.Views {

@@ -5,7 +5,6 @@ using BB.Controllers;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.ViewModel;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

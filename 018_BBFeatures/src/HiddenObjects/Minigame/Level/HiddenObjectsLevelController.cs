@@ -32,6 +32,7 @@ using BB.Features.SaveUpGame.Common;
 using BB.Features.SaveUpGame.Utils;
 using BB.Features.Utils.Showing;
 using BB.Utils;
+using IAsyncDisposable = BB.Utils.IAsyncDisposable;
 
 namespace BB.Features.HiddenObjects.Minigame.Level
 {

@@ -32,6 +32,7 @@ using BB.Features.Utils.Showing;
 using BB.Features.Infra.Coordinators;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
+using IAsyncDisposable = BB.Utils.IAsyncDisposable;
 using Core;
 using Core.Utils;
 using Ioc;

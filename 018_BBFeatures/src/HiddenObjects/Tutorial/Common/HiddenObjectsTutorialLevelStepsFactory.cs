@@ -68,14 +68,14 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
 
         ISaveUpTutorialStep CreateNavigationTooltipStep(string nodeId)
         {
-            // waitForCancel is true, so each step waits on the navigation stack to be cancelled
-            // before it counts as done.
+            // alwaysOnTop keeps the step's back-button handler on top of the navigation stack, so
+            // the back button does not leave the tutorial.
             var innerStep = new SaveUpTutorialTooltipStep(_tutorialView.CreateTooltipComponent(nodeId));
 
             return new SaveUpTutorialNavigationStepDecorator(
                 navigationStack: _navigationStack,
                 innerStep: innerStep,
-                waitForCancel: true);
+                alwaysOnTop: true);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
             return new SaveUpTutorialNavigationStepDecorator(
                 navigationStack: _navigationStack,
                 innerStep: innerStep,
-                waitForCancel: true);
+                alwaysOnTop: true);
         }
     }
 }

@@ -10,11 +10,11 @@ namespace BB.Features.PickCrab.Common.Resources
     {
         private readonly IRemoteResourceLoader _remoteResourceLoader;
         private readonly IPickCrabPathResolver _pickCrabPathResolver;
-        private readonly Game _game;
+        private readonly Monosyne.Game _game;
 
         public PickCrabRewardViewFactory(IRemoteResourceLoader remoteResourceLoader,
                                          IPickCrabPathResolver pickCrabPathResolver,
-                                         Game game)
+                                         Monosyne.Game game)
         {
             _remoteResourceLoader = remoteResourceLoader;
             _pickCrabPathResolver = pickCrabPathResolver;

@@ -6,8 +6,6 @@ using BB.Features.Communication;
 using BB.Features.Communication.Common.Model;
 using BB.Features.PickCrab.Lobby.Communication.Contract;
 using Core.Http;
-using Core.Infra;
-using Core.Infra.ProcessingAbortion;
 
 namespace BB.Features.PickCrab.Lobby.Communication
 {

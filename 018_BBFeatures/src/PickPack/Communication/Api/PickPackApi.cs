@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using ApiCommunication.API.Infra.Conveyor;
+using ApiCommunication.Network;
 using BB.Features.Communication;
 using BB.Features.PickPack.Communication.Dtos;
 using BB.Features.PickPack.Communication.Dtos.BuyPack;
@@ -99,15 +100,15 @@ namespace BB.Features.PickPack.Communication.Api
         /// Addresses are static and shared by all instances. Each one holds its own
         /// ServerCommunicator, created once when the type is first used.
         /// </summary>
-        private static readonly ApiCommunication.Network.RpcAddress GetDataRpc = new ApiCommunication.Network.RpcAddress(new ServerCommunicator(), @"pickPack/getData");
-        private static readonly ApiCommunication.Network.RpcAddress BuyPackRpc = new ApiCommunication.Network.RpcAddress(new ServerCommunicator(), @"pickPack/buyPack");
-        private static readonly ApiCommunication.Network.RpcAddress BuyPointsRpc = new ApiCommunication.Network.RpcAddress(new ServerCommunicator(), @"pickPack/buyPoints");
-        private static readonly ApiCommunication.Network.RpcAddress CloseRpc = new ApiCommunication.Network.RpcAddress(new ServerCommunicator(), @"pickPack/close");
+        private static readonly RpcAddress GetDataRpc = new RpcAddress(new ServerCommunicator(), @"pickPack/getData");
+        private static readonly RpcAddress BuyPackRpc = new RpcAddress(new ServerCommunicator(), @"pickPack/buyPack");
+        private static readonly RpcAddress BuyPointsRpc = new RpcAddress(new ServerCommunicator(), @"pickPack/buyPoints");
+        private static readonly RpcAddress CloseRpc = new RpcAddress(new ServerCommunicator(), @"pickPack/close");
         /// <summary>
         /// Impressions go to a general impression endpoint rather than under pickPack/. The
         /// minigame is identified only by pickPackId in the request body.
         /// </summary>
-        private static readonly ApiCommunication.Network.RpcAddress ImpressionRpc = new ApiCommunication.Network.RpcAddress(new ServerCommunicator(), @"impression/record");
+        private static readonly RpcAddress ImpressionRpc = new RpcAddress(new ServerCommunicator(), @"impression/record");
 
         #endregion
     }

@@ -3,12 +3,10 @@ using BB.Features.Models.Rewards;
 using BB.Features.PickPack.Communication.Dtos.GetData;
 using BB.Features.PickPack.Communication.Models;
 using BB.Features.PickPack.Communication.Models.Pack;
-using BB.Features.PickPack.Communication.Models.Rewards;
 using BB.Features.Communication.Common.Model;
 using BB.Features.Communication.Rewards.Converters;
 using BB.Features.Communication.Rewards.Model;
 using BB.Features.FeaturedSystem.Features.Converter;
-using BB.Features.PickPack.Communication.Converters.Pack;
 
 namespace BB.Features.PickPack.Communication.Models
 {

@@ -1,6 +1,5 @@
 using BB.Features.PickPack.Communication.Dtos.BuyPack;
 using BB.Features.PickPack.Communication.Models.Pack;
-using BB.Features.PickPack.Communication.Models.StageProgress;
 using BB.Features.PickPack.Views.Cards;
 
 namespace BB.Features.PickPack.Communication.Models

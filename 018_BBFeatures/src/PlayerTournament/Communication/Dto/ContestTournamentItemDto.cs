@@ -1,4 +1,5 @@
 using BB.Features.PlayerTournament.Common;
+using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 
 namespace BB.Features.PlayerTournament.Communication.Dto
 {

@@ -4,6 +4,7 @@ using BB.Features.PlayerTournament.Common;
 using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Events;
 using BB.Features.PlayerTournament.Tabs.NonWinner.Views;
+using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 
 namespace BB.Features.PlayerTournament.Tabs.NonWinner
 {

@@ -1,12 +1,11 @@
 using System.Threading.Tasks;
-using ApiCommunication.API.Conveyor;
 using ApiCommunication.API.Infra.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
 using Core.Http;
 using BB.Features.Communication;
 using BB.Features.SaveUpGame.Market.Communication.Dto;
-using BB.Ioc.Attributes;
+using Ioc.Attributes;
 
 namespace BB.Features.SaveUpGame.Market.Communication
 {

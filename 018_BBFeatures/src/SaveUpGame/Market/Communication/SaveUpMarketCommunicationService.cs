@@ -7,7 +7,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.SaveUpGame.Common;
 using BB.Features.SaveUpGame.Market.Communication.Dto;
 using BB.Features.SaveUpGame.Market.Models;
-using BB.Ioc.Attributes;
+using Ioc.Attributes;
 
 namespace BB.Features.SaveUpGame.Market.Communication
 {

@@ -7,11 +7,12 @@ using BB.Features.SaveUpGame.Market.Communication.Dto;
 using BB.Features.SaveUpGame.Market.Models;
 using BB.Features.SaveUpGame.Market.Models.Discounts;
 using BB.Features.SaveUpGame.Market.Models.Promotions;
-using BB.Ioc.Attributes;
+using Ioc.Attributes;
 using BB.MonosyneExt;
 using BB.Utils;
 using JetBrains.Annotations;
 using DateTime = System.DateTime;
+using MarketDiscountDataDto = BB.Features.SaveUpGame.Market.Communication.Dto.MarketDiscountDataDto;
 
 namespace BB.Features.SaveUpGame.Market.Communication
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
-using BB.Core.Utility;
 using BB.Features.Common.Extension;
 using BB.Features.SaveUpGame.Market.Models;
 using BB.Features.SaveUpGame.Market.Views.Components;

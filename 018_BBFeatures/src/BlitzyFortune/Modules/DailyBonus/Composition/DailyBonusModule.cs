@@ -6,7 +6,6 @@ using BB.Features.BlitzyFortune.Modules.DailyBonus.Views;
 using BB.Features.BlitzyFortune.Modules.DailyBonus.Views.Animations;
 using BB.Features.BlitzyFortune.Modules.DailyBonus.Views.FlyItemView;
 using BB.Features.Composition.Infra;
-using BB.Features.Module;
 using Ioc;
 
 namespace BB.Features.BlitzyFortune.Modules.DailyBonus.Composition

@@ -5,7 +5,6 @@ using BB.Controllers;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.Controllers;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Controllers;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.Cat.Controllers;
-using BB.Scene;
 
 namespace BB.Features.BlitzyFortune.Modules.Retention.Controllers
 {

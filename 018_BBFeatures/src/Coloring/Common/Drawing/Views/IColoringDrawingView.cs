@@ -19,3 +19,10 @@ internal interface IColoringDrawingView<out TAreaComponent> : IContentView, Cont
 	/// </summary>
 	TAreaComponent GetDrawingAreaComponent(int areaId);
 }
+
+/// <summary>
+/// Non-interactive drawing view: plain area components, no touch widgets.
+/// </summary>
+internal interface IColoringDrawingView : IColoringDrawingView<IColoringDrawingAreaComponent>
+{
+}

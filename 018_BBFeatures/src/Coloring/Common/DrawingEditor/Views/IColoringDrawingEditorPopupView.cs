@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Components;
 using BB.Controllers;
 using BB.Features.Coloring.Common.Drawing.Views;
 using BB.Features.Coloring.Common.DrawingEditor.GalleryWidget.Components;

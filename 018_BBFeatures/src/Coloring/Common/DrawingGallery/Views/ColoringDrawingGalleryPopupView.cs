@@ -158,7 +158,7 @@ namespace BB.Features.Coloring.Common.DrawingGallery.Views
             base.OnHiding();
         }
 
-        private void OnInputManagerPropagatingEvent(Event e)
+        private void OnInputManagerPropagatingEvent(Monosyne.Events.Event e)
         {
             // Every propagating input event arrives here; anything other than a swipe is ignored.
             if (!(e is SwipeEvent swipeEvent)) return;

@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Features.SaveUpGame.Tutorial;
 using BB.Features.SaveUpGame.Tutorial.Steps.Common;
 using BB.Features.Utils;
-using BB.Monosyne.AppModuleSystem;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;

@@ -3,7 +3,6 @@ using BB.Controllers;
 using BB.Features.Common.Extension;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
-using BB.Monosyne.AppModuleSystem;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;

@@ -5,7 +5,6 @@ using BB.Features.Common.Extension;
 using BB.Features.Coloring.Common.Drawing.Views;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
-using BB.Monosyne.AppModuleSystem;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Utils;
-using BB.Monosyne.AppModuleSystem;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;

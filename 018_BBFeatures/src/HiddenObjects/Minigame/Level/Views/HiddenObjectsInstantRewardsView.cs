@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Features.Common.Extension;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Rewards;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

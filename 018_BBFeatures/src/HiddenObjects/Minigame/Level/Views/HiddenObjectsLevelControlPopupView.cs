@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.Assets;
+using BB.Features.HiddenObjects.Minigame.Level.Common;
 using BB.Features.HiddenObjects.Minigame.Level.Components;
 using BB.Features.HiddenObjects.Minigame.Level.Units;
 using BB.Features.HiddenObjects.Minigame.Sounds;

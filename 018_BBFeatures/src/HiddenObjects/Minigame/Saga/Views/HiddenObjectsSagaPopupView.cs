@@ -13,6 +13,7 @@ using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using BB.UI;
 using BB.Utils;
+using IAsyncDisposable = BB.Utils.IAsyncDisposable;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Actions.Interval;

@@ -9,6 +9,7 @@ namespace BB.Features.HiddenObjects.Minigame.Saga.Views
     using BB.Features.Infra.Coordinators;
     using BB.Features.Views.Components;
     using BB.Utils;
+    using IAsyncDisposable = BB.Utils.IAsyncDisposable;
     using ContentSystem.Scenes;
     using Monosyne;
 

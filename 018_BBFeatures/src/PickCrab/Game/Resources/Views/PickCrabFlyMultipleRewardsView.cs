@@ -1,6 +1,5 @@
 using BB.Assets;
 using ContentSystem.Scenes;
-using Core.Lifecycle;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Assets;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Features.Views.Components;
 using ContentSystem.Scenes;
-using Core.Lifecycle;
 using Monosyne.Actions;
 using Monosyne.Assets;
 using Monosyne.Content;

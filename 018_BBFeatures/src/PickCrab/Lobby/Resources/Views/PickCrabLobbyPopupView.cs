@@ -17,7 +17,6 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Tools;
-using BB.Features.SaveUpGame.Common.Resources.Sounds;
 using Monosyne.Utils;
 using System;
 using System.Collections.Generic;

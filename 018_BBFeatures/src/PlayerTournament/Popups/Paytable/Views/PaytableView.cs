@@ -6,7 +6,6 @@ using BB.Assets;
 using BB.Features.PlayerTournament.Common.ResourcePathResolver;
 using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Common.ViewBuilding.Views;
-using BB.Features.Scene3;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne;

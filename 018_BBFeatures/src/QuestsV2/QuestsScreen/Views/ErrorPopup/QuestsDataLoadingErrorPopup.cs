@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.DynamicAssets;
 using BB.MonosyneExt;
 using Monosyne;
 using Monosyne.Content;

@@ -1,4 +1,3 @@
-using BB.Features.SaveUpGame.Gameplay;
 
 namespace BB.Features.SaveUpGame.Common.Hud.EliteWidget;
 

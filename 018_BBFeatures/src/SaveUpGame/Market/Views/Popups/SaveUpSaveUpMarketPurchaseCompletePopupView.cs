@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Core.Utility;
 using BB.Features.Common.Extension;
 using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;

@@ -50,18 +50,18 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.Cat.Views
         /// progress bar can begin before the cat's reaction ends; the wait action covers the rest
         /// of the state.
         /// </summary>
-        public (AbstractAction StartProgressAnimation, AbstractAction WaitProgressAnimation) GetProgressLostAnimationStartAndWaitSet()
+        public (AbstractAction start, AbstractAction waitSet) GetProgressLostAnimationStartAndWaitSet()
         {
             var (startAction, waitAction) = _reactionStates.GetChangeStateAndWaitActions("progress_lost");
             return (startAction.AppendEventAwaitingToAction(_reactionStates, "start_progress_bar_update"), waitAction);
         }
         
-        public (AbstractAction ShowFishTankAnimation, AbstractAction WaitFishTankAnimation) GetFishTankUpdatedAnimationStartAndWaitSet()
+        public (AbstractAction start, AbstractAction waitSet) GetFishTankUpdatedAnimationStartAndWaitSet()
         {
             return _reactionStates.GetChangeStateAndWaitActions("fishtank_updated");
         }
 
-        public (AbstractAction ShowFinalWheelAnimation, AbstractAction WaitFinalWheelAnimation) GetFinalWheelAnimationStartAndWaitSet()
+        public (AbstractAction start, AbstractAction waitSet) GetFinalWheelAnimationStartAndWaitSet()
         {
             return _reactionStates.GetChangeStateAndWaitActions("final_wheel_got");
         }
@@ -79,7 +79,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.Cat.Views
         /// <summary>
         /// Like the progress-lost pair, but the start action is released by "start_water_flow".
         /// </summary>
-        public (AbstractAction ShowProgressAnimation, AbstractAction WaitProgressAnimation) GetProgressUpdateAnimationStartAndWaitSet()
+        public (AbstractAction start, AbstractAction waitSet) GetProgressUpdateAnimationStartAndWaitSet()
         {
             var (startAction, waitAction) = _reactionStates.GetChangeStateAndWaitActions("progress_update");
             return (startAction.AppendEventAwaitingToAction(_reactionStates, "start_water_flow"), waitAction);

@@ -7,7 +7,6 @@ using BB.Controllers;
 using BB.Features.BlitzyFortune.Common;
 using BB.Features.BlitzyFortune.Communication;
 using BB.Features.BlitzyFortune.Modules.Retention.Communication.Models;
-using BB.Features.BlitzyFortune.Modules.Retention.Modules.CollectReward.Controllers;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Common;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Modules.CollectFishReward.Controllers;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Modules.CollectMilestoneRewards.Controllers;

@@ -6,7 +6,6 @@ using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Communication
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
-using BB.Views;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
@@ -133,6 +132,16 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Views
             }
 
             return EmptyAction.Instance;
+        }
+
+        /// <summary>
+        /// The start action switches "fish_count_states" and shows the new count; the wait action
+        /// ends with that state.
+        /// </summary>
+        public (AbstractAction start, AbstractAction waitSet) GetFishCountChangeAnimation(int fishCount)
+        {
+            var (startAction, waitAction) = _fishCountStates.GetChangeStateAndWaitActions("change");
+            return (new Sequence(new FuncAction(() => SetFishCount(fishCount), true), startAction), waitAction);
         }
     }
 }

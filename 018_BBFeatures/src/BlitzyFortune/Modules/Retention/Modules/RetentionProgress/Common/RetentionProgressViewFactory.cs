@@ -47,7 +47,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.
             return retentionProgressView;
         }
 
-        public (IRetentionProgressView retentionProgressView, RetentionProgressAnimations retentionProgressAnimations) 
+        public (IRetentionProgressView view, RetentionProgressAnimations animations) 
             CreateRetentionProgressViewWithProgressAnimations(
                 RetentionProgressViewConfig config, 
                 int[] milestones, 

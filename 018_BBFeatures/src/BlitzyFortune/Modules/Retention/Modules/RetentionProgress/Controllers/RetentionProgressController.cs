@@ -1,4 +1,3 @@
-using BB.Actions;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.BlitzyFortune.Common;

@@ -1,4 +1,3 @@
-using BB.Features.BlitzyFortune.Modules.Wheels.Common.Json.Models;
 using BB.Features.BlitzyFortune.Modules.Wheels.Views;
 using BB.MonosyneExt;
 using Monosyne.Scene.V3;

@@ -7,7 +7,6 @@ using BB.Features.BlitzyFortune.Modules.Wheels.Communication.Models;
 using BB.Features.BlitzyFortune.Modules.Wheels.Common;
 using BB.Features.BlitzyFortune.Modules.Wheels.Controllers;
 using BB.Features.BlitzyFortune.Modules.Wheels.Modules.GoldenWheel.Views;
-using BB.Features.BlitzyFortune.Modules.Wheels.Utils;
 using BB.Features.BlitzyFortune.Modules.Wheels.Views;
 using BB.Features.BlitzyFortune.Common;
 using BB.Features.Rewards;

@@ -8,7 +8,6 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views
     using BB.MonosyneExt;
     using BB.MonosyneExt.Utils;
     using BB.UI;
-    using BB.UI.Events;
 
     using ContentSystem.Scenes;
 

@@ -1,7 +1,6 @@
 using BB.Features.Infra;
 using BB.Features.QuestsV2.QuestsScreen.Tabs.DailyTab.Views.Components.TileTable;
 using BB.Features.QuestsV2.QuestsScreen.Views.Components;
-using BB.Layout.Components.ScrollLayout;
 using BB.MonosyneExt;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -1,4 +1,3 @@
-using BB.Views.Config.Json;
 
 namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Views.Config
 {

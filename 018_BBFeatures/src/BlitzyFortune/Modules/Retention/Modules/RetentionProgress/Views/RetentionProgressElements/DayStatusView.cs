@@ -49,5 +49,13 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.
 
         public AbstractAction GetStatusInitAnimation() =>
             _dayStatusStates.GetActionToChangeStateAndWait("status_init");
+
+        /// <summary>
+        /// Counts up or down in "anim_states", then shows the new day.
+        /// </summary>
+        public AbstractAction GetChangeProgressDayAnimation(int day, bool increase) =>
+            new Sequence(
+                _dayStatusStates.GetActionToChangeStateAndWait(increase ? "day_increase" : "day_decrease"),
+                new FuncAction(() => SetProgressDay(day), true));
     }
 }

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.MonosyneExt;
-using ContentSystem.Templates;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

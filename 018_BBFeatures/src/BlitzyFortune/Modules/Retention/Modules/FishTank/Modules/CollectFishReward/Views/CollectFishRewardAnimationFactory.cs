@@ -14,7 +14,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Modules.C
     /// </summary>
     internal class CollectFishRewardAnimationFactory : ICollectFishRewardAnimationFactory
     {
-        public (AbstractAction startSwimAction, AbstractAction endSwimAction) GetNewFishSwimsToCorrectPositionAnimation(
+        public (AbstractAction start, AbstractAction waitSet) GetNewFishSwimsToCorrectPositionAnimation(
             IOrdinaryFishView fishView, 
             ContainerNode destinationNode,
             float duration

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using ContentSystem.Templates;
 using Monosyne.Actions;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
