@@ -131,7 +131,7 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 		{
 			itemId = 0;
 
-			if (TryParseDestination(out featureId, out var itemIdStr))
+			if (TryParseDestination(out featureId, out string itemIdStr))
 			{
 				itemId = int.Parse(itemIdStr);
 				return true;

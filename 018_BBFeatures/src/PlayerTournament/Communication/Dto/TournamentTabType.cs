@@ -1,3 +1,4 @@
+using BB.Framework.Payment4Connect.Core.Marshalling.Attribute;
 
 namespace BB.Features.PlayerTournament.Communication.Dto
 {

@@ -318,38 +318,6 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
     }
 }
 
-namespace BB.Features.FeaturedSystem.Features.Model
-{
-    public enum FeatureAssetType
-    {
-        /// <summary>
-        /// Empty is pinned to 0, so a default or unset field reads as Empty. The other members
-        /// follow as 1 to 4 by declaration order, so inserting a member renumbers them.
-        /// </summary>
-        Empty = 0,
-        Other,
-        Marketing,
-        Remote,
-        StoredFeature,
-    }
-
-    public interface IFeatureContextModel
-    {
-        /// <summary>
-        /// Id, Uid and UniqueId are three separate ulong values; do not assume they are
-        /// interchangeable.
-        /// </summary>
-        ulong Id { get; }
-        ulong Uid { get; }
-        ulong UniqueId { get; }
-        EventTrigger Trigger { get; }
-        FeatureType Type { get; }
-        FeatureSubType SubType { get; }
-        RewardModel[] Rewards { get; }
-        InstrumentationModel InstrumentationModel { get; }
-    }
-}
-
 namespace BB.Features.FeaturedSystem.GameLinks
 {
     /// <summary>
@@ -665,48 +633,6 @@ namespace BB.Features.FeaturedSystem.Views
         /// Write-only property: the title can be set but not read back through this interface.
         /// </summary>
         string Title { set; }
-    }
-}
-
-namespace BB.Features.Feed.Model
-{
-    public enum FeedpostEventType
-    {
-        /// <summary>
-        /// Empty is -1, so a default (0) value is not Empty and matches no member.
-        /// </summary>
-        Empty = -1,
-
-        /// <summary>
-        /// These values are explicit and not contiguous (21, 24, 25 and 27 to 56 are unused), so do
-        /// not derive them from declaration order or renumber them.
-        /// </summary>
-        Achievement = 1,
-        LevelUp = 2,
-        Collection = 3,
-
-        CollectionList = 4,
-        UserMultibingo = 5,
-        CityUnlock = 6,
-        HotSymbol = 7,
-        SlotsWin = 8,
-        FreeSpin = 9,
-        Scatter = 10,
-        FeedPostGiftRequest = 11,
-        Bingo = 12,
-        Elimination = 13,
-        EliminationList = 14,
-        EliminationWinner = 15,
-        EliminationWinners = 16,
-        JackpotWin = 17,
-        AlbumSticker = 18,
-        AlbumStickerList = 19,
-        PersonalProgressive = 20,
-        JackpotsV2 = 22,
-        MetaChallenge = 23,
-        BlitzyTreasure = 26,
-        PlayerTournament = 29,
-        Contests = 57,
     }
 }
 

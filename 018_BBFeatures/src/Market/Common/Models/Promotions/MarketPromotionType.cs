@@ -22,6 +22,14 @@ namespace BB.Features.Market.Common.Models.Promotions
         /// Both types share one title key.
         /// </summary>
         [MarketPromotionTitleText("DISNEY_SE_DEAL_POPUP_TITLE")]
-        TakeOrLeavePriceDiscount = 1
+        TakeOrLeavePriceDiscount = 1,
+        /// <summary>
+        /// The names other versions of the market use for the same two kinds: a plain (time-limited)
+        /// price discount, and the take-or-leave one that the server sends as an all-in-one bundle.
+        /// </summary>
+        Discount = TimeLimitedPriceDiscount,
+        PriceDiscount = TimeLimitedPriceDiscount,
+        Bundle = TimeLimitedPriceDiscount,
+        AIOBundle = TakeOrLeavePriceDiscount
     }
 }
