@@ -15,6 +15,7 @@ using BB.Features.DailyBonus.Views;
 using BB.Features.DailyWheel;
 using BB.Features.DailyWheel.Communication.Dto;
 using BB.Features.DailyWheel.Controllers;
+using BB.Features.DailyWheel.Exceptions;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.GameStates;
@@ -88,7 +89,7 @@ namespace BB.Features.DailyBonus.Controllers
         private readonly IOneRewardService _oneRewardService;
         private readonly Func<INetworkExecutionStrategyBuilder> _executionStrategyBuilderFactory;
         private readonly IDailyWheelSettings _dailyWheelSettings;
-        private readonly EventStream.IEventStream _eventStream;
+        private readonly global::EventStream.IEventStream _eventStream;
         private readonly ISceneHolder _sceneHolder;
         private readonly LoadingMonitoringEventAggregator _loadingMonitoringEventAggregator;
         
@@ -117,7 +118,7 @@ namespace BB.Features.DailyBonus.Controllers
             IOneRewardService oneRewardService,
             Func<INetworkExecutionStrategyBuilder> executionStrategyBuilderFactory,
             IDailyWheelSettings dailyWheelSettings,
-            EventStream.IEventStream eventStream,
+            global::EventStream.IEventStream eventStream,
             ISceneHolder sceneHolder,
             LoadingMonitoringEventAggregator loadingMonitoringEventAggregator
         ) : base(new DailyBonusPopupTabConfigurationsProvider())

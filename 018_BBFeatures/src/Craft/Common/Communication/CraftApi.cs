@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using ApiCommunication.Network;
 using BB.Features.Communication;
+using BB.Features.Communication.Common.Operations;
 using BB.Features.Craft.Common.Communication.Contract;
 using BB.Features.SaveUpGame.Common;
 using Core.Http;
@@ -14,9 +15,9 @@ namespace BB.Features.Craft.Common.Communication
     internal class CraftApi : ICraftApi
     {
         private readonly ServerSession _serverSession;
-        private readonly ApiCommunication.API.Infra.Conveyor.IRequestConveyor _requestConveyor;
+        private readonly global::ApiCommunication.API.Infra.Conveyor.IRequestConveyor _requestConveyor;
 
-        public CraftApi(ServerSession serverSession, ApiCommunication.API.Infra.Conveyor.IRequestConveyor conveyor)
+        public CraftApi(ServerSession serverSession, global::ApiCommunication.API.Infra.Conveyor.IRequestConveyor conveyor)
         {
             _serverSession = serverSession;
             _requestConveyor = conveyor;
