@@ -9,7 +9,7 @@ namespace BB.MonosyneExt
     /// Small helpers the game calls with extension syntax on plain .NET values: disposing,
     /// weak references, unix times, sizes and number formatting.
     /// </summary>
-    public static class CommonExtensions
+    public static partial class TypeExtensions
     {
         private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -80,6 +80,20 @@ namespace BB.MonosyneExt
         public static string ToCommaSeparatedString(this int value)
         {
             return ((long)value).ToCommaSeparatedString();
+        }
+
+        /// <summary>
+        /// A server time (seconds since 1970-01-01 UTC) on the local clock: the server's now that came
+        /// with it counts as the local Time.Now.
+        /// </summary>
+        public static DateTime ToServerAdjustedDateTime(this long unixSeconds, DateTime serverNow)
+        {
+            return unixSeconds.ToDateTime() + (Time.Now - serverNow);
+        }
+
+        public static DateTime ToServerAdjustedDateTime(this long unixSeconds, long serverTimestamp)
+        {
+            return unixSeconds.ToServerAdjustedDateTime(serverTimestamp.ToDateTime());
         }
     }
 }

@@ -8,7 +8,6 @@ using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using BB.Features.City.Models;
 using BB.Features.Sounds.Popups;
-using BB.Monosyne.Components.Layouts;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
@@ -18,7 +17,6 @@ using BB.Features.Utils;
 
 namespace BB.Features.City
 {
-    using Sessions.Popups;
     using UI.ShowingBehavior;
 
     /// <summary>

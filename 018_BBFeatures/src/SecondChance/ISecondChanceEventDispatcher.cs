@@ -1,7 +1,4 @@
 using BB.Assets;
-using BB.Communication;
-using BB.Communication.AdHoc;
-using BB.Communication.AdHoc.Responses;
 using BB.Controllers;
 using BB.Features.Social;
 using BB.Features.FeaturedSystem.Dto;

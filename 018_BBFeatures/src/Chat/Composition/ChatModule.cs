@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Controllers;
-using BB.Coroutines;
 using BB.Device;
 using BB.Features.BlockList.Messages;
 using BB.Features.Bonus.Controllers;

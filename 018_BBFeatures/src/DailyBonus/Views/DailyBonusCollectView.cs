@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Common.RemoteResources;
 using System.Threading.Tasks;
 using BB.Features.DailyBonus.Models;
 using BB.Features.DailyBonus.ViewModels;

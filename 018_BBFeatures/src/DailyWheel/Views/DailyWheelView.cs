@@ -7,7 +7,6 @@ namespace BB.Features.DailyWheel.Views
     using Monosyne.Scene.V3;
     using OneReward;
     using OneReward.Views;
-    using Telrania.Logger.Log;
     using Resources.Remote;
     using Monosyne.Scene.V3.Widgets;
     using Monosyne.Actions;
@@ -38,7 +37,6 @@ namespace BB.Features.DailyWheel.Views
     using BB.MonosyneExt.Utils;
     using BB.Utils;
     using Core;
-    using Core.Logger.Log;
     using Core.Utils;
     using LootInformation;
     using Monosyne.Scene.Components;

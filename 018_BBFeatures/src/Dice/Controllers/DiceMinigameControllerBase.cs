@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using BB.Api;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
@@ -35,9 +34,7 @@ using BB.MonosyneExt.Utils;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
-using Core.Scheduling;
 using Core.Utils;
-using Core.Utils.Extensions;
 using Monosyne;
 using Monosyne.Signals.Operators;
 

@@ -25,7 +25,6 @@ using BB.Features.Resources.Remote;
 using BB.Features.Rewards;
 using BB.Features.Rewards.Command;
 using BB.Features.Video;
-using BB.UI.Effects;
 using BB.UI.ShowingBehavior;
 using BB.UI.ShowingBehavior.Settings;
 using BB.Utils;

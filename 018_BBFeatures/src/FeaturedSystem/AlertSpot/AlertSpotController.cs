@@ -12,7 +12,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using BB.Settings.Assignment;
 using System.Diagnostics.CodeAnalysis;
 using BB.Features.FeaturedSystem.Actions.Handler;
 using BB.Features.FeaturedSystem.AlertSpot.CustomActionHandlers;

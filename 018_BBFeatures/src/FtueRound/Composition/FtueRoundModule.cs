@@ -1,10 +1,6 @@
-using ApiCommunication.API.Common.Model.Ioc;
-using ApiCommunication.API.Common.Model.User;
 using ApiCommunication.API.Infra.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
 using Autofac;
-using BB.FastEvents.Common.Infra.Microsoft;
-using BB.FastEvents.Infa.Events;
 using BB.Features.Communication;
 using BB.Features.Composition.Infra;
 using BB.Features.FtueRound.Communication;

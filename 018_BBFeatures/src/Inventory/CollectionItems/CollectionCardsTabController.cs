@@ -16,8 +16,6 @@ using BB.Features.Stars.Models;
 using BB.Features.Stars.Views;
 using BB.Features.User.Inventory.CitiesCompleted;
 using BB.Features.User.Inventory.CitiesCompleted.Parameters;
-using BB.UI.ModelView.CollectionItemsTable.Setup;
-using Core.Resources;
 using Ioc;
 using Monosyne;
 using Monosyne.Components;

@@ -1,7 +1,4 @@
-using BB.Anchors;
-using BB.Api;
 using BB.Assets;
-using BB.Assets.Fonts;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Bsn;
@@ -22,10 +19,6 @@ using BB.Features.Inventory.CollectionItems.Views;
 using BB.Features.Models.Collections;
 using BB.Features.User.Inventory.Collections;
 using BB.Features.Views.Generic;
-using BB.LayoutHelpers;
-using BB.Math;
-using BB.Modules.ChanceFactor.Views.Tour;
-using BB.UI.Root;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Monosyne;

@@ -21,7 +21,6 @@ using BB.Features.Inventory.Events;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.Store.Impression;
-using BB.UI.UiEvents;
 using BB.Utils;
 using Core;
 using Monosyne.Components;

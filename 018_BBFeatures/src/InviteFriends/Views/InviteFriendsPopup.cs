@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Bracket;
 using BB.Controllers;
 using BB.Features.Assets.Common;
 using BB.Features.Assets.Helpers;

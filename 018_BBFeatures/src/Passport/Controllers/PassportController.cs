@@ -23,7 +23,6 @@ using BB.Features.Subscriptions;
 using BB.Features.Subscriptions.Models;
 using BB.UI.ShowingBehavior;
 using Core;
-using ContentSystem.Controllers;
 using XLog;
 
 namespace BB.Features.Passport.Controllers

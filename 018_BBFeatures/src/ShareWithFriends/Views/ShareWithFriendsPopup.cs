@@ -5,7 +5,6 @@ using BB.Features.Overlays.NetworkErrorOverlays.Factories;
 using BB.Features.Views.Generic;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;
-using CoreUtils.Enterprise.Extensions;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;

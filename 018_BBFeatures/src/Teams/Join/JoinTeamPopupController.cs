@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using BB.Assets;
-using BB.Assets.Exceptions;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Teams.Common;

@@ -26,8 +26,6 @@ using BB.Features.User.CopyBingoId;
 using BB.Features.User.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt;
-using BB.Popups;
-using BB.Popups.ErrorHandling;
 using BB.SocialNetwork;
 using BB.UI.ShowingBehavior;
 using Core.Utils;

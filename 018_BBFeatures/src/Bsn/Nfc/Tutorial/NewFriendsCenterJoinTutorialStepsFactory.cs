@@ -8,7 +8,6 @@ using BB.Features.Tutorial.Steps;
 using BB.Features.User.Models;
 using BB.Utils;
 using Core;
-using Core.Logging;
 using Monosyne;
 using System;
 using System.Threading;

@@ -5,8 +5,6 @@ using BB.Features.Chef.External.FeaturedDocks.View;
 using BB.Features.Chef.Infrastructure.Rendering;
 using BB.Features.Rendering.Infrastructure;
 using BB.Features.Utils;
-using BB.Monosyne.Common.Scene.Nodes.Widgets;
-using BB.Monosyne.Helpers;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Scene.Components;

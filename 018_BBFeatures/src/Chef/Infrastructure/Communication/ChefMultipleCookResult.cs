@@ -6,7 +6,6 @@ using BB.Features.Chef.Infrastructure.Communication.Dto.Model;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Moment;
-using BB.Log;
 using Core;
 using Newtonsoft.Json;
 

@@ -17,7 +17,6 @@ using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Infra.Coordinators;
 using BB.Features.Rewards;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Ext;
 using BB.Utils;
 using Core;
 using Core.Utils;

@@ -24,7 +24,6 @@ using BB.Features.Shared.Components.ProgressPassComponent.Application.Views;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Model;
 using BB.Features.Shared.Components.ProgressPassComponent.UI.ViewModels;
 using BB.Features.SlyFox.Popups;
-using BB.StatusBar.Application.Factories;
 using BB.Utils;
 using Core;
 

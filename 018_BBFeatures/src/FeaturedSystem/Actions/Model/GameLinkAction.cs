@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Features.FeaturedSystem.ContractsFromGames.Dto;
 using BB.Features.FeaturedSystem.Modules.VideoAds.Actions;
 using BB.Features.Quests;
 
@@ -132,7 +131,7 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 		{
 			itemId = 0;
 
-			if (TryParseDestination(out featureId, out var itemIdStr))
+			if (TryParseDestination(out featureId, out string itemIdStr))
 			{
 				itemId = int.Parse(itemIdStr);
 				return true;

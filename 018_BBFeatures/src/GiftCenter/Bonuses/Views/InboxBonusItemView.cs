@@ -4,7 +4,6 @@ namespace BB.Features.GiftCenter.Bonuses.Views
 	using System.Threading.Tasks;
 	using BB.Assets;
 	using BB.Assets.Download;
-	using BB.CodeGen;
 	using BB.Features.Assets.Common;
 	using BB.Features.GiftCenter.Bonuses.Models;
 	using BB.Features.Resources.Remote;

@@ -16,7 +16,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Command;
 using BB.Features.User.Inventory.CitiesCompleted;
 using Core;
-using Core.Http.Components.Response;
 
 namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles
 {

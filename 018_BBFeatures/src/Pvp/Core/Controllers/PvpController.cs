@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Commands;
-using BB.Components;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.Commands;

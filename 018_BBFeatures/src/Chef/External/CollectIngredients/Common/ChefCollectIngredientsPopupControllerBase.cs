@@ -4,7 +4,6 @@ using Core;
 using Core.Utils;
 using BB.Assets;
 using BB.Commands;
-using BB.Components;
 using BB.Controllers;
 using BB.Features.Chef.Common;
 using BB.Features.Chef.External.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.DynamicConfiguration;
 using BB.Features.Chef.External.Tips;
 using BB.Features.Chef.External.Tips.Common;
 using BB.Features.Chef.External.Tips.Infrastructure;

@@ -1,4 +1,3 @@
-using BB.Core.Utils;
 using BB.Features.Chef.Domain.Models.GoldenPantry;
 using BB.Features.Chef.Infrastructure.Communication.Dto.Common;
 using BB.Features.Communication.Common.Utils;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.UI.Views.Grid;
 using BB.Features.Chef.Leaderboards.Content;
 using BB.Features.Chef.Leaderboards.Filters;
 using BB.Features.Communication;

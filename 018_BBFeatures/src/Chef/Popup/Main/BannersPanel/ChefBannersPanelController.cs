@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Assets.Extensions;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Models;

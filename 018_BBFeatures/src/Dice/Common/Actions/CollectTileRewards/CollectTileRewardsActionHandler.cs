@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Checks;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Dice.Common.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Assets.Extensions;
 using BB.Controllers;
 using BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator.Api;
 using BB.Features.Models.Rewards;

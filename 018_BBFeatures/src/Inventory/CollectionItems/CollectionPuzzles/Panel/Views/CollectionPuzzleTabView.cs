@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Assets.Fonts.Factory;
 using BB.Features.Assets.Common;
 using BB.Features.City.Tiers;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel.Puzzle;

@@ -13,7 +13,6 @@ using BB.Features.Infra;
 using BB.Features.Passport.Launcher.Models.Enums;
 using BB.Features.Models.Collections;
 using BB.Features.Passport.Popups.Inventory.CityCollectionItems.Models;
-using BB.Monosyne_.V3.Widgets;
 
 namespace BB.Features.Passport.Popups.Inventory.CityCollectionItems.Views
 {

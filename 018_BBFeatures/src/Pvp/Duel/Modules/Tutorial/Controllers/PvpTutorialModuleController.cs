@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Commands;
-using BB.Controllers.Configs;
 using BB.EventBus;
 using BB.Features.Pvp.Core;
 using BB.Features.Pvp.Core.Commands;
@@ -16,7 +15,6 @@ using BB.Features.Pvp.Duel.Events;
 using BB.Features.Pvp.Duel.Flow;
 using BB.Features.Pvp.Duel.Timer;
 using BB.Features.Pvp.Duel.Views;
-using BB.Models;
 using BB.Utils;
 
 

@@ -1,13 +1,10 @@
 namespace BB.Framework.Payment4Connect.Core.Marshalling.Attribute
 {
     /// <summary>
-    /// Wire form of a marshalled enum.
+    /// The form an enum value takes on the wire: String is by its name.
     /// </summary>
     public enum MarshallAs
     {
-        /// <summary>
-        /// By the enum value's name.
-        /// </summary>
         String
     }
 }
