@@ -68,6 +68,12 @@ namespace PackageAttributes
             // For example, Package "hud" with the default resource gives "hud/scene.object".
             return Package + "/" + Resource;
         }
+
+        /// <summary>
+        /// The resource name holds a placeholder (such as %flagid%) that is filled in when the
+        /// view is made.
+        /// </summary>
+        public bool IsRuntimeComposition { get; set; }
     }
 
     /// <summary>

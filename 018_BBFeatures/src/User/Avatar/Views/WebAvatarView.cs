@@ -6,6 +6,7 @@ namespace BB.Features.User.Avatar.Views
     using Monosyne;
     using Monosyne.Scene.V3;
     using Utils;
+    using BB.Utils;
 
 
     public class WebAvatarView : ContentViewBase, IWebAvatarView

@@ -3,6 +3,7 @@ namespace BB.Features.User.Avatar.Views
     using BB.Assets.Download;
     using Monosyne;
     using Utils;
+    using BB.Utils;
 
 
     public class WebAvatarViewFactory : IWebAvatarViewFactory
