@@ -1,4 +1,3 @@
-using BB.Features.FeaturedDocks.Badges;
 
 namespace BB.Features.FeaturedDocks.Models
 {

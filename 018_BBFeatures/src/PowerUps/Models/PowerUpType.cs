@@ -1,4 +1,3 @@
-using BB.Features.CustomPowerUps.Models;
 
 namespace BB.Features.PowerUps.Models
 {
