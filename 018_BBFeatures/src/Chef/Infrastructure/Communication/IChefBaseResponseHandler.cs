@@ -47,4 +47,11 @@ namespace BB.Features.Chef.Infrastructure.Communication
 		/// </summary>
 		ChefApiCommandResult HandleAsCommandResult(OperationResult<T> operation);
 	}
+
+	/// <summary>
+	/// The handler for any chef response: every response DTO derives from the common status DTO.
+	/// </summary>
+	internal interface IChefBaseResponseHandler : IChefBaseResponseHandler<ChefStatusResponseDtoBase>
+	{
+	}
 }

@@ -1,0 +1,9 @@
+namespace BB.Features.Chef.Popup.IngredientInfoPopup.Table
+{
+    /// <summary>
+    /// Request button of an ingredient item.
+    /// </summary>
+    internal interface IChefRequestIngredientButtonComponent : IChefIngredientGiftingButtonComponent
+    {
+    }
+}
