@@ -7,6 +7,7 @@ using Monosyne.Content;
 using Monosyne.Glyph;
 using PackageAttributes;
 using XLog;
+using BB.Features.Assets.Utils;
 
 namespace BB.Features.Assets.Common
 {

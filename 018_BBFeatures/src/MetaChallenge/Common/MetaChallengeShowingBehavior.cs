@@ -1,8 +1,10 @@
+using BB.Assets;
 using BB.Features.MetaChallenge.Common.Views;
 using BB.UI.ShowingBehavior;
 using BB.UI.ShowingBehavior.Settings;
 using ContentSystem.Scenes;
 using Monosyne.Scene.V3;
+using BB.Assets;
 
 namespace BB.Features.MetaChallenge.Common
 {

@@ -13,6 +13,7 @@ using BB.Features.Models.Rewards;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Communication;
 using BB.Features.Communication.EndRound.Dto;
 using BB.Features.Albums.Common.Communication;
+using HeaderDto = BB.Features.Communication.User.Dto.HeaderDto;
 
 namespace BB.Features.Communication.User.Model
 {
