@@ -1,0 +1,10 @@
+namespace BB.Features.TopPanel.Widgets.Experience
+{
+    /// <summary>
+    /// Whether the experience widget rotates between stars and experience.
+    /// </summary>
+    public interface IExperienceWidgetRotationSettings
+    {
+        bool IsFeatureActive { get; }
+    }
+}
