@@ -11,7 +11,6 @@ using BB.Features.GiftCenter;
 using BB.Features.GiftCenter.Models;
 using BB.Features.InGameNotifications;
 using BB.Features.LinkTrackerService;
-using BB.Features.Localization;
 using BB.Features.SocialNetwork;
 using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.TextCommunicator;

@@ -1,6 +1,5 @@
 using BB.Features.Chat.Views;
 using System;
-using BB.Features.Chat.Behaviors.Base;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chat.Behaviors

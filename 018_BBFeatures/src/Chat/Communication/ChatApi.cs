@@ -4,7 +4,6 @@ using ApiCommunication.Network;
 using BB.Features.Chat.Dto;
 using BB.Features.Communication;
 using BB.Features.Communication.Common.Model;
-using BB.Features.Social.Dto;
 using JetBrains.Annotations;
 using System.Threading.Tasks;
 

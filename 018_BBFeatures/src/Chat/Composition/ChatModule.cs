@@ -1,13 +1,9 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.Device;
-using BB.Features.BlockList.Messages;
-using BB.Features.Bonus.Controllers;
 using BB.Features.Chat.Behaviors;
-using BB.Features.Chat.Chat.Views;
 using BB.Features.Chat.Communication;
 using BB.Features.Chat.Emoticons;
-using BB.Features.Chat.Emoticons.Settings;
 using BB.Features.Chat.Emoticons.Views;
 using BB.Features.Chat.Messages;
 using BB.Features.Chat.Messages.Views;

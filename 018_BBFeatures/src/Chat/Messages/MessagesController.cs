@@ -27,7 +27,6 @@ using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Models;
 using BB.Features.User.Extensions;
 using BB.Features.User.Models;
-using BB.Features.User.Models.Results;
 using BB.MonosyneExt;
 using Core;
 using ContentSystem;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BB.Features.Chat.Converters;
 using BB.Features.Chat.Dto;
 using BB.Features.Communication.StaticData;
-using BB.Features.Communication.StaticData.Enums;
 using Core.Events;
 
 namespace BB.Features.Chat.Messenger

@@ -1,19 +1,15 @@
 using BB.Features.Analytics.GameInstrumentation;
-using BB.Features.ClientPromotionService;
 using BB.Features.Composition.Infra;
 using BB.Features.City;
 using BB.Features.Communication;
-using BB.Features.Config;
 using BB.Features.Events;
 using BB.Features.FeaturedDocks.Analytics;
-using BB.Features.FeaturedDocks.Controllers;
 using BB.Features.FeaturedDocks.Converters;
 using BB.Features.FeaturedDocks.Factories;
 using BB.Features.FeaturedDocks.Infrastructure;
 using BB.Features.FeaturedDocks.Models;
 using BB.Features.FeaturedDocks.Views;
 using BB.Features.FeaturedDocks.Views.Events;
-using BB.Features.ProgressBar;
 using BB.Features.ScratchCards.Views;
 using Ioc;
 

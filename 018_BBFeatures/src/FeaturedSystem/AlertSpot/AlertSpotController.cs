@@ -16,7 +16,6 @@ using System.Diagnostics.CodeAnalysis;
 using BB.Features.FeaturedSystem.Actions.Handler;
 using BB.Features.FeaturedSystem.AlertSpot.CustomActionHandlers;
 using BB.Features.FeaturedSystem.AlertSpot.Views;
-using BB.Features.FeaturedSystem.Common;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.FeaturedSystem.Features.Content;
 using BB.Features.FeaturedSystem.Features.Content.Binding;

@@ -1,5 +1,4 @@
 using BB.Features.Communication.Converters;
-using BB.Features.Communication.FeatureConfigurations;
 using BB.Features.FeaturedSystem.Dto;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using BB.Features.Communication.FeatureConfigurations;
 using BB.Features.FeaturedSystem.Dto;
 using Newtonsoft.Json;
 

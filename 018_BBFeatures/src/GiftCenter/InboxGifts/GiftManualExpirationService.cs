@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.FeaturedSystem.Features.Model;
 using BB.Features.FeaturedSystem.Processing;
-using BB.Features.GiftCenter.NoMansLand;
 using BB.Features.GiftCenter.Views;
 using Monosyne.Utils;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Features.Overlays.NetworkErrorOverlays.Factories;
 using BB.Features.Views.Generic;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;

@@ -20,7 +20,6 @@ using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.SocialNetwork.Friends.Communication;
 using BB.Features.SocialNetwork.Friends.Events;
 using BB.Features.SocialNetwork.Friends.Models;
-using BB.Features.Steps;
 using BB.Features.TextCommunicator;
 using BB.Features.User.CopyBingoId;
 using BB.Features.User.Models;

@@ -7,7 +7,6 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.Bsn.Nfc.Views;
 using BB.Features.Communication.Gifts.Dto;
-using BB.Features.Ioc.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.GiftCenter;
 using BB.Features.GiftCenter.Models;

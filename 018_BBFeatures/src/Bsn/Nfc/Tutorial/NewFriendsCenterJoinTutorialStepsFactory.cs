@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Bsn.Nfc.Actions;
 using BB.Features.Bsn.Nfc.Views;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;

@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Features.Modals;
 using BB.Features.Views.Components;
 using BB.Features.GiftCenter.Models;
 using BB.Features.InviteFriends;

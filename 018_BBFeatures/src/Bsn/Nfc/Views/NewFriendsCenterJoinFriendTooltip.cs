@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using BB.Features.Resources.Views.Strings;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Features.SocialNetwork.Friends.Communication.Models;

@@ -1,4 +1,3 @@
-using BB.Features.Resources.Views.Strings;
 using BB.Features.SocialNetwork.Friends.Models;
 using BB.Features.Views;
 using BB.MonosyneExt;

@@ -1,8 +1,6 @@
 using BB.Assets;
 using BB.Features.Chat.Behaviors;
-using BB.Features.Chat.Emoticons.Messages.Views;
 using BB.Features.Chat.Views;
-using BB.Features.Rooms;
 using BB.MonosyneExt;
 using BB.UI;
 using BB.UI.Controls;

@@ -18,7 +18,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
 using PackageAttributes;
-using BB.Features.Chat.Moderation.ViewModels;
 using BB.Features.Chat.Views;
 using BB.Features.CustomGlyph;
 

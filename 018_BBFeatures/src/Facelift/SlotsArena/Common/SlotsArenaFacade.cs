@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BB.Features.City;
 using BB.Features.Communication;
 using BB.Features.Facelift.SlotsArena.Common.Models;
-using BB.Features.User.UserModels;
 
 namespace BB.Features.Facelift.SlotsArena.Common
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BB.Assets;
 using BB.Features.FeaturedDocks.Models;
-using BB.Features.FeaturedDocks.Presenters;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;
@@ -10,7 +9,6 @@ using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using PackageAttributes;
-using BB.Features.FeaturedDocks.Components;
 
 namespace BB.Features.FeaturedDocks.Views.Templates
 {

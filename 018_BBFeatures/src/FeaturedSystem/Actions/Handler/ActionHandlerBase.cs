@@ -5,7 +5,6 @@ using BB.Execution;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.Actions.Model;
 using BB.Features.FeaturedSystem.Components.Model;
-using BB.Features.IXTALOR;
 using BB.Utils;
 using XLog;
 

@@ -1,6 +1,5 @@
 using BB.Environment;
 using BB.Features.FeaturedSystem.Actions.Model;
-using BB.Features.FeaturedSystem.Models;
 
 namespace BB.Features.FeaturedSystem.Actions.Handler
 {

@@ -3,8 +3,6 @@ using BB.Features.Bsn.SyncFbFriends;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.Actions.Model;
 using BB.Features.FeaturedSystem.Features.Model;
-using BB.Features.FeaturedSystem.Model;
-using BB.Features.FeaturedSystem.Repository;
 using BB.Features.SocialNetwork.Friends.Communication;
 using BB.Features.SocialNetwork.Friends.Models;
 

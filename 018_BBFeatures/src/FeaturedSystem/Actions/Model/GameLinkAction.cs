@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Features.FeaturedSystem.ContractsFromGames.Dto;
 using BB.Features.FeaturedSystem.Modules.VideoAds.Actions;
 using BB.Features.Quests;
 

@@ -1,4 +1,3 @@
-using BB.Features.FeaturedSystem.ContractsFromGames.Dto;
 using BB.Features.FeaturedSystem.Modules.VideoAds.Actions;
 using BB.Features.Quests;
 

@@ -5,7 +5,6 @@ namespace BB.Features.GiftCenter.Bonuses.Views
 	using BB.Assets;
 	using BB.Assets.Download;
 	using BB.Features.Assets.Common;
-	using BB.Features.GiftCenter.Bonuses.Models;
 	using BB.Features.Resources.Remote;
 	using BB.Features.Utils;
 	using BB.MonosyneExt;

@@ -6,7 +6,6 @@ using BB.Features.Store.Impression;
 using BB.Features.Store.Models;
 using BB.Features.TopPanel.Widgets.Boosts.Views;
 using BB.Features.TopPanel.Widgets.Common;
-using BB.Features.TopPanel.Widgets.CoreWidget;
 using BB.Features.TopPanel.Widgets.Decorations;
 using BB.Features.TopPanel.Widgets.Decorations.Common;
 using BB.Features.VisitAnimator;

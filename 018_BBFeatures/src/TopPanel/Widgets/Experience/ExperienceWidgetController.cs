@@ -3,12 +3,10 @@ using BB.Assets;
 using BB.Features.Communication;
 using BB.Features.FeatureFlags;
 using BB.Features.Inventory;
-using BB.Features.Maintenance.Common;
 using BB.Features.Stars;
 using BB.Features.TopPanel.Widgets.Experience.Views;
 using BB.Features.User.Inventory.Experience;
 using BB.Features.User.Models;
-using BB.Features.VipUi.MissionsMenu;
 using Core.Utils;
 
 namespace BB.Features.TopPanel.Widgets.Experience

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
-using BB.Features.Behaviours.NetworkExecutionStrategy;
 using BB.Features.Communication.GameSettings.Services;
 using BB.Features.Communication.GamesStats.Api;
 using BB.Features.Communication.GamesStats.Dto;

@@ -5,7 +5,6 @@ using BB.Features.FeaturedSystem.Preloading.Models;
 using BB.Features.FeaturedSystem.Preloading.Settings;
 using BB.Features.FeaturedSystem.Features.Content.Binding;
 using BB.Features.FeaturedSystem.Views;
-using BB.Features.FPXMonitoring;
 using Core.Utils;
 using Monosyne.Scene.V3.Components;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BB.Features.FeaturedSystem.Components.Model;
 using BB.Features.FeaturedSystem.Features.Content;
 using BB.Features.FeaturedSystem.Modules.Button.Components;
-using BB.Features.FeaturedSystem.Modules.Button.Helpers;
 using BB.Features.FeaturedSystem.Modules.Button.Preloading;
 using BB.Features.FeaturedSystem.Preloading.Models;
 using BB.Features.FeaturedSystem.Preloading.Settings;

@@ -6,7 +6,6 @@ using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.FeaturedSystem.Features.Content.Binding;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Components;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Preloading;
-using BB.Features.FeaturedSystem.Telemetry;
 using BB.MonosyneExt;
 using BB.Utils;
 using Monosyne.Scene.V3;

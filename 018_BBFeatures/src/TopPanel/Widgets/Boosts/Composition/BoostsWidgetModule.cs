@@ -1,6 +1,5 @@
 using BB.Features.Composition.Infra;
 using BB.Features.TopPanel.Widgets.Boosts.Views;
-using BB.Features.TopPanel.Widgets.CoreWidget;
 using Ioc;
 
 using static BB.Features.Composition.Infra.ContainerExtensions;

@@ -2,8 +2,6 @@ using BB.Controllers;
 using BB.Features.Composition.Infra;
 using BB.Features.TopPanel.Widgets.Coins.Views;
 using BB.Features.TopPanel.Widgets.Common.Event;
-using BB.Features.TopPanel.Widgets.CoreWidget;
-using BB.Features.User.Login;
 using BB.Features.Utils;
 using Ioc;
 using BB.MonosyneExt.NodeExtensions;

@@ -1,0 +1,9 @@
+namespace BB.Features.VipChat.Models
+{
+    /// <summary>
+    /// The unread messages state of the VIP chat, handed to the views that show it.
+    /// </summary>
+    public class UnreadMessagesContext
+    {
+    }
+}
