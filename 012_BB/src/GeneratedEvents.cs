@@ -6669,6 +6669,32 @@ namespace BB
         }
 
         /// <summary>
+        /// The round summary animation of a bingo round completed
+        /// </summary>
+        /// <param name="playerRoundId">The player's round id</param>
+        /// <param name="serverTs">Server time of the round's event</param>
+        /// <param name="event">The round's event</param>
+        /// <param name="isInTime">Whether the animation ended in time</param>
+        /// <param name="clientRoundSummaryStartedTs">Client time the round summary started</param>
+        /// <param name="clientRoundSummaryCompletedTs">Client time the round summary completed</param>
+        /// <returns>Event object for the "ROUND_ANIMATION_COMPLETED" event</returns>
+        public static IEvent ROUND_ANIMATION_COMPLETED(string playerRoundId, long serverTs, string @event, bool isInTime, long clientRoundSummaryStartedTs, long clientRoundSummaryCompletedTs)
+        {
+            return new IEvent(
+                "ROUND_ANIMATION_COMPLETED",
+                new[]
+                {
+                    new Events("player_round_id", playerRoundId),
+                    new Events("server_ts", serverTs),
+                    new Events("event", @event),
+                    new Events("is_in_time", isInTime),
+                    new Events("client_round_summary_started_ts", clientRoundSummaryStartedTs),
+                    new Events("client_round_summary_completed_ts", clientRoundSummaryCompletedTs)
+                }
+            );
+        }
+
+        /// <summary>
         /// One zero-length array shared by every parameterless event, so those calls allocate no
         /// pair array. Being zero-length, it has no elements that could be changed.
         /// </summary>

@@ -3,13 +3,25 @@ namespace Telrania.AdManagement
     public enum AdType
     {
         Interstitial,
-        RewardedVideo
+        RewardedVideo,
+
+        /// <summary>
+        /// The names the SDK binding gives these values, which the game's video ads code uses.
+        /// </summary>
+        INTERSTITIAL = Interstitial,
+        REWARDED_VIDEO = RewardedVideo
     }
 
     public enum AdState
     {
         Available,
-        Unavailable
+        Unavailable,
+
+        /// <summary>
+        /// The names the SDK binding gives these values, which the game's video ads code uses.
+        /// </summary>
+        AVAILABLE = Available,
+        UNAVAILABLE = Unavailable
     }
 
     /// <summary>
@@ -72,7 +84,22 @@ namespace Telrania.AdManagement
         /// <summary>
         /// Failed to show video error from ad network providers.
         /// </summary>
-        ShowFailed
+        ShowFailed,
+
+        /// <summary>
+        /// The names the SDK binding gives these values, which the game's video ads code uses.
+        /// </summary>
+        AD_NO_FILL = NoFill,
+        AD_TIMEOUT = Timeout,
+        AD_NETWORK_ERROR = NetworkError,
+        AD_INVALID_REQUEST = InvalidRequest,
+        AD_INTERNAL_ERROR = InternalError,
+        AD_SERVER_ERROR = ServerError,
+        LOAD_TOO_FREQUENTLY = LoadTooFrequently,
+        DISABLED = Disabled,
+        UNKNOWN = Unknown,
+        NOT_CONFIGURED = NotConfigured,
+        SHOW_FAILED = ShowFailed
     }
 
     public enum PrivacyConsent

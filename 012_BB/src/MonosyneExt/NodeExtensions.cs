@@ -205,6 +205,21 @@ namespace BB.MonosyneExt
 			};
 		}
 
+		/// <summary>
+		/// Calls the handler with every event of type TEvent that reaches the node, and keeps it from
+		/// going further.
+		/// </summary>
+		public static void AddEventHandler<TEvent>(this ContainerNode node, Action<TEvent> handler) where TEvent : Event
+		{
+			var eventFilter = new NodeEventCallbackFilter(e => e is TEvent);
+			node.EventFilters.Add(eventFilter);
+			eventFilter.EventPosted += e =>
+			{
+				handler((TEvent) e);
+				e.Capture(node);
+			};
+		}
+
 		public static async Task WaitUntilEventTriggeredAsync(this ContainerNode node, string eventName, CancellationToken cancellationToken = new CancellationToken())
 		{
 			var countChangingEventFilter = new NodeEventCallbackFilter(e => e is ParamEvent<string> pe && pe.Param.Equals(eventName, StringComparison.Ordinal));

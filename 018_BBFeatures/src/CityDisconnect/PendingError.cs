@@ -8,6 +8,8 @@ namespace BB.Features.CityDisconnect
         NoError = 0,
         BingoProcessRoundInvalid = 1,
         BingoClaimAlreadyProcessed = 2,
-        BingoDisconnectAlreadyProcessed = 3
+        BingoDisconnectAlreadyProcessed = 3,
+        BingoProcessRoundEmpty = 4,
+        BingoProcessRoundException = 5
     }
 }

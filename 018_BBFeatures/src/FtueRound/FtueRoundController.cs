@@ -14,6 +14,17 @@ namespace BB.Features.FtueRound
         private readonly IFtueRoundViewsFactory _viewsFactory;
         private readonly IFtueAnalytics _analytics;
 
+        public FtueRoundController(
+            IFtueRoundInfoProvider infoProvider,
+            IFtueRoundViewsFactory viewsFactory,
+            IFtueAnalytics analytics,
+            IFtueRoundEventHandler[] eventHandlers) : base(infoProvider, eventHandlers)
+        {
+            _infoProvider = infoProvider;
+            _viewsFactory = viewsFactory;
+            _analytics = analytics;
+        }
+
         protected override Task<OperationResult<IFtueRoundView>> CreateViewAsync()
         {
             return _viewsFactory.CreateRoundViewAsync(StopToken);

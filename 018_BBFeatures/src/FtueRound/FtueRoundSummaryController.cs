@@ -22,6 +22,21 @@ namespace BB.Features.FtueRound
         private readonly IRewardsManager _rewardsManager;
         private readonly GameSession _gameSession;
 
+        public FtueRoundSummaryController(
+            IFtueRoundInfoProvider infoProvider,
+            IFtueRoundViewsFactory viewsFactory,
+            IFtueRoundLevelUpCommand ftueRoundLevelUpCommand,
+            IRewardsManager rewardsManager,
+            GameSession gameSession,
+            IFtueRoundSummaryEventHandler[] eventHandlers) : base(infoProvider, eventHandlers)
+        {
+            _infoProvider = infoProvider;
+            _viewsFactory = viewsFactory;
+            _ftueRoundLevelUpCommand = ftueRoundLevelUpCommand;
+            _rewardsManager = rewardsManager;
+            _gameSession = gameSession;
+        }
+
         protected override async Task<OperationResult<IFtueRoundSummaryView>> CreateViewAsync()
         {
             var viewResult = await _viewsFactory.CreateRoundSummaryViewAsync(StopToken);

@@ -210,6 +210,13 @@ namespace Monosyne.Actions.Interval
         }
 
 
+        /// <summary>Runs the action each step until it is done, and lasts at least the given time.</summary>
+        public TimedIntervalAction(AbstractAction action, float durationInMilliseconds)
+            : this(durationInMilliseconds, fraction => action.Step(0))
+        {
+        }
+
+
         protected override bool Update(float elapsedTime, float lastUpdateTime)
         {
             float fraction = DurationInMilliseconds <= 0 ? 1f : MathF.Min(1f, elapsedTime / DurationInMilliseconds);

@@ -353,6 +353,8 @@ namespace Monosyne.Fsm
 {
     public static class BaseStateExtension
     {
+        /// <summary>Sends the named event to the state machine.</summary>
+        public static void SendEvent(StateMachine stateMachine, string eventName) => stateMachine.SendEvent(eventName);
     }
 }
 

@@ -234,6 +234,13 @@ namespace Monosyne.Renderers
         }
 
 
+        public static Vector2D CalculateScale(StretchMode mode, StretchDirection direction, SizeF target, SizeF source)
+        {
+            CalculateScale(mode, direction, target, source, out Vector2D result);
+            return result;
+        }
+
+
         /// <summary>The scale that fits <paramref name="source"/> into <paramref name="target"/> by the mode, limited by the direction.</summary>
         public static void CalculateScale(StretchMode mode, StretchDirection direction, SizeF target, SizeF source, out Vector2D result)
         {

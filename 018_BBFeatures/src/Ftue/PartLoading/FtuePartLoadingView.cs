@@ -78,7 +78,7 @@ namespace BB.Features.Ftue.PartLoading
 
         Task SetProgressInternalAsync(float value, int duration, CancellationToken token)
         {
-             return new AnimateProgressBarValueAction(_progress, value, duration).StartActionAsync(Content.GetFramePulse(), token);
+             return new AnimateProgressBarValueAction(_progress, value, duration, MathHelper.LinearInterpolation).StartActionAsync(Content.GetFramePulse(), token);
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace BB.Features.FtueRound.Communication
             await _builderFactory.Invoke()
                 .IgnoreIf<Core.AppException>(null)
                 .Build().ExecuteAsync(() => _api.SendSwitchFastForwardStateRequestAsync(
-                    _infoProvider.RoundModel.RoundSummary.IsFastForwardTurnedOn));
+                    _infoProvider.RoundModel.RoundSummary.IsFastForwardTurnedOn), System.Threading.CancellationToken.None);
         }
 
         /// <summary>

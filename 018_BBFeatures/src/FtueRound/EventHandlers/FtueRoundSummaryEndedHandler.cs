@@ -25,8 +25,8 @@ namespace BB.Features.FtueRound.EventHandlers
 
             if (e.Name == "roundSummaryEnded")
             {
-                _rewardsManager.ClaimAll(RewardEvent.FtueTutorialCompletionGift, RewardEvent.FtueTutorial,
-                    RewardEvent.Turnin, RewardEvent.Chest, RewardEvent.Round, RewardEvent.Achievement);
+                _rewardsManager.ClaimAll(new[] { RewardEvent.FtueTutorialCompletionGift, RewardEvent.FtueTutorial,
+                    RewardEvent.Turnin, RewardEvent.Chest, RewardEvent.Round, RewardEvent.Achievement });
                 // ContinueHandling lets later handlers still see "roundSummaryEnded" after the
                 // controller is marked complete.
                 result = FtueTutorialEventHandlerResult.Handled | FtueTutorialEventHandlerResult.CompleteController | FtueTutorialEventHandlerResult.ContinueHandling;

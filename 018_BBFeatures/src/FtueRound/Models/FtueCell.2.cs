@@ -26,7 +26,11 @@ namespace BB.Features.FtueRound.Models {
         Default,
         ReadyForDaub,
         Daubed,
-        InPattern
+        InPattern,
+        /// <summary>
+        /// The state of a cell that nothing has touched yet.
+        /// </summary>
+        None = Default
     }
 
     public enum FtueCellModifiers {
@@ -34,7 +38,8 @@ namespace BB.Features.FtueRound.Models {
         Coins,
         Chest,
         InstantWin,
-        FlyingDaub
+        FlyingDaub,
+        Coin = Coins
     }
 
     /// <summary>

@@ -191,8 +191,8 @@ namespace BB.Features.FtueRound.Models
         {
             var chestIndex = ChestProgress.CollectedChestsCount;
             var alreadyWonCardCollectionItems = GetWonCardCollectionItemsAsFtueRewards();
-            var duplicatesChestRewards = ChestProgress.GetChests(RewardType.Collection)
-                .Intersect(alreadyWonCardCollectionItems, FtueReward.EqualityComparer);
+            var duplicatesChestRewards = EnumerableExtensions.Intersect(ChestProgress.GetChests(RewardType.Collection),
+                alreadyWonCardCollectionItems, FtueReward.EqualityComparer);
             // The query is materialised first because ReplaceReward changes the chest list it
             // reads from.
             foreach (var duplicate in duplicatesChestRewards.ToList())

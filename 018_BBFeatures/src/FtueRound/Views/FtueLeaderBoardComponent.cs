@@ -23,8 +23,8 @@ namespace BB.Features.FtueRound.Views
         {
             // Place 1 maps to _winners[0], so a place must be between 1 and the number of "place"
             // nodes.
-            _winners = rootNode.FindByIndexFormat<ControlNode>(format: "place{0}", nodesBaseIndex: NodesBaseIndex).ToList();
-            _players = rootNode.FindByIndexFormat<ControlNode>(format: "block{0}", nodesBaseIndex: NodesBaseIndex).ToList();
+            _winners = rootNode.FindByIndexFormat<ControlNode>(format: "place{0}", baseIndex: NodesBaseIndex).ToList();
+            _players = rootNode.FindByIndexFormat<ControlNode>(format: "block{0}", baseIndex: NodesBaseIndex).ToList();
             _userComponent = userComponentFunc.Invoke();
         }
 

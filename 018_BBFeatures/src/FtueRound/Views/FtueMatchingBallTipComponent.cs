@@ -57,8 +57,8 @@ namespace BB.Features.FtueRound.Views
                     // Finishes on the first Daubed event of this cell. Leaving this block hides
                     // the sun and finger effects and returns the cell before step_2 starts.
                     await TaskUtils.FromEvent<FtueCell>(
-                        subscribeAction: (value) => { cellModel.Daubed += value; },
-                        unSubscribeAction: (value) => { cellModel.Daubed -= value; });
+                        subscribe: (value) => { cellModel.Daubed += value; },
+                        unSubscribe: (value) => { cellModel.Daubed -= value; });
                 }
 
                 _tipControl.ToState("step_2");

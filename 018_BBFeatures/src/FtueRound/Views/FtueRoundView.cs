@@ -456,7 +456,7 @@ namespace BB.Features.FtueRound.Views
                 cardNode.AddCellsEventHandlers(cardModel.Cells, e => EventPosted(e));
                 // Card node events carry the model card with them, so listeners know which card
                 // raised them.
-                cardNode.AddEventHandler<ParamEvent<string>>(e => EventPosted(new FtueCardEvent(e.Param, cardModel)));
+                cardNode.AddEventHandler(e => EventPosted(new FtueCardEvent(e.Param, cardModel)));
             }
         }
 

@@ -6,6 +6,7 @@ namespace BB.Features.LevelUp.Views
     public enum LevelUpPopupResult
     {
         Continue,
-        ContinueAndShare
+        ContinueAndShare,
+        Share = ContinueAndShare
     }
 }

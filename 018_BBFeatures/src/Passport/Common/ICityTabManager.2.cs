@@ -12,6 +12,10 @@ namespace BB.Features.Passport.Common
         BingoSeasonal = 2,
         BingoBonus = 3,
         Slots = 4,
+        /// <summary>
+        /// The passport's name of Undefined: no tab chosen yet.
+        /// </summary>
+        None = Undefined,
     }
 
 }

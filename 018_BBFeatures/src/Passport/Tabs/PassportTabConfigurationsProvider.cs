@@ -10,7 +10,7 @@ namespace BB.Features.Passport.Tabs
         /// created by the multi-tab system.
         /// </summary>
         private static readonly TabConfiguration CachingNonRecreatingConfiguration =
-            new TabConfiguration(keepAlive: true, recreate: false, createController: false);
+            new TabConfiguration(isCacheEnabled: true, recreateActive: false, restartActive: false);
 
         public TabConfiguration Get(PassportTab tabKey)
         {

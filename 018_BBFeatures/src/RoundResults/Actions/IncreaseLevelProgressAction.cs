@@ -61,7 +61,7 @@ namespace BB.Features.RoundResults.Actions
             float from = (float)xpOnLevel / requiredXp;
             float to = (float)(xpOnLevel + addXp) / requiredXp;
             var duration = RoundResultComponentsUtils.CalculateOneLevelXpActionDuration((float)addXp / requiredXp);
-            return new AnimateProgressBarValueAction(xpProgressBar, to, duration, MathHelper.LinearInterpolation, from: from);
+            return new AnimateProgressBarValueAction(xpProgressBar, to, duration, MathHelper.LinearInterpolation, startValue: from);
         }
 
         private AnimateTextLabelLongValueAction CreateXpTextTweenAction(long addXp, long xpOnLevel, long requiredXp)
@@ -140,7 +140,7 @@ namespace BB.Features.RoundResults.Actions
                     // applied only when the sequence reaches this step.
                     var reachedLevelInfo = _levelInfoRepository.Get(viewInfo.UserLevel + 1);
                     var nextLevelInfo = _levelInfoRepository.Get(viewInfo.UserLevel + 2);
-                    actions.Add(new FuncIntervalAction(() => _component.SetLevelData(reachedLevelInfo, nextLevelInfo)));
+                    actions.Add(new FuncIntervalAction(() => _component.SetLevelData(reachedLevelInfo, nextLevelInfo, 0)));
                     actions.Add(_component.GetShowChestTicketAction());
                     viewInfo.UserLevel = reachedLevelInfo.Level;
                 }

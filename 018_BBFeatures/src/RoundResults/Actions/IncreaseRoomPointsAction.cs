@@ -43,7 +43,7 @@ namespace BB.Features.RoundResults.Actions
             // Percentages are capped at 100.
             var fromPercent = (int)(Math.Min(currentProgress.Points / currentProgress.PointsToLevel, 1) * 100);
             var toPercent = (int)(Math.Min((currentProgress.Points + amount) / currentProgress.PointsToLevel, 1) * 100);
-            var action = new AnimateTextLabelIntValueAction(_component.RewardTextNode, fromPercent, toPercent, _durationMs, MathHelper.LinearIntInterpolationDelegate, textFormat: "{0}%");
+            var action = new AnimateTextLabelIntValueAction(_component.RewardTextNode, fromPercent, toPercent, _durationMs, MathHelper.LinearIntInterpolationDelegate, template: "{0}%");
             return action;
         }
 

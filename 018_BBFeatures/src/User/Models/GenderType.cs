@@ -8,6 +8,11 @@ namespace BB.Features.User.Models
         NotSelected = 0,
         Male = 1,
         Female = 2,
-        Other = 3
+        Other = 3,
+        /// <summary>
+        /// Names of NotSelected that the profile code uses.
+        /// </summary>
+        None = NotSelected,
+        NotSpecified = NotSelected
     }
 }

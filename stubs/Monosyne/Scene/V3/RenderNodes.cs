@@ -30,6 +30,9 @@ namespace Monosyne.Scene.V3
         public Color WatermarkColor { get; set; } = Color.Gray;
 
         public SubLayersModel SubLayersModel { get; } = new SubLayersModel();
+
+        /// <summary>The renderer as a one-line renderer, or null when it draws several lines.</summary>
+        public ITextLineRenderer TextLineRenderer => TextRenderer as ITextLineRenderer;
     }
 
 
@@ -42,7 +45,7 @@ namespace Monosyne.Scene.V3
         }
 
 
-        public ITextLineRenderer TextLineRenderer => (ITextLineRenderer) TextRenderer;
+        public new ITextLineRenderer TextLineRenderer => (ITextLineRenderer) TextRenderer;
     }
 
 

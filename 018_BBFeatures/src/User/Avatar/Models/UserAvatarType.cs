@@ -9,5 +9,9 @@ namespace BB.Features.User.Avatar.Models
         Embedded,
         Url,
         Facebook,
+        /// <summary>
+        /// The stub: an avatar with no picture to load.
+        /// </summary>
+        None = Stub
     }
 }

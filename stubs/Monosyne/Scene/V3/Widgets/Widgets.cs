@@ -241,6 +241,23 @@ namespace Monosyne.Scene.V3.Widgets
             Max = max;
             Value = value;
         }
+
+
+        /// <summary>The minimum, the new value and the maximum, each time the value changes.</summary>
+        public event Action<float, float, float> ValueChange
+        {
+            add => ValueChanged += _valueChangeHandlers[value] = v => value(Min, v, Max);
+            remove
+            {
+                if (_valueChangeHandlers.Remove(value, out Action<float> handler))
+                {
+                    ValueChanged -= handler;
+                }
+            }
+        }
+
+        private readonly System.Collections.Generic.Dictionary<Action<float, float, float>, Action<float>> _valueChangeHandlers =
+            new System.Collections.Generic.Dictionary<Action<float, float, float>, Action<float>>();
     }
 
 
