@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.Chef.Popup.Common;
-using BB.Features.Chef.Popup.FeatureArea;
 using BB.Features.Infra.Coordinators;
 using BB.MonosyneExt.Utils;
 using BB.ScreenTracking;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Features.Chef.Popup.LeaderBoard;
 
 namespace BB.Features.Chef.Domain.Models
 {

@@ -2,8 +2,6 @@ using System;
 using BB.Features.Chef.Common.Indicators;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.External.FeaturedDocks.View;
-using BB.Features.Chef.Infrastructure.Rendering;
-using BB.Features.Rendering.Infrastructure;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
@@ -11,7 +9,6 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System.Threading.Tasks;
-using BB.Features.Utils.Rendering;
 
 namespace BB.Features.Chef.External.FeaturedDocks
 {

@@ -1,5 +1,4 @@
 using BB.Features.Chef.Domain.Models;
-using BB.Features.Chef.Domain.Services.MachineStatus;
 using BB.Features.Chef.Popup.Common;
 
 namespace BB.Features.Chef.Popup.Leaderboard

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Features.Chef.External.ChangeIngredients.Common;
 using BB.Features.Chef.External.Tips.Common;
-using BB.Features.AssetsRewards.Common.ViewModel;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

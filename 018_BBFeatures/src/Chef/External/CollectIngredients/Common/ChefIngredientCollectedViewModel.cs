@@ -1,6 +1,5 @@
 using System;
 using BB.Features.Chef.Common;
-using BB.Features.Chef.Common.Extensions;
 using Monosyne.Components;
 
 namespace BB.Features.Chef.External.CollectIngredients.Common

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using BB.Assets;
 using BB.Features.Chef.Domain.Models;
-using BB.Features.Chef.External.FeaturedDocks.Contracts;
 using BB.Features.FeaturedDocks.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt.Scene;

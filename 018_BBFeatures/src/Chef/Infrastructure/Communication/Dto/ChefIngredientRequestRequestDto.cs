@@ -1,4 +1,3 @@
-using BB.Features.Chef.External.DecideAction.ReceiveRequest;
 using BB.Features.Communication.Common.Model;
 using BB.Features.Communication.Gifts.Dto;
 using BB.Features.GiftCenter.Models;

@@ -1,4 +1,3 @@
-using BB.Features.Chef.Leaderboards.Pagination;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto
 {

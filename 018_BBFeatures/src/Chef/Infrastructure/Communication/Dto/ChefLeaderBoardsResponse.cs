@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using BB.Features.Chef.Leaderboards.Content;
-using BB.Features.Chef.Leaderboards.Filters;
 using BB.Features.Communication;
-using BB.Features.Communication.Leaderboard.Dto;
 using BB.Features.Communication.Rewards.Dto;
-using BB.Features.Leaderboards.Content;
-using BB.Features.Leaderboards.Content.Chef;
 using BB.Features.User.Avatar.Dtos;
 using BB.Features.Zuul;
 using Newtonsoft.Json;

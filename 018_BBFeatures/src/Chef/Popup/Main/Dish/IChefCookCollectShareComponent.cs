@@ -6,9 +6,7 @@ using BB.Features.Chef.Popup.Main.CookingFlow.Infrastructure;
 using BB.Features.Chef.Popup.Main.Dish.MultipleCookSwitcher;
 using BB.Features.Chef.Popup.Main.IngredientsBar;
 using BB.Features.Chef.Popup.Main.TiersButton;
-using BB.Features.Chef.Popup.Main.WatchVideo;
 using BB.Features.Models.Rewards;
-using BB.Features.Popup.Chef.Main.CookingFlow.CategoryCompleted;
 using Core;
 using Monosyne.Scene.V3;
 

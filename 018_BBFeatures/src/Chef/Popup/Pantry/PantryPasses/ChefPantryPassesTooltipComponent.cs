@@ -1,6 +1,5 @@
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Views.Components;
-using BB.Features.Views.Dialogs.Base;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;

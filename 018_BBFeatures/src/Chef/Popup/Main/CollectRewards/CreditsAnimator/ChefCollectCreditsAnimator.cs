@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.ContentCoordinator;
 using BB.Features.Settings;
 using BB.Features.TopPanel.Widgets.Credits.Views;
 using BB.Features.VisitAnimator;

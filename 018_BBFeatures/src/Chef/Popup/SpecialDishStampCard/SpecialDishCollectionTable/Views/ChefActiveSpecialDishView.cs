@@ -1,5 +1,4 @@
 using BB.Assets.Download;
-using BB.Features.Chef.Common.Extensions;
 using BB.Features.Chef.Common.Indicators;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.ViewModels;
