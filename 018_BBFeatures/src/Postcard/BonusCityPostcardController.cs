@@ -27,7 +27,7 @@ namespace BB.Features.Postcard
 			ILocker locker, IShowingBehaviorBuilder showingBehaviorBuilder,
 			IOpenUserInventoryCommand openUserInventoryCommand,
 			IFillPostcardDynamicInfoCommand fillPostcardDynamicInfoCommand,
-			EventStream.IEventStream eventStream,
+			global::EventStream.IEventStream eventStream,
 			ILoadCityAssetsCommand loadCityAssetsCommand,
 			ICreateControllerCommand createControllerCommand)
 			: base (parameters, controllerFactory,

@@ -28,7 +28,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using XLog;
-using ButtonNode = ContentSystem.Scenes.ButtonNode;
 
 namespace BB.Features.Postcard
 {
@@ -54,7 +53,7 @@ namespace BB.Features.Postcard
 		private readonly IShowingBehaviorBuilder _showingBehaviorBuilder;
 		private readonly IOpenUserInventoryCommand _openUserInventoryCommand;
 		private readonly IFillPostcardDynamicInfoCommand _fillPostcardDynamicInfoCommand;
-		private readonly EventStream.IEventStream _eventStream;
+		private readonly global::EventStream.IEventStream _eventStream;
 		private readonly ILoadCityAssetsCommand _loadCityAssetsCommand;
 		private readonly ICreateControllerCommand _createControllerCommand;
 
@@ -78,7 +77,7 @@ namespace BB.Features.Postcard
 			ILocker locker, IShowingBehaviorBuilder showingBehaviorBuilder,
 			IOpenUserInventoryCommand openUserInventoryCommand,
 			IFillPostcardDynamicInfoCommand fillPostcardDynamicInfoCommand,
-			EventStream.IEventStream eventStream, ILoadCityAssetsCommand loadCityAssetsCommand,
+			global::EventStream.IEventStream eventStream, ILoadCityAssetsCommand loadCityAssetsCommand,
 			ICreateControllerCommand createControllerCommand)
 		{
 			_parameters = parameters;
@@ -399,10 +398,10 @@ namespace BB.Features.Postcard
 
 	public class GameStartRequestedEvent : AsyncEvent
 	{
-		public readonly Communication.City.CityConnectionSettings CityConnectionSetttings;
+		public readonly Features.Communication.City.CityConnectionSettings CityConnectionSetttings;
 		public readonly CityType CityType;
 
-		public GameStartRequestedEvent (Communication.City.CityConnectionSettings cityData, CityType cityType)
+		public GameStartRequestedEvent (Features.Communication.City.CityConnectionSettings cityData, CityType cityType)
 		{
 			CityConnectionSetttings = cityData;
 			CityType = cityType;

@@ -23,6 +23,8 @@ using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
 using Core.Utils;
+using Core.Events;
+using AsyncEvent = Core.Events.AsyncEvent;
 using Monosyne;
 using JetBrains.Annotations;
 using BB.Features.MetaChallenge.Common;

@@ -7,6 +7,8 @@ using BB.Features.DiceMetaChallange.Infrastructure.Models;
 using BB.Features.Models.Rewards;
 using BB.UI.ShowingBehavior;
 using Core.Utils;
+using Core.Events;
+using AsyncEvent = Core.Events.AsyncEvent;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

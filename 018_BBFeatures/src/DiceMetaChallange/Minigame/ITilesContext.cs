@@ -1,4 +1,5 @@
 using Core;
+using Core.Events;
 using Core.Utils;
 
 namespace BB.Features.DiceMetaChallange.Minigame

@@ -1,4 +1,5 @@
 using BB.Features.DiceMetaChallange.Infrastructure;
+using Core.Events;
 using Core.Utils;
 
 namespace BB.Features.DiceMetaChallange.Minigame

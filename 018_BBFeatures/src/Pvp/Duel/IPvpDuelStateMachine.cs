@@ -14,7 +14,7 @@ namespace BB.Features.Pvp.Duel
         /// Raised when a requested state change is not allowed, carrying an error that can be
         /// reported.
         /// </summary>
-        event Action<ErrorReporter.ReportableError> InvalidTransitionRequested;
+        event Action<ErrorHandling.ErrorReporter.ReportableError> InvalidTransitionRequested;
 
         void StopRunningState();
 

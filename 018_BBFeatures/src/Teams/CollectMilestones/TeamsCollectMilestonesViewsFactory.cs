@@ -6,6 +6,7 @@ using BB.Assets;
 using BB.Features.Resources;
 using BB.Features.Rewards;
 using BB.Features.Teams.CollectMilestones.Views;
+using BB.Features.Teams.Common.Models;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt;
 using BB.UnitOfWork;

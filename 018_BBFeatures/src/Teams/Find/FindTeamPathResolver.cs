@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using BB.Features.Teams.Common;
 using JetBrains.Annotations;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace BB.Features.Teams.Find
 {

@@ -8,6 +8,7 @@ using BB.Features.Teams.Common.Communication;
 using BB.Features.Teams.Common.Models;
 using Monosyne;
 using PackageAttributes;
+using Core;
 
 namespace BB.Features.Teams.Join
 {

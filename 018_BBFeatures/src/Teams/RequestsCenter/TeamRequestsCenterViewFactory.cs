@@ -3,7 +3,6 @@ using BB.Features.Teams.Common;
 
 namespace BB.Features.Teams.RequestsCenter
 {
-    using View = global::BB.Features.Teams.RequestsCenter.View;
     /// <summary>
     /// Builds the requests center views from the asset paths given by the path resolver.
     /// </summary>

@@ -43,6 +43,7 @@ using Core.Utils;
 using Ioc;
 using Monosyne;
 using Monosyne.Utils;
+using Core;
 
 namespace BB.Features.Blast.Common.Minigame
 {

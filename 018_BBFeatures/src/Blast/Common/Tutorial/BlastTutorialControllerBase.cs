@@ -6,6 +6,7 @@ using BB.Features.Blast.Common.Tutorial.Common;
 using BB.Features.Blast.Common.Tutorial.Views;
 using BB.Features.ErrorHandling;
 using BB.Features.SaveUpGame.Tutorial;
+using Core;
 
 namespace BB.Features.Blast.Common.Tutorial
 {

@@ -14,6 +14,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.SaveUpGame.Common;
 using BB.Features.SaveUpGame.Tutorial;
 using BB.MonosyneExt;
+using Core;
 
 namespace BB.Features.Blast.Common.Tutorial
 {

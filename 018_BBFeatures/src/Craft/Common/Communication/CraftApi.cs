@@ -14,9 +14,9 @@ namespace BB.Features.Craft.Common.Communication
     internal class CraftApi : ICraftApi
     {
         private readonly ServerSession _serverSession;
-        private readonly ApiCommunication.API.Infra.Conveyor.IRequestConveyor _requestConveyor;
+        private readonly global::ApiCommunication.API.Infra.Conveyor.IRequestConveyor _requestConveyor;
 
-        public CraftApi(ServerSession serverSession, ApiCommunication.API.Infra.Conveyor.IRequestConveyor conveyor)
+        public CraftApi(ServerSession serverSession, global::ApiCommunication.API.Infra.Conveyor.IRequestConveyor conveyor)
         {
             _serverSession = serverSession;
             _requestConveyor = conveyor;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Common.Factories;
 using BB.Features.Dice.Common.Views;

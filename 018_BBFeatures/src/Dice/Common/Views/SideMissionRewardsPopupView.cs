@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Features.Common.Extension;
 using BB.Features.Utils.Showing.Views;
+using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne;

@@ -17,7 +17,6 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using static BB.MonosyneExt.Utils.StateUtils;
-using static BB.MonosyneExt.Utils.VisualUtils;
 
 namespace BB.Features.Pvp.Lobby.Views
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using BB.Features.Analytics.GameInstrumentation;
 using BB.Features.Teams.Common.Analytics;
 using EventStream;
-using static BB.Features.Analytics.GameInstrumentation.GeneratedEvents;
+using static BB.GeneratedEvents;
 
 namespace BB.Features.Teams.Common.Analytics
 {

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using JetBrains.Annotations;
+using UnityEngine.Scripting;
 using BB.Features.Teams.CommonModules.MemberTooltip.Views;
 using BB.Features.Teams.CommonModules.MemberTooltip.Models;
 using BB.Features.Teams.Common;

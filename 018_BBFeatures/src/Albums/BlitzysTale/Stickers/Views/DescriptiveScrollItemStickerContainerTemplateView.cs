@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.Albums.Common.Models;
 using BB.Features.Albums.Common.Stickers.Views;
 using BB.MonosyneExt;

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Dice.Common.Views;
+using BB.Features.Dice.Multiboard.Views;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;

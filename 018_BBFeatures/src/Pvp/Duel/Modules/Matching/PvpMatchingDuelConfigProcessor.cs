@@ -2,6 +2,7 @@ using System.Linq;
 using BB.Features.Pvp.Core;
 using BB.Features.Pvp.Core.Communication.Converters;
 using BB.Features.Pvp.Core.Modules;
+using BB.Features.Pvp.Duel.Modules.Matching.Controllers;
 using BB.Features.Pvp.Duel.Communication.Dtos;
 
 namespace BB.Features.Pvp.Duel.Modules.Matching

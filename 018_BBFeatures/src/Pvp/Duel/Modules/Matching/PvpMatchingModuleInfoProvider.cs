@@ -1,5 +1,6 @@
 using BB.Features.Pvp.Core.Models;
 using BB.Features.Pvp.Core.Modules;
+using BB.Features.Pvp.Duel.Modules.Matching.Controllers;
 
 namespace BB.Features.Pvp.Duel.Modules.Matching
 {

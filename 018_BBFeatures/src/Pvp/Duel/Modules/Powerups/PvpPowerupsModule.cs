@@ -8,6 +8,7 @@ using BB.Features.Pvp.Duel.Modules.Powerups.Commands;
 using BB.Features.Pvp.Duel.Modules.Powerups.Controllers;
 using BB.Features.Pvp.Duel.Modules.Powerups.Layout;
 using BB.Features.Pvp.Duel.Modules.Powerups.Updaters;
+using Ioc;
 
 namespace BB.Features.Pvp.Duel.Modules.Powerups
 {

@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.MonosyneExt;
 using ContentSystem.Scenes.Sockets;
 using JetBrains.Annotations;
+using UnityEngine.Scripting;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Content;

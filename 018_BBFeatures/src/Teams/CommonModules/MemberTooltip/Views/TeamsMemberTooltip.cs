@@ -20,6 +20,7 @@ using ContentSystem.Scenes.Sockets;
 using System;
 using BB.MonosyneExt.Utils;
 using JetBrains.Annotations;
+using UnityEngine.Scripting;
 
 namespace BB.Features.Teams.CommonModules.MemberTooltip.Views
 {

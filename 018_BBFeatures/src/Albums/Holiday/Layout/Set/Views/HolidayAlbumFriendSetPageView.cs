@@ -8,7 +8,6 @@ using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System;
-using SizeExtension = BB.Assets.SizeExtension;
 using BB.Assets;
 
 namespace BB.Features.Albums.Holiday.Layout.Set.Views

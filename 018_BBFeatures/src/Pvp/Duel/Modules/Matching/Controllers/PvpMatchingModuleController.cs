@@ -109,6 +109,6 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Controllers
     
     internal interface IPvpMatchingModuleInfoProvider : IPvpModuleInfoProvider
     {
-        
+        BB.Features.Pvp.Core.Models.PvpUserModel Opponent { get; set; }
     }
 }

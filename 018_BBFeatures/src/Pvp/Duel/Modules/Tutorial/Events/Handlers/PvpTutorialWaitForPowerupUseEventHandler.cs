@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.Pvp.Duel.Layout;
+using BB.Features.Pvp.Duel.Modules.Cards.Controllers;
 using BB.Features.Pvp.Duel.Modules.Cards.Views;
 using BB.Features.Pvp.Duel.Modules.Powerups;
 using BB.Features.Pvp.Duel.Modules.Powerups.Layout;

@@ -1,0 +1,9 @@
+namespace BB.Features.Teams.CollectMilestones.Animators
+{
+    /// <summary>
+    /// Plays the collection of the milestone's booster rewards into their top panel widget.
+    /// </summary>
+    internal interface ITeamsCollectBoostersAnimator : ITeamsCollectMilestonesCollectRewardAnimator
+    {
+    }
+}
