@@ -30,6 +30,7 @@ using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core.Utils;
+using CollectionDto = BB.Features.Communication.Authentication.Dto.CollectionDto;
 
 namespace BB.Features.Communication
 {

@@ -2,11 +2,11 @@ using BB.Features.Communication.User.Model;
 
 namespace BB.Features.Albums.Common
 {
-	/// <summary>
-	/// Refreshes the album statuses from a check-updates response.
-	/// </summary>
-	public interface IAlbumCheckUpdatesResponseProcessor
-	{
-		void Process(CheckUpdatesResponse response);
-	}
+    /// <summary>
+    /// Takes the albums part of a check-updates response.
+    /// </summary>
+    public interface IAlbumCheckUpdatesResponseProcessor
+    {
+        void Process(CheckUpdatesResponse response);
+    }
 }

@@ -23,12 +23,12 @@ using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
 using Core.Utils;
-using Core.Events;
-using AsyncEvent = Core.Events.AsyncEvent;
 using Monosyne;
 using JetBrains.Annotations;
 using BB.Features.MetaChallenge.Common;
 using BB.Features.DiceMetaChallange.Minigame.Views.Components;
+using Facebook.Common;
+using AsyncEvent = Facebook.Common.AsyncEvent;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

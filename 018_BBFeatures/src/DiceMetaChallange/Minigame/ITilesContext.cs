@@ -1,6 +1,6 @@
 using Core;
-using Core.Events;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

@@ -1,6 +1,6 @@
 using BB.Features.DiceMetaChallange.Infrastructure;
-using Core.Events;
 using Core.Utils;
+using Facebook.Common;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

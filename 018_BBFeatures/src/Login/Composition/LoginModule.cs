@@ -15,8 +15,6 @@ using BB.SocialNetwork;
 using Monosyne.Http;
 
 using Monosyne.Content;
-using Package = PackageAttributes.Package;
-using PackageNamespace = PackageAttributes.PackageNamespace;
 
 
 using BB.Controllers;

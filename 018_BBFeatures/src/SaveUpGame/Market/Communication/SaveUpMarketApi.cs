@@ -5,6 +5,7 @@ using ApiCommunication.Network;
 using Core.Http;
 using BB.Features.Communication;
 using BB.Features.SaveUpGame.Market.Communication.Dto;
+using Ioc.Attributes;
 
 namespace BB.Features.SaveUpGame.Market.Communication
 {
