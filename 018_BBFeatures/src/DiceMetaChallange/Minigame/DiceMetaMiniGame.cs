@@ -28,6 +28,7 @@ using JetBrains.Annotations;
 using BB.Features.MetaChallenge.Common;
 using BB.Features.DiceMetaChallange.Minigame.Views.Components;
 using Facebook.Common;
+using AsyncEvent = Facebook.Common.AsyncEvent;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

@@ -9,7 +9,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System;
 using BB.Features.User.Avatar.Views.Components;
-using SizeExtension = BB.Assets.SizeExtension;
 using BB.Assets;
 
 namespace BB.Features.Albums.Holiday.Layout.Set.Views
