@@ -1,5 +1,5 @@
 using EventStream;
-using static BB.Features.FeaturedSystem.Analytics.GeneratedEvents;
+using static BB.GeneratedEvents;
 
 namespace BB.Features.FeaturedSystem.Analytics
 {

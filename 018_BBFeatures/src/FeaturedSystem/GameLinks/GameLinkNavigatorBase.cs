@@ -1,5 +1,6 @@
 using System.Threading;
 using BB.Features.FeaturedSystem.Actions.Handler;
+using BB.Features.FeaturedSystem.Actions.Model;
 using BB.Features.FeaturedSystem.GameLinks.Models;
 
 namespace BB.Features.FeaturedSystem.GameLinks
@@ -11,5 +12,11 @@ namespace BB.Features.FeaturedSystem.GameLinks
     {
         protected abstract LinkActionHandlingResult Navigate(string link, TLinkActionData linkActionData,
             GameLinkContext gameLinkContext, CancellationToken token);
+
+        LinkActionHandlingResult IGameLinkNavigator.Navigate(string link, LinkActionData linkActionData,
+            GameLinkContext gameLinkContext, CancellationToken token)
+        {
+            return Navigate(link, (TLinkActionData)(object)linkActionData, gameLinkContext, token);
+        }
     }
 }

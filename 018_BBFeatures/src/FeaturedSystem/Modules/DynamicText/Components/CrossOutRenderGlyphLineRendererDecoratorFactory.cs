@@ -1,5 +1,5 @@
 using System;
-using BB.Features.FeaturedSystem.Modules.DynamicText.Models;
+using BB.Features.FeaturedSystem.Components.Model;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.MonosyneExt.Scene.Renderers.CrossOutRendererDecorators;
 

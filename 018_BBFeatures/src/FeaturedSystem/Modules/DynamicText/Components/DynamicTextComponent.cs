@@ -1,6 +1,5 @@
 using BB.Features.Assets.Common;
 using BB.Features.FeaturedSystem.Components.Model;
-using BB.Features.FeaturedSystem.Modules.DynamicText.Models;
 
 namespace BB.Features.FeaturedSystem.Modules.DynamicText.Components
 {

@@ -4,7 +4,6 @@ using BB.Features.FeaturedSystem.Modules.DynamicText.Components;
 using BB.Features.FeaturedSystem.Preloading.Models;
 using BB.Features.FeaturedSystem.Preloading.Settings;
 using BB.Features.FeaturedSystem.Features.Content.Binding;
-using BB.Features.FeaturedSystem.Modules.DynamicText.Models;
 using BB.Features.FeaturedSystem.Views;
 using Core.Utils;
 

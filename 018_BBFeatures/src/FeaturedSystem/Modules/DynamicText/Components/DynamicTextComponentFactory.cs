@@ -6,7 +6,6 @@ using BB.Features.FeaturedSystem.Actions;
 using BB.Features.FeaturedSystem.Components.Factory;
 using BB.Features.FeaturedSystem.Components.Model;
 using BB.Features.FeaturedSystem.Dto;
-using BB.Features.FeaturedSystem.Modules.DynamicText.Models;
 using BB.MonosyneExt;
 using BB.Utils;
 using XLog;

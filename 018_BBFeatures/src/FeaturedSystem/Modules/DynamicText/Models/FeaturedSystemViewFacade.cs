@@ -12,7 +12,6 @@ using BB.Features.FeaturedSystem.Features.Model;
 using BB.Features.FeaturedSystem.GameLinks.Models;
 using BB.Features.FeaturedSystem.Modules.Animation.Components;
 using BB.Features.FeaturedSystem.Modules.Button.Components;
-using BB.Features.FeaturedSystem.Modules.DynamicText.Models;
 using BB.Features.FeaturedSystem.Modules.ImageLoader.Components;
 using BB.Features.FeaturedSystem.Modules.MultiReward.Components;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Components;
@@ -34,19 +33,6 @@ using Countdown = BB.Features.Utils.Countdown;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-
-namespace BB.Features.FeaturedSystem.Modules.DynamicText.Models
-{
-    /// <summary>
-    /// None is the first member and so the default value; a zero-initialised field means no
-    /// cross-out.
-    /// </summary>
-    public enum CrossOutStrategyType
-    {
-        None,
-        Horizontal,
-    }
-}
 
 namespace BB.Features.FeaturedSystem.Modules.DynamicText.Components
 {
@@ -777,18 +763,6 @@ namespace BB.Features.FeaturedSystem.Preloading.Models.Factory
     public interface IPreloadComponentFactory
     {
         PreloadComponentModel CreatePreloadComponentModel(ComponentModel component);
-    }
-}
-
-namespace BB.Features.FeaturedSystem.Modules.TimeCounter.Components
-{
-    public enum TimeCounterType
-    {
-        /// <summary>
-        /// Default is the zero value.
-        /// </summary>
-        Default,
-        Split,
     }
 }
 

@@ -6,6 +6,7 @@ using BB.Features.FeaturedSystem.Dto;
 using BB.Features.FeaturedSystem.Modules.ProductPurchases.CashPurchases.Components;
 using BB.Features.FeaturedSystem.Modules.ProductPurchases.IacPurchases.Components;
 using BB.Features.Payments.Flows.Modules.InGameCurrency.Models;
+using CurrencyType = BB.Features.Payments.Flows.Modules.InGameCurrency.Models.CurrencyType;
 
 namespace BB.Features.FeaturedSystem.Modules.ProductPurchases.Actions
 {
