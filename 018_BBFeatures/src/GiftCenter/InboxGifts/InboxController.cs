@@ -26,7 +26,6 @@ using BB.Features.Store.Commands;
 using BB.Features.Store.Impression;
 using BB.Features.Store.Models;
 using BB.MonosyneExt;
-using BB.Time;
 using BB.Utils;
 using Core.Utils;
 using EventStream;
@@ -240,7 +239,7 @@ namespace BB.Features.GiftCenter.InboxGifts {
 		/// s and ended at 1.5 s gives 0.4 s, 1.1 s and a total of 1.5 s.
 		/// </summary>
 		private async void FirstInboxUpdate() {
-			var firstLoadingTime = Time.Time.Now;
+			var firstLoadingTime = Time.Now;
 
 			await OnInboxUpdateAsync();
 
@@ -249,7 +248,7 @@ namespace BB.Features.GiftCenter.InboxGifts {
 				return;
 
 			var timeFromOpeningToFirstUpdate = (float)(firstLoadingTime - _parameters.GiftCenterOpeningTime).TotalSeconds;
-			var firstUpdateDuration = (float)(Time.Time.Now - firstLoadingTime).TotalSeconds;
+			var firstUpdateDuration = (float)(Time.Now - firstLoadingTime).TotalSeconds;
 			var giftCenterOpeningDuration = timeFromOpeningToFirstUpdate + firstUpdateDuration;
 
 			_eventStream.SendAsync(GeneratedEvents.GIFT_CENTER_OPENING_DURATION(timeFromOpeningToFirstUpdate, firstUpdateDuration, giftCenterOpeningDuration));

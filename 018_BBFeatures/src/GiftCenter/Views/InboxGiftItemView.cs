@@ -2,6 +2,7 @@ using System;
 using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Assets.Common;
+using BB.Features.Communication.Gifts.Dto;
 using BB.Features.GiftCenter.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.OneReward;

@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.GiftCenter.Models;
 using BB.UI.ModelView;
 using Monosyne;

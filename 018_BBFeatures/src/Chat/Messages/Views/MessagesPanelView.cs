@@ -1,6 +1,7 @@
 using System;
 using BB.Assets;
 using BB.Features.Chat.Behaviors;
+using BB.Features.Chat.Messenger;
 using BB.Features.Chat.Moderation.Views;
 using BB.Features.User.Avatar.Views;
 using BB.UI.Controls;
