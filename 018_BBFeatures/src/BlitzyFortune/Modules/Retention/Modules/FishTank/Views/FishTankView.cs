@@ -133,5 +133,15 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Views
 
             return EmptyAction.Instance;
         }
+
+        /// <summary>
+        /// The start action switches "fish_count_states" and shows the new count; the wait action
+        /// ends with that state.
+        /// </summary>
+        public (AbstractAction start, AbstractAction waitSet) GetFishCountChangeAnimation(int fishCount)
+        {
+            var (startAction, waitAction) = _fishCountStates.GetChangeStateAndWaitActions("change");
+            return (new Sequence(new FuncAction(() => SetFishCount(fishCount), true), startAction), waitAction);
+        }
     }
 }
