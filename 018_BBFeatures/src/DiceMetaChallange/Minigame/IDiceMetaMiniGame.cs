@@ -8,6 +8,7 @@ using BB.Features.Models.Rewards;
 using BB.UI.ShowingBehavior;
 using Core.Utils;
 using Facebook.Common;
+using AsyncEvent = Facebook.Common.AsyncEvent;
 
 namespace BB.Features.DiceMetaChallange.Minigame
 {

@@ -12,7 +12,6 @@ using BB.Features.FeaturedSystem.Features.Model;
 using BB.Features.FeaturedSystem.GameLinks.Models;
 using BB.Features.FeaturedSystem.Modules.Animation.Components;
 using BB.Features.FeaturedSystem.Modules.Button.Components;
-using BB.Features.FeaturedSystem.Modules.DynamicText.Models;
 using BB.Features.FeaturedSystem.Modules.ImageLoader.Components;
 using BB.Features.FeaturedSystem.Modules.MultiReward.Components;
 using BB.Features.FeaturedSystem.Modules.StyledUi.Components;
@@ -34,19 +33,6 @@ using Countdown = BB.Features.Utils.Countdown;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-
-namespace BB.Features.FeaturedSystem.Modules.DynamicText.Models
-{
-    /// <summary>
-    /// None is the first member and so the default value; a zero-initialised field means no
-    /// cross-out.
-    /// </summary>
-    public enum CrossOutStrategyType
-    {
-        None,
-        Horizontal,
-    }
-}
 
 namespace BB.Features.FeaturedSystem.Modules.DynamicText.Components
 {
@@ -315,38 +301,6 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         /// token.
         /// </summary>
         OperationResult<IComponentsBindingContext> Bind(RenderingModel renderingModel, IContentView view, IBindingErrorHandler bindingErrorHandler, FeaturedViewFacadeParameters featuredViewFacadeParameters);
-    }
-}
-
-namespace BB.Features.FeaturedSystem.Features.Model
-{
-    public enum FeatureAssetType
-    {
-        /// <summary>
-        /// Empty is pinned to 0, so a default or unset field reads as Empty. The other members
-        /// follow as 1 to 4 by declaration order, so inserting a member renumbers them.
-        /// </summary>
-        Empty = 0,
-        Other,
-        Marketing,
-        Remote,
-        StoredFeature,
-    }
-
-    public interface IFeatureContextModel
-    {
-        /// <summary>
-        /// Id, Uid and UniqueId are three separate ulong values; do not assume they are
-        /// interchangeable.
-        /// </summary>
-        ulong Id { get; }
-        ulong Uid { get; }
-        ulong UniqueId { get; }
-        EventTrigger Trigger { get; }
-        FeatureType Type { get; }
-        FeatureSubType SubType { get; }
-        RewardModel[] Rewards { get; }
-        InstrumentationModel InstrumentationModel { get; }
     }
 }
 
@@ -670,48 +624,6 @@ namespace BB.Features.FeaturedSystem.Views
 
 namespace BB.Features.Feed.Model
 {
-    public enum FeedpostEventType
-    {
-        /// <summary>
-        /// Empty is -1, so a default (0) value is not Empty and matches no member.
-        /// </summary>
-        Empty = -1,
-
-        /// <summary>
-        /// These values are explicit and not contiguous (21, 24, 25 and 27 to 56 are unused), so do
-        /// not derive them from declaration order or renumber them.
-        /// </summary>
-        Achievement = 1,
-        LevelUp = 2,
-        Collection = 3,
-
-        CollectionList = 4,
-        UserMultibingo = 5,
-        CityUnlock = 6,
-        HotSymbol = 7,
-        SlotsWin = 8,
-        FreeSpin = 9,
-        Scatter = 10,
-        FeedPostGiftRequest = 11,
-        Bingo = 12,
-        Elimination = 13,
-        EliminationList = 14,
-        EliminationWinner = 15,
-        EliminationWinners = 16,
-        JackpotWin = 17,
-        AlbumSticker = 18,
-        AlbumStickerList = 19,
-        PersonalProgressive = 20,
-        JackpotsV2 = 22,
-        MetaChallenge = 23,
-        BlitzyTreasure = 26,
-        PlayerTournament = 29,
-        Contests = 57,
-    }
-}
-
-namespace BB.Features.Feed.Model
-{
     public enum BigWinType
     {
         /// <summary>
@@ -777,18 +689,6 @@ namespace BB.Features.FeaturedSystem.Preloading.Models.Factory
     public interface IPreloadComponentFactory
     {
         PreloadComponentModel CreatePreloadComponentModel(ComponentModel component);
-    }
-}
-
-namespace BB.Features.FeaturedSystem.Modules.TimeCounter.Components
-{
-    public enum TimeCounterType
-    {
-        /// <summary>
-        /// Default is the zero value.
-        /// </summary>
-        Default,
-        Split,
     }
 }
 
