@@ -22,7 +22,7 @@ namespace BB.Features.Zuul
 
         public ZuulRpcAddress(
             string rpcMethod,
-            RequestPlacement requestPlacement,
+            RequestPlacement requestPlacement = RequestPlacement.Body,
             HttpMethod httpMethod = HttpMethod.Post,
             bool expectNullData = false,
             bool expectNonSuccessStatusCode = false)
