@@ -69,7 +69,7 @@ namespace BB.Features.Composition
             // the two lambda arguments pass through as the first and last constructor arguments.
             container
                 .RegisterDelegate(
-                    c => new ViewContextFactory((m, t) => new ViewContext(m, c.Resolve<NavigationStack>(), c.Resolve<IThreadGuard>(), c.Resolve<EventStream.IEventStream>(), c.Resolve<IShowingBehaviorManager>(), t)))
+                    c => new ViewContextFactory((m, t) => new ViewContext(m, c.Resolve<NavigationStack>(), c.Resolve<IThreadGuard>(), c.Resolve<global::EventStream.IEventStream>(), c.Resolve<IShowingBehaviorManager>(), t)))
                 .ExternallyOwned();
             container.Register<ContentView>().ExternallyOwned();
             container.Register<UiControl>().ExternallyOwned();

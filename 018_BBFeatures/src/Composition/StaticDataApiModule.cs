@@ -26,13 +26,13 @@ namespace BB.Features.Composition
             container.RegisterDelegate<IAuthenticationApi>(resolver =>
             {
                 // Steps run in array order: sign validation comes before logging.
-                var requestConveyor = new ApiCommunication.API.Infra.Conveyor.RequestConveyor(
+                var requestConveyor = new global::ApiCommunication.API.Infra.Conveyor.RequestConveyor(
                     resolver.Resolve<IApiRequestManager>())
                 {
-                    Steps = new ApiCommunication.API.Infra.Conveyor.IRequestConveyorStep[]
+                    Steps = new global::ApiCommunication.API.Infra.Conveyor.IRequestConveyorStep[]
                     {
                         ResolveValidateSignRequestConveyorStep(resolver),
-                        new LoggingRequestConveyorStep(resolver.Resolve<EventStream.IEventStream>()),
+                        new LoggingRequestConveyorStep(resolver.Resolve<global::EventStream.IEventStream>()),
                     }
                 };
 
@@ -68,9 +68,9 @@ namespace BB.Features.Composition
                     var staticDataApi = new global::ApiCommunication.API.Infra.Conveyor.RequestConveyor(
                         resolver.Resolve<IApiRequestManager>())
                     {
-                        Steps = new ApiCommunication.API.Infra.Conveyor.IRequestConveyorStep[]
+                        Steps = new global::ApiCommunication.API.Infra.Conveyor.IRequestConveyorStep[]
                         {
-                            new LoggingRequestConveyorStep(resolver.Resolve<EventStream.IEventStream>()),
+                            new LoggingRequestConveyorStep(resolver.Resolve<global::EventStream.IEventStream>()),
                         }
                     };
 

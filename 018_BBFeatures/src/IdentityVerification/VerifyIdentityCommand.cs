@@ -80,7 +80,7 @@ namespace BB.Features.IdentityVerification
             var description = $"Login into a different account occurred. Current user ID: '{userId}', " +
                               $"last user ID: '{lastUserId}'";
 
-            var reportableError = new ErrorReporter.ReportableError(
+            var reportableError = new ErrorHandling.ErrorReporter.ReportableError(
                 100601,
                 description);
 

@@ -167,7 +167,7 @@ namespace BB.Features.Splash
         {
             if (_contentProvider.Contains("SplashScreen"))
             {
-                _dymanicContentRegistrar.UnregisterContent("SplashScreen");
+                _dymanicContentRegistrar.UnregisterContent("SplashScreen", false);
             }
 
             file.DeleteSafe();

@@ -48,7 +48,7 @@ public class GatewayErrorProcessor : IGatewayErrorProcessor
                 throw new ApiResponseException(requestUrl, 431, $"Multisession on gateway");
             default:
                 var errorMessage = $"Gateway returned unhandled error: errorCode={errorCode}";
-                _errorHandler.Handle(new ErrorReporter.ReportableError(109150, errorMessage));
+                _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(109150, errorMessage));
                 // An unknown code is reported to the error handler first, then thrown.
                 throw new BadResponseException(errorMessage);
         }
