@@ -1,4 +1,3 @@
-using BB.Features.ChangeTheme.Chef;
 using BB.Features.Chef.Popup;
 using BB.Features.Chef.Popup.Leaderboard;
 using BB.Features.Chef.Popup.Main;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Controllers;
-using BB.Features.ChangeTheme.Chef;
 using BB.Features.Chef.Domain;
 using BB.Features.Chef.External.TiersTablePopup;
 using BB.Features.Chef.Popup;

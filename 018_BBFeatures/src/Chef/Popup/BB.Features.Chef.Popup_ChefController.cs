@@ -1,6 +1,5 @@
 using BB.Commands;
 using BB.Controllers;
-using BB.Features.AppPorts;
 using BB.Features.Chef.Common;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;

@@ -1,4 +1,3 @@
-using BB.Features.Chef.Domain.Data;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Infrastructure.Communication;
 using BB.Features.Chef.Infrastructure.Communication.Dto;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Features.Chef.Popup.Main;
 using BB.Features.Chef.Popup.Main.Headers;
-using BB.Features.Chef.Popup.Main.Status;
 using BB.Features.Models.Rewards;
-using BB.Features.Models.Statuses;
 using BB.Utils;
 
 namespace BB.Features.Chef.Domain.Models

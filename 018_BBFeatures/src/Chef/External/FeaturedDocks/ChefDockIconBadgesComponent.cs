@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BB.Features.Chef.Common.Indicators;
 using BB.Features.FeaturedDocks.Models;
 using static BB.Features.FeaturedDocks.Models.CardInfo;
-using BB.Features.Rendering.Infrastructure;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

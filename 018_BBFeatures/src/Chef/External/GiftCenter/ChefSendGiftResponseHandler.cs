@@ -1,10 +1,8 @@
 using System.Linq;
 using System.Threading.Tasks;
 using BB.Features.Communication.Gifts.Dto;
-using BB.Features.Features.Communication.Gifts.Models;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.GiftCenter;
-using BB.Features.Models.Communication;
 
 namespace BB.Features.Chef.External.GiftCenter
 {

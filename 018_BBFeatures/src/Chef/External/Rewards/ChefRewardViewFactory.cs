@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Chef.Common;
 using BB.Features.Chef.Infrastructure;
-using BB.Features.Modules;
 using BB.Features.Resources.Remote;
 using BB.Features.Rewards;
 using BB.Features.Rewards.Views;

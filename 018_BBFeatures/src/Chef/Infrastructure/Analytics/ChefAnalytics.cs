@@ -1,8 +1,6 @@
 using BB.Features.Analytics.GameInstrumentation;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.External.Tips.Models;
-using BB.Features.Chef.Infrastructure.Analytics.ClickAnalytics.Abstract;
-using BB.Features.Chef.Infrastructure.Analytics.Impressions.Abstract;
 using BB.Features.Chef.Infrastructure.Monitoring;
 using BB.Features.Chef.Popup;
 using BB.Features.Chef.Popup.Common;

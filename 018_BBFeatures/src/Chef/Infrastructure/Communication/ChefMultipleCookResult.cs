@@ -1,11 +1,8 @@
-using BB.Features.Chef.Domain.Kitchen;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Infrastructure.Communication.Converters;
-using BB.Features.Chef.Infrastructure.Communication.Dto.Model;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
-using BB.Features.Moment;
 using Core;
 using Newtonsoft.Json;
 

@@ -13,7 +13,6 @@ using BB.MonosyneExt.Utils;
 using BB.Utils;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Common.Events;
-using BB.Features.Chef.Popup.Common.Bubble;
 using Core;
 using Monosyne;
 

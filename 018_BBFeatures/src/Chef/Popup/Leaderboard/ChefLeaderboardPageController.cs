@@ -3,7 +3,6 @@ using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Sessions;
-using BB.Features.Chef.Domain.Services.MachineStatus;
 using BB.Features.Chef.Infrastructure.Analytics;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Common.Events;

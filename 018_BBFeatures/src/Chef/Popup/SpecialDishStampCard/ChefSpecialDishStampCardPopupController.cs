@@ -1,5 +1,4 @@
 using BB.Controllers;
-using BB.Controllers.ControllerExtensions;
 using BB.Features.Chef.Common;
 using BB.Features.Chef.Infrastructure.Analytics;
 using BB.Features.Chef.Infrastructure.DisplayingRewardsRepository;
@@ -11,7 +10,6 @@ using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.Components;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.ViewModels;
 using BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable.Views;
-using BB.Features.Chef.Popup.SpecialDishStampCard.Views;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Infra.Coordinators;

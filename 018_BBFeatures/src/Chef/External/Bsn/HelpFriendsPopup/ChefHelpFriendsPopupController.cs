@@ -6,7 +6,6 @@ using BB.Controllers;
 using BB.Features.Chef.External.Bsn.IngredientInfoPopup;
 using BB.Features.Chef.External.Events;
 using BB.Features.Chef.Infrastructure.Analytics;
-using BB.Features.Chef.Infrastructure.Analytics.AnalyticHelpers;
 using BB.Features.Chef.External.Bsn.HelpFriendsPopup.TableComponent.ViewModels;
 using BB.Features.InGameNotifications;
 using BB.MonosyneExt;

@@ -10,7 +10,6 @@ using BB.Features.Chef.Infrastructure.Communication;
 using BB.Features.Chef.Infrastructure.Communication.Dto;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedDocks;
-using BB.Features.FeaturedDocks.DataRepository;
 using BB.Features.FeaturedDocks.Models;
 using BB.Features.Models.Rewards;
 using Core;

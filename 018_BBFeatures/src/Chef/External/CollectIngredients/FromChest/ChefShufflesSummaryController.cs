@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.Chef.External.CollectIngredients.Common;
 using BB.Features.Chef.External.CollectIngredients.Infrastructure;
-using BB.Features.Chef.External.TipForNewPlayers.Controllers;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Infrastructure.Analytics;
 using BB.Features.Chef.Infrastructure.Communication;

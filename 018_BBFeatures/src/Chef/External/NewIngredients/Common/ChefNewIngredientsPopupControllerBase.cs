@@ -7,7 +7,6 @@ using BB.Features.Chef.External.Tips.Common;
 using BB.Features.Chef.External.Tips.Infrastructure;
 using BB.Features.Chef.External.Tips.Models;
 using BB.Features.Chef.Infrastructure.Analytics;
-using BB.Features.Chef.Infrastructure.Analytics.Model;
 using BB.Features.Chef.External.NewIngredients.LoadStatistic;
 using BB.Features.Feed;
 using BB.Features.Feed.Model;

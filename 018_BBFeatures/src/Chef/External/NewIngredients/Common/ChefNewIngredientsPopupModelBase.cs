@@ -1,6 +1,4 @@
 using BB.Features.Chef.External.NewIngredients.Common;
-using BB.Features.Chef.External.NewIngredients.Models;
-using BB.Features.Chef.External.NewIngredients.Strategies;
 using BB.Features.Chef.External.Tips.Models;
 using BB.Features.Feed.Model;
 

@@ -1,5 +1,4 @@
 using BB.Controllers;
-using BB.Features.Chef.Exceptions;
 using BB.Features.Chef.External.NewIngredients.Common;
 
 namespace BB.Features.Chef.External.NewIngredients.FromChest {

@@ -2,7 +2,6 @@ using Monosyne.Scene.V3;
 using System;
 using System.Linq;
 using BB.Features.Models.Rewards;
-using BB.Features.Models.Scenes;
 
 namespace BB.Features.Chef.Popup.Common.Presenters
 {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.Chef.Popup.Garden.Models;
-using BB.Features.Popups.Coordinator;
 using Monosyne.Scene.V3;
 using Core;
 

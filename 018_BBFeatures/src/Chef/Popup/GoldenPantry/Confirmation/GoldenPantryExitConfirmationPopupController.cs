@@ -3,7 +3,6 @@ using BB.Commands;
 using BB.MonosyneExt;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Infrastructure.Analytics;
-using BB.Features.Chef.Popup.GoldenPantry.Confirmation.CommonStates;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Utils;
 

@@ -5,7 +5,6 @@ using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Popup.Garden.IngredientInfoPopup;
 using BB.Features.Chef.Popup.Garden.Models;
-using BB.Features.Chef.Popup.IngredientInfo;
 
 namespace BB.Features.Chef.Popup.IngredientInfoPopup.Table
 {

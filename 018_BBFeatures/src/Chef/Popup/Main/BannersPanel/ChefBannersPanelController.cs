@@ -9,7 +9,6 @@ using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Main.Common;
 using BB.Features.Chef.Popup.Main.Infrastructure;
-using BB.Features.Levels;
 using BB.Features.Views;
 using Core;
 using Ioc;

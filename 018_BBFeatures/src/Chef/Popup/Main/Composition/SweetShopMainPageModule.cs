@@ -1,14 +1,7 @@
 using BB.Features.Chef.Popup.Main.BannersPanel;
 using BB.Features.Chef.Popup.Main.BannersPanel.SpecialDish;
 using BB.Features.Chef.Popup.Main.Infrastructure;
-using BB.Features.Chef.Popup.Main.Infrastructure.Models;
-using BB.Features.Chef.Popup.Main.NativeOffer;
-using BB.Features.Chef.Popup.Main.StarRibbon;
 using BB.Features.Composition.Infra;
-using BB.Features.Inventory.Services;
-using BB.Features.Models.TopPanel;
-using BB.Features.PaymentV2;
-using BB.Features.Saga;
 using Ioc;
 
 namespace BB.Features.Chef.Popup.Main.Composition

@@ -14,7 +14,6 @@ using BB.Features.Chef.Popup.IngredientInfoPopup;
 using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Main.CookingFlow.Infrastructure;
 using BB.Features.Chef.Popup.Main.Infrastructure;
-using BB.Features.Chef.Popup.Main.IngredientsBar.Metrics;
 using BB.Features.Chef.Popup.Main.Navigation;
 using BB.Features.Chef.Popup.SpecialDishStampCard;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure.TutorialViewInformers;

@@ -10,7 +10,6 @@ using BB.Features.Chef.Infrastructure.Communication.Dto.Common;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Pantry.TradeOffer.ViewModels;
 using BB.Features.ErrorHandling;
-using BB.Features.ErrorHandling.Extensions;
 using BB.Controllers;
 using BB.Utils;
 using Core;

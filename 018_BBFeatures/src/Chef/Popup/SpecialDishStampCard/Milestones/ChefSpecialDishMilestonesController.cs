@@ -8,7 +8,6 @@ using BB.Features.Chef.Infrastructure.Analytics;
 using BB.Features.Chef.Popup.SpecialDishStampCard.Animator;
 using BB.Features.Chef.Popup.SpecialDishStampCard.Models;
 using BB.Features.Models.Rewards;
-using BB.Features.Notifiers.Messaging;
 using BB.Features.Rewards.Command;
 using BB.Features.Utils;
 using BB.Utils;

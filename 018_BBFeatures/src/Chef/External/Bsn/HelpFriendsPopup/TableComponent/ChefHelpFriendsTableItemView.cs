@@ -5,7 +5,6 @@ using BB.Assets;
 using BB.Assets.Download;
 using BB.Features;
 using BB.Features.Chef.External.Bsn.HelpFriendsPopup.TableComponent.ViewModels;
-using BB.Features.GameItems;
 using BB.Features.GiftCenter.Models;
 using BB.Features.Resources.Remote;
 using BB.Features.User.Avatar.Views;

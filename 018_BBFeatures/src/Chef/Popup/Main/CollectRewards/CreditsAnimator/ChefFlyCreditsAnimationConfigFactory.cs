@@ -1,7 +1,6 @@
 using System;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator;
-using BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator.Api;
 using BB.Features.Chef.Popup.Main.Infrastructure;
 using BB.Features.Models.Rewards;
 

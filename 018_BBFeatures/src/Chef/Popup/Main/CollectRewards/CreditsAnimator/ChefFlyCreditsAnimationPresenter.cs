@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
-using BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator.Api;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources;
 using BB.Features.Rewards;

@@ -1,4 +1,3 @@
-using BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator.Api;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using BB.Commands;
 using BB.Controllers;
-using BB.Features.Chef.Popup.Common.Popups;
 using BB.Features.Chef.Popup.Common.Presenters;
 using BB.Features.Chef.Popup.Main.CollectRewards;
 using BB.Features.Communication;

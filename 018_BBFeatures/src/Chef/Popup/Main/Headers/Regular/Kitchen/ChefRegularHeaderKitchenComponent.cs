@@ -6,7 +6,6 @@ using BB.Features.Chef.Popup.Main.CookingFlow.Actors;
 using BB.Features.Chef.Popup.Main.Headers.Common;
 using BB.Features.StyleUi;
 using BB.Features.StyleUi.Common.Models;
-using BB.Features.StyleUi.Common.Models.CompressedProperties;
 using BB.Features.StyleUi.Views;
 using BB.MonosyneExt;
 using BB.Utils;

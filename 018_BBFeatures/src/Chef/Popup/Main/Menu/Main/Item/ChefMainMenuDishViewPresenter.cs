@@ -7,7 +7,6 @@ using BB.Features.Chef.Infrastructure.Analytics;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Common.Menu.Item;
 using BB.Features.Chef.Popup.Common.Presenters;
-using BB.Features.Chef.Popup.Lightbox;
 using BB.MonosyneExt;
 using BB.Utils;
 using Monosyne.Scene.V3;
