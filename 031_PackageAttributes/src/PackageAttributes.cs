@@ -108,6 +108,11 @@ namespace PackageAttributes
         /// The bits stop at 1 &lt;&lt; 30 for an int enum. 1 &lt;&lt; 31 would be negative.
         /// </summary>
         Store                            = 1 << 28,
+        TournamentClosedPopup            = 1 << 29,
+        DailyTournamentEntryGameVisualEffect = 1 << 30,
+        // Other names callers use for the flags above.
+        Quest                            = Quests,
+        ExternalResources                = External,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

@@ -49,12 +49,20 @@ namespace Core.Utils
       }
     }
 
-    public static async Task<T> WithFastCancellationSafe<T>(this Task<T> task, CancellationToken token)
+    public static Task<T> WithFastCancellationSafe<T>(this Task<T> task, CancellationToken token)
+    {
+      return task.WithFastCancellationSafe(token, default(T));
+    }
+
+    /// <summary>
+    /// A cancellation, of the token or of the task, gives cancelledValue.
+    /// </summary>
+    public static async Task<T> WithFastCancellationSafe<T>(this Task<T> task, CancellationToken token, T cancelledValue)
     {
       if (!await WaitAsync(task, Timeout.InfiniteTimeSpan, token))
       {
         task.AvoidUnobserved();
-        return default(T);
+        return cancelledValue;
       }
       try
       {
@@ -62,7 +70,7 @@ namespace Core.Utils
       }
       catch (OperationCanceledException)
       {
-        return default(T);
+        return cancelledValue;
       }
     }
 

@@ -16,5 +16,13 @@ namespace BB.Utils
             await semaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             return new Disposable(() => semaphore.Release());
         }
+
+        /// <summary>
+        /// Waits for the semaphore without a token.
+        /// </summary>
+        public static Task<IDisposable> LockAsync(this SemaphoreSlim semaphore)
+        {
+            return LockAsync(semaphore, CancellationToken.None);
+        }
     }
 }

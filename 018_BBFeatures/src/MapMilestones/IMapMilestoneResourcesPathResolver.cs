@@ -22,6 +22,8 @@ namespace BB.Features.MapMilestones
         string GetGroupedRewardsObjectiveTooltipPath();
         string GetMapMilestoneDailyBonusPanelViewPath();
         string GetMapMilestoneObjectiveFlyRewardViewPath();
+        string GetWelcomePopupPath();
+        string GetRulesPopupPath();
         /// <summary>
         /// Id of the asset bundle for the room tutorial.
         /// </summary>

@@ -62,5 +62,9 @@ namespace BB.Features.MapMilestones
 		public string GetMapMilestoneDailyBonusPanelViewPath() => $"{MilestonesBundlePath}/{DailyBonusPanelView}";
 
 		public string GetMapMilestoneObjectiveFlyRewardViewPath() => $"{MilestonesBundlePath}/{ObjectiveFlyRewardView}";
+
+		public string GetWelcomePopupPath() => $"{MilestonesBundlePath}/welcome_popup.object";
+
+		public string GetRulesPopupPath() => $"{MilestonesBundlePath}/rules_popup.object";
 	}
 }

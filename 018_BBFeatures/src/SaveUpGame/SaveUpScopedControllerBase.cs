@@ -78,7 +78,7 @@ namespace BB.Features.SaveUpGame
 			}
 			catch (Exception exception)
 			{
-				Complete(exception);
+				Fail(exception);
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace Monosyne
 
         public static Vector2D One => new Vector2D(1, 1);
 
-        public float Length => (float) MathF.Sqrt(X * X + Y * Y);
+        public float Length() => (float) MathF.Sqrt(X * X + Y * Y);
 
 
         public static Vector2D LinearInterpolation(Vector2D from, Vector2D to, float amount)
@@ -41,11 +41,11 @@ namespace Monosyne
         }
 
 
-        public static float Distance(Vector2D a, Vector2D b) => (a - b).Length;
+        public static float Distance(Vector2D a, Vector2D b) => (a - b).Length();
 
-        public float Distance(Vector2D other) => (this - other).Length;
+        public float Distance(Vector2D other) => (this - other).Length();
 
-        public Vector2D Normalized() => Length > 0 ? new Vector2D(X / Length, Y / Length) : Zero;
+        public Vector2D Normalized() => Length() > 0 ? new Vector2D(X / Length(), Y / Length()) : Zero;
 
 
         /// <summary>Angle of the line from <paramref name="from"/> to <paramref name="to"/>, in radians.</summary>
@@ -57,7 +57,7 @@ namespace Monosyne
 
         public static void Normalize(ref Vector2D value, ref Vector2D result)
         {
-            float length = value.Length;
+            float length = value.Length();
             result = length > 0 ? new Vector2D(value.X / length, value.Y / length) : Zero;
         }
 
@@ -105,6 +105,8 @@ namespace Monosyne
         public override int GetHashCode() => HashCode.Combine(X, Y);
 
         public override string ToString() => $"{{X:{X} Y:{Y}}}";
+
+        public static float Length(ref Vector2D value) => value.Length();
     }
 
 

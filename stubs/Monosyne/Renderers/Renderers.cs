@@ -222,6 +222,8 @@ namespace Monosyne.Renderers
         public float VerticalMultiplier { get; set; } = 1f;
 
         internal void RaiseTextureReady() => TextureReady?.Invoke(Texture);
+
+        public bool Dirty { get; set; }
     }
 
 

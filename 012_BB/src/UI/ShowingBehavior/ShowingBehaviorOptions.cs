@@ -7,7 +7,7 @@ namespace BB.UI.ShowingBehavior
     /// matches no named option.
     /// </summary>
     [Flags]
-    public enum ShowingBehaviorOptions
+    public enum ShowingBehaviorOptions : long
     {
         None = 0x0001,
         Snapshot = 0x0002,
@@ -20,6 +20,33 @@ namespace BB.UI.ShowingBehavior
         MoveIn = 0x0100,
         MoveOut = 0x0200,
         CancelOnTapOutside = 0x0400,
-        Fullscreen = 0x0800
+        Fullscreen = 0x0800,
+        BlockHardwareBack = 1L << 12,
+        Blur = 1L << 13,
+        CanvasGroupFade = 1L << 14,
+        CanvasGroupFadeOut = 1L << 15,
+        Color = 1L << 16,
+        DelayHidingOverlayScale = 1L << 17,
+        Fades = 1L << 18,
+        GalleryUIGroupBlock = 1L << 19,
+        IgnoreGlobalCloseOnRightMouse = 1L << 20,
+        ListenFadeClick = 1L << 21,
+        ListenStopPopupIfControllerIsDead = 1L << 22,
+        LogoMoveUp = 1L << 23,
+        MoveFromBottom = 1L << 24,
+        MoveToBottom = 1L << 25,
+        NoOffClick = 1L << 26,
+        PartAnimationAndFadeInOut = 1L << 27,
+        PopupSound = 1L << 28,
+        PositionCenterScreen = 1L << 29,
+        RotatingArrow = 1L << 30,
+        Scale = 1L << 31,
+        ScaleSome = 1L << 32,
+        ShowContentScale = 1L << 33,
+        ShowOverlayScale = 1L << 34,
+        Sounds = 1L << 35,
+        WithAwaitRewards = 1L << 36,
+        WithPerformClose = 1L << 37,
+        WithRestoreTopmostPopup = 1L << 38
     }
 }

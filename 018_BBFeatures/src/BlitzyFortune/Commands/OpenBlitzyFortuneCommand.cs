@@ -51,7 +51,7 @@ namespace BB.Features.BlitzyFortune.Commands
             
             // Waits until the BlockFeaturedSystem modal state can be set; other features stay
             // blocked until _1 is disposed.
-            var blockSystemResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token);
+            var blockSystemResult = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token);
             
             if (blockSystemResult.IsCancelled)
             {

@@ -77,11 +77,11 @@ namespace BB.Features.BlitzyFortune.Views
 
 		public AbstractAction GetBackgroundCelebrationAnimation(BackgroundCelebrationAnimationType type)
 		{
-			// Only MilestoneClaimed plays confetti, both on the wheel and in the background; every
+			// Only Confetti plays confetti, both on the wheel and in the background; every
 			// other value falls through to fireworks.
 			switch (type)
 			{
-				case BackgroundCelebrationAnimationType.MilestoneClaimed:
+				case BackgroundCelebrationAnimationType.Confetti:
 					return new FuncAction(() =>
 					{
 						_confettiOnWheelAnimationStates.ToState("play");

@@ -632,5 +632,14 @@ namespace BB.Features.Communication.StaticData
         public const int SecondChancePuzzlesMsg = 1000000;
         public const int SecondChancePuzzleMsg = 1000001;
         #endregion
+
+        #region Daily tournaments
+        public const int Results = 3104;
+        public const int EmptyPastResult = 3105;
+        public const int TournamentRoundStartingSoonTitle = 3106;
+        public const int TournamentRoundStartingSoonText = 3107;
+        public const int RoundsOverTitle = 3108;
+        public const int PlanetyFreespinsOverMessage = 3109;
+        #endregion
     }
 }

@@ -15,7 +15,7 @@ namespace BB.Features.GemsCards.Composition
       builder.Register<GemsCardsItemsRewardsUpdateProcessor>()
         .As<IGemsCardsItemsRewardsEventDispatcher>()
         .As<IGemsCardsItemsRewardsEventProducer>()
-        .InstancePerMatchingLifetimeScope(ServiceScopeType.Authenticated);
+        .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
     }
   }
 }

@@ -37,7 +37,7 @@ namespace BB.Features.MapMilestones.Views
             
             Views = new[] {rootNode};
 
-            _remoteResourceNode = new RemoteResourceNode<RemoteResourceContentView>(Game, loader, showBackground: true)
+            _remoteResourceNode = new RemoteResourceNode<RemoteResourceContentView>(Game, loader)
             {
                 StretchMode = StretchMode.Original
             };

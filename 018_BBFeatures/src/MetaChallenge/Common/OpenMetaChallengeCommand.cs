@@ -54,7 +54,7 @@ namespace BB.Features.MetaChallenge.Common
             _sceneHolder.SetFeatureOpened(FeatureSceneType.MetaChallenge);
             try
             {
-                var feedBackResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, controller.StopToken);
+                var feedBackResult = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, controller.StopToken);
                 if (feedBackResult.IsCancelled)
                 {
                     return false;

@@ -26,8 +26,8 @@ namespace BB.Features.Quests.Composition
         {
             // One repository per authenticated scope, so the icon controller and the quests popup
             // see the same quest list.
-            container.Register<IQuestsRepository, QuestsRepository>().InstancePerMatchingLifetimeScope(MatchingScope.Authenticated);
-            container.Register<QuestsCollector>().As<IRequestCollector<QuestDto>>().InstancePerMatchingLifetimeScope(MatchingScope.Authenticated);
+            container.Register<IQuestsRepository, QuestsRepository>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
+            container.Register<QuestsCollector>().As<IRequestCollector<QuestDto>>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             container.Register<IQuestDataValidator, QuestDataValidator>();
             container.Register<IQuestDtoConverter, QuestDtoConverter>();
             
@@ -39,7 +39,7 @@ namespace BB.Features.Quests.Composition
             container.RegisterController<QuestsController>();
             container.RegisterController<QuestCompleteController>();
             
-            container.Register<IQuestCompletePopUpFactory, QuestCompletePopUpFactory>().InstancePerMatchingLifetimeScope(MatchingScope.Authenticated);
+            container.Register<IQuestCompletePopUpFactory, QuestCompletePopUpFactory>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
 
             container.Register<ICheckQuestUpdatesCommand, CheckQuestUpdatesCommand>();
 
@@ -61,7 +61,7 @@ namespace BB.Features.Quests.Composition
             container.Register<IQuestMainImageRegistrar, QuestMainImageRegistrar>();
             // The aggregator must share the repository's scope so publishers and
             // QuestsIconController reach the same instance.
-            container.Register<QuestsEventAggregator>().InstancePerMatchingLifetimeScope(MatchingScope.Authenticated);
+            container.Register<QuestsEventAggregator>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             container.Register<IQuestModeIndicatorComponent, QuestModeIndicatorComponent>();
         }
     }

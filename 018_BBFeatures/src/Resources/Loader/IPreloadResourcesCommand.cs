@@ -10,6 +10,6 @@ namespace BB.Features.Resources.Loader
     /// </summary>
     public interface IPreloadResourcesCommand
     {
-        Task<bool> ExecuteAsync(Checkpoints checkpoint, IViewContext viewContext, CancellationToken cancellationToken, PreloadMode mode, bool withOverlay = default);
+        Task<bool> ExecuteAsync(Checkpoints checkpoint, IViewContext viewContext, CancellationToken cancellationToken, PreloadMode mode = PreloadMode.TryOnce, bool withOverlay = default);
     }
 }

@@ -79,7 +79,7 @@ namespace BB.Features.SaveUpGame.Tutorial
 			}
 			catch (Exception exception)
 			{
-				Complete(exception);
+				Fail(exception);
 			}
 		}
 

@@ -17,20 +17,18 @@ namespace BB.Features.ScratchCards.Common
              {
                  _popup        = popup;
                  ShowOptions   = ShowingBehaviorOptions.PartAnimationAndFadeInOut;
-                 // A zero pre-close threshold keeps the fade-out from starting before the popup's
-                 // parts have finished hiding.
-                 FadeSettings  = new FadeSettings(preCloseThreshold: 0f);
+                 // The fade starts from zero.
+                 FadeSettings  = new FadeSettings(fadeInitialCoefficient: 0f);
              }
 
              protected override void OnBuildShow(ShowingBehaviorBuilder builder, ContainerNode view, BB.Assets.IContentView child)
              {
-                 // The popup's ShowAsync is attached to the part's onHide callback, not onShow.
-                 // Both callbacks are kept as shown.
+                 // The popup's ShowAsync is the part's animation.
                  builder.AddPart(new PartBehavior(
-                         view   : view, 
-                         onShow : () => { }, 
-                         onHide : () => _popup.ShowAsync(), 
-                         onEnd  : () => { }));
+                         canvas : view, 
+                         add : () => { }, 
+                         animateFunc : () => _popup.ShowAsync(), 
+                         dispose : () => { }));
                  // The popup part is added before the base parts, so it comes first in the
                  // builder.
                  base.OnBuildShow(builder, view, child);
@@ -39,10 +37,10 @@ namespace BB.Features.ScratchCards.Common
              protected override void OnBuildHide(ShowingBehaviorBuilder builder, ContainerNode view, BB.Assets.IContentView child)
              {
                  builder.AddPart(new PartBehavior(
-                     view   : view, 
-                     onShow : () => { }, 
-                     onHide : () => _popup.HideAsync(), 
-                     onEnd  : () => { }));
+                     canvas : view, 
+                     add : () => { }, 
+                     animateFunc : () => _popup.HideAsync(), 
+                     dispose : () => { }));
                  base.OnBuildHide(builder, view, child);
              }
     }

@@ -50,7 +50,7 @@ namespace BB.Features.ScratchCards.Common
                 // This reads reward.Options.ScratchCards.Id, which is assumed to be present
                 // whenever FeaturedDockTopItem is set.
                 _featuredDocksBadgeDataRepository.UpdateAdditionalItemType(
-                    itemType: ItemType.ScratchCards, 
+                    type: ItemType.ScratchCards, 
                     id: reward.Options.ScratchCards.Id,
                     additionalItemType: nextItemType);
                 

@@ -550,6 +550,17 @@ namespace Monosyne.Scene.V3
 
             return element;
         }
+
+        /// <summary>The elements themselves; an exception naming them when there are none.</summary>
+        public static TElements VerifyElementsNotNullOrEmpty<TElements>(this TElements elements, string name) where TElements : System.Collections.IEnumerable
+        {
+            if (elements == null || !elements.GetEnumerator().MoveNext())
+            {
+                throw new InvalidOperationException($"Elements '{name}' of type {typeof(TElements).Name} not found.");
+            }
+
+            return elements;
+        }
     }
 
 

@@ -42,9 +42,7 @@ namespace BB.Features.Coloring.Common.Resources
 
         private IContentView CreateView(string path, Size size)
         {
-            // autoUnloadOnDetach releases the loaded resource when the node leaves the scene, so a
-            // reward icon owns no content after being removed.
-            var loader = new RemoteResourceNode<RemoteResourceContentView>(_game, _remoteResourceLoader, autoUnloadOnDetach: true)
+            var loader = new RemoteResourceNode<RemoteResourceContentView>(_game, _remoteResourceLoader)
             {
                 BoundingRect = new Rectangle(size),
                 Path = path,

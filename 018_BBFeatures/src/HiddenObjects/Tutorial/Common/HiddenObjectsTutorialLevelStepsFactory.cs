@@ -36,8 +36,8 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
             // within the tutorial content.
             return new SaveUpTutorialHighlightStepDecorator(
                 innerStep: CreateNavigationTooltipStep("step_level_2"),
-                rootNode: _tutorialView.Content,
-                targetNodes: new[] { _levelElementsHolder.SlotsNode });
+                containerNode: _tutorialView.Content,
+                highlightTargets: new[] { _levelElementsHolder.SlotsNode });
         }
 
         public ISaveUpTutorialStep CreateZoomStep()
@@ -49,16 +49,16 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
         {
             return new SaveUpTutorialHighlightStepDecorator(
                 innerStep: CreateNavigationTooltipStep("step_level_4"),
-                rootNode: _tutorialView.Content,
-                targetNodes: new[] { _levelElementsHolder.TimerNode });
+                containerNode: _tutorialView.Content,
+                highlightTargets: new[] { _levelElementsHolder.TimerNode });
         }
 
         public ISaveUpTutorialStep CreateHintsStep()
         {
             return new SaveUpTutorialHighlightStepDecorator(
                 innerStep: CreateNavigationTooltipStep("step_level_5"),
-                rootNode: _tutorialView.Content,
-                targetNodes: new[] { _levelElementsHolder.HintsNode });
+                containerNode: _tutorialView.Content,
+                highlightTargets: new[] { _levelElementsHolder.HintsNode });
         }
 
         public ISaveUpTutorialStep CreateMoveOnStep()

@@ -6,6 +6,7 @@ namespace BB.Features.PickPack.Views.Cards
     internal enum StickerCardViewType
     {
         New,
-        Duplicate
+        Duplicate,
+        StickerWithJoker
     }
 }

@@ -57,7 +57,7 @@ namespace BB.Features.PickPack.Views.Packs
             // including non-sticker ones, use "make_active".
             return Card is IStickerCardView
                     {
-                        ViewType: StickerViewType.StickerWithJoker
+                        ViewType: StickerCardViewType.StickerWithJoker
                     } ?
                        _rootNode
                           .ChangeStateAndWait("make_active_new") :

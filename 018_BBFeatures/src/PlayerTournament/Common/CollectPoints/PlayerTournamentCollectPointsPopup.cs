@@ -48,7 +48,7 @@ namespace BB.Features.PlayerTournament.Common.CollectPoints
         /// </summary>
         public void SetTournamentRewardViewFactory(Func<Size, IContentView> viewFactory)
         {
-            _item_ph.AddChild(viewFactory(_item_ph.BoundingRect.Size));
+            _item_ph.AddChild(viewFactory(_item_ph.BoundingRect.Size()));
         }
 
         /// <summary>

@@ -12,6 +12,6 @@ namespace BB.Features.PlayerTournament.Common.ResourceLoader
 		/// <summary>
 		/// A null badgeId skips the badge assets; false means the download did not complete.
 		/// </summary>
-		Task<bool> DownloadAllResourcesAsync(int themeId, int? badgeId, IViewContext viewContext, CancellationToken cancellationToken);
+		Task<bool> DownloadAllResourcesAsync(int themeId, int? badgeId = null, IViewContext viewContext = null, CancellationToken cancellationToken = default);
 	}
 }

@@ -38,7 +38,7 @@ namespace BB.Features.QuestsV2.QuestsScreen.Commands
 
             // Waits until the modal state can be taken; if the wait is cancelled, no scope is
             // opened.
-            var stateOperationResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token);
+            var stateOperationResult = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token);
             if (stateOperationResult.IsCancelled)
             {
                 return;

@@ -47,7 +47,7 @@ namespace Monosyne.Scene.V3.Widgets
 
         public event Action<WidgetNode, Event> EventOccured;
 
-        public event Action StateChanged;
+        public event Action<int> StateChanged;
 
 
         /// <summary>The area that takes touches, in the node's space; empty means the bounds.</summary>
@@ -70,7 +70,7 @@ namespace Monosyne.Scene.V3.Widgets
                 if (_widgetState != value)
                 {
                     _widgetState = value;
-                    StateChanged?.Invoke();
+                    StateChanged?.Invoke((int) _widgetState);
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace Monosyne.Scene.V3.Widgets
                 if (_checked != value)
                 {
                     _checked = value;
-                    StateChanged?.Invoke();
+                    StateChanged?.Invoke((int) _widgetState);
                 }
             }
         }

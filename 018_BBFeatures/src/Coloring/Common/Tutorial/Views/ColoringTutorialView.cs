@@ -19,7 +19,7 @@ namespace BB.Features.Coloring.Common.Tutorial.Views
 			: base(rootNode, contentManager)
 		{
 			FadePlaceholder = _rootNode.FindByIdAndVerify<ContainerNode>("fade_ph");
-			rootNode.AddProgressBarScale(scaleNodeId: "scale_pbar");
+			rootNode.AddProgressBarScale(progressBarNodesId: "scale_pbar");
 		}
 
 		public ContainerNode FadePlaceholder { get; }

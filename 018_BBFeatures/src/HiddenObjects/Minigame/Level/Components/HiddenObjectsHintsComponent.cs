@@ -92,7 +92,7 @@ namespace BB.Features.HiddenObjects.Minigame.Level.Components
                 // The label counts up over the same time as the "update" state. Example: 3 to 8
                 // moves through the steps in between during that state's length.
                 var sequence = new Sequence(new Parallel(state, new AnimateTextLabelIntValueAction(_hintsTextNode, oldValue, newValue, state.DurationInMilliseconds,
-                                                                                                   LinearIntInterpolationDelegate, numberFormat: "#,0")),
+                                                                                                   LinearIntInterpolationDelegate, format: "#,0")),
                                             _hintContainerStates.ChangeStateAndWait("update_anim"),
                                             new FuncAction(SetupHints));
                 return sequence.StartActionAsync(_hintContainerStates.FramePulse, token);

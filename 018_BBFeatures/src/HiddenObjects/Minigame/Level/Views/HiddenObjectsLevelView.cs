@@ -20,7 +20,7 @@ namespace BB.Features.HiddenObjects.Minigame.Level.Views
         public HiddenObjectsLevelView(ContainerNode rootNode, IHierarchicContentManager contentManager)
             : base(rootNode, contentManager)
         {
-            Items = rootNode.CreateDictionary("item_", (id, node) => new HiddenObjectsItemComponent(id, node), (_, c) =>
+            Items = rootNode.CreateDictionary<IHiddenObjectsItemComponent>("item_", (id, node) => new HiddenObjectsItemComponent(id, node), (_, c) =>
             {
                 c.Clicked += () => ItemClicked(c);
             });

@@ -23,7 +23,7 @@ namespace BB.Features.PickCrab.Game.Resources.Views {
 		{
 			// The constructor throws early if the "states" node is missing, so GetFlyAction can
 			// rely on it being there.
-			_animStates = FindByIdAndVerify<IControlComponentHolder>(rootNode, "states");
+			_animStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("states");
 		}
 
 		public Vector2D Position
@@ -36,7 +36,7 @@ namespace BB.Features.PickCrab.Game.Resources.Views {
 		/// The returned action ends when the "anim" state finishes, so callers can sequence work
 		/// after the flight.
 		/// </summary>
-		public AbstractAction GetFlyAction() => ChangeStateAndWait(_animStates, "anim");
+		public AbstractAction GetFlyAction() => _animStates.ChangeStateAndWait("anim");
 	}
 
 }

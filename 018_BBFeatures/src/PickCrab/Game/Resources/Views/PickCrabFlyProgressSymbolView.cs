@@ -18,10 +18,10 @@ namespace BB.Features.PickCrab.Game.Resources.Views {
 
 		public PickCrabFlyProgressSymbolView(ContainerNode rootNode, IHierarchicContentManager contentManager) : base(rootNode, contentManager)
 		{
-			_animStates = FindByIdAndVerify<IControlComponentHolder>(rootNode, "progress_symbol_states");
+			_animStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("progress_symbol_states");
 			// The duration is read once from the asset, so callers can time other work against the
 			// flight before it starts.
-			FlyActionDurationMs = FindStateDuration(_animStates, "anim");
+			FlyActionDurationMs = _animStates.FindStateDuration("anim");
 			RewardsComponent = new RewardsComponent(rootNode);
 		}
 
@@ -33,7 +33,7 @@ namespace BB.Features.PickCrab.Game.Resources.Views {
 		/// The view returns to "default" after the flight, so the same instance can fly again and
 		/// replay the animation.
 		/// </summary>
-		public AbstractAction GetFlyAction() => new Sequence(ChangeStateAndWait(_animStates, "anim"), ChangeStateAndWait(_animStates, "default"));
+		public AbstractAction GetFlyAction() => new Sequence(_animStates.ChangeStateAndWait("anim"), _animStates.ChangeStateAndWait("default"));
 	}
 
 }

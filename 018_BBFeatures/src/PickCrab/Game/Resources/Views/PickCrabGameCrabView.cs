@@ -21,22 +21,22 @@ namespace BB.Features.PickCrab.Game.Resources.Views {
 
 		public PickCrabGameCrabView(ContainerNode rootNode, IHierarchicContentManager contentManager) : base(rootNode, contentManager)
 		{
-			_crabStates = FindByIdAndVerify<IControlComponentHolder>(rootNode, "character");
+			_crabStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("character");
 		}
 
-		public AbstractAction GetShowRewardsAction() => ChangeStateAndWait(_crabStates, "show_reward");
+		public AbstractAction GetShowRewardsAction() => _crabStates.ChangeStateAndWait("show_reward");
 
-		public AbstractAction GetHideRewardsAction() => ChangeStateAndWait(_crabStates, "hide_reward");
+		public AbstractAction GetHideRewardsAction() => _crabStates.ChangeStateAndWait("hide_reward");
 
-		public AbstractAction GetShuffleAction() => ChangeStateAndWait(_crabStates, "shuffle");
+		public AbstractAction GetShuffleAction() => _crabStates.ChangeStateAndWait("shuffle");
 
 		/// <summary>
 		/// After the shell-idle teaser the crab goes back to "default". The FuncAction only does
 		/// this once the idle state has finished.
 		/// </summary>
-		public AbstractAction GetShowTeaserAction() => new Sequence(ChangeStateAndWait(_crabStates, "shell_idle"), new FuncAction(SetDefault, true));
+		public AbstractAction GetShowTeaserAction() => new Sequence(_crabStates.ChangeStateAndWait("shell_idle"), new FuncAction(SetDefault, true));
 
-		public void SetDefault() => ToState(_crabStates, "default");
+		public void SetDefault() => _crabStates.ToState("default");
 	}
 
 }

@@ -9,6 +9,7 @@ using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using BB.MonosyneExt;
 
 namespace BB.Features.BlitzyFortune.Modules.Wheels.Views.Wheels
 {

@@ -5,6 +5,7 @@ using Monosyne.Actions;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
+using BB.MonosyneExt;
 
 namespace BB.Features.BlitzyFortune.Modules.Wheels.Views.Wheels
 {

@@ -9,6 +9,7 @@ namespace BB.Features.PickPack.Communication.Dtos.GetData.Pack
         /// Zero is the default, so an unset purchase type reads as Points.
         /// </summary>
         Points = 0,
-        Duplicates = 1
+        Duplicates = 1,
+        Premium = 2
     }
 }

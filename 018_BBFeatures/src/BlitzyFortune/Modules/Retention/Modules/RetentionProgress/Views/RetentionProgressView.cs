@@ -87,10 +87,10 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.
             float? startPosition = null) =>
             new AnimateProgressBarValueAction(
                 _progressNode,
-                position: position,
-                durationMs: durationMs,
-                interpolation: MathHelper.LinearInterpolation,
-                startPosition: startPosition);
+                endValue: position,
+                duration: durationMs,
+                interpolationFunction: MathHelper.LinearInterpolation,
+                startValue: startPosition);
 
         public AbstractAction GetInitWaterAreaAnimation() =>
             _initialWaterAreaStates.GetActionToChangeStateAndWait("init");

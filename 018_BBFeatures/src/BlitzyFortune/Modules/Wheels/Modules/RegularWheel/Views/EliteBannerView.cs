@@ -60,16 +60,12 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views
             // join button, which IsTouchAllowed turns away.
             _infoTooltip = new TopLayerTooltipComponent(
                 inputManager,
-                rootNode: infoTooltipMessageNode,
-                clickAnywhereToHideHolder: infoTooltipMessageNode,
-                blurLayerManager: topLayerManager,
-                touchPointValidator: IsTouchAllowed,
-                showTriggersGroupId: null,
-                hideTriggersGroupId: null,
-                interactionsEnabled: true,
+                tooltipContainerNode: infoTooltipMessageNode,
+                tooltipStates: infoTooltipMessageNode,
+                topLayerManager: topLayerManager,
+                isTouchAllowedFunc: IsTouchAllowed,
                 showState: "show",
-                hideState: "hide",
-                clickToHideDelay: true
+                hideState: "hide"
             );
 
             _joinEliteButton.Clicked += OnJoinEliteButtonClicked;

@@ -37,7 +37,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.
         public AbstractIntervalAction GetProgressAnimation(float position, int durationMs, float? startPosition = null)
         {
             return new AnimateProgressBarValueAction(ProgressBarNode, position, durationMs, MathHelper.LinearInterpolation, 
-                startPosition: startPosition);
+                startValue: startPosition);
         }
     }
 }
