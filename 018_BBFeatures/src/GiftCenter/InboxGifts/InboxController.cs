@@ -5,36 +5,27 @@ using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Execution;
-using BB.Features.Analytics.Definitions;
-using BB.Features.Api;
 using BB.Features.Bonuses;
 using BB.Features.Bonuses.Communication;
 using BB.Features.Bonuses.Models;
 using BB.Features.Bsn;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Gifts.Dto;
-using BB.Features.DailyTasks;
 using BB.Features.ErrorHandling;
 using BB.Features.Events;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Dto;
 using BB.Features.FeaturedSystem.Triggering;
-using BB.Features.GiftCenter.Analytics;
 using BB.Features.GiftCenter.Bonuses;
 using BB.Features.GiftCenter.Coupons;
 using BB.Features.GiftCenter.Events;
-using BB.Features.GiftCenter.Rewards;
 using BB.Features.GiftCenter.Views;
 using BB.Features.LoadingMonitoring;
 using BB.Features.OneReward;
-using BB.Features.ScratchCard;
 using BB.Features.Store.Commands;
 using BB.Features.Store.Impression;
 using BB.Features.Store.Models;
-using BB.Features.Store.Tabs.Forms;
-using BB.Features.UI;
 using BB.MonosyneExt;
-using BB.Time;
 using BB.Utils;
 using Core.Utils;
 using EventStream;
@@ -248,7 +239,7 @@ namespace BB.Features.GiftCenter.InboxGifts {
 		/// s and ended at 1.5 s gives 0.4 s, 1.1 s and a total of 1.5 s.
 		/// </summary>
 		private async void FirstInboxUpdate() {
-			var firstLoadingTime = Time.Time.Now;
+			var firstLoadingTime = Time.Now;
 
 			await OnInboxUpdateAsync();
 
@@ -257,7 +248,7 @@ namespace BB.Features.GiftCenter.InboxGifts {
 				return;
 
 			var timeFromOpeningToFirstUpdate = (float)(firstLoadingTime - _parameters.GiftCenterOpeningTime).TotalSeconds;
-			var firstUpdateDuration = (float)(Time.Time.Now - firstLoadingTime).TotalSeconds;
+			var firstUpdateDuration = (float)(Time.Now - firstLoadingTime).TotalSeconds;
 			var giftCenterOpeningDuration = timeFromOpeningToFirstUpdate + firstUpdateDuration;
 
 			_eventStream.SendAsync(GeneratedEvents.GIFT_CENTER_OPENING_DURATION(timeFromOpeningToFirstUpdate, firstUpdateDuration, giftCenterOpeningDuration));
