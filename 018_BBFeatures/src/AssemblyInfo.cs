@@ -9,4 +9,5 @@ using PackageAttributes;
 [assembly: AssemblyCopyright("Copyright ©  2012")]
 [assembly: AssemblyConfiguration("")]
 [assembly: InternalsVisibleTo("BB.Features.TestHelpers")]
+[assembly: InternalsVisibleTo("BB.Slots")]
 [assembly: Package("com.telrania.bb.features", "features/")]

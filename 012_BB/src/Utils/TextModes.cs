@@ -9,6 +9,7 @@ namespace BB.Utils
         Short,
         Long,
         Singular_Text,
-        Plural
+        Plural,
+        Shortened = Short
     }
 }

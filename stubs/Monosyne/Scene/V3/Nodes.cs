@@ -241,6 +241,10 @@ namespace Monosyne.Scene.V3
         }
 
 
+        /// <summary>The first node with the id in this subtree (this node included), or null.</summary>
+        public AbstractNode FindById(string id) => FindById<AbstractNode>(id);
+
+
         public List<T> FindAllById<T>(string id) where T : class
         {
             return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();

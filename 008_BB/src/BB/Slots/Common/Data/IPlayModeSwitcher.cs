@@ -1,6 +1,4 @@
-using BB.Slots.Common.Data.Bonus.Views;
 using BB.Slots.Common.Flow.Modules.Common.Data;
-using BB.Slots.Common.Flow.Modules.Common.Views.Splashes;
 using BB.Slots.Common.Reels;
 using BB.Slots.Common.Views.Layout;
 using System.Threading.Tasks;

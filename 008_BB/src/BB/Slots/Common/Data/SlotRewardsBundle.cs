@@ -5,7 +5,6 @@ using System.Linq;
 using BB.Features.Composition;
 using BB.Features.Controllers.Features.Rewards;
 using BB.Features.Models.Rewards;
-using BB.Slots.Common.Flow.Modules.Common.Services.Meter;
 using BB.Slots.Common.Networking.Models;
 using BB.Utils;
 

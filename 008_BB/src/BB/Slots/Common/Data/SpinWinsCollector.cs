@@ -1,6 +1,5 @@
 using BB.Features.Models.Rewards;
 using BB.Slots.Common.Flow;
-using BB.Slots.Common.Flow.Modules.Bonuses.Spin.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using Telrania.BB.Ioc.Attributes;

@@ -1,5 +1,4 @@
 using BB.Features.Models.Rewards;
-using BB.Slots.Common.Flow.Modules.Bonuses.Spin.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using Telrania.BB.Ioc.Attributes;
 using System.Collections.Generic;

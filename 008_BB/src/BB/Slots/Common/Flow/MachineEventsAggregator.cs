@@ -5,7 +5,6 @@ using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Models.SpinResult;
-using BB.Slots.Common.Networking.Utils;
 using BB.Slots.Common.Reels;
 using BB.Slots.Common.Ui;
 using BB.Slots.Common.Views;

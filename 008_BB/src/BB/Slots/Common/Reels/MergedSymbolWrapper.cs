@@ -57,7 +57,7 @@ namespace BB.Slots.Common.Reels
         {
             var container = symbols.FindById<AbstractNode>(convention.GetStaticInstanceName(_instanceNameBuildFunc(description)));
 
-            return container == null ? null : WrapSymbol(container, _symbolsContainer, convention);
+            return container == null ? null : WrapSymbol(container, _symbolsContainer, convention, false);
         }
 
         protected virtual SymbolNode ProcessAnimated(SymbolDescription description, AbstractNode symbols, ISymbolNameConvention convention)

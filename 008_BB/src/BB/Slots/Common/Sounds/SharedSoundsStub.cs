@@ -13,6 +13,8 @@ namespace BB.Slots.Common.Sounds
     {
         public ContainerNode Content { get; }
 
+        public bool IsDisposed => Content.IsDisposed;
+
         public SharedSoundsStub(Game game)
         {
             Content = new ContainerNode(game);
@@ -39,6 +41,8 @@ namespace BB.Slots.Common.Sounds
     public class SlotSoundsStub : ISlotSoundsView
     {
         public ContainerNode Content { get; }
+
+        public bool IsDisposed => Content.IsDisposed;
 
         public SlotSoundsStub(Game game)
         {

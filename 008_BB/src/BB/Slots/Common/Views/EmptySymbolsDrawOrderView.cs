@@ -9,6 +9,8 @@ namespace BB.Slots.Common.Views
     public class EmptySymbolsDrawOrderView : ISymbolsDrawOrderView
     {
         public ContainerNode Content => null;
+
+        public bool IsDisposed => false;
         
         public int GetDrawOrder(string symbol)
         {

@@ -20,6 +20,8 @@ namespace BB.Slots.Common.Views
 
         public ContainerNode Content { get; }
 
+        public bool IsDisposed => Content.IsDisposed;
+
         public T AddOwnership<T>(T obj) where T : IDisposable
         {
             return Content.AddOwnership(obj);

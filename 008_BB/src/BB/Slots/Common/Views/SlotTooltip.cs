@@ -30,7 +30,7 @@ namespace BB.Slots.Common.Views
             _touchTranslator = touchTranslator;
             // No "countdown" state means a duration of 0, so the tooltip stays open until touch or
             // a key closes it.
-            _timeoutDuration = _control.HasState("countdown") ? _control.FindStateDuration("countdown") : 0;
+            _timeoutDuration = _control.HasState("countdown") ? (int)_control.FindStateDuration("countdown") : 0;
             _activator = new ActionActivator(_control.FramePulse);
             IsHidden = true;
         }

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Features.Payments;
 using BB.Slots.Features.BigWinWheels.Views;
 using Core;
-using Core.Http.Back;
 using Ioc;
 using XLog;
 

@@ -5,7 +5,6 @@ using BB.Features.Slots;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Info;
-using BB.Slots.Common.UI.Popups.Utils;
 using BB.Slots.Features.FreeSpinsForever;
 using BB.Slots.Features.FreeSpinsForever.Common.Commands;
 using BB.Utils;

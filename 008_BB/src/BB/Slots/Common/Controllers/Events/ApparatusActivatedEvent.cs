@@ -1,6 +1,4 @@
 using BB.Controllers;
-using BB.Slots.Common.Flow.Data;
-using BB.Slots.Common.Machine;
 
 namespace BB.Slots.Common.Controllers.Events
 {

@@ -1,6 +1,4 @@
 using BB.Controllers;
-using BB.Slots.Common.Machine;
-using BB.Slots.Common.Networking.Models.SpinResult.PluginResults;
 
 namespace BB.Slots.Common.Controllers.Events
 {

@@ -1,5 +1,4 @@
 using BB.Controllers;
-using BB.Slots.Common.Configs;
 
 namespace BB.Slots.Common.Controllers.Events
 {

@@ -1,8 +1,4 @@
 using BB.Controllers;
-using BB.Messaging.P2P.Payloads;
-using BB.Slots.Common.Flow.Data;
-using BB.Slots.Common.Machine;
-using BB.Slots.Common.Networking.Models.SpinResult.Settlement;
 
 namespace BB.Slots.Common.Controllers.Events
 {

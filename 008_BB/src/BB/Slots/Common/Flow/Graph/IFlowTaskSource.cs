@@ -12,4 +12,13 @@ namespace BB.Slots.Common.Flow.Graph
 		FlowTaskParameter[] Parameters { get; }
 		Task<FlowTaskResult<IFlowNodeResult>> GetTaskAsync(IFlowNode node, IApparatus apparatus, IFlowNodeResult[] parameters, CancellationToken token);
 	}
+
+	/// <summary>
+	/// The task source of one node type, giving its results of type TResult.
+	/// </summary>
+	internal interface IFlowTaskSource<TNode, TResult> : IFlowTaskSource
+		where TNode : IFlowNode<TResult>
+		where TResult : IFlowNodeResult
+	{
+	}
 }

@@ -1,20 +1,17 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.ApiCommunication.Network;
 using BB.Controllers;
 using BB.Features.City;
 using BB.Features.ErrorHandling;
 using BB.Ixtalor;
-using BB.ApiCommunication.Models;
-using BB.ApiCommunication.Network.Exceptions;
-using BB.Catharsis;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Networking.Models;
 using Core;
 using Core.Utils;
 using BB.Messaging;
+using ApiCommunication.Network;
 
 namespace BB.Slots.Common.Networking.Services
 {

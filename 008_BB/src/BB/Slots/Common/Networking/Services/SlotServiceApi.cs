@@ -21,7 +21,6 @@ using System.Threading.Tasks;
 
 using XLog;
 
-using Message = BB.Messaging.Message;
 using OperationResult = Core.OperationResult;
 
 namespace BB.Slots.Common.Networking.Services

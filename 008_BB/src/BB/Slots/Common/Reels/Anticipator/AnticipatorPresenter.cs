@@ -7,7 +7,6 @@ using BB.Slots.Common.Flow.Modules.ReelStopActions.Data;
 using BB.Slots.Common.Networking.Models.Machine;
 using BB.Slots.Common.Views;
 using BB.Utils;
-using Core.Extensions;
 using Core.Utils;
 using Monosyne.Scene.V3;
 

@@ -2,8 +2,6 @@ using BB.Features.Reels.Render;
 using BB.Features.Reels.Systems;
 using BB.Features.ReelsEngine;
 using BB.Features.ReelsEngine.Components;
-using BB.Slots.Views.LockedSymbols;
-using Core.Extensions;
 using Monosyne.Entities;
 using Monosyne.Scene.V3;
 

@@ -3,7 +3,6 @@ using Monosyne;
 using Monosyne.Scene.V3;
 using System.Collections.Generic;
 using BB.Slots.Common.Networking.Models.Machine;
-using BB.Slots.Common.Reels.Enumerators;
 
 namespace BB.Slots.Common.Reels.Tumble
 {

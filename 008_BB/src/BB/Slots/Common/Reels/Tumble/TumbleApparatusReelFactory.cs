@@ -1,5 +1,4 @@
 using BB.Slots.Common.Networking.Models.Machine;
-using BB.Slots.Common.Reels.Enumerators;
 using Monosyne;
 
 namespace BB.Slots.Common.Reels.Tumble

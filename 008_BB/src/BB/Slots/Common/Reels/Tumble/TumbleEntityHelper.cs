@@ -10,11 +10,11 @@ namespace BB.Slots.Common.Reels.Tumble
     /// </summary>
     public class TumbleEntityHelper
     {
-        private readonly Features.ReelsEngine.InternalReelsConfig _config;
+        private readonly BB.Features.ReelsEngine.InternalReelsConfig _config;
         private readonly Index _lineIndex;
         private readonly Index _positionIndex;
 
-        public TumbleEntityHelper(Engine engine, Features.ReelsEngine.InternalReelsConfig config)
+        public TumbleEntityHelper(Engine engine, BB.Features.ReelsEngine.InternalReelsConfig config)
         {
             _config = config;
             _lineIndex = engine.GetComponentIndex(ComponentNames.LineIndex);

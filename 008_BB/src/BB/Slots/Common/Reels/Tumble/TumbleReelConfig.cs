@@ -8,7 +8,7 @@ namespace BB.Slots.Common.Reels.Tumble
     /// Reel configuration for tumble reels: no extra lines above or below the visible window, so
     /// only visible cells exist.
     /// </summary>
-    public class TumbleReelConfig : Features.ReelsEngine.InternalReelsConfig
+    public class TumbleReelConfig : BB.Features.ReelsEngine.InternalReelsConfig
     {
         private readonly int _lineCount;
 

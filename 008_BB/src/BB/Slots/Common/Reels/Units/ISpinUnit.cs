@@ -23,8 +23,8 @@ namespace BB.Slots.Common.Reels.Units
         /// </summary>
         Task StopReelsAsync(IReadOnlyList<int> stopIndexes, IReadOnlyList<ReelAnticipationInfo> anticipationInfo, CancellationToken forceStopToken);
         /// <summary>
-        /// Each inner sequence lists reels that stop together. The outer order sets the order in
-        /// which the groups stop.
+        /// Takes one sequence of symbol positions per reel, in reel order, and one anticipation
+        /// entry per reel.
         /// </summary>
         Task StopReelsAsync(IEnumerable<IEnumerable<int>> stopReels, IReadOnlyList<ReelAnticipationInfo> anticipationInfo, CancellationToken forceStopToken);
         Task WaitForAccelerateAsync(CancellationToken token);

@@ -83,6 +83,22 @@ namespace BB.Slots.Common.Reels.Units
             await WaitForStopAsync(forceStopToken);
         }
 
+        /// <summary>
+        /// Stops each reel, in order and each after its own delay, on its own sequence of symbol
+        /// positions, then waits for all reels and their after-stop work.
+        /// </summary>
+        public async Task StopReelsAsync(IEnumerable<IEnumerable<int>> stopReels, IReadOnlyList<ReelAnticipationInfo> reelsAnimationInfo, CancellationToken forceStopToken)
+        {
+            var i = 0;
+            foreach (var winTape in stopReels)
+            {
+                await StopReelAsync(i, winTape, reelsAnimationInfo[i], true, forceStopToken);
+                i++;
+            }
+
+            await WaitForStopAsync(forceStopToken);
+        }
+
         public Task WaitForAccelerateAsync(CancellationToken token)
         {
             var tasks = new List<Task>();

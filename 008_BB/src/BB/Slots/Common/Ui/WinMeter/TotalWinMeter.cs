@@ -48,7 +48,7 @@ namespace BB.Slots.Common.Ui.WinMeter
             {
                 // The wait after a win uses the longest win-state duration among the meters, or
                 // 1000 when every one is zero.
-                _winDuration = Math.Max(_winDuration, meters.FindStateDuration(WinState));
+                _winDuration = Math.Max(_winDuration, (int)meters.FindStateDuration(WinState));
             }
 
             if (_winDuration == 0)

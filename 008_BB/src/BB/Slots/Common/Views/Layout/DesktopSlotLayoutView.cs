@@ -36,13 +36,13 @@ namespace BB.Slots.Common.Views.Layout
         {
             // The container fields are already filled at this point, which only works if the base
             // constructor calls InitializeComponents before this body runs.
-            _machineScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.8f);
+            _machineScalableContainer = new ScalableNode(root.Game, minScale: 0.8f);
             // Machine content goes inside the scalable node, so MachineContainer exposes the
             // scaler and not the bounds element.
             _machine_container.AddChild(_machineScalableContainer);
 
             // Collections scale with the same 0.8 height threshold as the machine on desktop.
-            _collectionsScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.80f);
+            _collectionsScalableContainer = new ScalableNode(root.Game, minScale: 0.80f);
             _collections_container.AddChild(_collectionsScalableContainer);
         }
 

@@ -45,21 +45,21 @@ namespace BB.Slots.Common.Views.Layout
             // Needs the experience container to have at least one ContainerNode child; the scaler
             // goes into the first one, not into the control itself.
             var verticalContainer = _experience_container.Children.OfType<ContainerNode>().First();
-            _expScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.80f);
+            _expScalableContainer = new ScalableNode(root.Game, minScale: 0.80f);
             verticalContainer.AddChild(_expScalableContainer);
             
-            _chatScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.80f);
+            _chatScalableContainer = new ScalableNode(root.Game, minScale: 0.80f);
             _chat_container.AddChild(_chatScalableContainer);
             
             // The machine gets a larger 0.9 height threshold than the other mobile areas, which
             // use 0.8.
-            _machineScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.9f);
+            _machineScalableContainer = new ScalableNode(root.Game, minScale: 0.9f);
             _machine_container.AddChild(_machineScalableContainer);
 
-            _topUiScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.80f);
+            _topUiScalableContainer = new ScalableNode(root.Game, minScale: 0.80f);
             _top_ui_container.AddChild(_topUiScalableContainer);
 
-            _collectionsScalableContainer = new ScalableNode(root.Game, thresholdHeight: 0.80f);
+            _collectionsScalableContainer = new ScalableNode(root.Game, minScale: 0.80f);
             _collections_container.AddChild(_collectionsScalableContainer);
         }
 

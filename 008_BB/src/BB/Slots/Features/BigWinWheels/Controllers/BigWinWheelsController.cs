@@ -16,7 +16,6 @@ using BB.Slots.Common.Sounds;
 using BB.Slots.Common.Networking.Converters.SpinResult;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Slots.Common.Networking.Services;
-using BB.Slots.Common.Networking.Services.Extensions;
 using BB.Slots.Features.BigWinWheels.Controllers.Events;
 using BB.Slots.Features.BigWinWheels.Controllers.Parameters;
 using BB.Slots.Features.BigWinWheels.Views;

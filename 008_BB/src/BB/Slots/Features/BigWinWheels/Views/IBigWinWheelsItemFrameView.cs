@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Content;
 using BB.Features.Inventory.CollectionItems.Views;
 using BB.Slots.Common.Views;
 using BB.Slots.Features.Common;

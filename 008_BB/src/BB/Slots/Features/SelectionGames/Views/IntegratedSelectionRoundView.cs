@@ -19,6 +19,8 @@ namespace BB.Slots.Features.SelectionGames.Views
 
 		public ContainerNode Content { get; }
 
+		public bool IsDisposed => Content.IsDisposed;
+
 		/// <summary>
 		/// Ownership goes to the shared container, so owned objects are disposed with that
 		/// container and not with this view.

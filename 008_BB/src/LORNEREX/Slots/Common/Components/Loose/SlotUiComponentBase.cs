@@ -12,6 +12,7 @@ using BB.Slots.Common.Controllers.Events;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Info;
 using BB.Slots.Common.Ui;
+using BB.Slots.Common.Ui.Top;
 using BB.Slots.Common.Ui.Top.Presenters.Common;
 using BB.Slots.Common.Ui.Top.Presenters.V1;
 using BB.Slots.Common.Ui.Top.Presenters.V2;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using BB.Messaging;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Common.Logging;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Payloads;
@@ -10,7 +9,7 @@ using BB.Utils;
 using Core.Utils;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
-using Validator = BB.Messaging.Validator;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace BB.Slots.Common.Networking.Services
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Slots.Common.Flow.StateMachine.Events;
-using Core.EventBus;
 using Monosyne.Events;
 using Monosyne.Fsm;
 using XLog;

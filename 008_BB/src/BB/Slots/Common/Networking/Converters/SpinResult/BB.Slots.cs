@@ -76,7 +76,7 @@ namespace BB.Slots.Common.Networking.Converters.SpinResult {
         }
     }
     public static class LockedSymbolsFrameConverter {
-        public static LockedSymbolsFrameModel ToModel(this Dto.Machine.LockedSymbolsDto dto) {
+        public static LockedSymbolsFrameModel ToModel(this Networking.Dto.Machine.LockedSymbolsDto dto) {
             var model = FrameConverterUtils.CreateFrameModel<LockedSymbolsFrameModel>(dto);
             // Null locked positions become the shared empty array, so a frame with nothing locked
             // still has a usable list.

@@ -1,4 +1,3 @@
-using BB.Slots.Common.Models;
 using BB.Utils;
 
 namespace BB.Slots.Common.Networking.Models.SpinResult

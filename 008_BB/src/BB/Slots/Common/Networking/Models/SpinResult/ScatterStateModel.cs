@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Slots.Common.Models;
 using BB.Utils;
 
 namespace BB.Slots.Common.Networking.Models.SpinResult

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Animation.Anim;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data.Betting;
 using Monosyne.Content;

@@ -9,7 +9,7 @@ namespace BB.Slots.Common.Views.Bottom.V1
     /// Built from the color_data object in the main slot package; one instance serves every lookup
     /// by container id.
     /// </summary>
-    [SlotResource(Packages.SlotPackages.Main, "color_data.object")]
+    [SlotResource(SlotPackages.Main, "color_data.object")]
     public class ColorDataView : SlotViewBase, IColorDataView
     {
         private readonly Dictionary<string, ColorCorrectionNode> _cache = new Dictionary<string, ColorCorrectionNode>(20);

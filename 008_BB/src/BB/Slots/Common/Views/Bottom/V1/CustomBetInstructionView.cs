@@ -1,6 +1,4 @@
-using BB.Slots.Common.Ui.Bottom.V1;
 using Monosyne.Content;
-using BB.Slots.Common.Packages;
 using Monosyne.Scene.V3;
 
 namespace BB.Slots.Common.Views.Bottom.V1

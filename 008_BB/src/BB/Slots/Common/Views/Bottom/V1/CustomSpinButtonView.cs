@@ -1,5 +1,3 @@
-using BB.Slots.Common.Ui.Bottom.V1;
-using BB.Slots.Common.Packages;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Animation.Anim;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

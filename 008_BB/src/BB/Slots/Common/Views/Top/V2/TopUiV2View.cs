@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Slots.Engine;
 using ContentSystem;
 using ContentSystem.Scenes;
 using Monosyne.Content;

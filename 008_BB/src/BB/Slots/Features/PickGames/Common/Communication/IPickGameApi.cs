@@ -4,7 +4,6 @@ using BB.Slots.Common.Networking;
 using BB.Slots.Common.Networking.Models;
 using Core;
 using Ioc;
-using XHttp.Request;
 
 namespace BB.Slots.Features.PickGames.Common.Communication
 {

@@ -7,8 +7,6 @@ using BB.Features.Feed.Model;
 using BB.MonosyneExt;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
-using BB.Slots.Common.Flow.Utils;
-using BB.Slots.Common.Models.Import.Machine;
 using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Models.Machine;
 using BB.Slots.Common.Sounds;
@@ -183,6 +181,14 @@ namespace BB.Slots.Features.PickGames.Common.Controllers
                 if (round.Model == Params.Model.LastPlayableRound)
                     break;
             }
+        }
+
+        /// <summary>
+        /// Shows the round on the game's view before its round controller starts.
+        /// </summary>
+        protected virtual Task ToggleRoundAsync(IPickGameRoundView round)
+        {
+            return View.ShowRoundAsync(round.Model.Index);
         }
 
         protected virtual async Task EndGameAsync()

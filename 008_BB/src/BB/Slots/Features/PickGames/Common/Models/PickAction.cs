@@ -20,6 +20,8 @@ namespace BB.Slots.Features.PickGames.Common.Models
         FreeSpins = 11,
         StartSpins = 12,
         StartBonus = 13,
-        Collection = 14
+        Collection = 14,
+        MultiCoins = 15,
+        MultiJackpot = 16
     }
 }

@@ -10,6 +10,12 @@ namespace BB.Slots.Features.PickGames.Common.Models
         Restore = 2,
         Picking = 3,
         Picked = 4,
+        Init = Start,
+        Started = Start,
+        StartedFirstRound = Start,
+        InitialResults = Restore,
+        Restored = Restore,
+        RestoredOrRoundFinished = Restore,
     }
 
     /// <summary>

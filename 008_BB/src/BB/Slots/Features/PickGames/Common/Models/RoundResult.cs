@@ -9,6 +9,7 @@ namespace BB.Slots.Features.PickGames.Common.Models
         Win = 1,
         Lose = 2,
         NextRound = 3,
-        Continue = 4
+        Continue = 4,
+        CompleteRound = Win
     }
 }

@@ -18,7 +18,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
         protected override void HandleEvent(ControlEvent e)
         {
             Control.ToState(e.Param);
-            Accept(Control.FindStateDuration(e.Param));
+            Accept((int)Control.FindStateDuration(e.Param));
         }
     }
 }

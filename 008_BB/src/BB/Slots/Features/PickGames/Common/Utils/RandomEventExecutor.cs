@@ -44,7 +44,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
                 // requested.
                 var stateId = string.Format(RandomStateTemplate, Target.Game.Random.Next(0, xCount));
                 control.ToState(stateId);
-                var duration = control.FindStateDuration(stateId);
+                var duration = (int)control.FindStateDuration(stateId);
                 if (duration > maxDuration)
                 {
                     maxDuration = duration;

@@ -1,10 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using BB.Slots.Common.AwardModel.Enums;
 using BB.Slots.Common.Controllers;
-using BB.Slots.Common.Controllers.Props;
-using BB.Slots.Common.Networking.Dto.AwardModel;
-using BB.Slots.Common.Networking.Models.ModuleBasedRequest;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Slots.Features.PickGames.Common.Models;
 using Monosyne.Scene.V3;

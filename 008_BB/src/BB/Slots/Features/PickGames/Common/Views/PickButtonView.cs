@@ -76,7 +76,7 @@ namespace BB.Slots.Features.PickGames.Common.Views
 
             Button.ToState(stateName);
             var s = ((AbstractState) Button.StateMachine).FindStateById(stateName);
-            int duration = s.EnterAction?.DurationInMilliseconds ?? 0;
+            int duration = (int)(s.EnterAction?.DurationInMilliseconds ?? 0);
             return duration > 0 
                 ? GameTimer.Wait(Button.FindStateDuration(stateName), Button.FramePulse) 
                 : TaskUtils.CompletedTask;

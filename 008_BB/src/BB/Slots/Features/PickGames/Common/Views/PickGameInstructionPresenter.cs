@@ -27,7 +27,7 @@ namespace BB.Slots.Features.PickGames.Common.Views
         /// </summary>
         public void ShowInstruction(bool useDelay)
         {
-            int delay = _instruction.FindActionDuration("show_delay", InstructionDelay);
+            int delay = (int)_instruction.FindActionDuration("show_delay", InstructionDelay);
             _actionActivator.Action = new Repeat(new Sequence(
                 new EmptyIntervalAction(useDelay ? delay : 0),
                 _instruction.Actions["show_text"],

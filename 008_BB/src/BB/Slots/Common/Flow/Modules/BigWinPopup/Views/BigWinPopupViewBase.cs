@@ -4,7 +4,6 @@ using BB.Features.Assets.Common;
 using BB.Features.Feed.Model;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.MonosyneExt.Utils.ScenePerformance;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Events;

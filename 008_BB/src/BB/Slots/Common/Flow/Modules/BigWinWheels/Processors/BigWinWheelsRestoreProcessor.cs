@@ -2,7 +2,6 @@ using BB.Slots.Common.Flow.Modules.BigWinWheels.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Networking.Models.SpinResult;
-using Core.Extensions;
 
 namespace BB.Slots.Common.Flow.Modules.BigWinWheels.Processors
 {

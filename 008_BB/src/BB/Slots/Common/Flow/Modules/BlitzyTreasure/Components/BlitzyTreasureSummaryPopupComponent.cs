@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets.Download;
 using BB.Commands;
-using BB.Commands.Popup;
 using BB.Features.Communication;
 using BB.Features.Feed;
 using BB.Features.Feed.Model;

@@ -7,7 +7,6 @@ using BB.Slots.Common.Flow.Modules.BlitzyTreasure.Data;
 using BB.Slots.Common.Flow.Modules.BlitzyTreasure.Services;
 using BB.Slots.Common.Flow.Modules.BlitzyTreasure.Views;
 using BB.Slots.Common.Flow.Modules.Common.Info;
-using BB.Slots.Common.Game;
 using BB.Slots.Common.Info;
 
 #pragma warning disable 0649

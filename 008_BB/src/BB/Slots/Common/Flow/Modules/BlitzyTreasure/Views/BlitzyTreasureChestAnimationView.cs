@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Models.Rewards;
-using BB.MonosyneExt.CustomComponents;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Data.Betting;
@@ -14,6 +13,7 @@ using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Views
 {

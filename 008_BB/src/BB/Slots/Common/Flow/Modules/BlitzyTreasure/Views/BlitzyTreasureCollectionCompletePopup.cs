@@ -1,7 +1,6 @@
 using System.Linq;
 using BB.Assets;
 using BB.Controllers;
-using BB.MonosyneExt.CustomComponents;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Views;
 using Monosyne;
@@ -9,6 +8,7 @@ using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Views
 {

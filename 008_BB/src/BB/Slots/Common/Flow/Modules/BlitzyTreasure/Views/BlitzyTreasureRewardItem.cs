@@ -4,6 +4,7 @@ using BB.Slots.Common.Views;
 using Monosyne.Content;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Views
 {

@@ -7,7 +7,6 @@ using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.Rewards.UIControls.GridLayout;
 using BB.Features.RoundResults.View.Components;
-using BB.MonosyneExt.CustomComponents;
 using BB.Slots.Common.Flow.Modules.BlitzyTreasure.Services;
 using BB.Slots.Common.Views;
 using Monosyne;

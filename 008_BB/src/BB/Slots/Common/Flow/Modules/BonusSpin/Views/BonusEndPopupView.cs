@@ -8,6 +8,7 @@ using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.V3.Widgets.Actions;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.BonusSpin.Views
 {

@@ -9,7 +9,9 @@ namespace BB.Slots.Common.Flow.Modules.BonusSpin.Views
 	public enum BonusEndPopupResultType
 	{
 		Close,
-		CloseWithShare
+		CloseWithShare,
+		Share = CloseWithShare,
+		NoShare = Close
 	}
 
 	/// <summary>

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow.Graph;
 using BB.Slots.Common.Reels;
-using BB.Slots.Paylines.Models;
 using BB.Features.Models.Rewards;
 
 namespace BB.Slots.Common.Flow.Modules.Common.Nodes

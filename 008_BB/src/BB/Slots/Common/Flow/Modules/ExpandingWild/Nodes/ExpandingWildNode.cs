@@ -6,7 +6,6 @@ using BB.Slots.Common.Flow.Modules.ExpandingWild.Services;
 using BB.Slots.Common.Flow.Modules.Spin.Data;
 using BB.Slots.Common.Networking;
 using BB.Slots.Common.Reels;
-using BB.Slots.Common.Serialization.Newtonsoft.Extensions;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.V3;

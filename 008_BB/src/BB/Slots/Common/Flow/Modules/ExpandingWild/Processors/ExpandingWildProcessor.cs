@@ -1,7 +1,6 @@
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Flow.Modules.ExpandingWild.Data;
-using BB.Slots.Common.Networking.Models.Base;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Utils;
 

@@ -86,6 +86,8 @@ namespace BB.Slots.Common.Flow.Modules.JackpotsV2.Views
 
 		public ContainerNode Content { get; }
 
+		public bool IsDisposed => Content.IsDisposed;
+
 		public T AddOwnership<T>(T obj) where T : System.IDisposable => Content.AddOwnership(obj);
 
 		public T RemoveOwnership<T>(T obj) where T : System.IDisposable => Content.RemoveOwnership(obj);

@@ -51,7 +51,7 @@ namespace BB.Slots.Common.Flow.Modules.PickGame.Components
             processorsRegistrator.AppendProcessor<MiniGameRestoreProcessor>();
         }
 
-        protected override bool HandleEvent(Controllers.IEvent e)
+        protected override bool HandleEvent(BB.Controllers.IEvent e)
         {
             // Consumes the completion event and passes its last response on to every pending
             // launch or restore task.

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Core.Utils;
 using BB.Slots.Common.Flow.Modules.PickOption.Data;
 using BB.Slots.Common.Flow.Modules.PickOption.Views;
 using BB.Slots.Common.Info;

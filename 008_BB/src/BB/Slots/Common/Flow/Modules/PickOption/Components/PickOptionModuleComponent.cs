@@ -1,14 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using BB.Commands;
-using BB.Core.Utils;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow.Graph;
 using BB.Slots.Common.Flow.Modules.BonusSpin.Events;
 using BB.Slots.Common.Flow.Modules.BonusSpin.Info;
 using BB.Slots.Common.Flow.Modules.Common.Components;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
-using BB.Slots.Common.Flow.Modules.Common.Results;
 using BB.Slots.Common.Flow.Modules.PickOption.Data;
 using BB.Slots.Common.Flow.Modules.PickOption.Nodes;
 using BB.Slots.Common.Flow.Modules.PickOption.Processors;

@@ -17,6 +17,8 @@ namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
     public enum ProgressiveJackpotWinPopupResultType
     {
         Close,
-        CloseWithShare
+        CloseWithShare,
+        Share = CloseWithShare,
+        Cancel = Close
     }
 }

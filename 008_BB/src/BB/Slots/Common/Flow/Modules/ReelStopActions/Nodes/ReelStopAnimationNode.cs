@@ -9,13 +9,12 @@ namespace BB.Slots.Common.Flow.Modules.ReelStopActions.Nodes
 	using BB.Slots.Common.Reels;
 	using BB.Slots.Common.Reels.Anticipator;
 	using BB.Slots.Common.Reels.Units;
-	using BB.Slots.SlotGames.Common.Analytics;
 	using Monosyne;
 	using System;
 	using System.Collections.Generic;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<ReelStopAnimationNode, EmptyNodeResult>;
+	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<ReelStopAnimationNode, BB.Slots.Common.Flow.Graph.EmptyNodeResult>;
 
 	/// <summary>
 	/// Plays each reel's landing animations as soon as that reel stops, with every reel handled in

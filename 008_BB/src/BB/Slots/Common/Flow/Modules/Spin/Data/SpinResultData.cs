@@ -1,6 +1,5 @@
 namespace BB.Slots.Common.Flow.Modules.Spin.Data
 {
-	using BB.Slots.Common.Flow.Common;
 	using BB.Slots.Common.Flow.Modules.Common.Processors;
 	using System.Collections.Generic;
 

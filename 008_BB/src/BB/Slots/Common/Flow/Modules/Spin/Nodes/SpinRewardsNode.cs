@@ -12,7 +12,7 @@ namespace BB.Slots.Common.Flow.Modules.Spin.Nodes
 	using System;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<SpinRewardsNode, EmptyNodeResult>;
+	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<SpinRewardsNode, BB.Slots.Common.Flow.Graph.EmptyNodeResult>;
 
 	/// <summary>
 	/// Runs after the new spin data arrives and pays out bonus winnings and spin-finished rewards.

@@ -1,8 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.Spin.Nodes
 {
 	using BB.Slots.Common.Data;
-	using BB.Slots.Common.Flow.Common;
-	using BB.Slots.Common.Flow.Common.Actions;
 	using BB.Slots.Common.Flow.Graph;
 	using BB.Slots.Common.Flow.Modules.Common.Nodes;
 	using BB.Slots.Common.Reels;
@@ -14,7 +12,7 @@ namespace BB.Slots.Common.Flow.Modules.Spin.Nodes
 	using System;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<SpinStartNode, EmptyNodeResult>;
+	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<SpinStartNode, BB.Slots.Common.Flow.Graph.EmptyNodeResult>;
 
 	/// <summary>
 	/// Starts a spin when the idle node reports a spin request: resets panels, spends a bonus or

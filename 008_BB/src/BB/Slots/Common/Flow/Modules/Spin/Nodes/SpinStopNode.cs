@@ -1,7 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.Spin.Nodes
 {
 	using BB.Slots.Common.Data;
-	using BB.Slots.Common.Flow.Common.Actions;
 	using BB.Slots.Common.Flow.Graph;
 	using BB.Slots.Common.Flow.Modules.Common.Nodes;
 	using BB.Slots.Common.Flow.Modules.ReelStopActions.Data;
@@ -18,7 +17,7 @@ namespace BB.Slots.Common.Flow.Modules.Spin.Nodes
 	using System.Linq;
 	using System.Threading;
 	using System.Threading.Tasks;
-	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<SpinStopNode, EmptyNodeResult>;
+	using static BB.Slots.Common.Flow.Graph.FlowTaskSource<SpinStopNode, BB.Slots.Common.Flow.Graph.EmptyNodeResult>;
 
 	/// <summary>
 	/// Stops the reels at the server-given indexes, with per-reel anticipation, and lets a stop

@@ -2,7 +2,6 @@ using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Flow.Modules.SwappingReels.Data;
 using BB.Slots.Common.Networking.Models.SpinResult;
-using BB.Slots.Common.Networking.Models.SpinResult.Flow;
 
 namespace BB.Slots.Common.Flow.Modules.SwappingReels.Processors
 {

@@ -13,8 +13,6 @@ using BB.Slots.Common.Reels;
 using BB.Slots.Common.Reels.Units;
 using BB.Slots.Common.Sounds;
 using BB.Slots.Common.Views;
-using BB.SpinRoutines;
-using BB.Threading;
 using Monosyne;
 using Monosyne.Scene.V3;
 using Monosyne.Threading;

@@ -2,9 +2,7 @@ using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Slots.Common.Flow.Modules.TransferringSymbols.Data;
 using BB.Slots.Common.Flow.Modules.Common.Data;
-using BB.Serialization;
 using BB.Utils;
-using BB.Slots.Common.Networking.Models.SpinResult.Flow;
 
 namespace BB.Slots.Common.Flow.Modules.TransferringSymbols.Processors
 {

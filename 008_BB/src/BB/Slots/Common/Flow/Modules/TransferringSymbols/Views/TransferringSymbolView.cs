@@ -34,7 +34,7 @@ namespace BB.Slots.Common.Flow.Modules.TransferringSymbols.Views
                 {
                     // The move takes as long as the transfer animation, so the flight and the
                     // animation end together.
-                    _transferDuration = intervalAction.DurationInMilliseconds;
+                    _transferDuration = (int)intervalAction.DurationInMilliseconds;
                     _transferAction = () => symbolControl.ToState("transfer");
                     return;
                 }

@@ -5,7 +5,6 @@ using BB.Features.User.Inventory.Collections;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow;
-using BB.Slots.Common.Ui.Top.Presenters.Common.CollectionsPanel;
 using BB.Slots.Common.Ui.Top.States;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;

@@ -6,6 +6,7 @@ using Monosyne.Scene.V3.Widgets;
 using System;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Features.PickGames.Common.Models;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Features.PickGames.MiniGame.AgentBacon.Views
 {

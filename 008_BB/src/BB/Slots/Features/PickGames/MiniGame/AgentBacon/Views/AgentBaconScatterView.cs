@@ -1,5 +1,4 @@
 using System;
-using BB.Assets.Providers;
 using BB.Features.Assets.Common;
 using BB.Slots.Common.Views;
 using BB.Slots.Features.PickGames.Common.Models;

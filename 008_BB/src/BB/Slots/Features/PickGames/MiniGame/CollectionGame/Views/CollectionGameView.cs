@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BB.Features.Assets.Common;
 using BB.MonosyneExt.Utils;
-using BB.MonosyneExt.Utils.Caching;
 using BB.Slots.Features.PickGames.Common.Models;
 using BB.Slots.Features.PickGames.Common.Utils;
 using BB.Slots.Features.PickGames.Common.Views;

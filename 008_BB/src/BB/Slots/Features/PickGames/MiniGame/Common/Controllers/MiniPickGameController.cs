@@ -4,7 +4,6 @@ using BB.Slots.Features.PickGames.Common.Controllers;
 using BB.Slots.Features.PickGames.Common.Views;
 using BB.Slots.Features.PickGames.MiniGame.Common.Views;
 using BB.Slots.Common.Data;
-using BB.Slots.Common.Models;
 using BB.Slots.Common.Sounds;
 using BB.Slots.Common.Views;
 

@@ -20,6 +20,7 @@ using BB.Slots.Features.PickGames.ScatterGame.Common.Views;
 using BB.Utils;
 using Core.Utils;
 using Monosyne.Scene.V3;
+using Core;
 
 namespace BB.Slots.Features.PickGames.MiniGame.LuckyLady.Controllers
 {

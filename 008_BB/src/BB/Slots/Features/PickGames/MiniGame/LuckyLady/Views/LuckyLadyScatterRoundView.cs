@@ -11,10 +11,11 @@ using BB.Slots.Features.PickGames.Common.Views.Widgets;
 using BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models;
 using BB.Slots.Features.PickGames.MiniGame.LuckyLady.Utils;
 using BB.Slots.Features.PickGames.MiniGame.LuckyLady.Views.Widgets;
-using BB.Slots.Utils.Nodes;
 using BB.Utils;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using BB.MonosyneExt;
+using Core.Utils;
 
 namespace BB.Slots.Features.PickGames.MiniGame.LuckyLady.Views
 {

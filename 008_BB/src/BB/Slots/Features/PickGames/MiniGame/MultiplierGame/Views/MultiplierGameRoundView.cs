@@ -8,9 +8,9 @@ using BB.Slots.Features.PickGames.MiniGame.MultiplierGame.Common;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System.Threading.Tasks;
-using BB.MonosyneExt.Extensions;
 using Core.Threading;
 using JetBrains.Annotations;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Features.PickGames.MiniGame.MultiplierGame.Views
 {

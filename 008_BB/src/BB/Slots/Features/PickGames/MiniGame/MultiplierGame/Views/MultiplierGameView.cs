@@ -1,4 +1,3 @@
-using BB.Assets.Providers;
 using BB.Features.Assets.Common;
 using BB.Slots.Features.PickGames.Common.Models;
 using BB.Slots.Features.PickGames.Common.Views;

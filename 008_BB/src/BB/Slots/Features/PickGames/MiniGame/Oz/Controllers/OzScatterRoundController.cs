@@ -5,7 +5,6 @@ using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Services;
 using BB.Slots.Common.Networking;
 using BB.Slots.Features.PickGames.Common.Communication;
 using BB.Slots.Features.PickGames.Common.Controllers;
-using BB.Slots.Features.PickGames.Common.Controllers.Intro;
 using BB.Slots.Features.PickGames.MiniGame.MultiplierGame.Views;
 using BB.Slots.Features.PickGames.MiniGame.Oz.Views;
 using BB.Commands;

@@ -1,5 +1,4 @@
 using System;
-using BB.Slots.Features.PickGames.Common.Transitions.Intro;
 using BB.Slots.Features.PickGames.Common.Views;
 using BB.Slots.Features.PickGames.Common.Views.Widgets;
 using BB.Slots.Features.PickGames.MiniGame.MultiplierGame.Views;

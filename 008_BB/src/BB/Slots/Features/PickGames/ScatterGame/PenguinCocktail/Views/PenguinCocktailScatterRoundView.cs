@@ -93,7 +93,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Views
 
         public Task BlackoutBackgroundAsync()
         {
-            return _background.ToStateAsync("blackout", null);
+            return _background.ToStateAsync("blackout");
         }
 
         public void PlayPickSound(PickAction action)

@@ -3,7 +3,6 @@ using BB.Assets.Download;
 using BB.Features.Resources.Remote;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Scene;
-using BB.MonosyneExt.Shaders;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Components;

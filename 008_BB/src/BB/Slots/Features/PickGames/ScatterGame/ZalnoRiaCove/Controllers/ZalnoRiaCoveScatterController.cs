@@ -10,7 +10,6 @@ using BB.Slots.Features.PickGames.Common.Controllers.Results;
 using BB.Slots.Features.PickGames.Common.Views;
 using BB.Slots.Features.PickGames.ScatterGame.ZalnoRiaCove.Factories;
 using BB.Slots.Features.PickGames.ScatterGame.ZalnoRiaCove.Views;
-using BB.Slots.Features.PickGames.ScatterGame.Common.Controllers;
 using Core;
 
 namespace BB.Slots.Features.PickGames.ScatterGame.ZalnoRiaCove.Controllers

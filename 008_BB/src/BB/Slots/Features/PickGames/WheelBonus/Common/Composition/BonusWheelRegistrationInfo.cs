@@ -1,10 +1,7 @@
 using System;
 
-using BB.Composition.Common.Data;
 
-using BB.Data;
 
-using BB.Slots.Common.Models;
 
 using BB.Slots.Features.PickGames.Common.Composition;
 

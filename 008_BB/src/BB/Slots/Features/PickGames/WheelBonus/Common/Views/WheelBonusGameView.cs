@@ -1,4 +1,3 @@
-using BB.Assets.Resources;
 using BB.Features.Assets.Common;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -23,7 +23,6 @@ using BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Nodes;
 using BB.Slots.Common.Flow.Modules.SuperStack.Nodes;
 using BB.Slots.Common.Flow.Modules.Spin.Nodes;
 using BB.Slots.Common.Flow.Modules.BigWinPopup.Nodes;
-using BB.Slots.Common.Flow.Modules.MultipliedBet.Nodes;
 using BB.Slots.Common.Flow.Modules.TransferringSymbols.Nodes;
 using BB.Slots.Common.Flow.Modules.WildReels.V1.Nodes;
 using BB.Slots.Common.Flow.Modules.WildReels.V2.Nodes;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Slots.Common.Flow.Modules.PickGame.Views;
 using BB.Slots.Common.Ui.Popups;
-using BB.Slots.Common.Ui.Popups.Attributes;
 using BB.Slots.Common.Views;
 using ContentSystem.Scenes;
 using Monosyne;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Encryption;
 using BB.Features.Communication.StaticData;
 using BB.Features.User.Avatar.Views;
 using BB.MonosyneExt.Utils;
@@ -15,6 +14,7 @@ using Monosyne.Scene.V3.Widgets;
 using Monosyne.UI.Content;
 using System;
 using System.Threading.Tasks;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
 {

@@ -6,6 +6,7 @@ using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
 {

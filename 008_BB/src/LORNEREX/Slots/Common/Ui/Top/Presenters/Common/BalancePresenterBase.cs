@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Features.User.Inventory.Coins;
-using BB.Monosyne.Utils;
 using BB.Slots.Common.Ui.Top.States;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BB.Features.City.Models;
 using BB.Features.Models.Rewards;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Flow;

@@ -1,7 +1,6 @@
 using BB.Features.Models.Collections;
 using BB.Features.Rewards;
 using BB.Features.User.Inventory.Collections;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow;

@@ -1,4 +1,3 @@
-using BB.Monosyne.Utils;
 using BB.Slots.Common.Ui.Top.Presenters.Common;
 using Monosyne.Scene.V3;
 

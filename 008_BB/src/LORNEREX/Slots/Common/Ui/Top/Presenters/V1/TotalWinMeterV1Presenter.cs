@@ -1,4 +1,3 @@
-using BB.Monosyne.Utils;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow;

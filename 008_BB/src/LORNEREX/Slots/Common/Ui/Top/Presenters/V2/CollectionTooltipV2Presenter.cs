@@ -4,7 +4,6 @@ using BB.Features.City.Models;
 using BB.Features.Models.Collections;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;
@@ -16,7 +15,7 @@ using Monosyne;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
-using IColorDataProvider = BB.Monosyne.Utils.IColorDataProvider;
+using IColorDataProvider = BB.Slots.Common.Ui.IColorDataProvider;
 
 namespace BB.Slots.Common.Ui.Top.Presenters.V2
 {
@@ -47,7 +46,7 @@ namespace BB.Slots.Common.Ui.Top.Presenters.V2
             ISlotUserSession slotSession, 
             ISlotStateProvider slotStateProvider,
             MachineEventsAggregator aggregator, 
-            Features.User.Inventory.Collections.ICollectionsEventProducer eventProducer,
+            BB.Features.User.Inventory.Collections.ICollectionsEventProducer eventProducer,
             ICollectionDescriptionFactory descriptionsFactory,
             ContainerNode rewardContainer, 
             BitmapTextNode coinsTextNode, 

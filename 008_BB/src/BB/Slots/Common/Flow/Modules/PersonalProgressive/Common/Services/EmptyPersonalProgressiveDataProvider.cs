@@ -1,5 +1,4 @@
 using BB.Slots.Common.Data;
-using BB.Slots.Common.Flow.Core;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Services
 {

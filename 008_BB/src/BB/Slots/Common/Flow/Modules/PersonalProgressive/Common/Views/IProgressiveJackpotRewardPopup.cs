@@ -9,7 +9,10 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views
 	public enum ProgressiveJackpotRewardPopupResultType
 	{
 		Close,
-		CloseWithShare
+		CloseWithShare,
+		SHARE = CloseWithShare,
+		DEFAULT = Close,
+		CloseWithoutShare = Close
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views
         {
             _control = (ControlNode) root;
             // Read once at construction, so later state edits don't change it.
-            AnimDuration = _control.FindStateDuration("anim");
+            AnimDuration = (int)_control.FindStateDuration("anim");
         }
         
         public void Animate()

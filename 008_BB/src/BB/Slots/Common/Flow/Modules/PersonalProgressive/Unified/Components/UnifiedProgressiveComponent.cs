@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BB.Core.Utils;
 using BB.Slots.Common.Data.Betting;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services;

@@ -1,5 +1,4 @@
 using System.Linq;
-using BB.Core.Utils;
 using BB.Features.Feed.Model;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using BB.Core.Utils;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Data;
 using BB.Slots.Common.Networking.Models;

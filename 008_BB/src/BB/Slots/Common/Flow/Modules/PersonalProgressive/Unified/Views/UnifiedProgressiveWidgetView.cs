@@ -19,6 +19,8 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Views
 
         public ContainerNode Content { get; }
 
+        public bool IsDisposed => Content.IsDisposed;
+
         public T AddOwnership<T>(T obj)
             where T : IDisposable
         {

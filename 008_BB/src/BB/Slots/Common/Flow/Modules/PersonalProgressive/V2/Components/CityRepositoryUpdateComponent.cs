@@ -1,6 +1,5 @@
 using BB.Features.City;
 using BB.Slots.Common.Data;
-using BB.Slots.Common.Flow.Core;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services;
 using BB.Slots.Common.Info;
 using BB.Slots.Common.Ui;

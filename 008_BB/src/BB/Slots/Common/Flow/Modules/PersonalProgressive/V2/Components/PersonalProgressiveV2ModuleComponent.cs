@@ -1,6 +1,5 @@
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Data.Betting;
-using BB.Slots.Common.Flow.Core;
 using BB.Slots.Common.Flow.Graph;
 using BB.Slots.Common.Flow.Modules.Common.Components;
 using BB.Slots.Common.Flow.Modules.Common.Processors;

@@ -1,4 +1,3 @@
-using BB.Slots.Common.AssetBundles;
 using BB.Slots.Common.Flow.Modules.Common.Info;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Services;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
@@ -6,8 +5,6 @@ using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Components;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Views;
 using BB.Slots.Common.Info;
-using BB.Slots.Common.Networking.Services.PersonalProgressive;
-using BB.Slots.Common.Views.SlotPopups;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Info
 {

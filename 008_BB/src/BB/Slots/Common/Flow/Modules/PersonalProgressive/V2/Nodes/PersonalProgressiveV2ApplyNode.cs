@@ -13,7 +13,6 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Nodes
     using Reels;
     using Services;
     using BB.Slots.Common.Flow.Modules.Spin.Data;
-    using Utils;
 
     /// <summary>
     /// Runs after new spin data arrives. It writes the coin value on the progressive symbol,

@@ -9,7 +9,6 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Processors
     using BB.Slots.Common.Networking.Models.SpinResult;
     using Core.Utils;
     using Data;
-    using Utils;
 
     /// <summary>
     /// Turns a spin result into PersonalProgressiveV2Data when it has a progressive frame, a

@@ -6,7 +6,6 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services
     using BB.Slots.Common.Data;
     using BB.Slots.Common.Networking.Models.Machine;
     using PersonalProgressive.Common.Services;
-    using Utils;
 
     /// <summary>
     /// Holds the current and previous personal progressive snapshots for one slot and raises events

@@ -10,6 +10,7 @@ using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Composites;
 using Monosyne.Scene.V3.Widgets;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Views
 {

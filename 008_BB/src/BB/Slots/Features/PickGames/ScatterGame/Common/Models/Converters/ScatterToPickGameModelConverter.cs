@@ -6,6 +6,7 @@ using BB.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System;
 
 namespace BB.Slots.Features.PickGames.ScatterGame.Common.Models.Converters
 {
@@ -314,7 +315,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Common.Models.Converters
             return new PickRewardModel
             {
                 Id = model.ItemId,
-                Type = model.Type,
+                Type = (PickGameRewardType) Enum.Parse(typeof(PickGameRewardType), model.Type.ToString()),
                 DisplayAmount = (int) model.Amount,
                 Multiplier = 1
             };

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using BB.Slots.Common.Communication.Response.SpinResult;
-using BB.Slots.Common.Data.SpinResult;
 using BB.Slots.Common.Networking.Dto.SpinResult;
 using BB.Slots.Common.Networking.Models.SpinResult;
 

@@ -13,7 +13,7 @@ namespace BB.Slots.Machines.Game636.Flow.Modules.WildReelsAnimation.Views
     /// <summary>
     /// Loaded from the main package's "bonus_feature.object" for machine 636.
     /// </summary>
-    [SlotResource(SlotPackages.Main, "bonus_feature.object", machineId: 636)]
+    [SlotResource(SlotPackages.Main, "bonus_feature.object", 636)]
     internal class PiggyBankHeistDoorsAnimationView : SlotViewBase, IPiggyBankHeistDoorsAnimationView
     {
         public ControlNode DoorsNode { get; }

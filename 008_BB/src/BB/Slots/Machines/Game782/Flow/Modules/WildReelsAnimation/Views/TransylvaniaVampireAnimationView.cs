@@ -11,7 +11,7 @@ namespace BB.Slots.Machines.Game782.Flow.Modules.WildReelsAnimation.Views
     /// <summary>
     /// Loaded from the main package's "bonus_feature.object" for machine 782.
     /// </summary>
-    [SlotResource(SlotPackages.Main, "bonus_feature.object", machineId: 782)]
+    [SlotResource(SlotPackages.Main, "bonus_feature.object", 782)]
     internal class TransylvaniaVampireAnimationView : SlotViewBase, ITransylvaniaVampireAnimationView
     {
         private readonly IControlComponentHolder _control;

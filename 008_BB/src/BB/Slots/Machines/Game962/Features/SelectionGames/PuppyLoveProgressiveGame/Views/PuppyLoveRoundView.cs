@@ -1,6 +1,5 @@
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Patterns.MVC.View;
 using BB.Slots.Common.Info;
 using BB.Slots.Common.Views;
 using BB.Slots.Features.SelectionGames.Views;

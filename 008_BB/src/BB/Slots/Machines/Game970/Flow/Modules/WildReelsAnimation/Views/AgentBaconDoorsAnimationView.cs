@@ -10,7 +10,7 @@ using Monosyne.Scene.V3;
 
 namespace BB.Slots.Machines.Game970.Flow.Modules.WildReelsAnimation.Views
 {
-    [SlotResource(SlotPackages.Main, "bonus_feature.object", Slots.Game970)]
+    [SlotResource(SlotPackages.Main, "bonus_feature.object", 970)]
     internal class AgentBaconDoorsAnimationView : SlotViewBase, IAgentBaconDoorsAnimationView
     {
         public ControlNode DoorsNode { get; }

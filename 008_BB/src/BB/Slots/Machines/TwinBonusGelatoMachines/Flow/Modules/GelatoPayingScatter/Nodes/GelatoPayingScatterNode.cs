@@ -6,7 +6,6 @@ using BB.Slots.Common.Flow.Modules.Common.Nodes;
 using BB.Slots.Common.Flow.Graph;
 using BB.Slots.Common.Flow.Modules.Paylines.Bonus.Data;
 using BB.Slots.Common.Flow.Modules.Paylines.Common.Data;
-using BB.Slots.Common.Flow.Utils;
 using BB.Slots.Common.Reels;
 using BB.Slots.Common.Reels.Units;
 

@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Slots.Common.Flow.Graph;
 using BB.Slots.Common.Flow.Modules.Common.Nodes;
-using BB.Slots.Common.Flow.Utils;
 using BB.Slots.Common.Reels;
 using BB.Slots.Machines.WildReelsAnimationMachines.Flow.Modules.WildReelsAnimation.Data;
 using BB.Slots.Machines.WildReelsAnimationMachines.Flow.Modules.WildReelsAnimation.Services;

@@ -1,6 +1,5 @@
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
-using BB.Slots.Common.Flow.Utils;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Slots.Machines.WildReelsAnimationMachines.Flow.Modules.WildReelsAnimation.Data;
 using BB.Slots.Machines.WildReelsAnimationMachines.Flow.Modules.WildReelsAnimation;

@@ -3,7 +3,6 @@ using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Services;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views;
 using BB.Slots.Common.Flow.StateMachine.Common;
 using BB.Slots.Common.Info;
-using BB.Slots.Common.ServiceResolving;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Info
 {

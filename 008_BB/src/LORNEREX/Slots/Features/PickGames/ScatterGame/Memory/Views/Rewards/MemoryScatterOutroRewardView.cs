@@ -10,7 +10,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
     /// <summary>
     /// Reward row shown in the closing summary, loaded from the scatter package.
     /// </summary>
-    [SlotResource(SlotPackages.Scatter, resourceName: @"rewards_outrowin.object")]
+    [SlotResource(SlotPackages.Scatter, @"rewards_outrowin.object")]
     internal class MemoryScatterOutroRewardView : SlotViewBase, IMemoryScatterOutroRewardView
     {
         public IControlComponentHolder Control => Content;

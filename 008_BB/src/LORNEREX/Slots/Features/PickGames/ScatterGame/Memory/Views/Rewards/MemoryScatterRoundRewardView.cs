@@ -10,7 +10,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
     /// <summary>
     /// Reward row shown in the round's prize list, loaded from the scatter package.
     /// </summary>
-    [SlotResource(SlotPackages.Scatter, resourceName: @"rewards.object")]
+    [SlotResource(SlotPackages.Scatter, @"rewards.object")]
     internal class MemoryScatterRoundRewardView : SlotViewBase, IMemoryScatterRoundRewardView
     {
         public IControlComponentHolder Control => Content;

@@ -1,0 +1,11 @@
+using BB.Slots.Common.Ui.Top.States;
+
+namespace BB.Slots.Common.Ui.Top.Presenters.Common
+{
+	/// <summary>
+	/// Shows one part of the top bar in the bar's state.
+	/// </summary>
+	public interface ITopUiPresenter : ISlotUiPresenter<TopUiState>
+	{
+	}
+}

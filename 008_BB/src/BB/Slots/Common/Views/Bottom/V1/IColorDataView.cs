@@ -1,0 +1,9 @@
+namespace BB.Slots.Common.Views.Bottom.V1
+{
+	/// <summary>
+	/// The scene holding the machine's colour data for the bottom bar.
+	/// </summary>
+	public interface IColorDataView : ISlotCityView
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace BB.Slots.Common.Views.Bottom.V2
+{
+	/// <summary>
+	/// The built-in info panel of the second version's bottom bar.
+	/// </summary>
+	public interface IBuiltinBottomUiV2InfoPanelView : ISlotCityView
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace BB.Slots.Features.BigWinWheels.Controllers
+{
+	/// <summary>
+	/// Prepares the big win wheels controller before its wheels start.
+	/// </summary>
+	internal interface IBigWinWheelsControllerInitializer
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace BB.Slots.Features.PickGames.Common.Controllers
+{
+	/// <summary>
+	/// Prepares the pick game adapter controller before its game starts.
+	/// </summary>
+	internal interface IPickGameAdapterControllerInitializer
+	{
+	}
+}
