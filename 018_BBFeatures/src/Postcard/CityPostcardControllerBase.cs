@@ -28,7 +28,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using XLog;
-using ButtonNode = ContentSystem.Scenes.ButtonNode;
 
 namespace BB.Features.Postcard
 {
@@ -399,10 +398,10 @@ namespace BB.Features.Postcard
 
 	public class GameStartRequestedEvent : AsyncEvent
 	{
-		public readonly Communication.City.CityConnectionSettings CityConnectionSetttings;
+		public readonly Features.Communication.City.CityConnectionSettings CityConnectionSetttings;
 		public readonly CityType CityType;
 
-		public GameStartRequestedEvent (Communication.City.CityConnectionSettings cityData, CityType cityType)
+		public GameStartRequestedEvent (Features.Communication.City.CityConnectionSettings cityData, CityType cityType)
 		{
 			CityConnectionSetttings = cityData;
 			CityType = cityType;
