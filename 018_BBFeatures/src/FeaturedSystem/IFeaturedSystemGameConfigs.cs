@@ -7,7 +7,6 @@ using BB.Features.Decoration.Christmas.FeaturedSystemConfiguration;
 using BB.Features.Decoration.FeaturedSystemConfiguration;
 using BB.Features.FeaturedSystem.Features.Model;
 using BB.Features.GiftCenter.FeaturedSystemConfiguration;
-using BB.Features.Invasion.OpenChallenge;
 using BB.Features.MetaChallenge.Common;
 using BB.Features.Notifications.FeaturedSystemConfiguration;
 using BB.Features.RoomModules.GemsCards;

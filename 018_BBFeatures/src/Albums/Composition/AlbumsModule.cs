@@ -26,7 +26,6 @@ using BB.Features.Albums.Common.Sets;
 using BB.Features.Albums.Common.Status;
 using BB.Features.Albums.Common.Stickers;
 using BB.Features.Albums.Common.Stickers.Views;
-using BB.Features.Albums.Common.Views;
 using BB.Features.Albums.BlitzysTale.Stickers.Views;
 using BB.Features.Albums.Holiday.Stickers.Views;
 using BB.Features.Composition.Infra;

@@ -1,7 +1,6 @@
 using System.Linq;
 using BB.Assets.Download;
 using BB.Features.Craft.Common;
-using BB.Features.Craft.MiniGame.Market;
 using BB.Features.FeaturedDocks;
 using BB.Features.FeaturedDocks.Composition;
 using BB.Features.FeaturedDocks.Infrastructure;

@@ -7,7 +7,6 @@ using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.DiceMetaChallange.Infrastructure;
-using BB.Features.DiceMetaChallange.Infrastructure.Factories;
 using BB.Features.DiceMetaChallange.Infrastructure.Models;
 using BB.Features.DiceMetaChallange.Minigame.Infrastructure.Factories;
 using BB.Features.DiceMetaChallange.Minigame.TierRewards;

@@ -1,7 +1,6 @@
 using BB.EventBus;
 using BB.EventBus.Subjects;
 using BB.Features.Composition.Infra;
-using BB.Features.Composition.Units;
 using BB.Features.FeaturedDocks;
 using BB.Features.FeaturedDocks.Models;
 using BB.Features.FeaturedDocks.Views;
@@ -18,7 +17,6 @@ using BB.Features.Pvp.Duel.Communication.Dtos;
 using BB.Features.Pvp.Duel.Events;
 using BB.Features.Pvp.Duel.Factories;
 using BB.Features.Pvp.Duel.Flow;
-using BB.Features.Pvp.Duel.Models;
 using BB.Features.Pvp.Duel.Modules.Cards.Controllers;
 using BB.Features.Pvp.Duel.Views;
 using BB.Features.Pvp.Duel.Views.Popups;

@@ -10,7 +10,6 @@ using BB.Features.Pvp.Duel.Communication.Dtos;
 using BB.Features.Pvp.Duel.Events;
 using BB.Features.Pvp.Duel.Factories;
 using BB.Features.Pvp.Duel.Flow;
-using BB.Features.Pvp.Duel.Models;
 using BB.Features.Pvp.Duel.Modules.Cards.Controllers;
 using BB.Features.Pvp.Duel.Views;
 using BB.Features.Pvp.Duel.Views.Popups;

@@ -11,7 +11,6 @@ using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources.Loader;
 using BB.Features.Rewards;
-using BB.Features.Rewards.Controllers;
 using BB.Features.Teams.Common.Communication;
 using BB.Features.Teams.Common.Events;
 using BB.Features.Teams.Common.Models;

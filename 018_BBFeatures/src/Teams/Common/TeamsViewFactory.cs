@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Teams.CommonModules.JoinToPrivateTeamApproved;
-using BB.Features.Teams.CommonModules.JoinToPrivateTeamApproved.View;
 using BB.Features.Teams.CommonModules.MemberTooltip.Views;
 using BB.Features.Teams.CommonModules.Switch.Views;
 using BB.Features.Teams.Find;

@@ -9,7 +9,6 @@ using BB.Features.Teams.Common.Analytics;
 using BB.Features.Teams.Common.Communication;
 using BB.Features.Teams.Common.Events;
 using BB.Features.Teams.Common.Models;
-using BB.Features.Teams.Common.ServerModels;
 using BB.Features.Teams.Find;
 using BB.Features.Teams.RequestsCenter;
 using BB.Features.Teams.TeamManagement;

@@ -3,7 +3,6 @@ using System.Threading;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Resources;
-using BB.Features.Teams.Common.Service;
 using BB.Features.Teams.MainTeamScreen.Views;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using BB.Features.Resources.Views.Strings;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Features.SocialNetwork.Friends.Localization;
 using BB.Features.Views;
 using BB.UI;
 using BB.UI.Controls;

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using ApiCommunication.Network;
 using BB.Features.Communication;
-using BB.Features.Communication.Common.Operations;
 using BB.Features.Craft.Common.Communication.Contract;
 using BB.Features.SaveUpGame.Common;
 using Core.Http;

@@ -1,5 +1,4 @@
 using BB.Features.Feed.Model;
-using BB.Features.Fairy.Features.Alerts.Model;
 using BB.Features.Shared.Components.ProgressPassComponent.Domain.Model;
 
 namespace BB.Features.Craft.Common.Models

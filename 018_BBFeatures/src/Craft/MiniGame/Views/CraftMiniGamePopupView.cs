@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Craft.Common.Pots;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

@@ -5,7 +5,6 @@ using BB.Features.Boosts.Models;
 using BB.Features.Composition.Infra;
 using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Common.Views;
-using BB.Features.Dice.Inventory.Common.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.Rewards.Views;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Common.Ads;
 using BB.Features.Dice.Common.Sound;
 using BB.Features.Dice.Common.Views.Components;
 using BB.Features.Infra.Coordinators;

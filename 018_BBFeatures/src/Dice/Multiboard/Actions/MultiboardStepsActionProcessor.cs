@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Features.Dice.Common.Actions;
-using BB.Features.Dice.Common.Actions.ChangeBoard;
 using BB.Features.Dice.Common.Actions.CollectDicePoints;
 using BB.Features.Dice.Common.Actions.CollectTileRewards;
 using BB.Features.Dice.Common.Actions.DoubleDice;
@@ -11,7 +10,6 @@ using BB.Features.Dice.Common.Actions.SideMission;
 using BB.Features.Dice.Common.Actions.SurpriseBox;
 using BB.Features.Dice.Common.Actions.UpdateRolls;
 using BB.Features.Dice.Communication.Dtos.Roll.Actions;
-using BB.Features.Dice.Communication.Models.GetData.Common;
 using BB.Features.Dice.Communication.Models.GetData.Multiboard;
 using BB.Features.Dice.Communication.Models.Roll.Actions;
 using BB.Features.Dice.Controllers;

@@ -2,9 +2,6 @@ using BB.Features.Boosts;
 using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Communication.Models.GetData;
 using BB.Features.Dice.Communication.Models.GetData.SnakesAndLadders;
-using BB.Features.Dice.Communication.Models.GetData.SnakesAndLadders.Schedule;
-using BB.Features.Dice.Communication.Models.GetData.SnakesAndLadders.Schedule.Item;
-using BB.Features.Dice.Communication.Models.PostData.Menu.SingleClick.SnakesAndLadders;
 using BB.Features.SaveUpGame;
 using Monosyne;
 

@@ -8,7 +8,6 @@ using BB.Features.DiceMetaChallange.Minigame.Animations;
 using BB.Features.DiceMetaChallange.Minigame.Common;
 using BB.Features.DiceMetaChallange.Minigame.Infrastructure.Factories;
 using BB.Features.DiceMetaChallange.Minigame.Infrastructure.Models;
-using BB.Features.DiceMetaChallange.Minigame.Progress.Common.Communication.MultiplierReward;
 using BB.Features.DiceMetaChallange.Minigame.Views;
 using BB.Features.Rewards;
 using BB.MonosyneExt;

@@ -8,7 +8,6 @@ using BB.Features.DiceMetaChallange.Minigame.Animations;
 using BB.Features.DiceMetaChallange.Minigame.Infrastructure.Factories;
 using BB.Features.DiceMetaChallange.Minigame.Infrastructure.Models;
 using BB.Features.DiceMetaChallange.Minigame.MovingStrategies;
-using BB.Features.DiceMetaChallange.Minigame.Progress.Common.Communication.MultiplierReward;
 using BB.Features.DiceMetaChallange.Minigame.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;

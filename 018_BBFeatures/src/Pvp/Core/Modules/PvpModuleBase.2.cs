@@ -1,5 +1,4 @@
 using BB.Features.Composition.Infra;
-using BB.Features.Pvp.Base.Modules;
 using BB.Features.Pvp.Core.Communication.Models;
 using Ioc;
 

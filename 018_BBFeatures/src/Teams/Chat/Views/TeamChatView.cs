@@ -6,7 +6,6 @@ using BB.Assets;
 using BB.Features.Teams.Chat.Common.Views;
 using BB.Features.Teams.Chat.Models;
 using BB.Features.Teams.Common.Views;
-using BB.Features.Teams.Common.Views.TeamMemberDetailsModule.Views;
 using BB.Features.Teams.CommonModules.MemberTooltip.Models;
 using BB.Features.User.Avatar;
 using BB.Features.Utils;

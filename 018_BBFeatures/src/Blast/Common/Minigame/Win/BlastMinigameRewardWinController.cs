@@ -13,8 +13,6 @@ using BB.Features.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources;
 using BB.Features.Rewards;
-using BB.Features.Rewards.Common.Popups.Views;
-using BB.Features.Views.Common;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
 using Monosyne;

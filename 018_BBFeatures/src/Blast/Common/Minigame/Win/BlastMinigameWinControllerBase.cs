@@ -7,7 +7,6 @@ using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;
-using BB.Features.Shared.Components.Application.Services;
 using BB.MonosyneExt;
 using BB.Commands;
 using BB.Controllers;

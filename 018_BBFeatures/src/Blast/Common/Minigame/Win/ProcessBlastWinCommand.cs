@@ -1,6 +1,5 @@
 using BB.Commands;
 using BB.Controllers;
-using BB.Features.Blast.Common.Minigame.Controllers.Win;
 using BB.Features.Blast.Common.Models;
 using BB.Utils;
 using Core;

@@ -1,6 +1,4 @@
-using BB.Features.Chef.Domain.Models.GoldenPantry;
 using BB.Features.Chef.Infrastructure.Communication.Dto.Common;
-using BB.Features.Communication.Common.Utils;
 
 namespace BB.Features.Chef.Infrastructure.Communication.Dto
 {

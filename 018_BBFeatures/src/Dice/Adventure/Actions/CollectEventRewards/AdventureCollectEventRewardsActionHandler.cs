@@ -5,7 +5,6 @@ using BB.Controllers;
 using BB.Commands;
 using BB.Features.Communication;
 using BB.Features.Dice.Adventure.Data;
-using BB.Features.Dice.Adventure.Models;
 using BB.Features.Dice.Adventure.Views;
 using BB.Features.Dice.Adventure.Views.Popups;
 using BB.Features.Dice.Common;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.Dice.Adventure.Commands;
 using BB.Features.Dice.Adventure.Data;
-using BB.Features.Dice.Adventure.Dtos.Sound;
 using BB.Features.Dice.Adventure.Sounds;
 using BB.Features.Dice.Adventure.Views;
 using BB.Features.Dice.Adventure.Views.Dashboard;

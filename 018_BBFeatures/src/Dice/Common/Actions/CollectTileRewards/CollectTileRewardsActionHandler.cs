@@ -8,7 +8,6 @@ using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Common.Factories;
 using BB.Features.Dice.Common.Views;
 using BB.Features.Dice.Communication.Models.Roll.Actions;
-using BB.Features.Dice.Communication.Models.Roll.States;
 using BB.Features.Infra.Coordinators;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;

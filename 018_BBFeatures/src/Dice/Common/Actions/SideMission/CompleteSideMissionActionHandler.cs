@@ -7,7 +7,6 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.Dice.Common.Data;
 using BB.Features.Dice.Common.Factories;
-using BB.Features.Dice.Common.Presenters;
 using BB.Features.Dice.Common.Views;
 using BB.Features.Dice.Common.Views.Components;
 using BB.Features.Dice.Communication.Models.GetData;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.Dice.Common.Controllers.Models;
 using BB.Features.Views.Components;
 using Monosyne;
 using Monosyne.Content;

@@ -1,5 +1,4 @@
 using BB.Features.Common.Extension;
-using BB.Features.Dice.Common.Controllers.Models;
 using BB.Features.Utils;
 using BB.Features.Utils.Showing.Views;
 using BB.Features.Views.Components;

@@ -1,6 +1,5 @@
 using BB.Features.Pvp.Core;
 using BB.Features.Pvp.Core.Modules;
-using BB.Features.Pvp.Duel.Modules.DuelFinish.Models;
 using Ioc;
 
 namespace BB.Features.Pvp.Duel.Modules.DuelFinish

@@ -1,5 +1,4 @@
 using BB.Features.Composition.Infra;
-using BB.Features.Ioc;
 using BB.Features.Pvp.Core.Modules;
 using BB.Features.Pvp.Duel.Modules.Cards.Factories;
 using BB.Features.Pvp.Duel.Modules.Cards.Layout;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.Teams.Common.Analytics;
-using BB.Features.Teams.Common.Content;
 using BB.Features.Teams.MainTeamScreen.GameCycle.Events;
 using BB.Features.Teams.MainTeamScreen.GameCycle.Models;
 using BB.Features.Views.Components;

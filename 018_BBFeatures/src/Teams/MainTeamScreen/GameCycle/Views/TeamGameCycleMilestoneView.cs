@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BB.Assets;
 using BB.Features.Teams.Common.Analytics;
-using BB.Features.Teams.Common.Content;
 using BB.Features.Teams.Common.Events;
 using BB.Features.Teams.MainTeamScreen.GameCycle.Events;
 using BB.Features.Teams.MainTeamScreen.GameCycle.Models;

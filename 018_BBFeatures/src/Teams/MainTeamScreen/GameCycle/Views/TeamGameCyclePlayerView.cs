@@ -1,5 +1,4 @@
 using BB.Features.Teams.Common.Analytics;
-using BB.Features.Teams.Common.Content;
 using BB.Features.Teams.MainTeamScreen.GameCycle.Models;
 using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Views;

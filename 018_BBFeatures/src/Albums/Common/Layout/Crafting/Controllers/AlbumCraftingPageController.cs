@@ -7,7 +7,6 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.Albums.Common.Analytics;
 using BB.Features.Albums.Common.Communication;
-using BB.Features.Albums.Common.Communication.DTO;
 using BB.Features.Albums.Common.Events;
 using BB.Features.Albums.Common.Layout.Common.Controllers.Results;
 using BB.Features.Albums.Common.Layout.Crafting.Views;

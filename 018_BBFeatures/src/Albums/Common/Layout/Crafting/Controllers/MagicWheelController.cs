@@ -11,7 +11,6 @@ using BB.Features.Albums.Common.Layout.Crafting.Views;
 using BB.Features.Albums.Common.Stickers;
 using BB.Features.Albums.Common.Stickers.Views;
 using BB.Features.ErrorHandling;
-using BB.Features.Leagues;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.Rewards.Converters;

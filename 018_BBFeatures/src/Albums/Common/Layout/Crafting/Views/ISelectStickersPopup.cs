@@ -2,7 +2,6 @@ using System;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Albums.Common.CompletedItems.Views;
-using BB.Features.Models.Resources;
 using Monosyne.MVC;
 
 namespace BB.Features.Albums.Common.Layout.Crafting.Views

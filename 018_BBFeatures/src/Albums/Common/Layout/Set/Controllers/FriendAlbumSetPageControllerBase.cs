@@ -9,7 +9,6 @@ using BB.Features.Albums.Common.Communication;
 using BB.Features.Albums.Common.Layout.Text;
 using BB.Features.Albums.Common.Status;
 using BB.Features.Albums.Common.Stickers;
-using BB.Features.Albums.Common.Users;
 using BB.Features.GiftCenter;
 using BB.Features.GiftCenter.InboxTimers;
 using BB.Features.GiftCenter.Utils;

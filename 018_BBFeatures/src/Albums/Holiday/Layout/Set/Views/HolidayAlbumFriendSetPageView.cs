@@ -8,7 +8,6 @@ using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System;
-using BB.Features.User.Avatar.Views.Components;
 using BB.Assets;
 
 namespace BB.Features.Albums.Holiday.Layout.Set.Views

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Features.Blast.Common.Communication.Dto;
 using BB.Features.Utils.Showing.Views;
-using BB.Features.Views.Animations;
 using BB.Features.Views.Components;
 using Monosyne.Scene.V3;
 

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.Dice.Common.Controllers;
 using BB.Features.Dice.Communication.Models.GetData;
 using BB.MonosyneExt;
 using Monosyne.Renderers;

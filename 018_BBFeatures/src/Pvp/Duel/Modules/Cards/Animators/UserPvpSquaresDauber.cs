@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Features.Pvp.Base.Extensions;
 using BB.Features.Pvp.Core;
 using BB.Features.Pvp.Duel.Communication.Models;
 using BB.Features.Pvp.Duel.Modules.Cards.Factories;

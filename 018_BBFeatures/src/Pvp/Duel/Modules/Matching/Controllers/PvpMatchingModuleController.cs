@@ -10,7 +10,6 @@ using BB.Features.Pvp.Duel.Events;
 using BB.Features.Pvp.Duel.Flow;
 using BB.Features.Pvp.Duel.Modules.Matching.Controllers;
 using BB.Features.Pvp.Duel.Modules.Matching.Events;
-using BB.Features.Pvp.Duel.Communication.Events;
 using Ioc;
 using BB.Utils;
 

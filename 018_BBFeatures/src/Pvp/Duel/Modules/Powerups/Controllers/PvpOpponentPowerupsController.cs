@@ -7,7 +7,6 @@ using BB.Features.Pvp.Duel.Modules.Powerups.Commands;
 using BB.Features.Pvp.Duel.Modules.Powerups.Events;
 using BB.Features.Pvp.Duel.Modules.Powerups.Layout;
 using BB.Features.Pvp.Duel.Modules.Powerups.Models;
-using BB.Features.Pvp.Duel.Modules.Powerups.Utils;
 using BB.Features.Pvp.Duel.Timer;
 using BB.MonosyneExt;
 using Core;

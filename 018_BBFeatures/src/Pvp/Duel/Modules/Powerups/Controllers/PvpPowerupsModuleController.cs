@@ -6,7 +6,6 @@ using BB.Commands;
 using BB.Controllers;
 using BB.EventBus;
 using BB.Features.Pvp.Core;
-using BB.Features.Pvp.Core.Config;
 using BB.Features.Pvp.Core.Modules;
 using BB.Features.Pvp.Duel.Communication.Dtos;
 using BB.Features.Pvp.Duel.Events;
