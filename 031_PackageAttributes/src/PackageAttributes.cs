@@ -114,6 +114,11 @@ namespace PackageAttributes
         /// The bits stop at 1 &lt;&lt; 30 for an int enum. 1 &lt;&lt; 31 would be negative.
         /// </summary>
         Store                            = 1 << 28,
+        TournamentClosedPopup            = 1 << 29,
+        DailyTournamentEntryGameVisualEffect = 1 << 30,
+        // Other names callers use for the flags above.
+        Quest                            = Quests,
+        ExternalResources                = External,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,
@@ -143,5 +148,6 @@ namespace PackageAttributes
         WEIGHT_2101248 = 2101248,
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
+        General = Initial
     }
 }
