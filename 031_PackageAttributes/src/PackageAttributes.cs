@@ -114,6 +114,12 @@ namespace PackageAttributes
         /// The bits stop at 1 &lt;&lt; 30 for an int enum. 1 &lt;&lt; 31 would be negative.
         /// </summary>
         Store                            = 1 << 28,
+        DynamicBoard                     = 1 << 29,
+        SetProfile                       = 1 << 30,
+        /// <summary>
+        /// The profile popup's inventory content: the inventory's packages.
+        /// </summary>
+        ProfileInventoryContent          = Inventory,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,
@@ -143,5 +149,19 @@ namespace PackageAttributes
         WEIGHT_2101248 = 2101248,
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
+    }
+}
+
+namespace PackageAttributes
+{
+    /// <summary>
+    /// Resource names that scene resources share.
+    /// </summary>
+    public static class ResourceNames
+    {
+        /// <summary>
+        /// The scene object of a package; SceneResourceAttribute's default resource.
+        /// </summary>
+        public const string SceneObject = "scene.object";
     }
 }

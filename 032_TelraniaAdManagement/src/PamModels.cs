@@ -115,7 +115,13 @@ namespace Telrania.AdManagement
         /// <summary>
         /// Privacy Consent should be set to NonRestricted or Restricted.
         /// </summary>
-        Unknown = -1
+        Unknown = -1,
+
+        /// <summary>
+        /// The consent the video ads give when the privacy policy is accepted or not.
+        /// </summary>
+        PrivacyPolicyAccepted = NonRestricted,
+        PrivacyPolicyNotAccepted = Restricted
     }
 
     /// <summary>

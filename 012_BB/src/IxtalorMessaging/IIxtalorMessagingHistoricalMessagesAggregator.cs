@@ -11,7 +11,7 @@ namespace BB.IxtalorMessaging
         /// Disposing the result stops recording. The subscription type sets who receives each
         /// message.
         /// </summary>
-        IDisposable StartRecordingMessages<T>(string type, IxtalorMessagingSubscriptionType subscriptionType);
+        IDisposable StartRecordingMessages<T>(string type, IxtalorMessagingSubscriptionType subscriptionType = IxtalorMessagingSubscriptionType.EverySubscriberGetsMessage);
         IDisposable Subscribe<T>(string type, Action<T> action);
         /// <summary>
         /// Replays recorded messages and then delivers live ones.

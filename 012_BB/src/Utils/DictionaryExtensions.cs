@@ -138,5 +138,13 @@ namespace BB.Utils
             // serialize as an array of Key/Value pairs.
             return JsonConvert.SerializeObject(dictionary);
         }
+
+        /// <summary>
+        /// The value stored under the key, or the given default when the key is missing.
+        /// </summary>
+        public static TValue GetWithDefault<TKey, TValue>(this IDictionary<TKey, TValue> @this, TKey key, TValue defaultValue = default)
+        {
+            return @this.TryGetValue(key, out var value) ? value : defaultValue;
+        }
     }
 }

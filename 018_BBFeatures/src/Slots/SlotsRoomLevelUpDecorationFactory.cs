@@ -33,7 +33,7 @@ namespace BB.Features.Slots
       }
       
       // Converts the typed result into the base controller type that the popup interface expects.
-      return _createControllerCommand.CreateControllerAsync<SlotsRoomLevelUpDecorationController>(token: token)
+      return _createControllerCommand.CreateControllerAsync<SlotsRoomLevelUpDecorationController>(cancellationToken: token)
         .AsCovariantSafeAsync<ControllerBase, SlotsRoomLevelUpDecorationController>(token);
     }
   }

@@ -108,7 +108,7 @@ namespace BB.Features.User
             if (!profile.HasEmail && restore)
             {
                 profile.Email = _settings.HasEmail
-                    ? new UserEmailModel(_settings.Email, _settings.VerifiedEmail)
+                    ? new UserEmailModel(_settings.Email, _settings.VerifiedEmail, string.Empty)
                     : UserEmailModel.Stub;
             }
 

@@ -1,5 +1,4 @@
 using System;
-using BB.Features.Collection.Models;
 using BB.Utils;
 
 namespace BB.Features.City.Models

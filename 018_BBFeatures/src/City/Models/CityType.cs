@@ -11,6 +11,11 @@ namespace BB.Features.City.Models
 
         Slots,
 
-        Loteria
+        Loteria,
+
+        /// <summary>
+        /// The name of Unknown that the ticket code uses: a city of no type.
+        /// </summary>
+        None = Unknown
     }
 }

@@ -93,7 +93,7 @@ namespace BB.Features.EditProfile.Birthday
 
 				var datePickerParameters = new DatePickerController.Parameters(CreateDatePickerViewModel(), _popup);
 
-				var createDatePickerControllerOperation = await _createControllerCommand.CreateControllerAsync<DatePickerController, DatePickerController.Parameters>(datePickerParameters, token: token);
+				var createDatePickerControllerOperation = await _createControllerCommand.CreateControllerAsync<DatePickerController, DatePickerController.Parameters>(datePickerParameters, cancellationToken: token);
 				if (createDatePickerControllerOperation.IsCancelled)
 				{
 					Cancel();

@@ -133,7 +133,7 @@ namespace BB.Features.EditProfile.FirstTimeUserExperience
             SetInitialAvatar(profile, config.EmbeddedAvatars);
             SetInitialFlag(profile, config.Countries);
             SetInitialProfilePopupController.Parameters initialProfileParameters = new SetInitialProfilePopupController.Parameters(profile.UserName, profile.Avatar, profile.Flag, config, resourceConfig, profile.HasEmail, model.IsUserDefaultAppleName);
-            OperationResult<(bool, UserProfileModel)> controllerResult = await _createControllerCommand.CreateAndAddControllerAsync<SetInitialProfilePopupController, SetInitialProfilePopupController.Parameters, (bool, UserProfileModel)>(_controller, initialProfileParameters, token: token);
+            OperationResult<(bool, UserProfileModel)> controllerResult = await _createControllerCommand.CreateAndAddControllerAsync<SetInitialProfilePopupController, SetInitialProfilePopupController.Parameters, (bool, UserProfileModel)>(_controller, initialProfileParameters, cancellationToken: token);
             // The flow continues only when the popup completed and reported true. A cancelled
             // popup or a false result both stop it before the greeting.
             bool shouldCancel = true;

@@ -284,7 +284,7 @@ namespace BB.Features.EditProfile.FirstTimeUserExperience
                         this,
                         parameters,
                         viewContext: childContext,
-                        token: StopToken);
+                        cancellationToken: StopToken);
 
                 // The picked country is applied only when the country popup completed and this
                 // controller has not been stopped, so a closed popup is never updated.

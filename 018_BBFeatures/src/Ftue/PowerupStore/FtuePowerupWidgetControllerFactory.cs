@@ -36,7 +36,7 @@ namespace BB.Features.Ftue.PowerupStore
             {
                 var token = controller.StopToken;
 
-                var resultController = await _createControllerCommand.CreateControllerAsync<FtuePowerupWidgetController>(null, canvas: canvas, token: token);
+                var resultController = await _createControllerCommand.CreateControllerAsync<FtuePowerupWidgetController>(null, canvas: canvas, cancellationToken: token);
 
                 // The parent may stop during creation; the new controller is then disposed instead
                 // of added, so it does not leak.

@@ -7,6 +7,7 @@ namespace BB.Features.Models.Collections
     {
         Giftable,
         AlwaysGiftable,
-        NeverGiftable
+        NeverGiftable,
+        Collectable
     }
 }

@@ -22,5 +22,10 @@ namespace BB.Features.PowerUps.Models
         WildDaub = 14,
         Pirate = 15,
         Lightning = 16,
+
+        /// <summary>
+        /// The generic power up, which is never stored.
+        /// </summary>
+        PowerUp = GenericIcon
     }
 }

@@ -16,8 +16,8 @@ namespace BB.Features.Stars.Views
 	//animate lit star win
 	
 	[SceneResource(
-		folder: "builtin/features/star_progress_indicator",
-		fileName: "star.object")]
+		package: "builtin/features/star_progress_indicator",
+		resource: "star.object")]
 	public class StarMilestoneView : UiControl, IStarMilestoneView
 	{
 		/// <summary>

@@ -16,8 +16,8 @@ using Monosyne.Fsm;
 namespace BB.Features.Stars.Views
 {
 	[SceneResource(
-		folder: "builtin/features/city_stars_indicator",
-		fileName: "stars_animated.object")]
+		package: "builtin/features/city_stars_indicator",
+		resource: "stars_animated.object")]
 	public class StarsHeaderView : UiControl, IStarsHeaderView
 	{
 		private readonly Dictionary<int, IStarIndicatorView> _indicatorViews;

@@ -11,8 +11,8 @@ using PackageAttributes;
 namespace BB.Features.Stars.Views
 {
 	[SceneResource(
-		folder: "builtin/features/star_progress_indicator",
-		fileName: "center_pb_inventory.object")]
+		package: "builtin/features/star_progress_indicator",
+		resource: "center_pb_inventory.object")]
 	public class StarsProgressCenterElementView : StarsProgressElementView,
 	                                              IStarsProgressCenterElementView
 	{

@@ -11,6 +11,11 @@ namespace BB.Features.Subscriptions.Models
         Undefined,
         Active,
         Canceled,
-        PaymentFailed
+        PaymentFailed,
+
+        /// <summary>
+        /// The name of Undefined that the update code uses.
+        /// </summary>
+        None = Undefined
     }
 }

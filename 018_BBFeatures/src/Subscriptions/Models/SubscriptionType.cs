@@ -6,6 +6,11 @@ namespace BB.Features.Subscriptions.Models
         /// Default value for a type that is not recognised.
         /// </summary>
         Unknown,
-        Elite
+        Elite,
+
+        /// <summary>
+        /// The name of Unknown that the update code uses.
+        /// </summary>
+        None = Unknown
     }
 }

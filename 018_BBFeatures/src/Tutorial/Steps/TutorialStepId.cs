@@ -65,5 +65,13 @@ namespace BB.Features.Tutorial.Steps
 
         BonusTabUnlockedTooltip = 18000,
         SeasonalTabUnlockedTooltip = 18001,
+
+        /// <summary>
+        /// The lobby tutorials of the bingo and slots maps and the slots city tutorial, which the
+        /// eligibility checker reads.
+        /// </summary>
+        NewLobbyBingo,
+        NewLobbySlots,
+        SlotTutorialStepId,
     }
 }

@@ -7,6 +7,11 @@ namespace BB.Features.User.Models
         /// </summary>
         JustMe = 1,
         Friends = 2,
-        Public = 3
+        Public = 3,
+
+        /// <summary>
+        /// The profile sync's name of Friends.
+        /// </summary>
+        FriendsOnlyCanContact = Friends
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using BB.Features.ErrorHandling.ErrorReporter;
-using BB.Features.ErrorHandling.Platform;
 using Core;
 using Monosyne.Functional;
 

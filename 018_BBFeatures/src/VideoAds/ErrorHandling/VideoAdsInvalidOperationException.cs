@@ -1,5 +1,4 @@
 using BB.Features.ErrorHandling.ErrorReporter;
-using BB.Features.ErrorHandling.Platform;
 using Core;
 using Monosyne.Functional;
 

@@ -205,15 +205,16 @@ namespace BB.Features.VideoAds.SdkProxy
             }
         }
 
-        public async Task ShowVideoAdAsync(VideoAdModel videoAdModel, CancellationToken token)
+        public async Task<ShowVideoAdResultModel> ShowVideoAdAsync(VideoAdModel videoAdModel, CancellationToken token)
         {
             string placementName = videoAdModel.Placement.Name;
 
             try
             {
                 Log.TraceFormat("Show rewarded video for placement {0}.", placementName);
-                await _sdk.ShowRewardedVideoAsync(placementName, token);
+                var result = await _sdk.ShowRewardedVideoAsync(placementName, token);
                 Log.InfoFormat("Successfully shown rewarded video for placement {0}.", placementName);
+                return new ShowVideoAdResultModel(result.Completed);
             }
             catch (AdException e)
             {

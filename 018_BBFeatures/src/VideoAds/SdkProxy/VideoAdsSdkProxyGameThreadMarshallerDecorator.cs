@@ -42,7 +42,7 @@ namespace BB.Features.VideoAds.SdkProxy
             return _gameThreadTaskFactory.StartNew(() => _videoAdsSdkProxy.LoadVideoAdAsync(placementModel, token), token).Unwrap();
         }
 
-        public Task ShowVideoAdAsync(VideoAdModel videoAdModel, CancellationToken token)
+        public Task<ShowVideoAdResultModel> ShowVideoAdAsync(VideoAdModel videoAdModel, CancellationToken token)
         {
             return _gameThreadTaskFactory.StartNew(() => _videoAdsSdkProxy.ShowVideoAdAsync(videoAdModel, token), token).Unwrap();
         }

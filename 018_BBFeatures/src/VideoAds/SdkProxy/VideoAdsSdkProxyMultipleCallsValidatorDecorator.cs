@@ -78,7 +78,7 @@ namespace BB.Features.VideoAds.SdkProxy
         /// <summary>
         /// Same reservation rule as load, keyed by the show request's placement name.
         /// </summary>
-        public async Task ShowVideoAdAsync(VideoAdModel videoAdModel, CancellationToken token)
+        public async Task<ShowVideoAdResultModel> ShowVideoAdAsync(VideoAdModel videoAdModel, CancellationToken token)
         {
             string placementName = videoAdModel.Placement.Name;
             bool added = false;
@@ -95,7 +95,7 @@ namespace BB.Features.VideoAds.SdkProxy
                     added = true;
                 }
 
-                await _videoAdsSdkProxy.ShowVideoAdAsync(videoAdModel, token);
+                return await _videoAdsSdkProxy.ShowVideoAdAsync(videoAdModel, token);
             }
             finally
             {

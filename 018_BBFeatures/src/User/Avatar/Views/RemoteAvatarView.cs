@@ -27,7 +27,7 @@ namespace BB.Features.User.Avatar.Views
                 Size size
             )
         {
-            _content = new RemoteResourceNode<RemoteResourceContentView>(game: game, remoteResourceLoader: remoteResourceLoader, autoscale: true);
+            _content = new RemoteResourceNode<RemoteResourceContentView>(game: game, loader: remoteResourceLoader);
             _content.BoundingRect = new Rectangle(size);
 
             _content.ViewLoaded += OnViewLoaded;

@@ -10,6 +10,7 @@ namespace BB.Features.User.Avatar.Views
     using Monosyne.Renderers;
     using Monosyne.Scene.V3;
     using MonosyneExt;
+    using BB.Features.User.Avatar.Models;
 
 
     /// <summary>

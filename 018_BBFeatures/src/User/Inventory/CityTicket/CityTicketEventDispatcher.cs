@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BB.Features.Communication;
 using BB.Features.Communication.StaticData;
@@ -36,7 +37,7 @@ namespace BB.Features.User.Inventory.CityTicket
         private void UpdateLastUnlockedBingoCity(int cityId)
         {
             int previousUnlockedCityId = _gameSession.GameInfo.LastUnlockedBingoCityId;
-            int[] bingoCitySequence = _staticDataRepository.BingoCitySequence;
+            IReadOnlyList<int> bingoCitySequence = _staticDataRepository.BingoCitySequence;
 
             // When a city was unlocked before, only cities from that one onward in the sequence
             // count. With no previous city, whose ID is zero, the whole sequence counts. Example:

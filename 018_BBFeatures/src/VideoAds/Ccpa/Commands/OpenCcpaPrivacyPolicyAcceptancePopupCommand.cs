@@ -51,7 +51,7 @@ namespace BB.Features.VideoAds.Ccpa.Commands
                     CcpaPrivacyPolicyAcceptanceController,
                     Unit>(
                     controller,
-                    childViewContext: childViewContext,
+                    viewContext: childViewContext,
                     cancellationToken: token);
             }
 

@@ -50,7 +50,7 @@ namespace BB.Features.VideoAds.Ccpa.Commands
                     CcpaRefuseConfirmationController,
                     Unit>(
                     controller,
-                    childViewContext: childViewContext,
+                    viewContext: childViewContext,
                     cancellationToken: token);
             }
 

@@ -16,7 +16,7 @@ namespace BB.Features.VideoAds.Rewarding.Controllers
         private readonly IVideoAdsSettings _videoAdsSettings;
 
         private readonly IIxtalorMessagingHistoricalMessagesAggregator _messagesAggregator;
-        private Disposable _messagesSubscription;
+        private System.IDisposable _messagesSubscription;
 
         public override bool HasFastInitialization => true;
 
@@ -63,9 +63,9 @@ namespace BB.Features.VideoAds.Rewarding.Controllers
             }
 
             // Both recordings are appended to one disposable so Stop ends them together.
-            Disposable messagesSubscription = Disposable.NullDisposable;
-            messagesSubscription.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingFailedDto>("infra_video_ads_reward_failed"));
-            messagesSubscription.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingSucceedDto>("infra_video_ads_reward_success"));
+            System.IDisposable messagesSubscription = Disposable.NullDisposable;
+            messagesSubscription = messagesSubscription.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingFailedDto>("infra_video_ads_reward_failed"));
+            messagesSubscription = messagesSubscription.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingSucceedDto>("infra_video_ads_reward_success"));
 
             _messagesSubscription = messagesSubscription;
         }

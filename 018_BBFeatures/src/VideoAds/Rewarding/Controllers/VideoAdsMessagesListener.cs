@@ -40,12 +40,12 @@ namespace BB.Features.VideoAds.Rewarding.Controllers
         /// </summary>
         public IDisposable Subscribe()
         {
-            Disposable disposable = Disposable.NullDisposable;
+            IDisposable disposable = Disposable.NullDisposable;
 
             // These topic names must match the ones the controllers and the historical command
             // subscribe or replay on, or recorded messages are never delivered.
-            disposable.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingFailedDto>("infra_video_ads_reward_failed"));
-            disposable.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingSucceedDto>("infra_video_ads_reward_success"));
+            disposable = disposable.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingFailedDto>("infra_video_ads_reward_failed"));
+            disposable = disposable.Append(_messagesAggregator.StartRecordingMessages<VideoAdsRewardingSucceedDto>("infra_video_ads_reward_success"));
 
             return disposable;
         }
