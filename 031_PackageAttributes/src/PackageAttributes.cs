@@ -81,7 +81,7 @@ namespace PackageAttributes
     /// 0, which matches no named member, so it is not the same as None.
     /// </summary>
     [Flags]
-    public enum Checkpoints
+    public enum Checkpoints : long
     {
         None                             = 1 << 1,
         Builtin                          = 1 << 2,
@@ -114,8 +114,13 @@ namespace PackageAttributes
         /// The bits stop at 1 &lt;&lt; 30 for an int enum. 1 &lt;&lt; 31 would be negative.
         /// </summary>
         Store                            = 1 << 28,
-        DynamicBoard                     = 1 << 29,
-        SetProfile                       = 1 << 30,
+        TournamentClosedPopup            = 1 << 29,
+        DailyTournamentEntryGameVisualEffect = 1 << 30,
+        DynamicBoard                     = 1L << 31,
+        SetProfile                       = 1L << 32,
+        // Other names callers use for the flags above.
+        Quest                            = Quests,
+        ExternalResources                = External,
         /// <summary>
         /// The profile popup's inventory content: the inventory's packages.
         /// </summary>
@@ -149,6 +154,7 @@ namespace PackageAttributes
         WEIGHT_2101248 = 2101248,
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
+        General = Initial
     }
 }
 

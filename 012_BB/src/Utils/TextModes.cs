@@ -7,6 +7,9 @@ namespace BB.Utils
     {
         Default,
         Short,
-        Long
+        Long,
+        Singular_Text,
+        Plural,
+        Shortened = Short
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using BB.Assets;
 using BB.Features.Chat.Behaviors;
+using BB.Features.Chat.Messenger;
 using BB.Features.Chat.Moderation.Views;
 using BB.Features.User.Avatar.Views;
 using BB.UI.Controls;
@@ -18,7 +19,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Utils;
 using PackageAttributes;
-using BB.Features.Chat.Moderation.ViewModels;
 using BB.Features.Chat.Views;
 using BB.Features.CustomGlyph;
 

@@ -36,8 +36,8 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
             // within the tutorial content.
             return new SaveUpTutorialHighlightStepDecorator(
                 innerStep: CreateNavigationTooltipStep("step_level_2"),
-                rootNode: _tutorialView.Content,
-                targetNodes: new[] { _levelElementsHolder.SlotsNode });
+                containerNode: _tutorialView.Content,
+                highlightTargets: new[] { _levelElementsHolder.SlotsNode });
         }
 
         public ISaveUpTutorialStep CreateZoomStep()
@@ -49,16 +49,16 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
         {
             return new SaveUpTutorialHighlightStepDecorator(
                 innerStep: CreateNavigationTooltipStep("step_level_4"),
-                rootNode: _tutorialView.Content,
-                targetNodes: new[] { _levelElementsHolder.TimerNode });
+                containerNode: _tutorialView.Content,
+                highlightTargets: new[] { _levelElementsHolder.TimerNode });
         }
 
         public ISaveUpTutorialStep CreateHintsStep()
         {
             return new SaveUpTutorialHighlightStepDecorator(
                 innerStep: CreateNavigationTooltipStep("step_level_5"),
-                rootNode: _tutorialView.Content,
-                targetNodes: new[] { _levelElementsHolder.HintsNode });
+                containerNode: _tutorialView.Content,
+                highlightTargets: new[] { _levelElementsHolder.HintsNode });
         }
 
         public ISaveUpTutorialStep CreateMoveOnStep()
@@ -68,14 +68,14 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
 
         ISaveUpTutorialStep CreateNavigationTooltipStep(string nodeId)
         {
-            // waitForCancel is true, so each step waits on the navigation stack to be cancelled
-            // before it counts as done.
+            // alwaysOnTop keeps the step's back-button handler on top of the navigation stack, so
+            // the back button does not leave the tutorial.
             var innerStep = new SaveUpTutorialTooltipStep(_tutorialView.CreateTooltipComponent(nodeId));
 
             return new SaveUpTutorialNavigationStepDecorator(
                 navigationStack: _navigationStack,
                 innerStep: innerStep,
-                waitForCancel: true);
+                alwaysOnTop: true);
         }
     }
 }
