@@ -7,6 +7,7 @@ namespace BB.Features.Chef.Common
     public enum ChefDishTemplateType
     {
         IngredientInfoPopup,
-        RoomTip
+        RoomTip,
+        IngredientPopup
     }
 }

@@ -7,6 +7,9 @@ namespace BB.Features.Chef.Domain.Models
     {
         Incomplete = 0,
         SecretCategoryCompleted = 2,
-        CookOffChallengeCompleted = 3
+        CookOffChallengeCompleted = 3,
+        Regular = 4,
+        CookOffEggHunt = 5,
+        CookOffSkiing = 6
     }
 }

@@ -6,6 +6,8 @@ namespace BB.Features.Chef.Domain.Models
     public enum FunctionalityType
     {
         Default = 0,
-        PantryPassOnly = 1
+        PantryPassOnly = 1,
+        None = 2,
+        Recommendation = 3
     }
 }

@@ -6,5 +6,7 @@ namespace BB.Features.Chef.External.StarterPack;
 public enum ChefStarterPackPopupResult
 {
     Share,
-    Close
+    Close,
+    CheckboxChecked,
+    CheckboxUncheked
 }

@@ -23,4 +23,5 @@ public enum ChefIndicator
     ReadyToWaterGarden = 13,
     MissionProgressionTipReadyToCollect = 14,
     NewSeedAndSpotAvailableTooltip = 15,
+    ClosestFriendTipBubble = 16
 }

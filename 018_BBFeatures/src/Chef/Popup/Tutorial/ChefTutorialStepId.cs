@@ -19,6 +19,17 @@ namespace BB.Features.Chef.Popup.Tutorial
         ShowIngredientPopupAskForIngredientExplanation,
         ShowGoToGardenPopupNewbie,
         ShowFinishPopupNewbie,
-        ShowFinishPopupOld
+        ShowFinishPopupOld,
+        ShowFeaturesAreaExplanation,
+        ShowSpecialDishFeatureExplanation,
+        ShowFeaturesAreaShortExplanation,
+        ShowLeaderBoardFeatureExplanation,
+        ShowGardenFeatureExplanation,
+        ShowMissionsFeatureExplanation,
+        SelectGardenSpot,
+        PlantGardenSeed,
+        WaterGarden,
+        ShowSeedExplanation,
+        ShowWateringExplanation
     }
 }

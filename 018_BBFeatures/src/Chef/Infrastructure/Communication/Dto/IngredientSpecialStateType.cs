@@ -7,6 +7,7 @@ namespace BB.Features.Chef.Infrastructure.Communication.Dto
 	{
 		NotSpecial = 0,
 		ActiveSpecial = 1,
-		InactiveSpecial = 2
+		InactiveSpecial = 2,
+		Default = 3
 	}
 }

@@ -8,5 +8,7 @@ namespace BB.Features.Chef.Popup.Garden.Models
         Finished,
         CollectIngredient,
         PlantAgain,
+        None,
+        Inactivated
     }
 }

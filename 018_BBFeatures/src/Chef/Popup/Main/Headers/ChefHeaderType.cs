@@ -7,6 +7,7 @@ namespace BB.Features.Chef.Popup.Main.Headers
     {
         Undefined = 0,
         Regular,
-        CookOffChallenge
+        CookOffChallenge,
+        SecretCategory
     }
 }
