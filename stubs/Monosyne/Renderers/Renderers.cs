@@ -222,12 +222,21 @@ namespace Monosyne.Renderers
         public float VerticalMultiplier { get; set; } = 1f;
 
         internal void RaiseTextureReady() => TextureReady?.Invoke(Texture);
+
+        public bool Dirty { get; set; }
     }
 
 
     public static class Stretch
     {
         public static Vector2D CalculateScale(StretchMode mode, StretchDirection direction, ref SizeF target, ref SizeF source)
+        {
+            CalculateScale(mode, direction, target, source, out Vector2D result);
+            return result;
+        }
+
+
+        public static Vector2D CalculateScale(StretchMode mode, StretchDirection direction, SizeF target, SizeF source)
         {
             CalculateScale(mode, direction, target, source, out Vector2D result);
             return result;

@@ -241,6 +241,10 @@ namespace Monosyne.Scene.V3
         }
 
 
+        /// <summary>The first node with the id in this subtree (this node included), or null.</summary>
+        public AbstractNode FindById(string id) => FindById<AbstractNode>(id);
+
+
         public List<T> FindAllById<T>(string id) where T : class
         {
             return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
@@ -549,6 +553,17 @@ namespace Monosyne.Scene.V3
             }
 
             return element;
+        }
+
+        /// <summary>The elements themselves; an exception naming them when there are none.</summary>
+        public static TElements VerifyElementsNotNullOrEmpty<TElements>(this TElements elements, string name) where TElements : System.Collections.IEnumerable
+        {
+            if (elements == null || !elements.GetEnumerator().MoveNext())
+            {
+                throw new InvalidOperationException($"Elements '{name}' of type {typeof(TElements).Name} not found.");
+            }
+
+            return elements;
         }
     }
 

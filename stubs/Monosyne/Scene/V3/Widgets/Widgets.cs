@@ -47,7 +47,7 @@ namespace Monosyne.Scene.V3.Widgets
 
         public event Action<WidgetNode, Event> EventOccured;
 
-        public event Action StateChanged;
+        public event Action<int> StateChanged;
 
 
         /// <summary>The area that takes touches, in the node's space; empty means the bounds.</summary>
@@ -70,7 +70,7 @@ namespace Monosyne.Scene.V3.Widgets
                 if (_widgetState != value)
                 {
                     _widgetState = value;
-                    StateChanged?.Invoke();
+                    StateChanged?.Invoke((int) _widgetState);
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace Monosyne.Scene.V3.Widgets
                 if (_checked != value)
                 {
                     _checked = value;
-                    StateChanged?.Invoke();
+                    StateChanged?.Invoke((int) _widgetState);
                 }
             }
         }
@@ -241,6 +241,23 @@ namespace Monosyne.Scene.V3.Widgets
             Max = max;
             Value = value;
         }
+
+
+        /// <summary>The minimum, the new value and the maximum, each time the value changes.</summary>
+        public event Action<float, float, float> ValueChange
+        {
+            add => ValueChanged += _valueChangeHandlers[value] = v => value(Min, v, Max);
+            remove
+            {
+                if (_valueChangeHandlers.Remove(value, out Action<float> handler))
+                {
+                    ValueChanged -= handler;
+                }
+            }
+        }
+
+        private readonly System.Collections.Generic.Dictionary<Action<float, float, float>, Action<float>> _valueChangeHandlers =
+            new System.Collections.Generic.Dictionary<Action<float, float, float>, Action<float>>();
     }
 
 
