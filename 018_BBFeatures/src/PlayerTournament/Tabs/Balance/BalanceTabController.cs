@@ -7,7 +7,6 @@ using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Events;
 using BB.Features.PlayerTournament.Popups.Paytable;
 using BB.Features.PlayerTournament.Tabs.Balance.Views;
-using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 
 namespace BB.Features.PlayerTournament.Tabs.Balance
 {

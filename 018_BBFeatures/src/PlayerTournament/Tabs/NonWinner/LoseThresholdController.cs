@@ -5,7 +5,6 @@ using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathRes
 using BB.Features.PlayerTournament.Common.ViewBuilding;
 using BB.Features.PlayerTournament.Events;
 using BB.Features.PlayerTournament.Tabs.NonWinner.Views;
-using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 
 namespace BB.Features.PlayerTournament.Tabs.NonWinner
 {

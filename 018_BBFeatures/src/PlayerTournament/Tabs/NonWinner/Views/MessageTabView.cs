@@ -15,7 +15,6 @@ using Monosyne.Fsm;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using PackageAttributes;
-using ResourcePathResolver = BB.Features.PlayerTournament.Common.ResourcePathResolver;
 
 namespace BB.Features.PlayerTournament.Tabs.NonWinner.Views
 {
