@@ -323,8 +323,8 @@ namespace Monosyne
 
         public IReadOnlyList<GameComponent> Children => _children;
 
-        /// <summary>Actions run once at the start of the next frame.</summary>
-        public List<Action> NextFrameActionPass { get; } = new List<Action>();
+        /// <summary>Actions run once at the start of the next frame; awaiting it continues on the next frame.</summary>
+        public NextFramePass NextFrameActionPass { get; } = new NextFramePass();
 
         /// <summary>Pulses driven once a frame; one-shot pulsers remove themselves.</summary>
         public List<IManualFramePulse> PulserPass { get; } = new List<IManualFramePulse>();

@@ -18,7 +18,7 @@ namespace Monosyne.Scene.V3
     /// transform, the disposables it owns, and passes updates and events down to its children.
     /// Drawing does nothing.
     /// </summary>
-    public abstract class AbstractNode : GameComponent, IEventListener
+    public class AbstractNode : GameComponent, IEventListener
     {
         public static readonly AbstractModel[] EmptyModelCollection = new AbstractModel[0];
 
@@ -27,7 +27,7 @@ namespace Monosyne.Scene.V3
         private AbstractNode _parent;
 
 
-        protected AbstractNode(Game game) : base(game)
+        public AbstractNode(Game game) : base(game)
         {
         }
 

@@ -12,8 +12,6 @@ using BB.Features.Composition.Infra;
 using BB.Features.ErrorHandling;
 using BB.Features.Feed.Model;
 using BB.Features.Models.Rewards;
-using BB.Features.Preloaders;
-using BB.Features.Preloaders.Controllers;
 using BB.Features.Rewards;
 using BB.Features.TopPanel.Widgets.Experience;
 using BB.Messaging;

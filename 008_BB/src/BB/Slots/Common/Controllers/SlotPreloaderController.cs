@@ -6,7 +6,6 @@ using BB.Controllers;
 using BB.Features;
 using BB.Features.City;
 using BB.Features.Communication;
-using BB.Features.Communication.Debug;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Messaging;

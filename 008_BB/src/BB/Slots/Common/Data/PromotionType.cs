@@ -6,6 +6,7 @@ namespace BB.Slots.Common.Data
 	public enum PromotionType
 	{
 		Undefinded,
-		Album
+		Album,
+		None = Undefinded
 	}
 }

@@ -3,7 +3,6 @@ using Ioc;
 using System.Linq;
 
 using BB.Features.Composition;
-using BB.Features.Controllers.Features.Rewards;
 using BB.Features.Models.Rewards;
 using BB.Slots.Common.Networking.Models;
 using BB.Utils;

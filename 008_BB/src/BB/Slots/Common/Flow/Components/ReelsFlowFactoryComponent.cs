@@ -59,7 +59,7 @@ namespace BB.Slots.Common.Flow.Components
             using var linkedSourceToken = CancellationTokenSource.CreateLinkedTokenSource(parent.StopToken, token);
 
             var flowComponentOperation = await _createControllerCommand
-                .CreateControllerAsync<ReelsFlowComponent, ReelsFlowParams>(parameters, scope: _flowScope,
+                .CreateControllerAsync<ReelsFlowComponent, ReelsFlowParams>(parameters, container: _flowScope,
                     cancellationToken: linkedSourceToken.Token);
 
             // When creation did not complete, nothing is added to the parent and the method

@@ -9,7 +9,6 @@ using BB.Utils;
 using Monosyne;
 using Monosyne.Scene.V3;
 using BB.Features.Reels;
-using BB.Features.Reels.Components;
 using BB.Features.Reels.Symbols;
 using BB.Features.Reels.Render;
 

@@ -24,7 +24,7 @@ namespace BB.Slots.Common.Networking.Converters.SpinResult {
                 { typeof(WildReelsV2FrameDto), (FrameDto dto) => WildReelsV2FrameConverter.ToModel((WildReelsV2FrameDto)dto) },
                 { typeof(ExpandingWildFrameDto), (FrameDto dto) => ExpandingWildFrameConverter.ToModel((ExpandingWildFrameDto)dto) },
                 { typeof(ReelSwapFrameDto), (FrameDto dto) => ReelSwapFrameConverter.ToModel((ReelSwapFrameDto)dto) },
-                { typeof(Dto.Machine.LockedSymbolsDto), (FrameDto dto) => LockedSymbolsFrameConverter.ToModel((Dto.Machine.LockedSymbolsDto)dto) },
+                { typeof(Networking.Dto.Machine.LockedSymbolsDto), (FrameDto dto) => LockedSymbolsFrameConverter.ToModel((Networking.Dto.Machine.LockedSymbolsDto)dto) },
                 { typeof(MysterySymbolFrameDto), (FrameDto dto) => MysterySymbolFrameConverter.ToModel((MysterySymbolFrameDto)dto) },
                 { typeof(SuperStackFrameDto), (FrameDto dto) => SuperStackFrameConverter.ToModel((SuperStackFrameDto)dto) },
                 { typeof(NudgeFrameDto), (FrameDto dto) => NudgeFrameConverter.ToModel((NudgeFrameDto)dto) },
@@ -128,7 +128,7 @@ namespace BB.Slots.Common.Networking.Converters.SpinResult {
             model.ScatterState = ConvertScatterState(dto.scatterState);
             // Null rewards become an empty array; each reward goes through the shared rewards
             // converter.
-            model.Rewards = dto.rewards != null ? ArrayUtils.ConvertArray(dto.rewards, (r => Features.Rewards.Converters.RewardDataConverter.ToModel(r))) : Array<RewardModel>.Empty;
+            model.Rewards = dto.rewards != null ? ArrayUtils.ConvertArray(dto.rewards, (r => BB.Features.Rewards.Converters.RewardDataConverter.ToModel(r))) : Array<RewardModel>.Empty;
             return model;
         }
 
@@ -211,7 +211,7 @@ namespace BB.Slots.Common.Networking.Converters.SpinResult {
             // ScatteredSymbolsConverter.
             model.ScatteredSymbols = ScatteredSymbolsConverter.ToModel(dto.scatteredSymbols);
             model.Paylines = dto.paylines != null ? dto.paylines.Select(p => SpinPaylineConverter.ToModel(p)).ToArray() : Array<SpinPaylineModel>.Empty;
-            model.Rewards = dto.rewards != null ? dto.rewards.Select(r => Features.Rewards.Converters.RewardDataConverter.ToModel(r)).ToArray() : Array<RewardModel>.Empty;
+            model.Rewards = dto.rewards != null ? dto.rewards.Select(r => BB.Features.Rewards.Converters.RewardDataConverter.ToModel(r)).ToArray() : Array<RewardModel>.Empty;
             return model;
         }
     }

@@ -1,5 +1,4 @@
 using BB.Features.Payments;
-using BB.Features.Payments.Extensions;
 using BB.Slots.Features.PickGames.Common.Models;
 using BB.Slots.Features.PickGames.Common.Models.Converters;
 using BB.Slots.Features.PickGames.Common.Views;
@@ -18,5 +17,7 @@ namespace BB.Slots.Features.PickGames.Common.Utils
     {
         Collect,
         CollectAndShare,
+        Default = Collect,
+        Share = CollectAndShare,
     }
 }

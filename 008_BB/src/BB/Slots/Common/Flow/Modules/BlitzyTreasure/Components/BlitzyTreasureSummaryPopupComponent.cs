@@ -8,7 +8,6 @@ using BB.Features.Communication;
 using BB.Features.Feed;
 using BB.Features.Feed.Model;
 using BB.Features.Inventory.CollectionItems.Views;
-using BB.Features.Inventory.Popups.CityCollections;
 using BB.Features.Inventory.Popups.Collections;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;

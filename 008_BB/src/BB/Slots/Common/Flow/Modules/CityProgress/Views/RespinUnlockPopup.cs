@@ -1,7 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.CityProgress.Views
 {
     using BB.Assets;
-    using BB.Features.Communication.Core;
     using BB.Features.Communication.StaticData;
     using BB.Controllers;
     using BB.Features.Views.Generic;

@@ -49,7 +49,7 @@ namespace BB.Slots.Common.Flow.Modules.ExpandingWild.Services
 				SymbolBundle symbolBundle = _symbolsProvider.Wrapper.FindSymbol(activeId);
 				if (symbolBundle != null && symbolBundle.Description.IsWild)
 				{
-					yield return CreateAnimationBatch(reel, num, HitAnimName, waitFinish: true, _machineSoundModel.GetCustomSound($"hit_{correctedReel}"));
+					yield return CreateAnimationBatch(reel, num, HitAnimName, true, _machineSoundModel.GetCustomSound($"hit_{correctedReel}"));
 				}
 			}
 		}

@@ -21,7 +21,7 @@ namespace BB.Slots.Common.Flow.Modules.MysterySymbol.Nodes
 			_machineSoundModel = machineSoundModel;
 		}
 
-		public static readonly IFlowTaskSource<MysterySymbolRemoveNode, EmptyNodeResult> TaskSource = FlowTaskSource<MysterySymbolRemoveNode>
+		public static readonly IFlowTaskSource<MysterySymbolRemoveNode, EmptyNodeResult> TaskSource = FlowTaskSource<MysterySymbolRemoveNode, EmptyNodeResult>
 			.WithTask((s, a, t) => s.ExecuteAsync(a, t));
 
 		private async Task<EmptyNodeResult> ExecuteAsync(IApparatus apparatus, CancellationToken token)

@@ -11,6 +11,7 @@ using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Features.PickGames.MiniGame.CollectionGame.Views
 {

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using BB.Slots.Features.PickGames.Common.Controllers.Results;
 using Core;
 using JetBrains.Annotations;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Features.PickGames.MiniGame.MultiplierGame.Views
 {

@@ -197,7 +197,7 @@ namespace BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes
                 }
             }
 
-            var batch = new ReelsAnimationBatch(animationsInfo, showLines: true, playSound);
+            var batch = new ReelsAnimationBatch(animationsInfo, true, playSound);
             await apparatus.Scheduler.ScheduleTaskFuncAsync(a => a.GetAnimationUnit().StartAnimationAsync(batch, token), token);
             // After a cancellation the animation is left to the abort in the cancellation
             // callback.
@@ -237,7 +237,7 @@ namespace BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes
                 animationsInfo[symbolInWin] = new SymbolAnimationInfo(reel, line, animate, symbolSharedBetweenPaylines);
             }
 
-            var batch = new ReelsAnimationBatch(animationsInfo, showLines: true, animate);
+            var batch = new ReelsAnimationBatch(animationsInfo, true, animate);
 
             if (isFirstCycle)
             {
@@ -321,7 +321,7 @@ namespace BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes
                 }
             }
 
-            var animBatch = new ReelsAnimationBatch(animParams.ToArray(), showLines: true, animate: false);
+            var animBatch = new ReelsAnimationBatch(animParams.ToArray(), true, false);
             await apparatus.Scheduler.ScheduleTaskFuncAsync(a => apparatus.GetAnimationUnit().StartAnimationAsync(animBatch, token), token);
             if (token.IsCancellationRequested)
                 return;

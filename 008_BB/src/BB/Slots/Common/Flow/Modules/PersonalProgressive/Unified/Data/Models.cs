@@ -5,6 +5,7 @@ using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Data;
 using BB.Slots.Common.Networking.Models.Machine;
 using BB.Utils;
+using Core.Utils;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data
 {

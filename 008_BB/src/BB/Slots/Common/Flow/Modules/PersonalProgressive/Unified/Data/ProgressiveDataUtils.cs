@@ -6,6 +6,7 @@ using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Models.Machine;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Utils;
+using Core.Utils;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data
 {

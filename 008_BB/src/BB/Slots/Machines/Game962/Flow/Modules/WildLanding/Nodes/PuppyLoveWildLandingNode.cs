@@ -172,7 +172,7 @@ namespace BB.Slots.Machines.Game962.Flow.Modules.WildLanding.Nodes
             }
 
             var landedWild = new SymbolAnimationInfo(reel, line, true, false, AnimationName);
-            var animBatch = new ReelsAnimationBatch(new[] { landedWild });
+            var animBatch = new ReelsAnimationBatch(new[] { landedWild }, false, false);
 
             // The animation is started through the scheduler so it runs on the apparatus scheduler
             // instead of this continuation.

@@ -38,7 +38,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Overlay.Service
             // caller then flies items from however many cells were found.
             if (symbolPositions.Count != symbolsCount)
             {
-                Dev.Log.Warning($"Progress symbols desync: expected {symbolsCount}, got {symbolPositions.Count}");
+                Monosyne.Dev.Log.Warning($"Progress symbols desync: expected {symbolsCount}, got {symbolPositions.Count}");
             }
 
             return symbolPositions;

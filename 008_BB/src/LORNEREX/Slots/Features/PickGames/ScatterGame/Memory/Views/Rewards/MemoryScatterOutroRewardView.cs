@@ -13,7 +13,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
     [SlotResource(SlotPackages.Scatter, @"rewards_outrowin.object")]
     internal class MemoryScatterOutroRewardView : SlotViewBase, IMemoryScatterOutroRewardView
     {
-        public IControlComponentHolder Control => Content;
+        public IControlComponentHolder Control => (IControlComponentHolder) Content;
 
         public MemoryScatterOutroRewardView(ContainerNode root, IHierarchicContentManager contentManager)
             : base(root, contentManager)

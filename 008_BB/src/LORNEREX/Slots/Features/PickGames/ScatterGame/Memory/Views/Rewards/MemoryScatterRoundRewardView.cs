@@ -13,7 +13,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
     [SlotResource(SlotPackages.Scatter, @"rewards.object")]
     internal class MemoryScatterRoundRewardView : SlotViewBase, IMemoryScatterRoundRewardView
     {
-        public IControlComponentHolder Control => Content;
+        public IControlComponentHolder Control => (IControlComponentHolder) Content;
 
         public MemoryScatterRoundRewardView(ContainerNode root, IHierarchicContentManager contentManager)
             : base(root, contentManager)
