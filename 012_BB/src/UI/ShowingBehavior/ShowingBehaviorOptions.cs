@@ -47,6 +47,22 @@ namespace BB.UI.ShowingBehavior
         Sounds = 1L << 35,
         WithAwaitRewards = 1L << 36,
         WithPerformClose = 1L << 37,
-        WithRestoreTopmostPopup = 1L << 38
+        WithRestoreTopmostPopup = 1L << 38,
+        AnimatedShow = 1L << 39,
+        AnimatedHide = 1L << 40,
+        RenderTexture = 1L << 41,
+        ShowCommonBottomPanel = 1L << 42,
+        HideCommonBottomPanel = 1L << 43,
+        NoFade = 1L << 44,
+        NoOverlay = 1L << 45,
+        AwaitShowing = 1L << 46,
+        LockInput = 1L << 47,
+        ShowOverlay = 1L << 48,
+        DestroyOnHide = 1L << 49,
+        ChangeStandaloneBackground = 1L << 50,
+        HideWindowShowItems = 1L << 51,
+        HideCurrent = 1L << 52,
+        LockBackButton = 1L << 53,
+        UnlockBackButton = 1L << 54
     }
 }

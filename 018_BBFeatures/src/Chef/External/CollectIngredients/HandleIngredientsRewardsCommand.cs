@@ -157,7 +157,7 @@ namespace BB.Features.Chef.External.CollectIngredients
             await _createControllerCommand
                 .CreateAndAddControllerAsync<ChefCollectIngredientsPopupController,
                     ChefCollectIngredientsPopupControllerParameters<ChefCollectIngredientsPopupModel>, Monosyne.Unit>(
-                    parentController, parameters, viewContext: viewContext, scope: scope);
+                    parentController, parameters, viewContext: viewContext, container: scope);
         }
 
         private async Task ShowCollectIngredientsFromChestPopupAsync(
@@ -182,7 +182,7 @@ namespace BB.Features.Chef.External.CollectIngredients
                 .CreateAndAddControllerAsync<ChefCollectIngredientsFromChestPopupController,
                     ChefCollectIngredientsPopupControllerParameters<ChefCollectIngredientsFromChestPopupModel>,
                     Monosyne.Unit>(
-                    parentController, parameters, viewContext: viewContext, scope: scope, stopToken: stopToken);
+                    parentController, parameters, viewContext: viewContext, container: scope, stopToken: stopToken);
         }
 
         private async Task ShowCollectIngredientsFromChestWithShufflePopupAsync(
@@ -227,7 +227,7 @@ namespace BB.Features.Chef.External.CollectIngredients
                 .CreateAndAddControllerAsync<ChefCollectIngredientsFromChestWithShufflePopupController,
                     ChefCollectIngredientsPopupControllerParameters<
                         ChefCollectIngredientsFromChestWithShufflePopupModel>, Monosyne.Unit>(
-                    parentController, parameters, viewContext: viewContext, scope: scope, stopToken: stopToken);
+                    parentController, parameters, viewContext: viewContext, container: scope, stopToken: stopToken);
         }
     }
 }

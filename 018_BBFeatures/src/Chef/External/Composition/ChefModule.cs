@@ -41,6 +41,7 @@ using BB.Features.Utils;
 using Ioc;
 
 using Monosyne;
+using IChefDockView = BB.Features.Chef.External.FeaturedDocks.View.IChefDockView;
 
 namespace BB.Features.Chef.External.Composition
 {

@@ -4,6 +4,7 @@ using BB.Features.Chef.External.FeaturedDocks.View;
 using BB.Features.FeaturedDocks.Models;
 using BB.Features.FeaturedDocks.Views;
 using Monosyne.Scene.V3;
+using IChefDockView = BB.Features.Chef.External.FeaturedDocks.View.IChefDockView;
 
 namespace BB.Features.Chef.External.FeaturedDocks
 {

@@ -160,13 +160,13 @@ namespace BB.Features.Chef.Popup.Main
         {
             yield return _createControllerCommand.CreateController<ChefMainPageController, ChefMainPageController.Parameters>(
                 new ChefMainPageController.Parameters(_chefMainPageParameters.SelectDishLocker, MainAndKitchenPage.MainPage),
-                null, ViewContext, contentParent: MainAndKitchenPage.Content);
+                null, ViewContext, canvas: MainAndKitchenPage.Content);
             yield return _createControllerCommand.CreateController<ChefKitchenPageController, ChefKitchenPageController.Parameters>(
                 new ChefKitchenPageController.Parameters(_chefMainPageParameters.SelectDishLocker, MainAndKitchenPage.KitchenPage),
-                null, ViewContext, contentParent: MainAndKitchenPage.Content);
+                null, ViewContext, canvas: MainAndKitchenPage.Content);
             // The background goes into a separate placeholder instead of the page content.
             yield return _createControllerCommand.CreateController<ChefMainAndKitchenPageBackgroundController>(
-                null, ViewContext, contentParent: _placeholderProvider.BackgroundPlaceholder);
+                null, ViewContext, canvas: _placeholderProvider.BackgroundPlaceholder);
             yield return _createControllerCommand.CreateController<ChefHeadersController<ChefRegularHeaderController, ChefCookOffChallengeHeaderController>>(null, ViewContext);
         }
     }

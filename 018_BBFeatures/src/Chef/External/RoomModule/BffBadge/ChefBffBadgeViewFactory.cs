@@ -29,8 +29,8 @@ namespace BB.Features.Chef.External.RoomModule.BffBadge
             // Both views are created as one unit; if either fails or is cancelled, the one already
             // made is disposed.
             var viewsOperation = await TransactionsFacade.CreateAllOrDisposeAsync(
-                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeView>(badgePath, cancellationToken: cancellationToken),
-                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeContentView>(badgeContentPath, cancellationToken: cancellationToken),
+                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeView>(badgePath, token: cancellationToken),
+                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeContentView>(badgeContentPath, token: cancellationToken),
                 cancellationToken);
 
             // Content is attached only when both exist. Otherwise an empty result is returned.

@@ -40,7 +40,7 @@ namespace BB.Features.Chef.External.RoomModule.RoundSummary
             var containerViewOperation =
                 await _createResourceCommand.ExecuteAsync<IChefIngredientsView>(
                     _chefResourcesPathResolver.GetSummaryIngredientsViewPath(chefId),
-                    cancellationToken: cancellationToken);
+                    token: cancellationToken);
 
             // A cancelled container load returns an empty result instead of throwing.
             if (containerViewOperation.IsCancelled)
@@ -108,7 +108,7 @@ namespace BB.Features.Chef.External.RoomModule.RoundSummary
         {
             var operationResult = await _createResourceCommand
                 .ExecuteAsync<T>(templatePath,
-                    cancellationToken: cancellationToken);
+                    token: cancellationToken);
 
             if (operationResult.IsCancelled)
             {

@@ -1,6 +1,7 @@
 using System;
 using BB.Features.Chef.External.Tips.Models;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -2,6 +2,7 @@ using System;
 using BB.Features.Chef.External.Tips.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

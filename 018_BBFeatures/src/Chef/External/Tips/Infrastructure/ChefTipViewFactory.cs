@@ -44,7 +44,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             var chefId = tipModel.ChefId;
             var tipPath = _pathResolver.GetTipPath(chefId, tipOwner);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefDishTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefDishTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -100,7 +100,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetTipPath(tipModel.ChefId, tipOwner);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefGardenTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefGardenTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -120,7 +120,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionCoolOffTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionCoolOffTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefMissionCoolOffTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -140,7 +140,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionStartedTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionStartedTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefMissionStartedTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -160,7 +160,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionProgressionTipPath(tipModel.ChefId, tipModel.Type);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionProgressionTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefMissionProgressionTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
 
             if (createViewResult.IsCancelled)
@@ -181,7 +181,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionProgressionTipPath(tipModel.ChefId, tipModel.Type);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionProgressionReadyToCollectTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefMissionProgressionReadyToCollectTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
 
             if (createViewResult.IsCancelled)
@@ -202,7 +202,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionReadyToCollectTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionReadyToCollectTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefMissionReadyToCollectTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -222,7 +222,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionNewBasketChaseTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionNewBasketChaseTipView>(tipPath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefMissionNewBasketChaseTipView>(tipPath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -257,7 +257,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             var dishTemplatePath = _pathResolver.GetDishTemplatePath(chefId, ChefDishTemplateType.RoomTip);
 
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefTipDishView>(dishTemplatePath, cancellationToken: stopToken)
+                .ExecuteAsync<IChefTipDishView>(dishTemplatePath, token: stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -301,7 +301,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             // This load is not wrapped in ThenDisposeResultIfCancelledAsync. The token check below
             // covers cancellation that arrives after the load completes.
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefTipIngredientView>(ingredientTemplatePath, cancellationToken: stopToken);
+                .ExecuteAsync<IChefTipIngredientView>(ingredientTemplatePath, token: stopToken);
 
             if (!createViewResult.IsCompleted)
             {

@@ -95,7 +95,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
                 viewContext: controller.ViewContext,
                 canvas: canvas,
                 container: null,
-                token: token
+                cancellationToken: token
             );
 
             return command.AsInterfaceAsync();

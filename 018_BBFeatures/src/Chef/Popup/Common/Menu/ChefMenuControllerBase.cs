@@ -72,7 +72,7 @@ namespace BB.Features.Chef.Popup.Common.Menu
             _promoPresenter.Initialize(MenuView.Content);
 
             _createControllerCommand.CreateAndAddController<ChefMenuVideoButtonsController>(this, 
-                content: MenuView.Content);
+                canvas: MenuView.Content);
         }
 
         protected abstract void CreateMenuView();

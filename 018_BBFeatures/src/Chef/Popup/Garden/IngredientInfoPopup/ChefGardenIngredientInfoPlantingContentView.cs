@@ -12,6 +12,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
     using BB.Features.Resources.Remote;
     using BB.Features.Utils;
     using BB.MonosyneExt;
+    using BB.MonosyneExt.Utils;
     using BB.UI.ModelView;
     using BB.Utils;
     using System;

@@ -11,6 +11,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
     using BB.Features.Chef.Popup.Garden.Models;
     using BB.Features.Utils.Showing.Views;
     using BB.MonosyneExt;
+    using BB.MonosyneExt.Utils;
     using BB.Utils;
     using System.Threading.Tasks;
 

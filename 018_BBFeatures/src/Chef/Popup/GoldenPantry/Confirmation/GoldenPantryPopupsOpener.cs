@@ -64,7 +64,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
             }
 
             var confirmationPopupResult = await _createControllerCommand.CreateAndAddControllerAsync<GoldenPantryExitConfirmationPopupController, GoldenPantryPopupConfirmationResult>(
-                parentController: parentController,
+                thisController: parentController,
                 viewContext: viewContext,
                 token: token
                 );
@@ -84,7 +84,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
             }
 
             var confirmationPopupResult = await _createControllerCommand.CreateAndAddControllerAsync<GoldenPantryPickedIngredientsConfirmationPopupController, GoldenPantryPickedIngredientsConfirmationPopupController.Parameters, GoldenPantryPopupConfirmationResult>(
-                parentController: parentController,
+                thisController: parentController,
                 parameters: new GoldenPantryPickedIngredientsConfirmationPopupController.Parameters(pantryPass, pickedIngredients),
                 viewContext: viewContext,
                 token: token
@@ -104,7 +104,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
             }
 
             var confirmationPopupResult = await _createControllerCommand.CreateAndAddControllerAsync<GoldenPantryPickedIngredientsConfirmationPopupController, GoldenPantryPickedIngredientsConfirmationPopupController.Parameters, GoldenPantryPopupConfirmationResult>(
-                parentController: parentController,
+                thisController: parentController,
                 parameters: new GoldenPantryPickedIngredientsConfirmationPopupController.Parameters(_goldenPantryDataProvider.Model.TotalPicks, pickedIngredients),
                 viewContext: viewContext,
                 token: token
@@ -118,7 +118,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
         public async Task<IOperationResult> OpenPantryPassExpirationPopupAsync(ControllerBase parentController, IViewContext viewContext, CancellationToken token)
         {
             return await _createControllerCommand.CreateAndAddControllerAsync<ChefPantryPassExpirationPopupController, Unit>(
-                parentController: parentController,
+                thisController: parentController,
                 viewContext: viewContext,
                 token: token
                 );

@@ -4,6 +4,7 @@ using BB.Assets.Download;
 using BB.Features.Chef.Popup.Garden.SeedsMenu.Models;
 using BB.Features.Resources.Remote;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using Monosyne;
 using Monosyne.Components;

@@ -39,7 +39,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.Common
             // Creation is tied to the calling controller's stop token, so it is cancelled when
             // that controller stops.
             var controllerResult = await _createControllerCommand.CreateControllerAsync<TController, RestaurantCompletedModel>(model,
-                token: controller.StopToken);
+                cancellationToken: controller.StopToken);
 
             // When creation does not complete, an empty result is returned and no controller is
             // given back.
