@@ -18,10 +18,10 @@ internal class GradualUnlockChefComingSoonClickHandler : IFeaturedDockCustomClic
         _showComingSoonPopupCommand = showComingSoonPopupCommand;
     }
 
-    public bool CanHandle(Models.Item item) {
+    public bool CanHandle(BB.Features.FeaturedDocks.Models.Item item) {
         // Handles only unavailable chef items when the chef feature is known and past Locked; if
         // the repository has no chef entry, this handler never claims the click.
-        return _gradualUnlockRepository.TryGet(GradualUnlockFeature.Chef, out var model) && model.State != GradualUnlockFeatureState.Locked && item.Type == Models.ItemType.Chef && !item.IsAvailable;
+        return _gradualUnlockRepository.TryGet(GradualUnlockFeature.Chef, out var model) && model.State != GradualUnlockFeatureState.Locked && item.Type == BB.Features.FeaturedDocks.Models.ItemType.Chef && !item.IsAvailable;
     }
 
     public Task HandleAsync(IViewContext viewContext, CancellationToken token) {

@@ -17,10 +17,10 @@ internal class GradualUnlockChefLockedClickHandler : IFeaturedDockCustomClickHan
         _showReachLevelToUnlockPopupCommand = showReachLevelToUnlockPopupCommand;
     }
 
-    public bool CanHandle(Models.Item item) {
+    public bool CanHandle(BB.Features.FeaturedDocks.Models.Item item) {
         // Claims any chef item while the chef feature is Locked, whatever its availability; with
         // no repository entry for chef it declines.
-        return _gradualUnlockRepository.TryGet(GradualUnlockFeature.Chef, out var model) && model.State == GradualUnlockFeatureState.Locked && item.Type == Models.ItemType.Chef;
+        return _gradualUnlockRepository.TryGet(GradualUnlockFeature.Chef, out var model) && model.State == GradualUnlockFeatureState.Locked && item.Type == BB.Features.FeaturedDocks.Models.ItemType.Chef;
     }
 
     public Task HandleAsync(IViewContext viewContext, CancellationToken token) {

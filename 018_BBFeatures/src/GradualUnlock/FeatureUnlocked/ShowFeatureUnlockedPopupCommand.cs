@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Commands;
+using BB.Controllers;
 using BB.Features.GradualUnlock.Analytics;
 using BB.Features.GradualUnlock.FeatureUnlocked.Views;
 using BB.Features.GradualUnlock.Infrastructure;

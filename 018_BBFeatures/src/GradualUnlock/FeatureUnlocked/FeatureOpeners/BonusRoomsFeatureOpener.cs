@@ -1,11 +1,13 @@
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Controllers;
 using BB.Features.FeaturedDocks;
 using BB.Features.GradualUnlock.Model;
 
 namespace BB.Features.GradualUnlock.FeatureUnlocked.FeatureOpeners
 {
     /// <summary>
-    /// Opener matched only for bonus rooms. Both injected dependencies are stored here, but neither
-    /// is used in the members shown.
+    /// Opener matched only for bonus rooms: opens the expanded featured dock on the bonus tab.
     /// </summary>
     internal class BonusRoomsFeatureOpener : IGradualUnlockFeatureOpener
     {
@@ -21,6 +23,13 @@ namespace BB.Features.GradualUnlock.FeatureUnlocked.FeatureOpeners
         public bool CanOpen(GradualUnlockFeature feature)
         {
             return feature == GradualUnlockFeature.BonusRooms;
+        }
+
+        public Task OpenAsync(ControllerBase controller, IViewContext viewContext, CancellationToken token)
+        {
+            _featuredDocksSettings.OverrideActiveTab(_featuredDocksSettings.BonusTabId);
+            _featuredDockEventAggregator.ShowExpandedFeaturedDockRequested.Raise();
+            return Task.CompletedTask;
         }
     }
 }

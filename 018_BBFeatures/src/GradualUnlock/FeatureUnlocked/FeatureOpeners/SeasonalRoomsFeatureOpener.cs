@@ -1,11 +1,14 @@
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Controllers;
 using BB.Features.FeaturedDocks;
 using BB.Features.GradualUnlock.Model;
 
 namespace BB.Features.GradualUnlock.FeatureUnlocked.FeatureOpeners
 {
     /// <summary>
-    /// Opener matched only for seasonal rooms. The aggregator is stored but not used in the members
-    /// shown.
+    /// Opener matched only for seasonal rooms: opens the expanded featured dock, whose default tab is
+    /// the seasonal one.
     /// </summary>
     internal class SeasonalRoomsFeatureOpener : IGradualUnlockFeatureOpener
     {
@@ -19,6 +22,12 @@ namespace BB.Features.GradualUnlock.FeatureUnlocked.FeatureOpeners
         public bool CanOpen(GradualUnlockFeature feature)
         {
             return feature == GradualUnlockFeature.SeasonalRooms;
+        }
+
+        public Task OpenAsync(ControllerBase controller, IViewContext viewContext, CancellationToken token)
+        {
+            _featuredDockEventAggregator.ShowExpandedFeaturedDockRequested.Raise();
+            return Task.CompletedTask;
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using Monosyne.Components;
 using BB.Assets;
 using BB.Features.TopPanel.Widgets.Common;
-using BB.MonosyneExt.NodeExtensions;
+using static BB.MonosyneExt.NodeExtensions;
 using Monosyne;
 using Monosyne.Models;
 using Monosyne.Scene.V3;

@@ -6,7 +6,7 @@ using BB.Features.TopPanel.Widgets.Common;
 using BB.Features.TopPanel.Widgets.Common.Views;
 using BB.Features.TopPanel.Widgets.Decorations.Common;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Views;
-using BB.MonosyneExt.NodeExtensions;
+using static BB.MonosyneExt.NodeExtensions;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

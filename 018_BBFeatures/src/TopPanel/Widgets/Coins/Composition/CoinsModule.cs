@@ -4,7 +4,7 @@ using BB.Features.TopPanel.Widgets.Coins.Views;
 using BB.Features.TopPanel.Widgets.Common.Event;
 using BB.Features.Utils;
 using Ioc;
-using BB.MonosyneExt.NodeExtensions;
+using static BB.MonosyneExt.NodeExtensions;
 using BB.Utils;
 
 using static BB.Features.Composition.Infra.ContainerExtensions;

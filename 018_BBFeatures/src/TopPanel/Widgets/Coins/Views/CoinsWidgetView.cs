@@ -3,7 +3,7 @@ using BB.Features.Communication.StaticData;
 using BB.Features.TopPanel.Widgets.Coins.Views;
 using BB.Features.TopPanel.Widgets.Decorations.Common;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Views;
-using BB.MonosyneExt.NodeExtensions;
+using static BB.MonosyneExt.NodeExtensions;
 using static BB.MonosyneExt.TypeExtensions;
 using BB.MonosyneExt.Utils;
 using BB.Utils;

@@ -1,6 +1,6 @@
 using BB.Assets;
 using BB.Features.TopPanel.Widgets.Common.Views;
-using BB.MonosyneExt.NodeExtensions;
+using static BB.MonosyneExt.NodeExtensions;
 using ContentSystem.Scenes;
 using Core.Utils;
 using Monosyne;
