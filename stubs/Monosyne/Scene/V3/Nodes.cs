@@ -18,7 +18,7 @@ namespace Monosyne.Scene.V3
     /// transform, the disposables it owns, and passes updates and events down to its children.
     /// Drawing does nothing.
     /// </summary>
-    public abstract class AbstractNode : GameComponent, IEventListener
+    public class AbstractNode : GameComponent, IEventListener
     {
         public static readonly AbstractModel[] EmptyModelCollection = new AbstractModel[0];
 
@@ -27,7 +27,7 @@ namespace Monosyne.Scene.V3
         private AbstractNode _parent;
 
 
-        protected AbstractNode(Game game) : base(game)
+        public AbstractNode(Game game) : base(game)
         {
         }
 
@@ -553,6 +553,17 @@ namespace Monosyne.Scene.V3
             }
 
             return element;
+        }
+
+        /// <summary>The elements themselves; an exception naming them when there are none.</summary>
+        public static TElements VerifyElementsNotNullOrEmpty<TElements>(this TElements elements, string name) where TElements : System.Collections.IEnumerable
+        {
+            if (elements == null || !elements.GetEnumerator().MoveNext())
+            {
+                throw new InvalidOperationException($"Elements '{name}' of type {typeof(TElements).Name} not found.");
+            }
+
+            return elements;
         }
     }
 

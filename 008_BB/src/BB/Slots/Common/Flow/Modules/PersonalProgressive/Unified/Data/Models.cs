@@ -1,11 +1,11 @@
 using System.Linq;
-using BB.Core.Utils;
 using BB.Features.Feed.Model;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Data;
 using BB.Slots.Common.Networking.Models.Machine;
 using BB.Utils;
+using Core.Utils;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data
 {

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using BB.Core.Utils;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Data;
 using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Models.Machine;
 using BB.Slots.Common.Networking.Models.SpinResult;
 using BB.Utils;
+using Core.Utils;
 
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data
 {
