@@ -14,7 +14,7 @@ using BB.Features.Teams.Common.Communication.Dtos;
 using BB.Features.Tutorial.Steps;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Communication;
 using BB.Utils;
-using GradualUnlockDto = BB.Features.Communication.Authentication.Dto.GradualUnlockDto;
+using GradualUnlockDto = BB.Features.GradualUnlock.Dto.GradualUnlockDto;
 
 namespace BB.Features.Communication.Authentication.Model
 {

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.MonosyneExt;
+using BB.Utils;
 
 namespace BB.Features.StyleUi.Common.ErrorReporter
 {
@@ -58,11 +59,11 @@ namespace BB.Features.StyleUi.Common.ErrorReporter
             string groupId = null)
         {
             return new ReportableError(
-                code: operationError.IsCritical
+                errorCode: operationError.IsCritical
                     ? ReasonToErrorCodesMap.GetWithDefault(operationError.Reason, 14801)
                     : 14803,
                 message: operationError.Message,
-                error: operationError.Exception
+                exception: operationError.Exception
             )
             {
                 ErrorContext = new StyleUiErrorContext(resourcePath ?? "n/a", operationError.Reason, groupId ?? "n/a")
