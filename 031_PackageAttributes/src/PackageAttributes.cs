@@ -125,6 +125,14 @@ namespace PackageAttributes
         /// The profile popup's inventory content: the inventory's packages.
         /// </summary>
         ProfileInventoryContent          = Inventory,
+        /// <summary>
+        /// The teams screens' preloads (main team popup, find team, requests center, team info):
+        /// the teams packages.
+        /// </summary>
+        MainTeamFeature                  = Teams,
+        TeamsFindTeamScreen              = Teams,
+        TeamsRequestCenter               = Teams,
+        Cp1                              = Teams,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

@@ -6,6 +6,10 @@ namespace BB.MonosyneExt.Utils
 	public enum WaitForStateCondition
 	{
 		Beginning,
-		Done
+		Done,
+		/// <summary>
+		/// Another name for Done: the state's enter action has ended.
+		/// </summary>
+		EndsAsAbsolute = Done
 	}
 }

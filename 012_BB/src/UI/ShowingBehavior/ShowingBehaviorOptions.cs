@@ -47,6 +47,13 @@ namespace BB.UI.ShowingBehavior
         Sounds = 1L << 35,
         WithAwaitRewards = 1L << 36,
         WithPerformClose = 1L << 37,
-        WithRestoreTopmostPopup = 1L << 38
+        WithRestoreTopmostPopup = 1L << 38,
+        // Options the teams popups set; no showing behaviour reads them.
+        FadeInBlocker = 1L << 39,
+        Darkening = 1L << 40,
+        RotateIn = 1L << 41,
+        ShouldBeCancelledIfPopupCached = 1L << 42,
+        ShouldBeCancelledIfDictionaryInProgress = 1L << 43,
+        ShouldBeCancelledIfDictionaryShowing = 1L << 44
     }
 }

@@ -84,7 +84,7 @@ namespace BB.Features.Teams.CollectMilestones
 			CancellationToken stopToken = controller.StopToken;
 			using (_overlayFactory.Show(viewContext, OverlaySettings.SpinnerOverlay))
 			{
-				if (!(await _preloadResourcesCommand.ExecuteAsync(Checkpoints.Features.Teams.TeamsPreloadCheckpoints.CollectMilestonesPopupCheckpoint, viewContext, stopToken, PreloadMode.AskForRetry, false)))
+				if (!(await _preloadResourcesCommand.ExecuteAsync(PackageAttributes.Checkpoints.Teams, viewContext, stopToken, PreloadMode.AskForRetry, false)))
 				{
 					return new OperationResult<Unit>();
 				}

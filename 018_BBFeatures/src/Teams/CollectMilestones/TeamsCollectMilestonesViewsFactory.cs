@@ -37,7 +37,7 @@ namespace BB.Features.Teams.CollectMilestones
 
         public ITeamsCollectMilestonesPopup CreateCollectMilestonesPopup(IReadOnlyList<TeamGameCycleMilestoneModel> milestones, IReadOnlyList<RewardModel> rewards, bool isPreviousCycle)
         {
-            var popup = _uiFactory.Create<ITeamsCollectMilestonesPopup>(_pathResolver.ResolveCollectMilestonePopupPath(), isStatic: true);
+            var popup = _uiFactory.Create<ITeamsCollectMilestonesPopup>(_pathResolver.ResolveCollectMilestonePopupPath(), initialize: true);
             var caveViews = milestones.SelectArray(x => CreateCaveView(x.Index));
             // Style UI rewards and the others are split into two sets; each set is capped at the
             // popup's per-row maximum.
@@ -55,7 +55,7 @@ namespace BB.Features.Teams.CollectMilestones
         {
             // Both the frame and the content are created together; if either fails the other is
             // disposed and the result is cancelled.
-            var result = await TransactionsFacade.CreateAllOrDisposeAsync(() => _createResourceCommand.ExecuteAsync<ITeamsCollectMilestonePopupRewardView>(_pathResolver.ResolveMilestoneRewardViewPath(), ct: token),
+            var result = await TransactionsFacade.CreateAllOrDisposeAsync(() => _createResourceCommand.ExecuteAsync<ITeamsCollectMilestonePopupRewardView>(_pathResolver.ResolveMilestoneRewardViewPath(), DownloadSettings.Default, token),
                 () => _rewardViewFactory.CreateAsync(rewardModel, token), token);
 
             if (result.IsCancelled)
@@ -102,7 +102,7 @@ namespace BB.Features.Teams.CollectMilestones
 
         private ITeamsCollectMilestonePopupRewardView CreateRewardView(RewardModel rewardModel)
         {
-            var rewardView = _uiFactory.Create<ITeamsCollectMilestonePopupRewardView>(_pathResolver.ResolveMilestoneRewardViewPath(), isStatic: true);
+            var rewardView = _uiFactory.Create<ITeamsCollectMilestonePopupRewardView>(_pathResolver.ResolveMilestoneRewardViewPath(), initialize: true);
             var rewardContentView = _rewardViewFactory.Create(rewardModel);
 
             // Row views start at 0 so SumUpAmount can add each arriving amount.
@@ -113,7 +113,7 @@ namespace BB.Features.Teams.CollectMilestones
 
         private ITeamsCollectMilestonesCaveView CreateCaveView(int index)
         {
-            var caveView = _uiFactory.Create<ITeamsCollectMilestonesCaveView>(_pathResolver.ResolveMilestoneCaveViewPath(), isStatic: true);
+            var caveView = _uiFactory.Create<ITeamsCollectMilestonesCaveView>(_pathResolver.ResolveMilestoneCaveViewPath(), initialize: true);
 
             caveView.Setup(index);
 

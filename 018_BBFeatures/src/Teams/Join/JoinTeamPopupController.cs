@@ -15,6 +15,7 @@ using BB.Features.Teams.TeamManagement;
 using BB.UI;
 using Monosyne;
 using Monosyne.Scene.V3;
+using Core;
 
 namespace BB.Features.Teams.Join
 {

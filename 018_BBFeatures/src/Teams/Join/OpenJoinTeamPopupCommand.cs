@@ -70,7 +70,7 @@ namespace BB.Features.Teams.Join
                 TeamCostModel, TeamNavigationModel>(
                 controller,
                 costResult.Result,
-                token: default);
+                cancellationToken: default);
         }
     }
 }

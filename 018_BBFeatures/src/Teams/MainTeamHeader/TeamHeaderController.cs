@@ -186,7 +186,7 @@ namespace BB.Features.Teams.MainTeamHeader
             using (IViewContext childContext = ViewContext.CreateChild())
             {
                 var result =
-                    await _openTeamRequestCenterCommand.ExecuteAsync(this, _model, childContext, isFromTeamsList: false);
+                    await _openTeamRequestCenterCommand.ExecuteAsync(this, _model, childContext, openInvitationsTab: false);
 
                 // The child context is still disposed by using when this returns early.
                 if (IsControllerDead)

@@ -269,9 +269,9 @@ namespace BB.Features.Teams.MainTeamScreen
                 // A chat that is unavailable is removed for good and its controller disposed. The
                 // settings-off case only disables the chat.
                 case TeamsChatServiceUnavailableEvent _:
-                    _teamPopup.DisableChat(isRemove: true);
+                    _teamPopup.DisableChat(isChatActive: true);
                     _teamsAnalytics.SendTeamsChatIsUnavailableImpression();
-                    RemoveController(_teamChatController, isDispose: true);
+                    RemoveController(_teamChatController, dispose: true);
                     return true;
                 case TeamGameCycleCreatedEvent _:
                     // SetResult throws if the current source has already completed, so only one
@@ -292,7 +292,7 @@ namespace BB.Features.Teams.MainTeamScreen
             _teamHeaderController = _createControllerCommand.CreateAndAddController<TeamHeaderController, TeamModel>(
                 this,
                 _team,
-                parentContainerNode: (ContainerNode) _teamPopup.HeaderPlaceholder);
+                canvas: (ContainerNode) _teamPopup.HeaderPlaceholder);
         }
 
         private void SetupChat()
@@ -300,11 +300,11 @@ namespace BB.Features.Teams.MainTeamScreen
             if (_teamsSettings.IsChatFeatureActive)
             {
                 var chatParameters = new TeamChatController.Parameters(_team, _parameters.Model.GiftRequestInfo);
-                _teamChatController = _createControllerCommand.CreateAndAddController<TeamChatController, TeamChatController.Parameters>(this, chatParameters, parentContainerNode: (ContainerNode) _teamPopup.ChatPlaceholder);
+                _teamChatController = _createControllerCommand.CreateAndAddController<TeamChatController, TeamChatController.Parameters>(this, chatParameters, canvas: (ContainerNode) _teamPopup.ChatPlaceholder);
             }
             else
             {
-                _teamPopup.DisableChat(isRemove: false);
+                _teamPopup.DisableChat(isChatActive: false);
             }
         }
 
@@ -334,7 +334,7 @@ namespace BB.Features.Teams.MainTeamScreen
                             return;
                         }
 
-                        await _openTeamsCollectMilestonesPopupCommand.ExecuteAsync(_model.PreviousCycleMilestones, this, childViewContext, isGlobalChangeContext: true, navigationTargetCyclePrize: default);
+                        await _openTeamsCollectMilestonesPopupCommand.ExecuteAsync(_model.PreviousCycleMilestones, this, childViewContext, isPreviousCycle: true, cycleId: default);
                     }
                 }
             }
@@ -353,7 +353,7 @@ namespace BB.Features.Teams.MainTeamScreen
                 this.RemoveIfNotNull(_teamGameCycleController);
 
                 var parameters = new TeamGameCycleController.Parameters(_model, _teamPopup.MapScrollArea);
-                _teamGameCycleController = _createControllerCommand.CreateAndAddController<TeamGameCycleController, TeamGameCycleController.Parameters>(this, parameters, parentContainerNode: _teamPopup.Content);
+                _teamGameCycleController = _createControllerCommand.CreateAndAddController<TeamGameCycleController, TeamGameCycleController.Parameters>(this, parameters, canvas: _teamPopup.Content);
             }
             else
             {
@@ -403,7 +403,7 @@ namespace BB.Features.Teams.MainTeamScreen
         {
             // Background sound is switched on before the gate is awaited, so it does not wait for
             // other flows to finish.
-            _eventDispatcher.DispatchBackgroundSoundStateChanged(on: true);
+            _eventDispatcher.DispatchBackgroundSoundStateChanged(play: true);
             using (await _semaphore.LockSafeAsync(StopToken))
             {
                 // The invisible overlay blocks input on the main screen while the child flow is
@@ -431,7 +431,7 @@ namespace BB.Features.Teams.MainTeamScreen
                             this,
                             parameters,
                             viewContext: childContext,
-                            parentContainerNode: Canvas);
+                            canvas: Canvas);
                     }
                 }
             }
@@ -508,7 +508,7 @@ namespace BB.Features.Teams.MainTeamScreen
                         this,
                         parameters,
                         viewContext: childContext,
-                        parentContainerNode: Canvas);
+                        canvas: Canvas);
 
                     if (IsControllerDead)
                     {
@@ -605,7 +605,7 @@ namespace BB.Features.Teams.MainTeamScreen
                         var openCollectPopupResult = await _openTeamsCollectMilestonesPopupCommand.ExecuteAsync(
                             this,
                             childViewContext,
-                            gameCycleId: _model.Info.CycleId);
+                            cycleId: _model.Info.CycleId);
                         // A cancelled collect popup brings the claim button back, but only while
                         // the controller is still alive to own the view.
                         if (openCollectPopupResult.IsCancelled && IsControllerAlive)

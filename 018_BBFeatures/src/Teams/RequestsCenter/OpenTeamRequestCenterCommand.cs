@@ -108,7 +108,7 @@ namespace BB.Features.Teams.RequestsCenter
                     controller,
                     parameters,
                     viewContext: viewContext,
-                    token: token);
+                    cancellationToken: token);
             return operationResult;
         }
     }

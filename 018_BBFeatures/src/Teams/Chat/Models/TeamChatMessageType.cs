@@ -13,6 +13,7 @@ namespace BB.Features.Teams.Chat.Models
         UserStatusChanged = 4,
         Welcome = 5,
         New = 6,
-        Help = 7
+        Help = 7,
+        System = 8
     }
 }

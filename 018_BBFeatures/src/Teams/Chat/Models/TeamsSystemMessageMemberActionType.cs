@@ -7,6 +7,7 @@ namespace BB.Features.Teams.Chat.Models
     {
         JoinMember = 0,
         LeaveMember = 1,
-        BecomeTeamLeader = 2
+        BecomeTeamLeader = 2,
+        Join = JoinMember
     }
 }

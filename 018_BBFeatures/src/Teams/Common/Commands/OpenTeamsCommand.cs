@@ -49,7 +49,7 @@ namespace BB.Features.Teams.Common.Commands {
             using (_sceneHolder.OpenFeature(FeatureSceneType.Teams)) {
                 // Waits until the modal state can be taken; nothing is created if that wait is
                 // cancelled, and the feature scene is still released by its using block.
-                var openOperation = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token);
+                var openOperation = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token);
                 if (openOperation.IsCancelled || token.IsCancellationRequested) return;
 
                 // Disposing the result ends the modal state once controller creation finishes,

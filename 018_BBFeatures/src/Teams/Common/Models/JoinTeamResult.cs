@@ -8,5 +8,7 @@ namespace BB.Features.Teams.Common.Models
 		Full,
 		Left,
 		Joined,
+		TeamIsFull = Full,
+		TeamIsAlreadyFull = Full,
 	}
 }

@@ -10,5 +10,7 @@ namespace BB.Features.Teams.Common.Models
 		ActiveInvitations,
 		ActiveRequests,
 		RequestToTeamApproved,
+		FinishedJourney = PrevCycleRewards,
+		JourneyInProgress = CurrentCycleRewards,
 	}
 }

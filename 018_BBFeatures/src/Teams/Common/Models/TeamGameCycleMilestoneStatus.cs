@@ -8,6 +8,7 @@ namespace BB.Features.Teams.Common.Models
 		Locked,
 		Reached,
 		ReadyToCollect,
-		Collected
+		Collected,
+		Achieved = Reached
 	}
 }

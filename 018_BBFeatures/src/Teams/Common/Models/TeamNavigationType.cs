@@ -16,6 +16,7 @@ namespace BB.Features.Teams.Common.Models
 		InfoPopup,
 		TeamRequestCenter,
 		InviteToTeamPopup,
-		InvitationsTeamRequestCenter
+		InvitationsTeamRequestCenter,
+		Stay = None
 	}
 }

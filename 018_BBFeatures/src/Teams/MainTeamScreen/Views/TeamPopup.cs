@@ -53,7 +53,7 @@ namespace BB.Features.Teams.MainTeamScreen.Views
             var logoPh = _sharedGoalControlNode.FindByIdAndVerify<ContainerNode>("team_logo_ph");
             _claimButtonStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("claim_btn_states");
             _dynamiteProgressStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("dynamite_pb");
-            _logoView = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader, isOptional: true);
+            _logoView = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader, fadeAnimationEnabled: true);
             logoPh.AddChild(_logoView);
             
             _countdown = new Countdown(_timer.Game.FramePulse);
