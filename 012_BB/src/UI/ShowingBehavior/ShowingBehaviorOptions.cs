@@ -63,6 +63,13 @@ namespace BB.UI.ShowingBehavior
         HideWindowShowItems = 1L << 51,
         HideCurrent = 1L << 52,
         LockBackButton = 1L << 53,
-        UnlockBackButton = 1L << 54
+        UnlockBackButton = 1L << 54,
+        // Options the teams popups set; no showing behaviour reads them.
+        FadeInBlocker = 1L << 55,
+        Darkening = 1L << 56,
+        RotateIn = 1L << 57,
+        ShouldBeCancelledIfPopupCached = 1L << 58,
+        ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
+        ShouldBeCancelledIfDictionaryShowing = 1L << 60
     }
 }
