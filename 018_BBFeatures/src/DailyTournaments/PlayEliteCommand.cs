@@ -4,7 +4,6 @@ using BB.Features.DailyTournaments.Api;
 using BB.Features.DailyTournaments.Models;
 using BB.Features.DailyTournaments.Views;
 using BB.Features.ErrorHandling;
-using BB.Features.ErrorHandling.Exceptions;
 using BB.Features.Models.Rewards;
 using BB.Features.Notifications;
 using BB.Features.Rewards;
@@ -14,7 +13,6 @@ using Core;
 using Monosyne;
 using BB.Controllers;
 using BB.Commands;
-using BB.Features.Utils.Debugging;
 
 namespace BB.Features.DailyTournaments
 {

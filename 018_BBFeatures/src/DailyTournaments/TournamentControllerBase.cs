@@ -1,7 +1,6 @@
 using BB.Controllers;
 using BB.Features.DailyTournaments.Models;
 using BB.Features.FeaturedSystem.Payments;
-using BB.Features.User.Inventory.Bonuses.Models;
 using Core;
 
 namespace BB.Features.DailyTournaments

@@ -7,7 +7,6 @@ using BB.Features.DailyTournaments.Models;
 using BB.Features.DailyTournaments.Views;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Triggering;
-using BB.Features.FeaturedSystem.Triggering.FeatureConditions;
 using BB.Features.Models.Rewards;
 using Core;
 using Core.Utils;

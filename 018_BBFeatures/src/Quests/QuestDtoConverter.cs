@@ -12,7 +12,6 @@ using BB.Utils;
 using BB.Features.City;
 using BB.Features.City.Models;
 using BB.Features.Communication.User.Dto;
-using BB.Features.Communication.User.Dto.QuestRequirements;
 using BB.Features.Models.Rewards;
 using GameLinkAction = BB.Features.FeaturedSystem.Actions.Model.GameLinkAction;
 using QuestRelationEntityType = BB.Features.Quests.Models.QuestRelationEntityType;

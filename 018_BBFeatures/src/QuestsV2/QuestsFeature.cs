@@ -1,5 +1,4 @@
 using BB.Controllers;
-using BB.Features.FeaturedSystem.LiveOpsFeatureManager;
 using BB.Features.QuestsV2.Common;
 using BB.Features.QuestsV2.QuestsScreen.Commands;
 using BB.Features.QuestsV2.QuestsScreen.Common;

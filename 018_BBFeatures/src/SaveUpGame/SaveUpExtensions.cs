@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Communication.SaveUps;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.SaveUpGame.Common.Dto;

@@ -5,7 +5,6 @@ namespace BB.Features.Coloring.FeaturedDocks
     using BB.Features.FeaturedDocks;
     using BB.Features.FeaturedDocks.Composition;
     using BB.Features.FeaturedDocks.Infrastructure;
-    using BB.Features.FeaturedDocks.Infrastructure.TimeProviders;
     using BB.Features.FeaturedDocks.Models;
     using BB.Features.FeaturedDocks.Views;
     using Monosyne.Scene.V3;

@@ -3,7 +3,6 @@ using BB.Features.DailyTournaments.Api;
 using BB.Features.DailyTournaments.Models;
 using BB.Features.DailyTournaments.Views;
 using BB.Features.User.Avatar.Views;
-using BB.Features.User.Profile;
 using BB.Environment;
 using Ioc;
 

@@ -4,7 +4,6 @@ using BB.Assets;
 using BB.Features.DailyTournaments.Api;
 using BB.Features.DailyTournaments.Models;
 using BB.Features.Infra;
-using BB.Features.Inventory.UserInfo.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.Overlays.Views;
 using BB.Features.User.Avatar.Views;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Communication;
-using BB.Features.Communication.Infrastructure.Feedposts;
 using BB.Features.Events;
 using BB.Features.Feed;
 using BB.Features.MapMilestones.Commands;

@@ -6,7 +6,6 @@ using BB.Features.PickPack.Data;
 using BB.Features.PickPack.Commands;
 using BB.Features.PickPack.Views;
 using BB.Features.Rewards.Command;
-using BB.Features.Rewards.Data;
 using BB.MonosyneExt;
 using BB.UnitOfWork;
 using BB.Utils;

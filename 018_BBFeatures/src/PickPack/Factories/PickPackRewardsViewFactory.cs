@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Assets.Download;
-using BB.Features.Rewards.Data;
 using BB.Features.Rewards.Views;
 using BB.Features.Resources.Remote;
 using Monosyne;

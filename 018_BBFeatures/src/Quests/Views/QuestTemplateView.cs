@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BB.Assets;
 using BB.Features.Infra;
-using BB.Features.Infra.Views;
 using BB.Features.Quests.Common;
 using Monosyne;
 using Monosyne.Components;

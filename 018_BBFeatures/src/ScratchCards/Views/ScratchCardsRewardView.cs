@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Resources.Remote;
-using BB.Features.Resources.Remote.Factory;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Scene.V3;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Resources.Remote;
-using BB.Features.Resources.Remote.Settings;
 using BB.Features.Rewards.Views;
 using JetBrains.Annotations;
 using Monosyne;

@@ -1,4 +1,3 @@
-using BB.Features.Views.Sfx;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;

@@ -4,9 +4,6 @@ using BB.Features.PickPack.Communication.Dtos.GetData;
 using BB.Features.PickPack.Communication.Models;
 using BB.Features.PickPack.Communication.Models.Pack;
 using BB.Features.Communication.Common.Model;
-using BB.Features.Communication.Rewards.Converters;
-using BB.Features.Communication.Rewards.Model;
-using BB.Features.FeaturedSystem.Features.Converter;
 
 namespace BB.Features.PickPack.Communication.Models
 {

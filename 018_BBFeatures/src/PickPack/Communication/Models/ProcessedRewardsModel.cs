@@ -1,4 +1,3 @@
-using BB.Features.Communication.Rewards.Model;
 using BB.Features.Feed.Model;
 using BB.Features.Models.Rewards;
 using BB.Features.PickPack.Communication.Dtos.BuyPack;

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Features.Models.Rewards;
 using BB.Features.PickPack.Communication.Models;
-using BB.Features.Communication.Rewards.Converters;
-using BB.Features.Communication.Rewards.Model;
-using BB.Features.FeaturedSystem.Features.Converter;
 using BB.Features.PickPack.Communication.Dtos.GetData;
 
 namespace BB.Features.PickPack.Communication.Models

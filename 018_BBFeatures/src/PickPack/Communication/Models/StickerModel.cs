@@ -1,4 +1,3 @@
-using BB.Features.Communication.Rewards.Converters;
 using BB.Features.PickPack.Communication.Models;
 using BB.Features.PickPack.Communication.Dtos.GetData;
 

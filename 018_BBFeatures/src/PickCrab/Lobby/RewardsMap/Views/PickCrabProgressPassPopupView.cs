@@ -3,7 +3,6 @@ using BB.Controllers;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Services;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Views;
 using BB.Features.Shared.Components.ProgressPassComponent.UI;
-using BB.Features.Shared.Components.ProgressPassComponent.UI.Views.Lists;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

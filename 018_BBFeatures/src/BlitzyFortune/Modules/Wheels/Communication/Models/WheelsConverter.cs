@@ -6,7 +6,6 @@ using BB.Features.BlitzyFortune.Modules.Wheels.Communication.Models;
 using BB.Features.BlitzyFortune.Modules.Wheels.Views.Wedges;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.FeaturedSystem.Features;
-using BB.Features.Models.Components;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Converters;
 using BB.Logging;
