@@ -81,7 +81,7 @@ namespace PackageAttributes
     /// 0, which matches no named member, so it is not the same as None.
     /// </summary>
     [Flags]
-    public enum Checkpoints
+    public enum Checkpoints : long
     {
         None                             = 1 << 1,
         Builtin                          = 1 << 2,
@@ -116,9 +116,15 @@ namespace PackageAttributes
         Store                            = 1 << 28,
         TournamentClosedPopup            = 1 << 29,
         DailyTournamentEntryGameVisualEffect = 1 << 30,
+        DynamicBoard                     = 1L << 31,
+        SetProfile                       = 1L << 32,
         // Other names callers use for the flags above.
         Quest                            = Quests,
         ExternalResources                = External,
+        /// <summary>
+        /// The profile popup's inventory content: the inventory's packages.
+        /// </summary>
+        ProfileInventoryContent          = Inventory,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,
@@ -149,5 +155,19 @@ namespace PackageAttributes
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
         General = Initial
+    }
+}
+
+namespace PackageAttributes
+{
+    /// <summary>
+    /// Resource names that scene resources share.
+    /// </summary>
+    public static class ResourceNames
+    {
+        /// <summary>
+        /// The scene object of a package; SceneResourceAttribute's default resource.
+        /// </summary>
+        public const string SceneObject = "scene.object";
     }
 }
