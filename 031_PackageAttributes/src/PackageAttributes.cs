@@ -119,6 +119,7 @@ namespace PackageAttributes
         // Other names callers use for the flags above.
         Quest                            = Quests,
         ExternalResources                = External,
+        Features_FeaturedDock            = FeaturedDock,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

@@ -120,6 +120,9 @@ namespace Monosyne.Glyph
     {
         /// <summary>The line laid out; the stand-in places no glyphs.</summary>
         public RenderGlyphLine GetRenderGlyphLine() => new RenderGlyphLine { RenderGlyphs = new RenderQuad[0], Scale = Vector2D.One };
+
+        /// <summary>The glyphs of the line; the stand-in reads no font, so there are none.</summary>
+        public GlyphLine GetGlyphLine() => new GlyphLine();
     }
 
 
@@ -146,6 +149,17 @@ namespace Monosyne.Glyph
         public Renderers.GlyphBlock GetGlyphBlock() => new Renderers.GlyphBlock();
 
         public RenderGlyphBlock GetRenderGlyphBlock() => new RenderGlyphBlock();
+
+        public GlyphBlockProvider(object markup, object justifier, object creator, object tokenizer)
+        {
+            Markup = markup;
+            Justifier = justifier;
+            Creator = creator;
+            Tokenizer = tokenizer;
+        }
+
+
+        public object Tokenizer { get; }
     }
 
 

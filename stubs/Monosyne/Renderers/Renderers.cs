@@ -167,6 +167,8 @@ namespace Monosyne.Renderers
     public class GlyphBlock
     {
         public GlyphBlockLine[] GlyphsLines { get; set; } = new GlyphBlockLine[0];
+
+        public SizeF Bounds { get; set; }
     }
 
 

@@ -3,9 +3,9 @@ using System.Text;
 using BB.Features.Chat.Emoticons;
 using BB.Features.Chat.Messages.Views.GlyphMap;
 using BB.Features.Chat.Messenger;
-using BB.Features.Utilities;
 using Monosyne;
 using Monosyne.Glyph;
+using Monosyne.Renderers;
 using BB.Features.CustomGlyph;
 
 namespace BB.Features.Chat.Messages
