@@ -9,6 +9,7 @@ using BB.Features.ReelsEngine.Systems;
 using BB.Slots.Common.Reels.Nudge;
 using Monosyne;
 using Monosyne.Entities;
+using BB.Features.Reels.Symbols;
 
 namespace BB.Slots.Common.Reels
 {

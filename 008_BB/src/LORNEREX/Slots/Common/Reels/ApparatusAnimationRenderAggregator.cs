@@ -3,6 +3,7 @@ using Monosyne;
 using Monosyne.Graphics;
 using Monosyne.Renderers;
 using Monosyne.Scene.V3;
+using BB.Slots.Common.Views;
 using static BB.MonosyneExt.TypeExtensions;
 
 namespace BB.Slots.Common.Reels

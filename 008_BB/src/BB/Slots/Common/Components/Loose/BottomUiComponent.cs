@@ -18,6 +18,7 @@ using BB.Slots.Common.Views.Bottom.V1;
 using BB.Slots.Common.Views.Wrappers;
 using Monosyne.Components;
 using XLog;
+using BB.Controllers;
 
 namespace BB.Slots.Common.Components.Loose
 {

@@ -9,6 +9,7 @@ namespace BB.Slots.Common.Networking.Models
         Undefined = 0,
         Spin = 1,
         ScatterGame = 3,
+        ScatterPickGame = ScatterGame,
         BonusSpin = 6,
         Cheat = 7,
         BigWheel = 8,
