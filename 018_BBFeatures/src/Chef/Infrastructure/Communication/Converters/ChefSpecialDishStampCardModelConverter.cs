@@ -1,5 +1,6 @@
 using System.Linq;
 using BB.Features.Chef.Domain.Models;
+using BB.Features.Chef.Infrastructure.Communication.Dto;
 using BB.Features.Chef.Infrastructure.Communication.Dto.SpecialDishStampCards;
 using BB.Features.Chef.Popup.SpecialDishStampCard.Models;
 using BB.Features.Rewards.Converters;
