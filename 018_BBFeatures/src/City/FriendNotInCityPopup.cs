@@ -1,13 +1,11 @@
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Postcard.Views;
-using BB.Features.Stars.Popups;
 using BB.Features.Views.Generic;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using BB.Features.City.Models;
-using BB.Features.Sounds.Popups;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.V3;

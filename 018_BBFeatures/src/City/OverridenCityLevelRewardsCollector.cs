@@ -1,7 +1,6 @@
 using System.Linq;
 using BB.Features.City.Models;
 using BB.Features.Communication;
-using BB.Features.Communication.Processor.Pump;
 
 namespace BB.Features.City
 {

@@ -3,9 +3,6 @@ using BB.Controllers;
 using BB.Features.Communication;
 using BB.Features.Communication.Rewards;
 using BB.Features.Communication.Rewards.Dto;
-using BB.Features.Handlers.Rewards;
-using BB.Features.Handlers.Rewards.Animations;
-using BB.Features.Rewards.Handlers;
 #pragma warning disable 618
 
 namespace BB.Features.CityDisconnect

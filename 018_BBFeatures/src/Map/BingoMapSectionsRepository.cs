@@ -1,8 +1,6 @@
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.StaticData.Dto;
 using BB.Features.Facelift;
-using BB.Features.StaticData.Processing;
-using BB.Features.Tournaments.Activations.Processing;
 using BB.Features.User.Inventory;
 using BB.Utils;
 using System.Collections.Generic;

@@ -38,7 +38,7 @@ namespace BB.Features.Rewards
         {
             get => _title;
             // A null title is stored as empty.
-            private set => _title = value.OrEmpty();
+            private set => _title = value ?? string.Empty;
         }
     }
 }

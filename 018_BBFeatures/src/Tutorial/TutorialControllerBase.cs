@@ -3,12 +3,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Controllers;
-using BB.Features.Campaigns.Events;
 using BB.Features.Events;
-using BB.Features.Tutorial.Analytics;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Utils;
 using BB.Utils;
+using BB.MonosyneExt;
 using Core;
 using Monosyne.Scene.V3;
 

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Features.Campaigns;
 using BB.Features.Tutorial.Steps;
 using Core;
 

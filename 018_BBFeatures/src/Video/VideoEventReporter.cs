@@ -5,7 +5,7 @@ namespace BB.Features.Video
     using BB.Features.Video.Models;
     using BB.MonosyneExt;
     using BB.Utils;
-    using EventStream;
+    using global::EventStream;
     using Monosyne;
     using Monosyne.Threading;
 

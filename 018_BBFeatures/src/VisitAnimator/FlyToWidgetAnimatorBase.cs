@@ -66,7 +66,7 @@ namespace BB.Features.VisitAnimator
 		{
 			// The widget is moved under this view context for the flight and returned when the
 			// scope ends, even on cancellation.
-			using (var swapParent = widgetView.SwapParent(viewContext.View))
+			using (var swapParent = widgetView.Content.SwapParent(viewContext.View))
 			{
 				try
 				{

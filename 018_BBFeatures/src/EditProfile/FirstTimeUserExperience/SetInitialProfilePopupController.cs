@@ -10,7 +10,6 @@ using BB.Features.EditProfile.Country;
 using BB.Features.EditProfile.FirstTimeUserExperience.Views;
 using BB.Features.EditProfile.Models;
 using BB.Features.Communication.Authentication;
-using BB.Features.EditProfile.Migration;
 using BB.Features.IdentityVerification;
 using BB.Features.Session;
 using BB.Features.Tutorial;

@@ -1,5 +1,4 @@
 using BB.Features.Views.Components;
-using BB.Features.Views.Text;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;

@@ -1,7 +1,6 @@
 using System;
 using BB.Assets;
 using BB.Commands;
-using BB.Features.Offers.Models;
 using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Models;
 using BB.Features.User.Avatar.Views;

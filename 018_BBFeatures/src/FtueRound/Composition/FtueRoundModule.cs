@@ -1,16 +1,12 @@
 using ApiCommunication.API.Infra.Communicators;
 using ApiCommunication.API.Infra.Conveyor;
-using Autofac;
+using Ioc;
 using BB.Features.Communication;
 using BB.Features.Composition.Infra;
 using BB.Features.FtueRound.Communication;
-using BB.Features.FtueRound.Controllers.Commands;
 using BB.Features.FtueRound.EventHandlers;
-using BB.Features.FtueRound.EventHandlers.CellDaubed;
 using BB.Features.FtueRound.Infrastructure;
-using BB.Features.FtueRound.Infrastructure.Analytics;
 using BB.Features.FtueRound.Views;
-using BB.Features.Win.Infrastructure;
 
 namespace BB.Features.FtueRound.Composition
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Features.CollectionAlbum.Models;
 using BB.Features.FtueRound.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.User.Models;
@@ -191,7 +190,7 @@ namespace BB.Features.FtueRound.Views
                 _flyingCoinsFromCardStates.ToState("anim");
             }
             
-            List<FtueBingoReward> bingoRewards = roundModel.Players.User.WonBingoRewards;
+            IList<FtueBingoReward> bingoRewards = roundModel.Players.User.WonBingoRewards;
             SetupBingoPlaces(bingoRewards);
 
             if (roundModel.DoubleWinnings)
@@ -426,7 +425,7 @@ namespace BB.Features.FtueRound.Views
         private async void AnimateChangeText(AbstractTextRendererNode textNode, int amountToAdd)
         {
             // Example: showing 120 with amountToAdd 30 animates 120 to 150.
-            int from = textNode.TextRenderer.Number;
+            int from = Convert.ToInt32(textNode.TextRenderer.Number);
             int to = from + amountToAdd;
 
             var animator = new Animator(NodeUtils.GetFramePulse(Content));

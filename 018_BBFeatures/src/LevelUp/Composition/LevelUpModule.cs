@@ -1,4 +1,3 @@
-using BB.Features.Analytics.HostFacade;
 using BB.Features.Composition.Infra;
 using BB.Features.GradualUnlock.Infrastructure;
 using BB.Features.LevelUp.Animators;

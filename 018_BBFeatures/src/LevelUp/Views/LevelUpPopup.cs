@@ -6,7 +6,6 @@ using BB.Assets;
 using BB.Features.LevelUp.Models;
 using BB.Features.OneReward;
 using BB.Features.Utils.Showing.Views;
-using BB.Features.VisitAnimator.Model;
 using BB.Features.VisitAnimator.View;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

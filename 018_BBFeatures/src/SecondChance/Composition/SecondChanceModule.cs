@@ -2,7 +2,6 @@ using BB.Features.Composition;
 using BB.Features.Composition.Infra;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Controller;
-using BB.Features.SaveUp;
 using BB.Features.SecondChance.FS;
 using BB.Features.SecondChance.View;
 using Ioc;

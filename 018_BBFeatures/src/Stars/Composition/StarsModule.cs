@@ -1,6 +1,5 @@
 using BB.Features.Composition.Infra;
 using BB.Features.Stars.Communication;
-using BB.Features.Stars.StarsMenu;
 using BB.Features.Stars.Views;
 using Ioc;
 

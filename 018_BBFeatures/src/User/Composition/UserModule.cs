@@ -25,7 +25,6 @@ using BB.Features.User.Inventory.Levels;
 using BB.Features.User.Inventory.PowerUps;
 using BB.Features.User.Inventory.Subscriptions;
 using BB.Features.User.Inventory.Tournaments;
-using BB.Features.User.SyncUserProfile;
 using BB.Features.CityFreeRounds;
 using Core.Settings;
 using Ioc;

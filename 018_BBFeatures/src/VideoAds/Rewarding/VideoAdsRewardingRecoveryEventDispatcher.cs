@@ -8,7 +8,7 @@ namespace BB.Features.VideoAds.Rewarding
     /// Requests processing of historical reward messages on every check-updates response, but only
     /// while the feature is enabled.
     /// </summary>
-    public class VideoAdsRewardingRecoveryEventDispatcher : IVideoAdsRewardingRecoveryEventDispatcher, Communication.ICheckUpdatesResponseProcessor
+    public class VideoAdsRewardingRecoveryEventDispatcher : IVideoAdsRewardingRecoveryEventDispatcher, BB.Features.Communication.ICheckUpdatesResponseProcessor
     {
         private readonly IVideoAdsSettings _videoAdsSettings;
 

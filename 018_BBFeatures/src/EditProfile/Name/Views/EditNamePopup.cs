@@ -10,7 +10,6 @@ using System.Runtime.CompilerServices;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;
-using LocalizableString = BB.Localization.LocalizableString;
 using TextLine = Monosyne.Glyph.TextLine;
 using BB.Features.EditProfile.Views;
 using ContentSystem.Scenes;

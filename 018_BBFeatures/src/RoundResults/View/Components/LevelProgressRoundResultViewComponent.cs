@@ -12,7 +12,6 @@ using Monosyne.Scene.V3.Widgets;
 using PackageAttributes;
 using static BB.MonosyneExt.Utils.StateUtils;
 using static BB.MonosyneExt.NodeExtensions;
-using static ContentSystem.ResourceHelpers;
 using BB.Features.User.Models;
 
 namespace BB.Features.RoundResults.View.Components {

@@ -1,7 +1,6 @@
 using BB.Assets.Download;
 using BB.Features.Infra;
 using BB.Features.Passport.Common;
-using BB.Features.Passport.Controllers.Model;
 using Monosyne;
 
 namespace BB.Features.Passport.Popups.Daubers.Models

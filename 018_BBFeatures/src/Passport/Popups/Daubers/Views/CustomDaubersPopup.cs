@@ -4,8 +4,6 @@ using BB.Assets;
 using BB.Assets.Download;
 using BB.Controllers;
 using BB.Features.Assets.Common;
-using BB.Features.ColorChanging.Model;
-using BB.Features.Common.Views;
 using BB.Features.Infra;
 using BB.Features.Passport.Common;
 using BB.Features.Passport.Elements.Daubers;

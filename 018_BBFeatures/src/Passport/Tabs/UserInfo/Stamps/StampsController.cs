@@ -5,7 +5,6 @@ using BB.Features.City.Models;
 using BB.Features.Passport.Common;
 using BB.Features.Passport.Models;
 using BB.Features.Passport.Tabs.UserInfo.Stamps.Views;
-using BB.Features.Passport.Tabs.UserInfo.Stamps.ViewSystem;
 using Core.Utils;
 using Monosyne.MVC;
 using System;

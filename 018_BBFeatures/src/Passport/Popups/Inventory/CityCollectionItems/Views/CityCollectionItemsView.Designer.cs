@@ -10,7 +10,6 @@ using Monosyne.Transition2;
 
 using PackageAttributes;
 using BB.Features.Infra;
-using BB.Features.Passport.Launcher.Models.Enums;
 using BB.Features.Models.Collections;
 using BB.Features.Passport.Popups.Inventory.CityCollectionItems.Models;
 

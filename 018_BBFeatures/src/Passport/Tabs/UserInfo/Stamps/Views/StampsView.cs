@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.City.Common.StampDistributor;
 using BB.Features.Passport.Common;
 using BB.Features.Resources.Remote;
 using BB.MonosyneExt;
