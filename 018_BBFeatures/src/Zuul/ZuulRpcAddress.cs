@@ -25,7 +25,9 @@ namespace BB.Features.Zuul
             RequestPlacement requestPlacement = RequestPlacement.Body,
             HttpMethod httpMethod = HttpMethod.Post,
             bool expectNullData = false,
-            bool expectNonSuccessStatusCode = false)
+            bool expectNonSuccessStatusCode = false,
+            bool usesAuthorization = false,
+            bool doesNotShowErrors = false)
         {
             RpcMethod = rpcMethod;
             RequestPlacement = requestPlacement;

@@ -28,8 +28,8 @@ namespace BB.Features.Communication.Gateway
 			_gatewayCommunicationMiddleware.PrepareRequest(request);
 			var response = await base.SendAsync(request, cancellationToken);
 			var responseAction = await _gatewayCommunicationMiddleware.ProcessResponseAsync(response);
-			// Only one retry is made; the second response is returned whatever it contains.
-			if (responseAction == GatewayResponseAction.RetryRequest)
+			// Only one retry is made, after the gateway renewed the token; the second response is returned whatever it contains.
+			if (responseAction == GatewayProcessingResult.TokenRefreshed)
 			{
 				// The same request object is resent, so the stale token header is swapped for the
 				// session's current token.

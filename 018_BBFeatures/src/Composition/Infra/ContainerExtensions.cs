@@ -63,6 +63,19 @@ namespace BB.Features.Composition.Infra
             return registration.WithParameter(new ResolvedParameter(parameterType, resolveKey));
         }
 
+        /// <summary>
+        /// The same, with the parameter type as the type argument (the form ZuulModule calls).
+        /// </summary>
+        public static IResolveRegistrationInfo WithResolveNamedParameter<TParameter>(this IResolveRegistrationInfo registration, object resolveKey)
+        {
+            return registration.WithResolveNamedParameter(typeof(TParameter), resolveKey);
+        }
+
+        public static ResolveDecoratorRegistrationInfo WithResolveNamedParameter<TParameter>(this ResolveDecoratorRegistrationInfo registration, object resolveKey)
+        {
+            return registration.WithResolveNamedParameter(typeof(TParameter), resolveKey);
+        }
+
         public static IResolveRegistrationInfo RegisterController<TController>(this ContainerBuilder container)
             where TController : ControllerBase
         {

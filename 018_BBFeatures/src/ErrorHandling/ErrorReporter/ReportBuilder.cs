@@ -107,7 +107,7 @@ namespace BB.Features.ErrorHandling.ErrorReporter
             if (error.Exception != null)
             {
                 sb.Append("-->");
-                string exceptionDetails = Utils.ExceptionUtils.GetExceptionDetails(error.Exception);
+                string exceptionDetails = BB.Utils.ExceptionUtils.GetExceptionDetails(error.Exception);
                 sb.Append(exceptionDetails);
             }
 

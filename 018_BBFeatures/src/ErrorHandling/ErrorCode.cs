@@ -1,0 +1,23 @@
+namespace BB.Features.ErrorHandling
+{
+    /// <summary>
+    /// Codes the error handling compares server errors with and reports client errors under.
+    /// Plain ints like <see cref="Errors"/>; a code that the catalogue already holds takes its value.
+    /// </summary>
+    public static class ErrorCode
+    {
+        /// <summary>An error response that carries no code of its own (a WAF rejection has none).</summary>
+        public const int Unknown = 0;
+        public const int MultipleSession = Errors.MultipleSessions;
+        public const int Hax = Errors.Hax;
+        public const int ReconnectRequired = Errors.ReconnectRequired;
+        /// <summary>The server is shut down for maintenance.</summary>
+        public const int GameShutdown = 999;
+        public const int WafMaintenance = Errors.WafReject;
+        public const int WrongSignature = Errors.HaxSignatureClientValidationFailure;
+        public const int NoAuthorization = Errors.SocialNoAuthError;
+        public const int WrongSocialAccount = Errors.SocialUserChangedError;
+        public const int SuspiciousEventDataReceived = 30018;
+        public const int UIFlowFailed_LoadingResourceError = Errors.RemoteResourceContentError;
+    }
+}
