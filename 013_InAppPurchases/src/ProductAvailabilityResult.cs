@@ -8,6 +8,7 @@ namespace InAppPurchases
         Available,
         NotAvailable,
         StoreNotInitialized,
-        Failed
+        Failed,
+        Ok = Available
     }
 }

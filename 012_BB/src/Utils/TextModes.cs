@@ -10,6 +10,9 @@ namespace BB.Utils
         Long,
         Singular_Text,
         Plural,
-        Shortened = Short
+        Shortened = Short,
+        Full,
+        SeparatedThousands = Long,
+        AsIs = Default
     }
 }

@@ -109,14 +109,14 @@ namespace BB.Utils
             return this;
         }
 
-        public ViewFactoryFlow<TView> WithVoid(Action<TView> action, Func<bool> condition = null)
+        public ViewFactoryFlow<TView> WithVoid(Action<TView> whenCompleted, Func<bool> condition = null)
         {
             WithVoid(() => {
                 if(condition != null && !condition())
                 {
                     return;
                 }
-                action(_view);
+                whenCompleted(_view);
             });
             return this;
         }

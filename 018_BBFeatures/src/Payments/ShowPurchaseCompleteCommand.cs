@@ -6,7 +6,6 @@ using BB.Controllers;
 using BB.UI.ShowingBehavior;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
-using BB.Features.Rewards.Extensions;
 using BB.Features.Rewards.Views;
 using Core;
 using EventStream;

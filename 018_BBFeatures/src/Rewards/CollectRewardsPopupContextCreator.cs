@@ -4,7 +4,6 @@ using System.Linq;
 using BB.Features.Models.Rewards;
 using BB.Features.PowerUps.Models;
 using BB.Features.Subscriptions.Elite;
-using BB.Features.Subscriptions.Elite.Models;
 using BB.Utils;
 
 namespace BB.Features.Rewards

@@ -1,7 +1,5 @@
 using System.Linq;
 using BB.Features.Boosts.Models;
-using BB.Features.Daubers.Models;
-using BB.Features.Frames.Models;
 using BB.Features.MapMilestones.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.PowerUps.Models;

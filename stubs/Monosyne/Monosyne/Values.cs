@@ -648,6 +648,8 @@ namespace Monosyne
         public static void Multiply(ref Matrix2D m, ref Vector2D v, out Vector2D result) => result = Multiply(m, v);
 
         public static Matrix2D operator *(Matrix2D a, Matrix2D b) => Multiply(a, b);
+
+        public static void ExtractScale(ref Matrix2D m, out Vector2D result) => result = ExtractScale(m);
     }
 
 

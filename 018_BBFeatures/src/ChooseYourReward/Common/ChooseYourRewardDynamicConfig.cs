@@ -1,4 +1,3 @@
-using BB.Features.BaseDynamicConfig;
 using DynamicConfig;
 using BB.Utils;
 

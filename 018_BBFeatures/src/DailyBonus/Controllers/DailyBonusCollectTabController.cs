@@ -5,7 +5,6 @@ using BB.Controllers;
 using BB.Execution;
 using BB.Features.DailyBonus.Exceptions;
 using BB.Features.DailyBonus.Views;
-using BB.Features.Models.Resources;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources;
 using BB.Features.TopPanel.Widgets.Coins.Views;
@@ -152,7 +151,7 @@ namespace BB.Features.DailyBonus.Controllers
         {
             using (IViewContext errorViewContext = ViewContext.CreateChild())
             {
-                INetworkExecutionStrategy<bool> networkExecutionStrategy = _executionStrategyBuilderFactory()
+                IExecutionStrategy<bool> networkExecutionStrategy = _executionStrategyBuilderFactory()
                     .ShowConnectionLostPopupIfNoInternet(errorViewContext, StopToken)
                     .ShowErrorPopupIfRecoverableException(DailyBonusInfoScenarioId,
                         errorViewContext, StopToken)

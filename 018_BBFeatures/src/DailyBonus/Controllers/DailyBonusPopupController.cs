@@ -15,7 +15,6 @@ using BB.Features.DailyBonus.Views;
 using BB.Features.DailyWheel;
 using BB.Features.DailyWheel.Communication.Dto;
 using BB.Features.DailyWheel.Controllers;
-using BB.Features.DailyWheel.Exceptions;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.GameStates;

@@ -10,5 +10,6 @@ namespace BB.Features.DailyBonus.Models
         ReadyToCollect,
         ReadyToSpin,
         CoolingDown,
+        InWheel,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using BB.Assets;
 using System.Threading.Tasks;
 using BB.Features.DailyBonus.Models;
-using BB.Features.DailyBonus.ViewModels;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -4,6 +4,7 @@ using System.Linq;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
+using BB.Utils;
 
 namespace BB.Features.DailyWheel.Views
 {

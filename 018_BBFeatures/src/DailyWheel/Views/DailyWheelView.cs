@@ -30,7 +30,6 @@ namespace BB.Features.DailyWheel.Views
     using BB.Features;
     using BB.Features.DailyWheel.Communication.Dto;
     using BB.Features.Models.Rewards;
-    using BB.Features.ThirdParty.Campaigns.Tracking;
     using BB.Features.Utils;
     using BB.MonosyneExt;
     using BB.MonosyneExt.Actions;

@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Features.Messages.Attributes;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

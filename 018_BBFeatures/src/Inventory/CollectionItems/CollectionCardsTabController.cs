@@ -15,7 +15,6 @@ using BB.Features.Stars;
 using BB.Features.Stars.Models;
 using BB.Features.Stars.Views;
 using BB.Features.User.Inventory.CitiesCompleted;
-using BB.Features.User.Inventory.CitiesCompleted.Parameters;
 using Ioc;
 using Monosyne;
 using Monosyne.Components;

@@ -12,7 +12,6 @@ using BB.Features.Communication.Purchase.Model;
 using BB.Features.Communication.StaticData;
 using BB.Features.Communication.StaticData.Dto;
 using BB.Features.Credits.OutOfCredits;
-using BB.Features.Errorhandling;
 using BB.Features.ErrorHandling;
 using BB.Features.Infra;
 using BB.Features.Inventory.CustomDaubers.Models;

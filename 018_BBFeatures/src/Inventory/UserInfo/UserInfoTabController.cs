@@ -25,7 +25,6 @@ using BB.Features.Inventory.Events;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.User.CopyBingoId;
-using BB.Features.User.Events;
 using BB.Features.User.Models;
 using BB.SocialNetwork;
 using BB.Features.SocialNetwork.Friends.Communication;

@@ -1,4 +1,5 @@
 using BB.Controllers;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash
 {

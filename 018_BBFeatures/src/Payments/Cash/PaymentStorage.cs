@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
-using BB.Features.Payments.Flows.Modules.OrangePayment.Core;
 using InAppPurchases;
 
 namespace BB.Features.Payments.Cash

@@ -2,6 +2,7 @@ using BB.Controllers;
 using BB.Features.Communication.User;
 using BB.Features.Communication;
 using Core.Utils;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash
 {

@@ -4,6 +4,7 @@ using BB.Controllers;
 using BB.Features.Payments.Views;
 using BB.Features.Rewards;
 using EventStream;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash
 {

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using InAppPurchases;
 using Monosyne.Utils;
 using XLog;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash
 {

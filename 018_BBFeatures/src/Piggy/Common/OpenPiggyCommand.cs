@@ -6,7 +6,6 @@ using BB.Features.GameStates;
 using BB.Features.LoadingMonitoring;
 using BB.Features.Piggy.Common.Controllers;
 using BB.Features.Piggy.Common.Data;
-using BB.Features.Piggy.Common.Operations;
 using BB.Features.Piggy.Common.Views;
 using Core;
 using Core.Network;

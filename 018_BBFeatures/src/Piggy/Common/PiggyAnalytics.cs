@@ -42,7 +42,7 @@ namespace BB.Features.Piggy.Common
 		{
 			// Each report builds a fresh silent request strategy; the numbers passed identify the
 			// request to that strategy.
-			await _strategyBuilderFactory().ForSilentRequest(70006).Build().ExecuteAsync(() => _piggyApi.SendTutorialImpressionAsync());
+			await _strategyBuilderFactory().ForSilentRequest(70006).Build().ExecuteAsync(() => _piggyApi.SendTutorialImpressionAsync(), CancellationToken.None);
 		}
 
 		public Task<IOperationResult> ReportPiggyCloseAsync(CancellationToken token)

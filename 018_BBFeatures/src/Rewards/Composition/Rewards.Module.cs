@@ -8,14 +8,12 @@ using BB.Features.Composition;
 using BB.Features.Composition.Infra;
 using BB.Features.Rewards.Collections;
 using BB.Features.Rewards.Command;
-using BB.Features.Rewards.Controller;
 using BB.Features.Rewards.Converters;
 using BB.Features.Rewards.Grouping;
 using BB.Features.Rewards.Views;
 using BB.Features.Rewards.Views.RewardContainer;
 using BB.Features.Rewards.Views.RewardContainer.AlbumChest;
 using BB.Features.Rewards.Views.RewardContainer.StagedChest;
-using BB.Features.Views.TableView;
 using Ioc;
 
 namespace BB.Features.Rewards.Composition

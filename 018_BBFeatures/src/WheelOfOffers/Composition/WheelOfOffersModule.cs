@@ -1,5 +1,4 @@
 using BB.Features.Composition.Infra;
-using BB.Features.Resources.Models;
 using BB.Features.WheelOfOffers.Api;
 using BB.Features.WheelOfOffers.Controller;
 using BB.Features.WheelOfOffers.Infra;

@@ -2,7 +2,6 @@ using System;
 using BB.Assets;
 using BB.Features.Communication.StaticData;
 using BB.Features.Views.Generic;
-using BB.Features.Views.Generic.Composition;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -11,6 +11,14 @@ namespace BB.Features.DailyWheel.Communication.Dto
 
         PaidSpin = 3,
 
-        ProposeToBuySpin = 4
+        ProposeToBuySpin = 4,
+
+        Regular = 5,
+
+        Discount = 6,
+
+        Bomb = 7,
+
+        WildGold = 8
     }
 }

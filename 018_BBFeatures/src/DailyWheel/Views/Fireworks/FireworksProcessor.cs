@@ -8,6 +8,7 @@ using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
+using BB.MonosyneExt;
 
 namespace BB.Features.DailyWheel.Views.Fireworks
 {

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.Messages.Attributes;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

@@ -6,6 +6,7 @@ namespace BB.Features.Inventory.Achievements.Models
 		/// None is zero, so a default value means no follow-up action.
 		/// </summary>
 		None = 0,
-		Share
+		Share,
+		Close = None
 	}
 }

@@ -8,6 +8,7 @@ using Monosyne.Scene.V3.Widgets;
 using PackageAttributes;
 using System;
 using System.Collections.Generic;
+using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Inventory.CityPostcards.Views
 {

@@ -10,7 +10,6 @@ using BB.Features.Inventory.CollectionItems.Communication.Service;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel.Views;
 using BB.Features.Inventory.CollectionItems.Models;
-using BB.Features.Inventory.CollectionItems.TierCompletion;
 using BB.Features.Inventory.CollectionItems.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Command;

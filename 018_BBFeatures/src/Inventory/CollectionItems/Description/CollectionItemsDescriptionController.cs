@@ -28,7 +28,6 @@ using BB.Features.City;
 using BB.Features.City.Models;
 using BB.Features.Rewards;
 using BB.Features.ShareWithFriends;
-using BB.Features.Tools;
 using BB.Features.Utils;
 using BB.MonosyneExt.Utils;
 using BB.UI;

@@ -6,6 +6,7 @@ using Monosyne.Content;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;
 using Monosyne.Components;
+using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Inventory.CollectionItems.Views
 {

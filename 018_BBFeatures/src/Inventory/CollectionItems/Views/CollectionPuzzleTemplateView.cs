@@ -5,7 +5,6 @@ using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Inventory.CollectionItems.Models;
 using BB.Features.Inventory.CollectionItems.Views.CollectionItemComponents;
-using BB.Features.Models.Defs.CollectionItems;
 using BB.Features.Rewards;
 using BB.MonosyneExt;
 using BB.UI.ModelView;

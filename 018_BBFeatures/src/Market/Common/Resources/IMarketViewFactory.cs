@@ -7,7 +7,6 @@ using BB.Features.Market.Common.Resources.Views;
 using BB.Features.Market.Common.Resources.Views.Popups;
 using BB.Features.Market.Common.Resources.Views.Tooltips;
 using BB.Features.Models.Rewards;
-using BB.Features.Rewards.Showing;
 using Core;
 
 namespace BB.Features.Market.Common.Resources

@@ -9,8 +9,6 @@ using BB.Features.EventStream;
 using BB.Features.Payments.Flows.Modules.Cash.Core.Communication;
 using PaymentExtra = BB.Features.Payments.Flows.Modules.Cash.Core.Models.PaymentExtra;
 using InAppPurchases;
-using BB.Features.Payments.Cash.Mobile.Utils;
-using BB.Features.Payments.Common.Utils;
 
 namespace BB.Features.Payments.Cash.Flow
 {

@@ -14,6 +14,7 @@ using BB.Utils;
 using Core;
 using InAppPurchases;
 using XLog;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 
 namespace BB.Features.Payments.Cash.Flow
 {

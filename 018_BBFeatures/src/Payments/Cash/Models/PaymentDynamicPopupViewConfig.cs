@@ -1,5 +1,3 @@
-using BB.Features.Communication.Abtesting.Experiments;
-using BB.Features.Communication.Abtesting.Experiments.Dto.Payloads;
 using Core;
 using Core.Utils;
 

@@ -1,9 +1,6 @@
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Features.Piggy.Common.Controllers.BreakPopup;
-using BB.Features.Piggy.Common.Controllers.Buttons;
-using BB.Features.Piggy.Common.Controllers.Pages;
 using BB.Features.Piggy.Common.Views.MainPopup;
 using Core;
 using Monosyne;

@@ -6,6 +6,7 @@ namespace BB.Features.Piggy.Common.Data
     using Communication;
     using Monosyne;
     using Utils;
+    using BB.Utils;
     using XLog;
 
     /// <summary>

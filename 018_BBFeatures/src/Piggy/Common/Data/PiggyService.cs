@@ -9,6 +9,7 @@ namespace BB.Features.Piggy.Common.Data
     using Communication;
     using Communication.Dto;
     using Core;
+    using BB.Utils;
     using FeaturedSystem;
     using FeaturedSystem.Dto;
     using FeaturedSystem.Features;

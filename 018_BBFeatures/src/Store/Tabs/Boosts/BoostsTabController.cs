@@ -11,7 +11,6 @@ using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.FeaturedSystem.Modules.ProductPurchases.Events;
 using BB.Features.Inventory;
 using BB.Features.Models.Rewards;
-using BB.Features.Models.Store;
 using BB.Features.Rewards;
 using BB.Features.Store.Analytics;
 using BB.Features.Store.Commands;

@@ -7,7 +7,6 @@ using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Models.Rewards;
-using BB.Features.Models.Rewards.Extensions;
 using BB.Features.Rewards;
 using BB.Features.Store.Analytics;
 using BB.Features.Store.Commands;

@@ -10,7 +10,6 @@ using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Features.Commands;
 using BB.Features.FeaturedSystem.Features.Content.Binding;
 using BB.Features.FeaturedSystem.Features.Model;
-using BB.Features.FeaturedSystem.Features.Rendering.Model;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Store.ErrorHandling;
 using BB.Features.Store.Models;

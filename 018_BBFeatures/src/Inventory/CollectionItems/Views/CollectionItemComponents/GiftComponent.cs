@@ -4,6 +4,7 @@ using BB.MonosyneExt;
 using BB.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
+using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Inventory.CollectionItems.Views.CollectionItemComponents
 {

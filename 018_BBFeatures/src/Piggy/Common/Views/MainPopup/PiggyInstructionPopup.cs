@@ -6,6 +6,7 @@ using PackageAttributes;
 using ContentViewExtensions = BB.Assets.ContentViewExtensions;
 using NodeUtils = BB.MonosyneExt.Utils.NodeUtils;
 using StateUtils = BB.MonosyneExt.Utils.StateUtils;
+using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Piggy.Common.Views.MainPopup
 {

@@ -13,6 +13,7 @@ namespace BB.Features.Piggy.Common.Views.MainPopup
         private PiggyNullTotalCreditsView() { }
 
         public ContainerNode Content => null;
+        public bool IsDisposed => false;
         public void SetInitialAmount(int amount, bool isMaxedOut) { }
         public void AnimateTotalCredits(int previous, int current, bool isMaxedOut) { }
         /// <summary>

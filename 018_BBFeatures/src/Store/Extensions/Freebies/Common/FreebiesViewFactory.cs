@@ -11,7 +11,6 @@ using BB.Features.Store.Extensions.Freebies.Communication.Models;
 using BB.Features.Store.Extensions.Freebies.Tile.Views;
 using BB.Features.Store.Tabs.Basis.Views;
 using BB.Features.StyleUi;
-using BB.Features.StyleUi.Models;
 using BB.Features.StyleUi.Views;
 using BB.UnitOfWork;
 using BB.Utils;

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Execution;
-using BB.Features.Common.ErrorCodes;
 using BB.Features.Common.ExpirationObserver;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;

@@ -7,6 +7,7 @@ using BB.MonosyneExt;
 using BB.Utils;
 using Core.Utils;
 using Monosyne.Components;
+using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Store.MainPopup.Views.Components
 {

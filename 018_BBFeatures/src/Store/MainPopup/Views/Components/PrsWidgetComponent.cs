@@ -8,6 +8,7 @@ using BB.Utils;
 using Core.Utils;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
+using BB.MonosyneExt.Utils;
 
 namespace BB.Features.Store.MainPopup.Views.Components
 {

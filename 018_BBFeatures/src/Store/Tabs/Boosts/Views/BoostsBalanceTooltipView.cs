@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Badges.Common;
 using BB.Features.Badges.Views;
-using BB.Features.Boosts.Calculators;
 using BB.Features.Common.Extension;
 using BB.Features.Infra;
 using BB.Features.Store.Tabs.Boosts.Models;

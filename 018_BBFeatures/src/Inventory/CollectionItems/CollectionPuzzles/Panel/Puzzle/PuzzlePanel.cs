@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using BB.Features.City.Tiers;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel.Puzzle.Component;
 using BB.Features.Inventory.CollectionItems.Models;
-using BB.Features.Inventory.Data;
 using BB.Features.Models.Collections;
 using BB.MonosyneExt;
 using Monosyne;

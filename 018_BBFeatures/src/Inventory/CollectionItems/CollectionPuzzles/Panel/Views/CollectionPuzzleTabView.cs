@@ -4,7 +4,6 @@ using BB.Features.Assets.Common;
 using BB.Features.City.Tiers;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel.Puzzle;
 using BB.Features.Inventory.CollectionItems.Models;
-using BB.Features.Inventory.CollectionItems.Models.Views;
 using BB.Features.Inventory.CollectionItems.Views;
 using BB.Features.Models.Collections;
 using BB.Features.Views;

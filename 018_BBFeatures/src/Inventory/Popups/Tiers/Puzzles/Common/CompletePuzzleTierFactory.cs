@@ -1,6 +1,5 @@
 using BB.Features.Inventory.Popups.Tiers.Puzzles.Views;
 using BB.Features.Resources;
-using BB.Features.Resources.Exceptions;
 using BB.Features.Resources.Remote.Models;
 using BB.Utils;
 using Core;

@@ -1,4 +1,3 @@
-using BB.Features.Resources.Exceptions;
 
 namespace BB.Features.Inventory.Popups.Tiers.Puzzles.Common
 {

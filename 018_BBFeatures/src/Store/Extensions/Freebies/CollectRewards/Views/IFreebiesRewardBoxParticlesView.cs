@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Features.ParticlesTween.Actions;
 using Monosyne.Actions.Interval;
 
 namespace BB.Features.Store.Extensions.Freebies.CollectRewards.Views

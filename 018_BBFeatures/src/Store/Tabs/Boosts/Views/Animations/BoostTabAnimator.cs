@@ -9,7 +9,6 @@ using BB.Features.Store.Extensions.Freebies.CollectRewards.Commands;
 using BB.Features.Store.Extensions.Freebies.CollectRewards.Views.Popups;
 using BB.Features.Store.Extensions.Freebies.Tile.Views;
 using BB.Features.Store.Extensions.VideoAds.Tile.Views;
-using BB.Features.Store.Extensions.VideoAds.Views.Controls;
 using BB.Features.Store.Tabs.Boosts.Models;
 using BB.Features.Store.Tiles.FeaturedSystem;
 using BB.Features.VideoAds.CollectRewardAnimation.Commands;

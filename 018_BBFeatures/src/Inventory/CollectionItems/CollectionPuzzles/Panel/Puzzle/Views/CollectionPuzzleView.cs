@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
 using BB.Features.Assets;
-using BB.Features.Inventory.Data;
 using BB.Features.Models.Collections;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

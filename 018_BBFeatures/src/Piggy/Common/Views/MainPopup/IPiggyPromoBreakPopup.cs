@@ -1,0 +1,6 @@
+namespace BB.Features.Piggy.Common.Views.MainPopup
+{
+    public interface IPiggyPromoBreakPopup : IPiggyBreakPopup, IPiggyPromoView
+    {
+    }
+}
