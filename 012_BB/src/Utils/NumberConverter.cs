@@ -50,6 +50,17 @@ namespace BB.Utils
             return TruncateNumber(number, 1000000000d, 1) + "B";
         }
 
+        /// <summary>
+        /// Below maxDigits digits the value is shown in full with format; from there on in
+        /// thousands with shortcutFormat (e.g. 4, "#,0", "#.#K": 9,999 and 12.3K).
+        /// </summary>
+        public static string ToShortcutK(this double value, int maxDigits, string format, string shortcutFormat)
+        {
+            return Math.Abs(value) < Math.Pow(10, maxDigits)
+                ? value.ToString(format, CultureInfo.InvariantCulture)
+                : (value / 1000d).ToString(shortcutFormat, CultureInfo.InvariantCulture);
+        }
+
         private static string TruncateNumber(long number, double devider, int digits)
         {
             var factor = Math.Pow(10, digits);

@@ -6,6 +6,8 @@ namespace BB.Features.Views
     public enum AppearanceEffect
     {
         Animated = 1,
-        Static = 2
+        Static = 2,
+        Animate = Animated,
+        None = Static
     }
 }

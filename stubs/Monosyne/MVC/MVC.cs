@@ -48,7 +48,7 @@ namespace Monosyne.MVC
 
         public Index Index { get; }
 
-        public RectangleF VisualRect { get; }
+        public RectangleF VisualRect;
     }
 
 
@@ -100,6 +100,8 @@ namespace Monosyne.MVC
         object Data(Index index);
 
         Index Index(int row, int column) => new Index(row, column);
+
+        void Invalidate(int role = 0, bool keepOffset = false, bool animated = false);
     }
 
 

@@ -63,6 +63,15 @@ namespace BB.UI.ShowingBehavior
         HideWindowShowItems = 1L << 51,
         HideCurrent = 1L << 52,
         LockBackButton = 1L << 53,
-        UnlockBackButton = 1L << 54
+        UnlockBackButton = 1L << 54,
+        ShowAndHideOverlay = 1L << 55,
+        CloseRunningState = 1L << 56,
+        DestroyPrevious = 1L << 57,
+        BlockUntilShown = 1L << 58,
+        DeferDelayed = 1L << 59,
+        ShowActive = 1L << 60,
+        DeferDisable = 1L << 61,
+        HideNonVisible = 1L << 62,
+        UseFullScreen = Fullscreen
     }
 }

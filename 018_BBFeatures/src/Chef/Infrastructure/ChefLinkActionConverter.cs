@@ -50,7 +50,7 @@ namespace BB.Features.Chef.Infrastructure
                     if (action.TryParseDestination(out chefId, out int defaultCategoryId))
                     {
                         chefAction = new ChefLinkAction(GetLink(action.Link), chefId,
-                            defaultCategoryId: defaultCategoryId);
+                            categoryId: defaultCategoryId);
                     }
                     else
                     {
@@ -62,7 +62,7 @@ namespace BB.Features.Chef.Infrastructure
                     int dishId;
                     if (action.TryParseDestination(out chefId, out dishId))
                     {
-                        chefAction = new ChefLinkAction(GetLink(action.Link), chefId, defaultDishId: dishId);
+                        chefAction = new ChefLinkAction(GetLink(action.Link), chefId, dishId: dishId);
                     }
                     else
                     {
@@ -76,7 +76,7 @@ namespace BB.Features.Chef.Infrastructure
                     if (action.TryParseDestination(out chefId, out leagueId))
                     {
                         chefAction = new ChefLinkAction(GetLink(action.Link), chefId, 
-                            defaultLeaderBoardTabType: (ChefLeaderBoardTabType)leagueId);
+                            leaderBoardTab: (ChefLeaderBoardTabType)leagueId);
                     }
                     else if (int.TryParse(action.Destination, out chefId))
                     {
@@ -96,7 +96,7 @@ namespace BB.Features.Chef.Infrastructure
                         chefAction = new ChefLinkAction(
                             GetLink(action.Link),
                             chefId,
-                            defaultBannersPanelTabType: (BannersPanelTabType)defaultBannerPanelType);
+                            featureAreaTabType: (BannersPanelTabType)defaultBannerPanelType);
                     }
                     else
                     {

@@ -5,6 +5,7 @@ using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Infrastructure.Analytics;
 using BB.Features.Chef.Infrastructure.Download;
+using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Common.Events;
 using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;

@@ -182,7 +182,7 @@ namespace BB.Features.Chef.External.CollectIngredients
                 .CreateAndAddControllerAsync<ChefCollectIngredientsFromChestPopupController,
                     ChefCollectIngredientsPopupControllerParameters<ChefCollectIngredientsFromChestPopupModel>,
                     Monosyne.Unit>(
-                    parentController, parameters, viewContext: viewContext, container: scope, stopToken: stopToken);
+                    parentController, parameters, viewContext: viewContext, container: scope, cancellationToken: stopToken);
         }
 
         private async Task ShowCollectIngredientsFromChestWithShufflePopupAsync(
@@ -227,7 +227,7 @@ namespace BB.Features.Chef.External.CollectIngredients
                 .CreateAndAddControllerAsync<ChefCollectIngredientsFromChestWithShufflePopupController,
                     ChefCollectIngredientsPopupControllerParameters<
                         ChefCollectIngredientsFromChestWithShufflePopupModel>, Monosyne.Unit>(
-                    parentController, parameters, viewContext: viewContext, container: scope, stopToken: stopToken);
+                    parentController, parameters, viewContext: viewContext, container: scope, cancellationToken: stopToken);
         }
     }
 }

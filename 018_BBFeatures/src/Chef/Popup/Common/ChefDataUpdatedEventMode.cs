@@ -11,6 +11,7 @@ namespace BB.Features.Chef.Popup.Common
 		CookDataReceived = 1,
 		HourlyChestCollected = 2,
 		TiersMapDataReceived = 3,
-		PantryPassIngredientsCollected = 4
+		PantryPassIngredientsCollected = 4,
+		Full = GetDataReceived
 	}
 }

@@ -14,6 +14,7 @@ namespace BB.Features.Chef.Popup.Common
 		GoldenPantry = 5,
 		Leaderboard = 6,
 		TiersMap = 7,
-		Garden = 8
+		Garden = 8,
+		Unknown = Undefined
 	}
 }

@@ -12,6 +12,7 @@ using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Leaderboard.Rules;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
+using Core;
 using Core.Utils;
 using Monosyne;
 

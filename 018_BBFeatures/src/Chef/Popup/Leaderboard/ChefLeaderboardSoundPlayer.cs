@@ -1,6 +1,7 @@
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.Leaderboard
 {

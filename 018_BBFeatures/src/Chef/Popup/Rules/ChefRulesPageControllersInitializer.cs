@@ -16,8 +16,8 @@ namespace BB.Features.Chef.Popup.Rules
         /// </summary>
         public void Initialize(ChefRulesPageController controller, IChefRulesPage rulesPage)
         {
-            _createControllerCommand.CreateAndAddController<ChefRulesNavigationController>(controller, viewContext: controller.ViewContext, parentContentHolder: rulesPage.Content);
-            _createControllerCommand.CreateAndAddController<ChefChestsSetupController>(controller, viewContext: controller.ViewContext, parentContentHolder: rulesPage.Content);
+            _createControllerCommand.CreateAndAddController<ChefRulesNavigationController>(controller, viewContext: controller.ViewContext, canvas: rulesPage.Content);
+            _createControllerCommand.CreateAndAddController<ChefChestsSetupController>(controller, viewContext: controller.ViewContext, canvas: rulesPage.Content);
         }
     }
 }

@@ -1,3 +1,4 @@
+using BB.Features.Resources.Remote.Models;
 using System.Threading.Tasks;
 using BB.Features.Chef.External.RoomModule.BffBadge.Views;
 using BB.Features.Chef.Infrastructure;
@@ -29,8 +30,8 @@ namespace BB.Features.Chef.External.RoomModule.BffBadge
             // Both views are created as one unit; if either fails or is cancelled, the one already
             // made is disposed.
             var viewsOperation = await TransactionsFacade.CreateAllOrDisposeAsync(
-                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeView>(badgePath, token: cancellationToken),
-                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeContentView>(badgeContentPath, token: cancellationToken),
+                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeView>(badgePath, DownloadSettings.Default, cancellationToken),
+                () => _createResourceCommand.ExecuteAsync<IChefBffBadgeContentView>(badgeContentPath, DownloadSettings.Default, cancellationToken),
                 cancellationToken);
 
             // Content is attached only when both exist. Otherwise an empty result is returned.

@@ -1,3 +1,4 @@
+using BB.Features.Resources.Remote.Models;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -40,7 +41,7 @@ namespace BB.Features.Chef.External.RoomModule.RoundSummary
             var containerViewOperation =
                 await _createResourceCommand.ExecuteAsync<IChefIngredientsView>(
                     _chefResourcesPathResolver.GetSummaryIngredientsViewPath(chefId),
-                    token: cancellationToken);
+                    DownloadSettings.Default, cancellationToken);
 
             // A cancelled container load returns an empty result instead of throwing.
             if (containerViewOperation.IsCancelled)
@@ -108,7 +109,7 @@ namespace BB.Features.Chef.External.RoomModule.RoundSummary
         {
             var operationResult = await _createResourceCommand
                 .ExecuteAsync<T>(templatePath,
-                    token: cancellationToken);
+                    DownloadSettings.Default, cancellationToken);
 
             if (operationResult.IsCancelled)
             {

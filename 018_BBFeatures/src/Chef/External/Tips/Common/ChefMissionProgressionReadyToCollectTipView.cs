@@ -1,5 +1,6 @@
 using System;
 using BB.Features.Chef.External.Tips.Models;
+using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

@@ -1,3 +1,4 @@
+using BB.Features.Resources.Remote.Models;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -44,7 +45,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             var chefId = tipModel.ChefId;
             var tipPath = _pathResolver.GetTipPath(chefId, tipOwner);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefDishTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefDishTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -100,7 +101,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetTipPath(tipModel.ChefId, tipOwner);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefGardenTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefGardenTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -120,7 +121,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionCoolOffTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionCoolOffTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefMissionCoolOffTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -140,7 +141,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionStartedTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionStartedTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefMissionStartedTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -160,7 +161,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionProgressionTipPath(tipModel.ChefId, tipModel.Type);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionProgressionTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefMissionProgressionTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
 
             if (createViewResult.IsCancelled)
@@ -181,7 +182,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionProgressionTipPath(tipModel.ChefId, tipModel.Type);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionProgressionReadyToCollectTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefMissionProgressionReadyToCollectTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
 
             if (createViewResult.IsCancelled)
@@ -202,7 +203,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionReadyToCollectTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionReadyToCollectTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefMissionReadyToCollectTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -222,7 +223,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
         {
             var tipPath = _pathResolver.GetMissionNewBasketChaseTipPath(tipModel.ChefId);
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefMissionNewBasketChaseTipView>(tipPath, token: stopToken)
+                .ExecuteAsync<IChefMissionNewBasketChaseTipView>(tipPath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -244,7 +245,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
 
             return new ChefTipSpecialDishViewModel(
                 dishModel.Special.DishBanner,
-                isLockedDishProgressed: tipModel.Type != ChefDishTipType.DishProgressedNotReady
+                isReadyToCook: tipModel.Type != ChefDishTipType.DishProgressedNotReady
             );
         }
 
@@ -257,7 +258,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             var dishTemplatePath = _pathResolver.GetDishTemplatePath(chefId, ChefDishTemplateType.RoomTip);
 
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefTipDishView>(dishTemplatePath, token: stopToken)
+                .ExecuteAsync<IChefTipDishView>(dishTemplatePath, DownloadSettings.Default, stopToken)
                 .ThenDisposeResultIfCancelledAsync(stopToken);
             if (createViewResult.IsCancelled)
             {
@@ -301,7 +302,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             // This load is not wrapped in ThenDisposeResultIfCancelledAsync. The token check below
             // covers cancellation that arrives after the load completes.
             var createViewResult = await _createResourceCommand
-                .ExecuteAsync<IChefTipIngredientView>(ingredientTemplatePath, token: stopToken);
+                .ExecuteAsync<IChefTipIngredientView>(ingredientTemplatePath, DownloadSettings.Default, stopToken);
 
             if (!createViewResult.IsCompleted)
             {
@@ -330,11 +331,11 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             var isPercentageTag = tipModel.Type != ChefDishTipType.DishProgressedNotReady;
 
             return new ChefTipDishViewModel(
-                dishName: dishModel.Name,
-                dishReward: dishModel.Reward,
-                isPromoText: dishModel.Promo != null,
-                originalReward: dishModel.Promo?.OriginalReward ?? 0,
-                isPercentageTag: isPercentageTag,
+                name: dishModel.Name,
+                reward: dishModel.Reward,
+                promo: dishModel.Promo != null,
+                rewardPromo: dishModel.Promo?.OriginalReward ?? 0,
+                isReadyToCook: isPercentageTag,
                 dishImagePath: _pathResolver.GetDishImagePath(chefId, dishModel.Id, ChefResourceSize.Small)
             );
         }

@@ -14,6 +14,6 @@ namespace BB.Features.Chef.Popup.Common.DisplayReward
         }
 
         protected override string GetTierPointsToDisplay(long pointsAmount) =>
-            pointsAmount.ToShortTierPoints();
+            ChefNumberConverter.ToShortTierPoints(pointsAmount);
     }
 }

@@ -36,13 +36,13 @@ namespace BB.Features.Chef.Popup.Common.Menu
             var path = _pathResolver.GetIngredientTemplatePath(_chefId, ChefIngredientTemplateType.MenuDish);
             // The template path is resolved now, but the view is loaded only when the component
             // requests it, using its cancellation token.
-            return new DynamicViewComponent<IChefMainMenuDishIngredientView>(container, async token => await _asyncUiFactory.CreateAsync<IChefMainMenuDishIngredientView>(path, token: token));
+            return new DynamicViewComponent<IChefMainMenuDishIngredientView>(container, async token => await _asyncUiFactory.CreateAsync<IChefMainMenuDishIngredientView>(path, cancellationToken: token));
         }
 
         public IDynamicViewComponent<IChefMenuDishMissingIngredientView> CreateMissingIngredientDynamicComponent(ContainerNode container)
         {
             var path = _pathResolver.GetIngredientTemplatePath(_chefId, ChefIngredientTemplateType.MenuDishMissingIngredientIndication);
-            return new DynamicViewComponent<IChefMenuDishMissingIngredientView>(container, async token => await _asyncUiFactory.CreateAsync<IChefMenuDishMissingIngredientView>(path, token: token));
+            return new DynamicViewComponent<IChefMenuDishMissingIngredientView>(container, async token => await _asyncUiFactory.CreateAsync<IChefMenuDishMissingIngredientView>(path, cancellationToken: token));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace BB.Features.Chef.Popup.FoodieMain.Menu
 		{
 			var dishes = _chefSession.CurrentCategory.Dishes.SelectArray(CreateDish);
 			// An empty category gives a table of one row and zero columns.
-			return new TableModel<ChefMenuDishViewModel>(rows: 1, dishes.Length, dishes);
+			return new TableModel<ChefMenuDishViewModel>(rowsCount: 1, dishes.Length, dishes);
 		}
 
 		private ChefMenuDishViewModel CreateDish(Domain.Models.DishModel dishModel)

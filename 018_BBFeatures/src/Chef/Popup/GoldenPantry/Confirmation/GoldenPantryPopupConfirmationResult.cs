@@ -11,5 +11,6 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
         /// Returned when the pantry pass ran out during confirmation.
         /// </summary>
         PantryPassExpired,
+        Canceled,
     }
 }

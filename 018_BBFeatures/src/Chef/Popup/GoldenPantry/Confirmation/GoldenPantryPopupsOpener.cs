@@ -66,7 +66,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
             var confirmationPopupResult = await _createControllerCommand.CreateAndAddControllerAsync<GoldenPantryExitConfirmationPopupController, GoldenPantryPopupConfirmationResult>(
                 thisController: parentController,
                 viewContext: viewContext,
-                token: token
+                cancellationToken: token
                 );
             // A controller that did not complete is mapped to an empty result, so callers cannot
             // tell cancellation apart from a failed download.
@@ -87,7 +87,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
                 thisController: parentController,
                 parameters: new GoldenPantryPickedIngredientsConfirmationPopupController.Parameters(pantryPass, pickedIngredients),
                 viewContext: viewContext,
-                token: token
+                cancellationToken: token
             );
             return confirmationPopupResult.IsCompleted ? new OperationResult<GoldenPantryPopupConfirmationResult>(confirmationPopupResult.Result) : new OperationResult<GoldenPantryPopupConfirmationResult>();
         }
@@ -107,7 +107,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
                 thisController: parentController,
                 parameters: new GoldenPantryPickedIngredientsConfirmationPopupController.Parameters(_goldenPantryDataProvider.Model.TotalPicks, pickedIngredients),
                 viewContext: viewContext,
-                token: token
+                cancellationToken: token
             );
             return confirmationPopupResult.IsCompleted ? new OperationResult<GoldenPantryPopupConfirmationResult>(confirmationPopupResult.Result) : new OperationResult<GoldenPantryPopupConfirmationResult>();
         }
@@ -120,7 +120,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
             return await _createControllerCommand.CreateAndAddControllerAsync<ChefPantryPassExpirationPopupController, Unit>(
                 thisController: parentController,
                 viewContext: viewContext,
-                token: token
+                cancellationToken: token
                 );
         }
         

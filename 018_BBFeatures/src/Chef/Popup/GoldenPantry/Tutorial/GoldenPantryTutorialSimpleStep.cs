@@ -77,9 +77,9 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Tutorial
                     await ShowAsync(element, fade);
 
                     await TaskUtils.OperationResultFromEvent<OperationResult<Monosyne.Unit>>(
-                        onAdd: a => tooltip.Closing += a,
-                        onRemove: a => tooltip.Closing -= a,
-                        token: context.Controller.StopToken);
+                        subscribe: a => tooltip.Closing += a,
+                        unSubscribe: a => tooltip.Closing -= a,
+                        cancellationToken: context.Controller.StopToken);
 
                     // Called before hiding, so analytics fires as soon as the tooltip closes.
                     _analyticsAction?.Invoke();

@@ -59,9 +59,9 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Tutorial
 
                     // Blocks until the tooltip closes or the controller's stop token fires.
                     await TaskUtils.OperationResultFromEvent<OperationResult<Monosyne.Unit>>(
-                        onAdd: a => tooltip.Closing += a,
-                        onRemove: a => tooltip.Closing -= a,
-                        token: context.Controller.StopToken);
+                        subscribe: a => tooltip.Closing += a,
+                        unSubscribe: a => tooltip.Closing -= a,
+                        cancellationToken: context.Controller.StopToken);
 
                     await ingredientView.HideInTutorialAsync();
 

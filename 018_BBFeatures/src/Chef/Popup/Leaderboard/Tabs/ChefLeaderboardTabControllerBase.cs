@@ -7,6 +7,7 @@ using BB.Features.Chef.Popup.Common.LeaderBoard;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Infrastructure.Communication;
 using BB.Features.Chef.Domain.Sessions;
+using BB.Assets;
 using BB.Controllers;
 using BB.Features.ResourceConfig;
 using Core.Utils;

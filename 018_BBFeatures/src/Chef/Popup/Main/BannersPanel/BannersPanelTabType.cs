@@ -9,6 +9,7 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel
         Mission,
         Garden,
         LeaderBoard,
-        Slider
+        Slider,
+        None = Unknown
     }
 }

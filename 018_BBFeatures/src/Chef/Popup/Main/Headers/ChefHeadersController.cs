@@ -92,7 +92,7 @@ namespace BB.Features.Chef.Popup.Main.Headers
 
             // The old header is destroyed before the new one loads, so for a moment no header is
             // shown.
-            RemoveController(CurrentHeaderController, destroyImmediately: true);
+            RemoveController(CurrentHeaderController, dispose: true);
             CurrentHeaderController = null;
             // Marked Undefined so that a later request is not skipped if this creation fails or is
             // cancelled.
@@ -134,7 +134,7 @@ namespace BB.Features.Chef.Popup.Main.Headers
         {
             // Tied to StopToken so that a load still running when this controller stops ends
             // without a result.
-            var result = await _createControllerCommand.CreateControllerAsync<TController>(canvas: canvas, stopToken: StopToken);
+            var result = await _createControllerCommand.CreateControllerAsync<TController>(canvas: canvas, cancellationToken: StopToken);
             return result.IsCompleted
                 ? new OperationResult<ControllerBase>(result.Result)
                 : new OperationResult<ControllerBase>();

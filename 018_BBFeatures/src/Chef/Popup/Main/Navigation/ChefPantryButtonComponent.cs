@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Features.Chef.Common;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

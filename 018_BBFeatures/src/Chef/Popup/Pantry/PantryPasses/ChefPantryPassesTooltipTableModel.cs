@@ -10,6 +10,12 @@ namespace BB.Features.Chef.Popup.Pantry.PantryPasses
     {
         private readonly ChefPantryPassBenefitViewModel _pantryPassBenefit;
 
+        public ChefPantryPassesTooltipTableModel(ChefPantryPassViewModel[] pantryPasses, ChefPantryPassBenefitViewModel pantryPassBenefit)
+            : base(pantryPasses.Length + (pantryPassBenefit == null ? 0 : 1), 1, pantryPasses)
+        {
+            _pantryPassBenefit = pantryPassBenefit;
+        }
+
         public override object Data(Monosyne.MVC.Index index)
         {
             var pos = GetLinearIndex(index);

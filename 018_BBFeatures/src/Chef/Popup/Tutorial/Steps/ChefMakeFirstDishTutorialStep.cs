@@ -59,8 +59,8 @@ namespace BB.Features.Chef.Popup.Tutorial.Steps
       // pressed.
       var cookingFlowCompletedTask =
         TaskUtils.FromEventSafe(
-            addEvent: a => _eventAggregator.CookingFlowEnded.Subscribe(a),
-            removeEvent: a => _eventAggregator.CookingFlowEnded.Unsubscribe(a),
+            subscribe: a => _eventAggregator.CookingFlowEnded.Subscribe(a),
+            unSubscribe: a => _eventAggregator.CookingFlowEnded.Unsubscribe(a),
             cancellationToken: token);
       var cookShareView = _viewsProvider.CookCollectShareView;
 
@@ -118,8 +118,8 @@ namespace BB.Features.Chef.Popup.Tutorial.Steps
           a => _eventAggregator.ChefDataUpdated.Unsubscribe(a),
           linkedTokenSource.Token);
         var cookingFailedTask = TaskUtils.FromEventSafe(
-          addEvent: a => _eventAggregator.CookingFailed.Subscribe(a),
-          removeEvent: a => _eventAggregator.CookingFailed.Unsubscribe(a),
+          subscribe: a => _eventAggregator.CookingFailed.Subscribe(a),
+          unSubscribe: a => _eventAggregator.CookingFailed.Unsubscribe(a),
           cancellationToken: linkedTokenSource.Token);
 
         var completedTask = await Task.WhenAny(cookingCompleteTask, cookingFailedTask);

@@ -94,14 +94,14 @@ namespace BB.Features.Chef.Popup.Tutorial.Steps
       using (var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(token))
       {
         var gardenButtonTask = TaskUtils.FromEventSafe(
-         addEvent: a => gardenButton.Clicked += a,
-         removeEvent: a => gardenButton.Clicked -= a,
+         subscribe: a => gardenButton.Clicked += a,
+         unSubscribe: a => gardenButton.Clicked -= a,
          cancellationToken: linkedTokenSource.Token
         );
 
         var nextButtonTask = TaskUtils.FromEventSafe(
-           addEvent: a => nextButton.Clicked += a,
-           removeEvent: a => nextButton.Clicked -= a,
+           subscribe: a => nextButton.Clicked += a,
+           unSubscribe: a => nextButton.Clicked -= a,
            cancellationToken: linkedTokenSource.Token
         );
 

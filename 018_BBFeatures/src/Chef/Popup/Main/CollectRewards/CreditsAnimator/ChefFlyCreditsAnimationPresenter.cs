@@ -74,7 +74,7 @@ namespace BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator
                     // The claim happens inside the registration scope, after the animation is
                     // registered and before awaiting its result, so the counter change is tied to
                     // the registered animation.
-                    _rewardsManager.ClaimRewards(_reward);
+                    _rewardsManager.ClaimRewards(new[] { _reward });
                     // The registration is disposed only after the animator's result completes,
                     // keeping the animation registered until it finishes.
                     await _collectCreditsAnimator.Result;

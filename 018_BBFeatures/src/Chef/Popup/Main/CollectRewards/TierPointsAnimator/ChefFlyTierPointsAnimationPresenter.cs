@@ -75,7 +75,7 @@ namespace BB.Features.Chef.Popup.Main.CollectRewards.TierPointsAnimator
 
                 // The reward is claimed before the flight starts, so it is claimed even if the
                 // animation fails or is cancelled.
-                _rewardsManager.ClaimRewards(_reward);
+                _rewardsManager.ClaimRewards(new[] { _reward });
 
                 await _flyTierPointsAnimationComponent.PlayFlyAnimationAsync(
                     _tierPointsView,

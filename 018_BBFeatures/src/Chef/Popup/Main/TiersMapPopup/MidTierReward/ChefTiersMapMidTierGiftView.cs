@@ -139,7 +139,7 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup.MidTierReward
         public void SetExtraDishMultiplierReward(int tierId, int multiplier, long period)
         {
             _tierTypeHolder.ToState($"type_{tierId}");
-            _timer.SetText(period.ToMarketingDescriptionString());
+            _timer.SetText(period.ToMarketingDescriptionString(TimeFormatter.Settings.Default));
             _multiplierPercent.SetText($"{multiplier}");
         }
 

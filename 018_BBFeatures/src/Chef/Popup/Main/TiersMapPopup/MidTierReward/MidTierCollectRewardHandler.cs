@@ -56,11 +56,11 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup.MidTierReward
                         .First(pp => pp.Id == reward.Options.PantryPass.Id);
                 }
 
-                _rewardsManager.ClaimRewards(reward);
+                _rewardsManager.ClaimRewards(new[] { reward });
             }
             else
             {
-                _rewardsManager.ClaimRewards(reward);
+                _rewardsManager.ClaimRewards(new[] { reward });
             }
         }
     }
