@@ -64,14 +64,24 @@ namespace BB.UI.ShowingBehavior
         HideCurrent = 1L << 52,
         LockBackButton = 1L << 53,
         UnlockBackButton = 1L << 54,
-        ShowAndHideOverlay = 1L << 55,
-        CloseRunningState = 1L << 56,
-        DestroyPrevious = 1L << 57,
-        BlockUntilShown = 1L << 58,
-        DeferDelayed = 1L << 59,
-        ShowActive = 1L << 60,
-        DeferDisable = 1L << 61,
-        HideNonVisible = 1L << 62,
+        // Options the teams popups set; no showing behaviour reads them.
+        FadeInBlocker = 1L << 55,
+        Darkening = 1L << 56,
+        RotateIn = 1L << 57,
+        ShouldBeCancelledIfPopupCached = 1L << 58,
+        ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
+        ShouldBeCancelledIfDictionaryShowing = 1L << 60,
+        // Options the chef popups set; no showing behaviour reads them. The 64 bits are used up, so
+        // the hide-side DeferDisable and HideNonVisible share the bits of the show-side DeferDelayed
+        // and ShowActive, and the others are other names of existing options.
+        CloseRunningState = 1L << 61,
+        DeferDelayed = 1L << 62,
+        ShowActive = 1L << 63,
+        DeferDisable = DeferDelayed,
+        HideNonVisible = ShowActive,
+        ShowAndHideOverlay = ShowOverlay,
+        DestroyPrevious = HideCurrent,
+        BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen
     }
 }
