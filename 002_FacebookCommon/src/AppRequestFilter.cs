@@ -7,6 +7,7 @@ namespace Facebook.Common
     {
         None,
         AppUser,
-        AppNonUser
+        AppNonUser,
+        OnlyNonSignedUpFriendsAreShown = AppNonUser
     }
 }

@@ -5,6 +5,8 @@ namespace Facebook.Common.Model
         public Gender Gender;
         public string Id;
         public AccessToken AccessToken;
+        /// <summary>The limited login's token, sent in place of an empty access token.</summary>
+        public AccessToken AuthToken;
         public string Name;
         public string FirstName;
         public string LastName;

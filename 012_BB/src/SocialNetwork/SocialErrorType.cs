@@ -13,6 +13,16 @@ namespace BB.SocialNetwork
         /// The action is not allowed in limited mode.
         /// </summary>
         NotSupportedInLimitedMode,
-        Unknown
+        Unknown,
+        /// <summary>
+        /// The social network is switched off.
+        /// </summary>
+        Disabled,
+
+        // Other names callers use for the values above.
+        NoPermissions = NoPermission,
+        UserUnauthorized = NoAuth,
+        NonSupportedInLimitedMode = NotSupportedInLimitedMode,
+        UserCanceled = Canceled
     }
 }

@@ -7,6 +7,7 @@ namespace BB.SocialNetwork
     {
         Email,
         Friends,
-        Sharing
+        Sharing,
+        Publish
     }
 }

@@ -9,6 +9,7 @@ namespace BB.SocialNetwork
         InviteFriends,
         SendGifts,
         Email,
-        Sharing
+        Sharing,
+        FriendsCenter
     }
 }

@@ -8,6 +8,8 @@ namespace BB.Features.SocialNetwork.Facebook
         Default,
         Sharing,
         InviteFriends,
-        RequestItems
+        RequestItems,
+        HubFriends,
+        LobbyTabFriends
     }
 }
