@@ -123,6 +123,44 @@ namespace BB.MonosyneExt
 			parent.AddChild(node);
 		}
 
+		/// <summary>
+		/// Adds the view scaled to the parent's height; the parent widens when the scaled view is wider.
+		/// </summary>
+		public static void AddWithScalingAndExpandContainerHorizontally(this ContainerNode parent, IContentView view)
+		{
+			parent.AddOwnership(view);
+			AddWithScalingAndExpandContainer(parent, view.Content, true);
+		}
+
+		/// <summary>
+		/// Adds the view scaled to the parent's width; the parent grows taller when the scaled view is taller.
+		/// </summary>
+		public static void AddWithScalingAndExpandContainerVertically(this ContainerNode parent, IContentView view)
+		{
+			parent.AddOwnership(view);
+			AddWithScalingAndExpandContainer(parent, view.Content, false);
+		}
+
+		private static void AddWithScalingAndExpandContainer(ContainerNode parent, AbstractNode node, bool horizontally)
+		{
+			Rectangle nodeRect = node.BoundingRect;
+			Rectangle parentRect = parent.BoundingRect;
+			if (!(node is IScaleComponentHolder) && !nodeRect.IsEmpty() && !parentRect.IsEmpty())
+			{
+				float scale = horizontally ? (float) parentRect.Height / nodeRect.Height : (float) parentRect.Width / nodeRect.Width;
+				node.Scale(new Vector2D(scale, scale));
+				if (horizontally)
+				{
+					parent.BoundingRect.Width = Math.Max(parentRect.Width, (int) Math.Ceiling(nodeRect.Width * scale));
+				}
+				else
+				{
+					parent.BoundingRect.Height = Math.Max(parentRect.Height, (int) Math.Ceiling(nodeRect.Height * scale));
+				}
+			}
+			parent.AddChild(node);
+		}
+
 		public static int GetMinChildDrawOrder(this ContainerNode node)
 		{
 			var result = 1;

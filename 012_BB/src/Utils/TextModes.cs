@@ -10,6 +10,10 @@ namespace BB.Utils
         Long,
         Singular_Text,
         Plural,
-        Shortened = Short
+        NewFormat,
+        LargeText,
+        Shortened = Short,
+        Normal = Default,
+        Standard = Default
     }
 }

@@ -67,9 +67,9 @@ namespace BB.Utils {
                             TimeUnitDescription minutes,
                             TimeUnitDescription hours,
                             TimeUnitDescription days,
-                            string format,
-                            string separator,
-                            bool allowZeroValue)
+                            string format = "{0}",
+                            string separator = " ",
+                            bool allowZeroValue = true)
             {
                 SecondsDescription = seconds;
                 MinutesDescription = minutes;

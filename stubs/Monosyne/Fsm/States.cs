@@ -91,6 +91,8 @@ namespace Monosyne.Fsm
             return _children.Select(c => c.FindStateById(id)).FirstOrDefault(s => s != null);
         }
 
+        public T FindStateById<T>(string id) where T : AbstractState => FindStateById(id) as T;
+
 
         public IEnumerable<AbstractState> GetActiveStates()
         {

@@ -8,6 +8,7 @@ namespace BB.UI.Controls
         Anywhere,
         Outside,
         Inside,
-        Nowhere
+        Nowhere,
+        None = Nowhere
     }
 }

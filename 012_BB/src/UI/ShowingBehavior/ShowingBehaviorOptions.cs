@@ -70,6 +70,7 @@ namespace BB.UI.ShowingBehavior
         RotateIn = 1L << 57,
         ShouldBeCancelledIfPopupCached = 1L << 58,
         ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
-        ShouldBeCancelledIfDictionaryShowing = 1L << 60
+        ShouldBeCancelledIfDictionaryShowing = 1L << 60,
+        FadeCloseOnly = 1L << 61
     }
 }

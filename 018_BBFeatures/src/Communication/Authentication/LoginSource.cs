@@ -28,6 +28,7 @@ namespace BB.Features.Communication.Authentication
         CityPostcard = 20,
         FeaturedSystem = 21,
         EliteTab = 22,
-        SaveUpEvent = 23
+        SaveUpEvent = 23,
+        Passport = 24
     }
 }

@@ -7,6 +7,8 @@ namespace BB.Features.LevelUp.Views
     {
         Continue,
         ContinueAndShare,
-        Share = ContinueAndShare
+        Share = ContinueAndShare,
+        Collected = Continue,
+        Shared = ContinueAndShare
     }
 }

@@ -87,7 +87,7 @@ namespace BB.Features.Passport.Composition
 			container.RegisterContentView<Popups.AvatarFrames.Views.IAvatarFramesPopup, Popups.AvatarFrames.Views.AvatarFramesPopup>();
 			container.RegisterContentView<Popups.AvatarFrames.Views.IAvatarFrameTemplateView, Popups.AvatarFrames.Views.AvatarFrameTemplateView>();
 			container.Register<Popups.AvatarFrames.ISocialNetworkAvatarFrameViewFactory,
-				Popups.AvatarFrames.SocialNetworkAvatarFrameViewFactory>();
+				Popups.AvatarFrames.Views.SocialNetworkAvatarFrameViewFactory>();
 
 			// The collector takes stamp DTOs from authentication responses and fills the
 			// repository. Both must share the "Authenticated" scope so the stamps written are the

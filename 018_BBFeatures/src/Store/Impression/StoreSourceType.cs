@@ -27,6 +27,7 @@ namespace BB.Features.Store.Impression
         PickPackBalanceClicked,
         HiddenObjectsBalanceClicked,
         CreateTeamClicked,
-        PvpBalanceClicked
+        PvpBalanceClicked,
+        PassportBuyCustomDauberClicked
     }
 }

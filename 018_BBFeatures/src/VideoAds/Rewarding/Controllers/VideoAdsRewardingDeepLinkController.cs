@@ -50,7 +50,7 @@ namespace BB.Features.VideoAds.Rewarding.Controllers
                 await _videoAdsCollectRewardPopupCommand.ExecuteAsync(videoAdsReward.Reward, videoAdsRewardingViewContext, StopToken);
             }
 
-            _rewardsManager.ClaimRewards(videoAdsReward.Reward);
+            _rewardsManager.ClaimRewards(new[] { videoAdsReward.Reward });
         }
     }
 }

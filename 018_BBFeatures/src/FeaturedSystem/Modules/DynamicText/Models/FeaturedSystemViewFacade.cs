@@ -622,33 +622,6 @@ namespace BB.Features.FeaturedSystem.Views
     }
 }
 
-namespace BB.Features.Feed.Model
-{
-    public enum BigWinType
-    {
-        /// <summary>
-        /// None is the default (0).
-        /// </summary>
-        None,
-        Big,
-        Mega,
-        Epic
-    }
-}
-
-namespace BB.Features.Feed
-{
-    public interface IFeedpostSharingCommand
-    {
-        Task<bool> ExecuteAsync(ControllerBase controller, FeedpostModel feedpost);
-        /// <summary>
-        /// The factory receives a string and builds the post from it; the image stream is passed
-        /// alongside.
-        /// </summary>
-        Task<bool> ExecuteAsync(ControllerBase controller, System.Func<string, FeedpostModel> feedpostFactory, System.IO.Stream imageStream);
-    }
-}
-
 namespace BB.Features.Feed
 {
     public interface IFeedpostSender

@@ -1,7 +1,7 @@
 using Telrania.AdManagement;
 using static BB.Features.VideoAds.SdkProxy.VideoAdsSdkExtensions;
 
-namespace BB.Features.VideoAds.ErrorHandling.BB.Features.VideoAds.ErrorHandling
+namespace BB.Features.VideoAds.ErrorHandling
 {
     public class VideoAdsLoadErrorContext : VideoAdsErrorContext
     {
