@@ -133,6 +133,7 @@ namespace PackageAttributes
         TeamsFindTeamScreen              = Teams,
         TeamsRequestCenter               = Teams,
         Cp1                              = Teams,
+        Features_FeaturedDock            = FeaturedDock,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,
