@@ -10,9 +10,13 @@ namespace BB.Utils
         Long,
         Singular_Text,
         Plural,
-        Shortened = Short,
         Full,
+        NewFormat,
+        LargeText,
+        Shortened = Short,
         SeparatedThousands = Long,
-        AsIs = Default
+        AsIs = Default,
+        Normal = Default,
+        Standard = Default
     }
 }

@@ -82,6 +82,8 @@ namespace BB.UI.ShowingBehavior
         ShowAndHideOverlay = ShowOverlay,
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
-        UseFullScreen = Fullscreen
+        UseFullScreen = Fullscreen,
+        // The level-up popup's option; nothing reads it, so it shares the bit of the teams' FadeInBlocker.
+        FadeCloseOnly = FadeInBlocker
     }
 }
