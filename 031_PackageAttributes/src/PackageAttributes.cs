@@ -6,9 +6,22 @@ namespace PackageAttributes
     /// Applies only to fields, so each package is declared as a field, presumably inside a type
     /// marked with PackageListAttribute.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Assembly)]
     public class PackageAttribute : Attribute
     {
+        public PackageAttribute()
+        {
+        }
+
+        /// <summary>
+        /// The form an assembly names its own package with: its key and its origin.
+        /// </summary>
+        public PackageAttribute(string version, string origin)
+        {
+            Version = version;
+            Origin = origin;
+        }
+
         /// <summary>
         /// The version of the package, this is a key
         /// (lets you have multiple versions of the same package in prod and creative)

@@ -109,7 +109,13 @@ namespace Monosyne.Entities
         }
 
 
-        internal void Register(AbstractSystem system) => _systems.Add(system);
+        internal void Register(AbstractSystem system)
+        {
+            if (!_systems.Contains(system))
+            {
+                _systems.Add(system);
+            }
+        }
 
         internal void Unregister(AbstractSystem system) => _systems.Remove(system);
 
@@ -187,7 +193,6 @@ namespace Monosyne.Entities
         protected AbstractSystem(Engine engine)
         {
             Engine = engine;
-            engine.Register(this);
         }
 
 
@@ -196,6 +201,9 @@ namespace Monosyne.Entities
         public int UpdateOrder { get; set; }
 
         public abstract void Update(GameTime gameTime);
+
+        /// <summary>Puts the system into its engine, so the engine's updates run it.</summary>
+        public void Register() => Engine.Register(this);
 
         public void Unregister() => Engine.Unregister(this);
     }

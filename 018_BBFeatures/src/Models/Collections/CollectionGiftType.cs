@@ -8,6 +8,7 @@ namespace BB.Features.Models.Collections
         Giftable,
         AlwaysGiftable,
         NeverGiftable,
-        Collectable
+        Collectable,
+        DynamicGift
     }
 }

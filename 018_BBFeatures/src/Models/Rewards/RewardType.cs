@@ -166,6 +166,8 @@ namespace BB.Features.Models.Rewards
         UserXP = 1023,
         VipPoints = 1024,
         WheelSpin = 1025,
+        CollectionGiftableAward = 1026,
+        CollectionTradeableAward = 1027,
         GradualUnlock = 165,
         /// <summary>
         /// The last value is the highest, and adding a member means choosing a number above it or a

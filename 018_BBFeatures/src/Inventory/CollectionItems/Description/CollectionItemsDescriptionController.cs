@@ -28,7 +28,6 @@ using BB.Features.City;
 using BB.Features.City.Models;
 using BB.Features.Rewards;
 using BB.Features.ShareWithFriends;
-using BB.Features.Tools;
 using BB.Features.Utils;
 using BB.MonosyneExt.Utils;
 using BB.UI;
@@ -578,7 +577,7 @@ namespace BB.Features.Inventory.CollectionItems.Description
         {
             _collectionItemsAnalytics.ReportExitCollectionItem(
                 cityCategory: _parameters.CityCategory,
-                collectionItemId: _viewModels[itemIndex].ItemId,
+                itemId: _viewModels[itemIndex].ItemId,
                 methodExit: methodExit);
         }
 
@@ -586,8 +585,8 @@ namespace BB.Features.Inventory.CollectionItems.Description
         {
             _collectionItemsAnalytics.ReportOpenCollectionItem(
                 cityCategory: _parameters.CityCategory,
-                collectionItemId: _viewModels[_currentItemIndex].ItemId,
-                collectionItemIdFrom: _viewModels[_previousItemIndex].ItemId,
+                itemId: _viewModels[_currentItemIndex].ItemId,
+                previousItemId: _viewModels[_previousItemIndex].ItemId,
                 channelJoined: CollectionItemsChannelJoined.CollectionItemArrow);
         }
         #endregion

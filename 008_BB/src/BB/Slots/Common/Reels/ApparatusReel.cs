@@ -21,6 +21,7 @@ using System.Threading;
 using BB.Features.Reels.Symbols;
 using System.Numerics;
 using BB.Slots.Common.Data;
+using BB.Features.Reels;
 
 namespace BB.Slots.Common.Reels
 {

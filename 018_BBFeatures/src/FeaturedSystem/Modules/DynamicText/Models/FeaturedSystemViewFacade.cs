@@ -253,37 +253,7 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         Task<OperationResult<IComponentsBindingContext>> BindAsync(RenderingModel renderingModel, IContentView view, IBindingErrorHandler bindingErrorHandler, FeaturedViewFacadeParameters featuredViewFacadeParameters, System.Threading.CancellationToken token);
     }
 
-    public interface IComponentsBindingContext
-    {
-        /// <summary>
-        /// The collections are pairs rather than dictionaries, so nothing in the contract rules out
-        /// a duplicate node.
-        /// </summary>
-        IReadOnlyCollection<KeyValuePair<ButtonNode, ButtonComponent>> Buttons { get; }
-        /// <summary>
-        /// Countdowns are exposed with ComponentModel values, while AddCountdown below takes a
-        /// TimeCounterComponent.
-        /// </summary>
-        IReadOnlyCollection<KeyValuePair<Countdown, ComponentModel>> Countdowns { get; }
-        IReadOnlyCollection<KeyValuePair<AbstractNode, AnimationComponent>> Animations { get; }
-        IReadOnlyCollection<KeyValuePair<ContainerNode, ComponentModel>> ManageableViews { get; }
 
-        /// <summary>
-        /// A typed key/value store. GetData&lt;T&gt; must use the same key and type that
-        /// SetData&lt;T&gt; stored.
-        /// </summary>
-        void SetData<T>(string key, T value);
-        T GetData<T>(string key);
-        void AddButton(ButtonNode node, ButtonComponent component);
-        void AddCountdown(Countdown countdown, TimeCounterComponent component);
-        void AddAnimation(AbstractNode animation, AnimationComponent component);
-        void AddManageableView(ContainerNode view, ComponentModel component);
-        /// <summary>
-        /// Lookup uses the numeric component id, not the string id used by the facade setup
-        /// methods.
-        /// </summary>
-        ButtonNode GetButtonNodeById(ulong componentId);
-    }
 
     public interface IFeatureActionHandler
     {
@@ -482,16 +452,7 @@ namespace BB.Features.FeaturedSystem.Skin
 
 namespace BB.Features.FeaturedSystem.Triggering
 {
-    public interface IFeaturedTriggeringSystem
-    {
-        /// <summary>
-        /// The three overloads trigger by id, by a feature list (with an optional view context), or
-        /// by TriggeringParams.
-        /// </summary>
-        Task<bool> TriggerAsync(ulong featureId, ControllerBase controller);
-        Task<bool> TriggerAsync(IEnumerable<FeatureModel> features, ControllerBase controller, IViewContext viewContext = null);
-        Task<bool> TriggerAsync(TriggeringParams parameters, ControllerBase controller);
-    }
+
 
     public interface IRequestableFeaturesTriggeringSystem
     {   

@@ -28,6 +28,7 @@ using Monosyne.Components;
 using Monosyne.Scene.V3;
 using XLog;
 using PackageList =  Packages.PackageList;
+using BB.Slots.Common.Networking.Models;
 
 namespace BB.Slots.Features.BigWinWheels.Controllers
 {

@@ -13,6 +13,7 @@ using BB.Slots.Features.Common;
 using BB.Slots.Features.Common.Views;
 using BB.Slots.Common.Data;
 using BB.MonosyneExt;
+using BB.Slots.Features.Common.Ui;
 
 namespace BB.Slots.Features.BigWinWheels.Controllers
 {

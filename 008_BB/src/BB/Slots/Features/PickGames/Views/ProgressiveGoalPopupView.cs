@@ -8,6 +8,7 @@ using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
+using BB.Slots.Common.Flow.Modules.BonusSpin.Views;
 
 namespace BB.Slots.Features.PickGames.Views
 {

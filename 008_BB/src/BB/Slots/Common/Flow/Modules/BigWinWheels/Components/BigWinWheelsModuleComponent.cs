@@ -12,6 +12,7 @@ using Core;
 using Core.Utils;
 using BB.Slots.Common.Flow.Modules.BigWinWheels.Data;
 using BB.Slots.Features.BigWinWheels.Controllers;
+using BB.Slots.Common.Flow.Modules.BigWinWheels.Services;
 
 namespace BB.Slots.Common.Flow.Modules.BigWinWheels.Components
 {

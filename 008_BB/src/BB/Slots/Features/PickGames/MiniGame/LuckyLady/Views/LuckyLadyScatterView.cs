@@ -8,6 +8,7 @@ using BB.Slots.Features.PickGames.ScatterGame.Common.Views;
 using BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Views;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
+using BB.Slots.Features.PickGames.Common.Models;
 
 namespace BB.Slots.Features.PickGames.MiniGame.LuckyLady.Views
 {
