@@ -226,6 +226,8 @@ namespace Monosyne.Renderers
         internal void RaiseTextureReady() => TextureReady?.Invoke(Texture);
 
         public bool Dirty { get; set; }
+
+        public BlendState BlendState { get; set; }
     }
 
 

@@ -8,6 +8,7 @@ namespace BB.Features.Feed.Model
         None,
         Big,
         Mega,
-        Epic
+        Epic,
+        All
     }
 }

@@ -285,7 +285,7 @@ namespace BB.Slots.Common.Controllers
             
             if (code == 617)
             {
-                _errorHandler.Handle(new ErrorReporter.ReportableError(617, "Can't connect: " + message, exception));
+                _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(617, "Can't connect: " + message, exception));
                 Complete(new SlotCityDisconnectedResult(_parameters.CityId, this));
             }
             else

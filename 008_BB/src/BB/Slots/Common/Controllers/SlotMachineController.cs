@@ -31,6 +31,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Tools;
 using Newtonsoft.Json.Linq;
 using XLog;
+using BB.Slots.Common.Controllers.Events;
 
 namespace BB.Slots.Common.Controllers
 {

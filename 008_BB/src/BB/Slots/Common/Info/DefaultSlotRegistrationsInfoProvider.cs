@@ -44,6 +44,7 @@ using BB.Slots.Common.Views.Paytable;
 using BB.Slots.Common.Views.Sounds;
 using BB.Slots.Common.Views.Top.V1;
 using BB.Slots.Common.Views.Top.V2;
+using BB.Slots.Features.PickGames.Views;
 
 namespace BB.Slots.Common.Info
 {

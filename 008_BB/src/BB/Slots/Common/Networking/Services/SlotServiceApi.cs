@@ -22,6 +22,7 @@ using System.Threading.Tasks;
 using XLog;
 
 using OperationResult = Core.OperationResult;
+using BB.MonosyneExt;
 
 namespace BB.Slots.Common.Networking.Services
 {
