@@ -577,7 +577,7 @@ namespace BB.Features.Inventory.CollectionItems.Description
         {
             _collectionItemsAnalytics.ReportExitCollectionItem(
                 cityCategory: _parameters.CityCategory,
-                collectionItemId: _viewModels[itemIndex].ItemId,
+                itemId: _viewModels[itemIndex].ItemId,
                 methodExit: methodExit);
         }
 
@@ -585,8 +585,8 @@ namespace BB.Features.Inventory.CollectionItems.Description
         {
             _collectionItemsAnalytics.ReportOpenCollectionItem(
                 cityCategory: _parameters.CityCategory,
-                collectionItemId: _viewModels[_currentItemIndex].ItemId,
-                collectionItemIdFrom: _viewModels[_previousItemIndex].ItemId,
+                itemId: _viewModels[_currentItemIndex].ItemId,
+                previousItemId: _viewModels[_previousItemIndex].ItemId,
                 channelJoined: CollectionItemsChannelJoined.CollectionItemArrow);
         }
         #endregion
