@@ -10,9 +10,12 @@ namespace BB.Utils
         Long,
         Singular_Text,
         Plural,
+        Full,
         NewFormat,
         LargeText,
         Shortened = Short,
+        SeparatedThousands = Long,
+        AsIs = Default,
         Normal = Default,
         Standard = Default
     }

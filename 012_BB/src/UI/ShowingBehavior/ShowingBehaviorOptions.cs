@@ -71,6 +71,19 @@ namespace BB.UI.ShowingBehavior
         ShouldBeCancelledIfPopupCached = 1L << 58,
         ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
         ShouldBeCancelledIfDictionaryShowing = 1L << 60,
-        FadeCloseOnly = 1L << 61
+        // Options the chef popups set; no showing behaviour reads them. The 64 bits are used up, so
+        // the hide-side DeferDisable and HideNonVisible share the bits of the show-side DeferDelayed
+        // and ShowActive, and the others are other names of existing options.
+        CloseRunningState = 1L << 61,
+        DeferDelayed = 1L << 62,
+        ShowActive = 1L << 63,
+        DeferDisable = DeferDelayed,
+        HideNonVisible = ShowActive,
+        ShowAndHideOverlay = ShowOverlay,
+        DestroyPrevious = HideCurrent,
+        BlockUntilShown = AwaitShowing,
+        UseFullScreen = Fullscreen,
+        // The level-up popup's option; nothing reads it, so it shares the bit of the teams' FadeInBlocker.
+        FadeCloseOnly = FadeInBlocker
     }
 }
