@@ -21,7 +21,10 @@ namespace Ioc.Autofac
             // Dynamic resolution and implicit collections are enabled so concrete types and
             // IEnumerable requests resolve without explicit registration; the default modules
             // bring the collection support.
-            builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource());
+            // Autofac's source also answers for the elements of a requested collection; private
+            // nested types (the decorator extensions' DecoratorFunc entries) are left to their
+            // registrations, so a collection of them holds only what was registered.
+            builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource(type => !type.IsNestedPrivate));
             _container = builder.Build();
         }
 
