@@ -22,9 +22,9 @@ namespace Ioc.Autofac
             // IEnumerable requests resolve without explicit registration; the default modules
             // bring the collection support.
             // Autofac's source also answers for the elements of a requested collection; private
-            // nested types (the decorator extensions' DecoratorFunc entries) are left to their
-            // registrations, so a collection of them holds only what was registered.
-            builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource(type => !type.IsNestedPrivate));
+            // nested generic holders (the decorator extensions' DecoratorFunc<T> entries) are left
+            // to their registrations, so a collection of them holds only what was registered.
+            builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource(type => !(type.IsNestedPrivate && type.IsGenericType)));
             _container = builder.Build();
         }
 
