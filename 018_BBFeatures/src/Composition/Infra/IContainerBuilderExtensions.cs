@@ -47,7 +47,7 @@ namespace BB.Features.Composition.Infra
         public static void RegisterDelegateDecorator<TInterface>(this ContainerBuilder builder, Func<IContainer, TInterface, TInterface> factory)
         {
             var decoratorFunc = new DecoratorFunc<TInterface>(factory);
-            builder.RegisterInstance(decoratorFunc);
+            builder.RegisterInstance(decoratorFunc).Keyed(typeof(TInterface));
         }
 
         public static DecoratorRegistrationInfo RegisterDecorator<TInterface, TDecorator>(this ContainerBuilder builder) where TDecorator : TInterface
@@ -58,7 +58,7 @@ namespace BB.Features.Composition.Infra
             // The decorator is built through a Func factory so the inner instance is supplied as
             // its constructor argument.
             var decoratorFunc = new DecoratorFunc<TInterface>((c, r) => (TInterface)c.Resolve<Func<TInterface, TDecorator>>()(r));
-            builder.RegisterInstance(decoratorFunc);
+            builder.RegisterInstance(decoratorFunc).Keyed(typeof(TInterface));
 
             return new DecoratorRegistrationInfo(registration);
         }
@@ -88,7 +88,9 @@ namespace BB.Features.Composition.Infra
                        // Resolution order: base instance, then every decorator, each pushed onto
                        // the stack so disposal runs outermost-first.
                        var resolved = c.ResolveKeyed<TInterface>(typeof(TInterface));
-                       var decorators = c.Resolve<DecoratorFunc<TInterface>[]>();
+                       // Keyed, so the container's made-up instances of unregistered concrete
+                       // types never join the list: it holds the registered decorators only.
+                       var decorators = c.ResolveKeyed<DecoratorFunc<TInterface>[]>(typeof(TInterface));
                        var disposableStack = c.ResolveKeyed<Stack<IDisposable>>(typeof(TInterface));
                        // The keyed disposer must exist within the same scope as the instances it
                        // is to dispose.
