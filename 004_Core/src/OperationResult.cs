@@ -56,6 +56,8 @@ namespace Core
     public bool IsCompleted { get; }
     public bool IsCancelled => !IsCompleted;
 
+    public static OperationResult<T> Cancelled() => new OperationResult<T>();
+
     /// <summary>
     /// The default of T when the operation was cancelled.
     /// </summary>

@@ -13,6 +13,8 @@ namespace BB.SocialNetwork
         /// The action is not allowed in limited mode.
         /// </summary>
         NotSupportedInLimitedMode,
-        Unknown
+        Unknown,
+        /// <summary>The name the error handling reads for <see cref="NoAuth"/>.</summary>
+        NoAuthorization = NoAuth
     }
 }

@@ -9,7 +9,7 @@ namespace BB.Features.Gdpr
         {
             // Settings are kept per authenticated scope, so CheckWasPerformed lasts as long as
             // that scope.
-            container.Register<IGdprSettings, GdprSettings>().InstancePerMatchingLifetimeScope(ServiceScopeType.Authenticated);
+            container.Register<IGdprSettings, GdprSettings>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             container.Register<ICheckGdprCommand, CheckGdprCommand>();
             container.Register<IOpenGdprConsentCommand, OpenGdprPopupThroughOneRewardCommand>();
             container.Register<IGdprService, GdprService>();

@@ -64,6 +64,10 @@ namespace BB.Features.Settings
         public readonly SettingProperty<bool> DeviceScoreCalculated;
         public readonly SettingProperty<float> DeviceScore;
 
+        /// <summary>Stored under the keys the crash reporter's own settings read them from.</summary>
+        public readonly SettingProperty<string> CrashReportingEndpointUrl;
+        public readonly SettingProperty<bool> CrashReportingHandleUnmanagedCrashes;
+
         public ApplicationSettings(ApplicationSetttingsProvider settingsProvider, Random random)
         {
             ServerUrl = settingsProvider.GetOrCreateProperty<string>("ServerUrl", string.Empty);
@@ -116,6 +120,8 @@ namespace BB.Features.Settings
             
             DeviceScoreCalculated = settingsProvider.GetOrCreateProperty(DeviceScoreCalculatedKey, false);
             DeviceScore = settingsProvider.GetOrCreateProperty(DeviceScoreKey, 0.0f);
+            CrashReportingEndpointUrl = settingsProvider.GetOrCreateProperty<string>(nameof(CrashReportingEndpointUrl), null);
+            CrashReportingHandleUnmanagedCrashes = settingsProvider.GetOrCreateProperty(nameof(CrashReportingHandleUnmanagedCrashes), false);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.Composition.Infra;
 using BB.SocialNetwork;
+using BB.Utils;
 using Core;
 using DynamicConfig;
 using XLog;

@@ -1,3 +1,4 @@
+using Ioc;
 using BB.Features.Analytics.Campaign;
 using BB.Features.Analytics.Firebase;
 using BB.Features.Composition.Infra;

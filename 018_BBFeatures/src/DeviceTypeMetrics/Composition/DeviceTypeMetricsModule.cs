@@ -1,3 +1,4 @@
+using Ioc;
 using BB.Features.Composition.Infra;
 
 namespace BB.Features.DeviceTypeMetrics.Composition
