@@ -32,6 +32,8 @@ namespace InAppPurchases
         /// IPurchaseService.Purchase().
         /// </summary>
         PurchaseServiceError = 4,
+
+        TransactionId = 5,
     }
 
     /// <summary>

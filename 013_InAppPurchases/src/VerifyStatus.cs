@@ -8,6 +8,11 @@ namespace InAppPurchases
         NotVerified,
         NeedRetry,
         Verified,
-        Unrecoverable
+        Unrecoverable,
+        Fulfilled,
+        NotFulfilled,
+        Failed,
+        Error,
+        Postponed
     }
 }

@@ -72,6 +72,14 @@ namespace BB.MonosyneExt
             return (long)(dateTime.ToUniversalTime() - UnixEpoch).TotalMilliseconds;
         }
 
+        /// <summary>
+        /// The UTC time that lies the given span after 1970-01-01 UTC.
+        /// </summary>
+        public static DateTime FromUnixTime(this TimeSpan sinceUnixEpoch)
+        {
+            return UnixEpoch.Add(sinceUnixEpoch);
+        }
+
         public static double BytesToMb(this long bytes)
         {
             return bytes / (1024.0 * 1024.0);

@@ -8,6 +8,6 @@ namespace BB.Features.Payments.Cash.Flow
         /// <summary>
         /// Records a status for a payment; status values are listed in TransactionStatus.
         /// </summary>
-        void Instrument(string status, PaymentExtra extra, IPayment<PaymentExtra> payment);
+        void Instrument(string status, PaymentExtra extra, IPayment<PaymentExtra> payment = null);
     }
 }

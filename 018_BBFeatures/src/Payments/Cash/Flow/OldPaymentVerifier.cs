@@ -117,7 +117,7 @@ namespace BB.Features.Payments.Cash.Flow
             // from that attempt and not from each retry.
             if (!extra.HasStartTime)
             {
-                extra.StartTime = Core.Time.UnixTimestamp;
+                extra.StartTime = Time.UnixTimestamp;
             }
 
             if (RecoveryExpired(extra.StartTime))
@@ -241,7 +241,7 @@ namespace BB.Features.Payments.Cash.Flow
         private bool RecoveryExpired(long creationTimestamp)
         {
             return _paymentsSettings.RecoverablePeriod.TotalMinutes > 0 &&
-                   TimeSpan.FromSeconds(Core.Time.UnixTimestamp - creationTimestamp) > _paymentsSettings.RecoverablePeriod;
+                   TimeSpan.FromSeconds(Time.UnixTimestamp - creationTimestamp) > _paymentsSettings.RecoverablePeriod;
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ using BB.Features.Payments.Flows.Modules.Cash.Utils;
 using BB.Features.Payments.Models;
 using BB.Utils;
 using Core;
+using Dtos = BB.Features.Payments.Flows.Modules.Cash.Core.Communication.Dtos;
 
 namespace BB.Features.Payments.Flows.Modules.Cash
 {

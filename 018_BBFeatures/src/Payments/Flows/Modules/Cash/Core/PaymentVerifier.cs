@@ -8,7 +8,7 @@ using InAppPurchases;
 using Core;
 using Core.Network;
 using Newtonsoft.Json;
-using Time = BB.Utils.Time;
+using Time = BB.Time;
 using XLog;
 using BB.Features.Communication;
 using BB.Features.Models.Rewards;
