@@ -63,6 +63,25 @@ namespace BB.UI.ShowingBehavior
         HideWindowShowItems = 1L << 51,
         HideCurrent = 1L << 52,
         LockBackButton = 1L << 53,
-        UnlockBackButton = 1L << 54
+        UnlockBackButton = 1L << 54,
+        // Options the teams popups set; no showing behaviour reads them.
+        FadeInBlocker = 1L << 55,
+        Darkening = 1L << 56,
+        RotateIn = 1L << 57,
+        ShouldBeCancelledIfPopupCached = 1L << 58,
+        ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
+        ShouldBeCancelledIfDictionaryShowing = 1L << 60,
+        // Options the chef popups set; no showing behaviour reads them. The 64 bits are used up, so
+        // the hide-side DeferDisable and HideNonVisible share the bits of the show-side DeferDelayed
+        // and ShowActive, and the others are other names of existing options.
+        CloseRunningState = 1L << 61,
+        DeferDelayed = 1L << 62,
+        ShowActive = 1L << 63,
+        DeferDisable = DeferDelayed,
+        HideNonVisible = ShowActive,
+        ShowAndHideOverlay = ShowOverlay,
+        DestroyPrevious = HideCurrent,
+        BlockUntilShown = AwaitShowing,
+        UseFullScreen = Fullscreen
     }
 }
