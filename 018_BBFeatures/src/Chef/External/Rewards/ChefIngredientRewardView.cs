@@ -65,7 +65,7 @@ namespace BB.Features.Chef.External.Rewards
                 new RarityIndicator(view.Content, "rarity"),
                 new TradingIndicator(view.Content, "tradable"),
                 new ImageIndicator(view.Content, "placeholder", _loader),
-                new AmountIndicator(view.Content, "tf_num", defaultPrefix: "X"),
+                new AmountIndicator(view.Content, "tf_num", prefix: "X"),
                 new TextIndicator(view.Content, "tf_title"),
                 view.Content.FindById<IControlComponentHolder>("signature"));
         }

@@ -30,7 +30,7 @@ namespace BB.Features.Chef.External.CollectIngredients.FromChest
         public async Task ShowAndWaitContinueButtonClickAsync(CancellationToken token)
         {
             RibbonAnimationControl.ToState("show_go_btn");
-            await TaskUtils.FromEventSafe<Action>(onSkip => SkipClicked += onSkip, onSkip => SkipClicked -= onSkip, token);
+            await TaskUtils.FromEventSafe(onSkip => SkipClicked += onSkip, onSkip => SkipClicked -= onSkip, token);
             if (token.IsCancellationRequested)
             {
                 return;

@@ -17,6 +17,7 @@ namespace BB.Features.Chef.External.CollectIngredients.FromChest
     using BB.Features.Infra.Coordinators;
     using BB.Features.ResourceConfig;
     using BB.Features.Rewards;
+    using BB.MonosyneExt;
     using BB.Utils;
 
     using Core;

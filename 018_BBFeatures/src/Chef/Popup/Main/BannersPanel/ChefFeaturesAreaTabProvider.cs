@@ -1,6 +1,7 @@
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Domain.Sessions;
 using BB.Features.Chef.Popup.Common;
+using BB.Features.Chef.Popup.Tutorial;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
 using System;
 
@@ -12,7 +13,7 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel
     /// </summary>
     internal class ChefFeaturesAreaTabProvider : IChefFeaturesAreaTabProvider
     {
-        private bool TutorialHasSteps => _chefTutorialStepsHolder.CurrentStep != ChefTutorialStep.None;
+        private bool TutorialHasSteps => _chefTutorialStepsHolder.CurrentStep != ChefTutorialStepId.None;
         private readonly ChefSession _chefSession;
         private readonly IChefTutorialStepsHolder _chefTutorialStepsHolder;
         private readonly TimeSpan _wateringCoolOffToOpenGardenTab = TimeSpan.FromMinutes(5);

@@ -103,7 +103,7 @@ namespace BB.Features.Chef.Popup.Pantry.TradeOffer
         {
             return _networkExecutionStrategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .IgnoreIf<ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
+                .IgnoreIf<global::ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
                 .ShowErrorPopupIfRecoverableException(errorCode, viewContext, token)
                 .Build<TDto>();
         }
