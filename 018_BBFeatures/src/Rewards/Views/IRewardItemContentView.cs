@@ -3,7 +3,7 @@ using BB.Assets;
 namespace BB.Features.Rewards.Views
 {
     /// <summary>
-    /// A reward's view made from its own scene (a reward item, a smiley, a free round per mode).
+    /// The icon of a reward, made from a scene of the reward's own type.
     /// </summary>
     public interface IRewardItemContentView : IContentView
     {
