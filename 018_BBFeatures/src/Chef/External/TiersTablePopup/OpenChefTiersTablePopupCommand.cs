@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Infrastructure;

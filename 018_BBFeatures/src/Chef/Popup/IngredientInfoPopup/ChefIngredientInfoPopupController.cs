@@ -5,6 +5,7 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
     using System.Threading;
     using System.Threading.Tasks;
     using BB.Assets;
+    using BB.Commands;
     using Bsn;
     using Chef.Common;
     using Chef.Domain.Models;

@@ -30,10 +30,10 @@ namespace BB.Features.Chef.Popup.IngredientsGifting {
         private const int SearchThrottleIntervalMs = 1000;
         private readonly IChefIngredientsGiftingViewFactory _ingredientsGiftingViewFactory;
         private readonly ChefSettings _chefSettings;
-        private readonly Utils.SearchBlocker _searchBlocker;
+        private readonly global::BB.Utils.SearchBlocker _searchBlocker;
         private readonly IChefIngredientsGiftingService _ingredientsGiftingService;
         private string[] _friendsIds;
-        private Utils.SearchThrottler _searchThrottler;
+        private global::BB.Utils.SearchThrottler _searchThrottler;
 
         protected readonly Parameters GiftingParameters;
         protected IGiftCenterView GiftCenterView;
@@ -57,7 +57,7 @@ namespace BB.Features.Chef.Popup.IngredientsGifting {
             _ingredientsGiftingViewFactory = ingredientsGiftingViewFactory;
             _chefSettings = chefSettings;
             _ingredientsGiftingService = ingredientsGiftingService;
-            _searchBlocker = new Utils.SearchBlocker();
+            _searchBlocker = new global::BB.Utils.SearchBlocker();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace BB.Features.Chef.Popup.IngredientsGifting {
             GiftCenterView.FriendsCanvas.AddChild(FriendsView);
             FriendsSelectionBehavior = new GiftCenter.FriendsSelectionBehavior(GiftingParameters.MaxSelectedFriends);
             FriendsModel = new FriendsForGiftingIngredientViewModel(FriendsView.FriendsPerRow);
-            _searchThrottler = new Utils.SearchThrottler(SearchThrottleIntervalMs,
+            _searchThrottler = new global::BB.Utils.SearchThrottler(SearchThrottleIntervalMs,
                 FriendsView.Content.GetFramePulse());
         }
 

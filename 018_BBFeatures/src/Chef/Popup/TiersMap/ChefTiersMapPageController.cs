@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Models;

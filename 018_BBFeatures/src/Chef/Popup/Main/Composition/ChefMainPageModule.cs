@@ -102,17 +102,17 @@ namespace BB.Features.Chef.Popup.Main.Composition
 			// The cook execution strategy factory is registered before the commands and response
 			// handlers that share the communication namespace. The registration order here does
 			// not change how those services are resolved.
-			builder.Register<Infrastructure.Communication.IRequestChefCookExecutionStrategyFactory, Infrastructure.Communication.RequestChefCookExecutionStrategyFactory>();
+			builder.Register<global::BB.Features.Chef.Infrastructure.Communication.IRequestChefCookExecutionStrategyFactory, global::BB.Features.Chef.Infrastructure.Communication.RequestChefCookExecutionStrategyFactory>();
 
 			builder.Register<IChefHeaderRewardPresenter, ChefHeaderRewardPresenter>();
 
-			builder.Register<Infrastructure.Communication.IRequestChefCookCommand, Infrastructure.Communication.RequestChefCookCommand>();
-			builder.Register<Infrastructure.Communication.IRequestChefMultipleCookCommand, Infrastructure.Communication.RequestChefMultipleCookCommand>();
+			builder.Register<global::BB.Features.Chef.Infrastructure.Communication.IRequestChefCookCommand, global::BB.Features.Chef.Infrastructure.Communication.RequestChefCookCommand>();
+			builder.Register<global::BB.Features.Chef.Infrastructure.Communication.IRequestChefMultipleCookCommand, global::BB.Features.Chef.Infrastructure.Communication.RequestChefMultipleCookCommand>();
 			// One open response handler type is closed over two response DTOs, the single cook and
 			// the multiple cook. The single and multiple cook commands above each depend on the
 			// handler matching their own DTO.
-			builder.Register<Infrastructure.Communication.IChefBaseResponseHandler<Infrastructure.Communication.Dto.ChefCookResponseDto>, Infrastructure.Communication.ChefCookResponseHandler<Infrastructure.Communication.Dto.ChefCookResponseDto>>();
-			builder.Register<Infrastructure.Communication.IChefBaseResponseHandler<Infrastructure.Communication.Dto.ChefMultipleCookResponseDto>, Infrastructure.Communication.ChefCookResponseHandler<Infrastructure.Communication.Dto.ChefMultipleCookResponseDto>>();
+			builder.Register<global::BB.Features.Chef.Infrastructure.Communication.IChefBaseResponseHandler<global::BB.Features.Chef.Infrastructure.Communication.Dto.ChefCookResponseDto>, global::BB.Features.Chef.Infrastructure.Communication.ChefCookResponseHandler<global::BB.Features.Chef.Infrastructure.Communication.Dto.ChefCookResponseDto>>();
+			builder.Register<global::BB.Features.Chef.Infrastructure.Communication.IChefBaseResponseHandler<global::BB.Features.Chef.Infrastructure.Communication.Dto.ChefMultipleCookResponseDto>, global::BB.Features.Chef.Infrastructure.Communication.ChefCookResponseHandler<global::BB.Features.Chef.Infrastructure.Communication.Dto.ChefMultipleCookResponseDto>>();
 
 			builder.Register<CookingFlow.Infrastructure.IChefCookingResourcesDownloader, CookingFlow.Infrastructure.ChefCookingResourcesDownloader>();
 			// Two paths providers are registered under the same interface, one for category
