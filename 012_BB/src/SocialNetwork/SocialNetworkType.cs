@@ -5,6 +5,7 @@ namespace BB.SocialNetwork
     /// </summary>
     public enum SocialNetworkType
     {
-        Facebook
+        Facebook,
+        FaceBook = Facebook
     }
 }

@@ -11,7 +11,7 @@ namespace BB.Utils
         /// Waits for the semaphore; the returned handle releases it on its first Dispose. A
         /// cancelled wait throws OperationCanceledException and takes nothing.
         /// </summary>
-        public static async Task<IDisposable> LockAsync(SemaphoreSlim semaphore, CancellationToken cancellationToken)
+        public static async Task<IDisposable> LockAsync(this SemaphoreSlim semaphore, CancellationToken cancellationToken)
         {
             await semaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
             return new Disposable(() => semaphore.Release());

@@ -10,6 +10,7 @@ namespace BB.Utils
         Long,
         Singular_Text,
         Plural,
-        Shortened = Short
+        Shortened = Short,
+        Normal = Default
     }
 }

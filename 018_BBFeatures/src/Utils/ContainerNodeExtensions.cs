@@ -32,7 +32,7 @@ namespace BB.Features.Utils
 		{
 			// An empty bounding rect means the content is not loaded yet, so sizing is deferred
 			// until it loads; unmatched view kinds are added without resizing.
-			if (view.Content.BoundingRect.IsEmpty)
+			if (view.Content.BoundingRect.IsEmpty())
 			{
 				if (view is IStyleUiRemoteView styleUiRemoteView)
 				{

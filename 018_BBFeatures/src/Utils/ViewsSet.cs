@@ -53,7 +53,7 @@ namespace BB.Features.Utils
             var tasks = TransactionFacadeHelper.WrapTasksWithFunc(loadingTasks);
             var result = await TransactionsFacade.CreateAllOrDisposeAsync(token, tasks);
             return result.IsCancelled
-                ? OperationResult<ViewsSet<TView>>.Cancelled()
+                ? new OperationResult<ViewsSet<TView>>()
                 : new OperationResult<ViewsSet<TView>>(new ViewsSet<TView>(result.Result));
         }
     }

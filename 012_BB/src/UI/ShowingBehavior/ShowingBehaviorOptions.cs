@@ -70,6 +70,18 @@ namespace BB.UI.ShowingBehavior
         RotateIn = 1L << 57,
         ShouldBeCancelledIfPopupCached = 1L << 58,
         ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
-        ShouldBeCancelledIfDictionaryShowing = 1L << 60
+        ShouldBeCancelledIfDictionaryShowing = 1L << 60,
+        // Other names the dice popups use for existing options, and the custom close they ask for.
+        NoTapOutside = NoOffClick,
+        NoDim = NoOverlay,
+        FullscreenPopup = Fullscreen,
+        NeedsCustomClose = 1L << 61,
+        // Names the pvp popups use: the snapshot and fades under their show/hide names, the parent
+        // fully hidden behind the popup and the rewards shown with it.
+        ShowSnapshot = Snapshot,
+        ShowFade = FadeIn,
+        HideFade = FadeOut,
+        FullyHideParent = 1L << 62,
+        ShowRewards = 1L << 63
     }
 }

@@ -131,7 +131,7 @@ namespace BB.Features.Albums.Common
                     // for the modal state sees the album as opened.
                     _sceneHolder.SetFeatureOpened(FeatureSceneType.Album);
 
-                    var result = await _gameStateManager.WaitAndSetModalStateAsync(GameState.IgnoreExternalInput, controller.StopToken);
+                    var result = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.IgnoreExternalInput, controller.StopToken);
 
                     // A cancelled wait still reaches the finally block, so the opened flag is
                     // cleared on every exit path, exceptions included.

@@ -602,7 +602,7 @@ namespace BB.Features.Dice.Controllers
             {
                 _dataUpdater.SetRolls(rollsCount);
                 // The label uses comma grouping, for example 1234 becomes "1,234".
-                View.RollButton.SetRollsCount(rollsCount.ToCommaSeparatedString());
+                View.RollButton.SetRollsCount(rollsCount.ToCommaSeparatedString(), false);
             }
         }
 

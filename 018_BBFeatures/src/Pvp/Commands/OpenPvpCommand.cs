@@ -87,7 +87,7 @@ namespace BB.Features.Pvp.Commands
             using var pvpController = result.Result;
             // Blocks the featured system while pvp runs. The modal state is held until the
             // controller swap below returns.
-            var blockTask = _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token);
+            var blockTask = _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token);
 
             var result2 = await blockTask;
 

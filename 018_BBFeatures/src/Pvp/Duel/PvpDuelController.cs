@@ -219,7 +219,7 @@ namespace BB.Features.Pvp.Duel
         /// </summary>
         private async Task LoadModulesAsync()
         {
-            var pvpModuleSystem = _createControllerCommand.CreateAndAddController<PvpModulesController>(this, viewContext: ViewContext, parent: Canvas);
+            var pvpModuleSystem = _createControllerCommand.CreateAndAddController<PvpModulesController>(this, viewContext: ViewContext, canvas: Canvas);
             var loadRequestedEvent = new PvpModuleSystemLoadRequestedEvent();
             await pvpModuleSystem.DispatchAsyncEventAsync(loadRequestedEvent);
 

@@ -80,9 +80,9 @@ namespace BB.Features.Pvp.Logging
         public void LogTimerSynchronized(long difference, string message)
         {
             _eventStream.SendAsync(GeneratedEvents.PVP_TIMER_SYNC(
-                matchingGameId: GetGameId(),
-                diff: difference,
-                message: message));
+                gameId: GetGameId(),
+                timeDelta: difference,
+                ixtalorMessage: message));
         }
         
         /// <summary>
@@ -92,10 +92,10 @@ namespace BB.Features.Pvp.Logging
         public void LogMatchingHideState(DateTime duelStartTime, DateTime currentTime)
         {
             _eventStream.SendAsync(GeneratedEvents.PVP_MATCHING_STATE(
-                matchingGameId: GetGameId(),
-                startTime: duelStartTime.ToUnixMillisecondsTime(),
-                serverTime: currentTime.ToUnixMillisecondsTime(),
-                timerMisplaced: duelStartTime < currentTime
+                gameId: GetGameId(),
+                duelStartTime: duelStartTime.ToUnixMillisecondsTime(),
+                currentTime: currentTime.ToUnixMillisecondsTime(),
+                isSkipped: duelStartTime < currentTime
             ));
         }
         

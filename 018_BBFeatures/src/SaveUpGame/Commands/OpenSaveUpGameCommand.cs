@@ -136,7 +136,7 @@ namespace BB.Features.SaveUpGame.Commands
                             {
                                 // Waits for the modal slot and blocks the featured system while
                                 // the game is up, so no other featured popup opens over it.
-                                var lockGameState = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token);
+                                var lockGameState = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token);
                                 if (token.IsCancellationRequested)
                                 {
                                     // Same leak rule as for the controller: a lock acquired just

@@ -411,7 +411,7 @@ namespace BB.Features.Teams.Chat {
                                                                                    view.TooltipPlaceholder,
                                                                                    templatePosition,
                                                                                    model.PostedBy,
-                                                                                   isChatUserTooltip: true
+                                                                                   isUseSpinner: true
                                                                                   );
 
                 using (var childContext = ViewContext.CreateChild()) {

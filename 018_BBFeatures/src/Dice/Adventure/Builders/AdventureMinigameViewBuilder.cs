@@ -95,7 +95,7 @@ namespace BB.Features.Dice.Adventure.Builders
                                                    _context.DoubleDiceBoosterExpiration);
             // The roll button takes a formatted string, so grouping separators are added here and
             // not in the view.
-            minigameView.RollButton.SetRollsCount(_context.RollsCount.ToCommaSeparatedString());
+            minigameView.RollButton.SetRollsCount(_context.RollsCount.ToCommaSeparatedString(), false);
             minigameView.Goal = goalView;
             goalView.SetProgress(_context.ProgressBar.Min, _context.ProgressBar.Max, _context.ProgressBar.Current);
             return new OperationResult<IAdventureMinigameView>(minigameView);

@@ -116,7 +116,7 @@ namespace BB.Features.Dice.Common.Builders
 
 			// Matches ids such as "tile_12" or "tile_12_bg" and sorts them by their numeric part,
 			// so "tile_10" comes after "tile_9" rather than after "tile_1".
-			var tileNodes = boardView.Content.FindByIdPatternEx("tile_(?<id>\\d+)(_\\w+)?$").OrderBy(t => int.Parse(t.Item2.Groups["id"].Value)).Select(t => t.Item1).ToList();
+			var tileNodes = boardView.Content.FindByIdPatternEx<ContainerNode>("tile_(?<id>\\d+)(_\\w+)?$").OrderBy(t => int.Parse(t.Item2.Groups["id"].Value)).Select(t => t.Item1).ToList();
 
 			// Each tile model needs exactly one node; a mismatch means the theme and the board
 			// data disagree.

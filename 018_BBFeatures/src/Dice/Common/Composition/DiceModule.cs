@@ -13,6 +13,7 @@ using BB.Features.Dice.Common.Commands;
 using BB.Features.Dice.Common.Scheduling;
 using BB.Features.Dice.Common.Views;
 using BB.Features.Dice.Common.Views.Popups;
+using BB.Features.Dice.Communication;
 using BB.Features.Dice.Communication.Analytics;
 using BB.Features.Dice.Communication.Api;
 using BB.Features.Dice.Communication.Converters;

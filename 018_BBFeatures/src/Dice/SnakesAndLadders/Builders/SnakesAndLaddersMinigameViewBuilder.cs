@@ -65,7 +65,7 @@ namespace BB.Features.Dice.SnakesAndLadders.Builders
             // The cast assumes the context UI config for this event is always a
             // SnakesAndLaddersUiConfig and throws otherwise.
             minigameView.SetUpBoardScroll((SnakesAndLaddersUiConfig)_context.UiConfig);
-            minigameView.RollButton.SetRollsCount(_context.RollsCount.ToCommaSeparatedString());
+            minigameView.RollButton.SetRollsCount(_context.RollsCount.ToCommaSeparatedString(), false);
             minigameView.Board = boardView;
             minigameView.Meeple = meepleView;
             minigameView.PointsMeter.SetProgress(_context.CurrentPoints, _context.MaxPoints);

@@ -24,6 +24,7 @@ namespace BB.Features.FeaturedSystem.Components.Model
 	{
 		Undefined = -1,
 		Hidden,
-		Visible
+		Visible,
+		Off = Hidden
 	}
 }

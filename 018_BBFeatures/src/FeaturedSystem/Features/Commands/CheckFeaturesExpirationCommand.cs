@@ -51,7 +51,7 @@ namespace BB.Features.FeaturedSystem.Features.Commands
                 return;
             }
 
-            expiredFeatures.ForEach(x => _featuredSystemRepository.Expire(x));
+            expiredFeatures.ForEach(x => _featuredSystemRepository.Expire(x, 0));
         }
     }
 }

@@ -286,7 +286,7 @@ namespace BB.Features.Pvp.Core.Controllers
 
 			// The lobby is created against the lobby part of the popup view, so
 			// CreateMinigamePopupViewAsync must have succeeded first.
-			var operation = await _createControllerCommand.CreateControllerAsync<PvpLobbyController>(null, ViewContext.CreateChild(), _minigameView.Lobby, stopToken: StopToken);
+			var operation = await _createControllerCommand.CreateControllerAsync<PvpLobbyController>(null, ViewContext.CreateChild(), _minigameView.Lobby, cancellationToken: StopToken);
 			if ( operation.IsCancelled || IsControllerDead )
 			{
 				operation.DisposeIfCompleted();

@@ -139,7 +139,7 @@ namespace BB.Features.Pvp.Core.Controllers
                 var parameters = new PvpModuleLifecycleController.Parameters(infoProvider, module, moduleFactory);
                 var result = await _createControllerCommand.CreateControllerAsync<PvpModuleLifecycleController, PvpModuleLifecycleController.Parameters>(
                     parameters,
-                    viewCallback: null,
+                    prepareAction: null,
                     ViewContext,
                     Canvas,
                     null,

@@ -22,12 +22,12 @@ namespace BB.Features.Pvp.Duel.Communication {
             // Cancellation counts as a failed connect even when the service connected, so callers
             // never get game data after cancelling.
             if (!result.IsSuccessful || token.IsCancellationRequested) {
-                return new PvpDuelMessagingConnectResult(connected: false, null, result.Exception);
+                return new PvpDuelMessagingConnectResult(isSuccessful: false, null, result.Exception);
             }
 
             // Only the game id from the connect result is passed on as duel data.
             var duelData = new DuelDataModel(gameId: result.GameId);
-            return new PvpDuelMessagingConnectResult(connected: true, duelData, null);
+            return new PvpDuelMessagingConnectResult(isSuccessful: true, duelData, null);
         }
 
         public Task<MessagingDisconnectResult> DisconnectAsync() {

@@ -46,7 +46,7 @@ namespace BB.Features.Pvp.Duel.Views
 
       FramePulse = rootNode.GetFramePulse();
       
-      rootNode.AddProgressBarScale(scalePath: "scale_pbar");
+      rootNode.AddProgressBarScale(progressBarNodesId: "scale_pbar");
       
       UserProfile = new PvpUserProfileComponent(rootNode.FindByIdAndVerify<AbstractNode>("player_info"));
       OpponentProfile = new PvpUserProfileComponent(rootNode.FindByIdAndVerify<ContainerNode>("opponent_info"));

@@ -123,8 +123,8 @@ namespace BB.Features.SaveUpGame.Market.Views
         protected SaveUpMarketOfferViewBase(ContainerNode rootNode, IHierarchicContentManager contentManager) : base(rootNode, contentManager)
         {
             LayoutItem = rootNode.FindByIdAndVerify<LinearLayoutGroupNode>("btn_product_cont");
-            OfferRewards = new BB.Features.Views.Components.RewardsComponent(rootNode.FindByIdAndVerify("rewards_cont"));
-            Price = new BB.Features.Views.Components.RewardsComponent(rootNode.FindByIdAndVerify("value_cont"));
+            OfferRewards = new BB.Features.Views.Components.RewardsComponent(rootNode.FindByIdAndVerify<AbstractNode>("rewards_cont"));
+            Price = new BB.Features.Views.Components.RewardsComponent(rootNode.FindByIdAndVerify<AbstractNode>("value_cont"));
 
             var sButtonNode = rootNode.FindByIdAndVerify<Monosyne.Scene.V3.Widgets.AbstractButtonNode>("btn_product");
             sButtonNode.Clicked += () => { OfferClicked(_offerNumber); };

@@ -8,6 +8,7 @@ using BB.MonosyneExt.Actions;
 using BB.Utils;
 using Monosyne.Actions;
 using Monosyne.Scene.V3;
+using LinearMoveFromToObjectAction = BB.Features.Dice.Common.Animators.LinearMoveFromToObjectAction;
 
 namespace BB.Features.Dice.Common.Actions.CollectDicePoints
 {

@@ -167,7 +167,7 @@ namespace BB.Features.Dice.Common.Actions.SideMission
             sideMissionView.MissionId = sideMissionModel.Id;
             sideMissionView.IsActive = true;
             sideMissionView.SetMissionHeader(sideMissionModel.TargetHeader);
-            sideMissionView.SetMissionProgress(0, sideMissionModel.Goal);
+            sideMissionView.SetMissionProgress(0, sideMissionModel.Goal, 0);
             return _setupRewardsComponentCommand.ExecuteAsync(sideMissionView.RewardsComponent, sideMissionModel.Rewards, token);
         }
 

@@ -107,43 +107,43 @@ namespace BB.Features.Pvp.Core.Communication.Api
         }
 
         private static readonly ZuulRpcAddress ArenaPurchaseRpc = new ZuulRpcAddress(
-            address: ArenaPurchaseRpcMethod,
-            placement: RequestPlacement.Body,
-            method: HttpMethod.POST);
+            rpcMethod: ArenaPurchaseRpcMethod,
+            requestPlacement: RequestPlacement.Body,
+            httpMethod: HttpMethod.POST);
 
         /// <summary>
         /// Lobby data is a GET with its id in the query arguments, while the other calls, apart
         /// from ticket purchase, POST a body.
         /// </summary>
         private static readonly ZuulRpcAddress GetLobbyRpc = new ZuulRpcAddress(
-            address: GetLobbyRpcMethod,
-            placement: RequestPlacement.GetArguments,
-            method: HttpMethod.GET);
+            rpcMethod: GetLobbyRpcMethod,
+            requestPlacement: RequestPlacement.GetArguments,
+            httpMethod: HttpMethod.GET);
 
         private static readonly ZuulRpcAddress ProcessDuelResultsRpc = new ZuulRpcAddress(
-            address: ProcessDuelResultsRpcMethod,
-            placement: RequestPlacement.Body,
-            method: HttpMethod.POST);
+            rpcMethod: ProcessDuelResultsRpcMethod,
+            requestPlacement: RequestPlacement.Body,
+            httpMethod: HttpMethod.POST);
 
         private static readonly ZuulRpcAddress SendImpressionRpc = new ZuulRpcAddress(
-            address: SendImpressionRpcMethod,
-            placement: RequestPlacement.Body,
-            method: HttpMethod.POST);
+            rpcMethod: SendImpressionRpcMethod,
+            requestPlacement: RequestPlacement.Body,
+            httpMethod: HttpMethod.POST);
 
         private static readonly ZuulRpcAddress CompleteTutorialRpc = new ZuulRpcAddress(
-            address: CompleteTutorialRpcMethod,
-            placement: RequestPlacement.Body,
-            method: HttpMethod.POST);
+            rpcMethod: CompleteTutorialRpcMethod,
+            requestPlacement: RequestPlacement.Body,
+            httpMethod: HttpMethod.POST);
 
         private static readonly ZuulRpcAddress CloseRpc = new ZuulRpcAddress(
-            address: CloseRpcMethod,
-            placement: RequestPlacement.Body,
-            method: HttpMethod.POST);
+            rpcMethod: CloseRpcMethod,
+            requestPlacement: RequestPlacement.Body,
+            httpMethod: HttpMethod.POST);
 
         private static readonly ZuulRpcAddress BuyTicketsRpc = new ZuulRpcAddress(
-            address: BuyTicketsRpcMethod,
-            placement: RequestPlacement.GetArguments,
-            method: HttpMethod.GET);
+            rpcMethod: BuyTicketsRpcMethod,
+            requestPlacement: RequestPlacement.GetArguments,
+            httpMethod: HttpMethod.GET);
 
         private readonly IZuulRequestConveyor _zuulRequestConveyor;
     }

@@ -84,8 +84,8 @@ namespace BB.Features.Pvp.Core.Communication.Converters
         {
             return new PvpDuelResultsModel(
                 rewardSkins: dto.rewardSkins.SelectArraySafe(_rewardConverter.Convert),
-                rewards: dto.processedRewards.SelectArraySafe(_rewardConverter.Convert),
-                feedPost: Feedpost.FromBragInfo(dto.feedpost),
+                processedRewards: dto.processedRewards.SelectArraySafe(_rewardConverter.Convert),
+                feedpost: Feedpost.FromBragInfo(dto.feedpost),
                 progressUpdate: ConvertToProgressUpdateModel(dto.personalProgressiveUpdate),
                 users: dto.users.SelectArraySafe(userDto => new PvpDuelResultsUserModel(userDto.userId, ConvertToUserStatisticsModel(userDto.stats))),
                 refundGameIds: dto.refundGameIds,
@@ -112,7 +112,7 @@ namespace BB.Features.Pvp.Core.Communication.Converters
                 dto.id,
                 dto.unlockedArenaId,
                 rewardSkins: dto.rewardSkins.SelectArray(_rewardConverter.Convert),
-                rewards: dto.processedRewards.SelectArray(_rewardConverter.Convert));
+                processedRewards: dto.processedRewards.SelectArray(_rewardConverter.Convert));
         }
 
         public PvpEndRoundUserModel[] ConvertToEndRoundUserModel(PvpEndRoundUserDto[] users)
@@ -135,8 +135,8 @@ namespace BB.Features.Pvp.Core.Communication.Converters
         {
             return new PvpMultiplierModel(
                 startReels: ToReels(multiplier.sectorsCount, multiplier.startAmount),
-                endReels: ToReels(multiplier.sectorsCount, multiplier.amount),
-                sectorsCount: multiplier.sectorsCount,
+                finalReels: ToReels(multiplier.sectorsCount, multiplier.amount),
+                reelsCount: multiplier.sectorsCount,
                 isJackpot: multiplier.isJackpot,
                 multiplier.winnerRewards.SelectArraySafe(_rewardConverter.Convert));
         }
@@ -187,7 +187,7 @@ namespace BB.Features.Pvp.Core.Communication.Converters
         {
             return new PvpArenaModel(
                 id: dto.id,
-                isAvailable: dto.isOpened,
+                isOpened: dto.isOpened,
                 price: dto.price,
                 progressToUnlock: dto.progressToUnlock,
                 paytable: ConvertToPaytableModel(dto.paytable));
@@ -196,16 +196,16 @@ namespace BB.Features.Pvp.Core.Communication.Converters
         private PvpArenaPaytableModel ConvertToPaytableModel(PvpPaytableDto dto)
         {
             return new PvpArenaPaytableModel(
-                maximumCreditReward: dto.maximumCreditsReward,
-                winRewards: dto.winnerRewards.SelectArraySafe(_rewardConverter.Convert),
-                loseRewards: dto.looserRewards.SelectArraySafe(_rewardConverter.Convert));
+                maximumCreditsReward: dto.maximumCreditsReward,
+                winnerRewards: dto.winnerRewards.SelectArraySafe(_rewardConverter.Convert),
+                looserRewards: dto.looserRewards.SelectArraySafe(_rewardConverter.Convert));
         }
 
         private static PvpUserStatisticModel ConvertToUserStatisticsModel(PvpUserStatisticDto dto)
         {
             return new PvpUserStatisticModel(
-                gamesPlayed: dto.duelsPlayed,
-                gamesWon: dto.duelsWon,
+                duelsPlayed: dto.duelsPlayed,
+                duelsWon: dto.duelsWon,
                 bestStreak: dto.bestStreak);
         }
 
@@ -215,7 +215,7 @@ namespace BB.Features.Pvp.Core.Communication.Converters
                 name: dto.name,
                 avatar: UserAvatarConverter.ToModel(dto.avatar),
                 flag: string.IsNullOrWhiteSpace(dto.flag) ? "default" : dto.flag,
-                frame: dto.frameId);
+                frameId: dto.frameId);
         }
 
         private static PvpMatchingModel ConvertToMatchingModel(PvpArenaPurchaseResponse dto)
@@ -223,7 +223,7 @@ namespace BB.Features.Pvp.Core.Communication.Converters
             return new PvpMatchingModel(
                 gameId: dto.gameId,
                 accessToken: dto.accessToken,
-                gameServerInfo: dto.gameServerUrl);
+                gameServerUrl: dto.gameServerUrl);
         }
 
         private readonly IRewardConverter _rewardConverter;

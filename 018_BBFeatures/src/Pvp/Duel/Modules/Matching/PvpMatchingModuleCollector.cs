@@ -18,7 +18,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching
         public bool TryCollect(out IPvpModuleInfoProvider infoProvider)
         {
             // The id must stay equal to PvpMatchingModule.ModuleId.
-            var info = new PvpModuleInfo("PvpMatchingModule", version: 1);
+            var info = new PvpModuleInfo("PvpMatchingModule", priority: 1);
             var resourcesProvider = new PvpMatchingModuleResourcesBundleIdsProvider(_context);
             
             infoProvider = new PvpMatchingModuleInfoProvider(info, resourcesProvider);

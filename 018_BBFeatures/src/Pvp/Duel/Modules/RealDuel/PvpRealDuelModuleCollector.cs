@@ -1,4 +1,5 @@
 using BB.Features.Pvp.Core;
+using BB.Features.Pvp.Core.Models;
 using BB.Features.Pvp.Core.Modules;
 
 namespace BB.Features.Pvp.Duel.Modules.RealDuel

@@ -74,7 +74,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Updaters
                 {
                     // The daub animation is added to the flow before the hammer overlay, while the
                     // mole path adds them the other way round.
-                    await new Flow(token)
+                    await new global::Core.Utils.Flow(token)
                         .WithTask(() => base.AnimateSquareAsync(squareModel, cardView, withAnimation, token))
                         .WithTask(() => _squaresAnimationsComponent.ShowAnimationOnSquareAsync(squareModel.Index, squareAnimation, token))
                         .Run();
@@ -101,7 +101,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Updaters
                 using (var squareAnimation = creationResult.Result)
                 {
                     // The mole disappear overlay is added first and the daub animation second.
-                    await new Flow(token)
+                    await new global::Core.Utils.Flow(token)
                         .WithTask(() => _squaresAnimationsComponent.ShowAnimationOnSquareAsync(squareModel.Index, squareAnimation, token))
                         .WithTask(() => base.AnimateSquareAsync(squareModel, cardView, withAnimation, token))
                         .Run();

@@ -84,7 +84,7 @@ namespace BB.Features.Pvp.Duel.Modules.DuelFinish.Commands
 
                 Task showPopupTask = null;
 
-                await new Flow(token, "Show duel finish popup")
+                await new global::Core.Utils.Flow(token, "Show duel finish popup")
                     .WithVoid(() =>
                     {
                         // The popup task is started here but awaited later, so the steps below run

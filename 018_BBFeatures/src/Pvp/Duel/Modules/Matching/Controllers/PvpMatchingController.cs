@@ -139,7 +139,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Controllers
             // answer.
             var hasRewards = _context.Event.CurrentDuel.Multiplier.WinnerRewardsWithoutCredits.Count > 0;
             
-            await new Flow(StopToken, "PvpMatchingController.FinishMatchingAsync")
+            await new global::Core.Utils.Flow(StopToken, "PvpMatchingController.FinishMatchingAsync")
                 .WithVoid(() =>
                 {
                     // An invisible overlay blocks input during the reveal and countdown, and
@@ -168,7 +168,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Controllers
             Task showViewTask = e.MatchingStatus == PvpDuelMatchingStatus.MatchingTimeout 
                     ? _matchingView.ShowOpponentNotFoundAsync(StopToken) : Task.CompletedTask;
 
-            return new Flow(StopToken, "PvpMatchingController.ShowOpponentNotFoundAsync")
+            return new global::Core.Utils.Flow(StopToken, "PvpMatchingController.ShowOpponentNotFoundAsync")
                 .WithTask(() => _eventAggregator.OpenLobbyRequested.RaiseAsync())    
                 .WithTask(() => showViewTask)    
                 .WithVoid(DisposeView)

@@ -1,3 +1,4 @@
+using BB.EventBus;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

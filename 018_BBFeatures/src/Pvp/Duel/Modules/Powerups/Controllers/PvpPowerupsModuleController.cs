@@ -110,9 +110,9 @@ namespace BB.Features.Pvp.Duel.Modules.Powerups.Controllers
             OperationResult<(PvpUserPowerupsController, PvpOpponentPowerupsController)> operation =
             await TransactionsFacade.CreateAllOrDisposeAsync(
                 () => _createControllerCommand.CreateControllerAsync<PvpUserPowerupsController, PvpUserPowerupsController.Parameters>(
-                new PvpUserPowerupsController.Parameters(InfoProvider.Powerups.User), token: token),
+                new PvpUserPowerupsController.Parameters(InfoProvider.Powerups.User), cancellationToken: token),
                 () => _createControllerCommand.CreateControllerAsync<PvpOpponentPowerupsController, PvpOpponentPowerupsController.Parameters>(
-                new PvpOpponentPowerupsController.Parameters(InfoProvider.Powerups.Opponent), token: token),
+                new PvpOpponentPowerupsController.Parameters(InfoProvider.Powerups.Opponent), cancellationToken: token),
             token);
             if (operation.IsCancelled)
                 return;
@@ -154,7 +154,7 @@ namespace BB.Features.Pvp.Duel.Modules.Powerups.Controllers
         {
             // Power-up icons are shown first and the charge bars second; each raise waits for the
             // previous one to finish.
-            return new Flow(token, nameof(ShowPowerupsAsync))
+            return new global::Core.Utils.Flow(token, nameof(ShowPowerupsAsync))
                 .WithTask(() => _duelEventBus.RaiseAsync(PvpShowPowerupsRequestedEvent.Default, StopToken))
                 .WithTask(() => _duelEventBus.RaiseAsync(PvpShowPowerupBarRequestedEvent.Default, StopToken))
             .Run();

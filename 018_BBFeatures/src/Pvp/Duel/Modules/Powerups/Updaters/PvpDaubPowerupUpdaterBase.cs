@@ -59,7 +59,7 @@ namespace BB.Features.Pvp.Duel.Modules.Powerups.Updaters
                     // The animation is disposed only after both parallel tasks finish.
                     using (squareAnimation)
                     {
-                        await new Flow(token, $"{nameof(AnimateSquareAsync)}")
+                        await new global::Core.Utils.Flow(token, $"{nameof(AnimateSquareAsync)}")
                             .WithTask(() => base.AnimateSquareAsync(squareModel, cardView, iconNode, order, token), null)
                             .WithTask(() => _squaresAnimationsComponent.ShowAnimationOnSquareAsync(squareModel.Index, squareAnimation, token), null)
                             .Run();

@@ -121,7 +121,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Controllers
         {
             // The tutorial controller is a child of this module and draws into the duel view's
             // content.
-            _createControllerCommand.CreateAndAddController<PvpTutorialController>(this, content: context.DuelView.Content);
+            _createControllerCommand.CreateAndAddController<PvpTutorialController>(this, canvas: context.DuelView.Content);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Events.Handlers
                 // caught.
                 var clickTask = TaskUtils.FromEventSafe(handler => buttonView.Clicked += handler,
                     handler => buttonView.Clicked -= handler, token);
-                return new Flow(token, nameof(PvpTutorialCheckBingoPatternEventHandler))
+                return new global::Core.Utils.Flow(token, nameof(PvpTutorialCheckBingoPatternEventHandler))
                     .WithVoid(() => (_userCardViewHolder.View as IPvpCardView).BlockEvents())
                     .WithTask(() => Task.Delay(TutorialModel.Config.DelayBeforeAnimationMs, token))
                     .WithVoid(() => buttonView.ShowBingoAlert())
