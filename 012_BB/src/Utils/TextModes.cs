@@ -11,6 +11,9 @@ namespace BB.Utils
         Singular_Text,
         Plural,
         Shortened = Short,
+        Full,
+        SeparatedThousands = Long,
+        AsIs = Default,
         Normal = Default
     }
 }

@@ -71,17 +71,28 @@ namespace BB.UI.ShowingBehavior
         ShouldBeCancelledIfPopupCached = 1L << 58,
         ShouldBeCancelledIfDictionaryInProgress = 1L << 59,
         ShouldBeCancelledIfDictionaryShowing = 1L << 60,
-        // Other names the dice popups use for existing options, and the custom close they ask for.
+        // Options the chef popups set; no showing behaviour reads them. The 64 bits are used up, so
+        // the hide-side DeferDisable and HideNonVisible share the bits of the show-side DeferDelayed
+        // and ShowActive, and the others are other names of existing options.
+        CloseRunningState = 1L << 61,
+        DeferDelayed = 1L << 62,
+        ShowActive = 1L << 63,
+        DeferDisable = DeferDelayed,
+        HideNonVisible = ShowActive,
+        ShowAndHideOverlay = ShowOverlay,
+        DestroyPrevious = HideCurrent,
+        BlockUntilShown = AwaitShowing,
+        UseFullScreen = Fullscreen,
+        // Names the dice and pvp popups set; no showing behaviour reads them either, so the ones
+        // that are not other names of existing options share the last bits with the chef options.
         NoTapOutside = NoOffClick,
         NoDim = NoOverlay,
         FullscreenPopup = Fullscreen,
-        NeedsCustomClose = 1L << 61,
-        // Names the pvp popups use: the snapshot and fades under their show/hide names, the parent
-        // fully hidden behind the popup and the rewards shown with it.
+        NeedsCustomClose = CloseRunningState,
         ShowSnapshot = Snapshot,
         ShowFade = FadeIn,
         HideFade = FadeOut,
-        FullyHideParent = 1L << 62,
-        ShowRewards = 1L << 63
+        FullyHideParent = DeferDelayed,
+        ShowRewards = ShowActive
     }
 }

@@ -1,10 +1,9 @@
+using BB.Assets;
+
 namespace BB.Features.Rewards.Views
 {
-    using BB.Assets;
-
     /// <summary>
-    /// The view of one reward item: its content node, created by the reward view factories and
-    /// placed into reward containers.
+    /// The icon of a reward, made from a scene of the reward's own type.
     /// </summary>
     public interface IRewardItemContentView : IContentView
     {
