@@ -10,5 +10,4 @@ using PackageAttributes;
 [assembly: AssemblyConfiguration("")]
 [assembly: InternalsVisibleTo("BB.Features.TestHelpers")]
 [assembly: InternalsVisibleTo("BB.Slots")]
-[assembly: InternalsVisibleTo("BB.Features.Tests")]
 [assembly: Package("com.telrania.bb.features", "features/")]
