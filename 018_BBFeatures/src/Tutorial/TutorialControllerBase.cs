@@ -6,6 +6,7 @@ using BB.Controllers;
 using BB.Features.Events;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Utils;
+using BB.MonosyneExt;
 using BB.Utils;
 using BB.MonosyneExt;
 using Core;

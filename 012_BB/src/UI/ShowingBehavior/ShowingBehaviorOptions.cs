@@ -83,6 +83,8 @@ namespace BB.UI.ShowingBehavior
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen,
+        // The level-up popup's option; nothing reads it, so it shares the bit of the teams' FadeInBlocker.
+        FadeCloseOnly = FadeInBlocker,
         // Names the dice and pvp popups set; no showing behaviour reads them either, so the ones
         // that are not other names of existing options share the last bits with the chef options.
         NoTapOutside = NoOffClick,
