@@ -121,7 +121,8 @@ namespace BB.Features.PlayerTournament.Icon
                 players,
                 prizes,
                 styleConfigs,
-                tournamentItems);
+                tournamentItems,
+                default);
         }
 
         /// <summary>
@@ -313,7 +314,9 @@ namespace BB.Features.PlayerTournament.Icon
                 dto.score,
                 dto.rank, 
                 dto.profile?.firstName,
-                dto.profile?.lastName);
+                dto.profile?.lastName,
+                default,
+                default);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ namespace BB.Features.PlayerTournament.Communication.Model
 	[Enum(Marshalling = MarshallAs.String)]
     public enum PlayerStatus
     {
+        None = 0,
         Pending = 1,
 		Participant = 2
 	}
