@@ -261,12 +261,12 @@ namespace BB.Features.ErrorHandling
         }
 
         /// <summary>
-        /// Only NoAuthorization and UserChanged are matched. Any other social error type is left to
+        /// Only NoAuth and UserChanged are matched. Any other social error type is left to
         /// later rules.
         /// </summary>
         public INetworkExecutionStrategyBuilder CancelIfSocialNetworkAuthException()
         {
-            _builder.OnException<SocialNetworkException>(HandleNoAuthSocialNetworkExceptionAsync, e => e.ErrorType == SocialErrorType.NoAuthorization)
+            _builder.OnException<SocialNetworkException>(HandleNoAuthSocialNetworkExceptionAsync, e => e.ErrorType == SocialErrorType.NoAuth)
                 .Return()
                 .OnException<SocialNetworkException>(HandleUserChangedSocialNetworkExceptionAsync, e => e.ErrorType == SocialErrorType.UserChanged)
                 .Return();
