@@ -10,4 +10,5 @@ using PackageAttributes;
 [assembly: AssemblyConfiguration("")]
 [assembly: InternalsVisibleTo("BB.Features.TestHelpers")]
 [assembly: InternalsVisibleTo("BB.Slots")]
+[assembly: InternalsVisibleTo("BB.Features.Tests")]
 [assembly: Package("com.telrania.bb.features", "features/")]
