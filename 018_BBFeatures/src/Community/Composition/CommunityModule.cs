@@ -1,6 +1,7 @@
 using BB.Features.Community.Analytics;
 using BB.Features.Community.Commands;
 using BB.Features.Community.Views;
+using Ioc;
 using BB.Features.Composition.Infra;
 
 namespace BB.Features.Community.Composition

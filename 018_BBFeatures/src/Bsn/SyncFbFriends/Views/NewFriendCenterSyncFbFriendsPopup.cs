@@ -59,7 +59,7 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
         {
             _commonSounds = commonSounds;
             _config = LoadConfig<Config>("sync_friends");
-            _friendsPlaceholder = rootNode.FindByIdAndVerify<ContainerNode>(key: "friends_list_container");
+            _friendsPlaceholder = rootNode.FindByIdAndVerify<ContainerNode>(id: "friends_list_container");
             
             // The table is bound to one row template whose view pool holds rowsCount *
             // columnsCount items, enough for a full viewport of rows.
@@ -77,7 +77,7 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
                     .Build()
             };
             
-            var scrollBarNode = rootNode.FindByIdAndVerify<SpriteScrollBarNode>(key: "scroll_bar");
+            var scrollBarNode = rootNode.FindByIdAndVerify<SpriteScrollBarNode>(id: "scroll_bar");
             _friendsTable.VerticalBar = scrollBarNode;
             scrollBarNode.HideBehavior = new BB.UI.ScrollBehavior.VisibilityScrollBarHideBehavior(rootNode.FindByIdAndVerify<ContainerNode>("scroll_bar_container"));
             scrollBarNode.Style = ScrollBarStyle.Mono;
@@ -86,18 +86,18 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
             // config.
             _scrollableTableShadowComponent = new ScrollableTableShadowComponent(_friendsTable, rootNode, _config.shadowVisibilityThreshold);
             
-            _selectedCountTextNode = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(key: "selected_friends_txt");
-            _allCountTextNode = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(key: "all_friends_txt");
-            _selectedMark = _rootNode.FindByIdAndVerify<IControlComponentHolder>(key: "mark");
+            _selectedCountTextNode = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(id: "selected_friends_txt");
+            _allCountTextNode = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(id: "all_friends_txt");
+            _selectedMark = _rootNode.FindByIdAndVerify<IControlComponentHolder>(id: "mark");
                 
-            var searchInput = rootNode.FindByIdAndVerify<TextLineEditorNode>(key: "editor_node");
+            var searchInput = rootNode.FindByIdAndVerify<TextLineEditorNode>(id: "editor_node");
             searchInput.EditableText.TextChanged += OnSearchChanged;
             searchInput.AddHideInputBehavior(touchTranslator);
-            _watermark = rootNode.FindByIdAndVerify<ControlNode>(key: "watermark");
-            _selectAllNode = rootNode.FindByIdAndVerify<CheckBoxNode>(key: "check");
-            _sendButton = rootNode.FindByIdAndVerify<AbstractButtonNode>(key: "send_btn");
-            var crossBtn = rootNode.FindByIdAndVerify<AbstractButtonNode>(key: "cross_search_btn");
-            _crossSearchContainer = rootNode.FindByIdAndVerify<ControlNode>(key: "go_btn");
+            _watermark = rootNode.FindByIdAndVerify<ControlNode>(id: "watermark");
+            _selectAllNode = rootNode.FindByIdAndVerify<CheckBoxNode>(id: "check");
+            _sendButton = rootNode.FindByIdAndVerify<AbstractButtonNode>(id: "send_btn");
+            var crossBtn = rootNode.FindByIdAndVerify<AbstractButtonNode>(id: "cross_search_btn");
+            _crossSearchContainer = rootNode.FindByIdAndVerify<ControlNode>(id: "go_btn");
             // Clearing the text raises TextChanged, so the search is reset and the watermark and
             // cross button restored through OnSearchChanged.
             crossBtn.Clicked += () => searchInput.EditableText.Text = "";
@@ -113,7 +113,7 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
             // Starts with the prompt because the search field is empty when the popup opens.
             _watermark.ToState("input_prompt");
             
-            HandleCloseButton(rootNode.FindByIdAndVerify<AbstractButtonNode>(key: "back_btn"));
+            HandleCloseButton(rootNode.FindByIdAndVerify<AbstractButtonNode>(id: "back_btn"));
         }
         
         /// <summary>

@@ -44,9 +44,9 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
             _userAvatarView = userAvatarViewFactory.Create(_avatarContainer.BoundingRect.Size());
             _avatarContainer.AddChild(_userAvatarView);
             
-            _selectedCheckBox = rootNode.FindByIdAndVerify<CheckBoxNode>(key: "check");
-            _userName = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(key: "txt_name");
-            _selectedMark = _rootNode.FindByIdAndVerify<IControlComponentHolder>(key: "mark");
+            _selectedCheckBox = rootNode.FindByIdAndVerify<CheckBoxNode>(id: "check");
+            _userName = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(id: "txt_name");
+            _selectedMark = _rootNode.FindByIdAndVerify<IControlComponentHolder>(id: "mark");
 
             _selectedCheckBox.Clicked += AnimateSelectItem;
             // The layers are taken out for scroll rendering and handed back when _extractLayer is

@@ -24,11 +24,11 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
         public SyncAllFbFriendsPopup(ContainerNode rootNode, IHierarchicContentManager contentManager, IPopupKeyboardSettings keyboardSettings) 
             : base(rootNode, contentManager)
         {
-            HandleCloseButton(rootNode.FindByIdAndVerify<AbstractButtonNode>(key: "cancel_btn"));
+            HandleCloseButton(rootNode.FindByIdAndVerify<AbstractButtonNode>(id: "cancel_btn"));
             // The back button does nothing here; only the cancel and ok buttons react.
             IgnoreBackButton();
             
-            var okButton = rootNode.FindByIdAndVerify<AbstractButtonNode>(key: "ok_btn");
+            var okButton = rootNode.FindByIdAndVerify<AbstractButtonNode>(id: "ok_btn");
             // Pressing ok raises SyncClicked but does not close the popup itself.
             okButton.Clicked += () => SyncClicked();
             okButton.AddEnterKeyHandlerIf(keyboardSettings.HandleEnterKey);

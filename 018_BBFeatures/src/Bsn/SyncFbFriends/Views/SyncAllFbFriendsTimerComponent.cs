@@ -25,8 +25,8 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
 
         public SyncAllFbFriendsTimerComponent(AbstractNode node)
         {
-            _timerCounter = node.FindByIdAndVerify<AbstractTextRendererNode>(key: "finish_time");
-            _timerStates = node.FindByIdAndVerify<IControlComponentHolder>(key: "timer");
+            _timerCounter = node.FindByIdAndVerify<AbstractTextRendererNode>(id: "finish_time");
+            _timerStates = node.FindByIdAndVerify<IControlComponentHolder>(id: "timer");
             _countdown = new Countdown(_timerCounter.Game.FramePulse);
             
             _countdown.Updated += OnCountdownUpdated;

@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using Ioc;
 using BB.Features.FeaturedSystem.Actions;
 using BB.Features.FeaturedSystem.Modules.ProductPurchases.Actions;
 

@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using Ioc;
 using BB.Features.FeaturedSystem.Components.Factory;
 using BB.Features.FeaturedSystem.Features.Content.Binding;
 using BB.Features.FeaturedSystem.Modules.RewardView.Components;

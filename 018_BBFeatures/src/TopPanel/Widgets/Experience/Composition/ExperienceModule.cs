@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using Ioc;
 using BB.Features.TopPanel.Widgets.Experience.Views;
 
 namespace BB.Features.TopPanel.Widgets.Experience.Composition

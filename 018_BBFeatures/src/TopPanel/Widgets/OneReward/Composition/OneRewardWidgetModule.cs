@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using Ioc;
 using BB.Features.TopPanel.Widgets.OneReward.Views;
 
 namespace BB.Features.TopPanel.Widgets.OneReward.Composition
