@@ -37,5 +37,12 @@ namespace BB.Features.Feed.Model
         BlitzyTreasure = 26,
         PlayerTournament = 29,
         Contests = 57,
+        /// <summary>
+        /// Kinds the slot pick games brag with: the scatter one is another spelling of Scatter;
+        /// the other two are not mapped to server codes here and are numbered apart from them.
+        /// </summary>
+        PickGameScatter = Scatter,
+        PickGameAdded = 1001,
+        PickGameWin = 1002,
     }
 }

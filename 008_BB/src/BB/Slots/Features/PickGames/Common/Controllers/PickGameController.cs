@@ -25,6 +25,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using XLog;
+using BB.Slots.Common.Flow;
 
 namespace BB.Slots.Features.PickGames.Common.Controllers
 {
@@ -128,7 +129,7 @@ namespace BB.Slots.Features.PickGames.Common.Controllers
 
         protected virtual TView CreateView()
         {
-            return SlotViewsFactory
+            return (TView) SlotViewsFactory
                 .Create<TView>()
                 .WithModel(Params.Model);
         }

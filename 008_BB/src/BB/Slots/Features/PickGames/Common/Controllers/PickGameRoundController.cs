@@ -21,6 +21,7 @@ using Core;
 using Core.Utils;
 using JetBrains.Annotations;
 using Monosyne;
+using BB.Slots.Common.Networking.Models.Machine;
 
 namespace BB.Slots.Features.PickGames.Common.Controllers
 {
