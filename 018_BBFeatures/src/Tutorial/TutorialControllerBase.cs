@@ -8,6 +8,7 @@ using BB.Features.Tutorial.Steps;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.Utils;
+using BB.MonosyneExt;
 using Core;
 using Monosyne.Scene.V3;
 

@@ -1,10 +1,9 @@
+using BB.Assets;
+
 namespace BB.Features.Rewards.Views
 {
-    using BB.Assets;
-
     /// <summary>
-    /// A reward item's view whose content may still be loading, so its container is sized once it
-    /// has a size.
+    /// The icon of a reward, made from a scene of the reward's own type.
     /// </summary>
     public interface IRewardItemContentView : IContentView
     {
