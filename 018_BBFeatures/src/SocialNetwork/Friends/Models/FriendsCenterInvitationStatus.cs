@@ -7,6 +7,7 @@ namespace BB.Features.SocialNetwork.Friends.Models
     {
         None,
         Sent,
-        Pending
+        Pending,
+        Available
     }
 }
