@@ -14,7 +14,16 @@ namespace BB.SocialNetwork
         /// </summary>
         NotSupportedInLimitedMode,
         Unknown,
-        /// <summary>The name the error handling reads for <see cref="NoAuth"/>.</summary>
+        /// <summary>
+        /// The social network is switched off.
+        /// </summary>
+        Disabled,
+
+        // Other names callers use for the values above.
+        NoPermissions = NoPermission,
+        UserUnauthorized = NoAuth,
+        NonSupportedInLimitedMode = NotSupportedInLimitedMode,
+        UserCanceled = Canceled,
         NoAuthorization = NoAuth
     }
 }
