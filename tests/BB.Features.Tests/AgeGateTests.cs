@@ -129,7 +129,7 @@ namespace BB.Features.Tests
             public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token, string message) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
         }
 
-        private class Root : ControllerBase
+        internal class Root : ControllerBase
         {
             protected override void OnInitialize() { }
             protected override void OnStart() { }
