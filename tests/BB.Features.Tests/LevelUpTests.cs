@@ -94,7 +94,7 @@ namespace BB.Features.Tests
         }
 
         /// <summary>The downloaded resources: each view is created as the container makes it.</summary>
-        private class ContainerResources : ICreateResourceCommand
+        internal class ContainerResources : ICreateResourceCommand
         {
             private readonly IContainer _container;
             public ContainerResources(IContainer container) => _container = container;
