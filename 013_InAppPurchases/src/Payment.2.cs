@@ -34,6 +34,8 @@ namespace InAppPurchases
         PurchaseServiceError = 4,
 
         TransactionId = 5,
+
+        Unfulfilled = ProductIsUnfulfilled,
     }
 
     /// <summary>

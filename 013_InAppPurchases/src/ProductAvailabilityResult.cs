@@ -9,6 +9,7 @@ namespace InAppPurchases
         NotAvailable,
         StoreNotInitialized,
         Failed,
-        Ok = Available
+        Ok = Available,
+        Restricted = 4
     }
 }

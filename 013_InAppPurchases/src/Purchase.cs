@@ -10,7 +10,8 @@ namespace InAppPurchases
     {
         UserCanceled = 0,
         Purchased = 1,
-        Failed = 2
+        Failed = 2,
+        Canceled = UserCanceled
     }
 
     /// <summary>

@@ -13,6 +13,11 @@ namespace InAppPurchases
         NotFulfilled,
         Failed,
         Error,
-        Postponed
+        Postponed,
+        AlreadyVerified,
+        // The names the payment verifiers use for a verified and a failed payment.
+        Success = Verified,
+        SUCCESS = Verified,
+        FAIL = Failed
     }
 }

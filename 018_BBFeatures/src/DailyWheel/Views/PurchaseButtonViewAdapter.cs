@@ -13,6 +13,8 @@ namespace BB.Features.DailyWheel.Views
     public class PurchaseButtonViewAdapter : IContentView
     {
         public ContainerNode Content { get; }
+
+        public bool IsDisposed => _purchaseButtonView.IsDisposed;
         
         private readonly IContentView _purchaseButtonView;
         private readonly ButtonNode _purchaseButton;

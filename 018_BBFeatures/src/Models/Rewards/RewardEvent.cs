@@ -236,6 +236,11 @@ namespace BB.Features.Models.Rewards
         /// Add new codes with explicit values. An implicit value would continue from 297.
         /// </summary>
         UseCollectionPass = 297,
+        /// <summary>
+        /// The name the in-game-currency store flow gives the purchase source when its product
+        /// names none.
+        /// </summary>
+        STORE = Purchase,
 
     }
 }

@@ -4,6 +4,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using BB.Assets;
 using BB.Controllers;
+using BB.Features.Payments.Common.Ui.Views;
 using BB.Features.Views.Generic;
 using BB.MonosyneExt.Utils;
 using PackageAttributes;

@@ -27,7 +27,7 @@ namespace BB.Features.Payments.Cash.Commands
                 viewContext,
                 token, 
                 "",
-                postinit: popup =>
+                popup =>
                 {
                     // The text set here in postinit goes on the popup after it is built, and the
                     // support button is hidden for this case.

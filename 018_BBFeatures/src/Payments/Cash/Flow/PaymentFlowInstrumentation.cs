@@ -92,7 +92,7 @@ namespace BB.Features.Payments.Cash.Flow
             // HTTP 500 API errors and recoverable exceptions are handled by the strategy under the
             // same level and message.
             var executionStrategy = _executionStrategyBuilder()
-                .ExecuteIf<ApiCommunication.Exceptions.ApiResponseException>(level, _ => Core.Utils.TaskUtils.CompletedTask, api => api.ErrorCode == 500, logMessage)
+                .ExecuteIf<global::ApiCommunication.Exceptions.ApiResponseException>(level, _ => Core.Utils.TaskUtils.CompletedTask, api => api.ErrorCode == 500, logMessage)
                 .ExecuteIfRecoverableException(level, _ => Core.Utils.TaskUtils.CompletedTask, logMessage)
                 .Build();
 

@@ -22,6 +22,14 @@ namespace BB.Features.Payments.Cash.Flow
         public bool HasError => Error != null;
 
         /// <summary>
+        /// The error's diagnostic context; a result without an error has an empty one.
+        /// </summary>
+        public Dictionary<string, object> GetDiagnosticContext()
+        {
+            return HasError ? Error.GetDiagnosticContext() : new Dictionary<string, object>();
+        }
+
+        /// <summary>
         /// Private so every result goes through Succeed or one of the nested error factories.
         /// </summary>
         private PaymentsVerificationResult(VerifyStatus verifyStatus, VerificationError error)

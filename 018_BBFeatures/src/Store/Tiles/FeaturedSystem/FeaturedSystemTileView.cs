@@ -50,6 +50,8 @@ namespace BB.Features.Store.Tiles.FeaturedSystem
         
         public ContainerNode Content => _tileContent.Content;
 
+        public bool IsDisposed => _tileContent.IsDisposed;
+
         public Size Size => _tileSizePh?.BoundingRect.Size() ?? _tileContent.Content.BoundingRect.Size();
         
         /// <summary>

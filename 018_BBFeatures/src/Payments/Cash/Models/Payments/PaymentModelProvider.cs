@@ -1,3 +1,4 @@
+using InAppPurchases;
 using BB.Features.Payments.Cash.Models.Payments.Purchases;
 using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
 

@@ -40,7 +40,7 @@ namespace BB.Features.Payments.Flows.Modules.Cash
             var ticket = (CashPaymentTicket) paymentTicket;
             switch (ticket.Status)
             {
-                case PaymentFlowStatuses.Failed:
+                case PaymentStatus.Failed:
                     await HandleFailedAsync(ticket, viewContext, token);
                     // Cancellation is checked only after the popup call returns, so a cancelled
                     // popup yields Cancelled rather than Completed.

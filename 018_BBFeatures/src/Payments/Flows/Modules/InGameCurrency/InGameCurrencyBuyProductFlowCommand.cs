@@ -53,7 +53,7 @@ namespace BB.Features.Payments.Flows.Modules.InGameCurrency
             if (redeemResult.IsFaulted) {
                 // Error code 777 from the redeem call is treated as not enough powerups rather
                 // than a server error.
-                if (redeemResult.Exception is ApiCommunication.Exceptions.ApiResponseException apiResponseException
+                if (redeemResult.Exception is global::ApiCommunication.Exceptions.ApiResponseException apiResponseException
                     && apiResponseException.ErrorCode == 777) {
                     return InGameCurrencyPaymentTicket.CreateFailed(product, new NotEnoughPowerupsErrorReason()).ToOperation();
                 }

@@ -60,22 +60,22 @@ namespace BB.Features.Payments.Flows.Modules.Cash.Core
             
             var eventData = GeneratedEvents
                 .PAYMENT_INSTRUMENTATION(
-                    errorcode: serverIssue?.ErrorCode ?? 0,
-                    refid: extra.TransactionId.ToString(),
-                    status: status.ToUpper(),
-                    name: extra.ProductSku,
-                    sccid: extra.ProductId,
-                    sccaid: featuredFields.FeatureId.ToString(),
-                    sccacid: featuredFields.FeatureComponentId.ToString(),
-                    cost: extra.Cost,
-                    verifystatus: payment?.VerifyStatus.ToString(),
-                    playerror: payment?.Error.ToString(),
-                    playerrordescription: payment?.ErrorDescription,
-                    playwarning: payment?.Warning.ToString(),
-                    playwarningdescription: payment?.WarningDescription,
-                    purchasestatus: purchase?.Status.ToString(),
-                    purchaseerror: purchase?.Error.ToString(),
-                    purchaseerrordescription: purchase?.ErrorDescription
+                    serverIssue?.ErrorCode ?? 0,
+                    extra.TransactionId.ToString(),
+                    status.ToUpper(),
+                    extra.ProductSku,
+                    extra.ProductId,
+                    featuredFields.FeatureId.ToString(),
+                    featuredFields.FeatureComponentId.ToString(),
+                    extra.Cost,
+                    payment?.VerifyStatus.ToString(),
+                    payment?.Error.ToString(),
+                    payment?.ErrorDescription,
+                    payment?.Warning.ToString(),
+                    payment?.WarningDescription,
+                    purchase?.Status.ToString(),
+                    purchase?.Error.ToString(),
+                    purchase?.ErrorDescription
                 );
 
             if (purchase != null)
@@ -115,8 +115,8 @@ namespace BB.Features.Payments.Flows.Modules.Cash.Core
             // to it as well. Either way the alternative finishes quietly.
             var strategy = _executionStrategyBuilder()
                 .ExecuteIf<ApiResponseException>(
-                    errorCodeOverride: 6608,
-                    alternative: (_) => Task.CompletedTask,
+                    errorCode: 6608,
+                    funcOfTask: (_) => Task.CompletedTask,
                     predicate: (e) =>
                     {
                         // Do not retry if server internal error
@@ -126,7 +126,7 @@ namespace BB.Features.Payments.Flows.Modules.Cash.Core
                 )
                 .ExecuteIfRecoverableException(
                     errorCode: 6608,
-                    alternative: (_) => Task.CompletedTask,
+                    funcOfTask: (_) => Task.CompletedTask,
                     message: message
                 )
                 .Build();

@@ -1,0 +1,96 @@
+using System.Linq;
+using System.Threading.Tasks;
+using BB.Controllers;
+using BB.Features.ErrorHandling;
+using BB.Features.Payments.Cash.Commands;
+using BB.Features.Payments.Common.Ui;
+using BB.Features.Payments.Flows.Modules.Cash.Models;
+using BB.Features.Payments.Models;
+using Core;
+
+namespace BB.Features.Payments.Cash
+{
+    /// <summary>
+    /// Handles the ticket of the older cash payment flow on the controller's view: a completed
+    /// purchase shows its purchased rewards (or the success popup when there are none), a failed
+    /// one shows the popup its status calls for, a cancelled one shows nothing.
+    /// </summary>
+    internal class PaymentFlowResultHandler : IPaymentFlowResultHandler
+    {
+        private readonly IShowPurchaseCompleteCommand _showPurchaseCompleteCommand;
+        private readonly IPurchasedRewardsFilter _purchasedRewardsFilter;
+        private readonly IPaymentsViewsFacade _paymentsViewsFacade;
+        private readonly IShowErrorPopupCommand _showErrorPopupCommand;
+        private readonly IShowInterruptedPaymentPopupCommand _showInterruptedPaymentPopupCommand;
+        private readonly IShowSubscriptionBelongsToAnotherUserPopupCommand _showSubscriptionBelongsToAnotherUserPopupCommand;
+
+        public PaymentFlowResultHandler(
+            IShowPurchaseCompleteCommand showPurchaseCompleteCommand,
+            IPurchasedRewardsFilter purchasedRewardsFilter,
+            IPaymentsViewsFacade paymentsViewsFacade,
+            IShowErrorPopupCommand showErrorPopupCommand,
+            IShowInterruptedPaymentPopupCommand showInterruptedPaymentPopupCommand,
+            IShowSubscriptionBelongsToAnotherUserPopupCommand showSubscriptionBelongsToAnotherUserPopupCommand)
+        {
+            _showPurchaseCompleteCommand = showPurchaseCompleteCommand;
+            _purchasedRewardsFilter = purchasedRewardsFilter;
+            _paymentsViewsFacade = paymentsViewsFacade;
+            _showErrorPopupCommand = showErrorPopupCommand;
+            _showInterruptedPaymentPopupCommand = showInterruptedPaymentPopupCommand;
+            _showSubscriptionBelongsToAnotherUserPopupCommand = showSubscriptionBelongsToAnotherUserPopupCommand;
+        }
+
+        public async void Handle(ControllerBase controller, PaymentTicket paymentTicket)
+        {
+            await HandleAsync(controller, paymentTicket);
+        }
+
+        public async Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket)
+        {
+            var viewContext = controller.ViewContext;
+            var token = controller.StopToken;
+            switch (paymentTicket.Status)
+            {
+                case PaymentStatus.Completed:
+                    var rewards = _purchasedRewardsFilter.GetOnlyPurchasedRewards(paymentTicket.Rewards ?? new BB.Features.Models.Rewards.RewardModel[0]);
+                    if (rewards.Any())
+                    {
+                        return await _showPurchaseCompleteCommand.ExecuteAsync(rewards, viewContext, token);
+                    }
+                    await _paymentsViewsFacade.ShowSuccessPopupAsync(paymentTicket.DisplayCost, viewContext, token);
+                    break;
+                case PaymentStatus.Canceled:
+                    break;
+                case PaymentStatus.RestrictedByClient:
+                    await _paymentsViewsFacade.ShowRestrictedPopupAsync(viewContext, token);
+                    break;
+                case PaymentStatus.RestrictedBySku:
+                    await _showErrorPopupCommand.ExecuteAsync(6701, viewContext, token);
+                    break;
+                case PaymentStatus.InitiateTransactionFailed:
+                    await _showErrorPopupCommand.ExecuteAsync(6619, viewContext, token);
+                    break;
+                case PaymentStatus.Unrecoverable:
+                    await _showErrorPopupCommand.ExecuteAsync(6702, viewContext, token);
+                    break;
+                case PaymentStatus.Interrupted:
+                    await _showInterruptedPaymentPopupCommand.ExecuteAsync(((CashPaymentTicket) paymentTicket).ViewConfig, viewContext, token);
+                    break;
+                case PaymentStatus.SubscriptionTransactionBelongsToAnotherUser:
+                    await _showSubscriptionBelongsToAnotherUserPopupCommand.ExecuteAsync(viewContext, token);
+                    break;
+                case PaymentStatus.FacebookPurchaseIsPending:
+                    await _paymentsViewsFacade.ShowPendingPurchasePopupAsync(viewContext, token);
+                    break;
+                case PaymentStatus.FacebookPurchaseIsPendingAndWillBeRefunded:
+                    await _paymentsViewsFacade.ShowUnableToCompletePendingPurchasePopupAsync(viewContext, token);
+                    break;
+                default:
+                    await _showErrorPopupCommand.ExecuteAsync(6700, viewContext, token);
+                    break;
+            }
+
+            return token.IsCancellationRequested ? OperationResult.Cancelled : OperationResult.Completed;
+        }
+    }
+}
