@@ -18,11 +18,29 @@ namespace BB.SocialNetwork
         /// The social network is switched off.
         /// </summary>
         Disabled,
+        AuthException,
+        AccessDenied,
+        AlreadyBsnFriend,
+        AlreadySent,
+        AppRequestNotSent,
+        AppRequestPermissionDeniedError,
+        AutoCanceled,
+        ExtendToken,
+        InvitationAlreadyExists,
+        NoFriends,
+        NotAllowedToFetchFriends,
+        NotAllowedToInviteFriends,
+        NotFriends,
+        OutdatedOrInvalidToken,
+        SessionLost,
 
         // Other names callers use for the values above.
         NoPermissions = NoPermission,
         UserUnauthorized = NoAuth,
         NonSupportedInLimitedMode = NotSupportedInLimitedMode,
-        UserCanceled = Canceled
+        UserCanceled = Canceled,
+        Cancelled = Canceled,
+        NotLoggedIn = NoAuth,
+        PermissionMissing = NoPermission
     }
 }

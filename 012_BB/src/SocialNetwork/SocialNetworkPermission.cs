@@ -8,6 +8,14 @@ namespace BB.SocialNetwork
         Email,
         Friends,
         Sharing,
-        Publish
+        Publish,
+        AppRequests,
+
+        // Other names callers use for the values above.
+        ShowFriends = Friends,
+        ReadFriends = Friends,
+        FriendsFind = Friends,
+        InviteFriends = AppRequests,
+        PublishActions = Publish
     }
 }

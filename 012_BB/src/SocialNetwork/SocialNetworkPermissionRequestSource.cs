@@ -10,6 +10,13 @@ namespace BB.SocialNetwork
         SendGifts,
         Email,
         Sharing,
-        FriendsCenter
+        FriendsCenter,
+        FromClientMethod,
+        AskAppRequestsPermissionScreen,
+
+        // Other names callers use for the values above.
+        Gifts = SendGifts,
+        Invite = InviteFriends,
+        InviteFriendsPopup = InviteFriends
     }
 }

@@ -82,7 +82,8 @@ namespace BB.Utils
         {
             Main = 0,
             Game = 1,
-            Background = 2
+            Background = 2,
+            UNITY_MAIN_THREAD = Main
         }
     }
 }

@@ -8,6 +8,7 @@ namespace BB.Features.GiftCenter {
         Completed,
         GiftSent,
         NoSocialNetworkPermissions,
-        CityLoadingStarted
+        CityLoadingStarted,
+        Closed
     }
 }

@@ -9,8 +9,8 @@ namespace BB.Features.GiftCenter
     {
         public GiftCenterTabConfigurationProvider()
         {
-            AddConfiguration(GiftCenterTab.Inbox, new TabConfiguration(isHistoryAllowed: true));
-            AddConfiguration(GiftCenterTab.SendRequestGift, new TabConfiguration(isHistoryAllowed: true));
+            AddConfiguration(GiftCenterTab.Inbox, new TabConfiguration(isCacheEnabled: true));
+            AddConfiguration(GiftCenterTab.SendRequestGift, new TabConfiguration(isCacheEnabled: true));
         }
     }
 }

@@ -56,7 +56,7 @@ namespace BB.Features.GiftCenter
                     });
             }
 
-            return _showPopupCommand.CreateAndShowPopupAsync<ISorryPopup>(viewContext, controller.StopToken, p =>
+            return _showPopupCommand.CreateAndShowPopupAsync<ISorryPopup, Monosyne.Unit>(viewContext, controller.StopToken, p =>
             {
                 SetupErrorMessage(p, errorCode);
             });

@@ -9,6 +9,8 @@ namespace BB.Features.InviteFriends
         UpdateErrorOccurred,
         InviteSent,
         InviteErrorOccurred,
-        InviteCanceled
+        InviteCanceled,
+        // Another name callers use for the value above.
+        NoPermissions = NoPermissionsErrorOccurred
     }
 }

@@ -2,6 +2,7 @@ using BB.Controllers;
 using BB.Features.Bsn;
 using BB.Features.Communication;
 using BB.Features.Inventory;
+using BB.Features.InviteFriends.Views;
 using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.SocialNetwork.Friends.Communication;
 using BB.Features.SocialNetwork.Friends.Events;

@@ -27,7 +27,9 @@ namespace BB.Features.Zuul
             bool expectNullData = false,
             bool expectNonSuccessStatusCode = false,
             bool usesAuthorization = false,
-            bool doesNotShowErrors = false)
+            bool doesNotShowErrors = false,
+            bool needSid = false,
+            bool needAuth = false)
         {
             RpcMethod = rpcMethod;
             RequestPlacement = requestPlacement;

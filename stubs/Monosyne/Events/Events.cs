@@ -123,6 +123,15 @@ namespace Monosyne.Events
         protected AbstractTouchEvent(Touch touch) : base(touch)
         {
         }
+
+        /// <summary>Runs the action when this event is a <typeparamref name="TEvent"/>.</summary>
+        public void FilterEvent<TEvent>(Action<TEvent> action) where TEvent : AbstractTouchEvent
+        {
+            if (this is TEvent e)
+            {
+                action(e);
+            }
+        }
     }
 
 

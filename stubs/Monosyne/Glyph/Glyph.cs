@@ -132,7 +132,7 @@ namespace Monosyne.Glyph
         {
             Markup = markup;
             Justifier = justifier;
-            Bounds = bounds;
+            Bounds = new Size((int) bounds.Width, (int) bounds.Height);
             Creator = creator;
         }
 
@@ -143,7 +143,7 @@ namespace Monosyne.Glyph
 
         public object Creator { get; }
 
-        public RectangleF Bounds { get; set; }
+        public Size Bounds { get; set; }
 
         /// <summary>The text laid out in lines; the stand-in reads no font, so there are none.</summary>
         public Renderers.GlyphBlock GetGlyphBlock() => new Renderers.GlyphBlock();
@@ -218,6 +218,27 @@ namespace Monosyne.Glyph
         public TGlyphProvider GlyphProvider { get; set; }
 
         public int Position { get; set; }
+
+        /// <summary>The text the cursor edits; its editor node sets it.</summary>
+        public EditableText Text { get; set; }
+
+        public void SetCursorPosition(int position)
+        {
+            Position = position;
+        }
+
+        /// <summary>Inserts the text at the cursor and moves the cursor past it.</summary>
+        public void Insert(string text)
+        {
+            if (Text == null || string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+
+            int position = System.Math.Max(0, System.Math.Min(Position, Text.Text.Length));
+            Text.Text = Text.Text.Insert(position, text);
+            Position = position + text.Length;
+        }
     }
 
 
@@ -276,6 +297,7 @@ namespace Monosyne.Glyph
     {
         protected AbstractTextEditorNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
+            TextCursor.Text = EditableText;
         }
 
 

@@ -126,6 +126,14 @@ namespace Monosyne
         }
 
 
+        /// <summary>As Wait; with <paramref name="throwOnCancel"/> false a cancelled wait completes instead of failing.</summary>
+        public static Task Wait(float milliseconds, IFramePulse framePulse, CancellationToken token, bool throwOnCancel)
+        {
+            Task wait = Wait(milliseconds, framePulse, token);
+            return throwOnCancel ? wait : wait.ContinueWith(_ => { }, TaskContinuationOptions.ExecuteSynchronously);
+        }
+
+
         /// <summary>Completes after the pulse has counted <paramref name="milliseconds"/>, or is cancelled with the token.</summary>
         public static Task Wait(float milliseconds, IFramePulse framePulse, CancellationToken token = default)
         {
@@ -255,6 +263,8 @@ namespace Monosyne
             T result = default;
             return MarshalAsync(environment, () => { result = func(); }).ContinueWith(_ => result, TaskContinuationOptions.ExecuteSynchronously);
         }
+
+        public static Task MarshalAsync(Game game, Action action) => MarshalAsync(game?.GameThreadEnvironment, action);
     }
 
 
@@ -498,6 +508,9 @@ namespace Monosyne
                 _children.Clear();
             }
         }
+
+        /// <summary>Queues the action on the game thread without waiting for it.</summary>
+        public void Marshal(Action action) => MarshalAsync(action);
     }
 
 

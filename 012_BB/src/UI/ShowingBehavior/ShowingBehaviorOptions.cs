@@ -95,6 +95,12 @@ namespace BB.UI.ShowingBehavior
         ShowFade = FadeIn,
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
-        ShowRewards = ShowActive
+        ShowRewards = ShowActive,
+        // Other names the gift center's showing behaviour uses: it scales on both axes with the
+        // ScalableSettings it sets (Scalable), fades the alpha (Fade) and locks input (LockInput).
+        ScaleX = Scalable,
+        ScaleY = Scalable,
+        FadeAlpha = Fade,
+        InputLock = LockInput
     }
 }

@@ -600,7 +600,7 @@ namespace BB.Features.Chat.Messages
                 _moderationFacade.GetMuteListAsync,
                 id => _moderationFacade.UnmuteUserAsync(id, _roomInfoProvider.RoomId, _roomInfoProvider.RoomName),
                 BlockListPopupMode.Mute);
-            return _createControllerCommand.CreateAndAddControllerAsync<BlockListController>(this,
+            return _createControllerCommand.CreateAndAddControllerAsync<BlockListController, Monosyne.Unit>(this,
                 controller => { controller.RequestParameters = blockListParameters; });
         }
 

@@ -527,6 +527,8 @@ namespace BB.Features.Communication.StaticData
         /// The chat feedback id sits alone at 1100.
         /// </summary>
         public const int WhoopsClickContinue = 1100;
+        public const int ErrorGeneral_Title = 1101;
+        public const int ErrorGeneral_ChatSlowDown = 1102;
         #endregion
 
         /// <summary>

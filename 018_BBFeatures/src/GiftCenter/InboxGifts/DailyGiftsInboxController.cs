@@ -16,6 +16,7 @@ using BB.Features.GiftCenter.Utils;
 using BB.Features.GiftCenter.Views;
 using BB.Features.InGameNotifications;
 using BB.Features.Models.Rewards;
+using BB.Features.Rewards;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ShowingBehavior;
@@ -310,11 +311,11 @@ namespace BB.Features.GiftCenter.InboxGifts
 		{
 			if (this._giftCenterSettings.SupportsSendGifts)
 			{
-				DispatchBubblingEvent(new ToSendRequestTabEvent(MessageType.Request, reward, 0));
+				DispatchBubblingEvent(new ToSendRequestTabEvent(MessageType.Request, reward));
 			}
 			else
 			{
-				await _triggerFeatureWithSocialLoginCommand.ExecuteAsync(this, PredefinedTriggeringParams.SendGiftFacebookLogin, new LoginSource?(LoginSource.InboxGifts));
+				await _triggerFeatureWithSocialLoginCommand.ExecuteAsync(this, PredefinedTriggeringParams.SendGiftFacebookLogin, LoginSource.InboxGifts);
 			}
 		}
 

@@ -7,6 +7,7 @@ using BB.Features.Communication.Gifts.Dto;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.GiftCenter.Models;
 using BB.Features.GiftCenter.Views;
+using BB.MonosyneExt;
 using BB.Utils;
 using Core;
 using Core.Utils;
@@ -67,7 +68,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 			// handlers are released with them.
 			ReleaseSubscriptions();
 
-			foreach (var featureDto in giftCenterResponse.blitzGiftFeatures ?? Array.Empty<FeaturedSystem.Dto.FeatureDto>())
+			foreach (var featureDto in giftCenterResponse.blitzGiftFeatures ?? Array.Empty<global::BB.Features.FeaturedSystem.Dto.FeatureDto>())
 			{
 				var feature = _featureFactory.Create(featureDto);
 				var result = await _viewFactory.CreateRegularGiftViewAsync(this, feature, StopToken);

@@ -6,6 +6,8 @@ namespace BB.Features.GiftCenter.Models {
         Valid,
         DoesNotExist,
         RequiresUpdate,
-        Invalid
+        Invalid,
+        // Another name callers use: the item can be shown.
+        Ready = Valid
     }
 }

@@ -14,9 +14,9 @@ namespace BB.Features.GiftCenter.Utils
     {
         private readonly IStaticDataRepository _staticDataRepository;
 
-        private readonly Communication.GameSession _gameSession;
+        private readonly global::BB.Features.Communication.GameSession _gameSession;
 
-        public SocialMessageFactory(IStaticDataRepository staticDataRepository, Communication.GameSession gameSession)
+        public SocialMessageFactory(IStaticDataRepository staticDataRepository, global::BB.Features.Communication.GameSession gameSession)
         {
             _staticDataRepository = staticDataRepository;
             _gameSession = gameSession;

@@ -56,9 +56,8 @@ namespace BB.Features.GiftCenter.Views
             // Two-digit fields separated by spaces, seconds included, so the wait stays readable
             // while it counts down.
             _timeFormatterSettings = new TimeFormatter.Settings(
-                formatFrom: "{0:00}",
-                separator: " ",
-                includeSeconds: true);
+                format: "{0:00}",
+                separator: " ");
         }
 
         /// <summary>

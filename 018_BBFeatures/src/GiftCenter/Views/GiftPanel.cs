@@ -98,9 +98,8 @@ namespace BB.Features.GiftCenter.Views
             _framePulse = _placeholders[0].FramePulse;
 
             _timeFormatterSettings = new TimeFormatter.Settings(
-                formatFrom: "{0:00}",
-                separator: " ",
-                includeSeconds: true);
+                format: "{0:00}",
+                separator: " ");
         }
 
         public void Dispose()

@@ -77,7 +77,7 @@ namespace BB.Features.GiftCenter.Views
 		/// including failure and cancellation, or the view stays in loading. hideFriends also hides
 		/// the current list meanwhile.
 		/// </summary>
-		IDisposable Loading(bool hideFriends);
+		IDisposable Loading(bool hideFriends = false);
 
 		/// <summary>
 		/// count is passed separately from the data model, for example the number of friends in the

@@ -54,7 +54,7 @@ namespace BB.Features.GiftCenter.Views
 		/// Loading handle; dispose it to end loading. hideGifts also hides the current rows
 		/// meanwhile.
 		/// </summary>
-		IDisposable Loading(bool hideGifts);
+		IDisposable Loading(bool hideGifts = false);
 
 		void RemoveAllInboxItems();
 

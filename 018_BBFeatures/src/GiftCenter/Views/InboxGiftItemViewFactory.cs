@@ -229,7 +229,7 @@ namespace BB.Features.GiftCenter.Views
     /// <summary>
     /// Pairs the bound card with the producer that reports the outcome of its actions.
     /// </summary>
-    public class InboxGiftItemViewFactoryResult
+    public class InboxGiftItemViewFactoryResult : System.IDisposable
     {
         public readonly IInboxGiftItemView View;
         public readonly IFeatureActionResultProducer ActionResultProducer;
@@ -238,6 +238,11 @@ namespace BB.Features.GiftCenter.Views
         {
             ActionResultProducer = actionResultProducer;
             View = view;
+        }
+
+        public void Dispose()
+        {
+            View.Dispose();
         }
     }
 }

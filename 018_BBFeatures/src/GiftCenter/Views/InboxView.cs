@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BB.Assets;
+using BB.Assets.Nodes;
 using BB.Features.Communication.Gifts.Dto;
 using BB.Features.GiftCenter.Views.Banner;
 using BB.Features.Overlays.Views;

@@ -81,7 +81,7 @@ namespace BB.Features.GiftCenter.Views
         static Vector2D Perpendicular(Vector2D start, Vector2D end)
         {
             var dir = end - start;
-            Vector2D.Normalize(ref dir, out dir);
+            Vector2D.Normalize(ref dir, ref dir);
             return new Vector2D(dir.Y, -dir.X);
         }
 

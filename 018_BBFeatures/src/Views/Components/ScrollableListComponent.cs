@@ -46,7 +46,7 @@ namespace BB.Features.Views.Components
 
             _scrollBar = barContainer.FindByIdAndVerify<AbstractScrollBarNode>("scroll_bar");
             _scrollBar.Style = ScrollBarStyle.ShiftedMain;
-            _scrollBar.HideBehavior = new ScrollBehavior.VisibilityScrollBarHideBehavior(barContainer);
+            _scrollBar.HideBehavior = new BB.UI.ScrollBehavior.VisibilityScrollBarHideBehavior(barContainer);
 
             VisibleColumnsCount = config.ColumnsCount;
             VisibleRowsCount = config.RowsCount;

@@ -38,7 +38,7 @@ namespace Monosyne.Scene.V3
         /// <summary>Raised when a child node is taken out, with how it was removed.</summary>
         public event Action<AbstractNode, ComponentRemoveMode> ComponentRemoved;
 
-        public event Action<bool> VisibleChanged;
+        public event Action<GameComponent> VisibleChanged;
 
 
         public AbstractNode Parent
@@ -98,7 +98,7 @@ namespace Monosyne.Scene.V3
                 if (base.Visible != value)
                 {
                     base.Visible = value;
-                    VisibleChanged?.Invoke(value);
+                    VisibleChanged?.Invoke(this);
                 }
             }
         }

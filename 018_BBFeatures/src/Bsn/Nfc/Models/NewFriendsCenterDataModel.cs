@@ -327,7 +327,7 @@ namespace BB.Features.Bsn.Nfc.Models
         }
         
         public Shared.Views.IFriendsCenterInvitationElementTemplateViewObserver Observer { get; set; }
-        public Views.Components.FramePulseProgressComponent AnimationBlinkComponent { get; set; }
+        public global::BB.Features.Views.Components.FramePulseProgressComponent AnimationBlinkComponent { get; set; }
 
         private Nfc.Views.NewFriendsCenterInvitationElementTemplateView CreateNewFriendsCenterElementTemplateView()
         {

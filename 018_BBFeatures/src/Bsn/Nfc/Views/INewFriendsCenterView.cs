@@ -12,6 +12,7 @@ namespace BB.Features.Bsn.Nfc.Views
     using System.Threading.Tasks;
     using Models;
     using Core;
+    using Index = Monosyne.MVC.Index;
 
     /// <summary>
     /// Main friends center view: friend list, search, tabs and the request indicator.

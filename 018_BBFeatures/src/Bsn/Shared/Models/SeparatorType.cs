@@ -7,6 +7,8 @@ namespace BB.Features.Bsn.Shared.Models
     public enum SeparatorType
     {
         NewInvitation,
-        PendingInvitation
+        PendingInvitation,
+        // Another name the header view uses for the new invitations' separator.
+        Invitation = NewInvitation
     }
 }

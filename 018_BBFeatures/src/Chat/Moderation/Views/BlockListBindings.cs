@@ -13,9 +13,9 @@ namespace BB.Features.Chat.Moderation.Views
         {
             Bind<BlockedUserViewModel, BlockedUserItem>();
 
-            // Rows come from the UI factory with caching allowed, so views may be reused across
-            // rows. SetData must therefore fully overwrite any earlier row's state.
-            RegisterViewFactory(() => uiFactory.Create<BlockedUserItem>(allowCaching: true));
+            // Rows come from the UI factory (it keeps no cache of its own); the table may reuse a
+            // view across rows, so SetData must fully overwrite any earlier row's state.
+            RegisterViewFactory(() => uiFactory.Create<BlockedUserItem>());
         }
     }
 }

@@ -7,7 +7,7 @@ namespace BB.Features.User.Avatar.Views
     /// </summary>
     public class SocialIndicationViewModel
     {
-        public SocialIndicationViewModel(UserAvatarIndicationType type, int level, bool online, bool social, bool bbFriend)
+        public SocialIndicationViewModel(UserAvatarIndicationType type, int level, bool online, bool social, bool bbFriend = false)
         {
             _type = type;
             _level = level;

@@ -57,7 +57,7 @@ namespace Monosyne.Scene.V3.Widgets
 
         public bool Hover { get; set; }
 
-        public bool ToggleMode { get; set; }
+        public ToggleMode ToggleMode { get; set; }
 
         public ColorOptions ColorOptions { get; set; }
 
@@ -169,7 +169,7 @@ namespace Monosyne.Scene.V3.Widgets
                 return;
             }
 
-            if (ToggleMode)
+            if (ToggleMode == ToggleMode.Toggle)
             {
                 Checked = !Checked;
             }
@@ -194,6 +194,11 @@ namespace Monosyne.Scene.V3.Widgets
         public ButtonNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
+
+        public ButtonNode(Game game, ToggleMode toggleMode) : base(game)
+        {
+            ToggleMode = toggleMode;
+        }
     }
 
 
@@ -201,7 +206,7 @@ namespace Monosyne.Scene.V3.Widgets
     {
         public CheckBoxNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
-            ToggleMode = true;
+            ToggleMode = ToggleMode.Toggle;
         }
     }
 
@@ -316,6 +321,15 @@ namespace Monosyne.Scene.V3.Widgets
             ContentSize = contentSize;
             PageSize = pageSize;
         }
+
+        /// <summary>The page size a bar starts with before its content is known.</summary>
+        public float MinDefaultVirtualPageSize { get; set; } = 1f;
+
+        public void SetVirtualContentParameters(float contentSize, float pageSize)
+        {
+            ContentSize = contentSize;
+            PageSize = pageSize;
+        }
     }
 
 
@@ -342,6 +356,11 @@ namespace Monosyne.Scene.V3.Widgets
         public void Hide() => HideBehavior?.Hide();
 
         protected void OnDragging(float position) => Dragging?.Invoke(position);
+
+        /// <summary>Asks the bar to lay itself out again; the stand-in draws nothing.</summary>
+        public void Invalidate()
+        {
+        }
     }
 
 
@@ -767,5 +786,12 @@ namespace Monosyne.Scene.V3.Widgets
         public TileNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
         }
+    }
+
+    /// <summary>Whether a button stays checked after a click (Toggle) or springs back (Momentary).</summary>
+    public enum ToggleMode
+    {
+        Momentary,
+        Toggle
     }
 }

@@ -11,7 +11,7 @@ namespace ApiCommunication.API.Infra.Conveyor
     public interface IRequestConveyor
     {
         Task<T> MakeRequestAsync<T>(RpcAddress rpcAddress, Func<object> requestDtoFactory,
-            RequestExecutionParams reqParams = default, CancellationToken cancellationToken = default) where T : class;
+            RequestExecutionParams executionParams = default, CancellationToken cancellationToken = default) where T : class;
 
         Task<UniformResponse<T>> MakeRequestSafeAsync<T>(RpcAddress rpcAddress, Func<object> requestDtoFactory,
             RequestExecutionParams reqParams = default, CancellationToken cancellationToken = default) where T : class;
