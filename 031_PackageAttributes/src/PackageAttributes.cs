@@ -147,6 +147,11 @@ namespace PackageAttributes
         TeamsRequestCenter               = Teams,
         Cp1                              = Teams,
         Features_FeaturedDock            = FeaturedDock,
+        /// <summary>
+        /// The store popup's image preload and the store's birthday promo: the store packages.
+        /// </summary>
+        StoreImagesLoaded                = Store,
+        FEATURE_STORE_BLITZY_BIRTHDATE_PROMO = Store,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

@@ -47,7 +47,7 @@ namespace Monosyne.Fsm
 
         public StateStatus Status { get; protected set; }
 
-        public bool Entered => Status == StateStatus.Entered || Status == StateStatus.Current;
+        public event Action Entered;
 
         public bool Entering => Status == StateStatus.Entering;
 
@@ -92,6 +92,19 @@ namespace Monosyne.Fsm
         }
 
         public T FindStateById<T>(string id) where T : AbstractState => FindStateById(id) as T;
+
+        public IEnumerable<T> FindAllStatesById<T>(string id) where T : AbstractState
+        {
+            if (Id == id && this is T self)
+            {
+                yield return self;
+            }
+
+            foreach (T state in _children.SelectMany(c => c.FindAllStatesById<T>(id)))
+            {
+                yield return state;
+            }
+        }
 
 
         public IEnumerable<AbstractState> GetActiveStates()
@@ -177,6 +190,7 @@ namespace Monosyne.Fsm
             EnterAction?.Begin();
             Status = StateStatus.Entered;
             OnEntered(e);
+            Entered?.Invoke();
             EnterActionDone?.Invoke();
         }
 

@@ -11,7 +11,7 @@ namespace Monosyne.Renderers
     /// <summary>Shows a text with a glyph map inside a size.</summary>
     public interface ITextRenderer
     {
-        event Action VisualTextChanged;
+        event Action<string> VisualTextChanged;
 
         string Text { get; set; }
 
@@ -68,7 +68,7 @@ namespace Monosyne.Renderers
         private object _number;
 
 
-        public event Action VisualTextChanged;
+        public event Action<string> VisualTextChanged;
 
 
         public string Text
@@ -77,7 +77,7 @@ namespace Monosyne.Renderers
             set
             {
                 _text = value ?? string.Empty;
-                VisualTextChanged?.Invoke();
+                VisualTextChanged?.Invoke(_text);
             }
         }
 

@@ -405,7 +405,7 @@ namespace BB.Features.DailyBonus.Controllers
         {
             // The popup waits for the BlockFeaturedSystem modal state. The disposable it returns
             // is held until the popup or the flow finishes.
-            var stateResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, StopToken);
+            var stateResult = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, StopToken);
 
             if (stateResult.IsCancelled || IsControllerDead)
             {

@@ -38,7 +38,7 @@ namespace BB.Features.DailyBonus.Views
             _tableNode = new TableNode(rootNode.Game)
             {
                 ViewportSize = container.Size,
-                TouchableArea = new Rectangle(container.BoundingRect.Position, tableLineSize),
+                TouchableArea = new Rectangle(container.BoundingRect.Position(), tableLineSize),
                 DefaultRowResizeMode = ResizeMode.Expand,
                 DefaultColumnResizeMode = ResizeMode.Fit,
                 DefaultColumnWidth = columnSize.Width,

@@ -28,7 +28,7 @@ namespace BB.Features.DailyWheel.Views
         /// </summary>
         public void Show()
         {
-            _rootNode.ToState(ShowState);   
+            ((Monosyne.Scene.Components.IControlComponentHolder) _rootNode).ToState(ShowState);
         }
         
         /// <summary>

@@ -600,11 +600,11 @@ namespace BB.Features.DailyWheel.Views
                     // Both positions are converted into the canvas's local space. The control
                     // points at 0.85× the start and 1.1× the target bend the path. Example: start
                     // (100,0) and target (0,200) give control points (85,0) and (0,220).
-                    var scale     = Stretch.CalculateScale(StretchMode.Uniform, StretchDirection.Both, target.BoundingRect.Size.ToSizeF(), rewardView.Content.BoundingRect.Size.ToSizeF());
+                    var scale     = Stretch.CalculateScale(StretchMode.Uniform, StretchDirection.Both, target.BoundingRect.Size().ToSizeF(), rewardView.Content.BoundingRect.Size().ToSizeF());
                     var startPos  = flyCanvas.TransformModel.InvertTransformVector(_rewardIconHolder.TransformModel.WorldTransform.Position);
                     var targetPos = flyCanvas.TransformModel.InvertTransformVector(target.TransformModel.WorldTransform.Position);
 
-                    await New.Parallel(new FuncIntervalAction(() => rewardView.Content.Visible = true),
+                    await new Monosyne.Actions.Parallel(new FuncIntervalAction(() => rewardView.Content.Visible = true),
                         new CubicBezierMoveAction(rewardView.Content, DailyWheelView.FlyRewardAnimationDurationMs, startPos, startPos * 0.85f, targetPos * 1.1f, targetPos),
                         rewardView.Content.GetScaleAction(scale, DailyWheelView.FlyRewardAnimationDurationMs)).StartActionAsync(Content.GetFramePulse(), token);
                 }
@@ -763,7 +763,7 @@ namespace BB.Features.DailyWheel.Views
                 return;
             }
 
-            var scale = Stretch.CalculateScale(_bannerRemoteResourceNode.StretchMode, StretchDirection.Both, _bannerHolder.BoundingRect.Size.ToSizeF(), view.Content.BoundingRect.Size.ToSizeF());
+            var scale = Stretch.CalculateScale(_bannerRemoteResourceNode.StretchMode, StretchDirection.Both, _bannerHolder.BoundingRect.Size().ToSizeF(), view.Content.BoundingRect.Size().ToSizeF());
 
             // fit banner to parent height but the wide part falls ovet the parent
             var newBottom = _bannerHolder.BoundingRect.Height - view.Content.BoundingRect.Height * scale.Y;
@@ -908,7 +908,7 @@ namespace BB.Features.DailyWheel.Views
 
             else if (_dataModel.BannerStyleUi != null)
             {
-                if (_styleUiViewFactory.TryCreateRemoteView(_dataModel.BannerStyleUi, _bannerHolder.BoundingRect.Size, out var styleUiRemoteView))
+                if (_styleUiViewFactory.TryCreateRemoteView(_dataModel.BannerStyleUi, _bannerHolder.BoundingRect.Size(), out var styleUiRemoteView))
                 {
                     CompleteBannerAfterStyleApplied(styleUiRemoteView);
                     _bannerHolder.AddChild(styleUiRemoteView);

@@ -41,7 +41,7 @@ namespace BB.Features.LoginRewards.Common
             var token = controller.StopToken;
 
             var setStateResult = await _gameStateManager.WaitAndSetModalStateAsync(
-                GameState.BlockFeaturedSystem,
+                GameStates.GameState.BlockFeaturedSystem,
                 token
             );
 
@@ -61,7 +61,7 @@ namespace BB.Features.LoginRewards.Common
                         controller,
                         rewards,
                         viewContext: controller.ViewContext,
-                        stopToken: token);
+                        cancellationToken: token);
             }
         }
     }

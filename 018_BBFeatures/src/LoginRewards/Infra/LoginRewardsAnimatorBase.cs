@@ -159,7 +159,7 @@ namespace BB.Features.LoginRewards.Infra
                 {
                     // The reward first jumps to the placeholder node, then flies from there back
                     // to the widget content.
-                    rewardsWidgetItemView.Content.GetMoveAction(placeholderNode).StartAction(framePulse);
+                    rewardsWidgetItemView.Content.GetMoveAction(placeholderNode, 0).StartAction(framePulse);
                     return rewardsWidgetItemView.MoveInAsync().WithFastCancellationSafe(token);
                 })
                 .WithTasks(() => new[]

@@ -52,7 +52,7 @@ namespace BB.Features.LoginRewards.Views
         /// </summary>
         public int GetFlyDuration()
         {
-            return _flyItemStates.FindStateDuration("fly");
+            return (int) _flyItemStates.FindStateDuration("fly");
         }
         #endregion
     }

@@ -46,7 +46,7 @@ namespace BB.Features.Piggy.Common
 			CancellationToken token = parent.StopToken;
 			// Holds the featured system blocked while the popup is shown; the result is disposed
 			// after the loop to release the state.
-			var gameStateOperation = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token);
+			var gameStateOperation = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token);
 
 			if (gameStateOperation.IsCancelled)
 			{

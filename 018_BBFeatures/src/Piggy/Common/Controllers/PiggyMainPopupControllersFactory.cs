@@ -25,8 +25,8 @@ namespace BB.Features.Piggy.Common.Controllers
                 .CreateControllerAsync<PiggyInfoPagesController, IPiggyMainPopupPagesControl>(
                     pagesControl, 
                     viewContext: parent.ViewContext, 
-                    container: pagesControl.PagesContainer,
-                    stopContext: parent.StopToken);
+                    canvas: pagesControl.PagesContainer,
+                    cancellationToken: parent.StopToken);
 
             return result.IsCompleted
                 ? new OperationResult<ControllerBase>(result.Result)
@@ -39,7 +39,7 @@ namespace BB.Features.Piggy.Common.Controllers
                 .CreateControllerAsync<PiggyBreakButtonController, IPiggyMainPopup>(
                     popup, 
                     viewContext: parent.ViewContext, 
-                    stopContext: parent.StopToken);
+                    cancellationToken: parent.StopToken);
 
             return result.IsCompleted
                 ? new OperationResult<ControllerBase>(result.Result)
@@ -58,7 +58,7 @@ namespace BB.Features.Piggy.Common.Controllers
             var operation = await _createControllerCommand.CreateControllerAsync<PiggyBreakPopupController, PiggyBreakPopupController.PiggyBreakPopupParams>(
                 parameters, 
                 viewContext: viewContext,
-                stopContext: parent.StopToken);
+                cancellationToken: parent.StopToken);
 
             return operation.IsCompleted
                 ? new OperationResult<ControllerWithResultBase<Unit>>(operation.Result)

@@ -11,8 +11,14 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         public bool EnableActionServerNotification;
         public FeaturedViewFacadeParameters ViewFacadeParameters;
         public IComponentActionHandler[] CustomHandlers;
-        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null)
+        /// <summary>
+        /// Set by views that bind creatives whatever their assets' target condition (the daily
+        /// wheel's purchase button).
+        /// </summary>
+        public bool IgnoreCreativeAssetsTargetCondition;
+        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool ignoreCreativeAssetsTargetCondition = false)
         {
+            IgnoreCreativeAssetsTargetCondition = ignoreCreativeAssetsTargetCondition;
             EnableActionServerNotification = enableActionServerNotification;
             ViewFacadeParameters = viewFacadeParameters ?? FeaturedViewFacadeParameters.FeaturedSystemView;
         }
