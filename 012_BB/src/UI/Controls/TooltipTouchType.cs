@@ -9,6 +9,7 @@ namespace BB.UI.Controls
         Outside,
         Inside,
         Nowhere,
-        None = Nowhere
+        None = Nowhere,
+        Default = Anywhere
     }
 }

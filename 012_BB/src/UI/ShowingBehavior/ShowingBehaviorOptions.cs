@@ -95,6 +95,9 @@ namespace BB.UI.ShowingBehavior
         ShowFade = FadeIn,
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
-        ShowRewards = ShowActive
+        ShowRewards = ShowActive,
+        // The store freebies' reward popup: an animated show with a fade in, an animated hide.
+        OpeningAnimationAndFadeInAnimation = AnimatedShow | FadeIn,
+        ClosingAnimation = AnimatedHide
     }
 }

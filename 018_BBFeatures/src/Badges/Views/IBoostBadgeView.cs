@@ -34,5 +34,7 @@ namespace BB.Features.Badges.Views
         Critical,
         Normal,
         RoomRelatedGlobalBoost,
+        Inactive,
+        InactiveHighlighted,
     }
 }

@@ -57,7 +57,7 @@ namespace BB.Features.Store.Commands
                     async void OnLootTooltipClicked(ContainerNode tooltipPlaceholder, LootInfoTooltipModel lootInfoTooltipModel) {
                         var parameters = new LootInfoController.Parameters(lootInfoTooltipModel, _storePathResolver.GetInfoTooltipPath(), tooltipPlaceholder);
                         using (var tooltipChildViewContext = childViewContext.CreateChild()) {
-                            await _createControllerCommand.CreateAndAddControllerAsync<LootInfoController, LootInfoController.Parameters, Unit>(controller, parameters, viewContext: tooltipChildViewContext, token: token);
+                            await _createControllerCommand.CreateAndAddControllerAsync<LootInfoController, LootInfoController.Parameters, Unit>(controller, parameters, viewContext: tooltipChildViewContext, cancellationToken: token);
                         }
                     }
 

@@ -23,8 +23,8 @@ namespace BB.Features.Store.Models
             if (ValidateType(dto.type) == false)
             {
                 _errorHandler.Handle(new ReportableError(
-                    errorCode: 100715,
-                    description: $"Store doesn't support indication {dto.type}. The indication will be skipped."));
+                    100715,
+                    $"Store doesn't support indication {dto.type}. The indication will be skipped."));
                 return IndicationsModel.Empty;
             }
 

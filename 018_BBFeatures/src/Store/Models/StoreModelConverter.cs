@@ -91,7 +91,7 @@ namespace BB.Features.Store.Models
             {
                 _errorHandler.Handle(new ReportableError(
                         errorCode: 100701,
-                        description: "The store doesn't have any tiles."
+                        message: "The store doesn't have any tiles."
                     )
                     .WithErrorContext(new TabStoreErrorContext(type, tileLine.context)));
 
@@ -114,7 +114,7 @@ namespace BB.Features.Store.Models
             {
                 _errorHandler.Handle(new ReportableError(
                         errorCode: 100705,
-                        description: "Indication is invalid."
+                        message: "Indication is invalid."
                     )
                     .WithErrorContext(new TabStoreErrorContext(type, tileLine.context)));
                 return StoreTabModel.CreateInvalidTabModel(type);
@@ -188,7 +188,7 @@ namespace BB.Features.Store.Models
                 {
                     _errorHandler.Handle(new ReportableError(
                             errorCode: 100703,
-                            description: $"The store doesn't have a tileline. Tab type: {tab}"
+                            message: $"The store doesn't have a tileline. Tab type: {tab}"
                         )
                         .WithErrorContext(new StoreErrorContext(StoreHelper.GetStoreContext(storeTabModels).ToJsonStringValue())));
                 }

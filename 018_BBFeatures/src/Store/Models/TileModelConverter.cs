@@ -2,6 +2,8 @@ using System;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.FeaturedSystem.Dto;
+using BB.Features.FeaturedSystem.Features.Model;
+using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Converters;
 using BB.Features.Store.Communication.Dtos;
 using BB.Features.Store.Common;
@@ -75,7 +77,7 @@ namespace BB.Features.Store.Models
         components = tileContentDto.components
       };
 
-      FeaturedRenderingModel featuredRenderingModel = _featureFactory.CreateRenderingModel(renderingDto);
+      RenderingModel featuredRenderingModel = _featureFactory.CreateRenderingModel(renderingDto);
       return new FeaturedSystemTileModel(featuredRenderingModel, tileDto.id);
     }
 

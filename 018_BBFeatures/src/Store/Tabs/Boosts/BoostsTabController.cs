@@ -107,11 +107,11 @@ namespace BB.Features.Store.Tabs.Boosts
             _tabView = _createTabFunc(StorePopupView.RootNode);
 
             _createControllerCommand.CreateAndAddController<VideoAdsRewardingStoreController>(
-                parent: this,
-                create: null,
-                viewContext: ViewContext,
-                placeholder: null,
-                containerOverride: null);
+                this,
+                null,
+                ViewContext,
+                null,
+                null);
         }
 
         protected override void OnDispose()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Features.PowerUps;
 using BB.Features.Store.Common;
 using BB.Features.Store.Tabs.PowerUps.Models;

@@ -1,4 +1,5 @@
 using BB.Features.Composition.Infra;
+using Ioc;
 using BB.Features.Store.Tabs.PowerUps.Views;
 using BB.Features.Store.Tabs.PowerUps.Views.Animations;
 

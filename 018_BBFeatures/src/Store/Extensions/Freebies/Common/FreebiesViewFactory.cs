@@ -50,7 +50,7 @@ namespace BB.Features.Store.Extensions.Freebies.Common
         public async Task<OperationResult<IFreebieTileView>> CreateFreebieTileViewAsync(FreebieTileModel tileModel, CancellationToken token)
         {
             var resourcePath = _freebiesPathResolver.GetFreebieTileViewPath(tileModel.TileAsset);
-            var tileViewResult = await _createResourceCommand.ExecuteAsync<IFreebieTileView>(resourcePath, token: token);
+            var tileViewResult = await _createResourceCommand.ExecuteAsync<IFreebieTileView>(resourcePath, BB.Features.Resources.Remote.Models.DownloadSettings.Default, token);
             
             // A cancelled result while the caller's token is still live means the resource failed
             // to load rather than being cancelled, so it is reported as an error.
@@ -181,7 +181,7 @@ namespace BB.Features.Store.Extensions.Freebies.Common
         /// </summary>
         private void ReportTileCreationError(string tileId, string reason)
         {
-            _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(100730, $"Failed to create freebie tile. Tile id: {tileId}. Reason: {reason}."));
+            _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(100730, $"Failed to create freebie tile. Tile id: {tileId}. Reason: {reason}."));
         }
     }
 }

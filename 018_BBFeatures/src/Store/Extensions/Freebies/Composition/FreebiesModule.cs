@@ -20,7 +20,7 @@ namespace BB.Features.Store.Extensions.Freebies.Composition
             // Views are externally owned, so the container never disposes them; whoever creates a
             // view must dispose it, which also stops its timer.
             container.Register<IFreebieTileView, FreebieTileView>().ExternallyOwned();
-            ContainerExtensions.RegisterController<FreebieTilesController>(container);
+            BB.Features.Composition.Infra.ContainerExtensions.RegisterController<FreebieTilesController>(container);
             
             // Services below are registered without ExternallyOwned, so the container manages
             // their lifetime.

@@ -91,7 +91,7 @@ namespace BB.Features.Store.Extensions.Freebies.Tile
             var freebieTasks = _freebieTileModels.SelectArray(tileModel => CreateFreebieTileAsync(tileModel, token));
             // If any tile fails or is cancelled, CreateAllOrDisposeAsync disposes the created
             // views. The map is then cleared so that no disposed view is wired.
-            var freebieTilesResult = await freebieTasks.CreateAllOrDisposeAsync(token);
+            var freebieTilesResult = await BB.UnitOfWork.TransactionsFacade.CreateAllOrDisposeAsync(freebieTasks, token);
 
             if (freebieTilesResult.IsCancelled)
             {

@@ -90,7 +90,7 @@ namespace BB.Features.Store.MainPopup.Views.Components
                            .WithTask(() => _statusBoostComponent.PlayBlinkAnimationsAsync(token))
                            .WithVoid(() => _prsIndicatorComponent.PauseRotateAnimation())
 
-                           .WithTask(() => _prsWidgetComponent.PlayChangeStateAnimAsync(token), forceRunIf: statusBoostModel.HasPreviousTier)
+                           .WithTask(() => _prsWidgetComponent.PlayChangeStateAnimAsync(token), condition: statusBoostModel.HasPreviousTier)
                            .WithTask(() => _prsWidgetComponent.PlaySparkleAnimAsync(token))
                            
                            .WithVoid(() => _prsIndicatorComponent.ResumeRotateAnimation());

@@ -50,7 +50,7 @@ namespace BB.Features.Store.MainPopup.Views.Components
 
             // Created once and reused; Show restarts it and Hide resets it, so only Dispose ends
             // it.
-            _countdown = new Countdown(framePulse, interval: (int) Constants.MillisecondsInSecond, threshold: ExpirationThreshold);
+            _countdown = new Countdown(framePulse, updateInterval: (int) Constants.MillisecondsInSecond, expirationThreshold: ExpirationThreshold);
             _countdown.Updated += OnUpdated;
             _countdown.Stopped += OnStopped;
         }

@@ -73,7 +73,7 @@ namespace BB.Features.Store.MainPopup.Views.Components
         {
             DisposeCountdownIfNotNull();
 
-            _countdown = new Countdown(_framePulse, interval: (int) Constants.MillisecondsInSecond, threshold: ExpirationThreshold);
+            _countdown = new Countdown(_framePulse, updateInterval: (int) Constants.MillisecondsInSecond, expirationThreshold: ExpirationThreshold);
             _countdown.Updated += OnUpdated;
             _countdown.Stopped += OnStopped;
 

@@ -52,7 +52,7 @@ namespace BB.Features.Store.MainPopup.Views.Components
             {
                 // Tabs missing from the dictionary get the default pair, whose false key hides the
                 // ribbon.
-                KeyValuePair<bool, string> ribbon = storeModelSaleRibbons.GetWithDefault(tabButtonComponent.Key);
+                KeyValuePair<bool, string> ribbon = storeModelSaleRibbons.GetValueOrDefault(tabButtonComponent.Key);
                 bool showRibbon = ribbon.Key;
                 string ribbonText = ribbon.Value;
                 if (showRibbon)

@@ -350,7 +350,7 @@ namespace BB.Features.Store.MainPopup.Views.TileTable
             _tableNode.DataModel = tilesTableModel;
 
             var scrollToBehaviour = new InterpolateScrollToBehavior(_game.FramePulse);
-            scrollToBehaviour.Action.TimeFunction = Tweeners.Linear.LinearOnUnitIntervalDelegate;
+            scrollToBehaviour.Action.TimeFunction = Linear.LinearOnUnitIntervalDelegate;
             _tableNode.ScrollToBehaviour = scrollToBehaviour;
             _tableNode.ScrollToBehaviour.ScrollFinished += OnScrollToBehaviourFinished;
 

@@ -10,7 +10,7 @@ namespace BB.Features.Store.Tabs.Basis.Tiles
     /// <summary>
     /// Shows a countdown on a tile and raises Elapsed when the countdown ends.
     /// </summary>
-    internal sealed class TileTimerComponent : ITileTimerComponent
+    internal sealed class TileTimerComponent : ITileTimerComponent, BB.Features.Utils.ICountdownView
     {
         /// <summary>
         /// The empty default handler lets OnEnded raise the event with no subscribers and no null

@@ -351,7 +351,7 @@ namespace BB.Features.Store.Tabs.Boosts.Views
             exampleView.Content.TransformModel.Position = new Vector2D(0, _tableNode.GetRowOffset(currentIndex));
             // Drawn above every table row so the moving tile is never hidden.
             exampleView.Content.DrawOrder = int.MaxValue;
-            _tableNode.AddContent(exampleView);
+            _tableNode.AddContent(exampleView.Content);
             _tableNode.AddOwnership(exampleView);
             return exampleView;
         }
