@@ -101,6 +101,9 @@ namespace BB.UI.ShowingBehavior
         ScaleX = Scalable,
         ScaleY = Scalable,
         FadeAlpha = Fade,
-        InputLock = LockInput
+        InputLock = LockInput,
+        // The store freebies' reward popup: an animated show with a fade in, an animated hide.
+        OpeningAnimationAndFadeInAnimation = AnimatedShow | FadeIn,
+        ClosingAnimation = AnimatedHide
     }
 }
