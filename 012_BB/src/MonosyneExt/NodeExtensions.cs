@@ -655,6 +655,11 @@ namespace BB.MonosyneExt
 			return source.FindById<T>(id).VerifyElementNotNull(id);
 		}
 
+		public static AbstractNode FindByIdAndVerify(this AbstractNode source, string id)
+		{
+			return source.FindByIdAndVerify<AbstractNode>(id);
+		}
+
 		public static IDisposable WrapToFillScreen(this SpriteNode spriteNode)
 		{
 			var spriteNodeStretchDirection = spriteNode.NormalSpriteRenderer.StretchDirection;

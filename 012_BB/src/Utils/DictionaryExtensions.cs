@@ -115,6 +115,11 @@ namespace BB.Utils
             return new ReadOnlyDictionary<TKey, TValue>(@this ?? new Dictionary<TKey, TValue>(0));
         }
 
+        public static IReadOnlyDictionary<TKey, TValue> AsReadOnly<TKey, TValue>(this Dictionary<TKey, TValue> @this)
+        {
+            return AsReadOnly((IDictionary<TKey, TValue>)@this);
+        }
+
         public static bool Remove<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, Func<TValue, bool> valuePredicate)
         {
             // Keys are collected into a list first, because removing while enumerating the

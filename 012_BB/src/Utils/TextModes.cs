@@ -13,10 +13,13 @@ namespace BB.Utils
         Full,
         NewFormat,
         LargeText,
+        OneToOneToShortAndZeroToFourDigits,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,
         Normal = Default,
-        Standard = Default
+        Standard = Default,
+        Plain = Default,
+        short_num = Short
     }
 }

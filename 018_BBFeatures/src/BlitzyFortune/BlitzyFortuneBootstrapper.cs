@@ -70,7 +70,7 @@ namespace BB.Features.BlitzyFortune
                 }
                 
                 await _createControllerCommand.CreateAndAddControllerAsync<BlitzyFortuneController, Unit>(
-                    controller, token: token);
+                    controller, cancellationToken: token);
             }
         }
     }

@@ -10,6 +10,8 @@ namespace BB.Features.Quests
         /// </summary>
         None,
         Default,
-        Free
+        Free,
+        Play = Default,
+        FreeRound = Free
     }
 }

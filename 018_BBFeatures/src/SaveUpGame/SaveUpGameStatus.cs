@@ -9,5 +9,7 @@ namespace BB.Features.SaveUpGame
         NotEnoughPoints = 2,
         Expired = 3,
         UnderMaintenance = 4,
+        Inactive = 5,
+        Suspended = 6,
     }
 }

@@ -33,6 +33,8 @@ namespace Monosyne.MVC
         public override int GetHashCode() => HashCode.Combine(Row, Column);
 
         public override string ToString() => $"({Row}, {Column})";
+
+        public static readonly Index Zero = new Index(0);
     }
 
 

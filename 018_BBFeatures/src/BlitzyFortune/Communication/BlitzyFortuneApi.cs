@@ -30,6 +30,8 @@ namespace BB.Features.BlitzyFortune.Communication
             new RpcAddress(new ServerCommunicator(), "blitzyFortune/eliteUnlockAnimationImpression", default(RequestPlacement));
         private static readonly RpcAddress CollectFishGiftRpc =
             new RpcAddress(new ServerCommunicator(), "blitzyFortune/collectFishGift", default(RequestPlacement));
+        private static readonly RpcAddress SpinDailyWheelRpc =
+            new RpcAddress(new ServerCommunicator(), "blitzyFortune/spinDailyWheel", default(RequestPlacement));
 
         private readonly ServerSession _serverSession;
         private readonly IRequestConveyor _conveyor;
@@ -110,6 +112,19 @@ namespace BB.Features.BlitzyFortune.Communication
                 () => new AuthenticatedRequest
                 {
                     sid = _serverSession.SessionId
+                },
+                new RequestExecutionParams(false)
+            );
+        }
+
+        public Task<Modules.DailyWheel.Communication.Dto.DailyWheelSpinResponse> SpinDailyWheelAsync(IReadOnlyDictionary<string, string>[] context)
+        {
+            return _conveyor.MakeRequestAsync<Modules.DailyWheel.Communication.Dto.DailyWheelSpinResponse>(
+                SpinDailyWheelRpc,
+                () => new Modules.DailyWheel.Communication.Dto.DailyWheelSpinRequest
+                {
+                    sid = _serverSession.SessionId,
+                    context = context,
                 },
                 new RequestExecutionParams(false)
             );

@@ -64,7 +64,7 @@ namespace BB.Features.BlitzyFortune.Communication
             var executionStrategy = CreateExecutionStrategyWithErrorPopup<Modules.Wheels.Communication.Dto.WheelSpinResponse>(errorCode, viewContext, token);
             // Spin results go through a try-converter, so a reply that cannot be converted gives
             // an empty result, not an exception.
-            return CallAndTryConvertAsync(
+            return CallAndTryConvertAsync<Modules.Wheels.Communication.Dto.WheelSpinResponse, Modules.Wheels.Communication.Models.SpinResultModel>(
                 executionStrategy: executionStrategy,
                 executeFunc: () => _blitzyFortuneApi.SpinWheelsAsync(context),
                 modelFactory: _wheelsConverter.TryConvertSpinResult,
@@ -83,7 +83,7 @@ namespace BB.Features.BlitzyFortune.Communication
 
             var errorCode = 114003;
             var executionStrategy = CreateExecutionStrategyWithErrorPopup<Modules.Wheels.Communication.Dto.WheelCollectResponse>(errorCode, viewContext, token, message);
-            return CallAndTryConvertAsync(
+            return CallAndTryConvertAsync<Modules.Wheels.Communication.Dto.WheelCollectResponse, Modules.Wheels.Communication.Models.CollectResultModel>(
                 executionStrategy: executionStrategy,
                 executeFunc: () => _blitzyFortuneApi.CollectSpinRewardsAsync(context),
                 modelFactory: _wheelsConverter.TryConvertCollectResult,

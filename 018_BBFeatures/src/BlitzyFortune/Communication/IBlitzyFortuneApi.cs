@@ -22,5 +22,6 @@ namespace BB.Features.BlitzyFortune.Communication
         /// </summary>
         Task SendEliteUnlockImpressionAsync();
         Task<CollectFishGiftResponse> CollectFishGiftAsync();
+        Task<Modules.DailyWheel.Communication.Dto.DailyWheelSpinResponse> SpinDailyWheelAsync(IReadOnlyDictionary<string, string>[] context);
     }
 }

@@ -243,7 +243,7 @@ namespace BB.Features.BlitzyFortune.Controllers
         private void AddPrsStatusController()
         {
             _createControllerCommand.CreateAndAddController<PrsStatusController>(this,
-                viewContext: ViewContext, placeholder: _blitzyFortuneView.PrsStatusPlaceholder);
+                viewContext: ViewContext, canvas: _blitzyFortuneView.PrsStatusPlaceholder);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace BB.Features.BlitzyFortune.Controllers
             }
 
             _createControllerCommand.CreateAndAddController<DailyCreditsWidgetController>(this,
-                viewContext: ViewContext, placeholder: _blitzyFortuneView.DailyCreditsWidgetPlaceholder);
+                viewContext: ViewContext, canvas: _blitzyFortuneView.DailyCreditsWidgetPlaceholder);
         }
 
         private Task ShowTutorialIfNeededAsync()
@@ -336,7 +336,7 @@ namespace BB.Features.BlitzyFortune.Controllers
                 {
                     var dailyBonusControllerOperation =
                         await _createControllerCommand.CreateControllerAsync<DailyBonusController>(
-                            viewContext: childContext, content: _blitzyFortuneView.Content, stopToken: StopToken);
+                            viewContext: childContext, canvas: _blitzyFortuneView.Content, cancellationToken: StopToken);
 
                     if (!dailyBonusControllerOperation.IsCompleted)
                     {
@@ -350,7 +350,7 @@ namespace BB.Features.BlitzyFortune.Controllers
                         if (IsControllerAlive)
                         {
                             await _createControllerCommand.AddAndRemoveControllerAsync(this, dailyBonusController,
-                                token: StopToken);
+                                cancellationToken: StopToken);
                         }
                     }
                 }

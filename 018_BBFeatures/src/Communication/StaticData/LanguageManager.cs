@@ -19,21 +19,28 @@ namespace BB.Features.Communication.StaticData
 
         private static readonly Dictionary<int, string> Texts = new Dictionary<int, string>();
 
+        private static readonly Dictionary<string, string> NamedTexts = new Dictionary<string, string>();
+
         /// <summary>
         /// Replaces the whole table, so only texts of the latest isoCode remain; entries whose code
-        /// is not an integer are skipped, and a repeated code keeps the last content.
+        /// is not an integer go to the named texts, and a repeated code keeps the last content.
         /// </summary>
         public static void Initialize(string isoCode, IStaticDataRepository repository)
         {
             Log.Info($"Initializing for isoCode[{isoCode}]");
 
             Texts.Clear();
+            NamedTexts.Clear();
 
             foreach (LanguageDto it in repository.Language.Values)
             {
                 if (it.iso_code == isoCode && int.TryParse(it.code, out int textId))
                 {
                     Texts[textId] = it.content;
+                }
+                else if (it.iso_code == isoCode)
+                {
+                    NamedTexts[it.code] = it.content;
                 }
             }
         }
@@ -70,6 +77,18 @@ namespace BB.Features.Communication.StaticData
             }
 
             return text;
+        }
+
+        /// <summary>
+        /// A text whose code is a name, not a number (e.g. "no_participants"); a missing name is
+        /// logged and returns a placeholder containing it.
+        /// </summary>
+        public static string GetText(string textName)
+        {
+            if (NamedTexts.TryGetValue(textName, out string text)) return text;
+
+            Log.Error($"Failed to get text for {nameof(textName)}[{textName}]");
+            return $"{{textId_{textName}]}}";
         }
 
         public static void Localize(this AbstractTextRendererNode node, int textId, params string[] @params)

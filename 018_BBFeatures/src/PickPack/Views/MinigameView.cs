@@ -116,8 +116,8 @@ namespace BB.Features.PickPack.Views
         public IPickPackTimerCountdownComponent Timer { get; }
         public IRewardsComponent EventRewardComponent { get; }
         public IBalanceComponent Balance { get; }
-        public IReadOnlyDictionary<int, IPackView> Packs => _packs.AsReadOnly();
-        public IReadOnlyDictionary<int, IStageIndicatorView> StageIndicators => _stageIndicators.AsReadOnly();
+        public IReadOnlyDictionary<int, IPackView> Packs => DictionaryExtensions.AsReadOnly(_packs);
+        public IReadOnlyDictionary<int, IStageIndicatorView> StageIndicators => DictionaryExtensions.AsReadOnly(_stageIndicators);
         public AbstractNode PackOpenDestinationNode { get; }
         public IPickPackSoundPlayer SoundPlayer { get; }
 

@@ -162,7 +162,7 @@ namespace BB.Features.Quests.Controllers
 
             return new QuestsTableModel(
                 RowCount,
-                viewModels.Count.CalculateColumnsCeiling(RowCount),
+                TableParameters.CalculateColumnsCeiling(viewModels.Count, RowCount),
                 viewModels.ToArray(),
                 views
             );

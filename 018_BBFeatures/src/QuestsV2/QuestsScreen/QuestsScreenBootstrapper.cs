@@ -91,7 +91,7 @@ namespace BB.Features.QuestsV2.QuestsScreen
                     var parameters = new QuestsScreenController.Parameters(questsDataHolder, openingTab);
                     screenResult = await _createControllerCommand.CreateAndAddControllerAsync<
                         QuestsScreenController, QuestsScreenController.Parameters, QuestsScreenPopupResult>(controller,
-                        parameters, stopToken: token);
+                        parameters, cancellationToken: token);
                 }
 
                 if (screenResult.IsCancelled || token.IsCancellationRequested)

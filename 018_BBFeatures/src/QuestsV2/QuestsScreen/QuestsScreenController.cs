@@ -67,7 +67,7 @@ namespace BB.Features.QuestsV2.QuestsScreen
                 await _showPopupCommand.ShowPopupAsync((IContentViewWithResult<QuestsScreenPopupResult>)_questScreenView,
                     ViewContext,
                     StopToken,
-                    behavior: ShowingBehaviors.DefaultNoTapOutside);
+                    showingBehavior: ShowingBehaviors.DefaultNoTapOutside);
 
             // Every exit calls either Cancel or Complete, so a caller awaiting this controller
             // always gets a result.
@@ -168,7 +168,7 @@ namespace BB.Features.QuestsV2.QuestsScreen
             var dailyControllerResult =
                 await _createControllerCommand.CreateControllerAsync<DailyQuestsTabController,
                     DailyQuestsTabController.Parameters>(dailyTabParameters, viewContext: ViewContext,
-                    stopToken: StopToken);
+                    cancellationToken: StopToken);
 
             return dailyControllerResult.IsCancelled
                 ? new OperationResult<ControllerBase>()
@@ -178,7 +178,7 @@ namespace BB.Features.QuestsV2.QuestsScreen
         private async Task<OperationResult<ControllerBase>> CreateRewardTabControllerAsync()
         {
             var rewardControllerResult = await _createControllerCommand.
-                CreateControllerAsync<RewardsTabController>(viewContext: ViewContext, stopToken: StopToken);
+                CreateControllerAsync<RewardsTabController>(viewContext: ViewContext, cancellationToken: StopToken);
 
             return rewardControllerResult.IsCancelled
                 ? new OperationResult<ControllerBase>()

@@ -33,7 +33,7 @@ namespace BB.Features.ScratchCards.Communication
         {
             return _strategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .IgnoreIf<ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
+                .IgnoreIf<global::ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
                 .ShowErrorPopupIfRecoverableException(100401, viewContext, token)
                 .Build<ScratchCardsModel>()
                 .ExecuteAsync(() =>
@@ -49,7 +49,7 @@ namespace BB.Features.ScratchCards.Communication
         {
             return _strategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .IgnoreIf<ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
+                .IgnoreIf<global::ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
                 .ShowErrorPopupIfRecoverableException(100402, viewContext, token)
                 .Build<ScratchCardsSpendModel>()
                 .ExecuteAsync(() =>
@@ -68,7 +68,7 @@ namespace BB.Features.ScratchCards.Communication
         {
             return _strategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .IgnoreIf<ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
+                .IgnoreIf<global::ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410)
                 .ShowErrorPopupIfRecoverableException(100403, viewContext, token)
                 .Build()
                 .ExecuteAsync(() =>

@@ -435,7 +435,7 @@ namespace BB.Features.ScratchCards.Controllers
             using (_overlayFactory.Show(childViewContext, OverlaySettings.SpinnerWithFadeOverlay))
             {
                 var controllerParams = new ScratchCardsSubGameController.Parameters(_gameData.ThemeId, cardIndex, spendModel);
-                return await _createControllerCommand.CreateControllerAsync(controllerParams, null, ViewContext, _view.MiniGameContainer, null, StopToken);
+                return await _createControllerCommand.CreateControllerAsync<ScratchCardsSubGameController, ScratchCardsSubGameController.Parameters>(controllerParams, null, ViewContext, _view.MiniGameContainer, null, StopToken);
             }
         }
 
@@ -617,7 +617,7 @@ namespace BB.Features.ScratchCards.Controllers
             // The loot table index is zero-based, while the controller and the card numbers are
             // one-based, so index 0 becomes card 1.
             var controllerParams = new ScratchCardsLootTableController.Parameters(_gameData.ThemeId, true, index + 1, _model.Cards[index].LootTable);
-            OperationResult<ScratchCardsLootTableController> createControllerOperation = await _createControllerCommand.CreateControllerAsync(controllerParams, null, null, _view.LootTableContainers[index], null, StopToken);
+            OperationResult<ScratchCardsLootTableController> createControllerOperation = await _createControllerCommand.CreateControllerAsync<ScratchCardsLootTableController, ScratchCardsLootTableController.Parameters>(controllerParams, null, null, _view.LootTableContainers[index], null, StopToken);
             return createControllerOperation.IsCancelled
                 ? new OperationResult<ControllerWithResultBase>()
                 : new OperationResult<ControllerWithResultBase>(createControllerOperation.Result);

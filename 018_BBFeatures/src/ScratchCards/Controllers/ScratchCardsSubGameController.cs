@@ -124,7 +124,7 @@ namespace BB.Features.ScratchCards.Controllers
                 _parameters.Model.Paytable);
             
             var lootControllerOperation = await _createControllerCommand.CreateControllerAsync<ScratchCardsLootTableController, ScratchCardsLootTableController.Parameters>(
-                parameters, parentContext: _gameView.LootTableContainer, token:StopToken);
+                parameters, canvas: _gameView.LootTableContainer, cancellationToken:StopToken);
             
             if (lootControllerOperation.IsCancelled)
             {

@@ -55,11 +55,11 @@ namespace BB.Features.QuestsV2.QuestsScreen.Common
         {
             string resourcePath = _questsScreenPathResolver.GetDataLoadingErrorPopupPath();
             return new ViewFactoryFlow<IQuestsDataLoadingErrorPopup>(
-                executionHandler: () => _createResourceCommand
+                factoryFunc: () => _createResourceCommand
                     .ExecuteAsync<IQuestsDataLoadingErrorPopup>(resourcePath, DownloadSettings.Default, token)
                     .AsInterfaceAsync<IQuestsDataLoadingErrorPopup>(),
                 token: token,
-                flowTag: "Create quests popup for data loading error");
+                flowName: "Create quests popup for data loading error");
         }
     }
 }

@@ -48,9 +48,9 @@ namespace BB.Features.QuestsV2.QuestsScreen.Communication
             // Tiles go through SelectArraySafe. The promo tile is optional and stays null when
             // absent.
             return new DailyTabModel(
-                tiles: tab.tiles.SelectArraySafe(ConvertToDailyTileModel),
-                promoModel: tab.promoTile != null ? ConvertToPromoTileModel(tab.promoTile) : null,
-                resetTime: TimeSpan.FromSeconds(tab.secondsToReset)
+                dailyTileModels: tab.tiles.SelectArraySafe(ConvertToDailyTileModel),
+                promoTileModel: tab.promoTile != null ? ConvertToPromoTileModel(tab.promoTile) : null,
+                timeToReset: TimeSpan.FromSeconds(tab.secondsToReset)
             );
         }
 
@@ -62,10 +62,10 @@ namespace BB.Features.QuestsV2.QuestsScreen.Communication
                 id: dto.id,
                 assetModel: new QuestTileAssetModel(QuestsScreenTileType.Daily, dto.skin),
                 isCompleted: dto.isCompleted,
-                titleModel: ConvertToStyleUiModelSafe(dto.titleView),
+                titleViewModel: ConvertToStyleUiModelSafe(dto.titleView),
                 targetViewModel: ConvertToStyleUiModelSafe(dto.targetView),
                 progressBarModel: ConvertToProgressBarModel(dto.progress),
-                rewardPreviewModel: ConvertToStyleUiModelSafe(dto.promisedReward),
+                promisedRewardViewModel: ConvertToStyleUiModelSafe(dto.promisedReward),
                 gameLinkAction: ConvertToGameLinkActionSafe(dto.deepLink)
             );
         }

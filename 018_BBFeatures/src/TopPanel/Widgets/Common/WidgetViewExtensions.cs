@@ -30,7 +30,7 @@ namespace BB.Features.TopPanel.Widgets.Common
       var originalScaleViewByParent = new Vector2D();
       // Scale inherited from the old parent is folded into the local scale below, since the new
       // parent will not apply it.
-      Matrix2D.ExtractScale(ref originalWorldTransform.Transform, ref originalScaleViewByParent);
+      Matrix2D.ExtractScale(ref originalWorldTransform.Transform, out originalScaleViewByParent);
       widgetParentNode.RemoveChild(widget);
       destinationViewContent.AddChildAsLast(widgetContent);
       // Both coordinates use the height, so the origin sits at (h/2, h/2); for a 40-high widget

@@ -47,19 +47,19 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Controllers
         private void AddRetentionProgressController()
         {
             _createControllerCommand.CreateAndAddController<RetentionProgressController>(
-                this, viewContext: ViewContext, placeholder: _parameters.RetentionProgressPlaceholder);
+                this, viewContext: ViewContext, canvas: _parameters.RetentionProgressPlaceholder);
         }
 
         private void AddFishTankController()
         {
             _createControllerCommand.CreateAndAddController<FishTankController>(
-                this, viewContext: ViewContext, placeholder: _parameters.FishTankPlaceholder);
+                this, viewContext: ViewContext, canvas: _parameters.FishTankPlaceholder);
         }
         
         private void AddCatController()
         {
             _createControllerCommand.CreateAndAddController<CatController>(
-                this, viewContext: ViewContext, placeholder: _parameters.CatPlaceholder);
+                this, viewContext: ViewContext, canvas: _parameters.CatPlaceholder);
         }
         
         /// <summary>

@@ -159,9 +159,9 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Controllers
 					if (IsControllerAlive)
 					{
 						await CreateControllerCommand.AddAndRemoveControllerAsync(
-							parent: this,
+							thisController: this,
 							controller: summaryBannerController,
-							token: StopToken);
+							cancellationToken: StopToken);
 					}
 				}
 			}

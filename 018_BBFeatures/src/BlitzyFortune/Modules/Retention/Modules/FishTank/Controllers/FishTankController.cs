@@ -225,7 +225,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Controlle
 
         private void ClaimReward(RewardModel reward)
         {
-            var rewards = _rewardsManager.List(reward.Id).ToList();
+            var rewards = _rewardsManager.List(new[] { reward.Id }).ToList();
             _rewardsManager.ClaimRewards(rewards);
         }
 
@@ -361,7 +361,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Controlle
                 _createControllerCommand
                     .CreateAndAddController<CollectMilestoneRewardsController>(this,
                         viewContext: ViewContext,
-                        parent: _mainFishView.CollectMilestoneRewardsViewPlaceholder);
+                        canvas: _mainFishView.CollectMilestoneRewardsViewPlaceholder);
         }
 
         private void AddCollectFishRewardController()
@@ -379,7 +379,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Controlle
                     .CreateAndAddController<CollectFishRewardController, CollectFishRewardController.Parameters>(this,
                         parameters: parameters,
                         viewContext: ViewContext,
-                        parent: _fishTankView.CollectFishRewardPlaceholder);
+                        canvas: _fishTankView.CollectFishRewardPlaceholder);
         }
 
         private void RegisterUpdateFishTankSizeAnimation()

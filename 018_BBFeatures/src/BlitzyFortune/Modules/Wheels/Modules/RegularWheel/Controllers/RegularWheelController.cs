@@ -124,15 +124,15 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Controll
             else if (!_spinButtonIsActiveOnFeatureOpening)
             {
                 BlitzyFortuneAnimator.RegisterOpeningAnimation(
-                    action: new FuncAction(WheelView.WheelButton.MakeActive),
+                    animation: new FuncAction(WheelView.WheelButton.MakeActive),
                     priority: BlitzyFortuneOpeningAnimationsPriority.ActivateSpinButton);
             }
 
             // Registered in every case so the golden-wheel transformation can always hide this
             // wheel.
             BlitzyFortuneAnimator.RegisterGoldenWheelTransformationAction(
-                action: WheelView.GetHideWheelAction(),
-                priority: BlitzyFortuneGoldenWheelTransformationStep.HideRegularWheel);
+                animation: WheelView.GetHideWheelAction(),
+                step: BlitzyFortuneGoldenWheelTransformationStep.HideRegularWheel);
         }
 
         protected override void OnStart()
@@ -202,8 +202,8 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Controll
             var parameters = new SummaryBannerControllerParameters(wonWedges);
             return await CreateControllerCommand.CreateControllerAsync<RegularSummaryBannerController, SummaryBannerControllerParameters>(
                 parameters: parameters,
-                parentContext: viewContext,
-                placeholder: _summaryBannerPlaceholder,
+                viewContext: viewContext,
+                canvas: _summaryBannerPlaceholder,
                 cancellationToken: StopToken);
         }
 
@@ -279,10 +279,10 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Controll
         private void RegisterUnlockAnimations()
         {
             _regularWheelAnimator.RegisterEliteUnlockAnimation(
-                action: WheelView.EliteBanner.GetOpenAndHideLockAction(),
+                animation: WheelView.EliteBanner.GetOpenAndHideLockAction(),
                 priority: UnlockEliteWheelAnimationsPriority.OpenLockAnimation);
             _regularWheelAnimator.RegisterEliteUnlockAnimation(
-                action: WheelView.GetUnlockEliteWheelAction(),
+                animation: WheelView.GetUnlockEliteWheelAction(),
                 priority: UnlockEliteWheelAnimationsPriority.UnlockEliteWheelAnimation);
         }
 
@@ -293,10 +293,10 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Controll
         private void RegisterUnlockAnimationsOnFeatureOpening()
         {
             BlitzyFortuneAnimator.RegisterOpeningAnimation(
-                action: WheelView.EliteBanner.GetOpenAndHideLockAction(),
+                animation: WheelView.EliteBanner.GetOpenAndHideLockAction(),
                 priority: BlitzyFortuneOpeningAnimationsPriority.OpenLockAnimation);
             BlitzyFortuneAnimator.RegisterOpeningAnimation(
-                action: WheelView.GetUnlockEliteWheelAction(),
+                animation: WheelView.GetUnlockEliteWheelAction(),
                 priority: BlitzyFortuneOpeningAnimationsPriority.UnlockEliteWheelAnimation);
         }
 
@@ -307,10 +307,10 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Controll
         private void RegisterWheelTransformationAnimations()
         {
             BlitzyFortuneAnimator.RegisterOpeningAnimation(
-                action: WheelView.GetHideWheelAction(),
+                animation: WheelView.GetHideWheelAction(),
                 priority: BlitzyFortuneOpeningAnimationsPriority.HideRegularWheelAnimation);
             BlitzyFortuneAnimator.RegisterSwitchFromFinalToRegularWheelAnimation(
-                action: WheelView.GetShowWheelAction(),
+                animation: WheelView.GetShowWheelAction(),
                 priority: BlitzyFortuneSwitchFromFinalToRegularWheelAnimationsPriority.ShowRegularWheelAnimation);
         }
     }

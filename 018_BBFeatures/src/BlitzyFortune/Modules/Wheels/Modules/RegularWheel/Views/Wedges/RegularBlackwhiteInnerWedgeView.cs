@@ -8,7 +8,7 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views.We
     using Monosyne.Scene.Components;
     using Monosyne.Scene.V3;
 
-    internal interface IRegularBlackwhiteInnerWedgeView : IBlackwhiteWedgeView
+    internal interface IRegularBlackwhiteInnerWedgeView : IWedgeWithRewardIconView, IBlackwhiteWedgeView
     {
     }
 

@@ -8,7 +8,7 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views.We
     using Monosyne.Scene.Components;
     using Monosyne.Scene.V3;
 
-    internal interface IRegularBlackwhiteOuterWedgeView : IBlackwhiteWedgeView
+    internal interface IRegularBlackwhiteOuterWedgeView : IWedgeWithRewardIconView, IBlackwhiteWedgeView
     {
     }
 

@@ -5,6 +5,7 @@ using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Modules.Colle
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Views;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Views.Config;
 using BB.Features.BlitzyFortune.Views.Animations;
+using BB.Assets;
 using BB.Controllers;
 using Monosyne.Scene.V3;
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using BB.Assets;
 using BB.Controllers;
 using BB.Features.BlitzyFortune.Common;
 using BB.Features.BlitzyFortune.Modules.Retention.Communication.Models;
+using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Communication.Models;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Modules.CollectMilestoneRewards.Common;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Modules.CollectMilestoneRewards.Views;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.Communication.Models;

@@ -2,6 +2,7 @@ using System;
 using BB.Assets;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Communication.Models;
 using BB.Features.Views.Components;
+using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using Monosyne.Content;
