@@ -98,6 +98,14 @@ namespace BB.Features.FeaturedSystem
             return Expire(feature.Id, feature.Uid);
         }
 
+        /// <summary>
+        /// Expires the feature stored under the id alone (uid 0), the one TryGet(featureId) finds.
+        /// </summary>
+        public bool Expire(ulong featureId)
+        {
+            return Expire(featureId, 0);
+        }
+
         private bool ExpireInternal(ulong featureId, ulong featureUid)
         {
             // An empty inner dictionary is left in place after its last uid is removed.

@@ -18,5 +18,6 @@ namespace BB.Features.FeaturedSystem
 		/// </summary>
 		bool Expire(ulong featureId, ulong featureUid);
 		bool Expire(FeatureModel feature);
+		bool Expire(ulong featureId);
 	}
 }

@@ -136,8 +136,8 @@ namespace BB.Features.InviteFriends
                         e => e.ErrorType == SocialErrorType.NoPermissions)
                     .ShowErrorPopupIfRecoverableException(
                         615,
-                        childViewContext: childViewContext,
-                        noInternetCancellationToken: StopToken)
+                        childViewContext,
+                        StopToken)
                     .Build()
                     .ExecuteAsync(() => _friendsFacade.UpdateFriendsByTabAsync(InvitePopupTab.RallyFriendsTab, _searchString), token);
 
@@ -264,8 +264,8 @@ namespace BB.Features.InviteFriends
                         e => e.ErrorType == SocialErrorType.NoPermissions)
                     .ShowErrorPopupIfRecoverableException(
                         616,
-                        childViewContext: childViewContext,
-                        noInternetCancellationToken: StopToken)
+                        childViewContext,
+                        StopToken)
                     .Build<SendMessageResponse>()
                     .ExecuteAsync(() => _friendRequestFacade.InviteFriendsAsync(friends, MessageType.Rally), StopToken);
             }

@@ -12,7 +12,7 @@ namespace BB.Features.LinkTrackerService
         /// Returns the invite link for the given channel; the acceptor ids are passed along so the
         /// link can be tied to the invited users.
         /// </summary>
-        Task<string> GetInviteFriendsLinkAsync(InviteChannelType inviteChannelType, string[] acceptorsIds);
+        Task<string> GetInviteFriendsLinkAsync(InviteChannelType inviteChannelType, string[] acceptorsIds = null);
         /// <summary>
         /// Reports that an invite was sent on a channel, with the same channel and acceptor ids
         /// used to build the link.

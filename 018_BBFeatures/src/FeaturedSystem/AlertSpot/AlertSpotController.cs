@@ -1,3 +1,4 @@
+using Core;
 using Core.Utils;
 using BB.Assets;
 using BB.Controllers;

@@ -38,7 +38,7 @@ namespace BB.Features.InviteFriends.Controllers
             // empty.
             if (friendsComponent?.Friends != null)
             {
-                var parameters = new FeatureControllerParameters(feature, useMonosyne: true, useFsTriggering: true);
+                var parameters = new FeatureControllerParameters(feature);
 
                 var controller = await _controllerFactory
                     .CreateEx<FeaturedSystemInviteFriendsController, FeatureControllerParameters>(parameters)

@@ -98,7 +98,7 @@ namespace BB.Features.InviteFriends.Controllers
                     // Assumes the feature has a DynamicText component; if it does not, this
                     // throws.
                     _popup.CongratulationsText = Feature
-                        .GetComponent<DynamicTextComponent>(ComponentType.DynamicText)
+                        .GetComponent<global::BB.Features.FeaturedSystem.Modules.DynamicText.Components.DynamicTextComponent>(ComponentType.DynamicText)
                         .Text;
 
                     _popup.Amount = _reward.Amount;

@@ -24,7 +24,7 @@ namespace BB.Features.InviteFriends.Controllers
         {
             if (feature.Asset == "PopupIncentivizedRallyRewards")
             {
-                var parameters = new FeatureControllerParameters(feature, useMonosyne: true, useFsTriggering: true);
+                var parameters = new FeatureControllerParameters(feature);
 
                 var controller = await _controllerFactory
                     .CreateEx<RallyCongratulationsFeatureController, FeatureControllerParameters>(parameters)

@@ -18,7 +18,7 @@ namespace BB.Features.SecondChance.Composition
             container
                 .Register<SecondChanceProcessor>()
                 .AsImplementedInterfaces()
-                .InstancePerMatchingLifetimeScope(ContainerLifetimeScope.Authenticated);
+                .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
 
             container
                 .RegisterController<SecondChancePopupController>()

@@ -12,7 +12,7 @@ namespace BB.Features.SelectBundles.Composition
         public void Load(ContainerBuilder builder)
         {
             builder.Register<ISelectBundlesSettings, SelectBundlesSettings>()
-                .InstancePerMatchingLifetimeScope(ContainerLifetimeScope.Authenticated);
+                .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
         }
     }
 }

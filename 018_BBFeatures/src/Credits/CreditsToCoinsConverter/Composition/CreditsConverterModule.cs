@@ -3,6 +3,7 @@ using BB.Controllers;
 using BB.Features;
 using BB.Features.Composition.Infra;
 using BB.Features.Credits.CreditsToCoinsConverter.Views;
+using Ioc;
 
 namespace BB.Features.Credits.CreditsToCoinsConverter.Composition
 {
@@ -13,11 +14,10 @@ namespace BB.Features.Credits.CreditsToCoinsConverter.Composition
     {
         public void Load(Ioc.ContainerBuilder builder)
         {
-            builder
-                .Register<Commands.IPurchaseCoinsCommand, Commands.PurchaseCoinsCommand>()
-                .RegisterController<CreditsConverterController>()
-                .Register<Commands.IShowCreditsConverterCommand, Commands.ShowCreditsConverterCommand>()
-                .RegisterContentView<ICreditsConverterPopup, CreditsConverterPopup>();
+            builder.Register<Commands.IPurchaseCoinsCommand, Commands.PurchaseCoinsCommand>();
+            builder.RegisterController<CreditsConverterController>();
+            builder.Register<Commands.IShowCreditsConverterCommand, Commands.ShowCreditsConverterCommand>();
+            builder.RegisterContentView<ICreditsConverterPopup, CreditsConverterPopup>();
         }
     }
 }

@@ -87,7 +87,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
             // recoverable errors.
             return NetworkExecutionFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, cancellationToken)
-                .ShowErrorPopupIfRecoverableException(15801, viewContext)
+                .ShowErrorPopupIfRecoverableException(15801, viewContext, cancellationToken)
                 .Build<TResponse>();
         }
     }

@@ -10,6 +10,7 @@ namespace BB.Features.SocialNetwork.Friends.Events
         InvitationPending,
         InvitationDeclined,
         Unfriended,
-        Tutorial
+        Tutorial,
+        ProfileUpdated
     }
 }

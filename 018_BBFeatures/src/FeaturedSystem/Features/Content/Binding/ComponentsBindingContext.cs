@@ -5,6 +5,7 @@ using BB.Features.FeaturedSystem.Modules.Animation.Components;
 using BB.Features.FeaturedSystem.Modules.Button.Components;
 using BB.Features.FeaturedSystem.Modules.TimeCounter.Components;
 using BB.Features.Utils;
+using BB.Utils;
 using BB.MonosyneExt;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
