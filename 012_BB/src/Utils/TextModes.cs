@@ -17,6 +17,10 @@ namespace BB.Utils
         SeparatedThousands = Long,
         AsIs = Default,
         Normal = Default,
-        Standard = Default
+        Standard = Default,
+        Combine = 8,
+        FormatWithShorting = 9,
+        Green = 10,
+        Orange = 11
     }
 }

@@ -16,7 +16,6 @@ using BB.Features.BingoGame;
 using BB.Features.City.Models;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Infra.Coordinators;
-using BB.Features.Infra.UI;
 using BB.Features.LoadingMonitoring;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;

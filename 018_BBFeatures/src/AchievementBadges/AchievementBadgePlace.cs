@@ -9,5 +9,8 @@ namespace BB.Features.AchievementBadges
         Profile = 1,
         Chat = 2,
         Leaderboard = 3,
+        Achievements = 4,
+        Bingo = 5,
+        RankTable = 6
     }
 }

@@ -8,5 +8,6 @@ namespace BB.Features.AchievementBadges
         Unknown = 0,
         Album = 1,
         Chef = 2,
+        Restaurant = 3
     }
 }

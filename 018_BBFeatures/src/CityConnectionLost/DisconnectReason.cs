@@ -7,6 +7,9 @@ namespace BB.Features.CityConnectionLost
     {
         Server,
         TimeOut,
-        NetworkLost
+        NetworkLost,
+        ConnectionLost,
+        FiredFromDedicatedRoom,
+        InitializationFailed
     }
 }

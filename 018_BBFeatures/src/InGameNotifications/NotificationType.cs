@@ -8,6 +8,7 @@ namespace BB.Features.InGameNotifications
         Bsn,
         PredefinedNotification,
         Teams,
-        NfcPlayingFriends
+        NfcPlayingFriends,
+        InGameNotification
     }
 }

@@ -12,5 +12,7 @@ namespace BB.Features.Inventory
 		AvatarFrames,
 		UserAchievements,
 		FriendAchievements,
+		StarMarketplace,
+		Stars
 	}
 }

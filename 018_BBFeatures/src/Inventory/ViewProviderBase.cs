@@ -17,7 +17,7 @@ namespace BB.Features.Inventory
     /// </summary>
     public abstract class ViewProviderBase<TKey, TView> : IViewProvider<TKey, TView> where TView : class, IContentView
     {
-        static readonly Logger Log = XLog.LogManager.Default.GetLogger("ViewProviderBase");
+        static readonly XLog.Logger Log = XLog.LogManager.Default.GetLogger("ViewProviderBase");
 
         protected ViewProviderBase(ICreateResourceCommand createResourceCommand)
         {

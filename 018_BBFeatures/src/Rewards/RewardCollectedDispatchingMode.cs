@@ -13,6 +13,7 @@ namespace BB.Features.Rewards
         /// <summary>
         /// ForType sends one notification for each reward type instead of one for each reward.
         /// </summary>
-        ForType
+        ForType,
+        Local
     }
 }

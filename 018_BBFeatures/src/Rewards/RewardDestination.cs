@@ -26,6 +26,7 @@ namespace BB.Features.Rewards
         DiceTierSummary,
         MapMilestone,
         ScratchCardsSummary,
-        LastRoundResult
+        LastRoundResult,
+        Wallet
     }
 }

@@ -10,6 +10,7 @@ namespace BB.MonosyneExt.Utils
 		/// <summary>
 		/// Another name for Done: the state's enter action has ended.
 		/// </summary>
-		EndsAsAbsolute = Done
+		EndsAsAbsolute = Done,
+		Exists
 	}
 }

@@ -95,6 +95,18 @@ namespace BB.UI.ShowingBehavior
         ShowFade = FadeIn,
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
-        ShowRewards = ShowActive
+        ShowRewards = ShowActive,
+        // Names the bingo room's mini-games and popups set: other names of existing options, or,
+        // where none fits, the bits of the chef options that nothing reads.
+        AllowControllerInput = DeferDelayed,
+        IgnoreBack = BlockHardwareBack,
+        JustShow = None,
+        LogBack = CloseRunningState,
+        Overlay = ShowOverlay,
+        ShowBottomBar = ShowCommonBottomPanel,
+        UseFadeInSettings = FadeIn,
+        UseFadeOutSettings = FadeOut,
+        WithAnimation = AnimatedShow,
+        WithDimmer = ShowOverlay
     }
 }

@@ -28,7 +28,7 @@ namespace BB.Bingo.City.Common
 
         public async Task<SelectRoomResult> ExecuteAsync(CityConnectionSettings settings, IFeaturedSystemExpirer expirer, IViewContext viewContext, CancellationToken token)
         {
-            OperationResult<ApiCommunication.Network.UniformResponse<SelectRoomResponse>> operationResult = await SelectRoomAsync(settings.CityId, settings.JoinUserId,
+            OperationResult<global::ApiCommunication.Network.UniformResponse<SelectRoomResponse>> operationResult = await SelectRoomAsync(settings.CityId, settings.JoinUserId,
                 settings.JoinSource, settings.SourceUuid, viewContext, token);
 
             // Checked before reading Result, which is not read on a cancelled operation.
@@ -57,12 +57,12 @@ namespace BB.Bingo.City.Common
         /// The strategy shows a connection-lost popup when offline and an error popup with
         /// FailedToSelectRoom for recoverable exceptions.
         /// </summary>
-        private Task<OperationResult<ApiCommunication.Network.UniformResponse<SelectRoomResponse>>> SelectRoomAsync(int cityId, string joinFriendId, string joinSource, string sourceUuid, IViewContext viewContext, CancellationToken token)
+        private Task<OperationResult<global::ApiCommunication.Network.UniformResponse<SelectRoomResponse>>> SelectRoomAsync(int cityId, string joinFriendId, string joinSource, string sourceUuid, IViewContext viewContext, CancellationToken token)
         {
             return _executionStrategyFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .ShowErrorPopupIfRecoverableException((int)CityConnectionService.FailedToSelectRoom, viewContext, token)
-                .Build<ApiCommunication.Network.UniformResponse<SelectRoomResponse>>()
+                .Build<global::ApiCommunication.Network.UniformResponse<SelectRoomResponse>>()
                 .ExecuteAsync(() => _cityApi.SelectAsync(cityId, joinFriendId, joinSource, sourceUuid), token);
         }
 

@@ -1,5 +1,4 @@
 using System;
-using BB.Bingo.Common.Managers.Layout;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Room.Common.Promo;
 using BB.Bingo.Room.Common.PriorityService;

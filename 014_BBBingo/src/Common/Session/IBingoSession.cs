@@ -1,4 +1,3 @@
-using BB.Content.Configs;
 using BB.Features.City;
 using BB.Features.City.Models;
 using BB.Features.City.Tiers;

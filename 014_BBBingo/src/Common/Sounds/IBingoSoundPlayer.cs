@@ -1,7 +1,5 @@
-using BB.Content.Sound;
 using System;
 using System.Threading.Tasks;
-using BB.Core.Logging;
 
 namespace BB.Bingo.Common.Sounds
 {

@@ -1,6 +1,3 @@
-using BB.Content.SoundsController;
-using BB.Content.SoundsController.Models;
-using BB.Content.Sound;
 using System;
 using BB.Assets;
 

@@ -13,6 +13,8 @@ namespace BB.Bingo.Common.Views
         public ContainerNode Content { get; private set; }
 
         private bool WithContent => Content != null;
+
+        public bool IsDisposed => WithContent && Content.IsDisposed;
         
         public virtual void SetContent(ContainerNode content)
         {

@@ -1,4 +1,3 @@
-using BB.Core;
 using BB.Features.Models.Rewards;
 
 namespace BB.Bingo.Room.Common

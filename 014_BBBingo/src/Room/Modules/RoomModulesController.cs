@@ -6,7 +6,6 @@ using BB.Bingo.Room.Modules.Common.Models;
 using BB.Controllers;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.ErrorHandling;
-using BB.Features.ErrorHandling.Errors;
 using BB.Logging;
 using BB.Utils;
 using Core.Utils;

@@ -1,4 +1,4 @@
-using BB.Bingo.Ioc;
+using Ioc;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.BallSlider.Common;

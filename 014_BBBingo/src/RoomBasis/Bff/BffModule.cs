@@ -1,4 +1,3 @@
-using BB.Bingo.Common.ModulesController;
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
@@ -6,7 +5,6 @@ using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Features.City.Models;
 using BB.Features.Composition.Infra;
-using BB.Features.Composition.Modules;
 using Ioc;
 
 namespace BB.Bingo.RoomBasis.Bff

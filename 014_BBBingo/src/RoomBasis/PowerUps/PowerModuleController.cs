@@ -15,7 +15,6 @@ using BB.Logging;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Features.ErrorHandling.Infra;
 using XLog;
 using Core.Utils;
 using Monosyne;

@@ -3,7 +3,6 @@ using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
-using BB.Bingo.Room.Modules.Common.Assets;
 using BB.Bingo.RoomBasis.PreviewCards.Common;
 using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
 using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget.Views;

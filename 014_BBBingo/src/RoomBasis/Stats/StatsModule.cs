@@ -6,10 +6,8 @@ using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.Stats.Common;
 using BB.Bingo.RoomBasis.Stats.StatsTable;
 using BB.Bingo.RoomBasis.Stats.StatsTable.Views;
-using BB.Common.Utils;
 using BB.Device;
 using BB.Features.Composition.Infra;
-using BB.Features.Resources.Common;
 using Ioc;
 
 namespace BB.Bingo.RoomBasis.Stats

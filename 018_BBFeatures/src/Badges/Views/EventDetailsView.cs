@@ -30,7 +30,7 @@ namespace BB.Features.Badges.Views
         public void SetDescriptions(string description1, string description2)
         {
             // The two descriptions go on separate lines and are fitted into the node's bounds.
-            _descriptionNode.FitText(description1 + StringConstants.NewLine + description2);
+            _descriptionNode.FitText(description1 + BB.Utils.StringConstants.NewLine + description2);
         }
 
         public void Clear()

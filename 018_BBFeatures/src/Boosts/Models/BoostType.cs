@@ -18,6 +18,7 @@ namespace BB.Features.Boosts.Models
         ChefGardenWateringMultiplier = 135,
         ChefGardenAutoWatering = 137,
         CardDiscount = 152,
-        Balloons = 153
+        Balloons = 153,
+        MoreXp = 154
     }
 }

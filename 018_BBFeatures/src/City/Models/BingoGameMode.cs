@@ -4,5 +4,7 @@ namespace BB.Features.City.Models
     {
         Regular,
         FtueBcs,
+        Ftue,
+        Normal
     }
 }

@@ -7,5 +7,6 @@ namespace BB.Features.City.Models
         Special,
         Slots,
         Seasonal,
+        SeasonalChallenge
     }
 }

@@ -16,6 +16,7 @@ namespace BB.Features.City.Models
         /// <summary>
         /// The name of Unknown that the ticket code uses: a city of no type.
         /// </summary>
-        None = Unknown
+        None = Unknown,
+        SweepstakesGold = 4
     }
 }

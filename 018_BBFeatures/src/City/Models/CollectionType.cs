@@ -7,5 +7,10 @@ namespace BB.Features.City.Models
         /// </summary>
         Card = 1,
         Puzzle = 2,
+        Cards = 3,
+        CollectionCard = 4,
+        CollectionPuzzle = 5,
+        Puzzles = 6,
+        TurnInFromCityProgress = 7
     }
 }

@@ -71,5 +71,6 @@ namespace BB.Features.CityEvents.Models
         LightningDoubleJackpotPromo = 40,
 
         LightningIncrementDynamicPromo = 42,
+        ModeSale = 43
     }
 }

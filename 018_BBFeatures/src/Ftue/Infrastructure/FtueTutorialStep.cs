@@ -14,6 +14,7 @@ namespace BB.Features.Ftue.Infrastructure {
         Store,
         PowerupWidgetBySingleDaub,
         PowerupWidgetByDoubleDaub,
-        LobbyPowerupWidget
+        LobbyPowerupWidget,
+        WhereToPlayTutorial
     }
 }

@@ -9,6 +9,10 @@ namespace BB.Features.Models.Collections
         Small = 6,
         FasterProgression = 9,
         Big = 12,
-		SmallByTier = 18
+		SmallByTier = 18,
+        Size12 = 19,
+        Size18 = 20,
+        Size6 = 21,
+        Size9 = 22
     }
 }

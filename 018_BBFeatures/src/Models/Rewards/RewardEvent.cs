@@ -236,6 +236,15 @@ namespace BB.Features.Models.Rewards
         /// Add new codes with explicit values. An implicit value would continue from 297.
         /// </summary>
         UseCollectionPass = 297,
+        AllAlbumsCompleted = 1052,
+        BingoCardBuy = 1053,
+        DailyExtra = 1054,
+        EndRound = 1055,
+        ModLuckyAdsBigWinWheel = 1056,
+        ModLuckyIapBigWinWheel = 1057,
+        PurchaseSuccess = 1058,
+        RoundResult = 1059,
+        TurnIn = 1060
 
     }
 }

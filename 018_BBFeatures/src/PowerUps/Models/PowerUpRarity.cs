@@ -9,6 +9,8 @@ namespace BB.Features.PowerUps.Models
         Uncommon,
         Rare,
         Epic,
-        Seasonal
+        Seasonal,
+        Advertisement,
+        Special
     }
 }

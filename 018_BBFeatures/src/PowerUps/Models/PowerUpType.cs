@@ -26,6 +26,15 @@ namespace BB.Features.PowerUps.Models
         /// <summary>
         /// The generic power up, which is never stored.
         /// </summary>
-        PowerUp = GenericIcon
+        PowerUp = GenericIcon,
+        CustomChest = 17,
+        DoubleExperience = 18,
+        DoublePayout = 19,
+        Generic = 20,
+        NONE = 21,
+        SuperBoost = 22,
+        Treasure = 23,
+        Undefined = 24,
+        wildDaubOneNumber = 25
     }
 }

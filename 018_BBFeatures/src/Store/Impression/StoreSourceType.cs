@@ -28,6 +28,9 @@ namespace BB.Features.Store.Impression
         HiddenObjectsBalanceClicked,
         CreateTeamClicked,
         PvpBalanceClicked,
-        PassportBuyCustomDauberClicked
+        PassportBuyCustomDauberClicked,
+        BingoGame,
+        BundlesPurchasePopup,
+        CardPurchase
     }
 }

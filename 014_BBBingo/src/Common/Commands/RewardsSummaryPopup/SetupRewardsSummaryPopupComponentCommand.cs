@@ -1,3 +1,4 @@
+using BB.Assets;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,5 +1,5 @@
+using BB.MonosyneExt;
 using System;
-using BB.MonosyneExt.NodeExtensions;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Room.Common.Communication.Models;
-using BB.Core.Logging;
 using BB.Messaging;
 
 namespace BB.Bingo.Room.Common.Communication

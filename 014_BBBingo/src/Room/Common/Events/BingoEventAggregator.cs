@@ -1,16 +1,11 @@
 using BB.Bingo.City.Common.Results;
 using BB.Bingo.Common;
-using BB.Bingo.Room.Common.Communication.Events;
 using BB.Bingo.Room.Common.Communication.Models;
 using BB.Bingo.RoomBasis.BingoCards.Card.Common.Models;
 using BB.Bingo.RoomBasis.PowerUps.Common.Models;
-using BB.Bingo.RoomBasis.Rack.Common;
 using BB.Bingo.RoomModules.CatchToCollect.Common.Models;
 using BB.Bingo.RoomModules.DaubOMeter.Common.Models;
-using BB.Bingo.RoomModules.PlayerDetails.LocalPlayerPopup.Common.Events;
 using BB.Controllers;
-using BB.Controllers.Modal;
-using BB.Support.InfoPopup.Common;
 using Core.Events;
 using XLog;
 

@@ -123,6 +123,7 @@ namespace BB.Bingo.Room.Common.Mods
         PvpNormal,
         PvpBig,
         PvpSuper,
-        PvpMega
+        PvpMega,
+        EMPTY
     }
 }

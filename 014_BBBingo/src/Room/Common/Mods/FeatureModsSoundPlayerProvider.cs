@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text;
-using BB.Assets.Resources;
 using BB.Bingo.Common.Sounds;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathFinders;

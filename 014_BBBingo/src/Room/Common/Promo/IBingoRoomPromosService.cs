@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BB.Features.Game.ActivePromos;
 
 namespace BB.Bingo.Room.Common.Promo
 {

@@ -298,12 +298,12 @@ namespace BB.Bingo.Room.Round.EndFlow
         /// </summary>
         private ILifecycleUnit GetStartOverlapsUnit()
         {
-            return new LifecycleUnitSource(onStart: _eventAggregator.Room.EndRoundOverlapsStarted.Raise);
+            return new LifecycleUnitSource(startAction: _eventAggregator.Room.EndRoundOverlapsStarted.Raise);
         }
 
         private ILifecycleUnit GetCompleteOverlapsUnit()
         {
-            return new LifecycleUnitSource(onStart: _eventAggregator.Room.EndRoundOverlapsCompleted.Raise);
+            return new LifecycleUnitSource(startAction: _eventAggregator.Room.EndRoundOverlapsCompleted.Raise);
         }
 
         private Task HandleCollectionPassRewardsAsync()

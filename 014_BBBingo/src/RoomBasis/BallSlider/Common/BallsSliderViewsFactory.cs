@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Bingo.Common.DynamicAssets.IntegrationRules;
 using BB.Bingo.Common.Factories;
 using BB.Bingo.RoomBasis.BallSlider.BallSliderRoundBar;
 using BB.Bingo.RoomBasis.BallSlider.BallSliderRoundBar.Views;

@@ -6,7 +6,6 @@ using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomBasis.BingoCards.Common.Communication;
 using BB.Bingo.RoomBasis.BingoCards.RoundLayout;
 using BB.Bingo.RoomBasis.Bingo90.Card.Views;
-using BB.Common.Extensions;
 using BB.Commands;
 using BB.Features.FreezeMonitor;
 using Core;

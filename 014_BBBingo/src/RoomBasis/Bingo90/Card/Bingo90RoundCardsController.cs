@@ -8,7 +8,6 @@ using BB.Bingo.Room.Common.Communication.Models;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
-using BB.Bingo.Room.Common.RoundSummary.Models;
 using BB.Bingo.RoomBasis.Bingo90.Common.FlowBuilder;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Controllers;

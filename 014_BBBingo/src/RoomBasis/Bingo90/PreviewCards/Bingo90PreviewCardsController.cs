@@ -1,8 +1,6 @@
-using BB.Bingo.Room.Common.BettingSection;
 using BB.Bingo.Room.Common.Communication.Models;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
-using BB.Bingo.Room.Common.RoomState;
 using BB.Bingo.RoomBasis.Bingo90.Card;
 using BB.Bingo.RoomBasis.Bingo90.Common;
 using BB.Bingo.RoomBasis.BingoCards.Card;

@@ -1,3 +1,4 @@
+using Facebook.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,17 +4,13 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Utils;
-using BB.Bingo.Room.Common.Animations;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
-using BB.Bingo.Room.Common.Profiling;
-using BB.Bingo.Room.Play.FastPlayController;
 using BB.Bingo.Room.Round;
 using BB.Bingo.Room.Round.Balls;
 using BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.XpApplier;
-using BB.Bingo.RoomBasis.BingoCards.Common.Events;
 using BB.Bingo.RoomBasis.BingoCards.RoundLayout.Events;
 
 namespace BB.Bingo.RoomBasis.BingoCards.Card {

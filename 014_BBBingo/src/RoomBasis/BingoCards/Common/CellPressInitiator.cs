@@ -13,5 +13,6 @@ public enum CellPressInitiator {
     FreeSpace,
     DaubAndFill,
     DaubByColor,
-    Minions
+    Minions,
+    Default
 }

@@ -5,7 +5,6 @@ using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomBasis.BingoCards.Common.Communication;
 using BB.Commands;
 using BB.Features.FreezeMonitor;
-using BB.Layouts.Segments;
 using JetBrains.Annotations;
 using Monosyne;
 using Monosyne.Layouts.Segments;

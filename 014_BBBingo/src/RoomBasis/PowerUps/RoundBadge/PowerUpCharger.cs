@@ -1,3 +1,4 @@
+using IPowerUpsAnalytics = BB.Bingo.RoomBasis.PowerUps.Common.Communication.Analytics.IPowerUpsAnalytics;
 using System;
 using System.Collections.Generic;
 using System.Threading;

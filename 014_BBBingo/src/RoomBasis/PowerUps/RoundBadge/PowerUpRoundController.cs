@@ -23,6 +23,7 @@ namespace BB.Bingo.RoomBasis.PowerUps.RoundBadge
     using BB.Features.Store.Commands;
     using BB.Features.Store.Impression;
     using Common.Communication.Analytics;
+    using IPowerUpsAnalytics = Common.Communication.Analytics.IPowerUpsAnalytics;
 
     using RoundBadge.Views;
 

@@ -5,6 +5,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.Common {
     public enum BackgroundStyleType {
         Event,
         FreeRound,
-        Default
+        Default,
+        FeatureEvent
     }
 }

@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using BB.Bingo.RoomBasis.Stats.Common.Models;
 using BB.Features.Communication.Authentication.Dto;
 

@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 
 namespace BB.Bingo.RoomBasis.Stats.Common
 {

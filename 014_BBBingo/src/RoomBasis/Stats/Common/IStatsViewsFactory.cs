@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;

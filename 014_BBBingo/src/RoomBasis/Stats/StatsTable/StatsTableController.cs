@@ -7,7 +7,6 @@ using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Bingo.RoomBasis.Stats.Common;
 using BB.Bingo.RoomBasis.Stats.StatsTable.Views;
-using BB.Common.Utils;
 using BB.Controllers;
 using BB.Features.BingoGame;
 using Core.Utils;

@@ -6,6 +6,9 @@ namespace BB.Features.Communication.Authentication.Dto
     public enum FastForwardButtonType
     {
         NonToggleable = 1,
-        Toggleable = 2
+        Toggleable = 2,
+        SingleOrOff = 3,
+        Skip = 4,
+        Toggle = 5
     }
 }

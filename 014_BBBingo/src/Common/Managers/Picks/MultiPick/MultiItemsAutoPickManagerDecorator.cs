@@ -1,3 +1,4 @@
+using Facebook.Common;
 using BB.Bingo.Common.MiniGame.Timer;
 using BB.Utils;
 using Core;

@@ -1,3 +1,4 @@
+using Facebook.Common;
 using BB.Utils;
 using Core;
 using Core.Utils;

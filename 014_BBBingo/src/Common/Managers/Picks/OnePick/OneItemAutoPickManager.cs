@@ -1,3 +1,4 @@
+using Facebook.Common;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

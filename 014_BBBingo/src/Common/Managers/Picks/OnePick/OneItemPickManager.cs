@@ -1,3 +1,4 @@
+using Facebook.Common;
 using Core;
 using Core.Utils;
 using Monosyne.Scene.V3.Widgets;

@@ -8,7 +8,6 @@ using BB.Features.CityDisconnect;
 using BB.Features.Communication;
 using BB.Features.Ixtalor;
 using BB.Messaging;
-using BB.Messenger;
 using Monosyne;
 
 namespace BB.Bingo.Room.Common.Communication.Ixtalor

@@ -1,5 +1,4 @@
 using BB.Bingo.Common;
-using BB.Bingo.Common.Communication.Models;
 using BB.Bingo.Common.Converters;
 using BB.Features.BingoGame;
 using Newtonsoft.Json;

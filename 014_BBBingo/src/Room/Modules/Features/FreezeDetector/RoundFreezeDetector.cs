@@ -5,7 +5,6 @@ using BB.Features.BingoGame;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.IndicationConfig;
-using BB.Features.IndicationConfig.Model;
 using BB.Logging;
 using BB.Messaging;
 using DynamicConfig;

@@ -29,7 +29,7 @@ namespace BB.Bingo.Room.Modules.Features.Quests
         {
             var executionResult = await _executionStrategyFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .Build<ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>>()
+                .Build<global::ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>>()
                 .ExecuteAsync(() => _cityApi.CheckUpdateAsync(cityId), token);
 
             // When cancelled, quest triggering is skipped. Any other result, including a failed

@@ -5,7 +5,6 @@ namespace BB.Bingo.Room.Round.Common.Models
     using BB.Features.Communication.Authentication.Dto;
     using BB.Features.Communication.EndRound.Dto;
     using BB.Features.Communication.EndRound.Model;
-    using BB.Features.Communication.ScratchCards;
     using BB.Features.City.Models;
     using BB.Features.CityEvents;
     using BB.Features.Models.Rewards;

@@ -10,6 +10,7 @@ namespace BB.Bingo.RoomBasis.Bff.Common.Models
         CityLock = 2,
         UserLevelLock = 3,
         CityLockAvailable = 4,
-        CityAndUserLevelLock = 5
+        CityAndUserLevelLock = 5,
+        Available = 6
     }
 }

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Utils.Extensions;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

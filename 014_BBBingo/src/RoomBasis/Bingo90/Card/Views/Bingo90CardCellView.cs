@@ -40,6 +40,10 @@ namespace BB.Bingo.RoomBasis.Bingo90.Card.Views
             _bingoDauberBackground = button.FindByIdAndVerify<AbstractNode>("bg");
         }
 
+        public T AddOwnership<T>(T obj) where T : IDisposable => Button.AddOwnership(obj);
+
+        public T RemoveOwnership<T>(T obj) where T : IDisposable => Button.RemoveOwnership(obj);
+
         public override Task HighlightAsync(CancellationToken token)
         {
             return Task.CompletedTask;

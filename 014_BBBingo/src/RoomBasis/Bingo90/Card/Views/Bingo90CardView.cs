@@ -1,11 +1,9 @@
 using BB.Assets;
-using BB.Bingo.RoomBasis.Bingo90.Card.Events;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomBasis.BingoCards.Card.BingoButton;
 using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Bingo.RoomBasis.BingoCards.Card.Common.Models;
 using BB.Bingo.RoomBasis.BingoCards.Card.Common.Nodes;
-using BB.Bingo.RoomBasis.BingoCards.Card.Common.Transformations;
 using BB.Device;
 using BB.Features.Inventory.CollectionItems.Views;
 using BB.MonosyneExt;

@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Components;

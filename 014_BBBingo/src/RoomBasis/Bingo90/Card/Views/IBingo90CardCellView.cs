@@ -1,9 +1,7 @@
+using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Utils;
-using BB.Utils.Extensions;
 using BB.Bingo.RoomBasis.Bingo90.Common;
-using BB.Bingo.RoomBasis.Bingo90.Common.Text;
 using BB.Bingo.RoomBasis.BingoCards.Card;
-using BB.Bingo.RoomBasis.BingoCards.Card.Animation;
 using ContentSystem.Scenes;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.CloneableFactory;

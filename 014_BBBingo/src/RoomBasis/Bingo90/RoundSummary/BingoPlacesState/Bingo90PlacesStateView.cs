@@ -8,7 +8,6 @@ using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using System.Threading.Tasks;
-using BB.SceneExt;
 using System.Text;
 
 namespace BB.Bingo.RoomBasis.Bingo90.RoundSummary.BingoPlacesState

@@ -1,3 +1,4 @@
+using BB.Bingo.RoomBasis.BingoCards.Card.Common.Models;
 using System;
 using System.Linq;
 using BB.Bingo.Room.Common.Events;

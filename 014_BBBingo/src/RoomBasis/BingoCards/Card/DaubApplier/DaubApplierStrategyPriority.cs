@@ -8,4 +8,8 @@ public enum DaubApplierStrategyPriority {
     DaubAndFill,
     DaubByColor,
     Minions,
+    CustomMod,
+    DefaultMod,
+    FreeCell,
+    WildDaub
 }

@@ -1,4 +1,3 @@
-using BB.Bingo.Room.Common.Commands;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomBasis.PowerUps.Common.Models;
 using System.Collections.Generic;

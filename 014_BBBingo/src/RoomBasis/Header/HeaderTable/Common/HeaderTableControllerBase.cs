@@ -1,7 +1,6 @@
 using System;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Room.Common.Communication.Models;
-using BB.Bingo.Room.Common.Communication.Models.UserMessages;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Header.Common;

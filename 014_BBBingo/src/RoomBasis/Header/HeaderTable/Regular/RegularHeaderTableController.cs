@@ -13,7 +13,6 @@ using BB.Controllers;
 using BB.Features.CollectionItemsProgression;
 using BB.Features.Inventory.CityTitle.Views;
 using BB.Features.Stars;
-using BB.Features.UpdatableLocalStates;
 using Ioc;
 using JetBrains.Annotations;
 

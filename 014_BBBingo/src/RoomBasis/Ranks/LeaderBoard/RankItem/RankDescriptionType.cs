@@ -8,6 +8,12 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem
         Default = 0,
         Grey = 1,
         Set = 2,
-        SetAnimated = 3
+        SetAnimated = 3,
+        Bff = 4,
+        Get = 5,
+        GetOperationIsAllowed = 6,
+        Level = 7,
+        Light = 8,
+        Regular = 9
     }
 }

@@ -1,10 +1,9 @@
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.SimplePlayable;
 using BB.Assets;
 using BB.Bingo.Common.Counter;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
-using BB.Bingo.RoomBasis.RoundSummary.AnnounceReward;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
-using BB.Bingo.RoomBasis.RoundSummary.WinState;
 using Monosyne;
 using System.Threading.Tasks;
 

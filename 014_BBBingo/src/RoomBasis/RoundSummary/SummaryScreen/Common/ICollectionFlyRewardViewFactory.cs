@@ -1,11 +1,9 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using BB.Features.Inventory.CollectionItems.Factories;
 using BB.Features.Inventory.CollectionItems.Views;
 using Core;
-using Core.Content.Requests;
 using Monosyne;
 using Monosyne.Content.Requests.Parameters;
 

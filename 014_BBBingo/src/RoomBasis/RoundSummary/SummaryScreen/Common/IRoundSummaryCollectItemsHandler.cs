@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Threading.Tasks;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Controllers;

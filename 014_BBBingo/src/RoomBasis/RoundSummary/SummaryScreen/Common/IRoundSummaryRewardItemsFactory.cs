@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Bingo.Common.Actions;
-using BB.Bingo.Common.Tweens.Easings;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Features.Models.Rewards;
 using Monosyne;

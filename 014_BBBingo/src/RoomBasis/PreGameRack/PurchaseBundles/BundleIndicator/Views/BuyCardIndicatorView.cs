@@ -1,11 +1,8 @@
-using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Model;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Assets.Controls;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
-using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.UI;
 using BB.Bingo.Room.Modules.Common.Models;
 
 namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views

@@ -1,16 +1,13 @@
 using System.Linq;
 using BB.Assets;
-using BB.Bingo.Common.Messages;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Room;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Bff.Common;
-using BB.Bingo.RoomBasis.PreGameRack.Cards.Common.Events;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Base.Views;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Common.Events;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.NewSegment.Views;
 using BB.Controllers;
-using BB.Features.Inventory.Wallet;
 using Monosyne.Scene.V3.Layout;
 
 namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.NewSegment

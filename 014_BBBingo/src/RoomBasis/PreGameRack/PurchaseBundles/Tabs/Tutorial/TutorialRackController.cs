@@ -7,7 +7,6 @@ using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.RoomBasis.Bff.Common.Models;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
-using BB.Bingo.Room.Common.Models;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Base.Views;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Common;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Common.Events;

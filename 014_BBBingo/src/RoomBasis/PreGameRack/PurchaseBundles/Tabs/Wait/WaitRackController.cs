@@ -6,7 +6,6 @@ using BB.Bingo.RoomBasis.PreGameRack.WaitRack;
 using BB.Bingo.RoomBasis.PreGameRack.WaitRack.Views;
 using BB.Bingo.RoomModules.MiniGames.Common;
 using BB.Features.Communication;
-using BB.Monosyne.Scene.V3;
 using Monosyne.Renderers;
 
 namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.Wait

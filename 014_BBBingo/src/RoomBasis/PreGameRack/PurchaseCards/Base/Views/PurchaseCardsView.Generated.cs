@@ -34,14 +34,11 @@ using Monosyne.Components.Texts;
 using PackageAttributes;
 using BB;
 using BB.Assets;
-using BB.Attributes;
 using BB.Bingo.RoomBasis.PreGameRack.BingoPatterns;
 using BB.Bingo.RoomBasis.PreGameRack.Common;
-using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Base.Models;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Common.Models;
 using BB.Features.Badges.Views;
 using BB.Features.Models.Rewards;
-using BB.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 

@@ -62,6 +62,8 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs.Info
             return _view.RemoveOwnership(obj);
         }
 
+        public bool IsDisposed => _view.IsDisposed;
+
         public void Dispose()
         {
             _view.TipBoxButton.Clicked -= OnTipBoxButtonClicked;

@@ -1,9 +1,6 @@
 using BB.Bingo.RoomBasis.Ranks.Common.Communication.Api;
 using BB.Execution;
 using BB.Features.ErrorHandling;
-using BB.Services;
-using BB.Services.Lifetime;
-using BB.Services.Logging;
 using Core;
 using Core.Utils;
 

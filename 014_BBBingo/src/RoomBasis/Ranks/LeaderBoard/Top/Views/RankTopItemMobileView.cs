@@ -6,7 +6,6 @@ using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;
-using Core.Controls;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Models;
 using BB.Features.RoundResults.View.Components;
 using BB.Features.Stars.Models;
 using BB.Utils;

@@ -1,3 +1,4 @@
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views;
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
@@ -7,7 +8,6 @@ using BB.Features.Resources.Remote;
 using BB.Features.Rewards.Views.RewardsTable;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.RoomBasis.RoundSummary.StateMachine.States.Views;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

@@ -1,3 +1,4 @@
+using System.Threading;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,13 +71,13 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.ItemsWonsState
 
         #region Public Methods
 
-        public Task ShowShareButtonsAsync()
+        public Task ShowShareButtonsAsync(CancellationToken token)
         {
             Collect_share_Default();
             return Collect_share_BtnsShow_Async();
         }
 
-        public Task HideShareButtonAsync() => Collect_share_Default_Async();
+        public Task HideShareButtonAsync(CancellationToken token) => Collect_share_Default_Async();
 
         /// <summary>
         /// More than three items picks the six-slot layout; three or fewer picks the three-slot

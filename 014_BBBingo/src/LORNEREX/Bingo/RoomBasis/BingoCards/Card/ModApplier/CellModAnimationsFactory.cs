@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Bingo.Common.Nodes;
 using BB.Bingo.Common.Views;
 using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
-using BB.Bingo.RoomBasis.BingoCards.Common.Models;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.MonosyneExt;

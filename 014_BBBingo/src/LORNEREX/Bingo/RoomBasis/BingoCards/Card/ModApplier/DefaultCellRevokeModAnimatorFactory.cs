@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Bingo.Common.Nodes;
 using BB.Bingo.Common.Views;
-using BB.Bingo.Room.Factories;
 using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Bingo.RoomBasis.BingoCards.Card.Common.Models;
 using BB.Bingo.Room.Common.Mods.Factories;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.BaseHierarchic.Content.Accessor;
 using BB.Controllers;
 using BB.Features.Inventory.CityTitle.Views;
 using BB.Features.Utils.Showing.Views;

@@ -2,8 +2,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Assets.Download;
 using BB.Bingo.RoomBasis.Bff.Common.Models;
-using BB.Bff.ContentManager;
-using BB.Features.Inventory.Wallet;
 using BB.Features.MapMilestones;
 using BB.MonosyneExt;
 using Monosyne.Content;

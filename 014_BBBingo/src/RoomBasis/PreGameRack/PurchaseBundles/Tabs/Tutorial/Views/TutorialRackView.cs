@@ -2,8 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views;
-using BB.Extensions;
-using BB.Monosyne.Scene.V3.Widgets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;

@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using Monosyne.Actions;
 using BB.Assets;
 using ContentSystem.Scenes;

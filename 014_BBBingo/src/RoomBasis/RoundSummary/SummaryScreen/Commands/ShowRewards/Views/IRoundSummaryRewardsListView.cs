@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Threading.Tasks;
 using Monosyne;
 using Monosyne.Actions;

@@ -1,0 +1,6 @@
+namespace BB.Bingo.Common.Sounds
+{
+    internal interface ICustomBingoSoundPlayer : IBingoSoundPlayer
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BB.Bingo.RoomBasis.Bff.Tooltips.TooltipsStatusProviders
+{
+	internal interface ICardDiscountBffTooltipStatusProvider : IBffTooltipStatusProvider
+	{
+	}
+}

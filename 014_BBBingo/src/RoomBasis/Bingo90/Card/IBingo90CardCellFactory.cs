@@ -1,0 +1,8 @@
+using BB.Bingo.RoomBasis.BingoCards.Card;
+
+namespace BB.Bingo.RoomBasis.Bingo90.Card
+{
+	internal interface IBingo90CardCellFactory : ICardCellFactory
+	{
+	}
+}

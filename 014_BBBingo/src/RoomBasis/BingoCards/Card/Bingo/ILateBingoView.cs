@@ -1,0 +1,8 @@
+using BB.Bingo.RoomBasis.BingoCards.Card.Common;
+
+namespace BB.Bingo.RoomBasis.BingoCards.Card.Bingo
+{
+    internal interface ILateBingoView : ICardAnimationView
+    {
+    }
+}

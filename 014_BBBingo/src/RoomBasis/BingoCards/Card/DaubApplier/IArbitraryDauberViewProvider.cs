@@ -1,0 +1,9 @@
+using BB.Features.Infra;
+using BB.Features.Inventory.CustomDaubers.Views;
+
+namespace BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier
+{
+    public interface IArbitraryDauberViewProvider : IViewProvider<string, ICustomDauberView>
+    {
+    }
+}

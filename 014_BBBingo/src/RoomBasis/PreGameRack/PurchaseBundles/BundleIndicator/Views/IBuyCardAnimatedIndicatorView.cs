@@ -1,0 +1,7 @@
+
+namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views
+{
+    public interface IBuyCardAnimatedIndicatorView : IBuyCardIndicatorView
+    {
+    }
+}
