@@ -96,6 +96,12 @@ namespace BB.UI.ShowingBehavior
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
         ShowRewards = ShowActive,
+        // Other names the gift center's showing behaviour uses: it scales on both axes with the
+        // ScalableSettings it sets (Scalable), fades the alpha (Fade) and locks input (LockInput).
+        ScaleX = Scalable,
+        ScaleY = Scalable,
+        FadeAlpha = Fade,
+        InputLock = LockInput,
         // Names the bingo room's mini-games and popups set: other names of existing options, or,
         // where none fits, the bits of the chef options that nothing reads.
         AllowControllerInput = DeferDelayed,

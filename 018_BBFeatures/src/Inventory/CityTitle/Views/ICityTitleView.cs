@@ -3,7 +3,7 @@ using BB.Assets;
 namespace BB.Features.Inventory.CityTitle.Views
 {
     /// <summary>
-    /// The city's title art, placed into headers and popups.
+    /// The city title loaded into a remote resource node (CityTitleView).
     /// </summary>
     public interface ICityTitleView : IContentView
     {
