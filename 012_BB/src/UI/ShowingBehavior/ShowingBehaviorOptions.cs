@@ -104,6 +104,18 @@ namespace BB.UI.ShowingBehavior
         InputLock = LockInput,
         // The store freebies' reward popup: an animated show with a fade in, an animated hide.
         OpeningAnimationAndFadeInAnimation = AnimatedShow | FadeIn,
-        ClosingAnimation = AnimatedHide
+        ClosingAnimation = AnimatedHide,
+        // Names the bingo room's mini-games and popups set: other names of existing options, or,
+        // where none fits, the bits of the chef options that nothing reads.
+        AllowControllerInput = DeferDelayed,
+        IgnoreBack = BlockHardwareBack,
+        JustShow = None,
+        LogBack = CloseRunningState,
+        Overlay = ShowOverlay,
+        ShowBottomBar = ShowCommonBottomPanel,
+        UseFadeInSettings = FadeIn,
+        UseFadeOutSettings = FadeOut,
+        WithAnimation = AnimatedShow,
+        WithDimmer = ShowOverlay
     }
 }
