@@ -9,7 +9,7 @@ namespace BB.Messaging
         public readonly string RoomName;
         public readonly string GameId;
 
-        public RoomInfo(int roomId, string roomName, string gameId)
+        public RoomInfo(int roomId, string roomName, string gameId = null)
         {
             RoomId = roomId;
             GameId = gameId;

@@ -13,6 +13,7 @@ namespace BB.Utils
         Full,
         NewFormat,
         LargeText,
+        Number,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,

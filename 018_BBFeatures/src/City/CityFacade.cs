@@ -273,5 +273,12 @@ namespace BB.Features.City
 
             return _starsProgressInfoFactory.Create(City, _session, UnlocksNextCity);
         }
+
+        public System.Collections.Generic.IEnumerable<BB.Features.Models.Rewards.RewardModel> GetCityLevelRewards(int level, RewardCategories categories)
+        {
+            // The level is looked up in every tier; a level the city lacks has no rewards.
+            var cityLevel = TiersInfo.GetAllTiers().SelectMany(t => t.GetAllCityLevels()).FirstOrDefault(l => l.Level == level);
+            return cityLevel?.Rewards ?? Enumerable.Empty<BB.Features.Models.Rewards.RewardModel>();
+        }
     }
 }

@@ -65,5 +65,11 @@ namespace BB.Features.City
         bool SupportsBonusRoomOnMap { get; }
 
         StarsProgressInfo GetStarsProgressInfo();
+
+        /// <summary>
+        /// The rewards of one level of the city; the callers pick the reward of the type they look
+        /// for.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<BB.Features.Models.Rewards.RewardModel> GetCityLevelRewards(int level, RewardCategories categories);
     }
 }

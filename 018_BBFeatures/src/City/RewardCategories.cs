@@ -15,11 +15,18 @@ namespace BB.Features.City
         Stars = 1 << 1,
         
         Others = 1 << 2,
+
+        /// <summary>
+        /// The categories the slot machines ask a city level's rewards for.
+        /// </summary>
+        Frame = 1 << 3,
+        Collections = 1 << 4,
+        PersonalProgressive = 1 << 5,
         
         /// <summary>
-        /// All is built from the low three bits: ~0 &lt;&lt; 3 clears them, and the outer ~ keeps
-        /// only them, giving 7, which is Currency | Stars | Others.
+        /// All is built from the low six bits: ~0 &lt;&lt; 6 clears them, and the outer ~ keeps
+        /// only them, giving every category above.
         /// </summary>
-        All = ~((~0) << 3)
+        All = ~((~0) << 6)
     }
 }

@@ -8,7 +8,8 @@ namespace BB.Features.Tutorial
         #region Public Constants
 
         NotAvailable,
-        Completed
+        Completed,
+        Error
 
         #endregion
     }

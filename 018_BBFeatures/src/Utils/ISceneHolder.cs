@@ -51,7 +51,11 @@ namespace BB.Features.Utils
         LoadingScreen,
         StandaloneLobby,
         StandaloneRound,
-        StandaloneRoundSummary
+        StandaloneRoundSummary,
+        /// <summary>
+        /// Another name of SlotsView, the slot machine's scene, which the slots city tutorial lists.
+        /// </summary>
+        SlotsGame = SlotsView
     }
 
     public enum SearchMode

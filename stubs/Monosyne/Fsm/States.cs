@@ -47,9 +47,11 @@ namespace Monosyne.Fsm
 
         public StateStatus Status { get; protected set; }
 
-        public bool Entered => Status == StateStatus.Entered || Status == StateStatus.Current;
+        /// <summary>Raised when the state starts entering, before its enter action.</summary>
+        public event Action Entering;
 
-        public bool Entering => Status == StateStatus.Entering;
+        /// <summary>Raised once the state has entered.</summary>
+        public event Action Entered;
 
         public bool IsActive => Status != StateStatus.Inactive && Status != StateStatus.Exited;
 
@@ -174,9 +176,11 @@ namespace Monosyne.Fsm
         {
             Status = StateStatus.Entering;
             OnEntering(e);
+            Entering?.Invoke();
             EnterAction?.Begin();
             Status = StateStatus.Entered;
             OnEntered(e);
+            Entered?.Invoke();
             EnterActionDone?.Invoke();
         }
 

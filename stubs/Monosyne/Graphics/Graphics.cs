@@ -50,6 +50,10 @@ namespace Monosyne.Graphics
         public void Dispose()
         {
         }
+
+        public object Format { get; }
+
+        public bool PremultipliedAlpha { get; }
     }
 
 

@@ -19,6 +19,8 @@ namespace Monosyne.Media
         Image Decode(Stream stream, ImageOption options);
 
         void Encode(Image image, Stream stream);
+
+        void Encode(Stream stream, Monosyne.Images.BitmapImage image, ImageFormat format);
     }
 
 
@@ -55,6 +57,12 @@ namespace Monosyne.Images
         public byte[] DataBlock { get; }
 
         public void Dispose()
+        {
+        }
+
+        /// <summary>An empty bitmap of the given size, four bytes a pixel.</summary>
+        public BitmapImage(object format, int width, int height, bool premultipliedAlpha)
+            : this(format, width, height, new byte[width * height * 4])
         {
         }
     }

@@ -435,6 +435,8 @@ namespace Monosyne
         public override int GetHashCode() => HashCode.Combine(X, Y, Width, Height);
 
         public override string ToString() => $"{{X:{X} Y:{Y} Width:{Width} Height:{Height}}}";
+
+        public Rectangle ToRectangle() => ToRectangle(this);
     }
 
 

@@ -228,6 +228,9 @@ namespace Monosyne.Renderers
         public bool Dirty { get; set; }
 
         public BlendState BlendState { get; set; }
+
+        /// <summary>The texture the renderer draws into; the stand-in draws nothing into it.</summary>
+        public Texture2D TargetTexture { get; set; } = new Texture2D(0, 0);
     }
 
 

@@ -101,6 +101,12 @@ namespace BB.UI.ShowingBehavior
         ScaleX = Scalable,
         ScaleY = Scalable,
         FadeAlpha = Fade,
-        InputLock = LockInput
+        InputLock = LockInput,
+        // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
+        // name of LockInput, and the others share the last bits with the chef options.
+        Lock = LockInput,
+        KeepLock = CloseRunningState,
+        CoverConstantViews = DeferDelayed,
+        Rich = ShowActive
     }
 }

@@ -7,6 +7,9 @@ namespace BB.Features.City.Models
     {
         RewardOnce,
         RewardEveryTime,
-        ConvertToMoney
+        ConvertToMoney,
+        AddAsAdditionalItems,
+        HideVisible,
+        ExpireEvent
     }
 }

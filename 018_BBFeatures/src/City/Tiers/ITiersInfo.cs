@@ -31,5 +31,10 @@ namespace BB.Features.City.Tiers
         ITier GetPreviousTier(ITier currentTier);
 
         int GetCompletedTiersCount();
+
+        /// <summary>
+        /// The current city and collection tiers and the last completed ones, as a snapshot.
+        /// </summary>
+        BB.Features.City.Models.CityTierInfo GetCityTierInfo();
     }
 }

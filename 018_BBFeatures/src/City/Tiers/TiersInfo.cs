@@ -84,6 +84,15 @@ namespace BB.Features.City.Tiers
 			return _gameSession.GameInfo.CitiesCompleted.GetWithDefault(_cityModel.Id);
 		}
 
+		public CityTierInfo GetCityTierInfo()
+		{
+			// Tier numbers count from 1 as the CityTier values after None do; the last completed
+			// tier is the completed count, capped at the highest tier.
+			int completed = GetCompletedTiersCount();
+			var current = (CityTier)GetCurrentTierNumber();
+			return new CityTierInfo(current, current, (CityTier)System.Math.Min(completed, _tiers.Keys.Max()), completed);
+		}
+
 		private int GetCurrentTierNumber()
 		{
 			int completedCitiesCount = _gameSession.GameInfo.CitiesCompleted.GetWithDefault(_cityModel.Id);

@@ -26,6 +26,12 @@ namespace BB.Features.FeaturedSystem.Features
 		DeepLink = 25,
 		HotAirBalloon = 26,
 		/// <summary>
+		/// The big win wheels' purchase-a-spin features; their remote ids are not known here, so
+		/// they are numbered apart.
+		/// </summary>
+		BigWinWheelsV1PurchaseSpin = 1001,
+		BigWinWheelsV2PurchaseSpin = 1002,
+		/// <summary>
 		/// Scene sits well away from the other values.
 		/// </summary>
 		Scene = 100

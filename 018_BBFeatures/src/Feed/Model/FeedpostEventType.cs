@@ -44,5 +44,16 @@ namespace BB.Features.Feed.Model
         PickGameScatter = Scatter,
         PickGameAdded = 1001,
         PickGameWin = 1002,
+        /// <summary>
+        /// Kinds the slot machines and their bonus games brag with; not mapped to server codes here
+        /// either, so they are numbered after the pick game ones.
+        /// </summary>
+        TessyPullWin = 1003,
+        ScatteredJackpot = 1004,
+        ScatteredMatch = 1005,
+        LL_BigWin = 1006,
+        FreeSpinGameCompleted = 1007,
+        WonProgressiveOfPenguinCocktail = 1008,
+        WHEELBONUS_WIN = 1009,
     }
 }

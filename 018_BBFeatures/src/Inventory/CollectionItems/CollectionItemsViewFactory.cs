@@ -29,6 +29,15 @@ namespace BB.Features.Inventory.CollectionItems
             return new CollectionItemsView(_game, dataViewBinding, width, height, itemWidth, itemHeight);
         }
 
+        /// <summary>
+        /// The card templates this factory pools have no foreground setting, so the style is not
+        /// applied to them.
+        /// </summary>
+        public ICollectionItemsView Create(int width, int height, int itemWidth, int itemHeight, int amount, CollectionItemViewOptions options, CollectionItemForegroundType foregroundType)
+        {
+            return Create(width, height, itemWidth, itemHeight, amount, options);
+        }
+
         private IDataViewBinding CreateBinding(int itemWidth, int itemHeight, int amount, CollectionItemViewOptions options)
         {
             // Pools card templates preset to the item size and options; amount sets the pool's

@@ -24,5 +24,10 @@ namespace BB.Features.Inventory.CollectionItems
 		/// Takes the view size, the item size and the item count, plus option flags.
 		/// </summary>
 		public ICollectionItemsView Create(int width, int height, int itemWidth, int itemHeight, int amount, CollectionItemViewOptions options);
+
+		/// <summary>
+		/// The form the slots' collection table asks for, with the items' foreground style.
+		/// </summary>
+		public ICollectionItemsView Create(int width, int height, int itemWidth, int itemHeight, int amount, CollectionItemViewOptions options, CollectionItemForegroundType foregroundType);
 	}
 }

@@ -27,6 +27,11 @@ namespace BB.Features.Models.Collections
                 .ToDictionary(x => x.CityTier, x => x);
         }
 
+        /// <summary>
+        /// What happens when the collection is completed again; RewardOnce unless set.
+        /// </summary>
+        public PostCollectionCompleteAction PostCompleteAction { get; set; }
+
         public int TotalCount => Items.Count;
         /// <summary>
         /// Casts the raw item count to the enum, so the count must match a defined size.

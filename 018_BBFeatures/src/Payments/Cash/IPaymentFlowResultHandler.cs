@@ -12,5 +12,9 @@ namespace BB.Features.Payments.Cash
     {
         void Handle(ControllerBase controller, PaymentTicket paymentTicket);
         Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket);
+        /// <summary>
+        /// The form the big win wheels' purchase hands its flow result in.
+        /// </summary>
+        Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentFlowResult paymentFlowResult);
     }
 }

@@ -28,6 +28,8 @@ namespace BB.Features.Store.Impression
         HiddenObjectsBalanceClicked,
         CreateTeamClicked,
         PvpBalanceClicked,
-        PassportBuyCustomDauberClicked
+        PassportBuyCustomDauberClicked,
+        FreeCoins,
+        CornerExchange
     }
 }

@@ -16,5 +16,6 @@ namespace BB.Features.Store.Models
         Coins,
         PowerUps,
         Boosts,
+        Money,
     }
 }

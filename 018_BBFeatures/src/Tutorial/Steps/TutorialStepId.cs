@@ -73,5 +73,11 @@ namespace BB.Features.Tutorial.Steps
         NewLobbyBingo,
         NewLobbySlots,
         SlotTutorialStepId,
+        /// <summary>
+        /// The names the slots city tutorial's steps factory uses: its composite step and the
+        /// nested steps inside it.
+        /// </summary>
+        SlotTutorialId = SlotTutorialStepId,
+        None = NestedStep,
     }
 }

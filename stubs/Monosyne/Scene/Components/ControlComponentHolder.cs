@@ -6,7 +6,7 @@ using Monosyne.Scene.V3;
 
 namespace Monosyne.Scene.Components
 {
-    public interface IControlComponentHolder
+    public interface IControlComponentHolder : IBaseComponentHolder
     {
         IFramePulse FramePulse { get; }
 

@@ -7,6 +7,6 @@ namespace BB.Features.Communication.Common.RequestConveyors
         /// <summary>
         /// settings decide which parts of the response are collected.
         /// </summary>
-        Task CollectAsync<T>(T response, ResponseDataCollectorSettings settings, string rpcMethod) where T : class;
+        Task CollectAsync<T>(T response, ResponseDataCollectorSettings settings, string rpcMethod = null) where T : class;
     }
 }

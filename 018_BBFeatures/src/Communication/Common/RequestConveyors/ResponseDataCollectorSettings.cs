@@ -33,6 +33,10 @@ namespace BB.Features.Communication.Common.RequestConveyors
         CollectGradualUnlock = 1 << 21,
         CollectCollectionPass = 1 << 22,
         /// <summary>
+        /// Another name of CollectFeatures, which the slot service sets.
+        /// </summary>
+        FeaturesOnly = CollectFeatures,
+        /// <summary>
         /// Union of all 23 single flags; add new flags here as well.
         /// </summary>
         All =

@@ -13,5 +13,7 @@ namespace BB.Features.Inventory.CollectionItems.Views
 		Amount = 1 << 2,
 		OverviewActive = 1 << 3,
 		AccentBadge = 1 << 4,
+		Royalty = 1 << 5,
+		Count = 1 << 6,
 	}
 }

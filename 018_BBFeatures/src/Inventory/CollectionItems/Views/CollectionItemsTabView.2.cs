@@ -12,6 +12,8 @@ namespace BB.Features.Inventory.CollectionItems.Views
         ForeverBlack,
         ForeverColored,
         IfIsSeenByUser,
+        Final,
+        Common,
     }
 
     /// <summary>

@@ -9,6 +9,11 @@ namespace BB.Slots.Common.Data
 		Auto,
 		OneTime,
 		Response,
-		Undefined
+		Undefined,
+		/// <summary>
+		/// Other names the payline loop sets after a skip: an autospin or a manual start.
+		/// </summary>
+		Autospin = Auto,
+		Default = Manual
 	}
 }

@@ -186,7 +186,7 @@ namespace BB.Slots.Common.Reels
             // A reverse spin flips the sign of the configured speed. The speed then goes on the Y
             // axis for downward reels and on X otherwise.
             float velocity = _model.Info.HasReverseSpin ? -_behavior.SpinSpeed : _behavior.SpinSpeed;
-            if (_model.Info.SpinDirection == CellGroupSpinDirection.Down)
+            if (_model.Info.SpinDirection == (int)CellGroupSpinDirection.Down)
             {
                 y = velocity;
             }
@@ -298,7 +298,7 @@ namespace BB.Slots.Common.Reels
             }
             var worldTransform = _staticContainer.TransformModel.WorldTransform;
             Vector2D scale = new Vector2D();
-            Matrix2D.ExtractScale(ref worldTransform.Transform, ref scale);
+            Matrix2D.ExtractScale(ref worldTransform.Transform, out scale);
 
             // Applies only the container's world scale to the local centre. Translation and
             // rotation are left out.

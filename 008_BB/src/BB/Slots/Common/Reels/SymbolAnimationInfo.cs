@@ -16,7 +16,7 @@ namespace BB.Slots.Common.Reels
 		/// A null animation name makes AnimationUnit derive the name from Animate through the
 		/// naming convention.
 		/// </summary>
-		public SymbolAnimationInfo (int reel, int row, bool animate, bool keep, string animationName = null)
+		public SymbolAnimationInfo (int reel, int row, bool animate, bool keep = false, string animationName = null)
 		{
 			Reel = reel;
 			Row = row;

@@ -11,9 +11,14 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         public bool EnableActionServerNotification;
         public FeaturedViewFacadeParameters ViewFacadeParameters;
         public IComponentActionHandler[] CustomHandlers;
-        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null)
+        /// <summary>
+        /// Set by the big win wheels' purchase button, whose content shows no background.
+        /// </summary>
+        public bool IsBackgroundHidden;
+        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool isBackgroundHidden = false)
         {
             EnableActionServerNotification = enableActionServerNotification;
+            IsBackgroundHidden = isBackgroundHidden;
             ViewFacadeParameters = viewFacadeParameters ?? FeaturedViewFacadeParameters.FeaturedSystemView;
         }
     }

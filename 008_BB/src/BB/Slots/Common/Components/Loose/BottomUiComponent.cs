@@ -184,8 +184,8 @@ namespace BB.Slots.Common.Components.Loose
             // The variant without the big wheel is used when the machine lacks that module. It is
             // still handled through the IBottomUiV1View interface.
             IBottomUiV1View view = _slotFeatures.SupportsModule(SlotModule.BigWheel) ?
-                UiFactory.Create<IBottomUiV1View>(writeUnsafe: true) :
-                UiFactory.Create<IBottomUiV1NoBwwView>(writeUnsafe: true);
+                UiFactory.Create<IBottomUiV1View>(true) :
+                UiFactory.Create<IBottomUiV1NoBwwView>(true);
 
             // The spin button must exist before RegisterPresenters, because the spin/stop
             // presenter binds to its Button.

@@ -19,15 +19,13 @@ namespace BB.Slots.Common.Networking.Services
         /// <summary>
         /// Frames carry both rewards and features, so both are collected for each frame.
         /// </summary>
-        private static readonly ResponseDataCollectorSettings CollectFrameDataSettings = new ResponseDataCollectorSettings
-        {
-            CollectRewards = true, CollectFeatures = true
-        };
+        private static readonly ResponseDataCollectorSettings CollectFrameDataSettings =
+            ResponseDataCollectorSettings.CollectRewards | ResponseDataCollectorSettings.CollectFeatures;
 
         /// <summary>
         /// Actions are collected for rewards only; their features are not gathered.
         /// </summary>
-        private static readonly ResponseDataCollectorSettings CollectActionDataSettings = new ResponseDataCollectorSettings {CollectRewards = true};
+        private static readonly ResponseDataCollectorSettings CollectActionDataSettings = ResponseDataCollectorSettings.CollectRewards;
         private readonly ISlotServiceApi _service;
 
         private readonly IResponseDataCollector _responseDataCollector;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Models.Rewards;
@@ -105,7 +106,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
         protected override async void OnStart()
         {
             _navigationStack.Register(_cancellationHandler);
-            var createViewTask = await _createResourceCommand.ExecuteAsync<IBigWinWheelsView>(PackageList.BigWinWheelsMainScenePath,  token: StopToken);
+            var createViewTask = await _createResourceCommand.ExecuteAsync<IBigWinWheelsView>(PackageList.BigWinWheelsMainScenePath, BB.Features.Resources.Remote.Models.DownloadSettings.Default, StopToken);
 
             // A cancelled stop ends quietly, while a failed view load completes with a failed
             // result so the caller can go on.
@@ -167,7 +168,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
 
             // The first configure always restores, placing the wheels on the prize layout without
             // animation.
-            DispatchDivingEvent(new BigWinWheelsConfigureEvent(_allPrizes, restore: true));
+            DispatchDivingEvent(new BigWinWheelsConfigureEvent(_allPrizes, true));
             await StartGameAsync(_parameters.IsRestored);
         }
 
@@ -201,7 +202,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                 await ShowWheelsAsync(restore);
             }
 
-            await _view.ToggleSpinContainerAsync(visible: true);
+            await _view.ToggleSpinContainerAsync(isVisible: true);
             // This waits for a single Spin click; cancellation comes through StopToken when the
             // controller stops.
             var spinTask = await TaskUtils.OperationResultFromEvent(handler => _view.SpinButton.Clicked += handler,
@@ -213,7 +214,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                 return;
             }
 
-            await _view.ToggleSpinContainerAsync(visible: false);
+            await _view.ToggleSpinContainerAsync(isVisible: false);
 
             // One task per wheel, so every wheel spins at once and the round moves on only after
             // all have stopped.
@@ -248,10 +249,10 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
 
         private async Task ShowWheelsAsync(bool restore)
         {
-            _view.ToggleBackgroundFade(visible: true);
+            _view.ToggleBackgroundFade(isVisible: true);
             // On restore the wheels are placed without the entrance animation.
             await Task.WhenAll(restore ? _view.RestoreWheelsAsync() : _view.ShowWheelsAsync());
-            _view.ToggleCollectionsPanel(visible: true);
+            _view.ToggleCollectionsPanel(isVisible: true);
 
             var barrier = new AsyncEvent();
             DispatchDivingEvent(new BigWinWheelsBlinkEvent(_wheelsModel.ActiveWheelIndexes, barrier));
@@ -373,7 +374,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                     return;
                 }
                 UpdatePrizes();
-                DispatchDivingEvent(new BigWinWheelsConfigureEvent(_allPrizes, restore: false));
+                DispatchDivingEvent(new BigWinWheelsConfigureEvent(_allPrizes, false));
                 await StartGameAsync(restore: true);
             }
             else
@@ -432,7 +433,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                 _allWinningPrizes.AddRange(_spinWinningPrizes);
                
                 UpdatePrizes();
-                DispatchDivingEvent(new BigWinWheelsConfigureEvent(_allPrizes, restore: false));
+                DispatchDivingEvent(new BigWinWheelsConfigureEvent(_allPrizes, false));
                 await StartGameAsync(restore: true);
             }
             else
@@ -517,7 +518,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
             var spinControllerParams = new BigWinWheelsSpinControllerParams { View = _view, Model = _wheelsModel };
             var spinControllerTask   = await _createControllerCommand.CreateControllerAsync<BigWinWheelsSpinController,
                                                                   BigWinWheelsSpinControllerParams>(spinControllerParams,
-                                                                                                    token: StopToken);
+                                                                                                    cancellationToken: StopToken);
 
             if (!IsControllerAlive)
             {
@@ -542,7 +543,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
 
             var rewardPanelsControllerTask = await _createControllerCommand.CreateControllerAsync<BigWinWheelsRewardsController,
                                                              BigWinWheelsRewardPanelsControllerParams>(rewardPanelsControllerParams,
-                                                                                                       token: StopToken);
+                                                                                                       cancellationToken: StopToken);
 
             if (IsControllerAlive && rewardPanelsControllerTask.IsCompleted)
             {

@@ -283,7 +283,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
 
             // The returned controller is discarded on purpose. The rewards controller is added as
             // a child, and its lifetime follows this controller.
-            _ = _createControllerCommand.CreateAndAddController<RewardsController, RewardsControllerParameters>(this, controllerParameters, externalContainer: _parameters.View.CollectionInfoContainer);
+            _ = _createControllerCommand.CreateAndAddController<RewardsController, RewardsControllerParameters>(this, controllerParameters, canvas: _parameters.View.CollectionInfoContainer);
         }
 
         private void SetItemsWon(CollectionItem[] itemsWon)

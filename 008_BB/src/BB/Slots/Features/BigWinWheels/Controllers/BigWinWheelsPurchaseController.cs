@@ -7,6 +7,7 @@ using BB.Features.LootInformation;
 using BB.Features.LootInformation.Models;
 using BB.Features.Payments;
 using BB.Features.Payments.Cash;
+using BB.Features.Payments.Models;
 using BB.Commands;
 using Monosyne;
 using Packages;
@@ -182,7 +183,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                 // If the wait was cancelled because of a stop, nothing completes here.
                 if (IsControllerAlive)
                 {
-                    if (result.IsCompleted && result.Result.Status == PaymentFlowStatus.Success)
+                    if (result.IsCompleted && result.Result.Status == PaymentStatus.Completed)
                     {
                         _parameters.View.ToggleCoinsMultiplierContainer(false);
                         _parameters.View.TogglePurchaseContainer(false);

@@ -61,7 +61,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                 // Created as a child of this controller, so it lives under this controller.
                 _wheels[i] = _createControllerCommand.CreateAndAddController<BigWinWheelController,
                     BigWinWheelControllerParams>(this, wheelParams,
-                    view: _parameters.View.WheelContainers[i]);
+                    canvas: _parameters.View.WheelContainers[i]);
             }
         }
 
@@ -184,7 +184,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
                     return;
                 _parameters.View.AnimateLeftParticles();
                 // forceRestart restarts the sound when wheels stop close together.
-                _bigWinWheelsSoundModel.GetBigWinWheelsRewardSound().Play(forceRestart: true);
+                _bigWinWheelsSoundModel.GetBigWinWheelsRewardSound().Play(restart: true);
             }
             else {
                 await ShowParticlesAsync(start, _parameters.View.RightParticlesEndPoint.Parent.CalculateLocalToWorld(_parameters.View.RightParticlesEndPoint.TransformModel.Position));
@@ -199,7 +199,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
         /// removes it.
         /// </summary>
         private async Task ShowParticlesAsync(Vector2D start, Vector2D end) {
-            IBigWinWheelsParticlesView particles = _uiFactory.Create<IBigWinWheelsParticlesView>(createImmediately: true);
+            IBigWinWheelsParticlesView particles = _uiFactory.Create<IBigWinWheelsParticlesView>(true);
             _parameters.View.ParticlesContainer.AddChild(particles);
             particles.Show();
             Vector2D vector = (end - start);

@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Views;

@@ -13,11 +13,12 @@ using BB.Slots.Common.Ui;
 using BB.Slots.Features.Tutorial.Steps;
 using BB.Utils;
 using DynamicConfig;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 using Monosyne.Scene.V3;
 
 namespace BB.Slots.Features.Tutorial.Controllers
 {
-	internal class SlotTutorialController : TutorialControllerBase<ITutorialStepsContext>
+	internal class SlotTutorialController : TutorialControllerBase<ITutorialStepsContext>, ITutorialStepsContext
 	{
 		private readonly IDynamicConfig _config;
 		private readonly ITutorialStepsFactory<ITutorialStepsContext> _factory;
@@ -32,16 +33,15 @@ namespace BB.Slots.Features.Tutorial.Controllers
 		};
 
 		public SlotTutorialController(IUiFactory uiFactory,
-		                              ITutorialApi tutorialApi,
+		                              ITutorialFacade tutorialFacade,
 		                              IDynamicConfig config,
-		                              ITutorialStepsRepository stepsRepository,
 		                              NavigationStack navigationStack,
 		                              IShowTutorialPopupCommand showPopupCommand,
 		                              ISceneHolder sceneHolder,
 		                              ISlotFeaturesProvider slotFeatures,
 		                              MachineEventsAggregator eventsAggregator,
 		                              SlotTutorialStepsFactory factory)
-			: base(uiFactory, tutorialApi, stepsRepository, navigationStack, showPopupCommand, sceneHolder,
+			: base(uiFactory, tutorialFacade, navigationStack, showPopupCommand, sceneHolder,
 			       factory)
 		{
 			_config = config;

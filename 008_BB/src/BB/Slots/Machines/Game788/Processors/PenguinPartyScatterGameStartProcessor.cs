@@ -20,7 +20,7 @@ namespace BB.Slots.Machines.Game788.Processors
             {
                 // The start amount is the win indicator's target value, truncated to int by the
                 // cast.
-                var indicatorData = GetWinIndicatorData(data);
+                var indicatorData = data.GetWinIndicatorData();
                 var amount = (int)indicatorData.AnimateTo;
 
                 // As in restore, an index above zero means Penguin Party, otherwise Undefined.

@@ -290,18 +290,14 @@ namespace BB.Slots.Common.Components.Loose
         }
 
         /// <summary>
-        /// The items are limited to the current collection tier of the city. itemModel is null when
-        /// the item is not in that tier.
+        /// The description opens on the current collection tier of the city, at the given item.
         /// </summary>
         public Task ShowCollectionDescriptionAsync(CollectionItem collectionItem)
         {
-            var cityTierCollectionItems = CollectionItemsRepository.GetCollectionItemModels(
-                SlotSession.Collection.CityId,
-                SlotSession.Collection.GetSortedItems(CityFacade.TiersInfo.GetCityTierInfo().CurrentCollectionTier));
+            var tier = CityFacade.TiersInfo.GetCityTierInfo().CurrentCollectionTier;
 
-            var itemModel = cityTierCollectionItems.FirstOrDefault(vm => vm.ItemId == collectionItem.Id);
-
-            return _openCollectionItemDescriptionCommand.ExecuteAsync(this, ViewContext, cityTierCollectionItems, itemModel, CityCategory.Slots);
+            return _openCollectionItemDescriptionCommand.ExecuteAsync(this, ViewContext,
+                new OpenCollectionItemDescriptionCommand.Parameters(SlotSession.Collection.CityId, (int)tier, collectionItem.Id, CityCategory.Slots));
         }
 
         /// <summary>

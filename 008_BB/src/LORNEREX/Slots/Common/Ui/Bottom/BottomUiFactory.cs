@@ -29,10 +29,10 @@ namespace BB.Slots.Common.Ui.Bottom
             {
                 case SlotUiType.Version1:
                     return _createControllerCommand.CreateAndAddController<BottomUiV1Component>(parent,
-                        viewContainer: uiContainer);
+                        canvas: uiContainer);
                 case SlotUiType.Version2:
                     return _createControllerCommand.CreateAndAddController<BottomUiV2Component>(parent,
-                        viewContainer: uiContainer);
+                        canvas: uiContainer);
                 // Any UI type other than the two versions is rejected instead of leaving the panel
                 // missing.
                 default:

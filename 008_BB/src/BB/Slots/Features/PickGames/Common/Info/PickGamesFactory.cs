@@ -44,7 +44,7 @@ namespace BB.Slots.Features.PickGames.Common.Info
             // The controller is resolved by type and by the registration key, so two registrations
             // sharing a controller type are kept apart; context and canvas are set before Build.
             return _controllerFactory
-                .CreateExByTypeKeyed<ControllerWithResultBase<PickGameResultBase>, PickGameParams>(registration.GameCtrlType, parameters, registration.GetRegistrationKey(), container)
+                .CreateExByTypeKeyed<ControllerWithResultBase<PickGameResultBase>, PickGameParams>(parameters, registration.GetRegistrationKey(), container)
                 .WithContext(context)
                 .WithCanvas(canvas)
                 .Build();
@@ -63,7 +63,7 @@ namespace BB.Slots.Features.PickGames.Common.Info
             }
 
             return _controllerFactory
-                .CreateExByTypeKeyed<ControllerWithResultBase<PickGameResultBase>, PickGameParams>(registration.GameCtrlType, parameters, registration.GetRegistrationKey(), container)
+                .CreateExByTypeKeyed<ControllerWithResultBase<PickGameResultBase>, PickGameParams>(parameters, registration.GetRegistrationKey(), container)
                 .WithContext(context)
                 .WithCanvas(canvas)
                 .Build();
@@ -83,7 +83,7 @@ namespace BB.Slots.Features.PickGames.Common.Info
 
             // Parameters are passed to the controller built for the registration's GameCtrlType.
             return _controllerFactory
-                .CreateExByTypeKeyed<ControllerWithResultBase<PickGameResultBase>, PickGameParams>(registration.GameCtrlType, parameters, registration.GetRegistrationKey(), container)
+                .CreateExByTypeKeyed<ControllerWithResultBase<PickGameResultBase>, PickGameParams>(parameters, registration.GetRegistrationKey(), container)
                 .WithContext(context)
                 .WithCanvas(canvas)
                 .Build();

@@ -64,18 +64,18 @@ namespace BB.Slots.Common.Flow.Modules.BigWinWheels.Components
             // The result is cancelled when the component is disposed before the wheel game
             // completes.
             return TaskUtils.OperationResultFromEvent<SpinResultModel>(
-                onOperationStarted: a => BigWinWheelsCompleted += a,
-                onOperationStopped: a => BigWinWheelsCompleted -= a,
-                token: DisposeToken);
+                a => BigWinWheelsCompleted += a,
+                a => BigWinWheelsCompleted -= a,
+                DisposeToken);
         }
 
         public Task<OperationResult<SpinResultModel>> RestoreBigWheelsAsync(BigWinWheelsRestoreData data)
         {
             DispatchBubblingEvent(new BigWinWheelsRestoreEvent(data));
             return TaskUtils.OperationResultFromEvent<SpinResultModel>(
-                onOperationStarted: a => BigWinWheelsCompleted += a,
-                onOperationStopped: a => BigWinWheelsCompleted -= a,
-                token: DisposeToken);
+                a => BigWinWheelsCompleted += a,
+                a => BigWinWheelsCompleted -= a,
+                DisposeToken);
         }
     }
 }

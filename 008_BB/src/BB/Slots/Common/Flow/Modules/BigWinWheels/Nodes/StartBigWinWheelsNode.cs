@@ -29,7 +29,7 @@ namespace BB.Slots.Common.Flow.Modules.BigWinWheels.Nodes
         public static readonly FlowTaskSource<StartBigWinWheelsNode, EmptyNodeResult> TaskSource =
             FlowTaskSource<StartBigWinWheelsNode, EmptyNodeResult>
                 .WithTask<GetNewDataNode, NewDataResult>(
-                    task: (node, apparatus, data, token) => node.ExecuteAsync(data, token),
+                    func: (node, apparatus, data, token) => node.ExecuteAsync(data, token),
                     predicate: BigWinWheelsDataPresentPredicate);
 
         private async Task<EmptyNodeResult> ExecuteAsync(NewDataResult newData, CancellationToken token)

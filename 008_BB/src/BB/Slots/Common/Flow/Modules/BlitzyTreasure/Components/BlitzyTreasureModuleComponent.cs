@@ -65,7 +65,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Components
             var resultController = await _createControllerCommand.CreateControllerAsync<BlitzyTreasureSummaryPopupComponent, BlitzyTreasureSummaryPopupComponent.Parameters>(
                 parameters,
                 viewContext: ViewContext, 
-                token: StopToken);
+                cancellationToken: StopToken);
 
             // A cancelled or failed creation, or a caller that cancelled meanwhile, skips
             // attaching, so no popup is shown.

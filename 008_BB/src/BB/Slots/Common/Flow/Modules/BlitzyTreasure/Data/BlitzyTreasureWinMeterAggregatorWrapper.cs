@@ -85,7 +85,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Data
                     SetWin(data);
                     // Starts the roll-up from zero and records the end value as the payline amount
                     // that prize credits are added to later.
-                    await _animationService.ShowInitialWinAmountAnimationAsync(_defaultAggregator.Current.AnimateTo);
+                    await _animationService.ShowInitialWinAmountAnimationAsync((long)_defaultAggregator.Current.AnimateTo);
                 }
                 catch (OperationCanceledException)
                 {

@@ -49,7 +49,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Services
             // Items come sorted for the current city tier; their count sets how many cells the
             // view is built for.
             var collectionItems =
-                _slotSession.Collection.GetSortedItems(_cityFacade.TiersInfo.GetCityTierInfo().CurrentCityTier);
+                _slotSession.Collection.GetSortedItems((int)_cityFacade.TiersInfo.GetCityTierInfo().CurrentCityTier);
             var tableParams =
                 CollectionItemsTableParameters.FromMinItemSize(RowsCount, ColumnsCount, tableSize.Width, tableSize.Height);
             // When every collection tier is completed, items use the final foreground style

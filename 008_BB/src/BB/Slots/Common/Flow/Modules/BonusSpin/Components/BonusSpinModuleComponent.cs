@@ -82,7 +82,7 @@ namespace BB.Slots.Common.Flow.Modules.BonusSpin.Components
             var resultOperation = await _slotPopupsFactory.ShowSlotPopupAsync<IBonusEndPopupView, BonusEndPopupResultType>(p =>
             {
                 p.WithParams(totalWin, isSharingAvailable);
-            }, waitForCompletion: true, behavior: ShowingBehaviors.DefaultNoTapOutside);
+            }, behavior: ShowingBehaviors.DefaultNoTapOutside);
 
             // A feed post is shared only when sharing was offered and the player closed the popup
             // with share.

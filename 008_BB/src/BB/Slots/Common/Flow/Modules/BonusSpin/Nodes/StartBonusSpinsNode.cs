@@ -39,7 +39,7 @@ namespace BB.Slots.Common.Flow.Modules.BonusSpin.Nodes
             // into BonusSpinsState.
             if (!_slotStateProvider.BonusSpins.IsActive)
             {
-                if (DefaultSlotEventsComposer.TryComposeBonusSpinsStart(dataResult.Data, isSuspended: false, isRestore: false, out var bonusEvent))
+                if (DefaultSlotEventsComposer.TryComposeBonusSpinsStart(dataResult.Data, false, false, out var bonusEvent))
                 {
                     await _bonusPopupsFactory.ShowBonusStartPopupAsync(new BonusStartPopupParams
                     {

@@ -13,7 +13,7 @@ namespace BB.Slots.Common.Flow.Modules.MysterySymbol.Nodes
 	/// </summary>
 	internal class MysterySymbolApplyNode : IFlowNode<EmptyNodeResult>
 	{
-		public static readonly IFlowTaskSource<MysterySymbolApplyNode, EmptyNodeResult> TaskSource = FlowTaskSource<MysterySymbolApplyNode>
+		public static readonly IFlowTaskSource<MysterySymbolApplyNode, EmptyNodeResult> TaskSource = FlowTaskSource<MysterySymbolApplyNode, EmptyNodeResult>
 			.WithTask<GetNewDataNode, NewDataResult>(
 				(s, a, p, t) => s.ExecuteAsync(a, p, t),
 				MysteryDataPresentPredicate);

@@ -1,5 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.MysterySymbol.Processors
 {
+	using BB.Utils;
 	using System.Linq;
 	using Common.Data;
 	using Common.Processors;

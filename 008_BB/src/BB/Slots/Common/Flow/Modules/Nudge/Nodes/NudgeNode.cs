@@ -19,7 +19,7 @@ namespace BB.Slots.Common.Flow.Modules.Nudge.Nodes
 	{
 		private readonly IMachineSoundModel _soundModel;
 
-		public static readonly FlowTaskSource<NudgeNode, EmptyNodeResult> TaskSource = FlowTaskSource<NudgeNode>
+		public static readonly FlowTaskSource<NudgeNode, EmptyNodeResult> TaskSource = FlowTaskSource<NudgeNode, EmptyNodeResult>
 			.WithTask<GetNewDataNode, NewDataResult>(
 				(s, a, p, t) => s.ExecuteAsync(a, p, t),
 				NudgeInfoPresentPredicate);

@@ -1,5 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.Nudge.Processors
 {
+	using BB.Utils;
 	using Common.Data;
 	using Common.Processors;
 	using Data;

@@ -183,7 +183,7 @@ namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Components
                                 this,
                                 parameters,
                                 viewContext: ViewContext,
-                                parentNode: parameters.View.Content
+                                canvas: parameters.View.Content
                             );
                         
                         _widgets.Add(component);

@@ -117,7 +117,7 @@ namespace BB.Slots.Common.Flow.Modules.TransferringSymbols.Nodes
                 return;
             }
             
-            var symbolAnimInfo = new SymbolAnimationInfo(end.X, end.Y, true, inAllSymbols: false, LandAnimName);
+            var symbolAnimInfo = new SymbolAnimationInfo(end.X, end.Y, true, false, LandAnimName);
             var animBatch = new ReelsAnimationBatch(new[] {symbolAnimInfo}, false, false);
 
             // The land animation goes through the apparatus scheduler instead of being started

@@ -89,7 +89,7 @@ namespace BB.Slots.Features.PickGames.MiniGame.CollectionGame.Controllers
 				feedpost = Feedpost.CollectionList(collections);
 			} 
 			else if (result.Result.Actions.TryGetFeedpostInfo(
-				CommunicationConsts.WebHandlers.Args.BragEventType.Win, out var winFeedpost))
+				FeedpostEventType.PickGameWin, out var winFeedpost))
 			{
 				feedpost = winFeedpost;
 			}

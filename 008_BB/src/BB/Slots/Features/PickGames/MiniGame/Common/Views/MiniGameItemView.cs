@@ -76,11 +76,11 @@ namespace BB.Slots.Features.PickGames.MiniGame.Common.Views
 		private void AssignCollectionItem(int itemId) 
 		{
 			// The icon is sized to the placeholder's bounding rectangle.
-			var options = new Options().SetParameters(new
+			var options = new Options
 			{
 				Id = itemId,
 				Size = ItemContainer.BoundingRect.Size()
-			});
+			};
 			IContentView rewardIcon = _rewardViewFactory.Create(RewardType.Item, options);
 			ItemContainer.AddChild(rewardIcon);
 		}

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Commands;
+using BB.MonosyneExt;
 using BB.Controllers;
 using BB.MonosyneExt.Utils;
 using BB.Slots.Common.Data;

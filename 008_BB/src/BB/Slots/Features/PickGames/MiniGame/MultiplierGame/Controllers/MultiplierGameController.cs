@@ -34,7 +34,7 @@ namespace BB.Slots.Features.PickGames.MiniGame.MultiplierGame.Controllers
     /// Unlike pick-a-pot, no progressive level is applied here; the round controller and views
     /// handle the level themselves.
     /// </summary>
-    protected override IMultiplierGameView CreateView() => CreateIndexedView().WithModel(Params.Model);
+    protected override IMultiplierGameView CreateView() => (IMultiplierGameView)CreateIndexedView().WithModel(Params.Model);
 
     protected override Task<OperationResult<PickGameRoundResultBase>> CreateRoundControllerAsync(
       IPickGameRoundView view)

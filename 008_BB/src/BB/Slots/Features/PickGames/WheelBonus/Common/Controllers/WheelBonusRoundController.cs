@@ -122,7 +122,7 @@ namespace BB.Slots.Features.PickGames.WheelBonus.Common.Controllers
         private IWheelBonusItemView CreateItemView(PickItemModel model)
         {
             // PickId is the sector index, so it must stay below the number of sectors.
-            return new WheelBonusItemView(_wheelRoundView.Sectors[model.PickId]).WithModel(model);
+            return (IWheelBonusItemView)new WheelBonusItemView(_wheelRoundView.Sectors[model.PickId]).WithModel(model);
         }
     }
 }

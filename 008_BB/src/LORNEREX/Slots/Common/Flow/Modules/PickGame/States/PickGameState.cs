@@ -207,8 +207,7 @@ namespace BB.Slots.Common.Flow.Modules.PickGame.States
             }
 
             await _slotPopupsFactory.ShowSlotPopupAsync<IPickGameStartPopup, Unit>(
-                shouldCloseAllOtherPopups: false,
-                showingBehaviors: BB.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                behavior: BB.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
 
             // Closing the popup can outlast a cancellation; an empty result is then treated as
             // cancelled by the caller.
@@ -340,8 +339,7 @@ namespace BB.Slots.Common.Flow.Modules.PickGame.States
             }
 
             await _slotPopupsFactory.ShowSlotPopupAsync<IPickGameStartPopup, Unit>(
-                shouldCloseAllOtherPopups: false,
-                showingBehaviors: BB.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                behavior: BB.UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
 
             if (Token.IsCancellationRequested)
             {

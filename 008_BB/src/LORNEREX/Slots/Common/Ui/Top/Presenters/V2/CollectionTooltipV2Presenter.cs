@@ -66,7 +66,7 @@ namespace BB.Slots.Common.Ui.Top.Presenters.V2
             // the container stays empty and nothing is thrown.
             if(collectionCompleteReward != null && rewardViewFactory.IsSupported(collectionCompleteReward))
             {
-                var view = rewardViewFactory.Create(collectionCompleteReward.Type, new Features.Rewards.Options
+                var view = rewardViewFactory.Create(collectionCompleteReward.Type, new BB.Features.Rewards.Options
                 {
                     Id = collectionCompleteReward.ItemId,
                     Size = rewardContainer.BoundingRect.Size(),

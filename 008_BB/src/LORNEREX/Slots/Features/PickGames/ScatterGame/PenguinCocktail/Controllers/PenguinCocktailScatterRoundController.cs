@@ -62,10 +62,10 @@ namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
                 {
                     await TaskUtils.OperationResultFromEvent(
                         subscribe: ect => _view.IntroButtonClicked += ect,
-                        unsubscribe: ect => _view.IntroButtonClicked -= ect,
-                        StopToken);
+                        unSubscribe: ect => _view.IntroButtonClicked -= ect,
+                        cancellationToken: StopToken);
                     
-                    _instructionPresenter.ShowInstruction(withAnimation: false);
+                    _instructionPresenter.ShowInstruction(false);
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
             if (!Params.GameModel.InitialState.CurrentRoundPicks.IsNullOrEmpty())
             {
                 await base.ShowRestorePopupAsync();
-                _instructionPresenter.ShowInstruction(withAnimation: false);
+                _instructionPresenter.ShowInstruction(false);
             }
         }
 

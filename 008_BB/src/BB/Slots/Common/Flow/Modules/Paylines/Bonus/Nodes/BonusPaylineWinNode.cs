@@ -13,7 +13,7 @@ namespace BB.Slots.Common.Flow.Modules.Paylines.Bonus.Nodes
 	/// </summary>
 	internal class BonusPaylineWinNode : PaylineWinNode<BonusPaylineData>
 	{
-		public static readonly FlowTaskSource<BonusPaylineWinNode, EmptyNodeResult> TaskSource = FlowTaskSource<BonusPaylineWinNode>
+		public static readonly FlowTaskSource<BonusPaylineWinNode, EmptyNodeResult> TaskSource = FlowTaskSource<BonusPaylineWinNode, EmptyNodeResult>
 			.WithTask<GetNewDataNode, NewDataResult>(
 				(s, a, p, t) => s.ExecuteAsync(a, p, t),
 				PaylinesPresentPredicate);

@@ -1,4 +1,5 @@
 using BB.Features.City;
+using BB.Features.City.Models;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services;
 using BB.Slots.Common.Info;

@@ -1,5 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Processors
 {
+    using BB.Utils;
     using System.Collections.Generic;
     using System.Linq;
     using BB.Features.Feed.Model;

@@ -1,5 +1,6 @@
 namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services
 {
+    using BB.Utils;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -5,7 +5,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
 	/// <summary>
 	/// The reward shown at the end of the memory pick game.
 	/// </summary>
-	internal interface IMemoryScatterOutroRewardView : ISlotCityView
+	internal interface IMemoryScatterOutroRewardView : IMemoryScatterRewardView
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Views.Rewards
 	/// <summary>
 	/// The reward shown after a round of the memory pick game.
 	/// </summary>
-	internal interface IMemoryScatterRoundRewardView : ISlotCityView
+	internal interface IMemoryScatterRoundRewardView : IMemoryScatterRewardView
 	{
 	}
 }

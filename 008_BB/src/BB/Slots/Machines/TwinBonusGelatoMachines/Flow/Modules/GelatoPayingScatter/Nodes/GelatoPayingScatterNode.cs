@@ -1,5 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Slots.Common.Flow;
 using BB.Slots.Common.Data.Betting;
 using BB.Slots.Common.Flow.Modules.BonusSpin.Data;
 using BB.Slots.Common.Flow.Modules.Common.Nodes;

@@ -1,3 +1,4 @@
+using BB.Slots.Common.Flow;
 using BB.Slots.Common.Flow.Modules.Common.Data;
 using BB.Slots.Common.Flow.Modules.Common.Processors;
 using BB.Slots.Common.Networking.Models.SpinResult;
