@@ -18,6 +18,7 @@ namespace BB.Utils
         FormatWithShorting,
         Green,
         Orange,
+        Number,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,

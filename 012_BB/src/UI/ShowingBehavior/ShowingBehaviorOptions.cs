@@ -116,6 +116,12 @@ namespace BB.UI.ShowingBehavior
         UseFadeInSettings = FadeIn,
         UseFadeOutSettings = FadeOut,
         WithAnimation = AnimatedShow,
-        WithDimmer = ShowOverlay
+        WithDimmer = ShowOverlay,
+        // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
+        // name of LockInput, and the others share the last bits with the chef options.
+        Lock = LockInput,
+        KeepLock = CloseRunningState,
+        CoverConstantViews = DeferDelayed,
+        Rich = ShowActive
     }
 }

@@ -16,10 +16,15 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         /// wheel's purchase button).
         /// </summary>
         public bool IgnoreCreativeAssetsTargetCondition;
-        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool ignoreCreativeAssetsTargetCondition = false)
+        /// <summary>
+        /// Set by the big win wheels' purchase button, whose content shows no background.
+        /// </summary>
+        public bool IsBackgroundHidden;
+        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool ignoreCreativeAssetsTargetCondition = false, bool isBackgroundHidden = false)
         {
             IgnoreCreativeAssetsTargetCondition = ignoreCreativeAssetsTargetCondition;
             EnableActionServerNotification = enableActionServerNotification;
+            IsBackgroundHidden = isBackgroundHidden;
             ViewFacadeParameters = viewFacadeParameters ?? FeaturedViewFacadeParameters.FeaturedSystemView;
         }
     }
