@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.Payments.Cash.Commands;
+using BB.Features.Payments.Cash.Models;
 using BB.Features.Payments.Common.Ui;
 using BB.Features.Payments.Flows.Modules.Cash.Models;
 using BB.Features.Payments.Models;
@@ -45,19 +46,36 @@ namespace BB.Features.Payments.Cash
             await HandleAsync(controller, paymentTicket);
         }
 
-        public async Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket)
+        public Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket)
+        {
+            return HandleAsync(controller, paymentTicket.Status, paymentTicket.Rewards, () => paymentTicket.DisplayCost,
+                () => ((CashPaymentTicket) paymentTicket).ViewConfig);
+        }
+
+        /// <summary>
+        /// The older flows' result: handled as a ticket of its status, with the product's cost.
+        /// </summary>
+        public Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentFlowResult paymentFlowResult)
+        {
+            return HandleAsync(controller, paymentFlowResult.Status, paymentFlowResult.Rewards, () => paymentFlowResult.Product.Cost,
+                () => null);
+        }
+
+        private async Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentStatus status,
+            BB.Features.Models.Rewards.RewardModel[] purchasedRewards, System.Func<string> displayCost,
+            System.Func<PaymentDynamicPopupViewConfig> viewConfig)
         {
             var viewContext = controller.ViewContext;
             var token = controller.StopToken;
-            switch (paymentTicket.Status)
+            switch (status)
             {
                 case PaymentStatus.Completed:
-                    var rewards = _purchasedRewardsFilter.GetOnlyPurchasedRewards(paymentTicket.Rewards ?? new BB.Features.Models.Rewards.RewardModel[0]);
+                    var rewards = _purchasedRewardsFilter.GetOnlyPurchasedRewards(purchasedRewards ?? new BB.Features.Models.Rewards.RewardModel[0]);
                     if (rewards.Any())
                     {
                         return await _showPurchaseCompleteCommand.ExecuteAsync(rewards, viewContext, token);
                     }
-                    await _paymentsViewsFacade.ShowSuccessPopupAsync(paymentTicket.DisplayCost, viewContext, token);
+                    await _paymentsViewsFacade.ShowSuccessPopupAsync(displayCost(), viewContext, token);
                     break;
                 case PaymentStatus.Canceled:
                     break;
@@ -74,7 +92,7 @@ namespace BB.Features.Payments.Cash
                     await _showErrorPopupCommand.ExecuteAsync(6702, viewContext, token);
                     break;
                 case PaymentStatus.Interrupted:
-                    await _showInterruptedPaymentPopupCommand.ExecuteAsync(((CashPaymentTicket) paymentTicket).ViewConfig, viewContext, token);
+                    await _showInterruptedPaymentPopupCommand.ExecuteAsync(viewConfig(), viewContext, token);
                     break;
                 case PaymentStatus.SubscriptionTransactionBelongsToAnotherUser:
                     await _showSubscriptionBelongsToAnotherUserPopupCommand.ExecuteAsync(viewContext, token);
