@@ -19,5 +19,7 @@ namespace BB.Features.ErrorHandling
         public const int WrongSocialAccount = Errors.SocialUserChangedError;
         public const int SuspiciousEventDataReceived = 30018;
         public const int UIFlowFailed_LoadingResourceError = Errors.RemoteResourceContentError;
+        /// <summary>Saving the flag chosen in the passport failed.</summary>
+        public const int OpenPassportUpdateFlag = Errors.UpdateFlagError;
     }
 }

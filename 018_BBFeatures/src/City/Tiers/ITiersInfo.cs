@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BB.Features.City.Models;
 using BB.Features.Models.Collections;
 
 namespace BB.Features.City.Tiers
@@ -31,5 +32,10 @@ namespace BB.Features.City.Tiers
         ITier GetPreviousTier(ITier currentTier);
 
         int GetCompletedTiersCount();
+
+        /// <summary>
+        /// The city's tier and its collection's tier now, with the last completed ones.
+        /// </summary>
+        CityTierInfo GetCityTierInfo();
     }
 }

@@ -84,6 +84,19 @@ namespace BB.Features.City.Tiers
 			return _gameSession.GameInfo.CitiesCompleted.GetWithDefault(_cityModel.Id);
 		}
 
+		/// <summary>
+		/// Tier numbers count from Bronze. The city tier goes on past the collections' tiers (Gold
+		/// Plus once every tier is completed); the collection tier stops at the last tier.
+		/// </summary>
+		public CityTierInfo GetCityTierInfo()
+		{
+			int completedCitiesCount = GetCompletedTiersCount();
+			int currentCityTier = System.Math.Min(completedCitiesCount + 1, (int)CityTier.GoldPlus);
+			int lastCompletedCollectionTier = System.Math.Min(completedCitiesCount, _tiers.Keys.Max());
+			return new CityTierInfo((CityTier)currentCityTier, (CityTier)GetCurrentTierNumber(),
+				(CityTier)lastCompletedCollectionTier, completedCitiesCount);
+		}
+
 		private int GetCurrentTierNumber()
 		{
 			int completedCitiesCount = _gameSession.GameInfo.CitiesCompleted.GetWithDefault(_cityModel.Id);

@@ -9,6 +9,7 @@ namespace BB.Features.Models.Collections
         Small = 6,
         FasterProgression = 9,
         Big = 12,
-		SmallByTier = 18
+		SmallByTier = 18,
+        NotSet = Unknown
     }
 }

@@ -56,7 +56,7 @@ namespace BB.Features.Passport.Composition
 			
 			container.RegisterController<SelectCountryController>();
 			container.RegisterContentView<ISelectedView, SelectedView>();
-			container.RegisterContentView<IPassportCountriesView, PassportCountriesView>();
+			container.RegisterContentView<IPassportCountriesView, Inventory.UserInfo.Country.CountriesView>();
 			container.RegisterContentView<IPassportSelectCountryPopup, PassportSelectCountryPopup>();
 
 			// Inventory types are named with full namespaces because this file imports none of the

@@ -148,6 +148,10 @@ namespace BB.Features.Communication.Authentication.Dto
 
         public EnabledDto payment_flow;
 
+        public EnabledDto passport;
+
+        public bool bonus_rooms_on_map_enabled;
+
         public CityStarsDto city_stars;
 
         public Dictionary<int, MapMilestoneDataDto> milestone_data;

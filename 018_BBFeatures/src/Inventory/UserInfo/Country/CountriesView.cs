@@ -22,7 +22,7 @@ namespace BB.Features.Inventory.UserInfo.Country
     /// holds the flag image and, when that country is picked, the selection marker.
     /// </summary>
     [SceneResource("builtin/features/inventory/inventory_flags_popup", "flags.object")]
-    public class CountriesView : UiControl, ICountriesView
+    public class CountriesView : UiControl, ICountriesView, Passport.Popups.Country.IPassportCountriesView
     {
         /// <summary>
         /// Format for a country button id. For example, flag code "ru" gives "ru_placeholder". The

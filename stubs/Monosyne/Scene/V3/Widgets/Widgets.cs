@@ -330,6 +330,9 @@ namespace Monosyne.Scene.V3.Widgets
             ContentSize = contentSize;
             PageSize = pageSize;
         }
+
+        /// <summary>Whether the content is larger than the page, so there is something to scroll.</summary>
+        public bool HasScrollingContent() => ContentSize > PageSize;
     }
 
 

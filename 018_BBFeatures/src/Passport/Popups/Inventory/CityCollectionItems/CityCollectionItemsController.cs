@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Assets; using BB.Controllers;
 using BB.Features.City;
+using BB.Features.City.Models;
 using BB.Features.Communication;
 using BB.Features.Infra;
 using BB.Features.Models.Collections;

@@ -12,5 +12,7 @@ namespace BB.Features.Passport.Popups.Inventory.CityCollectionItems.Models
 		Silver,
 
 		Gold,
+
+		NotSet = Undefined,
 	}
 }
