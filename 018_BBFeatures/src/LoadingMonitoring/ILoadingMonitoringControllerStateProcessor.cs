@@ -5,7 +5,7 @@ namespace BB.Features.LoadingMonitoring
     /// <summary>
     /// Watches the state of the controllers the monitored factory builds.
     /// </summary>
-    public interface ILoadingMonitoringControllerStateProcessor : IControllerStateObserver
+    public interface ILoadingMonitoringControllerStateProcessor : IControllerStateObserver, ILoadingMonitoringProcessor
     {
     }
 }

@@ -5,6 +5,7 @@ using BB.Controllers;
 using BB.Features.Communication;
 using BB.Features.Communication.Authentication;
 using BB.Features.Login.Views;
+using BB.Utils;
 using Core;
 using EventStream;
 using RemoteResources;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using BB.Utils;

@@ -12,7 +12,7 @@ namespace BB.Features.Utils
         /// </summary>
         public static void PlaySoundById(ContainerNode content, string id)
         {
-            var soundNode = content.FindByIdAndVerify(id).FindByType<SoundPlayerNode>()[0];
+            var soundNode = content.FindByIdAndVerify<ContainerNode>(id).FindByType<SoundPlayerNode>()[0];
             // A sound that is already playing is not restarted; a copy plays alongside it so
             // sounds overlap.
             if (soundNode.Player.State == PlayerState.PlayingSound)

@@ -9,6 +9,9 @@ namespace BB.Features.Communication.Authentication
         Facebook = 1,
         FacebookLimited = 2,
         OneConnect = 3,
-        Apple = 4
+        Apple = 4,
+        /// <summary>No OAuth type known for the user (not a value the server sends).</summary>
+        Unknown = -1,
+        None = Unknown
     }
 }

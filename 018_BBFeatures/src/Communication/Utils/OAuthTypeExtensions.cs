@@ -20,5 +20,13 @@ namespace BB.Features.Communication.Utils
         default:                        return LoginMode.None;
       }
     }
+
+    /// <summary>
+    /// The login reason of the login mode this OAuth type signs in with.
+    /// </summary>
+    public static Reason CreateLoginReason(this OAuthType type, string message, LoginData loginData)
+    {
+      return type.ToLoginMode().CreateLoginReason(message, loginData);
+    }
   }
 }

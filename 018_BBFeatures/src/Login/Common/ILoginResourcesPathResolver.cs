@@ -9,5 +9,6 @@ namespace BB.Features.Login.Common
     {
         string GetLoginForbiddenForNonVipUserPopupPath();
         string GetLinkSuccessPopupPath(OAuthType oAuthType);
+        string GetLoginPopupPath(OAuthType oAuthType);
     }
 }

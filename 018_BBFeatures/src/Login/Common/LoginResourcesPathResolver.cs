@@ -21,5 +21,17 @@ namespace BB.Features.Login.Common
                 OAuthType.Apple => "dynamic/features/one_connect/apple_connect/success_apple.object",
                 _ => throw new ArgumentOutOfRangeException(nameof(oAuthType), oAuthType, null)
             };
+
+        /// <summary>
+        /// The login popup of OneConnect and Apple, beside their success popups; any other OAuth
+        /// type throws.
+        /// </summary>
+        public string GetLoginPopupPath(OAuthType oAuthType) =>
+            oAuthType switch
+            {
+                OAuthType.OneConnect => "dynamic/features/one_connect/one_connect/login.object",
+                OAuthType.Apple => "dynamic/features/one_connect/apple_connect/login_apple.object",
+                _ => throw new ArgumentOutOfRangeException(nameof(oAuthType), oAuthType, null)
+            };
     }
 }
