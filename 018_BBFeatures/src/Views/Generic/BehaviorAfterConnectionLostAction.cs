@@ -8,6 +8,11 @@ namespace BB.Features.Views.Generic
     {
         None,
         Reconnect,
-        Support
+        Support,
+        ReEnter,
+        BackToMenu,
+        FindAnotherRoom,
+        OpenLobby,
+        JoinToCity
     }
 }
