@@ -13,6 +13,7 @@ namespace BB.Features.Models.Collections
         Size12 = 19,
         Size18 = 20,
         Size6 = 21,
-        Size9 = 22
+        Size9 = 22,
+        NotSet = Unknown
     }
 }
