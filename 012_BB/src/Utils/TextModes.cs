@@ -13,10 +13,18 @@ namespace BB.Utils
         Full,
         NewFormat,
         LargeText,
+        OneToOneToShortAndZeroToFourDigits,
+        Combine,
+        FormatWithShorting,
+        Green,
+        Orange,
+        Number,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,
         Normal = Default,
-        Standard = Default
+        Standard = Default,
+        Plain = Default,
+        short_num = Short
     }
 }

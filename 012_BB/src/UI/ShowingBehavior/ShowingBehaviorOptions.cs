@@ -96,8 +96,32 @@ namespace BB.UI.ShowingBehavior
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
         ShowRewards = ShowActive,
+        // Other names the gift center's showing behaviour uses: it scales on both axes with the
+        // ScalableSettings it sets (Scalable), fades the alpha (Fade) and locks input (LockInput).
+        ScaleX = Scalable,
+        ScaleY = Scalable,
+        FadeAlpha = Fade,
+        InputLock = LockInput,
         // The store freebies' reward popup: an animated show with a fade in, an animated hide.
         OpeningAnimationAndFadeInAnimation = AnimatedShow | FadeIn,
-        ClosingAnimation = AnimatedHide
+        ClosingAnimation = AnimatedHide,
+        // Names the bingo room's mini-games and popups set: other names of existing options, or,
+        // where none fits, the bits of the chef options that nothing reads.
+        AllowControllerInput = DeferDelayed,
+        IgnoreBack = BlockHardwareBack,
+        JustShow = None,
+        LogBack = CloseRunningState,
+        Overlay = ShowOverlay,
+        ShowBottomBar = ShowCommonBottomPanel,
+        UseFadeInSettings = FadeIn,
+        UseFadeOutSettings = FadeOut,
+        WithAnimation = AnimatedShow,
+        WithDimmer = ShowOverlay,
+        // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
+        // name of LockInput, and the others share the last bits with the chef options.
+        Lock = LockInput,
+        KeepLock = CloseRunningState,
+        CoverConstantViews = DeferDelayed,
+        Rich = ShowActive
     }
 }

@@ -241,6 +241,15 @@ namespace BB.Features.Models.Rewards
         /// names none.
         /// </summary>
         STORE = Purchase,
+        AllAlbumsCompleted = 1052,
+        BingoCardBuy = 1053,
+        DailyExtra = 1054,
+        EndRound = 1055,
+        ModLuckyAdsBigWinWheel = 1056,
+        ModLuckyIapBigWinWheel = 1057,
+        PurchaseSuccess = 1058,
+        RoundResult = 1059,
+        TurnIn = 1060
 
     }
 }
