@@ -45,19 +45,34 @@ namespace BB.Features.Payments.Cash
             await HandleAsync(controller, paymentTicket);
         }
 
-        public async Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket)
+        public Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentTicket paymentTicket)
+        {
+            return HandleAsync(controller, paymentTicket.Status, paymentTicket.Rewards, paymentTicket.DisplayCost,
+                (paymentTicket as CashPaymentTicket)?.ViewConfig);
+        }
+
+        /// <summary>
+        /// The flow's result is handled as its ticket would be; it carries no interrupted-popup text.
+        /// </summary>
+        public Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentFlowResult paymentFlowResult)
+        {
+            return HandleAsync(controller, paymentFlowResult.Status, paymentFlowResult.Rewards, paymentFlowResult.Product.Cost, null);
+        }
+
+        private async Task<IOperationResult> HandleAsync(ControllerBase controller, PaymentStatus status,
+            BB.Features.Models.Rewards.RewardModel[] purchaseRewards, string displayCost, Models.PaymentDynamicPopupViewConfig viewConfig)
         {
             var viewContext = controller.ViewContext;
             var token = controller.StopToken;
-            switch (paymentTicket.Status)
+            switch (status)
             {
                 case PaymentStatus.Completed:
-                    var rewards = _purchasedRewardsFilter.GetOnlyPurchasedRewards(paymentTicket.Rewards ?? new BB.Features.Models.Rewards.RewardModel[0]);
+                    var rewards = _purchasedRewardsFilter.GetOnlyPurchasedRewards(purchaseRewards ?? new BB.Features.Models.Rewards.RewardModel[0]);
                     if (rewards.Any())
                     {
                         return await _showPurchaseCompleteCommand.ExecuteAsync(rewards, viewContext, token);
                     }
-                    await _paymentsViewsFacade.ShowSuccessPopupAsync(paymentTicket.DisplayCost, viewContext, token);
+                    await _paymentsViewsFacade.ShowSuccessPopupAsync(displayCost, viewContext, token);
                     break;
                 case PaymentStatus.Canceled:
                     break;
@@ -74,7 +89,7 @@ namespace BB.Features.Payments.Cash
                     await _showErrorPopupCommand.ExecuteAsync(6702, viewContext, token);
                     break;
                 case PaymentStatus.Interrupted:
-                    await _showInterruptedPaymentPopupCommand.ExecuteAsync(((CashPaymentTicket) paymentTicket).ViewConfig, viewContext, token);
+                    await _showInterruptedPaymentPopupCommand.ExecuteAsync(viewConfig, viewContext, token);
                     break;
                 case PaymentStatus.SubscriptionTransactionBelongsToAnotherUser:
                     await _showSubscriptionBelongsToAnotherUserPopupCommand.ExecuteAsync(viewContext, token);
