@@ -98,6 +98,12 @@ namespace BB.MonosyneExt
             return ((long)value).ToCommaSeparatedString();
         }
 
+        /// <summary>The value rounded to a whole number, then grouped like ToCommaSeparatedString: 1234.6 gives "1,235".</summary>
+        public static string ToRoundCommaSeparatedString(this float value)
+        {
+            return ((long)System.Math.Round(value, System.MidpointRounding.AwayFromZero)).ToCommaSeparatedString();
+        }
+
         /// <summary>
         /// A server time (seconds since 1970-01-01 UTC) on the local clock: the server's now that came
         /// with it counts as the local Time.Now.

@@ -19,5 +19,10 @@ namespace BB.Features.ErrorHandling
         public const int WrongSocialAccount = Errors.SocialUserChangedError;
         public const int SuspiciousEventDataReceived = 30018;
         public const int UIFlowFailed_LoadingResourceError = Errors.RemoteResourceContentError;
+        /// <summary>A client step failed in a way no more specific code names (a view that was not created).</summary>
+        public const int UnexpectedError = 1;
+        public const int PvpCommunicationHandleError = Errors.PvpGetLobbyDataError;
+        public const int DownloadResourceFailure = Errors.RemoteResourceDownloadError;
+        public const int FailedToOpenAlbum = Errors.AlbumGetDataError;
     }
 }

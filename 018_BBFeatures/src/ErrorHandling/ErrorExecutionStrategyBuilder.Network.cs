@@ -274,7 +274,7 @@ namespace BB.Features.ErrorHandling
             return this;
         }
 
-        public INetworkExecutionStrategyBuilder ForSilentRequest(int errorCode, string message = null)
+        public INetworkExecutionStrategyBuilder ForSilentRequest(int errorCode = ErrorCode.Unknown, string message = null)
         {
             // A silent request shows no popups. A lost connection ends the call with no report at
             // all. Other unmatched AppExceptions are reported under errorCode and then finish with

@@ -82,7 +82,7 @@ namespace BB.Features.ErrorHandling
         /// <summary>
         /// Handles errors from requests that should not show a popup.
         /// </summary>
-        INetworkExecutionStrategyBuilder ForSilentRequest(int errorCode, string message = null);
+        INetworkExecutionStrategyBuilder ForSilentRequest(int errorCode = ErrorCode.Unknown, string message = null);
 
         INetworkExecutionStrategyBuilder CancelIfSocialNetworkAuthException();
 

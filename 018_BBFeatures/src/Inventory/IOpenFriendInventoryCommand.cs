@@ -11,6 +11,6 @@ namespace BB.Features.Inventory
 		/// Optional arguments default to null or zero, so callers pass only what the chosen tab
 		/// needs.
 		/// </summary>
-		public Task ExecuteAsync(ControllerBase controller, InventoryTab initialTab, UserModel userModel, IViewContext viewContext = default, Action beforeMetaFeatureOpening = default, int cityId = default);
+		public Task ExecuteAsync(ControllerBase inventoryOpener, InventoryTab inventoryTab, UserModel user, IViewContext viewContext = default, Action beforeMetaFeatureOpening = default, int cityId = default);
 	}
 }

@@ -228,6 +228,15 @@ namespace Monosyne.Glyph
 
     public class VisualBlockCursor : AbstractVisualCursor<GlyphBlockProvider>
     {
+        /// <summary>Moves to the line above; the stand-in lays out no glyph lines, so the cursor stays.</summary>
+        public void PreviousLine()
+        {
+        }
+
+        /// <summary>Moves to the line below; the stand-in lays out no glyph lines, so the cursor stays.</summary>
+        public void NextLine()
+        {
+        }
     }
 
 

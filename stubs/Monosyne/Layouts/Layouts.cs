@@ -11,6 +11,8 @@ namespace Monosyne.Layouts
     public interface ILayoutElement
     {
         void GetCalculatedRect(ref RectangleF rect);
+
+        void GetElementInfo(ref ElementInfo info);
     }
 
 
@@ -45,6 +47,13 @@ namespace Monosyne.Layouts
         public ILayoutElement LayoutElementInterface => this;
 
         public void GetCalculatedRect(ref RectangleF rect) => rect = _calculatedRect;
+
+        /// <summary>The element's preferred size along each axis.</summary>
+        void ILayoutElement.GetElementInfo(ref ElementInfo info)
+        {
+            SizeF size = GetPrefferedSize();
+            info = new ElementInfo { Width = new AxisInfo { PrefferedSize = size.Width }, Height = new AxisInfo { PrefferedSize = size.Height } };
+        }
 
 
         /// <summary>Gives the element its place; the transform moves there.</summary>
@@ -108,7 +117,8 @@ namespace Monosyne.Layouts
 
         public void GetElementInfo(out ElementInfo info)
         {
-            info = new ElementInfo { Width = PrefferedSize.Width, Height = PrefferedSize.Height };
+            info = default;
+            ((ILayoutElement) this).GetElementInfo(ref info);
         }
     }
 }
@@ -118,9 +128,16 @@ namespace Monosyne.Layouts.Elements
 {
     public struct ElementInfo
     {
-        public int Width { get; set; }
+        public AxisInfo Width { get; set; }
 
-        public int Height { get; set; }
+        public AxisInfo Height { get; set; }
+    }
+
+
+    /// <summary>What a layout element asks for along one axis.</summary>
+    public struct AxisInfo
+    {
+        public float PrefferedSize { get; set; }
     }
 }
 

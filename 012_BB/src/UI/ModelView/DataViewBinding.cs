@@ -81,7 +81,7 @@ namespace BB.UI.ModelView
         /// Lookup is by exact runtime type, so data of a subclass of a bound type is silently
         /// ignored.
         /// </summary>
-        protected override void SetDataInternal(IScrollItem so, Index index, object data, int role)
+        protected override void SetDataInternal(IScrollItem so, Index index, object data, int role = 0)
         {
             var dataType = data.GetType();
             Action<IScrollItem, object, int> setDataFunc;

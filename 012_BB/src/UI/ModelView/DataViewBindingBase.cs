@@ -16,7 +16,7 @@ namespace BB.UI.ModelView
 
         protected abstract Type DataTypeToItemType(Type type, Index index);
         protected abstract IScrollItem CreateItemByType(Type type);
-        protected abstract void SetDataInternal(IScrollItem so, Index index, object data, int role);
+        protected abstract void SetDataInternal(IScrollItem so, Index index, object data, int role = 0);
 
         protected DataViewBindingBase(IScrollItemCache scrollItemCache)
         {

@@ -69,7 +69,7 @@ namespace BB.UI.ModelView
         /// <summary>
         /// Only an exact runtime type match is bound; other data is ignored without error.
         /// </summary>
-        protected override void SetDataInternal(IScrollItem so, Index index, object data, int role)
+        protected override void SetDataInternal(IScrollItem so, Index index, object data, int role = 0)
         {
             var dataType = data.GetType();
             Action<IScrollItem, object, int> setDataFunc;

@@ -95,6 +95,18 @@ namespace BB.UI.ShowingBehavior
         ShowFade = FadeIn,
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
-        ShowRewards = ShowActive
+        ShowRewards = ShowActive,
+        // Names the dice board's and the albums' popups set; nothing reads them, so they are other
+        // names of existing options or share the last bits like the names above.
+        Show = AnimatedShow,
+        Hide = AnimatedHide,
+        Bounce = ScaleIn,
+        ActiveAndVisible = ShowActive,
+        Animate = AnimatedShow,
+        AnimateFade = Fade,
+        AnimateMove = MoveIn,
+        AnimateScaleInOut = Scalable,
+        BlockInput = LockInput,
+        WaitForAnimation = AwaitShowing
     }
 }

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Resources;
+using BB.Features.Resources.Remote.Models;
 using BB.Features.Rewards;
 using BB.Features.Teams.CollectMilestones.Views;
 using BB.Features.Teams.Common.Models;

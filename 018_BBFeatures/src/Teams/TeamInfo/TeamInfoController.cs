@@ -185,7 +185,7 @@ namespace BB.Features.Teams.TeamInfo
         {
             if (eventType == TeamChangedEventType.CancelRequest)
             {
-                _parameters.ViewTeamModel.ViewedTeam.Role = Models.TeamRole.None;
+                _parameters.ViewTeamModel.ViewedTeam.Role = TeamRole.None;
                 UpdateView();
             }
         }

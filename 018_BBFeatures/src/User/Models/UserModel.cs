@@ -14,10 +14,10 @@ namespace BB.Features.User.Models
         /// <summary>
         /// Callers that omit isFriend get a friend by default, and frameId defaults to 0.
         /// </summary>
-        public UserModel(string name, string buffaloId, UserAvatarModel avatar, int frameId = default, bool isFriend = true)
+        public UserModel(string name, string id, UserAvatarModel avatar, int frameId = default, bool isFriend = true)
         {
             Name = name;
-            BuffaloId = buffaloId;
+            BuffaloId = id;
             Avatar = avatar;
 
             FrameId = frameId;

@@ -63,8 +63,8 @@ namespace BB.Features.Views.Components
             return scrollToTask;
         }
 
-        public void ShowItemCenteredOnScreen<TItemType>(IScrollItem template)
-            where TItemType : IScrollableListComponentElement
+        public void ShowItemCenteredOnScreen<TItemType>(TItemType template)
+            where TItemType : IScrollItem, IScrollableListComponentElement
         {
             // Probing changes ContentOffset, and the final assignment below overwrites it.
             float centerPosition = _tableNode.ViewportSize.Height / 2.0f;

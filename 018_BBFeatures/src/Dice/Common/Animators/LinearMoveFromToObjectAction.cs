@@ -13,7 +13,7 @@ namespace BB.Features.Dice.Common.Animators
     /// </summary>
     public class LinearMoveFromToObjectAction : MoveFromToObjectAction
     {
-        public LinearMoveFromToObjectAction(AbstractNode target, AbstractNode from, AbstractNode to, int durationMs)
+        public LinearMoveFromToObjectAction(AbstractNode target, AbstractNode from, AbstractNode to, float durationMs)
             : base(target, from, to)
         {
             this.WithInterpolateFunction(Vector2D.LinearInterpolationDelegate);

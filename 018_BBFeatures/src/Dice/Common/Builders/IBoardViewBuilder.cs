@@ -11,7 +11,7 @@ namespace BB.Features.Dice.Common.Builders
     internal interface IBoardViewBuilder
     {
         Task<IOperationResult<IBoardView>> BuildAsync(
-            bool withAppearAnimation,
-            CancellationToken token);
+            bool withAppearAnimation = false,
+            CancellationToken token = default);
     }
 }

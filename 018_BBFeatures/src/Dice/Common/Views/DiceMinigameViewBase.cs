@@ -5,6 +5,7 @@ using BB.Assets;
 using BB.Controllers;
 using BB.Features.Dice.Common.Sound;
 using BB.Features.Dice.Common.Views.Components;
+using BB.Features.Dice.Common.Views.Components.Tiles;
 using BB.Features.Infra.Coordinators;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

@@ -4,6 +4,7 @@ using BB.Features.Dice.Common;
 using BB.Features.Dice.Common.Actions;
 using BB.Features.Dice.Common.Actions.ExtraRoll;
 using BB.Features.Dice.Common.Actions.Movement;
+using BB.Features.Dice.Common.Builders;
 using BB.Features.Dice.Common.Movement;
 using BB.Features.Dice.Common.Sound;
 using BB.Features.Dice.Multiboard.Actions;

@@ -15,8 +15,8 @@ namespace BB.Features.SocialNetwork.Friends.Communication
     /// </summary>
     public interface ISocialNetworkFriendsCommunicationService
     {
-        Task<IOperationResult> CreateInvitationAsync (string userId, string source, IViewContext viewContext, CancellationToken token);
-        Task<IOperationResult> AcceptInvitationAsync (string userId, string source, IViewContext viewContext, CancellationToken token);
+        Task<IOperationResult> CreateInvitationAsync (string receiverId, string source, IViewContext viewContext, CancellationToken token);
+        Task<IOperationResult> AcceptInvitationAsync (string receiverId, string source, IViewContext viewContext, CancellationToken stoppingToken);
         Task<IOperationResult> AcceptInvitationAsync (string userId, IViewContext viewContext, CancellationToken token);
         Task<IOperationResult> DeclineInvitationAsync (string userId, string source, IViewContext viewContext, CancellationToken token);
         Task<IOperationResult> DeclineInvitationAsync (string userId, IViewContext viewContext, CancellationToken token);

@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.Teams.Chat.Models;
 using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Views;

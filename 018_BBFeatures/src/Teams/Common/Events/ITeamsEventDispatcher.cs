@@ -29,7 +29,7 @@ namespace BB.Features.Teams.Common.Events
 		/// <summary>
 		/// Sets one badge indication on or off; listeners get the type and the new value.
 		/// </summary>
-		void DispatchTeamIndicationChanged(TeamBadgeIndicationType type, bool value);
+		void DispatchTeamIndicationChanged(TeamBadgeIndicationType type, bool isVisible);
 		void DispatchLockedBadgeClicked();
 		void DispatchNotificationReceived(TeamsNotificationModelBase notificationModel);
 		void DispatchInvitesNotificationReceived(TeamsInvitesNotificationModel notificationModel);

@@ -72,9 +72,9 @@ namespace BB.Features.Teams.Common.Events
             ShowWelcomeMessage.Invoke();
         }
 
-        public void DispatchTeamIndicationChanged(TeamBadgeIndicationType type, bool value)
+        public void DispatchTeamIndicationChanged(TeamBadgeIndicationType type, bool isVisible)
         {
-            TeamIndicationChanged.Invoke(type, value);
+            TeamIndicationChanged.Invoke(type, isVisible);
         }
         
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Blast.Common.Minigame.Components;
+using BB.Features.Blast.Common.Models;
 using BB.Features.Blast.Common.Minigame.Sounds;
 using BB.Features.SaveUpGame.Common.Hud;
 using BB.Features.Views.Components;

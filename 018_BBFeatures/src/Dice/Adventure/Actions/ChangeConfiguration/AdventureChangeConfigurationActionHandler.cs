@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
+using BB.Features.Dice.Adventure.Sounds;
 using BB.Features.Dice.Adventure.Animators;
 using BB.Features.Dice.Adventure.Data;
 using BB.Features.Dice.Adventure.Views;
@@ -47,7 +48,7 @@ namespace BB.Features.Dice.Adventure.Actions.ChangeConfiguration
 
             minigameView.PointsMeter.SetBoosterBar(_context.ShowBoosterPromoIndication,
                 _context.DoubleDiceBoosterExpiration);
-            minigameView.SoundPlayer.PlayChangeBoardSound();
+            ((IAdventureSoundPlayer) minigameView.SoundPlayer).PlayChangeBoardSound();
 
             await minigameView.Board.PlayCompleteAnimationAsync();
             // The new board was built but never attached to the view, so it is disposed here and

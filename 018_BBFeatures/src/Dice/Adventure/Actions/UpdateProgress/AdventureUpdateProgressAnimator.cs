@@ -5,6 +5,7 @@ using BB.Features.Dice.Adventure.Data;
 using BB.Features.Dice.Adventure.Sounds;
 using BB.Features.Dice.Adventure.Views;
 using BB.Features.Dice.Communication.Dtos.GetData.Actions;
+using BB.Features.Dice.Communication.Models.GetData;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using Parallel = Monosyne.Actions.Parallel;

@@ -112,11 +112,11 @@ namespace BB.Features.Dice.Multiboard.Actions.CollectEventRewards
                     await new Flow(token, "Show event complete popup")
                         .WithTask(() => _showPopupCommand.CreateAndShowPopupAsync<IMultiboardEventCompletePopupView, Unit>(
                             _dicePathResolver.ResolveEventCompletePopupViewPath(_facade.ThemeName),
-                            childContext, token, missionShowingBehavior: eventShowingBehavior, overlaySettings: OverlaySettings.NoOverlay))
+                            childContext, token, showingBehavior: eventShowingBehavior, overlaySettings: OverlaySettings.NoOverlay))
                         .WithTask(() => HandleRewardsAsync(rewardIds, controller, childContext))
                         .WithTask(() => _feedpostSharingCommand.ExecuteAsync(controller, actionModel.Feedpost), () => isSharingEnabled && sharingChecked)
                         .WithTask(() => _showPopupCommand.CreateAndShowPopupAsync<IMultiboardEventRecompletePopupView, Unit>(_dicePathResolver.ResolveEventRecompletePopupViewPath(_facade.ThemeName),
-                            childContext, token, missionShowingBehavior: recompleteShowingBehavior, overlaySettings: OverlaySettings.NoOverlay))
+                            childContext, token, showingBehavior: recompleteShowingBehavior, overlaySettings: OverlaySettings.NoOverlay))
                         .WithVoid(() => minigameView.Dashboard.ChangeMission())
                         .WithTask(minigameView.ShowChangeBoardFadeAsync)
                         .Run();

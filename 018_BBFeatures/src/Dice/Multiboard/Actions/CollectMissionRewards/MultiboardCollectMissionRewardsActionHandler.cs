@@ -121,11 +121,11 @@ namespace BB.Features.Dice.Multiboard.Actions.CollectMissionRewards
                     await new Flow(token, "Show mission complete popup")
                         .WithTask(() => _showPopupCommand.CreateAndShowPopupAsync<IMultiboardMissionCompletePopupView, Unit>(
                             _dicePathResolver.ResolveMissionCompletePopupViewPath(_facade.ThemeName),
-                            childContext, token, missionShowingBehavior: missionShowingBehavior, overlaySettings: OverlaySettings.SpinnerOverlay))
+                            childContext, token, showingBehavior: missionShowingBehavior, overlaySettings: OverlaySettings.SpinnerOverlay))
                         .WithTask(() => HandleRewardsAsync(rewardIds, controller, childContext))
                         .WithTask(() => _feedpostSharingCommand.ExecuteAsync(controller, actionModel.Feedpost), () => isSharingEnabled && sharingChecked)
                         .WithTask(() => _showPopupCommand.CreateAndShowPopupAsync<IMultiboardNextMissionPopupView, Unit>(_dicePathResolver.ResolveNextMissionPopupViewPath(_facade.ThemeName),
-                            childContext, token, missionShowingBehavior: nextMissionShowingBehavior, overlaySettings: OverlaySettings.NoOverlay))
+                            childContext, token, showingBehavior: nextMissionShowingBehavior, overlaySettings: OverlaySettings.NoOverlay))
                         .WithVoid(() => minigameView.Dashboard.ChangeMission())
                         .WithTask(minigameView.ShowChangeBoardFadeAsync)
                         .Run();

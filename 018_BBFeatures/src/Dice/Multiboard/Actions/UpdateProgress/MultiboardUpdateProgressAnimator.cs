@@ -28,7 +28,7 @@ namespace BB.Features.Dice.Multiboard.Actions.UpdateProgress
         public Task AnimateAsync(MultiboardProgressModel progressModel, bool isMissionChanged,
             IMultiboardMinigameView minigameView, CancellationToken token)
         {
-            var durationInMilliseconds = _context.UiConfig.UpdateProgressDurationMs;
+            var durationInMilliseconds = ((MultiboardUiConfig) _context.UiConfig).UpdateProgressDurationMs;
 
             AbstractIntervalAction intervalAction;
 

@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

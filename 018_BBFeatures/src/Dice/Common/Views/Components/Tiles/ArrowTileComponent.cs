@@ -18,7 +18,7 @@ namespace BB.Features.Dice.Common.Views.Components.Tiles
         public ArrowTileComponent(ContainerNode container, TileType type, int index, ArrowType arrowType, string steps) : base(container, type, index)
 		{
 			// Any arrow type other than Forward is shown as "backward".
-			SetupComponent(arrowType == ArrowType.Forward ? "forward" : "backward", steps);
+			SetupComponent(arrowType == ArrowType.MoveForward ? "forward" : "backward", steps);
 		}
 
 		public override AbstractIntervalAction GetOnLandAction()

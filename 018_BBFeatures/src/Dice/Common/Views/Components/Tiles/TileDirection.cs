@@ -8,5 +8,7 @@ namespace BB.Features.Dice.Common.Views.Components.Tiles
 		Undefined = 0,
 		Left = 1,
 		Right = 2,
+		// A tile that turns neither way leads straight on.
+		Forward = Undefined,
 	}
 }
