@@ -21,5 +21,10 @@ namespace BB.Features.ErrorHandling
         public const int UIFlowFailed_LoadingResourceError = Errors.RemoteResourceContentError;
         /// <summary>Saving the flag chosen in the passport failed.</summary>
         public const int OpenPassportUpdateFlag = Errors.UpdateFlagError;
+        /// <summary>A client step failed in a way no more specific code names (a view that was not created).</summary>
+        public const int UnexpectedError = 1;
+        public const int PvpCommunicationHandleError = Errors.PvpGetLobbyDataError;
+        public const int DownloadResourceFailure = Errors.RemoteResourceDownloadError;
+        public const int FailedToOpenAlbum = Errors.AlbumGetDataError;
     }
 }

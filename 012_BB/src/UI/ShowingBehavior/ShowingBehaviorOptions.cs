@@ -122,6 +122,18 @@ namespace BB.UI.ShowingBehavior
         Lock = LockInput,
         KeepLock = CloseRunningState,
         CoverConstantViews = DeferDelayed,
-        Rich = ShowActive
+        Rich = ShowActive,
+        // Names the dice board's and the albums' popups set; nothing reads them, so they are other
+        // names of existing options or share the last bits like the names above.
+        Show = AnimatedShow,
+        Hide = AnimatedHide,
+        Bounce = ScaleIn,
+        ActiveAndVisible = ShowActive,
+        Animate = AnimatedShow,
+        AnimateFade = Fade,
+        AnimateMove = MoveIn,
+        AnimateScaleInOut = Scalable,
+        BlockInput = LockInput,
+        WaitForAnimation = AwaitShowing
     }
 }
