@@ -35,7 +35,7 @@ namespace BB.Features.Tests
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
-        private class TestGame : Game
+        internal class TestGame : Game
         {
             public TestGame() : base(null)
             {
@@ -100,7 +100,7 @@ namespace BB.Features.Tests
             }
         }
 
-        private class ContainerUiFactory : IUiFactory
+        internal class ContainerUiFactory : IUiFactory
         {
             private readonly IContainer _container;
             public ContainerUiFactory(IContainer container) => _container = container;
@@ -110,7 +110,7 @@ namespace BB.Features.Tests
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(); return true; }
         }
 
-        private class NoOverlay : IOverlayFactory, IDisposable
+        internal class NoOverlay : IOverlayFactory, IDisposable
         {
             public IDisposable Show(IViewContext viewContext, OverlaySettings settings) => this;
             public IDisposable Show(ContainerNode view, OverlaySettings settings) => this;
