@@ -113,7 +113,7 @@ namespace BB.Features.ProcessAchievements
             // all.
             token.ThrowIfCancellationRequested();
 
-            INetworkExecutionStrategy strategy = _executionStrategyBuilderFactory()
+            var strategy = _executionStrategyBuilderFactory()
                 .ForSilentRequest(15400)
                 .Build();
 

@@ -7,6 +7,8 @@ namespace BB.Features.Views
     {
         Animated = 1,
         Static = 2,
+        ScaleUp = 3,
+        Shake = 4,
         Animate = Animated,
         None = Static
     }

@@ -55,7 +55,7 @@ namespace BB.Features.MapMilestones.Commands
             var executionStrategy = _strategyBuilderFactory()
             .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(viewType: 16200, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(16200, viewContext, token)
                 .Build<CollectObjectiveRewardsResponse>();
 
             // All pending ids go out in one request; an empty set is still sent.

@@ -38,7 +38,7 @@ namespace BB.Features.MapMilestones.Commands
             _mapMilestoneFacadeFactory = mapMilestoneFacadeFactory;
             // Silent strategy: error 410 is ignored and failures show no popup.
             _executionStrategy = strategyBuilder.IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ForSilentRequest(viewTypeId: 16201)
+                .ForSilentRequest(16201)
                 .Build<MarkObjectivesAsViewedResponse>();
         }
 

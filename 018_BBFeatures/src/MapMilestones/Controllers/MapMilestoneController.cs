@@ -250,7 +250,7 @@ namespace BB.Features.MapMilestones.Controllers
                 _createControllerCommand
                     .CreateAndAddController<MapMilestonePopupTutorialController, IMapMilestoneFacade>(this,
                         _milestoneFacade,
-                        context: ViewContext,
+                        viewContext: ViewContext,
                         canvas: _popup.TutorialContainer);
             }
         }

@@ -87,13 +87,13 @@ namespace BB.Features.PlayerTournament.Commands
 
             // Featured triggers are blocked while the tournament controller runs; the state is
             // released when the using block ends, after the child controller's result is awaited.
-            var gameStateResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, controller.StopToken);
+            var gameStateResult = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, controller.StopToken);
             if (gameStateResult.IsCancelled)
                 return;
 
             using (gameStateResult.Result)
             {
-                var createControllerResult = await _createControllerCommand.CreateControllerAsync<TournamentController, TournamentController.Parameters>(new TournamentController.Parameters(source, cityId), viewContext: viewContext, stopToken: controller.StopToken);
+                var createControllerResult = await _createControllerCommand.CreateControllerAsync<TournamentController, TournamentController.Parameters>(new TournamentController.Parameters(source, cityId), viewContext: viewContext, cancellationToken: controller.StopToken);
                 if (createControllerResult.IsCompleted)
                     await controller.AddControllerWithResultAsync(createControllerResult.Result);
             }

@@ -20,22 +20,20 @@ namespace BB.Features.PlayerTournament.Icon
         {
             // The item is identified by its converted type together with its string id; Update and
             // Remove must use the same pair.
-            ItemType itemType = item.type.ToItemType();
+            ItemType itemType = FeatureDockItemTypeExtensions.ToItemType(item.type);
             
             // Only the badge type comes from the item. Every other field is null or default, so
             // each update overwrites any popup, reward or state data held for this entry.
             FeaturedDocksDataModel dataModel = new FeaturedDocksDataModel(badgeType: CardInfo.ToBadgeType(item.data.flag_type),
-                showStateRawValue: null, openStateRawValue: null, uiPopupPointedImages: null,
-                uiPopupPointedFlags: null,
-                uiPopupPriority: null,
-                badgeState: CardInfo.BadgeState.Default, eventHistoryId: null,
-                rewardContainers: null, rewardContainerValues: null);
+                counter: null, additionalItemType: null, bonus: null, goldenPantry: null, progressBar: null,
+                badgeState: CardInfo.BadgeState.Default, currentMission: null,
+                gardenStatus: null, chefMissionStatus: null);
             _featuredDocksBadgeDataRepository.Update(itemType, item.string_id, dataModel);
         }
 
         public void Remove(PlayerTournamentIconItemDto item)
         {
-            ItemType itemType = item.type.ToItemType();
+            ItemType itemType = FeatureDockItemTypeExtensions.ToItemType(item.type);
             _featuredDocksBadgeDataRepository.Remove(itemType, item.string_id);
         }
     }

@@ -11,6 +11,7 @@ namespace BB.Features.PlayerTournament.Tabs
 		Won,
 		Lose,
 		LoseParticipant,
-		LoseThreshold
+		LoseThreshold,
+		None = Undefined
 	}
 }

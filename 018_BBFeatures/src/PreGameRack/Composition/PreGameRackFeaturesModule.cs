@@ -15,8 +15,7 @@ namespace BB.Features.PreGameRack.Composition
             builder.RegisterBasedOnCondition<IPreGameRackEventWidgetStateHolder,
                 GradualUnlockPreGameRackEventWidgetStateHolder,
                 PreGameRackEventWidgetStateHolder>(
-                c => c.Resolve<IGradualUnlockFacade>().IsFeatureEligible(GradualUnlockFeature.SpecialEvents),
-                onlyInstanceMatchingLifetimeScope: false)
+                c => c.Resolve<IGradualUnlockFacade>().IsFeatureEligible(GradualUnlockFeature.SpecialEvents))
                 .InstancePerMatchingLifetimeScope("Authenticated");
         }
     }

@@ -33,8 +33,7 @@ namespace BB.Features.Thanksgiving.Common
     {
       var source = new RemoteResourceNode<RemoteResourceContentView>(
         _game,
-        _remoteResourceLoader,
-        singleResumption: true)
+        _remoteResourceLoader)
       {
         BoundingRect = new Rectangle(size),
         Path = _pathResolver.ResolveProgressBoostViewPath()
