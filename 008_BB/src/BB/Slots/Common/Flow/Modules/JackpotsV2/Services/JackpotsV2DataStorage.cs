@@ -13,7 +13,7 @@ namespace BB.Slots.Common.Flow.Modules.JackpotsV2.Services
 	/// Keeps the latest and the previous jackpot model, and raises ProgressUpdated with both on
 	/// each update.
 	/// </summary>
-	public class JackpotsV2DataStorage : IJackpotsV2DataStorage
+	public class JackpotsV2DataStorage : IJackpotsV2DataStorage, BB.Slots.Common.Flow.Modules.Common.Services.ISpinDataUpdateCollector, BB.Slots.Common.Flow.Modules.Common.Services.ISlotDataUpdateCollector
 	{
 		public bool HasJackpotsV2 => CurrentInfo != null;
 

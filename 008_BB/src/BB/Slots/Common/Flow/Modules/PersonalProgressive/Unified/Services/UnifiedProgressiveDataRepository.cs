@@ -15,7 +15,8 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services
     /// Holds the latest progressive state and the one before it, merging updates into a single
     /// long-lived current copy so per-quest and per-label change flags can be computed.
     /// </summary>
-    internal class UnifiedProgressiveDataRepository : IUnifiedProgressiveDataProvider
+    internal class UnifiedProgressiveDataRepository : IUnifiedProgressiveDataProvider, IPersonalProgressiveDataProvider,
+        ISpinDataUpdateCollector, ISlotDataUpdateCollector, ICityCollectionProgressDataRepository, ICityCollectionAchievementManager
     {
         private UnifiedProgressiveData _currentData;
         private UnifiedProgressiveData _previousData;

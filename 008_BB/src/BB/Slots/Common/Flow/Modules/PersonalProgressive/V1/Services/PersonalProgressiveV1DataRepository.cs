@@ -12,7 +12,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Services
     /// Holds personal progressive progress keyed by apparatus id; several ids can share the same
     /// progress instance.
     /// </summary>
-    internal class PersonalProgressiveV1DataRepository : IPersonalProgressiveV1DataRepository
+    internal class PersonalProgressiveV1DataRepository : IPersonalProgressiveV1DataRepository, ISpinDataUpdateCollector, ISlotDataUpdateCollector
     {
         private readonly Dictionary<Int32, PersonalProgressV1> _personalProgressives;
 

@@ -12,7 +12,8 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services
     /// Holds the current and previous personal progressive snapshots for one slot and raises events
     /// when spin results or a model load change them.
     /// </summary>
-    internal class PersonalProgressiveV2DataRepository : IPersonalProgressiveV2DataRepository
+    internal class PersonalProgressiveV2DataRepository : IPersonalProgressiveV2DataRepository, ICityCollectionProgressDataRepository,
+        BB.Slots.Common.Flow.Modules.Common.Services.ISpinDataUpdateCollector, BB.Slots.Common.Flow.Modules.Common.Services.ISlotDataUpdateCollector
     {
         /// <summary>
         /// Events start with empty handlers so Invoke never needs a null check.

@@ -1,0 +1,228 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Commands;
+using BB.Controllers;
+using BB.Features.City.Models;
+using BB.Features.Communication.Common.RequestConveyors;
+using BB.Features.ErrorHandling;
+using BB.Features.Models.Rewards;
+using BB.Features.Rewards;
+using System.Collections.Generic;
+using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.Communication;
+using BB.Features.User.Models;
+using BB.Slots.Common.Info;
+using BB.Slots.Common.Networking.Models;
+using BB.Slots.Common.Networking.Services;
+using BB.Slots.Composition;
+using ApiCommunication.Network;
+using Core;
+using BB.Features.Composition.Infra;
+using Ioc;
+using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Scene.V3;
+using Monosyne.Platform;
+using Newtonsoft.Json;
+
+namespace BB.Slots.Tests
+{
+    /// <summary>
+    /// The "Slot" scope as the slots game opens it (SlotModules loaded into it) with one city's
+    /// machine registered the way the slot city registers it, over a game session and the slot
+    /// server's answers.
+    /// </summary>
+    internal sealed class SlotScope : IDisposable
+    {
+        public readonly IContainer Root = new AutofacContainer();
+        public readonly IContainer Authenticated;
+        public readonly IContainer Scope;
+        public readonly GameSession Session;
+        public readonly SlotServer Server;
+        public readonly TestGame Game = new TestGame();
+        public readonly CollectedResponses Collected = new CollectedResponses();
+        public readonly Errors Errors = new Errors();
+
+        public SlotScope(int cityId, long coins, SlotServer server, Action<ContainerBuilder> outside = null)
+        {
+            Server = server;
+            Session = new GameSession
+            {
+                UserInventory = new UserInventoryModel { Coins = coins },
+                CityLevels = new System.Collections.Generic.Dictionary<int, CityProgressModel> { { cityId, new CityProgressModel { Level = 1 } } }
+            };
+            Root.CreateBuilder().Build();
+            // The signed-in player's scope the slots game runs in.
+            Authenticated = Root.OpenScope("Authenticated", builder =>
+            {
+                builder.RegisterInstance(Session);
+                builder.RegisterInstance<Game>(Game);
+                builder.RegisterInstance<IResponseDataCollector>(Collected);
+                builder.RegisterInstance<IErrorHandler>(Errors);
+                builder.RegisterDelegate<IOverlayFactory>(c => new NoOverlay());
+                builder.Register<IControllerFactory, ControllerFactory>();
+                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
+                builder.RegisterInstance(new NoRewards()).As<IRewardsManager>().As<IRewardsHandler>();
+                new BB.Features.Slots.Composition.SlotsModule().Load(builder);
+                outside?.Invoke(builder);
+            });
+
+            Scope = Authenticated.OpenScope("Slot", b =>
+            {
+                foreach (var module in new SlotModules().Modules)
+                {
+                    module.Load(b);
+                }
+
+                // The slot server answers through the slot service's own interface; the
+                // composition's decorator stays on top of it.
+                b.RegisterInstance<ISlotServiceApi>(server).Keyed(typeof(ISlotServiceApi));
+                b.RegisterInstance<ISlotsMachineApi>(server).Keyed(typeof(ISlotsMachineApi));
+            });
+
+            // The machine's services, as the slot city registers the city's slot data.
+            var info = Scope.Resolve<ISlotFactory>().GetSlotData(cityId);
+            Scope.Update(b =>
+            {
+                foreach (var comp in info.FrameworkComponentsInfo)
+                {
+                    b.Register(comp.Type).As(comp.GetRegistrationTypes().Concat(comp.Type.GetInterfaces()).ToArray())
+                        .InstancePerMatchingLifetimeScope("Slot").ExternallyOwned();
+                }
+
+                foreach (var service in info.ServicesRegistrationInfo)
+                {
+                    b.Register(service.ImplementationType).As(service.ServiceTypes.ToArray()).InstancePerMatchingLifetimeScope("Slot");
+                }
+            });
+        }
+
+        public void Dispose()
+        {
+            Scope.Dispose();
+            Authenticated.Dispose();
+            Root.Dispose();
+        }
+    }
+
+    internal sealed class TestGame : Game
+    {
+        public TestGame() : base(null)
+        {
+            GameView = new PlatformGameView(new DisplayMode(1920, 1080));
+        }
+    }
+
+    /// <summary>The game's error handler as the slots see it: it keeps the codes reported to it.</summary>
+    internal sealed class Errors : IErrorHandler
+    {
+        public readonly System.Collections.Generic.List<int> Codes = new System.Collections.Generic.List<int>();
+        public void Handle(ReportableError error) => Codes.Add(error.ErrorCode);
+        public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
+        public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token, string message) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
+    }
+
+    /// <summary>
+    /// The game's rewards as the machine's components see them, in place of 018's rewards, whose
+    /// repository and dispatcher are still left out there and whose handler nothing implements
+    /// yet: no reward is pending, and handling one does nothing.
+    /// </summary>
+    internal sealed class NoRewards : IRewardsManager, IRewardsHandler
+    {
+        private static readonly RewardModel[] None = new RewardModel[0];
+        public IEnumerable<RewardModel> ClaimAll(RewardType type) => None;
+        public IEnumerable<RewardModel> ClaimAll(RewardType[] types) => None;
+        public IEnumerable<RewardModel> ClaimAll(RewardEvent rewardEvent) => None;
+        public IEnumerable<RewardModel> ClaimAll(RewardEvent[] rewardEvents) => None;
+        public IEnumerable<RewardModel> ClaimAll(RewardEvent rewardEvent, RewardType type, RewardCollectedDispatchingMode dispatchingMode = RewardCollectedDispatchingMode.ForEach) => None;
+        public IEnumerable<RewardModel> ClaimAll(RewardEvent[] rewardEvents, RewardType type, RewardCollectedDispatchingMode dispatchingMode = RewardCollectedDispatchingMode.ForEach) => None;
+        public IEnumerable<RewardModel> ClaimRewards(IEnumerable<RewardModel> rewards) => None;
+        public IEnumerable<RewardModel> List(RewardEvent rewardEvent) => None;
+        public IEnumerable<RewardModel> List(RewardType rewardType) => None;
+        public IEnumerable<RewardModel> List() => None;
+        public IEnumerable<RewardModel> List(long[] ids) => None;
+        public Task HandleAsync(ControllerBase controller, long[] rewardIds, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
+        public Task HandleAsync(ControllerBase controller, RewardModel[] rewards, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
+        public Task HandleAsync(ControllerBase controller, RewardEvent rewardEvent, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
+        public Task HandleAsync(ControllerBase controller, RewardType rewardType, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
+    }
+
+    /// <summary>No overlay is shown on the engine stand-in.</summary>
+    internal sealed class NoOverlay : IOverlayFactory, IDisposable
+    {
+        public IDisposable Show(IViewContext viewContext, OverlaySettings settings) => this;
+        public IDisposable Show(ContainerNode view, OverlaySettings settings) => this;
+        public IDisposable ShowHighlighted(ContainerNode view, OverlaySettings settings, params AbstractNode[] highlightTargets) => this;
+        public IDisposable ShowSpinner(ContainerNode view) => this;
+        public IDisposable ShowSpinner(ContainerNode view, string text) => this;
+        public IDisposable ShowSpinnerWithOverlay(ContainerNode view) => this;
+        public void Dispose() { }
+    }
+
+    /// <summary>The game's response collector as the slots see it: it keeps what it is handed to collect.</summary>
+    internal sealed class CollectedResponses : IResponseDataCollector
+    {
+        public readonly System.Collections.Generic.List<(object Response, ResponseDataCollectorSettings Settings)> Items =
+            new System.Collections.Generic.List<(object, ResponseDataCollectorSettings)>();
+
+        public Task CollectAsync<T>(T response, ResponseDataCollectorSettings settings, string rpcMethod = null) where T : class
+        {
+            Items.Add((response, settings));
+            return Task.CompletedTask;
+        }
+    }
+
+    /// <summary>The slot server as the slot service and the machine API show it: it answers with the JSON it was given and keeps the spin requests.</summary>
+    internal sealed class SlotServer : ISlotServiceApi, ISlotsMachineApi
+    {
+        public string SlotDataJson;
+        public string SpinJson;
+        public readonly System.Collections.Generic.List<SpinRequest> Spins = new System.Collections.Generic.List<SpinRequest>();
+
+        public void SetSlotParams(string version)
+        {
+        }
+
+        public Task<OperationResult<SlotDataModel>> GetSlotDataAsync(CancellationToken timeoutToken, CancellationToken stopToken)
+            => Task.FromResult(new OperationResult<SlotDataModel>(JsonConvert.DeserializeObject<SlotDataModel>(SlotDataJson)));
+
+        public Task<OperationResult<SpinResultDataModel>> SpinAsync(SpinRequest request, CancellationToken token)
+        {
+            Spins.Add(request);
+            return Task.FromResult(new OperationResult<SpinResultDataModel>(JsonConvert.DeserializeObject<SpinResultDataModel>(SpinJson)));
+        }
+
+        public Task<IOperationResult> ProcessEventAsync(ProcessEventRequest request) => Task.FromResult<IOperationResult>(OperationResult.Completed);
+
+        public Task<OperationResult<SpinResultDataModel>> WaitForEventResultAsync(CancellationToken token)
+            => Task.FromResult(new OperationResult<SpinResultDataModel>());
+
+        public Task<BB.Slots.Common.Networking.Payloads.RoomUserInfo[]> WaitForUsersAsync(CancellationToken token) => Task.FromResult(new BB.Slots.Common.Networking.Payloads.RoomUserInfo[0]);
+
+        public void Disconnect()
+        {
+        }
+
+        public void SubscribeOnMessages()
+        {
+        }
+
+        public void UnsubscribeFromMessages()
+        {
+        }
+
+        public Task<UniformResponse<GetIxtalorTokenResponse>> GetIxtalorTokenAsync(int machineId, string joinSource, string friendId)
+            => Task.FromResult<UniformResponse<GetIxtalorTokenResponse>>(null);
+
+        public Task<GetFreeSpinsForeverCoinsResponse> GetFreeSpinsForeverCoinsAsync(int cityId, int betTier, int totalCoinsBet)
+            => Task.FromResult<GetFreeSpinsForeverCoinsResponse>(null);
+
+        public Task<OperationResult<SpinResultDataModel>> ConnectAsync(CancellationToken token) => WaitForEventResultAsync(token);
+
+        public Task<OperationResult<SpinResultDataModel>> RespinAsync(CancellationToken token) => WaitForEventResultAsync(token);
+
+        public Task<OperationResult<SpinResultDataModel>> CompleteAsync(CancellationToken token) => WaitForEventResultAsync(token);
+    }
+}
