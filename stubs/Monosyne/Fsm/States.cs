@@ -95,6 +95,19 @@ namespace Monosyne.Fsm
 
         public T FindStateById<T>(string id) where T : AbstractState => FindStateById(id) as T;
 
+        public IEnumerable<T> FindAllStatesById<T>(string id) where T : AbstractState
+        {
+            if (Id == id && this is T self)
+            {
+                yield return self;
+            }
+
+            foreach (T state in _children.SelectMany(c => c.FindAllStatesById<T>(id)))
+            {
+                yield return state;
+            }
+        }
+
 
         public IEnumerable<AbstractState> GetActiveStates()
         {

@@ -29,6 +29,9 @@ namespace BB.Features.Store.Impression
         CreateTeamClicked,
         PvpBalanceClicked,
         PassportBuyCustomDauberClicked,
+        BingoGame,
+        BundlesPurchasePopup,
+        CardPurchase,
         FreeCoins,
         CornerExchange
     }

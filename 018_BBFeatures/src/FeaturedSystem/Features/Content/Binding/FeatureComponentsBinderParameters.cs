@@ -12,11 +12,17 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         public FeaturedViewFacadeParameters ViewFacadeParameters;
         public IComponentActionHandler[] CustomHandlers;
         /// <summary>
+        /// Set by views that bind creatives whatever their assets' target condition (the daily
+        /// wheel's purchase button).
+        /// </summary>
+        public bool IgnoreCreativeAssetsTargetCondition;
+        /// <summary>
         /// Set by the big win wheels' purchase button, whose content shows no background.
         /// </summary>
         public bool IsBackgroundHidden;
-        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool isBackgroundHidden = false)
+        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool ignoreCreativeAssetsTargetCondition = false, bool isBackgroundHidden = false)
         {
+            IgnoreCreativeAssetsTargetCondition = ignoreCreativeAssetsTargetCondition;
             EnableActionServerNotification = enableActionServerNotification;
             IsBackgroundHidden = isBackgroundHidden;
             ViewFacadeParameters = viewFacadeParameters ?? FeaturedViewFacadeParameters.FeaturedSystemView;
