@@ -1,0 +1,139 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Controllers;
+using BB.Features.Feed.Model;
+using BB.Slots.Common.Components.Framework;
+using BB.Slots.Common.Data;
+using BB.Slots.Common.Data.Betting;
+using BB.Slots.Common.Flow.Modules.BigWinWheels.Components;
+using BB.Slots.Common.Flow.Modules.BigWinWheels.Data;
+using BB.Slots.Common.Flow.Modules.PickGame.Components;
+using BB.Slots.Common.Flow.Modules.PickGame.Data;
+using BB.Slots.Common.Networking.Converters.Machine;
+using BB.Slots.Common.Networking.Converters.SpinResult;
+using BB.Slots.Common.Networking.Models;
+using BB.Slots.Features.BigWinWheels.Controllers.Events;
+using BB.Slots.Features.PickGames.Common.Controllers.Events;
+using BB.Slots.Features.PickGames.ScatterGame.Common;
+using Ioc;
+using Monosyne.Scene.V3;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace BB.Slots.Tests
+{
+    public class BonusGamesTests
+    {
+        private const int CityId = 101;
+
+        private const string SlotData = @"{
+            ""machine"": {
+                ""info"": { ""name"": ""test machine"", ""paylineCount"": 20, ""version"": ""1"" },
+                ""betStructures"": [ { ""betTiers"": [ { ""tier"": 1, ""bet"": 10, ""levelScalar"": 0, ""levelUnlock"": 1 } ] } ]
+            },
+            ""player"": { ""defaultTier"": 1 }
+        }";
+
+        /// <summary>
+        /// A spin that starts both bonus games: a scatter pick game that is not played yet, and a
+        /// mega big win of 9,000 coins that opens the big win wheels; the win meter goes to 1,500.
+        /// </summary>
+        private const string SpinAnswer = @"{
+            ""frames"": [
+                { ""id"": 1, ""name"": ""spin"", ""apparatus"": 0, ""data"": { ""cellGroupStops"": [ 1, 2, 3, 4, 5 ] } },
+                { ""id"": 3, ""name"": ""scatter"", ""apparatus"": 0, ""data"": { ""scatterState"": { ""bet"": 10, ""lines"": 20, ""totalBet"": 200 } } } ],
+            ""actions"": [ { ""popupBigWinWheel"": { ""type"": 2, ""coinsWon"": 9000 } } ],
+            ""clientActions"": { ""updateCoinMeter"": [ { ""from"": 0, ""to"": 1500, ""goal"": 1500 } ] }
+        }";
+
+        /// <summary>
+        /// Where the slot machine controller stands: it takes the bonus games the machine's
+        /// modules start and, once a game is over, hands its result back down.
+        /// </summary>
+        internal class Machine : ControllerBase
+        {
+            public PickGameStartEvent PickGameStarted;
+            public BigWinWheelsStartEvent WheelsStarted;
+
+            public void Host(ControllerBase component) => AddController(component);
+
+            public void Finish(IEvent result) => DispatchDivingEvent(result);
+
+            protected override bool HandleEvent(IEvent e)
+            {
+                switch (e)
+                {
+                    case PickGameStartEvent pick:
+                        PickGameStarted = pick;
+                        return false;
+                    case BigWinWheelsStartEvent wheels:
+                        WheelsStarted = wheels;
+                        return false;
+                }
+
+                return base.HandleEvent(e);
+            }
+
+            protected override void OnInitialize() { }
+            protected override void OnStart() { }
+            protected override void OnStop() { }
+            protected override void OnDispose() { }
+        }
+
+        [Fact]
+        public async Task A_pick_game_and_the_big_win_wheels_started_by_the_servers_answer_run_to_their_result()
+        {
+            var server = new SlotServer { SlotDataJson = SlotData, SpinJson = SpinAnswer };
+            using (var slot = new SlotScope(CityId, 10_000, server))
+            {
+                slot.Scope.Resolve<ISlotUserSession>().CityId = CityId;
+                slot.Scope.Resolve<ISlotDataModelsHolder>().SetNewSlotData(server.GetSlotDataAsync(default, default).Result.Result.ToModel());
+                slot.Scope.Resolve<IBettingManager>().UpdateBets();
+
+                // The machine's bonus modules as the slot preloader builds and initializes them.
+                var pickGames = slot.Scope.Resolve<PickGameModuleComponent>();
+                var wheels = slot.Scope.Resolve<BigWinWheelsModuleComponent>();
+                pickGames.Initialize();
+                wheels.Initialize();
+                var canvas = new ContainerNode(slot.Game);
+                var factory = slot.Scope.Resolve<IControllerFactory>();
+                var machine = factory.CreateEx<Machine>(slot.Scope).WithCanvas(canvas).Build();
+                machine.Host(pickGames);
+                machine.Host(wheels);
+                machine.Start();
+
+                var spin = await slot.Scope.Resolve<SlotRequestorComponent>().RequestSpinAsync(CancellationToken.None);
+                Assert.True(spin.IsCompleted);
+
+                // The pick game: the scatter frame starts it with the spin's win as its start amount.
+                var scatter = spin.Result.OfType<ScatterGameStartData>().Single();
+                Assert.Equal(1500, scatter.WinAmount);
+                var pickLaunch = pickGames.LaunchPickGameAsync(new ScatterPickGameStartData
+                {
+                    InitAmount = scatter.WinAmount, Frame = scatter.Frame, Type = scatter.ScatterType
+                });
+                Assert.Same(scatter.Frame, ((ScatterPickGameStartData) machine.PickGameStarted.Data).Frame);
+                Assert.False(pickLaunch.IsCompleted);
+                var pickGameAnswer = JsonConvert.DeserializeObject<SpinResultDataModel>(SpinAnswer).ToModel();
+                machine.Finish(new PickGameCompletedEvent(2500, pickGameAnswer));
+                var pickResult = await pickLaunch;
+                Assert.True(pickResult.IsCompleted);
+                Assert.Same(pickGameAnswer, pickResult.Result.LastResponse);
+
+                // The big win wheels: the mega win of the answer opens them.
+                var wheelsStart = spin.Result.OfType<BigWinWheelsStartData>().Single();
+                Assert.Equal(BigWinType.Mega, wheelsStart.BigWinType);
+                Assert.Equal(9000, wheelsStart.CoinsWon);
+                var wheelsLaunch = wheels.LaunchBigWheelsAsync(wheelsStart);
+                Assert.Same(wheelsStart, machine.WheelsStarted.Data);
+                Assert.False(wheelsLaunch.IsCompleted);
+                var wheelsAnswer = JsonConvert.DeserializeObject<SpinResultDataModel>(SpinAnswer).ToModel();
+                machine.Finish(new BigWinWheelsCompletedEvent(wheelsAnswer));
+                var wheelsResult = await wheelsLaunch;
+                Assert.True(wheelsResult.IsCompleted);
+                Assert.Same(wheelsAnswer, wheelsResult.Result);
+            }
+        }
+    }
+}
