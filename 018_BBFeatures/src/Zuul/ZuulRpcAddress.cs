@@ -27,7 +27,8 @@ namespace BB.Features.Zuul
             bool expectNullData = false,
             bool expectNonSuccessStatusCode = false,
             bool usesAuthorization = false,
-            bool doesNotShowErrors = false)
+            bool doesNotShowErrors = false,
+            bool requireApiKey = false)
         {
             RpcMethod = rpcMethod;
             RequestPlacement = requestPlacement;

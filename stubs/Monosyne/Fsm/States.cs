@@ -214,6 +214,16 @@ namespace Monosyne.Fsm
         protected AbstractState(string id = null) : base(id)
         {
         }
+
+
+        public event Action Exited;
+
+
+        protected override void OnExit(Event e)
+        {
+            base.OnExit(e);
+            Exited?.Invoke();
+        }
     }
 
 

@@ -44,6 +44,13 @@ namespace Monosyne.Graphics.Effects
     public class EffectRegistrator
     {
         public static readonly EffectRegistrator DefaultEffectRegistrator = new EffectRegistrator();
+
+
+        /// <summary>The shader interface bit of masking.</summary>
+        public int MaskInterface => Mask.InterfaceMask;
+
+        /// <summary>The shader interface bit of multi-masking.</summary>
+        public int MultiMaskInterface => 8;
     }
 
 

@@ -71,6 +71,9 @@ namespace BB.MonosyneExt.Utils
                                              WaitForStateCondition condition = WaitForStateCondition.Done)
         {
             var toState = GetStateById(holder, stateId);
+            if (condition == WaitForStateCondition.Exit)
+                return WaitForStateExitAsync(toState);
+
             // Only one level of children is checked; deeper descendants do not count as reached.
             foreach (var state in holder.StateMachine.GetActiveStates())
             {
@@ -116,6 +119,25 @@ namespace BB.MonosyneExt.Utils
                 taskSource.SetResult(Unit.Nothing);
             }
 
+            return taskSource.Task;
+        }
+
+        /// <summary>
+        /// Completes once the state is left, and at once when it is not active.
+        /// </summary>
+        private static Task WaitForStateExitAsync(AbstractState state)
+        {
+            if (!state.IsActive)
+                return Task.CompletedTask;
+
+            var taskSource = new TaskCompletionSource<Unit>();
+            Action lambda = null;
+            lambda = () =>
+                {
+                    state.Exited -= lambda;
+                    taskSource.SetResult(Unit.Nothing);
+                };
+            state.Exited += lambda;
             return taskSource.Task;
         }
 

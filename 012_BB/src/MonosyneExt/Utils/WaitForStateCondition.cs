@@ -10,6 +10,14 @@ namespace BB.MonosyneExt.Utils
 		/// <summary>
 		/// Another name for Done: the state's enter action has ended.
 		/// </summary>
-		EndsAsAbsolute = Done
+		EndsAsAbsolute = Done,
+		/// <summary>
+		/// Another name for Beginning: the state is entered.
+		/// </summary>
+		Enter = Beginning,
+		/// <summary>
+		/// The state is left.
+		/// </summary>
+		Exit
 	}
 }

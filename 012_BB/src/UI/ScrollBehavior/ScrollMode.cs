@@ -6,6 +6,9 @@ namespace BB.UI.ScrollBehavior
     public enum ScrollMode
     {
         Vertical,
-        Horizontal
+        Horizontal,
+        Default = Vertical,
+        // The chest summary table scrolls its window of rows vertically.
+        Window = Vertical
     }
 }

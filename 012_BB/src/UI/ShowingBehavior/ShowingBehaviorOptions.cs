@@ -95,6 +95,19 @@ namespace BB.UI.ShowingBehavior
         ShowFade = FadeIn,
         HideFade = FadeOut,
         FullyHideParent = DeferDelayed,
-        ShowRewards = ShowActive
+        ShowRewards = ShowActive,
+        // The chef tier level-up popup's names of existing options.
+        UiMask = ShowOverlay,
+        DisableClick = LockInput,
+        // The chef ingredient info popup's names of existing options.
+        PlayFadeInAnimation = FadeIn,
+        PlayScaleInAnimation = ScaleIn,
+        DisableInput = LockInput,
+        RewardsComponentSetup = WithAwaitRewards,
+        // The chef collect-ingredients popup's names of existing options.
+        BlockViewInput = LockInput,
+        WaitForShow = AwaitShowing,
+        WaitForHide = AnimatedHide,
+        Ui = ShowOverlay
     }
 }

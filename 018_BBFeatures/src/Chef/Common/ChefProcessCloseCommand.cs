@@ -75,7 +75,7 @@ internal class ChefProcessCloseCommand : IChefProcessCloseCommand, IControllerCo
             var command = _handleStandaloneFeatureCommandFactory();
             await command.ExecuteAsync(controller, _chefCloseResult.PostponedActionModel);
         }
-        else if (_gameStateManager.CurrentState.In(GameState.Lobby, GameState.BackToLobby))
+        else if (_gameStateManager.CurrentState.In(GameStates.GameState.Lobby, GameStates.GameState.BackToLobby))
         {
             // Not awaited, so ExecuteAsync returns while the reply is handled; outside the lobby
             // states the reply is ignored.

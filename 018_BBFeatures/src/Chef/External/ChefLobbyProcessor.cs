@@ -48,7 +48,7 @@ namespace BB.Features.Chef.External
 			}
 			
 			var cancellationToken = controller.StopToken;
-			var modalResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, cancellationToken);
+			var modalResult = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, cancellationToken);
 			// A cancelled wait means the controller stopped; the rewards stay unclaimed.
 			if (modalResult.IsCancelled)
 			{

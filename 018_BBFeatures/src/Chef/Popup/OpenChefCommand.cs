@@ -167,7 +167,7 @@ namespace BB.Features.Chef.Popup
                     }
                     else
                     {
-                        waitAndSetState = await _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, stopToken);
+                        waitAndSetState = await _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, stopToken);
                     }
 
                     // On cancellation the result stays not completed, so the finally block only

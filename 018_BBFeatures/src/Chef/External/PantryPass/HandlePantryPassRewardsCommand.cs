@@ -73,13 +73,13 @@ namespace BB.Features.Chef.External.PantryPass
             
             PantryPassRewardOptionsModel pantryPass = reward.Options.PantryPass;
 
-            var result = await _createControllerCommand.CreateAndAddControllerAsync<CollectPantryPassController, CollectPantryPassControllerBase<PantryPassRewardOptionsModel>.Parameters, CollectPantryPassResult>(parentController, new CollectPantryPassControllerBase<PantryPassRewardOptionsModel>.Parameters(pantryPass, chefId, showChef: false), null, null, viewContext);
+            var result = await _createControllerCommand.CreateAndAddControllerAsync<CollectPantryPassController, CollectPantryPassControllerBase<PantryPassRewardOptionsModel>.Parameters, CollectPantryPassResult>(parentController, new CollectPantryPassControllerBase<PantryPassRewardOptionsModel>.Parameters(pantryPass, chefId), null, null, viewContext);
             // Any other outcome, or a cancelled popup, just closes it without opening the chef.
             if (result.IsCompleted && result.Result == CollectPantryPassResult.PickNow)
             {
                 // Difficulty and recipe ids of -1 leave them unset. Custom handling marks the
                 // opening as a recommendation.
-                var action = new ChefLinkAction(ChefLink.OpenGoldenPantry, chefId, playDifficultyId: -1, recipeId: -1, functionalityType: useCustomHandling ? Domain.Models.FunctionalityType.Recommendation : Domain.Models.FunctionalityType.None);
+                var action = new ChefLinkAction(ChefLink.OpenGoldenPantry, chefId, dishId: -1, categoryId: -1, functionality: useCustomHandling ? Domain.Models.FunctionalityType.Recommendation : Domain.Models.FunctionalityType.None);
                 await _openChefCommand.ExecuteAsync(parentController, action, ChefOpenSource.Deeplink, viewContext).ConfigureAwait(true);
             }
         }

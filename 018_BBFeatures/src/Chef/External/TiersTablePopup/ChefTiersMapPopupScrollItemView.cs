@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using BB.Assets;
+using BB.Features.Chef.Domain.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;

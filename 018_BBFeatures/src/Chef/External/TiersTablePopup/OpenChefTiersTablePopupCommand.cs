@@ -1,11 +1,13 @@
 using System;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Models;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Infrastructure.Communication;
 using BB.Features.Resources.Remote.Commands;
+using BB.Features.Resources.Remote.Models;
 using BB.MonosyneExt;
 using Core;
 using Ioc;
@@ -49,32 +51,32 @@ namespace BB.Features.Chef.External.TiersTablePopup
         {
             using (_container.OpenScope(builder => OpenScope(builder, chefId)))
             {
-                var result = await _getTiersTableCommand.ExecuteAsync();
+                var result = await _getTiersTableCommand.ExecuteAsync(viewContext, controller.StopToken);
                 var tableModel = result.Result;
                 // The popup path is downloaded only after the tiers table loads. A failed fetch or
                 // a null table returns the fetch result without downloading.
-                if (result.IsSuccess && tableModel != null)
+                if (result.IsCompleted && tableModel != null)
                 {
                     var resourceName = _chefResourcesPathResolver.GetTiersBenefitsPopupPath(chefId);
-                    var options = new RemoteResourceOptions { ShowOverlay = true, ViewContext = viewContext };
 
-                    // Blocks with a default overlay until the bundle arrives. Any result other
-                    // than Success aborts before the controller is created.
-                    var downloadResult = await _downloadRemoteResourceCommand.ExecuteWithBlockingAsync(
-                        resourceName,
-                        _overlayFactory.WithViewContext(viewContext).CreateDefaultOverlay(),
-                        options);
+                    // Downloads under the view context's overlay until the bundle arrives. A failed
+                    // download aborts before the controller is created.
+                    var isDownloaded = await _downloadRemoteResourceCommand.DownloadAsync(
+                        ResourceMetadataUtils.GetContentNodeKey(resourceName),
+                        DownloadSettings.Default,
+                        viewContext,
+                        controller.StopToken);
                     
-                    if (downloadResult != DownloadResult.Success)
+                    if (!isDownloaded)
                         return OperationResult.Fail("Failed to initialize tier table bundle");
 
                     var parameters = new ChefTiersTablePopupControllerParameters(chefId, tableModel, selectedTierId);
                     var tiersDialogResult = await _createControllerCommand
-                        .ExecuteAsync<ChefTiersTablePopupController, ChefTiersTablePopupControllerParameters, Unit>(controller, parameters);
+                        .CreateAndAddControllerAsync<ChefTiersTablePopupController, ChefTiersTablePopupControllerParameters, Unit>(controller, parameters);
                     return tiersDialogResult;
                 }
 
-                return result.ToUntypedResult();
+                return result;
             }
         }
         

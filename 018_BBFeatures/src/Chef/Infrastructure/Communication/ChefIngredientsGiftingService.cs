@@ -141,7 +141,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
                     token)
                 .Build<ChefRequestIngredientFromFriendsResponse>();
 
-            Task<ChefRequestIngredientFromFriendsResponse> responseTask = executionStrategy.ExecuteAsync(() => _chefApi.RequestIngredientFromFriendsAsync(chefId, ingredientId, friendIds), token);
+            Task<OperationResult<ChefRequestIngredientFromFriendsResponse>> responseTask = executionStrategy.ExecuteAsync(() => _chefApi.RequestIngredientFromFriendsAsync(chefId, ingredientId, friendIds), token);
             return _baseResponseHandler.HandleAsOperationAsync<ChefRequestIngredientFromFriendsResponse>(controller, responseTask);
         }
 
@@ -158,7 +158,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             IExecutionStrategy<ChefSendIngredientToFriendsResponse> executionStrategy = CreateNetworkExecutionStrategyBuilder(2244, viewContext, token)
                 .Build<ChefSendIngredientToFriendsResponse>();
 
-            Task<ChefSendIngredientToFriendsResponse> responseTask = executionStrategy.ExecuteAsync(
+            Task<OperationResult<ChefSendIngredientToFriendsResponse>> responseTask = executionStrategy.ExecuteAsync(
                 () => _chefApi.SendIngredientToFriendsAsync(chefId, ingredientId, friendIds, message),
                 token
             );

@@ -19,7 +19,7 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
     using Communication.Gifts.Dto;
     using Controllers;
     using Core;
-    using GiftCenter;
+    using BB.Features.GiftCenter;
     using BB.Features.GiftCenter.InboxTimers;
     using Models.Rewards;
     using Monosyne;

@@ -36,7 +36,7 @@ namespace BB.Features.Chef.Popup.IngredientInfoPopup
             behavior.ShowOptions = ShowingBehaviorOptions.RewardsComponentSetup | ShowingBehaviorOptions.DisableInput;
             behavior.HideOptions = ShowingBehaviorOptions.DisableInput;
             // Sets the popup's minimum scale and maximum aspect ratio through ScalableSettings.
-            behavior.ScalableSettings = new ScalableSettings(DefaultMinScale, defaultMaxAspectRatio: DefaultMaxAspectRatio);
+            behavior.ScalableSettings = new ScalableSettings(DefaultMinScale, maxAspectRatio: DefaultMaxAspectRatio);
         }
     }
 }

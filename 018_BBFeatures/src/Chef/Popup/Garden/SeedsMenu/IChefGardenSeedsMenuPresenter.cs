@@ -22,7 +22,7 @@ namespace BB.Features.Chef.Popup.Garden.SeedsMenu
         /// <summary>
         /// The flag in the tuple is returned with the chosen seed.
         /// </summary>
-        Task<IOperationResult<(ChefGardenSeed, bool)>> WaitForSelectSeedAsync(CancellationToken token);
+        Task<IOperationResult<(ChefGardenSeed Seed, bool ShouldSow)>> WaitForSelectSeedAsync(CancellationToken token);
 
         /// <summary>
         /// The result tells whether removing the seed on this spot went ahead.

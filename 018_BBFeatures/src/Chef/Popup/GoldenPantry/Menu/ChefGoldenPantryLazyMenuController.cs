@@ -91,6 +91,13 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Menu
             return base.HandleEvent(e);
         }
 
+        protected override void OnStart()
+        {
+            SetLazyMode(true);
+            _lazyMenuButtonShowingTask = _lazyMenuButtonView.WaitForEndShowingAsync();
+            _lazyMenuButtonView.Clicked += OnLazyMenuButtonClicked;
+        }
+
         protected override void OnStop() => _lazyMenuButtonView.Clicked -= OnLazyMenuButtonClicked;
 
         protected override void OnDispose()

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.Domain.Models;
@@ -345,8 +346,8 @@ namespace BB.Features.Chef.Popup.Infrastructure.Context
 
             // The tutorial controller is created on the popup content, so it requires the popup.
             var controllerResult = await _createControllerCommand.CreateControllerAsync<ChefTutorialController>(viewContext: controller.ViewContext,
-                                                                                              resource: context.Popup.Content,
-                                                                                              stopToken: controller.StopToken);
+                                                                                              canvas: context.Popup.Content,
+                                                                                              cancellationToken: controller.StopToken);
             if (controllerResult.IsCancelled)
             {
                 Log.Warn($"Can not create tutorial for Chef: {_chefSession.Id}");
@@ -362,8 +363,8 @@ namespace BB.Features.Chef.Popup.Infrastructure.Context
             if (context.Popup == null || !context.IsDataReady) return;
 
             var controllerResult = await _createControllerCommand.CreateControllerAsync<ChefCookingFlowController>(viewContext: controller.ViewContext,
-                                                                                                 resource: context.Popup.Content,
-                                                                                                 stopToken: controller.StopToken);
+                                                                                                 canvas: context.Popup.Content,
+                                                                                                 cancellationToken: controller.StopToken);
             if (controllerResult.IsCancelled)
             {
                 Log.Warn($"Can not create cooking flow controller for Chef: {_chefSession.Id}");

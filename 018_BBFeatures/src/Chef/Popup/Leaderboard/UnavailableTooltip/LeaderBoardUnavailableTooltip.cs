@@ -1,8 +1,11 @@
 using System;
 using BB.Assets;
+using BB.MonosyneExt;
+using BB.UI;
 using BB.UI.Controls;
 using BB.MonosyneExt.Utils;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 
@@ -13,6 +16,12 @@ namespace BB.Features.Chef.Popup.Leaderboard.UnavailableTooltip
         private readonly IControlComponentHolder _states;
         
         public event Action Hidden = () => { };
+
+        public LeaderBoardUnavailableTooltip(ContainerNode rootNode, IHierarchicContentManager contentManager, InputManager inputManager)
+            : base(rootNode, contentManager, inputManager)
+        {
+            _states = rootNode.FindByIdAndVerify<IControlComponentHolder>("tooltip");
+        }
         
         protected override Rectangle GetBoundingRect() => _rootNode.BoundingRect;
 

@@ -353,6 +353,12 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow
             }
         }
 
+        private Task OpenTiersMapAsync()
+        {
+            _navigationService.NavigateToPage(ChefPage.TiersMap);
+            return Task.CompletedTask;
+        }
+
         private Task HandleCategorySetCompletedRewardsAsync()
         {
             return HandleRewardsAsync(RewardEvent.ChefCategorySetCompleted);

@@ -88,7 +88,7 @@ internal class ChefPickedIngredientsPresenter : IChefPickedIngredientsPresenter
     }
   }
 
-  public IReadOnlyList<(TransformModel TransformModel, string ImagePath)> GetFlyingIngredientsData()
+  public IReadOnlyList<(TransformModel Transform, string Template)> GetFlyingIngredientsData()
   {
     return _glassTableComponent.GetFlyingIngredientsData();
   }

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Popup.Common.Presenters;
 using BB.Features.Chef.Popup.Main.CollectRewards;
 using BB.Features.Communication;
@@ -96,7 +97,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.Common
             // The analytics scope wraps the whole time the popup is shown.
             using (WrapShowPopupWithAnalytics())
             {
-                await _showPopupCommand.ExecuteAsync(this, Popup.View, true);
+                await _showPopupCommand.ShowPopupAsync(Popup, ViewContext, StopToken, new ChefGenericShowingBehavior(Popup.ShowAsync, Popup.HideAsync));
             }
         }
 

@@ -1,4 +1,5 @@
 using BB.Assets;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
@@ -27,14 +28,14 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.RestaurantCompleted
 
         public void ShowFlyAnimation()
         {
-            _control.ToState(prefix: "fly");
+            _control.ToState("fly");
         }
 
         public System.Threading.Tasks.Task WaitForStartFlyingAsync()
         {
             // Completes when the "flying" state is entered. To avoid missing that entry, it has to
             // be requested before ShowFlyAnimation.
-            return _control.WaitForStateAsync(prefix: "flying", WaitForStateCondition.Enter);
+            return _control.WaitForStateAsync("flying", WaitForStateCondition.Enter);
         }
     }
 }

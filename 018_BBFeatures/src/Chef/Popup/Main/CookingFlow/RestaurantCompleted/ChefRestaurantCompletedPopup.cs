@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Features.Chef.Popup.Main.CookingFlow.Common;
 using BB.Features.Utils;
 using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions.Interval;
 using Monosyne.Components;
@@ -62,7 +63,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.RestaurantCompleted
         {
             // Completes on leaving the "popup_hide" state, which means the hide animation has
             // fully finished.
-            return _popupControl.WaitForStateAsync(prefix: "popup_hide", WaitForStateCondition.Exit);
+            return _popupControl.WaitForStateAsync("popup_hide", WaitForStateCondition.Exit);
         }
 
         public void SetModel(RestaurantCompletedViewModel model)
@@ -78,7 +79,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.RestaurantCompleted
 
         public void ShowStarsEffect()
         {
-            _starsEffectControl.ToState(prefix: "diner");
+            _starsEffectControl.ToState("diner");
         }
 
         /// <summary>
@@ -133,13 +134,13 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.RestaurantCompleted
             // The popup show and the title state run together. The task finishes when both are
             // done.
             return System.Threading.Tasks.Task.WhenAll(
-                _popupControl.ToStateAsync(prefix: "popup_show"), 
+                _popupControl.ToStateAsync("popup_show"), 
                 _titleControl.ToStateAsync(_showState));
         }
 
         public System.Threading.Tasks.Task HideAsync()
         {
-            return _popupControl.ToStateAsync(prefix: "popup_hide");
+            return _popupControl.ToStateAsync("popup_hide");
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;
@@ -36,6 +39,20 @@ namespace BB.Features.Chef.Popup.Tutorial.Infrastructure.StepInitializers
             _navigationService = navigationService;
             _navigationHolder = navigationHolder;
             _eventAggregator = eventAggregator;
+        }
+
+        public async Task<bool> InitializeAsync(ChefTutorialStepId step, CancellationToken token)
+        {
+            if (!_supportedSteps.Contains(step))
+            {
+                return false;
+            }
+
+            _navigationService.NavigateToPage(ChefPage.Main);
+
+            await _eventAggregator.ChefPageReady.WaitFirst(readyPage => readyPage == ChefPage.Main, token);
+
+            return true;
         }
     }
 }

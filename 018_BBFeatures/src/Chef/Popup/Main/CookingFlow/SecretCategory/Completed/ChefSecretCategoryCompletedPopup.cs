@@ -43,12 +43,12 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.SecretCategory.Completed
 
         public System.Threading.Tasks.Task ShowAsync()
         {
-            return _animContainer.ToStateAsync(prefix: "popup_show");
+            return _animContainer.ToStateAsync("popup_show");
         }
 
         public System.Threading.Tasks.Task HideAsync()
         {
-            return _animContainer.ToStateAsync(prefix: "popup_hide");
+            return _animContainer.ToStateAsync("popup_hide");
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.SecretCategory.HugeSuccess
         {
             // Finishes when the "hide_anim" state is reached. The command passes it as the hide
             // action, so the fade-out waits for this animation.
-            return _statesHolder.ToStateAsync(prefix: "hide_anim");
+            return _statesHolder.ToStateAsync("hide_anim");
         }
     }
 }

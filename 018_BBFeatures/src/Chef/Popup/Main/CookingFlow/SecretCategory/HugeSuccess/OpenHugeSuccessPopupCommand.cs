@@ -40,7 +40,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.SecretCategory.HugeSuccess
                 {
                     // BlockUntilShown is set on ShowOptions, so the popup takes no input until the
                     // fade-in and scale-in have finished.
-                    await _showPopupCommand.ShowPopupAsync(popup, viewContext, token, new ChefGenericShowingBehavior(showAction: null, hideAction: popup.HideAsync)
+                    await _showPopupCommand.ShowPopupAsync(popup, viewContext, token, new ChefGenericShowingBehavior(showingFunc: null, hidingFunc: popup.HideAsync)
                     {
                         ShowOptions = ShowingBehaviorOptions.FadeIn | ShowingBehaviorOptions.ScaleIn | ShowingBehaviorOptions.BlockUntilShown,
                         HideOptions = ShowingBehaviorOptions.FadeOut

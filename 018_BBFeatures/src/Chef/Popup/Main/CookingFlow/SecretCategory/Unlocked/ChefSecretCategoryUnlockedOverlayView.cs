@@ -50,8 +50,8 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.SecretCategory.Unlocked
             }
         }
 
-        public Task ShowAsync(CancellationToken token) => _popupControl.ToStateAsync("show", token: token);
+        public Task ShowAsync(CancellationToken token) => _popupControl.ToStateAsync("show", token);
 
-        public Task HideAsync(CancellationToken token) => _popupControl.ToStateAsync("hide_anim", token: token);
+        public Task HideAsync(CancellationToken token) => _popupControl.ToStateAsync("hide_anim", token);
     }
 }

@@ -50,7 +50,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow
 
                 .WithVoid(_cookingFlowDataProvider.OnCookingEnded)
 
-                .WithTask(_cookingFlowDataProvider.UpdateKitchenMenuForCooking, !_chefSession.CurrentDish.IsSpecial())
+                .WithVoid(_cookingFlowDataProvider.UpdateKitchenMenuForCooking, !_chefSession.CurrentDish.IsSpecial())
 
                 .WithVoid(_cookingFlowDataProvider.LayerOrderAnimator.SetDefaultLayerOrder)
                 .WithVoid(_cookingFlowDataProvider.UpdateDishArea)
@@ -76,7 +76,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow
                 .WithTask(_cookingFlowDataProvider.OpenSpecialDishStampCardPopup)
                 .WithVoid(_cookingFlowDataProvider.OnCookingEnded)
 
-                .WithTask(_cookingFlowDataProvider.UpdateKitchenMenuForCooking, !_chefSession.CurrentDish.IsSpecial())
+                .WithVoid(_cookingFlowDataProvider.UpdateKitchenMenuForCooking, !_chefSession.CurrentDish.IsSpecial())
 
                 .WithVoid(_cookingFlowDataProvider.LayerOrderAnimator.SetDefaultLayerOrder)
                 .WithVoid(_cookingFlowDataProvider.UpdateDishArea)
