@@ -29,7 +29,8 @@ namespace BB.Features.Zuul
             bool usesAuthorization = false,
             bool doesNotShowErrors = false,
             bool needSid = false,
-            bool needAuth = false)
+            bool needAuth = false,
+            bool requireApiKey = false)
         {
             RpcMethod = rpcMethod;
             RequestPlacement = requestPlacement;
