@@ -10,10 +10,10 @@ namespace BB.Features.Models.Collections
         FasterProgression = 9,
         Big = 12,
 		SmallByTier = 18,
-        Size12 = 19,
-        Size18 = 20,
-        Size6 = 21,
-        Size9 = 22,
+        Size12 = Big,
+        Size18 = SmallByTier,
+        Size6 = Small,
+        Size9 = FasterProgression,
         NotSet = Unknown
     }
 }
