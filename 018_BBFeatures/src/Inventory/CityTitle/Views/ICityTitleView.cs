@@ -3,7 +3,7 @@ using BB.Assets;
 namespace BB.Features.Inventory.CityTitle.Views
 {
     /// <summary>
-    /// The view of a city's title art, loaded by path (map milestone and locked-tab tooltips).
+    /// The city title loaded into a remote resource node (CityTitleView).
     /// </summary>
     public interface ICityTitleView : IContentView
     {
