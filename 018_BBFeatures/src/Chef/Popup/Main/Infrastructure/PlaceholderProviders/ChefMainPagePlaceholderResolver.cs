@@ -6,7 +6,7 @@ namespace BB.Features.Chef.Popup.Main.Infrastructure.PlaceholderProviders
     /// Looks up the page's placeholder nodes by id once the page node exists; every property stays
     /// null until Initialize runs.
     /// </summary>
-    internal class ChefMainPagePlaceholderResolver : IChefMainPagePlaceholderResolver
+    internal class ChefMainPagePlaceholderResolver : IChefMainPagePlaceholderResolver, IChefMainPagePlaceholderProvider
     {
         public ContainerNode MenuPlaceholder { get; private set; }
         public ContainerNode BannersPanelPlaceholder { get; private set; }

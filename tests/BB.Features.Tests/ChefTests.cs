@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Features.Chef.Domain.Models;
+using BB.Features.Chef.Domain.Sessions;
+using BB.Features.Chef.Infrastructure.Communication;
+using BB.Features.Chef.Infrastructure.Communication.Dto;
+using BB.Features.Chef.Infrastructure.DisplayingRewardsRepository;
+using BB.Features.Chef.Popup.Common;
+using BB.Features.Chef.Popup;
+using BB.Features.Chef.Popup.Composition;
+using BB.Features.Chef.Popup.Infrastructure.Navigation;
+using BB.Features.Chef.Popup.Tutorial.Infrastructure;
+using BB.Features.ErrorHandling;
+using BB.Features.FeaturedDocks;
+using BB.Features.FeaturedSystem.Features;
+using BB.Features.GiftCenter.InboxTimers;
+using BB.Features.Models.Rewards;
+using BB.Features.Rewards.Converters;
+using BB.Features.StyleUi;
+using BB.Features.Views.Generic;
+using BB.Controllers;
+using Core;
+using Ioc;
+using Ioc.Autofac;
+using Monosyne.Threading;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace BB.Features.Tests
+{
+    public class ChefTests
+    {
+        /// <summary>The server's answers to the chef calls the jobs make.</summary>
+        private class Server : DispatchProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+            public ChefGetDataResponseDto Data;
+            public ChefCookResponseDto Cooked;
+
+            protected override object Invoke(System.Reflection.MethodInfo method, object[] args)
+            {
+                Calls.Add(method.Name + "(" + string.Join(",", args) + ")");
+                switch (method.Name)
+                {
+                    case nameof(IChefApi.GetDataAsync): return Task.FromResult(Data);
+                    case nameof(IChefApi.CookAsync): return Task.FromResult(Cooked);
+                    default: throw new NotSupportedException(method.Name);
+                }
+            }
+        }
+
+        /// <summary>A restaurant of one category with two dishes; the player holds 3 tomatoes and 1 cheese.</summary>
+        private const string DataAnswer = @"{
+  status: 'Open',
+  restaurantConfig: { id: 5, name: 'Bistro',
+    ingredients: [ { id: 1, name: 'tomato', dishesIds: [10, 11] }, { id: 2, name: 'cheese', dishesIds: [11] } ],
+    categories: [ { id: 100, setId: 0, name: 'Starters', dishes: [
+      { id: 10, name: 'salad', order: 1, ingredients: [ { id: 1, amountToCook: 2 } ] },
+      { id: 11, name: 'pizza', order: 2, ingredients: [ { id: 1, amountToCook: 1 }, { id: 2, amountToCook: 2 } ] } ] } ],
+    categorySets: [] },
+  restaurant: { id: 5, completionProgress: 0, completionState: 'Regular', tutorialSteps: [], latestUnlockedCategoryId: 100,
+    ingredients: [ { id: 1, amount: 3 }, { id: 2, amount: 1 } ],
+    categories: [ { id: 100, cookState: 'ready_to_cook', unlocked: true, visible: true, dishes: [
+      { id: 10, amount: 0, cookState: 'ready_to_cook', categoryId: 100 },
+      { id: 11, amount: 0, cookState: 'not_ready_to_cook', categoryId: 100 } ] } ] },
+  chefConfig: { bannerIntervalMs: 5000, maxBingoMode: 1 },
+  tier: { id: 2, tips: [] },
+  hourlyChest: { locked: true },
+  extraDishReward: { percent: 0, endTime: 0 },
+  giftingLimitations: { ingredientSendAmount: 0, ingredientRequestAmount: 0 },
+  leaderBoard: { currentChefPointsAmount: 40, nextTierPointsAmount: 100 },
+  goldenPantry: { pantryPasses: [], tooltipsData: { featuredDockExpiration: {}, featuredDockReadyIn: {} }, popups: {} },
+  featuredDockTopItem: { flag_type: 0, new_count: 0 }
+}";
+
+        /// <summary>The answer to cooking the salad: two tomatoes are used, the salad is cooked once and 50 credits are shown.</summary>
+        private static string CookAnswer => DataAnswer
+            .Replace("ingredients: [ { id: 1, amount: 3 }, { id: 2, amount: 1 } ]", "ingredients: [ { id: 1, amount: 1 }, { id: 2, amount: 1 } ]")
+            .Replace("{ id: 10, amount: 0, cookState: 'ready_to_cook', categoryId: 100 }", "{ id: 10, amount: 1, wasCooked: true, cookState: 'not_ready_to_cook', categoryId: 100 }")
+            .Replace("leaderBoard: { currentChefPointsAmount: 40,", "leaderBoard: { currentChefPointsAmount: 55,")
+            .Replace("  status: 'Open',", "  status: 'Open', displayingRewards: [ { type_id: 3, amount: 50, event_id: 70 } ],");
+
+        /// <summary>The featured system's feature factory is left out of the build; these answers carry no features.</summary>
+        private class NoFeatures : IFeatureFactory
+        {
+            public BB.Features.FeaturedSystem.Features.Model.FeatureModel Create(BB.Features.FeaturedSystem.Dto.FeatureDto feature) => throw new NotSupportedException();
+            public BB.Features.FeaturedSystem.Features.Model.RenderingModel CreateRenderingModel(BB.Features.FeaturedSystem.Dto.RenderingDto dto) => throw new NotSupportedException();
+        }
+
+        /// <summary>No error popup is expected on these paths.</summary>
+        private class ErrorPopups : IShowErrorPopupCommand
+        {
+            public Task ExecuteAsync(int errorCode, IViewContext viewContext, CancellationToken cancellationToken, string message = "", Action<IErrorPopup> configurePopup = null)
+                => throw new InvalidOperationException("error popup " + errorCode);
+        }
+
+        /// <summary>The popup's page navigation, which the cook request needs only to close the chef after a failure.</summary>
+        private class Navigation : IChefNavigationService
+        {
+            public int Closed;
+            public Task<IOperationResult<IChefPopup>> OpenChefAsync(ControllerBase parentController, ChefLinkAction linkAction) => throw new NotSupportedException();
+            public void NavigateToPage(ChefPage page) { }
+            public void NavigateBack() { }
+            public void CloseChef() => Closed++;
+        }
+
+        private static IContainer Compose(ChefSession session, IChefApi server, IChefNavigationService navigation)
+        {
+            IContainer container = new AutofacContainer();
+            var builder = container.CreateBuilder();
+            new ChefMetaModule(session).Load(builder);
+            builder.RegisterInstance(server).As<IChefApi>();
+            // What the tutorial, featured docks, inbox timers, style, rewards and featured system modules register.
+            builder.Register<IChefTutorialStepsHolder, ChefTutorialStepsHolder>().InstancePerMatchingLifetimeScope("Chef");
+            builder.Register<IChefTutorialStepsHandler, ChefTutorialStepsHandler>();
+            builder.RegisterInstance<IFeaturedDocksBadgeDataRepository>(new FeaturedDocksBadgeDataRepository(new CurrentThreadEnvironment()));
+            builder.RegisterInstance<IInboxTimersRepository>(new InboxTimersRepository());
+            builder.RegisterInstance<IStyleUiConverter>(new StyleUiConverter(null));
+            builder.RegisterInstance<IRewardConverter>(new RewardConverter(null, null, null));
+            builder.RegisterInstance<IFeatureFactory>(new NoFeatures());
+            builder.RegisterDelegate<Func<INetworkExecutionStrategyBuilder>>(c => () =>
+                new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
+            // What ChefMainPageModule registers for cooking; that module is still left out.
+            builder.Register<IRequestChefCookExecutionStrategyFactory, RequestChefCookExecutionStrategyFactory>();
+            builder.Register<IRequestChefCookCommand, RequestChefCookCommand>();
+            builder.Register<IChefBaseResponseHandler<ChefCookResponseDto>, ChefCookResponseHandler<ChefCookResponseDto>>();
+            builder.RegisterInstance<IShowErrorPopupCommand>(new ErrorPopups());
+            builder.RegisterInstance<IChefNavigationService>(navigation);
+            builder.Build();
+            return container;
+        }
+
+        [Fact]
+        public async Task Chef_composition_takes_the_dishes_ingredients_and_tier_points_the_popup_opens_with_from_the_servers_answer()
+        {
+            var session = new ChefSession(5, FunctionalityType.Default);
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer);
+
+            using (var container = Compose(session, server, new Navigation()))
+            using (var chef = container.OpenScope("Chef"))
+            {
+                var updated = new List<ChefDataUpdatedEventMode>();
+                chef.Resolve<ChefEventAggregator>().ChefDataUpdated.Subscribe(updated.Add);
+
+                var result = await chef.Resolve<IRequestChefGetDataCommand>().ExecuteAsync(null, CancellationToken.None);
+
+                Assert.Equal(ChefApiCommandResult.Succeed, result.ApiCommandResult);
+                Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+                Assert.Equal(new[] { ChefDataUpdatedEventMode.GetDataReceived }, updated);
+                Assert.Equal(new[] { "salad", "pizza" }, session.Restaurant.Categories.Single().Dishes.Select(d => d.Name));
+                Assert.Equal(3, session.Restaurant.AllIngredients[1].Amount);
+                Assert.Equal(1, session.Restaurant.AllIngredients[2].Amount);
+                Assert.Equal(2, session.UserTier.Id);
+                Assert.Equal(40, session.UserTier.CurrentPoints);
+            }
+        }
+
+        [Fact]
+        public async Task Cooking_a_dish_takes_the_ingredients_and_points_of_the_servers_answer_and_keeps_its_reward_for_display()
+        {
+            var session = new ChefSession(5, FunctionalityType.Default);
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer);
+            answer.Cooked = JsonConvert.DeserializeObject<ChefCookResponseDto>(CookAnswer);
+
+            var navigation = new Navigation();
+            using (var container = Compose(session, server, navigation))
+            using (var chef = container.OpenScope("Chef"))
+            {
+                await chef.Resolve<IRequestChefGetDataCommand>().ExecuteAsync(null, CancellationToken.None);
+                var started = 0;
+                var updated = new List<ChefDataUpdatedEventMode>();
+                var events = chef.Resolve<ChefEventAggregator>();
+                events.CookingStarted.Subscribe(() => started++);
+                events.ChefDataUpdated.Subscribe(updated.Add);
+
+                var result = await chef.Resolve<IRequestChefCookCommand>().ExecuteAsync(10, ChefDishOpenSource.RoomTip, null, CancellationToken.None);
+
+                Assert.Equal(ChefApiCommandResult.Succeed, result);
+                Assert.Equal("CookAsync(5,10,RoomTip)", answer.Calls.Last());
+                Assert.Equal(1, started);
+                Assert.Equal(new[] { ChefDataUpdatedEventMode.CookDataReceived }, updated);
+                var salad = session.Restaurant.AllDishes[10];
+                Assert.Equal(1, salad.Amount);
+                Assert.True(salad.WasCooked);
+                Assert.Equal(1, session.Restaurant.AllIngredients[1].Amount);
+                Assert.Equal(55, session.UserTier.CurrentPoints);
+                var shown = chef.Resolve<IChefDisplayingRewardsRepository>().Get(RewardEvent.ChefDishCooked).Single();
+                Assert.Equal(RewardType.Credits, shown.Type);
+                Assert.Equal(50, shown.Amount);
+                Assert.Equal(0, navigation.Closed);
+            }
+        }
+    }
+}
