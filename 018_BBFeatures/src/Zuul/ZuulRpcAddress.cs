@@ -28,6 +28,8 @@ namespace BB.Features.Zuul
             bool expectNonSuccessStatusCode = false,
             bool usesAuthorization = false,
             bool doesNotShowErrors = false,
+            bool needSid = false,
+            bool needAuth = false,
             bool requireApiKey = false)
         {
             RpcMethod = rpcMethod;

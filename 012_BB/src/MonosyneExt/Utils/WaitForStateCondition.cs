@@ -11,13 +11,14 @@ namespace BB.MonosyneExt.Utils
 		/// Another name for Done: the state's enter action has ended.
 		/// </summary>
 		EndsAsAbsolute = Done,
-		/// <summary>
-		/// Another name for Beginning: the state is entered.
-		/// </summary>
-		Enter = Beginning,
+		Exists,
 		/// <summary>
 		/// The state is left.
 		/// </summary>
-		Exit
+		Exit,
+		/// <summary>
+		/// Another name for Beginning: the state is entered.
+		/// </summary>
+		Enter = Beginning
 	}
 }
