@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using ApiCommunication.Exceptions;
+using BB.Commands;
+using BB.Controllers;
+using BB.Features.Composition;
+using BB.Features.ErrorHandling;
+using BB.Features.ResourceConfig;
+using BB.Features.Resources.Loader;
+using BB.Features.Teams.Common.Communication;
+using BB.Features.Teams.Common.Communication.Dtos;
+using BB.Features.Teams.Common.Models;
+using BB.Features.Teams.MainTeamScreen;
+using BB.Features.Teams.TeamManagement;
+using BB.Features.Teams.TeamManagement.Models;
+using BB.UI.ShowingBehavior;
+using BB.Utils;
+using Core;
+using Ioc;
+using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Scene.V3;
+using Monosyne.Threading;
+using PackageAttributes;
+using Xunit;
+
+namespace BB.Features.Tests
+{
+    public class TeamsTests
+    {
+        /// <summary>An interface's calls answered by name (the teams server's calls, the controller creation the test watches).</summary>
+        public class Answers<T> : DispatchProxy where T : class
+        {
+            public Dictionary<string, Func<MethodInfo, object[], object>> Calls = new Dictionary<string, Func<MethodInfo, object[], object>>();
+
+            public static (T, Answers<T>) Create()
+            {
+                var proxy = DispatchProxy.Create<T, Answers<T>>();
+                return (proxy, (Answers<T>) (object) proxy);
+            }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+                => Calls.TryGetValue(method.Name, out var answer) ? answer(method, args) : throw new NotSupportedException(method.Name);
+        }
+
+        /// <summary>The team assets are present, as the resource preloader reports them.</summary>
+        private class AssetsPresent : IPreloadResourcesCommand
+        {
+            public Task<bool> ExecuteAsync(Checkpoints checkpoint, IViewContext viewContext, CancellationToken cancellationToken, PreloadMode mode = PreloadMode.TryOnce, bool withOverlay = default)
+                => Task.FromResult(true);
+        }
+
+        /// <summary>The team management config as the remote resources hold it.</summary>
+        private class Configs : IResourceConfigLoader
+        {
+            public Task<OperationResult<TModel>> GetConfigAsync<TModel>(string path, CancellationToken token) where TModel : class
+                => Task.FromResult(new OperationResult<TModel>((TModel) (object) new TeamManagementConfig
+                {
+                    LogoCategories = new[] { new TeamLogoCategory { LogoIds = new[] { "logo_1", "logo_2" } } }
+                }));
+
+            public TModel GetConfig<TModel>(string path) => throw new NotSupportedException();
+        }
+
+        private class TestGame : Game
+        {
+            public TestGame() : base(null)
+            {
+            }
+        }
+
+        private class NoOverlay : IOverlayFactory, IDisposable
+        {
+            public IDisposable Show(IViewContext viewContext, OverlaySettings settings) => this;
+            public IDisposable Show(ContainerNode view, OverlaySettings settings) => this;
+            public IDisposable ShowHighlighted(ContainerNode view, OverlaySettings settings, params AbstractNode[] highlightTargets) => this;
+            public IDisposable ShowSpinner(ContainerNode view) => this;
+            public IDisposable ShowSpinner(ContainerNode view, string text) => this;
+            public IDisposable ShowSpinnerWithOverlay(ContainerNode view) => this;
+            public void Dispose() { }
+        }
+
+        private static async Task<(IOperationResult<TeamNavigationModel> Result, List<Type> Created)> OpenTeamScreenAsync(TeamDto myTeam)
+        {
+            var (api, server) = Answers<ITeamsApi>.Create();
+            server.Calls["GetMyTeamInfoAsync"] = (m, a) => Task.FromResult(myTeam);
+            // The game cycle call answers that the player is in no team yet (the code the service lets through).
+            server.Calls["GetGameCycleAsync"] = (m, a) => Task.FromException<TeamGameCycleResponse>(new ApiResponseException("clans/game-cycle", 1022));
+            var (createControllerCommand, creation) = Answers<ICreateControllerCommand>.Create();
+            var created = new List<Type>();
+            creation.Calls["CreateAndAddControllerAsync"] = (m, a) =>
+            {
+                created.Add(m.GetGenericArguments()[0]);
+                return Task.FromResult(new OperationResult<TeamNavigationModel>(TeamNavigationModel.Close));
+            };
+
+            var service = new TeamsCommunicationService(api,
+                () => new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()),
+                new TeamsDataConverter(null, null, null), new Configs(), new TeamManagementPathResolver(), null, null);
+            var command = new OpenTeamPopupCommand(createControllerCommand, new AssetsPresent(), new NoOverlay(), service);
+
+            var game = new TestGame();
+            IContainer container = new AutofacContainer();
+            var builder = container.CreateBuilder();
+            new ShowingBehaviorModule().Load(builder);
+            builder.Register<IControllerFactory, ControllerFactory>();
+            builder.Build();
+            var canvas = new ContainerNode(game);
+            var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
+                new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null),
+                container.Resolve<IShowingBehaviorManager>());
+            var root = container.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
+            root.Start();
+
+            var result = await command.ExecuteAsync(root);
+            return (result, created);
+        }
+
+        [Fact]
+        public async Task The_team_screen_opens_the_join_popup_when_the_server_says_the_player_has_no_team()
+        {
+            var (result, created) = await OpenTeamScreenAsync(new TeamDto());
+
+            Assert.True(result.IsCompleted);
+            Assert.Equal(TeamNavigationType.JoinPopup, result.Result.Type);
+            Assert.Empty(created);
+        }
+
+        [Fact]
+        public async Task The_team_screen_opens_the_team_popup_for_the_players_team()
+        {
+            var (result, created) = await OpenTeamScreenAsync(new TeamDto { clanId = "team-7", name = "Bingo Bunch", type = "PUBLIC", role = "MEMBER", avatarId = "logo_2", joinRestrictions = new TeamJoinRestrictions() });
+
+            Assert.True(result.IsCompleted);
+            Assert.Same(TeamNavigationModel.Close, result.Result);
+            Assert.Equal(new[] { typeof(TeamPopupController) }, created);
+        }
+    }
+}
