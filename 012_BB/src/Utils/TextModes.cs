@@ -13,10 +13,19 @@ namespace BB.Utils
         Full,
         NewFormat,
         LargeText,
+        OneToOneToShortAndZeroToFourDigits,
+        Combine,
+        FormatWithShorting,
+        Green,
+        Orange,
+        Number,
+        RandomCharactersOnly,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,
         Normal = Default,
-        Standard = Default
+        Standard = Default,
+        Plain = Default,
+        short_num = Short
     }
 }

@@ -10,6 +10,15 @@ namespace BB.MonosyneExt.Utils
 		/// <summary>
 		/// Another name for Done: the state's enter action has ended.
 		/// </summary>
-		EndsAsAbsolute = Done
+		EndsAsAbsolute = Done,
+		Exists,
+		/// <summary>
+		/// The state is left.
+		/// </summary>
+		Exit,
+		/// <summary>
+		/// Another name for Beginning: the state is entered.
+		/// </summary>
+		Enter = Beginning
 	}
 }
