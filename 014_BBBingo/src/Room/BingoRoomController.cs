@@ -118,7 +118,7 @@ namespace BB.Bingo.Room
                 _createControllerCommand.CreateAndAddController<RoomModulesController, RoomModulesController.Parameters>(
                     this,
                     modulesParameters,
-                    configure: null,
+                    prepareAction: null,
                     ViewContext,
                     Canvas);
 

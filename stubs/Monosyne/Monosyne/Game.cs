@@ -268,13 +268,15 @@ namespace Monosyne
     }
 
 
-    public enum GameLifecycleState
+    public enum GameState
     {
         Created,
         Initialized,
         Running,
         Paused,
-        Terminated
+        Terminated,
+        Play,
+        Finalized
     }
 
 
@@ -325,7 +327,7 @@ namespace Monosyne
 
         public Random Random { get; } = new Random();
 
-        public GameLifecycleState GameState { get; private set; } = GameLifecycleState.Created;
+        public GameState GameState { get; private set; } = GameState.Created;
 
         public TimeSpan TotalTime => _totalTime;
 
@@ -339,7 +341,7 @@ namespace Monosyne
         /// <summary>Pulses driven once a frame; one-shot pulsers remove themselves.</summary>
         public List<IManualFramePulse> PulserPass { get; } = new List<IManualFramePulse>();
 
-        public bool IsTerminated => GameState == GameLifecycleState.Terminated;
+        public bool IsTerminated => GameState == GameState.Terminated;
 
 
         public static RectangleF GetCurrentProjection(Game game) => game.RenderSupport.DefaultProjectionState.Description.Planes;
@@ -374,20 +376,20 @@ namespace Monosyne
         /// <summary>Starts the game: <see cref="OnInitialize"/> runs once.</summary>
         public void Initialize()
         {
-            if (GameState != GameLifecycleState.Created)
+            if (GameState != GameState.Created)
             {
                 return;
             }
 
             OnInitialize();
-            GameState = GameLifecycleState.Running;
+            GameState = GameState.Running;
         }
 
 
         /// <summary>One frame: next-frame actions, pulses, component updates, then rendering.</summary>
         public void Tick(TimeSpan elapsed)
         {
-            if (GameState != GameLifecycleState.Running)
+            if (GameState != GameState.Running)
             {
                 return;
             }
@@ -416,12 +418,12 @@ namespace Monosyne
 
         public void Pause()
         {
-            if (GameState != GameLifecycleState.Running)
+            if (GameState != GameState.Running)
             {
                 return;
             }
 
-            GameState = GameLifecycleState.Paused;
+            GameState = GameState.Paused;
             OnPause();
             Paused?.Invoke();
         }
@@ -429,12 +431,12 @@ namespace Monosyne
 
         public void Resume()
         {
-            if (GameState != GameLifecycleState.Paused)
+            if (GameState != GameState.Paused)
             {
                 return;
             }
 
-            GameState = GameLifecycleState.Running;
+            GameState = GameState.Running;
             OnResume();
             Resumed?.Invoke();
         }
@@ -442,12 +444,12 @@ namespace Monosyne
 
         public void Terminate()
         {
-            if (GameState == GameLifecycleState.Terminated)
+            if (GameState == GameState.Terminated)
             {
                 return;
             }
 
-            GameState = GameLifecycleState.Terminated;
+            GameState = GameState.Terminated;
             OnTerminate();
         }
 

@@ -60,6 +60,8 @@ namespace Monosyne.Utils
     public static class EmptyArray<T>
     {
         public static readonly T[] Value = new T[0];
+
+        public static readonly T[] Instance = Value;
     }
 
 

@@ -88,7 +88,7 @@ namespace BB.Bingo.Common.Sounds
                     Log.Warn(id + ": Unable to play sound");
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 Log.Error(String.Format("{0}: Exception: {1}:{2}:{3}", id, ex, ex.Message, ex.StackTrace));
                 throw;

@@ -28,7 +28,7 @@ namespace BB.Bingo.Room.Modules
                 parameters: controllerParameters,
                 viewContext: viewContext,
                 canvas: canvas,
-                token: token);
+                cancellationToken: token);
             // A cancelled creation returns an empty result, so callers must check IsCancelled
             // before reading Result.
             if (controllerResult.IsCancelled)

@@ -77,11 +77,11 @@ namespace BB.Bingo.Room.Round.Common
           // builder is made fresh per call.
           return _strategyFactory.Invoke()
             .ExecuteIf<NoResponseException>(1040, e => TaskUtils.CompletedTask, 
-                developerMessage: $"RoundId: {roundId}")
+                message: $"RoundId: {roundId}")
             .ExecuteIfRecoverableException(1040, _ => TaskUtils.CompletedTask,
               $"RoundId: {roundId}")
             .Build<UniformResponse<ProcessRoundResponse>>()
-            .ExecuteAsync(() => _endRoundApi.ProcessRoundAsync(roundId), token);
+            .ExecuteAsync(() => _endRoundApi.ProcessRoundAsync(roundId, false), token);
         }
 
         /// <summary>

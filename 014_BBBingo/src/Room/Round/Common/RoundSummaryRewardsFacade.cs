@@ -1,3 +1,4 @@
+using BB.Features.City.Models;
 namespace BB.Bingo.Room.Round.Common
 {
     using System;

@@ -187,7 +187,7 @@ namespace BB.Bingo.Room.Round.Completion
         CheckIfRequestCanceledByTimeout(tokenForRewardsRequest);
         
         var bingoGameDisconnectedResult = new BingoGameDisconnectedResult(
-          NetCommunicationUtils.GetPossibleDisconnectReasonByUserState(_bingoSession.Round.UserState));
+          NetCommunicationUtils.GetPossibleDisconnectReasonByUserState(_bingoSession.Round.UserState), null);
         
         // Any failure to get rewards ends the room as a disconnect, with the reason derived from
         // the current user state.

@@ -33,7 +33,7 @@ namespace BB.Bingo.Room.Round.RoundStates
             }
             catch (InvalidTransitionException ex)
             {
-                var error = new ErrorReporter.ReportableError(30025, ex.Message);
+                var error = new Features.ErrorHandling.ErrorReporter.ReportableError(30025, ex.Message);
                 _errorHandler.Handle(error);
                 // In hard mode the error is thrown; otherwise the state is forced to the target so
                 // client and service stay in step.

@@ -29,7 +29,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.RoundLayout
             // view context and canvas.
             return _createControllerCommand.CreateController<TCardLayoutController, Parameters>(
                 parameters,
-                absoluteNodeCoordinatesProvider: null,
+                prepareAction: null,
                 viewContext,
                 canvas,
                 container: null);

@@ -1,3 +1,4 @@
+using BB.Features.ErrorHandling.ErrorReporter;
 namespace BB.Bingo.RoomBasis.PowerUps.RoundBadge
 {
     using System;

@@ -246,7 +246,7 @@ namespace BB.Bingo.Room.Round
             {
                 string details = $"Unmatching state during the transition: previous-[{_bingoSession.Round.State} (client) / {model.previousName} (server)], new-[{model.name}]. " +
                                  $"UserState: {_bingoSession.Round.UserState}, CityId: {_bingoSession.City.Id}, RoundId: {_bingoSession.Round.Id}.";
-                _errorHandler.HandleSilent(new ReportableError(30031, details));
+                _errorHandler.Handle(new ReportableError(30031, details));
             }
 
             TrySetRoundState(model.name);
@@ -299,7 +299,7 @@ namespace BB.Bingo.Room.Round
             }
             else
             {
-                _errorHandler.HandleSilent(new ReportableError(30028));
+                _errorHandler.Handle(new ReportableError(30028));
             }
         }
 
@@ -425,7 +425,7 @@ namespace BB.Bingo.Room.Round
                 {
                     // OnUserRoundConfigReceived вызывается 2 раза для одного и того же раунда
                     var reportableError = new ReportableError(30016, details);
-                    _errorHandler.HandleSilent(reportableError);
+                    _errorHandler.Handle(reportableError);
                 }
                 else
                 {

@@ -103,7 +103,7 @@ namespace BB.Bingo.Room.Round.Common.Models
                     return _userCollections.ContainsKey(itemId) ? _userCollections[itemId] : -1;
                 
                 case RewardType.Stars:
-                    return _userProgress.Points;
+                    return (long) _userProgress.Points;
                 
                 default:
                     return -1;

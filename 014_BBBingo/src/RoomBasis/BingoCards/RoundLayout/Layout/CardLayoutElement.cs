@@ -25,7 +25,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.RoundLayout.Layout
         {
             // Real size is the card's native size; the scale comes from comparing it with the
             // preferred size.
-            sizeF = new SizeF(_card.View.GetCardSize());
+            sizeF = new SizeF(_card.View.GetCardSize(false));
         }
 
         protected override void GetPrefferedSize(out SizeF sizeF)

@@ -11,11 +11,11 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 	{
 		public PreGameRackTabConfigurationsProvider()
 		{
-			AddConfiguration(PreGameRackTabs.SelectBundlesModeRack, new TabConfiguration(persistent: true));
-			AddConfiguration(PreGameRackTabs.InfoRack, new TabConfiguration(persistent: true));
-			AddConfiguration(PreGameRackTabs.WaitRack, new TabConfiguration(persistent: false));
-			AddConfiguration(PreGameRackTabs.EventsDetailsRack, new TabConfiguration(persistent: true));
-			AddConfiguration(PreGameRackTabs.NewSegmentRack, new TabConfiguration(persistent: false));
+			AddConfiguration(PreGameRackTabs.SelectBundlesModeRack, new TabConfiguration(isCacheEnabled: true));
+			AddConfiguration(PreGameRackTabs.InfoRack, new TabConfiguration(isCacheEnabled: true));
+			AddConfiguration(PreGameRackTabs.WaitRack, new TabConfiguration(isCacheEnabled: false));
+			AddConfiguration(PreGameRackTabs.EventsDetailsRack, new TabConfiguration(isCacheEnabled: true));
+			AddConfiguration(PreGameRackTabs.NewSegmentRack, new TabConfiguration(isCacheEnabled: false));
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.SimplePlayable;
 using BB.Assets;
 using BB.Bingo.Common.Counter;

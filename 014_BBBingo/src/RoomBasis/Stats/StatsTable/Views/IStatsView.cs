@@ -10,7 +10,7 @@ namespace BB.Bingo.RoomBasis.Stats.StatsTable.Views
     /// <summary>
     /// Statistics panel for a room: bingos left, players, cards, chest and tooltips.
     /// </summary>
-    public interface IStatsView : IBingoPatternsPresentationView
+    public interface IStatsView : IBingoPatternsPresentationView, BB.Assets.IContentView
     {
         event Action InfoButtonClicked;
         

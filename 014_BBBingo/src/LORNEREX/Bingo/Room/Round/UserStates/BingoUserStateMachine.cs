@@ -39,7 +39,7 @@ namespace BB.Bingo.Room.Round.UserStates
             catch (InvalidTransitionException ex)
             {
                 var reportableError = new ReportableError(30026, ex.Message);
-                _errorHandler.HandleSilent(reportableError);
+                _errorHandler.Handle(reportableError);
                 if (_bingoRoomSettings.IsHardUserStatesBehaviorActive)
                 {
                     throw new BingoGameException(30026, ex.Message);

@@ -29,7 +29,8 @@ namespace BB.Bingo.RoomBasis.Ranks.Common.Communication.Services
         {
             _strategy
                 .ExecuteAsync(
-                    () => _api.SendRankStateAsync(isRankListCollapsed)
+                    () => _api.SendRankStateAsync(isRankListCollapsed),
+                    System.Threading.CancellationToken.None
                 )
                 .AvoidUnobserved();
         }

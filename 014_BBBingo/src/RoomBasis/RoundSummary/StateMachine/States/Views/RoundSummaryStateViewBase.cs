@@ -1,3 +1,4 @@
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Assets;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Features.Models.Rewards;

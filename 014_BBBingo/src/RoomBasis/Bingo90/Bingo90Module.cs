@@ -1,0 +1,92 @@
+using BB.Bingo.Common.Extentions;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.Bingo90.Bff;
+using BB.Bingo.RoomBasis.Bingo90.Card;
+using BB.Bingo.RoomBasis.Bingo90.Card.Views;
+using BB.Bingo.RoomBasis.Bingo90.Common;
+using BB.Bingo.RoomBasis.Bingo90.Common.FlowBuilder;
+using BB.Bingo.RoomBasis.Bingo90.PreviewCards;
+using BB.Bingo.RoomBasis.Bingo90.PreviewCards.Views;
+using BB.Bingo.RoomBasis.Bingo90.RoundSummary.BingoPlacesState;
+using BB.Bingo.RoomBasis.Bingo90.RoundSummary.CardsState;
+using BB.Bingo.RoomBasis.BingoCards.Common;
+using BB.Bingo.RoomBasis.BingoCards.RoundSummary;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.Tutorial;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Device;
+using BB.Features.Composition.Infra;
+using Ioc;
+
+namespace BB.Bingo.RoomBasis.Bingo90
+{
+    /// <summary>
+    /// Wires 90-ball bingo: info provider, converter, path resolver, views factory and flow
+    /// builder, the 90-ball cards, cells and their controllers, the preview cards, the round
+    /// summary states, and the phone or desktop card layout.
+    /// </summary>
+    internal class Bingo90Module : ICompositionModule
+    {
+        private readonly IDeviceInfo _deviceInfo;
+
+        public Bingo90Module(IDeviceInfo deviceInfo)
+        {
+            _deviceInfo = deviceInfo;
+        }
+
+        public void Load(ContainerBuilder builder)
+        {
+            // One provider per "Bingo" scope serves both as the 90-ball info source and as a
+            // module collector.
+            builder.Register<Bingo90InfoProvider>()
+                .As<IBingo90InfoProvider>()
+                .As<IModuleCollector>()
+                .InstancePerMatchingLifetimeScope("Bingo");
+
+            builder.Register<IBingo90DataConverter, Bingo90DataConverter>();
+            builder.Register<IBingo90PathResolver, Bingo90PathResolver>();
+            builder.Register<IBingo90ViewsFactory, Bingo90ViewsFactory>();
+            builder.Register<IBingo90FlowBuilder, Bingo90FlowBuilder>();
+            builder.Register<IPurchaseBundleViewPool, Bingo90PurchaseBundleViewPool>();
+            builder.Register<ITutorialRackViewFactory, Bingo90TutorialRackViewFactory>();
+
+            builder.Register<IBingo90CardsFactory, Bingo90CardsFactory>();
+            builder.Register<IBingo90CardCellFactory, Bingo90CardCellFactory>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.Register<IBingoCardViewsFactory, Bingo90CardViewFactory>();
+            builder.Register<IBingoCardsStateFactoryRegistrationCommand, Bingo90CardsStateFactoryRegistrationCommand>();
+
+            builder.RegisterController<Bingo90CardController>();
+            builder.RegisterController<Bingo90RoundCardsController>();
+            builder.RegisterController<Bingo90PreviewCardsController>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+
+            builder.Register<IRoundSummaryStatesSetFactory, Bingo90PlacesStateFactory>();
+            builder.Register<IRoundSummaryStatesSetFactory, Bingo90CardsStateFactory>();
+
+            builder.RegisterContentView<IBingo90CardView, Bingo90CardView>();
+            builder.RegisterContentView<IBingo90CardSpacingView, Bingo90CardSpacingView>();
+            builder.RegisterContentView<IBingo90BadBingoAnimationView, Bingo90BadBingoAnimationView>();
+            builder.RegisterContentView<IBingo90LateBingoAnimationView, Bingo90LateBingoAnimationView>();
+            builder.RegisterContentView<IBingo90FullHouseBingoAnimationView, Bingo90FullHouseBingoAnimationView>();
+            builder.RegisterContentView<IBingo90MultipleBingoAnimationView, Bingo90MultipleBingoAnimationView>();
+            builder.RegisterContentView<IBingo90PreviewCardView, Bingo90PreviewCardView>();
+            builder.RegisterContentView<IBingo90PreviewCardsSwitcherView, Bingo90PreviewCardsSwitcherView>();
+            builder.RegisterContentView<IBingo90PlacesStateView, Bingo90PlacesStateView>();
+            builder.RegisterContentView<IBingo90CardsStateView, Bingo90CardsStateView>();
+
+            // The layout is chosen once when the module loads; switching layout needs a reload.
+            if (_deviceInfo.IsMobileLayout())
+            {
+                builder.RegisterController<Bingo90CardLayoutControllerMobile>()
+                    .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            }
+            else
+            {
+                builder.RegisterController<Bingo90CardLayoutController>()
+                    .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            }
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.Ranks.Common;
+using BB.Bingo.RoomBasis.Ranks.Common.Communication.Api;
+using BB.Bingo.RoomBasis.Ranks.Common.Communication.Services;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.AchievementBadge.Views;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList.Views;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Views;
+using BB.Bingo.RoomBasis.Ranks.RoundSummary;
+using BB.Bingo.RoomBasis.Ranks.RoundSummary.Views;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.Common.Extentions;
+using BB.Device;
+using BB.Features.Composition.Infra;
+using Ioc;
+
+namespace BB.Bingo.RoomBasis.Ranks
+{
+    /// <summary>
+    /// Wires the room's ranks: info provider, converter, API and service, the leader board with its
+    /// rank lists and top items, the ranks round summary state, and the phone or desktop variants.
+    /// </summary>
+    internal class RanksModule : ICompositionModule
+    {
+        private readonly IDeviceInfo _deviceInfo;
+
+        public RanksModule(IDeviceInfo deviceInfo)
+        {
+            _deviceInfo = deviceInfo;
+        }
+
+        public void Load(ContainerBuilder builder)
+        {
+            // One provider per "Bingo" scope serves both as the ranks info source and as a module
+            // collector.
+            builder.Register<RanksInfoProvider>()
+                .As<IRanksInfoProvider>()
+                .As<IModuleCollector>()
+                .InstancePerMatchingLifetimeScope("Bingo");
+
+            builder.Register<IRanksDataConverter, RanksDataConverter>();
+            builder.Register<IRanksPathResolver, RanksPathResolver>();
+            builder.Register<IRanksApi, RanksApi>();
+            builder.Register<IRanksCommunicationService, RanksCommunicationService>();
+            builder.Register<IRankItemDependenciesProvider, RankItemDependenciesProvider>();
+            builder.Register<IRankItemViewProvider, RankItemViewProvider>();
+            builder.Register<IRankItemViewsPool, RankItemViewsPool>();
+            builder.Register<ITopLayoutPresenter, TopLayoutPresenter>();
+            builder.Register<ITopLayoutRemovableItemsStrategy, TopLayoutRemovableItemsStrategy>();
+
+            builder.RegisterController<RankLeaderBoardController>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.RegisterController<RankCollapsedController>();
+            builder.RegisterController<RankExpandedController>();
+
+            builder.RegisterContentView<IAchievementBadgeView, AchievementBadgeView>();
+            builder.RegisterContentView<IRankCollapsedView, RankCollapsedView>();
+            builder.RegisterContentView<IRankExpandedView, RankExpandedView>();
+            builder.RegisterContentView<IRankItemView, RankItemView>();
+            builder.RegisterContentView<IRankTopItemMobileView, RankTopItemMobileView>();
+            builder.RegisterContentView<IRankListPopupMobile, RankListPopupMobile>();
+            builder.RegisterContentView<IBingoRanksStateView, BingoRanksStateView>();
+
+            builder.Register<IRoundSummaryStatesSetFactory, BingoRankStateFactory>();
+
+            // The layout is chosen once when the module loads; switching layout needs a reload.
+            if (_deviceInfo.IsMobileLayout())
+            {
+                builder.Register<IRankViewFactory, RankViewFactoryMobile>();
+                builder.Register<IRankItemViewFactory, RankItemViewFactoryMobile>();
+                builder.Register<ITopRankPanelSortingStrategy, SortingStrategyMobile>();
+                builder.Register<IWinnerStrategy, WinnerStrategyMobile>();
+                builder.Register<ITopRankAddingItemStrategy, OverRoomTopRankAddingItemStrategy>()
+                    .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                builder.RegisterController<RankTabsMobileController>();
+            }
+            else
+            {
+                builder.Register<IRankViewFactory, RankViewFactoryNotMobile>();
+                builder.Register<IRankItemViewFactory, RankItemViewFactoryNotMobile>();
+                builder.Register<ITopRankPanelSortingStrategy, SortingStrategyNotMobile>();
+                builder.Register<IWinnerStrategy, WinnerStrategyNotMobile>();
+                builder.Register<ITopRankAddingItemStrategy, TopRankAddingItemStrategy>()
+                    .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                builder.RegisterController<RankTabsController>()
+                    .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            }
+        }
+    }
+}
