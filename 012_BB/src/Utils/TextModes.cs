@@ -13,14 +13,19 @@ namespace BB.Utils
         Full,
         NewFormat,
         LargeText,
+        OneToOneToShortAndZeroToFourDigits,
+        Combine,
+        FormatWithShorting,
+        Green,
+        Orange,
+        Number,
+        RandomCharactersOnly,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,
         Normal = Default,
         Standard = Default,
-        Combine = 8,
-        FormatWithShorting = 9,
-        Green = 10,
-        Orange = 11
+        Plain = Default,
+        short_num = Short
     }
 }

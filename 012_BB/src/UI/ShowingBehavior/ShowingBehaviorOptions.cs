@@ -102,6 +102,9 @@ namespace BB.UI.ShowingBehavior
         ScaleY = Scalable,
         FadeAlpha = Fade,
         InputLock = LockInput,
+        // The store freebies' reward popup: an animated show with a fade in, an animated hide.
+        OpeningAnimationAndFadeInAnimation = AnimatedShow | FadeIn,
+        ClosingAnimation = AnimatedHide,
         // Names the bingo room's mini-games and popups set: other names of existing options, or,
         // where none fits, the bits of the chef options that nothing reads.
         AllowControllerInput = DeferDelayed,
@@ -113,6 +116,24 @@ namespace BB.UI.ShowingBehavior
         UseFadeInSettings = FadeIn,
         UseFadeOutSettings = FadeOut,
         WithAnimation = AnimatedShow,
-        WithDimmer = ShowOverlay
+        WithDimmer = ShowOverlay,
+        // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
+        // name of LockInput, and the others share the last bits with the chef options.
+        Lock = LockInput,
+        KeepLock = CloseRunningState,
+        CoverConstantViews = DeferDelayed,
+        Rich = ShowActive,
+        // Names the dice board's and the albums' popups set; nothing reads them, so they are other
+        // names of existing options or share the last bits like the names above.
+        Show = AnimatedShow,
+        Hide = AnimatedHide,
+        Bounce = ScaleIn,
+        ActiveAndVisible = ShowActive,
+        Animate = AnimatedShow,
+        AnimateFade = Fade,
+        AnimateMove = MoveIn,
+        AnimateScaleInOut = Scalable,
+        BlockInput = LockInput,
+        WaitForAnimation = AwaitShowing
     }
 }

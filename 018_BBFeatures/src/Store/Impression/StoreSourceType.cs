@@ -31,6 +31,8 @@ namespace BB.Features.Store.Impression
         PassportBuyCustomDauberClicked,
         BingoGame,
         BundlesPurchasePopup,
-        CardPurchase
+        CardPurchase,
+        FreeCoins,
+        CornerExchange
     }
 }
