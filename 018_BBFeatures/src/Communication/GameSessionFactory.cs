@@ -434,6 +434,14 @@ namespace BB.Features.Communication
             return Privacy.Public;
         }
 
+        /// <summary>
+        /// The tickets name the unlocked cities; the last one unlocked is the highest id.
+        /// </summary>
+        static int CalculateLastUnlockedBingoCity(int[] cityTickets)
+        {
+            return cityTickets.Length > 0 ? cityTickets.Max() : 0;
+        }
+
         static IList<int> CollectWooCities(GameDto gameDto)
         {
             if (gameDto.city_modules?.woo?.enabled_cities == null)
@@ -488,7 +496,7 @@ namespace BB.Features.Communication
                 PowerUps = CreatePowerUps(gameDto),
                 LastPlayedBingoCityId = gameDto.last_city_visit_bingo,
                 LastPlayedSlotsCityId = gameDto.last_city_visit_slots,
-                DeeplinkDataModel = gameDto.deeplink_data?.ToModel() ?? new Features.FeaturedSystem.Components.Model.DeeplinkDataModel()
+                DeeplinkDataModel = gameDto.deeplink_data?.ToModel() ?? new BB.Features.FeaturedSystem.Components.Model.DeeplinkDataModel()
             };
 
             int[] cityTickets = gameDto.city_tickets;

@@ -11,6 +11,11 @@ namespace BB.Features.Subscriptions.Models
         /// <summary>
         /// The name of Unknown that the update code uses.
         /// </summary>
-        None = Unknown
+        None = Unknown,
+
+        /// <summary>
+        /// The name of Unknown that the session factory uses.
+        /// </summary>
+        Undefined = Unknown
     }
 }
