@@ -101,6 +101,52 @@ namespace BB.UI.ShowingBehavior
         ScaleX = Scalable,
         ScaleY = Scalable,
         FadeAlpha = Fade,
-        InputLock = LockInput
+        InputLock = LockInput,
+        // The store freebies' reward popup: an animated show with a fade in, an animated hide.
+        OpeningAnimationAndFadeInAnimation = AnimatedShow | FadeIn,
+        ClosingAnimation = AnimatedHide,
+        // Names the bingo room's mini-games and popups set: other names of existing options, or,
+        // where none fits, the bits of the chef options that nothing reads.
+        AllowControllerInput = DeferDelayed,
+        IgnoreBack = BlockHardwareBack,
+        JustShow = None,
+        LogBack = CloseRunningState,
+        Overlay = ShowOverlay,
+        ShowBottomBar = ShowCommonBottomPanel,
+        UseFadeInSettings = FadeIn,
+        UseFadeOutSettings = FadeOut,
+        WithAnimation = AnimatedShow,
+        WithDimmer = ShowOverlay,
+        // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
+        // name of LockInput, and the others share the last bits with the chef options.
+        Lock = LockInput,
+        KeepLock = CloseRunningState,
+        CoverConstantViews = DeferDelayed,
+        Rich = ShowActive,
+        // Names the dice board's and the albums' popups set; nothing reads them, so they are other
+        // names of existing options or share the last bits like the names above.
+        Show = AnimatedShow,
+        Hide = AnimatedHide,
+        Bounce = ScaleIn,
+        ActiveAndVisible = ShowActive,
+        Animate = AnimatedShow,
+        AnimateFade = Fade,
+        AnimateMove = MoveIn,
+        AnimateScaleInOut = Scalable,
+        BlockInput = LockInput,
+        WaitForAnimation = AwaitShowing,
+        // The chef tier level-up popup's names of existing options.
+        UiMask = ShowOverlay,
+        DisableClick = LockInput,
+        // The chef ingredient info popup's names of existing options.
+        PlayFadeInAnimation = FadeIn,
+        PlayScaleInAnimation = ScaleIn,
+        DisableInput = LockInput,
+        RewardsComponentSetup = WithAwaitRewards,
+        // The chef collect-ingredients popup's names of existing options.
+        BlockViewInput = LockInput,
+        WaitForShow = AwaitShowing,
+        WaitForHide = AnimatedHide,
+        Ui = ShowOverlay
     }
 }

@@ -28,6 +28,11 @@ namespace BB.Features.Store.Impression
         HiddenObjectsBalanceClicked,
         CreateTeamClicked,
         PvpBalanceClicked,
-        PassportBuyCustomDauberClicked
+        PassportBuyCustomDauberClicked,
+        BingoGame,
+        BundlesPurchasePopup,
+        CardPurchase,
+        FreeCoins,
+        CornerExchange
     }
 }
