@@ -59,5 +59,13 @@ namespace InAppPurchases
         /// Facebook in-app payments.
         /// </summary>
         Facebook = 10,
+
+        /// <summary>
+        /// The names the product-sale API validates purchases of each store under.
+        /// </summary>
+        GooglePlayValidation = GooglePlay,
+        AppleValidation = Apple,
+        AmazonValidation = Amazon,
+        M3TopUpProductValidation = UniversalWindowsPlatform,
     }
 }
