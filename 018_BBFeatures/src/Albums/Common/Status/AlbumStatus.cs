@@ -8,6 +8,8 @@ namespace BB.Features.Albums.Common.Status
         Unknown = -1,
         Closed = 0,
         Open = 1,
-        ViewOnly = 2
+        ViewOnly = 2,
+        // A closed album is the inactive one the data facade stops updating.
+        Inactive = Closed
     }
 }
