@@ -165,7 +165,7 @@ namespace Monosyne.Layouts.Segments
     {
         public bool Vertical { get; set; }
 
-        public int HorizontalPadding { get; set; }
+        public Size HorizontalPadding { get; set; }
 
         public int VerticalPadding { get; set; }
 
