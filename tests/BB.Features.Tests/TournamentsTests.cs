@@ -47,7 +47,7 @@ namespace BB.Features.Tests
 {
     public class TournamentsTests
     {
-        /// <summary>A service that answers each of its members with a given value, or with nothing.</summary>
+        /// <summary>A service that answers each of its members with a given value (or a function of the call's arguments), or with nothing.</summary>
         internal class Answers : DispatchProxy
         {
             private Dictionary<string, object> _values;
@@ -61,10 +61,19 @@ namespace BB.Features.Tests
 
             protected override object Invoke(MethodInfo method, object[] args)
             {
-                if (_values.TryGetValue(method.Name.Replace("get_", ""), out var value)) return value;
+                if (_values.TryGetValue(method.Name.Replace("get_", ""), out var value)) return value is Func<object[], object> answer ? answer(args) : value;
                 if (method.ReturnType == typeof(Task)) return Task.CompletedTask;
-                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+                if (method.ReturnType.IsGenericType && method.ReturnType.GetGenericTypeDefinition() == typeof(Task<>))
+                {
+                    var type = method.ReturnType.GetGenericArguments()[0];
+                    return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(type).Invoke(null, new[] { Nothing(type) });
+                }
+                return method.ReturnType == typeof(void) ? null : Nothing(method.ReturnType);
             }
+
+            /// <summary>A value type's default, or an empty (e.g. a cancelled operation's) result.</summary>
+            private static object Nothing(Type type) =>
+                type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null && !type.IsAbstract ? Activator.CreateInstance(type) : null;
         }
 
         private class Server : ITournamentsApi
