@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BB.Features.City.Models;
 using BB.Features.Models.Collections;
 
 namespace BB.Features.City.Tiers
@@ -33,8 +34,8 @@ namespace BB.Features.City.Tiers
         int GetCompletedTiersCount();
 
         /// <summary>
-        /// The current city and collection tiers and the last completed ones, as a snapshot.
+        /// The city's tier and its collection's tier now, with the last completed ones.
         /// </summary>
-        BB.Features.City.Models.CityTierInfo GetCityTierInfo();
+        CityTierInfo GetCityTierInfo();
     }
 }
