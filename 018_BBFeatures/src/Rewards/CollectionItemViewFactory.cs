@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.City;
+using BB.Features.City.Models;
 using BB.Features.Communication.StaticData;
 using BB.Features.Inventory.CollectionItems;
 using BB.Features.Inventory.CollectionItems.Views;
