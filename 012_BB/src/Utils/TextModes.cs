@@ -19,6 +19,7 @@ namespace BB.Utils
         Green,
         Orange,
         Number,
+        RandomCharactersOnly,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,

@@ -122,6 +122,31 @@ namespace BB.UI.ShowingBehavior
         Lock = LockInput,
         KeepLock = CloseRunningState,
         CoverConstantViews = DeferDelayed,
-        Rich = ShowActive
+        Rich = ShowActive,
+        // Names the dice board's and the albums' popups set; nothing reads them, so they are other
+        // names of existing options or share the last bits like the names above.
+        Show = AnimatedShow,
+        Hide = AnimatedHide,
+        Bounce = ScaleIn,
+        ActiveAndVisible = ShowActive,
+        Animate = AnimatedShow,
+        AnimateFade = Fade,
+        AnimateMove = MoveIn,
+        AnimateScaleInOut = Scalable,
+        BlockInput = LockInput,
+        WaitForAnimation = AwaitShowing,
+        // The chef tier level-up popup's names of existing options.
+        UiMask = ShowOverlay,
+        DisableClick = LockInput,
+        // The chef ingredient info popup's names of existing options.
+        PlayFadeInAnimation = FadeIn,
+        PlayScaleInAnimation = ScaleIn,
+        DisableInput = LockInput,
+        RewardsComponentSetup = WithAwaitRewards,
+        // The chef collect-ingredients popup's names of existing options.
+        BlockViewInput = LockInput,
+        WaitForShow = AwaitShowing,
+        WaitForHide = AnimatedHide,
+        Ui = ShowOverlay
     }
 }

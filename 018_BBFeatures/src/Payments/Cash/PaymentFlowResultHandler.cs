@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.Payments.Cash.Commands;
+using BB.Features.Payments.Cash.Models;
 using BB.Features.Payments.Common.Ui;
 using BB.Features.Payments.Flows.Modules.Cash.Models;
 using BB.Features.Payments.Models;
