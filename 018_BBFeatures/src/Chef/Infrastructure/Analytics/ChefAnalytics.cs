@@ -159,6 +159,81 @@ namespace BB.Features.Chef.Infrastructure.Analytics
             GetUiClicksAnalytics(chefId).SendTutorialMakeFirstDishShowedImpression(chefId);
         }
 
+        public void SendTutorialCompletedPopupShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialCompletedPopupShowedImpression(chefId);
+        }
+
+        public void SendTutorialFeatureAreaExplanationShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialFeatureAreaExplanationShowedImpression(chefId);
+        }
+
+        public void SendTutorialFeatureAreaGardenShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialFeatureAreaGardenShowedImpression(chefId);
+        }
+
+        public void SendTutorialFeatureAreaLeaderBoardShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialFeatureAreaLeaderBoardShowedImpression(chefId);
+        }
+
+        public void SendTutorialFeatureAreaMissionsShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialFeatureAreaMissionsShowedImpression(chefId);
+        }
+
+        public void SendTutorialFeatureAreaSpecialDishesShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialFeatureAreaSpecialDishesShowedImpression(chefId);
+        }
+
+        public void SendTutorialGardenButtonShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialGardenButtonShowedImpression(chefId);
+        }
+
+        public void SendTutorialGardenIngredientIntroductionShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialGardenIngredientIntroductionShowedImpression(chefId);
+        }
+
+        public void SendTutorialGardenKeepWateringShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialGardenKeepWateringShowedImpression(chefId);
+        }
+
+        public void SendTutorialGardenSeedMenuShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialGardenSeedMenuShowedImpression(chefId);
+        }
+
+        public void SendTutorialGardenSeedShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialGardenSeedShowedImpression(chefId);
+        }
+
+        public void SendTutorialPlantGardenSpotShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialPlantGardenSpotShowedImpression(chefId);
+        }
+
+        public void SendTutorialSelectGardenSpotShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialSelectGardenSpotShowedImpression(chefId);
+        }
+
+        public void SendTutorialTierButtonShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialTierButtonShowedImpression(chefId);
+        }
+
+        public void SendTutorialWaterGardenShowedImpression(int chefId)
+        {
+            GetUiClicksAnalytics(chefId).SendTutorialWaterGardenShowedImpression(chefId);
+        }
+
         /// <summary>
         /// Garden, ingredient request and stamp card impressions are also part of the click
         /// interface and follow the chef id routing.

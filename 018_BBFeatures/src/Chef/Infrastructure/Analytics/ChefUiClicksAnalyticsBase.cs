@@ -136,6 +136,21 @@ namespace BB.Features.Chef.Infrastructure.Analytics
         private const string TutorialMenuExplanationAction = "menu_divine_impression";
         private const string TutorialCollectStarterPackAction = "collect_starter_pack_impression";
         private const string TutorialMakeFirstDishAction = "make_first_dish_impression";
+        private const string TutorialCompletedPopupShowedAction = "tutorial_completed_popup_showed_impression";
+        private const string TutorialFeatureAreaExplanationShowedAction = "tutorial_feature_area_explanation_showed_impression";
+        private const string TutorialFeatureAreaGardenShowedAction = "tutorial_feature_area_garden_showed_impression";
+        private const string TutorialFeatureAreaLeaderBoardShowedAction = "tutorial_feature_area_leader_board_showed_impression";
+        private const string TutorialFeatureAreaMissionsShowedAction = "tutorial_feature_area_missions_showed_impression";
+        private const string TutorialFeatureAreaSpecialDishesShowedAction = "tutorial_feature_area_special_dishes_showed_impression";
+        private const string TutorialGardenButtonShowedAction = "tutorial_garden_button_showed_impression";
+        private const string TutorialGardenIngredientIntroductionShowedAction = "tutorial_garden_ingredient_introduction_showed_impression";
+        private const string TutorialGardenKeepWateringShowedAction = "tutorial_garden_keep_watering_showed_impression";
+        private const string TutorialGardenSeedMenuShowedAction = "tutorial_garden_seed_menu_showed_impression";
+        private const string TutorialGardenSeedShowedAction = "tutorial_garden_seed_showed_impression";
+        private const string TutorialPlantGardenSpotShowedAction = "tutorial_plant_garden_spot_showed_impression";
+        private const string TutorialSelectGardenSpotShowedAction = "tutorial_select_garden_spot_showed_impression";
+        private const string TutorialTierButtonShowedAction = "tutorial_tier_button_showed_impression";
+        private const string TutorialWaterGardenShowedAction = "tutorial_water_garden_showed_impression";
         private const string GardenWithAtLeastOneReadyToCollectIngredientOpenedAction = "garden_opened_with_at_least_one_ready_to_collect_ingredient_impression";
         private const string GardenIsUnavailablePopupShowedAction = "garden_unavailable_popup_showed_impression";
         private const string GardenSeedsPanelOpenedAction = "garden_seedpanel_opened_impression";
@@ -1217,6 +1232,81 @@ namespace BB.Features.Chef.Infrastructure.Analytics
         public void SendTutorialMakeFirstDishShowedImpression(int chefId)
         {
             SendTutorialImpression(TutorialMakeFirstDishAction, chefId);
+        }
+
+        public void SendTutorialCompletedPopupShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialCompletedPopupShowedAction, chefId);
+        }
+
+        public void SendTutorialFeatureAreaExplanationShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialFeatureAreaExplanationShowedAction, chefId);
+        }
+
+        public void SendTutorialFeatureAreaGardenShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialFeatureAreaGardenShowedAction, chefId);
+        }
+
+        public void SendTutorialFeatureAreaLeaderBoardShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialFeatureAreaLeaderBoardShowedAction, chefId);
+        }
+
+        public void SendTutorialFeatureAreaMissionsShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialFeatureAreaMissionsShowedAction, chefId);
+        }
+
+        public void SendTutorialFeatureAreaSpecialDishesShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialFeatureAreaSpecialDishesShowedAction, chefId);
+        }
+
+        public void SendTutorialGardenButtonShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialGardenButtonShowedAction, chefId);
+        }
+
+        public void SendTutorialGardenIngredientIntroductionShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialGardenIngredientIntroductionShowedAction, chefId);
+        }
+
+        public void SendTutorialGardenKeepWateringShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialGardenKeepWateringShowedAction, chefId);
+        }
+
+        public void SendTutorialGardenSeedMenuShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialGardenSeedMenuShowedAction, chefId);
+        }
+
+        public void SendTutorialGardenSeedShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialGardenSeedShowedAction, chefId);
+        }
+
+        public void SendTutorialPlantGardenSpotShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialPlantGardenSpotShowedAction, chefId);
+        }
+
+        public void SendTutorialSelectGardenSpotShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialSelectGardenSpotShowedAction, chefId);
+        }
+
+        public void SendTutorialTierButtonShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialTierButtonShowedAction, chefId);
+        }
+
+        public void SendTutorialWaterGardenShowedImpression(int chefId)
+        {
+            SendTutorialImpression(TutorialWaterGardenShowedAction, chefId);
         }
 
         public void SendGardenShowedWithAtLeastOneReadyToCollectIngredientImpression(int chefId)

@@ -273,6 +273,36 @@ namespace BB.Features.Chef.Infrastructure.Analytics
 
 		void SendTutorialMakeFirstDishShowedImpression(int chefId);
 
+		void SendTutorialCompletedPopupShowedImpression(int chefId);
+
+		void SendTutorialFeatureAreaExplanationShowedImpression(int chefId);
+
+		void SendTutorialFeatureAreaGardenShowedImpression(int chefId);
+
+		void SendTutorialFeatureAreaLeaderBoardShowedImpression(int chefId);
+
+		void SendTutorialFeatureAreaMissionsShowedImpression(int chefId);
+
+		void SendTutorialFeatureAreaSpecialDishesShowedImpression(int chefId);
+
+		void SendTutorialGardenButtonShowedImpression(int chefId);
+
+		void SendTutorialGardenIngredientIntroductionShowedImpression(int chefId);
+
+		void SendTutorialGardenKeepWateringShowedImpression(int chefId);
+
+		void SendTutorialGardenSeedMenuShowedImpression(int chefId);
+
+		void SendTutorialGardenSeedShowedImpression(int chefId);
+
+		void SendTutorialPlantGardenSpotShowedImpression(int chefId);
+
+		void SendTutorialSelectGardenSpotShowedImpression(int chefId);
+
+		void SendTutorialTierButtonShowedImpression(int chefId);
+
+		void SendTutorialWaterGardenShowedImpression(int chefId);
+
 		void SendGardenShowedWithAtLeastOneReadyToCollectIngredientImpression(int chefId);
 
 		void SendGardenUnavailablePopupImpression(int chefId);
