@@ -1,8 +1,12 @@
+using BB.Features.Chef.Popup.Garden.Field;
+using BB.Features.Chef.Popup.Garden.SeedsMenu;
+using BB.Features.Chef.Popup.Garden.Watering;
 using BB.Features.Chef.Popup.Main.Background;
 using BB.Features.Chef.Popup.Main.Dish;
 using BB.Features.Chef.Popup.Main.IngredientsBar;
 using BB.Features.Chef.Popup.Main.Menu.Main;
 using BB.Features.Chef.Popup.Main.Navigation;
+using BB.Features.Chef.Popup.Main.TiersButton;
 
 namespace BB.Features.Chef.Popup.Tutorial.Infrastructure
 {
@@ -22,5 +26,13 @@ namespace BB.Features.Chef.Popup.Tutorial.Infrastructure
         IChefGardenButtonTutorialView GardenButton { get; }
 
         IChefDishTutorialView DishView { get; }
+
+        IChefGardenFieldTutorialView GardenField { get; }
+
+        IChefGardenWateringTutorialView GardenWatering { get; }
+
+        IChefGardenSeedsMenuTutorialView SeedsMenu { get; }
+
+        IChefTiersButtonTutorialView TierButton { get; }
     }
 }
