@@ -51,7 +51,7 @@ namespace BB.Features.FeaturedSystem.Modules.Button.Components
 			}
 
 			FontName fontName = CommonFontsHelper.GetFontName(data.font);
-			if (fontName == FontName.None)
+			if (fontName == FontName.Undefined)
 			{
 				// Buttons fall back to MemphisBold when the font is unknown.
 				fontName = FontName.MemphisBold;

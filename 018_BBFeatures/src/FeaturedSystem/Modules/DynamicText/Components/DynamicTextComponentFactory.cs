@@ -29,7 +29,7 @@ namespace BB.Features.FeaturedSystem.Modules.DynamicText.Components
 
 			// An unknown or missing font falls back to AvenirBlack.
 			var fontName = CommonFontsHelper.GetFontName(data.font);
-			if (fontName == FontName.None)
+			if (fontName == FontName.Undefined)
 			{
 				fontName = FontName.AvenirBlack;
 			}
@@ -67,7 +67,7 @@ namespace BB.Features.FeaturedSystem.Modules.DynamicText.Components
 			}
 
 			// parse color
-			if (!StringExtensions.TryParseColor(dto.cross_out_color, out var color))
+			if (!BB.MonosyneExt.StringExtensions.TryParseColor(dto.cross_out_color, out var color))
 			{
 				Log.Warn($"{nameof(CrossOutModel)} could not be parsed. Color has value: {dto.cross_out_color}. Default model will be used.");
 				return CrossOutModel.Default;
