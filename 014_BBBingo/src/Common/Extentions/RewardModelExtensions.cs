@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Features.Models.Rewards;
+using BB.Utils;
 
 namespace BB.Bingo.Common.Extentions
 {
@@ -34,6 +35,16 @@ namespace BB.Bingo.Common.Extentions
         public static bool IsRoomXpReward(this RewardModel @this, string type) =>
             @this.Type == RewardType.RoomXP && @this.Options.Type == type && @this.Options.Amount > 0;
         
+        /// <summary>
+        /// An achievement granted for completing an album, as opposed to the album's own rewards.
+        /// </summary>
+        public static bool IsAlbumAchievementReward(this RewardModel @this) =>
+            @this.Event.In(RewardEvent.AlbumCompleted, RewardEvent.AllAlbumsCompleted) &&
+            @this.Type == RewardType.Achievement;
+
+        public static bool IsChestReward(this RewardModel @this) =>
+            @this.Type.In(RewardType.Chest, RewardType.RoomChest, RewardType.LevelChest);
+
         public static bool IsXpReward(this RewardModel @this) =>
             @this.Type == RewardType.XP || @this.Type == RewardType.VIP_XP;
 
