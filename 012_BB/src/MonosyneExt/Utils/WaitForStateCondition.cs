@@ -11,6 +11,14 @@ namespace BB.MonosyneExt.Utils
 		/// Another name for Done: the state's enter action has ended.
 		/// </summary>
 		EndsAsAbsolute = Done,
-		Exists
+		Exists,
+		/// <summary>
+		/// The state is left.
+		/// </summary>
+		Exit,
+		/// <summary>
+		/// Another name for Beginning: the state is entered.
+		/// </summary>
+		Enter = Beginning
 	}
 }
