@@ -31,6 +31,11 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common
         Task<OperationResult<IPlayerView>> CreatePlayerViewAsync(CancellationToken token);
 
         /// <summary>
+        /// Creates the table view of one player, filled with that player's data.
+        /// </summary>
+        Task<OperationResult<IPlayerView>> CreatePlayerViewAsync(PlayerModel player, CancellationToken token);
+
+        /// <summary>
         /// Создает View элемента списка для игрока.
         /// </summary>
         Task<OperationResult<IPlayerView>> CreateBoardItemViewAsync(PlayerModel player, CancellationToken token);

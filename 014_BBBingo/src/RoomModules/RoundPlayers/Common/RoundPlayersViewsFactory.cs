@@ -121,6 +121,14 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common
             return new OperationResult<IPlayerView>(playerView);
         }
 
+        /// <summary>
+        /// Same as the board item view, but uses the table player resource path.
+        /// </summary>
+        public Task<OperationResult<IPlayerView>> CreatePlayerViewAsync(PlayerModel player, CancellationToken token)
+        {
+            return CreatePlayerInternalAsync(player, _roundPlayersPathResolver.ResolvePlayerPath(), token);
+        }
+
         public Task<OperationResult<IPlayerView>> CreateBoardItemViewAsync(PlayerModel player, CancellationToken token)
         {
             return CreatePlayerInternalAsync(player, _roundPlayersPathResolver.ResolveBoardItemPath(), token);
