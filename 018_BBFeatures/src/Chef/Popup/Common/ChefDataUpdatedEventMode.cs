@@ -12,6 +12,8 @@ namespace BB.Features.Chef.Popup.Common
 		HourlyChestCollected = 2,
 		TiersMapDataReceived = 3,
 		PantryPassIngredientsCollected = 4,
-		Full = GetDataReceived
+		Full = GetDataReceived,
+		// The user's chef data is what the get-data request answers.
+		UserChefDataReceived = GetDataReceived
 	}
 }

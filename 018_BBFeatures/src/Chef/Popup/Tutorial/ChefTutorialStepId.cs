@@ -30,6 +30,10 @@ namespace BB.Features.Chef.Popup.Tutorial
         PlantGardenSeed,
         WaterGarden,
         ShowSeedExplanation,
-        ShowWateringExplanation
+        ShowWateringExplanation,
+        ShowFinishPopup,
+        ShowGardenButton,
+        ShowGardenIngredientsExplanation,
+        ShowTiersButton
     }
 }

@@ -7,6 +7,8 @@ namespace BB.Features.Chef.Popup.Main.Dish
     {
         NoAnimation,
         InitialAnimation,
-        RegularAnimation
+        RegularAnimation,
+        // Applies the data with no show animation.
+        Instant = NoAnimation
     }
 }
