@@ -45,7 +45,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
                 ? fetcherModel == null || fetcherModel.IsExpired ? ExpireErrorCode : NotFoundErrorCode
                 : NotFoundWithTimeShiftErrorCode;
 
-            _errorHandler.Handle(new ErrorReporter.ReportableError(errorCode, message, null)
+            _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(errorCode, message, null)
                 {DomainMessage = domainMessage});
         }
     }
