@@ -6,7 +6,7 @@ using BB.Features.FeaturedSystem.Actions.Handler;
 using BB.Features.FeaturedSystem.Actions.Model;
 using BB.Features.VideoAds;
 using BB.Features.VideoAds.Models;
-
+using BB.Features.VideoAds.Rewarding.Controllers;
 using JetBrains.Annotations;
 
 
