@@ -150,6 +150,12 @@ namespace BB.Controllers.MultiTab
 
         private void StopAndCacheActiveController()
         {
+            // The first tab may come through ActivateTabAsync; there is no active tab to stop yet.
+            if (_activeController == null)
+            {
+                return;
+            }
+
             // Throws if the active tab has no configuration.
             if (_configurationsProvider.Get(ActiveTab).IsCacheEnabled)
             {
