@@ -20,6 +20,8 @@ namespace BB.Utils
         Orange,
         Number,
         RandomCharactersOnly,
+        Small,
+        Medium,
         Shortened = Short,
         SeparatedThousands = Long,
         AsIs = Default,

@@ -21,7 +21,7 @@ namespace BB.Features.Rewards
 
         public void Add(RewardModel reward)
         {
-            _threadGuard.EnsureThread();
+            _threadGuard.EnsureThread(ThreadGuard.ThreadType.Game);
             
             // The first reward for an event creates that event's list; after that rewards are
             // appended in arrival order.
@@ -47,7 +47,7 @@ namespace BB.Features.Rewards
 
         public IEnumerable<RewardModel> Get(RewardEvent rewardEvent)
         {
-            _threadGuard.EnsureThread();
+            _threadGuard.EnsureThread(ThreadGuard.ThreadType.Game);
             
             if (!_rewards.TryGetValue(rewardEvent, out var list))
             {
@@ -61,7 +61,7 @@ namespace BB.Features.Rewards
         
         public IEnumerable<RewardModel> Get(RewardEvent rewardEvent, RewardType rewardType)
         {
-            _threadGuard.EnsureThread();
+            _threadGuard.EnsureThread(ThreadGuard.ThreadType.Game);
             
             if (!_rewards.TryGetValue(rewardEvent, out var list))
             {
@@ -73,7 +73,7 @@ namespace BB.Features.Rewards
 
         public IEnumerable<RewardModel> List()
         {
-            _threadGuard.EnsureThread();
+            _threadGuard.EnsureThread(ThreadGuard.ThreadType.Game);
             
             // Lazy: the thread check runs when List() is called, but the flattening happens when
             // the caller enumerates, over whatever the lists hold then.
@@ -106,7 +106,7 @@ namespace BB.Features.Rewards
         {
             // Lists emptied here stay in the dictionary, so later lookups for that event find an
             // empty list rather than a missing key.
-            _threadGuard.EnsureThread();
+            _threadGuard.EnsureThread(ThreadGuard.ThreadType.Game);
 
             List<RewardModel> removed = new List<RewardModel>();
 

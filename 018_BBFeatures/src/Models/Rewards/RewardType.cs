@@ -241,6 +241,7 @@ namespace BB.Features.Models.Rewards
         WheelBonuses = 1092,
         WheelSpins = 1093,
         XP = 1094,
-        XpByCoins = 1095
+        XpByCoins = 1095,
+        BoostLevelUnlocked = 1096
     }
 }

@@ -5,6 +5,7 @@ using BB.Features.Communication;
 using BB.Features.Models.Collections;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt;
+using BB.Utils;
 using XLog;
 
 namespace BB.Features.Rewards.Grouping
