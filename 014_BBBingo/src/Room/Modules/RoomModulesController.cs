@@ -127,7 +127,7 @@ namespace BB.Bingo.Room.Modules
         {
             if (e.Data == null)
             {
-                _errorHandler.Handle(new Features.ErrorHandling.ErrorReporter.ReportableError(30003, ""));
+                _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(30003, ""));
                 return Task.CompletedTask;
             }
 
