@@ -31,7 +31,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
             var parameters = new FriendAlbumMainPageControllerParameters(userModel);
             var operation =
                 await _createControllerCommand.CreateControllerAsync<FriendAlbumMainPageController,
-                    FriendAlbumMainPageControllerParameters>(parameters, stopToken: controller.StopToken).ConfigureAwait(false);
+                    FriendAlbumMainPageControllerParameters>(parameters, cancellationToken: controller.StopToken).ConfigureAwait(false);
             // A failed or cancelled creation yields an empty result rather than throwing, so
             // callers must check it before use.
             return operation.IsCompleted ? new OperationResult<AlbumPageControllerBase>(operation.Result) : new OperationResult<AlbumPageControllerBase>();
@@ -47,7 +47,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
                 await _createControllerCommand
                     .CreateControllerAsync<BlitzysTale.Layout.Set.Controllers.BlitzysTaleFriendSetPageController,
                         FriendAlbumSetPageParameters>(parameters,
-                        viewContext: controller.ViewContext, stopToken: controller.StopToken).ConfigureAwait(false);
+                        viewContext: controller.ViewContext, cancellationToken: controller.StopToken).ConfigureAwait(false);
             return operation.IsCompleted ? new OperationResult<AlbumPageControllerBase>(operation.Result) : new OperationResult<AlbumPageControllerBase>();
         }
     }

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Albums.BlitzysTale.Layout.Set.Controllers;
 using BB.Features.Albums.Common.Layout;
 using BB.Features.Albums.Common.Layout.Crafting.Controllers;
 using BB.Features.Albums.Common.Layout.Infra;
@@ -32,7 +33,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
             OperationResult<UserAlbumMainPageController> result = await _createControllerCommand
                 .CreateControllerAsync<UserAlbumMainPageController>(
                     viewContext: controller.ViewContext,
-                    stopToken: controller.StopToken
+                    cancellationToken: controller.StopToken
                 );
 
             // An incomplete result carries no controller, so the caller only sees IsCompleted
@@ -52,7 +53,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
         {
             OperationResult<AlbumMainTutorialController> result = await _createControllerCommand
                 .CreateControllerAsync<AlbumMainTutorialController>(
-                    stopToken: controller.StopToken
+                    cancellationToken: controller.StopToken
                 );
 
             return result.IsCompleted
@@ -73,7 +74,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
                 .CreateControllerAsync<BlitzysTaleUserSetPageController, AlbumSetPageParameters>(
                     parameters: parameters,
                     viewContext: controller.ViewContext,
-                    stopToken: controller.StopToken
+                    cancellationToken: controller.StopToken
                 );
 
             return result.IsCompleted
@@ -87,7 +88,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
         {
             OperationResult<AlbumCraftingTutorialController> result = await _createControllerCommand
                 .CreateControllerAsync<AlbumCraftingTutorialController>(
-                    stopToken: controller.StopToken
+                    cancellationToken: controller.StopToken
                 );
 
             return result.IsCompleted
@@ -100,7 +101,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout
             OperationResult<AlbumCraftingPageController> result = await _createControllerCommand
                 .CreateControllerAsync<AlbumCraftingPageController>(
                     viewContext: controller.ViewContext,
-                    stopToken: controller.StopToken
+                    cancellationToken: controller.StopToken
                 );
 
             return result.IsCompleted

@@ -10,6 +10,7 @@ namespace BB.Features.Albums.Common.Communication
     {
         InProgress = 0,
         JustCompleted = 1,
-        Completed = 2
+        Completed = 2,
+        Incomplete = InProgress
     }
 }

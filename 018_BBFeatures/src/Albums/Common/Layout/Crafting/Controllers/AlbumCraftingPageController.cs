@@ -349,7 +349,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
             // token.
             using (var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken, token))
             {
-                var result = await _createControllerCommand.CreateControllerAsync<MagicWheelController, MagicWheelController.Parameters>(magicWheelControllerParameters, viewContext: ViewContext, token: linkedTokenSource.Token);
+                var result = await _createControllerCommand.CreateControllerAsync<MagicWheelController, MagicWheelController.Parameters>(magicWheelControllerParameters, viewContext: ViewContext, cancellationToken: linkedTokenSource.Token);
                 if (result.IsCompleted)
                 {
                     var controller = result.Result;
@@ -375,7 +375,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
             var specialEventBannerControllerParameters = new SpecialEventBannerController.Parameters(view, _craftingData.crafting);
             using (var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken, token))
             {
-                var result = await _createControllerCommand.CreateControllerAsync<SpecialEventBannerController, SpecialEventBannerController.Parameters>(specialEventBannerControllerParameters, viewContext: ViewContext, token: linkedTokenSource.Token);
+                var result = await _createControllerCommand.CreateControllerAsync<SpecialEventBannerController, SpecialEventBannerController.Parameters>(specialEventBannerControllerParameters, viewContext: ViewContext, cancellationToken: linkedTokenSource.Token);
                 if (result.IsCompleted)
                 {
                     var controller = result.Result;

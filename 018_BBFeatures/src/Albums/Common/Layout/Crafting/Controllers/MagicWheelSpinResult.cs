@@ -8,5 +8,6 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
         BadResponse = 0,
         MalformedData = 1,
         Completed = 2,
+        Cancelled = 3,
     }
 }
