@@ -3,17 +3,55 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
+using BB.Commands;
+using BB.Controllers;
 using BB.Environment;
 using BB.EventBus;
+using BB.Features.Communication;
+using BB.Features.Composition;
+using BB.Features.ErrorHandling;
+using BB.Features.FeaturedSystem.Features;
+using BB.Features.FeaturedSystem.Triggering;
+using BB.Features.Infra.Coordinators;
+using BB.Features.Pvp;
+using BB.Features.Pvp.Commands;
+using BB.Features.Pvp.Common;
 using BB.Features.Pvp.Composition;
+using BB.Features.Pvp.Core;
+using BB.Features.Pvp.Core.Communication.Api;
+using BB.Features.Pvp.Core.Communication.Dtos;
+using BB.Features.Pvp.Core.Communication.Models;
+using BB.Features.Pvp.Core.Controllers;
+using BB.Features.Pvp.Core.Factories;
+using BB.Features.Pvp.Core.Views;
+using BB.Features.Pvp.Duel;
+using BB.Features.Pvp.Duel.Commands;
 using BB.Features.Pvp.Duel.Communication;
 using BB.Features.Pvp.Duel.Communication.Dtos;
 using BB.Features.Pvp.Duel.Events;
+using BB.Features.Pvp.Lobby;
+using BB.Features.Pvp.Lobby.Factories;
+using BB.Features.Pvp.Lobby.Views;
+using BB.Features.Pvp.Logging;
+using BB.Features.Pvp.Rules;
+using BB.Features.Resources;
+using BB.Features.Rewards;
+using BB.Features.Rewards.Command;
+using BB.Features.Rewards.Converters;
+using BB.Features.User.Models;
 using BB.Messaging;
+using BB.MonosyneExt.Utils;
+using BB.UI.ShowingBehavior;
+using BB.Utils;
+using Core;
 using Ioc;
 using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Scene.V3;
 using Monosyne.Threading;
 using Xunit;
+using Answers = BB.Features.Tests.TournamentsTests.Answers;
 
 namespace BB.Features.Tests
 {
@@ -139,6 +177,147 @@ namespace BB.Features.Tests
                 server.Push("ROUND_START", new PvpDuelStartDto { roundId = "round-2" });
                 Thread.Sleep(50);
                 Assert.Single(starts);
+            }
+        }
+
+        /// <summary>The pvp popup: the lobby, duel and matching areas, and the background music.</summary>
+        private class PvpPopup : PopupViewBase<Unit>, IPvpPopupView
+        {
+            public PvpPopup(Game game) : base(new ContainerNode(game), null)
+            {
+                Lobby = new ContainerNode(game);
+                Duel = new ContainerNode(game);
+                Matching = new ContainerNode(game);
+            }
+
+            public ContainerNode Lobby { get; }
+            public ContainerNode Duel { get; }
+            public ContainerNode Matching { get; }
+            public IPvpSoundPlayer SoundPlayer => Answers.Of<IPvpSoundPlayer>();
+            public IDisposable BlockNavigation() => null;
+        }
+
+        [Fact]
+        public async Task The_pvp_controller_runs_a_duel_from_the_servers_lobby_answer_to_its_finish()
+        {
+            var game = new AgeGateTests.TestGame();
+            var lobby = new PvpGetLobbyResponse
+            {
+                status = PvpEventStatus.Available, balance = 5, profile = new PvpUserProfileDto { name = "me" }, stats = new PvpUserStatisticDto(), endDate = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds(), themeName = "classic",
+                arenas = new[] { new PvpArenaDto { id = 31, isOpened = true, price = 1, paytable = new PvpPaytableDto() } },
+                progressive = new PvpProgressDto { maxProgress = 10, milestones = new[] { new PvpProgressMilestoneDto { id = 1, value = 10 } } },
+            };
+            var purchased = new List<(int Id, int ArenaId)>();
+            var closed = new List<int>();
+            // The server answers later, as it does over the network.
+            var lobbyAnswer = new TaskCompletionSource<PvpGetLobbyResponse>();
+            var lobbyAsked = false;
+            var api = Answers.Of<IPvpApi>(("GetLobbyDataAsync", (Func<object[], object>)(a => { lobbyAsked = true; return lobbyAnswer.Task; })),
+                ("PurchaseArenaAsync", (Func<object[], object>)(a =>
+                {
+                    purchased.Add(((int)a[0], (int)a[1]));
+                    return Task.FromResult(new PvpArenaPurchaseResponse { status = PvpGameStatus.Success, gameId = "duel-7", balance = 4, multiplier = new PvpMultiplierDto() });
+                })),
+                ("CloseAsync", (Func<object[], object>)(a => { closed.Add((int)a[0]); return Task.FromResult(new PvpCloseResponse()); })));
+            Action<int> findOpponent = null;
+            Action close = null;
+            var lobbyView = Answers.Of<IPvpLobbyView>(("Content", new ContainerNode(game)), ("FramePulse", new ContainerNode(game).GetFramePulse()),
+                ("BalanceComponent", Answers.Of<IPvpBalanceComponent>()), ("ProgressComponent", Answers.Of<IPvpLobbyPersonalProgressComponent>()),
+                ("add_FindOpponentButtonClicked", (Func<object[], object>)(a => findOpponent = (Action<int>)a[0])),
+                ("add_CloseButtonClicked", (Func<object[], object>)(a => close = (Action)a[0])));
+            var popup = new PvpPopup(game);
+            var duels = new List<IPvpPopupView>();
+            var duel = new TaskCompletionSource<IOperationResult<PvpDuelResult>>();
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new PvpCompositionModule().Load(builder);
+                new ShowingBehaviorModule().Load(builder);
+                builder.RegisterInstance<Game>(game);
+                builder.Build();
+
+                using (var scope = container.OpenScope(nameof(Pvp), b =>
+                {
+                    new PvpMinigameCompositionModule().Load(b);
+                    b.RegisterInstance(api);
+                    b.RegisterInstance(Answers.Of<IPvpViewsFactory>(("CreatePopupViewAsync", Task.FromResult<IOperationResult<IPvpPopupView>>(new OperationResult<IPvpPopupView>(popup)))));
+                    b.RegisterInstance(Answers.Of<IPvpLobbyViewsFactory>(("LoadConfigAsync", Task.FromResult(new PvpLobbyUiConfig())),
+                        ("CreateLobbyViewAsync", Task.FromResult<IOperationResult<IPvpLobbyView>>(new OperationResult<IPvpLobbyView>(lobbyView)))));
+                    b.RegisterInstance(Answers.Of<IPvpDownloadMandatoryResourcesCommand>(("ExecuteAsync", Task.FromResult<IOperationResult>(OperationResult.Completed))));
+                    // The duel itself (matching, cards, balls on the duel's scene views) runs under the duel command.
+                    b.RegisterInstance(Answers.Of<IPvpExecuteDuelCommand>(("ExecuteAsync", (Func<object[], object>)(a => { duels.Add((IPvpPopupView)a[1]); return duel.Task; }))));
+                    b.RegisterInstance(new GameSession { UserProfile = new UserProfileModel { UserId = "me" } });
+                    b.RegisterInstance<Func<INetworkExecutionStrategyBuilder>>(() =>
+                        new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
+                    b.RegisterInstance<IOverlayFactory>(new AgeGateTests.NoOverlay());
+                    b.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
+                    b.RegisterInstance(Answers.Of<IPvpDynamicConfig>());
+                    b.RegisterInstance(Answers.Of<IPvpEventLogger>());
+                    b.RegisterInstance(Answers.Of<IPvpResourcesLazyLoader>());
+                    b.RegisterInstance(Answers.Of<IErrorHandler>());
+                    b.RegisterInstance(Answers.Of<IShowErrorPopupCommand>());
+                    b.RegisterInstance(Answers.Of<IMusicCoordinator>());
+                    b.RegisterInstance(Answers.Of<IFeaturedTriggeringSystem>());
+                    b.RegisterInstance(Answers.Of<IRewardConverter>());
+                    b.RegisterInstance(Answers.Of<IFeatureFactory>());
+                    b.RegisterInstance(Answers.Of<IRewardsHandler>());
+                    b.RegisterInstance(Answers.Of<IPvpMessagingEventAggregator>());
+                    b.RegisterInstance(Answers.Of<ISetupRewardsComponentCommand>());
+                    b.RegisterInstance(Answers.Of<ICreateResourceCommand>());
+                    // The lobby's popups and its view set-up on recompletion, which this run opens none of.
+                    b.RegisterInstance(Answers.Of<IPvpSetupLobbyViewCommand>());
+                    b.RegisterInstance(Answers.Of<IPvpShowRulesPopupCommand>());
+                    b.RegisterInstance(Answers.Of<IPvpShowMilestoneRewardsPopupCommand>());
+                    b.RegisterInstance(Answers.Of<IPvpShowEventCompletePopupCommand>());
+                    b.RegisterInstance(Answers.Of<IPvpShowRefundPopupCommand>());
+                    b.RegisterInstance(Answers.Of<IPvpBuyTicketsCommand>());
+                    b.Register<IShowPopupCommand, ShowPopupCommand>();
+                    b.Register<IControllerFactory, ControllerFactory>();
+                    b.Register<ICreateControllerCommand, CreateControllerCommand>();
+                }))
+                {
+                    game.Initialize();
+                    var canvas = new ContainerNode(game);
+                    game.AddComponent(canvas);
+                    var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
+                        new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null),
+                        scope.Resolve<IShowingBehaviorManager>());
+                    var root = scope.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
+                    root.Start();
+                    var running = scope.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<PvpController, PvpParameters, Unit>(root,
+                        new PvpParameters(new PvpData(12), default), viewContext: viewContext, container: scope);
+                    async Task Until(Func<bool> condition)
+                    {
+                        var begun = DateTime.UtcNow;
+                        while (!condition() && DateTime.UtcNow - begun < TimeSpan.FromSeconds(10))
+                        {
+                            game.Tick(TimeSpan.FromMilliseconds(50));
+                            await Task.Delay(5);
+                        }
+                    }
+
+                    await Until(() => lobbyAsked);
+                    await Task.Delay(50);
+                    lobbyAnswer.SetResult(lobby);
+                    // The lobby shows the server's arenas; the player picks the first, the arena is bought and the duel starts.
+                    await Until(() => findOpponent != null && close != null);
+                    findOpponent(0);
+                    await Until(() => duels.Count == 1);
+                    var context = scope.Resolve<IPvpDataContext>();
+                    Assert.Equal(new[] { (12, 31) }, purchased);
+                    Assert.Equal("duel-7", context.Event.CurrentDuel.Matching.GameId);
+                    Assert.Equal(4, context.Event.Balance);
+                    Assert.Same(popup, duels[0]);
+
+                    // The duel finishes; back in the lobby the player closes the pvp popup and the server hears of it.
+                    duel.SetResult(new OperationResult<PvpDuelResult>(PvpDuelResult.CreateSuccess()));
+                    close();
+                    await Until(() => running.IsCompleted);
+                    Assert.True(running.IsCompleted);
+                    Assert.True((await running).IsCompleted);
+                    Assert.Equal(new[] { 12 }, closed);
+                }
             }
         }
     }

@@ -26,26 +26,12 @@ using Monosyne.Scene.V3;
 using Monosyne.Threading;
 using PackageAttributes;
 using Xunit;
+using Answers = BB.Features.Tests.TournamentsTests.Answers;
 
 namespace BB.Features.Tests
 {
     public class TeamsTests
     {
-        /// <summary>An interface's calls answered by name (the teams server's calls, the controller creation the test watches).</summary>
-        public class Answers<T> : DispatchProxy where T : class
-        {
-            public Dictionary<string, Func<MethodInfo, object[], object>> Calls = new Dictionary<string, Func<MethodInfo, object[], object>>();
-
-            public static (T, Answers<T>) Create()
-            {
-                var proxy = DispatchProxy.Create<T, Answers<T>>();
-                return (proxy, (Answers<T>) (object) proxy);
-            }
-
-            protected override object Invoke(MethodInfo method, object[] args)
-                => Calls.TryGetValue(method.Name, out var answer) ? answer(method, args) : throw new NotSupportedException(method.Name);
-        }
-
         /// <summary>The team assets are present, as the resource preloader reports them.</summary>
         private class AssetsPresent : IPreloadResourcesCommand
         {
@@ -85,17 +71,15 @@ namespace BB.Features.Tests
 
         private static async Task<(IOperationResult<TeamNavigationModel> Result, List<Type> Created)> OpenTeamScreenAsync(TeamDto myTeam)
         {
-            var (api, server) = Answers<ITeamsApi>.Create();
-            server.Calls["GetMyTeamInfoAsync"] = (m, a) => Task.FromResult(myTeam);
-            // The game cycle call answers that the player is in no team yet (the code the service lets through).
-            server.Calls["GetGameCycleAsync"] = (m, a) => Task.FromException<TeamGameCycleResponse>(new ApiResponseException("clans/game-cycle", 1022));
-            var (createControllerCommand, creation) = Answers<ICreateControllerCommand>.Create();
+            var api = Answers.Refusing<ITeamsApi>(("GetMyTeamInfoAsync", Task.FromResult(myTeam)),
+                // The game cycle call answers that the player is in no team yet (the code the service lets through).
+                ("GetGameCycleAsync", Task.FromException<TeamGameCycleResponse>(new ApiResponseException("clans/game-cycle", 1022))));
             var created = new List<Type>();
-            creation.Calls["CreateAndAddControllerAsync"] = (m, a) =>
+            var createControllerCommand = Answers.Refusing<ICreateControllerCommand>(("CreateAndAddControllerAsync", (Func<MethodInfo, object[], object>)((m, a) =>
             {
                 created.Add(m.GetGenericArguments()[0]);
                 return Task.FromResult(new OperationResult<TeamNavigationModel>(TeamNavigationModel.Close));
-            };
+            })));
 
             var service = new TeamsCommunicationService(api,
                 () => new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()),

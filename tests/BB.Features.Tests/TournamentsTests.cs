@@ -47,10 +47,12 @@ namespace BB.Features.Tests
 {
     public class TournamentsTests
     {
-        /// <summary>A service that answers each of its members with a given value (or a function of the call's arguments), or with nothing.</summary>
+        /// <summary>A service that answers each of its members with a given value (or a function of the call's arguments, or of the
+        /// called method and its arguments), and any other member with nothing, or, made by <see cref="Refusing{T}"/>, not at all.</summary>
         internal class Answers : DispatchProxy
         {
             private Dictionary<string, object> _values;
+            private bool _refuse;
 
             public static T Of<T>(params (string Member, object Value)[] values)
             {
@@ -59,9 +61,18 @@ namespace BB.Features.Tests
                 return proxy;
             }
 
+            public static T Refusing<T>(params (string Member, object Value)[] values)
+            {
+                var proxy = Of<T>(values);
+                ((Answers)(object)proxy)._refuse = true;
+                return proxy;
+            }
+
             protected override object Invoke(MethodInfo method, object[] args)
             {
-                if (_values.TryGetValue(method.Name.Replace("get_", ""), out var value)) return value is Func<object[], object> answer ? answer(args) : value;
+                if (_values.TryGetValue(method.Name.Replace("get_", ""), out var value))
+                    return value is Func<object[], object> answer ? answer(args) : value is Func<MethodInfo, object[], object> call ? call(method, args) : value;
+                if (_refuse) throw new NotSupportedException(method.Name);
                 if (method.ReturnType == typeof(Task)) return Task.CompletedTask;
                 if (method.ReturnType.IsGenericType && method.ReturnType.GetGenericTypeDefinition() == typeof(Task<>))
                 {

@@ -97,7 +97,7 @@ namespace Monosyne.Actions
         /// An action calling <paramref name="action"/>. With <paramref name="once"/> it is called on
         /// the first run only; the other flags are accepted and change nothing here.
         /// </summary>
-        public FuncAction(Action action, bool once = false, bool applyStrongType = false, bool throwException = false)
+        public FuncAction(Action action, bool once = false, bool applyStrongType = false, bool throwException = false, bool immediate = false)
         {
             Action = action;
             Once = once;

@@ -21,5 +21,10 @@ namespace Monosyne
         {
             public static float EaseOut(float t, float start, float change) => start + change * (1 - (1 - t) * (1 - t) * (1 - t));
         }
+
+        public static class Linear
+        {
+            public static readonly Func<float, float> LinearOnUnitIntervalDelegate = Utils.Tweeners.Linear.LinearOnUnitIntervalDelegate;
+        }
     }
 }

@@ -147,6 +147,9 @@ namespace BB.UI.ShowingBehavior
         BlockViewInput = LockInput,
         WaitForShow = AwaitShowing,
         WaitForHide = AnimatedHide,
-        Ui = ShowOverlay
+        Ui = ShowOverlay,
+        // The pvp milestone rewards popup's names of existing options (it scales out on show, back on hide).
+        AnimateTransformScaleToDestination = ScaleIn,
+        AnimateTransformScaleToOrigin = ScaleOut
     }
 }

@@ -64,8 +64,8 @@ namespace BB.Features.Pvp.Commands
             using var childViewContext = viewContext.CreateChild();
 
             var createTask = _createControllerCommand.CreateControllerAsync<PvpController, PvpParameters>(new PvpParameters(data, source),
-                childViewContext: childViewContext,
-                scopeContainer: scopeContainer,
+                viewContext: childViewContext,
+                container: scopeContainer,
                 cancellationToken: token);
 
             var result = await createTask;

@@ -93,8 +93,8 @@ namespace BB.Features.Pvp.Lobby
         {
             return new ViewFactoryFlow<IPvpProgressMilestoneView>(
                     () => _createResourceCommand.ExecuteAsync<IPvpProgressMilestoneView>(
-                        assetPath: _pathResolver.ResolveProgressMilestoneViewPath(_context.Event.ThemeName), 
-                        downloadSettings: DownloadSettings.Default, 
+                        path: _pathResolver.ResolveProgressMilestoneViewPath(_context.Event.ThemeName), 
+                        settings: DownloadSettings.Default, 
                         token: token)
                         .AsInterfaceAsync(),
                     token,

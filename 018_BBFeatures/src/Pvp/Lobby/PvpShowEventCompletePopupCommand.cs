@@ -52,7 +52,7 @@ namespace BB.Features.Pvp.Lobby
 
             // actualRefresh is false here, and the fade comes from the shared Pvp setup.
             var showingBehavior = _showingBehaviorFactoryFunc()
-                .SetupDefaultSettings(actualRefresh: false)
+                .SetupDefaultSettings()
                 .Setup(PvpShowingBehaviorUtils.SetupFadeInOut)
                 .Create();
 

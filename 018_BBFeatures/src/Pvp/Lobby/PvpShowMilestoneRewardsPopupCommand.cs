@@ -50,7 +50,7 @@ namespace BB.Features.Pvp.Lobby
             using var rewardsPopup = rewardsPopupOperationResult.Result;
 
             var showingBehavior = _showingBehaviorFactoryFunc()
-                .SetupDefaultSettings(actualRefresh: false)
+                .SetupDefaultSettings()
                 .Setup(behavior =>
                 {
                     // Scales out from origin to destination on show and back on hide.
@@ -61,13 +61,13 @@ namespace BB.Features.Pvp.Lobby
                     // FadeAnimationSettings defines); fade out mirrors it back to 0.
                     behavior.FadeInSettings = new FadeAnimationSettings(
                         duration: 500f,
-                        from: 0.0f,
-                        to: 0.8f);
+                        fadeFrom: 0.0f,
+                        fadeTo: 0.8f);
 
                     behavior.FadeOutSettings = new FadeAnimationSettings(
                         duration: 500f,
-                        from: 0.8f,
-                        to: 0.0f);
+                        fadeFrom: 0.8f,
+                        fadeTo: 0.0f);
                 })
                 .Create();
 

@@ -35,7 +35,7 @@ namespace BB.Features.Pvp.Lobby
             // value comes back.
             return _createControllerCommand
                 .CreateAndAddControllerAsync<PvpRefundPopupController, PvpRefundPopupController.Parameters, Unit>(
-                    controller, parameters, null, null, controller.ViewContext, token: token);
+                    controller, parameters, null, null, controller.ViewContext, cancellationToken: token);
         }
     }
 }

@@ -52,7 +52,7 @@ namespace BB.Features.Pvp.Logging
                 _eventStream.SendAsync(GeneratedEvents.PVP_ARENA_PURCHASED(
                     arenaId: arenaId,
                     gameId: gameId,
-                    timeMenu: timeSpentInSeconds));
+                    durationSec: timeSpentInSeconds));
             });
         }
     }

@@ -350,7 +350,7 @@ namespace BB.Features.Pvp.Core.Controllers
 		{
 			// The starting-state task is taken before the duel starts so its completion is not
 			// missed.
-			var duelStartingStateCompletedTask = _minigameView.DuelStarting.CompletedTask;
+			var duelStartingStateCompletedTask = _eventAggregator.DuelStartingStateCompleted.WaitSafeAsync(StopToken);
 			var executeDuelOperationTask = _executeDuelCommand.ExecuteAsync(this, _minigameView);
 
 			await HandleDuelStartingStateCompletedAsync(duelStartingStateCompletedTask, executeDuelOperationTask);

@@ -24,7 +24,7 @@ namespace BB.Features.Pvp.FeaturedDock.Services
         {
             // The repository key is the item type together with the item id, so this overwrites
             // the badge data stored under that key.
-            ItemType itemType = item.type.ToItemType();
+            ItemType itemType = FeatureDockItemTypeExtensions.ToItemType(item.type);
             // Only the badge type, new count and available item are filled in. The other fields
             // are left null or at their default state.
             var data = new FeaturedDocksDataModel(

@@ -452,7 +452,7 @@ namespace BB.Features.Pvp.Lobby.Controllers
                 // The lobby is rebuilt once the popup is shown, so the change is hidden behind the
                 // popup's fade.
                 var showingBehavior = _showingBehaviorFactoryFunc.Invoke()
-                    .SetupDefaultSettings(enableHide: true, enableDelayedClose: false)
+                    .SetupDefaultSettings()
                     .Setup(PvpShowingBehaviorUtils.SetupFadeInOut)
                     .WithShownCallback(UpdateLobbyViewAsync)
                     .Create();
@@ -471,7 +471,7 @@ namespace BB.Features.Pvp.Lobby.Controllers
         private Task UpdateLobbyViewAsync()
         {
             _dataContext.RecompleteEvent();
-            return _setupLobbyViewCommand.ExecuteAsync(_dataContext.Event, _lobbyView, playAppearAnimation: true, StopToken);
+            return _setupLobbyViewCommand.ExecuteAsync(_dataContext.Event, _lobbyView, recompleteEventFlow: true, StopToken);
         }
 
         private async Task AnimatePaytablesUpdateAsync()

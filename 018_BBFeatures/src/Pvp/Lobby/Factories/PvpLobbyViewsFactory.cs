@@ -50,7 +50,7 @@ namespace BB.Features.Pvp.Lobby.Factories
 				() => _createResourceCommand.ExecuteAsync<IPvpLobbyView>(_pathResolver.ResolveLobbyViewPath(_context.Event.ThemeName), DownloadSettings.Default, token).AsInterfaceAsync<IPvpLobbyView>(),
 				token,
 				"Create lobby view")
-			.WithTask(view => _setupLobbyViewCommand.ExecuteAsync(_context.Event, view, isPostpone: false, token))
+			.WithTask(view => _setupLobbyViewCommand.ExecuteAsync(_context.Event, view, recompleteEventFlow: false, token))
 			.RunAsync();
 		}
 

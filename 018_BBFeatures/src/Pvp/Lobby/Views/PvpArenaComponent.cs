@@ -50,14 +50,14 @@ namespace BB.Features.Pvp.Lobby.Views
                 inputManager, 
                 lockedArenaTooltipContainer, 
                 lockedArenaTooltipContainer,
-                showTooltipTouchFilter: IsLockedArenaTooltipTouchAllowed);
+                isTouchAllowedFunc: IsLockedArenaTooltipTouchAllowed);
             
             _outOfBalanceTooltipContainer = rootNode.FindByIdAndVerify<ControlNode>($"oob_tooltip_{index}");
             _outOfBalanceTooltip = new TooltipComponent(
                 inputManager, 
                 _outOfBalanceTooltipContainer, 
                 _outOfBalanceTooltipContainer,
-                showTooltipTouchFilter: IsOutOfBalanceTooltipTouchAllowed);
+                isTouchAllowedFunc: IsOutOfBalanceTooltipTouchAllowed);
 
             PaytableComponent = paytableComponentFactory(rootNode, index);
         }

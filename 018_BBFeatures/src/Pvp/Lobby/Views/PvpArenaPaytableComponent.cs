@@ -43,7 +43,7 @@ namespace BB.Features.Pvp.Lobby.Views
             // own tooltip node.
             var tooltipRootNode = rootNode.FindByIdAndVerify<ControlNode>($"pt_tooltip_{index}");
             _paytableTooltip = new TooltipComponent(inputManager, tooltipRootNode, tooltipRootNode, IsTouchAllowed,
-                showStateName: "show_tooltip", hideStateName: "hide_tooltip");
+                showState: "show_tooltip", hideState: "hide_tooltip");
 
             _paytableTooltip.Shown += OnTooltipShown;
             _paytableTooltip.Hidden += OnTooltipHidden;

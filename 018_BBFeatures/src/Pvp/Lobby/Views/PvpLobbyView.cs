@@ -140,7 +140,7 @@ namespace BB.Features.Pvp.Lobby.Views
         /// </summary>
         public async Task ShowTutorialTooltipAsync(float fade, int durationMs, CancellationToken token)
         {
-            _fadeComponent = new PvpTutorialFadeComponent(_tutorialFadePlaceholder);
+            _fadeComponent = new PvpTutorialFadeComponent(_tutorialFadePlaceholder, 0f);
             _fadeComponent.AddExclusions(_arenaComponents.Values.First().RootNode);
             _fadeComponent.AddExclusions(_tutorialTooltipStates);
 

@@ -44,8 +44,8 @@ namespace BB.Features.Pvp.Lobby.Views
 				tooltipContainer,
 				rewardsTooltipNode,
 				IsTouchAllowed,
-				showStateName: "show_tooltip",
-				hideStateName: "hide_tooltip");
+				showState: "show_tooltip",
+				hideState: "hide_tooltip");
 			
 			// The tooltip node can ask to close itself through a "hideRequested" event.
 			rewardsTooltipNode.AddEventHandler("hideRequested", _ =>

@@ -5,7 +5,7 @@ namespace BB.Features.Utils.TimeServices.Server
     /// <summary>
     /// The current time as the server counts it.
     /// </summary>
-    public interface IServerTimeProvider
+    public interface IServerTimeProvider : ITimeProvider
     {
         DateTime Now { get; }
     }

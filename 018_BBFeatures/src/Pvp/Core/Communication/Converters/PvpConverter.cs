@@ -70,14 +70,14 @@ namespace BB.Features.Pvp.Core.Communication.Converters
                     balance: dto.balance,
                     endDate: dto.endDate.ToDateTime(),
                     themeName: dto.themeName,
-                    self: new PvpUserModel(true, _userId, ConvertToUserProfileModel(dto.profile), ConvertToUserStatisticsModel(dto.stats)),
+                    user: new PvpUserModel(true, _userId, ConvertToUserProfileModel(dto.profile), ConvertToUserStatisticsModel(dto.stats)),
                     arenas: dto.arenas.SelectArraySafe(ConvertToArenaModel),
                     progress: ConvertToProgressModel(dto.progressive),
-                    redemptions: dto.refunds.SelectArraySafe(ConvertToDuelResultsModel),
+                    refunds: dto.refunds.SelectArraySafe(ConvertToDuelResultsModel),
                     showTutorial: dto.showTutorial,
-                    tutorial: dto.tutorial == null ? null : ConvertToMultiplierModel(dto.tutorial),
-                    expirationFeatures: _featureFactory.CreateManySafe(dto.expirationFeatures),
-                    openFeatures: _featureFactory.CreateManySafe(dto.openFeatures));
+                    tutorialMultiplier: dto.tutorial == null ? null : ConvertToMultiplierModel(dto.tutorial),
+                    eventExpiredFeatures: _featureFactory.CreateManySafe(dto.expirationFeatures),
+                    eventOpenedFeatures: _featureFactory.CreateManySafe(dto.openFeatures));
         }
 
         public PvpDuelResultsModel ConvertToDuelResultsModel(PvpDuelResultsResponse dto)
@@ -89,7 +89,7 @@ namespace BB.Features.Pvp.Core.Communication.Converters
                 progressUpdate: ConvertToProgressUpdateModel(dto.personalProgressiveUpdate),
                 users: dto.users.SelectArraySafe(userDto => new PvpDuelResultsUserModel(userDto.userId, ConvertToUserStatisticsModel(userDto.stats))),
                 refundGameIds: dto.refundGameIds,
-                recompletionEvent: dto.recompletionData != null ? ConvertToEventInfoModel(dto.recompletionData) : null);
+                recompletionData: dto.recompletionData != null ? ConvertToEventInfoModel(dto.recompletionData) : null);
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ using Monosyne;
 using Monosyne.Actions;
 using Parallel = Monosyne.Actions.Parallel;
 using Monosyne.Actions.Interval;
+using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.IO;
 using Monosyne.Renderers;

@@ -180,7 +180,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Controllers
         {
             var currentCardSquare = card.FindSquareByIndex(square.Index);
             if (   square.Modifier.Type == Communication.Models.PvpSquareModifier.Daub
-                && currentCardSquare.Modifier.Type == Communication.Models.PvpSquareModifier.Normal
+                && currentCardSquare.Modifier.Type == Communication.Models.PvpSquareModifier.None
                 && !_ballCaller.IsBallPushed(currentCardSquare.BallNumber))
             {
                 // Reports the problem but still lets the update apply; the caller goes on to

@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.Pvp.Duel.Layout;
 using BB.MonosyneExt;
 using BB.UI.ModelView;

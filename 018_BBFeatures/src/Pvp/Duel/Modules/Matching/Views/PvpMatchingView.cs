@@ -36,8 +36,8 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Views
             hours: TimeFormatter.TimeUnitDescription.Empty,
             minutes: TimeFormatter.TimeUnitDescription.Empty,
             seconds: TimeFormatter.TimeUnitDescription.Empty,
-            fractions: TimeFormatter.TimeUnitDescription.Empty,
-            specificSignFormat: "{0}");
+            days: TimeFormatter.TimeUnitDescription.Empty,
+            format: "{0}");
         
         private readonly IFramePulse _framePulse;
         
@@ -85,7 +85,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Views
             _framePulse = rootNode.GetFramePulse();
             // Placeholder countdown with no handlers attached; StartCountdownTimer replaces it
             // before any use.
-            _countdown = new Countdown(_framePulse, gameTimerUpdateDelay: 1000f, initialGameTimerUpdateDelay: 1000f);
+            _countdown = new Countdown(_framePulse, updateInterval: 1000f);
         }
         
         public IPvpMultiplierView Multiplier { get; private set; }
@@ -120,7 +120,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Views
             _countdown?.Stop();
 
             return new Parallel(
-                new ConditionalFuncAction(() => _closeButtonStates.ToState("hide"), () => isRealDuelFlow, resetAtEnd: true),
+                new ConditionalFuncAction(() => _closeButtonStates.ToState("hide"), () => isRealDuelFlow, doActionOnEnd: true),
                 _titleStates.GetActionToChangeStateAndWait("found"),
                 _timerStates.GetActionToChangeStateAndWait("found"),
                 _opponentStates.GetActionToChangeStateAndWait(isRealDuelFlow ? "found" : "tutorial")).StartActionAsync(_framePulse, token);
@@ -210,7 +210,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Views
         private void UpdateTimer(TimeSpan timeSpan)
         {
             // Rounded up so the text shows 1 rather than 0 while under a second remains.
-            _timerText.SetText(TimeFormatter.ToShortCountdown(timeSpan, isRoundingUp: true));
+            _timerText.SetText(TimeFormatter.ToShortCountdown(TimeSpan.FromSeconds(Math.Ceiling(timeSpan.TotalSeconds))));
         }
         
         private void PlayTimerTick(TimeSpan time)
@@ -230,7 +230,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Views
             
             // Updates every 300 ms with no initial delay, so the text shows the full value right
             // away.
-            _countdown = new Countdown(_framePulse, gameTimerUpdateDelay: 300f, initialGameTimerUpdateDelay: 0f);
+            _countdown = new Countdown(_framePulse, updateInterval: 300f);
             _countdown.Updated += OnCountdownUpdated;
             _countdown.Stopped += OnCountdownStopped;
 

@@ -27,13 +27,13 @@ namespace BB.Features.Pvp.Duel.Modules.Powerups.Layout
         /// </summary>
         private static readonly TimeFormatter.Settings FogPowerupCountdownFormatSettings =
             new TimeFormatter.Settings(
-                hoursDescription: TimeFormatter.TimeUnitDescription.Empty,
-                minutesDescription: TimeFormatter.TimeUnitDescription.Empty,
-                secondsDescription: TimeFormatter.TimeUnitDescription.Empty,
-                millisecondsDescription: TimeFormatter.TimeUnitDescription.Empty,
+                hours: TimeFormatter.TimeUnitDescription.Empty,
+                minutes: TimeFormatter.TimeUnitDescription.Empty,
+                seconds: TimeFormatter.TimeUnitDescription.Empty,
+                days: TimeFormatter.TimeUnitDescription.Empty,
                 format: "{0}",
-                delimiter: ":",
-                fillAllUnits: true
+                separator: ":",
+                allowZeroValue: true
             );
         private readonly ProgressBarNode _progressBar;
         private readonly IControlComponentHolder _fogStates;
