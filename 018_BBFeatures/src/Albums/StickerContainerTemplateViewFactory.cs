@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Albums.BlitzysTale.Stickers.Views;
@@ -122,7 +123,7 @@ namespace BB.Features.Albums
 
         private async Task<OperationResult<IStickerInfoTemplateView>> CreateStickerInfoViewAsync<TResource>(string templatePath) where TResource : IStickerInfoTemplateView
         {
-            OperationResult<TResource> resourceOperation = await _createResourceCommand.ExecuteAsync<TResource>(templatePath, DownloadSettings.Default);
+            OperationResult<TResource> resourceOperation = await _createResourceCommand.ExecuteAsync<TResource>(templatePath, DownloadSettings.Default, CancellationToken.None);
             // A failed load becomes an empty result, so the caller checks IsCompleted rather than
             // catching an exception.
             return resourceOperation.IsCompleted

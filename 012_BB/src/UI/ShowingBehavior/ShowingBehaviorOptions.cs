@@ -150,6 +150,8 @@ namespace BB.UI.ShowingBehavior
         Ui = ShowOverlay,
         // The pvp milestone rewards popup's names of existing options (it scales out on show, back on hide).
         AnimateTransformScaleToDestination = ScaleIn,
-        AnimateTransformScaleToOrigin = ScaleOut
+        AnimateTransformScaleToOrigin = ScaleOut,
+        // The albums' recompletion popups clear this name; nothing reads it, so it shares the bit of the chef options.
+        BeforeShow = CloseRunningState
     }
 }

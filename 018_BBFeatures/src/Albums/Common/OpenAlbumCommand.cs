@@ -146,7 +146,7 @@ namespace BB.Features.Albums.Common
                     {
                         await _createControllerCommand.CreateAndAddControllerAsync<TController, TParameters, Unit>(
                             controller, parameters, container: container,
-                            viewContext: viewContext, overlay: OverlaySettings.SpinnerWithFadeOverlay);
+                            viewContext: viewContext, overlaySettings: OverlaySettings.SpinnerWithFadeOverlay);
                     }
                 }
                 finally

@@ -481,6 +481,10 @@ namespace Monosyne.Scene.V3
         }
 
 
+        public ContainerNode(Game game, DrawMode.Flags drawMode) : base(game)
+        {
+        }
+
         public ContainerNode(Game game, TransformModel transformModel) : base(game)
         {
             TransformModel = transformModel;

@@ -269,6 +269,11 @@ namespace Monosyne.Scene.V3
 
 
         public RenderTargetRenderer Renderer { get; set; } = new RenderTargetRenderer();
+
+        /// <summary>Asks for the texture to be drawn again; nothing is drawn here.</summary>
+        public void Invalidate()
+        {
+        }
     }
 
 

@@ -15,6 +15,7 @@ using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.UI;
+using ShowingBehavior = BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
 using Core.Utils;
@@ -136,7 +137,7 @@ namespace BB.Features.Albums.Common.Recomplete
             _albumAnalytics.ReportRecompleteInfoPopupImpression();
 
             var result = await _showPopupCommand.ShowPopupAsync<InfoPopupResult>(_infoPopup, ViewContext, StopToken,
-                behavior: ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                showingBehavior: ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
 
             // An incomplete result, for example when StopToken fires, cancels without reading
             // _response.
@@ -191,7 +192,7 @@ namespace BB.Features.Albums.Common.Recomplete
 
             _albumAnalytics.ReportRecompleteConfirmPopupImpression();
             await _showPopupCommand.ShowPopupAsync<Unit>(_confirmPopup, _confirmViewContext, StopToken,
-                behavior: ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                showingBehavior: ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
         }
 
         /// <summary>
@@ -207,7 +208,7 @@ namespace BB.Features.Albums.Common.Recomplete
                 .Invoke()
                 .ShowConnectionLostPopupIfNoInternet(confirmChildViewContext, StopToken)
                 .ShowErrorPopupIfRecoverableException(2104, confirmChildViewContext,
-                    stopToken: StopToken)
+                    cancellationToken: StopToken)
                 .Build<RecompleteResponse>();
 
             OperationResult<RecompleteResponse> result;

@@ -55,7 +55,7 @@ namespace BB.Features.Albums.Joker.Communication
 
 	        // Maintenance, a missing album or an inactive album all show the same error popup and
 	        // return an empty result.
-	        if (result.Result.is_maintenance || result.Result.album == null || result.Result.album.status.status == Common.AlbumStatus.NotActive)
+	        if (result.Result.is_maintenance || result.Result.album == null || result.Result.album.status.status == Common.Status.AlbumStatus.Inactive)
 	        {
 		        await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(100202), viewContext, token);
 		        return new OperationResult<JokerExchangeItemModel[]>();

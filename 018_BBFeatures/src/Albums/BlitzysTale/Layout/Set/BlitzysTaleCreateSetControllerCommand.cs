@@ -35,7 +35,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout.Set
             // be switched to.
             ControllerBase childController =
                 _createControllerCommand.CreateAndAddController<BlitzysTaleNavigationController,
-                    NavigationControllerParameters<TView>>(controller: controller, parameters: parameters);
+                    NavigationControllerParameters<TView>>(thisController: controller, parameters: parameters);
 
             return childController;
         }

@@ -10,7 +10,7 @@ using Monosyne.Scene.V3;
 
 namespace BB.Features.Albums.BlitzysTale.Stickers.Views
 {
-    internal class BlitzyTaleStickerInfoTemplateView : BlitzysTaleStickerTemplateViewBase
+    internal class BlitzyTaleStickerInfoTemplateView : BlitzysTaleStickerTemplateViewBase, IStickerInfoTemplateView
     {
         public BlitzyTaleStickerInfoTemplateView(ContainerNode rootNode, IHierarchicContentManager contentManager,
             IStickerViewFactory stickerViewFactory) : base(rootNode, contentManager, stickerViewFactory)

@@ -415,7 +415,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
 		        // returned.
 		        if (token.IsCancellationRequested)
 		        {
-					foreach (var entity in rewardList) entity.View.Dispose();
+					foreach (var created in rewardList) created.View.Dispose();
 					rewardList.Clear();
 					break;
 		        }

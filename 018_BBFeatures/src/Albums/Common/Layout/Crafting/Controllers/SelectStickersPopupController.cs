@@ -217,7 +217,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
 
       // The popup is built on a background thread; if that fails or is cancelled, the default
       // result is returned, which OnSpinClicked treats as not confirmed.
-      var popupResult = await AsyncOps.TryOnBackgroundThread(() => _uiFactory.Create<IExceededRarityPopup>(path, waitParts: true), token);
+      var popupResult = await AsyncOps.TryOnBackgroundThread(() => _uiFactory.Create<IExceededRarityPopup>(path), token);
       if(popupResult.IsCompleted)
       {
         using(var popup = popupResult.Result)
@@ -286,7 +286,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
       var albumId = _albumSession.AlbumId;
       var path = _albumResourcesPathResolver.GetSelectStickersPopupPath(albumId);
 
-      _popup = _uiFactory.Create<ISelectStickersPopup>(path, waitParts: true);
+      _popup = _uiFactory.Create<ISelectStickersPopup>(path);
 
       ViewModels = CreateSelectStickerModels();
       // The table pages the view models in pages of 2 rows by 4 columns, 8 stickers per page.

@@ -188,7 +188,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
         feature,
         this,
         StopToken,
-        new FeatureComponentsBinderParameters(observeVisibility: true, customAnalytics: null)
+        new FeatureComponentsBinderParameters()
       );
       if(decorationResult.IsCancelled || token.IsCancellationRequested)
       {

@@ -56,7 +56,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Views {
 
       var shadow = _wheelAssets.FindById<ContainerNode>("shadow");
       // The fade stays disabled until FadeOut, so the shadow has no effect before then.
-      _fadeNode = new FadeNode(_wheelAssets.Game) {Id = "Album Crafting Fade", FadeEnabled = false};
+      _fadeNode = new FadeNode(_wheelAssets.Game, 0f) {Id = "Album Crafting Fade", FadeEnabled = false};
       shadow.AddChild(_fadeNode);
 
       // Fades linearly from 0 to 0.33 over 1000 ms.

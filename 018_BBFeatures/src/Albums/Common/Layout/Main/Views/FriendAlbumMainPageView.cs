@@ -1,8 +1,10 @@
 using System;
+using BB.Assets;
 using BB.Features.Albums.Common.Layout.Common.Views;
 using BB.Features.Albums.Common.Layout.Main.Views.Components;
 using BB.Features.User.Avatar.Views;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

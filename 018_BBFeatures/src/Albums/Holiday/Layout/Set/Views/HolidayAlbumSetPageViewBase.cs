@@ -4,6 +4,7 @@ using BB.Assets;
 using BB.Features.Albums.Common.Layout;
 using BB.Features.Albums.Common.Layout.Main.Views.Components;
 using BB.Features.Albums.Common.Layout.Set.Views;
+using BB.Features.Albums.Common.Communication;
 using BB.Features.Albums.Common.Models;
 using BB.Features.Views;
 using BB.MonosyneExt.Utils;
@@ -161,7 +162,7 @@ namespace BB.Features.Albums.Holiday.Layout.Set.Views
 
             // Set states are named per set id. A set that is not in its Default state uses the
             // "_win" variant, for example "set_3" or "set_3_win".
-            var setState = viewModel.State == IdentifiedEntityState.Default
+            var setState = viewModel.State == CompletionState.InProgress
                 ? $"set_{viewModel.Id}"
                 : $"set_{viewModel.Id}_win";
 

@@ -1,6 +1,7 @@
 using System;
 using BB.Features.Albums.Common.Layout.Common.Views;
 using BB.Features.Albums.Common.Layout.Main.Views.Components;
+using BB.Features.Albums.Common.Communication;
 using BB.Features.Albums.Common.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
@@ -46,7 +47,7 @@ namespace BB.Features.Albums.Holiday.Layout.Set.Views
         /// </summary>
         public void SetAlbumSetTitle(SetViewModel viewModel)
         {
-            if (viewModel.State == IdentifiedEntityState.Default)
+            if (viewModel.State == CompletionState.InProgress)
             {
                 TitleControl.ToState("title");
                 _titleContainer.FindById<AbstractTextRendererNode>("tf_title").SetText(viewModel.Name);

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using BB.Features.Views;
+using BB.MonosyneExt;
 using Core.Utils;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;

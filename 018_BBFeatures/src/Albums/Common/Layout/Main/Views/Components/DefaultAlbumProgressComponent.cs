@@ -28,7 +28,7 @@ namespace BB.Features.Albums.Common.Layout.Main.Views.Components
 
 			// The bar jumps to the start value first so the animation always starts from there.
 			_progressNode.Numeric.Value = progressValue;
-			var progressValueAction = new AnimateProgressBarValueAction(_progressNode, progressEndValue, duration);
+			var progressValueAction = new AnimateProgressBarValueAction(_progressNode, progressEndValue, duration, MathHelper.LinearFloatInterpolationDelegate);
 
 			var percentTextAction = new AnimateTextLabelIntValueAction(PercentTextNode, 
 				startPercent, endPercent, duration, MathHelper.LinearIntInterpolationDelegate,
