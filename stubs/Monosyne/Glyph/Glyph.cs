@@ -262,7 +262,7 @@ namespace Monosyne.Glyph
 
 
     /// <summary>The text a text editor edits.</summary>
-    public class EditableText
+    public class EditableText : Monosyne.Text.EditableTextLine
     {
         private string _text = string.Empty;
 
@@ -273,7 +273,7 @@ namespace Monosyne.Glyph
         public int MaxLength { get; set; }
 
 
-        public string Text
+        public override string Text
         {
             get => _text;
             set => SetText(value);

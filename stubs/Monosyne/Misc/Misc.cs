@@ -72,7 +72,7 @@ namespace Monosyne.Text
 {
     public class EditableTextLine
     {
-        public string Text { get; set; }
+        public virtual string Text { get; set; }
     }
 }
 

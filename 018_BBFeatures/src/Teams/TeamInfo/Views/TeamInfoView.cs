@@ -17,6 +17,7 @@ using BB.Features.User.Avatar.Models;
 using BB.Features.User.Avatar.Views;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
 using BB.UI.ScrollBehavior;
 using ContentSystem.Scenes;
@@ -134,7 +135,7 @@ namespace BB.Features.Teams.TeamInfo.Views
             };
             // Each TeamMemberModel row is drawn by a TeamMemberTemplateView created through
             // GetTemplate.
-            var binding = new TableNodeBindingBuilder().Add<TeamMemberModel, TeamMemberTemplateView>(GetTemplate).Build();
+            var binding = new TableNodeBindingBuilder().Add<TeamMemberModel, TeamMemberTemplateView>(GetTemplate, 0).Build();
             _membersTable.Binding = binding;
             _membersContainer.AddChild(_membersTable);
 
@@ -344,7 +345,8 @@ namespace BB.Features.Teams.TeamInfo.Views
         {
             _avatarViewModelFactory = avatarViewModelFactory;
             // Splits the row's layers so the scroll table can draw them.
-            Views = rootNode.ExtractLayersForScrollItem();
+            rootNode.ExtractLayersForScrollItem(out var layers);
+            Views = layers;
             _memberName = rootNode.FindByIdAndVerify<AbstractTextRendererNode>(Ids.Name);
             _memberStates = rootNode.FindByIdAndVerify<IControlComponentHolder>(Ids.MemberState);
 
@@ -375,7 +377,7 @@ namespace BB.Features.Teams.TeamInfo.Views
             _model = model;
             _memberName.SetText(model.UserName);
             _memberStates.ToState(model.IsAdmin ? "admin" : "member");
-            _userAvatarView.ViewModel = _avatarViewModelFactory.Create(model.Avatar,model.FrameId, new SocialIndicationViewModel(UserAvatarIndicationType.OnlineStatus |  UserAvatarIndicationType.Level, model.Level, model.Online));
+            _userAvatarView.ViewModel = _avatarViewModelFactory.Create(model.Avatar,model.FrameId, new SocialIndicationViewModel(UserAvatarIndicationType.OnlineStatus |  UserAvatarIndicationType.Level, model.Level, model.Online, social: false));
             // The info button only works for members whose preview is available.
             _infoButton.Disabled = !model.IsUserPreviewAvailable;
         }

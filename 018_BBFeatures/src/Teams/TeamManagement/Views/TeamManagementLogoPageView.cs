@@ -40,7 +40,7 @@ namespace BB.Features.Teams.TeamManagement.Views
         public TeamManagementLogoPageView(ContainerNode rootNode, IHierarchicContentManager contentManager, IUiFactory uiFactory, ITeamManagementPathResolver pathResolver) : base(rootNode, contentManager)
         {
             var dataViewBinding = new TableNodeBindingBuilder()
-                .Add<SelectTeamLogoViewModel, SelectTeamLogoTemplateView>(() => uiFactory.Create<ISelectTeamLogoTemplateView>(pathResolver.GetTeamLogoTemplateViewPath()))
+                .Add<SelectTeamLogoViewModel, SelectTeamLogoTemplateView>(() => uiFactory.Create<ISelectTeamLogoTemplateView>(pathResolver.GetTeamLogoTemplateViewPath()), 0)
                 .Build();
 
             _tableNode = new TableNode(rootNode.Game, dataViewBinding, 0);

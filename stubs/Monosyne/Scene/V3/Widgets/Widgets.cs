@@ -493,7 +493,7 @@ namespace Monosyne.Scene.V3.Widgets
 
         public float WheelSensitivity { get; set; } = 1f;
 
-        public int HoverPointerType { get; set; }
+        public Monosyne.Input.PointerType HoverPointerType { get; set; }
 
         public SizeMode SizeMode { get; set; }
 
