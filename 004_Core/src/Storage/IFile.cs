@@ -16,5 +16,9 @@ namespace Core.Storage
     /// Deletes the file and ignores any failure.
     /// </summary>
     void DeleteSafe();
+    /// <summary>
+    /// Reloads what Exists and Size report.
+    /// </summary>
+    void Refresh();
   }
 }

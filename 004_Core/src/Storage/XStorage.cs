@@ -121,6 +121,13 @@ namespace Core.Storage
       System.IO.File.Delete(Path);
     }
 
+    /// <summary>
+    /// Exists and Size read the file system on each call, so nothing is held to reload.
+    /// </summary>
+    public void Refresh()
+    {
+    }
+
     public void DeleteSafe()
     {
       try

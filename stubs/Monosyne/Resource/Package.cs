@@ -39,6 +39,9 @@ namespace Monosyne.Resource.Package
     {
         /// <summary>Whether the stream starts like a package: it is readable and not empty.</summary>
         public static bool CheckFile(Stream stream) => stream != null && stream.CanRead && stream.Length > 0;
+
+        /// <summary>Success when the stream starts like a package (see above); the CRC is not computed.</summary>
+        public static ResultCode CheckFile(Stream stream, uint crc, bool checkCrc) => CheckFile(stream) ? ResultCode.Success : ResultCode.Failed;
     }
 
 

@@ -14,6 +14,9 @@ namespace Monosyne.Storage
         }
 
 
+        public static ZipArchive CreateZipArchive(this IFileStorage storage, string name, bool cached) => CreateZipArchive(storage, name);
+
+
         public static PackageSource CreateBinaryPackage(this IFileStorage storage, string name)
         {
             Stream stream = storage.OpenStream(name);

@@ -37,8 +37,8 @@ namespace BB.Features.EditProfile.FirstTimeUserExperience
             FeatureControllerBase controller = null;
             if (_settings.IsProfileFeatureActive && feature.IsPopup && feature.Trigger.In(_loginEventTriggers))
             {
-                // The popup gets an overlay and replaces the current scene.
-                FeatureControllerParameters parameters = new FeatureControllerParameters(feature, hasOverlay: true, replaceScene: true);
+                // The parameters hold no overlay or scene options any more; their defaults apply.
+                FeatureControllerParameters parameters = new FeatureControllerParameters(feature);
                 controller = _controllerFactory.CreateEx<LoginSuggestionFeatureController, FeatureControllerParameters>(parameters).WithContext(viewContext).Build();
             }
 

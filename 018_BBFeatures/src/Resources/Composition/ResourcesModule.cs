@@ -161,7 +161,7 @@ namespace BB.Features.Resources.Composition
                 .SingleInstance();
 
             // RemoteResourceStorage (for downloads)
-            container.Register<IRemoteResourceStorage, RemoteResourceStorage>()
+            container.Register<RemoteResources.IRemoteResourceStorage, RemoteResourceStorage>()
                 .WithResolveNamedParameter(typeof(IDirectory), Downloads)
                 .SingleInstance();
 
@@ -302,7 +302,7 @@ namespace BB.Features.Resources.Composition
 
             // This resolves the keyed provider. An unkeyed ApplicationSetttingsProvider would not
             // read from the CheckPackageFileSettings storage.
-            container.Register<ICheckPackageFileSettings, CheckPackageFileSettings>()
+            container.Register<ICheckPackageFileSettings, Remote.CheckPackageFileSettings>()
                 .WithResolveNamedParameter(typeof(ApplicationSetttingsProvider), CheckPackageFileSettings)
                 .SingleInstance();
 

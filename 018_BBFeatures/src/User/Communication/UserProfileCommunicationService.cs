@@ -74,7 +74,7 @@ namespace BB.Features.User.Communication
 
             // WhenAll completes only when every task finishes, so a single failure fails the whole
             // edit screen load and no partial model is built.
-            OperationResult result = await strategy.ExecuteAsync (() =>
+            IOperationResult result = await strategy.ExecuteAsync (() =>
                 Task.WhenAll (
                     getEmailRewardTask,
                     getProfileConfigTask,
@@ -242,7 +242,7 @@ namespace BB.Features.User.Communication
 
         private async Task<RewardModel> GetEmailRewardsAsync ()
         {
-            GetEmailRewardsResponse response = await _userApi.GetEmailVerificationRewardAsync ();
+            GetEmailVerificationRewardResponse response = await _userApi.GetEmailVerificationRewardAsync ();
             var model = RewardDataConverter.ToModel (response.reward);
             return model;
         }

@@ -27,7 +27,7 @@ namespace Monosyne.Scene.V3
 
         public ITextRenderer TextRenderer { get; }
 
-        public Color WatermarkColor { get; set; } = Color.Gray;
+        public ColorModel WatermarkColor { get; } = new ColorModel { Color = Color.Gray };
 
         public SubLayersModel SubLayersModel { get; } = new SubLayersModel();
 

@@ -101,7 +101,7 @@ namespace BB.Features.User.Inventory.PowerUps
                 var gameInfoPowerUps = _session.GameInfo.PowerUps;
                 // Power-up rewards in the same response are already counted in the hash. They are
                 // subtracted below so that applying those rewards later does not count them twice.
-                var powerupRewards = response.Enumerate().Where(x => x != null && x.type_id == RewardType.Powerups).ToList();
+                var powerupRewards = ((IDataEnumerator<RewardDto>)response).Enumerate().Where(x => x != null && x.type_id == RewardType.Powerups).ToList();
                 
                 foreach (var powerupData in powerupsHash)
                 {
