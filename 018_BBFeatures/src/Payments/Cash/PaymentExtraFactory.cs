@@ -1,46 +1,29 @@
-using System;
-using BB.Features.Communication;
+using BB.Features.Payments.Flows.Modules.Cash.Core.Factories;
 using BB.Features.Payments.Flows.Modules.Cash.Core.Models;
-using BB.Features.Utils;
-using BB.Utils;
+using BB.Features.Payments.Flows.Modules.Cash.Models;
+using BB.Features.Payments.Models;
 
 namespace BB.Features.Payments.Cash
 {
     /// <summary>
-    /// Builds the extra of a cash payment from the product of the older cash payment flow: a fresh
-    /// purchase GUID and start time each call, the signed-in user and the current scene, and the
-    /// product's extra fields beside the named ones.
+    /// Builds the extra of a cash payment from the product of the older cash payment flow: the
+    /// product is taken as the cash flow's product, the way ExecuteProductPurchaseCommand takes it,
+    /// and the cash flow's converter makes its extra.
     /// </summary>
-    public class PaymentExtraFactory : IPaymentExtraFactory
+    internal class PaymentExtraFactory : IPaymentExtraFactory
     {
-        private readonly GameSession _gameSession;
-        private readonly ISceneHolder _sceneHolder;
+        private readonly ICashPaymentExtraConverter _extraConverter;
 
-        public PaymentExtraFactory(GameSession gameSession, ISceneHolder sceneHolder)
+        public PaymentExtraFactory(ICashPaymentExtraConverter extraConverter)
         {
-            _gameSession = gameSession;
-            _sceneHolder = sceneHolder;
+            _extraConverter = extraConverter;
         }
 
         public PaymentExtra Create(ProductModel product)
         {
-            var extra = new PaymentExtra
-            {
-                ProductId = product.Id,
-                ProductSku = product.Sku,
-                Cost = product.Cost,
-                CurrencyType = product.Currency,
-                ProductUrl = product.Url,
-                PurchaseType = product.PurchaseType,
-                PurchaseContext = product.PurchaseContext,
-                PurchaseGuid = Guid.NewGuid().ToString("N"),
-                StartTime = Time.UnixTimestamp,
-                UserId = _gameSession.UserProfile.UserId,
-                RefId = _sceneHolder.RefId,
-                Scene = _sceneHolder.SceneString
-            };
-            extra.SetExtraFields(product.Extra);
-            return extra;
+            return _extraConverter.ConvertToExtra(new CashPaymentProduct(product.Id, product.Sku, product.Cost,
+                product.Currency, product.Url, product.PurchaseType, product.PurchaseContext,
+                PaymentProductContext.CreateFrom(product.Extra)));
         }
     }
 }
