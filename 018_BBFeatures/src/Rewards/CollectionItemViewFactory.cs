@@ -13,6 +13,7 @@ using BB.Features.Models.Collections;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;
 using BB.Features.Rewards.Views;
+using BB.Utils;
 using Core;
 using Monosyne;
 using Monosyne.Renderers;
@@ -99,7 +100,7 @@ namespace BB.Features.Rewards
 
         public ICollectionItemView CreateCollectionItemView(int itemId)
         {
-            var view = _uiFactory.Create<ICollectionItemView>(GetCollectionItemPath(itemId), initiateView: true);
+            var view = _uiFactory.Create<ICollectionItemView>(GetCollectionItemPath(itemId), initialize: true);
             if (CollectionItemIsHardToGet(itemId))
             {
                 view.ShowHardToGet();
@@ -139,7 +140,7 @@ namespace BB.Features.Rewards
 
         public ICollectionItemAmountView CreateAmountView(bool isHardToGet)
         {
-            var amountView = _uiFactory.Create<ICollectionItemAmountView>(_collectionItemsPathResolver.ResolveCollectionItemAmountPath(), initiateView: true);
+            var amountView = _uiFactory.Create<ICollectionItemAmountView>(_collectionItemsPathResolver.ResolveCollectionItemAmountPath(), initialize: true);
             if (isHardToGet)
             {
                 amountView.ShowHardToGet();
@@ -169,7 +170,7 @@ namespace BB.Features.Rewards
         private ICollectionItemTemplateView CreateTemplateView<TTemplateView>(string path)
             where TTemplateView : ICollectionItemTemplateView
         {
-            return (ICollectionItemTemplateView)_uiFactory.Create<TTemplateView>(path, initiateView: true);
+            return (ICollectionItemTemplateView)_uiFactory.Create<TTemplateView>(path, initialize: true);
         }
 
         private string GetCollectionItemPath(int collectionItemId) => _collectionItemsPathResolver.ResolveCollectionItemPath(collectionItemId);

@@ -5,6 +5,7 @@ using Core;
 using Core.Utils;
 using BB.Features.Rewards.Views;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -107,7 +108,7 @@ namespace BB.Features.Rewards
                 }
             }
 
-            void CreateRewards(RewardModel[] rewards)
+            void CreateRewards(IEnumerable<RewardModel> rewards)
             {
                 foreach (var reward in rewards)
                 {

@@ -669,7 +669,7 @@ namespace BB.Features.Rewards
             // The numeric id is translated into the node id that is searched for inside the
             // emoticon view.
             var emoticonId = StaticEmoticons.GetEmoticonId(id);
-            var image = poolItem.Content.FindById(emoticonId);
+            var image = poolItem.Content.FindById<ContainerNode>(emoticonId);
             if (image != null)
             {
                 // The image is detached so that it can live on as the root of the reward view.

@@ -46,7 +46,7 @@ namespace BB.Features.Rewards
                     // Tapping outside the popup does not close it, so the continue or back button
                     // is the only way out.
                     return await _showPopupCommand.ShowPopupAsync(
-                        contentView: popup,
+                        popup: popup,
                         viewContext: viewContext ?? controller.ViewContext,
                         cancellationToken: controller.StopToken,
                         showingBehavior: ShowingBehaviors.DefaultNoTapOutside);

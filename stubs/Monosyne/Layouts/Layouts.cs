@@ -167,7 +167,7 @@ namespace Monosyne.Layouts.Segments
 
         public Size HorizontalPadding { get; set; }
 
-        public int VerticalPadding { get; set; }
+        public Size VerticalPadding { get; set; }
 
         public int HorizontalSpacing { get; set; }
 

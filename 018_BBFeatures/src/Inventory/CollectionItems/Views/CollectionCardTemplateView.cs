@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Assets.Download;
 using BB.Features.Inventory.CollectionItems.Models;
 using BB.Features.Inventory.CollectionItems.Views.CollectionItemComponents;
+using BB.Features.Models.Collections;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;

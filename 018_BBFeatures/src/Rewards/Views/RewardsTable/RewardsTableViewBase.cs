@@ -10,6 +10,7 @@ namespace BB.Features.Rewards.Views.RewardsTable
     using Monosyne.Scene.V3.Layout;
     using PowerUps.Models;
     using Utils;
+    using BB.Utils;
     using TextModes = BB.Utils.TextModes;
     using XLog;
 
