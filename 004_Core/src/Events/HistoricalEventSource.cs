@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Core.Events
 {
@@ -30,6 +32,18 @@ namespace Core.Events
       for (var i = 0; i < count; i++)
         handler();
       Subscribe(handler);
+    }
+
+    /// <summary>
+    /// Completes at once when raised since the last Clear, else with the next Raise, or as
+    /// cancelled when the token is cancelled first.
+    /// </summary>
+    public Task<IOperationResult> WaitFirst(CancellationToken token)
+    {
+      lock (_historySync)
+        if (_raisedCount > 0)
+          return Task.FromResult<IOperationResult>(OperationResult.Completed);
+      return WaitSafeAsync(token);
     }
 
     public void Clear()
@@ -71,6 +85,38 @@ namespace Core.Events
       foreach (var value in history)
         handler(value);
       Subscribe(handler);
+    }
+
+    /// <summary>
+    /// Completes with the first value, raised before or after the call, that the predicate
+    /// accepts, or as cancelled when the token is cancelled first.
+    /// </summary>
+    public Task<OperationResult<T>> WaitFirst(Func<T, bool> predicate, CancellationToken token)
+    {
+      lock (_history)
+        foreach (var value in _history)
+          if (predicate(value))
+            return Task.FromResult(new OperationResult<T>(value));
+      if (token.IsCancellationRequested)
+        return Task.FromResult(new OperationResult<T>());
+
+      var completion = new TaskCompletionSource<OperationResult<T>>(TaskCreationOptions.RunContinuationsAsynchronously);
+      Action<T> handler = null;
+      var registration = token.Register(() =>
+      {
+        Unsubscribe(handler);
+        completion.TrySetResult(new OperationResult<T>());
+      });
+      handler = value =>
+      {
+        if (!predicate(value))
+          return;
+        Unsubscribe(handler);
+        registration.Dispose();
+        completion.TrySetResult(new OperationResult<T>(value));
+      };
+      Subscribe(handler);
+      return completion.Task;
     }
 
     public void Clear()

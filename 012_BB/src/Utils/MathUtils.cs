@@ -32,6 +32,11 @@ namespace BB.Utils
         /// <summary>
         /// Clamps value to the range; if minValue is greater than maxValue, minValue wins.
         /// </summary>
+        /// <summary>
+        /// The nearest whole number, halves to even (Math.Round).
+        /// </summary>
+        public static int Round(this float value) => (int)Math.Round(value);
+
         public static float GetInRange(this float value, float minValue, float maxValue)
         {
             if (value <= minValue)

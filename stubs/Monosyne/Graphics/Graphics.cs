@@ -152,6 +152,9 @@ namespace Monosyne.Graphics
 
             public override int? ImplementedInterfacesMask => _interfaceMask;
         }
+
+
+        public Effect CreateEffect(long interfaceMask) => CreateEffect((int)interfaceMask);
     }
 
 

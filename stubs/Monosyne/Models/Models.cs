@@ -233,5 +233,13 @@ namespace Monosyne
         {
             result = Matrix2D.Transform(point, Matrix2D.Invert(transform.Transform));
         }
+
+
+        /// <summary>Maps a world point into the space the transform leads from; false when the matrix has no inverse.</summary>
+        public bool TryInvertTransformVector(ref Vector2D point, out Vector2D result)
+        {
+            InvertTransformVector(this, point, out result);
+            return !float.IsNaN(result.X) && !float.IsInfinity(result.X) && !float.IsNaN(result.Y) && !float.IsInfinity(result.Y);
+        }
     }
 }

@@ -10,6 +10,8 @@ namespace Monosyne
             public static readonly Func<float, float> EaseInOnUnitIntervalDelegate = Utils.Tweeners.Quad.EaseInOnUnitIntervalDelegate;
 
             public static float EaseInOut(float t, float start, float change) => start + change * Utils.Tweeners.Quad.EaseInOutOnUnitInterval(t);
+
+            public static readonly Func<float, float> EaseOutOnUnitIntervalDelegate = Utils.Tweeners.Quad.EaseOutOnUnitIntervalDelegate;
         }
 
         public static class Back

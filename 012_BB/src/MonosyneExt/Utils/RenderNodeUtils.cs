@@ -27,7 +27,7 @@ namespace BB.MonosyneExt.Utils
                 });
         }
 
-        public static IDisposable Highlight(DedicatedRenderNode dedicatedRenderer, params AbstractNode[] nodes)
+        public static IDisposable Highlight(this DedicatedRenderNode dedicatedRenderer, params AbstractNode[] nodes)
         {
             // One exclusion per node; the same array is kept so disposing removes exactly these.
             var exclusions = nodes.SelectArray<AbstractNode, IDedicatedRenderExclusion>(node => new RegularExclusion(node));

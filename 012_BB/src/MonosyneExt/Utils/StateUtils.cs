@@ -74,20 +74,36 @@ namespace BB.MonosyneExt.Utils
             if (condition == WaitForStateCondition.Exit)
                 return WaitForStateExitAsync(toState);
 
-            // Only one level of children is checked; deeper descendants do not count as reached.
-            foreach (var state in holder.StateMachine.GetActiveStates())
+            var toStateMachine = holder.StateMachine.FindStateById(stateId);
+            if (condition == WaitForStateCondition.CurrentStateEnd)
             {
-                if (state == toState)
+                // Only a run of the enter action going on now is waited for.
+                var enterAction = toStateMachine.EnterAction;
+                if (enterAction == null || !enterAction.IsStarted || enterAction.IsDone)
                     return Task.CompletedTask;
-
-                foreach (var child in state.Children)
-                    if (child == toState)
+                condition = WaitForStateCondition.Done;
+            }
+            else if (condition == WaitForStateCondition.BecameIfIs)
+            {
+                // An active state is waited for again: its next enter action's end.
+                condition = WaitForStateCondition.Done;
+            }
+            else
+            {
+                // Only one level of children is checked; deeper descendants do not count as reached.
+                foreach (var state in holder.StateMachine.GetActiveStates())
+                {
+                    if (state == toState)
                         return Task.CompletedTask;
+
+                    foreach (var child in state.Children)
+                        if (child == toState)
+                            return Task.CompletedTask;
+                }
             }
 
             var taskSource = new TaskCompletionSource<Unit>();
 
-            var toStateMachine = holder.StateMachine.FindStateById(stateId);
             if (toStateMachine.EnterAction != null)
             {
                 // Declared before the lambda so the handler can remove itself on the first call

@@ -19,6 +19,23 @@ namespace BB.MonosyneExt.Utils
 		/// <summary>
 		/// Another name for Beginning: the state is entered.
 		/// </summary>
-		Enter = Beginning
+		Enter = Beginning,
+		/// <summary>
+		/// The state's enter action has ended, waited for even when the state is active already
+		/// (its next run).
+		/// </summary>
+		BecameIfIs,
+		/// <summary>
+		/// The run of the state's enter action now going on ends; at once when none is running.
+		/// </summary>
+		CurrentStateEnd,
+		/// <summary>
+		/// Other names: at once when the state is active, else when it is entered (Entering,
+		/// StateChanged, Any) or its enter action has ended (IsOrBecameIfNot).
+		/// </summary>
+		Entering = Beginning,
+		StateChanged = Beginning,
+		Any = Beginning,
+		IsOrBecameIfNot = Done
 	}
 }

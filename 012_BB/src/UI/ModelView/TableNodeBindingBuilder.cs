@@ -25,7 +25,7 @@ namespace BB.UI.ModelView
         /// Calling this again with the same TViewModel throws inside Bind; the pool for an already
         /// registered view type is dropped.
         /// </summary>
-        public TableNodeBindingBuilder Add<TViewModel, TView>(Func<IScrollItem> factory, int initialCapacity)
+        public TableNodeBindingBuilder Add<TViewModel, TView>(Func<IScrollItem> factory, int initialCapacity = 0)
             where TView : IDataView<TViewModel>
         {
             var pool = new ObjectPool<IScrollItem>(factory, initialCapacity);

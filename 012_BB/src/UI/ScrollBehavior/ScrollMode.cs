@@ -9,6 +9,11 @@ namespace BB.UI.ScrollBehavior
         Horizontal,
         Default = Vertical,
         // The chest summary table scrolls its window of rows vertically.
-        Window = Vertical
+        Window = Vertical,
+        // The chef garden's seeds menu and pantry tooltip scroll a row of columns one item wide;
+        // the golden pantry's shelves scroll down one shelf a fling.
+        ScrollOnFrame = Horizontal,
+        ByColumn = Horizontal,
+        OneShotFling = Vertical
     }
 }

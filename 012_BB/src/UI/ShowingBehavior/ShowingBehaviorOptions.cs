@@ -147,6 +147,15 @@ namespace BB.UI.ShowingBehavior
         BlockViewInput = LockInput,
         WaitForShow = AwaitShowing,
         WaitForHide = AnimatedHide,
-        Ui = ShowOverlay
+        Ui = ShowOverlay,
+        // The chef garden's close confirmation and tiers map popups' names; no showing behaviour
+        // reads them: other names of existing options (over the overlay; other views hidden while
+        // shown and the topmost popup restored on hide), or the last bits like the chef options.
+        OverlayUI = ShowOverlay,
+        BackgroundUI = DeferDelayed,
+        DismissOnGlobalBackButtonIfFillBackButtonParameters = CloseRunningState,
+        KeepBackgroundUIIfFullscreen = ShowActive,
+        HideOthers = HideCurrent,
+        ShowOthers = WithRestoreTopmostPopup
     }
 }

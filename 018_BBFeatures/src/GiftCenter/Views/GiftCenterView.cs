@@ -21,6 +21,11 @@ namespace BB.Features.GiftCenter.Views
 	[ScreenTracking("GiftCenter")]
 	public class GiftCenterView : Popup<Unit>, IGiftCenterView
 	{
+		/// <summary>
+		/// The resources checkpoint preloaded before a gift center view is made.
+		/// </summary>
+		public const PackageAttributes.Checkpoints PreloadCheckpointBehavior = PackageAttributes.Checkpoints.GiftCenter;
+
 		[NotNull]
 		public ContainerNode FriendsCanvas {
 			get {

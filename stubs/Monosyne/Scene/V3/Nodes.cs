@@ -61,7 +61,7 @@ namespace Monosyne.Scene.V3
 
         public IReadOnlyList<AbstractNode> Children => _children;
 
-        public IReadOnlyList<AbstractNode> SortedChildren => _children.OrderBy(c => c.DrawOrder).ToList();
+        public SortedNodes SortedChildren => new SortedNodes(_children.OrderBy(c => c.DrawOrder).ToList());
 
         private Rectangle _boundingRect;
 

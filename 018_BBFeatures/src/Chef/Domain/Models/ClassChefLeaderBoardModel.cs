@@ -13,5 +13,10 @@ namespace BB.Features.Chef.Domain.Models
         }
 
         public override ChefLeaderBoardType Type => ChefLeaderBoardType.ChefClass;
+
+        /// <summary>
+        /// Whether the player has opened the tab of the class newly entered.
+        /// </summary>
+        public bool IsNewClassEnteredUserViewed { get; set; }
     }
 }

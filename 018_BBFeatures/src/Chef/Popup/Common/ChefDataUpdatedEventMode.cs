@@ -14,6 +14,8 @@ namespace BB.Features.Chef.Popup.Common
 		PantryPassIngredientsCollected = 4,
 		Full = GetDataReceived,
 		// The user's chef data is what the get-data request answers.
-		UserChefDataReceived = GetDataReceived
+		UserChefDataReceived = GetDataReceived,
+		// Collecting the pantry passes' ingredients is what updates the golden pantry.
+		GoldenPantryUpdated = PantryPassIngredientsCollected
 	}
 }

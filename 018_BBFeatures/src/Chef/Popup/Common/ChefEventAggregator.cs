@@ -114,6 +114,11 @@ namespace BB.Features.Chef.Popup.Common
         public readonly HistoricalEventSource LeaderBoardPageShowed = new HistoricalEventSource();
 
         public readonly EventSource LeaderBoardChangeClassAnimationShowed = new EventSource();
+        /// <summary>
+        /// Raised once the player has seen the tab of the chef class newly entered, so whatever
+        /// shows that class's rewards can refresh them; the raiser awaits the handlers.
+        /// </summary>
+        public readonly AsyncEventSource UpdateRewards = new AsyncEventSource();
         public readonly EventSource MenuCharacterShowRequested = new EventSource();
         public readonly EventSource MenuCharacterHideRequested = new EventSource();
         public readonly EventSource CategoryClosed = new EventSource();

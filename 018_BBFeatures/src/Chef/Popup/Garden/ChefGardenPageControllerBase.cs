@@ -170,7 +170,7 @@ namespace BB.Features.Chef.Popup.Garden
 			_chefGardenSeedsMenuPresenter.Initialize(this, _page.Content);
 			_boostsPanelPresenter.Initialize(this, _page.Content);
 			_tutorialDataProvider.Initialize(_garden);
-			_createControllerCommand.CreateAndAddController<ChefGardenHeaderController, ChefGarden>(this, _garden, content: Page.Content);
+			_createControllerCommand.CreateAndAddController<ChefGardenHeaderController, ChefGarden>(this, _garden, canvas: Page.Content);
 			_dynamicEffectsService.ActivateDynamicEffects(_page.Content, ContentSystem.PathUtils.GetFolderPath(pageContentFullName));
 		}
 

@@ -198,7 +198,7 @@ namespace BB.Features.Chef.Popup.IngredientsGifting {
             }
 
             FriendsModel.SetFriends(friends, _friendsIds.Length);
-            FriendsSelectionBehavior.SetFriends(FriendsModel.Friends, reinforce: true);
+            FriendsSelectionBehavior.SetFriends(FriendsModel.Friends, dropStates: true);
             UpdateMessageText();
             UpdateSelectedFriendsCount();
             FriendsView.UpdateData(FriendsModel, _friendsIds.Length);

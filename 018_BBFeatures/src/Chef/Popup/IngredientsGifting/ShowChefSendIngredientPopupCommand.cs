@@ -1,4 +1,5 @@
 using System.Threading;
+using Monosyne;
 using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.GiftCenter.Views;
@@ -42,8 +43,8 @@ namespace BB.Features.Chef.Popup.IngredientsGifting
 
             await _createControllerCommand
                 .CreateAndAddControllerAsync<ChefSendIngredientPopupController,
-                    ChefIngredientsGiftingPopupControllerBase.Parameters>(controller, parameters,
-                    viewContext: viewContext, token: token);
+                    ChefIngredientsGiftingPopupControllerBase.Parameters, Unit>(controller, parameters,
+                    viewContext: viewContext, cancellationToken: token);
         }
     }
 }

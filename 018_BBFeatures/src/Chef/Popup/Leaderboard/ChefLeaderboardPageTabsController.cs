@@ -349,7 +349,7 @@ namespace BB.Features.Chef.Popup.Leaderboard
             if (!_leaderBoardsModel.ChefClass.IsNewClassEnteredUserViewed)
             {
                 _leaderBoardsModel.ChefClass.IsNewClassEnteredUserViewed = true;
-                await _chefEventAggregator.DispatchAsync(ChefEventTypes.UpdateRewards);
+                await _chefEventAggregator.UpdateRewards.RaiseAsync();
             }
 
             _tabsComponent.HideChefClassLevelUpIndication();

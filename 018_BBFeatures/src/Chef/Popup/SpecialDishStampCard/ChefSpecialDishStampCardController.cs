@@ -150,7 +150,7 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard
             return ViewContext.ExecuteInChildAsync(viewContext =>
                 _createControllerCommand.CreateAndAddControllerAsync<ChefSpecialDishStampCardPopupController,
                     ChefSpecialDishStampCardPopupController.Parameters, Unit>(this, parameters, viewContext: viewContext,
-                    operationCanceller: StopToken));
+                    cancellationToken: StopToken));
         }
     }
 }

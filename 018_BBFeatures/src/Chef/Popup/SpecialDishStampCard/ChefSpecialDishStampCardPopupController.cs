@@ -170,13 +170,13 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard
             var node = _popup.Content;
 
             _createControllerCommand
-                .CreateAndAddController<ChefSpecialDishCollectionTableController, Parameters>(this, _parameters, node: node);
+                .CreateAndAddController<ChefSpecialDishCollectionTableController, Parameters>(this, _parameters, canvas: node);
 
             _createControllerCommand
-                .CreateAndAddController<ChefSpecialDishMilestonesController, Parameters>(this, _parameters, node: node);
+                .CreateAndAddController<ChefSpecialDishMilestonesController, Parameters>(this, _parameters, canvas: node);
 
             _createControllerCommand
-                .CreateAndAddController<ChefSpecialDishHeaderController>(this, node: node);
+                .CreateAndAddController<ChefSpecialDishHeaderController>(this, canvas: node);
 
             if (_parameters.Mode == ChefSpecialDishStampCardPopupMode.MilestoneCompletion)
             {
@@ -184,7 +184,7 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard
                     .CreateAndAddController<ChefSpecialDishMilestoneCongratulationController, Parameters>(
                         this,
                         _parameters,
-                        node: node);
+                        canvas: node);
             }
         }
 

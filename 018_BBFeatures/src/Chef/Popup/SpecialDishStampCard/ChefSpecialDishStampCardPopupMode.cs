@@ -7,6 +7,9 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard
     {
         Default,
         Cooking,
-        MilestoneCompletion
+        MilestoneCompletion,
+        // The milestones' name for the plain mode, where the bar shows the progress as it is and no
+        // step is animated.
+        ProgressBarIncrement = Default
     }
 }

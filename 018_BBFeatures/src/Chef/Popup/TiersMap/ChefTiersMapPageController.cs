@@ -90,7 +90,7 @@ namespace BB.Features.Chef.Popup.TiersMap
                 // The popup gets its own child view context and is parented to this page's content
                 // node; this await lasts until the popup controller completes.
                 await _createControllerCommand.CreateAndAddControllerAsync<ChefTiersMapPopupController,
-                    ChefTiersMapPopupController.Parameters, Unit>(this, parameters, viewContext: ViewContext.CreateChild(), parentNode: _page.Content);
+                    ChefTiersMapPopupController.Parameters, Unit>(this, parameters, viewContext: ViewContext.CreateChild(), canvas: _page.Content);
                 if (IsControllerDead)
                     return;
             }

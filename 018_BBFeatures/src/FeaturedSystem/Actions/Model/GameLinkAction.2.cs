@@ -124,6 +124,10 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 		CcpaPrivacyPolicy,
 		ShowRequestIdfaTrackingDialog,
 		OpenNotificationsSettings,
-		Pvp
+		Pvp,
+		// Targets the chef's banners close the feature for; no link name maps to them yet.
+		Chef,
+		Inventory,
+		CookingTable
 	}
 }

@@ -736,6 +736,12 @@ namespace Monosyne.Scene.V3.Widgets
         protected virtual void DoIndexTouch(Index index) => IndexTouch?.Invoke(index);
 
         protected virtual void DoIndexTouchUp(Index index) => IndexTouchUp?.Invoke(index);
+
+
+        /// <summary>The columns follow the data model; the count given here is not kept.</summary>
+        public TableNode(Game game, int columnsCount) : this(game)
+        {
+        }
     }
 
 

@@ -16,7 +16,7 @@ namespace BB.Features.Chef.Popup.Garden.Boosts
     /// Presents the auto-watering boost, switching to elite visuals and rules when the elite
     /// subscription is active.
     /// </summary>
-    internal class AutoWateringBoostButtonPresenter : ChefGardenBoostButtonPresenterBase
+    internal class AutoWateringBoostButtonPresenter : ChefGardenBoostButtonPresenterBase, IChefGardenBoostButtonPresenter
     {
         public AutoWateringBoostButtonPresenter(
             Func<ContainerNode, IAutoWateringBoostButtonComponent> boostButtonFactory,

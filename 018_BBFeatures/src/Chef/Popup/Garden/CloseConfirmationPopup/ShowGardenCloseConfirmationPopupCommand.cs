@@ -36,12 +36,12 @@ namespace BB.Features.Chef.Popup.Garden.CloseConfirmationPopup
         public Task<OperationResult<bool>> ExecuteAsync(IViewContext viewContext, CancellationToken token)
         {
             // The popup path depends on the session id, so each chef session can use its own asset
-            // for this popup. Passing popup as null means a new instance is created for every
+            // for this popup. No afterPopupCreated action: a new instance is created for every
             // call.
             return _showPopupCommand.CreateAndShowPopupAsync<IGardenCloseConfirmationPopup, bool>(
                 _pathResolver.GetGardenCloseConfirmationPopupPath(_chefSession.Id),
-                viewContext, token, popup: null,
-                behavior: _showingBehaviorFactory.Setup(SetupDefaultOptions).Create());
+                viewContext, token, afterPopupCreated: null,
+                showingBehavior: _showingBehaviorFactory.Setup(SetupDefaultOptions).Create());
         }
         
         /// <summary>

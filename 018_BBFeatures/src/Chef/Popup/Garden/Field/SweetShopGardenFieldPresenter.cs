@@ -117,7 +117,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
             var plantedSpots = PreviousSpots.Where(s => !(s is ChefGardenReadySpot)).ToList();
             // Intersect keeps elements of the first sequence, so the results are the current ready
             // spots whose position was planted before.
-            var readySpots = allReadySpots.Intersect(plantedSpots, _spotPositionEqualityComparer).OfType<ChefGardenReadySpot>().ToList();
+            var readySpots = Enumerable.Intersect(allReadySpots, plantedSpots, _spotPositionEqualityComparer).OfType<ChefGardenReadySpot>().ToList();
             // Spots planted before but no longer planted now (for example, turned ready) still
             // need a watering animation, so they are added back alongside the currently planted
             // ones.

@@ -48,9 +48,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
             ButtonClicked += seed => _model.DoPlant(seed);
 
             var ingrPlaceholder = rootNode.FindByIdAndVerify<ContainerNode>(id: "ingr_plc");
-            // keepLoadedContent keeps the ingredient image loaded when Path changes, so rebinding
-            // while scrolling does not drop it.
-            _ingredient = new RemoteResourceNode<RemoteResourceContentView>(ingrPlaceholder.Game, loader, keepLoadedContent: true)
+            _ingredient = new RemoteResourceNode<RemoteResourceContentView>(ingrPlaceholder.Game, loader)
             {
                 BoundingRect = ingrPlaceholder.BoundingRect
             };

@@ -91,7 +91,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
 
             // Initialize comes before UpdateDataModel so the binding and starting index are set
             // before items are bound.
-            tableComponent.Initialize(binding, initialIndex: selectedIndex);
+            tableComponent.Initialize(binding, initialColumnIndex: selectedIndex);
             tableComponent.UpdateDataModel(viewModels);
             // AllIngredients is indexed by the seed id, so seed ids and ingredient ids are the
             // same number here.
@@ -143,10 +143,9 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
             return new OperationResult<IDataViewBinding>(
                 new TableNodeBindingBuilder()
                     .Add<ChefDishIngredientInfoPopupViewModel, ChefDishIngredientInfoPopupView>(
-                        viewFunc: () => _uiFactory.Create<ChefDishIngredientInfoPopupView>(
-                            path: _pathResolver.GetDishTemplatePath(_chefSession.Id, ChefDishTemplateType.IngredientInfoPopup),
-                            deepCopy: true),
-                            views: dishViews)
+                        factory: () => _uiFactory.Create<ChefDishIngredientInfoPopupView>(
+                            path: _pathResolver.GetDishTemplatePath(_chefSession.Id, ChefDishTemplateType.IngredientInfoPopup)),
+                            initialViews: dishViews)
                     .Build());
         }
 
@@ -224,8 +223,8 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
         {
             return new TableNodeBindingBuilder()
                 .Add<ChefGardenIngredientInfoPlantingContentViewModel, ChefGardenIngredientInfoPlantingContentView>(
-                    viewFunc: CreatePlantingContentView,
-                    viewsCount: MaxPlantingViewsVisible)
+                    factory: CreatePlantingContentView,
+                    initialCapacity: MaxPlantingViewsVisible)
                 .Build();
         }
 
@@ -235,7 +234,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
         private IScrollItem CreatePlantingContentView()
         {
             var path = _pathResolver.GetGardenIngredientInfoPlantingContentPath(_chefSession.Id);
-            var view = _uiFactory.Create<ChefGardenIngredientInfoPlantingContentView>(path, deepCopy: true);
+            var view = _uiFactory.Create<ChefGardenIngredientInfoPlantingContentView>(path);
             // Every page is limited to MaxDishesCount dish views, matching the removing popup.
             view.Initialize(CreateContentBinding());
             return view;
@@ -246,9 +245,8 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
             var dishTemplatePath = _pathResolver.GetDishTemplatePath(_chefSession.Id, ChefDishTemplateType.IngredientInfoPopup);
             return new TableNodeBindingBuilder()
                 .Add<ChefDishIngredientInfoPopupViewModel, ChefDishIngredientInfoPopupView>(
-                    viewFunc: () => _uiFactory.Create<ChefDishIngredientInfoPopupView>(
-                        path: dishTemplatePath,
-                        deepCopy: true),
+                    factory: () => _uiFactory.Create<ChefDishIngredientInfoPopupView>(
+                        path: dishTemplatePath),
                     MaxDishesCount)
                 .Build();
         }

@@ -51,7 +51,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
         /// </summary>
         protected override async void OnStart()
         {
-            await _showPopupCommand.Execute(Popup);
+            await _showPopupCommand.ShowPopupAsync(Popup, ViewContext, StopToken);
 
             Popup.ConfirmedClicked += OnConfirmedClicked;
             Popup.ChangePicksClicked += OnChangePicksClicked;

@@ -50,7 +50,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Confirmation
         {
             var popup = _uiFactory.Create<IGoldenPantryConfirmPicksPopup>(
                 _pathResolver.GetGoldenPantryConfirmPicksPopupPath(Session.Id),
-                instantiate: true
+                initialize: true
                 );
 
             popup.ConfigureIngredientsTable(

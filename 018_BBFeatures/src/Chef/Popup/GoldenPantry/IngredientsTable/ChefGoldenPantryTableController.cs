@@ -146,6 +146,17 @@ namespace BB.Features.Chef.Popup.GoldenPantry.IngredientsTable
             _tableComponent.BlockEvents(false);
         }
 
+        /// <summary>
+        /// The shelves set off in OnStart scroll back to the top once the doors are open.
+        /// </summary>
+        private async void OnGoldenPantryPageDoorsOpened()
+        {
+            if (_config.AutoScrollEnabled)
+            {
+                await _tableComponent.ScrollToTopAsync(_config);
+            }
+        }
+
         private void OnIngredientClicked(ViewModelBase viewModel)
         {
             var vm = (ChefGoldenPantryIngredientViewModel) viewModel;

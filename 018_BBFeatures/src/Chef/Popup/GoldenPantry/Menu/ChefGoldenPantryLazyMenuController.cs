@@ -168,7 +168,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Menu
                 if (isMenuAssetLoaded && !StopToken.IsCancellationRequested)
                 {
                     _createControllerCommand.CreateAndAddController<ChefGoldenPantryMenuController>(this,
-                        viewParent: _lazyMenuComponent.MenuPlaceholder);
+                        canvas: _lazyMenuComponent.MenuPlaceholder);
                 }
                 else
                 {

@@ -109,7 +109,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Menu
         /// </summary>
         protected override Task RestoreSessionStateAsync()
         {
-            OpenCategoryInternal(_chefSession.CurrentCategory, openDishCategory: false);
+            OpenCategoryInternal(_chefSession.CurrentCategory, animateDishes: false);
             return MenuView.ShowCollapsedAsync(StopToken);
         }
 
@@ -120,7 +120,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.Menu
         protected override void OnChefDataUpdated(ChefDataUpdatedEventMode mode)
         {
             base.OnChefDataUpdated(mode);
-            UpdateMenuView(includeCurrentCookingDish: true, animated: true);
+            UpdateMenuView(withBackground: true, withCompletions: true);
             UpdateIdleAnimationStates();
         }
 

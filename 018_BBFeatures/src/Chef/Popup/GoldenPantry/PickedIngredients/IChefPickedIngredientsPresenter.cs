@@ -10,7 +10,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.PickedIngredients
     /// <summary>
     /// Presents picked ingredients in the basket.
     /// </summary>
-    internal interface IChefPickedIngredientsPresenter : IChefViewPresenter<ContainerNode>
+    internal interface IChefPickedIngredientsPresenter : IChefViewPresenter<ContainerNode>, System.IDisposable
     {
         /// <summary>
         /// Changes an ingredient already shown; add and remove handle new and removed ones.

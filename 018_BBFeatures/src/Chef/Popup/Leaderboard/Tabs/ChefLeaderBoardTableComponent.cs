@@ -278,7 +278,7 @@ namespace BB.Features.Chef.Popup.Leaderboard.Tabs
             // Drawn above every table row so the flying row stays visible while it passes over
             // them.
             view.Content.DrawOrder = int.MaxValue;
-            _table.AddContent(view);
+            _table.AddContent(view.Content);
             return view;
         }
 

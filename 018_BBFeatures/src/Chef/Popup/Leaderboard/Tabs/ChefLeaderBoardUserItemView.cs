@@ -194,7 +194,7 @@ namespace BB.Features.Chef.Popup.Leaderboard.Tabs
         private async Task OnBlinkAsync()
         {
             // Rows that are not currently attached to the scene skip the blink animation.
-            if (!_rootNode.HasParent) return;
+            if (!_rootNode.HasParent()) return;
             // The multi-mask is turned off while animating and the default effect is put back
             // afterwards, so the row ends in the same render state as after ToDefaultState.
             DisableMultiMask();

@@ -32,7 +32,7 @@ namespace BB.Features.Chef.Popup.Main.Background
         {
             // The path is resolved per chef session, so each session can load a different
             // background.
-            _background = _uiFactory.Create<IChefMainAndKitchenPageBackgroundView>(_pathResolver.GetMainPageBackgroundPath(_chefSession.Id), scene: true);
+            _background = _uiFactory.Create<IChefMainAndKitchenPageBackgroundView>(_pathResolver.GetMainPageBackgroundPath(_chefSession.Id));
             _createControllerCommand.CreateAndAddController<ChefMainPageBackgroundController, IChefMainPageBackgroundView>(this, _background.MainPageBackground, canvas: _background.Content);
             _createControllerCommand.CreateAndAddController<ChefKitchenPageBackgroundController, IChefKitchenPageBackgroundView>(this, _background.KitchenPageBackground, canvas: _background.Content);
         }

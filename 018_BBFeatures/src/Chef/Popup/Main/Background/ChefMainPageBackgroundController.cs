@@ -37,7 +37,7 @@ namespace BB.Features.Chef.Popup.Main.Background
         {
             // The remote background is added into "bg_ph" once, at initialisation. Restarting does
             // not add it again.
-            var mainBackground = _uiFactory.Create<RemoteResourceContentView>(_pathResolver.GetMainBackgroundPath(_chefSession.Id), scene: true);
+            var mainBackground = _uiFactory.Create<RemoteResourceContentView>(_pathResolver.GetMainBackgroundPath(_chefSession.Id));
             _backgroundView.SetMainBackground(mainBackground);
         }
 

@@ -74,8 +74,8 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel
             _indicationStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("indication_states");
             // The garden and mission buttons each carry their own red dot, driven by a
             // "red_indication" state on the button widget.
-            _gardenRedIndicator = new FlagIndicator(gardenButtonWidget, "red_indication", on: "on", off: "off");
-            _missionRedIndicator = new FlagIndicator(missionButtonWidget, "red_indication", on: "on", off: "off");
+            _gardenRedIndicator = new FlagIndicator(gardenButtonWidget, "red_indication", visibleState: "on", invisibleState: "off");
+            _missionRedIndicator = new FlagIndicator(missionButtonWidget, "red_indication", visibleState: "on", invisibleState: "off");
             _clipSwitcherStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("clip_switch");
 
             LeaderBoardContainer = rootNode.FindByIdAndVerify<ContainerNode>("table_ph");

@@ -85,10 +85,10 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel
         private bool ShouldShowBrandingLogo => _chefSession.Restaurant.IsSpecialDishAvailable && !_chefSession.Restaurant.SpecialDish.Locked && _chefSession.Restaurant.IsSpecialDishCharactersEnabled;
         
         /// <summary>
-        /// True while the tutorial is on any step other than NoStep; while true, logo requests and
+        /// True while the tutorial is on any step other than None; while true, logo requests and
         /// the live special dish mark are suppressed.
         /// </summary>
-        private bool TutorialHasSteps => _chefTutorialStepsHolder.CurrentStep != ChefTutorialSteps.NoStep;
+        private bool TutorialHasSteps => _chefTutorialStepsHolder.CurrentStep != Tutorial.ChefTutorialStepId.None;
 
         public override bool HasFastInitialization => true;
 

@@ -431,6 +431,18 @@ namespace BB.Features.Chef.Popup.Main.Dish
 			}
 		}
 
+		/// <summary>
+		/// The ingredients fly from the cooked dish; the cooking flow then runs while the flow
+		/// lock is still held, and this completes when the flow has ended (or on stop).
+		/// </summary>
+		private Task ProcessSuccessResultAsync(DishModel dish)
+		{
+			InitializeFlyingIngredients(dish);
+			var flowEnded = _eventAggregator.CookingFlowEnded.WaitSafeAsync(StopToken);
+			_eventAggregator.CookingFlowRequested.Raise(dish);
+			return flowEnded;
+		}
+
 		private void InitializeFlyingIngredients(DishModel dish)
 		{
 			var images = dish.Ingredients

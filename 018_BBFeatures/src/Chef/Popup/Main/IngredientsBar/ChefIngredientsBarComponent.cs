@@ -129,7 +129,7 @@ namespace BB.Features.Chef.Popup.Main.IngredientsBar
 
         public AbstractNode[] GetIngredientsNodes()
         {
-            return _ingredientsTableNode.GetVisibleViewModelPairs()
+            return _ingredientsTableNode.GetVisibleViewModelPairs<IChefIngredientKitchenView, ChefIngredientKitchenViewModel>()
                 .Select(p =>p.Item1.FlyFromNode)
                 .ToArray();
         }
@@ -170,7 +170,7 @@ namespace BB.Features.Chef.Popup.Main.IngredientsBar
 
         public bool TryGetIngredientView(int ingredientId, out IChefIngredientKitchenView view)
         {
-            return _ingredientsTableNode.TryFindView(viewModel => viewModel.DishIngredient.Ingredient.Id == ingredientId, out view);
+            return _ingredientsTableNode.TryFindView<IChefIngredientKitchenView, ChefIngredientKitchenViewModel>(viewModel => viewModel.DishIngredient.Ingredient.Id == ingredientId, out view);
         }
 
         /// <summary>

@@ -294,7 +294,7 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup {
 
         private async Task<TierLevelUpHandlerResult> RunTierLevelUpAsync(TierLevelUpProgressModel model) {
             await AnimateTierLevelUpAsync(model);
-            this._rewardsManager.ClaimRewards(model.Reward);
+            this._rewardsManager.ClaimRewards(new[] { model.Reward });
             return await this._levelUpHandler.HandleAsync(this, model.Reward);
         }
 

@@ -80,8 +80,7 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable
                     ScrollMode.Horizontal,
                     _itemWidth,
                     _tableContainer.GetFramePulse(),
-                    centerView: true,
-                    animationDurationMs: itemAnimationDuration),
+                    scrollDurationMs: itemAnimationDuration),
             };
 
             _dishesTable.Scroll += OnScroll;

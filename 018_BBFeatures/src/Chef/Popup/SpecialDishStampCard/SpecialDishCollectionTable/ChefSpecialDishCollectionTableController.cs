@@ -126,9 +126,9 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard.SpecialDishCollectionTable
                     return new ChefPastSpecialDishViewModel(pastSpecialDish.Id, pastSpecialDish.Name,
                         pastSpecialDish.Order, pastSpecialDish.WasCooked, imagePath, signaturePath, isFirstItem, isLastItem);
                 case ChefActiveSpecialDishModel activeSpecialDish:
-                    // The cooked checkmark shows on the active dish only in Active mode; in any
-                    // other mode it stays hidden even when the dish was cooked.
-                    var wasCooked = _parameters.Mode == ChefMenuPageMode.Active && activeSpecialDish.WasCooked;
+                    // The cooked checkmark shows on the active dish only in the plain (Default) mode;
+                    // in any other mode it stays hidden even when the dish was cooked.
+                    var wasCooked = _parameters.Mode == ChefSpecialDishStampCardPopupMode.Default && activeSpecialDish.WasCooked;
                     return new ChefActiveSpecialDishViewModel(activeSpecialDish.Id, activeSpecialDish.Name,
                         activeSpecialDish.Order, wasCooked, activeSpecialDish.EndTime, activeSpecialDish.CookStateType,
                         imagePath, signaturePath, isFirstItem, isLastItem);

@@ -77,7 +77,7 @@ namespace BB.Features.Chef.Popup.Tutorial.Steps
             // it runs.
             context.FadeAnimator.FadeIn(0.8f, 500f);
 
-            var overlayStepContainer = context.Overlay.GetStepContainer(Id, subStepId: 1);
+            var overlayStepContainer = context.Overlay.GetStepContainer(Id, subStep: 1);
             // Places sub-step 1 over the ingredient by converting its position into the overlay
             // parent's space.
             overlayStepContainer.TransformModel.Position = gardenIngredientView.Content.CalculateRelativePosition(overlayStepContainer.Parent);

@@ -31,12 +31,10 @@ namespace BB.Features.Chef.Popup.Main.Headers.Common
             // The header asset path depends on both the session id and the header type, so each
             // session can ship its own cook-off header.
             var headerPath = _pathResolver.GetHeaderPath(_chefSession.Id, ChefHeaderType.CookOffChallenge);
-            var headerView = _uiFactory.Create<IChefCookOffChallengeHeaderView>(headerPath, destroyOnDispose: true);
+            var headerView = _uiFactory.Create<IChefCookOffChallengeHeaderView>(headerPath);
             var tooltip = _uiFactory.Create<IChefRecompletionTooltip>(
-                _pathResolver.GetRecompletionTooltipPath(_chefSession.Id),
-                destroyOnDispose: true);
-            // The tooltip is created separately and handed to the header, and it is also destroyed
-            // on dispose, like the header itself.
+                _pathResolver.GetRecompletionTooltipPath(_chefSession.Id));
+            // The tooltip is created separately and handed to the header.
             headerView.SetTooltip(tooltip);
 
             // Dynamic effects are looked up in the folder holding the header asset, so effects

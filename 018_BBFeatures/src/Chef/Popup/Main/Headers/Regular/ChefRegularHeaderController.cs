@@ -50,7 +50,7 @@ namespace BB.Features.Chef.Popup.Main.Headers.Regular
             _dynamicEffectsService.ActivateDynamicEffects(_headerView.Content, PathUtils.GetFolderPath(headerPath));
 
             _createControllerCommand.CreateAndAddController<ChefRegularMainHeaderController, IChefRegularHeaderMainComponent>(this, _headerView.MainHeaderView, canvas: _headerView.Content);
-            _createControllerCommand.CreateAndAddController<Kitchen.Headers.Regular.ChefRegularKitchenHeaderController, Kitchen.Headers.Regular.IChefRegularHeaderKitchenComponent>(this, _headerView.KitchenHeaderView, canvas: _headerView.Content);
+            _createControllerCommand.CreateAndAddController<Popup.Kitchen.Headers.Regular.ChefRegularKitchenHeaderController, Popup.Kitchen.Headers.Regular.IChefRegularHeaderKitchenComponent>(this, _headerView.KitchenHeaderView, canvas: _headerView.Content);
         }
 
         protected override void OnStart()

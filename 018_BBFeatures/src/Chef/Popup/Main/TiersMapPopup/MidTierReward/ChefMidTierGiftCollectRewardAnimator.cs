@@ -194,7 +194,7 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup.MidTierReward
 
 				await Task.WhenAny(pickNowEventTask, collectEventTask);
 				return pickNowEventTask.IsCompleted
-					? MidTierRewardPopupResult.PickNowPantryPass
+					? MidTierRewardPopupResult.PickNow
 					: MidTierRewardPopupResult.Collect;
 			}
 			else
@@ -319,7 +319,7 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup.MidTierReward
 
 			_collectCreditsRegistration = await _chefCollectCreditsAnimator.RegisterAnimationAsync(
 				ChefCollectCreditsAnimationMode.MidTierGiftCollectAnimation,
-				w => _flyAnimationComponent.PlayAnimationAsync(w, _giftView.CreditContainer), _viewContext);
+				w => _flyAnimationComponent.PlayAnimationAsync(w, _giftView.CreditContainer, CancellationToken.None), _viewContext, CancellationToken.None);
 		}
 
 		private void PlayStartCollectSound()

@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;

@@ -49,7 +49,7 @@ namespace BB.Features.Chef.Popup.Tutorial.Infrastructure.StepInitializers
             
             // Completes only once the main page reports ready; cancelling the token ends the wait
             // instead of leaving it pending.
-            await _eventAggregator.ChefPageReady.WaitFirst(readyPage => readyPage == ChefPage.Main, token);
+            await _eventAggregator.PageReady.WaitFirst(readyPage => readyPage == ChefPage.Main, token);
 
             return true;
         }

@@ -50,7 +50,7 @@ namespace BB.Features.Chef.Popup.Tutorial.Infrastructure.StepInitializers
             _navigationService.NavigateToPage(ChefPage.Garden);
             
             // Waits for the garden page to report ready; the token cancels the wait.
-            await _eventAggregator.ChefPageReady.WaitFirst(readyPage => readyPage == ChefPage.Garden, token);
+            await _eventAggregator.PageReady.WaitFirst(readyPage => readyPage == ChefPage.Garden, token);
 
             return true;
         }

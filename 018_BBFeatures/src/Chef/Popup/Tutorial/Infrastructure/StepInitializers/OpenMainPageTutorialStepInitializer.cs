@@ -50,7 +50,7 @@ namespace BB.Features.Chef.Popup.Tutorial.Infrastructure.StepInitializers
 
             _navigationService.NavigateToPage(ChefPage.Main);
 
-            await _eventAggregator.ChefPageReady.WaitFirst(readyPage => readyPage == ChefPage.Main, token);
+            await _eventAggregator.PageReady.WaitFirst(readyPage => readyPage == ChefPage.Main, token);
 
             return true;
         }
