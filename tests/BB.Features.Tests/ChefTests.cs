@@ -12,6 +12,18 @@ using BB.Features.Chef.Infrastructure.DisplayingRewardsRepository;
 using BB.Features.Chef.Popup.Common;
 using BB.Features.Chef.Popup;
 using BB.Features.Chef.Popup.Composition;
+using BB.Features.Chef.External.Composition;
+using BB.Features.Composition;
+using BB.Features.Resources;
+using BB.Utils;
+using BB.Features.Chef.Infrastructure;
+using BB.Features.Chef.Popup.Main.BannersPanel;
+using BB.Features.Chef.Popup.Leaderboard;
+using BB.Assets;
+using BB.Commands;
+using BB.UI.ShowingBehavior;
+using EventStream;
+using Monosyne.Scene.V3;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
 using BB.Features.ErrorHandling;
@@ -29,6 +41,7 @@ using Ioc.Autofac;
 using Monosyne.Threading;
 using Newtonsoft.Json;
 using Xunit;
+using static BB.Features.Tests.TournamentsTests;
 
 namespace BB.Features.Tests
 {
@@ -196,6 +209,99 @@ namespace BB.Features.Tests
                 Assert.Equal(RewardType.Credits, shown.Type);
                 Assert.Equal(50, shown.Amount);
                 Assert.Equal(0, navigation.Closed);
+            }
+        }
+        /// <summary>The chef popup's frame; no page reaches it on these paths.</summary>
+        private class ChefScreen : Popup<Monosyne.Unit>, IChefPopup
+        {
+            public ChefScreen(Monosyne.Game game) : base(new ContainerNode(game), null) { }
+            public BB.Features.Infra.Coordinators.IMusicPlayback BackgroundMusicPlayback => null;
+            public void SetPage(IChefPage view) => throw new InvalidOperationException("no page on this path");
+            public Task PlayOpenAnimationAsync(bool playIntroSound) => Task.CompletedTask;
+            public void SwapPages(IChefPage newView) => throw new InvalidOperationException("no page on this path");
+        }
+
+        [Fact]
+        public async Task Chef_popup_composed_by_the_chef_module_closes_at_once_when_the_servers_answer_says_the_chef_is_closed()
+        {
+            var game = new AgeGateTests.TestGame();
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer.Replace("status: 'Open'", "status: 'Closed'"));
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ChefModule().Load(builder);
+                new ShowingBehaviorModule().Load(builder);
+                builder.RegisterInstance<Monosyne.Game>(game);
+                builder.RegisterInstance(server).As<IChefApi>();
+                builder.RegisterInstance<IFeaturedDocksBadgeDataRepository>(new FeaturedDocksBadgeDataRepository(new CurrentThreadEnvironment()));
+                builder.RegisterInstance<IInboxTimersRepository>(new InboxTimersRepository());
+                builder.RegisterInstance<IStyleUiConverter>(new StyleUiConverter(null));
+                builder.RegisterInstance<IRewardConverter>(new RewardConverter(null, null, null));
+                builder.RegisterInstance<IFeatureFactory>(new NoFeatures());
+                builder.RegisterDelegate<Func<INetworkExecutionStrategyBuilder>>(c => () =>
+                    new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
+                builder.RegisterInstance<IShowErrorPopupCommand>(new ErrorPopups());
+                // What the analytics, featured system, music and resources modules register; nothing of theirs is on this path.
+                builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.Video.IVideoPlayerInstrumentationRegister>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.Video.IVideoPlayerAdditionalInstrumentationFactory>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.IGameInstrumentationFacade>());
+                builder.RegisterInstance(Answers.Of<global::EventStream.IEventStream>());
+                builder.RegisterInstance(Answers.Of<BB.Features.FeaturedSystem.Triggering.IFeaturedTriggeringSystem>());
+                builder.RegisterInstance(Answers.Of<BB.Features.ErrorHandling.IErrorHandler>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Infra.Coordinators.IMusicCoordinator>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Tutorial.Steps.ITutorialStepsRepository>());
+                builder.RegisterInstance(Answers.Of<BB.Features.FeatureFlags.IFeatureFlagsFacade>());
+                builder.RegisterInstance(Answers.Of<IInboxTimersFacade>());
+                builder.RegisterInstance(new BB.Features.LoadingMonitoring.LoadingMonitoringEventAggregator());
+                builder.RegisterInstance<IThreadGuard>(new ThreadGuard(new CurrentThreadEnvironment()));
+                builder.RegisterInstance(global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(), new System.IO.MemoryStream(new byte[0]))).As<global::DynamicConfig.IDynamicConfig>();
+                builder.RegisterDelegate<ICreateResourceCommand>(c => new LevelUpTests.ContainerResources(c.Resolve<IContainer>()));
+                builder.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
+                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                builder.Register<IShowPopupCommand, ShowPopupCommand>();
+                builder.Register<IControllerFactory, ControllerFactory>();
+                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
+                builder.Build();
+
+                using (var authenticated = container.OpenScope("Authenticated"))
+                {
+                    game.Initialize();
+                    var canvas = new ContainerNode(game);
+                    game.AddComponent(canvas);
+                    var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
+                        new global::EventStream.EventStream(null, null, new EventStreamSettings(), null),
+                        authenticated.Resolve<IShowingBehaviorManager>());
+                    var root = authenticated.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
+                    root.Start();
+                    // The scope OpenChefCommand opens for chef 5: the modules ChefRootModulesFactory picks for it; the
+                    // popup's frame is built from its scene, which the stand-in has not.
+                    var link = new ChefLinkAction(ChefLink.OpenRestaurant, 5, -1, -1, FunctionalityType.Default, ChefLeaderBoardTabType.Unknown, BannersPanelTabType.Unknown);
+                    using (var chef = authenticated.OpenScope("Chef", b =>
+                    {
+                        authenticated.Resolve<IChefRootModulesFactory>().CreateMeta(new ChefSession(5, FunctionalityType.Default)).ToList().ForEach(m => m.Load(b));
+                        b.RegisterInstance<IChefPopup>(new ChefScreen(game)).ExternallyOwned();
+                    }))
+                    {
+                        var running = authenticated.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<ChefController, ChefControllerParameters, ChefControllerResult>(
+                            root, new ChefControllerParameters(link, ChefOpenSource.FeaturedDock), viewContext: viewContext, container: chef);
+                        var started = DateTime.UtcNow;
+                        while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                        {
+                            game.Tick(TimeSpan.FromMilliseconds(50));
+                            await Task.Delay(5);
+                        }
+
+                        Assert.True(running.IsCompleted);
+                        var result = await running;
+                        Assert.True(result.IsCompleted);
+                        Assert.Equal(ChefControllerResult.ChefIsClosed, result.Result);
+                        Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+                    }
+                }
             }
         }
     }
