@@ -93,7 +93,7 @@ namespace BB.Features.FeaturedSystem
         
         private async Task<OperationResult<FeatureControllerBase>> CreateControllerAsync<TController>(FeatureControllerParameters parameters, IViewContext viewContext, ControllerBase parentController) where TController : FeatureControllerBase
         {
-            var res = await _createControllerCommand.CreateControllerAsync<TController, FeatureControllerParameters>(parameters, viewContext: viewContext, parentToken: parentController.StopToken);
+            var res = await _createControllerCommand.CreateControllerAsync<TController, FeatureControllerParameters>(parameters, viewContext: viewContext, cancellationToken: parentController.StopToken);
             return new OperationResult<FeatureControllerBase>(res.Result);
         }
 

@@ -51,6 +51,7 @@ namespace BB.Features.FeaturedSystem
             GemsCardsAutoLaunchConfig = RegisterConfig<GemsCardsAutoLaunchConfig>("GemsCardsAutoLaunchConfig");
             PlayerTournamentPopupsConfig = RegisterConfig<PlayerTournamentPopupsConfig>("PlayerTournamentPopupsConfig");
             DiceMetaMissionMapConfig = RegisterConfig<DiceMetaMissionMapConfig>("DiceMetaMissionMapConfig");
+            DailyBonusTutorialConfig = RegisterConfig<DailyBonusTutorialConfig>("DailyBonusTutorialConfig");
         }
 
         public GameConfigEntity<LocalNotificationsConfig> LocalNotifications { get; }
@@ -69,6 +70,7 @@ namespace BB.Features.FeaturedSystem
         public GameConfigEntity<GemsCardsAutoLaunchConfig> GemsCardsAutoLaunchConfig { get; }
         public GameConfigEntity<PlayerTournamentPopupsConfig> PlayerTournamentPopupsConfig { get; }
         public GameConfigEntity<DiceMetaMissionMapConfig> DiceMetaMissionMapConfig { get; }
+        public GameConfigEntity<DailyBonusTutorialConfig> DailyBonusTutorialConfig { get; }
 
         /// <summary>
         /// Applies every GameConfig component of the feature to its registered entity. A config

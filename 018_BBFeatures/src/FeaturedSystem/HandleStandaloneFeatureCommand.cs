@@ -46,8 +46,8 @@ namespace BB.Features.FeaturedSystem{
             var standaloneFeatureController =
                 this._createControllerCommand
                     .CreateAndAddController<StandaloneFeatureController, IFeatureContextModel>(
-                        parent: controller,
-                        model: feature);
+                        controller,
+                        feature);
 
             try
             {
@@ -58,9 +58,9 @@ namespace BB.Features.FeaturedSystem{
             }
             finally
             {
-                // The child controller is removed even when the action throws. Its disposal is
-                // deferred rather than done here.
-                controller.RemoveController(standaloneFeatureController, deferDispose: true);
+                // The child controller is removed even when the action throws. It is not disposed
+                // here: a continuation the action handed to the context may still run on it.
+                controller.RemoveController(standaloneFeatureController, dispose: false);
             }
 
             return new OperationResult<Unit>(Unit.Nothing);

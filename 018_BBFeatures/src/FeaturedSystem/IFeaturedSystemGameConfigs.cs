@@ -38,6 +38,7 @@ namespace BB.Features.FeaturedSystem
 		GameConfigEntity<GemsCardsAutoLaunchConfig> GemsCardsAutoLaunchConfig { get; }
 		GameConfigEntity<PlayerTournamentPopupsConfig> PlayerTournamentPopupsConfig { get; }
 		GameConfigEntity<DiceMetaMissionMapConfig> DiceMetaMissionMapConfig { get; }
+		GameConfigEntity<DailyBonusTutorialConfig> DailyBonusTutorialConfig { get; }
 
 		/// <summary>
 		/// Takes the configuration carried by a feature and stores it in the matching entry.

@@ -41,14 +41,14 @@ namespace BB.Features.FeaturedSystem
             this._strategy =
                 executionStrategyBuilder.ForSilentRequest(
                     errorCode: 15880,
-                    generalErrorMessage: "Receive messaging features failed").Build<Communication.Features.Model.GetFeaturesByTokenResponse>();
+                    message: "Receive messaging features failed").Build<Communication.Features.Model.GetFeaturesByTokenResponse>();
             this._errorHandler = errorHandler;
             this._disposeTokenSource = new CancellationTokenSource();
             this._disposeToken = this._disposeTokenSource.Token;
 
             this._featureDeliverySubscription = ixtalorMessagingListener.Subscribe<FeaturesTokenMessageDto>(
-                messageType: MessageType,
-                handler: this.ReceiveFeaturesByToken);
+                type: MessageType,
+                action: this.ReceiveFeaturesByToken);
         }
 
         public void Dispose()

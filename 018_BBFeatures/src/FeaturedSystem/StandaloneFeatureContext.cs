@@ -15,7 +15,7 @@ namespace BB.Features.FeaturedSystem{
     /// Feature context for a standalone feature. Injecting a feature triggers it directly, and
     /// continue and interrupt do nothing.
     /// </summary>
-    public class StandaloneFeatureContext : IFeatureContext
+    public class StandaloneFeatureContext : IFeatureContext, IFeatureActionResultProducer
     {
         private readonly IFeaturedTriggeringSystem _featuredTriggeringSystem;
 

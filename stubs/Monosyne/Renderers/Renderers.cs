@@ -26,7 +26,7 @@ namespace Monosyne.Renderers
 
         AbstractGlyphMap GlyphMap { get; set; }
 
-        object VisualTextProcessor { get; set; }
+        Func<string, string> VisualTextProcessor { get; set; }
 
         Size Size { get; set; }
 
@@ -37,6 +37,8 @@ namespace Monosyne.Renderers
         VAlignment VerticalAlignment { get; set; }
 
         StretchMode StretchMode { get; set; }
+
+        StretchDirection StretchDirection { get; set; }
     }
 
 
@@ -47,6 +49,9 @@ namespace Monosyne.Renderers
         GlyphLineProvider GlyphLineProvider { get; }
 
         GlyphLineProvider RenderGlyphLineProvider { get; }
+
+        /// <summary>Draws the laid-out lines; a decorator may wrap it.</summary>
+        IRenderGlyphLineRenderer RenderGlyphLineRenderer { get; set; }
     }
 
 
@@ -101,7 +106,7 @@ namespace Monosyne.Renderers
 
         public AbstractGlyphMap GlyphMap { get; set; }
 
-        public object VisualTextProcessor { get; set; }
+        public Func<string, string> VisualTextProcessor { get; set; }
 
         public Size Size { get; set; }
 
@@ -112,6 +117,8 @@ namespace Monosyne.Renderers
         public VAlignment VerticalAlignment { get; set; }
 
         public StretchMode StretchMode { get; set; }
+
+        public StretchDirection StretchDirection { get; set; }
     }
 
 
@@ -140,6 +147,8 @@ namespace Monosyne.Renderers
         public GlyphLineProvider GlyphLineProvider { get; } = new GlyphLineProvider();
 
         public GlyphLineProvider RenderGlyphLineProvider => GlyphLineProvider;
+
+        public IRenderGlyphLineRenderer RenderGlyphLineRenderer { get; set; }
     }
 
 

@@ -12,6 +12,7 @@ namespace BB.Features.Communication.Authentication
         Apple = 4,
         /// <summary>No OAuth type known for the user (not a value the server sends).</summary>
         Unknown = -1,
-        None = Unknown
+        None = Unknown,
+        Undefined = Unknown
     }
 }

@@ -219,6 +219,7 @@ namespace BB.Features.FeaturedSystem.Composition
             container.Register<IClientMethodHandler, CheckQuestUpdatesActionHandler>();
             container.Register<IClientMethodHandler, OneRewardActionHandler>();
             container.Register<IClientMethodHandler, OpenDailyBonusMethodHandler>();
+            container.Register<IClientMethodHandler, DailyBonusTutorialMethodHandler>();
             container.Register<IClientMethodHandler, OpenMetaChallengeMethodHandler>();
             container.Register<IClientMethodHandler, OpenSystemApplicationSettingsMethodHandler>();
             container.Register<IClientMethodHandler, GiftCenterWithGrantingActionHandler>();

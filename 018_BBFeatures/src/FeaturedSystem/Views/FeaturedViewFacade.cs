@@ -480,7 +480,7 @@ namespace BB.Features.FeaturedSystem.Views
             ThrowComponentNodeNotFoundExceptionIfNull(placeholder, "ContainerNode id=friend_list_ph");
             // The list is sized from the placeholder bounds at the time of this call; later layout
             // changes do not resize it.
-            var friendsView = new FriendsView(_currentRoot.Game, _uiFactory, placeholder.BoundingRect.Size());
+            var friendsView = new FriendsView(_currentRoot.Game, _uiFactory, placeholder.BoundingRect.Size(), 3);
             placeholder.AddChild(friendsView);
             friendsView.UpdateData(friends, 6);
         }
@@ -956,7 +956,7 @@ namespace BB.Features.FeaturedSystem.Views
                     while (multilineTtfTextNode.TextRenderer.TextBounds.Height >
                         multilineTtfTextNode.TextRenderer.Size.Height)
                     {
-                        multilineTtfTextNode.TtfGlyphMapComponent.Context.Size -= 1f;
+                        multilineTtfTextNode.TtfGlyphMapComponent.Context.Size -= 1;
                     }
                 }
 
@@ -978,7 +978,7 @@ namespace BB.Features.FeaturedSystem.Views
                     while (multilineTtfTextNode2.TextRenderer.TextBounds.Height >
                         multilineTtfTextNode2.TextRenderer.Size.Height)
                     {
-                        multilineTtfTextNode2.TtfGlyphMapComponent.Context.Size -= 1f;
+                        multilineTtfTextNode2.TtfGlyphMapComponent.Context.Size -= 1;
                     }
                 }
 
@@ -1066,7 +1066,7 @@ namespace BB.Features.FeaturedSystem.Views
                     while (multilineTtfTextNode2.TextRenderer.TextBounds.Height >
                         multilineTtfTextNode2.TextRenderer.Size.Height)
                     {
-                        multilineTtfTextNode2.TtfGlyphMapComponent.Context.Size -= 1f;
+                        multilineTtfTextNode2.TtfGlyphMapComponent.Context.Size -= 1;
                     }
                 }
 

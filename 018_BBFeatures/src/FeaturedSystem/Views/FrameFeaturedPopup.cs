@@ -22,7 +22,7 @@ namespace BB.Features.FeaturedSystem.Views
 
 
     [SceneResource("builtin/features/popups/shared/featured", "scene.object")]
-    public class FrameFeaturedPopup : Popup<bool>, IFrameFeaturedPopup
+    public class FrameFeaturedPopup : Popup<bool>, IFrameFeaturedPopup, IClosableFeaturedPopup
     {
         private readonly Vector2D _frame;
         private readonly Func<IClosableFeaturedPopup, IFeaturedClosePopupComponent> _featuredClosePopupComponent;
@@ -114,7 +114,7 @@ namespace BB.Features.FeaturedSystem.Views
             {
                 var controls = _content.FindByType<AbstractButtonNode>();
 
-                if (controls.Count == 1)
+                if (controls.Length == 1)
                     BBNodeExtensions.AddEnterKeyHandler(controls[0]);
             }
         }

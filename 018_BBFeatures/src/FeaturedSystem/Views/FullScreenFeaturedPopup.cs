@@ -20,7 +20,7 @@ namespace BB.Features.FeaturedSystem.Views
 
 
     [SceneResource("builtin/features/popups/shared/fullscreen_featured", "scene.object")]
-    public class FullScreenFeaturedPopup : Popup<bool>, IFullScreenFeaturedPopup
+    public class FullScreenFeaturedPopup : Popup<bool>, IFullScreenFeaturedPopup, IClosableFeaturedPopup
     {
         /// <summary>
         /// This same id is used both to find _bg_cont and as the parent that content is added to.

@@ -27,7 +27,7 @@ namespace Monosyne.Scene.V3
 
         public ITextRenderer TextRenderer { get; }
 
-        public Color WatermarkColor { get; set; } = Color.Gray;
+        public ColorHolder WatermarkColor { get; } = new ColorHolder { Color = Color.Gray };
 
         public SubLayersModel SubLayersModel { get; } = new SubLayersModel();
 

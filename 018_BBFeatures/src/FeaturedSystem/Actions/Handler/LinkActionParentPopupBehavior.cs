@@ -7,6 +7,8 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
 	{
 		Nothing,
 		Close,
-		Interrupt
+		Interrupt,
+		/// <summary>The parent popup is cancelled; the action's task runs like Nothing's.</summary>
+		Cancel
 	}
 }

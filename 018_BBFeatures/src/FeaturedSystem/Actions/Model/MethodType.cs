@@ -30,6 +30,7 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 		ShowSyncAllFbFriendsPopup,
 		ShowSyncFbFriendsPopup,
 		OpenConnectPopup,
-		OpenSideMenu
+		OpenSideMenu,
+		ShowDailyBonusTutorial
 	}
 }

@@ -13,6 +13,7 @@ using BB.MonosyneExt.Scene;
 using BB.ScreenTracking;
 using Core;
 using Monosyne.Scene.V3;
+using OverlayConfigAlign = BB.Features.FeaturedSystem.Modules.OverlayConfig.Components.OverlayConfigAlign;
 
 namespace BB.Features.FeaturedSystem.Modules.OverlayConfig
 {
@@ -36,7 +37,7 @@ namespace BB.Features.FeaturedSystem.Modules.OverlayConfig
             _featuredViewProvider = featuredViewProvider;
         }
 
-        protected override void OnInitialize() => _viewNode = new FadeNode(Canvas.Game);
+        protected override void OnInitialize() => _viewNode = new FadeNode(Canvas.Game, 1f);
 
         protected override async Task<bool> PrepareViewToShowAsync()
         {

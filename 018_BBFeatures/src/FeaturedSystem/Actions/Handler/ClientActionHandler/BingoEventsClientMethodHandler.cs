@@ -45,7 +45,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler.ClientActionHandler
             {
                 case MethodType.BackToLobby:
                     // Bubbling the event lets a parent controller handle the return to the map.
-                    controllerBase.DispatchBubblingEvent(SidePanelEvents.ReturnToMapEvent.Default);
+                    controllerBase.DispatchBubblingEvent(Events.SidePanelEvents.ReturnToMapEvent.Default);
                     break;
 
                 case MethodType.ShowBffUnlockTooltip:

@@ -20,8 +20,11 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         /// Set by the big win wheels' purchase button, whose content shows no background.
         /// </summary>
         public bool IsBackgroundHidden;
-        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool ignoreCreativeAssetsTargetCondition = false, bool isBackgroundHidden = false)
+        /// <summary>Set when the content is bound as an overlay (the featured system's trigger-driven decoration).</summary>
+        public bool IsOverlay;
+        public FeatureComponentsBinderParameters(bool enableActionServerNotification = true, FeaturedViewFacadeParameters viewFacadeParameters = null, bool ignoreCreativeAssetsTargetCondition = false, bool isBackgroundHidden = false, bool isOverlay = false)
         {
+            IsOverlay = isOverlay;
             IgnoreCreativeAssetsTargetCondition = ignoreCreativeAssetsTargetCondition;
             EnableActionServerNotification = enableActionServerNotification;
             IsBackgroundHidden = isBackgroundHidden;

@@ -75,7 +75,7 @@ namespace BB.Features.FeaturedSystem.Modules.ImageLoader.Components
         protected override async Task<PreloadComponentModel> OnPreloadAsync(ImageLoaderComponent component)
         {
             var preloadImageLoaderModel = new PreloadImageLoaderComponentModel(component);
-            await _imageLoaderComponentPreloader.PreloadAsync(preloadImageLoaderModel);
+            await _imageLoaderComponentPreloader.PreloadAsync(preloadImageLoaderModel, System.Threading.CancellationToken.None);
             return preloadImageLoaderModel;
         }
 
@@ -183,7 +183,7 @@ namespace BB.Features.FeaturedSystem.Modules.ImageLoader.Components
 
             // Always requests a Bink player here, unlike the preloaded path, which uses the player
             // type chosen during preloading.
-            var outcome = await _createVideoPlayerCommand.ExecuteAsync(VideoPlayerType.Bink);
+            var outcome = await _createVideoPlayerCommand.ExecuteAsync(VideoPlayerType.Bink, System.Threading.CancellationToken.None);
 
             // A cancelled outcome may still hold a completed result, which is disposed before
             // failing so the player view is not leaked.

@@ -42,7 +42,7 @@ namespace BB.Features.FeaturedSystem.Modules.MultiReward.Components
 
             // A null result means the JSON did not deserialize into a reward view config, so it is
             // rejected rather than passed on.
-            var rewardViewGameConfig = _gameConfigConverter.Deserialize<Views.RewardViewGameConfig>(component.data.json_data);
+            var rewardViewGameConfig = _gameConfigConverter.Deserialize<FeaturedSystem.Views.RewardViewGameConfig>(component.data.json_data);
             if (rewardViewGameConfig == null)
             {
                 throw new InvalidComponentException(SupportedComponent, "MultiRewardView has wrong config: " + component.data.json_data);

@@ -131,7 +131,7 @@ namespace BB.Features.FeaturedSystem.Modules.SubmitForm.Actions
         private IExecutionStrategy<UniformResponse<SubmitFormResponse>> GetExecutionStrategy(IViewContext viewContext, CancellationToken cancellationToken) =>
             _networkExecutionFactory()
                     .ShowConnectionLostPopupIfNoInternet(viewContext, cancellationToken)
-                    .ShowErrorPopupIfRecoverableException(MakeRequestFailureErrorCode, viewContext)
+                    .ShowErrorPopupIfRecoverableException(MakeRequestFailureErrorCode, viewContext, cancellationToken)
                     .Build<UniformResponse<SubmitFormResponse>>();
     }
     
