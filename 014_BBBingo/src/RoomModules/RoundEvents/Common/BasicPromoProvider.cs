@@ -1,5 +1,4 @@
 using BB.Bingo.Common.Session;
-using BB.Bingo.RoomModules.RoundEvents.PromoEventsModule;
 using BB.Bingo.Room.Common.Promo;
 using BB.Features.CityEvents;
 using BB.Features.CityEvents.Models;
