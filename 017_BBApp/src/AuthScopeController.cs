@@ -11,7 +11,6 @@ using BB.App.Hud;
 using BB.App.Login;
 using BB.App.Login.Views.AuthScope;
 using BB.App.Map.Sections;
-using BB.App.QuestFTUE.Views.Dialogues;
 using BB.App.StandaloneTutorial;
 using BB.App.StandaloneTutorial.Infrastructure;
 using BB.Assets;

@@ -1,4 +1,3 @@
-using BB.Animation;
 using BB.Assets;
 using BB.Crashes;
 using BB.Device;
@@ -11,31 +10,22 @@ using BB.Features.DeviceTypeMetrics;
 using BB.Features.DeviceTypeMetrics.Composition;
 using BB.Features.LoadingMonitoring;
 using BB.Features.LoadingMonitoring.Composition;
-using BB.Features.LowMemoryDetection.Composition;
 using BB.Features.Monitoring;
-using BB.Features.Performance.Composition;
 using BB.Features.Restart;
 using BB.Features.Resources.Remote.Default;
 using BB.Features.Settings;
 using BB.Features.Splash;
 using BB.Features.Storage.Cache;
-using BB.Features.Updating.Composition;
-using BB.Graphics;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Platform;
 using BB.ScreenTracking;
-using BB.Sound;
-using BB.Sound.Scene.V3;
 using BB.UI;
-using BB.UX;
 using BB.Utils;
 using Core;
 using Core.Network;
 using Core.Settings;
 using Core.Storage;
 using ContentSystem;
-using ContentSystem.Core;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Display;
@@ -61,20 +51,15 @@ using BB.Controllers;
 using BB.Features.AgeGate.Composition;
 using BB.App.EventStreaming;
 using BB.Features;
-using BB.Features.LowMemoryDetection;
-using BB.Features.Performance;
-using BB.Features.ResolutionChanger;
 using BB.Features.Splash.Composition;
-using BB.Features.Updating;
 using Core.Utils;
+using Core.Events;
 using EventStream;
-using ContentSystem.Content;
-using ContentSystem.ContentManagement;
+using Ioc;
 using Ioc.Autofac;
 using Monosyne.DataBlocks;
 using Monosyne.Zip.Linq;
 using XLog;
-using _Graphics = BB.Graphics;
 
 namespace BB.App
 {
@@ -622,6 +607,33 @@ namespace BB.App
             public GameModule(BingoBlitzGame bingoBlitzGame)
             {
                 _bingoBlitzGame = bingoBlitzGame;
+            }
+
+            /// <summary>
+            /// Registers what the game itself creates and what the composed controllers take but no
+            /// module registers. The game disposes these objects itself, so the container does not own
+            /// them; a restart composes a new container with the objects of the new run.
+            /// </summary>
+            public void Load(ContainerBuilder builder)
+            {
+                var game = _bingoBlitzGame;
+                builder.RegisterInstance(game).As<Game>().ExternallyOwned();
+                builder.RegisterInstance(game.Platform).ExternallyOwned();
+                builder.RegisterInstance(game.ThreadGuard).ExternallyOwned();
+                builder.RegisterInstance(game._contentProvider).ExternallyOwned();
+                builder.RegisterInstance(game._dynamicContentRegistrar).ExternallyOwned();
+                builder.RegisterInstance(game._screenSettings).ExternallyOwned();
+                builder.RegisterInstance(game._screenManager).ExternallyOwned();
+                builder.RegisterInstance(game._inputManager).ExternallyOwned();
+                builder.RegisterInstance(game._screenTracker).ExternallyOwned();
+                builder.RegisterInstance(game._appSettings).ExternallyOwned();
+                builder.RegisterInstance(game._splashSettings).ExternallyOwned();
+                builder.RegisterInstance(game._defaultResourceSettings).ExternallyOwned();
+                builder.RegisterInstance(game._splash).ExternallyOwned();
+                builder.RegisterInstance(game._gameEventAggregator).ExternallyOwned();
+                builder.RegisterInstance(game._deepLinksStorage).ExternallyOwned();
+                builder.RegisterInstance(game._monitoringEventAggregator).ExternallyOwned();
+                builder.RegisterInstance<IEventStreamLateInitializer>(game._eventStream).ExternallyOwned();
             }
         }
 

@@ -33,6 +33,7 @@ namespace BB.SocialNetwork
         NotFriends,
         OutdatedOrInvalidToken,
         SessionLost,
+        NewUser,
 
         // Other names callers use for the values above.
         NoPermissions = NoPermission,
@@ -41,6 +42,7 @@ namespace BB.SocialNetwork
         UserCanceled = Canceled,
         Cancelled = Canceled,
         NotLoggedIn = NoAuth,
-        PermissionMissing = NoPermission
+        PermissionMissing = NoPermission,
+        UserCancelled = Canceled
     }
 }

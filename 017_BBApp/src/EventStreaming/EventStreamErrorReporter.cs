@@ -26,7 +26,7 @@ namespace BB.App.EventStreaming
             // An empty or null message on the error falls back to the context's domain message.
             var domainMsg = string.IsNullOrEmpty(error.DomainMessage) ? error.ErrorContext?.DomainMessage : error.DomainMessage;
             var exceptionDetails = error.Exception != null ? ExceptionUtils.GetExceptionDetails(error.Exception) : null;
-            var eventData = GeneratedEvents.ERROR(error.ErrorCode, error.Message, exceptionDetails: exceptionDetails, deviceLogInfo: error.DeviceLogInfo, domainMessage: domainMsg);
+            var eventData = GeneratedEvents.ERROR(error.ErrorCode, error.Message, null, exceptionDetails, error.DeviceLogInfo, domainMsg);
             if (error.ErrorContext != null)
             {
                 // Raw fields are added after the reflected ones, so a raw field with the same key

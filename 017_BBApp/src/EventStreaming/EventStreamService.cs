@@ -88,7 +88,7 @@ namespace BB.App.EventStreaming
                         .Select(map => new
                         {
                             Level = (LogLevel)Enum.Parse(typeof(LogLevel), (string)map["level"], true),
-                            Users = ((IEnumerable<object>)map["users"]).Select(x => x.ToString()).ToHashSet()
+                            Users = Enumerable.ToHashSet(((IEnumerable<object>)map["users"]).Select(x => x.ToString()))
                         })
                         .ToArray();
 

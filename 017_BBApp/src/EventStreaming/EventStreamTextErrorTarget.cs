@@ -33,11 +33,11 @@ namespace BB.App.EventStreaming
             if (entry.Exception != null)
             {
                 var exceptionDetails = ExceptionUtils.GetExceptionDetails(entry.Exception);
-                _eventStream.SendAsync(GeneratedEvents.ERROR(-1, entry.Message, entry.GetLogCategoryName(), exceptionDetails: exceptionDetails, domainMessage: logTag));
+                _eventStream.SendAsync(GeneratedEvents.ERROR(-1, entry.Message, entry.GetLogCategoryName(), exceptionDetails, null, logTag));
             }
             else
             {
-                _eventStream.SendAsync(GeneratedEvents.ERROR(-1, entry.Message, entry.GetLogCategoryName(), domainMessage: logTag));
+                _eventStream.SendAsync(GeneratedEvents.ERROR(-1, entry.Message, entry.GetLogCategoryName(), null, null, logTag));
             }
         }
     }

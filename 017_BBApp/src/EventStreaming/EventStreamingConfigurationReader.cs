@@ -18,7 +18,7 @@ namespace BB.App.EventStreaming
 
         public EventsConfiguration Read()
         {
-            var assembly = _eventConfigurationType.GetAssembly();
+            var assembly = _eventConfigurationType.Assembly;
             // The resource name must match exactly; if it is missing the stream is null.
             using (var configStream = assembly.GetManifestResourceStream("BB.GeneratedEvents.json"))
             {

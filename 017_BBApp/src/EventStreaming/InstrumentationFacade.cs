@@ -2,8 +2,6 @@ using BB.Device;
 using BB.Features.Communication;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Authentication;
-using BB.Features.Hacks;
-using BB.Features.Localization;
 using BB.Features.Monitoring;
 using BB.Features.Network;
 using BB.Features.Settings;

@@ -8,7 +8,6 @@ using BB.Controllers;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Popup;
 using BB.Features.Resources.Remote.Commands;
-using BB.Features.Rooms.Common;
 using BB.MonosyneExt;
 using Monosyne.Scene.V3;
 

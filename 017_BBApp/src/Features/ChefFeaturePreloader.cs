@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using BB.App.Features.Infrastructure;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Chef.Infrastructure;

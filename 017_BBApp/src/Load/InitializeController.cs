@@ -11,6 +11,8 @@ using BB.Assets;
 using BB.Controllers;
 using BB.Device;
 using BB.Environment;
+using BB.Features.Communication;
+using BB.Features.Communication.Authentication;
 using BB.Features.Communication.ClientInitiateInstrumentation;
 using BB.Features.Composition.Infra;
 using BB.Features.DeviceTypeMetrics;
@@ -300,6 +302,23 @@ namespace BB.App.Load
                 ? value
                 : true;
             _screenManager.Initialize(screenIsAlwaysOn);
+        }
+
+        /// <summary>
+        /// Starts authenticating with the last login mode while the rest of initialization runs;
+        /// the login controller then takes the running task. Only the "as last login" screen with a
+        /// known last mode starts it; a pending external auto-login status is read once.
+        /// </summary>
+        private void StartPreliminaryAuthentication()
+        {
+            LoginMode loginMode = _applicationSettings.LastLoginType.Value;
+            if (_loginScreenMode != LoginScreenMode.AsLastLoginMode || loginMode == LoginMode.Invalid)
+                return;
+
+            bool autoConnected = _externalAutoLoginProxy.HasStatus ? _externalAutoLoginProxy.GetStatusAndClear() : true;
+            LoginData loginData = LoginData.Create(LoginSource.ResetCases).WithAutoConnected(autoConnected);
+            _preliminaryAuthentication = new PreliminaryAuthenticationData(
+                _authenticationFacadeFactory().AuthenticateAsync(loginMode, loginData, Parent.StopToken), loginMode);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using Monosyne.Utils;
 using PackageAttributes;
 using Monosyne.Content;//UI_context
 using BB.Assets;
-using BB.Features.Loading.Views.Loading;
 
 namespace BB.App.Loading
 {

@@ -34,9 +34,9 @@ namespace BB.App.Loading
             // container, which exists only after the view is created above.
             _createControllerCommand.CreateAndAddController<FtuePartLoadingController, FtuePartLoadingControllerParameters>(this,
                                                                                                                            new FtuePartLoadingControllerParameters(),
-                                                                                                                           configurator: null,
+                                                                                                                           prepareAction: null,
                                                                                                                            viewContext: ViewContext,
-                                                                                                                           progressBarContainer: _view.ProgressBarContainer,
+                                                                                                                           canvas: _view.ProgressBarContainer,
                                                                                                                            container: null);
         }
 

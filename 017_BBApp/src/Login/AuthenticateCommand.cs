@@ -51,6 +51,12 @@ namespace BB.App.Login
                 t => _authenticationFacade.AuthenticateAsync(loginMode, loginData, t), viewContext, token);
         }
 
+        public Task<AuthenticationResponse> ExecuteAsync(LoginMode loginMode, Task<AuthenticateResult> preliminaryLogin,
+            IViewContext viewContext, CancellationToken token)
+        {
+            return AuthenticateAsync(loginMode, t => preliminaryLogin, viewContext, token);
+        }
+
         private async Task<AuthenticationResponse> AuthenticateAsync(LoginMode loginMode, Func<CancellationToken, Task<AuthenticateResult>> authenticateFunc,
             IViewContext viewContext, CancellationToken token)
         {

@@ -5,7 +5,6 @@ using BB.Features.Communication;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Authentication.Model;
-using BB.Features.Communication.Authentication.Provider;
 using BB.Utils;
 using Core.Utils;
 using EventStream;
@@ -73,7 +72,7 @@ namespace BB.App.Login
             return await HandleResponseAsync(() =>
             {
                 return _authenticationApi.AuthenticateAsync(authenticationData, token);
-            }, newLoginMode, LoginData.Create(null), token);
+            }, newLoginMode, LoginData.Create(LoginSource.Irrelevant), token);
         }
 
         public Task LogoutAsync(LoginMode loginMode)
@@ -103,7 +102,7 @@ namespace BB.App.Login
 
                 return authenticationResponse;
             }
-            catch (ApiCommunication.Exceptions.ApiResponseException e)
+            catch (global::ApiCommunication.Exceptions.ApiResponseException e)
             {
                 if (e.ErrorCode.In(805, 806))
                 {
@@ -138,7 +137,7 @@ namespace BB.App.Login
         /// Only a 401 with one of three exact, case-sensitive descriptions counts as recoverable; a
         /// 401 with any other description is rethrown.
         /// </summary>
-        private static bool IsHandleableTokenError(ApiCommunication.Exceptions.ApiResponseException exception)
+        private static bool IsHandleableTokenError(global::ApiCommunication.Exceptions.ApiResponseException exception)
         {
             if (exception.ErrorCode != 401)
             {

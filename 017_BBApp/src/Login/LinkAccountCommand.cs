@@ -153,7 +153,7 @@ namespace BB.App.Login
 
                 return true;
             }
-            catch (ApiCommunication.Exceptions.ApiResponseException e)
+            catch (global::ApiCommunication.Exceptions.ApiResponseException e)
             {
                 // 807 is a link conflict. For a simple account it restarts the session with the
                 // new login and is reported as success.

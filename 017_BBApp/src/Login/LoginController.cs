@@ -1,7 +1,6 @@
 using ApiCommunication.Exceptions;
 using BB.App.EventStreaming;
 using BB.Commands;
-using BB.Communication;
 using BB.Controllers;
 using BB.Execution;
 using BB.Features.Communication;
@@ -310,7 +309,7 @@ namespace BB.App.Login
 
         private Task OnKillSwitchAsync(DarkDeprecationException exception)
         {
-            return _showUpdatePopupCommand.ExecuteAsync(ViewContext, StopToken);
+            return _showUpdatePopupCommand.ExecuteAsync(ViewContext, StopToken, UpdatePopupType.NoLongerSupport);
         }
 
         /// <summary>
@@ -400,7 +399,7 @@ namespace BB.App.Login
             
         private async void StandaloneLogin()
         {
-            await AuthenticateAsync(LoginMode.Standalone, null);
+            await AuthenticateAsync(LoginMode.Standalone);
         }
         
         private async void LoginToFacebook()
@@ -462,7 +461,7 @@ namespace BB.App.Login
             LaunchSession.AuthSessionIndex ++;
             _instrumentationFacade.AuthenticationCompleted( response.accounts[ 0 ] );
 
-            _monitoringEventAggregator.EventFired.Raise(instrumentationEvent: "SESSION_START");
+            _monitoringEventAggregator.EventFired.Raise("SESSION_START");
             _eventStream.SendImmediatelyAsync(GeneratedEvents.SESSION_START((float)Time.SinceAppStart.TotalSeconds));
         }
 

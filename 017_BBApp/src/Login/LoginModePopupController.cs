@@ -6,7 +6,6 @@ using System.Diagnostics;
 using BB.Features.Communication;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Utils;
-using BB.Features.Cookies.Controller;
 using BB.OneConnect;
 using EventStream;
 

@@ -10,7 +10,8 @@ namespace BB.App.Login
         SocialLogin = 2,
         OneConnectLogin = 3,
         StandaloneLogin = 4,
-        AppleLogin = 5
+        AppleLogin = 5,
+        AsLogout = 6
     }
 
     /// <summary>

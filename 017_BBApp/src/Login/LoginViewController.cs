@@ -3,8 +3,6 @@ using BB.Controllers;
 using BB.Features.Communication;
 using BB.Features.Communication.Authentication;
 using BB.Features.Login;
-using BB.Features.MessageBox;
-using BB.Features.MessageBox.Service;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.OneConnect;
@@ -13,10 +11,8 @@ using Monosyne.Scene.V3;
 using OneConnect;
 using System;
 using BB.App.Login.Views.Login;
-using BB.App.Login.Views.NetworkSelection;
 using BB.Commands;
 using Core;
-using Core.Network.Exceptions;
 using Core.Utils;
 
 namespace BB.App.Login
@@ -147,7 +143,7 @@ namespace BB.App.Login
         {
             // The same button is reported as "new player" in the played-before variant and as
             // "play as guest" otherwise, keeping the analytics per screen version.
-            EventPropertyInt64 analyticsEvent = _loginScreenVersion == LoginScreenVersion.WithPlayedBeforePopup 
+            var analyticsEvent = _loginScreenVersion == LoginScreenVersion.WithPlayedBeforePopup 
                 ? GeneratedEvents.NEW_PLAYER_BUTTON((float) Time.SinceAppStart.TotalSeconds) 
                 : GeneratedEvents.PLAY_GUEST_BUTTON((float) Time.SinceAppStart.TotalSeconds);
 
@@ -162,7 +158,7 @@ namespace BB.App.Login
         /// </summary>
         private async void OnConnectClicked()
         {
-            EventPropertyInt64 analyticsEvent = _loginScreenVersion == LoginScreenVersion.WithPlayedBeforePopup
+            var analyticsEvent = _loginScreenVersion == LoginScreenVersion.WithPlayedBeforePopup
                 ? GeneratedEvents.PLAYED_BEFORE_BUTTON((float) Time.SinceAppStart.TotalSeconds)
                 : GeneratedEvents.HAVE_ACCOUNT_BUTTON((float) Time.SinceAppStart.TotalSeconds);
 

@@ -1,6 +1,5 @@
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Authentication.Dto;
-using BB.Features.Communication.Authentication.Exceptions;
 using BB.Features.Communication.Authentication.Model;
 using BB.SocialNetwork;
 using Core;

@@ -1,6 +1,5 @@
 using BB.App.Map.Dto;
 using BB.Controllers;
-using BB.Csharp;
 using BB.Features.InGameNotifications;
 using BB.IxtalorMessaging;
 using System;

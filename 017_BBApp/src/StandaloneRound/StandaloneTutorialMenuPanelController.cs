@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BB.Analytics;
 using BB.App.Analytics;
 using BB.App.Login;
 using BB.App.Login.Views.Logout;

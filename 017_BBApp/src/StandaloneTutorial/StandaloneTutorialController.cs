@@ -1,6 +1,5 @@
 using BB.Commands;
 using BB.Controllers;
-using BB.Core.Utils;
 using BB.Features.InGameNotifications;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

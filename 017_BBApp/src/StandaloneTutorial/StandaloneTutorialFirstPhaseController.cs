@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
-using BB.Core.Utils;
 using BB.Features.Session;
 using BB.App.StandaloneTutorial.Composition;
 using BB.App.StandaloneTutorial.Infrastructure;

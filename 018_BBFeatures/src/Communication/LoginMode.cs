@@ -7,7 +7,8 @@ namespace BB.Features.Communication
     {
         Buffalo = 1,
         Facebook,
-        OneConnect
+        OneConnect,
+        Guest = Buffalo
     }
 
     public enum UserType
@@ -22,6 +23,13 @@ namespace BB.Features.Communication
         Guest,
         SocialNetwork,
         OneConnect,
-        Apple
+        Apple,
+        LimitedFacebook,
+        SimpleAccount,
+
+        // Other names the login flow uses for the values above.
+        Facebook = SocialNetwork,
+        Standalone = Guest,
+        Invalid = None
     }
 }

@@ -14,5 +14,7 @@ public enum CloseSessionReason
     AppleLogin,
     Logout,
     Relogin,
-    Reconnect
+    Reconnect,
+    DeviceBan,
+    FacebookLogin = SocialLogin
 }

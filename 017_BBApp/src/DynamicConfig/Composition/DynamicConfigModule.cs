@@ -1,6 +1,5 @@
 using BB.DynamicConfig;
 using DynamicConfig;
-using BB.Features.Composition.Extensions;
 using BB.Features.Composition.Infra;
 using Ioc;
 

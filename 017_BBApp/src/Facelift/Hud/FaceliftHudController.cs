@@ -14,7 +14,6 @@ namespace BB.App.Facelift.Hud
     using BB.Features;
     using BB.Features.Bsn;
     using BB.Features.Chef.Infrastructure.Monitoring;
-    using BB.Features.Chef.Models;
     using BB.Features.City;
     using BB.Features.City.Events;
     using BB.Features.City.Models;
@@ -34,7 +33,6 @@ namespace BB.App.Facelift.Hud
     using BB.Features.Teams.Common.Events;
     using BB.Features.Teams.Common.Models;
     using BB.Features.User.Inventory;
-    using BB.Features.User.Inventory.Multipliers;
     using BB.Features.User.Inventory.TierMultipliers;
     using BB.Features.Views;
     using Core.Threading;

@@ -12,7 +12,7 @@ namespace BB.App.Login.Apple
             CompleteUrl = dynamicConfig.Get<string>("apple_sign_in:complete_url");
             // Turns "<br>" tags in the configured message into platform line breaks for the
             // dialog. A missing key would make Replace throw if Get returns null.
-            RetryMessage = dynamicConfig.Get<string>("apple_sign_in:retry_message").Replace("<br>", Environment.NewLine);
+            RetryMessage = dynamicConfig.Get<string>("apple_sign_in:retry_message").Replace("<br>", System.Environment.NewLine);
             // The config value is in whole seconds; for example, 30 gives a 30-second timeout.
             HttpTimeout = TimeSpan.FromSeconds(dynamicConfig.Get<int>("http:timeout"));
         }

@@ -1,5 +1,4 @@
 using BB.App.Map.Assets;
-using BB.App.Map.Assets.Decorators;
 using BB.App.Map.Processors.Models;
 using BB.App.Map.Views.Labels;
 using BB.Features.City.Models;

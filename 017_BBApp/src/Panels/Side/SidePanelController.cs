@@ -6,7 +6,6 @@ namespace BB.App.Panels.Side
     using BB.Commands;
     using BB.Controllers;
     using BB.Features.Events.SidePanelEvents;
-    using BB.Features.VipChat.Controllers;
     using BB.Features.VipChat.Infrastructure;
 
     /// <summary>

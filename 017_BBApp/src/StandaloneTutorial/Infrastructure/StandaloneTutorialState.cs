@@ -9,6 +9,8 @@ namespace BB.App.StandaloneTutorial.Infrastructure
         Available,
         Running,
         Interrupted,
-        Terminated
+        Terminated,
+        NoData = Unavailable,
+        Default = Available
     }
 }

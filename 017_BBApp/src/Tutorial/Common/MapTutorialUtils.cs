@@ -3,7 +3,6 @@ using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Scene.Renderers;
-using BB.MonosyneExt.Scene.Renderers.Utils;
 
 namespace BB.App.Tutorial.Common
 {

@@ -29,6 +29,8 @@ namespace BB.Features.Communication.Authentication
         FeaturedSystem = 21,
         EliteTab = 22,
         SaveUpEvent = 23,
-        Passport = 24
+        Passport = 24,
+        Primary = 25,
+        ConnectHub = 26
     }
 }

@@ -10,6 +10,10 @@ namespace BB.Features.Communication.Authentication
         FacebookLimited = 2,
         OneConnect = 3,
         Apple = 4,
+        SIMPLE_ACCOUNT = 5,
+        GUEST = Guest,
+        Facebook2 = FacebookLimited,
+        OneconnectGuest = OneConnect,
         /// <summary>No OAuth type known for the user (not a value the server sends).</summary>
         Unknown = -1,
         None = Unknown

@@ -15,6 +15,10 @@ namespace BB.Features.Ftue.Infrastructure {
         PowerupWidgetBySingleDaub,
         PowerupWidgetByDoubleDaub,
         LobbyPowerupWidget,
-        WhereToPlayTutorial
+        WhereToPlayTutorial,
+
+        // Names the standalone tutorial uses for the scripted rounds it plays.
+        StandaloneTutorial = ScriptedRound,
+        WelcomeRound = PreScriptedRound
     }
 }

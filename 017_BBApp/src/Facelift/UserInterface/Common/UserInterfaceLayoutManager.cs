@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Controllers;
-using BB.Scene.UI.Containers;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 using BB.App.Facelift.UserInterface.Featured.Views;

@@ -7,7 +7,6 @@ using BB.Features.Facelift.UserInterface.Featured.Deck.Views;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
-using BB.Events;
 using BB.Features.Decoration;
 using BB.Features.Facelift.UserInterface.Featured.Models;
 using BB.Features.Communication.Authentication;

@@ -1,11 +1,6 @@
 using BB.App.Facelift.UserInterface.Widgets.Decorations.Common;
 using BB.App.Facelift.UserInterface.Widgets.Decorations.Views;
 using BB.App.Facelift.UserInterface.Widgets.Views;
-using BB.Features.Facelift.UserInterface.Widgets.Commands;
-using BB.Features.Facelift.UserInterface.Widgets.Context;
-using BB.Features.Facelift.UserInterface.Widgets.MarqueeTimer;
-using BB.Features.Profile.BalanceProviders;
-using BB.Features.Views.AutoInit;
 using Core.Utils;
 using Monosyne;
 

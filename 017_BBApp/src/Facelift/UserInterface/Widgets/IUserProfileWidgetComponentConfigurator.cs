@@ -1,7 +1,4 @@
 using BB.App.Facelift.UserInterface.Widgets.Views;
-using BB.Features.Facelift.UserInterface.Widgets.Commands;
-using BB.Features.User.Avatar.Providers;
-using BB.Features.Views.AutoInit;
 
 namespace BB.App.Facelift.UserInterface.Widgets
 {

@@ -1,6 +1,4 @@
 using BB.Assets;
-using BB.Features.Data.Resource;
-using BB.Features.Scene;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using ContentSystem.Scenes;

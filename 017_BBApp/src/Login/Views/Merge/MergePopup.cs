@@ -12,8 +12,6 @@ using Monosyne.Scene.V3.Widgets;
 using PackageAttributes;
 using System.Threading.Tasks;
 using BB.App.Login.Views.Merge;
-using BB.Features.Data.Resource;
-using BB.Features.Scene;
 using BB.Features.Utils;
 
 namespace BB.App.Login.Views.Merge

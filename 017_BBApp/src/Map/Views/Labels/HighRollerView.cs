@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Content.Assets;
 using BB.Features.Views;
-using BB.MonosyneExt.Events;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

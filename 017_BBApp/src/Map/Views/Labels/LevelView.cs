@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Content.Assets;
 using BB.Features.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

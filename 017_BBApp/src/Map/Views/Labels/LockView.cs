@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Content.Assets;
 using BB.Features.Views;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;

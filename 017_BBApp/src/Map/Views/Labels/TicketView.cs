@@ -1,7 +1,5 @@
 using BB.Assets;
-using BB.Content.Assets;
 using BB.Features.Views;
-using BB.MonosyneExt.Events;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

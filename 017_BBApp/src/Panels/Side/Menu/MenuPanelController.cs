@@ -40,7 +40,6 @@ using BB.Features.User.Models;
 using BB.Features.Utils;
 using BB.Features.VideoAds.Ccpa.Analytics;
 using BB.Features.VideoAds.Ccpa.Common;
-using BB.Features.VipChat.Controllers;
 using BB.Features.VipChat.Infrastructure;
 using BB.Logging;
 using BB.UI.ShowingBehavior;

@@ -1,5 +1,4 @@
 using System;
-using BB.App.Tappables.HUD_Top;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;

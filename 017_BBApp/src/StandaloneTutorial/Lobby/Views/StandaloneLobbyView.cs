@@ -2,7 +2,6 @@ using System;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.MonosyneScene.Lobby.Services;
 using Monosyne.Content;
 using Monosyne.Events;
 using Monosyne.Scene.V3;

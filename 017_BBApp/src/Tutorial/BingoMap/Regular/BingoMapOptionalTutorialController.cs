@@ -1,13 +1,10 @@
 using BB.App.Tutorial.Common;
 using BB.App.Tutorial.Common.Steps;
 using BB.App.Tutorial.BingoMap.Regular.Steps;
-using BB.App.Tutorial.BingoMap.Regular.Steps.Focus;
 using BB.App.Tutorial.BingoMap.Regular.Views;
-using BB.App.Tutorial.Focus;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
-using BB.Features.Registration;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Communication;
 using BB.Features.Tutorial.Steps;

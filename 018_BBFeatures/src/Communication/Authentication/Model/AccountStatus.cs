@@ -7,6 +7,9 @@ namespace BB.Features.Communication.Authentication.Model
     {
         Authenticated = 1,
         MergeExisting = 2,
-        MergeNew = 3
+        MergeNew = 3,
+        OK = Authenticated,
+        ACTIVE = Authenticated,
+        CanBeMerged = MergeExisting
     }
 }

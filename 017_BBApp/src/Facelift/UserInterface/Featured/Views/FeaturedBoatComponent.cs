@@ -1,9 +1,7 @@
 using System;
 using BB.Assets;
-using BB.Assets.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene.UI.Views.Buttons;
 using Core;
 using Monosyne.Scene.V3.Layout;
 using Monosyne.Scene.V3.Widgets;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
-using BB.Assets.Views;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using BB.App.Facelift.Button;
 using BB.Assets;
 using BB.Features.Resources.Remote.Models;
 using BB.Features.Utils.Showing.Views;

@@ -8,7 +8,6 @@ using BB.Features.TopPanel.Widgets.Decorations.Common;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Models;
 using BB.Features.Utils;
 using BB.Utils;
-using BB.Utils.RX;
 
 namespace BB.App.Facelift.UserInterface.Widgets.Decorations
 {

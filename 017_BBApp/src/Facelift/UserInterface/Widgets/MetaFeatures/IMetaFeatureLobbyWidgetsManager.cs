@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.Features.Facelift.UserInterface.Featured.Models;
-using BB.Features.Flow.Queues;
 using Monosyne;
 
 namespace BB.App.Facelift.UserInterface.Widgets.MetaFeatures

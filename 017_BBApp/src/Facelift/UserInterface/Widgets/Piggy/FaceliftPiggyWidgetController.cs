@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.App.Facelift.UserInterface.Slots.Lobby;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;

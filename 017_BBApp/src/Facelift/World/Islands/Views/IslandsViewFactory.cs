@@ -4,7 +4,6 @@ using BB.Assets;
 using BB.Features.Facelift.World.Islands.Common;
 using BB.Features.Facelift.World.Islands.Models;
 using BB.MonosyneExt;
-using BB.Scenes;
 using Core;
 using Monosyne;
 

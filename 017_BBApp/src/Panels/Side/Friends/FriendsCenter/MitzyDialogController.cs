@@ -1,20 +1,10 @@
-using BB.App.Panels.Friends.FriendsCenter.Statistics;
-using BB.App.Panels.Side.Common;
 using BB.App.Panels.Side.Friends.FriendsCenter.Views;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Communication;
-using BB.Features.FirstPurchaseStatistics.Monitoring;
-using BB.Features.FriendFreeCoins;
-using BB.Features.LobbyIndication;
 using BB.Features.Resources.Loader;
 using BB.Features.SocialNetwork.Friends.Models;
-using BB.Features.SocialNetwork.Friends.Views;
-using BB.Features.SocialNetwork.Relations;
 using BB.Features.Store;
-using BB.Features.Users.Profiles;
-using BB.Scene.Controllers.Dialogs;
-using BB.UI.Layout;
 using Monosyne;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter

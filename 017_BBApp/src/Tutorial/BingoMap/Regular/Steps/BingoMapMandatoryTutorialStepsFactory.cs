@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BB.App.Map;
 using BB.App.Map.Sections;
-using BB.App.Tutorial.BingoMap.Common;
 using BB.App.Tutorial.Common;
 using BB.App.Tutorial.Common.Steps;
 using BB.Controllers;

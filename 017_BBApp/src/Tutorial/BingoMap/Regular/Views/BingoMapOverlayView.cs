@@ -1,4 +1,3 @@
-using BB.App.Tutorial.Common.Views;
 using BB.Assets;
 using ContentSystem.Scenes;
 using JetBrains.Annotations;

@@ -1,4 +1,3 @@
-using BB.App.Tutorial.Common.Views;
 using BB.Assets;
 using BB.Controllers;
 using BB.Features.Utils;

@@ -1,11 +1,8 @@
 using BB.App.Tutorial.Common.Friends.Bsn.Views;
 using BB.App.Tutorial.Common.Friends.Communication;
 using BB.Features.Composition.Infra;
-using BB.Features.Friends.Communication;
 using BB.Features.SocialNetwork.Friends.Communication;
-using BB.Features.SocialNetwork.Friends.Copermission;
 using BB.Features.Tutorial;
-using BB.Features.Tutorial.Controllers;
 using Ioc;
 using Monosyne.Scene;
 

@@ -4,7 +4,6 @@ using BB.Controllers;
 using BB.Features.Bsn.Nfc;
 using BB.Features.SocialNetwork.Friends.Events;
 using BB.Features.Tutorial;
-using BB.Features.Tutorial.Commands;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Utils;
 using BB.MonosyneExt;

@@ -6,7 +6,6 @@ using BB.Features.SocialNetwork.Friends;
 using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
-using BB.Features.Tutorial.Steps.Advanced;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.UI;

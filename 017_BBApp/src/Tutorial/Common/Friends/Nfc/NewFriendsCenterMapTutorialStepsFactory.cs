@@ -13,7 +13,6 @@ using BB.Features.ResourceConfig;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
 using BB.MonosyneExt.Utils;
-using BB.Scene.Nodes.Widgets;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Scene.V3.Widgets;

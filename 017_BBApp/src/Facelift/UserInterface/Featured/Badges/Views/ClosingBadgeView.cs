@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Assets.Views;
 using BB.MonosyneExt;
 using Monosyne.Content;
 using Monosyne.Scene.V3;

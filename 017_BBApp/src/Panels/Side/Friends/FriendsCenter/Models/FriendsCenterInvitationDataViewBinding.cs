@@ -1,5 +1,4 @@
 using BB.App.Panels.Side.Friends.FriendsCenter.Views;
-using BB.Assets.ModelView;
 using BB.Features.Bsn.Shared.Models;
 using BB.Features.Bsn.Shared.Views;
 using BB.Features.Communication;

@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Views;
 using BB.Features.Bsn.Shared.Models;
-using BB.Features.Users.Profiles;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 

@@ -7,7 +7,6 @@ using BB;
 using BB.App.Panels.Side.Friends.FriendsCenter.Models;
 using BB.Assets;
 using BB.Assets.Nodes;
-using BB.Assets.Nodes.ButtonNode;
 using BB.Controllers;
 using BB.Features.SocialNetwork.Friends.Models;
 using BB.MonosyneExt;

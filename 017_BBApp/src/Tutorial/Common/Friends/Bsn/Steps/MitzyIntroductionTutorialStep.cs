@@ -1,7 +1,6 @@
 using System;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Views;
-using BB.MonosyneExt.Extensions;
 using Monosyne;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Scene.V3;

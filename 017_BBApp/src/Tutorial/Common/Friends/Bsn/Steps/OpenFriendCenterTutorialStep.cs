@@ -5,7 +5,6 @@ using BB.App.Tutorial.Common.Friends.Bsn.Views;
 using BB.Features.Bsn.Invitations;
 using BB.Features.Events;
 using BB.Features.Tutorial.Steps;
-using BB.MonosyneExt.Extensions;
 using BB.MonosyneExt.Utils;
 using Core;
 using Core.Utils;

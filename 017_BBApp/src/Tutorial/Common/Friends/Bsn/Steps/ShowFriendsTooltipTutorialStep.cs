@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using BB.Features.Tutorial.Steps;
-using BB.MonosyneExt.Extensions;
 using Core;
 using Core.Utils;
 using Monosyne;

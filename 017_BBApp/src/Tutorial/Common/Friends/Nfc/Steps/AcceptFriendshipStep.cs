@@ -10,7 +10,6 @@ using BB.Features.Tutorial.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.MonosyneExt.Utils;
-using BB.Scene.Nodes.Widgets;
 using Core;
 using Core.Utils;
 using Monosyne;

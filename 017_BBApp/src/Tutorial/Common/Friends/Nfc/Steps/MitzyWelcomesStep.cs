@@ -5,7 +5,6 @@ using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Views;
-using BB.Features.Tutorial.Widgets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Core;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.App.Tutorial.Common.Friends.Nfc.Models;
-using BB.Features.Ng.Logging;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;
 using BB.Features.Tutorial.Views;

@@ -3,7 +3,6 @@ using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;
 using BB.Features.Tutorial.Views;
-using BB.Features.Tutorial.Widgets;
 using BB.MonosyneExt;
 using Core;
 using Monosyne;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Views;
-using BB.Features.Tutorial.Widgets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Scene.Renderers;
 using BB.MonosyneExt.Utils;
