@@ -13,6 +13,8 @@ namespace InAppPurchases
         /// <summary>
         /// Auto-renewable Billing Service.
         /// </summary>
-        Subscription
+        Subscription,
+        Inapp = InApp,
+        Unknown = Undefined
     }
 }

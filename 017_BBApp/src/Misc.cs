@@ -20,6 +20,7 @@ namespace BB.App
     {
         Fail,
         Ignore,
+        AlwaysApprove,
     }
 
     public interface IRootEventHandler

@@ -1,7 +1,6 @@
 using System;
 using Android.App;
 using Android.OS;
-using BB.XA.Communication;
 using XLog;
 using XLog.Formatters;
 using GameContext = Monosyne.GameContext;

@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Util;
 using BB.Features.Communication.Authentication;
 using BB.Features.Communication.Common.Model;
-using Telrania.BB.Ioc.IoC;
 using SecureStorage.Core;
 
 namespace BB.XA

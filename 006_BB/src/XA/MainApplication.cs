@@ -27,7 +27,7 @@ namespace BB.XA
             var paths = GetPaths();
             var storage = new XStorage();
             var directories = new Assets.Directories(paths, storage);
-            var crashReportsSubdirId = Crashes.CrashIds.CrashContainerId;
+            var crashReportsSubdirId = BB.Crashes.CrashIds.CrashContainerId;
             // The crash log lives inside the crash container subdirectory, so it sits alongside
             // the crash reports.
             var crashLogFilePath = Path.Combine(directories.CrashReports.Subdirectory(crashReportsSubdirId).Path, "crashlog.log");

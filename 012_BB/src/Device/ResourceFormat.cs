@@ -11,6 +11,7 @@ namespace BB.Device
         Default,
         SupportsDx = 1 << 0,
         Png = Default,
-        DirectX = SupportsDx
+        DirectX = SupportsDx,
+        Pvr = 1 << 1
     }
 }

@@ -8,6 +8,8 @@ namespace BB.Notifications
         Unknown = -1,
         Disabled,
         Enabled,
-        NotDetermined = Unknown
+        NotDetermined = Unknown,
+        Allowed = Enabled,
+        Denied = Disabled
     }
 }

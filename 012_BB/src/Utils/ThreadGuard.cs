@@ -83,7 +83,8 @@ namespace BB.Utils
             Main = 0,
             Game = 1,
             Background = 2,
-            UNITY_MAIN_THREAD = Main
+            UNITY_MAIN_THREAD = Main,
+            NewBackground = Background
         }
     }
 }

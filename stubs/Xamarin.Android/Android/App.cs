@@ -208,6 +208,7 @@ namespace Android.App
         public bool Exported { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
+        public bool MainLauncher { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,8 +1,6 @@
 using BB.App.Ixtalor;
 using BB.Features.Composition.Infra;
 using BB.Features.Ixtalor;
-using BB.Features.Ixtalor.Implementation;
-using BB.Features.Ixtalor.IocKeys;
 using Ioc;
 using IXTALOR.Transports;
 using IXTALOR.WebSockets;

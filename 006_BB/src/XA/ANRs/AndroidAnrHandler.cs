@@ -7,6 +7,7 @@ using BB.App;
 using BB.App.EventStreaming;
 using BB.Features.ANRs;
 using BB.Features.ANRs.Settings;
+using BB.Features.Bootstrap;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core.Storage;

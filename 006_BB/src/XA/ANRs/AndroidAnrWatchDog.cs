@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Threading;
 using Android.OS;
 using BB.Utils;
-using BB.Utils.Extensions;
 using Java.Lang;
 using XLog;
 using Debug = Android.OS.Debug;

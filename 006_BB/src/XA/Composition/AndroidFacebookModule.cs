@@ -1,9 +1,7 @@
 using System;
-using BB.Core.Composition;
 using BB.Features.Analytics;
 using BB.Features.Composition.Infra;
 using BB.SocialNetwork;
-using Core.Text;
 using DynamicConfig;
 using Facebook.Common;
 using Facebook.XA;

@@ -1,5 +1,4 @@
 using BB.Features.Utils;
-using Core.Text;
 
 namespace BB.XA.Utils;
 

@@ -2,7 +2,6 @@ using Android.Content;
 using BB.App.Android.Notifications;
 using BB.App.GooglePlay.Notifications;
 using BB.App.GooglePlay.UserService;
-using BB.App.XA;
 using BB.Device;
 using BB.Environment;
 using BB.Features.Composition.Infra;

@@ -1,6 +1,7 @@
 using System;
 using BB.Features.Payments.Cash;
 using InAppPurchases.GooglePlay;
+using PaymentExtra = BB.Features.Payments.Flows.Modules.Cash.Core.Models.PaymentExtra;
 
 namespace BB.App.GooglePlay.Payments
 {
@@ -9,7 +10,7 @@ namespace BB.App.GooglePlay.Payments
         public String GetDeveloperPayload(PaymentExtra extra)
         {
             // UserId comes first and TransactionId second, joined by a colon; for UserId "bar" and
-            // TransactionId "Fu" the payload is "bar:Fu". A null part becomes an empty string.
+            // TransactionId 42 the payload is "bar:42". A null UserId becomes an empty string.
             return $"{extra.UserId}:{extra.TransactionId}";
         }
     }

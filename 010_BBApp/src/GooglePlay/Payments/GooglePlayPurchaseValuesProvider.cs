@@ -13,7 +13,7 @@ namespace BB.App.GooglePlay.Payments
             Dictionary<string, string> retval = new Dictionary<string, string>();
             // The keys "receipt" and "signature" are what the validation values are looked up by.
             // Add throws if a key repeats, so each key appears once.
-            retval.Add("receipt", ConvertToBase64(purchase.PurchaseData));
+            retval.Add("receipt", ConvertToBase64(purchase.PurchaseOriginalJson));
             retval.Add("signature", ConvertToBase64(purchase.PurchaseSignature));
             return retval;
         }

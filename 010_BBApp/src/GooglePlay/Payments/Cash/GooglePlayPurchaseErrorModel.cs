@@ -2,7 +2,7 @@ using InAppPurchases.GooglePlay;
 
 namespace BB.App.GooglePlay.Payments.Cash
 {
-    public class GooglePlayPurchaseErrorModel : Features.Payments.Cash.Models.Payments.Purchases.PurchaseErrorModel
+    public class GooglePlayPurchaseErrorModel : global::BB.Features.Payments.Cash.Models.Payments.Purchases.PurchaseErrorModel
     {
         protected GooglePlayPurchaseErrorModel(GooglePlayPurchaseStoreErrorModel storeError, GooglePlayPurchase purchase)
             : base(storeError, purchase)

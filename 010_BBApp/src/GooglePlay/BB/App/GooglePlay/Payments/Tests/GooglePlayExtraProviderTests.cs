@@ -3,6 +3,7 @@ using NUnit.Framework;
 using BB.App.GooglePlay.Payments;
 using BB.Features.Payments.Cash;
 using InAppPurchases.GooglePlay;
+using PaymentExtra = BB.Features.Payments.Flows.Modules.Cash.Core.Models.PaymentExtra;
 
 namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
 {
@@ -13,7 +14,7 @@ namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
         {
             PaymentExtra extrafu = new PaymentExtra
             {
-                TransactionId = "Fu",
+                TransactionId = 42,
                 UserId = "bar"
             };
 
@@ -22,7 +23,7 @@ namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
             String x = provider.GetDeveloperPayload(extrafu);
 
             // The expected string pins the order: user id, then transaction id.
-            Assert.That(x, Is.EqualTo("bar:Fu"));
+            Assert.That(x, Is.EqualTo("bar:42"));
         }
     }
 }

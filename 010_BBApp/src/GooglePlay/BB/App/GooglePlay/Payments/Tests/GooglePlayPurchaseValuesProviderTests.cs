@@ -12,7 +12,7 @@ namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
         {
             GooglePlayPurchase purchase = new GooglePlayPurchase
             {
-                PurchaseData = "x<x",
+                PurchaseOriginalJson = "x<x",
                 PurchaseSignature = "i>i"
             };
 
