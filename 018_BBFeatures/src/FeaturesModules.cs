@@ -120,9 +120,11 @@ namespace BB.Features
 				yield return new VipUi.Composition.VipUiModule();
 				yield return new Login.Composition.LoginModule();
 				yield return new EditProfile.Composition.EditProfileModule();
+				yield return new Passport.Composition.PassportModule();
 				yield return new FeatureFlags.Composition.FeatureFlagsModule();
 				yield return new PrivacyPolicy.Composition.PrivacyPolicyModule();
 				yield return new Ftue.FtueModule();
+				yield return new FtueRound.Composition.FtueRoundModule();
 				yield return new ApplicationUpdate.Composition.ApplicationUpdateModule();
 				yield return new VipChat.Composition.VipChatModule();
 				yield return new About.Composition.AboutModule();

@@ -19,6 +19,6 @@ namespace BB.Execution
 	/// </summary>
 	public interface IExecutionStrategy<TResult> : IExecutionStrategy
 	{		
-		Task<OperationResult<TResult>> ExecuteAsync(Func<Task<TResult>> taskFunc, CancellationToken cancellation);
+		Task<OperationResult<TResult>> ExecuteAsync(Func<Task<TResult>> taskFunc, CancellationToken cancellation = default);
 	}
 }

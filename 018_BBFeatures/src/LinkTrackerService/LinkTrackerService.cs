@@ -83,7 +83,7 @@ namespace BB.Features.LinkTrackerService
                 {
                     Log.Warn(errorMessage);
                     return Task.CompletedTask;
-                }, commandName: errorMessage)
+                }, message: errorMessage)
                 .Build<GetInviteFriendsLinkResponse>();
         }
     }

@@ -46,7 +46,7 @@ namespace BB.Features.Video
             using (_overlayFactory.Show(ViewContext, OverlaySettings.InvisibleOverlay))
             {
                 await _showPopupCommand.ShowPopupAsync(_parameters.Popup, ViewContext, StopToken,
-                    ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
+                    UI.ShowingBehavior.ShowingBehaviors.DefaultNoTapOutside);
             }
 
             // Reached after the popup returns. A safe close may already have completed the

@@ -180,6 +180,8 @@ namespace Monosyne.Input
         public void Retain() => RetainCount++;
 
         public void Release() => RetainCount = global::System.Math.Max(0, RetainCount - 1);
+
+        public GestureListener Listener { get; } = new GestureListener();
     }
 
 

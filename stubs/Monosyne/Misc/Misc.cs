@@ -176,6 +176,13 @@ namespace Monosyne.Graphics.Primitives
             Vertices = new[] { new Vector2D(0, 0), new Vector2D(width, 0), new Vector2D(width, height), new Vector2D(0, height) };
             Indices = new short[] { 0, 1, 2, 0, 2, 3 };
         }
+
+        public FilledRectangle(float width, float height) : this((int)width, (int)height)
+        {
+        }
+
+        public void SetSize(float width, float height) =>
+            Vertices = new[] { new Vector2D(0, 0), new Vector2D(width, 0), new Vector2D(width, height), new Vector2D(0, height) };
     }
 
 
@@ -245,7 +252,7 @@ namespace Monosyne.Graphics.Primitives
     }
 
 
-    public class VideoFrame
+    public class VideoFrame : Monosyne.Video.AbstractVideoFrame
     {
         public long FrameNumber { get; set; }
     }
@@ -293,9 +300,9 @@ namespace Monosyne.Tools.Extensions
 
         event Action MediaEnded;
 
-        TimeSpan PlaybackPosition { get; set; }
+        long PlaybackPosition { get; set; }
 
-        Rectangle FrameBounds { get; set; }
+        Size FrameBounds { get; set; }
 
         float Volume { get; set; }
 
@@ -313,9 +320,9 @@ namespace Monosyne.Tools.Extensions
 
         public event Action MediaEnded;
 
-        public TimeSpan PlaybackPosition { get; set; }
+        public long PlaybackPosition { get; set; }
 
-        public Rectangle FrameBounds { get; set; }
+        public Size FrameBounds { get; set; }
 
         public float Volume { get; set; } = 1f;
 

@@ -10,6 +10,10 @@ namespace Monosyne.Video
         public float FrameWidth { get; set; }
 
         public float FrameHeight { get; set; }
+
+        public uint TotalFrames { get; set; }
+
+        public uint FrameRate { get; set; }
     }
 
 

@@ -33,6 +33,21 @@ internal partial class TransformInteractorBuilder : ITransformInteractorBuilder
     /// </summary>
     private int _moveStartTime;
     private float _moveThreshold;
+
+    /// <summary>
+    /// The target is scaled within the container's bounds; the input manager and the frame pulse
+    /// are taken only when a component needs them.
+    /// </summary>
+    public TransformInteractorBuilder(Func<IInteractionInputManager> interactionInputManagerFactory, AbstractNode targetNode, AbstractNode containerNode)
+    {
+        _interactionInputManagerFactory = interactionInputManagerFactory;
+        _targetNode = targetNode;
+        _containerNode = containerNode;
+        _scaleApplier = new ScaleApplier(targetNode, containerNode.BoundingRect);
+        _componentFactories = new List<Func<InteractionComponentBase>>();
+        _inputManagerLazy = new Lazy<IInteractionInputManager>(CreateInteractionInputManager);
+        _framePulseLazy = new Lazy<IFramePulse>(() => targetNode.Game.FramePulse);
+    }
     
     public ITransformInteractorBuilder WithTouchZoom(float zoomCoefficient, float minScale = 1f, float maxScale = 4f)
     {

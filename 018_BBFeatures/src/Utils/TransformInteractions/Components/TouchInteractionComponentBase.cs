@@ -21,7 +21,7 @@ internal abstract class TouchInteractionComponentBase : InteractionComponentBase
     {
         _interactionInputManager = interactionInputManager;
         _touchedIds = new List<long>();
-        _isTouchAllowedObservable = new RefreshableObservableObject<bool>(refreshFunc: () => 
+        _isTouchAllowedObservable = new RefreshableObservableObject<bool>(getValueFunc: () => 
             _touchedIds.Count >= MinAllowedTouches && _touchedIds.Count <= MaxAllowedTouches);
         
         // Touch IDs are tracked even while the component is unavailable, so the count is still
