@@ -124,7 +124,6 @@ namespace BB.Features
 				yield return new FeatureFlags.Composition.FeatureFlagsModule();
 				yield return new PrivacyPolicy.Composition.PrivacyPolicyModule();
 				yield return new Ftue.FtueModule();
-				yield return new FtueRound.Composition.FtueRoundModule();
 				yield return new ApplicationUpdate.Composition.ApplicationUpdateModule();
 				yield return new VipChat.Composition.VipChatModule();
 				yield return new About.Composition.AboutModule();

@@ -3,6 +3,7 @@ using BB.Features.Communication;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.StaticData;
 using BB.Features.Communication.User.Model;
+using BB.Features.City.Models;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using XLog;

@@ -1,6 +1,7 @@
 using BB.Features.Communication;
 using BB.Features.Communication.StaticData;
 using BB.Features.Stars.Models;
+using BB.MonosyneExt;
 using System;
 using System.Linq;
 using XLog;

@@ -31,7 +31,7 @@ namespace BB.Features.RoundResults
 
             var puzzlePanel = await _collectionPuzzlePanelBuilder
                 .WithPuzzle(puzzleParams)
-                .WithSlider(tierPh, showSelectorButton: false, CollectionPuzzleSliderType.Small)
+                .WithSlider(tierPh, isClickable: false, CollectionPuzzleSliderType.Small)
                 .WithCounter(counterPh)
                 .BuildAsync(cityId, token);
 

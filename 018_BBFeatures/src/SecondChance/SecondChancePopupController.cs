@@ -20,6 +20,7 @@ using BB.Features.Rewards;
 using BB.Features.SecondChance.Models;
 using BB.Features.SecondChance.View;
 using BB.Features.Utils;
+using BB.Utils;
 using BB.MonosyneExt;
 using BB.ScreenTracking;
 using Core;

@@ -11,8 +11,7 @@ using Core;
 namespace BB.Features.Tutorial
 {
     /// <summary>
-    /// Loads a popup from the tutorial bundle without retries and launches it, then restores its
-    /// showing behaviour and removes its fade overlay.
+    /// Creates a tutorial popup and shows it until it closes.
     /// </summary>
     public class ShowTutorialPopupCommand : IShowTutorialPopupCommand
     {
@@ -31,38 +30,21 @@ namespace BB.Features.Tutorial
             IViewContext viewContext, CancellationToken cancellationToken, string path = null)
             where TView : IContentViewWithResult<TResult>
         {
-            // Captured in the outer lambda so the continuation can put back the same behaviour
-            // after the popup finishes.
-            var showingBehavior = default(GenericShowingBehavior);
-            var tutorialSetting = new DownloadSettings
+            // The older resource API this body was written against (a tutorial bundle id with a
+            // resource path, creation with a fade, a launch context) is gone: the popup is created
+            // through the resource command, from the given path or else the view type's own scene,
+            // and shown through the popup command, with the view's own behaviour when a fade is
+            // asked for and without a fade otherwise.
+            var created = path == null
+                ? await _createResourceCommand.ExecuteAsync<TView>(DownloadSettings.Default, viewContext, cancellationToken)
+                : await _createResourceCommand.ExecuteAsync<TView>(path, DownloadSettings.Default, viewContext, cancellationToken);
+            if (!created.IsCompleted)
             {
-                BundleId = "builtin/hud/tutorial",
-                ResourcePath = path,
-                ReleaseManuallyAsPrefab = false,
-                Retries = 0
-            };
+                return new OperationResult<TResult>();
+            }
 
-            // ThenAsync runs the launch only after resource creation completes.
-            return await _createResourceCommand.ExecuteAsync<TView>(tutorialSetting, useFade, viewContext, cancellationToken)
-                .ThenAsync(async (result) =>
-                {
-                    showingBehavior = result.View.ShowingBehavior as GenericShowingBehavior;
-
-                    // The continuation runs however the popup task ends, so the overlay is removed
-                    // on fault as well. The task is returned unchanged, and Unwrap flattens the
-                    // nested task.
-                    return await result.Context.LaunchAsync
-                        <TView, TResult>(result.View, cancellationToken).ContinueWith(popupTask =>
-                    {
-                        result.View.ShowingBehavior = showingBehavior;
-
-                        if (showingBehavior is IFadeShowingBehavior fadeShowingBehavior)
-                        {
-                            _overlayFactory.Remove(fadeShowingBehavior.Fade);
-                        }
-                        return popupTask;
-                    }, cancellationToken).Unwrap();
-                });
+            return await _showPopupCommand.ShowPopupAsync(created.Result, viewContext, cancellationToken,
+                useFade ? null : ShowingBehaviors.NoTapOutsideNoFade);
         }
     }
 }

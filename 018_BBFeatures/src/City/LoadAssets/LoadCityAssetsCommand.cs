@@ -80,7 +80,7 @@ namespace BB.Features.City.LoadAssets
                 // The error code depends on the city type, so each type reports its own load
                 // failure.
                 string errorMessage = $"Can not load city [{cityId}] resources.";
-                _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.GetCityResourcesLoadErrorCode(cityType), errorMessage));
+                _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(Errors.GetCityResourcesLoadErrorCode(cityType), errorMessage));
             }
             
             return success;

@@ -150,7 +150,7 @@ namespace BB.Features.City.Tiers
         private IReadOnlyDictionary<int, ITier> CreateBasedOnCityLevelsWithoutCollections(CityModel cityModel, GameSession gameSession)
         {
             var result = new Dictionary<int, ITier>();
-            TierModel tierModel = new TierModel("Bronze", Number: 1, CollectionNumber: 1, cityModel.CityLevels);
+            TierModel tierModel = new TierModel("Bronze", number: 1, collectionNumber: 1, cityModel.CityLevels);
             Tier tier = new Tier(cityModel, tierModel, new List<CollectionItem>(), _cityLevelForLockedCity, gameSession, _cityLockInfo);
             result.Add(1, tier);
 

@@ -29,7 +29,7 @@ namespace BB.Features.CityDisconnect.Composition
             builder.Register<IRoundPendingDataHolder, RoundPendingDataHolder>().InstancePerMatchingLifetimeScope("Authenticated");
             // Views are registered with RegisterContentView, the other services with plain
             // Register.
-            builder.RegisterContentView<Generic.IDisconnectPopup, Generic.DisconnectPopup>();
+            builder.RegisterContentView<Views.Generic.IDisconnectPopup, Views.Generic.DisconnectPopup>();
             builder.Register<Popups.ICreateRoundRefundPopupCommand, Popups.CreateRoundRefundPopupCommand>();
             builder.Register<Popups.IShowLastRoundResultsPopupCommand, Popups.ShowLastRoundResultsPopupCommand>();
             builder.Register<Popups.IRoundResultPopupFactory, Popups.RoundResultPopupFactory>();

@@ -151,11 +151,11 @@ namespace BB.Features.CityDisconnect.Popups
             {
                 case RoundRefundPopupMode.Credits:
                 case RoundRefundPopupMode.FreeRound:
-                case RoundRefundPopupMode.CreditsAndFreeRound:
+                case RoundRefundPopupMode.CreditsAndFreeround:
                     return RefundSubHeaderDefault;
                 case RoundRefundPopupMode.CreditsAndCollections:
-                case RoundRefundPopupMode.FreeRoundAndCollections:
-                case RoundRefundPopupMode.CreditsAndFreeRoundAndCollections:
+                case RoundRefundPopupMode.FreeroundAndCollections:
+                case RoundRefundPopupMode.CreditsAndFreeroundAndCollections:
                 case RoundRefundPopupMode.Collections:
                     return RefundSubHeaderWithCollections;
                 default:
