@@ -39,6 +39,8 @@ using Core;
 using Ioc;
 using Ioc.Autofac;
 using Monosyne.Threading;
+using Monosyne.Scene.V3.Widgets;
+using Core;
 using Newtonsoft.Json;
 using Xunit;
 using static BB.Features.Tests.TournamentsTests;
@@ -211,24 +213,29 @@ namespace BB.Features.Tests
                 Assert.Equal(0, navigation.Closed);
             }
         }
-        /// <summary>The chef popup's frame; no page reaches it on these paths.</summary>
+        /// <summary>The chef popup's frame; the player closes it once it is shown.</summary>
         private class ChefScreen : Popup<Monosyne.Unit>, IChefPopup
         {
-            public ChefScreen(Monosyne.Game game) : base(new ContainerNode(game), null) { }
+            public IChefPage Page;
+
+            public ChefScreen(Monosyne.Game game) : base(new ContainerNode(game), null)
+            {
+                WaitUntilShowedAsync().ContinueWith(_ => DoClose(Monosyne.Unit.Nothing));
+            }
+
             public BB.Features.Infra.Coordinators.IMusicPlayback BackgroundMusicPlayback => null;
-            public void SetPage(IChefPage view) => throw new InvalidOperationException("no page on this path");
+            public void SetPage(IChefPage view) => Page = view;
             public Task PlayOpenAnimationAsync(bool playIntroSound) => Task.CompletedTask;
-            public void SwapPages(IChefPage newView) => throw new InvalidOperationException("no page on this path");
+            public void SwapPages(IChefPage newView) => Page = newView;
         }
 
-        [Fact]
-        public async Task Chef_popup_composed_by_the_chef_module_closes_at_once_when_the_servers_answer_says_the_chef_is_closed()
+        /// <summary>
+        /// Runs ChefController in the scope OpenChefCommand opens for chef 5 (the modules ChefRootModulesFactory picks
+        /// for it) under ChefModule, on the engine stand-in, until it completes. The popup's frame and the page's nodes
+        /// come from their scenes, which the stand-in has not: the test hands them in.
+        /// </summary>
+        private static async Task<OperationResult<ChefControllerResult>> RunChefAsync(Monosyne.Game game, IChefApi server, ChefLink link, ChefScreen screen, ContainerNode pageScene)
         {
-            var game = new AgeGateTests.TestGame();
-            var server = DispatchProxy.Create<IChefApi, Server>();
-            var answer = (Server)(object)server;
-            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer.Replace("status: 'Open'", "status: 'Closed'"));
-
             using (IContainer container = new AutofacContainer())
             {
                 var builder = container.CreateBuilder();
@@ -244,7 +251,8 @@ namespace BB.Features.Tests
                 builder.RegisterDelegate<Func<INetworkExecutionStrategyBuilder>>(c => () =>
                     new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
                 builder.RegisterInstance<IShowErrorPopupCommand>(new ErrorPopups());
-                // What the analytics, featured system, music and resources modules register; nothing of theirs is on this path.
+                // What the analytics, featured system, tutorial, music, rewards and resources modules register; the
+                // downloads find their content at hand.
                 builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.Video.IVideoPlayerInstrumentationRegister>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.Video.IVideoPlayerAdditionalInstrumentationFactory>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.IGameInstrumentationFacade>());
@@ -252,13 +260,21 @@ namespace BB.Features.Tests
                 builder.RegisterInstance(Answers.Of<BB.Features.FeaturedSystem.Triggering.IFeaturedTriggeringSystem>());
                 builder.RegisterInstance(Answers.Of<BB.Features.ErrorHandling.IErrorHandler>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Infra.Coordinators.IMusicCoordinator>());
-                builder.RegisterInstance(Answers.Of<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>(("DownloadAsync", Task.FromResult(true))));
+                builder.RegisterInstance(Answers.Of<BB.Features.Resources.Remote.IRemoteResourceManager>());
+                builder.RegisterInstance(new RemoteResources.ProgressReporter<string>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Tutorial.Steps.ITutorialStepsRepository>());
                 builder.RegisterInstance(Answers.Of<BB.Features.FeatureFlags.IFeatureFlagsFacade>());
                 builder.RegisterInstance(Answers.Of<IInboxTimersFacade>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Rewards.IRewardsManager>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Rewards.IRewardsHandler>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>());
+                builder.RegisterInstance(new BB.Features.Communication.AuthenticatedSession(default, false, default, default, false, false, false, false, false, false, false, false));
                 builder.RegisterInstance(new BB.Features.LoadingMonitoring.LoadingMonitoringEventAggregator());
                 builder.RegisterInstance<IThreadGuard>(new ThreadGuard(new CurrentThreadEnvironment()));
                 builder.RegisterInstance(global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(), new System.IO.MemoryStream(new byte[0]))).As<global::DynamicConfig.IDynamicConfig>();
+                builder.RegisterInstance(pageScene).ExternallyOwned();
+                builder.RegisterInstance(Answers.Of<Monosyne.Content.IHierarchicContentManager>());
                 builder.RegisterDelegate<ICreateResourceCommand>(c => new LevelUpTests.ContainerResources(c.Resolve<IContainer>()));
                 builder.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
                 builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
@@ -277,17 +293,15 @@ namespace BB.Features.Tests
                         authenticated.Resolve<IShowingBehaviorManager>());
                     var root = authenticated.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
                     root.Start();
-                    // The scope OpenChefCommand opens for chef 5: the modules ChefRootModulesFactory picks for it; the
-                    // popup's frame is built from its scene, which the stand-in has not.
-                    var link = new ChefLinkAction(ChefLink.OpenRestaurant, 5, -1, -1, FunctionalityType.Default, ChefLeaderBoardTabType.Unknown, BannersPanelTabType.Unknown);
+                    var action = new ChefLinkAction(link, 5, -1, -1, FunctionalityType.Default, ChefLeaderBoardTabType.Unknown, BannersPanelTabType.Unknown);
                     using (var chef = authenticated.OpenScope("Chef", b =>
                     {
                         authenticated.Resolve<IChefRootModulesFactory>().CreateMeta(new ChefSession(5, FunctionalityType.Default)).ToList().ForEach(m => m.Load(b));
-                        b.RegisterInstance<IChefPopup>(new ChefScreen(game)).ExternallyOwned();
+                        b.RegisterInstance<IChefPopup>(screen).ExternallyOwned();
                     }))
                     {
                         var running = authenticated.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<ChefController, ChefControllerParameters, ChefControllerResult>(
-                            root, new ChefControllerParameters(link, ChefOpenSource.FeaturedDock), viewContext: viewContext, container: chef);
+                            root, new ChefControllerParameters(action, ChefOpenSource.FeaturedDock), viewContext: viewContext, container: chef);
                         var started = DateTime.UtcNow;
                         while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
                         {
@@ -296,13 +310,61 @@ namespace BB.Features.Tests
                         }
 
                         Assert.True(running.IsCompleted);
-                        var result = await running;
-                        Assert.True(result.IsCompleted);
-                        Assert.Equal(ChefControllerResult.ChefIsClosed, result.Result);
-                        Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+                        return await running;
                     }
                 }
             }
+        }
+
+        [Fact]
+        public async Task Chef_popup_composed_by_the_chef_module_closes_at_once_when_the_servers_answer_says_the_chef_is_closed()
+        {
+            var game = new AgeGateTests.TestGame();
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer.Replace("status: 'Open'", "status: 'Closed'"));
+            var screen = new ChefScreen(game);
+
+            var result = await RunChefAsync(game, server, ChefLink.OpenRestaurant, screen, new ContainerNode(game));
+
+            Assert.True(result.IsCompleted);
+            Assert.Equal(ChefControllerResult.ChefIsClosed, result.Result);
+            Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+            Assert.Null(screen.Page);
+        }
+
+        [Fact]
+        public async Task Chef_popup_composed_by_the_chef_module_opens_its_rules_page_with_the_chests_the_servers_answer_unlocks()
+        {
+            var game = new AgeGateTests.TestGame();
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            // The player's chest is at level 1 of 2.
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer.Replace(
+                "restaurant: { id: 5,", "restaurant: { id: 5, rulesChestSlideConfig: { chef_id: 5, current: 1, max: 2 },"));
+            var screen = new ChefScreen(game);
+            // The nodes of the rules page's scene that its controllers look up.
+            var scene = new ContainerNode(game);
+            scene.AddChild(new ButtonNode(game) { Id = "back_btn" });
+            scene.AddChild(new ControlNode(game) { Id = "main_page" });
+            var chests = new ControlNode(game) { Id = "tooltip" };
+            chests.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("show_2"));
+            scene.AddChild(chests);
+            var items = new[] { "item_1", "item_2" }.Select(id => new ControlNode(game) { Id = id }).ToList();
+            foreach (var item in items)
+            {
+                item.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("locked"));
+                item.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("unlocked"));
+                chests.AddChild(item);
+            }
+
+            var result = await RunChefAsync(game, server, ChefLink.OpenRules, screen, scene);
+
+            Assert.True(result.IsCompleted);
+            Assert.IsType<CloseChefControllerResult>(result.Result);
+            Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+            Assert.Same(scene, screen.Page.Content);
+            Assert.Equal(new[] { "unlocked", "locked" }, items.Select(item => item.StateMachine.GetActiveStates().Single(s => s.Id != "root").Id));
         }
     }
 }
