@@ -156,6 +156,9 @@ namespace BB.UI.ShowingBehavior
         DismissOnGlobalBackButtonIfFillBackButtonParameters = CloseRunningState,
         KeepBackgroundUIIfFullscreen = ShowActive,
         HideOthers = HideCurrent,
-        ShowOthers = WithRestoreTopmostPopup
+        ShowOthers = WithRestoreTopmostPopup,
+        // The pvp milestone rewards popup's names of existing options (it scales out on show, back on hide).
+        AnimateTransformScaleToDestination = ScaleIn,
+        AnimateTransformScaleToOrigin = ScaleOut
     }
 }
