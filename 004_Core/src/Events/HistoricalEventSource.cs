@@ -91,32 +91,20 @@ namespace Core.Events
     /// Completes with the first value, raised before or after the call, that the predicate
     /// accepts, or as cancelled when the token is cancelled first.
     /// </summary>
-    public Task<OperationResult<T>> WaitFirst(Func<T, bool> predicate, CancellationToken token)
+    public async Task<OperationResult<T>> WaitFirst(Func<T, bool> predicate, CancellationToken token)
     {
-      lock (_history)
-        foreach (var value in _history)
-          if (predicate(value))
-            return Task.FromResult(new OperationResult<T>(value));
-      if (token.IsCancellationRequested)
-        return Task.FromResult(new OperationResult<T>());
-
-      var completion = new TaskCompletionSource<OperationResult<T>>(TaskCreationOptions.RunContinuationsAsynchronously);
-      Action<T> handler = null;
-      var registration = token.Register(() =>
+      while (true)
       {
-        Unsubscribe(handler);
-        completion.TrySetResult(new OperationResult<T>());
-      });
-      handler = value =>
-      {
-        if (!predicate(value))
-          return;
-        Unsubscribe(handler);
-        registration.Dispose();
-        completion.TrySetResult(new OperationResult<T>(value));
-      };
-      Subscribe(handler);
-      return completion.Task;
+        lock (_history)
+          foreach (var value in _history)
+            if (predicate(value))
+              return new OperationResult<T>(value);
+        // A value raised while this waits is checked here, as it may be cleared from the history
+        // before the loop looks again.
+        var next = await WaitSafeAsync(token);
+        if (!next.IsCompleted || predicate(next.Result))
+          return next;
+      }
     }
 
     public void Clear()
