@@ -139,10 +139,8 @@ namespace BB.Features.Tests
             builder.RegisterInstance<IFeatureFactory>(new NoFeatures());
             builder.RegisterDelegate<Func<INetworkExecutionStrategyBuilder>>(c => () =>
                 new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
-            // What ChefMainPageModule registers for cooking; that module is still left out.
-            builder.Register<IRequestChefCookExecutionStrategyFactory, RequestChefCookExecutionStrategyFactory>();
-            builder.Register<IRequestChefCookCommand, RequestChefCookCommand>();
-            builder.Register<IChefBaseResponseHandler<ChefCookResponseDto>, ChefCookResponseHandler<ChefCookResponseDto>>();
+            // The main page's module registers the cook command (the page scope loads it).
+            new BB.Features.Chef.Popup.Main.Composition.ChefMainPageModule().Load(builder);
             builder.RegisterInstance<IShowErrorPopupCommand>(new ErrorPopups());
             builder.RegisterInstance<IChefNavigationService>(navigation);
             builder.Build();
