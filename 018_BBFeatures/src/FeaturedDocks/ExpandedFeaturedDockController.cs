@@ -172,13 +172,13 @@ namespace BB.Features.FeaturedDocks
             _popup.SetTabs(_configuration.Tabs, activeTab);
 
             if (_configuration.HasExpandedBonusItemsByState(ItemLockState.Locked))
-                _popup.LockBonusTab(animate: false);
+                _popup.LockBonusTab(false);
             
             // Unlocking bonus items are shown locked first, so ShowDockAsync can play the unlock
             // once the dock is on screen. The animation plays only when the seasonal tab is
             // active.
             if (_configuration.HasExpandedBonusItemsByState(ItemLockState.Unlocking) || _isBonusTabUnlocked)
-                _popup.LockBonusTab(animate: activeTab.Id == _settings.SeasonalTabId);
+                _popup.LockBonusTab(activeTab.Id == _settings.SeasonalTabId);
 
             // The social-login handler stays active only while the popup is shown.
             using (_socialLoginHandler.Create(LoginSource.EliteTab))
@@ -326,7 +326,7 @@ namespace BB.Features.FeaturedDocks
 		        // and the replayed event is unsubscribed, so later shows skip it.
 		        if (_configuration.HasExpandedBonusItemsByState(ItemLockState.Unlocking) || _isBonusTabUnlocked)
 		        {
-		            _popup.ShowBonusTabUnlocked(animate: _popup.ActiveTab.Id == _settings.SeasonalTabId);
+		            _popup.ShowBonusTabUnlocked(_popup.ActiveTab.Id == _settings.SeasonalTabId);
                     _configuration.SetBonusTabItemsState(ItemLockState.Unlocked);
                     _isBonusTabUnlocked = false;
                     _featuredDockEventAggregator.BonusTabUnlocked.Unsubscribe(OnBonusTabUnlocked);

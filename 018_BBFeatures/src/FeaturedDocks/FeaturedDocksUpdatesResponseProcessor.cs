@@ -5,7 +5,7 @@ using BB.Utils;
 
 namespace BB.Features.FeaturedDocks
 {
-	internal class FeaturedDocksUpdatesResponseProcessor : IFeaturedDocksUpdatesResponseProcessor
+	internal class FeaturedDocksUpdatesResponseProcessor : IFeaturedDocksUpdatesResponseProcessor, IFeaturedDocksCollector
 	{
 		private readonly IFeaturedDocksDtoCache _dtoCache;
 		private readonly IFeaturedDocksBadgeDataRepository _featuredDocksBadgeDataRepository;

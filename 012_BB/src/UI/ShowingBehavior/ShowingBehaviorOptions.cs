@@ -147,6 +147,10 @@ namespace BB.UI.ShowingBehavior
         BlockViewInput = LockInput,
         WaitForShow = AwaitShowing,
         WaitForHide = AnimatedHide,
-        Ui = ShowOverlay
+        Ui = ShowOverlay,
+        // The featured docks' popups: shown in their parent (Parent), the expanded one over the
+        // screen (Screen); nothing reads them, so they share the last bits like the names above.
+        Parent = DeferDelayed,
+        Screen = ShowActive
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using BB.Assets.Download;
 using BB.Features.Craft.Common;
+using BB.Features.Craft.Common.Models;
 using BB.Features.FeaturedDocks;
 using BB.Features.FeaturedDocks.Composition;
 using BB.Features.FeaturedDocks.Infrastructure;

@@ -15,7 +15,7 @@ namespace BB.Features.FeaturedDocks.Converters
         /// </summary>
         public static FeaturedDocksDataModel ToModel(this ItemDto dto, long timestamp)
         {
-            var badge = dto.data.flag_type.ToBadgeType();
+            var badge = CardInfo.ToBadgeType(dto.data.flag_type);
             // A missing badge_state becomes 0 before it is cast, so no range check is done.
             var badgeState = (CardInfo.BadgeState)(dto.data.badge_state ?? 0);
             var bonus = dto.data.bonus?.ToFeaturedDocksBonus(timestamp);

@@ -61,7 +61,7 @@ namespace BB.Features.FeaturedDocks.Infrastructure
 
             // Starts as every existing context; each one matched again is removed, and whatever is
             // left afterwards is torn down.
-            var previousIconContexts = _iconControllers.Keys.ToHashSet();
+            var previousIconContexts = Enumerable.ToHashSet(_iconControllers.Keys);
 
             // Top items go before regular items; each list is paired with its own component list
             // by index.

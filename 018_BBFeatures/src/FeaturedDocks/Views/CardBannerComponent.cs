@@ -97,7 +97,7 @@ namespace BB.Features.FeaturedDocks.Views
             // Later SetCountdown calls write to the time text with major and minor units joined by
             // a space.
             TextLineRenderer = _timeText.TextLineRenderer;
-            TimeDescriptionString = time => time.ToMajorAndMinorDescriptionString(new Settings(separator: " ", valueFormat: "{0:00}", verbose: true));
+            TimeDescriptionString = time => time.ToMajorAndMinorDescriptionString(new TimeFormatter.Settings(format: "{0:00}", separator: " "));
         }
 
         public void AsHighRoller()
@@ -121,7 +121,7 @@ namespace BB.Features.FeaturedDocks.Views
             // down in the title text.
             _ribbonStates.ToState("mega_event_map_ribbon");
             TextLineRenderer = _timeText.TextLineRenderer;
-            TimeDescriptionString = time => time.ToShortDescriptionString(valueFormant: "{0:00}");
+            TimeDescriptionString = time => time.ToShortDescriptionString(new TimeFormatter.Settings(format: "{0:00}"));
         }
 
         protected void ShowEndedMegaEvent()
@@ -136,7 +136,7 @@ namespace BB.Features.FeaturedDocks.Views
             // The title is shown first and the countdown then overwrites it on the same renderer.
             _titleText.SetText(title);
             TextLineRenderer = _titleText.TextLineRenderer;
-            TimeDescriptionString = time => time.ToShortDescriptionString(valueFormant: "{0:00}");
+            TimeDescriptionString = time => time.ToShortDescriptionString(new TimeFormatter.Settings(format: "{0:00}"));
         }
 
         protected void ShowEndedEvent(RoomEventModel model)

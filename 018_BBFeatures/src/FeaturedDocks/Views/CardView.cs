@@ -241,7 +241,7 @@ namespace BB.Features.FeaturedDocks.Views
 
             // Applied after the lock branches so a hidden lock state overrides any button state
             // set above.
-            if (_item.LockState == ButtonLockState.Hide)
+            if (_item.LockState == ItemLockState.Locked)
             {
                 _playButton.ToState("dis");
             }
@@ -250,7 +250,7 @@ namespace BB.Features.FeaturedDocks.Views
         private void SetSaturation()
         {
             // Saturation 0 renders the art greyscale, 1 leaves it in full colour.
-            var targetSaturation = _item.LockState == ButtonLockState.Hide ? 0 : 1;
+            var targetSaturation = _item.LockState == ItemLockState.Locked ? 0 : 1;
 
             var nodes = _layers.SelectMany(x => x.FindByType<ColorCorrectionNode>());
 

@@ -18,16 +18,16 @@ namespace BB.Features.FeaturedDocks.Views
         public readonly ContainerNode BannerPlaceholder;
         public readonly AbstractButtonNode IconButton;
 
-        public DockIconComponentParameters(ContainerNode iconPlaceholder, System.Action showBackgroundAction,
-            System.Action appearAction, System.Action disappearAction, ContainerNode bannerPlaceholder,
-            AbstractButtonNode iconButton)
+        public DockIconComponentParameters(ContainerNode iconPlaceholder, System.Action onIconAppearBegin,
+            System.Action onIconAppearEnd, System.Action onIconDisappearEnd, ContainerNode bannerPlaceholder,
+            AbstractButtonNode buttonNode)
         {
             IconPlaceholder = iconPlaceholder;
-            ShowBackgroundAction = showBackgroundAction;
-            AppearAction = appearAction;
-            DisappearAction = disappearAction;
+            ShowBackgroundAction = onIconAppearBegin;
+            AppearAction = onIconAppearEnd;
+            DisappearAction = onIconDisappearEnd;
             BannerPlaceholder = bannerPlaceholder;
-            IconButton = iconButton;
+            IconButton = buttonNode;
         }
     }
 }

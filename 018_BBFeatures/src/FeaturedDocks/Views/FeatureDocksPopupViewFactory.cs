@@ -26,7 +26,7 @@ namespace BB.Features.FeaturedDocks.Views
 
         public ITabButtonView CreateTabButton()
         {
-            return _uiFactory.Create<ITabButtonView>(cacheWithoutPackageProtection: true);
+            return _uiFactory.Create<ITabButtonView>();
         }
 
         public ICardView CreateSmallCardTemplate()
@@ -51,7 +51,7 @@ namespace BB.Features.FeaturedDocks.Views
 
         public IPageIndicatorView CreatePageIndicator()
         {
-            return _uiFactory.Create<IPageIndicatorView>(cacheWithoutPackageProtection: true);
+            return _uiFactory.Create<IPageIndicatorView>();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace BB.Features.FeaturedDocks.Views
                     break;
                 default: throw new ArgumentOutOfRangeException(nameof(cardSize), cardSize, "Not supported card size");
             }
-            var result = _uiFactory.Create<ICardView>(path, cacheWithoutPackageProtection: true);
+            var result = _uiFactory.Create<ICardView>(path);
             result.TemplateSize = cardSize;
             return result;
         }

@@ -206,7 +206,7 @@ namespace BB.Features.FeaturedDocks.Views
         {
             // Disposes the previous locked view, if any, before the new one is added, so only one
             // locked overlay is on screen.
-            _popupContainer.RemoveChild(_lockedView, removeMode: ComponentRemoveMode.Dispose);
+            _popupContainer.RemoveChild(_lockedView, ComponentRemoveMode.Dispose);
             _lockedView = lockedView;
             _popupContainer.AddWithScaling(_lockedView);
         }
@@ -225,7 +225,7 @@ namespace BB.Features.FeaturedDocks.Views
                 _topFade.AcceptTouch = false;
                 SetTopFadeDefault();
                 _customTabButtonViews[tab.Id].SetTab(tab);
-                _popupContainer.RemoveChild(_lockedView, removeMode: ComponentRemoveMode.Dispose);
+                _popupContainer.RemoveChild(_lockedView, ComponentRemoveMode.Dispose);
             }
         }
 
@@ -420,7 +420,7 @@ namespace BB.Features.FeaturedDocks.Views
             foreach (var view in _tabButtons)
             {
                 view.Clicked -= TabOnClicked;
-                _buttonsPlaceholder.RemoveChild(view, removeMode: ComponentRemoveMode.Hide);
+                _buttonsPlaceholder.RemoveChild(view, ComponentRemoveMode.Hide);
                 // Only pooled buttons go back to the pool. Custom buttons are hidden and stay
                 // owned by the dictionary.
                 if (view is TabButtonView)
@@ -438,7 +438,7 @@ namespace BB.Features.FeaturedDocks.Views
         {
             if (_pageView != null)
             {
-                _cardsContainer.RemoveChild(_pageView, removeMode: ComponentRemoveMode.Dispose);
+                _cardsContainer.RemoveChild(_pageView, ComponentRemoveMode.Dispose);
             }
         }
         
@@ -446,7 +446,7 @@ namespace BB.Features.FeaturedDocks.Views
         {
             foreach (var pageIndicatorView in _pageIndicators)
             {
-                _checkboxContainer.RemoveChild(pageIndicatorView, removeMode: ComponentRemoveMode.Hide);
+                _checkboxContainer.RemoveChild(pageIndicatorView, ComponentRemoveMode.Hide);
                 _pageIndicatorViewsPool.Return(pageIndicatorView);
             }
         }
@@ -458,7 +458,7 @@ namespace BB.Features.FeaturedDocks.Views
         private void RemoveCurrentBackground()
         {
             if (ActiveTab != null && ActiveTab.IsCustomSkin)
-                _backgroundContainer.RemoveChild(_customTabBackgroundViews[ActiveTab.Id], removeMode: ComponentRemoveMode.Remove);
+                _backgroundContainer.RemoveChild(_customTabBackgroundViews[ActiveTab.Id], ComponentRemoveMode.Remove);
         }
 
         private void SetBtnScrollRightLocked()

@@ -33,7 +33,7 @@ namespace BB.Features.FeaturedDocks.Views
 
         public void RemoveIcon(AbstractNode iconNode)
         {
-            _iconPlaceholder.RemoveChild(iconNode, removeMode: ComponentRemoveMode.Hide);
+            _iconPlaceholder.RemoveChild(iconNode, ComponentRemoveMode.Hide);
         }
 
         public void SetLocked()
