@@ -10,6 +10,8 @@ namespace Monosyne
             public static readonly Func<float, float> EaseInOnUnitIntervalDelegate = Utils.Tweeners.Quad.EaseInOnUnitIntervalDelegate;
 
             public static float EaseInOut(float t, float start, float change) => start + change * Utils.Tweeners.Quad.EaseInOutOnUnitInterval(t);
+
+            public static readonly Func<float, float> EaseOutOnUnitIntervalDelegate = Utils.Tweeners.Quad.EaseOutOnUnitIntervalDelegate;
         }
 
         public static class Back
@@ -20,6 +22,11 @@ namespace Monosyne
         public static class Cubic
         {
             public static float EaseOut(float t, float start, float change) => start + change * (1 - (1 - t) * (1 - t) * (1 - t));
+        }
+
+        public static class Linear
+        {
+            public static readonly Func<float, float> LinearOnUnitIntervalDelegate = Utils.Tweeners.Linear.LinearOnUnitIntervalDelegate;
         }
     }
 }
