@@ -1,4 +1,6 @@
 using BB.Features.Composition.Infra;
+using BB.Features.VipChat.Api;
+using BB.Features.VipChat.Commands;
 using BB.Features.VipChat.Infrastructure;
 using BB.Features.VipChat.Settings;
 using Ioc;
@@ -6,7 +8,8 @@ using Ioc;
 namespace BB.Features.VipChat.Composition
 {
     /// <summary>
-    /// The VIP chat's settings, initializer and availability, one each per authenticated session.
+    /// The VIP chat's settings, initializer, availability, chat window and service, one each per
+    /// authenticated session, and its server API and open command.
     /// </summary>
     public class VipChatModule : ICompositionModule
     {
@@ -20,6 +23,12 @@ namespace BB.Features.VipChat.Composition
                 .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             builder.Register<IVipChatStateProvider, VipChatStateProvider>()
                 .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
+            builder.Register<IVipChatProxy, VipChatProxy>()
+                .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
+            builder.Register<IVipChatService, VipChatService>()
+                .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
+            builder.Register<IVipChatApi, VipChatApi>();
+            builder.Register<IOpenVipChatCommand, OpenVipChatCommand>();
         }
     }
 }

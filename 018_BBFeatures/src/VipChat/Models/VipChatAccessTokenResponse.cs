@@ -5,5 +5,7 @@ namespace BB.Features.VipChat.Models
     /// </summary>
     public class VipChatAccessTokenResponse
     {
+        /// <summary>The token the chat window is opened with.</summary>
+        public string access_token;
     }
 }
