@@ -10,6 +10,7 @@ using BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.XpApplier;
 using BB.Bingo.RoomBasis.BingoCards.Common;
+using BB.Bingo.RoomBasis.BingoCards.Common.Services;
 using BB.Bingo.RoomBasis.BingoCards.RoundLayout;
 using BB.Bingo.RoomBasis.BingoCards.RoundSummary;
 using BB.Device;
@@ -37,6 +38,9 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.Register<IModuleControllerFactory,
                 ModuleControllerFactory<BingoCardsModuleController, IBingoCardsInfoProvider>>();
             builder.RegisterController<BingoCardsModuleController>();
+            // One provider per "Bingo" scope serves the cards and collects their game options.
+            builder.Register<BingoCardsInfoProvider>().As<IBingoCardsInfoProvider>().As<IModuleCollector>()
+                .InstancePerMatchingLifetimeScope("Bingo");
 
             builder.RegisterController<CardController>();
             builder.RegisterController<CardCellController>();
@@ -65,6 +69,10 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.Register<ICellDauberViewProvider, CellDauberViewProvider>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IFreeCellDauberViewProvider, FreeCellDauberViewProvider>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IArbitraryDauberViewProvider, ArbitraryDauberViewProvider>().InstancePerMatchingLifetimeScope("Bingo");
+
+            // The card layout reports its scrolling here and the cards' mod animations read it, so
+            // one instance serves the whole "Bingo" scope.
+            builder.Register<IScrollStatusService, ScrollStatusService>().InstancePerMatchingLifetimeScope("Bingo");
 
             builder.Register<IModApplier, ModApplier>();
             builder.Register<IModApplyStrategy, DefaultModApplyStrategy>();

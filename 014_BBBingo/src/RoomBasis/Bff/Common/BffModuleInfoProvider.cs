@@ -11,7 +11,7 @@ namespace BB.Bingo.RoomBasis.Bff.Common
     /// <summary>
     /// Base implementation of module info provider
     /// </summary>
-    internal class BffModuleInfoProvider : IBffModuleInfoProvider
+    internal class BffModuleInfoProvider : IBffModuleInfoProvider, IModuleCollector
     {
         /// <summary>
         /// Arguments are the old and the new mode index. The empty delegate lets the event be

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomBasis.Bingo90.Common
     /// Holds the 90-ball module state taken from the server's module data. The module is active
     /// only after Collect has received a bingo_90 entry.
     /// </summary>
-    internal class Bingo90InfoProvider : IBingo90InfoProvider
+    internal class Bingo90InfoProvider : IBingo90InfoProvider, IModuleCollector
     {
         private readonly IBingo90DataConverter _bingo90DataConverter;
 

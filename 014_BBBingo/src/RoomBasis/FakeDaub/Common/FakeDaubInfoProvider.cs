@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomBasis.FakeDaub.Common
 {
-    internal class FakeDaubInfoProvider : IFakeDaubInfoProvider
+    internal class FakeDaubInfoProvider : IFakeDaubInfoProvider, IModuleCollector
     {
         public bool IsActive => InfoModel != null;
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomBasis.Header.Common
 {
-    internal class HeaderInfoProvider : IHeaderInfoProvider
+    internal class HeaderInfoProvider : IHeaderInfoProvider, IModuleCollector
     {
         /// <summary>
         /// Active only once a Collect call has found a roomHeader entry.

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace BB.Bingo.RoomBasis.PreGameRack.Common
 {
-    internal class PreGameRackInfoProvider : IPreGameRackInfoProvider
+    internal class PreGameRackInfoProvider : IPreGameRackInfoProvider, IModuleCollector
     {
         public const int RoundMaxCreditsCoefficient = 1200;
 

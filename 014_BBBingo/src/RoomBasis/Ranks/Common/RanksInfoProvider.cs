@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomBasis.Ranks.Common
     /// <summary>
     /// Module stays inactive until data containing a ranks section has been collected once.
     /// </summary>
-    internal class RanksInfoProvider : IRanksInfoProvider
+    internal class RanksInfoProvider : IRanksInfoProvider, IModuleCollector
     {
         private readonly IRanksDataConverter _dataConverter;
 

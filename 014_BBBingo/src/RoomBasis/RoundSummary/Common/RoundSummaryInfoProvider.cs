@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.Common
     /// <summary>
     /// Reads the round summary options from module data and gives the speed the summary plays at.
     /// </summary>
-    internal class RoundSummaryInfoProvider : IRoundSummaryInfoProvider
+    internal class RoundSummaryInfoProvider : IRoundSummaryInfoProvider, IModuleCollector
     {
         private const float DefaultSpeedScale = 1f;
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomBasis.Stats.Common
 {
-    internal sealed class StatsInfoProvider : IStatsInfoProvider
+    internal sealed class StatsInfoProvider : IStatsInfoProvider, IModuleCollector
     {
         private readonly IStatsDataConverter _dataConverter;
 

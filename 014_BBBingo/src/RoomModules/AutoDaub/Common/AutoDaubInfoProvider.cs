@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.AutoDaub.Common
     /// Collects auto-daub settings from city module data; the module counts as active once game
     /// options contain bingo cards.
     /// </summary>
-    internal class AutoDaubInfoProvider : IAutoDaubInfoProvider
+    internal class AutoDaubInfoProvider : IAutoDaubInfoProvider, IModuleCollector
     {
         private readonly IAutoDaubDataConverter _autoDaubDataConverter;
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.BallCaller.Common
 {
-    internal class BallCallerInfoProvider : IBallCallerInfoProvider
+    internal class BallCallerInfoProvider : IBallCallerInfoProvider, IModuleCollector
     {
         private readonly IBallCallerDataConverter _ballCallerDataConverter;
 

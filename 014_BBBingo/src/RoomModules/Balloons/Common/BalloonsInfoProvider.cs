@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomModules.Balloons.Common
     /// Holds the latest balloons state from server updates; the module counts as active once an
     /// info model has been received.
     /// </summary>
-    internal class BalloonsInfoProvider : IBalloonsInfoProvider
+    internal class BalloonsInfoProvider : IBalloonsInfoProvider, IModuleCollector
     {
         private readonly IBalloonsDataConverter _balloonsDataConverter;
 

@@ -6,7 +6,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.Bee.Common
 {
-    internal class BeeInfoProvider : IBeeInfoProvider
+    internal class BeeInfoProvider : IBeeInfoProvider, IModuleCollector
     {
         private readonly IBeeDataConverter _beeDataConverter;
 

@@ -7,7 +7,7 @@ using BB.Utils;
 
 namespace BB.Bingo.RoomModules.BigWinJackpot.Common
 {
-    internal class BigWinJackpotInfoProvider : IBigWinJackpotInfoProvider
+    internal class BigWinJackpotInfoProvider : IBigWinJackpotInfoProvider, IModuleCollector
     {
         private readonly IBigWinJackpotDataConverter _bigWinJackpotDataConverter;
 

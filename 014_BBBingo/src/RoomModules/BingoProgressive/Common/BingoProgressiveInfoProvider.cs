@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.BingoProgressive.Common
 {
-    internal class BingoProgressiveInfoProvider : IBingoProgressiveInfoProvider
+    internal class BingoProgressiveInfoProvider : IBingoProgressiveInfoProvider, IModuleCollector
     {
         private readonly IBingoProgressiveDataConverter _bingoProgressiveDataConverter;
 

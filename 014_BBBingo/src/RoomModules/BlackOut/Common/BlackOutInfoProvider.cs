@@ -1,5 +1,6 @@
 namespace BB.Bingo.RoomModules.BlackOut.Common
 {
+    using BB.Bingo.Room.Modules.Common;
     using Features.Communication.Authentication.Dto;
     using Room.Modules.Common;
     using Room.Modules.Common.Models;
@@ -9,7 +10,7 @@ namespace BB.Bingo.RoomModules.BlackOut.Common
     /// Collects BlackOut data from the modules DTO; the module is active only once a blackout entry
     /// has been received.
     /// </summary>
-    internal class BlackOutInfoProvider : IBlackOutInfoProvider
+    internal class BlackOutInfoProvider : IBlackOutInfoProvider, IModuleCollector
     {
         private BlackOutInfoModel InfoModel { get; set; }
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.Blast.Common
 {
-    internal class BlastInfoProvider : IBlastInfoProvider
+    internal class BlastInfoProvider : IBlastInfoProvider, IModuleCollector
     {
         private readonly IBlastDataConverter _blastDataConverter;
 

@@ -11,7 +11,7 @@ using LogCategory = BB.Logging.LogCategory;
 
 namespace BB.Bingo.RoomModules.CardDiscount.Common
 {
-    internal class CardDiscountInfoProvider : ICardDiscountInfoProvider
+    internal class CardDiscountInfoProvider : ICardDiscountInfoProvider, IModuleCollector
     {
         private readonly ICardDiscountDataConverter _cardDiscountDataConverter;
         

@@ -11,7 +11,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common
     /// </summary>
     /// <inheritdoc cref="ICatchAndFireInfoProvider"/>
     [ClientOnly]
-    internal class CatchAndFireInfoProvider : ICatchAndFireInfoProvider
+    internal class CatchAndFireInfoProvider : ICatchAndFireInfoProvider, IModuleCollector
     {
         private readonly ICatchAndFireDataConverter _catchAndFireDataConverter;
 

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.Collectibles.Common
     /// Collects the collectibles module data for a city. The module counts as active only when the
     /// city's DTO has a collectibles_table entry.
     /// </summary>
-    internal class CollectiblesInfoProvider : ICollectiblesInfoProvider
+    internal class CollectiblesInfoProvider : ICollectiblesInfoProvider, IModuleCollector
     {
         private readonly ICollectiblesDataConverter _collectiblesDataConverter;
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.CollectionMechanics.Common
 {
-    internal class CollectionMechanicsInfoProvider : ICollectionMechanicsInfoProvider
+    internal class CollectionMechanicsInfoProvider : ICollectionMechanicsInfoProvider, IModuleCollector
     {
         private readonly ICollectionMechanicsDataConverter _collectionMechanicsDataConverter;
         

@@ -12,7 +12,7 @@ namespace BB.Bingo.RoomModules.Coloring.Common
     /// <summary>
     /// Holds data related to active coloring.
     /// </summary>
-    internal class ColoringInfoProvider : IColoringInfoProvider
+    internal class ColoringInfoProvider : IColoringInfoProvider, IModuleCollector
     {
         private readonly IColoringDataConverter _coloringDataConverter;
         private readonly IColoringDataUpdater _coloringDataUpdater;

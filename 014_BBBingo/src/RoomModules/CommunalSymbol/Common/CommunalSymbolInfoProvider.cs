@@ -5,7 +5,7 @@ using BB.Bingo.RoomModules.CommunalSymbol.Common.Models;
 
 namespace BB.Bingo.RoomModules.CommunalSymbol.Common
 {
-    internal class CommunalSymbolInfoProvider : ICommunalSymbolInfoProvider
+    internal class CommunalSymbolInfoProvider : ICommunalSymbolInfoProvider, IModuleCollector
     {
         private readonly ICommunalSymbolDataConverter _communalSymbolDataConverter;
         /// <summary>

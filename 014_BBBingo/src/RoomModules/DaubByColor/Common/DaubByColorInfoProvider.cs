@@ -7,7 +7,7 @@ using System;
 
 namespace BB.Bingo.RoomModules.DaubByColor.Common
 {
-    internal class DaubByColorInfoProvider : IDaubByColorInfoProvider
+    internal class DaubByColorInfoProvider : IDaubByColorInfoProvider, IModuleCollector
     {
         private readonly IDaubByColorDataConverter _daubByColorDataConverter;
         public DaubByColorInfoProvider(IDaubByColorDataConverter daubByColorDataConverter)

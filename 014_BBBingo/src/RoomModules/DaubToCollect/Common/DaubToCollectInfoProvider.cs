@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomModules.DaubToCollect.Common
 	/// <summary>
 	/// The module counts as active only when a model has been built from valid server data.
 	/// </summary>
-	internal class DaubToCollectInfoProvider : IDaubToCollectInfoProvider
+	internal class DaubToCollectInfoProvider : IDaubToCollectInfoProvider, IModuleCollector
 	{
 		public DaubToCollectModel Model { get; private set; }
 		public bool IsActive => Model != null;

@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomModules.Dice.Common
     /// </summary>
     [Injectable(typeof(IDiceInfoProvider))]
     [InjectableUsingConstructor(true)]
-    internal class DiceInfoProvider : IDiceInfoProvider
+    internal class DiceInfoProvider : IDiceInfoProvider, IModuleCollector
     {
         private readonly IDiceDataConverter _diceDataConverter;
 

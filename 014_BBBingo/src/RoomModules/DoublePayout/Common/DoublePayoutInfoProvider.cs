@@ -4,7 +4,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.DoublePayout.Common
 {
-	internal class DoublePayoutInfoProvider : IModuleInfoProvider
+	internal class DoublePayoutInfoProvider : IModuleInfoProvider, IModuleCollector
 	{
 		public bool IsActive
 		{

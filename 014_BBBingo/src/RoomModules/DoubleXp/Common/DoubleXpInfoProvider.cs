@@ -4,7 +4,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.DoubleXp.Common
 {
-	internal class DoubleXpInfoProvider : IModuleInfoProvider
+	internal class DoubleXpInfoProvider : IModuleInfoProvider, IModuleCollector
 	{
 		public bool IsActive
 		{

@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Common
   /// <summary>
   /// Reads the dynamic patterns entry from module data and reports whether the mode is active.
   /// </summary>
-  internal class DynamicPatternInfoProvider : IDynamicPatternInfoProvider
+  internal class DynamicPatternInfoProvider : IDynamicPatternInfoProvider, IModuleCollector
   {
     private readonly IDynamicPatternDataConverter _dynamicPatternDataConverter;
     

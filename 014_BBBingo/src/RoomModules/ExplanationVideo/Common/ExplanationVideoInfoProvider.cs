@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomModules.ExplanationVideo.Common
     /// <summary>
     /// Holds the room's info model, filled by Collect from the city module data.
     /// </summary>
-    internal class ExplanationVideoInfoProvider : IExplanationVideoInfoProvider
+    internal class ExplanationVideoInfoProvider : IExplanationVideoInfoProvider, IModuleCollector
     {
         private readonly IExplanationVideoDataConverter _explanationVideoDataConverter;
 

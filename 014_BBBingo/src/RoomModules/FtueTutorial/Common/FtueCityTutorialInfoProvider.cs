@@ -11,7 +11,7 @@ namespace BB.Bingo.RoomModules.FtueTutorial.Common
     /// Maps the server's city module data to the current tutorial step and reports whether the
     /// plug-in module is active.
     /// </summary>
-    internal class FtueCityTutorialInfoProvider : IFtueCityTutorialInfoProvider
+    internal class FtueCityTutorialInfoProvider : IFtueCityTutorialInfoProvider, IModuleCollector
     {
         private readonly IFtueInfoCollector _infoCollector;
         private readonly IFtueInfoFacade _ftueInfoFacade;

@@ -10,7 +10,7 @@ namespace BB.Bingo.RoomModules.Hammer.Common
     /// Builds the module's models from the server data on every collect; the round model is carried
     /// over and handed back to the converter each time.
     /// </summary>
-    internal class HammerInfoProvider : IHammerInfoProvider
+    internal class HammerInfoProvider : IHammerInfoProvider, IModuleCollector
     {
         public HammerInfoModel InfoModel { get; private set; }
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.HiddenItems.Common
 {
-    internal class HiddenItemsInfoProvider : IHiddenItemsInfoProvider
+    internal class HiddenItemsInfoProvider : IHiddenItemsInfoProvider, IModuleCollector
     {
         private readonly IHiddenItemsDataConverter _hiddenItemsDataConverter;
 

@@ -7,7 +7,7 @@ using JetBrains.Annotations;
 namespace BB.Bingo.RoomModules.HiddenObjects.Common
 {
     [UsedImplicitly]
-    internal class HiddenObjectsInfoProvider : IHiddenObjectsInfoProvider
+    internal class HiddenObjectsInfoProvider : IHiddenObjectsInfoProvider, IModuleCollector
     {
         private readonly IHiddenObjectsDataConverter _hiddenObjectsDataConverter;
 

@@ -10,7 +10,7 @@ namespace BB.Bingo.RoomModules.HighlightWinningPattern.Common
     /// Holds the module settings for the bingo scope; the module counts as active only after a
     /// non-null DTO has been collected.
     /// </summary>
-    internal class HighlightWinningPatternInfoProvider : IHighlightWinningPatternInfoProvider
+    internal class HighlightWinningPatternInfoProvider : IHighlightWinningPatternInfoProvider, IModuleCollector
     {
         private readonly IHighlightWinningPatternDataConverter _dataConverter;
 

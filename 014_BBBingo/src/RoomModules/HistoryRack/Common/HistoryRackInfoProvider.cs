@@ -6,7 +6,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.HistoryRack.Common
 {
-    internal class HistoryRackInfoProvider : IHistoryRackInfoProvider
+    internal class HistoryRackInfoProvider : IHistoryRackInfoProvider, IModuleCollector
     {
         private readonly IHistoryRackDataConverter _dataConverter;
 

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.HorseRace.Common
     /// Holds the race data collected from the room modules DTO. The feature is active once an info
     /// model has been collected.
     /// </summary>
-    internal class HorseRaceInfoProvider : IHorseRaceInfoProvider
+    internal class HorseRaceInfoProvider : IHorseRaceInfoProvider, IModuleCollector
     {
         private readonly IHorseRaceDataConverter _horseRaceDataConverter;
 

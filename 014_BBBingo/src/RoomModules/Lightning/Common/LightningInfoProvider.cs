@@ -12,7 +12,7 @@ namespace BB.Bingo.RoomModules.Lightning.Common
     /// bonus is active.
     /// </summary>
     [UsedImplicitly]
-    internal class LightningInfoProvider : ILightningInfoProvider
+    internal class LightningInfoProvider : ILightningInfoProvider, IModuleCollector
     {
         /// <summary>
         /// Fixed list with one zeroed entry per jackpot tier, in order from Mini to Grand. The list

@@ -12,7 +12,7 @@ namespace BB.Bingo.RoomModules.LightsOn.Common
     /// Holds the last lights_on state collected from the server and the mini-game asset paths
     /// derived from it.
     /// </summary>
-    internal class LightsOnInfoProvider : ILightsOnInfoProvider
+    internal class LightsOnInfoProvider : ILightsOnInfoProvider, IModuleCollector
     {
         public LightsOnInfoModel Model { get; private set; }
         public LightsOnRewardModel LightsOnReward { get; private set; }

@@ -6,7 +6,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.MatchTwoDaubs.Common
 {
-    internal class MatchTwoDaubsInfoProvider : IMatchTwoDaubsInfoProvider
+    internal class MatchTwoDaubsInfoProvider : IMatchTwoDaubsInfoProvider, IModuleCollector
     {
         private int _dauberFirstCount;
         private int _dauberSecondCount;

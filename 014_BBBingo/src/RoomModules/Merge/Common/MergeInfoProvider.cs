@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.Merge.Common
     /// Module entry for the merge feature; it counts as active only once login data carried a merge
     /// block.
     /// </summary>
-    internal class MergeInfoProvider : IMergeInfoProvider
+    internal class MergeInfoProvider : IMergeInfoProvider, IModuleCollector
     {
         private readonly IMergeDataConverter _mergeDataConverter;
 

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.MetaChallenge.Common
     /// Keeps the latest challenge state from module collection; the challenge counts as active once
     /// InfoModel is set.
     /// </summary>
-    internal class MetaChallengeModuleInfoProvider : IMetaChallengeModuleInfoProvider
+    internal class MetaChallengeModuleInfoProvider : IMetaChallengeModuleInfoProvider, IModuleCollector
     {
         private readonly IMetaChallengeModuleDataConverter _dataConverter;
 

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.Minions.Common
     /// Holds the add-on state taken from the room's module data; IsActive stays false until a
     /// Collect call finds minions data.
     /// </summary>
-    internal class MinionsInfoProvider : IMinionsInfoProvider
+    internal class MinionsInfoProvider : IMinionsInfoProvider, IModuleCollector
     {
         private readonly IMinionsDataConverter _minionsDataConverter;
 

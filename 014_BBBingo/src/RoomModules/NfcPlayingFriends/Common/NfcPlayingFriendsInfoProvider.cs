@@ -12,7 +12,7 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends.Common
   /// Reads notice timings from dynamic config once at construction; later config changes are not
   /// picked up.
   /// </summary>
-  internal class NfcPlayingFriendsInfoProvider : INfcPlayingFriendsInfoProvider
+  internal class NfcPlayingFriendsInfoProvider : INfcPlayingFriendsInfoProvider, IModuleCollector
   {
     private readonly IBingoSocialNetworkSettings _socialNetworkSettings;
     

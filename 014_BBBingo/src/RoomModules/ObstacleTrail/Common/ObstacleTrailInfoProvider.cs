@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.Common
     /// Holds the obstacle trail state for the room as a plug-in module. The state is refreshed each
     /// time Collect receives a city module payload.
     /// </summary>
-    internal class ObstacleTrailInfoProvider : IObstacleTrailInfoProvider
+    internal class ObstacleTrailInfoProvider : IObstacleTrailInfoProvider, IModuleCollector
     {
 
         private readonly IObstacleTrailDataConverter _obstacleTrailDataConverter;

@@ -7,7 +7,7 @@ namespace BB.Bingo.RoomModules.PickCrab.Common
     /// <summary>
     /// Holds the latest pick_crab models taken from the city module DTO.
     /// </summary>
-    internal class PickCrabInfoProvider : IPickCrabInfoProvider
+    internal class PickCrabInfoProvider : IPickCrabInfoProvider, IModuleCollector
     {
         private readonly IPickCrabDataConverter _pickCrabDataConverter;
 

@@ -9,7 +9,7 @@ using BB.Features.Communication.Authentication.Dto;
 namespace BB.Bingo.RoomModules.PickPack.Common
 {
     [UsedImplicitly]
-    internal class PickPackInfoProvider : IPickPackInfoProvider, IModuleInfoProvider, ISkinInfoProvider
+    internal class PickPackInfoProvider : IPickPackInfoProvider, IModuleInfoProvider, ISkinInfoProvider, IModuleCollector
     {
         private readonly IPickPackDataConverter _pickPackDataConverter;
 

@@ -11,7 +11,7 @@ using Core.Events;
 
 namespace BB.Bingo.RoomModules.Piggy.Common
 {
-    internal class PiggyModuleInfoProvider : IPiggyModuleInfoProvider
+    internal class PiggyModuleInfoProvider : IPiggyModuleInfoProvider, IModuleCollector
     {
         private readonly IPiggyService _piggyService;
         private readonly PiggyEventsAggregator _eventsAggregator;

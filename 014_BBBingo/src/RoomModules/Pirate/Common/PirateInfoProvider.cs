@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.Pirate.Common
     /// Holds the pirate feature's state from the latest server data and the configs given to it,
     /// and reports whether the feature is active for this room.
     /// </summary>
-    internal class PirateInfoProvider : IPirateInfoProvider
+    internal class PirateInfoProvider : IPirateInfoProvider, IModuleCollector
     {
         private readonly IPirateDataConverter _dataConverter;
 

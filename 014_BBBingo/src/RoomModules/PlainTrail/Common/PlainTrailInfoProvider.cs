@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.PlainTrail.Common
 	/// Holds the latest trail models from server data; IsActive depends on whether InfoModel is
 	/// set.
 	/// </summary>
-	internal class PlainTrailInfoProvider : IPlainTrailInfoProvider
+	internal class PlainTrailInfoProvider : IPlainTrailInfoProvider, IModuleCollector
 	{
 		private readonly IPlainTrailDataConverter _plainTrailDataConverter;
 

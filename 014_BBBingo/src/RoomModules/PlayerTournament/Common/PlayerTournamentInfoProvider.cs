@@ -12,7 +12,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.Common
     /// Holds the tournament or contest state for the room and reports whether the module is active;
     /// InfoModel stays null until a collect produces a model.
     /// </summary>
-    internal class PlayerTournamentInfoProvider : IPlayerTournamentInfoProvider
+    internal class PlayerTournamentInfoProvider : IPlayerTournamentInfoProvider, IModuleCollector
     {
         private readonly IPlayerTournamentModuleDataConverter _playerTournamentModuleDataConverter;
         private readonly IPlayerTournamentSettings _playerTournamentSettings;

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.RoundMetrics
     /// Reports whether round metrics are on for the room module system. The flag comes straight
     /// from tournament settings.
     /// </summary>
-    internal class PlayerTournamentRoundMetricsInfoProvider : IPlayerTournamentRoundMetricsInfoProvider
+    internal class PlayerTournamentRoundMetricsInfoProvider : IPlayerTournamentRoundMetricsInfoProvider, IModuleCollector
     {
         private readonly IPlayerTournamentSettings _playerTournamentSettings;
 

@@ -1,5 +1,6 @@
 namespace BB.Bingo.RoomModules.Pvp.Common
 {
+    using BB.Bingo.Room.Modules.Common;
     using Room.Modules.Common;
     using Room.Modules.Common.Models;
     using Features.Communication.Authentication.Dto;
@@ -10,7 +11,7 @@ namespace BB.Bingo.RoomModules.Pvp.Common
     /// Holds the PvP state for the room; the feature counts as active only once Collect has
     /// received PvP data.
     /// </summary>
-    internal class PvpInfoProvider : IPvpInfoProvider
+    internal class PvpInfoProvider : IPvpInfoProvider, IModuleCollector
     {
         private readonly IPvpDataConverter _pvpDataConverter;
 

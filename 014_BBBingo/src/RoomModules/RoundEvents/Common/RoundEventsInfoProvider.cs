@@ -5,7 +5,7 @@ using Logger = XLog.Logger;
 
 namespace BB.Bingo.RoomModules.RoundEvents.Common
 {
-    internal class RoundEventsInfoProvider : IRoundEventsInfoProvider
+    internal class RoundEventsInfoProvider : IRoundEventsInfoProvider, IModuleCollector
     {
         public bool IsActive { get; private set; }
         public string Id => "round_events";

@@ -10,7 +10,7 @@ namespace BB.Bingo.RoomModules.RoundMetrics.Common
     /// Resolved through the container, so it has no direct references.
     /// </summary>
     [UsedImplicitly]
-    internal class RoundMetricsInfoProvider : IRoundMetricsInfoProvider
+    internal class RoundMetricsInfoProvider : IRoundMetricsInfoProvider, IModuleCollector
     {
         private readonly IRoundMetricsFeatureSettings _roundMetricsFeatureSettings;
 

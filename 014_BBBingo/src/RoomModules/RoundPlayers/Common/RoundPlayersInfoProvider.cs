@@ -10,7 +10,7 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common
     /// Registers the "round_players" plug-in module and keeps its info from the latest collected
     /// module data.
     /// </summary>
-    internal class RoundPlayersInfoProvider : IRoundPlayersInfoProvider
+    internal class RoundPlayersInfoProvider : IRoundPlayersInfoProvider, IModuleCollector
     {
         private readonly IRoundPlayersDataConverter _roundPlayersDataConverter;
 

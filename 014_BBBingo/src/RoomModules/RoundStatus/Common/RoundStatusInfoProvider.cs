@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.RoundStatus.Common
 {
-    internal class RoundStatusInfoProvider : IRoundStatusInfoProvider
+    internal class RoundStatusInfoProvider : IRoundStatusInfoProvider, IModuleCollector
     {
         public RoundStatusInfoProvider(IRoundStatusDataConverter roundStatusDataConverter)
         {

@@ -11,7 +11,7 @@ namespace BB.Bingo.RoomModules.ScratchCards.Common
     /// Holds the latest save-up models from the server; the feature counts as active once an info
     /// model has been collected.
     /// </summary>
-    internal class ScratchCardsInfoProvider : IScratchCardsInfoProvider
+    internal class ScratchCardsInfoProvider : IScratchCardsInfoProvider, IModuleCollector
     {
         private readonly IScratchCardsDataConverter _dataConverter;
         private readonly IScratchCardsDataUpdater _dataUpdater;

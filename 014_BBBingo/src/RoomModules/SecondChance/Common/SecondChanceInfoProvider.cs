@@ -11,7 +11,7 @@ namespace BB.Bingo.RoomModules.SecondChance.Common
     /// Collects the second chance data from the city modules and decides whether the plug-in is
     /// active.
     /// </summary>
-    internal class SecondChanceInfoProvider : ISecondChanceInfoProvider
+    internal class SecondChanceInfoProvider : ISecondChanceInfoProvider, IModuleCollector
     {
         public SecondChanceInfoProvider()
         {

@@ -16,7 +16,7 @@ namespace BB.Bingo.RoomModules.StoryTrail.Common
     /// Turns the story_trail section of the server's module data into models and keeps one running
     /// round summary across collects.
     /// </summary>
-    internal class StoryTrailInfoProvider : IStoryTrailInfoProvider
+    internal class StoryTrailInfoProvider : IStoryTrailInfoProvider, IModuleCollector
     {
         private readonly IStoryTrailDataConverter _storyTrailDataConverter;
 

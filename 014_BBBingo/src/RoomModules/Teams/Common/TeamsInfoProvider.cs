@@ -6,7 +6,7 @@ using BB.Features.Teams.Common;
 
 namespace BB.Bingo.RoomModules.Teams.Common
 {
-    internal class TeamsInfoProvider : ITeamsInfoProvider
+    internal class TeamsInfoProvider : ITeamsInfoProvider, IModuleCollector
     {
         private readonly ITeamsSettings _teamsSettings;
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.Trivia.Common
 {
-    internal class TriviaModuleInfoProvider : ITriviaModuleInfoProvider
+    internal class TriviaModuleInfoProvider : ITriviaModuleInfoProvider, IModuleCollector
     {
         private readonly ITriviaDataConverter _triviaDataConverter;
 

@@ -11,7 +11,7 @@ namespace BB.Bingo.RoomModules.Tutorial.Common
     /// Reports whether the tutorial module is active, based on the bff module data and the chat
     /// tutorial setting.
     /// </summary>
-    internal class TutorialInfoProvider : ITutorialInfoProvider
+    internal class TutorialInfoProvider : ITutorialInfoProvider, IModuleCollector
     {
         private readonly IBffModuleDataConverter _bffModuleDataConverter;
         private readonly IBingoSocialNetworkSettings _bingoSocialNetworkSettings;

@@ -6,7 +6,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.WaitRackTips.Common
 {
-	internal class WaitRackTipsInfoProvider : IWaitRackTipsInfoProvider
+	internal class WaitRackTipsInfoProvider : IWaitRackTipsInfoProvider, IModuleCollector
 	{
 		private readonly IWaitRackTipsDataConverter _waitRackTipsDataConverter;
 		

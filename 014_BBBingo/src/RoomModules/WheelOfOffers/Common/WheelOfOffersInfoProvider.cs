@@ -7,7 +7,7 @@ namespace BB.Bingo.RoomModules.WheelOfOffers.Common
     /// <summary>
     /// Marks the module active whenever the city data carries a woo entry, whatever it holds.
     /// </summary>
-    internal class WheelOfOffersInfoProvider : IModuleInfoProvider
+    internal class WheelOfOffersInfoProvider : IModuleInfoProvider, IModuleCollector
     {
         public bool IsActive { get; private set; }
         public string Id => "woo";

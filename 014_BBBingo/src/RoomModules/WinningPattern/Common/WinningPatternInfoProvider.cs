@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.WinningPattern.Common
 {
-	internal class WinningPatternInfoProvider : IWinningPatternInfoProvider
+	internal class WinningPatternInfoProvider : IWinningPatternInfoProvider, IModuleCollector
 	{
 		private readonly IWinningPatternDataConverter _winningPatternDataConverter;
 

@@ -5,7 +5,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.XToGo.Common
 {
-    internal class XToGoInfoProvider : IXToGoInfoProvider
+    internal class XToGoInfoProvider : IXToGoInfoProvider, IModuleCollector
     {
         private readonly IXToGoDataConverter _xToGoDataConverter;
 

@@ -6,7 +6,7 @@ using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.YouCanWin.Common
 {
-    internal class YouCanWinInfoProvider : IYouCanWinInfoProvider
+    internal class YouCanWinInfoProvider : IYouCanWinInfoProvider, IModuleCollector
     {
         private readonly IYouCanWinDataConverter _youCanWinDataConverter;
 

@@ -17,6 +17,8 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Bingo
     /// Countdown panel shown while a card is frozen after a bad bingo; its CountdownBehavior calls
     /// back into OnStarted, OnUpdated and OnEnded.
     /// </summary>
+    // Built from the bad bingo scene, the path the cards' path resolver gives for it.
+    [SceneResource("builtin/bingo/card", "bad_bingo.object")]
     internal class BadBingoCountdownView : UiControl, IBadBingoCountdownView
     {
         public event Action TimerStopped = () => { };

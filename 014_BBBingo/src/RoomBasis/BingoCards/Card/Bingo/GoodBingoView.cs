@@ -7,9 +7,13 @@ using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
+using PackageAttributes;
 
 namespace BB.Bingo.RoomBasis.BingoCards.Card.Bingo
 {
+    // The card package's bingo animation, PackageList.GoodBingoAnimationPath; a city with its own
+    // animation hands its path to the factory instead.
+    [SceneResource("builtin/bingo/card", "bingo.object")]
     internal class GoodBingoView : UiControl, IGoodBingoView, ICardAnimationView
     {
         private const string PlayState = "play";

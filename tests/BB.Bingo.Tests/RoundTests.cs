@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Assets;
+using BB.Bingo.Common.Nodes;
+using BB.Bingo.Common.Services;
+using BB.Bingo.Common.Views;
+using BB.Bingo.Room.Common.Communication;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Composition;
+using BB.Bingo.Room.Round;
+using BB.Bingo.Room.Round.Balls;
+using BB.Bingo.RoomBasis.BingoCards;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
+using BB.Bingo.RoomBasis.FakeDaub;
+using BB.Commands;
+using BB.Controllers;
+using BB.Device;
+using BB.Features.BingoGame;
+using BB.Features.ErrorHandling;
+using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.FreezeMonitor;
+using BB.Features.Inventory.CustomDaubers.Views;
+using BB.Messaging;
+using ContentSystem.Scenes;
+using Ioc;
+using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Platform;
+using Monosyne.Scene.Components;
+using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.Nodes;
+using Monosyne.Scene.V3.Widgets;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class RoundTests
+    {
+        [Fact]
+        public async Task Balls_the_server_calls_are_pushed_and_a_daub_counts_only_on_a_called_number()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var balls = room.Scope.Resolve<IBingoBallService>();
+                balls.Start();
+
+                // The room update of a running round with 5 and 17 in the rack, 10 s after its start:
+                // both balls are due at once.
+                server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel
+                {
+                    BALL_RACK = "5,17", delta_start = 10000, RAMP_TIME = 5, GAME_STATUS = BingoRoundState.Running
+                });
+                for (var i = 0; i < 5; i++)
+                {
+                    await Task.Delay(5);
+                    room.Pulse.Pulsate(50f);
+                }
+
+                Assert.Equal(new[] { 5, 17 }, balls.PushedBallsByNumbers.Keys.OrderBy(n => n));
+
+                // Two cells of a card, 5 (called) and 33 (not called), each run by its cell
+                // controller as the card controller runs them.
+                var factory = room.Scope.Resolve<ICardCellFactory>();
+                var view5 = new CellView(room.Game);
+                var view33 = new CellView(room.Game);
+                var cell5 = factory.Create(new CardCellModel("round-1", 1, 0, 5, false), view5);
+                var cell33 = factory.Create(new CardCellModel("round-1", 1, 1, 33, false), view33);
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var create = room.Scope.Resolve<ICreateControllerCommand>();
+                create.CreateAndAddController<CardCellController, ICardCell>(root, cell5);
+                create.CreateAndAddController<CardCellController, ICardCell>(root, cell33);
+                cell5.Activate();
+                cell33.Activate();
+                var valid = new List<int>();
+                events.Room.ValidDaub.Subscribe(c => valid.Add(c.Number));
+
+                view5.Click();
+                view33.Click();
+
+                Assert.True(cell5.IsDaubed && cell5.IsValidDaubed);
+                // The uncalled number takes the daub mark but not as a valid daub.
+                Assert.True(cell33.IsDaubed);
+                Assert.False(cell33.IsValidDaubed);
+                Assert.Equal(new[] { 5 }, valid);
+            }
+        }
+    }
+
+    internal class Root : ControllerBase
+    {
+        protected override void OnInitialize() { }
+        protected override void OnStart() { }
+        protected override void OnStop() { }
+        protected override void OnDispose() { }
+    }
+
+    /// <summary>
+    /// The "Bingo" scope as the bingo game opens it, with the room, round, infrastructure, cards
+    /// and fake daub modules of BingoModules loaded, over the game's services and the room server's messages.
+    /// </summary>
+    internal sealed class BingoScope : IDisposable
+    {
+        public readonly IContainer Root = new AutofacContainer();
+        public readonly IContainer Scope;
+        public readonly TestGame Game = new TestGame();
+        public readonly FramePulse Pulse = new FramePulse();
+        public readonly ContainerNode Canvas;
+        public readonly Errors Errors = new Errors();
+
+        public BingoScope(RoomServer server)
+        {
+            Canvas = new ContainerNode(Game);
+            Root.CreateBuilder().Build();
+            Scope = Root.OpenScope("Bingo", b =>
+            {
+                new BingoRoomModule().Load(b);
+                new BingoRoundModule().Load(b);
+                new BB.Bingo.Composition.InfrastructureModule().Load(b);
+                new BingoCardsModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                new FakeDaubModule().Load(b);
+
+                b.RegisterInstance<Game>(Game);
+                b.RegisterInstance<IErrorHandler>(Errors);
+                b.RegisterInstance<IFramePulse>(Pulse).Keyed("FramePulse");
+                b.Register<IControllerFactory, ControllerFactory>();
+                b.Register<ICreateControllerCommand, CreateControllerCommand>();
+                b.RegisterInstance(Defaults<IOverlayFactory>.Create());
+                b.RegisterInstance<IFreezeMonitorSettings>(new FreezeSettings());
+                b.RegisterInstance<IFreezeMonitorFactory>(new FreezeMonitors());
+                b.RegisterInstance<IMessagingService>(server);
+                b.RegisterInstance<IBingoRoomNetworkConnector>(server);
+                b.RegisterInstance<IBingoRoomLayoutView>(new Layout(Game)).Keyed("BingoRoomLayout");
+                // As the game's infrastructure module registers them, with the signed-in player's session.
+                b.Register<BB.Utils.IColorConverter, BB.Utils.ColorConverter>();
+                b.RegisterInstance(new BB.Features.Communication.GameSession { UserInventory = new BB.Features.User.Models.UserInventoryModel() });
+                // The game's resources: no sound or art is loaded on the engine stand-in.
+                b.RegisterInstance(Defaults<BB.Features.Resources.ICreateResourceCommand>.Create());
+                b.RegisterInstance<IUiFactory>(new Views(Game));
+                b.RegisterInstance<BB.Features.Infra.IViewProvider<ICustomDauberView>>(new NoDaubers());
+            });
+        }
+
+        public void Dispose()
+        {
+            Scope.Dispose();
+            Root.Dispose();
+        }
+    }
+
+    internal sealed class TestGame : Game
+    {
+        public TestGame() : base(null)
+        {
+            GameView = new PlatformGameView(new DisplayMode(1920, 1080));
+        }
+    }
+
+    /// <summary>
+    /// A stand-in for the game's services outside the room whose members all answer a blank: their
+    /// type's default, a finished task, or a blank of the interface they return (a view the
+    /// factory makes has no scene on the engine stand-in).
+    /// </summary>
+    public class Defaults<T> : System.Reflection.DispatchProxy where T : class
+    {
+        public static T Create() => Create<T, Defaults<T>>();
+
+        protected override object Invoke(System.Reflection.MethodInfo method, object[] args) => Blank(method.ReturnType);
+
+        private static object Blank(Type type)
+        {
+            if (type == typeof(void) || type == typeof(string)) return null;
+            if (type == typeof(Task)) return Task.CompletedTask;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>))
+                return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(type.GetGenericArguments()[0]).Invoke(null, new[] { Blank(type.GetGenericArguments()[0]) });
+            if (type.IsValueType) return Activator.CreateInstance(type);
+            if (type.IsInterface) return Create(type, typeof(Defaults<>).MakeGenericType(type));
+            // An operation's result with nothing in it.
+            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Core.OperationResult<>) ? Activator.CreateInstance(type) : null;
+        }
+    }
+
+    /// <summary>The game's error handler as the room sees it: it keeps the codes reported to it.</summary>
+    internal sealed class Errors : IErrorHandler
+    {
+        public readonly List<int> Codes = new List<int>();
+        public void Handle(ReportableError error) => Codes.Add(error.ErrorCode);
+        public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
+        public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token, string message) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
+    }
+
+    /// <summary>
+    /// The game's view factory: the scenes are not part of the game's code, so the XP view the
+    /// cards make is a blank node and any other view a blank stand-in.
+    /// </summary>
+    internal sealed class Views : IUiFactory
+    {
+        private readonly Game _game;
+        public Views(Game game) => _game = game;
+        public TView Create<TView>(bool initialize = true) where TView : IContentView
+            => typeof(TView) == typeof(BB.Bingo.RoomBasis.BingoCards.Card.XpApplier.IXpView) ? (TView)(object)new XpView(_game) : (TView)Defaults<IUiFactory>.Create().Create<TView>(initialize);
+        public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
+        public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+        public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+    }
+
+    internal sealed class XpView : ContentView, BB.Bingo.RoomBasis.BingoCards.Card.XpApplier.IXpView
+    {
+        public XpView(Game game) : base(new ContainerNode(game), null) { }
+        public string ResourceTag => "xp";
+        public Monosyne.Actions.Interval.AbstractIntervalAction Play(bool isDoubleXp, int xpCost) => null;
+        public Monosyne.Actions.Interval.AbstractIntervalAction PlayParticles() => null;
+    }
+
+    /// <summary>The player's dauber art, downloaded content: none loads on the engine stand-in.</summary>
+    internal sealed class NoDaubers : BB.Features.Infra.IViewProvider<ICustomDauberView>
+    {
+        public Task<Core.OperationResult<ICustomDauberView>> GetAsync(int id) => Task.FromResult(new Core.OperationResult<ICustomDauberView>());
+        public void Dispose() { }
+    }
+
+    /// <summary>Freeze monitoring off, as the game's settings have it when not configured.</summary>
+    internal sealed class FreezeSettings : IFreezeMonitorSettings
+    {
+        public bool Enabled => false;
+        public bool RecreateTicker => false;
+        public int IntervalMs => 1000;
+        public int CreateCardsTimeoutMs => 1000;
+        public int BingoBallGameTimerIntervalMs => 1000;
+        public int RoundConfigReceiveTimeoutMs => 1000;
+    }
+
+    /// <summary>A freeze monitor that never detects a freeze.</summary>
+    internal sealed class FreezeMonitors : IFreezeMonitorFactory, IFreezeMonitor
+    {
+        public event Action FreezeDetected = () => { };
+        public IFreezeMonitor Create(FreezeMonitorParameters parameters) => this;
+        public void RestartMonitoring() { }
+        public void StopMonitoring() { }
+        public IDisposable StartMonitoring() => this;
+        public void Dispose() { }
+    }
+
+    /// <summary>
+    /// The room server as the room's messaging shows it: it hands the messages a test delivers to
+    /// the handlers subscribed to their type and keeps what the room sends.
+    /// </summary>
+    internal sealed class RoomServer : IMessagingService, IMessenger, IBingoRoomNetworkConnector
+    {
+        private readonly List<(string Type, Delegate Handler)> _handlers = new List<(string, Delegate)>();
+        public readonly List<string> Sent = new List<string>();
+
+        public void Deliver<T>(string type, T payload)
+        {
+            foreach (var handler in _handlers.Where(h => h.Type == type).Select(h => h.Handler).OfType<Action<Message<T>>>().ToArray())
+            {
+                handler(new Message<T>(type, payload));
+            }
+        }
+
+        public event Action<MessagingDisconnectedEventArgs> Disconnected = a => { };
+        public event Action<string, Exception> ProcessMessageError = (a, b) => { };
+        public bool IsConnected { get; private set; }
+        public IMessenger Messenger => this;
+        public IMessageServiceLifecycle ServiceLifecycle => null;
+        public MessagingState State => IsConnected ? MessagingState.Connected : MessagingState.Disconnected;
+        public Task<MessagingConnectResult> ConnectAsync(string gameType, string accessToken, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+        public Task<MessagingConnectResult> ConnectAsync(string gameType, string accessToken, Dictionary<string, object> parameters, CancellationToken cancellationToken = default) => throw new NotSupportedException();
+        public Task<MessagingDisconnectResult> DisconnectAsync() => Task.FromResult<MessagingDisconnectResult>(null);
+        public Task<MessagingDisconnectResult> DisconnectAsync(MessagingDisconnectedEventArgs args) => Task.FromResult<MessagingDisconnectResult>(null);
+
+        public SubscriptionToken<TPayload> Subscribe<TPayload>(Action<Message<TPayload>> asyncHandler, string messageType)
+        {
+            _handlers.Add((messageType, asyncHandler));
+            return new SubscriptionToken<TPayload>(this, asyncHandler);
+        }
+
+        public void Unsubscribe<TPayload>(Action<Message<TPayload>> asyncHandler) => _handlers.RemoveAll(h => h.Handler.Equals(asyncHandler));
+        public Task SendAsync(string command, MessagingServiceRequest request) { Sent.Add(command); return Task.CompletedTask; }
+        public void Send(string command, MessagingServiceRequest request) => Sent.Add(command);
+
+        public Task<BingoMessagingConnectResult> ConnectAsync(RoomConnectionSettings settings, CancellationToken token)
+        {
+            IsConnected = true;
+            return Task.FromResult<BingoMessagingConnectResult>(null);
+        }
+
+        public Task<MessagingDisconnectResult> DisconnectAsync(CancellationToken cancellationToken) => DisconnectAsync();
+    }
+
+    /// <summary>The room layout (its scene is not part of the game's code) with no animation layers.</summary>
+    internal sealed class Layout : BingoRoomLayoutViewBase
+    {
+        public Layout(Game game) : base(new ContainerNode(game), null)
+        {
+            RegisterNode(RoomLayoutIds.CardXpAnimationsCanvas, new ReferenceRenderNode(game));
+            RegisterNode("mod_animations", new ReferenceRenderNode(game));
+        }
+
+        public override SpriteNode BackgroundSpriteExt => null;
+        public override ContainerNode OverRoomPlaceholder => Content;
+        public override ContainerNode OverRoomMidPlaceholder => Content;
+        public override ContainerNode UnderRoomPlaceholder => Content;
+    }
+
+    /// <summary>A card cell as the player presses it (its scene is not part of the game's code).</summary>
+    internal sealed class CellView : ICardCellView
+    {
+        private readonly ContainerNode _node;
+
+        public CellView(Game game)
+        {
+            _node = new ContainerNode(game);
+            FramePulse = new FramePulse();
+        }
+
+        public void Click() => Clicked();
+
+        public event Action Clicked = () => { };
+        public event Action<CardCellTextStyle> TextStyleChanged = s => { };
+        public string Text;
+        public bool Daubed;
+        public Size DauberSize => new Size(10, 10);
+        public RenderNodeColorInfo DaubCoverNode { get; set; }
+        public RenderNodeColorInfo ModCoverNode { get; set; }
+        public RenderNodeColorInfo StaticModCover { get; set; }
+        public IFramePulse FramePulse { get; }
+        public AbstractButtonNode Button => null;
+        public bool Enabled { get; set; }
+        // The cell is scrolled out of sight: no XP animation is played over it.
+        public bool Visible => false;
+        public Vector2D WorldPosition => default;
+        public Vector2D Position => default;
+        public Vector2D LayoutScale { get; set; }
+        public void QueueVisibility(bool visible) { }
+        public IControlComponentHolder GetFeatureModView() => null;
+        public void SetText(string text) => Text = text;
+        public void Alert(bool isDaubed) { }
+        public void AlertOff() { }
+        public void SetModIdle(IPlayableContentView view) { }
+        public void SetStaticModIdle(IPlayableContentView view) { }
+        public void SetDauber(ICustomDauberView view) { }
+        public void QueueHideText() { }
+        public void DeQueueHideText() { }
+        public void QueueDaubText() { }
+        public void DeQueueDaubText() { }
+        public void ActivateDaub(bool isOccurred, bool isValidDaub) => Daubed = true;
+        public void DeactivateDaub() => Daubed = false;
+        public Task HighlightAsync(CancellationToken token) => Task.CompletedTask;
+        public void ResetHighlight() { }
+    }
+}
