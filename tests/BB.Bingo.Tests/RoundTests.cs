@@ -207,7 +207,7 @@ namespace BB.Bingo.Tests
         private readonly Game _game;
         public Views(Game game) => _game = game;
         public TView Create<TView>(bool initialize = true) where TView : IContentView
-            => typeof(TView) == typeof(BB.Bingo.RoomBasis.BingoCards.Card.XpApplier.IXpView) ? (TView)(object)new XpView(_game) : (TView)Defaults<IUiFactory>.Create().Create<TView>(initialize);
+            => typeof(TView) == typeof(BB.Bingo.RoomBasis.BingoCards.Card.XpApplier.IXpView) ? (TView)(object)new XpView(_game) : Defaults<IUiFactory>.Create().Create<TView>(initialize);
         public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
         public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
         public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }

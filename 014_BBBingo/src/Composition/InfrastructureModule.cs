@@ -1,21 +1,29 @@
 using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Common.ObservableRepository;
+using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.Bingo.Room.Common.Mods.PathFinders;
+using BB.Bingo.Room.Modules.Features.FreezeDetector;
 using BB.Features.Composition.Infra;
 using Ioc;
 
 namespace BB.Bingo.Composition
 {
     /// <summary>
-    /// Registers the room's shared cell-mod services that the card and feature modules use: the
-    /// mods' views, the path finders over the resolvers the feature modules add, and the mods'
-    /// sound players.
+    /// Registers the room's shared services that the card and feature modules use: the room's data
+    /// and priorities, the cell mods' views, the path finders over the resolvers the feature
+    /// modules add, the mods' sound players and the round freeze detector.
     /// </summary>
     internal class InfrastructureModule : ICompositionModule
     {
         public void Load(ContainerBuilder builder)
         {
+            // The room's data and the priorities the modules register their parts with are shared by
+            // every module of one "Bingo" scope.
+            builder.Register<IBingoDataObservableRepository, BingoDataObservableRepository>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IBingoRoomPriorityService, BingoRoomPriorityService>().InstancePerMatchingLifetimeScope("Bingo");
+
             // TreasureChestsModule decorates the cell mods' view factory.
             builder.Register<ICellModsViewFactory, CellModsViewFactory>();
             builder.Register<IModsSummaryViewFactory, ModsSummaryViewFactory>();
@@ -30,6 +38,10 @@ namespace BB.Bingo.Composition
                 .InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IFeatureModsSoundPlayerProvider, FeatureModsSoundPlayerProvider>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+
+            // One round freeze detector per "Bingo" scope, which the disconnect indicator and the
+            // features' cards listen to.
+            builder.Register<IRoundFreezeDetector, RoundFreezeDetector>().InstancePerMatchingLifetimeScope("Bingo");
         }
     }
 }
