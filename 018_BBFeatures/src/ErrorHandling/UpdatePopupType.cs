@@ -6,6 +6,7 @@ namespace BB.Features.ErrorHandling
     public enum UpdatePopupType
     {
         NoLongerSupport,
-        UpdateToPlay
+        UpdateToPlay,
+        UnsupportedVersion = NoLongerSupport
     }
 }

@@ -12,6 +12,10 @@ namespace BB.Features.GameStates {
         Lobby,
         BackToLobby,
         IgnoreExternalInput,
-        BlockFeaturedSystem
+        BlockFeaturedSystem,
+        AppAccess,
+        HudStart,
+        Login,
+        Banned = UserBanned
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Core.Utils.TasksGraph
@@ -22,6 +23,22 @@ namespace Core.Utils.TasksGraph
       // Faults if any node faults.
       return Task.WhenAll(Nodes.Select(n => n.Task).ToList());
     }
+
+    /// <summary>
+    /// Runs all nodes like RunAllTasks; after Cancel it stops waiting for them and throws
+    /// OperationCanceledException.
+    /// </summary>
+    public Task StartAsync()
+    {
+      return RunAllTasks().WithFastCancellation(_cancellation.Token);
+    }
+
+    public void Cancel()
+    {
+      _cancellation.Cancel();
+    }
+
+    private readonly CancellationTokenSource _cancellation = new CancellationTokenSource();
     
     /// <summary>
     /// Gathers failures from all nodes. The catch covers Task getters that throw on cancellation.

@@ -6,6 +6,7 @@ namespace BB.Crashes.Metadata
     public enum CrashErrorType
     {
         Managed,
-        Apple
+        Apple,
+        Native = Apple
     }
 }

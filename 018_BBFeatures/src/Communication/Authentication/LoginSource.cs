@@ -31,6 +31,8 @@ namespace BB.Features.Communication.Authentication
         SaveUpEvent = 23,
         Passport = 24,
         Primary = 25,
-        ConnectHub = 26
+        ConnectHub = 26,
+        ResetCases = 27,
+        Any = 28
     }
 }
