@@ -326,7 +326,7 @@ namespace BB.App.Login
         {
             if (_loginViewController != null)
             {
-                RemoveController(_loginViewController);
+                RemoveController(_loginViewController, false);
             }
         }
 
