@@ -7,6 +7,7 @@ namespace BB.Crashes.Metadata
     {
         Managed,
         Apple,
-        Xamarin
+        Xamarin,
+        Native = Apple
     }
 }
