@@ -31,6 +31,31 @@ namespace BB.App.Crashes
 
 		protected bool HandleUnmanagedCrashes { get; }
 
+		/// <summary>
+		/// Reads the stored reporting settings once; reports are sent with the crash sender's own
+		/// HTTP settings, through the system proxy where the platform supports one.
+		/// </summary>
+		protected RestCrashHandler(Core.App.IApp app, ICrashHandlerUtils crashHandlerUtils, Core.Storage.IDirectory crashReportsDirectory,
+			CrashMetadataProvider crashMetadataProvider, Core.Network.IProxyConfigurator proxyConfigurator)
+		{
+			_app = app;
+			_crashHandlerUtils = crashHandlerUtils;
+			_crashReportsDirectory = crashReportsDirectory;
+			_crashMetadataProvider = crashMetadataProvider;
+			_crashReportingSettings = crashHandlerUtils.GetCrashReportingSettings();
+			HandleUnmanagedCrashes = _crashReportingSettings.HandleUnmanagedCrashes;
+			_crashCollectionSyncRoot = new object();
+
+			if (proxyConfigurator.IsProxySupported)
+			{
+				proxyConfigurator.UseSystemProxy();
+			}
+
+			var httpSettingsProvider = new CrashSenderHttpSettingsProvider();
+			_httpClientFactory = new Core.Http.HttpClientFactory(
+				new Core.Http.HttpClientHandlerFactory(new Core.Http.HttpClientHandlerConfigurator(httpSettingsProvider)), httpSettingsProvider);
+		}
+
 		public void Initialize(string applicationId)
 		{
 			Log.Info("Initializing crash handling...");

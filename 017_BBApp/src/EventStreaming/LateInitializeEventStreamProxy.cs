@@ -69,7 +69,7 @@ namespace BB.App.EventStreaming
         /// left to that instance.
         /// </summary>
         public void Initialize(EventsConfiguration configuration,
-                               System.Func<EventStreamSettings> getSettingsFunc,
+                               System.Func<global::EventStream.EventStreamSettings> getSettingsFunc,
                                System.Func<IAmbientContext> getAmbientContextFunc,
                                System.Func<IEventDispatcher> getEventDispatcherFunc)
         {

@@ -1,12 +1,13 @@
 namespace BB.Crashes.Metadata
 {
     /// <summary>
-    /// Says where the crash came from: managed code or the Apple platform.
+    /// Says where the crash came from: managed code, the Apple platform, Xamarin or native code.
     /// </summary>
     public enum CrashErrorType
     {
         Managed,
         Apple,
-        Xamarin
+        Xamarin,
+        Native
     }
 }
