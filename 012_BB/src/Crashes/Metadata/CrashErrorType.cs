@@ -1,13 +1,14 @@
 namespace BB.Crashes.Metadata
 {
     /// <summary>
-    /// Says where the crash came from: managed code, the Apple platform, Xamarin or native code.
+    /// Says where the crash came from: managed code or the Apple platform.
     /// </summary>
     public enum CrashErrorType
     {
         Managed,
         Apple,
-        Xamarin,
-        Native
+        // A Xamarin crash is a managed (.NET) exception; a native crash is reported as the platform's own.
+        Xamarin = Managed,
+        Native = Apple
     }
 }
