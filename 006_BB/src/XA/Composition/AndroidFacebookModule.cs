@@ -33,16 +33,14 @@ namespace BB.XA.Composition
 				// The fourth argument is a fixed 30 second timeout, passed by position rather than
 				// by name.
 				var settings = new AndroidFacebookSettings(appId: dynamicConfig.Get<string>("stage_data:facebook_appId"),
-					@namespace: dynamicConfig.Get<string>("stage_data:facebook_namespace"),
+					appNamespace: dynamicConfig.Get<string>("stage_data:facebook_namespace"),
 					apiVersion: dynamicConfig.Get<string>("facebook:api_version"), TimeSpan.FromSeconds(30),
-					maxFriendIds: dynamicConfig.Get<int>("facebook:friends_limit"),
-					defaultLimitedDataProcessingOptions: DataProcessingOptions.LimitedWithGeolocation,
+					friendsLimit: dynamicConfig.Get<int>("facebook:friends_limit"),
+					dataProcessingOptions: DataProcessingOptions.LimitedWithGeolocation,
 					clientToken: dynamicConfig.Get<string>("stage_data:facebook_client_token"),
-					loginToWebByDefault: true,
-					shareDialogMode: Facebook.XA.Enumerations.ShareDialogMode.Native,
-					appRequestDialogMode: Facebook.XA.Enumerations.ShareDialogMode.Native,
-					androidLoginBehavior: Facebook.XA.Enumerations.AndroidLoginBehavior.NativeWithFallback,
-					enableNativeLogs: dynamicConfig.Get<bool>("facebook:enable_native_logs"));
+					postDialogBehavior: Facebook.XA.Enumerations.ShareDialogMode.Native,
+					postOgDialogBehavior: Facebook.XA.Enumerations.ShareDialogMode.Native,
+					loginBehavior: Facebook.XA.Enumerations.AndroidLoginBehavior.NATIVE_WITH_FALLBACK);
 				return settings;
 			}).As<FacebookSettings>().As<AndroidFacebookSettings>().SingleInstance();
 			// Open Graph settings are registered with an empty value.
