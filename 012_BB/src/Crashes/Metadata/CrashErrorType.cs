@@ -6,6 +6,9 @@ namespace BB.Crashes.Metadata
     public enum CrashErrorType
     {
         Managed,
-        Apple
+        Apple,
+        // A Xamarin crash is a managed (.NET) exception; a native crash is reported as the platform's own.
+        Xamarin = Managed,
+        Native = Apple
     }
 }

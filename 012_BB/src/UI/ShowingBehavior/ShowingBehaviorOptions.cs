@@ -148,10 +148,23 @@ namespace BB.UI.ShowingBehavior
         WaitForShow = AwaitShowing,
         WaitForHide = AnimatedHide,
         Ui = ShowOverlay,
+        // The chef garden's close confirmation and tiers map popups' names; no showing behaviour
+        // reads them: other names of existing options (over the overlay; other views hidden while
+        // shown and the topmost popup restored on hide), or the last bits like the chef options.
+        OverlayUI = ShowOverlay,
+        BackgroundUI = DeferDelayed,
+        DismissOnGlobalBackButtonIfFillBackButtonParameters = CloseRunningState,
+        KeepBackgroundUIIfFullscreen = ShowActive,
+        HideOthers = HideCurrent,
+        ShowOthers = WithRestoreTopmostPopup,
         // The pvp milestone rewards popup's names of existing options (it scales out on show, back on hide).
         AnimateTransformScaleToDestination = ScaleIn,
         AnimateTransformScaleToOrigin = ScaleOut,
         // The albums' recompletion popups clear this name; nothing reads it, so it shares the bit of the chef options.
-        BeforeShow = CloseRunningState
+        BeforeShow = CloseRunningState,
+        // The featured docks' popups: shown in their parent (Parent), the expanded one over the
+        // screen (Screen); nothing reads them, so they share the last bits like the names above.
+        Parent = DeferDelayed,
+        Screen = ShowActive
     }
 }
