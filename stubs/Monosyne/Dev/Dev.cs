@@ -35,6 +35,8 @@ namespace Monosyne.Dev
 
         public static void W(string message, params object[] args) => Write(LogLevel.Warning, message, args);
 
+        public static void Warning(Exception exception) => Write(LogLevel.Warning, exception?.ToString(), Array.Empty<object>());
+
         public static void Error(string message, params object[] args) => Write(LogLevel.Error, message, args);
 
 

@@ -69,7 +69,7 @@ namespace BB.Features.PickPack.Album
                                       , TableModel<StageViewModelBase> tableModel, float stageHeight)
         {
             _scalingConfig = scalingConfig;
-            _scaler        = new Scaler(scalingConfig.ScaleCoeffs, 1.3333334f, 1.5f, 1.6666666f, 1.7786666f);
+            _scaler        = new Scaler(scalingConfig.ScaleCoeffs, new[] { 1.3333334f, 1.5f, 1.6666666f, 1.7786666f });
             OnDisplayModeChanged(_minigameNode.Game.GameView.CurrentDisplayMode);
             _minigameNode.Game.GameView.DisplayModeChange += OnDisplayModeChanged;
             _stageHeight                           =  stageHeight;
@@ -199,8 +199,8 @@ namespace BB.Features.PickPack.Album
         /// </summary>
         private void OnScroll(Vector2D position) =>
             new ParallelInterval(
-                  new AnimateProgressBarValueAction(_backgroundProgressNode, position.Y, 0f)
-                , new AnimateProgressBarValueAction(_bushesProgressNode, position.Y, 0f))
+                  new AnimateProgressBarValueAction(_backgroundProgressNode, position.Y, 0f, MathHelper.LinearFloatInterpolationDelegate)
+                , new AnimateProgressBarValueAction(_bushesProgressNode, position.Y, 0f, MathHelper.LinearFloatInterpolationDelegate))
                 .StartAction(_backgroundProgressNode.FramePulse);
 
         private static TableNode CreateTableNode(AbstractNode container)

@@ -24,7 +24,7 @@ namespace BB.Features.PickPack.Album
     /// Binds one stage row. Sticker and reward views are borrowed from the shared cache and moved
     /// between rows as the table recycles them.
     /// </summary>
-    internal  abstract class StageViewBase<TModel>: UiControl , IStageView 
+    internal  abstract class StageViewBase<TModel>: UiControl , IStageView, IDataView<TModel> 
         where TModel : StageViewModelBase
     {
         private IStageRewardView                 _rewardsView;

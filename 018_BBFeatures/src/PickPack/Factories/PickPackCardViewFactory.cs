@@ -86,7 +86,7 @@ namespace BB.Features.PickPack.Factories
 
 			return new ViewFactoryFlow< IStickerCardView >(() => _viewsFactory.CreateStickerCardViewAsync(stageId, _context.ThemeName, token), token, $"Setup sticker card ({index})")
 			      .WithSubItem(() => _viewsFactory.CreateStickerIconViewAsync(stickerCardModel.StickerId, _context.ThemeName, token), static (v, i) => v.AddIcon(i))
-			      .WithSubItem(() => CreateRarityFlyViewAsync(stickerModel.Rarity, token), static (v, i) => v.AddRarityViews(i.Views), predicate: () => !stickerCardModel.IsNew)
+			      .WithSubItem(() => CreateRarityFlyViewAsync(stickerModel.Rarity, token), static (v, i) => v.AddRarityViews(i.Views), condition: () => !stickerCardModel.IsNew)
 			      .WithVoid(v => v.SetType(stickerCardModel.ViewType))
 			      .WithVoid(v => v.SetRarity(stickerModel.Rarity))
 			      .WithVoid(v => v.SetName(stickerModel.Name))
@@ -105,7 +105,7 @@ namespace BB.Features.PickPack.Factories
 		{
 			BB.Features.Models.Rewards.RewardType rewardType = rewardCardModel.Rewards.Skins.First().Type;
 			return new ViewFactoryFlow< IRewardFlyAnimView >(() => _viewsFactory.CreateRewardFlyAnimViewAsync(_context.ThemeName, token), token, "Create fly anim view")
-			       .WithTask(v => _setupRewardsComponentCommand.ExecuteAsync(v.RewardsComponent, rewardCardModel.Rewards.Skins, token), predicate: () => rewardType.NotIn(BB.Features.Models.Rewards.RewardType.Credits, BB.Features.Models.Rewards.RewardType.PickPackPoints))
+			       .WithTask(v => _setupRewardsComponentCommand.ExecuteAsync(v.RewardsComponent, rewardCardModel.Rewards.Skins, token), condition: () => rewardType.NotIn(BB.Features.Models.Rewards.RewardType.Credits, BB.Features.Models.Rewards.RewardType.PickPackPoints))
 			       .WithVoid(v => v.Setup(rewardType))
 			       .RunAsync();
 		}

@@ -12,6 +12,7 @@ using BB.Features.Resources.Remote.Models;
 using BB.Features.ResourceConfig;
 using BB.Utils;
 using Core;
+using Monosyne.Dev;
 
 namespace BB.Features.PickPack.Factories
 {

@@ -136,13 +136,13 @@ namespace BB.Features.PickPack.PurchaseFlow
                             // later at line 142.
                             _context.UpdateBalance(_context.Balance - _context.GetRegularPackPrice(packId));
                         },
-                        asyncIf: packModel.PurchaseType == PackPurchaseType.Points)
+                        condition: packModel.PurchaseType == PackPurchaseType.Points)
                     .WithVoid(() =>
                     {
                         minigameView.Balance.SetBalance(_context.Balance.ToCommaSeparatedString());
                     })
                     .WithTask(() => UpdatePacksProgressAsync(minigameView, buyPackResponse.InitialPacks, token),
-                        asyncIf: packModel.PurchaseType == PackPurchaseType.Duplicates)
+                        condition: packModel.PurchaseType == PackPurchaseType.Duplicates)
                     .WithTask(() => _purchasePackFlowAnimator.ShowCardsAsync(minigameView, buyPackResponse.Cards, packModel, token))
                     .WithTask(() => HandleCardRewardsAsync(controller, buyPackResponse.Cards))
                     .WithTask(() => HandleCompletedStagesAsync(controller, buyPackResponse.Cards, buyPackResponse.StageRewards))
@@ -196,7 +196,7 @@ namespace BB.Features.PickPack.PurchaseFlow
                 await new Flow(token, "Finish pack purchase")
                     .WithVoid(
                         _context.MarkAlbumAsViewed,
-                        asyncIf: buyPackResponse.IsAlbumCompleted)
+                        condition: buyPackResponse.IsAlbumCompleted)
                     .WithVoid(() =>
                     {
                         minigameView.UpdateStageIndicatorsStates(_context.Stages);
@@ -210,7 +210,7 @@ namespace BB.Features.PickPack.PurchaseFlow
                             minigameView,
                             buyPackResponse.RecompletionData,
                             buyPackResponse.AlbumRewards),
-                        asyncIf: buyPackResponse.IsAlbumCompleted)
+                        condition: buyPackResponse.IsAlbumCompleted)
                     .Run();
             }
             else

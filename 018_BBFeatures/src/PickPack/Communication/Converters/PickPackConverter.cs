@@ -288,7 +288,7 @@ namespace BB.Features.PickPack.Communication.Converters
 
                 // Any non-Regular purchase type is treated as a duplicates pack and needs a
                 // progress entry.
-                down.Add(packConfiguration.purchaseType == PackPurchaseType.Regular
+                down.Add(packConfiguration.purchaseType == PackPurchaseType.Points
                     ? ConvertToRegularPacksModel(packConfiguration)
                     : ConvertToDuplicatePacksModel(packConfiguration, packProgress)
                 );

@@ -128,7 +128,7 @@ namespace BB.Features.PickPack.PurchaseFlow.Animators
                     _context.Balance,
                     rarityFlyActions.Last().DurationInMilliseconds - duration,
                     MathHelper.LinearIntInterpolationDelegate,
-                    numberFormat: "n0"),
+                    format: "n0"),
                 minigameView.Balance.GetRecompletedAction()));
 
             return new ParallelInterval(rarityFlyActions);

@@ -10,6 +10,7 @@ using BB.Features.PickPack.Factories;
 using BB.Features.PickPack.Views;
 using BB.Features.PickPack.Views.Packs;
 using BB.Features.Utils;
+using BB.Assets;
 using BB.MonosyneExt.Utils;
 using Core;
 using Monosyne.Actions;

@@ -9,6 +9,7 @@ using BB.Features.PickPack.Views.Cards;
 using BB.Features.PickPack.Views.Packs;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
+using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Actions;

@@ -147,7 +147,8 @@ namespace BB.Features.PickPack.Views.Packs
                 progressAction = new Parallel(
                     new AnimateProgressBarValueAction(ProgressBar,
                                                       newProgress.Value,
-                                                      updateDurationMs),
+                                                      updateDurationMs,
+                                                      MathHelper.LinearFloatInterpolationDelegate),
                     new AnimateTextLabelIntValueAction(ProgressBarCurrentValueText,
                                                        currentProgress,
                                                        newProgress.Value,
