@@ -24,11 +24,11 @@ namespace BB.MonosyneExt.Utils
 		/// The state's enter action has ended, waited for even when the state is active already
 		/// (its next run).
 		/// </summary>
-		BecameIfIs,
+		BecameIfIs = Exit + 1,
 		/// <summary>
 		/// The run of the state's enter action now going on ends; at once when none is running.
 		/// </summary>
-		CurrentStateEnd,
+		CurrentStateEnd = Exit + 2,
 		/// <summary>
 		/// Other names: at once when the state is active, else when it is entered (Entering,
 		/// StateChanged, Any) or its enter action has ended (IsOrBecameIfNot).

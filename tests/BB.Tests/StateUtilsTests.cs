@@ -1,0 +1,30 @@
+using BB.MonosyneExt.Utils;
+using Monosyne;
+using Monosyne.Actions.Interval;
+using Monosyne.Fsm;
+using Monosyne.Scene.V3;
+using Xunit;
+
+namespace BB.Tests
+{
+    public class StateUtilsTests
+    {
+        private class TestGame : Game
+        {
+            public TestGame() : base(null)
+            {
+            }
+        }
+
+        [Fact]
+        public void Waiting_for_an_active_state_ends_at_once_but_waiting_for_it_to_become_again_waits_for_its_next_entry()
+        {
+            var node = new ControlNode(new TestGame());
+            node.StateMachine.AddState(new ExclusiveState("shown") { EnterAction = new EmptyIntervalAction(1000) });
+            node.ToState("shown");
+
+            Assert.True(node.WaitForStateAsync("shown").IsCompleted);
+            Assert.False(node.WaitForStateAsync("shown", WaitForStateCondition.BecameIfIs).IsCompleted);
+        }
+    }
+}
