@@ -120,6 +120,7 @@ namespace BB.Features
 				yield return new VipUi.Composition.VipUiModule();
 				yield return new Login.Composition.LoginModule();
 				yield return new EditProfile.Composition.EditProfileModule();
+				yield return new Passport.Composition.PassportModule();
 				yield return new FeatureFlags.Composition.FeatureFlagsModule();
 				yield return new PrivacyPolicy.Composition.PrivacyPolicyModule();
 				yield return new Ftue.FtueModule();
