@@ -30,6 +30,12 @@ namespace GameServer
         /// <summary>Crash and error reports (the crash reporting settings' endpoint points here).</summary>
         public const string CrashReportsPath = "/crashes";
 
+        /// <summary>The game's configuration (the "ProdConfigUrl" setting points here).</summary>
+        public const string ConfigPath = "/mobile_assets/Prod.yml";
+
+        /// <summary>Event stream batches (the configuration's event_streaming:service_url).</summary>
+        public const string EventsPath = "/events";
+
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<(string, string), (int Status, string Body)> _answers = new Dictionary<(string, string), (int, string)>();
         private readonly List<ReceivedRequest> _requests = new List<ReceivedRequest>();
@@ -41,9 +47,37 @@ namespace GameServer
             BaseUrl = baseUrl.EndsWith("/") ? baseUrl : baseUrl + "/";
             _listener.Prefixes.Add(BaseUrl);
             Answer("POST", CrashReportsPath, 200, "{}");
+            Answer("POST", EventsPath, 200, "{}");
+            Answer("GET", ConfigPath, 200, CreateConfig(BaseUrl));
         }
 
         public string BaseUrl { get; }
+
+        /// <summary>
+        /// The configuration document: every server address the game reads from its configuration names this server.
+        /// </summary>
+        private static string CreateConfig(string baseUrl) => string.Join("\n",
+            "stage_data:",
+            $"  base_url: {baseUrl}",
+            $"  assets_url: {baseUrl}assets/",
+            $"  assets_versions_url: {baseUrl}assets/",
+            $"  fs_assets_url: {baseUrl}assets/",
+            "zuul:",
+            $"  base_url: {baseUrl}",
+            "one_connect:",
+            $"  base_url: {baseUrl}",
+            $"  refresh_token_url: {baseUrl}refresh_token",
+            "static_data_cdn:",
+            $"  url: {baseUrl}static/",
+            "crash_reporting:",
+            $"  service_url: {baseUrl}crashes",
+            "  send_retry_count: 1",
+            "  report_to_event_stream: false",
+            "event_streaming:",
+            $"  service_url: {baseUrl}events",
+            "  enabled: true",
+            "  sampling_enabled: false",
+            "");
 
         public IReadOnlyList<ReceivedRequest> Requests
         {
