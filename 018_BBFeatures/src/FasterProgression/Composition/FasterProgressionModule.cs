@@ -38,7 +38,7 @@ namespace BB.Features.FasterProgression.Composition
             builder.Register<IFasterProgressionRepository<FasterProgressionStarsProgress>, FasterProgressionRepository<FasterProgressionStarsProgress>>()
                 .InstancePerMatchingLifetimeScope("Authenticated");
 
-            builder.Register<IFasterProgressionStarsProgressModifier, FasterProgressionStarsProgressModifier>();
+            builder.Register<IFasterProgressionStarsProgressModifier, Stars.FasterProgressionStarsProgressModifier>();
 
             builder.Register<IFasterProgressionFacade, FasterProgressionFacade>();
 

@@ -7,6 +7,7 @@ using BB.Features.Shared.Components.ProgressPassComponent.Infrastructure.Command
 using BB.Features.Shared.Components.ProgressPassComponent.Infrastructure.Factories;
 using BB.Features.Shared.Components.ProgressPassComponent.UI;
 using BB.Features.Shared.Components.ProgressPassComponent.UI.Views;
+using Ioc;
 
 namespace BB.Features.Shared.Components.ProgressPassComponent.Infrastructure
 {

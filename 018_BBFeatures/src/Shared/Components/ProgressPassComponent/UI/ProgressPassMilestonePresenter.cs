@@ -70,9 +70,8 @@ namespace BB.Features.Shared.Components.ProgressPassComponent.UI
 
             // MarketPromo rewards are left out of the card's rewards component.
             return _setupRewardsComponentCommand.ExecuteAsync(
-                new SetupRewardsComponentCommandArguments(
-                    View.RewardsComponent,
-                    currentModel.RewardViews.Where(rv => rv.Type != Features.Models.Rewards.RewardType.MarketPromo).ToArray()),
+                View.RewardsComponent,
+                currentModel.RewardViews.Where(rv => rv.Type != Features.Models.Rewards.RewardType.MarketPromo).ToArray(),
                 token);
         }
     }
