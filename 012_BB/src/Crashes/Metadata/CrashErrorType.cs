@@ -7,6 +7,8 @@ namespace BB.Crashes.Metadata
     {
         Managed,
         Apple,
-        Xamarin
+        // A Xamarin crash is a managed (.NET) exception; a native crash is reported as the platform's own.
+        Xamarin = Managed,
+        Native = Apple
     }
 }
