@@ -46,6 +46,7 @@ namespace BB.Features.FeaturedSystem
             SummaryEndInstrumentationConfig = RegisterConfig<SummaryEndInstrumentationConfig>("SummaryEndInstrumentationConfig");
             DailyBonusConfig = RegisterConfig<DailyBonusConfig>("DailyBonusConfig");
             MetaChallengeTutorialConfig = RegisterConfig<MetaChallengeTutorialConfig>("MetaChallengeTutorialConfig");
+            NewExperienceIconTutorialConfig = RegisterConfig<Experience.NewExperienceIconTutorialConfig>("NewExperienceIconTutorialConfig");
             MCALConfig = RegisterConfig<MCALConfig>("MetaChallengeAutoLaunchConfig");
             LobbyDecorationConfig = RegisterConfig<LobbyDecorationConfig>("LobbyDecorationConfig");
             GemsCardsAutoLaunchConfig = RegisterConfig<GemsCardsAutoLaunchConfig>("GemsCardsAutoLaunchConfig");
@@ -65,6 +66,7 @@ namespace BB.Features.FeaturedSystem
         public GameConfigEntity<SummaryEndInstrumentationConfig> SummaryEndInstrumentationConfig { get; }
         public GameConfigEntity<DailyBonusConfig> DailyBonusConfig { get; }
         public GameConfigEntity<MetaChallengeTutorialConfig> MetaChallengeTutorialConfig { get; }
+        public GameConfigEntity<Experience.NewExperienceIconTutorialConfig> NewExperienceIconTutorialConfig { get; }
         public GameConfigEntity<MCALConfig> MCALConfig { get; }
         public GameConfigEntity<LobbyDecorationConfig> LobbyDecorationConfig { get; }
         public GameConfigEntity<GemsCardsAutoLaunchConfig> GemsCardsAutoLaunchConfig { get; }

@@ -33,6 +33,7 @@ namespace BB.Features.FeaturedSystem
 		GameConfigEntity<SummaryEndInstrumentationConfig> SummaryEndInstrumentationConfig { get; }
 		GameConfigEntity<DailyBonusConfig> DailyBonusConfig { get; }
 		GameConfigEntity<MetaChallengeTutorialConfig> MetaChallengeTutorialConfig { get; }
+		GameConfigEntity<Experience.NewExperienceIconTutorialConfig> NewExperienceIconTutorialConfig { get; }
 		GameConfigEntity<LobbyDecorationConfig> LobbyDecorationConfig { get; }
 		GameConfigEntity<MCALConfig> MCALConfig { get; }
 		GameConfigEntity<GemsCardsAutoLaunchConfig> GemsCardsAutoLaunchConfig { get; }
