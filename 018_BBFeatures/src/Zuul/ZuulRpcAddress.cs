@@ -30,7 +30,9 @@ namespace BB.Features.Zuul
             bool doesNotShowErrors = false,
             bool needSid = false,
             bool needAuth = false,
-            bool requireApiKey = false)
+            bool requireApiKey = false,
+            bool isRequiresToken = false,
+            bool isActionable = false)
         {
             RpcMethod = rpcMethod;
             RequestPlacement = requestPlacement;

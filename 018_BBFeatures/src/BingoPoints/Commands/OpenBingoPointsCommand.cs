@@ -52,7 +52,7 @@ namespace BB.Features.BingoPoints.Commands
                 {
                     await _showPopupCommand.CreateAndShowPopupAsync<IBingoPointsFeatureClosedPopup, Unit>(
                         _bingoPointsPathResolver.ResolveFeatureClosedPopupPath(), childContext,
-                        token: controllerBase.StopToken);
+                        cancellationToken: controllerBase.StopToken);
                 }
             }
             else
@@ -75,7 +75,7 @@ namespace BB.Features.BingoPoints.Commands
                     }
                 }
 
-                await _createControllerCommand.CreateAndAddControllerAsync<BingoPointsController, Unit>(controllerBase, token: token);
+                await _createControllerCommand.CreateAndAddControllerAsync<BingoPointsController, Unit>(controllerBase, cancellationToken: token);
             }
         }
     }

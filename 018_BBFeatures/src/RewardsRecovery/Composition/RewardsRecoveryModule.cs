@@ -13,7 +13,7 @@ namespace BB.Features.RewardsRecovery.Composition
 
             // One processor per authenticated scope, registered as both the response processor and
             // the event producer.
-            builder.Register<RewardsRecoveryProcessor>().As<ICheckUpdatesResponseProcessor>().As<IRewardRecoveryEventProducer>().InstancePerMatchingLifetimeScope(LifetimeScope.Authenticated);
+            builder.Register<RewardsRecoveryProcessor>().As<ICheckUpdatesResponseProcessor>().As<IRewardRecoveryEventProducer>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace BB.Features.ChooseYourReward.Popup.View
         /// <summary>
         /// The index is returned with the view so results that finish out of order can be matched.
         /// </summary>
-        Task<IOperationResult<(int, RewardViewDescriptionHolder)>> CreateRewardViewAsync(
+        Task<IOperationResult<(int rewardIndex, RewardViewDescriptionHolder view)>> CreateRewardViewAsync(
             int rewardIndex,
             RewardModel rewardModel,
             CancellationToken token
