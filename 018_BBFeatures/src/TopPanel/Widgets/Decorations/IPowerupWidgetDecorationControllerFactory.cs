@@ -1,0 +1,9 @@
+namespace BB.Features.TopPanel.Widgets.Decorations
+{
+    /// <summary>
+    /// Attaches decorations to the power-ups widget.
+    /// </summary>
+    public interface IPowerupWidgetDecorationControllerFactory : IWidgetDecorationControllerFactory
+    {
+    }
+}
