@@ -7,6 +7,7 @@ using BB.Features.Communication;
 using BB.Features.Communication.StaticData;
 using BB.Features.Communication.StaticData.Dto;
 using BB.Features.Inventory.Events;
+using BB.Features.Inventory.UserInfo.Country;
 using BB.Utils;
 using Monosyne;
 

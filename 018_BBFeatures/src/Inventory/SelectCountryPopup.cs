@@ -7,6 +7,7 @@ using BB.Commands;
 using BB.Features.Communication;
 using BB.Features.Communication.StaticData.Dto;
 using BB.Features.Inventory.Events;
+using BB.Features.Inventory.UserInfo.Country;
 using BB.UI.ShowingBehavior;
 using ContentSystem.Scenes;
 using Core;

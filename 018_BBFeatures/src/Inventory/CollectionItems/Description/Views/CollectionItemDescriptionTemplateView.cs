@@ -78,18 +78,18 @@ namespace BB.Features.Inventory.CollectionItems.Description.Views {
             _description1 = _textDescriptionFields.FindByIdAndVerify<MultilineTtfTextNode>("description1");
 
             _collectionItemViewFactory = collectionItemViewFactory;
-            _chestView = uiFactory.Create<RemoteResourceContentView>(pathResolver.ResolveChestViewPath(), isRemote: true);
-            _giftView = uiFactory.Create<RemoteResourceContentView>(pathResolver.ResolveGiftViewPath(), isRemote: true);
+            _chestView = uiFactory.Create<RemoteResourceContentView>(pathResolver.ResolveChestViewPath());
+            _giftView = uiFactory.Create<RemoteResourceContentView>(pathResolver.ResolveGiftViewPath());
             _fiveReelSlotsView = uiFactory.Create<RemoteResourceContentView>(
-                pathResolver.ResolveFiveReelSlotsViewPath(), isRemote: true);
+                pathResolver.ResolveFiveReelSlotsViewPath());
             _scatterGameView = uiFactory.Create<RemoteResourceContentView>(
-                pathResolver.ResolveScatterGameViewPath(), isRemote: true);
-            _shadowCardView = uiFactory.Create<IShadowCardView>(pathResolver.ResolveShadowCardViewPath(), isRemote: true);
-            _wheelView = uiFactory.Create<RemoteResourceContentView>(pathResolver.ResolveWheelViewPath(), isRemote: true);
+                pathResolver.ResolveScatterGameViewPath());
+            _shadowCardView = uiFactory.Create<IShadowCardView>(pathResolver.ResolveShadowCardViewPath());
+            _wheelView = uiFactory.Create<RemoteResourceContentView>(pathResolver.ResolveWheelViewPath());
             _blitzyTreasureView = uiFactory.
-                Create<RemoteResourceContentView>(pathResolver.ResolveBlitzyTreasureViewPath(), isRemote: true);
+                Create<RemoteResourceContentView>(pathResolver.ResolveBlitzyTreasureViewPath());
             _pickGameView = uiFactory.
-                Create<RemoteResourceContentView>(pathResolver.ResolvePickGameViewPath(), isRemote: true);
+                Create<RemoteResourceContentView>(pathResolver.ResolvePickGameViewPath());
 
             // The flow group is sized once, from the container's bounds at construction, and
             // centres the badges horizontally.

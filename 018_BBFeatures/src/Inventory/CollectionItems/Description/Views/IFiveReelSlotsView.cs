@@ -1,0 +1,11 @@
+using BB.Assets;
+
+namespace BB.Features.Inventory.CollectionItems.Description.Views
+{
+    /// <summary>
+    /// The card FiveReelSlotsView shows in the collection item's description popup.
+    /// </summary>
+    public interface IFiveReelSlotsView : IContentView
+    {
+    }
+}
