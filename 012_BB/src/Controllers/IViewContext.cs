@@ -23,7 +23,9 @@ namespace BB.Controllers
         /// <summary>
         /// Spinner | Text is 2 | 4 = 6.
         /// </summary>
-        SpinnerWithText = Spinner | Text
+        SpinnerWithText = Spinner | Text,
+        /// <summary>The overlay that draws attention: it shows the loading view.</summary>
+        Noticeable = 16
     }
 
     /// <summary>

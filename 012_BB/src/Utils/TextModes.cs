@@ -28,6 +28,8 @@ namespace BB.Utils
         Normal = Default,
         Standard = Default,
         Plain = Default,
-        short_num = Short
+        short_num = Short,
+        // The quest badge's name for its short amounts.
+        ShortPrefix = Short
     }
 }

@@ -1,6 +1,6 @@
 namespace BB.Features.Badges
 {
-    using Utils;
+    using BB.Utils;
 
     public class BadgeConstants
     {

@@ -63,7 +63,7 @@ namespace BB.Features.Feed
                 return WrapPostAsync(post);
             }
 
-            FeatureModel[] feature = _featuresFetcher.Fetch(PredefinedTriggeringParams.ShareLogin);
+            FeatureModel[] feature = System.Linq.Enumerable.ToArray(_featuresFetcher.Fetch(PredefinedTriggeringParams.ShareLogin));
             if (feature.IsNullOrEmpty())
             {
                 // With no ShareLogin feature configured, the error is reported and the caller gets
@@ -92,7 +92,7 @@ namespace BB.Features.Feed
                 .CancelIfSocialNetworkAuthException()
                 .IgnoreIfRecoverableException(16000)
                 .Build<bool>()
-                .ExecuteAsync(post);
+                .ExecuteAsync(post, System.Threading.CancellationToken.None);
             // An ignored or cancelled execution returns false instead of throwing.
             return result.IsCompleted && result.Result;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using DynamicConfig;
+using Monosyne;
 using Monosyne.Utils;
 using XLog;
 

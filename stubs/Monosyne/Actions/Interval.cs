@@ -101,6 +101,14 @@ namespace Monosyne.Actions.Interval
         }
 
 
+        /// <summary>The same, with the action that takes each value.</summary>
+        public InterpolateIntervalAction<T> WithParameters(float durationInMilliseconds, T startValue, T endValue, Func<T, T, float, T> function, Action<T> action)
+        {
+            WithParameters(durationInMilliseconds, startValue, endValue, function);
+            return WithAction(action);
+        }
+
+
         public override void Begin()
         {
             base.Begin();

@@ -22,6 +22,13 @@ namespace Monosyne
         public static class Cubic
         {
             public static float EaseOut(float t, float start, float change) => start + change * (1 - (1 - t) * (1 - t) * (1 - t));
+
+            public static float EaseInOnUnitInterval(float t) => Utils.Tweeners.Cubic.EaseInOnUnitInterval(t);
+        }
+
+        public static class Quart
+        {
+            public static float EaseInOnUnitInterval(float t) => t * t * t * t;
         }
 
         public static class Linear

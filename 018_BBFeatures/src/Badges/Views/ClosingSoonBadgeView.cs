@@ -7,7 +7,7 @@ namespace BB.Features.Badges.Views
     using Monosyne.Scene.V3;
     using MonosyneExt;
     using PackageAttributes;
-    using Utils;
+    using BB.Utils;
 
     [SceneResource("builtin/features/badges/closing_soon", "scene.object")]
     public class ClosingSoonBadgeView : UiControl, IClosingSoonBadgeView

@@ -6,7 +6,7 @@ namespace BB.Features.Badges.Views
     using Monosyne.Scene.V3;
     using MonosyneExt;
     using PackageAttributes;
-    using Utils;
+    using BB.Utils;
 
     /// <summary>
     /// Postcard free round badge: shows only a countdown and ignores text.

@@ -24,7 +24,7 @@ namespace BB.Features.Community.Commands
         public Task<OperationResult<Unit>> ExecuteAsync(ControllerBase controller, IViewContext viewContext)
         {
             return _createControllerCommand.CreateAndAddControllerAsync<CommunityPopupController, Unit>(
-                parentController: controller,
+                controller,
                 viewContext: viewContext
             );
         }

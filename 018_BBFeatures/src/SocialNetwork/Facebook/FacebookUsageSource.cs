@@ -10,6 +10,8 @@ namespace BB.Features.SocialNetwork.Facebook
         InviteFriends,
         RequestItems,
         HubFriends,
-        LobbyTabFriends
+        LobbyTabFriends,
+        /// <summary>A feed post asking friends for gifts: another name of the items request.</summary>
+        GiftRequest = RequestItems
     }
 }

@@ -485,6 +485,10 @@ namespace Monosyne.Scene.V3
         {
             TransformModel = transformModel;
         }
+
+
+        /// <summary>The node with the id in this subtree, or null.</summary>
+        public AbstractNode this[string id] => FindById(id);
     }
 
 
