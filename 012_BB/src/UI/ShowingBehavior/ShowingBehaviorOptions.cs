@@ -160,6 +160,8 @@ namespace BB.UI.ShowingBehavior
         // The pvp milestone rewards popup's names of existing options (it scales out on show, back on hide).
         AnimateTransformScaleToDestination = ScaleIn,
         AnimateTransformScaleToOrigin = ScaleOut,
+        // The albums' recompletion popups clear this name; nothing reads it, so it shares the bit of the chef options.
+        BeforeShow = CloseRunningState,
         // The featured docks' popups: shown in their parent (Parent), the expanded one over the
         // screen (Screen); nothing reads them, so they share the last bits like the names above.
         Parent = DeferDelayed,
