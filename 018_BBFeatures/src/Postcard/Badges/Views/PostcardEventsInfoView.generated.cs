@@ -101,7 +101,7 @@ namespace BB.Features.Postcard.Badges.Views
         /// </summary>
         public void SetTimeLeft(long timeleft)
         {
-            var time = Utils.TimeFormatter.ToShortDescriptionString(timeleft);
+            var time = BB.Utils.TimeFormatter.ToShortDescriptionString(timeleft);
             _txt_time_left.SetText(time);
         }
 
