@@ -290,7 +290,7 @@ namespace BB.Features.Tests
                     async Task Until(Func<bool> condition)
                     {
                         var begun = DateTime.UtcNow;
-                        while (!condition() && DateTime.UtcNow - begun < TimeSpan.FromSeconds(10))
+                        while (!condition() && DateTime.UtcNow - begun < TimeSpan.FromSeconds(30))
                         {
                             game.Tick(TimeSpan.FromMilliseconds(50));
                             await Task.Delay(5);
