@@ -96,6 +96,59 @@ namespace BB.Bingo.Tests
         }
     }
 
+    public class RoundStateTests
+    {
+        [Fact]
+        public async Task The_round_module_starts_and_the_server_drives_the_round_from_count_down_to_completed()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                var session = room.Scope.Resolve<BB.Bingo.Common.Session.IBingoSession>();
+                var roomErrors = new List<int>();
+                events.Room.RoomError.Subscribe(e => roomErrors.Add(e.ErrorCode));
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+
+                // The room's module lifecycle opens the round module by its id, as it does for every module.
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters("bingo_round"), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+
+                Assert.Equal(BingoUserState.Initial, session.Round.UserState);
+
+                server.Deliver(MessagesConstants.GameUserGranted, new BingoUserGrantedDataModel { round_purchase_id = "p-1" });
+                Assert.Equal(BingoUserState.WaitToStart, session.Round.UserState);
+                Assert.Equal(BingoUserState.WaitToStart, room.Scope.Resolve<IBingoGameStateManager>().GetCurrentUserState());
+
+                // Entered during the pre-round count-down, then the server's state changes.
+                server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel { GAME_STATUS = BingoRoundState.COUNTDOWN });
+                server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel { GAME_STATUS = BingoRoundState.COUNTDOWN });
+                Assert.Equal(BingoRoundState.COUNTDOWN, session.Round.State);
+                var states = new List<BingoRoundState>();
+                events.Room.RoundStateChanged.Subscribe(states.Add);
+                foreach (var (previous, next) in new[] { (BingoRoundState.COUNTDOWN, BingoRoundState.Running), (BingoRoundState.Running, BingoRoundState.Finished), (BingoRoundState.Finished, BingoRoundState.Completed) })
+                {
+                    server.Deliver(MessagesConstants.RoundStateChange, new BingoRoundStateDataModel { previousName = previous, name = next });
+                }
+
+                Assert.Equal(new[] { BingoRoundState.Running, BingoRoundState.Finished, BingoRoundState.Completed }, states);
+                Assert.Equal(BingoRoundState.Completed, session.Round.State);
+                // No transition was refused (30025, 30026) and client and server agreed on each previous state (30031).
+                Assert.Empty(room.Errors.Codes);
+                Assert.Empty(roomErrors);
+
+                // A round can't go back to its count-down while running: it is reported, then forced (soft mode).
+                server.Deliver(MessagesConstants.RoundStateChange, new BingoRoundStateDataModel { previousName = BingoRoundState.Completed, name = BingoRoundState.Running });
+                server.Deliver(MessagesConstants.RoundStateChange, new BingoRoundStateDataModel { previousName = BingoRoundState.Running, name = BingoRoundState.COUNTDOWN });
+                Assert.Equal(new[] { 30025, 30025 }, room.Errors.Codes);
+                Assert.Equal(BingoRoundState.COUNTDOWN, session.Round.State);
+            }
+        }
+    }
+
     internal class Root : ControllerBase
     {
         protected override void OnInitialize() { }
@@ -142,7 +195,16 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance<IBingoRoomLayoutView>(new Layout(Game)).Keyed("BingoRoomLayout");
                 // As the game's infrastructure module registers them, with the signed-in player's session.
                 b.Register<BB.Utils.IColorConverter, BB.Utils.ColorConverter>();
-                b.RegisterInstance(new BB.Features.Communication.GameSession { UserInventory = new BB.Features.User.Models.UserInventoryModel() });
+                var game = new BB.Features.Communication.GameSession { UserInventory = new BB.Features.User.Models.UserInventoryModel() };
+                b.RegisterInstance(game);
+                // The room's session as the city controller registers it on entering a room.
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), game));
+                // The game's remote config with nothing set: the room's state machines run soft.
+                b.RegisterInstance(Defaults<global::DynamicConfig.IDynamicConfig>.Create());
+                b.RegisterInstance(Defaults<BB.Ixtalor.IIxtalorSettins>.Create());
+                // The player's bingo state, kept in the game's authenticated scope.
+                b.RegisterInstance<IBingoGameStateManager>(new BingoGameStateManager(Defaults<BB.Features.Utils.ISceneHolder>.Create()));
+                b.Register<BB.Features.CityFreeRounds.IFreeRoundsRepository, BB.Features.CityFreeRounds.FreeRoundsRepository>();
                 // The game's resources: no sound or art is loaded on the engine stand-in.
                 b.RegisterInstance(Defaults<BB.Features.Resources.ICreateResourceCommand>.Create());
                 b.RegisterInstance<IUiFactory>(new Views(Game));
@@ -174,7 +236,16 @@ namespace BB.Bingo.Tests
     {
         public static T Create() => Create<T, Defaults<T>>();
 
-        protected override object Invoke(System.Reflection.MethodInfo method, object[] args) => Blank(method.ReturnType);
+        protected override object Invoke(System.Reflection.MethodInfo method, object[] args)
+        {
+            // An out value is a blank too (a lookup that finds nothing).
+            foreach (var parameter in method.GetParameters().Where(p => p.IsOut))
+            {
+                args[parameter.Position] = Blank(parameter.ParameterType.GetElementType());
+            }
+
+            return Blank(method.ReturnType);
+        }
 
         private static object Blank(Type type)
         {

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using BB.Bingo.Common.Exception;
 using BB.Bingo.Common.StateMachine;
 using BB.Bingo.Room.Common.Settings;
@@ -24,6 +26,25 @@ namespace BB.Bingo.Room.Round.RoundStates
         private readonly IStateMachine<BingoRoundState> _stateMachine;
 
         public BingoRoundState State => _stateMachine.State;
+
+        /// <summary>
+        /// The round state follows the server's room updates and state changes. UNDEFINED is the
+        /// state before the first of them; the room can be entered in any phase of a round. A room
+        /// update repeats the current status, so each phase may also go to itself.
+        /// </summary>
+        public BingoRoundStateMachine(IErrorHandler errorHandler, IBingoRoomSettings bingoRoomSettings)
+        {
+            _errorHandler = errorHandler;
+            _bingoRoomSettings = bingoRoomSettings;
+            _stateMachine = new BingoStateMachine<BingoRoundState>(Enum.GetValues(typeof(BingoRoundState)).Cast<BingoRoundState>().ToArray(), BingoRoundState.UNDEFINED);
+
+            RegisterStateTransitions(BingoRoundState.UNDEFINED, new[] { BingoRoundState.WAITING, BingoRoundState.COUNTDOWN, BingoRoundState.Running, BingoRoundState.Finished, BingoRoundState.Completed });
+            RegisterStateTransitions(BingoRoundState.WAITING, new[] { BingoRoundState.WAITING, BingoRoundState.COUNTDOWN });
+            RegisterStateTransitions(BingoRoundState.COUNTDOWN, new[] { BingoRoundState.COUNTDOWN, BingoRoundState.Running });
+            RegisterStateTransitions(BingoRoundState.Running, new[] { BingoRoundState.Running, BingoRoundState.Finished });
+            RegisterStateTransitions(BingoRoundState.Finished, new[] { BingoRoundState.Finished, BingoRoundState.Completed });
+            RegisterStateTransitions(BingoRoundState.Completed, new[] { BingoRoundState.Completed, BingoRoundState.WAITING, BingoRoundState.COUNTDOWN });
+        }
 
         public void ToState(BingoRoundState state)
         {

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using BB.Bingo.Common.Exception;
 using BB.Bingo.Common.StateMachine;
 using BB.Bingo.Room.Common.Settings;
@@ -21,6 +23,26 @@ namespace BB.Bingo.Room.Round.UserStates
         private readonly IBingoRoomSettings _bingoRoomSettings;
         private readonly IBingoGameStateManager _bingoGameStateManager;
         private readonly IStateMachine<BingoUserState> _stateMachine;
+
+        /// <summary>
+        /// The user's round cycle: Initial in the room, Queued or granted (WaitToStart) after a
+        /// buy-in, Available once the round config arrives, None after the round's rewards, and
+        /// Initial again when the round summary is done.
+        /// </summary>
+        public BingoUserStateMachine(IErrorHandler errorHandler, IBingoRoomSettings bingoRoomSettings, IBingoGameStateManager bingoGameStateManager)
+        {
+            _errorHandler = errorHandler;
+            _bingoRoomSettings = bingoRoomSettings;
+            _bingoGameStateManager = bingoGameStateManager;
+            _stateMachine = new BingoStateMachine<BingoUserState>(Enum.GetValues(typeof(BingoUserState)).Cast<BingoUserState>().ToArray(), BingoUserState.Undefined);
+
+            RegisterStateTransitions(BingoUserState.Undefined, new[] { BingoUserState.Initial });
+            RegisterStateTransitions(BingoUserState.Initial, new[] { BingoUserState.Queued, BingoUserState.WaitToStart });
+            RegisterStateTransitions(BingoUserState.Queued, new[] { BingoUserState.WaitToStart });
+            RegisterStateTransitions(BingoUserState.WaitToStart, new[] { BingoUserState.Available });
+            RegisterStateTransitions(BingoUserState.Available, new[] { BingoUserState.None });
+            RegisterStateTransitions(BingoUserState.None, new[] { BingoUserState.Initial });
+        }
 
         /// <summary>
         /// Invalid transitions are always reported silently. In hard mode a BingoGameException is
