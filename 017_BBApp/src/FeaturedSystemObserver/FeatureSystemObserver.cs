@@ -111,11 +111,11 @@ namespace BB.App.FeaturedSystemObserver
             var features = featureModels.Select(x => x.UniqueId).ToArray();
             paramsBuilder.WithSpecifiedFeatures(features);
 
-            // EventTrigger.None is added at most once, so the collected features can fire without
+            // EventTrigger.SystemUseOnly is added at most once, so the collected features can fire without
             // a matching event trigger.
-            if (!paramsBuilder.Triggers.Contains(EventTrigger.None))
+            if (!paramsBuilder.Triggers.Contains(EventTrigger.SystemUseOnly))
             {
-                paramsBuilder.Triggers.Add(EventTrigger.None);
+                paramsBuilder.Triggers.Add(EventTrigger.SystemUseOnly);
             }
             
             SendDiagnostics(featureModels, rpcMethod);

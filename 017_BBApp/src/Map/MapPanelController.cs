@@ -59,6 +59,7 @@ using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.SocialNetwork.Friends.Communication;
 using BB.Features.SocialNetwork.Friends.Models;
 using BB.Features.Teams.Common;
+using BB.Features.Utils.ControllerInitializer;
 using BB.Features.Views.Generic;
 using BB.Features.VipUi;
 using BB.MonosyneExt;

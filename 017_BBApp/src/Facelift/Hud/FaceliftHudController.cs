@@ -18,6 +18,7 @@ namespace BB.App.Facelift.Hud
     using BB.Features.City.Events;
     using BB.Features.City.Models;
     using BB.Features.Communication;
+    using BB.Features.Communication.City;
     using BB.Features.Events;
     using BB.Features.Facelift.World.Islands.Animations;
     using BB.Features.Ftue.Infrastructure;
@@ -35,12 +36,14 @@ namespace BB.App.Facelift.Hud
     using BB.Features.User.Inventory;
     using BB.Features.User.Inventory.TierMultipliers;
     using BB.Features.Views;
+    using Core;
     using Core.Threading;
     using Core.Utils;
     using Ioc;
     using Monosyne;
     using Monosyne.Scene.V3;
     using MonosyneExt;
+    using EventStream;
     using System;
     using System.Linq;
     using System.Threading;

@@ -62,15 +62,11 @@ using BB.Features.SocialNetwork.Friends.Events;
 using BB.Features.Views.Generic;
 using System.Threading.Tasks;
 using XLog;
-using Assets.Facelift.Features.Bsn.Elements.FriendCenter;
-using Rooms.Room.Common.UI;
-using Stats;
 using System.Linq;
 using BB.Features.Events.SidePanelEvents;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.UI.ShowingBehavior;
-using ClientCommunication;
 
 namespace BB.App.Facelift.Map
 {
