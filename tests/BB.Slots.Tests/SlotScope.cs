@@ -179,6 +179,9 @@ namespace BB.Slots.Tests
     {
         public string SlotDataJson;
         public string SpinJson;
+        public GetIxtalorTokenResponse Token;
+        public int TokenCityId;
+        public bool Subscribed;
         public readonly System.Collections.Generic.List<SpinRequest> Spins = new System.Collections.Generic.List<SpinRequest>();
 
         public void SetSlotParams(string version)
@@ -205,16 +208,17 @@ namespace BB.Slots.Tests
         {
         }
 
-        public void SubscribeOnMessages()
-        {
-        }
+        public void SubscribeOnMessages() => Subscribed = true;
 
         public void UnsubscribeFromMessages()
         {
         }
 
         public Task<UniformResponse<GetIxtalorTokenResponse>> GetIxtalorTokenAsync(int machineId, string joinSource, string friendId)
-            => Task.FromResult<UniformResponse<GetIxtalorTokenResponse>>(null);
+        {
+            TokenCityId = machineId;
+            return Task.FromResult(new UniformResponse<GetIxtalorTokenResponse>(Token));
+        }
 
         public Task<GetFreeSpinsForeverCoinsResponse> GetFreeSpinsForeverCoinsAsync(int cityId, int betTier, int totalCoinsBet)
             => Task.FromResult<GetFreeSpinsForeverCoinsResponse>(null);
