@@ -152,6 +152,16 @@ namespace PackageAttributes
         /// </summary>
         StoreImagesLoaded                = Store,
         FEATURE_STORE_BLITZY_BIRTHDATE_PROMO = Store,
+        /// <summary>
+        /// The new friends center's bundles (its popup, map gift tutorial) load with the new
+        /// friends center, which the map panel preloads; the friends' slide-out notifications
+        /// (BNG) with the notifications; the friends sync popups with the lobby's first load.
+        /// </summary>
+        FriendCenter                     = NewFriendsCenter,
+        NFCTutorialMap                   = NewFriendsCenter,
+        BNG                              = Notifications,
+        SlideoutNotification             = Notifications,
+        LobbyLoaded                      = Initial,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

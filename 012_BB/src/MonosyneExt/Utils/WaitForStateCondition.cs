@@ -36,6 +36,10 @@ namespace BB.MonosyneExt.Utils
 		Entering = Beginning,
 		StateChanged = Beginning,
 		Any = Beginning,
-		IsOrBecameIfNot = Done
+		IsOrBecameIfNot = Done,
+		/// <summary>
+		/// Another name for Exit: at once when the state is not active, else when it is left.
+		/// </summary>
+		NotInState = Exit
 	}
 }

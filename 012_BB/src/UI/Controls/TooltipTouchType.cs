@@ -10,6 +10,10 @@ namespace BB.UI.Controls
         Inside,
         Nowhere,
         None = Nowhere,
-        Default = Anywhere
+        Default = Anywhere,
+        /// <summary>
+        /// Another name for Outside: a touch outside the tooltip's nodes.
+        /// </summary>
+        OutOfNodes = Outside
     }
 }

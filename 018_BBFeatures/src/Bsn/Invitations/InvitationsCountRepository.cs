@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BB.Features.SocialNetwork.Friends.Models;
-using BB.Utils;
 
 namespace BB.Features.Bsn.Invitations {
   /// <summary>

@@ -42,7 +42,7 @@ namespace BB.Features.Bsn.SyncFbFriends
             using (var childContext = viewContext.CreateChild())
             {
                 var result = await _createControllerCommand.CreateAndAddControllerAsync<SyncAllFbFriendsPopupController, FriendsCenterSyncInfoModel, Unit>(controller, model,
-                    null, null, childContext, token: token);
+                    null, null, childContext, cancellationToken: token);
 
                 // Only a completed popup, meaning consent was sent successfully, dispatches the
                 // consent notification and opens the gift center inbox.

@@ -81,7 +81,7 @@ namespace BB.Features.Bsn.SyncFbFriends
                 var friends = operationResult.Result.Friends.Select(x => new FriendToSyncViewModel(x, true)).ToList();
 
                 var selectFriendsResult = await _createControllerCommand.CreateAndAddControllerAsync<SyncFbFriendsPopupController, List<FriendToSyncViewModel>, string[]>(
-                    controller, friends, null, null, childContext, token: token);
+                    controller, friends, null, null, childContext, cancellationToken: token);
 
                 // An empty selection is treated like a cancel: no request is sent and no
                 // notification fires.

@@ -27,6 +27,7 @@ using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.SocialNetwork;
 using BB.UI.ShowingBehavior;
+using Core;
 using Core.Utils;
 using DynamicConfig;
 using Ioc;

@@ -373,7 +373,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 					{
 						_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
 						await _createControllerCommand.CreateAndAddControllerAsync<NewFriendsCenterRequestsPopupController, NewFriendsCenterRequestsPopupController.Parameters, Unit>(
-							this, new NewFriendsCenterRequestsPopupController.Parameters(), childContext: childContext);
+							this, new NewFriendsCenterRequestsPopupController.Parameters(false), viewContext: childContext);
 						OnCancelSearchClicked();
 					}
 				}
@@ -388,7 +388,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 				{
 					_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
 					await _createControllerCommand.CreateAndAddControllerAsync<NewFriendsCenterAddFriendsController, NewFriendsCenterAddFriendsController.Parameters, Unit>(
-						this, new NewFriendsCenterAddFriendsController.Parameters(), childContext: childContext);
+						this, new NewFriendsCenterAddFriendsController.Parameters(false), viewContext: childContext);
 					OnCancelSearchClicked();
 				}
 			}
@@ -511,7 +511,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 			{
 				var operation = await _createControllerCommand.CreateAndAddControllerAsync<NewFriendsCenterRallyController,
 				NewFriendsCenterRallyController.Parameters, InviteFriendsPopupResult>(
-					this, new NewFriendsCenterRallyController.Parameters(), childContext: ViewContext.CreateChild());
+					this, new NewFriendsCenterRallyController.Parameters(false), viewContext: ViewContext.CreateChild());
 				OnCancelSearchClicked();
 
 				// A NoPermissions result counts only when the rally operation completed, and then
@@ -534,7 +534,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 			var list = model.Friends.Where(f => ContainsText(f.Profile.UserName, suggestion)).ToArray();
 			// The total is set to the filtered length, so the list treats the result as complete
 			// and requests no further pages.
-			return new FriendsCenterFriendsModel(list, list.Length);
+			return new FriendsCenterFriendsModel(list, list.Length, list.Count(f => f.IsOnline));
 		}
 
 		private async Task ResetAndUpdateViewAsync()
@@ -664,7 +664,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 		{
 			IOperationResult operation;
 			using (_newFriendsCenterView.SearchSolbeZamponent.DisableSearchComponent())
-			using (_newFriendsCenterView.ScrollableListComponent.ShowLoadingOverlay())
+			using (_newFriendsCenterView.ScrollableListComponent.ShowLoadingOverlay(true))
 			using (_newFriendsCenterView.LoadingBarView.LoadingBarComponent.ShowLoadingComponent())
 			{
 				operation = await UpdateFriendsModelAsync(offset, token);

@@ -181,7 +181,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
             _popup.DisableSelectWidgets();
 
             IOperationResult result;
-            using (_popup.ShowLoading(showSpinnerOverlay: true))
+            using (_popup.ShowLoading(true))
             using (_overlayFactory.Show(ViewContext, OverlaySettings.SpinnerWithFadeOverlay))
             using (IViewContext childViewContext = ViewContext.CreateChild())
             {
@@ -227,7 +227,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
                 .ToArray();
 
             OperationResult<SendMessageResponse> result;
-            using (_popup.ShowLoading(showSpinnerOverlay: false))
+            using (_popup.ShowLoading(false))
             using (IViewContext childViewContext = ViewContext.CreateChild())
             {
                 result = await _executionStrategyBuilderFactory.Invoke()

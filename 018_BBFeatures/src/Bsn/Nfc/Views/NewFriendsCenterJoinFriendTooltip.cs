@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Features.SocialNetwork.Friends.Communication.Models;

@@ -23,7 +23,7 @@ namespace BB.Features.Bsn.Notifications.Views
             
             // The avatar closes the pop-up with OpenInventory only for profiles that are not
             // private. For private ones, the avatar does nothing.
-            if (userModel.Profile.Privacy != UserInfoPrivacy.Private)
+            if (userModel.Profile.Privacy != Features.User.Models.Privacy.JustMe)
             {
                 HandleCloseButton(_userInfoComponent.UserAvatarButton, BsnNotificationInvitationResult.OpenInventory);
             }

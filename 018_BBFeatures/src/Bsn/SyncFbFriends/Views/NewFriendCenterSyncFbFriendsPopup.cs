@@ -71,9 +71,9 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
                 TouchableArea = _friendsPlaceholder.BoundingRect,
                 Binding = new TableNodeBindingBuilder()
                     .Add<FriendToSyncViewModel, NewFriendsCenterSyncFbFriendTemplateView>(
-                        viewFactory: () => uiFactory.Create<NewFriendsCenterSyncFbFriendTemplateView>(
+                        factory: () => uiFactory.Create<NewFriendsCenterSyncFbFriendTemplateView>(
                             pathProvider.GetSyncFriendTemplatePath()), 
-                        capacity: _config.rowsCount * _config.columnsCount)
+                        initialCapacity: _config.rowsCount * _config.columnsCount)
                     .Build()
             };
             

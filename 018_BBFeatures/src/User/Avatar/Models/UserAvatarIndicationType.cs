@@ -13,6 +13,10 @@ namespace BB.Features.User.Avatar.Models
         OnlineStatus = 1 << 2, // 0100
         Level = 1 << 3, // 1000
         SocialIcon = 1 << 4, // 10000
-        BbIcon = 1 << 5 // 100000
+        BbIcon = 1 << 5, // 100000
+        /// <summary>
+        /// Another name for OnlineStatus.
+        /// </summary>
+        OnlineIndication = OnlineStatus
     }
 }
