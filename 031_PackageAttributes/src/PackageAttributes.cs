@@ -131,6 +131,11 @@ namespace PackageAttributes
         DailyTournamentEntryGameVisualEffect = 1 << 30,
         DynamicBoard                     = 1L << 31,
         SetProfile                       = 1L << 32,
+        /// <summary>
+        /// The top panel's widget bundles (TopPanel's WidgetViewPathResolverBase); no package list
+        /// names it by weight.
+        /// </summary>
+        PrefetchHud                      = 1L << 33,
         // Other names callers use for the flags above.
         Quest                            = Quests,
         ExternalResources                = External,

@@ -9,7 +9,7 @@ namespace BB.Features.VipChat.Composition
 {
     /// <summary>
     /// The VIP chat's settings, initializer, availability, chat window and service, one each per
-    /// authenticated session, and its server API and open command.
+    /// authenticated session, its server API and open command, and the unread messages indication.
     /// </summary>
     public class VipChatModule : ICompositionModule
     {
@@ -29,6 +29,7 @@ namespace BB.Features.VipChat.Composition
                 .InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             builder.Register<IVipChatApi, VipChatApi>();
             builder.Register<IOpenVipChatCommand, OpenVipChatCommand>();
+            builder.RegisterController<VipChatMessagesIndicationController>();
         }
     }
 }

@@ -98,7 +98,8 @@ namespace BB.Features.TopPanel.Widgets.Boosts
       IWidgetViewsHolder viewsHolder,
       IBoostsWidgetViewPathResolver pathResolver,
       IWidgetsDecorationsProvider widgetsDecorationsProvider,
-      IWidgetDecorationCarouselPresenter widgetDecorationCarouselPresenter) : base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter)
+      IWidgetDecorationCarouselPresenter widgetDecorationCarouselPresenter,
+      IBoostsWidgetDecorationControllerFactory[] decorationControllerFactories) : base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter, decorationControllerFactories)
     {
       _manager = manager;
       _visitAnimator = visitAnimator;

@@ -37,7 +37,7 @@ namespace BB.Features.TopPanel.Widgets.Coins
       ICoinsWidgetViewPathResolver pathResolver,
       IWidgetsDecorationsProvider widgetsDecorationsProvider,
       IWidgetDecorationCarouselPresenter widgetDecorationCarouselPresenter) :
-      base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter)
+      base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter, Array.Empty<IWidgetDecorationControllerFactory>())
     {
       _session = session;
       _balancePlaceholder = balancePlaceholder;

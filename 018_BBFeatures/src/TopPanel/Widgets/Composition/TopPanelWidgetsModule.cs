@@ -16,7 +16,7 @@ namespace BB.Features.TopPanel.Widgets.Composition
         public void Load(ContainerBuilder builder)
         {
             // One views holder per authenticated UI scope, shared by all widgets in it.
-            builder.Register<IWidgetViewsHolder, WidgetViewsHolder>().InstancePerMatchingLifetimeScope(UiLifetimeScopeTags.Authenticated);
+            builder.Register<IWidgetViewsHolder, WidgetViewsHolder>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             foreach (var module in _modules)
             {
                 module.Load(builder);

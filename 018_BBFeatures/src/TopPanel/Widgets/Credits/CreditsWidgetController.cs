@@ -37,7 +37,7 @@ namespace BB.Features.TopPanel.Widgets.Credits
             ICreditsWidgetViewPathResolver pathResolver,
             IWidgetsDecorationsProvider widgetsDecorationsProvider,
             IWidgetDecorationCarouselPresenter widgetDecorationCarouselPresenter,
-            ITopTimerDecorationAvailabilityProvider topTimerDecorationAvailabilityProvider) : base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter)
+            ITopTimerDecorationAvailabilityProvider topTimerDecorationAvailabilityProvider) : base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter, System.Array.Empty<IWidgetDecorationControllerFactory>())
         {
             _session = session;
             _eventProducer = eventProducer;

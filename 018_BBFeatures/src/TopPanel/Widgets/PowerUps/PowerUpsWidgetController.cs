@@ -8,6 +8,7 @@ namespace BB.Features.TopPanel.Widgets.PowerUps
     using BB.Features.Store.Impression;
     using BB.Features.Store.Models;
     using BB.Features.TopPanel.Widgets.Common;
+    using BB.Features.TopPanel.Widgets.Decorations;
     using BB.Features.TopPanel.Widgets.Decorations.Common;
     using BB.Features.TopPanel.Widgets.PowerUps.Views;
     using BB.Features.User.Inventory.PowerUps;
@@ -23,6 +24,24 @@ namespace BB.Features.TopPanel.Widgets.PowerUps
         private readonly IPowerUpsEventProducer _eventProducer;
         private readonly IVisitAnimator<IPowerUpsWidgetView> _visitAnimator;
         private readonly IWidgetViewsHolder _viewsHolder;
+
+        public PowerUpsWidgetController(
+            IUiFactory uiFactory,
+            IPowerUpsEventProducer eventProducer,
+            IVisitAnimator<IPowerUpsWidgetView> visitAnimator,
+            GameSession session,
+            IWidgetViewsHolder viewsHolder,
+            IPowerUpWidgetViewPathResolver pathResolver,
+            IWidgetsDecorationsProvider widgetsDecorationsProvider,
+            IWidgetDecorationCarouselPresenter widgetDecorationCarouselPresenter,
+            IPowerupWidgetDecorationControllerFactory[] decorationControllerFactories)
+            : base(uiFactory, pathResolver, widgetsDecorationsProvider, widgetDecorationCarouselPresenter, decorationControllerFactories)
+        {
+            _session = session;
+            _eventProducer = eventProducer;
+            _visitAnimator = visitAnimator;
+            _viewsHolder = viewsHolder;
+        }
 
         protected override WidgetsSupportingDecorations WidgetType => WidgetsSupportingDecorations.Powerups;
 

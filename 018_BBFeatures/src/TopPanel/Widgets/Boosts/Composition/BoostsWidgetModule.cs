@@ -12,7 +12,7 @@ namespace BB.Features.TopPanel.Widgets.Boosts.Composition
   {
     public void Load(ContainerBuilder container)
     {
-      RegisterController<BoostsWidgetController>(container);
+      container.RegisterController<BoostsWidgetController>();
 
       ContainerBuilderExtensions
         .Register<IBoostsWidgetView, BoostsWidgetView>(container)

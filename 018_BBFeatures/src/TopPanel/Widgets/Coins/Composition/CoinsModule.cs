@@ -19,7 +19,7 @@ namespace BB.Features.TopPanel.Widgets.Coins.Composition
     public void Load(ContainerBuilder container)
     {
       // The controller's ICountdown dependency is resolved by the name "DailyBonusModule".
-      RegisterController<CoinsWidgetController>(container)
+      container.RegisterController<CoinsWidgetController>()
         .WithResolveNamedParameter<IResolveRegistrationInfo>(typeof(ICountdown), "DailyBonusModule");
 
       ContainerBuilderExtensions

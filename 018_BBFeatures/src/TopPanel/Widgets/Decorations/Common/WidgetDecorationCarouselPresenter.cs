@@ -145,7 +145,7 @@ namespace BB.Features.TopPanel.Widgets.Decorations.Common
             {
                 // The timer controller belongs to the widget controller, so it is removed through
                 // it rather than disposed here.
-                _controller.RemoveController(_timerController, soft: true);
+                _controller.RemoveController(_timerController, dispose: false);
             
                 _timerController = null;
             }
@@ -250,7 +250,7 @@ namespace BB.Features.TopPanel.Widgets.Decorations.Common
                 
             if (!dataModel.Equals(_currentDataModel))
             {
-                _controller.RemoveController(_timerController, soft: true);
+                _controller.RemoveController(_timerController, dispose: false);
                     
                 CreateTimerController(dataModel);
             }

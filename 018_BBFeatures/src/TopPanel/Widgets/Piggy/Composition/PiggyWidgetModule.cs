@@ -1,5 +1,6 @@
 using BB.Features.Composition.Infra;
 using BB.Features.TopPanel.Widgets.Piggy.Views;
+using Ioc;
 
 namespace BB.Features.TopPanel.Widgets.Piggy.Composition
 {

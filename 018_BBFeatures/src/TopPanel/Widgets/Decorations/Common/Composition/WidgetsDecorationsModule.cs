@@ -17,7 +17,7 @@ namespace BB.Features.TopPanel.Widgets.Decorations.Common.Composition
             // One provider per authenticated UI scope, exposed both as the decorations source and
             // as the collector for the decorations payload, so both roles share the same instance
             // and state.
-            builder.Register<WidgetsDecorationsProvider>().As<IWidgetsDecorationsProvider>().As<IRequestCollector<Communication.WidgetsDecorationsDto>>().InstancePerMatchingLifetimeScope(UiLifetimeScopeTags.Authenticated);
+            builder.Register<WidgetsDecorationsProvider>().As<IWidgetsDecorationsProvider>().As<IRequestCollector<Communication.WidgetsDecorationsDto>>().InstancePerMatchingLifetimeScope(LifetimeScopeNames.Authenticated);
             builder.Register<IWidgetsDecorationsConverter, WidgetsDecorationsConverter>();
             builder.RegisterController<DecorationTimerController>();
             builder.Register<IWidgetDecorationViewComponent, WidgetDecorationViewComponent>();
