@@ -30,6 +30,9 @@ namespace BB.Utils
         Plain = Default,
         short_num = Short,
         // The quest badge's name for its short amounts.
-        ShortPrefix = Short
+        ShortPrefix = Short,
+        // The postcard's reward amounts: thousands separated by commas (Long).
+        PointsComma = Long,
+        ValueComma = Long
     }
 }

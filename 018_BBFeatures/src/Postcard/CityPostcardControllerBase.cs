@@ -197,7 +197,7 @@ namespace BB.Features.Postcard
 		/// </summary>
 		private async Task FillDynamicInfoToPostcardPopupAsync ()
 		{
-			OperationResult result = await _fillPostcardDynamicInfoCommand.ExecuteAsync (_content, DisposeToken);
+			IOperationResult result = await _fillPostcardDynamicInfoCommand.ExecuteAsync (_content, DisposeToken);
 
 			if (result.IsCancelled)
 			{

@@ -12,6 +12,7 @@ namespace BB.Features.Postcard
         None = 1 << 0,
         RotateIn = 1 << 1,
         RotateOut = 1 << 2,
-        BezierIn = 1 << 3
+        BezierIn = 1 << 3,
+        BezierOut = 1 << 4
     }
 }

@@ -49,11 +49,11 @@ namespace BB.Features.Postcard
         }
         
         /// <summary>
-        /// Regular postcards pass only the city id to the badge.
+        /// Regular postcards pass the city id to the badge, not as a bonus one.
         /// </summary>
         internal override PostcardBadgeController.Parameters BuildBadgeParameters(int cityId)
         {
-            return new PostcardBadgeController.Parameters(cityId);
+            return new PostcardBadgeController.Parameters(cityId, false);
         }
     }
 }

@@ -165,6 +165,10 @@ namespace BB.UI.ShowingBehavior
         // The featured docks' popups: shown in their parent (Parent), the expanded one over the
         // screen (Screen); nothing reads them, so they share the last bits like the names above.
         Parent = DeferDelayed,
-        Screen = ShowActive
+        Screen = ShowActive,
+        // The postcard's names: it moves in and out with the move settings it sets (MoveIn | MoveOut);
+        // nothing reads Visibility, so it is another name of ShowActive like ActiveAndVisible.
+        Move = MoveIn | MoveOut,
+        Visibility = ShowActive
     }
 }
