@@ -21,7 +21,7 @@ namespace BB.Features.DiceMetaChallange.Infrastructure
         public void PlaySound(string id, bool isLooping = false, bool isPlayPriority = false, bool isMultiplePlay = false)
         {
             // Sounds are skipped once the game is finalized or before a container is set.
-            if (_game.GameState != GameState.Finalized && ContainsSounds)
+            if (_game.GameState != Monosyne.GameState.Finalized && ContainsSounds)
             {
                 _soundsContainer.PlaySound(id, isLooping, isPlayPriority, isMultiplePlay);
             }

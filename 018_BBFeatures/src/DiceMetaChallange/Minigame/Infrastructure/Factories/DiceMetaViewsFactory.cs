@@ -16,6 +16,7 @@ using BB.Features.Video.Player;
 using BB.UnitOfWork;
 using BB.Utils;
 using Core;
+using Remote = BB.Features.Resources.Remote;
 
 namespace BB.Features.DiceMetaChallange.Minigame.Infrastructure.Factories
 {
