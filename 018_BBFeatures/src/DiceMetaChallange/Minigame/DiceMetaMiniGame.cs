@@ -146,7 +146,7 @@ namespace BB.Features.DiceMetaChallange.Minigame
         {
             _diceMetaSoundPlayer.StopSound(BackgroundSoundId);
 
-            _miniGameView.DoClose(Unit.Nothing);
+            _miniGameView.DoClose(Monosyne.Unit.Nothing);
             // The returned task is the modal task from ShowInternalAsync, so awaiting it waits
             // until the view is actually closed.
             return _gameTask;
