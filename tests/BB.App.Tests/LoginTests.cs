@@ -113,15 +113,7 @@ namespace BB.App.Tests
             }
         };
 
-        private static async Task Until(Game game, Func<bool> condition)
-        {
-            var started = DateTime.UtcNow;
-            while (!condition() && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-            {
-                game.Tick(TimeSpan.FromMilliseconds(50));
-                await Task.Delay(5);
-            }
-        }
+        private static Task Until(Game game, Func<bool> condition) => AgeGateTests.TickUntil(game, condition);
 
         [Fact]
         public async Task Guest_login_completes_with_the_servers_account_and_a_refused_login_returns_to_the_login_screen_with_its_error()

@@ -35,6 +35,18 @@ namespace BB.Features.Tests
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
+        // Ticks the engine stand-in's game (it plays showing, hiding and the controllers' frames) until the
+        // condition holds or the time is up.
+        internal static async Task TickUntil(Game game, Func<bool> condition, TimeSpan? timeout = null)
+        {
+            var started = DateTime.UtcNow;
+            while (!condition() && DateTime.UtcNow - started < (timeout ?? Timeout))
+            {
+                game.Tick(TimeSpan.FromMilliseconds(50));
+                await Task.Delay(5);
+            }
+        }
+
         internal class TestGame : Game
         {
             public TestGame() : base(null)
@@ -179,12 +191,7 @@ namespace BB.Features.Tests
                 var running = new CreateControllerCommand(factory, new NoOverlay())
                     .AddAndRemoveControllerAsync(root, ageGate, CancellationToken.None);
                 // The engine stand-in plays the popups' showing and hiding over frames.
-                var started = DateTime.UtcNow;
-                while (!running.IsCompleted && DateTime.UtcNow - started < Timeout)
-                {
-                    game.Tick(TimeSpan.FromMilliseconds(50));
-                    await Task.Delay(5);
-                }
+                await TickUntil(game, () => running.IsCompleted);
                 Assert.True(running.IsCompleted);
                 var result = await running.WaitAsync(TimeSpan.Zero);
                 Assert.True(result.IsCompleted);

@@ -126,15 +126,7 @@ namespace BB.Features.Tests
                     var root = scope.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
                     root.Start();
                     var running = scope.Resolve<IOpenAlbumCommand>().ExecuteAsync(root, AlbumId.Holiday, NavigationState.Main, OpenAlbumSource.FeaturedDock, viewContext);
-                    async Task Until(Func<bool> condition)
-                    {
-                        var begun = DateTime.UtcNow;
-                        while (!condition() && DateTime.UtcNow - begun < TimeSpan.FromSeconds(10))
-                        {
-                            game.Tick(TimeSpan.FromMilliseconds(50));
-                            await Task.Delay(5);
-                        }
-                    }
+                    Task Until(Func<bool> condition) => AgeGateTests.TickUntil(game, condition);
 
                     await Until(() => shown.Count == 2 && close != null);
                     Assert.Same(page, popup.Page);

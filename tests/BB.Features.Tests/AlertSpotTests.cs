@@ -155,12 +155,7 @@ namespace BB.Features.Tests
                     var root = session.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
                     root.Start();
                     var spots = session.Resolve<ICreateControllerCommand>().CreateAndAddController<AlertSpotController>(root, viewContext: viewContext, canvas: canvas);
-                    var started = DateTime.UtcNow;
-                    while (server.Impressions.Count == 0 && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => server.Impressions.Count > 0);
 
                     root.RemoveController(spots);
                     Assert.Equal(new[] { "spot_7" }, frames[0].Shown);

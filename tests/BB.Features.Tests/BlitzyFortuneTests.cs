@@ -168,12 +168,7 @@ namespace BB.Features.Tests
                     var root = scope.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
                     root.Start();
                     var running = scope.Resolve<IBlitzyFortuneBootstrapper>().RunAsync(root, CancellationToken.None);
-                    var begun = DateTime.UtcNow;
-                    while (!running.IsCompleted && DateTime.UtcNow - begun < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                     Assert.True(running.IsCompleted);
                     await running;

@@ -300,12 +300,7 @@ namespace BB.Features.Tests
                     {
                         var running = authenticated.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<ChefController, ChefControllerParameters, ChefControllerResult>(
                             root, new ChefControllerParameters(action, ChefOpenSource.FeaturedDock), viewContext: viewContext, container: chef);
-                        var started = DateTime.UtcNow;
-                        while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                        {
-                            game.Tick(TimeSpan.FromMilliseconds(50));
-                            await Task.Delay(5);
-                        }
+                        await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                         Assert.True(running.IsCompleted);
                         return await running;

@@ -142,15 +142,7 @@ namespace BB.Features.Tests
                     var running = authenticated.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<EditNamePopupController, EditNamePopupController.Parameters, string>(
                         root, new EditNamePopupController.Parameters("Alexandrina", NameRestrictionsConfig.Default, 2, false, "passport"), viewContext: viewContext);
 
-                    async Task TickUntilAsync(Func<bool> done)
-                    {
-                        var started = DateTime.UtcNow;
-                        while (!done() && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                        {
-                            game.Tick(TimeSpan.FromMilliseconds(50));
-                            await Task.Delay(5);
-                        }
-                    }
+                    Task TickUntilAsync(Func<bool> done) => AgeGateTests.TickUntil(game, done);
 
                     await TickUntilAsync(() => popup.Typed == "Alexandrina");
                     popup.Typed = "  ";

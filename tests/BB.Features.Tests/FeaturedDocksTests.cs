@@ -132,12 +132,7 @@ namespace BB.Features.Tests
                     session.Resolve<ICreateControllerCommand>().CreateAndAddController<FeaturedDocksController, FeaturedDockControllerParameters>(
                         root, new FeaturedDockControllerParameters(CityType.Bingo), viewContext: viewContext, canvas: canvas);
 
-                    var started = DateTime.UtcNow;
-                    while (icons.Items.Count == 0 && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => icons.Items.Count > 0);
                 }
             }
 

@@ -171,12 +171,7 @@ namespace BB.Features.Tests
                 root.Start();
                 var running = container.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<InviteFriendsTabsController, InviteFriendsTabsController.Parameters, Unit>(
                     root, new InviteFriendsTabsController.Parameters("side_menu", InvitePopupTab.InviteFriendsTab), viewContext: viewContext);
-                var started = DateTime.UtcNow;
-                while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                {
-                    game.Tick(TimeSpan.FromMilliseconds(50));
-                    await Task.Delay(5);
-                }
+                await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                 Assert.True(running.IsCompleted);
                 Assert.True((await running).IsCompleted);

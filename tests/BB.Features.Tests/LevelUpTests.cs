@@ -164,12 +164,7 @@ namespace BB.Features.Tests
                         new RewardModel { Type = RewardType.Credits, Amount = 3 }
                     };
                     var running = authenticated.Resolve<IHandleLevelUpCommand>().ExecuteAsync(root, levelReward, rewards);
-                    var started = DateTime.UtcNow;
-                    while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => running.IsCompleted);
                     if (running.IsFaulted) throw running.Exception.InnerException;
                     Assert.True(running.IsCompletedSuccessfully);
 

@@ -146,12 +146,7 @@ namespace BB.Features.Tests
                     root.Start();
                     var running = authenticated.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<PassportController, PassportController.Parameters, PassportController.Result>(
                         root, new PassportController.Parameters { InitialTab = PassportTab.UserInfo }, viewContext: viewContext);
-                    var started = DateTime.UtcNow;
-                    while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                     Assert.True(running.IsCompleted);
                     var result = await running;

@@ -287,15 +287,7 @@ namespace BB.Features.Tests
                     root.Start();
                     var running = scope.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<PvpController, PvpParameters, Unit>(root,
                         new PvpParameters(new PvpData(12), default), viewContext: viewContext, container: scope);
-                    async Task Until(Func<bool> condition)
-                    {
-                        var begun = DateTime.UtcNow;
-                        while (!condition() && DateTime.UtcNow - begun < TimeSpan.FromSeconds(30))
-                        {
-                            game.Tick(TimeSpan.FromMilliseconds(50));
-                            await Task.Delay(5);
-                        }
-                    }
+                    Task Until(Func<bool> condition) => AgeGateTests.TickUntil(game, condition, TimeSpan.FromSeconds(30));
 
                     await Until(() => lobbyAsked);
                     await Task.Delay(50);

@@ -146,12 +146,7 @@ namespace BB.Features.Tests
                         .CreateAndAddControllerAsync<QuestsScreenController, QuestsScreenController.Parameters, QuestsScreenPopupResult>(root,
                             new QuestsScreenController.Parameters(QuestsScreenTabsDataHolder.CreateForDailyTab(daily.Result), QuestsScreenTab.Daily),
                             viewContext: viewContext);
-                    var started = DateTime.UtcNow;
-                    while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                     Assert.True(running.IsCompleted);
                     Assert.True((await running).IsCompleted);

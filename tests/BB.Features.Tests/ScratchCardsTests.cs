@@ -214,12 +214,7 @@ namespace BB.Features.Tests
                     root.Start();
                     var created = await scope.Resolve<ISaveUpControllerFactory>().CreateAsync(new SaveUpData(3), SaveUpGameSource.FeaturedDock, viewContext, CancellationToken.None);
                     var running = scope.Resolve<ICreateControllerCommand>().AddAndRemoveControllerAsync(root, created.Result, CancellationToken.None);
-                    var started = DateTime.UtcNow;
-                    while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                     Assert.True(running.IsCompleted);
                     Assert.True((await running).IsCompleted);

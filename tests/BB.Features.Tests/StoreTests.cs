@@ -231,12 +231,7 @@ namespace BB.Features.Tests
                     root.Start();
 
                     var opening = scope.Resolve<IOpenStoreCommand>().ExecuteAsync(root, StoreTab.Coins, StoreOpeningContext.Create(StoreSourceType.StoreUpdated, "test"));
-                    var started = DateTime.UtcNow;
-                    while (!opening.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => opening.IsCompleted);
 
                     Assert.True(opening.IsCompleted);
                     Assert.True((await opening).IsCompleted);

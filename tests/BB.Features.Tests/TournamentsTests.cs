@@ -193,12 +193,7 @@ namespace BB.Features.Tests
                     root.Start();
                     var running = scope.Resolve<ICreateControllerCommand>()
                         .CreateAndAddControllerAsync<TournamentEntryController, TournamentControllerResult>(root, null, null, viewContext);
-                    var started = DateTime.UtcNow;
-                    while (!running.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    {
-                        game.Tick(TimeSpan.FromMilliseconds(50));
-                        await Task.Delay(5);
-                    }
+                    await AgeGateTests.TickUntil(game, () => running.IsCompleted);
 
                     Assert.True(running.IsCompleted);
                     Assert.Equal(TournamentControllerResult.Play, (await running).Result);
