@@ -27,12 +27,6 @@ namespace BB.Features.Tests
             public void BrowseUri(string uri) => Opened.Add(uri);
         }
 
-        /// <summary>Collaborators of the other link kinds; a link of this test must not reach them.</summary>
-        public class NotOnThisPath : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-                throw new InvalidOperationException("not on this link's path: " + targetMethod.Name);
-        }
 
         internal class Root : ControllerBase
         {
@@ -42,8 +36,9 @@ namespace BB.Features.Tests
             protected override void OnDispose() { }
         }
 
+        /// <summary>Collaborators of the other link kinds; a link of this test must not reach them.</summary>
         private static void RegisterNotOnThisPath<T>(ContainerBuilder builder) where T : class =>
-            builder.RegisterInstance(DispatchProxy.Create<T, NotOnThisPath>());
+            builder.RegisterInstance(TournamentsTests.Answers.Refusing<T>());
 
         [Fact]
         public async Task Push_link_handed_to_the_dispatcher_is_parsed_and_its_external_url_opens_in_the_browser()

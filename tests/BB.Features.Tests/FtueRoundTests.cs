@@ -129,12 +129,6 @@ namespace BB.Features.Tests
             }
         }
 
-        /// <summary>Tips and analytics the round's configuration does not ask for.</summary>
-        public class NotOnThisPath : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-                throw new InvalidOperationException("not on this path: " + targetMethod.Name);
-        }
 
         // One card: row 1 is 1..5, the cell of number 3 holds coins; the balls complete that row.
         private const string RoundConfig = @"{
@@ -164,8 +158,8 @@ namespace BB.Features.Tests
                 builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
                 builder.Register<IControllerFactory, ControllerFactory>();
                 builder.Register<ICreateControllerCommand, CreateControllerCommand>();
-                builder.RegisterInstance(DispatchProxy.Create<IFtueAnalytics, NotOnThisPath>());
-                builder.RegisterInstance(DispatchProxy.Create<IFtueInfoFacade, NotOnThisPath>());
+                builder.RegisterInstance(TournamentsTests.Answers.Refusing<IFtueAnalytics>());
+                builder.RegisterInstance(TournamentsTests.Answers.Refusing<IFtueInfoFacade>());
                 builder.Build();
 
                 game.Initialize();

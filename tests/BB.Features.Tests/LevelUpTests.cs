@@ -107,12 +107,6 @@ namespace BB.Features.Tests
             public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => Create<T>();
         }
 
-        /// <summary>Claiming (on Collect) and sharing (on Share) are not on this path.</summary>
-        public class NotOnThisPath : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-                throw new InvalidOperationException("not on this path: " + targetMethod.Name);
-        }
 
         [Fact]
         public async Task Level_up_popup_shows_the_new_level_and_the_amount_of_each_reward_kind()
@@ -139,10 +133,10 @@ namespace BB.Features.Tests
                 builder.Register<IShowPopupCommand, ShowPopupCommand>();
                 builder.Register<IControllerFactory, ControllerFactory>();
                 builder.Register<ICreateControllerCommand, CreateControllerCommand>();
-                builder.RegisterInstance(DispatchProxy.Create<IRewardsManager, NotOnThisPath>());
+                builder.RegisterInstance(TournamentsTests.Answers.Refusing<IRewardsManager>());
                 // The showing behaviour's reward parts (RewardsModule, still left out, registers the command); the level-up popup uses none.
-                builder.RegisterInstance(DispatchProxy.Create<BB.Features.Rewards.Command.ISetupRewardsComponentCommand, NotOnThisPath>());
-                builder.RegisterInstance(DispatchProxy.Create<IFeedpostSharingCommand, NotOnThisPath>());
+                builder.RegisterInstance(TournamentsTests.Answers.Refusing<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>());
+                builder.RegisterInstance(TournamentsTests.Answers.Refusing<IFeedpostSharingCommand>());
                 builder.Build();
 
                 using (var authenticated = container.OpenScope("Authenticated"))
