@@ -10,29 +10,29 @@ namespace BB.App.Load
     /// <summary>
     /// The graph form the load controllers use: a node is added from the method it runs (named
     /// after it), its identity and parents are set on the returned builder, and the built nodes are
-    /// tracked by the observer and run as one graph.
+    /// tracked by the observer and run as one graph. The node itself is Core's (Node(name).Result).
     /// </summary>
     internal static class TasksGraphExtensions
     {
         public static TaskNodeBuilder Node(this TasksGraphBuilder builder, Func<Task> task)
         {
-            var data = new TaskNodeData(builder, task.Method.Name);
-            builder.Add(new TaskNode(_ => task(), data));
-            return new TaskNodeBuilder(data);
+            var node = builder.Node(task.Method.Name);
+            node.Result(task);
+            return node;
         }
 
         public static TaskNodeBuilder Node<TResult>(this TasksGraphBuilder builder, Func<Task<TResult>> task)
         {
-            var data = new TaskNodeData(builder, task.Method.Name);
-            builder.Add(new TaskNode<TResult>(_ => task(), data));
-            return new TaskNodeBuilder(data);
+            var node = builder.Node(task.Method.Name);
+            node.Result(task);
+            return node;
         }
 
         public static TaskNodeBuilder Node(this TasksGraphBuilder builder, Action action)
         {
-            var data = new TaskNodeData(builder, action.Method.Name);
-            builder.Add(new TaskNode(_ => action(), data));
-            return new TaskNodeBuilder(data);
+            var node = builder.Node(action.Method.Name);
+            node.Result(action);
+            return node;
         }
 
         public static TaskNodeBuilder ForEach<T>(this TaskNodeBuilder node, IEnumerable<T> items, Action<TaskNodeBuilder, T> action)
