@@ -30,6 +30,7 @@ using Core.Utils;
 using EventStream;
 using Monosyne;
 using PackageAttributes;
+using ErrorCodes = BB.Features.ErrorHandling.ErrorCode;
 
 namespace BB.Features.CityDisconnect
 {

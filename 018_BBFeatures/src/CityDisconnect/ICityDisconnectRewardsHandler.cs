@@ -19,4 +19,17 @@ namespace BB.Features.CityDisconnect
             bool processMapRewards,
             bool newUiEnabled);
     }
+
+    internal static class CityDisconnectRewardsHandlerExtensions
+    {
+        /// <summary>
+        /// The form CityDisconnectCommand calls: a round left out of the bingo game also processes the map rewards;
+        /// the new UI only where the caller says so.
+        /// </summary>
+        public static Task HandleAsync(this ICityDisconnectRewardsHandler handler, ControllerBase controller,
+            IDataEnumerator<RewardDto> rewardsDto, bool isOutGameBingoLeft, bool newUiEnabled = false)
+        {
+            return handler.HandleAsync(controller, rewardsDto, isOutGameBingoLeft, newUiEnabled);
+        }
+    }
 }

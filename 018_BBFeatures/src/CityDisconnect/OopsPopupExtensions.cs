@@ -48,5 +48,8 @@ namespace BB.Features.CityDisconnect
 			            .WithTitle(ProcessRoundGeneralErrorTitle)
 			            .WithMessage(ProcessRoundGeneralError);
         }
+
+        /// <summary>The form CityDisconnectCommand calls: the close button stays.</summary>
+        public static IOopsPopup AsCalculationInProgress(this IOopsPopup popup) => popup.AsCalculationInProgress(false);
     }
 }

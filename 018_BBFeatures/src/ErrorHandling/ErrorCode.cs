@@ -26,5 +26,14 @@ namespace BB.Features.ErrorHandling
         public const int PvpCommunicationHandleError = Errors.PvpGetLobbyDataError;
         public const int DownloadResourceFailure = Errors.RemoteResourceDownloadError;
         public const int FailedToOpenAlbum = Errors.AlbumGetDataError;
+        // The city disconnect flow's codes (CityDisconnectCommand reads them as ErrorCodes): the catalogue's bingo
+        // disconnect codes of the same report.
+        public const int InvalidInputFormat = Errors.BingoMainFlowInvalidTransaction;
+        public const int CityDisconnect = Errors.BingoDisconnectResponseInvalid;
+        public const int CityDisconnectAfterForfeit = Errors.BingoDisconnectResponseEmptyOnForfeit;
+        public const int CityDisconnectAfterLose = Errors.BingoDisconnectResponseEmpty;
+        public const int RoundResultsAreInProgress = Errors.BingoRoundInProcess;
+        public const int ResourceNotFound = Errors.BingoRoundResultsPopupAssetsNotLoaded;
+        public const int CancelledEndpointQuery = Errors.BingoRoundResultsRequestCanceledByTimeout;
     }
 }

@@ -11,6 +11,8 @@ namespace BB.Features.City.Models
         CollectionCard = 4,
         CollectionPuzzle = 5,
         Puzzles = 6,
-        TurnInFromCityProgress = 7
+        TurnInFromCityProgress = 7,
+        // The older name SecondChancePopupControllerFactory reads for the default collection (Card, as elsewhere).
+        Standard = Card
     }
 }

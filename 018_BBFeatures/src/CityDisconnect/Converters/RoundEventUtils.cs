@@ -9,7 +9,7 @@ namespace BB.Features.CityDisconnect.Converters
         /// Maps round event strings from the server to the round state enum; the comparison is
         /// exact and case sensitive.
         /// </summary>
-        public static DisconnectRoundState ConvertRoundEvent(string dtoRoundEvent)
+        public static DisconnectRoundState ConvertRoundEvent(this string dtoRoundEvent)
         {
             switch (dtoRoundEvent)
             {
@@ -30,7 +30,7 @@ namespace BB.Features.CityDisconnect.Converters
             }
         }
 
-        public static bool IsUserWaitingRoundState(string roundEvent)
+        public static bool IsUserWaitingRoundState(this string roundEvent)
         {
             return IsUserWaitingRoundState(ConvertRoundEvent(roundEvent));
         }

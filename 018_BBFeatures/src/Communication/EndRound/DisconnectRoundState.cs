@@ -10,6 +10,9 @@ namespace BB.Features.Communication.EndRound
         DisconnectedInRound,
         ForfeitAfterPurchase,
         ForfeitInRound,
-        EndGame
+        EndGame,
+        // Read by ProcessPendingRewardsCommand (a tournament refund after an automatic disconnect shows no popup);
+        // no round event string converts to it.
+        DisconnectAuto
     }
 }

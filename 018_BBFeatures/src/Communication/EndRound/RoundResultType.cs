@@ -4,6 +4,8 @@ namespace BB.Features.Communication.EndRound
     {
         Reward,
         Refund,
-        RoundReport
+        RoundReport,
+        // The older name ProcessPendingRewardsCommand reads for a pending round that is not a refund.
+        Result = RoundReport,
     }
 }
