@@ -84,5 +84,10 @@ namespace BB.Controllers
         {
             return new OverlaySettings(OverlayModes.Spinner, true, true) {FadeLevel = fadeLevel, StaticFade = true};
         }
+
+        /// <summary>
+        /// The standalone tutorial's call form: a full fade, the level the StandaloneRound copy passes.
+        /// </summary>
+        public static OverlaySettings SpinnerWithStaticFadeOverlay() => SpinnerWithStaticFadeOverlay(1f);
     }
 }

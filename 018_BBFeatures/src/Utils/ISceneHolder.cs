@@ -55,7 +55,14 @@ namespace BB.Features.Utils
         /// <summary>
         /// Another name of SlotsView, the slot machine's scene, which the slots city tutorial lists.
         /// </summary>
-        SlotsGame = SlotsView
+        SlotsGame = SlotsView,
+        /// <summary>
+        /// The standalone tutorial's names of its lobby and round scenes (its second phase plays its
+        /// rounds in the round scene too).
+        /// </summary>
+        Lobby = StandaloneLobby,
+        FtueRound = StandaloneRound,
+        SelectBet = StandaloneRound
     }
 
     public enum SearchMode

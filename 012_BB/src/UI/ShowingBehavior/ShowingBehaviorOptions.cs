@@ -169,6 +169,9 @@ namespace BB.UI.ShowingBehavior
         // The postcard's names: it moves in and out with the move settings it sets (MoveIn | MoveOut);
         // nothing reads Visibility, so it is another name of ShowActive like ActiveAndVisible.
         Move = MoveIn | MoveOut,
-        Visibility = ShowActive
+        Visibility = ShowActive,
+        // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
+        ReverseCloseAnimation = CloseRunningState,
+        Behind = DeferDelayed
     }
 }

@@ -33,6 +33,9 @@ namespace BB.Features.Communication.Authentication
         Primary = 25,
         ConnectHub = 26,
         ResetCases = 27,
-        Any = 28
+        Any = 28,
+        // The standalone tutorial's side panel (its login) and menu panel (linking an unauthenticated user).
+        Standalone = 29,
+        Unauthenticated = 30
     }
 }

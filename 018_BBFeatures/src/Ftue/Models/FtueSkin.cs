@@ -5,6 +5,8 @@ namespace BB.Features.Ftue.Models {
     /// </summary>
     public enum FtueSkin {
         Default,
-        BingoSong
+        BingoSong,
+        // The standalone tutorial's name of the bingo-song skin.
+        BingoSongsTown = BingoSong
     }
 }

@@ -6,6 +6,8 @@ namespace BB.App.Login.Views.Logout
     public enum LogoutPopupResult
     {
         Logout,
-        Resume
+        Resume,
+        // The standalone tutorial's menu panel reads the confirmation as Yes.
+        Yes = Logout
     }
 }
