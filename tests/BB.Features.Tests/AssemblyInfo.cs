@@ -1,4 +1,6 @@
 using System.Runtime.CompilerServices;
 
-// The game's start and login tests (tests/BB.App.Tests) reuse this project's engine and view set-up.
+// The game's start and login tests (tests/BB.App.Tests) and the Android host's tests (tests/BB.App.GooglePlay.Tests)
+// reuse this project's engine and view set-up and its answers.
 [assembly: InternalsVisibleTo("BB.App.Tests")]
+[assembly: InternalsVisibleTo("BB.App.GooglePlay.Tests")]
