@@ -27,7 +27,7 @@ namespace BB.Features.Resources
             {
                 using (var stream = package.Open(XFileMode.Open))
                 {
-                    return PackageFile.CheckFile(stream, 0x61335653, true) != ResultCode.Success;
+                    return PackageFile.CheckFile(stream, 0x61335653, true) == ResultCode.Success;
                 }
             }
 

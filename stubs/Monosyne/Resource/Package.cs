@@ -45,9 +45,10 @@ namespace Monosyne.Resource.Package
     }
 
 
+    /// <summary>0 is the failed check (RemoteResourceVerifier reads any other result as valid).</summary>
     public enum ResultCode
     {
-        Success,
-        Failed
+        Failed,
+        Success
     }
 }
