@@ -19,6 +19,8 @@ using BB.Utils;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Popup.Main.BannersPanel;
 using BB.Features.Chef.Popup.Leaderboard;
+using BB.Features.Chef.Popup.Pantry.IngredientsTable;
+using BB.Features.Chef.Popup.Pantry.PantryPasses;
 using BB.Assets;
 using BB.Commands;
 using BB.UI.ShowingBehavior;
@@ -232,7 +234,7 @@ namespace BB.Features.Tests
         /// for it) under ChefModule, on the engine stand-in, until it completes. The popup's frame and the page's nodes
         /// come from their scenes, which the stand-in has not: the test hands them in.
         /// </summary>
-        private static async Task<OperationResult<ChefControllerResult>> RunChefAsync(Monosyne.Game game, IChefApi server, ChefLink link, ChefScreen screen, ContainerNode pageScene)
+        private static async Task<OperationResult<ChefControllerResult>> RunChefAsync(Monosyne.Game game, IChefApi server, ChefLink link, ChefScreen screen, ContainerNode pageScene, Action<ContainerBuilder> chefViews = null)
         {
             using (IContainer container = new AutofacContainer())
             {
@@ -267,6 +269,7 @@ namespace BB.Features.Tests
                 builder.RegisterInstance(Answers.Of<BB.Features.Rewards.IRewardsManager>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Rewards.IRewardsHandler>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>());
+                builder.RegisterInstance(Answers.Of<BB.Features.VisitAnimator.IVisitAnimator<BB.Features.TopPanel.Widgets.Credits.Views.ICreditsWidgetView>>());
                 builder.RegisterInstance(new BB.Features.Communication.AuthenticatedSession(default, false, default, default, false, false, false, false, false, false, false, false));
                 builder.RegisterInstance(new BB.Features.LoadingMonitoring.LoadingMonitoringEventAggregator());
                 builder.RegisterInstance<IThreadGuard>(new ThreadGuard(new CurrentThreadEnvironment()));
@@ -296,6 +299,7 @@ namespace BB.Features.Tests
                     {
                         authenticated.Resolve<IChefRootModulesFactory>().CreateMeta(new ChefSession(5, FunctionalityType.Default)).ToList().ForEach(m => m.Load(b));
                         b.RegisterInstance<IChefPopup>(screen).ExternallyOwned();
+                        chefViews?.Invoke(b);
                     }))
                     {
                         var running = authenticated.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<ChefController, ChefControllerParameters, ChefControllerResult>(
@@ -358,6 +362,39 @@ namespace BB.Features.Tests
             Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
             Assert.Same(scene, screen.Page.Content);
             Assert.Equal(new[] { "unlocked", "locked" }, items.Select(item => item.StateMachine.GetActiveStates().Single(s => s.Id != "root").Id));
+        }
+
+        [Fact]
+        public async Task Chef_popup_composed_by_the_chef_module_opens_its_pantry_with_the_ingredients_of_the_servers_answer()
+        {
+            var game = new AgeGateTests.TestGame();
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer);
+            var screen = new ChefScreen(game);
+            var scene = new ContainerNode(game);
+            scene.AddChild(new ButtonNode(game) { Id = "back_btn" });
+            var character = new ControlNode(game) { Id = "lemur_trade_offer" };
+            character.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("show"));
+            character.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("hide"));
+            scene.AddChild(character);
+            // The pantry's table and buttons panel are built from their scene's templates; the test's table keeps what it is given.
+            ChefPantryTableViewModel shown = null;
+            var table = Answers.Of<IChefPantryTableComponent>(("ItemsPerRow", 4), ("SetData", (Func<object[], object>)(a => shown = (ChefPantryTableViewModel)a[0])));
+
+            var result = await RunChefAsync(game, server, ChefLink.OpenIngredients, screen, scene, b =>
+            {
+                b.RegisterInstance<Func<ContainerNode, IChefPantryTableComponent>>(_ => table);
+                b.RegisterInstance<Func<ContainerNode, IChefPantryButtonsPanelComponent>>(_ => Answers.Of<IChefPantryButtonsPanelComponent>());
+            });
+
+            Assert.True(result.IsCompleted);
+            Assert.IsType<CloseChefControllerResult>(result.Result);
+            Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+            Assert.Same(scene, screen.Page.Content);
+            var shelf = Assert.Single(shown.Shelves);
+            Assert.Equal(new[] { ("tomato", 3L, true), ("cheese", 1L, true) },
+                shelf.Ingredients.Select(i => (i.IngredientModel.Name, i.IngredientModel.Amount, i.IsUnlocked)));
         }
     }
 }
