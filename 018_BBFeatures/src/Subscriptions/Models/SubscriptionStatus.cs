@@ -16,6 +16,16 @@ namespace BB.Features.Subscriptions.Models
         /// <summary>
         /// The name of Undefined that the update code uses.
         /// </summary>
-        None = Undefined
+        None = Undefined,
+
+        /// <summary>
+        /// Ended other than by expiry; SubscriptionFacade reads it as deactivated.
+        /// </summary>
+        Deactivated = PaymentFailed + 1,
+
+        /// <summary>
+        /// The name of Canceled that SubscriptionFacade reads (an expired elite boost is reported as Canceled).
+        /// </summary>
+        Expired = Canceled
     }
 }

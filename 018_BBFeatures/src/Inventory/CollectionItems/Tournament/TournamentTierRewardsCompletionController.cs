@@ -26,7 +26,7 @@ namespace BB.Features.Inventory.CollectionItems.Tournament
 
         public TournamentTierRewardsCompletionController(
             IUiFactory uiFactory,
-            Func<int, Communication.GameSession, ICityFacade> cityFacadeFactory,
+            Func<int, Features.Communication.GameSession, ICityFacade> cityFacadeFactory,
             ITournamentStateProvider tournamentStateProvider,
             Parameters parameters)
         {
@@ -105,7 +105,7 @@ namespace BB.Features.Inventory.CollectionItems.Tournament
                 .ToArray();
         }
 
-        private bool TryGetAchievement(out Communication.Authentication.Model.Achievement achievement)
+        private bool TryGetAchievement(out Features.Communication.Authentication.Model.Achievement achievement)
         {
             // Zero means the city has no completed level, so no date is available.
             var lastCompletedCityLevel = _parameters.GameSession.GameInfo.CitiesCompleted.GetWithDefault(_parameters.CityId);
@@ -129,7 +129,7 @@ namespace BB.Features.Inventory.CollectionItems.Tournament
         public class Parameters
         {
             public int CityId;
-            public Communication.GameSession GameSession;
+            public Features.Communication.GameSession GameSession;
         }
     }
 }

@@ -377,6 +377,19 @@ namespace BB.Features.Payments.Cash.Flow
                     error);
             }
 
+            // The forms OldPaymentVerifier calls with the redeem server's result code.
+            public static PaymentsVerificationResult FailedAsUnrecoverableError(VerifyStatus verifyStatus, ResponseResultCode errorCode, string errorDescription, IDictionary<string, string> requestValues)
+                => FailedAsUnrecoverableError(verifyStatus, (int) errorCode, errorDescription, requestValues);
+
+            public static PaymentsVerificationResult FailedAndPostponedError(VerifyStatus verifyStatus, ResponseResultCode errorCode, string errorDescription, IDictionary<string, string> requestValues)
+                => FailedAndPostponedError(verifyStatus, (int) errorCode, errorDescription, requestValues);
+
+            public static PaymentsVerificationResult VerifiedWithDeveloperError(VerifyStatus verifyStatus, ResponseResultCode errorCode, string errorDescription, IDictionary<string, string> requestValues)
+                => VerifiedWithDeveloperError(verifyStatus, (int) errorCode, errorDescription, requestValues);
+
+            public static PaymentsVerificationResult FailedWithUnexpectedServerError(VerifyStatus verifyStatus, ResponseResultCode errorCode, string errorDescription, IDictionary<string, string> requestValues)
+                => FailedWithUnexpectedServerError(verifyStatus, (int) errorCode, errorDescription, requestValues);
+
             /// <summary>
             /// Uses Add, so calling it twice on the same dictionary throws on the duplicate key.
             /// </summary>

@@ -1,0 +1,11 @@
+using BB.Assets;
+
+namespace BB.Features.Inventory.AvatarFrames.Views
+{
+    /// <summary>
+    /// The frame shown for the avatar taken from the player's social network.
+    /// </summary>
+    public interface ISocialNetworkAvatarFrameView : IContentView
+    {
+    }
+}
