@@ -136,6 +136,12 @@ namespace PackageAttributes
         /// names it by weight.
         /// </summary>
         PrefetchHud                      = 1L << 33,
+        /// <summary>
+        /// The inventory flags' bundle (Inventory's FlagPathResolver); no package list names them.
+        /// </summary>
+        Inframap                         = 1L << 34,
+        Checkpoint03                     = 1L << 35,
+        Checkpoint12                     = 1L << 36,
         // Other names callers use for the flags above.
         Quest                            = Quests,
         ExternalResources                = External,
@@ -167,6 +173,13 @@ namespace PackageAttributes
         BNG                              = Notifications,
         SlideoutNotification             = Notifications,
         LobbyLoaded                      = Initial,
+        /// <summary>
+        /// The inventory's bundle is listed at login; the wheel of offers preloads the inventory's
+        /// common popup packages; the collection-complete popup's packages.
+        /// </summary>
+        UserLoggedIn                     = Login,
+        PopupInventoryCommon             = Inventory,
+        PopupCollectionComplete          = CollectionComplete,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

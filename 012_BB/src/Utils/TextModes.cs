@@ -28,11 +28,20 @@ namespace BB.Utils
         Normal = Default,
         Standard = Default,
         Plain = Default,
+        // The inventory's names: exact credit amounts (Precise, as Long), amounts in plain digits
+        // (WesternDigits, as Default); PaddedHuge, the achievement popup's large amounts, is a mode of its own.
+        Precise = Long,
+        WesternDigits = Default,
+        PaddedHuge = Medium + 2,
         short_num = Short,
         // The quest badge's name for its short amounts.
         ShortPrefix = Short,
         // The postcard's reward amounts: thousands separated by commas (Long).
         PointsComma = Long,
-        ValueComma = Long
+        ValueComma = Long,
+        // The meta challenge stage and the city tier popup: a reward text in no particular mode.
+        None = Default,
+        // The dice meta mini game's reward fly-outs: a mode of its own.
+        HideAll = Medium + 1
     }
 }

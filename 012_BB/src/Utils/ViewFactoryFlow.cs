@@ -28,6 +28,13 @@ namespace BB.Utils
             WithFactoryTask(factoryFunc);
         }
 
+        /// <summary>
+        /// The form the market's offer presenter calls, without a flow name.
+        /// </summary>
+        public ViewFactoryFlow(Func<Task<IOperationResult<TView>>> factoryFunc, CancellationToken token) : this(factoryFunc, token, null)
+        {
+        }
+
         public ViewFactoryFlow<TView> WithSubItem<TSubItem>(Func<Task<IOperationResult<TSubItem>>> viewFactory, Action<TView, TSubItem> action, Func<bool> condition = null)
         {
             WithTask(async () => {

@@ -105,7 +105,7 @@ namespace BB.Features.ChooseYourReward
             // state is requested.
             return _gameStateManager.IsLocked
                 ? Task.FromResult(new OperationResult<IDisposable>(Disposable.NullDisposable)).AsInterfaceAsync()
-                : _gameStateManager.WaitAndSetModalStateAsync(GameState.BlockFeaturedSystem, token).AsInterfaceAsync();
+                : _gameStateManager.WaitAndSetModalStateAsync(GameStates.GameState.BlockFeaturedSystem, token).AsInterfaceAsync();
         }
 
         /// <summary>

@@ -6,6 +6,12 @@ namespace BB.Features.Inventory
 	public enum InventoryMode
 	{
 		User,
-		Friend
+		Friend,
+
+		// Other names of User that the puzzle tab (Owner), the user info tab (CurrentUser) and its
+		// view (View: the own profile, with its connect buttons and flag choice) read.
+		Owner = User,
+		CurrentUser = User,
+		View = User
 	}
 }

@@ -83,6 +83,13 @@ namespace BB.UI.ShowingBehavior
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen,
+        // The choose-your-reward popup's and the market's fullscreen popups' names; no showing
+        // behaviour reads them and no bit is free (DECISIONS rule 1), so they share the last bits.
+        Inner = ShowActive,
+        LazyStart = DeferDelayed,
+        TweenTime = CloseRunningState,
+        MovingUp = DeferDelayed,
+        DontSetupNonInteractable = CloseRunningState,
         // The level-up popup's option; nothing reads it, so it shares the bit of the teams' FadeInBlocker.
         FadeCloseOnly = FadeInBlocker,
         // Names the dice and pvp popups set; no showing behaviour reads them either, so the ones

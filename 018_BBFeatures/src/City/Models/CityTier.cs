@@ -14,5 +14,8 @@ namespace BB.Features.City.Models
         Gold,
         
         GoldPlus,
+
+        // The older name of None that the collection cards tab reads.
+        Unknown = None,
     }
 }

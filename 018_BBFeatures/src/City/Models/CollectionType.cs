@@ -11,6 +11,11 @@ namespace BB.Features.City.Models
         CollectionCard = 4,
         CollectionPuzzle = 5,
         Puzzles = 6,
-        TurnInFromCityProgress = 7
+        TurnInFromCityProgress = 7,
+        // The inventory achievements' older names for the default collection before a city is known (Card).
+        Stamp = Card,
+        Images = Card,
+        // The older name SecondChancePopupControllerFactory reads for the default collection (Card, as elsewhere).
+        Standard = Card
     }
 }

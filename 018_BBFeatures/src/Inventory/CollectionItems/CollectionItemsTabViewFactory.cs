@@ -7,6 +7,7 @@ using BB.Features.Stars.Models;
 using BB.Features.Stars.Views;
 using BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel.Views;
 using BB.Features.Inventory.CollectionItems.Views;
+using BB.Features.Models.Collections;
 using BB.ScreenTracking;
 using PackageAttributes;
 

@@ -71,7 +71,7 @@ namespace BB.Features.Inventory.CollectionItems
 
         private void SetEarnedDate()
         {
-            if (_parameters.Tier.TryGetLastEarnedAchievement(out Communication.Authentication.Model.Achievement achievement))
+            if (_parameters.Tier.TryGetLastEarnedAchievement(out Features.Communication.Authentication.Model.Achievement achievement))
                 _view.ShowDate(achievement.CollecteDate);
             else
                 _view.HideDate();

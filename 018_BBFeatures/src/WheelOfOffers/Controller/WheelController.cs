@@ -26,6 +26,7 @@ using JetBrains.Annotations;
 using Monosyne.Scene.V3;
 using XLog;
 using PredefinedTriggeringParams = BB.Features.FeaturedSystem.Triggering.PredefinedTriggeringParams;
+using Resource = PackageAttributes.Checkpoints;
 
 namespace BB.Features.WheelOfOffers.Controller
 {

@@ -34,7 +34,7 @@ namespace BB.Features.ChooseYourReward.Popup.View
 
         public Task ShowRevealAnimationAsync()
         {
-            return _states.ToStateAsync("reveal", null);
+            return _states.ToStateAsync("reveal", (string) null);
         }
     }
 }

@@ -8,6 +8,7 @@ namespace BB.Features.Inventory.CollectionItems.Views
 	[Flags]
 	public enum CollectionItemViewOptions
 	{
+		None = 0,
 		CollectionItem = 1 << 0,
 		Gift = 1 << 1,
 		Amount = 1 << 2,

@@ -7,6 +7,9 @@ namespace BB.Features.Inventory.CollectionItems.Views
     {
         Hidden,
         Top,
-        Bottom
+        Bottom,
+        // The subheader beside the stars progress: centred (SmallByTier) or left-aligned.
+        Center,
+        Left
     }
 }

@@ -6,6 +6,8 @@ namespace BB.Features.Inventory.Popups.Tiers.Views
     public enum CityTierControllerResult
     {
         Closed,
-        PlayClicked
+        PlayClicked,
+        // The tier popup closed with its Continue button (the user can't play in the city now).
+        ContinueClicked
     }
 }
