@@ -93,6 +93,11 @@ namespace BB.MonosyneExt
             return value.ToString("#,0", CultureInfo.InvariantCulture);
         }
 
+        public static int Clamp(this int value, int min, int max)
+        {
+            return Math.Max(min, Math.Min(max, value));
+        }
+
         public static string ToCommaSeparatedString(this int value)
         {
             return ((long)value).ToCommaSeparatedString();

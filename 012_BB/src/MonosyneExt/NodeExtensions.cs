@@ -637,6 +637,14 @@ namespace BB.MonosyneExt
 			}
 		}
 
+		/// <summary>
+		/// The meta challenge popup's form without a node type: the indexed container nodes.
+		/// </summary>
+		public static IEnumerable<ContainerNode> FindByIndexFormat(this AbstractNode parent, string format, int baseIndex = 0)
+		{
+			return parent.FindByIndexFormat<ContainerNode>(format, baseIndex);
+		}
+
 		public static IEnumerable<List<T>> FindAllByIndexFormat<T>(this AbstractNode parent, string format, int baseIndex = 0)
 			where T: class
 		{

@@ -33,6 +33,10 @@ namespace BB.Utils
         ShortPrefix = Short,
         // The postcard's reward amounts: thousands separated by commas (Long).
         PointsComma = Long,
-        ValueComma = Long
+        ValueComma = Long,
+        // The meta challenge stage and the city tier popup: a reward text in no particular mode.
+        None = Default,
+        // The dice meta mini game's reward fly-outs: a mode of its own.
+        HideAll = Medium + 1
     }
 }

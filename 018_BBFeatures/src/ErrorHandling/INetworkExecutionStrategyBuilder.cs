@@ -25,7 +25,7 @@ namespace BB.Features.ErrorHandling
         INetworkExecutionStrategyBuilder IgnoreIf<TException, TResult>(TResult defaultResult, Func<TException, bool> predicate = null)
             where TException : Exception;
 
-        INetworkExecutionStrategyBuilder ExecuteIf<TException>(Func<TException, Task> funcOfTask, Func<TException, bool> predicate = null)
+        INetworkExecutionStrategyBuilder ExecuteIf<TException>(Func<TException, Task> onException, Func<TException, bool> predicate = null)
             where TException : Exception;
 
         /// <summary>

@@ -51,6 +51,16 @@ namespace BB.Features.Infra
             }
             tablePlaceholder.AddChild(TableNode);
         }
+
+        /// <summary>
+        /// The tournament tabs' form: the table is requiredWidth wide less the scrollbar's width.
+        /// </summary>
+        protected void InitializeTableNode(ContainerNode tablePlaceholder, IDataViewBinding binding, ResizeMode rowResizeMode,
+            ResizeMode columnResizeMode, float scrollbarWidth, float requiredWidth)
+        {
+            InitializeTableNode(tablePlaceholder, binding, rowResizeMode, columnResizeMode);
+            TableNode.BoundingRect = new Rectangle(0, 0, (int) (requiredWidth - scrollbarWidth), TableNode.BoundingRect.Height);
+        }
         
         /// <summary>
         /// Called after every model assignment, including null.

@@ -6,6 +6,8 @@ namespace BB.Features.Inventory
 	public enum InventoryMode
 	{
 		User,
-		Friend
+		Friend,
+		// The collection pass widget's name for the player's own inventory.
+		Main = User
 	}
 }

@@ -13,6 +13,9 @@ namespace BB.Features.Inventory
 		UserAchievements,
 		FriendAchievements,
 		StarMarketplace,
-		Stars
+		Stars,
+		// The collection pass winning popup's decor tabs (a city's, the general one).
+		CityDecor,
+		Decor
 	}
 }

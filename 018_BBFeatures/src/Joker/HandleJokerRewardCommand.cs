@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Albums;
 using BB.Features.Albums.Joker.Composition;
 using BB.Features.GiftCenter;
 using BB.Features.Joker.Controllers;

@@ -14,7 +14,7 @@ namespace BB.Features.SaveUpGame
         /// index. With no matching children, it returns an empty list.
         /// </summary>
         public static List<TComponent> CreateList<TComponent>(
-            ContainerNode              rootNode,
+            this ContainerNode              rootNode,
             string                     prefix,
             Func<int, AbstractNode, TComponent> componentFactory,
             Action<int, TComponent>    componentSetup = null)

@@ -90,6 +90,12 @@ namespace BB.MonosyneExt.Utils
             return taskSource.Task;
         }
 
+        /// <summary>
+        /// The node form the dice meta views call; the action runs on the given pulse.
+        /// </summary>
+        public static Task StartActionAsync(this AbstractNode node, AbstractAction abstractAction, IFramePulse pulse, CancellationToken cancellationToken = default(CancellationToken)) =>
+            abstractAction.StartActionAsync(pulse, cancellationToken);
+
         public static void StartAction(this IControlComponentHolder controlNode, string action) =>
             controlNode.ActionsCollection[action].StartAction(controlNode.FramePulse);
 

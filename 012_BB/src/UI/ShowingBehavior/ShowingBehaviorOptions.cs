@@ -169,6 +169,13 @@ namespace BB.UI.ShowingBehavior
         // The postcard's names: it moves in and out with the move settings it sets (MoveIn | MoveOut);
         // nothing reads Visibility, so it is another name of ShowActive like ActiveAndVisible.
         Move = MoveIn | MoveOut,
-        Visibility = ShowActive
+        Visibility = ShowActive,
+        // The joker popups' names; nothing reads them: other names of the hide and destroy options.
+        HideOnComplete = AnimatedHide,
+        DisposeOnComplete = DestroyOnHide,
+        // The dice meta mini game's names; nothing reads them, so they share the last bits like the names above.
+        ShowWhileIgnoringInputManager = DeferDelayed,
+        ShowWhileIgnoringParentState = ShowActive,
+        SafeAreaVisible = CloseRunningState
     }
 }

@@ -51,9 +51,9 @@ namespace BB.Features.PickCrab.Lobby
             public readonly int Id;
             public readonly SaveUpGameSource Source;
 
-            public Parameters(int id, SaveUpGameSource source)
+            public Parameters(int saveUpId, SaveUpGameSource source)
             {
-                Id = id;
+                Id = saveUpId;
                 Source = source;
             }
         }

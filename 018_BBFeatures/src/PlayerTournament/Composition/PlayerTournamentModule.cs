@@ -138,6 +138,13 @@ namespace BB.Features.PlayerTournament.Composition
             container.Register<IGameFeaturePostCardBadgeProvider , BB.Features.PlayerTournament.Common.PlayerTournamentPostCardBadgeProvider>();
         }
 
+        // The calls above name ContainerExtensions' extension methods bare (using static does not bring
+        // extension methods in as simple names); these hand them on.
+        private static void RegisterController<TController>(ContainerBuilder container) where TController : BB.Controllers.ControllerBase
+            => container.RegisterController<TController>();
+        private static void RegisterContentView<TContentView, TImpl>(ContainerBuilder container) where TContentView : BB.Assets.IContentView where TImpl : TContentView
+            => container.RegisterContentView<TContentView, TImpl>();
+
     }
 
 }

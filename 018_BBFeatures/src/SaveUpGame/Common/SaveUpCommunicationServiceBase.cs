@@ -32,7 +32,7 @@ namespace BB.Features.SaveUpGame.Common
 
         protected async Task<IOperationResult<TModel>> CallAndConvertAsync<TResponse, TModel>(
             Func<Task<TResponse>> executeFunc, Func<TResponse, TModel> modelFactory, int errorCode,
-            IViewContext viewContext, CancellationToken cancellationToken, bool showPopup = true, Action<TModel> afterConvertAction = null)
+            IViewContext viewContext, CancellationToken cancellationToken, bool showPopup = true, Action<TModel> onSuccess = null)
         {
             var builder = _networkExecutionStrategyBuilderFactory();
 
@@ -60,7 +60,7 @@ namespace BB.Features.SaveUpGame.Common
             var result = modelFactory(response.Result);
 
             // Runs after conversion and before the result is wrapped.
-            afterConvertAction?.Invoke(result);
+            onSuccess?.Invoke(result);
 
             return new OperationResult<TModel>(result);
         }

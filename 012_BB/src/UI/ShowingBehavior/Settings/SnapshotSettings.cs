@@ -24,5 +24,14 @@ namespace BB.UI.ShowingBehavior.Settings
         {
             BlurRadius = blurRadius;
         }
+
+        /// <summary>
+        /// The dice meta mini game's form; nothing turns the blur off with the alpha, so that flag
+        /// is not kept.
+        /// </summary>
+        public SnapshotSettings(int blurId, int alpha, bool autoOffBlurWithAlpha) : this(blurId)
+        {
+            Fade = alpha;
+        }
     }
 }

@@ -26,5 +26,13 @@ namespace BB.Features.CollectionPass.WinningPopup.Popup
             IsOnlyCollectMode = isOnlyCollectMode;
             CityId = cityId;
         }
+
+        /// <summary>
+        /// The rewards command's form; the popup shows no offer, so the offer id is not kept.
+        /// </summary>
+        public CollectionPassWinningPopupParameters(TimeSpan collectionPassDuration, int collectionPassAmount, bool isOnlyCollectMode, long offerId)
+            : this(collectionPassDuration, collectionPassAmount, isOnlyCollectMode)
+        {
+        }
     }
 }

@@ -202,7 +202,7 @@ namespace BB.Features.DiceMetaChallange.Minigame.Views
             // When a snapshot node exists, its snapshot is shown before the scale and fade run, so
             // the hide animation plays on that snapshot.
             var snapshots = Content.FindByType<SnapshotNode>();
-            if (snapshots.Count > 0)
+            if (snapshots.Length > 0)
             {
                 await snapshots[0].ShowSnapshotAsync();
             }

@@ -9,6 +9,10 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         FeaturedDock,
         DeepLink,
         ClientMethod,
-        FeaturedSystem
+        FeaturedSystem,
+        // The deep-link sources the analytics tells apart.
+        AutomationDeeplink,
+        MobearnDeeplink,
+        FavoriteGamesDeeplink
     }
 }

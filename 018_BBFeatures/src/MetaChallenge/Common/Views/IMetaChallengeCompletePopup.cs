@@ -16,6 +16,9 @@ namespace BB.Features.MetaChallenge.Common.Views
     public enum MetaChallengeCompletePopupResult
     {
         Close,
-        CloseAndShare
+        CloseAndShare,
+        // The complete popup's names (share checkbox on or off); the controller reads CloseAndShare.
+        Share = CloseAndShare,
+        DoNotShare = Close
     }
 }

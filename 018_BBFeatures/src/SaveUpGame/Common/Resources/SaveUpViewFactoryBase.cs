@@ -44,7 +44,7 @@ namespace BB.Features.SaveUpGame.Common.Resources
             string path,
             IViewContext viewContext,
             CancellationToken token,
-            int errorCode) where TView : IContentView
+            int errorCode = 0) where TView : IContentView
         {
             var operationResult = await _createResourceCommand
                 .ExecuteAsync<TView>(path, DownloadSettings.Default, viewContext, token)
@@ -63,7 +63,7 @@ namespace BB.Features.SaveUpGame.Common.Resources
         /// <summary>
         /// No popup once the caller has cancelled, or when there is no view context to show it in.
         /// </summary>
-        protected async Task ShowErrorPopupIfCancellationNotRequestedAsync(IViewContext viewContext, CancellationToken token, int errorCode)
+        protected async Task ShowErrorPopupIfCancellationNotRequestedAsync(IViewContext viewContext, CancellationToken token, int errorCode = 0)
         {
             if (!token.IsCancellationRequested && viewContext != null)
             {

@@ -7,6 +7,8 @@ namespace BB.Features.PickCrab.Common.Models.Game
         /// </summary>
         PickAvailable = 0,
         ExtraPickOffer = 1,
-        GameFinished = 2
+        GameFinished = 2,
+        // The game controller's name: picks are accepted while the game is in progress.
+        GameInProgress = PickAvailable
     }
 }

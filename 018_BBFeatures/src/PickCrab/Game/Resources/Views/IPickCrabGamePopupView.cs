@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Features.Infra.Coordinators;
 using BB.Features.PickCrab.Game.Resources.Components;
 using Monosyne;
+using Monosyne.Scene.V3;
 using BB.Controllers;
 using ContentSystem.Scenes;
 using System;
@@ -63,5 +64,10 @@ namespace BB.Features.PickCrab.Game.Resources.Views
         Task WaitWithRevealedRewardsAsync(CancellationToken token);
 
         Task ShowJackpotSlotAsync(int maxPrize, int factPrize, CancellationToken token);
+
+        /// <summary>
+        /// Adds a fly-out view over the popup at a world position.
+        /// </summary>
+        void AddContentChild(Vector2D position, ContainerNode child);
     }
 }

@@ -307,6 +307,12 @@ namespace BB.Features.PickCrab.Game.Resources.Views
             return action.StartActionAsync(_shuffleStates.FramePulse, token);
         }
 
+        public void AddContentChild(Vector2D position, ContainerNode child)
+        {
+            Content.AddChild(child);
+            child.TransformModel.Position = Content.CalculateWorldToLocal(position);
+        }
+
         /// <summary>
         /// Order matters: the new game button is hidden first, prizes are shown and then hidden,
         /// and crabs are unblocked only after the shuffle so no click lands during it.

@@ -19,5 +19,16 @@ namespace BB.Features.PlayerTournament.Tabs.Participants.Common
         {
             OnDataChanged(index, index, tag);
         }
+
+        /// <summary>
+        /// The tab view's names for the row tags: the blink sets and removes the black overlay, the
+        /// last update lights the current player's row.
+        /// </summary>
+        public static class Update
+        {
+            public const int SetBackground = ParticipantsTagConstants.BlackOverlay;
+            public const int RemoveBackground = ParticipantsTagConstants.BlackOverlayHidingAnimation;
+            public const int UpdateLastColor = ParticipantsTagConstants.LightingAnimation;
+        }
     }
 }

@@ -224,7 +224,7 @@ namespace BB.Features.PlayerTournament.Tabs.Participants.Views
 
             action.Add(new FuncIntervalAction(() => _soundsView.PlaySound("tournament_placings_you_flash"), true));
             action.Add(new FuncIntervalAction(() => TableNode.Disabled = false, true));
-            await new Sequence(action).StartActionAsync(_content.GetFramePulse());
+            await new Sequence(action).StartActionAsync(Content.GetFramePulse());
         }
 
         public void ScrollToIndex(Index destinationIndex)
