@@ -29,6 +29,12 @@ namespace Core.Utils
       return this;
     }
 
+    /// <summary>The step is added only when whereCondition holds as the flow is built.</summary>
+    public Flow WithTask(Func<Task> task, bool whereCondition, string name = null) => whereCondition ? WithTask(task, name) : this;
+
+    /// <summary>The step is added only when whereCondition holds as the flow is built.</summary>
+    public Flow WithVoid(Action action, bool whereCondition, string name = null) => whereCondition ? WithVoid(action, name) : this;
+
     public Flow WithVoid(Action action, string name = null)
     {
       return WithTask(() =>

@@ -317,6 +317,9 @@ namespace Monosyne.MVC
 
         protected void OnDataChanged(Index from, Index to, ModelDataChangedRoles roles) => DataChanged?.Invoke(from, to, (int) roles);
 
+        /// <summary>The form with the changed length; the rows are rebound (role 0).</summary>
+        protected void OnDataChanged(Index from, Index to, int length, int role = 0) => DataChanged?.Invoke(from, to, role);
+
         protected void OnRowsInserted(int row, int count) => RowsInserted?.Invoke(row, count);
 
         protected void OnRowsRemoved(int row, int count) => RowsRemoved?.Invoke(row, count);

@@ -105,12 +105,12 @@ namespace BB.Features.HiddenObjects.Common.Resources
             // The amount is applied inside the flow, after the view is created, and only on
             // success.
             return new ViewFactoryFlow<IHiddenObjectsRefundPopupView>(
-                    factoryMethod: () => CreateViewAsync<IHiddenObjectsRefundPopupView>(
+                    factoryFunc: () => CreateViewAsync<IHiddenObjectsRefundPopupView>(
                         _hiddenObjectsPathResolver.ResolveRefundPath(themeId),
                         viewContext,
                         token),
                     token,
-                    viewName: nameof(CreateRefundPopupViewAsync))
+                    flowName: nameof(CreateRefundPopupViewAsync))
                 .WithVoid(v => v.SetAmount(amount))
                 .RunAsync();
         }
@@ -287,11 +287,11 @@ namespace BB.Features.HiddenObjects.Common.Resources
         {
             // Rewards setup runs after view creation and is awaited before the flow completes.
             return new ViewFactoryFlow<IHiddenObjectsInstantRewardsView>(
-                    factoryMethod: () => CreateViewAsync<IHiddenObjectsInstantRewardsView>(
+                    factoryFunc: () => CreateViewAsync<IHiddenObjectsInstantRewardsView>(
                         _hiddenObjectsPathResolver.ResolveInstantRewardContainerPath(themeId),
                         token),
                     token,
-                    viewName: nameof(CreateInstantRewardsViewAsync))
+                    flowName: nameof(CreateInstantRewardsViewAsync))
                 .WithTask(v => _setupRewardsComponentCommand.ExecuteAsync(
                     v.InstantRewardsComponent,
                     rewardViews,
@@ -309,12 +309,12 @@ namespace BB.Features.HiddenObjects.Common.Resources
         {
             // Steps run in order: completed parts, then level rewards, then instant rewards.
             return new ViewFactoryFlow<IHiddenObjectsLevelCompletePopupView>(
-                    factoryMethod: () => CreateViewAsync<IHiddenObjectsLevelCompletePopupView>(
+                    factoryFunc: () => CreateViewAsync<IHiddenObjectsLevelCompletePopupView>(
                         _hiddenObjectsPathResolver.ResolveLevelCompletePath(themeId),
                         viewContext,
                         token),
                     token,
-                    viewName: nameof(CreateLevelCompletePopupViewAsync))
+                    flowName: nameof(CreateLevelCompletePopupViewAsync))
                 .WithVoid(v => v.SetCompletedParts(completedParts))
                 .WithTask(
                     v => _setupRewardsComponentCommand.ExecuteAsync(

@@ -163,7 +163,7 @@ namespace BB.Features.HiddenObjects.Minigame.Level
             // already fire while slots are loading.
             _hiddenObjectsTimingUnit.Initialize();
 
-            IOperationResult<Unit> operationResult =
+            IOperationResult operationResult =
                 await _hiddenObjectsSlotsUnit.InitializeAsync(ViewContext, StopToken);
             
             if (operationResult.IsCancelled)

@@ -33,6 +33,7 @@ using BB.Features.Infra.Coordinators;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using IAsyncDisposable = BB.Utils.IAsyncDisposable;
+using Using = BB.Utils.Using;
 using Core;
 using Core.Utils;
 using Ioc;
@@ -53,9 +54,9 @@ namespace BB.Features.HiddenObjects.Minigame.Saga
             public readonly int Id;
             public readonly SaveUpGameSource Source;
 
-            public Parameters(int id, SaveUpGameSource source)
+            public Parameters(int themeId, SaveUpGameSource source)
             {
-                Id = id;
+                Id = themeId;
                 Source = source;
             }
         }

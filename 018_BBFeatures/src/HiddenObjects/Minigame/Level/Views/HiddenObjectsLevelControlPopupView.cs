@@ -54,7 +54,7 @@ namespace BB.Features.HiddenObjects.Minigame.Level.Views
             _levelPlaceholderWrapper = rootNode.FindByIdAndVerify<ContainerNode>("level_ph_wrapper");
             _levelPlaceholder = rootNode.FindByIdAndVerify<ContainerNode>("level_ph");
 
-            _itemDescriptionComponents = rootNode.CreateList("slot_", (id, node) => new HiddenObjectsSlotComponent(id, node));
+            _itemDescriptionComponents = rootNode.CreateList<IHiddenObjectsSlotComponent>("slot_", (id, node) => new HiddenObjectsSlotComponent(id, node));
 
             _progressTextNode = rootNode.FindByIdAndVerify<AbstractTextRendererNode>("tf_items");
 

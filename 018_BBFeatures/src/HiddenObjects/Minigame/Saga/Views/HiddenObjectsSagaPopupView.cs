@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
+using BB.Features.Common.Extension;
 using BB.Features.HiddenObjects.Minigame.Saga.Components;
 using BB.Features.HiddenObjects.Minigame.Sounds;
 using BB.Features.Infra.Coordinators;
