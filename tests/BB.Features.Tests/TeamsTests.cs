@@ -6,10 +6,15 @@ using System.Threading.Tasks;
 using ApiCommunication.Exceptions;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Bonuses.Commands;
+using BB.Features.Communication;
 using BB.Features.Composition;
 using BB.Features.ErrorHandling;
 using BB.Features.ResourceConfig;
 using BB.Features.Resources.Loader;
+using BB.Features.Rewards.Converters;
+using BB.Features.SocialNetwork.Friends;
+using BB.Features.Teams.Common.Composition;
 using BB.Features.Teams.Common.Communication;
 using BB.Features.Teams.Common.Communication.Dtos;
 using BB.Features.Teams.Common.Models;
@@ -81,17 +86,31 @@ namespace BB.Features.Tests
                 return Task.FromResult(new OperationResult<TeamNavigationModel>(TeamNavigationModel.Close));
             })));
 
-            var service = new TeamsCommunicationService(api,
-                () => new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()),
-                new TeamsDataConverter(null, null, null), new Configs(), new TeamManagementPathResolver(), null, null);
-            var command = new OpenTeamPopupCommand(createControllerCommand, new AssetsPresent(), new NoOverlay(), service);
-
             var game = new TestGame();
             IContainer container = new AutofacContainer();
             var builder = container.CreateBuilder();
             new ShowingBehaviorModule().Load(builder);
             builder.Register<IControllerFactory, ControllerFactory>();
             builder.Build();
+            // The team screen's command and communication service come from the module as the game composes it,
+            // in the signed-in scope its per-session parts belong to.
+            var scope = container.OpenScope("Authenticated", b =>
+            {
+                new TeamsModule().Load(b);
+                b.RegisterInstance(api);
+                b.RegisterInstance(createControllerCommand);
+                b.RegisterInstance<IPreloadResourcesCommand>(new AssetsPresent());
+                b.RegisterInstance<IOverlayFactory>(new NoOverlay());
+                b.RegisterInstance<IResourceConfigLoader>(new Configs());
+                b.RegisterInstance<Func<INetworkExecutionStrategyBuilder>>(() =>
+                    new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
+                b.RegisterInstance(new GameSession());
+                b.RegisterInstance(Answers.Of<ISocialNetworkFriendsDataConverter>());
+                b.RegisterInstance(Answers.Of<IRewardConverter>());
+                b.RegisterInstance(Answers.Of<ISilentErrorHandler>());
+                b.RegisterInstance(Answers.Of<ICollectBonusErrorHandler>());
+            });
+            var command = scope.Resolve<IOpenTeamPopupCommand>();
             var canvas = new ContainerNode(game);
             var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
                 new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null),

@@ -11,7 +11,7 @@ namespace BB.Features.Teams.Common
 	/// Counts team bonuses toward the gift counter, and only while both the feature and bonus
 	/// handling flags are on.
 	/// </summary>
-	public class TeamsFeatureBonusProcessor : IFeatureBonusProcessor
+	public class TeamsFeatureBonusProcessor : IFeatureBonusProcessor, IFeatureBonusInfoProvider
 	{
 		private readonly ITeamsSettings _teamsSettings;
 		private readonly IGiftsCounterService _giftsCounterService;
