@@ -176,6 +176,9 @@ namespace BB.UI.ShowingBehavior
         // The dice meta mini game's names; nothing reads them, so they share the last bits like the names above.
         ShowWhileIgnoringInputManager = DeferDelayed,
         ShowWhileIgnoringParentState = ShowActive,
-        SafeAreaVisible = CloseRunningState
+        SafeAreaVisible = CloseRunningState,
+        // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
+        ReverseCloseAnimation = CloseRunningState,
+        Behind = DeferDelayed
     }
 }
