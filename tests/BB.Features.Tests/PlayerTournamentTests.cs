@@ -12,13 +12,18 @@ using BB.Features.PlayerTournament.Communication;
 using BB.Features.PlayerTournament.Communication.Dto;
 using BB.Features.PlayerTournament.Communication.Model;
 using BB.Features.PlayerTournament.Communication.Services;
+using BB.Features.PlayerTournament.Composition;
 using BB.Features.PlayerTournament.Icon;
 using BB.Features.PlayerTournament.Tabs;
 using BB.Features.PlayerTournament.Utils;
+using BB.Features.Rewards;
 using BB.Features.Rewards.Converters;
 using BB.Features.StyleUi;
+using Ioc;
+using Ioc.Autofac;
 using Monosyne.Threading;
 using Xunit;
+using Answers = BB.Features.Tests.TournamentsTests.Answers;
 
 namespace BB.Features.Tests
 {
@@ -61,12 +66,25 @@ namespace BB.Features.Tests
         public async Task Facade_reads_the_players_tournament_state_from_the_servers_answer()
         {
             var server = new Server { Answer = Answer(false) };
-            var converter = new PlayerTournamentConverter(new StyleUiConverter(null), new PlayerTournamentHelper(), new NoRewards(), new FeaturedDocksConverter(null));
-            var service = new TournamentCommunicationService(server, null,
-                new Features.PlayerTournament.Settings.PlayerTournamentSettings(new FeatureFlagsFacade(new FeatureFlagsHolder(), null)),
-                () => new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()),
-                converter);
-            ITournamentFacade facade = new TournamentFacade(service, new FeaturedDocksBadgeDataRepository(new CurrentThreadEnvironment()), null);
+            IContainer container = new AutofacContainer();
+            container.CreateBuilder().Build();
+            // The facade and its communication service come from the module as the game composes it, in the
+            // signed-in scope its per-session parts belong to; the server answers through the feature's API.
+            var scope = container.OpenScope("Authenticated", b =>
+            {
+                new PlayerTournamentModule().Load(b);
+                b.RegisterInstance<ITournamentApi>(server);
+                b.RegisterInstance(Answers.Of<ITournamentFrontendApi>());
+                b.RegisterInstance<IRewardConverter>(new NoRewards());
+                b.RegisterInstance<IStyleUiConverter>(new StyleUiConverter(null));
+                b.RegisterInstance<IFeaturedDocksConverter>(new FeaturedDocksConverter(null));
+                b.RegisterInstance<IFeatureFlagsFacade>(new FeatureFlagsFacade(new FeatureFlagsHolder(), null));
+                b.RegisterInstance<Func<INetworkExecutionStrategyBuilder>>(() =>
+                    new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
+                b.RegisterInstance<IFeaturedDocksBadgeDataRepository>(new FeaturedDocksBadgeDataRepository(new CurrentThreadEnvironment()));
+                b.RegisterInstance(Answers.Of<IRewardsHandler>());
+            });
+            var facade = scope.Resolve<ITournamentFacade>();
 
             var refreshed = await facade.RefreshDataFromServerAsync("42", null, CancellationToken.None);
 
