@@ -11,7 +11,9 @@ namespace BB.Commands
     /// <summary>
     /// The call forms of the root controller and the standalone tutorial, which name the command's
     /// parameters otherwise: the canvas as viewNode, canvas or parent, the container as scope, the
-    /// cancellation token as stopToken or token, the add action as onFinished.
+    /// cancellation token as stopToken or token, the add action as onFinished. The joker and pick
+    /// crab name the child's view context childContext or childViewContext, the hidden objects
+    /// tutorials the canvas container or attachPoint.
     /// </summary>
     public static class CreateControllerCommandExtensions
     {
@@ -51,5 +53,19 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 canvas: viewNode ?? parent, container: scope,
                 cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext childContext = null, IViewContext childViewContext = null, IContainer container = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: childContext ?? childViewContext, container: container);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            ContainerNode container = null, ContainerNode attachPoint = null, IViewContext viewContext = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, canvas: container ?? attachPoint);
     }
 }

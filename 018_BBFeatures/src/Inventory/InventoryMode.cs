@@ -9,9 +9,11 @@ namespace BB.Features.Inventory
 		Friend,
 
 		// Other names of User that the puzzle tab (Owner), the user info tab (CurrentUser) and its
-		// view (View: the own profile, with its connect buttons and flag choice) read.
+		// view (View: the own profile, with its connect buttons and flag choice) read, and the
+		// collection pass widget's name for the player's own inventory (Main).
 		Owner = User,
 		CurrentUser = User,
-		View = User
+		View = User,
+		Main = User
 	}
 }

@@ -177,6 +177,13 @@ namespace BB.UI.ShowingBehavior
         // nothing reads Visibility, so it is another name of ShowActive like ActiveAndVisible.
         Move = MoveIn | MoveOut,
         Visibility = ShowActive,
+        // The joker popups' names; nothing reads them: other names of the hide and destroy options.
+        HideOnComplete = AnimatedHide,
+        DisposeOnComplete = DestroyOnHide,
+        // The dice meta mini game's names; nothing reads them, so they share the last bits like the names above.
+        ShowWhileIgnoringInputManager = DeferDelayed,
+        ShowWhileIgnoringParentState = ShowActive,
+        SafeAreaVisible = CloseRunningState,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
         ReverseCloseAnimation = CloseRunningState,
         Behind = DeferDelayed
