@@ -130,6 +130,17 @@ namespace BB.Assets
             control.ContentManager.UnloadHierarchy();
         }
 
+        /// <summary>
+        /// Unloads the loaded content of a view that was never added to a parent (one created for a
+        /// caller that no longer takes it); a view in the scene, or one that is not a UiControl, is
+        /// left as it is.
+        /// </summary>
+        public static void DismissContentIfNotParented(this IContentView @this)
+        {
+            if (!@this.HasParent() && @this is UiControl)
+                @this.UnloadContentHierarchy();
+        }
+
         public static bool HasParent(this IContentView @this)
         {
             return @this.Content.Parent != null;

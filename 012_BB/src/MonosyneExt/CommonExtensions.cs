@@ -98,6 +98,17 @@ namespace BB.MonosyneExt
             return ((long)value).ToCommaSeparatedString();
         }
 
+        /// <summary>
+        /// Below maxDigits digits the value is shown in full with format, from there on shortened
+        /// as BB.Utils.NumberConverter.ToShort does (e.g. 4, "#,0": 1,234 and 12.3K).
+        /// </summary>
+        public static string ToShortenedString(this long value, int maxDigits, string format)
+        {
+            return Math.Abs(value) < Math.Pow(10, maxDigits)
+                ? value.ToString(format, CultureInfo.InvariantCulture)
+                : BB.Utils.NumberConverter.ToShort(value);
+        }
+
         /// <summary>The value rounded to a whole number, then grouped like ToCommaSeparatedString: 1234.6 gives "1,235".</summary>
         public static string ToRoundCommaSeparatedString(this float value)
         {

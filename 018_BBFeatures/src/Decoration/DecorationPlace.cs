@@ -7,6 +7,8 @@ namespace BB.Features.Decoration
     {
         FeaturedDock = 0,
         Map,
-        CityAchievement
+        CityAchievement,
+        // 017's Facelift featured deck popup.
+        FullScreenPopup
     }
 }

@@ -13,6 +13,8 @@ namespace BB.Features.Inventory
 		UserAchievements,
 		FriendAchievements,
 		StarMarketplace,
-		Stars
+		Stars,
+		// The name of UserInfo that 017's Facelift profile widget opens the inventory with.
+		Activities = UserInfo
 	}
 }

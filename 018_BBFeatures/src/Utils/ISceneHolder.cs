@@ -55,7 +55,18 @@ namespace BB.Features.Utils
         /// <summary>
         /// Another name of SlotsView, the slot machine's scene, which the slots city tutorial lists.
         /// </summary>
-        SlotsGame = SlotsView
+        SlotsGame = SlotsView,
+        /// <summary>
+        /// The standalone tutorial's names of its lobby and round scenes (its second phase plays its
+        /// rounds in the round scene too).
+        /// </summary>
+        Lobby = StandaloneLobby,
+        FtueRound = StandaloneRound,
+        SelectBet = StandaloneRound,
+        /// <summary>
+        /// 017's Facelift world: its islands scene.
+        /// </summary>
+        Facelift = Islands
     }
 
     public enum SearchMode

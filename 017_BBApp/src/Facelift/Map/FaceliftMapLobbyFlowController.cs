@@ -35,12 +35,12 @@ using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.Events;
 using Monosyne;
 using System.Threading.Tasks;
-using Bte.UI.TopBarView;
 using BB.Features.Models.Rewards;
 using BB.Features.VideoAds.Rewarding;
 using BB.Features.VideoAds.Rewarding.Commands;
 using BB.Features.Settings;
 using BB.Features.GameStates;
+using GameState = BB.Features.GameStates.GameState;
 
 namespace BB.App.Facelift.Map
 {
@@ -574,7 +574,7 @@ namespace BB.App.Facelift.Map
             // unfinished wait skips it.
             if ((await _piggyService.WaitForFirstUpdateAsync(StopToken)).IsCompleted)
             {
-                await _triggerPiggyCommand.ExecuteAsync(this, Features.Piggy.Common.Data.PiggySource.Lobby, ViewContext);
+                await _triggerPiggyCommand.ExecuteAsync(this, BB.Features.Piggy.Common.Data.PiggySource.Lobby, ViewContext);
             }
         }
 

@@ -41,7 +41,7 @@ namespace BB.App.Tutorial.Common
         public void OpenGiftCenter()
         {
             // Bubbles an event that opens the gift center on its Inbox page.
-            DispatchBubblingEvent(new Features.Events.OpenGiftCenterEvent(Features.GiftCenter.GiftCenterOpeningParameters.Inbox));
+            DispatchBubblingEvent(new BB.Features.Events.OpenGiftCenterEvent(BB.Features.GiftCenter.GiftCenterOpeningParameters.Inbox));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace BB.Features.Chef.Popup
     public readonly BannersPanelTabType FeatureAreaTabType;
 
     public ChefLinkAction(
-      ChefLink link,
+      ChefLink chefLink,
       int chefId,
       int dishId = -1,
       int categoryId = -1,
@@ -28,7 +28,7 @@ namespace BB.Features.Chef.Popup
       ChefLeaderBoardTabType leaderBoardTab = ChefLeaderBoardTabType.Unknown,
       BannersPanelTabType featureAreaTabType = BannersPanelTabType.Unknown)
     {
-      this.Link = link;
+      this.Link = chefLink;
       this.ChefId = chefId;
       this.DishId = dishId;
       this.CategoryId = categoryId;

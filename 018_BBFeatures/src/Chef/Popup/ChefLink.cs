@@ -17,6 +17,8 @@ namespace BB.Features.Chef.Popup
 		OpenGoldenPantry,
 		OpenLeaderBoard,
 		OpenGarden,
-		OpenFeatureArea
+		OpenFeatureArea,
+		// The name of OpenRestaurant (the chef's main view) that 017's Facelift chef widget uses.
+		MainView = OpenRestaurant
 	}
 }

@@ -9,6 +9,8 @@ namespace BB.Features.Chef.Popup
 		FeaturedDock = 1,
 		Deeplink = 2,
 		Inventory = 3,
-		RoomTip = 4
+		RoomTip = 4,
+		// 017's Facelift chef lobby widget.
+		Lobby = 5
 	}
 }

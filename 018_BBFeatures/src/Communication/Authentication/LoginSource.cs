@@ -33,6 +33,15 @@ namespace BB.Features.Communication.Authentication
         Primary = 25,
         ConnectHub = 26,
         ResetCases = 27,
-        Any = 28
+        Any = 28,
+        // The standalone tutorial's side panel (its login) and menu panel (linking an unauthenticated user).
+        Standalone = 29,
+        Unauthenticated = 30,
+        // 017's Facelift lobby: the featured popup, the options menu's login mode popup and the social bubble.
+        FeaturedPopup = 31,
+        FaceliftMenu = 32,
+        SocialBubble = 33,
+        // The name of MapLobby that 017's Facelift map lobby flow uses.
+        Lobby = MapLobby
     }
 }

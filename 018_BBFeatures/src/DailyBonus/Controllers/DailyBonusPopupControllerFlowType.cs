@@ -8,5 +8,9 @@ namespace BB.Features.DailyBonus.Controllers
     {
         DailyBonusFlow = 1,
         ProposeToBuyWheelFlow = 2,
+        // Names of DailyBonusFlow that 017's Facelift daily bonus widget and map tutorial use (the
+        // 018 widget opens the same popup with DailyBonusFlow).
+        OpenWithoutAcceptance = DailyBonusFlow,
+        Normal = DailyBonusFlow,
     }
 }

@@ -7,6 +7,8 @@ namespace BB.Features.FeaturedDocks.Models
 	{
 		Locked,
 		Unlocking,
-		Unlocked
+		Unlocked,
+		// The name of Locked that 017's Facelift chef widget view reads (its "inactive" state).
+		Inactive = Locked
 	}
 }

@@ -19,6 +19,10 @@ namespace BB.Features.Ftue.Infrastructure {
 
         // Names the standalone tutorial uses for the scripted rounds it plays.
         StandaloneTutorial = ScriptedRound,
-        WelcomeRound = PreScriptedRound
+        WelcomeRound = PreScriptedRound,
+        // The standalone tutorial completes the started step when the city is selected after the
+        // welcome round, and the finished step after its last round.
+        CitySelection = PreScriptedRound,
+        Intro = ScriptedRound
     }
 }

@@ -9,6 +9,10 @@ namespace BB.Features.MapMilestones.Models
         Undefined,
         Bronze,
         Silver,
-        Gold
+        Gold,
+        // The names of the three objectives, in order, that 017's Facelift island milestone view reads.
+        Island = Bronze,
+        Plant = Silver,
+        Kiosk = Gold
     }
 }

@@ -33,6 +33,9 @@ namespace BB.Features.Store.Impression
         BundlesPurchasePopup,
         CardPurchase,
         FreeCoins,
-        CornerExchange
+        CornerExchange,
+        // 017's Facelift balance widgets, which name no source of their own.
+        Unknown,
+        Default = Unknown
     }
 }

@@ -17,5 +17,7 @@ namespace BB.Features.Store.Models
         PowerUps,
         Boosts,
         Money,
+        // The name of Coins that 017's Facelift coins and power-ups widgets use.
+        Chips = Coins,
     }
 }

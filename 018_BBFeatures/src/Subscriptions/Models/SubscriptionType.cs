@@ -16,6 +16,10 @@ namespace BB.Features.Subscriptions.Models
         /// <summary>
         /// The name of Unknown that the session factory uses.
         /// </summary>
-        Undefined = Unknown
+        Undefined = Unknown,
+        /// <summary>
+        /// The name of Elite that 017's Facelift featured deck uses.
+        /// </summary>
+        LuxuryEliteBookmark = Elite
     }
 }

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace BB.Features.Tutorial.Communication
 {
-    internal interface ITutorialApi
+    public interface ITutorialApi
     {
         #region Public Methods
 

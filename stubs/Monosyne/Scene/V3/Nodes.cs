@@ -491,6 +491,11 @@ namespace Monosyne.Scene.V3
         }
 
 
+        public ContainerNode(Game game, RenderAlignmentMode alignmentMode) : base(game)
+        {
+        }
+
+
         /// <summary>The node with the id in this subtree, or null.</summary>
         public AbstractNode this[string id] => FindById(id);
     }

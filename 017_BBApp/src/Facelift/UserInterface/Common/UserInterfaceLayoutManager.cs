@@ -1,3 +1,4 @@
+using BB.MonosyneExt;
 using BB.Assets;
 using BB.Controllers;
 using Monosyne.Scene.V3;

@@ -1,5 +1,6 @@
 namespace BB.App.Facelift.UserInterface.HotAirBalloon
 {
+    using BB.Utils;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -23,7 +24,6 @@ namespace BB.App.Facelift.UserInterface.HotAirBalloon
     using BB.Features.Events;
     using Monosyne.Input;
     using RedDotNotification;
-    using Scenes.LobbyScene.MainObjects.HotAirBalloon.ControlComponents;
     using Utils;
     using Views;
 

@@ -1,5 +1,6 @@
 namespace BB.App.Facelift.UserInterface.HotAirBalloon
 {
+    using BB.Utils;
     using System;
     using Assets;
     using Commands;
@@ -8,7 +9,6 @@ namespace BB.App.Facelift.UserInterface.HotAirBalloon
     using Monosyne;
     using Monosyne.Components;
     using Monosyne.Scene.V3;
-    using Scenes.LobbyScene.MainObjects.HotAirBalloon;
     using UserInterface.Views;
     using Utils;
     using Views;

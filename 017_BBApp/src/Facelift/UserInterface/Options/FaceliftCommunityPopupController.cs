@@ -61,7 +61,7 @@ namespace BB.App.Facelift.UserInterface.Options
                 {
                     if (communityPopupConfigResult.IsCancelled)
                     {
-                        _errorHandler.Handle(new Features.ErrorHandling.ErrorReporter.ReportableError(117000,
+                        _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(117000,
                             "Community popup cannot read resource config. The popup won't be shown"));
                     }
 
@@ -114,7 +114,7 @@ namespace BB.App.Facelift.UserInterface.Options
         {
         }
 
-        private void OnLinkButtonClicked(Features.Community.Configs.CommunityPopupItemConfig config)
+        private void OnLinkButtonClicked(BB.Features.Community.Configs.CommunityPopupItemConfig config)
         {
             // Analytics are recorded before the browser opens the external link.
             _communityPopupAnalytics.LinkButtonClicked(config.InstrumentationId);

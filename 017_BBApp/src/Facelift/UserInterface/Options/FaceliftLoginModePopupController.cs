@@ -1,3 +1,4 @@
+using BB.Utils;
 using BB.App.Facelift.UserInterface.Views;
 using BB.Commands;
 using BB.Features.Communication;

@@ -108,7 +108,7 @@ namespace BB.App.Facelift.UserInterface.Options
                 {
                     // Other payment-settings failures are reported with code 2601, the popup is
                     // closed, and an error popup with the same code is then shown.
-                    _errorHandler.Handle(new Features.ErrorHandling.ErrorReporter.ReportableError(2601, 
+                    _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(2601, 
                         "Open payment setting command failed", e));
                     popup.DoClose(Unit.Nothing);
                     await _showErrorPopupCommand.ExecuteAsync(2601, childContext, token);

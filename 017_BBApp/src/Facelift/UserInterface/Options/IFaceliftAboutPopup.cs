@@ -1,6 +1,7 @@
 using System;
 using BB.Assets;
 using BB.Controllers;
+using ContentSystem.Scenes;
 using BB.Features.Utils.Showing.Views;
 using Monosyne.UI.Views;
 

@@ -1,3 +1,4 @@
+using BB.Utils;
 using BB.App.Facelift.UserInterface.Options.Views;
 using BB.App.Facelift.UserInterface.Options.Views.Popups;
 using BB.Commands;

@@ -85,7 +85,7 @@ namespace BB.App.Facelift.World.View
             {
                 asyncResult.Result.DismissContentIfNotParented();
                 asyncResult.Result.Dispose();
-                return new OperationResult<TResult>(OperationCode.Cancelled);
+                return OperationResult<TResult>.Cancelled();
             }
 
             return asyncResult;

@@ -7,6 +7,10 @@ namespace BB.Features.Chef.Domain.Models
     {
         CoolOff,
         InProgress,
-        Completed
+        Completed,
+        // The names 017's Facelift chef widget reads: a mission waiting for its start, running, done.
+        Scheduled = CoolOff,
+        Active = InProgress,
+        Cleared = Completed
     }
 }

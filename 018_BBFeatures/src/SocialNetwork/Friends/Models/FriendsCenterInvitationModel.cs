@@ -1,6 +1,7 @@
 namespace BB.Features.SocialNetwork.Friends.Models
 {
     using System.Collections.Generic;
+    using System.Linq;
 
     public class FriendsCenterInvitationModel
     {
@@ -29,6 +30,14 @@ namespace BB.Features.SocialNetwork.Friends.Models
             Invitations = invitations;
             TotalCount = totalCount;
             ViewedCount = viewedCount;
+        }
+
+        /// <summary>
+        /// Invitations from the given friends, none viewed; the anonymous ones only add to the count.
+        /// </summary>
+        public FriendsCenterInvitationsData(IReadOnlyCollection<FriendsCenterAnonymousFriendModel> anonymousFriends, IReadOnlyCollection<FriendsCenterUserModel> friends)
+            : this(friends.Select(friend => new FriendsCenterInvitationModel(friend, false)).ToList(), anonymousFriends.Count + friends.Count, 0)
+        {
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using BB.Assets;
 using Monosyne;
@@ -9,7 +10,7 @@ namespace BB.App.Facelift.UserInterface.Featured.Views
     /// Drives the boat row each frame: when chasing, it moves the row right from off-screen towards
     /// the pier, slowing after the slow-down point.
     /// </summary>
-    internal class FeaturedBoatsControl : IFeaturedBoatsControl
+    internal class FeaturedBoatsControl : IFeaturedBoatsControl, IDisposable
     {
         /// <summary>
         /// Elapsed frame time arrives in milliseconds, so velocity per second is divided by this.

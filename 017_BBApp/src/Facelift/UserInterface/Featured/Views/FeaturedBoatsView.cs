@@ -1,3 +1,4 @@
+using BB.MonosyneExt.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -43,6 +43,39 @@ namespace BB.App.Facelift.UserInterface.Options.Views
                 token);
         }
 
+        public async Task<IOperationResult<IOptionsView>> CreateOptionsAsync(string userId, string version, bool backToMapButtonEnabled, CancellationToken token)
+        {
+            var result = await _createResourceCommand.ExecuteAsync<IOptionsView>(
+                _pathResolver.GetOptionsPath(),
+                DownloadSettings.Default,
+                token);
+            if (result.IsCompleted)
+            {
+                result.Result.SetUserId(userId);
+                result.Result.SetVersion(version);
+                if (!backToMapButtonEnabled)
+                {
+                    result.Result.HideBackToMapButton();
+                }
+            }
+
+            return result;
+        }
+
+        public async Task<IOperationResult<IFaceliftAboutPopup>> CreateAboutPopupAsync(bool paymentButtonsEnabled, CancellationToken token)
+        {
+            var result = await _createResourceCommand.ExecuteAsync<IFaceliftAboutPopup>(
+                _pathResolver.ResolveAboutPopupPath(),
+                DownloadSettings.Default,
+                token);
+            if (result.IsCompleted && paymentButtonsEnabled)
+            {
+                result.Result.ShowPaymentButtons();
+            }
+
+            return result;
+        }
+
         /// <summary>
         /// The general content is built at once through the UI factory, with no download step.
         /// </summary>

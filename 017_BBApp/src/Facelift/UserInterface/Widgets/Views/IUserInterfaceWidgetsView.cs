@@ -166,6 +166,6 @@ namespace BB.App.Facelift.UserInterface.Widgets.Views
         /// </summary>
         void SetProgress(long current, long min, long max);
 
-        void SetAvatar(Features.User.Avatar.Models.UserAvatarModel model);
+        void SetAvatar(BB.Features.User.Avatar.Models.UserAvatarModel model);
     }
 }

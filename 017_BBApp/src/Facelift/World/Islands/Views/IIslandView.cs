@@ -29,7 +29,7 @@ namespace BB.App.Facelift.World.Islands.Views
         /// <summary>
         /// Gives each cloud placeholder paired with its string id.
         /// </summary>
-        IEnumerable<(string, ContainerNode)> EnumerateCloudsPlaceholders();
+        IEnumerable<(string id, ContainerNode container)> EnumerateCloudsPlaceholders();
         void ShowClouds();
         void HideClouds();
         void HideCloudsAnimated();

@@ -1,3 +1,5 @@
+using System;
+using BB.MonosyneExt;
 using System.Linq;
 using BB.MonosyneExt.Utils;
 using Monosyne;
@@ -7,7 +9,7 @@ using Monosyne.Utils.Tweeners;
 
 namespace BB.App.Facelift.World.Islands.Views
 {
-    internal class IslandCityParallaxControl : IIslandCityParallaxControl
+    internal class IslandCityParallaxControl : IIslandCityParallaxControl, IDisposable
     {
         /// <summary>
         /// Duration of the ease back, in the same units as the frame pulse's dt.

@@ -43,6 +43,12 @@ namespace BB.App.Facelift.World.Islands.Views
         public ContainerNode MainLayer { get; }
 
 
+        /// <summary>
+        /// A layer whose children the visibility handler leaves alone (the scroll view's
+        /// background and foreground layers).
+        /// </summary>
+        public ContainerNode CreateLayer(int drawOrder) => CreateLayer(drawOrder, false);
+
         public ContainerNode CreateLayer(int drawOrder, bool handleVisibility)
         {
             ContainerNode layer = new ContainerNode(Game) { DrawOrder = drawOrder };

@@ -27,7 +27,7 @@ namespace BB.App.Tutorial.BingoMap.Ftue.Steps
 
         protected override async Task<IOperationResult<bool>> ExecuteInternalAsync(IFtueMapTutorialStepsContext context)
         {
-            var button = Features.Tutorial.TutorialUtils.FindInCanvas<ButtonNode>(context.HudScene, $"city_{_cityId}_cont", "city_button");
+            var button = BB.Features.Tutorial.TutorialUtils.FindInCanvas<ButtonNode>(context.HudScene, $"city_{_cityId}_cont", "city_button");
             // A missing button ends the step with a false result, so no tooltip is shown over
             // nothing.
             if (button == null)

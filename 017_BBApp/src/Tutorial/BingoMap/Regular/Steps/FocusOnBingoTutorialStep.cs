@@ -6,7 +6,7 @@ using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;
 using BB.Features.Tutorial.Views;
-using BB.MonosyneExt.NodeExtensions;
+using static BB.MonosyneExt.NodeExtensions;
 using BB.MonosyneExt.Scene.Focus;
 using Core.Utils;
 using Monosyne.Components;

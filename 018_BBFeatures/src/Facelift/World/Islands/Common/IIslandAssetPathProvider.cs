@@ -29,6 +29,10 @@ namespace BB.Features.Facelift.World.Islands.Common
 		/// The cloud path is built from both the asset and the id.
 		/// </summary>
 		string GetCloudPath(string asset, string id);
+		/// <summary>
+		/// The scene of an island's whole clouds bundle (017's WorldViewFactory loads it as one view).
+		/// </summary>
+		string GetCloudsPath(string asset);
 
 		string GetIslandBackgroundPath();
 

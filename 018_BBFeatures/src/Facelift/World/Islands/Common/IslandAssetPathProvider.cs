@@ -56,6 +56,11 @@ namespace BB.Features.Facelift.World.Islands.Common
             return $"{GetCloudsBundleId(asset)}/cloud_{id}.object";
         }
 
+        public string GetCloudsPath(string asset)
+        {
+            return GetCloudsBundleId(asset) + SceneObjectPath;
+        }
+
         public string GetLoadingFogPath()
         {
             return LoadingFogBundleId + SceneObjectPath;

@@ -8,6 +8,8 @@ namespace BB.Features.TopPanel.Widgets.Decorations.Common
         Coins,
         Credits,
         Boosts,
-        Powerups
+        Powerups,
+        // The name of Credits that 017's Facelift credits widget uses.
+        CreditsBalance = Credits
     }
 }

@@ -195,5 +195,19 @@ namespace BB.App.Facelift.UserInterface.Options.Views.Popups
                 _tabsStates.ToState("notification");
             }
         }
+
+        /// <summary>
+        /// A checkbox over the button's "check" states; turning it off clicks only when
+        /// soundWhenUnchecked is set (the sound checkbox stays silent, as in the menu panel).
+        /// </summary>
+        private ButtonAsCheckbox CreateCheckbox(AbstractButtonNode button, bool soundWhenUnchecked)
+        {
+            var check = button.FindByIdAndVerify<IControlComponentHolder>("check");
+            return new ButtonAsCheckbox(button,
+                () => check.ToState("on"),
+                () => check.ToState("off"),
+                _commonSounds.PlayButtonSound,
+                soundWhenUnchecked ? _commonSounds.PlayButtonSound : () => { });
+        }
     }
 }

@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Models;
 using System.Collections.Generic;
 using BB.App.Facelift.UserInterface.Widgets.MetaEvents.Views;
 using BB.Features.Facelift.UserInterface.Featured.Models;
@@ -30,7 +31,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.Dice
             DispatchBubblingEvent(openSaveUpGameEvent);
         }
 
-        protected override void UpdateIcon(IReadOnlyCollection<Features.FeaturedDocks.Models.Badge> badges)
+        protected override void UpdateIcon(IReadOnlyCollection<BB.Features.FeaturedDocks.Models.Badge> badges)
         {
             // With no loaded view the update is dropped; the next call redraws fully.
             if (MetaEventWidgetView != null)
@@ -43,19 +44,19 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.Dice
                     // is ignored.
                     switch (badge.Type)
                     {
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
                             {
                                 ExpireCountdown();
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
                             {
                                 StartCountdown(badge.AsExpiredIn().Time);
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
                             {
                                 SetRedDotNotification(badge.AsNewCounter().Amount);
                                 break;

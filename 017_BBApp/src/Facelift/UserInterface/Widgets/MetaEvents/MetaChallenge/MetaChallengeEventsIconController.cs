@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Models;
 using System.Collections.Generic;
 using BB.App.Facelift.UserInterface.Widgets.MetaEvents.Views;
 using BB.Features.Events;
@@ -30,7 +31,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.MetaChallenge
             DispatchBubblingEvent(openMetaChallengeEvent);
         }
 
-        protected override void UpdateIcon(IReadOnlyCollection<Features.FeaturedDocks.Models.Badge> badges)
+        protected override void UpdateIcon(IReadOnlyCollection<BB.Features.FeaturedDocks.Models.Badge> badges)
         {
             // Skips while the view is not loaded; nothing is retried until the next update.
             if (MetaEventWidgetView != null)
@@ -42,19 +43,19 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.MetaChallenge
                     // Applied in list order; NewItemAvailable badges have no case and are ignored.
                     switch (badge.Type)
                     {
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
                             {
                                 ExpireCountdown();
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
                             {
                                 StartCountdown(badge.AsExpiredIn().Time);
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
                             {
                                 SetRedDotNotification(badge.AsNewCounter().Amount);
                                 break;

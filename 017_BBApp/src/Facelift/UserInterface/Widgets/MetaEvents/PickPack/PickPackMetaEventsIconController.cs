@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Models;
 using System.Collections.Generic;
 using BB.App.Facelift.UserInterface.Widgets.MetaEvents.Views;
 using BB.Features.Facelift.UserInterface.Featured.Models;
@@ -31,7 +32,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.PickPack
             DispatchBubblingEvent(openSaveUpGameEvent);
         }
 
-        protected override void UpdateIcon(IReadOnlyCollection<Features.FeaturedDocks.Models.Badge> badges)
+        protected override void UpdateIcon(IReadOnlyCollection<BB.Features.FeaturedDocks.Models.Badge> badges)
         {
             // Updates that arrive before the view loads are skipped entirely.
             if (MetaEventWidgetView != null)
@@ -43,25 +44,25 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.PickPack
                 {
                     switch (badge.Type)
                     {
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
                             {
                                 ExpireCountdown();
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
                             {
                                 StartCountdown(badge.AsExpiredIn().Time);
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
                             {
                                 SetRedDotNotification(badge.AsNewCounter().Amount);
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewItemAvailable:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewItemAvailable:
                             {
                                 // The item number selects the view state "item_N", which the
                                 // loaded asset must provide.

@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Models;
 using System.Collections.Generic;
 using BB.App.Facelift.UserInterface.Widgets.MetaEvents.Views;
 using BB.Features.Facelift.UserInterface.Featured.Models;
@@ -32,7 +33,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.PlayerTournament
             DispatchBubblingEvent(openSaveUpGameEvent);
         }
 
-        protected override void UpdateIcon(IReadOnlyCollection<Features.FeaturedDocks.Models.Badge> badges)
+        protected override void UpdateIcon(IReadOnlyCollection<BB.Features.FeaturedDocks.Models.Badge> badges)
         {
             // No view yet means this update is lost; a later call redraws from scratch.
             if (MetaEventWidgetView != null)
@@ -45,19 +46,19 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.PlayerTournament
                     // icon unchanged.
                     switch (badge.Type)
                     {
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
                             {
                                 ExpireCountdown();
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
                             {
                                 StartCountdown(badge.AsExpiredIn().Time);
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
                             {
                                 SetRedDotNotification(badge.AsNewCounter().Amount);
                                 break;

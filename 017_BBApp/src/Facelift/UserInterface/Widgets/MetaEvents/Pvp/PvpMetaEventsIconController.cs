@@ -1,3 +1,4 @@
+using BB.Features.FeaturedDocks.Models;
 using System.Collections.Generic;
 using BB.App.Facelift.UserInterface.Widgets.MetaEvents.Views;
 using BB.Features.Facelift.UserInterface.Featured.Models;
@@ -32,7 +33,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.Pvp
             DispatchBubblingEvent(openSaveUpGameEvent);
         }
 
-        protected override void UpdateIcon(IReadOnlyCollection<Features.FeaturedDocks.Models.Badge> badges)
+        protected override void UpdateIcon(IReadOnlyCollection<BB.Features.FeaturedDocks.Models.Badge> badges)
         {
             // Skips updates until the view exists; the next update redraws everything after
             // ResetBadges.
@@ -47,19 +48,19 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.Pvp
                 {
                     switch (badge.Type)
                     {
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredApplication:
                             {
                                 ExpireCountdown();
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.RemainingTime:
                             {
                                 StartCountdown(badge.AsExpiredIn().Time);
                                 break;
                             }
 
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewCount:
                             {
                                 SetRedDotNotification(badge.AsNewCounter().Amount);
                                 break;
@@ -67,7 +68,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents.Pvp
 
                         // PvP shows available-item states; unknown badge types fall through and
                         // are ignored.
-                        case Features.FeaturedDocks.Models.CardInfo.BadgeType.NewItemAvailable:
+                        case BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.NewItemAvailable:
                             {
                                 SetAvailableItem(badge.AsNewItemAvailable().AvailableItem);
                                 break;

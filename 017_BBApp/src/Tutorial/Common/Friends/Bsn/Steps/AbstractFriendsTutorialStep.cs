@@ -50,7 +50,7 @@ namespace BB.App.Tutorial.Common.Friends.Bsn.Steps
         protected abstract Task<IOperationResult> ExecuteWithAnalyticsAsync(IMapFriendsTutorialStepsContext context);
 
         /// <inheritdoc cref="CreateAndAddTooltip(int,Func{Monosyne.Vector2D},IMapFriendsTutorialStepsContext)" />
-        protected override (ITutorialTooltip tooltip, IDisposable disposable) CreateAndAddTooltip(int index, 
+        protected override (ITutorialTooltip tooltipNode, IDisposable disposable) CreateAndAddTooltip(int index, 
             Func<Monosyne.Vector2D> positionSource, IMapFriendsTutorialStepsContext context)
         {
             var result = base.CreateAndAddTooltip(index, positionSource, context);

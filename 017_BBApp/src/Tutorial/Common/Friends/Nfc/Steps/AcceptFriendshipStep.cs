@@ -57,7 +57,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
 
             var fade = context.GetOrCreateFade();
             var overlayTarget = context.CanvasScene.FindById($"placeholder_{_stepIndex}");
-            var tooltipDisposable = CreateAndAddTooltip(_stepIndex, () => TutorialSceneUtils.GetWorldPosition(overlayTarget), context).Disposable;
+            var tooltipDisposable = CreateAndAddTooltip(_stepIndex, () => TutorialSceneUtils.GetWorldPosition(overlayTarget), context).disposable;
             context.Analytics.SendNfcMapTutorialStepStartedImpression(_stepIndex);
             var button = context.CanvasScene.FindByIdAndVerify<AbstractButtonNode>("accept_btn");
             // Excludes the request template from the fade so it stays visible under the dimmed

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using BB.App.Tutorial.Common.Friends.Bsn.Views;
 using BB.Features.GameStates;
+using GameState = BB.Features.GameStates.GameState;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;
 using BB.Features.Tutorial.Views;

@@ -47,7 +47,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
             mitzyNameTxt.SetText(_userName);
 
             context.Analytics.SendNfcMapTutorialStepStartedImpression(_stepIndex);
-            context.Controller.DispatchBubblingEvent(Features.Events.SidePanelEvents.UpdateMenuButtonIndicationEvent.Default);
+            context.Controller.DispatchBubblingEvent(BB.Features.Events.SidePanelEvents.UpdateMenuButtonIndicationEvent.Default);
             // The interceptor is disposed last, after the finger and tooltip have been removed.
             using (var interceptor = new TutorialButtonClickInterceptor(mitzyButton))
             {

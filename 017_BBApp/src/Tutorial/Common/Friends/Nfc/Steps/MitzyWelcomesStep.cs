@@ -62,7 +62,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
             var button = tooltip.Content.FindByIdAndVerify<AbstractButtonNode>("btn_continue");
             tooltip.Content.FindByIdAndVerify<MultilineBitmapTextNode>("txt_name").SetText(_userName);
 
-            context.Controller.DispatchBubblingEvent(Features.Events.SidePanelEvents.UpdateMenuButtonIndicationEvent.Default);
+            context.Controller.DispatchBubblingEvent(BB.Features.Events.SidePanelEvents.UpdateMenuButtonIndicationEvent.Default);
 
             using (disposable)
             {

@@ -24,7 +24,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
         {
         }
 
-        protected override (ITutorialTooltip Tooltip, IDisposable Disposable) CreateAndAddTooltip(int index, Func<Vector2D> positionSource, T context)
+        protected override (ITutorialTooltip tooltipNode, IDisposable disposable) CreateAndAddTooltip(int index, Func<Vector2D> positionSource, T context)
         {
             // The base tooltip is built first, because the scale wrapper needs its content.
             var (tooltip, disposable) = base.CreateAndAddTooltip(index, positionSource, context);

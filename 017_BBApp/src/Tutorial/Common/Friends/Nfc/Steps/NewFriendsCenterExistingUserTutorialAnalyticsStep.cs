@@ -29,7 +29,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
         {
         }
 
-        protected override (ITutorialTooltip Tooltip, IDisposable Disposable) CreateAndAddTooltip(int index, Func<Vector2D> positionSource, INewFriendsCenterExistingUserTutorialStepsContext context)
+        protected override (ITutorialTooltip tooltipNode, IDisposable disposable) CreateAndAddTooltip(int index, Func<Vector2D> positionSource, INewFriendsCenterExistingUserTutorialStepsContext context)
         {
             var (tooltip, disposable) = base.CreateAndAddTooltip(index, positionSource, context);
             var clickingButton = tooltip.Content.FindByIdAndVerify<AbstractButtonNode>("btn_continue");

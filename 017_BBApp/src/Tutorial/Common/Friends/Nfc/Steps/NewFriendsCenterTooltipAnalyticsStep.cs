@@ -37,7 +37,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
             return OperationResult.Completed;
         }
 
-        protected override (ITutorialTooltip Tooltip, IDisposable Disposable) CreateAndAddTooltip(int index, Func<Vector2D> positionSource, INewFriendsCenterMapTutorialStepsContext context)
+        protected override (ITutorialTooltip tooltipNode, IDisposable disposable) CreateAndAddTooltip(int index, Func<Vector2D> positionSource, INewFriendsCenterMapTutorialStepsContext context)
         {
             var (tooltip, disposable) = base.CreateAndAddTooltip(index, positionSource, context);
 

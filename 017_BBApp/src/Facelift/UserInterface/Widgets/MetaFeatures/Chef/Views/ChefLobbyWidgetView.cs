@@ -124,7 +124,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaFeatures.Chef.Views
             _additionalItemComponent.ShowChest();
         }
 
-        public Task ShowMissionProgressAsync(Features.Chef.Domain.Models.ChefMissionModel missionStatus)
+        public Task ShowMissionProgressAsync(BB.Features.Chef.Domain.Models.ChefMissionModel missionStatus)
         {
             _missionIndicatorComponent.Update(
                 missionStatus.State,

@@ -1,0 +1,16 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Core;
+
+namespace BB.Assets
+{
+    /// <summary>
+    /// The call form of 017's Facelift islands: the cancellation token named token.
+    /// </summary>
+    public static class AsyncUiFactoryExtensions
+    {
+        public static Task<OperationResult<TView>> CreateAsync<TView>(this IAsyncUiFactory factory, string path,
+            CancellationToken token) where TView : IContentView =>
+            factory.CreateAsync<TView>(path, cancellationToken: token);
+    }
+}

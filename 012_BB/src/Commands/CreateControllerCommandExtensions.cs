@@ -1,0 +1,102 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Controllers;
+using Core;
+using Ioc;
+using Monosyne.Scene.V3;
+
+namespace BB.Commands
+{
+    /// <summary>
+    /// The call forms of the root controller and the standalone tutorial, which name the command's
+    /// parameters otherwise: the canvas as viewNode, canvas or parent, the container as scope, the
+    /// cancellation token as stopToken or token, the add action as onFinished.
+    /// </summary>
+    public static class CreateControllerCommandExtensions
+    {
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext viewContext = null, ContainerNode viewNode = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: viewNode);
+
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController>(
+            this ICreateControllerCommand command, IViewContext viewContext = null, ContainerNode viewNode = null,
+            ContainerNode canvas = null, ContainerNode parent = null, IContainer scope = null,
+            CancellationToken stopToken = default, CancellationToken token = default)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController>(viewContext: viewContext, canvas: viewNode ?? canvas ?? parent,
+                container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
+            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext,
+                canvas: viewNode, container: scope, cancellationToken: stopToken);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, Action onFinished = null,
+            IViewContext viewContext = null, ContainerNode viewNode = null, ContainerNode canvas = null,
+            CancellationToken stopToken = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, addAction: onFinished,
+                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            ContainerNode viewNode = null, ContainerNode parent = null, IContainer scope = null,
+            CancellationToken stopToken = default, CancellationToken token = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                canvas: viewNode ?? parent, container: scope,
+                cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+
+        // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
+        // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, Action<TController> onCreated = null, IViewContext viewContext = null,
+            ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, onCreated, viewContext, parent);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, IViewContext viewContext = null,
+            IViewContext popupViewContext = null, ContainerNode contentContainer = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters,
+                viewContext: popupViewContext ?? viewContext, canvas: contentContainer);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, Action<TController> onCreated,
+            IViewContext viewContext = null, ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters, onCreated, viewContext, parent);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase parent, TParameters component,
+            IViewContext viewContext = null, ContainerNode contentContainer = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(parent, component,
+                viewContext: viewContext, canvas: contentContainer);
+
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode = null,
+            ContainerNode canvas = null, CancellationToken token = default)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode ?? canvas,
+                cancellationToken: token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, cancellationToken: token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext viewContext, ContainerNode canvas, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, canvas: canvas, cancellationToken: token);
+    }
+}
