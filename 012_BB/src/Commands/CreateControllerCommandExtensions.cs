@@ -67,5 +67,52 @@ namespace BB.Commands
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: viewContext, canvas: container ?? attachPoint);
+
+        // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
+        // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, Action<TController> onCreated = null, IViewContext viewContext = null,
+            ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, onCreated, viewContext, parent);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, IViewContext viewContext = null,
+            IViewContext popupViewContext = null, ContainerNode contentContainer = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters,
+                viewContext: popupViewContext ?? viewContext, canvas: contentContainer);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, Action<TController> onCreated,
+            IViewContext viewContext = null, ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters, onCreated, viewContext, parent);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase parent, TParameters component,
+            IViewContext viewContext = null, ContainerNode contentContainer = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(parent, component,
+                viewContext: viewContext, canvas: contentContainer);
+
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode = null,
+            ContainerNode canvas = null, CancellationToken token = default)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode ?? canvas,
+                cancellationToken: token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, cancellationToken: token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext viewContext, ContainerNode canvas, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, canvas: canvas, cancellationToken: token);
     }
 }

@@ -62,7 +62,11 @@ namespace BB.Features.Utils
         /// </summary>
         Lobby = StandaloneLobby,
         FtueRound = StandaloneRound,
-        SelectBet = StandaloneRound
+        SelectBet = StandaloneRound,
+        /// <summary>
+        /// 017's Facelift world: its islands scene.
+        /// </summary>
+        Facelift = Islands
     }
 
     public enum SearchMode
