@@ -11,4 +11,5 @@ using PackageAttributes;
 [assembly: InternalsVisibleTo("BB.Features.TestHelpers")]
 [assembly: InternalsVisibleTo("BB.Slots")]
 [assembly: InternalsVisibleTo("BB.Features.Tests")]
+[assembly: InternalsVisibleTo("BB.App.Tests")]
 [assembly: Package("com.telrania.bb.features", "features/")]

@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.App.Panels.Top;
+using BB.Assets;
+using BB.Commands;
+using BB.Controllers;
+using BB.Features.Boosts;
+using BB.Features.Boosts.Models;
+using BB.Features.Communication;
+using BB.Features.ErrorHandling;
+using BB.Features.FeaturedSystem;
+using BB.Features.Composition;
+using BB.Features.Composition.Infra;
+using BB.Features.FeaturedSystem.Features;
+using BB.Features.FeaturedSystem.Features.Content;
+using BB.Features.Inventory;
+using BB.Features.Models;
+using BB.Features.Models.Piggy;
+using BB.Features.OneReward;
+using BB.Features.Piggy.Common.Communication;
+using BB.Features.Piggy.Common.Communication.Dto;
+using BB.Features.Piggy.Common.Data;
+using BB.Features.Piggy.Common.Events;
+using BB.Features.Piggy.Common.Views;
+using BB.Features.Piggy.Composition;
+using BB.Features.Stars;
+using BB.Features.Store.Commands;
+using BB.Features.Store.Impression;
+using BB.Features.Store.Models;
+using BB.Features.Tests;
+using BB.Features.TopPanel.Composition;
+using BB.Features.TopPanel.Views;
+using BB.Features.TopPanel.Widgets.Decorations.Common.Composition;
+using BB.Features.TopPanel.Widgets.Piggy.Views;
+using BB.Features.User.Inventory.Coins;
+using BB.Features.User.Inventory.Credits;
+using BB.Features.User.Inventory.Experience;
+using BB.Features.User.Inventory.PowerUps;
+using BB.Features.User.Models;
+using BB.Features.Utils;
+using BB.Features.VisitAnimator.Composition;
+using BB.UI.ShowingBehavior;
+using BB.Utils;
+using Core;
+using DynamicConfig;
+using DynamicConfigTokenizer.YML;
+using EventStream;
+using Ioc;
+using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.Widgets;
+using Monosyne.Threading;
+using Xunit;
+using Answers = BB.Features.Tests.TournamentsTests.Answers;
+
+namespace BB.App.Tests
+{
+    public class TopPanelTests
+    {
+        /// <summary>The top bar's scene: its widget placeholders and whether it shows the piggy icon.</summary>
+        private class TopPanel : ContentView, ITopPanelView
+        {
+            public TopPanel(Game game) : base(new ContainerNode(game), null)
+            {
+                ExperiencePlaceholder = new ContainerNode(game);
+                CoinsPlaceholder = new ContainerNode(game);
+                CreditsPlaceholder = new ContainerNode(game);
+                PowerUpsPlaceholder = new ContainerNode(game);
+                BoostPlaceholder = new ContainerNode(game);
+                OneRewardPlaceholder = new ContainerNode(game);
+                PiggyPlaceholder = new ContainerNode(game);
+            }
+
+            public ContainerNode ExperiencePlaceholder { get; }
+            public ContainerNode CoinsPlaceholder { get; }
+            public ContainerNode CreditsPlaceholder { get; }
+            public ContainerNode PowerUpsPlaceholder { get; }
+            public ContainerNode BoostPlaceholder { get; }
+            public ContainerNode OneRewardPlaceholder { get; }
+            public ContainerNode PiggyPlaceholder { get; }
+            public bool IsVipLogoShown => false;
+            public bool IsVipLogoHidden => false;
+            public bool PiggyIconShown;
+            public void MoveIn() { }
+            public void MoveOut() { }
+            public void HideBackground() { }
+            public void ShowPiggyIcon() => PiggyIconShown = true;
+            public void HidePiggyIcon() => PiggyIconShown = false;
+            public void ShowVipLogo() { }
+            public void HideVipLogo() { }
+            public void SetCoinsWidgetVisibility(bool visible) { }
+        }
+
+        /// <summary>The piggy widget's scene: its button and the piggy data it shows.</summary>
+        private class PiggyWidget : ContentView, IPiggyWidgetView
+        {
+            public PiggyWidget(Game game) : base(new ContainerNode(game), null)
+            {
+                Button = new ButtonNode(game);
+                Button.Clicked += () => Clicked?.Invoke();
+            }
+
+            public event Action Clicked;
+            public PiggyInfoModel Shown;
+            public AbstractButtonNode Button { get; }
+            public ContainerNode TooltipContainer => Content;
+            public void SetData(PiggyInfoModel data) => Shown = data;
+            public Task MoveInAsync() => Task.CompletedTask;
+            public void MoveOut() { }
+            public void SetHidden() { }
+            public void MuteHoverSound() { }
+        }
+
+        /// <summary>The lobby above the top panel: it takes the events the panel passes on.</summary>
+        private class Lobby : AgeGateTests.Root
+        {
+            public readonly List<IEvent> Events = new List<IEvent>();
+
+            protected override bool HandleEvent(IEvent e)
+            {
+                Events.Add(e);
+                return true;
+            }
+        }
+
+        private class Server : IPiggyApi
+        {
+            public Task<GetPiggyDataResponseDto> GetPiggyDataAsync() => Task.FromResult(new GetPiggyDataResponseDto
+            {
+                piggyInfo = new PiggyDto { status = PiggyStatus.Active, credits_amount = 350, showPiggy = 1 }
+            });
+
+            public Task SendTutorialImpressionAsync() => Task.CompletedTask;
+            public Task<PiggyImpressionResponseDto> SendPurchaseImpressionAsync() => throw new NotSupportedException();
+            public Task<PiggyImpressionResponseDto> SendCloseImpressionAsync() => throw new NotSupportedException();
+        }
+
+        private static T View<T>(Game game, Action<Action> clicked = null) =>
+            Answers.Of<T>(("Content", new ContainerNode(game)), ("add_Clicked", (Func<object[], object>) (args => { clicked?.Invoke((Action) args[0]); return null; })));
+
+        [Fact]
+        public async Task The_top_panel_shows_the_piggy_of_the_servers_answer_and_its_widgets_open_the_piggy_and_the_store()
+        {
+            var game = new AgeGateTests.TestGame();
+            var topPanel = new TopPanel(game);
+            var piggyWidget = new PiggyWidget(game);
+            var storeOpened = new List<StoreTab>();
+            Action creditsClicked = null;
+            var config = DynamicConfigFactory.CreateConfig(new YmlDynamicConfigTokenizer(),
+                new MemoryStream(Encoding.UTF8.GetBytes("piggy:\n  enabled: true\none_reward:\n  enabled: true\n")));
+            var events = new global::EventStream.EventStream(null, null, new EventStreamSettings(), null);
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new TopPanelModule().Load(builder);
+                new WidgetsDecorationsModule().Load(builder);
+                new VisitAnimatorModule().Load(builder);
+                new PiggyModule().Load(builder);
+                new BB.Features.VipUi.Composition.VipUiModule().Load(builder);
+                new ShowingBehaviorModule().Load(builder);
+                builder.RegisterController<TopPanelController>();
+                builder.RegisterInstance<Game>(game);
+                builder.RegisterInstance(config).As<IDynamicConfig>();
+                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                builder.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
+                builder.RegisterDelegate<INetworkExecutionStrategyBuilder>(c =>
+                    new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
+                // The one-reward feature is off for this session: the panel leaves its widget out.
+                builder.RegisterInstance(new ServerSession("s", 1, "t", new OneRewardInfo(), DateTime.UtcNow, "", false, "", "", 7));
+                builder.Register<OneRewardServiceSettings>();
+                builder.RegisterInstance(new GameSession
+                {
+                    UserInventory = new UserInventoryModel { Coins = 10, Credits = 20, LevelInfo = new LevelInfoModel { Level = 3, MaxExperience = 100 } },
+                    GameInfo = new GameInfoModel()
+                });
+                // The scenes of the panel and its widgets, and the features beside the panel.
+                builder.RegisterInstance<ITopPanelView>(topPanel);
+                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Experience.Views.IExperienceWidgetView>(game));
+                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Coins.Views.ICoinsWidgetView>(game));
+                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Credits.Views.ICreditsWidgetView>(game, handler => creditsClicked = handler));
+                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.PowerUps.Views.IPowerUpsWidgetView>(game));
+                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Boosts.Views.IBoostsWidgetView>(game));
+                builder.RegisterInstance<IPiggyWidgetView>(piggyWidget);
+                builder.RegisterInstance(Answers.Of<IPiggyViewsFactory>(("CreateWidgetAsync", Task.FromResult(new OperationResult<IPiggyWidgetView>(piggyWidget)))));
+                builder.RegisterInstance<IPiggyApi>(new Server());
+                builder.RegisterInstance(Answers.Of<IOpenStoreCommand>(("ExecuteAsync", (Func<object[], object>) (args =>
+                {
+                    storeOpened.Add((StoreTab) args[1]);
+                    return Task.FromResult<IOperationResult>(new OperationResult<Unit>(Unit.Nothing));
+                }))));
+                builder.RegisterInstance(Answers.Of<IBoostsManager>(("GetActiveBoosts", Array.Empty<BoostModel>())));
+                builder.RegisterInstance(Answers.Of<IExperienceEventProducer>());
+                builder.RegisterInstance(Answers.Of<ICoinsEventProducer>());
+                builder.RegisterInstance(Answers.Of<ICreditsEventProducer>());
+                builder.RegisterInstance(Answers.Of<IPowerUpsEventProducer>());
+                builder.RegisterInstance(Answers.Of<IBalancePlaceholder>());
+                builder.RegisterInstance(Answers.Of<IOpenUserInventoryCommand>());
+                builder.RegisterInstance(Answers.Of<IStarsExperienceWidgetAnimator>());
+                builder.RegisterInstance(Answers.Of<IPiggyNotificationsManager>());
+                builder.RegisterInstance(Answers.Of<IFeaturedSystemPriceFormatter>());
+                builder.RegisterInstance(Answers.Of<IFeatureFactory>());
+                builder.RegisterInstance(Answers.Of<IFeaturedSystemRepository>());
+                builder.RegisterInstance(Answers.Of<ISessionUpdateService>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Resources.ICreateResourceCommand>());
+                builder.RegisterInstance(Answers.Of<IErrorHandler>());
+                builder.RegisterInstance(Answers.Of<BB.Features.FeatureFlags.IFeatureFlagsFacade>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Rewards.Converters.IRewardConverter>());
+                builder.Build();
+
+                using (var scope = container.OpenScope("Authenticated", b =>
+                {
+                    b.Register<IShowPopupCommand, ShowPopupCommand>();
+                    b.Register<IControllerFactory, ControllerFactory>();
+                    b.Register<ICreateControllerCommand, CreateControllerCommand>();
+                }))
+                {
+                    // The piggy service of the session takes the server's answer when the lobby fetches it.
+                    var piggy = scope.Resolve<IPiggyService>();
+                    var piggyData = await scope.Resolve<IGetPiggyDataCommand>().ExecuteSilentAsync(CancellationToken.None);
+                    Assert.True(piggyData.IsCompleted);
+                    Assert.True(piggy.IsAvailable);
+
+                    game.Initialize();
+                    var canvas = new ContainerNode(game);
+                    game.AddComponent(canvas);
+                    var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
+                        events, scope.Resolve<IShowingBehaviorManager>());
+                    var lobby = scope.Resolve<IControllerFactory>().CreateEx<Lobby>().WithCanvas(canvas).WithContext(viewContext).Build();
+                    lobby.Start();
+                    scope.Resolve<ICreateControllerCommand>().CreateAndAddController<TopPanelController, TopPanelController.Parameters>(lobby,
+                        new TopPanelController.Parameters(new TopPanelAppearanceConfiguration(true, true)));
+                    await AgeGateTests.TickUntil(game, () => piggyWidget.Shown?.Status == PiggyStatus.Active && piggyWidget.Content.Parent != null);
+
+                    Assert.True(topPanel.PiggyIconShown);
+                    Assert.Equal(350, piggyWidget.Shown.CreditsAmount);
+                    Assert.Same(piggyWidget.Content, Assert.Single(topPanel.PiggyPlaceholder.Children));
+
+                    lobby.Events.Clear();
+                    piggyWidget.Button.DoClick();
+                    Assert.IsType<OpenPiggyEvent>(Assert.Single(lobby.Events));
+
+                    creditsClicked();
+                    Assert.Equal(new[] { StoreTab.Credits }, storeOpened);
+                    Assert.Single(lobby.Events);
+                }
+            }
+        }
+    }
+}
