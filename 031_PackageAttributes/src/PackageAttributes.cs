@@ -136,6 +136,10 @@ namespace PackageAttributes
         /// names it by weight.
         /// </summary>
         PrefetchHud                      = 1L << 33,
+        /// <summary>
+        /// The boost badges' icon bundle (Badges' BoostIconPathResolver); no package list names it by weight.
+        /// </summary>
+        Meta                             = 1L << 34,
         // Other names callers use for the flags above.
         Quest                            = Quests,
         ExternalResources                = External,

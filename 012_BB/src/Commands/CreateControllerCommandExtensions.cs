@@ -30,18 +30,19 @@ namespace BB.Commands
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
-            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default)
+            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default,
+            ContainerNode canvas = null, CancellationToken token = default)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext,
-                canvas: viewNode, container: scope, cancellationToken: stopToken);
+                canvas: viewNode ?? canvas, container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, Action onFinished = null,
             IViewContext viewContext = null, ContainerNode viewNode = null, ContainerNode canvas = null,
-            CancellationToken stopToken = default)
+            CancellationToken stopToken = default, CancellationToken token = default)
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TResult>(thisController, addAction: onFinished,
-                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken);
+                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,

@@ -7,5 +7,11 @@ namespace BB.Utils
         /// when it is not one.
         /// </summary>
         public static T CastTo<T>(this object obj) => (T)obj;
+
+        /// <summary>
+        /// Runs the action on the object (the featured deck popup's form for acting on a found tab or
+        /// raising its events).
+        /// </summary>
+        public static void Apply<T>(this T obj, System.Action<T> action) => action(obj);
     }
 }

@@ -172,6 +172,27 @@ namespace BB.UI.ShowingBehavior
         Visibility = ShowActive,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
         ReverseCloseAnimation = CloseRunningState,
-        Behind = DeferDelayed
+        Behind = DeferDelayed,
+        // The featured deck popup's fade (with the fade settings it sets): other names of FadeIn and FadeOut.
+        OpenFadeFromUnderside = FadeIn,
+        OpenFadeToUpper = FadeIn,
+        CloseFadeFromUpper = FadeOut,
+        CloseFadeToUnderside = FadeOut,
+        // The gradual unlock popups' names; nothing reads them: other names of existing options (the
+        // current screen hidden, the overlay, the animated show and hide, the hide-side name of
+        // BlockUntilShown, the content view active like ActiveAndVisible), or the last bits like the
+        // chef options.
+        DeactivateScreen = HideCurrent,
+        OverlayFlow = ShowOverlay,
+        IntroFlow = AnimatedShow,
+        AnimatePopup = AnimatedShow,
+        OutroFlow = AnimatedHide,
+        PlayAnimated = AnimatedShow,
+        BlockTokenOnHiding = AwaitShowing,
+        SetContentViewActive = ShowActive,
+        ActivateScreens = ShowActive,
+        InactivateFlow = CloseRunningState,
+        QueueWhenBlocked = CloseRunningState,
+        SwitchOfCanvas = DeferDelayed
     }
 }

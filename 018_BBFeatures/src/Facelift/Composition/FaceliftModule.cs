@@ -23,6 +23,7 @@ using BB.Features.FeaturedSystem.Actions.Handler;
 using BB.Features.Rewards;
 using BB.Features.User.Inventory;
 using Ioc;
+using Scope = BB.Features.Composition.Infra.LifetimeScopeNames;
 
 namespace BB.Features.Facelift.Composition
 {
