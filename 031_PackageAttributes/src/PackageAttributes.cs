@@ -142,6 +142,10 @@ namespace PackageAttributes
         Inframap                         = 1L << 34,
         Checkpoint03                     = 1L << 35,
         Checkpoint12                     = 1L << 36,
+        /// <summary>
+        /// The boost badges' icon bundle (Badges' BoostIconPathResolver); no package list names it by weight.
+        /// </summary>
+        Meta                             = 1L << 37,
         // Other names callers use for the flags above.
         Quest                            = Quests,
         ExternalResources                = External,
