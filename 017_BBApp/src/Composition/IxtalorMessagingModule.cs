@@ -19,6 +19,8 @@ using DynamicConfig;
 using BB.Features.Composition.Infra;
 
 using HttpClientFactory = System.Func<System.Net.Http.HttpClient>;
+// The scope names the modules use (GameScopes holds them).
+using Scopes = BB.Features.Composition.GameScopes;
 
 namespace BB.App.Composition
 {
@@ -38,15 +40,15 @@ namespace BB.App.Composition
         {
             // Keyed observers are only reached through the named parameters on the client and
             // connection below; an unkeyed resolve of IConnectionObserver does not find them.
-            container.Register<IConnectionObserver, Features.IxtalorMessaging.IxtalorMessagingConnectionObserver>()
+            container.Register<IConnectionObserver, BB.Features.IxtalorMessaging.IxtalorMessagingConnectionObserver>()
                 .SingleInstance()
                 .Keyed(IxtalorModuleHelper.IxtalorMessagingKey);
-            container.Register<IDeliveryObserver, Features.IxtalorMessaging.IxtalorMessagingDeliveryObserver>()
+            container.Register<IDeliveryObserver, BB.Features.IxtalorMessaging.IxtalorMessagingDeliveryObserver>()
                 .SingleInstance()
                 .Keyed(IxtalorModuleHelper.IxtalorMessagingKey);
-            container.Register<IMessagingMatchingApiObserver, Features.IxtalorMessaging.IxtalorMessagingMatchingApiObserver>()
+            container.Register<IMessagingMatchingApiObserver, BB.Features.IxtalorMessaging.IxtalorMessagingMatchingApiObserver>()
                 .SingleInstance();
-            container.Register<IIxtalorMessagingListenerObserver, Features.IxtalorMessaging.IxtalorMessagingListenerObserver>()
+            container.Register<IIxtalorMessagingListenerObserver, BB.Features.IxtalorMessaging.IxtalorMessagingListenerObserver>()
                 .SingleInstance();
 
             // Adds the gateway HTTP client factory under the "IxtalorMessaging" key, which the
@@ -107,7 +109,7 @@ namespace BB.App.Composition
             container.Register<IConnection<Message<string>>, Connection<Message<string>>>()
                 .Keyed(IxtalorModuleHelper.IxtalorMessagingKey)
                 .WithResolveNamedParameter(typeof(ITransportFactory), IxtalorModuleHelper.IxtalorMessagingKey);
-            container.RegisterController<Features.IxtalorMessaging.IxtalorMessagingController>();
+            container.RegisterController<BB.Features.IxtalorMessaging.IxtalorMessagingController>();
             container.Register<IxtalorMessagingListener>()
                 .WithThreadEnvironment(Threads.Game)
                 .InstancePerMatchingLifetimeScope(Scopes.Authenticated);

@@ -23,9 +23,14 @@ using IXTALOR.Stomp.Protocols;
 using IXTALOR.Transports;
 
 using HttpClientFactory = System.Func<System.Net.Http.HttpClient>;
+// The scope names the modules use (GameScopes holds them).
+using Scopes = BB.Features.Composition.GameScopes;
 
 namespace BB.App.Composition
 {
+    // The connection carries IXTALOR's Message<>, not BB.Messaging's (imported for the messaging service).
+    using IXTALOR;
+
     /// <summary>
     /// Registers the main game server client: matching, authorization, connection, STOMP protocol,
     /// message coding and the messaging service, all keyed or scoped for "Ixtalor".
