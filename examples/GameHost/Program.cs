@@ -1,0 +1,61 @@
+// The game's host example: it does the Android host's part of the start and no more. It starts the game server
+// stand-in on this machine and points the game's configuration setting at it, creates the application and calls
+// OnCreate, creates the launcher activity and drives OnCreate/OnStart/OnResume on the host stand-in, lets the engine
+// stand-in tick the game, and prints what the game did: its log (the controllers it started) and the requests the
+// server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20]
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Android.App;
+using Android.Runtime;
+using BB.App.GooglePlay;
+using BB.Features.Settings;
+using Core.Settings;
+using Core.Storage;
+using GameServer;
+
+var seconds = args.Length > 0 ? int.Parse(args[0]) : 20;
+
+// The game keeps its files in the host's personal folder ($HOME here): a fresh one for this run.
+var home = Path.Combine(Path.GetTempPath(), "gamehost-" + Guid.NewGuid().ToString("N"));
+Directory.CreateDirectory(home);
+Environment.SetEnvironmentVariable("HOME", home);
+
+var probe = new TcpListener(IPAddress.Loopback, 0);
+probe.Start();
+var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+probe.Stop();
+using var server = new GameServerStandIn($"http://localhost:{port}/");
+server.Start();
+
+// The setting the game reads its configuration's address from (GameServerUrlsProvider), in the game's settings folder.
+new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenDirectory(Path.Combine(home, "Settings")), new JsonObjectSerializer()))
+    .GetOrCreateProperty("ProdConfigUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.ConfigPath;
+Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {home}");
+
+var host = new Instrumentation();
+var application = new GooglePlayApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+host.CallApplicationOnCreate(application);
+var activity = new GooglePlayMainActivity();
+host.CallActivityOnCreate(activity, null);
+host.CallActivityOnStart(activity);
+host.CallActivityOnResume(activity);
+
+// The engine's frames: about 60 a second for the given time.
+var end = DateTime.UtcNow.AddSeconds(seconds);
+while (DateTime.UtcNow < end)
+{
+    activity.Tick(TimeSpan.FromMilliseconds(16));
+    Thread.Sleep(16);
+}
+
+host.CallActivityOnPause(activity);
+host.CallActivityOnStop(activity);
+host.CallActivityOnDestroy(activity);
+
+foreach (var request in server.Requests)
+{
+    Console.WriteLine($"server: {request.Method} {request.Path}");
+}
