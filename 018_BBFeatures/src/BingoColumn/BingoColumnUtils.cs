@@ -1,12 +1,12 @@
 namespace BB.Features.BingoColumn
 {
-    public class BingoColumnUtils
+    public static class BingoColumnUtils
     {
         /// <summary>
         /// Standard 75-ball ranges: for example, 1–15 maps to B and 46–60 to G. Values of 0 or
         /// below map to B, and anything above 60, even past 75, maps to O.
         /// </summary>
-        public static BingoColumn GetBallColumn(int ballNumber)
+        public static BingoColumn GetBallColumn(this int ballNumber)
         {
             if (ballNumber <= 15)
                 return BingoColumn.B;

@@ -184,7 +184,7 @@ namespace Monosyne.Layouts.Segments
     {
         public Size Spacing { get; set; }
 
-        public Size Padding { get; set; }
+        public Rectangle Padding { get; set; }
 
         public Size MaxSize { get; set; }
 

@@ -14,7 +14,7 @@ namespace BB.MonosyneExt.Utils
         /// Adds the nodes to a draw node under the container; disposing clears it and removes it
         /// without removal callbacks.
         /// </summary>
-        public static IDisposable HighlightNodes(ContainerNode container, params AbstractNode[] highlightNodes)
+        public static IDisposable HighlightNodes(this ContainerNode container, params AbstractNode[] highlightNodes)
         {
             var directDrawNode = new DirectDrawNode(container.Game);
             directDrawNode.Nodes.AddRange(highlightNodes);

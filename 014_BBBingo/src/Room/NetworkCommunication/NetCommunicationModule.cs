@@ -159,7 +159,7 @@ namespace BB.Bingo.Room.NetworkCommunication
                 // Throws only when the exception type has a mapped code. Other failures, including
                 // a null exception, fall through to SetRoomData.
                 if (res.Exception is MessagingException messagingEx
-                    && MessagingErrorCodesMap.TryGetValue(messagingEx.ErrorType, out var code))
+                    && Errors.MessagingErrorCodesMap.TryGetValue(messagingEx.ErrorType, out var code))
                 {
                     throw new BingoGameException(
                         code,

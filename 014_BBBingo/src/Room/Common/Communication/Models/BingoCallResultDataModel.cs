@@ -9,5 +9,7 @@ namespace BB.Bingo.Room.Common.Communication.Models
 		public int cardId;
 		public bool isCardPlayable;
 		public int ranking;
+		// The called pattern's cell indexes on the card (the 90-ball card animates them).
+		public int[] winningPattern;
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Common.Utils;
 using BB.Bingo.Room.Common.Events;
@@ -13,6 +14,7 @@ using BB.Controllers;
 using BB.Features.CollectionItemsProgression;
 using BB.Features.Inventory.CityTitle.Views;
 using BB.Features.Stars;
+using BB.Utils;
 using Ioc;
 using JetBrains.Annotations;
 

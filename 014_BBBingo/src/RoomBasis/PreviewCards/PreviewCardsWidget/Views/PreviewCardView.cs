@@ -92,7 +92,7 @@ namespace BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget.Views
 
             // The shadow animation plays only while the view is attached. A detached preview just
             // keeps the node.
-            if (HasParent)
+            if (this.HasParent())
             {
                 ShowShadowCardAnimation();
                 ShadowCardWasSet();

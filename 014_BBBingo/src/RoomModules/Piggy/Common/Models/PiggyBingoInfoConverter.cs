@@ -3,7 +3,6 @@ using BB.Features.Models.Piggy;
 using BB.Features.OneReward;
 using BB.Features.Piggy.Common.Communication.Dto;
 using BB.Features.Piggy.Common.Data;
-using BB.Features.Piggy.Common.Tapjoy;
 using Core;
 
 namespace BB.Bingo.RoomModules.Piggy.Common.Models

@@ -8,6 +8,17 @@ namespace BB.Features.Piggy.Common.Communication.Dto
 		Disabled,
 		Locked,
 		Active,
-		Maxed
+		Maxed,
+		// older names: TopPanel's PiggyWidgetController reads Regular/Promo
+		Regular = Active,
+		Promo = Maxed,
+		// older names: 017's FaceliftPiggyWidgetController reads None/Inactive/Collecting/Completed
+		None = Disabled,
+		Inactive = Locked,
+		Collecting = Active,
+		Completed = Maxed,
+		// older names: 014's PiggyBingoInfoConverter reads Unknown/MaxedOut
+		Unknown = Disabled,
+		MaxedOut = Maxed
 	}
 }
