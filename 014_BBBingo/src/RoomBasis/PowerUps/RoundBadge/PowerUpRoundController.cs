@@ -285,7 +285,7 @@ namespace BB.Bingo.RoomBasis.PowerUps.RoundBadge
             if (_freezeDetector.FreezeDetected && _indicationConfigProvider.Config.DisablePowerup)
             {
                 Log.Info("PowerUp ignored because freeze Detected.");
-                _errorHandler.Handle(new ErrorReporter.ReportableError(192, $"State: {PowerUpCharger.State}, IsActive: {PowerUpCharger.IsPowerUpAvailable}, PowerUp: {PowerUpCharger.CurrentPowerUp}, CardsActiveted: {anyCardsIsActivated}", null));
+                _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(192, $"State: {PowerUpCharger.State}, IsActive: {PowerUpCharger.IsPowerUpAvailable}, PowerUp: {PowerUpCharger.CurrentPowerUp}, CardsActiveted: {anyCardsIsActivated}", null));
                 return;
             }
 

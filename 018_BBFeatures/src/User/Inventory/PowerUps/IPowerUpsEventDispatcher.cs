@@ -10,7 +10,10 @@ namespace BB.Features.User.Inventory.PowerUps
 
         void Give(Dictionary<PowerUpType, long> powerUps);
 
-        void Take(PowerUpType type, long amount);
+        /// <summary>
+        /// A fired power-up takes one (the bingo round's power-up controller passes no amount).
+        /// </summary>
+        void Take(PowerUpType type, long amount = 1);
         
         /// <summary>
         /// StartChanges matches the StartChanging event, which signals that changes are about to
