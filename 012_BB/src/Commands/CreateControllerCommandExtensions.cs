@@ -98,11 +98,10 @@ namespace BB.Commands
                 viewContext: viewContext, canvas: contentContainer);
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
-            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode = null,
-            ContainerNode canvas = null, CancellationToken token = default)
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode,
+            CancellationToken token = default)
             where TController : ControllerBase =>
-            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode ?? canvas,
-                cancellationToken: token);
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode, cancellationToken: token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, CancellationToken token)
@@ -115,5 +114,11 @@ namespace BB.Commands
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: viewContext, canvas: canvas, cancellationToken: token);
+
+        // The bingo room's form: the prepare action as initController, the token as stopToken.
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action<TController> initController, CancellationToken stopToken) where TController : ControllerWithResultBase<TResult>
+            => command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters, initController, cancellationToken: stopToken);
     }
 }
