@@ -196,7 +196,9 @@ namespace PackageAttributes
         WEIGHT_2101248 = 2101248,
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
-        General = Initial
+        General = Initial,
+        // The menu panel's bundle (017 Panels/Side/Menu MenuPanelPathResolver); no package list names it by weight.
+        CheckpointSmallHD = 1L << 34
     }
 }
 

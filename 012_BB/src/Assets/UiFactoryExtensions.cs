@@ -23,6 +23,16 @@ namespace BB.Assets
 		}
 
 		/// <summary>
+		/// The map's forms (instant:, inStack:): the view is created and initialized at once, as
+		/// Create&lt;TView&gt;() does; this factory keeps no stack of views.
+		/// </summary>
+		public static TView Create<TView>(this IUiFactory uiFactory, bool instant = false, bool inStack = false)
+			where TView : IContentView
+		{
+			return uiFactory.Create<TView>();
+		}
+
+		/// <summary>
 		/// Builds the view on a background thread. If cancellation was requested by the time it
 		/// finishes, the view is disposed so it does not leak.
 		/// </summary>

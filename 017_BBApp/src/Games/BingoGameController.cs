@@ -74,7 +74,7 @@ namespace BB.App.Games
 
         public BingoGameController(Game game, BingoGameControllerParameters parameters, IContainer container, IOpenGiftCenterCommand openGiftCenterCommand,
             IShowPopupCommand showPopupCommand, Controllers.IControllerFactory controllerFactory, IDeepLinksHandler deepLinksHandler, IOpenStoreCommand openStoreCommand,
-            ISceneHolder sceneHolder, IDeviceInfo deviceInfo, ViewContextFactory viewContextFactory, Features.BingoPoints.Commands.IOpenBingoPointsCommand openBingoPointsCommand,
+            ISceneHolder sceneHolder, IDeviceInfo deviceInfo, ViewContextFactory viewContextFactory, BB.Features.BingoPoints.Commands.IOpenBingoPointsCommand openBingoPointsCommand,
             IInventoryEventNotifier inventoryEventNotifier, ICityTicketEventProducer cityTicketEventProducer, IStarsProgressEventProducer starsProgressEventProducer, IEventStream eventStream,
             AmbientContext ambientContext, IMapLabelLocker mapLabelLocker, IGameStateManager gameStateManager, IOpenVipChatCommand openVipChatCommand) :
             base(game, parameters, deepLinksHandler, container, controllerFactory, viewContextFactory, openStoreCommand, openGiftCenterCommand, openBingoPointsCommand, eventStream, gameStateManager, openVipChatCommand)

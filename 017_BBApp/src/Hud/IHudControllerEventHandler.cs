@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using BB.App.Map;
-using BB.App.Map.MapPanelController;
+using static BB.App.Map.MapPanelController;
 using BB.Controllers;
 using Monosyne.Scene.V3;
 

@@ -59,6 +59,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Tasks;
 using Unit = Monosyne.Unit;
+using GameState = BB.Features.GameStates.GameState;
 
 #endregion
 

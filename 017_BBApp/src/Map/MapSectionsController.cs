@@ -321,10 +321,10 @@ namespace BB.App.Map
             {
                 switch (((ScrollClickedEvent)e).Direction)
                 {
-                    case Features.Views.AnimationDirection.Top:
+                    case BB.Features.Views.AnimationDirection.Top:
                         _map.ScrollUp();
                         break;
-                    case Features.Views.AnimationDirection.Bottom:
+                    case BB.Features.Views.AnimationDirection.Bottom:
                         _map.ScrollDown();
                         break;
                 }

@@ -6,6 +6,8 @@ namespace BB.App.Map
     public enum MapType
     {
         Bingo,
-        Slots
+        Slots,
+        // The map of the tutorial (MapLobbyFlowController).
+        Tutorial
     }
 }

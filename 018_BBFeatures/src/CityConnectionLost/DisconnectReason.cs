@@ -10,6 +10,9 @@ namespace BB.Features.CityConnectionLost
         NetworkLost,
         ConnectionLost,
         FiredFromDedicatedRoom,
-        InitializationFailed
+        InitializationFailed,
+        // The legacy map panel (017 Map/) shows these.
+        StorageMigration,
+        CityIsBusy
     }
 }

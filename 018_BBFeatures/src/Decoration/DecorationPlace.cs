@@ -7,6 +7,9 @@ namespace BB.Features.Decoration
     {
         FeaturedDock = 0,
         Map,
-        CityAchievement
+        CityAchievement,
+        // The legacy map (017 Map/) names the map panel's and the city banner's places so.
+        Right = Map,
+        MapCityBanner = CityAchievement
     }
 }

@@ -16,6 +16,10 @@ namespace BB.Features.GameStates {
         AppAccess,
         HudStart,
         Login,
-        Banned = UserBanned
+        Banned = UserBanned,
+        // The legacy map's animation service (017 Map/Bingo) holds it while a city's progress plays.
+        LevelInProgress = 13,
+        // The legacy map's lobby flow (017 Map/) enters the lobby so when not back from a game.
+        Normal = Lobby
     }
 }

@@ -9,6 +9,8 @@ namespace BB.Features.GiftCenter {
         GiftSent,
         NoSocialNetworkPermissions,
         CityLoadingStarted,
-        Closed
+        Closed,
+        // The legacy map's animation service (017 Map/Bingo) skips its flow on it.
+        Selection
     }
 }

@@ -11,5 +11,10 @@ namespace BB.Features.InGameNotifications
         ContainerNode Canvas { get; }
 
         void AddNotification(string message, InGameNotificationIconInfo iconInfo, int durationMs = 3000);
+
+        /// <summary>
+        /// Drops the queued notifications and stops the one on screen.
+        /// </summary>
+        void CancelNotifications();
     }
 }

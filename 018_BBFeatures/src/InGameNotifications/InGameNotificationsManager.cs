@@ -58,6 +58,11 @@ namespace BB.Features.InGameNotifications
                 token => ShowNotificationAsync(new InGameNotification(message, iconInfo, durationMs), token));
         }
 
+        public void CancelNotifications()
+        {
+            _notificationService.TurnOffNotifications(NotificationType.PredefinedNotification);
+        }
+
         #endregion
 
         #region Implementation of IDisposable

@@ -9,6 +9,8 @@ namespace BB.Features.InGameNotifications
         PredefinedNotification,
         Teams,
         NfcPlayingFriends,
-        InGameNotification
+        InGameNotification,
+        // The legacy map panel (017 Map/) disables it while the map starts.
+        All
     }
 }

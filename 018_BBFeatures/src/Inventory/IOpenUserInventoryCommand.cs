@@ -9,5 +9,10 @@ namespace BB.Features.Inventory
 		/// Zero for cityId or tierNumber means the caller picked no city or tier.
 		/// </summary>
 		public Task ExecuteAsync(ControllerBase controller, InventoryTab initialTab, int cityId = default, IViewContext viewContext = default, bool editProfileRequested = false, int tierNumber = default);
+
+		/// <summary>
+		/// The menu panel's form (017 Panels/Side/Menu): the inventory opens on its first tab.
+		/// </summary>
+		public Task ExecuteAsync(ControllerBase controller) => ExecuteAsync(controller, default(InventoryTab));
 	}
 }

@@ -13,6 +13,8 @@ namespace BB.Features.Inventory
 		UserAchievements,
 		FriendAchievements,
 		StarMarketplace,
-		Stars
+		Stars,
+		// The menu panel (017 Panels/Side/Menu) opens the inventory on it.
+		Booster
 	}
 }

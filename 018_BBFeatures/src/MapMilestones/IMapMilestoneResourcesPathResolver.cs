@@ -24,6 +24,7 @@ namespace BB.Features.MapMilestones
         string GetMapMilestoneObjectiveFlyRewardViewPath();
         string GetWelcomePopupPath();
         string GetRulesPopupPath();
+        string GetStarGainedPopupPath();
         /// <summary>
         /// Id of the asset bundle for the room tutorial.
         /// </summary>

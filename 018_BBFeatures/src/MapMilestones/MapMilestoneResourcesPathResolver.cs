@@ -66,5 +66,7 @@ namespace BB.Features.MapMilestones
 		public string GetWelcomePopupPath() => $"{MilestonesBundlePath}/welcome_popup.object";
 
 		public string GetRulesPopupPath() => $"{MilestonesBundlePath}/rules_popup.object";
+
+		public string GetStarGainedPopupPath() => $"{MilestonesBundlePath}/star_gained_popup.object";
 	}
 }

@@ -26,6 +26,12 @@ namespace BB.Features.Resources
         Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, DownloadSettings settings, CancellationToken token)
             where TResource : IContentView;
 
+        /// <summary>
+        /// The form with a path alone (017's star gained popup): the default download settings.
+        /// </summary>
+        Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, CancellationToken token)
+            where TResource : IContentView => ExecuteAsync<TResource>(path, DownloadSettings.Default, token);
+
         Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, DownloadSettings settings, IViewContext viewContext, CancellationToken token)
             where TResource : IContentView;
 

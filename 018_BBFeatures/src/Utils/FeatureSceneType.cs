@@ -24,6 +24,8 @@ namespace BB.Features.Utils
         VideoAds            = 12,
         Teams               = 13,
 
-        #endregion
+        #endregion,
+        // The legacy map (017 Map/Animations) opened as a feature.
+        Map = 14
     }
 }

@@ -55,7 +55,13 @@ namespace BB.Features.Utils
         /// <summary>
         /// Another name of SlotsView, the slot machine's scene, which the slots city tutorial lists.
         /// </summary>
-        SlotsGame = SlotsView
+        SlotsGame = SlotsView,
+        // The legacy map and games (017 Map/, Games/, Panels/Side/Menu) name one scene per side, the map's.
+        Bingo = BingoMap,
+        Slots = SlotsMap,
+        Slot = SlotsMap,
+        // The challenge scene the legacy map's stars processor checks.
+        Challenge = 11
     }
 
     public enum SearchMode

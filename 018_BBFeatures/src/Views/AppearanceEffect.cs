@@ -10,6 +10,8 @@ namespace BB.Features.Views
         ScaleUp = 3,
         Shake = 4,
         Animate = Animated,
-        None = Static
+        None = Static,
+        // The legacy map's milestone view (017 Map/Views) names Animated so.
+        Animation = Animated
     }
 }

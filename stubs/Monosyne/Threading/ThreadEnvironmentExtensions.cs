@@ -17,5 +17,8 @@ namespace Monosyne.Threading
         {
             environment.MarshalAsync(action);
         }
+
+        /// <summary>Awaiting the result continues on the environment's thread.</summary>
+        public static SwitchContext SwitchTo(this IThreadEnvironment environment) => SwitchContext.To(environment);
     }
 }

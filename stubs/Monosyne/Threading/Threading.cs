@@ -81,6 +81,9 @@ namespace Monosyne.Threading
 
         public static SwitchContext To(IThreadEnvironment environment) => new SwitchContext(environment);
 
+        /// <summary>The form with the engine's flag (the map's section holder passes false); the stand-in ignores it.</summary>
+        public static SwitchContext To(IThreadEnvironment environment, bool flag) => new SwitchContext(environment);
+
         /// <summary>Continues at the start of the next frame (through the game's next-frame actions).</summary>
         public static NextFrameAwaiter To(List<Action> nextFramePass) => new NextFrameAwaiter(nextFramePass);
 

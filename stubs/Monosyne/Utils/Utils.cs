@@ -263,49 +263,53 @@ namespace Monosyne.Utils.Tweeners
 }
 
 
-namespace Monosyne.Utils.TweenersBulder
+namespace Monosyne.Utils
 {
-    /// <summary>Builds easing functions on the unit interval.</summary>
-    public static class Quint
+    /// <summary>Builds easing functions on the unit interval (the engine's TweenersBulder.Quint, TweenersBulder.Cubic).</summary>
+    public static class TweenersBulder
     {
-        /// <summary>t^5 ease-in; <paramref name="weight"/> blends it with linear (1 = pure quint).</summary>
-        public static Func<float, float> BuildEaseInOnUnitInterval(float weight = 1f) => t => weight * t * t * t * t * t + (1 - weight) * t;
-    }
-
-
-    public static class Cubic
-    {
-        /// <summary>
-        /// A cubic Bezier easing from (0,0) to (1,1) with control points (timeP1, valueP1) and
-        /// (timeP2, valueP2); the time is solved for by bisection.
-        /// </summary>
-        public static Func<float, float> BuildBezierOnUnitInterval(float timeP1, float timeP2, float valueP1, float valueP2)
+        /// <summary>Builds easing functions on the unit interval.</summary>
+        public static class Quint
         {
-            return t =>
-            {
-                float low = 0, high = 1, s = t;
-                for (int i = 0; i < 20; i++)
-                {
-                    s = (low + high) / 2;
-                    if (Bezier(s, timeP1, timeP2) < t)
-                    {
-                        low = s;
-                    }
-                    else
-                    {
-                        high = s;
-                    }
-                }
-
-                return Bezier(s, valueP1, valueP2);
-            };
+            /// <summary>t^5 ease-in; <paramref name="weight"/> blends it with linear (1 = pure quint).</summary>
+            public static Func<float, float> BuildEaseInOnUnitInterval(float weight = 1f) => t => weight * t * t * t * t * t + (1 - weight) * t;
         }
 
 
-        private static float Bezier(float s, float p1, float p2)
+        public static class Cubic
         {
-            float u = 1 - s;
-            return 3 * u * u * s * p1 + 3 * u * s * s * p2 + s * s * s;
+            /// <summary>
+            /// A cubic Bezier easing from (0,0) to (1,1) with control points (timeP1, valueP1) and
+            /// (timeP2, valueP2); the time is solved for by bisection.
+            /// </summary>
+            public static Func<float, float> BuildBezierOnUnitInterval(float timeP1, float timeP2, float valueP1, float valueP2)
+            {
+                return t =>
+                {
+                    float low = 0, high = 1, s = t;
+                    for (int i = 0; i < 20; i++)
+                    {
+                        s = (low + high) / 2;
+                        if (Bezier(s, timeP1, timeP2) < t)
+                        {
+                            low = s;
+                        }
+                        else
+                        {
+                            high = s;
+                        }
+                    }
+
+                    return Bezier(s, valueP1, valueP2);
+                };
+            }
+
+
+            private static float Bezier(float s, float p1, float p2)
+            {
+                float u = 1 - s;
+                return 3 * u * u * s * p1 + 3 * u * s * s * p2 + s * s * s;
+            }
         }
     }
 }

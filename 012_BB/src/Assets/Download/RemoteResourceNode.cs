@@ -31,6 +31,15 @@ namespace BB.Assets.Download {
             _repeatableCancellation = new RepeatableCancellationTokenSource();
         }
 
+        /// <summary>
+        /// The map panel's form: preserveAspectRatio fits the view keeping its aspect ratio.
+        /// </summary>
+        public RemoteResourceNode(Monosyne.Game game, IRemoteResourceLoader loader, bool preserveAspectRatio, bool fadeAnimationEnabled = true) : this(game, loader, fadeAnimationEnabled) {
+            if (preserveAspectRatio) {
+                _stretchMode = StretchMode.Uniform;
+            }
+        }
+
         public StretchMode StretchMode {
             get {
                 return _stretchMode;

@@ -169,6 +169,9 @@ namespace BB.UI.ShowingBehavior
         // The postcard's names: it moves in and out with the move settings it sets (MoveIn | MoveOut);
         // nothing reads Visibility, so it is another name of ShowActive like ActiveAndVisible.
         Move = MoveIn | MoveOut,
-        Visibility = ShowActive
+        Visibility = ShowActive,
+        // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
+        ShowingVfx = AnimatedShow,
+        UseBackBlueOverlay = ShowOverlay
     }
 }

@@ -88,7 +88,7 @@ namespace BB.App.Map.Composition
 			// requested.
 			container.RegisterBasedOnCondition<IUnlockAnimationProcessorProvider, 
 				CollectionItemsProgressionUnlockAnimationProcessorProvider, 
-				UnlockAnimationProcessorProvider>(c => c.Resolve<Features.CollectionItemsProgression.ICollectionItemsProgressionSettings>().Enabled);
+				UnlockAnimationProcessorProvider>(c => c.Resolve<BB.Features.CollectionItemsProgression.ICollectionItemsProgressionSettings>().Enabled);
 			
 			container.Register<StarsAnimationProcessor>();
 			container.Register<CityWithStarsUnlockAnimationProcessor>();

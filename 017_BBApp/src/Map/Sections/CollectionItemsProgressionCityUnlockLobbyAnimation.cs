@@ -14,7 +14,6 @@ using Monosyne;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.V3;
 using Monosyne.Utils;
-using Monosyne.Utils.TweenersBulder;
 using XLog;
 using static BB.Features.Views.AnimationDirection;
 

@@ -12,6 +12,14 @@ namespace BB.App.Map.Sections
         Task AnimateAsync(IMapView mapView);
     }
 
+    /// <summary>
+    /// An animation that takes its parameters in its constructor; MapAnimationContext.Create resolves it through a
+    /// Func&lt;TParameters, TMapAnimation&gt; factory.
+    /// </summary>
+    public interface IMapAnimation<TParameters> : IMapAnimation
+    {
+    }
+
     public interface IMapAnimationFactory
     {
         IMapAnimation Create(MapAnimationContext context);

@@ -31,7 +31,7 @@ namespace BB.App.Map.Slots
         private const int Skip = 6;
         protected override string SectionSceneFormat { get => "dynamic/maps/slots/{0}"; }
 
-        protected override IReadOnlyList<MapSectionData> InitializeSections(IReadOnlyDictionary<int, Features.Map.MapSectionModel> sectionsMap)
+        protected override IReadOnlyList<MapSectionData> InitializeSections(IReadOnlyDictionary<int, BB.Features.Map.MapSectionModel> sectionsMap)
         {
             var sections = base.InitializeSections(sectionsMap);
             // Sections with an index below Skip are excluded from the slots map entirely.

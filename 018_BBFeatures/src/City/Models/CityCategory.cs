@@ -7,6 +7,8 @@ namespace BB.Features.City.Models
         Special,
         Slots,
         Seasonal,
-        SeasonalChallenge
+        SeasonalChallenge,
+        // The legacy map's high roller room (017 Map/Sections).
+        HighRoller
     }
 }

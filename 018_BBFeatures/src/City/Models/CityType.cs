@@ -17,6 +17,9 @@ namespace BB.Features.City.Models
         /// The name of Unknown that the ticket code uses: a city of no type.
         /// </summary>
         None = Unknown,
-        SweepstakesGold = 4
+        SweepstakesGold = 4,
+        // The legacy slots map (017 Map/Slots) names Slots so; its lobby flow reads Bonus.
+        Slot = Slots,
+        Bonus = 5
     }
 }

@@ -33,6 +33,8 @@ namespace BB.Features.Communication.Authentication
         Primary = 25,
         ConnectHub = 26,
         ResetCases = 27,
-        Any = 28
+        Any = 28,
+        // The legacy map and menu panel (017 Map/, Panels/Side/Menu) name MapLobby so.
+        Lobby = MapLobby
     }
 }

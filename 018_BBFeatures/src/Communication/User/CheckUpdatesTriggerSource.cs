@@ -6,6 +6,9 @@ namespace BB.Features.Communication.User
     public enum CheckUpdatesTriggerSource
     {
         None = 0,
-        Lobby = 1
+        Lobby = 1,
+        // The legacy map panel (017 Map/) checks at once and daily.
+        ImmediateCheck = 2,
+        DailyCheck = 3
     }
 }

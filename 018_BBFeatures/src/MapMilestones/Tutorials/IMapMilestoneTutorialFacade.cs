@@ -6,5 +6,12 @@ namespace BB.Features.MapMilestones.Tutorials
     public interface IMapMilestoneTutorialFacade
     {
         bool IsPopupTutorialAvailable { get; }
+
+        /// <summary>
+        /// True until the first star's popup has been shown once.
+        /// </summary>
+        bool CanShowFirstStarReceivedPopup { get; }
+
+        void CompleteFirstStarReceivedStep();
     }
 }

@@ -21,6 +21,13 @@ namespace BB.Features.MapMilestones.Tutorials
                 && IsStepCompleted(TutorialStepId.AnimatedHand)
                 && IsStepCompleted(TutorialStepId.ObjectiveCompleteRewardsTutorial));
 
+        public bool CanShowFirstStarReceivedPopup => !IsStepCompleted(TutorialStepId.FirstStarReceived);
+
+        public void CompleteFirstStarReceivedStep()
+        {
+            _tutorialStepsRepository.CompleteStep(TutorialStepId.FirstStarReceived);
+        }
+
         private bool IsStepCompleted(TutorialStepId stepId)
         {
             return _tutorialStepsRepository.IsStepCompleted(stepId);

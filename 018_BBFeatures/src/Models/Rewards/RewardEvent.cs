@@ -253,7 +253,9 @@ namespace BB.Features.Models.Rewards
         /// <summary>A featured shadow card bought with in-game currency (IacProductPurchaseActionHandler).</summary>
         ShadowCard = 1061,
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
-        Shop = Purchase
+        Shop = Purchase,
+        /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
+        LobbyRecovered = 1062
 
     }
 }

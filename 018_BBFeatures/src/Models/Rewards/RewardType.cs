@@ -242,6 +242,17 @@ namespace BB.Features.Models.Rewards
         WheelSpins = 1093,
         XP = 1094,
         XpByCoins = 1095,
-        BoostLevelUnlocked = 1096
+        BoostLevelUnlocked = 1096,
+        // Older names the legacy map (017 Map/) reads for the kinds above.
+        AwardStars = Stars,
+        AwardCityTicket = RoomTicket,
+        MilestoneUnlocked = MapMilestoneUnlocked,
+        MilestoneProgressAdd = MapMilestoneProgress,
+        CityUnlocked = UnlockCity,
+        // Kinds only the legacy map reads (its lobby result, initial position and gradual unlock).
+        ActivityProgressTokens = 1097,
+        LastBingoCardCompleted = 1098,
+        BingoCardCompleted = 1099,
+        RewardsMapLockOpenedPopupRevealing = 1100
     }
 }

@@ -10,6 +10,8 @@ namespace BB.Features.Resources.Loader
         AskForRetry,
         AskForRetryMandatory,
         TryUntilSuccess,
-        None
+        None,
+        // The legacy map panel (017 Map/) preloads with it.
+        Activity
     }
 }

@@ -14,6 +14,10 @@ namespace BB.Features.Tutorial.Steps
 
         ObjectiveCompleteRewardsTutorial = 11502,
         /// <summary>
+        /// The popup on the first star a bingo city gives (017 Map/Bingo ShowBingoStarGainedPopupCommand).
+        /// </summary>
+        FirstStarReceived = 11503,
+        /// <summary>
         /// Sub-step ids append a digit to the parent id, for example 11502 then 1 gives 115021.
         /// </summary>
         ObjectiveCompleteFirstStepTutorial = 115021,

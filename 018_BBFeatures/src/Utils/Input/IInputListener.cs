@@ -14,7 +14,10 @@ namespace BB.Features.Utils.Input
     public enum InputListenerStrategy
     {
         Propagate,
-        Ignore
+        Ignore,
+        // The legacy map's city unlock animator (017 Map/Bingo) registers these.
+        Preview,
+        Active
     }
 
     /// <summary>
@@ -30,5 +33,8 @@ namespace BB.Features.Utils.Input
         Wheel = 8,
         Gesture = 16,
         Any = uint.MaxValue,
+        // The legacy map's city unlock animator (017 Map/Bingo) listens for these.
+        TapClick = 32,
+        Unlock = 64
     }
 }

@@ -244,6 +244,9 @@ namespace Monosyne.Scene.V3
         /// <summary>The first node with the id in this subtree (this node included), or null.</summary>
         public AbstractNode FindById(string id) => FindById<AbstractNode>(id);
 
+        /// <summary>The node with the id in this subtree, or null.</summary>
+        public AbstractNode this[string id] => FindById(id);
+
 
         public List<T> FindAllById<T>(string id) where T : class
         {
@@ -490,9 +493,6 @@ namespace Monosyne.Scene.V3
             TransformModel = transformModel;
         }
 
-
-        /// <summary>The node with the id in this subtree, or null.</summary>
-        public AbstractNode this[string id] => FindById(id);
     }
 
 

@@ -6,6 +6,8 @@ namespace BB.App.Login.Views.Logout
     public enum LogoutPopupResult
     {
         Logout,
-        Resume
+        Resume,
+        // The menu panel (Panels/Side/Menu) names Logout so.
+        Accepted = Logout
     }
 }

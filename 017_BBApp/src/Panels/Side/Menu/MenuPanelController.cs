@@ -5,6 +5,7 @@ using BB.App.Login.Views.Logout;
 using BB.App.Map;
 using BB.App.Map.Events;
 using BB.Assets;
+using Core;
 using BB.Commands;
 using BB.Controllers;
 using BB.Device;

@@ -35,7 +35,7 @@ namespace BB.App.Panels.Side.Menu
 			{
 				canvas.AddChild(renderNode);
 
-				var operationResult = await _createResourceCommand.ExecuteAsync<Views.ISlotsNewLocationTooltip>(_pathResolver.GetSlotsNewLocationTooltipPath(), Features.Resources.Remote.Models.DownloadSettings.Default, token);
+				var operationResult = await _createResourceCommand.ExecuteAsync<Views.ISlotsNewLocationTooltip>(_pathResolver.GetSlotsNewLocationTooltipPath(), BB.Features.Resources.Remote.Models.DownloadSettings.Default, token);
 
 				// On cancellation the highlight is removed and any tooltip that loaded anyway is
 				// disposed before returning.

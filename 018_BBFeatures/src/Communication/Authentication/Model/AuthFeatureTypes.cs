@@ -12,6 +12,8 @@ namespace BB.Features.Communication.Authentication.Model
         Facebook = 1 << 1,
         OneConnect = 1 << 2,
         Apple = 1 << 3,
-        Guest = 1 << 4
+        Guest = 1 << 4,
+        // No logout: AuthenticatedSessionFactory's default(AuthFeatureTypes); the menu panel hides logout on it.
+        Unavailable = 0
     }
 }

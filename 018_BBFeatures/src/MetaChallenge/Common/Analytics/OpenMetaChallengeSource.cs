@@ -9,6 +9,8 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         FeaturedDock,
         DeepLink,
         ClientMethod,
-        FeaturedSystem
+        FeaturedSystem,
+        // The legacy map's lobby flow (017 Map/) opens the challenge by itself.
+        Autolaunch
     }
 }
