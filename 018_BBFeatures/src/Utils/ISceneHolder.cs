@@ -61,7 +61,14 @@ namespace BB.Features.Utils
         Slots = SlotsMap,
         Slot = SlotsMap,
         // The challenge scene the legacy map's stars processor checks.
-        Challenge = 11
+        Challenge = 11,
+        /// <summary>
+        /// The standalone tutorial's names of its lobby and round scenes (its second phase plays its
+        /// rounds in the round scene too).
+        /// </summary>
+        Lobby = StandaloneLobby,
+        FtueRound = StandaloneRound,
+        SelectBet = StandaloneRound
     }
 
     public enum SearchMode

@@ -172,6 +172,9 @@ namespace BB.UI.ShowingBehavior
         Visibility = ShowActive,
         // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
         ShowingVfx = AnimatedShow,
-        UseBackBlueOverlay = ShowOverlay
+        UseBackBlueOverlay = ShowOverlay,
+        // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
+        ReverseCloseAnimation = CloseRunningState,
+        Behind = DeferDelayed
     }
 }
