@@ -34,6 +34,8 @@ namespace BB.Features.Communication.Authentication
         ConnectHub = 26,
         ResetCases = 27,
         Any = 28,
+        // The legacy map and menu panel (017 Map/, Panels/Side/Menu) name MapLobby so.
+        Lobby = MapLobby,
         // The standalone tutorial's side panel (its login) and menu panel (linking an unauthenticated user).
         Standalone = 29,
         Unauthenticated = 30,
