@@ -8,6 +8,14 @@ namespace BB.Assets
 {
 	public static class UiFactoryExtensions
 	{
+		/// <summary>
+		/// The form the inventory's dauber grid calls (visible:, the factory's initialize).
+		/// </summary>
+		public static TView Create<TView>(this IUiFactory uiFactory, bool visible) where TView : IContentView
+		{
+			return uiFactory.Create<TView>(initialize: visible);
+		}
+
 		public static Task<OperationResult<TView>>
 			CreateOrDisposeAsync<TView>(this IUiFactory uiFactory, string path, CancellationToken token)
 			where TView : IContentView

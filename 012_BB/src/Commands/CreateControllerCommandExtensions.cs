@@ -51,5 +51,18 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 canvas: viewNode ?? parent, container: scope,
                 cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+
+        /// <summary>
+        /// The inventory's open command's form: actions run before the controller is added (as its
+        /// prepare action) and after it (the add action).
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action beforeControllerAdded, Action afterControllerAdded, IViewContext viewContext = null,
+            CancellationToken token = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                prepareAction: beforeControllerAdded == null ? (Action<TController>) null : _ => beforeControllerAdded(),
+                addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
     }
 }

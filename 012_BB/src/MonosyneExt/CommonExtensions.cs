@@ -73,6 +73,14 @@ namespace BB.MonosyneExt
         }
 
         /// <summary>
+        /// The member-since date of the inventory's profile tab, as in "Mar 3, 2021".
+        /// </summary>
+        public static string ToShortMonthDayYear(this DateTime date)
+        {
+            return date.ToString("MMM d, yyyy", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// The UTC time that lies the given span after 1970-01-01 UTC.
         /// </summary>
         public static DateTime FromUnixTime(this TimeSpan sinceUnixEpoch)

@@ -21,6 +21,14 @@ namespace BB.Controllers.MultiTab
         {
         }
 
+        /// <summary>
+        /// The form the inventory's tier tabs call (shouldCache:); the same defaults.
+        /// </summary>
+        public TabConfiguration(bool shouldCache, bool recreateActive = true)
+            : this(shouldCache, recreateActive, false)
+        {
+        }
+
         public TabConfiguration(bool isCacheEnabled, bool recreateActive, bool restartActive = false)
         {
             IsCacheEnabled = isCacheEnabled;

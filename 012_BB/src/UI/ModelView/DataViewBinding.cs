@@ -20,7 +20,7 @@ namespace BB.UI.ModelView
 
         private readonly Dictionary<Type, Size> _sizeHints = new Dictionary<Type, Size>();
 
-        public DataViewBinding(IScrollItemCache scrollItemCache = null) : base(scrollItemCache)
+        public DataViewBinding(IScrollItemCache cache = null) : base(cache)
         {
         }
 

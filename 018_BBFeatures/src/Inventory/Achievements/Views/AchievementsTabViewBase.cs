@@ -74,6 +74,12 @@ namespace BB.Features.Inventory.Achievements.Views
 
         public abstract ContainerNode TabPlaceholder { get; }
 
+        /// <summary>
+        /// Kept on the view; the tab scenes have no claim button or counter node of their own.
+        /// </summary>
+        public bool ClaimButtonVisible { get; set; }
+        public int AchievementsCountValue { get; set; }
+
         protected abstract BitmapTextNode Title { get; }
 
         protected void DoBingoClicked()

@@ -21,5 +21,12 @@ namespace BB.Features.Inventory.Achievements.Views
 		/// Write-only; sets which category the tab shows.
 		/// </summary>
 		public AchievementCategory AchievementCategory { set; }
+
+		/// <summary>
+		/// The claim button's visibility and the achievements counter, which the tab controller
+		/// resets on every start.
+		/// </summary>
+		public bool ClaimButtonVisible { set; }
+		public int AchievementsCountValue { set; }
 	}
 }

@@ -367,7 +367,7 @@ namespace Monosyne.Scene.V3.Widgets
     }
 
 
-    public class SpriteScrollBarNode : AbstractScrollBarNode
+    public class SpriteScrollBarNode : SpriteContentScrollBarNode
     {
         public SpriteScrollBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
@@ -378,7 +378,8 @@ namespace Monosyne.Scene.V3.Widgets
     }
 
 
-    public class SpriteContentScrollBarNode : SpriteScrollBarNode
+    /// <summary>The base of the sprite scroll bars: the inventory's achievement lists take their bar under this type.</summary>
+    public class SpriteContentScrollBarNode : AbstractScrollBarNode
     {
         public SpriteContentScrollBarNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)
         {
