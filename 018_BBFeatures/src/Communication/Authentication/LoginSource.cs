@@ -34,8 +34,6 @@ namespace BB.Features.Communication.Authentication
         ConnectHub = 26,
         ResetCases = 27,
         Any = 28,
-        // The legacy map and menu panel (017 Map/, Panels/Side/Menu) name MapLobby so.
-        Lobby = MapLobby,
         // The standalone tutorial's side panel (its login) and menu panel (linking an unauthenticated user).
         Standalone = 29,
         Unauthenticated = 30,
@@ -43,7 +41,7 @@ namespace BB.Features.Communication.Authentication
         FeaturedPopup = 31,
         FaceliftMenu = 32,
         SocialBubble = 33,
-        // The name of MapLobby that 017's Facelift map lobby flow uses.
+        // The name of MapLobby that 017's legacy map, menu panel and Facelift map lobby flow use.
         Lobby = MapLobby
     }
 }
