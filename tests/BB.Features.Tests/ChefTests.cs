@@ -19,6 +19,9 @@ using BB.Utils;
 using BB.Features.Chef.Infrastructure;
 using BB.Features.Chef.Popup.Main.BannersPanel;
 using BB.Features.Chef.Popup.Leaderboard;
+using BB.Features.Chef.Popup.FoodieMain.Menu;
+using BB.Features.Chef.Popup.FoodieMain.Menu.CategoryRewardsArea;
+using BB.Features.Chef.Popup.FoodieMain.Menu.Item;
 using BB.Features.Chef.Popup.Pantry.IngredientsTable;
 using BB.Features.Chef.Popup.Pantry.PantryPasses;
 using BB.Assets;
@@ -395,6 +398,72 @@ namespace BB.Features.Tests
             var shelf = Assert.Single(shown.Shelves);
             Assert.Equal(new[] { ("tomato", 3L, true), ("cheese", 1L, true) },
                 shelf.Ingredients.Select(i => (i.IngredientModel.Name, i.IngredientModel.Amount, i.IsUnlocked)));
+        }
+
+        /// <summary>Views whose scenes hold nodes of their own (the page's scene holds the menu's placeholder).</summary>
+        private class SceneViews : IUiFactory
+        {
+            private readonly IUiFactory _pageScene;
+            private readonly Dictionary<Type, object> _views;
+            public SceneViews(IUiFactory pageScene, Dictionary<Type, object> views) { _pageScene = pageScene; _views = views; }
+            public TView Create<TView>(bool initialize = true) where TView : IContentView => Create<TView>(null, initialize);
+            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView =>
+                _views.TryGetValue(typeof(TView), out var view) ? (TView)view : _pageScene.Create<TView>(path, initialize);
+            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(); return true; }
+            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(path); return true; }
+        }
+
+        [Fact]
+        public async Task Chef_popup_composed_by_the_chef_module_opens_its_menu_with_the_dishes_and_tier_points_of_the_servers_answer()
+        {
+            var game = new AgeGateTests.TestGame();
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            var answer = (Server)(object)server;
+            // The salad pays 50 credits and 15 tier points; the mission's tooltip picks the features area's tab.
+            answer.Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer
+                .Replace("{ id: 10, amount: 0, cookState: 'ready_to_cook', categoryId: 100 }",
+                    "{ id: 10, amount: 0, cookState: 'ready_to_cook', categoryId: 100, rewards: [ { type_id: 3, amount: 50 }, { type_id: 102, amount: 15 } ] }")
+                .Replace("  tier: {", "  mission: { tooltips: { shouldShowMissionBasketChaseTooltip: true } },\n  tier: {"));
+            var screen = new ChefScreen(game);
+            // The nodes of the main page's and its menu's scenes that the views look up.
+            var scene = new ContainerNode(game);
+            scene.AddChild(new ButtonNode(game) { Id = "back_btn" });
+            scene.AddChild(new ContainerNode(game) { Id = "bg_screen_ph" });
+            scene.AddChild(new ContainerNode(game) { Id = "panel_placeholder" });
+            var menuScene = new ContainerNode(game);
+            menuScene.AddChild(new ContainerNode(game) { Id = "reward_area_container" });
+            var dishes = new ContainerNode(game) { Id = "dishes_placeholder" };
+            menuScene.AddChild(dishes);
+            var progress = new List<string>();
+            var rewardsArea = Answers.Of<IChefMenuCategoryRewardsAreaView>(
+                ("Content", new ContainerNode(game)), ("SetProgress", (Func<object[], object>)(a => { progress.Add(a[0] + "/" + a[1]); return null; })));
+
+            // The dish cells (their scene's templates are not at hand); the table lays one out per dish.
+            IChefMenuDishView dish = null;
+            dish = Answers.Of<IChefMenuDishView>(("WithCache", (Func<object[], object>)(_ => dish)),
+                ("Views", Array.Empty<Monosyne.Components.GameComponent>()));
+            var views = new Dictionary<Type, object>
+            {
+                [typeof(IChefMenuDishView)] = dish,
+                [typeof(IChefMenuView)] = new ChefMenuView(menuScene, null),
+                [typeof(IChefMenuCategoryRewardsAreaView)] = rewardsArea,
+                [typeof(BB.Features.Resources.Remote.RemoteResourceContentView)] = new BB.Features.Resources.Remote.RemoteResourceContentView(new ContainerNode(game), null),
+            };
+
+            var menu = (TableNode)dishes.Children.Single();
+
+            var result = await RunChefAsync(game, server, ChefLink.OpenRestaurant, screen, scene,
+                b => b.RegisterDelegate<IUiFactory>(c => new SceneViews(new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()), views)));
+
+            Assert.True(result.IsCompleted);
+            Assert.IsType<CloseChefControllerResult>(result.Result);
+            Assert.Equal(new[] { "GetDataAsync(5)" }, answer.Calls);
+            Assert.Same(scene, screen.Page.Content);
+            // The menu's table shows each dish's name, credits and tier points; the category's progress counts the cooked dishes.
+            var shown = (BB.Features.Infra.TableModel<ChefMenuDishViewModel>)menu.DataModel;
+            Assert.Equal(new[] { ("salad", 50L, 15L), ("pizza", 0L, 0L) }, Enumerable.Range(0, shown.ColumnsCount)
+                .Select(i => shown.GetItem(new Monosyne.MVC.Index(0, i))).Select(d => (d.Name, d.CreditsAmount, d.TierPointsAmount)));
+            Assert.Equal(new[] { "0/2" }, progress);
         }
     }
 }
