@@ -12,6 +12,9 @@ namespace BB.Features.City.Models
         CollectionPuzzle = 5,
         Puzzles = 6,
         TurnInFromCityProgress = 7,
+        // The inventory achievements' older names for the default collection before a city is known (Card).
+        Stamp = Card,
+        Images = Card,
         // The older name SecondChancePopupControllerFactory reads for the default collection (Card, as elsewhere).
         Standard = Card
     }
