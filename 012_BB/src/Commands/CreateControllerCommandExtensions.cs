@@ -98,7 +98,7 @@ namespace BB.Commands
                 viewContext: viewContext, canvas: contentContainer);
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
-            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode = null,
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode,
             ContainerNode canvas = null, CancellationToken token = default)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode ?? canvas,
