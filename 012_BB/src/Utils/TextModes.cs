@@ -37,6 +37,8 @@ namespace BB.Utils
         // The meta challenge stage and the city tier popup: a reward text in no particular mode.
         None = Default,
         // The dice meta mini game's reward fly-outs: a mode of its own.
-        HideAll = Medium + 1
+        HideAll = Medium + 1,
+        // The coloring editor's reward texts: a mode of its own.
+        Mermaid = Medium + 2
     }
 }

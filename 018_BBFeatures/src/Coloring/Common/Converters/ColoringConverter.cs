@@ -14,6 +14,7 @@ namespace BB.Features.Coloring.Common.Converters
 	using SaveUpGame.Common;
 	using User.Avatar;
 	using Utils;
+	using BB.Utils;
 	using Common.Models.Palette;
 	using Feed.Model;
 	using BB.Features.Common.Extension;
