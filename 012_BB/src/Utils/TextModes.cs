@@ -28,6 +28,11 @@ namespace BB.Utils
         Normal = Default,
         Standard = Default,
         Plain = Default,
+        // The inventory's names: exact credit amounts (Precise, as Long), amounts in plain digits
+        // (WesternDigits, as Default); PaddedHuge, the achievement popup's large amounts, is a mode of its own.
+        Precise = Long,
+        WesternDigits = Default,
+        PaddedHuge = Medium + 2,
         short_num = Short,
         // The quest badge's name for its short amounts.
         ShortPrefix = Short,

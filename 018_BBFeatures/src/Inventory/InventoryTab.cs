@@ -16,6 +16,8 @@ namespace BB.Features.Inventory
 		Stars,
 		// The collection pass winning popup's decor tabs (a city's, the general one).
 		CityDecor,
-		Decor
+		Decor,
+		// The name of UserInfo that 017's Facelift profile widget opens the inventory with.
+		Activities = UserInfo
 	}
 }

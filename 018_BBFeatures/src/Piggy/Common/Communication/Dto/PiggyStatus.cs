@@ -16,6 +16,9 @@ namespace BB.Features.Piggy.Common.Communication.Dto
 		None = Disabled,
 		Inactive = Locked,
 		Collecting = Active,
-		Completed = Maxed
+		Completed = Maxed,
+		// older names: 014's PiggyBingoInfoConverter reads Unknown/MaxedOut
+		Unknown = Disabled,
+		MaxedOut = Maxed
 	}
 }
