@@ -8,6 +8,8 @@ namespace BB.Features.Blast.Common.Models
         Nothing = 0,
         Reward = 1,
         Blast = 2,
-        ExtraPick = 3
+        ExtraPick = 3,
+        // The cell component's name for a pick that reveals nothing.
+        Empty = Nothing
     }
 }
