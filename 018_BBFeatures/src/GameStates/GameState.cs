@@ -16,6 +16,9 @@ namespace BB.Features.GameStates {
         AppAccess,
         HudStart,
         Login,
-        Banned = UserBanned
+        Banned = UserBanned,
+        // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc);
+        // 13 is the legacy map's LevelInProgress.
+        NfcMap = 14
     }
 }

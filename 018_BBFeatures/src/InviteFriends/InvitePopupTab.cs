@@ -8,5 +8,7 @@ namespace BB.Features.InviteFriends
         InviteFriendsTab,
         RallyFriendsTab,
         SearchFriendsTab,
+        // The friends center tab the map friends tutorial (017 Tutorial/Common/Friends) opens on.
+        MyFriends,
     }
 }

@@ -66,7 +66,17 @@ namespace BB.Features.Utils
         /// <summary>
         /// 017's Facelift world: its islands scene.
         /// </summary>
-        Facelift = Islands
+        Facelift = Islands,
+        // The legacy map and games (017 Map/, Games/, Panels/Side/Menu) name one scene per side, the map's.
+        Bingo = BingoMap,
+        Slots = SlotsMap,
+        Slot = SlotsMap,
+        // The map tutorials (017 Tutorial/) name the bingo and slots maps so.
+        Map = BingoMap,
+        MapOverlay = BingoMap,
+        Basic = BingoMap,
+        NodeSlots = SlotsMap,
+        Advanced = SlotsMap
     }
 
     public enum SearchMode

@@ -172,6 +172,12 @@ namespace BB.UI.ShowingBehavior
         Visibility = ShowActive,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
         ReverseCloseAnimation = CloseRunningState,
-        Behind = DeferDelayed
+        Behind = DeferDelayed,
+        // 018's Facelift featured deck (FeaturedDeckShowingBehavior) fades in from the underside to
+        // the upper overlay and out the other way.
+        OpenFadeFromUnderside = FadeIn,
+        OpenFadeToUpper = FadeIn,
+        CloseFadeFromUpper = FadeOut,
+        CloseFadeToUnderside = FadeOut
     }
 }

@@ -44,7 +44,7 @@ namespace BB.App.Teams.Views
             rootNode.FindByIdAndVerify<AbstractButtonNode>("teams_btn").Clicked += () => Clicked();
             _logoStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("logo");
             _logoPlaceholder = rootNode.FindByIdAndVerify<ContainerNode>("placeholder_frame");
-            _logoView = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader, showLoading: true);
+            _logoView = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader);
             _logoPlaceholder.AddChild(_logoView);
             var toolTip = rootNode.FindByIdAndVerify<ControlNode>("tooltip_confirm");
             _lockedTooltipComponent = new TooltipComponent(inputManager, toolTip, toolTip);

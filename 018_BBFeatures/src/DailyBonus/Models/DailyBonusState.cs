@@ -11,5 +11,7 @@ namespace BB.Features.DailyBonus.Models
         ReadyToSpin,
         CoolingDown,
         InWheel,
+        // The name of ReadyToCollect that 017's bingo map daily bonus tutorial reads.
+        Current = ReadyToCollect,
     }
 }

@@ -16,6 +16,8 @@ namespace BB.Features.Ftue.Infrastructure {
         PowerupWidgetByDoubleDaub,
         LobbyPowerupWidget,
         WhereToPlayTutorial,
+        // The big win tutorial the bingo map's mandatory tutorial waits for (017 Tutorial/BingoMap).
+        BigWinTutorialStep,
 
         // Names the standalone tutorial uses for the scripted rounds it plays.
         StandaloneTutorial = ScriptedRound,
@@ -23,6 +25,11 @@ namespace BB.Features.Ftue.Infrastructure {
         // The standalone tutorial completes the started step when the city is selected after the
         // welcome round, and the finished step after its last round.
         CitySelection = PreScriptedRound,
-        Intro = ScriptedRound
+        Intro = ScriptedRound,
+        // The first-time map tutorial's names (017 Tutorial/BingoMap/Ftue): its lobby help, its
+        // first milestone finger and its powerup widget hint.
+        MapHelpBuildings = Lobby,
+        FirstMilestoneNotCompleted = FingerOnFirstMilestoneCities,
+        MapTutorialHintPowerupWidget = LobbyPowerupWidget
     }
 }

@@ -4,6 +4,8 @@ namespace BB.Features.Ftue.Models {
     /// Tutorial segment a player is assigned to.
     /// </summary>
     public enum FtueSegment {
-        OneRoundTutorial
+        OneRoundTutorial,
+        // The segment 017's first-time map tutorial checks.
+        A
     }
 }

@@ -242,6 +242,8 @@ namespace BB.Features.Models.Rewards
         WheelSpins = 1093,
         XP = 1094,
         XpByCoins = 1095,
-        BoostLevelUnlocked = 1096
+        BoostLevelUnlocked = 1096,
+        // The name of UnlockCity that 017's first-time map tutorial reads.
+        Cities = UnlockCity
     }
 }

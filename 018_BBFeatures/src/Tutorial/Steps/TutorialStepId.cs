@@ -79,5 +79,58 @@ namespace BB.Features.Tutorial.Steps
         /// </summary>
         SlotTutorialId = SlotTutorialStepId,
         None = NestedStep,
+
+        /// <summary>
+        /// The names 017's map tutorials give the steps they do not report (nested and placeholder
+        /// steps).
+        /// </summary>
+        Undefined = NestedStep,
+        Unknown = NestedStep,
+        NoId = NestedStep,
+        Empty = NestedStep,
+        /// <summary>
+        /// The first-time map tutorial's daily bonus step, which 018 names FtueLobbyDailyBonus.
+        /// </summary>
+        FtueDailyBonusWithEntering = FtueLobbyDailyBonus,
+        /// <summary>
+        /// The steps of 017's map tutorials (bingo and slots maps, the first-time map tutorial, the
+        /// map milestone, the friends and new friends center tutorials) and its teams badge, after
+        /// the last numbered block.
+        /// </summary>
+        MapTutorialStart = 18005,
+        FocusOnBingoCity,
+        WaitForBingoStep,
+        Bingo,
+        WaitBingoButton,
+        ClickSlots,
+        ClickSeasonal,
+        ChooseYourDock,
+        NewWdsTab,
+        NewXpIcon,
+        DailyBonus,
+        DailyBonusSpotlight,
+        WaitDailyBonusButton,
+        MapRegularWaitForDailyBonus,
+        SpinningRegularWaitFeatureBoardPopup,
+        SpinningRegularWaitFeatureDockCollapsedPopup,
+        Upsell,
+        WelcomeBonus,
+        WelcomeBonusShown,
+        WelcomeBonusSpotlight,
+        WelcomeOffers,
+        WelcomeAndRuleBook,
+        BonusDockHighlighting,
+        SlotTapOnGame,
+        First,
+        FtueMilestoneCityButton,
+        MapFtueWithWinCatalinaClickDailyBonus,
+        MapFtueWithWinCatalinaClickContinueJourney,
+        ClickFriendsIconTut,
+        BsnFriendsSearchTutorial,
+        BsnFriendsProfileTooltipTut,
+        PressSearchButton,
+        PressInboxButton,
+        AcceptFriendshipTooltipTutorialStepId,
+        ClickOnTeamBadge,
     }
 }

@@ -6,6 +6,10 @@ namespace BB.Features.Tutorial.Steps
         /// Continue lets the next step run, while StopTutorial ends the sequence.
         /// </summary>
         Continue,
-        StopTutorial
+        StopTutorial,
+        // The names 017's first-time map daily bonus step sets: its result unless skipped, and skipped
+        // (the rest of the tutorial is completed).
+        Origin = Continue,
+        Skip = StopTutorial
     }
 }

@@ -62,5 +62,9 @@ namespace BB.Features.Teams.Common.Events
 		LeaveTeam,
 		CancelRequest,
 		SwitchTeam,
+		// The names 017's map teams badge reads.
+		Joined = JoinTeam,
+		Left = LeaveTeam,
+		Changed = SwitchTeam,
 	}
 }

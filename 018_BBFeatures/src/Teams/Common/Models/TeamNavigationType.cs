@@ -17,6 +17,8 @@ namespace BB.Features.Teams.Common.Models
 		TeamRequestCenter,
 		InviteToTeamPopup,
 		InvitationsTeamRequestCenter,
-		Stay = None
+		Stay = None,
+		// The name of JoinPopup that 017's map teams badge opens a new team with.
+		JoinTeam = JoinPopup
 	}
 }
