@@ -11,7 +11,9 @@ namespace BB.Commands
     /// <summary>
     /// The call forms of the root controller and the standalone tutorial, which name the command's
     /// parameters otherwise: the canvas as viewNode, canvas or parent, the container as scope, the
-    /// cancellation token as stopToken or token, the add action as onFinished.
+    /// cancellation token as stopToken or token, the add action as onFinished. The joker and pick
+    /// crab name the child's view context childContext or childViewContext, the hidden objects
+    /// tutorials the canvas container or attachPoint.
     /// </summary>
     public static class CreateControllerCommandExtensions
     {
@@ -30,18 +32,19 @@ namespace BB.Commands
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
-            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default)
+            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default,
+            ContainerNode canvas = null, CancellationToken token = default)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext,
-                canvas: viewNode, container: scope, cancellationToken: stopToken);
+                canvas: viewNode ?? canvas, container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, Action onFinished = null,
             IViewContext viewContext = null, ContainerNode viewNode = null, ContainerNode canvas = null,
-            CancellationToken stopToken = default)
+            CancellationToken stopToken = default, CancellationToken token = default)
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TResult>(thisController, addAction: onFinished,
-                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken);
+                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
@@ -51,6 +54,20 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 canvas: viewNode ?? parent, container: scope,
                 cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext childContext = null, IViewContext childViewContext = null, IContainer container = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: childContext ?? childViewContext, container: container);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            ContainerNode container = null, ContainerNode attachPoint = null, IViewContext viewContext = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, canvas: container ?? attachPoint);
 
         // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
         // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
@@ -81,11 +98,10 @@ namespace BB.Commands
                 viewContext: viewContext, canvas: contentContainer);
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
-            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode = null,
-            ContainerNode canvas = null, CancellationToken token = default)
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode,
+            CancellationToken token = default)
             where TController : ControllerBase =>
-            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode ?? canvas,
-                cancellationToken: token);
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode, cancellationToken: token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, CancellationToken token)
@@ -98,5 +114,11 @@ namespace BB.Commands
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: viewContext, canvas: canvas, cancellationToken: token);
+
+        // The bingo room's form: the prepare action as initController, the token as stopToken.
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action<TController> initController, CancellationToken stopToken) where TController : ControllerWithResultBase<TResult>
+            => command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters, initController, cancellationToken: stopToken);
     }
 }

@@ -14,6 +14,9 @@ namespace BB.Features.Inventory
 		FriendAchievements,
 		StarMarketplace,
 		Stars,
+		// The collection pass winning popup's decor tabs (a city's, the general one).
+		CityDecor,
+		Decor,
 		// The name of UserInfo that 017's Facelift profile widget opens the inventory with.
 		Activities = UserInfo
 	}
