@@ -1,3 +1,4 @@
+using BB.Features.Bsn.Nfc;
 using System.Threading.Tasks;
 using BB.Commands;
 using BB.Controllers;

@@ -1,3 +1,4 @@
+using BB.MonosyneExt;
 using System;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Views;

@@ -4,6 +4,7 @@ using BB.App.Tutorial.Common.Friends.Bsn.Models;
 using BB.App.Tutorial.Common.Friends.Bsn.Views;
 using BB.Features.Bsn.Invitations;
 using BB.Features.Events;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 using BB.Features.Tutorial.Steps;
 using BB.MonosyneExt.Utils;
 using Core;

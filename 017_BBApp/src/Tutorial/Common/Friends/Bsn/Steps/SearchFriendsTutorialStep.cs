@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BB.App.Tutorial.Common.Friends.Bsn.Models;
 using BB.App.Tutorial.Common.Friends.Bsn.Views;
 using BB.Features.Events;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;

@@ -1,3 +1,4 @@
+using BB.Features.Tutorial.Views;
 using System;
 using System.Threading.Tasks;
 using BB.Assets;
