@@ -17,8 +17,11 @@ namespace BB.Features.GameStates {
         HudStart,
         Login,
         Banned = UserBanned,
-        // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc);
-        // 13 is the legacy map's LevelInProgress.
+        // The legacy map's animation service (017 Map/Bingo) holds it while a city's progress plays.
+        LevelInProgress = 13,
+        // The legacy map's lobby flow (017 Map/) enters the lobby so when not back from a game.
+        Normal = Lobby,
+        // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc).
         NfcMap = 14
     }
 }
