@@ -72,7 +72,13 @@ namespace BB.Features.Utils
         /// <summary>
         /// 017's Facelift world: its islands scene.
         /// </summary>
-        Facelift = Islands
+        Facelift = Islands,
+        // The map tutorials (017 Tutorial/) name the bingo and slots maps so.
+        Map = BingoMap,
+        MapOverlay = BingoMap,
+        Basic = BingoMap,
+        NodeSlots = SlotsMap,
+        Advanced = SlotsMap
     }
 
     public enum SearchMode

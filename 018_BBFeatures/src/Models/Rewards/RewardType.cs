@@ -253,6 +253,8 @@ namespace BB.Features.Models.Rewards
         ActivityProgressTokens = 1097,
         LastBingoCardCompleted = 1098,
         BingoCardCompleted = 1099,
-        RewardsMapLockOpenedPopupRevealing = 1100
+        RewardsMapLockOpenedPopupRevealing = 1100,
+        // The name of UnlockCity that 017's first-time map tutorial reads.
+        Cities = UnlockCity
     }
 }
