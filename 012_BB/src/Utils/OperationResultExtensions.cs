@@ -42,6 +42,14 @@ namespace BB.Utils
         }
 
         /// <summary>
+        /// The form for a result already awaited (the gradual unlock's tab decoration factory).
+        /// </summary>
+        public static Task<IOperationResult<T>> AsInterfaceAsync<T>(this IOperationResult<T> operation)
+        {
+            return Task.FromResult(operation);
+        }
+
+        /// <summary>
         /// Changes the result's type argument to a base type; the constraint limits TIn to
         /// reference types that derive from TOut.
         /// </summary>

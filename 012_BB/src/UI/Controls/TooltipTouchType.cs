@@ -14,6 +14,11 @@ namespace BB.UI.Controls
         /// <summary>
         /// Another name for Outside: a touch outside the tooltip's nodes.
         /// </summary>
-        OutOfNodes = Outside
+        OutOfNodes = Outside,
+        /// <summary>
+        /// The gradual unlock tab tooltips' name: a touch on the tooltip's background or outside it,
+        /// so any touch (Anywhere).
+        /// </summary>
+        BackgroundAndOut = Anywhere
     }
 }

@@ -3,6 +3,8 @@ namespace BB.Features.City.Models
     public enum CityCategory
     {
         Unknown,
+        // The gradual unlock facade's name for the unknown category.
+        Undefined = Unknown,
         Bingo,
         Special,
         Slots,

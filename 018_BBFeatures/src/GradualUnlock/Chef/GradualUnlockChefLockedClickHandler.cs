@@ -6,6 +6,7 @@ using BB.Features.FeaturedDocks.Infrastructure;
 using BB.Features.GradualUnlock.Infrastructure;
 using BB.Features.GradualUnlock.Model;
 using BB.Features.GradualUnlock.ReachLevelToUnlock;
+using GradualUnlockFeatureState = BB.Features.GradualUnlock.Model.GradualUnlockState;
 
 namespace BB.Features.GradualUnlock.Chef {
 internal class GradualUnlockChefLockedClickHandler : IFeaturedDockCustomClickHandler {

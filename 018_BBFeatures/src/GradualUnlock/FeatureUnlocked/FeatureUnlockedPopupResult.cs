@@ -6,6 +6,8 @@ namespace BB.Features.GradualUnlock.FeatureUnlocked
 	internal enum FeatureUnlockedPopupResult
 	{
 		Close = 0,
-		OpenFeature = 1
+		OpenFeature = 1,
+		// The popup command's name for the "later" choice: the popup closed without opening the feature.
+		UserAction = Close
 	}
 }

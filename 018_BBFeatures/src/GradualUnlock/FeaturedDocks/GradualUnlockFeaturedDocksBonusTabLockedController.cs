@@ -4,6 +4,7 @@ using BB.Features.FeaturedDocks;
 using BB.Features.FeaturedDocks.Events;
 using BB.Features.GradualUnlock.Analytics;
 using BB.Features.GradualUnlock.FeaturedDocks.Views;
+using BB.Features.GradualUnlock.Model;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core;

@@ -7,6 +7,8 @@ namespace BB.Features.GradualUnlock.Model
 	{
 		Locked,
 		Unlocking,
-		Unlocked
+		Unlocked,
+		// The converter's name for a feature the server does not lock (no popup flow): unlocked.
+		NotOpened = Unlocked
 	}
 }
