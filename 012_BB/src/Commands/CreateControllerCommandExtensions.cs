@@ -32,11 +32,10 @@ namespace BB.Commands
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
-            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default,
-            ContainerNode canvas = null, CancellationToken token = default)
+            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext,
-                canvas: viewNode ?? canvas, container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+                canvas: viewNode, container: scope, cancellationToken: stopToken);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, Action onFinished = null,
