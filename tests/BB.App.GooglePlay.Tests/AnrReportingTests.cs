@@ -30,6 +30,7 @@ namespace BB.App.GooglePlay.Tests
             public event Action Paused = delegate { };
             public event Action Resumed = delegate { };
             public event Action Stopped = delegate { };
+            public void Stop() => Stopped();
         }
 
         [Fact]
@@ -77,7 +78,8 @@ namespace BB.App.GooglePlay.Tests
                     builder.Build();
                     container.Resolve<IEventStreamService>().Initialize();
 
-                    new AndroidAnrHandler(new HostApp(), anrDirectory, settingsDirectory).Initialize();
+                    var app = new HostApp();
+                    new AndroidAnrHandler(app, anrDirectory, settingsDirectory).Initialize();
                     LateInitializeEventStreamProvider.EventStream.Flush();
 
                     var report = await server.WaitForRequestAsync(r => r.Body.Contains("Game.FrozenFrame"), TimeSpan.FromSeconds(20));
@@ -85,6 +87,8 @@ namespace BB.App.GooglePlay.Tests
                     Assert.Equal("POST", report.Method);
                     Assert.Equal(GameServerStandIn.EventsPath, report.Path);
                     Assert.Empty(new AndroidAnrStorage(anrDirectory).ReadAll());
+                    // The game stops the ANR watchdog when it stops.
+                    app.Stop();
                 }
             }
             finally
