@@ -17,6 +17,8 @@ namespace BB.Features.Inventory
 		// The collection pass winning popup's decor tabs (a city's, the general one).
 		CityDecor,
 		Decor,
+		// The menu panel (017 Panels/Side/Menu) opens the inventory on it.
+		Booster,
 		// The name of UserInfo that 017's Facelift profile widget opens the inventory with.
 		Activities = UserInfo
 	}

@@ -56,6 +56,12 @@ namespace BB.Features.Utils
         /// Another name of SlotsView, the slot machine's scene, which the slots city tutorial lists.
         /// </summary>
         SlotsGame = SlotsView,
+        // The legacy map and games (017 Map/, Games/, Panels/Side/Menu) name one scene per side, the map's.
+        Bingo = BingoMap,
+        Slots = SlotsMap,
+        Slot = SlotsMap,
+        // The challenge scene the legacy map's stars processor checks.
+        Challenge = 11,
         /// <summary>
         /// The standalone tutorial's names of its lobby and round scenes (its second phase plays its
         /// rounds in the round scene too).

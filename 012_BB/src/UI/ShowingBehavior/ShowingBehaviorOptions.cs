@@ -184,6 +184,9 @@ namespace BB.UI.ShowingBehavior
         ShowWhileIgnoringInputManager = DeferDelayed,
         ShowWhileIgnoringParentState = ShowActive,
         SafeAreaVisible = CloseRunningState,
+        // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
+        ShowingVfx = AnimatedShow,
+        UseBackBlueOverlay = ShowOverlay,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
         ReverseCloseAnimation = CloseRunningState,
         Behind = DeferDelayed,
