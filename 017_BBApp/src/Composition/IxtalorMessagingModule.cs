@@ -19,8 +19,6 @@ using DynamicConfig;
 using BB.Features.Composition.Infra;
 
 using HttpClientFactory = System.Func<System.Net.Http.HttpClient>;
-// The scope names the modules use (GameScopes holds them).
-using Scopes = BB.Features.Composition.GameScopes;
 
 namespace BB.App.Composition
 {

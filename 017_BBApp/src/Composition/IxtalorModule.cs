@@ -23,8 +23,6 @@ using IXTALOR.Stomp.Protocols;
 using IXTALOR.Transports;
 
 using HttpClientFactory = System.Func<System.Net.Http.HttpClient>;
-// The scope names the modules use (GameScopes holds them).
-using Scopes = BB.Features.Composition.GameScopes;
 
 namespace BB.App.Composition
 {
