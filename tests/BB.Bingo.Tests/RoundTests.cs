@@ -170,7 +170,7 @@ namespace BB.Bingo.Tests
         public readonly ContainerNode Canvas;
         public readonly Errors Errors = new Errors();
 
-        public BingoScope(RoomServer server)
+        public BingoScope(RoomServer server, Action<ContainerBuilder> more = null)
         {
             Canvas = new ContainerNode(Game);
             Root.CreateBuilder().Build();
@@ -195,10 +195,14 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance<IBingoRoomLayoutView>(new Layout(Game)).Keyed("BingoRoomLayout");
                 // As the game's infrastructure module registers them, with the signed-in player's session.
                 b.Register<BB.Utils.IColorConverter, BB.Utils.ColorConverter>();
-                var game = new BB.Features.Communication.GameSession { UserInventory = new BB.Features.User.Models.UserInventoryModel() };
+                var game = new BB.Features.Communication.GameSession { UserInventory = new BB.Features.User.Models.UserInventoryModel(), GameInfo = new BB.Features.Models.GameInfoModel() };
                 b.RegisterInstance(game);
-                // The room's session as the city controller registers it on entering a room.
-                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), game));
+                // The room's session as the city controller registers it on entering a room (a
+                // scope with more in it runs the city controller, which registers it itself).
+                if (more == null)
+                    b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), game));
+                else
+                    b.RegisterInstance<Func<int, BB.Features.City.ICityFacade>>(id => Defaults<BB.Features.City.ICityFacade>.With(("City", new BB.Features.City.Models.CityModel { Id = id, Name = "Test City" })));
                 // The game's remote config with nothing set: the room's state machines run soft.
                 b.RegisterInstance(Defaults<global::DynamicConfig.IDynamicConfig>.Create());
                 b.RegisterInstance(Defaults<BB.Ixtalor.IIxtalorSettins>.Create());
@@ -209,6 +213,7 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Features.Resources.ICreateResourceCommand>.Create());
                 b.RegisterInstance<IUiFactory>(new Views(Game));
                 b.RegisterInstance<BB.Features.Infra.IViewProvider<ICustomDauberView>>(new NoDaubers());
+                more?.Invoke(b);
             });
         }
 
@@ -236,8 +241,19 @@ namespace BB.Bingo.Tests
     {
         public static T Create() => Create<T, Defaults<T>>();
 
+        /// <summary>The same blank stand-in with some members answering the given values (by member name).</summary>
+        public static T With(params (string Member, object Value)[] values)
+        {
+            var proxy = Create<T, Defaults<T>>();
+            ((Defaults<T>)(object)proxy)._values = values.ToDictionary(v => v.Member, v => v.Value);
+            return proxy;
+        }
+
+        private Dictionary<string, object> _values;
+
         protected override object Invoke(System.Reflection.MethodInfo method, object[] args)
         {
+            if (_values != null && _values.TryGetValue(method.Name.Replace("get_", ""), out var value)) return value;
             // An out value is a blank too (a lookup that finds nothing).
             foreach (var parameter in method.GetParameters().Where(p => p.IsOut))
             {
@@ -278,7 +294,16 @@ namespace BB.Bingo.Tests
         private readonly Game _game;
         public Views(Game game) => _game = game;
         public TView Create<TView>(bool initialize = true) where TView : IContentView
-            => typeof(TView) == typeof(BB.Bingo.RoomBasis.BingoCards.Card.XpApplier.IXpView) ? (TView)(object)new XpView(_game) : Defaults<IUiFactory>.Create().Create<TView>(initialize);
+            => typeof(TView) == typeof(BB.Bingo.RoomBasis.BingoCards.Card.XpApplier.IXpView) ? (TView)(object)new XpView(_game)
+                : typeof(TView) == typeof(BB.Bingo.City.Preloader.ICancelButtonView) ? (TView)(object)CancelButton()
+                : Defaults<IUiFactory>.Create().Create<TView>(initialize);
+
+        private BB.Bingo.City.Preloader.ICancelButtonView CancelButton()
+        {
+            var root = new ContainerNode(_game);
+            root.AddChild(new ButtonNode(_game) { Id = "cancel_btn" });
+            return new BB.Bingo.City.Preloader.CancelButtonView(root, null);
+        }
         public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
         public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
         public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
@@ -359,10 +384,15 @@ namespace BB.Bingo.Tests
         public Task SendAsync(string command, MessagingServiceRequest request) { Sent.Add(command); return Task.CompletedTask; }
         public void Send(string command, MessagingServiceRequest request) => Sent.Add(command);
 
+        /// <summary>The room the server puts the player in when the room's connection joins it.</summary>
+        public RoomDataModel Room = new RoomDataModel();
+        public RoomConnectionSettings Joined;
+
         public Task<BingoMessagingConnectResult> ConnectAsync(RoomConnectionSettings settings, CancellationToken token)
         {
             IsConnected = true;
-            return Task.FromResult<BingoMessagingConnectResult>(null);
+            Joined = settings;
+            return Task.FromResult(new BingoMessagingConnectResult(true, Room));
         }
 
         public Task<MessagingDisconnectResult> DisconnectAsync(CancellationToken cancellationToken) => DisconnectAsync();
@@ -375,9 +405,11 @@ namespace BB.Bingo.Tests
         {
             RegisterNode(RoomLayoutIds.CardXpAnimationsCanvas, new ReferenceRenderNode(game));
             RegisterNode("mod_animations", new ReferenceRenderNode(game));
+            RegisterNode("cancel_button", new ContainerNode(game));
+            BackgroundSpriteExt = new SpriteNode(game);
         }
 
-        public override SpriteNode BackgroundSpriteExt => null;
+        public override SpriteNode BackgroundSpriteExt { get; }
         public override ContainerNode OverRoomPlaceholder => Content;
         public override ContainerNode OverRoomMidPlaceholder => Content;
         public override ContainerNode UnderRoomPlaceholder => Content;
