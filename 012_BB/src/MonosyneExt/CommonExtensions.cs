@@ -93,9 +93,25 @@ namespace BB.MonosyneExt
             return value.ToString("#,0", CultureInfo.InvariantCulture);
         }
 
+        public static int Clamp(this int value, int min, int max)
+        {
+            return Math.Max(min, Math.Min(max, value));
+        }
+
         public static string ToCommaSeparatedString(this int value)
         {
             return ((long)value).ToCommaSeparatedString();
+        }
+
+        /// <summary>
+        /// Below maxDigits digits the value is shown in full with format, from there on shortened
+        /// as BB.Utils.NumberConverter.ToShort does (e.g. 4, "#,0": 1,234 and 12.3K).
+        /// </summary>
+        public static string ToShortenedString(this long value, int maxDigits, string format)
+        {
+            return Math.Abs(value) < Math.Pow(10, maxDigits)
+                ? value.ToString(format, CultureInfo.InvariantCulture)
+                : BB.Utils.NumberConverter.ToShort(value);
         }
 
         /// <summary>The value rounded to a whole number, then grouped like ToCommaSeparatedString: 1234.6 gives "1,235".</summary>
