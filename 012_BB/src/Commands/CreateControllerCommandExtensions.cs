@@ -20,6 +20,19 @@ namespace BB.Commands
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: viewNode);
 
+        // The legacy HUD's forms (017 Hud/HudController): the canvas as parent.
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, IViewContext viewContext = null, ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters, viewContext: viewContext, canvas: parent);
+
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
+            ContainerNode parent = null, CancellationToken cancellationToken = default)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext, canvas: parent,
+                cancellationToken: cancellationToken);
+
         public static Task<OperationResult<TController>> CreateControllerAsync<TController>(
             this ICreateControllerCommand command, IViewContext viewContext = null, ContainerNode viewNode = null,
             ContainerNode canvas = null, ContainerNode parent = null, IContainer scope = null,

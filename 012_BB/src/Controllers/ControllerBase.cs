@@ -260,6 +260,24 @@ namespace BB.Controllers
         }
 
         /// <summary>
+        /// The map panel's form (releaseTouches:); nothing here holds the removed controller's touches, so it is
+        /// removed as above.
+        /// </summary>
+        public bool RemoveController(ControllerBase controller, bool releaseTouches, bool dispose = true)
+        {
+            return RemoveController(controller, dispose);
+        }
+
+        /// <summary>
+        /// ControllerExtensions' waits and async dispatch under the names controllers call without `this.`.
+        /// </summary>
+        public Task WaitForResultAsync(ControllerWithResultBase executingController) => ControllerExtensions.WaitForResultAsync(this, executingController);
+
+        public Task WaitForResultAsync<T>(ControllerWithResultBase<T> executingController) => ControllerExtensions.WaitForResultAsync(this, executingController);
+
+        public Task DispatchAsyncEventAsync(IAsyncEvent e) => ControllerExtensions.DispatchAsyncEventAsync(this, e);
+
+        /// <summary>
         /// Events go up the tree to the first controller that handles them. An ignored async event
         /// is completed so its sender is not left waiting.
         /// </summary>

@@ -174,6 +174,14 @@ namespace BB.MonosyneExt
 			node.AddContent(child.Content);
 		}
 		
+		/// <summary>
+		/// The HUD's form for its back layer: draw order 0.
+		/// </summary>
+		public static void AddChildWithDrawOrder(this ContainerNode node, AbstractNode child)
+		{
+			AddChildWithDrawOrder(node, child, 0);
+		}
+
 		public static void AddChildWithDrawOrder(this ContainerNode node, AbstractNode child, int drawOrder)
 		{
 			child.DrawOrder = drawOrder;

@@ -77,6 +77,14 @@ namespace BB.Utils
             return this;
         }
 
+        /// <summary>
+        /// The games' form (multiline:); the description stays one line, so the pair is added as above.
+        /// </summary>
+        public ClassDescriptionBuilder WithKeyValue<T>(string key, T value, bool multiline, bool showDefaultValues = false)
+        {
+            return WithKeyValue(key, value, showDefaultValues);
+        }
+
         public ClassDescriptionBuilder WithValues<T>(string key, IEnumerable<T> values)
         {
             if (values != null)

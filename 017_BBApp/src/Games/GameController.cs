@@ -22,6 +22,7 @@ using Ioc;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
+using GameState = BB.Features.GameStates.GameState;
 
 
 namespace BB.App.Games

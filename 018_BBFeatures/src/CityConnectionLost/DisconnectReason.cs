@@ -13,6 +13,8 @@ namespace BB.Features.CityConnectionLost
         InitializationFailed,
         // The legacy map panel (017 Map/) shows these.
         StorageMigration,
-        CityIsBusy
+        CityIsBusy,
+        // The slots game (017 Games/) reports it.
+        UnknownError
     }
 }

@@ -23,6 +23,14 @@ namespace BB.Features.DailyTournaments
             {
                 CanShowRedeemPopup = canShowRedeemPopup;
             }
+
+            /// <summary>
+            /// The legacy map panel's form (fetchWithDelay:): on the map the redeem popup may show, as the
+            /// facelift map's Parameters(true); the controller fetches when it starts, nothing here delays it.
+            /// </summary>
+            public Parameters(bool canShowRedeemPopup = true, bool fetchWithDelay = false) : this(canShowRedeemPopup)
+            {
+            }
         }
 
         private readonly ITournamentService _tournamentService;

@@ -20,6 +20,8 @@ namespace BB.Features.GameStates {
         // The legacy map's animation service (017 Map/Bingo) holds it while a city's progress plays.
         LevelInProgress = 13,
         // The legacy map's lobby flow (017 Map/) enters the lobby so when not back from a game.
-        Normal = Lobby
+        Normal = Lobby,
+        // The legacy games (017 Games/GameController) enter their room's state so.
+        MainUi = Game
     }
 }

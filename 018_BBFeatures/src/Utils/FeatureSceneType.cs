@@ -26,6 +26,8 @@ namespace BB.Features.Utils
 
         #endregion,
         // The legacy map (017 Map/Animations) opened as a feature.
-        Map = 14
+        Map = 14,
+        // The top panel opened as a feature (017 Games/BingoGameController checks it).
+        TopPanel = 15
     }
 }

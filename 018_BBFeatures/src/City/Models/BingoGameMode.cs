@@ -5,6 +5,9 @@ namespace BB.Features.City.Models
         Regular,
         FtueBcs,
         Ftue,
-        Normal
+        Normal,
+        // The legacy HUD (017 Hud/): a room with others is Regular; its scripted tutorial round is played alone.
+        Multiplayer = Regular,
+        Single = 4
     }
 }

@@ -12,6 +12,14 @@ namespace BB.Features.Communication.City
         /// <summary>
         /// Join user and source UUID are optional and default to null.
         /// </summary>
+        /// <summary>
+        /// The legacy HUD's form (017 Hud/HudController): the rooms it opens itself (its scripted round, a city it
+        /// loads) name no join source.
+        /// </summary>
+        public CityConnectionSettings(int cityId) : this(cityId, null)
+        {
+        }
+
         public CityConnectionSettings(int cityId, string joinSource, string joinUserId = null, string sourceUuid = null)
         {
             CityId = cityId;

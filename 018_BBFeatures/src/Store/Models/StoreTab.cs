@@ -17,5 +17,8 @@ namespace BB.Features.Store.Models
         PowerUps,
         Boosts,
         Money,
+        // The legacy games' store tabs (017 Games/GameController).
+        BingoCash = 6,
+        BingoPoints = 7
     }
 }

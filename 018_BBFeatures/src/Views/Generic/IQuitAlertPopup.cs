@@ -13,6 +13,8 @@ namespace BB.Features.Views.Generic
     public enum QuitAlertResult
     {
         Quit,
-        Resume
+        Resume,
+        // The bingo game (017 Games/) reads the confirmation so.
+        YesTapped = Quit
     }
 }

@@ -6,6 +6,8 @@ namespace BB.Features.Chef.Infrastructure.Monitoring
 		/// InsteadOfMap is zero, the default for an unset opening type.
 		/// </summary>
 		InsteadOfMap = 0,
-		RegularPopup = 1
+		RegularPopup = 1,
+		// The legacy HUD (017 Hud/) opens the chef in place of the map, the 0 value.
+		Default = InsteadOfMap
 	}
 }
