@@ -11,7 +11,9 @@ namespace BB.Commands
     /// <summary>
     /// The call forms of the root controller and the standalone tutorial, which name the command's
     /// parameters otherwise: the canvas as viewNode, canvas or parent, the container as scope, the
-    /// cancellation token as stopToken or token, the add action as onFinished.
+    /// cancellation token as stopToken or token, the add action as onFinished. The joker and pick
+    /// crab name the child's view context childContext or childViewContext, the hidden objects
+    /// tutorials the canvas container or attachPoint.
     /// </summary>
     public static class CreateControllerCommandExtensions
     {
@@ -43,18 +45,19 @@ namespace BB.Commands
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
-            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default)
+            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default,
+            ContainerNode canvas = null, CancellationToken token = default)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext,
-                canvas: viewNode, container: scope, cancellationToken: stopToken);
+                canvas: viewNode ?? canvas, container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, Action onFinished = null,
             IViewContext viewContext = null, ContainerNode viewNode = null, ContainerNode canvas = null,
-            CancellationToken stopToken = default)
+            CancellationToken stopToken = default, CancellationToken token = default)
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TResult>(thisController, addAction: onFinished,
-                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken);
+                viewContext: viewContext, canvas: viewNode ?? canvas, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
@@ -64,5 +67,71 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 canvas: viewNode ?? parent, container: scope,
                 cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext childContext = null, IViewContext childViewContext = null, IContainer container = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: childContext ?? childViewContext, container: container);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            ContainerNode container = null, ContainerNode attachPoint = null, IViewContext viewContext = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, canvas: container ?? attachPoint);
+
+        // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
+        // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, Action<TController> onCreated = null, IViewContext viewContext = null,
+            ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, onCreated, viewContext, parent);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, IViewContext viewContext = null,
+            IViewContext popupViewContext = null, ContainerNode contentContainer = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters,
+                viewContext: popupViewContext ?? viewContext, canvas: contentContainer);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, Action<TController> onCreated,
+            IViewContext viewContext = null, ContainerNode parent = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(thisController, parameters, onCreated, viewContext, parent);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase parent, TParameters component,
+            IViewContext viewContext = null, ContainerNode contentContainer = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(parent, component,
+                viewContext: viewContext, canvas: contentContainer);
+
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode,
+            CancellationToken token = default)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode, cancellationToken: token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, cancellationToken: token);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext viewContext, ContainerNode canvas, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, canvas: canvas, cancellationToken: token);
+
+        // The bingo room's form: the prepare action as initController, the token as stopToken.
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action<TController> initController, CancellationToken stopToken) where TController : ControllerWithResultBase<TResult>
+            => command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters, initController, cancellationToken: stopToken);
     }
 }

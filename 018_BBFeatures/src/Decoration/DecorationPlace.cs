@@ -8,6 +8,8 @@ namespace BB.Features.Decoration
         FeaturedDock = 0,
         Map,
         CityAchievement,
+        // 017's Facelift featured deck popup.
+        FullScreenPopup,
         // The legacy map (017 Map/) names the map panel's and the city banner's places so.
         Right = Map,
         MapCityBanner = CityAchievement

@@ -6,6 +6,14 @@ namespace BB.Features.Inventory
 	public enum InventoryMode
 	{
 		User,
-		Friend
+		Friend,
+
+		// Other names of User that the puzzle tab (Owner), the user info tab (CurrentUser) and its
+		// view (View: the own profile, with its connect buttons and flag choice) read, and the
+		// collection pass widget's name for the player's own inventory (Main).
+		Owner = User,
+		CurrentUser = User,
+		View = User,
+		Main = User
 	}
 }

@@ -14,7 +14,12 @@ namespace BB.Features.Inventory
 		FriendAchievements,
 		StarMarketplace,
 		Stars,
+		// The collection pass winning popup's decor tabs (a city's, the general one).
+		CityDecor,
+		Decor,
+		// The name of UserInfo that 017's Facelift profile widget opens the inventory with.
+		Activities = UserInfo,
 		// The menu panel (017 Panels/Side/Menu) opens the inventory on it.
-		Booster
+		Booster = 11
 	}
 }

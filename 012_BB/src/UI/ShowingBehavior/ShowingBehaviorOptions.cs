@@ -83,6 +83,13 @@ namespace BB.UI.ShowingBehavior
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen,
+        // The choose-your-reward popup's and the market's fullscreen popups' names; no showing
+        // behaviour reads them and no bit is free (DECISIONS rule 1), so they share the last bits.
+        Inner = ShowActive,
+        LazyStart = DeferDelayed,
+        TweenTime = CloseRunningState,
+        MovingUp = DeferDelayed,
+        DontSetupNonInteractable = CloseRunningState,
         // The level-up popup's option; nothing reads it, so it shares the bit of the teams' FadeInBlocker.
         FadeCloseOnly = FadeInBlocker,
         // Names the dice and pvp popups set; no showing behaviour reads them either, so the ones
@@ -173,8 +180,36 @@ namespace BB.UI.ShowingBehavior
         // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
         ShowingVfx = AnimatedShow,
         UseBackBlueOverlay = ShowOverlay,
+        // The joker popups' names; nothing reads them: other names of the hide and destroy options.
+        HideOnComplete = AnimatedHide,
+        DisposeOnComplete = DestroyOnHide,
+        // The dice meta mini game's names; nothing reads them, so they share the last bits like the names above.
+        ShowWhileIgnoringInputManager = DeferDelayed,
+        ShowWhileIgnoringParentState = ShowActive,
+        SafeAreaVisible = CloseRunningState,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
         ReverseCloseAnimation = CloseRunningState,
-        Behind = DeferDelayed
+        Behind = DeferDelayed,
+        // The featured deck popup's fade (with the fade settings it sets): other names of FadeIn and FadeOut.
+        OpenFadeFromUnderside = FadeIn,
+        OpenFadeToUpper = FadeIn,
+        CloseFadeFromUpper = FadeOut,
+        CloseFadeToUnderside = FadeOut,
+        // The gradual unlock popups' names; nothing reads them: other names of existing options (the
+        // current screen hidden, the overlay, the animated show and hide, the hide-side name of
+        // BlockUntilShown, the content view active like ActiveAndVisible), or the last bits like the
+        // chef options.
+        DeactivateScreen = HideCurrent,
+        OverlayFlow = ShowOverlay,
+        IntroFlow = AnimatedShow,
+        AnimatePopup = AnimatedShow,
+        OutroFlow = AnimatedHide,
+        PlayAnimated = AnimatedShow,
+        BlockTokenOnHiding = AwaitShowing,
+        SetContentViewActive = ShowActive,
+        ActivateScreens = ShowActive,
+        InactivateFlow = CloseRunningState,
+        QueueWhenBlocked = CloseRunningState,
+        SwitchOfCanvas = DeferDelayed
     }
 }

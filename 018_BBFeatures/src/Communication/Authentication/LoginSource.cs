@@ -34,10 +34,14 @@ namespace BB.Features.Communication.Authentication
         ConnectHub = 26,
         ResetCases = 27,
         Any = 28,
-        // The legacy map and menu panel (017 Map/, Panels/Side/Menu) name MapLobby so.
-        Lobby = MapLobby,
         // The standalone tutorial's side panel (its login) and menu panel (linking an unauthenticated user).
         Standalone = 29,
-        Unauthenticated = 30
+        Unauthenticated = 30,
+        // 017's Facelift lobby: the featured popup, the options menu's login mode popup and the social bubble.
+        FeaturedPopup = 31,
+        FaceliftMenu = 32,
+        SocialBubble = 33,
+        // The name of MapLobby that 017's Facelift map lobby flow, the legacy map and its menu panel use.
+        Lobby = MapLobby
     }
 }

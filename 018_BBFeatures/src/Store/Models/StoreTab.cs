@@ -17,6 +17,8 @@ namespace BB.Features.Store.Models
         PowerUps,
         Boosts,
         Money,
+        // The name of Coins that 017's Facelift coins and power-ups widgets use.
+        Chips = Coins,
         // The legacy games' store tabs (017 Games/GameController).
         BingoCash = 6,
         BingoPoints = 7

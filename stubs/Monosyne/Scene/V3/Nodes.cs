@@ -493,6 +493,11 @@ namespace Monosyne.Scene.V3
             TransformModel = transformModel;
         }
 
+
+        public ContainerNode(Game game, RenderAlignmentMode alignmentMode) : base(game)
+        {
+        }
+
     }
 
 

@@ -10,6 +10,10 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         DeepLink,
         ClientMethod,
         FeaturedSystem,
+        // The deep-link sources the analytics tells apart.
+        AutomationDeeplink,
+        MobearnDeeplink,
+        FavoriteGamesDeeplink,
         // The legacy map's lobby flow (017 Map/) opens the challenge by itself.
         Autolaunch
     }
