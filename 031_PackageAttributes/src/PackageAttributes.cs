@@ -215,7 +215,7 @@ namespace PackageAttributes
         WEIGHT_16777216 = 16777216,
         General = Initial,
         // The menu panel's bundle (017 Panels/Side/Menu MenuPanelPathResolver); no package list names it by weight.
-        CheckpointSmallHD = 1L << 34
+        CheckpointSmallHD = 1L << 38
     }
 }
 

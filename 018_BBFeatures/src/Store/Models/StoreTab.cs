@@ -19,5 +19,8 @@ namespace BB.Features.Store.Models
         Money,
         // The name of Coins that 017's Facelift coins and power-ups widgets use.
         Chips = Coins,
+        // The legacy games' store tabs (017 Games/GameController).
+        BingoCash = 6,
+        BingoPoints = 7
     }
 }
