@@ -133,5 +133,13 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 prepareAction: beforeControllerAdded == null ? (Action<TController>) null : _ => beforeControllerAdded(),
                 addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
+
+        /// <summary>
+        /// 017's Facelift map panel names the canvas parentNode.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, ContainerNode parentNode, IViewContext viewContext)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
     }
 }

@@ -13,6 +13,9 @@ namespace BB.Features.CityConnectionLost
         InitializationFailed,
         // The legacy map panel (017 Map/) shows these.
         StorageMigration,
-        CityIsBusy
+        CityIsBusy,
+        // 017's Facelift map panel: a bingo room message from the next round, and a room not found (code 109).
+        BingoRoomMessageFromNextRound,
+        RoomNotFound
     }
 }

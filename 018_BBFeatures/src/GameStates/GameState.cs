@@ -22,6 +22,12 @@ namespace BB.Features.GameStates {
         // The legacy map's lobby flow (017 Map/) enters the lobby so when not back from a game.
         Normal = Lobby,
         // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc).
-        NfcMap = 14
+        NfcMap = 14,
+        // The names 017's Facelift lobby flow reads: a game loading or running, back on the map from a
+        // game, and the lobby.
+        GameLoading = Game,
+        GameRunning = Game,
+        GameMap = BackToLobby,
+        GameLobby = Lobby
     }
 }

@@ -11,6 +11,8 @@ namespace BB.Features.InGameNotifications
         NfcPlayingFriends,
         InGameNotification,
         // The legacy map panel (017 Map/) disables it while the map starts.
-        All
+        All,
+        // The profile incentive notifications 017's Facelift map panel holds back while it starts.
+        ProfileIncentive
     }
 }

@@ -9,7 +9,9 @@ namespace BB.Features.Tutorial
 
         NotAvailable,
         Completed,
-        Error
+        Error,
+        // The name of Completed that 017's Facelift lobby flow reads (the first-time map tutorial was shown).
+        Started = Completed
 
         #endregion
     }

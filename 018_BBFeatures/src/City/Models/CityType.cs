@@ -20,6 +20,9 @@ namespace BB.Features.City.Models
         SweepstakesGold = 4,
         // The legacy slots map (017 Map/Slots) names Slots so; its lobby flow reads Bonus.
         Slot = Slots,
-        Bonus = 5
+        Bonus = 5,
+        // 017's Facelift lobby: the mystery city its lobby flow shows first, and its featured dock's type.
+        Mystery = 6,
+        Facelift = 7
     }
 }

@@ -9,6 +9,9 @@ namespace BB.Features.Communication.User
         Lobby = 1,
         // The legacy map panel (017 Map/) checks at once and daily.
         ImmediateCheck = 2,
-        DailyCheck = 3
+        DailyCheck = 3,
+        // 017's Facelift map panel: a balance unlocked after a game, and the start of the app.
+        OnBalanceUnlocked = 4,
+        AppStart = 5
     }
 }

@@ -7,6 +7,8 @@ namespace BB.Features.Facelift.Model
     {
         Undefined,
         Classic,
-        Modern
+        Modern,
+        // The lobby setting under which 017's Facelift map panel uses its round result controller.
+        NoBalanceV2
     }
 }

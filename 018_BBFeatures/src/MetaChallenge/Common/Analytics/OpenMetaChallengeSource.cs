@@ -15,6 +15,8 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         MobearnDeeplink,
         FavoriteGamesDeeplink,
         // The legacy map's lobby flow (017 Map/) opens the challenge by itself.
-        Autolaunch
+        Autolaunch,
+        // 017's Facelift lobby flow.
+        Lobby
     }
 }
