@@ -15,6 +15,9 @@ namespace BB.Features.CityConnectionLost
         StorageMigration,
         CityIsBusy,
         // The slots game (017 Games/) reports it.
-        UnknownError
+        UnknownError,
+        // 017's Facelift map panel: a bingo room message from the next round, and a room not found (code 109).
+        BingoRoomMessageFromNextRound,
+        RoomNotFound
     }
 }
