@@ -32,10 +32,11 @@ namespace BB.Commands
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
-            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default)
+            ContainerNode viewNode = null, IContainer scope = null, CancellationToken stopToken = default,
+            ContainerNode canvas = null, CancellationToken token = default)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, viewContext: viewContext,
-                canvas: viewNode, container: scope, cancellationToken: stopToken);
+                canvas: viewNode ?? canvas, container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, Action onFinished = null,
@@ -97,11 +98,10 @@ namespace BB.Commands
                 viewContext: viewContext, canvas: contentContainer);
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
-            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode = null,
-            ContainerNode canvas = null, CancellationToken token = default)
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode rootNode,
+            CancellationToken token = default)
             where TController : ControllerBase =>
-            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode ?? canvas,
-                cancellationToken: token);
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: rootNode, cancellationToken: token);
 
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, CancellationToken token)
@@ -114,5 +114,24 @@ namespace BB.Commands
             where TController : ControllerWithResultBase<TResult> =>
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: viewContext, canvas: canvas, cancellationToken: token);
+
+        // The bingo room's form: the prepare action as initController, the token as stopToken.
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action<TController> initController, CancellationToken stopToken) where TController : ControllerWithResultBase<TResult>
+            => command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters, initController, cancellationToken: stopToken);
+
+        /// <summary>
+        /// The inventory's open command's form: actions run before the controller is added (as its
+        /// prepare action) and after it (the add action).
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action beforeControllerAdded, Action afterControllerAdded, IViewContext viewContext = null,
+            CancellationToken token = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                prepareAction: beforeControllerAdded == null ? (Action<TController>) null : _ => beforeControllerAdded(),
+                addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
     }
 }

@@ -9,6 +9,9 @@ namespace BB.Features.Decoration
         Map,
         CityAchievement,
         // 017's Facelift featured deck popup.
-        FullScreenPopup
+        FullScreenPopup,
+        // The legacy map (017 Map/) names the map panel's and the city banner's places so.
+        Right = Map,
+        MapCityBanner = CityAchievement
     }
 }

@@ -7,6 +7,8 @@ namespace BB.App.Login.Views.Logout
     {
         Logout,
         Resume,
+        // The menu panel (Panels/Side/Menu) names Logout so.
+        Accepted = Logout,
         // The standalone tutorial's menu panel reads the confirmation as Yes.
         Yes = Logout
     }

@@ -13,6 +13,8 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         // The deep-link sources the analytics tells apart.
         AutomationDeeplink,
         MobearnDeeplink,
-        FavoriteGamesDeeplink
+        FavoriteGamesDeeplink,
+        // The legacy map's lobby flow (017 Map/) opens the challenge by itself.
+        Autolaunch
     }
 }
