@@ -106,6 +106,9 @@ namespace BB.Bingo.Tests
                 var city = factory.CreateEx<BingoCityController, CityConnectParameters>(
                     new CityConnectParameters(new CityConnectionSettings(CityId, "lobby"), BingoGameMode.Normal), room.Scope).WithCanvas(room.Canvas).WithContext(viewContext).Build();
                 game.AddController(city);
+                // The server answers once the city is running (an answer during its start would
+                // reach it while it is still Starting, which the game's diving events skip).
+                api.Answer();
 
                 var started = DateTime.UtcNow;
                 while ((server.Joined == null || !game.Events.OfType<BB.Bingo.City.Common.Events.BingoRoomInfoChanged>().Any()) && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
@@ -178,13 +181,16 @@ namespace BB.Bingo.Tests
             public (int, string) Selected;
             public CityApi(SelectRoomResponse room) => _room = room;
 
-            /// <summary>The answer comes over the network: after the city has started.</summary>
-            public async Task<UniformResponse<SelectRoomResponse>> SelectAsync(int cityId, string joinFriendId, string joinSource, string sourceUuid)
+            private readonly TaskCompletionSource<UniformResponse<SelectRoomResponse>> _answer = new TaskCompletionSource<UniformResponse<SelectRoomResponse>>();
+
+            /// <summary>The answer comes over the network: when the test lets it arrive.</summary>
+            public Task<UniformResponse<SelectRoomResponse>> SelectAsync(int cityId, string joinFriendId, string joinSource, string sourceUuid)
             {
                 Selected = (cityId, joinSource);
-                await Task.Delay(10);
-                return new UniformResponse<SelectRoomResponse>(_room);
+                return _answer.Task;
             }
+
+            public void Answer() => _answer.SetResult(new UniformResponse<SelectRoomResponse>(_room));
 
             public Task<UniformResponse<CheckUpdateCityResponse>> CheckUpdateAsync(int cityId) => throw new NotSupportedException();
             public Task<CheckAccessibilityCityResponse> CheckAccessibilityAsync(int cityId) => throw new NotSupportedException();

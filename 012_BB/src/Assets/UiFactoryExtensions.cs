@@ -8,6 +8,16 @@ namespace BB.Assets
 {
 	public static class UiFactoryExtensions
 	{
+		/// <summary>
+		/// The bingo room's call form of <see cref="IUiFactory.Create{TView}(bool)"/>: the view's
+		/// scene is spawned (initialized) unless it is asked for lazily.
+		/// </summary>
+		public static TView Create<TView>(this IUiFactory uiFactory, bool withSpawn = true, bool lazy = false)
+			where TView : IContentView
+		{
+			return uiFactory.Create<TView>(withSpawn && !lazy);
+		}
+
 		public static Task<OperationResult<TView>>
 			CreateOrDisposeAsync<TView>(this IUiFactory uiFactory, string path, CancellationToken token)
 			where TView : IContentView

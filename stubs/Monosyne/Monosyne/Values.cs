@@ -303,6 +303,8 @@ namespace Monosyne
 
         public bool Contains(Vector2D point) => point.X >= X && point.X < X + Width && point.Y >= Y && point.Y < Y + Height;
 
+        public static bool Contains(ref Rectangle rectangle, Vector2D point) => rectangle.Contains(point);
+
         public static void ToSize(in Rectangle rectangle, out Size size) => size = rectangle.Size();
 
         public static bool IsValueEmpty(in Rectangle rectangle) => rectangle.IsEmpty();

@@ -245,7 +245,7 @@ namespace Monosyne.Renderers
 
     public static class Stretch
     {
-        public static Vector2D CalculateScale(StretchMode mode, StretchDirection direction, ref SizeF target, ref SizeF source)
+        public static Vector2D CalculateScale(StretchMode mode, StretchDirection direction, in SizeF target, in SizeF source)
         {
             CalculateScale(mode, direction, target, source, out Vector2D result);
             return result;

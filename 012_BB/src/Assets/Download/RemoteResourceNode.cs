@@ -31,6 +31,11 @@ namespace BB.Assets.Download {
             _repeatableCancellation = new RepeatableCancellationTokenSource();
         }
 
+        /// <summary>The ranks' badge call form: the node starts shown or hidden.</summary>
+        public RemoteResourceNode(Monosyne.Game game, IRemoteResourceLoader loader, bool isVisible, bool fadeAnimationEnabled = true) : this(game, loader, fadeAnimationEnabled) {
+            Visible = isVisible;
+        }
+
         public StretchMode StretchMode {
             get {
                 return _stretchMode;

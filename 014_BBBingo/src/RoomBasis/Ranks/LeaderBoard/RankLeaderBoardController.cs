@@ -345,6 +345,14 @@ internal partial class RankLeaderBoardController : ControllerBase
         _tableModel.RemoveUser(model.user_data_id);
     }
 
+    private void OnTopItemsRemoved(IReadOnlyList<RankPanelItemModel> removedItems)
+    {
+        foreach (var removedItem in removedItems)
+        {
+            RemoveItemFromTopPanel(removedItem);
+        }
+    }
+
     private void RemoveItemFromTopPanel(RankPanelItemModel removedItem)
     {
         _candidatesToTopPanelItems.Push(removedItem);

@@ -1,3 +1,4 @@
+using BB.Assets;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

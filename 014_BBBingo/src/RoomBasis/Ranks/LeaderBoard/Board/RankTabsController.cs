@@ -83,7 +83,7 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board
             // The history rack state component is looked up by tag; expanding the list hides the
             // rack, collapsing shows it.
             _historyRackControlComponent = _bingoRoomLayoutView.GetNode<AbstractNode>(
-                tag: "rack_pl_states") as IControlComponentHolder;
+                "rack_pl_states") as IControlComponentHolder;
 
             // An initially expanded list hides the rack without animation.
             if (_activeList == RankListType.ExpandedList)
@@ -132,8 +132,7 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board
         protected RankListControllerBase BuildController(RankListType listTypeKey)
         {
             return _controllerFactory.CreateExByType<RankListControllerBase>(
-                type: ListControllerTypeMapper[listTypeKey],
-                parentContainer: null)
+                type: ListControllerTypeMapper[listTypeKey])
                 .Set<RankListControllerBase>(c => { c.UserListPlaceholder = RankView.UserListPlaceholder; })
                 .Set<RankListControllerBase>(c => { c.RankUserTableModel = RankUserTableModel; })
                 .Build();
@@ -194,17 +193,17 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board
 
         private Task ExpandAsync()
         {
-            return _historyRackControlComponent.ToStateAsync(stateTag: "hide");
+            return _historyRackControlComponent.ToStateAsync("hide");
         }
 
         private void ExpandImmediately()
         {
-            _historyRackControlComponent.ToState(stateTag: "hide_static");
+            _historyRackControlComponent.ToState("hide_static");
         }
         
         private void Collapse()
         {
-            _historyRackControlComponent.ToState(stateTag: "show");
+            _historyRackControlComponent.ToState("show");
         }
     }
 }

@@ -8,6 +8,7 @@ using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList.Views;
 using BB.Commands;
 using BB.Controllers;
 using BB.UI;
+using ShowingBehavior = BB.UI.ShowingBehavior;
 
 namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board
 {

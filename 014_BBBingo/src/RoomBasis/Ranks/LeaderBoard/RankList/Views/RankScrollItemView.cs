@@ -1,3 +1,4 @@
+using BB.Assets;
 using System.Collections.Generic;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
