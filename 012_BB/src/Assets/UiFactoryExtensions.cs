@@ -18,6 +18,14 @@ namespace BB.Assets
 			return uiFactory.Create<TView>(withSpawn && !lazy);
 		}
 
+		/// <summary>
+		/// The form the inventory's dauber grid calls (visible:, the factory's initialize).
+		/// </summary>
+		public static TView Create<TView>(this IUiFactory uiFactory, bool visible) where TView : IContentView
+		{
+			return uiFactory.Create<TView>(initialize: visible);
+		}
+
 		public static Task<OperationResult<TView>>
 			CreateOrDisposeAsync<TView>(this IUiFactory uiFactory, string path, CancellationToken token)
 			where TView : IContentView
@@ -30,6 +38,16 @@ namespace BB.Assets
 			where TView : IContentView
 		{
 			return CreateOrDisposeAsync<TView>(() => uiFactory.Create<TView>(), token);
+		}
+
+		/// <summary>
+		/// The map's forms (instant:, inStack:): the view is created and initialized at once, as
+		/// Create&lt;TView&gt;() does; this factory keeps no stack of views.
+		/// </summary>
+		public static TView Create<TView>(this IUiFactory uiFactory, bool instant = false, bool inStack = false)
+			where TView : IContentView
+		{
+			return uiFactory.Create<TView>();
 		}
 
 		/// <summary>

@@ -31,9 +31,13 @@ namespace BB.Assets.Download {
             _repeatableCancellation = new RepeatableCancellationTokenSource();
         }
 
-        /// <summary>The ranks' badge call form: the node starts shown or hidden.</summary>
-        public RemoteResourceNode(Monosyne.Game game, IRemoteResourceLoader loader, bool isVisible, bool fadeAnimationEnabled = true) : this(game, loader, fadeAnimationEnabled) {
-            Visible = isVisible;
+        /// <summary>
+        /// The map panel's form: preserveAspectRatio fits the view keeping its aspect ratio.
+        /// </summary>
+        public RemoteResourceNode(Monosyne.Game game, IRemoteResourceLoader loader, bool preserveAspectRatio, bool fadeAnimationEnabled = true) : this(game, loader, fadeAnimationEnabled) {
+            if (preserveAspectRatio) {
+                _stretchMode = StretchMode.Uniform;
+            }
         }
 
         public StretchMode StretchMode {

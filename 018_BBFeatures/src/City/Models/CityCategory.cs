@@ -3,10 +3,14 @@ namespace BB.Features.City.Models
     public enum CityCategory
     {
         Unknown,
+        // The gradual unlock facade's name for the unknown category.
+        Undefined = Unknown,
         Bingo,
         Special,
         Slots,
         Seasonal,
-        SeasonalChallenge
+        SeasonalChallenge,
+        // The legacy map's high roller room (017 Map/Sections).
+        HighRoller
     }
 }

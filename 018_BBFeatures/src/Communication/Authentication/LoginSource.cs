@@ -41,7 +41,7 @@ namespace BB.Features.Communication.Authentication
         FeaturedPopup = 31,
         FaceliftMenu = 32,
         SocialBubble = 33,
-        // The name of MapLobby that 017's Facelift map lobby flow uses.
+        // The name of MapLobby that 017's legacy map, menu panel and Facelift map lobby flow use.
         Lobby = MapLobby
     }
 }
