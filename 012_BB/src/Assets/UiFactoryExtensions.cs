@@ -9,16 +9,6 @@ namespace BB.Assets
 	public static class UiFactoryExtensions
 	{
 		/// <summary>
-		/// The bingo room's call form of <see cref="IUiFactory.Create{TView}(bool)"/>: the view's
-		/// scene is spawned (initialized) unless it is asked for lazily.
-		/// </summary>
-		public static TView Create<TView>(this IUiFactory uiFactory, bool withSpawn = true, bool lazy = false)
-			where TView : IContentView
-		{
-			return uiFactory.Create<TView>(withSpawn && !lazy);
-		}
-
-		/// <summary>
 		/// The form the inventory's dauber grid calls (visible:, the factory's initialize).
 		/// </summary>
 		public static TView Create<TView>(this IUiFactory uiFactory, bool visible) where TView : IContentView
@@ -42,12 +32,14 @@ namespace BB.Assets
 
 		/// <summary>
 		/// The map's forms (instant:, inStack:): the view is created and initialized at once, as
-		/// Create&lt;TView&gt;() does; this factory keeps no stack of views.
+		/// Create&lt;TView&gt;() does; this factory keeps no stack of views. The bingo room's forms
+		/// (withSpawn:, lazy:): the view's scene is spawned (initialized) unless asked for lazily.
 		/// </summary>
-		public static TView Create<TView>(this IUiFactory uiFactory, bool instant = false, bool inStack = false)
+		public static TView Create<TView>(this IUiFactory uiFactory, bool instant = false, bool inStack = false,
+			bool withSpawn = true, bool lazy = false)
 			where TView : IContentView
 		{
-			return uiFactory.Create<TView>();
+			return uiFactory.Create<TView>(withSpawn && !lazy);
 		}
 
 		/// <summary>
