@@ -16,6 +16,13 @@ namespace ContentSystem
         private readonly Dictionary<string, ContentNode> _map;
 
 
+        /// <summary>
+        /// The game's content provider's form (017 BingoBlitzGame): nothing else to run on dispose.
+        /// </summary>
+        public ContentHierarchy(ContentNode root) : this(root, null)
+        {
+        }
+
         public ContentHierarchy(ContentNode root, Action onDispose, bool externallyOwned = false)
         {
             _onDispose = onDispose;

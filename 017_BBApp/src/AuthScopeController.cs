@@ -74,6 +74,7 @@ using EventStream;
 using BB.Features.Splash;
 using BB.MonosyneExt;
 using XLog;
+using GameState = BB.Features.GameStates.GameState;
 
 namespace BB.App
 {

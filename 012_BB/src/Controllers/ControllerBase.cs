@@ -277,6 +277,8 @@ namespace BB.Controllers
 
         public Task DispatchAsyncEventAsync(IAsyncEvent e) => ControllerExtensions.DispatchAsyncEventAsync(this, e);
 
+        public void RemoveIfNotNull(ControllerBase controllerToRemove, bool dispose = true) => ControllerExtensions.RemoveIfNotNull(this, controllerToRemove, dispose);
+
         /// <summary>
         /// Events go up the tree to the first controller that handles them. An ignored async event
         /// is completed so its sender is not left waiting.

@@ -37,6 +37,13 @@ namespace BB.App.Login
         /// </summary>
         public readonly PreliminaryAuthenticationData PreliminaryAuthentication;
 
+        /// <summary>
+        /// RootController's form after a closed session: no preliminary authentication.
+        /// </summary>
+        public LoginControllerParameters(LoginScreenMode mode, LoginData data) : this(mode, data, null)
+        {
+        }
+
         public LoginControllerParameters( LoginScreenMode mode, LoginData data, PreliminaryAuthenticationData preliminaryAuthentication )
         {
             this.Mode = mode;

@@ -27,5 +27,7 @@ namespace BB.Features.Idfa
         Denied,
         Restricted,
         NotDetermined,
+        // RootController's name of None: no status asked yet.
+        Unspecified = None
     }
 }

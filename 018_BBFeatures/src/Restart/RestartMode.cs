@@ -7,6 +7,11 @@ namespace BB.Features.Restart
   {
     Restart,
     RestartAndLogin,
-    Exit
+    Exit,
+    // The game's first run (BingoBlitzGame) restarts nothing; a refused age check ends the root keeping the game's services.
+    None = 3,
+    KeepServices = 4,
+    // BingoBlitzGame ends the app on it.
+    Terminate = Exit
   }
 }

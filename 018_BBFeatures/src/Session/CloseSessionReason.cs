@@ -16,5 +16,13 @@ public enum CloseSessionReason
     Relogin,
     Reconnect,
     DeviceBan,
-    FacebookLogin = SocialLogin
+    FacebookLogin = SocialLogin,
+    // RootController's and AuthScopeController's names: the login reasons above, and reasons of their own.
+    Social = SocialLogin,
+    OneConnect = OneConnectLogin,
+    Apple = AppleLogin,
+    Unknown = 7,
+    Google = 8,
+    Restart = 9,
+    GrandPerksLogout = 10
 }

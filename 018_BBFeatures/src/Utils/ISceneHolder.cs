@@ -72,7 +72,9 @@ namespace BB.Features.Utils
         /// <summary>
         /// 017's Facelift world: its islands scene.
         /// </summary>
-        Facelift = Islands
+        Facelift = Islands,
+        // AuthScopeController hides the scene behind the menu while the session loads.
+        Menu = 12
     }
 
     public enum SearchMode

@@ -376,7 +376,7 @@ namespace Monosyne
     /// <summary>A node aligned to the screen edges by its horizontal and vertical alignment, with padding.</summary>
     public class ScreenAlignmentNode : ContainerNode
     {
-        public static readonly Rectangle DefaultPadding = Rectangle.Empty;
+        public static Rectangle DefaultPadding = Rectangle.Empty;
 
 
         public ScreenAlignmentNode(Game game, int sortingLayer = 0) : base(game, sortingLayer)

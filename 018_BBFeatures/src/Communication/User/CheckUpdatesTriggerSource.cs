@@ -9,6 +9,8 @@ namespace BB.Features.Communication.User
         Lobby = 1,
         // The legacy map panel (017 Map/) checks at once and daily.
         ImmediateCheck = 2,
-        DailyCheck = 3
+        DailyCheck = 3,
+        // AuthScopeController checks once when the session starts.
+        Init = 4
     }
 }

@@ -7,6 +7,8 @@ namespace BB.Features.Facelift.Model
     {
         Undefined,
         Classic,
-        Modern
+        Modern,
+        // AuthScopeController's name of the facelift world map.
+        World = Modern
     }
 }

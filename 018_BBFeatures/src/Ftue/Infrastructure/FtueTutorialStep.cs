@@ -23,6 +23,8 @@ namespace BB.Features.Ftue.Infrastructure {
         // The standalone tutorial completes the started step when the city is selected after the
         // welcome round, and the finished step after its last round.
         CitySelection = PreScriptedRound,
-        Intro = ScriptedRound
+        Intro = ScriptedRound,
+        // AuthScopeController's name of the tutorial city's round.
+        Bingo = ScriptedRound
     }
 }
