@@ -12,6 +12,8 @@ namespace BB.Features.Communication.User
         DailyCheck = 3,
         // 017's Facelift map panel: a balance unlocked after a game, and the start of the app.
         OnBalanceUnlocked = 4,
-        AppStart = 5
+        AppStart = 5,
+        // AuthScopeController checks once when the session starts.
+        Init = 6
     }
 }

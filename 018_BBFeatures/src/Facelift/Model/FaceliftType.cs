@@ -9,6 +9,8 @@ namespace BB.Features.Facelift.Model
         Classic,
         Modern,
         // The lobby setting under which 017's Facelift map panel uses its round result controller.
-        NoBalanceV2
+        NoBalanceV2,
+        // AuthScopeController's name of the facelift world map.
+        World = Modern
     }
 }
