@@ -751,7 +751,7 @@ namespace BB.App.Facelift.Map
                 {
                     using (await _sessionUpdateService.LockAsync())
                     {
-                        await DispatchAsyncEventAsync(new GameStartRequestedEvent(settings, cityModel.Type));
+                        await this.DispatchAsyncEventAsync(new GameStartRequestedEvent(settings, cityModel.Type));
                     }
                 }
             }
