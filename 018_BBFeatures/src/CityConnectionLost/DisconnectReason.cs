@@ -14,6 +14,8 @@ namespace BB.Features.CityConnectionLost
         // The legacy map panel (017 Map/) shows these.
         StorageMigration,
         CityIsBusy,
+        // The slots game (017 Games/) reports it.
+        UnknownError,
         // 017's Facelift map panel: a bingo room message from the next round, and a room not found (code 109).
         BingoRoomMessageFromNextRound,
         RoomNotFound

@@ -23,6 +23,8 @@ namespace BB.Features.GameStates {
         Normal = Lobby,
         // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc).
         NfcMap = 14,
+        // The legacy games (017 Games/GameController) enter their room's state so.
+        MainUi = Game,
         // The names 017's Facelift lobby flow reads: a game loading or running, back on the map from a
         // game, and the lobby.
         GameLoading = Game,
