@@ -24,6 +24,12 @@ namespace BB.Features.GameStates {
         // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc).
         NfcMap = 14,
         // The legacy games (017 Games/GameController) enter their room's state so.
-        MainUi = Game
+        MainUi = Game,
+        // The names 017's Facelift lobby flow reads: a game loading or running, back on the map from a
+        // game, and the lobby.
+        GameLoading = Game,
+        GameRunning = Game,
+        GameMap = BackToLobby,
+        GameLobby = Lobby
     }
 }

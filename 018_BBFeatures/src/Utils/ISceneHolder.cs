@@ -78,7 +78,9 @@ namespace BB.Features.Utils
         MapOverlay = BingoMap,
         Basic = BingoMap,
         NodeSlots = SlotsMap,
-        Advanced = SlotsMap
+        Advanced = SlotsMap,
+        // AuthScopeController hides the scene behind the menu while the session loads.
+        Menu = 12
     }
 
     public enum SearchMode

@@ -30,6 +30,8 @@ namespace BB.Features.Ftue.Infrastructure {
         // first milestone finger and its powerup widget hint.
         MapHelpBuildings = Lobby,
         FirstMilestoneNotCompleted = FingerOnFirstMilestoneCities,
-        MapTutorialHintPowerupWidget = LobbyPowerupWidget
+        MapTutorialHintPowerupWidget = LobbyPowerupWidget,
+        // AuthScopeController's name of the tutorial city's round.
+        Bingo = ScriptedRound
     }
 }
