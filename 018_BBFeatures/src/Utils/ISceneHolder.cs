@@ -74,7 +74,13 @@ namespace BB.Features.Utils
         /// </summary>
         Facelift = Islands,
         // AuthScopeController hides the scene behind the menu while the session loads.
-        Menu = 12
+        Menu = 12,
+        // The map tutorials (017 Tutorial/) name the bingo and slots maps so.
+        Map = BingoMap,
+        MapOverlay = BingoMap,
+        Basic = BingoMap,
+        NodeSlots = SlotsMap,
+        Advanced = SlotsMap
     }
 
     public enum SearchMode

@@ -177,9 +177,6 @@ namespace BB.UI.ShowingBehavior
         // nothing reads Visibility, so it is another name of ShowActive like ActiveAndVisible.
         Move = MoveIn | MoveOut,
         Visibility = ShowActive,
-        // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
-        ShowingVfx = AnimatedShow,
-        UseBackBlueOverlay = ShowOverlay,
         // The joker popups' names; nothing reads them: other names of the hide and destroy options.
         HideOnComplete = AnimatedHide,
         DisposeOnComplete = DestroyOnHide,
@@ -187,6 +184,9 @@ namespace BB.UI.ShowingBehavior
         ShowWhileIgnoringInputManager = DeferDelayed,
         ShowWhileIgnoringParentState = ShowActive,
         SafeAreaVisible = CloseRunningState,
+        // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
+        ShowingVfx = AnimatedShow,
+        UseBackBlueOverlay = ShowOverlay,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
         ReverseCloseAnimation = CloseRunningState,
         Behind = DeferDelayed,

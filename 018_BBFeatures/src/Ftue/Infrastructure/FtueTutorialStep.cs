@@ -16,6 +16,8 @@ namespace BB.Features.Ftue.Infrastructure {
         PowerupWidgetByDoubleDaub,
         LobbyPowerupWidget,
         WhereToPlayTutorial,
+        // The big win tutorial the bingo map's mandatory tutorial waits for (017 Tutorial/BingoMap).
+        BigWinTutorialStep,
 
         // Names the standalone tutorial uses for the scripted rounds it plays.
         StandaloneTutorial = ScriptedRound,
@@ -25,6 +27,11 @@ namespace BB.Features.Ftue.Infrastructure {
         CitySelection = PreScriptedRound,
         Intro = ScriptedRound,
         // AuthScopeController's name of the tutorial city's round.
-        Bingo = ScriptedRound
+        Bingo = ScriptedRound,
+        // The first-time map tutorial's names (017 Tutorial/BingoMap/Ftue): its lobby help, its
+        // first milestone finger and its powerup widget hint.
+        MapHelpBuildings = Lobby,
+        FirstMilestoneNotCompleted = FingerOnFirstMilestoneCities,
+        MapTutorialHintPowerupWidget = LobbyPowerupWidget
     }
 }

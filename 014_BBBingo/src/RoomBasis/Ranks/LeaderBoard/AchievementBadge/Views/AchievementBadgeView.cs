@@ -23,7 +23,7 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.AchievementBadge.Views
             IRemoteResourceLoader remoteResourceLoader
             ) : base(rootNode, contentManager)
         {
-            _badgeView = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader, isVisible: true);
+            _badgeView = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader) { Visible = true };
             // FindByIdAndVerify is used so a missing placeholder node is reported at construction.
             _badgePlaceholder = _rootNode.FindByIdAndVerify<ControlNode>("completion_badge_placeholder");
             _badgePlaceholder.AddChild(_badgeView);
