@@ -73,14 +73,14 @@ namespace BB.Features.Utils
         /// 017's Facelift world: its islands scene.
         /// </summary>
         Facelift = Islands,
-        // AuthScopeController hides the scene behind the menu while the session loads.
-        Menu = 12,
         // The map tutorials (017 Tutorial/) name the bingo and slots maps so.
         Map = BingoMap,
         MapOverlay = BingoMap,
         Basic = BingoMap,
         NodeSlots = SlotsMap,
-        Advanced = SlotsMap
+        Advanced = SlotsMap,
+        // AuthScopeController hides the scene behind the menu while the session loads.
+        Menu = 12
     }
 
     public enum SearchMode

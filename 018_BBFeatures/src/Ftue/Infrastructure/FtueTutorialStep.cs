@@ -26,12 +26,12 @@ namespace BB.Features.Ftue.Infrastructure {
         // welcome round, and the finished step after its last round.
         CitySelection = PreScriptedRound,
         Intro = ScriptedRound,
-        // AuthScopeController's name of the tutorial city's round.
-        Bingo = ScriptedRound,
         // The first-time map tutorial's names (017 Tutorial/BingoMap/Ftue): its lobby help, its
         // first milestone finger and its powerup widget hint.
         MapHelpBuildings = Lobby,
         FirstMilestoneNotCompleted = FingerOnFirstMilestoneCities,
-        MapTutorialHintPowerupWidget = LobbyPowerupWidget
+        MapTutorialHintPowerupWidget = LobbyPowerupWidget,
+        // AuthScopeController's name of the tutorial city's round.
+        Bingo = ScriptedRound
     }
 }
