@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace InAppPurchases
@@ -8,5 +9,6 @@ namespace InAppPurchases
         /// Looks up a product by its catalog name.
         /// </summary>
         Task<Product> GetProduct(string productName);
+        Task<IReadOnlyDictionary<string, Product>> GetProducts(bool forceRefresh = false);
     }
 }

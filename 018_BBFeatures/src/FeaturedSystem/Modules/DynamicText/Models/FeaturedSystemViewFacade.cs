@@ -200,6 +200,11 @@ namespace BB.Features.FeaturedSystem.Features.Content
         /// resolved inside and can be cancelled.
         /// </summary>
         Task<string> FormatPriceAsync(ActionModel action, string originalPrice, FontName font, Func<string, FontName, bool> supportsFormattedPriceWithCurrencySymbol, System.Threading.CancellationToken token);
+        /// <summary>
+        /// The currency code of the store's prices; empty when no product is available or the
+        /// token is cancelled.
+        /// </summary>
+        Task<string> GetCurrencyCodeAsync(System.Threading.CancellationToken token);
     }
 }
 

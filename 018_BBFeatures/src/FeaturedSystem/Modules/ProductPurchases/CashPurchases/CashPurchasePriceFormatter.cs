@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.Assets.Common;
@@ -66,6 +67,21 @@ namespace BB.Features.FeaturedSystem.Modules.ProductPurchases.CashPurchases
             }
 
             return label;
+        }
+
+        /// <summary>
+        /// The store prices every product in the same currency, so the first available one gives
+        /// the code.
+        /// </summary>
+        public async Task<string> GetCurrencyCodeAsync(CancellationToken token)
+        {
+            var products = await _productProvider.GetProducts();
+            if (token.IsCancellationRequested)
+            {
+                return string.Empty;
+            }
+
+            return products.Values.FirstOrDefault(p => p.IsAvailable)?.CurrencyCode ?? string.Empty;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using BB.Features.Assets.Common;
+using BB.Features.Models.Piggy;
 using BB.UI.Controls;
 using Monosyne;
 
@@ -17,5 +18,9 @@ namespace BB.Features.Piggy.Common.Views.TopPanel
         /// Shows the credit count and the price together.
         /// </summary>
         void SetStatusText(int creditsAmount, string priceLabel);
+        /// <summary>
+        /// Shows the piggy's credit count with the store's currency code.
+        /// </summary>
+        void SetData(PiggyInfoModel info, string currencyCode);
     }
 }

@@ -44,5 +44,10 @@ namespace BB.Features.Piggy.Common.Views.TopPanel
             _credits.ChangeText(creditsAmount.ToCommaSeparatedString());
             _value.ChangeText(priceLabel);
         }
+
+        public void SetData(PiggyInfoModel info, string currencyCode)
+        {
+            SetStatusText(info.CreditsAmount, currencyCode);
+        }
     }
 }
