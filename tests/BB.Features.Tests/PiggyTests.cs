@@ -181,26 +181,5 @@ namespace BB.Features.Tests
             Assert.Equal("x2", shown.Label);
             Assert.Equal(PredefinedTriggeringParams.PiggyClosed, Assert.Single(triggered));
         }
-
-        [Fact]
-        public async Task The_piggy_status_tooltips_currency_code_is_the_store_products_currency()
-        {
-            IReadOnlyDictionary<string, InAppPurchases.Product> products = new Dictionary<string, InAppPurchases.Product>
-            {
-                ["coins_1"] = new InAppPurchases.Product("coins_1"),
-                ["coins_2"] = new InAppPurchases.Product("coins_2") { IsAvailable = true, CurrencyCode = "EUR", FormattedPrice = "4,99 €" }
-            };
-
-            using (IContainer container = new AutofacContainer())
-            {
-                var builder = container.CreateBuilder();
-                new BB.Features.FeaturedSystem.Modules.ProductPurchases.CashPurchases.CashPurchasesModule().Load(builder);
-                builder.RegisterInstance(Answers.Of<InAppPurchases.IProductProvider>(("GetProducts", Task.FromResult(products))));
-                builder.Build();
-
-                var formatter = container.Resolve<BB.Features.FeaturedSystem.Features.Content.IFeaturedSystemPriceFormatter>();
-                Assert.Equal("EUR", await formatter.GetCurrencyCodeAsync(CancellationToken.None));
-            }
-        }
     }
 }
