@@ -38,5 +38,23 @@ namespace BB.Features.FeaturedDocks
 		public readonly EventSource<ItemType> FeatureIconUnlocked = new EventSource<ItemType>();
 
 		public readonly HistoricalEventSource BonusTabUnlocked = new HistoricalEventSource();
+
+		public readonly FeaturedDockDocument FeaturedDockDocument = new FeaturedDockDocument();
+
+		/// <summary>
+		/// Stores the configuration in the document; raises ConfigurationUpdated when asked to.
+		/// </summary>
+		public void UpdateConfiguration(FeaturedDocksConfiguration configuration, bool notify)
+		{
+			FeaturedDockDocument.Configuration = configuration;
+
+			if (notify)
+				FeaturedDockDocument.ConfigurationUpdated.Raise(configuration);
+		}
+
+		/// <summary>
+		/// Delivers the special events tab unlock to the document's event stream as a SpecialEvents item.
+		/// </summary>
+		public void Publish(SpecialEventTabUnlockedEvent e) => FeaturedDockDocument.EventStream.Raise(ItemType.SpecialEvents);
 	}
 }

@@ -19,6 +19,7 @@ namespace BB.Features.FeaturedDocks
 		private readonly IFeaturedDockValidator _validator;
 		private readonly IFeaturedDocksSettings _settings;
 		private readonly IFeaturedDocksBadgeDataRepository _featuredDocksBadgeDataRepository;
+		private readonly FeaturedDocksConfiguration _configuration = new FeaturedDocksConfiguration();
 
 		public event Action ConfigurationUpdated = delegate { };
 
@@ -43,6 +44,15 @@ namespace BB.Features.FeaturedDocks
 		public Task<FeaturedDockConfiguration> GetAsync(CityType type, CancellationToken token)
 		{
 			return GetInternalAsync(type, token);
+		}
+
+		public FeaturedDocksConfiguration Get() => _configuration;
+
+		public async Task<ItemType> GetFeaturedItemTypeAsync()
+		{
+			var configuration = await GetBingoConfigurationAsync(CancellationToken.None);
+
+			return configuration.CollapsedItems.FirstOrDefault()?.Type ?? default(ItemType);
 		}
 
 		public void ForceConfigurationUpdate()

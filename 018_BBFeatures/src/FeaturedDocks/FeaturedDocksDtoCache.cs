@@ -15,6 +15,7 @@ namespace BB.Features.FeaturedDocks
 
         public FeaturedDockDto BingoDockDto => _bingoDockDto;
         public FeaturedDockDto SlotsDockDto => _slotsDockDto;
+        public bool IsLockedSeasonalOffer { get; set; }
 
         public void Update(FeaturedDocksDto dto)
         {

@@ -31,6 +31,12 @@ namespace BB.Features.FeaturedDocks
 
         public FeaturedDockDto BingoDockDto => _featuredDocksDtoCache.BingoDockDto;
         public FeaturedDockDto SlotsDockDto => _featuredDocksDtoCache.SlotsDockDto;
+
+        public bool IsLockedSeasonalOffer
+        {
+            get => _featuredDocksDtoCache.IsLockedSeasonalOffer;
+            set => _featuredDocksDtoCache.IsLockedSeasonalOffer = value;
+        }
         
         public void Update(FeaturedDocksDto dto)
         {

@@ -1,5 +1,6 @@
 using System;
 using BB.Features.City.Models;
+using BB.Features.FeaturedDocks.Models;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -13,6 +14,16 @@ namespace BB.Features.FeaturedDocks
 		event Action ConfigurationUpdated;
 
 		Task<FeaturedDockConfiguration> GetAsync(CityType type, CancellationToken token);
+
+		/// <summary>
+		/// The configuration the provider holds.
+		/// </summary>
+		FeaturedDocksConfiguration Get();
+
+		/// <summary>
+		/// The type of the item the bingo dock features first, once its configuration is valid.
+		/// </summary>
+		Task<ItemType> GetFeaturedItemTypeAsync();
 
 		/// <summary>
 		/// Forces a fresh configuration, which listeners hear about through ConfigurationUpdated.

@@ -14,6 +14,11 @@ namespace BB.Features.FeaturedDocks
 
 		FeaturedDockDto SlotsDockDto { get; }
 
+		/// <summary>
+		/// Whether the seasonal offer is still hidden by gradual unlock; its locker clears it.
+		/// </summary>
+		bool IsLockedSeasonalOffer { get; set; }
+
 		void Update(FeaturedDocksDto dto);
 
 		void UpdateBingoTopItem(ItemDto topItem);

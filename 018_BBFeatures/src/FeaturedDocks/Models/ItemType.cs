@@ -19,6 +19,10 @@ namespace BB.Features.FeaturedDocks.Models
 		Craft,
 		Market,
 		PickCrab,
-		Pvp
+		Pvp,
+		// Read by the gradual unlock lockers (ChefItemLocker, CollapsedFeaturedDocksItemsLocker, SpecialEventsItemLocker).
+		Event,
+		SeasonalRoom,
+		SpecialEvents
 	}
 }

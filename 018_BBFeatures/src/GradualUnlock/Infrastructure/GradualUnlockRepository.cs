@@ -10,6 +10,7 @@ namespace BB.Features.GradualUnlock.Infrastructure
     internal class GradualUnlockRepository : IGradualUnlockRepository
     {
         private readonly Dictionary<GradualUnlockFeature, GradualUnlockModel> _dictionary;
+        private readonly HashSet<GradualUnlockFeature> _visited = new HashSet<GradualUnlockFeature>();
 
         public GradualUnlockRepository()
         {
@@ -46,6 +47,8 @@ namespace BB.Features.GradualUnlock.Infrastructure
         }
 
         public IEnumerable<GradualUnlockModel> List() => _dictionary.Values;
+
+        public void SetVisited(GradualUnlockFeature key) => _visited.Add(key);
 
         /// <summary>
         /// Filters by runtime type, so List of the base type returns every model.

@@ -34,5 +34,10 @@ namespace BB.Features.GradualUnlock.Infrastructure
 		/// List&lt;TModel&gt; returns only the models of the requested type.
 		/// </summary>
 		IEnumerable<TModel> List<TModel>() where TModel : GradualUnlockModel;
+
+		/// <summary>
+		/// Records that the player has visited the unlocked feature.
+		/// </summary>
+		void SetVisited(GradualUnlockFeature key);
 	}
 }

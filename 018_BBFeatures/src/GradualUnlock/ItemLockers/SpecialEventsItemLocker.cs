@@ -5,6 +5,7 @@ using BB.Features.FeaturedDocks.Models;
 using BB.Features.GradualUnlock.Infrastructure;
 using BB.Features.GradualUnlock.Model;
 using BB.Features.Utils;
+using Monosyne.Dev;
 
 namespace BB.Features.GradualUnlock.ItemLockers
 {
