@@ -11,43 +11,59 @@ namespace BB.Features.BingoGame
         Granted,
         Queued,
         GameOver,
-        Available,
-        BeforePurchase,
-        BeforeStart,
         Buying,
-        CardsBought,
-        Finished,
         Gambling,
-        IN_ROUND,
-        InPreRound,
-        InProgress,
-        InRound,
-        Initial,
         JOIN_EVENT_FILTERING,
         JOIN_EVENT_PROCESSING,
         Joined,
         LOGGED,
         Lobby,
         MultiRoomLeft,
-        None,
         OpenRound,
         PENDING_LOGIN,
-        PLAYING,
         PRE_JOIN,
-        Play,
         PowerUp,
-        RoundCompletion,
-        RoundEnd,
-        RoundStart,
         Spinning,
-        UserPlayed,
         UserWon,
-        WAITING_FINISH,
-        WAITING_START,
         WAITING_TO_START,
-        WaitForStart,
-        WaitToStart,
         WatchingInProgress,
-        Winning
+        Winning,
+
+        // Names the round code sets (BingoRoundModuleController, RoundCompletionController).
+        Initial = Inactive,
+        WaitToStart = Granted,
+        Available = Playing,
+        None = GameOver,
+
+        // Older names of the same states, read by: RoundFreezeDetector
+        InProgress = Playing,
+        // BingoBallService
+        PLAYING = Playing,
+        // RoundTimerController
+        IN_ROUND = Playing,
+        // BingoRoomController
+        RoundStart = Playing,
+        RoundEnd = GameOver,
+        // StatsTableController
+        UserPlayed = Playing,
+        // TeamsRoomNotificationController
+        InRound = Playing,
+        // YouCanWinBoardController
+        Play = Playing,
+        CardsBought = Granted,
+        // RoundModel.IsUserWaitStartRound
+        WAITING_START = Granted,
+        WAITING_FINISH = Queued,
+        // PreGameRackTabsController
+        WaitForStart = Granted,
+        // RoundPlayersController
+        BeforePurchase = Inactive,
+        BeforeStart = Granted,
+        // PreRoundBadgeControllerBase
+        InPreRound = Inactive,
+        // RoundCompletionController.SendRoundUpdate
+        RoundCompletion = GameOver,
+        // PowerUpRoundController, WaitRackControllerBase
+        Finished = GameOver
     }
 }
