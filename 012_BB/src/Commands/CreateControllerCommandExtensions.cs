@@ -148,6 +148,16 @@ namespace BB.Commands
                 addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
 
         /// <summary>
+        /// The craft and blast save-up controllers' form: the token as stopToken, with a view context.
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            CancellationToken stopToken, IViewContext viewContext)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, cancellationToken: stopToken);
+
+        /// <summary>
         /// 017's Facelift map panel names the canvas parentNode.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,

@@ -11,5 +11,9 @@ namespace BB.Features.SaveUpGame
         UnderMaintenance = 4,
         Inactive = 5,
         Suspended = 6,
+        // Statuses the craft and blast mini games end the game on.
+        NoAttempts = 7,
+        SessionFinished = 8,
+        LimitReached = 9,
     }
 }

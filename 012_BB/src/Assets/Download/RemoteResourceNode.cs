@@ -40,6 +40,13 @@ namespace BB.Assets.Download {
             }
         }
 
+        /// <summary>
+        /// The craft reward icons' form: the loader already hands each node a view of its own, so
+        /// needsOwnContent asks for nothing more.
+        /// </summary>
+        public RemoteResourceNode(Monosyne.Game game, IRemoteResourceLoader loader, bool needsOwnContent, bool fadeAnimationEnabled = true, bool preserveAspectRatio = false) : this(game, loader, preserveAspectRatio, fadeAnimationEnabled) {
+        }
+
         public StretchMode StretchMode {
             get {
                 return _stretchMode;

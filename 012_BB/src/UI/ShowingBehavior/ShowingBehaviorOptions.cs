@@ -210,6 +210,10 @@ namespace BB.UI.ShowingBehavior
         ActivateScreens = ShowActive,
         InactivateFlow = CloseRunningState,
         QueueWhenBlocked = CloseRunningState,
-        SwitchOfCanvas = DeferDelayed
+        SwitchOfCanvas = DeferDelayed,
+        // The craft fullscreen popups' fading background is the dimmer overlay (like WithDimmer);
+        // the blast popup's DontRememberGroup is read by nothing, so it shares a chef bit.
+        FadeBackground = ShowOverlay,
+        DontRememberGroup = CloseRunningState
     }
 }

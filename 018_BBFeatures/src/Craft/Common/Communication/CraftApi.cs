@@ -30,7 +30,7 @@ namespace BB.Features.Craft.Common.Communication
             {
                 sid = _serverSession.SessionId,
                 craftId = craftId
-            }, new ApiCommunication.API.Infra.Conveyor.RequestExecutionParams(false));
+            }, new global::ApiCommunication.API.Infra.Conveyor.RequestExecutionParams(false));
         }
 
         public Task<CraftSpendResponseDto> SpendAsync(int craftId)
@@ -39,7 +39,7 @@ namespace BB.Features.Craft.Common.Communication
             {
                 sid = _serverSession.SessionId,
                 craftId = craftId
-            }, new ApiCommunication.API.Infra.Conveyor.RequestExecutionParams(false));
+            }, new global::ApiCommunication.API.Infra.Conveyor.RequestExecutionParams(false));
         }
 
         public Task<CraftCloseResponseDto> CloseAsync(int craftId)
@@ -48,7 +48,7 @@ namespace BB.Features.Craft.Common.Communication
             {
                 sid = _serverSession.SessionId,
                 craftId = craftId
-            }, new ApiCommunication.API.Infra.Conveyor.RequestExecutionParams(false));
+            }, new global::ApiCommunication.API.Infra.Conveyor.RequestExecutionParams(false));
         }
 
         #region rpc

@@ -52,6 +52,27 @@ namespace BB.Features.Craft.Common.Models
             RewardIds = rewardIds;
         }
 
+
+        /// <summary>
+        /// The progress determiner's form: every step it builds carries the round it leads to.
+        /// </summary>
+        public CraftProgressStepModel
+            (
+                CraftProgressStepType stepType,
+                CraftRoundModel newRound,
+                CraftTierModel currentTierState = null,
+                CraftRoundModel prevRound = null,
+                CraftInventoryModel prevInventory = null,
+                CraftInventoryModel newInventory = null,
+                ProgressPass progressPass = null,
+                FeedpostModel feedpost = null,
+                long[] grantedRewardIds = null
+            )
+            : this(stepType, currentTierState, prevRound, newRound, prevInventory, newInventory, progressPass, feedpost,
+                grantedRewardIds)
+        {
+        }
+
         #endregion
     }
 }

@@ -6,6 +6,8 @@ namespace BB.Features.Craft.Common.Models
     internal enum CraftProgressStepType
     {
         TierProgressed,
+        // The craft progress determiner names a tier progress step ProgressChanged.
+        ProgressChanged = TierProgressed,
         TierCompleted,
         RoundCompleted,
         NextRoundReached,

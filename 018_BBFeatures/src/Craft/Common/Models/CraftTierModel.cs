@@ -34,6 +34,12 @@ namespace BB.Features.Craft.Common.Models
         }
 
         /// <summary>
+        /// The progress determiner's form: the tier's progress is the symbols spent on it.
+        /// </summary>
+        public CraftTierModel Clone(int newProgress, CraftTierState? state = null) =>
+            Clone(symbolsSpent: newProgress, state: state);
+
+        /// <summary>
         /// Null arguments keep the current value. A null or empty reward array also keeps the
         /// current rewards, so Clone cannot clear them.
         /// </summary>

@@ -7,6 +7,8 @@ namespace BB.Features.Craft.Common.Models
     {
         Completed,
         Active,
-        Locked
+        Locked,
+        // The craft progress determiner names a locked tier Blocked.
+        Blocked = Locked
     }
 }

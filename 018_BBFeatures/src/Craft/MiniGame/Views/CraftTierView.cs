@@ -49,7 +49,7 @@ namespace BB.Features.Craft.MiniGame.Views
             _fitProgressBar.Numeric.Value = model.TierProgressOffset;
             _progressTextRendererNode.SetText(model.TotalSymbolsToComplete.ToCommaSeparatedString());
             // Completed wins over last: a completed final tier shows "completed", not "final".
-            _tierStates.ToState(model.State == Common.CraftTierState.Completed ? "completed" : model.IsLast ? "final" : "regular");
+            _tierStates.ToState(model.State == CraftTierState.Completed ? "completed" : model.IsLast ? "final" : "regular");
         }
         
         public AbstractAction GetCompleteAction(bool isLast) 

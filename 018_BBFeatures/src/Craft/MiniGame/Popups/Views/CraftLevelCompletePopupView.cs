@@ -4,6 +4,7 @@ using BB.Features.Craft.MiniGame;
 using BB.Features.Utils;
 using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -3,6 +3,7 @@ using BB.Assets;
 using BB.Features.Craft.MiniGame;
 using BB.Features.Utils.Showing.Views;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -7,6 +7,7 @@ using BB.Features.Utils;
 using BB.Features.Utils.Showing.Views;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;

@@ -6,7 +6,9 @@ namespace BB.Features.Market.Common.Models.Promotions
     internal enum MarketCloseGamePopupResult
     {
         Stay,
-        LeaveAndDecline
+        LeaveAndDecline,
+        // The craft mini game reads the leave answer as LeaveGame.
+        LeaveGame = LeaveAndDecline
     }
     
     /// <summary>

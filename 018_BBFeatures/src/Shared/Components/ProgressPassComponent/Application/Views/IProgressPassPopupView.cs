@@ -8,7 +8,7 @@ namespace BB.Features.Shared.Components.ProgressPassComponent.Application.Views
     /// <summary>
     /// Popup whose result carries no value; completion only signals that it closed.
     /// </summary>
-    internal interface IProgressPassPopupView : IContentViewWithResult<Unit>
+    internal interface IProgressPassPopupView : IContentViewWithResult<Unit>, IPopupViewBase
     {
         IProgressPassComponent ProgressPassComponent { get; }
         ITimerCountdownComponent TimerComponent { get; }
