@@ -82,6 +82,15 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: viewContext, canvas: container ?? attachPoint);
 
+        // The call form of 018's coloring studio: the view context as childViewContext, the canvas as
+        // contentParent (the container keeps it apart from the viewContext/contentContainer form).
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext childViewContext, ContainerNode contentParent, IContainer container = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: childViewContext, canvas: contentParent, container: container);
+
         // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
         // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,

@@ -55,5 +55,15 @@ namespace BB.Commands
                 popup.Cancel();
             return await showPopupTask;
         }
+
+        /// <summary>
+        /// Shows a controller's view modally in the controller's view context, through ShowPopupAsync.
+        /// </summary>
+        public static async Task<ShowResult<T>> ShowAsync<T>(this IShowPopupCommand showPopupCommand,
+            ControllerBase controller, IContentViewWithResult<T> view, ShowOperation operation)
+        {
+            var result = await showPopupCommand.ShowPopupAsync<T>(view, controller.ViewContext, operation.CancellationToken);
+            return new ShowResult<T>(result, view.GetType().Name);
+        }
     }
 }

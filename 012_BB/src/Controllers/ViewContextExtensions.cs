@@ -26,5 +26,14 @@ namespace BB.Controllers
                 return await func(childViewContext);
             }
         }
+
+        /// <summary>
+        /// Holds the context's lock until the handle is disposed, so nothing else shows in it
+        /// meanwhile; the reason names the holder.
+        /// </summary>
+        public static IDisposable Block(this IViewContext viewContext, string reason)
+        {
+            return viewContext.LockAsync().GetAwaiter().GetResult();
+        }
     }
 }

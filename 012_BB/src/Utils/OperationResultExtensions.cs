@@ -167,5 +167,10 @@ namespace BB.Utils
             // True only when the operation completed and its result is true.
             return operation.IsCompleted && operation.Result;
         }
+
+        public static bool IsFailedOrCancelled(this IOperationResult operation)
+        {
+            return !operation.IsCompleted;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using BB.Commands;
 using BB.Features.Analytics.GameInstrumentation;
 using BB.Features.Communication;
 using BB.Features.SaveUpGame;
@@ -109,6 +110,14 @@ namespace BB.Features.Coloring.Analytics
             // packId is passed by position after two nulls, so drawing and friend stay out of the
             // event.
             ReportToGameInstrumentation(OpenBuyablePackActionName, coloringId, null, null, packId);
+        }
+
+        /// <summary>
+        /// A popup of the end-of-drawing flow hid with a result; the action is the view's name.
+        /// </summary>
+        public void Report(ShowResult<Monosyne.Unit> showResult)
+        {
+            ReportToGameInstrumentation(showResult.ViewName);
         }
 
         /// <summary>

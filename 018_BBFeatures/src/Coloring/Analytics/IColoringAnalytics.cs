@@ -1,3 +1,4 @@
+using BB.Commands;
 using BB.Features.SaveUpGame;
 
 namespace BB.Features.Coloring.Analytics;
@@ -25,4 +26,6 @@ internal interface IColoringAnalytics
 	void ReportCloseGame();
 
 	void ReportBuyablePackOpened(int coloringId, int packId);
+
+	void Report(ShowResult<Monosyne.Unit> showResult);
 }

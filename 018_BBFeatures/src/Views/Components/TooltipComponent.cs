@@ -21,6 +21,7 @@ namespace BB.Features.Views.Components
         private readonly Func<Point, bool> _isWheelAllowedFunc;
         private readonly Func<AbstractPointerEvent, bool> _isInPointFunc;
         private readonly string _showState;
+        private readonly bool _enableAutoHiding;
         protected readonly string HideStateName;
         protected readonly IControlComponentHolder TooltipStates;
 
@@ -34,7 +35,8 @@ namespace BB.Features.Views.Components
             bool shouldAcceptTouchOnHide = false,
             string showState = "show",
             string hideState = "default",
-            bool allowMoveEvent = false)
+            bool allowMoveEvent = false,
+            bool enableAutoHiding = true)
             : base(inputManager, tooltipContainerNode, shouldAcceptTouchOnHide, allowMoveEvent)
         {
             TooltipStates = tooltipStates;
@@ -42,6 +44,7 @@ namespace BB.Features.Views.Components
             _isWheelAllowedFunc = isWheelAllowedFunc;
             _isInPointFunc = isInPointFunc;
             _showState = showState;
+            _enableAutoHiding = enableAutoHiding;
             HideStateName = hideState;
             // Lets any child raise "hideRequested" to close the tooltip.
             tooltipContainerNode.AddEventHandler("hideRequested", _ => Hide());
@@ -59,8 +62,8 @@ namespace BB.Features.Views.Components
 
         protected override bool IsTouchAllowed(Point touchPoint)
         {
-            // With no predicate, every touch is examined.
-            return _isTouchAllowedFunc == null || _isTouchAllowedFunc(touchPoint);
+            // With no predicate, every touch is examined; without auto hiding, none is.
+            return _enableAutoHiding && (_isTouchAllowedFunc == null || _isTouchAllowedFunc(touchPoint));
         }
 
         protected override bool IsInPoint(AbstractPointerEvent pointerEvent)
@@ -74,7 +77,7 @@ namespace BB.Features.Views.Components
 
         protected override bool IsWheelAllowed(Point touchPoint)
         {
-            return _isWheelAllowedFunc == null || _isWheelAllowedFunc(touchPoint);
+            return _enableAutoHiding && (_isWheelAllowedFunc == null || _isWheelAllowedFunc(touchPoint));
         }
     }
 }

@@ -18,14 +18,14 @@ namespace BB.Features.Coloring.Common.Models
         public readonly int FrameId;
         public readonly bool HasSubmittedDrawings;
 
-        public ColoringGalleryUserModel(string id, string name, bool isMe, UserAvatarModel avatarModel, int frameId, bool hasSubmittedDrawings)
+        public ColoringGalleryUserModel(string id, string name, bool isMe, UserAvatarModel avatarModel, int frameId, bool canPlay)
         {
             Id = id;
             Name = name;
             IsMe = isMe;
             AvatarModel = avatarModel;
             FrameId = frameId;
-            HasSubmittedDrawings = hasSubmittedDrawings;
+            HasSubmittedDrawings = canPlay;
         }
     }
 }

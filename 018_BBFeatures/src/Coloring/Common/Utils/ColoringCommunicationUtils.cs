@@ -13,7 +13,7 @@ namespace BB.Features.Coloring.Common.Utils
 		/// Unwraps the server payload. An empty result is returned on cancellation, on missing
 		/// data, and on an expired game.
 		/// </summary>
-		public static async Task<IOperationResult<T>> ProcessApiCallAsync<T>(ControllerBase controller, Task<IOperationResult<SaveUpDataModel<T>>> getDataOperationTask)
+		public static async Task<IOperationResult<T>> ProcessApiCallAsync<T>(this ControllerBase controller, Task<IOperationResult<SaveUpDataModel<T>>> getDataOperationTask)
 		{
 			IOperationResult<SaveUpDataModel<T>> operationResult = await getDataOperationTask;
 

@@ -39,11 +39,11 @@ namespace BB.Features.Coloring.Common.Win
             public readonly ColoringDrawingAreaModel[] Areas;
             public readonly bool ShouldShowSubmitRequest;
 
-            public Parameters(int drawingId, int drawingThemeId, bool isRecompletable, ColoringDrawingAreaModel[] areas, bool shouldShowSubmitRequest)
+            public Parameters(int drawingId, int drawingThemeId, bool ignoreCompletedStatus, ColoringDrawingAreaModel[] areas, bool shouldShowSubmitRequest)
             {
                 DrawingId = drawingId;
                 DrawingThemeId = drawingThemeId;
-                IsRecompletable = isRecompletable;
+                IsRecompletable = ignoreCompletedStatus;
                 Areas = areas;
                 ShouldShowSubmitRequest = shouldShowSubmitRequest;
             }

@@ -14,6 +14,7 @@ using BB.Features.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Utils;
+using Using = Core.Utils.Using;
 
 
 namespace BB.Features.Coloring.Common.DrawingEditor.Common
