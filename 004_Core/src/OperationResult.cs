@@ -53,6 +53,16 @@ namespace Core
       IsCompleted = true;
     }
 
+    /// <summary>
+    /// A failed operation: not completed, with the exception kept.
+    /// </summary>
+    public OperationResult(System.Exception exception)
+    {
+      Exception = exception;
+    }
+
+    public System.Exception Exception { get; }
+
     public bool IsCompleted { get; }
     public bool IsCancelled => !IsCompleted;
 

@@ -91,6 +91,15 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: childViewContext, canvas: contentParent, container: container);
 
+        // The call form of 018's blast minigame: the command's own order, the token as stopToken.
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action<TController> prepareAction, Action addAction, IViewContext viewContext, ContainerNode canvas,
+            CancellationToken stopToken)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                prepareAction, addAction, viewContext, canvas, cancellationToken: stopToken);
+
         // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
         // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,

@@ -26,6 +26,10 @@ namespace BB.Features.Utils
                 alignToParent);
         }
 
+        // The blast map's form: the progress bar node as scaleExternalNodeId.
+        public static void AddProgressBarScale(this ContainerNode rootNode, string scaleExternalNodeId) =>
+            rootNode.AddProgressBarScale(progressBarNodesId: scaleExternalNodeId);
+
         public static void AddProgressBarScale(
             this ContainerNode rootNode, 
             float[] scales = null, 

@@ -116,6 +116,10 @@ namespace BB.Assets.Download {
             }
         }
 
+        // The blast sprite command's form: the expiry as cacheExpiration.
+        public Task<Monosyne.Scene.V3.SpriteRendererNode> LoadAsSpriteNodeAsync(string url, Monosyne.Size size, CancellationToken cancellationToken, TimeSpan? cacheExpiration) =>
+            LoadAsSpriteNodeAsync(url, size, cancellationToken, expiredIn: cacheExpiration);
+
         public async Task<Monosyne.Scene.V3.SpriteRendererNode> LoadAsSpriteNodeAsync(string url, Monosyne.Size size, CancellationToken cancellationToken = default(CancellationToken), bool forceReload = false, TimeSpan? expiredIn = null) {
             var frame = await LoadAsSpriteFrameSheetAsync(url, cancellationToken, forceReload, expiredIn).ConfigureAwait(false);
 

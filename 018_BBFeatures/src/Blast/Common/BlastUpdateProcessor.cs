@@ -48,6 +48,7 @@ namespace BB.Features.Blast.Common
         public int CurrencyBalance => _extraPickBalance.Value;
 
         public bool IsPickAvailable { get; private set; }
+        public bool IsEligibilityMode { get; private set; }
 
         public void Process(MetaEventsDto metaEvents)
         {

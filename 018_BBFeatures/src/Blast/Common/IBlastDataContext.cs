@@ -12,6 +12,7 @@ namespace BB.Features.Blast.Common
         /// Tells whether the player can pick a cell now.
         /// </summary>
         bool IsPickAvailable { get; }
+        bool IsEligibilityMode { get; }
         int GameId { get; }
         
         [SuppressMessage("ReSharper", "InconsistentNaming")]

@@ -83,6 +83,12 @@ namespace BB.Features.Blast.Common.Factories
     public string ResolveDaubItemViewPath(string themeName) =>
       string.Format(BlastItemPathFormat, themeName, "daub_points");
 
+    public string ResolveContinuePlayViewPath(int themeId) =>
+      string.Format(BlastMinigamePathFormat, themeId, "continue_play");
+
+    public string ResolveNonEligibleViewPath(int themeId) =>
+      string.Format(BlastMinigamePathFormat, themeId, "non_eligible");
+
     public string ResolveRoundWinViewPath(string themeName) =>
       string.Format(BlastMinigamePathFormat, themeName, "round_win");
 

@@ -10,6 +10,7 @@ using BB.Features.Blast.Common.Models;
 using BB.Features.Blast.Common.Tutorial.Common;
 using BB.Features.Blast.Common.Tutorial.Views;
 using BB.Features.ErrorHandling;
+using BB.Features.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.ResourceConfig;
 using BB.Features.Resources;
@@ -76,6 +77,11 @@ namespace BB.Features.Blast.Common.Factories
             // cancelled view is never populated.
             task.Result.SetupBoard(cellDataModels);
             return task;
+        }
+
+        public Task<IOperationResult<IBlastNonEligiblePopupView>> CreateNonEligiblePopupViewAsync(int themeId, ResourceInfoModel resourceInfo, CancellationToken token)
+        {
+            return CreateViewAsync<IBlastNonEligiblePopupView>(_pathResolver.ResolveNonEligibleViewPath(themeId), token);
         }
 
         public Task<IOperationResult<IBlastRulesPagePopupView>> CreateRulesPagePopupViewAsync(CancellationToken token)

@@ -29,6 +29,8 @@ namespace BB.Features.Blast.Common.Factories
         string ResolveTutorialConfigPath(string themeName);
         string ResolveMinigameConfigPath(string themeName);
         string ResolveRoundWinViewPath(string themeName);
+        string ResolveContinuePlayViewPath(int themeId);
+        string ResolveNonEligibleViewPath(int themeId);
         string ResolveLevelWinViewPath(string themeName);
         string ResolveTutorialViewPath(string themeName);
         string ResolveRewardFlyContainerViewPath(string themeName);

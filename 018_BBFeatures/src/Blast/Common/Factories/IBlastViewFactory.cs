@@ -9,6 +9,7 @@ using BB.Features.Blast.Common.Minigame.Views;
 using BB.Features.Blast.Common.Models;
 using BB.Features.Blast.Common.Tutorial.Common;
 using BB.Features.Blast.Common.Tutorial.Views;
+using BB.Features.Models;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources.Remote;
 using BB.Features.Shared.Components.ProgressPassComponent.Application.Factories;
@@ -33,6 +34,7 @@ namespace BB.Features.Blast.Common.Factories
         /// </summary>
         Task<IOperationResult<IBlastMinigamePopupView>> CreateMinigamePopupViewAsync(IReadOnlyList<BlastCellDataModel> cellDataModels, CancellationToken token);
         Task<IOperationResult<IBlastRulesPagePopupView>> CreateRulesPagePopupViewAsync(CancellationToken token);
+        Task<IOperationResult<IBlastNonEligiblePopupView>> CreateNonEligiblePopupViewAsync(int themeId, ResourceInfoModel resourceInfo, CancellationToken token);
         /// <summary>
         /// Blast item view depends on the board id.
         /// </summary>

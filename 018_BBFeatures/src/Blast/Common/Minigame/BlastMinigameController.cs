@@ -198,7 +198,7 @@ namespace BB.Features.Blast.Common.Minigame
                     // the next line.
                     HandleAsyncEvent(ev1, _ => _createProgressPassControllerCommand.ExecuteAsync(this, _data.ExpirationTime, dataLoaded: true, ViewContext, StopToken, OverlaySettings.InvisibleOverlay));
                     
-                    _aggregateCache.Set<ProgressPass>(_data.ProgressPass);
+                    _aggregateCache.Set<Shared.Components.ProgressPassComponent.Domain.Model.ProgressPass>(_data.ProgressPass);
                     return true;
                 case RefreshDataAsyncEvent ev2:
                     HandleAsyncEvent(ev2, RefreshDataAsync);
@@ -240,7 +240,7 @@ namespace BB.Features.Blast.Common.Minigame
             
             _data = saveUpDataModel.Data;
             _dataInfo = _data.Info;
-            _aggregateCache.Set<ProgressPass>(_data.ProgressPass);
+            _aggregateCache.Set<Shared.Components.ProgressPassComponent.Domain.Model.ProgressPass>(_data.ProgressPass);
         }
 
         private async Task PreloadResourcesAsync()

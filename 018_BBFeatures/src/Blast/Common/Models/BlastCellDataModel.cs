@@ -11,10 +11,10 @@ namespace BB.Features.Blast.Common.Models
     /// </summary>
     public int OverridenIndex;
 
-    public BlastCellDataModel(int index, string viewType)
+    public BlastCellDataModel(int index, string randomViewId)
     {
       Index = index;
-      ViewType = viewType;
+      ViewType = randomViewId;
       OverridenIndex = index;
     }
   }

@@ -15,15 +15,15 @@ namespace BB.Features.Blast.Common.Models
     public readonly int CurrentBoardNumber;
     public readonly int TotalBoards;
 
-    public BlastInfoModel(BlastGameDataModel gameData, bool isShowTutorial, int currentLevelNumber,
-      int totalLevelsCount, int currentBoardNumber, int totalBoards)
+    public BlastInfoModel(BlastGameDataModel info, bool isTutorialAvailable, int currentLevel,
+      int totalLevelAmount, int currentBoardId, int totalBoardAmount)
     {
-      GameData = gameData;
-      IsShowTutorial = isShowTutorial;
-      CurrentLevelNumber = currentLevelNumber;
-      TotalLevelsCount = totalLevelsCount;
-      CurrentBoardNumber = currentBoardNumber;
-      TotalBoards = totalBoards;
+      GameData = info;
+      IsShowTutorial = isTutorialAvailable;
+      CurrentLevelNumber = currentLevel;
+      TotalLevelsCount = totalLevelAmount;
+      CurrentBoardNumber = currentBoardId;
+      TotalBoards = totalBoardAmount;
     }
   }
 }

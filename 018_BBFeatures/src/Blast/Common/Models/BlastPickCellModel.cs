@@ -23,22 +23,22 @@ namespace BB.Features.Blast.Common.Models
     public readonly bool IsLastTutorialPick;
     public readonly FeedpostModel Feedpost;
     
-    public BlastPickCellModel(BlastInfoModel info = null, BlastPickOutcomeType outcomeType = BlastPickOutcomeType.Nothing,
-      RewardModel cellRewardViewModel = null, RewardModel[] popupRewardsViewModels = null,
-      RewardModel[] winRewards = null, RewardModel[] spendExtraPickRewards = null,
-      RewardModel[] winExtraPickRewards = null, bool isLevelCompleted = false, bool isLastTutorialPick = false,
-      FeedpostModel feedpost = null)
+    public BlastPickCellModel(BlastInfoModel gameInfo = null, BlastPickOutcomeType outcomeType = BlastPickOutcomeType.Nothing,
+      RewardModel animationRewards = null, RewardModel[] buyRewardsView = null,
+      RewardModel[] rewards = null, RewardModel[] rewardsToClaim = null,
+      RewardModel[] summaryRewards = null, bool isLevelCompleted = false, bool tutorialFinishPopup = false,
+      FeedpostModel brag = null)
     {
-      Info = info;
+      Info = gameInfo;
       OutcomeType = outcomeType;
-      CellRewardViewModel = cellRewardViewModel;
-      PopupRewardsViewModels = popupRewardsViewModels;
-      WinRewards = winRewards;
-      SpendExtraPickRewards = spendExtraPickRewards;
-      WinExtraPickRewards = winExtraPickRewards;
+      CellRewardViewModel = animationRewards;
+      PopupRewardsViewModels = buyRewardsView;
+      WinRewards = rewards;
+      SpendExtraPickRewards = rewardsToClaim;
+      WinExtraPickRewards = summaryRewards;
       IsLevelCompleted = isLevelCompleted;
-      IsLastTutorialPick = isLastTutorialPick;
-      Feedpost = feedpost;
+      IsLastTutorialPick = tutorialFinishPopup;
+      Feedpost = brag;
     }
   }
 }

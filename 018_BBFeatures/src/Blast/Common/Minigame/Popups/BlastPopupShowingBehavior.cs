@@ -15,13 +15,28 @@ namespace BB.Features.Blast.Common.Minigame.Popups
     /// </summary>
     public static readonly BlastPopupShowingBehavior Default = new BlastPopupShowingBehavior(true);
 
-    public BlastPopupShowingBehavior(bool withFade, bool scalable = true)
+    /// <summary>
+    /// An instant show has no fade; a non-closable popup ignores taps outside and the back button;
+    /// when hiding breaks the controller, the popup stops with its controller.
+    /// </summary>
+    public BlastPopupShowingBehavior(bool withFade = true, bool scalable = true, bool isPopupHidingBreaksController = false,
+      bool isPopupShowingNonClosable = false, bool instantShow = false, bool keepViewContext = true)
     {
       // Input stays blocked while the popup is shown, and the popup is destroyed when it hides.
       ShowOptions = ShowingBehaviorOptions.BlockInput;
       HideOptions = ShowingBehaviorOptions.DestroyOnHide;
 
-      if (withFade)
+      if (isPopupShowingNonClosable)
+      {
+        ShowOptions |= ShowingBehaviorOptions.NoOffClick | ShowingBehaviorOptions.BlockHardwareBack;
+      }
+
+      if (isPopupHidingBreaksController)
+      {
+        ShowOptions |= ShowingBehaviorOptions.ListenStopPopupIfControllerIsDead;
+      }
+
+      if (withFade && !instantShow)
       {
         ShowOptions |= ShowingBehaviorOptions.FadeOut;
         HideOptions |= ShowingBehaviorOptions.FadeOut;

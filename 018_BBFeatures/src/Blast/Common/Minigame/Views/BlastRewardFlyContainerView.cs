@@ -28,7 +28,7 @@ namespace BB.Features.Blast.Common.Minigame.Views
 
         public Task FlyAsync()
         {
-            return _flyStates.ToStateAsync("fly_item", null);
+            return _flyStates.ToStateAsync("fly_item", (string) null);
         }
     }
 }

@@ -11,7 +11,8 @@ namespace BB.Features.Blast.Common.Minigame.Win
     public enum BlastWinAction
     {
         DoNothing,
-        ExitGame
+        ExitGame,
+        KeepInGame
     }
 
     /// <summary>

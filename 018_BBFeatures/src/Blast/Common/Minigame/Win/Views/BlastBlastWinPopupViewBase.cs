@@ -1,3 +1,4 @@
+using Core.Utils;
 using BB.Assets;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
@@ -74,12 +75,12 @@ namespace BB.Features.Blast.Common.Minigame.Win.Views
 
             if (cancellationToken.IsCancellationRequested) { return; }
 
-            await PopupStates.ToStateAsync("congratulations_hide", null);
+            await PopupStates.ToStateAsync("congratulations_hide", (string) null);
         }
 
         public Task HideScreenAsync()
         {
-            return PopupStates.ToStateAsync("screen_hide", null);
+            return PopupStates.ToStateAsync("screen_hide", (string) null);
         }
 
         /// <summary>
@@ -87,7 +88,7 @@ namespace BB.Features.Blast.Common.Minigame.Win.Views
         /// </summary>
         public Task HideAsync()
         {
-            return PopupStates.ToStateAsync("screen_show", null);
+            return PopupStates.ToStateAsync("screen_show", (string) null);
         }
     }
 }

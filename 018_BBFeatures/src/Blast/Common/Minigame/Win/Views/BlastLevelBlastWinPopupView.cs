@@ -1,3 +1,4 @@
+using Core.Utils;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
@@ -41,7 +42,7 @@ namespace BB.Features.Blast.Common.Minigame.Win.Views
 
             if (cancellationToken.IsCancellationRequested) { return; }
 
-            await PopupStates.ToStateAsync("recomplete_hide", null);
+            await PopupStates.ToStateAsync("recomplete_hide", (string) null);
         }
     }
 }
