@@ -86,8 +86,8 @@ namespace BB.Features.Blast.Common.Factories
     public string ResolveContinuePlayViewPath(int themeId) =>
       string.Format(BlastMinigamePathFormat, themeId, "continue_play");
 
-    public string ResolveNonEligibleViewPath(int themeId) =>
-      string.Format(BlastMinigamePathFormat, themeId, "non_eligible");
+    public string ResolveNotEligibleViewPath(int themeId) =>
+      string.Format(BlastMinigamePathFormat, themeId, "not_eligible");
 
     public string ResolveRoundWinViewPath(string themeName) =>
       string.Format(BlastMinigamePathFormat, themeName, "round_win");

@@ -81,7 +81,7 @@ namespace BB.Features.Blast.Common.Factories
 
         public Task<IOperationResult<IBlastNonEligiblePopupView>> CreateNonEligiblePopupViewAsync(int themeId, ResourceInfoModel resourceInfo, CancellationToken token)
         {
-            return CreateViewAsync<IBlastNonEligiblePopupView>(_pathResolver.ResolveNonEligibleViewPath(themeId), token);
+            return CreateViewAsync<IBlastNonEligiblePopupView>(_pathResolver.ResolveNotEligibleViewPath(themeId), token);
         }
 
         public Task<IOperationResult<IBlastRulesPagePopupView>> CreateRulesPagePopupViewAsync(CancellationToken token)

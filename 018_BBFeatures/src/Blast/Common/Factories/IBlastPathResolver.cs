@@ -30,7 +30,7 @@ namespace BB.Features.Blast.Common.Factories
         string ResolveMinigameConfigPath(string themeName);
         string ResolveRoundWinViewPath(string themeName);
         string ResolveContinuePlayViewPath(int themeId);
-        string ResolveNonEligibleViewPath(int themeId);
+        string ResolveNotEligibleViewPath(int themeId);
         string ResolveLevelWinViewPath(string themeName);
         string ResolveTutorialViewPath(string themeName);
         string ResolveRewardFlyContainerViewPath(string themeName);
