@@ -27,6 +27,8 @@ namespace BB.Features.Rewards
         MapMilestone,
         ScratchCardsSummary,
         LastRoundResult,
-        Wallet
+        Wallet,
+        // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        Room = RoomBadge
     }
 }

@@ -294,6 +294,13 @@ namespace Monosyne.Fsm
             base.OnExit(e);
             Exited?.Invoke();
         }
+
+
+        /// <summary>Waits the given milliseconds of the given frame pulse.</summary>
+        public Task Wait(float milliseconds, IFramePulse framePulse, System.Threading.CancellationToken token = default)
+        {
+            return GameTimer.Wait(milliseconds, framePulse, token);
+        }
     }
 
 

@@ -36,5 +36,10 @@ namespace BB.Features.Badges.Views
         RoomRelatedGlobalBoost,
         Inactive,
         InactiveHighlighted,
+        // The Bff boost badge's background (014 RoundEvents RoomBadgeViewFactory).
+        Rectangle,
+        // Names 014's room boosts badge (RoundEvents BoostsBadgeController) reads.
+        Transp = Critical,
+        Colored = Normal,
     }
 }

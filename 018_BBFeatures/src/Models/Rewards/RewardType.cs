@@ -255,6 +255,22 @@ namespace BB.Features.Models.Rewards
         BingoCardCompleted = 1099,
         RewardsMapLockOpenedPopupRevealing = 1100,
         // The name of UnlockCity that 017's first-time map tutorial reads.
-        Cities = UnlockCity
+        Cities = UnlockCity,
+        // Names 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        EventSticker = AlbumSticker,
+        MetaChallenge = MetaChallengePoints,
+        MiniTournamentLeaderboardRewardPoints = PlayerTournamentPoints,
+        MetaChallengeExtraPoint = 1101,
+        AlbumMoPoints = 1102,
+        ScratchCard = 1103,
+        BlastItem = 1104,
+        DiceItem = 1105,
+        PickPackItem = 1106,
+        HiddenObjectsSmallGameItem = 1107,
+        HiddenObjectsLevelItem = 1108,
+        CraftCauldron = 1109,
+        CraftItem = 1110,
+        PvpItem = 1111,
+        PickCrabItem = 1112
     }
 }

@@ -6,6 +6,9 @@ namespace BB.Features.Postcard.Badges
     public enum EventBadgeStyle
     {
         Event,
-        MegaEvent
+        MegaEvent,
+        // Names 014's Bff room event badge (RoundEvents BffRoomEventBadgeView) reads.
+        Default = Event,
+        Mega = MegaEvent
     }
 }

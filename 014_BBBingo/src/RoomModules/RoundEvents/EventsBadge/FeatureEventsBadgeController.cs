@@ -1,5 +1,4 @@
 using System;
-using BB.Assets.View.Abstraction.Common;
 using BB.Features.Badges;
 using BB.Features.Badges.Common;
 using BB.Features.CityEvents;

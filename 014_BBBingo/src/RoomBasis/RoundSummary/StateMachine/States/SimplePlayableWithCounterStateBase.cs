@@ -2,6 +2,7 @@ using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.SimplePlayable;
 using BB.Assets;
 using BB.Bingo.Common.Counter;
+using BB.Bingo.Common.Sounds;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;

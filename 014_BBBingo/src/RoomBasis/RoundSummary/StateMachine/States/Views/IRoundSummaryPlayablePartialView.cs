@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using BB.Assets;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using ContentSystem.Scenes;
 
@@ -8,7 +9,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views
     /// <summary>
     /// Part of the summary that can be played.
     /// </summary>
-    public interface IRoundSummaryPlayablePartialView : IRoundSummaryPartialView, IContentView, IDisposableOwner
+    public interface IRoundSummaryPlayablePartialView : IRoundSummaryPartialView, IContentView, IDisposableOwner, IFlyRewardPointsContainer
     {
         void Play();
 

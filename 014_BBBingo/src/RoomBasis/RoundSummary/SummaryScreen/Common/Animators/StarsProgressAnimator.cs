@@ -22,7 +22,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Animators
             var currentProgress = amount + info.Progress;
 
             // Incrementation for the Element
-            var progressElementIncAction = new FuncAction(() =>
+            AbstractAction progressElementIncAction = new FuncAction(() =>
             {
                 roundResultsView.ShowProgressElementAnimation(currentProgress);
             }, true);

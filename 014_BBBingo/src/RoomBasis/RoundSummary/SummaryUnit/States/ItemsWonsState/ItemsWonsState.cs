@@ -8,6 +8,7 @@ using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
+using BB.Features.CollectionItems;
 using BB.Features.Feed;
 using BB.Features.Feed.Model;
 using BB.Features.Models.Rewards;
@@ -177,8 +178,10 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.ItemsWonsState
                 return new OperationResult<ICollectionFlyRewardView>();
             }
 
-            var createCollectionItemResult = await AsyncOps.TryOnBackgroundThread(
-                () => _rewardItemsFactory.CreateCollectionRewardView(id, StateView.WonItemDefaultSize, true),
+            var createCollectionItemResult = await _rewardItemsFactory.CreateCollectionRewardViewAsync(
+                new CollectionFlyRewardParameters(id, StateView.WonItemDefaultSize,
+                    new CollectionItemValidationParameters(RoundSummaryContext.CityInfo.Id, nameof(ItemsWonsState)),
+                    RoundSummaryContext.CityInfo.CollectionType).WithFrame(),
                 token
             );
             // A view that finished after cancellation is disposed here because no caller will take

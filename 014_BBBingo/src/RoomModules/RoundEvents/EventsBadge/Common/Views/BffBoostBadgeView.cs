@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.Badges.Views;
-using BB.Tools;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Monosyne.Components;

@@ -4,17 +4,13 @@ using BB.Assets;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
-using BB.Features.Observable;
 using BB.Logging;
 using BB.Bingo.Room.Common.Promo;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Common;
-using BB.Controllers.Common;
-using BB.Controllers.Snap;
 using Core;
 using JetBrains.Annotations;
 using Monosyne.Components;
 using Monosyne.Scene.V3;
-using UnitOfWork.Recipes;
 
 namespace BB.Bingo.RoomModules.RoundEvents.Promo.Badges.PreRound
 {

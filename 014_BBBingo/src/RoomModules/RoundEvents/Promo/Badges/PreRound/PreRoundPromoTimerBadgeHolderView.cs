@@ -1,7 +1,5 @@
 using BB.Assets;
-using BB.Assets.View.Abstraction.Common;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Common;
-using BB.Controllers.Snap;
 using ContentSystem.Scenes;
 using JetBrains.Annotations;
 using Monosyne.Content;
@@ -22,7 +20,7 @@ namespace BB.Bingo.RoomModules.RoundEvents.Promo.Badges.PreRound
         {
         }
 
-        private IPromoBadgeView _badgeView;
+        private IContentPromoBadgeView _badgeView;
 
         private ContainerNode _badgePlaceholder;
 
