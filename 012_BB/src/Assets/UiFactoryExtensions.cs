@@ -33,13 +33,14 @@ namespace BB.Assets
 		/// <summary>
 		/// The map's forms (instant:, inStack:): the view is created and initialized at once, as
 		/// Create&lt;TView&gt;() does; this factory keeps no stack of views. The bingo room's forms
-		/// (withSpawn:, lazy:): the view's scene is spawned (initialized) unless asked for lazily.
+		/// (withSpawn:, lazy:): the view's scene is spawned (initialized) unless asked for lazily. The
+		/// pre-game rack's bundle pool's form (makeVisible:), as visible: above.
 		/// </summary>
 		public static TView Create<TView>(this IUiFactory uiFactory, bool instant = false, bool inStack = false,
-			bool withSpawn = true, bool lazy = false)
+			bool withSpawn = true, bool lazy = false, bool makeVisible = true)
 			where TView : IContentView
 		{
-			return uiFactory.Create<TView>(withSpawn && !lazy);
+			return uiFactory.Create<TView>(withSpawn && !lazy && makeVisible);
 		}
 
 		/// <summary>

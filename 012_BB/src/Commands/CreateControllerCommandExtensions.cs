@@ -182,5 +182,14 @@ namespace BB.Commands
             ControllerBase thisController, ContainerNode parentNode, IViewContext viewContext)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
+
+        /// <summary>
+        /// 014's pre-game rack module names the parent controller controller, the canvas viewRoot and
+        /// the container parentContainer.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase controller, IViewContext viewContext, ContainerNode viewRoot, IContainer parentContainer)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(controller, viewContext: viewContext, canvas: viewRoot, container: parentContainer);
     }
 }

@@ -149,5 +149,16 @@ namespace BB.MonosyneExt.Utils
                                }, true)
             );
         }
+
+        /// <summary>
+        /// A time-out on the pulse: calls the callback once after timeOutMs. Ending the returned
+        /// action before then cancels the call (the wait rack's tip timer restarts it so).
+        /// </summary>
+        public static AbstractIntervalAction StartTimeOutAction(Action callback, float timeOutMs, IFramePulse pulse)
+        {
+            var action = new Sequence(new EmptyIntervalAction(timeOutMs), new FuncAction(callback, true));
+            action.StartAction(pulse);
+            return action;
+        }
     }
 }

@@ -76,7 +76,6 @@ namespace Monosyne.Scene.V3
 
         public bool BlockEvents { get; set; }
 
-        public int RenderPriority { get; set; }
 
         public RenderSupport RenderSupport => Game?.RenderSupport;
 

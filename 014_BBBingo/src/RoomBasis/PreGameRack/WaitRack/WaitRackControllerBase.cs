@@ -104,7 +104,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.WaitRack
             // Tips are shown at start only if this item holds top priority; a lower-priority item
             // never shows them here.
             _priorityItem = _priorityService.RegisterItemFor("WaitRackTips",
-                PrioritySets.WaitRackTipsPriority.Default, true);
+                WaitRackTipsPriority.Default, true);
 
             if (IsMiniGameActive)
             {

@@ -29,6 +29,7 @@ using Monosyne.Components;
 using Monosyne.Scene.V3;
 using BB.Features.Events;
 using BB.UnitOfWork;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 
 namespace BB.Bingo.RoomModules.RoundPlayers.Players
 {

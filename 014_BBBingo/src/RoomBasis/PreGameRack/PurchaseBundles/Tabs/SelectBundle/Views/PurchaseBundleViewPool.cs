@@ -24,10 +24,10 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views
             _countViewTypeMap = new Dictionary<int, Type> { { 1, typeof(BundleOneCardView) }, { 2, typeof(BundleTwoCardView) }, { 3, typeof(BundleThreeCardView) }, { 4, typeof(BundleFourCardView) } };
             _bundlePools = new Dictionary<Type, ObjectPool<IBundleView>>
             {
-                { typeof(BundleOneCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleOneCardView>(makeVisible: true), poolLength: 1) },
-                { typeof(BundleTwoCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleTwoCardView>(makeVisible: true), poolLength: 1) },
-                { typeof(BundleThreeCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleThreeCardView>(makeVisible: true), poolLength: 1) },
-                { typeof(BundleFourCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleFourCardView>(makeVisible: true), poolLength: 1) }
+                { typeof(BundleOneCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleOneCardView>(makeVisible: true), initialCapacity: 1) },
+                { typeof(BundleTwoCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleTwoCardView>(makeVisible: true), initialCapacity: 1) },
+                { typeof(BundleThreeCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleThreeCardView>(makeVisible: true), initialCapacity: 1) },
+                { typeof(BundleFourCardView), new ObjectPool<IBundleView>(() => uiFactory.Create<BundleFourCardView>(makeVisible: true), initialCapacity: 1) }
             };
         }
 
