@@ -14,9 +14,14 @@ using BB.Features.Inventory.CollectionItems.Communication.Api;
 using BB.Features.Inventory.CollectionItems.Communication.Dto;
 using BB.Features.Inventory.CollectionItems.Communication.Service;
 using BB.Features.Inventory.Composition;
+using BB.Features.Models;
 using BB.Features.Models.Rewards;
+using BB.Features.PowerUps.Models;
 using BB.Features.Rewards.Converters;
+using BB.Features.User.Composition;
+using BB.Features.User.Inventory.PowerUps;
 using BB.Features.User.Models;
+using DynamicConfig;
 using Ioc;
 using Ioc.Autofac;
 using Xunit;
@@ -76,6 +81,56 @@ namespace BB.Features.Tests
                 // Nothing changed: no request.
                 await equip.ExecuteAsync(3, 4, 5, CancellationToken.None);
                 Assert.Single(sent);
+            }
+        }
+
+        /// <summary>
+        /// The player's power-ups as the Authenticated scope keeps them (UserModule): the check-updates answer lists them
+        /// by type, a fired one is taken, and one the next answer no longer holds leaves the inventory.
+        /// </summary>
+        [Fact]
+        public async Task The_check_updates_answer_fills_the_power_ups_and_a_used_one_leaves_them()
+        {
+            var session = new GameSession { GameInfo = new GameInfoModel(), UserProfile = new UserProfileModel() };
+            var answers = new Queue<CheckUpdatesResponse>(new[]
+            {
+                new CheckUpdatesResponse { powerupsHash = new Dictionary<int, int> { [(int)PowerUpType.SingleDaub] = 2, [(int)PowerUpType.InstantWin] = 1 } },
+                new CheckUpdatesResponse { powerupsHash = new Dictionary<int, int> { [(int)PowerUpType.SingleDaub] = 2 } }
+            });
+            var reported = new List<ReportableError>();
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new UserModule().Load(builder);
+                builder.RegisterInstance(session);
+                builder.RegisterInstance(Answers.Of<IErrorHandler>(("Handle", (Func<object[], object>)(args => { reported.Add((ReportableError)args[0]); return null; }))));
+                builder.Build();
+
+                using (var scope = container.OpenScope("Authenticated", b => { }))
+                {
+                    var powerUps = scope.Resolve<IPowerUpsEventDispatcher>();
+                    var updates = new SessionUpdateService(Answers.Of<IDynamicConfig>(), Answers.Of<IUserApi>(("CheckUpdatesAsync",
+                            (Func<object[], object>)(args => Task.FromResult(answers.Dequeue())))), null, Answers.Of<BB.Features.FeatureFlags.IFeatureFlagsProcessor>(),
+                        new[] { (ICheckUpdatesResponseProcessor)powerUps },
+                        () => new NetworkExecutionStrategyBuilder(Answers.Of<IErrorHandler>(), null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()),
+                        null, null, new ServerSession("s", 1, "t", null, DateTime.UtcNow, "d", false, "l", "1", 7));
+
+                    await updates.RunOnceAsync(null, CancellationToken.None);
+                    Assert.Equal(new Dictionary<PowerUpType, long> { [PowerUpType.SingleDaub] = 2, [PowerUpType.InstantWin] = 1 }, session.GameInfo.PowerUps);
+
+                    powerUps.Take(PowerUpType.InstantWin);
+                    Assert.Equal(0, session.GameInfo.PowerUps[PowerUpType.InstantWin]);
+                    await updates.RunOnceAsync(null, CancellationToken.None);
+                    Assert.Equal(new Dictionary<PowerUpType, long> { [PowerUpType.SingleDaub] = 2 }, session.GameInfo.PowerUps);
+                    Assert.Empty(reported);
+
+                    // Firing more than the player holds is reported once, as the validator checks.
+                    powerUps.Take(PowerUpType.SingleDaub, 3);
+                    powerUps.Take(PowerUpType.SingleDaub);
+                    Assert.Equal(-2, session.GameInfo.PowerUps[PowerUpType.SingleDaub]);
+                    Assert.Single(reported);
+                }
             }
         }
     }
