@@ -3,6 +3,7 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.BigWinJackpot;
+using BB.Bingo.RoomModules.BigWinJackpot.Badge;
 using BB.Bingo.RoomModules.BigWinJackpot.Common;
 using BB.Bingo.RoomModules.BigWinJackpot.Common.Communication.Services;
 using BB.Bingo.RoomModules.BigWinJackpot.Indicator;
@@ -20,7 +21,7 @@ namespace BB.Bingo.RoomModules.BigWinJackpot
     {
         public void Load(ContainerBuilder builder)
         {
-            builder.Register<IModuleBootstrapper, ModuleBootstrapper<IBigWinJackpotIndicatorInfoProvider>>()
+            builder.Register<IModuleBootstrapper, ModuleBootstrapper<IBigWinJackpotInfoProvider>>()
                 .WithParameter(new TypedParameter(typeof(ICompositionModule), new ModuleSource(LoadAtBootstrap)));
             builder.Register<IBigWinJackpotDataConverter, BigWinJackpotDataConverter>();
             builder.Register<IBigWinJackpotInfoProvider, BigWinJackpotInfoProvider>().As<IModuleCollector>().InstancePerMatchingLifetimeScope("Bingo");
@@ -29,11 +30,12 @@ namespace BB.Bingo.RoomModules.BigWinJackpot
 
         private static void LoadAtBootstrap(ContainerBuilder builder)
         {
-            builder.Register<IModuleControllerFactory, ModuleControllerFactory<BigWinJackpotModuleController, IBigWinJackpotIndicatorInfoProvider>>();
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<BigWinJackpotModuleController, IBigWinJackpotInfoProvider>>();
             builder.RegisterController<BigWinJackpotModuleController>();
             builder.Register<BigWinJackpotPathResolver>().As<IBigWinJackpotPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IBigWinJackpotViewsFactory, BigWinJackpotViewsFactory>();
             builder.Register<IBigWinJackpotCommunicationService, BigWinJackpotCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.RegisterController<BigWinJackpotBadgeController>();
             builder.Register<IBigWinJackpotIndicatorAnimator, BigWinJackpotIndicatorAnimator>();
             builder.RegisterController<BigWinJackpotIndicatorController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IBigWinJackpotIndicatorView, BigWinJackpotIndicatorView>().ExternallyOwned();

@@ -30,7 +30,7 @@ namespace BB.Bingo.RoomModules.BigWinJackpot.Common.Models
         {
             SkinName = skinName;
             SupportedBundleIds = supportedBundleIds;
-            IndicatorStates = states.AsReadOnly();
+            IndicatorStates = DictionaryExtensions.AsReadOnly(states);
         }
     }
 }

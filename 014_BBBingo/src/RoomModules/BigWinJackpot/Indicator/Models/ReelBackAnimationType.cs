@@ -6,6 +6,8 @@ namespace BB.Bingo.RoomModules.BigWinJackpot.Indicator.Models
     enum ReelBackAnimationType
     {
         ToPreviousValue,
-        ToEmptyNode
+        ToEmptyNode,
+        // BigWinJackpotIndicatorView reads the older name
+        DecreasingDigits = ToPreviousValue
     }
 }
