@@ -182,5 +182,13 @@ namespace BB.Commands
             ControllerBase thisController, ContainerNode parentNode, IViewContext viewContext)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
+
+        /// <summary>
+        /// 014's ball caller names the canvas canvasNode.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext viewContext, ContainerNode canvasNode, Action<TController> prepareAction = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
     }
 }

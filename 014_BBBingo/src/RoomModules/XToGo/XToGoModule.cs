@@ -7,7 +7,6 @@ using BB.Bingo.RoomModules.XToGo.Round.Views;
 using BB.Features.Composition;
 using BB.Features.Composition.Infra;
 using Ioc;
-using Ioc.Impl;
 
 namespace BB.Bingo.RoomModules.XToGo
 {

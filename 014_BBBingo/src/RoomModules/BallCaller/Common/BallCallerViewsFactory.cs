@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.RoomModules.BallCaller.Round.Views;
-using BB.Bingo.Room.Common.Views;
 using Core;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;

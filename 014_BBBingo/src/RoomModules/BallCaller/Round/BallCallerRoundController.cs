@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using BB.Bingo.Common.Pools;
-using BB.Bingo.Extensions;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Round.Balls;
