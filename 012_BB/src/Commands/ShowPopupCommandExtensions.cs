@@ -27,6 +27,22 @@ namespace BB.Commands
             return showPopupCommand.CreateAndShowPopupAsync<TView, TResult>(controller.ViewContext, CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, controller.StopToken).Token, afterPopupCreated, showingBehavior, overlaySettings);
         }
 
+        /// <summary>
+        /// Shows the popup in the controller's view context under the given token alone, so a popup
+        /// shown with CancellationToken.None outlives the controller's stop.
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndShowPopupAsync<TView, TResult>(
+        this IShowPopupCommand showPopupCommand,
+        ControllerBase controller,
+        CancellationToken token,
+        Action<TView> afterPopupCreated = null,
+        IShowingBehavior showingBehavior = null,
+        OverlaySettings overlaySettings = null)
+        where TView : IContentViewWithResult<TResult>
+        {
+            return showPopupCommand.CreateAndShowPopupAsync<TView, TResult>(controller.ViewContext, token, afterPopupCreated, showingBehavior, overlaySettings);
+        }
+
         public static Task<OperationResult<T>> ShowPopupAsync<T>(
           this IShowPopupCommand showPopupCommand,
           ControllerBase controller,

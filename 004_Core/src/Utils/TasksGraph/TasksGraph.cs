@@ -25,6 +25,15 @@ namespace Core.Utils.TasksGraph
     }
 
     /// <summary>
+    /// Runs all nodes like RunAllTasks and hands back this graph; faults when any node faults.
+    /// </summary>
+    public async Task<TasksGraph> RunAsync()
+    {
+      await RunAllTasks();
+      return this;
+    }
+
+    /// <summary>
     /// Runs all nodes like RunAllTasks; after Cancel it stops waiting for them and throws
     /// OperationCanceledException.
     /// </summary>

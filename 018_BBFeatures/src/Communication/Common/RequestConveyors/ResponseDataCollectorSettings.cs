@@ -32,6 +32,11 @@ namespace BB.Features.Communication.Common.RequestConveyors
         CollectFasterProgressionStarsProgresses = 1 << 20,
         CollectGradualUnlock = 1 << 21,
         CollectCollectionPass = 1 << 22,
+        // RootController's flags for its second auth collection, made once the game session exists: the boosts
+        // (another name of CollectBoosts), and two parts of their own that no collector reads yet.
+        CollectWhitelistedBoosts = CollectBoosts,
+        CollectFreeBoostStarter = 1 << 23,
+        CollectLuckyWheelState = 1 << 24,
         /// <summary>
         /// Another name of CollectFeatures, which the slot service sets.
         /// </summary>
@@ -60,6 +65,11 @@ namespace BB.Features.Communication.Common.RequestConveyors
         /// These parts must be collected before the game session is built.
         /// </summary>
         RequiredBeforeGameSession =
-            CollectFtueModel | CollectTutorialSteps | CollectFacelift | CollectFasterProgressionCollections
+            CollectFtueModel | CollectTutorialSteps | CollectFacelift | CollectFasterProgressionCollections,
+        /// <summary>
+        /// RootController's collection of the auth response, made before the game session exists: every
+        /// part but those forbidden before it.
+        /// </summary>
+        AuthCollectorDefaultSettings = All & ~ForbiddenBeforeGameSession
     }
 }
