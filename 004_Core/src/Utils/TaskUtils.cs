@@ -140,6 +140,16 @@ namespace Core.Utils
     }
     
     /// <summary>
+    /// The form the room features call with the handler type named (FromEventSafe&lt;System.Action&gt;);
+    /// the handler is a plain Action, as in the overload above.
+    /// </summary>
+    public static Task FromEventSafe<TDelegate>(Action<TDelegate> subscribe, Action<TDelegate> unSubscribe, CancellationToken cancellationToken)
+      where TDelegate : Delegate
+    {
+      return FromEventSafe((Action a) => subscribe((TDelegate)(Delegate)a), (Action a) => unSubscribe((TDelegate)(Delegate)a), cancellationToken);
+    }
+
+    /// <summary>
     /// For async handlers. The handler returns CompletedTask at once, so the event source never
     /// waits on it. Cancellation also completes the task with CompletedTask.
     /// </summary>

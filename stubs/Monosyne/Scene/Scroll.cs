@@ -218,24 +218,24 @@ namespace Monosyne.Scene
     }
 
 
-    /// <summary>Raises OffsetXChanged while the offset moves towards a target over a duration.</summary>
-    public class AnimateOffsetChanged
+    /// <summary>Animates a table's content offset from the given offset over the duration; raises OffsetXChanged with each offset.</summary>
+    public class AnimateOffsetChanged : ScrollBehavior
     {
-        public AnimateOffsetChanged(Vector2D offset, int durationMs)
+        public AnimateOffsetChanged(Vector2D offset, float durationMs)
         {
             Offset = offset;
             DurationMs = durationMs;
         }
 
 
-        public event Action<float> OffsetXChanged;
+        public event Action<Vector2D> OffsetXChanged;
 
 
         public Vector2D Offset { get; }
 
-        public int DurationMs { get; }
+        public float DurationMs { get; }
 
-        public void RaiseOffsetXChanged(float x) => OffsetXChanged?.Invoke(x);
+        public void RaiseOffsetXChanged(Vector2D offset) => OffsetXChanged?.Invoke(offset);
     }
 
 

@@ -14,6 +14,14 @@ namespace BB.MonosyneExt.Actions
         /// </summary>
         private readonly float _updateValueDiff = -1;
 
+        /// <summary>
+        /// The form the obstacle trail's progress bar calls: a linear fill to the end value.
+        /// </summary>
+        public AnimateProgressBarValueAction(ProgressBarNode progressBar, float endValue, float duration)
+            : this(progressBar, endValue, duration, MathHelper.LinearFloatInterpolationDelegate)
+        {
+        }
+
         public AnimateProgressBarValueAction(ProgressBarNode progressBar,
             float endValue,
             float duration,

@@ -214,6 +214,16 @@ namespace BB.UI.ShowingBehavior
         // The craft fullscreen popups' fading background is the dimmer overlay (like WithDimmer);
         // the blast popup's DontRememberGroup is read by nothing, so it shares a chef bit.
         FadeBackground = ShowOverlay,
-        DontRememberGroup = CloseRunningState
+        DontRememberGroup = CloseRunningState,
+        // The obstacle trail's mini-game popups; nothing reads them: other names of existing options
+        // (the fade, tap to close, the back button blocked, the overlay), or the last bits like the
+        // chef options.
+        Fading = Fade,
+        HasClickItself = CancelOnTapOutside,
+        HasBackButton = BlockHardwareBack,
+        TransparentBackground = NoOverlay,
+        RefreshOnLaunch = CloseRunningState,
+        KeepVisibility = ShowActive,
+        FakeVisibility = DeferDelayed
     }
 }

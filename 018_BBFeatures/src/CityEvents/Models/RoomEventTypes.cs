@@ -28,6 +28,9 @@ namespace BB.Features.CityEvents.Models
 
         AutoDaub = 11,
 
+        // The room's AutoDaubModuleController reads the auto-daub event (AutoDaubEvent) under this older name.
+        HappyHour = AutoDaub,
+
         DaubToCollectBetterLoot = 12,
 
         MilestoneSettingsOverride = 13,

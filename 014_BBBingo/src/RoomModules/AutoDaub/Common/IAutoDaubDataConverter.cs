@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using BB.Bingo.RoomModules.AutoDaub.Common.Models;
 using BB.Features.Communication.Authentication.Dto;
 

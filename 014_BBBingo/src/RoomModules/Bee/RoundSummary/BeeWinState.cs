@@ -16,7 +16,6 @@ using BB.Features.Rewards;
 using BB.MonosyneExt.Utils;
 using BB.UnitOfWork;
 using BB.Utils;
-using Core.OperationTree;
 using Core.Utils;
 using Monosyne.Actions;
 

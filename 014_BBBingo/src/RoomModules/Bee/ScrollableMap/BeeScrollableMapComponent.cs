@@ -4,7 +4,6 @@ using BB.Bingo.RoomModules.Bee.ScrollableMap.Models;
 using BB.Bingo.RoomModules.Bee.ScrollableMap.Views;
 using BB.Features.Infra;
 using BB.MonosyneExt;
-using BB.MonosyneExt.Tools.ButtonSystem.Buttons;
 using BB.UI.ModelView;
 using Core.Utils;
 using Monosyne;

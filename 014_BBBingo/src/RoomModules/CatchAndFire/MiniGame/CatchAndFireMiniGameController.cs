@@ -22,7 +22,6 @@ using BB.MonosyneExt;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
-using Core.Extensions;
 using Core.Utils;
 using Monosyne;
 using Monosyne.Utils;

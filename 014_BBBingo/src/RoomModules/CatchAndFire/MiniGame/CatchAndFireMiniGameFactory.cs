@@ -9,7 +9,6 @@ using BB.Bingo.RoomModules.CatchAndFire.MiniGame.Views;
 using BB.Controllers;
 using BB.MonosyneExt;
 using Core;
-using Core.Extensions;
 
 namespace BB.Bingo.RoomModules.CatchAndFire.MiniGame
 {

@@ -6,7 +6,6 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.Bingo.RoomModules.CatchAndFire.Common;
 using BB.Bingo.RoomModules.CatchAndFire.RoundSummary.Views;
-using BB.Bingo.RoomModules.CatchAndFire.Tutorials.Views;
 using BB.Features.Models.Rewards;
 using Core;
 using Core.Utils;

@@ -14,7 +14,6 @@ using BB.Bingo.RoomModules.DaubAndFill.Common.Communication.Services;
 using BB.Bingo.RoomModules.DaubAndFill.Common.Models;
 using BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar.Views;
 using BB.Commands;
-using BB.Components;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;

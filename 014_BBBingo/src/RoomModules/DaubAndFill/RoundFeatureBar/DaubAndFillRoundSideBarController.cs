@@ -16,7 +16,6 @@ using BB.Bingo.RoomModules.DaubAndFill.Common;
 using BB.Bingo.RoomModules.DaubAndFill.Common.Models;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Ranks.Common.Models;
-using BB.Bingo.RoomBasis.Ranks.Common.InnerLogic;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
 using BB.Bingo.Common.Sounds;
@@ -34,8 +33,6 @@ namespace BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar
     using BB.Bingo.Room.Common.PriorityService;
     using BB.Bingo.Room.Common.PriorityService.PrioritySets;
     using BB.Bingo.RoomModules.DaubAndFill.Common.Communication.Services;
-    using BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar.Views.BingoRain;
-    using BB.Bingo.RoomModules.RoomRules.Common.Layout;
     using BB.Controllers;
     using BB.Features.BingoGame;
     using BB.Utils;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BB.Bingo.Room.Modules.Common;
-using BB.Bingo.RoomModules.Hammer.Common.DefaultRounds;
 using BB.Bingo.RoomModules.Hammer.Common.Models;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Rewards.Dto;

@@ -15,7 +15,6 @@ using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Promo;
 using BB.Bingo.RoomModules.Hammer.Common;
-using BB.Bingo.RoomModules.Hammer.Common.MiniGame;
 using BB.Bingo.RoomModules.Hammer.Common.Models;
 using BB.Bingo.RoomModules.Hammer.MiniGame.Views;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame;
@@ -28,7 +27,6 @@ using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Utils;
 using ContentSystem.Scenes;
-using BB.Bingo.RoomModules.Common.MiniGame;
 using BB.Features.Models.Rewards;
 
 namespace BB.Bingo.RoomModules.Hammer.MiniGame

@@ -1,4 +1,3 @@
-using BB.Bingo.RoomModules.RoundEvents.Promo.Common.Views;
 
 namespace BB.Bingo.RoomModules.Hammer.RoundBar
 {

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BB.Bingo.RoomModules.RoundEvents.Promo.Common.Views;
 
 namespace BB.Bingo.RoomModules.Hammer.RoundBar
 {

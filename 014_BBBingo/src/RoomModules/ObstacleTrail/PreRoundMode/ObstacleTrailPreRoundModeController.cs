@@ -6,7 +6,6 @@ using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.RoomBasis.Bff.Modes;
 using BB.Bingo.RoomModules.ObstacleTrail.Common;
 using Core;
-using Core.Subscribe;
 using BB.Utils;
 using JetBrains.Annotations;
 

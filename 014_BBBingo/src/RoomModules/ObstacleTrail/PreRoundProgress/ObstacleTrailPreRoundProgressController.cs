@@ -5,6 +5,7 @@ using BB.Bingo.RoomModules.ObstacleTrail.Common;
 using BB.Bingo.RoomModules.ObstacleTrail.PreRoundProgress.Views;
 using BB.Commands;
 using BB.Controllers;
+using BB.MonosyneExt;
 using BB.UI.ShowingBehavior.Settings;
 using BB.Utils;
 using JetBrains.Annotations;

@@ -11,7 +11,6 @@ using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame;
 using BB.Bingo.RoomModules.Thanksgiving.Common;
 using BB.Bingo.RoomModules.Thanksgiving.Common.Models;
-using BB.Bingo.RoomModules.Thanksgiving.MiniGame.Controllers;
 using BB.Bingo.RoomModules.Thanksgiving.MiniGame.Views;
 using BB.Commands;
 using BB.Controllers;

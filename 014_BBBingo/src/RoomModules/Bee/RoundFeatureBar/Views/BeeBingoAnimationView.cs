@@ -1,7 +1,6 @@
 using System;
 using BB.Assets;
 using BB.MonosyneExt.Utils;
-using BB.UI.UiBases;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Bingo.Room.Common.Boosts;
 using BB.MonosyneExt.Utils;
-using BB.UI.UiBases;
 using ContentSystem.Scenes;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

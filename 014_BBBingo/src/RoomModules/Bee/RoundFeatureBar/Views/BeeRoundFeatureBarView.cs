@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.UI.UiBases;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Content;

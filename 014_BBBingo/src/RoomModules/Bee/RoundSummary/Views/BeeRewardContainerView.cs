@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.MonosyneExt.Utils;
-using BB.UI.UiBases;
 using ContentSystem.Scenes;
 using Monosyne.Actions;
 using Monosyne.Content;

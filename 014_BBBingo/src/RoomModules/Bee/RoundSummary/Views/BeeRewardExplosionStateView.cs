@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt.Utils;
-using BB.UI.UiBases;
 using ContentSystem.Scenes;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -2,8 +2,6 @@ using BB.Assets;
 using BB.Bingo.RoomModules.Bee.ScrollableMap.Models;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
-using BB.UI.Scene;
-using BB.UI.Utils;
 using Monosyne;
 using Monosyne.Components;
 using Monosyne.Content;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using BB.Features.Communication.Authentication.Dto.RoomModules.CatchAndFire;
 
 namespace BB.Bingo.RoomModules.CatchAndFire.Common.Models
 {

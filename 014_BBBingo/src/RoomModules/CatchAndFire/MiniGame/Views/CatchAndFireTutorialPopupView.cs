@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.Utils;
-using BB.Features.Views.Presenters.Bingo.CatchAndFire.TutorialPopup;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

@@ -3,7 +3,6 @@ using BB.Assets;
 using BB.Bingo.RoomModules.CatchAndFire.ScrollableMap.Models;
 using BB.MonosyneExt.Utils;
 using BB.UI.ModelView;
-using BB.UserControls;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Components;

@@ -1,5 +1,3 @@
-using BB.Bingo.Room.Outer;
-using BB.Bingo.Room.Outer.Old.Communication.RoundStatusSetter;
 using BB.Bingo.RoomModules.Hammer.Common.Models;
 using Core.Events;
 

@@ -7,7 +7,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using BB.Bingo.Common.MiniGame.Timer;
 using BB.Bingo.Common.Sounds;
-using BB.Bingo.RoomModules.Hammer.Common.MiniGame;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
@@ -15,7 +14,6 @@ using BB.Assets;
 using BB.Bingo.Common.MiniGame.Common;
 using BB.Utils;
 using ContentSystem.Scenes;
-using BB.Bingo.RoomModules.Common.MiniGame;
 using BB.Bingo.Room.Common.Mods;
 
 namespace BB.Bingo.RoomModules.Hammer.MiniGame.Views

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Overlays;
 using Monosyne.Actions;
 using Monosyne.ArraysExtensions;
 using Monosyne.Scene.V3;

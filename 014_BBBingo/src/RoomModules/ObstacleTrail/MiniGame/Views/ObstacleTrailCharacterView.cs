@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene;
-using BB.Scene.V3;
 using Monosyne.Events;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,9 +1,7 @@
 using BB.Bingo.Room.Common.Mods.ModViews;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene;
 using Monosyne.Scene.Components;
-using BB.Scene.V3;
 using BB.Utils;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;

@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
-using BB.Scene;
-using BB.Scene.V3;
 using BB.Utils;
 using Monosyne.Actions.Interval;
 using Monosyne.Scene.Components;

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene;
-using BB.Scene.V3;
 using BB.UI.ModelView;
 using BB.Utils;
 using Monosyne.Content;

@@ -1,7 +1,5 @@
 using BB.Assets;
 using BB.MonosyneExt;
-using BB.Scene;
-using BB.Scene.V3;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 

@@ -4,8 +4,6 @@ using BB.Controllers;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene;
-using BB.Scene.V3;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,9 +1,7 @@
 using BB.Assets;
 using BB.Bingo.Room.Common.Mods.ModViews;
-using BB.Scene;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene.V3;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Bingo.RoomModules.ObstacleTrail.MiniGame.MinigameControllers;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions.Interval;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Bingo.RoomModules.ObstacleTrail.MiniGame.MinigameControllers;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;

@@ -1,15 +1,11 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Bingo.Common.Resources.Common;
 using BB.Bingo.Common.Sounds;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Bingo.RoomBasis.Bff.Modes;
 using BB.Commands;
 using BB.MonosyneExt;
-using BB.MonosyneExt.RemoteResourceManager;
-using BB.MonosyneExt.RemoteResourceManager.ResourceTypes;
 using BB.MonosyneExt.Utils;
-using BB.Unity;
 using ContentSystem.Scenes;
 using Ioc;
 using JetBrains.Annotations;

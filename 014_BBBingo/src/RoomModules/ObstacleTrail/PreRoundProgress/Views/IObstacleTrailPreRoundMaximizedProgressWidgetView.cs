@@ -7,7 +7,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.PreRoundProgress.Views
     /// <summary>
     /// Maximized progress widget; the result is a bool.
     /// </summary>
-    internal interface IObstacleTrailPreRoundMaximizedProgressWidgetView : IContentViewWithResult<bool>
+    internal interface IObstacleTrailPreRoundMaximizedProgressWidgetView : IContentViewWithResult<bool>, System.IDisposable
     {
         /// <summary>
         /// Sets the damping and resistance of the scroll.

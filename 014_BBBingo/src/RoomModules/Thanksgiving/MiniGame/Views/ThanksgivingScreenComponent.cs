@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Scene;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

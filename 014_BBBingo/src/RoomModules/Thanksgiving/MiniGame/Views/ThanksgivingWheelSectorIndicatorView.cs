@@ -1,4 +1,3 @@
-using BB.Bingo.Room.Common.Reels;
 using BB.Features.Resources.Remote;
 using BB.MonosyneExt;
 using Monosyne.Content;

@@ -9,7 +9,6 @@ using Monosyne.Extensions;
 using Monosyne.Content;
 using BB.Assets;
 using BB.Bingo.Room.Common.Events;
-using BB.Bingo.Common.Host.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -3,7 +3,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using BB.Assets;
-using BB.Bingo.Common.Host.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt.Utils;
 

@@ -4,7 +4,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;
 using BB.Assets;
-using BB.Bingo.Common.Host.Models;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -1,4 +1,3 @@
-using BB.Bingo.RoomModules.Hammer.MiniGame.ViewModels;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Scene.V3;
