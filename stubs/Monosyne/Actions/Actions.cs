@@ -152,6 +152,12 @@ namespace Monosyne.Actions
         }
 
 
+        /// <summary>A sequence of one Parallel (given alone it is not taken as the list of its children).</summary>
+        public Sequence(Parallel action) : this(new AbstractAction[] { action })
+        {
+        }
+
+
         public void Add(AbstractAction action) => _actions.Add(action);
 
         public SequenceInterval AsInterval() => new SequenceInterval(_actions.OfType<AbstractIntervalAction>());

@@ -224,6 +224,9 @@ namespace BB.UI.ShowingBehavior
         TransparentBackground = NoOverlay,
         RefreshOnLaunch = CloseRunningState,
         KeepVisibility = ShowActive,
-        FakeVisibility = DeferDelayed
+        FakeVisibility = DeferDelayed,
+        // The hammer mini-game's fade held until its content has loaded; nothing reads it, so it
+        // shares the last bits like the names above.
+        DelayShowAnimatedAtLoad = DeferDelayed
     }
 }

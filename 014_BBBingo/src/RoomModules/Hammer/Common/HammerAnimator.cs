@@ -6,6 +6,7 @@ using BB.Bingo.Common.Views;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.RoomModules.Hammer.Common.Models;
 using BB.Bingo.RoomModules.Hammer.MiniGame.Views;
+using BB.Bingo.RoomModules.Hammer.MiniGame.Views.HammerLadder;
 using BB.Bingo.RoomModules.Hammer.RoundBar;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt;

@@ -24,6 +24,14 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 			movedView.Content.TransformModel.Angle = CalculateFlyingAngle(movementParams.First().PathPoints);
 		}
 
+		/// <summary>
+		/// A flight along one path (the form the hammer animator calls).
+		/// </summary>
+		public HammerItemCollectMoveAction(ContainerNode parentNode, IPlayableContentView movedView, MovementParams movementParams)
+			: this(parentNode, movedView, new[] { movementParams })
+		{
+		}
+
 		protected override AbstractNode MovedObject { get; }
 
 		protected override void StartAnimation()

@@ -10,7 +10,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
     /// <summary>
     /// Round bar that switches between indicators mode and progress mode.
     /// </summary>
-    public interface IHammerRoundBarView : IPromoTimerViewContainer
+    public interface IHammerRoundBarView : IPromoTimerViewContainer, IContentView
     {
         bool ProgressActivated { get; }
 
