@@ -14,5 +14,7 @@ public enum CellPressInitiator {
     DaubAndFill,
     DaubByColor,
     Minions,
-    Default
+    Default,
+    // DaubAndFillDaubStrategy reads a plain press under this name.
+    Normal = Default
 }
