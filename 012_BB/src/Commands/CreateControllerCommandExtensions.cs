@@ -38,10 +38,11 @@ namespace BB.Commands
         public static Task<OperationResult<TController>> CreateControllerAsync<TController>(
             this ICreateControllerCommand command, IViewContext viewContext = null, ContainerNode viewNode = null,
             ContainerNode canvas = null, ContainerNode parent = null, IContainer scope = null,
-            CancellationToken stopToken = default, CancellationToken token = default)
+            CancellationToken stopToken = default, CancellationToken token = default,
+            ContainerNode parentView = null, CancellationToken cancellationToken = default)
             where TController : ControllerBase =>
-            command.CreateControllerAsync<TController>(viewContext: viewContext, canvas: viewNode ?? canvas ?? parent,
-                container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token);
+            command.CreateControllerAsync<TController>(viewContext: viewContext, canvas: viewNode ?? canvas ?? parent ?? parentView,
+                container: scope, cancellationToken: stopToken.CanBeCanceled ? stopToken : token.CanBeCanceled ? token : cancellationToken);
 
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, IViewContext viewContext = null,
@@ -182,5 +183,11 @@ namespace BB.Commands
             ControllerBase thisController, ContainerNode parentNode, IViewContext viewContext)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
+
+        // The story trail mini game's form (014): a child controller with a unit result, in the given context.
+        public static Task<OperationResult<Monosyne.Unit>> CreateAndAddControllerAsync<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext context = null, CancellationToken token = default)
+            where TController : ControllerWithResultBase<Monosyne.Unit> =>
+            command.CreateAndAddControllerAsync<TController, Monosyne.Unit>(thisController, viewContext: context, cancellationToken: token);
     }
 }

@@ -27,6 +27,8 @@ namespace BB.Features.Rewards
         MapMilestone,
         ScratchCardsSummary,
         LastRoundResult,
-        Wallet
+        Wallet,
+        // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
+        Round = RoundSummary
     }
 }

@@ -8,6 +8,8 @@ namespace BB.Features.SaveUpGame
         Unknown = 0,
         FeaturedDock = 1,
         BingoRoom = 2,
-        DeepLink = 3
+        DeepLink = 3,
+        // The pick crab balance widget's click in the room: a source of its own.
+        UserClick = 4
     }
 }

@@ -14,6 +14,14 @@ namespace BB.MonosyneExt.Actions
         /// </summary>
         private readonly float _updateValueDiff = -1;
 
+        /// <summary>
+        /// A linear fill, as the daub-o-meter's views call it.
+        /// </summary>
+        public AnimateProgressBarValueAction(ProgressBarNode progressBar, float endValue, float duration)
+            : this(progressBar, endValue, duration, MathHelper.LinearFloatInterpolationDelegate)
+        {
+        }
+
         public AnimateProgressBarValueAction(ProgressBarNode progressBar,
             float endValue,
             float duration,

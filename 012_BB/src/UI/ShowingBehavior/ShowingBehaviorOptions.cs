@@ -83,6 +83,9 @@ namespace BB.UI.ShowingBehavior
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen,
+        // The room features' maximized widget popups (014 PlainTrail, WomenSoccer): a fade of the background.
+        BackgroundFade = Fade,
+        Crossfade = Fade,
         // The choose-your-reward popup's and the market's fullscreen popups' names; no showing
         // behaviour reads them and no bit is free (DECISIONS rule 1), so they share the last bits.
         Inner = ShowActive,

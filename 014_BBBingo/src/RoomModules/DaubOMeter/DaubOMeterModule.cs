@@ -39,6 +39,8 @@ namespace BB.Bingo.RoomModules.DaubOMeter
         {
             builder.Register<IDaubOMeterAnimator, DaubOMeterAnimator>();
             builder.Register<DaubOMeterPathResolver>().As<IDaubOMeterPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IDaubOMeterViewsFactory, DaubOMeterViewsFactory>();
+            builder.Register<IDaubOMeterRewardsTableViewFactory, DaubOMeterRewardsTableViewFactory>();
             builder.Register<IDaubOMeterRewardsTableItemView, DaubOMeterRewardAnimationViewAdapter>().ExternallyOwned();
             builder.Register<IDaubOMeterRewardView, DaubOMeterRewardView>().ExternallyOwned();
             builder.Register<IDaubOMeterRewardsTableView, DaubOMeterRewardsTableView>().ExternallyOwned();
@@ -52,10 +54,14 @@ namespace BB.Bingo.RoomModules.DaubOMeter
             // Mobile and desktop layouts each get their own controllers and views.
             if (_deviceInfo.IsMobileLayout())
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<DaubOMeterModuleController<DaubOMeterBarControllerMobile>, IDaubOMeterInfoProvider>>();
+                builder.RegisterController<DaubOMeterModuleController<DaubOMeterBarControllerMobile>>();
                 builder.RegisterController<DaubOMeterBarControllerMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             }
             else
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<DaubOMeterModuleController<DaubOMeterBarControllerNotMobile>, IDaubOMeterInfoProvider>>();
+                builder.RegisterController<DaubOMeterModuleController<DaubOMeterBarControllerNotMobile>>();
                 builder.RegisterController<DaubOMeterBarControllerNotMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             }
         }

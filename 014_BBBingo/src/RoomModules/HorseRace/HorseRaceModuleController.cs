@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Bingo.Common.Extensions;
 using BB.Bingo.Common.Interfaces;
 using BB.Bingo.Common.PriorityItemsService;
 using BB.Bingo.Room.Common.Events;

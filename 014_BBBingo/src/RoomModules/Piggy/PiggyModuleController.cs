@@ -8,16 +8,8 @@ using BB.Controllers;
 using BB.Features.Piggy.Common;
 using BB.Features.Piggy.Common.Data;
 using BB.Features.Piggy.Common.Events;
-using BB.Features.Piggy.Common.Tapjoy;
 using BB.Features.Piggy.Common.Views;
-using BB.Features.Piggy.Triggers;
-using BB.Features.Piggy.Triggers.Behaviors;
-using BB.Features.Root.Controllers;
-using BB.Features.Root.SharedControllers.Panels;
-using BB.Features.Statistics.Common;
-using BB.Features.Version.Common.Models;
 using BB.Logging;
-using BB.Views;
 using Ioc;
 
 namespace BB.Bingo.RoomModules.Piggy

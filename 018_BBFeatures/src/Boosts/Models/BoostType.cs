@@ -19,6 +19,13 @@ namespace BB.Features.Boosts.Models
         ChefGardenAutoWatering = 137,
         CardDiscount = 152,
         Balloons = 153,
-        MoreXp = 154
+        MoreXp = 154,
+        // The women soccer room feature's names for WomenSoccer (014 RoomModules/WomenSoccer).
+        WomanSoccer = WomenSoccer,
+        WomensFootballBoost = WomenSoccer,
+        Soccer = WomenSoccer,
+        WomenSoccer3SymbolInterval = WomenSoccer,
+        // The lightning boost the women soccer feature bar's timer shows: a kind of its own.
+        LightningBoost = 155
     }
 }

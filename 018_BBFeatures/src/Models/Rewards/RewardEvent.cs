@@ -255,7 +255,10 @@ namespace BB.Features.Models.Rewards
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
         Shop = Purchase,
         /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
-        LobbyRecovered = 1062
+        LobbyRecovered = 1062,
+        /// <summary>The horse race's general reward offer and the pick crab's item win (014 RoomModules).</summary>
+        HorseRaceGeneralRewardOffer = 1201,
+        PickCrabItemWin = 1202
 
     }
 }

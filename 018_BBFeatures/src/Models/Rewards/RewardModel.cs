@@ -13,6 +13,12 @@ namespace BB.Features.Models.Rewards
         public long GroupId;
         public RewardEvent Event;
         public RewardType Type;
+
+        /// <summary>
+        /// A reward of the round's bet itself (balls, credit money, cards), as the horse race's
+        /// summary counts them apart from the announced rewards.
+        /// </summary>
+        public bool IsCoreBet => Type == RewardType.Balls || Type == RewardType.CreditMoney || Type == RewardType.Cards;
         public RewardOptionsModel Options;
 
         /// <summary>

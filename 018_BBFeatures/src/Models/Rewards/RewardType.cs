@@ -255,6 +255,34 @@ namespace BB.Features.Models.Rewards
         BingoCardCompleted = 1099,
         RewardsMapLockOpenedPopupRevealing = 1100,
         // The name of UnlockCity that 017's first-time map tutorial reads.
-        Cities = UnlockCity
+        Cities = UnlockCity,
+        // The room features' names (014 RoomModules): VipXP is VIP_XP (VipXp round summary),
+        // Treasure the reward container (Doors' round bar).
+        VipXP = VIP_XP,
+        Treasure = RewardContainer,
+        // Kinds only the room features read: the daub-o-meter's reward table texts, the horse
+        // race's core-bet and tier-priority rewards, and the trail's extra milestone reward.
+        CreditsWithoutMultiplier = 1201,
+        FreePlayGameIds = 1202,
+        WildMeter = 1203,
+        Blotings = 1204,
+        Utself = 1205,
+        PremiumCredits = 1206,
+        PopupEvent = 1207,
+        Balls = 1208,
+        CreditMoney = 1209,
+        Cards = 1210,
+        SilverJokers = 1211,
+        Rubies = 1212,
+        IapCoins = 1213,
+        BattlePass = 1214,
+        PEG2 = 1215,
+        // Kinds the daub-o-meter's round summary flies: collection cards and boosters, tickets and
+        // won coins, and currency rewards.
+        CurrencyCardReward = 1216,
+        ItemBoosterReward = 1217,
+        Ticket = 1218,
+        WinCoins = 1219,
+        CurrencyReward = 1220
     }
 }

@@ -12,8 +12,6 @@ using BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Promo;
-using BB.Core;
-using BB.Core.Utils;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne.Components;

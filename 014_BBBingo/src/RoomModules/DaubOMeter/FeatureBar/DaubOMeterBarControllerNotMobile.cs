@@ -10,7 +10,6 @@ using BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Promo;
-using BB.Core.Utils;
 using System;
 using BB.Bingo.Room.Common.Events;
 

@@ -13,8 +13,6 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomModules.DaubOMeter.Common;
 using BB.Bingo.RoomModules.DaubOMeter.Common.Models;
 using BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views;
-using BB.Bingo.RoomModules.DaubOMeter.Sound;
-using BB.Bingo.Utils;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Round.Common;
-using BB.Features.Common.Utils.Rewards;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.DaubOMeter.Common;
 using BB.Features.Models.Rewards;

@@ -11,11 +11,9 @@ using BB.Bingo.RoomModules.Doors.Common;
 using BB.Bingo.RoomModules.Doors.RoundSummary.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Core.Utils;
-using Core.Utils.Tasks;
 using Monosyne.Actions;
 
 namespace BB.Bingo.RoomModules.Doors.RoundSummary

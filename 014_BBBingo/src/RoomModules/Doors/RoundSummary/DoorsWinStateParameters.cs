@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Features.Models.Rewards;
-using Core.Http.Models.BingoGame;
 
 namespace BB.Bingo.RoomModules.Doors.RoundSummary
 {

@@ -6,7 +6,6 @@ using BB.Bingo.RoomModules.HorseRace.MiniGame.Views;
 using BB.Bingo.RoomModules.HorseRace.PreRoundWidget.Views;
 using BB.Bingo.RoomModules.HorseRace.RoundSummary.Views;
 using BB.Features.Models.Rewards;
-using BB.Monosyne;
 using Monosyne;
 using System.Collections.Generic;
 using System.Threading;

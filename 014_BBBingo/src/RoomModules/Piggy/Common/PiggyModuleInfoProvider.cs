@@ -6,7 +6,6 @@ using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Models.Piggy;
 using BB.Features.Piggy.Common.Communication.Dto;
 using BB.Features.Piggy.Common.Data;
-using BB.Features.Piggy.Common.Tapjoy;
 using Core.Events;
 
 namespace BB.Bingo.RoomModules.Piggy.Common

@@ -255,7 +255,7 @@ namespace BB.Bingo.RoomModules.PlainTrail.MiniGame
             var maxRewardsCount = _config.GrandRewardWidgetLimit;
             var suitableRewardModels = rewardModels.Count <= maxRewardsCount
                 ? rewardModels
-                : rewardModels.Take(maxRewardsCount).ToArray(capacity: maxRewardsCount);
+                : rewardModels.Take(maxRewardsCount).ToArray(maxRewardsCount);
             return _rewardsComponentCommand.ExecuteAsync(targetComponent, suitableRewardModels, StopToken);
         }
 

@@ -1,14 +1,12 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Common.MiniGame.Common;
-using BB.Bingo.Common.MiniGame.Views.MiniGameProgress;
 using BB.Bingo.Common.Exception;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Promo;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame;
-using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame.Views;
 using BB.Bingo.RoomModules.StoryTrail.Common;
 using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Processor;
 using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Processor.Result;

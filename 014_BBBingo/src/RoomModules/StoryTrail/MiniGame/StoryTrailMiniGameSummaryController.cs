@@ -65,7 +65,7 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
             var parameters = new ShowRewardsSummaryPopupCommandParameters(
                 config.MiniGameSummaryPopupRewardsMaxAmount,
                 config.SummaryPopupDurationMs,
-                ShowingBehavior.ShowingBehaviors.Default,
+                UI.ShowingBehavior.ShowingBehaviors.Default,
                 true,
                 RewardsHandlerSettings.RoomModulesSummaryPopupRewardsHandlerSettings,
                 GetTotalShowingRewards(),

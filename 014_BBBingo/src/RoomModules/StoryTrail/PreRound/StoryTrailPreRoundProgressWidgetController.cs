@@ -3,14 +3,12 @@ using BB.Assets;
 using BB.Bingo.RoomModules.StoryTrail.Common;
 using BB.Bingo.RoomModules.StoryTrail.PreRound.Views;
 using BB.Controllers;
-using BB.Shared;
 using Core;
 using Monosyne;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.RoomBasis.PreGameRack.Common;
-using BB.Bingo.RoomModules.PreGameRack.Events;
 
 namespace BB.Bingo.RoomModules.StoryTrail.PreRound
 {

@@ -6,6 +6,8 @@ namespace BB.Features.Communication.Authentication.Dto
     public enum PreRoundWidgetType
     {
         RightBffBadge = 1,
-        TopStrip = 2
+        TopStrip = 2,
+        // The name the women soccer room feature reads for the BFF badge.
+        Bff = RightBffBadge
     }
 }

@@ -7,6 +7,8 @@ namespace BB.Features.Piggy.Common.Data
 		/// </summary>
 		Undefined,
 		Lobby,
-		City
+		City,
+		// The piggy opened from the bingo room (014 RoomModules/Piggy): a source of its own.
+		Game
 	}
 }

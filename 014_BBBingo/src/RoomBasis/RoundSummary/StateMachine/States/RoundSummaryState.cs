@@ -109,6 +109,13 @@ namespace BB.Bingo.RoomBasis.RoundSummary.StateMachine.States
             Rewards = rewards;
         }
 
+        /// <summary>
+        /// One reward alone, as the VIP XP step's factory passes it.
+        /// </summary>
+        public RoundSummaryStateParameters(RewardModel reward) : this(new[] { reward })
+        {
+        }
+
         public static RoundSummaryStateParameters Empty => new RoundSummaryStateParameters(new RewardModel[0]);
     }
 }

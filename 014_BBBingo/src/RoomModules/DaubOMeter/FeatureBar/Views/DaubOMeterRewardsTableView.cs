@@ -5,6 +5,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
 
     using BB.Assets;
     using BB.Bingo.Common.Utils;
+    using BB.Bingo.RoomModules.DaubOMeter.Common;
     using BB.MonosyneExt.Utils;
 
     using ContentSystem.Scenes;

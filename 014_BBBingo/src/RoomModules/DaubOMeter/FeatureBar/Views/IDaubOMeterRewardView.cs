@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.Rewards.Views;
 using Monosyne;
 
@@ -12,5 +13,6 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
         /// Takes several outline colors but a single text color.
         /// </summary>
         void SetTextColors(Color[] outlineColors, Color textColor);
+        void Configure(IContentView view, string text = "", RewardViewType type = RewardViewType.Short);
     }
 }

@@ -8,7 +8,9 @@ namespace BB.Bingo.RoomModules.DaubOMeter.RoundSummary.Views
     enum DaubOMeterSummaryProgressTextState
     {
         Collected = 0,
-        AlmostThere
+        AlmostThere,
+        // The name DaubOMeterState reads for Collected.
+        CollectedProgress = Collected
     }
 
     interface IDaubOMeterWrapperView

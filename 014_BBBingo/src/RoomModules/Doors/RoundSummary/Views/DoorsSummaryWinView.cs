@@ -5,7 +5,6 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;

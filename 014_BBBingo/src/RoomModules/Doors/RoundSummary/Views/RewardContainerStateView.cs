@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

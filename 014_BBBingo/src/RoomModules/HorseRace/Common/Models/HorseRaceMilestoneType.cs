@@ -9,6 +9,9 @@ namespace BB.Bingo.RoomModules.HorseRace.Common.Models
         Small = 1,
         Medium = 2,
         Big = 3,
-        Finish = 4
+        Finish = 4,
+        // The milestone views' names for the first and last mode they show (mode1..mode3).
+        Start = Small,
+        Tier_2 = Big
     }
 }

@@ -4,7 +4,6 @@ using BB.Features.Utils;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Ioc.Attributes;
 using ContentSystem.Scenes;
-using Core.Features.Utils;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using Monosyne.Scene.V3.Widgets;
 using ContentSystem.Scenes;
-using BB.Bingo.Net;
 using BB.Bingo.RoomModules.HorseRace.Common.Models;
 
 namespace BB.Bingo.RoomModules.HorseRace.MiniGame.Views

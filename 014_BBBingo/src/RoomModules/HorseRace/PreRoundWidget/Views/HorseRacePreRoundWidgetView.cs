@@ -1,11 +1,6 @@
-using Assets.UI.Bingo.HorseRace.HorseRaceView_prefab;
-using Assets.Views.Bingo.HorseRace.Components;
 using BB.Assets;
 using BB.Bingo.Common.Views;
 using BB.Bingo.RoomModules.HorseRace.MiniGame.Views;
-using BB.Bingo.RoomModules.HorseRace.PreRoundWidget.Components;
-using BB.Bingo.RoomModules.HorseRace.PreRoundWidget.Views.Maximized.Milestone;
-using BB.MonosyneExt.Graphics.Renderers;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;

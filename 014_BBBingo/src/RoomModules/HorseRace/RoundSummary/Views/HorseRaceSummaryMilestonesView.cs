@@ -5,7 +5,6 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.Bingo.RoomModules.HorseRace.Common.Models;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Tools;
 using BB.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.Utils;
-using BB.Monosyne.Extensions.Actions.Interval;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions.Interval;

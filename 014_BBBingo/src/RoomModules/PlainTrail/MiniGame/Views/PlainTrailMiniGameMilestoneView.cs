@@ -1,6 +1,5 @@
 using System.Linq;
 using BB.Assets;
-using BB.Features.Views.Rewards;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Bingo.Common.MiniGame.Common;
 using BB.Features.Common.Extension;
 using BB.Features.Utils;

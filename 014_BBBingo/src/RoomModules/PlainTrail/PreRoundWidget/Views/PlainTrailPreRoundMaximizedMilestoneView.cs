@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Bingo.RoomModules.PlainTrail.MiniGame.Views;
-using BB.Monosyne;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;

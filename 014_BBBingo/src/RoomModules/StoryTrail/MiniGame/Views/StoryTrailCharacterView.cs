@@ -1,9 +1,7 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.ContentSystem.Scenes;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
-using BB.MonosyneExt.Utils.Extensions;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.ContentSystem.Scenes;
 using BB.Features.Common.Extension;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;

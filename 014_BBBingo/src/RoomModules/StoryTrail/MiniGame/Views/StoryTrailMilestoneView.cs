@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.ContentSystem.Scenes;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;

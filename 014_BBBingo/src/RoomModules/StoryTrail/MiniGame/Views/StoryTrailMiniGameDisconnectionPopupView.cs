@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.ContentSystem.Scenes;
 using BB.Features.Utils;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Bingo.Common.Commands.RewardsSummaryPopup;
-using BB.ContentSystem.Scenes;
 using BB.Features.Common.Extension;
 using BB.Features.Utils;
 using BB.Features.Views.Components;

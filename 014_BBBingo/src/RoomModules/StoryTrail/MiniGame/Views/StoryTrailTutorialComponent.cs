@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Core.Utils;
 using Monosyne;

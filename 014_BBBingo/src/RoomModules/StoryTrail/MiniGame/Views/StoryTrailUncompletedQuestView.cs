@@ -3,6 +3,7 @@ using BB.Assets;
 using BB.Features.Common.Extension;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

@@ -4,6 +4,7 @@ using BB.Bingo.RoomModules.StoryTrail.Common.Models;
 using BB.Features.Common.Extension;
 using BB.Features.Views.Components;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Components;

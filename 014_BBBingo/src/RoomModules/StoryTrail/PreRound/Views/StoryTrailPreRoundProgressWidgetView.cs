@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BB.Bingo.Common.Views;
-using BB.Bingo.Common.Views.Animation;
-using BB.Bingo.RoomModules.StoryTrail.MiniGame.Animation;
 using BB.Bingo.RoomModules.StoryTrail.Common.Models;
 using BB.Bingo.RoomModules.StoryTrail.MiniGame.Views;
 using BB.Features.Common.Extension;
@@ -10,7 +8,6 @@ using BB.Features.Utils.TransformInteractions;
 using BB.Features.Views.Components;
 using ContentSystem.Scenes;
 using Core;
-using Core.Assets;
 using Core.Utils;
 using JetBrains.Annotations;
 using Monosyne;

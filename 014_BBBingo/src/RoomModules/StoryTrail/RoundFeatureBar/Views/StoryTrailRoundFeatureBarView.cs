@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Bingo.RoomModules.StoryTrail.RoundFeatureBar.Config;
 using BB.Features.Utils.TransformInteractions;
 using ContentSystem.Scenes;
 using JetBrains.Annotations;

@@ -4,7 +4,6 @@ using BB.Bingo.RoomModules.WomenSoccer.Common.Models;
 using BB.Bingo.RoomModules.WomenSoccer.MiniGame.Views;
 using BB.Bingo.Room.Common.Boosts;
 using BB.Bingo.Room.Modules.Features.FlyAnimator;
-using Telrania.BB.Ioc.XAttributes;
 using BB.Bingo.Common.Commands.RewardsSummaryPopup;
 using BB.Bingo.Common.Managers.Picks.OnePick;
 using BB.Features.Boosts.Models;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Bingo.Room.Modules.Common.Models;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.Views;
-using BB.Bingo.RoomModules.Doors.MiniGame.StateMachine.Views;
 using BB.Bingo.RoomModules.Doors.PreRoundProgressBar;
 using BB.Bingo.RoomModules.Doors.RoundProgressBar;
 using BB.Bingo.RoomModules.Doors.RoundSummary.Views;

@@ -14,7 +14,6 @@ using BB.Bingo.RoomModules.Doors.MiniGame.Factories;
 using BB.Bingo.RoomModules.Doors.MiniGame.Views;
 using BB.Bingo.Room.Common.Promo;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame;
-using BB.Bingo.Room.RoundEvents.Promo.Badges.Models;
 using BB.Controllers;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;

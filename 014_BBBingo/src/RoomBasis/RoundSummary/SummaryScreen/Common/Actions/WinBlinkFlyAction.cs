@@ -29,7 +29,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
             IRewardRoundResultViewComponent toComponentView,
             IRoundSummaryView view,
             IBingoRoomSoundsPlayer soundPlayer,
-            MovementParams[] movementParams)
+            params MovementParams[] movementParams)
             : base(view, soundPlayer, movementParams)
         {
             _componentView = toComponentView;

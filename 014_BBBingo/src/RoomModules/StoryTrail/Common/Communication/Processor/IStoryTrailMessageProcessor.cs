@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Dto;
 using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Processor.Result;
 using Core;
-using Core.Http.MessageSending;
 
 namespace BB.Bingo.RoomModules.StoryTrail.Common.Communication.Processor
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using BB.Actions.Interval;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Promo;
-using BB.Events;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Monosyne;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne.Components;
