@@ -189,5 +189,13 @@ namespace BB.Commands
             ControllerBase thisController, IViewContext context = null, CancellationToken token = default)
             where TController : ControllerWithResultBase<Monosyne.Unit> =>
             command.CreateAndAddControllerAsync<TController, Monosyne.Unit>(thisController, viewContext: context, cancellationToken: token);
+
+        /// <summary>
+        /// 014's ball caller names the canvas canvasNode.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext viewContext, ContainerNode canvasNode, Action<TController> prepareAction = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
     }
 }
