@@ -128,7 +128,7 @@ namespace Monosyne.Actions
     /// <summary>Calls a function once and finishes, like <see cref="FuncAction"/>; the flags change nothing here.</summary>
     public class FuncIntervalAction : FuncAction
     {
-        public FuncIntervalAction(Action action, bool dontWait = false, bool executeWhenOff = false) : base(action)
+        public FuncIntervalAction(Action action, bool dontWait = false, bool executeWhenOff = false, bool isInterruptible = false) : base(action)
         {
         }
     }

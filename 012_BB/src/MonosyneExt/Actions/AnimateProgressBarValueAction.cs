@@ -40,6 +40,17 @@ namespace BB.MonosyneExt.Actions
             }
         }
 
+        /// <summary>
+        /// The form the wheel of offers' progress animator calls: the bar keeps its start value for
+        /// <paramref name="delay"/> ms, then fills to <paramref name="destValue"/> over the duration.
+        /// </summary>
+        public AnimateProgressBarValueAction(float delay, ProgressBarNode barNode, float destValue, float duration,
+            Func<float, float, float, float> interpolationFunc)
+            : this(barNode, destValue, duration + delay, interpolationFunc)
+        {
+            TimeFunction = t => Math.Max(0f, (t * (duration + delay) - delay) / duration);
+        }
+
         protected override bool Update(float elapsedtime, float lastupdatetime)
         {
             var returnValue = base.Update(elapsedtime, lastupdatetime);

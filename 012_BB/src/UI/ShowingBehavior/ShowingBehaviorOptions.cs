@@ -124,6 +124,8 @@ namespace BB.UI.ShowingBehavior
         UseFadeOutSettings = FadeOut,
         WithAnimation = AnimatedShow,
         WithDimmer = ShowOverlay,
+        // The you-can-win board's popup plays its show animation (like WithAnimation).
+        PlayShowAnimation = AnimatedShow,
         // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
         // name of LockInput, and the others share the last bits with the chef options.
         Lock = LockInput,

@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Bingo.Features.BuyBundleDialog;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
@@ -12,7 +11,6 @@ using BB.Bingo.RoomModules.Lightning.Common.Models;
 using BB.Bingo.RoomModules.Lightning.JackpotWidget;
 using BB.Bingo.RoomModules.Lightning.PreRoundBffWidget;
 using BB.Bingo.Common.PriorityItemsService;
-using BB.Bingo.RoomModules.Lightning.RoundBadge;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Communication.Authentication.Dto;

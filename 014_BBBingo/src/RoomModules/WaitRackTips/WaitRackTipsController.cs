@@ -6,7 +6,6 @@ using BB.Bingo.RoomModules.WaitRackTips.Common.Communication.Services;
 using BB.Bingo.RoomModules.WaitRackTips.Common.Models;
 using BB.Bingo.RoomModules.WaitRackTips.Views;
 using BB.Controllers;
-using BB.Extensions;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Core;

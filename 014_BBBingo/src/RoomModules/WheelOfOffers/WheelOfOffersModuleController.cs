@@ -9,6 +9,7 @@ using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.FlowBuilders;
 using BB.Bingo.RoomModules.WheelOfOffers.RoundSummary;
 using BB.Features.WheelOfOffers.Infra;
+using BB.Flows;
 using BB.Flows.Units;
 using JetBrains.Annotations;
 using XLog;

@@ -255,6 +255,8 @@ namespace BB.Features.Models.Rewards
         BingoCardCompleted = 1099,
         RewardsMapLockOpenedPopupRevealing = 1100,
         // The name of UnlockCity that 017's first-time map tutorial reads.
-        Cities = UnlockCity
+        Cities = UnlockCity,
+        // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
+        Woo = 1101
     }
 }

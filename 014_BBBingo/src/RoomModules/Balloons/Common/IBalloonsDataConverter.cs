@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using BB.Bingo.RoomModules.Balloons.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.Balloons.Common.Models;
 using BB.Features.Communication.Authentication.Dto;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using BB.Bingo.RoomModules.Balloons.Common.Models;
 using BB.Bingo.Room.Modules.Common;
 using Core.Events;

@@ -6,8 +6,6 @@ using BB.Bingo.RoomModules.BigWin.RoundSummary.Models;
 using BB.Bingo.RoomModules.BigWin.RoundSummary.Views;
 using BB.Controllers;
 using Core;
-using Core.Threads;
-using BB.Features.Response.Rewards.Core.Abstract;
 using BB.Features.Models.Rewards;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote;
@@ -19,7 +17,6 @@ using System.Threading.Tasks;
 using BB.Bingo.RoomModules.BigWin.Announce;
 using BB.Bingo.RoomModules.BigWin.BuyCard.Views;
 using BB.UnitOfWork;
-using BB.UnitOfWork.Extensions;
 
 namespace BB.Bingo.RoomModules.BigWin.Common
 {

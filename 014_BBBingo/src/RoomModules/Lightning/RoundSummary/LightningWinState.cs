@@ -8,7 +8,6 @@ using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
 using BB.Bingo.RoomModules.Lightning.Common;
 using BB.Bingo.RoomModules.Lightning.Common.Models;
-using BB.Bingo.RoomModules.Lightning.Common.Views;
 using BB.Bingo.RoomModules.Lightning.RoundSummary.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;

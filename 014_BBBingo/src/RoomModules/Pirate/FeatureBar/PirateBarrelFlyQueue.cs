@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using BB.Bingo.RoomModules.Pirate.Common;
 using BB.Bingo.RoomModules.Pirate.Common.Models;
 using BB.Bingo.RoomModules.Pirate.FeatureBar.Views;
-using BB.Core.Utils;
 using BB.Utils;
 using Monosyne;
 

@@ -9,7 +9,6 @@ using BB.Bingo.RoomBasis.PowerUps.RoundBadge.Views;
 using BB.Bingo.RoomModules.Pirate.Common;
 using BB.Bingo.RoomModules.Pirate.Powerup.Views;
 using BB.Features.PowerUps.Models;
-using BB.Scene;
 using BB.Controllers;
 using Core;
 using Monosyne.Components;

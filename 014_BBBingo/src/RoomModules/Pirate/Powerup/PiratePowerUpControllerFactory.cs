@@ -4,7 +4,6 @@ using BB.Bingo.RoomBasis.PowerUps.Common;
 using BB.Bingo.RoomBasis.PowerUps.Common.Factories;
 using BB.Commands;
 using BB.Features.PowerUps.Models;
-using BB.Scene;
 using BB.Controllers;
 using Core;
 using Monosyne.Scene.V3;

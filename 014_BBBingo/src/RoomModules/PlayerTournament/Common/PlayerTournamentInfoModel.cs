@@ -3,7 +3,6 @@ using BB.Features.PlayerTournament.Communication.Model;
 using BB.Features.StyleUi.Common.Models;
 using BB.MonosyneExt;
 using BB.Bingo.RoomModules.PlayerTournament.Common.Models;
-using BB.Configs;
 using System;
 using System.Collections.Generic;
 

@@ -16,7 +16,6 @@ using BB.Features.Rewards;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
 using Core;
-using Core.Extensions;
 using BB.Controllers;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt;

@@ -1,12 +1,6 @@
 using BB.Bingo.Room.Common.AssetsLoader;
-using BB.Features.Communication.EventStream.Models.Commited;
-using BB.Features.Resources.Common.Helpers;
-using BB.Features.Resources.Common.Models.Urls;
-using BB.Features.Resources.Remote.Helpers;
 using BB.Features.Resources.Remote.Models;
-using BB.Logs;
 using Core;
-using Core.Http.ApiClient;
 using DynamicConfig;
 
 namespace BB.Bingo.RoomModules.Trivia.Common

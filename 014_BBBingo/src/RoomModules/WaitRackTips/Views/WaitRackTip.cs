@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Extensions;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;

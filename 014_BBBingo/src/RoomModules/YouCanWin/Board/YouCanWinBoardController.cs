@@ -20,7 +20,6 @@ using BB.Device;
 using BB.Features.BingoGame;
 using BB.Features.User.Avatar.Views;
 using BB.Features.Utils.Showing;
-using BB.Monosyne_ext;
 using BB.UI.ShowingBehavior;
 using BB.UI.ShowingBehavior.Settings;
 using BB.Utils;

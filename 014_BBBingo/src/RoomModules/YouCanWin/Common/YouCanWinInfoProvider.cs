@@ -1,7 +1,6 @@
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.Room.Modules.Common.Models;
 using BB.Bingo.RoomModules.YouCanWin.Common.Models;
-using BB.Bingo.RoomBasis.Common.Communication.Dto;
 using BB.Features.Communication.Authentication.Dto;
 
 namespace BB.Bingo.RoomModules.YouCanWin.Common

@@ -1,4 +1,4 @@
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using BB.Assets;
 using BB.Features.Views.Components;
 using ContentSystem.Scenes;

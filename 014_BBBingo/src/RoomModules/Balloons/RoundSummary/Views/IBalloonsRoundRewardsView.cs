@@ -1,6 +1,6 @@
 using System;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Threading.Tasks;
 using Monosyne.Scene.V3;
 

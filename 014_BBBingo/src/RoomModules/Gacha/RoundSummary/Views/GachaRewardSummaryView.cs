@@ -10,7 +10,6 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.Bingo.RoomModules.Gacha.MiniGame.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.Utils;
-using BB.Monosyne.Actions;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Scene;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions.Interval;
 using Monosyne.Content;

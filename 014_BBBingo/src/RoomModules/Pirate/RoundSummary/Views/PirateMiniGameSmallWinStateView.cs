@@ -2,7 +2,6 @@ using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Scene;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using BB.Scene;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using BB.Scene;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;

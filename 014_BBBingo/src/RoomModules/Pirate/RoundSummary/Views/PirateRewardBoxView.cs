@@ -1,6 +1,5 @@
 using BB.Assets;
 using BB.Features.Utils;
-using BB.Scene;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions.Interval;

@@ -1,5 +1,3 @@
-using BB.Scene;
-using BB.Scene.V3;
 using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.Pirate.RoundSummary.Views

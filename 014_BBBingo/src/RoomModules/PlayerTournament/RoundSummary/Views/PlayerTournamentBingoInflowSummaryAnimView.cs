@@ -6,7 +6,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne.Tools;
 
-using ContentSystem.Scene;
 using PackageAttributes;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -1,5 +1,4 @@
 using BB.Assets;
-using BB.Bingo.RoomModules.PlayerTournament.RoundSummary.Widgets.Models;
 using BB.Features.PlayerTournament.Common.ViewBuilding.Views;
 using BB.MonosyneExt;
 using Monosyne;

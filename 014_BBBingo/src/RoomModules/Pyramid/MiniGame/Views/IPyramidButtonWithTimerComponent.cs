@@ -1,4 +1,3 @@
-using BB.Bingo.RoomModules.Pyramid.MiniGame.Common;
 using BB.Bingo.RoomModules.Pyramid.MiniGame.Views;
 using System.Threading.Tasks;
 

@@ -1,4 +1,3 @@
-using BB.Bingo.RoomModules.Pyramid.MiniGame.Common.Models;
 using BB.Bingo.RoomModules.Pyramid.MiniGame.Views;
 using Monosyne.Actions;
 using System;

@@ -1,4 +1,3 @@
-using BB.Bingo.RoomModules.Pyramid.MiniGame.Common.Models;
 
 namespace BB.Bingo.RoomModules.Pyramid.MiniGame.Views
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 
-using BB.Features.Extensions;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;

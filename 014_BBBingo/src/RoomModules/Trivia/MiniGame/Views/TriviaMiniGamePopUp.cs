@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using BB.Assets;
 using BB.Features.Utils;
 using BB.MonosyneExt;
-using BB.Scene.Common;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

@@ -1,7 +1,6 @@
 using BB.Assets;
 using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
-using BB.Common.Math;
 using BB.Features.Models.Rewards;
 using BB.MonosyneExt.Utils;
 using Monosyne;

@@ -1,4 +1,3 @@
-using BB.Bingo.RoomBasis.Rewards.Models;
 using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Features.Models.Rewards;

@@ -1,4 +1,3 @@
-using BB.Analytics;
 using BB.Assets;
 using BB.Bingo.RoomModules.YouCanWin.Common;
 using BB.Features.User;

@@ -11,7 +11,6 @@ using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Commands.ShowRewards;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Views;
 using BB.Features.Models.Rewards;
 using BB.Utils;
 using Core.Utils;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Bingo.Common.Events;
 using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.RoomModules.Lightning.Common;

@@ -10,7 +10,6 @@ using Core;
 using BB.Features.ErrorHandling.ErrorReporter;
 using XLog;
 using BB.Commands;
-using BB.Bingo.Common.Events;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.RoomModules.Lightning.Common;
 using BB.Bingo.Common.Utils;

@@ -8,7 +8,6 @@ using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.RoomModules.Trivia.Common;
 using BB.Features.Models.Rewards;
-using BB.Features.TotalRewards;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using System.Collections.Generic;
