@@ -299,6 +299,8 @@ namespace BB.Features.Models.Rewards
         ItemBoosterReward = 1217,
         Ticket = 1218,
         WinCoins = 1219,
-        CurrencyReward = 1220
+        CurrencyReward = 1220,
+        // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
+        Woo = 1113
     }
 }
