@@ -1,13 +1,10 @@
 using System;
 using BB.Assets;
 using BB.Bingo.Room.Common.Events;
-using BB.Bingo.Room.Common.Events.Handlers;
 using BB.Bingo.RoomModules.Tutorial.Chat.Steps;
 using BB.Bingo.RoomModules.Tutorial.Chat.Views;
 using BB.Bingo.RoomModules.Tutorial.Common;
-using BB.Bingo.RoomModules.Tutorial.Common.Constants;
 using BB.Controllers;
-using BB.Features.BingoGame.Configuration.Models;
 using BB.Features.Communication;
 using BB.Features.SocialNetwork.Friends.Analytics;
 using BB.Features.Tutorial;

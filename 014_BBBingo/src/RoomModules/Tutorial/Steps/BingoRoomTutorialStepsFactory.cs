@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Twee.Bingo.Tutorial;
 using BB.Utils;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Header.HeaderTable.Common;

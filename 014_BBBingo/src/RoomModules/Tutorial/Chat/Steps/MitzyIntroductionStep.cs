@@ -1,7 +1,6 @@
 using BB.Bingo.RoomModules.Tutorial.Chat.Steps;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;
-using BB.Ioc.Implementation.Internal.Utils;
 using BB.MonosyneExt;
 using Core;
 using Monosyne.Scene.V3;

@@ -7,7 +7,6 @@ using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;
 using System.Threading.Tasks;
-using BB.Bingo.RoomModules.Tutorial.Common.Constants;
 using Monosyne.Scene.V3.Widgets;
 
 namespace BB.Bingo.RoomModules.Tutorial.Chat.Views

@@ -41,7 +41,7 @@ namespace BB.Bingo.RoomModules.XToGo.Round.Views
         {
             if (IsBallValueValid(balls) && this.HasParent())
             {
-                Visible = true;
+                _rootNode.Visible = true;
                 // Animation 1 is used only when a duration exists and the current state reads as a
                 // non-zero count. Otherwise animation 2 is used.
                 int animtionId = GetDuration(balls) > TimeSpan.Zero && GetBallsLeft() != 0 ? 1 : 2;
