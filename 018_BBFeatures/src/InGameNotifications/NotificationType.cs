@@ -13,6 +13,10 @@ namespace BB.Features.InGameNotifications
         // The legacy map panel (017 Map/) disables it while the map starts.
         All,
         // The profile incentive notifications 017's Facelift map panel holds back while it starts.
-        ProfileIncentive
+        ProfileIncentive,
+        // The names 014's room modules mute while a round runs: the Bsn friends' notifications and
+        // the NFC playing-friends ones.
+        FriendAvailable = Bsn,
+        NfcInGameNotification = NfcPlayingFriends
     }
 }

@@ -12,6 +12,9 @@ namespace BB.Features.SaveUpGame
         PickPack = 5,
         HiddenObjects = 6,
         Craft = 7,
-        PickCrab = 8
+        PickCrab = 8,
+        // The names the room badges of Blast (SuperMasterSaveUp) and HiddenObjects (BCS) open their game by.
+        SuperMasterSaveUp = Blast,
+        BCS = HiddenObjects
     }
 }

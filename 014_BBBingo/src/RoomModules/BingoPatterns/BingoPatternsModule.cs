@@ -6,6 +6,7 @@ using BB.Bingo.RoomModules.BingoPatterns.PatternsPresentation.Views;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.Room.Common.Layout;
 using BB.Features.Composition.Infra;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.BingoPatterns
 {

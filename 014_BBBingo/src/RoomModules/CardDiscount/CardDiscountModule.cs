@@ -5,7 +5,6 @@ using BB.Bingo.Common.Utils;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.PriorityService;
-using BB.Bingo.Room.Common.Utils;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.CardDiscount.BffDiscountTooltip;
 using BB.Bingo.RoomModules.CardDiscount.BffDiscountTooltip.Views;

@@ -2,6 +2,7 @@ using BB.Bingo.Common.Composition;
 using BB.Bingo.RoomModules.Chat.Common;
 using BB.Bingo.Room.Modules.Common;
 using BB.Features.Composition.Infra;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.Chat
 {

@@ -15,7 +15,6 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.Chef.External.Announcements.StartCooking;
 using BB.Features.Chef.External.PantryPass;
-using BB.Features.Chef.External.RoomModule.Views;
 using BB.Features.Chef.External.Tips;
 using BB.Features.Chef.External.Tips.Infrastructure;
 using BB.Features.Events;

@@ -5,11 +5,9 @@ using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.RoomModules.FlashAlert.Bingo;
 using BB.Bingo.RoomModules.FlashAlert.Common;
 using BB.Bingo.RoomModules.FlashAlert.Daub;
-using BB.Bingo.WithoutDaub.Features.SkipNumbers.WillDaub;
 using BB.Features.Boosts;
 using BB.Features.CityEvents;
 using BB.Features.Composition.Infra;
-using BB.Ioc.Registration;
 using Ioc;
 
 namespace BB.Bingo.RoomModules.FlashAlert

@@ -15,10 +15,8 @@ using BB.Features.Boosts.Models;
 using BB.Features.City.Models;
 using BB.Features.CityEvents;
 using BB.Features.CityEvents.Models;
-using BB.Structures.Common.Models;
 using BB.Utils;
 using System;
-using BB.Structures.Common.Structures;
 
 namespace BB.Bingo.RoomModules.FlashAlert
 {

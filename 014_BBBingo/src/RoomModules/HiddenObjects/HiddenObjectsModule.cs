@@ -6,8 +6,6 @@ using BB.Bingo.RoomModules.HiddenObjects.Common;
 using BB.Bingo.RoomModules.HiddenObjects.RoundSummary;
 using BB.Features.Composition.Infra;
 using Ioc;
-using Ioc.Impl.Transient;
-using Ioc.Impl.Unbound;
 
 namespace BB.Bingo.RoomModules.HiddenObjects;
 

@@ -13,7 +13,6 @@ using BB.Bingo.RoomModules.HiddenObjects.StartMiniGameBadge;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Communication.Authentication.Dto;
-using BB.Features.PurchaseBundle.Common.Interfaces;
 using System.Threading;
 using System.Threading.Tasks;
 using ILoader = BB.Bingo.Common.Interfaces.ILoader;

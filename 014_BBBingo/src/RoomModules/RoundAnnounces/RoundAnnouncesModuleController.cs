@@ -1,11 +1,9 @@
 using BB.Bingo.Common.Session;
-using BB.Bingo.Models.BingoRound;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.Room.Modules.Features.Announcer;
 using BB.Bingo.RoomModules.RoundAnnounces.Views;
-using BB.Bingo.RoomModules.RoundEvents.PromoEventsModule;
 using BB.Features.BingoGame;
 
 namespace BB.Bingo.RoomModules.RoundAnnounces

@@ -4,7 +4,6 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.Bff.Common;
-using BB.Bingo.RoomBasis.Common;
 using BB.Bingo.RoomBasis.PreGameRack.Common;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Base.Views;
 using BB.Bingo.RoomModules.SecondChance.Common;

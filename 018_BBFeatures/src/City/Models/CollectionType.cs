@@ -16,6 +16,10 @@ namespace BB.Features.City.Models
         Stamp = Card,
         Images = Card,
         // The older name SecondChancePopupControllerFactory reads for the default collection (Card, as elsewhere).
-        Standard = Card
+        Standard = Card,
+        // The names 014's SecondChanceBadgeController (PUZZLE) and CollectionMechanicsPathResolver
+        // (CollectionCards) read.
+        PUZZLE = Puzzle,
+        CollectionCards = Card
     }
 }

@@ -42,6 +42,8 @@ namespace BB.Features.Communication.Authentication
         FaceliftMenu = 32,
         SocialBubble = 33,
         // The name of MapLobby that 017's legacy map, menu panel and Facelift map lobby flow use.
-        Lobby = MapLobby
+        Lobby = MapLobby,
+        // 014's FeaturedSystemModuleController logs in from the featured room's end of round.
+        FeaturedRoomEndRound = 34
     }
 }

@@ -255,7 +255,14 @@ namespace BB.Features.Models.Rewards
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
         Shop = Purchase,
         /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
-        LobbyRecovered = 1062
+        LobbyRecovered = 1062,
+        // Names 014's room modules claim their rewards under: Blast (MiniGameSaveUp), ScratchCards
+        // (TINY_GAME_CLAIM), HiddenObjects (its daub rewards), the branded chests and Chef (RoundEnd).
+        MiniGameSaveUp = Blast,
+        TINY_GAME_CLAIM = ScratchCards,
+        HiddenObjects = HiddenObjectsDaub,
+        BrandedChestModifier = BrandedChest,
+        RoundEnd = EndRound
 
     }
 }

@@ -35,6 +35,10 @@ namespace BB.Features.PowerUps.Models
         SuperBoost = 22,
         Treasure = 23,
         Undefined = 24,
-        wildDaubOneNumber = 25
+        wildDaubOneNumber = 25,
+        // The wild daub power-up under the names MergeDaubStrategy (Wild) and its HiddenItems copy
+        // (Undaub) check while undaub is active.
+        Wild = WildDaub,
+        Undaub = WildDaub
     }
 }

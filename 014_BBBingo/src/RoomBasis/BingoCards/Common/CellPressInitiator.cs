@@ -14,5 +14,10 @@ public enum CellPressInitiator {
     DaubAndFill,
     DaubByColor,
     Minions,
-    Default
+    Default,
+    // Names of the player's own press: HiddenItemsDaubStrategy (Manual), WildDaubPowerUpController
+    // (CellClick) and MergeDaubStrategy, whose comment calls its None press the manual one.
+    Manual = Player,
+    CellClick = Player,
+    None = Player
 }

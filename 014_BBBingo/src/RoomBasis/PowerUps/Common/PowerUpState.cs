@@ -10,5 +10,7 @@ public enum PowerUpState {
     InProgress,
     CoolingDown,
     ClickToBuy,
-    PurchaseDisabled
+    PurchaseDisabled,
+    // The name DoubleXpPopupPowerUpController reads for a charger that is charged (Ready).
+    Charged = Ready
 }

@@ -4,7 +4,6 @@ using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack.Puzzles;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.City.Models;
-using BB.Features.CityStages;
 
 namespace BB.Bingo.RoomModules.CollectionMechanics.CollectionRack
 {

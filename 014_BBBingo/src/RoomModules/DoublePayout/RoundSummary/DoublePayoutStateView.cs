@@ -1,10 +1,8 @@
 using System.Threading.Tasks;
-using BB.Assets.SceneContentView;
 using BB.Bingo.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Features.Models.Rewards;
-using BB.MonosyneExt.Scene.V3;
 using Monosyne.Content;
 using Monosyne.Fsm;
 using Monosyne.Scene.V3;

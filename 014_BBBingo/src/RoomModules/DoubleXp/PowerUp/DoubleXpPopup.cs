@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BB.Assets;
-using BB.Assets.SceneContentView;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Fsm;

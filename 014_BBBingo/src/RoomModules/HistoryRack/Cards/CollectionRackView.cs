@@ -68,6 +68,11 @@ namespace BB.Bingo.RoomModules.HistoryRack.Cards
         {
         }
 
+        // The table controller hands the tiers in their ITier form; this rack shows no tier data either way.
+        public void SetCityTiersData(BB.Features.City.Tiers.ITier currentTier, BB.Features.City.Tiers.ITier previousTier)
+        {
+        }
+
         public void SetCollectionProgress(int total, int collected)
         {
             SetCollectionProgressData(total, collected);

@@ -142,7 +142,7 @@ namespace BB.Bingo.RoomModules.RoundStatus.PreRound
         /// </summary>
         private void RefreshView()
         {
-            if (_bingoSession.Round.State.IsInOneOf(BingoRoundState.Bonus, BingoRoundState.Prize, BingoRoundState.Reveal))
+            if (_bingoSession.Round.State.In(BingoRoundState.Bonus, BingoRoundState.Prize, BingoRoundState.Reveal))
             {
                 RefreshPlayersInfoTitleCount();
             }

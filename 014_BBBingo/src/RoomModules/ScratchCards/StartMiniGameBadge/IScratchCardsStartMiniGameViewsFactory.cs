@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.RoomModules.ScratchCards.StartMiniGameBadge.Views;
-using BB.Features.Badges.Postcard;
 using Core;
 using Monosyne.Scene.V3;
 

@@ -9,7 +9,6 @@ using BB.Features.SaveUpGame;
 using BB.Features.SaveUpGame.Commands;
 using BB.Features.ScratchCards.Common;
 using BB.Features.ScratchCards.Models;
-using BB.Modal;
 using JetBrains.Annotations;
 
 namespace BB.Bingo.RoomModules.ScratchCards.StartMiniGameBadge

@@ -3,7 +3,6 @@ using BB.Bingo.Room.Modules.Common.Models;
 using BB.Bingo.RoomModules.SecondChance.Common.Models;
 using BB.Bingo.RoomModules.SecondChance.Converters;
 using BB.Features.Communication.Authentication.Dto;
-using BB.Features.Extension;
 
 namespace BB.Bingo.RoomModules.SecondChance.Common
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.FlowBuilders;
 using BB.Bingo.Common.Session;
-using BB.Bingo.Room.Common.Events.Events.RoundSummary.StateMachine;
 using BB.Controllers;
 using BB.Features.BingoGame;
 using BB.Features.InGameNotifications;

@@ -4,6 +4,8 @@ namespace BB.Features.Communication.Authentication.Dto
     {
         None,
         Album,
-        Chef
+        Chef,
+        // The name 014's ChefRoomModuleController asks the pre-game rack for the Chef badge by.
+        PreGameChef = Chef
     }
 }

@@ -17,6 +17,10 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         // The legacy map's lobby flow (017 Map/) opens the challenge by itself.
         Autolaunch,
         // 017's Facelift lobby flow.
-        Lobby
+        Lobby,
+        // 014's room widgets: DiceMeta's round start and BFF widget, MetaChallenge's BFF and top widgets.
+        RoundStart,
+        BffWidget,
+        RoomWidget
     }
 }

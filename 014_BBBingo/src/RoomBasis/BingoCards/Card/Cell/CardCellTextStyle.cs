@@ -6,5 +6,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 public enum CardCellTextStyle {
     Default,
     Daubed,
-    Empty
+    Empty,
+    // The style FlashAlertDaubController waits for before its alert plays.
+    AllWin
 }

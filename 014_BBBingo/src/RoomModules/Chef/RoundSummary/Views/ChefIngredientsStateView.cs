@@ -180,6 +180,11 @@ namespace BB.Bingo.RoomModules.Chef.RoundSummary.Views
             return Ingredients_win_Hide_Async();
         }
 
+        // The share state calls the forms with a token; this view's animations take none.
+        public Task ShowShareButtonsAsync(System.Threading.CancellationToken token) => ShowShareButtonsAsync();
+
+        public Task HideShareButtonAsync(System.Threading.CancellationToken token) => HideShareButtonAsync();
+
         protected override void OnDispose()
         {
             _collect_only_btn.Clicked -= OnCollectButtonClicked;

@@ -2,7 +2,6 @@ using System;
 using BB.Assets;
 using BB.Features.Utils;
 using BB.Features.Views.Components;
-using BB.Features.Views.Components.Common;
 using Monosyne.Scene.V3.Effects;
 using Monosyne.Scene.V3.Widgets;
 

@@ -1,6 +1,5 @@
 using System;
 using BB.Assets;
-using BB.Features.Api;
 using BB.Features.CollectionPass.Indication.Views;
 using BB.Features.Common.Extension;
 using BB.Features.Views.Components;

@@ -3,7 +3,6 @@ namespace BB.Bingo.RoomModules.HiddenItems.RoundFeatureBar.Card.Views
 	using System.Threading;
 	using System.Threading.Tasks;
 	using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
-	using BB.Bingo.RoomBasis.BingoCards.Card.Dauber;
 	using Monosyne;
 	using Monosyne.Scene.Components;
 	using Monosyne.Scene.V3.Widgets;

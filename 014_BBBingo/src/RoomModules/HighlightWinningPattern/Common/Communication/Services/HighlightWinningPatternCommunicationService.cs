@@ -2,8 +2,8 @@ using System;
 using BB.Bingo.Common.Services;
 using BB.Bingo.RoomModules.HighlightWinningPattern.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.HighlightWinningPattern.Common.Models;
-using BB.Core.Events;
 using BB.MonosyneExt;
+using Core.Events;
 using JetBrains.Annotations;
 
 namespace BB.Bingo.RoomModules.HighlightWinningPattern.Common.Communication.Services

@@ -2,7 +2,7 @@ using System;
 using BB.Bingo.Common.Services;
 using BB.Bingo.RoomModules.WinningPattern.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.WinningPattern.Common.Models;
-using BB.MonosyneExt.TypeExtensions;
+using BB.MonosyneExt;
 using Core.Events;
 
 namespace BB.Bingo.RoomModules.WinningPattern.Common.Communication.Services
