@@ -258,7 +258,14 @@ namespace BB.Features.Models.Rewards
         LobbyRecovered = 1062,
         /// <summary>The horse race's general reward offer and the pick crab's item win (014 RoomModules).</summary>
         HorseRaceGeneralRewardOffer = 1201,
-        PickCrabItemWin = 1202
+        PickCrabItemWin = 1202,
+        // Names 014's room modules claim their rewards under: Blast (MiniGameSaveUp), ScratchCards
+        // (TINY_GAME_CLAIM), HiddenObjects (its daub rewards), the branded chests and Chef (RoundEnd).
+        MiniGameSaveUp = Blast,
+        TINY_GAME_CLAIM = ScratchCards,
+        HiddenObjects = HiddenObjectsDaub,
+        BrandedChestModifier = BrandedChest,
+        RoundEnd = EndRound
 
     }
 }

@@ -16,5 +16,10 @@ public enum CellPressInitiator {
     Minions,
     Default,
     // DaubAndFillDaubStrategy reads a plain press under this name.
-    Normal = Default
+    Normal = Default,
+    // Names of the player's own press: HiddenItemsDaubStrategy (Manual), WildDaubPowerUpController
+    // (CellClick) and MergeDaubStrategy, whose comment calls its None press the manual one.
+    Manual = Player,
+    CellClick = Player,
+    None = Player
 }
