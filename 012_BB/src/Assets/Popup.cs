@@ -36,6 +36,11 @@ namespace BB.Assets
 
         public string NavigationTag => "Popup";
 
+        /// <summary>
+        /// The scene a popup names for itself (the friends centre's view does); nothing reads it here.
+        /// </summary>
+        public virtual string AssetName => null;
+
         protected CancelResult CancelResult { get; private set; }
 
         public event Action<OperationResult<T>> Closing = t => { };

@@ -33,10 +33,11 @@ namespace BB.Assets
 		/// <summary>
 		/// The map's forms (instant:, inStack:): the view is created and initialized at once, as
 		/// Create&lt;TView&gt;() does; this factory keeps no stack of views. The bingo room's forms
-		/// (withSpawn:, lazy:): the view's scene is spawned (initialized) unless asked for lazily.
+		/// (withSpawn:, lazy:): the view's scene is spawned (initialized) unless asked for lazily. The
+		/// friends panel's form (registerToInputBlocker:): this factory keeps no input blocker.
 		/// </summary>
 		public static TView Create<TView>(this IUiFactory uiFactory, bool instant = false, bool inStack = false,
-			bool withSpawn = true, bool lazy = false)
+			bool withSpawn = true, bool lazy = false, bool registerToInputBlocker = false)
 			where TView : IContentView
 		{
 			return uiFactory.Create<TView>(withSpawn && !lazy);

@@ -423,6 +423,14 @@ namespace BB.MonosyneExt
 			textNode.TextRenderer.Text = text;
 		}
 
+		/// <summary>
+		/// The form the friends centre's dialog calls; how an overflowing text shows is the renderer's.
+		/// </summary>
+		public static void SetText(this AbstractTextRendererNode textNode, string text, bool showOverflow)
+		{
+			textNode.SetText(text);
+		}
+
 		public static void SetShortenedText(this AbstractTextRendererNode textNode, string text, int limit)
 		{
 			var trimmedText = text.Trim();

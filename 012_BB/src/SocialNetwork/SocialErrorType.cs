@@ -34,6 +34,8 @@ namespace BB.SocialNetwork
         OutdatedOrInvalidToken,
         SessionLost,
         NewUser,
+        // 017's friends centre: an error it expects and ignores.
+        Expected,
 
         // Other names callers use for the values above.
         NoPermissions = NoPermission,
@@ -43,6 +45,7 @@ namespace BB.SocialNetwork
         Cancelled = Canceled,
         NotLoggedIn = NoAuth,
         PermissionMissing = NoPermission,
-        UserCancelled = Canceled
+        UserCancelled = Canceled,
+        CanceledByUser = Canceled
     }
 }

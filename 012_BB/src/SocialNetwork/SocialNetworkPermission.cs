@@ -16,6 +16,7 @@ namespace BB.SocialNetwork
         ReadFriends = Friends,
         FriendsFind = Friends,
         InviteFriends = AppRequests,
-        PublishActions = Publish
+        PublishActions = Publish,
+        friends = Friends
     }
 }

@@ -17,6 +17,7 @@ namespace BB.SocialNetwork
         // Other names callers use for the values above.
         Gifts = SendGifts,
         Invite = InviteFriends,
-        InviteFriendsPopup = InviteFriends
+        InviteFriendsPopup = InviteFriends,
+        InviteFriend = InviteFriends
     }
 }

@@ -20,6 +20,10 @@ namespace BB.Features.Inventory
 		// The menu panel (017 Panels/Side/Menu) opens the inventory on it.
 		Booster,
 		// The name of UserInfo that 017's Facelift profile widget opens the inventory with.
-		Activities = UserInfo
+		Activities = UserInfo,
+		// The names of CollectionItems that 017's friends panel and centre open a friend's inventory with.
+		CardCollection = CollectionItems,
+		Collection = CollectionItems,
+		FriendCards = CollectionItems
 	}
 }

@@ -10,5 +10,7 @@ namespace BB.Features.InviteFriends
         SearchFriendsTab,
         // The friends center tab the map friends tutorial (017 Tutorial/Common/Friends) opens on.
         MyFriends,
+        // The name of InviteFriendsTab that 017's friends panel opens the invite popup on.
+        Email = InviteFriendsTab,
     }
 }

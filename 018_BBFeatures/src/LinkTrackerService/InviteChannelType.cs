@@ -7,6 +7,8 @@ namespace BB.Features.LinkTrackerService
     public enum InviteChannelType
     {
         Facebook,
-        Other
+        Other,
+        // The name of Other that 017's friends centre's "others" button (the text communicator) uses.
+        TextCommunicator = Other
     }
 }

@@ -654,6 +654,8 @@ namespace Monosyne
         public static Matrix2D operator *(Matrix2D a, Matrix2D b) => Multiply(a, b);
 
         public static void ExtractScale(ref Matrix2D m, out Vector2D result) => result = ExtractScale(m);
+
+        public void ExtractScale(out Vector2D result) => result = ExtractScale(this);
     }
 
 

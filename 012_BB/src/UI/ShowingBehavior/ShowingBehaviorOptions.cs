@@ -214,6 +214,11 @@ namespace BB.UI.ShowingBehavior
         // The craft fullscreen popups' fading background is the dimmer overlay (like WithDimmer);
         // the blast popup's DontRememberGroup is read by nothing, so it shares a chef bit.
         FadeBackground = ShowOverlay,
-        DontRememberGroup = CloseRunningState
+        DontRememberGroup = CloseRunningState,
+        // 017's friends panel and centre: a popup cancelled with its context, the main menu opened behind it
+        // and a silent show; nothing reads them, so they share bits like the names above.
+        ContextCancellable = ListenStopPopupIfControllerIsDead,
+        OpenMainMenu = DeferDelayed,
+        NoSound = CloseRunningState
     }
 }

@@ -42,6 +42,10 @@ namespace BB.Features.Communication.Authentication
         FaceliftMenu = 32,
         SocialBubble = 33,
         // The name of MapLobby that 017's legacy map, menu panel and Facelift map lobby flow use.
-        Lobby = MapLobby
+        Lobby = MapLobby,
+        // 017's friends centre (relinking the social account) and friends panel (connecting to Facebook).
+        RelinkSocialNetwork = 34,
+        FriendsCenter = 35,
+        Quests = 36
     }
 }

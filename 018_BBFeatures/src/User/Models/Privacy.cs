@@ -12,6 +12,9 @@ namespace BB.Features.User.Models
         /// <summary>
         /// The profile sync's name of Friends.
         /// </summary>
-        FriendsOnlyCanContact = Friends
+        FriendsOnlyCanContact = Friends,
+        // 017's friends panel and centre's names of JustMe and Friends.
+        Private = JustMe,
+        FacebookFriends = Friends
     }
 }

@@ -134,7 +134,7 @@ namespace BB.App.Panels.Side.Friends
 					IsFriendCityUnlockedForCurrentUser = !friendCity.IsCityLockedByLevel,
 					IsCityLockedByLevel = friendCity.IsCityLockedByLevel,
 					CityName = friendCity.CityName,
-					Privacy = (Features.User.Models.Privacy)friend.inventoryPrivacy
+					Privacy = (BB.Features.User.Models.Privacy)friend.inventoryPrivacy
 				};
 			}
 

@@ -24,6 +24,7 @@ using BB.Features.InviteFriends;
 using BB.Features.Events;
 using Monosyne.MVC;
 using Index = Monosyne.MVC.Index;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 
 namespace BB.App.Panels.Side.Friends
 {

@@ -9,6 +9,9 @@ namespace BB.Features.Bsn.Shared.Models
         NewInvitation,
         PendingInvitation,
         // Another name the header view uses for the new invitations' separator.
-        Invitation = NewInvitation
+        Invitation = NewInvitation,
+        // 017's friends centre requests: the headers of the new and the viewed invitations.
+        New = NewInvitation,
+        Old = PendingInvitation
     }
 }

@@ -12,6 +12,8 @@ namespace BB.Features.Bsn.Shared.Views
 		None     = 0,
 		Other    = 1 << 0,
 		Facebook = 1 << 1,
-		All      = Other | Facebook
+		All      = Other | Facebook,
+		// 017's friends centre: the copy-link button a social account gets.
+		CopyLink = 1 << 2
 	}
 }

@@ -37,6 +37,14 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
         /// hideIfExpired is stored first because HandleExpired reads it, both here and when the
         /// countdown stops later.
         /// </summary>
+        /// <summary>
+        /// The form 017's friends centre sync button calls: the timer stays shown once it expires.
+        /// </summary>
+        public void SetupTimer(DateTime expirationDate)
+        {
+            SetupTimer(expirationDate, false);
+        }
+
         public void SetupTimer(DateTime expirationDate, bool hideIfExpired)
         {
             _hideIfExpired = hideIfExpired;

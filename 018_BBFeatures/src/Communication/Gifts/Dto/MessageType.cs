@@ -10,6 +10,8 @@ namespace BB.Features.Communication.Gifts.Dto
         Request,
         Generic,
         Rally,
-        IncentivizedInvites
+        IncentivizedInvites,
+        // The name of Invite that 017's friends centre sends its invitations with.
+        InviteFriend = Invite
     }
 }

@@ -7,7 +7,9 @@ namespace BB.Features.SocialNetwork.Friends.Analytics
     {
         Chat = 1,
         InvitePopup = 2,
-        FriendRequestsTab = 3
+        FriendRequestsTab = 3,
+        // 017's friends centre requests: the reward shown to a player with no friends.
+        NoFriendsReward = 4
     }
 
     /// <summary>

@@ -11,6 +11,9 @@ namespace BB.Features.SocialNetwork.Friends.Events
         InvitationDeclined,
         Unfriended,
         Tutorial,
-        ProfileUpdated
+        ProfileUpdated,
+        // The events 017's friends centre reloads its page on.
+        All,
+        ListUpdate
     }
 }

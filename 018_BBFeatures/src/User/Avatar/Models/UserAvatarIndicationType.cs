@@ -17,6 +17,15 @@ namespace BB.Features.User.Avatar.Models
         /// <summary>
         /// Another name for OnlineStatus.
         /// </summary>
-        OnlineIndication = OnlineStatus
+        OnlineIndication = OnlineStatus,
+        // 017's friends centre's names: the social (Facebook) and BB friend badges, and badges of their own.
+        IsFacebook = SocialIcon,
+        Vip = SocialIcon,
+        AchievementBadge = BbIcon,
+        Buffs = 1 << 6,
+        Extra = 1 << 7,
+        IsMobile = 1 << 8,
+        IsFan = 1 << 9,
+        IsSync = 1 << 10
     }
 }

@@ -30,6 +30,7 @@ using Core.Utils;
 using Monosyne;
 using Monosyne.MVC;
 using Index = Monosyne.MVC.Index;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter
 {

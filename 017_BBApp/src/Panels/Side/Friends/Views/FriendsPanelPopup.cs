@@ -203,7 +203,7 @@ namespace BB.App.Panels.Side.Friends.Views
 			_txt_name.SetText(_friend.ViewModel.UserName);
 			_txt_surname.SetText(_friend.ViewModel.UserLastName);
 			_txt_status.SetText(_friend.ViewModel.IsOnline ? InLobby : Offline);
-			if (_friend.ViewModel.Privacy == Features.User.Models.Privacy.Private)
+			if (_friend.ViewModel.Privacy == BB.Features.User.Models.Privacy.Private)
 			{
 				Btn_inventory_cont_Lock();
 			}
