@@ -232,6 +232,11 @@ namespace BB.UI.ShowingBehavior
         FakeVisibility = DeferDelayed,
         // The hammer mini-game's fade held until its content has loaded; nothing reads it, so it
         // shares the last bits like the names above.
-        DelayShowAnimatedAtLoad = DeferDelayed
+        DelayShowAnimatedAtLoad = DeferDelayed,
+        // 017's friends panel and centre: a popup cancelled with its context, the main menu opened behind it
+        // and a silent show; nothing reads them, so they share bits like the names above.
+        ContextCancellable = ListenStopPopupIfControllerIsDead,
+        OpenMainMenu = DeferDelayed,
+        NoSound = CloseRunningState
     }
 }
