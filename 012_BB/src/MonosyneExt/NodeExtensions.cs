@@ -33,6 +33,16 @@ namespace BB.MonosyneExt
 {
 	public static class NodeExtensions
 	{
+		/// <summary>
+		/// The centre of the widget's touch area in world space (where ShadeFocusNode centres its mask).
+		/// </summary>
+		public static Vector2D GetWorldCenteredPosition(this WidgetNode target)
+		{
+			// Target must already have a parent. Its position is converted to world space and the
+			// centre of its touch area is added.
+			return target.Parent.CalculateLocalToWorld(target.TransformModel.Position) + target.TouchableArea.GetMidpoint();
+		}
+
 		private const string Ellipsis = "...";
 
 		private static readonly List<ISizeResolver> SizeResolvers = new List<ISizeResolver>

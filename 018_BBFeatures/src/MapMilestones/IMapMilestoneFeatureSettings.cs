@@ -9,5 +9,9 @@ namespace BB.Features.MapMilestones
     public interface IMapMilestoneFeatureSettings
     {
         IReadOnlyList<RewardType> RewardTypeDisplaySequence { get; }
+        /// <summary>
+        /// On when the dynamic config's "map_milestones:enabled" is set; the map tutorial adds the feature's tooltips then.
+        /// </summary>
+        bool IsFeatureActive { get; }
     }
 }

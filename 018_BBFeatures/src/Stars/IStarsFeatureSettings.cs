@@ -7,5 +7,9 @@ namespace BB.Features.Stars
         /// Rotation period in milliseconds.
         /// </summary>
         int WidgetRotationRateMs { get; }
+        /// <summary>
+        /// On when the dynamic config's "stars:enabled" is set; the map tutorial adds the feature's tooltips then.
+        /// </summary>
+        bool IsFeatureActive { get; }
     }
 }

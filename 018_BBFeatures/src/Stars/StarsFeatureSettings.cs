@@ -16,9 +16,11 @@ namespace BB.Features.Stars
 			WidgetRotationRateMs = dynamicConfig.TryGet("stars:widget_rotation_rate_ms", out int rotationRate)
 				? rotationRate
 				: DefaultWidgetRotationRateMs;
+			IsFeatureActive = dynamicConfig.Get<bool>("stars:enabled");
 		}
 		
 		public int FirstTimeUserExperienceCityId { get; }
 		public int WidgetRotationRateMs { get; }
+		public bool IsFeatureActive { get; }
 	}
 }

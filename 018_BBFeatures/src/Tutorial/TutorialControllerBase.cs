@@ -10,6 +10,7 @@ using BB.MonosyneExt;
 using BB.Utils;
 using BB.MonosyneExt;
 using Core;
+using Core.Utils;
 using Monosyne.Scene.V3;
 
 namespace BB.Features.Tutorial
@@ -52,6 +53,47 @@ namespace BB.Features.Tutorial
             _showPopupCommand = showPopupCommand;
             _sceneHolder = sceneHolder;
             _factory = factory;
+        }
+
+        /// <summary>
+        /// The map tutorials' form: they read the steps repository themselves and hand in the
+        /// tutorial API, which the facade reports completed steps to.
+        /// </summary>
+        protected readonly ITutorialStepsRepository _stepsRepository;
+
+        protected TutorialControllerBase(IUiFactory uiFactory, Communication.ITutorialApi tutorialApi, ITutorialStepsRepository stepsRepository, NavigationStack navigationStack, IShowTutorialPopupCommand showPopupCommand, ISceneHolder sceneHolder, ITutorialStepsFactory<TContext> factory)
+            : this(uiFactory, new TutorialFacade(stepsRepository, new ApiCommunicationService(tutorialApi)), navigationStack, showPopupCommand, sceneHolder, factory)
+        {
+            _stepsRepository = stepsRepository;
+        }
+
+        /// <summary>
+        /// Sends the facade's step completions and skips straight to the tutorial API.
+        /// </summary>
+        private sealed class ApiCommunicationService : Communication.ITutorialCommunicationService
+        {
+            private readonly Communication.ITutorialApi _api;
+
+            public ApiCommunicationService(Communication.ITutorialApi api)
+            {
+                _api = api;
+            }
+
+            public async Task<IOperationResult> CompleteTutorialAsync(TutorialStepId stepId, System.Threading.CancellationToken token)
+            {
+                await _api.CompleteTutorialAsync(stepId);
+                return Core.OperationResult.Completed;
+            }
+
+            public void CompleteTutorial(TutorialStepId stepId)
+            {
+                _api.CompleteTutorialAsync(stepId).AvoidUnobserved();
+            }
+
+            public void SkipTutorial()
+            {
+                _api.SkipTutorialAsync().AvoidUnobserved();
+            }
         }
 
         protected abstract TContext Context { get; }

@@ -13,5 +13,10 @@ namespace BB.App.Tutorial.Common
         /// The scene that every tutorial step acts on.
         /// </summary>
         ContainerNode SharedScene { get; }
+
+        /// <summary>
+        /// The map tutorials' shared state: game start and end, scrolling, HUD and postcards.
+        /// </summary>
+        IMapTutorialWorkflowManager WorkflowManager { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using BB.Features.Tutorial;
+using BB.Features.Tutorial.Communication;
 using BB.Features.Tutorial.Steps;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Scene.Renderers;
@@ -33,6 +34,23 @@ namespace BB.App.Tutorial.Common
         {
             return context.GetOrCreateFade().AddExclusions(new WidgetsFromRegularExclusion(node, isClickable));
         }
+
+        /// <summary>
+        /// Tooltip scenes of the bingo and slots map tutorials, by index (as FtueMapTutorialStepsFactoryBase
+        /// names the first-time map tutorial's).
+        /// </summary>
+        public static string GetBingoMapTooltipName(int index) => $"bingo_map_tutorial_{index}";
+
+        public static string GetSlotsMapTooltipName(int index) => $"slots_map_tutorial_{index}";
+
+        /// <summary>
+        /// The map names each city's button "city_button" in its "city_{id}_cont" container.
+        /// </summary>
+        public static bool TryGetCityButton(Monosyne.Scene.V3.ContainerNode scene, int cityId, out Monosyne.Scene.V3.Widgets.ButtonNode button)
+        {
+            button = scene.FindInCanvas($"city_{cityId}_cont", "city_button");
+            return button != null;
+        }
     }
 
     /// <summary>
@@ -40,6 +58,13 @@ namespace BB.App.Tutorial.Common
     /// </summary>
     public class MapTutorialWorkflowManager : IMapTutorialWorkflowManager
     {
+        private readonly ITutorialCommunicationService _communicationService;
+
+        public MapTutorialWorkflowManager(ITutorialCommunicationService communicationService)
+        {
+            _communicationService = communicationService;
+        }
+
         /// <summary>
         /// The empty default handlers let the events be raised with no null check even when nothing
         /// is subscribed.
@@ -55,6 +80,67 @@ namespace BB.App.Tutorial.Common
         public void ReportDailyBonusClosed()
         {
             DailyBonusClosed();
+        }
+
+        public event Action GameStarted = () => { };
+        public event Action GameEnded = () => { };
+        public event Action<bool> ChangeHudPanelsVisibility = _ => { };
+        public event Action<bool> ChangePostcardActivity = _ => { };
+
+        public void ReportGameStarted()
+        {
+            GameStarted();
+        }
+
+        public void ReportGameEnded()
+        {
+            GameEnded();
+        }
+
+        public void ToggleHudPanelsVisibility(bool isVisible)
+        {
+            ChangeHudPanelsVisibility(isVisible);
+        }
+
+        public void TogglePostcardActivity(bool isActive)
+        {
+            ChangePostcardActivity(isActive);
+        }
+
+        public bool IsMapScrollingBlocked { get; set; }
+
+        public bool IsTutorialContextLowered { get; private set; }
+
+        public void LowerTutorialContext()
+        {
+            IsTutorialContextLowered = true;
+        }
+
+        public void RaiseTutorialContext()
+        {
+            IsTutorialContextLowered = false;
+        }
+
+        public bool IsFeaturedTabOverridden { get; private set; }
+
+        public void OverrideFeaturedTab()
+        {
+            IsFeaturedTabOverridden = true;
+        }
+
+        public void CancelFeaturedTabOverride()
+        {
+            IsFeaturedTabOverridden = false;
+        }
+
+        public bool CanSkipTutorial => !IsTutorialSkipped;
+
+        public bool IsTutorialSkipped { get; private set; }
+
+        public void SkipTutorial()
+        {
+            IsTutorialSkipped = true;
+            _communicationService.SkipTutorial();
         }
     }
 }

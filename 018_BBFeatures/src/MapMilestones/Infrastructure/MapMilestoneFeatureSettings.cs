@@ -16,8 +16,11 @@ namespace BB.Features.MapMilestones.Infrastructure
             // config changes are not picked up.
             RewardTypeDisplaySequence =
                 dynamicConfig.GetArrayOf<RewardType>(RewardDisplayOrderPath).ToList();
+            IsFeatureActive = dynamicConfig.Get<bool>("map_milestones:enabled");
         }
 
         public IReadOnlyList<RewardType> RewardTypeDisplaySequence { get; }
+
+        public bool IsFeatureActive { get; }
     }
 }

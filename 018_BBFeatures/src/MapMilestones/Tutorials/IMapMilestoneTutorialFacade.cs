@@ -13,5 +13,18 @@ namespace BB.Features.MapMilestones.Tutorials
         bool CanShowFirstStarReceivedPopup { get; }
 
         void CompleteFirstStarReceivedStep();
+
+        /// <summary>
+        /// The map tutorial's milestone steps (017 MapMilestoneTutorialController), each offered
+        /// until its step is completed.
+        /// </summary>
+        bool IsRuleBookStepAvailable { get; }
+
+        bool IsBonusRoomsStepAvailable { get; }
+
+        /// <summary>
+        /// The star tooltip of the bonus rooms step, offered while the first star is not yet received.
+        /// </summary>
+        bool IsBonusRoomsStarPopupStepAvailable { get; }
     }
 }

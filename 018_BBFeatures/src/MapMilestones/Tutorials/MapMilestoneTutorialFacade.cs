@@ -28,6 +28,12 @@ namespace BB.Features.MapMilestones.Tutorials
             _tutorialStepsRepository.CompleteStep(TutorialStepId.FirstStarReceived);
         }
 
+        public bool IsRuleBookStepAvailable => !IsStepCompleted(TutorialStepId.WelcomeAndRuleBook);
+
+        public bool IsBonusRoomsStepAvailable => !IsStepCompleted(TutorialStepId.BonusDockHighlighting);
+
+        public bool IsBonusRoomsStarPopupStepAvailable => CanShowFirstStarReceivedPopup;
+
         private bool IsStepCompleted(TutorialStepId stepId)
         {
             return _tutorialStepsRepository.IsStepCompleted(stepId);

@@ -53,19 +53,12 @@ namespace BB.MonosyneExt.Scene.Focus
             // Nothing is drawn in the Init state. Any later state shows the shade even while it is
             // still fading in.
             _blackout.Visible = _state != ShadeFocusState.Init;
-            _mask.TransformModel.Position = GetWorldCenteredPosition(Target);
+            _mask.TransformModel.Position = Target.GetWorldCenteredPosition();
             // The mask is scaled so its width equals the window diameter. For example, a 200-wide
             // mask and a 100 diameter give a scale of 0.5.
             var scale = _windowDiameter / _mask.BoundingRect.Width;
             _mask.MaskModel.Scale = new Vector2D(scale, scale);
             base.Update(time, transformModel, customModels);
-        }
-
-        private static Vector2D GetWorldCenteredPosition(WidgetNode target)
-        {
-            // Target must already have a parent. Its position is converted to world space and the
-            // centre of its touch area is added.
-            return target.Parent.CalculateLocalToWorld(target.TransformModel.Position) + target.TouchableArea.GetMidpoint();
         }
 
         public async Task FocusAsync(float boundsMultiplier, float duration, float finalFade = 0.75f)

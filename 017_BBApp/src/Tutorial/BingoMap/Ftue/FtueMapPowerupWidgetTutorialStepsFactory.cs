@@ -14,6 +14,11 @@ namespace BB.App.Tutorial.BingoMap.Ftue
         /// Tooltip id passed to TooltipParams for the widget pointer.
         /// </summary>
         private const int PowerupWidgetPointerTooltipId = 6;
+
+        /// <summary>
+        /// The step this factory's single step completes.
+        /// </summary>
+        private const TutorialStepId TutorialStepId = BB.Features.Tutorial.Steps.TutorialStepId.FtueLobbyPowerupWidget;
         
         public FtueMapPowerupWidgetTutorialStepsFactory(ITutorialStepsRepository tutorialStepsRepository) : base(tutorialStepsRepository)
         {

@@ -31,5 +31,12 @@ namespace BB.App.Tutorial.Common.Steps
         public static ToggleMapScrollingStep Disable(TutorialStepId id) => new ToggleMapScrollingStep(id, false);
 
         public static ToggleMapScrollingStep Enable(TutorialStepId id) => new ToggleMapScrollingStep(id, true);
+
+        /// <summary>
+        /// The slots map tutorial's form: a step of no id of its own.
+        /// </summary>
+        public static ToggleMapScrollingStep Disable() => Disable(TutorialStepId.Undefined);
+
+        public static ToggleMapScrollingStep Enable() => Enable(TutorialStepId.Undefined);
     }
 }

@@ -9,9 +9,9 @@ namespace BB.Features.Tutorial.Steps.Focus
         public readonly int Index;
         public readonly bool FromOverlay;
 
-        public TooltipParams(int index, bool fromOverlay)
+        public TooltipParams(int tooltipId, bool fromOverlay = false)
         {
-            Index = index;
+            Index = tooltipId;
             FromOverlay = fromOverlay;
         }
     }

@@ -22,7 +22,7 @@ namespace BB.App.Tutorial.BingoMap.Regular.Steps
         {
             // Looked up on every run, so the button that is live at that moment gets highlighted,
             // not a cached one.
-            var btn = ((BB.Features.Tutorial.Steps.ITutorialStepsContext)context).SharedScene.Parent
+            var btn = context.SharedScene.Parent
                 .FindInCanvas("featured_canvas", "button_bonus");
             return ShowTooltipWithHighlightedButtonAsync(context, btn);
         }

@@ -25,6 +25,19 @@ namespace BB.App.Tutorial.BingoMap.Regular.Steps
             _dockBtnName = dockBtnName;
         }
 
+        /// <summary>
+        /// The optional tutorial's form: the step's own id, with the tooltip of its dock button
+        /// (slots or seasonal).
+        /// </summary>
+        public FeaturedDockStep(TutorialStepId id, string dockBtnName) :
+            base(id,
+                c => c.SharedScene.Parent.FindInCanvas("featured_canvas", dockBtnName),
+                MapTutorialUtils.GetBingoMapTooltipName, true,
+                new TooltipParams(id == TutorialStepId.ClickSlots ? MapTutorialTooltipsIds.FoundSlotsHere : MapTutorialTooltipsIds.CheckSeasonalBingo))
+        {
+            _dockBtnName = dockBtnName;
+        }
+
         protected override Func<Vector2D> GetOverlayPositionSource(int index, IMapTutorialStepsContext context)
         {
             // Runs on each query, so the anchor follows the button if it moves or is rebuilt.

@@ -8,6 +8,7 @@ using BB.Features.Tutorial.Steps.Focus;
 using BB.Features.Tutorial.Views;
 using static BB.MonosyneExt.NodeExtensions;
 using BB.MonosyneExt.Scene.Focus;
+using Core;
 using Core.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.V3.Widgets;

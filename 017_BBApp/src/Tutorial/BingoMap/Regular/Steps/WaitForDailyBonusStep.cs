@@ -38,6 +38,15 @@ namespace BB.App.Tutorial.BingoMap.Regular.Steps
             _featuredSystemGameConfigs = featuredSystemGameConfigs;
         }
 
+        /// <summary>
+        /// The mandatory tutorial's form names the step it stands for; the step keeps its own id and
+        /// shows the collect-daily-bonus tooltip.
+        /// </summary>
+        public WaitForDailyBonusStep(TutorialStepId id, IFeaturedSystemGameConfigs featuredSystemGameConfigs)
+            : this(MapTutorialTooltipsIds.CollectDailyBonus, featuredSystemGameConfigs)
+        {
+        }
+
         protected override async Task<IOperationResult<bool>> ExecuteInternalAsync(IMapTutorialStepsContext context)
         {
             // A transparent fade (alpha 0) covers the canvas while the button is looked up, and it

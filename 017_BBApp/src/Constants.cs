@@ -1,0 +1,21 @@
+using BB.Features.Tutorial.Steps;
+
+namespace BB.App
+{
+    /// <summary>
+    /// Values the game's map flows share.
+    /// </summary>
+    public static class Constants
+    {
+        public static class BingoMap
+        {
+            public static class FtueTutorialStep
+            {
+                /// <summary>
+                /// The first-time player's tutorial city is finished (its room tutorial's last step).
+                /// </summary>
+                public const TutorialStepId CityCompleted = TutorialStepId.FtueCatalinaRoomTutorialFinished;
+            }
+        }
+    }
+}
