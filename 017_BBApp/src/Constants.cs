@@ -7,6 +7,12 @@ namespace BB.App
     /// </summary>
     public static class Constants
     {
+        /// <summary>
+        /// The friends tutorial's pending invitations request reports its failures under the
+        /// friends centre's error code.
+        /// </summary>
+        public const int FriendsCenterGetPendingInvitationsOperationType = BB.Features.ErrorHandling.Errors.FriendsCenterGetPendingInvitationsError;
+
         public static class BingoMap
         {
             public static class FtueTutorialStep

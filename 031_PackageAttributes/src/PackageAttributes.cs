@@ -215,7 +215,13 @@ namespace PackageAttributes
         WEIGHT_16777216 = 16777216,
         General = Initial,
         // The menu panel's bundle (017 Panels/Side/Menu MenuPanelPathResolver); no package list names it by weight.
-        CheckpointSmallHD = 1L << 38
+        CheckpointSmallHD = 1L << 38,
+        // The Facelift map's friends panel preload (017 FaceliftMapPanelUserInterfaceController),
+        // on the condition the legacy map picks NewFriendsCenter or FriendsCenter.
+        FriendsCenterFeature = NewFriendsCenter,
+        RelationsFeature = FriendsCenter,
+        // The Facelift map's own featured dock bundle, preloaded before its dock is created.
+        FaceliftFeaturedDockPartial = 1L << 39
     }
 }
 

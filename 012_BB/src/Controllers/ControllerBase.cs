@@ -422,5 +422,13 @@ namespace BB.Controllers
                 }
             }
         }
+
+        /// <summary>
+        /// The Facelift HUD's form of ControllerExtensions.WaitForResult, called without a receiver.
+        /// </summary>
+        protected void WaitForResult<TResult>(ControllerWithResultBase<TResult> executingController, Func<ControllerBase, TResult, Task> processTaskFunc)
+        {
+            ControllerExtensions.WaitForResult(this, executingController, processTaskFunc);
+        }
     }
 }

@@ -709,5 +709,8 @@ namespace Monosyne
         public static DateTime Now => DateTime.Now;
 
         public static long UnixTimestamp => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        /// <summary>Time since the process started.</summary>
+        public static TimeSpan SinceAppStart => DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime;
     }
 }

@@ -88,9 +88,11 @@ namespace BB.App.Facelift.Map
             {
                 ShouldRedirectToRoom = shouldRedirectToRoom;
             }
-            public Parameters(ReturnToMapResultBase result, bool shouldRedirectToRoom, bool shouldAutoLoadCity) : this(result, shouldRedirectToRoom)
+            // The HUD names the roles: a redirect shows the target city's postcard, and auto-load
+            // opens its room when the postcard shows.
+            public Parameters(ReturnToMapResultBase result, bool shouldShowPostcardWhenInitialized, bool shouldOpenRoomOnPostcardShowing) : this(result, shouldShowPostcardWhenInitialized)
             {
-                ShouldAutoLoadCity = shouldAutoLoadCity;
+                ShouldAutoLoadCity = shouldOpenRoomOnPostcardShowing;
             }
         }
         

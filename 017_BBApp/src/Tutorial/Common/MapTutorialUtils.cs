@@ -36,6 +36,14 @@ namespace BB.App.Tutorial.Common
         }
 
         /// <summary>
+        /// The friends tutorials' form: the highlighted view stays clickable.
+        /// </summary>
+        public static IDisposable Highlight(ITutorialStepsContext context, Monosyne.Scene.V3.AbstractNode node)
+        {
+            return Highlight(context, node, true);
+        }
+
+        /// <summary>
         /// Tooltip scenes of the bingo and slots map tutorials, by index (as FtueMapTutorialStepsFactoryBase
         /// names the first-time map tutorial's).
         /// </summary>

@@ -8,6 +8,8 @@ namespace BB.Features.City.Models
         Normal,
         // The legacy HUD (017 Hud/): a room with others is Regular; its scripted tutorial round is played alone.
         Multiplayer = Regular,
-        Single = 4
+        Single = 4,
+        // The Facelift HUD's name of the scripted tutorial round (the legacy HUD starts it as Single).
+        ScriptedRound = Single
     }
 }

@@ -55,7 +55,7 @@ namespace BB.App.Tutorial.Common.Friends.Bsn.Steps
         {
             var result = base.CreateAndAddTooltip(index, positionSource, context);
 
-            var tooltip = result.tooltip;
+            var tooltip = result.tooltipNode;
             var disposable = result.disposable;
 
             // Any close of the tooltip counts as a button click for analytics, not only a tap.

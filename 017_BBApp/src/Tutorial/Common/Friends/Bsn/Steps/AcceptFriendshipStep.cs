@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.MonosyneExt;
 using System;
 using System.Threading.Tasks;

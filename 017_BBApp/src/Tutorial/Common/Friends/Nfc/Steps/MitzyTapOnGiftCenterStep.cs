@@ -1,3 +1,4 @@
+using BB.Assets;
 using System;
 using System.Threading.Tasks;
 using BB.App.Tutorial.Common.Friends.Bsn.Views;

@@ -78,7 +78,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
         /// </summary>
         private IDisposable CreateFinger(INewFriendsCenterMapTutorialStepsContext context, AbstractButtonNode button)
         {
-            var parent = button.Parent;
+            var parent = (ContainerNode)button.Parent;
             // A node has one parent, so the button must leave its parent before the placeholder
             // can take it.
             button.RemoveFromParent();
