@@ -8,6 +8,14 @@ namespace BB.Features.SaveUpGame
         Unknown = 0,
         FeaturedDock = 1,
         BingoRoom = 2,
-        DeepLink = 3
+        DeepLink = 3,
+        // The pick crab balance widget's click in the room: a source of its own.
+        UserClick = 4,
+        // The room's own places a save-up game opens from (014's room modules).
+        Room = BingoRoom,
+        BcsWidget = 5,
+        BuyCardIndicator = 6,
+        InGameMenuSaveUp = 7,
+        Modifier = 8
     }
 }

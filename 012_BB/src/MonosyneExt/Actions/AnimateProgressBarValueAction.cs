@@ -14,6 +14,14 @@ namespace BB.MonosyneExt.Actions
         /// </summary>
         private readonly float _updateValueDiff = -1;
 
+        /// <summary>
+        /// The form the obstacle trail's progress bar calls: a linear fill to the end value.
+        /// </summary>
+        public AnimateProgressBarValueAction(ProgressBarNode progressBar, float endValue, float duration)
+            : this(progressBar, endValue, duration, MathHelper.LinearFloatInterpolationDelegate)
+        {
+        }
+
         public AnimateProgressBarValueAction(ProgressBarNode progressBar,
             float endValue,
             float duration,
@@ -38,6 +46,17 @@ namespace BB.MonosyneExt.Actions
                 _updateValueDiff = updateValueDiff.Value;
                 _lastValue = StartValue;
             }
+        }
+
+        /// <summary>
+        /// The form the wheel of offers' progress animator calls: the bar keeps its start value for
+        /// <paramref name="delay"/> ms, then fills to <paramref name="destValue"/> over the duration.
+        /// </summary>
+        public AnimateProgressBarValueAction(float delay, ProgressBarNode barNode, float destValue, float duration,
+            Func<float, float, float, float> interpolationFunc)
+            : this(barNode, destValue, duration + delay, interpolationFunc)
+        {
+            TimeFunction = t => Math.Max(0f, (t * (duration + delay) - delay) / duration);
         }
 
         protected override bool Update(float elapsedtime, float lastupdatetime)
