@@ -57,8 +57,16 @@ namespace BB.Bingo.Tests
             protected override void OnDispose() { }
         }
 
+        /// <summary>
+        /// Runs on one thread, as the game runs its frames: the room's modules start in an async void
+        /// OnStart whose continuations come back to the game's thread, not to the thread pool. (The
+        /// thread is left to end with the process: the room's async void starts outlive the test.)
+        /// </summary>
         [Fact]
-        public async Task The_city_enters_the_room_the_city_api_selects_and_opens_the_room_with_its_modules()
+        public Task The_city_enters_the_room_the_city_api_selects_and_opens_the_room_with_its_modules()
+            => new Nito.AsyncEx.AsyncContextThread().Factory.StartNew(EntersTheRoomAsync).Unwrap();
+
+        private static async Task EntersTheRoomAsync()
         {
             var api = new CityApi(new SelectRoomResponse
             {
