@@ -7,11 +7,15 @@ namespace BB.Bingo.Common.Sounds
     {
         public static void PlaySound(this IBingoSoundPlayer player, string id, bool loop, bool force = false)
             => player.PlaySound(id, isLooping: loop, isPlayPriority: force);
+    }
 
-        /// <summary>
-        /// PlaySound with the loop flag named isLoop (the hammer mini-game's form).
-        /// </summary>
-        public static void PlaySound(this IBingoSoundPlayer player, string id, bool isLoop)
-            => player.PlaySound(id, isLooping: isLoop);
+    /// <summary>
+    /// The hammer's call forms: PlaySound(id, isLoop:) and PlaySound(id, allowDuplicates:) (a sound
+    /// that may play over itself). A class of its own, as its signature is the one above.
+    /// </summary>
+    public static class BingoSoundPlayerHammerExtensions
+    {
+        public static void PlaySound(this IBingoSoundPlayer player, string id, bool isLoop = false, bool allowDuplicates = false)
+            => player.PlaySound(id, isLooping: isLoop, isMultiplePlay: allowDuplicates);
     }
 }

@@ -255,7 +255,14 @@ namespace BB.Features.Models.Rewards
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
         Shop = Purchase,
         /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
-        LobbyRecovered = 1062
+        LobbyRecovered = 1062,
+        /// <summary>The round summary's names (014 RoomModules): the match-two-daubs reward under a
+        /// plural name, the hammer's progress bar egg (Hammer) and ladder final (HammerBig) rewards;
+        /// Winning, claimed with the ladder's final reward, has a role of its own.</summary>
+        MatchTwoDaubs = MatchTwoDaub,
+        HammerProgressBar = Hammer,
+        HammerFinal = HammerBig,
+        Winning = 1063
 
     }
 }

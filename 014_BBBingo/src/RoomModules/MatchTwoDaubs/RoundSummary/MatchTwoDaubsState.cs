@@ -4,6 +4,7 @@ using BB.Assets;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.SimplePlayable;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
