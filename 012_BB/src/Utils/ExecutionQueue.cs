@@ -14,9 +14,9 @@ namespace BB.Utils
     {
         private readonly SemaphoreSlim _semaphore;
 
-        public ExecutionQueue(int parallelExecutions = 1)
+        public ExecutionQueue(int maxConcurrency = 1)
         {
-            _semaphore = new SemaphoreSlim(parallelExecutions);
+            _semaphore = new SemaphoreSlim(maxConcurrency);
         }
 
         /// <summary>

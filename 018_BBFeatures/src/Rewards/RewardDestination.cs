@@ -28,6 +28,9 @@ namespace BB.Features.Rewards
         ScratchCardsSummary,
         LastRoundResult,
         Wallet,
+        // Where the pyramid mini-game shows its rewards: the top panel's jackpot, the in-game tiles.
+        TopPanel,
+        InGameUi,
         // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
         Room = RoomBadge
     }

@@ -255,7 +255,9 @@ namespace BB.Features.Models.Rewards
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
         Shop = Purchase,
         /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
-        LobbyRecovered = 1062
+        LobbyRecovered = 1062,
+        /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
+        BalloonsCardsBuy = 1063
 
     }
 }

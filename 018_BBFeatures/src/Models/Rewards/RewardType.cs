@@ -273,6 +273,9 @@ namespace BB.Features.Models.Rewards
         PvpItem = 1111,
         PickCrabItem = 1112,
         // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
-        Woo = 1113
+        Woo = 1113,
+        // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
+        Promo = 1114,
+        PromoPrize = Promo
     }
 }

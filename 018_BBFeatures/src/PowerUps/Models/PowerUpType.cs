@@ -35,6 +35,8 @@ namespace BB.Features.PowerUps.Models
         SuperBoost = 22,
         Treasure = 23,
         Undefined = 24,
-        wildDaubOneNumber = 25
+        wildDaubOneNumber = 25,
+        // The name the pyramid summary's generic power-up icon reads.
+        None = NONE
     }
 }

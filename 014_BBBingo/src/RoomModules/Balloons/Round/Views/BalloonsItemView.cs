@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Features.Common.Extension;
 using Monosyne.Actions.Interval;
 using BB.Features.Views.Components;

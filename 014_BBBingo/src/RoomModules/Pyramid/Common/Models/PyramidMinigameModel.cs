@@ -21,12 +21,12 @@ namespace BB.Bingo.RoomModules.Pyramid.Common.Models
         public RewardModel JackpotPromoReward { get; }
 
         private Boolean _jackpotPositionCalculated = false;
-        private (Int32, Int32) _jackpotPosition;
+        private (Int32 row, Int32 column) _jackpotPosition;
         /// <summary>
         /// Computed lazily once and then cached; the constructor reads it, so it is always set
         /// after construction.
         /// </summary>
-        public (Int32, Int32) JackpotPosition
+        public (Int32 row, Int32 column) JackpotPosition
         {
             get
             {
