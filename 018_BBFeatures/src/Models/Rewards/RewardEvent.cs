@@ -272,7 +272,9 @@ namespace BB.Features.Models.Rewards
         MatchTwoDaubs = MatchTwoDaub,
         HammerProgressBar = Hammer,
         HammerFinal = HammerBig,
-        Winning = 1063
+        Winning = 1063,
+        /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
+        BalloonsCardsBuy = 1064
 
     }
 }
