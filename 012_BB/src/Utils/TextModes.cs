@@ -44,6 +44,8 @@ namespace BB.Utils
         // The dice meta mini game's reward fly-outs: a mode of its own.
         HideAll = Medium + 1,
         // The coloring editor's reward texts: a mode of its own.
-        Mermaid = Medium + 2
+        Mermaid = Medium + 2,
+        // The secret key mini game's reward texts: a mode of its own.
+        AmountWithIcon = Medium + 3
     }
 }

@@ -391,6 +391,11 @@ namespace Monosyne
         public bool IgnoreDefaultPadding { get; set; }
 
         public Rectangle Padding { get; set; }
+
+        public ScreenAlignmentNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
+        {
+            RenderPriority = renderPriority;
+        }
     }
 }
 

@@ -214,6 +214,8 @@ namespace BB.UI.ShowingBehavior
         // The craft fullscreen popups' fading background is the dimmer overlay (like WithDimmer);
         // the blast popup's DontRememberGroup is read by nothing, so it shares a chef bit.
         FadeBackground = ShowOverlay,
-        DontRememberGroup = CloseRunningState
+        DontRememberGroup = CloseRunningState,
+        // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
+        ShowGameAndInterfaceComponents = ShowActive
     }
 }

@@ -255,7 +255,9 @@ namespace BB.Features.Models.Rewards
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
         Shop = Purchase,
         /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
-        LobbyRecovered = 1062
+        LobbyRecovered = 1062,
+        /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
+        RoundClaimWordPuzzle = SecretKey
 
     }
 }

@@ -76,7 +76,7 @@ namespace Monosyne.Scene.V3
 
         public bool BlockEvents { get; set; }
 
-        public int RenderPriority { get; set; }
+        public RenderPriority RenderPriority { get; set; }
 
         public RenderSupport RenderSupport => Game?.RenderSupport;
 
@@ -498,6 +498,10 @@ namespace Monosyne.Scene.V3
         {
         }
 
+        public ContainerNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
+        {
+            RenderPriority = renderPriority;
+        }
     }
 
 

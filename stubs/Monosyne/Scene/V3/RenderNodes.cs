@@ -274,6 +274,11 @@ namespace Monosyne.Scene.V3
         public void Invalidate()
         {
         }
+
+        public RenderTargetNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
+        {
+            RenderPriority = renderPriority;
+        }
     }
 
 

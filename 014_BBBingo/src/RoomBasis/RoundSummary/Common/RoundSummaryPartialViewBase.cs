@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.MonosyneExt.Utils;
+using BB.Utils;
 using Monosyne;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

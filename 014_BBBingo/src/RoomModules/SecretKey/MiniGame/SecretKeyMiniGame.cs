@@ -14,7 +14,6 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame
     using Room.Common.Promo;
     using UI.ShowingBehavior;
     using UI.ShowingBehavior.Settings;
-    using Utils.Utilities;
     using Bingo.Common.MiniGame.Common;
     using Bingo.Common.MiniGame.Pick;
     using Bingo.Common.Managers.Picks;
@@ -25,7 +24,7 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame
     using Features.Models.Rewards;
     using Features.Resources.Remote.Models;
     using RoomBasis.RoundMiniGames.Common;
-    using Services;
+    using Bingo.Common.Services;
     using Utils;
 
     /// <summary>

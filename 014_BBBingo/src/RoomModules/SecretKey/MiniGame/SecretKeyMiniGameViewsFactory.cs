@@ -7,7 +7,6 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame
     using UnitOfWork;
     using Utils;
     using Assets;
-    using Bingo.Utils;
     using Core;
     using Features.Models.Rewards;
     using Features.Resources;

@@ -45,7 +45,7 @@ namespace BB.Bingo.RoomModules.SecretKey.Round
             }
             catch (ContentSystem.ContentException)
             {
-                Dev.Log.Info($"View {objectModName} could not be loaded");
+                Monosyne.Dev.Log.Info($"View {objectModName} could not be loaded");
             }
 
             var objectBundledFullPath = PackageList.GetSecretKeyObjectFullPath(objectName);

@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.SecretKey.RoundSummary
     /// Builds the mini game's internal view; failure comes back as an OperationResult rather than
     /// an exception.
     /// </summary>
-    public interface ISecretKeyInternalViewFactory
+    internal interface ISecretKeyInternalViewFactory
     {
         /// <summary>
         /// The token stops creation while it is still in progress, for example while content is

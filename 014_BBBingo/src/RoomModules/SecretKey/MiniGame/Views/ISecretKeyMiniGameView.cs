@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Bingo.Common.Managers.Picks;
 using BB.Bingo.Common.MiniGame.Common;
 using BB.Bingo.Common.MiniGame.Pick;
+using BB.Bingo.Common.MiniGame.Timer;
 using Monosyne;
 using Monosyne.Actions;
 
@@ -11,7 +12,7 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame.Views
     /// Pick view for the secret key mini-game. PickItem also hides and removes the items that were
     /// not picked, and GetItemGroupById maps a view id to its item group.
     /// </summary>
-    internal interface ISecretKeyMiniGameView : IPickMiniGameView
+    internal interface ISecretKeyMiniGameView : IPickMiniGameView, IWarningTimerView
     {
         /// <summary>
         /// Представляет временную анимацию выбора конкретного предмета. Включает скрытие не выбранных предметов и их удаление

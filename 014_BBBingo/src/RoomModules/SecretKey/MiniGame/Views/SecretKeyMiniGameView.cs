@@ -11,7 +11,6 @@ using BB.Bingo.Common.MiniGame.Timer;
 using BB.Bingo.Common.Nodes;
 using BB.Bingo.Common.Sounds;
 using BB.Bingo.Room.Common.Mods;
-using BB.Bingo.RoomModules.SecretKey.MiniGame.Common.ViewModels;
 using BB.Bingo.RoomModules.SecretKey.MiniGame.Views;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
