@@ -274,7 +274,9 @@ namespace BB.Features.Models.Rewards
         HammerFinal = HammerBig,
         Winning = 1063,
         /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
-        BalloonsCardsBuy = 1064
+        BalloonsCardsBuy = 1064,
+        /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
+        RoundClaimWordPuzzle = SecretKey
 
     }
 }
