@@ -31,6 +31,18 @@ namespace Ioc
         }
 
         /// <summary>
+        /// Five service types at once (014's PvpModule registers its path resolver so).
+        /// </summary>
+        public static IResolveRegistrationInfo As<T1, T2, T3, T4, T5>(this IAsRegistrationInfo<IResolveRegistrationInfo> registrationInfo)
+        {
+            registrationInfo.As(typeof(T1));
+            registrationInfo.As(typeof(T2));
+            registrationInfo.As(typeof(T3));
+            registrationInfo.As(typeof(T4));
+            return registrationInfo.As(typeof(T5));
+        }
+
+        /// <summary>
         /// Adds every type in order; an empty array leaves the registration unchanged.
         /// </summary>
         public static TRegistrationInfo As<TRegistrationInfo>(this TRegistrationInfo registration, Type[] types) 

@@ -190,5 +190,29 @@ namespace BB.Commands
             ControllerBase thisController, IViewContext viewContext, ContainerNode canvasNode, Action<TController> prepareAction = null)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
+
+        /// <summary>
+        /// 014's Chef room module names the canvas container.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext viewContext, ContainerNode container, OverlaySettings overlaySettings = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: container);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, IViewContext viewContext,
+            ContainerNode container, CancellationToken token, OverlaySettings overlaySettings = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, viewContext: viewContext,
+                canvas: container, cancellationToken: token, overlaySettings: overlaySettings);
+
+        /// <summary>
+        /// 014's HiddenObjects module names the canvas rootPlaceholder.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, ContainerNode rootPlaceholder, IViewContext viewContext = null,
+            Action<TController> prepareAction = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
     }
 }

@@ -65,6 +65,13 @@ namespace BB.UI.ModelView
         /// Draw orders are placeholdersCount * i + placeholderIndex, so several placeholders can
         /// interleave; with count 2 and index 1 the placeholder gets 1 and the layers get 3, 5, 7.
         /// </summary>
+        /// <summary>
+        /// 014's Chef round summary names the layer id pattern prefix.
+        /// </summary>
+        public static IDisposable ExtractLayersTo(this ContainerNode node, ContainerNode destination,
+            AbstractNode placeholder, string prefix) =>
+            node.ExtractLayersTo(destination, placeholder, layerIdPattern: prefix);
+
         public static IDisposable ExtractLayersTo(this ContainerNode node, ContainerNode destination,
             AbstractNode placeholder, int placeholderIndex = 0, int placeholdersCount = 1,
             string layerIdPattern = DefaultLayerIdPattern)

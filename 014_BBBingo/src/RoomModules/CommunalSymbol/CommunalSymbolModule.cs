@@ -1,4 +1,8 @@
 using BB.Bingo.Common.Composition;
+using BB.Bingo.Common.Extentions;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
+using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
+using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
@@ -7,6 +11,7 @@ using BB.Bingo.RoomModules.CommunalSymbol.Card;
 using BB.Bingo.RoomModules.CommunalSymbol.Card.Views;
 using BB.Bingo.RoomModules.CommunalSymbol.Common;
 using BB.Bingo.RoomModules.CommunalSymbol.Common.Communication.Services;
+using BB.Bingo.RoomModules.CommunalSymbol.RoundFeatureBar;
 using BB.Bingo.RoomModules.CommunalSymbol.RoundFeatureBar.Views;
 using BB.Features.Composition.Infra;
 using Ioc;
@@ -34,6 +39,14 @@ namespace BB.Bingo.RoomModules.CommunalSymbol
             builder.Register<ICommunalSymbolBingoCard, CommunalSymbolBingoCard>();
             builder.RegisterController<CommunalSymbolCardController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<CommunalSymbolRoundCardsController>();
+            builder.RegisterController<CommunalSymbolRoundFeatureBarController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            // The effect's own event hub is shared by the bar and card controllers of the room; the
+            // card services are the ones the module controller puts on top by priority.
+            builder.Register<CommunalSymbolEventAggregator>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.RegisterByPriority<IBingoCardViewsFactory, CommunalSymbolCardViewFactory, BingoCardViewFactoryPriority>("BingoCardViewFactory", BingoCardViewFactoryPriority.CommunalSymbol);
+            builder.RegisterByPriority<IBingoCardsFactory, CommunalSymbolCardsFactory, BingoCardsFactoryPriority>("BingoCardsFactory", BingoCardsFactoryPriority.CommunalSymbol);
+            builder.RegisterByPriority<IModApplyStrategyFactory, CommunalSymbolModApplyStrategyFactory, ModApplyStrategyFactoryPriority>("ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.CommunalSymbol);
+            builder.Register<ICommunalSymbolModApplyStrategy, CommunalSymbolModApplyStrategy>();
             builder.Register<ICommunalSymbolCardCellView, CommunalSymbolCardCellView>().ExternallyOwned();
             builder.Register<ICommunalSymbolCardSymbolItemView, CommunalSymbolCardSymbolItemView>().ExternallyOwned();
             builder.Register<ICommunalSymbolCardView, CommunalSymbolCardView>().ExternallyOwned();

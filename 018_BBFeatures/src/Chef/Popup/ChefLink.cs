@@ -19,6 +19,9 @@ namespace BB.Features.Chef.Popup
 		OpenGarden,
 		OpenFeatureArea,
 		// The name of OpenRestaurant (the chef's main view) that 017's Facelift chef widget uses.
-		MainView = OpenRestaurant
+		MainView = OpenRestaurant,
+		// The names 014's room tip result handler opens the dish and the garden by.
+		DishScreen = OpenDish,
+		GardenScreen = OpenGarden
 	}
 }

@@ -11,6 +11,8 @@ namespace BB.Features.Chef.Popup
 		Inventory = 3,
 		RoomTip = 4,
 		// 017's Facelift chef lobby widget.
-		Lobby = 5
+		Lobby = 5,
+		// The name 014's room tip result handler gives the room tip source.
+		TipClick = RoomTip
 	}
 }

@@ -23,6 +23,8 @@ namespace BB.Features.FeaturedDocks.Models
 		// Read by the gradual unlock lockers (ChefItemLocker, CollapsedFeaturedDocksItemsLocker, SpecialEventsItemLocker).
 		Event,
 		SeasonalRoom,
-		SpecialEvents
+		SpecialEvents,
+		// The dice meta challenge's points counter that 014's DiceMeta BFF widget keeps.
+		MetaChallengeDice
 	}
 }

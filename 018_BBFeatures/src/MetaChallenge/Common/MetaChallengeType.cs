@@ -6,6 +6,10 @@ namespace BB.Features.MetaChallenge.Common
     public enum MetaChallengeType
     {
         Elementary,
-        Dice
+        Dice,
+        // The names 014's MetaChallenge room widgets open the (non-dice) challenge by: the BFF
+        // widget (Pass) and the top widget (Challenge).
+        Pass = Elementary,
+        Challenge = Elementary
     }
 }

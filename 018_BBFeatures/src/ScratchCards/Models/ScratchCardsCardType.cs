@@ -8,5 +8,7 @@ public enum ScratchCardsCardType
     Default = 0,
     Bronze = 1,
     Silver = 2,
-    Gold = 3
+    Gold = 3,
+    // The name 014's start mini-game badge view shows its default state for.
+    Available = Default
 }

@@ -50,6 +50,21 @@ namespace BB.Features.Views.Components
             tooltipContainerNode.AddEventHandler("hideRequested", _ => Hide());
         }
 
+        /// <summary>
+        /// The names 014's Merge item view gives the touch, wheel and point checks.
+        /// </summary>
+        public TooltipComponent(
+            InputManager inputManager,
+            ContainerNode tooltipContainerNode,
+            IControlComponentHolder tooltipStates,
+            Func<Point, bool> enableHandling,
+            Func<Point, bool> punchPopValidation,
+            Func<AbstractPointerEvent, bool> shouldShowValidation)
+            : this(inputManager, tooltipContainerNode, tooltipStates, isTouchAllowedFunc: enableHandling,
+                isWheelAllowedFunc: punchPopValidation, isInPointFunc: shouldShowValidation)
+        {
+        }
+
         protected override void OnShown()
         {
             TooltipStates.ToState(_showState);

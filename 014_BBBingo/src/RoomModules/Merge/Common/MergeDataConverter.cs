@@ -2,6 +2,7 @@ using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomModules.Merge.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.Merge.Common.Models;
 using BB.Features.Communication.Authentication.Dto;
+using BB.Utils;
 using Core.Utils;
 
 namespace BB.Bingo.RoomModules.Merge.Common

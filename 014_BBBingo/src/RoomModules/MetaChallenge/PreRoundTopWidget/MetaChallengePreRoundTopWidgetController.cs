@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BB.Assets;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Bingo.RoomModules.MetaChallenge.Common;

@@ -16,5 +16,5 @@ public interface IHandlePantryPassRewardsCommand
     /// The rewards list is read-only, and each reward in it is handled within the given view
     /// context.
     /// </summary>
-    Task ExecuteAsync(ControllerBase parentController, IViewContext viewContext, IReadOnlyList<RewardModel> rewards, bool useCustomHandling);
+    Task ExecuteAsync(ControllerBase parentController, IViewContext viewContext, IReadOnlyList<RewardModel> rewards, bool useCustomHandling = false);
 }

@@ -7,5 +7,9 @@ public enum ChefTipOwner
 {
     BuyCardsScreen,
     CollectIngredientsPopup,
-    GardenPage
+    GardenPage,
+    // The names 014's room tip controllers give the buy cards screen, where they show (dish tip: Room,
+    // garden tip: InRoom).
+    Room = BuyCardsScreen,
+    InRoom = BuyCardsScreen
 }

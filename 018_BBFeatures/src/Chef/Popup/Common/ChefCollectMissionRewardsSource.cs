@@ -6,6 +6,8 @@ namespace BB.Features.Chef.Popup.Common
 		/// Values start at one and there is no zero member, so the default value is unnamed.
 		/// </summary>
 		FeatureArea = 1,
-		Tip = 2
+		Tip = 2,
+		// The name 014's room tip result handler uses for a tip shown in the room.
+		TipInRoom = Tip
 	}
 }

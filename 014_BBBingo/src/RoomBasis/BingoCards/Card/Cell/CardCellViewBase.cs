@@ -35,12 +35,12 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Cell
 
         protected CardCellViewBase(
             AbstractButtonNode button,
-            IControlComponentHolder textStylesStates,
+            IControlComponentHolder states,
             Size dauberSize)
         {
             Button = button;
             DauberSize = dauberSize;
-            _textStylesStates = textStylesStates;
+            _textStylesStates = states;
             FramePulse = button.FramePulse;
             Button.Clicked += OnClicked;
         }

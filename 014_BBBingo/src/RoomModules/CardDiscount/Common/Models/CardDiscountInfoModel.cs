@@ -10,6 +10,8 @@ namespace BB.Bingo.RoomModules.CardDiscount.Common.Models
 
         public readonly CardDiscountBffWidgetModel BffWidgetModel;
         public readonly bool IsWidgetModelAvailable;
+        // CardModeDiscountProvider reads the mode settings straight off the info model.
+        public ModeBadgeSettingsModel[] ModeBadgeSettingsModels => BffWidgetModel.ModeBadgeSettingsModels;
         
         public CardDiscountInfoModel(CardDiscountBffWidgetModel bffWidgetModel)
         {

@@ -11,6 +11,8 @@ namespace BB.Bingo.RoomModules.CardDiscount.Common.Models
         public readonly string Tooltip; 
         public readonly TimeSpan TooltipDuration;
         public readonly CardDiscountBundleModel[] BundleDiscountModels; 
+        // CardModeDiscountProvider offers a mode's discount while its BFF widget is activated.
+        public bool BffWidgetAvailable => BffWidgetStatus == BffWidgetStatus.Activated;
 
         public ModeBadgeSettingsModel(
             bool modeBoostActive, 

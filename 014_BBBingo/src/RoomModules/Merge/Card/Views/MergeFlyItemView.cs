@@ -1,6 +1,7 @@
 using System;
 using BB.Bingo.Room.Common.Mods.ModViews;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;
 using Monosyne;
 using Monosyne.Actions;

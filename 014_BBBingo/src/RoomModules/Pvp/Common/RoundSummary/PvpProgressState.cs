@@ -5,6 +5,7 @@ namespace BB.Bingo.RoomModules.Pvp.Common.RoundSummary
     using Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
     using Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
     using Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
+    using Core;
     using Core.Utils;
     using Monosyne.Actions;
     using Monosyne.Actions.Easing;

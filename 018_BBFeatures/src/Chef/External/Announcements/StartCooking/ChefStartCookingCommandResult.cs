@@ -6,6 +6,8 @@ namespace BB.Features.Chef.External.Announcements.StartCooking
     public enum ChefStartCookingCommandResult
     {
         None,
-        GoToLobby
+        GoToLobby,
+        // The choice 014's ChefRoomModuleController reads to send the player back to the map.
+        Next = GoToLobby
     }
 }

@@ -6,6 +6,8 @@ namespace BB.Features.Chef.External.Announcements.StartCooking
     public enum ChefStartCookingPopupMode
     {
         Info,
-        GoToLobby
+        GoToLobby,
+        // The after-round popup of 014's ChefRoomModuleController, whose Next sends the player to the map.
+        AfterRoundIngredients = GoToLobby
     }
 }

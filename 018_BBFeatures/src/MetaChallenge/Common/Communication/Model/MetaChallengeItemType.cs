@@ -9,6 +9,8 @@ namespace BB.Features.MetaChallenge.Common.Communication.Model
         Normal,
         Big,
         Super,
-        Mega
+        Mega,
+        // The name 014's round summary item icon gives the normal item.
+        Medium = Normal
     }
 }
