@@ -255,6 +255,52 @@ namespace BB.Features.Models.Rewards
         BingoCardCompleted = 1099,
         RewardsMapLockOpenedPopupRevealing = 1100,
         // The name of UnlockCity that 017's first-time map tutorial reads.
-        Cities = UnlockCity
+        Cities = UnlockCity,
+        // Names 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        EventSticker = AlbumSticker,
+        MetaChallenge = MetaChallengePoints,
+        MiniTournamentLeaderboardRewardPoints = PlayerTournamentPoints,
+        MetaChallengeExtraPoint = 1101,
+        AlbumMoPoints = 1102,
+        ScratchCard = 1103,
+        BlastItem = 1104,
+        DiceItem = 1105,
+        PickPackItem = 1106,
+        HiddenObjectsSmallGameItem = 1107,
+        HiddenObjectsLevelItem = 1108,
+        CraftCauldron = 1109,
+        CraftItem = 1110,
+        PvpItem = 1111,
+        PickCrabItem = 1112,
+        // The room features' names (014 RoomModules): VipXP is VIP_XP (VipXp round summary),
+        // Treasure the reward container (Doors' round bar).
+        VipXP = VIP_XP,
+        Treasure = RewardContainer,
+        // Kinds only the room features read: the daub-o-meter's reward table texts, the horse
+        // race's core-bet and tier-priority rewards, and the trail's extra milestone reward.
+        CreditsWithoutMultiplier = 1201,
+        FreePlayGameIds = 1202,
+        WildMeter = 1203,
+        Blotings = 1204,
+        Utself = 1205,
+        PremiumCredits = 1206,
+        PopupEvent = 1207,
+        Balls = 1208,
+        CreditMoney = 1209,
+        Cards = 1210,
+        SilverJokers = 1211,
+        Rubies = 1212,
+        IapCoins = 1213,
+        BattlePass = 1214,
+        PEG2 = 1215,
+        // Kinds the daub-o-meter's round summary flies: collection cards and boosters, tickets and
+        // won coins, and currency rewards.
+        CurrencyCardReward = 1216,
+        ItemBoosterReward = 1217,
+        Ticket = 1218,
+        WinCoins = 1219,
+        CurrencyReward = 1220,
+        // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
+        Woo = 1113
     }
 }

@@ -15,6 +15,8 @@ public enum CellPressInitiator {
     DaubByColor,
     Minions,
     Default,
+    // DaubAndFillDaubStrategy reads a plain press under this name.
+    Normal = Default,
     // Names of the player's own press: HiddenItemsDaubStrategy (Manual), WildDaubPowerUpController
     // (CellClick) and MergeDaubStrategy, whose comment calls its None press the manual one.
     Manual = Player,
