@@ -215,7 +215,9 @@ namespace PackageAttributes
         WEIGHT_16777216 = 16777216,
         General = Initial,
         // The menu panel's bundle (017 Panels/Side/Menu MenuPanelPathResolver); no package list names it by weight.
-        CheckpointSmallHD = 1L << 38
+        CheckpointSmallHD = 1L << 38,
+        // The new friends centre's bundle as 017's OpenFriendsCenterCommand preloads it.
+        FriendCenterNew = NewFriendsCenter
     }
 }
 

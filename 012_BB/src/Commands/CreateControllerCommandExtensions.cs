@@ -166,6 +166,16 @@ namespace BB.Commands
                 addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
 
         /// <summary>
+        /// 017's friends centre opening: the add action as onPanelOpened, the token as stopToken.
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action onPanelOpened, IViewContext viewContext = null, CancellationToken stopToken = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                addAction: onPanelOpened, viewContext: viewContext, cancellationToken: stopToken);
+
+        /// <summary>
         /// The craft and blast save-up controllers' form: the token as stopToken, with a view context.
         /// </summary>
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(

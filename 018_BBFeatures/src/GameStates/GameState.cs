@@ -30,6 +30,8 @@ namespace BB.Features.GameStates {
         GameLoading = Game,
         GameRunning = Game,
         GameMap = BackToLobby,
-        GameLobby = Lobby
+        GameLobby = Lobby,
+        // The modal state of the friends centre (017 OpenFriendsCenterCommand).
+        FriendCenter = 15
     }
 }

@@ -13,6 +13,8 @@ namespace BB.Features.InGameNotifications
         // The legacy map panel (017 Map/) disables it while the map starts.
         All,
         // The profile incentive notifications 017's Facelift map panel holds back while it starts.
-        ProfileIncentive
+        ProfileIncentive,
+        // The notifications 017's OpenFriendsCenterCommand holds back while a friends tutorial runs.
+        Tutorial
     }
 }

@@ -75,9 +75,11 @@ namespace BB.Features.Bsn.Nfc.Controllers
         {
             public readonly bool IsStandalone;
 
-            public Parameters(bool isStandalone)
+            // 017's OpenFriendsCenterCommand names the flag requestsReceived: the popup opened alone on the
+            // received requests.
+            public Parameters(bool requestsReceived)
             {
-                IsStandalone = isStandalone;
+                IsStandalone = requestsReceived;
             }
         }
     }

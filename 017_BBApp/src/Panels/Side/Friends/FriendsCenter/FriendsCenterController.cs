@@ -47,6 +47,13 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter
             public readonly bool OpenRequestsPanelAtStart;
             public readonly InvitePopupTab StartTabInvitePopup;
 
+            /// <summary>
+            /// OpenFriendsCenterCommand's form: the invite popup opens on its first tab.
+            /// </summary>
+            public Parameters(bool openRequestsPanelAtStart) : this(openRequestsPanelAtStart, default)
+            {
+            }
+
             public Parameters(bool openRequestsPanelAtStart, InvitePopupTab startedTabInvitePopup)
             {
                 OpenRequestsPanelAtStart = openRequestsPanelAtStart;

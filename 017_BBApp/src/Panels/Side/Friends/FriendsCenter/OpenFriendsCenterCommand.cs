@@ -19,6 +19,7 @@ using BB.App.Tutorial.Common.Friends.Bsn;
 using BB.App.Tutorial.Common.Friends.Nfc;
 using Monosyne.Scene.V3.Widgets;
 using Monosyne;
+using GameState = BB.Features.GameStates.GameState;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter
 {
