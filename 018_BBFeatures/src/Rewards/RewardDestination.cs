@@ -27,6 +27,10 @@ namespace BB.Features.Rewards
         MapMilestone,
         ScratchCardsSummary,
         LastRoundResult,
-        Wallet
+        Wallet,
+        // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        Room = RoomBadge,
+        // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
+        Round = RoundSummary
     }
 }

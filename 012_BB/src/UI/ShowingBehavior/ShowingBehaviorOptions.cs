@@ -83,6 +83,9 @@ namespace BB.UI.ShowingBehavior
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen,
+        // The room features' maximized widget popups (014 PlainTrail, WomenSoccer): a fade of the background.
+        BackgroundFade = Fade,
+        Crossfade = Fade,
         // The choose-your-reward popup's and the market's fullscreen popups' names; no showing
         // behaviour reads them and no bit is free (DECISIONS rule 1), so they share the last bits.
         Inner = ShowActive,
@@ -124,6 +127,8 @@ namespace BB.UI.ShowingBehavior
         UseFadeOutSettings = FadeOut,
         WithAnimation = AnimatedShow,
         WithDimmer = ShowOverlay,
+        // The you-can-win board's popup plays its show animation (like WithAnimation).
+        PlayShowAnimation = AnimatedShow,
         // Names the slots' paytable behaviour sets; no showing behaviour reads them: Lock is another
         // name of LockInput, and the others share the last bits with the chef options.
         Lock = LockInput,
@@ -215,6 +220,19 @@ namespace BB.UI.ShowingBehavior
         // the blast popup's DontRememberGroup is read by nothing, so it shares a chef bit.
         FadeBackground = ShowOverlay,
         DontRememberGroup = CloseRunningState,
+        // The obstacle trail's mini-game popups; nothing reads them: other names of existing options
+        // (the fade, tap to close, the back button blocked, the overlay), or the last bits like the
+        // chef options.
+        Fading = Fade,
+        HasClickItself = CancelOnTapOutside,
+        HasBackButton = BlockHardwareBack,
+        TransparentBackground = NoOverlay,
+        RefreshOnLaunch = CloseRunningState,
+        KeepVisibility = ShowActive,
+        FakeVisibility = DeferDelayed,
+        // The hammer mini-game's fade held until its content has loaded; nothing reads it, so it
+        // shares the last bits like the names above.
+        DelayShowAnimatedAtLoad = DeferDelayed,
         // 017's friends panel and centre: a popup cancelled with its context, the main menu opened behind it
         // and a silent show; nothing reads them, so they share bits like the names above.
         ContextCancellable = ListenStopPopupIfControllerIsDead,
