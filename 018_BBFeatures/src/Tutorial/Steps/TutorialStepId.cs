@@ -114,7 +114,6 @@ namespace BB.Features.Tutorial.Steps
         DailyBonus,
         DailyBonusSpotlight,
         WaitDailyBonusButton,
-        MapRegularWaitForDailyBonus,
         SpinningRegularWaitFeatureBoardPopup,
         SpinningRegularWaitFeatureDockCollapsedPopup,
         Upsell,
@@ -136,5 +135,8 @@ namespace BB.Features.Tutorial.Steps
         PressInboxButton,
         AcceptFriendshipTooltipTutorialStepId,
         ClickOnTeamBadge,
+        // The map's wait-for-daily-bonus step is the daily bonus step: the daily bonus tutorial's
+        // factory offers it under DailyBonus once the mandatory map tutorial has completed it.
+        MapRegularWaitForDailyBonus = DailyBonus,
     }
 }
