@@ -128,7 +128,7 @@ namespace Monosyne.Actions
     /// <summary>Calls a function once and finishes, like <see cref="FuncAction"/>; the flags change nothing here.</summary>
     public class FuncIntervalAction : FuncAction
     {
-        public FuncIntervalAction(Action action, bool dontWait = false, bool executeWhenOff = false) : base(action)
+        public FuncIntervalAction(Action action, bool dontWait = false, bool executeWhenOff = false, bool isInterruptible = false) : base(action)
         {
         }
     }
@@ -149,6 +149,12 @@ namespace Monosyne.Actions
         public Sequence(IEnumerable<AbstractAction> actions)
         {
             _actions = actions.Where(a => a != null).ToList();
+        }
+
+
+        /// <summary>A sequence of one Parallel (given alone it is not taken as the list of its children).</summary>
+        public Sequence(Parallel action) : this(new AbstractAction[] { action })
+        {
         }
 
 
