@@ -221,7 +221,9 @@ namespace PackageAttributes
         FriendsCenterFeature = NewFriendsCenter,
         RelationsFeature = FriendsCenter,
         // The Facelift map's own featured dock bundle, preloaded before its dock is created.
-        FaceliftFeaturedDockPartial = 1L << 39
+        FaceliftFeaturedDockPartial = 1L << 39,
+        // The new friends centre's bundle as 017's OpenFriendsCenterCommand preloads it.
+        FriendCenterNew = NewFriendsCenter
     }
 }
 

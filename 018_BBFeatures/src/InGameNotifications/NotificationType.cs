@@ -14,6 +14,8 @@ namespace BB.Features.InGameNotifications
         All,
         // The profile incentive notifications 017's Facelift map panel holds back while it starts.
         ProfileIncentive,
+        // The notifications 017's OpenFriendsCenterCommand holds back while a friends tutorial runs.
+        Tutorial,
         // The names 014's room modules mute while a round runs: the Bsn friends' notifications and
         // the NFC playing-friends ones.
         FriendAvailable = Bsn,
