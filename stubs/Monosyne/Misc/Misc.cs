@@ -391,11 +391,6 @@ namespace Monosyne
         public bool IgnoreDefaultPadding { get; set; }
 
         public Rectangle Padding { get; set; }
-
-        public ScreenAlignmentNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
-        {
-            RenderPriority = renderPriority;
-        }
     }
 }
 

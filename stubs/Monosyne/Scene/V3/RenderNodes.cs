@@ -274,11 +274,6 @@ namespace Monosyne.Scene.V3
         public void Invalidate()
         {
         }
-
-        public RenderTargetNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
-        {
-            RenderPriority = renderPriority;
-        }
     }
 
 
