@@ -8,10 +8,10 @@ namespace BB.Features.CollectionItems
         public readonly int CityId;
         public readonly string Source;
 
-        public CollectionItemValidationParameters(int cityId, string source)
+        public CollectionItemValidationParameters(int cityId, string eventName)
         {
             CityId = cityId;
-            Source = source;
+            Source = eventName;
         }
     }
 }

@@ -152,11 +152,6 @@ namespace Monosyne.Actions
         }
 
 
-        /// <summary>A sequence of one Parallel (given alone it is not taken as the list of its children).</summary>
-        public Sequence(Parallel action) : this(new AbstractAction[] { action })
-        {
-        }
-
 
         public void Add(AbstractAction action) => _actions.Add(action);
 

@@ -392,10 +392,6 @@ namespace Monosyne
 
         public Rectangle Padding { get; set; }
 
-        public ScreenAlignmentNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
-        {
-            RenderPriority = renderPriority;
-        }
     }
 }
 

@@ -304,6 +304,9 @@ namespace BB.Features.Models.Rewards
         Woo = 1113,
         // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
         Promo = 1114,
-        PromoPrize = Promo
+        PromoPrize = Promo,
+        // The match-two-daubs round summary flies these two into the collection table (014 RoomModules).
+        Truffle = 1221,
+        MultipleItems = 1222
     }
 }

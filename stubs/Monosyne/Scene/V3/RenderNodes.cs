@@ -275,10 +275,6 @@ namespace Monosyne.Scene.V3
         {
         }
 
-        public RenderTargetNode(Game game, RenderPriority renderPriority) : this(game, (int)renderPriority)
-        {
-            RenderPriority = renderPriority;
-        }
     }
 
 

@@ -196,14 +196,14 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common
             Action completeCallback;
             if (isPathPhase)
             {
-                ICatchAndFirePreRoundPathPhaseComponent pathPhaseComponent = widget.PathPhaseComponent;
+                ICatchAndFireProgressWidgetPathPhaseComponent pathPhaseComponent = widget.PathPhaseComponent;
                 targetNode = pathPhaseComponent.CharacterIconNode;
                 targetWorldPosition = pathPhaseComponent.GetCharacterIconWorldPosition();
                 completeCallback = pathPhaseComponent.ShowShineCharacterIconState;
             }
             else
             {
-                ICatchAndFirePreRoundFinalPhaseComponent finalPhaseComponent = widget.FinalPhaseComponent;
+                ICatchAndFireProgressWidgetFinalPhaseComponent finalPhaseComponent = widget.FinalPhaseComponent;
                 targetNode = finalPhaseComponent.CharacterIconNode;
                 targetWorldPosition = finalPhaseComponent.GetCharacterIconWorldPosition();
                 completeCallback = finalPhaseComponent.ShowShineCharacterIconState;

@@ -1,0 +1,9 @@
+namespace BB.Bingo.RoomModules.CatchAndFire.MiniGame.Views
+{
+    /// <summary>
+    /// One reward shown at a milestone of the map.
+    /// </summary>
+    internal interface ICatchAndFireMilestoneRewardView : ICatchAndFireRewardView
+    {
+    }
+}
