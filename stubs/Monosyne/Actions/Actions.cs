@@ -152,6 +152,11 @@ namespace Monosyne.Actions
         }
 
 
+        /// <summary>A sequence of one Parallel (given alone it is not taken as the list of its children).</summary>
+        public Sequence(Parallel action) : this(new AbstractAction[] { action })
+        {
+        }
+
 
         public void Add(AbstractAction action) => _actions.Add(action);
 
@@ -202,12 +207,6 @@ namespace Monosyne.Actions
         public IEnumerator<AbstractAction> GetEnumerator() => _actions.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        // A single parallel step: Parallel is both an action and a list of actions, which makes the
-        // two constructors above ambiguous for it (014's MergeItemView).
-        public Sequence(Parallel parallel) : this(new AbstractAction[] { parallel })
-        {
-        }
     }
 
 

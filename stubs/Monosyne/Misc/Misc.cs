@@ -391,7 +391,6 @@ namespace Monosyne
         public bool IgnoreDefaultPadding { get; set; }
 
         public Rectangle Padding { get; set; }
-
     }
 }
 

@@ -274,7 +274,6 @@ namespace Monosyne.Scene.V3
         public void Invalidate()
         {
         }
-
     }
 
 
