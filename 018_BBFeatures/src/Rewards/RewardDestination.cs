@@ -29,6 +29,8 @@ namespace BB.Features.Rewards
         LastRoundResult,
         Wallet,
         // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
-        Round = RoundSummary
+        Round = RoundSummary,
+        // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        Room = RoomBadge
     }
 }

@@ -104,5 +104,13 @@ namespace BB.Bingo.Room.Modules.Features.FlyAnimator
             // check.
             FlyCompletedAction = flyCompletedAction ?? (()=>{});
         }
+
+        /// <summary>
+        /// A flight at the item's own scale (the women soccer side widget's mode item).
+        /// </summary>
+        public ItemFlyAnimationParameters(Monosyne.Vector2D fromPoint, Monosyne.Vector2D toPoint, float moveItemDurationMs)
+            : this(fromPoint, toPoint, moveItemDurationMs, new Monosyne.Vector2D(1f, 1f))
+        {
+        }
     }
 }
