@@ -1,4 +1,5 @@
 using System;
+using Core.Utils;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Monosyne;

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Core.Utils;
 using BB.Assets;
 using BB.Bingo.Common.Sounds;
 using BB.Bingo.RoomBasis.Ranks.Common.Models;

@@ -9,6 +9,7 @@ using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.Bingo.Room.Round.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.SimplePlayable;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomModules.DaubOMeter.Common;
 using BB.Bingo.RoomModules.DaubOMeter.Common.Models;

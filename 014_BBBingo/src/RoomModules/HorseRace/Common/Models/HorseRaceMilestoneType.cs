@@ -12,6 +12,10 @@ namespace BB.Bingo.RoomModules.HorseRace.Common.Models
         Finish = 4,
         // The milestone views' names for the first and last mode they show (mode1..mode3).
         Start = Small,
-        Tier_2 = Big
+        Tier_2 = Big,
+        // The summary's completed milestone kinds: kinds of their own.
+        Skip = 5,
+        Reroll = 6,
+        Choice = 7
     }
 }

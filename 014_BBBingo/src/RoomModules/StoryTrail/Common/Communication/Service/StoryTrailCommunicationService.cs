@@ -57,7 +57,7 @@ namespace BB.Bingo.RoomModules.StoryTrail.Common.Communication.Service
         {
             var apiResult = await _executionStrategyFactory()
                 .ForSilentRequest(StoryTrailEventNames.StoryTrailCityUpdateRequestName)
-                .Build<ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>>()
+                .Build<global::ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>>()
                 .ExecuteAsync(() => _cityApi.CheckUpdateAsync(_bingoSession.City.Id), token);
 
             return apiResult.IsCancelled

@@ -90,10 +90,10 @@ namespace BB.Bingo.RoomModules.WomenSoccer.Common.Communication.Service
 
         public async Task<OperationResult<CheckUpdateCityResponse>> GetCityUpdatesAsync(CancellationToken token)
         {
-            OperationResult<ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>> response =
+            OperationResult<global::ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>> response =
                 await _executionStrategyFactory()
                       .IgnoreIf<AppException>(null)
-                      .Build<ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>>()
+                      .Build<global::ApiCommunication.Network.UniformResponse<CheckUpdateCityResponse>>()
                       .ExecuteAsync(() => _cityApi.CheckUpdateAsync(_bingoSession.City.Id), token);
 
             return response.IsCancelled
