@@ -46,6 +46,8 @@ namespace BB.Utils
         // The coloring editor's reward texts: a mode of its own.
         Mermaid = Medium + 2,
         // The daub-o-meter's reward table texts: a mode of its own.
-        CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3
+        CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3,
+        // The secret key mini game's reward texts: a mode of its own.
+        AmountWithIcon = Medium + 4
     }
 }

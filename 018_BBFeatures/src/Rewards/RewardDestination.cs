@@ -28,9 +28,12 @@ namespace BB.Features.Rewards
         ScratchCardsSummary,
         LastRoundResult,
         Wallet,
-        // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
-        Round = RoundSummary,
+        // Where the pyramid mini-game shows its rewards: the top panel's jackpot, the in-game tiles.
+        TopPanel,
+        InGameUi,
         // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
-        Room = RoomBadge
+        Room = RoomBadge,
+        // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
+        Round = RoundSummary
     }
 }

@@ -15,7 +15,7 @@ namespace BB.MonosyneExt.Actions
         private readonly float _updateValueDiff = -1;
 
         /// <summary>
-        /// A linear fill, as the daub-o-meter's views call it.
+        /// The form the obstacle trail's progress bar calls: a linear fill to the end value.
         /// </summary>
         public AnimateProgressBarValueAction(ProgressBarNode progressBar, float endValue, float duration)
             : this(progressBar, endValue, duration, MathHelper.LinearFloatInterpolationDelegate)
@@ -46,6 +46,17 @@ namespace BB.MonosyneExt.Actions
                 _updateValueDiff = updateValueDiff.Value;
                 _lastValue = StartValue;
             }
+        }
+
+        /// <summary>
+        /// The form the wheel of offers' progress animator calls: the bar keeps its start value for
+        /// <paramref name="delay"/> ms, then fills to <paramref name="destValue"/> over the duration.
+        /// </summary>
+        public AnimateProgressBarValueAction(float delay, ProgressBarNode barNode, float destValue, float duration,
+            Func<float, float, float, float> interpolationFunc)
+            : this(barNode, destValue, duration + delay, interpolationFunc)
+        {
+            TimeFunction = t => Math.Max(0f, (t * (duration + delay) - delay) / duration);
         }
 
         protected override bool Update(float elapsedtime, float lastupdatetime)

@@ -258,7 +258,25 @@ namespace BB.Features.Models.Rewards
         LobbyRecovered = 1062,
         /// <summary>The horse race's general reward offer and the pick crab's item win (014 RoomModules).</summary>
         HorseRaceGeneralRewardOffer = 1201,
-        PickCrabItemWin = 1202
+        PickCrabItemWin = 1202,
+        // Names 014's room modules claim their rewards under: Blast (MiniGameSaveUp), ScratchCards
+        // (TINY_GAME_CLAIM), HiddenObjects (its daub rewards), the branded chests and Chef (RoundEnd).
+        MiniGameSaveUp = Blast,
+        TINY_GAME_CLAIM = ScratchCards,
+        HiddenObjects = HiddenObjectsDaub,
+        BrandedChestModifier = BrandedChest,
+        RoundEnd = EndRound,
+        /// <summary>The round summary's names (014 RoomModules): the match-two-daubs reward under a
+        /// plural name, the hammer's progress bar egg (Hammer) and ladder final (HammerBig) rewards;
+        /// Winning, claimed with the ladder's final reward, has a role of its own.</summary>
+        MatchTwoDaubs = MatchTwoDaub,
+        HammerProgressBar = Hammer,
+        HammerFinal = HammerBig,
+        Winning = 1063,
+        /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
+        BalloonsCardsBuy = 1064,
+        /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
+        RoundClaimWordPuzzle = SecretKey
 
     }
 }

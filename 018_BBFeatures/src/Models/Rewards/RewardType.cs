@@ -256,6 +256,22 @@ namespace BB.Features.Models.Rewards
         RewardsMapLockOpenedPopupRevealing = 1100,
         // The name of UnlockCity that 017's first-time map tutorial reads.
         Cities = UnlockCity,
+        // Names 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        EventSticker = AlbumSticker,
+        MetaChallenge = MetaChallengePoints,
+        MiniTournamentLeaderboardRewardPoints = PlayerTournamentPoints,
+        MetaChallengeExtraPoint = 1101,
+        AlbumMoPoints = 1102,
+        ScratchCard = 1103,
+        BlastItem = 1104,
+        DiceItem = 1105,
+        PickPackItem = 1106,
+        HiddenObjectsSmallGameItem = 1107,
+        HiddenObjectsLevelItem = 1108,
+        CraftCauldron = 1109,
+        CraftItem = 1110,
+        PvpItem = 1111,
+        PickCrabItem = 1112,
         // The room features' names (014 RoomModules): VipXP is VIP_XP (VipXp round summary),
         // Treasure the reward container (Doors' round bar).
         VipXP = VIP_XP,
@@ -284,21 +300,10 @@ namespace BB.Features.Models.Rewards
         Ticket = 1218,
         WinCoins = 1219,
         CurrencyReward = 1220,
-        // Names 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
-        EventSticker = AlbumSticker,
-        MetaChallenge = MetaChallengePoints,
-        MiniTournamentLeaderboardRewardPoints = PlayerTournamentPoints,
-        MetaChallengeExtraPoint = 1101,
-        AlbumMoPoints = 1102,
-        ScratchCard = 1103,
-        BlastItem = 1104,
-        DiceItem = 1105,
-        PickPackItem = 1106,
-        HiddenObjectsSmallGameItem = 1107,
-        HiddenObjectsLevelItem = 1108,
-        CraftCauldron = 1109,
-        CraftItem = 1110,
-        PvpItem = 1111,
-        PickCrabItem = 1112
+        // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
+        Woo = 1113,
+        // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
+        Promo = 1114,
+        PromoPrize = Promo
     }
 }

@@ -14,5 +14,12 @@ public enum CellPressInitiator {
     DaubAndFill,
     DaubByColor,
     Minions,
-    Default
+    Default,
+    // DaubAndFillDaubStrategy reads a plain press under this name.
+    Normal = Default,
+    // Names of the player's own press: HiddenItemsDaubStrategy (Manual), WildDaubPowerUpController
+    // (CellClick) and MergeDaubStrategy, whose comment calls its None press the manual one.
+    Manual = Player,
+    CellClick = Player,
+    None = Player
 }

@@ -90,6 +90,14 @@ namespace BB.Bingo.Room.Modules.Features.FlyAnimator
         public readonly Monosyne.Vector2D MoveItemScale;
         public readonly Action FlyCompletedAction;
         
+        /// <summary>
+        /// The form without a scale (014's Merge and BingoProgressive): the item keeps its size.
+        /// </summary>
+        public ItemFlyAnimationParameters(Monosyne.Vector2D fromPoint, Monosyne.Vector2D toPoint, float moveItemDurationMs)
+            : this(fromPoint, toPoint, moveItemDurationMs, new Monosyne.Vector2D(1f, 1f))
+        {
+        }
+
         public ItemFlyAnimationParameters(Monosyne.Vector2D fromPoint, 
             Monosyne.Vector2D toPoint,
             float moveItemDurationMs,
@@ -103,14 +111,6 @@ namespace BB.Bingo.Room.Modules.Features.FlyAnimator
             // A no-op stands in for a missing callback, so callers can invoke it without a null
             // check.
             FlyCompletedAction = flyCompletedAction ?? (()=>{});
-        }
-
-        /// <summary>
-        /// A flight at the item's own scale (the women soccer side widget's mode item).
-        /// </summary>
-        public ItemFlyAnimationParameters(Monosyne.Vector2D fromPoint, Monosyne.Vector2D toPoint, float moveItemDurationMs)
-            : this(fromPoint, toPoint, moveItemDurationMs, new Monosyne.Vector2D(1f, 1f))
-        {
         }
     }
 }

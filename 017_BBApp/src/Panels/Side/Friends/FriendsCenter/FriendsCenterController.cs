@@ -30,6 +30,7 @@ using Core.Utils;
 using Monosyne;
 using Monosyne.MVC;
 using Index = Monosyne.MVC.Index;
+using SidePanelEvents = BB.Features.Events.SidePanelEvents;
 
 namespace BB.App.Panels.Side.Friends.FriendsCenter
 {
@@ -45,6 +46,13 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter
         {
             public readonly bool OpenRequestsPanelAtStart;
             public readonly InvitePopupTab StartTabInvitePopup;
+
+            /// <summary>
+            /// OpenFriendsCenterCommand's form: the invite popup opens on its first tab.
+            /// </summary>
+            public Parameters(bool openRequestsPanelAtStart) : this(openRequestsPanelAtStart, default)
+            {
+            }
 
             public Parameters(bool openRequestsPanelAtStart, InvitePopupTab startedTabInvitePopup)
             {
