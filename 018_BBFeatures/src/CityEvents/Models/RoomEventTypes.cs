@@ -74,6 +74,8 @@ namespace BB.Features.CityEvents.Models
         LightningDoubleJackpotPromo = 40,
 
         LightningIncrementDynamicPromo = 42,
-        ModeSale = 43
+        ModeSale = 43,
+        // The name TriviaModule gives the trivia room event whose promo is the trivia increment.
+        Trivia = TriviaIncrement
     }
 }

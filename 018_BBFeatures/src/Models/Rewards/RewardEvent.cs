@@ -267,7 +267,12 @@ namespace BB.Features.Models.Rewards
         BrandedChestModifier = BrandedChest,
         RoundEnd = EndRound,
         /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
-        BalloonsCardsBuy = 1063
+        BalloonsCardsBuy = 1063,
+        /// <summary>The trivia room's round rewards, its unlocked milestone containers and its summary prizes.</summary>
+        TriviaRound = 1301,
+        TriviaGameMilestoneUnlockedContainer = 1302,
+        TriviaModeSummaryMilestonePrize = 1303,
+        TriviaModeSummaryBigModePrize = 1304
 
     }
 }

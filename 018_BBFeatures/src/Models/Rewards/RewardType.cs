@@ -304,6 +304,12 @@ namespace BB.Features.Models.Rewards
         Woo = 1113,
         // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
         Promo = 1114,
-        PromoPrize = Promo
+        PromoPrize = Promo,
+        // The trivia mini-game's kinds: its milestones' tickets (another name of Ticket), a collected
+        // increment, the trivia chest and the next-question reward (kinds of their own).
+        Tickets = Ticket,
+        IncrementCollected = 1301,
+        GamesFeatureTriviaChest = 1302,
+        GamesTriviaNextQuestion = 1303
     }
 }

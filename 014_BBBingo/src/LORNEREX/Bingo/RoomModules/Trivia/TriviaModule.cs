@@ -16,6 +16,7 @@ using BB.Features.CityEvents.Models;
 using BB.Features.Composition.Infra;
 using BB.Features.Resources;
 using Ioc;
+using ContainerExtensions = BB.Features.Composition.Infra.ContainerExtensions;
 
 namespace BB.Bingo.RoomModules.Trivia
 {
