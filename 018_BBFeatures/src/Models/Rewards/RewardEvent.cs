@@ -276,7 +276,12 @@ namespace BB.Features.Models.Rewards
         /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
         BalloonsCardsBuy = 1064,
         /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
-        RoundClaimWordPuzzle = SecretKey
+        RoundClaimWordPuzzle = SecretKey,
+        /// <summary>The trivia room's round rewards, its unlocked milestone containers and its summary prizes.</summary>
+        TriviaRound = 1301,
+        TriviaGameMilestoneUnlockedContainer = 1302,
+        TriviaModeSummaryMilestonePrize = 1303,
+        TriviaModeSummaryBigModePrize = 1304
 
     }
 }
