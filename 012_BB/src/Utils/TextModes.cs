@@ -45,7 +45,9 @@ namespace BB.Utils
         HideAll = Medium + 1,
         // The coloring editor's reward texts: a mode of its own.
         Mermaid = Medium + 2,
+        // The daub-o-meter's reward table texts: a mode of its own.
+        CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3,
         // The secret key mini game's reward texts: a mode of its own.
-        AmountWithIcon = Medium + 3
+        AmountWithIcon = Medium + 4
     }
 }
