@@ -6,7 +6,6 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
     using Milestone;
     using Monosyne.Scene.V3;
     using Monosyne.Scene.V3.Widgets;
-    using Components;
     using System.Collections.Generic;
     using Common.Models;
 
@@ -128,6 +127,24 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
             // The scroll area's content size has to follow the total width of the sections, or
             // paging and clamping would use a stale width.
             _mapScrollAreaNode.ContentSize = _mapContentContainer.BoundingRect.Size();
+        }
+
+        /// <summary>
+        /// Milestones sit on their own layer above the sections; the expanded views are kept for
+        /// HidePromoReward.
+        /// </summary>
+        public void AddMilestones(IReadOnlyCollection<IMilestoneExpandedProgressView> milestoneViews)
+        {
+            _mapMilestonesViews = milestoneViews;
+            foreach (var milestoneView in milestoneViews)
+            {
+                _mapMilestonesContainer.AddChild(milestoneView);
+            }
+        }
+
+        public void AddMilestone(IContentView milestoneView)
+        {
+            _mapMilestonesContainer.AddChild(milestoneView);
         }
 
         public void AddCharacter(IMilestoneProgressCharacterView characterView)

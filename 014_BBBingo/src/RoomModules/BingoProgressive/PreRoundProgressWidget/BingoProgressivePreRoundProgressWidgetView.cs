@@ -105,6 +105,11 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
             }
         }
 
+        public void SetMilestoneViews(IReadOnlyCollection<IMilestoneProgressView> views)
+        {
+            views.ForEach(_milestoneMapView.AddMilestone);
+        }
+
         /// <summary>
         /// The navigation buttons depend on how far the map can scroll, so they are refreshed once
         /// all sections are added.

@@ -3,7 +3,6 @@ using System.Linq;
 using BB.Bingo.RoomModules.Minions.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.Minions.Common.Models;
 using BB.Bingo.RoomModules.Minions.Common.Models.Actions;
-using BB.Bingo.RoomModules.Minions.Common.Support;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Rewards.Converters;

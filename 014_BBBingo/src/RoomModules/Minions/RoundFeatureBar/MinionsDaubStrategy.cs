@@ -4,6 +4,7 @@ using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Bingo.RoomBasis.BingoCards.Card.Daub.Strategies;
 using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomBasis.FakeDaub.Common;
+using BB.Bingo.RoomModules.Minions.Common;
 using BB.Features.PowerUps.Models;
 using BB.Utils;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BB.Bingo.Common.Exception;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.RoomBasis.BingoCards.Card;
-using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget.Controllers;
 using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget.Views;
 using BB.Bingo.RoomModules.Minions.Common;
 using BB.Bingo.RoomModules.Minions.Common.Communication.Services;

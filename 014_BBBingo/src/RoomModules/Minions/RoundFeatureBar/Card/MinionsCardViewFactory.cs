@@ -6,6 +6,7 @@ using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomModules.Minions.Common;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;
+using BB.Utils;
 using Core;
 
 namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card

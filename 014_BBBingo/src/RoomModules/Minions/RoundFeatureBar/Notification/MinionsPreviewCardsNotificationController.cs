@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using BB.Bingo.Common.Communication.Models.WebServerConstant;
+using BB.Assets;
 using BB.Bingo.Room.Common.Communication.Models;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Mods;
@@ -10,9 +10,7 @@ using BB.Bingo.RoomModules.Minions.Common;
 using BB.Bingo.RoomModules.Minions.Common.Communication.Services;
 using BB.Bingo.RoomModules.Minions.Common.Models;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card;
-using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card.Glow;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Views;
-using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Views.Notifications;
 using BB.Controllers;
 using BB.Utils;
 using Core;

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

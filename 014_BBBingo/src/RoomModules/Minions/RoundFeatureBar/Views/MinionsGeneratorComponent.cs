@@ -61,12 +61,12 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar.Views
         {
             // Only the delay and release states are awaited, and neither can be cancelled; the
             // limit "show" state takes the caller's token.
-            return _generatorBarStates.ToStateAsync("reset_delay", null);
+            return _generatorBarStates.ToStateAsync("reset_delay", (string)null);
         }
 
         public Task ShowReleaseGeneratorStateAsync()
         {
-            return _generatorStates.ToStateAsync("release", null);
+            return _generatorStates.ToStateAsync("release", (string)null);
         }
 
         public Task ShowLimitStateAsync(CancellationToken token)

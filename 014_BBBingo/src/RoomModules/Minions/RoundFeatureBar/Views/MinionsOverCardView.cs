@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Bingo.RoomModules.Minions.Common;
 using BB.Bingo.RoomModules.Minions.Common.Models;
-using BB.Bingo.RoomModules.Minions.Common.ViewModels;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using BB.Utils;
