@@ -208,11 +208,6 @@ namespace Monosyne.Actions
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-        // A single parallel step: Parallel is both an action and a list of actions, which makes the
-        // two constructors above ambiguous for it (014's MergeItemView).
-        public Sequence(Parallel parallel) : this(new AbstractAction[] { parallel })
-        {
-        }
     }
 
 

@@ -8,6 +8,10 @@ namespace BB.Features.Communication.Authentication.Dto
         RightBffBadge = 1,
         TopStrip = 2,
         // The name the women soccer room feature reads for the BFF badge.
-        Bff = RightBffBadge
+        Bff = RightBffBadge,
+        // The names 014's HiddenObjects (PrizeDriveEvent) and ScratchCards (EVENT) modules read for the
+        // event's top widget.
+        PrizeDriveEvent = TopStrip,
+        EVENT = TopStrip
     }
 }
