@@ -14,6 +14,14 @@ namespace BB.MonosyneExt.Scene.Renderers
             IsClickable = isClickable;
         }
 
+        /// <summary>
+        /// The friends centre gift tutorial's form (rendered:): the widget stays clickable; whether it is
+        /// drawn above the layer is not this exclusion's to hold.
+        /// </summary>
+        public WidgetExclusion(WidgetNode node, bool isClickable = true, bool rendered = true) : this(node, isClickable)
+        {
+        }
+
         public IReadOnlyList<WidgetNode> Widgets { get; }
         public AbstractNode Node { get; }
         public bool IsClickable { get; set; }
