@@ -56,6 +56,8 @@ namespace BB.MonosyneExt.Scene.Renderers
 
             foreach (var exclusion in _exclusions)
             {
+                if (exclusion is WidgetExclusion { IsRendered: false })
+                    continue;
                 exclusion.Node.Draw(renderContext);
             }
         }

@@ -14,9 +14,19 @@ namespace BB.MonosyneExt.Scene.Renderers
             IsClickable = isClickable;
         }
 
+        /// <summary>
+        /// The friends gift tutorial's form: a widget that already shows above the fade (moved into
+        /// a highlight view) lets its input through without being drawn again.
+        /// </summary>
+        public WidgetExclusion(WidgetNode node, bool isClickable = true, bool rendered = true) : this(node, isClickable)
+        {
+            IsRendered = rendered;
+        }
+
         public IReadOnlyList<WidgetNode> Widgets { get; }
         public AbstractNode Node { get; }
         public bool IsClickable { get; set; }
+        public bool IsRendered { get; } = true;
     }
 
     public class WidgetsFromRegularExclusion : IWidgetsExclusion
