@@ -194,6 +194,15 @@ namespace BB.Commands
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
 
+        /// <summary>
+        /// 014's pre-game rack module names the parent controller controller, the canvas viewRoot and
+        /// the container parentContainer.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase controller, IViewContext viewContext, ContainerNode viewRoot, IContainer parentContainer)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(controller, viewContext: viewContext, canvas: viewRoot, container: parentContainer);
+
         // The story trail mini game's form (014): a child controller with a unit result, in the given context.
         public static Task<OperationResult<Monosyne.Unit>> CreateAndAddControllerAsync<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, IViewContext context = null, CancellationToken token = default)
@@ -207,5 +216,29 @@ namespace BB.Commands
             ControllerBase thisController, IViewContext viewContext, ContainerNode canvasNode, Action<TController> prepareAction = null)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
+
+        /// <summary>
+        /// 014's Chef room module names the canvas container.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext viewContext, ContainerNode container, OverlaySettings overlaySettings = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: container);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, IViewContext viewContext,
+            ContainerNode container, CancellationToken token, OverlaySettings overlaySettings = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, viewContext: viewContext,
+                canvas: container, cancellationToken: token, overlaySettings: overlaySettings);
+
+        /// <summary>
+        /// 014's HiddenObjects module names the canvas rootPlaceholder.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, ContainerNode rootPlaceholder, IViewContext viewContext = null,
+            Action<TController> prepareAction = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
     }
 }
