@@ -14,13 +14,47 @@ using BB.Features.Chat.Moderation.Admin;
 using BB.Features.Chat.Dto;
 using BB.Features.Chat.Messenger;
 using BB.Features.Communication;
+using BB.Features.Composition;
 using BB.Features.Communication.StaticData;
 using BB.Features.Models;
 using BB.Features.Communication.StaticData.Dto;
 using BB.Messaging;
+using BB.Commands;
+using BB.Controllers;
+using BB.Device;
+using BB.Execution;
+using BB.Features.Bsn;
+using BB.Features.Chat;
+using BB.Features.Chat.Emoticons;
+using BB.Features.Chat.Messages;
+using BB.Features.Chat.Messages.Views;
+using BB.Features.Chat.Moderation.Views;
+using BB.Features.Chat.Views;
+using BB.Features.CustomGlyph;
+using BB.Features.ErrorHandling;
+using BB.Features.FeaturedSystem;
+using BB.Features.IdentityVerification;
+using BB.Features.Inventory;
+using BB.Features.Settings;
+using BB.Features.SocialNetwork.Friends.Analytics;
+using BB.Features.SocialNetwork.Friends.Communication;
+using BB.Features.User.Avatar;
+using BB.Features.User.Avatar.Views;
+using BB.Features.User.Models;
+using BB.UI.ShowingBehavior;
+using BB.Utils;
+using ContentSystem;
+using Core.Settings;
+using EventStream;
 using Ioc;
 using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Glyph;
+using Monosyne.MVC;
+using Monosyne.Scene.V3;
+using Monosyne.Threading;
 using Xunit;
+using Index = Monosyne.MVC.Index;
 
 namespace BB.Features.Tests
 {
@@ -79,46 +113,136 @@ namespace BB.Features.Tests
                 method.Name == "get_Smilies" ? new ReadOnlyDictionary<string, SmileyDto>(new Dictionary<string, SmileyDto>()) : null;
         }
 
-        /// <summary>No engine scenes here; the messenger loads none.</summary>
-        private class NoScenes : IUiFactory
+        /// <summary>The chat window: the player types and submits a message.</summary>
+        private class ChatWindow : UiControl, IChatView
         {
-            public TView Create<TView>(bool initialize = true) where TView : IContentView => throw new NotSupportedException();
-            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => throw new NotSupportedException();
-            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView => throw new NotSupportedException();
-            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView => throw new NotSupportedException();
+            public ChatWindow(Game game) : base(new ContainerNode(game), null) => Placeholder = new ContainerNode(game);
+
+            public event Action<string> SubmitMessage = m => { };
+            public void Submit(string message) => SubmitMessage(message);
+            public event Action<ChatTabs> TabChaged = t => { };
+            public event Action LoginClicked = () => { };
+            public event Action CloseClicked = () => { };
+            public ChatTabs ChatTab { set { } }
+            public ContainerNode Placeholder { get; }
+            public Size Size => new Size(400, 600);
+            public IChatSounds Sounds => null;
+            public int MessageSmallFontSize => 14;
+            public int MessageMiddleFontSize => 16;
+            public int MessageBigFontSize => 18;
+            public string FontName => "chat";
+            public void Show() { }
+            public void AnimatedShow() { }
+            public void Hide() { }
+            public void Focus() { }
+            public void NeedLogin() { }
+            public void InsertText(string text) { }
+            public void StartLoading() { }
+            public void StopLoading() { }
+            public void ShowDisabledText() { }
+            public void HideDisabledText() { }
+        }
+
+        /// <summary>The chat's message list; its rows are the chat's own data model (the engine stand-in lays out no glyphs).</summary>
+        private class MessageList : UiControl, IMessagesPanelView
+        {
+            public MessageList(Game game) : base(new ContainerNode(game), null)
+            {
+                var symbols = new GlyphMapSymbolsMapper();
+                DataModel = new MessagesDataModel(new ChatConfig(), new CustomTtfGlyphMap(new TtfGlyphMap(), symbols), symbols, new Size(400, 600), new CurrentThreadEnvironment());
+            }
+
+            public MessagesDataModel DataModel { get; }
+            public event Action<MessageViewModel, Vector2D> MessageClicked = (m, p) => { };
+            public event Action UnselectMessage = () => { };
+            public IDataViewBinding DataViewBinding { set { } }
+            public IMessageMenu MessageMenu { get; } = TournamentsTests.Answers.Of<IMessageMenu>();
+            public bool Enable { get; set; }
+            public void ChangeParameters(int fontSize, bool emoticonsEnabled) { }
+            public void ShowMessageMenu(ContainerNode container, MessageModel model, UserAvatarViewModel avatarModel, Vector2D point) { }
         }
 
         [Fact]
-        public void Chat_shows_the_rooms_messages_and_sends_the_players_message_through_the_channel()
+        public async Task Chat_panel_shows_the_rooms_messages_and_sends_the_players_message_through_the_channel()
         {
             var channel = new Channel();
+            var game = new AgeGateTests.TestGame();
+            var window = new ChatWindow(game);
+            var list = new MessageList(game);
+            var events = new global::EventStream.EventStream(null, null, new EventStreamSettings(), null);
             using (IContainer container = new AutofacContainer())
             {
                 var builder = container.CreateBuilder();
                 new ChatModule().Load(builder);
+                new ShowingBehaviorModule().Load(builder);
                 builder.RegisterInstance<IMessagingService>(channel);
                 builder.RegisterInstance<IAchievementBadgeProvider>(new NoBadges());
-                builder.RegisterInstance<IUiFactory>(new NoScenes());
+                builder.RegisterInstance<IChatView>(window).ExternallyOwned();
+                builder.RegisterInstance<IMessagesPanelView>(list).ExternallyOwned();
+                builder.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
+                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                builder.RegisterInstance<Game>(game);
+                builder.RegisterInstance(new AuthenticationInfo());
+                builder.RegisterInstance(new NavigationStack());
+                // The player's chat settings: none stored yet, so each takes its default.
+                builder.RegisterInstance(new UserSettingsProvider(TournamentsTests.Answers.Of<IKeyValueStorage>(("TryGet", (Func<MethodInfo, object[], object>)((method, args) =>
+                {
+                    var type = method.GetGenericArguments()[0];
+                    args[1] = type.IsValueType ? Activator.CreateInstance(type) : null;
+                    return false;
+                })))));
+                builder.RegisterDelegate(c => new ViewContextFactory((view, tag) => new ViewContext(view, c.Resolve<NavigationStack>(),
+                    new ThreadGuard(new CurrentThreadEnvironment()), events, c.Resolve<IShowingBehaviorManager>(), tag)));
+                builder.RegisterInstance<Func<INetworkExecutionStrategyBuilder>>(() =>
+                    new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
                 builder.RegisterInstance(DispatchProxy.Create<IStaticDataRepository, NoSmilies>());
                 builder.RegisterInstance(DispatchProxy.Create<IChatApi, NoSmilies>());
                 builder.RegisterInstance(DispatchProxy.Create<IBrowser, NoSmilies>());
                 builder.RegisterInstance(DispatchProxy.Create<IAdminPage, NoSmilies>());
-                builder.RegisterInstance(new GameSession { Moderators = new HashSet<string>(), GameInfo = new GameInfoModel { BlockList = { "9" } } });
+                // The emoticon, turn-in and badge symbol art are scenes the engine stand-in has not; the player's
+                // neighbours (device, friends, avatars, clipboard, login) take no part in this job.
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IEmoticonsProvider>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<ITurnInSymbolProvider>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IAchievementBadgeSymbolProvider>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IDeviceInfo>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IContentProvider>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IBingoSocialNetworkSettings>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<ITriggerFeatureWithSocialLoginCommand>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IUserAvatarViewModelFactory>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IClipboard>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IOpenFriendInventoryCommand>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<ISocialNetworkFriendsCommunicationService>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IBingoSocialRelationsAnalytics>());
+                builder.RegisterInstance(new GameSession
+                {
+                    UserProfile = new UserProfileModel { UserId = "1" }, Moderators = new HashSet<string>(), GameInfo = new GameInfoModel { BlockList = { "9" } }
+                });
+                builder.Register<IControllerFactory, ControllerFactory>();
+                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
                 builder.Build();
 
-                var messenger = container.Resolve<IChatMessenger>();
-                var shown = new List<MessageModel>();
-                messenger.MessageReceived.Subscribe(shown.Add);
+                game.Initialize();
+                var canvas = new ContainerNode(game);
+                game.AddComponent(canvas);
+                var viewContext = container.Resolve<ViewContextFactory>()(canvas, "Room");
+                var factory = container.Resolve<IControllerFactory>();
+                var root = factory.CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
+                root.Start();
+                container.Resolve<ICreateControllerCommand>().CreateAndAddController<ChatPanelController, ChatPanelController.Parameters>(
+                    root, new ChatPanelController.Parameters(TournamentsTests.Answers.Of<IRoomInfoProvider>(), null, 1), viewContext: viewContext, canvas: canvas);
+                // The chat tab starts with the panel.
+                await AgeGateTests.TickUntil(game, () => list.Enable);
 
                 channel.Deliver("CHAT_MESSAGE", new ReceivedMessageDto { userid = "8", username = "Ann", text = "hello room" });
                 channel.Deliver("CHAT_MESSAGE", new ReceivedMessageDto { userid = "9", username = "Bob", text = "blocked player" });
                 channel.Deliver("CHAT_MESSAGE", new ReceivedMessageDto { userid = "10", username = "Cid", text = "   " });
 
-                var message = Assert.Single(shown);
+                Assert.Equal(1, list.DataModel.RowsCount);
+                var message = list.DataModel.GetData(new Index(0, 0)).Model;
                 Assert.Equal("8", message.UserId);
                 Assert.Contains("hello room", message.Message);
 
-                messenger.SendMessage("good luck");
+                window.Submit("good luck");
 
                 var sent = Assert.Single(channel.Sent);
                 Assert.Equal("CHAT_MESSAGE", sent.Command);
