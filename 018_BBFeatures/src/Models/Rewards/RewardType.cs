@@ -307,6 +307,12 @@ namespace BB.Features.Models.Rewards
         PromoPrize = Promo,
         // The match-two-daubs round summary flies these two into the collection table (014 RoomModules).
         Truffle = 1221,
-        MultipleItems = 1222
+        MultipleItems = 1222,
+        // The trivia mini-game's kinds: its milestones' tickets (another name of Ticket), a collected
+        // increment, the trivia chest and the next-question reward (kinds of their own).
+        Tickets = Ticket,
+        IncrementCollected = 1301,
+        GamesFeatureTriviaChest = 1302,
+        GamesTriviaNextQuestion = 1303
     }
 }

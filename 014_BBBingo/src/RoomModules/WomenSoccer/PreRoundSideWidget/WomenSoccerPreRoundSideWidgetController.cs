@@ -303,7 +303,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundSideWidget
             _teaserTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
             while (!_teaserTokenSource.IsCancellationRequested)
             {
-                var timeout = _teaserModel.TeaserTimeoutDurationMs;
+                float timeout = _teaserModel.TeaserTimeoutDurationMs;
                 // With the tooltip enabled, passes alternate between with and without tooltip,
                 // because the flag flips on each pass.
                 if (_teaserModel.IsTooltipEnabled && !_teaserWasShown)
