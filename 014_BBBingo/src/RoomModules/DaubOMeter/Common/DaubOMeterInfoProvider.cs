@@ -3,7 +3,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.Common
     using BB.Bingo.Room.Modules.Common;
     using BB.Bingo.Room.Modules.Common.Models;
 
-    internal class DaubOMeterInfoProvider : IDaubOMeterInfoProvider
+    internal class DaubOMeterInfoProvider : IDaubOMeterInfoProvider, IModuleCollector
     {
         private readonly IDaubOMeterDataConverter _daubOMeterDataConverter;
 
