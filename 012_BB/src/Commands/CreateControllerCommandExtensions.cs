@@ -167,6 +167,16 @@ namespace BB.Commands
                 addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
 
         /// <summary>
+        /// 017's friends centre opening: the add action as onPanelOpened, the token as stopToken.
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action onPanelOpened, IViewContext viewContext = null, CancellationToken stopToken = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                addAction: onPanelOpened, viewContext: viewContext, cancellationToken: stopToken);
+
+        /// <summary>
         /// The craft and blast save-up controllers' form: the token as stopToken, with a view context.
         /// </summary>
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
@@ -184,6 +194,15 @@ namespace BB.Commands
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
 
+        /// <summary>
+        /// 014's pre-game rack module names the parent controller controller, the canvas viewRoot and
+        /// the container parentContainer.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase controller, IViewContext viewContext, ContainerNode viewRoot, IContainer parentContainer)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(controller, viewContext: viewContext, canvas: viewRoot, container: parentContainer);
+
         // The story trail mini game's form (014): a child controller with a unit result, in the given context.
         public static Task<OperationResult<Monosyne.Unit>> CreateAndAddControllerAsync<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, IViewContext context = null, CancellationToken token = default)
@@ -197,5 +216,29 @@ namespace BB.Commands
             ControllerBase thisController, IViewContext viewContext, ContainerNode canvasNode, Action<TController> prepareAction = null)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
+
+        /// <summary>
+        /// 014's Chef room module names the canvas container.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, IViewContext viewContext, ContainerNode container, OverlaySettings overlaySettings = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: container);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, IViewContext viewContext,
+            ContainerNode container, CancellationToken token, OverlaySettings overlaySettings = null)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TResult>(thisController, viewContext: viewContext,
+                canvas: container, cancellationToken: token, overlaySettings: overlaySettings);
+
+        /// <summary>
+        /// 014's HiddenObjects module names the canvas rootPlaceholder.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, ContainerNode rootPlaceholder, IViewContext viewContext = null,
+            Action<TController> prepareAction = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
     }
 }

@@ -237,6 +237,8 @@ namespace BB.UI.ShowingBehavior
         // and a silent show; nothing reads them, so they share bits like the names above.
         ContextCancellable = ListenStopPopupIfControllerIsDead,
         OpenMainMenu = DeferDelayed,
-        NoSound = CloseRunningState
+        NoSound = CloseRunningState,
+        // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
+        ShowGameAndInterfaceComponents = ShowActive
     }
 }

@@ -266,8 +266,17 @@ namespace BB.Features.Models.Rewards
         HiddenObjects = HiddenObjectsDaub,
         BrandedChestModifier = BrandedChest,
         RoundEnd = EndRound,
+        /// <summary>The round summary's names (014 RoomModules): the match-two-daubs reward under a
+        /// plural name, the hammer's progress bar egg (Hammer) and ladder final (HammerBig) rewards;
+        /// Winning, claimed with the ladder's final reward, has a role of its own.</summary>
+        MatchTwoDaubs = MatchTwoDaub,
+        HammerProgressBar = Hammer,
+        HammerFinal = HammerBig,
+        Winning = 1063,
         /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
-        BalloonsCardsBuy = 1063,
+        BalloonsCardsBuy = 1064,
+        /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
+        RoundClaimWordPuzzle = SecretKey,
         /// <summary>The trivia room's round rewards, its unlocked milestone containers and its summary prizes.</summary>
         TriviaRound = 1301,
         TriviaGameMilestoneUnlockedContainer = 1302,
