@@ -305,6 +305,9 @@ namespace BB.Features.Models.Rewards
         // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
         Promo = 1114,
         PromoPrize = Promo,
+        // The match-two-daubs round summary flies these two into the collection table (014 RoomModules).
+        Truffle = 1221,
+        MultipleItems = 1222,
         // The trivia mini-game's kinds: its milestones' tickets (another name of Ticket), a collected
         // increment, the trivia chest and the next-question reward (kinds of their own).
         Tickets = Ticket,
