@@ -240,5 +240,13 @@ namespace BB.Commands
             Action<TController> prepareAction = null)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
+
+        /// <summary>
+        /// 014's minions round controller names the canvas parentNode.
+        /// </summary>
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode parentNode)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: parentNode);
     }
 }

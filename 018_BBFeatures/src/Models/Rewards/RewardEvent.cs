@@ -276,7 +276,9 @@ namespace BB.Features.Models.Rewards
         /// <summary>Balloons rewards of the cards bought for the round (BalloonsStatesFactory).</summary>
         BalloonsCardsBuy = 1064,
         /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
-        RoundClaimWordPuzzle = SecretKey
+        RoundClaimWordPuzzle = SecretKey,
+        /// <summary>The minions round summary's name of its creature round credits.</summary>
+        CreatureRoundCredits = MinionsCreatureRoundCredits
 
     }
 }

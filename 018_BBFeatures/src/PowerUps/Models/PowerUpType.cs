@@ -40,6 +40,8 @@ namespace BB.Features.PowerUps.Models
         // (Undaub) check while undaub is active.
         Wild = WildDaub,
         Undaub = WildDaub,
+        // MinionsDaubStrategy's name of the same power-up (its fake-daub press while undaub is active).
+        FakeDaub = WildDaub,
         // The name the pyramid summary's generic power-up icon reads.
         None = NONE
     }

@@ -21,5 +21,7 @@ public enum CellPressInitiator {
     // (CellClick) and MergeDaubStrategy, whose comment calls its None press the manual one.
     Manual = Player,
     CellClick = Player,
-    None = Player
+    None = Player,
+    // MinionsDaubStrategy's name of the manual press (so its comment calls it).
+    NONE = Player
 }

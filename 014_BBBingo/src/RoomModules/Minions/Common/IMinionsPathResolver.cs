@@ -29,6 +29,8 @@ namespace BB.Bingo.RoomModules.Minions.Common
         
         string ResolveCustomDauberViewPath();
 
+        string ResolveNotificationViewPath();
+
         string ResolvePreviewCardNotificationViewPath();
 
         string ResolvePreviewCardViewPath();

@@ -25,6 +25,8 @@ namespace BB.Bingo.RoomModules.Minions.Common
         
         Task<OperationResult<IMinionsDaubEffectView>> CreateDaubEffectViewAsync(CancellationToken token);
         
+        Task<OperationResult<IMinionsNotificationView>> CreateNotificationViewAsync(CancellationToken token);
+
         Task<OperationResult<IMinionsPreviewCardNotificationView>> CreatePreviewCardNotificationViewAsync(
             CancellationToken token);
         

@@ -118,6 +118,11 @@ namespace BB.Bingo.RoomModules.Minions.Common
             return MainBundleId + "/dauber.object";
         }
 
+        public string ResolveNotificationViewPath()
+        {
+            return MainBundleId + "/notification.object";
+        }
+
         public string ResolvePreviewCardNotificationViewPath()
         {
             return MainBundleId + "/minicard_indication.object";

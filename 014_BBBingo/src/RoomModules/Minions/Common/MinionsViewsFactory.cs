@@ -54,6 +54,12 @@ namespace BB.Bingo.RoomModules.Minions.Common
                 _minionsPathResolver.ResolveDaubEffectViewPath(), DownloadSettings.Default, token);
         }
 
+        public Task<OperationResult<IMinionsNotificationView>> CreateNotificationViewAsync(CancellationToken token)
+        {
+            return _createResourceCommand.ExecuteAsync<IMinionsNotificationView>(
+                _minionsPathResolver.ResolveNotificationViewPath(), DownloadSettings.Default, token);
+        }
+
         public Task<OperationResult<IMinionsPreviewCardNotificationView>> CreatePreviewCardNotificationViewAsync(
             CancellationToken token)
         {

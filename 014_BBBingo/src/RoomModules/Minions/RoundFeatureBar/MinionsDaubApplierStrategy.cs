@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier;
