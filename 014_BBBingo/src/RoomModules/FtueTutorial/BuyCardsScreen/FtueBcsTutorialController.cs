@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
-using BB.Bingo.Common.Events.Events;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Header.HeaderTable.Common;
@@ -21,9 +20,7 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using System;
 using Monosyne.Scene.Components;
-using BB.Features.TopPanel.Widgets.OverlaidPanel.Common;
 using BB.Features.TopPanel.Widgets.Common;
-using BB.Features.TopPanel.Widgets.OverlaidPanel.Credits.Views;
 
 namespace BB.Bingo.RoomModules.FtueTutorial.BuyCardsScreen
 {

@@ -3,7 +3,6 @@ using BB.Bingo.City.Common.Events;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Room.Common.Layout;
 using BB.Commands;
-using BB.Components.Progress.State;
 using BB.Controllers;
 using BB.Features.Ftue.Analytics;
 using BB.Features.Ftue.Infrastructure;

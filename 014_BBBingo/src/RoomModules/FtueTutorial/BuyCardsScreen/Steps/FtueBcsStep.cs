@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using BB.Core.Utils;
 using BB.Features.Tutorial;
 using BB.Features.Tutorial.Steps;
 using BB.Features.Tutorial.Steps.Focus;

@@ -1,5 +1,4 @@
 using System;
-using BB.Bingo.Room.Common.Modules;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Features.FtueRound.Infrastructure;
 using Monosyne;
