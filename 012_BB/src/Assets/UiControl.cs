@@ -28,6 +28,14 @@ namespace BB.Assets
 		{
 		}
 
+		/// <summary>
+		/// Puts a child view into one of this view's placeholders (014's CommunalSymbolCardView).
+		/// </summary>
+		protected static void AddChild(ContainerNode placeholder, IContentView child)
+		{
+			placeholder.AddChild(child);
+		}
+
 		protected Task SendEventAsync(ControlNode node, string state)
 		{
 			return node.ToStateAsync(state);

@@ -16,6 +16,15 @@ namespace BB.Assets
 			return uiFactory.Create<TView>(initialize: visible);
 		}
 
+		/// <summary>
+		/// 014's CommunalSymbol views factory asks for a view it manages itself (pooled): manageable is
+		/// whether the view is initialized on creation.
+		/// </summary>
+		public static TView Create<TView>(this IUiFactory uiFactory, string path, bool manageable) where TView : IContentView
+		{
+			return uiFactory.Create<TView>(path, initialize: manageable);
+		}
+
 		public static Task<OperationResult<TView>>
 			CreateOrDisposeAsync<TView>(this IUiFactory uiFactory, string path, CancellationToken token)
 			where TView : IContentView

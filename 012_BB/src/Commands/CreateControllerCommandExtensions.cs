@@ -221,5 +221,13 @@ namespace BB.Commands
             Action<TController> prepareAction = null)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
+
+        /// <summary>
+        /// 014's puzzle rack names the parent controller parent.
+        /// </summary>
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase parent, TParameters parameters)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
     }
 }

@@ -106,6 +106,11 @@ namespace BB.MonosyneExt
             return Math.Max(min, Math.Min(max, value));
         }
 
+        /// <summary>
+        /// A whole number held in a double (014's team summary rounds its trophies with Math.Round).
+        /// </summary>
+        public static string ToCommaSeparatedString(this double value) => ((long) value).ToCommaSeparatedString();
+
         public static string ToCommaSeparatedString(this int value)
         {
             return ((long)value).ToCommaSeparatedString();

@@ -350,12 +350,12 @@ namespace BB.Utils
         }
 
         /// <summary>
-        /// The source must yield exactly count items; more throws IndexOutOfRangeException and
+        /// The source must yield exactly size items; more throws IndexOutOfRangeException and
         /// fewer leave default entries at the end.
         /// </summary>
-        public static TSource[] ToArray<TSource>(this IEnumerable<TSource> source, int count)
+        public static TSource[] ToArray<TSource>(this IEnumerable<TSource> source, int size)
         {
-            var array = new TSource[count];
+            var array = new TSource[size];
 
             var index = 0;
             foreach (var item in source)

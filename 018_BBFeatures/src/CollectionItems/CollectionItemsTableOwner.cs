@@ -7,5 +7,8 @@ namespace BB.Features.CollectionItems
         CityTierPopup,
         HistoryRack,
         Collectibles,
+        // The names 014's Collectibles table (ForTable) and collection rack (Rack) give themselves.
+        ForTable = Collectibles,
+        Rack = HistoryRack,
     }
 }

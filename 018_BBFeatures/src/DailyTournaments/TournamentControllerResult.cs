@@ -3,6 +3,8 @@ namespace BB.Features.DailyTournaments
     public enum TournamentControllerResult
     {
         Close,
-        Play
+        Play,
+        // The result 014's daily tournament summary closes the bingo room on.
+        Default = Close
     }
 }

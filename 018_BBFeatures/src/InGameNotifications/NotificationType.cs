@@ -17,6 +17,8 @@ namespace BB.Features.InGameNotifications
         // The names 014's room modules mute while a round runs: the Bsn friends' notifications and
         // the NFC playing-friends ones.
         FriendAvailable = Bsn,
-        NfcInGameNotification = NfcPlayingFriends
+        NfcInGameNotification = NfcPlayingFriends,
+        // The in-room notifications 014's ExplanationVideo module holds back while its video plays.
+        ExplanationVideo = ProfileIncentive + 1
     }
 }

@@ -24,6 +24,9 @@ namespace BB.Features.Inventory
 		// The names of CollectionItems that 017's friends panel and centre open a friend's inventory with.
 		CardCollection = CollectionItems,
 		Collection = CollectionItems,
-		FriendCards = CollectionItems
+		FriendCards = CollectionItems,
+		// The names 014's collection rack (CollectionPuzzles) and pre-round widget (Collections) open it by.
+		CollectionPuzzles = CollectionItems,
+		Collections = CollectionItems
 	}
 }

@@ -7,6 +7,7 @@ using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.CatchToCollect.Round;
 using BB.Features.Composition.Infra;
+using Ioc;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.CatchToCollect.RoundSummary;
 

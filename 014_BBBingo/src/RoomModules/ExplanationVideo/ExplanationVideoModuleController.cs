@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
+using BB.Features.Views.Components;
 using BB.Bingo.Common.Interfaces;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;

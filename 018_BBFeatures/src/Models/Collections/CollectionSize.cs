@@ -14,6 +14,14 @@ namespace BB.Features.Models.Collections
         Size18 = SmallByTier,
         Size6 = Small,
         Size9 = FasterProgression,
-        NotSet = Unknown
+        NotSet = Unknown,
+        // The names 014's room collection tables and racks read: by count (CollectionMechanics),
+        // Medium (the 9-item size) and BigTier (the 18-item one) (Collectibles).
+        _6 = Small,
+        _9 = FasterProgression,
+        _12 = Big,
+        _18 = SmallByTier,
+        Medium = FasterProgression,
+        BigTier = SmallByTier
     }
 }

@@ -301,6 +301,10 @@ namespace BB.Features.Models.Rewards
         WinCoins = 1219,
         CurrencyReward = 1220,
         // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
-        Woo = 1113
+        Woo = 1113,
+        // The gold coins 014's daily tournament summary scores in by default.
+        Gold = Coins,
+        // The name 014's next-tier-for-puzzle command checks collection item rewards by.
+        CollectionItems = CollectionItem
     }
 }

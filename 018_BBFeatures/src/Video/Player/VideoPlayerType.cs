@@ -3,6 +3,8 @@ namespace BB.Features.Video.Player
     public enum VideoPlayerType
     {
         Bink,
-        Hls
+        Hls,
+        // The player 014's explanation videos ask for.
+        ExoPlayer
     }
 }

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Bingo.Room.Round.Common;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Generic;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;

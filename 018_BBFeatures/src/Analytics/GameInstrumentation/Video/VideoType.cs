@@ -7,6 +7,8 @@ namespace BB.Features.Analytics.GameInstrumentation.Video
     {
         FeaturedSystemVideo,
 
-        CityVideo
+        CityVideo,
+        // The kind 014's explanation videos report under.
+        Other
     }
 }

@@ -8,6 +8,8 @@ namespace BB.Features.Inventory.CollectionItems.Models
 		Unknown = 0,
 		Inventory,
 		InRoom,
-		CollectionItemArrow
+		CollectionItemArrow,
+		// The collection pass channel 014's collection rack reports.
+		CollectionPass
 	}
 }

@@ -116,6 +116,13 @@ namespace BB.Bingo.RoomBasis.RoundSummary.StateMachine.States
         {
         }
 
+        /// <summary>
+        /// Two rewards, as DoublePayoutState passes its doubled coins and credits.
+        /// </summary>
+        public RoundSummaryStateParameters(RewardModel first, RewardModel second) : this(new[] { first, second })
+        {
+        }
+
         public static RoundSummaryStateParameters Empty => new RoundSummaryStateParameters(new RewardModel[0]);
     }
 }

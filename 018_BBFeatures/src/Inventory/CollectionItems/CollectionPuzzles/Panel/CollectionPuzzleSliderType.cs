@@ -9,6 +9,8 @@ namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel
 		/// Small is zero, so it is the default.
 		/// </summary>
 		Small = 0,
-		Big
+		Big,
+		// The name 014's puzzle rack gives the big (full-width) slider.
+		Full = Big
 	}
 }

@@ -10,6 +10,8 @@ namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel
 		/// </summary>
 		Default = 0,
 		VerticalScaling = 1,
-		HorizontalScaling = 2
+		HorizontalScaling = 2,
+		// The small puzzle 014's puzzle rack shows.
+		Small = 3
 	}
 }
