@@ -167,6 +167,16 @@ namespace BB.Commands
                 addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
 
         /// <summary>
+        /// 017's friends centre opening: the add action as onPanelOpened, the token as stopToken.
+        /// </summary>
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            Action onPanelOpened, IViewContext viewContext = null, CancellationToken stopToken = default)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                addAction: onPanelOpened, viewContext: viewContext, cancellationToken: stopToken);
+
+        /// <summary>
         /// The craft and blast save-up controllers' form: the token as stopToken, with a view context.
         /// </summary>
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
@@ -183,6 +193,15 @@ namespace BB.Commands
             ControllerBase thisController, ContainerNode parentNode, IViewContext viewContext)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
+
+        /// <summary>
+        /// 014's pre-game rack module names the parent controller controller, the canvas viewRoot and
+        /// the container parentContainer.
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase controller, IViewContext viewContext, ContainerNode viewRoot, IContainer parentContainer)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(controller, viewContext: viewContext, canvas: viewRoot, container: parentContainer);
 
         // The story trail mini game's form (014): a child controller with a unit result, in the given context.
         public static Task<OperationResult<Monosyne.Unit>> CreateAndAddControllerAsync<TController>(this ICreateControllerCommand command,

@@ -207,7 +207,6 @@ namespace Monosyne.Actions
         public IEnumerator<AbstractAction> GetEnumerator() => _actions.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
     }
 
 

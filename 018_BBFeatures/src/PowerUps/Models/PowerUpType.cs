@@ -39,6 +39,8 @@ namespace BB.Features.PowerUps.Models
         // The wild daub power-up under the names MergeDaubStrategy (Wild) and its HiddenItems copy
         // (Undaub) check while undaub is active.
         Wild = WildDaub,
-        Undaub = WildDaub
+        Undaub = WildDaub,
+        // The name the pyramid summary's generic power-up icon reads.
+        None = NONE
     }
 }

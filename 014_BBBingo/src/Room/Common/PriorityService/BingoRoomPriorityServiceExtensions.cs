@@ -6,12 +6,13 @@ namespace BB.Bingo.Room.Common.PriorityService
     internal static class BingoRoomPriorityServiceExtensions
     {
         /// <summary>
-        /// The form 014's HiddenObjectsModuleController registers its badge by: useDisable is the
-        /// item's availability flag.
+        /// The call forms RegisterItemFor(setId, priority, append:) of the pre-game rack module (the service adds a new
+        /// item to its set's end anyway) and RegisterItemFor(setId, priority, useDisable:) of 014's
+        /// HiddenObjectsModuleController (useDisable is the item's availability flag).
         /// </summary>
-        public static ObservablePriorityItem<TPriority> RegisterItemFor<TPriority>(
-            this IBingoRoomPriorityService service, string setId, TPriority priority, bool useDisable)
-            where TPriority : IComparable =>
-            service.RegisterItemFor(setId, priority, isAvailable: useDisable);
+        public static ObservablePriorityItem<TPriority> RegisterItemFor<TPriority>(this IBingoRoomPriorityService service,
+            string setId, TPriority priority, bool append = false, bool useDisable = true)
+            where TPriority : IComparable
+            => service.RegisterItemFor(setId, priority, isAvailable: useDisable);
     }
 }
