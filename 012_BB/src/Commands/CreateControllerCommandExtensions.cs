@@ -248,5 +248,13 @@ namespace BB.Commands
             this ICreateControllerCommand command, TParameters parameters, ContainerNode parentNode)
             where TController : ControllerBase =>
             command.CreateControllerAsync<TController, TParameters>(parameters, canvas: parentNode);
+
+        /// <summary>
+        /// 014's puzzle rack names the parent controller parent.
+        /// </summary>
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase parent, TParameters parameters)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
     }
 }
