@@ -10,6 +10,10 @@ using BB.Features.Composition;
 using BB.Features.Composition.Infra;
 using BB.Features.DailyBonus;
 using BB.Features.DailyBonus.Models;
+using BB.Features.ErrorHandling;
+using BB.Features.Ftue.Infrastructure;
+using BB.Features.Ftue.Models;
+using BB.App.Tutorial.BingoMap.Ftue;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Features.Model;
 using BB.Features.Tests;
@@ -103,11 +107,102 @@ namespace BB.App.Tests
 
                     // The bonus popup closes and the map reports it to the map tutorials' workflow.
                     map.Resolve<IMapTutorialWorkflowManager>().ReportDailyBonusClosed();
-                    Assert.Equal(TutorialResult.Completed, await tutorial.Result);
+                    Assert.Equal(TutorialResult.Completed, await tutorial.Result.WaitAsync(TimeSpan.FromSeconds(10)));
                     Assert.True(tutorialConfig.Config.IsTutorialLobbyStepShown);
                 }
             }
         }
+
+        /// <summary>The map's lobby flow, which starts the first-time map tutorials on its canvas.</summary>
+        private class LobbyFlow : ControllerBase
+        {
+            protected override void OnInitialize() { }
+            protected override void OnStart() { }
+            protected override void OnStop() { }
+            protected override void OnDispose() { }
+        }
+
+        [Fact]
+        public async Task The_first_milestone_tutorial_points_at_its_city_until_the_map_opens_the_postcard_and_saves_its_step()
+        {
+            var game = new AgeGateTests.TestGame();
+            var navigationStack = new NavigationStack();
+            var completed = new System.Collections.Generic.List<TutorialStepId>();
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ShowingBehaviorModule().Load(builder);
+                builder.RegisterInstance<Game>(game);
+                builder.RegisterInstance(navigationStack);
+                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                builder.Register<IControllerFactory, ControllerFactory>();
+                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
+                builder.Build();
+
+                using (var scope = container.OpenScope(Scopes.Authenticated, b =>
+                {
+                    new TutorialModule().Load(b);
+                    new MapTutorialModule().Load(b);
+                    b.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
+                    b.RegisterDelegate(c => Tooltip(game)).ExternallyOwned();
+                    b.RegisterInstance<ISceneHolder>(new SceneHolder { Scene = SceneType.MapOverlay });
+                    b.RegisterDelegate<Func<INetworkExecutionStrategyBuilder>>(c => () => new NetworkExecutionStrategyBuilder(
+                        TournamentsTests.Answers.Of<IErrorHandler>(), null, null, null, null, null, new IErrorDescriptionToErrorCodeConverter[0]));
+                    // The server's tutorial API takes the completed step.
+                    b.RegisterInstance(TournamentsTests.Answers.Of<ITutorialApi>(("CompleteTutorialAsync",
+                        (Func<object[], object>)(args => { completed.Add((TutorialStepId)args[0]); return Task.CompletedTask; }))));
+                    // The login's first-time data: the map help is done, the first milestone's finger points at city 7.
+                    b.RegisterInstance(TournamentsTests.Answers.Of<IFtueInfoFacade>(
+                        ("IsStepAvailable", (Func<object[], object>)(args => (FtueTutorialStep)args[0] == FtueTutorialStep.FirstMilestoneNotCompleted)),
+                        ("StepsContext", new FtueStepsContext(new FtueFingerOnFirstMilestoneCities(7), null))));
+                    b.RegisterInstance(TournamentsTests.Answers.Of<IShowTutorialPopupCommand>());
+                    b.RegisterInstance(TournamentsTests.Answers.Of<IFtueLoader>(("LoadLobbyTutorialAsync", Task.FromResult(true))));
+                    b.RegisterInstance(TournamentsTests.Answers.Of<IFtueResourcesPathResolver>(("MapTutorialBundleId", "ftue/map_tutorial")));
+                    foreach (var type in LobbyFlowCollaborators)
+                    {
+                        var proxy = typeof(TournamentsTests.Answers).GetMethod(nameof(TournamentsTests.Answers.Of)).MakeGenericMethod(type)
+                            .Invoke(null, new object[] { Array.Empty<(string, object)>() });
+                        b.RegisterInstance(proxy).As(type);
+                    }
+                }))
+                {
+                    game.Initialize();
+                    var hud = new ContainerNode(game);
+                    game.AddComponent(hud);
+                    var city = new ContainerNode(game) { Id = "city_7_cont" };
+                    var cityButton = new ButtonNode(game) { Id = "city_button" };
+                    city.AddChild(cityButton);
+                    hud.AddChild(city);
+                    var map = new ContainerNode(game);
+                    hud.AddChild(map);
+                    var canvas = new ContainerNode(game);
+                    map.AddChild(canvas);
+                    var viewContext = new ViewContext(canvas, navigationStack, new ThreadGuard(new CurrentThreadEnvironment()),
+                        TournamentsTests.Answers.Of<global::EventStream.IEventStream>(), scope.Resolve<IShowingBehaviorManager>());
+                    var lobbyFlow = scope.Resolve<IControllerFactory>().CreateEx<LobbyFlow>().WithCanvas(canvas).WithContext(viewContext).Build();
+                    lobbyFlow.Start();
+
+                    var run = scope.Resolve<IFtueMapLobbyFlowService>().TryStartMapFirstMilestoneTutorialAsync(lobbyFlow, viewContext, canvas, lobbyFlow.StopToken);
+
+                    // The finger tooltip stands at the city's button until the map reports its postcard opening.
+                    await AgeGateTests.TickUntil(game, () => cityButton.FindById<ContainerNode>("tooltip_root") != null);
+                    Assert.False(run.IsCompleted);
+                    scope.Resolve<IMapTutorialWorkflowManager>().ReportPostcardOpening();
+                    Assert.True(await run.WaitAsync(TimeSpan.FromSeconds(10)));
+                    Assert.Null(cityButton.FindById<ContainerNode>("tooltip_root"));
+                    await AgeGateTests.TickUntil(game, () => completed.Count > 0);
+                    Assert.Equal(new[] { TutorialStepId.First }, completed);
+                }
+            }
+        }
+
+        private static readonly Type[] LobbyFlowCollaborators =
+        {
+            typeof(BB.Features.GameStates.IGameStateManager), typeof(IDailyBonusFacade), typeof(BB.Features.DailyBonus.Commands.IOpenDailyBonusCommand),
+            typeof(BB.App.Map.Animations.IUnlockAnimationDataCollector), typeof(BB.Features.Ftue.Infrastructure.IFtueSettings),
+            typeof(BB.Features.Ftue.Analytics.IFtueAnalytics), typeof(BB.Features.Ftue.BoostTooltip.IFtueBoostTooltipManager),
+            typeof(BB.App.Map.IMapFirstFrameTask),
+        };
 
         private static TutorialTooltip Tooltip(Game game)
         {
