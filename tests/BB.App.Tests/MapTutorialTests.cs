@@ -67,8 +67,7 @@ namespace BB.App.Tests
                 using (var scope = container.OpenScope(Scopes.Authenticated, b =>
                 {
                     new TutorialModule().Load(b);
-                    // As MapTutorialModule registers it.
-                    b.Register<IMapTutorialWorkflowManager, MapTutorialWorkflowManager>().InstancePerMatchingLifetimeScope(Scopes.Authenticated);
+                    new MapTutorialModule().Load(b);
                     b.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
                     b.RegisterDelegate<IBingoMapOverlayView>(c => new Overlay(game)).ExternallyOwned();
                     b.RegisterDelegate(c => Tooltip(game)).ExternallyOwned();
@@ -105,8 +104,10 @@ namespace BB.App.Tests
                     await AgeGateTests.TickUntil(game, () => canvas.FindById<ContainerNode>("tooltip_root") == null);
                     Assert.False(tutorial.Result.IsCompleted);
 
-                    // The bonus popup closes and the map reports it to the map tutorials' workflow.
-                    map.Resolve<IMapTutorialWorkflowManager>().ReportDailyBonusClosed();
+                    // The bonus popup closes; the map panel hands the event to its feature launchers.
+                    var closed = new BB.Features.DailyBonus.Events.DailyBonusClosedEvent();
+                    var launcher = Assert.Single(map.Resolve<BB.Features.Infra.IMapPanelFeatureLauncher[]>(), l => l.CheckConditions(closed, out _));
+                    await launcher.LaunchAsync(closed, null);
                     Assert.Equal(TutorialResult.Completed, await tutorial.Result.WaitAsync(TimeSpan.FromSeconds(10)));
                     Assert.True(tutorialConfig.Config.IsTutorialLobbyStepShown);
                 }

@@ -1,3 +1,4 @@
+using BB.App.Tutorial;
 using BB.App.Tutorial.BingoMap.Ftue;
 using BB.App.Tutorial.Common;
 using BB.App.Tutorial.Common.Friends.Bsn;
@@ -5,6 +6,7 @@ using BB.App.Tutorial.Common.Friends.Bsn.Views;
 using BB.App.Tutorial.Common.Friends.Nfc;
 using BB.App.Tutorial.Common.Friends.Nfc.Views;
 using BB.Features.Composition.Infra;
+using BB.Features.Infra;
 using Ioc;
 
 namespace BB.App.Composition
@@ -21,6 +23,9 @@ namespace BB.App.Composition
             // resolved inside that scope shares the same instance.
             container.Register<IMapTutorialWorkflowManager, MapTutorialWorkflowManager>()
                 .InstancePerMatchingLifetimeScope(Scopes.Authenticated);
+            // The map panel hands a closed daily bonus to its feature launchers; this one tells the
+            // map tutorials' workflow.
+            container.Register<IMapPanelFeatureLauncher, PostDailyBonusTutorialMapPanelFeatureLauncher>();
 
             // BsnFriendsFtue
             container.Register<MapFriendsTutorialStepsFactory>();
