@@ -240,5 +240,21 @@ namespace BB.Commands
             Action<TController> prepareAction = null)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
+
+        /// <summary>
+        /// 014's minions round controller names the canvas parentNode.
+        /// </summary>
+        public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
+            this ICreateControllerCommand command, TParameters parameters, ContainerNode parentNode)
+            where TController : ControllerBase =>
+            command.CreateControllerAsync<TController, TParameters>(parameters, canvas: parentNode);
+
+        /// <summary>
+        /// 014's puzzle rack names the parent controller parent.
+        /// </summary>
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase parent, TParameters parameters)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
     }
 }

@@ -304,6 +304,19 @@ namespace BB.Features.Models.Rewards
         Woo = 1113,
         // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
         Promo = 1114,
-        PromoPrize = Promo
+        PromoPrize = Promo,
+        // The match-two-daubs round summary flies these two into the collection table (014 RoomModules).
+        Truffle = 1221,
+        MultipleItems = 1222,
+        // The trivia mini-game's kinds: its milestones' tickets (another name of Ticket), a collected
+        // increment, the trivia chest and the next-question reward (kinds of their own).
+        Tickets = Ticket,
+        IncrementCollected = 1301,
+        GamesFeatureTriviaChest = 1302,
+        GamesTriviaNextQuestion = 1303,
+        // The gold coins 014's daily tournament summary scores in by default.
+        Gold = Coins,
+        // The name 014's next-tier-for-puzzle command checks collection item rewards by.
+        CollectionItems = CollectionItem
     }
 }
