@@ -277,6 +277,11 @@ namespace BB.Features.Models.Rewards
         BalloonsCardsBuy = 1064,
         /// <summary>The secret key round summary's name of the secret key mod's rewards.</summary>
         RoundClaimWordPuzzle = SecretKey,
+        /// <summary>The trivia room's round rewards, its unlocked milestone containers and its summary prizes.</summary>
+        TriviaRound = 1301,
+        TriviaGameMilestoneUnlockedContainer = 1302,
+        TriviaModeSummaryMilestonePrize = 1303,
+        TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
         CreatureRoundCredits = MinionsCreatureRoundCredits
 

@@ -39,6 +39,18 @@ namespace BB.Bingo.RoomModules.HorseRace.PreRoundWidget.Views
 		}
 
 		/// <summary>
+		/// The views are added to the layout in order and kept until ClearRewardViews removes them.
+		/// </summary>
+		public void AddRewardViews(IReadOnlyList<IHorseRaceTierTooltipRewardView> itemViews)
+		{
+			_itemViews = itemViews;
+			foreach (var view in _itemViews)
+			{
+				_rewardsLayout.AddLayoutElement(view);
+			}
+		}
+
+		/// <summary>
 		/// Each reward view is removed with Dispose. Calling this again, or before any views exist,
 		/// does nothing because the list is set to null.
 		/// </summary>
