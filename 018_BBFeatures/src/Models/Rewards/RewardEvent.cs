@@ -281,7 +281,9 @@ namespace BB.Features.Models.Rewards
         TriviaRound = 1301,
         TriviaGameMilestoneUnlockedContainer = 1302,
         TriviaModeSummaryMilestonePrize = 1303,
-        TriviaModeSummaryBigModePrize = 1304
+        TriviaModeSummaryBigModePrize = 1304,
+        /// <summary>The minions round summary's name of its creature round credits.</summary>
+        CreatureRoundCredits = MinionsCreatureRoundCredits
 
     }
 }

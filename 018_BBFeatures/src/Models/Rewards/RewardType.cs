@@ -313,6 +313,10 @@ namespace BB.Features.Models.Rewards
         Tickets = Ticket,
         IncrementCollected = 1301,
         GamesFeatureTriviaChest = 1302,
-        GamesTriviaNextQuestion = 1303
+        GamesTriviaNextQuestion = 1303,
+        // The gold coins 014's daily tournament summary scores in by default.
+        Gold = Coins,
+        // The name 014's next-tier-for-puzzle command checks collection item rewards by.
+        CollectionItems = CollectionItem
     }
 }
