@@ -15,16 +15,18 @@ namespace BB.MonosyneExt.Scene.Renderers
         }
 
         /// <summary>
-        /// The friends centre gift tutorial's form (rendered:): the widget stays clickable; whether it is
-        /// drawn above the layer is not this exclusion's to hold.
+        /// The friends gift tutorial's form: a widget that already shows above the fade (moved into
+        /// a highlight view) lets its input through without being drawn again.
         /// </summary>
         public WidgetExclusion(WidgetNode node, bool isClickable = true, bool rendered = true) : this(node, isClickable)
         {
+            IsRendered = rendered;
         }
 
         public IReadOnlyList<WidgetNode> Widgets { get; }
         public AbstractNode Node { get; }
         public bool IsClickable { get; set; }
+        public bool IsRendered { get; } = true;
     }
 
     public class WidgetsFromRegularExclusion : IWidgetsExclusion

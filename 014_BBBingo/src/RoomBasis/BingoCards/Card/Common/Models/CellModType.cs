@@ -3,11 +3,12 @@ using BB.Bingo.Room.Common.Mods;
 namespace BB.Bingo.RoomBasis.BingoCards.Card.Common.Models
 {
     /// <summary>
-    /// The name the mod apply strategies compare a cell mod's type by (014's CommunalSymbol): a cell
-    /// with no modifier.
+    /// The mod types the feature mod appliers check a CellModModel.Type against: the plain cell,
+    /// which has no idle view (CommunalSymbol reads it as None, Minions as Common).
     /// </summary>
     internal static class CellModType
     {
         public const BingoModifiers None = BingoModifiers.None;
+        public const BingoModifiers Common = BingoModifiers.None;
     }
 }
