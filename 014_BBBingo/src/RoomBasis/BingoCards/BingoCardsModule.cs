@@ -10,6 +10,7 @@ using BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.XpApplier;
 using BB.Bingo.RoomBasis.BingoCards.Common;
+using BB.Bingo.RoomBasis.BingoCards.Common.Communication;
 using BB.Bingo.RoomBasis.BingoCards.Common.Services;
 using BB.Bingo.RoomBasis.BingoCards.RoundLayout;
 using BB.Bingo.RoomBasis.BingoCards.RoundSummary;
@@ -47,6 +48,7 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.RegisterController<CardBingoController>();
 
             builder.Register<IBingoCardsFactory, BingoCardsFactory>();
+            builder.Register<IBingoCardsCommunicationService, BingoCardsCommunicationService>();
             builder.Register<ICardCellFactory, CardCellFactory>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<ICardAnimationViewFactory, CardAnimationViewFactory>();
