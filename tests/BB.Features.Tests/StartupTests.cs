@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using BB.Features;
 using BB.Assets;
 using BB.Features.Bootstrap;
 using BB.Features.Composition;
@@ -36,6 +38,25 @@ namespace BB.Features.Tests
             public void AddTargets(LogConfig config, LineFormatter formatter, LogLevel minLevel, LogLevel maxLevel,
                 ICategoryFormatter categoryFormatter)
             {
+            }
+        }
+
+        /// <summary>
+        /// The game's 018 composition lists (FrameworkModules, FeaturesModules) load into one container: each module's
+        /// registrations are of types that implement the services they are registered as.
+        /// </summary>
+        [Fact]
+        public void The_framework_and_feature_modules_load_into_one_container()
+        {
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                foreach (var module in new FrameworkModules().Modules.Concat(new FeaturesModules().Modules))
+                {
+                    module.Load(builder);
+                }
+
+                builder.Build();
             }
         }
 

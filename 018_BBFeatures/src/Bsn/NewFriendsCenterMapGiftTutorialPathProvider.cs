@@ -8,7 +8,7 @@ namespace BB.Features.Bsn
     /// Fixed resource locations for the map gift tutorial. The overlay path is built under the
     /// bundle id, so both change together.
     /// </summary>
-    public class NewFriendsCenterMapGiftTutorialPathProvider : INewFriendsCenterMapGiftTutorialPathProvider
+    public class NewFriendsCenterMapGiftTutorialPathProvider : INewFriendsCenterMapGiftTutorialPathProvider, ICheckpointAssetsPathProvider
     {
         public string ResourceBundleId => "dynamic/features/friend_center/map_gift_tutorial";
         public Checkpoints Checkpoint => Checkpoints.NFCTutorialMap;

@@ -9,7 +9,7 @@ namespace BB.Features.Bsn.Nfc
     /// Asset paths for the friends center. Most paths live in the main bundle, the tutorial ones in
     /// the tutorial bundle, and the join tooltip in its own bundle.
     /// </summary>
-    public class NewFriendsCenterPathProvider : INewFriendsCenterPathProvider
+    public class NewFriendsCenterPathProvider : INewFriendsCenterPathProvider, ICheckpointAssetsPathProvider
     {
         private const string BundlePath = "dynamic/features/friend_center/friends_center";
         private const string JoinTooltipBundlePath = "dynamic/features/friend_center/fc_join_tooltip";

@@ -8,7 +8,7 @@ namespace BB.Features.Bsn.Notifications.Infrastructure
     /// Points the notifications feature at its single asset bundle and the object path of each
     /// notice inside it.
     /// </summary>
-    public class BsnNotificationsPathResolver : IBsnNotificationsPathResolver
+    public class BsnNotificationsPathResolver : IBsnNotificationsPathResolver, ICheckpointAssetsPathProvider
     {
         private const string BundlePath = "dynamic/features/friend_center/slideout_notification";
 
