@@ -218,7 +218,8 @@ namespace BB.Commands
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
 
         /// <summary>
-        /// 014's Chef room module names the canvas container.
+        /// 014's Chef room module names the canvas container. The synchronous command takes no overlay settings:
+        /// the unused overlaySettings only keeps this signature apart from the canvasNode form above.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, IViewContext viewContext, ContainerNode container, OverlaySettings overlaySettings = null)
