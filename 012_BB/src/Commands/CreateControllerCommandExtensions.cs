@@ -258,4 +258,47 @@ namespace BB.Commands
             where TController : ControllerBase =>
             command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
     }
+
+    /// <summary>
+    /// 014's thanksgiving and catch-and-fire modules' call forms: an async initializer run on the
+    /// created controller, the parent controller as parentController or parent, the parameters as
+    /// createParameters, the prepare action as onCreate, the canvas as parentNode, the token as token.
+    /// </summary>
+    public static class CreateControllerCommandRoomFeatureExtensions
+    {
+        public static async Task<OperationResult<TController>> CreateControllerAsync<TController>(
+            this ICreateControllerCommand command, Func<TController, Task> asyncInitializer,
+            IViewContext viewContext = null, ContainerNode canvas = null, CancellationToken token = default)
+            where TController : ControllerBase
+        {
+            var result = await command.CreateControllerAsync<TController>(viewContext: viewContext, canvas: canvas,
+                cancellationToken: token);
+            if (result.IsCompleted && asyncInitializer != null)
+            {
+                await asyncInitializer(result.Result);
+            }
+
+            return result;
+        }
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase parentController, TParameters parameters, IViewContext viewContext = null,
+            ContainerNode parentNode = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(parentController, parameters,
+                viewContext: viewContext, canvas: parentNode);
+
+        public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase parent, TParameters createParameters, Action<TController> onCreate,
+            IViewContext viewContext = null, ContainerNode canvas = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController, TParameters>(parent, createParameters, onCreate, viewContext, canvas);
+
+        public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
+            this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
+            IViewContext viewContext, CancellationToken token)
+            where TController : ControllerWithResultBase<TResult> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
+                viewContext: viewContext, cancellationToken: token);
+    }
 }

@@ -48,6 +48,8 @@ namespace BB.Utils
         // The daub-o-meter's reward table texts: a mode of its own.
         CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3,
         // The secret key mini game's reward texts: a mode of its own.
-        AmountWithIcon = Medium + 4
+        AmountWithIcon = Medium + 4,
+        // The pirate round summary's reward box texts: a mode of its own.
+        WithSpace = 1401
     }
 }

@@ -1,3 +1,5 @@
+using BB.Bingo.Common.Managers.Picks.MultiPick;
+using BB.Bingo.Common.Managers.Picks.OnePick;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.ObservableRepository;
 using BB.Bingo.Room.Common.PriorityService;
@@ -42,6 +44,11 @@ namespace BB.Bingo.Composition
             // One round freeze detector per "Bingo" scope, which the disconnect indicator and the
             // features' cards listen to.
             builder.Register<IRoundFreezeDetector, RoundFreezeDetector>().InstancePerMatchingLifetimeScope("Bingo");
+
+            // The timed pick managers the feature mini-games (pirate, lights on, secret key; hammer,
+            // pyramid, thanksgiving, women soccer) pick with.
+            builder.Register<IMultiItemsAutoPickManagerFactory, MultiItemsAutoPickManagerFactory>();
+            builder.Register<IOneItemAutoPickManagerFactory, OneItemAutoPickManagerFactory>();
         }
     }
 }

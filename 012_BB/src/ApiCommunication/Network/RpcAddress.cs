@@ -38,8 +38,8 @@ namespace ApiCommunication.Network
         /// <summary>
         /// A POST whose request goes in the body.
         /// </summary>
-        public RpcAddress(IServerCommunicator serverCommunicator, string rpcMethod)
-            : this(serverCommunicator, rpcMethod, RequestPlacement.Body)
+        public RpcAddress(IServerCommunicator serverCommunicator, string method)
+            : this(serverCommunicator, method, RequestPlacement.Body)
         {
         }
 

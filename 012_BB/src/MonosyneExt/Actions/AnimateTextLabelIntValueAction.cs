@@ -33,6 +33,14 @@ namespace BB.MonosyneExt.Actions
             _format = format;
         }
 
+        /// <summary>
+        /// The form without an interpolation function counts linearly (Pirate's progress state view).
+        /// </summary>
+        public AnimateTextLabelIntValueAction(AbstractTextRendererNode textNode, int startValue, int endValue, float duration)
+            : this(textNode, startValue, endValue, duration, Monosyne.Utils.MathHelper.LinearIntInterpolationDelegate)
+        {
+        }
+
         protected override bool Update(float elapsedtime, float lastupdatetime)
         {
             var retVal = base.Update(elapsedtime, lastupdatetime);

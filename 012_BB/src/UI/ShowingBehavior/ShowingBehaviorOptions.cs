@@ -239,6 +239,8 @@ namespace BB.UI.ShowingBehavior
         OpenMainMenu = DeferDelayed,
         NoSound = CloseRunningState,
         // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
-        ShowGameAndInterfaceComponents = ShowActive
+        ShowGameAndInterfaceComponents = ShowActive,
+        // The thanksgiving maximized widget popup waits for its assets on show: another name of AwaitShowing.
+        WaitAssetsOnShow = AwaitShowing
     }
 }

@@ -18,4 +18,14 @@ namespace BB.Bingo.Common.Sounds
         public static void PlaySound(this IBingoSoundPlayer player, string id, bool isLoop = false, bool allowDuplicates = false)
             => player.PlaySound(id, isLooping: isLoop, isMultiplePlay: allowDuplicates);
     }
+
+    /// <summary>
+    /// The thanksgiving wheel's call form PlaySound(id, allowsMultiply:, restart:, quite:); the player
+    /// has no restart or quiet mode, so only allowsMultiply (a sound that may play over itself) acts.
+    /// </summary>
+    public static class BingoSoundPlayerThanksgivingExtensions
+    {
+        public static void PlaySound(this IBingoSoundPlayer player, string id, bool allowsMultiply, bool restart, bool quite)
+            => player.PlaySound(id, isMultiplePlay: allowsMultiply);
+    }
 }

@@ -6,6 +6,7 @@ using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Hammer.Common;
+using BB.Bingo.RoomModules.Hammer.Common.Communication;
 using BB.Bingo.RoomModules.Hammer.MiniGame.Factories;
 using BB.Bingo.RoomModules.Hammer.MiniGame.Views;
 using BB.Bingo.RoomModules.Hammer.MiniGame.Views.HammerLadder;
@@ -42,6 +43,7 @@ namespace BB.Bingo.RoomModules.Hammer
         private void LoadAtBootstrap(ContainerBuilder builder)
         {
             builder.Register<IHammerAnimator, HammerAnimator>();
+            builder.Register<IHammerCommunicationService, HammerCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<HammerPathResolver>().As<IModIdlePathResolver>().As<IModPickPathResolver>().As<IModSoundPathResolver>().As<IModHideAnimPathResolver>().As<IModSummaryPathResolver>().As<IHammerPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IHammerViewsFactory, HammerViewsFactory>();
             builder.Register<IRoundMiniGameFactory, HammerMinigameFactory>();

@@ -2,6 +2,7 @@ using BB.Bingo.Common.Composition;
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.PowerUps.Common.Factories;
 using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Pirate.Common;
@@ -38,6 +39,7 @@ namespace BB.Bingo.RoomModules.Pirate
             builder.Register<IModuleBootstrapper, ModuleBootstrapper<IPirateInfoProvider>>()
                 .WithParameter(new TypedParameter(typeof(ICompositionModule), new ModuleSource(LoadAtBootstrap)));
             builder.Register<IPirateInfoProvider, PirateInfoProvider>().As<IModuleCollector>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IPirateDataConverter, PirateDataConverter>();
         }
 
         private void LoadAtBootstrap(ContainerBuilder builder)
@@ -45,9 +47,12 @@ namespace BB.Bingo.RoomModules.Pirate
             builder.Register<IPirateCommunicationService, PirateCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<PiratePathResolver>().As<IPiratePathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IPirateViewsFactory, PirateViewsFactory>();
+            builder.Register<IPirateAnimator, PirateAnimator>();
+            builder.Register<IPirateSoundPlayer, PirateSoundPlayer>();
             builder.Register<IPirateBarrelFlyQueue, PirateBarrelFlyQueue>();
             builder.Register<IPirateCardProgressAnimationContext, PirateCardProgressAnimationContext>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<PirateFeatureBarController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.RegisterController<PirateBarrelCardProgressController>();
             builder.Register<IPirateBarrelCardProgressView, PirateBarrelCardProgressView>().ExternallyOwned();
             builder.Register<IRoundMiniGameFactory, PirateMiniGameFactory>();
             builder.Register<IPirateCannonComponent, PirateCannonComponent>();
@@ -59,10 +64,12 @@ namespace BB.Bingo.RoomModules.Pirate
             builder.Register<IPirateShipComponent, PirateShipComponent>();
             builder.Register<IPirateWinComponent, PirateWinComponent>();
             builder.RegisterController<PiratePowerUpController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.Register<IPowerUpControllerFactory, PiratePowerUpControllerFactory>();
             builder.Register<IPiratePowerUpBarEffectView, PiratePowerUpBarEffectView>().ExternallyOwned();
             builder.Register<IPiratePowerUpCardEffectView, PiratePowerUpCardEffectView>().ExternallyOwned();
             builder.Register<PirateMiniGameTierCompletionState>();
             builder.Register<PirateProgressState>();
+            builder.Register<PirateMiniGameSmallWinState>();
             builder.Register<IRoundSummaryStatesSetFactory, PirateStatesFactory>();
             builder.Register<IPirateMiniGameSmallWinStateView, PirateMiniGameSmallWinStateView>().ExternallyOwned();
             builder.Register<IPirateMiniGameTierCompletionStateView, PirateMiniGameTierCompletionStateView>().ExternallyOwned();

@@ -26,6 +26,13 @@ namespace BB.Features.Boosts.Models
         Soccer = WomenSoccer,
         WomenSoccer3SymbolInterval = WomenSoccer,
         // The lightning boost the women soccer feature bar's timer shows: a kind of its own.
-        LightningBoost = 155
+        LightningBoost = 155,
+        // The thanksgiving room feature's names for its progress boost (014 RoomModules/Thanksgiving:
+        // module controller, mini game, widgets and feature bar).
+        Thanksgiving = ThanksgivingProgress,
+        Progress = ThanksgivingProgress,
+        BirdsBoost = ThanksgivingProgress,
+        Mods = ThanksgivingProgress,
+        Collect = ThanksgivingProgress
     }
 }

@@ -283,7 +283,12 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryMilestonePrize = 1303,
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
-        CreatureRoundCredits = MinionsCreatureRoundCredits
+        CreatureRoundCredits = MinionsCreatureRoundCredits,
+        /// <summary>The pirate round summary's names of its mini-game's small win and tier win rewards.</summary>
+        MinigameTier = PirateSmallWin,
+        MinigameTierCompletion = PirateTierWin,
+        /// <summary>The thanksgiving round summary's name of its rewards.</summary>
+        MODS_THANKSGIVING_SUMMARY = Thanksgiving
 
     }
 }

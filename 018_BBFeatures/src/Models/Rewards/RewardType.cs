@@ -317,6 +317,19 @@ namespace BB.Features.Models.Rewards
         // The gold coins 014's daily tournament summary scores in by default.
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
-        CollectionItems = CollectionItem
+        CollectionItems = CollectionItem,
+        // The pirate mini-game's kinds (014 RoomModules/Pirate): the map piece an item can hold,
+        // gem packs (shown without a text) and the tier completion's small-value wins.
+        MapPiece = 1401,
+        GemPacks = 1402,
+        SmallValue = 1403,
+        // The pirate round summary's aggregation of the mini-game's wins: the summary and theme
+        // entries and the two currencies with an extra multiplier, shown first.
+        Summary = 1404,
+        Theme = 1405,
+        CurrencyWithExtraMultiplier = 1406,
+        CurrencyWithCalculatedExtraMultiplier = 1407,
+        // The thanksgiving milestones' additional reward (a kind of its own).
+        TicketVIPSpin = 1408
     }
 }

@@ -26,6 +26,7 @@ using System.Threading.Tasks;
 namespace BB.Bingo.RoomModules.Hammer.RoundBar
 {
 	using BB.Bingo.RoomModules.Hammer.Common;
+	using BB.Bingo.RoomModules.Hammer.Common.Communication;
 	using BB.Bingo.RoomModules.Hammer.Common.Models;
 	using BB.Bingo.RoomModules.RoundEvents.Promo.Badges.Round;
 	using BB.Bingo.RoomModules.RoundEvents.Promo.Common;
@@ -53,6 +54,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 		private readonly IBingoSoundPlayer _hammerSoundPlayer;
 
 		private readonly IHammerAnimator _hammerAnimator;
+		private readonly IHammerCommunicationService _hammerCommunicationService;
 
 		private readonly Func<IRoundPromoBadgeViewPresenter> _promoTimerViewPresenterFactory;
 
@@ -88,7 +90,8 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 			Func<IHammerAnimator> hammerAnimatorFactory,
 			Func<IRoundPromoBadgeViewPresenter> promoTimerViewPresenterFactory,
 			IFeatureModsSoundPlayerProvider modsSoundPlayerProvider,
-			IBingoRoomPromosService cityPromoService)
+			IBingoRoomPromosService cityPromoService,
+			IHammerCommunicationService hammerCommunicationService)
 
 		{
 			_hammerViewsFactory = hammerViewsFactory;
@@ -102,6 +105,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 
 			_hammerSoundPlayer = modsSoundPlayerProvider.Provide(BingoModifiers.Hammer);
 			_hammerAnimator = hammerAnimatorFactory.Invoke();
+			_hammerCommunicationService = hammerCommunicationService;
 		}
 
 		public override bool HasFastInitialization => true;
@@ -136,6 +140,10 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 			_minProgress = _hammerInfo.DragonMinFlameSize;
 			_progress = _minProgress;
 
+			// The round's hammer data gives the super items' value (RoundProgressModel), cleared on dispose.
+			_hammerCommunicationService.HammerRoundStarted.SubscribeWithReplay(OnHammerRoundStarted);
+			_hammerCommunicationService.SubscribeOnMessages();
+
 			// Replay delivers daubs that happened before start, so earlier hammer cells are queued
 			// too.
 			_bingoEventAggregator.Room.ValidDaubProcessed.SubscribeWithReplay(OnValidDaubProcessed);
@@ -145,6 +153,8 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 		protected override void OnStop()
 		{
 			_bingoEventAggregator.Room.ValidDaubProcessed.Unsubscribe(OnValidDaubProcessed);
+			_hammerCommunicationService.UnsubscribeFromMessages();
+			_hammerCommunicationService.HammerRoundStarted.Unsubscribe(OnHammerRoundStarted);
 			if (BarShown) HideBar();
 		}
 
@@ -176,6 +186,8 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 
 			return Task.CompletedTask;
 		}
+
+		private void OnHammerRoundStarted(HammerRoundProgressModel model) => _roundModel.RoundProgressModel = model;
 
 		private void OnValidDaubProcessed(ICardCell cell)
 		{
@@ -344,7 +356,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 		private readonly IBingoRoomLayoutView _layoutView;
 		private readonly IBingoSoundPlayer _soundPlayer;
 
-		public HammerRoundBarControllerMobile(IHammerInfoProvider hammerModuleInfoProvider, IHammerViewsFactory hammerViewsFactory, IBingoRoomLayoutView layoutView, BingoEventAggregator bingoEventAggregator, Func<IHammerAnimator> hammerAnimatorFactory, Func<IRoundPromoBadgeViewPresenter> promosTimerViewPresenterFactory, IFeatureModsSoundPlayerProvider modsSoundPlayerProvider, IBingoRoomPromosService cityPromoService) : base(hammerModuleInfoProvider, hammerViewsFactory, layoutView, bingoEventAggregator, hammerAnimatorFactory, promosTimerViewPresenterFactory, modsSoundPlayerProvider, cityPromoService)
+		public HammerRoundBarControllerMobile(IHammerInfoProvider hammerModuleInfoProvider, IHammerViewsFactory hammerViewsFactory, IBingoRoomLayoutView layoutView, BingoEventAggregator bingoEventAggregator, Func<IHammerAnimator> hammerAnimatorFactory, Func<IRoundPromoBadgeViewPresenter> promosTimerViewPresenterFactory, IFeatureModsSoundPlayerProvider modsSoundPlayerProvider, IBingoRoomPromosService cityPromoService, IHammerCommunicationService hammerCommunicationService) : base(hammerModuleInfoProvider, hammerViewsFactory, layoutView, bingoEventAggregator, hammerAnimatorFactory, promosTimerViewPresenterFactory, modsSoundPlayerProvider, cityPromoService, hammerCommunicationService)
 		{
 			_soundPlayer = modsSoundPlayerProvider.Provide(BingoModifiers.Hammer);
 			_layoutView = layoutView;
@@ -419,7 +431,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 	{
 		private readonly IBingoRoomLayoutView _layoutView;
 
-		public HammerRoundBarControllerNotMobile(IHammerInfoProvider hammerModuleInfoProvider, IHammerViewsFactory hammerViewsFactory, IBingoRoomLayoutView layoutView, BingoEventAggregator bingoEventAggregator, Func<IHammerAnimator> hammerAnimatorFactory, Func<IRoundPromoBadgeViewPresenter> promoTimerViewPresenterFactory, IFeatureModsSoundPlayerProvider modsSoundPlayerProvider, IBingoRoomPromosService cityPromoService) : base(hammerModuleInfoProvider, hammerViewsFactory, layoutView, bingoEventAggregator, hammerAnimatorFactory, promoTimerViewPresenterFactory, modsSoundPlayerProvider, cityPromoService)
+		public HammerRoundBarControllerNotMobile(IHammerInfoProvider hammerModuleInfoProvider, IHammerViewsFactory hammerViewsFactory, IBingoRoomLayoutView layoutView, BingoEventAggregator bingoEventAggregator, Func<IHammerAnimator> hammerAnimatorFactory, Func<IRoundPromoBadgeViewPresenter> promoTimerViewPresenterFactory, IFeatureModsSoundPlayerProvider modsSoundPlayerProvider, IBingoRoomPromosService cityPromoService, IHammerCommunicationService hammerCommunicationService) : base(hammerModuleInfoProvider, hammerViewsFactory, layoutView, bingoEventAggregator, hammerAnimatorFactory, promoTimerViewPresenterFactory, modsSoundPlayerProvider, cityPromoService, hammerCommunicationService)
 		{
 			_layoutView = layoutView;
 		}

@@ -203,7 +203,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundModesWidget
 
             while (!token.IsCancellationRequested)
             {
-                var delayTime = _teaserModel.TeaserTimeoutDurationMs;
+                float delayTime = _teaserModel.TeaserTimeoutDurationMs;
 
                 if (_teaserModel.IsTooltipEnabled && !_teaserWasShown)
                 {

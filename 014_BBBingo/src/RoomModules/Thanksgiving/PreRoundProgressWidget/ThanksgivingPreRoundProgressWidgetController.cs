@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Bingo.Room.Common.Boosts;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.RoomModules.Thanksgiving.Common;
@@ -10,6 +11,7 @@ using BB.Controllers;
 using BB.Features.Boosts.Models;
 using BB.MonosyneExt;
 using BB.UI.ShowingBehavior;
+using Core;
 
 namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget
 {

@@ -12,6 +12,11 @@ namespace BB.Features.Communication.Authentication.Dto
         // The names 014's HiddenObjects (PrizeDriveEvent) and ScratchCards (EVENT) modules read for the
         // event's top widget.
         PrizeDriveEvent = TopStrip,
-        EVENT = TopStrip
+        EVENT = TopStrip,
+        // The names 014's Thanksgiving (Merged: its progress and modes widgets on top) and CatchAndFire
+        // (NativeScroller: its BFF widget; SimpleProgressBar: its top progress widget) modules read.
+        Merged = TopStrip,
+        NativeScroller = RightBffBadge,
+        SimpleProgressBar = TopStrip
     }
 }

@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Bingo.Common.MiniGame.Common;
 using BB.Features.Utils;
+using BB.MonosyneExt.Utils;
 using Monosyne.Components;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -5,7 +5,7 @@ using System;
 
 namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundModesWidget.Views
 {
-    internal interface IThanksgivingPreRoundModesWidgetView : IBoostTimerView
+    internal interface IThanksgivingPreRoundModesWidgetView : IBoostTimerView, IContentView
     {
         /// <summary>
         /// Raised when the player taps the buy control; the widget only reports the tap and leaves
@@ -17,7 +17,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundModesWidget.Views
         /// Sets the shown mode at once, without animation; the locked flag picks the locked look
         /// for that mode.
         /// </summary>
-        void SetMode(int modeIndex, bool isModeLocked);
+        void SetMode(int modeIndex, bool locked);
 
         /// <summary>
         /// Animates from the old mode index to the new one, so both indices must refer to modes the

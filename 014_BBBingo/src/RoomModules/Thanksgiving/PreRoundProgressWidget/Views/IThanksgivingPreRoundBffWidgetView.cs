@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget.Views
     /// Pre-round widget that combines the boost timer with buy and mini-game buttons, a teaser and
     /// flying mode items.
     /// </summary>
-    internal interface IThanksgivingPreRoundBffWidgetView : IBoostTimerView
+    internal interface IThanksgivingPreRoundBffWidgetView : IBoostTimerView, IContentView, IDisposableOwner
     {
         event Action BuyButtonClicked;
 

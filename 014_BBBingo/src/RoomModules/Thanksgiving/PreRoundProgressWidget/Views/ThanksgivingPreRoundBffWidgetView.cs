@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Assets.Scripts.Monosyne;
 using BB.Assets;
 using BB.Bingo.Room.Common.Boosts;
 using BB.Bingo.RoomModules.Thanksgiving.Common.Models;
