@@ -16,6 +16,10 @@ namespace BB.Features.SaveUpGame
         BcsWidget = 5,
         BuyCardIndicator = 6,
         InGameMenuSaveUp = 7,
-        Modifier = 8
+        Modifier = 8,
+        // The names 014's Dice widgets open the game from: the pre-round widget in the room (InGame)
+        // and the event's top widget, a dock item (DynamicDock).
+        InGame = BingoRoom,
+        DynamicDock = FeaturedDock
     }
 }

@@ -15,6 +15,9 @@ namespace BB.Features.SaveUpGame
         PickCrab = 8,
         // The names the room badges of Blast (SuperMasterSaveUp) and HiddenObjects (BCS) open their game by.
         SuperMasterSaveUp = Blast,
-        BCS = HiddenObjects
+        BCS = HiddenObjects,
+        // The names 014's Dice pre-round widget (DiceRoom) and top widget (BagesProgression) open the dice game by.
+        DiceRoom = Dice,
+        BagesProgression = Dice
     }
 }

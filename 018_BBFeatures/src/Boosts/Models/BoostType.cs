@@ -26,6 +26,8 @@ namespace BB.Features.Boosts.Models
         Soccer = WomenSoccer,
         WomenSoccer3SymbolInterval = WomenSoccer,
         // The lightning boost the women soccer feature bar's timer shows: a kind of its own.
-        LightningBoost = 155
+        LightningBoost = 155,
+        // The dice boost under the name 014's Dice round summary reads its expiration by.
+        DiceBuffer = DoubleDice
     }
 }

@@ -25,6 +25,8 @@ namespace BB.Features.FeaturedDocks.Models
 		SeasonalRoom,
 		SpecialEvents,
 		// The dice meta challenge's points counter that 014's DiceMeta BFF widget keeps.
-		MetaChallengeDice
+		MetaChallengeDice,
+		// The dice event's dock badge under the name 014's DiceViewsFactory reads it by.
+		DiceEvent = Dice
 	}
 }

@@ -283,7 +283,11 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryMilestonePrize = 1303,
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
-        CreatureRoundCredits = MinionsCreatureRoundCredits
+        CreatureRoundCredits = MinionsCreatureRoundCredits,
+        /// <summary>The dice round summary's names (014 RoomModules/Dice): its daub points rewards
+        /// (DiceBuyRound) and the boost rewards of the mod's round end, a role of its own.</summary>
+        DiceBuyRound = DiceDaub,
+        ModRoundEnd = 1421
 
     }
 }

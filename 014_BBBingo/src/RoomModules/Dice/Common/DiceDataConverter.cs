@@ -7,7 +7,6 @@ using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Dice.Communication.Models.Common;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards.Converters;
-using BB.Monosyne.Utils;
 using BB.MonosyneExt;
 using BB.Utils;
 using Ioc;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Bingo.RoomModules.Dice.Common;
+using BB.Assets;
 using BB.Bingo.RoomModules.Dice.PreRoundTopWidget.Views;
 using BB.Controllers;
 using BB.Features.Dice.Common;

@@ -6,9 +6,6 @@ using BB.Bingo.RoomBasis.BingoCards.Card.Daub.Strategies;
 using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomModules.DynamicPattern.Common;
 using BB.Bingo.RoomModules.DynamicPattern.Common.Models;
-using BB.Bingo.RoomModules.DynamicPattern.Sounds;
-using BB.Bingo.RoomModules.QuickPick;
-using BB.Bingo.RoomModules.QuickPick.Card.Cell;
 using BB.Features.PowerUps.Models;
 using BB.Features.ResourceConfig;
 using BB.MonosyneExt.Utils;
@@ -18,7 +15,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.RoomBasis.BingoCards.Card.Common.Models;
-using BB.Bingo.RoomModules.DynamicPattern.Card.Cell;
 using BB.Utils;
 using XLog;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BB.Bingo.Room.Common.EventDispatching;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.ObservableRepository;
 using BB.Bingo.RoomBasis.BingoCards.Card;

@@ -12,6 +12,8 @@ namespace BB.Features.Communication.Authentication.Dto
         // The names 014's HiddenObjects (PrizeDriveEvent) and ScratchCards (EVENT) modules read for the
         // event's top widget.
         PrizeDriveEvent = TopStrip,
-        EVENT = TopStrip
+        EVENT = TopStrip,
+        // The name 014's Dice module reads for the event's top widget (placed in the special-events wrapper).
+        SpecialEvents = TopStrip
     }
 }

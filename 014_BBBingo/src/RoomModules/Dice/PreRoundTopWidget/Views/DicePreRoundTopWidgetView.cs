@@ -2,7 +2,6 @@ using System;
 using BB.Assets;
 using BB.Features.Common.Extension;
 using BB.Features.Views.Components;
-using BB.Monosyne.Scene.V3.Widgets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using ContentSystem.Scenes;

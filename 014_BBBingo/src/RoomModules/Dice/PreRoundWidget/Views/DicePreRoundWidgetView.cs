@@ -11,7 +11,7 @@ using Monosyne.Scene.V3.Widgets;
 
 namespace BB.Bingo.RoomModules.Dice.PreRoundWidget.Views
 {
-    internal class DicePreRoundWidgetView : UiControl, IDicePreRoundWidgetView
+    internal class DicePreRoundWidgetView : UiControl, IDicePreRoundWidgetView, ICountdownView
     {
         private readonly IControlComponentHolder _badgeState;
         private readonly IControlComponentHolder _timerState;

@@ -19,7 +19,7 @@ using Monosyne.Scene.V3.Widgets;
 
 namespace BB.Bingo.RoomModules.Dice.RoundSummary.Views
 {
-    internal class DiceSummaryView : RoundSummaryPartialViewBase, IDiceSummaryView
+    internal class DiceSummaryView : RoundSummaryPartialViewBase, IDiceSummaryView, ICountdownView
     {
         private readonly IControlComponentHolder _diceStates;
         private readonly IControlComponentHolder _showStateNode;

@@ -1,6 +1,5 @@
 using System;
 using BB.Bingo.Room.Common.Mods.ModViews;
-using BB.Bingo.RoomModules.DynamicPattern.Common.Communication.Models;
 using BB.Utils;
 using Monosyne;
 using Monosyne.Content;
@@ -9,7 +8,6 @@ using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using ContentSystem.Resources.Animation;
 using Ioc.Attributes;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;

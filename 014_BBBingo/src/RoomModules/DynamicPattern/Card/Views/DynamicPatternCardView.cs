@@ -6,7 +6,6 @@ using BB.Bingo.RoomBasis.BingoCards.Card.BingoButton;
 using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
 using BB.Bingo.RoomBasis.BingoCards.Card.Common.Nodes;
 using BB.Bingo.RoomBasis.BingoCards.Card.Extensions;
-using BB.Bingo.RoomModules.DynamicPattern.Card.Views.Extensions;
 using BB.Device;
 using BB.Features.Inventory.CollectionItems.Views;
 using BB.MonosyneExt;
