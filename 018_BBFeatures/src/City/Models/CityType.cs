@@ -23,6 +23,8 @@ namespace BB.Features.City.Models
         Bonus = 5,
         // 017's Facelift lobby: the mystery city its lobby flow shows first, and its featured dock's type.
         Mystery = 6,
-        Facelift = 7
+        Facelift = 7,
+        // 014's ShadowCardController: the city type whose collected items count whether or not they exist (as SweepstakesGold in CardAnimationViewFactory).
+        Country = SweepstakesGold
     }
 }

@@ -20,6 +20,8 @@ namespace BB.Features.City.Models
         // The names 014's SecondChanceBadgeController (PUZZLE) and CollectionMechanicsPathResolver
         // (CollectionCards) read.
         PUZZLE = Puzzle,
-        CollectionCards = Card
+        CollectionCards = Card,
+        // 014's ShadowCardController: the card (flag) collection, shown with the card tint as its default.
+        Flags = Card
     }
 }

@@ -1,13 +1,12 @@
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.ShadowCard.Common.Models;
-using BB.Bingo.RoomModules.ShadowCard.Round.Models;
 
 namespace BB.Bingo.RoomModules.ShadowCard.Common
 {
     /// <summary>
     /// Module info for shadow cards; Config is settable so it can be assigned after loading.
     /// </summary>
-    internal interface IShadowCardInfoProvider : IModuleInfoProvider
+    internal interface IShadowCardInfoProvider : IModuleInfoProvider, ISkinInfoProvider
     {
         ShadowCardConfig Config { get; set; }
     }
