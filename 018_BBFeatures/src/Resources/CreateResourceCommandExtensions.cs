@@ -15,6 +15,15 @@ namespace BB.Features.Resources
         {
             return new ExternallyCancelledCreateResourceCommand(command, token);
         }
+
+        /// <summary>
+        /// Marks a created view as owned by its caller (the room piggy's views factory): the command
+        /// keeps no reference to what it creates, so the caller disposes the view.
+        /// </summary>
+        public static TResource ExternallyOwned<TResource>(this TResource view) where TResource : IContentView
+        {
+            return view;
+        }
     }
 
     public sealed class ExternallyCancelledCreateResourceCommand
