@@ -13,6 +13,8 @@ namespace BB.Features.Communication.Authentication.Dto
         // event's top widget.
         PrizeDriveEvent = TopStrip,
         EVENT = TopStrip,
+        // The name 014's Dice module reads for the event's top widget (placed in the special-events wrapper).
+        SpecialEvents = TopStrip,
         // The names 014's Thanksgiving (Merged: its progress and modes widgets on top) and CatchAndFire
         // (NativeScroller: its BFF widget; SimpleProgressBar: its top progress widget) modules read.
         Merged = TopStrip,
