@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.Common
   /// Holds the event state built from the server's module data. Every model stays null until
   /// Collect sees a thanksgiving entry, and a later Collect without one keeps the previous models.
   /// </summary>
-  internal class ThanksgivingInfoProvider : IThanksgivingInfoProvider
+  internal class ThanksgivingInfoProvider : IThanksgivingInfoProvider, IModuleCollector
   {
     private readonly IThanksgivingDataConverter _thanksgivingDataConverter;
 
