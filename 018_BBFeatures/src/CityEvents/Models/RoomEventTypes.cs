@@ -76,6 +76,9 @@ namespace BB.Features.CityEvents.Models
         LightningIncrementDynamicPromo = 42,
         ModeSale = 43,
         // The name TriviaModule gives the trivia room event whose promo is the trivia increment.
-        Trivia = TriviaIncrement
+        Trivia = TriviaIncrement,
+        // The bingo progressive room events (BingoProgressiveModule registers their promos).
+        bingoProgressive = 1501,
+        bingoProgressiveChest = 1502
     }
 }

@@ -283,7 +283,9 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryMilestonePrize = 1303,
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
-        CreatureRoundCredits = MinionsCreatureRoundCredits
+        CreatureRoundCredits = MinionsCreatureRoundCredits,
+        /// <summary>The bingo progressive round summary's collected milestone rewards.</summary>
+        BingoProgressiveCollected = 1501
 
     }
 }

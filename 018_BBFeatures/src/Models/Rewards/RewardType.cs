@@ -317,6 +317,11 @@ namespace BB.Features.Models.Rewards
         // The gold coins 014's daily tournament summary scores in by default.
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
-        CollectionItems = CollectionItem
+        CollectionItems = CollectionItem,
+        // The lights-on round summary's kinds: the time charge and prize pool fly as collection items,
+        // the time freeze power-up as a power-up (kinds of their own).
+        TimeChargedBy15Sec = 1501,
+        Prizepool = 1502,
+        TimefreezePowerup = 1503
     }
 }

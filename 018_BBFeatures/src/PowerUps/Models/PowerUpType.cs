@@ -42,6 +42,8 @@ namespace BB.Features.PowerUps.Models
         Undaub = WildDaub,
         // MinionsDaubStrategy's name of the same power-up (its fake-daub press while undaub is active).
         FakeDaub = WildDaub,
+        // DaubByColorDaubStrategy's name of the same power-up (undaub blocks its presses).
+        undaub = WildDaub,
         // The name the pyramid summary's generic power-up icon reads.
         None = NONE
     }

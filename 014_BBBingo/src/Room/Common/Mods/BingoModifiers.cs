@@ -124,6 +124,8 @@ namespace BB.Bingo.Room.Common.Mods
         PvpBig,
         PvpSuper,
         PvpMega,
-        EMPTY
+        EMPTY,
+        // The bingo progressive mod (its path resolver, widgets and round summary).
+        BingoProgressive = 1501
     }
 }

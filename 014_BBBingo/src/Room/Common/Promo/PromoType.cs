@@ -28,5 +28,8 @@ namespace BB.Bingo.Room.Common.Promo
         LightningIncrementDynamicPromo,
         LightningIncrementPromo,
         LightningDoubleJackpotPromo,
+        // The bingo progressive promos (BingoProgressive room module).
+        BingoProgressive = 1501,
+        BingoProgressiveChest = 1502,
     }
 }

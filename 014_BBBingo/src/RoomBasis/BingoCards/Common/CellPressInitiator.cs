@@ -23,5 +23,7 @@ public enum CellPressInitiator {
     CellClick = Player,
     None = Player,
     // MinionsDaubStrategy's name of the manual press (so its comment calls it).
-    NONE = Player
+    NONE = Player,
+    // DaubByColorDaubStrategy's name of the manual press (it reverts an invalid one).
+    Core = Player
 }

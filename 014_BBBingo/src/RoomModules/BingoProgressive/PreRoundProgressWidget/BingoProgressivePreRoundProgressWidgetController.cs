@@ -5,6 +5,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
     using Common.Models;
     using Bingo.Common.Sounds;
     using Controllers;
+    using BB.Assets;
     using Room.Common.Events;
     using Room.Common.Promo;
     using Room.Common.Mods;

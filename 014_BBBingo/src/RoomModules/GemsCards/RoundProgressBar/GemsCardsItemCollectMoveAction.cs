@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Bingo.Common.Actions;
 using BB.Bingo.Common.Views;
 using Monosyne.Scene.V3;
-using BB.MonosyneExt.UI;
 using ContentSystem.Scenes;
 
 namespace BB.Bingo.RoomModules.GemsCards.RoundProgressBar

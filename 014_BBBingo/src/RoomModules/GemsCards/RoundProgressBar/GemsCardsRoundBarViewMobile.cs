@@ -2,7 +2,6 @@ using BB.Assets;
 using BB.Bingo.Room.Common.Promo;
 using BB.Bingo.RoomModules.RoundEvents.Promo.Common;
 using BB.MonosyneExt;
-using BB.MonosyneExt.UI;
 using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;

@@ -219,6 +219,8 @@ namespace BB.Features.Communication.Authentication.Dto
 
         public PickCrabDto pick_crab;
 
+        public BingoProgressiveDto bingo_progressive;
+
         /// <summary>
         /// Starts as an empty array, so when "blitz_quests" is absent it is never null. An explicit
         /// JSON null still overwrites it.

@@ -16,5 +16,7 @@ namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
         StoryTrail,
         PlainTrail,
         ObstacleTrail,
+        // The bingo progressive round progress bar's good bingo animation.
+        BingoProgressive = 1501,
     }
 }

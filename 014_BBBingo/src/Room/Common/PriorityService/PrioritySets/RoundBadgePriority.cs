@@ -23,5 +23,7 @@ namespace BB.Bingo.Room.Common.PriorityService.PrioritySets
         StoryTrail,
         PlainTrail,
         ObstacleTrail,
+        // The bingo progressive module controller's round badge.
+        BingoProgressive = 1501,
     }
 }

@@ -87,7 +87,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive.RoundProgressBar.Views
         private void CalculateProgressMaxValue()
         {
             _currentProgressValue = 0;
-            _stepProgressValue = ActionUtils.FindActionDuration(_progressStates, $"play_mode_{_currentMode}");
+            _stepProgressValue = (int)ActionUtils.FindActionDuration(_progressStates, $"play_mode_{_currentMode}");
             // The total uses the mode 3 duration for every mode. For example, a 500 duration with
             // 4 modes gives a maximum of 2000, so a mode with a 250 step fills the bar after 8
             // bingos.

@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Bingo.RoomModules.DaubByColor.Common.Models;
 using BB.UI.ModelView;
+using BB.MonosyneExt;
 using BB.Utils;
 using ContentSystem.Scenes;
 using Core.Utils;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Browser;
 using BB.Assets;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;

@@ -1,3 +1,4 @@
+using BB.Assets;
 using Monosyne.Content;
 using BB.MonosyneExt.Utils;
 using Monosyne.Scene.V3;

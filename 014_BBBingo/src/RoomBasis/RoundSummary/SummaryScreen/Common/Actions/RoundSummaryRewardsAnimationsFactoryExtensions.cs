@@ -21,5 +21,14 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
         {
             return factory.CreateAccruedCollectionFlyAnimation(reward, collectionFlyRewardView, size, view, context, true);
         }
+
+        /// <summary>
+        /// CreateAccruedCollectionFlyAnimation under the flag name LightsOnState passes (playSound: the announce flag).
+        /// </summary>
+        public static AbstractAction CreateAccruedCollectionFlyAnimation(this IRoundSummaryRewardsAnimationsFactory factory,
+            RewardModel reward, ICollectionFlyRewardView collectionFlyRewardView, Size size, IRoundSummaryView view, RoundSummaryContext context, bool playSound)
+        {
+            return factory.CreateAccruedCollectionFlyAnimation(reward, collectionFlyRewardView, size, view, context, playSound);
+        }
     }
 }
