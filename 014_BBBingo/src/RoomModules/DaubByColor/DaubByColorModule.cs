@@ -3,6 +3,7 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.DaubByColor.Common;
+using BB.Bingo.RoomModules.DaubByColor.Common.Communication.Services;
 using BB.Bingo.RoomModules.DaubByColor.RoundFeatureBar;
 using BB.Bingo.RoomModules.DaubByColor.RoundFeatureBar.Views;
 using BB.Features.Composition.Infra;
@@ -26,6 +27,12 @@ namespace BB.Bingo.RoomModules.DaubByColor
 
         private static void LoadAtBootstrap(ContainerBuilder builder)
         {
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<DaubByColorModuleController, IDaubByColorInfoProvider>>();
+            builder.RegisterController<DaubByColorModuleController>();
+            builder.Register<IDaubByColorCommunicationService, DaubByColorCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<DaubByColorEventAggregator>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IDaubByColorViewsFactory, DaubByColorViewsFactory>();
+            builder.RegisterController<DaubByColorCardBarController>();
             builder.Register<DaubByColorPathResolver>().As<IModIdlePathResolver>().As<IModSoundPathResolver>().As<IDaubByColorPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.RegisterController<DaubByColorRoundSideBarController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IDaubByColorCrazyEffectPartView, DaubByColorCrazyEffectPartView>().ExternallyOwned();
