@@ -39,6 +39,9 @@ namespace BB.Bingo.RoomModules.StoryTrail
             builder.Register<IStoryTrailMessageProcessor, StoryTrailMessageProcessor>();
             builder.Register<IStoryTrailCommunicationService, StoryTrailCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<StoryTrailPathResolver>().As<IStoryTrailPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IStoryTrailViewsFactory, StoryTrailViewsFactory>();
+            builder.Register<IStoryTrailWorldViewFactory, StoryTrailWorldViewFactory>();
+            builder.Register<IStoryTrailAnimator, StoryTrailAnimator>();
             builder.RegisterController<StoryTrailMiniGameSummaryController>();
             builder.Register<IStoryTrailCharacterView, StoryTrailCharacterView>().ExternallyOwned();
             builder.Register<IStoryTrailCrossroadComponent, StoryTrailCrossroadComponent>();
@@ -48,6 +51,7 @@ namespace BB.Bingo.RoomModules.StoryTrail
             builder.Register<IStoryTrailMilestoneView, StoryTrailMilestoneView>().ExternallyOwned();
             builder.Register<IStoryTrailMiniGameDisconnectionPopupView, StoryTrailMiniGameDisconnectionPopupView>().ExternallyOwned();
             builder.Register<IStoryTrailMiniGameProgressBarView, StoryTrailMiniGameProgressBarView>().ExternallyOwned();
+            builder.Register<IStoryTrailMiniGameSummaryPopupView, StoryTrailMiniGameSummaryPopupView>().ExternallyOwned();
             builder.Register<IStoryTrailMiniGameView, StoryTrailMiniGameView>().ExternallyOwned();
             builder.Register<IStoryTrailProgressCounterComponent, StoryTrailProgressCounterComponent>();
             builder.Register<IStoryTrailQuestBarView, StoryTrailQuestBarView>().ExternallyOwned();
