@@ -289,7 +289,12 @@ namespace BB.Features.Models.Rewards
         DiceBuyRound = DiceDaub,
         ModRoundEnd = 1421,
         /// <summary>The bingo progressive round summary's collected milestone rewards.</summary>
-        BingoProgressiveCollected = 1501
+        BingoProgressiveCollected = 1501,
+        /// <summary>The pirate round summary's names of its mini-game's small win and tier win rewards.</summary>
+        MinigameTier = PirateSmallWin,
+        MinigameTierCompletion = PirateTierWin,
+        /// <summary>The thanksgiving round summary's name of its rewards.</summary>
+        MODS_THANKSGIVING_SUMMARY = Thanksgiving
 
     }
 }
