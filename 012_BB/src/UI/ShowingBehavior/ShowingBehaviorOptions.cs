@@ -239,6 +239,8 @@ namespace BB.UI.ShowingBehavior
         OpenMainMenu = DeferDelayed,
         NoSound = CloseRunningState,
         // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
-        ShowGameAndInterfaceComponents = ShowActive
+        ShowGameAndInterfaceComponents = ShowActive,
+        // The bee map popup fades the screen while it shows.
+        ShouldFadeScreenTransitionWhileShowing = Fade
     }
 }

@@ -28,6 +28,11 @@ namespace BB.Features.Boosts.Models
         // The lightning boost the women soccer feature bar's timer shows: a kind of its own.
         LightningBoost = 155,
         // The dice boost under the name 014's Dice round summary reads its expiration by.
-        DiceBuffer = DoubleDice
+        DiceBuffer = DoubleDice,
+        // The bee's fast mode under the names 014's Bee widget (FastBee), module controller
+        // (FastGameBoost) and map (BingoBeeBoost) read it by.
+        FastBee = BeeFastMode,
+        FastGameBoost = BeeFastMode,
+        BingoBeeBoost = BeeFastMode
     }
 }

@@ -317,6 +317,13 @@ namespace BB.Features.Models.Rewards
         // The gold coins 014's daily tournament summary scores in by default.
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
-        CollectionItems = CollectionItem
+        CollectionItems = CollectionItem,
+        // The bee's names (014 RoomModules/Bee): its gems and power-ups by older names, the lives it
+        // sells; its bonus items and extra loot are kinds of their own (t2's range).
+        Gem = Gems,
+        Power = Powerups,
+        BingoBeeLives = BeeExtraLives,
+        BonusItems = 1421,
+        ExtraLoot = 1422
     }
 }

@@ -21,6 +21,10 @@ namespace BB.Features.Payments.Models
         /// Distinct from FacebookPurchaseIsPending: this one means the purchase will be refunded.
         /// </summary>
         FacebookPurchaseIsPendingAndWillBeRefunded,
-        FacebookPurchaseIsPending
+        FacebookPurchaseIsPending,
+        // The names 014's bee purchase reads a featured payment's ticket by: a purchase done
+        // (Completed) and one still running, a state of its own (t2's range).
+        PURCHASED = Completed,
+        PURCHASE_IN_PROGRESS = 1421
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Bingo.Common.PriorityItemsService;
 using BB.Bingo.Common.Sounds;
 using BB.Bingo.Room.Common.Boosts;

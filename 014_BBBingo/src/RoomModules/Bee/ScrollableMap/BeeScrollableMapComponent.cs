@@ -202,6 +202,18 @@ namespace BB.Bingo.RoomModules.Bee.ScrollableMap
             _sectionsTable.ContentOffset = new Vector2D(0, ConvertProgressToOffset(Progress.Direct));
         }
 
+        /// <summary>
+        /// Moves the map's content to the offset over the given time; each step raises the
+        /// table's Scroll event, which reports the progress.
+        /// </summary>
+        private void ScrollMap(float offset, int durationMs)
+        {
+            var scrollToBehavior = new InterpolateScrollToBehavior(_sectionsTable.FramePulse);
+            scrollToBehavior.Action.DurationInMilliseconds = durationMs;
+            _sectionsTable.ScrollToBehaviour = scrollToBehavior;
+            _sectionsTable.ScrollTo(new Vector2D(0, offset));
+        }
+
         private static TableModel<BeeScrollableMapSectionViewModel> CreateMapTableModel(int sectionsAmount)
         {
             var sectionModels = new BeeScrollableMapSectionViewModel[sectionsAmount];

@@ -25,6 +25,12 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 		/// <summary>
 		/// Raised on the client when a timer ends, so it sits far away from the server values.
 		/// </summary>
-		TimeCounterFinished = 1000
+		TimeCounterFinished = 1000,
+
+		/// <summary>
+		/// A feature's own action that its custom handler takes (014's bee purchase popup closes on
+		/// it); its number is t2's.
+		/// </summary>
+		CustomFeature = 1421
 	}
 }

@@ -24,7 +24,7 @@ namespace BB.Bingo.RoomModules.Bee.MiniGame.Purchase
         private readonly Func<ControllerBase, BB.Bingo.RoomModules.Bee.MiniGame.Purchase.IBeePurchasePopupCloseActionHandler> _closePurchaseFeatureActionHandlerFactory;
 
         public BeePurchaseFeatureDecorator(
-            Common.IBeeInfoProvider infoProvider,
+            BB.Bingo.RoomModules.Bee.Common.IBeeInfoProvider infoProvider,
             IFeaturedViewProvider featuredViewProvider,
             IFeaturedSystemViewDecorator featuredSystemViewDecorator,
             Func<ControllerBase, IBeePurchasePopupCloseActionHandler> closePurchaseFeatureActionHandlerFactory)
