@@ -241,6 +241,8 @@ namespace BB.UI.ShowingBehavior
         // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
         ShowGameAndInterfaceComponents = ShowActive,
         // The thanksgiving maximized widget popup waits for its assets on show: another name of AwaitShowing.
-        WaitAssetsOnShow = AwaitShowing
+        WaitAssetsOnShow = AwaitShowing,
+        // The bee map popup fades the screen while it shows.
+        ShouldFadeScreenTransitionWhileShowing = Fade
     }
 }

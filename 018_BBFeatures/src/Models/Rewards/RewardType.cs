@@ -335,6 +335,13 @@ namespace BB.Features.Models.Rewards
         CurrencyWithExtraMultiplier = 1406,
         CurrencyWithCalculatedExtraMultiplier = 1407,
         // The thanksgiving milestones' additional reward (a kind of its own).
-        TicketVIPSpin = 1408
+        TicketVIPSpin = 1408,
+        // The bee's names (014 RoomModules/Bee): its gems and power-ups by older names, the lives it
+        // sells; its bonus items and extra loot are kinds of their own (t2's range).
+        Gem = Gems,
+        Power = Powerups,
+        BingoBeeLives = BeeExtraLives,
+        BonusItems = 1421,
+        ExtraLoot = 1422
     }
 }
