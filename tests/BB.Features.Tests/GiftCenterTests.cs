@@ -227,7 +227,7 @@ namespace BB.Features.Tests
                     // The server answers once the inbox is on screen.
                     server.Inbox.SetResult(inbox);
                     // The credits gift is past its unlock time, so it is ready to collect; the power-ups gift still counts down.
-                    Assert.Equal(new[] { "Credits 3 ready", $"{RewardType.Powerups} 0 waits" }, gifts.Shown);
+                    Assert.Equal(new[] { $"{RewardType.Credits} 3 ready", $"{RewardType.Powerups} 0 waits" }, gifts.Shown);
 
                     gifts.Collect(RewardType.Credits);
                     await AgeGateTests.TickUntil(game, () => gifts.Collecting.Count > 0);

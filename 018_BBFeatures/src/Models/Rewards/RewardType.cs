@@ -317,6 +317,13 @@ namespace BB.Features.Models.Rewards
         // The gold coins 014's daily tournament summary scores in by default.
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
-        CollectionItems = CollectionItem
+        CollectionItems = CollectionItem,
+        // Older names 014's round summary reward animations (RoundSummaryRewardsAnimationsFactory) switch on:
+        // the chef ingredients, the collection cards, the cash (credits) currency; a dropped collection
+        // card flies like a card but is a kind of its own.
+        Ingredients = ChefIngredient,
+        CollectionsCards = Collection,
+        Cashe = Credits,
+        CollectionsDrop = 1441
     }
 }

@@ -551,6 +551,10 @@ namespace Monosyne.Scene.V3
             _framePulse.Pulsate(elapsed);
             base.Update(gameTime, parentTransformModel, models);
         }
+
+
+        /// <summary>The container with the id in this subtree (a control's placeholders), or null.</summary>
+        public new ContainerNode this[string id] => FindById<ContainerNode>(id);
     }
 
 

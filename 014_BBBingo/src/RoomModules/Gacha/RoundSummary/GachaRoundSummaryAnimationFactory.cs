@@ -1,4 +1,5 @@
 using BB.Bingo.Room.Common.Sounds;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;

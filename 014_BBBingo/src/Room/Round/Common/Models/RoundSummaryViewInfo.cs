@@ -39,6 +39,15 @@ namespace BB.Bingo.Room.Round.Common.Models
             IncreaseValueForRewardWithType(model.Type, model.Amount, model.ItemId);
         }
 
+        /// <summary>
+        /// The form the summary's rewards factory calls with the capped room points (a float); the
+        /// whole points are added.
+        /// </summary>
+        public void IncreaseValueForRewardWithType(RewardType type, float amount)
+        {
+            IncreaseValueForRewardWithType(type, (long)amount);
+        }
+
         public void IncreaseValueForRewardWithType(
             RewardType type,
             long amount,

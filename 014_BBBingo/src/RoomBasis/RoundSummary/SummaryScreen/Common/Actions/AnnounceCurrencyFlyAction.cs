@@ -26,7 +26,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
         private readonly IFlyRewardView _rewardView;
         private readonly AnnounceCurrencyFlyActionParams[] _movementParams;
 
-        public AnnounceCurrencyFlyAction(RewardType rewardType, IFlyRewardView rewardView, IRoundSummaryView view, IBingoRoomSoundsPlayer soundPlayer, AnnounceCurrencyFlyActionParams[] movementParams) :
+        public AnnounceCurrencyFlyAction(RewardType rewardType, IFlyRewardView rewardView, IRoundSummaryView view, IBingoRoomSoundsPlayer soundPlayer, params AnnounceCurrencyFlyActionParams[] movementParams) :
             base(view, soundPlayer, movementParams.Select(param => param as MovementParams).ToArray(movementParams.Length))
         {
             _rewardType = rewardType;

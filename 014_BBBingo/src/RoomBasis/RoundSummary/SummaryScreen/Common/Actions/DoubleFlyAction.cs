@@ -17,7 +17,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
         private readonly IFlyRewardView _rewardView;
         private readonly IRewardRoundResultViewComponent _componentView;
         private readonly AbstractAction _completeFadingAction;
-        public DoubleFlyAction(IFlyRewardView rewardView, IRewardRoundResultViewComponent toComponentView, IRoundSummaryView view, IBingoRoomSoundsPlayer soundPlayer,  MovementParams[] movementParams) : base(view, soundPlayer, movementParams)
+        public DoubleFlyAction(IFlyRewardView rewardView, IRewardRoundResultViewComponent toComponentView, IRoundSummaryView view, IBingoRoomSoundsPlayer soundPlayer,  params MovementParams[] movementParams) : base(view, soundPlayer, movementParams)
         {
             _rewardView = rewardView;
             FlyObject = _rewardView.Content;

@@ -16,6 +16,15 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
             _animation = new IncreaseRoomPointsAction(amount, progress, component);
         }
 
+        /// <summary>
+        /// The form the summary's rewards factory calls with the room points left in the progress
+        /// (a float); the whole points are taken.
+        /// </summary>
+        public IncreaseRoomXpAction(float amount, CityProgressModel progress, IRoundSummaryView view)
+            : this((long)amount, progress, view)
+        {
+        }
+
         public override void Begin()
         {
             base.Begin();

@@ -17,7 +17,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
             IVipXpFlyRewardView rewardView,
             IRoundSummaryView view,
             IBingoRoomSoundsPlayer soundPlayer,
-            MovementParams[] movementParams)
+            params MovementParams[] movementParams)
             : base(view, soundPlayer, movementParams)
         {
             _rewardView = rewardView;
