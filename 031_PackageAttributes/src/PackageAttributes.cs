@@ -184,6 +184,10 @@ namespace PackageAttributes
         UserLoggedIn                     = Login,
         PopupInventoryCommon             = Inventory,
         PopupCollectionComplete          = CollectionComplete,
+        /// <summary>
+        /// The gacha mini-game's preload at the end of the running round: the bingo packages.
+        /// </summary>
+        RoundRunning_End                 = Bingo,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

@@ -120,6 +120,9 @@ namespace BB.MonosyneExt
         /// Below maxDigits digits the value is shown in full with format, from there on shortened
         /// as BB.Utils.NumberConverter.ToShort does (e.g. 4, "#,0": 1,234 and 12.3K).
         /// </summary>
+        /// <summary>The value always shortened (the big win wheel's wedges): 1234 gives 1.2K.</summary>
+        public static string ToShortenedString(this long value) => BB.Utils.NumberConverter.ToShort(value);
+
         public static string ToShortenedString(this long value, int maxDigits, string format)
         {
             return Math.Abs(value) < Math.Pow(10, maxDigits)

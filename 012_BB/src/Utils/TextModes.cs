@@ -48,6 +48,11 @@ namespace BB.Utils
         // The daub-o-meter's reward table texts: a mode of its own.
         CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3,
         // The secret key mini game's reward texts: a mode of its own.
-        AmountWithIcon = Medium + 4
+        AmountWithIcon = Medium + 4,
+        // The gacha's texts: its mini-game's large reward texts (LargeText), its summary's amounts in
+        // full digits (no K/M/B shortening, as Long) and its reward names with amounts (a mode of its own).
+        Large = LargeText,
+        NoKMB = Long,
+        NameAndAmount = 1447
     }
 }

@@ -17,6 +17,8 @@ namespace Monosyne
         public static class Back
         {
             public static float EaseIn(float t, float start, float change) => start + change * t * t * (2.70158f * t - 1.70158f);
+
+            public static float EaseOut(float t, float start, float change) => start + change * (1 + 2.70158f * (t - 1) * (t - 1) * (t - 1) + 1.70158f * (t - 1) * (t - 1));
         }
 
         public static class Cubic
@@ -34,6 +36,11 @@ namespace Monosyne
         public static class Linear
         {
             public static readonly Func<float, float> LinearOnUnitIntervalDelegate = Utils.Tweeners.Linear.LinearOnUnitIntervalDelegate;
+        }
+
+        public static class Quint
+        {
+            public static float EaseInOnUnitInterval(float t) => t * t * t * t * t;
         }
     }
 }

@@ -239,6 +239,10 @@ namespace BB.UI.ShowingBehavior
         OpenMainMenu = DeferDelayed,
         NoSound = CloseRunningState,
         // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
-        ShowGameAndInterfaceComponents = ShowActive
+        ShowGameAndInterfaceComponents = ShowActive,
+        // The gacha mini-game shows and hides as an always-shown widget; nothing reads it, so it shares ShowActive.
+        ShowAsAlwaysWidget = ShowActive,
+        // The big win's jackpot wheel popup may show during the end of the round; nothing reads it, so it shares the last bits like the names above.
+        AllowDuring = DeferDelayed
     }
 }

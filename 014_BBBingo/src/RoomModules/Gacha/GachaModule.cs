@@ -19,6 +19,7 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Device;
 using BB.Features.Composition.Infra;
+using Ioc;
 using Monosyne.Scene.V3;
 using System.Collections.Generic;
 using System.Threading;

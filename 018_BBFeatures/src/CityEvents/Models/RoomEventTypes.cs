@@ -76,6 +76,8 @@ namespace BB.Features.CityEvents.Models
         LightningIncrementDynamicPromo = 42,
         ModeSale = 43,
         // The name TriviaModule gives the trivia room event whose promo is the trivia increment.
-        Trivia = TriviaIncrement
+        Trivia = TriviaIncrement,
+        // The gacha room event; while it runs the gacha badge keeps its current big prize.
+        Gacha = 1441
     }
 }

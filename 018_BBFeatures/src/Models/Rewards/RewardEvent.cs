@@ -283,7 +283,13 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryMilestonePrize = 1303,
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
-        CreatureRoundCredits = MinionsCreatureRoundCredits
+        CreatureRoundCredits = MinionsCreatureRoundCredits,
+        /// <summary>The gacha round summary's claims: the eggs that overflow the mixer's bar and the mixer's big win.</summary>
+        GachaMixerOverflow = 1441,
+        GachaMixerWin = 1442,
+        /// <summary>The big win round summary's claims: the big win's jackpot and the jackpot wheel's win.</summary>
+        BigWinJackpot = 1443,
+        JackpotWheel = 1444
 
     }
 }

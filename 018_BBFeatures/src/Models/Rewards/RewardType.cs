@@ -324,6 +324,19 @@ namespace BB.Features.Models.Rewards
         Ingredients = ChefIngredient,
         CollectionsCards = Collection,
         Cashe = Credits,
-        CollectionsDrop = 1441
+        CollectionsDrop = 1441,
+        // The gacha room feature's kinds (014 RoomModules/Gacha): the egg its spins and mixer prizes give,
+        // which fills its progress bar (the mini-game reads it as GachaBag, the mixer as Egg, the round
+        // summary as GachaMixerOverflow); its currency prizes fly as Money (the coins) and CreditsHand
+        // (a credits prize of its own); its time prizes show their amount as a duration.
+        GachaEgg = 1443,
+        GachaBag = GachaEgg,
+        Egg = GachaEgg,
+        GachaMixerOverflow = GachaEgg,
+        Money = Coins,
+        CreditsHand = 1442,
+        TimeLimited = 1444,
+        Time = 1445,
+        TimeBoost = 1446
     }
 }

@@ -8,6 +8,7 @@ using BB.Bingo.RoomModules.WheelOfOffers.RoundSummary;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.User.Inventory.Levels;
+using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using Parallel = Monosyne.Actions.Parallel;

@@ -2,6 +2,7 @@ using BB.Assets;
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Round.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Bingo.RoomModules.Gacha.RoundSummary.Views;
 using BB.Features.Models.Rewards;
 using BB.Features.RoundResults.View.Components;

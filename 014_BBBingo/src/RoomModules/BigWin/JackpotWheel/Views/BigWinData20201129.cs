@@ -503,12 +503,12 @@ namespace BB.Bingo.RoomModules.BigWin.JackpotWheel.Models
         /// </summary>
         public readonly int? BiggerPrizePopupMode;
 
-        public JackpotWinPopupViewModel(bool isJackpot, int amount, BigWinType type, int? biggerPrizePopupMode)
+        public JackpotWinPopupViewModel(bool isJackpot, int amount, BigWinType type, int? biggerPrizeModeId)
         {
             IsJackpot = isJackpot;
             Amount = amount;
             Type = type;
-            BiggerPrizePopupMode = biggerPrizePopupMode;
+            BiggerPrizePopupMode = biggerPrizeModeId;
         }
     }
 }

@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Bingo.Room.Common.Promo;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

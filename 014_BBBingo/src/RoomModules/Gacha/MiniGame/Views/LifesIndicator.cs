@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BB.Assets;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Components;
 using Monosyne.Scene.Components;
 using Monosyne.Scene.V3;

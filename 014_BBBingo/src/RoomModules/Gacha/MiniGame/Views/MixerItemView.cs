@@ -1,5 +1,6 @@
 using BB.Assets;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Renderers;
 using Monosyne.Scene.Components;
