@@ -79,6 +79,8 @@ namespace BB.Features.CityEvents.Models
         Trivia = TriviaIncrement,
         // The bingo progressive room events (BingoProgressiveModule registers their promos).
         bingoProgressive = 1501,
-        bingoProgressiveChest = 1502
+        bingoProgressiveChest = 1502,
+        // The gacha room event; while it runs the gacha badge keeps its current big prize.
+        Gacha = 1441
     }
 }

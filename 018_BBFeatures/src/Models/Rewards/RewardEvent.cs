@@ -294,7 +294,13 @@ namespace BB.Features.Models.Rewards
         MinigameTier = PirateSmallWin,
         MinigameTierCompletion = PirateTierWin,
         /// <summary>The thanksgiving round summary's name of its rewards.</summary>
-        MODS_THANKSGIVING_SUMMARY = Thanksgiving
+        MODS_THANKSGIVING_SUMMARY = Thanksgiving,
+        /// <summary>The gacha round summary's claims: the eggs that overflow the mixer's bar and the mixer's big win.</summary>
+        GachaMixerOverflow = 1441,
+        GachaMixerWin = 1442,
+        /// <summary>The big win round summary's claims: the big win's jackpot and the jackpot wheel's win.</summary>
+        BigWinJackpot = 1443,
+        JackpotWheel = 1444
 
     }
 }
