@@ -173,6 +173,10 @@ namespace PackageAttributes
         /// (BNG) with the notifications; the friends sync popups with the lobby's first load.
         /// </summary>
         FriendCenter                     = NewFriendsCenter,
+        /// <summary>
+        /// The tournament bingo-inflow round summary's preload (014 PlayerTournamentViewsFactory).
+        /// </summary>
+        Assets                           = PlayerTournamentRoundSummary,
         NFCTutorialMap                   = NewFriendsCenter,
         BNG                              = Notifications,
         SlideoutNotification             = Notifications,

@@ -10,6 +10,11 @@ namespace BB.Features.PlayerTournament.Analytics
         DeepLink,
         BingoRoom,
         ClientMethod,
-        AuthIndex
+        AuthIndex,
+        // 014's room module opens the tournament from these (sources of their own): the pre-round
+        // bff widget, the pre-round feature badge and the became-participant popup of the round end.
+        PreRoundButton = 1461,
+        BingoLobby = 1462,
+        Paytable = 1463
     }
 }

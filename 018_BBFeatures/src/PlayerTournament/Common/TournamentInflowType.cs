@@ -6,6 +6,11 @@ namespace BB.Features.PlayerTournament.Common
 	public enum TournamentInflowType
 	{
 		DaubToCollect = 1,
-		Bingos = 2
+		Bingos = 2,
+		// 014's room module reads the older names: Limited and BingoButton are the bingo inflow (points per
+		// bingo, one round reward), Unlimited the modifier inflow (points per collected item).
+		Limited = Bingos,
+		BingoButton = Bingos,
+		Unlimited = DaubToCollect
 	}
 }

@@ -6,6 +6,8 @@ namespace BB.Features.PlayerTournament.Views
     public enum BecameParticipantPopupResult
     {
         Close,
-        ShowLeaderBoard
+        ShowLeaderBoard,
+        // The name 014's tournament room module reads: the popup's button that opens the tournament board.
+        GoToTournament = ShowLeaderBoard
     }
 }

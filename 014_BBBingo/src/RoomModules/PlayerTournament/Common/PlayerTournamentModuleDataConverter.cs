@@ -9,6 +9,11 @@ using BB.Features.PlayerTournament.Models;
 using BB.Features.PlayerTournament.Utils;
 using BB.Features.StyleUi;
 using Core.Utils;
+using System.Linq;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.PlayerTournament.Common;
+using BB.MonosyneExt;
+using BB.Utils;
 
 namespace BB.Bingo.RoomModules.PlayerTournament.Common
 {
@@ -39,6 +44,36 @@ namespace BB.Bingo.RoomModules.PlayerTournament.Common
         {
             _styleUiConverter = styleUiConverter;
             _playerTournamentHelper = playerTournamentHelper;
+        }
+
+        /// <summary>
+        /// The city's tournament block. A missing rank keeps the last known one (oldRank), and the
+        /// timer is the end date as a timestamp, as the other room modules' timers.
+        /// </summary>
+        public PlayerTournamentInfoModel ToInfoModel(CityPlayerTournamentDto dto, int? oldRank)
+        {
+            int rank = dto.rank ?? oldRank ?? 0;
+            return new PlayerTournamentInfoModel(dto.tournament_id.ToString(), dto.enabled, dto.add_bff_badge,
+                dto.theme_id, rank, oldRank ?? rank, dto.threshold ?? 0, dto.is_participant, dto.total_points,
+                dto.rank != null, dto.timer?.ToDateTime(),
+                dto.configs.SelectArraySafe(_styleUiConverter.ConvertToConfigsModel), dto.points_by_mode,
+                (TournamentInflowType) dto.inflow_type, dto.is_show_inflow_animation, null);
+        }
+
+        /// <summary>
+        /// A contest run: the end date is its time to finish from now, the rank and score are the
+        /// player's, and the items give the points per item type.
+        /// </summary>
+        public PlayerTournamentInfoModel ToInfoModel(CityContestRunDto dto, int? oldRank, int[] pointsByMode)
+        {
+            int? userRank = dto.user?.rank;
+            int rank = userRank ?? oldRank ?? 0;
+            return new PlayerTournamentInfoModel(dto.runId, true, dto.addBffBadge, dto.themeId, rank, oldRank ?? rank,
+                dto.scoreThreshold ?? 0, dto.participant, dto.user?.score ?? 0, userRank != null,
+                Time.Now.AddMilliseconds(dto.timeToFinishMs),
+                dto.themeConfigs.SelectArraySafe(_styleUiConverter.ConvertToConfigsModel), pointsByMode,
+                _playerTournamentHelper.ConvertToInflowType(dto.inflowType), dto.showInflowAnimation,
+                dto.tournamentItems?.ToDictionary(i => i.type, i => i.points));
         }
 
         public ContestScoreUpdateModel ToContestScoreUpdateModel(ContestScoreUpdateDto dto)

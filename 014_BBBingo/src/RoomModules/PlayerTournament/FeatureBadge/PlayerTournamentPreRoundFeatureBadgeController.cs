@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.RoomBasis.Bff.Common;

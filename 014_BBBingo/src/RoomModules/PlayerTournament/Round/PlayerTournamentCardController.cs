@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.Common.Sounds;

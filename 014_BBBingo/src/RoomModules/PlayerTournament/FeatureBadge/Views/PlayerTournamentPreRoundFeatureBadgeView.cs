@@ -1,3 +1,4 @@
+using BB.MonosyneExt;
 using BB.Assets;
 using BB.MonosyneExt.Utils;
 using Monosyne;
