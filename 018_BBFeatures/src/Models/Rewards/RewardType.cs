@@ -362,6 +362,8 @@ namespace BB.Features.Models.Rewards
         CreditsHand = 1442,
         TimeLimited = 1444,
         Time = 1445,
-        TimeBoost = 1446
+        TimeBoost = 1446,
+        // The name 014's tournament round summary reads for the room's credits rank reward.
+        Chips = Credits
     }
 }
