@@ -239,6 +239,8 @@ namespace BB.UI.ShowingBehavior
         OpenMainMenu = DeferDelayed,
         NoSound = CloseRunningState,
         // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
-        ShowGameAndInterfaceComponents = ShowActive
+        ShowGameAndInterfaceComponents = ShowActive,
+        // The doors mini game fades in and out with the fade settings it sets (like BackgroundFade).
+        MiniGameFade = Fade
     }
 }

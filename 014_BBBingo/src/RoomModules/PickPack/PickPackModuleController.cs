@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using BB.Bingo.Common.Infra;
 using BB.Bingo.Common.Interfaces;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;

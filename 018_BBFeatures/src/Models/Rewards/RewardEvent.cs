@@ -283,7 +283,11 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryMilestonePrize = 1303,
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
-        CreatureRoundCredits = MinionsCreatureRoundCredits
+        CreatureRoundCredits = MinionsCreatureRoundCredits,
+        /// <summary>The doors round summary's names (DoorsStatesFactory): the mini-game's finish
+        /// credits and its won chest rewards.</summary>
+        BonusGameFinish = DoorsCredits,
+        BonusGameWin = DoorsChest
 
     }
 }

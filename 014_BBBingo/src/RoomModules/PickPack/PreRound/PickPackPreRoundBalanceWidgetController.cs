@@ -4,6 +4,7 @@ using BB.Features.SaveUpGame;
 using BB.Features.SaveUpGame.Commands;
 using BB.Bingo.Room.Common.Sounds;
 using BB.Controllers;
+using BB.Assets;
 using BB.Bingo.RoomModules.PickPack.Common;
 using BB.Bingo.RoomModules.PickPack.PreRound.Views;
 using Core;
