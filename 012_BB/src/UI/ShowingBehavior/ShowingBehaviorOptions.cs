@@ -247,6 +247,8 @@ namespace BB.UI.ShowingBehavior
         // The gacha mini-game shows and hides as an always-shown widget; nothing reads it, so it shares ShowActive.
         ShowAsAlwaysWidget = ShowActive,
         // The big win's jackpot wheel popup may show during the end of the round; nothing reads it, so it shares the last bits like the names above.
-        AllowDuring = DeferDelayed
+        AllowDuring = DeferDelayed,
+        // The doors mini game fades in and out with the fade settings it sets (like BackgroundFade).
+        MiniGameFade = Fade
     }
 }

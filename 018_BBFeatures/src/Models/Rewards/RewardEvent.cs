@@ -300,7 +300,11 @@ namespace BB.Features.Models.Rewards
         GachaMixerWin = 1442,
         /// <summary>The big win round summary's claims: the big win's jackpot and the jackpot wheel's win.</summary>
         BigWinJackpot = 1443,
-        JackpotWheel = 1444
+        JackpotWheel = 1444,
+        /// <summary>The doors round summary's names (DoorsStatesFactory): the mini-game's finish
+        /// credits and its won chest rewards.</summary>
+        BonusGameFinish = DoorsCredits,
+        BonusGameWin = DoorsChest
 
     }
 }
