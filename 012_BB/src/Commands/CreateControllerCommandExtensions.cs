@@ -257,5 +257,13 @@ namespace BB.Commands
             ControllerBase parent, TParameters parameters)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
+
+        /// <summary>
+        /// 014's room tutorial module factory names the canvas view.
+        /// </summary>
+        public static TController CreateController<TController>(this ICreateControllerCommand command,
+            IViewContext viewContext, ContainerNode view)
+            where TController : ControllerBase =>
+            command.CreateController<TController>(viewContext: viewContext, canvas: view);
     }
 }

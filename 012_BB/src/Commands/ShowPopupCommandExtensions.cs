@@ -43,6 +43,25 @@ namespace BB.Commands
             return showPopupCommand.CreateAndShowPopupAsync<TView, TResult>(controller.ViewContext, token, afterPopupCreated, showingBehavior, overlaySettings);
         }
 
+        /// <summary>
+        /// The form 014's announcer command calls with a view it has already loaded: the view is
+        /// shown modally after the created callback. The overlay covers only the making of a view
+        /// (as in the flow form), so with the view made none is shown.
+        /// </summary>
+        public static Task<OperationResult<Unit>> CreateAndShowPopupAsync<TView>(
+        this IShowPopupCommand showPopupCommand,
+        IViewContext viewContext,
+        CancellationToken cancellationToken,
+        TView view,
+        Action<TView> afterPopupCreated,
+        IShowingBehavior showingBehavior,
+        OverlaySettings overlaySettings)
+        where TView : IContentViewWithResult<Unit>
+        {
+            afterPopupCreated?.Invoke(view);
+            return showPopupCommand.ShowPopupAsync<Unit>(view, viewContext, cancellationToken, showingBehavior);
+        }
+
         public static Task<OperationResult<T>> ShowPopupAsync<T>(
           this IShowPopupCommand showPopupCommand,
           ControllerBase controller,

@@ -4,6 +4,9 @@ using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.Bingo.Room.Common.Mods.PathFinders;
+using BB.Bingo.Room.Modules.Features.Announcer;
+using BB.Bingo.Room.Modules.Features.CityTitle;
+using BB.Bingo.Room.Modules.Features.FlyAnimator;
 using BB.Bingo.Room.Modules.Features.FreezeDetector;
 using BB.Features.Composition.Infra;
 using Ioc;
@@ -13,7 +16,8 @@ namespace BB.Bingo.Composition
     /// <summary>
     /// Registers the room's shared services that the card and feature modules use: the room's data
     /// and priorities, the cell mods' views, the path finders over the resolvers the feature
-    /// modules add, the mods' sound players and the round freeze detector.
+    /// modules add, the mods' sound players, the round freeze detector, the announcer, the items'
+    /// fly animators and the city title views.
     /// </summary>
     internal class InfrastructureModule : ICompositionModule
     {
@@ -42,6 +46,20 @@ namespace BB.Bingo.Composition
             // One round freeze detector per "Bingo" scope, which the disconnect indicator and the
             // features' cards listen to.
             builder.Register<IRoundFreezeDetector, RoundFreezeDetector>().InstancePerMatchingLifetimeScope("Bingo");
+
+            // The round's announcements (ready, go, round over, power-ups, matches) show in the room
+            // layout's "announcer" node; one shown from a path loads its scene as a view source.
+            builder.Register<IShowAnnouncerCommand, ShowAnnouncerCommand>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.RegisterGeneric(typeof(ViewSource<>)).As(new[] { typeof(IViewSource<>) }).ExternallyOwned();
+
+            // The features' items and cell mods fly with these; the mods' fly views are pooled per
+            // "Bingo" scope.
+            builder.Register<IItemFlyAnimator, CommonItemFlyAnimator>();
+            builder.Register<IItemModFlyAnimator, CommonItemModFlyAnimator>().InstancePerMatchingLifetimeScope("Bingo");
+
+            // The header tables show the city's title through this factory.
+            builder.Register<ICityTitleViewFactory, CityTitleViewFactory>();
         }
     }
 }

@@ -36,6 +36,12 @@ namespace BB.Features.Resources
             where TResource : IContentView;
 
         /// <summary>
+        /// The form 014's announcer command calls: the default download settings.
+        /// </summary>
+        Task<OperationResult<TResource>> CreateAsync<TResource>(string path, CancellationToken token)
+            where TResource : IContentView => ExecuteAsync<TResource>(path, DownloadSettings.Default, token);
+
+        /// <summary>
         /// initialize chooses whether the created view is initialized before it is returned.
         /// </summary>
         Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, bool initialize, DownloadSettings settings, CancellationToken token)

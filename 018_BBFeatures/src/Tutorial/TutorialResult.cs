@@ -11,7 +11,9 @@ namespace BB.Features.Tutorial
         Completed,
         Error,
         // The name of Completed that 017's Facelift lobby flow reads (the first-time map tutorial was shown).
-        Started = Completed
+        Started = Completed,
+        // 014's first-time buy cards tutorial: the controller was stopped before the tutorial started.
+        Aborted = 1521
 
         #endregion
     }

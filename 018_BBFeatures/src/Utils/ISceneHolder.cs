@@ -80,7 +80,11 @@ namespace BB.Features.Utils
         NodeSlots = SlotsMap,
         Advanced = SlotsMap,
         // AuthScopeController hides the scene behind the menu while the session loads.
-        Menu = 12
+        Menu = 12,
+        // 014's room chat tutorial names the bingo room's scene so.
+        BingoSceneID = BingoView,
+        // 014's first-time buy cards tutorial names the bingo room's scene so.
+        Game = BingoView
     }
 
     public enum SearchMode

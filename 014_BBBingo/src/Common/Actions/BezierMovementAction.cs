@@ -21,7 +21,7 @@ namespace BB.Bingo.Common.Actions
 
         public BezierMovementAction(
             AbstractNode objectToMove,
-            MovementParams[] movementParams)
+            params MovementParams[] movementParams)
         {
             _objectToMove = objectToMove;
             _movementParams = movementParams;

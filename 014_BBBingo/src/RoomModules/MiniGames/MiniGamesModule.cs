@@ -1,5 +1,6 @@
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Features.Slots.Reels;
 using BB.Bingo.Room.Modules.Features.Slots.Views;
 using BB.Bingo.RoomModules.MiniGames.BettingGame.Common.Views;
 using BB.Bingo.RoomModules.MiniGames.BettingGame.Monkey;
@@ -58,6 +59,7 @@ namespace BB.Bingo.RoomModules.MiniGames
             
             container.RegisterController<SlotsMiniGamePaytableController>();
             container.RegisterController<SlotsMiniGameReelsController>();
+            container.Register<IReelFactory, ReelFactory>();
             
             // The main slots view gets the room layout view resolved by the "BingoRoomLayout"
             // name, so a registration under that name must exist.

@@ -32,6 +32,13 @@ namespace BB.Features.Ftue.Infrastructure {
         FirstMilestoneNotCompleted = FingerOnFirstMilestoneCities,
         MapTutorialHintPowerupWidget = LobbyPowerupWidget,
         // AuthScopeController's name of the tutorial city's round.
-        Bingo = ScriptedRound
+        Bingo = ScriptedRound,
+        // The first-run step that brings the player online, which 014's room chat tutorial waits
+        // for (no converter names it yet, so it is never pending).
+        TapToOnline = 1521,
+        // 014's first-time city tutorial (RoomModules/FtueTutorial): no pending step, and the buy
+        // cards screen's step.
+        None = Undefined,
+        BuyCards = Bcs
     }
 }

@@ -283,7 +283,11 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryMilestonePrize = 1303,
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
-        CreatureRoundCredits = MinionsCreatureRoundCredits
+        CreatureRoundCredits = MinionsCreatureRoundCredits,
+        // 014's room mini games: the prizes paid at the round's end, and the mini game's own
+        // rewards, claimed at once.
+        RoundEnds = EndRound,
+        BonusGame = BingoMiniGame
 
     }
 }

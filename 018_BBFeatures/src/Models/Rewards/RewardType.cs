@@ -317,6 +317,8 @@ namespace BB.Features.Models.Rewards
         // The gold coins 014's daily tournament summary scores in by default.
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
-        CollectionItems = CollectionItem
+        CollectionItems = CollectionItem,
+        // 014's room mini games name the collection items their bets can win so.
+        HtgCollectionItem = CollectionItem
     }
 }

@@ -28,6 +28,13 @@ namespace BB.Features.Reels.Symbols
 			IsSingle = (SymbolSize.Width == 1) && (SymbolSize.Height == 1);
 		}
 
+		/// <summary>
+		/// The form 014's slots mini game reels call (index and row span): one column wide.
+		/// </summary>
+		public EnumerationSymbol(int index, int height) : this(index, height, 1)
+		{
+		}
+
 		public int Width => SymbolSize.Width;
 		public int Height => SymbolSize.Height;
 

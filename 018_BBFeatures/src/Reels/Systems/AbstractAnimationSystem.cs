@@ -68,6 +68,11 @@ namespace BB.Features.Reels.Systems
             animInfo.ScaledDuration = animInfo.Action.DurationInMilliseconds / timeScale;
         }
 
+        /// <summary>
+        /// The form 014's slots mini game reels call: the action runs at its own speed (scale 1).
+        /// </summary>
+        protected void SetAnimationInfo(Entity entity, AbstractIntervalAction action) => SetAnimationInfo(entity, action, 1);
+
         protected void ResetAnimationInfo(EntityAnimationInfo info)
         {
             info.LastUpdateTime = 0;

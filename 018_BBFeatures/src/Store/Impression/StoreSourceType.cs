@@ -36,6 +36,8 @@ namespace BB.Features.Store.Impression
         CornerExchange,
         // 017's Facelift balance widgets, which name no source of their own.
         Unknown,
-        Default = Unknown
+        Default = Unknown,
+        // 014's room mini games open the store when the balance is short for the bet.
+        Minigame = MiniGameBalanceChecked
     }
 }

@@ -38,6 +38,8 @@ namespace BB.Features.Tutorial.Steps
         FriendsCenterTutorialCompleted = 15101,
         SearchFriendsTutorialCompleted = 15102,
         ChatFriendsTutorialCompleted = 15200,
+        // The room chat tutorial's add-Blitzy-to-friends step (014 RoomModules/Tutorial/Chat).
+        AddBlitzyToFriendsStepId = 15201,
 
         NfcTutorialCompleted = 15300,
         NfcMapTutorialStep = 15301,

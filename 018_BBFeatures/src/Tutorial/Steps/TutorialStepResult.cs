@@ -10,6 +10,9 @@ namespace BB.Features.Tutorial.Steps
         // The names 017's first-time map daily bonus step sets: its result unless skipped, and skipped
         // (the rest of the tutorial is completed).
         Origin = Continue,
-        Skip = StopTutorial
+        Skip = StopTutorial,
+        // The names 014's first-time buy cards screen steps set (skipping ends the tutorial).
+        Completed = Continue,
+        Skipped = StopTutorial
     }
 }

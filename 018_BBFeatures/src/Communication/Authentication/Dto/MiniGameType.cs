@@ -5,6 +5,9 @@ namespace BB.Features.Communication.Authentication.Dto
         Undefined,
         MoleMiner,
         MonkeyShakesTheTree,
-        Slots
+        Slots,
+        // 014's mini game factory names the two betting games so.
+        Monkey = MonkeyShakesTheTree,
+        Mole = MoleMiner
     }
 }

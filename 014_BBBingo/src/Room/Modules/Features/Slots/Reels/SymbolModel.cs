@@ -51,6 +51,11 @@ namespace BB.Bingo.Room.Modules.Features.Slots.Reels
             return null;
         }
 
+        /// <summary>
+        /// The form the reels' animation system calls: the animated view, which holds the "anim" action.
+        /// </summary>
+        public SymbolNode GetSymbol(int id) => GetSymbol(id, true);
+
         public float GetAnimationDuration(int complexId)
         {
             // Returns 0 when the symbol is unknown, has no "anim" action, or that action is not an

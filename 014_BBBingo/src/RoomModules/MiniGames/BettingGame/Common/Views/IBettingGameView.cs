@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using BB.ContentSystem;
 using BB.Bingo.RoomModules.MiniGames.Common.Models;
 using BB.Bingo.RoomModules.MiniGames.Common.Views;
 using Monosyne.Scene.V3;

@@ -1,6 +1,7 @@
 using BB.Assets;
 using BB.Features.Rewards;
 using BB.MonosyneExt;
+using BB.MonosyneExt.Utils;
 using Monosyne.Content;
 using Monosyne.Scene.V3;
 
