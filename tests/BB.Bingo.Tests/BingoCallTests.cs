@@ -39,8 +39,6 @@ namespace BB.Bingo.Tests
                        b.RegisterInstance(Defaults<IUserInfoEventDispatcher>.With(("TotalBingos", (object)bingos)));
                        b.RegisterInstance(Defaults<EventStream.IEventStream>.Create());
                        b.RegisterInstance(Defaults<BB.Features.Rewards.ICollectionItemViewFactory>.Create());
-                       // The cards' asset paths: no class of the cards folder implements them yet.
-                       b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.BingoCards.Common.IBingoCardsPathResolver>.Create());
                    }))
             {
                 await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);

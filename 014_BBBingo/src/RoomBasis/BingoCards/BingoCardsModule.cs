@@ -52,6 +52,7 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.Register<ICardCellFactory, CardCellFactory>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<ICardAnimationViewFactory, CardAnimationViewFactory>();
+            builder.Register<IBingoCardsPathResolver, BingoCardsPathResolver>();
             builder.Register<IBingoCardsStateFactoryRegistrationCommand, BingoCardsStateFactoryRegistrationCommand>();
 
             // A daub on a cell is decided by every strategy in turn, handed over as one array.
