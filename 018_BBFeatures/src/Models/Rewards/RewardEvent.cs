@@ -304,7 +304,11 @@ namespace BB.Features.Models.Rewards
         /// <summary>The doors round summary's names (DoorsStatesFactory): the mini-game's finish
         /// credits and its won chest rewards.</summary>
         BonusGameFinish = DoorsCredits,
-        BonusGameWin = DoorsChest
+        BonusGameWin = DoorsChest,
+        // 014's room mini games: the prizes paid at the round's end, and the mini game's own
+        // rewards, claimed at once.
+        RoundEnds = EndRound,
+        BonusGame = BingoMiniGame
 
     }
 }

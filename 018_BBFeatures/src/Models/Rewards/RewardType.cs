@@ -364,6 +364,8 @@ namespace BB.Features.Models.Rewards
         Time = 1445,
         TimeBoost = 1446,
         // The name 014's tournament round summary reads for the room's credits rank reward.
-        Chips = Credits
+        Chips = Credits,
+        // 014's room mini games name the collection items their bets can win so.
+        HtgCollectionItem = CollectionItem
     }
 }
