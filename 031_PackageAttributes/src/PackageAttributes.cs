@@ -173,6 +173,10 @@ namespace PackageAttributes
         /// (BNG) with the notifications; the friends sync popups with the lobby's first load.
         /// </summary>
         FriendCenter                     = NewFriendsCenter,
+        /// <summary>
+        /// The tournament bingo-inflow round summary's preload (014 PlayerTournamentViewsFactory).
+        /// </summary>
+        Assets                           = PlayerTournamentRoundSummary,
         NFCTutorialMap                   = NewFriendsCenter,
         BNG                              = Notifications,
         SlideoutNotification             = Notifications,
@@ -184,6 +188,10 @@ namespace PackageAttributes
         UserLoggedIn                     = Login,
         PopupInventoryCommon             = Inventory,
         PopupCollectionComplete          = CollectionComplete,
+        /// <summary>
+        /// The gacha mini-game's preload at the end of the running round: the bingo packages.
+        /// </summary>
+        RoundRunning_End                 = Bingo,
 
         // Values the package list names by weight: the sum of the flags above.
         WEIGHT_2 = 2,

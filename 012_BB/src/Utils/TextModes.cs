@@ -50,6 +50,11 @@ namespace BB.Utils
         // The secret key mini game's reward texts: a mode of its own.
         AmountWithIcon = Medium + 4,
         // The pirate round summary's reward box texts: a mode of its own.
-        WithSpace = 1401
+        WithSpace = 1401,
+        // The gacha's texts: its mini-game's large reward texts (LargeText), its summary's amounts in
+        // full digits (no K/M/B shortening, as Long) and its reward names with amounts (a mode of its own).
+        Large = LargeText,
+        NoKMB = Long,
+        NameAndAmount = 1447
     }
 }

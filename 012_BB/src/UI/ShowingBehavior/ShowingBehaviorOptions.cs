@@ -241,6 +241,14 @@ namespace BB.UI.ShowingBehavior
         // The secret key mini-game keeps game and interface views active while it shows (like ActivateScreens).
         ShowGameAndInterfaceComponents = ShowActive,
         // The thanksgiving maximized widget popup waits for its assets on show: another name of AwaitShowing.
-        WaitAssetsOnShow = AwaitShowing
+        WaitAssetsOnShow = AwaitShowing,
+        // The bee map popup fades the screen while it shows.
+        ShouldFadeScreenTransitionWhileShowing = Fade,
+        // The gacha mini-game shows and hides as an always-shown widget; nothing reads it, so it shares ShowActive.
+        ShowAsAlwaysWidget = ShowActive,
+        // The big win's jackpot wheel popup may show during the end of the round; nothing reads it, so it shares the last bits like the names above.
+        AllowDuring = DeferDelayed,
+        // The doors mini game fades in and out with the fade settings it sets (like BackgroundFade).
+        MiniGameFade = Fade
     }
 }

@@ -35,6 +35,11 @@ namespace BB.Features.Boosts.Models
         Progress = ThanksgivingProgress,
         BirdsBoost = ThanksgivingProgress,
         Mods = ThanksgivingProgress,
-        Collect = ThanksgivingProgress
+        Collect = ThanksgivingProgress,
+        // The bee's fast mode under the names 014's Bee widget (FastBee), module controller
+        // (FastGameBoost) and map (BingoBeeBoost) read it by.
+        FastBee = BeeFastMode,
+        FastGameBoost = BeeFastMode,
+        BingoBeeBoost = BeeFastMode
     }
 }
