@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using BB.Assets;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Bff.Common;

@@ -167,6 +167,18 @@ namespace BB.Bingo.RoomModules.CatchAndFire.ScrollableMap
 
         #region Private Event Handler
 
+        /// <summary>
+        /// Moves the map's content to the scroll target's offset over the given time; each step
+        /// raises the table's Scroll event, which reports the progress.
+        /// </summary>
+        private void ScrollMap(int durationMs)
+        {
+            var scrollToBehavior = new InterpolateScrollToBehavior(_sectionsTable.FramePulse);
+            scrollToBehavior.Action.DurationInMilliseconds = durationMs;
+            _sectionsTable.ScrollToBehaviour = scrollToBehavior;
+            _sectionsTable.ScrollTo(new Vector2D(_scrollOffset, 0));
+        }
+
         private void OnMapScroll(Vector2D position)
         {
             double sizeOffset = _isManualScrollEnabled ? _scrollOffset : _scrollThreshold;

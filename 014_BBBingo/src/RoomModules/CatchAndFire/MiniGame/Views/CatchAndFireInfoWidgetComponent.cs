@@ -25,6 +25,13 @@ namespace BB.Bingo.RoomModules.CatchAndFire.MiniGame.Views
 
 		public IRewardsComponent RewardsComponent { get; }
 
+		/// <summary>
+		/// The widget calls StateUtils' state changes in their static form.
+		/// </summary>
+		private static void ToState(IControlComponentHolder holder, string stateId) => holder.ToState(stateId);
+
+		private static Task ToStateAsync(IControlComponentHolder holder, string stateId) => holder.ToStateAsync(stateId);
+
 		public void SetHidingState()
 		{
 			// Hiding an already hidden widget is a no-op, so only the first of several hide calls
