@@ -43,6 +43,8 @@ namespace BB.Features.PowerUps.Models
         // MinionsDaubStrategy's name of the same power-up (its fake-daub press while undaub is active).
         FakeDaub = WildDaub,
         // The name the pyramid summary's generic power-up icon reads.
-        None = NONE
+        None = NONE,
+        // The quick pick 014's dynamic pattern daub strategy checks for: a power-up of its own (t2's range).
+        QuickPick = 1421
     }
 }

@@ -23,5 +23,7 @@ public enum CellPressInitiator {
     CellClick = Player,
     None = Player,
     // MinionsDaubStrategy's name of the manual press (so its comment calls it).
-    NONE = Player
+    NONE = Player,
+    // DynamicPatternDaubStrategy's name of the player's own press (its invalid daub is shown, then undone).
+    UserClick = Player
 }

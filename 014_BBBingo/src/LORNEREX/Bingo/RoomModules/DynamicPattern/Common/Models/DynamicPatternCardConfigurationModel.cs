@@ -14,12 +14,12 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
         public readonly int RequiredFinishSquaresCount;
         public readonly bool CollectedSquaresBarEnabled;
 
-        public DynamicPatternCardConfigurationModel(IList<DynamicPatternSquareModel> squares, bool diagonalMovementEnabled,
-            int cardType, int requiredFinishSquaresCount, bool collectedSquaresBarEnabled)
+        public DynamicPatternCardConfigurationModel(IList<DynamicPatternSquareModel> squares, bool diagonalEnabled,
+            int cardType, int finishSquaresRequired, bool collectedSquaresBarEnabled)
         {
             Squares = squares;
-            DiagonalMovementEnabled = diagonalMovementEnabled;
-            RequiredFinishSquaresCount = requiredFinishSquaresCount;
+            DiagonalMovementEnabled = diagonalEnabled;
+            RequiredFinishSquaresCount = finishSquaresRequired;
             CollectedSquaresBarEnabled = collectedSquaresBarEnabled;
             // cardType is kept only as a binary string padded to at least two digits: 1 becomes
             // "01", 2 becomes "10", 5 stays "101".

@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
         public readonly int Walls;
         public string WallsBinaryValue { get; }
 
-        public DynamicPatternSquareModel(int index, DynamicPatternSquareType type, int walls)
+        public DynamicPatternSquareModel(int index, DynamicPatternSquareType type, int walls = 0)
         {
             Index = index;
             Type = type;
