@@ -29,6 +29,13 @@ namespace BB.Features.Boosts.Models
         LightningBoost = 155,
         // The dice boost under the name 014's Dice round summary reads its expiration by.
         DiceBuffer = DoubleDice,
+        // The thanksgiving room feature's names for its progress boost (014 RoomModules/Thanksgiving:
+        // module controller, mini game, widgets and feature bar).
+        Thanksgiving = ThanksgivingProgress,
+        Progress = ThanksgivingProgress,
+        BirdsBoost = ThanksgivingProgress,
+        Mods = ThanksgivingProgress,
+        Collect = ThanksgivingProgress,
         // The bee's fast mode under the names 014's Bee widget (FastBee), module controller
         // (FastGameBoost) and map (BingoBeeBoost) read it by.
         FastBee = BeeFastMode,

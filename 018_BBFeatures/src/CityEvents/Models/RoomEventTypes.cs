@@ -76,6 +76,11 @@ namespace BB.Features.CityEvents.Models
         LightningIncrementDynamicPromo = 42,
         ModeSale = 43,
         // The name TriviaModule gives the trivia room event whose promo is the trivia increment.
-        Trivia = TriviaIncrement
+        Trivia = TriviaIncrement,
+        // The bingo progressive room events (BingoProgressiveModule registers their promos).
+        bingoProgressive = 1501,
+        bingoProgressiveChest = 1502,
+        // The gacha room event; while it runs the gacha badge keeps its current big prize.
+        Gacha = 1441
     }
 }
