@@ -42,6 +42,7 @@ namespace BB.Bingo.RoomModules.HorseRace
             builder.Register<IHorseRaceBffOverCardSelectionView, HorseRaceBffOverCardSelectionView>().ExternallyOwned();
             builder.Register<IHorseRaceAnalytics, HorseRaceAnalytics>();
             builder.Register<IHorseRaceAnimator, HorseRaceAnimator>();
+            builder.Register<IHorseRaceViewsFactory, HorseRaceViewsFactory>();
             builder.Register<HorseRacePathResolver>().As<IHorseRacePathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IHorseRaceSetupTierRewardsComponentCommand, HorseRaceSetupTierRewardsComponentCommand>();
             builder.Register<IHorseRaceSoundPlayer, HorseRaceSoundPlayer>();
