@@ -43,6 +43,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer
             builder.Register<IModuleControllerFactory, ModuleControllerFactory<WomenSoccerModuleController, IWomenSoccerInfoProvider>>();
             builder.RegisterController<WomenSoccerModuleController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<WomenSoccerPathResolver>().As<IWomenSoccerPathResolver>().As<IModSoundPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IWomenSoccerViewsFactory, WomenSoccerViewsFactory>();
             builder.Register<IWomenSoccerBallKickUnit, WomenSoccerBallKickUnit>();
             builder.Register<IWomenSoccerBoostTimerUnit, WomenSoccerBoostTimerUnit>();
             builder.Register<IWomenSoccerGoalGatesUnit, WomenSoccerGoalGatesUnit>();
