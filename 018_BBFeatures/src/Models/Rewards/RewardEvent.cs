@@ -284,6 +284,10 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
         CreatureRoundCredits = MinionsCreatureRoundCredits,
+        /// <summary>The dice round summary's names (014 RoomModules/Dice): its daub points rewards
+        /// (DiceBuyRound) and the boost rewards of the mod's round end, a role of its own.</summary>
+        DiceBuyRound = DiceDaub,
+        ModRoundEnd = 1421,
         /// <summary>The gacha round summary's claims: the eggs that overflow the mixer's bar and the mixer's big win.</summary>
         GachaMixerOverflow = 1441,
         GachaMixerWin = 1442,
