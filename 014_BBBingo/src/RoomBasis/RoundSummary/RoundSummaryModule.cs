@@ -60,6 +60,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary
 
             builder.Register<IRoundSummaryRewardsListsFactory, RoundSummaryRewardsListsFactory>();
             builder.Register<IStarsProgressAnimationFactory, StarsProgressAnimationFactory>();
+            builder.Register<IRoundSummaryRewardsAnimationsFactory, RoundSummaryRewardsAnimationsFactory>();
             builder.Register<IStarsProgressAnimator, StarsProgressAnimator>();
             builder.Register<ICollectionFlyRewardViewFactory, CollectionFlyRewardViewFactory>();
             builder.Register<IRoundSummaryRewardItemsFactory, RoundSummaryRewardItemsFactory>();
