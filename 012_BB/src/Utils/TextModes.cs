@@ -49,6 +49,8 @@ namespace BB.Utils
         CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3,
         // The secret key mini game's reward texts: a mode of its own.
         AmountWithIcon = Medium + 4,
+        // The pirate round summary's reward box texts: a mode of its own.
+        WithSpace = 1401,
         // The gacha's texts: its mini-game's large reward texts (LargeText), its summary's amounts in
         // full digits (no K/M/B shortening, as Long) and its reward names with amounts (a mode of its own).
         Large = LargeText,

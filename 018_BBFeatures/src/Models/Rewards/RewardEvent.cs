@@ -288,12 +288,27 @@ namespace BB.Features.Models.Rewards
         /// (DiceBuyRound) and the boost rewards of the mod's round end, a role of its own.</summary>
         DiceBuyRound = DiceDaub,
         ModRoundEnd = 1421,
+        /// <summary>The bingo progressive round summary's collected milestone rewards.</summary>
+        BingoProgressiveCollected = 1501,
+        /// <summary>The pirate round summary's names of its mini-game's small win and tier win rewards.</summary>
+        MinigameTier = PirateSmallWin,
+        MinigameTierCompletion = PirateTierWin,
+        /// <summary>The thanksgiving round summary's name of its rewards.</summary>
+        MODS_THANKSGIVING_SUMMARY = Thanksgiving,
         /// <summary>The gacha round summary's claims: the eggs that overflow the mixer's bar and the mixer's big win.</summary>
         GachaMixerOverflow = 1441,
         GachaMixerWin = 1442,
         /// <summary>The big win round summary's claims: the big win's jackpot and the jackpot wheel's win.</summary>
         BigWinJackpot = 1443,
-        JackpotWheel = 1444
+        JackpotWheel = 1444,
+        /// <summary>The doors round summary's names (DoorsStatesFactory): the mini-game's finish
+        /// credits and its won chest rewards.</summary>
+        BonusGameFinish = DoorsCredits,
+        BonusGameWin = DoorsChest,
+        // 014's room mini games: the prizes paid at the round's end, and the mini game's own
+        // rewards, claimed at once.
+        RoundEnds = EndRound,
+        BonusGame = BingoMiniGame
 
     }
 }
