@@ -1,5 +1,4 @@
-using System; using System.Threading.Tasks; using BB.Commands; using BB.Bingo.Common.Commands; using BB.Bingo.Common.Generic; using BB.Bingo.Common.Interfaces; using BB.Bingo.Common.NetworkBundlesContainer; using BB.Bingo.Room.Modules.Common; using BB.Bingo.Room.Common.Events; using BB.Bingo.Room.Common.PriorityService; using BB.Bingo.Room.Common.PriorityService.PrioritySets; using BB.Bingo.RoomModules.HeartsOrSpades.RoundSummary; using BB.Bingo.RoomModules.HeartsOrSpades.Common; using BB.Bingo.RoomModules.HeartsOrSpades.PreRoundBadge; using BB.Bingo.RoomModules.Common;
-using BB.Bingo.RoomModules.HeartsOrSpades.RoundProgressBar;
+using System; using System.Threading.Tasks; using BB.Commands; using BB.Bingo.Common.Commands; using BB.Bingo.Common.Interfaces; using BB.Bingo.Room.Modules.Common; using BB.Bingo.Room.Common.Events; using BB.Bingo.Room.Common.PriorityService; using BB.Bingo.Room.Common.PriorityService.PrioritySets; using BB.Bingo.RoomModules.HeartsOrSpades.RoundSummary; using BB.Bingo.RoomModules.HeartsOrSpades.Common; using BB.Bingo.RoomModules.HeartsOrSpades.PreRoundBadge; using BB.Bingo.RoomModules.HeartsOrSpades.RoundProgressBar;
 using BB.Bingo.Common.PriorityItemsService;
 using BB.Controllers;
 

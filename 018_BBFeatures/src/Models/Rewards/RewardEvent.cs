@@ -287,7 +287,9 @@ namespace BB.Features.Models.Rewards
         /// <summary>The dice round summary's names (014 RoomModules/Dice): its daub points rewards
         /// (DiceBuyRound) and the boost rewards of the mod's round end, a role of its own.</summary>
         DiceBuyRound = DiceDaub,
-        ModRoundEnd = 1421
+        ModRoundEnd = 1421,
+        // The name 014's Lightning round summary claims the mini-game's win rewards by.
+        LightningMiniGame = LightningWin
 
     }
 }

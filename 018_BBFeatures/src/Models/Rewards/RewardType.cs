@@ -318,7 +318,11 @@ namespace BB.Features.Models.Rewards
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
         CollectionItems = CollectionItem,
-        // The name 014's tournament round summary reads for the room's credits rank reward.
-        Chips = Credits
+        // Kinds of their own 014's Lightning mini-game flies or shows in its summary (the boosts' fly
+        // asset, the magic card shown with no item id, the pearl placed in the centre).
+        SuperBoost = 1461,
+        FeatureBoost = 1462,
+        MagicCard = 1463,
+        Pearl = 1464
     }
 }

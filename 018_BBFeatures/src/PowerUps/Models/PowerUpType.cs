@@ -43,6 +43,8 @@ namespace BB.Features.PowerUps.Models
         // MinionsDaubStrategy's name of the same power-up (its fake-daub press while undaub is active).
         FakeDaub = WildDaub,
         // The name the pyramid summary's generic power-up icon reads.
-        None = NONE
+        None = NONE,
+        // The name 014's Lightning power-up controller and its factory read.
+        LightningPowerUp = Lightning
     }
 }

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
-using BB.Bingo.Common.Bff.ViewModel;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods;

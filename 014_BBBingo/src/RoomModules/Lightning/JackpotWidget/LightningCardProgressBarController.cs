@@ -117,7 +117,7 @@ namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
 
             // A completed bar stays attached, since the completion event handed its view to
             // listeners; an unfinished bar is removed.
-            if (IsBarCompleted == false && _barView!.HasParent)
+            if (IsBarCompleted == false && _barView!.HasParent())
             {
                 _barView!.RemoveFromParent();
                 _barView = null;

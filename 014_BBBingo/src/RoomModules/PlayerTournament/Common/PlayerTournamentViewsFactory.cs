@@ -169,13 +169,13 @@ namespace BB.Bingo.RoomModules.PlayerTournament.Common
         }
         
         /// <summary>
-        /// Requires at least one Chips reward in rankRewards and at least one item in
+        /// Requires at least one Credits reward in rankRewards and at least one item in
         /// tournamentRewards; First throws otherwise, before any view is created.
         /// </summary>
         public async Task<OperationResult<ITournamentRewardItemView>> CreateBingoInflowRoundSummaryRewardItemViewAsync(
             IReadOnlyCollection<RewardModel> rankRewards, IReadOnlyCollection<RewardModel> tournamentRewards, CancellationToken token)
         {
-            var creditRankReward = rankRewards.First(r => r.Type == RewardType.Chips);
+            var creditRankReward = rankRewards.First(r => r.Type == RewardType.Credits);
             var tournamentReward = tournamentRewards.First();
             var opResult = await UnitOfWork.TransactionsFacade.CreateAllOrDisposeAsync(
                 () => CreateSoundsViewAsync(token),

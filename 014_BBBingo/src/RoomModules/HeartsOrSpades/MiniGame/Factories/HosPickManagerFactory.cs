@@ -1,5 +1,4 @@
 using BB.Bingo.Common.Managers.Picks;
-using BB.Bingo.Common.Managers.Picks.Common;
 using BB.Bingo.Common.Managers.Picks.MultiPick;
 using BB.Bingo.Common.MiniGame.Timer;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using BB.Assets;
 using BB.Bingo.Common.MiniGame.Common;
 using BB.Bingo.Common.MiniGame.Timer;
 using BB.Bingo.Common.Sounds;
-using BB.Bingo.RoomModules.HeartsOrSpades.MiniGame.MiniGame.StateLogic;
 using BB.Bingo.Room.Common.Mods;
 using BB.Controllers;
 using BB.Features.Utils;

@@ -10,5 +10,7 @@ namespace BB.Bingo.RoomModules.Lightning.Common.Models
         Minor,
         Major,
         Grand,
+        // The name LightningRewardViewFactory reads for a reward that is no jackpot.
+        None = Regular,
     }
 }

@@ -18,7 +18,6 @@ namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
 {
     using Controllers;
     using MonosyneExt;
-    using UIProvider;
     using UI;
 
     /// <summary>
