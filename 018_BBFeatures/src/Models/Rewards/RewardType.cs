@@ -318,6 +318,53 @@ namespace BB.Features.Models.Rewards
         Gold = Coins,
         // The name 014's next-tier-for-puzzle command checks collection item rewards by.
         CollectionItems = CollectionItem,
+        // The lights-on round summary's kinds: the time charge and prize pool fly as collection items,
+        // the time freeze power-up as a power-up (kinds of their own).
+        TimeChargedBy15Sec = 1501,
+        Prizepool = 1502,
+        TimefreezePowerup = 1503,
+        // The pirate mini-game's kinds (014 RoomModules/Pirate): the map piece an item can hold,
+        // gem packs (shown without a text) and the tier completion's small-value wins.
+        MapPiece = 1401,
+        GemPacks = 1402,
+        SmallValue = 1403,
+        // The pirate round summary's aggregation of the mini-game's wins: the summary and theme
+        // entries and the two currencies with an extra multiplier, shown first.
+        Summary = 1404,
+        Theme = 1405,
+        CurrencyWithExtraMultiplier = 1406,
+        CurrencyWithCalculatedExtraMultiplier = 1407,
+        // The thanksgiving milestones' additional reward (a kind of its own).
+        TicketVIPSpin = 1408,
+        // The bee's names (014 RoomModules/Bee): its gems and power-ups by older names, the lives it
+        // sells; its bonus items and extra loot are kinds of their own (t2's range).
+        Gem = Gems,
+        Power = Powerups,
+        BingoBeeLives = BeeExtraLives,
+        BonusItems = 1421,
+        ExtraLoot = 1422,
+        // Older names 014's round summary reward animations (RoundSummaryRewardsAnimationsFactory) switch on:
+        // the chef ingredients, the collection cards, the cash (credits) currency; a dropped collection
+        // card flies like a card but is a kind of its own.
+        Ingredients = ChefIngredient,
+        CollectionsCards = Collection,
+        Cashe = Credits,
+        CollectionsDrop = 1441,
+        // The gacha room feature's kinds (014 RoomModules/Gacha): the egg its spins and mixer prizes give,
+        // which fills its progress bar (the mini-game reads it as GachaBag, the mixer as Egg, the round
+        // summary as GachaMixerOverflow); its currency prizes fly as Money (the coins) and CreditsHand
+        // (a credits prize of its own); its time prizes show their amount as a duration.
+        GachaEgg = 1443,
+        GachaBag = GachaEgg,
+        Egg = GachaEgg,
+        GachaMixerOverflow = GachaEgg,
+        Money = Coins,
+        CreditsHand = 1442,
+        TimeLimited = 1444,
+        Time = 1445,
+        TimeBoost = 1446,
+        // 014's room mini games name the collection items their bets can win so.
+        HtgCollectionItem = CollectionItem,
         // Kinds of their own 014's Lightning mini-game flies or shows in its summary (the boosts' fly
         // asset, the magic card shown with no item id, the pearl placed in the centre).
         SuperBoost = 1461,

@@ -14,6 +14,11 @@ namespace BB.Features.Communication.Authentication.Dto
         PrizeDriveEvent = TopStrip,
         EVENT = TopStrip,
         // The name 014's Dice module reads for the event's top widget (placed in the special-events wrapper).
-        SpecialEvents = TopStrip
+        SpecialEvents = TopStrip,
+        // The names 014's Thanksgiving (Merged: its progress and modes widgets on top) and CatchAndFire
+        // (NativeScroller: its BFF widget; SimpleProgressBar: its top progress widget) modules read.
+        Merged = TopStrip,
+        NativeScroller = RightBffBadge,
+        SimpleProgressBar = TopStrip
     }
 }
