@@ -308,7 +308,9 @@ namespace BB.Features.Models.Rewards
         // 014's room mini games: the prizes paid at the round's end, and the mini game's own
         // rewards, claimed at once.
         RoundEnds = EndRound,
-        BonusGame = BingoMiniGame
+        BonusGame = BingoMiniGame,
+        // The name 014's Lightning round summary claims the mini-game's win rewards by.
+        LightningMiniGame = LightningWin
 
     }
 }
