@@ -257,5 +257,14 @@ namespace BB.Commands
             ControllerBase parent, TParameters parameters)
             where TController : ControllerBase =>
             command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
+
+        /// <summary>
+        /// 014's coloring room module names the canvas parentView (the view context required keeps
+        /// this form apart from the rootPlaceholder one).
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, ContainerNode parentView, IViewContext viewContext, IContainer container = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentView, container: container);
     }
 }

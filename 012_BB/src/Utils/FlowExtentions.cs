@@ -75,5 +75,14 @@ namespace BB.Utils
         {
             return flow.WithTask(() => ActionUtils.StartActionAsync(actionGetter(), framePulse, stopToken));
         }
+
+        /// <summary>
+        /// The form 014's coloring summary runs a step of its own by (an async step under a
+        /// condition): the same as WithTask with a condition.
+        /// </summary>
+        public static Flow WithAction(this Flow flow, Func<Task> action, bool condition, string name = default)
+        {
+            return flow.WithTask(action, condition, name);
+        }
     }
 }

@@ -20,6 +20,8 @@ namespace BB.Features.SaveUpGame
         // The names 014's Dice widgets open the game from: the pre-round widget in the room (InGame)
         // and the event's top widget, a dock item (DynamicDock).
         InGame = BingoRoom,
-        DynamicDock = FeaturedDock
+        DynamicDock = FeaturedDock,
+        // The coloring room badge's name of the room it opens the game from.
+        RoomEvent = BingoRoom
     }
 }

@@ -18,6 +18,8 @@ namespace BB.Features.SaveUpGame
         BCS = HiddenObjects,
         // The names 014's Dice pre-round widget (DiceRoom) and top widget (BagesProgression) open the dice game by.
         DiceRoom = Dice,
-        BagesProgression = Dice
+        BagesProgression = Dice,
+        // The name 014's Craft room badge opens the craft game by.
+        SymbolsInvestment = Craft
     }
 }

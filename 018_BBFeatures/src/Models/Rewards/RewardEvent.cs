@@ -291,7 +291,11 @@ namespace BB.Features.Models.Rewards
         /// <summary>The doors round summary's names (DoorsStatesFactory): the mini-game's finish
         /// credits and its won chest rewards.</summary>
         BonusGameFinish = DoorsCredits,
-        BonusGameWin = DoorsChest
+        BonusGameWin = DoorsChest,
+        /// <summary>The coloring and craft round summaries' names of their daub rewards (the items
+        /// won on the round's cards).</summary>
+        ColoringNormal = ColoringDaub,
+        BuyCardsCraft = CraftDaub
 
     }
 }

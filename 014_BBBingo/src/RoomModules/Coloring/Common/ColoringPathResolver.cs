@@ -6,7 +6,8 @@ using BB.Utils;
 
 namespace BB.Bingo.RoomModules.Coloring.Common
 {
-    internal class ColoringPathResolver : IColoringPathResolver
+    internal class ColoringPathResolver : IColoringPathResolver, IModIdlePathResolver, IModPickPathResolver,
+        IModSoundPathResolver, IModSummaryPathResolver, IOptionalAssetsBundleIdsProvider
     {
         /// <summary>
         /// Array position sets the number in mod-specific file names, e.g. ColoringBig is index 1,

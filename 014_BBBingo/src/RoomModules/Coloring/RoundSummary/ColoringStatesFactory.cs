@@ -8,7 +8,6 @@ using BB.Bingo.RoomModules.Coloring.Common.Models;
 using BB.Features.Coloring.Common.Models;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Models.Rewards;
-using BB.Features.Models.Rewards.Data;
 using BB.Logging;
 using BB.Utils;
 

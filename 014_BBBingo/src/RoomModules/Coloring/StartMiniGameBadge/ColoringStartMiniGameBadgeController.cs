@@ -1,3 +1,4 @@
+using BB.Assets;
 using BB.Bingo.RoomModules.Coloring.Common;
 using BB.Bingo.RoomModules.Coloring.StartMiniGameBadge.Views;
 using BB.Controllers;

@@ -1,11 +1,11 @@
 using BB.Features.Craft.Common.Models;
 
-namespace BB.Bingo.RoomModules.Craft.RoundSummary.Models
+namespace BB.Bingo.RoomModules.Craft.Common.Models
 {
     /// <summary>
     /// Immutable pair of a won item's amount and tier, filled once in the constructor.
     /// </summary>
-    internal class CraftItemModel
+    public class CraftItemModel
     {
         public readonly int Amount;
         public readonly CraftItemType Type;
@@ -14,6 +14,13 @@ namespace BB.Bingo.RoomModules.Craft.RoundSummary.Models
         {
             Amount = amount;
             Type = type;
+        }
+
+        /// <summary>
+        /// The form the round summary's states factory calls: the kind first.
+        /// </summary>
+        public CraftItemModel(CraftItemType type, int amount) : this(amount, type)
+        {
         }
     }
 }
