@@ -1,4 +1,5 @@
 using BB.Bingo.Room.Common.Sounds;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
@@ -7,6 +8,7 @@ using BB.Bingo.RoomModules.WheelOfOffers.RoundSummary;
 using BB.Features.Models.Rewards;
 using BB.Features.Rewards;
 using BB.Features.User.Inventory.Levels;
+using BB.MonosyneExt;
 using BB.MonosyneExt.Utils;
 using Monosyne.Actions;
 using Parallel = Monosyne.Actions.Parallel;
