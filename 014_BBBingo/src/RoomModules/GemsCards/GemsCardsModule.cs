@@ -8,6 +8,7 @@ using BB.Bingo.RoomModules.GemsCards.BuyCardsScreen.ProgressBar;
 using BB.Bingo.RoomModules.GemsCards.BuyCardsScreen.RackIndicatorBadge;
 using BB.Bingo.RoomModules.GemsCards.Common;
 using BB.Bingo.RoomModules.GemsCards.Common.Communication.Analytics;
+using BB.Bingo.RoomModules.GemsCards.Common.Communication.Api;
 using BB.Bingo.RoomModules.GemsCards.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.GemsCards.Common.Communication.Services;
 using BB.Bingo.RoomModules.GemsCards.MiniGame;
@@ -54,6 +55,8 @@ namespace BB.Bingo.RoomModules.GemsCards
             builder.Register<IGemsCardsCommunicationService, GemsCardsCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IGemsCardsAnimator, GemsCardsAnimator>();
             builder.Register<IGemsCardsMiniGameFactory, GemsCardsMiniGameFactory>();
+            builder.Register<GemsCardsMiniGame>().ExternallyOwned();
+            builder.Register<IGemsCardsMiniGameViewsFactory, GemsCardsMiniGameViewsFactory>();
             builder.Register<IGemsCardsPickManagerFactory, GemsCardsPickManagerFactory>();
             builder.Register<IGemsTilesWinningService, GemsTilesWinningService>();
             builder.Register<IGemsCardComponent, GemsCardComponent>();
