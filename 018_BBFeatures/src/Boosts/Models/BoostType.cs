@@ -28,6 +28,18 @@ namespace BB.Features.Boosts.Models
         // The lightning boost the women soccer feature bar's timer shows: a kind of its own.
         LightningBoost = 155,
         // The dice boost under the name 014's Dice round summary reads its expiration by.
-        DiceBuffer = DoubleDice
+        DiceBuffer = DoubleDice,
+        // The thanksgiving room feature's names for its progress boost (014 RoomModules/Thanksgiving:
+        // module controller, mini game, widgets and feature bar).
+        Thanksgiving = ThanksgivingProgress,
+        Progress = ThanksgivingProgress,
+        BirdsBoost = ThanksgivingProgress,
+        Mods = ThanksgivingProgress,
+        Collect = ThanksgivingProgress,
+        // The bee's fast mode under the names 014's Bee widget (FastBee), module controller
+        // (FastGameBoost) and map (BingoBeeBoost) read it by.
+        FastBee = BeeFastMode,
+        FastGameBoost = BeeFastMode,
+        BingoBeeBoost = BeeFastMode
     }
 }

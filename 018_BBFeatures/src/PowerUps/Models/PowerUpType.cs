@@ -45,6 +45,8 @@ namespace BB.Features.PowerUps.Models
         // DaubByColorDaubStrategy's name of the same power-up (undaub blocks its presses).
         undaub = WildDaub,
         // The name the pyramid summary's generic power-up icon reads.
-        None = NONE
+        None = NONE,
+        // The pirate room feature's name of its power-up (014 RoomModules/Pirate PiratePowerUpController).
+        Bomb = Pirate
     }
 }
