@@ -17,6 +17,7 @@ using BB.Slots.Common.Info;
 using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Services;
 using BB.Slots.Composition;
+using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
 using Core;
 using BB.Features.Composition.Infra;
@@ -36,6 +37,9 @@ namespace BB.Slots.Tests
     /// </summary>
     internal sealed class SlotScope : IDisposable
     {
+        /// <summary>The game's dynamic config: the machine's timeout.</summary>
+        private const string Config = "slots:\n  machine_timeout_ms: 5000\n";
+
         public readonly IContainer Root = new AutofacContainer();
         public readonly IContainer Authenticated;
         public readonly IContainer Scope;
@@ -53,20 +57,51 @@ namespace BB.Slots.Tests
                 UserInventory = new UserInventoryModel { Coins = coins },
                 CityLevels = new System.Collections.Generic.Dictionary<int, CityProgressModel> { { cityId, new CityProgressModel { Level = 1 } } }
             };
-            Root.CreateBuilder().Build();
-            // The signed-in player's scope the slots game runs in.
+            // The game's composition: its infrastructure and 018's framework and feature modules in the
+            // root container, with the game, its frame pulse, event aggregator,
+            // event stream, thread guard and thread environments as the game registers them (one thread
+            // on the engine stand-in).
+            var root = Root.CreateBuilder();
+            new BB.Features.Composition.InfrastructureModule().Load(root);
+            foreach (var module in new BB.Features.Composition.FrameworkModules().Modules.Concat(new BB.Features.FeaturesModules().Modules))
+            {
+                module.Load(root);
+            }
+
+            var thread = new Monosyne.Threading.CurrentThreadEnvironment();
+            root.RegisterInstance<Game>(Game);
+            root.RegisterInstance(Game.FramePulse).Keyed(BB.Environment.Pulsers.GamePulser);
+            root.RegisterInstance(new BB.GameEventAggregator());
+            // The analytics event stream, off as its settings start.
+            root.RegisterInstance<global::EventStream.IEventStream>(new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null));
+            root.RegisterInstance<BB.Utils.IThreadGuard>(new BB.Utils.ThreadGuard(thread));
+            foreach (var name in new[] { BB.Environment.Threads.Main, BB.Environment.Threads.Game, BB.Environment.Threads.Loading })
+            {
+                root.RegisterInstance<Monosyne.Threading.IThreadEnvironment>(thread).Keyed(name);
+            }
+
+            // The game's dynamic config as the server hands it (the game keeps the first one loaded).
+            var config = global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(),
+                new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Config)));
+            root.RegisterInstance(config).As<global::DynamicConfig.IDynamicConfig>();
+            // What the test gives from outside the game's code (the platform, the views, ...).
+            outside?.Invoke(root);
+            root.Build();
+            // The signed-in player's scope the slots game runs in, with the modules of the player's
+            // scope (AuthScopeModules) that the machine's rewards go through.
             Authenticated = Root.OpenScope("Authenticated", builder =>
             {
+                foreach (var module in new BB.App.Composition.AuthScopeModules(config).Modules)
+                {
+                    module.Load(builder);
+                }
+
+                // The server's login answer (a guest's session) and the player's game session.
+                builder.RegisterInstance(new ServerSession("s", 1, "t", new BB.Features.OneReward.OneRewardInfo(), DateTime.UtcNow, "", false, "", "", 7));
                 builder.RegisterInstance(Session);
-                builder.RegisterInstance<Game>(Game);
                 builder.RegisterInstance<IResponseDataCollector>(Collected);
                 builder.RegisterInstance<IErrorHandler>(Errors);
                 builder.RegisterDelegate<IOverlayFactory>(c => new NoOverlay());
-                builder.Register<IControllerFactory, ControllerFactory>();
-                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
-                builder.RegisterInstance(new NoRewards()).As<IRewardsManager>().As<IRewardsHandler>();
-                new BB.Features.Slots.Composition.SlotsModule().Load(builder);
-                outside?.Invoke(builder);
             });
 
             Scope = Authenticated.OpenScope("Slot", b =>
@@ -122,31 +157,6 @@ namespace BB.Slots.Tests
         public void Handle(ReportableError error) => Codes.Add(error.ErrorCode);
         public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
         public Task HandleWithErrorPopupAsync(ReportableError error, IViewContext viewContext, CancellationToken token, string message) { Codes.Add(error.ErrorCode); return Task.CompletedTask; }
-    }
-
-    /// <summary>
-    /// The game's rewards as the machine's components see them, in place of 018's rewards, whose
-    /// repository and dispatcher are still left out there and whose handler nothing implements
-    /// yet: no reward is pending, and handling one does nothing.
-    /// </summary>
-    internal sealed class NoRewards : IRewardsManager, IRewardsHandler
-    {
-        private static readonly RewardModel[] None = new RewardModel[0];
-        public IEnumerable<RewardModel> ClaimAll(RewardType type) => None;
-        public IEnumerable<RewardModel> ClaimAll(RewardType[] types) => None;
-        public IEnumerable<RewardModel> ClaimAll(RewardEvent rewardEvent) => None;
-        public IEnumerable<RewardModel> ClaimAll(RewardEvent[] rewardEvents) => None;
-        public IEnumerable<RewardModel> ClaimAll(RewardEvent rewardEvent, RewardType type, RewardCollectedDispatchingMode dispatchingMode = RewardCollectedDispatchingMode.ForEach) => None;
-        public IEnumerable<RewardModel> ClaimAll(RewardEvent[] rewardEvents, RewardType type, RewardCollectedDispatchingMode dispatchingMode = RewardCollectedDispatchingMode.ForEach) => None;
-        public IEnumerable<RewardModel> ClaimRewards(IEnumerable<RewardModel> rewards) => None;
-        public IEnumerable<RewardModel> List(RewardEvent rewardEvent) => None;
-        public IEnumerable<RewardModel> List(RewardType rewardType) => None;
-        public IEnumerable<RewardModel> List() => None;
-        public IEnumerable<RewardModel> List(long[] ids) => None;
-        public Task HandleAsync(ControllerBase controller, long[] rewardIds, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
-        public Task HandleAsync(ControllerBase controller, RewardModel[] rewards, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
-        public Task HandleAsync(ControllerBase controller, RewardEvent rewardEvent, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
-        public Task HandleAsync(ControllerBase controller, RewardType rewardType, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => Task.CompletedTask;
     }
 
     /// <summary>No overlay is shown on the engine stand-in.</summary>

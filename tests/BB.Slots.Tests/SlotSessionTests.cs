@@ -89,8 +89,6 @@ namespace BB.Slots.Tests
                 b.RegisterInstance<IDeviceInfo>(new Phone());
                 b.RegisterInstance(new NavigationStack());
                 b.RegisterInstance<Monosyne.Input.AbstractTouchTranslator>(new Monosyne.Input.GesturesTranslator(null, null, default));
-                b.RegisterInstance(DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(),
-                    new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes("slots:\n  machine_timeout_ms: 5000\n")))).As<IDynamicConfig>();
                 b.RegisterInstance<IMessagingService>(messaging).Keyed("IMessagingService");
                 b.RegisterInstance<ICitiesRepository>(new Cities());
                 b.Register<ICityMapper, CityMapper>();
@@ -119,9 +117,11 @@ namespace BB.Slots.Tests
                     .WithCanvas(canvas).Build();
                 game.AddController(city);
 
-                // The engine runs frames until the machine's model is in; the test stops there, before
-                // the preloader builds the machine's components (they need the game's popups, featured
-                // system and feed sharing, which this scope does not hold).
+                // The engine runs frames until the machine's model is in; the test stops there. The
+                // preloader then builds the machine's components: SlotPopupsComponent's out-of-coins
+                // popup goes through the lobby's featured system, whose action handlers reach most of
+                // the app (017's AppModules, still left out, and the Android host's payments and
+                // Facebook), so the machine does not start here yet.
                 var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
                 var started = DateTime.UtcNow;
                 while (holder.SlotDataModel == null && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))

@@ -28,7 +28,9 @@ namespace BB.Features.Composition
         {
             get
             {
-                yield return new CommonAssetsModule();
+                // The assets folder's module (common views, the asset converter and commands); the
+                // name alone would bind to this namespace's older copy, which holds only the views.
+                yield return new Assets.Composition.CommonAssetsModule();
 
                 // Must come before ApiModule. ApiModule decorates IRequestConveyor and
                 // IAuthenticatedSessionFactory, and those are registered for decorating in
