@@ -108,7 +108,8 @@ namespace BB.App.Tests
                     var closed = new BB.Features.DailyBonus.Events.DailyBonusClosedEvent();
                     var launcher = Assert.Single(map.Resolve<BB.Features.Infra.IMapPanelFeatureLauncher[]>(), l => l.CheckConditions(closed, out _));
                     await launcher.LaunchAsync(closed, null);
-                    Assert.Equal(TutorialResult.Completed, await tutorial.Result.WaitAsync(TimeSpan.FromSeconds(10)));
+                    await AgeGateTests.TickUntil(game, () => tutorial.Result.IsCompleted);
+                    Assert.Equal(TutorialResult.Completed, await tutorial.Result);
                     Assert.True(tutorialConfig.Config.IsTutorialLobbyStepShown);
                 }
             }
@@ -189,7 +190,8 @@ namespace BB.App.Tests
                     await AgeGateTests.TickUntil(game, () => cityButton.FindById<ContainerNode>("tooltip_root") != null);
                     Assert.False(run.IsCompleted);
                     scope.Resolve<IMapTutorialWorkflowManager>().ReportPostcardOpening();
-                    Assert.True(await run.WaitAsync(TimeSpan.FromSeconds(10)));
+                    await AgeGateTests.TickUntil(game, () => run.IsCompleted);
+                    Assert.True(await run);
                     Assert.Null(cityButton.FindById<ContainerNode>("tooltip_root"));
                     await AgeGateTests.TickUntil(game, () => completed.Count > 0);
                     Assert.Equal(new[] { TutorialStepId.First }, completed);
