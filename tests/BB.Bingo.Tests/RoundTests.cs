@@ -406,6 +406,7 @@ namespace BB.Bingo.Tests
             RegisterNode(RoomLayoutIds.CardXpAnimationsCanvas, new ReferenceRenderNode(game));
             RegisterNode("mod_animations", new ReferenceRenderNode(game));
             RegisterNode("cancel_button", new ContainerNode(game));
+            RegisterNode("user_list", new ContainerNode(game));
             BackgroundSpriteExt = new SpriteNode(game);
         }
 

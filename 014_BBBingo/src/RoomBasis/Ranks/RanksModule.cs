@@ -38,6 +38,9 @@ namespace BB.Bingo.RoomBasis.Ranks
 
         public void Load(ContainerBuilder builder)
         {
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<RanksModuleController, IRanksInfoProvider>>();
+            builder.RegisterController<RanksModuleController>();
+
             // One provider per "Bingo" scope serves both as the ranks info source and as a module
             // collector.
             builder.Register<RanksInfoProvider>()
@@ -60,10 +63,12 @@ namespace BB.Bingo.RoomBasis.Ranks
             builder.RegisterController<RankCollapsedController>();
             builder.RegisterController<RankExpandedController>();
 
-            builder.RegisterContentView<IAchievementBadgeView, AchievementBadgeView>();
+            // The badge and rank item views are loaded by their paths (RankItemViewFactoryBase), so
+            // they have no scene resource of their own to register.
+            builder.Register<IAchievementBadgeView, AchievementBadgeView>().ExternallyOwned();
             builder.RegisterContentView<IRankCollapsedView, RankCollapsedView>();
             builder.RegisterContentView<IRankExpandedView, RankExpandedView>();
-            builder.RegisterContentView<IRankItemView, RankItemView>();
+            builder.Register<IRankItemView, RankItemView>().ExternallyOwned();
             builder.RegisterContentView<IRankTopItemMobileView, RankTopItemMobileView>();
             builder.RegisterContentView<IRankListPopupMobile, RankListPopupMobile>();
             builder.RegisterContentView<IBingoRanksStateView, BingoRanksStateView>();
@@ -79,7 +84,8 @@ namespace BB.Bingo.RoomBasis.Ranks
                 builder.Register<IWinnerStrategy, WinnerStrategyMobile>();
                 builder.Register<ITopRankAddingItemStrategy, OverRoomTopRankAddingItemStrategy>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
-                builder.RegisterController<RankTabsMobileController>();
+                // The leader board creates its tabs controller as RankTabsControllerBase.
+                builder.RegisterController<RankTabsMobileController>().As<RankTabsControllerBase>();
             }
             else
             {
@@ -89,7 +95,7 @@ namespace BB.Bingo.RoomBasis.Ranks
                 builder.Register<IWinnerStrategy, WinnerStrategyNotMobile>();
                 builder.Register<ITopRankAddingItemStrategy, TopRankAddingItemStrategy>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
-                builder.RegisterController<RankTabsController>()
+                builder.RegisterController<RankTabsController>().As<RankTabsControllerBase>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             }
         }

@@ -66,11 +66,14 @@ namespace BB.Bingo.RoomBasis.RoundSummary
             builder.Register<IRoundSummaryRewardItemsFactory, RoundSummaryRewardItemsFactory>();
 
             builder.RegisterContentView<IRoundSummaryView, RoundSummaryView>();
-            builder.RegisterContentView<IRoundSummaryPlayablePartialView, RoundSummaryPlayablePartialView>();
+            // The playable partial view and the collection fly reward view are loaded by their paths
+            // (the mods' summary path, CollectionFlyRewardViewFactory), so they have no scene resource
+            // of their own to register.
+            builder.Register<IRoundSummaryPlayablePartialView, RoundSummaryPlayablePartialView>().ExternallyOwned();
             builder.RegisterContentView<IRoundSummaryRewardsListView, RoundSummaryRewardsListView>();
             builder.RegisterContentView<IRoundSummaryFrameStateView, RoundSummaryFrameStateView>();
             builder.RegisterContentView<IAnnouncerAnimView, AnnouncerAnimView>();
-            builder.RegisterContentView<ICollectionFlyRewardView, CollectionFlyRewardView>();
+            builder.Register<ICollectionFlyRewardView, CollectionFlyRewardView>().ExternallyOwned();
             builder.RegisterContentView<IFlyRewardView, FlyRewardView>();
             builder.RegisterContentView<IRewardAmountView, RewardAmountView>();
             builder.RegisterContentView<ICollectionCompleteStateView, CollectionCompleteStateView>();

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Assets;
+using BB.Bingo.Room.Common.Communication;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.Common.Services;
+using BB.Messaging;
+using BB.Bingo.RoomBasis.Ranks;
+using BB.Bingo.RoomBasis.Ranks.Common.Models;
+using BB.Bingo.RoomBasis.RoundSummary;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout;
+using BB.Commands;
+using BB.Controllers;
+using BB.Device;
+using BB.Features.City;
+using BB.Features.City.Models;
+using BB.Features.City.Tiers;
+using BB.Features.User.Avatar.Views;
+using ContentSystem.Scenes;
+using Ioc;
+using Monosyne;
+using Monosyne.Scene.V3;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class RanksTests
+    {
+        [Fact]
+        public async Task The_round_winners_the_server_sends_take_the_top_places_of_the_rank_board()
+        {
+            var server = new RoomServer();
+            var board = new RankBoard();
+            var game = new BB.Features.Communication.GameSession
+            {
+                UserProfile = new BB.Features.User.Models.UserProfileModel { UserId = "7" },
+                UserInventory = new BB.Features.User.Models.UserInventoryModel(),
+                GameInfo = new BB.Features.Models.GameInfoModel()
+            };
+            // The city level's rank payouts, as the city's tiers give them.
+            var level = new CityLevelInfo { RanksRewards = new[] { new RankRewardsModel(300, 30), new RankRewardsModel(200, 20), new RankRewardsModel(100, 10) } };
+            var city = Defaults<ICityFacade>.With(("TiersInfo", Defaults<ITiersInfo>.With(("GetCurrentTier", Defaults<ITier>.With(("GetCurrentCityLevel", level)))))
+                , ("City", new CityModel { Id = 1, Name = "Test City" }));
+            using (var room = new BingoScope(server, b =>
+            {
+                // The ranks and the round summary (whose rank state RanksModule adds) as BingoModules composes them.
+                new RoundSummaryModule().Load(b);
+                new RanksModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                b.RegisterInstance(game);
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => city, game));
+                b.RegisterInstance<IUiFactory>(new RankViews(board));
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.AchievementBadges.IAchievementBadgeProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.AchievementBadges.IAchievementBadgePathResolver>.Create());
+                b.RegisterInstance(Defaults<BB.Features.User.Avatar.IUserAvatarViewModelFactory>.Create());
+                b.RegisterInstance(Defaults<IUserAvatarViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Inventory.UserInfo.Country.IFlagViewFactory>.Create());
+                // The game's popups (the rank list opens in one): no popup is shown here.
+                b.RegisterInstance(Defaults<IShowPopupCommand>.Create());
+                b.RegisterInstance(new ViewContextFactory((view, tag) => Defaults<IViewContext>.Create()));
+                b.RegisterInstance<Core.Threading.IThreadEnvironment>(BB.Environment.ThreadEnvironment.CreateFromCurrentContext());
+            }))
+            {
+                board.Game = room.Game;
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+
+                // The room's module lifecycle opens the ranks module by its id, as it does for every module.
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters("ranks"), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+                Assert.Equal(3, board.TopPlaceItems.Count);
+
+                // The round's winners as the server's room update lists them: players 12 (first) and 7, the player (third).
+                server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel
+                {
+                    GAME_WINNER_LIST = new[] { new BingoWinnerUserDataModel { user_data_id = 12, user_data_rank = 1 }, new BingoWinnerUserDataModel { user_data_id = 7, user_data_rank = 3 } }
+                });
+
+                Assert.Equal(new[] { (12, 1, 300), (7, 3, 100) }, board.Filled.Select(u => (u.Id, u.Rank, u.Coins)));
+                // The room closes its controllers before its layout goes.
+                root.Dispose();
+            }
+        }
+
+        /// <summary>The rank board as the room shows it (its scene is not part of the game's code): it keeps the top places it is given.</summary>
+        private sealed class RankBoard : IRankView, ITopLayoutPresenter
+        {
+            public Game Game;
+            public readonly List<RankUser> Filled = new List<RankUser>();
+            private ContainerNode _content;
+
+            public ContainerNode Content => _content ?? (_content = new ContainerNode(Game));
+            public event Action TopPlaceButtonClicked = () => { };
+            public event Action<IReadOnlyList<RankPanelItemModel>> OnItemsRemoved = i => { };
+            public IReadOnlyList<IRankItemView> TopPlaceItems { get; private set; } = new IRankItemView[0];
+            public ContainerNode UserListPlaceholder => Content;
+            public ITopLayoutPresenter TopLayoutPresenter => this;
+            public int TopListLayoutBoundsHeight => 0;
+            public ContainerNode UnderRankPlaceholder => Content;
+            public IReadOnlyList<AbstractNode> LayoutNodes => new AbstractNode[0];
+            public IReadOnlyList<RankPanelItemModel> LayoutItems => new RankPanelItemModel[0];
+            public void SetTopItemsViews(IReadOnlyList<IRankItemView> items) => TopPlaceItems = items;
+            public void ResetTopPlaces(IReadOnlyList<RankRewardsModel> ranksRewards, bool withBffProgress) => Filled.Clear();
+            public void FillTopPlace(RankUser user, IUserAvatarView userAvatarView, ContainerNode flagView, bool animated = true) => Filled.Add(user);
+            public bool TryAddItem(RankPanelItemModel itemModel) => true;
+            public bool TryRemoveItem(RankPanelItemModel itemModel) => true;
+            public bool TryRemoveSpace(RankPanelItemModel itemModel) => true;
+            public bool TrySpaceAllocationForItem(RankPanelItemModel itemModel) => true;
+            public bool TryAddToTopLayotuItem(RankPanelItemModel itemModel) => true;
+            public bool TryAllocationSpaceToTopLayoutItem(RankPanelItemModel itemModel) => true;
+            public bool TryRemoveItemFromTopLayout(RankPanelItemModel itemModel) => true;
+            public bool TryRemoveSpaceFromTopLayout(RankPanelItemModel itemModel) => true;
+            public IReadOnlyList<IRankItemView> GetTopLayoutItems() => TopPlaceItems;
+            public Task HideRankTopPlacesAsync() => Task.CompletedTask;
+            public Task ShowRankTopPlacesAsync() => Task.CompletedTask;
+            public Task HideRankTopPlacesInTurnAsync(CancellationToken stopToken) => Task.CompletedTask;
+            public Task ShowRankTopPlacesInTurnAsync(CancellationToken stopToken) => Task.CompletedTask;
+            public void DisableTopRankButtons() { }
+            public void EnableTopRankButtons() { }
+            public bool IsDisposed => false;
+            public void Dispose() { }
+            public T AddOwnership<T>(T obj) where T : IDisposable => obj;
+            public T RemoveOwnership<T>(T obj) where T : IDisposable => obj;
+        }
+
+        /// <summary>The game's view factory with the room's rank board; any other view is a blank stand-in.</summary>
+        private sealed class RankViews : IUiFactory
+        {
+            private readonly RankBoard _board;
+            public RankViews(RankBoard board) => _board = board;
+            public TView Create<TView>(bool initialize = true) where TView : IContentView
+                => typeof(TView) == typeof(IRankView) ? (TView)(object)_board : Defaults<IUiFactory>.Create().Create<TView>(initialize);
+            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
+            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+        }
+    }
+}
