@@ -265,6 +265,15 @@ namespace BB.Commands
             IViewContext viewContext, ContainerNode view)
             where TController : ControllerBase =>
             command.CreateController<TController>(viewContext: viewContext, canvas: view);
+
+        /// <summary>
+        /// 014's coloring room module names the canvas parentView (the view context required keeps
+        /// this form apart from the rootPlaceholder one).
+        /// </summary>
+        public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
+            ControllerBase thisController, ContainerNode parentView, IViewContext viewContext, IContainer container = null)
+            where TController : ControllerBase =>
+            command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentView, container: container);
     }
 
     /// <summary>

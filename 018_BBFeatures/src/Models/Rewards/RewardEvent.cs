@@ -310,7 +310,11 @@ namespace BB.Features.Models.Rewards
         RoundEnds = EndRound,
         BonusGame = BingoMiniGame,
         // The name 014's Lightning round summary claims the mini-game's win rewards by.
-        LightningMiniGame = LightningWin
+        LightningMiniGame = LightningWin,
+        /// <summary>The coloring and craft round summaries' names of their daub rewards (the items
+        /// won on the round's cards).</summary>
+        ColoringNormal = ColoringDaub,
+        BuyCardsCraft = CraftDaub
 
     }
 }

@@ -48,6 +48,8 @@ namespace BB.Features.PowerUps.Models
         None = NONE,
         // The pirate room feature's name of its power-up (014 RoomModules/Pirate PiratePowerUpController).
         Bomb = Pirate,
+        // The quick pick 014's dynamic pattern daub strategy checks for: a power-up of its own (t2's range).
+        QuickPick = 1421,
         // The name 014's Lightning power-up controller and its factory read.
         LightningPowerUp = Lightning
     }
