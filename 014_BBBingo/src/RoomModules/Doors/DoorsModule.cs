@@ -3,10 +3,13 @@ using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Doors.BuyCardIndicator;
 using BB.Bingo.RoomModules.Doors.Common;
 using BB.Bingo.RoomModules.Doors.Common.Communication.Services;
+using BB.Bingo.RoomModules.Doors.MiniGame;
+using BB.Bingo.RoomModules.Doors.MiniGame.Factories;
 using BB.Bingo.RoomModules.Doors.MiniGame.Views;
 using BB.Bingo.RoomModules.Doors.PreRoundProgressBar;
 using BB.Bingo.RoomModules.Doors.RoundProgressBar;
@@ -54,6 +57,14 @@ namespace BB.Bingo.RoomModules.Doors
             builder.Register<IDoorsMiniGameView, DoorsMiniGameView>().ExternallyOwned();
             builder.Register<IDoorsMultiplierView, DoorsMultiplierView>().ExternallyOwned();
             builder.Register<IDoorsRewardPanelComponent, DoorsRewardPanelComponent>();
+            // The mini game: its factory (the room's mini game factories create it when the round
+            // brings one), views factory, world view, animator and pick manager factory.
+            builder.Register<IRoundMiniGameFactory, DoorsMiniGameFactory>();
+            builder.Register<DoorsMiniGame>().ExternallyOwned();
+            builder.Register<IDoorsMiniGameViewsFactory, DoorsMiniGameViewsFactory>();
+            builder.Register<IDoorsWorldView, DoorsWorldView>().ExternallyOwned();
+            builder.Register<IDoorsAnimator, DoorsAnimator>();
+            builder.Register<IDoorsPickManagerFactory, DoorsPickManagerFactory>();
 
             // Mobile and desktop layouts each get their own controllers and views.
             if (_deviceInfo.IsMobileLayout())
