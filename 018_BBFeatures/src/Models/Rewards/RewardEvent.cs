@@ -309,6 +309,8 @@ namespace BB.Features.Models.Rewards
         // rewards, claimed at once.
         RoundEnds = EndRound,
         BonusGame = BingoMiniGame,
+        // The name 014's Lightning round summary claims the mini-game's win rewards by.
+        LightningMiniGame = LightningWin,
         /// <summary>The coloring and craft round summaries' names of their daub rewards (the items
         /// won on the round's cards).</summary>
         ColoringNormal = ColoringDaub,

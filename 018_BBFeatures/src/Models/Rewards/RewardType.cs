@@ -363,9 +363,13 @@ namespace BB.Features.Models.Rewards
         TimeLimited = 1444,
         Time = 1445,
         TimeBoost = 1446,
-        // The name 014's tournament round summary reads for the room's credits rank reward.
-        Chips = Credits,
         // 014's room mini games name the collection items their bets can win so.
-        HtgCollectionItem = CollectionItem
+        HtgCollectionItem = CollectionItem,
+        // Kinds of their own 014's Lightning mini-game flies or shows in its summary (the boosts' fly
+        // asset, the magic card shown with no item id, the pearl placed in the centre).
+        SuperBoost = 1461,
+        FeatureBoost = 1462,
+        MagicCard = 1463,
+        Pearl = 1464
     }
 }

@@ -25,5 +25,7 @@ public enum CellPressInitiator {
     // MinionsDaubStrategy's name of the manual press (so its comment calls it).
     NONE = Player,
     // DaubByColorDaubStrategy's name of the manual press (it reverts an invalid one).
-    Core = Player
+    Core = Player,
+    // DynamicPatternDaubStrategy's name of the player's own press (its invalid daub is shown, then undone).
+    UserClick = Player
 }
