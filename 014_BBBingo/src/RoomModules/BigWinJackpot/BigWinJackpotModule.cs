@@ -25,7 +25,7 @@ namespace BB.Bingo.RoomModules.BigWinJackpot
                 .WithParameter(new TypedParameter(typeof(ICompositionModule), new ModuleSource(LoadAtBootstrap)));
             builder.Register<IBigWinJackpotDataConverter, BigWinJackpotDataConverter>();
             builder.Register<IBigWinJackpotInfoProvider, BigWinJackpotInfoProvider>().As<IModuleCollector>().InstancePerMatchingLifetimeScope("Bingo");
-            builder.Register<IBigWinJackpotIndicatorInfoProvider, BigWinJackpotIndicatorInfoProvider>().As<IModuleCollector>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IBigWinJackpotIndicatorInfoProvider, BigWinJackpotIndicatorInfoProvider>().InstancePerMatchingLifetimeScope("Bingo");
         }
 
         private static void LoadAtBootstrap(ContainerBuilder builder)

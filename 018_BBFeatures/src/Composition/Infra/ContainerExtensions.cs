@@ -24,6 +24,14 @@ namespace BB.Features.Composition.Infra
                                         .AsSelf()
                                         .As<TContentView>()
                                         .ExternallyOwned();
+            // A view that names no scene of its own (014's room views, made from the paths their
+            // path resolvers give) is registered without metadata: making it by type alone fails
+            // where the UI factory looks the metadata up, not when the module loads.
+            if (typeof(TImpl).GetSceneAttribute() == null)
+            {
+                return registration;
+            }
+
             // Metadata is read once at registration time and the same object is returned on every
             // resolve.
             var metadata = typeof(TImpl).GetResourceMetadata();

@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomBasis.PowerUps.Common
     [BingoService(
         registerAsSelf: true, 
         publicInterfaces: new [] { typeof(IModuleInfoProvider), typeof(IModuleCollector), typeof(IPowerUpsInfoProvider) })]
-    internal class PowerUpsInfoProvider : IPowerUpsInfoProvider
+    internal class PowerUpsInfoProvider : IPowerUpsInfoProvider, IModuleCollector
     {
         private readonly IPowerUpsDataConverter _dataConverter;
 

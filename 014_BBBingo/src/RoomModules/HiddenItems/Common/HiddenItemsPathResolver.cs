@@ -7,7 +7,7 @@ namespace BB.Bingo.RoomModules.HiddenItems.Common
     /// <summary>
     /// Builds every asset path of the feature from the current skin name.
     /// </summary>
-    internal class HiddenItemsPathResolver : IHiddenItemsPathResolver
+    internal class HiddenItemsPathResolver : IHiddenItemsPathResolver, IModSoundPathResolver, IModDauberPathResolver
     {
         private readonly IHiddenItemsInfoProvider _hiddenItemsInfoProvider;
         private string _mainBundleId;

@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomModules.MatchTwoDaubs.Common
     /// Builds asset paths for the two-daub bonus. Every resolver returns false with a null path
     /// unless the modifier is one of the two two-daub values and the bonus is active.
     /// </summary>
-    internal class MatchTwoDaubsPathResolver: IMatchTwoDaubsPathResolver
+    internal class MatchTwoDaubsPathResolver: IMatchTwoDaubsPathResolver, IModIdlePathResolver, IModPickPathResolver, IModSummaryPathResolver, IModSoundPathResolver
     {
         private readonly IMatchTwoDaubsInfoProvider          _matchTwoDaubsInfoProvider;
         private          string                              _matchTwoDaubsBundleId;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace BB.Bingo.RoomModules.Merge.Common
 {
-    internal class MergePathResolver : IMergePathResolver
+    internal class MergePathResolver : IMergePathResolver, IModDauberPathResolver
     {
         private readonly IMergeInfoProvider _mergeInfoProvider;
         private string _mainBundleId;
