@@ -42,7 +42,15 @@ namespace BB.Features.PowerUps.Models
         Undaub = WildDaub,
         // MinionsDaubStrategy's name of the same power-up (its fake-daub press while undaub is active).
         FakeDaub = WildDaub,
+        // DaubByColorDaubStrategy's name of the same power-up (undaub blocks its presses).
+        undaub = WildDaub,
         // The name the pyramid summary's generic power-up icon reads.
-        None = NONE
+        None = NONE,
+        // The pirate room feature's name of its power-up (014 RoomModules/Pirate PiratePowerUpController).
+        Bomb = Pirate,
+        // The quick pick 014's dynamic pattern daub strategy checks for: a power-up of its own (t2's range).
+        QuickPick = 1421,
+        // The name 014's Lightning power-up controller and its factory read.
+        LightningPowerUp = Lightning
     }
 }
