@@ -12,6 +12,8 @@ namespace BB.Features.FeaturedDocks
 
 		public readonly EventSource<FeaturedDocksConfiguration> ConfigurationUpdated = new EventSource<FeaturedDocksConfiguration>();
 
-		public readonly EventSource<ItemType> EventStream = new EventSource<ItemType>();
+		public readonly EventSource<ItemType> EventStream;
+
+		public FeaturedDockDocument(EventSource<ItemType> eventStream) => EventStream = eventStream;
 	}
 }

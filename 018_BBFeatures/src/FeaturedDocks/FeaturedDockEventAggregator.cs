@@ -39,10 +39,17 @@ namespace BB.Features.FeaturedDocks
 
 		public readonly HistoricalEventSource BonusTabUnlocked = new HistoricalEventSource();
 
-		public readonly FeaturedDockDocument FeaturedDockDocument = new FeaturedDockDocument();
+		public readonly FeaturedDockDocument FeaturedDockDocument;
 
 		/// <summary>
-		/// Stores the configuration in the document; raises ConfigurationUpdated when asked to.
+		/// The document's stream of dock item types is the icons' FeatureIconUnlocked, so whoever
+		/// waits on it hears each icon the dock unlocks.
+		/// </summary>
+		public FeaturedDockEventAggregator() => FeaturedDockDocument = new FeaturedDockDocument(FeatureIconUnlocked);
+
+		/// <summary>
+		/// Stores the configuration in the document; raises ConfigurationUpdated when asked to, which the
+		/// docks' configuration provider passes on to the docks.
 		/// </summary>
 		public void UpdateConfiguration(FeaturedDocksConfiguration configuration, bool notify)
 		{
@@ -53,7 +60,8 @@ namespace BB.Features.FeaturedDocks
 		}
 
 		/// <summary>
-		/// Delivers the special events tab unlock to the document's event stream as a SpecialEvents item.
+		/// Delivers the special events tab unlock to the document's event stream (FeatureIconUnlocked) as
+		/// a SpecialEvents item.
 		/// </summary>
 		public void Publish(SpecialEventTabUnlockedEvent e) => FeaturedDockDocument.EventStream.Raise(ItemType.SpecialEvents);
 	}

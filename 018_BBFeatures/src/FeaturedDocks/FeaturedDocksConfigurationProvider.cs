@@ -20,6 +20,7 @@ namespace BB.Features.FeaturedDocks
 		private readonly IFeaturedDocksSettings _settings;
 		private readonly IFeaturedDocksBadgeDataRepository _featuredDocksBadgeDataRepository;
 		private readonly FeaturedDocksConfiguration _configuration = new FeaturedDocksConfiguration();
+		private readonly FeaturedDockEventAggregator _featuredDockEventAggregator;
 
 		public event Action ConfigurationUpdated = delegate { };
 
@@ -27,7 +28,8 @@ namespace BB.Features.FeaturedDocks
 			IFeaturedDockModelBuilder modelBuilder,
 			IFeaturedDockValidator validator,
 			IFeaturedDocksSettings settings,
-			IFeaturedDocksBadgeDataRepository featuredDocksBadgeDataRepository)
+			IFeaturedDocksBadgeDataRepository featuredDocksBadgeDataRepository,
+			FeaturedDockEventAggregator featuredDockEventAggregator)
 		{
 			_dtoCache = dtoCache;
 			_modelBuilder = modelBuilder;
@@ -37,6 +39,9 @@ namespace BB.Features.FeaturedDocks
 
 			_dtoCache.Updated += OnCacheUpdated;
 			_featuredDocksBadgeDataRepository.Updated += OnFeaturedDocksBadgeDataRepositoryUpdated;
+			// A configuration the gradual unlock hands the aggregator reaches the docks as an update.
+			_featuredDockEventAggregator = featuredDockEventAggregator;
+			_featuredDockEventAggregator.FeaturedDockDocument.ConfigurationUpdated.Subscribe(OnDocumentConfigurationUpdated);
 		}
 
 		#region Public methods
@@ -64,6 +69,7 @@ namespace BB.Features.FeaturedDocks
 		{
 			_dtoCache.Updated -= OnCacheUpdated;
 			_featuredDocksBadgeDataRepository.Updated -= OnFeaturedDocksBadgeDataRepositoryUpdated;
+			_featuredDockEventAggregator.FeaturedDockDocument.ConfigurationUpdated.Unsubscribe(OnDocumentConfigurationUpdated);
 		}
 
 		#endregion
@@ -79,6 +85,8 @@ namespace BB.Features.FeaturedDocks
 		{
 			ConfigurationUpdated();
 		}
+
+		private void OnDocumentConfigurationUpdated(FeaturedDocksConfiguration configuration) => ForceConfigurationUpdate();
 
 		private Task<FeaturedDockConfiguration> GetInternalAsync(CityType type, CancellationToken token)
 		{

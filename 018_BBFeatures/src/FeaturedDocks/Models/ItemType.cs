@@ -20,13 +20,14 @@ namespace BB.Features.FeaturedDocks.Models
 		Market,
 		PickCrab,
 		Pvp,
-		// Read by the gradual unlock lockers (ChefItemLocker, CollapsedFeaturedDocksItemsLocker, SpecialEventsItemLocker).
-		Event,
+		// Read by the gradual unlock lockers (CollapsedFeaturedDocksItemsLocker, SpecialEventsItemLocker).
 		SeasonalRoom,
 		SpecialEvents,
 		// The dice meta challenge's points counter that 014's DiceMeta BFF widget keeps.
 		MetaChallengeDice,
 		// The dice event's dock badge under the name 014's DiceViewsFactory reads it by.
-		DiceEvent = Dice
+		DiceEvent = Dice,
+		// Chef's dock item under the name ChefItemLocker reads it by (the dock builds it as Chef).
+		Event = Chef
 	}
 }
