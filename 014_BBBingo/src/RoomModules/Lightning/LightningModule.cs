@@ -7,6 +7,7 @@ using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Lightning;
 using BB.Bingo.RoomModules.Lightning.Common;
+using BB.Bingo.RoomModules.Lightning.Common.Communication.Services;
 using BB.Bingo.RoomModules.Lightning.JackpotWidget;
 using BB.Bingo.RoomModules.Lightning.JackpotWidget.Views;
 using BB.Bingo.RoomModules.Lightning.MiniGame;
@@ -55,6 +56,10 @@ namespace BB.Bingo.RoomModules.Lightning
             builder.Register<ILightningJackpotWidgetTooltipButtonComponent, LightningJackpotWidgetTooltipButtonComponent>();
             builder.Register<ILightningJackpotWidgetTooltipComponent, LightningJackpotWidgetTooltipComponent>();
             builder.Register<IRoundMiniGameFactory, LightningMiniGameFactory>();
+            builder.Register<LightningMiniGame>().ExternallyOwned();
+            builder.Register<ILightningMiniGameReelsFactory, LightningMiniGameReelsFactory>();
+            builder.Register<ILightningAnimator, LightningAnimator>();
+            builder.Register<ILightningCommunicationService, LightningCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<ILightningRewardViewFactory, LightningRewardViewFactory>();
             builder.Register<ILightningJackpotWinView, LightningJackpotWinView>().ExternallyOwned();
             builder.Register<ILightningMiniGameJackpotWidgetView, LightningMiniGameJackpotWidgetView>().ExternallyOwned();

@@ -19,6 +19,8 @@ namespace BB.Features.Communication.Authentication.Dto
         // (NativeScroller: its BFF widget; SimpleProgressBar: its top progress widget) modules read.
         Merged = TopStrip,
         NativeScroller = RightBffBadge,
-        SimpleProgressBar = TopStrip
+        SimpleProgressBar = TopStrip,
+        // The name 014's Lightning module reads for its pre-round BFF widget.
+        PreRoundBff = RightBffBadge
     }
 }
