@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace BB.Bingo.RoomModules.BingoProgressive.Common
 {
-    internal class BingoProgressivePathResolver : IBingoProgressivePathResolver
+    internal class BingoProgressivePathResolver : IBingoProgressivePathResolver, IModSoundPathResolver
     {
         private const string PagesBundle = "pages";
         private const string SummaryBundle = "summary";

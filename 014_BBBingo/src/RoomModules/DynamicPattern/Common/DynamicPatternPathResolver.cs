@@ -9,7 +9,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Common
   /// <summary>
   /// Builds asset paths under one bundle folder named after the skin.
   /// </summary>
-  internal class DynamicPatternPathResolver : IDynamicPatternPathResolver
+  internal class DynamicPatternPathResolver : IDynamicPatternPathResolver, IModSoundPathResolver, IModDauberPathResolver
   {
     private readonly IDynamicPatternInfoProvider _infoProvider;
     private string _mainBundleId;

@@ -8,7 +8,7 @@ namespace BB.Bingo.RoomModules.LightsOn.Common
     /// Maps the two LightsOn modifiers to assets inside a single bundle named after the current
     /// skin.
     /// </summary>
-    internal class LightsOnPathResolver : ILightsOnPathResolver
+    internal class LightsOnPathResolver : ILightsOnPathResolver, IModIdlePathResolver, IModPickPathResolver, IModSummaryPathResolver, IModSoundPathResolver
     {
         private readonly ILightsOnInfoProvider _infoProvider;
 

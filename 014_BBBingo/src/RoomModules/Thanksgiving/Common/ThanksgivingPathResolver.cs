@@ -1,3 +1,4 @@
+using BB.Bingo.Room.Common.Mods.PathResolvers;
 namespace BB.Bingo.RoomModules.Thanksgiving.Common
 {
   using System.Collections.Generic;
@@ -9,7 +10,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.Common
   /// <summary>
   /// Builds the asset paths for the event's bundles, all rooted at the skin name.
   /// </summary>
-  internal class ThanksgivingPathResolver : IThanksgivingPathResolver
+  internal class ThanksgivingPathResolver : IThanksgivingPathResolver, IModSoundPathResolver
   {
     private readonly IThanksgivingInfoProvider _thanksgivingInfoProvider;
     private string _mainBundleId;
