@@ -1,3 +1,4 @@
+using BB.Bingo.Common.Composition;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
@@ -14,47 +15,56 @@ using Ioc;
 namespace BB.Bingo.RoomModules.MetaChallenge
 {
     /// <summary>
-    /// Wiring for the meta challenge in the room: controllers, path resolver, views and the summary state.
+    /// Registers the room's meta challenge as the modules beside it register theirs: its info
+    /// provider and data converter at once, its controllers, path resolver, views factory, summary
+    /// state and views when the module is bootstrapped.
     /// </summary>
     internal class MetaChallengeModule : ICompositionModule
     {
         public void Load(ContainerBuilder builder)
         {
-            builder.Register<IModuleControllerFactory,
-                    ModuleControllerFactory<MetaChallengeModuleController, IMetaChallengeModuleInfoProvider>>();
+            builder.Register<IModuleBootstrapper, ModuleBootstrapper<IMetaChallengeModuleInfoProvider>>()
+                .WithParameter(new TypedParameter(typeof(ICompositionModule), new ModuleSource(LoadAtBootstrap)));
 
-            builder.RegisterController<MetaChallengeModuleController>()
-                .WithResolveNamedParameter<IBingoRoomLayoutView>("BingoRoomLayout");
-
-            // One info provider per "Bingo" scope, shared by the controller factory and module
-            // collection.
-            builder.Register<MetaChallengeModuleInfoProvider>()
-                .As<IMetaChallengeModuleInfoProvider>().As<IModuleCollector>()
-                .InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IMetaChallengeModuleDataConverter, MetaChallengeModuleDataConverter>();
 
-            // One resolver type serves the pick, idle, summary and sound lookups.
+            // One info provider per "Bingo" scope, the collector and the info source alike.
+            builder.Register<MetaChallengeModuleInfoProvider>()
+                .As<IMetaChallengeModuleInfoProvider>()
+                .As<IModuleCollector>()
+                .InstancePerMatchingLifetimeScope("Bingo");
+        }
+
+        private static void LoadAtBootstrap(ContainerBuilder builder)
+        {
+            builder.Register<IModuleControllerFactory,
+                ModuleControllerFactory<MetaChallengeModuleController, IMetaChallengeModuleInfoProvider>>();
+
+            builder.RegisterController<MetaChallengeModuleController>()
+                .WithResolveNamedParameter<IResolveRegistrationInfo>(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+
+            // One resolver serves the challenge's own paths and the cell mods' idle, pick, sound
+            // and summary lookups.
             builder.Register<MetaChallengePathResolver>()
                 .As<IMetaChallengePathResolver>()
-                .As<IModPickPathResolver>()
                 .As<IModIdlePathResolver>()
+                .As<IModPickPathResolver>()
+                .As<IModSoundPathResolver>()
                 .As<IModSummaryPathResolver>()
-                .As<IModSoundPathResolver>();
+                .InstancePerMatchingLifetimeScope("Bingo");
 
             builder.Register<IMetaChallengeViewsFactory, MetaChallengeViewsFactory>();
-
-            // Adds the meta challenge state to the round summary state machine.
-            builder.Register<IRoundSummaryStatesSetFactory, MetaChallengeStateFactory>();
-            builder.Register<MetaChallengeState>();
 
             builder.RegisterController<MetaChallengePreRoundBffWidgetController>();
             builder.RegisterController<MetaChallengePreRoundTopWidgetController>();
 
-            // These views are externally owned, so the container does not dispose them and whoever
-            // creates them must.
-            builder.Register<IMetaChallengeSummaryAnimView, MetaChallengeSummaryAnimView>().ExternallyOwned();
+            builder.Register<MetaChallengeState>();
+            builder.Register<IRoundSummaryStatesSetFactory, MetaChallengeStateFactory>();
+
+            // The container does not dispose the views; the controller or state that makes one does.
             builder.Register<IMetaChallengePreRoundWidgetView, MetaChallengePreRoundWidgetView>().ExternallyOwned();
             builder.Register<IMetaChallengePreRoundTopWidgetView, MetaChallengePreRoundTopWidgetView>().ExternallyOwned();
+            builder.Register<IMetaChallengeSummaryAnimView, MetaChallengeSummaryAnimView>().ExternallyOwned();
         }
     }
 }
