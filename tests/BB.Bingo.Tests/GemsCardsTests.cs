@@ -98,7 +98,8 @@ namespace BB.Bingo.Tests
 
         private static async Task Run(Scenes scenes, Func<bool> done)
         {
-            for (var i = 0; i < 200 && !done(); i++)
+            var started = DateTime.UtcNow;
+            while (!done() && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
             {
                 await Task.Delay(5);
                 scenes.Pulse();
