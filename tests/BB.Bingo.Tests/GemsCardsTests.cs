@@ -79,31 +79,39 @@ namespace BB.Bingo.Tests
                 Assert.Empty(api.Purchased);
 
                 // Card 1 costs 100: it is bought, the server's balance is kept and its gem tile wins.
-                scenes.Card(1).DoClick();
-                await Run(scenes, () => scenes.Tiles != null);
-                // The card turns to its play state before its tiles take scratches.
-                for (var i = 0; i < 20; i++) { await Task.Delay(5); scenes.Pulse(); }
+                await Run(scenes, () => Press(scenes.Card(1)) && scenes.Tiles != null);
                 Assert.Equal(new[] { 11 }, api.Purchased);
                 Assert.Equal(50, info.Balance);
-                scenes.Tiles.TilesButtons[1].DoClick();
-                scenes.Tiles.TilesButtons[0].DoClick();
+                // The card turns to its play state before its tiles take scratches; a pick taken is disabled.
+                await Run(scenes, () => Press(scenes.Tiles.TilesButtons[1]));
+                await Run(scenes, () => Press(scenes.Tiles.TilesButtons[0]));
                 await Run(scenes, () => scenes.TextOf("tf_gems") == "10");
 
-                // The summary's close ends the game.
-                scenes.Summary.FindById<ButtonNode>("btn_close").DoClick();
-                await Run(scenes, () => play.IsCompleted);
+                // The summary's close ends the game (pressed until the game, on another thread, listens).
+                await Run(scenes, () =>
+                {
+                    scenes.Summary.FindById<ButtonNode>("btn_close").DoClick();
+                    return play.IsCompleted;
+                });
                 await play;
             }
         }
 
         private static async Task Run(Scenes scenes, Func<bool> done)
         {
-            for (var i = 0; i < 200 && !done(); i++)
+            for (var i = 0; i < 1000 && !done(); i++)
             {
                 await Task.Delay(5);
                 scenes.Pulse();
             }
             Assert.True(done(), scenes.Play?.Exception?.ToString());
+        }
+
+        /// <summary>Presses until the game, on another thread, takes the pick (and disables the button).</summary>
+        private static bool Press(AbstractButtonNode button)
+        {
+            button.DoClick();
+            return button.Disabled;
         }
 
         private static GemsCardsMinigameCardDto Card(int id, int price) => new GemsCardsMinigameCardDto
