@@ -8,6 +8,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
 using BB.App.GooglePlay;
@@ -35,25 +36,30 @@ new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenD
     .GetOrCreateProperty("ProdConfigUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.ConfigPath;
 Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {home}");
 
-var host = new Instrumentation();
-var application = new GooglePlayApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-host.CallApplicationOnCreate(application);
-var activity = new GooglePlayMainActivity();
-host.CallActivityOnCreate(activity, null);
-host.CallActivityOnStart(activity);
-host.CallActivityOnResume(activity);
-
-// The engine's frames: about 60 a second for the given time.
-var end = DateTime.UtcNow.AddSeconds(seconds);
-while (DateTime.UtcNow < end)
+// Android runs the application and the activity on its main thread, whose looper is the thread's synchronization
+// context; here that is a single-threaded context that runs what is posted to it between the frames.
+Nito.AsyncEx.AsyncContext.Run(async () =>
 {
-    activity.Tick(TimeSpan.FromMilliseconds(16));
-    Thread.Sleep(16);
-}
+    var host = new Instrumentation();
+    var application = new GooglePlayApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+    host.CallApplicationOnCreate(application);
+    var activity = new GooglePlayMainActivity();
+    host.CallActivityOnCreate(activity, null);
+    host.CallActivityOnStart(activity);
+    host.CallActivityOnResume(activity);
 
-host.CallActivityOnPause(activity);
-host.CallActivityOnStop(activity);
-host.CallActivityOnDestroy(activity);
+    // The engine's frames: about 60 a second for the given time.
+    var end = DateTime.UtcNow.AddSeconds(seconds);
+    while (DateTime.UtcNow < end)
+    {
+        activity.Tick(TimeSpan.FromMilliseconds(16));
+        await Task.Delay(16);
+    }
+
+    host.CallActivityOnPause(activity);
+    host.CallActivityOnStop(activity);
+    host.CallActivityOnDestroy(activity);
+});
 
 foreach (var request in server.Requests)
 {
