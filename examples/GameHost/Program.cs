@@ -5,6 +5,7 @@
 // server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20]
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -24,6 +25,22 @@ var home = Path.Combine(Path.GetTempPath(), "gamehost-" + Guid.NewGuid().ToStrin
 Directory.CreateDirectory(home);
 Environment.SetEnvironmentVariable("HOME", home);
 
+// The game's folder (MainApplication takes the personal folder, which it finds only when the folder exists).
+var gameDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
+Directory.CreateDirectory(gameDir);
+
+// The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
+// holds only the scene resolution the game's screen settings read and the folder of the built-in splash.
+var package = Path.Combine(AppContext.BaseDirectory, "assets", "package.zip");
+if (!File.Exists(package))
+{
+    Directory.CreateDirectory(Path.GetDirectoryName(package));
+    using var zip = ZipFile.Open(package, ZipArchiveMode.Create);
+    zip.CreateEntry("assets/builtin/splash/");
+    using var resolution = new StreamWriter(zip.CreateEntry("resolution/scene.resolution").Open());
+    resolution.WriteLine("720");
+}
+
 var probe = new TcpListener(IPAddress.Loopback, 0);
 probe.Start();
 var port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -32,9 +49,9 @@ using var server = new GameServerStandIn($"http://localhost:{port}/");
 server.Start();
 
 // The setting the game reads its configuration's address from (GameServerUrlsProvider), in the game's settings folder.
-new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenDirectory(Path.Combine(home, "Settings")), new JsonObjectSerializer()))
+new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenDirectory(Path.Combine(gameDir, "Settings")), new JsonObjectSerializer()))
     .GetOrCreateProperty("ProdConfigUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.ConfigPath;
-Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {home}");
+Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {gameDir}");
 
 // Android runs the application and the activity on its main thread, whose looper is the thread's synchronization
 // context; here that is a single-threaded context that runs what is posted to it between the frames.

@@ -1,5 +1,7 @@
 // Stand-in for the Monosyne game engine: small helpers (maths, disposables, resize modes, zip storage, downloads).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using Monosyne.Storage;
 using FileAccess = Monosyne.Storage.FileAccess;
@@ -92,9 +94,32 @@ namespace Monosyne.Utils
 
         public string CombinePath(string path1, string path2) => Path.Combine(path1, path2);
 
-        public StorageEntry[] GetEntries() => new StorageEntry[0];
+        public StorageEntry[] GetEntries() => GetEntries(SearchOption.TopDirectoryOnly);
 
-        public StorageEntry[] GetEntries(SearchOption option) => new StorageEntry[0];
+        /// <summary>The archive's folders and files below <see cref="RootDirectory"/>, by their path in the archive.</summary>
+        public StorageEntry[] GetEntries(SearchOption option)
+        {
+            if (_archive == null)
+            {
+                return new StorageEntry[0];
+            }
+
+            string root = string.IsNullOrEmpty(RootDirectory) ? string.Empty : RootDirectory.Replace('\\', '/').TrimEnd('/') + "/";
+            var entries = new Dictionary<string, StorageEntry>();
+            foreach (string name in _archive.EntryNames.Where(n => n.StartsWith(root) && n.Length > root.Length))
+            {
+                string[] parts = name.Substring(root.Length).TrimEnd('/').Split('/');
+                int depth = option == SearchOption.AllDirectories ? parts.Length : 1;
+                for (int i = 0; i < depth; i++)
+                {
+                    bool isFile = i == parts.Length - 1 && !name.EndsWith("/");
+                    string path = root + string.Join("/", parts.Take(i + 1));
+                    entries[path] = new StorageEntry(isFile ? StorageEntry.EntryType.File : StorageEntry.EntryType.Directory, path);
+                }
+            }
+
+            return entries.Values.ToArray();
+        }
 
         public void DeleteFile(string name) => throw new NotSupportedException();
 

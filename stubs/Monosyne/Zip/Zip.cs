@@ -1,5 +1,7 @@
 // Stand-in for the Monosyne game engine: zip archives read from a storage (over System.IO.Compression).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.IO.Compression;
 
@@ -24,6 +26,9 @@ namespace Monosyne.Zip
         public void DisposeIfNotNull() => Dispose();
 
         public void Dispose() => _archive.Dispose();
+
+        /// <summary>The full names of the archive's entries ("dir/file", "dir/" for a folder).</summary>
+        public IEnumerable<string> EntryNames => _archive.Entries.Select(e => e.FullName);
     }
 }
 
