@@ -6,6 +6,7 @@ using BB.Bingo.RoomModules.CatchAndFire.Common;
 using BB.Bingo.RoomModules.CatchAndFire.Common.Communication.Analytics;
 using BB.Bingo.RoomModules.CatchAndFire.MiniGame;
 using BB.Bingo.RoomModules.CatchAndFire.MiniGame.Views;
+using BB.Bingo.RoomModules.CatchAndFire.PathResolver;
 using BB.Bingo.RoomModules.CatchAndFire.PreRound;
 using BB.Bingo.RoomModules.CatchAndFire.PreRound.Views;
 using BB.Bingo.RoomModules.CatchAndFire.RoundSummary;

@@ -13,7 +13,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.PathResolver
     /// Resolves view paths for CatchAndFire scenes
     /// </summary>
     /// <inheritdoc cref="ICatchAndFirePathResolver"/>
-    internal class CatchAndFirePathResolver : ICatchAndFirePathResolver
+    internal class CatchAndFirePathResolver : ICatchAndFirePathResolver, IModSoundPathResolver
     {
         private readonly ICatchAndFireInfoProvider _catchAndFireInfoProvider;
 

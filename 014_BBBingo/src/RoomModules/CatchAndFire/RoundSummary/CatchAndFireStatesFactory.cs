@@ -26,8 +26,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.RoundSummary
         private readonly Func<CatchAndFirePhaseState.Parameters, CatchAndFirePhaseState> _createPhaseStateFunc;
 
         /// <summary>
-        /// Never assigned in the shown code; Create and GetPhaseRewards read it, so it must be set
-        /// before they run or they throw.
+        /// The info provider's mini game model, taken when Create's result is enumerated.
         /// </summary>
         private CatchAndFireMiniGameModel _miniGameModel;
 
@@ -63,9 +62,11 @@ namespace BB.Bingo.RoomModules.CatchAndFire.RoundSummary
         /// </summary>
         public IEnumerable<RoundSummaryState> Create(Room.Round.Common.RoundSummaryContext context)
         {
-            yield return _createRewardsDispatcherStateFunc.Invoke(new RoundSummaryStateParameters(null));
+            _miniGameModel = _catchAndFireInfoProvider.MiniGameModel;
 
-            yield return _createCollectedItemsStateFunc.Invoke(new CatchAndFireCollectedItemsState.Parameters(_miniGameModel.CollectedLives));
+            yield return _createRewardsDispatcherStateFunc.Invoke(RoundSummaryStateParameters.Empty);
+
+            yield return _createCollectedItemsStateFunc.Invoke(new CatchAndFireCollectedItemsState.Parameters(_miniGameModel.CollectedItems, _bffModuleInfoProvider.SelectedModeIndex));
 
             foreach (var state in GetPhaseStates())
             {
