@@ -81,6 +81,8 @@ namespace BB.Bingo.RoomModules.Lightning
             builder.Register<ILightningRewardContainerStateView, LightningRewardContainerStateView>().ExternallyOwned();
             builder.Register<ILightningRewardExplosionStateView, LightningRewardExplosionStateView>().ExternallyOwned();
             builder.Register<ILightningWinStateView, LightningWinStateView>().ExternallyOwned();
+            builder.RegisterController<LightningJackpotWidgetController>();
+            builder.RegisterController<LightningJackpotInRoundWidgetController>();
             builder.RegisterController<LightningJackpotWidgetTooltipController>();
             builder.RegisterController<LightningRoundCardsProgressBarsController>();
             builder.Register<ILightningCardProgressBarView, LightningCardProgressBarView>().ExternallyOwned();
