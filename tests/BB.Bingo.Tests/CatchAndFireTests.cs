@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
+using BB.Bingo.RoomModules.CatchAndFire;
+using BB.Bingo.RoomModules.CatchAndFire.Common;
+using BB.Bingo.RoomModules.CatchAndFire.RoundSummary;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.Communication.Rewards.Dto;
+using BB.Features.Composition.Infra;
+using BB.Features.Models.Rewards;
+using Ioc;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class CatchAndFireTests
+    {
+        [Fact]
+        public void The_mini_games_run_gives_the_summary_the_collected_items_and_one_panel_a_phase_with_the_milestones_it_passed()
+        {
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new CatchAndFireModule().Load(b);
+                // The game's rewards and static data (the summary's rewards facade), kept outside the room.
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardsRepository>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Communication.StaticData.IStaticDataRepository>.Create());
+            }))
+            {
+                // The round's result: the character went from 5 to 45 points on tier 1's map (a path
+                // level 0-30 with milestones at 10 and 20, the boss level 30-60 with milestones at 45
+                // and its end) with 7 items collected.
+                var info = room.Scope.Resolve<ICatchAndFireInfoProvider>();
+                Assert.True(((IModuleCollector)info).Collect(new CityModuleDto { catch_and_fire = new CatchAndFireDto
+                {
+                    skinName = "fire", currentProgress = 45, widgets = new CatchAndFirePreRoundSideWidgetDto[0],
+                    currentMap = new CatchAndFireMapDto
+                    {
+                        levels = new[] { Level(0, 30, 0, (10, 100), (20, 200)), Level(30, 60, 1, (45, 450), (60, 600)) },
+                        extraRewards = new[] { new CatchAndFireExtraRewardsDto { tierId = 1, isWon = true, rewards = new[] { Coins(5000) } } }
+                    },
+                    miniGame = new CatchAndFireMiniGameDto { previousProgress = 5, collectedItems = 7 }
+                } }).Collected);
+
+                // The module's bootstrap registrations join the room's scope as its lifecycle
+                // controller adds them, with the game's reward views; the room's bundle is in mode 2.
+                room.Scope.Update(b =>
+                {
+                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(info.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.With(("SelectedModeIndex", 2)));
+                    b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
+                    b.RegisterInstance(Defaults<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>.Create());
+                });
+
+                var states = room.Scope.Resolve<IEnumerable<IRoundSummaryStatesSetFactory>>().SelectMany(f => f.Create(null)).ToList();
+
+                Assert.IsType<CatchAndFireRewardsDispatcherState>(states[0]);
+                var collected = Parameters<CatchAndFireCollectedItemsState.Parameters>(Assert.IsType<CatchAndFireCollectedItemsState>(states[1]));
+                Assert.Equal((7, 2), (collected.CollectedItemsCount, collected.ModeIndex));
+
+                // The path level was passed with both its milestones; the boss level was reached up to
+                // its first milestone, so its extra rewards are not won yet.
+                var phases = states.Skip(2).Select(s => Parameters<CatchAndFirePhaseState.Parameters>(Assert.IsType<CatchAndFirePhaseState>(s))).ToList();
+                Assert.Equal(new[] { CatchAndFirePhaseStateTypes.Path, CatchAndFirePhaseStateTypes.FinalNotFinished }, phases.Select(p => p.Type));
+                Assert.Equal(new long[] { 100, 200 }, phases[0].RewardsToDisplay.Select(r => r.Amount));
+                Assert.Equal(new long[] { 450 }, phases[1].RewardsToDisplay.Select(r => r.Amount));
+                Assert.All(phases, p => Assert.Equal(1, p.TierId));
+            }
+        }
+
+        private static T Parameters<T>(RoundSummaryState state) =>
+            (T)state.GetType().GetField("_parameters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(state);
+
+        private static CatchAndFireLevelDto Level(int start, int end, int phase, params (int Position, int Coins)[] milestones) => new CatchAndFireLevelDto
+        {
+            start = start, end = end, tierId = 1, phase = phase,
+            milestones = milestones.Select(m => new CatchAndFireMilestoneDto { position = m.Position, rewards = new[] { Coins(m.Coins) } }).ToArray()
+        };
+
+        private static RewardDto Coins(int amount) => new RewardDto { type_id = RewardType.Coins, amount = amount };
+    }
+}
