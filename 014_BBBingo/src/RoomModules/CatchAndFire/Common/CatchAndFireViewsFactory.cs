@@ -330,8 +330,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common
         /// <summary>
         /// The tier's map as the pre-round widgets show it (the mini game's world asset): its
         /// pages, the path bar's milestones at the level's progress, the final milestone at the
-        /// level's end and the character at the current progress. The widgets' controllers set
-        /// the map's scroll range from the level.
+        /// level's end and the character at the current progress, on the level's scroll range.
         /// </summary>
         private async Task<OperationResult<ICatchAndFirePreRoundTierContentView>> CreatePreRoundTierContentViewAsync(
             CatchAndFireRoundModel roundModel, CatchAndFireConfig config, CancellationToken token)
@@ -350,6 +349,9 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common
                 config.SectionsInitialCapacity);
             if (level.IsPathPhase)
             {
+                // The range the widgets' controllers set again, so the map's children are placed on it.
+                view.ScrollableMapComponent.SetupProgress(roundModel.CurrentLevelProgress, level.Length,
+                    level.Length / (level.Milestones.Count + 1) * config.MilestonesPerPageCount, true);
                 view.PathProgressBarComponent.InitializeProgressBar(0, roundModel.CurrentLevelProgress, level.Length);
                 foreach (var milestone in level.Milestones)
                 {
