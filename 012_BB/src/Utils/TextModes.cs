@@ -55,6 +55,8 @@ namespace BB.Utils
         // full digits (no K/M/B shortening, as Long) and its reward names with amounts (a mode of its own).
         Large = LargeText,
         NoKMB = Long,
-        NameAndAmount = 1447
+        NameAndAmount = 1447,
+        // The hearts-or-spades ladder's reward texts (HosViewsFactory), as LargeText.
+        SuperBigText = LargeText
     }
 }

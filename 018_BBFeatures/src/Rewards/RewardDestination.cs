@@ -34,6 +34,10 @@ namespace BB.Features.Rewards
         // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
         Room = RoomBadge,
         // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
-        Round = RoundSummary
+        Round = RoundSummary,
+        // The hearts-or-spades views: its summary banner's rewards (HosViewsFactory, as RoundSummary)
+        // and the big win rack's rewards table (HosState), a place of its own.
+        Summary = RoundSummary,
+        Rack = 1481
     }
 }

@@ -3,6 +3,7 @@ using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Common.Interfaces;
 using BB.Commands;
 using BB.Bingo.Common.Commands;
+using Ioc;
 
 namespace BB.Bingo.RoomModules.HeartsOrSpades
 {

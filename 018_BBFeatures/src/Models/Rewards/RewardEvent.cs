@@ -314,7 +314,9 @@ namespace BB.Features.Models.Rewards
         /// <summary>The coloring and craft round summaries' names of their daub rewards (the items
         /// won on the round's cards).</summary>
         ColoringNormal = ColoringDaub,
-        BuyCardsCraft = CraftDaub
+        BuyCardsCraft = CraftDaub,
+        /// <summary>The hearts-or-spades round summary's claim of the ladder level won (HosStatesFactory).</summary>
+        HosLadderLevelWin = 1481
 
     }
 }

@@ -370,6 +370,8 @@ namespace BB.Features.Models.Rewards
         SuperBoost = 1461,
         FeatureBoost = 1462,
         MagicCard = 1463,
-        Pearl = 1464
+        Pearl = 1464,
+        // 014's hearts-or-spades summary (HosState): the mini-game's own reward, flown with no sound.
+        HosReal = 1481
     }
 }

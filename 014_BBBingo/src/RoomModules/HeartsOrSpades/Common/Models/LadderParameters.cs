@@ -6,7 +6,7 @@ namespace BB.Bingo.RoomModules.HeartsOrSpades.Common.Models
 {
     /// <summary>
     /// Level models are indexed in step with the ladder's level views; text is centred unless the
-    /// caller sets it.
+    /// caller sets it. hasJackPot (the summary ladder's name) sets whether old rewards show.
     /// </summary>
     internal class LadderParameters
     {
@@ -15,10 +15,10 @@ namespace BB.Bingo.RoomModules.HeartsOrSpades.Common.Models
         public readonly IReadOnlyList<HosLevelModel> LevelsModels;
         public HAlignment RewardsTextAlignment = HAlignment.Center;
 
-        public LadderParameters(IReadOnlyList<HosLevelModel> levelsModels, bool showOldRewards)
+        public LadderParameters(IReadOnlyList<HosLevelModel> levelsModels, bool hasJackPot)
         {
             LevelsModels = levelsModels;
-            ShowOldRewards = showOldRewards;
+            ShowOldRewards = hasJackPot;
         }
     }
 }
