@@ -620,6 +620,11 @@ namespace BB.App
                 builder.RegisterInstance(game).As<Game>().ExternallyOwned();
                 builder.RegisterInstance(game.Platform).ExternallyOwned();
                 builder.RegisterInstance(game.ThreadGuard).ExternallyOwned();
+                // The named threads the composed classes take (BB.Environment.Threads): the platform's main and game
+                // threads; loading is given the game thread's environment, as no thread of the game's is named for it.
+                builder.RegisterInstance<IThreadEnvironment>(game.Platform.MainThreadEnvironment).Keyed(Threads.Main).ExternallyOwned();
+                builder.RegisterInstance<IThreadEnvironment>(game.Platform.GameThreadEnvironment).Keyed(Threads.Game).ExternallyOwned();
+                builder.RegisterInstance<IThreadEnvironment>(game.Platform.GameThreadEnvironment).Keyed(Threads.Loading).ExternallyOwned();
                 builder.RegisterInstance(game._contentProvider).ExternallyOwned();
                 builder.RegisterInstance(game._dynamicContentRegistrar).ExternallyOwned();
                 builder.RegisterInstance(game._screenSettings).ExternallyOwned();
@@ -628,12 +633,14 @@ namespace BB.App
                 builder.RegisterInstance(game._screenTracker).ExternallyOwned();
                 builder.RegisterInstance(game._appSettings).ExternallyOwned();
                 builder.RegisterInstance(game._splashSettings).ExternallyOwned();
-                builder.RegisterInstance(game._defaultResourceSettings).ExternallyOwned();
+                builder.RegisterInstance(game._defaultResourceSettings).As<DefaultResourceSettings>().As<IDefaultResourceSettings>().ExternallyOwned();
                 builder.RegisterInstance(game._splash).ExternallyOwned();
                 builder.RegisterInstance(game._gameEventAggregator).ExternallyOwned();
                 builder.RegisterInstance(game._deepLinksStorage).ExternallyOwned();
                 builder.RegisterInstance(game._monitoringEventAggregator).ExternallyOwned();
-                builder.RegisterInstance<IEventStreamLateInitializer>(game._eventStream).ExternallyOwned();
+                // The game's event stream is the stream the composed classes send to (LoadingMonitoringModule,
+                // composed after this module, decorates it when loading monitoring is on).
+                builder.RegisterInstance(game._eventStream).As<IEventStreamLateInitializer>().As<IEventStream>().ExternallyOwned();
             }
         }
 

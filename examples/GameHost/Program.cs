@@ -30,13 +30,14 @@ var gameDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Envi
 Directory.CreateDirectory(gameDir);
 
 // The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
-// holds only the scene resolution the game's screen settings read and the folder of the built-in splash.
+// holds only the scene resolution the game's screen settings read and the folders of the built-in splash and loading screens.
 var package = Path.Combine(AppContext.BaseDirectory, "assets", "package.zip");
 if (!File.Exists(package))
 {
     Directory.CreateDirectory(Path.GetDirectoryName(package));
     using var zip = ZipFile.Open(package, ZipArchiveMode.Create);
     zip.CreateEntry("assets/builtin/splash/");
+    zip.CreateEntry("assets/builtin/loading/");
     using var resolution = new StreamWriter(zip.CreateEntry("resolution/scene.resolution").Open());
     resolution.WriteLine("720");
 }
