@@ -86,6 +86,7 @@ namespace BB.Bingo.RoomModules.Lightning
             builder.RegisterController<LightningJackpotWidgetTooltipController>();
             builder.RegisterController<LightningRoundCardsProgressBarsController>();
             builder.Register<ILightningCardProgressBarView, LightningCardProgressBarView>().ExternallyOwned();
+            builder.Register<ILightningJackpotWidgetView, LightningJackpotWidgetView>().ExternallyOwned();
             builder.Register<ILightningFlyCardProgressBarView, LightningFlyCardProgressBarView>().ExternallyOwned();
         }
     }
