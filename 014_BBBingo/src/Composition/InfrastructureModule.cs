@@ -1,5 +1,6 @@
 using BB.Bingo.Common.Managers.Picks.MultiPick;
 using BB.Bingo.Common.Managers.Picks.OnePick;
+using BB.Bingo.Common.Sounds;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.ObservableRepository;
 using BB.Bingo.Room.Common.PriorityService;
@@ -43,6 +44,10 @@ namespace BB.Bingo.Composition
             builder.Register<IFeatureModsSoundsPlayersRepository, FeatureModsSoundsPlayersRepository>()
                 .InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IFeatureModsSoundPlayerProvider, FeatureModsSoundPlayerProvider>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            // A feature's own sound player over one sounds pack; the features' sound players (pirate,
+            // merge, you can win, bingo progressive) make them by path (Func<string, ICustomBingoSoundPlayer>).
+            builder.Register<ICustomBingoSoundPlayer, CustomBingoSoundPlayer>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
 
             // One round freeze detector per "Bingo" scope, which the disconnect indicator and the

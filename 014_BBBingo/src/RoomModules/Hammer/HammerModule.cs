@@ -71,11 +71,15 @@ namespace BB.Bingo.RoomModules.Hammer
             // Mobile and desktop layouts each get their own controllers and views.
             if (_deviceInfo.IsMobileLayout())
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<HammerModuleController<HammerRoundBarControllerMobile>, IHammerInfoProvider>>();
+                builder.RegisterController<HammerModuleController<HammerRoundBarControllerMobile>>();
                 builder.RegisterController<HammerRoundBarControllerMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
                 builder.Register<IHammerRoundBarViewMobile, HammerRoundBarViewMobile>().ExternallyOwned();
             }
             else
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<HammerModuleController<HammerRoundBarControllerNotMobile>, IHammerInfoProvider>>();
+                builder.RegisterController<HammerModuleController<HammerRoundBarControllerNotMobile>>();
                 builder.RegisterController<HammerRoundBarControllerNotMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
                 builder.Register<IHammerRoundBarIndicatorsRackComponent, HammerRoundBarIndicatorsRackComponentNotMobile>();
                 builder.Register<IHammerRoundBarView, HammerRoundBarViewNotMobile>().ExternallyOwned();

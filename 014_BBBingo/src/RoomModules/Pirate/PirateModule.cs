@@ -44,6 +44,8 @@ namespace BB.Bingo.RoomModules.Pirate
 
         private void LoadAtBootstrap(ContainerBuilder builder)
         {
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<PirateModuleController, IPirateInfoProvider>>();
+            builder.RegisterController<PirateModuleController>();
             builder.Register<IPirateCommunicationService, PirateCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<PiratePathResolver>().As<IPiratePathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IPirateViewsFactory, PirateViewsFactory>();
