@@ -69,6 +69,8 @@ namespace BB.Bingo.RoomModules.Doors
             // Mobile and desktop layouts each get their own controllers and views.
             if (_deviceInfo.IsMobileLayout())
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<DoorsModuleController<DoorsPreRoundProgressBarControllerMobile, DoorsRoundProgressBarControllerMobile>, IDoorsInfoProvider>>();
+                builder.RegisterController<DoorsModuleController<DoorsPreRoundProgressBarControllerMobile, DoorsRoundProgressBarControllerMobile>>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
                 builder.RegisterController<DoorsPreRoundProgressBarControllerMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
                 builder.Register<IDoorsPreRoundProgressBarViewMobile, DoorsPreRoundProgressBarViewMobile>().ExternallyOwned();
                 builder.RegisterController<DoorsRoundProgressBarControllerMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
@@ -76,6 +78,8 @@ namespace BB.Bingo.RoomModules.Doors
             }
             else
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<DoorsModuleController<DoorsPreRoundProgressBarControllerNotMobile, DoorsRoundProgressBarControllerNotMobile>, IDoorsInfoProvider>>();
+                builder.RegisterController<DoorsModuleController<DoorsPreRoundProgressBarControllerNotMobile, DoorsRoundProgressBarControllerNotMobile>>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
                 builder.RegisterController<DoorsPreRoundProgressBarControllerNotMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
                 builder.Register<IDoorsPreRoundProgressBarView, DoorsPreRoundProgressBarViewNotMobile>().ExternallyOwned();
                 builder.RegisterController<DoorsRoundProgressBarControllerNotMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");

@@ -61,10 +61,14 @@ namespace BB.Bingo.RoomModules.Pyramid
             // Mobile and desktop layouts each get their own controllers and views.
             if (_deviceInfo.IsMobileLayout())
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<PyramidModuleController<PyramidFeatureBarControllerMobile>, IPyramidInfoProvider>>();
+                builder.RegisterController<PyramidModuleController<PyramidFeatureBarControllerMobile>>();
                 builder.RegisterController<PyramidFeatureBarControllerMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             }
             else
             {
+                builder.Register<IModuleControllerFactory, ModuleControllerFactory<PyramidModuleController<PyramidFeatureBarControllerNotMobile>, IPyramidInfoProvider>>();
+                builder.RegisterController<PyramidModuleController<PyramidFeatureBarControllerNotMobile>>();
                 builder.RegisterController<PyramidFeatureBarControllerNotMobile>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             }
         }
