@@ -47,6 +47,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers
             builder.Register<IRoundPlayersBoardView, RoundPlayersBoardView>().ExternallyOwned();
             builder.Register<IPlayerViewsPool, PlayerViewsPool>();
             builder.Register<IWinnersSortingStrategy, WinnersSortingStrategy>();
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<RoundPlayersModuleController, IRoundPlayersInfoProvider>>();
+            builder.RegisterController<RoundPlayersModuleController>();
             builder.RegisterController<RoundPlayersController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
 
             // The players table has a view of its own on mobile and on desktop layouts.
