@@ -61,6 +61,8 @@ namespace BB.Bingo.RoomModules.StoryTrail
             builder.Register<IStoryTrailTutorialComponent, StoryTrailTutorialComponent>();
             builder.Register<IStoryTrailUncompletedQuestView, StoryTrailUncompletedQuestView>().ExternallyOwned();
             builder.Register<IStoryTrailWorldView, StoryTrailWorldView>().ExternallyOwned();
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<StoryTrailModuleController, IStoryTrailInfoProvider>>();
+            builder.RegisterController<StoryTrailModuleController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<StoryTrailPreRoundProgressWidgetController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IStoryTrailBffOverCardSelectionView, StoryTrailBffOverCardSelectionView>().ExternallyOwned();
             builder.Register<IStoryTrailPreRoundProgressWidgetView, StoryTrailPreRoundProgressWidgetView>().ExternallyOwned();
