@@ -2,7 +2,9 @@ using BB.Bingo.Common.Composition;
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Minions.Common;
 using BB.Bingo.RoomModules.Minions.Common.Communication.Services;
@@ -48,12 +50,18 @@ namespace BB.Bingo.RoomModules.Minions
             builder.Register<MinionsPathResolver>().As<IModDauberPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<MinionsPathResolver>().As<IMinionsPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<MinionsPathResolver>().As<IModSoundPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<MinionsModuleController, IMinionsInfoProvider>>();
+            builder.RegisterController<MinionsModuleController>();
             builder.Register<IMinionsViewsFactory, MinionsViewsFactory>();
             builder.RegisterController<MinionsCardController>();
             builder.Register<IMinionsCardGeneratorUnit, MinionsCardGeneratorUnit>();
             builder.RegisterController<MinionsRoundController>();
             builder.RegisterController<MinionsNotificationController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<MinionsPreviewCardsNotificationController>();
+            // Registered by priority under "PreviewCardControllerFactory"; MinionsModuleController registers
+            // a matching priority item when the round's notifications are on.
+            builder.RegisterByPriority<IPreviewCardControllerFactory, PreviewCardControllerFactory<MinionsPreviewCardsController>, PreviewCardControllerFactoryPriority>(
+                "PreviewCardControllerFactory", PreviewCardControllerFactoryPriority.Minions);
             builder.RegisterController<MinionsPreviewCardsController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IMinionsCreatureView, MinionsCreatureView>().ExternallyOwned();
             builder.Register<IMinionsDaubEffectView, MinionsDaubEffectView>().ExternallyOwned();
