@@ -39,6 +39,8 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
 
         private void LoadAtBootstrap(ContainerBuilder builder)
         {
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<CollectionMechanicsModuleController, ICollectionMechanicsInfoProvider>>();
+            builder.RegisterController<CollectionMechanicsModuleController>();
             builder.RegisterController<CollectionRackController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<ICollectionRackView, CollectionRackView>().ExternallyOwned();
             builder.RegisterController<CollectionMechanicsRackController>();
