@@ -140,5 +140,15 @@ namespace BB.Bingo.Tests
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
         }
+
+        [Fact]
+        public void The_round_ends_rank_rewards_the_server_sends_are_claimed_for_the_round_summary()
+        {
+            // The server's rewards carry their kind as its number (RewardType.Rank = 16); the summary claims them as Ranks.
+            var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = BB.Features.Models.Rewards.RewardEvent.EndRound, Type = (BB.Features.Models.Rewards.RewardType)16, Amount = 2 });
+            var claimed = new BB.Bingo.Room.Round.Common.RoundSummaryRewardsFacade(rewards, null, null).ClaimRanks();
+            Assert.Equal(new long[] { 2 }, claimed.Select(r => r.Amount));
+        }
     }
 }

@@ -223,7 +223,7 @@ namespace BB.Features.Models.Rewards
         PlayerLevel = 1074,
         Points = 1075,
         PowerUp = 1076,
-        Ranks = 1077,
+        Ranks = Rank, // the round summary claims the server's rank rewards (Rank) by this name
         RelaxTimeCity = 1078,
         RelaxTimeForest = 1079,
         RelaxTimeJungle = 1080,
