@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Bingo.Common.Exception;
+using BB.Bingo.Common.Services;
+using BB.Bingo.Room.Common.Communication;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomModules.Minions;
+using BB.Bingo.RoomModules.Minions.Common;
+using BB.Commands;
+using BB.Controllers;
+using BB.Device;
+using BB.Features.Communication.Authentication.Dto;
+using Ioc;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class MinionsTests
+    {
+        [Fact]
+        public async Task The_minions_module_bootstrapped_by_its_id_runs_its_round_controller_from_the_purchase_to_the_summary()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server, b =>
+            {
+                new MinionsModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                // The game's services kept outside the minions: the config files (none loads here) and the asset downloads.
+                b.RegisterInstance(Defaults<BB.Features.ResourceConfig.IResourceConfigLoader>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
+            }))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var minions = room.Scope.Resolve<IMinionsInfoProvider>();
+                Assert.True(((IModuleCollector)minions).Collect(new CityModuleDto { minions = new MinionsDto { skinName = "yellow" } }).Collected);
+
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
+                    root, new ModuleLifecycleController.Parameters(new ModuleModel(minions.Id, minions.Type)), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+
+                var errors = new List<BingoGameException>();
+                events.Room.RoomError.Subscribe(errors.Add);
+
+                // Cards bought: the round controller waits for the cards, which came before the server's card configs.
+                events.Room.CardsBuying.Raise(1);
+                events.Room.BingoCardsLoaded.Raise(new IBingoCard[0]);
+                Assert.Single(errors);
+
+                // The summary ends the round controller: later cards are nobody's.
+                events.Room.RoundSummary.Started.Raise();
+                events.Room.BingoCardsLoaded.Raise(new IBingoCard[0]);
+                Assert.Single(errors);
+                root.RemoveController(module);
+            }
+        }
+    }
+}
