@@ -135,5 +135,40 @@ namespace BB.Slots.Tests
                 Assert.Same(wheelsAnswer, wheelsResult.Result);
             }
         }
+
+        /// <summary>
+        /// The scatter pick game's completion reward keeps its kind: the converter maps the
+        /// reward's kind by its name, so each kind must print the name the pick game knows.
+        /// </summary>
+        [Fact]
+        public void A_scatter_pick_games_completion_reward_is_converted_to_the_pick_games_kind_of_the_same_name()
+        {
+            foreach (var (type, expected) in new[]
+                     {
+                         (BB.Features.Models.Rewards.RewardType.Coins, BB.Slots.Features.PickGames.Common.Models.PickGameRewardType.Coins),
+                         (BB.Features.Models.Rewards.RewardType.Credits, BB.Slots.Features.PickGames.Common.Models.PickGameRewardType.Credits),
+                         (BB.Features.Models.Rewards.RewardType.Powerups, BB.Slots.Features.PickGames.Common.Models.PickGameRewardType.Powerups),
+                         (BB.Features.Models.Rewards.RewardType.Collection, BB.Slots.Features.PickGames.Common.Models.PickGameRewardType.Collection)
+                     })
+            {
+                var frame = new BB.Slots.Common.Networking.Models.SpinResult.ScatterGameFrameModel
+                {
+                    ScatterState = new BB.Slots.Common.Networking.Models.SpinResult.ScatterStateModel
+                    {
+                        TotalBet = 200,
+                        UncoveredItems = new BB.Slots.Common.Networking.Models.SpinResult.ScatterFieldModel[0],
+                        UnclaimedStages = new[] { new BB.Slots.Common.Networking.Models.SpinResult.ScatterStageModel
+                            { OrderId = 1, PicksCount = 1, Fields = new[] { new[] { new BB.Slots.Common.Networking.Models.SpinResult.ScatterFieldModel
+                            { FieldId = 1, Rewards = new BB.Features.Models.Rewards.RewardModel[0] } } } } },
+                        CompletionReward = new BB.Features.Models.Rewards.RewardModel { Type = type, Amount = 500 }
+                    }
+                };
+
+                var model = new BB.Slots.Features.PickGames.ScatterGame.Common.Models.Converters.ScatterToPickGameModelConverter().Convert(frame, false);
+
+                Assert.Equal(expected, model.CompletionReward.Type);
+                Assert.Equal(500, model.CompletionReward.DisplayAmount);
+            }
+        }
     }
 }

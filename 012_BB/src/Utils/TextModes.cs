@@ -44,7 +44,7 @@ namespace BB.Utils
         // The dice meta mini game's reward fly-outs: a mode of its own.
         HideAll = Medium + 1,
         // The coloring editor's reward texts: a mode of its own.
-        Mermaid = Medium + 2,
+        Mermaid = 1701,
         // The daub-o-meter's reward table texts: a mode of its own.
         CenterHorizontalAlignFullScaleByVerticalAndWidth = Medium + 3,
         // The secret key mini game's reward texts: a mode of its own.

@@ -4,7 +4,7 @@ namespace BB.Features.BingoGame
     /// Phases of a bingo round; UNDEFINED comes first and is the default value.
     /// </summary>
     public enum BingoRoundState { UNDEFINED, INACTIVE, COUNT_DOWN, END_WAIT, IN_PROGRESS,
-        Active, Aggregation, BINGO_EXIT, BallMoving, Bonus, Completed, Idle, NONE, None, PROCESSING_NEW_ROUND, Prize, ROUND_INTRO, ROUND_START, Reveal, Sleep, Summary, WAITING,
+        Active, Aggregation, BINGO_EXIT, BallMoving, Bonus, Completed, Idle, NONE, PROCESSING_NEW_ROUND, Prize, ROUND_INTRO, ROUND_START, Reveal, Sleep, Summary, WAITING,
         // Names the round state machine sets (BingoRoundStateMachine, BingoRoundModuleController).
         COUNTDOWN = COUNT_DOWN, Running = IN_PROGRESS, Finished = END_WAIT,
         // Other names of the same phases, read by StatsTableController, RankLeaderBoardController,

@@ -31,7 +31,7 @@ namespace BB.App.Map.Animations
         public bool ShouldIntercept(RewardModel reward)
         {
             return (_holder.CheckIfOpened(FeatureSceneType.Map) || _holder.Scene == SceneType.Bingo) &&
-                   reward.Type.In(RewardType.MilestoneUnlocked);
+                   reward.Type.In(RewardType.MapMilestoneUnlocked);
         }
 
         /// <summary>

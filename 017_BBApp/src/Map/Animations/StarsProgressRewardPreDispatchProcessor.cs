@@ -17,8 +17,8 @@ namespace BB.App.Map.Animations
         private static readonly Logger Log = LogManager.Default.GetLogger(nameof(StarsProgressRewardPreDispatchProcessor));
         private static readonly RewardType[] UnlockingRewards =
         {
-            RewardType.AwardStars, 
-            RewardType.AwardCityTicket
+            RewardType.Stars, 
+            RewardType.RoomTicket
         };
         private readonly ILockedLabelsManager _lockedLabelsManager;
         private readonly IMapLabelLocker _mapLabelLocker;
@@ -51,10 +51,10 @@ namespace BB.App.Map.Animations
             // filters them.
             switch (reward.Type)
             {
-                case RewardType.AwardStars:
+                case RewardType.Stars:
                     ProcessStarsReward(reward);
                     break;
-                case RewardType.AwardCityTicket:
+                case RewardType.RoomTicket:
                     ProcessRoomTicketReward(reward.ItemId);
                     break;
             }

@@ -80,7 +80,7 @@ namespace BB.App.Map.Animations
             {
                 CityId = cityId,
                 Amount = amount,
-                RewardType = RewardType.AwardStars
+                RewardType = RewardType.Stars
             };
             
             _animationData.Add(data);
@@ -99,7 +99,7 @@ namespace BB.App.Map.Animations
             AnimationData data = new AnimationData
             {
                 CityId = cityId,
-                RewardType = RewardType.AwardCityTicket
+                RewardType = RewardType.RoomTicket
             };
             
             _animationData.Add(data);
@@ -114,7 +114,7 @@ namespace BB.App.Map.Animations
             {
                 MilestoneId = milestoneId,
                 CityId = cityId,
-                RewardType = RewardType.MilestoneUnlocked
+                RewardType = RewardType.MapMilestoneUnlocked
             };
             
             _animationData.Add(data);
@@ -129,7 +129,7 @@ namespace BB.App.Map.Animations
             {
                 MilestoneId = milestoneId,
                 Amount = amount,
-                RewardType = RewardType.MilestoneProgressAdd
+                RewardType = RewardType.MapMilestoneProgress
             };
             
             _animationData.Add(data);

@@ -43,7 +43,7 @@ namespace BB.App.Map.Lobby
 
             // Unlocked cities are taken from every reward, not just from the given city.
             var unlockedCities = context.UnlockAnimationRewards
-                .Where(r => r.Type == RewardType.CityUnlocked)
+                .Where(r => r.Type == RewardType.UnlockCity)
                 .Select(m => m.ItemId);
 
             // Stars count only for the given city; e.g. tokens 2 for this city and 4 for another

@@ -24,10 +24,6 @@ namespace BB.Features.FeaturedDocks.Models
 		SeasonalRoom,
 		SpecialEvents,
 		// The dice meta challenge's points counter that 014's DiceMeta BFF widget keeps.
-		MetaChallengeDice,
-		// The dice event's dock badge under the name 014's DiceViewsFactory reads it by.
-		DiceEvent = Dice,
-		// Chef's dock item under the name ChefItemLocker reads it by (the dock builds it as Chef).
-		Event = Chef
+		MetaChallengeDice
 	}
 }

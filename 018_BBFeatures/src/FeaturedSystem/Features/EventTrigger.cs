@@ -51,8 +51,6 @@ namespace BB.Features.FeaturedSystem.Features
 		DiceMetaChallengeZeroBalance = 178,
 		DiceMetaChallengeMissionCompleted = 193,
 		BeeLivesPurchase = 202,
-		// The name 014's bee purchase reports the trigger by.
-		BingoBeeLives = BeeLivesPurchase,
 		ChefLeaderBoardIsClosed = 210,
 		CloseTileStore = 216,
 		BuyCardScreen = 217,

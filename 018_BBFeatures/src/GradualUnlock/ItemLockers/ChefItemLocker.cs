@@ -49,10 +49,10 @@ namespace BB.Features.GradualUnlock.ItemLockers
             model.UnlockItem(GradualUnlockLockableItem.LobbyIcon);
             _featuredDockEventAggregator.UpdateConfiguration(_featuredDocksConfigurationProvider.Get(), true);
 
-            // Waits for the first dock event after the refresh; only an Event item marks Chef
+            // Waits for the first dock event after the refresh; only a Chef item marks Chef
             // visited, any other first item leaves it unvisited.
             var featuredDockType = await _featuredDockEventAggregator.FeaturedDockDocument.EventStream.WaitFirstAsync(token);
-            if (featuredDockType == ItemType.Event)
+            if (featuredDockType == ItemType.Chef)
                 _repository.SetVisited(GradualUnlockFeature.Chef);
         }
     }

@@ -135,12 +135,9 @@ namespace BB.Features.Models.Rewards
         PickCrabProgress = 163,
         PickCrabSymbols = 164,
         /// <summary>
-        /// Reward kinds the slot machines read; the first three are other spellings of kinds above,
-        /// the rest are not mapped to server codes here and are numbered apart from them.
+        /// Reward kinds the slot machines read, not mapped to server codes here and numbered apart
+        /// from them.
         /// </summary>
-        Powerup = Powerups,
-        Collectible = Collection,
-        COLLECTION = Collection,
         Burger = 1001,
         COLLECTION_ITEM_IMAGE = 1002,
         CoinsWin = 1003,
@@ -223,7 +220,6 @@ namespace BB.Features.Models.Rewards
         PlayerLevel = 1074,
         Points = 1075,
         PowerUp = 1076,
-        Ranks = Rank, // the round summary claims the server's rank rewards (Rank) by this name
         RelaxTimeCity = 1078,
         RelaxTimeForest = 1079,
         RelaxTimeJungle = 1080,
@@ -243,23 +239,12 @@ namespace BB.Features.Models.Rewards
         XP = 1094,
         XpByCoins = 1095,
         BoostLevelUnlocked = 1096,
-        // Older names the legacy map (017 Map/) reads for the kinds above.
-        AwardStars = Stars,
-        AwardCityTicket = RoomTicket,
-        MilestoneUnlocked = MapMilestoneUnlocked,
-        MilestoneProgressAdd = MapMilestoneProgress,
-        CityUnlocked = UnlockCity,
         // Kinds only the legacy map reads (its lobby result, initial position and gradual unlock).
         ActivityProgressTokens = 1097,
         LastBingoCardCompleted = 1098,
         BingoCardCompleted = 1099,
         RewardsMapLockOpenedPopupRevealing = 1100,
-        // The name of UnlockCity that 017's first-time map tutorial reads.
-        Cities = UnlockCity,
-        // Names 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
-        EventSticker = AlbumSticker,
-        MetaChallenge = MetaChallengePoints,
-        MiniTournamentLeaderboardRewardPoints = PlayerTournamentPoints,
+        // Kinds 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
         MetaChallengeExtraPoint = 1101,
         AlbumMoPoints = 1102,
         ScratchCard = 1103,
@@ -272,10 +257,6 @@ namespace BB.Features.Models.Rewards
         CraftItem = 1110,
         PvpItem = 1111,
         PickCrabItem = 1112,
-        // The room features' names (014 RoomModules): VipXP is VIP_XP (VipXp round summary),
-        // Treasure the reward container (Doors' round bar).
-        VipXP = VIP_XP,
-        Treasure = RewardContainer,
         // Kinds only the room features read: the daub-o-meter's reward table texts, the horse
         // race's core-bet and tier-priority rewards, and the trail's extra milestone reward.
         CreditsWithoutMultiplier = 1201,
@@ -302,22 +283,16 @@ namespace BB.Features.Models.Rewards
         CurrencyReward = 1220,
         // The wheel of offers' reward that the room's round end dispatches (a kind of its own).
         Woo = 1113,
-        // The pyramid mini-game's promo tile and its round-summary prize (the summary reads the other name).
+        // The pyramid mini-game's promo tile and its round-summary prize.
         Promo = 1114,
-        PromoPrize = Promo,
         // The match-two-daubs round summary flies these two into the collection table (014 RoomModules).
         Truffle = 1221,
         MultipleItems = 1222,
-        // The trivia mini-game's kinds: its milestones' tickets (another name of Ticket), a collected
-        // increment, the trivia chest and the next-question reward (kinds of their own).
-        Tickets = Ticket,
+        // The trivia mini-game's kinds: a collected increment, the trivia chest and the next-question
+        // reward (its milestones' tickets are Ticket).
         IncrementCollected = 1301,
         GamesFeatureTriviaChest = 1302,
         GamesTriviaNextQuestion = 1303,
-        // The gold coins 014's daily tournament summary scores in by default.
-        Gold = Coins,
-        // The name 014's next-tier-for-puzzle command checks collection item rewards by.
-        CollectionItems = CollectionItem,
         // The lights-on round summary's kinds: the time charge and prize pool fly as collection items,
         // the time freeze power-up as a power-up (kinds of their own).
         TimeChargedBy15Sec = 1501,
@@ -336,35 +311,21 @@ namespace BB.Features.Models.Rewards
         CurrencyWithCalculatedExtraMultiplier = 1407,
         // The thanksgiving milestones' additional reward (a kind of its own).
         TicketVIPSpin = 1408,
-        // The bee's names (014 RoomModules/Bee): its gems and power-ups by older names, the lives it
-        // sells; its bonus items and extra loot are kinds of their own (t2's range).
-        Gem = Gems,
-        Power = Powerups,
-        BingoBeeLives = BeeExtraLives,
+        // The bee's bonus items and extra loot (014 RoomModules/Bee): kinds of their own (t2's range).
         BonusItems = 1421,
         ExtraLoot = 1422,
-        // Older names 014's round summary reward animations (RoundSummaryRewardsAnimationsFactory) switch on:
-        // the chef ingredients, the collection cards, the cash (credits) currency; a dropped collection
-        // card flies like a card but is a kind of its own.
-        Ingredients = ChefIngredient,
-        CollectionsCards = Collection,
-        Cashe = Credits,
+        // A dropped collection card (014's RoundSummaryRewardsAnimationsFactory): it flies like a card
+        // but is a kind of its own.
         CollectionsDrop = 1441,
         // The gacha room feature's kinds (014 RoomModules/Gacha): the egg its spins and mixer prizes give,
-        // which fills its progress bar (the mini-game reads it as GachaBag, the mixer as Egg, the round
-        // summary as GachaMixerOverflow); its currency prizes fly as Money (the coins) and CreditsHand
-        // (a credits prize of its own); its time prizes show their amount as a duration.
+        // which fills its progress bar (its mini-game, mixer and round summary read it); its currency
+        // prizes fly as Coins and CreditsHand (a credits prize of its own); its time prizes show their
+        // amount as a duration.
         GachaEgg = 1443,
-        GachaBag = GachaEgg,
-        Egg = GachaEgg,
-        GachaMixerOverflow = GachaEgg,
-        Money = Coins,
         CreditsHand = 1442,
         TimeLimited = 1444,
         Time = 1445,
         TimeBoost = 1446,
-        // 014's room mini games name the collection items their bets can win so.
-        HtgCollectionItem = CollectionItem,
         // Kinds of their own 014's Lightning mini-game flies or shows in its summary (the boosts' fly
         // asset, the magic card shown with no item id, the pearl placed in the centre).
         SuperBoost = 1461,

@@ -80,10 +80,9 @@ namespace BB.Features.Tutorial.Steps
         NewLobbySlots,
         SlotTutorialStepId,
         /// <summary>
-        /// The names the slots city tutorial's steps factory uses: its composite step and the
-        /// nested steps inside it.
+        /// The name the slots city tutorial's steps factory gives the nested steps inside its
+        /// composite step (SlotTutorialStepId).
         /// </summary>
-        SlotTutorialId = SlotTutorialStepId,
         None = NestedStep,
 
         /// <summary>
@@ -94,10 +93,6 @@ namespace BB.Features.Tutorial.Steps
         Unknown = NestedStep,
         NoId = NestedStep,
         Empty = NestedStep,
-        /// <summary>
-        /// The first-time map tutorial's daily bonus step, which 018 names FtueLobbyDailyBonus.
-        /// </summary>
-        FtueDailyBonusWithEntering = FtueLobbyDailyBonus,
         /// <summary>
         /// The steps of 017's map tutorials (bingo and slots maps, the first-time map tutorial, the
         /// map milestone, the friends and new friends center tutorials) and its teams badge, after
@@ -137,8 +132,5 @@ namespace BB.Features.Tutorial.Steps
         PressInboxButton,
         AcceptFriendshipTooltipTutorialStepId,
         ClickOnTeamBadge,
-        // The map's wait-for-daily-bonus step is the daily bonus step: the daily bonus tutorial's
-        // factory offers it under DailyBonus once the mandatory map tutorial has completed it.
-        MapRegularWaitForDailyBonus = DailyBonus,
     }
 }

@@ -255,7 +255,7 @@ namespace BB.Bingo.Room.Round.Balls
                     SyncTimeWithServer(model.delta_start);
                 }
 
-                if (model.GAME_STATUS != BingoRoundState.None)
+                if (model.GAME_STATUS != BingoRoundState.NONE)
                 {
                     UpdateRoundState(model.GAME_STATUS);
                 }

@@ -122,7 +122,7 @@ namespace BB.Bingo.Room.Round.Common
         {
             // Zero or negative rank entries are still removed from the repository but are left out
             // of the result.
-            return _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.Ranks).Where(r => r.Amount > 0).ToArray();
+            return _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.Rank).Where(r => r.Amount > 0).ToArray();
         }
         
         public IEnumerable<RewardModel> ClaimTurnInRewards()

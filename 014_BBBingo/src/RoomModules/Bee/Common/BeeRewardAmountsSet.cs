@@ -60,7 +60,7 @@ namespace BB.Bingo.RoomModules.Bee.Common
             switch (rewardModel.Type)
             {
                 case RewardType.Coin:
-                case RewardType.Gem:
+                case RewardType.Gems:
                     return rewardModel.Amount;
                 case RewardType.BonusItems:
                     return 0;

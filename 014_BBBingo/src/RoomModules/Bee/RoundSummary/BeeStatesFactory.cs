@@ -114,7 +114,7 @@ namespace BB.Bingo.RoomModules.Bee.RoundSummary
             {
                 switch (rewardModel.Type)
                 {
-                    case RewardType.Power:
+                    case RewardType.Powerups:
                         summaryRewards.Add(rewardModel);
                         break;
                     case RewardType.ExtraLoot:

@@ -147,7 +147,7 @@ namespace BB.Bingo.RoomModules.Bee.RoundSummary
                 // For Credit and Power, the model's Amount is overwritten with the amount from the
                 // amounts set before the fly animation reads it. Other reward types only get a
                 // hide action.
-                if (currentRewardModel.Type.In(RewardType.Credit, RewardType.Power))
+                if (currentRewardModel.Type.In(RewardType.Credit, RewardType.Powerups))
                 {
                     currentRewardModel.Amount = rewardAmount;
                     await AdjustFlyRewardAsync(rewardActions, currentRewardModel, rewardContainerView, rewardView);
@@ -163,7 +163,7 @@ namespace BB.Bingo.RoomModules.Bee.RoundSummary
             // All Power rewards feed one accrued animation. The first Power model's Amount is
             // replaced with the sum, so for amounts 3 and 5 it becomes 8. This mutates a shared
             // model.
-            var powerRewards = rewards.Where(r => r.Type == RewardType.Power).ToList();
+            var powerRewards = rewards.Where(r => r.Type == RewardType.Powerups).ToList();
 
             if (powerRewards.Any())
             {

@@ -96,7 +96,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
 
         private async void OnWidgetClicked()
         {
-            await _openUserInventoryCommand.ExecuteAsync(this, InventoryTab.Collections, _bingoSession.City.Id, ViewContext);
+            await _openUserInventoryCommand.ExecuteAsync(this, InventoryTab.CollectionItems, _bingoSession.City.Id, ViewContext);
         }
 
         private async Task ShowWidgetAsync()

@@ -47,8 +47,8 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.RoundSummary
             var achievementRewards = _roundSummaryRewardsFacade.ClaimTurnInAchievements();
             // Materialized so the split below and the handler at the end work on the same items.
             var tierRewards = _roundSummaryRewardsFacade.ClaimTurnInRewards().ToArray();
-            var normalCollectionRewards = tierRewards.Where(w => w.Type == RewardType.CollectionItems).ToArray();
-            var completeCollectionRewards = tierRewards.Where(w => w.Type != RewardType.CollectionItems).ToArray();
+            var normalCollectionRewards = tierRewards.Where(w => w.Type == RewardType.CollectionItem).ToArray();
+            var completeCollectionRewards = tierRewards.Where(w => w.Type != RewardType.CollectionItem).ToArray();
             var cityFacade = _cityFacadeFactory.Invoke(roundSummaryContext.CityInfo.Id);
 
             // The popup and all dispatching happen only when items were gained and the tier has

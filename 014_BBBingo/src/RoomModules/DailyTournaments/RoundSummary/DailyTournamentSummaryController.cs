@@ -18,7 +18,7 @@ namespace BB.Bingo.RoomModules.DailyTournaments.RoundSummary
     /// </summary>
     internal class DailyTournamentSummaryController : ControllerWithResultBase<Unit>
     {
-		private const RewardType DefaultTournamentRewardType = RewardType.Gold;
+		private const RewardType DefaultTournamentRewardType = RewardType.Coins;
 
 		private readonly IBingoSession _bingoSession;
 		private readonly ITournamentCounter _tournamentCounter;

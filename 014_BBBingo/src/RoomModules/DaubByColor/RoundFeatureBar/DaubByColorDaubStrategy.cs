@@ -38,10 +38,10 @@ namespace BB.Bingo.RoomModules.DaubByColor.RoundFeatureBar
 
         public bool CanDaub(ICardCell cell, CellPressInitiator initiator)
         {
-            // Daubing is blocked only when the undaub mode is on and the undaub power-up was the
+            // Daubing is blocked only when the undaub mode is on and the wild-daub power-up was the
             // one applied. Even then, a wild-daub or daub-by-colour press may still mark a cell
             // that is not yet daubed.
-            return !_fakeDaubInfoProvider.InfoModel.IsUndaubActive || _appliedPowerUpType != PowerUpType.undaub
+            return !_fakeDaubInfoProvider.InfoModel.IsUndaubActive || _appliedPowerUpType != PowerUpType.WildDaub
                    || (initiator == CellPressInitiator.WildDaubPowerUp || initiator == CellPressInitiator.DaubByColor) &&
                    !cell.IsDaubed;
         }

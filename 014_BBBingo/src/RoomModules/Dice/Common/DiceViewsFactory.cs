@@ -57,7 +57,7 @@ namespace BB.Bingo.RoomModules.Dice.Common
             if (operationResult.IsCompleted)
             {
                 var view = operationResult.Result;
-                var progress = _featuredDocksBadgeDataRepository.Get(ItemType.DiceEvent, diceInfoModel.Id);
+                var progress = _featuredDocksBadgeDataRepository.Get(ItemType.Dice, diceInfoModel.Id);
                 var currentMissionId = progress.CurrentMission;
                 // The goal id is set only when the badge data has a current mission.
                 if (currentMissionId != null)

@@ -35,7 +35,7 @@ namespace BB.Bingo.RoomModules.Gacha.Common
                 }
 
                 var rewardModel = _gachaInfoProvider.MinigameModel.Prizes[i];
-                if (rewardModel.Type == RewardType.Egg)
+                if (rewardModel.Type == RewardType.GachaEgg)
                 {
                     views[i].SetEgg();
                     continue;

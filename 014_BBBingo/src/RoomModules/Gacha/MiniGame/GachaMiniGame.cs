@@ -194,7 +194,7 @@ namespace BB.Bingo.RoomModules.Gacha.MiniGame
             {
                 // GachaBag rewards move the egg bar by their amount. Other rewards play a big-size
                 // reward view, and that view is skipped if creating it does not complete.
-                if (reward.Type == RewardType.GachaBag)
+                if (reward.Type == RewardType.GachaEgg)
                 {
                     await PlayWinEggAnimationAsync((int)reward.Amount);
                 }

@@ -42,7 +42,7 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary
             // EmptyAction, so nothing moves and no total changes.
             switch (reward.Type)
             {
-                case RewardType.Money:
+                case RewardType.Coins:
                 case RewardType.Credits:
                 case RewardType.CreditsHand:
                     component = roundSummaryView.GetComponent(reward.Type);

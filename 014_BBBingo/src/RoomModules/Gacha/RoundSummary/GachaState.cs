@@ -131,7 +131,7 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary
         {
             // Exit picks the hide animation by whether any egg rewards were present, so the egg
             // bar is hidden when it was shown.
-            if (_rewards.Any(reward => reward.Type == RewardType.GachaMixerOverflow))
+            if (_rewards.Any(reward => reward.Type == RewardType.GachaEgg))
                 _modView.ToHideEggs();
             else
                 _modView.ToHide();
@@ -146,7 +146,7 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary
             // Spins is a sequence of reward groups; all of them are flattened, and egg rewards are
             // left out because the egg bar shows them.
             var notEggsRewards = _gachaInfoProvider.MinigameModel.Spins.SelectMany(s => s)
-                .Where(r => r.Type != RewardType.GachaMixerOverflow)
+                .Where(r => r.Type != RewardType.GachaEgg)
                 .ToArray();
 
             if (!notEggsRewards.Any())
@@ -195,7 +195,7 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary
 
         private async Task ShowEggsRewardsAsync()
         {
-            var eggsRewards = _rewards.Where(reward => reward.Type == RewardType.GachaMixerOverflow).ToArray();
+            var eggsRewards = _rewards.Where(reward => reward.Type == RewardType.GachaEgg).ToArray();
             // Amounts are summed as their stored type and then cast to int.
             var totalEggsCount = (int) eggsRewards.Sum(s => s.Amount);
 
@@ -233,7 +233,7 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary
 
         private async Task ShowBigWinRewardAsync()
         {
-            var totalEggsCount = _rewards.Where(reward => reward.Type == RewardType.GachaMixerOverflow).Sum(s => s.Amount);
+            var totalEggsCount = _rewards.Where(reward => reward.Type == RewardType.GachaEgg).Sum(s => s.Amount);
 
             // The big win is shown only when value plus all eggs reaches the bar size. This
             // matches the split in ShowEggsRewardsAsync, so the check and the split agree on the
@@ -296,7 +296,7 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary
                     GetRewardText(bigWinReward),
                     lastPurchasingReward,
                     _gachaInfoProvider.ProgressBarModel.ProgressBarValue,
-                    (int) _rewards.Where(reward => reward.Type == RewardType.GachaMixerOverflow).Sum(s => s.Amount));
+                    (int) _rewards.Where(reward => reward.Type == RewardType.GachaEgg).Sum(s => s.Amount));
             }
         }
 

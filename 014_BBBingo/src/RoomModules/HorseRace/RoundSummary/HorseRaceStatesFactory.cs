@@ -72,9 +72,9 @@ namespace BB.Bingo.RoomModules.HorseRace.RoundSummary
                 // Non-collectible rewards are merged into one entry per type and sorted by type.
                 // Collectibles stay separate and are appended after them.
                 var generalRewards = AggregateRewards(milestoneModel.Rewards
-                    .Where(r => r.Type != RewardType.Collectible).ToList()).ToList();
+                    .Where(r => r.Type != RewardType.Collection).ToList()).ToList();
 
-                var notAggregatedRewards = milestoneModel.Rewards.Where(r => r.Type == RewardType.Collectible);
+                var notAggregatedRewards = milestoneModel.Rewards.Where(r => r.Type == RewardType.Collection);
                 generalRewards.AddRange(notAggregatedRewards);
                 
                 milestoneRewardModels.Add(new HorseRaceSummaryMilestoneRewardModel(milestoneModel.Tier, milestoneModel.Milestone, milestoneModel.Type, milestoneModel.Place, generalRewards));

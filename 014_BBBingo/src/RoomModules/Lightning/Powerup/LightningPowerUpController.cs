@@ -46,7 +46,7 @@ namespace BB.Bingo.RoomModules.Lightning.Powerup
             // even if the animation never plays.
             Charger.ReleasePowerUp();
 
-            SendCardsUpdateRequest(new PowerUpDataModel(PowerUpType.LightningPowerUp));
+            SendCardsUpdateRequest(new PowerUpDataModel(PowerUpType.Lightning));
 
             var result = await _lightningViewsFactory.CreatePowerUpBarEffectViewAsync(StopToken);
             // When view creation does not complete, for example after StopToken is cancelled, the
@@ -65,7 +65,7 @@ namespace BB.Bingo.RoomModules.Lightning.Powerup
                 powerUpView.RemoveChild(effectView);
             }
 
-            Complete(new PowerUpControllerResult(PowerUpType.LightningPowerUp, PowerUpResulType.Success));
+            Complete(new PowerUpControllerResult(PowerUpType.Lightning, PowerUpResulType.Success));
         }
     }
 }

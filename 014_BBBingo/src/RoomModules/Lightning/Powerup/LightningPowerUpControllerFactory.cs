@@ -29,7 +29,7 @@ namespace BB.Bingo.RoomModules.Lightning.Powerup
         {
             // Any other power-up type is declined, so this factory creates controllers only for
             // the lightning power-up.
-            if (parameters.Type == PowerUpType.LightningPowerUp)
+            if (parameters.Type == PowerUpType.Lightning)
             {
                 return await _createControllerCommand
                     .CreateControllerAsync<LightningPowerUpController,

@@ -161,7 +161,7 @@ namespace BB.Bingo.RoomModules.Lightning.RoundSummary
                         rewardInsertIndex--;
                         break;
                     }
-                    case RewardType.Powerup:
+                    case RewardType.Powerups:
                     {
                         var explosionStateViewOperation = await _lightningViewsFactory.CreateRewardExplosionStateViewAsync(CancellationToken);
                         if (explosionStateViewOperation.IsCancelled)

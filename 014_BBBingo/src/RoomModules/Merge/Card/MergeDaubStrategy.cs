@@ -45,7 +45,7 @@ namespace BB.Bingo.RoomModules.Merge.Card
             // While undaub is active, a Wild power-up may only daub cells that aren't daubed yet,
             // and only from the Wild daub initiator.
             return !_fakeDaubInfoProvider.InfoModel.IsUndaubActive ||
-                   _appliedPowerUpType != PowerUpType.Wild ||
+                   _appliedPowerUpType != PowerUpType.WildDaub ||
                    (initiator == CellPressInitiator.WildDaubPowerUp) && !cell.IsDaubed;
         }
 

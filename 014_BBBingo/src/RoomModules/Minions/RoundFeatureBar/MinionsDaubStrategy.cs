@@ -36,12 +36,12 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar {
         }
 
         /// <summary>
-        /// Blocks only when undaub is active and the press came with the fake-daub power-up; even
+        /// Blocks only when undaub is active and the press came with the wild-daub power-up; even
         /// then an undaubed cell may be daubed by wild-daub or minions.
         /// </summary>
         public bool CanDaub(ICardCell cell, CellPressInitiator initiator) {
             return !_fakeDaubInfoProvider.InfoModel.IsUndaubActive ||
-                    _appliedPowerUpType != PowerUpType.FakeDaub ||
+                    _appliedPowerUpType != PowerUpType.WildDaub ||
                     (!cell.IsDaubed && (initiator == CellPressInitiator.WildDaubPowerUp || initiator == CellPressInitiator.Minions));
         }
 

@@ -195,7 +195,7 @@ namespace BB.Bingo.RoomModules.Pirate.Common
         /// </summary>
         private static RewardModel UseGenericPowerupIconForAnyPowerup(RewardModel model)
         {
-            if (model.Type == RewardType.Powerup)
+            if (model.Type == RewardType.Powerups)
             {
                 model.ItemId = 0;
             }

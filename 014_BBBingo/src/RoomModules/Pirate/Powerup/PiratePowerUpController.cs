@@ -47,7 +47,7 @@ namespace BB.Bingo.RoomModules.Pirate.Powerup
             // The charge is released and the cards update sent before the effect loads, so the
             // gameplay result does not wait on the visuals.
             Charger.ReleasePowerUp();
-            SendCardsUpdateRequest(new PowerUpDataModel(PowerUpType.Bomb));
+            SendCardsUpdateRequest(new PowerUpDataModel(PowerUpType.Pirate));
             var result = await _pirateViewsFactory.CreatePowerUpBarEffectViewAsync(StopToken);
             // If view creation does not complete, the effect is skipped but the power-up still
             // completes as a success.
@@ -62,7 +62,7 @@ namespace BB.Bingo.RoomModules.Pirate.Powerup
                 ((IContentView) powerUpView).RemoveChild(effectView, ComponentRemoveMode.WithNodeDispose);
             }
 
-            Complete(new PowerUpControllerResult(PowerUpType.Bomb, PowerUpResulType.Success));
+            Complete(new PowerUpControllerResult(PowerUpType.Pirate, PowerUpResulType.Success));
         }
     }
 }

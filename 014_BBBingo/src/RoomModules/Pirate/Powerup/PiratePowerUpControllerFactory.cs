@@ -27,7 +27,7 @@ namespace BB.Bingo.RoomModules.Pirate.Powerup
             ContainerNode canvas, IViewContext viewContext,
             CancellationToken token)
         {
-            if (parameters.Type == PowerUpType.Bomb)
+            if (parameters.Type == PowerUpType.Pirate)
             {
                 return await _createControllerCommand.CreateControllerAsync<PiratePowerUpController, PowerUpControllerParameters>(
                     parameters: parameters, token: token

@@ -223,12 +223,12 @@ namespace BB.Bingo.RoomModules.Pyramid.RoundSummary
         {
             if (view is IGenericPowerUpIconView gpui)
             {
-                gpui.SetType(PowerUpType.None);
+                gpui.SetType(PowerUpType.NONE);
             }
 
             return view;
         }
 
-        private static bool IsPromoReward(RewardModel rewardModel) => rewardModel.Type == RewardType.PromoPrize;
+        private static bool IsPromoReward(RewardModel rewardModel) => rewardModel.Type == RewardType.Promo;
     }
 }

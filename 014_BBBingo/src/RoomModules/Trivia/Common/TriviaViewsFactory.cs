@@ -78,7 +78,7 @@ namespace BB.Bingo.RoomModules.Trivia.Common
         {
             return async () =>
             {
-                var ticketReward = currentRewards.FirstOrDefault(a => a.Type == RewardType.Tickets);
+                var ticketReward = currentRewards.FirstOrDefault(a => a.Type == RewardType.Ticket);
 
                 if (ticketReward != null)
                 {

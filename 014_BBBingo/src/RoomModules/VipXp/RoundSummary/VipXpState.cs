@@ -98,7 +98,7 @@ namespace BB.Bingo.RoomModules.VipXp.RoundSummary
         private Task ShowRewardAnimationAsync(IVipXpFlyRewardView vipXpFlyRewardView)
         {
             return _animationsFactory.CreateVipXpAccruedFlyAnimation(_vipXpReward, vipXpFlyRewardView, View,
-                 RoundSummaryContext, View.GetFlyRewardStartPoint(Features.Models.Rewards.RewardType.VipXP)).StartActionAsync(FramePulse, CancellationToken);
+                 RoundSummaryContext, View.GetFlyRewardStartPoint(Features.Models.Rewards.RewardType.VIP_XP)).StartActionAsync(FramePulse, CancellationToken);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace BB.App.Facelift.UserInterface.Widgets
         private async void OnClicked()
         {
             // The zero is passed as the command's final argument.
-            await _openUserInventoryCommand.ExecuteAsync(this, InventoryTab.Activities, 0);
+            await _openUserInventoryCommand.ExecuteAsync(this, InventoryTab.UserInfo, 0);
         }
 
         private void OnLevelChanged(LevelInfoModel a)

@@ -39,7 +39,7 @@ namespace BB.App.Map.Processors.Animation
             // Lazy query: it is walked once through the enumerator below, so cities skipped after
             // a cancel stay reachable.
             var cities = animationData
-                .Where(m => m.RewardType == RewardType.CityUnlocked)
+                .Where(m => m.RewardType == RewardType.UnlockCity)
                 .Select(m => m.CityId);
 
             using (var citiesEnumerator = cities.GetEnumerator())

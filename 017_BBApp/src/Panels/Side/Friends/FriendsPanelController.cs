@@ -166,7 +166,7 @@ namespace BB.App.Panels.Side.Friends
 			{
 				var userModel = new UserModel(viewModel.UserName, viewModel.Id, viewModel.Avatar, viewModel.AvatarFrameId, true);
 
-				await _openFriendInventoryCommand.ExecuteAsync(this, InventoryTab.FriendCards, userModel, childContext, () =>
+				await _openFriendInventoryCommand.ExecuteAsync(this, InventoryTab.CollectionItems, userModel, childContext, () =>
 				{
 					ClosePopup(FriendsPanelPopupResult.Default);
 				});

@@ -126,7 +126,7 @@ namespace BB.App.Tutorial.BingoMap.Ftue
             // The impression is sent only while building help is pending and an unlocked city
             // reward matches the tutorial city id.
             if (_infoFacade.IsStepAvailable(FtueTutorialStep.MapHelpBuildings) 
-                && _unlockAnimationDataCollector.Data.Any(d=>d.RewardType==BB.Features.Models.Rewards.RewardType.Cities && d.CityId == _settings.BcsTutorialCityId))
+                && _unlockAnimationDataCollector.Data.Any(d=>d.RewardType==BB.Features.Models.Rewards.RewardType.UnlockCity && d.CityId == _settings.BcsTutorialCityId))
             {
                 _analytics.SendNewYorkUnlockAnimationImpression();
             }

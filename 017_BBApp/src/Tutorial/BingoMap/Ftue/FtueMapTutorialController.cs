@@ -80,7 +80,7 @@ namespace BB.App.Tutorial.BingoMap.Ftue
 		public void SkipFtueMapTutorial()
 		{
 			TryCompleteStep(TutorialStepId.FtueMilestoneCityButton);
-			TryCompleteStep(TutorialStepId.FtueDailyBonusWithEntering);
+			TryCompleteStep(TutorialStepId.FtueLobbyDailyBonus);
 		}
 
 		private void TryCompleteStep(TutorialStepId stepId)

@@ -55,10 +55,10 @@ namespace BB.App.Tutorial.BingoMap.Ftue
 		{
 			if (!_dailyBonusFacade.DailyBonus.Ready)
 			{
-				return new EmptyStep<IFtueMapTutorialStepsContext>(TutorialStepId.FtueDailyBonusWithEntering);
+				return new EmptyStep<IFtueMapTutorialStepsContext>(TutorialStepId.FtueLobbyDailyBonus);
 			}
 
-			return new FtueDailyBonusWithEnteringStep(TutorialStepId.FtueDailyBonusWithEntering, GetTooltipName, new TooltipParams(DailyBonusWithoutButtonTooltipId), new TooltipParams(FingerTooltipId))
+			return new FtueDailyBonusWithEnteringStep(TutorialStepId.FtueLobbyDailyBonus, GetTooltipName, new TooltipParams(DailyBonusWithoutButtonTooltipId), new TooltipParams(FingerTooltipId))
 					.WithAnalyticsAction(() => _ftueAnalytics.SendDailyBonusImpression(), () => _ftueAnalytics.SendDailyBonusClick(), () => _ftueAnalytics.SendDailyBonusClose());
 		}
 

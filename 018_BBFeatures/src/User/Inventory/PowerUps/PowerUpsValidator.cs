@@ -37,7 +37,7 @@ namespace BB.Features.User.Inventory.PowerUps
         {
             // The generic PowerUp type must never be stored. Callers skip the change when this
             // returns false.
-            if (type == PowerUpType.PowerUp)
+            if (type == PowerUpType.GenericIcon)
             {
                 var newLine = StringConstants.NewLine;
                 var reportMessage = "Attempt to operate a generic power up!" + newLine +

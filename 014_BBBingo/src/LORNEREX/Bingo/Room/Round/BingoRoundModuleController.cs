@@ -175,7 +175,7 @@ namespace BB.Bingo.Room.Round
         {
             // A None status carries no round information. Skipping it keeps the stored bingo count
             // and round state from being overwritten.
-            if (model.GAME_STATUS != BingoRoundState.None)
+            if (model.GAME_STATUS != BingoRoundState.NONE)
             {
                 _bingoSession.Round.BingosCount = model.WINNER_COUNTER;
                 TrySetRoundState(model.GAME_STATUS);

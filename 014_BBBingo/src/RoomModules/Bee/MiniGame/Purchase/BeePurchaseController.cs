@@ -67,7 +67,7 @@ namespace BB.Bingo.RoomModules.Bee.MiniGame.Purchase
                 _errorHandler.Handle(
                     new ReportableError(
                         15800,
-                        $"Error while Bingo Bee purchase feature triggering. EventTrigger: {EventTrigger.BingoBeeLives}",
+                        $"Error while Bingo Bee purchase feature triggering. EventTrigger: {EventTrigger.BeeLivesPurchase}",
                         null));
                 
                 Complete(BeePurchaseResult.Default);
@@ -125,7 +125,7 @@ namespace BB.Bingo.RoomModules.Bee.MiniGame.Purchase
                             // Only BingoBeeLives rewards are summed, and the long total is cast to
                             // int. For example, rewards of 3 and 5 lives give 8, and other reward
                             // types are ignored.
-                            long rewardsSum = paymentEvent.Ticket.Rewards.Where(r => r.Type == RewardType.BingoBeeLives).Sum(r => r.Amount);
+                            long rewardsSum = paymentEvent.Ticket.Rewards.Where(r => r.Type == RewardType.BeeExtraLives).Sum(r => r.Amount);
                             Complete(new BeePurchaseResult((int)rewardsSum));
                             return true;
                     }

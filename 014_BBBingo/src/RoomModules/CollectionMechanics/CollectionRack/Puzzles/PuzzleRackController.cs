@@ -166,7 +166,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.CollectionRack.Puzzles
         {
             // Opens the inventory on the puzzle tab for this city and the clicked tier; the piece
             // number is not used.
-            await _openUserInventoryCommand.ExecuteAsync(this, InventoryTab.CollectionPuzzles, _bingoSession.City.Id, ViewContext, false, tierNumber);
+            await _openUserInventoryCommand.ExecuteAsync(this, InventoryTab.CollectionItems, _bingoSession.City.Id, ViewContext, false, tierNumber);
         }
         
         private async Task TryRefreshPanelForRecompleteStateAsync(ITier currentTier)

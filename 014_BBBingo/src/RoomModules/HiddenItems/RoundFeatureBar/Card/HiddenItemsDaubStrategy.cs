@@ -48,9 +48,9 @@ namespace BB.Bingo.RoomModules.HiddenItems.RoundFeatureBar.Card
 
 		public bool CanDaub(ICardCell cell, CellPressInitiator initiator)
 		{
-			// While undaub is active and the current power-up is Undaub, only a wild daub power-up
+			// While undaub is active and the current power-up is the wild daub, only a wild daub power-up
 			// on an undaubed cell may daub.
-			return !_fakeDaubInfoProvider.InfoModel.IsUndaubActive || _appliedPowerUpType != PowerUpType.Undaub || initiator == CellPressInitiator.WildDaubPowerUp && !cell.IsDaubed;
+			return !_fakeDaubInfoProvider.InfoModel.IsUndaubActive || _appliedPowerUpType != PowerUpType.WildDaub || initiator == CellPressInitiator.WildDaubPowerUp && !cell.IsDaubed;
 		}
 
 

@@ -140,7 +140,7 @@ namespace BB.Bingo.RoomModules.MiniGames.BettingGame.Common
             await View.PlayStepAnimationAsync(PickAnimationName(), position, hasReward ? reward : null, StopToken);
 
             // A won item changes the city's inventory, which the achievements check.
-            if (hasReward && (reward.Type == RewardType.Item || reward.Type == RewardType.HtgCollectionItem))
+            if (hasReward && (reward.Type == RewardType.Item || reward.Type == RewardType.CollectionItem))
             {
                 _citiesToCheckInventoryFacade.Add(Session.City.Id);
             }

@@ -109,7 +109,7 @@ namespace BB.Bingo.RoomModules.MiniGames.Common.Models
 
                 foreach (var rewardModel in rewards)
                 {
-                    if (rewardModel.Type.In(RewardType.Item, RewardType.HtgCollectionItem) && !itemIds.Contains(rewardModel.ItemId))
+                    if (rewardModel.Type.In(RewardType.Item, RewardType.CollectionItem) && !itemIds.Contains(rewardModel.ItemId))
                     {
                         itemIds.Add(rewardModel.ItemId);
                         minBet = bets[i].Cost < minBet ? bets[i].Cost : minBet;

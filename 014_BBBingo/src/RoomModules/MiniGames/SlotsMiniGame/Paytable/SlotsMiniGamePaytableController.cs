@@ -91,7 +91,7 @@ namespace BB.Bingo.RoomModules.MiniGames.SlotsMiniGame.Paytable
             var prizes = _parameters.Model.Bets[betIndex].Prizes;
             for (var i = 0; i < prizes.Length; i++)
             {
-                var isHtg = prizes[i].Type == RewardType.HtgCollectionItem;
+                var isHtg = prizes[i].Type == RewardType.CollectionItem;
                 var row = _parameters.Paytable.GetPayRow(i, isHtg);
                 _rows.Add(row);
 

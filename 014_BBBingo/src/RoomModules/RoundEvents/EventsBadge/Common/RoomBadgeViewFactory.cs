@@ -151,15 +151,15 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge.Common
                 case RewardType.ChefIngredient:
                     rewardOptions.ChefIngredientOptions = ChefIngredientOptions.CreateFromReward(reward);
                     break;
-                case RewardType.EventSticker:
+                case RewardType.AlbumSticker:
                     rewardOptions.AlbumStickerOptions = AlbumStickerOptions.CreateFromReward(reward);
                     break;
-                case RewardType.MetaChallenge:
+                case RewardType.MetaChallengePoints:
                 case RewardType.MetaChallengeExtraPoint:
                     rewardOptions.Id = reward.Options.MetaChallenge.Id;
                     rewardOptions.Amount = reward.Options.MetaChallenge.Points;
                     break;
-                case RewardType.MiniTournamentLeaderboardRewardPoints:
+                case RewardType.PlayerTournamentPoints:
                     rewardOptions.PlayerTournamentOptions = PlayerTournamentOptions.CreateFromReward(reward);
                     rewardOptions.Amount = reward.Options.PlayerTournament.Points;
                     break;

@@ -96,7 +96,7 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter
             // controller decides how to show it; the frame id comes from the friend model, not the
             // profile.
             var userModel = new UserModel(userProfileModel.UserName, userProfileModel.UserId, userProfileModel.Avatar, _model.FrameId);
-            DispatchBubblingEvent(new OpenUserInventoryEvent(userModel, InventoryTab.CardCollection));
+            DispatchBubblingEvent(new OpenUserInventoryEvent(userModel, InventoryTab.CollectionItems));
             Complete(Unit.Nothing);
         }
 

@@ -322,7 +322,7 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter
             UserModel user = new UserModel(profile.UserName, profile.UserId, profile.Avatar, model.User.FrameId);
             using (IViewContext childContext = ViewContext.CreateChild())
             {
-                await _openFriendInventoryCommand.ExecuteAsync(this, InventoryTab.Collection, user, childContext);
+                await _openFriendInventoryCommand.ExecuteAsync(this, InventoryTab.CollectionItems, user, childContext);
             }
         }
 

@@ -33,7 +33,7 @@ namespace BB.App.Tutorial.BingoMap.Regular.Steps
         private const string DailyButtonId = "daily";
 
         public WaitForDailyBonusStep(int tooltipIndex, IFeaturedSystemGameConfigs featuredSystemGameConfigs) 
-            : base(TutorialStepId.MapRegularWaitForDailyBonus, (context) => context.SharedScene.Parent.FindById<ButtonNode>(DailyButtonId), MapTutorialUtils.GetBingoMapTooltipName, false, new TooltipParams(tooltipIndex, true))
+            : base(TutorialStepId.DailyBonus, (context) => context.SharedScene.Parent.FindById<ButtonNode>(DailyButtonId), MapTutorialUtils.GetBingoMapTooltipName, false, new TooltipParams(tooltipIndex, true))
         {
             _featuredSystemGameConfigs = featuredSystemGameConfigs;
         }

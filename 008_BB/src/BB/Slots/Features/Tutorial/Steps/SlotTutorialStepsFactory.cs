@@ -16,7 +16,7 @@ namespace BB.Slots.Features.Tutorial.Steps
 			// None. Progress is therefore tracked once for the whole tour, not per tooltip.
 			return new System.Func<ITutorialStep<ITutorialStepsContext>>[]
 			{
-				() => new CompositeStep<ITutorialStepsContext>(TutorialStepId.SlotTutorialId,
+				() => new CompositeStep<ITutorialStepsContext>(TutorialStepId.SlotTutorialStepId,
 				                                               () => new ShowSlotTooltipStep(
 					                                               TutorialStepId.None,
 					                                               0,

@@ -126,11 +126,11 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			// Non-ingredient rewards keep their input order. All ingredient rewards are merged
 			// into one action appended last, because their views load asynchronously.
 			var resultActions = rewards
-				.Where(reward => reward.Type != RewardType.Ingredients)
+				.Where(reward => reward.Type != RewardType.ChefIngredient)
 				.Select(reward => CreateAccuredFlyRewardAnimation(reward, view, context, announce))
 				.ToList();
 
-			var ingredientRewards = rewards.Where(reward => reward.Type == RewardType.Ingredients).ToList();
+			var ingredientRewards = rewards.Where(reward => reward.Type == RewardType.ChefIngredient).ToList();
 			// The async load runs only when there is at least one ingredient reward, so a list
 			// without ingredients never awaits.
 			if (ingredientRewards.Any())
@@ -148,12 +148,12 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 		{
 			switch (reward.Type)
 			{
-				case RewardType.CollectionsCards:
+				case RewardType.Collection:
 				case RewardType.CollectionsDrop:
 					var size = view.CollectionsTableComponent.CollectionViewSize;
 					return CreateAccruedCollectionFlyAnimation(reward, size, view, context, announce);
-				case RewardType.Cashe:
-				case RewardType.Gold:
+				case RewardType.Credits:
+				case RewardType.Coins:
 					return CreateCurrencyAccuredFlyAnimation(reward, view, context, announce);
 				case RewardType.Powerups:
 					return CreatePowerupsFlyAnimation(reward, view, context);
@@ -179,7 +179,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 				resultActions.Add(CreateAnounceCollectionAnimation(collectionFlyRewardView, view));
 			
 			var toPoint = view.CollectionsTableComponent.GetItemTargetPosition(reward.ItemId);
-			var announceFromPoint = view.GetFlyRewardStartPoint(RewardType.CollectionsCards);
+			var announceFromPoint = view.GetFlyRewardStartPoint(RewardType.Collection);
 			//анимация вылета карточки из коллекционки
 			
 			var movementParams = new List<MovementParams>()
@@ -232,12 +232,12 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 				case RewardType.RoomPoints:
 					action = CreateIncreaseRoomPointsAnimation(reward, view, context);
 					return true;
-				case RewardType.Cashe:
-				case RewardType.Gold:
+				case RewardType.Credits:
+				case RewardType.Coins:
 				case RewardType.Powerups:
 					action = CreateIncreaseCurrencyAnimation(reward, view, context);
 					return true;
-				case RewardType.CollectionsCards:
+				case RewardType.Collection:
 					action = CreateIncreaseCollectionAnimation(reward, view, context);
 					return true;
 				default:
@@ -302,7 +302,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			// Building several such animations before playing them leaves it at the last position
 			// set.
 			var animObject = view.AnnounceRewardAnimationObject;
-			var fromPoint = view.GetFlyRewardStartPoint(RewardType.CollectionsCards);
+			var fromPoint = view.GetFlyRewardStartPoint(RewardType.Collection);
 			var localFromPoint = view.Content.CalculateWorldToLocal(fromPoint);
 			animObject.TransformModel.Position = localFromPoint;
 			
@@ -396,7 +396,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			// step of the returned sequence.
 			view.AddChild(flyView);
 
-			var fromPoint = view.GetRewardAnnouncePoint(RewardType.Ingredients);
+			var fromPoint = view.GetRewardAnnouncePoint(RewardType.ChefIngredient);
 
 			flyView.Content.TransformModel.Position = view.Content.CalculateWorldToLocal(fromPoint);
 			// Drawn above all other content of the view.
@@ -462,7 +462,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			var animObject = view.AnnounceRewardAnimationObject;
 			// The generic animation starts from the collection cards' start point, whatever the
 			// reward type.
-			var fromPoint = view.GetFlyRewardStartPoint(RewardType.CollectionsCards);
+			var fromPoint = view.GetFlyRewardStartPoint(RewardType.Collection);
 			var localFromPoint = view.Content.CalculateWorldToLocal(fromPoint);
 			animObject.TransformModel.Position = localFromPoint;
 			ContainerNode animPlaceholder = animObject["item_ph"];

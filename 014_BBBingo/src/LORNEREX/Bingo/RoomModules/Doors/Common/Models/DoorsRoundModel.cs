@@ -24,7 +24,7 @@ namespace BB.Bingo.RoomModules.Doors.Common.Models
             // Null when the bar has no reward list or no Treasure reward, and HasRewardContainer
             // then reads false. RoundBar itself must not be null.
             RewardContainer = RoundBar.CurrentProgressBarReward?
-                .FirstOrDefault(s => s.Type == RewardType.Treasure);
+                .FirstOrDefault(s => s.Type == RewardType.RewardContainer);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace BB.Slots.Features.PickGames.MiniGame.CollectionGame.Controllers
 			// Only the first collection reward for the current city is taken; with none, the
 			// complete screen is skipped.
 			var achievementReward = _rewardsRepository
-				.Get(RewardEvent.POST_SCATTER, RewardType.COLLECTION)
+				.Get(RewardEvent.POST_SCATTER, RewardType.Collection)
 				.Where(r => r.Options?.CityId == UserSession.CityId)
 				.FirstOrDefault();
 			

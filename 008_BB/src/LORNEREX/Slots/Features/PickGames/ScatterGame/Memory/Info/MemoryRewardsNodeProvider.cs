@@ -62,7 +62,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Info
                 // Collection rewards need a "prize_placeholder" container in the view; the
                 // collectible is sized to it.
                 var placeholder = rewardView.Content.FindById<ContainerNode>("prize_placeholder");
-                var collectibleView = _rewardViewFactoryFunc.Invoke().Create(RewardType.Collectible,
+                var collectibleView = _rewardViewFactoryFunc.Invoke().Create(RewardType.Collection,
                     new Options{Id = rewardModel.Id, Size = placeholder.BoundingRect.Size()});
                 placeholder.AddChild(collectibleView);
             }

@@ -74,7 +74,7 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Info
 
         private IContentView CollectionCreateFunc(int id, Size size)
         {
-            return _rewardViewFactory.Create(RewardType.Collectible, new Options {Id = id, Size = size});
+            return _rewardViewFactory.Create(RewardType.Collection, new Options {Id = id, Size = size});
         }
     }
 }

@@ -92,9 +92,9 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Models.Converters
                     return PickGameRewardType.Coins;
                 case RewardType.Credits:
                     return PickGameRewardType.Credits;
-                case RewardType.Powerup:
+                case RewardType.Powerups:
                     return PickGameRewardType.Powerups;
-                case RewardType.Collectible:
+                case RewardType.Collection:
                     return PickGameRewardType.Collection;
                 default:
                     // Reward types with no pick-game equivalent throw rather than being dropped.
