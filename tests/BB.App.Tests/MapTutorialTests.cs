@@ -109,6 +109,8 @@ namespace BB.App.Tests
                     var launcher = Assert.Single(map.Resolve<BB.Features.Infra.IMapPanelFeatureLauncher[]>(), l => l.CheckConditions(closed, out _));
                     await launcher.LaunchAsync(closed, null);
                     await AgeGateTests.TickUntil(game, () => tutorial.Result.IsCompleted);
+                    // Checked before it is awaited: once the ticks stop, an unfinished tutorial would never end.
+                    Assert.True(tutorial.Result.IsCompleted);
                     Assert.Equal(TutorialResult.Completed, await tutorial.Result);
                     Assert.True(tutorialConfig.Config.IsTutorialLobbyStepShown);
                 }
@@ -191,6 +193,7 @@ namespace BB.App.Tests
                     Assert.False(run.IsCompleted);
                     scope.Resolve<IMapTutorialWorkflowManager>().ReportPostcardOpening();
                     await AgeGateTests.TickUntil(game, () => run.IsCompleted);
+                    Assert.True(run.IsCompleted);
                     Assert.True(await run);
                     Assert.Null(cityButton.FindById<ContainerNode>("tooltip_root"));
                     await AgeGateTests.TickUntil(game, () => completed.Count > 0);

@@ -39,6 +39,7 @@ namespace BB.Features.Tests
         private class CollapsedDock : Popup<Unit>, IFeaturedDocksCollapsedPopup
         {
             public readonly List<string> Shown = new List<string>();
+            public bool Hid;
 
             public CollapsedDock(Game game) : base(new ContainerNode(game), null) { }
 
@@ -51,6 +52,7 @@ namespace BB.Features.Tests
             public void HideTopItems() => Shown.Add("no top");
             public void SetItems(int itemsCount) => Shown.Add("items " + itemsCount);
             public void SetDecoration(string path) { }
+            protected override void OnHid() => Hid = true;
         }
 
         /// <summary>The dock's icons: the items it is given to show (their art is downloaded content).</summary>
@@ -132,7 +134,11 @@ namespace BB.Features.Tests
                     session.Resolve<ICreateControllerCommand>().CreateAndAddController<FeaturedDocksController, FeaturedDockControllerParameters>(
                         root, new FeaturedDockControllerParameters(CityType.Bingo), viewContext: viewContext, canvas: canvas);
 
-                    await AgeGateTests.TickUntil(game, () => icons.Items.Count > 0);
+                    await AgeGateTests.TickUntil(game, () => icons.Items.Count > 0 && dock.WaitUntilShowedAsync().IsCompleted);
+                    // The dock's show (an async void handler that may run on past the session) ends
+                    // before the session is disposed.
+                    root.Stop();
+                    await AgeGateTests.TickUntil(game, () => dock.Hid);
                 }
             }
 
