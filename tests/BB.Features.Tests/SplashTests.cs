@@ -32,9 +32,8 @@ namespace BB.Features.Tests
         {
             var root = Path.Combine(Path.GetTempPath(), "g18-splash-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "assets", "builtin", "splash"));
-            // A downloaded splash package whose scene has no background: it can't be shown.
+            // A downloaded splash recorded as complete whose package is gone: it can't be shown.
             Directory.CreateDirectory(Path.Combine(root, "cache", "SplashScreen"));
-            File.WriteAllText(Path.Combine(root, "cache", "SplashScreen", "package.bip"), "package");
             try
             {
                 var game = new TestGame();

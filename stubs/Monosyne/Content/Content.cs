@@ -35,8 +35,8 @@ namespace Monosyne.Content
 
 
     /// <summary>
-    /// Content of a storage. A scene node type loads as a new empty node of that type with the
-    /// resource name as its id; streams are opened from the storage; other content is not read.
+    /// Content of a storage. A scene node type loads as a new empty placeholder node of that type (a ContainerNode
+    /// for a base type) with the resource name as its id; streams are opened from the storage; other content is not read.
     /// </summary>
     public class ContentManager : IContentManager
     {
@@ -84,19 +84,9 @@ namespace Monosyne.Content
 
         private object CreateContent(Type type, string name)
         {
-            if (typeof(Scene.V3.AbstractNode).IsAssignableFrom(type) && !type.IsAbstract)
-            {
-                var node = (Scene.V3.AbstractNode) Activator.CreateInstance(type, _game);
-                node.Id = Path.GetFileNameWithoutExtension(name);
-                return node;
-            }
-
-            if (type == typeof(Scene.V3.AbstractNode))
-            {
-                return new Scene.V3.ContainerNode(_game) { Id = Path.GetFileNameWithoutExtension(name) };
-            }
-
-            return null;
+            return typeof(Components.GameComponent).IsAssignableFrom(type)
+                ? Scene.V3.AbstractNode.CreatePlaceholder(type, _game, Path.GetFileNameWithoutExtension(name))
+                : null;
         }
     }
 

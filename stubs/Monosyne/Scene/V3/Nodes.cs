@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Monosyne.Actions;
 using Monosyne.Components;
@@ -236,7 +237,7 @@ namespace Monosyne.Scene.V3
         /// <summary>The first node with the id in this subtree (this node included) that is a <typeparamref name="T"/>, or null.</summary>
         public T FindById<T>(string id) where T : class
         {
-            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().FirstOrDefault();
+            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().FirstOrDefault() ?? AddPlaceholder<T>(id);
         }
 
 
@@ -249,7 +250,9 @@ namespace Monosyne.Scene.V3
 
         public List<T> FindAllById<T>(string id) where T : class
         {
-            return SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
+            List<T> found = SelfAndDescendants().Where(n => n.Id == id).OfType<T>().ToList();
+            T placeholder = found.Count == 0 ? AddPlaceholder<T>(id) : null;
+            return placeholder == null ? found : new List<T> { placeholder };
         }
 
 
@@ -278,7 +281,7 @@ namespace Monosyne.Scene.V3
                 }
             }
 
-            return null;
+            return AddPlaceholder<T>(id);
         }
 
 
@@ -448,6 +451,56 @@ namespace Monosyne.Scene.V3
             {
                 Initialize();
             }
+        }
+
+
+        /// <summary>
+        /// Whether the node is a blank placeholder of missing art: a node the content loader made, or one such a node
+        /// made for a lookup. A placeholder answers a looked-up id it lacks with a new empty placeholder child of the
+        /// asked type under that id; other nodes answer null.
+        /// </summary>
+        public bool IsPlaceholder { get; internal set; }
+
+
+        /// <summary>
+        /// A new empty placeholder node of the type with the id: a ContainerNode for a base type (GameComponent,
+        /// AbstractNode), else the node type itself when it is made from the game alone; null for other types.
+        /// </summary>
+        internal static AbstractNode CreatePlaceholder(Type type, Game game, string id)
+        {
+            AbstractNode node = null;
+            if (type.IsAssignableFrom(typeof(ContainerNode)))
+            {
+                node = new ContainerNode(game);
+            }
+            else if (typeof(AbstractNode).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                // A constructor that takes the game and nothing more but optional parameters.
+                ParameterInfo[] parameters = null;
+                ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => (parameters = c.GetParameters()).Length > 0
+                    && parameters[0].ParameterType == typeof(Game) && parameters.Skip(1).All(p => p.IsOptional));
+                node = (AbstractNode) constructor?.Invoke(new object[] { game }.Concat(parameters.Skip(1).Select(p => p.DefaultValue)).ToArray());
+            }
+
+            if (node != null)
+            {
+                node.Id = id;
+                node.IsPlaceholder = true;
+            }
+
+            return node;
+        }
+
+
+        private T AddPlaceholder<T>(string id) where T : class
+        {
+            if (!IsPlaceholder || id == null || !(CreatePlaceholder(typeof(T), Game, id) is T found))
+            {
+                return null;
+            }
+
+            AddChild((AbstractNode) (object) found);
+            return found;
         }
 
 
