@@ -1,6 +1,7 @@
 // Stand-in for Android.App of Xamarin.Android: Application and Activity whose lifecycle reaches registered lifecycle callbacks; services, manifest attributes, dialogs and notifications without a screen.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -300,6 +301,10 @@ namespace Android.App
         public NotificationFlags Flags;
         public Android.Widget.RemoteViews ContentView;
         public Android.Widget.RemoteViews BigContentView;
+
+        public const string ExtraTitle = "android.title";
+        public const string ExtraText = "android.text";
+        public Bundle Extras = new Bundle();
     }
 
     public class NotificationChannel : Java.Lang.Object
@@ -362,6 +367,15 @@ namespace Android.App
             lock (_active)
             {
                 _active.Remove(id);
+            }
+        }
+
+        /// <summary>The notifications posted and not cancelled, as the status bar would show them.</summary>
+        public Android.Service.Notification.StatusBarNotification[] GetActiveNotifications()
+        {
+            lock (_active)
+            {
+                return _active.Select(n => new Android.Service.Notification.StatusBarNotification(n.Key, n.Value)).ToArray();
             }
         }
     }

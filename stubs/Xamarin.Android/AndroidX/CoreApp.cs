@@ -93,12 +93,15 @@ namespace AndroidX.Core.App
 
             public Notification Build()
             {
-                return new Notification
+                var notification = new Notification
                 {
                     Flags = _autoCancel ? NotificationFlags.AutoCancel : 0,
                     ContentView = _contentView,
                     BigContentView = _bigContentView
                 };
+                notification.Extras.PutString(Notification.ExtraTitle, ContentTitle);
+                notification.Extras.PutString(Notification.ExtraText, ContentText);
+                return notification;
             }
         }
     }
