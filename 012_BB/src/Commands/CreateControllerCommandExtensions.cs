@@ -209,6 +209,12 @@ namespace BB.Commands
             where TController : ControllerWithResultBase<Monosyne.Unit> =>
             command.CreateAndAddControllerAsync<TController, Monosyne.Unit>(thisController, viewContext: context, cancellationToken: token);
 
+        // The same form with the child controller's parameters (the story trail mini game's session).
+        public static Task<OperationResult<Monosyne.Unit>> CreateAndAddControllerAsync<TController, TParameters>(this ICreateControllerCommand command,
+            ControllerBase thisController, TParameters parameters, IViewContext context = null, CancellationToken token = default)
+            where TController : ControllerWithResultBase<Monosyne.Unit> =>
+            command.CreateAndAddControllerAsync<TController, TParameters, Monosyne.Unit>(thisController, parameters, viewContext: context, cancellationToken: token);
+
         /// <summary>
         /// 014's ball caller names the canvas canvasNode.
         /// </summary>

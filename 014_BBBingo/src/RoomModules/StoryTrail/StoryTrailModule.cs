@@ -1,6 +1,7 @@
 using BB.Bingo.Common.Composition;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.StoryTrail.Common;
 using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Api;
@@ -43,6 +44,11 @@ namespace BB.Bingo.RoomModules.StoryTrail
             builder.Register<IStoryTrailWorldViewFactory, StoryTrailWorldViewFactory>();
             builder.Register<IStoryTrailAnimator, StoryTrailAnimator>();
             builder.RegisterController<StoryTrailMiniGameSummaryController>();
+            builder.Register<IStoryTrailMiniGameFactory, StoryTrailMiniGameFactory>().As<IRoundMiniGameFactory>();
+            builder.Register<StoryTrailMiniGame>().ExternallyOwned();
+            builder.RegisterController<StoryTrailMiniGameController>();
+            builder.Register<IStoryTrailQuestCharacterView, StoryTrailQuestCharacterView>().ExternallyOwned();
+            builder.Register<IStoryTrailQuestItemView, StoryTrailQuestItemView>().ExternallyOwned();
             builder.Register<IStoryTrailCharacterView, StoryTrailCharacterView>().ExternallyOwned();
             builder.Register<IStoryTrailCrossroadComponent, StoryTrailCrossroadComponent>();
             builder.Register<IStoryTrailGrandWinView, StoryTrailGrandWinView>().ExternallyOwned();

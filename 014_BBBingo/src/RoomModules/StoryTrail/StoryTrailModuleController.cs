@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Bingo.Common.Exception;
 using BB.Bingo.Common.Interfaces;
+using BB.Bingo.Common.Minigame.Common;
 using BB.Bingo.Common.PriorityItemsService;
 using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.FlowBuilders;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
@@ -11,6 +14,7 @@ using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomModules.StoryTrail.Common;
 using BB.Bingo.RoomModules.StoryTrail.Common.Models;
+using BB.Bingo.RoomModules.StoryTrail.MiniGame;
 using BB.Bingo.RoomModules.StoryTrail.PreRound;
 using BB.Bingo.RoomModules.StoryTrail.RoundFeatureBar;
 using BB.Commands;
@@ -21,7 +25,8 @@ namespace BB.Bingo.RoomModules.StoryTrail
 {
     /// <summary>
     /// Module entry point: loads the story trail's assets and config, shows the pre-round progress
-    /// widget between rounds and the round feature bar over the round's cards while a round runs.
+    /// widget between rounds and the round feature bar over the round's cards while a round runs;
+    /// a mini game the server's modules hold as the room opens plays in the room's start flow.
     /// </summary>
     internal class StoryTrailModuleController : ModuleControllerBase
     {
@@ -33,6 +38,9 @@ namespace BB.Bingo.RoomModules.StoryTrail
         private readonly IStoryTrailPathResolver _pathResolver;
         private readonly IStoryTrailInfoProvider _infoProvider;
         private readonly ILoader _moduleAssetsLoader;
+        private readonly IBingoRoomFlowBuilder _bingoRoomFlowBuilder;
+        private readonly IShowBingoMiniGameCommand _showBingoMiniGameCommand;
+        private readonly IStoryTrailMiniGameFactory _miniGameFactory;
 
         private StoryTrailPreRoundProgressWidgetController _preRoundWidgetController;
         private StoryTrailRoundFeatureBarController _roundFeatureBarController;
@@ -46,8 +54,14 @@ namespace BB.Bingo.RoomModules.StoryTrail
             IResourceConfigLoader resourceConfigLoader,
             IStoryTrailPathResolver pathResolver,
             IStoryTrailInfoProvider infoProvider,
-            IModuleAssetsLoaderBuilder moduleAssetsLoaderBuilder)
+            IModuleAssetsLoaderBuilder moduleAssetsLoaderBuilder,
+            IBingoRoomFlowBuilder bingoRoomFlowBuilder,
+            IShowBingoMiniGameCommand showBingoMiniGameCommand,
+            IStoryTrailMiniGameFactory miniGameFactory)
         {
+            _bingoRoomFlowBuilder = bingoRoomFlowBuilder;
+            _showBingoMiniGameCommand = showBingoMiniGameCommand;
+            _miniGameFactory = miniGameFactory;
             _createControllerCommand = createControllerCommand;
             _bingoEventAggregator = bingoEventAggregator;
             _bingoRoomLayoutView = bingoRoomLayoutView;
@@ -66,6 +80,7 @@ namespace BB.Bingo.RoomModules.StoryTrail
         {
             _roundBadgePriorityItem = _bingoRoomPriorityService
                 .RegisterItemFor<RoundBadgePriority>("RoundBadge", RoundBadgePriority.StoryTrail, true);
+            _bingoRoomFlowBuilder.RoomStartFlowBuilder.WithTask(StartMiniGameAsync, RoomShowFlowStepPriority.ShowStoryTrailMiniGame);
         }
 
         protected override async Task OnLoadAsync(CancellationToken token)
@@ -115,6 +130,30 @@ namespace BB.Bingo.RoomModules.StoryTrail
             }
 
             return base.HandleEvent(e);
+        }
+
+        private async Task StartMiniGameAsync(BingoRoomFlowContext flowContext, CancellationToken token)
+        {
+            if (!_infoProvider.IsMiniGameActive)
+            {
+                return;
+            }
+
+            try
+            {
+                var createResult = await _miniGameFactory.CreateMiniGameAsync(true, flowContext.ResponsibleController, token);
+                if (createResult.IsCancelled)
+                {
+                    return;
+                }
+
+                using var miniGame = createResult.Result;
+                await _showBingoMiniGameCommand.ExecuteAsync(miniGame, ViewContext, token);
+            }
+            catch (BingoGameException e)
+            {
+                _bingoEventAggregator.Room.RoomError.Raise(e);
+            }
         }
 
         private void OnUserRoundStarting() => DeactivatePreRoundWidget();
