@@ -5,7 +5,10 @@
 // server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20]
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -17,6 +20,7 @@ using BB.Features.Settings;
 using Core.Settings;
 using Core.Storage;
 using GameServer;
+using PackageAttributes;
 
 var seconds = args.Length > 0 ? int.Parse(args[0]) : 20;
 
@@ -30,16 +34,30 @@ var gameDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Envi
 Directory.CreateDirectory(gameDir);
 
 // The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
-// holds only the scene resolution the game's screen settings read and the folders of the built-in splash and loading screens.
+// holds only the scene resolution the game's screen settings read, an empty folder for each content package the game's
+// views name ([SceneResource]) and for the built-in splash and loading screens, and the map of the assets packaged
+// with it (none).
 var package = Path.Combine(AppContext.BaseDirectory, "assets", "package.zip");
-if (!File.Exists(package))
+Directory.CreateDirectory(Path.GetDirectoryName(package));
+File.Delete(package);
+var folders = new SortedSet<string> { "builtin/splash", "builtin/loading" };
+foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "BB*.dll"))
 {
-    Directory.CreateDirectory(Path.GetDirectoryName(package));
-    using var zip = ZipFile.Open(package, ZipArchiveMode.Create);
-    zip.CreateEntry("assets/builtin/splash/");
-    zip.CreateEntry("assets/builtin/loading/");
-    using var resolution = new StreamWriter(zip.CreateEntry("resolution/scene.resolution").Open());
-    resolution.WriteLine("720");
+    Type[] types;
+    try { types = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes(); }
+    catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+    foreach (var attribute in types.SelectMany(t => t.GetCustomAttributes<SceneResourceAttribute>(false)))
+        if (!string.IsNullOrEmpty(attribute.Package))
+            folders.Add(attribute.Package.Trim('/'));
+}
+using (var zip = ZipFile.Open(package, ZipArchiveMode.Create))
+{
+    foreach (var folder in folders)
+        zip.CreateEntry("assets/" + folder + "/");
+    using (var resolution = new StreamWriter(zip.CreateEntry("resolution/scene.resolution").Open()))
+        resolution.WriteLine("720");
+    using (var assetMap = new StreamWriter(zip.CreateEntry("assetMap.json").Open()))
+        assetMap.WriteLine("{\"Packages\":[]}");
 }
 
 var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -55,8 +73,11 @@ new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenD
 Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {gameDir}");
 
 // Android runs the application and the activity on its main thread, whose looper is the thread's synchronization
-// context; here that is a single-threaded context that runs what is posted to it between the frames.
-Nito.AsyncEx.AsyncContext.Run(async () =>
+// context; here that is a single-threaded context (on a background thread) that runs what is posted to it between the
+// frames. The run ends with the activity's destruction, whatever the game still has in flight (Android ends the
+// process then too); an exception the game does not handle reaches its crash handler, which ends the process.
+using var mainThread = new Nito.AsyncEx.AsyncContextThread();
+mainThread.Factory.StartNew(async () =>
 {
     var host = new Instrumentation();
     var application = new GooglePlayApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -77,7 +98,7 @@ Nito.AsyncEx.AsyncContext.Run(async () =>
     host.CallActivityOnPause(activity);
     host.CallActivityOnStop(activity);
     host.CallActivityOnDestroy(activity);
-});
+}).Unwrap().GetAwaiter().GetResult();
 
 foreach (var request in server.Requests)
 {

@@ -36,8 +36,14 @@ namespace GameServer
         /// <summary>Event stream batches (the configuration's event_streaming:service_url).</summary>
         public const string EventsPath = "/events";
 
+        /// <summary>The game server's API (the configuration's stage_data:base_url and server_version).</summary>
+        public const string ApiPath = "/api/";
+
+        /// <summary>The remote assets' version files (stage_data:assets_versions_url and _path, for the game's 720 resolution).</summary>
+        public const string AssetsVersionsPath = "/assets/versions/4.66.1/720/";
+
         private readonly HttpListener _listener = new HttpListener();
-        private readonly Dictionary<(string, string), (int Status, string Body)> _answers = new Dictionary<(string, string), (int, string)>();
+        private readonly Dictionary<(string, string), (int Status, byte[] Body)> _answers = new Dictionary<(string, string), (int, byte[])>();
         private readonly List<ReceivedRequest> _requests = new List<ReceivedRequest>();
         private readonly object _sync = new object();
 
@@ -49,6 +55,19 @@ namespace GameServer
             Answer("POST", CrashReportsPath, 200, "{}");
             Answer("POST", EventsPath, 200, "{}");
             Answer("GET", ConfigPath, 200, CreateConfig(BaseUrl));
+            // The remote assets' version and map (the game's binary map: a version byte, the count, each id and version).
+            Answer("GET", AssetsVersionsPath + "resources.version", 200, "1");
+            var map = new MemoryStream();
+            using (var writer = new BinaryWriter(map))
+            {
+                writer.Write((byte) 1);
+                writer.Write(1);
+                writer.Write("placeholder");
+                writer.Write("1");
+            }
+            Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
+            // The static data (no envelope: its version and the data).
+            Answer("GET", ApiPath + "staticData", 200, "{\"sig\":\"\",\"version\":\"1\",\"payload\":{}}");
         }
 
         public string BaseUrl { get; }
@@ -57,10 +76,15 @@ namespace GameServer
         /// The configuration document: every server address the game reads from its configuration names this server.
         /// </summary>
         private static string CreateConfig(string baseUrl) => string.Join("\n",
+            "config:",
+            "  version: 4.66.1",
             "stage_data:",
             $"  base_url: {baseUrl}",
+            $"  server_version: {ApiPath.Trim('/')}",
             $"  assets_url: {baseUrl}assets/",
+            "  assets_path: \"{resolution}/{packageId}/{version}/{packageName}\"",
             $"  assets_versions_url: {baseUrl}assets/",
+            "  assets_versions_path: \"versions/{version}/{resolution}\"",
             $"  fs_assets_url: {baseUrl}assets/",
             "zuul:",
             $"  base_url: {baseUrl}",
@@ -77,6 +101,30 @@ namespace GameServer
             $"  service_url: {baseUrl}events",
             "  enabled: true",
             "  sampling_enabled: false",
+            "http:",
+            "  timeout: 30",
+            "  compression: false",
+            "  network_check_interval_ms: 5000",
+            "  minimal_wait_time_between_invalid_requests_ms: [0]",
+            "remote_assets:",
+            "  assets_timeout: 60",
+            "  http_timeout: 30",
+            "  set_read_timeout: false",
+            "  read_timeout: 30",
+            "  chunked_download: false",
+            "  default_size_policy: Ignore",
+            "  trackable_size_policy: Ignore",
+            "  enabled_statistics: false",
+            "  extract_default: false",
+            "  force_cancel_read_on_token_cancel: false",
+            "  skip_package_exist_verification: true",
+            "  skip_zip_header_verification: true",
+            "spinner:",
+            "  fadein_duration_ms: 200",
+            "  spinner_appear_duration_ms: 200",
+            "  fadein_interpolate_func: Cubic.EaseIn",
+            "  spinner_appear_interpolate_func: Quart.EaseIn",
+            "end: true",
             "");
 
         public IReadOnlyList<ReceivedRequest> Requests
@@ -85,10 +133,25 @@ namespace GameServer
         }
 
         /// <summary>Sets the answer to a method and path (a later call replaces an earlier one).</summary>
-        public void Answer(string method, string path, int status, string body)
+        public void Answer(string method, string path, int status, string body) => Answer(method, path, status, Encoding.UTF8.GetBytes(body));
+
+        public void Answer(string method, string path, int status, byte[] body)
         {
             lock (_sync) _answers[(method.ToUpperInvariant(), path)] = (status, body);
         }
+
+        /// <summary>
+        /// Sets the answer to an API call (e.g. "initialization/instrumentInit"): the server's envelope around the data.
+        /// </summary>
+        public void AnswerApi(string rpc, string dataJson, int responseCode = 200) =>
+            Answer("POST", ApiPath + rpc, 200, Envelope(dataJson, responseCode));
+
+        /// <summary>
+        /// The server's signed envelope; an API call with no answer of its own gets empty data (an empty array, which
+        /// the game reads as a default instance of the data it expects).
+        /// </summary>
+        private static string Envelope(string dataJson, int responseCode = 200) =>
+            $"{{\"sig\":\"\",\"payload\":{{\"success\":{(responseCode == 200 ? "true" : "false")},\"response_code\":{responseCode},\"data\":{dataJson}}}}}";
 
         public void Start()
         {
@@ -130,7 +193,7 @@ namespace GameServer
                     body = await reader.ReadToEndAsync();
 
                 var path = request.Url.AbsolutePath;
-                (int Status, string Body) answer;
+                (int Status, byte[] Body) answer;
                 lock (_sync)
                 {
                     _requests.Add(new ReceivedRequest
@@ -141,10 +204,10 @@ namespace GameServer
                         Body = body
                     });
                     if (!_answers.TryGetValue((request.HttpMethod.ToUpperInvariant(), path), out answer))
-                        answer = (404, string.Empty);
+                        answer = path.StartsWith(ApiPath) ? (200, Encoding.UTF8.GetBytes(Envelope("[]"))) : (404, new byte[0]);
                 }
 
-                var bytes = Encoding.UTF8.GetBytes(answer.Body);
+                var bytes = answer.Body;
                 context.Response.StatusCode = answer.Status;
                 context.Response.ContentType = "application/json";
                 context.Response.ContentLength64 = bytes.Length;

@@ -10,7 +10,7 @@ namespace Android.Webkit
         /// <summary>The user agent a default WebView of this host would send.</summary>
         public static string GetDefaultUserAgent(Context context)
         {
-            return $"Mozilla/5.0 (Linux; Android {Android.OS.Build.VERSION.Release}; {Android.OS.Build.Model}) AppleWebKit/537.36 (KHTML, like Gecko) Mobile";
+            return $"Mozilla/5.0 (Linux; Android {Android.OS.Build.VERSION.Release}; {Android.OS.Build.Model}) AppleWebKit/537.36 (KHTML, like Gecko) Version/4.0 Chrome/120.0.0.0 Mobile Safari/537.36";
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Android.Net and Android.Net.Wifi of Xamarin.Android: Uri parsing, and a host with no network connection.
+// Stand-in for Android.Net and Android.Net.Wifi of Xamarin.Android: Uri parsing, and a host connected by ethernet (this machine's network).
 using System;
 
 namespace Android.Net
@@ -48,10 +48,10 @@ namespace Android.Net
         public bool IsConnectedOrConnecting => IsConnected;
     }
 
-    /// <summary>No network here: there is no active network.</summary>
+    /// <summary>The host's network: this machine's, an ethernet connection.</summary>
     public class ConnectivityManager : Java.Lang.Object
     {
-        public NetworkInfo ActiveNetworkInfo => null;
+        public NetworkInfo ActiveNetworkInfo => new NetworkInfo { Type = ConnectivityType.Ethernet, IsConnected = true };
     }
 }
 
