@@ -1,9 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.StoryTrail;
 using BB.Bingo.RoomModules.StoryTrail.Common;
+using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Api;
+using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Dto;
+using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Processor;
+using BB.Bingo.RoomModules.StoryTrail.Common.Models;
+using BB.Bingo.RoomModules.StoryTrail.MiniGame;
+using BB.Bingo.RoomModules.StoryTrail.MiniGame.Views;
+using BB.Commands;
+using BB.Controllers;
+using BB.Features.Composition.Infra;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Rewards.Dto;
 using Ioc;
+using Monosyne;
+using Monosyne.Fsm;
+using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.Widgets;
 using Xunit;
 
 namespace BB.Bingo.Tests
@@ -36,6 +54,167 @@ namespace BB.Bingo.Tests
                 Assert.Equal(7, quest.TotalCollectedItemsCount);
                 Assert.Equal(7, quest.CurrentCollectedItemsCount);
                 Assert.False(quest.IsCompleted);
+            }
+        }
+
+        [Fact]
+        public async Task The_mini_game_walks_the_rounds_progress_collects_what_it_passes_and_takes_the_road_the_player_picks_at_the_crossroad()
+        {
+            var api = new Api();
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new StoryTrailModule().Load(b);
+                b.RegisterInstance(Defaults<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>.Create());
+                b.RegisterInstance(Defaults<BB.Bingo.Room.Modules.Features.FlyAnimator.IItemFlyAnimator>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Communication.City.ICityApi>.Create());
+                b.RegisterInstance(Defaults<BB.Bingo.Common.Session.IBingoSession>.Create());
+                b.RegisterDelegate<Func<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>>(c => () => new BB.Features.ErrorHandling.NetworkExecutionStrategyBuilder(c.Resolve<BB.Features.ErrorHandling.IErrorHandler>(), null, null, null, null, null, new BB.Features.ErrorHandling.IErrorDescriptionToErrorCodeConverter[0]));
+            }))
+            {
+                // The round's city modules: 8 trail points to walk from the start of road 1.
+                var trail = room.Scope.Resolve<IStoryTrailInfoProvider>();
+                ((IModuleCollector)trail).Collect(new CityModuleDto { story_trail = MiniGameTrail(roundProgress: 8) });
+                trail.Config = StoryTrailConfig.Default;
+
+                // The module's bootstrap registrations join the room's scope, with the feature's server.
+                room.Scope.Update(b =>
+                {
+                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(trail.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
+                    b.RegisterInstance<IStoryTrailApi>(api);
+                });
+
+                var scene = new Scene(room.Game);
+                var view = Defaults<IStoryTrailMiniGameView>.With(("World", Defaults<IStoryTrailWorldView>.With(("Character", scene.Character))),
+                    ("RoadChooser", scene.Chooser), ("FramePulse", room.Pulse));
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var game = trail.MiniGameModel;
+                var session = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<StoryTrailMiniGameController, StoryTrailMiniGameController.Parameters>(
+                    root, new StoryTrailMiniGameController.Parameters(game, view, room.Scope.Resolve<IStoryTrailMessageProcessor>()), Defaults<IViewContext>.Create());
+
+                // Road 1's 5 steps pass its milestone; at the crossroad the player picks the left road (2)
+                // with 3 steps left, all of which the road takes.
+                var started = DateTime.UtcNow;
+                while (!session.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(20))
+                {
+                    await Task.Delay(5);
+                    scene.Pulse();
+                    room.Pulse.Pulsate(50f);
+                    if (api.ChosenRoads.Count == 0) scene.LeftButton.DoClick();
+                }
+
+                Assert.True(session.IsCompleted);
+                Assert.False((await session).IsCancelled);
+                Assert.Equal(new[] { 2 }, api.ChosenRoads);
+                Assert.True(game.World.GetRoadById(1).Milestones[0].IsCollected);
+                Assert.Equal((2, 3, 0), (game.CurrentPosition.RoadId, game.CurrentPosition.Position, game.RoundProgress));
+                // The server's summary of the choice joins the round's.
+                Assert.Single(trail.SummaryModel.Milestones);
+                // Road 2's item at step 2 was the quest's last: the next quest's cycle comes from the server.
+                Assert.Equal(new[] { 4 }, api.QuestCycles);
+                Assert.Equal((4, 0, 6), (game.Quest.Cycle, game.Quest.CollectedItemsCount, game.Quest.RequiredItemsCount));
+            }
+        }
+
+        /// <summary>
+        /// A world of road 1 (5 steps, a milestone at 3) to a crossroad that forks left to road 2 and
+        /// right to road 3 (the default), both 10 steps to the final crossroad; the quest (cycle 3)
+        /// lacks one item, on road 2 at step 2.
+        /// </summary>
+        private static StoryTrailDto MiniGameTrail(int roundProgress)
+        {
+            var none = new RewardDto[0];
+            StoryTrailRoadDto Road(int id, int to, int length, params StoryTrailMilestoneDto[] milestones) =>
+                new StoryTrailRoadDto { id = id, from = id == 1 ? 1 : 2, to = to, length = length, milestones = milestones };
+            StoryTrailCrossroadDto Crossroad(int id, StoryTrailDirectionDto direction) => new StoryTrailCrossroadDto { id = id, direction = direction };
+            return new StoryTrailDto
+            {
+                skinName = "forest", currentLevel = 1, totalLevels = 3, grandRewards = none,
+                miniGame = new StoryTrailMiniGameDto { roundProgress = roundProgress, wonBingoCount = 2, roadChoiceDurationMs = 60000 },
+                currentPosition = new StoryTrailCurrentPositionDto { roadId = 1, position = 0 },
+                world = new StoryTrailWorldDto
+                {
+                    roads = new[] { Road(1, 2, 5, new StoryTrailMilestoneDto { position = 3, rewards = none }), Road(2, 3, 10), Road(3, 3, 10) },
+                    crossroads = new[]
+                    {
+                        Crossroad(2, new StoryTrailDirectionDto { isMultiple = true, leftRoadId = 2, rightRoadId = 3, defaultRoadId = 3 }),
+                        Crossroad(3, new StoryTrailDirectionDto { isFinal = true })
+                    }
+                },
+                quest = new StoryTrailQuestDto
+                {
+                    isStarted = true, cycle = 3, requiredItemsCount = 2, collectedItemsCount = 1, rewards = none,
+                    roadItems = new[] { new StoryTrailQuestRoadItemDto { roadId = 2, position = 2 } },
+                    startPoints = new StoryTrailQuestStartPointsDto()
+                },
+                summary = new StoryTrailSummaryDto { grandRewards = none, milestones = new StoryTrailSummaryMilestoneDto[0], claimRewards = none, quests = new StoryTrailSummaryQuestDto[0] }
+            };
+        }
+
+        /// <summary>The feature's server: it takes the road chosen and hands out the next quest.</summary>
+        private sealed class Api : IStoryTrailApi
+        {
+            public readonly List<int> ChosenRoads = new List<int>();
+            public readonly List<int> QuestCycles = new List<int>();
+
+            public Task<StoryTrailChooseRoadResponseDto> ProcessChooseRoadResponseAsync(int roadId)
+            {
+                ChosenRoads.Add(roadId);
+                var none = new RewardDto[0];
+                return Task.FromResult(new StoryTrailChooseRoadResponseDto
+                {
+                    roadProgress = 3, leftProgress = 0,
+                    summary = new StoryTrailSummaryDto { grandRewards = none, claimRewards = none, quests = new StoryTrailSummaryQuestDto[0], milestones = new[] { new StoryTrailSummaryMilestoneDto { rewards = none } } }
+                });
+            }
+
+            public Task<StoryTrailQuestResponseDto> ProcessGetQuestResponseAsync(int cycle)
+            {
+                QuestCycles.Add(cycle);
+                return Task.FromResult(new StoryTrailQuestResponseDto { cycle = cycle, requiredItemsCount = 6, rewards = new RewardDto[0] });
+            }
+        }
+
+        /// <summary>
+        /// The mini game's character and road chooser, built as their views read them (the scenes
+        /// are not part of the game's code); their states end at once.
+        /// </summary>
+        private sealed class Scene
+        {
+            private readonly Game _game;
+            private readonly List<ControlNode> _nodes = new List<ControlNode>();
+            public readonly IStoryTrailCharacterView Character;
+            public readonly IStoryTrailRoadChooserComponent Chooser;
+            public readonly ButtonNode LeftButton;
+
+            public Scene(Game game)
+            {
+                _game = game;
+                var character = Node("root", new string[0], Node("character", new[] { "start_walk", "stop", "idle" }), new ProgressBarNode(game) { Id = "character_progress" }, new ContainerNode(game) { Id = "focus_point" });
+                Character = new StoryTrailCharacterView(character, null);
+                Character.SetProgress(0, 5);
+                LeftButton = new ButtonNode(game) { Id = "choose_left_btn" };
+                Chooser = new StoryTrailRoadChooserComponent(Container(Node("choose_left", new[] { "show", "choose", "hide" }), LeftButton),
+                    Container(Node("choose_right", new[] { "show", "choose", "hide" }), new ButtonNode(game) { Id = "choose_right_btn" }),
+                    Container(Node("timer_states", new[] { "default" })));
+            }
+
+            public void Pulse() => _nodes.ForEach(n => ((FramePulse)n.FramePulse).Pulsate(50f));
+
+            private ContainerNode Container(params AbstractNode[] children)
+            {
+                var node = new ContainerNode(_game);
+                children.ToList().ForEach(node.AddChild);
+                return node;
+            }
+
+            private ControlNode Node(string id, string[] states, params AbstractNode[] children)
+            {
+                var node = new ControlNode(_game) { Id = id };
+                states.ToList().ForEach(s => node.StateMachine.AddState(new ExclusiveState(s)));
+                children.ToList().ForEach(node.AddChild);
+                _nodes.Add(node);
+                return node;
             }
         }
 
