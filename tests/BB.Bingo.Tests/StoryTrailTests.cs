@@ -75,6 +75,7 @@ namespace BB.Bingo.Tests
                 var trail = room.Scope.Resolve<IStoryTrailInfoProvider>();
                 ((IModuleCollector)trail).Collect(new CityModuleDto { story_trail = MiniGameTrail(roundProgress: 8) });
                 trail.Config = StoryTrailConfig.Default;
+                room.Scope.Resolve<BB.Features.Communication.GameSession>().UserProfile = new BB.Features.User.Models.UserProfileModel { UserName = "Ann" };
 
                 // The module's bootstrap registrations join the room's scope, with the feature's server.
                 room.Scope.Update(b =>

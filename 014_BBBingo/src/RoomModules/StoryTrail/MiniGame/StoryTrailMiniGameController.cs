@@ -8,6 +8,7 @@ using BB.Bingo.RoomModules.StoryTrail.Common.Communication.Processor;
 using BB.Bingo.RoomModules.StoryTrail.Common.Models;
 using BB.Bingo.RoomModules.StoryTrail.MiniGame.Views;
 using BB.Controllers;
+using BB.Features.Communication;
 using BB.Features.Resources;
 using BB.Features.Resources.Remote.Models;
 using BB.Utils;
@@ -37,13 +38,16 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
         private readonly IStoryTrailInfoProvider _infoProvider;
         private readonly ICreateResourceCommand _createResourceCommand;
         private readonly IStoryTrailPathResolver _pathResolver;
+        private readonly GameSession _gameSession;
 
         public StoryTrailMiniGameController(Parameters parameters,
             IStoryTrailAnimator animator,
             IStoryTrailInfoProvider infoProvider,
             ICreateResourceCommand createResourceCommand,
-            IStoryTrailPathResolver pathResolver)
+            IStoryTrailPathResolver pathResolver,
+            GameSession gameSession)
         {
+            _gameSession = gameSession;
             _model = parameters.MiniGameModel;
             _view = parameters.MiniGameView;
             _messageProcessor = parameters.MessageProcessor;
@@ -88,7 +92,7 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
             _view.QuestBar.SetCollectedItemsCount(Quest.CollectedItemsCount, Quest.RequiredItemsCount);
             _view.ProgressCounter.SetMode(_model.ModeIndex);
             _view.ProgressCounter.SetProgress(_model.WonBingoCount, _model.RoundProgress);
-            _view.Tutorial.SetPlayerName(_infoProvider.Config.TutorialDefaultName);
+            _view.Tutorial.SetPlayerName(GetPlayerName());
             _view.CenterByCharacterPosition();
             await _animator.ShowProgressAsync(_view, _model.TutorialBubbleDurationMs, _model.IsShowTutorial, true, StopToken);
 
@@ -112,12 +116,17 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
                     }
 
                     _infoProvider.UpdateSummaryModel(result.SummaryModel);
-                    if (result.IsOverComplete)
+                    if (direction.IsFinal || result.IsOverComplete)
                     {
-                        // The progress left is the next world's round progress.
-                        _model.IsOverComplete = true;
+                        // This world is walked; the progress left is the next world's round
+                        // progress, in the mini game the server hands on.
+                        _model.IsOverComplete = result.IsOverComplete;
                         _model.RoundProgress = 0;
-                        _infoProvider.UpdateMiniGameData(result.MiniGameModel);
+                        if (result.IsOverComplete)
+                        {
+                            _infoProvider.UpdateMiniGameData(result.MiniGameModel);
+                        }
+
                         return;
                     }
 
@@ -239,6 +248,14 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
                 await (roadId == direction.LeftRoadId ? chooser.ChooseLeftAsync() : chooser.ChooseRightAsync());
                 return roadId;
             }
+        }
+
+        /// <summary>The tutorial greets the player by name, cut to the config's length, or by the default name.</summary>
+        private string GetPlayerName()
+        {
+            var config = _infoProvider.Config;
+            var name = _gameSession.UserProfile.HasUserName ? _gameSession.UserProfile.UserName : config.TutorialDefaultName;
+            return name.Length > config.TutorialUserNameMaxLength ? name.Substring(0, config.TutorialUserNameMaxLength) : name;
         }
 
         /// <summary>The quest's items still to collect (none before the quest starts).</summary>
