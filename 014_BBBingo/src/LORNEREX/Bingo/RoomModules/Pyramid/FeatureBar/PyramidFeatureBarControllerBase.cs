@@ -203,7 +203,7 @@ namespace BB.Bingo.RoomModules.Pyramid.FeatureBar
             // Progress is only added while the round is active and the bar is not yet full; the
             // sum is clamped so it never exceeds the size. For example, value 8, size 10 and a
             // cell worth 5 give 10 and trigger the complete actions.
-            if (_bingoSession.Round.State == BingoRoundState.Active && roundBarModel.ProgressBarValue < roundBarModel.ProgressBarSize)
+            if (_bingoSession.Round.State == BingoRoundState.Running && roundBarModel.ProgressBarValue < roundBarModel.ProgressBarSize)
             {
                 roundBarModel.ProgressBarValue = Math.Min(roundBarModel.ProgressBarValue + GetCollectedProgressValue(cell), roundBarModel.ProgressBarSize);
                 progressBarNewValue = roundBarModel.ProgressBarValue;
