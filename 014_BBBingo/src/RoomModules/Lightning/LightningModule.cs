@@ -3,6 +3,7 @@ using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.PowerUps.Common.Factories;
 using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Lightning;
@@ -71,6 +72,7 @@ namespace BB.Bingo.RoomModules.Lightning
             builder.Register<ILightningCreditsRewardView, LightningCreditsRewardView>().ExternallyOwned();
             builder.Register<ILightningRegularRewardView, LightningRegularRewardView>().ExternallyOwned();
             builder.RegisterController<LightningPowerUpController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.Register<IPowerUpControllerFactory, LightningPowerUpControllerFactory>();
             builder.Register<ILightningPowerUpBarEffectView, LightningPowerUpBarEffectView>().ExternallyOwned();
             builder.RegisterController<LightningPreRoundBffWidgetController>();
             builder.Register<ILightningPreRoundBffWidgetView, LightningPreRoundBffWidgetView>().ExternallyOwned();
