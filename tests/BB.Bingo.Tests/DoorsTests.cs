@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.RoomBasis.BingoCards.Card.Cell;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem.Views;
+using BB.Bingo.RoomModules.Doors;
+using BB.Bingo.RoomModules.Doors.Common;
+using BB.Bingo.RoomModules.Doors.RoundProgressBar;
+using BB.Commands;
+using BB.Controllers;
+using BB.Device;
+using BB.Features.BingoGame;
+using BB.Features.Communication.Authentication.Dto;
+using BB.Features.Communication.Rewards.Dto;
+using BB.Features.Resources;
+using Core;
+using Ioc;
+using Monosyne.Scene.V3;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class DoorsTests
+    {
+        [Fact]
+        public async Task The_doors_module_bootstrapped_by_its_id_moves_its_round_bar_a_door_a_daub_and_the_servers_summary_keeps_the_stage_the_round_began_at()
+        {
+            var session = new BB.Bingo.Common.Session.BingoSession(new BB.Bingo.Room.Common.Communication.Models.RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), new BB.Features.Communication.GameSession());
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new DoorsModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                // The game's services kept outside the doors: the asset downloads, the room's session,
+                // the bar's promo timer, the buy-card indicator's views and the bar's scene (not part of the game's code).
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(session);
+                b.RegisterInstance(Defaults<BB.Bingo.RoomModules.RoundEvents.Promo.Badges.Round.IRoundPromoBadgeViewPresenter>.Create());
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.IPurchaseBundlesIndicatorViewFactory>.Create());
+                b.RegisterInstance(Defaults<ICreateResourceCommand>.With(("ExecuteAsync", Task.FromResult(new OperationResult<IDoorsRoundProgressBarViewMobile>(Defaults<IDoorsRoundProgressBarViewMobile>.Create())))));
+            }))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                // The rank panel the bar joins at the top.
+                var layout = (IBingoRoomLayoutView)room.Scope.ResolveKeyed(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                layout.RegisterView<IRankView, BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board.Views.NullRanksView>("user_list");
+                layout.SetView(Defaults<IRankView>.With(("TryAddToTopLayotuItem", true), ("TryRemoveItemFromTopLayout", true), ("Content", new ContainerNode(room.Game))));
+
+                // The city modules turn the doors on: stage 3 of a 5-door bar.
+                var doors = room.Scope.Resolve<IDoorsInfoProvider>();
+                Assert.True(((IModuleCollector)doors).Collect(new CityModuleDto { doors_infinity = new DoorsDto { init = new DoorsInitDto
+                {
+                    skinName = "halls", progressBarSize = 5, progressBarValue = 3, itemsOnCards = new Dictionary<int, Dictionary<int, ItemsOnCardsDto>>()
+                } } }).Collected);
+
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
+                    root, new ModuleLifecycleController.Parameters(new ModuleModel(doors.Id, doors.Type)), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+
+                // The round runs and its bar is up: a daubed door moves the bar a stage.
+                events.Room.UserRoundStarting.Raise();
+                session.Round.State = BingoRoundState.Running;
+                events.Room.ValidDaubProcessed.Raise(Defaults<ICardCell>.With(("WithCollectedMode", true)));
+                Assert.Equal(4, doors.RoundModel.RoundBar.ProgressBarValue);
+
+                // The round's result: the server's summary brings the bar's stage, and the bar remembers
+                // the stage the player began the rounds at.
+                ((IModuleCollector)doors).Collect(new CityModuleDto { doors_infinity = new DoorsDto { summary = new DoorsSummaryDto
+                {
+                    progressBarSize = 5, progressBarValue = 4, itemsOnCards = new Dictionary<int, Dictionary<int, ItemsOnCardsDto>>()
+                } } });
+                Assert.Equal((4, 3), (doors.RoundModel.RoundBar.ProgressBarValue, doors.RoundModel.RoundBar.PreviousProgressBarValue));
+                Assert.Null(doors.MiniGameModel);
+                root.RemoveController(module);
+                Assert.Empty(room.Errors.Codes);
+            }
+        }
+    }
+}
