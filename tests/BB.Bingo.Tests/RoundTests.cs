@@ -407,6 +407,7 @@ namespace BB.Bingo.Tests
             RegisterNode("mod_animations", new ReferenceRenderNode(game));
             RegisterNode("cancel_button", new ContainerNode(game));
             RegisterNode("user_list", new ContainerNode(game));
+            RegisterNode("right_screen", new ContainerNode(game));
             BackgroundSpriteExt = new SpriteNode(game);
         }
 
