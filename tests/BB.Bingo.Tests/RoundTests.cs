@@ -408,6 +408,7 @@ namespace BB.Bingo.Tests
             RegisterNode("cancel_button", new ContainerNode(game));
             RegisterNode("user_list", new ContainerNode(game));
             RegisterNode("right_screen", new ContainerNode(game));
+            RegisterNode("history_rack", new ContainerNode(game));
             BackgroundSpriteExt = new SpriteNode(game);
         }
 

@@ -30,7 +30,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.CollectionRack
         protected override void OnStart()
         {
             // Puzzle cities get the puzzle rack; every other collection type gets the card rack.
-            if (_bingoSession.City.CollectionType == CollectionType.CollectionPuzzle)
+            if (_bingoSession.City.CollectionType == CollectionType.Puzzle)
             {   
                 _createControllerCommand.CreateAndAddController<PuzzleRackController>(this, null, ViewContext, Canvas);
             }
