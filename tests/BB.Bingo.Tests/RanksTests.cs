@@ -144,11 +144,24 @@ namespace BB.Bingo.Tests
         [Fact]
         public void The_round_ends_rank_rewards_the_server_sends_are_claimed_for_the_round_summary()
         {
-            // The server's rewards carry their kind as its number (RewardType.Rank = 16); the summary claims them as Ranks.
+            // The server's rewards carry their kind as its number (RewardType.Rank = 16), and the summary claims them by it.
             var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
             rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = BB.Features.Models.Rewards.RewardEvent.EndRound, Type = (BB.Features.Models.Rewards.RewardType)16, Amount = 2 });
             var claimed = new BB.Bingo.Room.Round.Common.RoundSummaryRewardsFacade(rewards, null, null).ClaimRanks();
             Assert.Equal(new long[] { 2 }, claimed.Select(r => r.Amount));
+        }
+
+        [Fact]
+        public void The_round_ends_turn_in_rewards_the_server_sends_are_claimed_for_the_round_summary()
+        {
+            // The server's turn-in rewards carry its turn-in event (RewardEvent.Turnin = 10), as the lobby's
+            // achievements read them; the summary claims the achievements apart from the other rewards.
+            var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = (BB.Features.Models.Rewards.RewardEvent)10, Type = BB.Features.Models.Rewards.RewardType.Coins, Amount = 300 });
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = (BB.Features.Models.Rewards.RewardEvent)10, Type = BB.Features.Models.Rewards.RewardType.Achievement, Amount = 1 });
+            var summary = new BB.Bingo.Room.Round.Common.RoundSummaryRewardsFacade(rewards, null, null);
+            Assert.Equal(new long[] { 300 }, summary.ClaimTurnInRewards().Select(r => r.Amount));
+            Assert.Equal(new[] { BB.Features.Models.Rewards.RewardType.Achievement }, summary.ClaimTurnInAchievements().Select(r => r.Type));
         }
     }
 }

@@ -46,7 +46,7 @@ namespace BB.Bingo.Common.Extentions
             @this.Type.In(RewardType.Chest, RewardType.RoomChest, RewardType.LevelChest);
 
         public static bool IsXpReward(this RewardModel @this) =>
-            @this.Type == RewardType.XP || @this.Type == RewardType.VIP_XP;
+            @this.Type == RewardType.Xp || @this.Type == RewardType.VIP_XP;
 
         public static bool IsCollectionReward(this RewardModel @this) =>
             @this.ItemId > 0 && (@this.Type == RewardType.CollectionCardItem || @this.Type == RewardType.CardCollectionItem);

@@ -249,7 +249,6 @@ namespace BB.Features.Models.Rewards
         ModLuckyIapBigWinWheel = 1057,
         PurchaseSuccess = 1058,
         RoundResult = 1059,
-        TurnIn = 1060,
         /// <summary>A featured shadow card bought with in-game currency (IacProductPurchaseActionHandler).</summary>
         ShadowCard = 1061,
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>

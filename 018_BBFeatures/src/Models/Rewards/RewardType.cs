@@ -236,7 +236,6 @@ namespace BB.Features.Models.Rewards
         VIP_XP = 1091,
         WheelBonuses = 1092,
         WheelSpins = 1093,
-        XP = 1094,
         XpByCoins = 1095,
         BoostLevelUnlocked = 1096,
         // Kinds only the legacy map reads (its lobby result, initial position and gradual unlock).

@@ -129,7 +129,7 @@ namespace BB.Bingo.Room.Round.Common
         {
             // Achievements are excluded so that ClaimTurnInAchievements can still find them.
             var rewards = _rewardsRepository.RemoveAll(r =>
-                r.Event == RewardEvent.TurnIn && r.Type != RewardType.Achievement && r.Amount > 0);
+                r.Event == RewardEvent.Turnin && r.Type != RewardType.Achievement && r.Amount > 0);
 
             foreach (var reward in rewards)
             {
@@ -152,7 +152,7 @@ namespace BB.Bingo.Room.Round.Common
         public IReadOnlyList<RewardModel> ClaimTurnInAchievements()
         {
             return _rewardsRepository.RemoveAll(r =>
-                r.Event == RewardEvent.TurnIn && r.Type == RewardType.Achievement).ToArray();
+                r.Event == RewardEvent.Turnin && r.Type == RewardType.Achievement).ToArray();
         }
 
         public IReadOnlyCollection<RewardModel> ClaimAlbumCompletedRewards()

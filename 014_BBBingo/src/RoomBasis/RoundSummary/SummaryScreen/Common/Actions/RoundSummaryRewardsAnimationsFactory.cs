@@ -157,7 +157,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 					return CreateCurrencyAccuredFlyAnimation(reward, view, context, announce);
 				case RewardType.Powerups:
 					return CreatePowerupsFlyAnimation(reward, view, context);
-				case RewardType.XP:
+				case RewardType.Xp:
 					// XP is never announced, whatever the announce argument says.
 					return CreateCurrencyAccuredFlyAnimation(reward, view, context, false);
 				case RewardType.RoomPoints:
@@ -226,7 +226,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 		{
 			switch (reward.Type)
 			{
-				case RewardType.XP:
+				case RewardType.Xp:
 					action = CreateIncreaseXpAnimation(reward, view, context);
 					return true;
 				case RewardType.RoomPoints:
