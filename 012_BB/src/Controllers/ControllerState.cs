@@ -12,10 +12,13 @@ namespace BB.Controllers
         Running,
         Stopped,
         Disposed,
-        Started,
         Disappeared,
-        Active,
-        STARTING,
-        STARTED
+        // Other names of the running state (ControllerBase sets Running): the feature popup and action
+        // handlers, the room modules, the bundles rack (Started, Active) and the feature processor (STARTED).
+        Started = Running,
+        Active = Running,
+        STARTED = Running,
+        // The feature processor's name of Starting.
+        STARTING = Starting
     }
 }
