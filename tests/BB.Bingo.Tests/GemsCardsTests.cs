@@ -169,8 +169,10 @@ namespace BB.Bingo.Tests
             }
 
             public AbstractButtonNode Card(int number) => _root.FindById<AbstractButtonNode>("card_" + number);
-            public string TextOf(string id) => _nodes.Select(n => n.FindById<AbstractTextRendererNode>(id)).FirstOrDefault(t => t != null)?.TextRenderer.Text;
-            public void Pulse() => _nodes.ToList().ForEach(n => ((FramePulse)n.FramePulse).Pulsate(50f));
+            // The game adds scenes on another thread while the test reads them: both sides hold the list's lock.
+            public string TextOf(string id) => Nodes().Select(n => n.FindById<AbstractTextRendererNode>(id)).FirstOrDefault(t => t != null)?.TextRenderer.Text;
+            public void Pulse() => Nodes().ForEach(n => ((FramePulse)n.FramePulse).Pulsate(50f));
+            private List<ControlNode> Nodes() { lock (_nodes) return _nodes.ToList(); }
 
             public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, CancellationToken token) where T : IContentView
             {
@@ -210,7 +212,7 @@ namespace BB.Bingo.Tests
             {
                 states.ToList().ForEach(s => node.StateMachine.AddState(new ExclusiveState(s) { EnterAction = Awaited.Contains(node.Id) ? null : new Monosyne.Actions.Interval.EmptyIntervalAction(10) }));
                 children.ToList().ForEach(node.AddChild);
-                _nodes.Add(node);
+                lock (_nodes) _nodes.Add(node);
                 return node;
             }
         }
