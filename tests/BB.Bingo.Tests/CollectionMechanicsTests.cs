@@ -7,11 +7,13 @@ using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.Room.Round.EndFlow.Steps;
 using BB.Bingo.RoomModules.CollectionMechanics;
 using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack.Puzzles.Views;
 using BB.Bingo.RoomModules.CollectionMechanics.Common;
 using BB.Bingo.RoomModules.CollectionMechanics.Common.Models;
 using BB.Bingo.RoomModules.CollectionMechanics.PreRound.Views;
+using BB.Bingo.RoomModules.CollectionMechanics.RoundSummary;
 using BB.Commands;
 using BB.Controllers;
 using BB.Device;
@@ -33,7 +35,7 @@ namespace BB.Bingo.Tests
     public class CollectionMechanicsTests
     {
         [Fact]
-        public async Task The_collections_module_bootstrapped_by_its_id_puts_up_a_puzzle_citys_rack_and_shows_the_tiers_count_between_rounds()
+        public async Task The_collections_module_bootstrapped_by_its_id_puts_up_a_puzzle_citys_rack_shows_the_tiers_count_between_rounds_and_its_next_tier_at_the_rounds_end()
         {
             var scenes = new Scenes();
             // The city's current tier: 3 of its 10 puzzle pieces collected.
@@ -44,7 +46,7 @@ namespace BB.Bingo.Tests
             {
                 new CollectionMechanicsModule(Defaults<IDeviceInfo>.Create()).Load(b);
                 // The game's services kept outside the collections: the config files (none loads here), the
-                // asset downloads, the room's session, the inventory, the collection pass, the puzzle panel and the scenes.
+                // asset downloads, the room's session, the inventory, the collection pass, the puzzle panel and popup, the rewards and the scenes.
                 b.RegisterInstance(Defaults<BB.Features.ResourceConfig.IResourceConfigLoader>.Create());
                 b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
                 b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new BB.Bingo.Room.Common.Communication.Models.RoomModel { CityId = 1 }, id => city, new BB.Features.Communication.GameSession()));
@@ -56,6 +58,11 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Features.User.Inventory.Experience.IExperienceEventProducer>.Create());
                 b.RegisterInstance(Defaults<BB.Features.User.Inventory.CitiesCompleted.ICitiesCompletedEventProducer>.Create());
                 b.RegisterInstance(Defaults<BB.Features.CollectionPass.Common.ICollectionPassManager>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Inventory.Popups.Tiers.Puzzles.Common.IOpenPuzzleTierPopupCommand>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardsDispatcher>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardsHandler>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardsRepository>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Communication.StaticData.IStaticDataRepository>.Create());
                 b.RegisterInstance<ICreateResourceCommand>(scenes);
             }))
             {
@@ -79,6 +86,8 @@ namespace BB.Bingo.Tests
                 await module.LoadAsync(CancellationToken.None);
                 // Its config does not load on the engine stand-in, so the default applies.
                 Assert.Same(CollectionMechanicsConfig.Default, collections.Config);
+                // The round's end shows the next tier of the puzzle.
+                Assert.IsType<ShowNextTierForPuzzleCommand>(room.Scope.Resolve<IShowNextTierCommand>());
 
                 // The room basis is up: the puzzle city's rack goes on the history rack, and the widget
                 // on the right screen with the tier's count.

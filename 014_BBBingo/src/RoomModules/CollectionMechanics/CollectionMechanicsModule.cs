@@ -1,7 +1,9 @@
 using BB.Bingo.Common.Composition;
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.Room.Round.EndFlow.Steps;
 using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack;
 using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack.Cards;
 using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack.Cards.Views;
@@ -10,6 +12,7 @@ using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack.Puzzles.Views;
 using BB.Bingo.RoomModules.CollectionMechanics.Common;
 using BB.Bingo.RoomModules.CollectionMechanics.PreRound;
 using BB.Bingo.RoomModules.CollectionMechanics.PreRound.Views;
+using BB.Bingo.RoomModules.CollectionMechanics.RoundSummary;
 using BB.Device;
 using BB.Features.Composition.Infra;
 using Ioc;
@@ -50,6 +53,8 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
             builder.Register<ICollectionMechanicsViewFactory, CollectionMechanicsViewFactory>();
             builder.RegisterController<CollectionMechanicsPreRoundWidgetController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<ICollectionMechanicsPreRoundWidgetView, CollectionMechanicsPreRoundWidgetView>().ExternallyOwned();
+            // The round end's next-tier step of a puzzle city (the module controller claims its slot there).
+            builder.RegisterByPriority<IShowNextTierCommand, ShowNextTierForPuzzleCommand, ShowNextTierPriority>("ShowNextTierPopup", ShowNextTierPriority.Puzzle);
         }
     }
 }

@@ -1,7 +1,11 @@
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Common.Interfaces;
+using BB.Bingo.Common.PriorityItemsService;
+using BB.Bingo.Common.Session;
 using BB.Bingo.Room.Common.Events;
+using BB.Bingo.Room.Common.PriorityService;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.CollectionMechanics.CollectionRack;
 using BB.Bingo.RoomModules.CollectionMechanics.Common;
@@ -9,6 +13,7 @@ using BB.Bingo.RoomModules.CollectionMechanics.Common.Models;
 using BB.Bingo.RoomModules.CollectionMechanics.PreRound;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.City.Models;
 using BB.Features.ResourceConfig;
 
 namespace BB.Bingo.RoomModules.CollectionMechanics
@@ -16,7 +21,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
     /// <summary>
     /// Module entry point: loads the collection assets and config, puts up the collection rack
     /// once the room basis is active (the history rack leaves it to this module then) and shows
-    /// the pre-round widget between rounds.
+    /// the pre-round widget between rounds; a puzzle city's round end takes the puzzle's next-tier step.
     /// </summary>
     internal class CollectionMechanicsModuleController : ModuleControllerBase
     {
@@ -26,8 +31,11 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
         private readonly ICollectionMechanicsInfoProvider _collectionMechanicsInfoProvider;
         private readonly ICollectionMechanicsPathResolver _collectionMechanicsPathResolver;
         private readonly ILoader _moduleAssetsLoader;
+        private readonly IBingoSession _bingoSession;
+        private readonly IBingoRoomPriorityService _bingoRoomPriorityService;
 
         private CollectionMechanicsPreRoundWidgetController _preRoundWidgetController;
+        private ObservablePriorityItem<ShowNextTierPriority> _showNextTierPriorityItem;
 
         public CollectionMechanicsModuleController(
             ICreateControllerCommand createControllerCommand,
@@ -35,8 +43,12 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
             ICollectionMechanicsInfoProvider collectionMechanicsInfoProvider,
             ICollectionMechanicsPathResolver collectionMechanicsPathResolver,
             IResourceConfigLoader resourceConfigLoader,
-            IModuleAssetsLoaderBuilder moduleAssetsLoaderBuilder)
+            IModuleAssetsLoaderBuilder moduleAssetsLoaderBuilder,
+            IBingoSession bingoSession,
+            IBingoRoomPriorityService bingoRoomPriorityService)
         {
+            _bingoSession = bingoSession;
+            _bingoRoomPriorityService = bingoRoomPriorityService;
             _createControllerCommand = createControllerCommand;
             _bingoEventAggregator = bingoEventAggregator;
             _resourceConfigLoader = resourceConfigLoader;
@@ -51,6 +63,9 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
 
         protected override void OnInitialize()
         {
+            // A puzzle city's round end shows the puzzle's next tier (ShowNextTierForPuzzleCommand).
+            if (_bingoSession.City.CollectionType == CollectionType.Puzzle)
+                _showNextTierPriorityItem = _bingoRoomPriorityService.RegisterItemFor<ShowNextTierPriority>("ShowNextTierPopup", ShowNextTierPriority.Puzzle, true);
         }
 
         protected override async Task OnLoadAsync(CancellationToken token)
@@ -82,6 +97,8 @@ namespace BB.Bingo.RoomModules.CollectionMechanics
         protected override void OnDispose()
         {
             DeactivatePreRoundWidget();
+            if (_showNextTierPriorityItem != null)
+                _bingoRoomPriorityService.UnregisterItem(_showNextTierPriorityItem);
         }
 
         protected override bool HandleEvent(IEvent e)
