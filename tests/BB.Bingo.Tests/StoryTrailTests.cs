@@ -61,51 +61,17 @@ namespace BB.Bingo.Tests
         public async Task The_mini_game_walks_the_rounds_progress_collects_what_it_passes_and_takes_the_road_the_player_picks_at_the_crossroad()
         {
             var api = new Api();
-            using (var room = new BingoScope(new RoomServer(), b =>
-            {
-                new StoryTrailModule().Load(b);
-                b.RegisterInstance(Defaults<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>.Create());
-                b.RegisterInstance(Defaults<BB.Bingo.Room.Modules.Features.FlyAnimator.IItemFlyAnimator>.Create());
-                b.RegisterInstance(Defaults<BB.Features.Communication.City.ICityApi>.Create());
-                b.RegisterInstance(Defaults<BB.Bingo.Common.Session.IBingoSession>.Create());
-                b.RegisterDelegate<Func<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>>(c => () => new BB.Features.ErrorHandling.NetworkExecutionStrategyBuilder(c.Resolve<BB.Features.ErrorHandling.IErrorHandler>(), null, null, null, null, null, new BB.Features.ErrorHandling.IErrorDescriptionToErrorCodeConverter[0]));
-            }))
+            using (var room = Room())
             {
                 // The round's city modules: 8 trail points to walk from the start of road 1.
-                var trail = room.Scope.Resolve<IStoryTrailInfoProvider>();
-                ((IModuleCollector)trail).Collect(new CityModuleDto { story_trail = MiniGameTrail(roundProgress: 8) });
-                trail.Config = StoryTrailConfig.Default;
-                room.Scope.Resolve<BB.Features.Communication.GameSession>().UserProfile = new BB.Features.User.Models.UserProfileModel { UserName = "Ann" };
-
-                // The module's bootstrap registrations join the room's scope, with the feature's server.
-                room.Scope.Update(b =>
-                {
-                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(trail.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
-                    b.RegisterInstance<IStoryTrailApi>(api);
-                });
-
-                var scene = new Scene(room.Game);
-                var view = Defaults<IStoryTrailMiniGameView>.With(("World", Defaults<IStoryTrailWorldView>.With(("Character", scene.Character))),
-                    ("RoadChooser", scene.Chooser), ("FramePulse", room.Pulse));
-                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
-                root.Start();
+                var trail = Collect(room, api, MiniGameTrail(roundProgress: 8, roadId: 1, position: 0));
                 var game = trail.MiniGameModel;
-                var session = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<StoryTrailMiniGameController, StoryTrailMiniGameController.Parameters>(
-                    root, new StoryTrailMiniGameController.Parameters(game, view, room.Scope.Resolve<IStoryTrailMessageProcessor>()), Defaults<IViewContext>.Create());
 
                 // Road 1's 5 steps pass its milestone; at the crossroad the player picks the left road (2)
                 // with 3 steps left, all of which the road takes.
-                var started = DateTime.UtcNow;
-                while (!session.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(20))
-                {
-                    await Task.Delay(5);
-                    scene.Pulse();
-                    room.Pulse.Pulsate(50f);
-                    if (api.ChosenRoads.Count == 0) scene.LeftButton.DoClick();
-                }
+                var scene = new Scene(room.Game, 5);
+                await PlayAsync(room, scene, () => { if (api.ChosenRoads.Count == 0) scene.LeftButton.DoClick(); });
 
-                Assert.True(session.IsCompleted);
-                Assert.False((await session).IsCancelled);
                 Assert.Equal(new[] { 2 }, api.ChosenRoads);
                 Assert.True(game.World.GetRoadById(1).Milestones[0].IsCollected);
                 Assert.Equal((2, 3, 0), (game.CurrentPosition.RoadId, game.CurrentPosition.Position, game.RoundProgress));
@@ -117,12 +83,95 @@ namespace BB.Bingo.Tests
             }
         }
 
+        [Fact]
+        public async Task Progress_left_at_the_worlds_end_goes_to_the_next_world_the_server_hands_on()
+        {
+            // The server's answer at the final crossroad: the world is over-complete, the next one
+            // starts with the 3 points left.
+            var next = MiniGameTrail(roundProgress: 3, roadId: 1, position: 0);
+            var api = new Api { LeftProgress = 3, NextWorld = new StoryTrailChooseRoadMiniGameDto
+            {
+                currentPosition = next.currentPosition, world = next.world, grandRewards = next.grandRewards, currentLevel = 2,
+                totalLevels = 3, quest = next.quest, miniGame = next.miniGame
+            } };
+            using (var room = Room())
+            {
+                // 5 points from road 2's step 8: 2 to the final crossroad, 3 left.
+                var trail = Collect(room, api, MiniGameTrail(roundProgress: 5, roadId: 2, position: 8));
+                var game = trail.MiniGameModel;
+                await PlayAsync(room, new Scene(room.Game, 10), () => { });
+
+                Assert.Equal(new[] { 0 }, api.ChosenRoads);
+                Assert.True(game.IsOverComplete);
+                Assert.Equal(0, game.RoundProgress);
+                Assert.NotSame(game, trail.MiniGameModel);
+                Assert.Equal((3, 2), (trail.MiniGameModel.RoundProgress, trail.MiniGameModel.CurrentLevel));
+            }
+        }
+
+        /// <summary>The "Bingo" scope with the trail's module and the game's services it takes.</summary>
+        private static BingoScope Room()
+        {
+            var room = new BingoScope(new RoomServer(), b =>
+            {
+                new StoryTrailModule().Load(b);
+                b.RegisterInstance(Defaults<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>.Create());
+                b.RegisterInstance(Defaults<BB.Bingo.Room.Modules.Features.FlyAnimator.IItemFlyAnimator>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Communication.City.ICityApi>.Create());
+                b.RegisterInstance(Defaults<BB.Bingo.Common.Session.IBingoSession>.Create());
+                b.RegisterDelegate<Func<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>>(c => () => new BB.Features.ErrorHandling.NetworkExecutionStrategyBuilder(c.Resolve<BB.Features.ErrorHandling.IErrorHandler>(), null, null, null, null, null, new BB.Features.ErrorHandling.IErrorDescriptionToErrorCodeConverter[0]));
+            });
+            room.Scope.Resolve<BB.Features.Communication.GameSession>().UserProfile = new BB.Features.User.Models.UserProfileModel { UserName = "Ann" };
+            return room;
+        }
+
+        /// <summary>
+        /// The round's city modules turn the trail's mini game on; the module's bootstrap
+        /// registrations join the room's scope with the feature's server (its config does not load
+        /// here: the defaults apply).
+        /// </summary>
+        private static IStoryTrailInfoProvider Collect(BingoScope room, Api api, StoryTrailDto dto)
+        {
+            var trail = room.Scope.Resolve<IStoryTrailInfoProvider>();
+            ((IModuleCollector)trail).Collect(new CityModuleDto { story_trail = dto });
+            trail.Config = StoryTrailConfig.Default;
+            room.Scope.Update(b =>
+            {
+                room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(trail.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
+                b.RegisterInstance<IStoryTrailApi>(api);
+            });
+            return trail;
+        }
+
+        /// <summary>Runs the mini game's session on the trail's model, pulsing its views until it ends.</summary>
+        private static async Task PlayAsync(BingoScope room, Scene scene, Action onTick)
+        {
+            var view = Defaults<IStoryTrailMiniGameView>.With(("World", Defaults<IStoryTrailWorldView>.With(("Character", scene.Character))),
+                ("RoadChooser", scene.Chooser), ("FramePulse", room.Pulse));
+            var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+            root.Start();
+            var session = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<StoryTrailMiniGameController, StoryTrailMiniGameController.Parameters>(
+                root, new StoryTrailMiniGameController.Parameters(room.Scope.Resolve<IStoryTrailInfoProvider>().MiniGameModel, view,
+                    room.Scope.Resolve<IStoryTrailMessageProcessor>()), Defaults<IViewContext>.Create());
+            var started = DateTime.UtcNow;
+            while (!session.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(20))
+            {
+                await Task.Delay(5);
+                scene.Pulse();
+                room.Pulse.Pulsate(50f);
+                onTick();
+            }
+
+            Assert.True(session.IsCompleted);
+            Assert.False((await session).IsCancelled);
+        }
+
         /// <summary>
         /// A world of road 1 (5 steps, a milestone at 3) to a crossroad that forks left to road 2 and
         /// right to road 3 (the default), both 10 steps to the final crossroad; the quest (cycle 3)
         /// lacks one item, on road 2 at step 2.
         /// </summary>
-        private static StoryTrailDto MiniGameTrail(int roundProgress)
+        private static StoryTrailDto MiniGameTrail(int roundProgress, int roadId, int position)
         {
             var none = new RewardDto[0];
             StoryTrailRoadDto Road(int id, int to, int length, params StoryTrailMilestoneDto[] milestones) =>
@@ -132,7 +181,7 @@ namespace BB.Bingo.Tests
             {
                 skinName = "forest", currentLevel = 1, totalLevels = 3, grandRewards = none,
                 miniGame = new StoryTrailMiniGameDto { roundProgress = roundProgress, wonBingoCount = 2, roadChoiceDurationMs = 60000 },
-                currentPosition = new StoryTrailCurrentPositionDto { roadId = 1, position = 0 },
+                currentPosition = new StoryTrailCurrentPositionDto { roadId = roadId, position = position },
                 world = new StoryTrailWorldDto
                 {
                     roads = new[] { Road(1, 2, 5, new StoryTrailMilestoneDto { position = 3, rewards = none }), Road(2, 3, 10), Road(3, 3, 10) },
@@ -152,9 +201,11 @@ namespace BB.Bingo.Tests
             };
         }
 
-        /// <summary>The feature's server: it takes the road chosen and hands out the next quest.</summary>
+        /// <summary>The feature's server: it takes the road chosen (with the world's next one, if any) and hands out the next quest.</summary>
         private sealed class Api : IStoryTrailApi
         {
+            public int LeftProgress;
+            public StoryTrailChooseRoadMiniGameDto NextWorld;
             public readonly List<int> ChosenRoads = new List<int>();
             public readonly List<int> QuestCycles = new List<int>();
 
@@ -164,7 +215,7 @@ namespace BB.Bingo.Tests
                 var none = new RewardDto[0];
                 return Task.FromResult(new StoryTrailChooseRoadResponseDto
                 {
-                    roadProgress = 3, leftProgress = 0,
+                    roadProgress = 3, leftProgress = LeftProgress, isOvercomplete = NextWorld != null, newMiniGame = NextWorld,
                     summary = new StoryTrailSummaryDto { grandRewards = none, claimRewards = none, quests = new StoryTrailSummaryQuestDto[0], milestones = new[] { new StoryTrailSummaryMilestoneDto { rewards = none } } }
                 });
             }
@@ -188,12 +239,12 @@ namespace BB.Bingo.Tests
             public readonly IStoryTrailRoadChooserComponent Chooser;
             public readonly ButtonNode LeftButton;
 
-            public Scene(Game game)
+            public Scene(Game game, int roadLength)
             {
                 _game = game;
                 var character = Node("root", new string[0], Node("character", new[] { "start_walk", "stop", "idle" }), new ProgressBarNode(game) { Id = "character_progress" }, new ContainerNode(game) { Id = "focus_point" });
                 Character = new StoryTrailCharacterView(character, null);
-                Character.SetProgress(0, 5);
+                Character.SetProgress(0, roadLength);
                 LeftButton = new ButtonNode(game) { Id = "choose_left_btn" };
                 Chooser = new StoryTrailRoadChooserComponent(Container(Node("choose_left", new[] { "show", "choose", "hide" }), LeftButton),
                     Container(Node("choose_right", new[] { "show", "choose", "hide" }), new ButtonNode(game) { Id = "choose_right_btn" }),
