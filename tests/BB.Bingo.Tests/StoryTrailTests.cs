@@ -109,6 +109,22 @@ namespace BB.Bingo.Tests
             }
         }
 
+        [Fact]
+        public async Task A_choice_the_server_counts_otherwise_fails_the_session_with_the_trails_error()
+        {
+            // At road 1's end with 1 point left: the left road takes it all, the server says 1 is left.
+            var api = new Api { LeftProgress = 1 };
+            using (var room = Room())
+            {
+                Collect(room, api, MiniGameTrail(roundProgress: 1, roadId: 1, position: 5));
+                var scene = new Scene(room.Game, 5);
+
+                var error = await Assert.ThrowsAsync<BB.Bingo.Common.Exception.BingoGameException>(() => PlayAsync(room, scene, () => scene.LeftButton.DoClick()));
+                Assert.Equal(35026, error.ErrorCode);
+                Assert.Equal(new[] { 2 }, api.ChosenRoads);
+            }
+        }
+
         /// <summary>The "Bingo" scope with the trail's module and the game's services it takes.</summary>
         private static BingoScope Room()
         {

@@ -110,6 +110,11 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
                     var nextRoad = direction.IsFinal ? road : _model.World.GetRoadById(roadId);
                     var expectedLeft = direction.IsFinal ? left : Math.Max(0, left - nextRoad.Length);
                     var result = await _messageProcessor.ProcessChooseRoadMessageAsync(roadId, expectedLeft, StopToken);
+                    if (IsControllerDead)
+                    {
+                        return;
+                    }
+
                     if (!result.IsSuccess)
                     {
                         throw new BingoGameException(ErrorCode, result.ErrorMessage);
@@ -214,6 +219,11 @@ namespace BB.Bingo.RoomModules.StoryTrail.MiniGame
 
             await _animator.CompleteQuestAsync(_view, item, Quest, StopToken);
             var result = await _messageProcessor.ProcessGetQuestMessageAsync(Quest.Cycle + 1, StopToken);
+            if (IsControllerDead)
+            {
+                return;
+            }
+
             if (!result.IsSuccess)
             {
                 throw new BingoGameException(ErrorCode, result.ErrorMessage);
