@@ -7,11 +7,6 @@ namespace BB.Features.City.Models
         /// </summary>
         Card = 1,
         Puzzle = 2,
-        Cards = 3,
-        CollectionCard = 4,
-        CollectionPuzzle = 5,
-        Puzzles = 6,
-        TurnInFromCityProgress = 7,
         // The inventory achievements' older names for the default collection before a city is known (Card).
         Stamp = Card,
         Images = Card,

@@ -106,10 +106,10 @@ namespace BB.Bingo.RoomModules.ShadowCard.Cards {
 				case CollectionType.Flags:
 					await PlayShadowCardsAnimationAsync(_parameters.Cards);
 					break;
-				case CollectionType.Puzzles:
+				case CollectionType.Puzzle:
 					await PlayShadowPuzzlesAnimationAsync(_parameters.Cards);
 					break;
-				// Any collection type other than Puzzles uses the flag-style tinting.
+				// Any collection type other than Puzzle uses the flag-style tinting.
 				default:
 					await PlayShadowCardsAnimationAsync(_parameters.Cards);
 					break;
@@ -141,7 +141,7 @@ namespace BB.Bingo.RoomModules.ShadowCard.Cards {
 			BingoCallResultDataModel model
 		) {
 			var card = _parameters.Cards.FirstOrDefault(c => c.Id == model.cardId);
-			if (card != null && _bingoSession.City.CollectionType == CollectionType.Puzzles) {
+			if (card != null && _bingoSession.City.CollectionType == CollectionType.Puzzle) {
 				card.View.CollectionItemPreviewWidgetView.Hide();
 			}
 		}

@@ -309,7 +309,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Bingo
             // Cards without a collection (id zero or below) show nothing; puzzle collections show
             // even when the good bingo animation lost priority.
             if (_card.CollectionId <= 0 ||
-                (_bingoSession.City.CollectionType != CollectionType.Puzzles && !IsGoodBingoTopPriority))
+                (_bingoSession.City.CollectionType != CollectionType.Puzzle && !IsGoodBingoTopPriority))
             {
                 return;
             }

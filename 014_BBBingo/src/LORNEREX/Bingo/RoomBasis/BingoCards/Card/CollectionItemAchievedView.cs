@@ -47,11 +47,11 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card
             // the card layout.
             switch (collectionType)
             {
-                case CollectionType.CollectionCard:
+                case CollectionType.Card:
                     this.Collection_type_CollectionCard();
                     return;
                 
-                case CollectionType.CollectionPuzzle:
+                case CollectionType.Puzzle:
                     this.Collection_type_CollectionPuzzle();
                     return;
                 

@@ -12,8 +12,8 @@ using BB.Features.Models.Rewards;
 namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.CollectionCompleteState
 {
     /// <summary>
-    /// Yields one CollectionCompleteState when the city's collection type is not
-    /// TurnInFromCityProgress and the turn-in rewards are not empty.
+    /// Yields one CollectionCompleteState when the city is not a puzzle city (whose turn-in comes
+    /// with its tier at the round end's next-tier step) and the turn-in rewards are not empty.
     /// </summary>
     internal class CollectionCompleteStateFactory : IRoundSummaryStatesSetFactory
     {
@@ -32,7 +32,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.CollectionCompleteS
 
         public IEnumerable<RoundSummaryState> Create(RoundSummaryContext context)
         {
-            if (context.CityInfo.CollectionType != CollectionType.TurnInFromCityProgress)
+            if (context.CityInfo.CollectionType != CollectionType.Puzzle)
             {
                 // Achievements are claimed and queued for dispatch even when there are no turn-in
                 // rewards and no state is created.

@@ -54,7 +54,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.Info.Pages
 
             switch (cityCollectionType)
             {
-                case CollectionType.Cards:
+                case CollectionType.Card:
                     pageObject.ShowCollectionCardsInformation();
                     break;
                 case CollectionType.Puzzle:
