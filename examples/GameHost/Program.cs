@@ -76,8 +76,9 @@ Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder 
 // context; here that is a single-threaded context (on a background thread) that runs what is posted to it between the
 // frames. The run ends with the activity's destruction, whatever the game still has in flight (Android ends the
 // process then too); an exception the game does not handle reaches its crash handler, which ends the process.
-using var mainThread = new Nito.AsyncEx.AsyncContextThread();
-mainThread.Factory.StartNew(async () =>
+var mainContext = new Nito.AsyncEx.AsyncContext();
+mainContext.SynchronizationContext.OperationStarted(); // the looper runs as long as the process
+var run = mainContext.Factory.StartNew(async () =>
 {
     var host = new Instrumentation();
     var application = new GooglePlayApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -98,7 +99,9 @@ mainThread.Factory.StartNew(async () =>
     host.CallActivityOnPause(activity);
     host.CallActivityOnStop(activity);
     host.CallActivityOnDestroy(activity);
-}).Unwrap().GetAwaiter().GetResult();
+}).Unwrap();
+new Thread(mainContext.Execute) { IsBackground = true, Name = "main" }.Start();
+run.GetAwaiter().GetResult();
 
 foreach (var request in server.Requests)
 {

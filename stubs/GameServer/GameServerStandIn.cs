@@ -66,6 +66,8 @@ namespace GameServer
                 writer.Write("1");
             }
             Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
+            // Guest authentication: the guest's account.
+            AnswerApi("auth/index", "{\"state\":1,\"accounts\":[{\"game\":{\"user_id\":4711},\"platform\":{\"userId\":\"guest-4711\"},\"oAuth\":{\"type\":0}}]}");
             // The static data (no envelope: its version and the data).
             Answer("GET", ApiPath + "staticData", 200, "{\"sig\":\"\",\"version\":\"1\",\"payload\":{}}");
         }

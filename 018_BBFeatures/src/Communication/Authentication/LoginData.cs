@@ -79,7 +79,7 @@ namespace BB.Features.Communication.Authentication
         }
 
         /// <summary>
-        /// Irrelevant maps to null; an enum value not listed here throws.
+        /// Irrelevant and ResetCases map to null; an enum value not listed here throws.
         /// </summary>
         private static string ToNativeLoginSource(LoginSource loginSource)
         {
@@ -132,6 +132,8 @@ namespace BB.Features.Communication.Authentication
             case LoginSource.SaveUpEvent:
                 return "saveUpEvent";
             case LoginSource.Irrelevant:
+            // The start's and restart's own login (RootController, InitializeController): no join place, as Irrelevant.
+            case LoginSource.ResetCases:
                 return null;
             default:
                 throw new InvalidOperationException("Unrecognized LoginSource type");
