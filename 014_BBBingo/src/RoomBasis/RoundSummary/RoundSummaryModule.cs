@@ -30,6 +30,9 @@ namespace BB.Bingo.RoomBasis.RoundSummary
     {
         public void Load(ContainerBuilder builder)
         {
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<RoundSummaryModuleController, IRoundSummaryInfoProvider>>();
+            builder.RegisterController<RoundSummaryModuleController>();
+
             // One provider per "Bingo" scope serves both as the summary info source and as a
             // module collector.
             builder.Register<RoundSummaryInfoProvider>()
