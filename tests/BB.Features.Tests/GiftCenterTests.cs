@@ -234,6 +234,8 @@ namespace BB.Features.Tests
                     screen.Cancel();
                     await AgeGateTests.TickUntil(game, () => opening.IsCompleted);
 
+                    // Checked before it is awaited: once the ticks stop, an unfinished opening would never end.
+                    Assert.True(opening.IsCompleted);
                     Assert.Equal(GiftCenterResult.Completed, (await opening).Result);
                 }
             }
