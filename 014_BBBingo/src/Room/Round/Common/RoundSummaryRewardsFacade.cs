@@ -122,14 +122,14 @@ namespace BB.Bingo.Room.Round.Common
         {
             // Zero or negative rank entries are still removed from the repository but are left out
             // of the result.
-            return _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.Ranks).Where(r => r.Amount > 0).ToArray();
+            return _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.Rank).Where(r => r.Amount > 0).ToArray();
         }
         
         public IEnumerable<RewardModel> ClaimTurnInRewards()
         {
             // Achievements are excluded so that ClaimTurnInAchievements can still find them.
             var rewards = _rewardsRepository.RemoveAll(r =>
-                r.Event == RewardEvent.TurnIn && r.Type != RewardType.Achievement && r.Amount > 0);
+                r.Event == RewardEvent.Turnin && r.Type != RewardType.Achievement && r.Amount > 0);
 
             foreach (var reward in rewards)
             {
@@ -152,7 +152,7 @@ namespace BB.Bingo.Room.Round.Common
         public IReadOnlyList<RewardModel> ClaimTurnInAchievements()
         {
             return _rewardsRepository.RemoveAll(r =>
-                r.Event == RewardEvent.TurnIn && r.Type == RewardType.Achievement).ToArray();
+                r.Event == RewardEvent.Turnin && r.Type == RewardType.Achievement).ToArray();
         }
 
         public IReadOnlyCollection<RewardModel> ClaimAlbumCompletedRewards()
