@@ -44,6 +44,8 @@ namespace GameServer
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<(string, string), (int Status, byte[] Body)> _answers = new Dictionary<(string, string), (int, byte[])>();
+        private readonly Dictionary<string, (string Data, int Code)> _apiAnswers = new Dictionary<string, (string, int)>();
+        private uint _seed;
         private readonly List<ReceivedRequest> _requests = new List<ReceivedRequest>();
         private readonly object _sync = new object();
 
@@ -67,9 +69,9 @@ namespace GameServer
             }
             Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
             // Guest authentication: the guest's account.
-            AnswerApi("auth/index", "{\"state\":1,\"accounts\":[{\"game\":{\"user_id\":4711},\"platform\":{\"userId\":\"guest-4711\"},\"oAuth\":{\"type\":0}}]}");
-            // The static data (no envelope: its version and the data).
-            Answer("GET", ApiPath + "staticData", 200, "{\"sig\":\"\",\"version\":\"1\",\"payload\":{}}");
+            AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "},\"platform\":{\"userId\":\"guest-4711\",\"sessionId\":\"session-1\",\"randomSeed\":{seed}},\"oAuth\":{\"type\":0}}]}");
+            // The static data (no envelope: its version and the data, signed with the secret hash before the payload).
+            Answer("GET", ApiPath + "staticData", 200, $"{{\"sig\":\"{Md5(SecretHash + "{}")}\",\"version\":\"1\",\"payload\":{{}}}}");
         }
 
         public string BaseUrl { get; }
@@ -103,6 +105,9 @@ namespace GameServer
             $"  service_url: {baseUrl}events",
             "  enabled: true",
             "  sampling_enabled: false",
+            "communication:",
+            $"  secret_hash: {SecretHash}",
+            "  validate: true",
             "http:",
             "  timeout: 30",
             "  compression: false",
@@ -145,15 +150,33 @@ namespace GameServer
         /// <summary>
         /// Sets the answer to an API call (e.g. "initialization/instrumentInit"): the server's envelope around the data.
         /// </summary>
-        public void AnswerApi(string rpc, string dataJson, int responseCode = 200) =>
-            Answer("POST", ApiPath + rpc, 200, Envelope(dataJson, responseCode));
+        public void AnswerApi(string rpc, string dataJson, int responseCode = 200)
+        {
+            lock (_sync) _apiAnswers[ApiPath + rpc] = (dataJson, responseCode);
+        }
 
         /// <summary>
         /// The server's signed envelope; an API call with no answer of its own gets empty data (an empty array, which
-        /// the game reads as a default instance of the data it expects).
+        /// the game reads as a default instance of the data it expects). "{seed}" in the data stands for the session's
+        /// random seed, the one the game's login sent.
         /// </summary>
-        private static string Envelope(string dataJson, int responseCode = 200) =>
-            $"{{\"sig\":\"\",\"payload\":{{\"success\":{(responseCode == 200 ? "true" : "false")},\"response_code\":{responseCode},\"data\":{dataJson}}}}}";
+        private string Envelope(string dataJson, int responseCode, bool login = false)
+        {
+            var payload = $"{{\"success\":{(responseCode == 200 ? "true" : "false")},\"response_code\":{responseCode},\"data\":{dataJson.Replace("{seed}", _seed.ToString())}}}";
+            return $"{{\"sig\":\"{(login ? Md5(SecretHash + payload) : Sign(payload))}\",\"payload\":{payload}}}";
+        }
+
+        /// <summary>
+        /// The server's signature of a payload in a session, as the game checks it (a login's answer, before the session,
+        /// is signed with the secret hash before the payload): the MD5 of the payload, the session's random number
+        /// (from the seed: seed * 16807 mod 2^31 - 1) and the configuration's secret hash, in lowercase hex.
+        /// </summary>
+        private string Sign(string payload) => Md5(payload + (uint) (_seed * 16807UL % int.MaxValue) + SecretHash);
+
+        private static string Md5(string text) =>
+            Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+
+        private const string SecretHash = "stand-in";
 
         public void Start()
         {
@@ -205,8 +228,13 @@ namespace GameServer
                         Headers = request.Headers.AllKeys.ToDictionary(k => k, k => request.Headers[k], StringComparer.OrdinalIgnoreCase),
                         Body = body
                     });
+                    // A login names the session's random seed the answers are signed with.
+                    var seed = System.Text.RegularExpressions.Regex.Match(WebUtility.UrlDecode(body), "\"randomSeed\":(\\d+)");
+                    if (seed.Success)
+                        _seed = uint.Parse(seed.Groups[1].Value);
                     if (!_answers.TryGetValue((request.HttpMethod.ToUpperInvariant(), path), out answer))
-                        answer = path.StartsWith(ApiPath) ? (200, Encoding.UTF8.GetBytes(Envelope("[]"))) : (404, new byte[0]);
+                        answer = !path.StartsWith(ApiPath) ? (404, new byte[0])
+                            : (200, Encoding.UTF8.GetBytes(_apiAnswers.TryGetValue(path, out var api) ? Envelope(api.Data, api.Code, path.StartsWith(ApiPath + "auth/")) : Envelope("[]", 200)));
                 }
 
                 var bytes = answer.Body;
