@@ -71,7 +71,10 @@ namespace GameServer
             // Guest authentication: the guest's account.
             AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "},\"platform\":{\"userId\":\"guest-4711\",\"sessionId\":\"session-1\",\"randomSeed\":{seed}},\"oAuth\":{\"type\":0}}]}");
             // The static data (no envelope: its version and the data, signed with the secret hash before the payload).
-            Answer("GET", ApiPath + "staticData", 200, $"{{\"sig\":\"{Md5(SecretHash + "{}")}\",\"version\":\"1\",\"payload\":{{}}}}");
+            const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[],\"milestones\":[],\"map_cities_sequence\":[],"
+                + "\"milestones_order\":[],\"collections\":[],\"daubers\":[],\"powerups\":[],\"frames\":[],\"countries\":[],\"levels\":[],\"smilies\":[],"
+                + "\"city_achievements\":[],\"city_config\":{},\"local_mobile_notifications\":[],\"map_sections\":{},\"config\":{},\"slots\":{\"machines\":[]}}";
+            Answer("GET", ApiPath + "staticData", 200, $"{{\"sig\":\"{Md5(SecretHash + staticData)}\",\"version\":\"1\",\"payload\":{staticData}}}");
         }
 
         public string BaseUrl { get; }

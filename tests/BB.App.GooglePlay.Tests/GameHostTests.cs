@@ -13,7 +13,7 @@ namespace BB.App.GooglePlay.Tests
         /// <summary>
         /// The host example as the README starts it: the launcher activity starts the game on the engine stand-in against
         /// the server stand-in, and the game runs from its splash through the configuration, the initialization, the age
-        /// gate and the loading screen to the login, where a new player is asked how to log in.
+        /// gate and the loading screen to the login, where a new player is asked how to log in, and loads the static data.
         /// </summary>
         [Fact]
         public async Task The_host_example_runs_the_game_from_its_splash_through_configuration_age_gate_and_loading_to_the_login()
@@ -42,6 +42,9 @@ namespace BB.App.GooglePlay.Tests
             Assert.True(positions.All(p => p >= 0) && positions.SequenceEqual(positions.OrderBy(p => p)), string.Join(", ", started));
             Assert.True(text.IndexOf("First splash frame drawn", StringComparison.Ordinal) is var splash && splash >= 0
                 && splash < text.IndexOf("Starting 'ConfigurationController'", StringComparison.Ordinal), "no splash before the configuration");
+
+            // The static data the server answered is loaded (LoadStaticDataCommand) beside the login.
+            Assert.Contains("Task 'LoadStaticDataAsync' completed", text);
 
             // What the game asked the server stand-in for on its way: the configuration, the assets map, the static data.
             Assert.Contains("server: GET /mobile_assets/Prod.yml", text);
