@@ -615,6 +615,9 @@ namespace BB.App
 			_applicationSettings.LastUserId.Value = account.game.user_id.ToString();
 			_applicationSettings.LastSuccessfulLoginType.Value = account.oAuth.type.ToLoginMode();
 
+			// The scope's error handler is built first: built inside the collector's chain it took Autofac 4 past its
+			// resolve depth of 50 (each service of the outer scopes costs three levels two scopes down).
+			_authScope.Resolve<IErrorHandler>();
 			_responseDataCollector = _authScope.Resolve<IResponseDataCollector>();
 			return _responseDataCollector.CollectAsync(result.Response, ResponseDataCollectorSettings.AuthCollectorDefaultSettings, "auth/index");
 

@@ -5,10 +5,6 @@
 // server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20]
 using System;
 using System.IO;
-using System.Collections.Generic;
-using System.IO.Compression;
-using System.Linq;
-using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -19,8 +15,8 @@ using BB.App.GooglePlay;
 using BB.Features.Settings;
 using Core.Settings;
 using Core.Storage;
+using GameHost;
 using GameServer;
-using PackageAttributes;
 
 var seconds = args.Length > 0 ? int.Parse(args[0]) : 20;
 
@@ -33,32 +29,8 @@ Environment.SetEnvironmentVariable("HOME", home);
 var gameDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
 Directory.CreateDirectory(gameDir);
 
-// The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
-// holds only the scene resolution the game's screen settings read, an empty folder for each content package the game's
-// views name ([SceneResource]) and for the built-in splash and loading screens, and the map of the assets packaged
-// with it (none).
-var package = Path.Combine(AppContext.BaseDirectory, "assets", "package.zip");
-Directory.CreateDirectory(Path.GetDirectoryName(package));
-File.Delete(package);
-var folders = new SortedSet<string> { "builtin/splash", "builtin/loading" };
-foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "BB*.dll"))
-{
-    Type[] types;
-    try { types = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes(); }
-    catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-    foreach (var attribute in types.SelectMany(t => t.GetCustomAttributes<SceneResourceAttribute>(false)))
-        if (!string.IsNullOrEmpty(attribute.Package))
-            folders.Add(attribute.Package.Trim('/'));
-}
-using (var zip = ZipFile.Open(package, ZipArchiveMode.Create))
-{
-    foreach (var folder in folders)
-        zip.CreateEntry("assets/" + folder + "/");
-    using (var resolution = new StreamWriter(zip.CreateEntry("resolution/scene.resolution").Open()))
-        resolution.WriteLine("720");
-    using (var assetMap = new StreamWriter(zip.CreateEntry("assetMap.json").Open()))
-        assetMap.WriteLine("{\"Packages\":[]}");
-}
+// The package's assets: a blank placeholder (PlaceholderPackage).
+PlaceholderPackage.Write(Path.Combine(AppContext.BaseDirectory, "assets", "package.zip"));
 
 var probe = new TcpListener(IPAddress.Loopback, 0);
 probe.Start();

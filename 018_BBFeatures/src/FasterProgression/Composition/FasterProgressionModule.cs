@@ -29,7 +29,7 @@ namespace BB.Features.FasterProgression.Composition
             builder.Register<IFasterProgressionRepository<FasterProgressionCollection>, FasterProgressionRepository<FasterProgressionCollection>>()
                 .InstancePerMatchingLifetimeScope("Authenticated");
 
-            builder.Register<ICollectionItemFilter, FasterProgressionCollectionItemFilter>();
+            builder.Register<ICollectionItemFilter, Collections.FasterProgressionCollectionItemFilter>();
 
             builder.Register<ICollectionItemValidator, FasterProgressionCollectionItemValidator>();
 
