@@ -11,6 +11,7 @@ namespace Ioc.Autofac
     public class AutofacContainer : IContainer
     {
         private ILifetimeScope _container;
+        private ConcreteTypeSource _concreteTypes;
 
         public AutofacContainer()
         {
@@ -24,13 +25,14 @@ namespace Ioc.Autofac
             // Autofac's source also answers for the elements of a requested collection; private
             // nested generic holders (the decorator extensions' DecoratorFunc<T> entries) are left
             // to their registrations, so a collection of them holds only what was registered.
-            builder.RegisterSource(new AnyConcreteTypeNotAlreadyRegisteredSource(type => !(type.IsNestedPrivate && type.IsGenericType)));
+            builder.RegisterSource(_concreteTypes = new ConcreteTypeSource(type => !(type.IsNestedPrivate && type.IsGenericType)));
             _container = builder.Build();
         }
 
         // Constructor for child container
-        private AutofacContainer(bool empty)
+        private AutofacContainer(ConcreteTypeSource concreteTypes)
         {
+            _concreteTypes = concreteTypes;
         }
 
         public string Tag => (string)_container.Tag;
@@ -44,7 +46,7 @@ namespace Ioc.Autofac
         {
             // The child must exist before the scope is built so the scope can register it as its
             // own IContainer; its field is filled in right after.
-            var child = new AutofacContainer(true);
+            var child = new AutofacContainer(_concreteTypes);
             var container = _container.BeginLifetimeScope(name, builder =>
             {
                 builder.RegisterInstance<IContainer>(child).ExternallyOwned();
@@ -55,7 +57,7 @@ namespace Ioc.Autofac
 
         public IContainer OpenScope(string name, Action<ContainerBuilder> configurationAction)
         {
-            var child = new AutofacContainer(true);
+            var child = new AutofacContainer(_concreteTypes);
             var container = _container.BeginLifetimeScope(name, builder =>
             {
                 builder.RegisterInstance<IContainer>(child).ExternallyOwned();
@@ -79,8 +81,14 @@ namespace Ioc.Autofac
             return _container.ResolveKeyed(key, type);
         }
 
+        /// <summary>
+        /// Answers only what is registered: a concrete type that nothing registers gives null here (the game asks
+        /// TryResolve whether a session or model has been registered yet), while Resolve builds it.
+        /// </summary>
         public object TryResolve(Type type)
         {
+            if (_container.ComponentRegistry.TryGetRegistration(new TypedService(type), out var registration) && _concreteTypes.Made(registration))
+                return type.GetTypeInfo().IsValueType ? Activator.CreateInstance(type) : null;
             return WrapResolve(type, () => _container.ResolveOptional(type));
         }
 
@@ -124,6 +132,43 @@ namespace Ioc.Autofac
                 if (type.GetTypeInfo().IsValueType)
                     return Activator.CreateInstance(type);
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Autofac's source for concrete types that nothing registers, keeping the registrations it made.
+        /// </summary>
+        private sealed class ConcreteTypeSource : IRegistrationSource
+        {
+            private readonly AnyConcreteTypeNotAlreadyRegisteredSource _source;
+            private readonly System.Collections.Concurrent.ConcurrentDictionary<IComponentRegistration, bool> _made = new System.Collections.Concurrent.ConcurrentDictionary<IComponentRegistration, bool>();
+
+            public ConcreteTypeSource(Func<Type, bool> predicate)
+            {
+                _source = new AnyConcreteTypeNotAlreadyRegisteredSource(predicate);
+            }
+
+            public bool IsAdapterForIndividualComponents => _source.IsAdapterForIndividualComponents;
+
+            /// <summary>Whether the registration is one this source made, or answers for one (an outer scope's, seen from a nested scope).</summary>
+            public bool Made(IComponentRegistration registration)
+            {
+                while (!_made.ContainsKey(registration))
+                {
+                    if (registration.Target == registration)
+                        return false;
+                    registration = registration.Target;
+                }
+                return true;
+            }
+
+            public System.Collections.Generic.IEnumerable<IComponentRegistration> RegistrationsFor(Service service, Func<Service, System.Collections.Generic.IEnumerable<IComponentRegistration>> registrationAccessor)
+            {
+                foreach (var registration in _source.RegistrationsFor(service, registrationAccessor))
+                {
+                    _made[registration] = true;
+                    yield return registration;
+                }
             }
         }
     }

@@ -625,11 +625,13 @@ namespace BB.App
                 builder.RegisterInstance<IThreadEnvironment>(game.Platform.MainThreadEnvironment).Keyed(Threads.Main).ExternallyOwned();
                 builder.RegisterInstance<IThreadEnvironment>(game.Platform.GameThreadEnvironment).Keyed(Threads.Game).ExternallyOwned();
                 builder.RegisterInstance<IThreadEnvironment>(game.Platform.GameThreadEnvironment).Keyed(Threads.Loading).ExternallyOwned();
+                // The game's frame pulse, under the name the composed classes take it by ("FramePulse").
+                builder.RegisterInstance<IFramePulse>(game.FramePulse).Keyed(nameof(FramePulse)).ExternallyOwned();
                 builder.RegisterInstance(game._contentProvider).ExternallyOwned();
                 builder.RegisterInstance(game._dynamicContentRegistrar).ExternallyOwned();
                 builder.RegisterInstance(game._screenSettings).ExternallyOwned();
                 builder.RegisterInstance(game._screenManager).ExternallyOwned();
-                builder.RegisterInstance(game._inputManager).ExternallyOwned();
+                builder.RegisterInstance(game._inputManager).As<InputManager>().As<IInputEventDispatcher>().ExternallyOwned();
                 builder.RegisterInstance(game._screenTracker).ExternallyOwned();
                 builder.RegisterInstance(game._appSettings).ExternallyOwned();
                 builder.RegisterInstance(game._splashSettings).ExternallyOwned();

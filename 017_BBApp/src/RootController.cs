@@ -634,9 +634,12 @@ namespace BB.App
 			// this call do not see the new game session.
 			_authScope.Update(builder =>
 			{
-				builder.RegisterInstance(_authScope.Resolve<IGameSessionFactory>().CreateUser(result.Response));
+				var gameSession = _authScope.Resolve<IGameSessionFactory>().CreateUser(result.Response);
 
 				new AuthScopeUpdatedModules(_authScope.Resolve<global::DynamicConfig.IDynamicConfig>()).Modules.ForEach(m => m.Load(builder));
+				// The session goes in after the modules: a request made meanwhile (the pre-auth scope's) collects its
+				// rewards and boosts once the session resolves, and their collectors are in these modules.
+				builder.RegisterInstance(gameSession);
 			});
 
 			_authScope.Resolve<IFeatureFlagsProcessor>().Process(result.Response.accounts[0].game.client_feature_state);
@@ -660,6 +663,12 @@ namespace BB.App
 			StandaloneTutorialContext standaloneTutorialContext)
 		{
 			var parameters = new AuthScopeController.Parameters(standaloneTutorialContext);
+			// Services the scope keeps one of are built first, as the error handler in OpenAuthScopeAsync: built inside
+			// the controller's chain (through its initializers' daily bonus and session updates) they took Autofac 4 past
+			// its resolve depth.
+			_authScope.Resolve<IErrorHandler>();
+			_authScope.Resolve<BB.Features.User.Inventory.IUserInfoEventDispatcher>();
+			_authScope.Resolve<ISessionUpdateService>();
 			AuthScopeController controller = await _controllerFactory.CreateEx<AuthScopeController, AuthScopeController.Parameters>(parameters, _authScope)
 				.WithContext(ViewContext)
 				.WithCanvas(_viewNode)

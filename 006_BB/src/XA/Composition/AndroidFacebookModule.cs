@@ -41,6 +41,8 @@ namespace BB.XA.Composition
 					postDialogBehavior: Facebook.XA.Enumerations.ShareDialogMode.Native,
 					postOgDialogBehavior: Facebook.XA.Enumerations.ShareDialogMode.Native,
 					loginBehavior: Facebook.XA.Enumerations.AndroidLoginBehavior.NATIVE_WITH_FALLBACK);
+				// The SDK starts with the application id before AndroidFacebook, which takes these settings, is built.
+				AndroidFacebook.Initialize(_applicationContext, settings.AppId);
 				return settings;
 			}).As<FacebookSettings>().As<AndroidFacebookSettings>().SingleInstance();
 			// Open Graph settings are registered with an empty value.
