@@ -2,7 +2,8 @@
 // stand-in on this machine and points the game's configuration setting at it, creates the application and calls
 // OnCreate, creates the launcher activity and drives OnCreate/OnStart/OnResume on the host stand-in, lets the engine
 // stand-in tick the game, and prints what the game did: its log (the controllers it started) and the requests the
-// server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20]
+// server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20] [guest: as a returning
+// guest, whose last login was a guest's, so the game logs in at once]
 using System;
 using System.IO;
 using System.Net;
@@ -12,6 +13,8 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
 using BB.App.GooglePlay;
+using BB.Features.Communication;
+using BB.Features.Crashes;
 using BB.Features.Settings;
 using Core.Settings;
 using Core.Storage;
@@ -39,9 +42,15 @@ probe.Stop();
 using var server = new GameServerStandIn($"http://localhost:{port}/");
 server.Start();
 
-// The setting the game reads its configuration's address from (GameServerUrlsProvider), in the game's settings folder.
-new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenDirectory(Path.Combine(gameDir, "Settings")), new JsonObjectSerializer()))
-    .GetOrCreateProperty("ProdConfigUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.ConfigPath;
+// The setting the game reads its configuration's address from (GameServerUrlsProvider), in the game's settings folder,
+// and the crash reports' address (the crash reporter's own settings), both on the server stand-in.
+var settingsFolder = new XStorage().OpenDirectory(Path.Combine(gameDir, "Settings"));
+var settings = new ApplicationSetttingsProvider(new FilePerKeyValueStorage(settingsFolder, new JsonObjectSerializer()));
+settings.GetOrCreateProperty("ProdConfigUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.ConfigPath;
+new StoredCrashReportingSettings(new ApplicationSetttingsProvider(new FilePerKeyValueStorage(settingsFolder, new SimpleObjectSerializer())))
+    .EndpointUrl = server.BaseUrl.TrimEnd('/') + GameServerStandIn.CrashReportsPath;
+if (args.Length > 1 && args[1] == "guest")
+    settings.GetOrCreateProperty("LastLoginType", LoginMode.None).Value = LoginMode.Guest;
 Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {gameDir}");
 
 // Android runs the application and the activity on its main thread, whose looper is the thread's synchronization

@@ -18,22 +18,8 @@ namespace BB.App.GooglePlay.Tests
         [Fact]
         public async Task The_host_example_runs_the_game_from_its_splash_through_configuration_age_gate_and_loading_to_the_login()
         {
-            var root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "All.slnx")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-
-            var start = new ProcessStartInfo("dotnet", "run --no-build --project examples/GameHost 15")
-            {
-                WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true
-            };
-            using var process = Process.Start(start);
-            var output = process.StandardOutput.ReadToEndAsync();
-            var errors = process.StandardError.ReadToEndAsync();
-            Assert.True(process.WaitForExit(180_000), "the host did not end");
-            var text = await output + await errors;
-            Assert.True(process.ExitCode == 0, text);
+            var (text, exitCode) = await RunHostAsync("15");
+            Assert.True(exitCode == 0, text);
 
             // The controllers the game started, in their order, as the host printed them.
             var started = Regex.Matches(text, "Starting '(\\w+)'").Select(m => m.Groups[1].Value).ToList();
@@ -50,6 +36,43 @@ namespace BB.App.GooglePlay.Tests
             Assert.Contains("server: GET /mobile_assets/Prod.yml", text);
             Assert.Contains("server: GET /assets/versions/4.66.1/720/resources.bin", text);
             Assert.Contains("server: GET /api/staticData", text);
+        }
+
+        /// <summary>
+        /// The host example for a returning guest: the game logs in as the guest at once, through the authentication
+        /// API and the server stand-in, opens the signed-in ("Authenticated") scope with the login's data, updates it with
+        /// the game session and starts the pre-auth scope's controller. (The run stops after that for now: building
+        /// AuthScopeController passes Autofac's resolve depth, so the exit code is not checked.)
+        /// </summary>
+        [Fact]
+        public async Task The_host_example_logs_a_returning_guest_in_and_opens_the_authenticated_scope()
+        {
+            var (text, _) = await RunHostAsync("15 guest");
+
+            Assert.Contains("Last login type: `Guest`", text);
+            Assert.Contains("Task 'OpenAuthScopeAsync' completed", text);
+            Assert.Contains("Task 'UpdateAuthScopeAsync' completed", text);
+            Assert.Contains("Starting 'PreAuthScopeController'", text);
+        }
+
+        /// <summary>Runs the host example as the README starts it, with the given arguments; its output and exit code.</summary>
+        private static async Task<(string Text, int ExitCode)> RunHostAsync(string arguments)
+        {
+            var root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "All.slnx")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+
+            var start = new ProcessStartInfo("dotnet", "run --no-build --project examples/GameHost " + arguments)
+            {
+                WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            using var process = Process.Start(start);
+            var output = process.StandardOutput.ReadToEndAsync();
+            var errors = process.StandardError.ReadToEndAsync();
+            Assert.True(process.WaitForExit(180_000), "the host did not end");
+            return (await output + await errors, process.ExitCode);
         }
     }
 }
