@@ -61,7 +61,7 @@ namespace BB.Bingo.Tests
                 // The round's rewards: two coloring items of two kinds (points 15 + 25) and the round's coins.
                 rewards.Add(Item(ColoringItemType.Super, 1, 25));
                 rewards.Add(Item(ColoringItemType.Normal, 5, 15));
-                rewards.Add(new RewardModel { Event = RewardEvent.EndRound, Type = RewardType.Coines, Amount = 500 });
+                rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Coins, Amount = 500 });
 
                 var state = Assert.Single(room.Scope.Resolve<IRoundSummaryStatesSetFactory[]>()
                     .SelectMany(f => f.Create(null)).OfType<ColoringState>());
@@ -71,7 +71,7 @@ namespace BB.Bingo.Tests
                 Assert.Equal(40, parameters.TotalWonPoints);
                 Assert.Equal((40, 70, 16), (parameters.RoundModel.PreviousProgressValue, parameters.RoundModel.CurrentProgressValue, parameters.RoundModel.ColoringItemBalance));
                 Assert.Empty(rewards.Get(RewardEvent.ColoringNormal));
-                Assert.Single(rewards.Get(RewardEvent.EndRound));
+                Assert.Single(rewards.Get(RewardEvent.Round));
                 root.RemoveController(module);
             }
         }

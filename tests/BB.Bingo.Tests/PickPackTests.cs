@@ -57,7 +57,7 @@ namespace BB.Bingo.Tests
                 rewards.Add(Pack(PickPackItemType.Big, 2, 10));
                 rewards.Add(Pack(PickPackItemType.Normal, 1, 20));
                 rewards.Add(Pack(PickPackItemType.Big, 3, 30));
-                rewards.Add(new RewardModel { Event = RewardEvent.EndRound, Type = RewardType.Coines, Amount = 500 });
+                rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Coins, Amount = 500 });
 
                 var states = room.Scope.Resolve<IRoundSummaryStatesSetFactory[]>()
                     .SelectMany(f => f.Create(null)).OfType<PickPackState>().ToArray();
@@ -69,7 +69,7 @@ namespace BB.Bingo.Tests
                 Assert.Equal((60, 160, 100, 3), (parameters.CollectedPoints, parameters.TotalPoints, parameters.OldPoints, parameters.MaxAvailablePackId));
                 // The packs are taken from the round's rewards; the coins stay for the round's own summary.
                 Assert.Empty(rewards.Get(RewardEvent.PickPack));
-                Assert.Single(rewards.Get(RewardEvent.EndRound));
+                Assert.Single(rewards.Get(RewardEvent.Round));
                 root.RemoveController(module);
             }
         }

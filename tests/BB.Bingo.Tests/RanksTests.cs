@@ -146,9 +146,22 @@ namespace BB.Bingo.Tests
         {
             // The server's rewards carry their kind as its number (RewardType.Rank = 16), and the summary claims them by it.
             var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
-            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = BB.Features.Models.Rewards.RewardEvent.EndRound, Type = (BB.Features.Models.Rewards.RewardType)16, Amount = 2 });
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = (BB.Features.Models.Rewards.RewardEvent)4, Type = (BB.Features.Models.Rewards.RewardType)16, Amount = 2 });
             var claimed = new BB.Bingo.Room.Round.Common.RoundSummaryRewardsFacade(rewards, null, null).ClaimRanks();
             Assert.Equal(new long[] { 2 }, claimed.Select(r => r.Amount));
+        }
+
+        [Fact]
+        public void The_round_ends_coins_the_server_sends_are_claimed_for_the_round_summary()
+        {
+            // The server's round rewards carry the round's event and kind as numbers (RewardEvent.Round = 4,
+            // RewardType.Coins = 2), as the lobby's round readers take them; the summary shows their sum.
+            var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = (BB.Features.Models.Rewards.RewardEvent)4, Type = (BB.Features.Models.Rewards.RewardType)2, Amount = 120 });
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = (BB.Features.Models.Rewards.RewardEvent)4, Type = (BB.Features.Models.Rewards.RewardType)2, Amount = 30 });
+            var claimed = new BB.Bingo.Room.Round.Common.RoundSummaryRewardsFacade(rewards, null, null).ClaimRoundRewards();
+            Assert.Equal(new[] { ((BB.Features.Models.Rewards.RewardType)2, 150L) }, claimed.Select(r => (r.Type, r.Amount)));
+            Assert.Empty(rewards.List());
         }
 
         [Fact]

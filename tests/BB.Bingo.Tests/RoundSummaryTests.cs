@@ -50,9 +50,9 @@ namespace BB.Bingo.Tests
                 ("City", new CityModel { Id = 1, Name = "Test City" }));
             // The round's rewards the server sent, as the game's rewards handling keeps them: places 5 and 9, and the ranks' XP.
             var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
-            rewards.Add(new RewardModel { Event = RewardEvent.EndRound, Type = RewardType.Rank, Amount = 9 });
-            rewards.Add(new RewardModel { Event = RewardEvent.EndRound, Type = RewardType.Rank, Amount = 5 });
-            rewards.Add(new RewardModel { Event = RewardEvent.EndRound, Type = RewardType.BingoXp, Amount = 40 });
+            rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Rank, Amount = 9 });
+            rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Rank, Amount = 5 });
+            rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.BingoXp, Amount = 40 });
             using (var room = new BingoScope(server, b =>
             {
                 // The round summary and the ranks (whose state the summary plays) as BingoModules composes them.

@@ -55,7 +55,7 @@ namespace BB.Bingo.Common.Extentions
             @this.Event == RewardEvent.RoundResult && @this.Type == RewardType.BingoCoin;
         
         public static bool IsChefIngredientReward(this RewardModel @this) =>
-            @this.Type == RewardType.ChefIngredients;
+            @this.Type == RewardType.ChefIngredient;
 
         /// <summary>
         /// Merges rewards of the same type into one summed entry, ordered by type.

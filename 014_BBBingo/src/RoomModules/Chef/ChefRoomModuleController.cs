@@ -185,7 +185,7 @@ namespace BB.Bingo.RoomModules.Chef
         /// </summary>
         private Task CheckChefRewardsAsync()
         {
-            var rewards = _rewardsManager.List(RewardEvent.RoundEnd).ToArray();
+            var rewards = _rewardsManager.List(RewardEvent.Round).ToArray();
             return _rewardsHandler.HandleAsync(this, rewards, RewardsHandlerSettings.EndRoundRewardsHandlerSettings);
         }
 

@@ -124,7 +124,6 @@ namespace BB.Features.Models.Rewards
         BigWheelsFinished = 1005,
         BlitzySpinCollectionGift = 1006,
         BlitzyTreasureBrain = 1007,
-        BlitzyTreasureCollection = 1008,
         BlitzyTreasureComplete = 1009,
         BlitzyTreasurePick = 1010,
         BlitzyTreasureSpinCollection = 1011,
@@ -244,7 +243,6 @@ namespace BB.Features.Models.Rewards
         AllAlbumsCompleted = 1052,
         BingoCardBuy = 1053,
         DailyExtra = 1054,
-        EndRound = 1055,
         ModLuckyAdsBigWinWheel = 1056,
         ModLuckyIapBigWinWheel = 1057,
         PurchaseSuccess = 1058,
@@ -259,12 +257,11 @@ namespace BB.Features.Models.Rewards
         HorseRaceGeneralRewardOffer = 1201,
         PickCrabItemWin = 1202,
         // Names 014's room modules claim their rewards under: Blast (MiniGameSaveUp), ScratchCards
-        // (TINY_GAME_CLAIM), HiddenObjects (its daub rewards), the branded chests and Chef (RoundEnd).
+        // (TINY_GAME_CLAIM), HiddenObjects (its daub rewards), and the branded chests.
         MiniGameSaveUp = Blast,
         TINY_GAME_CLAIM = ScratchCards,
         HiddenObjects = HiddenObjectsDaub,
         BrandedChestModifier = BrandedChest,
-        RoundEnd = EndRound,
         /// <summary>The round summary's names (014 RoomModules): the match-two-daubs reward under a
         /// plural name, the hammer's progress bar egg (Hammer) and ladder final (HammerBig) rewards;
         /// Winning, claimed with the ladder's final reward, has a role of its own.</summary>
@@ -304,9 +301,10 @@ namespace BB.Features.Models.Rewards
         /// credits and its won chest rewards.</summary>
         BonusGameFinish = DoorsCredits,
         BonusGameWin = DoorsChest,
-        // 014's room mini games: the prizes paid at the round's end, and the mini game's own
-        // rewards, claimed at once.
-        RoundEnds = EndRound,
+        // 014's room mini games: the prizes of the mini game's bet paid at the round's end (a role of
+        // its own: the mini game claims all of them when it stops, so as Round it would take the
+        // round's rewards from the round summary), and the mini game's own rewards, claimed at once.
+        RoundEnds = 1055,
         BonusGame = BingoMiniGame,
         // The name 014's Lightning round summary claims the mini-game's win rewards by.
         LightningMiniGame = LightningWin,

@@ -36,11 +36,11 @@ namespace BB.Bingo.Room.Round.Common
             var list = new List<RewardModel>();
             
             // Coins from the round end and the daily extra are merged into one entry, for example
-            // 100 + 50 gives a single Coines entry of 150.
-            var coinsSum = _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.Coines).Sum(r => r.Amount);
-            coinsSum += _rewardsRepository.RemoveAll(RewardEvent.DailyExtra, RewardType.Coines).Sum(r => r.Amount);
+            // 100 + 50 gives a single Coins entry of 150.
+            var coinsSum = _rewardsRepository.RemoveAll(RewardEvent.Round, RewardType.Coins).Sum(r => r.Amount);
+            coinsSum += _rewardsRepository.RemoveAll(RewardEvent.DailyExtra, RewardType.Coins).Sum(r => r.Amount);
             if (coinsSum > 0)
-                list.Add(CreateSummaryReward(RewardType.Coines, coinsSum));
+                list.Add(CreateSummaryReward(RewardType.Coins, coinsSum));
 
             // Round XP is only read here, not removed; HandleXpReward removes fully consumed
             // entries and reduces the rest by their OtherXp share.
@@ -68,7 +68,7 @@ namespace BB.Bingo.Room.Round.Common
             var list = new List<RewardModel>();
 
             // Same merge as coins, applied to BingoXp from the round end and the daily extra.
-            var bingoXpSum = _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.BingoXp).Sum(r => r.Amount);
+            var bingoXpSum = _rewardsRepository.RemoveAll(RewardEvent.Round, RewardType.BingoXp).Sum(r => r.Amount);
             bingoXpSum += _rewardsRepository.RemoveAll(RewardEvent.DailyExtra, RewardType.BingoXp).Sum(r => r.Amount);
             if (bingoXpSum > 0)
                 list.Add(CreateSummaryReward(RewardType.BingoXp, bingoXpSum));
@@ -94,7 +94,7 @@ namespace BB.Bingo.Room.Round.Common
         {
             // Get only reads, so the percentage text can be taken from the first VIP entry before
             // HandleXpReward changes the amounts.
-            var vipXpReward = _rewardsRepository.Get(RewardEvent.EndRound).Where(r => r.IsVipXpReward()).ToArray();
+            var vipXpReward = _rewardsRepository.Get(RewardEvent.Round).Where(r => r.IsVipXpReward()).ToArray();
 
             if (vipXpReward.Length > 0)
             {
@@ -122,7 +122,7 @@ namespace BB.Bingo.Room.Round.Common
         {
             // Zero or negative rank entries are still removed from the repository but are left out
             // of the result.
-            return _rewardsRepository.RemoveAll(RewardEvent.EndRound, RewardType.Rank).Where(r => r.Amount > 0).ToArray();
+            return _rewardsRepository.RemoveAll(RewardEvent.Round, RewardType.Rank).Where(r => r.Amount > 0).ToArray();
         }
         
         public IEnumerable<RewardModel> ClaimTurnInRewards()
@@ -177,7 +177,7 @@ namespace BB.Bingo.Room.Round.Common
         {
             // Each collection reward becomes an Album entry of amount 1, whatever its original
             // amount was.
-            return _rewardsRepository.RemoveAll(r => r.Event == RewardEvent.EndRound && r.IsCollectionReward()).Select(r =>
+            return _rewardsRepository.RemoveAll(r => r.Event == RewardEvent.Round && r.IsCollectionReward()).Select(r =>
                 CreateSummaryReward(RewardType.Album, 1, r.ItemId, r.Options)).ToArray();
         }
         
@@ -215,7 +215,7 @@ namespace BB.Bingo.Room.Round.Common
         
         public IReadOnlyList<RewardModel> ClaimRoundAchievementsRewards()
         {
-            return _rewardsRepository.RemoveAll(r => r.Event == RewardEvent.Achievement && r.Type.In(RewardType.Coines, RewardType.BingoXp)).ToArray();
+            return _rewardsRepository.RemoveAll(r => r.Event == RewardEvent.Achievement && r.Type.In(RewardType.Coins, RewardType.BingoXp)).ToArray();
         }
         
         public  IReadOnlyCollection<RewardModel> ClaimTurnInCollectionsRewards()
@@ -242,7 +242,7 @@ namespace BB.Bingo.Room.Round.Common
         public bool CheckLevelUpRewards()
         {
             // Uses List rather than RemoveAll, so level-up entries stay pending.
-            var levelUpEvents = _rewardsRepository.List().Where(r => r.Event == RewardEvent.LevelUp && r.Type == RewardType.PlayerLevel).ToArray();
+            var levelUpEvents = _rewardsRepository.List().Where(r => r.Event == RewardEvent.LevelUp && r.Type == RewardType.Level).ToArray();
             if (levelUpEvents.Length > 0)
             {
                 // The highest level reported wins; for example, entries for 5 and 6 compare 6 with
@@ -272,7 +272,7 @@ namespace BB.Bingo.Room.Round.Common
         private RewardModel HandleXpReward(Func<RewardModel, bool> xpRewardTypePredicate,
             Func<RewardModel, int> xpRewardSelector)
         {
-            var xpRewards = _rewardsRepository.Get(RewardEvent.EndRound)
+            var xpRewards = _rewardsRepository.Get(RewardEvent.Round)
                 .Where(xpRewardTypePredicate).ToArray();
 
             return HandleXpReward(xpRewards, xpRewardTypePredicate, xpRewardSelector);
@@ -284,7 +284,7 @@ namespace BB.Bingo.Room.Round.Common
             // For whatever reason, client will sometimes receive a duplicate xp reward: the same reward sent twice.
             // This condition handles that case by dropping the duplicate(s) entirely.
             _rewardsRepository.RemoveAll(r =>
-                r.Event == RewardEvent.EndRound && xpRewardTypePredicate(r) &&
+                r.Event == RewardEvent.Round && xpRewardTypePredicate(r) &&
                 r.Amount == xpRewardSelector(r));
 
             // For example, entries with OtherXp 30 and 20 give RoundXP 50. Entries still in the

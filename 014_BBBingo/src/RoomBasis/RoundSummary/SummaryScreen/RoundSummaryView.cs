@@ -341,7 +341,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen
             else if (content is ICreditsRoundResultViewComponent)
                 result = RewardType.Credits;
             else if (content is IPowerUpRoundResultViewComponent)
-                result = RewardType.PowerUp;
+                result = RewardType.Powerups;
             else if (content is IRoomPointsViewComponent)
                 result = RewardType.RoomPoints;
             else if (content is ILevelProgressRoundResultViewComponent)
@@ -451,7 +451,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen
                 }
                 case RewardType.Coins: 
                 case RewardType.Credits:
-                case RewardType.PowerUp:
+                case RewardType.Powerups:
                 case RewardType.RoomPoints:
                 {
                     // A layout-bound reward whose content is not a BoundsLayoutElementNode is

@@ -95,12 +95,12 @@ namespace BB.Bingo.RoomModules.Achievements.RoundSummary
                 IReadOnlyList<RewardModel> achievementsRewards) {
 
             if (achievement.coins > 0) {
-                var reward = GetAchievementReward(achievement.id, RewardType.Coin, achievement.coins, achievementsRewards);
+                var reward = GetAchievementReward(achievement.id, RewardType.Coins, achievement.coins, achievementsRewards);
                 yield return reward;
             }
 
             if (achievement.credits > 0) {
-                var reward = GetAchievementReward(achievement.id, RewardType.Credit, achievement.credits, achievementsRewards);
+                var reward = GetAchievementReward(achievement.id, RewardType.Credits, achievement.credits, achievementsRewards);
                 yield return reward;
             }
         }

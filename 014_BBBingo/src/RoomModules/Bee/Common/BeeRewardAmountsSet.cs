@@ -59,7 +59,7 @@ namespace BB.Bingo.RoomModules.Bee.Common
         {
             switch (rewardModel.Type)
             {
-                case RewardType.Coin:
+                case RewardType.Coins:
                 case RewardType.Gems:
                     return rewardModel.Amount;
                 case RewardType.BonusItems:

@@ -147,7 +147,7 @@ namespace BB.Bingo.RoomModules.Bee.RoundSummary
                 // For Credit and Power, the model's Amount is overwritten with the amount from the
                 // amounts set before the fly animation reads it. Other reward types only get a
                 // hide action.
-                if (currentRewardModel.Type.In(RewardType.Credit, RewardType.Powerups))
+                if (currentRewardModel.Type.In(RewardType.Credits, RewardType.Powerups))
                 {
                     currentRewardModel.Amount = rewardAmount;
                     await AdjustFlyRewardAsync(rewardActions, currentRewardModel, rewardContainerView, rewardView);
@@ -194,7 +194,7 @@ namespace BB.Bingo.RoomModules.Bee.RoundSummary
                 return;
             }
 
-            var isCreditReward = currentRewardModel.Type == RewardType.Credit;
+            var isCreditReward = currentRewardModel.Type == RewardType.Credits;
             var flipBook = createExplosionView.Result;
             // Credit flies to the credit placeholder. Every other type that reaches here (Power)
             // flies to the power-up placeholder.

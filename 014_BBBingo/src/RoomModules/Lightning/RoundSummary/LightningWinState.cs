@@ -132,7 +132,7 @@ namespace BB.Bingo.RoomModules.Lightning.RoundSummary
                 var rewardAmount = _parameters.RewardsAmount[rewardModel.Type];
                 switch (rewardModel.Type)
                 {
-                    case RewardType.Credit:
+                    case RewardType.Credits:
                     {
                         var explosionStateViewOperation = await _lightningViewsFactory.CreateRewardExplosionStateViewAsync(CancellationToken);
                         if (explosionStateViewOperation.IsCancelled)
@@ -260,9 +260,9 @@ namespace BB.Bingo.RoomModules.Lightning.RoundSummary
         {
             // Credits are excluded from the count because the view's state names encode the number
             // of item slots separately from the credit flag.
-            var rewardCount = _parameters.SummaryRewards.Count(r => r.Type != RewardType.Credit);
+            var rewardCount = _parameters.SummaryRewards.Count(r => r.Type != RewardType.Credits);
 
-            if (_parameters.RewardsAmount.TryGetValue(RewardType.Credit, out var winAmount))
+            if (_parameters.RewardsAmount.TryGetValue(RewardType.Credits, out var winAmount))
             {
                 _modView.SetTotalWin(winAmount);
                 return _modView.ShowAsync(true, rewardCount);

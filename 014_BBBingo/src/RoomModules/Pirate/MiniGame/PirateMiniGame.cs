@@ -323,7 +323,7 @@ namespace BB.Bingo.RoomModules.Pirate.MiniGame
             var originNode = MiniGameView.WinComponent.RewardOrigin;
 
             // First throws if the map rewards hold no Coin entry.
-            var mainReward = MiniGameModel.MapProgressBar.Rewards.First(x => x.Type == RewardType.Coin);
+            var mainReward = MiniGameModel.MapProgressBar.Rewards.First(x => x.Type == RewardType.Coins);
             // Create reward view trail
             var rewards = CreateSeriesRewardViews(mainReward, originNode.BoundingRect.Size());
 

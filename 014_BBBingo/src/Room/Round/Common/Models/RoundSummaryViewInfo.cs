@@ -68,7 +68,7 @@ namespace BB.Bingo.Room.Round.Common.Models
                 case RewardType.CreditsByCoins:
                     UserCredits += amount;
                     break;
-                case RewardType.PowerUp:
+                case RewardType.Powerups:
                     // For power-ups itemId is cast to the enum, so the default -1 would be stored
                     // as its own key.
                     AddPowerUp((PowerUpType) itemId, amount);
@@ -101,7 +101,7 @@ namespace BB.Bingo.Room.Round.Common.Models
                 case RewardType.Credits:
                     return UserCredits;
                 
-                case RewardType.PowerUp:
+                case RewardType.Powerups:
                     // Power-ups report the sum over all kinds, e.g. 2 DoubleXp plus 1 DoublePayout
                     // gives 3.
                     return _userPowerUps.Values.Sum();

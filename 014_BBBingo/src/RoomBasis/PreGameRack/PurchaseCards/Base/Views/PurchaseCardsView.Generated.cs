@@ -138,8 +138,8 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Base.Views
 			var lineScoreMap =
 				new Dictionary<RewardType, Action[]>
 				{
-					{RewardType.Coin, new Action[]{Line_0_rewards_Coin, Line_1_rewards_Coin,  Line_2_rewards_Coin, Line_3_rewards_Coin, Line_4_rewards_Coin}},
-					{RewardType.Credit, new Action[]{Line_0_rewards_Credit, Line_1_rewards_Credit,  Line_2_rewards_Credit, Line_3_rewards_Credit, Line_4_rewards_Credit}}
+					{RewardType.Coins, new Action[]{Line_0_rewards_Coin, Line_1_rewards_Coin,  Line_2_rewards_Coin, Line_3_rewards_Coin, Line_4_rewards_Coin}},
+					{RewardType.Credits, new Action[]{Line_0_rewards_Credit, Line_1_rewards_Credit,  Line_2_rewards_Credit, Line_3_rewards_Credit, Line_4_rewards_Credit}}
 				};
 		
 			_tournamentLineScoreTypeActionsMap = lineScoreMap;

@@ -48,10 +48,10 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views
                 case RewardType.HotCoins:
                     Fly_item_Coins();
                     break;
-                case RewardType.Credit:
+                case RewardType.Credits:
                     Fly_item_Credits();
                     break;
-                case RewardType.PowerUp:
+                case RewardType.Powerups:
                     Fly_item_PowerUp();
                     break;
                 case RewardType.BlueStar:
@@ -78,7 +78,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views
                 case RewardType.HotCoins:
                     Coin_states_Rotate();
                     break;
-                case RewardType.Credit:
+                case RewardType.Credits:
                     Credit_anim_Rotate();
                     break;
                 // BlueStar has no rotation here, so it is an intended no-op rather than a warning.
@@ -100,7 +100,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views
             {
                 case RewardType.HotCoins:
                     return Coin_states_Rotate_Async();
-                case RewardType.Credit:
+                case RewardType.Credits:
                     return Credit_anim_Rotate_Async();
                 default:
                     var error = $"Can't switch to rotate state for reward with id: {id}";

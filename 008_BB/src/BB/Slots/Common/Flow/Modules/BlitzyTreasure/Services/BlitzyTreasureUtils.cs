@@ -12,7 +12,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Services
             RewardEvent.Regular,
             RewardEvent.BlitzyTreasureWheel,
             RewardEvent.BlitzyTreasurePick,
-            RewardEvent.BlitzyTreasureCollection,
+            RewardEvent.BlitzyTreasureCollections,
             RewardEvent.BlitzyTreasureComplete,
             RewardEvent.BlitzyTreasureBrain
         };
@@ -21,7 +21,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Services
         {
             RewardEvent.BlitzyTreasureWheel,
             RewardEvent.BlitzyTreasurePick,
-            RewardEvent.BlitzyTreasureCollection
+            RewardEvent.BlitzyTreasureCollections
         };
 
         /// <summary>

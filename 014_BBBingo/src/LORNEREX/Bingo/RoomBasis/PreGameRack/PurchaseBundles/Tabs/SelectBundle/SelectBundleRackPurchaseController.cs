@@ -215,7 +215,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle
 
             // Free-card rewards are claimed first, but only the credit rewards decide success.
             _rewardsManager.ClaimAll(RewardEvent.PurchaseSuccess, RewardType.FreeCards, RewardCollectedDispatchingMode.Local);
-            var cityRewards = _rewardsManager.ClaimAll(RewardEvent.PurchaseSuccess, RewardType.Credit, RewardCollectedDispatchingMode.Local);
+            var cityRewards = _rewardsManager.ClaimAll(RewardEvent.PurchaseSuccess, RewardType.Credits, RewardCollectedDispatchingMode.Local);
 
             // A purchase counts as complete only when the claimed credit rewards sum to a non-zero
             // amount. An empty list sums to 0 and is reported as error 320, even though the API
