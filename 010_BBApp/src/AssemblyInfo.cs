@@ -2,3 +2,4 @@ using System.Runtime.CompilerServices;
 
 // The host's job tests load the internal Google Play payments module as the platform module does.
 [assembly: InternalsVisibleTo("BB.App.GooglePlay.Tests")]
+[assembly: InternalsVisibleTo("BB.Slots.Tests")]

@@ -37,8 +37,8 @@ namespace BB.Slots.Tests
     /// </summary>
     internal sealed class SlotScope : IDisposable
     {
-        /// <summary>The game's dynamic config: the machine's timeout.</summary>
-        private const string Config = "slots:\n  machine_timeout_ms: 5000\n";
+        /// <summary>The game's dynamic config: the machine's timeout, the remote assets' size policies and paths.</summary>
+        private const string Config = "slots:\n  machine_timeout_ms: 5000\nremote_assets:\n  default_size_policy: strict\n  trackable_size_policy: strict\nstage_data:\n  assets_path: /{resolution}\n  assets_versions_path: /{version}\n";
 
         public readonly IContainer Root = new AutofacContainer();
         public readonly IContainer Authenticated;
@@ -55,6 +55,8 @@ namespace BB.Slots.Tests
             Session = new GameSession
             {
                 UserInventory = new UserInventoryModel { Coins = coins },
+                UserProfile = new UserProfileModel { UserId = "player-1" },
+                GameInfo = new BB.Features.Models.GameInfoModel { LastPlayedBingoCityId = -1 },
                 CityLevels = new System.Collections.Generic.Dictionary<int, CityProgressModel> { { cityId, new CityProgressModel { Level = 1 } } }
             };
             // The game's composition: its infrastructure and 018's framework and feature modules in the
@@ -80,12 +82,12 @@ namespace BB.Slots.Tests
                 root.RegisterInstance<Monosyne.Threading.IThreadEnvironment>(thread).Keyed(name);
             }
 
+            // What the test gives from outside the game's code (the platform, the views, ...).
+            outside?.Invoke(root);
             // The game's dynamic config as the server hands it (the game keeps the first one loaded).
             var config = global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(),
                 new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Config)));
             root.RegisterInstance(config).As<global::DynamicConfig.IDynamicConfig>();
-            // What the test gives from outside the game's code (the platform, the views, ...).
-            outside?.Invoke(root);
             root.Build();
             // The signed-in player's scope the slots game runs in, with the modules of the player's
             // scope (AuthScopeModules) that the machine's rewards go through.
@@ -96,8 +98,9 @@ namespace BB.Slots.Tests
                     module.Load(builder);
                 }
 
-                // The server's login answer (a guest's session) and the player's game session.
+                // The server's login answer (a guest's sessions) and the player's game session.
                 builder.RegisterInstance(new ServerSession("s", 1, "t", new BB.Features.OneReward.OneRewardInfo(), DateTime.UtcNow, "", false, "", "", 7));
+                builder.RegisterInstance(new AuthenticatedSession(Platform.Guest, false, default, default, false, false, false, true, false, false, false, false));
                 builder.RegisterInstance(Session);
                 builder.RegisterInstance<IResponseDataCollector>(Collected);
                 builder.RegisterInstance<IErrorHandler>(Errors);
@@ -142,11 +145,11 @@ namespace BB.Slots.Tests
         }
     }
 
+    /// <summary>The game on the engine stand-in's platform (its graphics device counts the draws the machine's symbols batch).</summary>
     internal sealed class TestGame : Game
     {
-        public TestGame() : base(null)
+        public TestGame() : base(new DefaultPlatform(new DisplayMode(1920, 1080), null, null))
         {
-            GameView = new PlatformGameView(new DisplayMode(1920, 1080));
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -24,7 +25,9 @@ using BB.Slots.Common.Sounds;
 using BB.Slots.Common.Views;
 using BB.Slots.Common.Views.Layout;
 using BB.Slots.Common.Views.Sounds;
+using ContentSystem;
 using DynamicConfig;
+using BB.Features.Composition.Infra;
 using Ioc;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
@@ -33,6 +36,8 @@ using Xunit;
 
 namespace BB.Slots.Tests
 {
+    using Answers = BB.Features.Tests.TournamentsTests.Answers;
+
     public class SlotSessionTests
     {
         private const int CityId = 101;
@@ -83,9 +88,52 @@ namespace BB.Slots.Tests
                 Token = new GetIxtalorTokenResponse { accessToken = "token-1", gameType = "slots", matchingUrl = "matching.local" }
             };
             var messaging = new Messaging { RoomId = 7 };
+            var files = Directory.CreateTempSubdirectory("slot-session-").FullName;
             using (var slot = new SlotScope(CityId, 10_000, server, b =>
             {
-                b.RegisterInstance<IUiFactory>(new Views(null));
+                foreach (var module in new BB.App.Composition.AppModules().Modules)
+                {
+                    module.Load(b);
+                }
+
+                // The Android host's services the app's network and social parts take.
+                b.RegisterInstance(Answers.Of<BB.Environment.IUserAgentProvider>());
+                b.RegisterInstance(Answers.Of<BB.Environment.IPushNotificationsTokenProvider>());
+                b.RegisterInstance(Answers.Of<BB.Features.Analytics.AppsFlyer.IAppsFlyer>());
+                b.RegisterInstance(Answers.Of<global::Facebook.Common.IFacebook>());
+                b.RegisterInstance(new BB.SocialNetwork.OpenGraphSettings(string.Empty));
+                b.RegisterInstance(Answers.Of<Core.Network.INetworkStatusMonitor>(("Status", new Core.Network.NetworkStatus(Core.Network.NetworkConnection.Wifi))));
+                b.RegisterInstance(Answers.Of<BB.Environment.IBrowser>());
+                b.RegisterInstance(Answers.Of<BB.Features.UserService.IClientInfo>());
+                b.Register<IGuidGenerator, DefaultGuidGenerator>();
+                b.RegisterInstance(Answers.Of<BB.Environment.ISystemRateUsService>());
+                b.RegisterInstance(Answers.Of<BB.Environment.ISystemSettings>());
+                b.RegisterInstance(Answers.Of<BB.Environment.IClipboard>());
+                b.RegisterInstance(Answers.Of<BB.Environment.IApplicationExit>());
+                b.RegisterInstance(Answers.Of<BB.Environment.IFullScreen>());
+                b.RegisterInstance(Answers.Of<IScreenInfo>());
+                b.RegisterInstance(Answers.Of<BB.Environment.ILocalNotificationsScheduler>());
+                b.RegisterInstance(Answers.Of<BB.Features.Analytics.AppSee.IAppSee>());
+                b.RegisterInstance(Answers.Of<BB.Features.OneReward.IOneReward>());
+                b.RegisterInstance(Answers.Of<BB.Features.TextCommunicator.ITextCommunicator>());
+                b.RegisterInstance(Answers.Of<BB.Features.Network.INetworkConnectionTypeProvider>());
+                b.RegisterInstance(Answers.Of<BB.Environment.IApplicationMarketplace>());
+                // The store's billing as the Android host composes it (010's payments module, on the
+                // billing stand-in); nothing is bought here.
+                new BB.App.GooglePlay.Composition.GooglePlayPaymentsModule().Load(b);
+                b.RegisterInstance<InAppPurchases.Android.Common.IActivity>(new GameActivity());
+                b.RegisterInstance(new Directories(new Paths { Game = Path.Combine(files, "game"), Cache = Path.Combine(files, "cache"), Logs = Path.Combine(files, "logs"), CrashReports = Path.Combine(files, "crashes") }, new Core.Storage.XStorage()));
+                // What the game creates itself (BingoBlitzGame's GameModule): its screen settings and
+                // tracker and its content (the game's package is not part of its code).
+                b.RegisterInstance(new ScreenSettings(new Monosyne.Platform.DisplayMode(1920, 1080), 1080));
+                b.RegisterDelegate(c => new BB.Features.Resources.Remote.Default.DefaultResourceSettings(new BB.Features.Settings.ApplicationSetttingsProvider(
+                        new Core.Settings.FilePerKeyValueStorage(c.Resolve<Directories>().Cache.Subdirectory("RemoteResources"), new BB.Features.Settings.JsonObjectSerializer())),
+                        new BB.Features.Storage.Cache.CacheCleaner(c.Resolve<Directories>().Cache)))
+                    .As<BB.Features.Resources.Remote.Default.IDefaultResourceSettings>().SingleInstance();
+                b.RegisterDelegate(c => new Scenes(c.Resolve<Monosyne.Game>(), files))
+                    .As<ContentSystem.IContentProvider>().As<ContentSystem.IDymanicContentRegistrar>().SingleInstance();
+                b.RegisterDelegateDecorator<IUiFactory>((c, factory) => new Views(c.Resolve<Monosyne.Game>(), factory));
+                b.RegisterDelegate<BB.ScreenTracking.IScreenTracker>(c => new BB.ScreenTracking.ScreenTracker(new ContainerNode(c.Resolve<Monosyne.Game>()), c.Resolve<Monosyne.Game>().FramePulse)).SingleInstance();
                 b.RegisterInstance<IDeviceInfo>(new Phone());
                 b.RegisterInstance(new NavigationStack());
                 b.RegisterInstance<Monosyne.Input.AbstractTouchTranslator>(new Monosyne.Input.GesturesTranslator(null, null, default));
@@ -105,10 +153,13 @@ namespace BB.Slots.Tests
                 b.RegisterInstance<Func<int, BB.Features.Communication.GameSession, ICityFacade>>((id, session) => null);
             }))
             {
+                // As the game's login does (AuthScopeController takes it first), the session's update
+                // service is in before the machine's components: resolved from inside them, its chain
+                // passes Autofac's depth limit.
+                slot.Authenticated.Resolve<BB.Features.Communication.ISessionUpdateService>();
                 slot.Game.Initialize();
                 var canvas = new ContainerNode(slot.Game);
                 slot.Game.AddComponent(canvas);
-                ((Views) slot.Scope.Resolve<IUiFactory>()).Game = slot.Game;
                 var factory = slot.Scope.Resolve<IControllerFactory>();
                 var game = factory.CreateEx<SlotsGame>(slot.Scope).WithCanvas(canvas).Build();
                 game.Start();
@@ -117,14 +168,10 @@ namespace BB.Slots.Tests
                     .WithCanvas(canvas).Build();
                 game.AddController(city);
 
-                // The engine runs frames until the machine's model is in; the test stops there. The
-                // preloader then builds the machine's components: SlotPopupsComponent's out-of-coins
-                // popup goes through the lobby's featured system, whose action handlers reach most of
-                // the app (017's AppModules, still left out, and the Android host's payments and
-                // Facebook), so the machine does not start here yet.
+                // The engine runs frames until the city is loaded (or ends).
                 var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
                 var started = DateTime.UtcNow;
-                while (holder.SlotDataModel == null && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                while (!game.Events.OfType<CityLoadedEvent>().Any() && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
                 {
                     slot.Game.Tick(TimeSpan.FromMilliseconds(50));
                     await Task.Delay(5);
@@ -142,7 +189,39 @@ namespace BB.Slots.Tests
                 // The machine: the server's model is the slot's data.
                 Assert.Equal("test machine", holder.SlotDataModel.Machine.Info.Name);
                 Assert.Equal(CityId, slot.Scope.Resolve<ISlotUserSession>().CityId);
+                // The machine's components, each built by the preloader, and the city loaded.
+                var machine = slot.Scope.Resolve<ISlotFactory>().GetSlotData(CityId);
+                Assert.Equal(machine.FrameworkComponentsInfo.Count(), machine.BuiltFrameworkComponents.Count());
+                Assert.Single(game.Events.OfType<CityLoadedEvent>());
             }
+        }
+
+        /// <summary>
+        /// The game's content on the engine stand-in: the game's package is not part of its code, so
+        /// each scene the game asks for is a blank placeholder scene (DECISIONS rule 7).
+        /// </summary>
+        private sealed class Scenes : DynamicContentProvider, IContentProvider
+        {
+            private readonly Monosyne.Game _game;
+
+            public Scenes(Monosyne.Game game, string folder)
+                : base(new ContentProvider(new ContentHierarchy(new ContentHierarchyBuilder(new ContentBuilder(game)).Build(new Monosyne.Storage.FileStorage(folder)), null)))
+                => _game = game;
+
+            public new ContentNode Get(string key)
+            {
+                if (!Contains(key))
+                {
+                    RegisterContent(key, new Monosyne.Content.HierarchicContentManager(null, new Monosyne.Content.ContentManager(_game, null)));
+                }
+
+                return base.Get(key);
+            }
+        }
+
+        private sealed class GameActivity : Android.App.Activity, InAppPurchases.Android.Common.IActivity
+        {
+            Android.App.Activity InAppPurchases.Android.Common.IActivity.Activity => this;
         }
 
         private sealed class Phone : IDeviceInfo
@@ -182,15 +261,15 @@ namespace BB.Slots.Tests
             public bool Contains(int id) => id == CityId;
         }
 
-        /// <summary>The room's messaging connection: it joins the room it is given.</summary>
-        private sealed class Messaging : IMessagingService
+        /// <summary>The room's messaging connection: it joins the room it is given; no message comes in the room.</summary>
+        private sealed class Messaging : IMessagingService, IMessenger
         {
             public int RoomId;
             public (string, string) Connected;
             public event Action<MessagingDisconnectedEventArgs> Disconnected = a => { };
             public event Action<string, Exception> ProcessMessageError = (a, b) => { };
             public bool IsConnected => Connected.Item1 != null;
-            public IMessenger Messenger => null;
+            public IMessenger Messenger => this;
             public IMessageServiceLifecycle ServiceLifecycle => null;
             public MessagingState State => IsConnected ? MessagingState.Connected : MessagingState.Disconnected;
 
@@ -205,61 +284,74 @@ namespace BB.Slots.Tests
 
             public Task<MessagingDisconnectResult> DisconnectAsync() => Task.FromResult<MessagingDisconnectResult>(null);
             public Task<MessagingDisconnectResult> DisconnectAsync(MessagingDisconnectedEventArgs args) => DisconnectAsync();
+            public SubscriptionToken<TPayload> Subscribe<TPayload>(Action<Message<TPayload>> asyncHandler, string messageType) => new SubscriptionToken<TPayload>(this, asyncHandler);
+            public void Unsubscribe<TPayload>(Action<Message<TPayload>> asyncHandler) { }
+            public Task SendAsync(string command, MessagingServiceRequest request) => Task.CompletedTask;
+            public void Send(string command, MessagingServiceRequest request) { }
         }
 
         /// <summary>
-        /// The game's view factory on the engine stand-in: the scenes are not part of the game's code,
-        /// so the layout is built over blank nodes with the ids it looks up, and the sounds are the
-        /// slots' own sound stubs.
+        /// The game's view factory on the engine stand-in, over blank placeholder scenes: the slot
+        /// layout's scene holds the experience container's inner node its view takes, so the layout
+        /// is built over nodes with the ids and structure it looks up; the sound models read the
+        /// numbered sounds up to the first one missing, which a placeholder scene never lacks, so the
+        /// sounds are the slots' own sound stubs, and the chat's medals (its tiers read the same way) nodes with their ids.
         /// </summary>
         private sealed class Views : IUiFactory
         {
-            public Monosyne.Game Game;
-            public Views(Monosyne.Game game) => Game = game;
+            private readonly Monosyne.Game _game;
+            private readonly IUiFactory _factory;
+
+            public Views(Monosyne.Game game, IUiFactory factory)
+            {
+                _game = game;
+                _factory = factory;
+            }
 
             public TView Create<TView>(bool initialize = true) where TView : IContentView
             {
-                object view;
-                if (typeof(TView) == typeof(MobileSlotLayoutView))
+                if (typeof(TView) == typeof(ISharedSoundsView))
                 {
-                    var root = new ContainerNode(Game);
-                    var experience = new ControlNode(Game) { Id = "experience_container" };
-                    experience.AddChild(new ContainerNode(Game));
-                    root.AddChild(new ControlNode(Game) { Id = "background_container" });
-                    root.AddChild(new BoundsLayoutElementNode(Game) { Id = "machine_container" });
-                    root.AddChild(experience);
-                    root.AddChild(new BoundsLayoutElementNode(Game) { Id = "top_ui_container" });
-                    root.AddChild(new BoundsLayoutElementNode(Game) { Id = "collections_container" });
-                    root.AddChild(new ControlNode(Game) { Id = "chat_container" });
-                    view = new MobileSlotLayoutView(root, null);
-                }
-                else if (typeof(TView) == typeof(ISharedSoundsView))
-                {
-                    view = new SharedSoundsStub(Game);
-                }
-                else if (typeof(TView) == typeof(ISlotSoundsView))
-                {
-                    view = new SlotSoundsStub(Game);
-                }
-                else if (typeof(TView) == typeof(ISlotPreloaderView))
-                {
-                    var root = new ContainerNode(Game);
-                    root.AddChild(new SpriteNode(Game) { Id = "background" });
-                    root.AddChild(new ProgressBarNode(Game) { Id = "progress" });
-                    root.AddChild(new ButtonNode(Game) { Id = "back_button" });
-                    view = new SlotPreloaderView(root, null);
-                }
-                else
-                {
-                    throw new NotSupportedException(typeof(TView).Name);
+                    return (TView) (object) new SharedSoundsStub(_game);
                 }
 
-                return (TView) view;
+                if (typeof(TView) == typeof(ISlotSoundsView))
+                {
+                    return (TView) (object) new SlotSoundsStub(_game);
+                }
+
+                if (typeof(TView) == typeof(BB.Features.Chat.Messages.Views.UserMedals))
+                {
+                    var medals = new ContainerNode(_game);
+                    foreach (var id in new[] { "icon_gold_complete", "magnifying_glass_silver", "magnifying_glass_gold", "magnifying_glass_bronze", "tier_1" })
+                    {
+                        medals.AddChild(new ContainerNode(_game) { Id = id });
+                    }
+
+                    return (TView) (object) new BB.Features.Chat.Messages.Views.UserMedals(medals, null);
+                }
+
+                if (typeof(TView) != typeof(MobileSlotLayoutView))
+                {
+                    return _factory.Create<TView>(initialize);
+                }
+
+                var root = new ContainerNode(_game);
+                var experience = new ControlNode(_game) { Id = "experience_container" };
+                experience.AddChild(new ContainerNode(_game));
+                root.AddChild(new ControlNode(_game) { Id = "background_container" });
+                root.AddChild(new BoundsLayoutElementNode(_game) { Id = "machine_container" });
+                root.AddChild(experience);
+                root.AddChild(new BoundsLayoutElementNode(_game) { Id = "top_ui_container" });
+                root.AddChild(new BoundsLayoutElementNode(_game) { Id = "collections_container" });
+                root.AddChild(new ControlNode(_game) { Id = "chat_container" });
+                return (TView) (object) new MobileSlotLayoutView(root, null);
             }
 
-            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
-            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
-            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView
+                => typeof(TView) == typeof(BB.Features.Chat.Messages.Views.UserMedals) ? Create<TView>(initialize) : _factory.Create<TView>(path, initialize);
+            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView => _factory.TryCreate(out view, initialize);
+            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView => _factory.TryCreate(path, out view, initialize);
         }
     }
 }

@@ -12,7 +12,9 @@ namespace BB.Features.Composition
     {
         public void Load(Ioc.ContainerBuilder builder)
         {
-            builder.RegisterDecorator<IRequestConveyor, DataCollectorConveyorDecorator>();
+            // The signed-in scope has its game session, so all the response data is collected.
+            builder.RegisterDecorator<IRequestConveyor, DataCollectorConveyorDecorator>()
+                .WithParameter(new TypedParameter(typeof(DataCollectorConveyorDecoratorSettingsWrapper), DataCollectorConveyorDecoratorSettingsWrapper.All));
             builder.RegisterDecorator<IRequestConveyor, AddSessionTokenConveyorDecorator>();
             // One collector is shared within each "Authenticated" lifetime scope.
             builder.Register<IResponseDataCollector, ResponseDataCollector>().InstancePerMatchingLifetimeScope("Authenticated");
