@@ -80,7 +80,7 @@ namespace BB.Slots.Tests
         }
 
         [Fact]
-        public async Task The_slot_city_opens_the_room_the_servers_answer_names_and_loads_the_machines_model()
+        public async Task The_slot_city_opens_the_room_the_servers_answer_names_and_loads_the_machine_with_its_components()
         {
             var server = new SlotServer
             {
@@ -96,7 +96,7 @@ namespace BB.Slots.Tests
                     module.Load(b);
                 }
 
-                // The Android host's services the app's network and social parts take.
+                // The Android host's services the app's network, social and featured parts take.
                 b.RegisterInstance(Answers.Of<BB.Environment.IUserAgentProvider>());
                 b.RegisterInstance(Answers.Of<BB.Environment.IPushNotificationsTokenProvider>());
                 b.RegisterInstance(Answers.Of<BB.Features.Analytics.AppsFlyer.IAppsFlyer>());
@@ -108,16 +108,7 @@ namespace BB.Slots.Tests
                 b.Register<IGuidGenerator, DefaultGuidGenerator>();
                 b.RegisterInstance(Answers.Of<BB.Environment.ISystemRateUsService>());
                 b.RegisterInstance(Answers.Of<BB.Environment.ISystemSettings>());
-                b.RegisterInstance(Answers.Of<BB.Environment.IClipboard>());
-                b.RegisterInstance(Answers.Of<BB.Environment.IApplicationExit>());
-                b.RegisterInstance(Answers.Of<BB.Environment.IFullScreen>());
                 b.RegisterInstance(Answers.Of<IScreenInfo>());
-                b.RegisterInstance(Answers.Of<BB.Environment.ILocalNotificationsScheduler>());
-                b.RegisterInstance(Answers.Of<BB.Features.Analytics.AppSee.IAppSee>());
-                b.RegisterInstance(Answers.Of<BB.Features.OneReward.IOneReward>());
-                b.RegisterInstance(Answers.Of<BB.Features.TextCommunicator.ITextCommunicator>());
-                b.RegisterInstance(Answers.Of<BB.Features.Network.INetworkConnectionTypeProvider>());
-                b.RegisterInstance(Answers.Of<BB.Environment.IApplicationMarketplace>());
                 // The store's billing as the Android host composes it (010's payments module, on the
                 // billing stand-in); nothing is bought here.
                 new BB.App.GooglePlay.Composition.GooglePlayPaymentsModule().Load(b);
@@ -194,6 +185,8 @@ namespace BB.Slots.Tests
                 Assert.Equal(machine.FrameworkComponentsInfo.Count(), machine.BuiltFrameworkComponents.Count());
                 Assert.Single(game.Events.OfType<CityLoadedEvent>());
             }
+
+            Directory.Delete(files, true);
         }
 
         /// <summary>
