@@ -159,7 +159,10 @@ namespace BB.Slots.Tests
                     .WithCanvas(canvas).Build();
                 game.AddController(city);
 
-                // The engine runs frames until the city is loaded (or ends).
+                // The engine runs frames until the city is loaded (or ends). The test stops there: on
+                // ProceedToRoomEvent the city builds the chat before the machine, and the chat's views
+                // read numbered nodes up to the first missing one (UserMedals' tier_N, MessageMenu's
+                // control_N), which a blank placeholder scene never lacks.
                 var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
                 var started = DateTime.UtcNow;
                 while (!game.Events.OfType<CityLoadedEvent>().Any() && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
