@@ -282,7 +282,7 @@ namespace BB.Bingo.Room.Round.EndFlow
         private void CheckStarsProgress()
         {
             var starsProgressRewards = new[]
-                {RewardType.CityStarsProgress, RewardType.CityStarsPrize};
+                {RewardType.StarsProgress, RewardType.Stars};
 
             _rewardsManager.ClaimAll(starsProgressRewards);
         }
