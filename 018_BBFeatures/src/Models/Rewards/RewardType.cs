@@ -182,7 +182,6 @@ namespace BB.Features.Models.Rewards
         CardCollectionItem = 1036,
         CityExperience = 1038,
         CityProgress = 1039,
-        ClaimCityTicket = 1042,
         ClaimJokerRounds = 1043,
         CollectionCardItem = 1046,
         CollectionPassPoints = 1047,

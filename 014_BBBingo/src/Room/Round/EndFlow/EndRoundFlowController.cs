@@ -258,7 +258,7 @@ namespace BB.Bingo.Room.Round.EndFlow
             // their own step.
             var levelUpRewards = _rewardsManager
                 .List(RewardEvent.LevelUp)
-                .Where(r => r.Type != RewardType.ClaimCityTicket)
+                .Where(r => r.Type != RewardType.RoomTicket)
                 .ToArray();
 
             return _rewardsHandler.HandleAsync(this, levelUpRewards,
@@ -272,7 +272,7 @@ namespace BB.Bingo.Room.Round.EndFlow
         private Task CheckCityTicketAsync()
         {
             var cityTicketRewards = _rewardsManager
-                .List(RewardType.ClaimCityTicket)
+                .List(RewardType.RoomTicket)
                 .ToArray();
 
             return _rewardsHandler.HandleAsync(this, cityTicketRewards,
