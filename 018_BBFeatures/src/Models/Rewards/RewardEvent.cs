@@ -133,7 +133,6 @@ namespace BB.Features.Models.Rewards
         BonusWin = 1015,
         CollectingSkin = 1016,
         CollectionCompleted = 1017,
-        Collections = 1018,
         DailyMissions = 1019,
         FlowFinished = 1020,
         FlowResumed = 1021,

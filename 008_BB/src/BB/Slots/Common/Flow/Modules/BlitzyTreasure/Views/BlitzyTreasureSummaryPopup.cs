@@ -68,7 +68,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Views
         {
             // Collection rewards are kept apart from the rest: they mark items in the table and
             // are removed from the reward panels.
-            var collectionRewards = rewards.Where(r => r.Event == RewardEvent.Collections).ToArray();
+            var collectionRewards = rewards.Where(r => r.Event == RewardEvent.BlitzyTreasureCollections).ToArray();
 
             HighlightCollectionItems(collectionRewards);
 
