@@ -12,6 +12,17 @@ namespace Ioc.Autofac
     {
         private ILifetimeScope _container;
 
+        static AutofacContainer()
+        {
+            // Each scope opened with registrations of its own reaches its parent's registrations
+            // through one more resolve level, so in the game's nesting (root, "Configured",
+            // "Authenticated", a room's scope) Autofac's resolve depth of 50 ends chains of about
+            // 17 classes, e.g. the featured system's deep-link processor. The depth is raised; a
+            // true cycle is still caught by the detector's activation-stack check.
+            typeof(ILifetimeScope).Assembly.GetType("Autofac.Core.Resolving.CircularDependencyDetector")
+                ?.GetField("MaxResolveDepth", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, 500);
+        }
+
         public AutofacContainer()
         {
             var builder = new global::Autofac.ContainerBuilder();

@@ -3,6 +3,7 @@ using BB.Features.VipChat.Api;
 using BB.Features.VipChat.Commands;
 using BB.Features.VipChat.Infrastructure;
 using BB.Features.VipChat.Settings;
+using BB.Features.VipChat.Views;
 using Ioc;
 
 namespace BB.Features.VipChat.Composition
@@ -30,6 +31,8 @@ namespace BB.Features.VipChat.Composition
             builder.Register<IVipChatApi, VipChatApi>();
             builder.Register<IOpenVipChatCommand, OpenVipChatCommand>();
             builder.RegisterController<VipChatMessagesIndicationController>();
+            // The views' unread badges are made through Func<IControlComponentHolder, AbstractTextRendererNode, ...>.
+            builder.Register<IVipChatUnreadMessagesComponent, VipChatUnreadMessagesComponent>();
         }
     }
 }

@@ -258,7 +258,9 @@ namespace Monosyne.Scene.V3
 
         public T[] FindByType<T>() where T : class
         {
-            return SelfAndDescendants().OfType<T>().ToArray();
+            T[] found = SelfAndDescendants().OfType<T>().ToArray();
+            T placeholder = found.Length == 0 ? AddPlaceholder<T>(typeof(T).Name) : null;
+            return placeholder == null ? found : new[] { placeholder };
         }
 
 
@@ -475,17 +477,29 @@ namespace Monosyne.Scene.V3
             }
             else if (typeof(AbstractNode).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                // A constructor that takes the game and nothing more but optional parameters.
-                ParameterInfo[] parameters = null;
-                ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => (parameters = c.GetParameters()).Length > 0
-                    && parameters[0].ParameterType == typeof(Game) && parameters.Skip(1).All(p => p.IsOptional));
-                node = (AbstractNode) constructor?.Invoke(new object[] { game }.Concat(parameters.Skip(1).Select(p => p.DefaultValue)).ToArray());
+                // A constructor that takes the game first, preferably with nothing more but optional parameters; other
+                // parameters (a SoundNode's content manager) are left empty.
+                ConstructorInfo constructor = type.GetConstructors().Where(c => c.GetParameters().Length > 0 && c.GetParameters()[0].ParameterType == typeof(Game))
+                    .OrderBy(c => c.GetParameters().Skip(1).Count(p => !p.IsOptional)).FirstOrDefault();
+                node = (AbstractNode) constructor?.Invoke(new object[] { game }.Concat(constructor.GetParameters().Skip(1).Select(p => p.IsOptional ? p.DefaultValue
+                    : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray());
+            }
+            else if (type.IsAbstract || type.IsInterface)
+            {
+                // An abstract node type or a node interface (AbstractButtonNode, IControlComponentHolder): the first
+                // of the stand-in's node classes of that kind, by name, that is made from the game alone.
+                node = typeof(AbstractNode).Assembly.GetTypes()
+                    .Where(t => typeof(AbstractNode).IsAssignableFrom(t) && type.IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
+                    .OrderBy(t => t.FullName, StringComparer.Ordinal)
+                    .Select(t => CreatePlaceholder(t, game, id)).FirstOrDefault(n => n != null);
             }
 
             if (node != null)
             {
                 node.Id = id;
                 node.IsPlaceholder = true;
+                // A placeholder layout element lays out a blank content node of its own.
+                (node as Layout.BoundsLayoutElementNode)?.SetContentAsChild(new ContainerNode(game) { Id = "content", IsPlaceholder = true });
             }
 
             return node;
