@@ -90,7 +90,7 @@ namespace Monosyne.Fsm
                 return this as AbstractState;
             }
 
-            return _children.Select(c => c.FindStateById(id)).FirstOrDefault(s => s != null);
+            return _children.Select(c => c.FindStateById(id)).FirstOrDefault(s => s != null) ?? (this as StateMachine)?.AddPlaceholderState(id);
         }
 
         public T FindStateById<T>(string id) where T : AbstractState => FindStateById(id) as T;
@@ -330,6 +330,23 @@ namespace Monosyne.Fsm
         public StateMachine(IFramePulse framePulse) : base("root")
         {
             FramePulse = framePulse;
+        }
+
+
+        /// <summary>Whether this is the machine of a blank placeholder control (DECISIONS rule 7): it answers a looked-up state it lacks with a new empty one.</summary>
+        public bool IsPlaceholder { get; set; }
+
+
+        internal AbstractState AddPlaceholderState(string id)
+        {
+            if (!IsPlaceholder || id == null)
+            {
+                return null;
+            }
+
+            var state = new ExclusiveState(id) { FramePulse = FramePulse, EnterAction = new EmptyIntervalAction() };
+            AddState(state);
+            return state;
         }
     }
 }

@@ -500,6 +500,10 @@ namespace Monosyne.Scene.V3
                 node.IsPlaceholder = true;
                 // A placeholder layout element lays out a blank content node of its own.
                 (node as Layout.BoundsLayoutElementNode)?.SetContentAsChild(new ContainerNode(game) { Id = "content", IsPlaceholder = true });
+                if (node is ControlNode control)
+                {
+                    control.StateMachine.IsPlaceholder = true;
+                }
             }
 
             return node;

@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using BB.App.Composition;
+using BB.App.Games;
+using BB.Controllers;
+using BB.Features.City.Models;
+using BB.Features.Communication;
+using BB.Features.Communication.Authentication.Model;
+using BB.Features.Communication.City;
+using BB.Features.Composition;
+using BB.Features.Composition.Infra;
+using BB.Features.Settings;
+using BB.Features.Tests;
+using BB.Features.User.Models;
+using BB.Features.Utils;
+using BB.Utils;
+using Core.Settings;
+using Core.Storage;
+using Ioc;
+using Ioc.Autofac;
+using Monosyne;
+using Monosyne.Scene.V3;
+using Monosyne.Threading;
+using Xunit;
+using Answers = BB.Features.Tests.TournamentsTests.Answers;
+
+namespace BB.App.Tests
+{
+    public class MapAndGamesTests
+    {
+        private const string Config = "slots:\n  machine_timeout_ms: 5000\nremote_assets:\n  default_size_policy: ignore\n  trackable_size_policy: ignore\ngame:\n  daily_tournament_city_id: 90\nstage_data:\n  assets_url: assets/\n  assets_path: '{resolution}/{packageName}'\n  assets_versions_url: assets/\n  assets_versions_path: versions\n";
+
+        /// <summary>What the platform (006/010) hands the game; outside the map's and the games' jobs.</summary>
+        private static readonly Type[] PlatformServices =
+        {
+            typeof(BB.Environment.IUserAgentProvider), typeof(BB.Device.IDeviceInfo), typeof(BB.Device.IScreenInfo), typeof(BB.Environment.IBrowser),
+            typeof(BB.Features.Analytics.AppsFlyer.IAppsFlyer), typeof(BB.Environment.IPushNotificationsTokenProvider), typeof(Facebook.Common.IFacebook),
+            typeof(BB.Features.UserService.IClientInfo), typeof(BB.Device.IGuidGenerator), typeof(BB.Environment.ISystemRateUsService),
+            typeof(BB.Environment.ISystemSettings), typeof(InAppPurchases.IProductProvider),
+            typeof(BB.Environment.IFullScreen),
+            typeof(InAppPurchases.IPaymentService<BB.Features.Payments.Flows.Modules.Cash.Core.Models.PaymentExtra>),
+        };
+
+        /// <summary>The scenes the side panel, the menu and the bingo game load (blank: the art is not part of the game's code).</summary>
+        private static readonly string[] DownloadedScenes = { "builtin/loading", "dynamic/hud/top", "dynamic/hud/side", "builtin/features/user_avatar", "builtin/bingo/bingo_game" };
+
+        /// <summary>The bingo city's background art (the art is not part of the game's code): a scene with the background texture the city's preloader reads.</summary>
+        private sealed class CityBackground : Monosyne.Content.IContentManager
+        {
+            private readonly Game _game;
+            public CityBackground(Game game) => _game = game;
+            public string Tag { get; set; }
+            public T Load<T>(string name) => (T) Load(typeof(T), name);
+
+            public object Load(Type type, string name)
+            {
+                var scene = new ContainerNode(_game);
+                var texture = new TextureNode(_game) { Id = "city_bg" };
+                texture.TextureRenderer.Texture = new Monosyne.Graphics.Texture2D(16, 16);
+                scene.AddChild(texture);
+                return scene;
+            }
+
+            public Stream OpenStream(string name) => null;
+            public void UnLoad() { }
+            public void Dispose() { }
+        }
+
+        /// <summary>The game on the engine stand-in's platform (its media providers, file system and threads).</summary>
+        private sealed class PlatformGame : Game
+        {
+            public PlatformGame(string directory) : base(new Monosyne.Platform.DefaultPlatform(new Monosyne.Platform.DisplayMode(1920, 1080), directory, directory))
+            {
+                GameView = new Monosyne.Platform.PlatformGameView(new Monosyne.Platform.DisplayMode(1920, 1080));
+            }
+        }
+
+        private static BB.Features.Communication.StaticData.Dto.CityDto City(int id, string prefix, bool tournament) =>
+            Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.StaticData.Dto.CityDto>(
+                "{\"id\":" + id + ",\"name\":\"" + prefix + "\",\"prefix\":\"" + prefix + "\",\"type\":\"bingo\",\"is_tournament\":" + (tournament ? "true" : "false")
+                + ",\"city_level\":[],\"tiers\":[],\"collections\":[],\"winning_patterns\":[],\"next_city_ids\":[],\"previous_city_ids\":[]}");
+
+        /// <summary>
+        /// A bingo city opens as the HUD opens it from the map (GameStartRequestedEvent): BingoGameController, created in
+        /// the player's scope of the game's composition (AppModules and the "Configured"/"Authenticated" scopes as
+        /// RootController opens them), opens the "Bingo" scope with BingoModules and starts the city's controller, which
+        /// asks the city API for a room in that city.
+        /// </summary>
+        [Fact]
+        public async Task A_bingo_city_opens_through_BingoGameController_in_the_bingo_scope_and_its_city_controller_asks_for_a_room()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "h28m-" + Guid.NewGuid().ToString("N"));
+            var game = new PlatformGame(dir);
+            var selected = new List<int>();
+            var thread = new CurrentThreadEnvironment();
+            IContainer root = new AutofacContainer();
+            {
+                var builder = root.CreateBuilder();
+                new InfrastructureModule().Load(builder);
+                foreach (var module in new FrameworkModules().Modules.Concat(new BB.Features.FeaturesModules().Modules).Concat(new AppModules().Modules).Concat(new GameScopesModules().Modules))
+                    module.Load(builder);
+                builder.RegisterInstance<Game>(game);
+                var paths = new BB.Assets.Paths
+                {
+                    Game = Path.Combine(dir, "game"), Cache = Path.Combine(dir, "cache"), Logs = Path.Combine(dir, "logs"),
+                    CrashReports = Path.Combine(dir, "crashes"), Assets = Path.Combine(dir, "assets")
+                };
+                var storage = new XStorage();
+                builder.RegisterInstance<IStorage>(storage);
+                builder.RegisterInstance(new BB.SocialNetwork.OpenGraphSettings(string.Empty));
+                builder.RegisterInstance(Answers.Of<Core.Network.INetworkStatusMonitor>(("Status", new Core.Network.NetworkStatus(Core.Network.NetworkConnection.Wifi))));
+                // What BingoBlitzGame.GameModule registers from the game's own objects.
+                var directories = new BB.Assets.Directories(paths, storage);
+                var settingsProvider = new ApplicationSetttingsProvider(new FilePerKeyValueStorage(directories.Game.Subdirectory("Settings"), new JsonObjectSerializer()));
+                var screenSettings = new BB.Assets.ScreenSettings(game.GameView.CurrentDisplayMode, 1080);
+                var rootNode = new ContainerNode(game) { Id = "RootNode" };
+                builder.RegisterInstance(directories);
+                builder.RegisterInstance(screenSettings);
+                builder.RegisterInstance(new BB.Assets.ScreenManager(game, screenSettings));
+                builder.RegisterInstance<BB.ScreenTracking.IScreenTracker>(new BB.ScreenTracking.ScreenTracker(rootNode, game.FramePulse));
+                builder.RegisterInstance(new ApplicationSettings(settingsProvider, new Random(1)));
+                builder.RegisterInstance(new BB.Features.Splash.SplashSettings(settingsProvider));
+                builder.RegisterInstance(new BB.Features.Resources.Remote.Default.DefaultResourceSettings(
+                    new ApplicationSetttingsProvider(new FilePerKeyValueStorage(directories.Cache.Subdirectory("RemoteResources"), new JsonObjectSerializer())),
+                    new BB.Features.Storage.Cache.CacheCleaner(directories.Cache)))
+                    .As<BB.Features.Resources.Remote.Default.DefaultResourceSettings>().As<BB.Features.Resources.Remote.Default.IDefaultResourceSettings>();
+                builder.RegisterInstance(Answers.Of<BB.Features.Splash.ISplash>());
+                // The game's content over its (empty) package: every scene is a blank placeholder.
+                var content = new ContentSystem.DynamicContentProvider(new ContentSystem.ContentProvider(new ContentSystem.ContentHierarchy(
+                    new ContentSystem.ContentHierarchyBuilder(new BB.Assets.ContentBuilder(game)).Build(new Monosyne.Storage.FileStorage(paths.Assets)), null)));
+                Directory.CreateDirectory(paths.Assets);
+                content.RegisterContent("dynamic/bingo/city_11/background", new Monosyne.Content.HierarchicContentManager(null, new CityBackground(game)));
+                foreach (var path in DownloadedScenes)
+                    content.RegisterContent(path, new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(paths.Assets), ""));
+                builder.RegisterInstance(content).As<ContentSystem.IContentProvider>().As<ContentSystem.IDymanicContentRegistrar>();
+                builder.RegisterInstance(new BB.Features.DeepLinks.Common.DeepLinksStorage());
+                builder.RegisterInstance(new BB.Features.Monitoring.MonitoringEventAggregator());
+                builder.RegisterInstance(game.FramePulse).Keyed(BB.Environment.Pulsers.GamePulser);
+                builder.RegisterInstance(new BB.GameEventAggregator());
+                builder.RegisterInstance<global::EventStream.IEventStream>(new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null));
+                builder.RegisterInstance<IThreadGuard>(new ThreadGuard(thread));
+                foreach (var name in new[] { BB.Environment.Threads.Main, BB.Environment.Threads.Game, BB.Environment.Threads.Loading })
+                    builder.RegisterInstance<IThreadEnvironment>(thread).Keyed(name);
+                var config = global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(),
+                    new MemoryStream(Encoding.UTF8.GetBytes(Config)));
+                builder.RegisterInstance(config).As<global::DynamicConfig.IDynamicConfig>();
+                foreach (var type in PlatformServices)
+                    builder.RegisterInstance(typeof(Answers).GetMethod(nameof(Answers.Of)).MakeGenericMethod(type).Invoke(null, new object[] { Array.Empty<(string, object)>() })).As(type);
+                builder.Build();
+
+                var configured = root.OpenScopeAndRegisterModules("Configured");
+                {
+                // As RootController.StartInitAsync: the configured scope's error handlers serve the root too.
+                root.Update(b =>
+                {
+                    b.RegisterInstance(configured.Resolve<BB.Features.ErrorHandling.ISilentErrorHandler>());
+                    b.RegisterInstance(configured.Resolve<BB.Features.ErrorHandling.IErrorHandler>());
+                });
+                // The scopes are left to the collector: a city whose room never answers keeps its loading screen half started
+                // (its blank layout has no cancel button), which its scope's disposal would stop.
+                var auth = configured.OpenScope("Authenticated", b =>
+                {
+                    b.RegisterInstance(new ServerSession("s", 1, "t", new BB.Features.OneReward.OneRewardInfo(), DateTime.UtcNow, "", false, "", "", 7));
+                    b.RegisterInstance(new AuthenticatedSession(Platform.Guest, false, AuthFeatureTypes.Guest, AuthFeatureTypes.Guest,
+                        false, false, false, false, false, false, false, false));
+                    foreach (var module in new AuthScopeOpenedModules(config, configured.Resolve<BB.Features.LoadingMonitoring.ILoadingMonitoringProcessor[]>()).Modules)
+                        module.Load(b);
+                });
+                {
+                    // As RootController.OpenAuthScopeAsync: the scope's response collector takes the login answer first.
+                    auth.Resolve<BB.Features.ErrorHandling.IErrorHandler>();
+                    auth.Resolve<BB.Features.Communication.Common.RequestConveyors.IResponseDataCollector>();
+                    auth.Update(b =>
+                    {
+                        b.RegisterInstance(new GameSession
+                        {
+                            Collections = new Dictionary<int, BB.Features.Models.Collections.Collection> { { 11, new BB.Features.Models.Collections.Collection(11, Array.Empty<BB.Features.Models.Collections.CollectionItem>()) }, { 90, new BB.Features.Models.Collections.Collection(90, Array.Empty<BB.Features.Models.Collections.CollectionItem>()) } },
+                            UserProfile = new UserProfileModel(),
+                            UserInventory = new UserInventoryModel { Coins = 100 },
+                            GameInfo = new BB.Features.Models.GameInfoModel(),
+                        });
+                        foreach (var module in new AuthScopeUpdatedModules(config).Modules)
+                            module.Load(b);
+                        // The login answer's tutorial state: a player past the tutorial.
+                        b.RegisterInstance(new BB.Features.Ftue.Models.FtueInfoModel(default, new BB.Features.Ftue.Models.FtueStepsContext(null, null),
+                            Array.Empty<BB.Features.Ftue.Infrastructure.FtueTutorialStep>(), default));
+                        // The city server, through the city API the game asks for a room.
+                        b.RegisterInstance(Answers.Of<ICityApi>(("SelectAsync", (Func<object[], object>) (args =>
+                        {
+                            selected.Add((int) args[0]);
+                            return new TaskCompletionSource<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>>().Task;
+                        }))));
+                    });
+                    // The server's static data: the bingo city.
+                    auth.Resolve<BB.Features.Communication.StaticData.IStaticDataCollector>().Collect(new[]
+                    {
+                        City(11, "paris", false), City(90, "tournament", true)
+                    }, new Dictionary<string, BB.Features.Communication.StaticData.Dto.CityConfigDto>(), new[] { 11 });
+                    auth.Resolve<ISessionUpdateService>();
+                    game.Initialize();
+                    var canvas = new ContainerNode(game);
+                    game.AddComponent(canvas);
+                    // The HUD's popup context and canvas, which the HUD gives the games it starts.
+                    var viewContext = auth.Resolve<ViewContextFactory>()(canvas, "Hud Popup");
+                    var hud = auth.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
+                    hud.Start();
+                    var bingo = auth.Resolve<BB.Commands.ICreateControllerCommand>().CreateAndAddController<BingoGameController, BingoGameControllerParameters>(
+                        hud, new BingoGameControllerParameters(new CityConnectionSettings(11, "lobby"), BingoGameMode.Multiplayer), viewContext: viewContext, canvas: canvas);
+                    await AgeGateTests.TickUntil(game, () => selected.Count > 0);
+
+                    Assert.Equal(new[] { 11 }, selected);
+                    Assert.Equal(SceneType.Bingo, auth.Resolve<ISceneHolder>().Scene);
+                    Assert.Equal(ControllerState.Running, bingo.State);
+                }
+                }
+            }
+        }
+    }
+}
