@@ -5,7 +5,6 @@
 // server received. Usage: dotnet run --project examples/GameHost [seconds to run, default 20]
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -16,6 +15,7 @@ using BB.App.GooglePlay;
 using BB.Features.Settings;
 using Core.Settings;
 using Core.Storage;
+using GameHost;
 using GameServer;
 
 var seconds = args.Length > 0 ? int.Parse(args[0]) : 20;
@@ -29,18 +29,8 @@ Environment.SetEnvironmentVariable("HOME", home);
 var gameDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
 Directory.CreateDirectory(gameDir);
 
-// The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
-// holds only the scene resolution the game's screen settings read and the folders of the built-in splash and loading screens.
-var package = Path.Combine(AppContext.BaseDirectory, "assets", "package.zip");
-if (!File.Exists(package))
-{
-    Directory.CreateDirectory(Path.GetDirectoryName(package));
-    using var zip = ZipFile.Open(package, ZipArchiveMode.Create);
-    zip.CreateEntry("assets/builtin/splash/");
-    zip.CreateEntry("assets/builtin/loading/");
-    using var resolution = new StreamWriter(zip.CreateEntry("resolution/scene.resolution").Open());
-    resolution.WriteLine("720");
-}
+// The package's assets: a blank placeholder (PlaceholderPackage).
+PlaceholderPackage.Write(Path.Combine(AppContext.BaseDirectory, "assets", "package.zip"));
 
 var probe = new TcpListener(IPAddress.Loopback, 0);
 probe.Start();
@@ -55,8 +45,12 @@ new ApplicationSetttingsProvider(new FilePerKeyValueStorage(new XStorage().OpenD
 Console.WriteLine($"host: game server stand-in at {server.BaseUrl}, game folder {gameDir}");
 
 // Android runs the application and the activity on its main thread, whose looper is the thread's synchronization
-// context; here that is a single-threaded context that runs what is posted to it between the frames.
-Nito.AsyncEx.AsyncContext.Run(async () =>
+// context; here that is a single-threaded context (on a background thread) that runs what is posted to it between the
+// frames. The run ends with the activity's destruction, whatever the game still has in flight (Android ends the
+// process then too); an exception the game does not handle reaches its crash handler, which ends the process.
+var mainContext = new Nito.AsyncEx.AsyncContext();
+mainContext.SynchronizationContext.OperationStarted(); // the looper runs as long as the process
+var run = mainContext.Factory.StartNew(async () =>
 {
     var host = new Instrumentation();
     var application = new GooglePlayApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
@@ -77,7 +71,9 @@ Nito.AsyncEx.AsyncContext.Run(async () =>
     host.CallActivityOnPause(activity);
     host.CallActivityOnStop(activity);
     host.CallActivityOnDestroy(activity);
-});
+}).Unwrap();
+new Thread(mainContext.Execute) { IsBackground = true, Name = "main" }.Start();
+run.GetAwaiter().GetResult();
 
 foreach (var request in server.Requests)
 {

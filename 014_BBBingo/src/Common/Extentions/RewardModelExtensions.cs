@@ -46,7 +46,7 @@ namespace BB.Bingo.Common.Extentions
             @this.Type.In(RewardType.Chest, RewardType.RoomChest, RewardType.LevelChest);
 
         public static bool IsXpReward(this RewardModel @this) =>
-            @this.Type == RewardType.XP || @this.Type == RewardType.VIP_XP;
+            @this.Type == RewardType.Xp || @this.Type == RewardType.VIP_XP;
 
         public static bool IsCollectionReward(this RewardModel @this) =>
             @this.ItemId > 0 && (@this.Type == RewardType.CollectionCardItem || @this.Type == RewardType.CardCollectionItem);
@@ -55,7 +55,7 @@ namespace BB.Bingo.Common.Extentions
             @this.Event == RewardEvent.RoundResult && @this.Type == RewardType.BingoCoin;
         
         public static bool IsChefIngredientReward(this RewardModel @this) =>
-            @this.Type == RewardType.ChefIngredients;
+            @this.Type == RewardType.ChefIngredient;
 
         /// <summary>
         /// Merges rewards of the same type into one summed entry, ordered by type.

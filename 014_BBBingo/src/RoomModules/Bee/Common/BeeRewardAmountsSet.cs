@@ -59,8 +59,8 @@ namespace BB.Bingo.RoomModules.Bee.Common
         {
             switch (rewardModel.Type)
             {
-                case RewardType.Coin:
-                case RewardType.Gem:
+                case RewardType.Coins:
+                case RewardType.Gems:
                     return rewardModel.Amount;
                 case RewardType.BonusItems:
                     return 0;
