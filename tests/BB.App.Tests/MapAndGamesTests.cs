@@ -215,6 +215,7 @@ namespace BB.App.Tests
                     Assert.Equal(new[] { 11 }, selected);
                     Assert.Equal(SceneType.Bingo, auth.Resolve<ISceneHolder>().Scene);
                     Assert.Equal(ControllerState.Running, bingo.State);
+                    Directory.Delete(dir, true);
                 }
                 }
             }
