@@ -615,9 +615,6 @@ namespace BB.App
 			_applicationSettings.LastUserId.Value = account.game.user_id.ToString();
 			_applicationSettings.LastSuccessfulLoginType.Value = account.oAuth.type.ToLoginMode();
 
-			// The scope's error handler is built first: built inside the collector's chain it took Autofac 4 past its
-			// resolve depth of 50 (each service of the outer scopes costs three levels two scopes down).
-			_authScope.Resolve<IErrorHandler>();
 			_responseDataCollector = _authScope.Resolve<IResponseDataCollector>();
 			return _responseDataCollector.CollectAsync(result.Response, ResponseDataCollectorSettings.AuthCollectorDefaultSettings, "auth/index");
 
@@ -663,12 +660,6 @@ namespace BB.App
 			StandaloneTutorialContext standaloneTutorialContext)
 		{
 			var parameters = new AuthScopeController.Parameters(standaloneTutorialContext);
-			// Services the scope keeps one of are built first, as the error handler in OpenAuthScopeAsync: built inside
-			// the controller's chain (through its initializers' daily bonus and session updates) they took Autofac 4 past
-			// its resolve depth.
-			_authScope.Resolve<IErrorHandler>();
-			_authScope.Resolve<BB.Features.User.Inventory.IUserInfoEventDispatcher>();
-			_authScope.Resolve<ISessionUpdateService>();
 			AuthScopeController controller = await _controllerFactory.CreateEx<AuthScopeController, AuthScopeController.Parameters>(parameters, _authScope)
 				.WithContext(ViewContext)
 				.WithCanvas(_viewNode)

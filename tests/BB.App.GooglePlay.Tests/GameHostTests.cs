@@ -41,22 +41,26 @@ namespace BB.App.GooglePlay.Tests
         /// <summary>
         /// The host example for a returning guest: the game logs in as the guest at once, through the authentication
         /// API and the server stand-in, opens the signed-in ("Authenticated") scope with the login's data, updates it with
-        /// the game session and starts the pre-auth scope's controller. (The run stops after that for now: building
-        /// AuthScopeController passes Autofac's resolve depth, so the exit code is not checked.)
+        /// the game session and starts the pre-auth scope's and the signed-in scope's controllers. (The run does not go on
+        /// to the lobby yet, see the report; the test ends the host once AuthScopeController has started.)
         /// </summary>
         [Fact]
         public async Task The_host_example_logs_a_returning_guest_in_and_opens_the_authenticated_scope()
         {
-            var (text, _) = await RunHostAsync("15 guest");
+            var (text, _) = await RunHostAsync("30 guest", until: "Starting 'AuthScopeController'");
 
             Assert.Contains("Last login type: `Guest`", text);
             Assert.Contains("Task 'OpenAuthScopeAsync' completed", text);
             Assert.Contains("Task 'UpdateAuthScopeAsync' completed", text);
             Assert.Contains("Starting 'PreAuthScopeController'", text);
+            Assert.Contains("Starting 'AuthScopeController'", text);
         }
 
-        /// <summary>Runs the host example as the README starts it, with the given arguments; its output and exit code.</summary>
-        private static async Task<(string Text, int ExitCode)> RunHostAsync(string arguments)
+        /// <summary>
+        /// Runs the host example as the README starts it, with the given arguments, until it ends (or, given a text to wait
+        /// for, until its output shows that text, when the host is ended); its output and exit code.
+        /// </summary>
+        private static async Task<(string Text, int ExitCode)> RunHostAsync(string arguments, string until = null)
         {
             var root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "All.slnx")))
@@ -68,11 +72,23 @@ namespace BB.App.GooglePlay.Tests
             {
                 WorkingDirectory = root, RedirectStandardOutput = true, RedirectStandardError = true
             };
-            using var process = Process.Start(start);
-            var output = process.StandardOutput.ReadToEndAsync();
-            var errors = process.StandardError.ReadToEndAsync();
-            Assert.True(process.WaitForExit(180_000), "the host did not end");
-            return (await output + await errors, process.ExitCode);
+            using var process = new Process { StartInfo = start };
+            var text = new System.Text.StringBuilder();
+            DataReceivedEventHandler received = (_, e) => { lock (text) text.AppendLine(e.Data); };
+            process.OutputDataReceived += received;
+            process.ErrorDataReceived += received;
+            process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            string Text() { lock (text) return text.ToString(); }
+            var deadline = DateTime.UtcNow.AddSeconds(180);
+            while (!process.HasExited && DateTime.UtcNow < deadline && (until == null || !Text().Contains(until)))
+                await Task.Delay(100);
+            if (!process.HasExited && until != null)
+                process.Kill(true);
+            Assert.True(process.WaitForExit(10_000), "the host did not end");
+            process.WaitForExit();
+            return (Text(), process.ExitCode);
         }
     }
 }
