@@ -137,6 +137,8 @@ namespace GameServer
             "  spinner_appear_duration_ms: 200",
             "  fadein_interpolate_func: Cubic.EaseIn",
             "  spinner_appear_interpolate_func: Quart.EaseIn",
+            "tournaments:",
+            "  update_interval_seconds: 60",
             "end: true",
             "");
 
