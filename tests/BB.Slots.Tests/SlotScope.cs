@@ -56,6 +56,7 @@ namespace BB.Slots.Tests
             {
                 UserInventory = new UserInventoryModel { Coins = coins },
                 UserProfile = new UserProfileModel { UserId = "player-1" },
+                Moderators = new System.Collections.Generic.HashSet<string>(),
                 GameInfo = new BB.Features.Models.GameInfoModel { LastPlayedBingoCityId = -1 },
                 CityLevels = new System.Collections.Generic.Dictionary<int, CityProgressModel> { { cityId, new CityProgressModel { Level = 1 } } }
             };
@@ -201,8 +202,19 @@ namespace BB.Slots.Tests
         {
         }
 
+        private bool _slotDataSent;
+
+        /// <summary>The machine's data is sent once (on joining); a later request waits for an update that does not come, until it is stopped.</summary>
         public Task<OperationResult<SlotDataModel>> GetSlotDataAsync(CancellationToken timeoutToken, CancellationToken stopToken)
-            => Task.FromResult(new OperationResult<SlotDataModel>(JsonConvert.DeserializeObject<SlotDataModel>(SlotDataJson)));
+        {
+            if (_slotDataSent)
+            {
+                return Task.Delay(Timeout.Infinite, stopToken).ContinueWith(t => new OperationResult<SlotDataModel>());
+            }
+
+            _slotDataSent = true;
+            return Task.FromResult(new OperationResult<SlotDataModel>(JsonConvert.DeserializeObject<SlotDataModel>(SlotDataJson)));
+        }
 
         public Task<OperationResult<SpinResultDataModel>> SpinAsync(SpinRequest request, CancellationToken token)
         {

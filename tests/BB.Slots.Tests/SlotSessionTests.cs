@@ -21,10 +21,8 @@ using BB.Slots.Common.Controllers.Events;
 using BB.Slots.Common.Controllers.Parameters;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Info;
-using BB.Slots.Common.Sounds;
 using BB.Slots.Common.Views;
 using BB.Slots.Common.Views.Layout;
-using BB.Slots.Common.Views.Sounds;
 using ContentSystem;
 using DynamicConfig;
 using BB.Features.Composition.Infra;
@@ -62,7 +60,10 @@ namespace BB.Slots.Tests
             ""player"": { ""defaultTier"": 1 }
         }";
 
-        /// <summary>The game above the slot city: it keeps the events the city sends up.</summary>
+        /// <summary>
+        /// The game above the slot city: it keeps the events the city sends up and, as the game's
+        /// GameController does, sends the city on into its room once the city is loaded.
+        /// </summary>
         internal class SlotsGame : ControllerBase
         {
             public readonly List<IEvent> Events = new List<IEvent>();
@@ -70,6 +71,11 @@ namespace BB.Slots.Tests
             protected override bool HandleEvent(IEvent e)
             {
                 Events.Add(e);
+                if (e is CityLoadedEvent)
+                {
+                    DispatchDivingEvent(ProceedToRoomEvent.Default);
+                }
+
                 return base.HandleEvent(e);
             }
 
@@ -109,6 +115,7 @@ namespace BB.Slots.Tests
                 b.RegisterInstance(Answers.Of<BB.Environment.ISystemRateUsService>());
                 b.RegisterInstance(Answers.Of<BB.Environment.ISystemSettings>());
                 b.RegisterInstance(Answers.Of<IScreenInfo>());
+                b.RegisterInstance(Answers.Of<BB.Environment.IClipboard>());
                 // The store's billing as the Android host composes it (010's payments module, on the
                 // billing stand-in); nothing is bought here.
                 new BB.App.GooglePlay.Composition.GooglePlayPaymentsModule().Load(b);
@@ -154,18 +161,21 @@ namespace BB.Slots.Tests
                 var factory = slot.Scope.Resolve<IControllerFactory>();
                 var game = factory.CreateEx<SlotsGame>(slot.Scope).WithCanvas(canvas).Build();
                 game.Start();
+                // As the game's SlotsGameController: the city in its view context over the room's popups.
+                var popups = new ContainerNode(slot.Game);
+                canvas.AddChild(popups);
                 var city = factory.CreateEx<SlotCityController, SlotCityControllerParams>(
                         new SlotCityControllerParams { CityId = CityId, JoinSource = "lobby" }, slot.Scope)
-                    .WithCanvas(canvas).Build();
+                    .WithContext(slot.Scope.Resolve<ViewContextFactory>()(popups, "Room")).WithCanvas(canvas).Build();
                 game.AddController(city);
 
-                // The engine runs frames until the city is loaded (or ends). The test stops there: on
-                // ProceedToRoomEvent the city builds the chat before the machine, and the chat's views
-                // read numbered nodes up to the first missing one (UserMedals' tier_N, MessageMenu's
-                // control_N), which a blank placeholder scene never lacks.
+                // The engine runs frames until the machine's components run under the machine's
+                // controller (or the city ends).
                 var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
+                var machine = slot.Scope.Resolve<ISlotFactory>().GetSlotData(CityId);
                 var started = DateTime.UtcNow;
-                while (!game.Events.OfType<CityLoadedEvent>().Any() && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                while (!(machine.BuiltFrameworkComponents.FirstOrDefault()?.Parent is SlotMachineController { State: ControllerState.Running })
+                       && !city.Result.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(20))
                 {
                     slot.Game.Tick(TimeSpan.FromMilliseconds(50));
                     await Task.Delay(5);
@@ -184,9 +194,10 @@ namespace BB.Slots.Tests
                 Assert.Equal("test machine", holder.SlotDataModel.Machine.Info.Name);
                 Assert.Equal(CityId, slot.Scope.Resolve<ISlotUserSession>().CityId);
                 // The machine's components, each built by the preloader, and the city loaded.
-                var machine = slot.Scope.Resolve<ISlotFactory>().GetSlotData(CityId);
                 Assert.Equal(machine.FrameworkComponentsInfo.Count(), machine.BuiltFrameworkComponents.Count());
                 Assert.Single(game.Events.OfType<CityLoadedEvent>());
+                // The room entered: the machine's controller runs them.
+                Assert.All(machine.BuiltFrameworkComponents, c => Assert.Equal(ControllerState.Running, Assert.IsType<SlotMachineController>(c.Parent).State));
             }
 
             Directory.Delete(files, true);
@@ -289,9 +300,7 @@ namespace BB.Slots.Tests
         /// <summary>
         /// The game's view factory on the engine stand-in, over blank placeholder scenes: the slot
         /// layout's scene holds the experience container's inner node its view takes, so the layout
-        /// is built over nodes with the ids and structure it looks up; the sound models read the
-        /// numbered sounds up to the first one missing, which a placeholder scene never lacks, so the
-        /// sounds are the slots' own sound stubs, and the chat's medals (its tiers read the same way) nodes with their ids.
+        /// is built over nodes with the ids and structure it looks up.
         /// </summary>
         private sealed class Views : IUiFactory
         {
@@ -306,27 +315,6 @@ namespace BB.Slots.Tests
 
             public TView Create<TView>(bool initialize = true) where TView : IContentView
             {
-                if (typeof(TView) == typeof(ISharedSoundsView))
-                {
-                    return (TView) (object) new SharedSoundsStub(_game);
-                }
-
-                if (typeof(TView) == typeof(ISlotSoundsView))
-                {
-                    return (TView) (object) new SlotSoundsStub(_game);
-                }
-
-                if (typeof(TView) == typeof(BB.Features.Chat.Messages.Views.UserMedals))
-                {
-                    var medals = new ContainerNode(_game);
-                    foreach (var id in new[] { "icon_gold_complete", "magnifying_glass_silver", "magnifying_glass_gold", "magnifying_glass_bronze", "tier_1" })
-                    {
-                        medals.AddChild(new ContainerNode(_game) { Id = id });
-                    }
-
-                    return (TView) (object) new BB.Features.Chat.Messages.Views.UserMedals(medals, null);
-                }
-
                 if (typeof(TView) != typeof(MobileSlotLayoutView))
                 {
                     return _factory.Create<TView>(initialize);
@@ -344,8 +332,7 @@ namespace BB.Slots.Tests
                 return (TView) (object) new MobileSlotLayoutView(root, null);
             }
 
-            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView
-                => typeof(TView) == typeof(BB.Features.Chat.Messages.Views.UserMedals) ? Create<TView>(initialize) : _factory.Create<TView>(path, initialize);
+            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => _factory.Create<TView>(path, initialize);
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView => _factory.TryCreate(out view, initialize);
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView => _factory.TryCreate(path, out view, initialize);
         }

@@ -36,7 +36,8 @@ namespace Monosyne.Content
 
     /// <summary>
     /// Content of a storage. A scene node type loads as a new empty placeholder node of that type (a ContainerNode
-    /// for a base type) with the resource name as its id; streams are opened from the storage; other content is not read.
+    /// for a base type) with the resource name as its id, a font as a blank placeholder font (a TrueType glyph map
+    /// without glyphs); streams are opened from the storage; other content is not read.
     /// </summary>
     public class ContentManager : IContentManager
     {
@@ -60,6 +61,12 @@ namespace Monosyne.Content
 
         public object Load(Type type, string name)
         {
+            // A text field of a blank placeholder scene names no font; the blank placeholder font answers it.
+            if (name == null)
+            {
+                return CreateContent(type, null);
+            }
+
             if (_loaded.TryGetValue(name, out object loaded) && type.IsInstanceOfType(loaded))
             {
                 return loaded;
@@ -84,6 +91,11 @@ namespace Monosyne.Content
 
         private object CreateContent(Type type, string name)
         {
+            if (typeof(Glyph.AbstractGlyphMap).IsAssignableFrom(type) && type.IsAssignableFrom(typeof(Glyph.TtfGlyphMap)))
+            {
+                return new Glyph.TtfGlyphMap();
+            }
+
             return typeof(Components.GameComponent).IsAssignableFrom(type)
                 ? Scene.V3.AbstractNode.CreatePlaceholder(type, _game, Path.GetFileNameWithoutExtension(name))
                 : null;

@@ -464,7 +464,8 @@ namespace Monosyne.Scene.V3
 
         /// <summary>
         /// A new empty placeholder node of the type with the id: a ContainerNode for a base type (GameComponent,
-        /// AbstractNode), else the node type itself when it is made from the game alone; null for other types.
+        /// AbstractNode), else the node type itself (or an abstract type's first node type) when it is made from the game
+        /// alone; null for other types.
         /// </summary>
         internal static AbstractNode CreatePlaceholder(Type type, Game game, string id)
         {
@@ -473,11 +474,16 @@ namespace Monosyne.Scene.V3
             {
                 node = new ContainerNode(game);
             }
-            else if (typeof(AbstractNode).IsAssignableFrom(type) && !type.IsAbstract)
+            else if (typeof(AbstractNode).IsAssignableFrom(type))
             {
+                // An abstract node type is answered in the first of the stand-in's node types that derive from it directly
+                // or through abstract types only (AbstractButtonNode: ButtonNode; AbstractTextRendererNode: TextRendererNode).
+                Type[] made = type.IsAbstract ? type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).ToArray() : new[] { type };
+                type = made.Where(t => !made.Any(o => o != t && o.IsAssignableFrom(t))).OrderBy(t => t.MetadataToken).FirstOrDefault() ?? type;
+
                 // A constructor that takes the game and nothing more but optional parameters.
                 ParameterInfo[] parameters = null;
-                ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(c => (parameters = c.GetParameters()).Length > 0
+                ConstructorInfo constructor = type.IsAbstract ? null : type.GetConstructors().FirstOrDefault(c => (parameters = c.GetParameters()).Length > 0
                     && parameters[0].ParameterType == typeof(Game) && parameters.Skip(1).All(p => p.IsOptional));
                 node = (AbstractNode) constructor?.Invoke(new object[] { game }.Concat(parameters.Skip(1).Select(p => p.DefaultValue)).ToArray());
             }
@@ -492,9 +498,14 @@ namespace Monosyne.Scene.V3
         }
 
 
+        /// <summary>
+        /// An id that ends in a number is answered only when that number has one digit (0-9), so a view that probes
+        /// numbered nodes (tier_N, control_N) up to the first missing one stops after at most ten.
+        /// </summary>
         private T AddPlaceholder<T>(string id) where T : class
         {
-            if (!IsPlaceholder || id == null || !(CreatePlaceholder(typeof(T), Game, id) is T found))
+            if (!IsPlaceholder || id == null || id.Length - id.TrimEnd("0123456789".ToCharArray()).Length > 1
+                || !(CreatePlaceholder(typeof(T), Game, id) is T found))
             {
                 return null;
             }
