@@ -86,7 +86,7 @@ namespace BB.Slots.Tests
         }
 
         [Fact]
-        public async Task The_slot_city_opens_the_room_the_servers_answer_names_and_loads_the_machine_with_its_components()
+        public async Task The_slot_city_opens_the_room_the_servers_answer_names_and_starts_the_machine_with_its_components()
         {
             var server = new SlotServer
             {
