@@ -34,7 +34,28 @@ namespace BB.Bingo.Tests
     public class RoundSummaryTests
     {
         [Fact]
-        public async Task The_round_ends_and_the_round_summary_shows_the_ranks_the_server_gave_the_player()
+        public Task The_round_ends_and_the_round_summary_shows_the_ranks_the_server_gave_the_player() =>
+            PlayRoundsAsync(1, (room, summary, ranksView) =>
+            {
+                Assert.Empty(room.Errors.Codes);
+                // The summary showed the player's places, best first, and closed again.
+                Assert.Equal(new[] { "started", "completed" }, summary);
+                Assert.Equal(new long[] { 5, 9 }, ranksView.Shown);
+                Assert.NotNull(ranksView.Screen);
+                Assert.DoesNotContain(ranksView.Screen, room.Canvas.Children);
+            });
+
+        [Fact]
+        public Task Each_round_end_plays_the_round_summary_once() =>
+            // The room's modules queue their end-round steps again at each round start; the flow of round 2 holds them once.
+            PlayRoundsAsync(2, (room, summary, ranksView) =>
+            {
+                Assert.Empty(room.Errors.Codes);
+                Assert.Equal(new[] { "started", "completed", "started", "completed" }, summary);
+            });
+
+        /// <summary>The room with the round summary, where the player plays the given rounds, each ended by the server's round result.</summary>
+        private static async Task PlayRoundsAsync(int rounds, Action<BingoScope, List<string>, RanksStateView> check)
         {
             var server = new RoomServer();
             var ranksView = new RanksStateView();
@@ -68,7 +89,9 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardsDispatcher>.Create());
                 b.RegisterInstance(Defaults<ICityProgressHandler>.Create());
                 b.RegisterInstance(Defaults<BB.Features.WheelOfOffers.Infra.IWheelOfOffersDataProvider>.Create());
-                b.RegisterInstance(Defaults<BB.Features.FeaturedSystem.IFeaturedSystemGameConfigs>.Create());
+                // No featured-system config has come from the server: the round's instrumentation is off.
+                b.RegisterInstance(Defaults<BB.Features.FeaturedSystem.IFeaturedSystemGameConfigs>.With(("SummaryEndInstrumentationConfig",
+                    new BB.Features.FeaturedSystem.GameConfigEntity<BB.Features.FeaturedSystem.SummaryEndInstrumentationConfig>("SummaryEndInstrumentationConfig", null, null))));
                 b.RegisterInstance(Defaults<BB.Features.Sharing.ICollectionSharingCommand>.Create());
                 b.RegisterInstance(Defaults<BB.Features.CityEvents.ICityEventsUpdateProcessor>.Create());
                 b.RegisterInstance(Defaults<BB.Features.CollectionPass.Common.IHandleCollectionPassRewardsCommand>.Create());
@@ -119,25 +142,23 @@ namespace BB.Bingo.Tests
                 room.Scope.Resolve<BB.Bingo.Room.Common.PriorityService.IBingoRoomPriorityService>().RegisterItemFor(
                     "ShowNextTierPopup", BB.Bingo.Room.Common.PriorityService.PrioritySets.ShowNextTierPriority.Default);
 
-                // The player's round starts, then ends with the server's round result.
-                events.Room.UserRoundStarting.Raise();
-                var result = room.Scope.Resolve<IRoundResultDataConverter>().ConvertToModel(new RoundRewardsDto { round_id = "round-1" });
-                _ = create.CreateAndAddControllerAsync<EndRoundFlowController, EndRoundFlowController.Parameters, Monosyne.Unit>(
-                    root, new EndRoundFlowController.Parameters(new UserRoundModel(new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoRoundDataModel()), result), null, null, viewContext, null, null, CancellationToken.None);
-
-                var started = DateTime.UtcNow;
-                while (!summary.Contains("completed") && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                for (var round = 1; round <= rounds; round++)
                 {
-                    room.Game.Tick(TimeSpan.FromMilliseconds(50));
-                    await Task.Delay(5);
+                    // The player's round starts, then ends with the server's round result.
+                    events.Room.UserRoundStarting.Raise();
+                    var result = room.Scope.Resolve<IRoundResultDataConverter>().ConvertToModel(new RoundRewardsDto { round_id = "round-" + round });
+                    var ended = create.CreateAndAddControllerAsync<EndRoundFlowController, EndRoundFlowController.Parameters, Monosyne.Unit>(
+                        root, new EndRoundFlowController.Parameters(new UserRoundModel(new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoRoundDataModel()), result), null, null, viewContext, null, null, CancellationToken.None);
+
+                    var started = DateTime.UtcNow;
+                    while (!ended.IsCompleted && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                    {
+                        room.Game.Tick(TimeSpan.FromMilliseconds(50));
+                        await Task.Delay(5);
+                    }
                 }
 
-                Assert.Empty(room.Errors.Codes);
-                // The summary showed the player's places, best first, and closed again.
-                Assert.Equal(new[] { "started", "completed" }, summary);
-                Assert.Equal(new long[] { 5, 9 }, ranksView.Shown);
-                Assert.NotNull(ranksView.Screen);
-                Assert.DoesNotContain(ranksView.Screen, room.Canvas.Children);
+                check(room, summary, ranksView);
                 root.Dispose();
             }
         }

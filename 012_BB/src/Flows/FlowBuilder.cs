@@ -11,7 +11,8 @@ namespace BB.Flows
     /// <summary>
     /// Collects the units of a flow with their priorities. Build runs them in priority order (units of
     /// one priority in the order they were added); neighbouring overlap units run as one container
-    /// whose phases overlap, through the invoke command.
+    /// whose phases overlap, through the invoke command. Build takes the units it has collected, so the
+    /// builder starts empty for the next flow (callers queue their steps again for each flow).
     /// </summary>
     public class FlowBuilder<TFlowContext, TPriority> : IFlowBuilder<TFlowContext, TPriority>
     {
@@ -50,6 +51,7 @@ namespace BB.Flows
                 .ThenBy(x => x.index)
                 .Select(x => x.step)
                 .ToList();
+            _steps.Clear();
 
             var flow = new Flow(token, name);
             for (var i = 0; i < ordered.Count; i++)
