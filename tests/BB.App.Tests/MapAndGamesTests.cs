@@ -91,7 +91,42 @@ namespace BB.App.Tests
         /// asks the city API for a room in that city.
         /// </summary>
         [Fact]
-        public async Task A_bingo_city_opens_through_BingoGameController_in_the_bingo_scope_and_its_city_controller_asks_for_a_room()
+        public Task A_bingo_city_opens_through_BingoGameController_in_the_bingo_scope_and_its_city_controller_asks_for_a_room() =>
+            InBingoCity(b => { }, (game, auth, bingo, selected) =>
+            {
+                Assert.Equal(new[] { 11 }, selected);
+                Assert.Equal(SceneType.Bingo, auth.Resolve<ISceneHolder>().Scene);
+                Assert.Equal(ControllerState.Running, bingo.State);
+                return Task.CompletedTask;
+            });
+
+        /// <summary>
+        /// The top panel BingoGameController builds over the city (on its blank placeholder scenes): the player presses its
+        /// credits button and the panel opens the store's command on the credits tab.
+        /// </summary>
+        [Fact]
+        public Task In_a_bingo_city_the_top_panels_credits_button_opens_the_store_on_its_credits_tab()
+        {
+            var opened = new List<BB.Features.Store.Models.StoreTab>();
+            return InBingoCity(b => b.RegisterInstance(Answers.Of<BB.Features.Store.Commands.IOpenStoreCommand>(("ExecuteAsync", (Func<object[], object>) (args =>
+            {
+                opened.Add((BB.Features.Store.Models.StoreTab) args[1]);
+                return Task.FromResult<Core.IOperationResult>(null);
+            })))), async (game, auth, bingo, selected) =>
+            {
+                IEnumerable<AbstractNode> Tree(AbstractNode node) => new[] { node }.Concat(node.Children.SelectMany(Tree));
+                var credits = game.Children.OfType<AbstractNode>().SelectMany(Tree).OfType<Monosyne.Scene.V3.Widgets.AbstractButtonNode>().Single(n => n.Id == "credits");
+                credits.DoClick();
+                await AgeGateTests.TickUntil(game, () => opened.Count > 0);
+                Assert.Equal(new[] { BB.Features.Store.Models.StoreTab.Credits }, opened);
+            });
+        }
+
+        /// <summary>
+        /// Composes the game as RootController does up to the player's scope (with the test's registrations last), starts
+        /// BingoGameController on the bingo city and runs the test's part once the city has asked for a room.
+        /// </summary>
+        private static async Task InBingoCity(Action<ContainerBuilder> register, Func<Game, IContainer, BingoGameController, List<int>, Task> run)
         {
             var dir = Path.Combine(Path.GetTempPath(), "h28m-" + Guid.NewGuid().ToString("N"));
             var game = new PlatformGame(dir);
@@ -194,6 +229,7 @@ namespace BB.App.Tests
                             selected.Add((int) args[0]);
                             return new TaskCompletionSource<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>>().Task;
                         }))));
+                        register(b);
                     });
                     // The server's static data: the bingo city.
                     auth.Resolve<BB.Features.Communication.StaticData.IStaticDataCollector>().Collect(new[]
@@ -211,10 +247,7 @@ namespace BB.App.Tests
                     var bingo = auth.Resolve<BB.Commands.ICreateControllerCommand>().CreateAndAddController<BingoGameController, BingoGameControllerParameters>(
                         hud, new BingoGameControllerParameters(new CityConnectionSettings(11, "lobby"), BingoGameMode.Multiplayer), viewContext: viewContext, canvas: canvas);
                     await AgeGateTests.TickUntil(game, () => selected.Count > 0);
-
-                    Assert.Equal(new[] { 11 }, selected);
-                    Assert.Equal(SceneType.Bingo, auth.Resolve<ISceneHolder>().Scene);
-                    Assert.Equal(ControllerState.Running, bingo.State);
+                    await run(game, auth, bingo, selected);
                     Directory.Delete(dir, true);
                 }
                 }
