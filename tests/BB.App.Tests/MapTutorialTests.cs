@@ -191,8 +191,9 @@ namespace BB.App.Tests
                     // The finger tooltip stands at the city's button until the map reports its postcard opening.
                     await AgeGateTests.TickUntil(game, () => cityButton.FindById<ContainerNode>("tooltip_root") != null);
                     Assert.False(run.IsCompleted);
-                    scope.Resolve<IMapTutorialWorkflowManager>().ReportPostcardOpening();
-                    await AgeGateTests.TickUntil(game, () => run.IsCompleted);
+                    // The step may still be subscribing on another thread when its tooltip shows: the map reports until the run ends.
+                    var workflow = scope.Resolve<IMapTutorialWorkflowManager>();
+                    await AgeGateTests.TickUntil(game, () => { workflow.ReportPostcardOpening(); return run.IsCompleted; });
                     Assert.True(run.IsCompleted);
                     Assert.True(await run);
                     Assert.Null(cityButton.FindById<ContainerNode>("tooltip_root"));
