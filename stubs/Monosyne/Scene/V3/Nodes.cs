@@ -510,9 +510,14 @@ namespace Monosyne.Scene.V3
         }
 
 
+        /// <summary>
+        /// An id that ends in a number is answered only when that number has one digit (0-9), so a view that probes
+        /// numbered nodes (tier_N, control_N) up to the first missing one stops after at most ten.
+        /// </summary>
         private T AddPlaceholder<T>(string id) where T : class
         {
-            if (!IsPlaceholder || id == null || !(CreatePlaceholder(typeof(T), Game, id) is T found))
+            if (!IsPlaceholder || id == null || id.Length - id.TrimEnd("0123456789".ToCharArray()).Length > 1
+                || !(CreatePlaceholder(typeof(T), Game, id) is T found))
             {
                 return null;
             }
