@@ -43,10 +43,12 @@ using var server = new GameServerStandIn($"http://localhost:{port}/");
 server.Start();
 
 // The setting the game reads its configuration's address from (GameServerUrlsProvider), in the game's settings folder,
-// and the crash reports' address (the crash reporter's own settings), both on the server stand-in.
+// the event stream's address before the configuration names it, and the crash reports' address (the crash reporter's own
+// settings), all on the server stand-in.
 var settingsFolder = new XStorage().OpenDirectory(Path.Combine(gameDir, "Settings"));
 var settings = new ApplicationSetttingsProvider(new FilePerKeyValueStorage(settingsFolder, new JsonObjectSerializer()));
 settings.GetOrCreateProperty("ProdConfigUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.ConfigPath;
+settings.GetOrCreateProperty("EventStreamServiceUrl", "").Value = server.BaseUrl.TrimEnd('/') + GameServerStandIn.EventsPath;
 new StoredCrashReportingSettings(new ApplicationSetttingsProvider(new FilePerKeyValueStorage(settingsFolder, new SimpleObjectSerializer())))
     .EndpointUrl = server.BaseUrl.TrimEnd('/') + GameServerStandIn.CrashReportsPath;
 if (args.Length > 1 && args[1] == "guest")
