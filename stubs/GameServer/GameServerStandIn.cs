@@ -73,6 +73,9 @@ namespace GameServer
                 + "\"badges\":[],\"badges_visibility\":[],\"badges_board\":{},\"collections\":[],\"city_tickets\":[],\"city_progress\":{},\"city_completed\":{},"
                 + "\"city_stars\":{\"cities\":{}},\"city_data\":[],\"activeCities\":[],\"levels\":[],\"powerups\":{},\"daily_bonus\":{},\"tournaments\":[],\"client_feature_state\":{},"
                 + "\"ftue\":{\"segmentId\":0,\"uncompletedSteps\":[],\"enabledFeatures\":[],\"stepsContext\":{}}},\"platform\":{\"userId\":\"guest-4711\",\"sessionId\":\"session-1\",\"randomSeed\":{seed}},\"oAuth\":{\"type\":0}}]}");
+            // The session's update check: the guest's balances (zero, no boosts) and nothing new.
+            AnswerApi("user/checkUpdates", "{\"header\":{\"xp\":0,\"coins\":0,\"credits\":0,\"keys\":0,\"boosts\":[]},\"features\":[],\"rewards\":[],\"cards_played\":0,\"city_data\":[],\"daily_bonus\":{},\"client_feature_state\":{},\"timestamp\":"
+                + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "}");
             // The static data (no envelope: its version and the data, signed with the secret hash before the payload).
             const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[],\"milestones\":[],\"map_cities_sequence\":[],"
                 + "\"milestones_order\":[],\"collections\":[],\"daubers\":[],\"powerups\":[],\"frames\":[],\"countries\":[],\"levels\":[],\"smilies\":[],"
