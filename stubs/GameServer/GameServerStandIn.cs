@@ -76,9 +76,11 @@ namespace GameServer
             // The session's update check: the guest's balances (zero, no boosts) and nothing new.
             AnswerApi("user/checkUpdates", "{\"header\":{\"xp\":0,\"coins\":0,\"credits\":0,\"keys\":0,\"boosts\":[]},\"features\":[],\"rewards\":[],\"cards_played\":0,\"city_data\":[],\"daily_bonus\":{},\"client_feature_state\":{},\"timestamp\":"
                 + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + "}");
+            // The guest's tier multipliers: none.
+            AnswerApi("user/getMultipliers", "{\"tier_multipliers\":{}}");
             // The static data (no envelope: its version and the data, signed with the secret hash before the payload).
             const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[],\"milestones\":[],\"map_cities_sequence\":[],"
-                + "\"milestones_order\":[],\"collections\":[],\"daubers\":[],\"powerups\":[],\"frames\":[],\"countries\":[],\"levels\":[],\"smilies\":[],"
+                + "\"milestones_order\":[],\"collections\":[],\"daubers\":[],\"powerups\":[{\"id\":\"15\",\"icon\":\"placeholder\"},{\"id\":\"16\",\"icon\":\"placeholder\"}],\"frames\":[],\"countries\":[],\"levels\":[],\"smilies\":[],"
                 + "\"city_achievements\":[],\"city_config\":{},\"local_mobile_notifications\":[],\"map_sections\":{},\"config\":{},\"slots\":{\"machines\":[]}}";
             Answer("GET", ApiPath + "staticData", 200, $"{{\"sig\":\"{Md5(SecretHash + staticData)}\",\"version\":\"1\",\"payload\":{staticData}}}");
         }
