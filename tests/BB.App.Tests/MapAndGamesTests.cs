@@ -41,12 +41,15 @@ namespace BB.App.Tests
             typeof(BB.Features.Analytics.AppsFlyer.IAppsFlyer), typeof(BB.Environment.IPushNotificationsTokenProvider), typeof(Facebook.Common.IFacebook),
             typeof(BB.Features.UserService.IClientInfo), typeof(BB.Device.IGuidGenerator), typeof(BB.Environment.ISystemRateUsService),
             typeof(BB.Environment.ISystemSettings), typeof(InAppPurchases.IProductProvider),
-            typeof(BB.Environment.IFullScreen),
+            typeof(BB.Environment.IFullScreen), typeof(Core.Network.IProxyStatusMonitor), typeof(Core.App.IApp), typeof(BB.Features.Analytics.AppSee.IAppSee),
             typeof(InAppPurchases.IPaymentService<BB.Features.Payments.Flows.Modules.Cash.Core.Models.PaymentExtra>),
         };
 
         /// <summary>The scenes the side panel, the menu and the bingo game load (blank: the art is not part of the game's code).</summary>
         private static readonly string[] DownloadedScenes = { "builtin/loading", "dynamic/hud/top", "dynamic/hud/side", "builtin/features/user_avatar", "builtin/bingo/bingo_game" };
+
+        /// <summary>The scenes the bingo room's modules load (blank: the art is not part of the game's code).</summary>
+        private static readonly string[] RoomScenes = { "builtin/bingo/select_cards" };
 
         /// <summary>The bingo city's background art (the art is not part of the game's code): a scene with the background texture the city's preloader reads.</summary>
         private sealed class CityBackground : Monosyne.Content.IContentManager
@@ -82,7 +85,7 @@ namespace BB.App.Tests
         private static BB.Features.Communication.StaticData.Dto.CityDto City(int id, string prefix, bool tournament) =>
             Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.StaticData.Dto.CityDto>(
                 "{\"id\":" + id + ",\"name\":\"" + prefix + "\",\"prefix\":\"" + prefix + "\",\"type\":\"bingo\",\"is_tournament\":" + (tournament ? "true" : "false")
-                + ",\"city_level\":[],\"tiers\":[],\"collections\":[],\"winning_patterns\":[],\"next_city_ids\":[],\"previous_city_ids\":[]}");
+                + ",\"city_level\":[{\"city_level\":1,\"player_level\":1}],\"tiers\":[],\"collections\":[],\"winning_patterns\":[],\"next_city_ids\":[],\"previous_city_ids\":[]}");
 
         /// <summary>
         /// A bingo city opens as the HUD opens it from the map (GameStartRequestedEvent): BingoGameController, created in
@@ -99,6 +102,56 @@ namespace BB.App.Tests
                 Assert.Equal(ControllerState.Running, bingo.State);
                 return Task.CompletedTask;
             });
+
+        /// <summary>
+        /// The bingo session's last step: the city API answers the city's room request with a room and the room's modules,
+        /// the city controller enters it and BingoRoomController opens in the "Bingo" scope that BingoModules composed: the
+        /// room's modules load (the room's start flow reports the city opened) and start (the pre-game rack offers the cards).
+        /// </summary>
+        [Fact]
+        public Task The_bingo_city_enters_the_room_the_city_api_answers_and_opens_BingoRoomController_with_its_modules()
+        {
+            var room = new TaskCompletionSource<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>>();
+            var loading = new BB.Features.LoadingMonitoring.LoadingMonitoringEventAggregator();
+            return InBingoCity(b =>
+            {
+                // The room server, through the room's messaging; the loading monitor BingoBlitzGame registers.
+                b.RegisterInstance(Answers.Of<BB.Messaging.IMessagingService>()).Keyed("IMessagingService");
+                b.RegisterInstance(loading);
+            }, async (game, auth, bingo, selected) =>
+            {
+                // The logged-in player, the room's scenes and the static data's power-ups whose icons the room's rewards
+                // show (Pirate 15, Lightning 16).
+                auth.Resolve<GameSession>().UserProfile.UserId = "7";
+                foreach (var path in RoomScenes)
+                    auth.Resolve<ContentSystem.IDymanicContentRegistrar>().RegisterContent(path, new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(Path.GetTempPath()), ""));
+                auth.Resolve<BB.Features.Communication.StaticData.IStaticDataCollector>().Collect(new[] { "15", "16" }
+                    .Select(id => new BB.Features.Communication.StaticData.Dto.PowerupDto { id = id, icon = "placeholder" }).ToArray());
+                var opened = new List<string>();
+                loading.LoadingFinished.Subscribe(opened.Add);
+                IEnumerable<AbstractNode> Tree(AbstractNode node) => new[] { node }.Concat(node.Children.SelectMany(Tree));
+                bool RackShown() => game.Children.OfType<AbstractNode>().SelectMany(Tree).OfType<AbstractTextRendererNode>()
+                    .Any(n => n.Id == "title_txt" && n.TextRenderer.Text == "Select Number Of Cards");
+
+                // The city server answers (once the city is running) with a room in the city and the modules it turns on:
+                // the cards, the pre-game rack and the round summary (the room server's join is CitySessionTests' part).
+                room.SetResult(new global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>(new BB.Features.Communication.City.Model.SelectRoomResponse
+                {
+                    city_id = 11, room_name = "Room n.7", accessToken = "token-1", gameType = "bingo", matchingUrl = "matching.local",
+                    city_modules = Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.Authentication.Dto.CityModuleDto>("{\"game_options\":{"
+                        + "\"bingoCards\":{\"isActive\":true},\"preGameRack\":{\"isActive\":true},\"roundSummary\":{\"isActive\":true},\"roundMiniGames\":{},\"chat\":{},"
+                        + "\"chef\":{},\"disconnectIndicator\":{},\"roundAnnounces\":{},\"roundEvents\":{},\"ixtalor\":{}}}"),
+                }));
+                await AgeGateTests.TickUntil(game, () => opened.Contains("open_city") && RackShown());
+
+                Assert.Equal(new[] { 11 }, selected);
+                Assert.Equal(11, auth.Resolve<GameSession>().GameInfo.LastPlayedBingoCityId);
+                Assert.Equal(new[] { "open_city" }, opened);
+                Assert.True(RackShown());
+                Assert.Equal(ControllerState.Running, bingo.State);
+                Assert.False(bingo.Result.IsCompleted);
+            }, room.Task);
+        }
 
         /// <summary>
         /// The top panel BingoGameController builds over the city (on its blank placeholder scenes): the player presses its
@@ -126,7 +179,8 @@ namespace BB.App.Tests
         /// Composes the game as RootController does up to the player's scope (with the test's registrations last), starts
         /// BingoGameController on the bingo city and runs the test's part once the city has asked for a room.
         /// </summary>
-        private static async Task InBingoCity(Action<ContainerBuilder> register, Func<Game, IContainer, BingoGameController, List<int>, Task> run)
+        private static async Task InBingoCity(Action<ContainerBuilder> register, Func<Game, IContainer, BingoGameController, List<int>, Task> run,
+            Task<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>> room = null)
         {
             var dir = Path.Combine(Path.GetTempPath(), "h28m-" + Guid.NewGuid().ToString("N"));
             var game = new PlatformGame(dir);
@@ -227,7 +281,7 @@ namespace BB.App.Tests
                         b.RegisterInstance(Answers.Of<ICityApi>(("SelectAsync", (Func<object[], object>) (args =>
                         {
                             selected.Add((int) args[0]);
-                            return new TaskCompletionSource<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>>().Task;
+                            return room ?? new TaskCompletionSource<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>>().Task;
                         }))));
                         register(b);
                     });

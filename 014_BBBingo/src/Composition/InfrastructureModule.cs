@@ -7,11 +7,15 @@ using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.Factories;
 using BB.Bingo.Room.Common.Mods.PathFinders;
+using BB.Bingo.Room.Modules.Features.Achievements;
+using BB.Bingo.Room.Modules.Features.Achievements.Users;
 using BB.Bingo.Room.Modules.Features.Announcer;
 using BB.Bingo.Room.Modules.Features.CityTitle;
 using BB.Bingo.Room.Modules.Features.FlyAnimator;
 using BB.Bingo.Room.Modules.Features.FreezeDetector;
+using BB.Features.AchievementBadges;
 using BB.Features.Composition.Infra;
+using BB.Features.FreezeMonitor;
 using Ioc;
 
 namespace BB.Bingo.Composition
@@ -53,6 +57,10 @@ namespace BB.Bingo.Composition
             // One round freeze detector per "Bingo" scope, which the disconnect indicator and the
             // features' cards listen to.
             builder.Register<IRoundFreezeDetector, RoundFreezeDetector>().InstancePerMatchingLifetimeScope("Bingo");
+            // The round's, the balls' and the cards' freeze monitors count on the frame pulse registered as "FramePulse".
+            builder.Register<IFreezeMonitorSettings, FreezeMonitorSettings>();
+            builder.Register<IFreezeMonitorFactory, FreezeMonitorFactory>()
+                .WithParameter(new ResolvedParameter(typeof(Monosyne.IFramePulse), "FramePulse"));
 
             // The timed pick managers the feature mini-games (pirate, lights on, secret key; hammer,
             // pyramid, thanksgiving, women soccer) pick with.
@@ -72,6 +80,13 @@ namespace BB.Bingo.Composition
 
             // The header tables show the city's title through this factory.
             builder.Register<ICityTitleViewFactory, CityTitleViewFactory>();
+
+            // The room's login (IxtalorBingoRoomNetworkConnector) sends the player's completed badges; the room's
+            // players' badges (ranks, you can win) come from the users the room server lists, kept per "Bingo" scope.
+            builder.Register<ICompletedAchievementBadgesProvider, BingoCompletedAchievementBadgesProvider>();
+            builder.Register<IAchievementBadgeProvider, BingoAchievementBadgeProvider>();
+            builder.Register<IAchievementBadgeValidator, AchievementBadgeValidator>();
+            builder.Register<IUsersRepository, UsersRepository>().InstancePerMatchingLifetimeScope("Bingo");
         }
     }
 }

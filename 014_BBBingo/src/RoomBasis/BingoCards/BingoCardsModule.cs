@@ -48,6 +48,7 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.RegisterController<CardBingoController>();
 
             builder.Register<IBingoCardsFactory, BingoCardsFactory>();
+            builder.Register<IBingoCardsDataConverter, BingoCardsDataConverter>();
             builder.Register<IBingoCardsCommunicationService, BingoCardsCommunicationService>();
             builder.Register<ICardCellFactory, CardCellFactory>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");

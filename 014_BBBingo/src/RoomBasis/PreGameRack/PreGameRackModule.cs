@@ -78,7 +78,9 @@ namespace BB.Bingo.RoomBasis.PreGameRack
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
 
             builder.RegisterController<PreGameRackTabsController>();
-            builder.RegisterController<PreGameRackModsController>();
+            // Its pulser is the game's frame pulse, registered under the name "FramePulse".
+            builder.RegisterController<PreGameRackModsController>()
+                .WithResolveNamedParameter(typeof(Monosyne.IFramePulse), "FramePulse");
             builder.RegisterController<PurchaseBundlesController>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<PurchaseBundles.Tabs.Info.InfoRackController>()

@@ -11,6 +11,7 @@ namespace BB.Features.AchievementBadges.Composition
         {
             builder.Register<IAchievementBadgeProfileViewModelsFactory, AchievementBadgeProfileViewModelsFactory>();
             builder.Register<IAchievementBadgePathResolver, AchievementBadgePathResolver>();
+            builder.Register<IAchievementBadgeFactory, AchievementBadgeFactory>();
             // The processor is scoped to the "Authenticated" lifetime scope, so each authenticated
             // session gets its own instance.
             builder.Register<ICheckUpdatesResponseProcessor, AchievementBadgesUpdateProcessor>().InstancePerMatchingLifetimeScope("Authenticated");

@@ -31,7 +31,7 @@ namespace BB.Bingo.RoomBasis.Bingo90.Common
         
         public Bingo90InfoModel InfoModel { get; private set; }
         
-        public Bingo90Config Config { get; set; }
+        public Bingo90Config Config { get; set; } = Bingo90Config.Default;
 
         public CollectResult Collect(CityModuleDto modulesDto)
         {
