@@ -18,8 +18,12 @@ namespace Ioc.Autofac
             // Each scope opened with registrations of its own reaches its parent's registrations
             // through one more resolve level, so in the game's nesting (root, "Configured",
             // "Authenticated", a room's scope) Autofac's resolve depth of 50 ends chains of about
-            // 17 classes, e.g. the featured system's deep-link processor. The depth is raised; a
-            // true cycle is still caught by the detector's activation-stack check.
+            // 17 classes, e.g. the featured system's deep-link processor (SessionUpdateService's
+            // chain to GameLinkDependenciesResolver: 16 classes, three levels each in
+            // "Authenticated"). Autofac 6 and later count no level for the hop but have no
+            // ContainerBuilder.Update, which AutofacContainerBuilder.Build rests on to add to an
+            // open scope. The depth is raised; a true cycle is still caught by the detector's
+            // activation-stack check.
             typeof(ILifetimeScope).Assembly.GetType("Autofac.Core.Resolving.CircularDependencyDetector")
                 ?.GetField("MaxResolveDepth", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, 500);
         }
