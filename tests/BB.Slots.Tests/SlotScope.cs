@@ -90,11 +90,13 @@ namespace BB.Slots.Tests
                 new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(Config)));
             root.RegisterInstance(config).As<global::DynamicConfig.IDynamicConfig>();
             root.Build();
-            // The signed-in player's scope the slots game runs in, with the modules of the player's
-            // scope (AuthScopeModules) that the machine's rewards go through.
+            // The signed-in player's scope the slots game runs in, with the modules the game loads into
+            // the player's scope (RootController: AuthScopeOpenedModules, then AuthScopeUpdatedModules)
+            // that the machine's rewards go through.
             Authenticated = Root.OpenScope("Authenticated", builder =>
             {
-                foreach (var module in new BB.App.Composition.AuthScopeModules(config).Modules)
+                var opened = new BB.App.Composition.AuthScopeOpenedModules(config, Root.Resolve<BB.Features.LoadingMonitoring.ILoadingMonitoringProcessor[]>());
+                foreach (var module in opened.Modules.Concat(new BB.App.Composition.AuthScopeUpdatedModules(config).Modules))
                 {
                     module.Load(builder);
                 }
