@@ -1,4 +1,4 @@
-// Stand-in for AndroidX.Work (WorkManager) of Xamarin.Android: enqueued one-time work runs its Worker in this process after the initial delay; tags cancel pending work.
+// Stand-in for AndroidX.Work (WorkManager) of Xamarin.Android: enqueued one-time work runs its Worker in this process after the initial delay (at once when it is negative, as WorkManager does); tags cancel pending work.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -162,7 +162,7 @@ namespace AndroidX.Work
         {
             lock (_pending)
             {
-                var timer = new Timer(_ => Run(request.Id), null, request.InitialDelay, Timeout.InfiniteTimeSpan);
+                var timer = new Timer(_ => Run(request.Id), null, request.InitialDelay < TimeSpan.Zero ? TimeSpan.Zero : request.InitialDelay, Timeout.InfiniteTimeSpan);
                 _pending[request.Id] = (request, timer);
             }
 
