@@ -30,7 +30,6 @@ using BB.Features.Piggy.Composition;
 using BB.Features.Stars;
 using BB.Features.Store.Commands;
 using BB.Features.Store.Impression;
-using BB.Features.Store.Models;
 using BB.Features.Tests;
 using BB.Features.TopPanel.Composition;
 using BB.Features.TopPanel.Views;
@@ -140,17 +139,15 @@ namespace BB.App.Tests
             public Task<PiggyImpressionResponseDto> SendCloseImpressionAsync() => throw new NotSupportedException();
         }
 
-        private static T View<T>(Game game, Action<Action> clicked = null) =>
-            Answers.Of<T>(("Content", new ContainerNode(game)), ("add_Clicked", (Func<object[], object>) (args => { clicked?.Invoke((Action) args[0]); return null; })));
+        private static T View<T>(Game game) =>
+            Answers.Of<T>(("Content", new ContainerNode(game)));
 
         [Fact]
-        public async Task The_top_panel_shows_the_piggy_of_the_servers_answer_and_its_widgets_open_the_piggy_and_the_store()
+        public async Task The_top_panel_shows_the_piggy_of_the_servers_answer_and_its_piggy_widget_opens_the_piggy()
         {
             var game = new AgeGateTests.TestGame();
             var topPanel = new TopPanel(game);
             var piggyWidget = new PiggyWidget(game);
-            var storeOpened = new List<StoreTab>();
-            Action creditsClicked = null;
             var config = DynamicConfigFactory.CreateConfig(new YmlDynamicConfigTokenizer(),
                 new MemoryStream(Encoding.UTF8.GetBytes("piggy:\n  enabled: true\none_reward:\n  enabled: true\n")));
             var events = new global::EventStream.EventStream(null, null, new EventStreamSettings(), null);
@@ -183,17 +180,14 @@ namespace BB.App.Tests
                 builder.RegisterInstance<ITopPanelView>(topPanel);
                 builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Experience.Views.IExperienceWidgetView>(game));
                 builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Coins.Views.ICoinsWidgetView>(game));
-                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Credits.Views.ICreditsWidgetView>(game, handler => creditsClicked = handler));
+                builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Credits.Views.ICreditsWidgetView>(game));
                 builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.PowerUps.Views.IPowerUpsWidgetView>(game));
                 builder.RegisterInstance(View<BB.Features.TopPanel.Widgets.Boosts.Views.IBoostsWidgetView>(game));
                 builder.RegisterInstance<IPiggyWidgetView>(piggyWidget);
                 builder.RegisterInstance(Answers.Of<IPiggyViewsFactory>(("CreateWidgetAsync", Task.FromResult(new OperationResult<IPiggyWidgetView>(piggyWidget)))));
                 builder.RegisterInstance<IPiggyApi>(new Server());
-                builder.RegisterInstance(Answers.Of<IOpenStoreCommand>(("ExecuteAsync", (Func<object[], object>) (args =>
-                {
-                    storeOpened.Add((StoreTab) args[1]);
-                    return Task.FromResult<IOperationResult>(new OperationResult<Unit>(Unit.Nothing));
-                }))));
+                // The credits widget's store command (its credits -> store path is tested through the game's composition, MapAndGamesTests).
+                builder.RegisterInstance(Answers.Of<IOpenStoreCommand>());
                 builder.RegisterInstance(Answers.Of<IBoostsManager>(("GetActiveBoosts", Array.Empty<BoostModel>())));
                 builder.RegisterInstance(Answers.Of<IExperienceEventProducer>());
                 builder.RegisterInstance(Answers.Of<ICoinsEventProducer>());
@@ -244,10 +238,6 @@ namespace BB.App.Tests
                     lobby.Events.Clear();
                     piggyWidget.Button.DoClick();
                     Assert.IsType<OpenPiggyEvent>(Assert.Single(lobby.Events));
-
-                    creditsClicked();
-                    Assert.Equal(new[] { StoreTab.Credits }, storeOpened);
-                    Assert.Single(lobby.Events);
                 }
             }
         }
