@@ -632,6 +632,8 @@ namespace BB.App
                 builder.RegisterInstance(game._screenSettings).ExternallyOwned();
                 builder.RegisterInstance(game._screenManager).ExternallyOwned();
                 builder.RegisterInstance(game._inputManager).As<InputManager>().As<IInputEventDispatcher>().ExternallyOwned();
+                // The input's gestures, which the views and the slots' tooltips take as the touch translator.
+                builder.RegisterInstance<AbstractTouchTranslator>(game._inputManager.GesturesTranslator).ExternallyOwned();
                 builder.RegisterInstance(game._screenTracker).ExternallyOwned();
                 builder.RegisterInstance(game._appSettings).ExternallyOwned();
                 builder.RegisterInstance(game._splashSettings).ExternallyOwned();

@@ -79,7 +79,7 @@ namespace BB.App.Tests
             }
         }
 
-        private static BB.Features.Communication.StaticData.Dto.CityDto City(int id, string prefix, bool tournament) =>
+        internal static BB.Features.Communication.StaticData.Dto.CityDto City(int id, string prefix, bool tournament) =>
             Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.StaticData.Dto.CityDto>(
                 "{\"id\":" + id + ",\"name\":\"" + prefix + "\",\"prefix\":\"" + prefix + "\",\"type\":\"bingo\",\"is_tournament\":" + (tournament ? "true" : "false")
                 + ",\"city_level\":[],\"tiers\":[],\"collections\":[],\"winning_patterns\":[],\"next_city_ids\":[],\"previous_city_ids\":[]}");
@@ -122,11 +122,21 @@ namespace BB.App.Tests
             });
         }
 
+        /// <summary>Starts BingoGameController on the bingo city and runs the test's part once the city has asked for a room.</summary>
+        private static Task InBingoCity(Action<ContainerBuilder> register, Func<Game, IContainer, BingoGameController, List<int>, Task> run) =>
+            InPlayerScope(register, async (game, auth, hud, viewContext, canvas, selected) =>
+            {
+                var bingo = auth.Resolve<BB.Commands.ICreateControllerCommand>().CreateAndAddController<BingoGameController, BingoGameControllerParameters>(
+                    hud, new BingoGameControllerParameters(new CityConnectionSettings(11, "lobby"), BingoGameMode.Multiplayer), viewContext: viewContext, canvas: canvas);
+                await AgeGateTests.TickUntil(game, () => selected.Count > 0);
+                await run(game, auth, bingo, selected);
+            });
+
         /// <summary>
         /// Composes the game as RootController does up to the player's scope (with the test's registrations last), starts
-        /// BingoGameController on the bingo city and runs the test's part once the city has asked for a room.
+        /// the HUD's stand-in and runs the test's part in it with the HUD's view context and canvas (where the HUD opens a city).
         /// </summary>
-        private static async Task InBingoCity(Action<ContainerBuilder> register, Func<Game, IContainer, BingoGameController, List<int>, Task> run)
+        internal static async Task InPlayerScope(Action<ContainerBuilder> register, Func<Game, IContainer, ControllerBase, IViewContext, ContainerNode, List<int>, Task> open)
         {
             var dir = Path.Combine(Path.GetTempPath(), "h28m-" + Guid.NewGuid().ToString("N"));
             var game = new PlatformGame(dir);
@@ -244,10 +254,7 @@ namespace BB.App.Tests
                     var viewContext = auth.Resolve<ViewContextFactory>()(canvas, "Hud Popup");
                     var hud = auth.Resolve<IControllerFactory>().CreateEx<AgeGateTests.Root>().WithCanvas(canvas).WithContext(viewContext).Build();
                     hud.Start();
-                    var bingo = auth.Resolve<BB.Commands.ICreateControllerCommand>().CreateAndAddController<BingoGameController, BingoGameControllerParameters>(
-                        hud, new BingoGameControllerParameters(new CityConnectionSettings(11, "lobby"), BingoGameMode.Multiplayer), viewContext: viewContext, canvas: canvas);
-                    await AgeGateTests.TickUntil(game, () => selected.Count > 0);
-                    await run(game, auth, bingo, selected);
+                    await open(game, auth, hud, viewContext, canvas, selected);
                     Directory.Delete(dir, true);
                 }
                 }
