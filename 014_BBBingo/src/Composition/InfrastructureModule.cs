@@ -23,8 +23,8 @@ namespace BB.Bingo.Composition
     /// <summary>
     /// Registers the room's shared services that the card and feature modules use: the room's data
     /// and priorities, the cell mods' views, the path finders over the resolvers the feature
-    /// modules add, the mods' sound players, the round freeze detector, the announcer, the items'
-    /// fly animators and the city title views.
+    /// modules add, the mods' sound players, the round freeze detector and the freeze monitors, the
+    /// announcer, the items' fly animators, the city title views and the players' achievement badges.
     /// </summary>
     internal class InfrastructureModule : ICompositionModule
     {
