@@ -115,8 +115,7 @@ namespace BB.App.Tests
             var loading = new BB.Features.LoadingMonitoring.LoadingMonitoringEventAggregator();
             return InBingoCity(b =>
             {
-                // The room server, through the room's messaging; the loading monitor BingoBlitzGame registers.
-                b.RegisterInstance(Answers.Of<BB.Messaging.IMessagingService>()).Keyed("IMessagingService");
+                // The loading monitor BingoBlitzGame registers.
                 b.RegisterInstance(loading);
             }, async (game, auth, bingo, selected) =>
             {

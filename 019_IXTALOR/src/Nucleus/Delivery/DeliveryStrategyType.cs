@@ -10,8 +10,10 @@ namespace IXTALOR.Nucleus.Delivery {
         /// Messages are sent without a delivery task and without asking for a receipt.
         /// </summary>
         FireAndForgetWithoutConfirmation,
-        AtLeastOnce,
-        AtMostOnce,
-        ExactlyOnce
+        // The delivery guarantees the game's configuration names (017 IxtalorModuleHelper.ConvertToDeliveryStrategy):
+        // a receipt covering every earlier message, one receipt per message in order, no receipt.
+        AtLeastOnce = Multiple,
+        ExactlyOnce = Individual,
+        AtMostOnce = FireAndForgetWithoutConfirmation
     }
 }
