@@ -68,8 +68,8 @@ namespace GameServer
                 writer.Write("1");
             }
             Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
-            // Guest authentication: the guest's account.
-            AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"name\":\"Guest\",\"map\":{\"bingo_sections\":[],\"islands\":[]},\"albums\":{\"visibility\":{\"friend_albums\":[]}},"
+            // Guest authentication: the guest's account (its map holds one bingo section; with none, MapSectionsManager's range 0..-1 throws).
+            AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"name\":\"Guest\",\"map\":{\"bingo_sections\":[{\"id\":1,\"asset\":\"section_1\",\"order\":1}],\"islands\":[]},\"albums\":{\"visibility\":{\"friend_albums\":[]}},"
                 + "\"badges\":[],\"badges_visibility\":[],\"badges_board\":{},\"collections\":[],\"city_tickets\":[],\"city_progress\":{},\"city_completed\":{},"
                 + "\"city_stars\":{\"cities\":{}},\"city_data\":[],\"activeCities\":[],\"levels\":[],\"powerups\":{},\"daily_bonus\":{},\"tournaments\":[],\"client_feature_state\":{},"
                 + "\"ftue\":{\"segmentId\":0,\"uncompletedSteps\":[],\"enabledFeatures\":[],\"stepsContext\":{}}},\"platform\":{\"userId\":\"guest-4711\",\"sessionId\":\"session-1\",\"randomSeed\":{seed}},\"oAuth\":{\"type\":0}}]}");
