@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using BB.Features.Resources.Loader;
 using PackageAttributes;
 
 namespace GameHost
@@ -12,11 +13,12 @@ namespace GameHost
     /// The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
     /// holds only the scene resolution the game's screen settings read, an empty folder for each content package the
     /// game's views name ([SceneResource], in the game's assemblies beside this one) and for the built-in splash and
-    /// loading screens, and the map of the assets packaged with it (none).
+    /// loading screens, and for each package of the game's package list, and the map of the assets packaged with it
+    /// (none). Returns the ids of the packages it holds (their origins), for the server's map of the remote assets.
     /// </summary>
     public static class PlaceholderPackage
     {
-        public static void Write(string package)
+        public static IReadOnlyCollection<string> Write(string package)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(package));
             File.Delete(package);
@@ -30,6 +32,12 @@ namespace GameHost
                     if (!string.IsNullOrEmpty(attribute.Package))
                         folders.Add(attribute.Package.Trim('/'));
             }
+            var ids = new SortedSet<string>(folders);
+            foreach (var entry in new PackageListRegistry(typeof(Packages.PackageList)).Registry.Where(e => e.Key != ""))
+            {
+                folders.Add(entry.Key);
+                ids.Add(entry.Value.Origin);
+            }
             using var zip = ZipFile.Open(package, ZipArchiveMode.Create);
             foreach (var folder in folders)
                 zip.CreateEntry("assets/" + folder + "/");
@@ -37,6 +45,7 @@ namespace GameHost
                 resolution.WriteLine("720");
             using (var assetMap = new StreamWriter(zip.CreateEntry("assetMap.json").Open()))
                 assetMap.WriteLine("{\"Packages\":[]}");
+            return ids;
         }
     }
 }

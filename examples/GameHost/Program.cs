@@ -32,14 +32,15 @@ Environment.SetEnvironmentVariable("HOME", home);
 var gameDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
 Directory.CreateDirectory(gameDir);
 
-// The package's assets: a blank placeholder (PlaceholderPackage).
-PlaceholderPackage.Write(Path.Combine(AppContext.BaseDirectory, "assets", "package.zip"));
+// The package's assets: a blank placeholder (PlaceholderPackage); the server's map of the remote assets lists them too.
+var packages = PlaceholderPackage.Write(Path.Combine(AppContext.BaseDirectory, "assets", "package.zip"));
 
 var probe = new TcpListener(IPAddress.Loopback, 0);
 probe.Start();
 var port = ((IPEndPoint)probe.LocalEndpoint).Port;
 probe.Stop();
 using var server = new GameServerStandIn($"http://localhost:{port}/");
+server.ListAssetPackages(packages);
 server.Start();
 
 // The setting the game reads its configuration's address from (GameServerUrlsProvider), in the game's settings folder,

@@ -39,12 +39,16 @@ namespace GameServer
         /// <summary>The game server's API (the configuration's stage_data:base_url and server_version).</summary>
         public const string ApiPath = "/api/";
 
+        /// <summary>The remote assets' packages (stage_data:assets_url and assets_path, for the game's 720 resolution).</summary>
+        public const string AssetsPath = "/assets/720/";
+
         /// <summary>The remote assets' version files (stage_data:assets_versions_url and _path, for the game's 720 resolution).</summary>
         public const string AssetsVersionsPath = "/assets/versions/4.66.1/720/";
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<(string, string), (int Status, byte[] Body)> _answers = new Dictionary<(string, string), (int, byte[])>();
         private readonly Dictionary<string, (string Data, int Code)> _apiAnswers = new Dictionary<string, (string, int)>();
+        private readonly SortedSet<string> _assetPackages = new SortedSet<string>(StringComparer.Ordinal);
         private uint _seed;
         private readonly List<ReceivedRequest> _requests = new List<ReceivedRequest>();
         private readonly object _sync = new object();
@@ -57,17 +61,10 @@ namespace GameServer
             Answer("POST", CrashReportsPath, 200, "{}");
             Answer("POST", EventsPath, 200, "{}");
             Answer("GET", ConfigPath, 200, CreateConfig(BaseUrl));
-            // The remote assets' version and map (the game's binary map: a version byte, the count, each id and version).
+            // The remote assets' version and map (ListAssetPackages): the packages the start path asks the server for (the
+            // bingo map's, the friends sync and the inventory the start preloads).
             Answer("GET", AssetsVersionsPath + "resources.version", 200, "1");
-            var map = new MemoryStream();
-            using (var writer = new BinaryWriter(map))
-            {
-                writer.Write((byte) 1);
-                writer.Write(1);
-                writer.Write("placeholder");
-                writer.Write("1");
-            }
-            Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
+            ListAssetPackages(new[] { "dynamic/maps/bingo", "dynamic/features/friend_center/sync_popup", "dynamic/features/friend_center/sync_friends", "dynamic/features/inventory/inventory" });
             // Guest authentication: the guest's account (its map holds one bingo section; with none, MapSectionsManager's range 0..-1 throws).
             AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"name\":\"Guest\",\"map\":{\"bingo_sections\":[{\"id\":1,\"asset\":\"section_1\",\"order\":1}],\"islands\":[]},\"albums\":{\"visibility\":{\"friend_albums\":[]}},"
                 + "\"badges\":[],\"badges_visibility\":[],\"badges_board\":{},\"collections\":[],\"city_tickets\":[],\"city_progress\":{},\"city_completed\":{},"
@@ -86,6 +83,30 @@ namespace GameServer
         }
 
         public string BaseUrl { get; }
+
+        /// <summary>
+        /// Adds packages to the map of the remote assets (the game's binary map: a version byte, the count, each id and
+        /// version) and serves each as a blank package (one zero byte: the game checks only that it is not empty). A
+        /// package the game holds itself is not downloaded.
+        /// </summary>
+        public void ListAssetPackages(IEnumerable<string> ids)
+        {
+            var map = new MemoryStream();
+            lock (_sync)
+            using (var writer = new BinaryWriter(map))
+            {
+                _assetPackages.UnionWith(ids);
+                writer.Write((byte) 1);
+                writer.Write(_assetPackages.Count);
+                foreach (var package in _assetPackages)
+                {
+                    writer.Write(package);
+                    writer.Write("1");
+                    Answer("GET", AssetsPath + package + "/1/package.bip", 200, new byte[1]);
+                }
+            }
+            Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
+        }
 
         /// <summary>
         /// The configuration document: every server address the game reads from its configuration names this server.
