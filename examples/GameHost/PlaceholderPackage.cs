@@ -12,9 +12,10 @@ namespace GameHost
     /// <summary>
     /// The package's assets: the game's art is not part of the repository, so the package is a blank placeholder that
     /// holds only the scene resolution the game's screen settings read, an empty folder for each content package the
-    /// game's views name ([SceneResource], in the game's assemblies beside this one) and for the built-in splash and
-    /// loading screens, and for each package of the game's package list, and the map of the assets packaged with it
-    /// (none). Returns the ids of the packages it holds (their origins), for the server's map of the remote assets.
+    /// game's views name ([SceneResource], in the game's assemblies beside this one), for the built-in splash and
+    /// loading screens, for the packages the lobby's views open at once, with no download before (the top and side
+    /// panels' and the friends center's map gift tutorial's), and for each package of the game's package list, and the
+    /// map of the assets packaged with it (none). Returns the ids of the packages it holds (their origins), for the server's map of the remote assets.
     /// </summary>
     public static class PlaceholderPackage
     {
@@ -22,7 +23,7 @@ namespace GameHost
         {
             Directory.CreateDirectory(Path.GetDirectoryName(package));
             File.Delete(package);
-            var folders = new SortedSet<string> { "builtin/splash", "builtin/loading" };
+            var folders = new SortedSet<string> { "builtin/splash", "builtin/loading", "dynamic/hud/top", "dynamic/hud/side", "dynamic/features/friend_center/map_gift_tutorial" };
             foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "BB*.dll"))
             {
                 Type[] types;
