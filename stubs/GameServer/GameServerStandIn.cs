@@ -76,7 +76,7 @@ namespace GameServer
             // The guest's tier multipliers: none.
             AnswerApi("user/getMultipliers", "{\"tier_multipliers\":{}}");
             // The static data (no envelope: its version and the data, signed with the secret hash before the payload).
-            const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[],\"milestones\":[],\"map_cities_sequence\":[],"
+            const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[{\"id\":1,\"name\":\"Tournament\",\"is_tournament\":true,\"city_level\":[],\"tiers\":[],\"collections\":[],\"winning_patterns\":[],\"next_city_ids\":[],\"previous_city_ids\":[]}],\"milestones\":[],\"map_cities_sequence\":[],"
                 + "\"milestones_order\":[],\"collections\":[],\"daubers\":[],\"powerups\":[{\"id\":\"15\",\"icon\":\"placeholder\"},{\"id\":\"16\",\"icon\":\"placeholder\"}],\"frames\":[],\"countries\":[],\"levels\":[],\"smilies\":[],"
                 + "\"city_achievements\":[],\"city_config\":{},\"local_mobile_notifications\":[],\"map_sections\":{},\"config\":{},\"slots\":{\"machines\":[]}}";
             Answer("GET", ApiPath + "staticData", 200, $"{{\"sig\":\"{Md5(SecretHash + staticData)}\",\"version\":\"1\",\"payload\":{staticData}}}");
@@ -163,6 +163,8 @@ namespace GameServer
             "  spinner_appear_duration_ms: 200",
             "  fadein_interpolate_func: Cubic.EaseIn",
             "  spinner_appear_interpolate_func: Quart.EaseIn",
+            "game:",
+            "  daily_tournament_city_id: 1",
             "tournaments:",
             "  update_interval_seconds: 60",
             "end: true",
