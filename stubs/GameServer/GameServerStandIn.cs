@@ -169,6 +169,8 @@ namespace GameServer
             "  spinner_appear_duration_ms: 200",
             "  fadein_interpolate_func: Cubic.EaseIn",
             "  spinner_appear_interpolate_func: Quart.EaseIn",
+            "session:",
+            "  update_interval: 60",
             "game:",
             "  daily_tournament_city_id: 1",
             "tournaments:",
