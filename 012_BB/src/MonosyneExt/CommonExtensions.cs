@@ -20,11 +20,12 @@ namespace BB.MonosyneExt
         }
 
         /// <summary>
-        /// Disposes every item of a copy of the sequence, so items may leave the source meanwhile.
+        /// Disposes every item of a copy of the sequence, so items may leave the source meanwhile; a null sequence (a
+        /// controller stopped before it subscribed, e.g. TeamsEventsController) holds nothing to dispose.
         /// </summary>
         public static void DisposeAll<T>(this IEnumerable<T> disposables) where T : IDisposable
         {
-            foreach (var disposable in disposables.ToList())
+            foreach (var disposable in disposables?.ToList() ?? new List<T>())
                 disposable.DisposeIfNotNull();
         }
 
