@@ -62,9 +62,10 @@ namespace GameServer
             Answer("POST", EventsPath, 200, "{}");
             Answer("GET", ConfigPath, 200, CreateConfig(BaseUrl));
             // The remote assets' version and map (ListAssetPackages): the packages the start path asks the server for (the
-            // bingo map's, the friends sync and the inventory the start preloads).
+            // bingo map's, the friends sync and the inventory the start preloads, the lobby's teams config and map tutorial).
             Answer("GET", AssetsVersionsPath + "resources.version", 200, "1");
-            ListAssetPackages(new[] { "dynamic/maps/bingo", "dynamic/features/friend_center/sync_popup", "dynamic/features/friend_center/sync_friends", "dynamic/features/inventory/inventory" });
+            ListAssetPackages(new[] { "dynamic/maps/bingo", "dynamic/features/friend_center/sync_popup", "dynamic/features/friend_center/sync_friends", "dynamic/features/inventory/inventory",
+                "dynamic/features/teams/create_team", "dynamic/features/ftue/map_tutorial" });
             // Guest authentication: the guest's account (its map holds one bingo section; with none, MapSectionsManager's range 0..-1 throws).
             AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"name\":\"Guest\",\"map\":{\"bingo_sections\":[{\"id\":1,\"asset\":\"section_1\",\"order\":1}],\"islands\":[]},\"albums\":{\"visibility\":{\"friend_albums\":[]}},"
                 + "\"badges\":[],\"badges_visibility\":[],\"badges_board\":{},\"collections\":[],\"city_tickets\":[],\"city_progress\":{},\"city_completed\":{},"
