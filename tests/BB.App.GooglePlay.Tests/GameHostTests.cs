@@ -41,19 +41,24 @@ namespace BB.App.GooglePlay.Tests
         /// <summary>
         /// The host example for a returning guest: the game logs in as the guest at once, through the authentication
         /// API and the server stand-in, opens the signed-in ("Authenticated") scope with the login's data, updates it with
-        /// the game session and starts the pre-auth scope's and the signed-in scope's controllers. (The run does not go on
-        /// to the lobby yet, see the report; the test ends the host once AuthScopeController has started.)
+        /// the game session, starts the pre-auth scope's and the signed-in scope's controllers and opens the lobby: the
+        /// HUD with the map (its sections from the account's map) and the top and side panels; the host then ends the game
+        /// and exits normally.
         /// </summary>
         [Fact]
-        public async Task The_host_example_logs_a_returning_guest_in_and_opens_the_authenticated_scope()
+        public async Task The_host_example_logs_a_returning_guest_in_and_opens_the_lobby()
         {
-            var (text, _) = await RunHostAsync("30 guest", until: "Starting 'AuthScopeController'");
+            var (text, exitCode) = await RunHostAsync("15 guest");
+            Assert.True(exitCode == 0, text);
 
             Assert.Contains("Last login type: `Guest`", text);
             Assert.Contains("Task 'OpenAuthScopeAsync' completed", text);
             Assert.Contains("Task 'UpdateAuthScopeAsync' completed", text);
-            Assert.Contains("Starting 'PreAuthScopeController'", text);
-            Assert.Contains("Starting 'AuthScopeController'", text);
+            var started = Regex.Matches(text, "Starting '(\\w+)'").Select(m => m.Groups[1].Value).ToList();
+            var expected = new[] { "PreAuthScopeController", "AuthScopeController", "HudController", "MapPanelController", "TopPanelController", "MenuPanelController", "MapSectionsController" };
+            var positions = expected.Select(name => started.IndexOf(name)).ToArray();
+            Assert.True(positions.All(p => p >= 0) && positions.SequenceEqual(positions.OrderBy(p => p)), string.Join(", ", started));
+            Assert.Contains("Task 'CreateHudControllerAsync' completed", text);
         }
 
         /// <summary>
