@@ -39,12 +39,16 @@ namespace GameServer
         /// <summary>The game server's API (the configuration's stage_data:base_url and server_version).</summary>
         public const string ApiPath = "/api/";
 
+        /// <summary>The remote assets' packages (stage_data:assets_url and assets_path, for the game's 720 resolution).</summary>
+        public const string AssetsPath = "/assets/720/";
+
         /// <summary>The remote assets' version files (stage_data:assets_versions_url and _path, for the game's 720 resolution).</summary>
         public const string AssetsVersionsPath = "/assets/versions/4.66.1/720/";
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<(string, string), (int Status, byte[] Body)> _answers = new Dictionary<(string, string), (int, byte[])>();
         private readonly Dictionary<string, (string Data, int Code)> _apiAnswers = new Dictionary<string, (string, int)>();
+        private readonly SortedSet<string> _assetPackages = new SortedSet<string>(StringComparer.Ordinal);
         private uint _seed;
         private readonly List<ReceivedRequest> _requests = new List<ReceivedRequest>();
         private readonly object _sync = new object();
@@ -57,19 +61,13 @@ namespace GameServer
             Answer("POST", CrashReportsPath, 200, "{}");
             Answer("POST", EventsPath, 200, "{}");
             Answer("GET", ConfigPath, 200, CreateConfig(BaseUrl));
-            // The remote assets' version and map (the game's binary map: a version byte, the count, each id and version).
+            // The remote assets' version and map (ListAssetPackages): the packages the start path asks the server for (the
+            // bingo map's, the friends sync and the inventory the start preloads, the lobby's teams config and map tutorial).
             Answer("GET", AssetsVersionsPath + "resources.version", 200, "1");
-            var map = new MemoryStream();
-            using (var writer = new BinaryWriter(map))
-            {
-                writer.Write((byte) 1);
-                writer.Write(1);
-                writer.Write("placeholder");
-                writer.Write("1");
-            }
-            Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
-            // Guest authentication: the guest's account.
-            AnswerApi("auth/index", "{\"state\":1,\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"name\":\"Guest\",\"map\":{\"bingo_sections\":[],\"islands\":[]},\"albums\":{\"visibility\":{\"friend_albums\":[]}},"
+            ListAssetPackages(new[] { "dynamic/maps/bingo", "dynamic/features/friend_center/sync_popup", "dynamic/features/friend_center/sync_friends", "dynamic/features/inventory/inventory",
+                "dynamic/features/teams/create_team", "dynamic/features/ftue/map_tutorial" });
+            // Guest authentication: the guest's account (its map holds one bingo section; with none, MapSectionsManager's range 0..-1 throws).
+            AnswerApi("auth/index", "{\"state\":1,\"static_data_version\":\"1\",\"oneReward\":{\"active\":false},\"oneRewardTiers\":[],\"accounts\":[{\"game\":{\"user_id\":4711,\"timestamp\":" + DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ",\"name\":\"Guest\",\"map\":{\"bingo_sections\":[{\"id\":1,\"asset\":\"section_1\",\"order\":1}],\"islands\":[]},\"albums\":{\"visibility\":{\"friend_albums\":[]}},"
                 + "\"badges\":[],\"badges_visibility\":[],\"badges_board\":{},\"collections\":[],\"city_tickets\":[],\"city_progress\":{},\"city_completed\":{},"
                 + "\"city_stars\":{\"cities\":{}},\"city_data\":[],\"activeCities\":[],\"levels\":[],\"powerups\":{},\"daily_bonus\":{},\"tournaments\":[],\"client_feature_state\":{},"
                 + "\"ftue\":{\"segmentId\":0,\"uncompletedSteps\":[],\"enabledFeatures\":[],\"stepsContext\":{}}},\"platform\":{\"userId\":\"guest-4711\",\"sessionId\":\"session-1\",\"randomSeed\":{seed}},\"oAuth\":{\"type\":0}}]}");
@@ -79,13 +77,37 @@ namespace GameServer
             // The guest's tier multipliers: none.
             AnswerApi("user/getMultipliers", "{\"tier_multipliers\":{}}");
             // The static data (no envelope: its version and the data, signed with the secret hash before the payload).
-            const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[],\"milestones\":[],\"map_cities_sequence\":[],"
+            const string staticData = "{\"achievements\":[],\"language\":[],\"boost_type\":{},\"cities\":[{\"id\":1,\"name\":\"Tournament\",\"is_tournament\":true,\"city_level\":[],\"tiers\":[],\"collections\":[],\"winning_patterns\":[],\"next_city_ids\":[],\"previous_city_ids\":[]}],\"milestones\":[],\"map_cities_sequence\":[],"
                 + "\"milestones_order\":[],\"collections\":[],\"daubers\":[],\"powerups\":[{\"id\":\"15\",\"icon\":\"placeholder\"},{\"id\":\"16\",\"icon\":\"placeholder\"}],\"frames\":[],\"countries\":[],\"levels\":[],\"smilies\":[],"
                 + "\"city_achievements\":[],\"city_config\":{},\"local_mobile_notifications\":[],\"map_sections\":{},\"config\":{},\"slots\":{\"machines\":[]}}";
             Answer("GET", ApiPath + "staticData", 200, $"{{\"sig\":\"{Md5(SecretHash + staticData)}\",\"version\":\"1\",\"payload\":{staticData}}}");
         }
 
         public string BaseUrl { get; }
+
+        /// <summary>
+        /// Adds packages to the map of the remote assets (the game's binary map: a version byte, the count, each id and
+        /// version) and serves each as a blank package (one zero byte: the game checks only that it is not empty). A
+        /// package the game holds itself is not downloaded.
+        /// </summary>
+        public void ListAssetPackages(IEnumerable<string> ids)
+        {
+            var map = new MemoryStream();
+            lock (_sync)
+            using (var writer = new BinaryWriter(map))
+            {
+                _assetPackages.UnionWith(ids);
+                writer.Write((byte) 1);
+                writer.Write(_assetPackages.Count);
+                foreach (var package in _assetPackages)
+                {
+                    writer.Write(package);
+                    writer.Write("1");
+                    Answer("GET", AssetsPath + package + "/1/package.bip", 200, new byte[1]);
+                }
+            }
+            Answer("GET", AssetsVersionsPath + "resources.bin", 200, map.ToArray());
+        }
 
         /// <summary>
         /// The configuration document: every server address the game reads from its configuration names this server.
@@ -101,6 +123,12 @@ namespace GameServer
             $"  assets_versions_url: {baseUrl}assets/",
             "  assets_versions_path: \"versions/{version}/{resolution}\"",
             $"  fs_assets_url: {baseUrl}assets/",
+            "  fs_assets_path: \"featured/{resolution}\"",
+            "  raw_assets_path: raw",
+            "featured_system:",
+            "  marketing: marketing",
+            "  assets: assets",
+            "  product_assets: products",
             "zuul:",
             $"  base_url: {baseUrl}",
             "one_connect:",
@@ -142,6 +170,10 @@ namespace GameServer
             "  spinner_appear_duration_ms: 200",
             "  fadein_interpolate_func: Cubic.EaseIn",
             "  spinner_appear_interpolate_func: Quart.EaseIn",
+            "session:",
+            "  update_interval: 60",
+            "game:",
+            "  daily_tournament_city_id: 1",
             "tournaments:",
             "  update_interval_seconds: 60",
             "end: true",
