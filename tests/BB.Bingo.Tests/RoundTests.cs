@@ -96,6 +96,46 @@ namespace BB.Bingo.Tests
         }
     }
 
+    public class RoundCardsTests
+    {
+        /// <summary>
+        /// The player's round starts with the cards the server sends for it (GAME_CARDS): the round module takes the
+        /// round, the player can play it, and the cards go on to the room's cards module.
+        /// </summary>
+        [Fact]
+        public async Task The_round_starts_with_the_cards_the_server_sends_for_the_players_purchase()
+        {
+            var server = new RoomServer();
+            // The room's session in its city.
+            using (var room = new BingoScope(server, b => b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
+                new RoomModel { CityId = 1 }, c.Resolve<Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>())).InstancePerLifetimeScope()))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                var session = room.Scope.Resolve<BB.Bingo.Common.Session.IBingoSession>();
+                var cards = new List<int>();
+                events.Room.BingoCardsConfigReceived.Subscribe(config => cards.AddRange(config.Select(c => c.cardId)));
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters("bingo_round"), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+
+                server.Deliver(MessagesConstants.GameUserGranted, new BingoUserGrantedDataModel { round_purchase_id = "p-1" });
+                server.Deliver(MessagesConstants.GameCards, new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoRoundDataModel
+                {
+                    round_id = "round-1", round_purchase_id = "p-1", numCards = 2,
+                    cards = new[] { 7, 8 }.Select(id => new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCardDataModel { cardId = id }).ToArray(),
+                });
+
+                Assert.Empty(room.Errors.Codes);
+                Assert.Equal(BingoUserState.Available, session.Round.UserState);
+                Assert.Equal("round-1", session.Round.Id);
+                Assert.Equal(new[] { 7, 8 }, cards);
+            }
+        }
+    }
+
     public class RoundStateTests
     {
         [Fact]

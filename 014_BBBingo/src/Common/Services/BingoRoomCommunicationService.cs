@@ -127,6 +127,7 @@ namespace BB.Bingo.Common.Services
             Relay(MessagesConstants.GameUserJoin, _events.UserJoinedRound);
             Relay(MessagesConstants.GameUserGranted, _events.UserGranted);
             Relay(MessagesConstants.GameUserQueued, _events.UserQueued);
+            Relay(MessagesConstants.GameCards, _events.UserRoundConfigReceived);
             Relay(MessagesConstants.GameUserQuit, _events.UserQuit);
             Relay(MessagesConstants.UserJoinedRoom, _events.UserJoinRoom);
             Relay(MessagesConstants.UserExitedRoom, _events.UserLeftRoom);
