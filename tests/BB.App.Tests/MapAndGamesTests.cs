@@ -32,7 +32,7 @@ namespace BB.App.Tests
 {
     public class MapAndGamesTests
     {
-        private const string Config = "slots:\n  machine_timeout_ms: 5000\nremote_assets:\n  default_size_policy: ignore\n  trackable_size_policy: ignore\ngame:\n  daily_tournament_city_id: 90\nstage_data:\n  assets_url: assets/\n  assets_path: '{resolution}/{packageName}'\n  assets_versions_url: assets/\n  assets_versions_path: versions\n";
+        internal const string Config = "slots:\n  machine_timeout_ms: 5000\nremote_assets:\n  default_size_policy: ignore\n  trackable_size_policy: ignore\ngame:\n  daily_tournament_city_id: 90\nstage_data:\n  assets_url: assets/\n  assets_path: '{resolution}/{packageName}'\n  assets_versions_url: assets/\n  assets_versions_path: versions\n";
 
         /// <summary>What the platform (006/010) hands the game; outside the map's and the games' jobs.</summary>
         private static readonly Type[] PlatformServices =
@@ -42,6 +42,10 @@ namespace BB.App.Tests
             typeof(BB.Features.UserService.IClientInfo), typeof(BB.Device.IGuidGenerator), typeof(BB.Environment.ISystemRateUsService),
             typeof(BB.Environment.ISystemSettings), typeof(InAppPurchases.IProductProvider),
             typeof(BB.Environment.IFullScreen),
+            typeof(BB.Logging.IExtraLogging), typeof(ITlsCertificateManager), typeof(BB.Features.Communication.Authentication.IDeviceInfoRequestComposer),
+            typeof(BB.Features.Network.INetworkConnectionTypeProvider), typeof(Core.Network.IProxyStatusMonitor), typeof(BB.Environment.IApplicationExit),
+            typeof(BB.Environment.ILocalNotificationsScheduler), typeof(SecureStorage.ISecureStorage), typeof(BB.Features.Utils.ISubOsNameProvider), typeof(BB.Environment.IApplicationMarketplace),
+            typeof(BB.Features.Analytics.AppSee.IAppSee), typeof(BB.Features.Appboy.IAppboyService), typeof(BB.Features.Bootstrap.IBingoApp), typeof(InAppPurchases.IPaymentService),
             typeof(InAppPurchases.IPaymentService<BB.Features.Payments.Flows.Modules.Cash.Core.Models.PaymentExtra>),
         };
 
@@ -71,7 +75,7 @@ namespace BB.App.Tests
         }
 
         /// <summary>The game on the engine stand-in's platform (its media providers, file system and threads).</summary>
-        private sealed class PlatformGame : Game
+        internal sealed class PlatformGame : Game
         {
             public PlatformGame(string directory) : base(new Monosyne.Platform.DefaultPlatform(new Monosyne.Platform.DisplayMode(1920, 1080), directory, directory))
             {
@@ -131,62 +135,9 @@ namespace BB.App.Tests
             var dir = Path.Combine(Path.GetTempPath(), "h28m-" + Guid.NewGuid().ToString("N"));
             var game = new PlatformGame(dir);
             var selected = new List<int>();
-            var thread = new CurrentThreadEnvironment();
-            IContainer root = new AutofacContainer();
+            var root = ComposeRoot(game, dir, b => { });
             {
-                var builder = root.CreateBuilder();
-                new InfrastructureModule().Load(builder);
-                foreach (var module in new FrameworkModules().Modules.Concat(new BB.Features.FeaturesModules().Modules).Concat(new AppModules().Modules).Concat(new GameScopesModules().Modules))
-                    module.Load(builder);
-                builder.RegisterInstance<Game>(game);
-                var paths = new BB.Assets.Paths
-                {
-                    Game = Path.Combine(dir, "game"), Cache = Path.Combine(dir, "cache"), Logs = Path.Combine(dir, "logs"),
-                    CrashReports = Path.Combine(dir, "crashes"), Assets = Path.Combine(dir, "assets")
-                };
-                var storage = new XStorage();
-                builder.RegisterInstance<IStorage>(storage);
-                builder.RegisterInstance(new BB.SocialNetwork.OpenGraphSettings(string.Empty));
-                builder.RegisterInstance(Answers.Of<Core.Network.INetworkStatusMonitor>(("Status", new Core.Network.NetworkStatus(Core.Network.NetworkConnection.Wifi))));
-                // What BingoBlitzGame.GameModule registers from the game's own objects.
-                var directories = new BB.Assets.Directories(paths, storage);
-                var settingsProvider = new ApplicationSetttingsProvider(new FilePerKeyValueStorage(directories.Game.Subdirectory("Settings"), new JsonObjectSerializer()));
-                var screenSettings = new BB.Assets.ScreenSettings(game.GameView.CurrentDisplayMode, 1080);
-                var rootNode = new ContainerNode(game) { Id = "RootNode" };
-                builder.RegisterInstance(directories);
-                builder.RegisterInstance(screenSettings);
-                builder.RegisterInstance(new BB.Assets.ScreenManager(game, screenSettings));
-                builder.RegisterInstance<BB.ScreenTracking.IScreenTracker>(new BB.ScreenTracking.ScreenTracker(rootNode, game.FramePulse));
-                builder.RegisterInstance(new ApplicationSettings(settingsProvider, new Random(1)));
-                builder.RegisterInstance(new BB.Features.Splash.SplashSettings(settingsProvider));
-                builder.RegisterInstance(new BB.Features.Resources.Remote.Default.DefaultResourceSettings(
-                    new ApplicationSetttingsProvider(new FilePerKeyValueStorage(directories.Cache.Subdirectory("RemoteResources"), new JsonObjectSerializer())),
-                    new BB.Features.Storage.Cache.CacheCleaner(directories.Cache)))
-                    .As<BB.Features.Resources.Remote.Default.DefaultResourceSettings>().As<BB.Features.Resources.Remote.Default.IDefaultResourceSettings>();
-                builder.RegisterInstance(Answers.Of<BB.Features.Splash.ISplash>());
-                // The game's content over its (empty) package: every scene is a blank placeholder.
-                var content = new ContentSystem.DynamicContentProvider(new ContentSystem.ContentProvider(new ContentSystem.ContentHierarchy(
-                    new ContentSystem.ContentHierarchyBuilder(new BB.Assets.ContentBuilder(game)).Build(new Monosyne.Storage.FileStorage(paths.Assets)), null)));
-                Directory.CreateDirectory(paths.Assets);
-                content.RegisterContent("dynamic/bingo/city_11/background", new Monosyne.Content.HierarchicContentManager(null, new CityBackground(game)));
-                foreach (var path in DownloadedScenes)
-                    content.RegisterContent(path, new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(paths.Assets), ""));
-                builder.RegisterInstance(content).As<ContentSystem.IContentProvider>().As<ContentSystem.IDymanicContentRegistrar>();
-                builder.RegisterInstance(new BB.Features.DeepLinks.Common.DeepLinksStorage());
-                builder.RegisterInstance(new BB.Features.Monitoring.MonitoringEventAggregator());
-                builder.RegisterInstance(game.FramePulse).Keyed(BB.Environment.Pulsers.GamePulser);
-                builder.RegisterInstance(new BB.GameEventAggregator());
-                builder.RegisterInstance<global::EventStream.IEventStream>(new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null));
-                builder.RegisterInstance<IThreadGuard>(new ThreadGuard(thread));
-                foreach (var name in new[] { BB.Environment.Threads.Main, BB.Environment.Threads.Game, BB.Environment.Threads.Loading })
-                    builder.RegisterInstance<IThreadEnvironment>(thread).Keyed(name);
-                var config = global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(),
-                    new MemoryStream(Encoding.UTF8.GetBytes(Config)));
-                builder.RegisterInstance(config).As<global::DynamicConfig.IDynamicConfig>();
-                foreach (var type in PlatformServices)
-                    builder.RegisterInstance(typeof(Answers).GetMethod(nameof(Answers.Of)).MakeGenericMethod(type).Invoke(null, new object[] { Array.Empty<(string, object)>() })).As(type);
-                builder.Build();
-
+                var config = root.Resolve<global::DynamicConfig.IDynamicConfig>();
                 var configured = root.OpenScopeAndRegisterModules("Configured");
                 {
                 // As RootController.StartInitAsync: the configured scope's error handlers serve the root too.
@@ -252,6 +203,80 @@ namespace BB.App.Tests
                 }
                 }
             }
+        }
+
+        /// <summary>
+        /// The game's root container as BingoBlitzGame composes it (AppModules and the lists the game loads, and what
+        /// BingoBlitzGame.GameModule registers from the game's own objects), with the test's registrations last.
+        /// </summary>
+        internal static IContainer ComposeRoot(Game game, string dir, Action<ContainerBuilder> register, string config = Config)
+        {
+            var thread = new CurrentThreadEnvironment();
+            IContainer root = new AutofacContainer();
+            var builder = root.CreateBuilder();
+            var paths = new BB.Assets.Paths
+            {
+                Game = Path.Combine(dir, "game"), Cache = Path.Combine(dir, "cache"), Logs = Path.Combine(dir, "logs"),
+                CrashReports = Path.Combine(dir, "crashes"), Assets = Path.Combine(dir, "assets")
+            };
+            var storage = new XStorage();
+            var directories = new BB.Assets.Directories(paths, storage);
+            var settingsProvider = new ApplicationSetttingsProvider(new FilePerKeyValueStorage(directories.Game.Subdirectory("Settings"), new JsonObjectSerializer()));
+            var applicationSettings = new ApplicationSettings(settingsProvider, new Random(1));
+            var eventStream = new BB.App.EventStreaming.LateInitializeEventStreamProxy();
+            var loadingMonitoring = new BB.Features.LoadingMonitoring.LoadingMonitoringEventAggregator();
+            // BingoBlitzGame.CreateComposer's modules, then the lists the game loads.
+            foreach (var module in new ICompositionModule[]
+                {
+                    new InfrastructureModule(), new BB.Features.Splash.Composition.SplashModule(), new BB.Features.AgeGate.Composition.AgeGateModule(),
+                    new BB.Features.LoadingMonitoring.Composition.LoadingMonitoringBaseModule(loadingMonitoring), new BB.Features.DeviceTypeMetrics.Composition.DeviceTypeMetricsModule(),
+                    new BB.Features.LoadingMonitoring.Composition.LoadingMonitoringModule(applicationSettings, eventStream, loadingMonitoring)
+                }.Concat(new FrameworkModules().Modules).Concat(new BB.Features.FeaturesModules().Modules).Concat(new AppModules().Modules).Concat(new GameScopesModules().Modules))
+                module.Load(builder);
+            builder.RegisterInstance<Game>(game);
+            builder.RegisterInstance(game.Platform);
+            builder.RegisterInstance<IStorage>(storage);
+            builder.RegisterInstance(new BB.SocialNetwork.OpenGraphSettings(string.Empty));
+            builder.RegisterInstance(Answers.Of<Core.Network.INetworkStatusMonitor>(("Status", new Core.Network.NetworkStatus(Core.Network.NetworkConnection.Wifi))));
+            // What BingoBlitzGame.GameModule registers from the game's own objects.
+            var screenSettings = new BB.Assets.ScreenSettings(game.GameView.CurrentDisplayMode, 1080);
+            var rootNode = new ContainerNode(game) { Id = "RootNode" };
+            builder.RegisterInstance(directories);
+            builder.RegisterInstance(screenSettings);
+            var screenManager = new BB.Assets.ScreenManager(game, screenSettings);
+            builder.RegisterInstance(screenManager);
+            builder.RegisterInstance(new BB.UI.InputManager(game, rootNode, screenManager)).As<BB.UI.InputManager>().As<BB.UI.IInputEventDispatcher>();
+            builder.RegisterInstance<BB.ScreenTracking.IScreenTracker>(new BB.ScreenTracking.ScreenTracker(rootNode, game.FramePulse));
+            builder.RegisterInstance(applicationSettings);
+            builder.RegisterInstance(new BB.Features.Splash.SplashSettings(settingsProvider));
+            builder.RegisterInstance(new BB.Features.Resources.Remote.Default.DefaultResourceSettings(
+                new ApplicationSetttingsProvider(new FilePerKeyValueStorage(directories.Cache.Subdirectory("RemoteResources"), new JsonObjectSerializer())),
+                new BB.Features.Storage.Cache.CacheCleaner(directories.Cache)))
+                .As<BB.Features.Resources.Remote.Default.DefaultResourceSettings>().As<BB.Features.Resources.Remote.Default.IDefaultResourceSettings>();
+            builder.RegisterInstance(Answers.Of<BB.Features.Splash.ISplash>());
+            // The game's content over its (empty) package: every scene is a blank placeholder.
+            var content = new ContentSystem.DynamicContentProvider(new ContentSystem.ContentProvider(new ContentSystem.ContentHierarchy(
+                new ContentSystem.ContentHierarchyBuilder(new BB.Assets.ContentBuilder(game)).Build(new Monosyne.Storage.FileStorage(paths.Assets)), null)));
+            Directory.CreateDirectory(paths.Assets);
+            content.RegisterContent("dynamic/bingo/city_11/background", new Monosyne.Content.HierarchicContentManager(null, new CityBackground(game)));
+            foreach (var path in DownloadedScenes)
+                content.RegisterContent(path, new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(paths.Assets), ""));
+            builder.RegisterInstance(content).As<ContentSystem.IContentProvider>().As<ContentSystem.IDymanicContentRegistrar>();
+            builder.RegisterInstance(new BB.Features.DeepLinks.Common.DeepLinksStorage());
+            builder.RegisterInstance(new BB.Features.Monitoring.MonitoringEventAggregator());
+            builder.RegisterInstance(game.FramePulse).Keyed(BB.Environment.Pulsers.GamePulser);
+            builder.RegisterInstance(new BB.GameEventAggregator());
+            builder.RegisterInstance(eventStream).As<BB.App.EventStreaming.IEventStreamLateInitializer>().As<global::EventStream.IEventStream>();
+            builder.RegisterInstance<IThreadGuard>(new ThreadGuard(thread));
+            foreach (var name in new[] { BB.Environment.Threads.Main, BB.Environment.Threads.Game, BB.Environment.Threads.Loading })
+                builder.RegisterInstance<IThreadEnvironment>(thread).Keyed(name);
+            builder.RegisterInstance(global::DynamicConfig.DynamicConfigFactory.CreateConfig(new DynamicConfigTokenizer.YML.YmlDynamicConfigTokenizer(),
+                new MemoryStream(Encoding.UTF8.GetBytes(config)))).As<global::DynamicConfig.IDynamicConfig>();
+            foreach (var type in PlatformServices)
+                builder.RegisterInstance(typeof(Answers).GetMethod(nameof(Answers.Of)).MakeGenericMethod(type).Invoke(null, new object[] { Array.Empty<(string, object)>() })).As(type);
+            register(builder);
+            builder.Build();
+            return root;
         }
     }
 }
