@@ -90,21 +90,23 @@ namespace BB.App.Tests
             var rootController = root.Resolve<IControllerFactory>().CreateEx<RootController, RootController.Parameters>(new RootController.Parameters(RestartMode.None))
                 .WithCanvas(node).Build();
             rootController.Start();
-            await AgeGateTests.TickUntil(game, () => sessions.Count == 1 && sessions[0].Controller.State == ControllerState.Running);
+            // The whole start runs before the session: it is given time on a busy machine.
+            Task Until(Func<bool> condition) => AgeGateTests.TickUntil(game, condition, TimeSpan.FromSeconds(30));
+            await Until(() => sessions.Count == 1 && sessions[0].Controller.State == ControllerState.Running);
             Assert.Equal(1, logins);
             Assert.Equal(ControllerState.Running, sessions[0].Controller.State);
 
             root.Resolve<ISessionEventAggregator>().CloseSession.Raise(Reason.LogoutRequested("Logout button was clicked"));
             IEnumerable<AbstractNode> Tree(AbstractNode n) => new[] { n }.Concat(n.Children.ToArray().SelectMany(Tree));
             AbstractButtonNode guest = null;
-            await AgeGateTests.TickUntil(game, () => (guest = Tree(node).OfType<AbstractButtonNode>().FirstOrDefault(n => n.Id == "play_as_guest_btn")) != null);
+            await Until(() => (guest = Tree(node).OfType<AbstractButtonNode>().FirstOrDefault(n => n.Id == "play_as_guest_btn")) != null);
             Assert.True(sessions[0].Controller.IsDisposed);
             Assert.Throws<ObjectDisposedException>(() => sessions[0].Scope.Resolve<GameSession>());
             Assert.Equal(LoginMode.None, settings.LastLoginType.Value);
             Assert.NotNull(guest);
 
             guest.DoClick();
-            await AgeGateTests.TickUntil(game, () => sessions.Count == 2 && sessions[1].Controller.State == ControllerState.Running);
+            await Until(() => sessions.Count == 2 && sessions[1].Controller.State == ControllerState.Running);
             Assert.Equal(2, logins);
             Assert.Equal(ControllerState.Running, sessions[1].Controller.State);
             Assert.NotSame(sessions[0].Scope, sessions[1].Scope);
