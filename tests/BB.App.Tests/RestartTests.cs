@@ -53,10 +53,10 @@ namespace BB.App.Tests
         /// game's node) for a returning guest, who is logged in and whose session (AuthScopeController in the "Authenticated"
         /// scope) starts. The player logs out (the menu's logout raises the session's close): the session's controller and its
         /// scope are closed, the player is logged out, and RootController starts the login again, which asks the player; the
-        /// player logs in as a guest and a new session opens in a new scope.
+        /// player logs in as a guest and a new session opens in a new scope. A restart then completes RootController with its mode.
         /// </summary>
         [Fact]
-        public async Task A_logout_closes_the_authenticated_scope_and_RootController_starts_the_login_again()
+        public async Task A_logout_closes_the_authenticated_scope_and_RootController_starts_the_login_again_and_a_restart_completes_it()
         {
             var dir = Path.Combine(Path.GetTempPath(), "h30l-" + Guid.NewGuid().ToString("N"));
             var game = new MapAndGamesTests.PlatformGame(dir);
@@ -110,6 +110,11 @@ namespace BB.App.Tests
             Assert.Equal(2, logins);
             Assert.Equal(ControllerState.Running, sessions[1].Controller.State);
             Assert.NotSame(sessions[0].Scope, sessions[1].Scope);
+
+            // The map's restart (RestartEvent, bubbling up from the session) completes RootController with the mode
+            // BingoBlitzGame's restart awaits before it composes the game again.
+            sessions[1].Controller.DispatchBubblingEvent(RestartEvent.Restart);
+            Assert.Equal(RestartMode.Restart, await rootController.Result.WaitAsync(TimeSpan.FromSeconds(10)));
             rootController.Stop();
             rootController.Dispose();
             Directory.Delete(dir, true);
