@@ -45,7 +45,9 @@ namespace BB.Bingo.Tests
                 var balls = room.Scope.Resolve<IBingoBallService>();
                 balls.Start();
 
-                // A card of one row, 5 and 17, run by its card controller as the cards module runs it.
+                // A card of one row, 5 and 17, run by its card controller as the cards module runs it (with the card
+                // services the cards module puts on top when the room starts it).
+                room.Scope.Resolve<BB.Bingo.Room.Common.PriorityService.IBingoRoomPriorityService>().RegisterItemFor("ModApplyStrategyFactory", BB.Bingo.Room.Common.PriorityService.PrioritySets.ModApplyStrategyFactoryPriority.Default);
                 var button = new BingoButton(room.Game);
                 var cells = new[] { new CellView(room.Game), new CellView(room.Game) };
                 var view = Defaults<ICardView>.With(("IsBingoButtonSupported", (object)true), ("BingoButtonView", button), ("Visible", true),

@@ -69,6 +69,8 @@ namespace BB.Bingo.Tests
 
                 // Two cells of a card, 5 (called) and 33 (not called), each run by its cell
                 // controller as the card controller runs them.
+                // The cards module puts its default card services on top when the room starts it.
+                room.Scope.Resolve<BB.Bingo.Room.Common.PriorityService.IBingoRoomPriorityService>().RegisterItemFor("ModApplyStrategyFactory", BB.Bingo.Room.Common.PriorityService.PrioritySets.ModApplyStrategyFactoryPriority.Default);
                 var factory = room.Scope.Resolve<ICardCellFactory>();
                 var view5 = new CellView(room.Game);
                 var view33 = new CellView(room.Game);
@@ -100,39 +102,89 @@ namespace BB.Bingo.Tests
     {
         /// <summary>
         /// The player's round starts with the cards the server sends for it (GAME_CARDS): the round module takes the
-        /// round, the player can play it, and the cards go on to the room's cards module.
+        /// round, the player can play it, and the room's cards module builds the cards with the room's card views:
+        /// the regular (75-ball) card's, or the 90-ball card's in a room whose modules carry bingo_90.
         /// </summary>
-        [Fact]
-        public async Task The_round_starts_with_the_cards_the_server_sends_for_the_players_purchase()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task The_round_starts_with_the_cards_the_server_sends_for_the_players_purchase(bool ninetyBall)
         {
             var server = new RoomServer();
-            // The room's session in its city.
-            using (var room = new BingoScope(server, b => b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
-                new RoomModel { CityId = 1 }, c.Resolve<Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>())).InstancePerLifetimeScope()))
+            var game = new TestGame();
+            var resources = new Resources(game);
+            // The room's session in its city; the pre-game rack's and the 90-ball game's modules as BingoModules
+            // composes them after the cards'; the views the cards ask for.
+            using (var room = new BingoScope(server, b =>
+            {
+                b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
+                    new RoomModel { CityId = 1 }, c.Resolve<Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>())).InstancePerLifetimeScope();
+                new BB.Bingo.RoomBasis.Bff.BffModule().Load(b);
+                new BB.Bingo.RoomBasis.Bingo90.Bingo90Module(Defaults<IDeviceInfo>.Create()).Load(b);
+                b.RegisterInstance<BB.Features.Resources.ICreateResourceCommand>(resources);
+                b.RegisterInstance(Defaults<ContentSystem.IContentProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.Create());
+                b.RegisterInstance(Defaults<EventStream.IEventStream>.Create());
+                b.RegisterInstance(new BB.Assets.ScreenSettings(new DisplayMode(1920, 1080), 1080));
+            }))
             {
                 var events = room.Scope.Resolve<BingoEventAggregator>();
                 var session = room.Scope.Resolve<BB.Bingo.Common.Session.IBingoSession>();
                 var cards = new List<int>();
                 events.Room.BingoCardsConfigReceived.Subscribe(config => cards.AddRange(config.Select(c => c.cardId)));
+                var built = new List<BB.Bingo.RoomBasis.BingoCards.Card.IBingoCard>();
+                events.Room.BingoCardsLoaded.Subscribe(built.AddRange);
                 await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
                 var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
                 root.Start();
-                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
-                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters("bingo_round"), null, null, room.Canvas);
-                await module.LoadAsync(CancellationToken.None);
+                // The room's modules from the city's answer, each opened by its id as the room's module lifecycle does.
+                var modules = room.Scope.Resolve<BB.Bingo.Room.Modules.Common.IModulesCollector>().Collect(Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.Authentication.Dto.CityModuleDto>(
+                    "{\"game_options\":{\"bingoCards\":{\"isActive\":true}}" + (ninetyBall ? ",\"bingo_90\":{\"skinName\":\"bingo_90\"}" : "") + "}"));
+                foreach (var id in modules.Select(m => m.Id))
+                {
+                    var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                        root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters(id), null, null, room.Canvas);
+                    await module.LoadAsync(CancellationToken.None);
+                }
 
                 server.Deliver(MessagesConstants.GameUserGranted, new BingoUserGrantedDataModel { round_purchase_id = "p-1" });
                 server.Deliver(MessagesConstants.GameCards, new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoRoundDataModel
                 {
                     round_id = "round-1", round_purchase_id = "p-1", numCards = 2,
-                    cards = new[] { 7, 8 }.Select(id => new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCardDataModel { cardId = id }).ToArray(),
+                    cards = new[] { 7, 8 }.Select(id => new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCardDataModel { cardId = id, squareData = new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCellDataModel[0] }).ToArray(),
                 });
 
+                // The cards take their silent mods on a background thread.
+                var started = DateTime.UtcNow;
+                while (built.Count == 0 && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                    await Task.Delay(5);
                 Assert.Empty(room.Errors.Codes);
                 Assert.Equal(BingoUserState.Available, session.Round.UserState);
                 Assert.Equal("round-1", session.Round.Id);
                 Assert.Equal(new[] { 7, 8 }, cards);
+                // The cards are built, each with the room's kind of card view.
+                Assert.Equal(new[] { 7, 8 }, built.Select(c => c.Id));
+                Assert.All(built, c => Assert.Equal(ninetyBall, c.View is BB.Bingo.RoomBasis.Bingo90.Card.Views.IBingo90CardView));
             }
+        }
+
+        /// <summary>
+        /// The game's resources (the scenes are not part of the game's code): a blank view of the asked type, with its
+        /// content node and the holder a card puts its background in.
+        /// </summary>
+        private sealed class Resources : BB.Features.Resources.ICreateResourceCommand
+        {
+            private readonly Game _game;
+            public Resources(Game game) => _game = game;
+            private Task<Core.OperationResult<T>> None<T>() => Task.FromResult(new Core.OperationResult<T>((T) (typeof(T).IsInterface
+                ? typeof(Defaults<>).MakeGenericType(typeof(T)).GetMethod("With").Invoke(null, new object[] { new[] { ("Content", (object) new ContainerNode(_game)), ("CardBackgroundHolder", new ContainerNode(_game)) } })
+                : new BB.Features.Resources.Remote.RemoteResourceContentView(new ContainerNode(_game), null))));
+            public Task<Core.OperationResult<T>> ExecuteAsync<T>(BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
+            public Task<Core.OperationResult<T>> ExecuteAsync<T>(BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
+            public Task<Core.OperationResult<T>> ExecuteAsync<T>(string path, BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
+            public Task<Core.OperationResult<T>> ExecuteAsync<T>(string path, BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
+            public Task<Core.OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
+            public Task<Core.OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
         }
     }
 
@@ -242,7 +294,8 @@ namespace BB.Bingo.Tests
                 if (more == null)
                     b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), game));
                 else
-                    b.RegisterInstance<Func<int, BB.Features.City.ICityFacade>>(id => Defaults<BB.Features.City.ICityFacade>.With(("City", new BB.Features.City.Models.CityModel { Id = id, Name = "Test City" })));
+                    b.RegisterInstance<Func<int, BB.Features.City.ICityFacade>>(id => Defaults<BB.Features.City.ICityFacade>.With(("City", new BB.Features.City.Models.CityModel { Id = id, Name = "Test City" }),
+                        ("TiersInfo", Defaults<BB.Features.City.Tiers.ITiersInfo>.With(("GetCurrentTier", Defaults<BB.Features.City.Tiers.ITier>.With(("GetCurrentCityLevel", new BB.Features.City.Models.CityLevelInfo())))))));
                 // The game's remote config with nothing set: the room's state machines run soft.
                 b.RegisterInstance(Defaults<global::DynamicConfig.IDynamicConfig>.Create());
                 b.RegisterInstance(Defaults<BB.Ixtalor.IIxtalorSettins>.Create());
@@ -449,6 +502,7 @@ namespace BB.Bingo.Tests
             RegisterNode("user_list", new ContainerNode(game));
             RegisterNode("right_screen", new ContainerNode(game));
             RegisterNode("history_rack", new ContainerNode(game));
+            RegisterNode("card_layout", new ContainerNode(game));
             BackgroundSpriteExt = new SpriteNode(game);
         }
 

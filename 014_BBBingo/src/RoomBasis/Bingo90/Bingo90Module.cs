@@ -1,5 +1,6 @@
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.Bingo90.Bff;
 using BB.Bingo.RoomBasis.Bingo90.Card;
@@ -11,6 +12,7 @@ using BB.Bingo.RoomBasis.Bingo90.PreviewCards.Views;
 using BB.Bingo.RoomBasis.Bingo90.RoundSummary.BingoPlacesState;
 using BB.Bingo.RoomBasis.Bingo90.RoundSummary.CardsState;
 using BB.Bingo.RoomBasis.BingoCards.Common;
+using BB.Bingo.RoomBasis.BingoCards.RoundLayout;
 using BB.Bingo.RoomBasis.BingoCards.RoundSummary;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.Tutorial;
@@ -44,18 +46,28 @@ namespace BB.Bingo.RoomBasis.Bingo90
                 .As<IModuleCollector>()
                 .InstancePerMatchingLifetimeScope("Bingo");
 
+            builder.Register<IModuleControllerFactory, ModuleControllerFactory<Bingo90ModuleController, IBingo90InfoProvider>>();
+            builder.RegisterController<Bingo90ModuleController>();
+
             builder.Register<IBingo90DataConverter, Bingo90DataConverter>();
             builder.Register<IBingo90PathResolver, Bingo90PathResolver>();
             builder.Register<IBingo90ViewsFactory, Bingo90ViewsFactory>();
             builder.Register<IBingo90FlowBuilder, Bingo90FlowBuilder>();
-            builder.Register<IPurchaseBundleViewPool, Bingo90PurchaseBundleViewPool>();
-            builder.Register<ITutorialRackViewFactory, Bingo90TutorialRackViewFactory>();
+            // The 90-ball versions of the cards', rack's and summary's services are taken by priority
+            // (their sets' Bingo90 items), so a regular room keeps its own.
+            builder.RegisterByPriority<IPurchaseBundleViewPool, Bingo90PurchaseBundleViewPool, PurchaseBundleViewPoolPriority>(
+                "PurchaseBundleViewPool", PurchaseBundleViewPoolPriority.Bingo90);
+            builder.RegisterByPriority<ITutorialRackViewFactory, Bingo90TutorialRackViewFactory, TutorialRackFactoryPriority>(
+                nameof(TutorialRackFactoryPriority), TutorialRackFactoryPriority.Bingo90);
 
             builder.Register<IBingo90CardsFactory, Bingo90CardsFactory>();
+            builder.Register<IBingo90Card, Bingo90Card>();
             builder.Register<IBingo90CardCellFactory, Bingo90CardCellFactory>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
-            builder.Register<IBingoCardViewsFactory, Bingo90CardViewFactory>();
-            builder.Register<IBingoCardsStateFactoryRegistrationCommand, Bingo90CardsStateFactoryRegistrationCommand>();
+            builder.RegisterByPriority<IBingoCardViewsFactory, Bingo90CardViewFactory, BingoCardViewFactoryPriority>(
+                "BingoCardViewFactory", BingoCardViewFactoryPriority.Bingo90);
+            builder.RegisterByPriority<IBingoCardsStateFactoryRegistrationCommand, Bingo90CardsStateFactoryRegistrationCommand,
+                BingoCardsSummaryRegistrationPriority>("BingoCardsSummaryPriority", BingoCardsSummaryRegistrationPriority.Bingo90);
 
             builder.RegisterController<Bingo90CardController>();
             builder.RegisterController<Bingo90RoundCardsController>();
@@ -81,11 +93,15 @@ namespace BB.Bingo.RoomBasis.Bingo90
             {
                 builder.RegisterController<Bingo90CardLayoutControllerMobile>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                builder.RegisterByPriority<IBingoCardLayoutControllerFactory, BingoCardLayoutControllerFactory<Bingo90CardLayoutControllerMobile>,
+                    BingoCardLayoutPriority>("BingoCardLayoutPriority", BingoCardLayoutPriority.Bingo90);
             }
             else
             {
                 builder.RegisterController<Bingo90CardLayoutController>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                builder.RegisterByPriority<IBingoCardLayoutControllerFactory, BingoCardLayoutControllerFactory<Bingo90CardLayoutController>,
+                    BingoCardLayoutPriority>("BingoCardLayoutPriority", BingoCardLayoutPriority.Bingo90);
             }
         }
     }

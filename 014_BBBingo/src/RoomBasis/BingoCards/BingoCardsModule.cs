@@ -1,5 +1,6 @@
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomBasis.BingoCards.Card.Bingo;
@@ -43,18 +44,30 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.Register<BingoCardsInfoProvider>().As<IBingoCardsInfoProvider>().As<IModuleCollector>()
                 .InstancePerMatchingLifetimeScope("Bingo");
 
+            // The cards factory builds each card from its view and model.
+            builder.Register<IBingoCard, BingoCard>();
             builder.RegisterController<CardController>();
             builder.RegisterController<CardCellController>();
             builder.RegisterController<CardBingoController>();
 
-            builder.Register<IBingoCardsFactory, BingoCardsFactory>();
+            // The card services the features replace (CommunalSymbol, Bingo90, ...) resolve to the
+            // top priority item of their set, which the module controller registers at Default.
+            builder.RegisterWithResolveByPriority<IBingoCardViewsFactory, BingoCardViewFactoryPriority>("BingoCardViewFactory");
+            builder.RegisterByPriority<IBingoCardViewsFactory, BingoCardViewsFactory, BingoCardViewFactoryPriority>("BingoCardViewFactory",
+                BingoCardViewFactoryPriority.Default);
+            builder.RegisterWithResolveByPriority<IBingoCardsFactory, BingoCardsFactoryPriority>("BingoCardsFactory");
+            builder.RegisterByPriority<IBingoCardsFactory, BingoCardsFactory, BingoCardsFactoryPriority>("BingoCardsFactory",
+                BingoCardsFactoryPriority.Default);
             builder.Register<IBingoCardsDataConverter, BingoCardsDataConverter>();
             builder.Register<IBingoCardsCommunicationService, BingoCardsCommunicationService>();
             builder.Register<ICardCellFactory, CardCellFactory>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<ICardAnimationViewFactory, CardAnimationViewFactory>();
             builder.Register<IBingoCardsPathResolver, BingoCardsPathResolver>();
-            builder.Register<IBingoCardsStateFactoryRegistrationCommand, BingoCardsStateFactoryRegistrationCommand>();
+            builder.RegisterWithResolveByPriority<IBingoCardsStateFactoryRegistrationCommand, BingoCardsSummaryRegistrationPriority>(
+                "BingoCardsSummaryPriority");
+            builder.RegisterByPriority<IBingoCardsStateFactoryRegistrationCommand, BingoCardsStateFactoryRegistrationCommand,
+                BingoCardsSummaryRegistrationPriority>("BingoCardsSummaryPriority", BingoCardsSummaryRegistrationPriority.Default);
 
             // A daub on a cell is decided by every strategy in turn, handed over as one array.
             builder.Register<IDaubStrategy, NormalDaubStrategy>();
@@ -80,7 +93,9 @@ namespace BB.Bingo.RoomBasis.BingoCards
 
             builder.Register<IModApplier, ModApplier>();
             builder.Register<IModApplyStrategy, DefaultModApplyStrategy>();
-            builder.Register<IModApplyStrategyFactory, DefaultModApplyStrategyFactory>();
+            builder.RegisterWithResolveByPriority<IModApplyStrategyFactory, ModApplyStrategyFactoryPriority>("ModApplyStrategyFactory");
+            builder.RegisterByPriority<IModApplyStrategyFactory, DefaultModApplyStrategyFactory, ModApplyStrategyFactoryPriority>(
+                "ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.Default);
             builder.Register<ICellModAnimationsFactory, CellModAnimationsFactory>();
             builder.Register<ICellShowModAnimatorFactory, DefaultCellShowModAnimatorFactory>();
             builder.Register<ICellCollectModAnimationFactory, DefaultCellCollectModAnimationFactory>();
@@ -97,17 +112,20 @@ namespace BB.Bingo.RoomBasis.BingoCards
             builder.RegisterContentView<ICollectionItemPreviewWidgetView, CollectionItemPreviewWidgetView>();
 
             // The layout is chosen once when the module loads; switching layout needs a reload.
+            builder.RegisterWithResolveByPriority<IBingoCardLayoutControllerFactory, BingoCardLayoutPriority>("BingoCardLayoutPriority");
             if (_deviceInfo.IsMobileLayout())
             {
                 builder.RegisterController<CardLayoutControllerMobile>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
-                builder.Register<IBingoCardLayoutControllerFactory, BingoCardLayoutControllerFactory<CardLayoutControllerMobile>>();
+                builder.RegisterByPriority<IBingoCardLayoutControllerFactory, BingoCardLayoutControllerFactory<CardLayoutControllerMobile>,
+                    BingoCardLayoutPriority>("BingoCardLayoutPriority", BingoCardLayoutPriority.Default);
             }
             else
             {
                 builder.RegisterController<CardLayoutController>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
-                builder.Register<IBingoCardLayoutControllerFactory, BingoCardLayoutControllerFactory<CardLayoutController>>();
+                builder.RegisterByPriority<IBingoCardLayoutControllerFactory, BingoCardLayoutControllerFactory<CardLayoutController>,
+                    BingoCardLayoutPriority>("BingoCardLayoutPriority", BingoCardLayoutPriority.Default);
             }
         }
     }

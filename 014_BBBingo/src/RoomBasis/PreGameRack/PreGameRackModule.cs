@@ -1,3 +1,5 @@
+using BB.Bingo.Common.Extentions;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.Bff.Common;
@@ -60,14 +62,20 @@ namespace BB.Bingo.RoomBasis.PreGameRack
             builder.Register<IPurchaseBundlesIndicatorViewFactory, PurchaseBundlesIndicatorViewFactory>();
             builder.Register<IPurchaseBundlesRackModsPresenter, PurchaseBundlesRackModsPresenter>();
             builder.Register<IPurchaseBundlesRackViewsFactory, PurchaseBundlesRackViewsFactory>();
-            builder.Register<IPurchaseBundleViewPool, PurchaseBundleViewPool>();
+            // Bingo90 replaces the bundle views and the tutorial rack by priority; the module controller
+            // registers their Default items.
+            builder.RegisterWithResolveByPriority<IPurchaseBundleViewPool, PurchaseBundleViewPoolPriority>("PurchaseBundleViewPool");
+            builder.RegisterByPriority<IPurchaseBundleViewPool, PurchaseBundleViewPool, PurchaseBundleViewPoolPriority>(
+                "PurchaseBundleViewPool", PurchaseBundleViewPoolPriority.Default);
             builder.Register<IBoostersInfoPagesFactory, BoostersInfoPagesFactory>();
             builder.Register<ICommonInfoPagesFactory, CommonInfoPagesFactory>();
             builder.Register<IPurchaseBundlesInfoPagesFactory, PurchaseBundlesInfoPagesFactory>();
             builder.Register<IInfoRackNavigationComponentFactory, InfoRackNavigationComponentFactory>();
             builder.Register<IInfoRackViewFactory, InfoRackViewFactory>();
             builder.Register<ITutorialRackStepsFactory, TutorialRackStepsFactory>();
-            builder.Register<ITutorialRackViewFactory, TutorialRackViewFactory>();
+            builder.RegisterWithResolveByPriority<ITutorialRackViewFactory, TutorialRackFactoryPriority>(nameof(TutorialRackFactoryPriority));
+            builder.RegisterByPriority<ITutorialRackViewFactory, TutorialRackViewFactory, TutorialRackFactoryPriority>(
+                nameof(TutorialRackFactoryPriority), TutorialRackFactoryPriority.Default);
             builder.Register<ICardsInfoProvider, CardsInfoProvider>();
             builder.Register<IRoomModsPresenter, RoomModsPresenter>();
             builder.Register<IWaitRoundHeaderPresenter, WaitRoundHeaderPresenter>();
