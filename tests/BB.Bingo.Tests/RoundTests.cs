@@ -154,9 +154,11 @@ namespace BB.Bingo.Tests
                     cards = new[] { 7, 8 }.Select(id => new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCardDataModel { cardId = id, squareData = new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCellDataModel[0] }).ToArray(),
                 });
 
-                // The cards take their silent mods on a background thread.
+                // The cards take their silent mods on a background thread, then the layout puts them in the room's cards
+                // placeholder.
+                var placeholder = room.Scope.ResolveKeyed<IBingoRoomLayoutView>("BingoRoomLayout").GetNode<ContainerNode>("card_layout");
                 var started = DateTime.UtcNow;
-                while (built.Count == 0 && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                while ((built.Count == 0 || placeholder.Children.Count == 0) && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
                     await Task.Delay(5);
                 Assert.Empty(room.Errors.Codes);
                 Assert.Equal(BingoUserState.Available, session.Round.UserState);
@@ -165,6 +167,7 @@ namespace BB.Bingo.Tests
                 // The cards are built, each with the room's kind of card view.
                 Assert.Equal(new[] { 7, 8 }, built.Select(c => c.Id));
                 Assert.All(built, c => Assert.Equal(ninetyBall, c.View is BB.Bingo.RoomBasis.Bingo90.Card.Views.IBingo90CardView));
+                Assert.NotEmpty(placeholder.Children);
             }
         }
 
@@ -503,6 +506,7 @@ namespace BB.Bingo.Tests
             RegisterNode("right_screen", new ContainerNode(game));
             RegisterNode("history_rack", new ContainerNode(game));
             RegisterNode("card_layout", new ContainerNode(game));
+            RegisterNode("card_spasing_holder", new ContainerNode(game));
             BackgroundSpriteExt = new SpriteNode(game);
         }
 

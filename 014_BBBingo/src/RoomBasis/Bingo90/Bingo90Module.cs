@@ -15,6 +15,7 @@ using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomBasis.BingoCards.RoundLayout;
 using BB.Bingo.RoomBasis.BingoCards.RoundSummary;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views;
+using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.Tutorial;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Device;
@@ -53,7 +54,7 @@ namespace BB.Bingo.RoomBasis.Bingo90
             builder.Register<IBingo90PathResolver, Bingo90PathResolver>();
             builder.Register<IBingo90ViewsFactory, Bingo90ViewsFactory>();
             builder.Register<IBingo90FlowBuilder, Bingo90FlowBuilder>();
-            // The 90-ball versions of the cards', rack's and summary's services are taken by priority
+            // The 90-ball versions of the cards', preview cards', rack's and summary's services are taken by priority
             // (their sets' Bingo90 items), so a regular room keeps its own.
             builder.RegisterByPriority<IPurchaseBundleViewPool, Bingo90PurchaseBundleViewPool, PurchaseBundleViewPoolPriority>(
                 "PurchaseBundleViewPool", PurchaseBundleViewPoolPriority.Bingo90);
@@ -73,6 +74,8 @@ namespace BB.Bingo.RoomBasis.Bingo90
             builder.RegisterController<Bingo90RoundCardsController>();
             builder.RegisterController<Bingo90PreviewCardsController>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.RegisterByPriority<IPreviewCardControllerFactory, PreviewCardControllerFactory<Bingo90PreviewCardsController>,
+                PreviewCardControllerFactoryPriority>("PreviewCardControllerFactory", PreviewCardControllerFactoryPriority.Bingo90);
 
             builder.Register<IRoundSummaryStatesSetFactory, Bingo90PlacesStateFactory>();
             builder.Register<IRoundSummaryStatesSetFactory, Bingo90CardsStateFactory>();

@@ -7,7 +7,7 @@ namespace BB.Bingo.RoomBasis.Bingo90
 {
     /// <summary>
     /// Runs while a room is a 90-ball room (its modules carry bingo_90): puts the Bingo90 items in
-    /// the priority sets of the card, rack and summary services whose 90-ball versions
+    /// the priority sets of the card, preview card, rack and summary services whose 90-ball versions
     /// Bingo90Module registers, so those resolve to them; a regular room keeps the defaults.
     /// </summary>
     internal class Bingo90ModuleController : ModuleControllerBase
@@ -19,6 +19,7 @@ namespace BB.Bingo.RoomBasis.Bingo90
         private ObservablePriorityItem<BingoCardLayoutPriority> _cardsLayoutPriorityItem;
         private ObservablePriorityItem<PurchaseBundleViewPoolPriority> _purchaseBundlePoolPriorityItem;
         private ObservablePriorityItem<TutorialRackFactoryPriority> _tutorialRackPriorityItem;
+        private ObservablePriorityItem<PreviewCardControllerFactoryPriority> _previewCardFactoryPriorityItem;
 
         public Bingo90ModuleController(IBingoRoomPriorityService bingoRoomPriorityService)
         {
@@ -42,6 +43,8 @@ namespace BB.Bingo.RoomBasis.Bingo90
                 "PurchaseBundleViewPool", PurchaseBundleViewPoolPriority.Bingo90, true);
             _tutorialRackPriorityItem = _bingoRoomPriorityService.RegisterItemFor<TutorialRackFactoryPriority>(
                 nameof(TutorialRackFactoryPriority), TutorialRackFactoryPriority.Bingo90, true);
+            _previewCardFactoryPriorityItem = _bingoRoomPriorityService.RegisterItemFor<PreviewCardControllerFactoryPriority>(
+                "PreviewCardControllerFactory", PreviewCardControllerFactoryPriority.Bingo90, true);
         }
 
         protected override void OnStart()
@@ -59,6 +62,7 @@ namespace BB.Bingo.RoomBasis.Bingo90
             _bingoRoomPriorityService.UnregisterItem(_cardsLayoutPriorityItem);
             _bingoRoomPriorityService.UnregisterItem(_purchaseBundlePoolPriorityItem);
             _bingoRoomPriorityService.UnregisterItem(_tutorialRackPriorityItem);
+            _bingoRoomPriorityService.UnregisterItem(_previewCardFactoryPriorityItem);
         }
     }
 }
