@@ -103,7 +103,8 @@ namespace BB.Bingo.Tests
         /// <summary>
         /// The player's round starts with the cards the server sends for it (GAME_CARDS): the round module takes the
         /// round, the player can play it, and the room's cards module builds the cards with the room's card views:
-        /// the regular (75-ball) card's, or the 90-ball card's in a room whose modules carry bingo_90.
+        /// the regular (75-ball) card's, or the 90-ball card's in a room whose modules carry bingo_90, whose card
+        /// controllers then play the 90-ball card's bingo animations.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -126,6 +127,7 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.Create());
                 b.RegisterInstance(Defaults<EventStream.IEventStream>.Create());
                 b.RegisterInstance(new BB.Assets.ScreenSettings(new DisplayMode(1920, 1080), 1080));
+                b.Register<BB.Flows.Units.ILifecycleUnitInvokeCommand, BB.Flows.Units.LifecycleUnitInvokeCommand>();
             }))
             {
                 var events = room.Scope.Resolve<BingoEventAggregator>();
@@ -147,6 +149,8 @@ namespace BB.Bingo.Tests
                     await module.LoadAsync(CancellationToken.None);
                 }
 
+                // The player buys the round's cards in the pre-game rack (its purchase raises CardsBuying).
+                events.Room.CardsBuying.Raise(2);
                 server.Deliver(MessagesConstants.GameUserGranted, new BingoUserGrantedDataModel { round_purchase_id = "p-1" });
                 server.Deliver(MessagesConstants.GameCards, new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoRoundDataModel
                 {
@@ -168,6 +172,13 @@ namespace BB.Bingo.Tests
                 Assert.Equal(new[] { 7, 8 }, built.Select(c => c.Id));
                 Assert.All(built, c => Assert.Equal(ninetyBall, c.View is BB.Bingo.RoomBasis.Bingo90.Card.Views.IBingo90CardView));
                 Assert.NotEmpty(placeholder.Children);
+
+                // A bad bingo on a card: a 90-ball room's card controllers play the 90-ball card's animation.
+                server.Deliver(MessagesConstants.GameBadBingo, new BingoCallResultDataModel { cardId = 7 });
+                started = DateTime.UtcNow;
+                while (ninetyBall && !resources.Asked.Contains(typeof(BB.Bingo.RoomBasis.Bingo90.Card.Views.IBingo90BadBingoAnimationView)) && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                    await Task.Delay(5);
+                Assert.Equal(ninetyBall, resources.Asked.Contains(typeof(BB.Bingo.RoomBasis.Bingo90.Card.Views.IBingo90BadBingoAnimationView)));
             }
         }
 
@@ -178,10 +189,15 @@ namespace BB.Bingo.Tests
         private sealed class Resources : BB.Features.Resources.ICreateResourceCommand
         {
             private readonly Game _game;
+            public readonly System.Collections.Concurrent.ConcurrentBag<Type> Asked = new System.Collections.Concurrent.ConcurrentBag<Type>();
             public Resources(Game game) => _game = game;
-            private Task<Core.OperationResult<T>> None<T>() => Task.FromResult(new Core.OperationResult<T>((T) (typeof(T).IsInterface
-                ? typeof(Defaults<>).MakeGenericType(typeof(T)).GetMethod("With").Invoke(null, new object[] { new[] { ("Content", (object) new ContainerNode(_game)), ("CardBackgroundHolder", new ContainerNode(_game)) } })
-                : new BB.Features.Resources.Remote.RemoteResourceContentView(new ContainerNode(_game), null))));
+            private Task<Core.OperationResult<T>> None<T>()
+            {
+                Asked.Add(typeof(T));
+                return Task.FromResult(new Core.OperationResult<T>((T) (typeof(T).IsInterface
+                    ? typeof(Defaults<>).MakeGenericType(typeof(T)).GetMethod("With").Invoke(null, new object[] { new[] { ("Content", (object) new ContainerNode(_game)), ("CardBackgroundHolder", new ContainerNode(_game)) } })
+                    : new BB.Features.Resources.Remote.RemoteResourceContentView(new ContainerNode(_game), null))));
+            }
             public Task<Core.OperationResult<T>> ExecuteAsync<T>(BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
             public Task<Core.OperationResult<T>> ExecuteAsync<T>(BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
             public Task<Core.OperationResult<T>> ExecuteAsync<T>(string path, BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();

@@ -53,7 +53,10 @@ namespace BB.Bingo.RoomBasis.Bingo90
             builder.Register<IBingo90DataConverter, Bingo90DataConverter>();
             builder.Register<IBingo90PathResolver, Bingo90PathResolver>();
             builder.Register<IBingo90ViewsFactory, Bingo90ViewsFactory>();
-            builder.Register<IBingo90FlowBuilder, Bingo90FlowBuilder>();
+            // One freeze-flow builder per "Bingo" scope: the round cards, round status and you-can-win board
+            // controllers add their steps to the same flow.
+            builder.Register<IBingo90FlowBuilder, Bingo90FlowBuilder>()
+                .InstancePerMatchingLifetimeScope("Bingo");
             // The 90-ball versions of the cards', preview cards', rack's and summary's services are taken by priority
             // (their sets' Bingo90 items), so a regular room keeps its own.
             builder.RegisterByPriority<IPurchaseBundleViewPool, Bingo90PurchaseBundleViewPool, PurchaseBundleViewPoolPriority>(
