@@ -56,7 +56,10 @@ namespace BB.Bingo.RoomBasis.PreGameRack
 
             builder.Register<IPreGameRackPathResolver, PreGameRackPathResolver>();
             builder.Register<IPreGameRackModsProvider, PreGameRackModsProvider>();
-            builder.Register<IBundlesDiscountProvider, BundlesFreeRoundDiscountProvider>();
+            // Taken by priority (BffModule resolves the "BundlesDiscountProvider" set) while the rack's mods make
+            // the free-round item available.
+            builder.RegisterByPriority<IBundlesDiscountProvider, BundlesFreeRoundDiscountProvider, BundlesDiscountProviderPriority>(
+                "BundlesDiscountProvider", BundlesDiscountProviderPriority.FreeRound);
             builder.Register<IModeDiscountProvider, ModeDiscountDefaultProvider>();
             builder.Register<IPurchaseBundlesInfoAnalytics, PurchaseBundlesInfoAnalytics>();
             builder.Register<IPurchaseBundlesIndicatorViewFactory, PurchaseBundlesIndicatorViewFactory>();
