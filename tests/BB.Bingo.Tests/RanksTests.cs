@@ -30,11 +30,16 @@ namespace BB.Bingo.Tests
 {
     public class RanksTests
     {
+        /// <summary>
+        /// The round's winners take the board's top places; one ranked below them leads the rank list, here the
+        /// collapsed one (the room's ranks data asks for it), which shows it with an item view from the board's pool.
+        /// </summary>
         [Fact]
-        public async Task The_round_winners_the_server_sends_take_the_top_places_of_the_rank_board()
+        public async Task The_round_winners_the_server_sends_take_the_top_places_and_lead_the_rank_list()
         {
             var server = new RoomServer();
             var board = new RankBoard();
+            var list = new RankList();
             var game = new BB.Features.Communication.GameSession
             {
                 UserProfile = new BB.Features.User.Models.UserProfileModel { UserId = "7" },
@@ -47,12 +52,12 @@ namespace BB.Bingo.Tests
                 , ("City", new CityModel { Id = 1, Name = "Test City" }));
             using (var room = new BingoScope(server, b =>
             {
-                // The ranks and the round summary (whose rank state RanksModule adds) as BingoModules composes them.
+                // The ranks and the round summary (whose rank state RanksModule adds) as BingoModules composes them, on a desktop.
                 new RoundSummaryModule().Load(b);
-                new RanksModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                new RanksModule(Defaults<IDeviceInfo>.With(("ScreenLayoutType", ScreenLayoutType.Desktop))).Load(b);
                 b.RegisterInstance(game);
                 b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => city, game));
-                b.RegisterInstance<IUiFactory>(new RankViews(board));
+                b.RegisterInstance<IUiFactory>(new RankViews(board, list));
                 b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.Create());
                 b.RegisterInstance(Defaults<BB.Features.AchievementBadges.IAchievementBadgeProvider>.Create());
                 b.RegisterInstance(Defaults<BB.Features.AchievementBadges.IAchievementBadgePathResolver>.Create());
@@ -63,9 +68,14 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<IShowPopupCommand>.Create());
                 b.RegisterInstance(new ViewContextFactory((view, tag) => Defaults<IViewContext>.Create()));
                 b.RegisterInstance<Core.Threading.IThreadEnvironment>(BB.Environment.ThreadEnvironment.CreateFromCurrentContext());
+                // The ranks API the desktop board's tabs tell the list's state to: no request is answered here.
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Ranks.Common.Communication.Api.IRanksApi>.Create());
+                b.RegisterInstance(Defaults<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>.Create());
             }))
             {
-                board.Game = room.Game;
+                board.Game = list.Game = room.Game;
+                ((BB.Bingo.Room.Modules.Common.IModuleCollector)room.Scope.Resolve<BB.Bingo.RoomBasis.Ranks.Common.IRanksInfoProvider>())
+                    .Collect(new BB.Features.Communication.Authentication.Dto.CityModuleDto { ranks = new BB.Features.Communication.Authentication.Dto.RanksDto { isRankListCollapsed = true } });
                 await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
 
                 // The room's module lifecycle opens the ranks module by its id, as it does for every module.
@@ -76,13 +86,19 @@ namespace BB.Bingo.Tests
                 await module.LoadAsync(CancellationToken.None);
                 Assert.Equal(3, board.TopPlaceItems.Count);
 
-                // The round's winners as the server's room update lists them: players 12 (first) and 7, the player (third).
+                // The round's winners as the server's room update lists them: players 12 (first), 7, the player (third), and 15 (fourth).
                 server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel
                 {
-                    GAME_WINNER_LIST = new[] { new BingoWinnerUserDataModel { user_data_id = 12, user_data_rank = 1 }, new BingoWinnerUserDataModel { user_data_id = 7, user_data_rank = 3 } }
+                    GAME_WINNER_LIST = new[] { new BingoWinnerUserDataModel { user_data_id = 12, user_data_rank = 1 }, new BingoWinnerUserDataModel { user_data_id = 7, user_data_rank = 3 },
+                        new BingoWinnerUserDataModel { user_data_id = 15, user_data_rank = 4 } }
                 });
 
                 Assert.Equal(new[] { (12, 1, 300), (7, 3, 100) }, board.Filled.Select(u => (u.Id, u.Rank, u.Coins)));
+                // The board's tabs fill its item view pool on starting, then open the list.
+                var started = DateTime.UtcNow;
+                while (list.Shown.Count == 0 && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                    await Task.Delay(5);
+                Assert.Single(list.Shown);
                 // The room closes its controllers before its layout goes.
                 root.Dispose();
             }
@@ -129,13 +145,33 @@ namespace BB.Bingo.Tests
             public T RemoveOwnership<T>(T obj) where T : IDisposable => obj;
         }
 
-        /// <summary>The game's view factory with the room's rank board; any other view is a blank stand-in.</summary>
+        /// <summary>The collapsed rank list as the room shows it: it keeps the item views it is given.</summary>
+        private sealed class RankList : BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList.Views.IRankCollapsedView
+        {
+            public Game Game;
+            public readonly List<AbstractNode> Shown = new List<AbstractNode>();
+            private ContainerNode _content;
+            public ContainerNode Content => _content ?? (_content = new ContainerNode(Game));
+            public void ClearList() => Shown.Clear();
+            public void FillCollapsedList(AbstractNode node) => Shown.Add(node);
+            public Task PlayWinUserAnimationAsync(AbstractNode node) => Task.CompletedTask;
+            public void SetTimeScale(float timeScale) { }
+            public bool IsDisposed => false;
+            public void Dispose() { }
+            public T AddOwnership<T>(T obj) where T : IDisposable => obj;
+            public T RemoveOwnership<T>(T obj) where T : IDisposable => obj;
+        }
+
+        /// <summary>The game's view factory with the room's rank board and list; any other view is a blank stand-in.</summary>
         private sealed class RankViews : IUiFactory
         {
             private readonly RankBoard _board;
-            public RankViews(RankBoard board) => _board = board;
+            private readonly RankList _list;
+            public RankViews(RankBoard board, RankList list) { _board = board; _list = list; }
             public TView Create<TView>(bool initialize = true) where TView : IContentView
-                => typeof(TView) == typeof(IRankView) ? (TView)(object)_board : Defaults<IUiFactory>.Create().Create<TView>(initialize);
+                => typeof(TView) == typeof(IRankView) ? (TView)(object)_board
+                    : typeof(TView) == typeof(BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList.Views.IRankCollapsedView) ? (TView)(object)_list
+                    : Defaults<IUiFactory>.Create().Create<TView>(initialize);
             public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }

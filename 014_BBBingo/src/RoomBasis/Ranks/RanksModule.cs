@@ -53,7 +53,9 @@ namespace BB.Bingo.RoomBasis.Ranks
             builder.Register<IRanksApi, RanksApi>();
             builder.Register<IRanksCommunicationService, RanksCommunicationService>();
             builder.Register<IRankItemDependenciesProvider, RankItemDependenciesProvider>();
-            builder.Register<IRankItemViewProvider, RankItemViewProvider>();
+            // One item view provider per "Bingo" scope: the tabs controller fills its pool on starting, and the
+            // collapsed and expanded list controllers take their item views from it.
+            builder.Register<IRankItemViewProvider, RankItemViewProvider>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IRankItemViewsPool, RankItemViewsPool>();
             builder.Register<ITopLayoutPresenter, TopLayoutPresenter>();
             builder.Register<ITopLayoutRemovableItemsStrategy, TopLayoutRemovableItemsStrategy>();
