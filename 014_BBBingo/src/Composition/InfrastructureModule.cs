@@ -35,8 +35,8 @@ namespace BB.Bingo.Composition
             builder.Register<IBingoDataObservableRepository, BingoDataObservableRepository>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IBingoRoomPriorityService, BingoRoomPriorityService>().InstancePerMatchingLifetimeScope("Bingo");
 
-            // TreasureChestsModule decorates the cell mods' view factory.
-            builder.Register<ICellModsViewFactory, CellModsViewFactory>();
+            // TreasureChestsModule decorates the cell mods' view factory (RegisterDecorator), so it is registered for decorating.
+            builder.RegisterForDecorating<ICellModsViewFactory, CellModsViewFactory>();
             builder.Register<IModsSummaryViewFactory, ModsSummaryViewFactory>();
 
             builder.Register<IModCellPathFinder, ModCellPathFinder>();
