@@ -177,6 +177,20 @@ namespace BB.Bingo.Tests
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
         }
 
+        /// <summary>
+        /// On a mobile layout the room's pre-round badges take their place in the rank board's top layout, and the
+        /// Thanksgiving modes widget asks for the over-room placement by its name (ThanksgivingModule).
+        /// </summary>
+        [Fact]
+        public void A_mobile_rooms_badges_go_to_the_rank_boards_top_layout_and_the_over_room_placement_is_named()
+        {
+            using (var room = new BingoScope(new RoomServer(), b => new RanksModule(Defaults<IDeviceInfo>.With(("ScreenLayoutType", ScreenLayoutType.Mobile))).Load(b)))
+            {
+                Assert.IsType<TopRankAddingItemStrategy>(room.Scope.Resolve<ITopRankAddingItemStrategy>());
+                Assert.IsType<OverRoomTopRankAddingItemStrategy>(room.Scope.ResolveKeyed<ITopRankAddingItemStrategy>("OverRoomTopRankAddingItemStrategy"));
+            }
+        }
+
         [Fact]
         public void The_round_ends_rank_rewards_the_server_sends_are_claimed_for_the_round_summary()
         {

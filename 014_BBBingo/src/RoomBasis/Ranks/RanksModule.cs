@@ -84,8 +84,13 @@ namespace BB.Bingo.RoomBasis.Ranks
                 builder.Register<IRankItemViewFactory, RankItemViewFactoryMobile>();
                 builder.Register<ITopRankPanelSortingStrategy, SortingStrategyMobile>();
                 builder.Register<IWinnerStrategy, WinnerStrategyMobile>();
-                builder.Register<ITopRankAddingItemStrategy, OverRoomTopRankAddingItemStrategy>()
+                // The room's badges take their place in the rank board's top layout; the Thanksgiving modes widget asks
+                // for the over-room placement by its name (ThanksgivingModule).
+                builder.Register<ITopRankAddingItemStrategy, TopRankAddingItemStrategy>()
                     .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                builder.Register<ITopRankAddingItemStrategy, OverRoomTopRankAddingItemStrategy>()
+                    .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout")
+                    .Keyed("OverRoomTopRankAddingItemStrategy");
                 // The leader board creates its tabs controller as RankTabsControllerBase.
                 builder.RegisterController<RankTabsMobileController>().As<RankTabsControllerBase>();
             }
