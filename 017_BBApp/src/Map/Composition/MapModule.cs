@@ -122,6 +122,9 @@ namespace BB.App.Map.Composition
 			container.Register<IInGameNotificationsManager, InGameNotificationsManager>()
 				.Keyed(LobbyNotificationsManager)
 				.ExternallyOwned();
+			// The lobby's banners take that manager (and dispose it with the lobby), not the player's shared one.
+			container.RegisterController<LobbyNotificationsController>()
+				.WithResolveNamedParameter(typeof(IInGameNotificationsManager), LobbyNotificationsManager);
 			
 			container.RegisterForDecorating<IMapScrollSettings, DefaultMapScrollSettings>();
 			
