@@ -36,7 +36,8 @@ namespace BB.Bingo.RoomModules.RoundEvents
                    .InstancePerMatchingLifetimeScope("Bingo");
 
             // All event badge controllers take the badge view factory named
-            // "BingoBadgeViewFactory".
+            // "BingoBadgeViewFactory": the room's, which gives the Bff badges while the Bff module is active.
+            builder.Register<IBadgeViewFactory, EventsBadge.Common.RoomBadgeViewFactory>().Keyed("BingoBadgeViewFactory");
             builder.RegisterController<RoundEventsBadgeController>()
                    .WithResolveNamedParameter(typeof(IBadgeViewFactory), "BingoBadgeViewFactory");
             builder.RegisterController<FeatureEventsBadgeController>()

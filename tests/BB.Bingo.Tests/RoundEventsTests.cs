@@ -1,0 +1,57 @@
+using BB.Assets;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.RoomModules.RoundEvents.EventsBadge;
+using BB.Bingo.RoomModules.RoundEvents.EventsBadge.Common.Views;
+using BB.Controllers;
+using Ioc;
+using Monosyne.Scene.V3;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class RoundEventsTests
+    {
+        /// <summary>
+        /// The room's event badges take the room's badge view factory ("BingoBadgeViewFactory"): while the bff
+        /// module is active, the free round badge the room shows is the bff one.
+        /// </summary>
+        [Fact]
+        public void With_the_bff_module_active_the_rooms_free_round_badge_is_the_bff_badge()
+        {
+            var game = new TestGame();
+            var bffBadge = Defaults<IBffFreeRoundBadgeView>.With(("Content", new ContainerNode(game)));
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                // The game's badges and the round events module in BingoModules' order.
+                new BB.Features.Badges.Composition.BadgesModule().Load(b);
+                new BB.Bingo.RoomModules.RoundEvents.RoundEventsModule().Load(b);
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.With(("IsActive", true)));
+                b.RegisterInstance<IUiFactory>(new BffBadgeViews(bffBadge));
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardDescriptionTextCreator>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.StyleUi.IStyleUiViewFactory>.Create());
+                b.Register<BB.Features.CityFreeRounds.FreeRoundRewardFacade>();
+                b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
+                    new RoomModel { CityId = 1 }, c.Resolve<System.Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>()));
+            }))
+            {
+                var badge = room.Scope.Resolve<IControllerFactory>().CreateEx<FreeRoundBadgeController>().WithCanvas(room.Canvas).Build();
+                badge.Start();
+
+                Assert.Contains(bffBadge.Content, room.Canvas.Children);
+            }
+        }
+
+        /// <summary>The game's view factory (the badges' scenes are not part of the game's code): it has the bff free round badge.</summary>
+        private sealed class BffBadgeViews : IUiFactory
+        {
+            private readonly IBffFreeRoundBadgeView _badge;
+            public BffBadgeViews(IBffFreeRoundBadgeView badge) => _badge = badge;
+            public TView Create<TView>(bool initialize = true) where TView : IContentView
+                => typeof(TView) == typeof(IBffFreeRoundBadgeView) ? (TView)_badge : Defaults<IUiFactory>.Create().Create<TView>(initialize);
+            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
+            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+        }
+    }
+}
