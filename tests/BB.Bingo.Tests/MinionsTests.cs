@@ -8,9 +8,15 @@ using BB.Bingo.Room.Common.Communication.Models;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.Room.Modules.Common.Models;
+using BB.Bingo.Common.Nodes;
+using BB.Bingo.Room.Common.PriorityService;
+using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
+using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomModules.Minions;
 using BB.Bingo.RoomModules.Minions.Common;
+using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card;
 using BB.Commands;
 using BB.Controllers;
 using BB.Device;
@@ -44,6 +50,13 @@ namespace BB.Bingo.Tests
                 var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
                     root, new ModuleLifecycleController.Parameters(new ModuleModel(minions.Id, minions.Type)), null, null, room.Canvas);
                 await module.LoadAsync(CancellationToken.None);
+
+                // The room's cards take the minions card view and mod strategy over the regular ones (their Default items).
+                var priorities = room.Scope.Resolve<IBingoRoomPriorityService>();
+                priorities.RegisterItemFor("BingoCardViewFactory", BingoCardViewFactoryPriority.Default);
+                priorities.RegisterItemFor("ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.Default);
+                Assert.IsType<MinionsCardViewFactory>(room.Scope.Resolve<IBingoCardViewsFactory>());
+                Assert.IsAssignableFrom<IMinionsModApplyStrategy>(room.Scope.Resolve<IModApplyStrategyFactory>().Create(new ReferenceRenderNode(room.Game)));
 
                 var errors = new List<BingoGameException>();
                 events.Room.RoomError.Subscribe(errors.Add);

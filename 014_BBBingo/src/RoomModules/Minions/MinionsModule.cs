@@ -4,6 +4,8 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
+using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Minions.Common;
@@ -62,6 +64,12 @@ namespace BB.Bingo.RoomModules.Minions
             // a matching priority item when the round's notifications are on.
             builder.RegisterByPriority<IPreviewCardControllerFactory, PreviewCardControllerFactory<MinionsPreviewCardsController>, PreviewCardControllerFactoryPriority>(
                 "PreviewCardControllerFactory", PreviewCardControllerFactoryPriority.Minions);
+            // The minions card view and mod strategy, put on top by MinionsModuleController's items.
+            builder.RegisterByPriority<IBingoCardViewsFactory, MinionsCardViewFactory, BingoCardViewFactoryPriority>(
+                "BingoCardViewFactory", BingoCardViewFactoryPriority.Minions);
+            builder.RegisterByPriority<IModApplyStrategyFactory, MinionsModApplyStrategyFactory, ModApplyStrategyFactoryPriority>(
+                "ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.Minions);
+            builder.Register<IMinionsModApplyStrategy, MinionsModApplyStrategy>();
             builder.RegisterController<MinionsPreviewCardsController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IMinionsCreatureView, MinionsCreatureView>().ExternallyOwned();
             builder.Register<IMinionsDaubEffectView, MinionsDaubEffectView>().ExternallyOwned();

@@ -36,6 +36,8 @@ namespace BB.Bingo.RoomModules.Minions
         private MinionsRoundController _roundController;
         private MinionsNotificationController _notificationController;
         private ObservablePriorityItem<PreviewCardControllerFactoryPriority> _previewCardFactoryPriorityItem;
+        private ObservablePriorityItem<BingoCardViewFactoryPriority> _cardViewFactoryPriorityItem;
+        private ObservablePriorityItem<ModApplyStrategyFactoryPriority> _modApplyStrategyFactoryPriorityItem;
 
         public MinionsModuleController(
             ICreateControllerCommand createControllerCommand,
@@ -62,6 +64,8 @@ namespace BB.Bingo.RoomModules.Minions
 
         protected override void OnInitialize()
         {
+            _cardViewFactoryPriorityItem = _priorityService.RegisterItemFor("BingoCardViewFactory", BingoCardViewFactoryPriority.Minions);
+            _modApplyStrategyFactoryPriorityItem = _priorityService.RegisterItemFor("ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.Minions);
             // The minions preview cards carry the notification views the round controller casts to.
             if (IsNotificationActive)
             {
@@ -101,6 +105,8 @@ namespace BB.Bingo.RoomModules.Minions
 
         protected override void OnDispose()
         {
+            _priorityService.UnregisterItem(_cardViewFactoryPriorityItem);
+            _priorityService.UnregisterItem(_modApplyStrategyFactoryPriorityItem);
             if (_previewCardFactoryPriorityItem != null)
                 _priorityService.UnregisterItem(_previewCardFactoryPriorityItem);
         }
