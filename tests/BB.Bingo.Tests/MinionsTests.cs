@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Common.Exception;
@@ -12,15 +13,19 @@ using BB.Bingo.Common.Nodes;
 using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.BingoCards.Card.Daub.Strategies;
+using BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
 using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomModules.Minions;
 using BB.Bingo.RoomModules.Minions.Common;
+using BB.Bingo.RoomModules.Minions.RoundFeatureBar;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card;
 using BB.Commands;
 using BB.Controllers;
 using BB.Device;
 using BB.Features.Communication.Authentication.Dto;
+using BB.Features.PowerUps.Models;
 using Ioc;
 using Xunit;
 
@@ -57,6 +62,11 @@ namespace BB.Bingo.Tests
                 priorities.RegisterItemFor("ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.Default);
                 Assert.IsType<MinionsCardViewFactory>(room.Scope.Resolve<IBingoCardViewsFactory>());
                 Assert.IsAssignableFrom<IMinionsModApplyStrategy>(room.Scope.Resolve<IModApplyStrategyFactory>().Create(new ReferenceRenderNode(room.Game)));
+
+                // A press in the minions room goes through the minions daub rules, and its cells take the minions dauber.
+                Assert.IsType<MinionsDaubStrategy>(room.Scope.Resolve<IDaubStrategy[]>().OrderByDescending(s => s.Priority)
+                    .First(s => s.IsStrategyApplicable(null, CellPressInitiator.NONE, PowerUpType.NONE)));
+                Assert.Contains(room.Scope.Resolve<IDaubApplierStrategy[]>(), s => s is MinionsDaubApplierStrategy);
 
                 var errors = new List<BingoGameException>();
                 events.Room.RoomError.Subscribe(errors.Add);

@@ -4,6 +4,8 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.BingoCards.Card.Daub.Strategies;
+using BB.Bingo.RoomBasis.BingoCards.Card.DaubApplier;
 using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
 using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget;
@@ -19,6 +21,8 @@ using BB.Bingo.RoomModules.Minions.RoundSummary;
 using BB.Bingo.RoomModules.Minions.RoundSummary.Views;
 using BB.Device;
 using BB.Features.Composition.Infra;
+using BB.Features.Infra;
+using BB.Features.Inventory.CustomDaubers.Views;
 using Ioc;
 
 namespace BB.Bingo.RoomModules.Minions
@@ -70,6 +74,12 @@ namespace BB.Bingo.RoomModules.Minions
             builder.RegisterByPriority<IModApplyStrategyFactory, MinionsModApplyStrategyFactory, ModApplyStrategyFactoryPriority>(
                 "ModApplyStrategyFactory", ModApplyStrategyFactoryPriority.Minions);
             builder.Register<IMinionsModApplyStrategy, MinionsModApplyStrategy>();
+            // The minions daub rules and dauber join the cards' strategy lists (their priorities order them); the
+            // dauber is the minions bundle's one, keyed so the inventory's dauber provider stays the player's.
+            builder.Register<IDaubStrategy, MinionsDaubStrategy>();
+            builder.Register<IDaubApplierStrategy, MinionsDaubApplierStrategy>()
+                .WithResolveNamedParameter(typeof(IViewProvider<ICustomDauberView>), "MinionsDauberViewProvider");
+            builder.Register<IViewProvider<ICustomDauberView>, MinionsDauberViewProvider>().Keyed("MinionsDauberViewProvider");
             builder.RegisterController<MinionsPreviewCardsController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IMinionsCreatureView, MinionsCreatureView>().ExternallyOwned();
             builder.Register<IMinionsDaubEffectView, MinionsDaubEffectView>().ExternallyOwned();
