@@ -2,6 +2,7 @@ using BB.Bingo.Common.Composition;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.BingoCards.Card.Daub.Strategies;
 using BB.Bingo.RoomModules.DaubByColor.Common;
 using BB.Bingo.RoomModules.DaubByColor.Common.Communication.Services;
 using BB.Bingo.RoomModules.DaubByColor.RoundFeatureBar;
@@ -33,6 +34,7 @@ namespace BB.Bingo.RoomModules.DaubByColor
             builder.Register<DaubByColorEventAggregator>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IDaubByColorViewsFactory, DaubByColorViewsFactory>();
             builder.RegisterController<DaubByColorCardBarController>();
+            builder.Register<IDaubStrategy, DaubByColorDaubStrategy>();
             builder.Register<DaubByColorPathResolver>().As<IModIdlePathResolver>().As<IModSoundPathResolver>().As<IDaubByColorPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.RegisterController<DaubByColorRoundSideBarController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IDaubByColorCrazyEffectPartView, DaubByColorCrazyEffectPartView>().ExternallyOwned();
