@@ -33,6 +33,7 @@ namespace BB.Bingo.RoomModules.DaubByColor
             builder.Register<IDaubByColorCommunicationService, DaubByColorCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<DaubByColorEventAggregator>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IDaubByColorViewsFactory, DaubByColorViewsFactory>();
+            builder.Register<IDaubByColorAnimator, DaubByColorAnimator>();
             builder.RegisterController<DaubByColorCardBarController>();
             builder.Register<IDaubStrategy, DaubByColorDaubStrategy>();
             builder.Register<DaubByColorPathResolver>().As<IModIdlePathResolver>().As<IModSoundPathResolver>().As<IDaubByColorPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
