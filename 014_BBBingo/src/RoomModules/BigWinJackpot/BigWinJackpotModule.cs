@@ -3,6 +3,7 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.BigWinJackpot;
+using BB.Bingo.RoomModules.BigWinJackpot.Analytics;
 using BB.Bingo.RoomModules.BigWinJackpot.Badge;
 using BB.Bingo.RoomModules.BigWinJackpot.Common;
 using BB.Bingo.RoomModules.BigWinJackpot.Common.Communication.Services;
@@ -37,6 +38,7 @@ namespace BB.Bingo.RoomModules.BigWinJackpot
             builder.Register<IBigWinJackpotCommunicationService, BigWinJackpotCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
             builder.RegisterController<BigWinJackpotBadgeController>();
             builder.Register<IBigWinJackpotIndicatorAnimator, BigWinJackpotIndicatorAnimator>();
+            builder.Register<IBigWinJackpotAnalytics, BigWinJackpotAnalytics>();
             builder.RegisterController<BigWinJackpotIndicatorController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.Register<IBigWinJackpotIndicatorView, BigWinJackpotIndicatorView>().ExternallyOwned();
             builder.Register<IBigWinJackpotInfoTooltip, BigWinJackpotInfoTooltip>();
