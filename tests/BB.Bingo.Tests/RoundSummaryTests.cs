@@ -54,8 +54,19 @@ namespace BB.Bingo.Tests
                 Assert.Equal(new[] { "started", "completed", "started", "completed" }, summary);
             });
 
+        [Fact]
+        public Task The_round_summary_shows_the_cards_and_flies_their_coins_to_the_summarys_counter() =>
+            // The round's coins are the cards' reward: the cards' summary state flies them to the coins counter.
+            PlayRoundsAsync(1, (room, summary, ranksView) =>
+            {
+                Assert.Empty(room.Errors.Codes);
+                Assert.Equal(new[] { "started", "completed" }, summary);
+                // The coins flew to the counter, which counts up toward them (the screen closes while it runs on).
+                Assert.InRange(long.Parse(BB.MonosyneExt.NodeExtensions.GetText(ranksView.Counter)), 1, 150);
+            }, coins: 150);
+
         /// <summary>The room with the round summary, where the player plays the given rounds, each ended by the server's round result.</summary>
-        private static async Task PlayRoundsAsync(int rounds, Action<BingoScope, List<string>, RanksStateView> check)
+        private static async Task PlayRoundsAsync(int rounds, Action<BingoScope, List<string>, RanksStateView> check, long coins = 0)
         {
             var server = new RoomServer();
             var ranksView = new RanksStateView();
@@ -74,6 +85,7 @@ namespace BB.Bingo.Tests
             rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Rank, Amount = 9 });
             rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Rank, Amount = 5 });
             rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.BingoXp, Amount = 40 });
+            if (coins > 0) rewards.Add(new RewardModel { Event = RewardEvent.Round, Type = RewardType.Coins, Amount = coins });
             using (var room = new BingoScope(server, b =>
             {
                 // The round summary and the ranks (whose state the summary plays) as BingoModules composes them.
@@ -136,6 +148,10 @@ namespace BB.Bingo.Tests
                 // The city's modules as the server sends them with the room: the summary's options are collected.
                 var modules = room.Scope.Resolve<IModulesCollector>().Collect(new BB.Features.Communication.Authentication.Dto.CityModuleDto()).Select(m => m.Id).ToArray();
                 Assert.Contains("round_summary_options", modules);
+                // The cards module's summary state, as the cards module puts it up at its start, before the summary module is opened (the summary's state machine takes the state factories when it is made).
+                room.Scope.Resolve<BB.Bingo.Room.Common.PriorityService.IBingoRoomPriorityService>().RegisterItemFor(
+                    "BingoCardsSummaryPriority", BB.Bingo.Room.Common.PriorityService.PrioritySets.BingoCardsSummaryRegistrationPriority.Default);
+                room.Scope.Resolve<BB.Bingo.RoomBasis.BingoCards.RoundSummary.IBingoCardsStateFactoryRegistrationCommand>().Execute();
                 await create.CreateAndAddController<ModuleBehaviorController, ModuleBehaviorController.Parameters>(
                     root, new ModuleBehaviorController.Parameters("round_summary_options"), null, viewContext, room.Canvas).LoadAsync(CancellationToken.None);
                 // The end-round flow's next-tier step, as the round module puts it up at its start.
@@ -169,6 +185,8 @@ namespace BB.Bingo.Tests
             public long[] Shown;
             /// <summary>The summary screen the ranks are shown on.</summary>
             public ControlNode Screen;
+            /// <summary>The summary screen's reward counter.</summary>
+            public BitmapTextNode Counter;
             public ContainerNode Content { get; set; }
             public event Action CollectButtonClicked = () => { };
             public event Action ShareButtonClicked = () => { };
@@ -187,7 +205,7 @@ namespace BB.Bingo.Tests
             public T RemoveOwnership<T>(T obj) where T : IDisposable => obj;
         }
 
-        /// <summary>The game's view factory with the summary screen (a blank control) and its ranks state; any other view is a blank stand-in.</summary>
+        /// <summary>The game's view factory with the summary screen (a blank control with one reward counter) and its ranks state; any other view is a blank stand-in on a blank node.</summary>
         private sealed class SummaryViews : IUiFactory
         {
             private readonly Game _game;
@@ -203,8 +221,12 @@ namespace BB.Bingo.Tests
             public TView Create<TView>(bool initialize = true) where TView : IContentView
             {
                 if (typeof(TView) == typeof(IBingoRanksStateView)) return (TView)(object)_ranks;
-                if (typeof(TView) == typeof(IRoundSummaryView)) return (TView)(object)Defaults<IRoundSummaryView>.With(("Content", _ranks.Screen = new ControlNode(_game)));
-                return Defaults<IUiFactory>.Create().Create<TView>(initialize);
+                if (typeof(TView) == typeof(IRoundSummaryView)) return (TView)(object)Defaults<IRoundSummaryView>.With(("Content", _ranks.Screen = new ControlNode(_game)),
+                    ("CurrentStateView", Defaults<BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views.IRoundSummaryStateView>.With(("Content", new ContainerNode(_game)))), ("AnnounceRewardAnimationObject", new ControlNode(_game)),
+                    ("GetComponent", Defaults<BB.Features.RoundResults.View.Components.IRewardRoundResultViewComponent>.With(("RewardTextNode", _ranks.Counter = new BitmapTextNode(_game)))));
+                // Any other view: a blank stand-in on a blank node (the reward views the summary flies).
+                return (TView)typeof(Defaults<>).MakeGenericType(typeof(TView)).GetMethod("With")
+                    .Invoke(null, new object[] { new[] { ("Content", (object)new ControlNode(_game)), ("Placeholder", new ControlNode(_game)) } });
             }
             public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }

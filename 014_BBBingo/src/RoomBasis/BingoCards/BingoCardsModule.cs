@@ -68,6 +68,8 @@ namespace BB.Bingo.RoomBasis.BingoCards
                 "BingoCardsSummaryPriority");
             builder.RegisterByPriority<IBingoCardsStateFactoryRegistrationCommand, BingoCardsStateFactoryRegistrationCommand,
                 BingoCardsSummaryRegistrationPriority>("BingoCardsSummaryPriority", BingoCardsSummaryRegistrationPriority.Default);
+            // The cards' summary states (this one's and Bingo90's) fly their rewards through it.
+            builder.Register<IBingoCardsAnimator, BingoCardsAnimator>();
 
             // A daub on a cell is decided by every strategy in turn, handed over as one array.
             builder.Register<IDaubStrategy, NormalDaubStrategy>();
