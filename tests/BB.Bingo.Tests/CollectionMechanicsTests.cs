@@ -107,8 +107,8 @@ namespace BB.Bingo.Tests
             }
         }
 
-        /// <summary>The collections' scenes (not part of the game's code): each view asked for is the one of its type the test built.</summary>
-        private sealed class Scenes : ICreateResourceCommand
+        /// <summary>A room module's scenes (not part of the game's code): each view asked for is the one of its type the test built.</summary>
+        internal sealed class Scenes : ICreateResourceCommand
         {
             public readonly List<IContentView> Views = new List<IContentView>();
 

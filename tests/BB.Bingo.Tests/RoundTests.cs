@@ -523,6 +523,7 @@ namespace BB.Bingo.Tests
             RegisterNode("history_rack", new ContainerNode(game));
             RegisterNode("card_layout", new ContainerNode(game));
             RegisterNode("card_spasing_holder", new ContainerNode(game));
+            RegisterNode("purchse_bundles_base_view", new ContainerNode(game));
             BackgroundSpriteExt = new SpriteNode(game);
         }
 

@@ -5,6 +5,7 @@ using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomModules.BigWinJackpot;
 using BB.Bingo.RoomModules.BigWinJackpot.Analytics;
 using BB.Bingo.RoomModules.BigWinJackpot.Badge;
+using BB.Bingo.RoomModules.BigWinJackpot.Badge.Views;
 using BB.Bingo.RoomModules.BigWinJackpot.Common;
 using BB.Bingo.RoomModules.BigWinJackpot.Common.Communication.Services;
 using BB.Bingo.RoomModules.BigWinJackpot.Indicator;
@@ -36,7 +37,9 @@ namespace BB.Bingo.RoomModules.BigWinJackpot
             builder.Register<BigWinJackpotPathResolver>().As<IBigWinJackpotPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<IBigWinJackpotViewsFactory, BigWinJackpotViewsFactory>();
             builder.Register<IBigWinJackpotCommunicationService, BigWinJackpotCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
-            builder.RegisterController<BigWinJackpotBadgeController>();
+            builder.RegisterController<BigWinJackpotBadgeController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.Register<IBigWinJackpotUnderCardsBadgeOverlayView, BigWinJackpotUnderCardsBadgeOverlayView>().ExternallyOwned();
+            builder.Register<IBigWinJackpotOverCardsBadgeOverlayView, BigWinJackpotOverCardsBadgeOverlayView>().ExternallyOwned();
             builder.Register<IBigWinJackpotIndicatorAnimator, BigWinJackpotIndicatorAnimator>();
             builder.Register<IBigWinJackpotAnalytics, BigWinJackpotAnalytics>();
             builder.RegisterController<BigWinJackpotIndicatorController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
