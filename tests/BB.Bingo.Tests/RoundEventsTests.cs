@@ -42,13 +42,32 @@ namespace BB.Bingo.Tests
             }
         }
 
+        /// <summary>The feature events badge, which the room's badges controller creates for a room feature event, takes the module's events info views factory (with the bff module inactive, the empty events info view).</summary>
+        [Fact]
+        public void The_feature_events_badge_can_be_created()
+        {
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new BB.Features.Badges.Composition.BadgesModule().Load(b);
+                new BB.Bingo.RoomModules.RoundEvents.RoundEventsModule().Load(b);
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.Create());
+                b.RegisterInstance<IUiFactory>(new BffBadgeViews(Defaults<BB.Features.Badges.Views.IRoomEventBadgeView>.With(("Content", new ContainerNode(new TestGame())))));
+                b.RegisterInstance(Defaults<BB.Bingo.Common.Session.IBingoSession>.With(("City", new BB.Features.City.Models.CityModel { Id = 1 })));
+                b.RegisterInstance<System.Func<int, BB.Features.CityEvents.ICityEventsProvider>>(id => Defaults<BB.Features.CityEvents.ICityEventsProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardDescriptionTextCreator>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.StyleUi.IStyleUiViewFactory>.Create());
+            }))
+                Assert.NotNull(room.Scope.Resolve<IControllerFactory>().CreateEx<FeatureEventsBadgeController>().WithCanvas(room.Canvas).Build());
+        }
+
         /// <summary>The game's view factory (the badges' scenes are not part of the game's code): it has the bff free round badge.</summary>
         private sealed class BffBadgeViews : IUiFactory
         {
-            private readonly IBffFreeRoundBadgeView _badge;
-            public BffBadgeViews(IBffFreeRoundBadgeView badge) => _badge = badge;
+            private readonly IContentView _badge;
+            public BffBadgeViews(IContentView badge) => _badge = badge;
             public TView Create<TView>(bool initialize = true) where TView : IContentView
-                => typeof(TView) == typeof(IBffFreeRoundBadgeView) ? (TView)_badge : Defaults<IUiFactory>.Create().Create<TView>(initialize);
+                => _badge is TView badge && typeof(TView) != typeof(IContentView) ? badge : Defaults<IUiFactory>.Create().Create<TView>(initialize);
             public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }

@@ -42,6 +42,7 @@ namespace BB.Bingo.RoomModules.RoundEvents
                    .WithResolveNamedParameter(typeof(IBadgeViewFactory), "BingoBadgeViewFactory");
             builder.RegisterController<FeatureEventsBadgeController>()
                    .WithResolveNamedParameter(typeof(IBadgeViewFactory), "BingoBadgeViewFactory");
+            builder.Register<EventsBadge.Common.IEventsInfoViewsFactory, EventsBadge.Common.EventsInfoViewsFactory>();
             builder.RegisterController<FreeRoundBadgeController>()
                    .WithResolveNamedParameter(typeof(IBadgeViewFactory), "BingoBadgeViewFactory");
             builder.RegisterController<QuestsBadgeController>()
