@@ -71,6 +71,9 @@ namespace BB.Bingo.Composition
             // layout's "announcer" node; one shown from a path loads its scene as a view source.
             builder.Register<IShowAnnouncerCommand, ShowAnnouncerCommand>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            // The feature mini-games (story trail, gems cards, women soccer) play while the room layout is hidden.
+            builder.Register<BB.Bingo.Common.Minigame.Common.IShowBingoMiniGameCommand, BB.Bingo.Common.Minigame.Common.ShowBingoMiniGameCommand>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterGeneric(typeof(ViewSource<>)).As(new[] { typeof(IViewSource<>) }).ExternallyOwned();
 
             // The features' items and cell mods fly with these; the mods' fly views are pooled per
