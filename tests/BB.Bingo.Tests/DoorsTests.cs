@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Room.Common.Events;
@@ -15,6 +16,7 @@ using BB.Controllers;
 using BB.Device;
 using BB.Features.BingoGame;
 using BB.Features.Communication.Authentication.Dto;
+using BB.Features.Composition.Infra;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Resources;
 using Core;
@@ -77,6 +79,38 @@ namespace BB.Bingo.Tests
                 Assert.Null(doors.MiniGameModel);
                 root.RemoveController(module);
                 Assert.Empty(room.Errors.Codes);
+            }
+        }
+
+        /// <summary>A round whose summary brings the doors mini game creates it through the room's mini game factory.</summary>
+        [Fact]
+        public async Task The_summarys_doors_mini_game_is_created()
+        {
+            using (var room = new BingoScope(new RoomServer(), b => new DoorsModule(Defaults<IDeviceInfo>.Create()).Load(b)))
+            {
+                var doors = room.Scope.Resolve<IDoorsInfoProvider>();
+                ((IModuleCollector)doors).Collect(new CityModuleDto { doors_infinity = new DoorsDto { init = new DoorsInitDto { skinName = "halls", progressBarSize = 5, itemsOnCards = new Dictionary<int, Dictionary<int, ItemsOnCardsDto>>() } } });
+                ((IModuleCollector)doors).Collect(new CityModuleDto { doors_infinity = new DoorsDto { summary = new DoorsSummaryDto
+                {
+                    progressBarSize = 5, progressBarValue = 5, timeLimit = 10, steps = new[] { new DoorsMinigameStepDto { multiplier = 2 } },
+                    doors = new[] { new DoorsMinigameLevelDto { level = 1, doors = new[] { new DoorsMinigameLevelItemDto { current = 1 } } } },
+                    itemsOnCards = new Dictionary<int, Dictionary<int, ItemsOnCardsDto>>()
+                } } });
+                // The module's bootstrap registrations join the room's scope as the module's lifecycle controller adds them.
+                room.Scope.Update(b =>
+                {
+                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(doors.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame.IMiniGamePromoViewFactory>.Create());
+                    b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
+                    b.RegisterInstance(Defaults<BB.Messaging.IMessenger>.Create());
+                    b.RegisterInstance(Defaults<BB.Features.CityEvents.ICityEventsEventsProducer>.Create());
+                    b.RegisterInstance(Defaults<ICreateResourceCommand>.With(("ExecuteAsync", Task.FromResult(new OperationResult<BB.Bingo.RoomModules.Doors.MiniGame.Views.IDoorsMiniGameView>(Defaults<BB.Bingo.RoomModules.Doors.MiniGame.Views.IDoorsMiniGameView>.Create())))));
+                });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+
+                var created = await room.Scope.Resolve<BB.Bingo.RoomBasis.RoundMiniGames.Common.IRoundMiniGameFactory>().CreateAsync(root, CancellationToken.None);
+
+                Assert.IsType<BB.Bingo.RoomModules.Doors.MiniGame.DoorsMiniGame>(created.Result);
             }
         }
     }

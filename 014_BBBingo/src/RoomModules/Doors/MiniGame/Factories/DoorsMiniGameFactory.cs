@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Common.MiniGame.Common;
+using BB.Bingo.Common.MiniGame.Timer;
 using BB.Bingo.RoomBasis.RoundMiniGames.Common;
 using BB.Bingo.RoomModules.Doors.Common;
 using BB.Bingo.RoomModules.Doors.Common.Models;
@@ -23,11 +24,11 @@ namespace BB.Bingo.RoomModules.Doors.MiniGame.Factories
         private readonly IDoorsInfoProvider _infoProvider;
         private readonly IDoorsPathResolver _pathResolver;
         private readonly ICreateResourceCommand _createResourceCommand;
-        private readonly Func<DoorsMiniGameModel, IDoorsMiniGameView, ControllerBase, DoorsMiniGame> _createMiniGameFunc;
+        private readonly Func<DoorsMiniGameModel, IDoorsMiniGameView, IMiniGameTimer, ControllerBase, DoorsMiniGame> _createMiniGameFunc;
 
         public DoorsMiniGameFactory(IDoorsInfoProvider infoProvider, IDoorsPathResolver pathResolver,
             ICreateResourceCommand createResourceCommand,
-            Func<DoorsMiniGameModel, IDoorsMiniGameView, ControllerBase, DoorsMiniGame> createMiniGameFunc)
+            Func<DoorsMiniGameModel, IDoorsMiniGameView, IMiniGameTimer, ControllerBase, DoorsMiniGame> createMiniGameFunc)
         {
             _infoProvider = infoProvider;
             _pathResolver = pathResolver;
@@ -50,7 +51,7 @@ namespace BB.Bingo.RoomModules.Doors.MiniGame.Factories
                 return new OperationResult<IBingoMiniGame>();
             }
 
-            return new OperationResult<IBingoMiniGame>(_createMiniGameFunc(miniGameModel, viewResult.Result, controller));
+            return new OperationResult<IBingoMiniGame>(_createMiniGameFunc(miniGameModel, viewResult.Result, new MiniGameTimerWithView(viewResult.Result), controller));
         }
     }
 }
