@@ -80,6 +80,15 @@ namespace BB.Bingo.Tests
                 // Road 2's item at step 2 was the quest's last: the next quest's cycle comes from the server.
                 Assert.Equal(new[] { 4 }, api.QuestCycles);
                 Assert.Equal((4, 0, 6), (game.Quest.Cycle, game.Quest.CollectedItemsCount, game.Quest.RequiredItemsCount));
+
+                // The mini game's summary, as the mini game opens it at its end: the rewards the
+                // choice claimed are handed on and dispatched, then the summary is cleared.
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var summary = await room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddControllerAsync<StoryTrailMiniGameSummaryController>(root, Defaults<IViewContext>.Create());
+                Assert.False(summary.IsCancelled);
+                Assert.Equal(new[] { 25L }, room.Scope.Resolve<Dispatcher>().Amounts);
+                Assert.Empty(trail.SummaryModel.ClaimRewards);
             }
         }
 
@@ -135,6 +144,14 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Bingo.Room.Modules.Features.FlyAnimator.IItemFlyAnimator>.Create());
                 b.RegisterInstance(Defaults<BB.Features.Communication.City.ICityApi>.Create());
                 b.RegisterInstance(Defaults<BB.Bingo.Common.Session.IBingoSession>.Create());
+                // The game's rewards services the mini game's summary hands the won rewards to.
+                var dispatcher = new Dispatcher();
+                b.RegisterInstance(dispatcher);
+                b.RegisterInstance<BB.Features.Rewards.IRewardsDispatcher>(dispatcher);
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardsHandler>.Create());
+                b.RegisterInstance(Defaults<IShowPopupCommand>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardDescriptionTextCreator>.Create());
                 b.RegisterDelegate<Func<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>>(c => () => new BB.Features.ErrorHandling.NetworkExecutionStrategyBuilder(c.Resolve<BB.Features.ErrorHandling.IErrorHandler>(), null, null, null, null, null, new BB.Features.ErrorHandling.IErrorDescriptionToErrorCodeConverter[0]));
             });
             room.Scope.Resolve<BB.Features.Communication.GameSession>().UserProfile = new BB.Features.User.Models.UserProfileModel { UserName = "Ann" };
@@ -232,7 +249,7 @@ namespace BB.Bingo.Tests
                 return Task.FromResult(new StoryTrailChooseRoadResponseDto
                 {
                     roadProgress = 3, leftProgress = LeftProgress, isOvercomplete = NextWorld != null, newMiniGame = NextWorld,
-                    summary = new StoryTrailSummaryDto { grandRewards = none, claimRewards = none, quests = new StoryTrailSummaryQuestDto[0], milestones = new[] { new StoryTrailSummaryMilestoneDto { rewards = none } } }
+                    summary = new StoryTrailSummaryDto { grandRewards = none, claimRewards = new[] { new RewardDto { type_id = BB.Features.Models.Rewards.RewardType.Coins, amount = 25 } }, quests = new StoryTrailSummaryQuestDto[0], milestones = new[] { new StoryTrailSummaryMilestoneDto { rewards = none } } }
                 });
             }
 
@@ -241,6 +258,15 @@ namespace BB.Bingo.Tests
                 QuestCycles.Add(cycle);
                 return Task.FromResult(new StoryTrailQuestResponseDto { cycle = cycle, requiredItemsCount = 6, rewards = new RewardDto[0] });
             }
+        }
+
+        /// <summary>The game's rewards dispatcher: it keeps the amounts dispatched.</summary>
+        private sealed class Dispatcher : BB.Features.Rewards.IRewardsDispatcher
+        {
+            public readonly List<long> Amounts = new List<long>();
+            public void Dispatch(BB.Features.Models.Rewards.RewardModel reward) => Amounts.Add(reward.Amount);
+            public void Dispatch(BB.Features.Models.Rewards.RewardType type, long amount) => Amounts.Add(amount);
+            public void ClaimFinished(IReadOnlyCollection<BB.Features.Models.Rewards.RewardModel> rewards) { }
         }
 
         /// <summary>

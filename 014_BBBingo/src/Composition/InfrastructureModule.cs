@@ -1,3 +1,4 @@
+using BB.Bingo.Common.Commands.RewardsSummaryPopup;
 using BB.Bingo.Common.Managers.Picks.MultiPick;
 using BB.Bingo.Common.Managers.Picks.OnePick;
 using BB.Bingo.Common.Sounds;
@@ -77,6 +78,11 @@ namespace BB.Bingo.Composition
             // "Bingo" scope.
             builder.Register<IItemFlyAnimator, CommonItemFlyAnimator>();
             builder.Register<IItemModFlyAnimator, CommonItemModFlyAnimator>().InstancePerMatchingLifetimeScope("Bingo");
+
+            // The mini games' rewards summary (story trail, women soccer) shows the won rewards in
+            // popups, then hands them to the rewards handler.
+            builder.Register<ISetupRewardsSummaryPopupComponentCommand, SetupRewardsSummaryPopupComponentCommand>();
+            builder.Register<IShowRewardsSummaryPopupsCommand, ShowRewardsSummaryPopupsCommand>();
 
             // The header tables show the city's title through this factory.
             builder.Register<ICityTitleViewFactory, CityTitleViewFactory>();
