@@ -2,9 +2,13 @@ using BB.Assets;
 using BB.Bingo.Room.Common.Communication.Models;
 using BB.Bingo.RoomModules.RoundEvents.EventsBadge;
 using BB.Bingo.RoomModules.RoundEvents.EventsBadge.Common.Views;
+using BB.Bingo.RoomModules.RoundEvents.Promo.Common;
 using BB.Controllers;
+using Core;
 using Ioc;
 using Monosyne.Scene.V3;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace BB.Bingo.Tests
@@ -13,13 +17,14 @@ namespace BB.Bingo.Tests
     {
         /// <summary>
         /// The room's event badges take the room's badge view factory ("BingoBadgeViewFactory"): while the bff
-        /// module is active, the free round badge the room shows is the bff one.
+        /// module is active, the free round badge the room shows is the bff one. The room's promo badges can be made.
         /// </summary>
         [Fact]
         public void With_the_bff_module_active_the_rooms_free_round_badge_is_the_bff_badge()
         {
             var game = new TestGame();
             var bffBadge = Defaults<IBffFreeRoundBadgeView>.With(("Content", new ContainerNode(game)));
+            var promoBadge = Defaults<IContentPromoBadgeView>.Create();
             using (var room = new BingoScope(new RoomServer(), b =>
             {
                 // The game's badges and the round events module in BingoModules' order.
@@ -31,6 +36,8 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
                 b.RegisterInstance(Defaults<BB.Features.StyleUi.IStyleUiViewFactory>.Create());
                 b.Register<BB.Features.CityFreeRounds.FreeRoundRewardFacade>();
+                // The game's optional resources (018 ResourcesModule): the promo badge's scene.
+                b.RegisterInstance(Defaults<BB.Features.Resources.ICreateOptionalResourceCommand>.With(("ExecuteAsync", Task.FromResult(new OperationResult<IContentPromoBadgeView>(promoBadge)))));
                 b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
                     new RoomModel { CityId = 1 }, c.Resolve<System.Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>()));
             }))
@@ -39,6 +46,10 @@ namespace BB.Bingo.Tests
                 badge.Start();
 
                 Assert.Contains(bffBadge.Content, room.Canvas.Children);
+
+                // The room's promo badges are made by trying their paths in order (014's own priority command).
+                var promo = room.Scope.Resolve<IPromoBadgeViewFactory>().CreateRoundPromoBadgeViewAsync("spring", CancellationToken.None).Result;
+                Assert.Same(promoBadge, promo.Result);
             }
         }
 

@@ -1,3 +1,4 @@
+using BB.Bingo.Common.Commands;
 using BB.Bingo.Common.Commands.RewardsSummaryPopup;
 using BB.Bingo.Common.Managers.Picks.MultiPick;
 using BB.Bingo.Common.Managers.Picks.OnePick;
@@ -83,6 +84,9 @@ namespace BB.Bingo.Composition
             // popups, then hands them to the rewards handler.
             builder.Register<ISetupRewardsSummaryPopupComponentCommand, SetupRewardsSummaryPopupComponentCommand>();
             builder.Register<IShowRewardsSummaryPopupsCommand, ShowRewardsSummaryPopupsCommand>();
+
+            // The room's promo badges (RoundEvents) load the first of their paths that the game has.
+            builder.Register<ICreatePriorityOptionalResourceCommand, CreatePriorityOptionalResourceCommand>();
 
             // The header tables show the city's title through this factory.
             builder.Register<ICityTitleViewFactory, CityTitleViewFactory>();
