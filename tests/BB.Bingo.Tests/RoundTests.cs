@@ -281,6 +281,18 @@ namespace BB.Bingo.Tests
         public readonly ContainerNode Canvas;
         public readonly Errors Errors = new Errors();
 
+        /// <summary>
+        /// A thread environment whose posted work runs on the thread pool. The test runner's own context has as many
+        /// threads as the machine has cores, and the tests running beside may hold them all for seconds.
+        /// </summary>
+        public static Core.Threading.IThreadEnvironment PoolThreadEnvironment()
+        {
+            var runner = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
+            try { return BB.Environment.ThreadEnvironment.CreateFromCurrentContext(); }
+            finally { System.Threading.SynchronizationContext.SetSynchronizationContext(runner); }
+        }
+
         public BingoScope(RoomServer server, Action<ContainerBuilder> more = null)
         {
             Canvas = new ContainerNode(Game);
