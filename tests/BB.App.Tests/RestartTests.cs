@@ -119,5 +119,51 @@ namespace BB.App.Tests
             rootController.Dispose();
             Directory.Delete(dir, true);
         }
+
+        /// <summary>Runs what is posted on the thread pool (with itself as the context) and keeps what an async void threw there.</summary>
+        private sealed class CrashCatcher : System.Threading.SynchronizationContext
+        {
+            public readonly TaskCompletionSource<Exception> Thrown = new TaskCompletionSource<Exception>();
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            {
+                SetSynchronizationContext(this);
+                try { d(state); }
+                catch (Exception e) { Thrown.TrySetResult(e); }
+            });
+        }
+
+        /// <summary>
+        /// The game is closed while its configuration still loads: RootController's (the activity's destroy) stop stops
+        /// ConfigurationController, whose stop cancels its running task graph. The configuration ends quietly with its
+        /// result; nothing is thrown out of its start (an async void, where the crash handler would end the game).
+        /// </summary>
+        [Fact]
+        public async Task Stopping_the_configuration_while_its_graph_runs_ends_it_without_an_exception()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "h6-stop-" + Guid.NewGuid().ToString("N"));
+            var game = new MapAndGamesTests.PlatformGame(dir);
+            var loading = new TaskCompletionSource<bool>();
+            var root = MapAndGamesTests.ComposeRoot(game, dir, b => b.RegisterInstance(Answers.Of<BB.App.DynamicConfig.IDynamicConfigLoader>(("LoadAsync", (Func<object[], object>) (args =>
+            {
+                loading.TrySetResult(true);
+                return new TaskCompletionSource<global::DynamicConfig.IDynamicConfig>().Task;
+            })))));
+            var configuration = root.Resolve<IControllerFactory>().CreateEx<BB.App.Load.ConfigurationController>().WithCanvas(new ContainerNode(game)).Build();
+            var catcher = new CrashCatcher();
+            var runner = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(catcher);
+            try { configuration.Start(); }
+            finally { System.Threading.SynchronizationContext.SetSynchronizationContext(runner); }
+            await loading.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+            configuration.Stop();
+            await Task.WhenAny(configuration.Result, catcher.Thrown.Task).WaitAsync(TimeSpan.FromSeconds(30));
+
+            Assert.Null(catcher.Thrown.Task.IsCompleted ? catcher.Thrown.Task.Result : null);
+            Assert.True(configuration.Result.IsCompletedSuccessfully);
+            configuration.Dispose();
+            Directory.Delete(dir, true);
+        }
     }
 }

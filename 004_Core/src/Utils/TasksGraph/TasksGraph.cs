@@ -34,12 +34,12 @@ namespace Core.Utils.TasksGraph
     }
 
     /// <summary>
-    /// Runs all nodes like RunAllTasks; after Cancel it stops waiting for them and throws
-    /// OperationCanceledException.
+    /// Runs all nodes like RunAllTasks; after Cancel it stops waiting for them and ends quietly,
+    /// as it does when the nodes are cancelled. Other failures are thrown.
     /// </summary>
     public Task StartAsync()
     {
-      return RunAllTasks().WithFastCancellation(_cancellation.Token);
+      return RunAllTasks().WithFastCancellationSafe(_cancellation.Token);
     }
 
     public void Cancel()
