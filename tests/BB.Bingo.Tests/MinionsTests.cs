@@ -19,6 +19,8 @@ using BB.Bingo.RoomBasis.BingoCards.Card.ModApplier;
 using BB.Bingo.RoomBasis.BingoCards.Common;
 using BB.Bingo.RoomModules.Minions;
 using BB.Bingo.RoomModules.Minions.Common;
+using BB.Bingo.RoomModules.Minions.Common.Communication.Dtos;
+using BB.Bingo.RoomModules.Minions.Common.Models;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card;
 using BB.Commands;
@@ -81,6 +83,52 @@ namespace BB.Bingo.Tests
                 events.Room.BingoCardsLoaded.Raise(new IBingoCard[0]);
                 Assert.Single(errors);
                 root.RemoveController(module);
+            }
+        }
+
+        [Fact]
+        public async Task In_a_round_each_card_takes_its_minions_and_plays_and_confirms_the_servers_steps()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server, b =>
+            {
+                new MinionsModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                b.RegisterInstance(Defaults<BB.Features.ResourceConfig.IResourceConfigLoader>.With(("GetConfigOrDefaultAsync", Task.FromResult(MinionsConfig.Default))));
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
+                b.RegisterDelegate<BB.Features.Resources.ICreateResourceCommand>(c => new RoundCardsTests.Resources(c.Resolve<Monosyne.Game>()));
+                // The game's connection and the room's session in its city, as the game and the city controller register them.
+                b.RegisterInstance(Defaults<BB.Messaging.IMessageServiceLifecycle>.Create());
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), new BB.Features.Communication.GameSession()));
+            }))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var minions = room.Scope.Resolve<IMinionsInfoProvider>();
+                ((IModuleCollector)minions).Collect(new CityModuleDto { minions = new MinionsDto { skinName = "yellow" } });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                await room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
+                    root, new ModuleLifecycleController.Parameters(new ModuleModel(minions.Id, minions.Type)), null, null, room.Canvas).LoadAsync(CancellationToken.None);
+
+                // The server's card configs, then the round's card: its controller puts the minions over the card's numbers.
+                events.Room.CardsBuying.Raise(1);
+                server.Deliver("MINIONS_PROGRESS_BAR_CONFIG", new MinionsCardConfigsDto { maxMinions = 3, progressBarConfigs = new[] { new MinionsProgressBarConfigDto { cardId = 7, size = 4 } } });
+                var overNumbers = new Monosyne.Scene.V3.ContainerNode(room.Game);
+                events.Room.BingoCardsLoaded.Raise(new[] { Defaults<IBingoCard>.With(("Id", 7), ("View", Defaults<ICardView>.With(("OverNumPlaceholder", overNumbers)))) });
+                Assert.Single(overNumbers.Children);
+
+                var died = new List<int>();
+                room.Scope.Resolve<MinionsEventAggregator>().CreatureDie.Subscribe(died.Add);
+
+                // A step with a die and a collect on this card (the same for another card, which this card leaves) is played and confirmed.
+                server.Deliver("MINIONS_STEP", new MinionsStepDto { cards = new[] { 7, 8 }.Select(id => new MinionsCardActionsDto { cardId = id, cardActions = new[]
+                {
+                    new MinionsActionDataDto { type = MinionsActionType.Die, creatureIds = new[] { 1 } },
+                    new MinionsActionDataDto { type = MinionsActionType.Collect, collectActions = new[] { new MinionsHandleCellActionDto { creatureId = 2, cellIndex = 12 } } },
+                } }).ToArray() });
+                Assert.Equal(new[] { "MINIONS_DIE_CONFIRM", "MINIONS_COLLECT_CONFIRM" }, server.Sent.Where(m => m.StartsWith("MINIONS")));
+                // The die is told to the room's minions, where the card's controller counts its creatures.
+                Assert.Equal(new[] { 7 }, died);
             }
         }
     }

@@ -186,7 +186,7 @@ namespace BB.Bingo.Tests
         /// The game's resources (the scenes are not part of the game's code): a blank view of the asked type, with its
         /// content node and the holder a card puts its background in.
         /// </summary>
-        private sealed class Resources : BB.Features.Resources.ICreateResourceCommand
+        internal sealed class Resources : BB.Features.Resources.ICreateResourceCommand
         {
             private readonly Game _game;
             public readonly System.Collections.Concurrent.ConcurrentBag<Type> Asked = new System.Collections.Concurrent.ConcurrentBag<Type>();

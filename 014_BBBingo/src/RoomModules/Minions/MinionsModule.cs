@@ -13,6 +13,7 @@ using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.Minions.Common;
 using BB.Bingo.RoomModules.Minions.Common.Communication.Services;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar;
+using BB.Bingo.RoomModules.Minions.RoundFeatureBar.ActionsHandler;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Notification;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.PreviewCard;
@@ -51,6 +52,7 @@ namespace BB.Bingo.RoomModules.Minions
         private void LoadAtBootstrap(ContainerBuilder builder)
         {
             builder.Register<IMinionsCommunicationService, MinionsCommunicationService>().InstancePerMatchingLifetimeScope("Bingo");
+            builder.Register<MinionsEventAggregator>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<MinionsPathResolver>().As<IMinionsPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<MinionsPathResolver>().As<IModShowAnimPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
             builder.Register<MinionsPathResolver>().As<IModDauberPathResolver>().InstancePerMatchingLifetimeScope("Bingo");
@@ -61,6 +63,7 @@ namespace BB.Bingo.RoomModules.Minions
             builder.Register<IMinionsViewsFactory, MinionsViewsFactory>();
             builder.RegisterController<MinionsCardController>();
             builder.Register<IMinionsCardGeneratorUnit, MinionsCardGeneratorUnit>();
+            builder.Register<IMinionsActionsHandler, MinionsActionsHandler>();
             builder.RegisterController<MinionsRoundController>();
             builder.RegisterController<MinionsNotificationController>().WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<MinionsPreviewCardsNotificationController>();
