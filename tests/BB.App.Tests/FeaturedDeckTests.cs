@@ -2,18 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BB.App.Facelift.UserInterface.Featured;
+using BB.App.Facelift.UserInterface;
+using BB.App.Facelift.UserInterface.Common;
+using BB.App.Facelift.UserInterface.Widgets;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Communication.GamesStats.Api;
+using BB.Features.Communication.GamesStats.Dto;
 using BB.Features.Composition.Infra;
-using BB.Features.Facelift.UserInterface.Featured.Models;
+using BB.Features.Events;
 using BB.Features.FeaturedDocks;
-using BB.Features.FeaturedDocks.Models;
+using BB.Features.FeaturedDocks.Dtos;
 using BB.Features.Tests;
 using Ioc;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Widgets;
 using Xunit;
+using Answers = BB.Features.Tests.TournamentsTests.Answers;
 
 namespace BB.App.Tests
 {
@@ -32,22 +37,36 @@ namespace BB.App.Tests
         }
 
         /// <summary>
-        /// The lobby's featured deck (FeaturedDeckController in the player's scope of the game's composition): its popup shows
-        /// the deck's city as a card, and the card's play button tells the lobby which city the player picked.
+        /// The lobby's featured deck as the lobby opens it: FeaturedController (which the lobby's UserInterfaceController starts
+        /// in the player's scope of the game's composition) loads the server's bingo dock, a tap on the main boat refreshes the
+        /// deck cities' players counts from the games stats API and opens FeaturedDeckController; its popup shows the deck's city
+        /// as a card with that count, and the card's play button asks the lobby for the city's postcard.
         /// </summary>
         [Fact]
-        public Task The_featured_deck_shows_its_city_as_a_card_whose_play_button_reports_the_city() =>
-            MapAndGamesTests.InPlayerScope(b => b.RegisterController<Lobby>(), async (game, auth, hud, viewContext, canvas, selected) =>
+        public Task The_lobbys_main_boat_opens_the_featured_deck_with_the_citys_players_count_and_its_play_button_asks_for_the_citys_postcard()
+        {
+            var asked = new List<int[]>();
+            return MapAndGamesTests.InPlayerScope(b =>
             {
-                var paris = new Item(Array.Empty<Badge>()) { Id = 11, Type = ItemType.City, Size = CardInfo.Size.Small };
-                var tab = new Tab { Id = 1, Label = "Cities", Pages = new[] { new Page { Id = 1, Items = new[] { paris } } } };
-                var deck = new FeaturedConfigurationModel(Array.Empty<FeaturedCityModel>(), new[] { new FeaturedCityModel(paris) { PlayersCount = 250 } },
-                    Array.Empty<FeaturedMetaEventModel>(), Array.Empty<FeaturedMetaFeatureModel>())
+                b.RegisterController<Lobby>();
+                // The games stats server: 250 players in Paris.
+                b.RegisterInstance(Answers.Of<IGamesStatsApi>(("GetStatsAsync", (Func<object[], object>) (args =>
                 {
-                    Legacy = new FeaturedDockConfiguration(new Item[0], new Item[0], new[] { tab }, auth.Resolve<IFeaturedDocksSettings>())
-                };
-                // The deck's scenes and the cards' stars (blank: the art is not part of the game's code).
-                foreach (var path in new[] { "dynamic/hud/fd_screen_facelift/featured_menu_facelift", "builtin/features/city_stars_indicator" })
+                    asked.Add((int[]) args[1]);
+                    return Task.FromResult(new GamesStatsResponse { payload = new GamesStatsPayloadDto { gameStatsItems = new[] { new GamesStatsItemsDto { cityId = 11, playersCount = 250 } } } });
+                }))));
+            }, async (game, auth, hud, viewContext, canvas, selected) =>
+            {
+                // The server's featured docks: the bingo deck's one tab holds Paris.
+                ItemDto Paris() => new ItemDto { id = 11, type = "city", data = new DataDto() };
+                FeaturedDockDto Dock(TabDto[] tabs) => new FeaturedDockDto { tabs = tabs, collapsed_dock = new CollapsedDockDto { items = new ItemDto[0] } };
+                auth.Resolve<IFeaturedDocksCollector>().Collect(new FeaturedDocksDto
+                {
+                    bingo = Dock(new[] { new TabDto { id = 1, label = "Cities", pages = new[] { new PageDto { items = new[] { Paris() } } } } }),
+                    slots = Dock(new TabDto[0])
+                }, 0);
+                // The boats', the deck's scenes and the cards' stars (blank: the art is not part of the game's code).
+                foreach (var path in new[] { "BB/lobby/fd_boats", "dynamic/hud/fd_screen_facelift/featured_menu_facelift", "builtin/features/city_stars_indicator" })
                     auth.Resolve<ContentSystem.IDymanicContentRegistrar>().RegisterContent(path,
                         new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(System.IO.Path.GetTempPath()), ""));
                 // The static data's power-ups whose icons the featured system's rewards show (Pirate 15, Lightning 16).
@@ -55,18 +74,28 @@ namespace BB.App.Tests
                     .Select(id => new BB.Features.Communication.StaticData.Dto.PowerupDto { id = id, icon = "placeholder" }).ToArray());
                 var commands = auth.Resolve<ICreateControllerCommand>();
                 var lobby = commands.CreateAndAddController<Lobby>(hud, viewContext: viewContext, canvas: canvas);
-                commands.CreateAndAddController<FeaturedDeckController, FeaturedConfigurationModel>(lobby, deck, viewContext: viewContext, canvas: canvas);
+                // The lobby's interface as the Facelift map panel starts it (its layout on the lobby's view context), which
+                // starts FeaturedController.
+                var layout = auth.Resolve<IUserInterfaceLayoutManager>();
+                layout.ViewContext = layout.PopupViewContext = viewContext;
+                commands.CreateAndAddController<UserInterfaceController, UserInterfaceConfiguration>(lobby,
+                    new UserInterfaceConfiguration(new UserInterfaceWidgetsConfiguration(true)), null, viewContext);
 
                 IEnumerable<AbstractNode> Tree(AbstractNode node) => new[] { node }.Concat(node.Children.SelectMany(Tree));
-                AbstractButtonNode Play() => game.Children.OfType<AbstractNode>().SelectMany(Tree).OfType<AbstractButtonNode>()
-                    .FirstOrDefault(n => n.Id == "play_button_11");
+                IEnumerable<AbstractNode> Nodes() => game.Children.OfType<AbstractNode>().SelectMany(Tree);
+                AbstractButtonNode Play() => Nodes().OfType<AbstractButtonNode>().FirstOrDefault(n => n.Id == "play_button_11");
+                AbstractButtonNode MainBoat() => Nodes().Where(n => n.Id == "boat_0").SelectMany(Tree).OfType<AbstractButtonNode>().FirstOrDefault(n => n.Id == "boat_btn");
+                await AgeGateTests.TickUntil(game, () => MainBoat() != null);
+                MainBoat().DoClick();
                 await AgeGateTests.TickUntil(game, () => Play() != null);
-                var players = game.Children.OfType<AbstractNode>().SelectMany(Tree).OfType<AbstractTextRendererNode>().Single(n => n.Id == "players_count_text");
+                var players = Nodes().OfType<AbstractTextRendererNode>().Single(n => n.Id == "players_count_text");
                 Play().DoClick();
-                await AgeGateTests.TickUntil(game, () => lobby.Events.Count > 0);
+                await AgeGateTests.TickUntil(game, () => lobby.Events.OfType<ShowCityPostcardEvent>().Any());
 
+                Assert.Equal(new[] { 11 }, Assert.Single(asked));
                 Assert.Equal("250", players.TextRenderer.Text);
-                Assert.Equal(11, Assert.IsType<FeaturedCityClickedEvent>(Assert.Single(lobby.Events)).City.CityId);
+                Assert.Equal(11, Assert.Single(lobby.Events.OfType<ShowCityPostcardEvent>()).CityId);
             });
+        }
     }
 }
