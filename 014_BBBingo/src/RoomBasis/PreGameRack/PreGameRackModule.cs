@@ -94,6 +94,10 @@ namespace BB.Bingo.RoomBasis.PreGameRack
                 .WithResolveNamedParameter(typeof(Monosyne.IFramePulse), "FramePulse");
             builder.RegisterController<PurchaseBundlesController>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.RegisterController<SelectBundlesModeRackController>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+            builder.RegisterController<SelectBundleRackController>()
+                .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<PurchaseBundles.Tabs.Info.InfoRackController>()
                 .WithResolveNamedParameter(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
             builder.RegisterController<PurchaseBundles.Tabs.NewSegment.NewSegmentRackController>()
