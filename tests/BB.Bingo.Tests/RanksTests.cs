@@ -67,7 +67,7 @@ namespace BB.Bingo.Tests
                 // The game's popups (the rank list opens in one): no popup is shown here.
                 b.RegisterInstance(Defaults<IShowPopupCommand>.Create());
                 b.RegisterInstance(new ViewContextFactory((view, tag) => Defaults<IViewContext>.Create()));
-                b.RegisterInstance(BingoScope.PoolThreadEnvironment());
+                b.RegisterInstance(BingoScope.PoolThread()).Keyed(BB.Environment.Threads.Loading);
                 // The ranks API the desktop board's tabs tell the list's state to: no request is answered here.
                 b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Ranks.Common.Communication.Api.IRanksApi>.Create());
                 b.RegisterInstance(Defaults<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>.Create());

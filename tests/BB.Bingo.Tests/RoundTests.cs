@@ -293,6 +293,15 @@ namespace BB.Bingo.Tests
             finally { System.Threading.SynchronizationContext.SetSynchronizationContext(runner); }
         }
 
+        /// <summary>The same thread pool environment as the engine's thread environment, which the game registers under its thread names (BB.Environment.Threads).</summary>
+        public static Monosyne.Threading.IThreadEnvironment PoolThread()
+        {
+            var runner = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
+            try { return new Monosyne.Threading.CurrentThreadEnvironment(); }
+            finally { System.Threading.SynchronizationContext.SetSynchronizationContext(runner); }
+        }
+
         public BingoScope(RoomServer server, Action<ContainerBuilder> more = null)
         {
             Canvas = new ContainerNode(Game);

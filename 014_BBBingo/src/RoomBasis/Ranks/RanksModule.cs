@@ -56,7 +56,9 @@ namespace BB.Bingo.RoomBasis.Ranks
             // One item view provider per "Bingo" scope: the tabs controller fills its pool on starting, and the
             // collapsed and expanded list controllers take their item views from it.
             builder.Register<IRankItemViewProvider, RankItemViewProvider>().InstancePerMatchingLifetimeScope("Bingo");
-            builder.Register<IRankItemViewsPool, RankItemViewsPool>();
+            // The pool's views are built on the Loading thread environment, as the room's other view factories build theirs.
+            builder.Register<IRankItemViewsPool, RankItemViewsPool>()
+                .WithCoreThreadEnvironment(Environment.Threads.Loading);
             builder.Register<ITopLayoutPresenter, TopLayoutPresenter>();
             builder.Register<ITopLayoutRemovableItemsStrategy, TopLayoutRemovableItemsStrategy>();
 
