@@ -2,6 +2,8 @@ using BB.Bingo.Common.Composition;
 using BB.Bingo.Common.Extentions;
 using BB.Bingo.Common.PathFinders;
 using BB.Bingo.Common.PathFinders.LeeAlgorithm;
+using BB.Bingo.Common.Sounds;
+using BB.Bingo.Room.Common.Mods;
 using BB.Bingo.Room.Common.Mods.PathResolvers;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
 using BB.Bingo.Room.Modules.Common;
@@ -87,7 +89,10 @@ namespace BB.Bingo.RoomModules.DynamicPattern
 
             builder.Register<IDaubStrategy, DynamicPatternDaubStrategy>();
 
-            builder.Register<IDynamicPatternCharacter, DynamicPatternCharacter>();
+            // The character plays its steps with the dynamic pattern mod's sounds (DynamicPatternPathResolver gives their scenes).
+            builder.Register<IDynamicPatternCharacter, DynamicPatternCharacter>()
+                .WithParameter(new CustomParameter(typeof(IBingoSoundPlayer),
+                    c => c.Resolve<IFeatureModsSoundPlayerProvider>().Provide(BingoModifiers.DynamicPattern)));
 
             builder.RegisterController<DynamicPatternCardController>();
             builder.RegisterController<DynamicPatternRoundCardsController>();
