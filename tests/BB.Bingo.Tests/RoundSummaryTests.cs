@@ -129,7 +129,6 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.RoundSummary.Common.Communication.Api.IRoundSummaryApi>.Create());
                 // The game's flow units, run as the game's infrastructure runs them.
                 b.Register<BB.Flows.Units.ILifecycleUnitInvokeCommand, BB.Flows.Units.LifecycleUnitInvokeCommand>();
-                b.RegisterInstance(BingoScope.PoolThreadEnvironment());
             }))
             {
                 room.Game.Initialize();

@@ -282,18 +282,10 @@ namespace BB.Bingo.Tests
         public readonly Errors Errors = new Errors();
 
         /// <summary>
-        /// A thread environment whose posted work runs on the thread pool. The test runner's own context has as many
-        /// threads as the machine has cores, and the tests running beside may hold them all for seconds.
+        /// A thread environment like the engine's, which the game registers under its thread names (BB.Environment.Threads), whose
+        /// posted work runs on the thread pool: the test runner's own context has as many threads as the machine has cores, and
+        /// the tests running beside may hold them all for seconds.
         /// </summary>
-        public static Core.Threading.IThreadEnvironment PoolThreadEnvironment()
-        {
-            var runner = System.Threading.SynchronizationContext.Current;
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
-            try { return BB.Environment.ThreadEnvironment.CreateFromCurrentContext(); }
-            finally { System.Threading.SynchronizationContext.SetSynchronizationContext(runner); }
-        }
-
-        /// <summary>The same thread pool environment as the engine's thread environment, which the game registers under its thread names (BB.Environment.Threads).</summary>
         public static Monosyne.Threading.IThreadEnvironment PoolThread()
         {
             var runner = System.Threading.SynchronizationContext.Current;
