@@ -2,6 +2,7 @@ using System.Linq;
 using BB.Bingo.Common.Composition;
 using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.Room.Modules.Common;
+using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomModules.ShadowCard.Cards;
 using BB.Bingo.RoomModules.ShadowCard.Cards.Views;
@@ -43,6 +44,7 @@ namespace BB.Bingo.RoomModules.ShadowCard
 
             builder.RegisterContentView<IShadowCardAnimView, ShadowCardAnimView>();
 
+            builder.Register<IRoundSummaryStatesSetFactory, CollectionRewardStateFactory>();
             // Both reward states take the factory keyed "ShadowCardModule"; the key must match the
             // Keyed registration below.
             builder.Register<CollectionRewardState>().WithResolveNamedParameter<IResolveRegistrationInfo>(

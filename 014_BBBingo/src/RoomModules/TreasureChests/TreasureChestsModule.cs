@@ -23,6 +23,7 @@ namespace BB.Bingo.RoomModules.TreasureChests
             builder.Register<IRoundSummaryStatesSetFactory, BrandedChestsStateFactory>();
             builder.Register<BrandedChestsState>();
 
+            builder.Register<IRoundSummaryStatesSetFactory, ChestsStateFactory>();
             builder.Register<ChestsState>();
             // ExternallyOwned leaves disposal of the partial view to whoever adds it to the scene,
             // not to the container.
