@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Common.Services;
@@ -9,12 +11,16 @@ using BB.Bingo.RoomBasis.BingoCards.Card;
 using BB.Bingo.RoomBasis.PowerUps.Common;
 using BB.Bingo.RoomBasis.PowerUps.Common.Factories;
 using BB.Bingo.RoomBasis.PowerUps.RoundBadge;
+using BB.Bingo.RoomBasis.Ranks;
+using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem;
 using BB.Bingo.RoomModules.Lightning;
 using BB.Bingo.RoomModules.Lightning.Common;
+using BB.Bingo.RoomModules.Lightning.Rank;
 using BB.Commands;
 using BB.Controllers;
 using BB.Device;
 using BB.Features.Communication.Authentication.Dto;
+using BB.Features.Composition.Infra;
 using BB.Features.PowerUps.Models;
 using Ioc;
 using Xunit;
@@ -71,6 +77,35 @@ namespace BB.Bingo.Tests
                 Assert.Equal((PowerUpType.Lightning, PowerUpResulType.Success), (result.PowerUpType, result.ResultType));
                 Assert.Contains(MessagesConstants.GameUserCardUpdate, server.Sent);
                 root.RemoveController(module);
+            }
+        }
+
+        /// <summary>
+        /// On a phone (the layout the ranks module is composed for), a lightning room's rank board is the lightning
+        /// module's own: once the module has bootstrapped, the room's rank view factory takes its view.
+        /// </summary>
+        [Fact]
+        public void On_a_phone_the_lightning_rooms_rank_board_is_the_lightning_modules_own()
+        {
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new RanksModule(Defaults<IDeviceInfo>.With(("ScreenLayoutType", ScreenLayoutType.Mobile))).Load(b);
+                new LightningModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                // The game's player avatars and flags the rank items take, kept outside the room.
+                b.RegisterInstance(Defaults<BB.Features.User.Avatar.IUserAvatarViewModelFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.User.Avatar.Views.IUserAvatarViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Inventory.UserInfo.Country.IFlagViewFactory>.Create());
+            }))
+            {
+                var lightning = room.Scope.Resolve<ILightningInfoProvider>();
+                Assert.True(((IModuleCollector)lightning).Collect(new CityModuleDto { lightning_bonus = new LightningDto
+                {
+                    skinName = "storm", modes = new LightningModeDto[0], tooltip = new LightningTooltipDto()
+                } }).Collected);
+                room.Scope.Update(b =>
+                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(lightning.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b)));
+
+                Assert.IsAssignableFrom<ILightningRankView>(room.Scope.Resolve<IRankViewFactory>().Create());
             }
         }
     }
