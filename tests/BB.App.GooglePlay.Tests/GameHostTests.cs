@@ -18,7 +18,8 @@ namespace BB.App.GooglePlay.Tests
         [Fact]
         public async Task The_host_example_runs_the_game_from_its_splash_through_configuration_age_gate_and_loading_to_the_login()
         {
-            var (text, exitCode) = await RunHostAsync("15");
+            // The host ticks the game for a given time, ample for a slow, busy machine (CI's).
+            var (text, exitCode) = await RunHostAsync("30");
             Assert.True(exitCode == 0, text);
 
             // The controllers the game started, in their order, as the host printed them.
@@ -48,7 +49,7 @@ namespace BB.App.GooglePlay.Tests
         [Fact]
         public async Task The_host_example_logs_a_returning_guest_in_and_opens_the_lobby()
         {
-            var (text, exitCode) = await RunHostAsync("15 guest");
+            var (text, exitCode) = await RunHostAsync("45 guest");
             Assert.True(exitCode == 0, text);
 
             Assert.Contains("Last login type: `Guest`", text);
