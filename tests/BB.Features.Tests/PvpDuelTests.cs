@@ -10,6 +10,7 @@ using BB.Environment;
 using BB.EventBus;
 using BB.Features.Communication;
 using BB.Features.Composition;
+using BB.Features.Composition.Infra;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.FeaturedSystem.Triggering;
@@ -177,6 +178,33 @@ namespace BB.Features.Tests
                 server.Push("ROUND_START", new PvpDuelStartDto { roundId = "round-2" });
                 Thread.Sleep(50);
                 Assert.Single(starts);
+            }
+        }
+
+        /// <summary>
+        /// A tutorial duel: in the "Duel" scope PvpExecuteDuelCommand opens, the tutorial module's bootstrap registrations
+        /// (as PvpModuleLifecycleController loads them) make its playback timer the duel's clock, which the tutorial pauses.
+        /// </summary>
+        [Fact]
+        public void In_a_tutorial_duel_the_duels_clock_is_the_tutorials_playback_timer()
+        {
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                builder.RegisterInstance<IThreadEnvironment>(new CurrentThreadEnvironment()).Keyed(Threads.Game);
+                builder.RegisterInstance(new AgeGateTests.TestGame().FramePulse).Keyed(Pulsers.GamePulser);
+                builder.Build();
+                var modules = new PvpModulesList();
+                using (var duel = container.OpenScope(PvpConstants.DuelScope, b =>
+                {
+                    new PvpDuelCompositionModule().Load(b);
+                    modules.Modules.ForEach(m => m.Load(b));
+                }))
+                {
+                    duel.Update(b => modules.Modules.Single(m => m.ModuleId == "PvpTutorialModule").LoadAtBootstrap(b, null));
+
+                    Assert.Same(duel.Resolve<BB.Features.Pvp.Duel.Modules.Tutorial.IPvpPlaybackTimer>(), duel.Resolve<BB.Features.Pvp.Duel.Timer.IPvpTimer>());
+                }
             }
         }
 

@@ -8,7 +8,7 @@ using Monosyne.Utils;
 
 namespace BB.Features.Pvp.Duel.Modules.Tutorial
 {
-  internal class PvpPlaybackTimer : IPvpPlaybackTimer
+  internal class PvpPlaybackTimer : IPvpPlaybackTimer, IPvpTimer
   {
     private readonly IFramePulse _framePulse;
     private readonly ITimeProvider _timeProvider;
