@@ -11,6 +11,13 @@ namespace BB.App.GooglePlay.Tests
     public class GameHostTests
     {
         /// <summary>
+        /// How long the host lets the engine tick the game (its first argument): the window in which the game must reach
+        /// the login or the lobby. The start to the lobby takes about 3 s on a free machine but about 20 s with the whole
+        /// suite on 2 busy cores, where 15 s ended the guest's run before AuthScopeController.
+        /// </summary>
+        private const string HostSeconds = "60";
+
+        /// <summary>
         /// The host example as the README starts it: the launcher activity starts the game on the engine stand-in against
         /// the server stand-in, and the game runs from its splash through the configuration, the initialization, the age
         /// gate and the loading screen to the login, where a new player is asked how to log in, and loads the static data.
@@ -18,7 +25,7 @@ namespace BB.App.GooglePlay.Tests
         [Fact]
         public async Task The_host_example_runs_the_game_from_its_splash_through_configuration_age_gate_and_loading_to_the_login()
         {
-            var (text, exitCode) = await RunHostAsync("15");
+            var (text, exitCode) = await RunHostAsync(HostSeconds);
             Assert.True(exitCode == 0, text);
 
             // The controllers the game started, in their order, as the host printed them.
@@ -48,7 +55,7 @@ namespace BB.App.GooglePlay.Tests
         [Fact]
         public async Task The_host_example_logs_a_returning_guest_in_and_opens_the_lobby()
         {
-            var (text, exitCode) = await RunHostAsync("15 guest");
+            var (text, exitCode) = await RunHostAsync(HostSeconds + " guest");
             Assert.True(exitCode == 0, text);
 
             Assert.Contains("Last login type: `Guest`", text);
