@@ -129,12 +129,12 @@ namespace BB.Features.Tests
             return container;
         }
 
-        private static void WaitFor(Func<bool> condition)
+        private static async Task WaitFor(Func<bool> condition)
         {
             var started = DateTime.UtcNow;
             while (!condition() && DateTime.UtcNow - started < TimeSpan.FromSeconds(5))
             {
-                Thread.Sleep(5);
+                await Task.Delay(5);
             }
         }
 
@@ -165,7 +165,7 @@ namespace BB.Features.Tests
                 server.Push("ROUND_FINISH", new PvpDuelFinishDto { roundId = "round-1", roundFinishType = "BINGO" });
                 var balls = new List<PvpBallsDto>();
                 bus.SubscribeCallback<PvpBallsDto>(balls.Add);
-                WaitFor(() => finishes.Count == 1 && balls.Count == 1 && sent == 1);
+                await WaitFor(() => finishes.Count == 1 && balls.Count == 1 && sent == 1);
 
                 Assert.Equal("round-1", Assert.Single(starts).roundId);
                 Assert.Equal("BINGO", Assert.Single(finishes).roundFinishType);
@@ -176,7 +176,7 @@ namespace BB.Features.Tests
                 await communication.DisconnectAsync(CancellationToken.None);
                 Assert.False(server.IsConnected);
                 server.Push("ROUND_START", new PvpDuelStartDto { roundId = "round-2" });
-                Thread.Sleep(50);
+                await Task.Delay(50);
                 Assert.Single(starts);
             }
         }
