@@ -45,9 +45,8 @@ namespace BB.Bingo.Tests
 
                 // The module's bootstrap registrations join the room's scope as its lifecycle
                 // controller adds them, with the game's reward views; the room's bundle is in mode 2.
-                room.Scope.Update(b =>
+                room.Bootstrap(info.Id, b =>
                 {
-                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(info.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
                     b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.With(("SelectedModeIndex", 2)));
                     b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
                     b.RegisterInstance(Defaults<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>.Create());

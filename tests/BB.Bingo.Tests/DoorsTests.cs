@@ -97,9 +97,8 @@ namespace BB.Bingo.Tests
                     itemsOnCards = new Dictionary<int, Dictionary<int, ItemsOnCardsDto>>()
                 } } });
                 // The module's bootstrap registrations join the room's scope as the module's lifecycle controller adds them.
-                room.Scope.Update(b =>
+                room.Bootstrap(doors.Id, b =>
                 {
-                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(doors.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
                     b.RegisterInstance(Defaults<BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame.IMiniGamePromoViewFactory>.Create());
                     b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
                     b.RegisterInstance(Defaults<BB.Messaging.IMessenger>.Create());

@@ -25,7 +25,7 @@ namespace BB.Bingo.Tests
             {
                 // As the room's module lifecycle registers a module's parts on opening it.
                 var id = room.Scope.Resolve<IDynamicPatternInfoProvider>().Id;
-                room.Scope.Update(b => room.Scope.Resolve<IModuleBootstrapper[]>().Where(m => m.IsApplicableFor(id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b)));
+                room.Bootstrap(id);
 
                 var character = room.Scope.Resolve<Func<IDynamicPatternCardView, IDynamicPatternCharacterView, IDynamicPatternCharacter>>()(
                     Defaults<IDynamicPatternCardView>.Create(), Defaults<IDynamicPatternCharacterView>.Create());

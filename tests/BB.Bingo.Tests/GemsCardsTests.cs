@@ -53,9 +53,8 @@ namespace BB.Bingo.Tests
                 // The module's bootstrap registrations join the room's scope as the module's lifecycle
                 // controller adds them, with the feature's API, the scenes and the room's session.
                 var scenes = new Scenes(room.Game);
-                room.Scope.Update(b =>
+                room.Bootstrap(info.Id, b =>
                 {
-                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(info.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
                     b.RegisterInstance<IGemsCardsApi>(api);
                     b.RegisterInstance<ICreateResourceCommand>(scenes);
                     b.RegisterInstance<ICreateOptionalResourceCommand>(scenes);

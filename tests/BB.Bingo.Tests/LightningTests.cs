@@ -102,8 +102,7 @@ namespace BB.Bingo.Tests
                 {
                     skinName = "storm", modes = new LightningModeDto[0], tooltip = new LightningTooltipDto()
                 } }).Collected);
-                room.Scope.Update(b =>
-                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(lightning.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b)));
+                room.Bootstrap(lightning.Id);
 
                 Assert.IsAssignableFrom<ILightningRankView>(room.Scope.Resolve<IRankViewFactory>().Create());
             }

@@ -22,6 +22,7 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Device;
 using BB.Features.BingoGame;
+using BB.Features.Composition.Infra;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.FreezeMonitor;
@@ -293,6 +294,18 @@ namespace BB.Bingo.Tests
             try { return new Monosyne.Threading.CurrentThreadEnvironment(); }
             finally { System.Threading.SynchronizationContext.SetSynchronizationContext(runner); }
         }
+
+        /// <summary>
+        /// A room module's bootstrap registrations (the modules of its IModuleBootstrapper) join the scope, as the room's
+        /// module lifecycle adds them on opening the module; the test's own registrations follow.
+        /// </summary>
+        public void Bootstrap(string moduleId, Action<ContainerBuilder> more = null) => Scope.Update(b =>
+        {
+            foreach (var module in Scope.Resolve<IEnumerable<BB.Bingo.Room.Modules.Common.IModuleBootstrapper>>()
+                .Where(m => m.IsApplicableFor(moduleId)).SelectMany(m => m.Modules).ToList())
+                module.Load(b);
+            more?.Invoke(b);
+        });
 
         public BingoScope(RoomServer server, Action<ContainerBuilder> more = null)
         {

@@ -43,8 +43,7 @@ namespace BB.Bingo.Tests
             }))
             {
                 var info = room.Scope.Resolve<IShadowCardInfoProvider>();
-                room.Scope.Update(b =>
-                    room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(info.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b)));
+                room.Bootstrap(info.Id);
                 var context = new RoundSummaryContext(new CityInfo(1, "Test City", false, null, null, CollectionType.Card), null, null, null, null, null);
 
                 var states = room.Scope.Resolve<IEnumerable<IRoundSummaryStatesSetFactory>>().SelectMany(f => f.Create(context)).ToList();

@@ -168,9 +168,8 @@ namespace BB.Bingo.Tests
             var trail = room.Scope.Resolve<IStoryTrailInfoProvider>();
             ((IModuleCollector)trail).Collect(new CityModuleDto { story_trail = dto });
             trail.Config = StoryTrailConfig.Default;
-            room.Scope.Update(b =>
+            room.Bootstrap(trail.Id, b =>
             {
-                room.Scope.Resolve<IEnumerable<IModuleBootstrapper>>().Where(m => m.IsApplicableFor(trail.Id)).SelectMany(m => m.Modules).ToList().ForEach(m => m.Load(b));
                 b.RegisterInstance<IStoryTrailApi>(api);
             });
             return trail;
