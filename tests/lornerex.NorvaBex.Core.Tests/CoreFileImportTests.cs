@@ -43,6 +43,31 @@ public class CoreFileImportTests : CoreFolderTest
         Assert.Contains(regulation.WeeklyRestsInternal.Items, r => r.IsWeekRest && (DateTime)r.TimeBegin == day.AddHours(11.5));
         // The overview holds the card's last download and expiry.
         Assert.Equal((day.AddDays(1), day.AddYears(4)), (driver.Evaluation.Overview.LastCardDownload, driver.Evaluation.Overview.CardExpiry));
+        // The evaluator's undocumented periods are stored with the evaluation: the gap before the card's day is one.
+        Assert.Contains(driver.Evaluation.UndocumentedPeriodsInternal.Items, p => (DateTime)p.TimeEnd == day);
+    }
+
+    [Fact]
+    public async Task ImportedDriver_IsListedWithTheCardsLastDownloadAndExpiry()
+    {
+        var data = CardModelTests.DriverCardFile(false);
+        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
+        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+
+        // The drivers list of the dashboard takes each driver's overview from the stored evaluation.
+        DashBoardDriver listed = null;
+        for (int i = 0; i < 450 && listed?.EvaluationOverview?.LastCardDownload != day.AddDays(1); i++)
+        {
+            await Task.Delay(100);
+            var dashboard = (await core.DashBoardLoad(new API_DashBoardLoad_Request { Token = token, UtcSince = DateTime.MinValue })).Dashboard;
+            listed = dashboard.Drivers?.FirstOrDefault(d => d.Identity == identity) ?? listed;
+        }
+
+        Assert.Equal((day.AddDays(1), day.AddYears(4)), (listed?.EvaluationOverview?.LastCardDownload, listed?.EvaluationOverview?.CardExpiry));
     }
 
     [Fact]
@@ -126,5 +151,35 @@ public class CoreVehicleFileImportTests : CoreFolderTest
 
         Assert.Equal(VehicleEvaluationState.Evaluated, evaluation?.State);
         Assert.Equal(now, evaluation.Overview.LastVehicleDownload);
+    }
+
+    [Fact]
+    public async Task VehicleAndHolidaysSavedBeforeANewStart_AreThereAfterIt()
+    {
+        var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
+        var data = VuDownloadFileTests.FirstGenerationDownload(now, now.Date.AddDays(-1)).ToArray();
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("vehicle.ddd", data) });
+        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+        for (int i = 0; i < 100 && (await core.VehicleLoad(new API_VehicleLoad_Request { Token = token, VehicleIdentity = "WDB9066351S123456" })).Vehicle == null; i++)
+            await Task.Delay(100);
+        var holidays = new API.Interface.Holidays();
+        holidays.GetOrCreate("CZ").Overrides.Add(new HolidayOverride { Date = new DateTime(2026, 3, 4), Kind = HolidayOverrideKind.Add, Name = "Firma" });
+        await core.HolidayOverridesSave(new API_HolidayOverridesSave_Request { Token = token, Holidays = holidays });
+
+        // A new start of the program on the same database.
+        var restarted = await API_WELMERIO_CORE.CreateAsync(folder);
+        token = (await restarted.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret" })).Token;
+        DashBoard dashboard = null;
+        for (int i = 0; i < 300 && dashboard?.Vehicles?.Count is null or 0; i++)
+        {
+            await Task.Delay(100);
+            dashboard = (await restarted.DashBoardLoad(new API_DashBoardLoad_Request { Token = token, UtcSince = DateTime.MinValue })).Dashboard;
+        }
+
+        Assert.Equal("WDB9066351S123456", Assert.Single(dashboard.Vehicles).Identity);
+        var overrides = (await restarted.HolidayOverridesLoad(new API_HolidayOverridesLoad_Request { Token = token })).Holidays.Find("CZ");
+        Assert.Equal("Firma", Assert.Single(overrides?.Overrides ?? []).Name);
     }
 }

@@ -34,6 +34,10 @@ public class DriverEvaluation
 	public List<string> RegulationEvaluationOids => RegulationEvaluations.Select(r => r.Identity).ToList();
 
 	public SmallTimeIntervals UndocumentedPeriodsInternal { get; set; } = new();
+
+	/// <summary>The undocumented periods packed for the store (as the regulation evaluation packs its periods).</summary>
+	[DBData]
+	public byte[] UndocumentedPeriods { get => UndocumentedPeriodsInternal.ToBytes(); set => UndocumentedPeriodsInternal = SmallTimeIntervals.FromBytes(value); }
 }
 
 public class DriverEvaluationOverview

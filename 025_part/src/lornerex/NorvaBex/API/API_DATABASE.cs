@@ -781,7 +781,7 @@ namespace lornerex.NorvaBex.API
         {
             AssertMMLock(con, nameof(con));
 
-            var folder = Path.Combine(companyId!, d.hb.첹첹());
+            var folder = Top;
             var result = await con.IoLoadListAsync<Vehicle>(folder);
             return result;
         }

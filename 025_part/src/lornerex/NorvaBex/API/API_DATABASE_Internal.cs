@@ -108,6 +108,8 @@ namespace lornerex.NorvaBex.API
 
         private static async Task<List<T>> LoadListAsync<T>(mmConnection con, string folder) where T : class
         {
+            // A query's path has '\' steps only; a folder made by Path.Combine has '/' here.
+            folder = Combine(folder.Split('/', '\\'));
             var result = await con.DB.LoadAsync<T>(con, new mmQuery().From(folder), mmLoadOptions.Complete);
             foreach (var o in result)
             {
@@ -175,8 +177,9 @@ namespace lornerex.NorvaBex.API
             await con.DB.DeleteAsync(con, path);
         }
 
+        /// <summary>The objects of type T kept in folder (as the list's owner saves them there).</summary>
         public static async Task<List<T>> IoLoadListAsync<T>(this mmConnection con, string folder) where T : class
-            => await LoadListAsync<T>(con, Combine(folder, Registration.TypeRegistry.NameOf(typeof(T))));
+            => await LoadListAsync<T>(con, folder);
 
         /// <summary>The folder the object at url is kept in.</summary>
         public static Task<string> ContextGetFolder(this mmConnection con, string root, string url)
@@ -211,8 +214,9 @@ namespace lornerex.NorvaBex.API
         public static async Task<List<CompanyUser>> CompanyUsersLoad(this mmConnection con)
             => await LoadListAsync<CompanyUser>(con, Combine(con.DatabaseID, d.hb.뎾뎉(), nameof(CompanyUser)));
 
+        /// <summary>The holidays kept at their Url (as HolidaysSave saves them).</summary>
         public static async Task<Holidays> HolidaysLoad(this mmConnection con)
-            => await LoadTypedAsync<Holidays>(con, Combine(d.hb.첿첽(), nameof(Holidays)), nameof(Holidays)) ?? throw new InvalidOperationException(nameof(Holidays));
+            => await LoadTypedAsync<Holidays>(con, d.hb.첿첽(), new Holidays().Identity) ?? throw new InvalidOperationException(nameof(Holidays));
 
         public static async Task<List<Driver>> DriversLoad(this mmConnection con)
             => await LoadListAsync<Driver>(con, DriversFolder(con));
@@ -322,11 +326,17 @@ namespace lornerex.NorvaBex.API
             public async Task EvaluationCompleteSaveAsync(DriverEvaluation evaluation)
                 => await SaveIntoAsync(ConnectionOf(driver), PathOf(driver)!, evaluation, null);
 
+            /// <summary>The overview kept in the driver's evaluation (its [DBObject] Overview).</summary>
             public async Task<DriverEvaluationOverview> EvaluationOverviewLoadAsync()
-                => await LoadTypedAsync<DriverEvaluationOverview>(ConnectionOf(driver), PathOf(driver)!, new DriverEvaluationOverview().Identity) ?? new DriverEvaluationOverview();
+                => await LoadTypedAsync<DriverEvaluationOverview>(ConnectionOf(driver), Below(driver, new DriverEvaluation().Identity), nameof(DriverEvaluation.Overview)) ?? new DriverEvaluationOverview();
 
+            /// <summary>Stores the overview in the driver's evaluation: its metadata with the overview, its regulation evaluations and data untouched.</summary>
             public async Task EvaluationOverviewSaveAsync(DriverEvaluationOverview overview)
-                => await SaveIntoAsync(ConnectionOf(driver), PathOf(driver)!, overview, null);
+            {
+                var evaluation = await driver.EvaluationLoadAsync();
+                evaluation.Overview = overview;
+                await SaveIntoAsync(ConnectionOf(driver), PathOf(driver)!, evaluation, new mmSaveOptions { DefaultBlobBehavior = mmSaveBehavior.Ignore, DefaultFolderBehavior = mmSaveBehavior.Ignore });
+            }
 
             public async Task<DriverEvaluationContext?> EvaluationContextLoadAsync()
                 => await LoadTypedAsync<DriverEvaluationContext>(ConnectionOf(driver), PathOf(driver)!, nameof(DriverEvaluationContext), false);
