@@ -12,13 +12,9 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// </summary>
 public class CoreFileImportTests : CoreFolderTest
 {
-    [Fact]
-    public async Task SavedDriverCardFile_BecomesTheDriversActivitiesAndEvaluation()
+    /// <summary>The card file saved through the core, and the driver once its evaluation is up to date (else as last loaded).</summary>
+    private async Task<Driver> ImportAsync(byte[] data, string identity)
     {
-        var data = CardModelTests.DriverCardFile(false);
-        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
-        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
-
         var core = await API_WELMERIO_CORE.CreateAsync(folder);
         var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
         var saved = await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
@@ -32,6 +28,17 @@ public class CoreFileImportTests : CoreFolderTest
             await Task.Delay(100);
             driver = (await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Data = true, Evaluation = true })).Driver;
         }
+        return driver;
+    }
+
+    [Fact]
+    public async Task SavedDriverCardFile_BecomesTheDriversActivitiesAndEvaluation()
+    {
+        var data = CardFiles.DriverCardFile(false);
+        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
+        var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
+
+        Driver driver = await ImportAsync(data, identity);
 
         Assert.Equal(DriverEvaluationState.UpToDate, driver?.Evaluation?.State);
         Assert.Equal("Mustermann", driver.PersonalInformation.FullName.Surname);
@@ -46,9 +53,33 @@ public class CoreFileImportTests : CoreFolderTest
     }
 
     [Fact]
+    public async Task CardsPlacesConditionsEventsAndVehiclesUsed_AreKeptAfterANewStart()
+    {
+        var data = CardFiles.DriverCardFile(false, records: true);
+        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
+        var day = CardFiles.Day;
+        Assert.Equal(DriverEvaluationState.UpToDate, (await ImportAsync(data, identity))?.Evaluation?.State);
+
+        // A new start of the core on the same database folder loads the driver's data from the store.
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var source = Assert.Single((await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Data = true })).Driver.DriverData.Sources);
+
+        var place = Assert.Single(source.NationsAndRegionsInternal.Dictionary);
+        Assert.Equal((day.AddHours(7), Nation.Germany, NationAndRegionSource.Card), ((DateTime)place.Key, place.Value.Nation, place.Value.Source));
+        var condition = Assert.Single(source.SpecificConditionsInternal.Dictionary);
+        Assert.Equal((day.AddHours(12), SpecificConditionType.FerryTrainCrossingBegin), ((DateTime)condition.Key, condition.Value));
+        var cardEvent = Assert.Single(source.DriverCardEventsInternal.ToSortedList());
+        Assert.Equal((day.AddHours(6), EventFaultType.TimeOverlap, day.AddHours(6.5)), ((DateTime)cardEvent.TimeBegin, cardEvent.Key.Type, (DateTime)cardEvent.TimeEnd));
+        // The vehicle used: the card in it from first to last use, with the odometer at both.
+        var insertion = Assert.Single(source.GetCardInsertions());
+        Assert.Equal((day.AddHours(7), day.AddHours(11.5), 1000L, 1250L), (insertion.TimeBegin, insertion.TimeEnd, insertion.OdometerBegin, insertion.OdometerEnd));
+    }
+
+    [Fact]
     public async Task CardFileSavedAfterAnImportedOne_IsImportedAndEvaluatedToo()
     {
-        var data = CardModelTests.DriverCardFile(false);
+        var data = CardFiles.DriverCardFile(false);
         string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
         var core = await API_WELMERIO_CORE.CreateAsync(folder);
         var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;

@@ -59,6 +59,11 @@ public class BinarySerializer
 		stream.ReadExactly(b, 0, length);
 		return Encoding.ASCII.GetString(b);
 	}
+
+	/// <summary>Text of any length: its UTF-8 byte count, then the bytes.</summary>
+	public void WriteText(string text) { var b = Encoding.UTF8.GetBytes(text ?? ""); WriteInt32(b.Length); stream.Write(b, 0, b.Length); }
+
+	public string ReadText() { var b = new byte[ReadInt32()]; stream.ReadExactly(b, 0, b.Length); return Encoding.UTF8.GetString(b); }
 }
 
 /// <summary>

@@ -240,14 +240,24 @@ public class DriverDataSource
 	public SpecificConditions SpecificConditionsInternal { get; set; } = new();
 
 	/// <summary>
-	/// The activities and documented periods packed for the store, as VehicleData packs its records
-	/// (each read packs the internal object anew, each write replaces it).
+	/// The activities, documented periods, places, specific conditions and card events packed for
+	/// the store, as VehicleData packs its records (each read packs the internal object anew, each
+	/// write replaces it).
 	/// </summary>
 	[DBData]
 	public byte[] Activities { get => ActivitiesInternal.ToBytes(); set => ActivitiesInternal = DriverActivities.FromBytes(value); }
 
 	[DBData]
 	public byte[] DocumentedPeriods { get => DocumentedPeriodsInternal.ToBytes(); set => DocumentedPeriodsInternal = SmallTimeIntervals.FromBytes(value); }
+
+	[DBData]
+	public byte[] NationsAndRegions { get => NationsAndRegionsInternal.ToBytes(); set => NationsAndRegionsInternal = lornerex.NorvaBex.API.Interface.NationsAndRegions.FromBytes(value); }
+
+	[DBData]
+	public byte[] SpecificConditions { get => SpecificConditionsInternal.ToBytes(); set => SpecificConditionsInternal = lornerex.NorvaBex.API.Interface.SpecificConditions.FromBytes(value); }
+
+	[DBData]
+	public byte[] DriverCardEvents { get => DriverCardEventsInternal.ToBytes(); set => DriverCardEventsInternal = lornerex.NorvaBex.API.Interface.DriverCardEvents.FromBytes(value); }
 
 	public string Root { get; set; } = "";
 	public string Url { get; set; } = "";
@@ -351,6 +361,11 @@ public class DriverDataVehicle
 
 	[JsonIgnore]
 	public VehicleOdometerValues OdometerValuesInternal { get; set; } = new();
+
+	/// <summary>The insertions and odometer values packed, so the source's stored vehicle list keeps them.</summary>
+	public byte[] CardInsertions { get => CardInsertionsInternal.ToBytes(); set => CardInsertionsInternal = DriverCardInsertions.FromBytes(value); }
+
+	public byte[] OdometerValues { get => OdometerValuesInternal.ToBytes(); set => OdometerValuesInternal = VehicleOdometerValues.FromBytes(value); }
 }
 
 public struct DriverActivity
@@ -508,6 +523,27 @@ public class DriverCardEvents
 
 	public void Add(MediumTime timeBegin, EventFaultType type, MediumTime timeEnd, string vehicleRegistrationIdentification)
 		=> Dictionary[new EventFaultKey(timeBegin, type)] = new DriverCardEvent { TimeEnd = timeEnd, VehicleRegistrationIdentification = vehicleRegistrationIdentification ?? "" };
+
+	public byte[] ToBytes()
+	{
+		using var ms = new System.IO.MemoryStream();
+		new CollectionSerializer(new BinarySerializer(ms, true)).SerializeDictionary(Dictionary, "CRDEVTS",
+			(s, k) => { s.WriteInt32(k.TimeBegin.Minutes); s.WriteByte(k.TimeBegin.Seconds); s.WriteByte((byte)k.Type); },
+			(s, v) => { s.WriteInt32(v.TimeEnd.Minutes); s.WriteByte(v.TimeEnd.Seconds); s.WriteText(v.VehicleRegistrationIdentification); });
+		return ms.ToArray();
+	}
+
+	public static DriverCardEvents FromBytes(byte[] data)
+	{
+		if (data == null) return new DriverCardEvents();
+		using var ms = new System.IO.MemoryStream(data);
+		return new DriverCardEvents
+		{
+			Dictionary = new CollectionSerializer(new BinarySerializer(ms, true)).DeserializeDictionary("CRDEVTS",
+				s => new EventFaultKey(new MediumTime(s.ReadInt32(), s.ReadByte()), (EventFaultType)s.ReadByte()),
+				s => new DriverCardEvent { TimeEnd = new MediumTime(s.ReadInt32(), s.ReadByte()), VehicleRegistrationIdentification = s.ReadText() })
+		};
+	}
 
 	public List<DriverCardEventItem> ToSortedList()
 		=> Dictionary.OrderBy(kv => kv.Key.TimeBegin).Select(kv => new DriverCardEventItem

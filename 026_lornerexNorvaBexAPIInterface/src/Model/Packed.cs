@@ -203,6 +203,9 @@ public class VehicleOdometerValues
 public class DriverCardInsertions
 {
 	public Dictionary<MediumTime, bool> Dictionary { get; set; } = [];
+
+	public byte[] ToBytes() => Packing.ToBytes(Dictionary, "CRDINSR", (s, v) => s.WriteByte(v ? (byte)1 : (byte)0));
+	public static DriverCardInsertions FromBytes(byte[] data) => new() { Dictionary = Packing.FromBytes(data, "CRDINSR", s => s.ReadByte() == 1) };
 }
 
 public class LegalReference
