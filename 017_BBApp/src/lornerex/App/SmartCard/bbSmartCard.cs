@@ -131,8 +131,12 @@ namespace lornerex.App.SmartCard
             }
         }
 
-        /// <summary>Lets the card hash the selected file (PERFORM HASH OF FILE).</summary>
-        public void PerformHashOfFile(ushort fileId) => Command(new byte[] { 0x80, 0x2A, 0x90, 0x00 });
+        /// <summary>Selects the file and lets the card hash it (PERFORM HASH OF FILE).</summary>
+        public void PerformHashOfFile(ushort fileId)
+        {
+            SelectFileID(fileId);
+            Command(new byte[] { 0x80, 0x2A, 0x90, 0x00 });
+        }
 
         /// <summary>Writes the card's signature of the last hash (length bytes) to output.</summary>
         public void ComputeDigitalSignature(Stream output, byte length)
