@@ -7,13 +7,19 @@ using Xunit;
 
 namespace lornerex.NorvaBex.App.Tests;
 
-/// <summary>Initialises bbApp once for the process (licensing on, an API key set), with its data in folders of its own.</summary>
+/// <summary>
+/// Initialises bbApp once for the process (licensing on, an API key set), with its data in folders
+/// of its own, for a new user: HOME is an empty folder of its own (no Documents folder).
+/// </summary>
 public sealed class AppFixture : IDisposable
 {
     private readonly string folder = "lornerex-norvabex-app-tests-" + Guid.NewGuid().ToString("N");
+    private readonly string home = Path.Combine(Path.GetTempPath(), "lornerex-norvabex-app-tests-home-" + Guid.NewGuid().ToString("N"));
 
     public AppFixture()
     {
+        Directory.CreateDirectory(home);
+        Environment.SetEnvironmentVariable("HOME", home);
         var manifest = new bbAppManifest
         {
             App = new bbAppManifest_App { ID = "lornerex-norvabex-app-tests", Name = "Tests", Folder = folder, Type = bbAppType.Desktop, Language = "de" },
@@ -27,6 +33,7 @@ public sealed class AppFixture : IDisposable
     {
         foreach (var root in new[] { bbApp.AppInfo.DataPath, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), folder) })
             if (Directory.Exists(root)) Directory.Delete(root, true);
+        Directory.Delete(home, true);
     }
 }
 

@@ -93,7 +93,7 @@ internal static class AppState
 		}
 		try
 		{
-			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "NORVABEX", folder);
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create), "NORVABEX", folder);
 		}
 		catch
 		{
