@@ -15,6 +15,9 @@ using BB.Bingo.RoomBasis.Ranks;
 using BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankItem;
 using BB.Bingo.RoomModules.Lightning;
 using BB.Bingo.RoomModules.Lightning.Common;
+using BB.Bingo.RoomModules.Lightning.Common.Models;
+using BB.Bingo.RoomModules.Lightning.MiniGame.Views;
+using BB.Bingo.RoomModules.Lightning.MiniGame.Views.Rewards;
 using BB.Bingo.RoomModules.Lightning.Rank;
 using BB.Commands;
 using BB.Controllers;
@@ -22,7 +25,11 @@ using BB.Device;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Composition.Infra;
 using BB.Features.PowerUps.Models;
+using BB.MonosyneExt;
 using Ioc;
+using Monosyne;
+using Monosyne.Events;
+using Monosyne.Scene.V3;
 using Xunit;
 
 namespace BB.Bingo.Tests
@@ -107,5 +114,86 @@ namespace BB.Bingo.Tests
                 Assert.IsAssignableFrom<ILightningRankView>(room.Scope.Resolve<IRankViewFactory>().Create());
             }
         }
+
+        /// <summary>
+        /// At the mini game's end its jackpots show one after another: each waits for the character's jackpot win to
+        /// give its cue, then its win view takes its amount and plays; the task ends only when the last has shown.
+        /// </summary>
+        [Fact]
+        public async Task The_mini_games_jackpots_show_one_after_another_each_at_the_characters_cue()
+        {
+            using (var room = MiniGameRoom(out var view, out var character, out var scene))
+            {
+                var jackpots = new[] { (LightningRewardType.Mini, 100L), (LightningRewardType.Major, 500L) }.Select((j, i) =>
+                    new LightningMiniGameReward(null, i, j.Item1, new LightningJackpotWinView(room.BlankScene($"jackpot_win_{i}"), null), j.Item2)).ToList();
+                var widget = view.Content.FindById<ContainerNode>("minigame_widget_ph");
+
+                var shown = room.Scope.Resolve<ILightningAnimator>().ShowJackpotAnimationsAsync(view, jackpots, CancellationToken.None);
+                for (var i = 0; i < jackpots.Count; i++)
+                {
+                    // The character plays its jackpot win for this jackpot; the jackpot waits for its cue.
+                    await BingoScope.Until(() => scene.Count(e => e == "win_jackpot") == i + 1, () => Pulse(view));
+                    Assert.DoesNotContain(jackpots[i].WinView.Content, widget.Children);
+                    Assert.False(shown.IsCompleted);
+
+                    character.SendEvent(new ParamEvent<string>("start_show_jackpot"));
+                    await BingoScope.Until(() => widget.Children.Contains(jackpots[i].WinView.Content), () => { });
+                    Assert.Equal(jackpots[i].Amount.ToString(), jackpots[i].WinView.Content.FindById<AbstractTextRendererNode>("tf_value").GetText());
+                }
+
+                await BingoScope.Until(() => shown.IsCompleted, () => Pulse(view));
+                Assert.Equal(2, scene.Count(e => e == "win_jackpot"));
+            }
+        }
+
+        /// <summary>
+        /// A spin that locks rewards refills the respins counter: it waits for the character's cue, pops as a refill,
+        /// takes the new count at the counter's own cue and holds for the config's delay before the next spin.
+        /// </summary>
+        [Fact]
+        public async Task A_refill_of_the_respins_counter_waits_for_the_characters_cue_and_the_counters()
+        {
+            using (var room = MiniGameRoom(out var view, out var character, out var scene))
+            {
+                var counter = view.Content.FindById<ControlNode>("spin_counter");
+                counter.StateMachine.EventPosted += e => scene.Add(e.Name);
+                var count = view.Content.FindById<AbstractTextRendererNode>("count_tf");
+                view.SetRespinsCount(1);
+
+                var updated = room.Scope.Resolve<ILightningAnimator>().ShowSpinCounterUpdatingAsync(view, true, 3, CancellationToken.None);
+                await Task.Delay(50);
+                Assert.DoesNotContain("pop_reset", scene);
+
+                character.SendEvent(new ParamEvent<string>("start_switch_counter"));
+                await BingoScope.Until(() => scene.Contains("pop_reset"), () => { });
+                Assert.Equal("1", count.GetText());
+
+                counter.SendEvent(new ParamEvent<string>("change_count"));
+                await BingoScope.Until(() => count.GetText() == "3", () => { });
+                Assert.False(updated.IsCompleted);
+                await BingoScope.Until(() => updated.IsCompleted, () => Pulse(view));
+            }
+        }
+
+        /// <summary>
+        /// A lightning room with its module bootstrapped and the mini game's view over a blank scene, whose character's
+        /// states the scene list records.
+        /// </summary>
+        private static BingoScope MiniGameRoom(out LightningMiniGameView view, out ControlNode character, out List<string> scene)
+        {
+            var room = new BingoScope(new RoomServer(), b => new LightningModule(Defaults<IDeviceInfo>.Create()).Load(b));
+            room.Bootstrap(room.Scope.Resolve<ILightningInfoProvider>().Id);
+            // The scene's character is a control with its states.
+            var root = room.BlankScene("minigame");
+            character = new ControlNode(room.Game) { Id = "character" };
+            character.StateMachine.IsPlaceholder = true;
+            root.AddChild(character);
+            view = new LightningMiniGameView(root, null);
+            var states = scene = new List<string>();
+            character.StateMachine.EventPosted += e => states.Add(e.Name);
+            return room;
+        }
+
+        private static void Pulse(LightningMiniGameView view) => ((FramePulse)view.FramePulse).Pulsate(500f);
     }
 }

@@ -296,6 +296,28 @@ namespace BB.Bingo.Tests
         }
 
         /// <summary>
+        /// A scene as the engine stand-in's content loader gives it (the scenes are not part of the game's code): a blank
+        /// node that answers the view's lookups with blank nodes.
+        /// </summary>
+        public ContainerNode BlankScene(string name) => new Monosyne.Content.ContentManager(Game, null).Load<ContainerNode>(name);
+
+        /// <summary>
+        /// Waits (up to 10 s) until the condition holds, ticking the scene's frames in between: the room's work runs in
+        /// continuations on the test's context and in the engine's frames.
+        /// </summary>
+        public static async Task Until(Func<bool> done, Action tick)
+        {
+            var started = DateTime.UtcNow;
+            while (!done() && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+            {
+                await Task.Delay(5);
+                tick();
+            }
+
+            Assert.True(done());
+        }
+
+        /// <summary>
         /// A room module's bootstrap registrations (the modules of its IModuleBootstrapper) join the scope, as the room's
         /// module lifecycle adds them on opening the module; the test's own registrations follow.
         /// </summary>

@@ -12,6 +12,7 @@ using BB.Bingo.RoomModules.Lightning.MiniGame.Views;
 using BB.Bingo.RoomModules.Lightning.MiniGame.Views.Rewards;
 using BB.MonosyneExt.Actions;
 using BB.MonosyneExt.Utils;
+using Core.Utils;
 using Monosyne;
 using Monosyne.Actions;
 using Monosyne.Actions.Interval;
@@ -149,12 +150,39 @@ namespace BB.Bingo.RoomModules.Lightning.Common
             }
         }
 
-        public Task ShowSpinCounterUpdatingAsync(ILightningMiniGameView miniGameView, bool isReset,
+        /// <summary>
+        /// A refill waits for the character's cue to switch the counter; the counter pops and takes the new count at
+        /// its own cue, and a refill then holds for the config's AfterPopResetCounterDelayMs.
+        /// </summary>
+        public async Task ShowSpinCounterUpdatingAsync(ILightningMiniGameView miniGameView, bool isReset,
             int remainingRespinsNumber, CancellationToken token)
         {
+            if (isReset)
+            {
+                await TaskUtils.FromEventSafe(a => miniGameView.Character.StartSwitchSpinCounter += a,
+                    a => miniGameView.Character.StartSwitchSpinCounter -= a, token);
+            }
+
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
+
+            var countChanging = TaskUtils.FromEventSafe(a => miniGameView.ReadyToUpdateRespinsCount += a,
+                a => miniGameView.ReadyToUpdateRespinsCount -= a, token);
             miniGameView.PopRespinsCounter(isReset);
+            await countChanging;
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
+
             miniGameView.SetRespinsCount(remainingRespinsNumber);
-            return Task.CompletedTask;
+            if (isReset)
+            {
+                await new EmptyIntervalAction(Config.AfterPopResetCounterDelayMs)
+                    .StartActionAsync(miniGameView.FramePulse, token);
+            }
         }
 
         public Task ShowRewardsScaleUpAnimationAsync(IList<LightningMiniGameReward> rewards, IFramePulse pulse,
@@ -167,7 +195,8 @@ namespace BB.Bingo.RoomModules.Lightning.Common
         }
 
         /// <summary>
-        /// Each jackpot reward shows its win view; a grand one plays the grand win with its amount.
+        /// The jackpot rewards show one after another: the character plays its jackpot win, at its cue the reward's
+        /// win view takes its amount and plays; a grand one then plays the grand win with its amount.
         /// </summary>
         public async Task ShowJackpotAnimationsAsync(ILightningMiniGameView miniGameView,
             IReadOnlyList<LightningMiniGameReward> miniGameRewards, CancellationToken token)
@@ -179,9 +208,19 @@ namespace BB.Bingo.RoomModules.Lightning.Common
                     return;
                 }
 
+                var showJackpot = TaskUtils.FromEventSafe(a => miniGameView.Character.StartShowJackpot += a,
+                    a => miniGameView.Character.StartShowJackpot -= a, token);
                 miniGameView.Character.ShowWinJackpot();
+                await showJackpot;
+                if (token.IsCancellationRequested)
+                {
+                    return;
+                }
+
+                reward.WinView.SetAmount(reward.Amount);
                 miniGameView.SetJackpotWinView(reward.WinView);
-                if (reward.RewardType == LightningRewardType.Grand)
+                await reward.WinView.GetShowAction().StartActionAsync(miniGameView.FramePulse, token);
+                if (reward.RewardType == LightningRewardType.Grand && !token.IsCancellationRequested)
                 {
                     await miniGameView.ShowGrandWinAsync(reward.Amount);
                 }

@@ -110,11 +110,17 @@ namespace BB.Bingo.RoomModules.Lightning.MiniGame
                         return;
                     }
 
-                    await _animator.ShowMiniGameSpinRewardsAsync(MiniGameView, rewards, _reels, StopToken);
+                    // The refill is paced by the character, whose small win greets the landed rewards: it
+                    // waits from before they show.
                     RespinsLeft = MiniGameModel.RespinsNumberAfterLock;
+                    var counterUpdating = _animator.ShowSpinCounterUpdatingAsync(MiniGameView, true, RespinsLeft, StopToken);
+                    await _animator.ShowMiniGameSpinRewardsAsync(MiniGameView, rewards, _reels, StopToken);
+                    await counterUpdating;
                 }
-
-                await _animator.ShowSpinCounterUpdatingAsync(MiniGameView, isReset, RespinsLeft, StopToken);
+                else
+                {
+                    await _animator.ShowSpinCounterUpdatingAsync(MiniGameView, false, RespinsLeft, StopToken);
+                }
             }
 
             await MiniGameView.HideRespinsCounterAsync();
