@@ -57,7 +57,7 @@ public class CoreFileImportTests : CoreFolderTest
     [Fact]
     public async Task ImportedDriver_IsListedWithTheCardsLastDownloadAndExpiry()
     {
-        var data = CardModelTests.DriverCardFile(false);
+        var data = CardFiles.DriverCardFile(false);
         string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
         var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
         var core = await API_WELMERIO_CORE.CreateAsync(folder);
