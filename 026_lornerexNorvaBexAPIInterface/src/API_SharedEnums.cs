@@ -714,14 +714,8 @@ namespace lornerex.NorvaBex.API.Interface
 		Information,
 
 		// values used by the callers
-		ERROR = 3,
-		INFO = 4,
-		Info = 5,
-		Offence = 6,
 		Standard = 7,
 		Undefined = 8,
-		Violation = 9,
-		WARNING = 10,
 	}
 
 	/// <summary>

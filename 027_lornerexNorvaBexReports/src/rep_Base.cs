@@ -335,8 +335,19 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     public DriversLayout P_DRIVERS_LAYOUT() => P_BOOL(PRM_DRIVERS_LAYOUT) ? DriversLayout.Separate : DriversLayout.Together;
 
     /// <summary>The driver identities the DRIVERS parameter names (separated by ';').</summary>
-    public Task<List<string>> P_DRIVERS()
-        => Task.FromResult((P(PRM_DRIVERS) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).ToList());
+    private List<string> NamedDrivers() => (P(PRM_DRIVERS) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).ToList();
+
+    /// <summary>
+    /// The drivers the DRIVERS parameter names; when it names none, all drivers: every driver of
+    /// the company the driver picker offers (not archived).
+    /// </summary>
+    public async Task<List<string>> P_DRIVERS()
+    {
+        var named = NamedDrivers();
+        if (named.Count > 0) return named;
+        var dashboard = (await API.DashBoardLoad(new API_DashBoardLoad_Request { Token = Token })).Dashboard;
+        return dashboard?.Drivers?.Where(d => !d.Archived).Select(d => d.Identity).ToList() ?? new List<string>();
+    }
 
     public void SetParam(string name, string? value)
     {
@@ -388,7 +399,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
 
     protected string DriversRowText()
     {
-        var count = (P(PRM_DRIVERS) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).Length;
+        var count = NamedDrivers().Count;
         return count == 0 ? L(LOC_AllDrivers) : count.ToString(CultureInfo.InvariantCulture);
     }
 
@@ -404,7 +415,7 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     protected async Task<string> GetDriversDescriptionForCaption()
     {
         var names = new List<string>();
-        foreach (var identity in await P_DRIVERS())
+        foreach (var identity in NamedDrivers())
         {
             Driver? driver = null;
             try { driver = (await API.DriverLoad(new API_DriverLoad_Request { Token = Token, DriverIdentity = identity })).Driver; }

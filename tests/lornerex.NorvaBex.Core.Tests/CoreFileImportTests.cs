@@ -1,5 +1,7 @@
 using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.Core.Reports;
+using lornerex.NorvaBex.Reports;
 using Xunit;
 
 namespace lornerex.NorvaBex.Core.Tests;
@@ -21,17 +23,7 @@ public class CoreFileImportTests : CoreFolderTest
 
         var core = await API_WELMERIO_CORE.CreateAsync(folder);
         var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
-        var saved = await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
-        Assert.Equal(FileSaveResult.Success, saved.Result);
-        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
-
-        // The import worker hands the imported driver to the evaluation worker's queue.
-        Driver driver = null;
-        for (int i = 0; i < 450 && driver?.Evaluation?.State != DriverEvaluationState.UpToDate; i++)
-        {
-            await Task.Delay(100);
-            driver = (await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Data = true, Evaluation = true })).Driver;
-        }
+        var driver = await ImportAsync(core, token, data, identity);
 
         Assert.Equal(DriverEvaluationState.UpToDate, driver?.Evaluation?.State);
         Assert.Equal("Mustermann", driver.PersonalInformation.FullName.Surname);
@@ -43,6 +35,51 @@ public class CoreFileImportTests : CoreFolderTest
         Assert.Contains(regulation.WeeklyRestsInternal.Items, r => r.IsWeekRest && (DateTime)r.TimeBegin == day.AddHours(11.5));
         // The overview holds the card's last download and expiry.
         Assert.Equal((day.AddDays(1), day.AddYears(4)), (driver.Evaluation.Overview.LastCardDownload, driver.Evaluation.Overview.CardExpiry));
+    }
+
+    /// <summary>Saves the card file and waits until the evaluation worker has evaluated its driver (the driver with data and evaluation).</summary>
+    private static async Task<Driver> ImportAsync(API_WELMERIO_CORE core, string token, byte[] data, string identity)
+    {
+        var saved = await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
+        Assert.Equal(FileSaveResult.Success, saved.Result);
+        await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
+
+        // The import worker hands the imported driver to the evaluation worker's queue.
+        Driver driver = null;
+        for (int i = 0; i < 450 && driver?.Evaluation?.State != DriverEvaluationState.UpToDate; i++)
+        {
+            await Task.Delay(100);
+            driver = (await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Data = true, Evaluation = true })).Driver;
+        }
+        return driver;
+    }
+
+    /// <summary>
+    /// The drivers' evaluation report with no driver picked (all drivers), once the dashboard lists
+    /// the imported driver: it lists the driver's findings, the offences of the evaluation.
+    /// </summary>
+    [Fact]
+    public async Task DriverEvaluationReportForAllDrivers_ListsTheImportedDriversOffences()
+    {
+        var data = CardModelTests.DriverCardFile(false);
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var driver = await ImportAsync(core, token, data, ((돇.뎧)돎.돜.덷(data)).뎜().Identity);
+        for (int i = 0; i < 150 && (await core.DashBoardLoad(new API_DashBoardLoad_Request { Token = token })).Dashboard.Drivers is not { Count: > 0 }; i++)
+            await Task.Delay(100);
+
+        var prms = new List<ReportParam>
+        {
+            new() { Name = rep_Base.PRM_UTC_TIME_BEGIN, Value = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToString("o") },
+            new() { Name = rep_Base.PRM_UTC_TIME_END, Value = DateTime.UtcNow.AddYears(1).ToString("o") },
+            new() { Name = rep_Base.PRM_TIME_ZONE, Value = "UTC" }
+        };
+        using var reporter = await new rep_DriverEvaluation { IsParamsPrepared = true }.BuildToReporter(core, token, prms, new ReportResult());
+
+        var texts = reporter.Documents.SelectMany(doc => doc.Pages).SelectMany(CompanyReportDrivingWithoutCardTests.Texts).ToList();
+        var offences = driver.Evaluation.RegulationEvaluations.SelectMany(e => e.Messages).ToList();
+        Assert.NotEmpty(offences);
+        Assert.All(offences, m => Assert.Contains(m.GetText(), texts));
     }
 
     [Fact]

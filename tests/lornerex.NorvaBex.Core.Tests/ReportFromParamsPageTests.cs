@@ -14,11 +14,12 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// </summary>
 public class ReportFromParamsPageTests
 {
-    /// <summary>Test API: the company and no regulations; every other call fails.</summary>
+    /// <summary>Test API: the company, no drivers and no regulations; every other call fails.</summary>
     public class FakeApi : DispatchProxy
     {
         protected override object Invoke(MethodInfo method, object[] args) => method.Name switch
         {
+            nameof(API_WELMERIO_INTERFACE.DashBoardLoad) => Task.FromResult(new API_DashBoardLoad_Response { Dashboard = new DashBoard() }),
             nameof(API_WELMERIO_INTERFACE.CompanyLoad) => Task.FromResult(new API_CompanyLoad_Response { Company = new CompanyDetails { Name = "Firma" } }),
             nameof(API_WELMERIO_INTERFACE.RegulationsLoad) => Task.FromResult(new API_RegulationsLoad_Response()),
             _ => throw new NotSupportedException(method.Name)

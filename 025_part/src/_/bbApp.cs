@@ -34,7 +34,7 @@ namespace 돛
 
         internal void 덷(string text)
         {
-            덷().Add(new() { Time = DateTime.UtcNow,  Type = bb.NorvaBex.API.Interface.MessageType.Info,     Text = text });
+            덷().Add(new() { Time = DateTime.UtcNow,  Type = bb.NorvaBex.API.Interface.MessageType.Information, Text = text });
             // The log view, if created, is refreshed after every entry so new messages show right
             // away.
             dbh?.돖().돎();

@@ -359,15 +359,15 @@ namespace lornerex.NorvaBex.Core
             // Undefined message types are reported as Info; any other type stays Undefined.
             if (entry.GetMessageType() == bbCoreMessageType.Undefined)
             {
-                ret.Type = lornerex.NorvaBex.API.Interface.MessageType.Info;
+                ret.Type = lornerex.NorvaBex.API.Interface.MessageType.Information;
             }
             if (entry.GetMessageType() == bbCoreMessageType.Info)
             {
-                ret.Type = lornerex.NorvaBex.API.Interface.MessageType.Info;
+                ret.Type = lornerex.NorvaBex.API.Interface.MessageType.Information;
             }
             if (entry.GetMessageType() == bbCoreMessageType.Offence)
             {
-                ret.Type = lornerex.NorvaBex.API.Interface.MessageType.Offence;
+                ret.Type = lornerex.NorvaBex.API.Interface.MessageType.Error;
             }
             ret.TimeBegin = entry.GetTimeBegin();
             ret.TimeEnd = entry.GetTimeEnd();

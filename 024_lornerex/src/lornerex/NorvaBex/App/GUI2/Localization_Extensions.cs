@@ -151,9 +151,9 @@ namespace lornerex.NorvaBex.App.GUI2
         /// </summary>
         public static SKColor Color(this Message message)
         {
-            if (message.Type == MessageType.INFO) return SKColors.Yellow;
-            else if (message.Type == MessageType.WARNING) return SKColors.SandyBrown;
-            else if (message.Type == MessageType.ERROR) return SKColors.SkyBlue;
+            if (message.Type == MessageType.Information) return SKColors.Yellow;
+            else if (message.Type == MessageType.Warning) return SKColors.SandyBrown;
+            else if (message.Type == MessageType.Error) return SKColors.SkyBlue;
             return SKColors.White;
         }
         public static string ForReports(this Message message, TimeZoneInfo currentTimeZone)

@@ -1060,7 +1060,7 @@ namespace lornerex.NorvaBex.Core.Reports
         var bg= index++ % 2 == 1 ? rowBackColor : SKColors.Transparent;
         // The overview counts violations only, whatever the message types parameter says, and
         // applies the same interval, regulation and state filters as the driver's own section.
-        var messages= this.CollectFindings(driver).Select(v => v.Message).Where(v => v.Type == MessageType.Violation).ToList();
+        var messages= this.CollectFindings(driver).Select(v => v.Message).Where(v => v.Type == MessageType.Error).ToList();
         var texts= new List<string> { driver.PersonalInformation.FullName.ToString() };
         texts.AddRange(summaryClasses.Select(c => CountText(messages.Where(z => z.Class == c))));
         // This column counts every violation whose class has no column of its own, including
@@ -1094,10 +1094,10 @@ namespace lornerex.NorvaBex.Core.Reports
       var index= 0;
       // Classes with the most violations come first; classes that only have warnings sort to the
       // end.
-      foreach (var group in findings.GroupBy(v => v.Message.Class).OrderByDescending(v => v.Count(z => z.Message.Type == MessageType.Violation)))
+      foreach (var group in findings.GroupBy(v => v.Message.Class).OrderByDescending(v => v.Count(z => z.Message.Type == MessageType.Error)))
       {
         var bg= index++ % 2 == 1 ? rowBackColor : SKColors.Transparent;
-        var violations= group.Where(v => v.Message.Type == MessageType.Violation).Select(v => v.Message).ToList();
+        var violations= group.Where(v => v.Message.Type == MessageType.Error).Select(v => v.Message).ToList();
         var severe= violations.Count(IsSevere);
         // Everything in the group that is not a violation is counted as a warning, because
         // CollectFindings keeps only violations and warnings.
@@ -1132,7 +1132,7 @@ namespace lornerex.NorvaBex.Core.Reports
           if (message.TimeBegin >= this.timeEnd || message.TimeEnd <= this.timeBegin) continue;
           // Warnings pass only when the message types parameter is WARNINGS; any other message
           // type is always dropped.
-          var supports= message.Type == MessageType.Violation || (message.Type == MessageType.Warning && this.IncludeWarnings());
+          var supports= message.Type == MessageType.Error || (message.Type == MessageType.Warning && this.IncludeWarnings());
           if (!supports) continue;
           // A message without a context counts as open, so with the "only solved" filter it is
           // skipped and with "only open" it is kept.
@@ -1151,7 +1151,7 @@ namespace lornerex.NorvaBex.Core.Reports
       try
       {
         findings= this.CollectFindings(driver);
-        var violations= findings.Count(v => v.Message.Type == MessageType.Violation);
+        var violations= findings.Count(v => v.Message.Type == MessageType.Error);
         var others= findings.Count - violations;
 
         var cursor= doc.BeginItem(true, true).WithBackColor(new SKColor(232, 238, 245)).Cursor;
