@@ -461,13 +461,14 @@ public abstract partial class rep_Base : API_REPORT_INTERFACE
     protected Header WriteTitleHeader(Document doc, string companyName, string title, string caption, DateTime utcFrom, DateTime utcTo, (string Text, string? Tip)[] lines)
         => WriteTitleHeader(doc, companyName, title, caption, FMT_INTERVAL(utcFrom, utcTo), lines);
 
-    /// <summary>Page header with a ready text (e.g. when the report was generated) in place of the interval.</summary>
+    /// <summary>Page header with a ready text (e.g. when the report was generated) in place of the interval; the HEADER parameter's text, if any, comes first.</summary>
     protected Header WriteTitleHeader(Document doc, string companyName, string title, string caption, string intervalText, (string Text, string? Tip)[] lines)
     {
         var header = new Header(doc);
         var c = header.Cursor;
         c.Font = FontSmall;
         c.ForeColor = SKColors.Gray;
+        if (P_HEADER().Length > 0) c.WriteLine(P_HEADER(), null, 100f);
         c.WriteLine(companyName ?? "", null, 100f);
         c.Font = FontCaption;
         c.ForeColor = SKColors.Black;

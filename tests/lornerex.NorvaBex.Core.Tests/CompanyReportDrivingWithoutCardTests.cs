@@ -28,7 +28,7 @@ public class CompanyReportDrivingWithoutCardTests
 
     private static readonly PropertyInfo TextOf = typeof(lornerex.App.ReporterEngine.TextItem).GetProperty("Text", BindingFlags.Instance | BindingFlags.NonPublic)!;
 
-    private static IEnumerable<string> Texts(lornerex.App.ReporterEngine.Item item)
+    internal static IEnumerable<string> Texts(lornerex.App.ReporterEngine.Item item)
         => (item is lornerex.App.ReporterEngine.TextItem t ? new[] { (string)TextOf.GetValue(t)! } : [])
             .Concat(item.Items.SelectMany(Texts));
 
@@ -44,7 +44,20 @@ public class CompanyReportDrivingWithoutCardTests
         activities.Dictionary[day.AddHours(9.5)] = new VehicleActivity { Type = VehicleActivityType.Rest, CardState = VehicleActivityCardState.None };
         ((FakeApi)(object)api).Vehicle.VehicleData = new VehicleData { DriverActivitiesInternal = activities };
 
-        var prms = new List<ReportParam>
+        var report = new rep_CompanyReport_00 { IsParamsPrepared = true };
+        using var reporter = await report.BuildToReporter(api, "token", Params(day, "V1"), new ReportResult());
+        using var pdf = new MemoryStream();
+        reporter.PrintToPdf(pdf);
+
+        var texts = reporter.Documents.SelectMany(doc => doc.Pages).SelectMany(Texts).ToList();
+        // One period of 1:30 and its total; the hour of driving with a card is not listed.
+        Assert.True(texts.Count(t => t == "1:30") == 2, string.Join("|", texts));
+        Assert.DoesNotContain("1:00", texts);
+        Assert.All(reporter.Documents, doc => Assert.False(string.IsNullOrEmpty(doc.Folder)));
+    }
+
+    /// <summary>The company report's parameters for the day with only its driving-without-card section (vehicles null: all).</summary>
+    internal static List<ReportParam> Params(DateTime day, string? vehicles) => new()
         {
             // The company report's interval and its sections' switches (their names are hidden
             // texts); the sections read the interval and vehicles under the shared names.
@@ -56,18 +69,7 @@ public class CompanyReportDrivingWithoutCardTests
             new() { Name = d.hb.돖뎳(), Value = rep_Base.YES },
             new() { Name = rep_Base.PRM_UTC_TIME_BEGIN, Value = day.ToString("o") },
             new() { Name = rep_Base.PRM_UTC_TIME_END, Value = day.AddDays(1).ToString("o") },
-            new() { Name = rep_Base.PRM_VEHICLES, Value = "V1" },
+            new() { Name = rep_Base.PRM_VEHICLES, Value = vehicles },
             new() { Name = rep_Base.PRM_TIME_ZONE, Value = "UTC" }
         };
-        var report = new rep_CompanyReport_00 { IsParamsPrepared = true };
-        using var reporter = await report.BuildToReporter(api, "token", prms, new ReportResult());
-        using var pdf = new MemoryStream();
-        reporter.PrintToPdf(pdf);
-
-        var texts = reporter.Documents.SelectMany(doc => doc.Pages).SelectMany(Texts).ToList();
-        // One period of 1:30 and its total; the hour of driving with a card is not listed.
-        Assert.True(texts.Count(t => t == "1:30") == 2, string.Join("|", texts));
-        Assert.DoesNotContain("1:00", texts);
-        Assert.All(reporter.Documents, doc => Assert.False(string.IsNullOrEmpty(doc.Folder)));
-    }
 }

@@ -92,7 +92,7 @@ public class rep_DrivingWithoutCard_00 : rep_Base
         var named = (P(PRM_VEHICLES) ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries).ToList();
         if (named.Count > 0) return named;
         var dashboard = (await API.DashBoardLoad(new API_DashBoardLoad_Request { Token = Token })).Dashboard;
-        return dashboard?.Vehicles.Where(v => !v.Archived).Select(v => v.Identity).ToList() ?? new List<string>();
+        return dashboard?.Vehicles?.Where(v => !v.Archived).Select(v => v.Identity).ToList() ?? new List<string>();
     }
 
     /// <summary>
