@@ -33,6 +33,29 @@ public class Eu561EvaluatorTests
         return context.돏().ToList();
     }
 
+    /// <summary>
+    /// Three weeks of daily driving without a weekly rest, evaluated by the core's evaluator against
+    /// the default regulation (EU 561/2006): the weekly-rest finding is a message of the weekly-rest
+    /// class, which the report groups by and the undocumented periods' extension looks for.
+    /// </summary>
+    [Fact]
+    public void WeeksWithoutWeeklyRest_YieldAWeeklyRestMessage()
+    {
+        var source = new lornerex.NorvaBex.API.Interface.DriverDataSource { TimeEnd = Monday.AddDays(21) };
+        for (int day = 0; day < 21; day++)
+        {
+            DateTime t = DateTime.SpecifyKind(Monday.AddDays(day), DateTimeKind.Utc);
+            source.ActivitiesInternal.Dictionary[t] = new() { Type = lornerex.NorvaBex.API.Interface.DriverActivityType.Break };
+            source.ActivitiesInternal.Dictionary[t.AddHours(6)] = new() { Type = lornerex.NorvaBex.API.Interface.DriverActivityType.Driving };
+            source.ActivitiesInternal.Dictionary[t.AddHours(10)] = new() { Type = lornerex.NorvaBex.API.Interface.DriverActivityType.Break };
+        }
+        var evaluation = new lornerex.NorvaBex.API.Interface.DriverEvaluation { Time = Monday.AddDays(22) };
+
+        new 돛.뎨().돎(new() { Identity = "D1" }, source, evaluation, [new()]);
+
+        Assert.Contains(evaluation.RegulationEvaluations.SelectMany(e => e.Messages), m => m.Class == lornerex.NorvaBex.API.Interface.MessageClass.WeeklyRest);
+    }
+
     [Fact]
     public void CompliantWeek_YieldsNoFinding()
     {

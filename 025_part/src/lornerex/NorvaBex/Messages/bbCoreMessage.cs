@@ -98,7 +98,12 @@ namespace lornerex.NorvaBex.Messages
 
         public override bbCoreMessageType GetMessageType() => bbCoreMessageType.Offence;
 
-        public override bbCoreMessageClass GetClass() => bbCoreMessageClass.TachoCalculation;
+        /// <summary>
+        /// The finding types of the weekly rest (not found, insufficient, time between weekly rests
+        /// exceeded, compensation not found) are of the kind 뎙; every other kind has no class of
+        /// its own here.
+        /// </summary>
+        public override bbCoreMessageClass GetClass() => finding.돎() == global::돛.ei.el.뎙 ? bbCoreMessageClass.WeeklyRest : bbCoreMessageClass.TachoCalculation;
 
         public override bbCoreMessageSeverity GetSeverity() => finding.돛() switch
         {
