@@ -6,6 +6,7 @@ using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Xunit;
 
 namespace IXTALOR.Tests
 {
@@ -129,6 +130,23 @@ namespace IXTALOR.Tests
         public static Task SendText(WebSocket socket, string text)
         {
             return socket.SendAsync(Encoding.UTF8.GetBytes(text), WebSocketMessageType.Text, true, CancellationToken.None);
+        }
+
+        /// <summary>
+        /// Plays the node's side of the STOMP start handshake and returns the socket.
+        /// </summary>
+        public async Task<WebSocket> AcceptStomp(string destination, string heartbeat = "0,0")
+        {
+            var socket = TakeSocket();
+            var connect = await ReceiveText(socket);
+            LastConnectFrame = connect;
+            Assert.StartsWith("CONNECT\n", connect);
+            Assert.Contains("session:s-1\n", connect);
+            await SendText(socket, $"CONNECTED\nversion:1.2\nheart-beat:{heartbeat}\n\n\0");
+            var subscribe = await ReceiveText(socket);
+            Assert.StartsWith("SUBSCRIBE\n", subscribe);
+            Assert.Contains($"destination:{destination}\n", subscribe);
+            return socket;
         }
 
         public WebSocket TakeSocket()

@@ -40,23 +40,6 @@ namespace IXTALOR.Tests
         private static string MatchFor(LoopbackNode node, string destination) =>
             $"{{\"token\":\"tok\",\"address\":\"{node.BaseUrl}/node\",\"destination\":\"{destination}\"}}";
 
-        /// <summary>
-        /// Plays the node's side of the STOMP start handshake and returns the socket.
-        /// </summary>
-        private static async Task<WebSocket> AcceptStomp(LoopbackNode node, string destination, string heartbeat = "0,0")
-        {
-            var socket = node.TakeSocket();
-            var connect = await LoopbackNode.ReceiveText(socket);
-            node.LastConnectFrame = connect;
-            Assert.StartsWith("CONNECT\n", connect);
-            Assert.Contains("session:s-1\n", connect);
-            await LoopbackNode.SendText(socket, $"CONNECTED\nversion:1.2\nheart-beat:{heartbeat}\n\n\0");
-            var subscribe = await LoopbackNode.ReceiveText(socket);
-            Assert.StartsWith("SUBSCRIBE\n", subscribe);
-            Assert.Contains($"destination:{destination}\n", subscribe);
-            return socket;
-        }
-
         [Fact]
         public async Task ClientMatchesSignsInConnectsAndReceivesAMessageFromTheNode()
         {
@@ -69,7 +52,7 @@ namespace IXTALOR.Tests
             client.Received += m => { received.TrySetResult(m); return Task.CompletedTask; };
 
             var connecting = client.Connect(new Dictionary<string, string> { { "X-Player", "ann" } }, CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-00042");
+            var socket = await node.AcceptStomp("/game/room-00042");
             await connecting.WaitAsync(Timeout);
 
             Assert.Equal("/game/room-00042", await connected.Task.WaitAsync(Timeout));
@@ -96,7 +79,7 @@ namespace IXTALOR.Tests
             var endpoint = new DefaultConnectionEndpoint(node.BaseUrl + "/node", "tok", null, "/game/room-1", "/auth");
 
             var connecting = client.Connect(endpoint, CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-1");
+            var socket = await node.AcceptStomp("/game/room-1");
             await connecting.WaitAsync(Timeout);
 
             var sending = client.Send(new Message<string>("{\"bet\":5}",
@@ -141,14 +124,14 @@ namespace IXTALOR.Tests
             client.Received += m => { payloads.Add(m.Payload); return Task.CompletedTask; };
 
             var connecting = client.Connect(new Dictionary<string, string>(), CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-2");
+            var socket = await node.AcceptStomp("/game/room-2");
             await connecting.WaitAsync(Timeout);
             await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:7\n\nfirst\0");
             Assert.True(payloads.TryTake(out var first, Timeout));
             Assert.Equal("first", first);
 
             await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
-            socket = await AcceptStomp(node, "/game/room-2");
+            socket = await node.AcceptStomp("/game/room-2");
             await reconnected.Task.WaitAsync(Timeout);
             await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:7\n\nfirst\0");
             await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:8\n\nsecond\0");
@@ -176,12 +159,12 @@ namespace IXTALOR.Tests
 
             var connecting = client.Connect(
                 new DefaultConnectionEndpoint(node.BaseUrl + "/node", "tok", null, "/game/room-4", "/auth"), CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-4", "100,0");
+            var socket = await node.AcceptStomp("/game/room-4", "100,0");
             Assert.Contains("heart-beat:0,300\n", node.LastConnectFrame);
             await connecting.WaitAsync(Timeout);
 
             await lost.Task.WaitAsync(Timeout);
-            await AcceptStomp(node, "/game/room-4");
+            await node.AcceptStomp("/game/room-4");
             await reconnected.Task.WaitAsync(Timeout);
             Assert.Contains("Reconnect HeartbeatLost", _observer.Events);
         }
@@ -200,7 +183,7 @@ namespace IXTALOR.Tests
 
             var connecting = client.Connect("bingo", new Dictionary<string, object> { { "accessToken", "player-token" } },
                 CancellationToken.None, false);
-            var socket = await AcceptStomp(node, "bingo-00042");
+            var socket = await node.AcceptStomp("bingo-00042");
             Assert.Equal("bingo-00042", await connecting.WaitAsync(Timeout));
             var match = Newtonsoft.Json.Linq.JObject.Parse(node.Bodies.First());
             Assert.Equal("bingo", (string)match["gameType"]);

@@ -7,6 +7,7 @@ using IXTALOR.Authorization;
 using IXTALOR.Log;
 using IXTALOR.Nucleus.Delivery;
 using IXTALOR.Nucleus.Endpoint;
+using IXTALOR.Transports;
 
 namespace IXTALOR.Nucleus {
     /// <summary>
@@ -238,12 +239,17 @@ namespace IXTALOR.Nucleus {
         /// <summary>
         /// The node is reached under the endpoint's address with ws/wss, the path of the transport
         /// type and the session id in the query; the sub-protocols are those the sign-in offered
-        /// for that transport.
+        /// for that transport. The type is the preferred one when the sign-in offered it (or none),
+        /// else the first offered; the factory is asked for the transport that carries it: long
+        /// polling, or its WebSocket transport (Unknown, no other wish) for the rest.
         /// </summary>
         private ConnectionRequest CreateRequest(IConnectionEndpoint endpoint) {
-            var transportName = _settings.PreferredTransportType.ToString().ToLowerInvariant();
-            var transportSettings = _authorizationService.TransportsSettings?
-                .FirstOrDefault(t => string.Equals(t.type, transportName, StringComparison.OrdinalIgnoreCase));
+            var preferredName = _settings.PreferredTransportType.ToString().ToLowerInvariant();
+            var offered = _authorizationService.TransportsSettings;
+            var transportSettings = offered?.FirstOrDefault(t => string.Equals(t.type, preferredName, StringComparison.OrdinalIgnoreCase))
+                                    ?? offered?.FirstOrDefault();
+            var transportName = transportSettings?.type ?? preferredName;
+            var longPolling = transportName.IndexOf("polling", StringComparison.OrdinalIgnoreCase) >= 0;
 
             var uri = new UriBuilder(endpoint.Uri) {
                 Scheme = endpoint.Secure ? "wss" : "ws",
@@ -255,7 +261,7 @@ namespace IXTALOR.Nucleus {
                 Uri = uri.Uri,
                 SessionId = endpoint.SessionId,
                 Destination = endpoint.Destination,
-                TransportType = _settings.PreferredTransportType,
+                TransportType = longPolling ? TransportType.LongPolling : TransportType.Unknown,
                 TransferMode = _settings.PreferredTransferMode,
                 SubProtocols = transportSettings?.subProtocols?.Select(p => p.qualifiedName ?? p.type).ToArray(),
                 CompressionSettings = _settings.CompressionSettings,
