@@ -24,4 +24,12 @@ namespace IXTALOR {
         public MessageCoderException(string message) : base(message) { }
         public MessageCoderException(string message, Exception innerException) : base(message, innerException) { }
     }
+
+    /// <summary>
+    /// Raised by a reconnect strategy that has used up its reconnects; the inner exception is the
+    /// last attempt's failure.
+    /// </summary>
+    public class MaxReconnectsReachedException : CommunicationException {
+        public MaxReconnectsReachedException(Exception innerException) : base("Max reconnects reached", innerException) { }
+    }
 }

@@ -47,11 +47,13 @@ namespace IXTALOR
     }
 
     /// <summary>
-    /// Adds the reconnect retry delays and the migration mode to the inner client's.
+    /// Adds the reconnect retry delays and the network switch settings to the inner client's.
     /// </summary>
     public class IxtalorClientSettings : NucleusClientSettings
     {
         public readonly int[] ReconnectRetryDelaysMs;
+        public readonly int SwitchDelayMs;
+        public readonly int[] SwitchRetryDelaysMs;
         public readonly MigrationMode MigrationMode;
 
         public IxtalorClientSettings(
@@ -79,6 +81,8 @@ namespace IXTALOR
                 heartbeatTolerance, heartbeatLossToleranceCount, clientInfo)
         {
             ReconnectRetryDelaysMs = reconnectRetryDelaysMs ?? new int[0];
+            SwitchDelayMs = switchDelayMs;
+            SwitchRetryDelaysMs = switchRetryDelaysMs ?? new int[0];
             MigrationMode = migrationMode;
         }
     }
@@ -120,7 +124,7 @@ namespace IXTALOR
             _settings = settings;
             _client = new NucleusClient(connectionFactory, settings, authorizationService, observer, deliveryObserver)
             {
-                ReconnectStrategy = ReconnectStrategy
+                ReconnectStrategy = (routine, token) => ReconnectStrategy(routine, settings.ReconnectRetryDelaysMs, token)
             };
 
             _client.Connected += OnConnected;
@@ -161,7 +165,21 @@ namespace IXTALOR
 
         public Task Resume() => _client.Resume();
 
-        public void SetNetworkAvailable(bool isNetworkAvailable) => _client.SetNetworkAvailable(isNetworkAvailable);
+        /// <summary>
+        /// A network reported while one is there is a new one (the status changed) under the
+        /// connection: in Primary migration mode the client moves its connection onto it after the
+        /// switch delay, retried once per switch retry delay.
+        /// </summary>
+        public void SetNetworkAvailable(bool isNetworkAvailable)
+        {
+            var switched = isNetworkAvailable && _client.IsNetworkAvailable && _client.IsConnected &&
+                           _settings.MigrationMode == MigrationMode.Primary;
+            _client.SetNetworkAvailable(isNetworkAvailable);
+            if (switched)
+            {
+                Switch().AvoidUnobserved();
+            }
+        }
 
         public void SetProxy(string host, int port) => _client.SetProxy(host, port);
 
@@ -171,11 +189,21 @@ namespace IXTALOR
             _client.Dispose();
         }
 
+        private async Task Switch()
+        {
+            await Task.Delay(_settings.SwitchDelayMs, _disposeCts.Token).ConfigureAwait(false);
+            await _client.Migrate((routine, token) => ReconnectStrategy(routine, _settings.SwitchRetryDelaysMs, token))
+                .ConfigureAwait(false);
+        }
+
         /// <summary>
-        /// Tries once, then once more after each configured delay; a refused session is not retried,
-        /// and with ReconnectRetryOnlyWhenNoInternet only failures while offline are.
+        /// Tries once, then once more after each given delay; a refused session is not retried,
+        /// and with ReconnectRetryOnlyWhenNoInternet only failures while offline are. A failure that
+        /// would be retried but for the delays used up is MaxReconnectsReachedException; with no
+        /// delays a failure is the attempt's own.
         /// </summary>
-        private async Task<T> ReconnectStrategy<T>(Func<CancellationToken, Task<T>> reconnectRoutine, CancellationToken cancellationToken)
+        private async Task<T> ReconnectStrategy<T>(Func<CancellationToken, Task<T>> reconnectRoutine, int[] retryDelaysMs,
+            CancellationToken cancellationToken)
         {
             for (var attempt = 0; ; attempt++)
             {
@@ -185,12 +213,16 @@ namespace IXTALOR
                 }
                 catch (Exception ex) when (!(ex is OperationCanceledException) && !(ex is UnauthorizedAccessException) &&
                                            !(ex is AuthorizationRetriesFailedException) &&
-                                           !(ex is AuthorizationUnsuccessStatusCodeException) &&
-                                           attempt < _settings.ReconnectRetryDelaysMs.Length &&
+                                           !(ex is AuthorizationUnsuccessStatusCodeException) && retryDelaysMs.Length > 0 &&
                                            (!_client.IsNetworkAvailable || !_settings.ReconnectRetryOnlyWhenNoInternet))
                 {
                     Log.Error("Reconnect failed", ex);
-                    await Task.Delay(_settings.ReconnectRetryDelaysMs[attempt], cancellationToken).ConfigureAwait(false);
+                    if (attempt == retryDelaysMs.Length)
+                    {
+                        throw new MaxReconnectsReachedException(ex);
+                    }
+
+                    await Task.Delay(retryDelaysMs[attempt], cancellationToken).ConfigureAwait(false);
                 }
             }
         }

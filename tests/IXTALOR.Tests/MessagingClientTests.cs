@@ -37,6 +37,16 @@ namespace IXTALOR.Tests
                 _observer);
         }
 
+        /// <summary>
+        /// A game client whose match names the game "bingo-00042" on the node.
+        /// </summary>
+        private IxtalorClient CreateGameClient(LoopbackNode node, IxtalorClientSettings settings)
+        {
+            node.MatchResponse = $"{{\"gameAccessToken\":\"tok\",\"gameId\":\"bingo-00042\",\"gameServerAddress\":\"{node.BaseUrl}/node\"}}";
+            return new IxtalorClient(new MatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
+                ConnectionFactory, settings, new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+        }
+
         private static string MatchFor(LoopbackNode node, string destination) =>
             $"{{\"token\":\"tok\",\"address\":\"{node.BaseUrl}/node\",\"destination\":\"{destination}\"}}";
 
@@ -173,13 +183,10 @@ namespace IXTALOR.Tests
         public async Task GameClientMatchesByGameTypeConnectsToTheGameAndSends()
         {
             using var node = new LoopbackNode();
-            node.MatchResponse = $"{{\"gameAccessToken\":\"tok\",\"gameId\":\"bingo-00042\",\"gameServerAddress\":\"{node.BaseUrl}/node\"}}";
             var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, null, false, 0,
                 null, Migration.MigrationMode.Primary, DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0, 0, 0,
                 100, 1f, 0, null);
-            using var client = new IxtalorClient(
-                new MatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
-                ConnectionFactory, settings, new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+            using var client = CreateGameClient(node, settings);
 
             var connecting = client.Connect("bingo", new Dictionary<string, object> { { "accessToken", "player-token" } },
                 CancellationToken.None, false);
@@ -194,6 +201,65 @@ namespace IXTALOR.Tests
             Assert.StartsWith("SEND\n", send);
             Assert.DoesNotContain("receipt:", send);
             Assert.EndsWith("\n\n{\"daub\":3}\0", send);
+        }
+
+        /// <summary>
+        /// A lost network interrupts the connection and nothing is tried until it is back (checked
+        /// every 50 ms); a new network under the connection moves it there after the switch delay.
+        /// </summary>
+        [Fact]
+        public async Task GameClientWaitsOutALostNetworkAndMovesOntoASwitchedOne()
+        {
+            using var node = new LoopbackNode();
+            var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null,
+                Enumerable.Repeat(50, 600).ToArray(), null, false, 50, null, Migration.MigrationMode.Primary,
+                DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0, 0, 0, 100, 1f, 0, null);
+            using var client = CreateGameClient(node, settings);
+            var reconnected = new SemaphoreSlim(0);
+            client.Reconnected += () => reconnected.Release();
+            var connecting = client.Connect("bingo", new Dictionary<string, object>(), CancellationToken.None, false);
+            await node.AcceptStomp("bingo-00042");
+            await connecting.WaitAsync(Timeout);
+
+            client.SetNetworkAvailable(false);
+            Assert.Contains("Reconnect NetworkLost", _observer.Events);
+            var requests = node.Requests.Count;
+            await Task.Delay(300);
+            Assert.Equal(requests, node.Requests.Count);
+            client.SetNetworkAvailable(true);
+            await node.AcceptStomp("bingo-00042");
+            Assert.True(await reconnected.WaitAsync(Timeout));
+
+            client.SetNetworkAvailable(true);
+            await node.AcceptStomp("bingo-00042");
+            Assert.True(await reconnected.WaitAsync(Timeout));
+            Assert.Contains("Reconnect Migration", _observer.Events);
+            Assert.True(client.IsConnected);
+        }
+
+        /// <summary>
+        /// A silent node's lost heart-beat is a ping timeout; when the reconnect's renewals keep
+        /// failing past the retry delays, the failure is reported as max reconnects reached.
+        /// </summary>
+        [Fact]
+        public async Task GameClientReportsALostHeartbeatAsPingTimeoutAndUsedUpRetriesAsMaxReconnects()
+        {
+            using var node = new LoopbackNode();
+            var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, new[] { 50, 50 },
+                false, 0, null, Migration.MigrationMode.Primary, DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0,
+                0, 300, 20, 1f, 0, null);
+            using var client = CreateGameClient(node, settings);
+            var failed = new TaskCompletionSource<Exception>();
+            client.ReconnectFailed += e => failed.TrySetResult(e);
+            var connecting = client.Connect("bingo", new Dictionary<string, object>(), CancellationToken.None, false);
+            await node.AcceptStomp("bingo-00042", "100,0");
+            await connecting.WaitAsync(Timeout);
+            node.AuthResponse = "{}";
+
+            await failed.Task.WaitAsync(Timeout);
+            Assert.Contains("Error PingTimeout", _observer.Events);
+            Assert.Contains("ReconnectFailed MaxReconnectsReached", _observer.Events);
+            Assert.Equal(3, node.Requests.Count(r => r.StartsWith("POST /node/auth?socket_session=s-1")));
         }
 
         [Fact]

@@ -13,8 +13,8 @@ namespace IXTALOR.Nucleus {
     /// <summary>
     /// A client of a message node: signs in over HTTP, opens a connection to the node, sends
     /// messages (tracked until the node confirms them, unless the strategy is fire-and-forget),
-    /// raises received ones, and reconnects with a renewed session when the transport stops or the
-    /// heart-beat is lost more often than tolerated.
+    /// raises received ones, and reconnects with a renewed session when the transport stops, the
+    /// heart-beat is lost more often than tolerated or the network is lost.
     /// </summary>
     public class NucleusClient : IDisposable {
         private static readonly Logger Log = LogManager.GetLogger(nameof(NucleusClient));
@@ -193,8 +193,25 @@ namespace IXTALOR.Nucleus {
             return Reconnect(ReconnectReason.PauseResume, NucleusClientState.Paused, !transparent);
         }
 
+        /// <summary>
+        /// A network lost under a live connection interrupts it (NetworkLost); the reconnect waits
+        /// for the network to return.
+        /// </summary>
         public void SetNetworkAvailable(bool isNetworkAvailable) {
+            var lost = IsNetworkAvailable && !isNetworkAvailable;
             IsNetworkAvailable = isNetworkAvailable;
+            if (lost) {
+                Reconnect(ReconnectReason.NetworkLost, NucleusClientState.Connected, true).AvoidUnobserved();
+            }
+        }
+
+        /// <summary>
+        /// Moves a live connection onto a new one (Migration), the reconnect routine run by the
+        /// given strategy.
+        /// </summary>
+        public Task Migrate(Func<Func<CancellationToken, Task<IConnection<Message<string>>>>, CancellationToken,
+            Task<IConnection<Message<string>>>> strategy) {
+            return Reconnect(ReconnectReason.Migration, NucleusClientState.Connected, true, strategy);
         }
 
         /// <summary>
@@ -273,7 +290,9 @@ namespace IXTALOR.Nucleus {
             };
         }
 
-        private async Task Reconnect(ReconnectReason reason, NucleusClientState fromState, bool notify) {
+        private async Task Reconnect(ReconnectReason reason, NucleusClientState fromState, bool notify,
+            Func<Func<CancellationToken, Task<IConnection<Message<string>>>>, CancellationToken,
+                Task<IConnection<Message<string>>>> strategy = null) {
             IConnection<Message<string>> oldConnection;
             lock (_sync) {
                 if (State != fromState) {
@@ -294,7 +313,7 @@ namespace IXTALOR.Nucleus {
             }
 
             try {
-                var strategy = ReconnectStrategy ?? ((routine, token) => routine(token));
+                strategy = strategy ?? ReconnectStrategy ?? ((routine, token) => routine(token));
                 var connection = await strategy(ReconnectRoutine, _lifetimeCts.Token).ConfigureAwait(false);
                 lock (_sync) {
                     if (State != NucleusClientState.Reconnecting) {
@@ -325,7 +344,19 @@ namespace IXTALOR.Nucleus {
             }
         }
 
+        /// <summary>
+        /// While there is no network nothing is tried: the network is checked again after each of
+        /// the no-internet check delays, and the attempt fails when it is still gone.
+        /// </summary>
         private async Task<IConnection<Message<string>>> ReconnectRoutine(CancellationToken cancellationToken) {
+            foreach (var delay in _settings.NoInternetCheckDelaysMs.TakeWhile(_ => !IsNetworkAvailable)) {
+                await Task.Delay(delay, cancellationToken).ConfigureAwait(false);
+            }
+
+            if (!IsNetworkAvailable) {
+                throw new CommunicationException("No network connection");
+            }
+
             _endpoint = await _authorizationService
                 .ProlongSession(_endpoint.WithProxy(_proxyHost, _proxyPort), cancellationToken)
                 .ConfigureAwait(false);
@@ -356,6 +387,10 @@ namespace IXTALOR.Nucleus {
 
             if (ex is UnauthorizedAccessException || ex is AuthorizationFailedException) {
                 return ReconnectErrorReason.SessionError;
+            }
+
+            if (ex is MaxReconnectsReachedException) {
+                return ReconnectErrorReason.MaxReconnectsReached;
             }
 
             return IsNetworkAvailable ? ReconnectErrorReason.Unknown : ReconnectErrorReason.NoNetworkConnection;
@@ -402,6 +437,7 @@ namespace IXTALOR.Nucleus {
         }
 
         private void OnHeartbeatLost(IConnection<Message<string>> connection) {
+            _observer?.ErrorOccurred(ErrorReason.PingTimeout, "Heartbeat lost");
             HeartbeatLost();
             if (Interlocked.Increment(ref _heartbeatLosses) > _settings.HeartbeatLossToleranceCount) {
                 Reconnect(ReconnectReason.HeartbeatLost, NucleusClientState.Connected, true).AvoidUnobserved();

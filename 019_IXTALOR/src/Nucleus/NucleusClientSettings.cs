@@ -10,6 +10,7 @@ namespace IXTALOR.Nucleus {
         public readonly TransportType PreferredTransportType;
         public readonly TransferMode PreferredTransferMode;
         public readonly CompressionSettings CompressionSettings;
+        public readonly int[] NoInternetCheckDelaysMs;
         public readonly bool ReconnectRetryOnlyWhenNoInternet;
         public readonly DeliveryStrategyType DeliveryStrategyType;
         public readonly bool TransparentPauseResumeHandling;
@@ -39,6 +40,7 @@ namespace IXTALOR.Nucleus {
             PreferredTransportType = preferredTransportType;
             PreferredTransferMode = preferredTransferMode;
             CompressionSettings = compressionSettings ?? new CompressionSettings(false);
+            NoInternetCheckDelaysMs = noInternetCheckDelaysMs ?? new int[0];
             ReconnectRetryOnlyWhenNoInternet = reconnectRetryOnlyWhenNoInternet;
             DeliveryStrategyType = deliveryStrategyType;
             TransparentPauseResumeHandling = transparentPauseResumeHandling;
