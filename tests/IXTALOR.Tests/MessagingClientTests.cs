@@ -37,25 +37,18 @@ namespace IXTALOR.Tests
                 _observer);
         }
 
+        /// <summary>
+        /// A game client whose match names the game "bingo-00042" on the node.
+        /// </summary>
+        private IxtalorClient CreateGameClient(LoopbackNode node, IxtalorClientSettings settings)
+        {
+            node.MatchResponse = $"{{\"gameAccessToken\":\"tok\",\"gameId\":\"bingo-00042\",\"gameServerAddress\":\"{node.BaseUrl}/node\"}}";
+            return new IxtalorClient(new MatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
+                ConnectionFactory, settings, new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+        }
+
         private static string MatchFor(LoopbackNode node, string destination) =>
             $"{{\"token\":\"tok\",\"address\":\"{node.BaseUrl}/node\",\"destination\":\"{destination}\"}}";
-
-        /// <summary>
-        /// Plays the node's side of the STOMP start handshake and returns the socket.
-        /// </summary>
-        private static async Task<WebSocket> AcceptStomp(LoopbackNode node, string destination, string heartbeat = "0,0")
-        {
-            var socket = node.TakeSocket();
-            var connect = await LoopbackNode.ReceiveText(socket);
-            node.LastConnectFrame = connect;
-            Assert.StartsWith("CONNECT\n", connect);
-            Assert.Contains("session:s-1\n", connect);
-            await LoopbackNode.SendText(socket, $"CONNECTED\nversion:1.2\nheart-beat:{heartbeat}\n\n\0");
-            var subscribe = await LoopbackNode.ReceiveText(socket);
-            Assert.StartsWith("SUBSCRIBE\n", subscribe);
-            Assert.Contains($"destination:{destination}\n", subscribe);
-            return socket;
-        }
 
         [Fact]
         public async Task ClientMatchesSignsInConnectsAndReceivesAMessageFromTheNode()
@@ -69,7 +62,7 @@ namespace IXTALOR.Tests
             client.Received += m => { received.TrySetResult(m); return Task.CompletedTask; };
 
             var connecting = client.Connect(new Dictionary<string, string> { { "X-Player", "ann" } }, CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-00042");
+            var socket = await node.AcceptStomp("/game/room-00042");
             await connecting.WaitAsync(Timeout);
 
             Assert.Equal("/game/room-00042", await connected.Task.WaitAsync(Timeout));
@@ -96,7 +89,7 @@ namespace IXTALOR.Tests
             var endpoint = new DefaultConnectionEndpoint(node.BaseUrl + "/node", "tok", null, "/game/room-1", "/auth");
 
             var connecting = client.Connect(endpoint, CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-1");
+            var socket = await node.AcceptStomp("/game/room-1");
             await connecting.WaitAsync(Timeout);
 
             var sending = client.Send(new Message<string>("{\"bet\":5}",
@@ -141,14 +134,14 @@ namespace IXTALOR.Tests
             client.Received += m => { payloads.Add(m.Payload); return Task.CompletedTask; };
 
             var connecting = client.Connect(new Dictionary<string, string>(), CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-2");
+            var socket = await node.AcceptStomp("/game/room-2");
             await connecting.WaitAsync(Timeout);
             await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:7\n\nfirst\0");
             Assert.True(payloads.TryTake(out var first, Timeout));
             Assert.Equal("first", first);
 
             await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
-            socket = await AcceptStomp(node, "/game/room-2");
+            socket = await node.AcceptStomp("/game/room-2");
             await reconnected.Task.WaitAsync(Timeout);
             await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:7\n\nfirst\0");
             await LoopbackNode.SendText(socket, "MESSAGE\nsubscription:0\nmessage-id:8\n\nsecond\0");
@@ -176,12 +169,12 @@ namespace IXTALOR.Tests
 
             var connecting = client.Connect(
                 new DefaultConnectionEndpoint(node.BaseUrl + "/node", "tok", null, "/game/room-4", "/auth"), CancellationToken.None);
-            var socket = await AcceptStomp(node, "/game/room-4", "100,0");
+            var socket = await node.AcceptStomp("/game/room-4", "100,0");
             Assert.Contains("heart-beat:0,300\n", node.LastConnectFrame);
             await connecting.WaitAsync(Timeout);
 
             await lost.Task.WaitAsync(Timeout);
-            await AcceptStomp(node, "/game/room-4");
+            await node.AcceptStomp("/game/room-4");
             await reconnected.Task.WaitAsync(Timeout);
             Assert.Contains("Reconnect HeartbeatLost", _observer.Events);
         }
@@ -190,17 +183,14 @@ namespace IXTALOR.Tests
         public async Task GameClientMatchesByGameTypeConnectsToTheGameAndSends()
         {
             using var node = new LoopbackNode();
-            node.MatchResponse = $"{{\"gameAccessToken\":\"tok\",\"gameId\":\"bingo-00042\",\"gameServerAddress\":\"{node.BaseUrl}/node\"}}";
             var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, null, false, 0,
                 null, Migration.MigrationMode.Primary, DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0, 0, 0,
                 100, 1f, 0, null);
-            using var client = new IxtalorClient(
-                new MatchingApi(() => new HttpClient(), _formatter, _observer, node.BaseUrl, "/match"),
-                ConnectionFactory, settings, new AuthorizationService(() => new HttpClient(), _formatter), _observer, _observer);
+            using var client = CreateGameClient(node, settings);
 
             var connecting = client.Connect("bingo", new Dictionary<string, object> { { "accessToken", "player-token" } },
                 CancellationToken.None, false);
-            var socket = await AcceptStomp(node, "bingo-00042");
+            var socket = await node.AcceptStomp("bingo-00042");
             Assert.Equal("bingo-00042", await connecting.WaitAsync(Timeout));
             var match = Newtonsoft.Json.Linq.JObject.Parse(node.Bodies.First());
             Assert.Equal("bingo", (string)match["gameType"]);
@@ -211,6 +201,65 @@ namespace IXTALOR.Tests
             Assert.StartsWith("SEND\n", send);
             Assert.DoesNotContain("receipt:", send);
             Assert.EndsWith("\n\n{\"daub\":3}\0", send);
+        }
+
+        /// <summary>
+        /// A lost network interrupts the connection and nothing is tried until it is back (checked
+        /// every 50 ms); a new network under the connection moves it there after the switch delay.
+        /// </summary>
+        [Fact]
+        public async Task GameClientWaitsOutALostNetworkAndMovesOntoASwitchedOne()
+        {
+            using var node = new LoopbackNode();
+            var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null,
+                Enumerable.Repeat(50, 600).ToArray(), null, false, 50, null, Migration.MigrationMode.Primary,
+                DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0, 0, 0, 100, 1f, 0, null);
+            using var client = CreateGameClient(node, settings);
+            var reconnected = new SemaphoreSlim(0);
+            client.Reconnected += () => reconnected.Release();
+            var connecting = client.Connect("bingo", new Dictionary<string, object>(), CancellationToken.None, false);
+            await node.AcceptStomp("bingo-00042");
+            await connecting.WaitAsync(Timeout);
+
+            client.SetNetworkAvailable(false);
+            Assert.Contains("Reconnect NetworkLost", _observer.Events);
+            var requests = node.Requests.Count;
+            await Task.Delay(300);
+            Assert.Equal(requests, node.Requests.Count);
+            client.SetNetworkAvailable(true);
+            await node.AcceptStomp("bingo-00042");
+            Assert.True(await reconnected.WaitAsync(Timeout));
+
+            client.SetNetworkAvailable(true);
+            await node.AcceptStomp("bingo-00042");
+            Assert.True(await reconnected.WaitAsync(Timeout));
+            Assert.Contains("Reconnect Migration", _observer.Events);
+            Assert.True(client.IsConnected);
+        }
+
+        /// <summary>
+        /// A silent node's lost heart-beat is a ping timeout; when the reconnect's renewals keep
+        /// failing past the retry delays, the failure is reported as max reconnects reached.
+        /// </summary>
+        [Fact]
+        public async Task GameClientReportsALostHeartbeatAsPingTimeoutAndUsedUpRetriesAsMaxReconnects()
+        {
+            using var node = new LoopbackNode();
+            var settings = new IxtalorClientSettings(TransportType.WebSocket, TransferMode.Text, null, null, new[] { 50, 50 },
+                false, 0, null, Migration.MigrationMode.Primary, DeliveryStrategyType.FireAndForgetWithoutConfirmation, false, 0,
+                0, 300, 20, 1f, 0, null);
+            using var client = CreateGameClient(node, settings);
+            var failed = new TaskCompletionSource<Exception>();
+            client.ReconnectFailed += e => failed.TrySetResult(e);
+            var connecting = client.Connect("bingo", new Dictionary<string, object>(), CancellationToken.None, false);
+            await node.AcceptStomp("bingo-00042", "100,0");
+            await connecting.WaitAsync(Timeout);
+            node.AuthResponse = "{}";
+
+            await failed.Task.WaitAsync(Timeout);
+            Assert.Contains("Error PingTimeout", _observer.Events);
+            Assert.Contains("ReconnectFailed MaxReconnectsReached", _observer.Events);
+            Assert.Equal(3, node.Requests.Count(r => r.StartsWith("POST /node/auth?socket_session=s-1")));
         }
 
         [Fact]
