@@ -102,6 +102,23 @@ public class CoreFileImportTests : CoreFolderTest
     }
 
     [Fact]
+    public async Task ImportedCardFile_IsInTheDriversFileListAndDownloadsWithItsData()
+    {
+        var data = CardFiles.DriverCardFile(false);
+        string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
+        Assert.Equal(DriverEvaluationState.UpToDate, (await ImportAsync(data, identity))?.Evaluation?.State);
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+
+        // The driver's file list and the downloads (list page, export) read the cards' download info.
+        var file = Assert.Single((await core.DriverFilesLoadInfo(new API_DriverFilesLoadInfo_Request { Token = token, DriverIdentity = identity })).Files);
+        Assert.Equal("driver.ddd", file.FileName);
+        var download = Assert.Single((await core.DriverDownloadsLoad(new API_DriverDownloadsLoad_Request { Token = token, DriverIdentity = identity })).Downloads);
+        Assert.Equal(file.FileHash, download.FileHash);
+        Assert.Equal(data, download.Data);
+    }
+
+    [Fact]
     public async Task CardFileSavedAfterAnImportedOne_IsImportedAndEvaluatedToo()
     {
         var data = CardFiles.DriverCardFile(false);

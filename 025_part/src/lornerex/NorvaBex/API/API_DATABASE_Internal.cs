@@ -293,7 +293,8 @@ namespace lornerex.NorvaBex.API
             {
                 var con = ConnectionOf(driver);
                 var folder = Below(driver, nameof(Driver.DriverCards));
-                return await con.DB.LoadAsync<DriverCard>(con, new mmQuery().From(folder), mmLoadOptions.MetadataOnly);
+                // The cards with their downloads and the downloads' DDD data (DriverLoadCardDownloadsInfo).
+                return await con.DB.LoadAsync<DriverCard>(con, new mmQuery().From(folder), mmLoadOptions.MetadataOnly.WithFolders(nameof(DriverCard.Downloads)).WithBlobs(nameof(DriverCard_Download.Data)));
             }
 
             public async Task<DriverCard_Download?> CardLoadDownload(string cardIdentity, string fileHash)
