@@ -128,6 +128,8 @@ namespace BB.Bingo.Common.Services
             Relay(MessagesConstants.GameUserGranted, _events.UserGranted);
             Relay(MessagesConstants.GameUserQueued, _events.UserQueued);
             Relay(MessagesConstants.GameCards, _events.UserRoundConfigReceived);
+            Relay(MessagesConstants.GameCardsUpdate, _events.UserRoundUpdated);
+            Relay(MessagesConstants.GameUserGetPowerups, _events.PowerupsUpdated);
             Relay(MessagesConstants.GameUserQuit, _events.UserQuit);
             Relay(MessagesConstants.UserJoinedRoom, _events.UserJoinRoom);
             Relay(MessagesConstants.UserExitedRoom, _events.UserLeftRoom);
@@ -138,6 +140,7 @@ namespace BB.Bingo.Common.Services
             Relay(MessagesConstants.RoomReload, _events.RoomReloadRequired);
             Relay(MessagesConstants.BingoCardReceived, _events.BingoCardReceived);
             Relay(MessagesConstants.DaubOMeterData, _events.DaubOMeterRoundStarted);
+            Relay(MessagesConstants.CatchBird, _events.CatchToCollectDataUpdated);
             _subscriptions.Add(SubscribeOnMessage<BingoRoomErrorDataModel>(
                 error => ErrorOccurred(new BingoServiceException(error.reason_code, MessagesConstants.GameError)),
                 MessagesConstants.GameError));

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BB.Assets;
+using BB.Bingo.Common.Services;
+using BB.Bingo.Room.Common.Communication;
+using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.Room.Common.Events;
+using BB.Bingo.RoomBasis.BingoCards.Card;
+using BB.Bingo.RoomBasis.PowerUps;
+using BB.Bingo.RoomBasis.PowerUps.Common.Models;
+using BB.Bingo.RoomBasis.PowerUps.RoundBadge.Views;
+using BB.Commands;
+using BB.Controllers;
+using BB.Features.Resources;
+using BB.Features.Resources.Remote.Models;
+using Core;
+using Ioc;
+using Xunit;
+
+namespace BB.Bingo.Tests
+{
+    public class PowerUpsTests
+    {
+        /// <summary>
+        /// In a city with power-ups, the room's power-ups module waits, once the round's cards are built, for the power-ups
+        /// the server sends the player (GAME_USER_GET_POWERUPS) and then starts the round's power-ups, which load their badge.
+        /// </summary>
+        [Fact]
+        public async Task A_rooms_power_ups_start_when_the_server_sends_the_players_power_ups()
+        {
+            var server = new RoomServer();
+            var resources = new NoScenes();
+            using (var room = new BingoScope(server, b =>
+            {
+                // The power-ups module and the modules whose services it takes, as BingoModules composes them.
+                new PowerUpsModule().Load(b);
+                new BB.Bingo.RoomBasis.Bff.BffModule().Load(b);
+                new BB.Bingo.RoomModules.TreasureChests.TreasureChestsModule().Load(b);
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 },
+                    id => Defaults<BB.Features.City.ICityFacade>.With(("City", new BB.Features.City.Models.CityModel { Id = id, PowerupsEnabled = true })),
+                    new BB.Features.Communication.GameSession()));
+                // The game's resources: the module's asset downloads and the scenes (none loads here).
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
+                b.RegisterInstance<ICreateResourceCommand>(resources);
+                // The game's store, indication settings, player inventory, power-up icons and analytics, kept outside the room,
+                // and the messaging connection's heartbeat, which the round's freeze detector follows.
+                b.RegisterInstance(Defaults<BB.Features.Store.Commands.IOpenStoreCommand>.Create());
+                b.RegisterInstance(Defaults<BB.Features.IndicationConfig.IIndicationConfigProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.User.Inventory.IUserInfoEventDispatcher>.Create());
+                b.RegisterInstance(Defaults<BB.Features.PowerUps.IPowerUpViewsFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Analytics.GameInstrumentation.IGameInstrumentationFacade>.Create());
+                b.RegisterInstance(Defaults<BB.Messaging.IMessageServiceLifecycle>.Create());
+            }))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                // The city's answer turns the room's power-ups on.
+                var powerUps = room.Scope.Resolve<BB.Bingo.RoomBasis.PowerUps.Common.IPowerUpsInfoProvider>();
+                ((BB.Bingo.Room.Modules.Common.IModuleCollector)powerUps).Collect(new BB.Features.Communication.Authentication.Dto.CityModuleDto
+                    { powerups = new BB.Features.Communication.Authentication.Dto.PowerUpsDto { readyIndicator = new BB.Features.Communication.Authentication.Dto.ReadyIndicatorDto() } });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters(powerUps.Id), null, Defaults<IViewContext>.Create(), room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+
+                events.Room.BingoCardsLoaded.Raise(new IBingoCard[0]);
+                Assert.DoesNotContain(typeof(IPowerUpBadgeView), resources.Asked);
+
+                server.Deliver(MessagesConstants.GameUserGetPowerups, new BingoPowerupsDataModel { powerups = "1,2" });
+                var started = DateTime.UtcNow;
+                while (!resources.Asked.Contains(typeof(IPowerUpBadgeView)) && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
+                    await Task.Delay(5);
+                Assert.Contains(typeof(IPowerUpBadgeView), resources.Asked);
+            }
+        }
+
+        /// <summary>The game's resources as the room asks for them: the scenes are not part of the game's code, so none loads.</summary>
+        private sealed class NoScenes : ICreateResourceCommand
+        {
+            public readonly ConcurrentBag<Type> Asked = new ConcurrentBag<Type>();
+            private Task<OperationResult<T>> None<T>() { Asked.Add(typeof(T)); return Task.FromResult(new OperationResult<T>()); }
+            public Task<OperationResult<T>> ExecuteAsync<T>(DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
+        }
+    }
+}
