@@ -11,7 +11,8 @@ namespace BB.App.Tests
     public class LobbyNotificationsTests
     {
         /// <summary>
-        /// The map's lobby banners (LobbyNotificationsController, which the map panel creates) show on the lobby's own
+        /// The map's lobby banners (LobbyNotificationsController, which MapModule registers; only the older Facelift map panel,
+        /// left out of the build, creates it) show on the lobby's own
         /// notifications manager, the one MapModule registers under "LobbyNotificationsManager": closing the lobby
         /// disposes that one and leaves the player's shared manager (the HUD's in-game notifications) working.
         /// </summary>

@@ -134,7 +134,7 @@ namespace BB.Features.Tests
                 builder.Register<IControllerFactory, ControllerFactory>();
                 builder.Register<ICreateControllerCommand, CreateControllerCommand>();
                 builder.RegisterInstance(TournamentsTests.Answers.Refusing<IRewardsManager>());
-                // The showing behaviour's reward parts (RewardsModule, still left out, registers the command); the level-up popup uses none.
+                // The showing behaviour's reward parts (RewardsModule, not composed here, registers the command); the level-up popup uses none.
                 builder.RegisterInstance(TournamentsTests.Answers.Refusing<BB.Features.Rewards.Command.ISetupRewardsComponentCommand>());
                 builder.RegisterInstance(TournamentsTests.Answers.Refusing<IFeedpostSharingCommand>());
                 builder.Build();

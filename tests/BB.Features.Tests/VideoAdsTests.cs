@@ -61,7 +61,7 @@ namespace BB.Features.Tests
                 builder.RegisterInstance<IErrorHandler>(errors);
                 builder.RegisterInstance<global::EventStream.IEventStream>(
                     new global::EventStream.EventStream(null, null, new global::EventStream.EventStreamSettings(), null));
-                // As UtilsModule registers it (that module is still left out).
+                // As UtilsModule registers it (this test composes only the modules above).
                 builder.Register<ISceneHolder, SceneHolder>().InstancePerMatchingLifetimeScope("Authenticated");
                 builder.RegisterInstance(DispatchProxy.Create<IGameInstrumentationFacade, NotOnThisPath>());
                 builder.RegisterInstance(DispatchProxy.Create<IVideoAdsApi, NotOnThisPath>());

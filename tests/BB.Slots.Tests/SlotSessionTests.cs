@@ -146,8 +146,8 @@ namespace BB.Slots.Tests
                     var errors = c.Resolve<IErrorHandler>();
                     return () => new NetworkExecutionStrategyBuilder(errors, null, null, null, null, null, new IErrorDescriptionToErrorCodeConverter[0]);
                 });
-                // 018's CityFacade is still left out there; the answer earns no collection items,
-                // so the preloader does not call it.
+                // The city lookup (018's CityModule composes CityFacade) is not on this path: the answer earns
+                // no collection items, so the preloader does not call it.
                 b.RegisterInstance<Func<int, BB.Features.Communication.GameSession, ICityFacade>>((id, session) => null);
             }))
             {
