@@ -15,6 +15,7 @@ using BB.Bingo.RoomBasis.PowerUps.RoundBadge.Views;
 using BB.Commands;
 using BB.Controllers;
 using BB.Features.Resources;
+using BB.Features.Resources.Remote;
 using BB.Features.Resources.Remote.Models;
 using Core;
 using Ioc;
@@ -32,7 +33,6 @@ namespace BB.Bingo.Tests
         public async Task A_rooms_power_ups_start_when_the_server_sends_the_players_power_ups()
         {
             var server = new RoomServer();
-            var resources = new NoScenes();
             using (var room = new BingoScope(server, b =>
             {
                 // The power-ups module and the modules whose services it takes, as BingoModules composes them.
@@ -44,7 +44,7 @@ namespace BB.Bingo.Tests
                     new BB.Features.Communication.GameSession()));
                 // The game's resources: the module's asset downloads and the scenes (none loads here).
                 b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
-                b.RegisterInstance<ICreateResourceCommand>(resources);
+                b.RegisterDelegate<ICreateResourceCommand>(c => new RemoteArt(c.Resolve<Monosyne.Game>())).InstancePerLifetimeScope();
                 // The game's store, indication settings, player inventory, power-up icons and analytics, kept outside the room,
                 // and the messaging connection's heartbeat, which the round's freeze detector follows.
                 b.RegisterInstance(Defaults<BB.Features.Store.Commands.IOpenStoreCommand>.Create());
@@ -56,6 +56,7 @@ namespace BB.Bingo.Tests
             }))
             {
                 var events = room.Scope.Resolve<BingoEventAggregator>();
+                var resources = (RemoteArt)room.Scope.Resolve<ICreateResourceCommand>();
                 await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
                 // The city's answer turns the room's power-ups on.
                 var powerUps = room.Scope.Resolve<BB.Bingo.RoomBasis.PowerUps.Common.IPowerUpsInfoProvider>();
@@ -77,18 +78,32 @@ namespace BB.Bingo.Tests
                 Assert.Contains(typeof(IPowerUpBadgeView), resources.Asked);
             }
         }
+    }
 
-        /// <summary>The game's resources as the room asks for them: the scenes are not part of the game's code, so none loads.</summary>
-        private sealed class NoScenes : ICreateResourceCommand
+    /// <summary>
+    /// The game's resources as the room asks for them: remote art (a chest icon) is a blank remote content view, kept by its
+    /// path; the scenes are not part of the game's code, so no other view loads.
+    /// </summary>
+    internal sealed class RemoteArt : ICreateResourceCommand
+    {
+        public readonly ConcurrentBag<Type> Asked = new ConcurrentBag<Type>();
+        public readonly ConcurrentDictionary<string, IContentView> Views = new ConcurrentDictionary<string, IContentView>();
+        private readonly Monosyne.Game _game;
+        public RemoteArt(Monosyne.Game game) => _game = game;
+
+        private Task<OperationResult<T>> Load<T>(string path)
         {
-            public readonly ConcurrentBag<Type> Asked = new ConcurrentBag<Type>();
-            private Task<OperationResult<T>> None<T>() { Asked.Add(typeof(T)); return Task.FromResult(new OperationResult<T>()); }
-            public Task<OperationResult<T>> ExecuteAsync<T>(DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
-            public Task<OperationResult<T>> ExecuteAsync<T>(DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
-            public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
-            public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
-            public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, CancellationToken token) where T : IContentView => None<T>();
-            public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => None<T>();
+            Asked.Add(typeof(T));
+            if (typeof(T) != typeof(RemoteResourceContentView)) return Task.FromResult(new OperationResult<T>());
+            var view = new RemoteResourceContentView(new Monosyne.Scene.V3.ContainerNode(_game), null);
+            Views[path ?? string.Empty] = view;
+            return Task.FromResult(new OperationResult<T>((T)(object)view));
         }
+        public Task<OperationResult<T>> ExecuteAsync<T>(DownloadSettings settings, CancellationToken token) where T : IContentView => Load<T>(null);
+        public Task<OperationResult<T>> ExecuteAsync<T>(DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => Load<T>(null);
+        public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, CancellationToken token) where T : IContentView => Load<T>(path);
+        public Task<OperationResult<T>> ExecuteAsync<T>(string path, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => Load<T>(path);
+        public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, CancellationToken token) where T : IContentView => Load<T>(path);
+        public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : IContentView => Load<T>(path);
     }
 }

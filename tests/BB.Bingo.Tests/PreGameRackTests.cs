@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Room.Common.Communication.Models;
+using BB.Bingo.RoomBasis.Bff.Common.Models;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Base.Views;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views;
+using Monosyne.Scene.V3;
 using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle;
 using BB.Commands;
@@ -52,6 +58,7 @@ namespace BB.Bingo.Tests
                 new BB.Bingo.RoomBasis.Bff.BffModule().Load(b);
                 new BB.Bingo.RoomBasis.PreGameRack.PreGameRackModule().Load(b);
                 new BB.Bingo.RoomModules.ExplanationVideo.ExplanationVideoModule().Load(b);
+                new BB.Bingo.RoomModules.TreasureChests.TreasureChestsModule().Load(b);
                 b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
                     new RoomModel { CityId = 1 }, c.Resolve<System.Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>()));
                 // The game's popups and network calls: no popup is shown and no request is made here.
@@ -84,6 +91,97 @@ namespace BB.Bingo.Tests
                 Assert.IsType<SelectBundlesModeRackController>(tab);
                 Assert.Equal(ControllerState.Initialized, tab.State);
             }
+        }
+
+        /// <summary>
+        /// On a mode switch the select-bundle rack (SelectBundleRackController, which the select-bundles tab makes and calls
+        /// on each switch of the legacy bundles rack) fills the room's rack view with the mode's bundles: a bundle view from
+        /// the room's pool for each bundle, each with its bundle and the chest icon of its chest's level; the views go back to
+        /// the pool on the next switch.
+        /// </summary>
+        [Fact]
+        public async Task A_mode_switch_fills_each_bundle_of_the_rack_with_its_chest()
+        {
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                // The bff, pre-game rack and treasure chests modules in BingoModules' order.
+                new BB.Bingo.RoomBasis.Bff.BffModule().Load(b);
+                new BB.Bingo.RoomBasis.PreGameRack.PreGameRackModule().Load(b);
+                new BB.Bingo.RoomModules.TreasureChests.TreasureChestsModule().Load(b);
+                b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
+                    new RoomModel { CityId = 1 }, c.Resolve<System.Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>()));
+                b.RegisterDelegate<BB.Assets.IUiFactory>(c => new PlaceholderScenes(c.Resolve<IContainer>(), c.Resolve<Monosyne.Game>()));
+                b.RegisterDelegate<BB.Features.Resources.ICreateResourceCommand>(c => new RemoteArt(c.Resolve<Monosyne.Game>())).InstancePerLifetimeScope();
+                // The game's remote art and map paths the rack's unlock panel takes, kept outside the room.
+                b.RegisterInstance(Defaults<BB.Assets.Download.IRemoteResourceLoader>.Create());
+                b.RegisterInstance(Defaults<BB.Features.MapMilestones.IMapMilestoneResourcesPathResolver>.Create());
+            }))
+            {
+                // The bff and pre-game rack module controllers put their default discounts and bundle views on top when the room starts them.
+                var priorities = room.Scope.Resolve<BB.Bingo.Room.Common.PriorityService.IBingoRoomPriorityService>();
+                priorities.RegisterItemFor("BundlesDiscountProvider", BB.Bingo.Room.Common.PriorityService.PrioritySets.BundlesDiscountProviderPriority.Default);
+                priorities.RegisterItemFor("PurchaseBundleViewPool", BB.Bingo.Room.Common.PriorityService.PrioritySets.PurchaseBundleViewPoolPriority.Default);
+                var art = (RemoteArt)room.Scope.Resolve<BB.Features.Resources.ICreateResourceCommand>();
+                // The room's bundles rack with its select-bundle rack view.
+                var rack = room.Scope.Resolve<BB.Assets.IUiFactory>().Create<ISelectBundleRackView>();
+                var layout = room.Scope.ResolveKeyed<BB.Bingo.Room.Common.Layout.IBingoRoomLayoutView>("BingoRoomLayout");
+                layout.RegisterView<IPurchaseBundlesBaseView, NullPurchaseBundlesBaseView>("purchse_bundles_base_view");
+                layout.SetView(Defaults<IPurchaseBundlesBaseView>.With(("Content", new ContainerNode(room.Game)),
+                    ("PurchaseBundlesView", Defaults<IPurchaseBundleRackView>.With(("SelectBundleRackView", rack)))));
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var selectBundle = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<SelectBundleRackController>(root, null, null, room.Canvas);
+                var mode = new ModeModel
+                {
+                    Availability = new AvailabilityModel(),
+                    Bundles = new[] { (cards: 1, chest: 2), (cards: 3, chest: 4) }
+                        .Select(b => new BundleModel { CardAmount = b.cards, Price = 10, Chest = new ChestModel(null, b.chest) }).ToArray()
+                };
+
+                await selectBundle.SetModeAsync(mode, true, true);
+
+                Assert.Equal(mode.Bundles, rack.BundleViews.Select(view => view.DataModel));
+                var paths = room.Scope.Resolve<BB.Bingo.RoomModules.TreasureChests.Common.ITreasureChestsPathResolver>();
+                foreach (var (view, bundle) in rack.BundleViews.Zip(mode.Bundles))
+                {
+                    var chest = art.Views[paths.ResolveChestIconPath(bundle.Chest.Level)].Content;
+                    Assert.Contains(view.Content, Ancestors(chest));
+                }
+
+                // Switched again, the rack gives the views it took back to the room's pool, which hands them out again.
+                var taken = rack.BundleViews.ToArray();
+                await selectBundle.SetModeAsync(mode, true, false);
+                Assert.Equal(taken, rack.BundleViews);
+            }
+        }
+
+        private static IEnumerable<AbstractNode> Ancestors(AbstractNode node)
+        {
+            for (var parent = node.Parent; parent != null; parent = parent.Parent)
+                yield return parent;
+        }
+
+        /// <summary>
+        /// The game's views as its UI factory makes them (the game's UiControlResolver: the view registered for the type,
+        /// over its scene), each over the blank placeholder scene the engine stand-in's content loader makes for a scene the
+        /// game's package lacks.
+        /// </summary>
+        private sealed class PlaceholderScenes : BB.Assets.IUiFactory
+        {
+            private readonly BB.Assets.UiControlResolver _controls;
+            private readonly Monosyne.Game _game;
+
+            public PlaceholderScenes(IContainer container, Monosyne.Game game)
+            {
+                _controls = new BB.Assets.UiControlResolver(container);
+                _game = game;
+            }
+
+            public TView Create<TView>(bool initialize = true) where TView : BB.Assets.IContentView
+                => _controls.Resolve<TView>(new Monosyne.Content.ContentManager(_game, null).Load<ContainerNode>(typeof(TView).Name), null);
+            public TView Create<TView>(string path, bool initialize = true) where TView : BB.Assets.IContentView => Create<TView>(initialize);
+            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : BB.Assets.IContentView { view = Create<TView>(initialize); return true; }
+            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : BB.Assets.IContentView { view = Create<TView>(initialize); return true; }
         }
     }
 }

@@ -4,6 +4,7 @@ using BB.Bingo.Room.Common.Layout;
 using BB.Bingo.RoomBasis.Bff.Common;
 using BB.Bingo.RoomBasis.Bff.Common.Models;
 using BB.Bingo.RoomBasis.PreGameRack.Common;
+using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Common;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Common.Models;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views;
 using BB.Controllers;
@@ -12,23 +13,29 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle
 {
     /// <summary>
     /// The legacy select-bundle rack: on each mode set it fills the rack view with the mode's
-    /// bundles (a bundle view from the pool per bundle) and their discounts, and plays the upgrade
-    /// or downgrade animation when the mode changed.
+    /// bundles (a bundle view from the pool and a chest view per bundle) and their discounts, and
+    /// plays the upgrade or downgrade animation when the mode changed. The bundle views go back to
+    /// the pool when the mode changes again and when the rack is disposed.
     /// </summary>
     internal class SelectBundleRackController : ControllerBase
     {
         private readonly IBingoRoomLayoutView _bingoRoomLayoutView;
         private readonly IPurchaseBundleViewPool _bundleViewPool;
         private readonly IBundlesDiscountProvider _bundlesDiscountProvider;
+        private readonly IPurchaseBundlesRackViewsFactory _viewsFactory;
+
+        private IBundleView[] _bundleViews = new IBundleView[0];
 
         public SelectBundleRackController(
             IBingoRoomLayoutView bingoRoomLayoutView,
             IPurchaseBundleViewPool bundleViewPool,
-            IBundlesDiscountProvider bundlesDiscountProvider)
+            IBundlesDiscountProvider bundlesDiscountProvider,
+            IPurchaseBundlesRackViewsFactory viewsFactory)
         {
             _bingoRoomLayoutView = bingoRoomLayoutView;
             _bundleViewPool = bundleViewPool;
             _bundlesDiscountProvider = bundlesDiscountProvider;
+            _viewsFactory = viewsFactory;
         }
 
         private ISelectBundleRackView RackView => _bingoRoomLayoutView.GetPurchaseBundlesView().SelectBundleRackView;
@@ -50,8 +57,11 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle
             });
 
             var bundleViews = new IBundleView[mode.Bundles.Length];
+            var chestViews = new BB.Assets.IContentView[mode.Bundles.Length];
             if (isModeChanged)
             {
+                ReturnBundleViews();
+                _bundleViews = bundleViews;
                 for (var i = 0; i < mode.Bundles.Length; i++)
                 {
                     var takeResult = await _bundleViewPool.TakeAsync(mode.Bundles[i].CardAmount);
@@ -61,10 +71,22 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle
                     }
 
                     bundleViews[i] = takeResult.IsCompleted ? takeResult.Result : null;
+                    if (bundleViews[i] != null)
+                    {
+                        rackView.SetBundleView(bundleViews[i], i);
+                    }
+
+                    var chestResult = await _viewsFactory.CreateChestViewAsync(mode.Bundles[i].Chest, StopToken);
+                    if (IsControllerDead)
+                    {
+                        return;
+                    }
+
+                    chestViews[i] = chestResult.IsCompleted ? chestResult.Result : null;
                 }
             }
 
-            rackView.InitializeViews(isModeChanged, bundleViews, new BB.Assets.IContentView[0]);
+            rackView.InitializeViews(isModeChanged, bundleViews, chestViews);
             if (!isModeChanged)
             {
                 return;
@@ -83,6 +105,23 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle
         protected override void OnInitialize() { }
         protected override void OnStart() { }
         protected override void OnStop() { }
-        protected override void OnDispose() { }
+        protected override void OnDispose()
+        {
+            ReturnBundleViews();
+        }
+
+        /// <summary>
+        /// Each view taken for the previous mode is reset and given back to the pool.
+        /// </summary>
+        private void ReturnBundleViews()
+        {
+            foreach (var view in _bundleViews.Where(view => view != null))
+            {
+                view.Reset();
+                _bundleViewPool.Return(view);
+            }
+
+            _bundleViews = new IBundleView[0];
+        }
     }
 }
