@@ -105,6 +105,7 @@ using BB.Bingo.RoomModules.PickCrab;
 using BB.Bingo.RoomModules.Teams;
 using BB.Bingo.RoomModules.Pvp;
 using BB.Bingo.RoomModules.NfcPlayingFriends;
+using BB.Bingo.RoomModules.BingoProgressive;
 using BB.Device;
 using BB.Features.Composition.Infra;
 
@@ -248,6 +249,7 @@ namespace BB.Bingo.Composition
                 yield return new TeamsModule();
                 yield return new PvpModule();
                 yield return new NfcPlayingFriendsModule();
+                yield return new BingoProgressiveModule();
             }
         }
     }
