@@ -17,6 +17,7 @@ using BB.Features.Payments.Common.ErrorHandling;
 using BB.Features.Payments.Common.Events;
 using BB.Features.Payments.Common.GenericFactory;
 using BB.Features.Payments.Common.Ui;
+using BB.Features.Payments.Composition;
 using BB.Features.Payments.Flows.Basis;
 using BB.Features.Payments.Flows.Modules.Cash;
 using BB.Features.Payments.Flows.Modules.Cash.Core;
@@ -43,6 +44,8 @@ using EventStream;
 using InAppPurchases;
 using InAppPurchases.Android.Common;
 using InAppPurchases.GooglePlay;
+using Ioc;
+using Ioc.Autofac;
 using Xunit;
 
 namespace BB.Features.Tests
@@ -77,6 +80,7 @@ namespace BB.Features.Tests
             public readonly List<int> ErrorPopups = new List<int>();
             public readonly List<string> OtherPopups = new List<string>();
             public readonly List<RewardModel> Rewards = new List<RewardModel>();
+            public RewardsHandlerSettings RewardsSettings;
             public readonly List<int> Reported = new List<int>();
 
             public Task ExecuteAsync(int errorCode, IViewContext viewContext, CancellationToken cancellationToken, string message = "", Action<IErrorPopup> configurePopup = null)
@@ -101,6 +105,7 @@ namespace BB.Features.Tests
             public Task HandleAsync(ControllerBase controller, RewardModel[] rewards, RewardsHandlerSettings settings = null, IViewContext viewContext = null)
             {
                 Rewards.AddRange(rewards);
+                RewardsSettings = settings;
                 return Task.CompletedTask;
             }
             public Task HandleAsync(ControllerBase controller, RewardEvent rewardEvent, RewardsHandlerSettings settings = null, IViewContext viewContext = null) => throw new InvalidOperationException("no reward is due");
@@ -214,6 +219,36 @@ namespace BB.Features.Tests
             {
                 if (Directory.Exists(root)) Directory.Delete(root, true);
             }
+        }
+
+        [Fact]
+        public async Task A_completed_cash_purchase_of_the_older_flow_hands_its_rewards_to_the_rewards_handler()
+        {
+            var player = new Player();
+            var coins = new RewardModel { Id = 1, Type = RewardType.Coins, Amount = 100, Event = RewardEvent.Purchase };
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new PaymentsModule().Load(builder);
+                builder.RegisterInstance<IRewardsHandler>(player);
+                builder.RegisterInstance<IPaymentsViewsFacade>(player);
+                builder.RegisterInstance<IShowErrorPopupCommand>(player);
+                builder.RegisterInstance(TournamentsTests.Answers.Of<BB.Commands.IShowPopupCommand>());
+                builder.RegisterInstance(TournamentsTests.Answers.Of<BB.Features.Resources.ICreateResourceCommand>());
+                builder.Build();
+
+                var store = new Store();
+                store.Initialize();
+                store.Start();
+                // The store sold the coins and the server granted them: the flow's result as the map panel hands it in.
+                var purchase = new PaymentFlowResult(new ProductModel(12, "coins_100", "0.99", "USD", null, "coins", "store"),
+                    PaymentType.Cash, PaymentStatus.Completed, new[] { coins });
+                await container.Resolve<IPaymentFlowResultHandler>().HandleAsync(store, purchase);
+            }
+
+            Assert.Equal(new[] { coins }, player.Rewards);
+            Assert.Same(RewardsHandlerSettings.PurchaseCompletedHandlerSettings, player.RewardsSettings);
+            Assert.Empty(player.OtherPopups);
         }
     }
 }

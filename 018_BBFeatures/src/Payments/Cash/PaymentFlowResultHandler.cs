@@ -7,18 +7,20 @@ using BB.Features.Payments.Cash.Models;
 using BB.Features.Payments.Common.Ui;
 using BB.Features.Payments.Flows.Modules.Cash.Models;
 using BB.Features.Payments.Models;
+using BB.Features.Rewards;
 using Core;
 
 namespace BB.Features.Payments.Cash
 {
     /// <summary>
     /// Handles the ticket of the older cash payment flow on the controller's view: a completed
-    /// purchase shows its purchased rewards (or the success popup when there are none), a failed
-    /// one shows the popup its status calls for, a cancelled one shows nothing.
+    /// purchase hands its purchased rewards to the rewards handler (or shows the success popup when
+    /// there are none), a failed one shows the popup its status calls for, a cancelled one shows
+    /// nothing.
     /// </summary>
     internal class PaymentFlowResultHandler : IPaymentFlowResultHandler
     {
-        private readonly IShowPurchaseCompleteCommand _showPurchaseCompleteCommand;
+        private readonly IRewardsHandler _rewardsHandler;
         private readonly IPurchasedRewardsFilter _purchasedRewardsFilter;
         private readonly IPaymentsViewsFacade _paymentsViewsFacade;
         private readonly IShowErrorPopupCommand _showErrorPopupCommand;
@@ -26,14 +28,14 @@ namespace BB.Features.Payments.Cash
         private readonly IShowSubscriptionBelongsToAnotherUserPopupCommand _showSubscriptionBelongsToAnotherUserPopupCommand;
 
         public PaymentFlowResultHandler(
-            IShowPurchaseCompleteCommand showPurchaseCompleteCommand,
+            IRewardsHandler rewardsHandler,
             IPurchasedRewardsFilter purchasedRewardsFilter,
             IPaymentsViewsFacade paymentsViewsFacade,
             IShowErrorPopupCommand showErrorPopupCommand,
             IShowInterruptedPaymentPopupCommand showInterruptedPaymentPopupCommand,
             IShowSubscriptionBelongsToAnotherUserPopupCommand showSubscriptionBelongsToAnotherUserPopupCommand)
         {
-            _showPurchaseCompleteCommand = showPurchaseCompleteCommand;
+            _rewardsHandler = rewardsHandler;
             _purchasedRewardsFilter = purchasedRewardsFilter;
             _paymentsViewsFacade = paymentsViewsFacade;
             _showErrorPopupCommand = showErrorPopupCommand;
@@ -71,7 +73,8 @@ namespace BB.Features.Payments.Cash
                     var rewards = _purchasedRewardsFilter.GetOnlyPurchasedRewards(purchaseRewards ?? new BB.Features.Models.Rewards.RewardModel[0]);
                     if (rewards.Any())
                     {
-                        return await _showPurchaseCompleteCommand.ExecuteAsync(rewards, viewContext, token);
+                        await _rewardsHandler.HandleAsync(controller, rewards, RewardsHandlerSettings.PurchaseCompletedHandlerSettings, viewContext);
+                        break;
                     }
                     await _paymentsViewsFacade.ShowSuccessPopupAsync(displayCost, viewContext, token);
                     break;
