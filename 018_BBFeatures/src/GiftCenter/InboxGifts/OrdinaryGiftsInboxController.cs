@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using BB.Features.Communication;
 using BB.Features.Communication.Gifts;
 using BB.Features.Communication.Gifts.Dto;
+using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.GiftCenter.Models;
+using BB.Features.GiftCenter.Utils;
 using BB.Features.GiftCenter.Views;
+using BB.Features.Rewards;
 using BB.MonosyneExt;
 using BB.Utils;
 using Core;
@@ -18,8 +22,9 @@ namespace BB.Features.GiftCenter.InboxGifts
 	/// <summary>
 	/// Gifts tab items other than the daily gifts and coupons: one gold card per gift feature of the
 	/// answer, and one blue card per item that friends gifted (collection items, album stickers,
-	/// chef ingredients), grouped by item. Accepting a gifted item collects its messages through the
-	/// gift center API and takes the card out of the inbox.
+	/// chef ingredients), grouped by item, newest first. A collection item this client does not know
+	/// (a new room's) asks for the update; accepting a gifted item collects its messages through the
+	/// gift center API, hands the answer's rewards to the rewards handler and takes the card out.
 	/// </summary>
 	public class OrdinaryGiftsInboxController : ItemsInboxControllerBase
 	{
@@ -29,16 +34,23 @@ namespace BB.Features.GiftCenter.InboxGifts
 		private readonly IFeatureFactory _featureFactory;
 		private readonly IGiftCenterApi _giftCenterApi;
 		private readonly IGiftManualExpirationService _expirationService;
+		private readonly IRewardsHandler _rewardsHandler;
+		private readonly IShowUpdatePopupCommand _showUpdatePopupCommand;
+		private readonly GameSession _gameSession;
 		private readonly List<IDisposable> _subscriptions = new List<IDisposable>();
 
 		public OrdinaryGiftsInboxController(Parameters parameters, IInboxGiftItemViewFactory viewFactory,
-			IFeatureFactory featureFactory, IGiftCenterApi giftCenterApi, IGiftManualExpirationService expirationService)
+			IFeatureFactory featureFactory, IGiftCenterApi giftCenterApi, IGiftManualExpirationService expirationService,
+			IRewardsHandler rewardsHandler, IShowUpdatePopupCommand showUpdatePopupCommand, GameSession gameSession)
 			: base(parameters)
 		{
 			_viewFactory = viewFactory;
 			_featureFactory = featureFactory;
 			_giftCenterApi = giftCenterApi;
 			_expirationService = expirationService;
+			_rewardsHandler = rewardsHandler;
+			_showUpdatePopupCommand = showUpdatePopupCommand;
+			_gameSession = gameSession;
 		}
 
 		public override bool HasFastInitialization => true;
@@ -104,7 +116,12 @@ namespace BB.Features.GiftCenter.InboxGifts
 
 				var view = result.Result;
 				view.Accept += OnAccept;
-				_subscriptions.Add(new Disposable(() => view.Accept -= OnAccept));
+				view.Update += OnUpdate;
+				_subscriptions.Add(new Disposable(() =>
+				{
+					view.Accept -= OnAccept;
+					view.Update -= OnUpdate;
+				}));
 				var expiration = giftItemModel.GiftMessages[0].expiration;
 				if (expiration > 0)
 				{
@@ -117,9 +134,10 @@ namespace BB.Features.GiftCenter.InboxGifts
 
 		/// <summary>
 		/// One model per gifted item: the messages whose first attachment names the same reward type
-		/// and item, in the answer's order.
+		/// and item, newest first. A collection item missing from the session's items belongs to a
+		/// room this client does not have, so it requires the update.
 		/// </summary>
-		private static IEnumerable<GiftItemModel> CreateGiftItemModels(GiftCenterResponse giftCenterResponse)
+		private IEnumerable<GiftItemModel> CreateGiftItemModels(GiftCenterResponse giftCenterResponse)
 		{
 			var messages = new[]
 				{
@@ -137,16 +155,20 @@ namespace BB.Features.GiftCenter.InboxGifts
 				{
 					ItemType = g.Key.typeId,
 					GiftMessages = g.ToArray(),
-					Status = GiftedItemStatus.Valid
-				});
+					Status = g.Key.typeId.IsCollection() && !_gameSession.CollectionItemsById.ContainsKey(g.Key.itemId)
+						? GiftedItemStatus.RequiresUpdate
+						: GiftedItemStatus.Valid
+				})
+				.OrderBy(m => m, new GiftItemModelComparer());
 		}
 
 		private async void OnAccept(IInboxGiftItemView view, GiftedItemMessageDto[] messages)
 		{
 			view.DisableButtonAccept();
+			AcceptCollectionGiftResponse response;
 			try
 			{
-				await _giftCenterApi.AcceptCollectionItemAsync(messages.Select(m => m.id).ToArray());
+				response = await _giftCenterApi.AcceptCollectionItemAsync(messages.Select(m => m.id).ToArray());
 			}
 			catch (Exception e)
 			{
@@ -155,10 +177,25 @@ namespace BB.Features.GiftCenter.InboxGifts
 				return;
 			}
 
+			if (IsControllerDead)
+				return;
+
+			// The answer's rewards were stored when it arrived; the card goes only after they are
+			// handled.
+			await _rewardsHandler.HandleAsync(this, response.Enumerate().Select(r => r.Id).ToArray(),
+				RewardsHandlerSettings.InboxRewardsHandlerSettings);
 			if (IsControllerAlive)
 			{
 				RemoveItem(view);
 			}
+		}
+
+		/// <summary>
+		/// A gift for a room this client does not have asks the player to update the game.
+		/// </summary>
+		private async void OnUpdate()
+		{
+			await _showUpdatePopupCommand.ExecuteAsync(ViewContext, StopToken, UpdatePopupType.UpdateToPlay);
 		}
 
 		private void RemoveItem(IInboxGiftItemView view)
