@@ -3,38 +3,74 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.VipChat.Models;
+using BB.Features.VipChat.Settings;
+using WebChat;
 
 namespace BB.Features.VipChat.Infrastructure
 {
     /// <summary>
-    /// Stand-in for the device's VIP chat window (a web chat SDK the host embeds; none can be had
-    /// here): it keeps whether the window is open and the unread messages state it last reported,
-    /// and shows nothing.
+    /// The VIP chat window over the web chat SDK: initialized with the settings' hosts, studio,
+    /// language and query parameters, opened with the player's access token, and keeping the unread
+    /// messages state the SDK last reported.
     /// </summary>
-    internal sealed class VipChatProxy : IVipChatProxy
+    internal sealed class VipChatProxy : IVipChatProxy, IDisposable
     {
-        public bool IsOpened { get; private set; }
+        private readonly IVipChatSettings _settings;
+        private readonly WebChatClient _client = new WebChatClient();
 
-        public UnreadMessagesContext UnreadMessages { get; } = new UnreadMessagesContext();
+        public VipChatProxy(IVipChatSettings settings)
+        {
+            _settings = settings;
+            _client.UnreadMessagesCountChanged += OnUnreadMessagesCountChanged;
+        }
+
+        public bool IsOpened => _client.IsWindowOpened;
+
+        public UnreadMessagesContext UnreadMessages { get; private set; } = new UnreadMessagesContext(0);
 
         public event Action<UnreadMessagesContext> UnreadMessagesStateChanged = _ => { };
 
-        public Task InitializeAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+        public Task InitializeAsync(CancellationToken cancellationToken)
+        {
+            var configuration = new WebChatConfiguration
+            {
+                BaseUrl = _settings.BaseUrl,
+                HostUrl = _settings.HostUrl,
+                WebSocketHost = _settings.WebSocketHost,
+                FileUploadHost = _settings.FileUploadHost,
+                StudioId = _settings.StudioId,
+                Language = _settings.Language,
+                IsGatewayEnabled = _settings.IsGatewayEnabled,
+                QueryParams = _settings.QueryParams
+            };
+            return _client.InitializeAsync(configuration, cancellationToken);
+        }
 
         public Task OpenAsync(string accessToken, IReadOnlyDictionary<string, string> openingContext,
             string activationBackgroundColor, CancellationToken cancellationToken)
         {
-            IsOpened = true;
-            return Task.CompletedTask;
+            return _client.OpenWindowAsync(accessToken, openingContext, activationBackgroundColor, cancellationToken);
         }
 
         public void Close()
         {
-            IsOpened = false;
+            _client.CloseWindow();
         }
 
         public void UpdateBounds()
         {
+            _client.UpdateWindowBounds();
+        }
+
+        public void Dispose()
+        {
+            _client.UnreadMessagesCountChanged -= OnUnreadMessagesCountChanged;
+        }
+
+        private void OnUnreadMessagesCountChanged(int count)
+        {
+            UnreadMessages = new UnreadMessagesContext(count);
+            UnreadMessagesStateChanged(UnreadMessages);
         }
     }
 }

@@ -5,5 +5,11 @@ namespace BB.Features.VipChat.Models
     /// </summary>
     public class UnreadMessagesContext
     {
+        public readonly int Count;
+
+        public UnreadMessagesContext(int count)
+        {
+            Count = count;
+        }
     }
 }
