@@ -264,6 +264,10 @@ namespace BB.Features.Tests
                 builder.RegisterInstance(Answers.Of<BB.Features.GiftCenter.Coupons.Views.IInboxCouponViewFactory>());
                 builder.RegisterInstance(Answers.Of<BB.Features.FeaturedSystem.Processing.IFeatureExpirationObserver>());
                 builder.RegisterInstance(Answers.Of<BB.Features.Analytics.GameInstrumentation.IGameInstrumentationFacade>());
+                // The rewards handler's steps: the gifts collected popup is not on this screen; a gift's credits take no
+                // other feature's step (level-up, achievements, chef...).
+                builder.RegisterInstance(Answers.Of<BB.Features.Rewards.IShowGiftsCollectedCommand>());
+                RewardsHandlerTests.RefuseFeatureCommands(builder, typeof(BB.Features.Rewards.IShowGiftsCollectedCommand));
                 register(builder);
                 builder.Build();
 

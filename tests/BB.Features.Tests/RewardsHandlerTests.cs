@@ -99,6 +99,16 @@ namespace BB.Features.Tests
             public void CreateMultipleIconsSection(RewardsSectionType preferredSectionType, List<IContentView> icons) => Sections.Add($"{icons.Count} icons");
         }
 
+        /// <summary>The features' commands the handler takes (but the popup command and the given ones), each refusing any call.</summary>
+        internal static void RefuseFeatureCommands(Ioc.ContainerBuilder builder, params Type[] taken)
+        {
+            foreach (var type in typeof(RewardsHandler).GetConstructors()[0].GetParameters().Select(p => p.ParameterType)
+                         .Where(t => t.IsGenericType).Select(t => t.GetGenericArguments()[0])
+                         .Except(taken.Append(typeof(IShowPopupCommand))))
+                builder.RegisterInstance(type, typeof(Answers).GetMethod(nameof(Answers.Refusing)).MakeGenericMethod(type)
+                    .Invoke(null, new object[] { Array.Empty<(string, object)>() }));
+        }
+
         /// <summary>
         /// The game's reward parts (the rewards and level-up modules, the showing behaviour) in the signed-in scope; the
         /// player's inventory notes what each claimed reward gave.
@@ -148,11 +158,7 @@ namespace BB.Features.Tests
                     builder.RegisterInstance(type, typeof(Answers).GetMethod(nameof(Answers.Of)).MakeGenericMethod(type)
                         .Invoke(null, new object[] { Array.Empty<(string, object)>() }));
                 // The features whose rewards do not come here (achievements, albums, chef, elite...): any call fails the test.
-                foreach (var type in typeof(RewardsHandler).GetConstructors()[0].GetParameters().Select(p => p.ParameterType)
-                             .Where(t => t.IsGenericType).Select(t => t.GetGenericArguments()[0])
-                             .Except(new[] { typeof(IShowPopupCommand), typeof(BB.Features.LevelUp.IHandleLevelUpCommand), typeof(IShowGiftsCollectedCommand) }))
-                    builder.RegisterInstance(type, typeof(Answers).GetMethod(nameof(Answers.Refusing)).MakeGenericMethod(type)
-                        .Invoke(null, new object[] { Array.Empty<(string, object)>() }));
+                RefuseFeatureCommands(builder, typeof(BB.Features.LevelUp.IHandleLevelUpCommand), typeof(IShowGiftsCollectedCommand));
                 builder.Build();
 
                 using (var scope = container.OpenScope("Authenticated", b =>
