@@ -2,18 +2,23 @@ using lornerex.App.Data;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
+using lornerex.NorvaBex.App;
 
 namespace 쯚;
 
 /// <summary>
 /// The drivers of the dashboard (shell: 쮺(), opened when an import is done): a table of the
-/// drivers not archived; a row opens the driver's page (shell: 쯒(DashBoardDriver)).
+/// drivers not archived, with the card's last download and expiry of their evaluation overview
+/// ("never" where there is none, as the drivers' dashboard shows them); a row opens the driver's
+/// page (shell: 쯒(DashBoardDriver)).
 /// </summary>
 internal class 쯨 : global::쯒.쮻
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);
 	private static readonly bbLoc lastUpdateLoc = new(nameof(lastUpdateLoc), nameof(lastUpdateLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc lastCardDownloadLoc = new(nameof(lastCardDownloadLoc), nameof(lastCardDownloadLoc), bbLocalizationPriority.Default);
+	private static readonly bbLoc cardExpiryLoc = new(nameof(cardExpiryLoc), nameof(cardExpiryLoc), bbLocalizationPriority.Default);
 	private readonly bbDataSource dataSource = new();
 	private DateTime lastDataChange = DateTime.MinValue;
 
@@ -22,6 +27,8 @@ internal class 쯨 : global::쯒.쮻
 		base.쯒(title.GetText());
 		dataSource.Header.AddColumn(nameof(nameLoc)).WithCaption(nameLoc).WithWidth(ParseValue("300dip")).WithGetValue((DashBoardDriver d) => d.FullName);
 		dataSource.Header.AddColumn(nameof(lastUpdateLoc)).WithCaption(lastUpdateLoc).WithWidth(ParseValue("160dip")).WithGetValue((DashBoardDriver d) => d.LastUpdate);
+		dataSource.Header.AddColumn(nameof(lastCardDownloadLoc)).WithCaption(lastCardDownloadLoc).WithWidth(ParseValue("160dip")).WithGetValue((DashBoardDriver d) => DateOrNever(d.EvaluationOverview?.LastCardDownload));
+		dataSource.Header.AddColumn(nameof(cardExpiryLoc)).WithCaption(cardExpiryLoc).WithWidth(ParseValue("160dip")).WithGetValue((DashBoardDriver d) => DateOrNever(d.EvaluationOverview?.CardExpiry));
 		var table = Add<uiTable>(t => t.Setup.Layout_Dock_Fill().Size_Fit());
 		table.SetDataSource(dataSource);
 		table.OnRowActivate += (_, e) =>
@@ -31,6 +38,8 @@ internal class 쯨 : global::쯒.쮻
 		};
 		쯒();
 	}
+
+	private static object DateOrNever(DateTime? date) => ZWelmerio.Texts.IsValid(date ?? DateTime.MinValue) ? date : (object)CsLocalizationText.DownloadName_Nikdy;
 
 	public override void Animate(uiAnimationContext ac)
 	{
