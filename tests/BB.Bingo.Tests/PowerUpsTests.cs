@@ -72,9 +72,7 @@ namespace BB.Bingo.Tests
                 Assert.DoesNotContain(typeof(IPowerUpBadgeView), resources.Asked);
 
                 server.Deliver(MessagesConstants.GameUserGetPowerups, new BingoPowerupsDataModel { powerups = "1,2" });
-                var started = DateTime.UtcNow;
-                while (!resources.Asked.Contains(typeof(IPowerUpBadgeView)) && DateTime.UtcNow - started < TimeSpan.FromSeconds(10))
-                    await Task.Delay(5);
+                await BingoScope.Until(() => resources.Asked.Contains(typeof(IPowerUpBadgeView)), () => { });
                 Assert.Contains(typeof(IPowerUpBadgeView), resources.Asked);
             }
         }
