@@ -12,12 +12,6 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// </summary>
 public class CompanyWideReportTests : CoreFolderTest
 {
-    private async Task<(API_WELMERIO_CORE Core, string Token)> LoginAsync()
-    {
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        return (core, (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token);
-    }
-
     private static async Task<List<string>> BuildAsync(rep_Base report, API_WELMERIO_CORE core, string token, List<ReportParam> prms)
     {
         using var reporter = await report.BuildToReporter(core, token, prms, new ReportResult());

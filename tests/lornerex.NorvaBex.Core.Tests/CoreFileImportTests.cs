@@ -17,8 +17,7 @@ public class CoreFileImportTests : CoreFolderTest
     /// <summary>The card file saved through the core, and the driver once its evaluation is up to date (else as last loaded).</summary>
     private async Task<Driver> ImportAsync(byte[] data, string identity)
     {
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var (core, token) = await LoginAsync();
         return await ImportAsync(core, token, data, identity);
     }
 
@@ -51,8 +50,7 @@ public class CoreFileImportTests : CoreFolderTest
         var data = CardFiles.DriverCardFile(false);
         string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
         var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var (core, token) = await LoginAsync();
         await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
         await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
 
@@ -77,8 +75,7 @@ public class CoreFileImportTests : CoreFolderTest
         Assert.Equal(DriverEvaluationState.UpToDate, (await ImportAsync(data, identity))?.Evaluation?.State);
 
         // A new start of the core on the same database folder loads the driver's data from the store.
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var (core, token) = await LoginAsync();
         var source = Assert.Single((await core.DriverLoad(new API_DriverLoad_Request { Token = token, DriverIdentity = identity, Data = true })).Driver.DriverData.Sources);
 
         var place = Assert.Single(source.NationsAndRegionsInternal.Dictionary);
@@ -117,8 +114,7 @@ public class CoreFileImportTests : CoreFolderTest
     public async Task DriverEvaluationReportForAllDrivers_ListsTheImportedDriversOffences()
     {
         var data = CardFiles.DriverCardFile(false);
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var (core, token) = await LoginAsync();
         var driver = await ImportAsync(core, token, data, ((돇.뎧)돎.돜.덷(data)).뎜().Identity);
         for (int i = 0; i < 150 && (await core.DashBoardLoad(new API_DashBoardLoad_Request { Token = token })).Dashboard.Drivers is not { Count: > 0 }; i++)
             await Task.Delay(100);
@@ -143,8 +139,7 @@ public class CoreFileImportTests : CoreFolderTest
         var data = CardFiles.DriverCardFile(false);
         string identity = ((돇.뎧)돎.돜.덷(data)).뎜().Identity;
         Assert.Equal(DriverEvaluationState.UpToDate, (await ImportAsync(data, identity))?.Evaluation?.State);
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var (core, token) = await LoginAsync();
 
         // The driver's file list and the downloads (list page, export) read the cards' download info.
         var file = Assert.Single((await core.DriverFilesLoadInfo(new API_DriverFilesLoadInfo_Request { Token = token, DriverIdentity = identity })).Files);
@@ -242,8 +237,7 @@ public class CoreVehicleFileImportTests : CoreFolderTest
     {
         var now = new DateTime(2026, 3, 3, 8, 0, 0, DateTimeKind.Utc);
         var data = VuDownloadFileTests.FirstGenerationDownload(now, now.Date.AddDays(-1)).ToArray();
-        var core = await API_WELMERIO_CORE.CreateAsync(folder);
-        var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
+        var (core, token) = await LoginAsync();
         await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("vehicle.ddd", data) });
         await core.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = token });
         for (int i = 0; i < 100 && (await core.VehicleLoad(new API_VehicleLoad_Request { Token = token, VehicleIdentity = "WDB9066351S123456" })).Vehicle == null; i++)

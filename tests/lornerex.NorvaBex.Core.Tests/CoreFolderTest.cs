@@ -1,4 +1,6 @@
 using lornerex.App;
+using lornerex.NorvaBex.API;
+using lornerex.NorvaBex.API.Interface;
 
 namespace lornerex.NorvaBex.Core.Tests;
 
@@ -20,6 +22,13 @@ public abstract class CoreFolderTest : IDisposable
             }
         }
         Directory.CreateDirectory(folder);
+    }
+
+    /// <summary>A core started on the folder's database and anna of ACME logged in (the company made at the first login).</summary>
+    protected async Task<(API_WELMERIO_CORE Core, string Token)> LoginAsync()
+    {
+        var core = await API_WELMERIO_CORE.CreateAsync(folder);
+        return (core, (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token);
     }
 
     public void Dispose()
