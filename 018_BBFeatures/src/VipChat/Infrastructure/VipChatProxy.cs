@@ -13,7 +13,7 @@ namespace BB.Features.VipChat.Infrastructure
     /// language and query parameters, opened with the player's access token, and keeping the unread
     /// messages state the SDK last reported.
     /// </summary>
-    internal sealed class VipChatProxy : IVipChatProxy, IDisposable
+    internal sealed class VipChatProxy : IVipChatProxy
     {
         private readonly IVipChatSettings _settings;
         private readonly WebChatClient _client = new WebChatClient();
@@ -60,11 +60,6 @@ namespace BB.Features.VipChat.Infrastructure
         public void UpdateBounds()
         {
             _client.UpdateWindowBounds();
-        }
-
-        public void Dispose()
-        {
-            _client.UnreadMessagesCountChanged -= OnUnreadMessagesCountChanged;
         }
 
         private void OnUnreadMessagesCountChanged(int count)
