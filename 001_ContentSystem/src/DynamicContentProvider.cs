@@ -67,7 +67,7 @@ namespace ContentSystem
 
         public bool IsUsed(string key)
         {
-            ContentNode contentNode = GetInternal(key, false);
+            ContentNode contentNode = _contentProvider.GetInternal(key, false) ?? GetInternal(key, false);
 
             return contentNode != null && contentNode.IsUsed;
         }
