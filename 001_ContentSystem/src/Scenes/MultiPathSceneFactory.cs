@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ContentSystem.Resources;
 
 namespace ContentSystem.Scenes
@@ -21,9 +22,16 @@ namespace ContentSystem.Scenes
             IEnumerable<string> paths = _multiPathResolver.Resolve(path);
             foreach (string resolvedPath in paths)
             {
-                if (base.TryCreateResource(resolvedPath, initialize, out res))
+                try
                 {
-                    return true;
+                    if (base.TryCreateResource(resolvedPath, initialize, out res))
+                    {
+                        return true;
+                    }
+                }
+                catch (ContentException) when (resolvedPath != paths.Last())
+                {
+                    // Folder for this candidate is missing; try the next one.
                 }
             }
 
