@@ -295,8 +295,8 @@ namespace Facebook.Common
         }
 
         /// <summary>
-        /// Rejects calls when logged out or pending authentication, then retries after a fresh
-        /// sign-in each time the call is unauthorized.
+        /// Rejects calls when logged out or pending authentication, then retries once after a fresh
+        /// sign-in when the call is unauthorized.
         /// </summary>
         private async Task<T> Execute<T>(Func<Task<T>> func)
         {
@@ -307,8 +307,9 @@ namespace Facebook.Common
                     throw new FacebookUnauthorizedCallException("Not logged in");
                 if (_pendingAuthentication)
                     throw new FacebookUserChangedException("Authenticate should be called before any other call");
-                // No retry limit: loops while the call keeps throwing unauthorized and sign-in
-                // keeps succeeding.
+                // Retries once: if the call is still unauthorized after a successful sign-in, the
+                // error reaches the caller.
+                var relogged = false;
                 while (true)
                 {
                     try
@@ -319,6 +320,8 @@ namespace Facebook.Common
                     }
                     catch (FacebookUnauthorizedCallException)
                     {
+                        if (relogged)
+                            throw;
                     }
 
                     Log.Info("User unauthorized. Trying to relogin.");
@@ -331,6 +334,7 @@ namespace Facebook.Common
                         // A user change throws out of the loop with the pending flag set; other
                         // errors also leave the loop.
                         _me = await AuthenticateInternal(oldMe);
+                        relogged = true;
                     }
                     catch (FacebookUserCancelledException)
                     {
