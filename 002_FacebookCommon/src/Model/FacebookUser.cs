@@ -19,8 +19,7 @@ namespace Facebook.Common.Model
 
         public override string ToString()
         {
-            // string.Join throws when Permissions is null.
-            return $"FacebookUser Username: {Name}, Id: {Id}, Permissions: {string.Join(",", Permissions)}";
+            return $"FacebookUser Username: {Name}, Id: {Id}, Permissions: {string.Join(",", Permissions ?? new string[0])}";
         }
     }
 }
