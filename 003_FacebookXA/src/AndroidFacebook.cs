@@ -152,13 +152,15 @@ namespace Facebook.XA
         }
 
         /// <summary>
-        /// Checks the permissions cached from the last login or profile fetch, not the server.
+        /// Checks the permissions cached from the last login or profile fetch, or the current
+        /// token's permissions if none are cached, not the server.
         /// Throws if there is no valid session.
         /// </summary>
         public Task<bool> HasPermission(string permission)
         {
             CheckSessionAndPermission();
-            return Task.FromResult(_currentPermissions.Contains(permission));
+            var permissions = _currentPermissions ?? AccessToken.CurrentAccessToken.Permissions?.ToArray() ?? new string[0];
+            return Task.FromResult(permissions.Contains(permission));
         }
 
         public async Task<FacebookUser> Authenticate(string[] permissions = null, bool ignoreCachedToken = false)
