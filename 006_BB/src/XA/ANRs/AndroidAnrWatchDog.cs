@@ -32,7 +32,7 @@ namespace BB.XA.ANRs
             Daemon = useDaemonThread;
         }
 
-        public Boolean SkipANRsDuringDebugging { get; set; }
+        public bool SkipANRsDuringDebugging { get; set; }
 
         public override void Run()
         {
