@@ -202,6 +202,7 @@ namespace BB.XA
         private void OnDestroyActivityRequested(BingoBlitzGame game)
         {
             game.DestroyActivityRequested.Unsubscribe(OnDestroyActivityRequested);
+            Finish();
         }
 
         /// <summary>
