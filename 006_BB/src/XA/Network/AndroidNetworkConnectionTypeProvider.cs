@@ -21,10 +21,10 @@ namespace BB.XA.Network
         private readonly Activity _activity;
 
         /// <summary>
-        /// This is never assigned here, so Contains on a non-mobile type throws. The catch below
-        /// then turns that into "undefined".
+        /// Connection types whose names are reported as they are.
         /// </summary>
-        private static ConnectivityType[] _supportedNetworkTypes;
+        private static ConnectivityType[] _supportedNetworkTypes =
+            Enum.GetValues(typeof(ConnectivityType)).Cast<ConnectivityType>().ToArray();
 
         private string _networkType;
         private ConnectivityManager _connectivityManager;
