@@ -16,6 +16,7 @@ namespace BB.Slots.Common.Components.Framework
         private readonly ISpinBetsFactory _spinBetsFactory;
         
         private bool _initBettingUpdateComplete;
+        private bool _carriedOverGiftsAdded;
 
         public SlotBettingComponent(IBettingManager bettingManager,
                                     ISlotDataModelsHolder dataModelsHolder,
@@ -86,8 +87,13 @@ namespace BB.Slots.Common.Components.Framework
             // update client state if we have some gifted spins left from last session
             if (model.PlayerState.GiftedSpins > 0)
             {
-                // The carried-over count is added to the client state, not assigned.
-                _slotStateProvider.GiftedSpins.AddSpins(model.PlayerState.GiftedSpins);
+                // The carried-over count is added to the client state once; later data refreshes
+                // carry the same remaining count.
+                if (!_carriedOverGiftsAdded)
+                {
+                    _slotStateProvider.GiftedSpins.AddSpins(model.PlayerState.GiftedSpins);
+                    _carriedOverGiftsAdded = true;
+                }
 
                 // By default we shouldn't override bet for spins providing by machine
                 // but we do this because we don't have the ability to permanently disable spins
