@@ -186,6 +186,7 @@ namespace BB.Slots.Common.Components.Loose
             if (IsControllerAlive)
             {
                 _amountStep = 0;
+                _currentValue = 0f;
                 // The pot restarts from zero, so the display shows only the reset value times the
                 // bet multiplier until the next update.
                 SetJackpotAmount(0);
