@@ -648,7 +648,12 @@ namespace BB.Slots.Common.Controllers
             // The background is taken out while the snapshot is shown; ReleaseSnapshot puts it
             // back, so the two calls must stay paired.
             _cityScenes.SlotLayoutView.BackgroundContainer.RemoveChild(_cityScenes.BackgroundView);
-            return new SnapshotHolder(ReleaseSnapshot);
+            return new SnapshotHolder(() =>
+            {
+                ReleaseSnapshot();
+                texture.DisposeIfNotNull();
+                rt.DisposeIfNotNull();
+            });
         }
 
         private void ReleaseSnapshot()
