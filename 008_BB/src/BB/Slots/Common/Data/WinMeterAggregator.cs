@@ -44,7 +44,7 @@ namespace BB.Slots.Common.Data
             // SetWin keeps the previous end point as the new start and moves the end by the
             // incoming step. Example: current ends at 300, incoming goes 100 to 250, so the new
             // data runs 300 to 450.
-            var slotDiff = data.AnimateTo - _current.AnimateTo;
+            var slotDiff = data.AnimateTo - data.AnimateFrom;
             // The goal only ever grows, so a smaller incoming goal never lowers the target already
             // shown.
             var goal = _current.AnimateGoal > data.AnimateGoal ? _current.AnimateGoal : data.AnimateGoal;

@@ -110,11 +110,11 @@ namespace BB.Slots.Common.Flow.Modules.BonusSpin.States
             }
             
             // After a reconnect the win meter is empty, so it is refilled from the stored current
-            // result before the panels are built.
+            // result, up to the result's end value, before the panels are built.
             if (enterEvent.IsRestore)
             {
                 var winIndicatorData = Utils.GetWinIndicatorData(_dataModelsHolder.CurrentResult);
-                _winMeterAggregator.SetWin(winIndicatorData);
+                _winMeterAggregator.SetWin(new WinIndicatorData(0, winIndicatorData.AnimateTo, winIndicatorData.AnimateGoal));
             }
             
             _slotStateProvider.TrySetSpinStartSource(SpinStartSource.Response);
