@@ -79,7 +79,7 @@ namespace BB.Slots.Common.Flow.Graph
             // task source declares them. This relies on the builder allowing each non-empty result
             // type only once.
             var parameters = _info.TaskSource.Parameters
-                .Select(p => results.First(r => r.Result.GetType() == p.ResultType).Result)
+                .Select(p => results.Where(r => !r.IsSkipped).Select(r => r.Result).FirstOrDefault(r => r.GetType() == p.ResultType))
                 .ToArray();
             return FlowTaskResult<IFlowNodeResult[]>.Success(parameters);
         }
