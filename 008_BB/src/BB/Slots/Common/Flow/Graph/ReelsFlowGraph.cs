@@ -87,6 +87,10 @@ namespace BB.Slots.Common.Flow.Graph
                 catch (OperationCanceledException) when (innerSource.IsCancellationRequested)
                 {
                 }
+                finally
+                {
+                    innerSource.Dispose();
+                }
             }
         }
 
