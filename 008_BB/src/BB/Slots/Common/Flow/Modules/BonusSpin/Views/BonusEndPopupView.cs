@@ -45,7 +45,7 @@ namespace BB.Slots.Common.Flow.Modules.BonusSpin.Views
         {
             // The result comes from the checkbox state at the moment any of the buttons closes the
             // popup.
-            DoClose(_shareCheckBox.IsChecked()
+            DoClose(_shareCheckBox != null && _shareCheckBox.IsChecked()
                 ? BonusEndPopupResultType.Share
                 : BonusEndPopupResultType.NoShare);
         } 
