@@ -90,14 +90,20 @@ namespace BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes
                                 dataResult.Data.IsPresent<PickGame.Data.MiniGameStartData>();
             // The first cycle is the only one that raises payline info text and may use the
             // bet-limit flag.
-            await Task.WhenAny(ShowChangingPaylinesAsync(apparatus, paylineData, true, hasExtraGame, isBetLimitReached,
-                linkedSource.Token));
+            var firstCycle = ShowChangingPaylinesAsync(apparatus, paylineData, true, hasExtraGame, isBetLimitReached,
+                linkedSource.Token);
+            await Task.WhenAny(firstCycle);
+            if (firstCycle.IsFaulted)
+                await firstCycle;
             // Later cycles pass false for the bet-limit flag, so symbol animation and sound are
             // off after the first pass.
             while (!linkedSource.IsCancellationRequested)
             {
-                await Task.WhenAny(ShowChangingPaylinesAsync(apparatus, paylineData, false, hasExtraGame, false,
-                    linkedSource.Token));
+                var cycle = ShowChangingPaylinesAsync(apparatus, paylineData, false, hasExtraGame, false,
+                    linkedSource.Token);
+                await Task.WhenAny(cycle);
+                if (cycle.IsFaulted)
+                    await cycle;
             }
 
             // The spin start source is set only when the player skipped, not when the caller's
@@ -144,7 +150,7 @@ namespace BB.Slots.Common.Flow.Modules.Paylines.Common.Nodes
                                                 _slotInfoProvider.CityId.In(ScatterDataUtils.PayingScatterSlots)) &&
                                                isFirstCycle;
                 await ShowScatteredPaylineAsync(apparatus, paylineData.ScatterData, animateScatteredPayline,
-                    showScatterInfo, isFirstCycle, noPaylines, token);
+                    isFirstCycle, showScatterInfo, noPaylines, token);
             }
 
             for (int i = 0; i < paylineData.Paylines.Count; i++)
