@@ -13,13 +13,13 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Common.Views
     internal class EmptyPersonalProgressiveView : IPersonalProgressiveView
     {
         /// <summary>
-        /// Reports success with a zero position, so callers that animate toward the target fly to
-        /// the origin.
+        /// Reports that no target exists and gives a zero position, so callers skip animating
+        /// toward the target.
         /// </summary>
         public bool TryGetTargetPosition(out Vector2D position)
         {
             position = Vector2D.Zero;
-            return true;
+            return false;
         }
         
         public bool TryGetBlinkPlaceholder(out ContainerNode placeholder)
