@@ -37,8 +37,8 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data
         public bool IsReset => Quests.All(q => q.IsReset);
 
         /// <summary>
-        /// Quests and labels are deep-copied, but WinInfo is shared. Clone expects non-null Quests,
-        /// Labels and CollectionData, while OverlayData may be null.
+        /// Quests and labels are deep-copied, but WinInfo is shared. Clone expects non-null Quests
+        /// and Labels, while CollectionData and OverlayData may be null.
         /// </summary>
         public UnifiedProgressiveData Clone()
         {
@@ -48,7 +48,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Data
                 Level = Level,
                 Quests = Quests.Select(q => q.Clone()).ToArray(),
                 Labels = Labels.Select(l => l.Clone()).ToArray(),
-                CollectionData = CollectionData.Clone(),
+                CollectionData = CollectionData?.Clone(),
                 OverlayData = OverlayData?.Clone()
             };
 
