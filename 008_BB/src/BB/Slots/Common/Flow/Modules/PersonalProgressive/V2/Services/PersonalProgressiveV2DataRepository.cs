@@ -191,7 +191,6 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V2.Services
                     ? _progressiveData.Clone()
                     : slotModel.PlayerState.PersonalProgressiveV2.Clone();
 
-                _previousData = slotModel.PlayerState.PersonalProgressiveV2.Clone();
                 _progressiveData = slotModel.PlayerState.PersonalProgressiveV2.Clone();
                 SetLevel(_progressiveData.Level, isInitialLoad);
 
