@@ -193,7 +193,7 @@ namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Components
         }
 
         /// <summary>
-        /// Removes every tracked widget controller; the list itself keeps its entries.
+        /// Removes every tracked widget controller and empties the list.
         /// </summary>
         private void MachineSceneOnBackgroundGroupHidden(IBackgroundGroupView backgroundGroup)
         {
@@ -201,6 +201,8 @@ namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Components
             {
                 RemoveController(widget);
             }
+
+            _widgets.Clear();
         }
 
         /// <summary>
