@@ -67,12 +67,12 @@ namespace BB.Slots.Common.Flow.StateMachine
 				                   (activeStates.Length == 1 ? activeStates.First() : null);
 				SendEvent(slotEvent as Monosyne.Events.Event);
 				var nextState = GetActiveStates().OfType<ISlotState>().FirstOrDefault(s => s != currentState && s.AcceptsEvent(slotEvent));
-				// The returned task waits for currentState's StateEntered, and only when a
+				// The returned task waits for nextState's StateEntered, and only when a
 				// different accepting state is active after sending. Otherwise it completes at
 				// once.
 				if (currentState != null && nextState != null)
 				{
-					return TaskUtils.OperationResultFromEvent(a => { currentState.StateEntered += a; }, a => { currentState.StateEntered -= a; },
+					return TaskUtils.OperationResultFromEvent(a => { nextState.StateEntered += a; }, a => { nextState.StateEntered -= a; },
 						_tokenSource.Token);
 				}
 			}
