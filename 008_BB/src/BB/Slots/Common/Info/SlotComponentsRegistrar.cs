@@ -29,9 +29,9 @@ namespace BB.Slots.Common.Info
         public void RegisterAfter<TOld,TNew>(Action<TNew> initAction = null, Type[] aliases = null) where TOld :TBase where TNew: TBase
         {
             var info = SlotComponentInfo.CreateComponentInfo<TNew, TBase>(GetAction(initAction), aliases);
-            // Inserts at the index of TOld, so the new entry is placed ahead of TOld; throws if
+            // Inserts just past the index of TOld, so the new entry is placed after TOld; throws if
             // TOld is absent.
-            _componentsInfo.Insert(GetComponentTypeIndex(typeof(TOld)), info);
+            _componentsInfo.Insert(GetComponentTypeIndex(typeof(TOld)) + 1, info);
         }
 
         public void Replace<TOld, TNew>(Action<TNew> initAction = null, Type[] newAliases = null)
