@@ -122,7 +122,7 @@ namespace BB.Slots.Common.Networking.Services
         /// </summary>
         public void UnsubscribeFromMessages()
         {
-            if (_messagingService != null)
+            if (_messagingService != null && _messagingServiceLifecycle != null)
             {
                 _messagingService.ProcessMessageError -= ProcessError;
                 _messagingService.Disconnected -= ReportDisconnect;
