@@ -61,6 +61,7 @@ namespace BB.Slots.Common.Networking.Services
             var result = response.Result;
             if (result != null)
             {
+                FrameDto collectedFrame = null;
                 if (!result.actions.IsNullOrEmpty())
                 {
                     // Only the first action with XP rewards is looked at, and within it only the
@@ -90,6 +91,7 @@ namespace BB.Slots.Common.Networking.Services
                             // Cleared only when the frame was fetched, so a failed fetch leaves
                             // the id set for the caller to see.
                             pendingEventAction.pendingEvent = 0;
+                            collectedFrame = pendingEventFrameResponse.Result;
                         }
                     }
                 }
@@ -97,7 +99,7 @@ namespace BB.Slots.Common.Networking.Services
                 // fetched.
                 if (!token.IsCancellationRequested)
                 {
-                    await ProcessRewardsAsync(result);
+                    await ProcessRewardsExceptAsync(result, collectedFrame);
                 }
             }
             return response;
@@ -123,6 +125,7 @@ namespace BB.Slots.Common.Networking.Services
             var result = response.Result;
             if (result != null)
             {
+                FrameDto collectedFrame = null;
                 if (!result.actions.IsNullOrEmpty())
                 {
                     var pendingEventAction = result.actions.FirstOrDefault(a => a.pendingEvent > 0);
@@ -137,10 +140,11 @@ namespace BB.Slots.Common.Networking.Services
                             result.frames = (result.frames?.ToList() ?? new System.Collections.Generic.List<FrameDto>())
                                 .Append(pendingEventFrameResponse.Result).ToArray();
                             pendingEventAction.pendingEvent = 0;
+                            collectedFrame = pendingEventFrameResponse.Result;
                         }
                     }
                 }
-                await ProcessRewardsAsync(response.Result);
+                await ProcessRewardsExceptAsync(response.Result, collectedFrame);
             }
             return response;
         }
@@ -178,7 +182,7 @@ namespace BB.Slots.Common.Networking.Services
             if (processEventResult.IsCompleted && !token.IsCancellationRequested)
             {
                 // The returned result has already gone through reward collection inside the nested
-                // call, and the frame is collected again by the outer call once appended.
+                // call, so the outer call leaves the appended frame out of its own collection.
                 var eventResult = await eventResultOperation;
                 if (eventResult.IsCompleted && !token.IsCancellationRequested)
                 {
@@ -211,6 +215,23 @@ namespace BB.Slots.Common.Networking.Services
                 {
                     await _responseDataCollector.CollectAsync(action, CollectActionDataSettings);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Collects as ProcessRewardsAsync does but leaves out a frame that was already collected.
+        /// </summary>
+        private async Task ProcessRewardsExceptAsync(SpinResultDataModel response, FrameDto collectedFrame)
+        {
+            var frames = response.frames;
+            response.frames = frames?.Where(f => collectedFrame == null || f != collectedFrame).ToArray();
+            try
+            {
+                await ProcessRewardsAsync(response);
+            }
+            finally
+            {
+                response.frames = frames;
             }
         }
     }
