@@ -154,8 +154,8 @@ namespace BB.Slots.Common.Reels
     }
 
     /// <summary>
-    /// No matches yield a zero-length empty action rather than null, so callers still get an
-    /// interval action; one match is returned as is, several run in parallel.
+    /// No matches yield null, so callers skip that action name; one match is returned as is,
+    /// several run in parallel.
     /// </summary>
     private static AbstractIntervalAction MakeActionFromList(IList<AbstractIntervalAction> actions)
     {
@@ -167,7 +167,7 @@ namespace BB.Slots.Common.Reels
       switch (actions.Count)
       {
         case 0:
-          return new EmptyIntervalAction(0);
+          return null;
         case 1:
           return actions[0];
         default:
