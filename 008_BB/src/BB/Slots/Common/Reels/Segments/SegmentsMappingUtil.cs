@@ -203,12 +203,12 @@ namespace BB.Slots.Common.Reels.Segments
 
                             founds.Add(edgeMatchingPoint);
 
-                            if (!IsValidIndex(edgeMatchingPoint.Y, rawStrip.Count))
+                            if (!IsValidIndex(edgeMatchingPoint.Y, rawStrips[edgeMatchingPoint.X].Count))
                             {
                                 continue;
                             }
 
-                            segments[edgeMatchingPoint.X][edgeMatchingPoint.Y] = edgeSegments[i];
+                            segments[edgeMatchingPoint.X][edgeMatchingPoint.Y] = edgeSegments[(edgeMatchingPoint.X - point.X) * symbol.Height + edgeMatchingPoint.Y - point.Y];
                         }
 
                         continue;
@@ -235,7 +235,7 @@ namespace BB.Slots.Common.Reels.Segments
 
                     foreach (var v in kv)
                     {
-                        if (!IsValidIndex(v.Y, rawStrip.Count))
+                        if (!IsValidIndex(v.Y, rawStrips[v.X].Count))
                         {
                             continue;
                         }
