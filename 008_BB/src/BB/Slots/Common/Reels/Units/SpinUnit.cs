@@ -140,12 +140,13 @@ namespace BB.Slots.Common.Reels.Units
             {
                 await CommandStopReelAsync(reel, stopIndex, anticipationInfo, forceStopToken);
                 var afterStopTask = PlayAfterStopActionsAsync(index, reel, anticipationInfo, playStopSound, forceStopToken);
+                var acquired = false;
 
                 try
                 {
-                    // If the wait is cancelled, the task is not recorded, yet Release still runs
-                    // in finally.
+                    // If the wait is cancelled, the task is not recorded and nothing is released.
                     await _semaphore.WaitAsync(forceStopToken);
+                    acquired = true;
                     _anticipationAnimTasks[index].Add(afterStopTask);
                 }
                 catch (OperationCanceledException)
@@ -153,7 +154,10 @@ namespace BB.Slots.Common.Reels.Units
                 }
                 finally
                 {
-                    _semaphore.Release();
+                    if (acquired)
+                    {
+                        _semaphore.Release();
+                    }
                 }
 
                 // Unlike StopReelAsync, this awaits the after-stop work and lets its exceptions
@@ -283,10 +287,12 @@ namespace BB.Slots.Common.Reels.Units
             CancellationToken forceStopToken)
         {
             var task = PlayAfterStopActionsAsync(index, reel, anticipationInfo, playStopSound, forceStopToken);
+            var acquired = false;
 
             try
             {
                 await _semaphore.WaitAsync(forceStopToken);
+                acquired = true;
                 _anticipationAnimTasks[index].Add(task);
             }
             catch (OperationCanceledException)
@@ -294,7 +300,10 @@ namespace BB.Slots.Common.Reels.Units
             }
             finally
             {
-                _semaphore.Release();
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
 
             try
