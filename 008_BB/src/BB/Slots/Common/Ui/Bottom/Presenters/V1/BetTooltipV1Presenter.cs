@@ -119,12 +119,10 @@ namespace BB.Slots.Common.Ui.Bottom.Presenters.V1
         {
             if (_currentTooltipState.IsVisible)
             {
-                _aggregator.BetTooltipHidden.Raise();
                 _betTooltipDestributor.Hide();
             }
             else
             {
-                _aggregator.BetTooltipShown.Raise();
                 _betTooltipDestributor.Show();
             }
         }
