@@ -35,6 +35,7 @@ namespace BB.Slots.Common.Ui.Bottom.Presenters.V2
             // Reset panel state
             if (!newState.IsVisible)
             {
+                _repeatableTokenSource.Cancel();
                 _infoPanel.PanelControl.ToState("default");
             }
             else
