@@ -49,8 +49,8 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
             _parameters = parameters;
             _slotViewsFactory = slotViewsFactory;
             _soundModel = soundModel;
-            // Capacity matches the sector count. Configure only ever adds to this list, so
-            // positions stay here across configure events.
+            // Capacity matches the sector count. Configure refills this list on every configure
+            // event.
             _sectorsToBlink = new List<int>(SectorsCount);
         }
 
@@ -118,6 +118,7 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
             var sectorAngleIndex = Canvas.Game.Random.Next(SectorDelimiterAngles.Length - 1);
 
             _wheel.ClearPrizesData();
+            _sectorsToBlink.Clear();
             if (isInitial) {
                 // On the first configure the wheel rests at the middle of a random sector, for
                 // example (300 + 270) / 2 = 285 for index 1.
