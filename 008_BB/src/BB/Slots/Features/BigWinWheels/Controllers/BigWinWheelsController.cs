@@ -134,6 +134,11 @@ namespace BB.Slots.Features.BigWinWheels.Controllers
 
                 if (!IsControllerAlive || !spinTask.IsCompleted)
                 {
+                    if (IsControllerAlive)
+                    {
+                        Complete(new BigWinWheelsFailedResult(this));
+                    }
+
                     return;
                 }
             }
