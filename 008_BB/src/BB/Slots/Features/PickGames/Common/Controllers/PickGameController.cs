@@ -194,8 +194,11 @@ namespace BB.Slots.Features.PickGames.Common.Controllers
 
         protected virtual async Task EndGameAsync()
         {
-            // Last() throws if no round added a result, for example when every round was
-            // cancelled.
+            // No round added a result, for example when every round was cancelled; those rounds
+            // already completed the game as cancelled.
+            if (Results.Count == 0)
+                return;
+
             var lastResult = Results.Last();
             // A round that asks for no outro skips the end screen and is collected at once, with
             // no share.
