@@ -22,6 +22,8 @@ namespace BB.Slots.Features.PickGames.Common.Views.Widgets
 
         private int _currentValue;
 
+        private int _valueGeneration;
+
         public IncrementingAmountWidget(
             AbstractTextRendererNode[] texts,
             IFramePulse pulse,
@@ -35,6 +37,7 @@ namespace BB.Slots.Features.PickGames.Common.Views.Widgets
 
         public override void SetValue(int value)
         {
+            _valueGeneration++;
             _currentValue = value;
             SetValueInternal(value);
         }
@@ -51,7 +54,14 @@ namespace BB.Slots.Features.PickGames.Common.Views.Widgets
 
             // Counts from the old value to the new one, drawing each step through
             // SetValueInternal, which leaves _currentValue as it is.
-            _animator.LinearDiscreteInterpolation(_incrementDuration, _currentValue, value, SetValueInternal);
+            var generation = _valueGeneration;
+            _animator.LinearDiscreteInterpolation(_incrementDuration, _currentValue, value, v =>
+            {
+                if (generation == _valueGeneration)
+                {
+                    SetValueInternal(v);
+                }
+            });
             // Stored before the animation finishes, so a later update counts from the target, not
             // from the number on screen.
             _currentValue = value;
