@@ -65,6 +65,11 @@ namespace BB.Slots.Features.PickGames.MiniGame.AgentBacon.Controllers
                     a => _baconView.IntroButtonClicked -= a,
                     StopToken);
 
+                if (!IsControllerAlive)
+                {
+                    return;
+                }
+
                 // Hints start without the leading delay, so the first one shows right away and
                 // then repeats.
                 InstructionPresenter.ShowInstruction(false);
