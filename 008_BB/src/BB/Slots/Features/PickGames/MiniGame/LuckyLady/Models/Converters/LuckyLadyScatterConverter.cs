@@ -60,9 +60,10 @@ namespace BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.Converters
                         : RoundResult.Continue;
                 
                 case PickAction.AddAll:
-                    // AddAll wins if any single action already appears twice. AddAll picks group
-                    // under their own action and are not added to tier counts.
-                    return previousPicks.GroupBy(p => p.Action).Any(m => m.Count() == 2)
+                    // AddAll wins if any tier already counts two, earlier AddAll picks counting
+                    // toward every tier.
+                    return new[] { PickAction.AddCopper, PickAction.AddBronze, PickAction.AddSilver, PickAction.AddGold }
+                        .Any(t => previousPicks.Count(p => p.Action == t || p.Action == PickAction.AddAll) == 2)
                         ? RoundResult.Win
                         : RoundResult.Continue;
             }
