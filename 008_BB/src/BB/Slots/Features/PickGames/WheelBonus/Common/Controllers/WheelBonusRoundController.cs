@@ -79,11 +79,11 @@ namespace BB.Slots.Features.PickGames.WheelBonus.Common.Controllers
         protected override async Task PlayRoundAsync()
         {
             var spinResult = await TaskUtils.OperationResultFromEvent(a => _wheelRoundView.SpinButton.Clicked += a, a => _wheelRoundView.SpinButton.Clicked -= a, StopToken);
-            // A cancellation completes the round as cancelled, yet the code below still goes on
-            // with the spin.
+            // A cancellation completes the round as cancelled and skips the spin.
             if(spinResult.IsCancelled)
             {
                 Complete(new PickGameRoundCanceledResult(this));
+                return;
             }
             // The converter sorts the playable winning pick first, which makes this the winning
             // sector.
