@@ -159,6 +159,7 @@ namespace BB.Slots.Machines.Game948.Reels
                         }
                         else
                         {
+                            _lowerCorrectionSymbol = -1;
                             _upperCorrectionSymbol = -1;
                         }
 
