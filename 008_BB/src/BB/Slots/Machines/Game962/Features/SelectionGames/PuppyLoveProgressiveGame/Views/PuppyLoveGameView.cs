@@ -33,9 +33,9 @@ namespace BB.Slots.Machines.Game962.Features.SelectionGames.PuppyLoveProgressive
 
         public void ShowRound(bool isRestore)
         {
-            // A restore plays the animated states; a fresh show uses the static ones.
-            _rootControl.ToState(isRestore ? "round_0" : "round_0_static");
-            RoundContainer.ToState(isRestore ? "play" : "play_static");
+            // A restore uses the static states; a fresh show plays the animated ones.
+            _rootControl.ToState(isRestore ? "round_0_static" : "round_0");
+            RoundContainer.ToState(isRestore ? "play_static" : "play");
         }
 
         public void ShowFinishPopup(int multiplier, int labelIndex, int prizePool, int totalWin, bool isShareAvailable)
