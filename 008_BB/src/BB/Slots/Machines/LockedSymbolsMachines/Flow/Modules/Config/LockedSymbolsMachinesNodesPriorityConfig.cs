@@ -112,6 +112,7 @@ internal sealed class LockedSymbolsMachinesNodesPriorityConfig : AbstractNodesPr
 
         sequential.WithNode<MysterySymbolRemoveNode>();
         sequential.WithNode<UnifiedProgressiveAdvanceNode>();
+        sequential.WithNode<ExpandingWildNode>();
         
         // Placed after mystery symbols are removed and the progressive advances, and before
         // rewards, jackpot and payline presentation.
