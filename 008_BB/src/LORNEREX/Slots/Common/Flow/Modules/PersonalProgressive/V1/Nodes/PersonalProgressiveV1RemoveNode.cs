@@ -176,6 +176,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes
                 await GameTimer.Wait(AdvanceInterval, apparatus.Pulse, token);
                 if (token.IsCancellationRequested)
                 {
+                    RemoveItems(items);
                     return;
                 }
 
@@ -205,6 +206,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes
             await Task.WhenAll(Task.WhenAll(awaitTasks));
             if (token.IsCancellationRequested)
             {
+                RemoveItems(items);
                 return;
             }
 
@@ -220,13 +222,7 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes
             progressive.AnimateProgressValueAsync(symbolsCount, progressData.CurrentValue, progressData.Goal, "{0}");
             apparatus.GetAnimationUnit().AbortAllAnimations();
 
-            foreach (IProgressItemView item in items)
-            {
-                _slotScenesProvider.Layout.MachineContainer.RemoveChild(
-                    item.Content,
-                    ComponentRemoveMode.RemoveWithChildren);
-                item.DisposeIfNotNull();
-            }
+            RemoveItems(items);
 
             if (progressive.TryGetBlinkPlaceholder(out ContainerNode placeholder))
             {
@@ -276,6 +272,17 @@ namespace BB.Slots.Common.Flow.Modules.PersonalProgressive.V1.Nodes
             }
 
             return viewResult;
+        }
+
+        private void RemoveItems(List<IProgressItemView> items)
+        {
+            foreach (IProgressItemView item in items)
+            {
+                _slotScenesProvider.Layout.MachineContainer.RemoveChild(
+                    item.Content,
+                    ComponentRemoveMode.RemoveWithChildren);
+                item.DisposeIfNotNull();
+            }
         }
 
         private static bool PersonalProgressivePresentPredicate(NewDataResult newData)
