@@ -22,9 +22,9 @@ namespace BB.Slots.Features.PickGames.ScatterGame.Memory.Models
         {
             RawModel = model;
 
-            // A pick counts as a win only when it has rewards and its action is not Reward; every
+            // A pick counts as a win only when it has rewards and its action is Reward; every
             // other pick is a fail.
-            IsWin = model.Action != PickAction.Reward && model.Rewards.Count > 0;
+            IsWin = model.Action == PickAction.Reward && model.Rewards.Count > 0;
             IsFail = !IsWin;
 
             if (IsWin)
