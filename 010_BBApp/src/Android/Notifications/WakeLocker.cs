@@ -31,9 +31,9 @@ namespace BB.App.Android.Notifications
                     }
                 }
 
-                // The lock is taken only while the device is interactive. When the screen is off,
+                // The lock is taken only while the device is not interactive. When the screen is on,
                 // nothing is held.
-                if (pm.IsInteractive)
+                if (!pm.IsInteractive)
                 {
                     _wakeLock.Acquire();
                 }
