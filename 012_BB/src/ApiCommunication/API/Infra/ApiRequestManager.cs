@@ -147,8 +147,8 @@ namespace ApiCommunication.API.Infra
                         : UriQueryBuilder.Build(request, true);
             }
 
-            // The linked source follows only the dispose token.
-            using (var cts = CancellationTokenSource.CreateLinkedTokenSource(_disposeToken, default(CancellationToken)))
+            // The linked source follows the dispose token and the caller's token.
+            using (var cts = CancellationTokenSource.CreateLinkedTokenSource(_disposeToken, cancellationToken))
             {
                 // After Dispose nothing is sent; the result is reported as a non-local no-response
                 // failure.
