@@ -44,16 +44,22 @@ namespace ApiCommunication.API.Infra.Conveyor
                     reqParams)(),
                     cancellationToken);
             }
-            catch (AppException)
+            catch (AppException e)
             {
                 // getting response by apiResponse will throw context aware nested exception
+                apiResponse = new ApiResponse<T>(rpcAddress,
+                    new HttpResponse<string>(new HttpRequest(rpcAddress.HttpMethod, rpcAddress.RpcMethod,
+                        null), new NoResponseException("Improper conveyor step implementation"),
+                        0),
+                        e
+                );
             }
 
             if (apiResponse != null)
             {
                 return apiResponse.GetResult().Data;
             }
-            // Reached when an AppException was caught or a step returned null.
+            // Reached when a step returned null.
             throw new NoResponseException("Improper conveyor step implementation");
         }
 
@@ -72,8 +78,14 @@ namespace ApiCommunication.API.Infra.Conveyor
                     reqParams)(),
                     cancellationToken);
             }
-            catch (AppException)
+            catch (AppException e)
             {
+                apiResponse = new ApiResponse<T>(rpcAddress,
+                    new HttpResponse<string>(new HttpRequest(rpcAddress.HttpMethod, rpcAddress.RpcMethod,
+                        null), new NoResponseException("Improper conveyor step implementation"),
+                        0),
+                        e
+                );
             }
 
             if (apiResponse != null)
