@@ -108,6 +108,9 @@ namespace BB.Assets.Download {
 
         private void OnGraphicsDeviceReady() {
             if (_stream != null) {
+                if (_stream.CanSeek) {
+                    _stream.Position = 0;
+                }
                 SpriteFrameSheetReference = CreateFrame(_stream);
             }
         }
