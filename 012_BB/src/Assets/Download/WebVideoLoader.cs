@@ -29,8 +29,8 @@ namespace BB.Assets.Download {
             Stream stream;
             try {
                 // The token is never passed to the request, so a cancellation only takes effect
-                // after the response arrives. The response stream is then returned as null without
-                // being disposed.
+                // after the response arrives. The response stream is then disposed and null is
+                // returned.
                 stream = await _httpClientFactory.Create().GetStreamAsync(url).ConfigureAwait(false);
             }
             catch (OperationCanceledException) {
@@ -43,6 +43,7 @@ namespace BB.Assets.Download {
             }
 
             if (cancellationToken.IsCancellationRequested) {
+                stream?.Dispose();
                 return null;
             }
 
