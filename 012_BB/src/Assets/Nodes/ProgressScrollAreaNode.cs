@@ -243,21 +243,29 @@ namespace BB.Assets.Nodes
             }
         }
 
+        /// <summary>
+        /// The behaviour moves from the negated offset it is given, so its position is negated back.
+        /// </summary>
+        private void OnScrollBehaviourChangePosition(Vector2D position)
+        {
+            SetScrollPosition(new Vector2D(-position.X, -position.Y));
+        }
+
         private static readonly PropertyMap NodePropertyMap = RegisterNodeProperties(new PropertyMap());
 
         private static PropertyMap RegisterNodeProperties(PropertyMap map)
         {
-            map.Register<ScrollAreaNode, Monosyne.Size>(
+            map.Register<ProgressScrollAreaNode, Monosyne.Size>(
                 "ViewPortSize",
                 (o, v) => o.ViewportSize = v,
                 (o) => o.ViewportSize,
                 default);
-            map.Register<ScrollAreaNode, Monosyne.Size>(
+            map.Register<ProgressScrollAreaNode, Monosyne.Size>(
                 "ContentSize",
                 (o, v) => o.ContentSize = v,
                 (o) => o.ContentSize,
                 default);
-            map.Register<ScrollAreaNode, Vector2D>(
+            map.Register<ProgressScrollAreaNode, Vector2D>(
                 "ContentOffset",
                 (o, v) => o.ContentOffset = v,
                 (o) => o.ContentOffset,
@@ -281,13 +289,13 @@ namespace BB.Assets.Nodes
         }
 
         /// <summary>
-        /// Inverse of CurrentProgressToOffset. A zero scroll size (content no larger than viewport)
-        /// divides by zero here, giving an infinite or NaN progress.
+        /// Inverse of CurrentProgressToOffset. A zero scroll size gives zero progress instead of
+        /// dividing by it.
         /// </summary>
         private void SetProgress(Vector2D offset)
         {
-            HProgress = offset.X / HScrollSize * HProgressSize;
-            VProgress = offset.Y / VScrollSize * VProgressSize;
+            HProgress = Math.Abs(HScrollSize) > float.Epsilon ? offset.X / HScrollSize * HProgressSize : 0.0f;
+            VProgress = Math.Abs(VScrollSize) > float.Epsilon ? offset.Y / VScrollSize * VProgressSize : 0.0f;
         }
 
         public TapBehaviour TapBehaviour
@@ -542,7 +550,7 @@ namespace BB.Assets.Nodes
                 {
                     // Handlers are removed from the old behaviour first so a replaced behaviour
                     // can no longer move this area.
-                    _scrollBehavior.ChangePosition -= SetScrollPosition;
+                    _scrollBehavior.ChangePosition -= OnScrollBehaviourChangePosition;
                     _scrollBehavior.ScrollFinished -= OnScrollFinished;
                 }
 
@@ -551,7 +559,7 @@ namespace BB.Assets.Nodes
                 if (_scrollBehavior != null)
                 {
                     _scrollBehavior.SetParams(in _viewPortSize, ContentView.BoundingRect.Size());
-                    _scrollBehavior.ChangePosition += SetScrollPosition;
+                    _scrollBehavior.ChangePosition += OnScrollBehaviourChangePosition;
                     _scrollBehavior.ScrollFinished += OnScrollFinished;
                 }
             }
