@@ -124,7 +124,7 @@ namespace BB.Controllers.MultiTab
         {
             ControllerBase controller;
 
-            // The cached entry is reused as is; it is not removed from the cache on reuse.
+            // The cached entry is reused as is; it is removed from the cache on reuse.
             if (!_cache.TryGetValue(tabKey, out controller))
             {
                 try
@@ -142,6 +142,10 @@ namespace BB.Controllers.MultiTab
 
                     throw;
                 }
+            }
+            else
+            {
+                _cache.Remove(tabKey);
             }
 
             AddController(controller);
