@@ -210,9 +210,16 @@ namespace BB.Crashes
             var totalRead = 0;
             while (totalRead < length)
             {
-                // A stream that ends early makes Read return 0, and this loop would then never
-                // finish.
-                totalRead += stream.Read(buffer, totalRead, length - totalRead);
+                // A stream that ends early makes Read return 0, so reading stops there and only the
+                // bytes read are returned.
+                var read = stream.Read(buffer, totalRead, length - totalRead);
+                if (read == 0)
+                {
+                    Array.Resize(ref buffer, totalRead);
+                    break;
+                }
+
+                totalRead += read;
             }
 
             return buffer;
