@@ -32,9 +32,9 @@ namespace BB.EventBus.Subjects
                 throw new InvalidOperationException("Event argument has unexpected type " + e.GetType().FullName);
             }
 
-            // No snapshot is taken, but Task.WhenAll enumerates the handlers up front, so changes
-            // made by handlers after that do not affect this call.
-            return Task.WhenAll(_handlers.Select(h => h.HandleAsync(e, token)));
+            // A snapshot of the handlers is taken first, so changes made by handlers while
+            // being notified do not affect this call.
+            return Task.WhenAll(_handlers.ToArray().Select(h => h.HandleAsync(e, token)));
         }
     }
 }
