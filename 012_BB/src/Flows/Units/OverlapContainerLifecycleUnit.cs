@@ -13,6 +13,7 @@ namespace BB.Flows.Units
     {
         private readonly IReadOnlyList<ILifecycleUnit> _units;
         private ILifecycleUnit _current;
+        private ILifecycleUnit _previous;
         
         public OverlapContainerLifecycleUnit(IReadOnlyList<ILifecycleUnit> units)
         {
@@ -39,6 +40,7 @@ namespace BB.Flows.Units
             for (var i = 1; i < _units.Count; i++)
             {
                 var previous = _current;
+                _previous = previous;
                 _current = _units[i];
                 
                 await _current.StartAsync(token);
@@ -49,6 +51,7 @@ namespace BB.Flows.Units
                 }
 
                 // Finishing of the previous unit and playing of the next run at the same time.
+                _previous = null;
                 await Task.WhenAll(
                     previous.FinishAsync(token),
                     _current.PlayAsync(token)
@@ -62,11 +65,18 @@ namespace BB.Flows.Units
         }
 
         /// <summary>
-        /// Only the last unit is finished here, since earlier ones are finished inside the play
-        /// loop. Null means start never ran or finish already ran.
+        /// The last unit is finished here, along with a previous unit whose overlap was cut short
+        /// before its finish began; other units are finished inside the play loop.
+        /// Null means start never ran or finish already ran.
         /// </summary>
         protected override async Task OnFinishAsync(CancellationToken token)
         {
+            if (_previous != null)
+            {
+                await _previous.FinishAsync(token);
+                _previous = null;
+            }
+
             if (_current != null)
             {
                 await _current.FinishAsync(token);
