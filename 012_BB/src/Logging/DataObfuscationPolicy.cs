@@ -156,7 +156,7 @@ namespace BB.Logging
                     var lastSymbolIndex = -1;
                     // Index of the first value character; -1 means no value has started, so a bare
                     // key before '&' is left as is.
-                    if (c == '=') {
+                    if (c == '=' && lastChangedIndex == -1) {
                         lastChangedIndex = i + 1;
                     }
                     else if (c == '&') {
@@ -204,7 +204,7 @@ namespace BB.Logging
                     }
 
                     // Empty segments, such as "//", are skipped.
-                    if (lastSymbolIndex != -1 && lastChangedIndex != lastSymbolIndex) {
+                    if (lastSymbolIndex != -1) {
                         var keepCount = CalculateKeepCount(lastSymbolIndex - lastChangedIndex + 1);
                         for (var j = lastChangedIndex; j < lastSymbolIndex - keepCount + 1; j++) {
                             stringBuilder[j] = '*';
