@@ -48,10 +48,10 @@ namespace BB.MonosyneExt.Actions
         {
             if (_endTime > Time.Now)
             {
-                // The fraction of time elapsed. With a 10 s duration and 4 s left, it is 1 -
-                // 4000/10000 = 0.6.
-                var valueToSet = 1 - (float)(_endTime.Subtract(Time.Now).TotalMilliseconds /
-                                             _duration.TotalMilliseconds);
+                // The fraction of time elapsed, scaled to the bar's Max. With a 10 s duration and
+                // 4 s left, the fraction is 1 - 4000/10000 = 0.6.
+                var valueToSet = (1 - (float)(_endTime.Subtract(Time.Now).TotalMilliseconds /
+                                              _duration.TotalMilliseconds)) * _endValue;
                 if (_withGivenIncrement)
                 {
                     // At most one step is taken per frame, so the bar may lag behind the elapsed
