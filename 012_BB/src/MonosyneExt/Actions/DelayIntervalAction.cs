@@ -7,13 +7,21 @@ namespace BB.MonosyneExt.Actions
     {
         private const int UpdateInterval = 150;
 
-        private readonly DateTime _zeroTime;
+        private readonly float _delay;
+        private DateTime _zeroTime;
         private float _previousElapsedtime;
 
         public DelayIntervalAction(float delay)
         {
-            // The deadline is counted from construction, not from Begin.
-            _zeroTime = DateTime.Now.AddMilliseconds(delay);
+            _delay = delay;
+        }
+
+        public override void Begin()
+        {
+            // The deadline is counted from each Begin, not from construction.
+            _zeroTime = DateTime.Now.AddMilliseconds(_delay);
+            _previousElapsedtime = 0;
+            base.Begin();
         }
 
         protected override bool Update(float elapsedTime, float lastUpdateTime)
