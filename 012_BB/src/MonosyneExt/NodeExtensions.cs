@@ -569,7 +569,7 @@ namespace BB.MonosyneExt
 			const StretchDirection STRETCH_DIRECTION = StretchDirection.BOTH;
 
 			Stretch.CalculateScale(STRETCH_MODE, STRETCH_DIRECTION,
-				new SizeF(content.BoundingRect.Size()), new SizeF(placeholder.BoundingRect.Size()),
+				new SizeF(placeholder.BoundingRect.Size()), new SizeF(content.BoundingRect.Size()),
 				out var scale);
 
 			var halfHeight = (content.BoundingRect.Size().Height / 2d) * scale.Y;
@@ -896,7 +896,7 @@ namespace BB.MonosyneExt
 			}
 
 			var resultScale = node.TransformModel.Scale;
-			node.TransformModel.Scale = new Vector2D(resultScale.X * initialScale.X, resultScale.Y);
+			node.TransformModel.Scale = new Vector2D(resultScale.X * initialScale.X, resultScale.Y * initialScale.Y);
 		}
 
 		private static Tuple<Vector2D, Vector2D> ObjectBoundingRect(AbstractNode parentNode, Tuple<Vector2D, Vector2D> pts)
@@ -1009,6 +1009,11 @@ namespace BB.MonosyneExt
 		
 		public static void SetIdIfEmpty(this AbstractNode node, string id, params object[] data)
 		{
+			if (!string.IsNullOrEmpty(node.Id))
+			{
+				return;
+			}
+
 			var key = string.Empty;
 			for (var i = 0; i < data.Length; i++)
 			{
