@@ -135,7 +135,8 @@ namespace BB.MonosyneExt
 
                 // Skipping past the whole match makes the results non-overlapping: "aaaa" searched
                 // for "aa" yields 0 and 2.
-                index += value.Length;
+                index += Math.Max(1, value.Length);
+                if (index > input.Length) break;
             }
         }
 
