@@ -57,6 +57,7 @@ namespace BB.MonosyneExt.Utils
 
         public void Stop()
         {
+            _framePulse.FramePulsate -= OnFramePulse;
             // Finished is raised only when a pulse has elapsed; a stop before that is silent.
             if (_elapsed > 0.0f)
                 OnFinished();
