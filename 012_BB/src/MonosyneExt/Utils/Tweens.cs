@@ -25,7 +25,7 @@ namespace BB.MonosyneExt.Utils
         public static long LinearWithRounding(long x0, long dx, float r)
         {
             // Rounds to nearest with banker's rounding at .5 instead of truncating.
-            return (long)Math.Round(x0 + dx*r);
+            return (long)Math.Round(x0 + (double) dx*r);
         }
     }
 }
