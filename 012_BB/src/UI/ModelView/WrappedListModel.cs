@@ -90,11 +90,12 @@ namespace BB.UI.ModelView
 
         protected override bool DoRemoveRows(int row, int count)
         {
-            for (var i = 0; i < count; i++)
+            var start = row * _itemsPerRow;
+            for (var i = 0; i < count * _itemsPerRow && start < _dataList.Count; i++)
             {
-                // Removes count items starting at the given value. It is used as a list position,
-                // not as a grid row.
-                _dataList.RemoveAt(row);
+                // Removes every item in count grid rows, starting at the given grid row. The last
+                // row may hold fewer items than a full row.
+                _dataList.RemoveAt(start);
             }
         
             return true;
