@@ -105,6 +105,7 @@ namespace BB.UI.ScrollBehavior {
 			_dt = 0;
 			_cx = _currentPosition.X;
 			_dx = _destination - _cx;
+			_framePulse.FramePulsate -= OnFramePulsate;
 			_framePulse.FramePulsate += OnFramePulsate;
 		}
 
