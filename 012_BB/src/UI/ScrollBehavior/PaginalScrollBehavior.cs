@@ -107,6 +107,10 @@ namespace BB.UI.ScrollBehavior {
 		}
 
 		public void GoToPage(int pageNo) {
+			if (_animator != null) {
+				_animator.End();
+			}
+
 			_paginator.GoToPage(pageNo);
 
 			_currentPosition = _hScrolled ? new Vector2D(_paginator.Current, 0) : new Vector2D(0, _paginator.Current);
@@ -115,6 +119,10 @@ namespace BB.UI.ScrollBehavior {
 		}
 
 		public void Reset() {
+			if (_animator != null) {
+				_animator.End();
+			}
+
 			_currentPosition = Vector2D.Zero;
 			_paginator.Reset();
 			OnChangePosition(_currentPosition);
@@ -134,11 +142,10 @@ namespace BB.UI.ScrollBehavior {
 			{
 				_paginator.LastPage();
 
-				// Integer division rounds down to a whole page, e.g. width 1000 and page 300 give
-				// offset 900.
+				// The offset follows the paginator's last page.
 				_currentPosition = _hScrolled
-					? new Vector2D(contentSize.Width / _paginator.PageSize * _paginator.PageSize, _currentPosition.Y)
-					: new Vector2D(_currentPosition.X, contentSize.Height / _paginator.PageSize * _paginator.PageSize);
+					? new Vector2D(_paginator.Current, _currentPosition.Y)
+					: new Vector2D(_currentPosition.X, _paginator.Current);
 
 				OnChangePosition(_currentPosition);
 				OnScrollFinished();
