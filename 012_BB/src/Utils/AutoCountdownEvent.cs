@@ -59,9 +59,9 @@ namespace BB.Utils
 
                 if (Interlocked.CompareExchange(ref _currentCount, current + count, current) == current)
                 {
-                    // Only the move from exactly zero re-arms the wait handle; a count still below
-                    // zero stays negative and remains set.
-                    if (current == 0)
+                    // Only a move from at or below zero to above zero re-arms the wait handle; a
+                    // count still at or below zero remains set.
+                    if (current <= 0 && current + count > 0)
                     {
                         _manualResetEvent.Reset();
                     }
@@ -112,10 +112,10 @@ namespace BB.Utils
             bool result = false;
             // True only when this call made the count exactly zero, e.g. 3 signalled by 3; 2
             // signalled by 3 goes to -1 and returns false.
-            if (current == count)
+            if (current > 0 && current <= count)
             {
                 _manualResetEvent.Set();
-                result = true;
+                result = current == count;
             }
 
             return result;
