@@ -36,12 +36,17 @@ namespace BB.Utils
 				_tcs = new TaskCompletionSource<Unit>();
 			}
 
-			await task;
-
-			if (Interlocked.Decrement(ref _counter) == 0)
+			try
 			{
-				_tcs.TrySetResult(Unit.Nothing);
-				_tcs = null;
+				await task;
+			}
+			finally
+			{
+				if (Interlocked.Decrement(ref _counter) == 0)
+				{
+					_tcs.TrySetResult(Unit.Nothing);
+					_tcs = null;
+				}
 			}
 		}
 
