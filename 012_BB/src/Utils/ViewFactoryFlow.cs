@@ -162,6 +162,11 @@ namespace BB.Utils
                 {
                     CancelFlow();
                 }
+                if (_token.IsCancellationRequested)
+                {
+                    factoryResult.Result.DisposeIfNotNull();
+                    CancelFlow();
+                }
                 // Later steps read _view, so this factory step must stay first. The constructor
                 // queues it before any With* call.
                 _view = factoryResult.Result;
