@@ -65,7 +65,8 @@ namespace BB.Bingo.Common.Extentions
             return rewards
                 .GroupBy(g => g.Type)
                 .Select(MergeRewardsToOne)
-                .OrderBy(x => x.Type);
+                .OrderBy(x => x.Type)
+                .ToList();
         }
         
         private static RewardModel MergeRewardsToOne(IGrouping<RewardType, RewardModel> rewards)
