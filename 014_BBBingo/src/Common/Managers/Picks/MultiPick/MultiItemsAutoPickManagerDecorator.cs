@@ -29,6 +29,7 @@ namespace BB.Bingo.Common.Managers.Picks.MultiPick
         private readonly int _autoPickDelayMs;
 
         private CancellationTokenSource _endTokenSource;
+        private CancellationTokenSource _timerTokenSource;
         private Task _pickTask = Task.CompletedTask;
 
         public MultiItemsAutoPickManagerDecorator(int autoPickTimeMs, IMultiItemsPickManager itemsPickManager, IMiniGameTimer timer, 
@@ -47,6 +48,7 @@ namespace BB.Bingo.Common.Managers.Picks.MultiPick
         public async Task WaitPicksAsync(CancellationToken token)
         {
             _endTokenSource = CancellationTokenSource.CreateLinkedTokenSource(token);
+            _timerTokenSource = CancellationTokenSource.CreateLinkedTokenSource(_endTokenSource.Token);
 
             // Both waits share one linked source, so whichever side ends first cancels the other:
             // the player finishing stops the timer, and auto-picking ending stops the wait for
@@ -86,7 +88,7 @@ namespace BB.Bingo.Common.Managers.Picks.MultiPick
         {
             // Checked before the wrapped manager decrements, so a value of 1 means this pick is
             // the last one and the timer can stop.
-            if (UnpickedAmount == 1) _endTokenSource.Cancel();
+            if (UnpickedAmount == 1) _timerTokenSource.Cancel();
         }
 
         private async Task WaitManagerPicksAsync(CancellationTokenSource tokenSource)
@@ -110,14 +112,14 @@ namespace BB.Bingo.Common.Managers.Picks.MultiPick
         {
             try
             {
-                await _timer.WaitAsync(_autoPickTimeMs, _framePulse, tokenSource.Token);
+                await _timer.WaitAsync(_autoPickTimeMs, _framePulse, _timerTokenSource.Token);
                 if (tokenSource.Token.IsCancellationRequested) return;
                 _itemsPickManager.DisableItems();
                 // A pick still being handled when time runs out must finish before auto-picking
                 // starts.
                 await _pickTask;
-                if (tokenSource.Token.IsCancellationRequested) return;
-                await AutoPickAsync(tokenSource.Token);
+                if (_timerTokenSource.Token.IsCancellationRequested) return;
+                await AutoPickAsync(_timerTokenSource.Token);
                 tokenSource.Cancel();
             }
             catch (OperationCanceledException)
