@@ -80,9 +80,9 @@ namespace BB.Bingo.Common.Managers.Picks.MultiPick
 
         public void Reset()
         {
-            // Only picked items are re-enabled; items that were disabled and left unpicked stay
-            // disabled.
-            _picked.ForEach(pick => pick.Button.Disabled = false);
+            // All items are re-enabled and clicks still queued from the previous round are dropped.
+            foreach (var item in _items) item.Button.Disabled = false;
+            _selectionQueue.Clear();
             UnpickedAmount = _initialUnpickedAmount;
             _picked = new List<ItemSelection>(_initialUnpickedAmount);
             _unpicked = new List<ItemSelection>(_items);
