@@ -88,6 +88,7 @@ namespace BB.Bingo.Common.Managers.Picks.MultiPick
                 {
                     pickManager.PickedAsync.Fired -= onItemPicked;
                 }
+                if (token.IsCancellationRequested) return;
                 currentPickNumber++;
             }
 
