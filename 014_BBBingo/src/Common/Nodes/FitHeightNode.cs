@@ -39,6 +39,7 @@ namespace BB.Bingo.Common.Nodes {
 
         protected override void Dispose(bool disposing) {
             Game.GameView.DisplayModeChange -= OnDisplayModeChange;
+            base.Dispose(disposing);
         }
 
         private void OnDisplayModeChange(DisplayMode displayMode) {
