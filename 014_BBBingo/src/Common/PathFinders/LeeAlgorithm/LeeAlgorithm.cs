@@ -29,7 +29,7 @@ namespace BB.Bingo.Common.PathFinders.LeeAlgorithm {
 
                 // The start node itself can be a finish node, which yields a one-element path.
                 if (finishNodes.Contains(node)) {
-                    path = BuildPath(movementMap, node);
+                    path = BuildPath(movementMap, node, restriction);
                     return true;
                 }
 
@@ -48,10 +48,11 @@ namespace BB.Bingo.Common.PathFinders.LeeAlgorithm {
         }
 
         /// <summary>
-        /// Walks back from the finish by choosing any neighbour whose step value is one lower. With
-        /// finish step 3 this builds a 4-node path from start to finish.
+        /// Walks back from the finish by choosing a neighbour whose step value is one lower and
+        /// from which the restriction allows the move. With finish step 3 this builds a 4-node
+        /// path from start to finish.
         /// </summary>
-        private static TNode[] BuildPath(IReadOnlyDictionary<TNode, IReadOnlyList<TNode>> movementMap, TNode finish) {
+        private static TNode[] BuildPath(IReadOnlyDictionary<TNode, IReadOnlyList<TNode>> movementMap, TNode finish, PathFinderRestriction<TNode> restriction) {
             var current = finish;
             var index = finish.StepValue;
             var path = new TNode[index + 1];
@@ -60,7 +61,7 @@ namespace BB.Bingo.Common.PathFinders.LeeAlgorithm {
             while (current.StepValue > 0) {
                 // This relies on the neighbour lists being symmetric: a node one step closer must
                 // also be listed among the current node's neighbours.
-                current = movementMap[current].First(x => x.StepValue == (current.StepValue - 1));
+                current = movementMap[current].First(x => x.StepValue == (current.StepValue - 1) && !restriction.Apply(x, current));
                 path[--index] = current;
             }
 
