@@ -52,8 +52,14 @@ namespace BB.Bingo.Common.Sounds
 
                 // Concurrent callers await the same task, so the pack is requested once; if it
                 // returns false, _soundsLoaded stays false and the next call loads again.
-                _soundsLoaded = await _loadingSoundsTask;
-                _loadingSoundsTask = null;
+                try
+                {
+                    _soundsLoaded = await _loadingSoundsTask;
+                }
+                finally
+                {
+                    _loadingSoundsTask = null;
+                }
 
                 // Dispose may have run while the load was awaited; playing on a disposed player is
                 // skipped.
