@@ -87,9 +87,9 @@ namespace BB.Bingo.Common.Sounds
                 }
                 else
                 {
-                    // Without flags the same instance is added to the played list again and Play
-                    // is called on it again.
+                    // Without flags the call is ignored and the sound keeps playing.
                     Log.Trace($"Tag: {id} playing, no modifyers, ignoring");
+                    return true;
                 }
             }
 
