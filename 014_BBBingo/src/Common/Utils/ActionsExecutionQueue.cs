@@ -56,15 +56,21 @@ namespace BB.Bingo.Common.Utils
 
                 // Cancellation is checked between actions only, so a running action finishes and
                 // the rest stay queued.
-                while (_actionsQueue.Count > 0 && !_cancellationToken.IsCancellationRequested)
+                try
                 {
-                    await _actionsQueue.Dequeue().Invoke();
-                }
+                    while (_actionsQueue.Count > 0 && !_cancellationToken.IsCancellationRequested)
+                    {
+                        await _actionsQueue.Dequeue().Invoke();
+                    }
 
-                // Raised even when cancellation cut the loop short. If an action throws, this and
-                // the completion below are skipped and the queue stays busy.
-                ExecutionCompleted();
-                taskCompletionSource.SetResult(Unit.Nothing);
+                    // Raised even when cancellation cut the loop short. If an action throws, this is
+                    // skipped, but the completion below still frees the queue.
+                    ExecutionCompleted();
+                }
+                finally
+                {
+                    taskCompletionSource.SetResult(Unit.Nothing);
+                }
             }
         }
     }
