@@ -64,11 +64,17 @@ namespace BB.Bingo.RoomModules.Bee.MiniGame
             {
                 // Looped music, so it must be stopped on the way out.
                 _soundPlayer.PlaySound("sound_music", true);
-                var parameters = new BeeMiniGameController.Parameters(MiniGameModel, MiniGameView, _config);
-                await _createControllerCommand.CreateAndAddControllerAsync<BeeMiniGameController, BeeMiniGameController.Parameters, Unit>(Controller, parameters, token: token);
-                // Skipped if the controller await throws, so the looped music keeps playing while
-                // the room music is still restored by the using.
-                _soundPlayer.StopSound("sound_music");
+                try
+                {
+                    var parameters = new BeeMiniGameController.Parameters(MiniGameModel, MiniGameView, _config);
+                    await _createControllerCommand.CreateAndAddControllerAsync<BeeMiniGameController, BeeMiniGameController.Parameters, Unit>(Controller, parameters, token: token);
+                }
+                finally
+                {
+                    // Runs even if the controller await throws, so the looped music stops while
+                    // the room music is restored by the using.
+                    _soundPlayer.StopSound("sound_music");
+                }
             }
         }
 	}
