@@ -140,6 +140,11 @@ namespace BB.Bingo.RoomModules.Doors.MiniGame
                     }
                 }
 
+                if (_currentWorldView == null)
+                {
+                    return;
+                }
+
                 var pickManager = _pickManagerFactory.Create(
                     _currentWorldView.Buttons, 
                     _timer, 
