@@ -64,7 +64,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Common.Models
 
         public void RemoveSquare(DynamicPatternSquareModel square)
         {
-            var pathSquare = GetAnimationPathSquare(square.Index);
+            var pathSquare = GetRoundPathSquare(square.Index);
             // List.Remove drops only the first match and does nothing if the square is absent.
             pathSquare.Squares.Remove(square);
 
