@@ -151,9 +151,9 @@ namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
 
         private async Task CreateCardProgressBarControllersAsync(IReadOnlyList<IBingoCard> cards)
         {
-            // The array is sized by the config count but indexed by card position; slots for cards
-            // with no config stay null.
-            var tasks = new Task<OperationResult<LightningCardProgressBarController>>[_configsModel.cardConfigs.Length];
+            // The array is sized by the card count and indexed by card position; slots for cards
+            // with no config stay null and are left out of the creation.
+            var tasks = new Task<OperationResult<LightningCardProgressBarController>>[cards.Count];
 
             for (int i = 0; i < cards.Count; i++)
             {
@@ -173,7 +173,7 @@ namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
             }
 
             var resultContainer =
-                await TransactionsFacade.CreateAllOrDisposeAsync<LightningCardProgressBarController>(StopToken, tasks.WrapTasksWithFunc());
+                await TransactionsFacade.CreateAllOrDisposeAsync<LightningCardProgressBarController>(StopToken, tasks.Where(x => x != null).WrapTasksWithFunc());
 
             if (!resultContainer.IsCancelled)
             {
