@@ -281,6 +281,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players
             _addWinnerCancellationTokenSource.Cancel();
             _addWinnerCancellationTokenSource.Dispose();
             SetupWinnersAnimationQueue();
+            var winnerViews = _boardView.GetWinnerViews();
+            _boardPlayersViewPool.ReturnToPool(winnerViews);
             _boardView.ClearWinners();
             
             // After joining, the board shows winners from FirstPlaceAfterCardPurchase onward. For
