@@ -79,7 +79,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
             _womenSoccerCommunicationService = womenSoccerCommunicationService;
             _featureTriggeringSystem = featureTriggeringSystem;
             // The tier marked InProgress fixes which tier the enlarged popup shows; if none
-            // matches, the index lookup result is used as is when indexing Tiers.
+            // matches, no enlarged popup is created.
             _currentTierIndex = _progressModel.Tiers.IndexOf(x => x.State == WomenSoccerTierState.InProgress);
 
             // The boost holder is created here and disposed in OnDispose, not OnStop, so it
@@ -218,6 +218,11 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
 
         private async Task CreateMaximizedWidgetViewAsync()
         {
+            if (_currentTierIndex < 0)
+            {
+                return;
+            }
+
             var tierProgressModel = _progressModel.Tiers[_currentTierIndex];
             var result = await _womenSoccerViewsFactory.CreatePreRoundMaximizedWidgetViewAsync(tierProgressModel, _config, StopToken);
             if (result.IsCancelled || IsControllerDead)
@@ -279,6 +284,11 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
         {
             // Disabled while the popup is open so repeated clicks cannot open it twice; re-enabled
             // only if the controller survived the await.
+            if (_maximizedWidgetView == null)
+            {
+                return;
+            }
+
             _bffWidgetContainerView.BadgeView.SetButtonEnabled(false);
             await _showPopupCommand.ShowPopupAsync(this, _maximizedWidgetView, new WomenSoccerPreRoundMaximizedWidgetPopupBehavior(_maximizedWidgetView, true));
             if (IsControllerAlive)
