@@ -59,6 +59,11 @@ namespace BB.Bingo.Room.Common.Communication.Ixtalor
 			    // from the connect.
 			    if (!connectionOperation.IsSuccessful || token.IsCancellationRequested)
 			    {
+				    if (connectionOperation.IsSuccessful)
+				    {
+					    await _messagingService.DisconnectAsync();
+				    }
+
 				    return new BingoMessagingConnectResult(false, null, connectionOperation.Exception);
 			    }
 
@@ -67,6 +72,7 @@ namespace BB.Bingo.Room.Common.Communication.Ixtalor
 
 			    if (token.IsCancellationRequested)
 			    {
+				    await _messagingService.DisconnectAsync();
 				    return new BingoMessagingConnectResult(false, null, connectionOperation.Exception);
 			    }
 
