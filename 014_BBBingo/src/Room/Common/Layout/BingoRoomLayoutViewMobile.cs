@@ -107,7 +107,7 @@ namespace BB.Bingo.Room.Common.Layout
             RegisterNode("timer", _wildDaubProgressPlaceholder);
             RegisterNode("ball_slider", _ballsSliderPlaceholder);
             RegisterNode("disconection_message", _disconnectionMessagePlaceholder);
-            RegisterNode("wild_daub_progress", _powerupPlaceholder);
+            RegisterNode("wild_daub_progress", _wildDaubProgressPlaceholder);
             RegisterNode("left_screen", _leftScreenPlaceholder);
             RegisterNode("right_screen", _rightScreenPlaceholder);
             RegisterNode("middle_top_screen", _middleTopScreenPlaceholder);
