@@ -132,6 +132,10 @@ namespace BB.Bingo.Room.Common.Mods
             else
             {
                 Log.Trace($"{_mod}: Finished loading sounds, not all sounds had been loaded");
+                foreach (var scene in result.Result.Scences)
+                {
+                    scene.Dispose();
+                }
                 // Clears the task so the next play call runs the whole load again.
                 _loadingSoundsTask = null;
             }
