@@ -135,6 +135,7 @@ namespace BB.Bingo.Room.Common.Promo
                     // events into the views after the new one replaces it.
                     if (LongestPromoTimerStarted ) StopLongestPromoTimer();
                     StartLongestPromoTimer(longesPromo);
+                    _promoTimersViews.ForEach(v => v.PromoStarted());
                 }
             }
         }
