@@ -156,8 +156,8 @@ namespace BB.Bingo.Room.NetworkCommunication
             var res = operationResult.Result;
             if (!res.IsSuccessful)
             {
-                // Throws only when the exception type has a mapped code. Other failures, including
-                // a null exception, fall through to SetRoomData.
+                // Throws a BingoGameException when the exception type has a mapped code. Other
+                // failures, including a null exception, throw without applying room data.
                 if (res.Exception is MessagingException messagingEx
                     && Errors.MessagingErrorCodesMap.TryGetValue(messagingEx.ErrorType, out var code))
                 {
@@ -166,6 +166,11 @@ namespace BB.Bingo.Room.NetworkCommunication
                         $"Connection error. game: {_room.GameType}, v2ProtocolEnabled: {_room.IsV2ProtocolEnabled}. Exception: {messagingEx}",
                         messagingEx);
                 }
+
+                throw new BingoGameException(
+                    BingoGameExceptionType.CommunicationGeneralError,
+                    $"Connection error. game: {_room.GameType}, v2ProtocolEnabled: {_room.IsV2ProtocolEnabled}. Exception: {res.Exception}",
+                    res.Exception);
             }
 
             SetRoomData(res.RoomData);
