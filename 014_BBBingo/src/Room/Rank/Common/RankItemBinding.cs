@@ -30,12 +30,14 @@ namespace BB.Bingo.Room.Rank.Common
         /// request instead of starting duplicates.
         /// </summary>
         private readonly Dictionary<RankUser, Task<OperationResult<IRankItemView>>> _pendingTasks;
+        private readonly Dictionary<RankScrollItemView, RankUser> _boundModels;
 
         public RankItemBinding(Func<RankScrollItemView> scrollFactory, IRankItemViewProvider itemViewProvider)
         {
             _scrollFactory = scrollFactory;
             _itemViewProvider = itemViewProvider;
             _pendingTasks = new Dictionary<RankUser, Task<OperationResult<IRankItemView>>>();
+            _boundModels = new Dictionary<RankScrollItemView, RankUser>();
         }
 
         protected override Type DataTypeToItemType(Type type, Index index)
@@ -57,6 +59,7 @@ namespace BB.Bingo.Room.Rank.Common
                 // is recycled.
                 if (_itemViewProvider.TryGet(model, out var view))
                 {
+                    _boundModels[scrollItem] = model;
                     scrollItem.SetViewData(view, role);
                 }
                 else
@@ -68,13 +71,16 @@ namespace BB.Bingo.Room.Rank.Common
 
         /// <summary>
         /// async void: exceptions from the fetch are not observed by the caller. The scroll item
-        /// may have been recycled for another user by the time the task finishes.
+        /// may have been recycled for another user by the time the task finishes; it then keeps that
+        /// user's view.
         /// </summary>
         private async void SetViewData(RankScrollItemView scrollItem, RankUser model, int role)
         {
-            // A second request for a user already pending is dropped, unless it is a reload, which
-            // awaits the same task.
-            if (_pendingTasks.ContainsKey(model) && role != ReloadScrollRole)
+            // A repeated request from a row already bound to a user whose fetch is pending is dropped,
+            // unless it is a reload, which awaits the same task.
+            var alreadyBound = _boundModels.TryGetValue(scrollItem, out var bound) && Equals(bound, model);
+            _boundModels[scrollItem] = model;
+            if (_pendingTasks.ContainsKey(model) && alreadyBound && role != ReloadScrollRole)
             {
                 return;
             }
@@ -89,6 +95,11 @@ namespace BB.Bingo.Room.Rank.Common
             // The entry is removed after the await, so a failed fetch can be retried on the next
             // bind.
             _pendingTasks.Remove(model);
+
+            if (!_boundModels.TryGetValue(scrollItem, out var current) || !Equals(current, model))
+            {
+                return;
+            }
 
             // On failure the row keeps whatever it showed before.
             if (result.IsCompleted)
