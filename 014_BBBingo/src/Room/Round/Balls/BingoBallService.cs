@@ -221,7 +221,7 @@ namespace BB.Bingo.Room.Round.Balls
                 // started first.
                 HandleUpdateBallsErrors(model.delta_start, model.delta_overlap);
 
-                var balls = ParseBallsString(model.cache);
+                var balls = string.IsNullOrEmpty(model.cache) ? new int[0] : ParseBallsString(model.cache);
                 Log.Info($"Balls were added to cacher: balls: [{string.Join(",", balls)}], delta_start Ms: {model.delta_start}, deltaOverlapS : {model.delta_overlap}, server_time : {model.server_time ?? -1}, TimeFromStartMs: {TimeFromStartRoundMs}.");
                 // Cached balls are never fast; they are spaced from delta_start by PushIntervalMs.
                 ProcessReceivedBalls(balls, (b, i) => false, model.delta_start);
