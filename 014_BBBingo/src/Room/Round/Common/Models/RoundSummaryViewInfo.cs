@@ -99,6 +99,7 @@ namespace BB.Bingo.Room.Round.Common.Models
                     return UserCoins;
                 
                 case RewardType.Credits:
+                case RewardType.CreditsByCoins:
                     return UserCredits;
                 
                 case RewardType.Powerups:
