@@ -221,7 +221,7 @@ namespace BB.Bingo.Room.Round.Common
         public  IReadOnlyCollection<RewardModel> ClaimTurnInCollectionsRewards()
         {
             // Only negative Album amounts match here.
-            return _rewardsRepository.RemoveAll(r => r.Event == RewardEvent.Achievement && r.Type == RewardType.Album && r.Amount < 0).ToArray();
+            return _rewardsRepository.RemoveAll(r => r.Event == RewardEvent.Turnin && r.Type == RewardType.Album && r.Amount < 0).ToArray();
         }
 
         public IReadOnlyCollection<RewardModel> ClaimBigWinWheelRewards()
