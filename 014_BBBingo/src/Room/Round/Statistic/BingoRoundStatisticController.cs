@@ -229,7 +229,7 @@ namespace BB.Bingo.Room.Round.Statistic
         private void OnRoundStateChanged(BingoRoundState state)
         {
             // do not overwrite preserve room state for NONE state (avoid unknown state from service)
-            if (_state != BingoRoundState.NONE)
+            if (state != BingoRoundState.NONE)
             {
                 _state = state;
             }
