@@ -91,13 +91,17 @@ namespace BB.Bingo.RoomBasis.Bff.Modes
 		{
 			// Cancels the running animation so that only the latest switch animates.
 			_modeSelectionTokenSource?.Cancel();
-			using (_modeSelectionTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken))
+			var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
+			_modeSelectionTokenSource = tokenSource;
+			using (tokenSource)
 			{
-				await _changeModeAnimationView.ChangeModeAsync(oldModeIndex, newModeIndex, _modeSelectionTokenSource.Token);
+				await _changeModeAnimationView.ChangeModeAsync(oldModeIndex, newModeIndex, tokenSource.Token);
 			}
-			// Cleared after the await. If a newer animation has started meanwhile, this clears
-			// that animation's source too.
-			_modeSelectionTokenSource = null;
+			// Cleared after the await, only if no newer animation has started meanwhile.
+			if (_modeSelectionTokenSource == tokenSource)
+			{
+				_modeSelectionTokenSource = null;
+			}
 		}
 
 		private async System.Threading.Tasks.Task SetupAnimationViewAsync()
