@@ -234,8 +234,9 @@ namespace BB.Bingo.RoomBasis.BingoCards.RoundLayout
 
         private void OnRoundStateChanged(BingoRoundState state)
         {
-            // Only the switch to Playing sends the final card state and deactivates the cards.
-            if (state != BingoRoundState.Playing)
+            // Only the switch to Finished, the round's end, sends the final card state and deactivates
+            // the cards.
+            if (state != BingoRoundState.Finished)
                 return;
 
             SendCards();
