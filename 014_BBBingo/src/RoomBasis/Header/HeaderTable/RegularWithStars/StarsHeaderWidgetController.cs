@@ -60,6 +60,7 @@ namespace BB.Bingo.RoomBasis.Header.HeaderTable.RegularWithStars
         /// </summary>
         private StarsProgressInfo _initialProgressInfo;
         private bool _animationsInProcess;
+        private Task _animationsTask = Task.CompletedTask;
 
         public StarsHeaderWidgetController(
             Parameters parameters,
@@ -130,12 +131,13 @@ namespace BB.Bingo.RoomBasis.Header.HeaderTable.RegularWithStars
             var info = _bingoSession.StarsProgress;
             _animationQueue.Enqueue(info);
             
-            // Only one handler drains the queue; later events just enqueue and rely on the running
+            // Only one handler drains the queue; later events enqueue and wait for the running
             // loop to pick them up.
             if (!_animationsInProcess)
             {
-                await ProcessAnimationsAsync(StopToken);
+                _animationsTask = ProcessAnimationsAsync(StopToken);
             }
+            await _animationsTask;
 
             // The await above can outlive the controller; nothing after it may touch views once it
             // is dead.
