@@ -22,7 +22,10 @@ namespace BB.Bingo.RoomBasis.PowerUps.Common
 
         private static PowerUpsReadyIndicatorModel ToReadyIndicatorModel(ReadyIndicatorDto dto)
         {
-            // No null check here, so a missing readyIndicator block fails the whole conversion.
+            // A missing readyIndicator block reads as disabled with no delay.
+            if (dto == null)
+                return new PowerUpsReadyIndicatorModel(false, 0);
+
             return new PowerUpsReadyIndicatorModel(dto.isEnabled, dto.delayMs);
         }
 
