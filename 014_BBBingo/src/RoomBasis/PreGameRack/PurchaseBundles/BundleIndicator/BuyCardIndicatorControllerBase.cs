@@ -160,17 +160,21 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator
                 SetBadgeVisibility(true);
                 await _badgeView.SetModeAsync(_modeIndex, StopToken);
 
-                // The controller may have stopped while the state animation was awaited, so the
-                // promo timer is not started.
-                if (!IsControllerAlive)
+                // The controller may have stopped, or the badge may have been hidden, while the
+                // state animation was awaited, so the promo timer is not started.
+                if (!IsControllerAlive || !IsBadgeActive)
                 {
                     return;
                 }
 
-                // The timer is started without stopping an earlier one. Repeated promo updates can
-                // therefore create another countdown while one is already running.
+                // Any earlier countdown is stopped before a new one starts, so only one runs.
                 if (_cityPromosService.TryGetLongestRoundPromo(out var promo, p => PromoTypes.Contains(p.Type)))
                 {
+                    if (IsPromoActive)
+                    {
+                        StopPromoTimer();
+                    }
+
                     StartPromoTimer(promo);
                 }
             }
