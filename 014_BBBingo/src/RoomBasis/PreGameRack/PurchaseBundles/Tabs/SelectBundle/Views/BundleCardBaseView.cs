@@ -133,6 +133,12 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.Tabs.SelectBundle.Views
 
 		private void FillChest(IContentView chestView)
 		{
+			if (!Game.CheckAccess())
+			{
+				Game.Platform.GameThreadEnvironment.MarshalAsync(() => { FillChest(chestView); });
+				return;
+			}
+
 			// The previous chest is disposed before the new one is added so only one chest is ever
 			// shown.
 			ChestHolder.RemoveAllChildren(ComponentRemoveMode.Dispose);
