@@ -32,6 +32,8 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 		/// </summary>
 		private long _eventsExpirationTime;
 
+		private bool _isFillingEvents;
+
 		public EventsInfoRackController(IPurchaseCardsView purchaseCardsView, Func<int, ICityEventsProvider> cityEventsProviderFactory, IBingoSession bingoSession, ICityEventIconFactory cityEventIconFactory)
 		{
 			_cityEventsProvider = cityEventsProviderFactory(bingoSession.City.Id);
@@ -100,7 +102,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 		private void FillEventsDetailsTab()
 		{
 			// Events are refetched only after the stored earliest expiry has passed.
-			if (_eventsExpirationTime <= Time.UnixTimestamp)
+			if (!_isFillingEvents && _eventsExpirationTime <= Time.UnixTimestamp)
 			{
 				FillEvents();
 			}
@@ -116,6 +118,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 
 		private async void FillEvents()
 		{
+			_isFillingEvents = true;
 			ClearEvents();
 
 			var eventCount = 0;
@@ -127,6 +130,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 				if (iconResult.IsCompleted && !IsControllerAlive)
 				{
 					iconResult.Result.Dispose();
+					_isFillingEvents = false;
 					return;
 				}
 
@@ -146,6 +150,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 			}
 
 			_eventsExpirationTime = _cityEventsProvider.GetMinExpirationTime();
+			_isFillingEvents = false;
 		}
 
 		private Task<OperationResult<ContainerNode>> GetEventIconAsync(RoomEventTypes roomEventType)
