@@ -111,12 +111,12 @@ namespace BB.Bingo.RoomBasis.PreGameRack.Tabs
         }
 
         /// <summary>
-        /// Reports error 1012 only when the round is in the Playing state and this controller is
+        /// Reports error 1012 only when the round is not in the Playing state and this controller is
         /// still alive.
         /// </summary>
         private void CheckRoundStarted(TimeSpan timeSpan)
         {
-            if (_bingoSession.Round.State == BingoRoundState.Playing && IsControllerAlive)
+            if (_bingoSession.Round.State != BingoRoundState.Playing && IsControllerAlive)
             {
                 _errorHandler.Handle(new ReportableError(1012, "Round start timeout check failed (3sec)", null)
                     .WithIxtalorErrorContextBase());
