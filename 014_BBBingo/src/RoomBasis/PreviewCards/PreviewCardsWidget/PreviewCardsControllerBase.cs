@@ -116,6 +116,11 @@ namespace BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget
 
         private void OnScrollStarted()
         {
+            if (PreviewCardsSwitcher == null || PreviewCardViews == null)
+            {
+                return;
+            }
+
             UpdatePreviewCardsSwitcher();
         }
 
