@@ -80,11 +80,13 @@ namespace BB.Bingo.RoomBasis.Ranks.Common.Models
             var insertIndex = -1;
             foreach (var user in users)
             {
-                // Only the index of the last added user is kept, so the insert notice covers
-                // users.Length rows from there, duplicates included.
+                // Each added user raises its own insert notice; users already listed are skipped.
                 insertIndex = AddUserInternal(user);
+                if (insertIndex >= 0)
+                {
+                    OnRowsInsertedInternal(insertIndex);
+                }
             }
-            OnRowsInsertedInternal(insertIndex, users.Length);
         }
 
         public void RemoveUser(int userId)
@@ -101,7 +103,7 @@ namespace BB.Bingo.RoomBasis.Ranks.Common.Models
             var insertIndex = -1;
             foreach (var user in users)
             {
-                // As in AddUserRange, only the last returned position is reported and returned.
+                // Only the last returned position is reported and returned.
                 insertIndex = _winnerStrategy.Add(user, _comparer);
                 inserted++;
             }
