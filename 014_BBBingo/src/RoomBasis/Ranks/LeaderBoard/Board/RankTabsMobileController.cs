@@ -79,7 +79,6 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board
         /// </summary>
         private void OnWinnerUpdate(int index, RankUser model)
         {
-            RankUserTableModel.UpdateItem(index, WinnerItemViewId);
             var visibleIndexes = _rankListPopup.RankListComponent.VisibleIndexes;
 
             if (visibleIndexes.Exists(vi => vi.Index.Row == index))
