@@ -171,6 +171,7 @@ internal partial class RankLeaderBoardController : ControllerBase
             else
             {
                 _candidatesToTopPanelItems.Push(topRankPanelItemModel);
+                _tableModel.TryDecreaseTopCapacity();
             }
         }
     }
@@ -242,7 +243,7 @@ internal partial class RankLeaderBoardController : ControllerBase
     private void SetTopPlaceWinner(RankUser user, bool animated = true)
     {
         // Only ranks 1 to 3 have a podium place; other ranks appear only in the table.
-        if (user.Rank > 0 && user.Rank <= 3)
+        if (user.Rank > 0 && user.Rank <= 3 && user.Rank <= _rankView.TopPlaceItems.Count)
         {
             Size avatarSize = _rankView.TopPlaceItems[user.Rank - 1].FrameSize;
             IUserAvatarView avatarView = _rankItemViewFactory.CreateUserAvatarView(user, avatarSize);
