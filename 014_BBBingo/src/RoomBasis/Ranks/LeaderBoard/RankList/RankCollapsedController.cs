@@ -114,6 +114,7 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.RankList
             if (firstRowUser == null)
             {
                 _collapsedListView.ClearList();
+                _currentUserId = 0;
                 return;
             }
 
