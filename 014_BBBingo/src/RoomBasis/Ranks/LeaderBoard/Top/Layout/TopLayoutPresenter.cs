@@ -30,6 +30,7 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout
 
         private List<RankPanelItemModel> _layoutItems = new List<RankPanelItemModel>();
         private RenderStatesNode _itemSpaceNode;
+        private readonly Dictionary<RankPanelItemModel, RenderStatesNode> _itemSpaceNodes = new Dictionary<RankPanelItemModel, RenderStatesNode>();
 
         public event Action<IReadOnlyList<RankPanelItemModel>> OnItemsRemoved = _ => { };
         /// <summary>
@@ -102,12 +103,12 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout
             
             var index = _layoutItems.IndexOf(itemModel);
 
-            // Only one reserved node is remembered; a second allocation replaces the reference,
-            // and TryRemoveSpace then removes only the latest one.
+            // Each reserved node is remembered per item, so TryRemoveSpace removes the item's own one.
             _itemSpaceNode = new RenderStatesNode(itemModel.View.Content.Game)
             {
                 BoundingRect = itemModel.View.Content.BoundingRect
             };
+            _itemSpaceNodes[itemModel] = _itemSpaceNode;
             
             var layoutElementNode = WrapWithBoundsLayoutElementNode(_itemSpaceNode);
             
@@ -145,7 +146,8 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout
                 return false;
             }
 
-            RemoveSpaceFromTopPanel(_itemSpaceNode, itemModel);
+            var spaceNode = _itemSpaceNodes.TryGetValue(itemModel, out var itemSpaceNode) ? itemSpaceNode : _itemSpaceNode;
+            RemoveSpaceFromTopPanel(spaceNode, itemModel);
             
             OnItemsRemoved.Invoke(new[] {itemModel});
 
@@ -208,6 +210,12 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout
 
         private void RemoveRankViewFromTopPanel(RankPanelItemModel model)
         {
+            if (_itemSpaceNodes.TryGetValue(model, out var spaceNode))
+            {
+                RemoveSpaceFromTopPanel(spaceNode, model);
+                return;
+            }
+
             // The parent is the layout wrapper; it is captured before detaching the view so the
             // wrapper can be disposed while the view survives.
             var parent = model.View.Content.Parent;
@@ -222,6 +230,7 @@ namespace BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.Layout
         {
             node.Parent.RemoveFromParent(ComponentRemoveMode.Dispose);
             _layoutItems.Remove(model);
+            _itemSpaceNodes.Remove(model);
         }
     }
 }
