@@ -45,9 +45,8 @@ namespace BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views
             var states = _rootStates;
             if (states == null)
             {
-                // Returns a null task, not a completed one, when there are no states, so callers
-                // must check before awaiting.
-                return null;
+                // Returns a completed task when there are no states.
+                return Task.CompletedTask;
             }
 
             return states.ToStateAsync(PlayState);
