@@ -41,7 +41,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
             var animationFinished = base.Update(elapsedtime, lastupdatetime);
             // Short-circuit evaluation keeps the fade timer idle until the flight returns true; it
             // then needs its own full 1000 ms of steps.
-            return animationFinished && _completeFadingAction.Step(elapsedtime);
+            return animationFinished && _completeFadingAction.Step(lastupdatetime);
         }
 
         /// <summary>
