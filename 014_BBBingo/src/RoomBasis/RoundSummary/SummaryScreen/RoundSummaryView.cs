@@ -189,8 +189,8 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen
         {
             if (!CurrentStateView.TryGetFlyRewardAnouncePoint(type, out Vector2D point))
             {
-                // Falls back to the announce placeholder's local position mapped into world space.
-                point = _anounce_placeholder.CalculateLocalToWorld(_anounce_placeholder.TransformModel.Position);
+                // Falls back to the announce placeholder's world position.
+                point = _anounce_placeholder.TransformModel.WorldTransform.Position;
             }
 
             return point;
