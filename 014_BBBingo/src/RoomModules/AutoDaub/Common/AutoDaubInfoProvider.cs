@@ -21,10 +21,10 @@ namespace BB.Bingo.RoomModules.AutoDaub.Common
         public string Id => "auto_daub";
         public ModuleType Type => ModuleType.PlugIn;
         /// <summary>
-        /// Turbo mode counts as active whenever a model exists, even when its Enabled flag is
-        /// false.
+        /// Turbo mode counts as active only when a model exists and its Enabled flag is
+        /// true.
         /// </summary>
-        public bool IsTurboModeActive => TurboModeModel != null;
+        public bool IsTurboModeActive => TurboModeModel != null && TurboModeModel.Enabled;
 
         public TurboModeModel TurboModeModel { get; private set; }
 
