@@ -97,8 +97,10 @@ namespace BB.Bingo.RoomModules.Balloons.BffBadge
             
             _bingoEventAggregator.Room.CardsBuying.Unsubscribe(CardsOnBuying);
             
-            // The view is detached from the canvas here but not disposed.
+            // The view is detached from the canvas and disposed here; OnStart creates a new one.
             Canvas.RemoveChild(_badgeView, ComponentRemoveMode.IgnoreHolder);
+            _badgeView?.Dispose();
+            _badgeView = null;
         }
 
         protected override void OnDispose()
