@@ -161,11 +161,12 @@ namespace BB.Bingo.RoomModules.BigWin
         }
 
         /// <summary>
-        /// Both widget controllers are created as children of this controller; calling this twice
-        /// without deactivating overwrites the fields and keeps only the latest references.
+        /// Both widget controllers are created as children of this controller; any widgets already
+        /// active are removed first, so only one pair stays attached.
         /// </summary>
         private void ActivatePreRoundWidgets()
         {
+            DeactivatePreRoundWidgets();
             _buyCardBadgeController = _createControllerCommand.CreateAndAddController<BigWinBuyCardBadgeController>(this);
             _buyCardInfoPagesController = _createControllerCommand.CreateAndAddController<BigWinBuyCardInfoPagesController>(this);
         }
