@@ -136,9 +136,9 @@ namespace BB.Bingo.RoomModules.BigWinJackpot
             var indicatorStates = _infoProvider.InfoModel.IndicatorStates.Values;
             var currentModeId = _bffModuleInfoProvider.GetCurrentModeIndex();
             int targetModeId;
-            // If some indicator targets the current mode, the last active indicator's target is
-            // used; Last throws if none is active.
-            if (indicatorStates.Any(x => x.TargetModeId == currentModeId))
+            // If some indicator targets the current mode and some indicator is active, the last
+            // active indicator's target is used.
+            if (indicatorStates.Any(x => x.TargetModeId == currentModeId) && indicatorStates.Any(x => x.Active))
             {
                 targetModeId = _infoProvider.InfoModel.IndicatorStates.Values.Last(x => x.Active).TargetModeId;
             }
