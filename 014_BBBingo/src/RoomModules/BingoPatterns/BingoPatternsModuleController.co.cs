@@ -165,6 +165,7 @@ namespace BB.Bingo.RoomModules.BingoPatterns
             // The old controller is removed first. If the new patterns are empty or priority is
             // lost, nothing is re-added and updates stop.
             this.RemoveIfNotNull(_presentationController);
+            _presentationController = null;
             AddBingoPatternsPresentationController();
         }
 
