@@ -53,8 +53,8 @@ namespace BB.Bingo.RoomModules.BingoPatterns.Common.Models
 
         public override int GetHashCode()
         {
-            // Hashes the array reference, not its contents.
-            return !(CellIndexes is null) ? CellIndexes.GetHashCode() : 0;
+            // Hashes the array contents through the comparer Equals uses.
+            return !(CellIndexes is null) ? new ArrayEqualityComparer<int>().GetHashCode(CellIndexes) : 0;
         }
     }
 }
