@@ -66,7 +66,7 @@ namespace BB.Bingo.RoomModules.BingoPatterns.PatternsAnimation
 			await CreateBingoPatternViewsAsync();
 			// The view creation is awaited, so the controller may already be stopped or have no
 			// patterns by now. Both cases are checked before touching _patternsViews.
-			if (PatternsActive && base.IsControllerAlive)
+			if (PatternsActive && _patternsViews!.Count > 0 && base.IsControllerAlive)
 			{
 				((IContentView)_patternsViews![_patternIndex]).Content.Visible = true;
 				// The handler is attached only after the views are created. OnStop detaches it
