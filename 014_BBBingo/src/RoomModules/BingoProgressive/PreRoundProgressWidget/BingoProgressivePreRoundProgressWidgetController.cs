@@ -112,6 +112,11 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
                         await _widgetView.ShowExpandedWithAutoScrollAsync();
                     }
 
+                    if (!IsControllerAlive || !IsBadgeActive)
+                    {
+                        return;
+                    }
+
                     // The collapse wait runs after the overlay is released, so the player can
                     // interact with the map until it collapses. It ends on StopToken.
                     await _widgetView.WaitForAutoCollapseAsync(StopToken);
@@ -142,7 +147,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
         private async Task TryShowWidgetAsync()
         {
             var viewResult = await _bingoProgressiveViewsFactory.CreateProgressWidgetViewAsync(StopToken);
-            if (viewResult.IsCancelled)
+            if (viewResult.IsCancelled || IsBadgeActive)
             {
                 return;
             }
@@ -178,7 +183,11 @@ namespace BB.Bingo.RoomModules.BingoProgressive.PreRoundProgressWidget
             
             // A new view is created before the old one is removed, so the widget is not missing
             // from the canvas while creation is pending.
-            HideWidget();
+            if (IsBadgeActive)
+            {
+                HideWidget();
+            }
+
             ShowWidget(viewResult.Result);
         }
 
