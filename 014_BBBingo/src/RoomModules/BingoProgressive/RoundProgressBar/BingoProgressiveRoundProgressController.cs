@@ -101,7 +101,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive.RoundProgressBar
 
         /// <summary>
         /// Async void: the subscription is made before the bar loads, so a bingo arriving first
-        /// would use a null _barView.
+        /// plays its card animation but flies no item.
         /// </summary>
         protected override async void OnStart()
         {
@@ -143,7 +143,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive.RoundProgressBar
         {
             var isPromoActive = _cityPromoService.IsPromoActive(PromoType.BingoProgressive);
             var loadBingoAnimationViewOperation = await ShowBingoViewAsync(cardView, isPromoActive);
-            if (loadBingoAnimationViewOperation.IsCancelled)
+            if (loadBingoAnimationViewOperation.IsCancelled || !BarShown)
             {
                 return;
             }
