@@ -133,11 +133,12 @@ namespace BB.Bingo.RoomModules.BlackOut
             _frontView.SetPlayButtonEnabled(false);
             // Releases the start flow at once, while the open animation is still playing.
             IntroAnimationCompleted.Invoke();
-            await _frontView.PlayOpenAnimationAsync(_blackoutTokenSource.Token);
+            var blackoutTokenSource = _blackoutTokenSource;
+            await _frontView.PlayOpenAnimationAsync(blackoutTokenSource.Token);
             
             // Disposal cancels this source; returning avoids touching overlay and views that were
             // already torn down.
-            if(_blackoutTokenSource.IsCancellationRequested)
+            if(blackoutTokenSource.IsCancellationRequested)
                 return;
             
             DeactivateOverlay();
