@@ -186,6 +186,7 @@ namespace BB.Bingo.RoomModules.CardDiscount
         {
             // After a round summary the controllers come back without the tooltip.
             TryActivateCardDiscountPriority(false);
+            _boostsManager.BoostActivated -= OnBoostActivated;
             _boostsManager.BoostActivated += OnBoostActivated;
         }
 
