@@ -218,22 +218,28 @@ namespace BB.Bingo.RoomModules.CatchAndFire
             }
 
             // The field is set for the whole await so that a deactivation during creation can
-            // cancel it; after the using block it is cleared so Cancel is never called on a
-            // disposed source.
-            using (_createPreRoundProgressWidgetControllerTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken))
+            // cancel it; before the source is disposed it is cleared, unless a later run replaced
+            // it, so Cancel is never called on a disposed source.
+            _createPreRoundProgressWidgetControllerTokenSource?.Cancel();
+            using (var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken))
             {
+                _createPreRoundProgressWidgetControllerTokenSource = tokenSource;
                 // Any other widget type creates nothing.
                 switch (_catchAndFireInfoProvider.InfoModel.PreRoundWidgetType)
                 {
                     case PreRoundWidgetType.NativeScroller:
-                        await ActivatePreRoundBffWidgetControllerAsync(_createPreRoundProgressWidgetControllerTokenSource.Token);
+                        await ActivatePreRoundBffWidgetControllerAsync(tokenSource.Token);
                         break;
                     case PreRoundWidgetType.SimpleProgressBar:
-                        await ActivatePreRoundProgressWidgetControllerAsync(_createPreRoundProgressWidgetControllerTokenSource.Token);
+                        await ActivatePreRoundProgressWidgetControllerAsync(tokenSource.Token);
                         break;
                 }
+
+                if (_createPreRoundProgressWidgetControllerTokenSource == tokenSource)
+                {
+                    _createPreRoundProgressWidgetControllerTokenSource = null;
+                }
             }
-            _createPreRoundProgressWidgetControllerTokenSource = null;
         }
 
         private async Task ActivatePreRoundProgressWidgetControllerAsync(CancellationToken token)
