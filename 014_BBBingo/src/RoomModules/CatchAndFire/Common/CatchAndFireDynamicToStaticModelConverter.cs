@@ -163,17 +163,18 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common
                                                                        originalProgress < l.end)
                                 ?? originalMap.levels.Last();
 
-            // This relies on the DTO milestones already being in ascending position order, since
-            // the display index is found with IndexOf on this unsorted array.
-            var originalStartProgressMilestone = originalLevel.milestones.LastOrDefault(m => originalProgress >= m.position);
+            // The DTO milestones are sorted by position the same way the model builder sorts them,
+            // so the display index is found with IndexOf on this sorted list.
+            var sortedMilestones = originalLevel.milestones.OrderBy(m => m.position).ToList();
+            var originalStartProgressMilestone = sortedMilestones.LastOrDefault(m => originalProgress >= m.position);
 
             //If the actual progress is outside the level bounderies we'll show the progress between the displayed milestones
             var originalStartProgress = originalStartProgressMilestone?.position ?? originalLevel.start;
             // When no milestone has been reached yet, the first milestone is taken as the next
             // one. This throws if the level has no milestones.
             var originalNextProgressMilestone = originalStartProgressMilestone == null
-                ? originalLevel.milestones.First()
-                : originalLevel.milestones.FirstOrDefault(m => m.position > originalStartProgressMilestone.position);
+                ? sortedMilestones.First()
+                : sortedMilestones.FirstOrDefault(m => m.position > originalStartProgressMilestone.position);
 
             // The segment runs from the reached milestone, or the level start, to the next
             // milestone, or the level end.
@@ -186,14 +187,14 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common
             var convertedStartProgress = originalStartProgressMilestone == null
                 ? convertedLevel.Start
                 : convertedLevel.Milestones.ElementAt(
-                        originalLevel.milestones.IndexOf(originalStartProgressMilestone)
+                        sortedMilestones.IndexOf(originalStartProgressMilestone)
                     )
                     .Position;
 
             var convertedEndProgress = (originalNextProgressMilestone == null
                                            ? convertedLevel.End
                                            : convertedLevel.Milestones.ElementAt(
-                                                   originalLevel.milestones.IndexOf(originalNextProgressMilestone)
+                                                   sortedMilestones.IndexOf(originalNextProgressMilestone)
                                                )
                                                .Position)
                                        - convertedStartProgress;
