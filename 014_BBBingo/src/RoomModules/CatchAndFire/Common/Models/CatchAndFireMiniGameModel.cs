@@ -45,9 +45,9 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Common.Models
 
             OriginalPreviousProgress = previousProgress;
             OriginalCollectedItems = collectedItems;
-            // True only when the truncated current progress equals the End of a non-path level, so
-            // 30.7 matches an End of 30.
-            IsTierEndReached = this.PreviousMap.Levels.Where(l => !l.IsPathPhase).Select(l => l.End).Contains((int) currentProgress);
+            // True only when the current progress equals the End of a non-path level exactly, so
+            // 30.7 does not match an End of 30.
+            IsTierEndReached = this.PreviousMap.Levels.Where(l => !l.IsPathPhase).Select(l => l.End).Any(end => end == currentProgress);
             // Must run after PreviousMap is set, since the level lookup reads it.
             CalculateProgressLevels(previousProgress);
         }
