@@ -157,10 +157,11 @@ namespace BB.Bingo.RoomModules.CatchAndFire.MiniGame
       // The old tier's content is removed before the levels are recalculated from the next tier's
       // start progress, so the new load reads the new levels.
       this.MiniGameView.RemoveTierContent();
+      this._tierContentView = null;
       this.MiniGameModel.CalculateProgressLevels(this.MiniGameModel.NextTierStartProgress);
       await this.LoadTierContentAsync(token);
-      // If the load failed, IsTierContentCreated can still be true from the tier that was just
-      // removed; this check cannot tell the two apart.
+      // The removed tier's content is no longer referenced, so IsTierContentCreated is true only
+      // if this load created the new content.
       if (this.IsTierContentCreated)
       {
         if (this.IsGameDead)
