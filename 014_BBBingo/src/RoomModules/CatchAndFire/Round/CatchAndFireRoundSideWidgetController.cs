@@ -142,6 +142,12 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Round
             _sideWidgetView = result.Result;
             _barItemModel = new RankPanelItemModel(_sideWidgetView, TopRankPanelPriority.RoomModuleItem);
             _topRankAddingItemStrategy.AddItemToLayout(_barItemModel);
+            // After a restart the new view shows the items already collected in this round.
+            if (IsBingoShown)
+            {
+                _sideWidgetView.Show();
+                _sideWidgetView.SetBingoCount(_collectedBingoCount);
+            }
         }
 
         private async void HideBar()
@@ -149,6 +155,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.Round
             // Removes the bar before disposing its view so the layout never holds a disposed view.
             _topRankAddingItemStrategy.RemoveItemFromLayout(_barItemModel);
             _sideWidgetView.Dispose();
+            _sideWidgetView = null;
             _barItemModel = null;
 
             IRankView rankView = _layoutView.GetView<IRankView>();
