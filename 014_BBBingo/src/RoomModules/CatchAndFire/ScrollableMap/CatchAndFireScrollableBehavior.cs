@@ -47,7 +47,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.ScrollableMap
         {
             // After the base step, a position past the edge is snapped to the edge with zero
             // acceleration, and true ends the deceleration.
-            base.Decelerate(dt, in delta, in currPos, in acceleration, out newPos, out newAccel);
+            var finished = base.Decelerate(dt, in delta, in currPos, in acceleration, out newPos, out newAccel);
 
             if (newPos.X <= _maxOffset)
             {
@@ -58,7 +58,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.ScrollableMap
                 return true;
             }
 
-            return false;
+            return finished;
         }
 
         #endregion
