@@ -203,9 +203,9 @@ namespace BB.Assets.Download {
                 }
             } while (!isDownloadSuccessful && timesToRepeat >= 0);
 
-            // A stream that finishes after cancellation is returned as null, and it is not
-            // disposed here.
+            // A stream that finishes after cancellation is disposed and returned as null.
             if (cancellationToken.IsCancellationRequested) {
+                stream?.Dispose();
                 return null;
             }
 
