@@ -146,6 +146,7 @@ namespace BB.Assets.Download {
         private async Task StartDownloadInternalAsync(string url, CancellationToken cancellationToken) {
             var stream = await (_loadInQueue ? _webImageLoader.LoadInQueueAsync(url, cancellationToken) : _webImageLoader.LoadAsync(url, cancellationToken)).ConfigureAwait(false);
             if (cancellationToken.IsCancellationRequested) {
+                stream?.Dispose();
                 return;
             }
             
@@ -179,6 +180,7 @@ namespace BB.Assets.Download {
                 // of a newer URL.
                 if (cancellationToken.IsCancellationRequested) {
                     frameSheet.DisposeIfNotNull();
+                    stream?.Dispose();
                     return;
                 }
 
