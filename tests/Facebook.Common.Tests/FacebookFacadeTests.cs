@@ -85,6 +85,24 @@ namespace Facebook.Common.Tests
         }
 
         [Fact]
+        public async Task CallStillUnauthorizedAfterSigningInAgainFailsAndReleasesTheFacade()
+        {
+            var facebook = new ScriptedFacebook();
+            var facade = new FacebookFacade(facebook);
+            var friend = new FacebookFriend();
+            facebook.SignIns.Enqueue(User("1"));
+            facebook.SignIns.Enqueue(User("1"));
+            facebook.FriendCalls.Enqueue(() => throw new FacebookUnauthorizedCallException("expired"));
+            facebook.FriendCalls.Enqueue(() => throw new FacebookUnauthorizedCallException("expired"));
+            facebook.FriendCalls.Enqueue(() => new[] { friend });
+
+            await facade.Authenticate();
+            await Assert.ThrowsAsync<FacebookUnauthorizedCallException>(() => facade.GetFriends());
+            Assert.Same(friend, Assert.Single(await facade.GetFriends()));
+            Assert.Equal(new[] { "authenticate", "friends", "logout", "authenticate", "friends", "friends" }, facebook.Calls);
+        }
+
+        [Fact]
         public async Task AnotherUserSigningInOnRetryBlocksCallsUntilAuthenticated()
         {
             var facebook = new ScriptedFacebook();
