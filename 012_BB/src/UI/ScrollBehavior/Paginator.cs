@@ -61,14 +61,14 @@ namespace BB.UI.ScrollBehavior {
 
 		public void LastPage() {
 			// Integer division gives the start of the last page, which may hold only part of a
-			// page; a PageSize of zero throws.
-			Current = _contentSize / PageSize * PageSize;
+			// page; content of whole pages ends on a full page. A PageSize of zero throws.
+			Current = (_contentSize - 1) / PageSize * PageSize;
 		}
 
 		public void GoToPage(int pageNo) {
 			// Clamped to the last page start, e.g. page 10 with page 300 and content 1000 gives
 			// 900.
-			Current = Math.Min(pageNo * PageSize, _contentSize / PageSize * PageSize);
+			Current = Math.Min(pageNo * PageSize, (_contentSize - 1) / PageSize * PageSize);
 		}
 	}
 }
