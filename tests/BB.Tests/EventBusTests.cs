@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BB.ApplicationEventBus;
 using BB.EventBus;
 using BB.EventBus.Handlers;
+using BB.EventBus.Subjects;
 using Core.Threading;
 using Ioc;
 using Ioc.Autofac;
@@ -52,6 +53,29 @@ namespace BB.Tests
             {
                 await Release.Task;
                 Done = true;
+            }
+
+            public Task HandleAsync(object arg, CancellationToken token) => HandleAsync((Load)arg, token);
+        }
+
+        private class OneShotHandler : IAsyncEventHandler<Load>
+        {
+            private readonly ParallelAsyncEventSubject<Load> _subject;
+
+            public OneShotHandler(ParallelAsyncEventSubject<Load> subject)
+            {
+                _subject = subject;
+            }
+
+            public int Priority => 0;
+
+            public bool Done { get; private set; }
+
+            public Task HandleAsync(Load arg, CancellationToken token)
+            {
+                _subject.RemoveHandler(this);
+                Done = true;
+                return Task.CompletedTask;
             }
 
             public Task HandleAsync(object arg, CancellationToken token) => HandleAsync((Load)arg, token);
@@ -117,6 +141,21 @@ namespace BB.Tests
                 await raised;
                 Assert.True(handler.Done);
             }
+        }
+
+        [Fact]
+        public async Task Parallel_subject_notifies_every_handler_when_one_unsubscribes_itself_while_handling()
+        {
+            var subject = new ParallelAsyncEventSubject<Load>();
+            var first = new OneShotHandler(subject);
+            var second = new OneShotHandler(subject);
+            subject.AddHandler(first);
+            subject.AddHandler(second);
+
+            await subject.NotifyAsync(new Load(), CancellationToken.None);
+
+            Assert.True(first.Done);
+            Assert.True(second.Done);
         }
     }
 }
