@@ -81,17 +81,14 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
 
         public void AddPlayers(IEnumerable<PlayerModel> players)
         {
-            var index = -1;
-            var count = 0;
             foreach (var player in players)
             {
-                index = AddPlayerInternal(player);
-                count++;
+                // Each added player signals its own insert; a duplicate player id gives -1 and is
+                // skipped.
+                var index = AddPlayerInternal(player);
+                if (index >= 0)
+                    OnRowsInsertedInternal(index);
             }
-
-            // Signals only the index of the last player added, with the count of every player
-            // iterated, duplicates included; with no players this is index -1 and count 0.
-            OnRowsInsertedInternal(index, count);
         }
 
         public void RemovePlayer(int playerId)
