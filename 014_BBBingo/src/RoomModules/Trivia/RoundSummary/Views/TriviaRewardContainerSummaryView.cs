@@ -25,11 +25,10 @@ namespace BB.Bingo.RoomModules.Trivia.RoundSummary.Views {
         }
 
         /// <summary>
-        /// Returns null instead of a task when the root has no states, so callers must check before
-        /// awaiting.
+        /// Returns a completed task when the root has no states.
         /// </summary>
-        public Task? PlayAsync() {
-            return _rootStates?.ToStateAsync("play");
+        public Task PlayAsync() {
+            return _rootStates?.ToStateAsync("play") ?? Task.CompletedTask;
         }
 
         /// <summary>
