@@ -57,7 +57,7 @@ namespace BB.Bingo.RoomModules.Trivia.RoundSummary.Views {
 
         public async Task PlayAsync() {
             // This view's "play" state finishes before the reward view starts its animation.
-            await _rootStates?.ToStateAsync("play")!;
+            await (_rootStates?.ToStateAsync("play") ?? Task.CompletedTask);
             await _rewardView!.PlayAsync();
         }
 
