@@ -15,9 +15,8 @@ namespace BB.Bingo.RoomModules.BigWin.RoundSummary.Views
         
         public Task PlayAsync()
         {
-            // Returns null rather than a task when the content is not a component holder, so
-            // awaiting it would throw.
-            return (Content as IControlComponentHolder)?.ToStateAsync("play");
+            // Returns a completed task when the content is not a component holder.
+            return (Content as IControlComponentHolder)?.ToStateAsync("play") ?? Task.CompletedTask;
         }
     }
 }
