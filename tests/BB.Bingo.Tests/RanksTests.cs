@@ -104,6 +104,66 @@ namespace BB.Bingo.Tests
             }
         }
 
+        /// <summary>
+        /// A board with fewer top places than the podium's three, as the lightning room's phone board has one: a winner
+        /// ranked past them gets no top place, and the winners above take theirs.
+        /// </summary>
+        [Fact]
+        public async Task A_winner_ranked_past_the_boards_top_places_gets_none()
+        {
+            var server = new RoomServer();
+            var board = new RankBoard { Places = 1 };
+            var list = new RankList();
+            var game = new BB.Features.Communication.GameSession
+            {
+                UserProfile = new BB.Features.User.Models.UserProfileModel { UserId = "7" },
+                UserInventory = new BB.Features.User.Models.UserInventoryModel(),
+                GameInfo = new BB.Features.Models.GameInfoModel()
+            };
+            var level = new CityLevelInfo { RanksRewards = new[] { new RankRewardsModel(300, 30), new RankRewardsModel(200, 20), new RankRewardsModel(100, 10) } };
+            var city = Defaults<ICityFacade>.With(("TiersInfo", Defaults<ITiersInfo>.With(("GetCurrentTier", Defaults<ITier>.With(("GetCurrentCityLevel", level)))))
+                , ("City", new CityModel { Id = 1, Name = "Test City" }));
+            using (var room = new BingoScope(server, b =>
+            {
+                new RoundSummaryModule().Load(b);
+                new RanksModule(Defaults<IDeviceInfo>.With(("ScreenLayoutType", ScreenLayoutType.Desktop))).Load(b);
+                b.RegisterInstance(game);
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => city, game));
+                b.RegisterInstance<IUiFactory>(new RankViews(board, list));
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.AchievementBadges.IAchievementBadgeProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.AchievementBadges.IAchievementBadgePathResolver>.Create());
+                b.RegisterInstance(Defaults<BB.Features.User.Avatar.IUserAvatarViewModelFactory>.Create());
+                b.RegisterInstance(Defaults<IUserAvatarViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Inventory.UserInfo.Country.IFlagViewFactory>.Create());
+                b.RegisterInstance(Defaults<IShowPopupCommand>.Create());
+                b.RegisterInstance(new ViewContextFactory((view, tag) => Defaults<IViewContext>.Create()));
+                b.RegisterInstance(BingoScope.PoolThread()).Keyed(BB.Environment.Threads.Loading);
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Ranks.Common.Communication.Api.IRanksApi>.Create());
+                b.RegisterInstance(Defaults<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>.Create());
+            }))
+            {
+                board.Game = list.Game = room.Game;
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters("ranks"), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+                Assert.Single(board.TopPlaceItems);
+
+                // The round's winners: player 12 (first) and the player (second).
+                var thrown = Record.Exception(() => server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel
+                {
+                    GAME_WINNER_LIST = new[] { new BingoWinnerUserDataModel { user_data_id = 12, user_data_rank = 1 }, new BingoWinnerUserDataModel { user_data_id = 7, user_data_rank = 2 } }
+                }));
+                root.Dispose();
+
+                Assert.Null(thrown);
+                Assert.Equal(new[] { (12, 1) }, board.Filled.Select(u => (u.Id, u.Rank)));
+            }
+        }
+
         /// <summary>The rank board as the room shows it (its scene is not part of the game's code): it keeps the top places it is given.</summary>
         private sealed class RankBoard : IRankView, ITopLayoutPresenter
         {
@@ -121,7 +181,8 @@ namespace BB.Bingo.Tests
             public ContainerNode UnderRankPlaceholder => Content;
             public IReadOnlyList<AbstractNode> LayoutNodes => new AbstractNode[0];
             public IReadOnlyList<RankPanelItemModel> LayoutItems => new RankPanelItemModel[0];
-            public void SetTopItemsViews(IReadOnlyList<IRankItemView> items) => TopPlaceItems = items;
+            public int Places = 3;
+            public void SetTopItemsViews(IReadOnlyList<IRankItemView> items) => TopPlaceItems = items.Take(Places).ToArray();
             public void ResetTopPlaces(IReadOnlyList<RankRewardsModel> ranksRewards, bool withBffProgress) => Filled.Clear();
             public void FillTopPlace(RankUser user, IUserAvatarView userAvatarView, ContainerNode flagView, bool animated = true) => Filled.Add(user);
             public bool TryAddItem(RankPanelItemModel itemModel) => true;
