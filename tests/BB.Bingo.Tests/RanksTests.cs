@@ -164,6 +164,31 @@ namespace BB.Bingo.Tests
             }
         }
 
+        /// <summary>
+        /// On a phone a badge sits over the room and only reserves its space in the board's top panel. When an item of
+        /// higher priority needs that space, the badge's reserved space leaves the panel, and the badge stays where it
+        /// is, in the room's over-room placeholder.
+        /// </summary>
+        [Fact]
+        public void A_badge_over_the_room_that_loses_its_top_panel_space_stays_over_the_room()
+        {
+            var game = new TestGame();
+            var panel = new Monosyne.Scene.V3.Layout.VerticalLayoutGroupNode(game) { BoundingRect = new Rectangle(0, 0, 100, 100) };
+            var presenter = new TopLayoutPresenter(panel, new BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.SortingStrategyMobile(), new TopLayoutRemovableItemsStrategy());
+            var overRoom = new ContainerNode(game);
+            new ContainerNode(game).AddChild(overRoom);
+            IContentView View() => Defaults<IContentView>.With(("Content", new ContainerNode(game) { BoundingRect = new Rectangle(0, 0, 100, 80) }));
+            var badge = new RankPanelItemModel(View(), BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.TopRankPanelPriority.PromoBadgeItem);
+            overRoom.AddChild(badge.View);
+            Assert.True(presenter.TrySpaceAllocationForItem(badge));
+
+            Assert.True(presenter.TryAddItem(new RankPanelItemModel(View(), BB.Bingo.RoomBasis.Ranks.LeaderBoard.Top.TopRankPanelPriority.MinigameStartButton)));
+
+            Assert.False(overRoom.IsDisposed);
+            Assert.Same(overRoom, badge.View.Content.Parent);
+            Assert.Single(panel.Children);
+        }
+
         /// <summary>The rank board as the room shows it (its scene is not part of the game's code): it keeps the top places it is given.</summary>
         private sealed class RankBoard : IRankView, ITopLayoutPresenter
         {
