@@ -45,6 +45,20 @@ namespace BB.Bingo.Tests
                 Assert.DoesNotContain(ranksView.Screen, room.Canvas.Children);
             });
 
+        /// <summary>
+        /// A module's part of the summary whose scene has no states (as the engine stand-in's blank scene): its play
+        /// ends at once, so the summary state that awaits it goes on.
+        /// </summary>
+        [Fact]
+        public async Task A_summary_part_whose_scene_has_no_states_plays_through_at_once()
+        {
+            var game = new TestGame();
+            var part = new BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views.RoundSummaryPlayablePartialView(
+                new Monosyne.Content.ContentManager(game, null).Load<ContainerNode>("summary"), null);
+
+            await part.PlayAsync();
+        }
+
         [Fact]
         public Task Each_round_end_plays_the_round_summary_once() =>
             // The room's modules queue their end-round steps again at each round start; the flow of round 2 holds them once.
