@@ -92,9 +92,14 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.MiniGame
             {
                 _soundPlayer.PlaySound("sound_music", true, false, false);
 
-                await PlayGameInternalAsync(token);
-
-                _soundPlayer.StopSound("sound_music");
+                try
+                {
+                    await PlayGameInternalAsync(token);
+                }
+                finally
+                {
+                    _soundPlayer.StopSound("sound_music");
+                }
             }
         }
 
