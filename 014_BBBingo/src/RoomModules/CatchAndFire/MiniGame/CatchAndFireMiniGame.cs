@@ -87,10 +87,15 @@ namespace BB.Bingo.RoomModules.CatchAndFire.MiniGame
         using (this._bingoRoomSoundsPlayer.FadeRoomBackMusicModal(1f, this._config.CityMusicLowVolume, this._config.FadeCityMusicVolumeDurationMs, this.MiniGameView.FramePulse))
         {
           this._soundPlayer.PlaySound("sound_music", true, false, false);
-          await this.PlayGameInternalAsync(token);
-          // Runs only when the inner game finishes without throwing; the fade is still undone by
-          // the using block.
-          this._soundPlayer.StopSound("sound_music");
+          try
+          {
+            await this.PlayGameInternalAsync(token);
+          }
+          finally
+          {
+            // Runs even if the inner game throws, as the fade is undone by the using block.
+            this._soundPlayer.StopSound("sound_music");
+          }
         }
       }
     }
