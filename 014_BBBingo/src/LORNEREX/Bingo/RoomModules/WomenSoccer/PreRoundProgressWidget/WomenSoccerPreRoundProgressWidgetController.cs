@@ -43,8 +43,8 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
             _bingoEventAggregator = bingoEventAggregator;
             _progressModel = womenSoccerInfoProvider.ProgressModel;
             _config = womenSoccerInfoProvider.Config;
-            // An InProgress tier is needed, since this index selects both the tier component and
-            // the popup's tier model.
+            // This index selects both the tier component and the popup's tier model; without an
+            // InProgress tier it is -1 and neither is set up.
             _currentTierIndex = _progressModel.Tiers.IndexOf(x => x.State == WomenSoccerTierState.InProgress);
         }
         
@@ -61,7 +61,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
             // Runs in sequence: the maximized view and its subscriptions depend on the tier widget
             // existing.
             await CreateProgressWidgetViewAsync();
-            if(IsWidgetActive)
+            if(IsWidgetActive && _currentTierIndex >= 0)
             {
                 await CreateMaximizedWidgetViewAsync();
             }
@@ -97,7 +97,10 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
 
             _progressWidgetView = result.Result;
             Canvas.AddChild(_progressWidgetView);
-            _currentTierWidgetView = _progressWidgetView.TierComponents[_currentTierIndex];
+            if (_currentTierIndex >= 0)
+            {
+                _currentTierWidgetView = _progressWidgetView.TierComponents[_currentTierIndex];
+            }
         }
 
         private void RemoveProgressWidgetView()
