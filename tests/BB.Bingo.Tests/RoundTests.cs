@@ -97,6 +97,22 @@ namespace BB.Bingo.Tests
                 Assert.Equal(new[] { 5 }, valid);
             }
         }
+
+        /// <summary>
+        /// The room's animation queue (the round's players board and winners, the header table, the pirate's barrels):
+        /// an animation that fails frees the queue, so the next one queued still runs.
+        /// </summary>
+        [Fact]
+        public async Task An_animation_that_fails_in_the_rooms_queue_lets_the_next_one_run()
+        {
+            var queue = new BB.Bingo.Common.Utils.ActionsExecutionQueue(CancellationToken.None);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => queue.EnqueueAndExecuteAsync(() => throw new InvalidOperationException()));
+
+            var ran = false;
+            await queue.EnqueueAndExecuteAsync(() => { ran = true; return Task.CompletedTask; });
+
+            Assert.True(ran);
+        }
     }
 
     public class RoundCardsTests
