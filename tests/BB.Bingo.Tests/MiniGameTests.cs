@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Bingo.Common.MiniGame.Common;
@@ -25,6 +26,31 @@ namespace BB.Bingo.Tests
                 await shown;
                 Assert.True(layout.Content.Visible);
             }
+        }
+
+        /// <summary>
+        /// A one-pick game played again after a reset (hearts or spades, a level's next card): a card the player taps while
+        /// the last pick is handled is no pick of the next round, which waits for a new tap.
+        /// </summary>
+        [Fact]
+        public async Task A_tap_while_the_last_pick_is_handled_is_no_pick_after_the_reset()
+        {
+            var game = new TestGame();
+            var buttons = new[] { new Monosyne.Scene.V3.Widgets.ButtonNode(game), new Monosyne.Scene.V3.Widgets.ButtonNode(game) };
+            var manager = new BB.Bingo.Common.Managers.Picks.MultiPick.MultiItemsPickManager(1, buttons.Select((b, i) => new BB.Bingo.Common.Managers.Picks.ItemSelection(i, b)).ToList());
+            manager.PickedAsync.Fired += item =>
+            {
+                buttons[1].DoClick();
+                return Task.CompletedTask;
+            };
+
+            var round = manager.WaitPicksAsync(CancellationToken.None);
+            buttons[0].DoClick();
+            await round;
+            manager.Reset();
+            var next = manager.WaitPicksAsync(CancellationToken.None);
+
+            Assert.False(next.IsCompleted);
         }
     }
 }
