@@ -112,5 +112,24 @@ namespace BB.Bingo.Tests
                 Assert.IsType<BB.Bingo.RoomModules.Doors.MiniGame.DoorsMiniGame>(created.Result);
             }
         }
+
+        /// <summary>The doors mini game whose first world's scene does not load ends its play without a pick instead of failing.</summary>
+        [Fact]
+        public async Task A_doors_mini_game_whose_first_world_does_not_load_ends_its_play()
+        {
+            var model = new BB.Bingo.RoomModules.Doors.Common.Models.DoorsMiniGameModel(10,
+                new[] { new BB.Bingo.RoomModules.Doors.Common.Models.DoorsMiniGameStepModel(2, 0, false) },
+                new[] { new BB.Bingo.RoomModules.Doors.Common.Models.DoorsMiniGameLevelModel(1, new BB.Bingo.RoomModules.Doors.Common.Models.DoorsMiniGameLevelItemModel[0]) });
+            var game = new BB.Bingo.RoomModules.Doors.MiniGame.DoorsMiniGame(model, Defaults<BB.Bingo.RoomModules.Doors.MiniGame.Views.IDoorsMiniGameView>.Create(),
+                Defaults<BB.Bingo.Common.MiniGame.Timer.IMiniGameTimer>.Create(), () => Defaults<BB.Bingo.Room.Common.Promo.IPromosManager>.Create(),
+                Defaults<BB.Bingo.RoomModules.RoundEvents.Promo.Badges.MiniGame.IMiniGamePromoViewFactory>.Create(),
+                Defaults<BB.Bingo.RoomModules.Doors.MiniGame.Factories.IDoorsMiniGameViewsFactory>.Create(), Defaults<BB.Bingo.RoomModules.Doors.MiniGame.IDoorsAnimator>.Create(),
+                Defaults<BB.Bingo.RoomModules.Doors.MiniGame.Factories.IDoorsPickManagerFactory>.Create(), Defaults<BB.Bingo.RoomModules.Doors.Common.Communication.Services.IDoorsCommunicationService>.Create(),
+                new Errors(), Defaults<IDoorsInfoProvider>.Create(), null);
+
+            // The world's download gives no view (the blank factory's result).
+            await game.OnShowingAsync(CancellationToken.None);
+            await game.PlayGameAsync(CancellationToken.None);
+        }
     }
 }
