@@ -88,6 +88,59 @@ namespace BB.Bingo.Tests
         }
 
         /// <summary>
+        /// The round's cards load while the server's lightning configs lack one of them: the cards that have a config
+        /// still get their progress bars.
+        /// </summary>
+        [Fact]
+        public async Task The_cards_with_a_lightning_config_get_their_progress_bars_when_an_earlier_card_has_none()
+        {
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new LightningModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), new BB.Features.Communication.GameSession()));
+            }))
+            {
+                // The server's lightning messages and the bars' views, which keep what the room asked for.
+                var configs = new Core.Events.HistoricalEventSource<LightningCardConfigsModel>();
+                var views = Asked<BB.Bingo.RoomModules.Lightning.Common.ILightningViewsFactory>.Create(out var asked);
+                room.Bootstrap(room.Scope.Resolve<ILightningInfoProvider>().Id, b =>
+                {
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomModules.Lightning.Common.Communication.Services.ILightningCommunicationService>.With(
+                        ("LightningCardConfigsReceived", configs), ("LightningPowerUpCompletedCardsReceived", new Core.Events.EventSource<LightningPowerUpCompletedCardsModel>())));
+                    b.RegisterInstance(views);
+                });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.RoomModules.Lightning.JackpotWidget.LightningRoundCardsProgressBarsController>(root);
+
+                configs.Raise(new LightningCardConfigsModel { cardConfigs = new[] { new LightningCardConfigModel { cardId = 8, progressBarSize = 10, daubValues = new int[0] } } });
+                room.Scope.Resolve<BB.Bingo.Room.Common.Events.BingoEventAggregator>().Room.BingoCardsLoaded.Raise(
+                    new[] { Defaults<IBingoCard>.With(("Id", 7)), Defaults<IBingoCard>.With(("Id", 8)) });
+
+                await BingoScope.Until(() => asked.Contains("CreateCardProgressBarViewAsync"), () => room.Pulse.Pulsate(16f));
+            }
+        }
+
+        /// <summary>A blank stand-in, as Defaults, that keeps the names of the members asked of it.</summary>
+        public class Asked<T> : Defaults<T> where T : class
+        {
+            private readonly System.Collections.Concurrent.ConcurrentQueue<string> _names = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+            public static T Create(out System.Collections.Concurrent.ConcurrentQueue<string> names)
+            {
+                var proxy = System.Reflection.DispatchProxy.Create<T, Asked<T>>();
+                names = ((Asked<T>)(object)proxy)._names;
+                return proxy;
+            }
+
+            protected override object Invoke(System.Reflection.MethodInfo method, object[] args)
+            {
+                _names.Enqueue(method.Name);
+                return base.Invoke(method, args);
+            }
+        }
+
+        /// <summary>
         /// On a phone (the layout the ranks module is composed for), a lightning room's rank board is the lightning
         /// module's own: once the module has bootstrapped, the room's rank view factory takes its view.
         /// </summary>
