@@ -45,6 +45,12 @@ namespace BB.Slots.Features.PickGames.MiniGame.Oz.Controllers
             {
                 // Blocks until the intro button is clicked or StopToken stops the wait.
                 await TaskUtils.OperationResultFromEvent(a => _view.IntroButtonClicked += a, a => _view.IntroButtonClicked -= a, StopToken);
+
+                if (!IsControllerAlive)
+                {
+                    return;
+                }
+
                 InstructionPresenter.ShowInstruction(false);
             }
         }
