@@ -66,6 +66,10 @@ namespace BB.Slots.Features.PickGames.MiniGame.LuckyLady.Controllers
             }
             await TaskUtils.OperationResultFromEvent(a => _view.IntroButtonClicked += a,
                 a => _view.IntroButtonClicked -= a, StopToken);
+            if (!IsControllerAlive)
+            {
+                return;
+            }
             // Shown without the pulse effect here, unlike the repeat prompt shown in
             // WaitForPickAsync.
             _instructionPresenter.ShowInstruction(false);
