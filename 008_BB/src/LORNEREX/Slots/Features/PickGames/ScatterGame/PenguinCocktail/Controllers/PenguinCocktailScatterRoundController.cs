@@ -65,6 +65,11 @@ namespace BB.Slots.Features.PickGames.ScatterGame.PenguinCocktail.Controllers
                         unSubscribe: ect => _view.IntroButtonClicked -= ect,
                         cancellationToken: StopToken);
                     
+                    if (!IsControllerAlive)
+                    {
+                        return;
+                    }
+
                     _instructionPresenter.ShowInstruction(false);
                 }
             }
