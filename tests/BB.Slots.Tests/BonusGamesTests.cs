@@ -16,6 +16,7 @@ using BB.Slots.Common.Networking.Models;
 using BB.Slots.Features.BigWinWheels.Controllers.Events;
 using BB.Slots.Features.PickGames.Common.Controllers.Events;
 using BB.Slots.Features.PickGames.ScatterGame.Common;
+using Core;
 using Ioc;
 using Monosyne.Scene.V3;
 using Newtonsoft.Json;
@@ -133,6 +134,53 @@ namespace BB.Slots.Tests
                 var wheelsResult = await wheelsLaunch;
                 Assert.True(wheelsResult.IsCompleted);
                 Assert.Same(wheelsAnswer, wheelsResult.Result);
+            }
+        }
+
+        /// <summary>
+        /// Stands in for the download of the wheels' scene (the engine stand-in has no content):
+        /// the scene is reported as created, so the big win wheels go on to the server's connect;
+        /// a round that ends there never shows it.
+        /// </summary>
+        internal class WheelsScene : BB.Features.Resources.ICreateResourceCommand
+        {
+            private static Task<OperationResult<T>> Scene<T>() => Task.FromResult(new OperationResult<T>(default(T)));
+            public Task<OperationResult<T>> ExecuteAsync<T>(BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : BB.Assets.IContentView => Scene<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : BB.Assets.IContentView => Scene<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : BB.Assets.IContentView => Scene<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : BB.Assets.IContentView => Scene<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, BB.Features.Resources.Remote.Models.DownloadSettings settings, CancellationToken token) where T : BB.Assets.IContentView => Scene<T>();
+            public Task<OperationResult<T>> ExecuteAsync<T>(string path, bool initialize, BB.Features.Resources.Remote.Models.DownloadSettings settings, IViewContext viewContext, CancellationToken token) where T : BB.Assets.IContentView => Scene<T>();
+        }
+
+        /// <summary>
+        /// A round of the big win wheels that is not restored starts with the server's connect;
+        /// when the connect comes back without a result (the slot server stand-in sends none), the
+        /// wheels end with a failed result, which the slot city takes to leave the room.
+        /// </summary>
+        [Fact]
+        public async Task The_big_win_wheels_end_with_a_failed_result_when_the_servers_first_connect_fails()
+        {
+            var server = new SlotServer { SlotDataJson = SlotData, SpinJson = SpinAnswer };
+            using (var slot = new SlotScope(CityId, 10_000, server, outside => outside.RegisterInstance<BB.Features.Resources.ICreateResourceCommand>(new WheelsScene())))
+            {
+                slot.Scope.Resolve<ISlotUserSession>().CityId = CityId;
+                slot.Session.Collections = new System.Collections.Generic.Dictionary<int, BB.Features.Models.Collections.Collection>
+                {
+                    { CityId, new BB.Features.Models.Collections.Collection(CityId, new BB.Features.Models.Collections.CollectionItem[0]) }
+                };
+                slot.Scope.Resolve<ISlotDataModelsHolder>().SetNewSlotData(server.GetSlotDataAsync(default, default).Result.Result.ToModel());
+
+                var wheels = slot.Scope.Resolve<IControllerFactory>()
+                    .CreateEx<BB.Slots.Features.BigWinWheels.Controllers.BigWinWheelsController, BB.Slots.Features.BigWinWheels.Controllers.Parameters.BigWinWheelsControllerParams>(
+                        new BB.Slots.Features.BigWinWheels.Controllers.Parameters.BigWinWheelsControllerParams { TotalWin = 9000, WinType = BigWinType.Mega }, slot.Scope)
+                    .WithCanvas(new ContainerNode(slot.Game))
+                    .Build();
+                wheels.Start();
+
+                await Task.WhenAny(wheels.Result, Task.Delay(2000));
+                Assert.True(wheels.Result.IsCompleted);
+                Assert.IsType<BB.Slots.Features.BigWinWheels.BigWinWheelsFailedResult>(wheels.Result.Result);
             }
         }
 
