@@ -218,5 +218,42 @@ namespace BB.Slots.Tests
                 Assert.Equal(500, model.CompletionReward.DisplayAmount);
             }
         }
+
+        /// <summary>
+        /// In the lucky lady mini game an All pick counts toward every tier: after a Gold pick and
+        /// an All pick, a second All pick makes three of Gold and wins the round.
+        /// </summary>
+        [Fact]
+        public void A_lucky_lady_round_is_won_by_an_all_pick_that_makes_three_of_a_tier_with_an_earlier_all_pick()
+        {
+            BB.Slots.Common.Networking.Models.SpinResult.ScatterFieldModel[] Field(int id, BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.LuckyLadyPickAction action) =>
+                new[] { new BB.Slots.Common.Networking.Models.SpinResult.ScatterFieldModel { FieldId = id, Action = (int) action, Rewards = new BB.Features.Models.Rewards.RewardModel[0] } };
+            var frame = new BB.Slots.Common.Networking.Models.SpinResult.MiniGameFrameModel
+            {
+                ScatterState = new BB.Slots.Common.Networking.Models.SpinResult.MiniGameStateModel
+                {
+                    HybridState = new BB.Slots.Common.Networking.Models.SpinResult.HybridStateModel
+                    {
+                        TotalBet = 200,
+                        UncoveredItems = new BB.Slots.Common.Networking.Models.SpinResult.ScatterFieldModel[0],
+                        UnclaimedStages = new[] { new BB.Slots.Common.Networking.Models.SpinResult.ScatterStageModel
+                        {
+                            OrderId = 1, PicksCount = 3, Fields = new[]
+                            {
+                                Field(1, BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.LuckyLadyPickAction.Gold),
+                                Field(2, BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.LuckyLadyPickAction.All),
+                                Field(3, BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.LuckyLadyPickAction.All)
+                            }
+                        } }
+                    }
+                }
+            };
+
+            var round = new BB.Slots.Features.PickGames.MiniGame.LuckyLady.Models.Converters.LuckyLadyModelConverter().Convert(frame, false).Rounds.Single();
+
+            Assert.Equal(
+                new[] { BB.Slots.Features.PickGames.Common.Models.RoundResult.Continue, BB.Slots.Features.PickGames.Common.Models.RoundResult.Continue, BB.Slots.Features.PickGames.Common.Models.RoundResult.Win },
+                round.Picks.Select(p => p.AfterPickDelta.Result));
+        }
     }
 }
