@@ -195,6 +195,7 @@ namespace BB.Slots.Tests
     {
         public string SlotDataJson;
         public string SpinJson;
+        public string EventJson;
         public GetIxtalorTokenResponse Token;
         public int TokenCityId;
         public bool Subscribed;
@@ -226,8 +227,11 @@ namespace BB.Slots.Tests
 
         public Task<IOperationResult> ProcessEventAsync(ProcessEventRequest request) => Task.FromResult<IOperationResult>(OperationResult.Completed);
 
+        /// <summary>An event's answer is the JSON given for it; without one, no answer comes.</summary>
         public Task<OperationResult<SpinResultDataModel>> WaitForEventResultAsync(CancellationToken token)
-            => Task.FromResult(new OperationResult<SpinResultDataModel>());
+            => Task.FromResult(EventJson == null
+                ? new OperationResult<SpinResultDataModel>()
+                : new OperationResult<SpinResultDataModel>(JsonConvert.DeserializeObject<SpinResultDataModel>(EventJson)));
 
         public Task<BB.Slots.Common.Networking.Payloads.RoomUserInfo[]> WaitForUsersAsync(CancellationToken token) => Task.FromResult(new BB.Slots.Common.Networking.Payloads.RoomUserInfo[0]);
 

@@ -10,6 +10,8 @@ using BB.Slots.Common.Networking.Converters.Machine;
 using BB.Slots.Common.Data;
 using BB.Features.Communication.Common.RequestConveyors;
 using BB.Slots.Common.Networking.Dto.SpinResult;
+using BB.Slots.Common.Networking.Models;
+using BB.Slots.Common.Networking.Services;
 using Ioc;
 using Xunit;
 
@@ -37,9 +39,22 @@ namespace BB.Slots.Tests
                                       ""rewards"": [ { ""amount"": 60 } ] } } ]
         }";
 
-        private static SlotScope OpenMachine(long coins)
+        /// <summary>
+        /// A spin answer whose action names a pending bonus wheel event (module 35); the event's
+        /// answer holds the bonus wheel's frame, which wins 200 coins.
+        /// </summary>
+        private const string SpinWithPendingEvent = @"{
+            ""frames"": [ { ""id"": 1, ""name"": ""spin"", ""apparatus"": 0, ""data"": { ""cellGroupStops"": [ 3, 7, 1, 0, 12 ] } } ],
+            ""actions"": [ { ""pendingEvent"": 35 } ]
+        }";
+
+        private const string BonusWheelAnswer = @"{
+            ""frames"": [ { ""id"": 35, ""name"": ""bonusWheel"", ""apparatus"": 0, ""data"": { ""rewards"": [ { ""amount"": 200 } ] } } ]
+        }";
+
+        private static SlotScope OpenMachine(long coins, string spinAnswer = SpinAnswer, string eventAnswer = null)
         {
-            var server = new SlotServer { SlotDataJson = SlotData, SpinJson = SpinAnswer };
+            var server = new SlotServer { SlotDataJson = SlotData, SpinJson = spinAnswer, EventJson = eventAnswer };
             var slot = new SlotScope(CityId, coins, server);
             slot.Scope.Resolve<ISlotUserSession>().CityId = CityId;
             var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
@@ -97,6 +112,20 @@ namespace BB.Slots.Tests
 
                 Assert.False(((IdleResult) result.Result).StartSpin);
                 Assert.Empty(slot.Server.Spins);
+            }
+        }
+
+        [Fact]
+        public async Task A_spins_pending_event_adds_the_events_frame_to_the_answer_and_its_rewards_are_collected_once()
+        {
+            using (var slot = OpenMachine(coins: 10_000, SpinWithPendingEvent, BonusWheelAnswer))
+            {
+                var response = await slot.Scope.Resolve<ISlotServiceApi>().SpinAsync(new SpinRequest { CityId = CityId }, CancellationToken.None);
+
+                Assert.Equal(new[] { 1, 35 }, response.Result.frames.Select(f => f.id));
+                // The bonus wheel's 200 coins go to the game's collector once.
+                var wheel = Assert.Single(slot.Collected.Items, i => i.Response is BonusWheelFrameDto);
+                Assert.Equal(200, ((BonusWheelFrameDto) wheel.Response).rewards.Single().amount);
             }
         }
     }
