@@ -13,6 +13,7 @@ using BB.Slots.Common.Networking.Dto.SpinResult;
 using BB.Slots.Common.Networking.Models;
 using BB.Slots.Common.Networking.Services;
 using Ioc;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace BB.Slots.Tests
@@ -52,9 +53,9 @@ namespace BB.Slots.Tests
             ""frames"": [ { ""id"": 35, ""name"": ""bonusWheel"", ""apparatus"": 0, ""data"": { ""rewards"": [ { ""amount"": 200 } ] } } ]
         }";
 
-        private static SlotScope OpenMachine(long coins, string spinAnswer = SpinAnswer, string eventAnswer = null)
+        private static SlotScope OpenMachine(long coins, string spinAnswer = SpinAnswer, string eventAnswer = null, string slotData = SlotData)
         {
-            var server = new SlotServer { SlotDataJson = SlotData, SpinJson = spinAnswer, EventJson = eventAnswer };
+            var server = new SlotServer { SlotDataJson = slotData, SpinJson = spinAnswer, EventJson = eventAnswer };
             var slot = new SlotScope(CityId, coins, server);
             slot.Scope.Resolve<ISlotUserSession>().CityId = CityId;
             var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
@@ -126,6 +127,25 @@ namespace BB.Slots.Tests
                 // The bonus wheel's 200 coins go to the game's collector once.
                 var wheel = Assert.Single(slot.Collected.Items, i => i.Response is BonusWheelFrameDto);
                 Assert.Equal(200, ((BonusWheelFrameDto) wheel.Response).rewards.Single().amount);
+            }
+        }
+
+        /// <summary>
+        /// Gifted spins left from the last session come with the machine's data; each later update
+        /// of the data (the server's long poll) carries the same remaining count.
+        /// </summary>
+        [Fact]
+        public void Gifted_spins_left_from_the_last_session_are_counted_once_however_often_the_machines_data_comes()
+        {
+            var slotData = SlotData.Replace(@"""defaultTier"": 1", @"""defaultTier"": 1, ""giftedSpins"": 3, ""giftedSpinBet"": 10");
+            using (var slot = OpenMachine(coins: 10_000, slotData: slotData))
+            {
+                slot.Scope.Resolve<SlotBettingComponent>().Initialize();
+                var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
+                holder.SetNewSlotData(JsonConvert.DeserializeObject<SlotDataModel>(slotData).ToModel());
+                holder.SetNewSlotData(JsonConvert.DeserializeObject<SlotDataModel>(slotData).ToModel());
+
+                Assert.Equal(3, slot.Scope.Resolve<Common.Flow.ISlotStateProvider>().GiftedSpins.SpinsCount);
             }
         }
     }
