@@ -8,6 +8,7 @@ using BB.Slots.Common.Flow.Modules.Spin.Components;
 using BB.Slots.Common.Flow.Modules.Spin.Data;
 using BB.Slots.Common.Networking.Converters.Machine;
 using BB.Slots.Common.Data;
+using BB.Slots.Common.Flow.Graph;
 using BB.Features.Communication.Common.RequestConveyors;
 using BB.Slots.Common.Networking.Dto.SpinResult;
 using BB.Slots.Common.Networking.Models;
@@ -147,6 +148,60 @@ namespace BB.Slots.Tests
 
                 Assert.Equal(3, slot.Scope.Resolve<Common.Flow.ISlotStateProvider>().GiftedSpins.SpinsCount);
             }
+        }
+
+        /// <summary>
+        /// The reels flow: a node that takes another node's result and also waits for a node that
+        /// skipped its work in the round (listed before the result's node) still runs.
+        /// </summary>
+        [Fact]
+        public async Task A_flow_node_runs_with_its_input_when_a_node_it_waits_for_was_skipped()
+        {
+            var builder = new ReelsFlowGraphBuilder();
+            builder.AddNode(SkippingNode.TaskSource);
+            builder.AddNode(DataNode.TaskSource);
+            builder.AddFinalNode(TakingNode.TaskSource).ExecuteAfter<SkippingNode>();
+            var taking = new TakingNode();
+            var data = new DataNode();
+
+            await builder.Build(new IFlowNode[] { new SkippingNode(), data, taking }).StartAsync(null, taking.Stop.Token);
+
+            Assert.Same(data.Result, taking.Taken);
+        }
+
+        private sealed class Data : IFlowNodeResult
+        {
+            public bool IsCanceled => false;
+            public bool IsSkipped => false;
+        }
+
+        private sealed class SkippingNode : IFlowNode<EmptyNodeResult>
+        {
+            public static readonly FlowTaskSource<SkippingNode, EmptyNodeResult> TaskSource =
+                FlowTaskSource<SkippingNode, EmptyNodeResult>.WithTask((n, a, t) => Task.FromResult(EmptyNodeResult.Skipped));
+        }
+
+        private sealed class DataNode : IFlowNode<Data>
+        {
+            public readonly Data Result = new Data();
+
+            public static readonly FlowTaskSource<DataNode, Data> TaskSource =
+                FlowTaskSource<DataNode, Data>.WithTask((n, a, t) => Task.FromResult(n.Result));
+        }
+
+        /// <summary>Takes the data node's result and stops the flow.</summary>
+        private sealed class TakingNode : IFlowNode<EmptyNodeResult>
+        {
+            public readonly CancellationTokenSource Stop = new CancellationTokenSource();
+            public Data Taken;
+
+            public static readonly FlowTaskSource<TakingNode, EmptyNodeResult> TaskSource =
+                FlowTaskSource<TakingNode, EmptyNodeResult>.WithTask<DataNode, Data>((n, a, d, t) =>
+                {
+                    n.Taken = d;
+                    n.Stop.Cancel();
+                    return Task.FromResult(EmptyNodeResult.Success);
+                });
         }
     }
 }
