@@ -14,6 +14,7 @@ using BB.Features.City.Models;
 using BB.Features.ErrorHandling;
 using BB.Ixtalor;
 using BB.Features.Ixtalor;
+using BB.Slots.Common.Networking.Converters.Machine;
 using BB.Slots.Common.Networking.Models;
 using BB.Messaging;
 using BB.Slots.Common.Controllers;
@@ -30,6 +31,7 @@ using Ioc;
 using Monosyne.Scene.V3;
 using Monosyne.Scene.V3.Layout;
 using Monosyne.Scene.V3.Widgets;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace BB.Slots.Tests
@@ -201,6 +203,21 @@ namespace BB.Slots.Tests
             }
 
             Directory.Delete(files, true);
+        }
+
+        /// <summary>
+        /// The machine's data names the player's personal progressive at level 2 without a
+        /// collection achievement; the unified progressive of the machine takes it on joining.
+        /// </summary>
+        [Fact]
+        public void A_personal_progressive_without_a_collection_achievement_is_taken_from_the_machines_data()
+        {
+            var slotData = SlotData.Replace(@"""defaultTier"": 1", @"""defaultTier"": 1, ""personalProgressiveV2"": { ""personalProgressiveV2"": { ""level"": 2 } }");
+            var progressive = new BB.Slots.Common.Flow.Modules.PersonalProgressive.Unified.Services.UnifiedProgressiveDataRepository();
+
+            progressive.Collect(JsonConvert.DeserializeObject<SlotDataModel>(slotData).ToModel());
+
+            Assert.Equal(2, progressive.PersonalProgressLevel);
         }
 
         /// <summary>
