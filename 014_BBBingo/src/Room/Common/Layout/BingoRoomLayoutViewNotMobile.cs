@@ -85,10 +85,7 @@ namespace BB.Bingo.Room.Common.Layout
             RegisterNode("timer", _wild_daub_progress_ph);
             RegisterNode("ball_slider", _balls_slider_ph);
             RegisterNode("disconection_message", _disconection_message_ph);
-            // "wild_daub_progress" registers the power-up placeholder, while "timer" registers the
-            // wild daub progress placeholder; callers resolving either key get these nodes as
-            // written.
-            RegisterNode("wild_daub_progress", _power_up_ph);
+            RegisterNode("wild_daub_progress", _wild_daub_progress_ph);
 
             RegisterNode("left_screen", _left_screen_ph);
             RegisterNode("right_screen", _right_screen_ph);
