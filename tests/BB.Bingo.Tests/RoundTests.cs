@@ -113,6 +113,24 @@ namespace BB.Bingo.Tests
 
             Assert.True(ran);
         }
+
+        [Fact]
+        public async Task A_balls_update_before_any_ball_is_drawn_syncs_the_round_time_with_the_server()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server))
+            {
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var balls = room.Scope.Resolve<IBingoBallService>();
+                balls.Start();
+
+                // The server's balls update 3 s into the round, before any ball is drawn: its cache is empty.
+                server.Deliver(MessagesConstants.GameBallUpdate, new BingoBallsDataModel { cache = "", delta_start = 3000, server_time = 3000 });
+
+                Assert.Empty(balls.PushedBallsByNumbers);
+                Assert.Equal(3000, balls.TimeFromStartMs);
+            }
+        }
     }
 
     public class RoundCardsTests
