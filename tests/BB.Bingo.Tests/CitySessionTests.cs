@@ -143,6 +143,34 @@ namespace BB.Bingo.Tests
         }
 
         /// <summary>
+        /// The room server can't be joined (the connection times out): the network module fails its load with a bingo
+        /// error, which the room's modules controller reports as a room error, and takes no room data.
+        /// </summary>
+        [Fact]
+        public async Task A_room_the_network_module_cant_join_fails_its_load_with_a_communication_error()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server, b =>
+            {
+                new BB.Bingo.Room.NetworkCommunication.NetCommunicationModule().Load(b);
+                b.RegisterInstance(Defaults<BB.Bingo.Room.Common.Communication.IBingoRoomNetworkConnector>.With(
+                    ("ConnectAsync", Task.FromResult(new BB.Bingo.Room.Common.Communication.BingoMessagingConnectResult(false, null, new TimeoutException())))));
+                b.RegisterInstance<IBingoSession>(new BingoSession(new RoomModel { CityId = CityId }, id => Defaults<ICityFacade>.Create(), new BB.Features.Communication.GameSession()));
+            }))
+            {
+                room.Bootstrap("net_communication");
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<BB.Commands.ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                    root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters("net_communication"), null, null, room.Canvas);
+
+                var error = await Assert.ThrowsAsync<BB.Bingo.Common.Exception.BingoGameException>(() => module.LoadAsync(System.Threading.CancellationToken.None));
+                Assert.Equal(BB.Bingo.Common.Exception.BingoGameExceptionType.CommunicationGeneralError, error.ErrorCode);
+                Assert.Null(room.Scope.Resolve<IBingoSession>().Room.RoomName);
+            }
+        }
+
+        /// <summary>
         /// The game's content with the city's background scene in it (the scenes are not part of the
         /// game's code): a blank node holding the background texture the city's loader reads.
         /// </summary>
