@@ -76,6 +76,20 @@ namespace BB.Bingo.Tests
                 Assert.Contains(typeof(IPowerUpBadgeView), resources.Asked);
             }
         }
+
+        /// <summary>
+        /// A city's power-ups without a ready indicator block still turn the room's power-ups on, with the indicator off.
+        /// </summary>
+        [Fact]
+        public void A_citys_power_ups_without_a_ready_indicator_turn_the_rooms_power_ups_on()
+        {
+            var powerUps = new BB.Bingo.RoomBasis.PowerUps.Common.PowerUpsInfoProvider(new BB.Bingo.RoomBasis.PowerUps.Common.PowerUpsDataConverter());
+
+            var collected = powerUps.Collect(new BB.Features.Communication.Authentication.Dto.CityModuleDto { powerups = new BB.Features.Communication.Authentication.Dto.PowerUpsDto() });
+
+            Assert.True(collected.Collected);
+            Assert.False(powerUps.InfoModel.PowerUpsReadyIndicator.IsEnabled);
+        }
     }
 
     /// <summary>
