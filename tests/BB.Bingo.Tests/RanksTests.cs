@@ -312,5 +312,17 @@ namespace BB.Bingo.Tests
             Assert.Equal(new long[] { 300 }, summary.ClaimTurnInRewards().Select(r => r.Amount));
             Assert.Equal(new[] { BB.Features.Models.Rewards.RewardType.Achievement }, summary.ClaimTurnInAchievements().Select(r => r.Type));
         }
+
+        [Fact]
+        public void The_collection_items_a_turn_in_uses_up_are_claimed_for_the_round_summary()
+        {
+            // A turn-in's used-up collection items come as negative Album entries of the server's turn-in event
+            // (RewardEvent.Turnin = 10), which the turn-in rewards' claim leaves to this one.
+            var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
+            rewards.Add(new BB.Features.Models.Rewards.RewardModel { Event = (BB.Features.Models.Rewards.RewardEvent)10, Type = BB.Features.Models.Rewards.RewardType.Album, Amount = -3, ItemId = 4 });
+            var claimed = new BB.Bingo.Room.Round.Common.RoundSummaryRewardsFacade(rewards, null, null).ClaimTurnInCollectionsRewards();
+            Assert.Equal(new long[] { -3 }, claimed.Select(r => r.Amount));
+            Assert.Empty(rewards.List());
+        }
     }
 }
