@@ -19,7 +19,7 @@ namespace BB.Bingo.RoomModules.Bee.ScrollableMap
         protected override bool Decelerate(float dt, in Vector2D delta, in Vector2D currPos, in Vector2D acceleration,
             out Vector2D newPos, out Vector2D newAccel)
         {
-            base.Decelerate(dt, delta, currPos, acceleration, out newPos, out newAccel);
+            var finished = base.Decelerate(dt, delta, currPos, acceleration, out newPos, out newAccel);
             // Deceleration stops dead at the limit instead of bouncing, and the position is
             // reported back in table sign.
             if (newPos.Y >= _maxOffset)
@@ -30,7 +30,7 @@ namespace BB.Bingo.RoomModules.Bee.ScrollableMap
                 return true;
             }
 
-            return false;
+            return finished;
         }
 
         public override void Move(Vector2D position, float dx, float dy, float dt)
