@@ -5,6 +5,7 @@ using BB.Bingo.Room.Modules.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.Bingo.RoomModules.CatchAndFire;
 using BB.Bingo.RoomModules.CatchAndFire.Common;
+using BB.Bingo.RoomModules.CatchAndFire.Common.Models;
 using BB.Bingo.RoomModules.CatchAndFire.RoundSummary;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Rewards.Dto;
@@ -65,6 +66,40 @@ namespace BB.Bingo.Tests
                 Assert.Equal(new long[] { 100, 200 }, phases[0].RewardsToDisplay.Select(r => r.Amount));
                 Assert.Equal(new long[] { 450 }, phases[1].RewardsToDisplay.Select(r => r.Amount));
                 Assert.All(phases, p => Assert.Equal(1, p.TierId));
+            }
+        }
+
+        /// <summary>
+        /// The server may send a level's milestones out of position order; the map shows them sorted,
+        /// and the progress on it is placed between the sorted milestones it lies between.
+        /// </summary>
+        [Fact]
+        public void The_mini_games_progress_is_placed_between_the_milestones_in_position_order()
+        {
+            var model = MiniGame(25, 5, Level(0, 30, 0, (20, 200), (10, 100)), Level(30, 60, 1, (45, 450), (60, 600)));
+
+            // The path level shows its milestones at 10 and 20, so 5 and 25 stay where they are.
+            Assert.Equal((5f, 25f), (model.PreviousProgress, model.CurrentProgress));
+        }
+
+        /// <summary>The mini game's model as the info provider builds it from the city's modules (levels 3 and 4 are tier 2's).</summary>
+        private static CatchAndFireMiniGameModel MiniGame(int currentProgress, int previousProgress, params CatchAndFireLevelDto[] levels)
+        {
+            using (var room = new BingoScope(new RoomServer(), b => new CatchAndFireModule().Load(b)))
+            {
+                foreach (var level in levels.Skip(2))
+                {
+                    level.tierId = 2;
+                }
+
+                var info = room.Scope.Resolve<ICatchAndFireInfoProvider>();
+                Assert.True(((IModuleCollector)info).Collect(new CityModuleDto { catch_and_fire = new CatchAndFireDto
+                {
+                    skinName = "fire", currentProgress = currentProgress, widgets = new CatchAndFirePreRoundSideWidgetDto[0],
+                    currentMap = new CatchAndFireMapDto { levels = levels },
+                    miniGame = new CatchAndFireMiniGameDto { previousProgress = previousProgress, collectedItems = 7 }
+                } }).Collected);
+                return info.MiniGameModel;
             }
         }
 
