@@ -82,6 +82,21 @@ namespace BB.Bingo.Tests
             Assert.Equal((5f, 25f), (model.PreviousProgress, model.CurrentProgress));
         }
 
+        /// <summary>
+        /// Progress just past tier 1's boss level, inside tier 2's path, is shown a little past 60; the
+        /// mini game moves on to tier 2 once, and tier 1's end is not taken as reached again.
+        /// </summary>
+        [Fact]
+        public void Progress_just_past_a_tiers_end_moves_the_mini_game_on_by_one_tier()
+        {
+            var model = MiniGame(61, 45, Level(0, 30, 0, (10, 100), (20, 200)), Level(30, 60, 1, (45, 450), (60, 600)),
+                Level(60, 90, 0, (89, 890)), Level(90, 120, 1, (120, 1200)));
+
+            Assert.InRange(model.CurrentProgress, 60.1f, 61f);
+            Assert.True(model.IsTierRecomplete());
+            Assert.False(model.IsTierEndReached);
+        }
+
         /// <summary>The mini game's model as the info provider builds it from the city's modules (levels 3 and 4 are tier 2's).</summary>
         private static CatchAndFireMiniGameModel MiniGame(int currentProgress, int previousProgress, params CatchAndFireLevelDto[] levels)
         {
