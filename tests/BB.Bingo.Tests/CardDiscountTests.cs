@@ -60,5 +60,64 @@ namespace BB.Bingo.Tests
                 Assert.True(discount.ModeDiscounts[0].ModeDiscountAvailable);
             }
         }
+
+        /// <summary>
+        /// A round the player bought no cards for ends with its summary; a 25 % discount boost activated after it asks the
+        /// server for the room's new card discount once.
+        /// </summary>
+        [Fact]
+        public async Task A_discount_boost_after_a_round_without_cards_asks_for_the_new_discount_once()
+        {
+            var boosts = new Boosts();
+            var requests = 0;
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new BB.Bingo.RoomBasis.Bff.BffModule().Load(b);
+                new BB.Bingo.RoomBasis.PreGameRack.PreGameRackModule().Load(b);
+                new BB.Bingo.RoomModules.CardDiscount.CardDiscountModule().Load(b);
+                b.Register<BB.Flows.Units.ILifecycleUnitInvokeCommand, BB.Flows.Units.LifecycleUnitInvokeCommand>();
+                b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
+                    new RoomModel { CityId = 1 }, c.Resolve<System.Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>()));
+                b.RegisterInstance<BB.Features.Boosts.IBoostsManager>(boosts);
+                // The game's network calls: each request is counted, none is made.
+                b.RegisterInstance<System.Func<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>>(() => { requests++; return Defaults<BB.Features.ErrorHandling.INetworkExecutionStrategyBuilder>.Create(); });
+                b.RegisterInstance(Defaults<global::ApiCommunication.API.Infra.Conveyor.IRequestConveyor>.Create());
+                b.RegisterInstance(new BB.Features.Communication.ServerSession("s", 1, "t", new BB.Features.OneReward.OneRewardInfo(), System.DateTime.UtcNow, "", false, "", "", 7));
+            }))
+            {
+                var discount = room.Scope.Resolve<ICardDiscountInfoProvider>();
+                ((IModuleCollector)discount).Collect(new CityModuleDto { card_discount = new CardDiscountDto
+                {
+                    boostData = new BoostDataDto { percent = "25%" },
+                    modes = new[] { new ModeSettingsDto { modeBoostActive = true, bffWidgetStatus = "activated", modeWidgetPercent = "25%" } }
+                } });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var create = room.Scope.Resolve<ICreateControllerCommand>();
+                await create.CreateAndAddController<ModuleBehaviorController, ModuleBehaviorController.Parameters>(
+                    root, new ModuleBehaviorController.Parameters("bff"), null, null, room.Canvas).LoadAsync(CancellationToken.None);
+                await create.CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
+                    root, new ModuleLifecycleController.Parameters(new ModuleModel(discount.Id, discount.Type)), null, null, room.Canvas).LoadAsync(CancellationToken.None);
+
+                room.Scope.Resolve<BB.Bingo.Room.Common.Events.BingoEventAggregator>().Room.RoundSummary.Started.Raise();
+                boosts.Activate(new BB.Features.Boosts.Models.BoostModel(new BB.Features.Communication.Authentication.Dto.BoostDto { city_id = 1, type_id = 152 }));
+
+                Assert.Equal(1, requests);
+            }
+        }
+
+        /// <summary>The game's boosts: none is active until the test activates one.</summary>
+        private sealed class Boosts : BB.Features.Boosts.IBoostsManager
+        {
+            public event System.Action<BB.Features.Boosts.Models.BoostModel> BoostActivated = b => { };
+            public event System.Action<BB.Features.Boosts.Models.BoostModel> BoostExpired = b => { };
+            public void Activate(BB.Features.Boosts.Models.BoostModel boost) => BoostActivated(boost);
+            public System.Collections.Generic.IEnumerable<BB.Features.Boosts.Models.BoostModel> GetActiveGlobalBoosts() => new BB.Features.Boosts.Models.BoostModel[0];
+            public System.Collections.Generic.IEnumerable<BB.Features.Boosts.Models.BoostModel> GetActiveCityBoosts(int cityId, bool includeGlobal = true) => new BB.Features.Boosts.Models.BoostModel[0];
+            public bool IsCityBoostActive(int cityId, BB.Features.Boosts.Models.BoostType type) => false;
+            public System.Collections.Generic.IEnumerable<BB.Features.Boosts.Models.BoostModel> GetActiveBoosts() => new BB.Features.Boosts.Models.BoostModel[0];
+            public void Update() { }
+            public void Dispose() { }
+        }
     }
 }
