@@ -193,9 +193,9 @@ namespace BB.Bingo.RoomModules.Thanksgiving.RoundFeatureBar
             cardView.BingoPlaceholder.AddChild(view);
 
             await ShowBingoViewAsync(view);
-            // Each await can outlive the controller, so state is checked before touching the bar
-            // view again.
-            if (IsControllerDead)
+            // Each await can outlive the controller, and a bingo can come before the bar has
+            // loaded, so both are checked before touching the bar view.
+            if (IsControllerDead || _barView == null)
             {
                 return;
             }
