@@ -162,9 +162,9 @@ namespace BB.Bingo.RoomModules.Bee.RoundFeatureBar
             var view = viewOperation.Result;
             cardView.BingoPlaceholder.AddChild(view);
             await ShowBingoViewAsync(view);
-            // Each await can span a stop, so the controller state is checked again before touching
-            // the bar.
-            if (IsControllerDead)
+            // Each await can span a stop, and a bingo can come before the bar has loaded, so both
+            // are checked before touching the bar.
+            if (IsControllerDead || _barView == null)
             {
                 return;
             }
