@@ -154,9 +154,9 @@ namespace BB.Bingo.RoomModules.PlainTrail.RoundFeatureBar
             cardView.BingoPlaceholder.AddChild(view);
             
             await ShowBingoViewAsync(view);
-            // The controller may stop during the intro; the fly step would then use a stopped
-            // controller's bar.
-            if (IsControllerDead)
+            // The controller may stop during the intro, or the bar may not have loaded yet; the
+            // fly step would then use a stopped controller's bar or none.
+            if (IsControllerDead || _barView == null)
             {
                 return;
             }
