@@ -110,7 +110,8 @@ namespace BB.Bingo.RoomModules.WomenSoccer.RoundFeatureBar
 
         /// <summary>
         /// Async void, so exceptions here are not observed by the caller. The subscription is made
-        /// before the bar exists, so a bingo can arrive while _barView is still null.
+        /// before the bar exists, so a bingo can arrive while _barView is still null; it then plays
+        /// its card animation but flies no item.
         /// </summary>
         protected override async void OnStart()
         {
@@ -199,7 +200,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.RoundFeatureBar
             cardView.BingoPlaceholder.AddChild(view);
             
             await ShowBingoViewAsync(view);
-            if (IsControllerDead) return;
+            if (IsControllerDead || _barView == null) return;
             
             await ShowBingoItemFlyAnimationAsync(view.FlyStartWorldPosition, _barView.FlyingItemFlyEndWordPosition);
             if (IsControllerDead) return;
