@@ -201,9 +201,9 @@ namespace BB.Bingo.RoomModules.HorseRace.RoundFeatureBar
 
             await ShowBingoViewAsync(view);
 
-            // The intro can finish or be cancelled after the controller stopped; the bar view may
-            // already be disposed then.
-            if (this.IsControllerDead)
+            // The intro can finish or be cancelled after the controller stopped, or before the bar
+            // has loaded; the bar view may then be disposed or still null.
+            if (this.IsControllerDead || this._barView == null)
                 return;
 
             Vector2D startPos = view.StartFlyingItemWorldPosition;
