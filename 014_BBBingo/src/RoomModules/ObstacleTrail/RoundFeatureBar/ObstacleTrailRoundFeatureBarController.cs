@@ -141,6 +141,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.RoundFeatureBar
 			// again in the freed space.
 			_topRankAddingItemStrategy.RemoveItemFromLayout(_barItemModel);
 			_barView.Dispose();
+			_barView = null;
 			_barItemModel = null;
 			await _bingoRoomLayoutView.GetView<IRankView>().ShowRankTopPlacesAsync();
 		}
