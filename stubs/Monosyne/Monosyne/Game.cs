@@ -52,7 +52,7 @@ namespace Monosyne
 
     /// <summary>
     /// Counts frame time from a pulse and raises <see cref="Elapsed"/> when the interval has passed;
-    /// a one-shot timer then stops, the others start over.
+    /// a one-shot timer then stops, the others start over. A timer runs from construction.
     /// </summary>
     public class GameTimer : IDisposable
     {
@@ -90,6 +90,7 @@ namespace Monosyne
             _interval = interval;
             _framePulse = framePulse;
             Mode = mode;
+            Start();
         }
 
 
@@ -102,9 +103,9 @@ namespace Monosyne
 
         public GameTimer(float interval, IFramePulse framePulse, TimerMode mode, bool start) : this(interval, framePulse, mode)
         {
-            if (start)
+            if (!start)
             {
-                Start();
+                Stop();
             }
         }
 
