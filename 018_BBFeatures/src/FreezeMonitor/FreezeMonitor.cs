@@ -22,6 +22,7 @@ namespace BB.Features.FreezeMonitor {
             _enabled = enabled;
             _errorHandler = errorHandler;
             _timer = new GameTimer(parameters.IntervalMs, framePulse);
+            _timer.Stop();
             _timer.Elapsed += OnElapsed;
         }
 
