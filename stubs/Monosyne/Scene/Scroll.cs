@@ -42,7 +42,7 @@ namespace Monosyne.Scene
     }
 
 
-    /// <summary>Scrolls with the finger and keeps going after release, slowing down by Damping; past the edges it pulls back by Resistance.</summary>
+    /// <summary>Scrolls with the finger and keeps going after release, slowing down at the rate Damping (per second); past the edges it pulls back by Resistance.</summary>
     public class BounceableScrollBehavior : ScrollBehavior
     {
         private readonly IFramePulse _framePulse;
@@ -58,7 +58,7 @@ namespace Monosyne.Scene
         }
 
 
-        public float Damping { get; set; } = 0.95f;
+        public float Damping { get; set; } = 3f;
 
         public float Resistance { get; set; } = 0.5f;
 
@@ -100,22 +100,22 @@ namespace Monosyne.Scene
         public override void Cancel() => _framePulse.FramePulsate -= OnFramePulsate;
 
 
-        /// <summary>One frame of the slow-down: the next position and velocity; false when the motion has stopped.</summary>
+        /// <summary>One frame of the slow-down (time in milliseconds): the next position and velocity; true when the motion has finished.</summary>
         protected virtual bool Decelerate(float time, in Vector2D position, in Vector2D velocity, in Vector2D acceleration, out Vector2D newPosition, out Vector2D newVelocity)
         {
-            newVelocity = velocity * Damping;
+            newVelocity = velocity * MathF.Exp(-Damping * time / 1000f);
             newPosition = Clamp(position + velocity * time);
-            return MathF.Abs(newVelocity.X) > AccelEpsilon || MathF.Abs(newVelocity.Y) > AccelEpsilon;
+            return MathF.Abs(newVelocity.X) <= AccelEpsilon && MathF.Abs(newVelocity.Y) <= AccelEpsilon;
         }
 
 
         private void OnFramePulsate(float time)
         {
-            bool moving = Decelerate(time, in _position, in _velocity, Vector2D.Zero, out Vector2D position, out Vector2D velocity);
+            bool finished = Decelerate(time, in _position, in _velocity, Vector2D.Zero, out Vector2D position, out Vector2D velocity);
             _position = position;
             _velocity = velocity;
             OnChangePosition(position);
-            if (!moving)
+            if (finished)
             {
                 Cancel();
                 OnScrollFinished();
