@@ -218,6 +218,74 @@ namespace BB.Bingo.Tests
         }
 
         /// <summary>
+        /// Cards bought for the next round are put in play during its count-down, one every 200 ms of the room's
+        /// frames; they stay in play through a repeated count-down update and the running round, and go out of play
+        /// when the round is finished.
+        /// </summary>
+        [Fact]
+        public async Task Cards_put_in_play_during_the_count_down_stay_in_play_until_the_round_is_finished()
+        {
+            var server = new RoomServer();
+            using (var room = new BingoScope(server, b =>
+            {
+                // The room's session in its city; the views the cards ask for and the player's counters.
+                b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
+                    new RoomModel { CityId = 1 }, c.Resolve<Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>())).InstancePerLifetimeScope();
+                new BB.Bingo.RoomBasis.Bff.BffModule().Load(b);
+                b.RegisterInstance<BB.Features.Resources.ICreateResourceCommand>(new Resources(new TestGame()));
+                b.RegisterInstance(Defaults<BB.Features.User.Inventory.IUserInfoEventDispatcher>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.ICollectionItemViewFactory>.Create());
+                b.RegisterInstance(Defaults<ContentSystem.IContentProvider>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.Create());
+                b.RegisterInstance(Defaults<EventStream.IEventStream>.Create());
+                b.RegisterInstance(new BB.Assets.ScreenSettings(new DisplayMode(1920, 1080), 1080));
+            }))
+            {
+                // The room's layout is on screen, so its frames run with the game's.
+                var layout = room.Scope.ResolveKeyed<IBingoRoomLayoutView>("BingoRoomLayout");
+                room.Game.Initialize();
+                room.Game.AddComponent(layout.Content);
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                var activated = new List<IBingoCard>();
+                events.Room.RoundCardsActivated.Subscribe(activated.AddRange);
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var modules = room.Scope.Resolve<BB.Bingo.Room.Modules.Common.IModulesCollector>().Collect(Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.Authentication.Dto.CityModuleDto>(
+                    "{\"game_options\":{\"bingoCards\":{\"isActive\":true}}}"));
+                foreach (var id in modules.Select(m => m.Id))
+                {
+                    await room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.Room.Modules.Common.ModuleBehaviorController, BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters>(
+                        root, new BB.Bingo.Room.Modules.Common.ModuleBehaviorController.Parameters(id), null, null, room.Canvas).LoadAsync(CancellationToken.None);
+                }
+
+                // The player enters during the count-down and buys two cards.
+                server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel { GAME_STATUS = BingoRoundState.COUNTDOWN });
+                events.Room.CardsBuying.Raise(2);
+                server.Deliver(MessagesConstants.GameUserGranted, new BingoUserGrantedDataModel { round_purchase_id = "p-1" });
+                server.Deliver(MessagesConstants.GameCards, new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoRoundDataModel
+                {
+                    round_id = "round-1", round_purchase_id = "p-1", numCards = 2,
+                    cards = new[] { 7, 8 }.Select(id => new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCardDataModel { cardId = id, squareData = new BB.Bingo.RoomBasis.BingoCards.Card.Common.Models.BingoCellDataModel[0] }).ToArray(),
+                });
+                // The layout shows the cards, then puts them in play over the room's next frames.
+                await BingoScope.Until(() => layout.GetNode<ContainerNode>("card_layout").Children.Count > 0, () => { });
+                await BingoScope.Until(() => activated.Count == 2, () => room.Game.Tick(TimeSpan.FromMilliseconds(50)));
+
+                // A frame later the count-down's room update repeats its state, then the round runs.
+                await Task.Delay(5);
+                room.Game.Tick(TimeSpan.FromMilliseconds(50));
+                server.Deliver(MessagesConstants.RoomUpdate, new BingoRoomUpdateDataModel { GAME_STATUS = BingoRoundState.COUNTDOWN });
+                server.Deliver(MessagesConstants.RoundStateChange, new BingoRoundStateDataModel { previousName = BingoRoundState.COUNTDOWN, name = BingoRoundState.Running });
+                Assert.All(activated, c => Assert.True(c.IsActive));
+
+                server.Deliver(MessagesConstants.RoundStateChange, new BingoRoundStateDataModel { previousName = BingoRoundState.Running, name = BingoRoundState.Finished });
+                Assert.All(activated, c => Assert.False(c.IsActive));
+                Assert.Empty(room.Errors.Codes);
+            }
+        }
+
+        /// <summary>
         /// The game's resources (the scenes are not part of the game's code): a blank view of the asked type, with its
         /// content node and the holder a card puts its background in.
         /// </summary>
