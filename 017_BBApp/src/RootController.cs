@@ -229,7 +229,7 @@ namespace BB.App
 			// The graph is built inside TaskUtils.Run, away from the calling context. Start
 			// cancellation is tied to StopToken, so nodes that have not started yet are skipped
 			// once the controller stops.
-			var loadTasksGraph = await TaskUtils.Run(() =>
+			var building = TaskUtils.Run(() =>
 			{
 				var taskNodes = graphBuilder()
 					.WithStartCancellation(StopToken)
@@ -238,6 +238,17 @@ namespace BB.App
 				_taskNodeExecutionObserver.Track(taskNodes);
 				return new TasksGraph(taskNodes);
 			});
+
+			TasksGraph loadTasksGraph;
+			try
+			{
+				loadTasksGraph = await building;
+			}
+			catch when (StopToken.IsCancellationRequested)
+			{
+				// Stopped while the graph was being built: the scopes it resolves from may already be disposed.
+				return;
+			}
 
 			try
 			{
