@@ -33,9 +33,14 @@ namespace BB.Bingo.Tests
         /// <summary>
         /// The round's winners take the board's top places; one ranked below them leads the rank list, here the
         /// collapsed one (the room's ranks data asks for it), which shows it with an item view from the board's pool.
+        /// (On one thread, as the game runs its frames: the board's async void start goes on beside the server's update
+        /// otherwise, and the list can miss the winners.)
         /// </summary>
         [Fact]
-        public async Task The_round_winners_the_server_sends_take_the_top_places_and_lead_the_rank_list()
+        public void The_round_winners_the_server_sends_take_the_top_places_and_lead_the_rank_list()
+            => Nito.AsyncEx.AsyncContext.Run(RoundWinnersLeadTheRankListAsync);
+
+        private static async Task RoundWinnersLeadTheRankListAsync()
         {
             var server = new RoomServer();
             var board = new RankBoard();
