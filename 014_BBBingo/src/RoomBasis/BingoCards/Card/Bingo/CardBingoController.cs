@@ -198,10 +198,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Bingo
             {
                 // Disabled first so further input cannot produce a second call before the result
                 // arrives.
-                _card.View.Enabled = false;
-                _announcedBallsNumbers = _bingoBallService.PushedBallsByNumbers.Keys.ToArray(_bingoBallService.PushedBallsByNumbers.Count);
-                _daubedNumbers = _card.GetOccuredDaubedNumbers();
-                _bingoCardsCommunicationService.SendBingoCallFor(_card);
+                OnBingoCalled();
             }
         }
 
@@ -227,7 +224,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Bingo
                     HandleInstantWinBadBingo();
                 }
                 
-                // Both arrays are filled whenever a bingo call is sent; a bad result without a prior call from
+                // Both arrays are filled in OnBingoCalled; a bad result without a prior call from
                 // this controller would pass null to string.Join.
                 if (IsSendingBadBingoLogsEnabled())
                 {
