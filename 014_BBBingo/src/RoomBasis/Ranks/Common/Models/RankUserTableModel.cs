@@ -77,15 +77,10 @@ namespace BB.Bingo.RoomBasis.Ranks.Common.Models
 
         public void AddUserRange(RankUser[] users)
         {
-            var insertIndex = -1;
             foreach (var user in users)
             {
                 // Each added user raises its own insert notice; users already listed are skipped.
-                insertIndex = AddUserInternal(user);
-                if (insertIndex >= 0)
-                {
-                    OnRowsInsertedInternal(insertIndex);
-                }
+                AddUser(user);
             }
         }
 
