@@ -83,11 +83,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
         {
             foreach (var player in players)
             {
-                // Each added player signals its own insert; a duplicate player id gives -1 and is
-                // skipped.
-                var index = AddPlayerInternal(player);
-                if (index >= 0)
-                    OnRowsInsertedInternal(index);
+                // Each added player signals its own insert; a duplicate player id is skipped.
+                AddPlayer(player);
             }
         }
 
