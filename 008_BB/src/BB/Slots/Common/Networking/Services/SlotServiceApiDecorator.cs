@@ -99,7 +99,7 @@ namespace BB.Slots.Common.Networking.Services
                 // fetched.
                 if (!token.IsCancellationRequested)
                 {
-                    await ProcessRewardsExceptAsync(result, collectedFrame);
+                    await ProcessRewardsAsync(result, collectedFrame);
                 }
             }
             return response;
@@ -144,7 +144,7 @@ namespace BB.Slots.Common.Networking.Services
                         }
                     }
                 }
-                await ProcessRewardsExceptAsync(response.Result, collectedFrame);
+                await ProcessRewardsAsync(response.Result, collectedFrame);
             }
             return response;
         }
@@ -198,13 +198,13 @@ namespace BB.Slots.Common.Networking.Services
 
         /// <summary>
         /// Collection is awaited one item at a time, frames first and then actions, so the
-        /// collector sees them in server order.
+        /// collector sees them in server order. A frame already collected is left out.
         /// </summary>
-        private async Task ProcessRewardsAsync(SpinResultDataModel response)
+        private async Task ProcessRewardsAsync(SpinResultDataModel response, FrameDto collectedFrame)
         {
             if (response.frames != null)
             {
-                foreach (FrameDto frame in response.frames)
+                foreach (FrameDto frame in response.frames.Where(f => collectedFrame == null || f != collectedFrame))
                 {
                     await _responseDataCollector.CollectAsync(frame, CollectFrameDataSettings);
                 }
@@ -215,23 +215,6 @@ namespace BB.Slots.Common.Networking.Services
                 {
                     await _responseDataCollector.CollectAsync(action, CollectActionDataSettings);
                 }
-            }
-        }
-
-        /// <summary>
-        /// Collects as ProcessRewardsAsync does but leaves out a frame that was already collected.
-        /// </summary>
-        private async Task ProcessRewardsExceptAsync(SpinResultDataModel response, FrameDto collectedFrame)
-        {
-            var frames = response.frames;
-            response.frames = frames?.Where(f => collectedFrame == null || f != collectedFrame).ToArray();
-            try
-            {
-                await ProcessRewardsAsync(response);
-            }
-            finally
-            {
-                response.frames = frames;
             }
         }
     }
