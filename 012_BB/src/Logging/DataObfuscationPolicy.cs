@@ -203,7 +203,6 @@ namespace BB.Logging
                         lastSymbolIndex = i;
                     }
 
-                    // Empty segments, such as "//", are skipped.
                     if (lastSymbolIndex != -1) {
                         var keepCount = CalculateKeepCount(lastSymbolIndex - lastChangedIndex + 1);
                         for (var j = lastChangedIndex; j < lastSymbolIndex - keepCount + 1; j++) {
