@@ -282,13 +282,13 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
 
         private async void OnWidgetClicked()
         {
-            // Disabled while the popup is open so repeated clicks cannot open it twice; re-enabled
-            // only if the controller survived the await.
             if (_maximizedWidgetView == null)
             {
                 return;
             }
 
+            // Disabled while the popup is open so repeated clicks cannot open it twice; re-enabled
+            // only if the controller survived the await.
             _bffWidgetContainerView.BadgeView.SetButtonEnabled(false);
             await _showPopupCommand.ShowPopupAsync(this, _maximizedWidgetView, new WomenSoccerPreRoundMaximizedWidgetPopupBehavior(_maximizedWidgetView, true));
             if (IsControllerAlive)
