@@ -104,6 +104,12 @@ internal class CatchToCollectModuleController : ModuleControllerBase
 
     protected override void OnDispose()
     {
+        _game.Resumed -= OnPauseResumed;
+        _eventAggregator.Service.CatchToCollectDataUpdated.Unsubscribe(OnCatchToCollectDataUpdated);
+        _eventAggregator.Room.ValidDaub.Unsubscribe(OnValidDaub);
+        _eventAggregator.Room.BallCalled.Unsubscribe(OnBallCalled);
+        _framePulse.FramePulsate -= _serverUpdateHandler;
+
         if (_arrowNotificationActive)
         {
             HideNotificationIcon();
@@ -149,6 +155,7 @@ internal class CatchToCollectModuleController : ModuleControllerBase
         // ShowNotificationIconAsync sees it as non-null and does not reload it.
         _notificationIconView?.Dispose();
 
+        _framePulse.FramePulsate -= _serverUpdateHandler;
         _jumpers.Clear();
         _cards = null;
     }
