@@ -81,11 +81,10 @@ namespace BB.Bingo.RoomModules.CityPreloader
 
         protected override void OnDispose()
         {
-            // _view is disposed only when it is still attached, so a view that was created but
-            // already deactivated is not disposed here.
-            if (!_isCityPreloaderActivated) return;
-            DeactivateCityPreloader();
-            _view.Dispose();
+            // _view is detached if it is still attached, and disposed whenever it was created.
+            if (_isCityPreloaderActivated)
+                DeactivateCityPreloader();
+            _view?.Dispose();
         }
 
         private async Task ShowCityPreloaderAsync(BingoRoomFlowContext context, CancellationToken token)
