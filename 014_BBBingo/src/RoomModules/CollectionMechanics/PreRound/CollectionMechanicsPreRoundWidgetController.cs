@@ -31,6 +31,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
         private readonly ICreateControllerCommand _createControllerCommand;
 
         private ICollectionMechanicsPreRoundWidgetView _preRoundWidgetView;
+        private IOperationResult<ICollectionMechanicsPreRoundWidgetView> _viewCreationResult;
 
         public CollectionMechanicsPreRoundWidgetController(
             IBingoRoomLayoutView bingoRoomLayoutView,
@@ -87,6 +88,9 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
                 // The view was added to the room layout by this controller, so it is detached here
                 // when the controller stops.
                 _preRoundWidgetView.RemoveFromParent();
+                _viewCreationResult.DisposeIfCompleted();
+                _viewCreationResult = null;
+                _preRoundWidgetView = null;
             }
         }
 
@@ -111,6 +115,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
                 return;
             }
 
+            _viewCreationResult = viewCreationResult;
             _preRoundWidgetView = viewCreationResult.Result;
 
             // The indication controller is given the view, so it is created only once the view
