@@ -90,6 +90,8 @@ namespace BB.Bingo.RoomModules.Craft.StartMinigameBadge
                 _craftDataProvider.SymbolsBalanceUpdated -= OnCraftSymbolsBalanceChanged;
                 _craftDataProvider.MarketSymbolsBalanceUpdated -= OnMarketCurrencyBalanceChanged;
                 Canvas.RemoveChild(_badgeContainerView);
+                _badgeContainerView.Dispose();
+                _badgeContainerView = null;
             }
         }
 
