@@ -22,14 +22,23 @@ namespace BB.Bingo.RoomModules.Craft.StartMinigameBadge.Views
         }
 
         /// <summary>
-        /// Each call adds the view and a new forwarding handler, so calling it twice duplicates
-        /// both.
+        /// Each call replaces the previous view and its forwarding handler with the given one.
         /// </summary>
         public void SetBadgeView(ICraftStartMiniGameBadgeView badgeView)
         {
+            if (BadgeView != null)
+            {
+                BadgeView.Clicked -= OnBadgeClicked;
+                _placeholder.RemoveChild(BadgeView);
+            }
             BadgeView = badgeView;
             _placeholder.AddChild(BadgeView);
-            BadgeView.Clicked += () => Clicked();
+            BadgeView.Clicked += OnBadgeClicked;
+        }
+
+        private void OnBadgeClicked()
+        {
+            Clicked();
         }
     }
 }
