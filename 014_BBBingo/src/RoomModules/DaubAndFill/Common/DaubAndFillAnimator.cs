@@ -105,6 +105,8 @@ namespace BB.Bingo.RoomModules.DaubAndFill.Common
             // the fly animation or ShowIncreaseAsync is not missed.
             var progressChangedTask = TaskUtils.FromEventSafe(a => barView.ProgressChanged += a, a => barView.ProgressChanged -= a, token);
 
+            try
+            {
             await new Flow(token, "ShowCardBarProgressActionAsync")
                   .WithTask(() => new Parallel(parallelActions).StartActionAsync(framePulse, token))
                   .WithVoid(() => barView.ShowIncreaseAsync())
@@ -112,13 +114,15 @@ namespace BB.Bingo.RoomModules.DaubAndFill.Common
                   .WithVoid(() => barView.AddProgress(actionData.daubWeight))
                   .WithTasks(() => actionViews.Select(s => s.GetCompleteAction().StartActionAsync(framePulse, token)))
                   .Run();
-            
-            // This unsubscribe runs only if Run completes normally. If it throws or is cancelled,
-            // the handler stays attached and the views are never removed.
-            _scrollStatusService.ScrollStatusChanged -= OnScrollStatusChanged;
+            }
+            finally
+            {
+                // This unsubscribe runs whether Run completes normally, throws or is cancelled.
+                _scrollStatusService.ScrollStatusChanged -= OnScrollStatusChanged;
 
-            // The views are removed only after their complete actions have finished in the flow.
-            actionViews.ForEach(a => a.RemoveFromParent());
+                // On normal completion the views are removed after their complete actions have finished in the flow.
+                actionViews.ForEach(a => a.RemoveFromParent());
+            }
         }
 
         public async Task ShowCardBarDaubActionAsync(IDaubAndFillCardBarView barView, ContainerNode overRoomPlaceholder, int currentCardId, IReadOnlyList<IBingoCard> bingoCards, DaubAndFillActionDataModel actionData, Action<DaubAndFillCardBarCompletedEvent> dispatchAction, Color dauberColor, bool isBingo, CancellationToken token)
@@ -184,6 +188,8 @@ namespace BB.Bingo.RoomModules.DaubAndFill.Common
             // that call still completes it.
             var flyStartedTask = TaskUtils.FromEventSafe(a => barView.FlyStarted += a, a => barView.FlyStarted -= a, token);
 
+            try
+            {
             await new Flow(token, "ShowCardBarDaubActionAsync")
                   .WithVoid(() => _soundPlayer.PlaySound("sound_item_complete", false, false, true))
                   .WithVoid(() => barView.ShowCompleteAsync())
@@ -193,10 +199,13 @@ namespace BB.Bingo.RoomModules.DaubAndFill.Common
                   .WithVoid(() => barView.SetBackgroundColor(dauberColor))
                   .WithVoid(() => barView.ShowTrace())
                   .Run();
-            
-            _scrollStatusService.ScrollStatusChanged -= OnScrollStatusChanged;
-           
-            actionViews.ForEach(a => a.RemoveFromParent());
+            }
+            finally
+            {
+                _scrollStatusService.ScrollStatusChanged -= OnScrollStatusChanged;
+
+                actionViews.ForEach(a => a.RemoveFromParent());
+            }
             
             return;
 
