@@ -182,7 +182,7 @@ namespace BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar
 
 		private async Task CreateCardProgressBarControllersAsync(IReadOnlyList<IBingoCard> cards)
 		{
-			var controllerBuildTasks = new Task<Core.OperationResult<DaubAndFillCardBarController>>[_configsModel.cardConfigs.Length];
+			var controllerBuildTasks = new Task<Core.OperationResult<DaubAndFillCardBarController>>[cards.Count];
 
 			for (var i = 0; i < cards.Count; i++)
 			{
@@ -200,7 +200,7 @@ namespace BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar
 
 			// Either every build task yields a controller or all finished ones are disposed. On
 			// cancellation nothing is stored or added as a child.
-			var result = await TransactionsFacade.CreateAllOrDisposeAsync(StopToken, TransactionFacadeHelper.WrapTasksWithFunc(controllerBuildTasks));
+			var result = await TransactionsFacade.CreateAllOrDisposeAsync(StopToken, TransactionFacadeHelper.WrapTasksWithFunc(controllerBuildTasks.Where(t => t is not null).ToArray()));
 
 			if (result.IsCancelled) return;
 
