@@ -276,6 +276,7 @@ namespace BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar
             }
 
             _barView.DisposeIfNotNull();
+            _barView = null;
             _barItemModel = null;
 
             // Once the bar is removed, the regular rank top places are shown again.
@@ -290,9 +291,9 @@ namespace BB.Bingo.RoomModules.DaubAndFill.RoundFeatureBar
 
             await ShowItemFlyAnimationAsync(worldStartPosition, _barView.ProgressTargetWorldPosition);
 
-            // Cancellation means the round finished or the controller stopped during the flight;
-            // the count must not advance past the server value set at finish.
-            if (_actionsCancellationTokenSource.IsCancellationRequested)
+            // A released or cancelled token source means the round finished or the controller
+            // stopped during the flight; the count must not advance past the server value set at finish.
+            if (_actionsCancellationTokenSource == null || _actionsCancellationTokenSource.IsCancellationRequested)
             {
                 return;
             }
