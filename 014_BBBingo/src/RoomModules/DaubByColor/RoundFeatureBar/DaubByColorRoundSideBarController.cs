@@ -331,6 +331,10 @@ namespace BB.Bingo.RoomModules.DaubByColor.RoundFeatureBar
                     // until the change finishes. Otherwise the hide would be overridden by the
                     // change animation.
                     await TaskUtils.FromEventSafe(a => _roundSideBarView.CreatureChanged += a, a => _roundSideBarView.CreatureChanged -= a, _queueCancellationTokenSource.Token);
+                    if (IsControllerDead)
+                    {
+                        return;
+                    }
                 }
                 _roundSideBarView.ActiveCreatureComponent.HideChargeMeTooltip();
                 // This cancels queued and running animations for the round. Later handlers then
@@ -361,6 +365,7 @@ namespace BB.Bingo.RoomModules.DaubByColor.RoundFeatureBar
                 await _rankView.ShowRankTopPlacesAsync();
             }
             _roundSideBarView.DisposeIfNotNull();
+            _roundSideBarView = null;
         }
 
         private async Task ShowIncreaseProgressAsync(DaubByColorCreatureProgressModel progressModel)
