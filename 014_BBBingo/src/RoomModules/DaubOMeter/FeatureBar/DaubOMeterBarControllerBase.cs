@@ -54,6 +54,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
 
         private bool _progressUpdating;
         private bool _itemsCollecting;
+        private bool _barShown;
         private DaubOMeterDto _roundResult;
 
         #endregion
@@ -216,7 +217,11 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
                 await new Flow(StopToken, "StartDaubOMeterFlow")
                     .WithTask(() => SetRewardsAsync(rewards))
                     .WithTask(ShowViewAnimatedAsync)
-                    .WithVoid(AccrueCollected)
+                    .WithVoid(() =>
+                    {
+                        _barShown = true;
+                        AccrueCollected();
+                    })
                     .Run();
             }
         }
@@ -309,9 +314,9 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
 
             _collectedQueue.Enqueue(cell);
 
-            // Before the bar exists, cells only wait in the queue. ShowBarAsync drains it once the
+            // Before the bar is shown, cells only wait in the queue. ShowBarAsync drains it once the
             // bar is shown.
-            if (IsProgressActive)
+            if (IsProgressActive && _barShown)
             {
                 AccrueCollected();
             }
