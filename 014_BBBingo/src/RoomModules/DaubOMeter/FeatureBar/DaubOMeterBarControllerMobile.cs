@@ -163,6 +163,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
         protected override async void RemoveProgressView()
         {
             ProgressView.Clicked -= OnViewClicked;
+            _isMinimized = false;
             _bingoRoomLayoutView.OverRoomPlaceholder.RemoveChild(ProgressView);
 
             await _bingoRoomLayoutView.GetView<IRankView>().ShowRankTopPlacesAsync();
