@@ -59,6 +59,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
                 view.ShowEmpty();
             }
 
+            _activeIndex = 0;
             _activeView = _rewardsViews[0];
             _activeView.ShowStatic();
         }
