@@ -137,6 +137,7 @@ namespace BB.Bingo.RoomModules.Dice.PreRoundTopWidget
                 _diceDispatcher.EventCompleted -= OnEventCompleted;
 
                 Canvas.RemoveChild(_preRoundTopWidgetView);
+                _preRoundTopWidgetView.Dispose();
 
                 _preRoundTopWidgetView = null;
             }
