@@ -15,7 +15,7 @@ namespace BB.Bingo.RoomModules.Dice.RoundSummary
 {
     internal class DiceStatesFactory : IRoundSummaryStatesSetFactory
     {
-        private static readonly DiceItemType[] DiceItemTypes;
+        private static readonly DiceItemType[] DiceItemTypes = Enum.GetValues(typeof(DiceItemType)).Cast<DiceItemType>().ToArray();
         private readonly Func<DiceProgressStateParameters, DiceProgressState> _createProgressStateFunc;
         private readonly IBoostsManager _boostsManager;
         private readonly IRoundSummaryRewardsFacade _roundSummaryRewardsFacade;
