@@ -122,6 +122,7 @@ namespace BB.Bingo.RoomModules.Doors.RoundProgressBar
             UpdateBarProgress();
 
             BarView.ShowAnimation();
+            AccruePicked();
             await OnBarShowedAsync();
         }
 
