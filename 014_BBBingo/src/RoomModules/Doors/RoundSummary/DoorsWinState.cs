@@ -100,9 +100,9 @@ namespace BB.Bingo.RoomModules.Doors.RoundSummary
                 .WithTask(() => ActionUtils.StartActionAsync(_animationsFactory.CreateAccuredRewardAnimation(_parameters.CreditReward, View, RoundSummaryContext), FramePulse))
                 .WithTask(() => showCreditsTask);
 
-            // With chests still to come, only the credits are hidden and the door stays; otherwise
-            // the door closes together with the credits.
-            if (_parameters.ChestRewards.Any())
+            // With a reward container or chests still to come, only the credits are hidden and the
+            // door stays; otherwise the door closes together with the credits.
+            if (_parameters.HasRewardContainer || _parameters.ChestRewards.Any())
             {
                 flow
                     .WithTask(_modView.HideCreditsRewardAsync);
