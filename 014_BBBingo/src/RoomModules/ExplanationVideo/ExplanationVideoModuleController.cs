@@ -187,6 +187,8 @@ namespace BB.Bingo.RoomModules.ExplanationVideo
                     // tooltip gone.
                     overPlaceholder.RemoveChild(tooltip);
                 }
+
+                tooltip.Dispose();
             }
         }
     }
