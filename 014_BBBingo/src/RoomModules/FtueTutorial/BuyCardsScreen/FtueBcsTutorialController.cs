@@ -101,9 +101,18 @@ namespace BB.Bingo.RoomModules.FtueTutorial.BuyCardsScreen
         public override ContainerNode OverlayScene => null;
         
         /// <summary>
-        /// Throws KeyNotFoundException if no config was stored for the id.
+        /// Builds and stores the config for the id on first request; unknown ids throw.
         /// </summary>
-        public FtueBcsStepConfig GetStepConfig(TutorialStepId id) => _stepConfigsMap[id];
+        public FtueBcsStepConfig GetStepConfig(TutorialStepId id)
+        {
+            if (!_stepConfigsMap.TryGetValue(id, out var config))
+            {
+                config = CreateStepConfig(id);
+                _stepConfigsMap[id] = config;
+            }
+
+            return config;
+        }
 
         /// <summary>
         /// Marks all three steps done in order, so the timer handler will no longer restart the
@@ -154,6 +163,7 @@ namespace BB.Bingo.RoomModules.FtueTutorial.BuyCardsScreen
             if (IsControllerAlive)
             {
                 IsTutorialLoaded = true;
+                _stepConfigsMap = new Dictionary<TutorialStepId, FtueBcsStepConfig>();
                 OnTutorialStarted();
                 await RunTutorialAsync();
             }
