@@ -128,6 +128,7 @@ namespace BB.Bingo.RoomModules.FtueTutorial.BuyCardsScreen.Steps
                         await tooltip.HideAsync();
                         if (token.IsCancellationRequested)
                         {
+                            config.BundleRackView.ViewsInitialized -= OnBundleRackViewInitialized;
                             return OperationResult.Cancelled;
                         }
                     }
@@ -149,8 +150,7 @@ namespace BB.Bingo.RoomModules.FtueTutorial.BuyCardsScreen.Steps
                 }
             }
 
-            // Not reached on the cancelled return above, so the rack handler stays subscribed in
-            // that case.
+            // Not reached on the cancelled return above, which unsubscribes the rack handler itself.
             config.BundleRackView.ViewsInitialized -= OnBundleRackViewInitialized;
 
             return OperationResult.Completed;
