@@ -103,7 +103,9 @@ namespace BB.Bingo.RoomModules.FtueTutorial.Round
                 await ProcessRoundAsync();
             }
 
-            // Also reached if the loop stopped because the controller died mid-round.
+            // Reached only while the controller is alive, after the last round has been played.
+            if (IsControllerDead)
+                return;
             CompleteTutorial();
         }
 
