@@ -297,18 +297,19 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary.Views
         public async Task IncreaseEggsAsync(int count, CancellationToken cancellationToken)
         {
             var actions = new List<AbstractAction>();
+            var filledEggsCount = _initializedEggsCount;
             for (var i = 0; i < count; i++)
             {
-                var eggIndex = _initializedEggsCount + i;
+                var eggIndex = filledEggsCount;
                 if (eggIndex >= _eggsNodes.Count)
                 {
                     // Wrap example: 5 eggs, 4 already filled, count 3 gives indices 4, 0, 1. The
                     // reset runs while actions are being built, before any animation plays.
                     eggIndex = eggIndex % _eggsNodes.Count;
-                    // Resetting sets the counter to 0, but eggIndex still comes from the old
-                    // counter within this loop, so later wraps reset the panel again.
+                    // Resetting sets the counter to 0, and filling continues from the first egg.
                     ResetEggsPanel();
                 }
+                filledEggsCount = eggIndex + 1;
                 var eggNode = _eggsNodes[eggIndex];
                 actions.Add(new Sequence(
                     eggNode.ChangeStateAndWait(EggWinState),
@@ -320,9 +321,8 @@ namespace BB.Bingo.RoomModules.Gacha.RoundSummary.Views
                 await new Sequence(actions).StartActionAsync(Content.GetFramePulse(), cancellationToken);
             }
 
-            // Added even when the panel wrapped, so after a reset the counter can exceed the egg
-            // count.
-            _initializedEggsCount += count;
+            // Holds the eggs filled since the last reset, so it never exceeds the egg count.
+            _initializedEggsCount = filledEggsCount;
         }
 
         /// <summary>
