@@ -105,6 +105,8 @@ namespace BB.Bingo.RoomModules.GemsCards.RoundProgressBar
 
             UpdateBarProgress();
 
+            AccruePicked();
+
             _promoTimerPresenter = _promoTimerPresenterFactory.Invoke();
             await _promoTimerPresenter.PresentAtAsync((IPromoTimerViewContainer) BarView, StopToken);
         }
@@ -121,8 +123,8 @@ namespace BB.Bingo.RoomModules.GemsCards.RoundProgressBar
                 return;
             }
 
-            // Cells queue up while the bar is still loading and are drained by the next daub once
-            // the bar exists.
+            // Cells queue up while the bar is still loading and are drained once the bar is
+            // shown.
             _picked.Enqueue(cell);
 
             if (BarShown)
