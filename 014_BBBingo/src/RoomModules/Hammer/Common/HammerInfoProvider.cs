@@ -18,7 +18,7 @@ namespace BB.Bingo.RoomModules.Hammer.Common
 
         public HammerMinigameModel MinigameModel { get; private set; }
 
-        public bool EggFilling => MinigameModel.FlamesCount > 0;
+        public bool EggFilling => MinigameModel != null && MinigameModel.FlamesCount > 0;
 
         public bool IsActive => InfoModel != null && !InfoModel.IsHiddenMode;
 
