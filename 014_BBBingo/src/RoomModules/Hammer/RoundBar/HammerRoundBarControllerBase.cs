@@ -277,6 +277,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 			// The layout must accept the bar. Failing to add it is treated as a fatal game error.
 			if (!_layoutView.GetView<IRankView>().TryAddToTopLayotuItem(_barItemModel))
 				throw new BingoGameException("Can't add hammer bar item to top list layout!");
+			AccruePicked();
 			await OnBarShowedAsync();
 		}
 
@@ -321,7 +322,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 			// are filled.
 			for (var i = _collectedIndicators + 1; i <= index; i++)
 				BarView.FillIndicator(i);
-			_collectedIndicators = index;
+			_collectedIndicators = Math.Max(_collectedIndicators, index);
 		}
 
 		private async Task FillProgressByMovedAsync()
@@ -415,7 +416,7 @@ namespace BB.Bingo.RoomModules.Hammer.RoundBar
 		private async Task ShowRankTopPlacesAsync()
 		{
 			var items = _layoutView.GetView<IRankView>().TopPlaceItems;
-			for (var i = 0; i < items.Count - 1; i++)
+			for (var i = 0; i < items.Count; i++)
 			{
 				var item = items[i];
 				await item.ShowAsync();
