@@ -117,10 +117,11 @@ namespace BB.Bingo.RoomModules.Hammer.RoundSummary
             var ladderResult = await _hammerViewsFactory.CreateLadderComponentAsync(_modView.LadderNode,
                 CancellationToken);
 
-            // A cancelled ladder creation returns without DoExit or DoFinish, leaving the state
-            // entered.
+            // A cancelled ladder creation releases the mod view and exits the state.
             if (ladderResult.IsCancelled)
             {
+                _modView.Dispose();
+                DoExit();
                 return;
             }
 
