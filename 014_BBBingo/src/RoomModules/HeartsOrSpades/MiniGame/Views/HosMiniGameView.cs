@@ -151,11 +151,11 @@ namespace BB.Bingo.RoomModules.HeartsOrSpades.MiniGame.Views
         }
 
         /// <summary>
-        /// Calls _timer without a null check, unlike ShowTimeWarningAsync.
+        /// Does nothing when there is no timer node, like ShowTimeWarningAsync.
         /// </summary>
         public AbstractAction GetTimerResetAction()
         {
-            return new FuncIntervalAction(() => _timer.ResetAsync());
+            return new FuncIntervalAction(() => _timer?.ResetAsync());
         }
 
         public Task OnItemPickedAsync(AbstractButtonNode button)
