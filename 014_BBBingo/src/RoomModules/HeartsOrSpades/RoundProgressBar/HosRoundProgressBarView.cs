@@ -32,7 +32,11 @@ namespace BB.Bingo.RoomModules.HeartsOrSpades.RoundProgressBar
         public int InitialIndicatorsThreshold => _indicatorsComponent.InitialIndicatorsThreshold;
         public int IndicatorsCount => _indicatorsComponent.IndicatorsCount;
 
-        public Task SetInitialPhaseModeAsync(CancellationToken token) => _holder.ToStateAsync("mode1", token);
+        public Task SetInitialPhaseModeAsync(CancellationToken token)
+        {
+            IsExtendedPhase = false;
+            return _holder.ToStateAsync("mode1", token);
+        }
 
         public Task TransitToExtendedPhaseModeAsync(CancellationToken token)
         {
