@@ -97,9 +97,9 @@ namespace BB.Bingo.RoomModules.HiddenItems.RoundFeatureBar
 
         private async Task CreateCardControllersAsync(IReadOnlyList<IBingoCard> cards)
         {
-            // The array is sized by the number of configs but indexed by card position, so the
-            // card count must not exceed the config count. Slots for skipped cards stay null.
-            var tasks = new Task<Core.OperationResult<HiddenItemsCardController>>[_configsModel.cardsConfig.Length];
+            // The array is sized by the number of cards and indexed by card position. Slots for
+            // skipped cards stay null and are left out of the creation below.
+            var tasks = new Task<Core.OperationResult<HiddenItemsCardController>>[cards.Count];
             for (var i = 0; i < cards.Count; i++)
             {
                 var bingoCard = cards[i];
@@ -129,7 +129,7 @@ namespace BB.Bingo.RoomModules.HiddenItems.RoundFeatureBar
             }
 
             var cardControllersCreationResult =
-                await TransactionsFacade.CreateAllOrDisposeAsync(StopToken, tasks.WrapTasksWithFunc());
+                await TransactionsFacade.CreateAllOrDisposeAsync(StopToken, tasks.Where(t => t is not null).WrapTasksWithFunc());
 
             if (!cardControllersCreationResult.IsCancelled)
             {
