@@ -154,6 +154,7 @@ namespace BB.Bingo.RoomModules.HiddenObjects.PreRoundTopWidget
                 _hiddenObjectsDataProvider.FinalRewardsUpdated -= OnFinalRewardsUpdated;
 
                 Canvas.RemoveChild(_preRoundTopWidgetView);
+                _preRoundTopWidgetView.Dispose();
                 _preRoundTopWidgetView = null;
             }
         }
