@@ -81,6 +81,8 @@ internal class HiddenObjectsStartMiniGameBadgeController : ControllerBase
             _dataProvider.LevelAvailabilityUpdated -= OnLevelAvailabilityUpdated;
 
             Canvas.RemoveChild(_badgeView);
+            _badgeView.Dispose();
+            _badgeView = null;
         }
     }
 
