@@ -72,10 +72,11 @@ namespace BB.Bingo.RoomModules.HighlightWinningPattern
 
         /// <summary>
         /// Each cards-buying event overwrites the field with a new child; a controller created
-        /// earlier and not yet removed is no longer referenced here.
+        /// earlier and not yet removed is removed first.
         /// </summary>
         private void ActivateRoundCardsController()
         {
+            DeactivateRoundCardsController();
             _roundCardsController = _createControllerCommand.CreateAndAddController<HighlightWinningPatternRoundCardsController>(this, null, ViewContext, Canvas, null);
         }
         
@@ -85,6 +86,7 @@ namespace BB.Bingo.RoomModules.HighlightWinningPattern
         private void DeactivateRoundCardsController()
         {
             this.RemoveIfNotNull(_roundCardsController);
+            _roundCardsController = null;
         }
     }
 }
