@@ -285,6 +285,7 @@ namespace BB.Bingo.RoomModules.HorseRace
                 // by a tutorial or round start is not brought back.
                 if (operationResult.IsCompleted)
                 {
+                    this.RemoveIfNotNull(_preRoundWidgetController, true);
                     _preRoundWidgetController = operationResult.Result;
                     AddController(_preRoundWidgetController);
                 }
