@@ -18,7 +18,7 @@ namespace BB.Bingo.RoomModules.HorseRace.MiniGame.Views
         /// <summary>
         /// World positions of the screen-edge markers, used as the visible span for hiding pages.
         /// </summary>
-        public Vector2D LeftScreenSideWorldPosition => _leftScreenNode.CalculateLocalToWorld(_leftScreenNode.TransformModel.Position);
-        public Vector2D RightScreenSideWorldPosition => _rightScreenNode.CalculateLocalToWorld(_rightScreenNode.TransformModel.Position);
+        public Vector2D LeftScreenSideWorldPosition => _leftScreenNode.CalculateLocalToWorld(Vector2D.Zero);
+        public Vector2D RightScreenSideWorldPosition => _rightScreenNode.CalculateLocalToWorld(Vector2D.Zero);
     }
 }
