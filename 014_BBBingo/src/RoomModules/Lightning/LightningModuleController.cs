@@ -122,7 +122,8 @@ namespace BB.Bingo.RoomModules.Lightning
                 // The linked source ends widget creation when the module's StopToken fires. While
                 // the field holds it, DeactivateWidgets can also cancel creation that is still
                 // pending.
-                using (_createWidgetControllersTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken))
+                _createWidgetControllersTokenSource?.Dispose();
+                _createWidgetControllersTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
                 {
                     // PreRoundBff rooms get the in-round jackpot widget plus the pre-round widget.
                     // Any other type, including unknown values, gets only the standard jackpot
@@ -139,8 +140,6 @@ namespace BB.Bingo.RoomModules.Lightning
                     }
                 }
 
-                _createWidgetControllersTokenSource = null;
-                
                 // The event is consumed here and is not passed on to the base handler.
                 return true;
             }
@@ -154,6 +153,8 @@ namespace BB.Bingo.RoomModules.Lightning
             // Pending creation is cancelled before removal, so widgets still being created are not
             // added after teardown.
             _createWidgetControllersTokenSource?.Cancel();
+            _createWidgetControllersTokenSource?.Dispose();
+            _createWidgetControllersTokenSource = null;
             
             // Each field is nulled after removal so a repeated deactivation does not remove the
             // same controller twice.
