@@ -42,6 +42,7 @@ namespace BB.Bingo.RoomModules.Lightning.PreRoundBffWidget
         private          GameTimer                                             _incrementPromoTimer;
         private          ICountdown                                            _incrementPromoTimerCountdown;
         private          IRoundPromoBadgeViewPresenter                         _promoTimerPresenter;
+        private          bool                                                  _isPopupShown;
 
         #endregion
 
@@ -122,6 +123,7 @@ namespace BB.Bingo.RoomModules.Lightning.PreRoundBffWidget
                 if (IsMaximizedWidgetActive) {
                     _cityPromosService.PromoActivated -= OnPromoActivated;
                     _cityPromosService.PromoEnded -= OnPromoEnded;
+                    DeactivateIncrementPromo();
                 }
                 
                 RemoveBffWidgetView();
@@ -194,7 +196,7 @@ namespace BB.Bingo.RoomModules.Lightning.PreRoundBffWidget
         /// is active the popup stays in its default state.
         /// </summary>
         private void TryActivateIncrementPromo() {
-            if (!IsWidgetActive)
+            if (!IsWidgetActive || !_isPopupShown)
                 return;
             
             if (!_cityPromosService.TryGetActivePromo<IPromo>(PromoType.LightningIncrementPromo, out var incrementPromo)
@@ -206,6 +208,7 @@ namespace BB.Bingo.RoomModules.Lightning.PreRoundBffWidget
         }
 
         private void ActivateIncrementPromo(IPromo incrementPromo) {
+            DeactivateIncrementPromo();
             var framePulse = Canvas.GetFramePulse();
             
             // The timer period is the configured interval plus the length of the "show_promo"
@@ -252,8 +255,10 @@ namespace BB.Bingo.RoomModules.Lightning.PreRoundBffWidget
         private async void OnMinigameButtonClicked() {
             UpdateBadgeContent();
             
+            _isPopupShown = true;
             TryActivateIncrementPromo();
             await _showPopupCommand.ShowPopupAsync(this, _maximizedWidgetView, _showingBehaviorFactory().WithFade().WithCancelOnTapOutside().Create());
+            _isPopupShown = false;
             
             // The popup await can outlive the controller; once it is stopped the views are gone
             // and must not be touched.
