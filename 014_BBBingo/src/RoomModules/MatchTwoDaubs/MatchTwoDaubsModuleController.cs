@@ -150,7 +150,10 @@ namespace BB.Bingo.RoomModules.MatchTwoDaubs
                     this,
                     _matchTwoDaubsPathResolver.ResolveAnnouncerViewPath());
 
-                SetCardsAvailability(true);
+                if (_cards != null)
+                {
+                    SetCardsAvailability(true);
+                }
             }
         }
 
