@@ -96,6 +96,7 @@ namespace BB.Bingo.RoomModules.Merge.Card.Views
             HideTooltipIfActive();
 
             _itemStates.ToState("default");
+            IsItemShown = false;
         }
 
         public async Task ShowUpgradeItemAsync(int typeIndex, CancellationToken token)
