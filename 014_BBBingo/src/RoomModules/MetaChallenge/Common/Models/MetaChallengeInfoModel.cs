@@ -32,6 +32,6 @@ namespace BB.Bingo.RoomModules.MetaChallenge.Common.Models
         /// <summary>
         /// Evaluated on each read, so it becomes true as time passes without any new data.
         /// </summary>
-        public bool IsExpired => ExpirationDate <= Time.Now;
+        public bool IsExpired => HasExpiration && ExpirationDate <= Time.Now;
     }
 }
