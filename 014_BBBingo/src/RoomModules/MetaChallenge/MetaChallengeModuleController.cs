@@ -140,14 +140,15 @@ namespace BB.Bingo.RoomModules.MetaChallenge
                         return;
                     }
                     
-                    // Overwrites any earlier controller reference without removing it, so
-                    // activation should follow a deactivation.
+                    // Any earlier widget controller is removed before its reference is replaced.
+                    this.RemoveIfNotNull(_bffWidgetController);
                     _bffWidgetController =
                         _createControllerCommand.CreateAndAddController<MetaChallengePreRoundBffWidgetController>(this,
                             null, ViewContext, _preGameRackEventWidgetWrapPresenter.Placeholder);
                 }
                 else
                 {
+                    this.RemoveIfNotNull(_bffWidgetController);
                     _bffWidgetController =
                         _createControllerCommand.CreateAndAddController<MetaChallengePreRoundTopWidgetController>(this,
                             null, ViewContext, _roomLayoutView.OverRoomMidPlaceholder);
