@@ -177,6 +177,8 @@ namespace BB.Bingo.RoomModules.MetaChallenge.PreRoundTopWidget
                 _preRoundTopWidgetView.RoundRewardComponent,
                 roundModel.CurrentRewards,
                 StopToken);
+            if (IsControllerDead)
+                return;
 
             if (roundModel.CurrentRound == roundModel.MaxRound)
             {
