@@ -35,9 +35,8 @@ namespace BB.Bingo.RoomModules.MiniGames.Common.Models
                 NonMobileBehaviour = ConvertBehaviour(dto.game_settings.machine_layout, "largeview")
             };
 
-            // A mobile spin duration of zero takes the non-mobile value; this throws if only the
-            // mobile view exists.
-            if (model.MobileBehaviour?.SpinDuration == 0)
+            // A mobile spin duration of zero takes the non-mobile value when that view exists.
+            if (model.MobileBehaviour?.SpinDuration == 0 && model.NonMobileBehaviour != null)
             {
                 model.MobileBehaviour.SpinDuration = model.NonMobileBehaviour.SpinDuration;
             }
@@ -149,8 +148,12 @@ namespace BB.Bingo.RoomModules.MiniGames.Common.Models
                 return null;
             }
 
-            // A missing view leaves viewDto null and the next line throws.
+            // A missing view yields no behaviour.
             var viewDto = Array.Find(assetsDto.views, v => v.name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            if (viewDto == null)
+            {
+                return null;
+            }
 
             return new MiniGameBehaviourModel
             {
