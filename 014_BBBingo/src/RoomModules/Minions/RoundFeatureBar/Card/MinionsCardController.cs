@@ -288,13 +288,15 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card
             if (_creaturesCounter == _maxCreatures)
             {
                 await _minionsOverCardView.GeneratorComponent.ShowLimitStateAsync(_dieCreatureTokenSource.Token);
-                // Checks only the animation token, because a creature dying should still lead on
-                // to the looping limit state.
+                // The looping limit state is shown only while the card still holds the maximum.
                 if (_stopAnimationToken.IsCancellationRequested)
                 {
                     return;
                 }
-                _minionsOverCardView.GeneratorComponent.ShowLoopLimitState();
+                if (_creaturesCounter == _maxCreatures)
+                {
+                    _minionsOverCardView.GeneratorComponent.ShowLoopLimitState();
+                }
             }
             
             await _cardProgressBarComponent.ShowGeneratorReleaseAsync(
