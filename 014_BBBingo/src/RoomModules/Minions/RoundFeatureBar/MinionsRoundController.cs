@@ -40,6 +40,7 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar {
         public override bool HasFastInitialization => true;
 
         private IReadOnlyList<IBingoCard> _cards;
+        private IReadOnlyList<IPreviewCardView> _pendingPreviewCards;
         private MinionsCardConfigsModel _configsModel;
 
         private bool CardConfigsReceived => _configsModel != null;
@@ -78,6 +79,11 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar {
             if (CardConfigsReceived) {
                 _cards = cards;
                 await CreateCardControllersAsync();
+                if (_pendingPreviewCards != null) {
+                    var previewCards = _pendingPreviewCards;
+                    _pendingPreviewCards = null;
+                    OnPreviewCardsLoaded(previewCards);
+                }
             } else {
                 var minionsException = new BingoGameException(35028, "Minions data hasn't been received before round start");
                 _bingoEventAggregator.Room.RoomError.Raise(minionsException);
@@ -85,10 +91,14 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar {
         }
 
         /// <summary>
-        /// Indexes _cards by preview position, so it relies on _cards already being set and having
+        /// Indexes _cards by preview position, so it waits until _cards is set and relies on it having
         /// at least as many entries as preview cards, in the same order.
         /// </summary>
         private async void OnPreviewCardsLoaded(IReadOnlyList<IPreviewCardView> previewCards) {
+            if (_cards == null) {
+                _pendingPreviewCards = previewCards;
+                return;
+            }
             if (_minionsRoundModel.IsNotificationActive) {
                 await ActivatePreviewCardNotificationControllersAsync(previewCards);
             }
