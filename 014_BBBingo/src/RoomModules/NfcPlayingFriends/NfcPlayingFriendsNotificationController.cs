@@ -123,9 +123,8 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends
 
     protected override void OnDispose()
     {
-      // The disable handle is only held while a round is flagged; outside a round it may already
-      // be disposed.
-      if (_inRound)
+      // The disable handle is held until the after-round flow step releases it and clears it.
+      if (_roundNotificationsDisposable != null)
       {
         _roundNotificationsDisposable.DisposeIfNotNull();
       }
@@ -192,10 +191,10 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends
           return;
         }
 
-        model = _pendingUserModels.FirstOrDefault();
+        model = _pendingUserModels.FirstOrDefault(m => _onlineUserIds.Contains(m.user_data_id.ToString()));
 
-        // Only the head of the queue is checked; if that friend is not in the online list it stays
-        // queued and this entry ends without showing anything.
+        // The first queued friend found in the online list is taken; friends not in the list stay
+        // queued, and if none is online this entry ends without showing anything.
         if (model == null || !_onlineUserIds.Contains(model.user_data_id.ToString()))
         {
           return;
@@ -321,6 +320,7 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends
     private void OnRoundSummaryFlowEnds()
     {
       _roundNotificationsDisposable.DisposeIfNotNull();
+      _roundNotificationsDisposable = null;
     }
   }
 }
