@@ -123,6 +123,7 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends.Views
     
     protected override void OnDispose()
     {
+      _inputManager.PropagatingEvent -= OnPropagatingEvent;
       _avatarPlaceholder.RemoveChild(_userAvatarView, ComponentRemoveMode.Dispose);
       _tokenRegistration.DisposeIfNotNull();
       _closeTokenSource.DisposeIfNotNull();
