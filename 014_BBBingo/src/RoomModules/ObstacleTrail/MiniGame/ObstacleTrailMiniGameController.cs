@@ -146,7 +146,8 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.MiniGame
                 await _obstacleTrailAnimator.RunObstacleCompleteFlowAsync(_view, _currentLevel, obstacle,
                     completeObstacle, _remainingObstacles, _model, _currentTrail,
                     GetProgressDuration(obstacle.ToolAmountNeeded, _view.PageCurrentTierView.ObstacleView),
-                    completeObstacle.IsLast, obstacle.Number == _currentTrail.StartPosition.ObstacleNumber,
+                    completeObstacle.IsLast, _currentLevel.Number == _currentTrail.StartPosition.LevelNumber &&
+                                             obstacle.Number == _currentTrail.StartPosition.ObstacleNumber,
                     _inventoryTools, StopToken);
 
                 // Stopping mid-animation ends the flow here so no further model or view updates
@@ -317,7 +318,8 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.MiniGame
 
             // The start obstacle already held some progress, so only the rest of its need is taken
             // from the inventory, without clamping at zero.
-            if (obstacleModel.Number == _currentTrail.StartPosition.ObstacleNumber)
+            if (_currentLevel.Number == _currentTrail.StartPosition.LevelNumber &&
+                obstacleModel.Number == _currentTrail.StartPosition.ObstacleNumber)
             {
                 var remainingTools = obstacleModel.ToolAmountNeeded -
                                      _currentTrail.StartPosition.ProgressOnObstacle;
