@@ -75,7 +75,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.MiniGame.Views
         
         /// <summary>
         /// Completes when a reported offset X reaches the target, not when the animation ends.
-        /// Cancellation is checked only after that point is reached.
+        /// Cancellation of the token also ends the wait.
         /// </summary>
         public async Task ScrollToProgressAsync(float progress, float scrollDurationMs, CancellationToken token)
         {
@@ -84,16 +84,23 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.MiniGame.Views
             behavior.OffsetXChanged += OnBackgroundScroll;
             _sectionsTable.ScrollBehaviour = behavior;
                 
-            // Cancellation does not end this wait. If the target is never reached, the wait never
-            // finishes.
-            await _scrollTaskSource.Task;
-            // On cancellation it throws before unsubscribing, so the handler and the completed
-            // source are left as they are.
-            token.ThrowIfCancellationRequested();
-                    
-            behavior.OffsetXChanged -= OnBackgroundScroll;
-            // A fresh source is made for the next scroll, since a completed one cannot be reused.
-            _scrollTaskSource = new TaskCompletionSource<Unit>();
+            // Cancellation ends this wait. If the target is never reached and the token is never
+            // cancelled, the wait never finishes.
+            var source = _scrollTaskSource;
+            try
+            {
+                using (token.Register(() => source.TrySetCanceled()))
+                {
+                    await source.Task;
+                }
+                token.ThrowIfCancellationRequested();
+            }
+            finally
+            {
+                behavior.OffsetXChanged -= OnBackgroundScroll;
+                // A fresh source is made for the next scroll, since a completed one cannot be reused.
+                _scrollTaskSource = new TaskCompletionSource<Unit>();
+            }
         }
 
         private void OnBackgroundScroll(Vector2D position)
