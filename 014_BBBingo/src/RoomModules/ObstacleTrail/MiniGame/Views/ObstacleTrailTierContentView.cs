@@ -71,9 +71,10 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.MiniGame.Views
         public void AddNewPage(IObstacleTrailMapPartView view)
         {
             PageCurrentTierView.RemoveFromParentSafe();
-            // The former next page stays under the next-page placeholder. It is not re-parented
-            // into the current-page placeholder.
-            PageCurrentTierView = (IObstacleTrailMapPartWithObstacleView) PageNextTierView;
+            // The former next page is re-parented into the current-page placeholder.
+            var nextPage = (IObstacleTrailMapPartWithObstacleView) PageNextTierView;
+            nextPage.RemoveFromParentSafe();
+            SetCurrentPageView(nextPage);
             SetNextPageView(view);
         }
 
