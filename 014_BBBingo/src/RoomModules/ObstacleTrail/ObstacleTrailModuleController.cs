@@ -208,6 +208,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail
             // round has started.
             if (result.IsCompleted && !token.IsCancellationRequested)
             {
+                this.RemoveIfNotNull(_preRoundProgressController);
                 _preRoundProgressController = result.Result;
                 AddController(_preRoundProgressController);
             }
@@ -222,6 +223,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail
 
             if (result.IsCompleted && !token.IsCancellationRequested)
             {
+                this.RemoveIfNotNull(_preRoundModeController);
                 _preRoundModeController = result.Result;
                 AddController(_preRoundModeController);
             }
