@@ -107,6 +107,7 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.PreRoundProgress
         private void RemoveProgressView()
         {
             Canvas.RemoveChild(_minimizedProgressWidgetView);
+            _minimizedProgressWidgetView.DisposeIfNotNull();
             _minimizedProgressWidgetView = null;
         }
 
