@@ -94,8 +94,10 @@ namespace BB.Bingo.RoomModules.PickCrab.PreRound
 
                 _pickCrabDataProvider.SymbolsBalanceUpdated -= OnSymbolsBalanceChanged;
 
-                // The child is removed with Suspend rather than being disposed here.
+                // The child is removed with Suspend and then disposed, since OnStart loads a new view.
                 Canvas.RemoveChild(_balanceWidgetView, Monosyne.Components.ComponentRemoveMode.Suspend);
+                _balanceWidgetView.Dispose();
+                _balanceWidgetView = null;
             }
         }
 
