@@ -139,8 +139,8 @@ namespace BB.Bingo.RoomModules.Pirate.FeatureBar
 
         private async Task CreateBarrelCardProgressControllersAsync()
         {
-            // Cards can load before the bar view exists; in that case no barrel controllers are
-            // created.
+            // Cards can load before the bar view exists; in that case creation is deferred until
+            // the bar is shown.
             if (!BarShown)
             {
                 return;
@@ -217,11 +217,14 @@ namespace BB.Bingo.RoomModules.Pirate.FeatureBar
                 throw new BingoGameException($"Can't add [{_barItemModel.View.GetType().Name}] bar item to top list layout!");
             }
 
+            Task createBarrelsTask = _bingoCards != null ? CreateBarrelCardProgressControllersAsync() : Task.CompletedTask;
+
             // The promo badge is hosted inside the bar content, so the bar must exist before the
             // presenter is created.
             PromoTimerHolderComponent promoTimerHolderComponent = new PromoTimerHolderComponent(BarView.Content);
             _roundPromoBadgeViewPresenter = _promoBadgeViewPresenterFactory();
             await _roundPromoBadgeViewPresenter.PresentAtAsync(promoTimerHolderComponent, StopToken);
+            await createBarrelsTask;
         }
 
         private void HideBar()
