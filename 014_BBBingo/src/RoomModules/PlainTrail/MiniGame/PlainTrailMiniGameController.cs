@@ -179,6 +179,11 @@ namespace BB.Bingo.RoomModules.PlainTrail.MiniGame
 
         private bool CharacterAchievedMilestone(float progressValue)
         {
+            if (_currentMilestoneIndex < 0)
+            {
+                return false;
+            }
+
             var currentMilestone = _affectedTierModel.TierModel.Milestones[_currentMilestoneIndex];
             // Progress alone is not enough: the final points must also reach the milestone goal,
             // so a run that stops short never marks that milestone.
