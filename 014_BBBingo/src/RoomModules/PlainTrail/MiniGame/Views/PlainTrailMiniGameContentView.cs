@@ -47,12 +47,12 @@ namespace BB.Bingo.RoomModules.PlainTrail.MiniGame.Views
 		public IPlainTrailMiniGameFinishComponent FinishComponent { get; }
 
 		/// <summary>
-		/// Uses the node's own transform rather than its parent's, so the result depends on how
-		/// CalculateLocalToWorld treats this node's position.
+		/// Maps the node's local origin through its own transform, which already includes the
+		/// node's position.
 		/// </summary>
 		public Vector2D RightScreenSideWorldPosition
 		{
-			get { return _rightScreenNode.CalculateLocalToWorld(_rightScreenNode.TransformModel.Position); }
+			get { return _rightScreenNode.CalculateLocalToWorld(new Vector2D(0f, 0f)); }
 		}
 
 		public IFramePulse FramePulse { get; }
