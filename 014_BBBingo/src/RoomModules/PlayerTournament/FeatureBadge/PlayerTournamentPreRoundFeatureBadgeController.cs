@@ -24,6 +24,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
         private readonly IBingoSession _bingoSession;
 
         private IPlayerTournamentPreRoundFeatureBadgeView _badgeView;
+        private int _badgeLoadVersion;
 
         public PlayerTournamentPreRoundFeatureBadgeController(
             BingoEventAggregator eventAggregator,
@@ -87,6 +88,8 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
 
         private async System.Threading.Tasks.Task CreateAndShowBadgeViewAsync()
         {
+            HideAndDisposeBadgeView();
+            var loadVersion = _badgeLoadVersion;
             var creatingBadgeViewResult = await _createResourceCommand.ExecuteAsync<IPlayerTournamentPreRoundFeatureBadgeView>(
                 _playerTournamentPathResolver.GetFeatureBadgePath(),
                 DownloadSettings.Default,
@@ -96,6 +99,12 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
             // Failed or cancelled loads leave no badge and no badge event subscriptions.
             if (!creatingBadgeViewResult.IsCompleted)
             {
+                return;
+            }
+
+            if (loadVersion != _badgeLoadVersion)
+            {
+                (creatingBadgeViewResult.Result as System.IDisposable)?.Dispose();
                 return;
             }
 
@@ -118,6 +127,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
         private void HideAndDisposeBadgeView()
         {
             // Safe to call repeatedly; undoes exactly what CreateAndShowBadgeViewAsync set up.
+            _badgeLoadVersion++;
             if (_badgeView != null)
             {
                 _eventAggregator.Room.PurchaseBundlesModeSwitched.Unsubscribe(OnPurchaseBundlesModeSwitched);
@@ -125,6 +135,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
                 _eventAggregator.Room.RoundSummary.Started.Unsubscribe(OnRoundSummaryStarted);
                 _badgeView.Clicked -= OnWidgetClicked;
                 Canvas.RemoveChild(_badgeView);
+                (_badgeView as System.IDisposable)?.Dispose();
                 _badgeView = null;
             }
         }
