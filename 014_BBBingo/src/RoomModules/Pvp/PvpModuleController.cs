@@ -113,6 +113,9 @@ namespace BB.Bingo.RoomModules.Pvp
             // Results are listened for from start; OnRoundCompleted stops listening and
             // OnCardsBought starts again.
             _pvpRoomEventAggregator.RoundResultMessageReceived += OnRoundResultRewardsReceived;
+
+            _eventAggregator.Room.CardsBuying.Subscribe(OnCardsBought);
+            _eventAggregator.Room.RoundSummary.Started.Subscribe(OnRoundCompleted);
         }
 
         protected override void OnStop()
