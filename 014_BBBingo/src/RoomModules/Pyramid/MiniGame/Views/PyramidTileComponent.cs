@@ -107,11 +107,11 @@ namespace BB.Bingo.RoomModules.Pyramid.MiniGame.Views
         public AbstractAction GetStateWin()
         {
             // Plays the content's transition, swaps to the arrow content, then disables it. The
-            // second ChangeStateAndWait is bound to the content states captured before the swap.
+            // second ChangeStateAndWait is bound to the arrow states shown after the swap.
             return new Sequence(
                 _tileStates.ChangeStateAndWait("transition"),
                 new FuncAction(SetStateArrow),
-                _tileStates.ChangeStateAndWait("disable")
+                _arrowStates.ChangeStateAndWait("disable")
             );
         }
 
