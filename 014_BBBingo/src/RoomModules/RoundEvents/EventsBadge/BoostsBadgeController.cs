@@ -135,7 +135,13 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
                 return;
             }
 
+            var stopToken = StopToken;
             await TryChangeBadgeAsync();
+
+            if (stopToken.IsCancellationRequested)
+            {
+                return;
+            }
             
             _badgeTimeOutAction = ActionsUtils.StartTimeOutAction(
                 OnBadgeTimeOut,
@@ -152,7 +158,13 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
             
             if (_activeBoost.Expired)
             {
+                var stopToken = StopToken;
                 await TryChangeBadgeAsync();
+
+                if (stopToken.IsCancellationRequested)
+                {
+                    return;
+                }
             }
             else if(!_isBadgesChanging)
             {
