@@ -49,6 +49,10 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
         /// the rotation timer or the expiry check.
         /// </summary>
         private bool _isBadgesChanging;
+        /// <summary>
+        /// Incremented on every hide, so a timer callback can tell that its timers were replaced.
+        /// </summary>
+        private int _badgesShowVersion;
         private AbstractIntervalAction _checkQuestTimeAction;
         private AbstractIntervalAction _badgeTimeOutAction;
 
@@ -115,6 +119,7 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
         {
             _checkQuestTimeAction?.End();
             _badgeTimeOutAction?.End();
+            _badgesShowVersion++;
             // Cleared here because a hide can interrupt ChangeBadgeAsync between its awaits, which
             // would leave the flag set and block every later swap.
             _isBadgesChanging = false;
@@ -133,7 +138,10 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
             if (!IsControllerAlive)
                 return;
 
+            var showVersion = _badgesShowVersion;
             await TryChangeBadgeAsync();
+            if (showVersion != _badgesShowVersion)
+                return;
             // The timer re-arms only after a swap finishes, so a long hide animation pushes the
             // next rotation back.
             _badgeTimeOutAction = ActionsUtils.StartTimeOutAction(OnBadgeTimeOut, _badgesTimeoutMs, ViewContext.View.GetFramePulse());
@@ -207,6 +215,10 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
                 // The new badge is added before the old one hides, so the slot never shows empty
                 // during the swap.
                 await ShowBadgeAsync(toQuest, false);
+                await HideBadgeAsync(_activeQuest);
+            }
+            else if (toQuest == null)
+            {
                 await HideBadgeAsync(_activeQuest);
             }
 
