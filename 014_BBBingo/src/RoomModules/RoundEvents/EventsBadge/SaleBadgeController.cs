@@ -9,7 +9,7 @@ using Monosyne.Components;
 namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
 {
     /// <summary>
-    /// A static sale badge whose text is created once and attached to or detached from the canvas
+    /// A static sale badge whose text is created when needed and attached to or detached from the canvas
     /// on start and stop.
     /// </summary>
     internal class SaleBadgeController : ControllerBase
@@ -27,13 +27,22 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
             _badge.Scale(Canvas);
         }
 
-        protected override void OnStart() => Canvas.AddChild(_badge);
+        protected override void OnStart()
+        {
+            if (_badge == null)
+                OnInitialize();
+            Canvas.AddChild(_badge);
+        }
 
         /// <summary>
-        /// The badge is removed with Destroy mode but kept in the field, and it is added again on
+        /// The badge is removed with Destroy mode and the field is cleared, so a new badge is created on
         /// the next start.
         /// </summary>
-        protected override void OnStop() => Canvas.RemoveChild(_badge, ComponentRemoveMode.Destroy);
+        protected override void OnStop()
+        {
+            Canvas.RemoveChild(_badge, ComponentRemoveMode.Destroy);
+            _badge = null;
+        }
 
         protected override void OnDispose() => _badge.DisposeIfNotNull();
     }
