@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BB.Bingo.RoomModules.RoundPlayers.Common.Models;
 using BB.Bingo.RoomModules.RoundPlayers.Players.Views;
 using Monosyne.MVC;
@@ -14,6 +15,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
         private readonly Func<PlayerScrollItemView> _scrollItemFactory;
 
         private readonly IPlayersTableViewProvider _playerViewProvider;
+
+        private readonly Dictionary<PlayerScrollItemView, object> _bindTokens = new Dictionary<PlayerScrollItemView, object>();
 
         public PlayerItemBinding(
             Func<PlayerScrollItemView> scrollItemFactory,
@@ -39,6 +42,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
             if (so is PlayerScrollItemView scrollItem)
             {
                 var playerModel = (PlayerModel) data;
+                var token = new object();
+                _bindTokens[scrollItem] = token;
 
                 // A cached view is set synchronously, with no await and no delay.
                 if (_playerViewProvider.TryGet(playerModel, out var playerView))
@@ -50,7 +55,7 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
                 var view = await _playerViewProvider.GetAsync(playerModel);
                 // A result that did not complete, for example after the provider is disposed,
                 // leaves the item without a view.
-                if (view.IsCompleted)
+                if (view.IsCompleted && ReferenceEquals(_bindTokens[scrollItem], token))
                 {
                     scrollItem.SetView(view.Result, role);
                 }
