@@ -86,7 +86,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
             {
                 pagesCount++;
             }
-            for (var currentPage = 0; currentPage < pagesCount; currentPage++)
+            // Batches not yet begun are skipped once Dispose has cancelled the loads.
+            for (var currentPage = 0; currentPage < pagesCount && !_cancellationTokenSource.IsCancellationRequested; currentPage++)
             {
                 await Task.WhenAll(items.Skip(TaskCount * currentPage).Take(TaskCount).Select(GetAsync));
             }
@@ -108,7 +109,8 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
             // Reuses a pending load for this player instead of queueing a second one.
             if (!_pendingTasks.TryGetValue(player, out var pendingTask))
             {
-                pendingTask = _taskQueuer.PerformInQueue(() => LoadItemViewAsync(player, _cancellationTokenSource.Token), _cancellationTokenSource.Token);
+                var token = _cancellationTokenSource.Token;
+                pendingTask = _taskQueuer.PerformInQueue(() => LoadItemViewAsync(player, token), token, new OperationResult<IPlayerView>());
                 _pendingTasks[player] = pendingTask;
             }
             var result = await pendingTask;
@@ -125,8 +127,9 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Players.Table
 
         public void Dispose()
         {
-            // Disposing the token source does not cancel it, so queued loads are not signalled
-            // here.
+            // The token source is cancelled before disposal, so queued and running loads are
+            // signalled here.
+            _cancellationTokenSource?.Cancel();
             _cancellationTokenSource?.Dispose();
             ClearWinners();
             _cache.Values.ForEach(i => i.Dispose());
