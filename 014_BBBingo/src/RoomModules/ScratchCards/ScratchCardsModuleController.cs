@@ -143,8 +143,9 @@ namespace BB.Bingo.RoomModules.ScratchCards
 
         private void ActivateIndicatorBadge()
         {
-            // Each call creates a new controller and overwrites the field, so only the latest one
-            // is removed by DeactivateIndicatorBadge.
+            // Each call removes any earlier controller before creating a new one, so only one
+            // is shown and DeactivateIndicatorBadge removes it.
+            DeactivateIndicatorBadge();
             _buyCardIndicatorController = _createControllerCommand.CreateAndAddController<ScratchCardsBuyCardIndicatorController>(this, null,
                                                                                                                                  ViewContext,
                                                                                                                                  _roomLayoutView.GetPurchaseBundlesView().GetOverCardSelectionRackPlaceholder(0));
