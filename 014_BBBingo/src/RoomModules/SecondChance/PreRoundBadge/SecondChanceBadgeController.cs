@@ -95,8 +95,9 @@ namespace BB.Bingo.RoomModules.SecondChance.PreRoundBadge
                 return;
             }
 
-            // A second call overwrites _view without disposing the earlier one, so only the most
-            // recent badge is removed by ClearBadgeView.
+            // A second call removes and disposes the earlier badge first, so only the most
+            // recent badge is shown and later removed by ClearBadgeView.
+            ClearBadgeView();
             _view = view.Result;
             _view.SetCollectionItem(itemId);
             
