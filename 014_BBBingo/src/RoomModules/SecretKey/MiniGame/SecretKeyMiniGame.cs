@@ -152,7 +152,7 @@ namespace BB.Bingo.RoomModules.SecretKey.MiniGame
         {
             // The room message is sent at most once per game, and only when at least one item
             // satisfies this check.
-            if (_miniGameModel.PickableItems.Any(item => item.IsWon == item.IsBiggestReward))
+            if (_miniGameModel.PickableItems.Any(item => item.IsWon && item.IsBiggestReward))
             {
                 _bingoRoomCommunicationService.Send("SEND_MESSAGE");
             }
