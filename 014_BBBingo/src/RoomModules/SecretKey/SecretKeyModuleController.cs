@@ -88,12 +88,12 @@ namespace BB.Bingo.RoomModules.SecretKey
         }
 
         /// <summary>
-        /// Assumes cards were loaded first; if no BingoCardsLoaded came before, the list is null
-        /// and ForEach throws.
+        /// If no BingoCardsLoaded came before, the list is null
+        /// and nothing is removed.
         /// </summary>
         protected void OnRoundCompleted()
         {
-            _cardsControllers.ForEach(c => RemoveController(c));
+            _cardsControllers?.ForEach(c => RemoveController(c));
             _cardsControllers = null;
         }
     }
