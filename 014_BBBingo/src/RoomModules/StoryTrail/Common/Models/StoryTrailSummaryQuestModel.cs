@@ -4,8 +4,8 @@ using BB.Features.Models.Rewards;
 namespace BB.Bingo.RoomModules.StoryTrail.Common.Models
 {
     /// <summary>
-    /// Quest progress for the summary; IsCompleted needs an exact match, so overshooting the
-    /// required count reads as not completed.
+    /// Quest progress for the summary; IsCompleted holds once the total reaches the
+    /// required count.
     /// </summary>
     internal class StoryTrailSummaryQuestModel
     {
@@ -14,7 +14,7 @@ namespace BB.Bingo.RoomModules.StoryTrail.Common.Models
         public readonly int RequiredItemsCount;
         public int TotalCollectedItemsCount { get; set; }
         public int CurrentCollectedItemsCount { get; set; }
-        public bool IsCompleted => TotalCollectedItemsCount == RequiredItemsCount;
+        public bool IsCompleted => TotalCollectedItemsCount >= RequiredItemsCount;
         
         public StoryTrailSummaryQuestModel(
             IReadOnlyList<RewardModel> rewards,
