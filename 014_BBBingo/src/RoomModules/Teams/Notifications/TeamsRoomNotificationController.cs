@@ -80,13 +80,11 @@ namespace BB.Bingo.RoomModules.Teams.Notifications
             // Listeners are told notifications are disabled when the controller stops.
             _teamsEventDispatcher.DispatchNotificationsDisabled();
 
-            // The disable handle exists only while _inRound is set, so it is disposed and the flag
-            // is cleared only in that case.
-            if (_inRound)
-            {
-                _roundNotificationsDisposable.DisposeIfNotNull();
-                _inRound = false;
-            }
+            // The disable handle can outlive _inRound until the after-round flow step runs, so it
+            // is disposed whenever it is still held.
+            _roundNotificationsDisposable.DisposeIfNotNull();
+            _roundNotificationsDisposable = null;
+            _inRound = false;
             
             _pendingNotifications.Clear();
         }
@@ -116,6 +114,7 @@ namespace BB.Bingo.RoomModules.Teams.Notifications
         {
             _notificationShowingParametersModel.DisableClaimButton = false;
             _roundNotificationsDisposable.DisposeIfNotNull();
+            _roundNotificationsDisposable = null;
         }
 
         /// <summary>
