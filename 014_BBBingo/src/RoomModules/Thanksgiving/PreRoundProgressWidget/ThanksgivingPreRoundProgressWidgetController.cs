@@ -101,12 +101,16 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget
             // variant's widget has no timer of its own.
             _boostHolder.SetBoostTimerView(_popup.ContentView.BoostComponent);
 
+            var popup = _popup;
             _popup.ContentScrolled += OnMaximizedViewContentScrolled;
             await _showPopupCommand.ShowPopupAsync(this, _popup, new ThanksgivingPreRoundMaximizedPopupBehavior(_popup));
 
             _boostHolder.ClearBoostTimerView();
-            _popup.ContentScrolled -= OnMaximizedViewContentScrolled;
-            _widget.SetMaximizeButtonEnabled(true);
+            popup.ContentScrolled -= OnMaximizedViewContentScrolled;
+            if (IsWidgetActive)
+            {
+                _widget.SetMaximizeButtonEnabled(true);
+            }
         }
 
         private void OnMaximizedViewContentScrolled(float hProgress, float vProgress)
