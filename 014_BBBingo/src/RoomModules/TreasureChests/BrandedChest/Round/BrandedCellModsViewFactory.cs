@@ -43,9 +43,9 @@ namespace BB.Bingo.RoomModules.TreasureChests.BrandedChest.Round
 		{
 			var baseViewLoadOperation = await _baseViewFactory.GetIdleViewAsync(mod, token);
 
-			// The decoration is applied to Result without checking whether the base load
+			// The decoration is applied to Result only when the base load
 			// completed.
-			if (mod == BingoModifiers.BrandedTreasure)
+			if (mod == BingoModifiers.BrandedTreasure && baseViewLoadOperation.IsCompleted)
 			{
 				// Idle uses a decoration chosen by the bundle level, while show and pick share one
 				// generic decoration.
@@ -68,7 +68,7 @@ namespace BB.Bingo.RoomModules.TreasureChests.BrandedChest.Round
 		{
 			var baseViewLoadOperation = await _baseViewFactory.GetShowViewAsync(mod, token);
 
-			if (mod == BingoModifiers.BrandedTreasure)
+			if (mod == BingoModifiers.BrandedTreasure && baseViewLoadOperation.IsCompleted)
 			{
 				var resourceName = _treasureChestsPathResolver.ResolveBffChestDecorationPath(_bffModuleInfoProvider.SelectedBundle.Chest.BffChestDecorationResourceName);
 				await DecorateAsync(resourceName, baseViewLoadOperation.Result, token);
@@ -81,7 +81,7 @@ namespace BB.Bingo.RoomModules.TreasureChests.BrandedChest.Round
 		{
 			var baseViewLoadOperation = await _baseViewFactory.GetPickViewAsync(mod, token);
 
-			if (mod == BingoModifiers.BrandedTreasure)
+			if (mod == BingoModifiers.BrandedTreasure && baseViewLoadOperation.IsCompleted)
 			{
 				var resourceName = _treasureChestsPathResolver.ResolveBffChestDecorationPath(_bffModuleInfoProvider.SelectedBundle.Chest.BffChestDecorationResourceName);
 				await DecorateAsync(resourceName, baseViewLoadOperation.Result, token);
