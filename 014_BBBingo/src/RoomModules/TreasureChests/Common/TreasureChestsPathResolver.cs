@@ -102,9 +102,9 @@ namespace BB.Bingo.RoomModules.TreasureChests.Common
 				return false;
 			}
 
-			// Unlike the idle and show paths, this does not check for a selected bundle, so an
-			// active module with no bundle reaches SelectedBundle.Chest directly.
-			path = _bffModuleInfoProvider.IsActive ?
+			// When the module is active but no bundle is selected, the pick animation falls back
+			// to the level 0 artwork instead of failing.
+			path = _bffModuleInfoProvider.IsActive && _bffModuleInfoProvider.IsBundleSelected ?
 				ResolveChestCollectAnimationPath(_bffModuleInfoProvider.SelectedBundle.Chest.Level) :
 				GetChestFullPath("chest_pick.object");
 
