@@ -40,6 +40,11 @@ namespace BB.Bingo.RoomModules.Trivia.MiniGame {
                     break;
                 }
 
+                if (result.Result == null) {
+                    buttons.ForEach(i => i.Dispose());
+                    return new OperationResult<IReadOnlyList<ITriviaMiniGameAnswerButton>>();
+                }
+
                 var buttonStub = result.Result;
                 var option = questionOptions[i];
                 buttons.Add(buttonStub);
