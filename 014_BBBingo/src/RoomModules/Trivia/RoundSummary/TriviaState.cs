@@ -74,6 +74,7 @@ namespace BB.Bingo.RoomModules.Trivia.RoundSummary {
             await TaskUtils.FromEvent(e => _modView.ReadyToShowRewards += e, e => _modView.ReadyToShowRewards -= e, System.Threading.CancellationToken.None);
             if (CancellationToken.IsCancellationRequested) {
                 DoExit();
+                return;
             }
 
             await ShowRewardsAsync(_parameters.Rewards);
