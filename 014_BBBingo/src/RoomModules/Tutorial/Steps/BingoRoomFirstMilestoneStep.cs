@@ -111,6 +111,11 @@ namespace BB.Bingo.RoomModules.Tutorial.Steps
         /// </summary>
         private async Task OnRoundCompletedAsync()
         {
+            if (_completeStepTaskSource.Task.IsCompleted)
+            {
+                return;
+            }
+
             if (IsObjectiveCompleted)
             {
                 await ShowTutorialAsync();
