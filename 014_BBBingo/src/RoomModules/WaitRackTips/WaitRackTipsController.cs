@@ -102,6 +102,8 @@ namespace BB.Bingo.RoomModules.WaitRackTips
 			{
 				_waitRackTipsView.HideTips();
 				Canvas.RemoveChild(_waitRackTipsView);
+				_waitRackTipsView.Dispose();
+				_waitRackTipsView = null;
 			}
 			_eventAggregator.Room.BingoRoundStatistic.RoundTimer.Updated.Unsubscribe(OnRoundTimerUpdate);
 			ClearTips();
