@@ -63,11 +63,11 @@ namespace BB.Bingo.RoomModules.WomenSoccer.Common
         }
 
         /// <summary>
-        /// The mini-game extra bundle, which holds the goalkeeper views, is not in this list.
+        /// The mini-game extra bundle, which holds the goalkeeper views, is in this list.
         /// </summary>
         public IReadOnlyCollection<string> GetOptionalBundleIds() => new[]
         {
-            MainBundleId, ConfigBundleId, MiniGameBundleId, PreRoundBundleId, PopupsBundleId, SummaryBundleId
+            MainBundleId, ConfigBundleId, MiniGameBundleId, MiniGameExtraBundleId, PreRoundBundleId, PopupsBundleId, SummaryBundleId
         };
 
         public string ResolveConfigPath() => $"{ConfigBundleId}/config.json";
