@@ -49,7 +49,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
             _increaseAnimationDurationMs = config.MiniGameProgressBarIncreaseAnimationDurationMs;
 
             // Index of the first milestone not yet completed; -1 when all are completed, which
-            // makes CheckIfOnLastMilestone false for any list longer than zero.
+            // CheckIfOnLastMilestone treats as being on the last milestone.
             _currentMilestoneIndex = MilestoneModels.IndexOf(x => !x.Completed);
             // Each milestone gets an equal slice of the bar regardless of its point range, e.g. 4
             // milestones give 0.25 each.
@@ -161,7 +161,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.MiniGame.Units
 
         private bool CheckIfOnLastMilestone()
         {
-            return _currentMilestoneIndex == MilestoneModels.Count - 1;
+            return _currentMilestoneIndex < 0 || _currentMilestoneIndex == MilestoneModels.Count - 1;
         }
 
         private float CalculateCurrentMilestoneProgressValue()
