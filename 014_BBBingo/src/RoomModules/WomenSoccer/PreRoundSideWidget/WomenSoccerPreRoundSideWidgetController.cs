@@ -134,12 +134,16 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundSideWidget
             if (newModeIndex > oldModeIndex && _modeSelectionView != null)
             {
                 //Animate given mode change
-                _modeItemFlyAnimationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
-                var stopTaskToken = _modeItemFlyAnimationTokenSource.Token;
+                var flyTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
+                _modeItemFlyAnimationTokenSource = flyTokenSource;
+                var stopTaskToken = flyTokenSource.Token;
                 await ShowModeItemFlyAnimationAsync(oldModeIndex, newModeIndex, stopTaskToken);
-                // Disposes this run's token source once it finishes; a newer change may already
-                // have replaced the field, and that one is cancelled too.
-                CancelModeItemFlyAnimation();
+                // Disposes this run's token source once it finishes; if a newer change already
+                // replaced the field, this source was disposed then and the newer one is kept.
+                if (_modeItemFlyAnimationTokenSource == flyTokenSource)
+                {
+                    CancelModeItemFlyAnimation();
+                }
             }
             else
             {
@@ -300,8 +304,10 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundSideWidget
         /// </summary>
         private async Task StartShowTeaserAsync()
         {
-            _teaserTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
-            while (!_teaserTokenSource.IsCancellationRequested)
+            var teaserTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
+            _teaserTokenSource = teaserTokenSource;
+            var teaserToken = teaserTokenSource.Token;
+            while (!teaserToken.IsCancellationRequested)
             {
                 float timeout = _teaserModel.TeaserTimeoutDurationMs;
                 // With the tooltip enabled, passes alternate between with and without tooltip,
@@ -324,7 +330,7 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundSideWidget
                 await MonosyneTimer.WaitSafeAsync(
                     timeout,
                     View.Content.GetFramePulse(),
-                    _teaserTokenSource.Token);
+                    teaserToken);
             }
         }
 
