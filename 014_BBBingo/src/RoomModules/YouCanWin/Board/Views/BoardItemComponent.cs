@@ -156,9 +156,10 @@ namespace BB.Bingo.RoomModules.YouCanWin.Board.Views
                 return;
             }
 
-            // DestroyPeer removes the old avatar for good. _avatarView is not reset to null, so a
-            // later clear removes the same view a second time.
+            // DestroyPeer removes the old avatar for good. _avatarView is then reset to null, so a
+            // later clear does nothing.
             _photoPlaceholder.RemoveChild(_avatarView, ComponentRemoveMode.DestroyPeer);
+            _avatarView = null;
         }
 
         private static string GetPatternName(int patternNumber)
