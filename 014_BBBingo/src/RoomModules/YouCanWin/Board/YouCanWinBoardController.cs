@@ -286,7 +286,7 @@ namespace BB.Bingo.RoomModules.YouCanWin.Board
 
             // Winners already known are revealed one at a time with a delay, and the reveal
             // counter moves forward so the celebration flow does not repeat these places.
-            foreach (var winner in _winners)
+            foreach (var winner in _winners.ToList())
             {
                 _winnerPlaceToShow++;
                 SetBoardItemWithWinner(winner.Value, winner.Key).ShowWinner();
