@@ -438,6 +438,10 @@ namespace BB.App.Facelift.Hud
 
                 if (gameResult.IsCancelled)
                 {
+                    if (lockGameLoading && !DisposeToken.IsCancellationRequested)
+                    {
+                        _semaphore.Release();
+                    }
                     return new OperationResult<ControllerBase>();
                 }
 
@@ -457,8 +461,9 @@ namespace BB.App.Facelift.Hud
             where TGameController : GameController<TParameters>
             where TParameters : GameControllerParametersBase
         {
-            // Tutorial path: the game is created and added synchronously without the semaphore.
+            // Tutorial path: the semaphore is taken and the game is created and added synchronously.
             // The result wait is deferred to the game thread.
+            _semaphore.Wait();
             _gameController = _createControllerCommand.CreateAndAddController<TGameController, TParameters>(this, parameters, viewContext: ViewContext, canvas: _hudCanvas);
             DispatchDivingEvent(GameEnteredEvent.Default);
             _gameThreadEnvironment.MarshalAsync(() => WaitForResult<GameResultBase>(_gameController, OnGameExitAsync));
@@ -653,6 +658,10 @@ namespace BB.App.Facelift.Hud
 
                 if (featureResult.IsCancelled)
                 {
+                    if (!DisposeToken.IsCancellationRequested)
+                    {
+                        _semaphore.Release();
+                    }
                     return new OperationResult<HudFeatureControllerBase>();
                 }
 
