@@ -100,7 +100,7 @@ namespace BB.App.Facelift.Map
         private readonly BB.Features.LoginRewards.Common.ILoginRewardsEventProducer _loginRewardsEventProducer;
         private readonly IHandleLoginRewardsCommand _handleLoginRewardsCommand;
         private readonly BB.Features.Quests.QuestsEventAggregator _questsEventAggregator;
-        private readonly TaskCompletionSource<Monosyne.Unit> _lobbyFlowCompletion;
+        private TaskCompletionSource<Monosyne.Unit> _lobbyFlowCompletion;
         private readonly IVideoAdsRewardingRecoveryEventDispatcher _videoAdsRewardingRecoveryEventDispatcher;
         private readonly IVideoAdsProcessHistoricalMessagesCommand _videoAdsProcessHistoricalMessagesCommand;
         private readonly BB.Features.FeaturedSystem.Triggering.IFeaturedTriggeringSystem _featuredTriggeringSystem;
@@ -224,6 +224,7 @@ namespace BB.App.Facelift.Map
             // handled at any point while the controller runs. The matching unsubscribe is in
             // OnStop.
             _videoAdsRewardingRecoveryEventDispatcher.HistoricalMessagesProcessingRequired += OnVideoAdsHistoricalMessagesProcessingRequired;
+            _lobbyFlowCompletion = new TaskCompletionSource<Monosyne.Unit>();
             await StartMapLobbyFlowAsync();
         }
 
@@ -314,6 +315,8 @@ namespace BB.App.Facelift.Map
         /// </summary>
         private async Task StartMapLobbyFlowAsync()
         {
+            // A flow left over from before a restart ends on its own source, not on this start's.
+            var lobbyFlowCompletion = _lobbyFlowCompletion;
             await new Flow(StopToken, "Start map lobby flow")
                           .WithTask(ProcessLoginRewardsAsync, nameof(ProcessLoginRewardsAsync))
 
@@ -358,9 +361,9 @@ namespace BB.App.Facelift.Map
                           .Run();
             // Completes only after every step above has run; OnRefundReceived and
             // OnRecoveryRewardReceived wait on this task, so refunds and recovery rewards that
-            // arrive mid-flow are held until the whole lobby sequence ends. If Run throws or is
-            // cancelled, this line is skipped and those waiters are released only by StopToken.
-            _lobbyFlowCompletion.SetResult(Unit.Nothing);
+            // arrive mid-flow are held until the whole lobby sequence ends. If Run throws, this
+            // line is skipped and those waiters are released only by StopToken.
+            lobbyFlowCompletion.SetResult(Unit.Nothing);
         }
 
         private async Task ProcessNewFriendsCenterFeatureAsync()
