@@ -70,9 +70,11 @@ namespace BB.App.Facelift.UserInterface.Featured
       _view = viewOperation.Result;
       _layoutManager.Arrange(_view);
 
-      Task<Models.FeaturedBoatsConfig> configOperation = GetBoatsConfigAsync(StopToken);
-      // The config task is not awaited; Result below blocks until it finishes.
-      if (configOperation.IsCanceled || StopToken.IsCancellationRequested)
+      Task<Models.FeaturedBoatsConfig> configOperation = GetBoatsConfigAsync(token);
+      // The config task is awaited until it finishes, so the UI thread is not blocked and Result
+      // below no longer waits.
+      await Task.WhenAny(configOperation);
+      if (configOperation.IsCanceled || token.IsCancellationRequested)
       {
         return;
       }
