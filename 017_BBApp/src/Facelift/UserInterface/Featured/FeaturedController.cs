@@ -37,9 +37,8 @@ namespace BB.App.Facelift.UserInterface.Featured
     protected override async void OnStart()
     {
       OperationResult<FeaturedConfigurationModel> operation = await _configurationProvider.GetAsync(StopToken);
-      // Both conditions must hold to stop here; otherwise Result is read even from a cancelled
-      // operation.
-      if (operation.IsCancelled && StopToken.IsCancellationRequested)
+      // Either condition stops here, so Result is never read from a cancelled operation.
+      if (operation.IsCancelled || StopToken.IsCancellationRequested)
       {
         return;
       }
