@@ -254,6 +254,16 @@ namespace BB.App.Facelift.UserInterface.HotAirBalloon
             if (alertSpotByLinkId != null)
             {
                 _alertSpots.Remove(alertSpotByLinkId);
+
+                if (_alertSpots.Count < 1)
+                {
+                    RemoveCurrentAlert();
+                    CurrentSpotView = null;
+                }
+
+                ShowPagesDots();
+
+                ProcessRedDotNotificationByFeatureId(alertSpotByLinkId.Facade.ImpressionModel.FeatureId);
                 _featuredSystemRepository.Expire(alertSpotByLinkId.Facade.ImpressionModel.FeatureId);
             }
         }
