@@ -23,6 +23,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.Decorations
 
 		private IWidgetDecorationsView _decorationsViewWithTimer;
 		private Countdown _countdown;
+		private int _updateVersion;
 
 		public WidgetDecorationsController(WidgetsSupportingDecorations widgetsSupportingDecoration,
 			IWidgetsDecorationsProvider widgetsDecorationsProvider,
@@ -93,12 +94,13 @@ namespace BB.App.Facelift.UserInterface.Widgets.Decorations
 
 			// Every update replaces the full set of decorations and stops any running timer.
 			RemoveDecorations();
+			var version = ++_updateVersion;
 
 			foreach (var decoration in widgetsDecorations.Decorations)
 			{
 				await AddDecorationAsync(decoration);
 
-				if (IsControllerDead)
+				if (IsControllerDead || version != _updateVersion)
 				{
 					return;
 				}
@@ -117,11 +119,12 @@ namespace BB.App.Facelift.UserInterface.Widgets.Decorations
 		private async Task AddDecorationAsync(WidgetDecorationModel decorationModel)
 		{
 			var path = decorationModel.Asset;
+			var version = _updateVersion;
 			var result = await _decorationsViewFactory.CreateDecorationsViewAsync(path, StopToken);
 
-			// A load that finished after the controller died is disposed here, so the view does
-			// not leak.
-			if (result.IsCancelled || IsControllerDead)
+			// A load that finished after the controller died, or after a newer update began, is
+			// disposed here, so the view does not leak.
+			if (result.IsCancelled || IsControllerDead || version != _updateVersion)
 			{
 				result.DisposeIfCompleted();
 				return;
