@@ -143,6 +143,9 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents
         private void RemoveControllerAndHideWidget()
         {
             this.RemoveIfNotNull(_metaEventsController, true);
+            _metaEventsController = null;
+            _configuration = null;
+            _metaEventsLobbyWidgetIdentifier = null;
             _metaEventWidgetComponent.Hide();
         }
     }
