@@ -111,6 +111,10 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaFeatures.Chef
         protected override async void OnWidgetDataUpdated(FeaturedMetaFeatureModel model)
         {
             base.OnWidgetDataUpdated(model);
+            if (_widgetView == null)
+            {
+                return;
+            }
             // Uses the base FeaturedModel rather than the argument, so the base call is expected
             // to store the new model first.
             await _widgetView.UpdateAsync(FeaturedModel);
