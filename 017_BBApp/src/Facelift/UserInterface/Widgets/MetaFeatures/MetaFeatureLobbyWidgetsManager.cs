@@ -46,9 +46,11 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaFeatures
             var metaFeatureToShow = featuredModels.FirstOrDefault();
             if (metaFeatureToShow == null)
             {
-                // With nothing to show the current widget controller is removed, but the stored
-                // identifier is kept.
+                // With nothing to show the current widget controller is removed, and the stored
+                // identifier is cleared.
                 _parentController.RemoveIfNotNull(_metaFeatureController, true);
+                _metaFeatureController = null;
+                _currentMetaFeatureLobby = null;
                 return;
             }
 
