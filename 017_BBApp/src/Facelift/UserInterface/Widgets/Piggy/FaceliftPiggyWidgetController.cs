@@ -121,10 +121,15 @@ namespace BB.App.Facelift.UserInterface.Widgets.Piggy
         {
             // The tooltip controller is a child of this controller and stops with it, with its
             // canvas inside the current view's tooltip container.
-            await _createControllerCommand.CreateAndAddControllerAsync<FaceliftPiggyWidgetTooltipController, IPiggyWidgetView, Unit>(this, _view,
+            var instance = await _createControllerCommand.CreateControllerAsync<FaceliftPiggyWidgetTooltipController, IPiggyWidgetView>(_view,
                 viewContext: ViewContext, 
                 canvas: _view.TooltipContainer, 
-                token: StopToken);
+                cancellationToken: StopToken);
+            if (instance.IsCompleted)
+            {
+                AddController(instance.Result);
+                _tooltipController = instance.Result;
+            }
         }
 
         private void InitializeView(IPiggyPromoWidgetView view)
