@@ -86,9 +86,10 @@ namespace BB.App.Facelift.World.Islands
 
         protected override async void OnStart()
         {
-            // The task is read immediately without awaiting, so its Result is used only if the
-            // config loader completed it synchronously.
+            // The task is awaited until it finishes, so its Result is read only once it has
+            // completed.
             var configTask = GetIslandConfigAsync(StopToken);
+            await Task.WhenAny(configTask);
             if (configTask.IsCanceled || StopToken.IsCancellationRequested)
             {
                 return;
@@ -114,6 +115,11 @@ namespace BB.App.Facelift.World.Islands
             await _completionSource.Task;
 
             OnAnimationRequested();
+
+            if (StopToken.IsCancellationRequested)
+            {
+                return;
+            }
 
             // Subscribed after the first drain so events queued earlier are not played twice
             // through a concurrent call.
