@@ -84,18 +84,17 @@ namespace BB.App.Facelift.World.Islands.Views
             CancellationToken token)
         {
             var (island, milestone) = await CreateViewsAsync(model, token);
-            // After cancellation, partly created views are disposed here because ownership was
-            // never handed over. Either view may be null.
-            if (token.IsCancellationRequested)
+            // After cancellation or an incomplete load, partly created views are disposed here
+            // because ownership was never handed over. Either view may be null.
+            if (token.IsCancellationRequested || island == null || milestone == null)
             {
                 island.DisposeIfNotNull();
                 milestone.DisposeIfNotNull();
-                // An empty result signals cancellation to the caller.
+                // An empty result signals cancellation or an incomplete load to the caller.
                 return new OperationResult<IIslandView>();
             }
 
-            // If the milestone load did not complete, milestone is null here, and SetMilestoneView
-            // then adds a null child.
+            // Both views are loaded here, so SetMilestoneView always receives a milestone.
             island.SetMilestoneView(milestone);
             island.InitializeCities(model.Capacity);
             return new OperationResult<IIslandView>(island);
