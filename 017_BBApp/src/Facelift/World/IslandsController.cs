@@ -154,14 +154,15 @@ namespace BB.App.Facelift.World
             if (_islandFacade.IsLocked(model.Index))
             {
                 var cloudsResult = await _viewFactory.CreateCloudsAsync(model, token);
-                // If clouds were not created, the island view is kept on the view model but is not
-                // added to the scroll view here.
+                // If clouds were not created here, they are created synchronously and kept with the
+                // island view on the view model, but neither is added to the scroll view here.
                 if (cloudsResult.IsCompleted)
                 {
                     viewModel.CloudsView = cloudsResult.Result;
                 }
                 else
                 {
+                    viewModel.CloudsView = _viewFactory.CreateClouds(model);
                     return;
                 }
             }
