@@ -544,6 +544,10 @@ namespace BB.App.Hud
                     );
                     if (result.IsCancelled)
                     {
+                        if (lockGameLoading && !DisposeToken.IsCancellationRequested)
+                        {
+                            _semaphore.Release();
+                        }
                         return new OperationResult<ControllerBase>();
                     }
 
@@ -849,6 +853,10 @@ namespace BB.App.Hud
                 
                 if (result.IsCancelled)
                 {
+                    if (!DisposeToken.IsCancellationRequested)
+                    {
+                        _semaphore.Release();
+                    }
                     return new OperationResult<HudFeatureControllerBase>();
                 }
 
