@@ -255,14 +255,13 @@ namespace BB.App.Map.Views
 			if (!_labels.TryGetValue(cityId, out var labelsForCity))
 				return;
 			// Only the presence of some TLabelView is checked; the passed labelView is what gets
-			// removed from the list, while the first match found is what gets detached from its
-			// parent.
+			// removed from the list and detached from its parent.
 			var label = labelsForCity.GetFirstOrDefault<TLabelView>();
 			if (EqualityComparer<TLabelView>.Default.Equals(label, default))
 				return;
 			_labels[cityId].Remove(labelView);
-			if (label.HasParent())
-				label.RemoveFromParent();
+			if (labelView.HasParent())
+				labelView.RemoveFromParent();
 		}
 
 		public void WithAnimation(bool enabled)
