@@ -320,6 +320,11 @@ namespace BB.App.Map.Views
             // fires.
             if (_maxContentOffset - contentOffset < 1)
             {
+                if (AtTop)
+                {
+                    AtTop = false;
+                    TopLeft();
+                }
                 AtBottom = true;
                 BottomReached();
                 return;
