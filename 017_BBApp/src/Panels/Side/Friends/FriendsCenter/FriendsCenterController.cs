@@ -421,10 +421,10 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter
             _popup.SetOnlineCount(_friendsModel.OnlineCount);
 
             _popup.UpButtonDisabled = _currentOffset == 0;
-            // Down is disabled when the next offset reaches the last item, e.g. offset 0, capacity
-            // 5, the built-in friend shown and 5 total gives next offset 4, which is at least 5 -
-            // 1, so it is disabled.
-            _popup.DownButtonDisabled = GetNextOffset() >= (_friendsModel.TotalCount - 1);
+            // Down is disabled when the next offset reaches the server friend count, which excludes
+            // the built-in friend, e.g. offset 0, capacity 5, the built-in friend shown and 5 total
+            // gives next offset 4, which is at least 5 - 1, so it is disabled.
+            _popup.DownButtonDisabled = GetNextOffset() >= (_friendsModel.HasMitzy ? _friendsModel.TotalCount - 1 : _friendsModel.TotalCount);
         }
 
         private int GetNextOffset()
