@@ -140,6 +140,12 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter
             FriendsRequestsView.AcceptClicked += OnAcceptClicked;
             FriendsRequestsView.DeclineClicked += OnDeclineClicked;
             FriendsRequestsView.AvatarClicked += OnAvatarClicked;
+            if (_moreFriendsDataModel != null)
+            {
+                _moreFriendsDataModel.InviteClicked += OnInviteFriendsClicked;
+                _moreFriendsDataModel.OtherClicked += OnOthersClicked;
+            }
+
             OnStartInternal();
         }
 
