@@ -355,7 +355,9 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter.Views
             {
                 // At scale 1 or above, or a non-positive scale, unscaled sizes are used directly.
                 friendSize = _friendSize.BoundingRect.Size();
-                tableRect = _friendsPlaceholder.BoundingRect;
+                tableRect = new Rectangle(0, 0,
+                    _friendsPlaceholder.BoundingRect.Width,
+                    (int) Math.Ceiling(friendSizeDiffStep));
             }
 
             // The visible and touchable area always uses the unscaled width and the gap height,
