@@ -120,8 +120,9 @@ namespace BB.App.Teams.Views
         {
             _logoView.ViewLoaded -= OnLogoViewLoaded;
             _scale.Dispose();
-            // The remote logo node is detached rather than disposed with the placeholder.
+            // The remote logo node is detached and disposed here rather than with the placeholder.
             _logoPlaceholder.RemoveChild(_logoView, ComponentRemoveMode.Detach);
+            _logoView.Dispose();
             _lockedTooltipComponent.Dispose();
             base.OnDispose();
         }
