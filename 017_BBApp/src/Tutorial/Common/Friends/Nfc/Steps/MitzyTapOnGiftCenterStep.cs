@@ -64,7 +64,7 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
 
             var fade = context.GetOrCreateFade();
             // If the modal state cannot be taken, for example because the step was stopped, the
-            // tooltip and finger are skipped and only the fade is removed.
+            // finger is skipped and only the tooltip and the fade are removed.
             var modalStateResult = await _gameStateManager.WaitAndSetModalStateAsync(GameState.NfcMap, context.Controller.StopToken);
             if (modalStateResult.IsCompleted)
             {
@@ -93,6 +93,10 @@ namespace BB.App.Tutorial.Common.Friends.Nfc.Steps
                         context.OpenGiftCenter();
                     }
                 }
+            }
+            else
+            {
+                tooltipDisposable.Dispose();
             }
 
             context.RemoveFade();
