@@ -131,7 +131,8 @@ namespace BB.Bingo.RoomModules.Pyramid.FeatureBar
                 throw new BingoGameException($"Can't add [{_barItemModel.View.GetType().Name}] bar item to top list layout!");
 
             // The bar model is already set here, so daubs arriving from now on are accrued
-            // immediately; cells queued before this point wait for the next daub to drain them.
+            // immediately; cells queued before this point are drained now.
+            AccruePicked();
             await OnBarShowedAsync();
         }
         protected virtual Task OnBarShowingAsync() => Task.CompletedTask;
