@@ -74,9 +74,9 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
         public void AddPlayer(PlayerModel player)
         {
             var index = AddPlayerInternal(player);
-            // A duplicate player id gives -1, and no insert is signalled.
-            if (index >= 0)
-                OnRowsInsertedInternal(index);
+            // A duplicate player id gives -1, and no insert is signalled; a winner has no row here.
+            if (index >= 0 && !IsWinner(player))
+                OnRowsInsertedInternal(RowOf(index));
         }
 
         public void AddPlayers(IEnumerable<PlayerModel> players)
@@ -93,9 +93,11 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
             var index = _players.FindIndex(p => p.Id == playerId);
             if (index >= 0)
             {
+                // Table rows are offset by the winners block; a winner has no row here.
+                var row = IsWinner(_players[index]) ? -1 : RowOf(index);
                 _players.RemoveAt(index);
-                // Table rows are offset by the winners block.
-                OnRowRemovedInternal(Winners.Count + index, 1);
+                if (row >= 0)
+                    OnRowRemovedInternal(row, 1);
             }
         }
 
@@ -118,14 +120,13 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
         public int AddWinners(IEnumerable<PlayerModel> players)
         {
             var index = -1;
-            var count = 0;
             foreach (var player in players)
             {
                 index = _winnersStrategy.Add(player, _comparer);
-                count++;
+                if (index >= 0)
+                    OnRowsInsertedInternal(index);
             }
 
-            OnRowsInsertedInternal(index, count);
             return index;
         }
 
@@ -166,6 +167,18 @@ namespace BB.Bingo.RoomModules.RoundPlayers.Common.Models
                 index = _players.AddSorted(player, _comparer);
             
             return index;
+        }
+
+        private int RowOf(int index)
+        {
+            var row = _winnersStrategy.Count;
+            for (var i = 0; i < index; i++)
+            {
+                if (!IsWinner(_players[i]))
+                    row++;
+            }
+
+            return row;
         }
 
         private void OnRowsInsertedInternal(int index, int count = 1)
