@@ -154,8 +154,11 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
 
             // An expired quest is swapped out right away instead of waiting for the rotation
             // timeout.
+            var showVersion = _badgesShowVersion;
             if (!_activeQuest.IsActive())
                 await TryChangeBadgeAsync();
+            if (showVersion != _badgesShowVersion)
+                return;
 
             _checkQuestTimeAction = ActionsUtils.StartTimeOutAction(CheckQuestTime, 1000, ViewContext.View.GetFramePulse());
         }
