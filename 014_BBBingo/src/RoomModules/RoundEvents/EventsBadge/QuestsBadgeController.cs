@@ -126,7 +126,7 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge
             foreach (var b in _badgesMap.Values)
             {
                 if (((IContentView)b).HasParent())
-                    ((IContentView)b).RemoveFromParent(ComponentRemoveMode.Destroy);
+                    ((IContentView)b).RemoveFromParent(ComponentRemoveMode.Unload);
                 // Views stay in the map after removal; Reset prepares them for reuse by
                 // GetBadgeAsync.
                 b.Reset();
