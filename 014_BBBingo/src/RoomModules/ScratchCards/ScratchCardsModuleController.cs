@@ -168,6 +168,7 @@ namespace BB.Bingo.RoomModules.ScratchCards
                 // The controller may have died during the await, and then no child is created.
                 if (!_preGameRackEventWidgetWrapPresenter.IsInitialized || IsControllerDead) return;
                 
+                DeactivateController(_startBadgeController);
                 _startBadgeController = _createControllerCommand.CreateAndAddController<ScratchCardsStartMiniGameBadgeController>(this, null,
                                                                                                                                         ViewContext,
                                                                                                                                         _preGameRackEventWidgetWrapPresenter.Placeholder);
