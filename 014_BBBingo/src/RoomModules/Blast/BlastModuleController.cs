@@ -211,9 +211,9 @@ namespace BB.Bingo.RoomModules.Blast
 
 		private void ActivateIndicatorBadge()
 		{
-			// Each call creates a new indicator and overwrites the field. This is not preceded by
-			// removal, so calling it twice without DeactivateIndicatorBadge keeps the earlier
-			// controller attached.
+			// Each call removes any earlier indicator before creating a new one, so only one is
+			// attached.
+			DeactivateIndicatorBadge();
 			_buyCardIndicatorController = _createControllerCommand
 				.CreateAndAddController<BlastBuyCardIndicatorController>(this, viewContext: ViewContext, parent: _roomLayoutView
 					.GetPurchaseBundlesView()
@@ -236,6 +236,7 @@ namespace BB.Bingo.RoomModules.Blast
 				{
 					return;
 				}
+				RemoveIfNotNull(_startBadgeController);
 				_startBadgeController = _createControllerCommand.
 					CreateAndAddController<BlastStartMiniGameBadgeController>(this, viewContext: ViewContext,
 						parent: _preGameRackEventWidgetWrapPresenter.Placeholder);
