@@ -116,11 +116,11 @@ namespace BB.Bingo.RoomModules.PickPack
     }
 
     /// <summary>
-    /// Each call creates a new controller and overwrites the field; the previous one is not removed
-    /// here.
+    /// Each call removes any earlier controller before creating a new one.
     /// </summary>
     private void ActivateIndicatorBadge()
     {
+      DeactivateIndicatorBadge();
       _buyCardIndicatorController = _createControllerCommand.CreateAndAddController<PickPackBuyCardIndicatorController>(
         this, null, ViewContext, 
         _roomLayoutView.GetPurchaseBundlesView().GetOverCardSelectionRackPlaceholder(0));
@@ -146,6 +146,7 @@ namespace BB.Bingo.RoomModules.PickPack
         if (!_preGameRackEventWidgetWrapPresenter.IsInitialized || IsControllerDead)
           return;
 
+        this.RemoveIfNotNull(_balanceWidgetController, true);
         _balanceWidgetController =
           _createControllerCommand.CreateAndAddController<PickPackPreRoundBalanceWidgetController>(this,
             null, ViewContext, _preGameRackEventWidgetWrapPresenter.Placeholder);
