@@ -167,8 +167,8 @@ namespace BB.Bingo.RoomModules.Bee
 
         private void ActivatePreRoundWidget()
         {
-            // Each activation creates a new controller and overwrites the field without removing
-            // the old one, so a widget still shown when this runs again is no longer tracked.
+            // Each activation removes any earlier widget before creating a new one.
+            DeactivatePreRoundWidget();
             _beePreRoundWidgetController = _createControllerCommand.CreateAndAddController<BeePreRoundWidgetController>(this, null, ViewContext, Canvas);
         }
 
