@@ -172,6 +172,7 @@ namespace BB.Bingo.RoomModules.Coloring
 
         private void ActivateBuyCardIndicatorBadge()
         {
+            DeactivateIndicatorBadge();
             _buyCardIndicatorController =
                 _createControllerCommand.CreateAndAddController<ColoringBuyCardIndicatorController>(this, viewContext: ViewContext,
                     parentView: _roomLayoutView.GetPurchaseBundlesView().GetOverCardSelectionRackPlaceholder());
@@ -193,6 +194,7 @@ namespace BB.Bingo.RoomModules.Coloring
             if (_preGameRackEventWidgetWrapPresenter.IsInitialized == false || IsControllerDead)
                 return;
             
+            this.RemoveIfNotNull(_startMiniGameBadgeController);
             _startMiniGameBadgeController =
                 _createControllerCommand.CreateAndAddController<ColoringStartMiniGameBadgeController>(this, viewContext: ViewContext,
                     parentView: _preGameRackEventWidgetWrapPresenter.Placeholder);
