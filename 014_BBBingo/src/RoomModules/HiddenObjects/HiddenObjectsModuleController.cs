@@ -147,12 +147,15 @@ internal class HiddenObjectsModuleController : ModuleControllerBase
         DeactivateTopWidgetController();
     }
 
-    private void ActivateBuyCardIndicatorBadge() =>
+    private void ActivateBuyCardIndicatorBadge()
+    {
+        DeactivateIndicatorBadge();
         _buyCardIndicatorController = _createControllerCommand
             .CreateAndAddController<HiddenObjectsBuyCardIndicatorController>(
                 this,
                 viewContext: ViewContext,
                 rootPlaceholder: _roomLayoutView.GetPurchaseBundlesView().GetOverCardSelectionRackPlaceholder());
+    }
 
     /// <summary>
     /// This is async void, so exceptions are not observed by callers. After the await, the
@@ -171,6 +174,7 @@ internal class HiddenObjectsModuleController : ModuleControllerBase
             if (!(_preGameRackEventWidgetWrapPresenter.IsInitialized && !IsControllerDead))
                 return;
 
+            this.RemoveIfNotNull(_startMiniGameBadgeController, true);
             _startMiniGameBadgeController = _createControllerCommand
                 .CreateAndAddController<HiddenObjectsStartMiniGameBadgeController>(
                     this, viewContext: ViewContext,
