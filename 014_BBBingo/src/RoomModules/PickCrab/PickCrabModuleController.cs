@@ -153,6 +153,7 @@ namespace BB.Bingo.RoomModules.PickCrab
 
         private void ActivateBuyCardIndicatorBadge()
         {
+            DeactivateBuyCardIndicatorBadge();
             _buyCardIndicatorController = _createControllerCommand
                 .CreateAndAddController<PickCrabBuyCardIndicatorController>(this, viewContext: ViewContext,
                     parent: _roomLayoutView.GetPurchaseBundlesView().GetOverCardSelectionRackPlaceholder(0));
@@ -174,6 +175,7 @@ namespace BB.Bingo.RoomModules.PickCrab
                 if (!_preGameRackEventWidgetWrapPresenter.IsInitialized || IsControllerDead)
                     return;
                 
+                this.RemoveIfNotNull(_balanceWidgetController, true);
                 _balanceWidgetController = _createControllerCommand
                     .CreateAndAddController<PickCrabPreRoundBalanceWidgetController>(this, viewContext: ViewContext,
                         parent: _preGameRackEventWidgetWrapPresenter.Placeholder);
