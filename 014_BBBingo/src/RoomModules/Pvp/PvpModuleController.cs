@@ -211,6 +211,7 @@ namespace BB.Bingo.RoomModules.Pvp
                 if (!_preGameRackEventWidgetWrapPresenter.IsInitialized || IsControllerDead)
                     return;
 
+                this.RemoveIfNotNull(_balanceWidgetController, true);
                 _balanceWidgetController =
                     _createControllerCommand.CreateAndAddController<PvpPreRoundBalanceWidgetController>(this,
                         null, ViewContext, _preGameRackEventWidgetWrapPresenter.Placeholder);
