@@ -147,6 +147,7 @@ namespace BB.Bingo.RoomModules.Craft
 
         private void ActivateBuyCardIndicatorBadge()
         {
+            DeactivateIndicatorBadge();
             _buyCardIndicatorController = _createControllerCommand.CreateAndAddController<CraftBuyCardIndicatorController>(this, null,
                 ViewContext, _roomLayoutView.GetPurchaseBundlesView().GetOverCardSelectionRackPlaceholder(0));
         }
@@ -166,6 +167,7 @@ namespace BB.Bingo.RoomModules.Craft
                 if (!_preGameRackEventWidgetWrapPresenter.IsInitialized || IsControllerDead)
                     return;
 
+                this.RemoveIfNotNull(_startMiniGameBadgeController);
                 _startMiniGameBadgeController = _createControllerCommand.CreateAndAddController<CraftStartMiniGameBadgeController>(
                     this, null, ViewContext, _preGameRackEventWidgetWrapPresenter.Placeholder);
             }
