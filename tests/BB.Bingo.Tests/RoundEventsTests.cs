@@ -72,6 +72,55 @@ namespace BB.Bingo.Tests
                 Assert.NotNull(room.Scope.Resolve<IControllerFactory>().CreateEx<FeatureEventsBadgeController>().WithCanvas(room.Canvas).Build());
         }
 
+        /// <summary>
+        /// The sale badge, which the room's badges controller stops and starts again as its tab goes and comes back: the
+        /// badge shown after the restart is a live one, not the one the stop destroyed.
+        /// </summary>
+        [Fact]
+        public void The_sale_badge_shows_again_when_its_tab_comes_back()
+        {
+            var views = new TextBadgeViews(new TestGame());
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new BB.Features.Badges.Composition.BadgesModule().Load(b);
+                new BB.Bingo.RoomModules.RoundEvents.RoundEventsModule().Load(b);
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.Create());
+                b.RegisterInstance<IUiFactory>(views);
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardDescriptionTextCreator>.Create());
+                b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
+                b.RegisterInstance(Defaults<BB.Features.StyleUi.IStyleUiViewFactory>.Create());
+            }))
+            {
+                var badge = room.Scope.Resolve<IControllerFactory>().CreateEx<SaleBadgeController>().WithCanvas(room.Canvas).Build();
+                badge.Start();
+                badge.Stop();
+                badge.Start();
+
+                var shown = views.Created[views.Created.Count - 1].Content;
+                Assert.Contains(shown, room.Canvas.Children);
+                Assert.False(shown.IsDisposed);
+            }
+        }
+
+        /// <summary>The game's view factory for text badges: each badge it makes is a scene of its own.</summary>
+        private sealed class TextBadgeViews : IUiFactory
+        {
+            private readonly TestGame _game;
+            public readonly System.Collections.Generic.List<IContentView> Created = new System.Collections.Generic.List<IContentView>();
+            public TextBadgeViews(TestGame game) => _game = game;
+            public TView Create<TView>(bool initialize = true) where TView : IContentView
+            {
+                if (typeof(TView) != typeof(BB.Features.Badges.Views.ITextBadgeView))
+                    return Defaults<IUiFactory>.Create().Create<TView>(initialize);
+                var view = new BB.Features.Badges.Views.TextBadgeView(new ContainerNode(_game), null);
+                Created.Add(view);
+                return (TView)(object)view;
+            }
+            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
+            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
+        }
+
         /// <summary>The game's view factory (the badges' scenes are not part of the game's code): it has the bff free round badge.</summary>
         private sealed class BffBadgeViews : IUiFactory
         {
