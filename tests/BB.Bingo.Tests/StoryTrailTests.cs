@@ -58,6 +58,22 @@ namespace BB.Bingo.Tests
         }
 
         [Fact]
+        public void A_quest_that_collects_past_its_required_items_is_completed_in_the_round_summary()
+        {
+            using (var room = new BingoScope(new RoomServer(), b => new StoryTrailModule().Load(b)))
+            {
+                var trail = room.Scope.Resolve<IStoryTrailInfoProvider>();
+
+                // The quest had 8 of its 10 items and the round brought 4 more.
+                ((IModuleCollector)trail).Collect(new CityModuleDto { story_trail = Trail(level: 1, position: 7, initialItems: 8, collectedItems: 4) });
+
+                var quest = Assert.Single(trail.SummaryModel.Quests);
+                Assert.Equal(12, quest.TotalCollectedItemsCount);
+                Assert.True(quest.IsCompleted);
+            }
+        }
+
+        [Fact]
         public async Task The_mini_game_walks_the_rounds_progress_collects_what_it_passes_and_takes_the_road_the_player_picks_at_the_crossroad()
         {
             var api = new Api();
