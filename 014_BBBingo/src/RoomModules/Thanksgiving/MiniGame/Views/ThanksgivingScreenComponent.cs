@@ -20,11 +20,11 @@ namespace BB.Bingo.RoomModules.Thanksgiving.MiniGame.Views
         private readonly AbstractNode _rightScreenNode;
 
         /// <summary>
-        /// Converts the point's own position through its own local-to-world transform, unlike the
-        /// tier finish points, which use the parent's transform.
+        /// Maps the point's local origin through its own local-to-world transform, which already
+        /// includes the point's position.
         /// </summary>
         public Vector2D RightScreenSideWorldPosition => 
-            _rightScreenNode.CalculateLocalToWorld(_rightScreenNode.TransformModel.Position);
+            _rightScreenNode.CalculateLocalToWorld(Vector2D.Zero);
 
         public ThanksgivingScreenComponent(ContainerNode rootNode)
         {
