@@ -23,6 +23,7 @@ using BB.Bingo.RoomModules.Minions.Common.Communication.Dtos;
 using BB.Bingo.RoomModules.Minions.Common.Models;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar;
 using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card;
+using BB.Bingo.RoomModules.Minions.RoundFeatureBar.Views;
 using BB.Commands;
 using BB.Controllers;
 using BB.Device;
@@ -129,6 +130,42 @@ namespace BB.Bingo.Tests
                 Assert.Equal(new[] { "MINIONS_DIE_CONFIRM", "MINIONS_COLLECT_CONFIRM" }, server.Sent.Where(m => m.StartsWith("MINIONS")));
                 // The die is told to the room's minions, where the card's controller counts its creatures.
                 Assert.Equal(new[] { 7 }, died);
+            }
+        }
+
+        [Fact]
+        public async Task With_notifications_on_a_release_on_a_hidden_card_shows_on_its_preview_card_made_before_the_card_reached_the_minions()
+        {
+            var server = new RoomServer();
+            var resources = (RoundCardsTests.Resources)null;
+            using (var room = new BingoScope(server, b =>
+            {
+                new MinionsModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                b.RegisterInstance(Defaults<BB.Features.ResourceConfig.IResourceConfigLoader>.With(("GetConfigOrDefaultAsync", Task.FromResult(MinionsConfig.Default))));
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
+                b.RegisterDelegate<BB.Features.Resources.ICreateResourceCommand>(c => resources ?? (resources = new RoundCardsTests.Resources(c.Resolve<Monosyne.Game>())));
+                b.RegisterInstance(Defaults<BB.Messaging.IMessageServiceLifecycle>.Create());
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), new BB.Features.Communication.GameSession()));
+            }))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                await room.Scope.Resolve<IBingoRoomCommunicationService>().ConnectAsync(new RoomConnectionSettings("bingo", "token", false), null, CancellationToken.None);
+                var minions = room.Scope.Resolve<IMinionsInfoProvider>();
+                ((IModuleCollector)minions).Collect(new CityModuleDto { minions = new MinionsDto { skinName = "yellow", isNotificationActive = true } });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                await room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
+                    root, new ModuleLifecycleController.Parameters(new ModuleModel(minions.Id, minions.Type)), null, null, room.Canvas).LoadAsync(CancellationToken.None);
+
+                // The round's card is made and its preview card told before the card's loading reaches the minions' round.
+                events.Room.CardsBuying.Raise(1);
+                server.Deliver("MINIONS_PROGRESS_BAR_CONFIG", new MinionsCardConfigsDto { maxMinions = 3, progressBarConfigs = new[] { new MinionsProgressBarConfigDto { cardId = 7, size = 4 } } });
+                events.Room.PreviewCardsLoaded.Raise(new[] { Defaults<IMinionsPreviewCardView>.Create() });
+                events.Room.BingoCardsLoaded.Raise(new[] { Defaults<IBingoCard>.With(("Id", 7), ("View", Defaults<ICardView>.With(("OverNumPlaceholder", new Monosyne.Scene.V3.ContainerNode(room.Game))))) });
+
+                // A creature released on the card, which is out of view, is shown on its preview card.
+                server.Deliver("MINIONS_RELEASE", new MinionsReleaseDto { cardId = 7, creatureId = 1, barSize = 4, amount = 1 });
+                Assert.Contains(typeof(IMinionsPreviewCardNotificationView), resources.Asked);
             }
         }
     }
