@@ -97,5 +97,52 @@ namespace BB.App.Tests
                 Assert.Equal(11, Assert.Single(lobby.Events.OfType<ShowCityPostcardEvent>()).CityId);
             });
         }
+
+        /// <summary>
+        /// The lobby's meta feature widget (MetaFeatureLobbyWidgetController, started on its slot as the lobby's widgets bar
+        /// starts it) follows the server's bingo dock: the chef in the dock's top items shows the chef's widget, a dock without
+        /// it hides the widget, and the chef back in the dock shows its widget again.
+        /// </summary>
+        [Fact]
+        public Task The_lobbys_chef_widget_comes_back_when_the_chef_returns_to_the_dock_after_a_dock_without_it() =>
+            MapAndGamesTests.InPlayerScope(b => b.RegisterController<Lobby>(), async (game, auth, hud, viewContext, canvas, selected) =>
+            {
+                // The server's featured docks: the bingo deck's one tab holds Paris, and the chef (id 7) is in the top items or not.
+                ItemDto Paris() => new ItemDto { id = 11, type = "city", data = new DataDto() };
+                void Docks(params ItemDto[] top) => auth.Resolve<IFeaturedDocksCollector>().Collect(new FeaturedDocksDto
+                {
+                    bingo = new FeaturedDockDto { tabs = new[] { new TabDto { id = 1, label = "Cities", pages = new[] { new PageDto { items = new[] { Paris() } } } } },
+                        collapsed_dock = new CollapsedDockDto { items = new ItemDto[0], top_items = top } },
+                    slots = new FeaturedDockDto { tabs = new TabDto[0], collapsed_dock = new CollapsedDockDto { items = new ItemDto[0], top_items = new ItemDto[0] } }
+                }, 0);
+                ItemDto Chef() => new ItemDto { id = 7, type = "chef", data = new DataDto() };
+                // The chef's widget scene (blank: the art is not part of the game's code).
+                auth.Resolve<ContentSystem.IDymanicContentRegistrar>().RegisterContent("dynamic/features/chef/restaurants/7/facelift_fd_icon/chef_widget",
+                    new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(System.IO.Path.GetTempPath()), ""));
+                // The static data's power-ups whose icons the chef's click handlers' rewards show (Pirate 15, Lightning 16).
+                auth.Resolve<BB.Features.Communication.StaticData.IStaticDataCollector>().Collect(new[] { "15", "16" }
+                    .Select(id => new BB.Features.Communication.StaticData.Dto.PowerupDto { id = id, icon = "placeholder" }).ToArray());
+                Docks(Chef());
+                var commands = auth.Resolve<ICreateControllerCommand>();
+                var lobby = commands.CreateAndAddController<Lobby>(hud, viewContext: viewContext, canvas: canvas);
+                var slot = new Monosyne.Scene.V3.Layout.BoundsLayoutElementNode(game);
+                var placeholder = new ContainerNode(game) { Id = "widget_ph" };
+                slot.AddChild(placeholder);
+                canvas.AddChild(slot);
+                commands.CreateAndAddController<BB.App.Facelift.UserInterface.Widgets.MetaFeatures.MetaFeatureLobbyWidgetController, BB.App.Facelift.UserInterface.Widgets.Views.ILobbyWidgetLayoutComponent>(
+                    lobby, new BB.App.Facelift.UserInterface.Widgets.Views.LobbyWidgetLayoutComponent(slot), viewContext: viewContext);
+
+                await AgeGateTests.TickUntil(game, () => placeholder.Children.Count > 0);
+                Assert.Single(placeholder.Children);
+                Docks();
+                await AgeGateTests.TickUntil(game, () => slot.Hidden && placeholder.Children.Count == 0);
+                Assert.True(slot.Hidden);
+                Assert.Empty(placeholder.Children);
+                Docks(Chef());
+                await AgeGateTests.TickUntil(game, () => placeholder.Children.Count > 0);
+
+                Assert.False(slot.Hidden);
+                Assert.Single(placeholder.Children);
+            });
     }
 }
