@@ -79,6 +79,51 @@ namespace BB.Bingo.Tests
                 Assert.InRange(long.Parse(BB.MonosyneExt.NodeExtensions.GetText(ranksView.Counter)), 1, 150);
             }, coins: 150);
 
+        /// <summary>A round bought with dice brings dice rewards; the dice module's summary state shows them.</summary>
+        [Fact]
+        public void A_rounds_dice_rewards_give_the_round_summary_its_dice_state()
+        {
+            var rewards = new BB.Features.Rewards.RewardsRepository(Defaults<BB.Utils.IThreadGuard>.Create());
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new BB.Bingo.RoomModules.Dice.DiceModule().Load(b);
+                // The round's rewards as the game keeps them, with the player's session and static data outside the room.
+                b.RegisterInstance<BB.Features.Rewards.IRewardsRepository>(rewards);
+                b.RegisterInstance(new BB.Features.Communication.GameSession());
+                b.RegisterInstance(Defaults<BB.Features.Communication.StaticData.IStaticDataRepository>.Create());
+            }))
+            {
+                // The city modules turn the dice on, and the room's module lifecycle has opened the dice module.
+                var dice = room.Scope.Resolve<BB.Bingo.RoomModules.Dice.Common.IDiceInfoProvider>();
+                ((IModuleCollector)dice).Collect(new BB.Features.Communication.Authentication.Dto.CityModuleDto { dice = new BB.Features.Communication.Authentication.Dto.DiceDto
+                {
+                    themeName = "classic", itemsOnCards = new Dictionary<int, Dictionary<int, BB.Features.Communication.Authentication.Dto.ItemsOnCardsDto>>(),
+                    progress = new BB.Features.Communication.Authentication.Dto.DiceProgressDto { maxValue = 10 },
+                    widgetProgress = new BB.Features.Dice.Communication.Dtos.Roll.WidgetDataDto { currentMissionRewards = new BB.Features.Communication.Rewards.Dto.RewardDto[0], lastMissionRewards = new BB.Features.Communication.Rewards.Dto.RewardDto[0] }
+                } });
+                dice.MarkModuleAsActivated();
+                room.Bootstrap(dice.Id, b =>
+                {
+                    // The boosts and the summary's views (downloaded art), kept outside the dice module.
+                    b.RegisterInstance(Defaults<BB.Features.Boosts.IBoostsManager>.Create());
+                    b.RegisterInstance(Defaults<BB.Bingo.Room.Common.Mods.Factories.IModsSummaryViewFactory>.Create());
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomModules.Dice.Common.IDiceViewsFactory>.Create());
+                });
+                // The round's dice rewards, as the game's rewards handling keeps them: a normal and a big die.
+                rewards.Add(new RewardModel { Event = RewardEvent.DiceBuyRound, Type = RewardType.DiceRolls, Amount = 2,
+                    Options = new RewardOptionsModel { Dice = new DiceOptionsModel(1, "classic", BB.Features.Dice.Common.DiceItemType.Normal, 3) } });
+                rewards.Add(new RewardModel { Event = RewardEvent.DiceBuyRound, Type = RewardType.DiceRolls, Amount = 1,
+                    Options = new RewardOptionsModel { Dice = new DiceOptionsModel(1, "classic", BB.Features.Dice.Common.DiceItemType.Big, 5) } });
+                var context = new RoundSummaryContext(null, null, null, null, null, null);
+
+                var states = room.Scope.Resolve<IEnumerable<BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.IRoundSummaryStatesSetFactory>>()
+                    .SelectMany(f => f.Create(context)).ToList();
+
+                Assert.IsType<BB.Bingo.RoomModules.Dice.RoundSummary.DiceProgressState>(Assert.Single(states));
+                Assert.Empty(context.Errors);
+            }
+        }
+
         /// <summary>The room with the round summary, where the player plays the given rounds, each ended by the server's round result.</summary>
         private static async Task PlayRoundsAsync(int rounds, Action<BingoScope, List<string>, RanksStateView> check, long coins = 0)
         {
