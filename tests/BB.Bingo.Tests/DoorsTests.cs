@@ -82,6 +82,56 @@ namespace BB.Bingo.Tests
             }
         }
 
+        /// <summary>A door daubed while the round bar is still loading flies to the bar once it is shown, with no later daub.</summary>
+        [Fact]
+        public async Task A_door_daubed_while_the_round_bar_loads_moves_the_bar_once_it_is_shown()
+        {
+            var session = new BB.Bingo.Common.Session.BingoSession(new BB.Bingo.Room.Common.Communication.Models.RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.Create(), new BB.Features.Communication.GameSession());
+            // The bar's scene is still downloading when the round starts.
+            var barLoad = new TaskCompletionSource<OperationResult<IDoorsRoundProgressBarViewMobile>>();
+            using (var room = new BingoScope(new RoomServer(), b =>
+            {
+                new DoorsModule(Defaults<IDeviceInfo>.Create()).Load(b);
+                b.RegisterInstance(Defaults<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>.With(("DownloadAsync", Task.FromResult(true))));
+                b.RegisterInstance<BB.Bingo.Common.Session.IBingoSession>(session);
+                b.RegisterInstance(Defaults<BB.Bingo.RoomModules.RoundEvents.Promo.Badges.Round.IRoundPromoBadgeViewPresenter>.Create());
+                b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator.IPurchaseBundlesIndicatorViewFactory>.Create());
+                b.RegisterInstance(Defaults<ICreateResourceCommand>.With(("ExecuteAsync", barLoad.Task)));
+            }))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                var layout = (IBingoRoomLayoutView)room.Scope.ResolveKeyed(typeof(IBingoRoomLayoutView), "BingoRoomLayout");
+                layout.RegisterView<IRankView, BB.Bingo.RoomBasis.Ranks.LeaderBoard.Board.Views.NullRanksView>("user_list");
+                layout.SetView(Defaults<IRankView>.With(("TryAddToTopLayotuItem", true), ("TryRemoveItemFromTopLayout", true), ("Content", new ContainerNode(room.Game))));
+
+                // Stage 3 of a 5-door bar.
+                var doors = room.Scope.Resolve<IDoorsInfoProvider>();
+                Assert.True(((IModuleCollector)doors).Collect(new CityModuleDto { doors_infinity = new DoorsDto { init = new DoorsInitDto
+                {
+                    skinName = "halls", progressBarSize = 5, progressBarValue = 3, itemsOnCards = new Dictionary<int, Dictionary<int, ItemsOnCardsDto>>()
+                } } }).Collected);
+
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var module = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<ModuleLifecycleController, ModuleLifecycleController.Parameters>(
+                    root, new ModuleLifecycleController.Parameters(new ModuleModel(doors.Id, doors.Type)), null, null, room.Canvas);
+                await module.LoadAsync(CancellationToken.None);
+
+                // The round runs and a door is daubed while the bar's scene is still loading.
+                events.Room.UserRoundStarting.Raise();
+                session.Round.State = BingoRoundState.Running;
+                events.Room.ValidDaubProcessed.Raise(Defaults<ICardCell>.With(("WithCollectedMode", true)));
+                Assert.Equal(3, doors.RoundModel.RoundBar.ProgressBarValue);
+
+                // The scene arrives and the bar is shown: the waiting door moves it a stage.
+                barLoad.SetResult(new OperationResult<IDoorsRoundProgressBarViewMobile>(Defaults<IDoorsRoundProgressBarViewMobile>.Create()));
+                await BingoScope.Until(() => doors.RoundModel.RoundBar.ProgressBarValue == 4, () => { });
+
+                root.RemoveController(module);
+                Assert.Empty(room.Errors.Codes);
+            }
+        }
+
         /// <summary>A round whose summary brings the doors mini game creates it through the room's mini game factory.</summary>
         [Fact]
         public async Task The_summarys_doors_mini_game_is_created()
