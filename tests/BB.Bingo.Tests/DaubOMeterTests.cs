@@ -16,6 +16,7 @@ using BB.Controllers;
 using BB.Device;
 using BB.Features.Communication.Authentication.Dto;
 using Ioc;
+using Monosyne.Scene.V3;
 using Xunit;
 
 namespace BB.Bingo.Tests
@@ -69,6 +70,53 @@ namespace BB.Bingo.Tests
                 // The round's start stays as the summary shows it before animating to the result.
                 Assert.Equal((1, 4), (meter.StartData.tier, meter.StartData.progress));
             }
+        }
+
+        /// <summary>
+        /// The meter's rewards table switches its rewards every few seconds; given new rewards after a switch (as the
+        /// bar's next tier and the round summary give it), it shows their first and then switches to the next of them.
+        /// </summary>
+        [Fact]
+        public void The_rewards_table_given_new_rewards_after_a_switch_switches_through_the_new_ones_in_order()
+        {
+            var game = new TestGame();
+            game.Initialize();
+            var canvas = new ContainerNode(game);
+            game.AddComponent(canvas);
+            var table = new BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views.DaubOMeterRewardsTableView(game);
+            canvas.AddChild(table.Content);
+            void WaitOneSwitch()
+            {
+                for (var ms = 0; ms <= BB.Bingo.RoomModules.DaubOMeter.Common.DaubOMeterConstants.ChangeRewardsTimeoutMs + 100; ms += 50)
+                    game.Tick(System.TimeSpan.FromMilliseconds(50));
+            }
+
+            table.SetItemsViews(new[] { new TableItem(game), new TableItem(game), new TableItem(game) });
+            table.StartSwitchRewardsAnimation();
+            WaitOneSwitch();
+
+            // The next tier's two rewards: the first shows at once, the second at the next switch.
+            var first = new TableItem(game);
+            var second = new TableItem(game);
+            table.SetItemsViews(new[] { first, second });
+            WaitOneSwitch();
+
+            Assert.Equal(1, second.Shown);
+            Assert.Equal(0, first.Shown);
+            table.Dispose();
+        }
+
+        /// <summary>A reward item of the table (its scene is not part of the game's code): it counts its animated shows.</summary>
+        private sealed class TableItem : BB.Assets.ContentView, BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views.IDaubOMeterRewardsTableItemView
+        {
+            public int Shown;
+            public TableItem(Monosyne.Game game) : base(new ContainerNode(game), null) { }
+            public void Show() { }
+            public void Hide() { }
+            public void ShowStatic() { }
+            public void ShowEmpty() { }
+            public Task ShowAsync() { Shown++; return Task.CompletedTask; }
+            public Task HideAsync() => Task.CompletedTask;
         }
     }
 }
