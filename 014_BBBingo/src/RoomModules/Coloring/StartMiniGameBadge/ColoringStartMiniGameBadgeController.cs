@@ -74,6 +74,8 @@ namespace BB.Bingo.RoomModules.Coloring.StartMiniGameBadge
                 _badgeView.Clicked -= OnStartMinigameBadgeClicked;
                 _coloringDataContext.ColoringItemBalanceChanged -= OnColoringItemBalanceChanged;
                 Canvas.RemoveChild(_badgeView);
+                _badgeView.Dispose();
+                _badgeView = null;
             }
         }
 
