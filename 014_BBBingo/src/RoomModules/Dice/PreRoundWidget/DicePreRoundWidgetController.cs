@@ -78,6 +78,7 @@ namespace BB.Bingo.RoomModules.Dice.PreRoundWidget
             _widget.Clicked -= OnWidgetClicked;
 
             Canvas.RemoveChild(_widget, ComponentRemoveMode.DetachFromParentNode);
+            _widget.Dispose();
             _widget = null;
         }
 
