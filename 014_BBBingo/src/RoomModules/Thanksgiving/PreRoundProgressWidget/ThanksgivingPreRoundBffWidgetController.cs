@@ -317,11 +317,12 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget
 
         private async Task StartShowTeaserAsync()
         {
+            var teaserToken = _teaserTokenSource.Token;
             // The loop alternates. The first pass shows the tooltip variant with the widget
             // highlighted, if tooltips are enabled. The next pass shows the plain teaser, which
             // resets _teaserWasShown so that the pass after that shows the tooltip again. Each
             // pass waits timeoutMs before the next one.
-            while (!_teaserTokenSource.Token.IsCancellationRequested)
+            while (!teaserToken.IsCancellationRequested)
             {
                 // The timeout is read before the show animation, so a change to it during the
                 // animation applies only from the next pass.
@@ -332,23 +333,23 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget
                     // highlighted only while the tooltip teaser animates.
                     using var highlight = _bingoRoomLayout.OverRoomPlaceholder.HighlightNodes(_bffWidgetView.TooltipNode);
 
-                    await _bffWidgetView.ShowTeaserAsync(true, _teaserTokenSource.Token);
+                    await _bffWidgetView.ShowTeaserAsync(true, teaserToken);
                     _teaserWasShown = true;
                 }
                 else
                 {
-                    await _bffWidgetView.ShowTeaserAsync(false, _teaserTokenSource.Token);
+                    await _bffWidgetView.ShowTeaserAsync(false, teaserToken);
                     _teaserWasShown = false;
                 }
 
                 // The controller may stop, or the boost may activate, during the animation.
                 // Checking here avoids waiting on a frame pulse that is no longer needed.
-                if (IsControllerDead || _teaserTokenSource.Token.IsCancellationRequested)
+                if (IsControllerDead || teaserToken.IsCancellationRequested)
                 {
                     return;
                 }
 
-                await MonosyneTimer.WaitSafeAsync(timeoutMs, _bffWidgetView.FramePulse, _teaserTokenSource.Token);
+                await MonosyneTimer.WaitSafeAsync(timeoutMs, _bffWidgetView.FramePulse, teaserToken);
             }
         }
 
