@@ -325,9 +325,10 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
 
         private async Task StartShowTeaserAsync()
         {
+            var teaserToken = _teaserTokenSource.Token;
             // One teaser per cycle, then a wait of TeaserTimeoutDurationMs read before the show,
             // e.g. 5000 ms between cycles.
-            while (!_teaserTokenSource.Token.IsCancellationRequested)
+            while (!teaserToken.IsCancellationRequested)
             {
                 var timeoutMs = _teaserModel.TeaserTimeoutDurationMs;
                 // The highlighted tooltip teaser alternates with the plain one: after a
@@ -336,24 +337,24 @@ namespace BB.Bingo.RoomModules.WomenSoccer.PreRoundProgressWidget
                 {
                     using (RenderNodeUtils.HighlightNodes(_bingoRoomLayout.OverRoomPlaceholder, _bffWidgetContainerView.BadgeView.TooltipNode))
                     {
-                        await _bffWidgetContainerView.BadgeView.ShowTeaserAsync(true, _teaserTokenSource.Token);
+                        await _bffWidgetContainerView.BadgeView.ShowTeaserAsync(true, teaserToken);
                         _teaserWasShown = true;
                     }
                 }
                 else
                 {
-                    await _bffWidgetContainerView.BadgeView.ShowTeaserAsync(false, _teaserTokenSource.Token);
+                    await _bffWidgetContainerView.BadgeView.ShowTeaserAsync(false, teaserToken);
                     _teaserWasShown = false;
                 }
 
                 // Checked after each await so a stop or boost activation during the show never
                 // starts the wait.
-                if (IsControllerDead || _teaserTokenSource.Token.IsCancellationRequested)
+                if (IsControllerDead || teaserToken.IsCancellationRequested)
                 {
                     return;
                 }
 
-                await MonosyneTimer.WaitSafeAsync(timeoutMs, _bffWidgetContainerView.BadgeView.FramePulse, _teaserTokenSource.Token);
+                await MonosyneTimer.WaitSafeAsync(timeoutMs, _bffWidgetContainerView.BadgeView.FramePulse, teaserToken);
             }
         }
 
