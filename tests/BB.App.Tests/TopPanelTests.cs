@@ -4,10 +4,12 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.App.Facelift.UserInterface.Widgets.Piggy;
 using BB.App.Panels.Top;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Assets.Common;
 using BB.Features.Boosts;
 using BB.Features.Boosts.Models;
 using BB.Features.Communication;
@@ -26,6 +28,7 @@ using BB.Features.Piggy.Common.Communication.Dto;
 using BB.Features.Piggy.Common.Data;
 using BB.Features.Piggy.Common.Events;
 using BB.Features.Piggy.Common.Views;
+using BB.Features.Piggy.Common.Views.TopPanel;
 using BB.Features.Piggy.Composition;
 using BB.Features.Stars;
 using BB.Features.Store.Commands;
@@ -113,6 +116,33 @@ namespace BB.App.Tests
             public void MoveOut() { }
             public void SetHidden() { }
             public void MuteHoverSound() { }
+        }
+
+        /// <summary>The lobby's piggy widget scene, which also shows the piggy's sale.</summary>
+        private class PromoPiggyWidget : PiggyWidget, IPiggyPromoWidgetView
+        {
+            public PromoPiggyWidget(Game game) : base(game) { }
+            public void SetPromo(int promoId) { }
+            public void ShowSaleRibbon() { }
+        }
+
+        /// <summary>A tooltip of the piggy widget; it records whether it was taken down.</summary>
+        private class Tooltip : ContentView, IPiggyStatusTooltip
+        {
+            public Tooltip(Game game) : base(new ContainerNode(game), null) { }
+            public bool Disposed;
+            public event Action Hidden;
+            protected override void OnDispose() => Disposed = true;
+            public void SetData(PiggyInfoModel data) { }
+            public void SetData(PiggyInfoModel info, string currencyCode) { }
+            public bool CanDisplayFormattedPrice(string formattedPrice, FontName font) => true;
+            public void SetStatusText(int creditsAmount, string priceLabel) { }
+            public void ShowInWorldPosition(ContainerNode node, Point position) { }
+            public void ShowInWorldPosition(ContainerNode node, Vector2D position) { }
+            public void ShowInPosition(ContainerNode node, Vector2D position) { }
+            public void ShowInRelativePosition(ContainerNode node, Vector2D position) { }
+            public void Show(ContainerNode node) { }
+            public void Hide() => Hidden?.Invoke();
         }
 
         /// <summary>The lobby above the top panel: it takes the events the panel passes on.</summary>
@@ -239,6 +269,76 @@ namespace BB.App.Tests
                     piggyWidget.Button.DoClick();
                     Assert.IsType<OpenPiggyEvent>(Assert.Single(lobby.Events));
                 }
+            }
+        }
+
+        /// <summary>
+        /// The lobby's piggy widget (FaceliftPiggyWidgetController, as the lobby's interface starts it): new piggy data that
+        /// asks for the widget to be built again replaces its view, and the tooltips of the old view are taken down with it.
+        /// </summary>
+        [Fact]
+        public async Task The_lobbys_piggy_widget_rebuilt_by_new_piggy_data_takes_down_the_old_views_tooltips()
+        {
+            var game = new AgeGateTests.TestGame();
+            var info = new PiggyInfoModel(PiggyStatus.Active, OneRewardTier.None, 350, new PiggyTimerModel[0], new PiggyPromoModel[0],
+                "", false, PiggySource.Undefined, 4);
+            var piggyEvents = new PiggyEventsAggregator();
+            var views = new List<PromoPiggyWidget>();
+            var tooltips = new List<Tooltip>();
+            Func<object[], object> NewTooltip<T>() => args =>
+            {
+                var tooltip = new Tooltip(game);
+                tooltips.Add(tooltip);
+                return Task.FromResult<IOperationResult<T>>(new OperationResult<T>((T) (object) tooltip));
+            };
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ShowingBehaviorModule().Load(builder);
+                builder.RegisterInstance<Game>(game);
+                builder.RegisterController<FaceliftPiggyWidgetController>();
+                builder.RegisterController<FaceliftPiggyWidgetTooltipController>();
+                builder.RegisterInstance(piggyEvents);
+                builder.RegisterInstance(Answers.Of<IPiggyService>(("Info", info)));
+                // The widget's scenes: each build makes a new view, each tooltip controller its two tooltips.
+                builder.RegisterInstance(Answers.Of<IFaceliftPiggyViewsFactory>(
+                    ("CreateWidgetViewAsync", (Func<object[], object>) (args =>
+                    {
+                        var view = new PromoPiggyWidget(game);
+                        views.Add(view);
+                        return Task.FromResult<IOperationResult<IPiggyPromoWidgetView>>(new OperationResult<IPiggyPromoWidgetView>(view));
+                    })),
+                    ("CreateWidgetTooltipAsync", NewTooltip<IPiggyWidgetTooltip>()),
+                    ("CreateStatusTooltipAsync", NewTooltip<IPiggyStatusTooltip>())));
+                builder.RegisterInstance(Answers.Of<IPiggyNotificationsManager>());
+                builder.RegisterInstance(Answers.Of<IFeaturedSystemPriceFormatter>());
+                builder.RegisterDelegate(c => Answers.Of<IPiggyWidgetTooltipBehaviour>());
+                builder.RegisterDelegate(c => Answers.Of<IPiggyStatusTooltipBehaviour>());
+                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                builder.Register<IControllerFactory, ControllerFactory>();
+                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
+                builder.Build();
+
+                game.Initialize();
+                var canvas = new ContainerNode(game);
+                game.AddComponent(canvas);
+                var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
+                    Answers.Of<IEventStream>(), container.Resolve<IShowingBehaviorManager>());
+                var lobby = container.Resolve<IControllerFactory>().CreateEx<Lobby>().WithCanvas(canvas).WithContext(viewContext).Build();
+                lobby.Start();
+                container.Resolve<ICreateControllerCommand>().CreateAndAddController<FaceliftPiggyWidgetController, bool>(lobby, true,
+                    viewContext: viewContext, contentContainer: canvas);
+                // The widget's first update builds its view with the piggy's data and the view's tooltips.
+                await AgeGateTests.TickUntil(game, () => tooltips.Count == 2);
+                Assert.Equal(2, views.Count);
+
+                piggyEvents.DataUpdated.Raise(new PiggyDataUpdateArgs(info, true));
+                await AgeGateTests.TickUntil(game, () => tooltips.Count == 4);
+
+                Assert.Same(views[2].Content, Assert.Single(canvas.Children));
+                Assert.True(tooltips[0].Disposed && tooltips[1].Disposed);
+                Assert.False(tooltips[2].Disposed || tooltips[3].Disposed);
             }
         }
     }
