@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using BB.Bingo.Common.MiniGame.Common;
 using BB.Bingo.Common.Minigame.Common;
 using BB.Bingo.Room.Common.Layout;
+using BB.Bingo.Room.Modules.Common;
+using BB.Features.Communication.Authentication.Dto;
 using Ioc;
 using Xunit;
 
@@ -51,6 +53,36 @@ namespace BB.Bingo.Tests
             var next = manager.WaitPicksAsync(CancellationToken.None);
 
             Assert.False(next.IsCompleted);
+        }
+
+        /// <summary>
+        /// The city's modules name a slots mini game whose machine layout has only the large view (no phone view): the
+        /// room still collects the mini games module and hands the game out.
+        /// </summary>
+        [Fact]
+        public void A_slots_mini_game_with_only_the_large_view_is_collected_for_the_room()
+        {
+            using (var room = new BingoScope(new RoomServer(), b => new BB.Bingo.RoomModules.MiniGames.MiniGamesModule().Load(b)))
+            {
+                var largeView = new MiniGameViewDto { name = "largeview", settings = new MiniGameViewSettingsDto { spinDuration = 2000, numReels = 3, reelStrip = "1,2,3" } };
+                var slots = new AvailableMinigameDto
+                {
+                    minigame = MiniGameType.Slots,
+                    game_settings = new MiniGameSettingsDto
+                    {
+                        skin = "Fruits",
+                        machine_layout = new MiniGameMachineLayoutDto { machine = new MiniGameMachineDto { assets = new MiniGameAssetsDto { views = new[] { largeView } } } }
+                    },
+                    game_data = new MiniGameDataDto { bets = new MiniGameBetDto[0] }
+                };
+                var miniGames = room.Scope.Resolve<BB.Bingo.RoomModules.MiniGames.Common.IMiniGameModuleInfoProvider>();
+
+                var collected = ((IModuleCollector)miniGames).Collect(new CityModuleDto { minigames = new MiniGameDto { available_games = new[] { slots } } });
+
+                Assert.True(collected.Collected);
+                Assert.True(miniGames.TryGetMiniGame(out var game));
+                Assert.Equal(2000, game.NonMobileBehaviour.SpinDuration);
+            }
         }
     }
 }
