@@ -121,6 +121,75 @@ namespace BB.Bingo.Tests
             }
         }
 
+        /// <summary>
+        /// The player opens the pre-round jackpots popup while an increment promo runs, and the widget stops (the round
+        /// starts) with the popup still open. The promo's timers stop with it: the room's frames after that raise no error.
+        /// </summary>
+        [Fact]
+        public async Task The_pre_round_widget_stopped_with_its_popup_open_during_an_increment_promo_leaves_no_promo_timers_running()
+        {
+            using (var room = new BingoScope(new RoomServer(), b => new LightningModule(Defaults<IDeviceInfo>.Create()).Load(b)))
+            {
+                // The widget and its popup over blank scenes; the popup stays open until the test ends.
+                var widget = new BB.Bingo.RoomModules.Lightning.PreRoundBffWidget.Views.LightningPreRoundBffWidgetView(room.BlankScene("widget"), null);
+                var popup = new BB.Bingo.RoomModules.Lightning.PreRoundBffWidget.Views.LightningPreRoundMaximizedWidgetView(room.BlankScene("popup"), null);
+                var shown = new TaskCompletionSource<Core.OperationResult<Unit>>();
+                room.Bootstrap(room.Scope.Resolve<ILightningInfoProvider>().Id, b =>
+                {
+                    // The services kept outside the widget: its views, the lightning's and the bff mode's data (one mode
+                    // without jackpots), the promo badge, the room's promos and the popups.
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomModules.Lightning.Common.ILightningViewsFactory>.With(
+                        ("CreatePreRoundBffWidgetViewAsync", Task.FromResult(new Core.OperationResult<BB.Bingo.RoomModules.Lightning.PreRoundBffWidget.Views.ILightningPreRoundBffWidgetView>(widget))),
+                        ("CreatePreRoundMaximizedWidgetViewAsync", Task.FromResult(new Core.OperationResult<BB.Bingo.RoomModules.Lightning.PreRoundBffWidget.Views.ILightningPreRoundMaximizedWidgetView>(popup)))));
+                    b.RegisterInstance(Defaults<ILightningInfoProvider>.With(
+                        ("Config", LightningConfig.Default),
+                        ("RoundModel", new LightningRoundModel(new[] { new LightningModeModel(0, new LightningJackpotModel[0]) })),
+                        ("JackpotAmounts", new LightningJackpotAmountModel[0])));
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomBasis.Bff.Common.IBffModuleInfoProvider>.With(("CurrentMode", new BB.Bingo.RoomBasis.Bff.Common.Models.ModeModel())));
+                    b.RegisterInstance(Defaults<BB.Bingo.RoomModules.RoundEvents.Promo.Badges.Round.IRoundPromoBadgeViewPresenter>.Create());
+                    b.RegisterInstance<BB.Bingo.Room.Common.Promo.IBingoRoomPromosService>(new IncrementPromoRunning());
+                    b.RegisterInstance(Defaults<IShowPopupCommand>.With(("ShowPopupAsync", shown.Task)));
+                });
+                var root = room.Scope.Resolve<IControllerFactory>().CreateEx<Root>().WithCanvas(room.Canvas).Build();
+                root.Start();
+                var controller = room.Scope.Resolve<ICreateControllerCommand>().CreateAndAddController<BB.Bingo.RoomModules.Lightning.PreRoundBffWidget.LightningPreRoundBffWidgetController>(root, canvas: room.Canvas);
+                await BingoScope.Until(() => room.Canvas.Children.Contains(widget.Content), () => { });
+
+                widget.Content.FindById<Monosyne.Scene.V3.Widgets.AbstractButtonNode>("unwrap_btn").DoClick();
+                root.RemoveController(controller);
+
+                // The room's frames go on past the promo's show interval.
+                ((FramePulse)BB.MonosyneExt.Utils.NodeUtils.GetFramePulse(room.Canvas)).Pulsate(LightningConfig.Default.IncrementPromoIntervalMs + 1000f);
+                shown.SetResult(new Core.OperationResult<Unit>());
+            }
+        }
+
+        /// <summary>The room's promos with an increment promo running for an hour.</summary>
+        private sealed class IncrementPromoRunning : BB.Bingo.Room.Common.Promo.IBingoRoomPromosService
+        {
+            private readonly BB.Bingo.Room.Common.Promo.IPromo _promo = Defaults<BB.Bingo.Room.Common.Promo.IPromo>.With(
+                ("Type", BB.Bingo.Room.Common.Promo.PromoType.LightningIncrementPromo), ("IsActive", true), ("EndTime", System.DateTime.UtcNow.AddHours(1)));
+            public event System.Action<BB.Bingo.Room.Common.Promo.IPromo> PromoActivated { add { } remove { } }
+            public event System.Action RoundActivePromosUpdated { add { } remove { } }
+            public event System.Action<BB.Bingo.Room.Common.Promo.IPromo> PromoEnded { add { } remove { } }
+            public void Start() { }
+            public void Stop() { }
+            public bool IsPromoActive(BB.Bingo.Room.Common.Promo.PromoType type) => type == _promo.Type;
+            public bool IsAnyPromoActive(params BB.Bingo.Room.Common.Promo.PromoType[] types) => types.Contains(_promo.Type);
+            public bool IsAnyPromoActiveInRound(params BB.Bingo.Room.Common.Promo.PromoType[] types) => types.Contains(_promo.Type);
+            public bool TryGetActivePromo<T>(BB.Bingo.Room.Common.Promo.PromoType type, out T promo) where T : class, BB.Bingo.Room.Common.Promo.IPromo
+            {
+                promo = type == _promo.Type ? (T)_promo : null;
+                return promo != null;
+            }
+            public bool TryGetLongestRoundPromo(out BB.Bingo.Room.Common.Promo.IPromo promo, System.Predicate<BB.Bingo.Room.Common.Promo.IPromo> predicate)
+            {
+                promo = null;
+                return false;
+            }
+            public IReadOnlyList<BB.Bingo.Room.Common.Promo.IPromo> GetActivePromos() => new[] { _promo };
+        }
+
         /// <summary>A blank stand-in, as Defaults, that keeps the names of the members asked of it.</summary>
         public class Asked<T> : Defaults<T> where T : class
         {
