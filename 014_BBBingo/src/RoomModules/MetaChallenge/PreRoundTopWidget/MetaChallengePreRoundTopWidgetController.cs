@@ -138,6 +138,7 @@ namespace BB.Bingo.RoomModules.MetaChallenge.PreRoundTopWidget
                 _metaChallengeEventProducer.BalanceChanged -= OnBalanceChanged;
 
                 Canvas.RemoveChild(_preRoundTopWidgetView);
+                _preRoundTopWidgetView.Dispose();
                 _preRoundTopWidgetView = null;
             }
         }
