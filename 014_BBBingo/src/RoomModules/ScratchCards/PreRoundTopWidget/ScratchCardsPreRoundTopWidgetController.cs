@@ -143,6 +143,7 @@ namespace BB.Bingo.RoomModules.ScratchCards.PreRoundTopWidget
                 _scratchCardsEventAggregator.RoundCompleted.Unsubscribe(OnRoundCompleted);
                 _scratchCardsEventAggregator.EventCompleted.Unsubscribe(OnEventCompleted);
                 Canvas.RemoveChild(_preRoundTopWidgetView);
+                _preRoundTopWidgetView.Dispose();
                 _preRoundTopWidgetView = null;
             }
         }
