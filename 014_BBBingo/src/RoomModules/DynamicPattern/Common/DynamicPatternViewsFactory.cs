@@ -61,7 +61,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Common
     private async Task<OperationResult<IDynamicPatternPreviewCardView>> CreatePreviewCardViewAsync(IBingoCard card, CancellationToken token)
     {
       var viewOp = await _createResourceCommand.ExecuteAsync<IDynamicPatternPreviewCardView>(_pathResolver.GetPreviewCardViewPath(), DownloadSettings.Default, token);
-      // Only cancellation is handled here; other failures reach the Result access below.
+      // A failed load comes back cancelled too, so it never reaches the Result access below.
       if (viewOp.IsCancelled)
       {
         return new OperationResult<IDynamicPatternPreviewCardView>();

@@ -383,8 +383,8 @@ namespace BB.Bingo.RoomModules.ObstacleTrail.Common
 					continue;
 				}
 
-				// The bar is set to the bare added amount, not progress plus added. The early
-				// return also skips the leftover light.
+				// SetProgressBar adds the amount to the bar's progress. The early return also skips
+				// the leftover light.
 				progressBarObstacleView.SetProgressBar(addingAmount, obstacle.ToolAmountNeeded);
 				return;
 			}

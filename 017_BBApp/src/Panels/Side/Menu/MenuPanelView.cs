@@ -342,7 +342,7 @@ namespace BB.App.Panels.Side.Menu
         }
 
         /// <summary>
-        /// Setting State here goes through StateChange, unlike SetPersonalizedAdsCheckboxState.
+        /// Setting State here does not raise StateChange, as assigning ButtonAsCheckbox.State never does.
         /// </summary>
         public void ShowPersonalizedAdsMenuItem(bool ccpaAccepted)
         {

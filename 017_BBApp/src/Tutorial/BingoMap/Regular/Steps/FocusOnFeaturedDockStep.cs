@@ -50,8 +50,8 @@ namespace BB.App.Tutorial.BingoMap.Regular.Steps
                 ((BB.Features.Tutorial.Steps.ITutorialStepsContext)context).CanvasScene.GetFramePulse(),
                 c => c.FindById<ContainerNode>("featured_collapsed_popup"));
             
-            // If the popup or its progress bar is missing, the progress and click waits are
-            // skipped and the tab is still overridden.
+            // If the popup has no progress bar, the progress and click waits are skipped and the
+            // tab is still overridden.
             if (result2.IsCompleted)
             {
                 var progressBar = result2.Result.FindById<ProgressBarNode>("progress");

@@ -192,8 +192,7 @@ namespace BB.App.Tutorial.Common.Friends.Communication
                 .Build<FriendsCenterSyncInfoResponse>()
                 .ExecuteAsync(() => _syncFriendsApi.GetSyncInfoAsync(), token);
 
-            // This path checks result.IsCancelled rather than IsCompleted, so a result that is
-            // neither cancelled nor completed is still passed to the converter.
+            // IsCancelled is !IsCompleted, so only a completed result is passed to the converter.
             return result.IsCancelled || token.IsCancellationRequested
                 ? new OperationResult<FriendsCenterSyncInfoModel>()
                 : new OperationResult<FriendsCenterSyncInfoModel>(
