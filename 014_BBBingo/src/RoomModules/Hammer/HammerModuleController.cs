@@ -121,6 +121,7 @@ namespace BB.Bingo.RoomModules.Hammer
 
         private void ActivatePreRoundBar()
         {
+            DeactivatePreRoundBar();
             _preRoundBarController = _createControllerCommand
                 .CreateAndAddController<HammerPreRoundBarController>(this, null, ViewContext, Canvas);
         }
