@@ -141,6 +141,7 @@ namespace BB.Bingo.RoomModules.HeartsOrSpades
 
         private void ActivatePreRoundBadge()
         {
+            DeactivatePreRoundBadge();
             // The badge shares this controller's view context and canvas.
             _preRoundBadgeController = _createControllerCommand.
                 CreateAndAddController<HosPreRoundBadgeController>(this, null, ViewContext, Canvas);
