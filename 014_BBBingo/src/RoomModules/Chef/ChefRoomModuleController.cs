@@ -154,6 +154,7 @@ namespace BB.Bingo.RoomModules.Chef
         {
             if (_bffModuleInfoProvider.IsActive && _bffModuleInfoProvider.Model.Badge.Type == BffBadgeType.PreGameChef)
             {
+                DeactivatePreRoundWidget();
                 _preRoundBadgeController = _createControllerCommand.CreateAndAddController<ChefPreGameBffBadgeController>(
                     this,
                     viewContext: ViewContext,
