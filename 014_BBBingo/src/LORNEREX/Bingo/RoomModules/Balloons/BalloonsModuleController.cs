@@ -161,8 +161,9 @@ namespace BB.Bingo.RoomModules.Balloons
         {
             if (_bffModuleInfoProvider.IsActive && _infoProvider.IsBffWidgetConfigured)
             {
-                // Each call creates a new badge without removing an existing one, so repeated
-                // activation before a card purchase leaves earlier badges attached.
+                // Each call removes an existing badge before creating a new one, so repeated
+                // activation before a card purchase leaves only one attached.
+                DeactivatePreRoundBffBadge();
                 _preGameBadgeController = _createControllerCommand.CreateAndAddController<BalloonsPreGameBffBadgeController>(
                     this,
                     viewContext: ViewContext,
