@@ -207,6 +207,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive
                 return;
             }
 
+            DeactivatePreRoundProgressWidget();
             _preRoundProgressWidgetController = operationResult.Result;
             AddController(_preRoundProgressWidgetController);
         }
@@ -233,6 +234,7 @@ namespace BB.Bingo.RoomModules.BingoProgressive
                 return;
             }
 
+            DeactivatePreRoundUpgradeWidget();
             _preRoundUpgradeWidgetController = operationResult.Result;
             AddController(_preRoundUpgradeWidgetController);
         }
