@@ -104,18 +104,7 @@ internal class CatchToCollectModuleController : ModuleControllerBase
 
     protected override void OnDispose()
     {
-        _game.Resumed -= OnPauseResumed;
-        _eventAggregator.Service.CatchToCollectDataUpdated.Unsubscribe(OnCatchToCollectDataUpdated);
-        _eventAggregator.Room.ValidDaub.Unsubscribe(OnValidDaub);
-        _eventAggregator.Room.BallCalled.Unsubscribe(OnBallCalled);
-        _framePulse.FramePulsate -= _serverUpdateHandler;
-
-        if (_arrowNotificationActive)
-        {
-            HideNotificationIcon();
-        }
-
-        _notificationIconView?.Dispose();
+        OnRoundCompleted();
     }
 
     /// <summary>
