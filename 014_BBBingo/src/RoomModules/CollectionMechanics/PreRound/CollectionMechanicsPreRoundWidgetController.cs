@@ -31,7 +31,6 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
         private readonly ICreateControllerCommand _createControllerCommand;
 
         private ICollectionMechanicsPreRoundWidgetView _preRoundWidgetView;
-        private IOperationResult<ICollectionMechanicsPreRoundWidgetView> _viewCreationResult;
 
         public CollectionMechanicsPreRoundWidgetController(
             IBingoRoomLayoutView bingoRoomLayoutView,
@@ -88,8 +87,7 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
                 // The view was added to the room layout by this controller, so it is detached here
                 // when the controller stops.
                 _preRoundWidgetView.RemoveFromParent();
-                _viewCreationResult.DisposeIfCompleted();
-                _viewCreationResult = null;
+                _preRoundWidgetView.Dispose();
                 _preRoundWidgetView = null;
             }
         }
@@ -115,7 +113,6 @@ namespace BB.Bingo.RoomModules.CollectionMechanics.PreRound
                 return;
             }
 
-            _viewCreationResult = viewCreationResult;
             _preRoundWidgetView = viewCreationResult.Result;
 
             // The indication controller is given the view, so it is created only once the view
