@@ -104,7 +104,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
 
             if (loadVersion != _badgeLoadVersion)
             {
-                (creatingBadgeViewResult.Result as System.IDisposable)?.Dispose();
+                creatingBadgeViewResult.Result.DisposeIfNotNull();
                 return;
             }
 
@@ -135,7 +135,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.FeatureBadge
                 _eventAggregator.Room.RoundSummary.Started.Unsubscribe(OnRoundSummaryStarted);
                 _badgeView.Clicked -= OnWidgetClicked;
                 Canvas.RemoveChild(_badgeView);
-                (_badgeView as System.IDisposable)?.Dispose();
+                _badgeView.Dispose();
                 _badgeView = null;
             }
         }
