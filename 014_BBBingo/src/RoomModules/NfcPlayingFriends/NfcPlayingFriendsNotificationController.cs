@@ -124,10 +124,7 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends
     protected override void OnDispose()
     {
       // The disable handle is held until the after-round flow step releases it and clears it.
-      if (_roundNotificationsDisposable != null)
-      {
-        _roundNotificationsDisposable.DisposeIfNotNull();
-      }
+      _roundNotificationsDisposable.DisposeIfNotNull();
     }
 
     private async void OnUserJoinRoom(BingoUserDataModel userModel)
