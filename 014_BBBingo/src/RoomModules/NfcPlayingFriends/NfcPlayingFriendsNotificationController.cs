@@ -192,7 +192,7 @@ namespace BB.Bingo.RoomModules.NfcPlayingFriends
 
         // The first queued friend found in the online list is taken; friends not in the list stay
         // queued, and if none is online this entry ends without showing anything.
-        if (model == null || !_onlineUserIds.Contains(model.user_data_id.ToString()))
+        if (model == null)
         {
           return;
         }
