@@ -47,12 +47,7 @@ namespace ApiCommunication.API.Infra.Conveyor
             catch (AppException e)
             {
                 // getting response by apiResponse will throw context aware nested exception
-                apiResponse = new ApiResponse<T>(rpcAddress,
-                    new HttpResponse<string>(new HttpRequest(rpcAddress.HttpMethod, rpcAddress.RpcMethod,
-                        null), new NoResponseException("Improper conveyor step implementation"),
-                        0),
-                        e
-                );
+                apiResponse = FailedResponse<T>(rpcAddress, e);
             }
 
             if (apiResponse != null)
@@ -80,12 +75,7 @@ namespace ApiCommunication.API.Infra.Conveyor
             }
             catch (AppException e)
             {
-                apiResponse = new ApiResponse<T>(rpcAddress,
-                    new HttpResponse<string>(new HttpRequest(rpcAddress.HttpMethod, rpcAddress.RpcMethod,
-                        null), new NoResponseException("Improper conveyor step implementation"),
-                        0),
-                        e
-                );
+                apiResponse = FailedResponse<T>(rpcAddress, e);
             }
 
             if (apiResponse != null)
@@ -117,12 +107,7 @@ namespace ApiCommunication.API.Infra.Conveyor
             }
             catch (Exception e)
             {
-                return new ApiResponse<T>(rpcAddress,
-                    new HttpResponse<string>(new HttpRequest(rpcAddress.HttpMethod, rpcAddress.RpcMethod,
-                        null), new NoResponseException("Improper conveyor step implementation"),
-                        0),
-                        e
-                );
+                return FailedResponse<T>(rpcAddress, e);
             }
 
             if (response != null)
@@ -130,11 +115,16 @@ namespace ApiCommunication.API.Infra.Conveyor
                 return response;
             }
 
+            return FailedResponse<T>(rpcAddress, new NoResponseException("Improper conveyor step implementation"));
+        }
+
+        private static ApiResponse<T> FailedResponse<T>(RpcAddress rpcAddress, Exception e) where T : class
+        {
             return new ApiResponse<T>(rpcAddress,
                     new HttpResponse<string>(new HttpRequest(rpcAddress.HttpMethod, rpcAddress.RpcMethod,
                         null), new NoResponseException("Improper conveyor step implementation"),
                         0),
-                        new NoResponseException("Improper conveyor step implementation")
+                        e
                 );
         }
 
