@@ -234,38 +234,33 @@ namespace BB.App.Facelift.UserInterface.HotAirBalloon
             var alertSpot = _alertSpots.FirstOrDefault(item => item.Facade.ImpressionModel.FeatureId == featureId);
             if (alertSpot != null)
             {
-                _alertSpots.Remove(alertSpot);
-
-                // The on-screen view is cleared only when no cards remain; otherwise it stays
-                // until the next SwapAlerts replaces it.
-                if (_alertSpots.Count < 1)
-                {
-                    RemoveCurrentAlert();
-                    CurrentSpotView = null;
-                }
-
-                ShowPagesDots();
-
-                ProcessRedDotNotificationByFeatureId(featureId);
+                RemoveAlertSpot(alertSpot);
             }
 
             // If impression has expired & removed
             var alertSpotByLinkId = _alertSpots.FirstOrDefault(item => item.Facade.LinkFeatureId == featureId);
             if (alertSpotByLinkId != null)
             {
-                _alertSpots.Remove(alertSpotByLinkId);
-
-                if (_alertSpots.Count < 1)
-                {
-                    RemoveCurrentAlert();
-                    CurrentSpotView = null;
-                }
-
-                ShowPagesDots();
-
-                ProcessRedDotNotificationByFeatureId(alertSpotByLinkId.Facade.ImpressionModel.FeatureId);
+                RemoveAlertSpot(alertSpotByLinkId);
                 _featuredSystemRepository.Expire(alertSpotByLinkId.Facade.ImpressionModel.FeatureId);
             }
+        }
+
+        private void RemoveAlertSpot(AlertSpot alertSpot)
+        {
+            _alertSpots.Remove(alertSpot);
+
+            // The on-screen view is cleared only when no cards remain; otherwise it stays
+            // until the next SwapAlerts replaces it.
+            if (_alertSpots.Count < 1)
+            {
+                RemoveCurrentAlert();
+                CurrentSpotView = null;
+            }
+
+            ShowPagesDots();
+
+            ProcessRedDotNotificationByFeatureId(alertSpot.Facade.ImpressionModel.FeatureId);
         }
 
         /// <summary>
