@@ -334,6 +334,12 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter.Views
             // container below it.
             var friendSizeDiffStep = buttonsContainerPosition.Y - friendSizePosition.Y;
 
+            // The visible and touchable area always uses the unscaled width and the gap height,
+            // independent of the scale branch.
+            var coverRect = new Rectangle(0, 0,
+                _friendsPlaceholder.BoundingRect.Width,
+                (int) Math.Ceiling(friendSizeDiffStep));
+
             Size friendSize;
             Rectangle tableRect;
 
@@ -355,16 +361,8 @@ namespace BB.App.Panels.Side.Friends.FriendsCenter.Views
             {
                 // At scale 1 or above, or a non-positive scale, unscaled sizes are used directly.
                 friendSize = _friendSize.BoundingRect.Size();
-                tableRect = new Rectangle(0, 0,
-                    _friendsPlaceholder.BoundingRect.Width,
-                    (int) Math.Ceiling(friendSizeDiffStep));
+                tableRect = coverRect;
             }
-
-            // The visible and touchable area always uses the unscaled width and the gap height,
-            // independent of the scale branch.
-            var coverRect = new Rectangle(0, 0,
-                _friendsPlaceholder.BoundingRect.Width,
-                (int) Math.Ceiling(friendSizeDiffStep));
 
             _friendsTable.BoundingRect = coverRect;
             _friendsTable.TouchableArea = coverRect;
