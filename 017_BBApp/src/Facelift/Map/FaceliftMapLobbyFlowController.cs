@@ -188,7 +188,6 @@ namespace BB.App.Facelift.Map
             _questsEventAggregator = questsEventAggregator;
             _featuredTriggeringSystem = featuredTriggeringSystem;
             _gameResultAggregator = new LobbyGameResultAggregator();
-            _lobbyFlowCompletion = new TaskCompletionSource<Monosyne.Unit>();
         }
 
         protected override void OnInitialize()
