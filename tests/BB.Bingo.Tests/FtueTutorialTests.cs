@@ -40,7 +40,7 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance<ITutorialStepsRepository>(steps);
                 b.RegisterInstance<ITutorialFacade>(steps);
                 b.Register<UiControl>().ExternallyOwned();
-                b.RegisterDelegate<IUiFactory>(c => new PlaceholderScenes(c.Resolve<IContainer>(), c.Resolve<Game>()));
+                b.RegisterDelegate<IUiFactory>(c => new PreGameRackTests.PlaceholderScenes(c.Resolve<IContainer>(), c.Resolve<Game>()));
                 b.RegisterInstance(new NavigationStack());
                 b.RegisterInstance<ISceneHolder>(new SceneHolder { Scene = SceneType.Game });
                 b.RegisterInstance(Defaults<BB.Features.Ftue.Infrastructure.IFtueInfoCollector>.Create());
@@ -84,28 +84,6 @@ namespace BB.Bingo.Tests
             public void CompleteStep(TutorialStepId stepId) => CompleteStep(stepId, true);
             public Task<IOperationResult> CompleteStepAsync(TutorialStepId stepId, CancellationToken token) { CompleteStep(stepId); return Task.FromResult<IOperationResult>(OperationResult.Completed); }
             public bool IsStepCompletedDuringCurrentSession(TutorialStepId stepId) => _done.Contains(stepId);
-        }
-
-        /// <summary>
-        /// The game's views as its UI factory makes them (the view registered for the type, over its scene), each over the
-        /// blank placeholder scene the engine stand-in's content loader makes for a scene the game's package lacks.
-        /// </summary>
-        private sealed class PlaceholderScenes : IUiFactory
-        {
-            private readonly UiControlResolver _controls;
-            private readonly Game _game;
-
-            public PlaceholderScenes(IContainer container, Game game)
-            {
-                _controls = new UiControlResolver(container);
-                _game = game;
-            }
-
-            public TView Create<TView>(bool initialize = true) where TView : IContentView
-                => _controls.Resolve<TView>(new Monosyne.Content.ContentManager(_game, null).Load<ContainerNode>(typeof(TView).Name), null);
-            public TView Create<TView>(string path, bool initialize = true) where TView : IContentView => Create<TView>(initialize);
-            public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
-            public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
         }
     }
 }

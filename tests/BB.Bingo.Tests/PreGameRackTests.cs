@@ -166,7 +166,7 @@ namespace BB.Bingo.Tests
         /// over its scene), each over the blank placeholder scene the engine stand-in's content loader makes for a scene the
         /// game's package lacks.
         /// </summary>
-        private sealed class PlaceholderScenes : BB.Assets.IUiFactory
+        internal sealed class PlaceholderScenes : BB.Assets.IUiFactory
         {
             private readonly BB.Assets.UiControlResolver _controls;
             private readonly Monosyne.Game _game;
