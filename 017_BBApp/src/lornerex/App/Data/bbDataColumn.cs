@@ -36,16 +36,17 @@ public class bbDataColumn
 
     private void ApplyType(Type propType)
     {
+        var und = Nullable.GetUnderlyingType(propType) ?? propType;
         // Values set earlier are kept; the enum list is filled from the type only when it is
         // empty.
         if (this.EnumValues.Count == 0)
         {
-            if (propType.IsEnum)
+            if (und.IsEnum)
             {
-                foreach (var v in Enum.GetValues(propType))
+                foreach (var v in Enum.GetValues(und))
                     this.EnumValues.Add(v);
             }
-            else if (propType == typeof(bool))
+            else if (und == typeof(bool))
             {
                 this.EnumValues.Add(true);
                 this.EnumValues.Add(false);
@@ -55,7 +56,6 @@ public class bbDataColumn
         // A filter type set with WithFilterType is never replaced by one detected from the type.
         if (!_filterTypeManual)
         {
-            var und = Nullable.GetUnderlyingType(propType) ?? propType;
             if (und == typeof(DateTime))
             {
                 this.FilterType = bbDataFilterType.DateTime;
