@@ -336,6 +336,7 @@ public class bbDataSource {
 	private List<object> pendingAdds = new();
 
 	private readonly object batchLock = new();
+	private readonly object flushLock = new(); // serializes flush + Refresh
 	private Stopwatch refreshStopwatch = new();
 
 
@@ -815,28 +816,30 @@ public class bbDataSource {
 	}
 
 	public void FlushPendingAdds() {
-		lock (batchLock) {
-			if (pendingAdds.Count == 0) return;
+		lock (flushLock) {
+			lock (batchLock) {
+				if (pendingAdds.Count == 0) return;
 
-			Data.InsertRange(0, pendingAdds);
-			pendingAdds.Clear();
+				Data.InsertRange(0, pendingAdds);
+				pendingAdds.Clear();
 
-			// Trimming from the end drops the oldest rows, because new ones are inserted at the
-			// front.
-			if (MaxRowCount > 0 && Data.Count > MaxRowCount) {
-				var rowsToRemove = Data.Count - MaxRowCount;
-				Data.RemoveRange(Data.Count - rowsToRemove, rowsToRemove);
+				// Trimming from the end drops the oldest rows, because new ones are inserted at the
+				// front.
+				if (MaxRowCount > 0 && Data.Count > MaxRowCount) {
+					var rowsToRemove = Data.Count - MaxRowCount;
+					Data.RemoveRange(Data.Count - rowsToRemove, rowsToRemove);
+				}
 			}
+
+			// Измеряем время Refresh()
+			refreshStopwatch.Restart();
+			// Refresh runs outside batchLock, so adds from other threads are not blocked while it runs.
+			Refresh();
+			refreshStopwatch.Stop();
+
+			// Адаптируем интервал батчинга на основе времени Refresh()
+			AdaptBatchInterval(refreshStopwatch.ElapsedMilliseconds);
 		}
-
-		// Измеряем время Refresh()
-		refreshStopwatch.Restart();
-		// Refresh runs outside the lock, so adds from other threads are not blocked while it runs.
-		Refresh();
-		refreshStopwatch.Stop();
-
-		// Адаптируем интервал батчинга на основе времени Refresh()
-		AdaptBatchInterval(refreshStopwatch.ElapsedMilliseconds);
 	}
 
 	/// <summary>
