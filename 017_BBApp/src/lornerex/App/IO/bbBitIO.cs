@@ -601,7 +601,8 @@ namespace lornerex.App.IO {
                 char esclastchar = escapeSequence[escapeSequence.Length - 1];
                 int esclen = escapeSequence.Length;
 
-                this.Stream.ReadTimeout = readTimeout;
+                if (this.Stream.CanTimeout)
+                    this.Stream.ReadTimeout = readTimeout;
                 for (int readvalue = this.Stream.ReadByte(); readvalue != -1; readvalue = this.Stream.ReadByte()) {
                     char c = (char)readvalue;
                     // Counts bytes including the terminator, so a line plus its escape may use at
@@ -645,7 +646,8 @@ namespace lornerex.App.IO {
                 text += escapeSequence;
 
             byte[] lornerex = encoding.GetBytes(text);
-            this.Stream.WriteTimeout = writeTimeout;
+            if (this.Stream.CanTimeout)
+                this.Stream.WriteTimeout = writeTimeout;
             this.Stream.Write(lornerex, 0, lornerex.Length);
         }
     }
