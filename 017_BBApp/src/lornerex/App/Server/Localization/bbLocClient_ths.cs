@@ -147,7 +147,7 @@ namespace lornerex.App.Server.Localization
 
         /// <summary>
         /// Scans static fields and properties of type bbLoc in every loaded non-dynamic assembly. A
-        /// type that throws while reading is skipped silently.
+        /// bbLoc member that throws while being read stops the scan with an exception.
         /// </summary>
         public static List<LocKeyItem> ScanKeys(List<LocScanConflict> conflicts = null)
         {
@@ -178,6 +178,10 @@ namespace lornerex.App.Server.Localization
                         foreach (PropertyInfo p in t.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
                             if (typeof(bbLoc).IsAssignableFrom(p.PropertyType) && p.CanRead && p.GetIndexParameters().Length == 0)
                                 AddKey(result, seen, seenAssembly, reportedConflicts, conflicts, p.GetValue(null) as bbLoc, buildDate, asmName);
+                    }
+                    catch (System.Exception ex) when (ex is TypeInitializationException || ex is TargetInvocationException)
+                    {
+                        throw new System.Exception($"Localization scan failed reading type '{t.FullName}' in [{asmName}].", ex);
                     }
                     catch { }
                 }
