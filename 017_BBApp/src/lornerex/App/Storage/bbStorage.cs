@@ -238,9 +238,12 @@ namespace lornerex.App.Storage
 
         private string GetFullPath(bbPath path)
         {
-            // Encoded segments keep ':' and separators out of names, so each segment stays one
-            // level below the root.
-            var fullPath = System.IO.Path.Combine(GetRootPath(), path.ToString().Replace('/', System.IO.Path.DirectorySeparatorChar));
+            // Encoded segments keep ':' and separators out of names; the resolved path must still
+            // lie under the root.
+            var root = System.IO.Path.GetFullPath(GetRootPath()).TrimEnd(System.IO.Path.DirectorySeparatorChar);
+            var fullPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(root, path.ToString().Replace('/', System.IO.Path.DirectorySeparatorChar)));
+            if (fullPath.TrimEnd(System.IO.Path.DirectorySeparatorChar) != root && !fullPath.StartsWith(root + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                throw new UnauthorizedAccessException("Path is outside the storage root.");
             return fullPath;
         }
 
@@ -327,7 +330,7 @@ namespace lornerex.App.Storage
             for (int i = 0; i < files.Length; i++)
             {
                 var fi = new System.IO.FileInfo(files[i]);
-                var filePath = directory != null ? directory.Clone().Append(fi.Name) : new bbPath(fi.Name);
+                var filePath = directory + bbPath.Parse(fi.Name);
                 result[i] = new bbFile(filePath, fi.Length);
             }
             return result;
@@ -343,7 +346,7 @@ namespace lornerex.App.Storage
             for (int i = 0; i < dirs.Length; i++)
             {
                 var di = new System.IO.DirectoryInfo(dirs[i]);
-                var dirPath = directory != null ? directory.Clone().Append(di.Name) : new bbPath(di.Name);
+                var dirPath = directory + bbPath.Parse(di.Name);
                 result[i] = new bbDirectory(dirPath);
             }
             return result;
