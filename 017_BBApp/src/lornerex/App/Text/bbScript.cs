@@ -290,6 +290,7 @@ namespace lornerex.App.Text
                 string v = ReadValue();
                 var p = new NamedParam { Name = n, Value = v };
                 pars.Items.Add(p);
+                SkipSpaces();
             }
             return pars;
         }
