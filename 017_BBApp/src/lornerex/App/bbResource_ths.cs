@@ -312,7 +312,7 @@ namespace lornerex.App
 
 				// Registered before loading starts, so concurrent requests get this pending
 				// instance instead of starting a second read.
-				newRes.Register(enSource.file, filename, context);
+				newRes.Register(enSource.file, filename.Trim().ToLowerInvariant(), context);
 
 
 				// The file is read in the background; the returned resource stays Pending until
@@ -358,7 +358,7 @@ namespace lornerex.App
 					throw new InvalidOperationException("Unable to create instance of " + typeof(T).Name);
 				}
 
-				newRes.Register(enSource.embedded, searchPattern, context);
+				newRes.Register(enSource.embedded, searchPattern.Trim().ToLowerInvariant(), context);
 				newRes.SetLoaded(data, context);
 
 				return newRes;
@@ -448,9 +448,8 @@ namespace lornerex.App
 					throw new InvalidOperationException("Unable to create instance of " + typeof(T).Name);
 				}
 
-				// The URL is stored as given, while FindExistingWebResource compares against a
-				// trimmed lower-case URL, so only URLs already in that form are found again.
-				newRes.Register(enSource.web, url, context);
+				// Stored trimmed and lower-cased, the form FindExistingWebResource compares against.
+				newRes.Register(enSource.web, url.Trim().ToLowerInvariant(), context);
 
 				_ = Task.Run(async () =>
 				{
