@@ -26,11 +26,16 @@ namespace BB.Features.AgeGate
                 return 0;
             }
 
-            var age = toTime - fromTime;
+            var age = toTime.Year - fromTime.Year;
 
-            // Adding the span to year 1 counts calendar years, e.g. a span just under 18 years
-            // gives year 18 and so 17 full years.
-            return (new DateTime(1, 1, 1) + age).Year - 1;
+            // Counts calendar years, one less when the anniversary in toTime's year is still ahead,
+            // e.g. a span just under 18 years gives 17 full years.
+            if (toTime < fromTime.AddYears(age))
+            {
+                age--;
+            }
+
+            return age;
         }
     }
 }
