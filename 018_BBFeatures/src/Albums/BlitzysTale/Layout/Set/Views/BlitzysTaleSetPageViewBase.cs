@@ -201,7 +201,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout.Set.Views
             _progressAnimation.DisposeIfNotNull();
             int amount = viewModel.CurrentAmount;
             // The bar tweens from 0 up to the current amount only for an incomplete set with
-            // stickers. Otherwise it is set to 0, so a completed set shows an empty bar here.
+            // stickers. Otherwise it is set straight to the current amount.
             if (viewModel.State == CompletionState.Incomplete && amount > 0)
             {
                 _progressAnimation = _progressAnimationBuilder
@@ -215,7 +215,7 @@ namespace BB.Features.Albums.BlitzysTale.Layout.Set.Views
             }
             else
             {
-                _setProgress.Numeric.Value = 0;
+                _setProgress.Numeric.Value = amount;
             }
         }
 
