@@ -35,7 +35,7 @@ namespace BB.Features.Albums.Common.CompletedItems.Providers
 
             // Stickers nested in reward containers get separate models, so they never share a
             // popup with loose stickers.
-            var rewardsInsideContainer = rewards.Where(r => r.Type == RewardType.RewardContainer).SelectMany(r => r.Options.Rewards).ToList();
+            var rewardsInsideContainer = rewards.Where(r => r.Type == RewardType.RewardContainer).SelectMany(r => r.Options.Rewards).Where(x => x.Type == RewardType.AlbumSticker).ToList();
 
             list.AddRange(BuildStickersModel(rewardsInsideContainer));
 
