@@ -36,11 +36,11 @@ namespace BB.Features.Albums.Common.CompletedItems.Views
         {
             var completedStickersModel = (CompletedStickersModel)completedItemModel;            
 
-            // An empty sticker list closes the popup, but execution continues and the loop below
-            // then runs zero times.
+            // An empty sticker list closes the popup and skips the animation.
             if (completedStickersModel.Stickers.IsNullOrEmpty())
             {
                 DoClose(Unit.Nothing);
+                return Task.CompletedTask;
             }
 
             var cards = Content.FindById<AbstractNode>("cards");
