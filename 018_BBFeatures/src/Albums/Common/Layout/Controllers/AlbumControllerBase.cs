@@ -526,15 +526,20 @@ namespace BB.Features.Albums.Common.Layout.Controllers
 			// otherwise the error is just passed to the handler.
 			if (context.AreDataReady && !context.AreResourcesReady)
 			{
-				using (IViewContext child = ViewContext.CreateChild())
-				{
-					return _errorHandler.HandleWithErrorPopupAsync(error, child, StopToken);
-				}
+				return ShowBlockingErrorPopupAsync(error);
 			}
 			else
 			{
 				_errorHandler.Handle(error);
 				return TaskUtils.CompletedTask;
+			}
+		}
+
+		private async Task ShowBlockingErrorPopupAsync(ReportableError error)
+		{
+			using (IViewContext child = ViewContext.CreateChild())
+			{
+				await _errorHandler.HandleWithErrorPopupAsync(error, child, StopToken);
 			}
 		}
 
