@@ -51,14 +51,15 @@ namespace BB.Features.Albums.Holiday.Layout.Main.Views.Components
         }
 
         /// <summary>
-        /// Every star is set to "win" whatever the value. Only the percent label reflects the
-        /// number.
+        /// As many stars as the animation lights for the value are set to "win", the rest to
+        /// "default". The percent label shows the number.
         /// </summary>
         protected override Task SetStaticProgressAsync(double value, int percent)
         {
-            foreach (var holder in _progressHolders)
+            var litCount = (int)(_progressHolders.Count * value);
+            for (var i = 0; i < _progressHolders.Count; i++)
             {
-                holder.ToState("win");
+                _progressHolders[i].ToState(i < litCount ? "win" : "default");
             }
 
             PercentTextNode.SetText(string.Format(PercentFormat, percent));
