@@ -116,7 +116,7 @@ namespace BB.Features.Albums.Holiday.Stickers.Views
             var scale = Stretch.CalculateScale(StretchMode.Uniform, StretchDirection.None, _size, rect.Size());
             // Offset is the container's origin times the uniform scale, e.g. origin (-10, 0) at
             // scale 0.5 gives (-5, 0).
-            var targetSize = new Rectangle((int)(scale.X * rect.X), (int)(scale.Y * rect.Y), _size.Width, _size.Height);
+            var targetSize = new Rectangle((int)(scale.X * rect.X), (int)(scale.Y * rect.Y), (int)(scale.X * rect.Width), (int)(scale.Y * rect.Height));
             _textureRendererNode.TransformModel.Position = targetSize.Position();
             Content.AddChild(_textureRendererNode);
             _renderTargetNode.Renderer.CoordinateSystem = stickerContainerView.Content.BoundingRect;
