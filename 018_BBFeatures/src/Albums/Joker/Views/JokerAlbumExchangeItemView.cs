@@ -44,10 +44,15 @@ namespace BB.Features.Albums.Joker.Views
 			// The sticker and container share one size, so the sticker fills the item with no
 			// centring offset.
 			template.WithSizes(_itemSize, _itemSize);
-			// This changes the shared view model, so every later reader of this sticker also sees
-			// an amount of 1.
-			itemViewModel.StickerViewModel.Amount = 1;
-			template.SetData(itemViewModel.StickerViewModel, 2);
+			// The template keeps the model and may read it after its view loads, so it gets a copy
+			// with an amount of 1; the shared view model keeps the owned amount.
+			var sticker = itemViewModel.StickerViewModel;
+			template.SetData(new StickerViewModel
+			{
+				Index = sticker.Index, Id = sticker.Id, AlbumId = sticker.AlbumId, SetId = sticker.SetId, Name = sticker.Name,
+				Rarity = sticker.Rarity, IsTradable = sticker.IsTradable, IsGiftable = sticker.IsGiftable, Amount = 1,
+				IsNew = sticker.IsNew, Description = sticker.Description, StickerIndex = sticker.StickerIndex
+			}, 2);
         }
 
         public IJokerAlbumExchangeItemView WithSize(Size itemSize)
