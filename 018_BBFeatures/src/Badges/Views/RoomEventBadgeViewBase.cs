@@ -32,6 +32,7 @@ namespace BB.Features.Badges.Views
         private float _lastUpdateTime;
         private float _totalTime;
         private int _index;
+        private int _fillVersion;
         
         protected RoomEventBadgeViewBase(int maxEventIconsCount,
                                          ContainerNode rootNode,
@@ -79,6 +80,7 @@ namespace BB.Features.Badges.Views
         protected async Task FillEventIconsAsync(RoomEventModel[] events)
         {
             ClearEventIcons();
+            var fillVersion = ++_fillVersion;
             // Loads at most the configured number of icons, one at a time and in event order; an
             // empty array clears the badge.
             for (var index = 0; index < System.Math.Min(_maxEventIconsCount, events.Length); index++)
@@ -86,12 +88,12 @@ namespace BB.Features.Badges.Views
                 var eventModel = events[index];
                 var result = await _cityEventIconFactory.CreateAsync(eventModel.BlitzEventType, _cancellationTokenSource.Token);
 
-                // A cancelled creation skips only that event; a cancellation request checked right
-                // after it ends the whole loop.
+                // A cancelled creation skips only that event; a cancellation request or a newer
+                // fill, checked right after it, ends the whole loop.
                 if (result.IsCancelled) 
                     continue;
 
-                if (_cancellationTokenSource.Token.IsCancellationRequested)
+                if (_cancellationTokenSource.Token.IsCancellationRequested || fillVersion != _fillVersion)
                 {
                     if (result.IsCompleted)
                         result.Result.Dispose();
