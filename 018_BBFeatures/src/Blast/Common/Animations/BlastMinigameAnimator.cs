@@ -137,9 +137,16 @@ namespace BB.Features.Blast.Common.Animations
             var clonedRewardView = cellComponent.CutRewardView();
             flyContainerView.SetRewardView(clonedRewardView);
             
-            await flyContainerView.FlyAsync();
-            // The fly view is detached after flying but not disposed here.
-            moveContainer.RemoveChild(flyContainerView);
+            try
+            {
+                await flyContainerView.FlyAsync();
+            }
+            finally
+            {
+                // The fly view is detached and disposed after flying, even if the fly fails.
+                moveContainer.RemoveChild(flyContainerView);
+                flyContainerView.Dispose();
+            }
         }
     }
 }
