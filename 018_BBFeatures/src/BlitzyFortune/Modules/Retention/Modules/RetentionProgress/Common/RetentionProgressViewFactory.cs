@@ -168,7 +168,7 @@ namespace BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.
                 retentionProgressView.GetProgressAnimation(currentProgressPosition, progressDurationMs, previousProgressPosition),
                 new Sequence(
                     dayStatusView.GetProgressAnimation(currentProgressPosition, progressDurationMs, previousProgressPosition),
-                    IsMilestoneReached(milestones, progressAfterUpdate, progressIncreased, out _)
+                    IsMilestoneReached(milestones, progressAfterUpdate, progressAfterUpdate < progressBeforeUpdate, out _)
                         ? new FuncAction(() => dayStatusView.SetProgressDay(progressAfterUpdate), true) 
                         : dayStatusView.GetChangeProgressDayAnimation(progressAfterUpdate, progressIncreased)
                 )
