@@ -30,7 +30,7 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Communication.Dto
             // re-enumerate each entry.
             return collectedRewards
                 .Cast<IDataEnumerator<RewardDto>>()
-                .SelectMany(cr => cr.Enumerate())
+                .SelectMany(cr => cr.Enumerate() ?? Enumerable.Empty<RewardDto>())
                 .ToList();
         }
     }
