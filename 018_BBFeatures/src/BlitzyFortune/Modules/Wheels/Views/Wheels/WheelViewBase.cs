@@ -172,8 +172,9 @@ namespace BB.Features.BlitzyFortune.Modules.Wheels.Views.Wheels
             // "loop" and "static" pass to end.
             while (!_needStopSpin && !token.IsCancellationRequested)
                 await loopSpinFlow.Run();
-            // _needStopSpin is never reset, so a second StartSpinAsync on the same view runs no
-            // loop passes.
+            // _needStopSpin is reset once the loop ends, so a later StartSpinAsync on the same view
+            // runs its loop passes again.
+            _needStopSpin = false;
             _loopTask.SetResult(Unit.Nothing);
         }
 
