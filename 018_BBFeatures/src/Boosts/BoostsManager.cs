@@ -77,8 +77,11 @@ namespace BB.Features.Boosts {
 
     public void Update() {
       // List returns a copy, so removing while looping is allowed. A boost not yet active is
-      // removed anyway and so is lost.
+      // left in the repository for a later update.
       foreach (var boost in _repository.List()) {
+        if (!boost.Active && !boost.Expired) {
+          continue;
+        }
         _repository.Remove(boost);
         Activate(boost);
       }
