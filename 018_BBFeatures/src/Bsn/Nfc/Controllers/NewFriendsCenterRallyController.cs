@@ -163,9 +163,9 @@ namespace BB.Features.Bsn.Nfc.Controllers
             _popup.InviteClicked -= OnInviteClicked;
             _popup.InfoClicked -= OnInfoClicked;
 
-            // This assumes the load completed. If the controller stops before UpdateFriendsAsync
-            // assigns _friends, _friends is still null here.
-            _friends.ForEach(x => x.Selected -= OnFriendSelected);
+            // If the controller stops before UpdateFriendsAsync assigns _friends, _friends is
+            // still null here and there is nothing to detach.
+            _friends?.ForEach(x => x.Selected -= OnFriendSelected);
         }
 
         protected override void OnDispose()
