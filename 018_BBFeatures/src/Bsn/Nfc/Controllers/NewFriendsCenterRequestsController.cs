@@ -378,10 +378,16 @@ namespace BB.Features.Bsn.Nfc.Controllers
                     var hasPermission =
                         await _checkSocialNetworkPermissionCommand.RequestAsync(SocialNetworkPermission.InviteFriends,
                             SocialNetworkPermissionRequestSource.InviteFriendsPopup);
-                    // This early return skips the reattach below, so when permission is denied the
-                    // invite button no longer responds until the row is rebuilt.
+                    // When permission is denied the handler is reattached and friends are enabled
+                    // before returning, so the invite button keeps responding.
                     if (IsControllerDead || !hasPermission)
                     {
+                        if (!IsControllerDead)
+                        {
+                            _friendsSelectionBehavior.EnableAllFriends();
+                            _moreFriendsDataModel.InviteClicked += OnInviteFriendsClicked;
+                        }
+
                         return;
                     }
 
