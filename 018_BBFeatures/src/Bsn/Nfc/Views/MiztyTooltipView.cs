@@ -80,7 +80,7 @@ namespace BB.Features.Bsn.Nfc.Views
 
         public void RemoveContent()
         {
-            _contentControl.RemoveChild(_content);
+            _currentContent.RemoveChild(_content);
             _content = null;
         }
 
