@@ -126,8 +126,8 @@ namespace BB.Features.Bsn.Nfc.Views
             // Buttons are re-enabled on every bind, so a row reused after DisableButtons becomes
             // clickable again for the new model.
             EnableButtons();
-            // Subscribes on every call and OnDispose never unsubscribes, so each SetData on a
-            // reused row adds another OnFramePulsate handler.
+            // Resubscribes on every call, so a reused row keeps a single OnFramePulsate handler.
+            AnimationBlinkComponent.FramePulse.FramePulsate -= OnFramePulsate;
             AnimationBlinkComponent.FramePulse.FramePulsate += OnFramePulsate;
 
             _friendsRequestNode.ToState("show");
@@ -155,6 +155,9 @@ namespace BB.Features.Bsn.Nfc.Views
             _acceptButton.Clicked -= OnAcceptClicked;
             _declineButton.Clicked -= OnDeclineClicked;
             _profileButton.Clicked -= OnAvatarClicked;
+
+            if (AnimationBlinkComponent != null)
+                AnimationBlinkComponent.FramePulse.FramePulsate -= OnFramePulsate;
 
             Observer = null;
 
