@@ -29,9 +29,9 @@ namespace BB.Features.CardDiscount
 		                         IViewContext? viewContext,
 		                         IReadOnlyCollection<RewardModel> rewards)
 		{
-			// Only the first reward is read. First throws on an empty collection, and the command
-			// does nothing when that reward has no boost or no link action.
-			var cardDiscountBoostLinkAction = rewards.First().Options.CardDiscountBoost?.LinkAction;
+			// The first reward whose boost has a link action is used, and the command does nothing
+			// when no reward has a boost with a link action.
+			var cardDiscountBoostLinkAction = rewards.Select(r => r.Options.CardDiscountBoost?.LinkAction).FirstOrDefault(a => a != null);
 			if (cardDiscountBoostLinkAction == null)
 			{
 				return Task.CompletedTask;
