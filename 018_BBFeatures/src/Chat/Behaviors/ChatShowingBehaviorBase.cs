@@ -96,7 +96,12 @@ namespace BB.Features.Chat.Behaviors
             _container.RemoveChild(_chatButtonView, ComponentRemoveMode.KeepProperties);
             _navigationStack.Unregister(_cancelChatAction);
             _chatCanvas.RemoveChild(_touchHolderNode, ComponentRemoveMode.KeepProperties);
+            var wasOpen = !_canNotify;
             _canNotify = true;
+            if (wasOpen)
+            {
+                OnCloseChat();
+            }
         }
 
         /// <summary>
@@ -108,7 +113,7 @@ namespace BB.Features.Chat.Behaviors
             _chatButtonView.OpenChat -= OpenChat;
             _navigationStack.Unregister(_cancelChatAction);
             _container.RemoveChild(_chatButtonView, ComponentRemoveMode.Default);
-            _chatCanvas.RemoveChild(Chat, ComponentRemoveMode.KeepProperties);
+            _chatCanvas.RemoveChild(_touchHolderNode, ComponentRemoveMode.KeepProperties);
             _touchHolderNode.RemoveChild(Chat, ComponentRemoveMode.KeepProperties);
             Chat.Dispose();
             _touchHolderNode.Dispose();
