@@ -57,12 +57,15 @@ namespace BB.Features.Chat.Messages
 
         public MessageViewModel GetData(Index index)
         {
-            var count = _messages.Count;
-            if (index.Row >= 0 && index.Row < count)
+            lock (_syncRoot)
             {
-                // Rows are reversed: with 3 messages, row 0 maps to index 2, the newest, and row 2
-                // maps to index 0, the oldest.
-                return _messages[count - index.Row - 1];
+                var count = _messages.Count;
+                if (index.Row >= 0 && index.Row < count)
+                {
+                    // Rows are reversed: with 3 messages, row 0 maps to index 2, the newest, and row 2
+                    // maps to index 0, the oldest.
+                    return _messages[count - index.Row - 1];
+                }
             }
 
             return null;
