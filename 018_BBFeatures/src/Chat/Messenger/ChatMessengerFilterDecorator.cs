@@ -42,12 +42,12 @@ namespace BB.Features.Chat.Messenger
         {
             if (_nextMessageTime < DateTime.Now)
             {
-                // Cooldown triggers when the last MessageRateLimit sends spanned at most
-                // MessageRateTime. Example: limit 3, time 5s, sends at 0s, 2s, 4s mean the next
-                // send starts the cooldown instead.
+                // Cooldown triggers when the last MessageRateLimit sends and this one span at most
+                // MessageRateTime. Example: limit 3, time 5s, sends at 0s, 2s, 4s mean a next
+                // send before 5s starts the cooldown instead.
                 if (_config.MessageRateLimit > 0
                     && _messageTimestamps.Count == _config.MessageRateLimit
-                    && _messageTimestamps[_config.MessageRateLimit - 1] - _messageTimestamps[0] <= _config.MessageRateTime)
+                    && DateTime.Now - _messageTimestamps[0] <= _config.MessageRateTime)
                 {
                     _nextMessageTime = DateTime.Now + _config.MessageCooldown;
                     // Clearing restarts counting after the cooldown, so it needs a full window of
