@@ -26,6 +26,11 @@ namespace BB.Features.Chef.Domain.Models
 					TierId == other.TierId;
 		}
 
+		public override bool Equals(object obj)
+		{
+			return obj is ChefPantryPassBenefitModel other && Equals(other);
+		}
+
 		public override int GetHashCode()
 		{
 			return ((base.GetHashCode() * 397) ^ 
