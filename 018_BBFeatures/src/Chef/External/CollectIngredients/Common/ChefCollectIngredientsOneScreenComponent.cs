@@ -113,7 +113,7 @@ namespace BB.Features.Chef.External.CollectIngredients.Common
             _ingredientStaticPositionsControl.ToState($"card_{newTotalIngredientsCount}");
             await AlignToNewGridAsync();
 
-            // When nothing is shown yet, the index is -1, and the total check below returns false
+            // When nothing is shown yet, the index is -1, and the index check below returns false
             // before any lookup happens.
             await AlignLastIngredientIfNeededAsync(_allShownIngredientModels.Count - 1, newTotalIngredientsCount);
 
@@ -308,7 +308,7 @@ namespace BB.Features.Chef.External.CollectIngredients.Common
         {
             // A new item exists only when maxItems reaches lastIngredientIndex + 2. For example,
             // with 3 shown (last index 2), the total must be at least 4.
-            if (maxItems < lastIngredientIndex + 2) // we do not have a new item
+            if (lastIngredientIndex < 0 || maxItems < lastIngredientIndex + 2) // we do not have a new item
                 return false;
 
             var oldPos = CalculateGridPosition(lastIngredientIndex, lastIngredientIndex + 1);
@@ -404,9 +404,8 @@ namespace BB.Features.Chef.External.CollectIngredients.Common
             var oldTotal = newIndex;
             var newTotal = newIndex + 1;
 
-            // This assumes newIndex is at least 1. An index of 0 would read row -1 of the
-            // distribution.
-            var firstRowItemsCountBefore = _positionsDistribution[oldTotal - 1][0];
+            // With nothing shown before (newIndex 0) the first row held no items.
+            var firstRowItemsCountBefore = oldTotal > 0 ? _positionsDistribution[oldTotal - 1][0] : 0;
             var distributionAfter = _positionsDistribution[newTotal - 1];
             var firstRowItemsCountAfter = distributionAfter[0];
             var secondRowItemsCountAfter = distributionAfter[1];
