@@ -176,16 +176,20 @@ namespace BB.Features.Chef.External.CollectIngredients.Common
             _chefAnalytics.SendCollectPopupTipOpenedImpression(tipModel.ChefId, tipModel.Dish.Id, ChefIndicatorResolver.ResolveFromTip(tipModel),
                 tipModel.Dish.Promo?.Percent ?? 0, tipModel.Dish.Promo?.RuleId ?? 0, tipModel.TierId);
 
-            using (_tip)
+            var tip = _tip;
+            using (tip)
             {
-                _popup.AddTip(_tip);
-                await _tip.ShowAndHideAsync();
-                _popup.RemoveTip(_tip);
+                _popup.AddTip(tip);
+                await tip.ShowAndHideAsync();
+                // Unless a newer tip has already replaced and removed it, the tip is removed and the
+                // field cleared, so the next request does not remove or dispose a tip already
+                // disposed by the using block.
+                if (_tip == tip)
+                {
+                    _popup.RemoveTip(tip);
+                    _tip = null;
+                }
             }
-
-            // Cleared so the next request does not remove or dispose a tip already disposed by the
-            // using block.
-            _tip = null;
         }
 
         protected virtual async void OnContinueButtonClicked(bool needToShare)
