@@ -67,17 +67,15 @@ namespace BB.Features.Chef.External.CollectIngredients.FromChest
         {
             var configPath = _chefResourcesPathResolver.GetCollectIngredientsFromChestPopupConfigPath(_model.ChefId);
             // The config load is awaited before the popup is built because the chest switch
-            // interval comes from this config.
-            var configResult = await _resourceConfigLoader.GetConfigAsync<ChefCollectIngredientsFromChestPopupConfig>(configPath, StopToken);
+            // interval comes from this config. A failed load falls back to the default config,
+            // because ShowChestsAsync reads SwitchIntervalMs from it without a null check.
+            _popupConfig = await _resourceConfigLoader.GetConfigOrDefaultAsync(configPath, ChefCollectIngredientsFromChestPopupConfig.Default, StopToken);
             // The controller can die while the config loads, so return an empty result rather than
             // build a popup for a dead controller.
             if (IsControllerDead)
             {
                 return new OperationResult<IChefCollectIngredientsPopupBase>();
             }
-            // A failed config load leaves the config null; ShowChestsAsync reads SwitchIntervalMs
-            // from it without a null check.
-            _popupConfig = configResult.IsCompleted ? configResult.Result : null;
             var createResult = await _chefCollectIngredientsPopupFactory.CreateCollectFromChestPopupAsync(_model, _popupConfig, NeedShowFast, ViewContext, StopToken);
 
             if (createResult.IsCompleted)
