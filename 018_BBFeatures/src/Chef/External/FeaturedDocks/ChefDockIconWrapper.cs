@@ -43,8 +43,10 @@ namespace BB.Features.Chef.External.FeaturedDocks
         
         protected override void UpdateInternal()
         {
-            // Handlers are added on every update, while the controller removes them only in
-            // OnDispose.
+            // Handlers are re-attached on every update, so each stays attached once until
+            // OnDispose removes them.
+            View.CountdownStopped -= OnCountdownStopped;
+            View.ViewUpdated -= OnViewUpdated;
             View.CountdownStopped += OnCountdownStopped;
             View.ViewUpdated += OnViewUpdated;
             View.Update(Item);
