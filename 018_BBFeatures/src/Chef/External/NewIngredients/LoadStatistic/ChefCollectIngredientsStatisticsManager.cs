@@ -62,8 +62,8 @@ namespace BB.Features.Chef.External.NewIngredients.LoadStatistic
 
         private void EndSession()
         {
-            var reachedThresholdCount = _statistics.Count(s => s.Value.IsLoaded && !s.Value.IsThresholdReached);
-            var skippedThresholdCount = _statistics.Count(s => s.Value.IsLoaded && s.Value.IsThresholdReached);
+            var reachedThresholdCount = _statistics.Count(s => s.Value.IsLoaded && s.Value.IsThresholdReached);
+            var skippedThresholdCount = _statistics.Count(s => s.Value.IsLoaded && !s.Value.IsThresholdReached);
             var ingredientsCount = _statistics.Count;
 
             _eventStream.SendAsync(GeneratedEvents.CHEF_COLLECT_POPUP_INGREDIENTS_LOAD_STATISTIC_SESSION_ENDED(
