@@ -79,7 +79,7 @@ namespace BB.Features.Chef.External.TiersTablePopup.Tables
             // Velocity is the negated last drag delta, matching the sign used in Move.
             _accelerationY = -dy;
 
-            if (Math.Abs(dy) <= 1)
+            if (Math.Abs(dy) > 1)
             {
                 _framePulse.FramePulsate += OnUpdate;
             }
