@@ -34,12 +34,12 @@ namespace BB.Features.Chef.Infrastructure.Communication.Dto.Garden
         public DateTime Timestamp { get; set; }
 
         /// <summary>
-        /// Filters features down to the page-closed trigger. The features array must be non-null,
-        /// because Where throws on a null source.
+        /// Filters features down to the page-closed trigger. A null features array yields an
+        /// empty sequence.
         /// </summary>
         public IEnumerable<FeatureDto> Enumerate()
         {
-            return features.Where(IsFeatureForGardenPageClosedTrigger);
+            return (features ?? Enumerable.Empty<FeatureDto>()).Where(IsFeatureForGardenPageClosedTrigger);
         }
 
         /// <summary>
