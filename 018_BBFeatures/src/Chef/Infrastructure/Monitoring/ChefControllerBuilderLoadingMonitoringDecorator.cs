@@ -61,19 +61,19 @@ namespace BB.Features.Chef.Infrastructure.Monitoring
 
         public IControllerBuilder<T> Set(Action<T> modifier)
         {
-            // Returns the inner builder, so calls chained after Set, WithCanvas or WithContext no
-            // longer go through this decorator.
-            return _controllerBuilder.Set(modifier);
+            // Wraps the builder returned by the inner call, so calls chained after Set, WithCanvas
+            // or WithContext still go through this decorator.
+            return new ChefControllerBuilderLoadingMonitoringDecorator<T>(_controllerBuilder.Set(modifier), _loadingMonitoringEventAggregator);
         }
 
         public IControllerBuilder<T> WithCanvas(ContainerNode canvas)
         {
-            return _controllerBuilder.WithCanvas(canvas);
+            return new ChefControllerBuilderLoadingMonitoringDecorator<T>(_controllerBuilder.WithCanvas(canvas), _loadingMonitoringEventAggregator);
         }
 
         public IControllerBuilder<T> WithContext(IViewContext viewContext)
         {
-            return _controllerBuilder.WithContext(viewContext);
+            return new ChefControllerBuilderLoadingMonitoringDecorator<T>(_controllerBuilder.WithContext(viewContext), _loadingMonitoringEventAggregator);
         }
 
         /// <summary>
