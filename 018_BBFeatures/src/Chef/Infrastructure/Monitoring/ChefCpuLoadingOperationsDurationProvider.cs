@@ -37,15 +37,22 @@ namespace BB.Features.Chef.Infrastructure.Monitoring
             DateTime currentStartTime = DateTime.MinValue;
             DateTime currentEndTime = DateTime.MinValue;
 
-            foreach ((DateTime operationStartTime, DateTime operationEndTime) in _cpuLoadingOperations)
+            List<(DateTime startTime, DateTime endTime)> operationsByStart =
+                new List<(DateTime startTime, DateTime endTime)>(_cpuLoadingOperations);
+            operationsByStart.Sort((a, b) => a.startTime.CompareTo(b.startTime));
+
+            foreach ((DateTime operationStartTime, DateTime operationEndTime) in operationsByStart)
             {
                 // Relies on operations being ordered by start time; an operation that starts
                 // inside the current span extends it.
                 if (operationStartTime < currentEndTime)
                 {
-                    // The end is replaced, not maximised, so a short operation nested in a longer
-                    // one shortens the span.
-                    currentEndTime = operationEndTime;
+                    // The end is maximised, so a short operation nested in a longer one does not
+                    // shorten the span.
+                    if (operationEndTime > currentEndTime)
+                    {
+                        currentEndTime = operationEndTime;
+                    }
                 }
                 else
                 {
