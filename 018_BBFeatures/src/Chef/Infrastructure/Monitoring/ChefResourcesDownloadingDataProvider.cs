@@ -118,10 +118,10 @@ namespace BB.Features.Chef.Infrastructure.Monitoring
         {
             // Remove on an unknown id is a no-op, so a download that started before Start is still
             // counted as downloaded.
-            _downloadingResources.Remove(bundleId);
+            bool wasTracked = _downloadingResources.Remove(bundleId);
             _downloadedResources.Add(bundleId);
 
-            if (_downloadingResources.Count == 0)
+            if (wasTracked && _downloadingResources.Count == 0)
             {
                 // Overlapping downloads count once, e.g. A over 0-2s and B over 1-3s add 3s, not
                 // 4s.
