@@ -22,7 +22,7 @@ namespace BB.Features.Chef.Popup
     private readonly ContainerNode _pagePlaceholder;
     private IChefPage _page;
     /// <summary>
-    /// While music is paused, the open animation and intro sound are skipped.
+    /// While music is paused, the intro sound is skipped.
     /// </summary>
     private bool _musicIsPaused;
 
@@ -54,12 +54,9 @@ namespace BB.Features.Chef.Popup
 
     public async Task PlayOpenAnimationAsync(bool playIntroSound)
     {
-      if (!this._musicIsPaused)
-      {
-        if (playIntroSound)
-          StateUtils.ToState(this._introSoundHolder, "on");
-        await StateUtils.ToStateAsync(this._animationHolder, "show_preloader");
-      }
+      if (!this._musicIsPaused && playIntroSound)
+        StateUtils.ToState(this._introSoundHolder, "on");
+      await StateUtils.ToStateAsync(this._animationHolder, "show_preloader");
     }
 
     public void SwapPages(IChefPage newPage)
