@@ -130,6 +130,7 @@ namespace BB.Features.Chef.Popup.Common.Menu
         protected virtual async Task OpenCategoryInternalAsync(CategoryModel category, bool animateDishes)
         {
             await MenuView.PlayOpenCategoryAsync(category, animateDishes);
+            CurrentCategory = category;
             UpdatePageData(category);
         }
 
