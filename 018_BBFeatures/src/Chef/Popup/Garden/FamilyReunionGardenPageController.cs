@@ -54,6 +54,7 @@ namespace BB.Features.Chef.Popup.Garden
 
         private ChefGardenPlantedSpot _selectedPlantedSpot;
         private bool _isSelectAllSpotsUsed;
+        private int _plantRequestVersion;
 
         public FamilyReunionGardenPageController(
             NavigationStack navigationStack,
@@ -231,6 +232,7 @@ namespace BB.Features.Chef.Popup.Garden
             // new one starts.
             RepeatableCancellationTokenSource.Cancel();
             var repeatableCancellationToken = RepeatableCancellationTokenSource.Token;
+            var plantRequestVersion = ++_plantRequestVersion;
             var selectOperationResult = await ChefGardenSeedsMenuPresenter.WaitForSelectSeedAsync(
                 repeatableCancellationToken
             );
@@ -240,11 +242,14 @@ namespace BB.Features.Chef.Popup.Garden
                 return;
             }
 
-            // A newer request cancels this token, so a stale result is dropped and the selection
-            // is cleared.
+            // A newer request cancels this token, so a stale result is dropped; the selection
+            // is cleared only if no newer planting request has taken it over.
             if (selectOperationResult.IsCancelled || repeatableCancellationToken.IsCancellationRequested)
             {
-                UnselectAllEmptySpots();
+                if (plantRequestVersion == _plantRequestVersion)
+                {
+                    UnselectAllEmptySpots();
+                }
                 return;
             }
 
