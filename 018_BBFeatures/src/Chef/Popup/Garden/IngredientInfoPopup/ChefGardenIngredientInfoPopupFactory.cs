@@ -72,6 +72,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
             // after cancellation was requested.
             if (createViewsOperation.IsCancelled || token.IsCancellationRequested)
             {
+                createViewsOperation.DisposeIfCompleted();
                 return new OperationResult<IChefGardenIngredientInfoPopup>();
             }
 
@@ -79,6 +80,7 @@ namespace BB.Features.Chef.Popup.Garden.IngredientInfoPopup
             // create dish views on the spot from that path and do not wait for a download.
             if (!await TryPreloadResourcesAsync(token) || token.IsCancellationRequested)
             {
+                createViewsOperation.DisposeIfCompleted();
                 return new OperationResult<IChefGardenIngredientInfoPopup>();
             }
 
