@@ -94,9 +94,9 @@ namespace BB.Features.Chef.Popup.Garden.SeedsMenu
         public Task<IOperationResult<(ChefGardenSeed Seed, bool ShouldSow)>> WaitForSelectSeedAsync(CancellationToken token)
         {
             var viewModels = CreateSeedTableDataModel();
-            // Takes the last unlocked view model, not the first; throws InvalidOperationException
-            // if no seed is unlocked, since Last() has no empty fallback.
-            var firstUnlocked = viewModels.OfType<ChefGardenSeedButtonUnlockedViewModel>().Last();
+            // Takes the first unlocked view model; throws InvalidOperationException
+            // if no seed is unlocked, since First() has no empty fallback.
+            var firstUnlocked = viewModels.OfType<ChefGardenSeedButtonUnlockedViewModel>().First();
             
 
             UpdateTableDataModel(viewModels);
