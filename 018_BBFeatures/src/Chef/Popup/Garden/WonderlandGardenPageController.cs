@@ -41,6 +41,7 @@ namespace BB.Features.Chef.Popup.Garden
 
         private ChefGardenEmptySpot _selectedEmptySpot;
         private ChefGardenPlantedSpot _selectedPlantedSpot;
+        private int _plantFlowVersion;
 
         public WonderlandGardenPageController(
             NavigationStack navigationStack,
@@ -103,8 +104,8 @@ namespace BB.Features.Chef.Popup.Garden
         {
             if (Garden.Field.TryGetEmptySpotByPosition(spotPosition, out var spot))
             {
-                // Selecting by position replaces any current empty spot without an unselected
-                // event for the old one.
+                // Selecting by position unselects any current empty spot before replacing it.
+                UnselectCurrentEmptySpot();
                 _selectedEmptySpot = spot;
                 _eventAggregator.EmptySpotSelected.Raise(spot);
                 PlantSpot();
@@ -122,6 +123,7 @@ namespace BB.Features.Chef.Popup.Garden
             // Cancels any earlier seeds-menu wait so that only the latest request gets a result.
             RepeatableCancellationTokenSource.Cancel();
             var repeatableCancellationToken = RepeatableCancellationTokenSource.Token;
+            var plantFlowVersion = ++_plantFlowVersion;
 
             var selectOperationResult = await ChefGardenSeedsMenuPresenter.WaitForSelectSeedAsync(repeatableCancellationToken);
             if (IsControllerDead)
@@ -129,10 +131,14 @@ namespace BB.Features.Chef.Popup.Garden
                 return;
             }
 
-            // A cancelled or replaced wait clears the empty selection without planting.
+            // A cancelled wait clears the empty selection without planting; a replaced one leaves
+            // it to the newer flow.
             if (selectOperationResult.IsCancelled || repeatableCancellationToken.IsCancellationRequested)
             {
-                UnselectCurrentEmptySpot();
+                if (plantFlowVersion == _plantFlowVersion)
+                {
+                    UnselectCurrentEmptySpot();
+                }
                 return;
             }
 
