@@ -88,8 +88,11 @@ namespace BB.Features.Chef.Popup.GoldenPantry
 
             // Cleared on every start of this page.
             _chefSession.ShouldUsePantryPass = false;
-            // Kept until dispose; released in OnDispose.
-            _musicPlaybackRegistration = _musicCoordinator.RegisterUncontrolledPlayback();
+            // Registered on the first start only and kept until dispose; released in OnDispose.
+            if (_musicPlaybackRegistration == null)
+            {
+                _musicPlaybackRegistration = _musicCoordinator.RegisterUncontrolledPlayback();
+            }
             _eventAggregator.GoldenPantryPageStarted.Raise();
 
             // Input stays blocked from before the doors open until the page reaches its shown
