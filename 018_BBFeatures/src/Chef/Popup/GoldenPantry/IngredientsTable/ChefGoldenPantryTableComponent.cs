@@ -149,7 +149,7 @@ namespace BB.Features.Chef.Popup.GoldenPantry.IngredientsTable
             // The offset is capped at RowsOffset so the table never scrolls past its last full
             // page.
             _shelfsTable.ContentOffset =
-                new Vector2D(0, _shelfsTable.DefaultRowHeight * Math.Min(offset, RowsOffset));
+                new Vector2D(0, _shelfsTable.DefaultRowHeight * Math.Max(0, Math.Min(offset, RowsOffset)));
         }
 
         public async Task ScrollToTopAsync(ChefGoldenPantryPageUiConfig config)
