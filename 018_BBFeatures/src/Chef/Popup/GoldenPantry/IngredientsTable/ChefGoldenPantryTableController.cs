@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using BB.Controllers;
 using BB.Features.Chef.Common;
@@ -239,9 +240,9 @@ namespace BB.Features.Chef.Popup.GoldenPantry.IngredientsTable
         {
             // Reads the first ingredient of the first shelf; this assumes the factory orders
             // ingredients so that any expiring one comes first, and the factory always returns at
-            // least one shelf even when it is empty.
-            var firstIngredient = _tableModel.Shelves[0].Ingredients[0];
-            if (firstIngredient.IngredientModel.ExpirationDate == null)
+            // least one shelf even when it is empty; an empty shelf leaves the countdown reset.
+            var firstIngredient = _tableModel.Shelves[0].Ingredients.FirstOrDefault();
+            if (firstIngredient == null || firstIngredient.IngredientModel.ExpirationDate == null)
             {
                 _specialExpirationCountdown.Reset();
             }
