@@ -258,9 +258,10 @@ namespace BB.Features.Chef.Popup.GoldenPantry.PickedIngredients
                             return;
                         }
 
-                        // On a failed collection the timer resumes, but the checkout button is not
-                        // shown again here.
+                        // On a failed collection the timer resumes and the checkout animation rolls
+                        // back, so the checkout button is shown again.
                         _pantryPassExpirationCountdown.Resume();
+                        await AnimateCheckoutRollbackAsync();
                         _checkoutAnimator.Deinitialize();
                     }
 
