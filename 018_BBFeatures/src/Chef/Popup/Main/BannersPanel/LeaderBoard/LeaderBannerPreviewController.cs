@@ -67,16 +67,19 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel.LeaderBoard
                     return;
                 }
                 
-                _view.Clicked += OnViewClicked;
-                _chefEventAggregator.KitchenClosing.Subscribe(OnKitchenClosing);
-                _chefEventAggregator.BannersPanelLightSwipeStarted.Subscribe(OnBannersPanelLightSwipeStarted);
+                if (_view != null)
+                {
+                    _view.Clicked += OnViewClicked;
+                    _chefEventAggregator.KitchenClosing.Subscribe(OnKitchenClosing);
+                    _chefEventAggregator.BannersPanelLightSwipeStarted.Subscribe(OnBannersPanelLightSwipeStarted);
+                }
             }
             else
             {
                 // With the leaderboard disabled, no data is requested and no clicks or events are
                 // wired; the view just shows its disabled state.
                 await _createViewTask;
-                if (!stopToken.IsCancellationRequested)
+                if (!stopToken.IsCancellationRequested && _view != null)
                 {
                     _view.SetLeaderBoardFeatureDisabled();
                 }
@@ -194,7 +197,7 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel.LeaderBoard
             
             await _createViewTask;
 
-            if (IsControllerDead)
+            if (IsControllerDead || _view == null)
             {
                 return;
             }
