@@ -26,6 +26,7 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel.LeaderBoard
         private readonly IControlComponentHolder _lightSwipeStates;
 
         private ILeaderBoardUserComponent[] _userComponents;
+        private ILeaderBoardUnlockThresholdComponent _thresholdView;
 
         /// <summary>
         /// Initialised with an empty delegate so raising it needs no null check when nobody
@@ -49,14 +50,17 @@ namespace BB.Features.Chef.Popup.Main.BannersPanel.LeaderBoard
         }
 
         /// <summary>
-        /// Builds a new threshold component on every call and adds another avatar view to
-        /// "avatar_ph" each time, so repeated calls stack avatars.
+        /// Builds the threshold component once, on first use. Later calls reuse it so avatar
+        /// views are not added to "avatar_ph" again.
         /// </summary>
         public void SetupAsThresholdView(int chefPoints, int chefPointsThreshold, string userName, UserAvatarViewModel userAvatarModel)
         {
-            var thresholdViewNode = _rootNode.FindById<ContainerNode>("threshold");
-            var thresholdView = _thresholdViewFactory(thresholdViewNode);
-            thresholdView.Setup(chefPoints, chefPointsThreshold, userName, userAvatarModel);
+            if (_thresholdView == null)
+            {
+                var thresholdViewNode = _rootNode.FindById<ContainerNode>("threshold");
+                _thresholdView = _thresholdViewFactory(thresholdViewNode);
+            }
+            _thresholdView.Setup(chefPoints, chefPointsThreshold, userName, userAvatarModel);
             _bannerStateControl.ToState("threshold");
         }
 
