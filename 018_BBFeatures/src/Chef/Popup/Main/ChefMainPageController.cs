@@ -215,6 +215,8 @@ namespace BB.Features.Chef.Popup.Main
         {
             // Stays null when no lock is requested; DisposeIfNotNull handles that case.
             IDisposable? dishLockerDisposable = null;
+            try
+            {
             await new Flow(StopToken, nameof(PlayExtraDishRewardAnimationsAsync))
 
                 .WithTask(() => _chefDataUpdateService.WaitForActiveUpdateCompletedAsync())
@@ -231,9 +233,12 @@ namespace BB.Features.Chef.Popup.Main
                 .WithTask(() => _chefEventAggregator.PlayExtraDishRewardAnimation.RaiseAsync(_extraDishRewardAnimationCts.Token).WithFastCancellationSafe(_extraDishRewardAnimationCts.Token))
 
                 .WithVoid(() => { _chefSession.ExtraDishRewardAnimationRequested = false; })
-
-                .WithVoid(() => { dishLockerDisposable.DisposeIfNotNull(); })
                 .Run();
+            }
+            finally
+            {
+                dishLockerDisposable.DisposeIfNotNull();
+            }
 
             if (IsControllerDead)
                 return;
