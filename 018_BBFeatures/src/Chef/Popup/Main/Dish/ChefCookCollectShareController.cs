@@ -120,8 +120,8 @@ namespace BB.Features.Chef.Popup.Main.Dish
         private Task WaitForCollectAsync() => _collectClickedTcs.Task;
 
         /// <summary>
-        /// async void because it is an event handler. An exception from the sharing command would
-        /// end the handler before completing the task, leaving the cooking flow waiting.
+        /// async void because it is an event handler. The wait is completed even when the sharing
+        /// command throws, so the cooking flow continues.
         /// </summary>
         private async void OnContinueButtonClicked(bool needToShare)
         {
@@ -130,15 +130,20 @@ namespace BB.Features.Chef.Popup.Main.Dish
             // The button is disabled before the await, so a second click cannot start another
             // share or complete the wait twice.
             _component.SetCollectButtonState(false);
-            if (needToShare)
+            try
             {
-                await _feedpostSharingCommand.ExecuteAsync(this, _feedpostModel);
+                if (needToShare)
+                {
+                    await _feedpostSharingCommand.ExecuteAsync(this, _feedpostModel);
+                }
             }
-
-            // Completes the pending wait, then swaps in a fresh source so the next dish waits for
-            // its own click.
-            _collectClickedTcs.TrySetResult(Unit.Nothing);
-            _collectClickedTcs = new TaskCompletionSource<Unit>();
+            finally
+            {
+                // Completes the pending wait, then swaps in a fresh source so the next dish waits
+                // for its own click.
+                _collectClickedTcs.TrySetResult(Unit.Nothing);
+                _collectClickedTcs = new TaskCompletionSource<Unit>();
+            }
         }
     }
 }
