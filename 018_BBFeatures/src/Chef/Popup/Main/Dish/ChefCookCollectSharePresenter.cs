@@ -99,14 +99,19 @@ namespace BB.Features.Chef.Popup.Main.Dish
             // Disables collect before the await so repeat clicks cannot start a second share.
             _component.SetCollectButtonState(false);
 
-            if (needToShare)
+            try
             {
-                await _feedpostSharingCommand.ExecuteAsync(_controller, _feedpostModel);
+                if (needToShare)
+                {
+                    await _feedpostSharingCommand.ExecuteAsync(_controller, _feedpostModel);
+                }
             }
-
-            // Completes only after sharing ends, then arms a fresh source for the next dish.
-            _collectClickedTcs.TrySetResult(Unit.Nothing);
-            _collectClickedTcs = new TaskCompletionSource<Unit>();
+            finally
+            {
+                // Completes only after sharing ends, then arms a fresh source for the next dish.
+                _collectClickedTcs.TrySetResult(Unit.Nothing);
+                _collectClickedTcs = new TaskCompletionSource<Unit>();
+            }
         }
     }
 }
