@@ -29,6 +29,7 @@ namespace BB.Features.Chef.Popup.SpecialDishStampCard.Header
         public void SetBannerAndTimerMode()
         {
             _headerStates.ToState("text_to_timer");
+            _timerStates.ToState("timer");
         }
 
         /// <summary>
