@@ -46,7 +46,7 @@ namespace BB.Features.ChooseYourReward.Common.Communication
 
         /// <summary>
         /// Asks for the outcome of an earlier select with the same uuid and option id. The DTO type
-        /// is the same but it carries no session id.
+        /// is the same and it carries the session id as well.
         /// </summary>
         public Task<ChooseYourRewardSelectResponseDto> GetSelectResponseAsync(string uuid, int optionId)
         {
@@ -54,6 +54,7 @@ namespace BB.Features.ChooseYourReward.Common.Communication
             {
                 return new ChooseYourRewardSelectRequestDto
                 {
+                    sid = _serverSession.SessionId,
                     uuid = uuid,
                     setOptionId = optionId
                 };
