@@ -131,7 +131,7 @@ namespace BB.Features.City.Tiers
                 if (lastCollectionNumber == collectionNumber)
                 {
                     // The last tier takes the levels of every tier numbered at or above it.
-                    var levels = cityModel.Tiers.Where(x => x.Number >= collectionNumber)
+                    var levels = cityModel.Tiers.Where(x => x.Number >= tierModel.Number)
                         .SelectMany(x => x.CityLevels).ToArray();
                     tierModel = new TierModel(tierModel.Name, tierModel.Number, tierModel.CollectionNumber, levels);
                 }
