@@ -93,10 +93,19 @@ namespace BB.Features.CityDisconnect
             }
             _processingResultModel = pendingResult;
 
-            // The guard field is reset only after the command finishes; if the command throws, it
-            // stays set and every later result is reported as a duplicate.
-            await _processPendingRewardsCommand.ExecuteAsync(_processingResultModel, this, StopToken);
-            _processingResultModel = null;
+            // The guard field is reset once the command finishes, whether it succeeds, throws or is cancelled.
+            try
+            {
+                await _processPendingRewardsCommand.ExecuteAsync(_processingResultModel, this, StopToken);
+            }
+            catch (System.Exception e)
+            {
+                Log.Error("Processing pending result failed: " + e);
+            }
+            finally
+            {
+                _processingResultModel = null;
+            }
         }
 
         private async Task ShowPendingErrorPopupAsync(IViewContext viewContext, System.Threading.CancellationToken token, PendingError pendingError)
