@@ -23,10 +23,10 @@ namespace BB.Features.CityEvents.Events
                 return true;
             }
 
-            // Checks only that every pattern here exists in other with the same value, so extra
-            // patterns in other are ignored and a.Equals(b) may differ from b.Equals(a). A null
+            // Checks that both hold the same number of patterns and that every pattern here exists
+            // in other with the same value. A null
             // dictionary on either side throws.
-            return winning_patterns.All(
+            return winning_patterns.Count == other.winning_patterns.Count && winning_patterns.All(
                 kvp => other.winning_patterns.TryGetValue(kvp.Key, out var value) && value == kvp.Value);
         }
 
@@ -51,7 +51,7 @@ namespace BB.Features.CityEvents.Events
         }
 
         /// <summary>
-        /// Hashes the dictionary reference, not its contents.
+        /// Hashes the dictionary contents, independent of their order.
         /// </summary>
         public override int GetHashCode()
         {
@@ -59,7 +59,8 @@ namespace BB.Features.CityEvents.Events
             {
                 return 0;
             }
-            return winning_patterns.GetHashCode();
+            return unchecked(winning_patterns.Aggregate(0,
+                (h, kvp) => h ^ (kvp.Key.GetHashCode() * 31 + (kvp.Value?.GetHashCode() ?? 0))));
         }
     }
 }
