@@ -81,7 +81,7 @@ namespace BB.Features.CollectionPass.InventoryWidget
 
             // Subscribed even with zero passes, so a widget can appear later when a pass arrives.
             _collectionPassManager.PassCountChanged += OnPassCountChanged;
-            // Loaded last; if the tooltip opens before this completes, _config may still be unset.
+            // Loaded last; if the tooltip opens before this completes, it uses the default config.
             _config = await _resourceConfigLoader.GetConfigOrDefaultAsync(_collectionPassPathResolver.ResolveInventoryWidgetConfigPath(), CollectionPassWidgetConfig.Default, cancellationToken);
         }
 
@@ -159,7 +159,7 @@ namespace BB.Features.CollectionPass.InventoryWidget
                     return;
                 }
 
-                _widgetView.SetTooltipViews(result.Result, _config.MaxTooltipSize);
+                _widgetView.SetTooltipViews(result.Result, (_config ?? CollectionPassWidgetConfig.Default).MaxTooltipSize);
             }
 
             _widgetView.ToggleTooltip();
@@ -175,7 +175,7 @@ namespace BB.Features.CollectionPass.InventoryWidget
         {
             OperationResult<ICollectionPassInventoryWidgetView> widgetResult = await _collectionPassViewFactory.CreatePassInventoryWidgetViewAsync(_stopToken);
 
-            if (widgetResult.IsCancelled || _stopToken.IsCancellationRequested)
+            if (widgetResult.IsCancelled || _stopToken.IsCancellationRequested || IsWidgetActive)
             {
                 widgetResult.DisposeIfCompleted();
                 return;
