@@ -53,9 +53,18 @@ namespace BB.Features.CollectionPass.UseAnimation
 
                 // The view is disposed right after the animation, so it must already be detached
                 // from the animation node by then.
-                await TryShowUseAnimationAsync(useAnimationView);
-
-                useAnimationView.Dispose();
+                try
+                {
+                    await TryShowUseAnimationAsync(useAnimationView);
+                }
+                catch (Exception)
+                {
+                    // A failed animation still completes the result, so the pass flow goes on.
+                }
+                finally
+                {
+                    useAnimationView.Dispose();
+                }
             }
 
             // Reached on every path, so callers awaiting the result are never left hanging.
@@ -117,9 +126,14 @@ namespace BB.Features.CollectionPass.UseAnimation
                     break;
             }
 
-            await animationTask;
-
-            animationContent.RemoveViewFromAnimationNode(useAnimationView);
+            try
+            {
+                await animationTask;
+            }
+            finally
+            {
+                animationContent.RemoveViewFromAnimationNode(useAnimationView);
+            }
         }
 
         public class Parameters
