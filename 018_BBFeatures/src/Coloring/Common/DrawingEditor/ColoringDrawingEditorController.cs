@@ -457,9 +457,12 @@ namespace BB.Features.Coloring.Common.DrawingEditor
 			}
 
 			_coloringDataContext.ColoringItemBalanceChanged -= OnColoringItemBalanceChanged;
-			_coloringDrawingContext.Status.ValueChanged -= OnDrawingContextStatusChanged;
-			_coloringDrawingContext.AreasPainted.ValueChanged -= OnAreasPaintedPreChanged;
-			_coloringDrawingContext.AreasPainted.ValueChanged -= OnAreasPaintedChanged;
+			if (_coloringDrawingContext != null)
+			{
+				_coloringDrawingContext.Status.ValueChanged -= OnDrawingContextStatusChanged;
+				_coloringDrawingContext.AreasPainted.ValueChanged -= OnAreasPaintedPreChanged;
+				_coloringDrawingContext.AreasPainted.ValueChanged -= OnAreasPaintedChanged;
+			}
 
 			// This handler is subscribed only after the gallery widget is configured; removing a
 			// handler that was never added has no effect on a C# event.
@@ -710,9 +713,6 @@ namespace BB.Features.Coloring.Common.DrawingEditor
 					return;
 				}
 
-				// The flag is set only after a successful configuration; if the controller died
-				// during the players request it stays false.
-				_isGalleryWidgetConfigured = true;
 			}
 
 			_popupView.GalleryWidgetComponent.Show();
@@ -757,6 +757,10 @@ namespace BB.Features.Coloring.Common.DrawingEditor
 				_gameSession.UserProfile.Avatar,
 				_gameSession.UserInventory.FrameId);
 			galleryWidgetComponent.SetMyAvatarView(myAvatarView);
+
+			// The flag is set only after a successful configuration; if the players request is
+			// cancelled or the controller died during it, the flag stays false.
+			_isGalleryWidgetConfigured = true;
 		}
 
 		private async void OnMyGalleryButtonClicked()
