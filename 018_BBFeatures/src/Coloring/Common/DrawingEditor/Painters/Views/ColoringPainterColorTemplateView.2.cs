@@ -43,11 +43,17 @@ namespace BB.Features.Coloring.Common.DrawingEditor.Painters.Views
 
         public void SetData(ColoringPainterColorViewModel model, int tag = 0)
         {
+            if (_viewModel != null)
+            {
+                _viewModel.UnusedCounter.ValueChanged -= UpdateCounter;
+                _viewModel.ActiveBound.ActiveChanged -= UpdateActive;
+            }
+
             _viewModel = model;
             UpdateCounter(model.UnusedCounter.Value);
 
-            // Subscriptions are made on each SetData but removed only in Dispose, and only for the
-            // latest model.
+            // Subscriptions of the previous model are removed above; those of the latest model
+            // are removed in Dispose.
             _viewModel.UnusedCounter.ValueChanged += UpdateCounter;
             _viewModel.ActiveBound.ActiveChanged += UpdateActive;
             UpdateActive(_viewModel.ActiveBound.IsActive);
