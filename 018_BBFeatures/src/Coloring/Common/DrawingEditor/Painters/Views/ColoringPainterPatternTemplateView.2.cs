@@ -44,12 +44,17 @@ namespace BB.Features.Coloring.Common.DrawingEditor.Painters.Views
 
         public void SetData(ColoringPainterPatternViewModel model, int tag = 0)
         {
+            if (_viewModel != null)
+            {
+                _viewModel.UnusedCounter.ValueChanged -= UpdateCounter;
+                _viewModel.ActiveBound.ActiveChanged -= UpdateActive;
+            }
+
             _viewModel = model;
             _iconNode.Texture = model.IconTexture;
             UpdateCounter(model.UnusedCounter.Value);
 
-            // Subscriptions are made on each SetData but removed only in Dispose, and only for the
-            // latest model.
+            // Subscriptions are made on each SetData; the previous model's are removed first.
             _viewModel.UnusedCounter.ValueChanged += UpdateCounter;
             _viewModel.ActiveBound.ActiveChanged += UpdateActive;
             UpdateActive(_viewModel.ActiveBound.IsActive);
