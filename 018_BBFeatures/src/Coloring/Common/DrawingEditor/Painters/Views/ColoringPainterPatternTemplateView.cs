@@ -67,6 +67,7 @@ namespace BB.Features.Coloring.Common.DrawingEditor.Painters.Views
             // The old preview is removed before the load starts, so the placeholder stays empty
             // until the new view arrives.
             _patternPlaceholder.RemoveChild(_patternView);
+            _patternView?.Dispose();
             _patternView = null;
 
             IOperationResult<IContentView> result = await _coloringViewFactory.CreatePackPreviewViewAsync(painter.PackKey, painter.Type, painter.PainterKey, token);
