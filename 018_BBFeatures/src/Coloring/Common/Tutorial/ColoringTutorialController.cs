@@ -49,6 +49,7 @@ namespace BB.Features.Coloring.Common.Tutorial
 		private SaveUpTutorialAwaitableStep _drawingEditorOpenedAwaitableStep;
 
 		private ColoringTutorialConfig _tutorialConfig;
+		private IColoringDrawingEditorPopupView _pendingDrawingEditorView;
 		private IColoringTutorialStudioStepsFactory _studioStepsFactory;
 		private IColoringTutorialDrawingEditorStepsFactory _drawingEditorStepsFactory;
 
@@ -86,6 +87,12 @@ namespace BB.Features.Coloring.Common.Tutorial
 			// If the theme has no tutorial config, the default is used.
 			_tutorialConfig = await _resourceConfigLoader.GetConfigOrDefaultAsync(_coloringPathResolver.ResolveTutorialConfigPath(_coloringDataContext.ThemeId), ColoringTutorialConfig.Default, StopToken);
 			_studioStepsFactory = _studioStepsFactoryResolver(TutorialView, _parameters.StudioElementsHolder, _tutorialConfig);
+
+			// An editor that opened while the config was loading is handled now that the config is known.
+			if (_pendingDrawingEditorView != null)
+			{
+				OnDrawingEditorOpened(_pendingDrawingEditorView);
+			}
 		}
 
 		/// <summary>
@@ -133,6 +140,16 @@ namespace BB.Features.Coloring.Common.Tutorial
 			// factory.
 			if (_drawingEditorOpenedAwaitableStep.IsCompleted)
 			{
+				return;
+			}
+
+			// The editor steps need the config, so an opening during the config load is kept until it ends.
+			if (_tutorialConfig == null)
+			{
+				if (_pendingDrawingEditorView == null)
+				{
+					_pendingDrawingEditorView = view;
+				}
 				return;
 			}
 
