@@ -46,8 +46,11 @@ namespace BB.Features.Coloring.FeaturedDocks
             _coloringDataContext.ColoringItemBalanceChanged -= OnColoringItemBalanceChanged;
             _coloringDataContext.StudioProgressChanged -= OnStudioProgressChanged;
             // _iconWrapper is only set by CreateIconWrapper; if stopped before an icon is made,
-            // this line throws.
-            _iconWrapper.DockIconCreated -= OnDockIconCreated;
+            // it is still null here.
+            if (_iconWrapper != null)
+            {
+                _iconWrapper.DockIconCreated -= OnDockIconCreated;
+            }
             base.OnStop();
         }
 
