@@ -116,7 +116,7 @@ namespace BB.Features.Communication.Authentication
                     }
                 },
                 timezone = BB.Utils.TimeFormatter.ToSignedHoursAndMinutesString(
-                    TimeZoneInfo.Local.BaseUtcOffset),
+                    TimeZoneInfo.Local.GetUtcOffset(DateTime.Now)),
                 fbConnect = CreateFbConnectData(authenticationData),
                 userInfo = _userInfoProvider.GetUserInfo()
             };
