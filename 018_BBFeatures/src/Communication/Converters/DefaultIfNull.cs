@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace BB.Features.Communication.Converters
 {
@@ -19,7 +20,8 @@ namespace BB.Features.Communication.Converters
 
             try
             {
-                return serializer.Deserialize(reader, objectType);
+                var token = JToken.ReadFrom(reader);
+                return token.ToObject(objectType, serializer);
             }
             catch
             {
