@@ -10,6 +10,11 @@ namespace BB.Features.Communication.Converters
     {
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
+
             var jArray = JArray.Load(reader);
             try
             {
