@@ -16,7 +16,7 @@ namespace BB.Features.Communication.FirstViewDisplayedInstrumentation.Api
   /// </summary>
   sealed class FirstViewDisplayedInstrumentationApi : IFirstViewDisplayedInstrumentationApi
   {
-    private static readonly RpcAddress InstrumentClientInitRpc = new RpcAddress(new ServerCommunicator(), "initialization/instrumentFirstView ");
+    private static readonly RpcAddress InstrumentClientInitRpc = new RpcAddress(new ServerCommunicator(), "initialization/instrumentFirstView");
 
     private readonly IRequestConveyor _conveyor;
     private readonly IAppsFlyer _appsFlyer;
