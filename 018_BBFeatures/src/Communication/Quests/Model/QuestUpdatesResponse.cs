@@ -13,6 +13,6 @@ namespace BB.Features.Communication.Quests.Model
         public CityModuleDto city_modules;
 
         IEnumerable<QuestDto> IDataEnumerator<QuestDto>.Enumerate() =>
-            city_modules != null ? city_modules.blitz_quests : Enumerable.Empty<QuestDto>();
+            city_modules != null && city_modules.blitz_quests != null ? city_modules.blitz_quests : Enumerable.Empty<QuestDto>();
     }
 }
