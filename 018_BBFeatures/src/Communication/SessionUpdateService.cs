@@ -173,7 +173,7 @@ namespace BB.Features.Communication
       return new DisposableSource(() =>
       {
         _updateTriggerSource = triggerSource;
-        _intervalCancellation.Cancel();
+        _intervalCancellation?.Cancel();
         // A cancelled source cannot be reset, so a fresh one is needed for the next waits.
         _intervalCancellation = new CancellationTokenSource();
         disposableSource.Dispose();
