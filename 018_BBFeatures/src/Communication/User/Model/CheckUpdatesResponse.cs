@@ -148,7 +148,7 @@ namespace BB.Features.Communication.User.Model
                 return Enumerable.Empty<QuestDto>();
             }
 
-            return city_modules.blitz_quests;
+            return city_modules.blitz_quests ?? Enumerable.Empty<QuestDto>();
         }
 
         IEnumerable<CityDataDto> IDataEnumerator<CityDataDto>.Enumerate()
