@@ -50,8 +50,11 @@ namespace BB.Features.Craft.FeaturedDocks
         {
             _craftDataProvider.SymbolsBalanceUpdated -= OnSymbolsBalanceUpdated;
             _craftDataProvider.MarketSymbolsBalanceUpdated -= OnMarketSymbolsBalanceUpdated;
-            // Assumes an icon wrapper was created before stop; otherwise this dereferences null.
-            _craftIconWrapper.DockIconCreated -= OnDockIconCreated;
+            // The icon wrapper may not exist yet if no icon context update arrived before stop.
+            if (_craftIconWrapper != null)
+            {
+                _craftIconWrapper.DockIconCreated -= OnDockIconCreated;
+            }
 
             base.OnStop();
         }
