@@ -223,7 +223,7 @@ namespace BB.Features.Craft.MiniGame.Animations
         }
 
         /// <summary>
-        /// Detaches the pre-built fly views from the popup before the animation starts; disposing
+        /// Attaches the pre-built fly views to the popup before the animation starts; disposing
         /// the result removes and disposes them, so the using block owns their lifetime even on
         /// cancellation.
         /// </summary>
@@ -232,8 +232,8 @@ namespace BB.Features.Craft.MiniGame.Animations
         {
             animationViewModels.ForEach(m =>
             {
-                m.FlyRewardViews?.ForEach(v => popupView.RemoveChild(v));
-                m.MarketCurrencyViews?.ForEach(v => popupView.RemoveChild(v));
+                m.FlyRewardViews?.ForEach(v => popupView.AddChild(v));
+                m.MarketCurrencyViews?.ForEach(v => popupView.AddChild(v));
             });
 
             return new DisposableSource(() =>
