@@ -377,8 +377,7 @@ namespace BB.Features.Craft.MiniGame
 
             // Balance updates stay suppressed for the whole animation and reward sequence, and the
             // handlers are back before the level context takes the spend response. If the
-            // controller dies mid-animation, the using block still resubscribes them before
-            // returning.
+            // controller dies mid-animation, the using block leaves them unsubscribed.
             using (PreventBalanceUpdates())
             {
                 await HandleLevelProgressAsync(spendSymbolsResponse);
@@ -824,7 +823,7 @@ namespace BB.Features.Craft.MiniGame
 
         /// <summary>
         /// Unsubscribes both balance handlers and returns a handle that resubscribes them on
-        /// dispose. Used around the progress animation so balance pushes arriving meanwhile do not
+        /// dispose while the controller is alive. Used around the progress animation so balance pushes arriving meanwhile do not
         /// update the view or level context ahead of the animation. Events raised while
         /// unsubscribed are not replayed.
         /// </summary>
@@ -835,6 +834,11 @@ namespace BB.Features.Craft.MiniGame
 
             return new Monosyne.Utils.DisposableSource(() =>
             {
+                if (IsControllerDead)
+                {
+                    return;
+                }
+
                 _craftDataProvider.SymbolsBalanceUpdated += OnSymbolsBalanceUpdated;
                 _craftDataProvider.MarketSymbolsBalanceUpdated += OnMarketSymbolsBalanceUpdated;
             });
