@@ -31,7 +31,7 @@ namespace BB.Features.Craft.MiniGame.ProgressMap.Views
                 global::BB.Features.Common.Extension.RewardsComponentExtensions.FindAndWrapWithRewardsComponent(
                     rootNode, "rewards_cont");
             ProgressMapComponent =
-                new CraftProgressMapComponent(_rootNode.FindByIdAndVerify<ContainerNode>("progress_ph"));
+                new CraftProgressMapComponent(rootNode);
 
             HandleCloseButton(rootNode.FindByIdAndVerify<AbstractButtonNode>("btn_close"));
         }
