@@ -184,6 +184,7 @@ namespace BB.Features.DailyTournaments
 
             if (entryState == EntryState.ClosedWhileProcessing)
             {
+                _countdown.Updated -= CountdownOnUpdated;
                 await _showPopupCommand.CreateAndShowPopupAsync<ITournamentErrorPopup, Unit>(this, popup => popup.AsRoundStartingSoon());
                 Complete(Unit.Nothing);
             }
