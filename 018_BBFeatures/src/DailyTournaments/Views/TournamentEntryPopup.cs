@@ -188,8 +188,9 @@ namespace BB.Features.DailyTournaments.Views
         public void SetEntryState(EntryState entryState, TournamentModel model, int roundsLeft, int unlockLevel)
         {
             // SetRewardState below changes the play button's visibility. Saving it here and
-            // restoring it afterwards keeps loading mode or an earlier hide in effect.
-            var isPlayButtonDisabled = _button_play.Hidden;
+            // restoring it afterwards keeps loading mode or an earlier hide in effect; the hide
+            // of an earlier Expired state is not kept, so a later state shows the button again.
+            var isPlayButtonDisabled = _button_play.Hidden && _state != EntryState.Expired;
             _state = entryState;
 
             switch (entryState)
@@ -217,7 +218,7 @@ namespace BB.Features.DailyTournaments.Views
             // model is read only when the state is not ClosedWhileProcessing.
             SetResultButtonState(entryState, model);
             SetRewardState(entryState);
-            _button_play.Hidden = isPlayButtonDisabled;
+            _button_play.Hidden = isPlayButtonDisabled || entryState == EntryState.Expired;
         }
 
         /// <summary>
