@@ -316,7 +316,7 @@ namespace BB.Features.DailyTournaments.Views
                 Tab_1_Up();
 
                 _activeFilter = RankingFilter.Friends;
-                _paginator.SetParams(PageSize, PageSize * _friendsPage);
+                _paginator.SetParams(PageSize, PageSize * (_friendsPage + 1));
                 _paginator.GoToPage(_friendsPage);
                 CallRequestData();
             }
@@ -328,7 +328,7 @@ namespace BB.Features.DailyTournaments.Views
             Tab_2_Up();
 
             _activeFilter = RankingFilter.Global;
-            _paginator.SetParams(PageSize, PageSize * _globalPage);
+            _paginator.SetParams(PageSize, PageSize * (_globalPage + 1));
             _paginator.GoToPage(_globalPage);
             CallRequestData();
         }
