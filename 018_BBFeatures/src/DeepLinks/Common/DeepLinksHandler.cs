@@ -88,9 +88,9 @@ namespace BB.Features.DeepLinks.Common
             }
 
             Log.Info($"Append deeplink `{link}`");
-            // The whole link is unescaped before its query is parsed, so parsers receive decoded
-            // values.
-            var queryParams = new ReadOnlyDictionary<string, string>(UriUtil.ParseQueryString(Uri.UnescapeDataString(link), false));
+            // The query is parsed first; ParseQueryString unescapes each key and value after splitting,
+            // so parsers receive decoded values.
+            var queryParams = new ReadOnlyDictionary<string, string>(UriUtil.ParseQueryString(link, false));
             var appendToQueue = false;
             foreach (IDeepLinkParser appLinkParser in _appLinksParsers)
             {
