@@ -81,15 +81,14 @@ namespace BB.Features.Dice.Common.Actions.CollectTileRewards
             await HandleRewardsAsync(actionModel, controller, childContext);
         }
 
-        private Task HandleRewardsAsync(CollectTileRewardsStepActionModel actionModel, ControllerBase controller, IViewContext childContext)
+        private async Task HandleRewardsAsync(CollectTileRewardsStepActionModel actionModel, ControllerBase controller, IViewContext childContext)
         {
-            // The registration is disposed when this method returns, before the returned task
-            // finishes.
+            // The registration is disposed once the rewards handler task finishes.
             using var _ = _musicCoordinator.RegisterUncontrolledPlayback();
                 
             var rewardIds = actionModel.ProcessedRewards.SelectArray(r => r.Id);
             // Ids come from the processed rewards, not from the skins shown on the tile.
-            return _rewardsHandler.HandleAsync(controller, rewardIds, RewardsHandlerSettings.SaveUpRewardsHandlerSettings, childContext);
+            await _rewardsHandler.HandleAsync(controller, rewardIds, RewardsHandlerSettings.SaveUpRewardsHandlerSettings, childContext);
         }
     }
 }
