@@ -142,6 +142,7 @@ namespace BB.Features.Dice.Common.Builders
 				// Set either by the caller's token or by a failed tile.
 				if (linkedTokenSource.IsCancellationRequested)
 				{
+					boardView.Dispose();
 					return new OperationResult<IBoardView>();
 				}
 			}
