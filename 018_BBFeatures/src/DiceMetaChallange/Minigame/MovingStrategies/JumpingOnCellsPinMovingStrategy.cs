@@ -69,7 +69,7 @@ namespace BB.Features.DiceMetaChallange.Minigame.MovingStrategies
                             {
                                 _diceMetaSoundPlayer.PlaySound(PinJumpSoundId, false, false, true);                            
                             }),
-                            metaMiniGameView.TierProgressComponent.GetProgressAnimation(currentTileIndex)
+                            metaMiniGameView.TierProgressComponent.GetProgressAnimation(nextTileIndex)
                             ),
                         metaMiniGameView.PinView.Stop(),
                         new EmptyIntervalAction(_gameSpeedService.CorrectDuration(DelayAfterEachJumpMs))
