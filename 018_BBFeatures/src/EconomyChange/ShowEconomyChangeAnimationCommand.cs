@@ -90,8 +90,9 @@ namespace BB.Features.EconomyChange
             }
             finally
             {
-                // The animation is removed from the placeholder even when the show is cancelled.
+                // The animation is removed from the placeholder and disposed even when the show is cancelled.
                 placeholder.RemoveChild(animation);
+                animation.Dispose();
             }
         }
     }
