@@ -43,6 +43,9 @@ namespace BB.Features.EditProfile.Avatar
                     // With columns filled top to bottom, index rowsCount is the first cell of the
                     // second column, e.g. 3 rows puts the current avatar at index 3.
                     socialIndex = rowsCount;
+                    var currentIsBuiltIn = false;
+                    foreach (var builtIn in avatars) currentIsBuiltIn |= current.IsSame(builtIn);
+                    if (!currentIsBuiltIn) System.Array.Resize(ref viewModels, viewModels.Length + 1);
                     viewModels[socialIndex] = CreateViewModel(current);
                 }
 
@@ -55,7 +58,7 @@ namespace BB.Features.EditProfile.Avatar
             void PropagateAvatar()
             {
                 // A built-in avatar equal to the current one is skipped since it already has a
-                // cell; the array then ends up one slot short and that last slot stays null.
+                // cell.
                 var avatar = avatars[avatarIndex++];
                 if (!current.IsSame(avatar))
                 {
