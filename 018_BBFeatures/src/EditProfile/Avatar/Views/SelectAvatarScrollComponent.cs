@@ -50,9 +50,8 @@ namespace BB.Features.EditProfile.Avatar.Views
                 new SwipeHandler(screenSettings.ResolutionHeight),
                 300);
             scrollBehavior.ScrollStarted += OnScrollStarted;
-            // Both handlers are attached to ScrollStarted, so the disable from OnScrollStarted and
-            // the re-enable from OnScrollFinished run back to back when a scroll starts.
-            scrollBehavior.ScrollStarted += OnScrollFinished;
+            // Buttons are disabled while a scroll runs and refreshed for the new page when it ends.
+            scrollBehavior.ScrollFinished += OnScrollFinished;
             _tableNode.ScrollBehaviour = scrollBehavior;
             _placeholder.AddChild(_tableNode);
 
@@ -118,10 +117,10 @@ namespace BB.Features.EditProfile.Avatar.Views
                 return;
             }
 
-            // New cell is marked before the old one is cleared; clicking the selected cell again
-            // leaves it unselected.
-            model.Selected = true;
+            // Old cell is cleared before the new one is marked, so clicking the selected cell again
+            // keeps it selected.
             SelectedAvatar.Selected = false;
+            model.Selected = true;
             SelectedAvatar = model;
             
             Selected.Invoke();
