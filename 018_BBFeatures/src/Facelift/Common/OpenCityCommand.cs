@@ -82,10 +82,11 @@ namespace BB.Features.Facelift.Common
                 // The session lock is taken before the start event and released after dispatch, so
                 // session updates cannot interleave with starting the game.
                 var sessionUpdateLock = await _sessionUpdateService.LockAsync();
-                // If cancellation arrives after the lock is taken, the lock is returned without
-                // being disposed here.
+                // If cancellation arrives after the lock is taken, the lock is released before
+                // returning.
                 if (token.IsCancellationRequested)
                 {
+                    sessionUpdateLock.Dispose();
                     return OperationResult.Cancelled;
                 }
                 
