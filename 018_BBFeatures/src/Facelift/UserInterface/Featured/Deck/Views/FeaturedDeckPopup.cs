@@ -124,6 +124,7 @@ namespace BB.Features.Facelift.UserInterface.Featured.Deck.Views
             // Old buttons must be detached and unsubscribed before the array is replaced, or
             // pooled views would keep firing OnTabClicked twice.
             RemoveCurrentTabButtonsViews();
+            RemoveCurrentBackground();
 
             _tabs = tabs;
             _tabButtons = new ITabButtonView[_tabs.Length];
