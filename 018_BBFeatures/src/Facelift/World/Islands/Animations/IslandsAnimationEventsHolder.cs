@@ -269,7 +269,7 @@ namespace BB.Features.Facelift.World.Islands.Animations
         /// </summary>
         private void ProcessMilestoneUnlocked(RewardModel reward)
         {
-            var cityId = reward.ItemId;
+            var cityId = GetCityId(reward);
             var island = _facade.GetIslandByCityId(cityId);
             
             LockMilestone(island.MilestoneId);
