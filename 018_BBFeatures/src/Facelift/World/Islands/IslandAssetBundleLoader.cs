@@ -65,7 +65,7 @@ namespace BB.Features.Facelift.World.Islands
             // Cancels any earlier run so only one loop works on the queue at a time.
             _cancellation.Cancel();
 
-            using var linked = CancellationTokenSource.CreateLinkedTokenSource(_cancellation.Token, token);
+            var linked = CancellationTokenSource.CreateLinkedTokenSource(_cancellation.Token, token);
             // The delegate is async void, so the await ends once the loop reaches its first await,
             // not when downloads finish.
             await AsyncOps.TryOnBackgroundThread(() => DownloadViews(linked.Token), CancellationToken.None);
