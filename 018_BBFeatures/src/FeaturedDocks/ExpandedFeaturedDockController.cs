@@ -150,9 +150,9 @@ namespace BB.Features.FeaturedDocks
             if (IsControllerDead)
                 return;
 
-            // _configuration is set in OnStart only after its await, so a show request made
-            // earlier could find it still null.
-            if (!_configuration.Tabs.SequenceEqual(configuration.Tabs))
+            // _configuration is set in OnStart only after its await; a show request made earlier
+            // finds it still null and builds the tab views itself, as SetTabs needs them.
+            if (_configuration == null || !_configuration.Tabs.SequenceEqual(configuration.Tabs))
             {
                 await CreateCustomTabAsync(configuration);
                 if (IsControllerDead)
