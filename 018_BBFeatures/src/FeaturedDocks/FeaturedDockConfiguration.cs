@@ -42,16 +42,16 @@ namespace BB.Features.FeaturedDocks
 			int count;
 
 			// Worked example: 7 collapsed and 3 top items gives count 4 and top 2, then 4 - 2 = 2
-			// regular items. With 3 collapsed items nothing is subtracted, so all 3 are kept with
+			// regular items. With 3 collapsed and 2 top items 1 is subtracted, so 2 are kept with
 			// the 2 top items.
 			count = Math.Min(collapsedItems.Length, 4);
 			var topItemsCount = Math.Min(collapsedTopItems.Length, 2);
 
 			var substract = 0;
 
-			if (count == 4)
+			if (count + topItemsCount > 4)
 			{
-				substract += topItemsCount;
+				substract += count + topItemsCount - 4;
 			}
 
 			count -= substract;
