@@ -97,7 +97,10 @@ namespace BB.Features.FeaturedDocks
 			var allItems = new List<ItemDto>();
 			foreach (var page in tabDto.pages)
 			{
-				allItems.AddRange(page.items);
+				if (page.items != null)
+				{
+					allItems.AddRange(page.items);
+				}
 			}
 
 			// Mutates the incoming DTOs in place: ids are remapped and every card is forced to
