@@ -145,9 +145,8 @@ namespace BB.Features.FeaturedDocks.Models
                 hashCode = (hashCode * 397) ^ (int) CityType;
                 hashCode = (hashCode * 397) ^ (StarsProgress != null ? StarsProgress.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ EndTime.GetHashCode();
-                // Hashes the collection reference, not its elements, so value-equal items with
-                // distinct badge collections can hash differently.
-                hashCode = (hashCode * 397) ^ (Badges != null ? Badges.GetHashCode() : 0);
+                // Hashes the badges element by element, in order, matching the comparison in Equals.
+                hashCode = (hashCode * 397) ^ (Badges != null ? Badges.Aggregate(0, (h, b) => unchecked((h * 397) ^ (b != null ? b.GetHashCode() : 0))) : 0);
                 hashCode = (hashCode * 397) ^ (Bonus != null ? Bonus.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (TooltipsPantryPass != null ? TooltipsPantryPass.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (GardenStatus != null ? GardenStatus.GetHashCode() : 0);
