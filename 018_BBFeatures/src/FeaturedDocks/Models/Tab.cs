@@ -67,9 +67,8 @@ namespace BB.Features.FeaturedDocks.Models
                 hashCode = (hashCode * 397) ^ MaxItems;
                 hashCode = (hashCode * 397) ^ HideLinkOnEmpty.GetHashCode();
                 hashCode = (hashCode * 397) ^ (DefaultBg != null ? DefaultBg.GetHashCode() : 0);
-                // Hashes the array reference, so tabs equal by page contents can get different
-                // hashes, which breaks dictionary and set lookups keyed on Tab.
-                hashCode = (hashCode * 397) ^ (Pages != null ? Pages.GetHashCode() : 0);
+                // Hashes the page contents in order, matching the element-wise comparison in Equals.
+                hashCode = (hashCode * 397) ^ (Pages != null ? Pages.Aggregate(0, (h, p) => unchecked((h * 397) ^ (p != null ? p.GetHashCode() : 0))) : 0);
                 hashCode = (hashCode * 397) ^ IsLocked.GetHashCode();
                 // Mirrors Equals by hashing only Feature.UniqueId, so two distinct feature objects
                 // with the same id hash alike.
