@@ -117,8 +117,7 @@ namespace BB.Features.FeaturedDocks.Views
 
         protected void ShowActiveMegaEvent()
         {
-            // The mega ribbon counts down in the time text, while a single active event counts
-            // down in the title text.
+            // The mega ribbon counts down in the time text, as does a single active event.
             _ribbonStates.ToState("mega_event_map_ribbon");
             TextLineRenderer = _timeText.TextLineRenderer;
             TimeDescriptionString = time => time.ToShortDescriptionString(new TimeFormatter.Settings(format: "{0:00}"));
@@ -133,9 +132,9 @@ namespace BB.Features.FeaturedDocks.Views
         protected void ShowActiveEvent(string title)
         {
             _ribbonStates.ToState("events_common_ribbon");
-            // The title is shown first and the countdown then overwrites it on the same renderer.
+            // The title is shown in the title text and the countdown goes to the time text.
             _titleText.SetText(title);
-            TextLineRenderer = _titleText.TextLineRenderer;
+            TextLineRenderer = _timeText.TextLineRenderer;
             TimeDescriptionString = time => time.ToShortDescriptionString(new TimeFormatter.Settings(format: "{0:00}"));
         }
 
