@@ -392,11 +392,13 @@ namespace BB.Features.FeaturedDocks.Views
         }
 
         /// <summary>
-        /// Every StartCountdown must be paired with StopCountdown; starting twice without it would
-        /// add the handlers twice.
+        /// The handlers are detached before being attached, so starting twice never adds them
+        /// twice.
         /// </summary>
         private void StartCountdown(DateTime time)
         {
+            _countdown.Updated -= CountdownOnUpdated;
+            _countdown.Stopped -= CountdownOnStopped;
             _countdown.Updated += CountdownOnUpdated;
             _countdown.Stopped += CountdownOnStopped;
             _countdown.Start(time);
@@ -506,12 +508,13 @@ namespace BB.Features.FeaturedDocks.Views
 
         private void RemoveTemplates()
         {
-            // _eventTemplates is not cleared here, so callers must replace it before removing
-            // again; every removal disposes the views.
+            // _eventTemplates is cleared after removal, so removing again disposes nothing twice;
+            // every removal disposes the views.
             foreach (var eventTemplate in _eventTemplates)
             {
                 _eventsContainer.RemoveChild(eventTemplate, ComponentRemoveMode.Disposing);
             }
+            _eventTemplates = Array<IEventTemplateView>.Empty;
         }
 
         private void SetBorderColor(CardInfo.BadgeType type)
