@@ -25,13 +25,12 @@ namespace BB.Features.FeaturedSystem.Actions
         }
 
         /// <summary>
-        /// Every action, shared defaults included, gets the building component assigned.
+        /// Every action gets the building component assigned.
         /// </summary>
         public ActionModel Create(ComponentModel buildingComponent, ComponentDataDto componentDataDto, ComponentModel parentComponent)
         {
             var action = CreateAction(buildingComponent, componentDataDto, parentComponent);
-            // CloseAction.Default and RewardAction.Default are shared instances, so this
-            // overwrites the component of every earlier holder.
+            // Each built action is its own instance, so this only sets its own component.
             action.ComponentModel = buildingComponent;
             return action;
         }
@@ -120,9 +119,9 @@ namespace BB.Features.FeaturedSystem.Actions
                 case ActionType.InstantReward:
                     return CreateInstantRewardAction(componentDataDto);
                 case ActionType.Reward:
-                    return RewardAction.Default;
+                    return new RewardAction();
                 case ActionType.Close:
-                    return CloseAction.Default;
+                    return new CloseAction();
                 case ActionType.Undefined:
                     return new ActionModel(ActionType.Undefined);
 

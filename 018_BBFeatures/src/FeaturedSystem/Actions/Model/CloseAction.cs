@@ -3,11 +3,9 @@ namespace BB.Features.FeaturedSystem.Actions.Model
     public class CloseAction : ActionModel
     {
         /// <summary>
-        /// Single shared instance; the private constructor stops other copies.
+        /// Each component gets its own instance, since each sets its ComponentModel.
         /// </summary>
-        public static readonly CloseAction Default = new CloseAction();
-
-        private CloseAction() : base(ActionType.Close)
+        internal CloseAction() : base(ActionType.Close)
         {
         }
     }

@@ -1,14 +1,11 @@
 namespace BB.Features.FeaturedSystem.Actions.Model
 {
     /// <summary>
-    /// Has no state, so the single Default instance is shared.
+    /// Components get their own instances, since each sets its ComponentModel.
     /// </summary>
     public class RewardAction : ActionModel
 	{
-		public static readonly RewardAction Default = new RewardAction();
-
-		
-		private RewardAction() : base (ActionType.Reward)
+		internal RewardAction() : base (ActionType.Reward)
 		{
 		}
 	}
