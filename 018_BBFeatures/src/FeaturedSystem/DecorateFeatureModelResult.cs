@@ -18,9 +18,8 @@ namespace BB.Features.FeaturedSystem
             FeatureModel = featureModel;
             IsCompleted = FeatureModel != null;
             FeatureFetchFailed = featureFetchFailed;
-            // Any result that is not a fetch failure reports a decorate failure, including a
-            // completed one.
-            DecorateOperationFailed = !FeatureFetchFailed;
+            // Any result that is neither completed nor a fetch failure reports a decorate failure.
+            DecorateOperationFailed = !IsCompleted && !FeatureFetchFailed;
         }
 
         public static DecorateFeatureModelResult AsCompleted(FeatureModel featureModel)
