@@ -29,9 +29,8 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         {
             if (Uri.TryCreate(component.Image, UriKind.Absolute, out var uri))
             {
-                // Only the absolute path of the URI is passed, so the scheme, host and query are
-                // dropped.
-                viewFacade.SetupImageLoader(component.Name, uri.AbsolutePath, _webImageLoader);
+                // The full absolute URI is passed, keeping the scheme, host and query.
+                viewFacade.SetupImageLoader(component.Name, uri.AbsoluteUri, _webImageLoader);
                 return;
             }
 
