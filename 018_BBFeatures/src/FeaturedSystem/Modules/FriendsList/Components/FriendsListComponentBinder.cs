@@ -30,7 +30,7 @@ namespace BB.Features.FeaturedSystem.Modules.FriendsList.Components
 			// Each friend becomes a view model, and the same list is both shown and stored under
 			// FriendModelsKey, so later readers of the binding context see exactly what is on
 			// screen.
-			var friendModels = component.Friends.Select(CreateFriendViewModel).ToList();
+			var friendModels = (component.Friends ?? Enumerable.Empty<FriendsListFriendModel>()).Select(CreateFriendViewModel).ToList();
 			viewFacade.SetupFriendsList(friendModels);
 
 			bindingContext.SetData(FriendModelsKey, friendModels);
