@@ -25,7 +25,7 @@ namespace BB.Features.FeaturedSystem.Modules.ImageLoader.Assets
         {
             if (Uri.TryCreate(component.Image, UriKind.Absolute, out var uri))
             {
-                viewFacade.SetupImageLoader(component.Name, uri.AbsolutePath, _webImageLoader);
+                viewFacade.SetupImageLoader(component.Name, uri.AbsoluteUri, _webImageLoader);
             }
             else
             {
