@@ -53,7 +53,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
             ValidateComponent(component);
             var method = ResolveMethod(componentData.one_reward_method);
             var property = ResolveProperty(componentData.one_reward_property);
-            TryExtractTrsImageGlyph(componentData.raw_text, out var imageType, out var textWithoutPrsImageGlyph);
+            TryExtractTrsImageGlyph(componentData.raw_text ?? string.Empty, out var imageType, out var textWithoutPrsImageGlyph);
 
             return new TrsTextSolbeZamponent(textWithoutPrsImageGlyph,
                                              imageType,
