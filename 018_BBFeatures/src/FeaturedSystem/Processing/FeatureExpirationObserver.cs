@@ -145,7 +145,7 @@ namespace BB.Features.FeaturedSystem.Processing
 			_cancellationTokenSource.Cancel();
 
 			// An end that is already past gives a zero or negative span and no timer at all, so
-			// that feature is never expired here.
+			// that feature is expired at once.
 			var timeSpan = TimeSpan.FromMilliseconds(feature.End.Subtract(Time.Now).TotalMilliseconds);
 			if (timeSpan.TotalMilliseconds > 0)
 			{
@@ -163,6 +163,10 @@ namespace BB.Features.FeaturedSystem.Processing
 					// ahead.
 					Log.Info($"Expiration timer cannot be setted up, feature id ={feature.Id}");
 				}
+			}
+			else
+			{
+				OnTimer();
 			}
 		}
 	}
