@@ -806,7 +806,9 @@ namespace BB.Features.FeaturedSystem.Views
             {
                 var emoticonNode = emoticons.Content.FindById(id);
                 ThrowComponentNodeNotFoundExceptionIfNull(emoticonNode, $"Emoticon id={id}");
-                var container = _currentRoot.FindById(nodeId).FindById<ContainerNode>("mc_placeholder");
+                var node = _currentRoot.FindById(nodeId);
+                ThrowComponentNodeNotFoundExceptionIfNull(node, "id=" + nodeId);
+                var container = node.FindById<ContainerNode>("mc_placeholder");
                 ThrowComponentNodeNotFoundExceptionIfNull(container, "ContainerNode id=mc_placeholder");
                 // The node is detached before its source view is disposed, and it takes ownership
                 // of the emoticon content, so its textures stay alive after the disposal.
