@@ -148,16 +148,16 @@ namespace BB.Features.Feed
         private async Task<bool> MakeSocialPostViaFeedDialogAsync(FeedpostParamsDto feedpostParamsDto,
             Func<string, string> parametersProvider)
         {
-            // This path reads additionalParams without a null check, unlike the Open Graph branch
+            // This path tolerates a null additionalParams, like the Open Graph branch check
             // above.
             var message = new PostToWallMessage()
             {
                 UserId = _gameSession.SocialNetworkId,
-                Title = feedpostParamsDto.additionalParams.title,
-                Description = feedpostParamsDto.additionalParams.description,
+                Title = feedpostParamsDto.additionalParams?.title,
+                Description = feedpostParamsDto.additionalParams?.description,
                 PictureUrl = parametersProvider.Invoke("og:image"),
                 LinkUrl = parametersProvider.Invoke("og:url"),
-                Caption = feedpostParamsDto.additionalParams.caption,
+                Caption = feedpostParamsDto.additionalParams?.caption,
                 Action = string.Format(
                     FacebookActionDataFormat,
                     parametersProvider.Invoke("og:url"),
