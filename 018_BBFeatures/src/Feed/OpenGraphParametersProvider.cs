@@ -36,7 +36,8 @@ namespace BB.Features.Feed
                 // captured value early.
                 string page = WebUtility.HtmlDecode(await httpClient.GetStringAsync(url).ConfigureAwait(false));
                 return OgProperty.Matches(page).OfType<Match>()
-                    .ToDictionary(i => i.Groups[1].Value, i => i.Groups[2].Value);
+                    .GroupBy(i => i.Groups[1].Value)
+                    .ToDictionary(g => g.Key, g => g.First().Groups[2].Value);
             }
         }
     }
