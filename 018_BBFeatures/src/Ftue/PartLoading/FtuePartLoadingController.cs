@@ -129,12 +129,15 @@ namespace BB.Features.Ftue.PartLoading
         }
 
         /// <summary>
-        /// Unlike the other handlers, this one runs on the calling thread.
+        /// Like the other handlers, this one is marshalled to the game thread.
         /// </summary>
         private void OnFinished()
         {
-            StopFakeProgress();
-            _ftuePartLoadingView.JumpToEnd();
+            _gameThreadEnvironment.MarshalAsync(() =>
+            {
+                StopFakeProgress();
+                _ftuePartLoadingView.JumpToEnd();
+            });
         }
 
         /// <summary>
