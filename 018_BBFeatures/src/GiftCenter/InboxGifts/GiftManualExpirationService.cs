@@ -35,7 +35,14 @@ namespace BB.Features.GiftCenter.InboxGifts
 				DateTime currentTime = Time.Now;
 				if (zeroTime > currentTime)
 				{
-					await Task.Delay(zeroTime - currentTime, token);
+					TimeSpan remaining = zeroTime - currentTime;
+					TimeSpan maxDelay = TimeSpan.FromMilliseconds(int.MaxValue);
+					while (remaining > maxDelay)
+					{
+						await Task.Delay(maxDelay, token);
+						remaining -= maxDelay;
+					}
+					await Task.Delay(remaining, token);
 				}
 				if (!token.IsCancellationRequested)
 				{
