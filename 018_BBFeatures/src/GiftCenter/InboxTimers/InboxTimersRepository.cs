@@ -49,10 +49,14 @@ namespace BB.Features.GiftCenter.InboxTimers
 		/// </summary>
 		public void RemoveAllByType(MessageType message, RewardType reward)
 		{
-			List<int> list = _list.Where((KeyValuePair<int, InboxTimer> pair) => (pair.Value.Message == message) && (pair.Value.Reward.Type == reward)).Select((KeyValuePair<int, InboxTimer> pair) => pair.Key).ToList();
-			foreach (int key in list)
+			List<int> list;
+			lock (_sync)
 			{
-				_list.Remove(key);
+				list = _list.Where((KeyValuePair<int, InboxTimer> pair) => (pair.Value.Message == message) && (pair.Value.Reward.Type == reward)).Select((KeyValuePair<int, InboxTimer> pair) => pair.Key).ToList();
+				foreach (int key in list)
+				{
+					_list.Remove(key);
+				}
 			}
 			if (list.Count > 0)
 			{
@@ -62,7 +66,10 @@ namespace BB.Features.GiftCenter.InboxTimers
 
 		public void Remove(MessageType message, RewardType reward, int itemId)
 		{
-			_list.Remove(GenerateKey(message, reward, itemId));
+			lock (_sync)
+			{
+				_list.Remove(GenerateKey(message, reward, itemId));
+			}
 			// Updated fires even when no timer had that key.
 			Updated();
 		}
