@@ -20,6 +20,7 @@ namespace BB.Features.Postcard.Badges.Views
     {
         private readonly ICityEventIconFactory _cityEventIconFactory;
         private readonly CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
+        private int _fillVersion;
 
         protected abstract EventDetailsView[] EventItems { get; }
 
@@ -39,11 +40,13 @@ namespace BB.Features.Postcard.Badges.Views
         }
 
         /// <summary>
-        /// async void: callers can't await this, and a second call while icons load can run
-        /// alongside the first.
+        /// async void: callers can't await this. A second fill while icons load ends the first
+        /// one's loop.
         /// </summary>
         protected async void FillEventDetails(EventsInfoModel dataModel)
         {
+            var fillVersion = ++_fillVersion;
+
             // With zero or one event there is nothing to expand, so the info button is hidden and
             // the rows are left as they are.
             if (dataModel.Events.Length <= 1)
@@ -70,9 +73,9 @@ namespace BB.Features.Postcard.Badges.Views
                     continue;
                 }
 
-                // The view was disposed during the await. An icon that did finish must be disposed
-                // here, since nothing else holds it.
-                if (_cancellationTokenSource.IsCancellationRequested)
+                // The view was disposed or refilled during the await. An icon that did finish must
+                // be disposed here, since nothing else holds it.
+                if (_cancellationTokenSource.IsCancellationRequested || fillVersion != _fillVersion)
                 {
                     if (icon.IsCompleted)
                     {
