@@ -231,5 +231,12 @@ namespace BB.Features.Tests
                 if (Directory.Exists(root)) Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void A_player_born_on_1_January_2000_is_17_on_31_December_2017_and_18_the_next_day()
+        {
+            Assert.Equal(17, AgeGateVerifier.GetFullYears(new DateTime(2000, 1, 1), new DateTime(2017, 12, 31)));
+            Assert.Equal(18, AgeGateVerifier.GetFullYears(new DateTime(2000, 1, 1), new DateTime(2018, 1, 1)));
+        }
     }
 }
