@@ -18,6 +18,7 @@ using BB.Features.BlitzyFortune.Modules.Retention.Modules.FishTank.Views.Config;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.Common;
 using BB.Features.BlitzyFortune.Modules.Retention.Modules.RetentionProgress.Views;
 using BB.Features.BlitzyFortune.Modules.Wheels.Common;
+using BB.Features.BlitzyFortune.Modules.Wheels.Communication.Dto;
 using BB.Features.BlitzyFortune.Modules.Wheels.Communication.Models;
 using BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views;
 using BB.Features.BlitzyFortune.Modules.Wheels.Modules.RegularWheel.Views.Animations;
@@ -180,6 +181,15 @@ namespace BB.Features.Tests
             Assert.True(eliteUnlocked);
             Assert.Equal((1, 5), (wheels.OuterWheel.WheelConfiguration.Wedges.Length, wheels.OuterWheel.WheelConfiguration.Wedges[0].PromisedReward.DailyCreditsAmount));
             Assert.Equal(7, wheels.InnerWheel.WheelConfiguration.Wedges[0].PromisedReward.DailyCreditsAmount);
+        }
+
+        [Fact]
+        public void Wheel_collect_answer_gives_the_rewards_of_every_wheel_that_has_some()
+        {
+            var answer = JsonConvert.DeserializeObject<WheelCollectResponse>(@"{ status: 'ok', collectResult: { collectedRewards: [
+                { wheelType: 'Outer' }, { wheelType: 'Inner', collectedRewards: [{ amount: 5 }] }] } }");
+
+            Assert.Equal(5, Assert.Single(answer.Enumerate()).amount);
         }
     }
 }
