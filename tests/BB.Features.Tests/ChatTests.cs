@@ -25,6 +25,7 @@ using BB.Device;
 using BB.Execution;
 using BB.Features.Bsn;
 using BB.Features.Chat;
+using BB.Features.Chat.Behaviors;
 using BB.Features.Chat.Emoticons;
 using BB.Features.Chat.Messages;
 using BB.Features.Chat.Messages.Views;
@@ -34,6 +35,7 @@ using BB.Features.CustomGlyph;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem;
 using BB.Features.IdentityVerification;
+using BB.Features.InGameNotifications;
 using BB.Features.Inventory;
 using BB.Features.Settings;
 using BB.Features.SocialNetwork.Friends.Analytics;
@@ -160,6 +162,39 @@ namespace BB.Features.Tests
             public bool Enable { get; set; }
             public void ChangeParameters(int fontSize, bool emoticonsEnabled) { }
             public void ShowMessageMenu(ContainerNode container, MessageModel model, UserAvatarViewModel avatarModel, Vector2D point) { }
+        }
+
+        /// <summary>The chat's open button; the player taps it.</summary>
+        private class ChatButton : UiControl, IChatButtonView
+        {
+            public ChatButton(Game game) : base(new ContainerNode(game), null) { }
+
+            public event Action OpenChat = () => { };
+            public void Tap() => OpenChat();
+            public void Notify() { }
+        }
+
+        [Fact]
+        public void Leaving_the_room_with_the_phone_chat_open_lets_team_notifications_show_again()
+        {
+            var game = new AgeGateTests.TestGame();
+            game.Initialize();
+            var button = new ChatButton(game);
+            var muted = 0;
+            var behavior = new MobileChatShowingBehavior(TournamentsTests.Answers.Of<IUiFactory>(("Create", button)), new NavigationStack(),
+                TournamentsTests.Answers.Of<IChatViewsFactory>(("CreateChatView", new ChatWindow(game))),
+                TournamentsTests.Answers.Of<INotificationService>(("Disable", (Func<object[], object>)(_ =>
+                {
+                    muted++;
+                    return new Monosyne.Utils.DisposableSource(() => muted--);
+                }))));
+            behavior.Create(new ContainerNode(game), new ContainerNode(game));
+            behavior.Show();
+            button.Tap();
+
+            behavior.Hide();
+
+            Assert.Equal(0, muted);
         }
 
         [Fact]
