@@ -104,7 +104,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
 
             var result = await _baseResponseHandler.HandleResponseAsync<ChefGetGardenResponseDto>(controller, executionStrategy.ExecuteAsync(() =>
                 _chefApi.GetGardenAsync(_chefSession.Id), token));
-            // Only cancellation returns early; anything else goes on to read result.Result.
+            // IsCancelled is !IsCompleted, so any answer that did not complete returns early.
             if (result.IsCancelled) { return new OperationResult<ChefGarden>(); }
 
             var dto = result.Result;
