@@ -77,8 +77,8 @@ namespace BB.Features.Chef.Popup.Common.Menu.Navigation
 
         private async Task StartHideTimeoutAsync(CancellationToken token)
         {
-            // Linked, so both the caller's token and OnHide stop the wait; a new showing replaces
-            // the source without cancelling the old one.
+            // Linked, so both the caller's token and OnHide stop the wait; a new showing hides the
+            // tooltip first, and OnHide cancels the old source.
             _hideTimeoutCts = CancellationTokenSource.CreateLinkedTokenSource(token);
             var hideToken = _hideTimeoutCts.Token;
             
