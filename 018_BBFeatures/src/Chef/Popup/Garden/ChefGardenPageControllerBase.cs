@@ -90,6 +90,7 @@ namespace BB.Features.Chef.Popup.Garden
 		/// whenever the current operation is cancelled.
 		/// </summary>
 		private bool _isSelectAllSpotsUsed;
+		private int _plantRequestVersion;
 		private bool ShouldShowAutoWateringBoostStartedFlow => _garden.Rules.ShouldShowAutomaticWateringRules && _garden.Watering.IsAutoWateringEnabled && _tutorialDataProvider.ShouldShowAutoWateringRulesOnStart;
 		public override IChefPage Page => _page;
 		private readonly IChefGardenSeedsMenuPresenter _chefGardenSeedsMenuPresenter;
@@ -351,6 +352,7 @@ namespace BB.Features.Chef.Popup.Garden
 			// this wait uses its own token.
 			_repeatableCancellationTokenSource.Cancel();
 			CancellationToken repeatableCancellationToken = _repeatableCancellationTokenSource.Token;
+			int plantRequestVersion = ++_plantRequestVersion;
 			IOperationResult<(ChefGardenSeed selectedSeed, bool isWatchBeforePlantingToWatchAd)> selectSeedOperation = await _chefGardenSeedsMenuPresenter.WaitForSelectSeedAsync(repeatableCancellationToken);
 
 			if (IsControllerDead)
@@ -359,10 +361,14 @@ namespace BB.Features.Chef.Popup.Garden
 			}
 
 			// Both checks are needed. A newer action may cancel the token without the menu
-			// reporting a cancel. Either way the selection is dropped.
+			// reporting a cancel. Either way the selection is dropped, unless a newer planting
+			// request has taken it over.
 			if (selectSeedOperation.IsCancelled || repeatableCancellationToken.IsCancellationRequested)
 			{
-				UnselectAllEmptySpots();
+				if (plantRequestVersion == _plantRequestVersion)
+				{
+					UnselectAllEmptySpots();
+				}
 				return;
 			}
 
