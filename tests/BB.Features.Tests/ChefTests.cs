@@ -465,5 +465,40 @@ namespace BB.Features.Tests
                 .Select(i => shown.GetItem(new Monosyne.MVC.Index(0, i))).Select(d => (d.Name, d.CreditsAmount, d.TierPointsAmount)));
             Assert.Equal(new[] { "0/2" }, progress);
         }
+
+        [Fact]
+        public void Chef_popup_whose_music_a_page_has_paused_still_plays_its_open_animation()
+        {
+            var game = new AgeGateTests.TestGame();
+            ControlNode Holder(string id, params string[] states)
+            {
+                var node = new ControlNode(game) { Id = id };
+                foreach (var state in states)
+                    node.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState(state) { EnterAction = new Monosyne.Actions.Interval.EmptyIntervalAction() });
+                return node;
+            }
+            var root = new ContainerNode(game);
+            var animation = Holder("animation_container", "show_preloader");
+            animation.AddChild(new ContainerNode(game) { Id = "placeholder" });
+            root.AddChild(animation);
+            root.AddChild(Holder("introduction_states", "on"));
+            root.AddChild(Holder("preloader", "empty", "music_sound"));
+            var popup = new ChefPopup(root, null);
+            // The golden pantry page registers its own playback when it starts, which pauses the popup's music.
+            ((BB.Features.Infra.Coordinators.IMusicPlayback)popup).Pause();
+
+            _ = popup.PlayOpenAnimationAsync(true);
+
+            Assert.Equal("show_preloader", animation.StateMachine.GetActiveStates().Single(s => s.Id != "root").Id);
+        }
+
+        [Fact]
+        public void Garden_answer_without_features_gives_the_featured_system_no_features()
+        {
+            // The auto-watering answer is read as a garden answer and may carry no features.
+            var answer = JsonConvert.DeserializeObject<BB.Features.Chef.Infrastructure.Communication.Dto.Garden.ChefGetGardenResponseDto>("{ tutorialState: 0 }");
+
+            Assert.Empty(((BB.Features.Communication.IDataEnumerator<BB.Features.FeaturedSystem.Dto.FeatureDto>)answer).Enumerate());
+        }
     }
 }
