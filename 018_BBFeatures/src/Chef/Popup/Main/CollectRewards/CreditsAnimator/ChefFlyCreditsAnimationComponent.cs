@@ -130,7 +130,7 @@ namespace BB.Features.Chef.Popup.Main.CollectRewards.CreditsAnimator
         private async Task AnimateParticlesAsync(ContainerNode canvas, CancellationToken token)
         {
             // The particles play on the widget itself and are removed as re-attachable for reuse;
-            // if cancelled the removal is skipped.
+            // a cancel ends the wait early and they are still removed.
             canvas.AddChild(_particlesView);
             await _particlesView.Content.FindById<IControlComponentHolder>("credit_particles")
                 .ToStateAsync("stars_anim", token);
