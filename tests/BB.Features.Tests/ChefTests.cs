@@ -24,6 +24,9 @@ using BB.Features.Chef.Popup.FoodieMain.Menu.CategoryRewardsArea;
 using BB.Features.Chef.Popup.FoodieMain.Menu.Item;
 using BB.Features.Chef.Popup.Pantry.IngredientsTable;
 using BB.Features.Chef.Popup.Pantry.PantryPasses;
+using BB.Features.Chef.Domain.DataProviders;
+using BB.Features.Chef.Popup.GoldenPantry.Infrastructure;
+using BB.Features.Chef.Popup.GoldenPantry.IngredientsTable;
 using BB.Assets;
 using BB.Commands;
 using BB.UI.ShowingBehavior;
@@ -499,6 +502,33 @@ namespace BB.Features.Tests
             var answer = JsonConvert.DeserializeObject<BB.Features.Chef.Infrastructure.Communication.Dto.Garden.ChefGetGardenResponseDto>("{ tutorialState: 0 }");
 
             Assert.Empty(((BB.Features.Communication.IDataEnumerator<BB.Features.FeaturedSystem.Dto.FeatureDto>)answer).Enumerate());
+        }
+
+        [Fact]
+        public void Golden_pantry_table_starts_with_one_empty_shelf_when_the_pantry_has_no_ingredients_to_show()
+        {
+            var game = new AgeGateTests.TestGame();
+            var session = new ChefSession(5, FunctionalityType.Default)
+            {
+                Restaurant = new RestaurantModel(5, "Bistro", false, ChefCompletionState.Regular, 0, default, 100,
+                    Array.Empty<RewardModel>(), null, false, false, false) { PantryIngredients = Array.Empty<IngredientModel>() }
+            };
+            var pantry = Answers.Of<IChefGoldenPantryDataProvider>(("Model",
+                new ChefGoldenPantryModel(new List<ChefPantryPassModel>(), null, TimeSpan.Zero, TimeSpan.Zero, null, null)));
+            var paths = Answers.Of<IChefResourcesPathResolver>();
+            ChefGoldenPantryTableViewModel shown = null;
+            var table = Answers.Of<IChefGoldenPantryTableComponent>(("IngredientsPerShelf", 4),
+                ("SetData", (Func<object[], object>)(a => shown = (ChefGoldenPantryTableViewModel)a[0])));
+            var controller = new ChefGoldenPantryTableController(_ => table, paths, session, new ChefEventAggregator(),
+                new ChefGoldenPantryTableViewModelFactory(paths, session, pantry), Answers.Of<IChefGoldenPantryPickedIngredientsManager>(),
+                pantry, Answers.Of<IGoldenPantryViewsInformer>(), Answers.Of<BB.Features.ResourceConfig.IResourceConfigLoader>(),
+                Answers.Of<BB.Features.Tutorial.Steps.ITutorialStepsRepository>());
+            controller.SetCanvas(new ContainerNode(game));
+            controller.Initialize();
+
+            controller.Start();
+
+            Assert.Empty(Assert.Single(shown.Shelves).Ingredients);
         }
     }
 }
