@@ -32,6 +32,7 @@ using BB.Commands;
 using BB.UI.ShowingBehavior;
 using EventStream;
 using Monosyne.Scene.V3;
+using BB.Features.Chef.Popup.Infrastructure;
 using BB.Features.Chef.Popup.Infrastructure.Navigation;
 using BB.Features.Chef.Popup.Tutorial.Infrastructure;
 using BB.Features.ErrorHandling;
@@ -529,6 +530,44 @@ namespace BB.Features.Tests
             controller.Start();
 
             Assert.Empty(Assert.Single(shown.Shelves).Ingredients);
+        }
+
+        /// <summary>The chef popup's music: what it was told last.</summary>
+        private class Music : BB.Features.Infra.Coordinators.IMusicPlayback
+        {
+            public string Last = "Resume";
+            public void Pause() => Last = "Pause";
+            public void Resume() => Last = "Resume";
+        }
+
+        [Fact]
+        public void Chef_music_plays_again_when_the_golden_pantry_page_started_twice_is_left()
+        {
+            var game = new AgeGateTests.TestGame();
+            var coordinator = new BB.Features.Infra.Coordinators.MusicCoordinator();
+            var music = new Music();
+            coordinator.RegisterPlayback(music);
+            var page = Answers.Of<BB.Features.Chef.Popup.GoldenPantry.IChefGoldenPantryPage>();
+            var controller = new BB.Features.Chef.Popup.GoldenPantry.ChefGoldenPantryPageController(
+                Answers.Of<IUiFactory>(("Create", page)),
+                Answers.Of<IChefResourcesPathResolver>(("GetGoldenPantryRulesPopupPath", "chef/golden_pantry/rules/scene.object")),
+                new ChefSession(5, FunctionalityType.Default),
+                Answers.Of<IChefPageControllersInitializer<BB.Features.Chef.Popup.GoldenPantry.IChefGoldenPantryPage>>(),
+                new NavigationStack(), Answers.Of<BB.Features.Chef.Popup.GoldenPantry.IGoldenPantryPopupsOpener>(),
+                Answers.Of<BB.Features.Tutorial.Steps.ITutorialStepsRepository>(("IsStepCompleted", true)),
+                Answers.Of<ICreateControllerCommand>(), Answers.Of<BB.Features.Resources.Remote.Commands.IDownloadRemoteResourceCommand>(),
+                coordinator, new ChefEventAggregator(), new Navigation(), Answers.Of<IChefNavigationHolder>(("IsFirstNavigation", true)));
+            controller.SetCanvas(new ContainerNode(game));
+            controller.Initialize();
+
+            // A popup over the page stops it and starts it again; then the player leaves the page.
+            controller.Start();
+            controller.Stop();
+            controller.Start();
+            Assert.Equal("Pause", music.Last);
+            controller.Dispose();
+
+            Assert.Equal("Resume", music.Last);
         }
     }
 }
