@@ -216,8 +216,8 @@ namespace BB.Features.City
             
             if (City.HasMapOrder)
             {
-                // MapCityOrder is treated as one-based, so the element before it in the zero-based
-                // sequence is at order minus one; order 3 reads index 2.
+                // MapCityOrder is this city's zero-based index in the sequence, so the previous
+                // city is at order minus one; order 3 reads index 2.
                 int previousCityOrder = City.MapCityOrder;
                 
                 // The bounds check keeps the index in range; order zero or above the sequence
