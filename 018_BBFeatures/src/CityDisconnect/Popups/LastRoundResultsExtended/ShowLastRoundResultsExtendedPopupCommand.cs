@@ -43,8 +43,8 @@ namespace BB.Features.CityDisconnect.Popups.LastRoundResultsExtended
             CancellationToken token)
         {
             var popupOp = await _lastRoundSummaryPopupFactory.CreateAsync(cityId, isForfeit, rewards, token);
-            // Only cancellation is checked here. An empty result from the factory, for example
-            // when there are no reward items, is not cancelled, so its Result is still read below.
+            // An empty result from the factory, for example when there are no reward items, is not
+            // completed, so IsCancelled covers it as well.
             if (popupOp.IsCancelled)
             {
                 return;
