@@ -70,6 +70,7 @@ namespace BB.Features.Coloring.Common.Drawing.Components {
         /// </summary>
         private void RemovePattern() {
             _patternPlaceholder.RemoveChild(_patternView);
+            _patternView?.Dispose();
             _patternView = null;
         }
     }
