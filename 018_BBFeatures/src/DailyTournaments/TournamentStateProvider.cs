@@ -42,8 +42,8 @@ namespace BB.Features.DailyTournaments
 
         public EntryState GetEntryState(TournamentModel tournamentModel)
         {
-            // This looks up the city by the tournament id, not by the configured city id used for
-            // _cityFacade.
+            // The tournament id is its city id; the model factory keeps only the configured
+            // city's tournament, so this is the same city as _cityFacade.
             var city = _cityFacadeFactory(tournamentModel.Id);
             if (city.Locked)
             {
