@@ -36,9 +36,8 @@ namespace BB.Bingo.Room.Common.Communication.Models
 
 		IEnumerable<QuestDto> IDataEnumerator<QuestDto>.Enumerate()
 		{
-			// Without city modules there are no quests; when present, blitz_quests is returned as
-			// is and may still be null.
-			if (rewards.city_modules != null)
+			// Without city modules or their quest list there are no quests.
+			if (rewards.city_modules != null && rewards.city_modules.blitz_quests != null)
 			{
 				var blitzQuests = rewards.city_modules.blitz_quests;
 				return blitzQuests;
