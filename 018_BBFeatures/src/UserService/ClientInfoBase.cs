@@ -12,9 +12,9 @@ namespace BB.Features.UserService
         public string ClientVersion => _deviceInfo.ClientVersion;
         public string ClientLanguage => "en";
         /// <summary>
-        /// Uses the base offset, so daylight saving is not counted in the zone string.
+        /// Uses the current offset, so daylight saving is counted in the zone string.
         /// </summary>
-        public string TimeZone => "UTC" + TimeFormatter.ToSignedHoursAndMinutesString(System.TimeZoneInfo.Local.BaseUtcOffset);
+        public string TimeZone => "UTC" + TimeFormatter.ToSignedHoursAndMinutesString(System.TimeZoneInfo.Local.GetUtcOffset(System.DateTime.Now));
 
         private readonly IDeviceInfo _deviceInfo;
     }
