@@ -103,9 +103,7 @@ namespace BB.Crashes.Metadata
         protected virtual void PopulateDeviceMetadata(CrashDeviceMetadata metadata)
         {
             metadata.Locale = CultureInfo.CurrentCulture.Name;
-            // BaseUtcOffset leaves out daylight saving time, so it can be off by an hour in
-            // summer.
-            metadata.TimeZoneOffsetMinutes = (int)TimeZoneInfo.Local.BaseUtcOffset.TotalMinutes;
+            metadata.TimeZoneOffsetMinutes = (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalMinutes;
         }
 
         protected virtual void PopulateExceptionMetadata(CrashExceptionMetadata metadata, Exception exception)
