@@ -150,7 +150,7 @@ namespace BB.App.EventStreaming
             // stay current.
             _ambientContext.SetTimestampFunc(() => DateTime.UtcNow.ToUnixMillisecondsTime());
             _ambientContext.SetServerTimestampFunc(() => ((DateTime)ServerTime.Now).ToUnixMillisecondsTime());
-            _ambientContext.SetTimezoneFunc(() => $"(UTC{TimeZoneInfo.Local.BaseUtcOffset.ToSignedHoursAndMinutesString()}) {TimeZoneInfo.Local.Id}");
+            _ambientContext.SetTimezoneFunc(() => $"(UTC{TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).ToSignedHoursAndMinutesString()}) {TimeZoneInfo.Local.Id}");
             _ambientContext.SetMsgIdFunc(() => Guid.NewGuid().ToString());
             // One launch funnel id for this process.
             _ambientContext.SetLaunchFunnel(Guid.NewGuid().ToString());
