@@ -124,6 +124,38 @@ namespace BB.Features.Tests
             }
         }
 
+        [Fact]
+        public void A_mini_game_bet_without_prizes_is_read_with_the_rest_of_the_answer()
+        {
+            var data = Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.Communication.Authentication.Dto.MiniGameDataDto>(
+                "{\"bets\":[{\"bet_id\":1,\"prizes\":null,\"cost\":5}]}");
+
+            Assert.Null(data.bets[0].prizes);
+            Assert.Equal(5, data.bets[0].cost);
+        }
+
+        [Fact]
+        public void A_component_id_sent_as_an_object_reads_as_0_and_the_fields_after_it_are_kept()
+        {
+            var component = Newtonsoft.Json.JsonConvert.DeserializeObject<BB.Features.FeaturedSystem.Dto.ComponentDto>(
+                "{\"feature_component_id\":{\"id\":3},\"feature_component_type_id\":5,\"name\":\"icon\"}");
+
+            Assert.Equal(0ul, component.feature_component_id);
+            Assert.Equal(5, component.feature_component_type_id);
+            Assert.Equal("icon", component.name);
+        }
+
+        [Fact]
+        public async Task A_lock_with_trigger_taken_before_the_update_loop_starts_is_given_back()
+        {
+            var service = new BB.Features.Communication.SessionUpdateService(
+                TournamentsTests.Answers.Of<IDynamicConfig>(("Get", 60)), null, null, null, null, null, null, null, null);
+
+            (await service.LockThenTriggerAsync(BB.Features.Communication.User.CheckUpdatesTriggerSource.Lobby)).Dispose();
+
+            (await service.LockAsync().WaitAsync(TimeSpan.FromSeconds(5))).Dispose();
+        }
+
         /// <summary>The game loads its composition lists by type; modules internal to the assembly are loaded the same way.</summary>
         private static void LoadInternalModule(ContainerBuilder builder, string typeName)
         {
