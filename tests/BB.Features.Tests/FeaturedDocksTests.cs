@@ -145,5 +145,21 @@ namespace BB.Features.Tests
             Assert.Equal(new[] { "no top", "items 2" }, dock.Shown);
             Assert.Equal(new[] { "Album 15", "Album 12" }, icons.Items);
         }
+
+        [Fact]
+        public void A_craft_dock_icon_stopped_before_its_item_arrives_stops()
+        {
+            var icon = new BB.Features.Craft.FeaturedDocks.CraftFeaturedDockIconController(
+                new FeaturedDockIconControllerBase.Parameters(new FeaturedDockIconContext(null, null)),
+                Answers.Of<IFeaturedDockIconContextProvidersHolder>(("Get", Answers.Of<IFeaturedDockIconContextProvider>())),
+                new FeaturedDockEventAggregator(), null, Answers.Of<BB.Features.Craft.Common.ICraftDataProvider>(), null,
+                new IFeaturedDockCustomClickHandler[0]);
+            icon.Initialize();
+            icon.Start();
+
+            icon.Stop();
+
+            Assert.Equal(ControllerState.Stopped, icon.State);
+        }
     }
 }
