@@ -446,8 +446,8 @@ namespace BB.Features.DailyWheel.Views
             _wheelRotationPhase = RotationPhase.Stop;
 
             UpdateSpinButtonState();
-            // GetWinEffectState indexes the wedges array with wedgeNumber as given, without the −1
-            // used for the angle.
+            // GetWinEffectState looks wedgeNumber up as a key of the wheel's wedges dictionary,
+            // as given, like ShowSummaryPanel does.
             _whleelWinEffectStates.ToState(GetWinEffectState(wedgeNumber));
         }
 
@@ -1141,7 +1141,7 @@ namespace BB.Features.DailyWheel.Views
 
         private string GetWinEffectState(int wedgeNumber)
         {
-            // wedgeNumber is used as a 0-based index into the wheel's wedges here.
+            // wedgeNumber is a key of the wheel's wedges dictionary here.
             var wedgeType = _dataModel.Wheel.wedges[wedgeNumber].type;
 
             if (wedgeType == WedgeType.Regular)
