@@ -137,6 +137,7 @@ namespace BB.Features.FeaturedDocks.Views
         public void SetTabs(Tab[] tabs, Tab activeTab)
         {
             RemoveCurrentTabButtonsViews();
+            RemoveCurrentBackground();
             _tabs = tabs;
             _tabButtons = new ITabButtonView[_tabs.Length];
             for (var i = 0; i < _tabs.Length; i++)
