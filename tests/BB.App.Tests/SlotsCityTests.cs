@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using ApiCommunication.API.Infra.Conveyor;
 using ApiCommunication.Network;
@@ -96,6 +97,33 @@ namespace BB.App.Tests
                 Assert.Equal(ControllerState.Running, cityController.State);
                 Assert.Equal(21, Assert.Single(tokens).machineId);
             });
+        }
+
+        /// <summary>
+        /// The slots arena opens a city with OpenCityCommand; the player leaves while the open waits for the session lock,
+        /// so the lock it then gets is given back.
+        /// </summary>
+        [Fact]
+        public async Task A_city_open_cancelled_while_it_waits_for_the_session_lock_gives_the_lock_back()
+        {
+            var leaving = new CancellationTokenSource();
+            var released = false;
+            var sessionLock = Answers.Of<IDisposable>(("Dispose", (Func<object[], object>) (_ => released = true)));
+            var command = new BB.Features.Facelift.Common.OpenCityCommand(
+                Answers.Of<BB.Features.City.ICityAvailabilityProvider>(("GetCityAvailability", new BB.Features.City.CityAvailability { AreAssetsLoaded = true })),
+                new AgeGateTests.NoOverlay(),
+                Answers.Of<BB.Features.Communication.ISessionUpdateService>(("LockAsync", (Func<object[], object>) (_ =>
+                {
+                    leaving.Cancel();
+                    return Task.FromResult(sessionLock);
+                }))),
+                Answers.Refusing<BB.Features.City.LoadAssets.ILoadCityAssetsCommand>(),
+                Answers.Of<BB.Features.City.ICitiesRepository>(("List", new[] { new CityModel { Id = 21, Type = CityType.Slots } })));
+
+            var result = await command.ExecuteAsync(null, 21, Answers.Of<IViewContext>(), leaving.Token);
+
+            Assert.False(result.IsCompleted);
+            Assert.True(released);
         }
     }
 }
