@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using BB.Controllers;
 using BB.Features.DeepLinks.Common;
 using BB.Features.DeepLinks.Composition;
+using BB.Features.DeepLinks.ExternalUrl;
 using BB.Features.DeepLinks.Incentives;
 using BB.Features.DeepLinks.Incentives.Api;
 using BB.Features.Communication;
@@ -81,6 +82,19 @@ namespace BB.Features.Tests
                     Assert.True(handler.IsQueueEmpty);
                 }
             }
+        }
+
+        [Fact]
+        public void An_external_url_with_several_query_arguments_is_queued_whole()
+        {
+            var storage = new DeepLinksStorage();
+            new DeepLinksDispatcher(storage).Dispatch("bingoblitz://push?ab_uri=" + Uri.EscapeDataString(
+                "bingoblitz://open?externalurl=" + Uri.EscapeDataString("https://example.com/news?id=7&page=2")));
+
+            var handler = new DeepLinksHandler(storage, new IDeepLinkParser[] { new ExternalUrlParser() }, new GameStateManager(), new IDeepLinkProcessor[0]);
+
+            var link = Assert.IsType<ExternalUrlInfo>(Assert.Single(handler.DeepLinksQueue));
+            Assert.Equal("https://example.com/news?id=7&page=2", link.Url);
         }
     }
 }
