@@ -11,6 +11,7 @@ using BB.Features.Composition;
 using BB.Features.Communication.User;
 using BB.Features.Communication.User.Dto;
 using BB.Features.Communication.User.Model;
+using BB.Features.EditProfile.Avatar;
 using BB.Features.EditProfile.Composition;
 using BB.Features.EditProfile.Name;
 using BB.Features.EditProfile.Name.Views;
@@ -19,6 +20,7 @@ using BB.Features.ErrorHandling;
 using BB.Features.Resources;
 using BB.Features.ResourceConfig;
 using BB.Features.User;
+using BB.Features.User.Avatar.Models;
 using BB.Features.User.Composition;
 using BB.Features.User.Models;
 using BB.UI.ShowingBehavior;
@@ -164,6 +166,17 @@ namespace BB.Features.Tests
             var saved = Assert.Single(server.Saved);
             Assert.Equal("Bingo Queen", saved.entity["customName"]);
             Assert.Equal("passport", saved.source);
+        }
+
+        [Fact]
+        public void An_avatar_not_among_the_built_in_ones_leaves_a_cell_for_every_built_in_avatar()
+        {
+            var builtIn = new[] { "1", "2", "3", "4", "5" }.Select(id => new UserAvatarModel(UserAvatarType.Embedded, id)).ToList();
+            var current = new UserAvatarModel(UserAvatarType.Url, "https://example.com/me.png");
+
+            var model = new SelectAvatarDataModelFactory(new GameSession()).Create(2, 3, current, builtIn);
+
+            Assert.Equal(builtIn.Select(a => a.Id), model.Items.Where(i => i.Avatar.Type == UserAvatarType.Embedded).Select(i => i.Avatar.Id));
         }
     }
 }
