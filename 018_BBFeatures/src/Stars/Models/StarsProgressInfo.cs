@@ -75,8 +75,8 @@ namespace BB.Features.Stars.Models
                 var hashCode = Stars.GetHashCode();
                 hashCode = (hashCode * 397) ^ Progress;
                 hashCode = (hashCode * 397) ^ CompleteProgress;
-                // Hashes the array reference, not its contents.
-                hashCode = (hashCode * 397) ^ (Milestones != null ? Milestones.GetHashCode() : 0);
+                // Hashes the milestones in order, matching the comparison in Equals.
+                hashCode = (hashCode * 397) ^ (Milestones != null ? Milestones.Aggregate(0, (h, m) => (h * 397) ^ m) : 0);
                 hashCode = (hashCode * 397) ^ UnlockMilestone;
                 hashCode = (hashCode * 397) ^ IsAvailable.GetHashCode();
                 return hashCode;
