@@ -77,7 +77,7 @@ namespace BB.Features.Chef.Domain.Models
 							ShouldShowTutorialTooltips.GetHashCode()) * 397) ^
 						ShouldShowFirstSeedReadyForWateringTooltip.GetHashCode()) * 397) ^
 					ShouldShowReadyForCollectingTooltip.GetHashCode()) * 397) ^ ReadyToCollectIngredients.GetHashCode()) *
-				   397 ^ IsReadyForPlanting.GetHashCode()) * 397 ^ (Impressions != null ? Impressions.GetHashCode() : 0);
+				   397 ^ IsReadyForPlanting.GetHashCode()) * 397 ^ (Impressions != null ? Impressions.Aggregate(0, (h, p) => (h * 397) ^ p.GetHashCode()) : 0);
 		}
 
 		/// <summary>
