@@ -161,5 +161,23 @@ namespace BB.Features.Tests
 
             Assert.Equal(ControllerState.Stopped, icon.State);
         }
+
+        [Fact]
+        public void A_slots_tab_page_without_items_leaves_the_other_pages_in_the_dock()
+        {
+            var items = Answers.Of<IFeaturedDocksItemModelFactory>(("Create", (Func<object[], object>)(args =>
+                new OperationResult<BB.Features.FeaturedDocks.Models.Item>(new BB.Features.FeaturedDocks.Models.Item(Array.Empty<BB.Features.FeaturedDocks.Models.Badge>())
+                    { Id = ((ItemDto)args[0]).id, IsVisible = true }))));
+            var builder = new FeaturedDocksModelBuilder(items, Answers.Of<BB.Features.FeaturedDocks.Converters.IFeaturedDocksConverter>(),
+                Answers.Of<IFeaturedDocksSettings>(), Answers.Of<BB.Features.City.ICityMapper>(("MapIncomingId", (Func<object[], object>)(args => args[0]))));
+
+            var dock = builder.GetSlotsDock(new FeaturedDockDto
+            {
+                tabs = new[] { new TabDto { id = 1, pages = new[] { new PageDto(), new PageDto { items = new[] { Album(12, 1) } } } } },
+                collapsed_dock = new CollapsedDockDto()
+            });
+
+            Assert.Equal(new[] { 12 }, dock.Tabs.Single().Pages.SelectMany(p => p.Items).Select(i => i.Id));
+        }
     }
 }
