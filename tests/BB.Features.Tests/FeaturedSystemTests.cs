@@ -54,5 +54,24 @@ namespace BB.Features.Tests
                 Assert.Equal(new ulong[] { 1 }, shown);
             }
         }
+
+        [Fact]
+        public async Task A_feature_whose_end_passes_while_the_timer_waits_for_an_earlier_one_still_expires()
+        {
+            var delay = new TaskCompletionSource<bool>();
+            var expired = new List<ulong>();
+            var observer = new FeatureExpirationObserver(Answers.Of<IFeaturedSystemRepository>(),
+                Answers.Of<BB.Features.Utils.ITaskService>(("DelayAsync", delay.Task)));
+            observer.FeatureExpired += f => expired.Add(f.Id);
+            observer.AddFeature(new FeatureModel { Id = 1, End = Time.Now.AddMilliseconds(500) });
+            observer.AddFeature(new FeatureModel { Id = 2, End = Time.Now.AddMilliseconds(700) });
+
+            await Task.Delay(1000);
+            delay.SetResult(true);
+            for (var i = 0; i < 50 && expired.Count < 2; i++)
+                await Task.Delay(10);
+
+            Assert.Equal(new ulong[] { 1, 2 }, expired);
+        }
     }
 }
