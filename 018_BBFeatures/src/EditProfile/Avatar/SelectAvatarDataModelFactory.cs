@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BB.Features.User.Avatar;
 using BB.Features.User.Avatar.Models;
 using BB.Features.EditProfile.Avatar.Models;
@@ -43,9 +44,11 @@ namespace BB.Features.EditProfile.Avatar
                     // With columns filled top to bottom, index rowsCount is the first cell of the
                     // second column, e.g. 3 rows puts the current avatar at index 3.
                     socialIndex = rowsCount;
-                    var currentIsBuiltIn = false;
-                    foreach (var builtIn in avatars) currentIsBuiltIn |= current.IsSame(builtIn);
-                    if (!currentIsBuiltIn) System.Array.Resize(ref viewModels, viewModels.Length + 1);
+                    // A current avatar that is none of the built-in ones needs a cell of its own.
+                    if (!avatars.Any(current.IsSame))
+                    {
+                        System.Array.Resize(ref viewModels, viewModels.Length + 1);
+                    }
                     viewModels[socialIndex] = CreateViewModel(current);
                 }
 
