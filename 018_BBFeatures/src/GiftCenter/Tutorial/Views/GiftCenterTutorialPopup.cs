@@ -230,6 +230,9 @@ namespace BB.Features.GiftCenter.Tutorial.Views
         private async void ShowPageAnimation(int index)
         {
             _cancellationTokenSource.Cancel();
+            // Captured after Cancel: a newer page change cancels it, so this slide's page must not
+            // replace the newer layout.
+            var token = _cancellationTokenSource.Token;
             UiControl currentTutorialPage = _initialState.TutorialPages[_currentPage];
             UiControl nextTutorialPage = _initialState.TutorialPages[index];
 
@@ -240,14 +243,14 @@ namespace BB.Features.GiftCenter.Tutorial.Views
                 PreparePages(currentTutorialPage.Content, nextTutorialPage.Content);
 
                 await Pages_Next_Async()
-                    .ContinueWith(SetCurrentPage, nextTutorialPage.Content, TaskContinuationOptions.ExecuteSynchronously);
+                    .ContinueWith(t => { if (!token.IsCancellationRequested) SetCurrentPage(t, nextTutorialPage.Content); }, TaskContinuationOptions.ExecuteSynchronously);
             }
             else if (index < _currentPage)
             {
                 PreparePages(nextTutorialPage.Content, currentTutorialPage.Content);
 
                 await Pages_Prev_Async()
-                    .ContinueWith(SetCurrentPage, nextTutorialPage.Content, TaskContinuationOptions.ExecuteSynchronously);
+                    .ContinueWith(t => { if (!token.IsCancellationRequested) SetCurrentPage(t, nextTutorialPage.Content); }, TaskContinuationOptions.ExecuteSynchronously);
             }
             else
             {
@@ -260,13 +263,6 @@ namespace BB.Features.GiftCenter.Tutorial.Views
 
         private void SetCurrentPage(Task task, object o)
         {
-            // A newer page change has cancelled this one, so its page must not replace the newer
-            // layout.
-            if (_cancellationTokenSource.Token.IsCancellationRequested)
-            {
-                return;
-            }
-
             AbstractNode page = (AbstractNode) o;
 
             // After a slide, the target page moves to slot 0 and the carousel returns to its
