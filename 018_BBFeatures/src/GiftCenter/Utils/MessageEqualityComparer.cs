@@ -34,8 +34,9 @@ namespace BB.Features.GiftCenter.Utils
         public int GetHashCode(GiftedItemMessageDto obj)
         {
             CollectionGiftAttachmentPayload reward = obj.attachments[0].payload;
+            FillRewardData(reward, out RewardType typeId, out int itemId);
             // Multiplying by 397 before XOR mixes the type into the item id.
-            return (int) reward.typeId * 397 ^ reward.itemId;
+            return (int) typeId * 397 ^ itemId;
         }
 
         /// <summary>
