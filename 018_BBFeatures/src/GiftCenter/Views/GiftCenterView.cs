@@ -110,6 +110,7 @@ namespace BB.Features.GiftCenter.Views
 		/// </summary>
 		public void SendRequestOnly()
 		{
+			_isInboxTab = false;
 			Gift_center_Static2();
 			Btn_info_Hide();
 			_btn_back.Visible = false;
