@@ -76,7 +76,7 @@ namespace BB.Features.HiddenObjects.Common
 
     public void AddSymbols(int value)
     {
-      _symbolsBalanceObservable.Value += value;
+      UpdateSymbolsBalanceInternal(SymbolsBalance + value);
     }
 
     public void UpdateRoundData(int activeLevel, int lastLevel, IReadOnlyList<RewardModel> activeRewards)
