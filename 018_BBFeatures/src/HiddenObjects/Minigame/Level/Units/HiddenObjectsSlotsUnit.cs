@@ -77,7 +77,7 @@ namespace BB.Features.HiddenObjects.Minigame.Level.Units
         {
             // A slot that already holds an item only replays its open animation. An empty slot
             // takes the next queued item.
-            return Task.WhenAll(_slotPresenters.Select(s => s.IsOpened ? s.SlotComponent.OpenAsync() : OpenSlotForNextItemAsync(s)));
+            return Task.WhenAll(_slotPresenters.Select(s => !s.IsClosed ? s.SlotComponent.OpenAsync() : OpenSlotForNextItemAsync(s)));
         }
 
         public bool TryLockActiveItem(int itemId)
