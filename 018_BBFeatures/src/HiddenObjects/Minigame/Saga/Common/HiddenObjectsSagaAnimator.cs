@@ -42,11 +42,20 @@ namespace BB.Features.HiddenObjects.Minigame.Saga.Common
             // the user cannot drag the map away mid-animation.
             var unblockScrollDisposable  = cardsComponent.BlockScroll();
             var removePostcardDisposable = sagaPopupView.SetPostcardView(postcardView.Result);
-            await new Flow(token, nameof(AnimateLevelAppearanceAsync))
-                 .WithTask(() => cardsComponent.ScrollToAsync(tableModel.GetIndex(viewModel), token))
-                 .WithTask(() => viewModel.RequestShowLevelAnimationAsync(true, token))
-                 .WithTask(() => sagaPopupView.AnimateLevelAsync(true))
-                 .Run();
+            try
+            {
+                await new Flow(token, nameof(AnimateLevelAppearanceAsync))
+                     .WithTask(() => cardsComponent.ScrollToAsync(tableModel.GetIndex(viewModel), token))
+                     .WithTask(() => viewModel.RequestShowLevelAnimationAsync(true, token))
+                     .WithTask(() => sagaPopupView.AnimateLevelAsync(true))
+                     .Run();
+            }
+            catch
+            {
+                removePostcardDisposable.Dispose();
+                unblockScrollDisposable.Dispose();
+                throw;
+            }
             // The undo plays the steps in reverse: the level animation runs backwards first, then
             // the postcard is removed and scrolling is unblocked.
             return new AsyncDisposable(() => new Flow(token, $"{nameof(AnimateLevelAppearanceAsync)}.{nameof(AsyncDisposable)}")
