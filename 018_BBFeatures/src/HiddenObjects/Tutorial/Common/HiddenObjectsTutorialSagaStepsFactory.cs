@@ -32,25 +32,34 @@ namespace BB.Features.HiddenObjects.Tutorial.Common
 
         /// <summary>
         /// Scrolls to the active card while the player cannot scroll, then hands the card view and
-        /// the scroll lock to onComplete. On cancellation it returns without calling onComplete, so
-        /// the lock is never disposed and the controls stay blocked.
+        /// the scroll lock to onComplete. On cancellation or failure it releases the lock and returns
+        /// without calling onComplete; the controls stay blocked for the saga to unblock.
         /// </summary>
         async Task ScrollAsync(Action<IHiddenObjectsCardView, IDisposable> onComplete, CancellationToken token)
         {
             var scrollDisposable = _sagaPopupView.CardsComponent.BlockScroll();
+            var handedOver = false;
+            try
+            {
+                var activeIndex = _sagaPopupView.CardsComponent.TableModel.GetActiveIndex();
+                await _sagaPopupView.CardsComponent.ScrollToAsync(activeIndex, token);
+                if (token.IsCancellationRequested) return;
 
-            var activeIndex = _sagaPopupView.CardsComponent.TableModel.GetActiveIndex();
-            await _sagaPopupView.CardsComponent.ScrollToAsync(activeIndex, token);
-            if (token.IsCancellationRequested) return;
+                var cardView = await _sagaPopupView.CardsComponent.TableModel.GetViewModel(activeIndex).RequestCardViewAsync(token);
+                if (token.IsCancellationRequested) return;
 
-            var cardView = await _sagaPopupView.CardsComponent.TableModel.GetViewModel(activeIndex).RequestCardViewAsync(token);
-            if (token.IsCancellationRequested) return;
+                // Controls are unblocked only after the card view is ready, so the player can act only
+                // on the card that was scrolled to.
+                _sagaPopupView.UnblockControls();
 
-            // Controls are unblocked only after the card view is ready, so the player can act only
-            // on the card that was scrolled to.
-            _sagaPopupView.UnblockControls();
-
-            onComplete(cardView, scrollDisposable);
+                handedOver = true;
+                onComplete(cardView, scrollDisposable);
+            }
+            finally
+            {
+                if (!handedOver)
+                    scrollDisposable.Dispose();
+            }
         }
 
         /// <summary>
