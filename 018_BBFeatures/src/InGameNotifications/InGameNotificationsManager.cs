@@ -101,9 +101,14 @@ namespace BB.Features.InGameNotifications
                 return;
             }
 
-            var tokenRegistration = token.Register(() => Canvas.RemoveChild(notificationView));
+            var cancelled = new TaskCompletionSource<bool>();
+            var tokenRegistration = token.Register(() =>
+            {
+                Canvas.RemoveChild(notificationView);
+                cancelled.TrySetResult(true);
+            });
             Canvas.AddChild(notificationView.Content);
-            await notificationView.ShowAsync();
+            await Task.WhenAny(notificationView.ShowAsync(), cancelled.Task);
 
             if (token.IsCancellationRequested)
             {
