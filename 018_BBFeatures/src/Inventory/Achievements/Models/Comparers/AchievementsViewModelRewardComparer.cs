@@ -6,12 +6,15 @@ namespace BB.Features.Inventory.Achievements.Models.Comparers
     public class AchievementsViewModelRewardComparer : IComparer<AchievementViewModelBase>
     {
         /// <summary>
-        /// Credits decide the order only when both items grant credits. Otherwise coins decide,
-        /// then Id. For example, (credits 0, coins 50) comes before (credits 100, coins 80) because
-        /// the coins are compared.
+        /// Items without credits come before items with credits. Credits decide the order when both
+        /// items grant credits, then coins decide, then Id. For example, (credits 0, coins 50) comes
+        /// before (credits 100, coins 80) because only the second grants credits.
         /// </summary>
         public int Compare(AchievementViewModelBase x, AchievementViewModelBase y)
         {
+            if ((x.Credits > 0) != (y.Credits > 0))
+                return x.Credits > 0 ? +1 : -1;
+
             if (x.Credits > 0 && y.Credits > 0)
             {
                 if (x.Credits < y.Credits) return -1;
