@@ -397,6 +397,7 @@ namespace BB.Features.Inventory.Achievements.User.Views
             // Open tiles show the remote image in the placeholder, so the collection icon is
             // hidden.
             Achievement_icon_Hide();
+            Join_elite_button_Hide();
         }
 
         /// <summary>
