@@ -176,11 +176,11 @@ namespace BB.Features.Inventory.CityPostcards
 
         private void DispatchCityPostcardsPageChangedEvent()
         {
-            // This assumes 5 postcards per page, while CalculateInitialPageNo assumes 6. A page
+            // This assumes 6 postcards per page, as CalculateInitialPageNo does. A page
             // past the end is empty, and All on an empty sequence gives true.
-            var index = _currentPageNo * 5;
+            var index = _currentPageNo * 6;
 
-            var allSlots = ViewModels.Skip(index).Take(5).All(a => a.CityType == City.Models.CityType.Slots);
+            var allSlots = ViewModels.Skip(index).Take(6).All(a => a.CityType == City.Models.CityType.Slots);
             
             if (allSlots)
             {
