@@ -62,6 +62,7 @@ namespace BB.Features.Inventory.CityPostcards
         readonly IStaticDataRepository _staticDataRepository;
         readonly ICityTicketEventProducer _cityTicketEventProducer;
         ICityPostcardsTabView _view;
+        bool _isCollectionPassWidgetStarted;
         /// <summary>
         /// Built lazily per category on first access and kept for the controller's lifetime, so
         /// later changes are patched into these same instances rather than rebuilt.
@@ -148,11 +149,12 @@ namespace BB.Features.Inventory.CityPostcards
 
         protected override void OnStart()
         {
-            // The collection-pass widget is not started on the Slots tab; OnStop checks the same
-            // condition so that Stop pairs only with a started presenter.
+            // The collection-pass widget is not started on the Slots tab; OnStop checks whether it
+            // was started so that Stop pairs only with a started presenter.
             if (ActiveTab != CityCategory.Slots)
             {
                 _collectionPassInventoryWidgetPresenter.StartAsync(_view.CollectionPassPlaceholder, ViewContext, StopToken);
+                _isCollectionPassWidgetStarted = true;
             }
             
             _view.BingoCategoryClicked += OnBingoCategoryClicked;
@@ -183,9 +185,10 @@ namespace BB.Features.Inventory.CityPostcards
             _view.SpecialCategoryClicked -= OnSpecialCategoryClicked;
             _view.SlotsCategoryClicked -= OnSlotsCategoryClicked;
             _view.SeasonalCategoryClicked -= OnSeasonalCategoryClicked;
-            if (ActiveTab != CityCategory.Slots)
+            if (_isCollectionPassWidgetStarted)
             {
                 _collectionPassInventoryWidgetPresenter.Stop();
+                _isCollectionPassWidgetStarted = false;
             }
         }
 
@@ -297,17 +300,15 @@ namespace BB.Features.Inventory.CityPostcards
         }
 
         /// <summary>
-        /// The id is not used: every locked elite early-access city on the active tab becomes
-        /// unlocked, whichever city was reported.
+        /// Only the reported city on the active tab becomes unlocked, if it is a locked elite
+        /// early-access city.
         /// </summary>
         void OnCityUnlocked(int id)
         {
-            foreach (var viewModel in GetViewModelsForCategory(ActiveTab))
+            if (TryGetViewModelFromActiveTab(id, out var viewModel) &&
+                viewModel.IsElite && viewModel.Availability == CityAvailabilityType.EarlyAccessLocked)
             {
-                if (viewModel.IsElite && viewModel.Availability == CityAvailabilityType.EarlyAccessLocked)
-                {
-                    viewModel.Availability = CityAvailabilityType.EarlyAccessUnlocked;
-                }
+                viewModel.Availability = CityAvailabilityType.EarlyAccessUnlocked;
             }
         }
 
