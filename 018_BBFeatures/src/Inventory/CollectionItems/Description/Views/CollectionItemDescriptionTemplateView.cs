@@ -294,6 +294,8 @@ namespace BB.Features.Inventory.CollectionItems.Description.Views {
                 MultiTurnInCollectionItemDescriptionFormat,
                 viewModel.ItemCityTier - 1);
 
+            Text_description_fields_FieldSmall();
+            ShowAvailableIn();
             _description0.SetText(newDescription);
         }
 
