@@ -283,7 +283,14 @@ namespace BB.Features.Inventory.CollectionItems.Description.Views
 
         public void UnlockCollectionPassButton()
         {
-            _collectionPassButton.Enable();
+            if (_isCollectionPassButtonDisabled)
+            {
+                _collectionPassButton.Disable();
+            }
+            else
+            {
+                _collectionPassButton.Enable();
+            }
             _isCollectionPassButtonLocked = false;
         }
 
