@@ -122,7 +122,7 @@ public class InventoryCollectionsTableController : CollectionsTableController
             var collectionItem = (CollectionItem)collection.GetItemById(viewModel.ItemId);
             var cityModel = _citiesRepository.Get(viewModel.ItemCityId);
             var collectionItemViewModel =
-                _collectionItemsDataRepository.GetCollectionItemModels(cityModel.Id, collectionItem)[0];
+                _collectionItemsDataRepository.GetCollectionItemModels(cityModel.Id, new[] { collectionItem })[0];
             var canGift = collectionItemViewModel.CanGift();
 
             if (!canGift)
