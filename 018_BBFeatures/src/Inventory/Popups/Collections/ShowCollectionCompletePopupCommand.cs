@@ -29,8 +29,7 @@ namespace BB.Features.Inventory.Popups.Collections
         private readonly IPreloadResourcesCommand _preloadResourcesCommand;
 
         /// <summary>
-        /// Counts rewards across the command's lifetime and is never reset, so reusing one instance
-        /// for several popups lowers the limit for later ones.
+        /// Counts rewards added to the popup being configured; reset at the start of each popup.
         /// </summary>
         private int _rewardsCount;
 
@@ -107,6 +106,7 @@ namespace BB.Features.Inventory.Popups.Collections
         private void ConfigurePopup(ICollectionCompletePopup popup, ICityFacade cityFacade, CityTier tier,
             RewardModel[] rewards)
         {
+            _rewardsCount = 0;
             var city = cityFacade.City;
             var cityImagePath =
                 $"dynamic/{city.TypeAsString()}/city_{city.Id}/postcard_small/postcard_small.object";
