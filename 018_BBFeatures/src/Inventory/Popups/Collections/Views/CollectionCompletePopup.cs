@@ -102,8 +102,8 @@ namespace BB.Features.Inventory.Popups.Collections.Views
         }
 
         /// <summary>
-        /// SetCity and SetCollection both write _city_title_txt, so whichever runs last sets the
-        /// shown title.
+        /// SetCity writes _city_title_txt and SetCollection writes _subheader_txt, so the call
+        /// order does not matter.
         /// </summary>
         public void SetCity(string name, string postcardResourcePath)
         {
@@ -125,7 +125,7 @@ namespace BB.Features.Inventory.Popups.Collections.Views
                     title = GoldCollection;
                     break;
             }
-            _city_title_txt.SetText(title);
+            _subheader_txt.SetText(title);
 
             // Each call creates and adds a new slider, but only the last one is kept in _cityTier
             // for disposal, so call this once per popup.
