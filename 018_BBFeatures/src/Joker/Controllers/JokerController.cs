@@ -222,12 +222,18 @@ namespace BB.Features.Joker.Controllers
             // from the default behavior.
             showingBehavior.ShowOptions ^= UI.ShowingBehavior.ShowingBehaviorOptions.DisposeOnComplete;
 
-            await _showPopupCommand.CreateAndShowPopupAsync<IJokerSelectionPopup, Monosyne.Unit>(
+            var selectionPopupResult = await _showPopupCommand.CreateAndShowPopupAsync<IJokerSelectionPopup, Monosyne.Unit>(
                 _jokerPathResolver.GetSelectionPopupPath(), _primaryViewContext, StopToken, ConfigureSelectionPopup, showingBehavior, OverlaySettings.SpinnerOverlay);
 
             // Unsubscribe every item model so selection events from the closed popup no longer
             // reach this controller.
-            _tableModel.PageModels.ForEach(p => p.ItemModels.ForEach(m => m.SelectionRequested -= ItemViewModelOnSelectionRequested));
+            _tableModel?.PageModels.ForEach(p => p.ItemModels.ForEach(m => m.SelectionRequested -= ItemViewModelOnSelectionRequested));
+
+            if (selectionPopupResult.IsCancelled)
+            {
+                Complete(Monosyne.Unit.Nothing);
+                return;
+            }
             // Assumes an item was selected when the popup closed; _selectedItem stays set because
             // CommitExchange and the exchange popup read it.
             _selectedItem.IsSelected = false;
