@@ -117,6 +117,7 @@ namespace BB.Features.Joker.Views.Items
             await _item.ShowAsync();
             // Taps are reconnected only after the show animation, matching the unsubscribe in
             // HideAsync; each pair must stay balanced or clicks fire twice.
+            _selectionButton.Clicked -= SelectionButtonOnClicked;
             _selectionButton.Clicked += SelectionButtonOnClicked;
             
             _selection.ToState(_viewModel?.IsSelected ?? false ? "static" : "default");
