@@ -191,7 +191,7 @@ namespace BB.Features.Joker.Views.Items
 
         private void UpdateButtons(int pageIndex)
         {
-            if (_labelText == null || TableModel == null)
+            if (TableModel == null)
             {
                 return;
             }
