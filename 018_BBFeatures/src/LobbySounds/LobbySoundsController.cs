@@ -52,6 +52,8 @@ namespace BB.Features.LobbySounds
         /// </summary>
         protected override void OnStop()
         {
+            _lobbySoundsView.FadeStop();
+
             Canvas.RemoveChild(_lobbySoundsView);
 
             _musicCoordinator.Unregister(_musicPlaybackRegistration);
