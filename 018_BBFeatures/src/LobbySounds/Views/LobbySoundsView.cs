@@ -68,12 +68,16 @@ namespace BB.Features.LobbySounds.Views
         {
             _fadeSoundCts.Cancel();
 
-            // Only a stopped player is restarted from silence; a paused or playing one is left as
-            // it is.
+            // Only a stopped player is restarted from silence; a playing one fades up from its
+            // current volume and a paused one is left as it is.
             if (BackgroundMusicPlayer.State == PlayerState.Stopped)
             {
                 Start();
                 await FadeSoundAsync(MinVolume, MaxVolume);
+            }
+            else if (BackgroundMusicPlayer.State != PlayerState.Paused)
+            {
+                await FadeSoundAsync(BackgroundMusicModel.Volume, MaxVolume);
             }
         }
 
@@ -87,9 +91,15 @@ namespace BB.Features.LobbySounds.Views
 
             if (BackgroundMusicPlayer.State != PlayerState.Stopped && BackgroundMusicPlayer.State != PlayerState.Paused)
             {
-                // Stop runs only after the fade completes; a cancelled fade is assumed to end the
-                // await before Stop.
+                // Stop runs only after the fade completes; a cancelled fade ends the await
+                // normally, so the token is checked to skip Stop.
+                var token = _fadeSoundCts.Token;
                 await FadeSoundAsync(MaxVolume, MinVolume);
+                if (token.IsCancellationRequested)
+                {
+                    return;
+                }
+
                 Stop();
             }
         }
