@@ -87,7 +87,7 @@ namespace BB.Features.Login
             // which the caller treats as not completed and reports as a load error.
             if (token.IsCancellationRequested)
             {
-                operation.Result.Dispose();
+                operation.Result?.Dispose();
                 return new OperationResult<ILoginForbiddenForNonVipUserPopup>();
             }
             
