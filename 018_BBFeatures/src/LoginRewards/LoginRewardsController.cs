@@ -145,6 +145,9 @@ namespace BB.Features.LoginRewards
 
             // Counts come from the loaded config, so this step relies on GetConfigAsync having set
             // _animationConfig.
+            if (_animationConfig == null)
+                return;
+
             var loadCreditsResult = await _loginRewardsViewsFactory.CreateCreditsAsync(
                 _animationConfig.flyCreditsCount,
                 StopToken
@@ -178,6 +181,12 @@ namespace BB.Features.LoginRewards
         /// </summary>
         private Task PlayAsync()
         {
+            if (_animationConfig == null)
+            {
+                _rewardsManager.ClaimRewards(_rewards);
+                return Task.CompletedTask;
+            }
+
             var creditsAnimationTask = _rewards.Any(r => r.Type == RewardType.Credits)
                 ? _creditsAnimator.PlayAsync(
                     _creditViews,
