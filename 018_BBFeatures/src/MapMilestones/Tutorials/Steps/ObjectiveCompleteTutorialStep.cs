@@ -78,8 +78,9 @@ namespace BB.Features.MapMilestones.Tutorials.Steps
         }
 
         /// <summary>
-        /// async void: exceptions here are not observed by ExecuteAsync. Each matching step is
-        /// marked completed even when the tooltip is skipped because the step already finished.
+        /// async void: only exceptions from showing a tooltip are passed to ExecuteAsync. Each
+        /// matching step is marked completed even when the tooltip is skipped because the step
+        /// already finished.
         /// </summary>
         private async void ShowTutorial(IEnumerable<int> objectiveIds)
         {
@@ -101,14 +102,36 @@ namespace BB.Features.MapMilestones.Tutorials.Steps
                         dedicatedNode.AddChild(fadeNode);
                         dedicatedNode.AddExclusions(
                             new WidgetsFromRegularExclusion(_viewsHolder.MapMilestoneDailyBonusView.Content, false));
-                        _context.CanvasScene.AddChild(dedicatedNode);
+                        try
+                        {
+                            _context.CanvasScene.AddChild(dedicatedNode);
 
-                        // Widgets are shown before the tooltip and hidden after it is clicked, and
-                        // the fade node is removed last.
-                        await ShowWidgetsAsync(_context, stepModel.Value);
-                        await step.ExecuteAsync(_context);
-                        await HideWidgetsAsync();
-                        _context.CanvasScene.RemoveChild(dedicatedNode);
+                            // Widgets are shown before the tooltip and hidden after it is
+                            // clicked, and the fade node is removed last.
+                            try
+                            {
+                                await ShowWidgetsAsync(_context, stepModel.Value);
+                                await step.ExecuteAsync(_context);
+                            }
+                            finally
+                            {
+                                try
+                                {
+                                    await HideWidgetsAsync();
+                                }
+                                finally
+                                {
+                                    _context.CanvasScene.RemoveChild(dedicatedNode);
+                                }
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            // ExecuteAsync rethrows and skips its unsubscribe, so it is done here.
+                            _milestoneEventAggregator.CollectAnimationFinished.Unsubscribe(ShowTutorial);
+                            _completeStepTaskSource.TrySetException(e);
+                            return;
+                        }
                     }
                 }
             }
