@@ -61,9 +61,12 @@ namespace BB.Features.Market.Common.Models
 
         public int DiscountedPriceAmount
         {
-            // Reads only the first promotion, even when that one has expired and a later one is
-            // current.
-            get { return (int) (Promotions.FirstOrDefault()?.Data.PriceViews.FirstOrDefault()?.Amount ?? 0); }
+            // Reads the first current promotion, or the first promotion when none is current.
+            get
+            {
+                var promotion = Promotions.FirstOrDefault(p => p.IsActive) ?? Promotions.FirstOrDefault();
+                return (int) (promotion?.Data.PriceViews.FirstOrDefault()?.Amount ?? 0);
+            }
         }
 
         public int ActualPriceAmount
