@@ -119,8 +119,9 @@ namespace BB.Features.Market.Common.Resources.Views.Components
 
         private void SetDropdownOpened()
         {
-            // Subscribe runs on every open. Repeated opens without a close can attach the handler
-            // more than once.
+            // Subscribe runs on every open. Any earlier handler is removed first, so it is attached
+            // only once.
+            Unsubscribe();
             Subscribe();
             State = MarketOffersDropdownState.Opened;
         }
