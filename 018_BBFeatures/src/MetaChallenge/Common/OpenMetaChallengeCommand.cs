@@ -70,16 +70,22 @@ namespace BB.Features.MetaChallenge.Common
                     var lockSessionUpdateTask = _sessionUpdateService.LockThenTriggerAsync(CheckUpdatesTriggerSource.Lobby);
                     var parameters = new MetaChallengeParameters(metaChallengeId, source);
                     
-                    var succeeded = await OpenChallengeMiniGameAsync(controller, type, parameters, viewContext ?? controller.ViewContext, container);
-
-                    // The lock must be obtained before it can be released, even if the mini-game
-                    // finished first.
-                    if (!lockSessionUpdateTask.IsCompleted)
+                    bool succeeded;
+                    try
                     {
-                        await lockSessionUpdateTask;
+                        succeeded = await OpenChallengeMiniGameAsync(controller, type, parameters, viewContext ?? controller.ViewContext, container);
                     }
+                    finally
+                    {
+                        // The lock must be obtained before it can be released, even if the mini-game
+                        // finished first.
+                        if (!lockSessionUpdateTask.IsCompleted)
+                        {
+                            await lockSessionUpdateTask;
+                        }
                     
-                    lockSessionUpdateTask.Result.Dispose();
+                        lockSessionUpdateTask.Result.Dispose();
+                    }
                     
                     return succeeded;
                 }
