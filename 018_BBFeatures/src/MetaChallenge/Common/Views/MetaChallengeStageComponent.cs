@@ -127,6 +127,7 @@ namespace BB.Features.MetaChallenge.Common.Views
         public void SetMainReward(RewardModel mainReward)
         {
             _mainReward = mainReward;
+            _rewardTf.SetText(CreateRewardText(mainReward.Type, mainReward.Amount, mainReward.ItemId));
         }
 
         /// <summary>
