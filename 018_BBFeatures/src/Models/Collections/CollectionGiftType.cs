@@ -8,7 +8,6 @@ namespace BB.Features.Models.Collections
         Giftable,
         AlwaysGiftable,
         NeverGiftable,
-        Collectable,
         DynamicGift
     }
 }

@@ -40,8 +40,8 @@ namespace BB.Features.Models.Collections
         }
 
         /// <summary>
-        /// Output order is AlwaysGiftable, then shadow, then non-shadow Collectable, then all the
-        /// rest. Only the shadow and Collectable buckets are sorted by cost and Id. The other two
+        /// Output order is AlwaysGiftable, then shadow, then non-shadow Giftable, then all the
+        /// rest. Only the shadow and Giftable buckets are sorted by cost and Id. The other two
         /// keep their input order.
         /// </summary>
         private static IEnumerable<CollectionItem> SortCollectionCardsByCollectionNumber(IEnumerable<CollectionItem> sourceList)
@@ -67,13 +67,13 @@ namespace BB.Features.Models.Collections
                     continue;
                 }
 
-                if (!collectionItem.IsShadow && collectionItem.GiftType == CollectionGiftType.Collectable)
+                if (!collectionItem.IsShadow && collectionItem.GiftType == CollectionGiftType.Giftable)
                 {
                     collectableList.Add(collectionItem);
                     continue;
                 }
 
-                // Items whose gift type is neither AlwaysGiftable nor Collectable, and which are
+                // Items whose gift type is neither AlwaysGiftable nor Giftable, and which are
                 // not shadows, end up here.
                 collectableNumerableList.Add(collectionItem);
             }
