@@ -226,11 +226,12 @@ namespace BB.Features.OneReward
             }
 
             Log.Info("Initializing...");
+            var acquired = false;
             try
             {
-                // If WaitAsync is cancelled, the finally block still calls Release without the
-                // semaphore having been acquired. This can raise the count above one.
-                await _semaphore.WaitAsync().WithFastCancellation(token).ConfigureAwait(false);
+                // If WaitAsync is cancelled, the semaphore was not acquired and is not released.
+                await _semaphore.WaitAsync(token).ConfigureAwait(false);
+                acquired = true;
 
                 if (_initialized || token.IsCancellationRequested)
                 {
@@ -250,7 +251,7 @@ namespace BB.Features.OneReward
                 _maintenance = false;
                 _lastUpdate = Time.Now;
                 _statusPoints = _oneReward.StatusPoints;
-                _threadEnvironment.MarshalAsync(() => OnMaintenanceChanged(false));
+                _threadEnvironment.MarshalAsync(() => MaintenanceChanged(false));
 
                 Log.Info("Initialized successfully");
             }
@@ -273,7 +274,10 @@ namespace BB.Features.OneReward
             }
             finally
             {
-                _semaphore.Release();
+                if (acquired)
+                {
+                    _semaphore.Release();
+                }
             }
         }
 
