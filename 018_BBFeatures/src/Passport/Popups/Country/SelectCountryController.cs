@@ -82,10 +82,12 @@ namespace BB.Features.Passport.Popups.Country
         }
 
         /// <summary>
-        /// OnStop uses _view with no null check, so it relies on the view having been loaded.
+        /// OnStop skips the view cleanup when the view was never loaded.
         /// </summary>
         protected override void OnStop()
         {
+            if (_view == null)
+                return;
             _view.ContinueClicked -= OnContinueClicked;
             _view.CountrySelected -= CountrySelected;
             _view.Dispose();
