@@ -85,6 +85,7 @@ namespace BB.Features.Passport.Popups.Inventory.CityCollectionItems
         private void OnTabClicked(CityCollectionItemsType collectionItemsType)
         {
             _view.ActiveCollectionItemsType = collectionItemsType;
+            _view.TableModel = GetTableModel(collectionItemsType);
         }
 
         private void OnBackClicked()
