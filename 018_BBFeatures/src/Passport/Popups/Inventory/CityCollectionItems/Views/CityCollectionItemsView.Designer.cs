@@ -149,8 +149,8 @@ namespace BB.Features.Passport.Popups.Inventory.CityCollectionItems.Views
                 _cityColletionItemBinding,
                 Monosyne.Utils.ResizeMode.MatchParent,
                 Monosyne.Utils.ResizeMode.MatchParent,
-                _placeholder.BoundingRect.Height / columns,
-                _placeholder.BoundingRect.Width / rows);
+                _placeholder.BoundingRect.Height / rows,
+                _placeholder.BoundingRect.Width / columns);
         }
 
         private void Btn_tab2_Up() => _btn_tab2.StateMachine.SendEvent("up");
