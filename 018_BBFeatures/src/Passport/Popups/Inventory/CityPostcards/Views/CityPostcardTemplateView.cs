@@ -30,6 +30,7 @@ namespace BB.Features.Passport.Popups.Inventory.CityPostcards.Views
 
         private readonly RemoteResourceNode<RemoteResourceContentView> _remoteResourceNode;
         private IStarsView _starsView;
+        private int _starsRequest;
         private CityPostcardViewModel _viewModel;
         private ButtonNode _button_scene;
         private NinePatchNode _white_back;
@@ -93,10 +94,18 @@ namespace BB.Features.Passport.Popups.Inventory.CityPostcards.Views
             // Disposes the previous stars view first, so reusing the view does not stack star
             // widgets.
             _stars_placeholder.RemoveChild(_starsView, ComponentRemoveMode.Dispose);
+            _starsView = null;
+            var request = ++_starsRequest;
 
             if (_viewModel.SupportsStars)
             {
-                _starsView = await _viewModel.CreateStarsViewAsync();
+                var starsView = await _viewModel.CreateStarsViewAsync();
+                if (request != _starsRequest)
+                {
+                    starsView?.Dispose();
+                    return;
+                }
+                _starsView = starsView;
                 _stars_placeholder.AddChild(_starsView);
             }
         }
