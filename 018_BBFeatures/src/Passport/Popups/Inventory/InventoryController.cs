@@ -81,8 +81,8 @@ namespace BB.Features.Passport.Popups.Inventory
 
         protected override void OnStop()
         {
-            // Assumes the view loaded; stopping after a cancelled load would dereference null.
-            _view.Dispose();
+            // The view is absent when the load was cancelled, so there is nothing to dispose then.
+            _view?.Dispose();
         }
 
         protected override void OnDisposeInternal()
