@@ -25,13 +25,12 @@ namespace BB.Features.Payments.Cash.Models.Payments.Purchases
         public bool HasInnerError => InnerError != null;
 
         /// <summary>
-        /// A null ErrorCode at any level stops the search there, so inner codes below it are never
+        /// A null ErrorCode at any level is skipped there, and inner codes below it are still
         /// checked.
         /// </summary>
         public bool FindErrorCode(string errorCode)
         {
-            if (!HasErrorCode) return false;
-            return ErrorCode.Equals(errorCode, StringComparison.OrdinalIgnoreCase)
+            return (HasErrorCode && ErrorCode.Equals(errorCode, StringComparison.OrdinalIgnoreCase))
                 || (InnerError?.FindErrorCode(errorCode) ?? false);
         }
 
