@@ -38,7 +38,7 @@ namespace BB.Features.PickPack.Communication.Dtos.BuyPack
             result.AddRangeSafe(albumRewards?.processedRewards);
             // SelectMany reads each entry's processedRewards; a null entry in stagesRewards would
             // throw.
-            result.AddRangeSafe(stagesRewards?.SelectMany(r => r.processedRewards));
+            result.AddRangeSafe(stagesRewards?.SelectMany(r => r.processedRewards ?? Enumerable.Empty<RewardDto>()));
 
             if (cards != null)
             {
