@@ -165,6 +165,7 @@ namespace BB.Features.PickPack.Controllers
             {
                 _minigameView.Shown  -= OnMinigameShown;
                 _minigameView.Hidden -= OnMinigameHidden;
+                OnMinigameHidden();
                 _minigameView.Dispose();
             }
         }
@@ -213,7 +214,10 @@ namespace BB.Features.PickPack.Controllers
         private void OnMinigameHidden()
         {
             if (_musicPlaybackRegistration != null)
+            {
                 _musicCoordinator.Unregister(_musicPlaybackRegistration);
+                _musicPlaybackRegistration = null;
+            }
 
             _eventDispatcher.BalanceAdded          -= OnBalanceAdded;
             _minigameView.Balance.Clicked          -= OnBalanceClicked;
