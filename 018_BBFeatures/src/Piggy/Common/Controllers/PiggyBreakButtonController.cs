@@ -105,13 +105,18 @@ namespace BB.Features.Piggy.Common.Controllers
                 await _updateSemaphore.WaitAsync(StopToken);
 
                 // The view is rebuilt with fresh data rather than rebound in place; the handler
-                // stays on the old view and is not moved to the new one.
+                // is moved from the old view to the new one once binding succeeds.
+                if (_view != null)
+                {
+                    _view.ButtonClicked -= ViewOnButtonClicked;
+                }
+
                 Canvas.RemoveChild(_view);
 
                 await AssignViewAsync();
-                if (IsControllerAlive)
+                if (IsControllerAlive && await BindFeatureAsync(feature))
                 {
-                    await BindFeatureAsync(feature);
+                    _view.ButtonClicked += ViewOnButtonClicked;
                 }
             }
             catch (OperationCanceledException) when (!IsControllerAlive)
