@@ -588,8 +588,8 @@ namespace BB.Features.Piggy.Common.Controllers
                     .Get(RewardEvent.Piggy)
                     .ToArray();
                 // The combined list is filled only when the repository has piggy rewards.
-                // Otherwise the break flow receives an empty array, not the ticket rewards.
-                RewardModel[] allRewards = Array<RewardModel>.Empty;
+                // Otherwise the break flow receives the ticket rewards alone.
+                RewardModel[] allRewards = ticket.Rewards.ToArray();
                 if (!repositoryPiggyRewards.IsNullOrEmpty())
                 {
                     allRewards = ticket.Rewards
