@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BB.Features.Composition.Infra;
 using BB.Features.FeaturedDocks;
 using BB.Features.PlayerTournament.Communication.Dto;
@@ -60,6 +61,11 @@ namespace BB.Features.PlayerTournament.Icon
             // The setting is checked on each message, so a change takes effect on the next message
             // without resubscribing.
             if (!_playerTournamentSettings.IsContestsEnabled)
+            {
+                return;
+            }
+
+            if (activePlayerTournamentDto.contestRuns == null || !activePlayerTournamentDto.contestRuns.Any())
             {
                 return;
             }
