@@ -535,6 +535,7 @@ namespace BB.Features.Postcard.Views
         private void HandleRegular()
         {
             _bonus.ToState(BonusVisible ? "up" : "empty");
+            _bonus.WidgetState = BonusActive ? WidgetState.Normal : WidgetState.Disabled;
         }
 
         private void HandleSpecial()
