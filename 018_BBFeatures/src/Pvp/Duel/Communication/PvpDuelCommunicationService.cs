@@ -47,6 +47,7 @@ namespace BB.Features.Pvp.Duel.Communication {
 
             // Handlers are attached before connecting, so messages arriving right after the
             // connection opens are not missed.
+            UnsubscribeFromMessages();
             SubscribeOnMessages();
             var result = await _networkConnector.ConnectAsync(token);
             // The connect result is dropped if cancellation came during the connect.
