@@ -62,7 +62,7 @@ namespace BB.Features.Pvp.Duel.Modules.Powerups.Controllers
         protected override IDisposable[] SubscribeForMessages() =>
         new[]
             {
-                _duelEventBus.SubscribeIf<PvpPowerupFailedDto>(OnPowerupFailedDto, dto => !_context.Event.IsCurrentUser(dto.userId)),
+                _duelEventBus.SubscribeIf<PvpPowerupFailedDto>(OnPowerupFailedDto, dto => _context.Event.IsCurrentUser(dto.userId)),
                 _duelEventBus.SubscribeIf<PvpFogUsedDto>(OnUserFogPowerupUsed, dto => !_context.Event.IsCurrentUser(dto.targetUserId)),
                 _duelEventBus.SubscribeIf<PvpFogUsedDto>(OnOpponentFogPowerupUsed, dto => _context.Event.IsCurrentUser(dto.targetUserId)),
                 _duelEventBus.SubscribeCallback<PvpDuelLoadingEvent>(OnDuelLoading)
