@@ -15,7 +15,7 @@ namespace BB.Features.Pvp.Duel.Modules.RealDuel
     /// show, that is, the ball queue is empty or a message was sent. At most one freeze event is
     /// raised per interruption.
     /// </summary>
-    internal class PvpDuelFreezeDetector  : IPvpDuelFreezeDetector
+    internal class PvpDuelFreezeDetector  : IPvpDuelFreezeDetector, IDisposable
     {
         private readonly IMessageServiceLifecycle _messageServiceLifecycle;
         private readonly IPvpBallsQueueStatusProvider _ballsQueueStatusProvider;
