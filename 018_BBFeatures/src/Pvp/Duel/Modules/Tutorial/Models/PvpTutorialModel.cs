@@ -96,7 +96,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Models
 
         public void UpdateTime()
         {
-            _timeFromStartMs = Config.BallCallIntervalMs;
+            _timeFromStartMs += Config.BallCallIntervalMs;
         }
 
         /// <summary>
