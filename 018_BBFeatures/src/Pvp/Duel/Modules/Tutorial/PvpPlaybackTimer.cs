@@ -27,7 +27,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial
 
     /// <summary>
     /// Disposing the returned handle removes the callback. Removing it while the callbacks are
-    /// being invoked changes the list during enumeration.
+    /// being invoked takes effect from the next tick.
     /// </summary>
     public IDisposable AddCallback(PvpTimerFunc callbackFunc, int intervalMs = 0)
     {
@@ -87,7 +87,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial
       // delta, so ticks follow the wall clock.
       _timeFromStartMs += _timeProvider.GetDifferenceWithNowMs(_lastTickTime);
 
-      foreach (var conditionalCallback in _conditionalCallbacks)
+      foreach (var conditionalCallback in _conditionalCallbacks.ToArray())
         conditionalCallback.Invoke(_timeFromStartMs);
 
       _lastTickTime = now;
