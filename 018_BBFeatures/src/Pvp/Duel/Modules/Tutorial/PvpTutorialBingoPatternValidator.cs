@@ -29,12 +29,12 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial
           .All(j => daubedSquares.Contains( i*rows + j))) 
           return true;
       
-      // The second loop takes every columns-th index; e.g. with 5 columns, line 0 is 0, 5, 10, 15,
+      // The second loop takes every rows-th index; e.g. with 5 rows, line 0 is 0, 5, 10, 15,
       // 20.
       for (int i = 0; i < duelConfig.CardRows; i++)
         if(Enumerable
           .Range(0,columns)  
-          .All(j => daubedSquares.Contains( i + j*columns)))
+          .All(j => daubedSquares.Contains( i + j*rows)))
           return true;
 
       // Diagonals and corners are checked only on square cards.
