@@ -92,12 +92,15 @@ namespace BB.Features.Pvp.Lobby.Animators
                     new FuncAction(() =>
                     {
                         swapParentSavingPositionDisposable?.Dispose();
-
+                        swapParentSavingPositionDisposable = null;
                     }),
                     balanceComponent.GetShowAction()
                     ),
                 framePulse,
                 token);
+            // A cancel stops the sequence before its restore step, and StartActionAsync returns
+            // without throwing, so the widget is put back here.
+            swapParentSavingPositionDisposable?.Dispose();
         }
 
         private AbstractAction CreateCollectTicketsAction(IPvpFlyingTicketView[] ticketViews, IPvpTicketRefundStarsView starsView, IPvpBalanceComponent balanceComponent, IPvpRefundPopupView refundPopup, int addedTickets)
