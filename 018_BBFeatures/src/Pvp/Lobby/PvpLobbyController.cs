@@ -52,6 +52,7 @@ namespace BB.Features.Pvp.Lobby
             if (IsControllerDead)
             {
                 _lobbyView.Dispose();
+                _lobbyView = null;
                 return;
             }
             
@@ -76,6 +77,11 @@ namespace BB.Features.Pvp.Lobby
 
         protected override void OnDispose()
         {
+            if (_lobbyView != null)
+            {
+                _lobbyView.Dispose();
+                _lobbyView = null;
+            }
         }
 
         private void OnCloseButtonClicked()
