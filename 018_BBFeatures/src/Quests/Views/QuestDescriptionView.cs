@@ -54,7 +54,7 @@ namespace BB.Features.Quests.Views
 			_postcardPh = states.FindById<ContainerNode>("postcard_ph");
 			
 			_progress = states.FindById<ProgressBarNode>("progress");
-			_progressTxt = _progress.FindById<BitmapTextNode>("progress_txt");
+			_progressTxt = _progress?.FindById<BitmapTextNode>("progress_txt");
 			
 			_descriptionTxt = states.FindById<MultilineBitmapTextNode>("description_txt");
 			_timeLeftTxt = states.FindById<BitmapTextNode>("time_left_txt");
