@@ -104,8 +104,8 @@ namespace BB.Features.QuestsV2.QuestsScreen
         }
 
         /// <summary>
-        /// Shared resources and opening-tab resources load at the same time. Only cancellation of
-        /// the shared preload or of the token counts as failure.
+        /// Shared resources and opening-tab resources load at the same time. Cancellation or a false
+        /// result of the shared preload, or cancellation of the token, counts as failure.
         /// </summary>
         private async Task<bool> PreloadResourcesAsync(QuestsScreenTab openingTab,
             QuestsScreenTabsDataHolder dataHolder, IViewContext viewContext, CancellationToken token)
@@ -117,7 +117,8 @@ namespace BB.Features.QuestsV2.QuestsScreen
                 _preloadQuestsScreenTabResourcesCommand.ExecuteAsync(openingTab, dataHolder, token);
 
             await Task.WhenAll(preloadQuestsScreenResourcesTask, preloadQuestsScreenTabResourcesTask);
-            return !token.IsCancellationRequested && !preloadQuestsScreenResourcesTask.IsCanceled;
+            return !token.IsCancellationRequested && !preloadQuestsScreenResourcesTask.IsCanceled &&
+                   preloadQuestsScreenResourcesTask.Result;
         }
 
         /// <summary>
