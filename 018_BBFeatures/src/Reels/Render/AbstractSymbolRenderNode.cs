@@ -69,8 +69,8 @@ namespace BB.Features.Reels.Render
             {
                 // Uses the smaller ratio so the symbol fits both ways. For example, a 200x100 cell
                 // with a 100x100 symbol gives min(2, 1) = 1.
-                float scaleFactor = MathF.Min(_symbolSize.X / (symbol.BoundingRect.Width * originalScale.Y),
-                    _symbolSize.Y / (symbol.BoundingRect.Height * originalScale.X));
+                float scaleFactor = MathF.Min(_symbolSize.X / (symbol.BoundingRect.Width * originalScale.X),
+                    _symbolSize.Y / (symbol.BoundingRect.Height * originalScale.Y));
                 symbol.TransformModel.Scale = new Vector2D(originalScale.X * scaleFactor, originalScale.Y * scaleFactor);
             }
 
