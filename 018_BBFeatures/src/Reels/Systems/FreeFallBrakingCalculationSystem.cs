@@ -63,7 +63,7 @@ namespace BB.Features.Reels.Systems
             {
                 var reelIndex = entity.Get<int>(_reelIndex);
                 var info = entity.Get<BrakingCalculationInfo>(_brakingInfoIndex);
-                var currentPosition = info.Position.Y - _config.Offset.Y;
+                var currentPosition = info.Position.Y;
 
                 var stopDistance = entity.Get<int>(_lineIndex) * _config.SymbolSize.Y - currentPosition;
 
