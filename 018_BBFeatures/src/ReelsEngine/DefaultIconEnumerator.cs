@@ -49,7 +49,7 @@ namespace BB.Features.ReelsEngine
         public virtual int GetNext(int reelIndex, uint enumerationIndex)
         {
             // With no spun reels set, or a reel index beyond a spun row, the symbol is 0.
-            if (_spinedReels.Count > 0)
+            if (_spinedReels != null && _spinedReels.Count > 0)
             {
                 var mappedLineIndex = -1;
                 var mappedWinIndexes = _mappedWinIndex[reelIndex];
