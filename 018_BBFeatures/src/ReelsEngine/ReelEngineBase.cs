@@ -137,8 +137,8 @@ namespace BB.Features.ReelsEngine
             // clear.
             _reelStopMask |= 1 << reel;
             var framesVelocity = CalculateVelocityInFrames(velocity);
-            // Unlike Start, time is passed unconverted, not divided by FrameLength.
-            commandSystem.StartEntity(reel, line, framesVelocity, time);
+            // As in Start, time is converted to frames by dividing by FrameLength.
+            commandSystem.StartEntity(reel, line, framesVelocity, time / FrameLength);
         }
 
         public virtual void StopEntity(int reel, int line, int winIndex)
