@@ -10,7 +10,6 @@ namespace BB.Features.Resources.Loader
         AskForRetry,
         AskForRetryMandatory,
         TryUntilSuccess,
-        None,
         // The legacy map panel (017 Map/) preloads with it.
         Activity
     }

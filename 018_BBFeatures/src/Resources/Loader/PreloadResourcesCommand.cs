@@ -65,7 +65,7 @@ namespace BB.Features.Resources.Loader
 
         if (!preloadResult)
         {
-          if (mode == PreloadMode.None)
+          if (mode == PreloadMode.TryOnce)
           {
             return false;
           }
