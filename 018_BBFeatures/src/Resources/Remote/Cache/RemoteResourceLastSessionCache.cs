@@ -42,7 +42,7 @@ namespace BB.Features.Resources.Remote.Cache
 
         /// <summary>
         /// Returns a new dictionary, so callers can enumerate it while updates go on; the lists
-        /// inside are shared.
+        /// inside are copies.
         /// </summary>
         public IReadOnlyDictionary<string, IReadOnlyList<RemoteResourcePackage>> GetAll()
         {
@@ -52,7 +52,7 @@ namespace BB.Features.Resources.Remote.Cache
                 var copy = new Dictionary<string, IReadOnlyList<RemoteResourcePackage>>(_runtimeCache.Count, StringComparer.Ordinal);
                 foreach (var item in _runtimeCache)
                 {
-                    copy.Add(item.Key, item.Value);
+                    copy.Add(item.Key, item.Value.ToArray());
                 }
 
                 return copy;
