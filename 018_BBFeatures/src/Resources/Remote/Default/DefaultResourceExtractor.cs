@@ -83,6 +83,7 @@ namespace BB.Features.Resources.Remote.Default
                     // Size and offset are taken from the target stream after the copy, so they
                     // reflect what was written.
                     sourceStream.CopyTo(targetStream);
+                    targetStream.SetLength(targetStream.Position);
                     package.Size = (int)targetStream.Length;
                     package.Offset = (int)targetStream.Position;
                     // Counted only after the copy finishes; a throwing package stops the loop and
