@@ -125,7 +125,10 @@ internal class LazyAssetsLoader : ILazyAssetsLoader, IDisposable
 			switch (processState)
 			{
 				case ProcessState.Canceled:
-					Cancel();
+					if (_downloadCts.IsCancellationRequested)
+						Cancel();
+					else
+						Reset();
 					break;
 				case ProcessState.Failed:
 					Reset();
