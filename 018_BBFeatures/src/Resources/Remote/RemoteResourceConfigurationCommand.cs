@@ -78,15 +78,19 @@ namespace BB.Features.Resources.Remote
                 {
                     // Statistics is read below, so this must finish first. The Statistics property
                     // is only assigned once Initialize reaches its end.
-                    await Core.Utils.AsyncOps.TryOnBackgroundThread(() => InitializeRemoteResources(operation.Result.Map, token), token);
+                    var initResult = await Core.Utils.AsyncOps.TryOnBackgroundThread(() => InitializeRemoteResources(operation.Result.Map, token), token);
+                    if (!initResult.IsCompleted || !initResult.Result.IsCompleted)
+                    {
+                        return;
+                    }
                 }
 
                 _eventStream.SendAsync(GeneratedEvents.REMOTE_ASSET_STATS(_remoteResourceBundlesInitializer.Statistics.CountOfDownloadedBundles,
                     _remoteResourceBundlesInitializer.Statistics.CountOfDownloadedPackages,
                     _remoteResourceBundlesInitializer.Statistics.TotalDownloadedAssetsInBytes));
                 _eventStream.SendAsync(GeneratedEvents.MAP_VERSION_INITIAL(initialMapVersion, _mapCache.Version));
-                // Only set after a completed fetch and initialization. A cancelled initialization
-                // still reaches this line.
+                // Only set after a completed fetch and initialization. A cancelled or failed
+                // initialization returns before this line.
                 _configurationStatus.Initialized = true;
             }
         }
