@@ -156,9 +156,13 @@ namespace BB.Features.Resources.Remote
             // 01:15.500.
             builder.AppendLine($"Download of bundle [{bundleId}] failed after {elapsedTime:mm\\:ss\\.fff} seconds. It has next not downloaded packages:");
             // Lists only the packages still missing, to show which parts of the bundle failed.
-            foreach (var resource in _bundleRepository.Get<RemoteResourceBundle<string, RemoteResourcePackage>>(bundleId).Resources.Where(r => !r.IsDownloaded))
+            var bundle = _bundleRepository.Get<RemoteResourceBundle<string, RemoteResourcePackage>>(bundleId);
+            if (bundle != null)
             {
-                builder.AppendLine("id=" + resource.ResourceBundleId + ", url=" + resource.Url);
+                foreach (var resource in bundle.Resources.Where(r => !r.IsDownloaded))
+                {
+                    builder.AppendLine("id=" + resource.ResourceBundleId + ", url=" + resource.Url);
+                }
             }
 
             return builder.ToString();
