@@ -31,14 +31,27 @@ namespace BB.Features.Resources.Remote.Update
 
             var locked = false;
 
-            // The update waits for the creation count to reach zero. The wait and the Reset are
-            // separate steps, so a creation can still start between them.
-            if (_resourceCreateCountdownEvent.Wait(timeoutMilliseconds))
+            // The update waits for the creation count to reach zero. A creation can still start
+            // between the wait and the Reset, so the count is checked again after the Reset and the
+            // update backs off and waits again if one has.
+            var start = System.Environment.TickCount;
+            var remaining = timeoutMilliseconds;
+            while (_resourceCreateCountdownEvent.Wait(remaining))
             {
                 // Clearing the event makes later BeginCreateResources calls wait until
                 // EndUpdateResources sets it again.
                 _resourceUpdateEvent.Reset();
-                locked = true;
+                if (_resourceCreateCountdownEvent.IsSet)
+                {
+                    locked = true;
+                    break;
+                }
+
+                _resourceUpdateEvent.Set();
+                if (timeoutMilliseconds != Timeout.Infinite)
+                {
+                    remaining = Math.Max(0, timeoutMilliseconds - unchecked(System.Environment.TickCount - start));
+                }
             }
 
             return locked;
@@ -61,12 +74,24 @@ namespace BB.Features.Resources.Remote.Update
 
             var locked = false;
 
-            if (_resourceUpdateEvent.Wait(timeoutMilliseconds))
+            var start = System.Environment.TickCount;
+            var remaining = timeoutMilliseconds;
+            while (_resourceUpdateEvent.Wait(remaining))
             {
-                // Registering the creation is a separate step from the wait, so an update may
-                // reset the event in between.
+                // Registering the creation is a separate step from the wait, so the event is checked
+                // again after registering and the creation backs off if an update has started.
                 _resourceCreateCountdownEvent.AddCount();
-                locked = true;
+                if (_resourceUpdateEvent.IsSet)
+                {
+                    locked = true;
+                    break;
+                }
+
+                _resourceCreateCountdownEvent.Signal();
+                if (timeoutMilliseconds != Timeout.Infinite)
+                {
+                    remaining = Math.Max(0, timeoutMilliseconds - unchecked(System.Environment.TickCount - start));
+                }
             }
 
             return locked;
