@@ -47,13 +47,15 @@ namespace BB.Features.Resources.Remote.Update
 
             LogUpdateStarted();
 
+            var lockAcquired = false;
             try
             {
                 Log.Info("Waiting for resource update lock");
                 var lockStopwatch = Stopwatch.StartNew();
                 // Blocks up to the configured timeout waiting for the update side of the
                 // synchronization context; a false return means the lock was never taken.
-                if (_context.BeginUpdateResources(_settings.UpdateWaitTimeoutMilliseconds))
+                lockAcquired = _context.BeginUpdateResources(_settings.UpdateWaitTimeoutMilliseconds);
+                if (lockAcquired)
                 {
                     if (cancellationToken.IsCancellationRequested) return;
                     // Captured before the action runs, so it measures only the lock wait; the
@@ -70,10 +72,10 @@ namespace BB.Features.Resources.Remote.Update
             finally
             {
                 const string message = "Exited resource update lock";
-                // The lock is released only when the token is not cancelled, including on the
-                // timed-out path where BeginUpdateResources returned false. A cancellation between
-                // acquiring and this point leaves EndUpdateResources uncalled.
-                if (!cancellationToken.IsCancellationRequested)
+                // The lock is always released once acquired; otherwise it is released only when the
+                // token is not cancelled, including on the timed-out path where BeginUpdateResources
+                // returned false.
+                if (lockAcquired || !cancellationToken.IsCancellationRequested)
                 {
                     _context.EndUpdateResources();
                     Log.Info(message);
