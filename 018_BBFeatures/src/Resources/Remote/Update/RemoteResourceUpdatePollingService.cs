@@ -61,8 +61,8 @@ namespace BB.Features.Resources.Remote.Update
         #region Implementation
 
         /// <summary>
-        /// async void so Start can return at once; cancellation is swallowed here, while any other
-        /// exception escapes with no caller to observe it.
+        /// async void so Start can return at once; cancellation is swallowed here, while a failed
+        /// update cycle is handled inside PollAsync so polling continues.
         /// </summary>
         private async void StartPolling(CancellationToken cancellationToken)
         {
@@ -84,7 +84,14 @@ namespace BB.Features.Resources.Remote.Update
         {
             while (!cancellationToken.IsCancellationRequested)
             {
-                await _remoteResourceUpdater.UpdateResourcesAsync(cancellationToken);
+                try
+                {
+                    await _remoteResourceUpdater.UpdateResourcesAsync(cancellationToken);
+                }
+                catch (Exception ex) when (!(ex is OperationCanceledException && cancellationToken.IsCancellationRequested))
+                {
+                    // A failed cycle is retried after the interval.
+                }
                 // Skips the delay once cancelled so the loop ends without waiting out the
                 // interval.
                 if (!cancellationToken.IsCancellationRequested)

@@ -108,8 +108,8 @@ namespace BB.Features.Resources.Remote.Update
                 }
                 catch (Exception exception)
                 {
-                    // The error is reported and then rethrown, so the polling loop sees the
-                    // exception and stops.
+                    // The error is reported and then rethrown; the polling loop catches it and
+                    // tries again after the interval.
                     var reportableError = new ReportableError(15011,
                         "Unexpected error during remote resource update", exception);
                     _errorHandler.Handle(reportableError);
