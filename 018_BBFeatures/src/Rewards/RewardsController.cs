@@ -9,18 +9,14 @@ namespace BB.Features.Rewards
 {
     public class RewardsController : RewardsControllerBase
     {
-        private readonly CityLevelInfo _levelInfo;
-
         public RewardsController(IRewardsTableViewFactory rewardsViewFactory, Func<int, GameSession, ICityFacade> cityFacadeFactory, GameSession gameSession, RewardsControllerParameters parameters)
         : base(rewardsViewFactory, cityFacadeFactory, gameSession, parameters)
         {
-            var cityFacade = cityFacadeFactory(parameters.CityId, gameSession);
-            // The level is read once, at construction. Views rebuilt after a level change read
-            // this same cached level.
-            _levelInfo = cityFacade.TiersInfo.GetCurrentTier().GetCurrentCityLevel();
         }
 
-        protected override CityLevelInfo LevelInfo => _levelInfo;
+        // The level is read on each use, so views rebuilt after a level change show the current
+        // level.
+        protected override CityLevelInfo LevelInfo => CityFacade.TiersInfo.GetCurrentTier().GetCurrentCityLevel();
 
         protected override void OnInitialize()
         {
