@@ -50,7 +50,7 @@ namespace BB.Features.SaveUpGame.Market.Communication
             return new SaveUpMarketPurchaseModel(
                 ConvertToMarketModel(dto.market),
                 dto.rewardViews.SelectArray(x=> x.ToModel()),
-                dto.rewards.SelectArray(x=> x.ToModel()));
+                dto.rewards.SelectArraySafe(x=> x.ToModel()));
         }
 
         private static SaveUpMarketOfferModel ConvertToOfferModel(MarketOfferDto dto)
