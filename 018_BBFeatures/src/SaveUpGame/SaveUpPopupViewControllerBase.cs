@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
@@ -50,13 +51,21 @@ namespace BB.Features.SaveUpGame
             // Linked to StopToken, so stopping the controller also cancels the flow.
             _flowTokenSource = CancellationTokenSource.CreateLinkedTokenSource(StopToken);
 
-            await new Flow(_flowTokenSource.Token, nameof(SaveUpPopupViewControllerBase<TData, TView, TResult>))
-                .WithTask(LoadDataInternalAsync, nameof(LoadDataInternalAsync))
-                .WithTask(CreateViewInternalAsync, nameof(CreateViewInternalAsync))
-                .WithTask(OnViewCreatedAsync, nameof(OnViewCreatedAsync))
-                .WithTask(ShowViewAsync, nameof(ShowViewAsync))
-                .WithTask(OnViewClosedAsync, nameof(OnViewClosedAsync))
-                .Run();
+            try
+            {
+                await new Flow(_flowTokenSource.Token, nameof(SaveUpPopupViewControllerBase<TData, TView, TResult>))
+                    .WithTask(LoadDataInternalAsync, nameof(LoadDataInternalAsync))
+                    .WithTask(CreateViewInternalAsync, nameof(CreateViewInternalAsync))
+                    .WithTask(OnViewCreatedAsync, nameof(OnViewCreatedAsync))
+                    .WithTask(ShowViewAsync, nameof(ShowViewAsync))
+                    .WithTask(OnViewClosedAsync, nameof(OnViewClosedAsync))
+                    .Run();
+            }
+            catch (Exception exception)
+            {
+                Fail(exception);
+                return;
+            }
             
             // A default ResultData, such as null, 0 or false, is treated as cancellation. A result
             // type whose default is a meaningful value therefore cannot complete.
