@@ -57,14 +57,11 @@ namespace BB.Features.SecondChance.View
             SetItems(_items, contentView);
 
             ContainerNode closeButtonPlaceHolder = _contentView.Content.FindById<ContainerNode>("close_placeholder");
-            // Without a "close_placeholder" node the items are filled but the content view is
-            // never attached to the popup.
-            if (closeButtonPlaceHolder == null)
+            // Without a "close_placeholder" node the close button stays where it is.
+            if (closeButtonPlaceHolder != null)
             {
-                return;
+                _closeButton.SwapParent(closeButtonPlaceHolder);
             }
-
-            _closeButton.SwapParent(closeButtonPlaceHolder);
             _contentView.Scale(Content, StretchMode.ScaleToFitInnerRect);
             Content.AddChild(contentView);
         }
