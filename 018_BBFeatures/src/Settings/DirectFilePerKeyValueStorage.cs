@@ -60,10 +60,12 @@ namespace BB.Features.Settings
 
                 if (_storage.File(path).Exists)
                 {
-                    // The opened stream is handed to the serializer, whose readers close it when
-                    // done.
-                    var stream = _storage.File(path).Open(XFileMode.Read);
-                    value = _serializer.Read<T>(stream);
+                    // The opened stream is handed to the serializer and closed once the read
+                    // completes.
+                    using (var stream = _storage.File(path).Open(XFileMode.Read))
+                    {
+                        value = _serializer.Read<T>(stream);
+                    }
                     return true;
                 }
 
@@ -86,8 +88,10 @@ namespace BB.Features.Settings
             try
             {
                 // A failed write deletes the file so a partial value is not read back later.
-                var stream = file.Open(XFileMode.Write);
-                _serializer.Write(stream, value);
+                using (var stream = file.Open(XFileMode.Write))
+                {
+                    _serializer.Write(stream, value);
+                }
             }
             catch (Exception e)
             {
