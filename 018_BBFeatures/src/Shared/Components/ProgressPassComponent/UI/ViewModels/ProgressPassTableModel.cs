@@ -46,8 +46,11 @@ namespace BB.Features.Shared.Components.ProgressPassComponent.UI.ViewModels
         public Index GetLastCompletedIndex()
         {
             // Assumes completed milestones sit directly before the active one, so the column is
-            // the active column minus one; with the first milestone active this gives -1.
-            return this.Index(0, Items.IndexOf(vm => vm.State == ProgressPassMilestoneState.Active) - 1);
+            // the active column minus one; with none active the last column is used, and the
+            // column never goes below the first one.
+            var activeColumn = Items.IndexOf(vm => vm.State == ProgressPassMilestoneState.Active);
+            var column = activeColumn < 0 ? Items.Length - 1 : activeColumn - 1;
+            return this.Index(0, System.Math.Max(column, 0));
         }
 
         public Index GetIndex(ProgressPassMilestone viewModel)
