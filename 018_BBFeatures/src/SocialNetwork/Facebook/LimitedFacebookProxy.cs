@@ -210,10 +210,10 @@ namespace BB.Features.SocialNetwork.Facebook
     
     private string[] PrepareAllowedAuthenticatePermissions(string[] permissions)
     {
-      // Intersect throws if permissions is null, which is the default on Authenticate. Duplicate
+      // Null permissions, the default on Authenticate, are passed on as null. Duplicate
       // entries collapse to one. For example, {"email","public_profile","user_friends"} with an
       // allowed set of {"public_profile"} gives {"public_profile"}.
-      return permissions.Intersect(_limitedModeAllowedPermissions).ToArray();
+      return permissions?.Intersect(_limitedModeAllowedPermissions).ToArray();
     }
 
     private void LogAndRaiseIfRequired(string methodName, bool raiseEvent = false)
