@@ -72,10 +72,14 @@ namespace BB.Features.StaticDataCache.Update
 
 			await _staticDataUpdateSemaphore.WaitAsync(token);
 
-			// Returns while still holding the semaphore, so later calls see it as locked and
-			// return early.
+			// Releases the semaphore before returning when the token is cancelled right after
+			// the wait.
 			if (token.IsCancellationRequested)
 			{
+				if (!_disposeToken.IsCancellationRequested)
+				{
+					_staticDataUpdateSemaphore.Release();
+				}
 				return;
 			}
 
