@@ -17,14 +17,13 @@ namespace BB.Features.Storage
         }
 
         /// <summary>
-        /// The defaultValue argument is ignored; a missing key returns default(T), not the value
-        /// passed in.
+        /// A missing key returns the defaultValue argument passed in.
         /// </summary>
         public T Get<T>(string key, T defaultValue)
         {
             string serializedValue = _stringStorage.Get(key);
             return serializedValue is null
-                ? default // No such key.
+                ? defaultValue // No such key.
                 : Newtonsoft.Json.JsonConvert.DeserializeObject<T>(serializedValue);
         }
 
