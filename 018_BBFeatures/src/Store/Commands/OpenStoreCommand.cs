@@ -170,7 +170,13 @@ namespace BB.Features.Store.Commands
                     // lifetime, and are disposed when this scope exits.
                     using (_storeVideoAdsUpdateService.Initialize(token)) {
                         _storeVideoAdsUpdateService.RequestUpdate();
-                        await Task.WhenAll(updateOneRewardTask, storeStartTask, preloadStoreResourcesTask);
+                        try
+                        {
+                            await Task.WhenAll(updateOneRewardTask, storeStartTask, preloadStoreResourcesTask);
+                        }
+                        catch (System.Exception) when (!storeStartTask.IsFaulted)
+                        {
+                        }
                         // A cancelled session task is checked before reading Result, since Result
                         // on a cancelled task would throw.
                         if (token.IsCancellationRequested || storeStartTask.IsCanceled)
