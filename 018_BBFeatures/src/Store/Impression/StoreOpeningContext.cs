@@ -10,8 +10,8 @@ namespace BB.Features.Store.Impression
     public class StoreOpeningContext
     {
         /// <summary>
-        /// Every StoreSourceType used has to appear here, or GetInstrumentationOpeningContext
-        /// throws KeyNotFoundException.
+        /// A StoreSourceType missing here is reported by GetInstrumentationOpeningContext
+        /// under its enum member name.
         /// </summary>
         private static IReadOnlyDictionary<StoreSourceType, string> _sourcesNameMap = new Dictionary<StoreSourceType, string>
         {
@@ -93,7 +93,7 @@ namespace BB.Features.Store.Impression
         {
             return new ReadOnlyDictionary<string, string>(new Dictionary<string, string>
             {
-                { "open_source_primary", _sourcesNameMap[Source] },
+                { "open_source_primary", _sourcesNameMap.TryGetValue(Source, out var sourceName) ? sourceName : Source.ToString() },
                 { "open_source_secondary", _context }
             });
         }
