@@ -98,8 +98,11 @@ namespace BB.Features.Store.MainPopup.Views.TileTable
 
         protected override bool DoRemoveColumns(int startColumn, int count)
         {
-            // Only the first column in the range is removed, whatever count is.
-            _tileViewModels.RemoveAt(startColumn);
+            // Every column in the range is removed.
+            for (int i = 0; i < count; i++)
+            {
+                _tileViewModels.RemoveAt(startColumn);
+            }
             return true;
         }
     }
