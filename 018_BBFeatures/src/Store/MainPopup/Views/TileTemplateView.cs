@@ -66,8 +66,8 @@ namespace BB.Features.Store.MainPopup.Views
 
         private void RemoveView(ITileView view)
         {
-            // Default remove mode, unlike the KeepAlive detach used in SetData.
-            Content.RemoveChild(view, ComponentRemoveMode.Default);
+            // KeepAlive remove mode, matching the detach used in SetData.
+            Content.RemoveChild(view, ComponentRemoveMode.KeepAlive);
             _tileView = null;
         }
     }
