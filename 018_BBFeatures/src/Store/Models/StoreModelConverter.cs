@@ -127,12 +127,20 @@ namespace BB.Features.Store.Models
             StoreLootInfoModel storeLootInfoModel;
             if (tileLine.info_popup_data != null)
             {
-                // Unlike the preloader, this is not in a try block, so a failure here goes to the
-                // caller.
-                RenderingModel popupFeature = _featureFactory.CreateRenderingModel(tileLine.info_popup_data.popup);
-                var lootInfoTooltipDto = tileLine.info_popup_data.loot_tooltip_info;
-                LootInfoTooltipModel lootInfoTooltipModel = lootInfoTooltipDto == null ? null : lootInfoTooltipDto.ToModel();
-                storeLootInfoModel = new StoreLootInfoModel(popupFeature, lootInfoTooltipModel);
+                // Like the preloader, a broken popup is only logged; the tab opens without it.
+                try
+                {
+                    RenderingModel popupFeature = _featureFactory.CreateRenderingModel(tileLine.info_popup_data.popup);
+                    var lootInfoTooltipDto = tileLine.info_popup_data.loot_tooltip_info;
+                    LootInfoTooltipModel lootInfoTooltipModel = lootInfoTooltipDto == null ? null : lootInfoTooltipDto.ToModel();
+                    storeLootInfoModel = new StoreLootInfoModel(popupFeature, lootInfoTooltipModel);
+                }
+                catch (FeaturedSystemException e)
+                {
+                    Log.Error(LogCategory.ClientServerContracts,
+                        $"Received broken store info popup feature. Popup feature: {tileLine.info_popup_data.popup}.", e);
+                    storeLootInfoModel = null;
+                }
             }
             else
             {
