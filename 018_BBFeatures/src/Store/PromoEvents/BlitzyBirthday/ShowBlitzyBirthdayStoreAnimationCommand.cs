@@ -65,6 +65,9 @@ namespace BB.Features.Store.PromoEvents.BlitzyBirthday
             {
                 // The view is removed even when playback throws or is cancelled.
                 placeHolder.RemoveChild(view);
+                view.Container.RemoveChild(effect);
+                effect.Dispose();
+                view.Dispose();
             }
 
             // The result is true only when both assets loaded and the play step was reached.
