@@ -42,6 +42,7 @@ namespace BB.Features.Store.Tabs.Basis.Views.Animations
         /// </summary>
         public void Start(IFramePulse framePulse)
         {
+            _animationPlayer?.StopAnimation();
             var actions = new List<RepeatIntervalSynchronizeActionsHolder>();
             foreach (var pair in _animationsGroupedByType)
             {
