@@ -172,12 +172,14 @@ namespace BB.Features.Store.Tabs.Boosts.Views {
         }
 
         private void UpdateIconBackground(TimeSpan timeSpan) {
-            // Zero means inactive; times above the threshold leave the current style unchanged, so
-            // nothing here resets the critical look.
+            // Zero means inactive; times above the threshold use the normal style, which also
+            // resets the critical look.
             if (timeSpan.Equals(TimeSpan.Zero)) {
                 _iconView.BackStyle = ((!_model.IsRoomRelatedGlobalBoost()) ? BoostBackgroundStyleType.Inactive : BoostBackgroundStyleType.InactiveHighlighted);
             } else if (timeSpan <= _criticalSeconds) {
                 _iconView.BackStyle = BoostBackgroundStyleType.Critical;
+            } else {
+                _iconView.BackStyle = BoostBackgroundStyleType.Normal;
             }
         }
     }
