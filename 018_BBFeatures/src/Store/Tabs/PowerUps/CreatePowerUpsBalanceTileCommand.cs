@@ -58,9 +58,10 @@ namespace BB.Features.Store.Tabs.PowerUps
                 if (createPowerUpsBalanceTitleResult.IsCancelled || token.IsCancellationRequested)
                 {
                     createPowerUpsBalanceTitleResult.DisposeIfCompleted();
-                    // Only the partial content views are disposed on cancellation; the tile view
-                    // passed in is not.
+                    // The partial content views and the tile view passed in are disposed on
+                    // cancellation.
                     balanceTileContentViews.ForEach(v=>v.Dispose());
+                    balanceTileView.Dispose();
                     return new OperationResult<IPowerUpsBalanceTileView>();
                 }
 
@@ -76,6 +77,7 @@ namespace BB.Features.Store.Tabs.PowerUps
                     {
                         createBalanceTileTooltipResult.DisposeIfCompleted();
                         balanceTileContentViews.ForEach(v => v.Dispose());
+                        balanceTileView.Dispose();
                         return new OperationResult<IPowerUpsBalanceTileView>();
                     }
 
