@@ -96,8 +96,8 @@ namespace BB.Features.Store.Tabs.PowerUps.Views
 
             // Spacing spreads the leftover height evenly over the gaps. For example, a 400 px
             // container holding 340 px of content across 4 views gives (400-340)/3 = 20. A single
-            // view divides by zero, and an empty list divides by -1.
-            int itemSpacing = ((int)_contentContainer.BoundingRect.Height - takenHeight) / (balanceTileContentViews.Count - 1);
+            // view has no gaps and gets 0, and an empty list divides by -1.
+            int itemSpacing = balanceTileContentViews.Count == 1 ? 0 : ((int)_contentContainer.BoundingRect.Height - takenHeight) / (balanceTileContentViews.Count - 1);
             balanceViewsGroup.LinearLayoutGroup.VerticalSpacing = itemSpacing;
         }
     }
