@@ -39,8 +39,8 @@ namespace BB.Features.StyleUi.Common.Validators
                 return false;
             }
 
-            // StyleConfig is dereferenced without a null check, so a null config here throws.
-            if (styleUi.StyleConfig.IsValid)
+            // A null StyleConfig is treated as invalid and reported below.
+            if (styleUi.StyleConfig?.IsValid == true)
             {
                 return true;
             }
