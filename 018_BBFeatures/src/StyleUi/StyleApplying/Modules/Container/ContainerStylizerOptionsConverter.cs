@@ -19,7 +19,9 @@ namespace BB.Features.StyleUi.StyleApplying.Modules.Container
 
         public StyleNodeOptionsModelBase Convert(StyleNodeOptionsDto dto)
         {
-            var styleConfigsModel = _styleUiConverter.ConvertToConfigsModel(dto.style_config);
+            var styleConfigsModel = dto.style_config != null
+                ? _styleUiConverter.ConvertToConfigsModel(dto.style_config)
+                : null;
             return new StyleContainerNodeOptionsModel(styleConfigsModel);
         }
     }
