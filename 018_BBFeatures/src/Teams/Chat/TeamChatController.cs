@@ -99,7 +99,7 @@ namespace BB.Features.Teams.Chat {
         /// <summary>
         /// Live subscriptions are added only after history has loaded, so history messages are
         /// rendered before any pushed ones. Because this is async void, OnStop can run before the
-        /// await resumes, and the later subscriptions are then never removed.
+        /// await resumes, so the later subscriptions are skipped when this start has been stopped.
         /// </summary>
         protected override async void OnStart() {
             InitializeChatModel();
@@ -115,7 +115,11 @@ namespace BB.Features.Teams.Chat {
             _teamsEventProducer.MessagesHistoryUpdate += OnUpdateHistory;
             _teamsEventProducer.SendLastSeenMessages += OnChatMessagesStatusUpdate;
 
+            var stopToken = StopToken;
             await GetMessagesAsync();
+            if (stopToken.IsCancellationRequested) {
+                return;
+            }
             ShowNewMessages();
 
             _chatMessagingService.MessageReceived.Subscribe(OnMessagesReceived);
