@@ -73,10 +73,11 @@ namespace BB.Features.Teams.CollectMilestones.Animators
             TransactionFacadeHelper.WrapTasksWithFunc(_parameters.FlyRewardsMap.SelectArray(x => _viewsFactory.CreateRewardViewAsync(x.Key, token))));
             
             // On cancellation the views that were already created get disposed. The completion
-            // source is never set in that case, so WaitWhenFinishedAsync does not complete.
+            // source is still set, so WaitWhenFinishedAsync completes without an exception.
             if (result.IsCancelled || _parameters.Token.IsCancellationRequested)
             {
                 result.DisposeIfCompleted();
+                _completionSource.TrySetResult(Unit.Nothing);
                 return;
             }
 
