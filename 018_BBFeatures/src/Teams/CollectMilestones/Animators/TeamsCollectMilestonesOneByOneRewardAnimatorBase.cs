@@ -107,7 +107,7 @@ namespace BB.Features.Teams.CollectMilestones.Animators
             await WidgetView.CollectAnimationAsync();
         }
 
-        public void Dispose() => _views.ForEach(x => _flyTrajectoryComponent.RewardPlaceholder.RemoveChild(x));
+        public void Dispose() => _views.ForEach(x => x.RemoveFromParentSafe());
 
         /// <summary>
         /// Maps the subject's origin into canvas space so both ends of the flight use the same
