@@ -134,10 +134,10 @@ namespace BB.Features.Teams.CollectMilestones.Views
         {
             var placeholderBounds = _rewardPlaceholder.BoundingRect;
             var contentBounds = contentView.Content.BoundingRect;
-            // Width grows by the same number of units the height grows. For example placeholder
-            // height 100 and content 80 by 60 give 80 by 100.
-            var ratio = placeholderBounds.Height - contentBounds.Height;
-            var newWidth = contentBounds.Width + ratio;
+            // Width scales by the same ratio as the height. For example placeholder
+            // height 100 and content 60 by 80 give 75 by 100.
+            var ratio = (float)placeholderBounds.Height / contentBounds.Height;
+            var newWidth = (int)(contentBounds.Width * ratio);
             var newHeight = placeholderBounds.Height;
 
             return new Rectangle(0, 0, newWidth, newHeight);
