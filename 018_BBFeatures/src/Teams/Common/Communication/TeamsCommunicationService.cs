@@ -337,7 +337,7 @@ namespace BB.Features.Teams.Common.Communication
             CancellationToken token) =>
             _strategyBuilder().ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .ShowErrorPopupIfRecoverableException(118004, viewContext, token)
-                .Build<TeamInvitationsResponse>()
+                .Build()
                 .ExecuteAsync(() => _teamsApi.RejectUserInvitationAsync(invitationId), token);
 
         public async Task<OperationResult<TeamPendingRequestModel[]>> GetPendingRequestsAsync(string teamId,
