@@ -585,9 +585,9 @@ namespace BB.Features.Teams.Common.Communication
         }
 
         /// <summary>
-        /// Collected takes precedence over progress. A reached milestone counts as ReadyToCollect
+        /// Collected takes precedence over progress. A reached milestone counts as Achieved
         /// only while the shared goal is not reached; once it is, a reached milestone is reported
-        /// as Achieved.
+        /// as ReadyToCollect.
         /// </summary>
         private TeamGameCycleMilestoneModel ToMilestoneModel(TeamMilestoneDto dto, int progress, bool isSharedGoalReached)
         {
@@ -599,7 +599,7 @@ namespace BB.Features.Teams.Common.Communication
             }
             else if (progress >= dto.targetTrophies)
             {
-                status = isSharedGoalReached ? TeamGameCycleMilestoneStatus.Achieved : TeamGameCycleMilestoneStatus.ReadyToCollect;
+                status = isSharedGoalReached ? TeamGameCycleMilestoneStatus.ReadyToCollect : TeamGameCycleMilestoneStatus.Achieved;
             }
             else
             {
@@ -644,9 +644,9 @@ namespace BB.Features.Teams.Common.Communication
             // Index of the first milestone not yet reached; -1 means progress has reached or
             // passed every target.
             var currentMilestone = milestones.IndexOf(x => x.Target > progress);
-            // Past the last target, or with a single milestone, the bar is shown full, so the
+            // Past the last target the bar is shown full, so the
             // total target is returned as is.
-            if (currentMilestone == -1 || milestones.Length == 1)
+            if (currentMilestone == -1)
             {
                 return totalTarget;
             }
