@@ -167,7 +167,9 @@ namespace BB.Features.Teams.Common.Controllers
 
 				if (_navigationStack.Any())
 				{
-					return await HandleNavigationAsync(TeamNavigationModel.Create(_navigationStack.Last.Value));
+					var previousNavigation = _navigationStack.Last.Value;
+					_navigationStack.RemoveLast();
+					return await HandleNavigationAsync(TeamNavigationModel.Create(previousNavigation));
 				}
 				else
 				{
@@ -377,8 +379,8 @@ namespace BB.Features.Teams.Common.Controllers
 					return await _openTeamInfoPopupCommand.ExecuteAsync(this, viewContext, parameters.TeamId);
 				}
 			}
-			// With no info parameters, returns a result that is neither cancelled nor a navigation
-			// result, so navigation completes.
+			// With no info parameters, returns an empty result; it is not completed, so it counts as
+			// cancelled and navigation ends as cancelled.
 			return new OperationResult<TeamNavigationModel>();
 		}
 	}
