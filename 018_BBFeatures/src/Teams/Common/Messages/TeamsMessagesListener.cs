@@ -32,12 +32,12 @@ namespace BB.Features.Teams.Common.Messages
         /// </summary>
         public IDisposable Subscribe()
         {
-            // Appended recordings are collected on this starting handle, which is then returned.
+            // Each appended recording is combined into the handle that is then returned.
             var disposable = Core.Utils.Disposable.NullDisposable;
-            disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsEventDto>("clans-service.joinPrivateClan"));
-            disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsSharedGoalNotificationDto>("clan.chests.eligible"));
-            disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsNextMilestoneNotificationDto>("clan.chests.user-reached-milestone"));
-            disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsRewardIsReadyNotificationDto>("bonus.created"));
+            disposable = disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsEventDto>("clans-service.joinPrivateClan"));
+            disposable = disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsSharedGoalNotificationDto>("clan.chests.eligible"));
+            disposable = disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsNextMilestoneNotificationDto>("clan.chests.user-reached-milestone"));
+            disposable = disposable.Append(_messagesAggregator.StartRecordingMessages<TeamsRewardIsReadyNotificationDto>("bonus.created"));
             return disposable;
         }
     }
