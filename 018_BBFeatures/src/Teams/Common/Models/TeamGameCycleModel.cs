@@ -40,16 +40,16 @@ namespace BB.Features.Teams.Common.Models
         public bool HasLockedMilestones => HasMilestones && Milestones.Any(x => x.Status == TeamGameCycleMilestoneStatus.Locked);
         
         /// <summary>
-        /// Unlike the checks above there is no null guard, so this throws on Default, where the
-        /// previous milestones are null.
+        /// Like the checks above, null previous milestones are treated as having none, as on
+        /// Default.
         /// </summary>
-        public bool HasPreviousCycleRewards => PreviousCycleMilestones.Any();
+        public bool HasPreviousCycleRewards => !PreviousCycleMilestones.IsNullOrEmpty();
 
         public bool HasMilestones => !Milestones.IsNullOrEmpty();
 
         /// <summary>
         /// Placeholder state with an empty team and every other part null; only the
-        /// Milestones-based checks can be used on it.
+        /// milestone checks can be used on it.
         /// </summary>
         public static readonly TeamGameCycleModel Default = new TeamGameCycleModel(null, null, new TeamModel(), null, null, null, null);
     }
