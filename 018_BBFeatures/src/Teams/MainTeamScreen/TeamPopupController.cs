@@ -155,17 +155,17 @@ namespace BB.Features.Teams.MainTeamScreen
             SetupChat();
             await UpdateGameCycleAsync();
 
-            // Subscribed only after the first cycle update, so a replayed shared-goal event works
-            // on the loaded model and the created map. Replay also delivers a goal reached before
-            // this point.
-            _eventProducer.SharedGoalReached.SubscribeWithReplay(OnSharedGoalReached);
-
             // Early exits cancel the controller so its result task never stays pending.
             if (IsControllerDead)
             {
                 Cancel();
                 return;
             }
+
+            // Subscribed only after the first cycle update, so a replayed shared-goal event works
+            // on the loaded model and the created map. Replay also delivers a goal reached before
+            // this point.
+            _eventProducer.SharedGoalReached.SubscribeWithReplay(OnSharedGoalReached);
 
             // The invite flow runs before the main popup is shown, and its own dead check cancels
             // as well.
@@ -182,7 +182,7 @@ namespace BB.Features.Teams.MainTeamScreen
 
             // Start must not finish before the game cycle exists. This waits for the
             // TeamGameCycleCreatedEvent case in HandleEvent, which completes the source created in
-            // SetupTeamCycle.
+            // SetupTeamCycle, or for SetupTeamCycle itself when there are no milestones.
             await _gameCycleCreated.Task;
 
             OperationResult<TeamNavigationModel> openTeamPopupResult;
@@ -358,6 +358,7 @@ namespace BB.Features.Teams.MainTeamScreen
             else
             {
                 _teamPopup.DisableTeamGameCycleMap();
+                _gameCycleCreated.SetResult(Unit.Nothing);
             }
         }
 
