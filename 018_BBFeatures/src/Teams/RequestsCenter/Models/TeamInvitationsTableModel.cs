@@ -34,9 +34,9 @@ namespace BB.Features.Teams.RequestsCenter.Models
             if (index >= 0)
             {
                 _invitations.RemoveAt(index);
-                // Row notifications use index + 1, one more than the list index.
-                RemoveRow(index + 1);
-                OnRowsRemoved(index + 1, 1);
+                // Row notifications use the list index, as rows are zero-based.
+                RemoveRow(index);
+                OnRowsRemoved(index, 1);
             }
         }
 
