@@ -355,7 +355,7 @@ namespace BB.Features.Teams.RequestsCenter.Tabs.Invitations
                         childContext,
                         StopToken
                     );
-                    if (IsControllerDead || result.IsCancelled)
+                    if (IsControllerDead || !result.IsCompleted)
                     {
                         return;
                     }
@@ -466,9 +466,8 @@ namespace BB.Features.Teams.RequestsCenter.Tabs.Invitations
             {
                 var teamId = teamInvitation.Team.Id;
                 var invitationId = teamInvitation.Invitation.InvitationId;
-                // JoinTeamResult.Joined means the player is now in the team. Any other completed
-                // result is treated as a pending request, so rows for that team are marked
-                // Requested.
+                // JoinTeamResult.Joined on a private team only sends a request, so rows for that
+                // team are marked Requested. A public join or a full team marks nothing.
                 var result = await _joinByInvitationCommand.ExecuteAsync(invitationId, teamId, childViewContext, StopToken);
                 if (IsControllerDead || result.IsCancelled)
                 {
@@ -479,7 +478,10 @@ namespace BB.Features.Teams.RequestsCenter.Tabs.Invitations
                 HandleJoinNavigation(teamInvitation.Team, isJoined);
                 // Called after navigation. Both only dispatch or change data, so the list is still
                 // updated if the parent is closing the popup.
-                ChangeRequestsToTeam(teamInvitation.Team.Id, TeamRole.Requested, true);
+                if (isJoined && teamInvitation.Team.IsPrivate)
+                {
+                    ChangeRequestsToTeam(teamInvitation.Team.Id, TeamRole.Requested, true);
+                }
             }
         }
 
