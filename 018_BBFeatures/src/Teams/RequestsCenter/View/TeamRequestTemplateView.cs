@@ -65,8 +65,8 @@ namespace BB.Features.Teams.RequestsCenter.View
         }
 
         /// <summary>
-        /// Approval is only ever switched to "disabled" here and never back, so a reused row keeps
-        /// a disabled button even if a later model allows approval.
+        /// Approval is switched to "disabled" or back to "up" on every call, so a reused row
+        /// follows the current model.
         /// </summary>
         public void SetData(TeamRequestTemplateModel model, int tag = 0)
         {
@@ -75,6 +75,10 @@ namespace BB.Features.Teams.RequestsCenter.View
             if (!model.IsEnableApprove)
             {
                 _approveButtonNode.ToState("disabled");
+            }
+            else
+            {
+                _approveButtonNode.ToState("up");
             }
 
             // The name is fitted into the text bounds rather than truncated to a fixed length.
