@@ -173,7 +173,8 @@ namespace BB.Features.Teams.TeamInfo
         {
             _parameters.ViewTeamModel.Members =
                 _parameters.ViewTeamModel.Members.Where(x => x.UserId != userId).ToArray();
-            _info.MembersCount--;
+            // The viewed team is lowered, so later rebuilds of _info keep the new count.
+            _parameters.ViewTeamModel.ViewedTeam.MembersCount--;
             UpdateView();
         }
 
