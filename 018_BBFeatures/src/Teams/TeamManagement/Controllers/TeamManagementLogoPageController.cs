@@ -42,8 +42,8 @@ namespace BB.Features.Teams.TeamManagement.Controllers
 			if (_teamModel.IsLogoSelected)
 			{
 				// Opens on the category holding the chosen logo. If the logo is in no category,
-				// IndexOf likely returns -1, which would make the indexer in SetupCategory throw.
-				_currentCategory = _config.LogoCategories.IndexOf(x => x.LogoIds.Contains(_teamModel.LogoId));
+				// the first category is shown.
+				_currentCategory = Math.Max(0, _config.LogoCategories.IndexOf(x => x.LogoIds.Contains(_teamModel.LogoId)));
 			}
 			SetupCategory();
 			
