@@ -17,11 +17,11 @@ namespace BB.Features.Teams.TeamManagement.Models
             ColumnsPerPage = columnsPerPage;
             var itemsPerPage = rowsCount * columnsPerPage;
             // For example, 23 items with 3 rows and 4 columns give 12 per page, 1 full page and 11
-            // / 3 = 3 extra columns, so ColumnsCount is 7.
+            // / 3 rounded up = 4 extra columns, so ColumnsCount is 8.
             var pagesCount = items.Length / itemsPerPage;
-            // Integer division drops a partly filled last column. In the example, items 21 and 22
-            // get no column.
-            var lastPageColumnsCount = (items.Length % itemsPerPage) / rowsCount;
+            // Rounding up keeps a partly filled last column. In the example, items 21 and 22
+            // get the last column.
+            var lastPageColumnsCount = (items.Length % itemsPerPage + rowsCount - 1) / rowsCount;
             _items = items;
             RowsCount = rowsCount;
             ColumnsCount = columnsPerPage * pagesCount + lastPageColumnsCount;
