@@ -110,18 +110,20 @@ namespace BB.Features.TopPanel.Widgets.Piggy
 
         private async Task UpdateInternalAsync(PiggyDataUpdateArgs args)
         {
+            var acquired = false;
             try
             {
                 // Waiting is cancelled on stop; the cancellation is swallowed only once the
                 // controller is no longer alive.
                 await _updateTooltipSemaphore.WaitAsync(StopToken);
+                acquired = true;
                 await UpdateWidgetAsync(args);
             }
             catch (OperationCanceledException) when (!IsControllerAlive) { }
             finally
             {
                 // After dispose the semaphore is already gone, so it is not released then.
-                if (DisposeToken.IsCancellationRequested == false)
+                if (acquired && DisposeToken.IsCancellationRequested == false)
                 {
                     _updateTooltipSemaphore.Release();
                 }
