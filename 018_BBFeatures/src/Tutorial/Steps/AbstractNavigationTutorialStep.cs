@@ -19,7 +19,7 @@ namespace BB.Features.Tutorial.Steps
 
         /// <summary>
         /// Sealed so navigation blocking always wraps the inner step. If ExecuteInternalAsync
-        /// throws, the cancellable stays registered.
+        /// throws, the cancellable is still unregistered.
         /// </summary>
         public sealed override async Task ExecuteAsync(TContext context)
         {
@@ -48,14 +48,19 @@ namespace BB.Features.Tutorial.Steps
                 }
             }
 
-            await ExecuteInternalAsync(context);
-
-            if (_navigationParams.BlockNavigation)
+            try
             {
-                if (_navigationParams.AlwaysOnTop)
-                    context.Navigation.Updated -= updateAction;
+                await ExecuteInternalAsync(context);
+            }
+            finally
+            {
+                if (_navigationParams.BlockNavigation)
+                {
+                    if (_navigationParams.AlwaysOnTop)
+                        context.Navigation.Updated -= updateAction;
 
-                context.Navigation.Unregister(cancellable);
+                    context.Navigation.Unregister(cancellable);
+                }
             }
         }
 
