@@ -36,12 +36,17 @@ namespace BB.Features.Tutorial.Steps.Focus
 
             var isButtonClicked = false;
 
+            if (_tooltipParameters == null)
+            {
+                // Without tooltip parameters there is nothing to show, so no nodes are added.
+                return new OperationResult<bool>(false);
+            }
+
             var focusNode = CreateAndAddFocus(button, context);
 
             Func<Vector2D> positionSource;
 
-            // _tooltipParameters must be non-null here, even though the constructor defaults it to
-            // null.
+            // _tooltipParameters is non-null here, as the null case returned above.
             if (_tooltipParameters.FromOverlay)
             {
                 positionSource = GetOverlayPositionSource(_tooltipParameters.Index, context);
