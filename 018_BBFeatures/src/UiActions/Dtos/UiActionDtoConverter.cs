@@ -30,8 +30,8 @@ namespace BB.Features.UiActions.Dtos
 
         /// <summary>
         /// Returns false only for structural errors. An empty children array is valid and yields an
-        /// action with no children. For Parallel, Sequence and Func, dto.data is dereferenced
-        /// without a check, so those types require it present.
+        /// action with no children. For Parallel, Sequence and Func, a missing dto.data is a
+        /// structural error.
         /// </summary>
         private bool TryCreateDataModel(UiActionType type, UiActionDto dto, out UiActionDataModel model)
         {
@@ -40,7 +40,7 @@ namespace BB.Features.UiActions.Dtos
             switch (type)
             {
                 case UiActionType.ParallelInterval:
-                    if (dto.data.children == null)
+                    if (dto.data?.children == null)
                     {
                         Log.Error(LogCategory.ClientServerContracts, "ActionDataDto has broken structure. Children == " +
                                                                      "null, action: " + dto.description +
@@ -54,7 +54,7 @@ namespace BB.Features.UiActions.Dtos
                     }
                     break;
                 case UiActionType.SequenceInterval:
-                    if (dto.data.children == null)
+                    if (dto.data?.children == null)
                     {
                         Log.Error(LogCategory.ClientServerContracts, "ActionDataDto has broken structure. Children == " +
                                                                      "null, action: " + dto.description +
@@ -69,7 +69,7 @@ namespace BB.Features.UiActions.Dtos
                 case UiActionType.FuncInterval:
                     // A null or empty tag could never match a registration, so it is rejected here
                     // instead of reported later by the builder.
-                    if (string.IsNullOrEmpty(dto.data.bindingTag))
+                    if (string.IsNullOrEmpty(dto.data?.bindingTag))
                     {
                         Log.Error(LogCategory.ClientServerContracts, "Func action doesn't have bindingTag. Action " +
                                                                      "cannot be used. " +
