@@ -1,3 +1,4 @@
+using System;
 using BB.Controllers;
 using BB.Features.OneReward;
 using XLog;
@@ -45,7 +46,17 @@ namespace BB.Features.User.Inventory.TierMultipliers
         private async void OnTierChanged(OneRewardTier tier)
         {
             Log.Info($"One Reward tier changed. Updating multipliers info");
-            await _currencyMultiplierService.UpdateTierMultipliersAsync(ViewContext, StopToken);
+            try
+            {
+                await _currencyMultiplierService.UpdateTierMultipliersAsync(ViewContext, StopToken);
+            }
+            catch (OperationCanceledException)
+            {
+            }
+            catch (Exception e)
+            {
+                Log.Error("Failed to update multipliers info", e);
+            }
         }
     }
 }
