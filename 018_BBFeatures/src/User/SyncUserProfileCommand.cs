@@ -187,6 +187,7 @@ namespace BB.Features.User
             _settings.Flag = profile.Flag;
             _settings.Gender = profile.Gender;
             _settings.Birthday = profile.Birthday.ToDateTime();
+            _settings.Privacy = profile.Privacy;
         }
     }
 }
