@@ -53,6 +53,8 @@ namespace BB.Features.Utils
 		public void AddTime(TimeSpan addingTime)
 		{
 			_countdown.AddTime(addingTime);
+			_previousTimeLeft = TimeLeft;
+			Updated(_previousTimeLeft);
 		}
 
 		public void Resume()
