@@ -26,7 +26,14 @@ namespace BB.Features.Utils
             void OnEventRaised()
             {
                 unSubscribe(OnEventRaised);
-                tokenSource.Cancel();
+                try
+                {
+                    tokenSource.Cancel();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // The caller already disposed the source; nothing left to cancel.
+                }
             }
 
             subscribe(OnEventRaised);
