@@ -13,6 +13,8 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
         private readonly IScaleApplier _scaleApplier;
         private readonly ButtonsZoomInteractionSettings _settings;
         private readonly IFramePulse _framePulse;
+        private bool _isZoomInHolding;
+        private bool _isZoomOutHolding;
 
         public ButtonsZoomInteractionComponent(IScaleApplier scaleApplier,
             ButtonsZoomInteractionSettings settings,
@@ -46,6 +48,9 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
 
             _settings.ZoomOutButtonNode.HoldOnStarted -= OnHoldZoomOutOnStarted;
             _settings.ZoomOutButtonNode.HoldOnStopped -= OnHoldZoomOutOnStopped;
+
+            OnHoldZoomInOnStopped();
+            OnHoldZoomOutOnStopped();
         }
 
         /// <summary>
@@ -73,6 +78,7 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
         private void OnHoldZoomInOnStarted()
         {
             StartUsing();
+            _isZoomInHolding = true;
             _framePulse.FramePulsate += OnFramePulsateZoomIn;
         }
 
@@ -82,6 +88,12 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
         /// </summary>
         private void OnHoldZoomInOnStopped()
         {
+            if (!_isZoomInHolding)
+            {
+                return;
+            }
+
+            _isZoomInHolding = false;
             _framePulse.FramePulsate -= OnFramePulsateZoomIn;
             StopUsing();
         }
@@ -89,11 +101,18 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
         private void OnHoldZoomOutOnStarted()
         {
             StartUsing();
+            _isZoomOutHolding = true;
             _framePulse.FramePulsate += OnFramePulsateZoomOut;
         }
 
         private void OnHoldZoomOutOnStopped()
         {
+            if (!_isZoomOutHolding)
+            {
+                return;
+            }
+
+            _isZoomOutHolding = false;
             _framePulse.FramePulsate -= OnFramePulsateZoomOut;
             StopUsing();
         }
