@@ -56,6 +56,11 @@ internal class TransformInteractor : ITransformInteractor
                     }
                     interactionComponent.IsAvailable = _isActive;
                 }
+
+                if (!_isActive)
+                {
+                    _usingInteractions.Value = TransformInteractionType.None;
+                }
             }
         }
     }
