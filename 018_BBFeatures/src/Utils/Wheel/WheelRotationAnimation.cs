@@ -121,6 +121,9 @@ namespace BB.Features.Utils.Wheel
 		public void Reset()
 		{
 			_elapsed = 0f;
+			_stop = false;
+			_brakingAccum = 0;
+			_stopTaskCompletionSource = null;
 			_currentPhase = RotationPhase.Stop;
 			_wheel.TransformModel.Angle = 0f;
 		}
