@@ -268,6 +268,7 @@ internal class SliderNode : WidgetNode
         // Cancels any scroll in progress; the animation then starts from the position it had
         // reached, not the old target.
         _animationTokenSource.Cancel();
+        System.Threading.CancellationToken token = _animationTokenSource.Token;
 
         _moveAnimation.StartValue = _currentPosition;
         _moveAnimation.EndValue = index;
@@ -275,11 +276,11 @@ internal class SliderNode : WidgetNode
         _container.BlockEvents = true;
         ScrollStarted();
         // Slide input is blocked during the animation so taps cannot reach slides while they move.
-        await _moveAnimation.StartActionAsync(this.GetFramePulse(), _animationTokenSource.Token);
+        await _moveAnimation.StartActionAsync(this.GetFramePulse(), token);
         _container.BlockEvents = false;
 
         // True when this scroll was interrupted by a newer one or by StopAnimation.
-        ScrollEnded(_animationTokenSource.Token.IsCancellationRequested);
+        ScrollEnded(token.IsCancellationRequested);
     }
 
     private void InitAnimation()
