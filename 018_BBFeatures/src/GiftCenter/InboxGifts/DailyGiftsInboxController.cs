@@ -271,6 +271,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 		/// </summary>
 		private async Task ShowCollectAnimationAsync(List<Func<Task>> animationFactories)
 		{
+			CancellationToken animationToken = this._animationCancellationTokenSource.Token;
 			List<Task> animations = new List<Task>(animationFactories.Count);
 			int index = 0;
 			while (index < animationFactories.Count)
@@ -282,7 +283,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 						using (CancellationTokenSource tokenSource = CancellationTokenSource.CreateLinkedTokenSource(new CancellationToken[]
 						{
 							base.StopToken,
-							this._animationCancellationTokenSource.Token
+							animationToken
 						}))
 						{
 							await GameTimer.Wait(400, this._inboxContentView.Content.GetFramePulse(), tokenSource.Token, false);
@@ -292,7 +293,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 					{
 					}
 				}
-				if (!base.IsControllerAlive || this._animationCancellationTokenSource.Token.IsCancellationRequested)
+				if (!base.IsControllerAlive || animationToken.IsCancellationRequested)
 				{
 					return;
 				}
