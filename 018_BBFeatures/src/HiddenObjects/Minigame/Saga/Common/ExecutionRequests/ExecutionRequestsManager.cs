@@ -44,7 +44,7 @@ namespace BB.Features.HiddenObjects.Minigame.Saga.Common.ExecutionRequests
             _requests.Add(request);
             Requested();
             await awaiter;
-            // Removal runs only after the await returns normally; a cancelled await skips it.
+            // FromEventSafe also completes normally on cancellation, so removal always runs.
             _requests.Remove(request);
         }
 
