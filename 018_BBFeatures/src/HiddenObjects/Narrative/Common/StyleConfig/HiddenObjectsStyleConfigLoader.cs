@@ -31,8 +31,8 @@ namespace BB.Features.HiddenObjects.Narrative.Common.StyleConfig
         }
 
         /// <summary>
-        /// A cancelled load returns an empty result rather than throwing; any other outcome is
-        /// treated as success and its config is converted.
+        /// A cancelled or failed load (IsCancelled is !IsCompleted) returns an empty result rather
+        /// than throwing; only a loaded config is converted.
         /// </summary>
         public async Task<IOperationResult<StyleConfigsModel[]>> GetStyleConfigsAsync(int themeId, int narrativeId, CancellationToken token)
         {
