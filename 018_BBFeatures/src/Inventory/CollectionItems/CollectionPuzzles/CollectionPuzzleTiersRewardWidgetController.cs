@@ -69,8 +69,8 @@ namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles
 	        // _tiersRewards.
 	        OperationResult<CollectionItemsGetTiersRewardsResultModel> result = await _collectionItemsCommunicationService.RequestGetTiersRewardsAsync(_cityFacade.City.Id, StopToken, "collection_puzzle_default");
 	        
-	        // Only cancellation is checked here. The result is then read as if the request
-	        // succeeded.
+	        // IsCancelled also covers a failed request, so the result is read only after a
+	        // successful one.
 	        if (result.IsCancelled || IsControllerDead)
 	        {
 		        return;
