@@ -10,6 +10,8 @@ using BB.Features.Communication.User.Model;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Inventory;
+using BB.Features.Inventory.Achievements.Models;
+using BB.Features.Inventory.Achievements.Models.Comparers;
 using BB.Features.Inventory.CollectionItems.Communication.Api;
 using BB.Features.Inventory.CollectionItems.Communication.Dto;
 using BB.Features.Inventory.CollectionItems.Communication.Service;
@@ -132,6 +134,24 @@ namespace BB.Features.Tests
                     Assert.Single(reported);
                 }
             }
+        }
+
+        /// <summary>
+        /// Uncollected achievements by reward: one without credits comes first, then credits rise, whatever order they arrive in.
+        /// </summary>
+        [Fact]
+        public void Achievements_by_reward_put_the_one_without_credits_first_then_rising_credits()
+        {
+            var list = new List<AchievementViewModelBase>
+            {
+                new AchievementViewModelBase { Id = 3, Credits = 200, Coins = 10 },
+                new AchievementViewModelBase { Id = 2, Credits = 0, Coins = 50 },
+                new AchievementViewModelBase { Id = 1, Credits = 100, Coins = 90 }
+            };
+
+            list.Sort(new AchievementsViewModelRewardComparer());
+
+            Assert.Equal(new[] { 2, 1, 3 }, list.Select(a => a.Id));
         }
     }
 }
