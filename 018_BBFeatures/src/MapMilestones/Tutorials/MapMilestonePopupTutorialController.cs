@@ -94,8 +94,8 @@ namespace BB.Features.MapMilestones.Tutorials
 
         protected override void OnStop()
         {
-            // The overlay is removed and disposed when the tutorial stops. This assumes loading
-            // succeeded, because _overlay stays null otherwise.
+            // The overlay is removed and disposed when the tutorial stops. If loading failed,
+            // _overlay is null and the removal does nothing.
             Canvas.RemoveChild(_overlay, ComponentRemoveMode.RemoveAndDispose);
             base.OnStop();
         }
