@@ -341,5 +341,32 @@ namespace BB.App.Tests
                 Assert.False(tooltips[2].Disposed || tooltips[3].Disposed);
             }
         }
+
+        /// <summary>Runs what is posted to it at once.</summary>
+        private class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => d(state);
+        }
+
+        /// <summary>
+        /// The one-reward service the panel's one-reward widget listens to: once it initializes, it tells its listeners that
+        /// it left maintenance.
+        /// </summary>
+        [Fact]
+        public async Task The_one_reward_service_tells_its_listeners_it_left_maintenance_once_initialized()
+        {
+            var config = DynamicConfigFactory.CreateConfig(new YmlDynamicConfigTokenizer(),
+                new MemoryStream(Encoding.UTF8.GetBytes("one_reward:\n  enabled: true\n")));
+            var settings = new OneRewardServiceSettings(config, new ServerSession("s", 1, "t", new OneRewardInfo(), DateTime.UtcNow, "", false, "", "", 7));
+            var service = new OneRewardService(settings,
+                Answers.Of<Core.Threading.IThreadEnvironment>(("SynchronizationContext", new InlineContext())), Answers.Of<IOneReward>());
+            var changes = new List<bool>();
+            service.MaintenanceChanged += changes.Add;
+
+            await service.InitializeAsync(CancellationToken.None);
+
+            Assert.False(service.Maintenance);
+            Assert.Equal(new[] { false }, changes);
+        }
     }
 }
