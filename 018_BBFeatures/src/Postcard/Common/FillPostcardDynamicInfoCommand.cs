@@ -53,8 +53,8 @@ namespace BB.Features.Postcard.Common
                 return OperationResult.Cancelled;
             }
 
-            // Only cancellation is checked. Every later step reads the response and its city_info
-            // directly.
+            // IsCancelled is also true for a failed request, so every later step reads the
+            // response and its city_info directly.
             PostcardGetDataResponse response = operationResult.Result;
 
             AddBadgeView(postcardContent, response);
