@@ -222,8 +222,8 @@ namespace BB.Features.ProcessAchievements
             OperationResult<Inventory.CollectionItems.Models.CollectionItemsGetTiersRewardsResultModel> tiersRewardsResult =
                 await _collectionItemsCommunicationService.RequestGetTiersRewardsAsync(cityId, token, "collection_puzzle_default");
 
-            // Returns without a postcard if the request or the controller was cancelled. Any other
-            // failed result is not checked here, and its Result is read below.
+            // Returns without a postcard if the request or the controller was cancelled. A failed
+            // request is not completed, so IsCancelled is true for it as well.
             if (tiersRewardsResult.IsCancelled || token.IsCancellationRequested)
             {
                 return;
