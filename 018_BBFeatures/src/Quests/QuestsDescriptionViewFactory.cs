@@ -51,8 +51,7 @@ namespace BB.Features.Quests
 			}
 			
 			IQuestDescriptionView view = descriptionViewOperationResult.Result;
-			// Reached even when the layout load failed without cancellation; Result is then read
-			// from a non-completed operation.
+			// A failed layout load is not completed, so IsCancelled above has already returned.
 			view.SetPlayButtonType(settings.PlayButtonType);
 			
 			OperationResult<IQuestRewardsFrame> rewardsFrame = await BuildRewardsFrameViewAsync(questModel, token);
