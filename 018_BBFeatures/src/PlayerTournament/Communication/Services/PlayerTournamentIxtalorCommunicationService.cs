@@ -74,12 +74,15 @@ namespace BB.Features.PlayerTournament.Communication.Services
         }
 
         /// <summary>
-        /// Only the first run in the message is used. An empty or null contestRuns array throws
-        /// here before any state is changed.
+        /// Only the first run in the message is used. An empty or null contestRuns array changes
+        /// nothing.
         /// </summary>
         private void UpdatePlayerTournamentIcon(ActivePlayerTournamentDto activePlayerTournamentDto)
         {
             if (!_playerTournamentSettings.IsContestsEnabled)
+                return;
+
+            if (activePlayerTournamentDto.contestRuns == null || activePlayerTournamentDto.contestRuns.Length == 0)
                 return;
 
             var playerTournamentIconItemDto = _playerTournamentConverter.ConvertToActive(activePlayerTournamentDto.contestRuns[0]);
