@@ -13,7 +13,7 @@ namespace BB.Features.Pvp.Duel.Modules.RealDuel
     /// Reports milliseconds since the server duel start to callbacks on every frame and after every
     /// server time sync. Reported time never goes backwards.
     /// </summary>
-    internal class PvpSynchronizedTimer : IPvpTimer
+    internal class PvpSynchronizedTimer : IPvpTimer, IDisposable
     {
         private readonly IServerTimeSynchronizationService       _serverTimeSynchronizationService;
         private readonly IThreadEnvironment                      _gameThreadEnvironment;
