@@ -12,7 +12,7 @@ namespace BB.Features.Pvp.Duel.Communication
     /// Link to the game server for one duel; messages go out by name, using the constants in
     /// PvpDuelMessageConstants.Request.
     /// </summary>
-    internal interface IPvpDuelCommunicationService
+    internal interface IPvpDuelCommunicationService : System.IDisposable
     {
         /// <summary>
         /// The result wraps the connect outcome so a failure is returned, not thrown.
