@@ -181,6 +181,20 @@ namespace BB.Features.Tests
             }
         }
 
+        /// <summary>The tutorial's clock advances one ball interval per tick, so the duel ends once every ball has had its time.</summary>
+        [Fact]
+        public void The_tutorial_duel_ends_once_every_ball_has_had_its_call_interval()
+        {
+            var config = new BB.Features.Pvp.Duel.Modules.Tutorial.Models.PvpTutorialConfig { BallsCount = 3, BallCallIntervalMs = 1000 };
+            var model = BB.Features.Pvp.Duel.Modules.Tutorial.Models.PvpTutorialModel.Create(config, null);
+
+            model.UpdateTime();
+            model.UpdateTime();
+            Assert.False(model.IsFinished);
+            model.UpdateTime();
+            Assert.True(model.IsFinished);
+        }
+
         /// <summary>
         /// A tutorial duel: in the "Duel" scope PvpExecuteDuelCommand opens, the tutorial module's bootstrap registrations
         /// (as PvpModuleLifecycleController loads them) make its playback timer the duel's clock, which the tutorial pauses.
