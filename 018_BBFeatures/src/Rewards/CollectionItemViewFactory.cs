@@ -120,8 +120,8 @@ namespace BB.Features.Rewards
                 return new OperationResult<ICollectionItemView>();
             }
 
-            // Assumes that a result which is not cancelled has a view; a failed download would
-            // reach Result here.
+            // A result that is not cancelled has a view; a failed download comes back not
+            // completed and returned above.
             if (CollectionItemIsHardToGet(itemId))
             {
                 collectionItemResult.Result.ShowHardToGet();
