@@ -68,7 +68,8 @@ namespace BB.Features.Resources.Remote
             {
                 _packageIds.Remove(packageId);
                 
-                // A bundle with no packages never gets here, so its task stays pending.
+                // A bundle with no packages never gets a handler: the downloader reports it as
+                // downloaded before creating one.
                 if (_packageIds.Count == 0)
                 {
                     _cancellationSource.Cancel();
