@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.Resources;
+using BB.Features.Resources.Loader;
 using BB.Features.Resources.Remote;
 using BB.Features.Resources.Remote.Models;
 using BB.Utils;
@@ -38,6 +40,24 @@ namespace BB.Features.Tests
             {
                 Directory.Delete(root, true);
             }
+        }
+
+        [Fact]
+        public async Task A_failed_preload_tried_once_gives_up_after_one_attempt()
+        {
+            var preload = new FailingOncePreload();
+            var command = new PreloadResourcesCommand(preload, null, null);
+
+            Assert.False(await command.ExecuteAsync(PackageAttributes.Checkpoints.StoreImagesLoaded, null, CancellationToken.None, PreloadMode.TryOnce));
+            Assert.Equal(1, preload.Calls);
+        }
+
+        private class FailingOncePreload : IPreloadResources
+        {
+            public int Calls;
+            public Task<bool> PreloadResourcesForCheckpointAsync(PackageAttributes.Checkpoints checkpoint, CancellationToken cancellationToken = default) => Task.FromResult(++Calls > 1);
+            public Task<bool> PreloadResourcesForViewAsync(Type type, CancellationToken cancellationToken = default) => Task.FromResult(true);
+            public Task<bool> PreloadResourcesForViewAsync(string path, CancellationToken cancellationToken = default) => Task.FromResult(true);
         }
     }
 }
