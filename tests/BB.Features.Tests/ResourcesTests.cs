@@ -4,10 +4,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using BB.Features.Resources;
 using BB.Features.Resources.Loader;
+using BB.Features.Resources.Remote.Commands;
+using BB.Features.Resources.Remote.LazyLoading;
 using BB.Features.Resources.Remote;
 using BB.Features.Resources.Remote.Models;
 using BB.Utils;
 using Core.Storage;
+using Monosyne;
 using Monosyne.Threading;
 using Xunit;
 
@@ -58,6 +61,41 @@ namespace BB.Features.Tests
             public Task<bool> PreloadResourcesForCheckpointAsync(PackageAttributes.Checkpoints checkpoint, CancellationToken cancellationToken = default) => Task.FromResult(++Calls > 1);
             public Task<bool> PreloadResourcesForViewAsync(Type type, CancellationToken cancellationToken = default) => Task.FromResult(true);
             public Task<bool> PreloadResourcesForViewAsync(string path, CancellationToken cancellationToken = default) => Task.FromResult(true);
+        }
+
+        [Fact]
+        public async Task A_lazy_load_cancelled_by_the_queue_does_not_block_the_next_load()
+        {
+            var queue = new LazyQueue();
+            var pulse = new FramePulse();
+            var loader = new LazyAssetsLoader(queue, queue, queue, pulse);
+
+            Assert.Equal(ProcessState.Canceled, await loader.LoadAsync("a", CancellationToken.None));
+            pulse.Pulsate(200);
+            var next = loader.LoadAsync("b", CancellationToken.None);
+
+            Assert.True(next.IsCompleted);
+            Assert.Equal(ProcessState.Downloaded, await next);
+        }
+
+        private class LazyQueue : IDownloadRemoteResourceCommand, IRemoteResourceDownloadQueueEventNotifier, Resources.Remote.ExternalAssetsLazyLoading.IExternalAssetsPreloaderSettings
+        {
+            public event Action<string> ItemProcessing;
+            public event Action<string, ProcessState> ItemProcessed;
+            public bool IsEnabled => true;
+            public int QueueIdleTimeoutMs => 100;
+            public Exception Error => null;
+
+            // The queue cancels "a" on its own; "b" downloads.
+            public Task<bool> DownloadAsync(string bundleId, DownloadSettings settings, CancellationToken token)
+            {
+                ItemProcessing?.Invoke(bundleId);
+                ItemProcessed?.Invoke(bundleId, bundleId == "a" ? ProcessState.Canceled : ProcessState.Downloaded);
+                return Task.FromResult(bundleId != "a");
+            }
+
+            public Task<bool> DownloadAsync(string bundleId, DownloadSettings settings, BB.Controllers.IViewContext viewContext, CancellationToken token) => DownloadAsync(bundleId, settings, token);
+            public void BeginDownload(string bundleId, DownloadSettings settings) { }
         }
     }
 }
