@@ -320,8 +320,8 @@ namespace BB.Features.SocialNetwork.Friends.Communication {
     }
 
     /// <summary>
-    /// Silent request. A cancelled call, or a completed one with no friend, yields an empty result.
-    /// Any other non-completed outcome still reaches CreateMapJoinModel with whatever Result holds.
+    /// Silent request. A call that did not complete (IsCancelled is true for any such outcome), or a
+    /// completed one with no friend, yields an empty result.
     /// </summary>
     public async Task<OperationResult<FriendsCenterMapJoinFriendModel>> GetFriendsCenterMapJoinDataAsync(CancellationToken token) {
       OperationResult<FriendsCenterMapJoinDataResponse> response = await _networkExecutionStrategyBuilderFactory.Invoke()
