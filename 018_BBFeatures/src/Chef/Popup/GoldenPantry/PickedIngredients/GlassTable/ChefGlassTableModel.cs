@@ -63,8 +63,8 @@ internal class ChefGlassTableModel : AbstractTableModel
 
   protected override bool DoRemoveColumns( int startColumn, int count )
   {
-    // Removes one item at startColumn; count is not used.
-    _models.RemoveAt( startColumn );
+    // Removes count items from startColumn on.
+    _models.RemoveRange( startColumn, count );
 
     return true;
   }
