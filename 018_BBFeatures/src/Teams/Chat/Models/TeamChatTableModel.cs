@@ -87,8 +87,8 @@ namespace BB.Features.Teams.Chat.Models
 
         protected override bool DoRemoveRows(int startRow, int count)
         {
-            // Only the entry at startRow is removed, whatever the count.
-            _data.RemoveAt(startRow);
+            // Every entry in the range is removed.
+            _data.RemoveRange(startRow, count);
             return true;
         }
     }
