@@ -243,5 +243,24 @@ namespace BB.Features.Tests
             Assert.Same(popup, popup.TabView);
             Assert.Equal(new[] { "coins_100", "coins_500" }, popup.Tiles.Select(tile => popup.Made.Single(made => ReferenceEquals(made.View, tile)).Model.Id));
         }
+
+        [Fact]
+        public void A_tab_whose_info_popup_feature_is_broken_still_opens_without_the_info_button()
+        {
+            var converter = new StoreModelConverter(
+                Answers.Of<ITileModelConverter>(("TryConvert", (Func<object[], object>) (args => { args[1] = new FeaturedSystemTileModel(new RenderingModel(), "coins_100"); return true; }))),
+                Answers.Of<IFeatureFactory>(("CreateRenderingModel", (Func<object[], object>) (args => throw new InvalidFeatureException("no components")))),
+                Answers.Of<IErrorHandler>(), Answers.Of<BB.Features.UiActions.Dtos.IUiActionDtoConverter>(),
+                Answers.Of<IStoreIndicationsModelConverter>(), Answers.Of<ITitleIndicatorModelConverter>());
+
+            var store = converter.Convert(new StoreCheckUpdateResponseDto
+            {
+                store = new StoreDto { sessionUUID = "s1" },
+                tile_lines = new[] { new TileLineDto { type = (int) StoreTab.Coins, tiles = new[] { new TileDto { id = "coins_100" } }, info_popup_data = new InfoPopupDto { popup = new RenderingDto() } } }
+            });
+
+            Assert.True(store.TryGetValidTabModel(StoreTab.Coins, out var tab));
+            Assert.False(tab.HasInfoFeature);
+        }
     }
 }
