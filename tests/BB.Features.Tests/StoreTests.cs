@@ -262,5 +262,13 @@ namespace BB.Features.Tests
             Assert.True(store.TryGetValidTabModel(StoreTab.Coins, out var tab));
             Assert.False(tab.HasInfoFeature);
         }
+
+        [Fact]
+        public void Opening_the_store_from_a_source_without_an_analytics_name_reports_the_source_by_name()
+        {
+            var context = StoreOpeningContext.CreateWithoutContext(StoreSourceType.PvpBalanceClicked);
+
+            Assert.Equal("PvpBalanceClicked", context.GetInstrumentationOpeningContext()["open_source_primary"]);
+        }
     }
 }
