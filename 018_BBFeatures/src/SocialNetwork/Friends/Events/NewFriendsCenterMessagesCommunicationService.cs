@@ -44,7 +44,7 @@ namespace BB.Features.SocialNetwork.Friends.Events
             if (!_bingoSocialNetworkSettings.IsNewFriendCenterTutorialAvailable &&
                 !_bingoSocialNetworkSettings.IsNewFriendCenterExistingUserTutorialAvailable)
             {
-                _disposableSubscription.Append(_messagesAggregator
+                _disposableSubscription = _disposableSubscription.Append(_messagesAggregator
                     .Subscribe<NewFriendsCenterJoinTooltipAvailableDto>(
                         "friendCenter.showLobbyJoinTooltip",
                         OnNotificationReceived));
@@ -53,7 +53,7 @@ namespace BB.Features.SocialNetwork.Friends.Events
             // The online count is gated by its own flag, independent of the tutorial check.
             if (_bingoSocialNetworkSettings.IsNfcOnlineFriendsEnabled)
             {
-                _disposableSubscription.Append(_messagesAggregator
+                _disposableSubscription = _disposableSubscription.Append(_messagesAggregator
                     .Subscribe<FriendCenterOnlineFriendsResponse>(
                         "friendCenter.friendsOnlineCount",
                         OnFriendsOnlineCountChanged));
