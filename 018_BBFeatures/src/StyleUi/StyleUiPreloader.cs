@@ -89,9 +89,9 @@ namespace BB.Features.StyleUi
             foreach (var styleConfig in styleConfigs)
             {
                 yield return styleConfig.ResourcePath;
-                // Nodes must not be null here. Nodes whose options are not container options are
-                // skipped.
-                var childConfigs = styleConfig.Nodes.Select(node => node.Options).OfType<StyleContainerNodeOptionsModel>().Select(options => options.ChildStyleConfig);
+                // Nodes must not be null here. Nodes whose options are not container options, or
+                // that hold no child config, are skipped.
+                var childConfigs = styleConfig.Nodes.Select(node => node.Options).OfType<StyleContainerNodeOptionsModel>().Select(options => options.ChildStyleConfig).Where(config => config != null);
                 foreach (var childPath in GetRootAndChildrenResourcesPaths(childConfigs))
                 {
                     yield return childPath;
