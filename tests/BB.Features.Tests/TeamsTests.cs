@@ -8,6 +8,7 @@ using BB.Commands;
 using BB.Controllers;
 using BB.Features.Bonuses.Commands;
 using BB.Features.Communication;
+using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Composition;
 using BB.Features.ErrorHandling;
 using BB.Features.ResourceConfig;
@@ -21,6 +22,7 @@ using BB.Features.Teams.Common.Models;
 using BB.Features.Teams.MainTeamScreen;
 using BB.Features.Teams.TeamManagement;
 using BB.Features.Teams.TeamManagement.Models;
+using BB.Features.User.Models;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core;
@@ -140,6 +142,29 @@ namespace BB.Features.Tests
             Assert.True(result.IsCompleted);
             Assert.Same(TeamNavigationModel.Close, result.Result);
             Assert.Equal(new[] { typeof(TeamPopupController) }, created);
+        }
+
+        [Fact]
+        public void A_reached_milestone_waits_for_the_shared_goal_and_a_mate_halfway_to_the_only_milestone_shows_half_a_bar()
+        {
+            var converter = new TeamsDataConverter(Answers.Of<ISocialNetworkFriendsDataConverter>(),
+                new GameSession { UserProfile = new UserProfileModel { UserId = "me" } }, Answers.Of<IRewardConverter>());
+            var members = new[] { "me", "mate" }.SelectArray(id => new TeamMemberResponse { userId = id, userInfo = new TeamMemberInfoResponse() });
+            var model = converter.ToGameCycleModel(new TeamGameCycleResponse
+            {
+                viewClanInfo = new ViewedTeamDto { members = members },
+                gameCycleInfo = new TeamGameCycleInfoDto
+                {
+                    // The player reached the only milestone; the team has 400 of its 1000 shared-goal trophies.
+                    userCurrentProgressTrophies = 100, sharedGoalCurrentProgressTrophies = 400, sharedGoalTargetTrophies = 1000,
+                    milestones = new[] { new TeamMilestoneDto { targetTrophies = 100, userRewards = new SkuRewardDto[0] } },
+                    clanMateProgresses = new[] { new TeamMateProgressDto { userId = "mate", userCurrentProgressPoints = 50 } },
+                    notCollectedRewardsFromPreviousCycles = new TeamMilestoneDto[0]
+                }
+            }, new string[0]);
+
+            Assert.Equal(TeamGameCycleMilestoneStatus.Achieved, model.Milestones[0].Status);
+            Assert.Equal(50f, model.Mates[0].VisualProgress);
         }
     }
 }
