@@ -60,8 +60,8 @@ namespace BB.Features.Teams.TeamInfo
 			}
 
 			var viewTeamResult = await GetViewTeamModelAsync(invitationModel.Team.Id, viewContext, controller.StopToken);
-			// Both the controller's stop and a cancelled request end here; an empty result from a
-			// team with no members is not caught by this check.
+			// Both the controller's stop and a cancelled request end here, as does the empty
+			// (not completed) result for a team with no members.
 			if (controller.StopToken.IsCancellationRequested || viewTeamResult.IsCancelled)
 				return new OperationResult<TeamNavigationModel>();
 
