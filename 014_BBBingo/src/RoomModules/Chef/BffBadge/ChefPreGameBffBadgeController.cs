@@ -97,11 +97,13 @@ namespace BB.Bingo.RoomModules.Chef.BffBadge
 			// Switching to the mode already shown plays no animation.
 			if(oldIndex==newIndex)
 				return;
+			var acquired = false;
 			try
 			{
 				// The semaphore keeps the hide and show steps of two switches from overlapping on
 				// the same view.
 				await _semaphore.WaitAsync(token);
+				acquired = true;
 				var flow = new Flow(token, "AnimateBadgeFlow")
 					.WithTask(()=>_badgeView.HideChestAsync(oldIndex), "HideChest")
 					.WithTask(()=>_badgeView.ShowChestAsync(newIndex), "ShowChest");
@@ -118,7 +120,7 @@ namespace BB.Bingo.RoomModules.Chef.BffBadge
 			{
 				// After disposal the semaphore has already been disposed, so releasing it would
 				// throw.
-				if(!DisposeToken.IsCancellationRequested)
+				if(acquired && !DisposeToken.IsCancellationRequested)
 					_semaphore.Release();
 			}
 		}
