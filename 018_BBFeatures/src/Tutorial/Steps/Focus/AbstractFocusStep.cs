@@ -38,7 +38,7 @@ namespace BB.Features.Tutorial.Steps.Focus
 
         /// <summary>
         /// The returned TResult is discarded. If the inner call throws, the cancellable and the
-        /// Updated handler are not removed.
+        /// Updated handler are still removed.
         /// </summary>
         public sealed override async Task ExecuteAsync(TContext context)
         {
@@ -67,16 +67,21 @@ namespace BB.Features.Tutorial.Steps.Focus
                 }
             }
 
-            await ExecuteInternalAsync(context);
-
-            if (_navigationParams.BlockNavigation)
+            try
             {
-                if (_navigationParams.AlwaysOnTop)
+                await ExecuteInternalAsync(context);
+            }
+            finally
+            {
+                if (_navigationParams.BlockNavigation)
                 {
-                    context.Navigation.Updated -= updateAction;
-                }
+                    if (_navigationParams.AlwaysOnTop)
+                    {
+                        context.Navigation.Updated -= updateAction;
+                    }
 
-                context.Navigation.Unregister(cancellable);
+                    context.Navigation.Unregister(cancellable);
+                }
             }
         }
 
