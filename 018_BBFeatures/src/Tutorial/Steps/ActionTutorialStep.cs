@@ -16,14 +16,20 @@ namespace BB.Features.Tutorial.Steps
 
         /// <summary>
         /// Registers a cancellable on the navigation stack for the duration of the action. If the
-        /// action throws, the cancellable stays registered.
+        /// action throws, the cancellable is still unregistered.
         /// </summary>
         public override async Task ExecuteAsync(TContext context)
         {
             var cancellable = new ActionCancellable(() => CancelResult.UserCancelled);
             context.Navigation.Register(cancellable);
-            await _action.Invoke(context);
-            context.Navigation.Unregister(cancellable);
+            try
+            {
+                await _action.Invoke(context);
+            }
+            finally
+            {
+                context.Navigation.Unregister(cancellable);
+            }
         }
     }
 }
