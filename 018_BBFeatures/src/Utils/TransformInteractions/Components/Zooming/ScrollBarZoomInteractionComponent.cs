@@ -43,6 +43,8 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
         {
             _settings.ScrollBarNode.TouchEvent -= OnScrollBarTouchEvent;
             _settings.ScrollBarNode.Dragging -= OnScrollBarDragging;
+            // The up event of a drag in progress no longer arrives, so the use ends here.
+            StopUsing();
         }
 
         /// <summary>
