@@ -111,6 +111,9 @@ namespace BB.Slots.Features.BigWinWheels
         public void Reset()
         {
             _elapsed = 0;
+            _stop = false;
+            _brakingAccum = 0;
+            _stopTaskCompletionSource = null;
             // Writes the field directly, bypassing the setter, so a pending StopAsync task is not
             // completed by Reset.
             _currentPhase = RotationPhase.Stop;
