@@ -166,5 +166,15 @@ namespace BB.Features.Tests
             Assert.Equal(TeamGameCycleMilestoneStatus.Achieved, model.Milestones[0].Status);
             Assert.Equal(50f, model.Mates[0].VisualProgress);
         }
+
+        [Fact]
+        public void The_logo_page_shows_the_logos_of_a_partly_filled_last_column()
+        {
+            var logos = new SelectTeamLogoViewModel[23];
+            for (var i = 0; i < logos.Length; i++) logos[i] = new SelectTeamLogoViewModel { LogoId = "logo_" + i };
+            var model = new SelectTeamLogoDataModel(4, 3, logos);
+
+            Assert.Same(logos[22], model.Data(model.CreateIndex(1, model.ColumnsCount - 1)));
+        }
     }
 }
