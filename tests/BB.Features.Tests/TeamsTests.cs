@@ -20,6 +20,7 @@ using BB.Features.Teams.Common.Communication;
 using BB.Features.Teams.Common.Communication.Dtos;
 using BB.Features.Teams.Common.Models;
 using BB.Features.Teams.MainTeamScreen;
+using BB.Features.Teams.RequestsCenter.Models;
 using BB.Features.Teams.TeamManagement;
 using BB.Features.Teams.TeamManagement.Models;
 using BB.Features.User.Models;
@@ -175,6 +176,20 @@ namespace BB.Features.Tests
             var model = new SelectTeamLogoDataModel(4, 3, logos);
 
             Assert.Same(logos[22], model.Data(model.CreateIndex(1, model.ColumnsCount - 1)));
+        }
+
+        [Fact]
+        public void Removing_an_invitation_removes_its_own_row()
+        {
+            TeamInvitationTemplateModel Row(string id) => new(new TeamInvitationModel(id, "Ann", 0, false, new TeamModel()), null);
+            var first = Row("inv-1");
+            var table = new TeamInvitationsTableModel(new List<TeamInvitationTemplateModel> { first, Row("inv-2") });
+            var removedRows = new List<int>();
+            table.RowsRemoved += (row, count) => removedRows.Add(row);
+
+            table.Remove(first);
+
+            Assert.Equal(new[] { 0 }, removedRows);
         }
     }
 }
