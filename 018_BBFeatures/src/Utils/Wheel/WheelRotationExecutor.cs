@@ -103,10 +103,10 @@ public class WheelRotationExecutor : IWheelRotationExecutor
     /// </summary>
     protected virtual async Task JumpToMiddleAsync(int stopAngle, IReadOnlyList<int> sectorAngles, int jumpDuration)
     {
-        var startAngle = sectorAngles[0];
-        foreach (var nextAngle in sectorAngles.Reverse())
+        var startAngle = sectorAngles[sectorAngles.Count - 1];
+        foreach (var nextAngle in sectorAngles.Reverse().Skip(1))
         {
-            if (stopAngle <= nextAngle && stopAngle >= startAngle)
+            if (stopAngle <= Math.Max(nextAngle, startAngle) && stopAngle >= Math.Min(nextAngle, startAngle))
             {
                 ResetTicker();
                 
