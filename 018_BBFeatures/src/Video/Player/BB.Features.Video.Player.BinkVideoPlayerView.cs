@@ -290,9 +290,8 @@ namespace BB.Features.Video.Player
         {
             TrySendInstrumentation(VideoPlayerInstrumentationType.Strated);
             TryTrackVideoOpened();
-            // Flips the overlay rather than setting it to a fixed value, so the result depends on
-            // whether buffering was showing at load.
-            IsBuffering = !IsBuffering;
+            // Hides the overlay once the stream has loaded, whether or not buffering was showing.
+            IsBuffering = false;
         }
 
         private void HidePanelCountdownOnStopped(TimeSpan timeSpan)
