@@ -420,6 +420,11 @@ namespace BB.Features.Video.Player
         private async Task WaitInitWithDelaySafeAsync()
         {
             // Linked to the dispose token, so disposing also cancels the delay.
+            if (_delayCancellationSource != null)
+            {
+                _delayCancellationSource.Cancel();
+                _delayCancellationSource.Dispose();
+            }
             _delayCancellationSource =
                 CancellationTokenSource.CreateLinkedTokenSource(new[] {_disposeToken});
             Task delayedTask = null;
@@ -438,7 +443,7 @@ namespace BB.Features.Video.Player
 
             // Only a real timeout counts as failure. When the first frame wins, the delay is
             // cancelled and the result is the init task.
-            if (firstCompletedTask == delayedTask)
+            if (firstCompletedTask == delayedTask && !delayedTask.IsCanceled)
                 MediaFailed();
         }
 
