@@ -44,11 +44,11 @@ namespace BB.Features.Video
                 return;
             }
 
-            // The stored record takes the index before the increment, while VIDEO_OPENED below
-            // sends the index after it. For example, the first video stores 0 and reports 1.
+            // The stored record and VIDEO_OPENED below both take the index after the increment.
+            // For example, the first video stores 1 and reports 1.
             _lastVideoPlayInfo.Value = new VideoPlayInfo(
                 url,
-                _videoIndex++,
+                ++_videoIndex,
                 startTime.ToUnixMillisecondsTime(),
                 0
             );
