@@ -69,8 +69,8 @@ namespace BB.Features.VideoAds
         }
 
         /// <summary>
-        /// Async void is fire and forget. Cancellation is caught here, but any other exception from
-        /// the service start is not.
+        /// Async void is fire and forget. Cancellation is caught here, and any other exception from
+        /// the service start is logged and ignored.
         /// </summary>
         private async void InitializeInternal()
         {
@@ -83,6 +83,11 @@ namespace BB.Features.VideoAds
             }
             catch (OperationCanceledException)
             {
+                return;
+            }
+            catch (Exception e)
+            {
+                Log.Error("Video Ads initialization failed: " + e);
                 return;
             }
 
