@@ -54,9 +54,12 @@ namespace BB.Features.Views.Components
                     _isActive = value;
                     if (value)
                     {
-                        // Turning active back on subscribes even if the tooltip is hidden, so
-                        // input can then close it.
-                        Subscribe();
+                        // Turning active back on subscribes again only while the tooltip is shown,
+                        // so input can then close it.
+                        if (IsShown)
+                        {
+                            Subscribe();
+                        }
                     }
                     else
                     {
