@@ -82,7 +82,7 @@ namespace BB.Features.Views.Generic
 
 		public void MessageVerticalAlignment(VAlignment vAlignment)
 		{
-			if (vAlignment == Bottom)
+			if (vAlignment != Top)
 			{
 				_errorTextAlignmentStates.ToState("center");
 			}
