@@ -242,12 +242,16 @@ namespace IXTALOR.Protocols
                     return;
                 }
 
+                if (!tcs.TrySetResult(e.Message))
+                {
+                    return;
+                }
+
                 e.Handled = true;
                 // The registration is disposed when a match is found, so a later cancellation
                 // cannot race with the result. If nothing ever matches, it is released only when
                 // the token fires.
                 registration.Dispose();
-                tcs.TrySetResult(e.Message);
             }
 
             InternalReceived += OnMessageReceived;
