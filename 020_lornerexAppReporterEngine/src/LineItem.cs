@@ -52,8 +52,9 @@ namespace lornerex.App.ReporterEngine {
 
         protected override void CopyTo(Item target) {
             base.CopyTo(target);
-            // Style is not copied here; a copy keeps the target's own Style.
+            // Style is copied along with the other line settings.
             if (target is LineItem lineItem) {
+                lineItem.Style = Style;
                 lineItem.Color = Color;
                 lineItem.LineHeight = LineHeight;
             }
