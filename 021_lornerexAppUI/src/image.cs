@@ -575,16 +575,18 @@ namespace lornerex.App.UI
 			var offsetY = TileSettings.OffsetY;
 
 			// Normalize offset so the tile lattice covers [0, clientW/H)
-			var startX = offsetX % (tileW + spacingX);
-			if (startX > 0) startX -= (tileW + spacingX);
-			var startY = offsetY % (tileH + spacingY);
-			if (startY > 0) startY -= (tileH + spacingY);
+			var stepX = Math.Abs(tileW + spacingX);
+			var stepY = Math.Abs(tileH + spacingY);
+			var startX = offsetX % stepX;
+			if (startX > 0) startX -= stepX;
+			var startY = offsetY % stepY;
+			if (startY > 0) startY -= stepY;
 
 			// The step is tile plus spacing; a zero step (zero size and zero spacing) would never
 			// advance.
-			for (var ty = startY; ty < clientHeight; ty += tileH + spacingY)
+			for (var ty = startY; ty < clientHeight; ty += stepY)
 			{
-				for (var tx = startX; tx < clientWidth; tx += tileW + spacingX)
+				for (var tx = startX; tx < clientWidth; tx += stepX)
 				{
 					var dest = new SKRect(tx, ty, tx + tileW, ty + tileH);
 					// optimization: skip if not visible
