@@ -199,9 +199,9 @@ public class uiDialog_DateTimeInterval : uiDialog_Window {
 
   private async Task OnOk() {
     DateTime? from = ParseValue(inputFrom.Value);
-    if (from == null) { await uiDialog_Message.Show(this, $"{LOC_Invalid}: '{inputFrom.Value}'"); return; }
+    if (from == null || zone.IsInvalidTime(from.Value)) { await uiDialog_Message.Show(this, $"{LOC_Invalid}: '{inputFrom.Value}'"); return; }
     DateTime? to = ParseValue(inputTo.Value);
-    if (to == null) { await uiDialog_Message.Show(this, $"{LOC_Invalid}: '{inputTo.Value}'"); return; }
+    if (to == null || zone.IsInvalidTime(to.Value)) { await uiDialog_Message.Show(this, $"{LOC_Invalid}: '{inputTo.Value}'"); return; }
     // Reversed ends are swapped rather than rejected; equal ends give an empty interval.
     if (to.Value < from.Value) (from, to) = (to, from);
     Result = (ToUtc(from.Value), ToUtc(to.Value));
