@@ -173,6 +173,9 @@ namespace lornerex.App.UI
                 return;
             }
 
+            // Text still shows the committed value's caption: nothing was edited.
+            if (TextInput.Text == ResolveDisplayText(committedValue)) { SyncIsValidVisual(); return; }
+
             string candidate = string.IsNullOrEmpty(TextInput.Text) ? null : TextInput.Text;
             // Same value again: skip so no user commit is raised twice.
             if (committedValue == candidate) return;
