@@ -335,10 +335,13 @@ namespace lornerex.App.UI
       // Ordinary spaces are removed before the culture group separator, which covers users who
       // type spaces between thousands.
       text = text.Trim().Replace(" ", "");
-      text = text.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, string.Empty);
+      string groupSep = CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator;
       string expectedDecimal = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-      // When the culture group separator is '.' or ',', it has already been stripped, so that
-      // character cannot act as a decimal point here.
+      // A group separator of '.' or ',' is stripped only when the text is formatted output or
+      // clearly grouped; a single typed '.' or ',' otherwise acts as a decimal point here.
+      if ((groupSep != "." && groupSep != ",") || numberType == uiNumericType.Int || text.Contains(expectedDecimal)
+          || text.IndexOf(groupSep) != text.LastIndexOf(groupSep) || text == FormatNumber(committedValue))
+        text = text.Replace(groupSep, string.Empty);
       text = text.Replace(".", expectedDecimal);
       text = text.Replace(",", expectedDecimal);
 
