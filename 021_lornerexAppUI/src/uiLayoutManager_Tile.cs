@@ -19,20 +19,20 @@ namespace lornerex.App.UI
             // 20) / 3 = 160.
             float width = (availableWidth - (count - 1) * spacing) / count;
 
-            // Try wider tiles
+            // Try more columns
             while (width > maxWidth && count > 1)
             {
-                // Dropping a column widens the rest, so this stops at the first count whose width
-                // fits maxWidth, or at one column.
-                count--;
+                // Adding a column narrows the rest, so this stops at the first count whose width
+                // fits maxWidth.
+                count++;
                 width = (availableWidth - (count - 1) * spacing) / count;
             }
 
             // Avoid too narrow
             if (count > 1 && width < minWidth)
             {
-                // Runs only when the widening loop cannot apply, for example when minWidth exceeds
-                // maxWidth; one column is the lower bound.
+                // Runs when the added columns pushed the width below minWidth, for example when
+                // minWidth exceeds maxWidth; one column is the lower bound.
                 count--;
                 if (count < 1) count = 1;
                 width = (availableWidth - (count - 1) * spacing) / count;
@@ -110,9 +110,9 @@ namespace lornerex.App.UI
                 // Measure and Apply share this pass; only Apply moves the children.
                 if (placeItems) obj.Place(offsetX + x, offsetY + y, childResult.Width, childResult.Height);
 
-                // Subtracting Margin.Top undoes its earlier addition into y, leaving the column
-                // height at the item's bottom margin edge plus the top margin once.
-                columnHeights[col] = y + childResult.Height + obj.Margin.Bottom - obj.Margin.Top;
+                // The column height ends at the item's bottom margin edge; y already includes the
+                // top margin.
+                columnHeights[col] = y + childResult.Height + obj.Margin.Bottom;
             }
 
             // Total height = tallest column
