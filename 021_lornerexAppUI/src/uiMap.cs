@@ -240,6 +240,7 @@ public class uiMap : uiView2D
             // The callback is detached so that a download still in progress for an evicted tile
             // does not keep forcing repaints.
             k.Value.Tile.OnLoaded = null;
+            (k.Value.Tile.ImageObject as IDisposable)?.Dispose();
             tiles.Remove(k.Key);
         }
     }
