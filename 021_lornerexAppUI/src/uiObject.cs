@@ -1258,9 +1258,14 @@ public partial class uiObject
         if(availableHeight.Value > hRequest.Max) availableHeight.Value = hRequest.Max;
         if(availableHeight.Value < hRequest.Min) availableHeight.Value = hRequest.Min;
 
-        // Overrides may change the requests here. The snapshots and modes read above are not read
-        // again, so such changes take effect only on the next Measure.
+        // Overrides may change the requests here. The snapshots and modes are read again below, so
+        // such changes take effect in this Measure.
         BeforeMeasure(availableWidth, availableHeight);
+
+        wRequest = GetWidthRequest();
+        hRequest = GetHeightRequest();
+        wMode = wRequest.Mode;
+        hMode = hRequest.Mode;
 
         // variants :
         if(wMode == uiSizeMode.Constant && hMode == uiSizeMode.Constant) // width=,height=
