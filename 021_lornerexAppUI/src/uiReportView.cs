@@ -121,7 +121,11 @@ public class uiReportView : uiObject
         ToolbarButton(LOC_ZoomOut, b => Canvas.ViewZoom *= 0.8f);
         ToolbarButton(LOC_PrevPage, b => PrevPage());
         ToolbarButton(LOC_NextPage, b => NextPage());
-        butRefresh = ToolbarButton(LOC_Refresh, b => _ = Rebuild());
+        butRefresh = ToolbarButton(LOC_Refresh, async b =>
+        {
+            try { await Rebuild(); }
+            catch (Exception ex) { await uiDialog_Error.Show(ex); }
+        });
         // The refresh button starts hidden and is shown only by UpdateRefreshButton while
         // DeferredChanges is greater than zero.
         butRefresh.IsVisible = false; // shown only when there are deferred changes
