@@ -61,22 +61,22 @@ public class uiRoot : uiObject
 
         // Nach dem Schließen den aktiven Dialog neu suchen und Fokus dorthin geben.
         Remove(dialog);
-        // Focus goes to the last initialized dialog still open, or to null when none remains.
+        // Focus goes to the topmost initialized dialog still open, or to null when none remains.
         uiEngine.FocusedControl = FindTopDialog();
 
         return dialog.DialogResult.IsAccepted;
     }
 
     /// <summary>
-    /// The last initialized dialog the iteration visits wins. The result is null if no child is a
-    /// dialog.
+    /// The first initialized dialog the top-down iteration visits wins. The result is null if no
+    /// child is a dialog.
     /// </summary>
     private uiDialog_Base? FindTopDialog()
     {
         uiDialog_Base? top = null;
         Children.ForEachDown(o =>
         {
-            if (o is uiDialog_Base dlg && dlg.IsInitialized)
+            if (top == null && o is uiDialog_Base dlg && dlg.IsInitialized)
                 top = dlg;
         });
         return top;
