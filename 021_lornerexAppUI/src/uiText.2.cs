@@ -304,9 +304,12 @@ namespace lornerex.App.UI
             // 'M', so rounding alone does not force a wrap. It is 0.1 when no glyph width is
             // returned.
             float delta = charWidth.Length > 0 ? charWidth[0] / 100f : 0.1f;
-            // In single-line mode this is reserved on every check so the appended "..." still
-            // fits.
-            float ellipsisWidth = singleLine ? font.MeasureText("...") : 0;
+            // In single-line mode, when the first line does not fit, this is reserved on every
+            // check so the appended "..." still fits.
+            float firstLineWidth = 0;
+            for (int k = 0; k < displayText.Length && displayText[k] != '\n'; k++)
+                firstLineWidth += k < glyphWidths.Length ? glyphWidths[k] : 0;
+            float ellipsisWidth = singleLine && firstLineWidth - maxWidth > delta ? font.MeasureText("...") : 0;
 
             int i2 = 0;
             float currentLineWidth = 0;
@@ -572,9 +575,9 @@ namespace lornerex.App.UI
             float widthToUse;
             if (availableWidth.Auto)
             {
-                // Auto width wraps at the requested Max less padding. A non-positive or unbounded
-                // result passes float.MaxValue, which turns wrapping off in WrapLines.
-                float maxAllowed = Width.Request.Max - Padding.Width;
+                // Auto width wraps at the requested Max, which excludes padding. A non-positive or
+                // unbounded result passes float.MaxValue, which turns wrapping off in WrapLines.
+                float maxAllowed = Width.Request.Max;
                 widthToUse = (maxAllowed > 0 && maxAllowed < float.MaxValue) ? maxAllowed : float.MaxValue;
             }
             else
