@@ -294,7 +294,7 @@ namespace lornerex.App.UI
 
             if (evt.Source == uiTouchSource.MouseLeft)
             {
-                var osa = PaintContext.AxisX.ReverseToTime(evt.StartPosition.X);
+                var osa = PaintContext.AxisX.ReverseToTime(evt.EndPosition.X);
                 // Only the end of the selection follows the drag; the begin stays where Touch set
                 // it, so dragging leftwards gives End earlier than Begin.
                 SelectionTimeEnd = PaintContext.Utc(osa);
