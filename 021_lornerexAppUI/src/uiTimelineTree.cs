@@ -204,9 +204,9 @@ public class uiTimelineTree<TPaintContext> : uiTimeline where TPaintContext : ui
             var x = rect.Left;
             LeftButtons.Paint(ctx, ref x, rect.Top);
             
-            // Right buttons paint right to left from the current x, leftwards over the left
-            // buttons and caption area.
-            RightButtons.Paint(ctx, ref x, rect.Top);
+            // Right buttons paint right to left from the right edge of the client area.
+            var rightEdge = ctx.ClientRect.Right;
+            RightButtons.Paint(ctx, ref rightEdge, rect.Top);
             
             
             if (Caption != null)
