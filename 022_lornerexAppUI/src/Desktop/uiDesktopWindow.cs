@@ -172,7 +172,7 @@ public class uiDesktopWindow : IDisposable
 			_grContext = GRContext.CreateGl(_glInterface);
 		}
 
-		var size = _window.Size;
+		var size = _window.FramebufferSize;
 		// Framebuffer 0 is the window's default framebuffer, and 0x8058 is the sized RGBA8 format.
 		var fbInfo = new GRGlFramebufferInfo(0, 0x8058); // GL_RGBA8 = 0x8058
 		// The arguments are 0 samples and 8 stencil bits, matching PreferredStencilBufferBits.
