@@ -211,13 +211,13 @@ class DialogDriverDataEdit : DialogAppFullscreen {
     void fillItem( Driver drv ) {
         PersonalInformation       pInfo    = drv.PersonalInformation;
         DriverCompanyInformation? dcInfo   = drv.CompanyInformation;
-        // The name, e-mail and phone fields show the wildcard when the value is missing.
+        // The name fields show the wildcard when the value is missing.
         edFirstName.Value    = pInfo?.FullName?.FirstName ?? kWildcard;
         edSurname.Value      = pInfo?.FullName?.Surname ?? kWildcard;
         // DateTime.MinValue is treated as "not set" and shown as an empty date.
         edBirthday.Value     = (pInfo is not null && pInfo.DateOfBirth != DateTime.MinValue) ? pInfo.DateOfBirth : null;
-        edEmail.Value        = pInfo?.Email ?? kWildcard;
-        edPhone.Value        = pInfo?.Phone ?? kWildcard;
+        edEmail.Value        = pInfo?.Email;
+        edPhone.Value        = pInfo?.Phone;
         edEmployStart.Value  = dcInfo?.EmploymentStartDate;
         // The end date follows the same rule, so MinValue shows an empty field.
         edEmployEnd.Value    = dcInfo?.EmploymentEndDate is { } endDate && endDate != DateTime.MinValue ? endDate : null;
