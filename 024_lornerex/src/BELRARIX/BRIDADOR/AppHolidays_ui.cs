@@ -190,7 +190,7 @@ internal partial class AppHolidays : AppUser
         if (selectedYear < c.YearFrom)
             selectedYear = c.YearFrom;
 
-        if (selectedYear > c.YearTo)
+        if (c.YearTo > 0 && selectedYear > c.YearTo)
             selectedYear = c.YearTo;
     }
 
