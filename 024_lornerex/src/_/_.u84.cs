@@ -95,6 +95,10 @@ namespace 쯚
 
 		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardDriver c)
 		{
+			if (currentDriver == null || currentDriver.Identity != c.Identity)
+			{
+				loadedDriver = null;
+			}
 			currentDriver = c;
 			base.쯒(c.FullName);
 			// First paint uses dashboard data only; LoadDriver paints again once the full driver
