@@ -37,7 +37,7 @@ namespace lornerex.NorvaBex.App
         #region LOCLIZACE
         private static readonly bbLoc locTime_Past = new bbLoc("{COUNT} days ago", "před {COUNT} dny", bbLocalizationPriority.Empty, "Minulost");
         private static readonly bbLoc locTime_Future = new bbLoc("in {COUNT} days", "za {COUNT} dní", bbLocalizationPriority.Empty, "Budoucnost");
-        private static readonly bbLoc locTime_Year_Past = new bbLoc("{COUNT} years ago", "před {COUNT} lety", bbLocalizationPriority.Empty, "Minulost, ROK");
+        private static readonly bbLoc locTime_Year_Past = new bbLoc("{COUNT} year ago", "před {COUNT} rokem", bbLocalizationPriority.Empty, "Minulost, ROK");
         private static readonly bbLoc locTime_Years_Past = new bbLoc("{COUNT} years ago", "před {COUNT} lety", bbLocalizationPriority.Empty, "Minulost, ROK");
         private static readonly bbLoc locTime_Year_Future = new bbLoc("in {COUNT} years", "za {COUNT} roky", bbLocalizationPriority.Empty, "Budoucnost, ROK");
         private static readonly bbLoc locTime_Never = new bbLoc("never", "nikdy", bbLocalizationPriority.Empty, "");
@@ -213,11 +213,14 @@ namespace lornerex.NorvaBex.App
             if (c >= 365)
             {
                 int number = c / 365;
-                // The single-year text receives no count parameter, so its {COUNT} placeholder is
-                // left without a value.
+                // The single-year text receives the count parameter, so its {COUNT} placeholder is
+                // filled.
                 if (number == 1)
                 {
-                    return locTime_Year_Past.GetText(null);
+                    return locTime_Year_Past.GetText(null, new List<bbLocParam>
+                    {
+                         bbLocParam.Count(number)
+                    });
                 }
                 return locTime_Years_Past.GetText(null, new List<bbLocParam>
                 {
@@ -239,7 +242,7 @@ namespace lornerex.NorvaBex.App
         public static string GetTextFuture(int c)
         {
             // Zero or negative counts read as "never". Anything above 365 days becomes the year
-            // text with no count, so exactly 365 days still shows as days.
+            // text with the whole-year count, so exactly 365 days still shows as days.
             if (c <= 0)
             {
                 return locTime_Never.GetText(null);
@@ -247,7 +250,10 @@ namespace lornerex.NorvaBex.App
 
             if (c > 365)
             {
-                return locTime_Year_Future.GetText(null);
+                return locTime_Year_Future.GetText(null, new List<bbLocParam>
+                {
+                    bbLocParam.Count(c / 365)
+                });
             }
             return locTime_Future.GetText(null, new List<bbLocParam>
             {
