@@ -69,14 +69,13 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
 
   /// <summary>
   /// Falls back to the since date when no until date is set, so callers always get a range. In
-  /// single-group mode the until control does not exist and this yields Since, but _dt_2 must not
-  /// be null then.
+  /// single-group mode the until control does not exist and this yields Since.
   /// </summary>
   public DateTime DriverRegulation_Until
   {
     get
     {
-      DateTime? dateTime = _dt_2.Value;
+      DateTime? dateTime = _dt_2?.Value;
       if (!dateTime.HasValue)
       {
         return DriverRegulation_Since;
