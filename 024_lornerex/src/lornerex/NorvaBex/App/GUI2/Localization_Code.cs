@@ -19,7 +19,7 @@ namespace lornerex.NorvaBex.App.GUI2
         /// </summary>
         public async Task RegulationsLoad()
         {
-            if (loaded.Length > 0) return;
+            if (loaded?.Length > 0) return;
 
             var request = new API_RegulationsLoad_Request() { Token = bbMain.Token };
             var response = await bbMain.Api.RegulationsLoad(request);
