@@ -184,7 +184,7 @@ namespace lornerex.NorvaBex.App.GUI2
         /// </summary>
         public static DateTime FromReportDateTimeToUTC(DateTime time, TimeZoneInfo currentTimeZone)
         {
-            time = DateTime.SpecifyKind(time, DateTimeKind.Local);
+            time = DateTime.SpecifyKind(time, DateTimeKind.Unspecified);
             return TimeZoneInfo.ConvertTimeToUtc(time, currentTimeZone);
         }
     }
