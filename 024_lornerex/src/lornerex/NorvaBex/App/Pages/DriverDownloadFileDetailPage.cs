@@ -150,19 +150,15 @@ namespace lornerex.NorvaBex.App.Pages
             // lets OnInvalidated refill it later.
             _fileInfo = fileInfo;
             FillMetaPanel();
-            if (fileInfo == null)
-            {
-                return;
-            }
 
             StringTree? detail = null;
             // A driver card wins if the server returns both kinds of record; otherwise the vehicle
             // tree is used.
-            if (fileInfo.DriverCardFileInfo != null)
+            if (fileInfo?.DriverCardFileInfo != null)
             {
                 detail = fileInfo.DriverCardFileInfo.DetailedInformations;
             }
-            else if (fileInfo.VehicleFileInfo != null)
+            else if (fileInfo?.VehicleFileInfo != null)
             {
                 detail = fileInfo.VehicleFileInfo.DetailedInformations;
             }
