@@ -1954,7 +1954,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
             public DriverSlotNode(TreeNode parent, Vehicle vehicle) : base(parent)
             {
                 this.vehicle = vehicle;
-                activities = vehicle.VehicleData.DriverActivitiesInternal.GetSortedActivities();
+                activities = vehicle.VehicleData?.DriverActivitiesInternal.GetSortedActivities() ?? new List<VehicleActivityItem>();
                 Caption = TimelineTexts.DriverSlot.GetText(null, null);
             }
 
@@ -1964,7 +1964,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 // Slot activities run until now, as does the last one in the tooltip.
                 ctx.PaintActivities(Activities, DateTime.UtcNow, top, 1f);
                 top += ctx.LineHeight;
-                foreach (VehicleCard card in Vehicle.VehicleData.Cards)
+                foreach (VehicleCard card in Vehicle.VehicleData?.Cards ?? Enumerable.Empty<VehicleCard>())
                 {
                     foreach (MediumTimeInterval insertion in card.DriverSlotCardInsertionsInternal.Items)
                     {
@@ -2016,7 +2016,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
             public CoDriverSlotNode(TreeNode parent, Vehicle vehicle) : base(parent)
             {
                 this.vehicle = vehicle;
-                activities = vehicle.VehicleData.CoDriverActivitiesInternal.GetSortedActivities();
+                activities = vehicle.VehicleData?.CoDriverActivitiesInternal.GetSortedActivities() ?? new List<VehicleActivityItem>();
                 Caption = TimelineTexts.CoDriverSlot.GetText(null, null);
             }
 
@@ -2025,7 +2025,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 base.PaintBody(ctx, left, ref top);
                 ctx.PaintActivities(Activities, DateTime.UtcNow, top, 1f);
                 top += ctx.LineHeight;
-                foreach (VehicleCard card in Vehicle.VehicleData.Cards)
+                foreach (VehicleCard card in Vehicle.VehicleData?.Cards ?? Enumerable.Empty<VehicleCard>())
                 {
                     foreach (MediumTimeInterval insertion in card.CoDriverSlotCardInsertionsInternal.Items)
                     {
