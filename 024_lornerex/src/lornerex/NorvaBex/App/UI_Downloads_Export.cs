@@ -411,8 +411,9 @@ namespace lornerex.NorvaBex.App
                 catch (Exception ex3)
                 {
                     // This catches errors outside the per-item handlers, such as failing to create
-                    // the ZIP file. `fails` is not raised here, so the summary can report success
-                    // with fewer files.
+                    // the ZIP file. `fails` is raised here too, so the summary does not report
+                    // success.
+                    fails++;
                     progress.WriteError(a.nj.쯞쮷() + ex3.Message, a.nj.쮲(), ConsoleColor.Red);
                 }
             }
