@@ -637,14 +637,18 @@ internal class CompanyAdd : uiWnd
     }
 
     /// <summary>
-    /// Checks run in order: regulation country, then the night window, then a confirmation when the
-    /// country or the default regulations changed. Any failed check or declined confirmation
+    /// Checks run in order: company name, regulation country, then the night window, then a
+    /// confirmation when the country or the default regulations changed. Any failed check or declined confirmation
     /// returns before the company object is touched, so nothing is saved.
     /// </summary>
     async void OnButtonSave(uiButton a) {
         try {
-            if (string.IsNullOrEmpty(uiCB_Country_Regulations.Value)) {
+            if (string.IsNullOrEmpty(uiCB_Name.Value)) {
                 await uiDialog_Message.Show(this, loc_Err_Name.GetText());
+                return;
+            }
+            if (string.IsNullOrEmpty(uiCB_Country_Regulations.Value)) {
+                await uiDialog_Message.Show(this, loc_SelectCountry.GetText());
                 return;
             }
             if (!StatementSettings.TryParseNight(uiCB_NightTimes.Value, out var nightBegin, out var nightEnd)) {
