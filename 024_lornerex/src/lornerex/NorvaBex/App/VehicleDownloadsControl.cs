@@ -108,6 +108,8 @@ internal class VehicleDownloadsControl : TTXControl
   {
     p_VehicleIdentity = vehicleIdentity;
     p_Name = name;
+    p_Selected = null;
+    Update_Show();
     Set_Text( string.IsNullOrEmpty( name ) ? loc_Title.GetText( null, null ) : loc_Title_Name.GetText( null, new List<bbLocParam> { bbLocParam.Text( name ) } ) );
     // Setting the vehicle asks the host to rebuild the action panel, which recreates the Show
     // button.
