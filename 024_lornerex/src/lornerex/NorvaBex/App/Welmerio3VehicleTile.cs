@@ -87,6 +87,8 @@ namespace lornerex.NorvaBex.App
 
         public void RenderDetail(DashBoardVehicle vehicle)
         {
+            if (dashBoardVehicle?.Identity != vehicle.Identity)
+                detailVehicle = null;
             dashBoardVehicle = vehicle;
             // The registration number is preferred as the caption; the generic "Vehicle" text is
             // used only when it is absent.
@@ -111,6 +113,8 @@ namespace lornerex.NorvaBex.App
                 if (dashBoardVehicle == null || GetBackClient() == null)
                     return;
 
+                var requestedIdentity = dashBoardVehicle.Identity;
+
                 API_VehicleLoad_Response? vlr = await GetBackClient().VehicleLoad(new API_VehicleLoad_Request()
                 {
                     Token = GetToken(),
@@ -121,7 +125,7 @@ namespace lornerex.NorvaBex.App
 
                 // detailVehicle is replaced only on a successful load. A failed reload keeps the
                 // previous detail, and Animate and DoSetCaptions keep using it.
-                if (vlr.Vehicle != null)
+                if (vlr.Vehicle != null && dashBoardVehicle?.Identity == requestedIdentity)
                 {
                     detailVehicle = vlr.Vehicle;
                     renderVehicle(dashBoardVehicle, detailVehicle);
