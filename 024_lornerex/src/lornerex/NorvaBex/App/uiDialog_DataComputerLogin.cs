@@ -99,7 +99,7 @@ internal class uiDialog_DataComputerLogin : 쯒.쯼
         {
             AddLabel(panel, locLoginLabel.GetText());
 
-            textLogin = panel.Add<uiControlText>(t => t.Setup.Layout_Flow(uiAlign.Stretch, uiAlign.Center).Width_Content().Multiline(true));
+            textLogin = panel.Add<uiControlText>(t => t.Setup.Layout_Flow(uiAlign.Stretch, uiAlign.Center).Width_Content().Multiline(false));
 
             AddLabel(panel, locPasswordLabel.GetText());
 
