@@ -74,6 +74,8 @@ namespace lornerex.NorvaBex.App
             this.driverIdentity = driverIdentity;
             this.driverTitle = driverTitle;
             this.filter = filter;
+            messages = new();
+            driver = null;
             UpdateTitle();
             RefreshContent();
         }
@@ -199,6 +201,10 @@ namespace lornerex.NorvaBex.App
                 catch (Exception ex)
                 {
                     await uiDialog_Error.Show(ex);
+                    // A failed load leaves the one-time filter pending for the next successful load.
+                    LoadSidebar();
+                    LoadContent();
+                    return;
                 }
             }
             finally
