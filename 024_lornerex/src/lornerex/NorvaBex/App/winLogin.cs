@@ -369,7 +369,7 @@ public class winLogin : uiObject, IbbAppManifestProvider
     }
     else if( hasInitDatabase && ServerConnection.IsInitDatabaseExpired( InitDatabaseMaxAgeDays ) )
     {
-      text = locServerFormatInit.GetText( null, new List<bbLocParam> { bbLocParam.Date( ServerConnection.InitDatabaseDate().ToLocalTime() ) } );
+      text = string.Format( locServerFormatInit.GetText(), serverText, ServerConnection.InitDatabaseDate().ToLocalTime() );
       showServer = true;
       showContinue = true;
     }
