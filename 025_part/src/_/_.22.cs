@@ -138,6 +138,7 @@ namespace 돛
                 entry.Target = Owner.뎡();
                 entry.TimeZoneId = (TimeZoneInfo.Local).Id;
                 Entries.Add(entry);
+                Entries.Sort();
             }
         }
 
@@ -175,6 +176,7 @@ namespace 돛
         public void Insert(AssignmentEntry entry, DateTime until)
         {
             // Taken before the removal, so it reflects the timeline as it was before this insert.
+            Entries.Sort();
             AssignmentEntry resumed = this.GetEntryAt(until).Clone();
             resumed.ValidFrom = until;
 
@@ -436,7 +438,7 @@ namespace 돛
                     }
                 }
             }
-            // Single sort and dedupe after all inserts; no start entry is added here.
+            // Sort and dedupe after all inserts; no start entry is added here.
             Merged.Prepare(false);
         }
 
