@@ -544,7 +544,7 @@ internal abstract class 뎴 : IComparable
 		}
 
 		//아이템 시작 기준 검색 시점
-		var nStartDate = ((돐)n아이템).덷().AddMinutes(n종료일);
+		var nStartDate = ((돐)n아이템).덷().AddMinutes(n서일);
 
 		var t = DateTime.MinValue;
 
@@ -574,7 +574,7 @@ internal abstract class 뎴 : IComparable
 		}
 		
 		//누적 범위는 분으로 구한다
-		var tEnd = t.AddMinutes(n서일);
+		var tEnd = t.AddMinutes(n종료일);
 		
 		foreach (var r in n해당체계.돖().덷())
 		{
