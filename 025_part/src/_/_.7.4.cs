@@ -159,7 +159,7 @@ namespace 돎
             }
             if (다른돗.chn > chn && 다른돗.chn < cho)
             {
-                chn = 다른돗.chn;
+                cho = 다른돗.chn;
                 return;
             }
         }
