@@ -45,8 +45,7 @@ namespace 돛
             using (mmConnection connection = await dbc.OpenConnectionAsync())
             {
                 var values = (await dbc.GetVehicle_Downloads(connection, location)).Where(dow =>
-                 !(dow.FileUploadEndTime is DateTime t && t < new DateTime(2000, 1, 1)) &&
-                 (dow.FileUploadEndTime is null));
+                 !(dow.FileUploadEndTime is DateTime t && t < new DateTime(2000, 1, 1)));
 
                 return 덷<Vehicle_Download>(values, (vd) => vd.UploadAvailableTime, eventuploadstarttime, eventuploadendtime);
             }
