@@ -148,14 +148,11 @@ namespace 돎
     public int 덷(돛.ei.ek severity)
     {
       int count = 0;
-      foreach (돛.독 record in this.덳())
+      foreach (돛.ei violation in this.돏())
       {
-        foreach (돛.ei violation in this.돏())
-        {
-          // Counts only violations whose 덷() is still default and whose severity matches.
-          if (violation.덷() == default && violation.돛() == severity)
-            ++count;
-        }
+        // Counts only violations whose 덷() is still default and whose severity matches.
+        if (violation.덷() == default && violation.돛() == severity)
+          ++count;
       }
       return count;
     }
@@ -163,13 +160,10 @@ namespace 돎
     public int 뎓()
     {
       int count = 0;
-      foreach (돛.독 record in this.덳())
+      foreach (돛.ei violation in this.돏())
       {
-        foreach (돛.ei violation in this.돏())
-        {
-          if (violation.덷() == default)
-            ++count;
-        }
+        if (violation.덷() == default)
+          ++count;
       }
       return count;
     }
