@@ -64,12 +64,14 @@ public class CardModelTests
         var root = Key(); var memberState = Key(); var card = Key();
         byte[] rootId = { 0xFD, 0x45, 0x43, 0x20, 0x01, 0xFF, 0xFF, 0x01 }, memberStateId = { 0x0D, 0x44, 0x20, 0x20, 0x01, 0x00, 0x01, 0x01 }, cardId = { 0, 0, 0, 0, 0, 0, 0, 1 };
 
-        // A file signature: the SHA-1 of the data at the end of a block below the card modulus,
-        // raised to the card's private exponent; the signature of EF_Application_Identification
-        // is of other data.
+        // A file signature: the padded block 00 01 FF..FF 00, the SHA-1 digest header and the
+        // SHA-1 of the data, raised to the card's private exponent; the signature of
+        // EF_Application_Identification is of other data.
         byte[] Sign(byte[] data)
         {
-            var block = new byte[128]; block[1] = 1; SHA1.HashData(data).CopyTo(block, 108);
+            var block = new byte[128]; block[1] = 1; Array.Fill(block, (byte)0xFF, 2, 90);
+            new byte[] { 0x30, 0x21, 0x30, 0x09, 0x06, 0x05, 0x2B, 0x0E, 0x03, 0x02, 0x1A, 0x05, 0x00, 0x04, 0x14 }.CopyTo(block, 93);
+            SHA1.HashData(data).CopyTo(block, 108);
             return Fixed(BigInteger.ModPow(Number(block), Number(card.D!), Number(card.Modulus!)), 128);
         }
         var data = CardFiles.DriverCardFile(false, (id, body) => id switch { 0x0501 => Sign(new byte[] { 1 }), 0x0520 or 0x0504 => Sign(body), _ => null },

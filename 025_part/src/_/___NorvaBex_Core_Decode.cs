@@ -427,6 +427,24 @@ namespace 덷
       }
     }
 
+    internal static bool HasDigestPadding(byte[] H)
+    {
+      int i = H.Length == 128 && H[0] == 0x00 ? 1 : 0;
+      if (H.Length - i != 127 || H[i] != 0x01)
+        return false;
+      var Prefix = new byte[] { 0x30, 0x21, 0x30, 0x09, 0x06, 0x05, 0x2B, 0x0E, 0x03, 0x02, 0x1A, 0x05, 0x00, 0x04, 0x14 };
+      int PrefixStart = H.Length - 20 - Prefix.Length;
+      if (H[PrefixStart - 1] != 0x00)
+        return false;
+      for (int j = i + 1; j < PrefixStart - 1; j++)
+        if (H[j] != 0xFF)
+          return false;
+      for (int j = 0; j < Prefix.Length; j++)
+        if (H[PrefixStart + j] != Prefix[j])
+          return false;
+      return true;
+    }
+
     /// <summary>
     /// Chain order matters. The root key recovers the member-state key, that key recovers the card
     /// key, and only the card key checks the data signature. A missing signature throws before any
@@ -440,9 +458,11 @@ namespace 덷
       var PKKM = MemberState.Recover(PKCA.exponent, PKCA.modulus);
       var PKE = Card.Recover(PKKM.exponent, PKKM.modulus);
       var PKEVDMA = new bbBigInteger(signature);
-      // Only the trailing 20 bytes of the recovered value are compared with the SHA-1 of Data. A
-      // recovered value shorter than 20 bytes makes Array.Copy throw.
+      // The recovered value must be a full padded block with a SHA-1 digest header, and its
+      // trailing 20 bytes are compared with the SHA-1 of Data. Any other layout throws.
       var H = PKEVDMA.modPow(PKE.exponent.Value(), PKE.modulus.Value()).getBytes();
+      if (!HasDigestPadding(H))
+        throw new System.Exception(d.hb.돎덯());
       var RecoveredH_Part = new byte[20];
       Array.Copy(H, H.Length - 20, RecoveredH_Part, 0, 20);
       if (!뎜.덷(SHA1.Create().ComputeHash(Data), RecoveredH_Part))
