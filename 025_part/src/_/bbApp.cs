@@ -744,18 +744,18 @@ namespace 돛
                 }
             }
 
-            // An undocumented period ending within dpz of the 90-day window edge is treated as
-            // still open and extended to now; otherwise a new period starting at the later of the
-            // last download and the edge is created.
-            if (period != null && period.TimeEnd >= edge - 뎧.dpz)
+            var begin = download > edge ? download : edge;
+
+            // An undocumented period ending within dpz of the later of the last download and the
+            // 90-day window edge is treated as still open and extended to now; otherwise a new
+            // period starting at the later of the last download and the edge is created.
+            if (period != null && period.TimeEnd >= begin - 뎧.dpz)
             {
                 period.TimeEnd = now;
             }
             else
             {
                 var delta = new TimeSpan();
-
-                var begin = download > edge ? download : edge;
 
                 delta = now - begin;
                 // Gaps shorter than one day since the last download or the window edge produce no
