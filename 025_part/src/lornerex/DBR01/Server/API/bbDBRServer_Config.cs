@@ -23,12 +23,12 @@ namespace lornerex.DBR01.Server.API
         }
 
         /// <summary>
-        /// Case-insensitive match. A null user, or a company whose User is null, throws on
-        /// ToLowerInvariant.
+        /// Case-insensitive match. A null user throws on ToLowerInvariant; a company whose User
+        /// is null is skipped.
         /// </summary>
         public Firma FindFirmaByUser(string user)
         {
-            foreach (Firma firma in Firmy) if (firma.User.ToLowerInvariant() == user.ToLowerInvariant()) return firma;
+            foreach (Firma firma in Firmy) if (firma.User != null && firma.User.ToLowerInvariant() == user.ToLowerInvariant()) return firma;
             return null;
         }
 
@@ -84,7 +84,7 @@ namespace lornerex.DBR01.Server.API
             XmlNode n0 = bbXml.CreateNode(node, "Firmy");
             foreach (Firma firma in Firmy)
             {
-                if (user == null || firma.User.ToLowerInvariant() == user.ToLowerInvariant())
+                if (user == null || firma.User != null && firma.User.ToLowerInvariant() == user.ToLowerInvariant())
                 {
                     XmlNode n01 = bbXml.CreateNode(n0, "Firma");
                     firma.SaveToXml(n01);
