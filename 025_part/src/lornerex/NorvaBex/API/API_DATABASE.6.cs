@@ -56,7 +56,7 @@ namespace lornerex.NorvaBex.API
         }
         public async Task UserDelete(mmConnection connection, string identity)
         {
-            await Database.DeleteAsync(connection, ColName + d.hb.돔뎈(), identity);
+            await Database.DeleteAsync(connection, ColName + d.hb.돔뎶(), identity);
         }
 
         public async Task<VehicleData> Vehicle_Load(mmConnection connection, string localid)
