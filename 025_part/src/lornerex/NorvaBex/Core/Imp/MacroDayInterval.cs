@@ -159,6 +159,7 @@ namespace lornerex.NorvaBex.Core.Imp {
      }
      if(part.돛() > to)
      {
+      part.덷(newCode);
       part = new MacroDayIntervalPart(this, to, part.RecordedAt, oldCode);
       this.AddPart(part);
      }
