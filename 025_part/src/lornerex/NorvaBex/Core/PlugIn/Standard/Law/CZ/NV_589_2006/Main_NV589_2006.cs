@@ -197,9 +197,9 @@ namespace lornerex.NorvaBex.Core.PlugIn.Standard.Law.CZ.NV_589_2006
 
         public override void AnalyseWeekRest(DataDuty _d, Roster R, WeekInterval week)
         {
-            // For week intervals over one day, everything after the first 1560 minutes (26 h)
-            // counts as surplus.
-            if (week.Duration > 1440d)
+            // For week intervals longer than 1560 minutes (26 h), everything after the first 1560
+            // minutes counts as surplus.
+            if (week.Duration > 1560d)
             {
                 Duty surplus = new Duty(week.From.AddMinutes(1560d), week.To);
                 R.Plan.Surpluses.Add(surplus);
