@@ -513,7 +513,10 @@ namespace lornerex.NorvaBex.Core.Normy
                 prestavky.Ponech(3);
                 prestavky.Polozky()[0].setMinimum(15);
                 prestavky.Polozky()[1].setMinimum(15);
-                prestavky.Polozky()[2].setMinimum(15);
+                if (prestavky.Polozky().Count > 2)
+                {
+                    prestavky.Polozky()[2].setMinimum(15);
+                }
             }
 
             protected override void nahlasPoruseni(KontextKontroly kontext, NormaBase norma, VysledekNormy vysledek, StavPrace stav)
