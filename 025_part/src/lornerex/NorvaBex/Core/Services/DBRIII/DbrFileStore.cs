@@ -68,7 +68,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             }
 
             // These entries are directory paths that already include the folder, not bare IDs.
-            // Path.Combine returns a rooted second argument unchanged.
+            // Only the final folder name is passed on as the ID.
             string[] directories = Directory.GetDirectories(folder);
             foreach (string text in directories)
             {
@@ -76,7 +76,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                 // does not hide the rest.
                 try
                 {
-                    list.Add(this.Load<T>(folder, text)!);
+                    list.Add(this.Load<T>(folder, Path.GetFileName(text))!);
                 }
                 catch
                 {
@@ -111,7 +111,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             {
                 try
                 {
-                    T? result = this.Load<T>(folder, text);
+                    T? result = this.Load<T>(folder, Path.GetFileName(text));
                     // A file holding JSON "null" passes null to the predicate. The resulting
                     // exception is caught below and the folder is skipped.
                     if (predicate(result!))
@@ -143,7 +143,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
             {
                 try
                 {
-                    T? val = this.Load<T>(folder, text);
+                    T? val = this.Load<T>(folder, Path.GetFileName(text));
                     if (predicate(val!))
                     {
                         list.Add(val!);
