@@ -377,6 +377,7 @@ public class bbDBRIIIDownloader_ths : bbBackgroundTask_ths
                 this.SystemState = bbDBRIIISystemState.error;
                 this.State = "System Error " + ex.Message;
                 this.Progress.WriteError("System.ServiceDbRi.Session " + ex.Message, "DBRii", ConsoleColor.Red);
+                await Task.Delay(10000);
             }
         }
         try
