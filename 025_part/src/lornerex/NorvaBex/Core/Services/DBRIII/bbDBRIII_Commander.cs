@@ -132,7 +132,7 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
                 return (byte[])(await _web.WebServiceAsync("MobileAPI.asmx", "DownloadFile",
                                     new WebParm(bbWebClient.UserNameElement, serverUser),
                                     new WebParm(bbWebClient.PasswordElement, serverPassword),
-                                    new WebParm("Index", BitConverter.GetBytes(index)),
+                                    new WebParm("Index", index),
                                     new WebParm("Filename", filename)
                                 ));
             }
