@@ -143,14 +143,14 @@ namespace lornerex.NorvaBex.Core.Services.DBRIII
         }
 
         /// <summary>
-        /// Cancels the downloader and the company job, then polls once a second. The loop ends as
-        /// soon as either one reports terminated.
+        /// Cancels the downloader and the company job, then polls once a second. The loop ends
+        /// once both report terminated.
         /// </summary>
         public async Task OdstranFirmu(bbDBRIIIFirma_ths firma, int timeoutSec = 120)
         {
             firma.Downloader.Cancel();
             firma.Cancel();
-            while (!firma.Downloader.IsTerminated && !firma.IsTerminated)
+            while (!firma.Downloader.IsTerminated || !firma.IsTerminated)
             {
                 await Task.Delay(1000);
                 // The old value is compared, so with 120 the throw comes on the 122nd check, about
