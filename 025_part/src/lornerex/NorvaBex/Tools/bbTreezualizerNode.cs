@@ -132,13 +132,13 @@ public class bbTreezualizerNode
         Nodes.Add(node);
     }
     /// <summary>
-    /// One child per item, each built recursively from that item. A null item throws on ToString.
+    /// One child per item, each built recursively from that item. A null item gets a node with no value.
     /// </summary>
     void AddItems(System.Collections.IEnumerable a)
     {
         foreach (var x in a)
         {
-            bbTreezualizerNode node = new(x, null, x.ToString(), d.hb.뎎());
+            bbTreezualizerNode node = new(x, null, x?.ToString(), d.hb.뎎());
             Nodes.Add(node);
         }
     }
