@@ -133,7 +133,7 @@ namespace lornerex.NorvaBex.API.Interface
                 s.GNSSPositionsInternal.Dictionary[(MediumTime)ExportLine.Time(f[0])] = new GNSSPosition
                 {
                     LatitudeInt = (int)System.Math.Round((double.Parse(f[1], CultureInfo.InvariantCulture) + 90) * 1e7),
-                    LongitudeInt = (int)System.Math.Round((double.Parse(f[2], CultureInfo.InvariantCulture) + 180) * 1e7),
+                    LongitudeInt = (uint)System.Math.Round((double.Parse(f[2], CultureInfo.InvariantCulture) + 180) * 1e7),
                     AccuracyByte = byte.Parse(f[3], CultureInfo.InvariantCulture),
                     Source = ExportLine.Enum<GNSSSource>(f[4])
                 };
@@ -164,15 +164,14 @@ namespace lornerex.NorvaBex.API.Interface
 
             foreach (var line in CardEvents)
             {
-                // The text after the end time holds the type and an optional registration. Because
-                // Split is used on it, a registration that contains spaces keeps only its first
-                // word.
+                // The text after the end time holds the type and an optional registration. The
+                // words after the type are joined back into the registration with single spaces.
                 var (b, e, rest) = ExportLine.Range(line);
                 var f = ExportLine.Split(rest);
                 s.DriverCardEventsInternal.Dictionary[new EventFaultKey((MediumTime)b, ExportLine.Enum<EventFaultType>(f[0]))] = new DriverCardEvent
                 {
                     TimeEnd = (MediumTime)e,
-                    VehicleRegistrationIdentification = f.Length > 1 ? f[1] : ""
+                    VehicleRegistrationIdentification = f.Length > 1 ? string.Join(" ", f.Skip(1)) : ""
                 };
             }
 

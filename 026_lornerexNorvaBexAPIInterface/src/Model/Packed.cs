@@ -82,8 +82,7 @@ public class GNSSPosition
 	public GNSSPosition(double latitude, double longitude, float accuracy, GNSSSource source)
 	{
 		LatitudeInt = (int)Math.Round((latitude + 90) * 1e7);
-		// Up to 3.6e9: stored as the int of the same 32 bits.
-		LongitudeInt = unchecked((int)(long)Math.Round((longitude + 180) * 1e7));
+		LongitudeInt = (uint)Math.Round((longitude + 180) * 1e7);
 		AccuracyByte = (byte)accuracy;
 		Source = source;
 	}
@@ -92,7 +91,7 @@ public class GNSSPosition
 	/// Degrees offset by +90 (latitude) and +180 (longitude), times 1e7.
 	/// </summary>
 	public int LatitudeInt { get; set; }
-	public int LongitudeInt { get; set; }
+	public uint LongitudeInt { get; set; }
 	public byte AccuracyByte { get; set; }
 	public GNSSSource Source { get; set; }
 
@@ -108,9 +107,9 @@ public class GNSSPositions
 	public void Add(MediumTime time, GNSSPosition position) => Dictionary[time] = position;
 
 	public byte[] ToBytes() => Packing.ToBytes(Dictionary, "GNSSPOS",
-		(s, v) => { s.WriteInt32(v.LatitudeInt); s.WriteInt32(v.LongitudeInt); s.WriteByte(v.AccuracyByte); s.WriteByte((byte)v.Source); });
+		(s, v) => { s.WriteInt32(v.LatitudeInt); s.WriteUInt32(v.LongitudeInt); s.WriteByte(v.AccuracyByte); s.WriteByte((byte)v.Source); });
 	public static GNSSPositions FromBytes(byte[] data) => new() { Dictionary = Packing.FromBytes(data, "GNSSPOS",
-		s => new GNSSPosition { LatitudeInt = s.ReadInt32(), LongitudeInt = s.ReadInt32(), AccuracyByte = s.ReadByte(), Source = (GNSSSource)s.ReadByte() }) };
+		s => new GNSSPosition { LatitudeInt = s.ReadInt32(), LongitudeInt = s.ReadUInt32(), AccuracyByte = s.ReadByte(), Source = (GNSSSource)s.ReadByte() }) };
 }
 
 public class SpecificConditions
