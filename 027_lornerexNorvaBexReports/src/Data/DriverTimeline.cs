@@ -197,7 +197,7 @@ namespace lornerex.NorvaBex.Reports.Data
             business.OtherWork = other.Sum();
             business.Availability = availability.Sum();
             business.Breaks = ActivityIntervals(WorkActivity.Break).Sum();
-            business.SafetyBreaks = shifts.Sum();
+            business.SafetyBreaks = safety.Sum();
             business.ShortBreaks = shortBreaks.Sum();
             business.Vacation = DocumentIntervals(DriverDocumentType.Holiday).Sum();
             business.SickLeave = DocumentIntervals(DriverDocumentType.Sick).Sum();
