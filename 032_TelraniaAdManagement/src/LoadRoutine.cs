@@ -23,6 +23,7 @@ namespace Telrania.AdManagement
         private readonly TaskCompletionSource<LoadVideoResult> _tcs =
             new TaskCompletionSource<LoadVideoResult>(TaskCreationOptions.RunContinuationsAsynchronously);
         private readonly Logger _log = PamLogFactory.GetLogger("LoadRoutine");
+        private CancellationTokenRegistration _cancellationRegistration;
 
         internal LoadRoutine(string placementName, AdType adType, CancellationToken cancellationToken,
             IPamSdk pamSdk, EventfulAdsListener adsListener)
@@ -45,18 +46,20 @@ namespace Telrania.AdManagement
             }
             else
             {
+                _cancellationRegistration = _cancellationToken.Register(() => _tcs.TrySetCanceled(_cancellationToken));
                 // The returned task is not awaited, so the constructor returns at once. An unknown
-                // ad type makes this task fault, and the caller's Completion never finishes.
-                RunAsync();
+                // ad type makes this task fault, and the fault is passed on to Completion.
+                RunAsync().ContinueWith(t => _tcs.TrySetException(t.Exception.InnerExceptions),
+                    TaskContinuationOptions.OnlyOnFaulted);
             }
         }
 
         /// <summary>
-        /// The task is never cancelled after creation, because the token is only checked once in
-        /// the constructor.
+        /// The task is cancelled when the token is cancelled before a result arrives.
         /// </summary>
         public void Dispose()
         {
+            _cancellationRegistration.Dispose();
             _adsListener.Loaded -= OnLoaded;
             _adsListener.FailedToLoad -= OnFailedToLoad;
         }
