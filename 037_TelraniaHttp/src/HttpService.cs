@@ -115,6 +115,10 @@ namespace Telrania.Http
 					}
 				}
 			}
+			catch (IncompleteResponseException)
+			{
+				throw;
+			}
 			catch (OperationCanceledException e)
 			{
 				// OperationCanceledException is the base exception type for TaskCanceledException thrown from HttpClient implementation if the operation was canceled due internal timeout
