@@ -29,4 +29,29 @@ public class InputTests
             CultureInfo.CurrentCulture = culture;
         }
     }
+
+    [Fact]
+    public void EditableComboKeepsItsKeyWhenLeftUnedited()
+    {
+        bbApp.Media = new lornerex.App.UI.Desktop.bbMedia_Desktop();   // as bbApp_Desktop.Start sets it
+        var combo = uiEngine.Root.Add<uiInputCombo>(c => c.Setup.Editable());
+        try
+        {
+            combo.Items.Add(new uiComboItem("cz", "Česko"));
+            combo.Value = "cz";
+            int changes = 0;
+            combo.OnValueChanged += _ => changes++;
+
+            // The text box shows the caption; tabbing through it edits nothing.
+            combo.TextInput.IsFocused = true;
+            combo.TextInput.IsFocused = false;
+
+            Assert.Equal("cz", combo.Value);
+            Assert.Equal(0, changes);
+        }
+        finally
+        {
+            combo.Remove();
+        }
+    }
 }
