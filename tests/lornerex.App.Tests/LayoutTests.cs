@@ -47,4 +47,39 @@ public class LayoutTests
 
         page.Remove();
     }
+
+    [Fact]
+    public void TileLayoutKeepsTheColumnsThatFitAndStacksBelowTheTopMargin()
+    {
+        using var surface = SKSurface.Create(new SKImageInfo(400, 300));
+        uiEngine_Platform.Paint(surface.Canvas);
+
+        // 400 wide with 5 spacing: three tiles of 130, a bit over the 125 maximum, as four would be
+        // under the 120 minimum.
+        var tiles = new uiObject[4];
+        var panel = uiEngine.Root.Add<uiObject>(p =>
+        {
+            p.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Padding(0f).Spacing(5f).Tiles(120f, 125f);
+            for (int i = 0; i < tiles.Length; i++)
+                tiles[i] = p.Add<uiObject>(t => t.Setup.Layout_Tile().Width_Fit().Height(30f).Margin(top: i < 3 ? 10f : 0f));
+        });
+
+        try
+        {
+            uiEngine_Platform.Start();
+            uiEngine_Platform.Invalidate();
+            uiEngine_Platform.Animate();
+
+            Assert.Equal(new SKRect(0, 10, 130, 40), Bounds(tiles[0]));
+            Assert.Equal(new SKRect(135, 10, 265, 40), Bounds(tiles[1]));
+            Assert.Equal(new SKRect(270, 10, 400, 40), Bounds(tiles[2]));
+            // The fourth goes under the first, below its bottom edge and the spacing.
+            Assert.Equal(new SKRect(0, 45, 130, 75), Bounds(tiles[3]));
+            Assert.Equal(new SKRect(0, 0, 400, 75), Bounds(panel));
+        }
+        finally
+        {
+            panel.Remove();
+        }
+    }
 }
