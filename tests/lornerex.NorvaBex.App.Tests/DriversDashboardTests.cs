@@ -31,6 +31,14 @@ public class DriversDashboardTests
         Assert.False(ScreenDriversDashboard.HasDocumentWarnings(driver));
     }
 
+    /// <summary>The drivers list's days since the last card download: a download one year ago reads as one year.</summary>
+    [Fact]
+    public void ACardDownloadOneYearAgoShowsItsCountInTheSingleYearText()
+    {
+        Assert.Equal("před 1 rokem", ZWelmerio.Texts.Days(400));
+        Assert.Equal("před 2 lety", ZWelmerio.Texts.Days(800));
+    }
+
     /// <summary>
     /// The drivers list the shell opens (the home page's drivers button, the end of an import) shows
     /// each driver's card download and expiry from the dashboard's evaluation overview, and "never"
