@@ -354,9 +354,12 @@ namespace lornerex.NorvaBex.Tools.Tacho
                 // computed on the big integer value.
                 byte[] aDecrypted = oBigint.modPow(oCertCard_Ver.Cpr_EXPONENT.I, oCertCard_Ver.Cpr_MODULUS.I).getBytes();
 
-                // Only the trailing 20 bytes are compared, the size of a SHA-1 digest. If the
-                // decrypted value has fewer than 20 bytes, Array.Copy throws and the catch turns
-                // that into a failure result.
+                // The decrypted value must be the padded block with the SHA-1 digest header; its
+                // trailing 20 bytes, the size of a SHA-1 digest, are compared.
+                if (!global::덷.DataSignature.HasDigestPadding(aDecrypted))
+                {
+                    return new Tacho_SureProperties(loc.Exn106_Message);
+                }
                 byte[] aDecrypted20 = new byte[20];
 
                 Array.Copy(aDecrypted, aDecrypted.Length - 20, aDecrypted20, 0, 20);
