@@ -79,4 +79,35 @@ public class OlderCoreJobsTests : CoreFolderTest
         Assert.True(period.IsDynamic);
         Assert.Equal(2, vehicle.Evaluation.Overview.ErrorsActive);
     }
+
+    /// <summary>
+    /// The evaluation reports a gap between two downloads up to its 90-day edge; the vehicle was
+    /// downloaded 10 days ago, after the edge: the open undocumented period starts at that
+    /// download, and the reported gap keeps its end.
+    /// </summary>
+    [Fact]
+    public async Task GapEndingAtTheEdgeBeforeALaterDownload_StaysClosed()
+    {
+        var (core, db) = await LoginAsync();
+        var download = DateTime.UtcNow.AddDays(-10);
+        var time = DateTime.UtcNow.AddDays(-1);
+        var gap = 돛.돝.CreateMissingDownloadMessage(time.AddDays(-200), time.AddDays(-90));
+        using (var con = await db.OpenConnectionAsync())
+        {
+            await con.BeginTransactionAsync();
+            await db.VehicleSave(con, new Vehicle { Identity = "V1" }, mmSaveOptions.Upsert);
+            var evaluation = new VehicleEvaluation { Time = time, Messages = { gap } };
+            evaluation.Overview.LastVehicleDownload = download;
+            await db.VehicleSaveEvaluationComplete(con, "V1", evaluation);
+            await con.CommitAsync();
+        }
+
+        var vehicle = (await core.VehicleLoad(new API_VehicleLoad_Request { VehicleIdentity = "V1", Evaluation = true })).Vehicle;
+
+        var periods = vehicle.Evaluation.Messages.Where(m => m.Class == MessageClass.Undocumented).OrderBy(m => m.TimeBegin).ToList();
+        Assert.Equal(2, periods.Count);
+        Assert.Equal(time.AddDays(-90), periods[0].TimeEnd, TimeSpan.FromSeconds(1));
+        Assert.Equal(download, periods[1].TimeBegin, TimeSpan.FromSeconds(1));
+        Assert.True(periods[1].IsDynamic);
+    }
 }
