@@ -8,8 +8,9 @@ namespace lornerex.NorvaBex.Core.Tests;
 /// <summary>
 /// Jobs of the core (API_WELMERIO_CORE) that run through the old core's older-generation code
 /// (bbApp.cs): a message's handling is counted in the driver's overview (the core files the
-/// evaluation in its evaluation table and gives the messages their stored handlings), and a
-/// vehicle loaded with its evaluation gets the open undocumented period since its last download.
+/// evaluation in its evaluation table and gives the messages their stored handlings), a
+/// vehicle loaded with its evaluation gets the open undocumented period since its last download,
+/// and a vehicle's downloads are listed.
 /// </summary>
 public class OlderCoreJobsTests : CoreFolderTest
 {
@@ -109,5 +110,34 @@ public class OlderCoreJobsTests : CoreFolderTest
         Assert.Equal(time.AddDays(-90), periods[0].TimeEnd, TimeSpan.FromSeconds(1));
         Assert.Equal(download, periods[1].TimeBegin, TimeSpan.FromSeconds(1));
         Assert.True(periods[1].IsDynamic);
+    }
+
+    /// <summary>
+    /// A vehicle's downloads: one the download service describes as uploaded (end time set), one
+    /// imported from a file (no upload times); both are listed.
+    /// </summary>
+    [Fact]
+    public async Task VehicleDownloadsLoad_ListsUploadedAndImportedDownloads()
+    {
+        var (core, db) = await LoginAsync();
+        var uploaded = new DateTime(2024, 3, 1, 10, 0, 0);
+        using (var con = await db.OpenConnectionAsync())
+        {
+            await con.BeginTransactionAsync();
+            await db.VehicleSave(con, new Vehicle
+            {
+                Identity = "V1",
+                Downloads =
+                {
+                    new Vehicle_Download { FileHash = "H1", FileName = "uploaded.ddd", Data = new byte[] { 1 }, FileUploadStartTime = uploaded.AddMinutes(-5), FileUploadEndTime = uploaded, UploadAvailableTime = uploaded },
+                    new Vehicle_Download { FileHash = "H2", FileName = "imported.ddd", Data = new byte[] { 2 } },
+                }
+            }, mmSaveOptions.Upsert);
+            await con.CommitAsync();
+        }
+
+        var downloads = (await core.VehicleDownloadsLoad(new API_VehicleDownloadsLoad_Request { VehicleIdentity = "V1" })).Downloads;
+
+        Assert.Equal(new[] { "imported.ddd", "uploaded.ddd" }, downloads.Select(download => download.FileName).Order());
     }
 }
