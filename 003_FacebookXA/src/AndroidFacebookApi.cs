@@ -46,7 +46,7 @@ namespace Facebook.XA
 		public async Task<FacebookUser> GetMe(string accessToken, string[] userFields, CancellationToken token)
 		{
 			Log.Info("GetMe");
-			var joinedUserFields = UserSolbeZanverter.ConvertToQueryParameter(userFields, _settings.FriendsLimit);
+			var joinedUserFields = UserConverter.ConvertToQueryParameter(userFields, _settings.FriendsLimit);
 
 			// A timeout raises FacebookNoInternetException, even though the SDK request may still
 			// complete later.

@@ -5,7 +5,7 @@ namespace Facebook.Common
     /// <summary>
     /// Builds the fields query string; only the friends field is rewritten.
     /// </summary>
-    public static class UserSolbeZanverter
+    public static class UserConverter
     {
         private const string FriendsField = "friends";
 
