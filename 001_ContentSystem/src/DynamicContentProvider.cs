@@ -200,8 +200,7 @@ namespace ContentSystem
         /// </summary>
         private ContentNode GetNode(string key)
         {
-            ContentNode node = _contentProvider.GetInternal(key, false) ?? GetInternal(key, true);
-            return node;
+            return _contentProvider.GetInternal(key, false) ?? GetInternal(key, true);
         }
 
 

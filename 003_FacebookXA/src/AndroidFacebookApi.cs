@@ -85,8 +85,7 @@ namespace Facebook.XA
 				request.ExecuteAsync();
 			});
 
-			var permissions = DataExtensions.GetPermissions(response.JSONObject);
-			return permissions;
+			return DataExtensions.GetPermissions(response.JSONObject);
 		}
 
 		/// <summary>

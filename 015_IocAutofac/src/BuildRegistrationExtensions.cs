@@ -87,8 +87,7 @@ namespace Ioc.Autofac
                             },
                             (pi, c) =>
                             {
-                                var resolver = parameter.ParameterResolver(c.Resolve<IContainer>());
-                                return resolver;
+                                return parameter.ParameterResolver(c.Resolve<IContainer>());
                             });
                     }
 

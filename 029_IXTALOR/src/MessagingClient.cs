@@ -215,8 +215,7 @@ namespace IXTALOR
             {
                 try
                 {
-                    var result = await reconnectRoutine(cancellationToken).ConfigureAwait(false);
-                    return result;
+                    return await reconnectRoutine(cancellationToken).ConfigureAwait(false);
                 }
                 catch (OperationCanceledException)
                 {

@@ -212,8 +212,7 @@ namespace BB.XA
                     // Only the first line's digits are kept; meminfo reports it in kB, hence the
                     // multiply by 1024.
                     var sTotalMem = new String(reader.ReadLine().Where(char.IsDigit).ToArray());
-                    long totalMemory = long.Parse(sTotalMem) * 1024;
-                    return totalMemory;
+                    return long.Parse(sTotalMem) * 1024;
                 }
             }
             catch

@@ -10,8 +10,7 @@ namespace BB.XA.Notifications
         /// </summary>
         public static IDictionary<string, string> ToDictionary(this LocalNotificationMessage notification)
         {
-            var data = new Dictionary<string, string>(notification.Extra) { ["title"] = notification.Title, ["message"] = notification.Message };
-            return data;
+            return new Dictionary<string, string>(notification.Extra) { ["title"] = notification.Title, ["message"] = notification.Message };
         }
     }
 }

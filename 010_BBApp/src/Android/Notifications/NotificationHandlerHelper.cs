@@ -90,8 +90,7 @@ namespace BB.App.Android.Notifications
             }
 
             // Fallback: the app's own launcher icon.
-            var appIcon = BitmapFactory.DecodeResource(appContext.Resources, appContext.ApplicationInfo.Icon);
-            return appIcon;
+            return BitmapFactory.DecodeResource(appContext.Resources, appContext.ApplicationInfo.Icon);
         }
 
         private static Bitmap GetBitmapFromUriInternal(string uriString)
