@@ -82,10 +82,10 @@ namespace BB.App.Android.Notifications
             // absent. The empty string then fails URI parsing and leads to the app-icon fallback.
             if (largeIconUri != null)
             {
-                var largeIcon1 = GetBitmapFromUri(largeIconUri);
-                if (largeIcon1 != default)
+                var largeIconBitmap = GetBitmapFromUri(largeIconUri);
+                if (largeIconBitmap != default)
                 {
-                    return largeIcon1;
+                    return largeIconBitmap;
                 }
             }
 
