@@ -234,9 +234,9 @@ namespace Facebook.XA
         /// </summary>
         public async Task<HashSet<string>> RequestNewPermissions(IEnumerable<string> permissions)
         {
-            var p = permissions.ToArray();
-            var readPermissions = Permissions.GetRead(p);
-            var writePermissions = Permissions.GetWrite(p);
+            var requested = permissions.ToArray();
+            var readPermissions = Permissions.GetRead(requested);
+            var writePermissions = Permissions.GetWrite(requested);
 
             if (readPermissions.Length > 0)
             {
@@ -417,12 +417,12 @@ namespace Facebook.XA
                 pbuilder.PutString(kv.Key, kv.Value);
             }
 
-            var p = pbuilder.Build();
+            var graphObject = pbuilder.Build();
 
             var actionBuilder = new ShareOpenGraphAction.Builder()
                 .SetActionType(ogAction);
             
-            actionBuilder.PutObject(ogObject, p);
+            actionBuilder.PutObject(ogObject, graphObject);
             var action = actionBuilder.Build();
 
             return PostOgViaDialogInternal(action, ogObject);

@@ -21,9 +21,9 @@ namespace Telrania.Breakpad.Xamarin.Android
             try
             {
                 // Passed as a Java string handle, disposed once setup returns.
-                using (var p = new Java.Lang.String(path))
+                using (var javaPath = new Java.Lang.String(path))
                 {
-                    setupCrashListener(JNIEnv.Handle, IntPtr.Zero, p.Handle);
+                    setupCrashListener(JNIEnv.Handle, IntPtr.Zero, javaPath.Handle);
                 }
             }
             finally

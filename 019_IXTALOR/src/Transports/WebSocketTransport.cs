@@ -258,7 +258,7 @@ namespace IXTALOR.Transports
                         continue;
                     }
 
-                    var b = messageAccumulator.GetNextMessage(frameResult.IsCompressed);
+                    var message = messageAccumulator.GetNextMessage(frameResult.IsCompressed);
                     try
                     {
                         // Once the transport is cancelled, finished messages are dropped instead
@@ -266,8 +266,8 @@ namespace IXTALOR.Transports
                         // lets a graceful close drain the close frame.
                         if (!_transportCts.Token.IsCancellationRequested)
                         {
-                            Log.Debug($"ConnectionId {_connectionId}: Writing message to channel, Message size: {b.Length}");
-                            await _channel.Writer.WritePayloadAsync(b, _transportCts.Token).ConfigureAwait(false);
+                            Log.Debug($"ConnectionId {_connectionId}: Writing message to channel, Message size: {message.Length}");
+                            await _channel.Writer.WritePayloadAsync(message, _transportCts.Token).ConfigureAwait(false);
                         }
                     }
                     catch (OperationCanceledException)
