@@ -22,7 +22,7 @@ namespace Facebook.XA.Extensions
 				return DateTime.MaxValue;
 			}
 
-			return result.AddMilliseconds((double)ms);
+			return result.AddMilliseconds(ms);
 		}
 	}
 }

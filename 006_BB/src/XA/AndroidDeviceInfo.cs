@@ -194,7 +194,7 @@ namespace BB.XA
                 {
                     // Free bytes on the data partition; the long variants may fail on old API
                     // levels, where the int variants are used instead.
-                    return (long) stat.AvailableBlocksLong*stat.BlockSizeLong;
+                    return stat.AvailableBlocksLong*stat.BlockSizeLong;
                 }
                 catch
                 {
