@@ -12,7 +12,7 @@ namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
         [Test()]
         public void GetDeveloperPayloadTest()
         {
-            PaymentExtra extrafu = new PaymentExtra
+            PaymentExtra extra = new PaymentExtra
             {
                 TransactionId = 42,
                 UserId = "bar"
@@ -20,10 +20,10 @@ namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
 
             GooglePlayExtraProvider provider = new GooglePlayExtraProvider();
 
-            String x = provider.GetDeveloperPayload(extrafu);
+            String payload = provider.GetDeveloperPayload(extra);
 
             // The expected string pins the order: user id, then transaction id.
-            Assert.That(x, Is.EqualTo("bar:42"));
+            Assert.That(payload, Is.EqualTo("bar:42"));
         }
     }
 }

@@ -17,10 +17,10 @@ namespace BB.App.GooglePlay.BB.App.GooglePlay.Payments.Tests
             };
 
             GooglePlayPurchaseValuesProvider provider = new GooglePlayPurchaseValuesProvider();
-            var against = provider.GetValidationValues(purchase);
+            var values = provider.GetValidationValues(purchase);
 
             // Only the entry count is checked, not the encoded values.
-            Assert.That(2, Is.EqualTo(against.Count));
+            Assert.That(2, Is.EqualTo(values.Count));
         }
     }
 }
