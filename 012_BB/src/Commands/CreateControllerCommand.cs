@@ -96,7 +96,7 @@ namespace BB.Commands
                 return new OperationResult<TResult>();
             try
             {
-                thisController.AddController((ControllerBase)controller);
+                thisController.AddController(controller);
                 // Start is called only while the parent is starting; a parent in any other state
                 // is left to drive the child itself.
                 if (thisController.State == ControllerState.Starting)
@@ -114,7 +114,7 @@ namespace BB.Commands
             {
                 // The child is always detached, whether the result arrived, failed or was
                 // cancelled.
-                thisController.RemoveController((ControllerBase)controller);
+                thisController.RemoveController(controller);
             }
             return new OperationResult<TResult>();
         }
@@ -208,7 +208,7 @@ namespace BB.Commands
             {
                 // The add action runs after the controller is attached, so it can rely on the
                 // controller being a child.
-                thisController.AddController((ControllerBase)controller);
+                thisController.AddController(controller);
                 addAction?.Invoke();
                 if (thisController.State == ControllerState.Starting)
                     controller.Start();
@@ -221,7 +221,7 @@ namespace BB.Commands
                 }
                 finally
                 {
-                    thisController.RemoveController((ControllerBase)controller);
+                    thisController.RemoveController(controller);
                 }
                 return operationResult;
             }
@@ -242,7 +242,7 @@ namespace BB.Commands
         private static T AddController<T>(ControllerBase thisController, IControllerBuilder<T> controllerBuilder) where T : ControllerBase
         {
             T controller = controllerBuilder.Build();
-            thisController.AddController((ControllerBase)controller);
+            thisController.AddController(controller);
             return controller;
         }
 
