@@ -203,7 +203,6 @@ namespace BB.Commands
           T controller)
           where T : ControllerWithResultBase<TResult>
         {
-            T t1;
             try
             {
                 // The add action runs after the controller is attached, so it can rely on the
@@ -229,9 +228,8 @@ namespace BB.Commands
             {
                 // The controller is disposed on every path once shown, so callers only ever
                 // receive its result.
-                t1 = controller;
-                if (t1 != null)
-                    t1.Dispose();
+                if (controller != null)
+                    controller.Dispose();
             }
         }
 
