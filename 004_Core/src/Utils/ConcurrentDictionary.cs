@@ -60,30 +60,30 @@ namespace Core.Utils
 
         public bool ContainsKey(TKey key)
         {
-            bool flag;
+            bool contains;
             lock (_syncRoot)
             {
-                flag = _dictionary.ContainsKey(key);
+                contains = _dictionary.ContainsKey(key);
             }
 
-            return flag;
+            return contains;
         }
 
         public bool TryAdd(TKey key, TValue value)
         {
-            bool flag;
+            bool added;
             lock (_syncRoot)
             {
                 // The check and the add share one lock, so two threads racing on the same key
                 // cannot both pass the check, and Add never throws for a duplicate.
-                flag = !_dictionary.ContainsKey(key);
-                if (flag)
+                added = !_dictionary.ContainsKey(key);
+                if (added)
                 {
                     _dictionary.Add(key, value);
                 }
             }
 
-            return flag;
+            return added;
         }
 
         public bool TryGetValue(TKey key, out TValue value)
@@ -99,19 +99,19 @@ namespace Core.Utils
 
         public bool TryRemove(TKey key, out TValue value)
         {
-            bool flag;
+            bool removed;
             lock (_syncRoot)
             {
                 // Lookup and removal share one lock, so the value handed back is exactly the one
                 // removed.
-                flag = _dictionary.TryGetValue(key, out value);
-                if (flag)
+                removed = _dictionary.TryGetValue(key, out value);
+                if (removed)
                 {
                     _dictionary.Remove(key);
                 }
             }
 
-            return flag;
+            return removed;
         }
     }
 }
