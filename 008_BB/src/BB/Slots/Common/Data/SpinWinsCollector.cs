@@ -69,12 +69,12 @@ namespace BB.Slots.Common.Data
 				// The spin-win meter starts above any progressive jackpot amount. For example, a
 				// start of 100 and a jackpot of 50 make the spin win animate from 150, after the
 				// JackpotsWin entry runs from 0 to 50.
-				float num = winIndicatorData.AnimateFrom;
+				float spinWinFrom = winIndicatorData.AnimateFrom;
 				if (result.Actions.HasProgressiveJackpotsAction)
 				{
 					int jackpotWinningAmount = result.Actions.ProgressiveJackpotsAction.ProgressiveJackpots.JackpotWinningAmount;
 					_spinWinsRepository.Add(RewardEvent.JackpotsWin, new WinIndicatorData(0f, jackpotWinningAmount, winIndicatorData.AnimateGoal));
-					num += (float)jackpotWinningAmount;
+					spinWinFrom += jackpotWinningAmount;
 				}
 				// With JackpotsV2 rewards, the whole range goes to JackpotsWin instead. It
 				// replaces any progressive entry stored just above, and no SpinWin entry is
@@ -85,7 +85,7 @@ namespace BB.Slots.Common.Data
 				}
 				else
 				{
-					_spinWinsRepository.Add(RewardEvent.SpinWin, new WinIndicatorData(num, winIndicatorData.AnimateTo, winIndicatorData.AnimateGoal));
+					_spinWinsRepository.Add(RewardEvent.SpinWin, new WinIndicatorData(spinWinFrom, winIndicatorData.AnimateTo, winIndicatorData.AnimateGoal));
 				}
 			}
 		}
