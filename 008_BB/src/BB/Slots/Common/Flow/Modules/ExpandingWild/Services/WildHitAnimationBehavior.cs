@@ -30,7 +30,7 @@ namespace BB.Slots.Common.Flow.Modules.ExpandingWild.Services
 
 		public IEnumerable<ReelsAnimationBatch> CreateAnimationBatches(IApparatus apparatus, int reel, List<ReelSymbol> strip, IReadOnlyList<IFlowProcessorData> spinData)
 		{
-			int[] array = Array<int>.Empty;
+			int[] hitZone = Array<int>.Empty;
 			// Settings and sound names use 1-based reels while the batch uses the 0-based reel:
 			// reel 0 reads settings for reel 1 and sound hit_1.
 			int correctedReel = reel + 1;
@@ -38,18 +38,17 @@ namespace BB.Slots.Common.Flow.Modules.ExpandingWild.Services
 			// Without settings or a hit zone the array stays empty and no batch is produced.
 			if (!settingsForReel.Equals(ExpandingWildReelModel.Empty) && !settingsForReel.HitZone.IsNullOrEmpty())
 			{
-				array = settingsForReel.HitZone;
+				hitZone = settingsForReel.HitZone;
 			}
-			int[] array2 = array;
-			foreach (int num in array2)
+			foreach (int row in hitZone)
 			{
 				// Hit-zone values index the strip directly, so each must lie within the strip
 				// length.
-				int activeId = strip[num].ActiveId;
+				int activeId = strip[row].ActiveId;
 				SymbolBundle symbolBundle = _symbolsProvider.Wrapper.FindSymbol(activeId);
 				if (symbolBundle != null && symbolBundle.Description.IsWild)
 				{
-					yield return CreateAnimationBatch(reel, num, HitAnimName, true, _machineSoundModel.GetCustomSound($"hit_{correctedReel}"));
+					yield return CreateAnimationBatch(reel, row, HitAnimName, true, _machineSoundModel.GetCustomSound($"hit_{correctedReel}"));
 				}
 			}
 		}
