@@ -55,13 +55,13 @@ namespace BB.Slots.Common.Flow.Modules.JackpotsV2.Services
 		{
 			List<SpinBet> list = new List<SpinBet>();
 			// -1 can never equal an array length, so the first bet is always kept.
-			int num = -1;
+			int previousEligibleCount = -1;
 			foreach (SpinBet allBet in _bettingManager.AllBets)
 			{
 				int index = allBet.Index;
-				if (data.Eligible[index].Length != num)
+				if (data.Eligible[index].Length != previousEligibleCount)
 				{
-					num = data.Eligible[index].Length;
+					previousEligibleCount = data.Eligible[index].Length;
 					list.Add(allBet);
 				}
 			}
