@@ -29,7 +29,7 @@ namespace BB.Commands
           OverlaySettings overlaySettings = null)
           where TView : IContentViewWithResult<TResult>
         {
-            return this.CreateAndShowPopupAsync<TView, TResult>((Func<TView>)(() => this._uiFactory.Create<TView>()), viewContext, cancellationToken, afterPopupCreated, showingBehavior, overlaySettings);
+            return this.CreateAndShowPopupAsync<TView, TResult>(() => this._uiFactory.Create<TView>(), viewContext, cancellationToken, afterPopupCreated, showingBehavior, overlaySettings);
         }
 
         public Task<OperationResult<TResult>> CreateAndShowPopupAsync<TView, TResult>(
@@ -41,7 +41,7 @@ namespace BB.Commands
           OverlaySettings overlaySettings = null)
           where TView : IContentViewWithResult<TResult>
         {
-            return this.CreateAndShowPopupAsync<TView, TResult>((Func<TView>)(() => this._uiFactory.Create<TView>(path)), viewContext, cancellationToken, afterPopupCreated, showingBehavior, overlaySettings);
+            return this.CreateAndShowPopupAsync<TView, TResult>(() => this._uiFactory.Create<TView>(path), viewContext, cancellationToken, afterPopupCreated, showingBehavior, overlaySettings);
         }
 
         public async Task<IOperationResult<TResult>> CreateAndShowPopupAsync<TView, TResult>(
@@ -60,11 +60,11 @@ namespace BB.Commands
                 creatingResult = await viewFactory.RunAsync();
                 // Returning inside the using still removes the overlay.
                 if (creatingResult.IsCancelled)
-                    return (IOperationResult<TResult>)new OperationResult<TResult>();
+                    return new OperationResult<TResult>();
             }
             // The created view is disposed after the popup closes, whatever the outcome.
-            using (TView result = (TView)creatingResult.Result)
-                return await this.ShowPopupAsync<TResult>((IContentViewWithResult<TResult>)result, viewContext, cancellationToken, showingBehavior);
+            using (TView result = creatingResult.Result)
+                return await this.ShowPopupAsync<TResult>(result, viewContext, cancellationToken, showingBehavior);
         }
 
         public async Task<OperationResult<T>> ShowPopupAsync<T>(
@@ -87,7 +87,7 @@ namespace BB.Commands
           OverlaySettings overlaySettings = null)
           where TView : IContentViewWithResult<TResult>
         {
-            Func<TView> func = (Func<TView>)(() => this._uiFactory.Create<TView>());
+            Func<TView> func = () => this._uiFactory.Create<TView>();
             return this.CreatePopupAsync<TView, TResult>(func, viewContext, overlaySettings, cancellationToken);
         }
 
@@ -98,7 +98,7 @@ namespace BB.Commands
           OverlaySettings overlaySettings = null)
           where TView : IContentViewWithResult<TResult>
         {
-            Func<TView> func = (Func<TView>)(() => this._uiFactory.Create<TView>(path));
+            Func<TView> func = () => this._uiFactory.Create<TView>(path);
             return this.CreatePopupAsync<TView, TResult>(func, viewContext, overlaySettings, cancellationToken);
         }
 
@@ -115,14 +115,13 @@ namespace BB.Commands
                 return new OperationResult<TResult>();
             // The created callback is folded into the factory so it runs on the same thread as
             // creation.
-            Func<TView> func = (Func<TView>)(() =>
+            Func<TView> func = () =>
             {
                 TView tview = viewFactory();
-                Action<TView> action = afterPopupCreated;
-                if (action != null)
-                    action(tview);
+                if (afterPopupCreated != null)
+                    afterPopupCreated(tview);
                 return tview;
-            });
+            };
             OperationResult<TView> creatingResult;
             using (IViewContext lockedContext = await viewContext.LockAsync().ConfigureAwait(true))
             {
@@ -132,7 +131,7 @@ namespace BB.Commands
                 if (creatingResult.IsCompleted)
                 {
                     using (TView result = creatingResult.Result)
-                        return await lockedContext.ShowModalAsync<TResult>((IContentViewWithResult<TResult>)creatingResult.Result, cancellationToken, showingBehavior).ConfigureAwait(true);
+                        return await lockedContext.ShowModalAsync<TResult>(creatingResult.Result, cancellationToken, showingBehavior).ConfigureAwait(true);
                 }
                 else
                     return new OperationResult<TResult>();
@@ -150,13 +149,11 @@ namespace BB.Commands
             OperationResult<TView> operationResult;
             using (this._overlayFactory.Show(viewContext, overlaySettings))
                 operationResult = await AsyncOps.TryOnBackgroundThread<TView>(func, cancellationToken);
-            OperationResult<TView> creationResult = operationResult;
             // The result is handed back unless cancellation arrived after a view was created; in
             // that case the view is disposed and an empty result returned.
-            if (!cancellationToken.IsCancellationRequested || !creationResult.IsCompleted)
-                return creationResult;
-            TView result1 = creationResult.Result;
-            using (result1)
+            if (!cancellationToken.IsCancellationRequested || !operationResult.IsCompleted)
+                return operationResult;
+            using (operationResult.Result)
                 return new OperationResult<TView>();
         }
     }
