@@ -21,11 +21,11 @@ namespace BB.Commands
 
         public TController CreateAndAddController<TController>(ControllerBase thisController, Action<TController> prepareAction = null, IViewContext viewContext = null, ContainerNode canvas = null, IContainer container = null) where TController : ControllerBase
         {
-            IControllerBuilder<TController> builder = this.CreateControllerBuilder<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController>(container)), prepareAction: prepareAction, viewContext: viewContext ?? thisController.ViewContext, canvas: canvas);
+            IControllerBuilder<TController> builder = this.CreateControllerBuilder<TController>(factory => factory.CreateEx<TController>(container), prepareAction: prepareAction, viewContext: viewContext ?? thisController.ViewContext, canvas: canvas);
             return CreateControllerCommand.AddController<TController>(thisController, builder);
         }
 
-        public TController CreateController<TController>(Action<TController> prepareAction = null, IViewContext viewContext = null, ContainerNode canvas = null, IContainer container = null) where TController : ControllerBase => this.CreateControllerBuilder<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController>(container)), prepareAction: prepareAction, viewContext: viewContext, canvas: canvas).Build();
+        public TController CreateController<TController>(Action<TController> prepareAction = null, IViewContext viewContext = null, ContainerNode canvas = null, IContainer container = null) where TController : ControllerBase => this.CreateControllerBuilder<TController>(factory => factory.CreateEx<TController>(container), prepareAction: prepareAction, viewContext: viewContext, canvas: canvas).Build();
 
         public TController CreateController<TController, TParameters>(
             TParameters parameters,
@@ -33,7 +33,7 @@ namespace BB.Commands
             IViewContext viewContext = null,
             ContainerNode canvas = null,
             IContainer container = null)
-            where TController : ControllerBase => this.CreateControllerBuilder<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController, TParameters>(parameters, container)), prepareAction: prepareAction, viewContext: viewContext, canvas: canvas).Build();
+            where TController : ControllerBase => this.CreateControllerBuilder<TController>(factory => factory.CreateEx<TController, TParameters>(parameters, container), prepareAction: prepareAction, viewContext: viewContext, canvas: canvas).Build();
 
         public TController CreateAndAddController<TController, TParameters>(
             ControllerBase thisController,
@@ -44,7 +44,7 @@ namespace BB.Commands
             IContainer container = null)
             where TController : ControllerBase
         {
-            IControllerBuilder<TController> builder = this.CreateControllerBuilder<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController, TParameters>(parameters, container)), prepareAction: prepareAction, viewContext: viewContext ?? thisController.ViewContext, canvas: canvas);
+            IControllerBuilder<TController> builder = this.CreateControllerBuilder<TController>(factory => factory.CreateEx<TController, TParameters>(parameters, container), prepareAction: prepareAction, viewContext: viewContext ?? thisController.ViewContext, canvas: canvas);
             return CreateControllerCommand.AddController<TController>(thisController, builder);
         }
 
@@ -58,7 +58,7 @@ namespace BB.Commands
             IContainer container = null)
             where TController : ControllerBase
         {
-            IControllerBuilder<TController> builder = this.CreateControllerBuilder<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateExByTypeKeyed<TController, TParameters>(parameters, serviceKey, container)), prepareAction: prepareAction, viewContext: viewContext ?? thisController.ViewContext, canvas: canvas);
+            IControllerBuilder<TController> builder = this.CreateControllerBuilder<TController>(factory => factory.CreateExByTypeKeyed<TController, TParameters>(parameters, serviceKey, container), prepareAction: prepareAction, viewContext: viewContext ?? thisController.ViewContext, canvas: canvas);
             return CreateControllerCommand.AddController<TController>(thisController, builder);
         }
 
@@ -71,7 +71,7 @@ namespace BB.Commands
           IContainer container = null,
           CancellationToken cancellationToken = default,
           OverlaySettings overlaySettings = null)
-          where TController : ControllerWithResultBase<TResult> => this.CreateAndAddControllerAsync<TController, TResult>(thisController, (Func<IControllerFactory, IControllerBuilder<TController>>)(cc => cc.CreateEx<TController>(container)), prepareAction, addAction, viewContext, canvas, cancellationToken, overlaySettings);
+          where TController : ControllerWithResultBase<TResult> => this.CreateAndAddControllerAsync<TController, TResult>(thisController, cc => cc.CreateEx<TController>(container), prepareAction, addAction, viewContext, canvas, cancellationToken, overlaySettings);
 
         public Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
           ControllerBase thisController,
@@ -83,7 +83,7 @@ namespace BB.Commands
           IContainer container = null,
           CancellationToken cancellationToken = default,
           OverlaySettings overlaySettings = null)
-          where TController : ControllerWithResultBase<TResult> => this.CreateAndAddControllerAsync<TController, TResult>(thisController, (Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController, TParameters>(parameters, container)), prepareAction, addAction, viewContext, canvas, cancellationToken, overlaySettings);
+          where TController : ControllerWithResultBase<TResult> => this.CreateAndAddControllerAsync<TController, TResult>(thisController, factory => factory.CreateEx<TController, TParameters>(parameters, container), prepareAction, addAction, viewContext, canvas, cancellationToken, overlaySettings);
 
         public async Task<OperationResult<TResult>> AddAndRemoveControllerAsync<TResult>(ControllerBase thisController, ControllerWithResultBase<TResult> controller, CancellationToken cancellationToken)
         {
@@ -119,7 +119,7 @@ namespace BB.Commands
             return new OperationResult<TResult>();
         }
 
-        public Task<OperationResult<TController>> CreateControllerAsync<TController>(Action<TController> prepareAction = null, IViewContext viewContext = null, ContainerNode canvas = null, IContainer container = null, CancellationToken cancellationToken = default) where TController : ControllerBase => this.CreateControllerAsync<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController>(container)), prepareAction, viewContext, canvas, cancellationToken);
+        public Task<OperationResult<TController>> CreateControllerAsync<TController>(Action<TController> prepareAction = null, IViewContext viewContext = null, ContainerNode canvas = null, IContainer container = null, CancellationToken cancellationToken = default) where TController : ControllerBase => this.CreateControllerAsync<TController>(factory => factory.CreateEx<TController>(container), prepareAction, viewContext, canvas, cancellationToken);
 
         public Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
           TParameters parameters,
@@ -128,7 +128,7 @@ namespace BB.Commands
           ContainerNode canvas = null,
           IContainer container = null,
           CancellationToken cancellationToken = default)
-          where TController : ControllerBase => this.CreateControllerAsync<TController>((Func<IControllerFactory, IControllerBuilder<TController>>)(factory => factory.CreateEx<TController, TParameters>(parameters, container)), prepareAction, viewContext, canvas, cancellationToken);
+          where TController : ControllerBase => this.CreateControllerAsync<TController>(factory => factory.CreateEx<TController, TParameters>(parameters, container), prepareAction, viewContext, canvas, cancellationToken);
 
         private async Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TResult>(
           ControllerBase thisController,
