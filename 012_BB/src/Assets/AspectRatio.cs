@@ -27,11 +27,11 @@ namespace BB.Assets
         /// The name reads 19.5:9, but 19.5/9 is about 2.1667, a little above this value.
         /// </summary>
         public const float Ratio19D5X9 = 2.16533327f;
-        public static readonly AspectRatio Aspect4X3 = new AspectRatio(nameof(Ratio4X3), 1.33333337f);
-        public static readonly AspectRatio Aspect3X2 = new AspectRatio(nameof(Ratio3X2), 1.5f);
-        public static readonly AspectRatio Aspect5X3 = new AspectRatio(nameof(Ratio5X3), 1.66666663f);
-        public static readonly AspectRatio Aspect16X9 = new AspectRatio(nameof(Ratio16X9), 1.77866662f);
-        public static readonly AspectRatio Aspect19D5X9 = new AspectRatio(nameof(Ratio19D5X9), 2.16533327f);
+        public static readonly AspectRatio Aspect4X3 = new AspectRatio(nameof(Ratio4X3), Ratio4X3);
+        public static readonly AspectRatio Aspect3X2 = new AspectRatio(nameof(Ratio3X2), Ratio3X2);
+        public static readonly AspectRatio Aspect5X3 = new AspectRatio(nameof(Ratio5X3), Ratio5X3);
+        public static readonly AspectRatio Aspect16X9 = new AspectRatio(nameof(Ratio16X9), Ratio16X9);
+        public static readonly AspectRatio Aspect19D5X9 = new AspectRatio(nameof(Ratio19D5X9), Ratio19D5X9);
         /// <summary>
         /// Listed from narrowest to widest.
         /// </summary>
