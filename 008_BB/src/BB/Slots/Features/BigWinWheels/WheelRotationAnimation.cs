@@ -128,7 +128,7 @@ namespace BB.Slots.Features.BigWinWheels
         {
             _stopTaskCompletionSource = new TaskCompletionSource<Unit>();
             _stop = true;
-            _endValue = angle % 360;
+            _endValue = angle % FullCircleDegrees;
             return _stopTaskCompletionSource.Task;
         }
 
