@@ -42,19 +42,19 @@ namespace BB.App.Map.Animations
             TLabelData data = _labelDataExtractor.ExtractValue<TLabelData>(city);
             // Locking the same type twice for a city overwrites the earlier snapshot with the
             // current value.
-            if (_lockedLabelsData.TryGetValue(cityId, out var data1))
+            if (_lockedLabelsData.TryGetValue(cityId, out var cityLabelsData))
             {
-                data1[data.GetType()] = data;
+                cityLabelsData[data.GetType()] = data;
             }
             else
             {
                 // Capacity 2 is only an initial size; the map grows if more label types are locked
                 // for the city.
-                data1 = new Dictionary<Type, ILockedLabelElementData>(2)
+                cityLabelsData = new Dictionary<Type, ILockedLabelElementData>(2)
                 {
                     { data.GetType(), data }
                 };
-                _lockedLabelsData[cityId] = data1;
+                _lockedLabelsData[cityId] = cityLabelsData;
             }
         }
         
