@@ -914,27 +914,27 @@ namespace BB.App.Facelift.Map
                 popup.SetRoomIsNotAllowedToUserPopupContent();
             }
 
-            var result2 = await _showPopupCommand.ShowPopupAsync(this, popup,
+            var popupResult = await _showPopupCommand.ShowPopupAsync(this, popup,
                 ShowingBehaviors.DefaultNoTapOutside);
             popup.Dispose();
 
             // The popup result is matched against the model instances by reference. Anything other
             // than the old or actual city model, including null or an incomplete result, means no
             // city is loaded.
-            if (result2.IsCompleted)
+            if (popupResult.IsCompleted)
             {
-                if (result2.Result == null)
+                if (popupResult.Result == null)
                 {
                     return null;
                 }
-                else if (result2.Result == oldCityModel)
+                else if (popupResult.Result == oldCityModel)
                 {
                     // leave to lobby
                     return new CityConnectionSettings(
                         oldCityId,
                         RoomEntrancePoints.Lobby.ToSettingsString());
                 }
-                else if (result2.Result == actualCityModel)
+                else if (popupResult.Result == actualCityModel)
                 {
                     // go to friend
                     return new CityConnectionSettings(
@@ -985,27 +985,27 @@ namespace BB.App.Facelift.Map
                 }
             }
 
-            var result2 = await _showPopupCommand.CreateAndShowPopupAsync<IFriendNotInCityPopup, CityModel>(this, p =>
+            var popupResult = await _showPopupCommand.CreateAndShowPopupAsync<IFriendNotInCityPopup, CityModel>(this, p =>
                     p
                         .WithFriend(friendName)
                         .WithCurrentCity(oldCityModel)
                         .WithCitiesOnButtons(leftCity, rightCity),
                 ShowingBehaviors.DefaultNoTapOutside);
 
-            if (result2.IsCompleted)
+            if (popupResult.IsCompleted)
             {
-                if (result2.Result == null)
+                if (popupResult.Result == null)
                 {
                     return null;
                 }
-                else if (result2.Result == oldCityModel)
+                else if (popupResult.Result == oldCityModel)
                 {
                     // leave to lobby
                     return new CityConnectionSettings(
                         oldCityId,
                         RoomEntrancePoints.Lobby.ToSettingsString());
                 }
-                else if (result2.Result == newCityModel)
+                else if (popupResult.Result == newCityModel)
                 {
                     // go to friend
                     return new CityConnectionSettings(

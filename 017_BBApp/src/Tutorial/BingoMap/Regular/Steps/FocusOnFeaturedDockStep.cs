@@ -45,16 +45,16 @@ namespace BB.App.Tutorial.BingoMap.Regular.Steps
                 return OperationResult.Cancelled;
             }
 
-            var result2 = await TutorialUtils.WaitForNodeAsync(
+            var popupResult = await TutorialUtils.WaitForNodeAsync(
                 container,
                 ((BB.Features.Tutorial.Steps.ITutorialStepsContext)context).CanvasScene.GetFramePulse(),
                 c => c.FindById<ContainerNode>("featured_collapsed_popup"));
             
             // If the popup has no progress bar, the progress and click waits are skipped and the
             // tab is still overridden.
-            if (result2.IsCompleted)
+            if (popupResult.IsCompleted)
             {
-                var progressBar = result2.Result.FindById<ProgressBarNode>("progress");
+                var progressBar = popupResult.Result.FindById<ProgressBarNode>("progress");
                 if (progressBar != null)
                 {
                     // Waits for the bar to reach 1, a full bar, before asking for the close click.
