@@ -404,7 +404,7 @@ namespace BB.App.Map
 			// Everything created in OnInitialize is disposed here. The map scope is disposed last,
 			// after the controller that was resolved from it.
 			_currentMapController.Dispose();
-			((IDisposable)_mapPanel).Dispose();
+			_mapPanel.Dispose();
 			((GameComponent)_postcardCanvas).Dispose();
 			((GameComponent)_leftPanelCanvas).Dispose();
 			((GameComponent)_sidePanelCanvas).Dispose();
@@ -413,10 +413,10 @@ namespace BB.App.Map
 			((GameComponent)_popupCanvas).Dispose();
 			((GameComponent)_tutorialLowerCanvas).Dispose();
 			((GameComponent)_tutorialUpperCanvas).Dispose();
-			((IDisposable)_postcardViewContext).Dispose();
-			((IDisposable)_popupViewContext).Dispose();
-			((IDisposable)_featuredViewContext).Dispose();
-			((IDisposable)_mapScope).Dispose();
+			_postcardViewContext.Dispose();
+			_popupViewContext.Dispose();
+			_featuredViewContext.Dispose();
+			_mapScope.Dispose();
 		}
 
 		protected override bool HandleEvent(IEvent e)
@@ -717,7 +717,7 @@ namespace BB.App.Map
 			// The old map controller is removed only after the start animation finishes, so the
 			// outgoing map stays visible during the first half of the transition.
 			RemoveController(_currentMapController, releaseTouches: true);
-			((IDisposable)oldScope).Dispose();
+			oldScope.Dispose();
 			OperationResult<ControllerBase> operationResult = await nextMapControllerTask;
 			// If creation did not complete, nothing further is restored. The map switch button
 			// stays disabled and _currentMapController still refers to the removed controller.
@@ -1350,7 +1350,7 @@ namespace BB.App.Map
 			}
 			OperationResult<CityModel> operationResult = await _showPopupCommand.ShowPopupAsync(this, popupView, ShowingBehaviors.DefaultNoTapOutside);
 			popupView.Shown -= OnNfcFriendsNotInCityPopupShown;
-			((IDisposable)popupView).Dispose();
+			popupView.Dispose();
 			// The popup returns the chosen city model, compared by reference. Choosing the old
 			// city rejoins from the lobby, and choosing the friend's city joins the friend. A null
 			// result or any other result loads nothing.
