@@ -55,7 +55,7 @@ namespace BB.App.Map
 
         protected override void OnDispose()
         {
-            ((IDisposable)_notificationsManager).Dispose();
+            _notificationsManager.Dispose();
         }
 
         /// <summary>
