@@ -50,7 +50,7 @@ namespace BB.Slots.Common.Flow.Modules.JackpotsV2.Components
 			// share choice.
 			if (base.IsControllerAlive && result.IsCompleted && result.Result == ProgressiveJackpotRewardPopupResultType.CloseWithShare)
 			{
-				await _feedpostSharingCommand.ExecuteAsync((ControllerBase)this, shahingInfo);
+				await _feedpostSharingCommand.ExecuteAsync(this, shahingInfo);
 			}
 			await claimRewardsTask;
 		}
