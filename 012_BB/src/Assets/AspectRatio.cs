@@ -50,6 +50,6 @@ namespace BB.Assets
             this.Ratio = ratio;
         }
 
-        public override string ToString() => string.Format("Name: {0}, Ratio: {1}", (object)this.Name, (object)this.Ratio);
+        public override string ToString() => string.Format("Name: {0}, Ratio: {1}", this.Name, this.Ratio);
     }
 }
