@@ -338,10 +338,9 @@ namespace BB.App.Map
 			// Failures of type ApiResponseException from friend info requests are ignored rather
 			// than reported; the flow then falls back to the default friend name.
 			_getFriendInfoStrategy = _strategyBuilder.IgnoreIf<ApiResponseException>(null).Build<GetFriendInfoResponse>();
-			IMapPanelControllerInitializer[] controllerInitializers = _controllerInitializers;
-			for (int i = 0; i < controllerInitializers.Length; i++)
+			for (int i = 0; i < _controllerInitializers.Length; i++)
 			{
-				controllerInitializers[i].Initialize(this);
+				_controllerInitializers[i].Initialize(this);
 			}
 		}
 
@@ -525,8 +524,7 @@ namespace BB.App.Map
 			// stops the search; an async event is then completed so its sender is not left
 			// waiting.
 			MapPanelFeatureLaunchOptions options = default(MapPanelFeatureLaunchOptions);
-			IMapPanelFeatureLauncher[] featureLaunchers = _featureLaunchers;
-			foreach (IMapPanelFeatureLauncher mapPanelFeatureLauncher in featureLaunchers)
+			foreach (IMapPanelFeatureLauncher mapPanelFeatureLauncher in _featureLaunchers)
 			{
 				if (mapPanelFeatureLauncher.CheckConditions(e, out options))
 				{
