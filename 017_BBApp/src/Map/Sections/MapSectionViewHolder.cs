@@ -204,9 +204,7 @@ namespace BB.App.Map.Sections
                     // The state change and the Initialized event are raised on the game thread,
                     // even though InitializeSection ran on a background thread.
                     await SwitchContext.To(_platform.GameThreadEnvironment, false);
-                    var result = taskResult;
-
-                    if (!_isDisposed && result.IsCompleted)
+                    if (!_isDisposed && taskResult.IsCompleted)
                     {
                         _state = SectionState.Initialized;
                         Initialized(Index);
