@@ -38,21 +38,21 @@ namespace BB.Slots.Common.Data
 					// Big-win wheels store nothing here, matching the empty AfterBigWheels params.
 					return;
 				}
-				MiniGameFrameModel firstOfTypeOrDefault = result.Frames.GetFirstOfTypeOrDefault<MiniGameFrameModel>();
-				if (firstOfTypeOrDefault != null && firstOfTypeOrDefault.IsPlayed)
+				MiniGameFrameModel miniGameFrame = result.Frames.GetFirstOfTypeOrDefault<MiniGameFrameModel>();
+				if (miniGameFrame != null && miniGameFrame.IsPlayed)
 				{
-					if (firstOfTypeOrDefault.HasRewards && firstOfTypeOrDefault.Rewards.Any((RewardModel r) => r.Event == RewardEvent.BonusWheelWin))
+					if (miniGameFrame.HasRewards && miniGameFrame.Rewards.Any((RewardModel r) => r.Event == RewardEvent.BonusWheelWin))
 					{
 						_spinWinsRepository.Add(RewardEvent.BonusWheelWin, winIndicatorData);
 					}
-					if (firstOfTypeOrDefault.HasRewards && firstOfTypeOrDefault.Rewards.Any((RewardModel r) => r.Event == RewardEvent.BeforeScatterIntro))
+					if (miniGameFrame.HasRewards && miniGameFrame.Rewards.Any((RewardModel r) => r.Event == RewardEvent.BeforeScatterIntro))
 					{
 						_spinWinsRepository.Add(RewardEvent.BeforeScatterIntro, winIndicatorData);
 					}
 					return;
 				}
-				ScatterGameFrameModel firstOfTypeOrDefault2 = result.Frames.GetFirstOfTypeOrDefault<ScatterGameFrameModel>();
-				if (firstOfTypeOrDefault2 != null && firstOfTypeOrDefault2.IsPlayed)
+				ScatterGameFrameModel scatterGameFrame = result.Frames.GetFirstOfTypeOrDefault<ScatterGameFrameModel>();
+				if (scatterGameFrame != null && scatterGameFrame.IsPlayed)
 				{
 					_spinWinsRepository.Add(RewardEvent.BeforeScatterIntro, winIndicatorData);
 					// An empty outro entry is stored so that reading the outro later yields no
@@ -60,8 +60,8 @@ namespace BB.Slots.Common.Data
 					_spinWinsRepository.Add(RewardEvent.BeforeScatterOutro, WinIndicatorData.Empty);
 					return;
 				}
-				BonusWheelFrameModel firstOfTypeOrDefault3 = result.Frames.GetFirstOfTypeOrDefault<BonusWheelFrameModel>();
-				if (firstOfTypeOrDefault3 != null && firstOfTypeOrDefault3.IsPlayed)
+				BonusWheelFrameModel bonusWheelFrame = result.Frames.GetFirstOfTypeOrDefault<BonusWheelFrameModel>();
+				if (bonusWheelFrame != null && bonusWheelFrame.IsPlayed)
 				{
 					_spinWinsRepository.Add(RewardEvent.BonusWheelWin, winIndicatorData);
 					return;
