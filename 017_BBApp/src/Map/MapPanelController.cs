@@ -475,8 +475,8 @@ namespace BB.App.Map
 			}
 			if (e is BB.Features.City.Events.LoadCityAsyncEvent loadCityAsyncEvent)
 			{
-				CityConnectionSettings cityConnectionSettings2 = new CityConnectionSettings(loadCityAsyncEvent.CityId, "lobby");
-				HandleAsyncEvent(loadCityAsyncEvent, (BB.Features.City.Events.LoadCityAsyncEvent _) => LoadCityAsync(cityConnectionSettings2));
+				CityConnectionSettings lobbySettings = new CityConnectionSettings(loadCityAsyncEvent.CityId, "lobby");
+				HandleAsyncEvent(loadCityAsyncEvent, (BB.Features.City.Events.LoadCityAsyncEvent _) => LoadCityAsync(lobbySettings));
 				return true;
 			}
 			if (e is BB.App.Games.LoadCityImmediateEvent loadCityImmediateEvent)
@@ -901,8 +901,8 @@ namespace BB.App.Map
 						{
 							if (await _showConnectionLostPopupCommand.ExecuteAsync(this, DisconnectReason.CityIsBusy) == BehaviorAfterConnectionLostAction.JoinToCity)
 							{
-								CityConnectionSettings settings2 = new CityConnectionSettings(gameFailureResult.GameInfo.CityId, "lobby");
-								await SuppressDisposeAndLoadCityAsync(eventStreamCityFieldsDisposer, settings2);
+								CityConnectionSettings lobbySettings = new CityConnectionSettings(gameFailureResult.GameInfo.CityId, "lobby");
+								await SuppressDisposeAndLoadCityAsync(eventStreamCityFieldsDisposer, lobbySettings);
 							}
 						}
 					}
@@ -1409,21 +1409,21 @@ namespace BB.App.Map
 					friendName = operationResult.Result.name;
 				}
 			}
-			OperationResult<CityModel> operationResult2 = await _showPopupCommand.CreateAndShowPopupAsync<IFriendNotInCityPopup, CityModel>(this, delegate(IFriendNotInCityPopup p)
+			OperationResult<CityModel> popupResult = await _showPopupCommand.CreateAndShowPopupAsync<IFriendNotInCityPopup, CityModel>(this, delegate(IFriendNotInCityPopup p)
 			{
 				p.WithFriend(friendName).WithCurrentCity(oldCityModel).WithCitiesOnButtons(leftCity, rightCity);
 			}, ShowingBehaviors.DefaultNoTapOutside);
-			if (operationResult2.IsCompleted)
+			if (popupResult.IsCompleted)
 			{
-				if (operationResult2.Result == null)
+				if (popupResult.Result == null)
 				{
 					return null;
 				}
-				if (operationResult2.Result == oldCityModel)
+				if (popupResult.Result == oldCityModel)
 				{
 					return new CityConnectionSettings(oldCityId, "lobby");
 				}
-				if (operationResult2.Result == newCityModel)
+				if (popupResult.Result == newCityModel)
 				{
 					return new CityConnectionSettings(newCityId, "friend_join", friendId);
 				}
