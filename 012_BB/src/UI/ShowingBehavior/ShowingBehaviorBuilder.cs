@@ -190,7 +190,7 @@ namespace BB.UI.ShowingBehavior
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var scaleInAnimationNode);
-                var processor2 = _partsFactory.Scale(processor.Canvas, (IScalableNode)scalable ?? scaleInAnimationNode,_scaleInSettings);
+                var processor2 = _partsFactory.Scale(processor.Canvas, scalable ?? scaleInAnimationNode,_scaleInSettings);
                 childCanvas = CorrectCanvas(processor2.Canvas);
                 baseId = "_scaleIn." + baseId;
 
@@ -202,7 +202,7 @@ namespace BB.UI.ShowingBehavior
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var scaleOutAnimationNode);
-                var processor2 = _partsFactory.Scale(processor.Canvas, (IScalableNode)scalable ?? scaleOutAnimationNode, _scaleOutSettings);
+                var processor2 = _partsFactory.Scale(processor.Canvas, scalable ?? scaleOutAnimationNode, _scaleOutSettings);
                 childCanvas = CorrectCanvas(processor2.Canvas);
                 baseId = "_scaleOut." + baseId;
 
@@ -255,7 +255,7 @@ namespace BB.UI.ShowingBehavior
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var moveInAnimationNode);
-                var processor2 = _partsFactory.Move(processor.Canvas, (IMovableNode)movable ?? moveInAnimationNode, _moveInSettings);
+                var processor2 = _partsFactory.Move(processor.Canvas, movable ?? moveInAnimationNode, _moveInSettings);
                 childCanvas = CorrectCanvas(processor2.Canvas);
                 baseId = "_moveIn." + baseId;
 
@@ -267,7 +267,7 @@ namespace BB.UI.ShowingBehavior
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var moveOutAnimationNode);
-                var processor2 = _partsFactory.Move(processor.Canvas, (IMovableNode)movable ?? moveOutAnimationNode,_moveOutSettings);
+                var processor2 = _partsFactory.Move(processor.Canvas, movable ?? moveOutAnimationNode,_moveOutSettings);
                 childCanvas = CorrectCanvas(processor2.Canvas);
                 baseId = "_moveOut." + baseId;
 
