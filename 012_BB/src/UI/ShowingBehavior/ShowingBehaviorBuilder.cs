@@ -190,24 +190,24 @@ namespace BB.UI.ShowingBehavior
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var scaleInAnimationNode);
-                var processor2 = _partsFactory.Scale(processor.Canvas, scalable ?? scaleInAnimationNode,_scaleInSettings);
-                childCanvas = CorrectCanvas(processor2.Canvas);
+                var scaleProcessor = _partsFactory.Scale(processor.Canvas, scalable ?? scaleInAnimationNode,_scaleInSettings);
+                childCanvas = CorrectCanvas(scaleProcessor.Canvas);
                 baseId = "_scaleIn." + baseId;
 
                 parts.Add(processor);
-                parts.Add(processor2);
+                parts.Add(scaleProcessor);
             }
 
             if (_scaleOut)
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var scaleOutAnimationNode);
-                var processor2 = _partsFactory.Scale(processor.Canvas, scalable ?? scaleOutAnimationNode, _scaleOutSettings);
-                childCanvas = CorrectCanvas(processor2.Canvas);
+                var scaleProcessor = _partsFactory.Scale(processor.Canvas, scalable ?? scaleOutAnimationNode, _scaleOutSettings);
+                childCanvas = CorrectCanvas(scaleProcessor.Canvas);
                 baseId = "_scaleOut." + baseId;
 
                 parts.Add(processor);
-                parts.Add(processor2);
+                parts.Add(scaleProcessor);
             }
 
             if (_cancelOnTapOutside)
@@ -255,24 +255,24 @@ namespace BB.UI.ShowingBehavior
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var moveInAnimationNode);
-                var processor2 = _partsFactory.Move(processor.Canvas, movable ?? moveInAnimationNode, _moveInSettings);
-                childCanvas = CorrectCanvas(processor2.Canvas);
+                var moveProcessor = _partsFactory.Move(processor.Canvas, movable ?? moveInAnimationNode, _moveInSettings);
+                childCanvas = CorrectCanvas(moveProcessor.Canvas);
                 baseId = "_moveIn." + baseId;
 
                 parts.Add(processor);
-                parts.Add(processor2);
+                parts.Add(moveProcessor);
             }
 
             if (_moveOut)
             {
                 var processor =
                     _partsFactory.AnimationObject(childCanvas, out var moveOutAnimationNode);
-                var processor2 = _partsFactory.Move(processor.Canvas, movable ?? moveOutAnimationNode,_moveOutSettings);
-                childCanvas = CorrectCanvas(processor2.Canvas);
+                var moveProcessor = _partsFactory.Move(processor.Canvas, movable ?? moveOutAnimationNode,_moveOutSettings);
+                childCanvas = CorrectCanvas(moveProcessor.Canvas);
                 baseId = "_moveOut." + baseId;
 
                 parts.Add(processor);
-                parts.Add(processor2);
+                parts.Add(moveProcessor);
             }
 
             // The generated id is applied only to the outermost canvas and only when it has no id
