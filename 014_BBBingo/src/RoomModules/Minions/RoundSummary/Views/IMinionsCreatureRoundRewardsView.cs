@@ -1,14 +1,24 @@
+using BB.Assets;
+using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
+using ContentSystem.Scenes;
+using Monosyne.Scene.V3;
 using System;
 using System.Threading.Tasks;
-using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
-using Monosyne.Scene.V3;
 
 namespace BB.Bingo.RoomModules.Minions.RoundSummary.Views
 {
-    internal interface IMinionsCreatureRoundRewardsView : IRoundSummaryPartialView
+    /// <summary>
+    /// Partial view shown in the round summary; it owns disposables, so disposing it releases what
+    /// it holds.
+    /// </summary>
+    internal interface IMinionsCreatureRoundRewardsView
+        : IRoundSummaryPartialView
+        , IContentView
+        , IDisposableOwner
+        , IDisposable
     {
         /// <summary>
-        /// Raised once the show animation reaches the point where rewards may be listed.
+        /// Raised when the view can accept rewards; fill RewardsListPlaceholder before ShowAsync.
         /// </summary>
         event Action ReadyToShowRewards;
         ContainerNode RewardsListPlaceholder { get; }

@@ -1,16 +1,22 @@
-using System;
 using BB.Assets;
+
+using ContentSystem.Scenes;
+
 using Monosyne;
+
+using System;
 
 namespace BB.Bingo.RoomModules.PlainTrail.RoundFeatureBar.Views
 {
-    internal interface IPlainTrailBingoAnimationView : IContentView
+    /// <summary>
+    /// Bingo animation in the round. IntroCompleted is raised when the intro part ends.
+    /// </summary>
+    internal interface IPlainTrailBingoAnimationView : IContentView, IDisposableOwner
     {
-        /// <summary>
-        /// Raised when the animation reaches the point where the item flies out.
-        /// </summary>
         event Action IntroCompleted;
+
         Vector2D FlyStartWorldPosition { get; }
+
         void Play();
     }
 }
