@@ -388,7 +388,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card
         /// <summary>
         /// Waits on a card state change: "shadowcard" when enabled, "shadowcard_dis" otherwise.
         /// </summary>
-        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool a)
+        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool isNewCollectionItem)
         {
             return enabled ? _card_states.ChangeStateAndWait("shadowcard") : _card_states.ChangeStateAndWait("shadowcard_dis");
         }

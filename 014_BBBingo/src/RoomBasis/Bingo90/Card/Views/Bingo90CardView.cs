@@ -231,7 +231,7 @@ namespace BB.Bingo.RoomBasis.Bingo90.Card.Views
         /// The first parameter is not used. The label state is set at once, then the sequence waits
         /// for "appear" to finish.
         /// </summary>
-        public AbstractIntervalAction GetPopAnimationAction(bool a, bool isNewCollectionItem)
+        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool isNewCollectionItem)
         {
             return new SequenceInterval(
                 isNewCollectionItem

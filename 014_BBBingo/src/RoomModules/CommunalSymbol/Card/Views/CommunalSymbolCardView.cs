@@ -249,9 +249,9 @@ namespace BB.Bingo.RoomModules.CommunalSymbol.Card.Views
         }
 
         /// <summary>
-        /// Only enabled is used; option has no effect here.
+        /// Only enabled is used; isNewCollectionItem has no effect here.
         /// </summary>
-        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool option)
+        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool isNewCollectionItem)
         {
             if (!enabled)
             {

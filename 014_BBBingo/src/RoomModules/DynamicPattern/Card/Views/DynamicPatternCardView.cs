@@ -226,7 +226,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern.Card.Views
         /// The second flag is not used; only enabled chooses between the plain and disabled
         /// shadow-card states. The returned action waits for the state change.
         /// </summary>
-        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool a)
+        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool isNewCollectionItem)
         {
             if (!enabled)
             {

@@ -222,7 +222,7 @@ namespace BB.Bingo.RoomModules.HiddenItems.RoundFeatureBar.Card.Views
 		}
 
 
-		public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool _)
+		public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool isNewCollectionItem)
 		{
 			if (!enabled)
 			{

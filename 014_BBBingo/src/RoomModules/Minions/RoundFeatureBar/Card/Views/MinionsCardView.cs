@@ -150,7 +150,7 @@ namespace BB.Bingo.RoomModules.Minions.RoundFeatureBar.Card.Views
             CollectionItemPreviewWidgetView = collectionItemPreviewWidgetView;
         }
 
-        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool a)
+        public AbstractIntervalAction GetPopAnimationAction(bool enabled, bool isNewCollectionItem)
         {
             // The second flag is not used; only "enabled" picks the state to wait for.
             if (!enabled) return _cardStates.ChangeStateAndWait("shadowcard_dis");
