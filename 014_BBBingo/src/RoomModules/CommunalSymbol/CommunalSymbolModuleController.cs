@@ -157,7 +157,7 @@ namespace BB.Bingo.RoomModules.CommunalSymbol
             _roundFeatureBarController = null;
         }
 
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             ActivateRoundCardsController();
         }

@@ -121,7 +121,7 @@ namespace BB.Bingo.RoomModules.DynamicPattern
         /// The argument of the cards buying event is not used; every purchase creates a new round
         /// cards controller.
         /// </summary>
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             ActivateRoundCardsController();
         }

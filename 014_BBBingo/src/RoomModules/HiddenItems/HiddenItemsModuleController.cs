@@ -155,7 +155,7 @@ namespace BB.Bingo.RoomModules.HiddenItems
             DeactivateRoundController();
         }
 
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             ActivateRoundController();
         }

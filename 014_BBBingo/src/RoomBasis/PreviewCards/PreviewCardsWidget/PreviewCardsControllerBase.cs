@@ -194,7 +194,7 @@ namespace BB.Bingo.RoomBasis.PreviewCards.PreviewCardsWidget
             }
         }
 
-        private void OnCardsActivated(IReadOnlyCollection<IBingoCard> a) => PreviewCardsSwitcher.ActivatePreviewCardsSwitcher();
+        private void OnCardsActivated(IReadOnlyCollection<IBingoCard> cards) => PreviewCardsSwitcher.ActivatePreviewCardsSwitcher();
 
         private void OnScrollBehaviorCreated(PaginalScrollBehavior scrollBehavior)
         {

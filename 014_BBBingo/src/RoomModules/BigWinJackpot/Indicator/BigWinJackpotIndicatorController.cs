@@ -176,7 +176,7 @@ namespace BB.Bingo.RoomModules.BigWinJackpot.Indicator
         /// Buying a bundle the jackpot does not support greys out the indicator. The int argument
         /// is not used.
         /// </summary>
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             if (!_infoProvider.InfoModel.SupportedBundleIds.Contains(_bffModuleInfoProvider.SelectedBundle.BundleId))
             {

@@ -94,7 +94,7 @@ namespace BB.Bingo.RoomModules.DiceMeta.BffWidget
         /// <summary>
         /// The int argument is ignored; any card purchase hides the widget.
         /// </summary>
-        private void OnCardsBuying(int a) => _widget?.HideWidget();
+        private void OnCardsBuying(int cardsCount) => _widget?.HideWidget();
 
         private async void OnWidgetClicked()
         {

@@ -212,7 +212,7 @@ namespace BB.Bingo.RoomModules.Lightning.JackpotWidget
             await ShowTooltipByModeIndexAsync(modeIndex);
         }
 
-        private async void OnCardsBuying(int a)
+        private async void OnCardsBuying(int cardsCount)
         {
             // A purchase cancels every tooltip flow; each flow's own cleanup then disposes and
             // nulls its source.

@@ -87,7 +87,7 @@ namespace BB.Bingo.RoomModules.PlayerTournament.BffWidget
 
         protected override void OnDispose() { }
 
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             _widget?.HideWidget();
         }

@@ -279,7 +279,7 @@ namespace BB.Bingo.RoomModules.ShadowCard.Cards {
 			_previewCardViews = previewCardViews;
 		}
 
-		private void OnScrollStatusChanged(bool a) {
+		private void OnScrollStatusChanged(bool isRunning) {
 			// Skipping ahead needs the preview views to exist and happens at most once, because
 			// _isShadowCardsAdded is then set and is also set after the animation ends.
 			if (_previewCardViews != null && !_isShadowCardsAdded) {

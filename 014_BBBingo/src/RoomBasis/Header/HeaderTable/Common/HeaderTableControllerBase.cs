@@ -135,7 +135,7 @@ namespace BB.Bingo.RoomBasis.Header.HeaderTable.Common
             HeaderView.SetTimerLabels(timeS, _bingoSession.Round.IsUserWaitStartRound);
         }
 
-        private void OnRoundStateChanged(BingoRoundState a)
+        private void OnRoundStateChanged(BingoRoundState state)
         {
             RefreshView();
         }

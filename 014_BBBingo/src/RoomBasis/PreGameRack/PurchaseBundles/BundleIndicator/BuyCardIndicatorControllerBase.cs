@@ -207,7 +207,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator
         /// When the promo ends, the badge is redrawn without crossed-out amounts, assuming the
         /// promo service no longer reports that promo as active.
         /// </summary>
-        private void OnPromoTimerStoped(TimeSpan a)
+        private void OnPromoTimerStoped(TimeSpan timeLeft)
         {
             StopPromoTimer();
             if (TryGetAvaliableItemsForMode(_modeIndex, out var availableItemsModels))
@@ -220,7 +220,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseBundles.BundleIndicator
         /// Buying cards removes the badge for the rest of this run, and it also releases the
         /// badge's priority.
         /// </summary>
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             if (IsBadgeActive)
             {
