@@ -33,9 +33,9 @@ namespace BB.Bingo.RoomModules.FtueTutorial.BuyCardsScreen
         /// </summary>
         private static string GetBcsTooltipName(int tooltipId) => $"bcs_tutorial{tooltipId}";
 
-        private void RegisterClick(int c)
+        private void RegisterClick(int cardsCount)
         {
-            _analytics.SendPickCardsClick(c);
+            _analytics.SendPickCardsClick(cardsCount);
         }
 
         private void RegisterImpression()
