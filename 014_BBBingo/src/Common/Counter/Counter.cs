@@ -97,9 +97,7 @@ namespace BB.Bingo.Common.Counter
                 var count = _remainingRewards;
                 var funcA = new FuncAction(() => SetDisplayingCount(count));
                 var actA = _counterView.ToStateAction(CounterNodeState.Change);
-                var seq = new Sequence(funcA, actA);
-                
-                return seq;
+                return new Sequence(funcA, actA);
             }
             
             if (_remainingRewards == 0)

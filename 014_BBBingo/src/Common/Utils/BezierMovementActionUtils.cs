@@ -18,8 +18,7 @@ namespace BB.Bingo.Common.Utils
             var normal = new Vector2D(distance.X < 0 && distance.Y > 0 ? -distance.Y : distance.Y, -Math.Abs(distance.X));
             var pointDistance = new Vector2D(distance.X + normal.X, distance.Y + normal.Y);
 
-            var point = new Vector2D(pointDistance.X + from.X, pointDistance.Y + from.Y);
-            return point;
+            return new Vector2D(pointDistance.X + from.X, pointDistance.Y + from.Y);
         }
 
         /// <summary>
@@ -78,9 +77,7 @@ namespace BB.Bingo.Common.Utils
             var deltaY = (float)(totatCurveDistance * Math.Sin(movementAngle));
             var deltaX = (float)(totatCurveDistance * Math.Cos(movementAngle));
 
-            var point = new Vector2D(from.X + deltaX, from.Y - deltaY);
-
-            return point;
+            return new Vector2D(from.X + deltaX, from.Y - deltaY);
         }
     }
 }

@@ -44,9 +44,7 @@ namespace BB.Bingo.Common.Views
                 return Task.CompletedTask;
 
             ControlComponentHolder.StateMachine.Restart();
-            var animatorTask = ControlComponentHolder.ToStateAsync(PlayAnimationName);
-			
-            return animatorTask;
+            return ControlComponentHolder.ToStateAsync(PlayAnimationName);
         }
 
         public virtual void Default()

@@ -323,9 +323,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.RoundSummary
                 placeholderSize,
                 placeholderSize);
 
-            var viewTask = _rewardsTableViewFactory.CreateAsync(rewards, parameters, CancellationToken);
-
-            return viewTask;
+            return _rewardsTableViewFactory.CreateAsync(rewards, parameters, CancellationToken);
         }
     }
 }

@@ -44,8 +44,7 @@ namespace BB.Bingo.RoomModules.Hammer.PreRoundBar
             CreateBadgeViewAsync()
         {
             // Creation is cancelled through the controller's stop token.
-            var createTask = _badgeViewFactory.CreateEggBadgeAsync(StopToken);
-            return createTask;
+            return _badgeViewFactory.CreateEggBadgeAsync(StopToken);
         }
 
         protected override void OnBadgeAdding()

@@ -69,9 +69,7 @@ namespace BB.Bingo.RoomModules.ScratchCards.Common
         {
             var defaultTask = _createResourceCommand.ExecuteAsync<IScratchCardsPreRoundTopWidgetView>(_pathResolver.GetPreRoundTopWidgetPath(),
                 DownloadSettings.Default, token);
-            var task = defaultTask.AsInterfaceAsync<IScratchCardsPreRoundTopWidgetView>();
-
-            return task;
+            return defaultTask.AsInterfaceAsync<IScratchCardsPreRoundTopWidgetView>();
         }
 
         private Func<Task<OperationResult<IBuyCardAnimatedIndicatorView>>>[] CreateIndicatorViews(CancellationToken token, int bundlesAmount)

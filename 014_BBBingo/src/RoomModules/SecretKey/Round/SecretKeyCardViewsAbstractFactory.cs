@@ -49,8 +49,7 @@ namespace BB.Bingo.RoomModules.SecretKey.Round
             }
 
             var objectBundledFullPath = PackageList.GetSecretKeyObjectFullPath(objectName);
-            var result2 = await _createResourceCommand.ExecuteAsync<T>(objectBundledFullPath, DownloadSettings.Default, cancellationToken);
-            return result2;
+            return await _createResourceCommand.ExecuteAsync<T>(objectBundledFullPath, DownloadSettings.Default, cancellationToken);
         }
     }
 }

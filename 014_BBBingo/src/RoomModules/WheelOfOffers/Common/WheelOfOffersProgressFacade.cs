@@ -30,8 +30,7 @@ namespace BB.Bingo.RoomModules.WheelOfOffers.Common
                 return new WheelOfOffersProgressInfo(false);
             }
 
-            var info = new WheelOfOffersProgressInfo(isProgressAvailable, _dataProvider.WheelOfOffers.WheelProgress);
-            return info;
+            return new WheelOfOffersProgressInfo(isProgressAvailable, _dataProvider.WheelOfOffers.WheelProgress);
         }
 
         public bool CheckIsProgressAvaliable(int cityId)

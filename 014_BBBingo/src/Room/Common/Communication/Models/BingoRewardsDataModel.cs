@@ -39,8 +39,7 @@ namespace BB.Bingo.Room.Common.Communication.Models
 			// Without city modules or their quest list there are no quests.
 			if (rewards.city_modules != null && rewards.city_modules.blitz_quests != null)
 			{
-				var blitzQuests = rewards.city_modules.blitz_quests;
-				return blitzQuests;
+				return rewards.city_modules.blitz_quests;
 			}
 
 			return Enumerable.Empty<QuestDto>();

@@ -48,8 +48,7 @@ namespace BB.Bingo.RoomModules.Balloons.BffBadge.Views
                     ? _modStates.ChangeStateAndWait($"{newSkin}_show")
                     : new Sequence(_modStates.ChangeStateAndWait($"{oldSkin}_switch_hide"),
                         _modStates.ChangeStateAndWait($"{newSkin}_show"));
-            var task = actionSequence.StartActionAsync(_modStates.FramePulse, token);
-            return task;
+            return actionSequence.StartActionAsync(_modStates.FramePulse, token);
         }
     }
 }

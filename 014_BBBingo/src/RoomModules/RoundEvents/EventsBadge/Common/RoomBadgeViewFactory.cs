@@ -57,8 +57,7 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge.Common
             if (!_bffModuleInfoProvider.IsActive)
                 return _badgeViewFactory.CreateRoomEventBadge();
 
-            var view = _uiFactory.Create<IBffRoomEventBadgeView>(true);
-            return view;
+            return _uiFactory.Create<IBffRoomEventBadgeView>(true);
         }
 
         public IFreeRoundBadgeView CreateFreeRoundBadge(BadgeType badgeType)
@@ -66,8 +65,7 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge.Common
             if (!_bffModuleInfoProvider.IsActive)
                 return _badgeViewFactory.CreateFreeRoundBadge(badgeType);
 
-            var view = _uiFactory.Create<IBffFreeRoundBadgeView>(true);
-            return view;
+            return _uiFactory.Create<IBffFreeRoundBadgeView>(true);
         }
 
         public IBoostBadgeView CreateBoostBadge()
@@ -75,8 +73,7 @@ namespace BB.Bingo.RoomModules.RoundEvents.EventsBadge.Common
             if (!_bffModuleInfoProvider.IsActive)
                 return _badgeViewFactory.CreateBoostBadge();
 
-            var view = _uiFactory.Create<IBffBoostBadgeView>(true);
-            return view;
+            return _uiFactory.Create<IBffBoostBadgeView>(true);
         }
 
         public IBoostBadgeView CreateBoostBadge(BoostType boostType)

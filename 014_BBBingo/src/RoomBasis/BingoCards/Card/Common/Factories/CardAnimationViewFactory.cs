@@ -56,8 +56,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Common.Factories
                     ? $"dynamic/features/bingo_modules/bingo_animations/{_bingoSession.City.Config.BingoAnimationPath}/bingo.object"
                     : PackageList.GoodBingoAnimationPath;
 
-                var view = _uiFactory.Create<TView>(path, true);
-                return view;
+                return _uiFactory.Create<TView>(path, true);
             }
 
             return _uiFactory.Create<TView>(true);
@@ -65,8 +64,7 @@ namespace BB.Bingo.RoomBasis.BingoCards.Card.Common.Factories
 
         public IBadBingoCountdownView CreateBadBingoCountdownView()
         {
-            var view = _uiFactory.Create<IBadBingoCountdownView>(_bingoCardsPathResolver.ResolveBadBingoViewPath(), true);
-            return view;
+            return _uiFactory.Create<IBadBingoCountdownView>(_bingoCardsPathResolver.ResolveBadBingoViewPath(), true);
         }
 
         /// <summary>

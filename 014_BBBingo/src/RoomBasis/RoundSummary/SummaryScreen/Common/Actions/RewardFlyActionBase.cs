@@ -50,8 +50,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
         protected override bool Update(float elapsedtime, float lastupdatetime)
         {
 
-            var res = _moveAction.Step(lastupdatetime);
-            return res;
+            return _moveAction.Step(lastupdatetime);
         }
 
         protected virtual void StartAnimation()
