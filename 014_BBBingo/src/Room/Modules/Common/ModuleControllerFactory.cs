@@ -28,10 +28,7 @@ namespace BB.Bingo.Room.Modules.Common
 
         public ModuleControllerBase Create(IViewContext viewContext, [NotNull] ContainerNode canvas)
         {
-            // The cast always succeeds because TController is constrained to ModuleControllerBase.
-            var controller = (ModuleControllerBase)_createControllerCommand.CreateController<TController>(viewContext: viewContext, canvas: canvas);
-
-            return controller;
+            return _createControllerCommand.CreateController<TController>(viewContext: viewContext, canvas: canvas);
         }
     }
 }
