@@ -84,9 +84,9 @@ namespace BB.Bingo.RoomModules.BingoPatterns.PatternsAnimation.Views
 			// alone.
 			float cellSize = _dauberPlaceholders.BoundingRect.Width / 5f;
 			string contentTag = ((object)ContentManager.Tag).ToString();
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < DefaultBingoCardSize; i++)
 			{
-				for (int j = 0; j < 5; j++)
+				for (int j = 0; j < DefaultBingoCardSize; j++)
 				{
 					// The outer loop is the x axis, so index = column * 5 + row. For example,
 					// index 7 is column 1, row 2.
