@@ -90,7 +90,7 @@ namespace BB.Bingo.RoomModules.BingoPatterns.PatternsAnimation.Views
 				{
 					// The outer loop is the x axis, so index = column * 5 + row. For example,
 					// index 7 is column 1, row 2.
-					Vector2D position = new Vector2D(cellSize * (float)i, cellSize * (float)j);
+					Vector2D position = new Vector2D(cellSize * i, cellSize * j);
 					RenderNodePositionInfo item = new RenderNodePositionInfo(_patternDaubs, position, contentTag);
 					list.Add(item);
 				}
