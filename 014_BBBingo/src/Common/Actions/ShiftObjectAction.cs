@@ -12,17 +12,17 @@ namespace BB.Bingo.Common.Actions
     {
         private readonly AbstractNode _source;
 
-        public ShiftObjectAction(AbstractNode s, Vector2D d, int duration,
+        public ShiftObjectAction(AbstractNode source, Vector2D offset, int duration,
             Func<Vector2D, Vector2D, float, Vector2D> interpolateFunction)
         {
-            _source = s;
+            _source = source;
             InterpolateFunction = interpolateFunction;
             DurationInMilliseconds = duration;
 
             // Start and end are taken when constructed, so a node moved before the action begins
             // will jump back to this start.
             StartValue = _source.TransformModel.Position;
-            EndValue = _source.TransformModel.Position + d;
+            EndValue = _source.TransformModel.Position + offset;
         }
 
         protected override bool Update(float elapsedtime, float lastupdatetime)
