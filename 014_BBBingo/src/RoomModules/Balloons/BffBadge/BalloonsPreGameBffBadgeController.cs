@@ -139,7 +139,7 @@ namespace BB.Bingo.RoomModules.Balloons.BffBadge
             return _infoProvider.PreRoundBalloons.ElementAtOrDefault(index);
         }
 
-        private void CardsOnBuying(int a)
+        private void CardsOnBuying(int cardsCount)
         {
             // Cancels the running switch, so the badge stops animating once cards are being
             // bought.

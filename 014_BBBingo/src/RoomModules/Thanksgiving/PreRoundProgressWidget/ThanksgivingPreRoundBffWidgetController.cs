@@ -388,7 +388,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget
         /// Cards can be bought only once per round, so the lock is one-way. The widget view is then
         /// disabled through DisableWidget.
         /// </summary>
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             _cardsBought = true;
             

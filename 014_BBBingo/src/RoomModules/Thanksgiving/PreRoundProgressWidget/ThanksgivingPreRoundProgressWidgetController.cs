@@ -183,7 +183,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.PreRoundProgressWidget
             _widget = null;
         }
 
-        private void OnCardsBuying(int a)
+        private void OnCardsBuying(int cardsCount)
         {
             _cardsBought = true;
             

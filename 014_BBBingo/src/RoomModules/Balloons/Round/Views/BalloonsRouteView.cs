@@ -124,7 +124,7 @@ namespace BB.Bingo.RoomModules.Balloons.Round.Views
             _cancellationTokenGenerator.CancelToken();
         }
 
-        private void ShowPointerAnimation(float a)
+        private void ShowPointerAnimation(float progressValue)
         {
             if (_isPointerEnabled)
                 _pointerStates.ToState("show");
