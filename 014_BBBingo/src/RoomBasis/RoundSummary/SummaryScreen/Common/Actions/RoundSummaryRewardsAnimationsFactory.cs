@@ -93,7 +93,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			var rewardView = _rewardItemsFactory.CreateDoubleRewardView(isSmall);
 			var animationAction = new DoubleFlyAction(rewardView, component, view, _soundPlayer, params1);
 			var accurAction = CreateAccuredRewardAnimation(reward, view, context);
-			var wait = new EmptyIntervalAction(120f);
+			var wait = new EmptyIntervalAction(RoundSummaryConstants.ShowingRewardsDelayMs);
 			var dispose = new FuncIntervalAction(() => rewardView.Dispose());
 			// The fly view is disposed before the counter step. The counter increases only after
 			// the badge has landed, and the 120 wait spaces it from the next reward.
@@ -114,7 +114,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			var rewardView = _rewardItemsFactory.CreateRankRewardView(rank);
 			var animationAction = new WinBlinkFlyAction(rewardView, component, view, _soundPlayer, params1);
 			var accurAction = CreateAccuredRewardAnimation(reward, view, context);
-			var wait = new EmptyIntervalAction(120f);
+			var wait = new EmptyIntervalAction(RoundSummaryConstants.ShowingRewardsDelayMs);
 			var dispose = new FuncIntervalAction(() => rewardView.Dispose());
 			return new Sequence(animationAction, dispose, accurAction, wait);
 		}
@@ -217,7 +217,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			resultActions.Add(heartLandingAction);
 			resultActions.Add(
 				new Parallel(CreateAccuredRewardAnimation(reward, view, context), additionalRewardAnimation));
-			resultActions.Add(new EmptyIntervalAction(120f));
+			resultActions.Add(new EmptyIntervalAction(RoundSummaryConstants.ShowingRewardsDelayMs));
 
 			return new Sequence(resultActions);
 		}
@@ -275,7 +275,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 			actions.Add(new WinBlinkFlyAction(rewardView, component, view, _soundPlayer, params1));
 			actions.Add(new FuncIntervalAction(() => rewardView.Dispose()));
 			actions.Add(CreateAccuredRewardAnimation(reward, view, context));
-			actions.Add(new EmptyIntervalAction(120f));
+			actions.Add(new EmptyIntervalAction(RoundSummaryConstants.ShowingRewardsDelayMs));
 			return new Sequence(actions);
 		}
 
@@ -292,7 +292,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 					reward.Type);
 			actions.Add(new VipXpRewardFlyAction(rewardView, view, _soundPlayer, movementParams));
 			actions.Add(CreateAccuredRewardAnimation(reward, view, context));
-			actions.Add(new EmptyIntervalAction(120f));
+			actions.Add(new EmptyIntervalAction(RoundSummaryConstants.ShowingRewardsDelayMs));
 			return new Sequence(actions);
 		}
 
@@ -473,7 +473,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
 				animObject.ChangeStateAndWait(ShowState),
 				animObject.ChangeStateAndWait(HideState),
 				new FuncIntervalAction(() => animPlaceholder.RemoveChild(rewardView, ComponentRemoveMode.Dispose)),
-				new EmptyIntervalAction(120f),
+				new EmptyIntervalAction(RoundSummaryConstants.ShowingRewardsDelayMs),
 				new FuncIntervalAction(() => context.SummaryViewInfo.IncreaseValueForReward(reward)));
 		}
 
