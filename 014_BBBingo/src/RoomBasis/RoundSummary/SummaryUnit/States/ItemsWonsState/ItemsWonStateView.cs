@@ -192,7 +192,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.ItemsWonsState
         /// <summary>
         /// Random.Next excludes the upper bound, so the delay is 350 to 669.
         /// </summary>
-        private int CalcAppearItemDelay() => _random.Next(350, 670);
+        private int CalcAppearItemDelay() => _random.Next(RoundSummaryConstants.MinShowWonCollectionDelayMs, RoundSummaryConstants.MaxShowWonCollectionDelayMs);
 
         private void OnShareButtonClicked() => ShareButtonClicked();
 

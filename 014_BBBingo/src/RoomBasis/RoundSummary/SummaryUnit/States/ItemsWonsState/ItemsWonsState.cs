@@ -91,7 +91,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.ItemsWonsState
             // In a series the state moves on by itself after 3000 ms, without share buttons.
             if (RoundSummaryContext.CityInfo.IsSeries)
             {
-                await Wait(3000, FramePulse);
+                await Wait(RoundSummaryConstants.CollectionDelayForSeriesCitiesTimerMs, FramePulse);
                 DoExit();
             }
             else
