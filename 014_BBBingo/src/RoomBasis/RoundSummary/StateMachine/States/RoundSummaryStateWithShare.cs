@@ -40,7 +40,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.StateMachine.States
             }
             else
             {
-                _timer = new GameTimer(1000, FramePulse, GameTimer.TimerMode.OneShot);
+                _timer = new GameTimer(RoundSummaryConstants.WithoutShareTimerMs, FramePulse, GameTimer.TimerMode.OneShot);
                 _timer.Elapsed += OnTimerElapsed;
             }
         }
@@ -83,7 +83,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.StateMachine.States
 
         private async Task ShowSharedButtonsAsync()
         {
-            _timer = new GameTimer(4000, FramePulse, GameTimer.TimerMode.OneShot);
+            _timer = new GameTimer(RoundSummaryConstants.ShareButtonsTimerMs, FramePulse, GameTimer.TimerMode.OneShot);
             _timer.Elapsed += OnTimerElapsed;
 
             await StateView.ShowShareButtonsAsync(CancellationToken);
