@@ -87,7 +87,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
                     // fraction of its height so they stay clear of the marker.
                     RectangleF.BoundingRectangle(((IDaubOMeterProgressView)ProgressView).ProgressMarker.WorldPosition, ((IDaubOMeterProgressView)ProgressView).ProgressMarker.Origin, ((IDaubOMeterProgressView)ProgressView).ProgressMarker.BoundingRect, ((IDaubOMeterProgressView)ProgressView).ProgressMarker.WorldTransform, ref progressMarkerWorldRect);
                     // For example, a marker 85 units tall gives a minimized offset of 50.
-                    var minimizedY = progressMarkerWorldRect.Height / 1.7f;
+                    var minimizedY = progressMarkerWorldRect.Height / DaubOMeterConstants.ClaspMarkerDevideCoeficient;
                     _layoutNodesClaspMap = DaubOMeterAnimationUtils.CreateYClaspPositionsMap(nodesCollection, minimizedY);
                 }
 
@@ -188,11 +188,11 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
             // user list and the bar animate together, and finally the arrow rotates from tier 0 to
             // the current tier.
             return new Flow(StopToken, "ShowViewAnimatedFlow")
-                .WithTask(() => _daubOMeterAnimator.PlayClaspAnimationAsync(RankNodesClaspMap, 400, framePulse))
+                .WithTask(() => _daubOMeterAnimator.PlayClaspAnimationAsync(RankNodesClaspMap, DaubOMeterConstants.ClaspDurationMs, framePulse))
                 .WithVoid(((IDaubOMeterProgressView)ProgressView).ProgressMarker.Expand)
                 .WithTask(() => Task.WhenAll(
-                _daubOMeterAnimator.PlayClaspAnimationAsync(StatsNodesClaspMap, 400, framePulse),
-                _daubOMeterAnimator.PlayClaspAnimationAsync(LayoutNodesClaspMap, 400, framePulse),
+                _daubOMeterAnimator.PlayClaspAnimationAsync(StatsNodesClaspMap, DaubOMeterConstants.ClaspDurationMs, framePulse),
+                _daubOMeterAnimator.PlayClaspAnimationAsync(LayoutNodesClaspMap, DaubOMeterConstants.ClaspDurationMs, framePulse),
                 ProgressView.ShowAnimatedAsync(Progress)))
                 .WithTask(() => _daubOMeterAnimator.PlayRotationArrowToTierPointAsync(ProgressView, 0, TierNumber))
                 .Run();
@@ -214,7 +214,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
             // Fills the bar to 100 before the tier transition. While minimized, only the text is
             // updated.
             return new Flow(StopToken, "PlayUpdateTierAnimationFlow")
-                .WithTask(() => UpdateProgressAnimatedAsync(100, _isMinimized))
+                .WithTask(() => UpdateProgressAnimatedAsync(DaubOMeterConstants.MaxProgressValue, _isMinimized))
                 .WithTask(() => PlayMobileUpdateTierAnimationAsync(tier))
                 .Run();
         }

@@ -93,7 +93,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar
         protected override Task PlayUpdateTierAnimationAsync(int tier)
         {
             return new Flow(StopToken, "PlayUpdateTierAnimationFlow")
-                .WithTask(() => UpdateProgressAnimatedAsync(100))
+                .WithTask(() => UpdateProgressAnimatedAsync(DaubOMeterConstants.MaxProgressValue))
                 .WithTask(() => _daubOMeterAnimator.PlayDefaultUpdateTierAnimationAsync(ProgressView, TierNumber, tier))
                 .Run();
         }

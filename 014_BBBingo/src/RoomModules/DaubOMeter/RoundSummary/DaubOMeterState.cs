@@ -224,7 +224,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.RoundSummary
         private Task WaitStepEndTimerAsync()
         {
             // Holds the finished meter on screen for 1300 before the step exits.
-            return MonosyneTimer.WaitSafeAsync(1300f, FramePulse, CancellationToken);
+            return MonosyneTimer.WaitSafeAsync(DaubOMeterConstants.RounsSummaryStateCompleteDelayMs, FramePulse, CancellationToken);
         }
 
         private Task ShowViewAnimatedAsync(DaubOMeterDataModel model)
@@ -258,10 +258,10 @@ namespace BB.Bingo.RoomModules.DaubOMeter.RoundSummary
         {
             // The animation tier is capped at 5, while TierNumber still takes the uncapped tier.
             // For example, tier 7 animates to 5 but stores 7.
-            var tierToUpdate = Math.Min(5, tier);
+            var tierToUpdate = Math.Min(DaubOMeterConstants.MaxTier, tier);
 
             // The bar fills to 100 first, so the tier-up plays on a full bar.
-            await UpdateProgressAnimatedAsync(100);
+            await UpdateProgressAnimatedAsync(DaubOMeterConstants.MaxProgressValue);
 
             await _daubOMeterAnimator.PlayDefaultUpdateTierAnimationAsync(_progressView, TierNumber,
                 tierToUpdate);

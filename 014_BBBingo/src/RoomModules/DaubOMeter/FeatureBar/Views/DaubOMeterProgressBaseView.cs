@@ -220,8 +220,8 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
     {
       if (!onlyText)
       {
-        ProgressBar.Numeric.SetValues(0f, progress, 100f);
-        ProgressMarker.ProgressBar.Numeric.SetValues(0f, progress, 100f);
+        ProgressBar.Numeric.SetValues(0f, progress, DaubOMeterConstants.MaxProgressValue);
+        ProgressMarker.ProgressBar.Numeric.SetValues(0f, progress, DaubOMeterConstants.MaxProgressValue);
       }
 
       ProgressMarker.TextNode.SetText($"{progress}%");
@@ -343,7 +343,7 @@ namespace BB.Bingo.RoomModules.DaubOMeter.FeatureBar.Views
       var fromAngle     = DaubOMeterConstants.GetArrowAngleByTier(fromTier);
       var toDeltaAngle  = DaubOMeterConstants.GetArrowAngleByTier(toTier) - fromAngle;
 
-      return new RotateObjectAction(_arrow, toDeltaAngle, 600f, MathHelper.LinearInterpolation)
+      return new RotateObjectAction(_arrow, toDeltaAngle, DaubOMeterConstants.ArrowRotateDurationMs, MathHelper.LinearInterpolation)
         .StartActionAsync(FramePulse);
     }
 
