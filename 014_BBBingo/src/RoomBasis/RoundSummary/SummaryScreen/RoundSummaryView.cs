@@ -10,6 +10,7 @@ using BB.Features.Inventory.CollectionItems.Views;
 using BB.Features.Models.Collections;
 using BB.Features.Models.Rewards;
 using BB.Features.RoundResults.View.Components;
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States.Views;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common;
 using BB.Bingo.RoomModules.WheelOfOffers.RoundSummary.Views;
@@ -228,7 +229,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen
 
             using (var animator = new Animator(_rootNode.GetFramePulse()))
             {
-                animator.LinearInterpolation(700, 0, 1, f => { _fadeNode.Fade = f; });
+                animator.LinearInterpolation(RoundSummaryConstants.FadeInDuration, 0, 1, f => { _fadeNode.Fade = f; });
                 await animator.AnimateAsync();
             }
             
@@ -242,7 +243,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen
             
             using (var animator = new Animator(_rootNode.GetFramePulse()))
             {
-                animator.LinearInterpolation(1000, 1, 0, f => { _fadeNode.Fade = f; });
+                animator.LinearInterpolation(RoundSummaryConstants.FadeOutDuration, 1, 0, f => { _fadeNode.Fade = f; });
                 await animator.AnimateAsync();
             }
         }

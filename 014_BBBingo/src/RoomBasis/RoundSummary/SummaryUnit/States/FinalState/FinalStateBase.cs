@@ -1,5 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.StateMachine.States;
 using BB.MonosyneExt.Utils;
 using BB.UI.ShowingBehavior;
@@ -45,7 +46,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.FinalState
             return new GenericShowingBehavior
             {
                 ShowOptions = ShowingBehaviorOptions.UseFadeOutSettings | ShowingBehaviorOptions.UseFadeInSettings,
-                FadeInSettings = new FadeAnimationSettings(700, 0f, 0.5f)
+                FadeInSettings = new FadeAnimationSettings(RoundSummaryConstants.FadeInDuration, 0f, RoundSummaryConstants.PrizePopUpFadeCoeficient)
             };
         }
 
