@@ -1,5 +1,6 @@
 using BB.Bingo.Common.Actions;
 using BB.Bingo.Room.Common.Sounds;
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using Monosyne;
 using Monosyne.Actions;
@@ -44,7 +45,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
         protected override AbstractIntervalAction CreateMoveAction(MovementParams moveParams)
         {
             var moveAction = base.CreateMoveAction(moveParams);
-            var wait = new EmptyIntervalAction(3000f);
+            var wait = new EmptyIntervalAction(RoundSummaryConstants.AnnounceAlbumShowDelayMs);
             // Move, hold for 3000, start the hide state, then wait 500 more so the hide can play
             // before the action ends.
             return new SequenceInterval(moveAction, wait, new FuncIntervalAction(_rewardView.HideReward, true), new EmptyIntervalAction(500));

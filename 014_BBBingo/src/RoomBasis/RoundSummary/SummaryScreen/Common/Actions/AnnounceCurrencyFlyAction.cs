@@ -1,6 +1,7 @@
 using System.Linq;
 using BB.Bingo.Common.Actions;
 using BB.Bingo.Room.Common.Sounds;
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Views;
 using BB.Features.Models.Rewards;
 using BB.Utils;
@@ -49,7 +50,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
         {
             // Rotation starts once, after 350 have elapsed. The flag stops it from being resent on
             // every later update.
-            if (elapsedTime > 350 && !_isRotateStarted)
+            if (elapsedTime > RoundSummaryConstants.AnnonceRotateRewardTimeMs && !_isRotateStarted)
             {
                 _rewardView.RotateStateByRewardId(_rewardType);
                 _isRotateStarted = true;
@@ -62,7 +63,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions
             var moveAction = base.CreateMoveAction(moveParams);
             // Each move is followed by a hold of 670 so the rotation stays visible at the target
             // before the next step.
-            var wait = new EmptyIntervalAction(670);
+            var wait = new EmptyIntervalAction(RoundSummaryConstants.AnnounceRewardShowDelayMs);
             return new SequenceInterval(moveAction, wait);
         }
     }
