@@ -1,5 +1,6 @@
 using BB.Assets;
 using BB.Bingo.Common.Actions;
+using BB.Bingo.RoomBasis.RoundSummary.Common;
 using BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common.Actions;
 using BB.Features.Models.Rewards;
 using Monosyne;
@@ -23,8 +24,8 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common
             {
                 PathPoints = CalcAccrueRewardFlyPathPoints(view, fromPoint, toPoint),
                 Rotate = rotate,
-                RotationAngle = -360,
-                DurationMs = 350f,
+                RotationAngle = RoundSummaryConstants.FlyRewardRotateAngle,
+                DurationMs = RoundSummaryConstants.FlyRewardDurationMs,
                 Scale = true,
                 ScaleCoeff = Vector2D.One
             };
@@ -39,7 +40,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common
                 Scale = true,
                 ScaleCoeff = Vector2D.One,
 
-                DurationMs = 350f,
+                DurationMs = RoundSummaryConstants.AnnounceRewardDurationMs,
                 InitialScale = Vector2D.Zero
             };
         }
@@ -53,7 +54,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common
             {
                 PathPoints = CalcAccrueRewardFlyPathPoints(view, fromPoint, toPoint),
                 Rotate = true,
-                RotationAngle = -360,
+                RotationAngle = RoundSummaryConstants.FlyRewardRotateAngle,
                 Scale = true,
                 ScaleCoeff = Stretch.CalculateScale(
                     StretchMode.Cover,
@@ -61,7 +62,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common
                     view.CollectionsTableComponent.GetItemTargetSize(id),
                     size
                 ),
-                DurationMs = 350f
+                DurationMs = RoundSummaryConstants.FlyRewardDurationMs
             };
         }
         
@@ -78,7 +79,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryScreen.Common
                 PathPoints = CalcAccrueWooCollectionFlyPathPoints(view, fromPoint, toPoint),   
                 Rotate = true,
                 RotationAngle = 360,
-                DurationMs = 350f
+                DurationMs = RoundSummaryConstants.FlyRewardDurationMs
             };
         }
         
