@@ -152,7 +152,7 @@ namespace BB.Bingo.RoomBasis.RoundSummary.SummaryUnit.States.ItemsWonsState
             var grid = new GridLayoutControl(_item_won_container.BoundingRect, _item_won.BoundingRect,
                 RoundSummaryConstants.ItemsWonSpacings,
                 SegmentAlignMode.LeftTop, Content.Game);
-            var gridTemplate = new GridTemplate(3, items.Count);
+            var gridTemplate = new GridTemplate(RoundSummaryConstants.ItemsWonCountInRow, items.Count);
 
             var contents = items.Select(i => i.Content).ToArray();
             grid.Fill(contents, gridTemplate);
