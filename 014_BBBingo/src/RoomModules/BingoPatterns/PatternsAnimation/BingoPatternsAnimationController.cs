@@ -53,7 +53,7 @@ namespace BB.Bingo.RoomModules.BingoPatterns.PatternsAnimation
 			_bingoPatternsViewsFactory = bingoPatternsViewsFactory;
 			// The timer repeats every 1000 ms on the placeholder's frame pulse. It is stopped here
 			// so it only starts once the views exist.
-			_animationTimer = new GameTimer(1000f, _patternsPresentationView.PatternsPlaceholder.GetFramePulse(), GameTimer.TimerMode.Repeat);
+			_animationTimer = new GameTimer(PatternAnimationDurationMs, _patternsPresentationView.PatternsPlaceholder.GetFramePulse(), GameTimer.TimerMode.Repeat);
 			_animationTimer.Stop();
 		}
 
