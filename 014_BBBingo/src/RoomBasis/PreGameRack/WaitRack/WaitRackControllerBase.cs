@@ -7,6 +7,7 @@ using BB.Bingo.Common.Utils;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.PriorityService;
 using BB.Bingo.Room.Common.PriorityService.PrioritySets;
+using BB.Bingo.RoomBasis.PreGameRack.Common;
 using BB.Bingo.RoomBasis.PreGameRack.WaitRack.Views;
 using BB.Bingo.RoomModules.MiniGames.Common;
 using BB.Controllers;
@@ -197,7 +198,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.WaitRack
             SetNextTipText();
             _updateTipAction.End();
             _updateTipAction =
-                ActionUtils.StartTimeOutAction(ShowNextTip, 9000, Canvas.GetFramePulse());
+                ActionUtils.StartTimeOutAction(ShowNextTip, PreGameRackConstants.UpdateTipsTimeout, Canvas.GetFramePulse());
         }
 
         private void SetNextTipText()

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using BB.Bingo.Common.Session;
 using BB.Bingo.Common.Utils;
+using BB.Bingo.RoomBasis.PreGameRack.Common;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Base.Views;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Common.Events;
 using BB.Controllers;
@@ -91,7 +92,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
 				_purchaseCardsView.SetSubHeaderText(subHeaderTextValue);
 			}
 			// Reschedules itself; the loop is tied to this canvas's frame pulse.
-			ActionsUtils.StartTimeOutAction(UpdateSubHeaderText, 1000, Canvas.GetFramePulse());
+			ActionsUtils.StartTimeOutAction(UpdateSubHeaderText, PreGameRackConstants.UpdateTimeout, Canvas.GetFramePulse());
 		}
 
 		private long GetTimeRemaining(long dateExpiration)

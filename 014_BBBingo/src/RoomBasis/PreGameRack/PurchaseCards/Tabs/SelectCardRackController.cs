@@ -8,6 +8,7 @@ using BB.Bingo.Common.Session;
 using BB.Bingo.City.Common.Results;
 using BB.Bingo.Room.Common.Events;
 using BB.Bingo.Room.Common.Sounds;
+using BB.Bingo.RoomBasis.PreGameRack.Common;
 using BB.Bingo.RoomBasis.PreGameRack.Mods.Common;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Base.Views;
 using BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Common.Models;
@@ -264,7 +265,7 @@ namespace BB.Bingo.RoomBasis.PreGameRack.PurchaseCards.Tabs
         {
             // Always four options, for 1 to 4 cards; CardsInfoProvider indexes four discounts by
             // position.
-            _cardsInfo = _cardsInfoProvider.GetCardsInfo(4);
+            _cardsInfo = _cardsInfoProvider.GetCardsInfo(PreGameRackConstants.MaxCardsAmount);
             _purchaseCardsView.FillCards(_cardsInfo);
         }
 
