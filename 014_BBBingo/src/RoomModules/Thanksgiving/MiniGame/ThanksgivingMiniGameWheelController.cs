@@ -327,7 +327,7 @@ namespace BB.Bingo.RoomModules.Thanksgiving.MiniGame
 			// and target 270 give 630.
 			while (sectorIndicatorNextAngle < _wheelAngle)
 			{
-				sectorIndicatorNextAngle += 360;
+				sectorIndicatorNextAngle += ThanksgivingUtils.FullCircleDegrees;
 			}
 
 			_wheelAngle = sectorIndicatorNextAngle;
