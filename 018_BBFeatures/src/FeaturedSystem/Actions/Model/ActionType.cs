@@ -29,7 +29,7 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 
 		/// <summary>
 		/// A feature's own action that its custom handler takes (014's bee purchase popup closes on
-		/// it); its number is t2's.
+		/// it).
 		/// </summary>
 		CustomFeature = 1421
 	}
