@@ -124,8 +124,7 @@ namespace BB.Features.FeaturedSystem
 
         public static string GetCityPrefix(string assetPath)
         {
-            var assetName = Path.GetFileNameWithoutExtension(assetPath);
-            return assetName;
+            return Path.GetFileNameWithoutExtension(assetPath);
         }
 
         public static bool TryGetAlbumStickerData(string assetPath, out int albumId, out int rarity)

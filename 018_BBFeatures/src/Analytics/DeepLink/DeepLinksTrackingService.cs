@@ -36,8 +36,7 @@ namespace BB.Features.Analytics.DeepLink
         {
             lock (_sync)
             {
-                var url = _urlQueue.Count > 0 ? _urlQueue.Dequeue() : null;
-                return url;
+                return _urlQueue.Count > 0 ? _urlQueue.Dequeue() : null;
             }
         }
 

@@ -28,8 +28,7 @@ namespace BB.Features.FeaturedSystem.GameLinks
             {
                 // The navigator is keyed by the game link string, so each link needs its own keyed
                 // registration.
-                var operation = new OperationResult<IGameLinkNavigator>(_container.ResolveKeyed<IGameLinkNavigator>(gameLink));
-                return operation;
+                return new OperationResult<IGameLinkNavigator>(_container.ResolveKeyed<IGameLinkNavigator>(gameLink));
             }
             catch (System.Exception e)
             {
@@ -50,8 +49,7 @@ namespace BB.Features.FeaturedSystem.GameLinks
             const int errorCode = 16700;
             try
             {
-                var operation = new OperationResult<IGameLinkConverter>(_container.ResolveKeyed<IGameLinkConverter>(gameLink));
-                return operation;
+                return new OperationResult<IGameLinkConverter>(_container.ResolveKeyed<IGameLinkConverter>(gameLink));
             }
             catch (System.Exception e)
             {

@@ -82,8 +82,7 @@ namespace BB.Features.Blast.Common.Convertors
         {
             return _saveUpDataModelConverter.Convert(dto, d =>
             {
-                var game = ConvertToBlastInfoModel(d.game_data);
-                return game;
+                return ConvertToBlastInfoModel(d.game_data);
             });
         }
 

@@ -163,8 +163,7 @@ namespace BB.Features.Bsn.Nfc.Models
         {
             var index = IndexOf(userModel);
             var row = index / ColumnsCount;
-            var col = index - row * ColumnsCount;
-            return col;
+            return index - row * ColumnsCount;
         }
 
         private int IndexOf(FriendsCenterUserModel userModel)

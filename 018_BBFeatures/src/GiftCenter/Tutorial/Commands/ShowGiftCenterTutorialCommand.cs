@@ -41,8 +41,7 @@ namespace BB.Features.GiftCenter.Tutorial.Commands
             }
             
             // DefaultNoTapOutside keeps the popup open on taps outside it.
-            var result = _showPopupCommand.CreateAndShowPopupAsync<IGiftCenterTutorialPopup, Unit>(viewContext, token, ConfigurePopup, ShowingBehaviors.DefaultNoTapOutside);
-            return result;
+            return _showPopupCommand.CreateAndShowPopupAsync<IGiftCenterTutorialPopup, Unit>(viewContext, token, ConfigurePopup, ShowingBehaviors.DefaultNoTapOutside);
         }
     }
 }

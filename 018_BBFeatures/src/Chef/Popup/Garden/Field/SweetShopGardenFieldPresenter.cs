@@ -173,8 +173,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
                 // watering positions 3,2,1,6: the delays are 0, 100, 200 and 500.
                 if (i == 0) delay = 0;
                 else delay += AreInOneRow(s.Position, sortedSpots[i-1].Position) ? _uiConfig.DelayBetweenSpotsMs : _uiConfig.DelayBetweenRowsMs;
-                var action = await GetSpotWateringAnimationActionAsync(s, readySpots, delay, viewContext);
-                return action;
+                return await GetSpotWateringAnimationActionAsync(s, readySpots, delay, viewContext);
             }));
 
             if (Controller.StopToken.IsCancellationRequested)
