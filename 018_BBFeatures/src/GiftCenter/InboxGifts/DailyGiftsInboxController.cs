@@ -231,9 +231,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 			// 1406 on slot spins shows the inventory limit popup with a maximum of 100.
 			if (response.CountErrorsByType(RewardType.SlotSpins, 1406) > 0)
 			{
-				IShowPopupCommand showPopupCommand = this._showPopupCommand;
-				DailyGiftsInboxController context = this;
-				await showPopupCommand.CreateAndShowPopupAsync<IGiftLimitPopup, Unit>(context, delegate(IGiftLimitPopup popup)
+				await this._showPopupCommand.CreateAndShowPopupAsync<IGiftLimitPopup, Unit>(this, delegate(IGiftLimitPopup popup)
 				{
 					popup.WithMaxInventory(RewardType.SlotSpins, 100);
 				}, null, null, default(CancellationToken));
@@ -249,8 +247,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 						GiftDto gift = response.dailyGifts.GetWithDefault(responseError.Key, null);
 						if (gift != null && gift.unlockTime > 0L)
 						{
-							IShowPopupCommand showPopupCommand2 = this._showPopupCommand;
-							await showPopupCommand2.CreateAndShowPopupAsync<IGiftLimitPopup, Unit>(this, delegate(IGiftLimitPopup popup)
+							await this._showPopupCommand.CreateAndShowPopupAsync<IGiftLimitPopup, Unit>(this, delegate(IGiftLimitPopup popup)
 							{
 								popup.WithLimitExceeded(responseError.Key, gift.unlockTime.ToDateTime());
 							}, null, null, default(CancellationToken));
