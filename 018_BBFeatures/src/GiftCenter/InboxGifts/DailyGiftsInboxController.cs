@@ -233,7 +233,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 			{
 				await this._showPopupCommand.CreateAndShowPopupAsync<IGiftLimitPopup, Unit>(this, delegate(IGiftLimitPopup popup)
 				{
-					popup.WithMaxInventory(RewardType.SlotSpins, 100);
+					popup.WithMaxInventory(RewardType.SlotSpins, FreeSpinsInventoryLimit);
 				}, null, null, default(CancellationToken));
 			}
 			if (response.errors != null)
