@@ -119,7 +119,7 @@ namespace BB.Features.Chef.Popup.Pantry.PantryPasses
                 VerticalBar = _scrollBar,
                 ScrollBehaviour = new BounceableScrollBehavior(_tooltip.FramePulse),
                 Binding = new TableNodeBindingBuilder()
-                    .Add<ChefPantryPassViewModel, ChefPantryPassView>(() => _uiFactory.Create<ChefPantryPassView>(pantryPassPath, true), 3)
+                    .Add<ChefPantryPassViewModel, ChefPantryPassView>(() => _uiFactory.Create<ChefPantryPassView>(pantryPassPath, true), VisibleItemsCount)
                     .Add<ChefPantryPassBenefitViewModel, ChefPantryPassBenefitView>(() => _uiFactory.Create<ChefPantryPassBenefitView>(pantryPassBenefitPath, true), 1)
                     .Build()
             };
