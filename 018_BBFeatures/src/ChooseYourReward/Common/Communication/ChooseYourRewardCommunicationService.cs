@@ -45,7 +45,6 @@ namespace BB.Features.ChooseYourReward.Common.Communication
       IViewContext viewContext,
       CancellationToken stopToken)
     {
-      ChooseYourRewardCommunicationService thisContext = this;
       int retryAttemptNumber = 0;
       // Linked source so the 410 and recovery handlers can stop the whole loop without cancelling
       // the caller's token.
@@ -53,12 +52,12 @@ namespace BB.Features.ChooseYourReward.Common.Communication
       CancellationToken token = tokenSource.Token;
       using (tokenSource)
       {
-        IExecutionStrategy<ChooseYourRewardSelectResponseDto> strategy = thisContext._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
+        IExecutionStrategy<ChooseYourRewardSelectResponseDto> strategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
         {
           tokenSource.Cancel();
           return Task.CompletedTask;
         }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIfRecoverableException(2702).Build<ChooseYourRewardSelectResponseDto>();
-        IExecutionStrategy<ChooseYourRewardSelectResponseDto> recoveryStrategy = thisContext._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
+        IExecutionStrategy<ChooseYourRewardSelectResponseDto> recoveryStrategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
         {
           tokenSource.Cancel();
           return Task.CompletedTask;
@@ -67,27 +66,27 @@ namespace BB.Features.ChooseYourReward.Common.Communication
           tokenSource.Cancel();
           // Uses stopToken, not the linked token, because the linked token is already cancelled on
           // the line above.
-          return thisContext._errorHandler.HandleWithErrorPopupAsync(new ReportableError(2703, ""), viewContext, stopToken, "Sorry, we are unable to process reward. Your reward will be recovered later.");
+          return this._errorHandler.HandleWithErrorPopupAsync(new ReportableError(2703, ""), viewContext, stopToken, "Sorry, we are unable to process reward. Your reward will be recovered later.");
         }).Build<ChooseYourRewardSelectResponseDto>();
         // Uses <= so with RequestRetryTimes = 2 there are up to 3 send attempts, each followed by
         // a recovery query.
-        while (retryAttemptNumber <= thisContext._chooseYourRewardDynamicConfig.RequestRetryTimes)
+        while (retryAttemptNumber <= this._chooseYourRewardDynamicConfig.RequestRetryTimes)
         {
-          OperationResult<ChooseYourRewardSelectResponseDto> operationResult1 = await strategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => thisContext._api.SelectAsync(uuid, setOptionId)), token);
+          OperationResult<ChooseYourRewardSelectResponseDto> operationResult1 = await strategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.SelectAsync(uuid, setOptionId)), token);
           if (token.IsCancellationRequested)
             break;
           if (operationResult1.IsCompleted)
-            return new OperationResult<ChooseYourRewardSelectModel>(thisContext._converter.Convert(operationResult1.Result));
+            return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(operationResult1.Result));
           // The send may have reached the server even though it failed here, so the stored select
           // response is fetched before sending again.
-          OperationResult<ChooseYourRewardSelectResponseDto> operationResult2 = await recoveryStrategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => thisContext._api.GetSelectResponseAsync(uuid, setOptionId)), token);
+          OperationResult<ChooseYourRewardSelectResponseDto> operationResult2 = await recoveryStrategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.GetSelectResponseAsync(uuid, setOptionId)), token);
           if (token.IsCancellationRequested)
             break;
           if (operationResult2.IsCompleted)
-            return new OperationResult<ChooseYourRewardSelectModel>(thisContext._converter.Convert(operationResult2.Result));
+            return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(operationResult2.Result));
           ++retryAttemptNumber;
           // Without this check a cancel during the delay would start one more attempt.
-          await Task.Delay(thisContext._chooseYourRewardDynamicConfig.RequestRetryDelayMs).WithFastCancellationSafe(token);
+          await Task.Delay(this._chooseYourRewardDynamicConfig.RequestRetryDelayMs).WithFastCancellationSafe(token);
           if (token.IsCancellationRequested)
             break;
         }
