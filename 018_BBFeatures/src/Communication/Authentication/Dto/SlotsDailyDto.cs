@@ -23,8 +23,7 @@ namespace BB.Features.Communication.Authentication.Dto
         /// </summary>
         public System.Collections.Generic.IEnumerable<FeatureDto> Enumerate()
         {
-            var features = this.features;
-            return features ?? Enumerable.Empty<FeatureDto>();
+            return this.features ?? Enumerable.Empty<FeatureDto>();
         }
     }
 }
