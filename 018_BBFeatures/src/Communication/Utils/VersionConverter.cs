@@ -20,11 +20,11 @@ namespace BB.Features.Communication.Utils
     /// </summary>
     public static string ConvertToTextFormat(int version)
     {
-      int num1 = version % 10;
-      int num2 = version / 10 % 100;
-      int num3 = version / 1000;
+      int patch = version % 10;
+      int minor = version / 10 % 100;
+      int major = version / 1000;
 
-      return $"{num3}.{num2:D2}.{num1}";
+      return $"{major}.{minor:D2}.{patch}";
     }
   }
 }
