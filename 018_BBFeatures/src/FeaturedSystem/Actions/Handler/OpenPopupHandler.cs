@@ -78,34 +78,34 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
                         () => openGiftCenterCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.RequestCredits, viewContext));
 
                 case "PopupSendGiftCredits":
-                    var openGiftCenterCommand2 = _openGiftCenterCommand();
+                    var openSendCreditsCommand = _openGiftCenterCommand();
                     return CreateHandledResult(LinkActionParentPopupBehavior.Interrupt,
-                        () => openGiftCenterCommand2.ExecuteAsync(controller, GiftCenterOpeningParameters.SendCredits, viewContext));
+                        () => openSendCreditsCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.SendCredits, viewContext));
 
                 case "PopupSendGiftPowerups":
-                    var openGiftCenterCommand3 = _openGiftCenterCommand();
+                    var openSendPowerupsCommand = _openGiftCenterCommand();
                     return CreateHandledResult(LinkActionParentPopupBehavior.Interrupt,
-                        () => openGiftCenterCommand3.ExecuteAsync(controller, GiftCenterOpeningParameters.SendPowerups, viewContext));
+                        () => openSendPowerupsCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.SendPowerups, viewContext));
 
                 case "PopupRequestGiftPowerups":
-                    var openGiftCenterCommand4 = _openGiftCenterCommand();
+                    var openRequestPowerupsCommand = _openGiftCenterCommand();
                     return CreateHandledResult(LinkActionParentPopupBehavior.Interrupt,
-                        () => openGiftCenterCommand4.ExecuteAsync(controller, GiftCenterOpeningParameters.RequestPowerups, viewContext));
+                        () => openRequestPowerupsCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.RequestPowerups, viewContext));
 
                 case "PopupSendGiftFreeSpins":
-                    var openGiftCenterCommand5 = _openGiftCenterCommand();
+                    var openSendSpinsCommand = _openGiftCenterCommand();
                     return CreateHandledResult(LinkActionParentPopupBehavior.Interrupt,
-                        () => openGiftCenterCommand5.ExecuteAsync(controller, GiftCenterOpeningParameters.SendSpins, viewContext));
+                        () => openSendSpinsCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.SendSpins, viewContext));
 
                 case "PopupRequestGiftFreeSpins":
-                    var openGiftCenterCommand6 = _openGiftCenterCommand();
+                    var openRequestSpinsCommand = _openGiftCenterCommand();
                     return CreateHandledResult(LinkActionParentPopupBehavior.Interrupt,
-                        () => openGiftCenterCommand6.ExecuteAsync(controller, GiftCenterOpeningParameters.RequestSpins, viewContext));
+                        () => openRequestSpinsCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.RequestSpins, viewContext));
 
                 case "inbox.PopupGiftCenter":
-                    var openGiftCenterCommand7 = _openGiftCenterCommand();
+                    var openInboxCommand = _openGiftCenterCommand();
                     return CreateHandledResult(LinkActionParentPopupBehavior.Interrupt,
-                        () => openGiftCenterCommand7.ExecuteAsync(controller, GiftCenterOpeningParameters.Inbox, viewContext));
+                        () => openInboxCommand.ExecuteAsync(controller, GiftCenterOpeningParameters.Inbox, viewContext));
 
                 case "PopupDailyCredits":
                     // The daily bonus is opened with the source tag "GameLinkAction", no extra
