@@ -81,10 +81,10 @@ namespace BB.Features.EditProfile.Country
             _view.SetDataModel(dataModel);
             _view.Appeared += OnAppeared;
             _view.SetClicked += OnSetClicked;
-            OperationResult<CountryModel> result2 = await _showPopupCommand.ShowPopupAsync(_view, ViewContext, StopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
-            if (result2.IsCompleted)
+            OperationResult<CountryModel> popupResult = await _showPopupCommand.ShowPopupAsync(_view, ViewContext, StopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
+            if (popupResult.IsCompleted)
             {
-                Complete(result2.Result);
+                Complete(popupResult.Result);
             }
             else
             {

@@ -122,14 +122,14 @@ namespace BB.Features.EditProfile.Email
             // Runs the text handler once with an empty string, so the submit button starts
             // disabled and the verification content gets its first state before the popup appears.
             OnEmailTextChanged(String.Empty);
-            OperationResult<string> result2 = await _showPopupCommand.ShowPopupAsync(_editEmailPopup, ViewContext, StopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
-            if (result2.IsCancelled)
+            OperationResult<string> popupResult = await _showPopupCommand.ShowPopupAsync(_editEmailPopup, ViewContext, StopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
+            if (popupResult.IsCancelled)
             {
                 Cancel();
             }
             else
             {
-                Complete(result2.Result);
+                Complete(popupResult.Result);
             }
         }
 

@@ -50,9 +50,9 @@ namespace BB.Features.EditProfile.Email
                 _popup = result.Result;
                 _popup.Appeared += OnAppeared;
                 _popup.CheckYourEmailClicked += OnCheckYourEmailClicked;
-                OperationResult<Unit> result2;
-                result2 = await _showPopupCommand.ShowPopupAsync(_popup, ViewContext, stopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
-                if (result2.IsCompleted)
+                OperationResult<Unit> popupResult;
+                popupResult = await _showPopupCommand.ShowPopupAsync(_popup, ViewContext, stopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
+                if (popupResult.IsCompleted)
                 {
                     Complete(Unit.Nothing);
                 }
