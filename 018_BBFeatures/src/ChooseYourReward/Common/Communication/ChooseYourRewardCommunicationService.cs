@@ -72,18 +72,18 @@ namespace BB.Features.ChooseYourReward.Common.Communication
         // a recovery query.
         while (retryAttemptNumber <= this._chooseYourRewardDynamicConfig.RequestRetryTimes)
         {
-          OperationResult<ChooseYourRewardSelectResponseDto> operationResult1 = await strategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.SelectAsync(uuid, setOptionId)), token);
+          OperationResult<ChooseYourRewardSelectResponseDto> sendResult = await strategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.SelectAsync(uuid, setOptionId)), token);
           if (token.IsCancellationRequested)
             break;
-          if (operationResult1.IsCompleted)
-            return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(operationResult1.Result));
+          if (sendResult.IsCompleted)
+            return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(sendResult.Result));
           // The send may have reached the server even though it failed here, so the stored select
           // response is fetched before sending again.
-          OperationResult<ChooseYourRewardSelectResponseDto> operationResult2 = await recoveryStrategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.GetSelectResponseAsync(uuid, setOptionId)), token);
+          OperationResult<ChooseYourRewardSelectResponseDto> recoveryResult = await recoveryStrategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.GetSelectResponseAsync(uuid, setOptionId)), token);
           if (token.IsCancellationRequested)
             break;
-          if (operationResult2.IsCompleted)
-            return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(operationResult2.Result));
+          if (recoveryResult.IsCompleted)
+            return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(recoveryResult.Result));
           ++retryAttemptNumber;
           // Without this check a cancel during the delay would start one more attempt.
           await Task.Delay(this._chooseYourRewardDynamicConfig.RequestRetryDelayMs).WithFastCancellationSafe(token);
