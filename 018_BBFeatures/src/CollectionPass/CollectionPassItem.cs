@@ -43,10 +43,10 @@ namespace BB.Features.CollectionPass
             }
             // The operands are swapped on purpose so active passes sort ahead of inactive ones;
             // within each group the earlier EndTime comes first.
-            int num = other.IsActive.CompareTo(IsActive);
-            if (num != 0)
+            int activeOrder = other.IsActive.CompareTo(IsActive);
+            if (activeOrder != 0)
             {
-                return num;
+                return activeOrder;
             }
             return DateTime.Compare(_passModel.EndTime, other._passModel.EndTime);
         }

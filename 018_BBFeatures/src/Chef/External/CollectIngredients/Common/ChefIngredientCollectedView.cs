@@ -167,8 +167,8 @@ namespace BB.Features.Chef.External.CollectIngredients.Common
             _shuffleButton.ToStateSafe(shuffleAvailable ? "active" : "inactive");
             // "hide" animates the arrows out when availability changes; "hidden" snaps them off
             // during setup.
-            string str = animated ? "hide" : "hidden";
-            _shuffleAnimationStates.ToStateSafe(shuffleAvailable ? "show" : str);
+            string hideState = animated ? "hide" : "hidden";
+            _shuffleAnimationStates.ToStateSafe(shuffleAvailable ? "show" : hideState);
         }
 
         /// <summary>

@@ -264,9 +264,9 @@ namespace BB.Features.Coloring.Common.DrawingEditor.Views {
     }
 
     public void SetAutoPaintedAreas(int value) {
-      var str = value.ToString();
+      var text = value.ToString();
       _autoPaintedColoringItemsTextNodes.ForEach(n => {
-        n.SetText(str);
+        n.SetText(text);
       });
     }
 

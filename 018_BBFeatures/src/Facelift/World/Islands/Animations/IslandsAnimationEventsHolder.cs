@@ -194,9 +194,9 @@ namespace BB.Features.Facelift.World.Islands.Animations
             // result is [Star, Milestone, Unlock].
             if (_events.Any() && _events.Peek() is CityUnlockAnimationEvent) 
             {
-                var temp = _events.Dequeue();
+                var cityUnlock = _events.Dequeue();
                 _events.Enqueue(animationEvent);
-                _events.Enqueue(temp);
+                _events.Enqueue(cityUnlock);
             }
             else
             {
