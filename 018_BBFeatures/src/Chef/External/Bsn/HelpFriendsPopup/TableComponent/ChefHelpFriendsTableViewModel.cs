@@ -24,9 +24,8 @@ namespace BB.Features.Chef.External.Bsn.HelpFriendsPopup.TableComponent
 		public override object Data(Index index)
 		{
 			// Rows out of range yield null rather than throwing.
-			bool flag = index.Row >= 0 && index.Row < _models.Count;
 			object result;
-			if (flag)
+			if (index.Row >= 0 && index.Row < _models.Count)
 			{
 				result = _models[index.Row];
 			}
