@@ -94,7 +94,7 @@ namespace BB.Features.AgeGate
                                 // On the last wrong answer the button reads "Exit", since the loop
                                 // ends and the lockout begins.
                                 var isLastTry = consecutiveTries == _ageGateSettings.ConsecutiveTries;
-                                _errorHandler.Handle(new ReportableError(690, "Age check Failed"));
+                                _errorHandler.Handle(new ReportableError(Errors.AgeGateFailed, "Age check Failed"));
 
                                 await _showPopupCommand.CreateAndShowPopupAsync<IAgeGateErrorPopup, Unit>(
                                     ViewContext, StopToken,

@@ -30,7 +30,7 @@ namespace BB.Features.Appboy
             }
             catch (Exception e)
             {
-                _errorHandler.Handle(new ReportableError(100102,
+                _errorHandler.Handle(new ReportableError(Errors.AppboyFailToSetUser,
                     "Fail to set user on Appboy", e));
             }
         }

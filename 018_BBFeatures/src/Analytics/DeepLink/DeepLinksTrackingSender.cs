@@ -29,7 +29,7 @@ namespace BB.Features.Analytics.DeepLink
             _eventStream = eventStream;
             // Failures marked recoverable with code 18500 are ignored instead of surfaced.
             _executionStrategy = executionStrategyFactory()
-                .IgnoreIfRecoverableException(18500)
+                .IgnoreIfRecoverableException(Errors.SendOpenUrlError)
                 .Build();
             _deepLinksTrackingService.TrackUrl.SubscribeWithReplay(TrackDeepLink);
         }

@@ -34,7 +34,7 @@ namespace BB.Features.Analytics.Time
             var delta = clientTime - server;
             if (delta.Duration() > MaxAllowedTimeDelta)
             {
-                var reportableError = new ReportableError(100301,
+                var reportableError = new ReportableError(Errors.ClientServerTimeMismatch,
                     $"The difference between the client time and the server time is too large: '{delta}'", null)
                 {
                     DomainMessage = $"{delta}"

@@ -42,7 +42,7 @@ namespace BB.Features.ApplicationUpdate.Commands
             
             // Recoverable failures show an error popup using code 106001 in the given view
             // context.
-            var strategy = _strategyBuilder.ShowErrorPopupIfRecoverableException( 106001, viewContext, cancellationToken )
+            var strategy = _strategyBuilder.ShowErrorPopupIfRecoverableException( Errors.ApplicationUpdateTokenRequestError, viewContext, cancellationToken )
                                            .Build< string >();
             // The ids are read before the call so the lambda uses these values even if the
             // sessions change while the request runs.

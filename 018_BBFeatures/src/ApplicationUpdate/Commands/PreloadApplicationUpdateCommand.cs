@@ -98,7 +98,7 @@ namespace BB.Features.ApplicationUpdate.Commands
                 // appUpdateInfo stays null when the check itself threw, so the message falls back
                 // to "unknown".
                 var updateVersionStr = appUpdateInfo?.AvailableVersionName ?? "unknown";
-                ReportableError reportableError = new ReportableError(106003,
+                ReportableError reportableError = new ReportableError(Errors.ApplicationUpdatePreloadingFailedError,
                     $"Preloading of application update to version '{updateVersionStr}' failed. The application will not be updated.",
                     exception);
                 _errorHandler.Handle(reportableError);

@@ -69,7 +69,7 @@ namespace BB.Features.ApplicationUpdate.Commands
             {
                 // The pending flag is left set on failure or user cancellation, so a later run
                 // tries the install again.
-                ReportableError reportableError = new ReportableError(106002,
+                ReportableError reportableError = new ReportableError(Errors.ApplicationUpdateFailedError,
                     "Application update failed.", exception);
                 _errorHandler.Handle(reportableError);
             }

@@ -44,7 +44,7 @@ namespace BB.Features.BlitzyFortune.Common
             // so closing the feature during preload raises no error.
             if (!isSuccess && !token.IsCancellationRequested)
             {
-                _errorHandler.Handle(new ReportableError(114000, $"Can't load bundle: {bundleId}, For details, see the error: {15001}."));
+                _errorHandler.Handle(new ReportableError(Errors.BlitzyFortuneLoadResourcesError, $"Can't load bundle: {bundleId}, For details, see the error: {15001}."));
             }
             return isSuccess;
         }

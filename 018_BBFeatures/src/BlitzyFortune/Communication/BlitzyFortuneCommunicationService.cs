@@ -7,6 +7,7 @@ using BB.Utils;
 using Core;
 using Telrania.Http.Exceptions;
 using Core.Utils;
+using BB.Features.ErrorHandling;
 
 namespace BB.Features.BlitzyFortune.Communication
 {
@@ -42,7 +43,7 @@ namespace BB.Features.BlitzyFortune.Communication
         {
             // Error code shown by the popup when opening the feature fails. Each request in this
             // class uses its own code.
-            var errorCode = 114001;
+            var errorCode = Errors.BlitzyFortuneOpenError;
             var executionStrategy = CreateExecutionStrategyWithErrorPopup<Dto.OpenBlitzyFortuneResponse>(errorCode, viewContext, token);
             return CallAndConvertAsync(
                 executionStrategy: executionStrategy,
@@ -60,7 +61,7 @@ namespace BB.Features.BlitzyFortune.Communication
             // repeats the call.
             var context = GetSpinRequestContext(wheelModels);
 
-            var errorCode = 114002;
+            var errorCode = Errors.BlitzyFortuneFreeSpinError;
             var executionStrategy = CreateExecutionStrategyWithErrorPopup<Modules.Wheels.Communication.Dto.WheelSpinResponse>(errorCode, viewContext, token);
             // Spin results go through a try-converter, so a reply that cannot be converted gives
             // an empty result, not an exception.
@@ -81,7 +82,7 @@ namespace BB.Features.BlitzyFortune.Communication
             // collection from wheels of type: a, b" for two won wedges.
             var message = "Failed rewards collection from wheels of type: " + string.Join(", ", context.SelectMany(r => r.Values));
 
-            var errorCode = 114003;
+            var errorCode = Errors.BlitzyFortuneWheelCollectFailedError;
             var executionStrategy = CreateExecutionStrategyWithErrorPopup<Modules.Wheels.Communication.Dto.WheelCollectResponse>(errorCode, viewContext, token, message);
             return CallAndTryConvertAsync<Modules.Wheels.Communication.Dto.WheelCollectResponse, Modules.Wheels.Communication.Models.CollectResultModel>(
                 executionStrategy: executionStrategy,
@@ -99,7 +100,7 @@ namespace BB.Features.BlitzyFortune.Communication
 
         public Task<IOperationResult<Modules.Retention.Communication.Models.FishGiftModel>> CollectFishGiftAsync(CancellationToken token)
         {
-            var errorCode = 114006;
+            var errorCode = Errors.BlitzyFortuneFishGiftCollectFailedError;
             // Silent strategy: no popups for this request, and a missing response is ignored
             // instead of being reported.
             var executionStrategy = _networkExecutionStrategyBuilderFactory()

@@ -109,7 +109,7 @@ namespace BB.Features.Bonuses.Communication
             // shows an error popup for recoverable failures under 112502.
             var strategy = _executionStrategyBuilderFactory()
                 .ShowConnectionLostPopupAndRetryIfNoInternet(viewContext, token)
-                .ShowErrorPopupIfRecoverableException(112502, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.BonusServiceCollectError, viewContext, token)
                 .Build<CollectBonusResponse>();
 
             var result = await strategy.ExecuteAsync(() => _bonusServiceApi.CollectBonusAsync(bonusId), token);
@@ -124,7 +124,7 @@ namespace BB.Features.Bonuses.Communication
             // counter is not decremented.
             if (collectResult.code.HasValue)
             {
-                _errorHandler.Handle(new ReportableError(112502,
+                _errorHandler.Handle(new ReportableError(Errors.BonusServiceCollectError,
                     $"Error during collecting bonus. Code {collectResult.code}"));
                 
                 // The player sees the sorry popup only after the error has been reported.

@@ -48,7 +48,7 @@ namespace BB.Features.Albums.Common.Layout
 			var request = MakeDataRequest();
 			// A 410 response is ignored rather than shown as an error; recoverable errors show a
 			// popup with code 2102.
-			var result = await _networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).IgnoreIf<global::ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410).ShowErrorPopupIfRecoverableException(2102, viewContext, token).Build<TData>().ExecuteAsync(request, token);
+			var result = await _networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).IgnoreIf<global::ApiCommunication.Exceptions.ApiResponseException>(e => e.ErrorCode == 410).ShowErrorPopupIfRecoverableException(Errors.AlbumGetDataError, viewContext, token).Build<TData>().ExecuteAsync(request, token);
 
 			if (result.IsCompleted)
 			{

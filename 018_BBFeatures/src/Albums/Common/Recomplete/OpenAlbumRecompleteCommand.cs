@@ -65,7 +65,7 @@ namespace BB.Features.Albums.Common.Recomplete
             }
 
             // Reached only when the download reports failure.
-            await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(2100), viewContext, token);
+            await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.AlbumGetResourcesError), viewContext, token);
             return new OperationResult<RecompleteResult>(RecompleteResult.Fail);
         }
     }

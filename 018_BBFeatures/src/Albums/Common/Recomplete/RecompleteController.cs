@@ -207,7 +207,7 @@ namespace BB.Features.Albums.Common.Recomplete
             var networkStrategy = _executionStrategyBuilderFactory
                 .Invoke()
                 .ShowConnectionLostPopupIfNoInternet(confirmChildViewContext, StopToken)
-                .ShowErrorPopupIfRecoverableException(2104, confirmChildViewContext,
+                .ShowErrorPopupIfRecoverableException(Errors.AlbumRecompleteError, confirmChildViewContext,
                     cancellationToken: StopToken)
                 .Build<RecompleteResponse>();
 

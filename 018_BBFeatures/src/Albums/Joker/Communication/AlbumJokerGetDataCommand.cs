@@ -38,7 +38,7 @@ namespace BB.Features.Albums.Joker.Communication
 
         public async Task<OperationResult<JokerExchangeItemModel[]>> ExecuteAsync(int featureId, IViewContext viewContext, CancellationToken token)
         {
-	        const int errorCode = 2102;
+	        const int errorCode = Errors.AlbumGetDataError;
 			var result = await _strategyBuilder
 		       			   .ShowConnectionLostPopupIfNoInternet(viewContext, token)
 		       			   .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
@@ -57,7 +57,7 @@ namespace BB.Features.Albums.Joker.Communication
 	        // return an empty result.
 	        if (result.Result.is_maintenance || result.Result.album == null || result.Result.album.status.status == Common.Status.AlbumStatus.Inactive)
 	        {
-		        await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(100202), viewContext, token);
+		        await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.JokerFeatureDisabledError), viewContext, token);
 		        return new OperationResult<JokerExchangeItemModel[]>();
 	        }
 

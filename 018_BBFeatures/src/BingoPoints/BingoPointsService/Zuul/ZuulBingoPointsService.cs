@@ -64,7 +64,7 @@ namespace BB.Features.BingoPoints.BingoPointsService.Zuul
         {
             var bingoPointsResult =  await _executionStrategyBuilderFactory.Invoke()
                                                      .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                                                     .ShowErrorPopupIfRecoverableException(15502, viewContext, token)
+                                                     .ShowErrorPopupIfRecoverableException(Errors.ZuulGetBingoPointsError, viewContext, token)
                                                      .Build<GetBingoPointsInfoResponse>()
                                                      .ExecuteAsync(() => _bingoPointsApi.GetBingoPointsInfoAsync(), token);
             // Only cancellation is treated as failure here; the result is taken as successful in

@@ -730,7 +730,7 @@ namespace BB.Features.Blast.Common.Minigame
             using (var popupViewContext = ViewContext.CreateChild())
             {
                 await _errorHandler.HandleWithErrorPopupAsync(
-                    new ReportableError(101003, message), popupViewContext, StopToken);
+                    new ReportableError(Errors.BlastLoadResourcesError, message), popupViewContext, StopToken);
             }
         }
         

@@ -111,7 +111,7 @@ namespace BB.Features.BlitzyFortune.Modules.DailyWheel
                 context = GetSpinRequestContext(_wheels.InnerWheel, _wheels.OuterWheel);
                 spinResult = await _networkExecutionStrategyBuilderFunc()
                     .ShowConnectionLostPopupIfNoInternet(childContext, StopToken)
-                    .ShowErrorPopupIfRecoverableException(114002, childContext, StopToken)
+                    .ShowErrorPopupIfRecoverableException(Errors.BlitzyFortuneFreeSpinError, childContext, StopToken)
                     .Build<Communication.Dto.DailyWheelSpinResponse>()
                     .ExecuteAsync(() => _blitzyFortuneApi.SpinDailyWheelAsync(context), StopToken);
             }

@@ -246,7 +246,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 					.IgnoreIf<SocialNetworkException>(e => e.ErrorType == SocialErrorType.AlreadyBsnFriend)
 					.ExecuteIf<SocialNetworkException>((ex) => OnNoPermissionErrorOccuredAsync(ex),
 						e => e.ErrorType == SocialErrorType.PermissionMissing)
-					.ShowErrorPopupIfRecoverableException(616, childViewContext, StopToken)
+					.ShowErrorPopupIfRecoverableException(Errors.MessageNotSent, childViewContext, StopToken)
 					.Build<SendMessageResponse>()
 					.ExecuteAsync(
 						() => _friendRequestFacade.InviteFriendsAsync(new FriendViewModel[0],

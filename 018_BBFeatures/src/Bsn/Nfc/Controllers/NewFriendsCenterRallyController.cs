@@ -193,7 +193,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
                     .CancelIfSocialNetworkAuthException()
                     .ExecuteIf<SocialNetworkException>(OnNoPermissionErrorAsync,
                         e => e.ErrorType == SocialErrorType.NoPermission)
-                    .ShowErrorPopupIfRecoverableException(104205,
+                    .ShowErrorPopupIfRecoverableException(Errors.FriendsCenterGetRallyFriendsError,
                         childViewContext, StopToken)
                     .Build()
                     .ExecuteAsync(() => _friendsFacade.GetNfcRallyFriendsAsync(_loadFriendsCount, _searchString), token);
@@ -237,7 +237,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
                     .IgnoreIf<SocialNetworkException>(e => e.ErrorType == SocialErrorType.AlreadySent)
                     .ExecuteIf<SocialNetworkException>(OnNoPermissionErrorAsync,
                         e => e.ErrorType == SocialErrorType.NoPermission)
-                    .ShowErrorPopupIfRecoverableException(616,
+                    .ShowErrorPopupIfRecoverableException(Errors.MessageNotSent,
                         childViewContext, StopToken)
                     .Build<SendMessageResponse>()
                     .ExecuteAsync(() => _friendRequestFacade.InviteFriendsAsync(friends, MessageType.Rally), StopToken);

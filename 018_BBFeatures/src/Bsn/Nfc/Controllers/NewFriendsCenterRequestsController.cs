@@ -403,7 +403,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
                             e => e.ErrorType == SocialErrorType.NotAllowedToInviteFriends)
                         .ExecuteIf<SocialNetworkException>(OnNoPermissionErrorAsync,
                             e => e.ErrorType == SocialErrorType.NotAllowedToFetchFriends)
-                        .ShowErrorPopupIfRecoverableException(616, childViewContext, StopToken)
+                        .ShowErrorPopupIfRecoverableException(Errors.MessageNotSent, childViewContext, StopToken)
                         .Build<SendMessageResponse>()
                         .ExecuteAsync(
                             () => _friendRequestFacade.InviteFriendsAsync(Array.Empty<FriendViewModel>(),

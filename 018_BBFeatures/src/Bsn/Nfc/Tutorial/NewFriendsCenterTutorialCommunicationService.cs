@@ -157,7 +157,7 @@ namespace BB.Features.Bsn.Nfc.Tutorial
             {
                 networkStrategy = _networkExecutionStrategyBuilderFactory()
                     .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                    .ShowErrorPopupIfRecoverableException(104201, viewContext, token)
+                    .ShowErrorPopupIfRecoverableException(Errors.FriendsCenterSearchUserError, viewContext, token)
                     .Build<FriendsCenterPendingInvitationsResponse>();
             }
 
@@ -273,7 +273,7 @@ namespace BB.Features.Bsn.Nfc.Tutorial
 
             var result = await _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .ShowErrorPopupIfRecoverableException(104201, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.FriendsCenterSearchUserError, viewContext, token)
                 .Build<FriendsCenterFriendsResponse>()
                 .ExecuteAsync(() => _friendsCenterApi.GetFriendsV2Async(offset, size, name), token);
 

@@ -206,7 +206,7 @@ namespace BB.Features.Blast.Common.Minigame.Win
             using (var childViewContext = ViewContext.CreateChild())
             {
                 await _errorHandler.HandleWithErrorPopupAsync(
-                    new ReportableError(101003, message),
+                    new ReportableError(Errors.BlastLoadResourcesError, message),
                     childViewContext, StopToken);
             }
         }

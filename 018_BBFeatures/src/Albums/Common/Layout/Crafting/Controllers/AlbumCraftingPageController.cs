@@ -472,7 +472,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
             // callers only see completion or failure.
             var getAlbumOperationResult = await _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(ViewContext, token)
-                .ShowErrorPopupIfRecoverableException(2102, ViewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.AlbumGetDataError, ViewContext, token)
                 .Build<GetCraftingDataResponse>()
                 .ExecuteAsync(() => _albumApi.GetCraftingDataAsync(albumId), token);
 

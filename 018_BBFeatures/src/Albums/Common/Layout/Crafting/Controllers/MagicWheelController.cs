@@ -387,7 +387,7 @@ namespace BB.Features.Albums.Common.Layout.Crafting.Controllers
 		        var networkStrategy = 
 			        _networkExecutionStrategyBuilderFactory()
 				        .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-				        .ShowErrorPopupIfRecoverableException(2102, viewContext, token)
+				        .ShowErrorPopupIfRecoverableException(Errors.AlbumGetDataError, viewContext, token)
 				        .Build<SpinWheelResponse>();
 
 		        // The stickers are copied to an array before the call because the API call takes
