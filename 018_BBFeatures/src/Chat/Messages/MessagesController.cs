@@ -515,7 +515,7 @@ namespace BB.Features.Chat.Messages
 
         private Task OpenAdminPageAsync()
         {
-            var errorCode = 17009;
+            var errorCode = Errors.OpenAdminPageError;
             var strategy = ExecutionStrategy(errorCode);
 
             return strategy.ExecuteAsync(() => _moderationFacade.OpenAdminPageAsync(), StopToken);
@@ -527,14 +527,14 @@ namespace BB.Features.Chat.Messages
             // code identifies the failing action.
             if (!_moderationFacade.IsBlocked(SelectedUserId))
             {
-                var errorCode = 17001;
+                var errorCode = Errors.BlockUserError;
                 var strategy = ExecutionStrategy(errorCode);
 
                 return strategy.ExecuteAsync(() =>  _moderationFacade.BlockUserAsync(SelectedUserId), StopToken);
             }
             else
             {
-                var errorCode = 17002;
+                var errorCode = Errors.UnblockUserError;
                 var strategy = ExecutionStrategy(errorCode);
 
                 return strategy.ExecuteAsync(() => _moderationFacade.UnblockUserAsync(SelectedUserId), StopToken);
@@ -546,14 +546,14 @@ namespace BB.Features.Chat.Messages
             // Mute (17003) and unmute (17004) are scoped to the current room's id and name.
             if (!_moderationFacade.IsMuted(SelectedUserId))
             {
-                var errorCode = 17003;
+                var errorCode = Errors.MuteUserError;
                 var strategy = ExecutionStrategy(errorCode);
 
                 return strategy.ExecuteAsync(() =>  _moderationFacade.MuteUserAsync(SelectedUserId, _roomInfoProvider.RoomId, _roomInfoProvider.RoomName), StopToken);
             }
             else
             {
-                var errorCode = 17004;
+                var errorCode = Errors.UnmuteUserError;
                 var strategy = ExecutionStrategy(errorCode);
 
                 return strategy.ExecuteAsync(() => _moderationFacade.UnmuteUserAsync(SelectedUserId, _roomInfoProvider.RoomId, _roomInfoProvider.RoomName), StopToken);
@@ -581,7 +581,7 @@ namespace BB.Features.Chat.Messages
 
         private Task ReportUserAsync()
         {
-            var errorCode = 17005;
+            var errorCode = Errors.ReportUserError;
             var strategy = ExecutionStrategy(errorCode);
 
             return strategy.ExecuteAsync(() => _moderationFacade.ReportUserAsync(

@@ -29,7 +29,7 @@ namespace BB.Features.Chef.External.Bsn
       // surfaced.
       var result = await _networkExecutionStrategyBuilderFactory()
         .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-        .IgnoreIfRecoverableException(2250)
+        .IgnoreIfRecoverableException(Errors.ChefGetIngredientRequestsIndicationError)
         .Build<ChefGetIngredientRequestsIndicationResponseDto>()
         .ExecuteAsync(() => _chefApi.GetIngredientRequestsIndicationAsync(), token);
 

@@ -98,7 +98,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
 
             var executionStrategy = _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .ExecuteIfRecoverableException(2219,
+                .ExecuteIfRecoverableException(Errors.ChefGetGardenError,
                     (AppException _) => _showGardenUnavailablePopupCommand.ExecuteAsync(viewContext, token))
                 .Build<ChefGetGardenResponseDto>();
 
@@ -148,7 +148,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410L)
                 .ExecuteIf<ApiResponseException>(_ => UpdateGardenWateringStateInternalAsync(controller, token),
                     e => e.ErrorCode == 55273L)
-                .ShowErrorPopupIfRecoverableException(2223, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefProcessGardenWateringError, viewContext, token)
                 .Build<ChefProcessGardenWateringResponseDto>();
 
             // The strategy is built outside the lock because building it sends no request.
@@ -303,7 +303,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410L)
                 .ExecuteIf<ApiResponseException>(_ => RequestOldAutoWateringResultAsync(controller, token),
                     e => e.ErrorCode == 0L)
-                .ShowErrorPopupIfRecoverableException(2230, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefGetGardenAutoWateringError, viewContext, token)
                 .Build<ChefGetGardenResponseDto>();
 
             using (await _semaphore.LockSafeAsync(token))

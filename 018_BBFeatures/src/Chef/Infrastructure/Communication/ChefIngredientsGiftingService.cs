@@ -61,23 +61,23 @@ namespace BB.Features.Chef.Infrastructure.Communication
             {
                 case GiftCenterFriendsFilter.WhoGiftedMe:
                     responseFunc = () => _chefApi.GetGiftedMeFriendsIdsAsync(chefId, search);
-                    errorCode = 2247;
+                    errorCode = Errors.ChefGetGiftedMeFriendsIdsError;
                     break;
                 case GiftCenterFriendsFilter.WhoIGifted:
                     responseFunc = () => _chefApi.GetFriendsIGiftedIdsAsync(chefId, search);
-                    errorCode = 2251;
+                    errorCode = Errors.ChefGetFriendsIGiftedIdsError;
                     break;
                 case GiftCenterFriendsFilter.All:
                     responseFunc = () => _chefApi.GetAllFriendsIdsAsync(chefId, search);
-                    errorCode = 2246;
+                    errorCode = Errors.ChefGetAllFriendsIdsError;
                     break;
                 case GiftCenterFriendsFilter.CanGetIngredient:
                     responseFunc = () => _chefApi.GetCanGetIngredientFriendsIdsAsync(chefId, ingredientId, search);
-                    errorCode = 2248;
+                    errorCode = Errors.ChefGetCanGetIngredientFriendsIdsError;
                     break;
                 case GiftCenterFriendsFilter.HasIngredient:
                     responseFunc = () => _chefApi.GetHasIngredientFriendsIdsAsync(chefId, ingredientId, search);
-                    errorCode = 2249;
+                    errorCode = Errors.ChefGetHasIngredientFriendsIdsError;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(filter), filter, null);
@@ -202,7 +202,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             OperationResult<ChefGetIngredientRequestsCountResponseDto> response = await _networkExecutionStrategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(controller.ViewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2241, controller.ViewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefGetIngredientRequestsCountError, controller.ViewContext, token)
                 .Build<ChefGetIngredientRequestsCountResponseDto>()
                 .ExecuteAsync(() => _chefApi.GetHelpFriendsButtonDataAsync(), token);
 

@@ -176,7 +176,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
         {
             return _networkExecutionStrategyBuilderFactory.Invoke()
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ExecuteIfRecoverableException(2214, _ => _showLeaderBoardUnavailableTooltipCommand.ExecuteAsync(viewContext, token))
+                .ExecuteIfRecoverableException(Errors.ChefGetLeaderBoardsDataError, _ => _showLeaderBoardUnavailableTooltipCommand.ExecuteAsync(viewContext, token))
                 .Build<ChefLeaderBoardsResponse>()
                 .ExecuteAsync(_chefApi.GetLeaderBoardsAsync, token);
         }
@@ -195,7 +195,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
         {
             return _networkExecutionStrategyBuilderFactory.Invoke()
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .IgnoreIfRecoverableException(2214)
+                .IgnoreIfRecoverableException(Errors.ChefGetLeaderBoardsDataError)
                 .Build<ChefLeaderBoardsResponse>();
         }
 

@@ -41,7 +41,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             return await _strategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2225, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefSendImpressionError, viewContext, token)
                 .Build<TutorialImpressionResponseDto>()
                 .ExecuteAsync(() => _tutorialApi.TutorialImpressionAsync(_session.Id, impression), token);
         }

@@ -33,7 +33,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             return _builder()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2255, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.GetActiveRestaurantError, viewContext, token)
                 .Build<ChefGetActiveRestaurantResponseDto>()
                 .ExecuteAsync(async () => await _chefApi.GetActiveRestaurantAsync(), token);
         }

@@ -51,7 +51,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             var strategy = _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2210, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefCollectHourlyChestError, viewContext, token)
                 .Build<ChefCollectHourlyChestResponseDto>();
             // The base response handler sees the result before this method does, so it can act on
             // the controller whatever the outcome.

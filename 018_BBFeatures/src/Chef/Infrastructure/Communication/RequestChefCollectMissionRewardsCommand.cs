@@ -56,7 +56,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             IExecutionStrategy<ChefCollectMissionRewardsResponseDto> strategy = _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2233, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefCollectMissionRewardsError, viewContext, token)
                 .Build<ChefCollectMissionRewardsResponseDto>();
 
             var requestOperation = await _responseHandler.HandleResponseAsync(controller, strategy.ExecuteAsync(async () => await _chefApi.CollectMissionRewardsAsync(chefId, (int)source), token));

@@ -53,7 +53,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
                 })
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2202, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefGetDataError, viewContext, token)
                 .Build<ChefGetDataResponseDto>();
             var handler = _baseResponseHandler;
             var operationResult = await strategy.ExecuteAsync(async () => await _chefApi.GetDataAsync(_session.Id), token);

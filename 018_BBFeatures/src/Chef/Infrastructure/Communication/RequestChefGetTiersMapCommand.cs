@@ -37,7 +37,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             var operationResult = await _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2208, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefGetTiersDataError, viewContext, token)
                 .Build<ChefGetTiersMapResponseDto>()
                 .ExecuteAsync(_chefApi.GetTiersMapAsync, token);
             

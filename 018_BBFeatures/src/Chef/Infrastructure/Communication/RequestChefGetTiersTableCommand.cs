@@ -30,7 +30,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             var operationResult = await _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2209, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefGetTiersBenefitsDataError, viewContext, token)
                 .Build<ChefGetTiersTableResponseDto>()
                 .ExecuteAsync(_chefApi.GetTiersTableAsync, token);
             

@@ -38,7 +38,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             IExecutionStrategy<ChefIngredientShuffleResponse> strategy = _networkExecutionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-                .ShowErrorPopupIfRecoverableException(2215, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefIngredientShuffleDataError, viewContext, token)
                 .Build<ChefIngredientShuffleResponse>();
             // The response handler receives the controller and may act on the response before it
             // is converted.

@@ -80,7 +80,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             // delayed.
             if (_shufflesDynamicConfig.ReportErrorsOnRetry)
             {
-                _errorHandler.Handle(new ReportableError(2215,
+                _errorHandler.Handle(new ReportableError(Errors.ChefIngredientShuffleDataError,
                     $"Request Chef ingredient shuffle step #: {stepNumber} for chest Uuid: {chestUuid} failed. Retry attempt #: {retryAttemptNumber}",
                     exception));
             }

@@ -48,7 +48,7 @@ namespace BB.Features.Chef.Infrastructure.Communication
             // 2254 for recoverable exceptions.
             var strategy = _networkExecutionStrategyBuilderFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .ShowErrorPopupIfRecoverableException(2254, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefCollectPantryPassesIngredientsError, viewContext, token)
                 .Build<CollectPantryPassesIngredientsResponseDto>();
 
             // Materialized into an array once so the request body is fixed even if the delegate

@@ -218,7 +218,7 @@ namespace BB.Features.Chef.Popup.Tutorial
             // is silent. A failure closes the whole chef popup.
             if (!result.IsSuccessful && !result.IsCancelled && !token.IsCancellationRequested)
             {
-                _errorHandler.Handle(new ReportableError(2234, result.ErrorMessage).WithErrorContext(new ChefTutorialStepErrorContext(_chefSession.Id, step.Id)));
+                _errorHandler.Handle(new ReportableError(Errors.ChefTutorialStepError, result.ErrorMessage).WithErrorContext(new ChefTutorialStepErrorContext(_chefSession.Id, step.Id)));
                 _navigationService.CloseChef();
             }
 

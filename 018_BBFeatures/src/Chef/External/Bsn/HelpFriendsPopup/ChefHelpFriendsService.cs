@@ -57,7 +57,7 @@ namespace BB.Features.Chef.External.Bsn.HelpFriendsPopup
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
                 .ExecuteIf<ApiResponseException>(e => ExecuteShowErrorPopupCommandAsync(request, viewContext, token), e => e.ErrorCode == 55313)
-                .ShowErrorPopupIfRecoverableException(2242, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.ChefAcceptIngredientRequestError, viewContext, token)
                 .Build<ChefAcceptIngredientRequestResponseDto>()
                 .ExecuteAsync(() => _chefApi.AcceptIngredientRequestAsync(request.RequestId), token);
 

@@ -49,7 +49,7 @@ namespace BB.Features.Chef.External.Bsn.IngredientInfoPopup
 			// ignored. Other recoverable errors show an error popup with code 2237.
 			var strategy = _networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token)
 				.IgnoreIf<ApiResponseException>(e => e.ErrorCode == 410)
-				.ShowErrorPopupIfRecoverableException(2237, viewContext, token)
+				.ShowErrorPopupIfRecoverableException(Errors.ChefGetIngredientPopupDataError, viewContext, token)
 				.Build<ChefGetIngredientPopupResponseDto>();
 
 			var popupDataRequestOperation = await _baseResponseHandler.HandleResponseAsync(controller, strategy.ExecuteAsync(() => _chefApi.GetIngredientPopupDataAsync(chefId, ingredientId), token));

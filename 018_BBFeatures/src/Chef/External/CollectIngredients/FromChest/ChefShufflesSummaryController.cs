@@ -237,7 +237,7 @@ namespace BB.Features.Chef.External.CollectIngredients.FromChest
                     using (var childViewContext = ViewContext.CreateChild())
                     {
                         await _errorHandler.HandleWithErrorPopupAsync(
-                            new ReportableError(2215,
+                            new ReportableError(Errors.ChefIngredientShuffleDataError,
                                 $"Shuffle with ChestUuid='{result.Result.Shuffle.ChestUuid}' not found"),
                             childViewContext, StopToken);
                     }

@@ -139,7 +139,7 @@ namespace BB.Features.Chef.External.CollectIngredients.Infrastructure
             // first entry's loot ids, and is then cut to its first 23 entries.
             if (ingredientsList.Count > 23)
             {
-                _errorHandler.Handle(new ReportableError(2207, $"Exceeded maximum ingredients number.\nloot_table_id: {ingredientsList[0].Options.LootTableId}\nloot_package_id: {ingredientsList[0].Options.LootPackageId}\nTotal ingredients count: {ingredientsList.Count};\nMax ingredients count: {23}", null));
+                _errorHandler.Handle(new ReportableError(Errors.ChefDisplayIngredientsCapExceeded, $"Exceeded maximum ingredients number.\nloot_table_id: {ingredientsList[0].Options.LootTableId}\nloot_package_id: {ingredientsList[0].Options.LootPackageId}\nTotal ingredients count: {ingredientsList.Count};\nMax ingredients count: {23}", null));
                 ingredientsToBuild = ingredientsList.Take(23);
             }
 

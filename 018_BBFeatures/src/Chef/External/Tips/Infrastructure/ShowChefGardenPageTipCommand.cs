@@ -60,7 +60,7 @@ namespace BB.Features.Chef.External.Tips.Infrastructure
             var validationResult = _modelValidator.Validate(tipModel);
             if (!validationResult.IsValid)
             {
-                _errorHandler.Handle(new ReportableError(2206, validationResult.ErrorMessage)
+                _errorHandler.Handle(new ReportableError(Errors.ChefTipInvalidDataError, validationResult.ErrorMessage)
                     .WithErrorContext(validationResult.ErrorContext)
                 );
                 return Task.FromResult(new OperationResult<ChefTipControllerResultBase>()).AsInterfaceAsync();

@@ -4,6 +4,7 @@ using System.Text;
 using ApiCommunication.Exceptions;
 using BB.Features.Chef.Common.ErrorContext;
 using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.ErrorHandling;
 
 namespace BB.Features.Chef.Popup.Infrastructure.Context
 {
@@ -24,7 +25,7 @@ namespace BB.Features.Chef.Popup.Infrastructure.Context
                                                            finalException,
                                                            errorCode);
             var errorMessage = $"IsDataReady: {context.IsDataReady}, IsPageViewDownloaded: {context.IsPageViewDownloaded}, AreAdditionalResourcesDownloaded: {context.AreAdditionalResourcesDownloaded}";
-            var error = new ReportableError(2200, errorMessage, exception)
+            var error = new ReportableError(Errors.ChefStartupError, errorMessage, exception)
                .WithErrorContext(errorContext);
             return error;
         }

@@ -99,7 +99,7 @@ namespace BB.Features.Chef.Popup.Infrastructure.Navigation
                     $"Navigation service already has been started. " +
                     $"Current page: {_navigationHolder.CurrentPage}. " +
                     $"Action: {linkAction}.";
-                _errorHandler.Handle(new ReportableError(2226, errorMessage));
+                _errorHandler.Handle(new ReportableError(Errors.ChefOpenError, errorMessage));
 
                 return new OperationResult<IChefPopup>();
             }
@@ -342,7 +342,7 @@ namespace BB.Features.Chef.Popup.Infrastructure.Navigation
                                    $"IsPageViewDownloaded: {context.IsPageViewDownloaded}, " +
                                    $"AreAdditionalResourcesDownloaded: {context.AreAdditionalResourcesDownloaded}";
                 await _errorHandler.HandleWithErrorPopupAsync(
-                    new ReportableError(2220, errorMessage),
+                    new ReportableError(Errors.ChefNavigateError, errorMessage),
                     childViewContext, _token);
             }
 

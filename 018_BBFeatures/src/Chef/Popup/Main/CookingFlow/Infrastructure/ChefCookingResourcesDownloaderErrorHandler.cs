@@ -31,7 +31,7 @@ namespace BB.Features.Chef.Popup.Main.CookingFlow.Infrastructure
             var failedResourcesString = string.Join(", ", bundleIds.Where(b => !_resourceManager.IsDownloaded(b)));
             var message = string.Format("Resources downloading failed while cooking dish: {0}. Failed resources: {1}", dish.Id, failedResourcesString);
             // Error code 2235 marks cooking download failures; no inner exception is attached.
-            var errorToReport = new ReportableError(2235, message, null);
+            var errorToReport = new ReportableError(Errors.ChefCookingResourcesDownloadingError, message, null);
 
             return _errorHandler.HandleWithErrorPopupAsync(errorToReport, viewContext, token);
         }
