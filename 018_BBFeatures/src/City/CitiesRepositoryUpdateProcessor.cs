@@ -65,7 +65,7 @@ namespace BB.Features.City
                 {
                     _missingCities.Add(cityId);
                     
-                    _errorHandler.Handle(new ReportableError(16302, disctionaryMessage));
+                    _errorHandler.Handle(new ReportableError(Errors.StaticDataMissingCityError, disctionaryMessage));
                 }
                 return;
             }

@@ -74,7 +74,7 @@ namespace BB.Features.CityDisconnect
 			// rewards are granted here.
 			if (!areAssetsLoaded)
 			{
-				_errorHandler.Handle(new ReportableError(1057, "Processing pending rewards error. Assets for Checkpoints.RoundResultsPopup were not loaded."));
+				_errorHandler.Handle(new ReportableError(Errors.BingoRoundResultsPopupAssetsNotLoaded, "Processing pending rewards error. Assets for Checkpoints.RoundResultsPopup were not loaded."));
 				return;
 			}
 			

@@ -48,7 +48,7 @@ namespace BB.Features.CityDisconnect
 				.ExecuteIf<UnknownRoundTransactionIdException>(e => ProcessRoundUnknownRoundTransactionIdExceptionAsync(e, source, isForfeit, $"RoundId: {roundId}",viewContext, token))
                 .ExecuteIf<NoRefundsException>(e => HandleProcessRoundExceptionAsync(e, source, isForfeit, $"RoundId: {roundId}",viewContext, token))
 				.ExecuteIf<ProcessRoundException>(e => HandleProcessRoundExceptionAsync(e, source, isForfeit, $"RoundId: {roundId}",viewContext, token))
-				.ExecuteIfRecoverableException(1050, _ => Core.Utils.TaskUtils.CompletedTask, $"RoundId: {roundId}")
+				.ExecuteIfRecoverableException(Errors.BingoProcessRoundInvalid, _ => Core.Utils.TaskUtils.CompletedTask, $"RoundId: {roundId}")
 				.Build<UniformResponse<ProcessRoundResponse>>()
 				.ExecuteAsync(() => CallProcessRoundAsync(roundId), token);
 		}
@@ -81,14 +81,14 @@ namespace BB.Features.CityDisconnect
 			switch (source)
 			{
 				case TriggerSource.CheckUpdate:
-					_errorHandler.Handle(new ReportableError(1055, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoRecoveryRefundResponseInvalid, message, exception));
 					break;
 				case TriggerSource.Claim:
-					_errorHandler.Handle(new ReportableError(1053, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoProcessResponseEmpty, message, exception));
 					await _showPopupCommand.CreateAndShowPopupAsync<IOopsPopup, Unit>(viewContext, token, popup => popup.AsCalculationInProgress(false));
 					break;
 				case TriggerSource.Disconnect:
-					_errorHandler.Handle(new ReportableError(1050, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoProcessRoundInvalid, message, exception));
 					if (!isForfeit)
 					{
 						await _showPopupCommand.CreateAndShowPopupAsync<IOopsPopup, Unit>(viewContext, token, popup => popup.AsCalculationInProgress(false));
@@ -106,14 +106,14 @@ namespace BB.Features.CityDisconnect
 			switch (source)
 			{
 				case TriggerSource.CheckUpdate:
-					_errorHandler.Handle(new ReportableError(1055, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoRecoveryRefundResponseInvalid, message, exception));
 					break;
 				case TriggerSource.Claim:
-					_errorHandler.Handle(new ReportableError(1054, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoClaimAlreadyProcessed, message, exception));
 					_roundPendingDataHolder.PendingError = PendingError.BingoClaimAlreadyProcessed;
 					break;
 				case TriggerSource.Disconnect:
-					_errorHandler.Handle(new ReportableError(1050, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoProcessRoundInvalid, message, exception));
 					if (!isForfeit)
 					{
 						_roundPendingDataHolder.PendingError = PendingError.BingoProcessRoundInvalid;
@@ -132,14 +132,14 @@ namespace BB.Features.CityDisconnect
 			switch (source)
 			{
 				case TriggerSource.CheckUpdate:
-					_errorHandler.Handle(new ReportableError(1055, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoRecoveryRefundResponseInvalid, message, exception));
 					break;
 				case TriggerSource.Claim:
-					_errorHandler.Handle(new ReportableError(1052, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoProcessResponseInvalid, message, exception));
 					await _showPopupCommand.CreateAndShowPopupAsync<IOopsPopup, Unit>(viewContext, token, popup => popup.AsCalculationInProgress(false));
 					break;
 				case TriggerSource.Disconnect:
-					_errorHandler.Handle(new ReportableError(1050, message, exception));
+					_errorHandler.Handle(new ReportableError(Errors.BingoProcessRoundInvalid, message, exception));
 					if (!isForfeit)
 					{
 						await _showPopupCommand.CreateAndShowPopupAsync<IOopsPopup, Unit>(viewContext, token, popup => popup.AsCalculationInProgress(false));

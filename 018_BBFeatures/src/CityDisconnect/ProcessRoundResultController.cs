@@ -88,7 +88,7 @@ namespace BB.Features.CityDisconnect
             if (_processingResultModel != null)
             {
                 var errorDesc = "in progress round_id:" + _processingResultModel.RoundId + ", pending_results with round_id: " + pendingResult.RoundId;
-                _errorHandler.Handle(new ReportableError(1056, errorDesc));
+                _errorHandler.Handle(new ReportableError(Errors.BingoRecoveryInProgress, errorDesc));
                 return;
             }
             _processingResultModel = pendingResult;
@@ -115,11 +115,11 @@ namespace BB.Features.CityDisconnect
             switch (pendingError)
             {
                 case PendingError.BingoProcessRoundInvalid:
-                    errorCode = 1050;
+                    errorCode = Errors.BingoProcessRoundInvalid;
                     break;
                 case PendingError.BingoProcessRoundEmpty:
                 case PendingError.BingoProcessRoundException:
-                    errorCode = 1054;
+                    errorCode = Errors.BingoClaimAlreadyProcessed;
                     break;
             }
 

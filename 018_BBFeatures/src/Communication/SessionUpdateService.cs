@@ -131,7 +131,7 @@ namespace BB.Features.Communication
           return;
 
         var checkUpdatesResponse = await _executionStrategyBuilderFactory()
-          .IgnoreIfRecoverableException(15900, $"randomSeed: {_serverSession.RandomSeed};")
+          .IgnoreIfRecoverableException(Errors.CheckUpdatesError, $"randomSeed: {_serverSession.RandomSeed};")
           .Build<CheckUpdatesResponse>()
           .ExecuteAsync(() => _userApi.CheckUpdatesAsync(triggerSource), _disposeCancellationTokenSource.Token);
         
@@ -274,7 +274,7 @@ namespace BB.Features.Communication
       var healthResponse = await _healthApi.PingAsync();
       if (healthResponse.HttpResponse.StatusCode == HttpStatusCode.OK)
       {
-        _errorHandler.Handle(new ReportableError(196));
+        _errorHandler.Handle(new ReportableError(Errors.MessagingServerCompromised));
       }
     }
 

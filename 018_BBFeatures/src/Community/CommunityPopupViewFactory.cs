@@ -64,7 +64,7 @@ namespace BB.Features.Community
                 // Only a failed config load is reported; a plain token cancellation exits quietly.
                 if (getCommunityPopupConfigOperation.IsCancelled)
                 {
-                    _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(117000, "Community popup cannot read resource config. The popup won't be shown"));
+                    _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(Errors.CommunityPopupCannotLoadResourceConfig, "Community popup cannot read resource config. The popup won't be shown"));
                 }
                 return new OperationResult<ICommunityPopupView>();
             }

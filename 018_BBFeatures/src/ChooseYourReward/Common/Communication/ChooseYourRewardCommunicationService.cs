@@ -56,17 +56,17 @@ namespace BB.Features.ChooseYourReward.Common.Communication
         {
           tokenSource.Cancel();
           return Task.CompletedTask;
-        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIfRecoverableException(2702).Build<ChooseYourRewardSelectResponseDto>();
+        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIfRecoverableException(Errors.ChooseYourRewardRequestSelectError).Build<ChooseYourRewardSelectResponseDto>();
         IExecutionStrategy<ChooseYourRewardSelectResponseDto> recoveryStrategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
         {
           tokenSource.Cancel();
           return Task.CompletedTask;
-        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIf<ApiResponseException>((Func<ApiResponseException, bool>) (e => e.ErrorCode == 56001L)).ExecuteIfRecoverableException(2703, e =>
+        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIf<ApiResponseException>((Func<ApiResponseException, bool>) (e => e.ErrorCode == 56001L)).ExecuteIfRecoverableException(Errors.ChooseYourRewardGetSelectResponseError, e =>
         {
           tokenSource.Cancel();
           // Uses stopToken, not the linked token, because the linked token is already cancelled on
           // the line above.
-          return this._errorHandler.HandleWithErrorPopupAsync(new ReportableError(2703, ""), viewContext, stopToken, "Sorry, we are unable to process reward. Your reward will be recovered later.");
+          return this._errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.ChooseYourRewardGetSelectResponseError, ""), viewContext, stopToken, "Sorry, we are unable to process reward. Your reward will be recovered later.");
         }).Build<ChooseYourRewardSelectResponseDto>();
         // Uses <= so with RequestRetryTimes = 2 there are up to 3 send attempts, each followed by
         // a recovery query.

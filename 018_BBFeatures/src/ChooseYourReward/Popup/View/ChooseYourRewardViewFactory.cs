@@ -57,7 +57,7 @@ namespace BB.Features.ChooseYourReward.Popup.View
                 return new OperationResult<IChooseYourRewardPopupView>(popupView);
             }
             // Reached when any part fails or is cancelled, not only when the skin itself fails.
-            _errorHandler.Handle(new ReportableError(2701, $"Can't create skin with path = {model.SkinPath}"));
+            _errorHandler.Handle(new ReportableError(Errors.ChooseYourRewardCreateResourcesError, $"Can't create skin with path = {model.SkinPath}"));
             return new OperationResult<IChooseYourRewardPopupView>();
         }
 
@@ -150,7 +150,7 @@ namespace BB.Features.ChooseYourReward.Popup.View
             // The types are joined here already, so the second Join gets a single string and only
             // passes it through.
             var rewardTypesString = string.Join(",", notCreatedRewards.Select(r => r.Type));
-            _errorHandler.Handle(new ReportableError(2701, $"Can't create reward views for types = {string.Join(",", rewardTypesString)}"));
+            _errorHandler.Handle(new ReportableError(Errors.ChooseYourRewardCreateResourcesError, $"Can't create reward views for types = {string.Join(",", rewardTypesString)}"));
         }
     }
 }

@@ -952,7 +952,7 @@ namespace BB.Features.Coloring.Common.DrawingEditor
 			}
 
 			using (var childViewContext = ViewContext.CreateChild())
-				await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(102003, message), childViewContext, StopToken);
+				await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.ColoringLoadResourcesError, message), childViewContext, StopToken);
 		}
 
 		private void UpdateAutoPaintButton()

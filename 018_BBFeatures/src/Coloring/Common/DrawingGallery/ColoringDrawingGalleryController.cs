@@ -330,7 +330,7 @@ namespace BB.Features.Coloring.Common.DrawingGallery
 
             using (var childViewContext = ViewContext.CreateChild())
             {
-                await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(102003, message), childViewContext, StopToken);
+                await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.ColoringLoadResourcesError, message), childViewContext, StopToken);
             }
         }
     }

@@ -856,7 +856,7 @@ namespace BB.Features.Coloring.Common.Studio
         {
             using var childViewContext = ViewContext.CreateChild();
             // 102003 is the error code reported for every view-load failure in this controller.
-            await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(102003, message), childViewContext, StopToken);
+            await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.ColoringLoadResourcesError, message), childViewContext, StopToken);
         }
 
         #endregion

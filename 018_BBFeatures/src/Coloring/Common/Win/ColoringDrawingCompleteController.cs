@@ -287,7 +287,7 @@ namespace BB.Features.Coloring.Common.Win
 		{
 			using (var childViewContext = ViewContext.CreateChild())
 			{
-				await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(102003, message), childViewContext, StopToken);
+				await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.ColoringLoadResourcesError, message), childViewContext, StopToken);
 			}
 		}
     }

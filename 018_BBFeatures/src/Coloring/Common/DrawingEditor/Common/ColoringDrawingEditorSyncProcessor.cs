@@ -200,7 +200,7 @@ namespace BB.Features.Coloring.Common.DrawingEditor.Common
         {
             using (_coloringDrawingEditorPopupView.DeactivateInteractions())
             {
-                var error = new ReportableError(102005, "");
+                var error = new ReportableError(Errors.ColoringFailedSyncsLimitExceededError, "");
                 await _errorHandler.HandleWithErrorPopupAsync(error, viewContext, cancellationToken);
             }
         }
