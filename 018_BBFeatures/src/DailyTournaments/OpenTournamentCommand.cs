@@ -63,7 +63,7 @@ namespace BB.Features.DailyTournaments
             // past-result popup instead of the entry screen.
             if (!activeTournament.Tournament.IsActive)
             {
-                _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(671, "", null));
+                _errorHandler.Handle(new BB.Features.ErrorHandling.ErrorReporter.ReportableError(Errors.TournamentDataCalculating, "", null));
                 await _showPopupCommand.CreateAndShowPopupAsync<ITournamentErrorPopup, Unit>(
                     viewContext,
                     controller.StopToken,

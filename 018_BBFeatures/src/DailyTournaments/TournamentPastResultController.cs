@@ -105,7 +105,7 @@ namespace BB.Features.DailyTournaments
             // the strategy. OnRequestData still receives a non-completed result.
             _executionStrategy = _networkExecutionStrategyBuilderFactory.Invoke()
                                                                         .ShowConnectionLostPopupIfNoInternet(ViewContext, StopToken)
-                                                                        .ShowErrorPopupIfRecoverableException(40001, ViewContext, StopToken)
+                                                                        .ShowErrorPopupIfRecoverableException(Errors.TournamentsRankingsRequestError, ViewContext, StopToken)
                                                                         .Build<RankingsResponse>();
 
             _tournament = _tournamentService.GetLastSuccessfulTournament().Tournament;

@@ -19,7 +19,7 @@ namespace BB.Features.ErrorHandling
             // The range 111 to 120, except 117, is folded into 111. For example, 115 becomes 111.
             if (errorCode >= 111 && errorCode <= 120)
             {
-                errorCode = 111;
+                errorCode = Errors.CommunicationError;
             }
             // These aliases rewrite the code. The rewritten code then goes through the checks
             // below, or else the localized lookup; for example, 8005 is looked up as 614 + 1000 =
@@ -32,33 +32,33 @@ namespace BB.Features.ErrorHandling
                 case 1033:
                 case 1034:
                 {
-                    errorCode = 303;
+                    errorCode = Errors.RoomCantConnect;
                     break;
                 }
                 case 8005:
                 {
-                    errorCode = 614;
+                    errorCode = Errors.ExclusionListFail;
                     break;
                 }
                 case 8006:
                 {
-                    errorCode = 619;
+                    errorCode = Errors.InboxMessageError;
                     break;
                 }
                 case 15100:
                 {
-                    errorCode = 615;
+                    errorCode = Errors.BadFriendsResponse;
                     break;
                 }
                 case 15002:
                 {
-                    errorCode = 621;
+                    errorCode = Errors.SlotsResourcesLoadFail;
                     break;
                 }
                 case 50001:
                 case 50002:
                 {
-                    errorCode = 316;
+                    errorCode = Errors.DailyBonusCollectingErrorForMessage;
                     break;
                 }
             }

@@ -44,7 +44,7 @@ namespace BB.Features.ErrorHandling
                         // Reporting is silent and best-effort; any failure while reading the
                         // response or reporting is swallowed below.
                         _errorHandler.Handle(
-                            new ReportableError(109050, 
+                            new ReportableError(Errors.InvalidResponseException, 
                                 $"InvalidResponse for ({apiResponse.RpcAddress.RpcMethod}) request with ({apiResponse.HttpResponse.StatusCode}) status.",
                                 httpResponse.Exception)); 
                     }

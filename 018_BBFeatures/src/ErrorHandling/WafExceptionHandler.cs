@@ -50,7 +50,7 @@ namespace BB.Features.ErrorHandling
                     // Only response_code -21 with a payload counts as a firewall rejection.
                     if (!(serverResponse.payload is null) && serverResponse.payload.response_code == -21)
                     {
-                        _errorHandler.Handle(new ReportableError(6300, response));
+                        _errorHandler.Handle(new ReportableError(Errors.ReconnectOnWafRejected, response));
 
                         string errorMessage = WafUtils.GetWafErrorMessage(response);
 

@@ -164,7 +164,7 @@ namespace BB.Features.DailyBonus.Controllers
                 // No popup is shown if the controller was already stopped while loading.
                 if (IsControllerAlive) 
                 {
-                    await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(50010), ViewContext,
+                    await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.DailyBonusLoadResourcesError), ViewContext,
                         StopToken);
                     Cancel();  
                 }
@@ -329,13 +329,13 @@ namespace BB.Features.DailyBonus.Controllers
                 if (dailyBonusWheel.type.In(WheelSpinType.PaidSpin, WheelSpinType.ProposeToBuySpin) &&
                     _activeTab != DailyBonusTab.None)
                 {
-                    _errorHandler.Handle(new ReportableError(50011));
+                    _errorHandler.Handle(new ReportableError(Errors.DailyBonusPrsMaintenanceError));
                 }
                 else
                 {
                     using (var errorViewContext = ViewContext.CreateChild())
                     {
-                        await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(50011), errorViewContext,
+                        await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.DailyBonusPrsMaintenanceError), errorViewContext,
                             StopToken);   
                     }
                 }
@@ -522,7 +522,7 @@ namespace BB.Features.DailyBonus.Controllers
                 {
                     var errorMessage = $"ProposeToBuyWheel flow with invalid data is triggered by the feature with id={_sourceFeatureId}";
                     await _errorHandler.HandleWithErrorPopupAsync(
-                        new ReportableError(50014, errorMessage),
+                        new ReportableError(Errors.DailyBonusInvalidProposeToBuyWheelDataError, errorMessage),
                         errorViewContext,
                         StopToken
                     );
@@ -579,7 +579,7 @@ namespace BB.Features.DailyBonus.Controllers
 
             if (!canceled && IsControllerAlive)
             {
-                _errorHandler.Handle(new ReportableError(50010, $"Can't load bundle: {bundleId}, For details, see the " +
+                _errorHandler.Handle(new ReportableError(Errors.DailyBonusLoadResourcesError, $"Can't load bundle: {bundleId}, For details, see the " +
                     "error: 15001."));
             }
 
@@ -612,7 +612,7 @@ namespace BB.Features.DailyBonus.Controllers
                         50004,
                         errorViewContext, StopToken
                     )
-                    .ShowErrorPopupIfRecoverableException(50006, 
+                    .ShowErrorPopupIfRecoverableException(Errors.DailyBonusGetWheelError, 
                         errorViewContext, StopToken
                     )
                     .Build()

@@ -532,7 +532,7 @@ namespace BB.Features.DailyWheel.Controllers
                     .ShowConnectionLostPopupIfNoInternet(errorViewContext, StopToken)
                     .ShowErrorPopupIf<DailyBonusInvalidWheelDataException>(50004, errorViewContext, StopToken)
                     .ShowErrorPopupIf<DailyBonusIncorrectSpinStatusException>(50005, errorViewContext, StopToken)
-                    .ShowErrorPopupIfRecoverableException(50003, errorViewContext, StopToken)
+                    .ShowErrorPopupIfRecoverableException(Errors.DailyBonusSpinError, errorViewContext, StopToken)
                     .Build<int>()
                     .ExecuteAsync(()
                         => _dailyBonusFacade.SpinAsync(_dailyBonusFacade.DailyWheelInfo.DailyBonusWheel.hash, 
@@ -606,7 +606,7 @@ namespace BB.Features.DailyWheel.Controllers
                 using (var childViewContext = ViewContext.CreateChild())
                 {
                     await _errorHandler.HandleWithErrorPopupAsync(
-                        new ReportableError(50011, ""),
+                        new ReportableError(Errors.DailyBonusPrsMaintenanceError, ""),
                         childViewContext, StopToken);
                 }
 
@@ -1199,7 +1199,7 @@ namespace BB.Features.DailyWheel.Controllers
                              .ShowConnectionLostPopupIfNoInternet(errorViewContext, StopToken)
                              .ShowErrorPopupIf<DailyBonusInvalidWheelDataException>(50004,
                                  errorViewContext, StopToken)
-                             .ShowErrorPopupIfRecoverableException(50006,
+                             .ShowErrorPopupIfRecoverableException(Errors.DailyBonusGetWheelError,
                                  errorViewContext, StopToken)
                              .Build()
                              .ExecuteAsync(() => _controllerFlowTypeMap[_controllerFlowType].GetWheel(), StopToken);

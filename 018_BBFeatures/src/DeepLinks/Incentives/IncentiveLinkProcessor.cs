@@ -41,7 +41,7 @@ namespace BB.Features.DeepLinks.Incentives
             await _executionStrategyFactory
                 .Invoke()
                 .ShowConnectionLostPopupIfNoInternet(controller.ViewContext, controller.StopToken)
-                .ShowErrorPopupIfRecoverableException(8999, controller.ViewContext, controller.StopToken)
+                .ShowErrorPopupIfRecoverableException(Errors.PostIncentiveError, controller.ViewContext, controller.StopToken)
                 .Build()
                 .ExecuteAsync(() => HandleIncentiveLinkAsync(controller, incentiveLinkInfo), controller.StopToken);
             // True means the link was taken, even if the request failed inside the strategy.

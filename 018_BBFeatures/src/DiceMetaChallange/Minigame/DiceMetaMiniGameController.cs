@@ -130,7 +130,7 @@ namespace BB.Features.DiceMetaChallange.Minigame
             if (_gameModel.TilesCount != _gameView.TilesCount)
             {
                 _errorHandler.Handle(
-                    new ReportableError(60006, string.Empty, null));
+                    new ReportableError(Errors.DiceMetaDataDoesntMatchSkin, string.Empty, null));
                 return;
             }
             // A cancelled tooltip load is not fatal: the game still runs and the out-of-dice

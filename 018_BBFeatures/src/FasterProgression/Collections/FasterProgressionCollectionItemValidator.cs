@@ -26,7 +26,7 @@ namespace BB.Features.FasterProgression.Collections
             var isAvailable = _facade.IsCollectionItemAvailable(parameters.CityId, itemId);
             if (!isAvailable)
             {
-                _errorHandler.Handle(new ErrorReporter.ReportableError(119000, "Collection item is unavailable for the user")
+                _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.FasterProgressionCollectionItemValidationError, "Collection item is unavailable for the user")
                         .WithErrorContext(new CollectionItemValidationErrorContext(parameters.CityId, itemId, parameters.Source)));
             }
             return isAvailable;

@@ -28,7 +28,7 @@ namespace BB.Features.FasterProgression.Stars
             var isValid = _facade.IsStarsProgressValid(cityId, progress);
             if (!isValid)
             {
-                _errorHandler.Handle(new ErrorReporter.ReportableError(119001, "Progress exceeded CompleteProgress for the user")
+                _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.FasterProgressionStarsProgressValidationError, "Progress exceeded CompleteProgress for the user")
                         .WithErrorContext(new StarProgressValidationErrorContext(cityId, progress, source)));
             }
             return isValid;

@@ -39,7 +39,7 @@ namespace BB.Features.DiceMetaChallange.Infrastructure.Communication
         {
             return _executionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .ShowErrorPopupIfRecoverableException(60005, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.DiceMetaChallengeGetDataError, viewContext, token)
                 .Build<GetDiceMetaDataResponse>()
                 .ExecuteAsync(() =>
                     _diceMetaApi.GetDataAsync(_diceMetaInfoProvider
@@ -56,7 +56,7 @@ namespace BB.Features.DiceMetaChallange.Infrastructure.Communication
         {
             return _executionStrategyBuilderFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
-                .ShowErrorPopupIfRecoverableException(60007, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.DiceMetaChallengeGetThrowDiceResultError, viewContext, token)
                 .Build<GetThrownDiceResultResponse>()
                 .ExecuteAsync(() =>
                     _diceMetaApi.GetThrownDiceResultAsync(
