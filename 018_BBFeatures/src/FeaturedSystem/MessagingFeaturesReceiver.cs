@@ -88,7 +88,7 @@ namespace BB.Features.FeaturedSystem
             {
                 var errorMessage = "No features were received by token " + token;
                 Log.Warn(errorMessage);
-                this._errorHandler.Handle(new ReportableError(15881, errorMessage));
+                this._errorHandler.Handle(new ReportableError(Errors.FeaturedSystemMessagingFeaturesNotReceivedError, errorMessage));
 
                 return;
             }

@@ -90,7 +90,7 @@ namespace BB.Features.Feed
                 .IgnoreIf<ApiResponseException>(e => e.ErrorCode == 461)
                 .IgnoreIf<SocialNetworkException>(e => e.ErrorType == SocialErrorType.OutdatedOrInvalidToken)
                 .CancelIfSocialNetworkAuthException()
-                .IgnoreIfRecoverableException(16000)
+                .IgnoreIfRecoverableException(Errors.FeedpostSharingError)
                 .Build<bool>()
                 .ExecuteAsync(post, System.Threading.CancellationToken.None);
             // An ignored or cancelled execution returns false instead of throwing.

@@ -222,7 +222,7 @@ namespace BB.Features.FeaturedSystem.Features
         
         private void SendErrorLog(ulong viewOwnerId, string message, string assetId, Exception exception = null)
         {
-            var error = new ReportableError(15850, message, exception)
+            var error = new ReportableError(Errors.FeaturedSystemInvalidFeatureError, message, exception)
             {
                 ErrorContext = new FeatureViewErrorContext(viewOwnerId, assetId)
             };

@@ -58,7 +58,7 @@ namespace BB.Features.FeaturedSystem.GameLinks
 			}
 			catch (InvalidGameLinkDataReceivedException exception)
 			{
-				_errorHandler.Handle(new ReportableError(16701, "Cannot convert GameLinkDto for " + gameLink, exception));
+				_errorHandler.Handle(new ReportableError(Errors.GameLinksInvalidDataReceivedError, "Cannot convert GameLinkDto for " + gameLink, exception));
 			}
 
 			return new OperationResult<GameLinkAction>();

@@ -23,7 +23,7 @@ namespace BB.Features.FeaturedSystem.GameLinks
         /// </summary>
         public OperationResult<IGameLinkNavigator> ResolveNavigatorByGameLink(string gameLink)
         {
-            const int errorCode = 16702;
+            const int errorCode = Errors.GameLinksCannotResolveNavigatorError;
             try
             {
                 // The navigator is keyed by the game link string, so each link needs its own keyed
@@ -46,7 +46,7 @@ namespace BB.Features.FeaturedSystem.GameLinks
         /// </summary>
         public OperationResult<IGameLinkConverter> ResolveConverterByGameLink(string gameLink)
         {
-            const int errorCode = 16700;
+            const int errorCode = Errors.GameLinksCannotResolveDtoConverterError;
             try
             {
                 return new OperationResult<IGameLinkConverter>(_container.ResolveKeyed<IGameLinkConverter>(gameLink));

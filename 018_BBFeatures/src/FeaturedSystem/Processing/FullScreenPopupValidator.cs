@@ -36,7 +36,7 @@ namespace BB.Features.FeaturedSystem.Processing
         {
             string errorMessage = "Fullscreen popup creating. Can not find " + whatIsNotFound;
 
-            _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(15802, errorMessage)
+            _errorHandler.Handle(new ErrorHandling.ErrorReporter.ReportableError(Errors.FeaturedSystemPrepareError, errorMessage)
                 {ErrorContext = new FeatureErrorContext(feature)});
         }
     }

@@ -37,6 +37,7 @@ namespace BB.Features.FeaturedSystem.Views
     using Resources.Remote;
     using Rewards;
     using Utils;
+    using BB.Features.ErrorHandling;
 
     /// <summary>
     /// Fills feature screens by looking up named nodes under a current root. Lookups that must
@@ -213,7 +214,7 @@ namespace BB.Features.FeaturedSystem.Views
 
             if (!node.HasState(state))
             {
-                var error = new ReportableError(15868, $"State {state} not found for node {node.Id}. Component id: {componentId}.");
+                var error = new ReportableError(Errors.FeaturedSystemControlComponentStateNotFoundError, $"State {state} not found for node {node.Id}. Component id: {componentId}.");
                 _errorHandler.Handle(error);
                 return;
             }
@@ -665,7 +666,7 @@ namespace BB.Features.FeaturedSystem.Views
                     _externalResources.Add(path, false);
                     // The error is reported only on the first failed attempt for a path, since
                     // later calls return the cached false.
-                    _errorHandler.Handle(new ReportableError(15863).WithErrorContext(new FeatureStructureErrorContext(
+                    _errorHandler.Handle(new ReportableError(Errors.FeaturedSystemCannotLoadExternalSrcError).WithErrorContext(new FeatureStructureErrorContext(
                         featureId,
                         path,
                         DomainCode.FeaturedSystem)));

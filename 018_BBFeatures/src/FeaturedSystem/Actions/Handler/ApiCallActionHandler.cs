@@ -87,7 +87,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
             // recoverable errors.
             return NetworkExecutionFactory()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, cancellationToken)
-                .ShowErrorPopupIfRecoverableException(15801, viewContext, cancellationToken)
+                .ShowErrorPopupIfRecoverableException(Errors.FeaturedSystemClientActionError, viewContext, cancellationToken)
                 .Build<TResponse>();
         }
     }

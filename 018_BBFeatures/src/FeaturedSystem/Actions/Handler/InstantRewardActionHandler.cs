@@ -71,7 +71,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
 			// Retries after a connection lost popup, and shows code 15864 on recoverable errors.
 			return _networkExecutionFactory()
 				.ShowConnectionLostPopupAndRetryIfNoInternet(viewContext, token)
-				.ShowErrorPopupIfRecoverableException(15864, viewContext, token)
+				.ShowErrorPopupIfRecoverableException(Errors.FeaturedSystemInstantRewardGettingRewardFailed, viewContext, token)
 				.Build<HandleInstantRewardResponse>();
 		}
 	}

@@ -332,7 +332,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler
             var errorMessage = $"Cannot navigate to GameLink '{rawLink}'.";
             // Every new-flow navigation failure shares this code, whether from an exception or a
             // returned error context.
-            var reportableError = new ErrorHandling.ErrorReporter.ReportableError(16703, errorMessage, exception)
+            var reportableError = new ErrorHandling.ErrorReporter.ReportableError(Errors.GameLinksCannotNavigateError, errorMessage, exception)
                 {ErrorContext = errorContext};
             _errorHandler.Handle(reportableError);
         }

@@ -4,6 +4,7 @@ using BB.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using ErrorReporter = BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.ErrorHandling;
 
 namespace BB.Features.FeaturedSystem.Components.Factory
 {
@@ -83,7 +84,7 @@ namespace BB.Features.FeaturedSystem.Components.Factory
                     var description =
                         $"Not displayed component[{componentDto.feature_component_id}] type[{componentType}] has forced_visible == 0! FeatureId[{featureId}]";
 
-                    _errorHandler.Handle(new ErrorReporter.ReportableError(15858, description)
+                    _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.FeaturedSystemNotDisplayedComponentHasForcedVisibleComponentError, description)
                     {
                         ErrorContext = FeatureComponentErrorContext.CreateFromDto(componentDto),
                         DomainMessage = description
@@ -111,7 +112,7 @@ namespace BB.Features.FeaturedSystem.Components.Factory
             {
                 var description = $"Component[{component.feature_component_id}] of type[{type}] has no data! FeatureId[{featureId}]";
 
-                _errorHandler.Handle(new ErrorReporter.ReportableError(15851, description)
+                _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.FeaturedSystemInvalidComponentError, description)
                 {
                     ErrorContext = FeatureComponentErrorContext.CreateFromDto(component),
                     DomainMessage = description
@@ -151,7 +152,7 @@ namespace BB.Features.FeaturedSystem.Components.Factory
                 {
                     var description = $"Failed to create component[{component.feature_component_id}] of type[{type}] due to: {ex.Message}. FeatureId[{featureId}]";
 
-                    _errorHandler.Handle(new ErrorReporter.ReportableError(15851, description)
+                    _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.FeaturedSystemInvalidComponentError, description)
                     {
                         ErrorContext = FeatureComponentErrorContext.CreateFromDto(component),
                         DomainMessage = description
@@ -174,7 +175,7 @@ namespace BB.Features.FeaturedSystem.Components.Factory
             {
                 var description = $"ComponentType[{type}] is not supported. FeatureId[{featureId}]";
 
-                _errorHandler.Handle(new ErrorReporter.ReportableError(15852, description)
+                _errorHandler.Handle(new ErrorReporter.ReportableError(Errors.FeaturedSystemNotSupportedComponentError, description)
                 {
                     ErrorContext = FeatureComponentErrorContext.CreateFromDto(component),
                     DomainMessage = description

@@ -61,7 +61,7 @@ namespace BB.Features.FeaturedSystem.Features.Content
 
         private void HandleLoaderNotResolvedError(string asset)
         {
-            var error = new ReportableError(6994, "Failed to resolve resource loader")
+            var error = new ReportableError(Errors.FeaturedSystemResourcesNotLoaded, "Failed to resolve resource loader")
             {
                 ErrorContext = new FeaturedViewErrorContext(asset, string.Empty)
             };

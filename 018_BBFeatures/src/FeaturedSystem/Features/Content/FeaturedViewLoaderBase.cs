@@ -99,7 +99,7 @@ namespace BB.Features.FeaturedSystem.Features.Content
 
         private void HandleError(string message, string asset, string path)
         {
-            var error = new ReportableError(6994, message)
+            var error = new ReportableError(Errors.FeaturedSystemResourcesNotLoaded, message)
             {
                 ErrorContext = new FeaturedViewErrorContext(asset, path),
             };

@@ -71,7 +71,7 @@ namespace BB.Features.FeaturedSystem.Features.Content
             // reported.
             if (result.IsCancelled && !token.IsCancellationRequested)
             {
-                var error = new ReportableError(6994, "Failed to resource creation.")
+                var error = new ReportableError(Errors.FeaturedSystemResourcesNotLoaded, "Failed to resource creation.")
                 {
                     ErrorContext = new FeaturedViewErrorContext(assetModel.Description, assetModel.Description)
                 };

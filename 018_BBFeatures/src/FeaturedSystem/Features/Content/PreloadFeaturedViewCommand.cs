@@ -48,7 +48,7 @@ namespace BB.Features.FeaturedSystem.Features.Content
                 return preloadResult;
             }
 
-            var error = new ReportableError(6994, "Failed to preload resource.")
+            var error = new ReportableError(Errors.FeaturedSystemResourcesNotLoaded, "Failed to preload resource.")
             {
                 ErrorContext = new FeaturedViewErrorContext(assetModel.Description, assetModel.Description)
             };
@@ -75,7 +75,7 @@ namespace BB.Features.FeaturedSystem.Features.Content
 
         private void HandleLoaderNotResolvedError(string asset)
         {
-            var error = new ReportableError(6994, "Failed to resolve resource loader")
+            var error = new ReportableError(Errors.FeaturedSystemResourcesNotLoaded, "Failed to resolve resource loader")
             {
                 ErrorContext = new FeaturedViewErrorContext(asset, string.Empty)
             };

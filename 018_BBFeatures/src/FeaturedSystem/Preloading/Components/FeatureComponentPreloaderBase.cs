@@ -82,7 +82,7 @@ namespace BB.Features.FeaturedSystem.Preloading.Components
         protected void HandleErrors(PreloadComponentModel preloadComponentModel)
         {
             _errorHandler.Handle(
-                new ReportableError(15820,
+                new ReportableError(Errors.FeaturedSystemPreloadResourceError,
                         $"Can not preload component of type: {preloadComponentModel.Type} with id: {preloadComponentModel.Component.ComponentId}.")
                     .WithErrorContext(new PreloadComponentErrorContext(preloadComponentModel)));
         }

@@ -74,7 +74,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler.ClientActionHandler
             // recoverable exceptions.
             return _networkExecutionFactory.Invoke()
                 .ShowConnectionLostPopupIfNoInternet(viewContext, cancellationToken)
-                .ShowErrorPopupIfRecoverableException(15801, viewContext, cancellationToken)
+                .ShowErrorPopupIfRecoverableException(Errors.FeaturedSystemClientActionError, viewContext, cancellationToken)
                 .Build<GrantingGiftResponse>();
         }
     }

@@ -59,7 +59,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler.ClientActionHandler
             // Outside the consent phase, the call is reported as error 104303 and dropped.
             if (!_bingoSocialNetworkSettings.IsConsentPhaseActive)
             {
-                _errorHandler.Handle(new ReportableError(104303,
+                _errorHandler.Handle(new ReportableError(Errors.SyncFriendsConsentPhaseInactiveError,
                                                          "Client action was called while is inactive",
                                                          null));
                 return;
@@ -103,7 +103,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler.ClientActionHandler
             // no impression is counted.
             if (syncInfo.HasConsent)
             {
-                _errorHandler.Handle(new ReportableError(104303,
+                _errorHandler.Handle(new ReportableError(Errors.SyncFriendsConsentPhaseInactiveError,
                                                          "Client action was called while consent has already been sent",
                                                          null));
                 return;

@@ -50,7 +50,7 @@ namespace BB.Features.FeaturedSystem.Actions.Handler.ClientActionHandler
             // shown.
             if (!_bingoSocialNetworkSettings.IsSyncFriendsPhaseEnabled)
             {
-                _errorHandler.Handle(new ReportableError(104304,
+                _errorHandler.Handle(new ReportableError(Errors.InternalFriendsOnlyPhaseInactiveError,
                                                          "Client action was called while is inactive",
                                                          null));
                 return;

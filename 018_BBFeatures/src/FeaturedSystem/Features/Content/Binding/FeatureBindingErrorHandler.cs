@@ -24,7 +24,7 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
         public void ComponentNotSupported(ComponentModel component)
         {
             var errorMessage = $"Component of type [{component.Type}] is not supported. {component}";
-            _errorHandler.Handle(new ReportableError(15803, errorMessage) {ErrorContext = _featureErrorContext});
+            _errorHandler.Handle(new ReportableError(Errors.FeaturedSystemBindError, errorMessage) {ErrorContext = _featureErrorContext});
         }
 
         public void OnError(ComponentException e)
@@ -32,7 +32,7 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
             switch (e)
             {
                 case ComponentPrepareException prepareException:
-                    _errorHandler.Handle(new ReportableError(15802, "Can not prepare component", prepareException)
+                    _errorHandler.Handle(new ReportableError(Errors.FeaturedSystemPrepareError, "Can not prepare component", prepareException)
                     {
                         ErrorContext = _featureErrorContext
                     });
@@ -43,7 +43,7 @@ namespace BB.Features.FeaturedSystem.Features.Content.Binding
                     Log.Error("Can not load component", loadException);
                     break;
                 case ComponentBindException bindException:
-                    _errorHandler.Handle(new ReportableError(15803, "Can not bind component", bindException) {ErrorContext = _featureErrorContext});
+                    _errorHandler.Handle(new ReportableError(Errors.FeaturedSystemBindError, "Can not bind component", bindException) {ErrorContext = _featureErrorContext});
                     break;
             }
         }
