@@ -231,7 +231,7 @@ namespace BB.Features.GiftCenter
                 .ShowConnectionLostPopupAndRetryIfNoInternet(ViewContext, StopToken)
                 .CancelIfSocialNetworkAuthException()
                 .IgnoreIf<SocialNetworkException, FriendsLoadingResult>(FriendsLoadingResult.NoPermissions, e => e.ErrorType == SocialErrorType.NoPermissions)
-                .ShowErrorPopupIfRecoverableException(8005, ViewContext, StopToken)
+                .ShowErrorPopupIfRecoverableException(Errors.GiftCenterGetFriendsError, ViewContext, StopToken)
                 .Build<FriendsLoadingResult>();
 
             // In this strategy, auth social errors end quietly, NoPermissions raises a gift-center
@@ -241,7 +241,7 @@ namespace BB.Features.GiftCenter
                 .CancelIfSocialNetworkAuthException()
                 .ExecuteIf<SocialNetworkException>(_ => TaskUtils.CompletedTask, e => e.ErrorType == SocialErrorType.AuthException)
                 .ExecuteIf<SocialNetworkException>(OnNoPermissionErrorAsync, e => e.ErrorType == SocialErrorType.NoPermissions)
-                .ShowErrorPopupIfRecoverableException(616, ViewContext, StopToken)
+                .ShowErrorPopupIfRecoverableException(Errors.MessageNotSent, ViewContext, StopToken)
                 .Build();
 
             _friendsView.ActionChanged += OnActionChanged;

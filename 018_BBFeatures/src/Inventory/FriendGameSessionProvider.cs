@@ -83,7 +83,7 @@ namespace BB.Features.Inventory
                 var friendGameSessionOperation = await
                     _executionStrategyBuilderFactory().
                         ShowConnectionLostPopupAndRetryIfNoInternet(viewContext, token).
-                        ShowErrorPopupIfRecoverableException(15101, viewContext, token).
+                        ShowErrorPopupIfRecoverableException(Errors.FriendsInfoError, viewContext, token).
                         Build<GetFriendInfoResponse>().ExecuteAsync(
                         () => _friendsApi.GetFriendInfoAsync(userId), token);
 

@@ -186,7 +186,7 @@ namespace BB.Features.InviteFriends
                     .IgnoreIf<SocialNetworkException>(e => e.ErrorType == SocialErrorType.AutoCanceled)
                     .ExecuteIf<SocialNetworkException>(OnNoPermissionErrorOccuredAsync,
                         e => e.ErrorType == SocialErrorType.AppRequestPermissionDeniedError)
-                    .ShowErrorPopupIfRecoverableException(616, hudCtx, StopToken)
+                    .ShowErrorPopupIfRecoverableException(Errors.MessageNotSent, hudCtx, StopToken)
                     .Build<SendMessageResponse>()
                     .ExecuteAsync(() => _friendRequestFacade.InviteFriendsAsync(new FriendViewModel[0], MessageType.IncentivizedInvites), StopToken);
             }

@@ -42,13 +42,13 @@ namespace BB.Features.Ixtalor
             switch (reason)
             {
                 case ErrorReason.PingTimeout:
-                    errorCode = 90019;
+                    errorCode = Errors.IxtalorCommunicationProtocolErrorOccured;
                     break;
                 case ErrorReason.Unknown:
-                    errorCode = 90020;
+                    errorCode = Errors.IxtalorCommunicationSenderTerminated;
                     break;
                 default:
-                    errorCode = 90013;
+                    errorCode = Errors.IxtalorError;
                     break;
             }
             HandleError(errorCode, $"{nameof(ErrorReason)}.{reason}", null, null, message, e);

@@ -24,7 +24,7 @@ namespace BB.Features.Ixtalor
         public void Error(MatchingApiError error, string message = null, Exception e = null)
         {
             Log.Warn(BB.Logging.LogCategory.Ixtalor, $"Matching api error occured {error} -> {message}", e);
-            var reportableError = new ReportableError(90000, message ?? string.Empty, e)
+            var reportableError = new ReportableError(Errors.IxtalorConnectionError, message ?? string.Empty, e)
             {
                 ErrorContext = new IxtalorErrorContext($"{nameof(MatchingApiError)}.{error}", string.Empty, string.Empty)
             };

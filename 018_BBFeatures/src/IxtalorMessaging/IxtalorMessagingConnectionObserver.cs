@@ -47,13 +47,13 @@ namespace BB.Features.IxtalorMessaging
             switch (reason)
             {
                 case ErrorReason.PingTimeout:
-                    errorCode = 107019;
+                    errorCode = Errors.IxtalorMessagingCommunicationProtocolErrorOccured;
                     break;
                 case ErrorReason.Unknown:
-                    errorCode = 107020;
+                    errorCode = Errors.IxtalorMessagingCommunicationSenderTerminated;
                     break;
                 default:
-                    errorCode = 107013;
+                    errorCode = Errors.IxtalorMessagingError;
                     break;
             }
             // Here the message goes into the error text, and both descriptions become empty.

@@ -26,7 +26,7 @@ namespace BB.Features.IxtalorMessaging
         public void Error(MessagingMatchingApiError error, string message = null, Exception e = null)
         {
             Log.Warn(BB.Logging.LogCategory.Ixtalor, $"Matching api error occured {error} -> {message}", e);
-            var reportableError = new ReportableError(107000, message ?? string.Empty, e)
+            var reportableError = new ReportableError(Errors.IxtalorMessagingConnectionError, message ?? string.Empty, e)
             {
                 ErrorContext = new IxtalorErrorContext($"MatchingApiError.{error}", string.Empty, string.Empty)
             };

@@ -67,7 +67,7 @@ namespace BB.Features.LoadingMonitoring
                 if (_firstFrameRenderTime.HasValue && Math.Abs(_firstFrameRenderTime.Value) > 0.00001f &&
                     totalMilliseconds > Threashold * _firstFrameRenderTime.Value)
                 {
-                    _silentErrorHandler.Handle(new ReportableError(20200,
+                    _silentErrorHandler.Handle(new ReportableError(Errors.FirstFrameRenderSpike,
                         String.Format("FirstFrame render time increased from {0} to {1}", _firstFrameRenderTime.Value, totalMilliseconds)));
                 }
                 

@@ -50,7 +50,7 @@ namespace BB.Features.Login
             var popupOperation = await CreatePopupAsync(token);
             if (!popupOperation.IsCompleted)
             {
-                await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(15001, $"Cannot load bundle {_resourcesPathResolver.GetLoginForbiddenForNonVipUserPopupPath()}", null), viewContext, token);
+                await _errorHandler.HandleWithErrorPopupAsync(new ReportableError(Errors.RemoteResourceDownloadError, $"Cannot load bundle {_resourcesPathResolver.GetLoginForbiddenForNonVipUserPopupPath()}", null), viewContext, token);
                 return;
             }
 

@@ -111,7 +111,7 @@ namespace BB.Features.GiftCenter.Coupons
                 }
                 else
                 {
-                    var error = new ReportableError(100760, 
+                    var error = new ReportableError(Errors.CouponSkinCreationFailed, 
                         "Coupon skin creation failed.").WithErrorContext(new CouponErrorContext(model));
                     
                     _errorHandler.Handle(error);

@@ -29,7 +29,7 @@ namespace BB.Features.GiftCenter.Coupons
         {
             if (string.IsNullOrEmpty(model.Asset))
             {
-                var error = new ReportableError(100761, 
+                var error = new ReportableError(Errors.CouponSkinAssetIsEmpty, 
                     "Coupon couldn't be created because asset is empty.").WithErrorContext(new CouponErrorContext(model));
                 
                 _errorHandler.Handle(error);

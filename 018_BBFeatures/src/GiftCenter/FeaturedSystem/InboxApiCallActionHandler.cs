@@ -55,7 +55,7 @@ namespace BB.Features.GiftCenter.FeaturedSystem
                 .ExecuteIf<ApiResponseException>(
                     e => _inboxErrorHandlerCommand.HandleAsync(controllerBase, (int)e.ErrorCode, viewContext), 
                     e => authErrors.Contains((int)e.ErrorCode))
-                .ShowErrorPopupIfRecoverableException(8003, viewContext, cancellationToken)
+                .ShowErrorPopupIfRecoverableException(Errors.GiftCenterAcceptMessagesError, viewContext, cancellationToken)
                 .Build<InboxRedemptionResponse>();
         }
     }

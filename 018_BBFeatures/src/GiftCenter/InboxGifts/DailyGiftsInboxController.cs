@@ -11,6 +11,7 @@ using BB.Features.Communication.Gifts.Dto;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem;
 using BB.Features.FeaturedSystem.Triggering;
+using BB.Features.GiftCenter.Communication;
 using BB.Features.GiftCenter.Events;
 using BB.Features.GiftCenter.Utils;
 using BB.Features.GiftCenter.Views;
@@ -79,7 +80,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 			{
 				int errorCode = (int)e.ErrorCode;
 				return _inboxErrorHandlerCommand.HandleAsync(this, errorCode);
-			}, (ApiResponseException exception) => exception.ErrorCode == 8003L).ShowErrorPopupIfRecoverableException(8003, base.ViewContext, base.StopToken).Build<AcceptDailyGiftsResponse>();
+			}, (ApiResponseException exception) => exception.ErrorCode == 8003L).ShowErrorPopupIfRecoverableException(Errors.GiftCenterAcceptMessagesError, base.ViewContext, base.StopToken).Build<AcceptDailyGiftsResponse>();
 		}
 
 		protected override void OnStop()
@@ -174,7 +175,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 							RewardType rewardType = keyValuePair.Key;
 							GiftDto gift = keyValuePair.Value;
 							// Error 1406 is counted per reward and passed to the animation.
-							int limitCodesCount = response.CountErrorsByType(rewardType, 1406);
+							int limitCodesCount = response.CountErrorsByType(rewardType, GiftCenterStatusCodes.MaxInventory);
 							_inboxContentView.UpdateGiftState(rewardType, gift);
 							GiftDto previousGift;
 							// Only gifts that were unlocked before the claim get a collect
@@ -229,7 +230,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 		private async Task HandleAcceptWarningsAsync(AcceptDailyGiftsResponse response)
 		{
 			// 1406 on slot spins shows the inventory limit popup with a maximum of 100.
-			if (response.CountErrorsByType(RewardType.SlotSpins, 1406) > 0)
+			if (response.CountErrorsByType(RewardType.SlotSpins, GiftCenterStatusCodes.MaxInventory) > 0)
 			{
 				await this._showPopupCommand.CreateAndShowPopupAsync<IGiftLimitPopup, Unit>(this, delegate(IGiftLimitPopup popup)
 				{
@@ -242,7 +243,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 				{
 					// 1405 shows the limit popup only when the gift is still locked, giving its
 					// unlock time.
-					if (response.CountErrorsByType(responseError.Key, 1405) > 0)
+					if (response.CountErrorsByType(responseError.Key, GiftCenterStatusCodes.LimitExceeded) > 0)
 					{
 						GiftDto gift = response.dailyGifts.GetWithDefault(responseError.Key, null);
 						if (gift != null && gift.unlockTime > 0L)
@@ -257,7 +258,7 @@ namespace BB.Features.GiftCenter.InboxGifts
 				// Any other error codes fall back to the generic handler with code 8004.
 				if (response.AnyUnhandledErrors())
 				{
-					await this._inboxErrorHandlerCommand.HandleAsync(this, 8004, null);
+					await this._inboxErrorHandlerCommand.HandleAsync(this, Errors.GiftCenterAcceptMessagesFailed, null);
 				}
 			}
 		}

@@ -32,7 +32,7 @@ namespace BB.Features.Joker.Communication
             var result = await _strategyBuilder
                 .ShowConnectionLostPopupIfNoInternet(viewContext, token)
                 .IgnoreIf<ApiResponseException>(error => error.ErrorCode == 0x19A)
-                .ShowErrorPopupIfRecoverableException(100201, viewContext, token)
+                .ShowErrorPopupIfRecoverableException(Errors.JokerExchangeError, viewContext, token)
                 .Build<JokerExchangeResponseDto>()
                 .ExecuteAsync(() => _jokerApi.ExchangeAsync(itemId, featureId, featureUid), token);
 

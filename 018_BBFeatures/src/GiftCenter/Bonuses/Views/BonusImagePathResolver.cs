@@ -29,7 +29,7 @@ namespace BB.Features.GiftCenter.Bonuses.Views
 				return $"dynamic/features/tournament/gc/{image}/scene.object";
 			}
 
-			_errorHandler.Handle(new ReportableError(112501, $"Impossible to resolve path for {bonusType} with image {image}", null));
+			_errorHandler.Handle(new ReportableError(Errors.BonusesCannotResolveImagesForBonusType, $"Impossible to resolve path for {bonusType} with image {image}", null));
 
 			return string.Empty;
 		}

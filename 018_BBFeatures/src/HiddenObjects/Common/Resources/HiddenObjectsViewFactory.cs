@@ -384,7 +384,7 @@ namespace BB.Features.HiddenObjects.Common.Resources
             // is silent.
             if (createViewResult.IsCancelled && token.IsCancellationRequested == false)
             {
-                _errorHandler.Handle(new ReportableError(112010, $@"View not created."));
+                _errorHandler.Handle(new ReportableError(Errors.HiddenObjectsDownloadResourceError, $@"View not created."));
             }
 
             return createViewResult;
