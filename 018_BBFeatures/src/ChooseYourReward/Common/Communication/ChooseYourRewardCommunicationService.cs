@@ -52,16 +52,16 @@ namespace BB.Features.ChooseYourReward.Common.Communication
       CancellationToken token = tokenSource.Token;
       using (tokenSource)
       {
-        IExecutionStrategy<ChooseYourRewardSelectResponseDto> strategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
+        IExecutionStrategy<ChooseYourRewardSelectResponseDto> strategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>(e =>
         {
           tokenSource.Cancel();
           return Task.CompletedTask;
-        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIfRecoverableException(Errors.ChooseYourRewardRequestSelectError).Build<ChooseYourRewardSelectResponseDto>();
-        IExecutionStrategy<ChooseYourRewardSelectResponseDto> recoveryStrategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>((Func<ApiResponseException, Task>) (e =>
+        }, e => e.ErrorCode == 410L).IgnoreIfRecoverableException(Errors.ChooseYourRewardRequestSelectError).Build<ChooseYourRewardSelectResponseDto>();
+        IExecutionStrategy<ChooseYourRewardSelectResponseDto> recoveryStrategy = this._networkExecutionStrategyBuilderFactory().ShowConnectionLostPopupIfNoInternet(viewContext, token).ExecuteIf<ApiResponseException>(e =>
         {
           tokenSource.Cancel();
           return Task.CompletedTask;
-        }), (Func<ApiResponseException, bool>) (e => e.ErrorCode == 410L)).IgnoreIf<ApiResponseException>((Func<ApiResponseException, bool>) (e => e.ErrorCode == 56001L)).ExecuteIfRecoverableException(Errors.ChooseYourRewardGetSelectResponseError, e =>
+        }, e => e.ErrorCode == 410L).IgnoreIf<ApiResponseException>(e => e.ErrorCode == 56001L).ExecuteIfRecoverableException(Errors.ChooseYourRewardGetSelectResponseError, e =>
         {
           tokenSource.Cancel();
           // Uses stopToken, not the linked token, because the linked token is already cancelled on
@@ -72,14 +72,14 @@ namespace BB.Features.ChooseYourReward.Common.Communication
         // a recovery query.
         while (retryAttemptNumber <= this._chooseYourRewardDynamicConfig.RequestRetryTimes)
         {
-          OperationResult<ChooseYourRewardSelectResponseDto> sendResult = await strategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.SelectAsync(uuid, setOptionId)), token);
+          OperationResult<ChooseYourRewardSelectResponseDto> sendResult = await strategy.ExecuteAsync(() => this._api.SelectAsync(uuid, setOptionId), token);
           if (token.IsCancellationRequested)
             break;
           if (sendResult.IsCompleted)
             return new OperationResult<ChooseYourRewardSelectModel>(this._converter.Convert(sendResult.Result));
           // The send may have reached the server even though it failed here, so the stored select
           // response is fetched before sending again.
-          OperationResult<ChooseYourRewardSelectResponseDto> recoveryResult = await recoveryStrategy.ExecuteAsync((Func<Task<ChooseYourRewardSelectResponseDto>>) (() => this._api.GetSelectResponseAsync(uuid, setOptionId)), token);
+          OperationResult<ChooseYourRewardSelectResponseDto> recoveryResult = await recoveryStrategy.ExecuteAsync(() => this._api.GetSelectResponseAsync(uuid, setOptionId), token);
           if (token.IsCancellationRequested)
             break;
           if (recoveryResult.IsCompleted)
