@@ -387,10 +387,10 @@ namespace BB.Features.Chef.Popup.Main.TiersMapPopup {
                     // a level-up that raised the extra dish percent. It is skipped while tutorial
                     // steps exist.
                     if (this._animationSequence.Any(m => m.Reward.Type == RewardType.DishRewardMultiplier) ||
-                        this._animationSequence.Any((Func<TierProgressModelBase, bool>) (m =>
+                        this._animationSequence.Any(m =>
                             m.Reward.Type == RewardType.ChefTierLevelUp &&
                             (double) m.Reward.Options.ChefTierLevelUpOptions.PreviousExtraDishReward.Percent <
-                            (double) this._chefSession.UserTier.ExtraDishReward.Percent))) {
+                            (double) this._chefSession.UserTier.ExtraDishReward.Percent)) {
                         this._chefSession.ExtraDishRewardAnimationRequested = true;
                     }
                 }
