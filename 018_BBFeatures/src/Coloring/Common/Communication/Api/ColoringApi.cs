@@ -51,10 +51,10 @@ namespace BB.Features.Coloring.Common.Communication.Api
             // conveyor builds the request rather than when this method is called.
             return _requestConveyor.MakeRequestAsync<ColoringGetStudioDataResponseDto>(rpc, delegate
             {
-                ColoringGetStudioDataRequestDto obj = new ColoringGetStudioDataRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                return obj;
+                ColoringGetStudioDataRequestDto request = new ColoringGetStudioDataRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                return request;
             });
         }
 
@@ -67,12 +67,12 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = GetDrawingDataRpc;
             return _requestConveyor.MakeRequestAsync<ColoringGetDrawingDataResponseDto>(rpc, delegate
             {
-                ColoringGetDrawingDataRequestDto obj = new ColoringGetDrawingDataRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                obj.drawingId = drawingId;
-                obj.galleryUserId = userId;
-                return obj;
+                ColoringGetDrawingDataRequestDto request = new ColoringGetDrawingDataRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                request.drawingId = drawingId;
+                request.galleryUserId = userId;
+                return request;
             });
         }
 
@@ -85,18 +85,18 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = SyncDrawingRpc;
             return _requestConveyor.MakeRequestAsync<ColoringSyncDrawingResponseDto>(rpc, delegate
             {
-                ColoringSyncDrawingRequestDto obj = new ColoringSyncDrawingRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                obj.drawingId = drawingId;
+                ColoringSyncDrawingRequestDto request = new ColoringSyncDrawingRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                request.drawingId = drawingId;
                 // The caller's arrays are passed on as they are, so changing them before the
                 // request is built changes what is sent.
-                obj.drawingData = new ColoringDrawingRequestDto
+                request.drawingData = new ColoringDrawingRequestDto
                 {
                     areas = areas,
                     autoPaintedAreaIds = autoPaintedAreaIds
                 };
-                return obj;
+                return request;
             });
         }
 
@@ -105,16 +105,16 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = SubmitDrawingRpc;
             return _requestConveyor.MakeRequestAsync<ColoringSubmitDrawingResponseDto>(rpc, delegate
             {
-                ColoringSubmitDrawingRequestDto obj = new ColoringSubmitDrawingRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                obj.drawingId = drawingId;
-                obj.drawingData = new ColoringDrawingRequestDto
+                ColoringSubmitDrawingRequestDto request = new ColoringSubmitDrawingRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                request.drawingId = drawingId;
+                request.drawingData = new ColoringDrawingRequestDto
                 {
                     areas = areas,
                     autoPaintedAreaIds = autoPaintedAreaIds
                 };
-                return obj;
+                return request;
             });
         }
 
@@ -127,16 +127,16 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = CloseDrawingRpc;
             return _requestConveyor.MakeRequestAsync<ColoringCloseDrawingResponseDto>(rpc, delegate
             {
-                ColoringCloseDrawingRequestDto obj = new ColoringCloseDrawingRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                obj.drawingId = drawingId;
-                obj.drawingData = new ColoringDrawingRequestDto
+                ColoringCloseDrawingRequestDto request = new ColoringCloseDrawingRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                request.drawingId = drawingId;
+                request.drawingData = new ColoringDrawingRequestDto
                 {
                     areas = areas,
                     autoPaintedAreaIds = autoPaintedAreaIds
                 };
-                return obj;
+                return request;
             });
         }
 
@@ -145,11 +145,11 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = GetPlayerGalleryRpc;
             return _requestConveyor.MakeRequestAsync<ColoringGetPlayerGalleryResponseDto>(rpc, delegate
             {
-                ColoringGetPlayerGalleryRequestDto obj = new ColoringGetPlayerGalleryRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                obj.userId = userId;
-                return obj;
+                ColoringGetPlayerGalleryRequestDto request = new ColoringGetPlayerGalleryRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                request.userId = userId;
+                return request;
             });
         }
 
@@ -158,10 +158,10 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = GetPlayersRpc;
             return _requestConveyor.MakeRequestAsync<ColoringGetPlayersResponseDto>(rpc, delegate
             {
-                ColoringGetPlayersRequestDto obj = new ColoringGetPlayersRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                return obj;
+                ColoringGetPlayersRequestDto request = new ColoringGetPlayersRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                return request;
             });
         }
 
@@ -174,10 +174,10 @@ namespace BB.Features.Coloring.Common.Communication.Api
             RpcAddress rpc = CloseStudioRpc;
             return _requestConveyor.MakeRequestAsync<ColoringCloseStudioResponseDto>(rpc, delegate
             {
-                ColoringGetStudioDataRequestDto obj = new ColoringGetStudioDataRequestDto();
-                obj.sid = _serverSession.SessionId;
-                obj.coloringId = coloringId;
-                return obj;
+                ColoringGetStudioDataRequestDto request = new ColoringGetStudioDataRequestDto();
+                request.sid = _serverSession.SessionId;
+                request.coloringId = coloringId;
+                return request;
             });
         }
     }
