@@ -46,10 +46,9 @@ namespace BB.Features.Coloring.Common.Communication.Api
 
         public Task<ColoringGetStudioDataResponseDto> GetStudioDataAsync(int coloringId)
         {
-            RpcAddress rpc = GetStudioDataRpc;
             // The request body is built inside the delegate, so the session id is read when the
             // conveyor builds the request rather than when this method is called.
-            return _requestConveyor.MakeRequestAsync<ColoringGetStudioDataResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringGetStudioDataResponseDto>(GetStudioDataRpc, delegate
             {
                 ColoringGetStudioDataRequestDto request = new ColoringGetStudioDataRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -64,8 +63,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
         /// </summary>
         public Task<ColoringGetDrawingDataResponseDto> GetDrawingDataAsync(int coloringId, int drawingId, string userId)
         {
-            RpcAddress rpc = GetDrawingDataRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringGetDrawingDataResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringGetDrawingDataResponseDto>(GetDrawingDataRpc, delegate
             {
                 ColoringGetDrawingDataRequestDto request = new ColoringGetDrawingDataRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -82,8 +80,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
         /// </summary>
         public Task<ColoringSyncDrawingResponseDto> SyncDrawingAsync(int coloringId, int drawingId, ColoringDrawingAreaDto[] areas, int[] autoPaintedAreaIds)
         {
-            RpcAddress rpc = SyncDrawingRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringSyncDrawingResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringSyncDrawingResponseDto>(SyncDrawingRpc, delegate
             {
                 ColoringSyncDrawingRequestDto request = new ColoringSyncDrawingRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -102,8 +99,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
 
         public Task<ColoringSubmitDrawingResponseDto> SubmitDrawingAsync(int coloringId, int drawingId, ColoringDrawingAreaDto[] areas, int[] autoPaintedAreaIds)
         {
-            RpcAddress rpc = SubmitDrawingRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringSubmitDrawingResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringSubmitDrawingResponseDto>(SubmitDrawingRpc, delegate
             {
                 ColoringSubmitDrawingRequestDto request = new ColoringSubmitDrawingRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -124,8 +120,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
         /// </summary>
         public Task<ColoringCloseDrawingResponseDto> ProcessCloseDrawingAsync(int coloringId, int drawingId, ColoringDrawingAreaDto[] areas, int[] autoPaintedAreaIds)
         {
-            RpcAddress rpc = CloseDrawingRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringCloseDrawingResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringCloseDrawingResponseDto>(CloseDrawingRpc, delegate
             {
                 ColoringCloseDrawingRequestDto request = new ColoringCloseDrawingRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -142,8 +137,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
 
         public Task<ColoringGetPlayerGalleryResponseDto> GetPlayerGalleryAsync(int coloringId, string userId)
         {
-            RpcAddress rpc = GetPlayerGalleryRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringGetPlayerGalleryResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringGetPlayerGalleryResponseDto>(GetPlayerGalleryRpc, delegate
             {
                 ColoringGetPlayerGalleryRequestDto request = new ColoringGetPlayerGalleryRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -155,8 +149,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
 
         public Task<ColoringGetPlayersResponseDto> GetPlayersAsync(int coloringId)
         {
-            RpcAddress rpc = GetPlayersRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringGetPlayersResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringGetPlayersResponseDto>(GetPlayersRpc, delegate
             {
                 ColoringGetPlayersRequestDto request = new ColoringGetPlayersRequestDto();
                 request.sid = _serverSession.SessionId;
@@ -171,8 +164,7 @@ namespace BB.Features.Coloring.Common.Communication.Api
         /// </summary>
         public Task<ColoringCloseStudioResponseDto> CloseStudioAsync(int coloringId)
         {
-            RpcAddress rpc = CloseStudioRpc;
-            return _requestConveyor.MakeRequestAsync<ColoringCloseStudioResponseDto>(rpc, delegate
+            return _requestConveyor.MakeRequestAsync<ColoringCloseStudioResponseDto>(CloseStudioRpc, delegate
             {
                 ColoringGetStudioDataRequestDto request = new ColoringGetStudioDataRequestDto();
                 request.sid = _serverSession.SessionId;
