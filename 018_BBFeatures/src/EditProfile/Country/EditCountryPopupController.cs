@@ -81,7 +81,7 @@ namespace BB.Features.EditProfile.Country
             _view.SetDataModel(dataModel);
             _view.Appeared += OnAppeared;
             _view.SetClicked += OnSetClicked;
-            OperationResult<CountryModel> popupResult = await _showPopupCommand.ShowPopupAsync(_view, ViewContext, StopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
+            OperationResult<CountryModel> popupResult = await _showPopupCommand.ShowPopupAsync(_view, ViewContext, StopToken, ShowingBehaviors.DefaultNoTapOutside);
             if (popupResult.IsCompleted)
             {
                 Complete(popupResult.Result);

@@ -122,7 +122,7 @@ namespace BB.Features.EditProfile.Email
             // Runs the text handler once with an empty string, so the submit button starts
             // disabled and the verification content gets its first state before the popup appears.
             OnEmailTextChanged(String.Empty);
-            OperationResult<string> popupResult = await _showPopupCommand.ShowPopupAsync(_editEmailPopup, ViewContext, StopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
+            OperationResult<string> popupResult = await _showPopupCommand.ShowPopupAsync(_editEmailPopup, ViewContext, StopToken, ShowingBehaviors.DefaultNoTapOutside);
             if (popupResult.IsCancelled)
             {
                 Cancel();

@@ -51,7 +51,7 @@ namespace BB.Features.EditProfile.Email
                 _popup.Appeared += OnAppeared;
                 _popup.CheckYourEmailClicked += OnCheckYourEmailClicked;
                 OperationResult<Unit> popupResult;
-                popupResult = await _showPopupCommand.ShowPopupAsync(_popup, ViewContext, stopToken, (IShowingBehavior)ShowingBehaviors.DefaultNoTapOutside);
+                popupResult = await _showPopupCommand.ShowPopupAsync(_popup, ViewContext, stopToken, ShowingBehaviors.DefaultNoTapOutside);
                 if (popupResult.IsCompleted)
                 {
                     Complete(Unit.Nothing);
