@@ -301,7 +301,7 @@ namespace BB.Features.Models.Rewards
         CurrencyWithCalculatedExtraMultiplier = 1407,
         // The thanksgiving milestones' additional reward (a kind of its own).
         TicketVIPSpin = 1408,
-        // The bee's bonus items and extra loot (014 RoomModules/Bee): kinds of their own (t2's range).
+        // The bee's bonus items and extra loot (014 RoomModules/Bee): kinds of their own.
         BonusItems = 1421,
         ExtraLoot = 1422,
         // A dropped collection card (014's RoundSummaryRewardsAnimationsFactory): it flies like a card

@@ -23,7 +23,7 @@ namespace BB.Features.Payments.Models
         FacebookPurchaseIsPendingAndWillBeRefunded,
         FacebookPurchaseIsPending,
         // The names 014's bee purchase reads a featured payment's ticket by: a purchase done
-        // (Completed) and one still running, a state of its own (t2's range).
+        // (Completed) and one still running, a state of its own.
         PURCHASED = Completed,
         PURCHASE_IN_PROGRESS = 1421
     }
