@@ -150,12 +150,11 @@ namespace BB.Features.Pvp.Core.Communication.Converters
         private static IReadOnlyList<int> ToReels(int reelsCount, int amount)
         {
             var reels = new int[reelsCount];
-            var temp = amount;
             // The loop stops when the digits run out, not when the reels do.
-            for (var i = reelsCount - 1; temp > 0; i--)
+            for (var i = reelsCount - 1; amount > 0; i--)
             {
-                reels[i] = temp % 10;
-                temp /= 10;
+                reels[i] = amount % 10;
+                amount /= 10;
             }
 
             return reels;
