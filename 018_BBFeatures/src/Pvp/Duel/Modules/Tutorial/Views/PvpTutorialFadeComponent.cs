@@ -58,7 +58,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Views
             var action = new InterpolateIntervalAction<float>()
                 .WithInterpolateFunction(MathHelper.LinearFloatInterpolationDelegate)
                 .WithValues(from, to)
-                .WithDuration((float)durationMs)
+                .WithDuration(durationMs)
                 .WithAction(v => _fadeNode.Fade = v);
             return action.StartActionAsync(_fadeNode.GetFramePulse(), token);
         }
