@@ -43,7 +43,7 @@ namespace BB.Features.MapMilestones.Animators {
         /// <summary>
         /// The async void handler lets exceptions from the panel animation escape the caller.
         /// </summary>
-        private async void OnRewardReachedWidget(RewardModel a) {
+        private async void OnRewardReachedWidget(RewardModel reward) {
             await GetWidgetView().CollectAnimationAsync();
         }
     }
