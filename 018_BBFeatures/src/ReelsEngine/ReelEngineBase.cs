@@ -179,8 +179,7 @@ namespace BB.Features.ReelsEngine
             if (entity != null)
             {
                 var index = EntitiesEngine.GetComponentIndex(ComponentNames.DrawableIndex);
-                var result = entity.Get<int>(index);
-                return result;
+                return entity.Get<int>(index);
             }
 
             // -1 means the reel is still spinning or the indexes are out of range.
@@ -234,8 +233,7 @@ namespace BB.Features.ReelsEngine
             var fl = FrameLength;
             // Converts units per second into units per frame; e.g. X = 600 at a 16.67 ms frame
             // gives 10 per frame.
-            var result = new Vector2D(velocity.X / 1000 * fl, velocity.Y / 1000 * fl);
-            return result;
+            return new Vector2D(velocity.X / 1000 * fl, velocity.Y / 1000 * fl);
         }
 
         protected virtual void OnReelStoped(int reel)

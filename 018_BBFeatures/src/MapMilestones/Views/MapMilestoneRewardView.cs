@@ -37,8 +37,7 @@ namespace BB.Features.MapMilestones.Views
         /// </summary>
         public Vector2D GetRelativePosition(ContainerNode node)
         {
-            var result = _rewardIconPlaceholder.CalculateRelativePosition(node);
-            return result;
+            return _rewardIconPlaceholder.CalculateRelativePosition(node);
         }
 
         public string Text

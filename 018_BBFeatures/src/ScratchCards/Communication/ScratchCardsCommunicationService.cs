@@ -120,8 +120,7 @@ namespace BB.Features.ScratchCards.Communication
             var response = await taskFunc();
             try
             {
-                var result = convertFunc(response);
-                return result;
+                return convertFunc(response);
             }
             catch (Exception e)
             {

@@ -55,8 +55,7 @@ namespace BB.Features.Resources.Remote.Cache
       // after a read.
       using (var reader = new BinaryReader(stream))
       {
-        var value = reader.ReadString();
-        return value;
+        return reader.ReadString();
       }
     }
 

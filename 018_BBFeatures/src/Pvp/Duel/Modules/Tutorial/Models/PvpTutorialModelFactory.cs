@@ -35,8 +35,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Models
             {
                 return new OperationResult<PvpTutorialModel>();
             }
-            var result = new OperationResult<PvpTutorialModel>(PvpTutorialModel.Create(config, _session.UserProfile));
-            return result;
+            return new OperationResult<PvpTutorialModel>(PvpTutorialModel.Create(config, _session.UserProfile));
         }
         
         private Task<PvpTutorialConfig> GetTutorialConfigAsync(CancellationToken token)
