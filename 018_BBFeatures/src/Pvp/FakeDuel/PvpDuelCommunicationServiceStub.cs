@@ -356,7 +356,7 @@ namespace BB.Features.Pvp.FakeDuel
                     var ballNumber = shuffled[j];
                     squares.Add(new PvpSquareDto
                     {
-                        index = i * 5 + j,
+                        index = i * CardRows + j,
                         ballNumber = ballNumber
                     });
                 }

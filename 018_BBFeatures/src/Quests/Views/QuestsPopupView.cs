@@ -239,7 +239,7 @@ namespace BB.Features.Quests.Views
       PooledScrollItemCache cache = new PooledScrollItemCache();
       // Tiles are drawn from a pool that starts with InitialQuestTemplateCapacity (5) views, each
       // sized to the tile holder.
-      cache.RegisterPool<QuestTemplateView>(new ObjectPool<IScrollItem>(() => (IScrollItem) new QuestTemplateView(Content.Game, new Rectangle(QuestTileSize)), 5));
+      cache.RegisterPool<QuestTemplateView>(new ObjectPool<IScrollItem>(() => (IScrollItem) new QuestTemplateView(Content.Game, new Rectangle(QuestTileSize)), InitialQuestTemplateCapacity));
       _tableNode.Binding = new QuestsBinding(cache);
       _tableLayoutGroupNode = new HFlowLayoutGroupNode(Content.Game);
       _tableLayoutGroupNode.LayoutGroup.HorizontalAlign = SegmentAlignMode.Center;
@@ -343,7 +343,7 @@ namespace BB.Features.Quests.Views
         {
           view.Content.Visible = true;
           view.Show();
-        }, true), new EmptyIntervalAction(208f));
+        }, true), new EmptyIntervalAction(ShowTilesStepDurationMs));
         if (i == itemIndexToEnableRasterizer)
           sequenceInterval = new SequenceInterval(sequenceInterval, new FuncIntervalAction(ShowRasterizerNode, true));
         questTilesSeq.Add(sequenceInterval);

@@ -243,12 +243,12 @@ namespace BB.Features.Teams.TeamInfo.Views
         private static string GetDescription(string origin)
         {
             var split = origin.Split('\n');
-            if (split.Length <= 3)
+            if (split.Length <= MaxRowsInDescription)
             {
                 return origin;
             }
 
-            return string.Join("\n", split.Take(3)) + "...";
+            return string.Join("\n", split.Take(MaxRowsInDescription)) + "...";
         }
         /// <summary>
         /// Maps a button action to its event. Any action type not listed here throws, so a new
