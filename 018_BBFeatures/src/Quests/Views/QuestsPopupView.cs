@@ -322,8 +322,7 @@ namespace BB.Features.Quests.Views
       List<VisualIndex> visibleIndexes = GetTableNodeVisibleIndexes();
       if (visibleIndexes.Count == 0)
       {
-        string str = "ShowQuestsAnimationAsync. visibleIndexes.Count == 0. Details:\n" + string.Format("_tableNode.ViewportSize.Size = {0}x{1}\n", _tableNode.ViewportSize.Width, _tableNode.ViewportSize.Height) + string.Format("_quest_tiles_mask.RasterizerModel.Scissor.size = {0}x{1}\n", _quest_tiles_mask.RasterizerModel.Scissor.Width, _quest_tiles_mask.RasterizerModel.Scissor.Height) + string.Format("QuestTileSize.size = {0}x{1}\n", QuestTileSize.Width, QuestTileSize.Height) + string.Format("TableModel.ColumnsCount = {0}", TableModel.ColumnsCount);
-        Log.Info(str);
+        Log.Info("ShowQuestsAnimationAsync. visibleIndexes.Count == 0. Details:\n" + string.Format("_tableNode.ViewportSize.Size = {0}x{1}\n", _tableNode.ViewportSize.Width, _tableNode.ViewportSize.Height) + string.Format("_quest_tiles_mask.RasterizerModel.Scissor.size = {0}x{1}\n", _quest_tiles_mask.RasterizerModel.Scissor.Width, _quest_tiles_mask.RasterizerModel.Scissor.Height) + string.Format("QuestTileSize.size = {0}x{1}\n", QuestTileSize.Width, QuestTileSize.Height) + string.Format("TableModel.ColumnsCount = {0}", TableModel.ColumnsCount));
       }
       List<AbstractIntervalAction> questTilesSeq = new List<AbstractIntervalAction>(visibleIndexes.Count);
       // When some tiles are cut off, clipping is switched back on partway through the reveal
