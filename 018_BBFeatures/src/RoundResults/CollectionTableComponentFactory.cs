@@ -104,8 +104,7 @@ namespace BB.Features.RoundResults
         {
             var cityCollectionItems = collection.GetSortedItems(tierNumber);
             var itemModels = _collectionItemsDataRepository.GetCollectionItemModels(collection.CityId, cityCollectionItems);
-            var tableModel = _collectionsTableModelsFactory.Create(tableParams, itemModels);
-            return tableModel;
+            return _collectionsTableModelsFactory.Create(tableParams, itemModels);
         }
     }
 }

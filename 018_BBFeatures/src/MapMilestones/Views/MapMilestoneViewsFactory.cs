@@ -80,8 +80,7 @@ namespace BB.Features.MapMilestones.Views
         public IMapMilestoneGrandPrizeLineView CreateGrandPrizeLineView()
         {
             var path = _pathResolver.GetMapMilestoneGrandPrizeLineViewPath();
-            var view = _uiFactory.Create<IMapMilestoneGrandPrizeLineView>(path, true);
-            return view;
+            return _uiFactory.Create<IMapMilestoneGrandPrizeLineView>(path, true);
         }
         
         /// <summary>
@@ -90,8 +89,7 @@ namespace BB.Features.MapMilestones.Views
         public IMapMilestoneRewardView CreateRewardView(RewardModel reward)
         {
             var path = _pathResolver.GetMapMilestoneRewardViewPath();
-            var view = CreateRewardView<IMapMilestoneRewardView>(path, reward);
-            return view;
+            return CreateRewardView<IMapMilestoneRewardView>(path, reward);
         }
         
         /// <summary>
@@ -100,8 +98,7 @@ namespace BB.Features.MapMilestones.Views
         public IMapMilestoneGrandRewardView CreateGrandRewardView(RewardModel reward)
         {
             var path = _pathResolver.GetMapMilestoneGrandRewardViewPath();
-            var view = CreateRewardView<IMapMilestoneGrandRewardView>(path, reward);
-            return view;
+            return CreateRewardView<IMapMilestoneGrandRewardView>(path, reward);
         }
         
         /// <summary>
@@ -110,8 +107,7 @@ namespace BB.Features.MapMilestones.Views
         public IMapMilestoneGroupedRewardsObjectiveTooltip CreateGroupedRewardsObjectiveTooltip()
         {
             var path = _pathResolver.GetGroupedRewardsObjectiveTooltipPath();
-            var view = _uiFactory.Create< IMapMilestoneGroupedRewardsObjectiveTooltip>(path, true);
-            return view;
+            return _uiFactory.Create< IMapMilestoneGroupedRewardsObjectiveTooltip>(path, true);
         }
         
         /// <summary>
@@ -120,8 +116,7 @@ namespace BB.Features.MapMilestones.Views
         public IMapMilestoneDailyBonusPanelView CreateDailyBonusPanelView()
         {
             var path = _pathResolver.GetMapMilestoneDailyBonusPanelViewPath();
-            var view = _uiFactory.Create<IMapMilestoneDailyBonusPanelView>(path, true);
-            return view;
+            return _uiFactory.Create<IMapMilestoneDailyBonusPanelView>(path, true);
         }
         
         /// <summary>
@@ -164,8 +159,7 @@ namespace BB.Features.MapMilestones.Views
         public IMapMilestoneProgressSeparatorView CreateProgressSeparatorView()
         {
             var path = _pathResolver.GetMapMilestoneProgressSeparatorViewPath();
-            var view = _uiFactory.Create<IMapMilestoneProgressSeparatorView>(path, true);
-            return view;
+            return _uiFactory.Create<IMapMilestoneProgressSeparatorView>(path, true);
         }
         
         /// <summary>
@@ -249,8 +243,7 @@ namespace BB.Features.MapMilestones.Views
         private CityStarsProgressTemplateView CreateCityStarsProgressTemplateView()
         {
             var path = _pathResolver.GetCityStarsProgressTemplateViewPath();
-            var view = _uiFactory.Create<CityStarsProgressTemplateView>(path, true);
-            return view;
+            return _uiFactory.Create<CityStarsProgressTemplateView>(path, true);
         }
         
         private CityStarsProgressSeparatorView CreateCityStarsProgressSeparatorView(float viewHeight)
@@ -266,8 +259,7 @@ namespace BB.Features.MapMilestones.Views
         private ComingSoonTemplateView CreateComingSoonTemplateView()
         {
             var path = _pathResolver.GetComingSoonTemplateViewPath();
-            var view = _uiFactory.Create<ComingSoonTemplateView>(path, true);
-            return view;
+            return _uiFactory.Create<ComingSoonTemplateView>(path, true);
         }
     }
 }

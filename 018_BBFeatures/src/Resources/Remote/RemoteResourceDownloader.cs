@@ -89,8 +89,7 @@ namespace BB.Features.Resources.Remote
                     return new BingoDownloadResult {IsSuccess = true};
                 }
 
-                var downloadResult = await TryDownloadAsync(bundleId, settings, token).ConfigureAwait(false);
-                return downloadResult;
+                return await TryDownloadAsync(bundleId, settings, token).ConfigureAwait(false);
             }
         }
 

@@ -43,8 +43,7 @@ namespace BB.Features.RoundResults.Actions
             // Percentages are capped at 100.
             var fromPercent = (int)(Math.Min(currentProgress.Points / currentProgress.PointsToLevel, 1) * 100);
             var toPercent = (int)(Math.Min((currentProgress.Points + amount) / currentProgress.PointsToLevel, 1) * 100);
-            var action = new AnimateTextLabelIntValueAction(_component.RewardTextNode, fromPercent, toPercent, _durationMs, MathHelper.LinearIntInterpolationDelegate, template: "{0}%");
-            return action;
+            return new AnimateTextLabelIntValueAction(_component.RewardTextNode, fromPercent, toPercent, _durationMs, MathHelper.LinearIntInterpolationDelegate, template: "{0}%");
         }
 
         private AnimateProgressBarValueAction MakeProgressBarAnimation(CityProgressModel currentProgress, long amount)
@@ -52,8 +51,7 @@ namespace BB.Features.RoundResults.Actions
             // Puts the bar at the current points before the tween starts. The tween then runs to
             // points plus amount.
             _component.SetProgress(currentProgress.Points, currentProgress.PointsToLevel);
-            var action = new AnimateProgressBarValueAction(_component.ProgressBar, currentProgress.Points + amount, _durationMs, MathHelper.LinearFloatInterpolationDelegate);
-            return action;
+            return new AnimateProgressBarValueAction(_component.ProgressBar, currentProgress.Points + amount, _durationMs, MathHelper.LinearFloatInterpolationDelegate);
         }
 
         private AbstractIntervalAction CreateAnimation(long amount, CityProgressModel progress)

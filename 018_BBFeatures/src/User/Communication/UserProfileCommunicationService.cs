@@ -243,8 +243,7 @@ namespace BB.Features.User.Communication
         private async Task<RewardModel> GetEmailRewardsAsync ()
         {
             GetEmailVerificationRewardResponse response = await _userApi.GetEmailVerificationRewardAsync ();
-            var model = RewardDataConverter.ToModel (response.reward);
-            return model;
+            return RewardDataConverter.ToModel (response.reward);
         }
 
         private Task<SetProfileDataResult> SetDataAsync (string key, object value, string source, IViewContext viewContext, CancellationToken token)

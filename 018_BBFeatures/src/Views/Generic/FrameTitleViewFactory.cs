@@ -20,12 +20,10 @@ namespace BB.Features.Views.Generic
             // title shows, though with a different font; otherwise the bitmap title view is used.
             if (!_commonFonts.CanShowText(FontName.LithosProBlack, FontType.Stroke, text))
             {
-                var ttfView = _uiFactory.Create<IFrameTtfTitleView>(true);
-                return ttfView;
+                return _uiFactory.Create<IFrameTtfTitleView>(true);
             }
             
-            var view = _uiFactory.Create<IFrameTitleView>(true);
-            return view;
+            return _uiFactory.Create<IFrameTitleView>(true);
         }
     }
 }
