@@ -25,7 +25,7 @@ namespace BB.Features.Rewards
         public static ChefIngredientOptions CreateFromReward(RewardModel rewardModel) => new ChefIngredientOptions
         {
             Amount = rewardModel.Amount,
-            IngredientId = (int)rewardModel.ItemId,
+            IngredientId = rewardModel.ItemId,
             Title = rewardModel.Options.Title,
             ChefId = rewardModel.Options.ChefId,
             Rarity = rewardModel.Options.Rarity,

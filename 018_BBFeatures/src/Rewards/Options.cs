@@ -168,7 +168,7 @@ namespace BB.Features.Rewards
                 Rarity = optionsModel.Rarity,
                 Asset = optionsModel.Asset,
                 Amount = optionsModel.StagedChestOptions?.FirstOrDefault()?.Amount ?? reward.Amount,
-                StagedChestTypeId = (int)(optionsModel.StagedChestOptions?.FirstOrDefault()?.ChestTypeId ?? (int)optionsModel.ChestType)
+                StagedChestTypeId = optionsModel.StagedChestOptions?.FirstOrDefault()?.ChestTypeId ?? (int)optionsModel.ChestType
             };
         }
 

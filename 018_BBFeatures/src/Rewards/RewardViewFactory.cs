@@ -266,8 +266,7 @@ namespace BB.Features.Rewards
                 }
 
                 case RewardType.Smilie:
-                    // The cast to int truncates ItemId if it is wider than int.
-                    return CreateSmileyView((int)reward.ItemId);
+                    return CreateSmileyView(reward.ItemId);
 
                 case RewardType.StatusPoints:
                 case RewardType.RewardCredits:

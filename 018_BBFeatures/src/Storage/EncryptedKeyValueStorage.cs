@@ -36,7 +36,7 @@ namespace BB.Features.Storage
             string serializedValue = _stringStorage.Get(key);
             bool isSet = serializedValue != null;
             value = isSet
-                ? ((T) Newtonsoft.Json.JsonConvert.DeserializeObject<T>(serializedValue))
+                ? Newtonsoft.Json.JsonConvert.DeserializeObject<T>(serializedValue)
                 : default(T);
 
             return isSet;

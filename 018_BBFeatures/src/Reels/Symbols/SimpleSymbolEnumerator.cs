@@ -119,7 +119,7 @@ namespace BB.Features.Reels.Symbols
         
         public virtual void SetMappedWinIndex(int reel, int line, uint enumerationId)
         {
-            MappedWinIndex[reel][line] = (uint) enumerationId;
+            MappedWinIndex[reel][line] = enumerationId;
         }
         
         public int GetNextSpined(int reelIndex, uint enumerationIndex)

@@ -111,7 +111,7 @@ namespace BB.Features.Passport.Popups.Inventory.CityCollectionItems
             var skipItemsCount = 0;
 
             // A tier shows at most 6 items, while Undefined shows the whole collection.
-            int? takeItemsCount = type == CityCollectionItemsType.Undefined ? (int?)null : 6;
+            int? takeItemsCount = type == CityCollectionItemsType.Undefined ? null : 6;
 
             switch (type)
             {
