@@ -170,7 +170,7 @@ namespace BB.Features.Rewards
         private ICollectionItemTemplateView CreateTemplateView<TTemplateView>(string path)
             where TTemplateView : ICollectionItemTemplateView
         {
-            return (ICollectionItemTemplateView)_uiFactory.Create<TTemplateView>(path, initialize: true);
+            return _uiFactory.Create<TTemplateView>(path, initialize: true);
         }
 
         private string GetCollectionItemPath(int collectionItemId) => _collectionItemsPathResolver.ResolveCollectionItemPath(collectionItemId);

@@ -180,7 +180,7 @@ namespace BB.Features.SecondChance
             foreach (var id in ids)
             {
                 // Unknown ids give null, and a null item counts as not collected.
-                var item = _gameSession.CollectionItemsById.GetWithDefault(id, (CollectionItem)default);
+                var item = _gameSession.CollectionItemsById.GetWithDefault(id, default);
                 if (item?.IsCollected == true) 
                 {
                     Log.Warn($"Second chance feature is present, but collection item {item.Id} was collected before feature was triggered. Suppressing Second chance popup.");

@@ -88,14 +88,14 @@ namespace BB.Features.Quests.Views
         // a replaced model would keep closing this popup.
         if (TableModel != null)
           TableModel.QuestItemClicked -= OnCityClicked;
-        _tableNode.DataModel = (IDataModel) value;
+        _tableNode.DataModel = value;
         if (TableModel == null)
           return;
         TableModel.QuestItemClicked += OnCityClicked;
       }
     }
 
-    public event Action ViewShowed = (Action) (() => {});
+    public event Action ViewShowed = () => {};
 
     public IDisposable ShowSpinner() => _overlayFactory.ShowSpinner(_spinner_ph, "Loading Quests");
 
@@ -195,7 +195,7 @@ namespace BB.Features.Quests.Views
     private void OnCountdownUpdated(TimeSpan timeSpan)
     {
       foreach (VisualIndex tableNodeVisibleIndex in GetTableNodeVisibleIndexes())
-        ((IQuestDescriptionView) ((ItemViewData<QuestViewModel, IQuestDescriptionView>) _tableNode.DataModel.Data(tableNodeVisibleIndex.Index)).View).UpdateLeftTime();
+        ((ItemViewData<QuestViewModel, IQuestDescriptionView>) _tableNode.DataModel.Data(tableNodeVisibleIndex.Index)).View.UpdateLeftTime();
     }
 
     private void OnCityClicked(QuestViewModel viewModel) => DoClose(new QuestsPopupResult(viewModel.Action));
@@ -239,7 +239,7 @@ namespace BB.Features.Quests.Views
       PooledScrollItemCache cache = new PooledScrollItemCache();
       // Tiles are drawn from a pool that starts with InitialQuestTemplateCapacity (5) views, each
       // sized to the tile holder.
-      cache.RegisterPool<QuestTemplateView>(new ObjectPool<IScrollItem>(() => (IScrollItem) new QuestTemplateView(Content.Game, new Rectangle(QuestTileSize)), InitialQuestTemplateCapacity));
+      cache.RegisterPool<QuestTemplateView>(new ObjectPool<IScrollItem>(() => new QuestTemplateView(Content.Game, new Rectangle(QuestTileSize)), InitialQuestTemplateCapacity));
       _tableNode.Binding = new QuestsBinding(cache);
       _tableLayoutGroupNode = new HFlowLayoutGroupNode(Content.Game);
       _tableLayoutGroupNode.LayoutGroup.HorizontalAlign = SegmentAlignMode.Center;
@@ -369,7 +369,7 @@ namespace BB.Features.Quests.Views
       Arrows_right_btn_Off();
       _showAnimCancellationToken?.Cancel();
       foreach (VisualIndex tableNodeVisibleIndex in GetTableNodeVisibleIndexes())
-        ((IQuestDescriptionView) ((ItemViewData<QuestViewModel, IQuestDescriptionView>) _tableNode.DataModel.Data(tableNodeVisibleIndex.Index)).View).Hide();
+        ((ItemViewData<QuestViewModel, IQuestDescriptionView>) _tableNode.DataModel.Data(tableNodeVisibleIndex.Index)).View.Hide();
       return Title_Hide_Async();
     }
 
@@ -455,6 +455,6 @@ namespace BB.Features.Quests.Views
     private ControlNode _arrows_right_btn_arrow;
     private ControlNode _quest_tiles_ph;
 
-    private IScrollItem CreateQuestTemplateView() => (IScrollItem) new QuestTemplateView(Content.Game, new Rectangle(QuestTileSize));
+    private IScrollItem CreateQuestTemplateView() => new QuestTemplateView(Content.Game, new Rectangle(QuestTileSize));
   }
 }

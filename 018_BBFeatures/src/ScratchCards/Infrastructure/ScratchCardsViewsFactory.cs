@@ -100,7 +100,7 @@ namespace BB.Features.ScratchCards.Infrastructure
             // cleanup needed here.
             if (createMilestonesOperation.IsCancelled)
             {
-                ((IDisposable)mainView).Dispose();
+                mainView.Dispose();
                 return new OperationResult<IScratchCardsMainView>();
             }
 
@@ -140,7 +140,7 @@ namespace BB.Features.ScratchCards.Infrastructure
             // it or it stays alive.
             if (createMilestonesOperation.IsCancelled)
             {
-                ((IDisposable)mapPopup).Dispose();
+                mapPopup.Dispose();
                 return new OperationResult<IScratchCardsProgressMapPopup>();
             }
 
@@ -243,7 +243,7 @@ namespace BB.Features.ScratchCards.Infrastructure
 
             if (winRewardsOperation.IsCancelled)
             {
-                ((IDisposable)winView).Dispose();
+                winView.Dispose();
                 return new OperationResult<IScratchCardsWinView>();
             }
 
@@ -301,7 +301,7 @@ namespace BB.Features.ScratchCards.Infrastructure
                     () => CreateAdditionalRewardsListAsync(themeId, additionalRewards, isSmall, model.CardIndex, token),
                     token);
             
-            if (((IOperationResult)createSubGameSummaryViewResult).IsCancelled)
+            if (createSubGameSummaryViewResult.IsCancelled)
             {
                 return new OperationResult<IScratchCardsSubGameSummaryView>();
             }
@@ -370,7 +370,7 @@ namespace BB.Features.ScratchCards.Infrastructure
                 // filled in earlier passes.
                 if (winRewardsOperation.IsCancelled)
                 {
-                    itemViews.ForEach(i => ((IDisposable)i).Dispose());
+                    itemViews.ForEach(i => i.Dispose());
                     return new OperationResult<ViewsSet<IScratchCardsSubGameSummaryItemView>>();
                 }
 

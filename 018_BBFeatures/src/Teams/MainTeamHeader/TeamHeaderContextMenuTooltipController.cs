@@ -35,7 +35,7 @@ namespace BB.Features.Teams.MainTeamHeader
             _tooltip.FindTeamClicked += OnFindTeamButtonClicked;
             _tooltip.HelpTeamClicked += OnHelpTeamClicked;
             _tooltip.Hiding += OnTooltipHiding;
-            ((ITooltip)_tooltip).Show(Canvas);
+            _tooltip.Show(Canvas);
         }
 
         protected override void OnStop()

@@ -58,7 +58,7 @@ namespace BB.Features.Tutorial.Steps
         public static TView CreateView<TView>(this ITutorialStepsContext context, string objectName)
             where TView : IContentView
         {
-            return ((ITutorialSceneService) context).CreateScene<TView>(context.ResourcesBundleId + "/" + objectName +
+            return context.CreateScene<TView>(context.ResourcesBundleId + "/" + objectName +
                                                                         ".object");
         }
     }

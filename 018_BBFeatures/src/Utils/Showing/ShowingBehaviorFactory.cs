@@ -134,7 +134,7 @@ namespace BB.Features.Utils.Showing
 		public ShowingBehaviorFactory WithHidingPart(Func<Task> onHidingFunc)
 		{
 			// The part ignores the view argument, so it runs for any popup type.
-			AddHidePart(new PartDescription((Func<object, Task>)((object _) => onHidingFunc())));
+			AddHidePart(new PartDescription((object _) => onHidingFunc()));
 			return this;
 		}
 

@@ -118,7 +118,7 @@ namespace BB.Features.SaveUpGame.Tutorial.Steps
                     // darkening.
                     return isClickable
                         ? new WidgetsFromRegularExclusion(node, isClickable)
-                        : (IDedicatedRenderExclusion)new RegularExclusion(node);
+                        : new RegularExclusion(node);
                 });
         }
     }

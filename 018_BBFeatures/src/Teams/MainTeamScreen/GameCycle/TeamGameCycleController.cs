@@ -94,13 +94,13 @@ namespace BB.Features.Teams.MainTeamScreen.GameCycle {
                 return;
 
             DispatchBubblingEvent(new TeamGameCycleCreatedEvent());
-            (_view as ITeamGameCycleMemberElementView).OnTeamMemberClicked += OnTeamMemberClicked;
+            _view.OnTeamMemberClicked += OnTeamMemberClicked;
             _view.MembersGroupClicked += OnMembersGroupClicked;
             _eventProducer.MilestonesCollected.Subscribe(OnMilestonesCollected);
         }
         
         protected override void OnStop() {
-            (_view as ITeamGameCycleMemberElementView).OnTeamMemberClicked -= OnTeamMemberClicked;
+            _view.OnTeamMemberClicked -= OnTeamMemberClicked;
             _view.MembersGroupClicked -= OnMembersGroupClicked;
             _eventProducer.MilestonesCollected.Unsubscribe(OnMilestonesCollected);
             // The scroll binding is made in OnStart, so it may still be null if the controller

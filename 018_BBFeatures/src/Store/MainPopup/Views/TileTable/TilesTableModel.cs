@@ -42,7 +42,7 @@ namespace BB.Features.Store.MainPopup.Views.TileTable
 
                 // Assumes every tile has the same height and takes it from an arbitrary first
                 // view. Returns 0 when there are no views.
-                return ((IContentViewWithOverriddenSize)_views.First().Value).Size.Height;
+                return _views.First().Value.Size.Height;
             }
         }
 

@@ -145,7 +145,7 @@ namespace BB.Features.Store.Extensions.Freebies.CollectRewards.Builders
                 _stopTokenSource.Cancel();
                 return;
             }
-            var boxView = (IFreebiesRewardBoxAnimationView) creationResult.Result;
+            var boxView = creationResult.Result;
 
             _popup.SetBoxAnimationView(boxView, boxPlaceholder);
         }

@@ -50,7 +50,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Events.Handlers
                 var clickTask = TaskUtils.FromEventSafe(handler => buttonView.Clicked += handler,
                     handler => buttonView.Clicked -= handler, token);
                 return new global::Core.Utils.Flow(token, nameof(PvpTutorialCheckBingoPatternEventHandler))
-                    .WithVoid(() => (_userCardViewHolder.View as IPvpCardView).BlockEvents())
+                    .WithVoid(() => _userCardViewHolder.View.BlockEvents())
                     .WithTask(() => Task.Delay(TutorialModel.Config.DelayBeforeAnimationMs, token))
                     .WithVoid(() => buttonView.ShowBingoAlert())
                     .WithTask(() => TutorialView.ShowTooltipAsync("hand_on_bingobtn", token))

@@ -47,7 +47,7 @@ namespace BB.Features.Pvp.Duel.Modules.Tutorial.Events.Handlers
             // Unblocks the button and card, then restarts the balls, unless the fade was cancelled
             // first.
             _bingoButtonViewHolder.View.UnblockEvents();
-            (_cardViewHolder.View as IPvpCardView).UnblockEvents();
+            _cardViewHolder.View.UnblockEvents();
             PlaybackTimer.Resume();
         }
     }
