@@ -46,13 +46,13 @@ namespace BB.Features.Postcard.Views
             {
                 StretchMode = StretchMode.Keep
             };
-            ((AbstractNode) b).BoundingRect = ((AbstractNode) _postcard_placeholder).BoundingRect;
+            b.BoundingRect = _postcard_placeholder.BoundingRect;
             _postcardNode = b;
-            ((ContainerNode) _postcard_placeholder).AddChild((AbstractNode) _postcardNode);
+            _postcard_placeholder.AddChild(_postcardNode);
             // Pressing continue closes the popup with Play. The popup offers no separate "cancel"
             // button.
-            HandleCloseButton((AbstractButtonNode) _continue_btn, RoomLockedPopupResult.Play);
-            NodeExtensions.SetText((AbstractTextRendererNode) _btn_title, "Play Now!");
+            HandleCloseButton(_continue_btn, RoomLockedPopupResult.Play);
+            NodeExtensions.SetText(_btn_title, "Play Now!");
         }
 
         /// <summary>
@@ -66,18 +66,18 @@ namespace BB.Features.Postcard.Views
         public string ContinuePlayCityName
         {
             // Example: "Paris" gives "Continue Playing Paris to Level Up!".
-            set => NodeExtensions.SetText((AbstractTextRendererNode) _message_txt, string.Format("Continue Playing {0} to Level Up!", (object) value));
+            set => NodeExtensions.SetText(_message_txt, string.Format("Continue Playing {0} to Level Up!", value));
         }
 
         public string RequiredCityName
         {
             // Example: "Rome" gives "Complete Rome".
-            set => NodeExtensions.SetText((AbstractTextRendererNode) _complete_city, string.Format("Complete {0}", (object) value));
+            set => NodeExtensions.SetText(_complete_city, string.Format("Complete {0}", value));
         }
 
-        private void Continue_btn_Up() => ((ControlNode) _continue_btn).StateMachine.SendEvent("up");
+        private void Continue_btn_Up() => _continue_btn.StateMachine.SendEvent("up");
 
-        private System.Threading.Tasks.Task Continue_btn_Up_Async() => this.SendEventAsync((ControlNode) this._continue_btn, "up");
+        private System.Threading.Tasks.Task Continue_btn_Up_Async() => this.SendEventAsync(this._continue_btn, "up");
 
         /// <summary>
         /// Subviews are looked up by id in the scene. The button title and the sound are searched
@@ -85,13 +85,13 @@ namespace BB.Features.Postcard.Views
         /// </summary>
         protected override void InitializeComponents()
         {
-            this._continue_btn = ((AbstractNode) this._rootNode).FindById<ButtonNode>("continue_btn");
-            this._message_txt = ((AbstractNode) this._rootNode).FindById<BitmapTextNode>("message_txt");
-            this._postcard_placeholder = ((AbstractNode) this._rootNode).FindById<ControlNode>("postcard_placeholder");
-            this._complete_city = ((AbstractNode) this._rootNode).FindById<BitmapTextNode>("complete_city");
-            this._subheader_txt = ((AbstractNode) this._rootNode).FindById<BitmapTextNode>("subheader_txt");
-            this._btn_title = ((AbstractNode) this._continue_btn).FindById<BitmapTextNode>("btn_title");
-            this._mc_sfxButtonSound = ((AbstractNode) this._continue_btn).FindById<SoundNode>("mc_sfxButtonSound");
+            this._continue_btn = this._rootNode.FindById<ButtonNode>("continue_btn");
+            this._message_txt = this._rootNode.FindById<BitmapTextNode>("message_txt");
+            this._postcard_placeholder = this._rootNode.FindById<ControlNode>("postcard_placeholder");
+            this._complete_city = this._rootNode.FindById<BitmapTextNode>("complete_city");
+            this._subheader_txt = this._rootNode.FindById<BitmapTextNode>("subheader_txt");
+            this._btn_title = this._continue_btn.FindById<BitmapTextNode>("btn_title");
+            this._mc_sfxButtonSound = this._continue_btn.FindById<SoundNode>("mc_sfxButtonSound");
             base.InitializeComponents();
         }
     }
