@@ -42,12 +42,12 @@ namespace BB.Features.Postcard.Views
             Title = "Room Locked";
             // The remote node takes the placeholder's rectangle and keeps its stretch mode, so the
             // downloaded postcard keeps its own proportions inside the reserved area.
-            RemoteResourceNode<RemoteResourceContentView> b = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader, true)
+            RemoteResourceNode<RemoteResourceContentView> postcardNode = new RemoteResourceNode<RemoteResourceContentView>(Game, remoteResourceLoader, true)
             {
                 StretchMode = StretchMode.Keep
             };
-            b.BoundingRect = _postcard_placeholder.BoundingRect;
-            _postcardNode = b;
+            postcardNode.BoundingRect = _postcard_placeholder.BoundingRect;
+            _postcardNode = postcardNode;
             _postcard_placeholder.AddChild(_postcardNode);
             // Pressing continue closes the popup with Play. The popup offers no separate "cancel"
             // button.
