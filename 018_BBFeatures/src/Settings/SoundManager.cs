@@ -66,7 +66,7 @@ namespace BB.Features.Settings
 
         private void ChangeVoiceVolume(VoiceCategory category, bool enabled)
         {
-            var voice = (AudioVoice)_game.AudioSupport.SubmixVoiceManager.GetVoice(category);
+            var voice = _game.AudioSupport.SubmixVoiceManager.GetVoice(category);
             // Toggles are all-or-nothing: volume is either full or silent.
             voice.Volume = enabled ? VolumeOn : VolumeOff;
         }

@@ -67,7 +67,7 @@ namespace BB.Features.PickPack.Album
         }
 
         public IReadOnlyList<GameComponent> Views { get; }
-        public Size ItemSize => ((AbstractNode)Content).BoundingRect.Size();
+        public Size ItemSize => Content.BoundingRect.Size();
 
         public void SetData(TModel model, int tag = 0)
         {

@@ -28,7 +28,7 @@ namespace BB.Features.PickPack.Factories
             // The node loads its content remotely from the theme's points view path, so the tile
             // can show before the resource arrives.
             var view = new RemoteResourceNode<RemoteResourceContentView>(_game, _remoteResourceLoader, true) {Path = _pickPacPathResolver.ResolvePointsViewPath(themeName)};
-            ((AbstractNode)view).BoundingRect = new Rectangle(size);
+            view.BoundingRect = new Rectangle(size);
             return new RewardItemContentView(view);
         }
     }

@@ -112,7 +112,7 @@ namespace BB.Features.PickPack.Views
         public AbstractAction GetUpdateProgressAction(UpdatedStageProgressModel updatedStageProgress)
         {
             var openButtonStateAction = updatedStageProgress.IsCompleted
-                ? (AbstractIntervalAction) _buttonNode.ChangeStateAndWait("complete")
+                ? _buttonNode.ChangeStateAndWait("complete")
                 : new EmptyIntervalAction(0);
 
             var updateBalanceStateAction = _indicatorStates.ChangeStateAndWait("update_balance");

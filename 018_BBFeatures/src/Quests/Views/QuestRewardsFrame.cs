@@ -68,7 +68,7 @@ namespace BB.Features.Quests.Views
 			
 			// Each call adds a new child view, so calling WithRewards twice shows two reward
 			// tables side by side in the placeholder.
-			_rewards_icons_ph.AddChild((IContentView)rewardsView);
+			_rewards_icons_ph.AddChild(rewardsView);
 			
 			return this;
 		}

@@ -292,7 +292,7 @@ namespace BB.Features.Teams.MainTeamScreen
             _teamHeaderController = _createControllerCommand.CreateAndAddController<TeamHeaderController, TeamModel>(
                 this,
                 _team,
-                canvas: (ContainerNode) _teamPopup.HeaderPlaceholder);
+                canvas: _teamPopup.HeaderPlaceholder);
         }
 
         private void SetupChat()
@@ -300,7 +300,7 @@ namespace BB.Features.Teams.MainTeamScreen
             if (_teamsSettings.IsChatFeatureActive)
             {
                 var chatParameters = new TeamChatController.Parameters(_team, _parameters.Model.GiftRequestInfo);
-                _teamChatController = _createControllerCommand.CreateAndAddController<TeamChatController, TeamChatController.Parameters>(this, chatParameters, canvas: (ContainerNode) _teamPopup.ChatPlaceholder);
+                _teamChatController = _createControllerCommand.CreateAndAddController<TeamChatController, TeamChatController.Parameters>(this, chatParameters, canvas: _teamPopup.ChatPlaceholder);
             }
             else
             {

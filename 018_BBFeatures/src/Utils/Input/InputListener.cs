@@ -91,7 +91,7 @@ namespace BB.Features.Utils.Input
 				// reaching other handlers; the callback still runs.
 				if (registration.Strategy == InputListenerStrategy.Ignore)
 				{
-					((Event)ape).Accept();
+					ape.Accept();
 				}
 				registration.Callback?.Invoke();
 			}

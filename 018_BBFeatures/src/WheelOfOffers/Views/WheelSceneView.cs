@@ -433,7 +433,7 @@ namespace BB.Features.WheelOfOffers.Views
             Size sizeToFit)
         {
             frame.SetCollectionItem(item);
-            var collectionItemView = new ContainerNode(((GameComponent) frame.Content).Game);
+            var collectionItemView = new ContainerNode(frame.Content.Game);
             foreach (var child in frame.Views)
             {
                 // Children that are not AbstractNode become null through the as cast.

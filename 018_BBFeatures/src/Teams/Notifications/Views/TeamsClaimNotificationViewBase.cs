@@ -50,7 +50,7 @@ namespace BB.Features.Teams.Notifications.Views
         protected override void Complete(TeamsNotificationResult result)
         {
             if (!_hidden)
-                ((IControlComponentHolder) _claimButton).ToState("disabled");
+                _claimButton.ToState("disabled");
             base.Complete(result);
         }
 

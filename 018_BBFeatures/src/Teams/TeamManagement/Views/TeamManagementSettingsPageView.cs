@@ -144,8 +144,8 @@ namespace BB.Features.Teams.TeamManagement.Views
             // The status is "disabled" when the chosen minimum is above the viewing user's own
             // level.
             StateUtils.ToState(_minLevelStatusStates, level <= _userLevel ? "enabled" : "disabled");
-            StateUtils.ToState((IControlComponentHolder)_decreaseLevelButton, level == _levels.First() ? "disabled" : "up");
-            StateUtils.ToState((IControlComponentHolder)_increaseLevelButton, level == _levels.Last() ? "disabled" : "up");
+            StateUtils.ToState(_decreaseLevelButton, level == _levels.First() ? "disabled" : "up");
+            StateUtils.ToState(_increaseLevelButton, level == _levels.Last() ? "disabled" : "up");
 
             // If level is listed more than once, IndexOf finds the first match, so stepping
             // resumes from there.

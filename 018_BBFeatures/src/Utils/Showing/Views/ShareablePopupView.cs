@@ -26,8 +26,8 @@ namespace BB.Features.Utils.Showing.Views
 		{
 			// Both nodes are looked up by id in the popup layout; the layout has to contain these
 			// ids.
-			_shareStates = ((AbstractNode)_rootNode).FindById<IControlComponentHolder>("collect_share_cont");
-			_shareNode = ((AbstractNode)rootNode).FindById<WidgetNode>("cb_share");
+			_shareStates = _rootNode.FindById<IControlComponentHolder>("collect_share_cont");
+			_shareNode = rootNode.FindById<WidgetNode>("cb_share");
 			_shareNode.StateChanged += delegate
 			{
 				this.ShareChecked(_shareNode.Checked);

@@ -51,7 +51,7 @@ namespace BB.Features.Store.Extensions.VideoAds.Tutorial
 
             // The overlay highlights the tile content while the tooltip is up. Both usings dispose
             // when the tooltip hides or the token cancels.
-            using (_overlayFactory.ShowHighlighted(((Core.UI.IViewContext<ContainerNode>)viewContext).View, OverlaySettings.DefaultFadeOverlay, tileView.Content))
+            using (_overlayFactory.ShowHighlighted(viewContext.View, OverlaySettings.DefaultFadeOverlay, tileView.Content))
             using (var tooltip = result.Result)
             {
                 tooltip.Show(tileView.TutorialTooltipPlaceholder);

@@ -118,7 +118,7 @@ namespace BB.Features.Store.Tabs.Boosts.Views {
             }, true), new FuncIntervalAction(delegate {
                 SetText(_addAmountText, "+" + GetFormattedTime(addedTime));
             }, true), new FuncIntervalAction(delegate {
-                ((IControlComponentHolder)_button).ToState("play");
+                _button.ToState("play");
             }, true), _buttonStatusStates.ChangeStateAndWait("boost_activate"), new FuncIntervalAction(delegate {
                 _updateTimeEnabled = true;
             }, true));

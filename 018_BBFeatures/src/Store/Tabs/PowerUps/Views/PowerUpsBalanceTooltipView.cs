@@ -57,7 +57,7 @@ namespace BB.Features.Store.Tabs.PowerUps.Views
             if (_currentIconView != null)
             {
                 _iconPlaceholder.RemoveChild(_currentIconView, Monosyne.Components.ComponentRemoveMode.Self);
-                ((IDisposable)_currentIconView).Dispose();
+                _currentIconView.Dispose();
             }
 
             var newIconView = _powerUpViewsFactory.CreateIconView(storePowerUpsModel.Type);

@@ -28,7 +28,7 @@ namespace BB.Features.Teams.MainTeamScreen.GameCycle.Views {
             // later.
             _userAvatarView = avatarViewFactory.Create(_avatarContainer.BoundingRect.Size());
 
-            _avatarContainer.AddChild((IContentView)_userAvatarView);
+            _avatarContainer.AddChild(_userAvatarView);
 
             LayoutElementInterface = rootNode.FindByIdAndVerify<BoundsLayoutElementNode>("user_container").LayoutElement;
             _userScoreText = rootNode.FindByIdAndVerify<AbstractTextRendererNode>("user_score");

@@ -40,7 +40,7 @@ namespace BB.Features.TopPanel.Widgets.PowerUps.Views
             _icon = _powerups.FindByIdAndVerify<ContainerNode>("icon");
             // The count animation borrows the duration and frame pulse of the "anim_glow" state,
             // so the number and the glow finish together.
-            var stateAnimation = ((AbstractState)_powerups.StateMachine).FindStateById("anim_glow").VerifyElementNotNull("anim_glow");
+            var stateAnimation = _powerups.StateMachine.FindStateById("anim_glow").VerifyElementNotNull("anim_glow");
             var animationDuration = stateAnimation.EnterAction.DurationInMilliseconds;
             IFramePulse animationFramePulse = stateAnimation.FramePulse;
             _builder = new AnimationBuilder<long>()

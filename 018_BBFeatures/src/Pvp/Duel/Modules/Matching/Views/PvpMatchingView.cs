@@ -202,7 +202,7 @@ namespace BB.Features.Pvp.Duel.Modules.Matching.Views
             {
                 // Random.Next has an exclusive upper bound, hence the +1. Example: Min 5 and Max
                 // 10 give 5 through 10.
-                var nextCountdownTime = ((GameComponent) Content).Game.Random.Next(_countdownConfig.MinValueSec, _countdownConfig.MaxValueSec + 1);
+                var nextCountdownTime = Content.Game.Random.Next(_countdownConfig.MinValueSec, _countdownConfig.MaxValueSec + 1);
                 StartCountdownTimer(nextCountdownTime);
             }
         }

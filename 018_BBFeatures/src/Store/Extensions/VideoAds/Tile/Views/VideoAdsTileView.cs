@@ -274,12 +274,12 @@ namespace BB.Features.Store.Extensions.VideoAds.Tile.Views
 
         private void SetCollectButtonNodeUp()
         {
-            ((IControlComponentHolder)_collectButtonNode).ToState("up");
+            _collectButtonNode.ToState("up");
         }
         
         private void SetCollectButtonNodeDisabled()
         {
-            ((IControlComponentHolder)_collectButtonNode).ToState("disabled");
+            _collectButtonNode.ToState("disabled");
         }
     }
 }
