@@ -59,7 +59,7 @@ public class DriversDashboardTests
         };
         try
         {
-            var shell = new 쯅();
+            var shell = new MainShell();
             shell.쮺();
             static IEnumerable<lornerex.App.UI.uiObject> All(lornerex.App.UI.uiObject o) => o.Children.GetCopy().SelectMany(All).Prepend(o);
             var source = All(shell.ContentPanel).OfType<lornerex.App.UI.uiTable>().Single().DataSource;

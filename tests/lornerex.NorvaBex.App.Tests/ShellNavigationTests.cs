@@ -10,12 +10,12 @@ public class ShellNavigationTests
 {
     public ShellNavigationTests(AppFixture app) { }
 
-    private static uiObject Shown(쯒.쯅 shell) => shell.ContentPanel.Children.GetCopy().Single();
+    private static uiObject Shown(쯒.MainShell shell) => shell.ContentPanel.Children.GetCopy().Single();
 
     [Fact]
     public void APageOpenedFromAnotherGoesBackToItAndBackWithoutHistoryLeadsHome()
     {
-        var shell = new 쯒.쯅();
+        var shell = new 쯒.MainShell();
         shell.쯦();
         var home = Shown(shell);
         // From the menu (history cleared), then the version page from there (pushed).

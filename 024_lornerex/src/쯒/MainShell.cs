@@ -6,7 +6,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.Reports;
 
 namespace 쯒 {
-	internal class 쯅: uiObject {
+	internal class MainShell: uiObject {
 		public uiObject MenuPanel { get; private set; }
 		public uiObject ActionPanel { get; private set; }
 		public uiObject ContentPanel { get; private set; }
@@ -52,7 +52,7 @@ namespace 쯒 {
 		private global::쯚.쮤 singleItemPage = new(null, null);
 		private global::쯚.VersionPage licensePage = new(null, null);
 
-		public 쯅(string c = null, uiStyle g = null): base(c, g) {
+		public MainShell(string c = null, uiStyle g = null): base(c, g) {
 			BuildLayout();
 		}
 
@@ -610,7 +610,7 @@ namespace 쯒 {
 		}
 
 		public void 쯒(string identity, (DateTime from, DateTime to)? period = null, string selectMessageIdentity = null) {
-			var v = new global::쯚.쯅(null, null);
+			var v = new global::쯚.DriverDetailPage(null, null);
 			v.ShowDriver(identity, period, selectMessageIdentity);
 			쯒(v, true);
 		}
@@ -619,7 +619,7 @@ namespace 쯒 {
 		/// The message page is set up, shown, then given its final step once it is attached.
 		/// </summary>
 		public void 쯎() {
-			var v = new global::쯚.쯅(null, null);
+			var v = new global::쯚.DriverDetailPage(null, null);
 			v.쮹();
 			쯒(v, true);
 			v.쮩();

@@ -5,12 +5,12 @@ using lornerex.NorvaBex.API.Interface;
 namespace 쯒;
 
 /// <summary>
-/// Page base of the main shell (<see cref="쯅"/>): the page's title, its action buttons, the
+/// Page base of the main shell (<see cref="MainShell"/>): the page's title, its action buttons, the
 /// steps the shell calls on navigation, and the session's API and token.
 /// </summary>
 internal class 쮻 : uiObject
 {
-	private 쯅 shell;
+	private MainShell shell;
 	private string title = "";
 
 	public 쮻(string c = null, uiStyle g = null) : base(c, g)
@@ -28,10 +28,10 @@ internal class 쮻 : uiObject
 	}
 
 	/// <summary>The shell that shows the page.</summary>
-	public 쯅 쮜() => shell;
+	public MainShell 쮜() => shell;
 
 	/// <summary>Called by the shell when it shows the page.</summary>
-	public void 쯚(쯅 c) => shell = c;
+	public void 쯚(MainShell c) => shell = c;
 
 	/// <summary>The page's title.</summary>
 	public string 쯪() => title;

@@ -9,7 +9,7 @@ using lornerex.NorvaBex.Reports;
 
 namespace 쯚
 {
-	internal partial class 쯅
+	internal partial class DriverDetailPage
 	{
 		private async void AddRegulation()
 		{

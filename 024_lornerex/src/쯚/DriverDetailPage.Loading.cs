@@ -5,9 +5,9 @@ using lornerex.NorvaBex.App.TimelinePages;
 
 namespace 쯚;
 
-// The parts of the message page 쯚.쯅 that no file holds: loading the driver (live) or an
-// evaluation export (from a file), and the handlers of its action buttons (ApplicationView_ 쯒(uiObject)).
-internal partial class 쯅
+// The parts of the message page 쯚.DriverDetailPage that no file holds: loading the driver (live) or an
+// evaluation export (from a file), and the handlers of its action buttons (DriverDetailPage.Toolbar.cs, 쯒(uiObject)).
+internal partial class DriverDetailPage
 {
 	private static readonly lornerex.App.Localization.bbLoc saveCommentLoc = new(nameof(saveCommentLoc), nameof(saveCommentLoc), lornerex.App.Localization.bbLocalizationPriority.Default);
 	private static readonly lornerex.App.Localization.bbLoc passwordLoc = new(nameof(passwordLoc), nameof(passwordLoc), lornerex.App.Localization.bbLocalizationPriority.Default);

@@ -10,9 +10,9 @@ using SkiaSharp;
 
 namespace 쯚;
 
-// The message part of the page 쯚.쯅 (its other parts: _/ApplicationView_.cs, _/_.xal.cs, _/_.Async.cs,
-// DriverViews/DriverTimetableView.cs with its constructor and fields, _/pages/쯚.쯅.cs).
-internal partial class 쯅
+// The message part of the page 쯚.DriverDetailPage (its other parts: DriverDetailPage.Toolbar.cs, DriverDetailPage.Texts.cs, DriverDetailPage.Actions.cs,
+// DriverDetailPage.cs with its constructor and fields, DriverDetailPage.Loading.cs).
+internal partial class DriverDetailPage
 {
     /// <summary>
     /// Builds the rows of the activity table for the message period [tb, te]: recorded activities

@@ -8,7 +8,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 namespace 쯚;
 
-internal partial class 쯅 : global::쯒.쮻
+internal partial class DriverDetailPage : global::쯒.쮻
 {
     private lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline timeline;
     private bbDataSource messageSource;
@@ -55,7 +55,7 @@ internal partial class 쯅 : global::쯒.쮻
     private string regulationNodePrefix;
     private Message currentMessage;
 
-    public 쯅(string name = null, uiStyle style = null)
+    public DriverDetailPage(string name = null, uiStyle style = null)
       : base(name, style)
     {
       base.쯒((string) bdc);

@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace 쯚;
 
 /// <summary>
-/// The detail rows of one message on the message page (쯅.ShowMessageInfo): text, class, severity,
+/// The detail rows of one message on the message page (DriverDetailPage.ShowMessageInfo): text, class, severity,
 /// state, period, legal reference and comment, and the actions the page allows on it.
 /// </summary>
 internal static class Messages
@@ -37,9 +37,9 @@ internal static class Messages
 	{
 		global::쯒.쯨.쯒(c, m.GetText(), null, true);
 		var rows = global::쯒.쯨.쮉(c);
-		global::쯒.쯨.쯒(rows, classLoc.GetText(), 쯅.쯒(m.Class));
-		global::쯒.쯨.쯒(rows, severityLoc.GetText(), 쯅.GetLocText(m.Severity));
-		global::쯒.쯨.쯒(rows, stateLoc.GetText(), 쯅.GetLocText(m.REF_Context?.State ?? default));
+		global::쯒.쯨.쯒(rows, classLoc.GetText(), DriverDetailPage.쯒(m.Class));
+		global::쯒.쯨.쯒(rows, severityLoc.GetText(), DriverDetailPage.GetLocText(m.Severity));
+		global::쯒.쯨.쯒(rows, stateLoc.GetText(), DriverDetailPage.GetLocText(m.REF_Context?.State ?? default));
 		if (global::쯒.쯨.쯒(m.TimeBegin))
 			global::쯒.쯨.쯒(rows, beginLoc.GetText(), m.TimeBegin.ToLocalTime().ToString("g"));
 		if (global::쯒.쯨.쯒(m.TimeEnd))

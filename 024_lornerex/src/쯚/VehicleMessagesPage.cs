@@ -142,7 +142,7 @@ namespace 쯚 {
 			eventsSource = new bbDataSource();
 
 			bbDataHeader eventsHeader = eventsSource.Header;
-			eventsHeader.AddColumn(nj.쯶쯶()).WithCaption(locKind).WithWidth((int)base.ParseValue(nj.쯏쯒())).WithAlignment(bbDataColumnAlignment.Center).WithGetValue(static (EventFaultItem item) => (object)(item.IsEvent ? 쯅.beb.GetText() : 쯅.bec.GetText())).WithFilterType(bbDataFilterType.Custom, typeof(string));
+			eventsHeader.AddColumn(nj.쯶쯶()).WithCaption(locKind).WithWidth((int)base.ParseValue(nj.쯏쯒())).WithAlignment(bbDataColumnAlignment.Center).WithGetValue(static (EventFaultItem item) => (object)(item.IsEvent ? DriverDetailPage.beb.GetText() : DriverDetailPage.bec.GetText())).WithFilterType(bbDataFilterType.Custom, typeof(string));
 			eventsHeader.AddColumn(nj.쯶쯪()).WithCaption(locFrom).WithWidth((int)(base.ParseValue(nj.쯶쮜()) + base.ParseValue(nj.쯚쯘()))).WithGetValue(static (EventFaultItem item) => (object)item.TimeBegin);
 			eventsHeader.AddColumn(nj.쯶쯛()).WithCaption(locTo).WithWidth((int)(base.ParseValue(nj.쯶쮜()) + base.ParseValue(nj.쯚쯘()))).WithGetValue(static (EventFaultItem item) => (object)item.TimeEnd);
 			eventsHeader.AddColumn(nj.쯶쮨()).WithCaption(locDuration).WithWidth((int)(base.ParseValue(nj.쯶쮹()) + base.ParseValue(nj.쯚쯘()))).WithGetValue(static (EventFaultItem item) => (object)(item.TimeEnd - item.TimeBegin));
@@ -473,12 +473,12 @@ namespace 쯚 {
 
 			object value = c.Column.GetValue(c.Row.Data);
 			if (c.Column.Name == nj.쮝쯔() && value is MessageState state) {
-				c.ToolTip = 쯅.GetLocText(state);
+				c.ToolTip = DriverDetailPage.GetLocText(state);
 				return;
 			}
 
 			if (c.Column.Name == nj.쯶쯚() && value is MessageSeverity severity && severity != MessageSeverity.None) {
-				c.ToolTip = 쯅.GetLocText(severity);
+				c.ToolTip = DriverDetailPage.GetLocText(severity);
 				return;
 			}
 
@@ -501,7 +501,7 @@ namespace 쯚 {
 			// The kind column compares the text against the fault label to pick the fault icon;
 			// any other text gets the event icon.
 			if (c.Value is string text && c.Column?.Name == nj.쯶쯶()) {
-				c.Value = text == 쯅.bec.GetText() ? global::쯒.쯟.쮗.Bitmap : global::쯒.쯟.쮺.Bitmap;
+				c.Value = text == DriverDetailPage.bec.GetText() ? global::쯒.쯟.쮗.Bitmap : global::쯒.쯟.쮺.Bitmap;
 			}
 
 			if (c.Value is MessageState state && c.Column?.Name == nj.쮝쯔()) {
@@ -509,13 +509,13 @@ namespace 쯚 {
 				if (c.Row != null) {
 					c.Value = state != MessageState.Acknowledged ? global::쯒.쯟.쯰.Bitmap : global::쯒.쯟.쯑.Bitmap;
 				} else {
-					c.Value = 쯅.GetLocText(state);
+					c.Value = DriverDetailPage.GetLocText(state);
 				}
 			}
 
 			if (c.Value is MessageSeverity severity && c.Column?.Name == nj.쯶쯚()) {
 				if (c.Row == null) {
-					c.Value = 쯅.GetLocText(severity);
+					c.Value = DriverDetailPage.GetLocText(severity);
 				} else {
 					switch (severity) {
 						case MessageSeverity.Info:

@@ -8,7 +8,7 @@ using 쯒;
 namespace lornerex.NorvaBex.App
 {
 	/// <summary>
-	/// A view of the main shell (<see cref="쯅"/>): a shell page (<see cref="쮻"/>) under the names the views use.
+	/// A view of the main shell (<see cref="MainShell"/>): a shell page (<see cref="쮻"/>) under the names the views use.
 	/// </summary>
 	internal class UIView : 쮻
 	{
@@ -17,7 +17,7 @@ namespace lornerex.NorvaBex.App
 		}
 
 		/// <summary>The shell that shows the view.</summary>
-		protected 쯅? Shell() => 쮜();
+		protected MainShell? Shell() => 쮜();
 
 		protected void SetTitle(bbLoc title) => 쯒(title.GetText());
 
@@ -40,29 +40,29 @@ namespace lornerex.NorvaBex.App
 	internal static class ShellCommands
 	{
 		/// <summary>Polls the dashboard quickly for <paramref name="seconds"/>.</summary>
-		public static void ScheduleRefresh(this 쯅 shell, int seconds) => shell.쯒(seconds);
+		public static void ScheduleRefresh(this MainShell shell, int seconds) => shell.쯒(seconds);
 
 		/// <summary>Loads the dashboard at once.</summary>
-		public static void Reload(this 쯅 shell) => shell.쮹();
+		public static void Reload(this MainShell shell) => shell.쮹();
 
 		/// <summary>Synchronizes with the server now: the dashboard is loaded at once.</summary>
-		public static void Synchronize(this 쯅 shell) => shell.쮹();
+		public static void Synchronize(this MainShell shell) => shell.쮹();
 
 		/// <summary>Edits the signed-in user's company (<see cref="User.CompanyAdd"/>).</summary>
-		public static void EditCompany(this 쯅 shell) => _ = uiWndDialog.Show(new User.CompanyAdd());
+		public static void EditCompany(this MainShell shell) => _ = uiWndDialog.Show(new User.CompanyAdd());
 
 		/// <summary>Manages the company: its data, as <see cref="EditCompany"/> (the only company screen).</summary>
-		public static void ManageCompany(this 쯅 shell) => shell.EditCompany();
+		public static void ManageCompany(this MainShell shell) => shell.EditCompany();
 
 		/// <summary>Edits the user's name and position (<see cref="ProfileDialog"/>); the dashboard is loaded again.</summary>
-		public static async void EditProfile(this 쯅 shell)
+		public static async void EditProfile(this MainShell shell)
 		{
 			if (await ProfileDialog.Show())
 				shell.Reload();
 		}
 
 		/// <summary>Changes the user's password (<see cref="PasswordDialog"/>).</summary>
-		public static void ChangePassword(this 쯅 shell) => _ = PasswordDialog.Show();
+		public static void ChangePassword(this MainShell shell) => _ = PasswordDialog.Show();
 	}
 
 	/// <summary>The user's name and position, saved by UserSave.</summary>

@@ -9,7 +9,7 @@ namespace lornerex.NorvaBex.App
 {
 	/// <summary>
 	/// A tile of the tile shell generation (Welmerio3VehicleTile), joined to the main shell: a panel
-	/// with a caption inside a page of <see cref="쯅"/>, whose parent page is that shell.
+	/// with a caption inside a page of <see cref="MainShell"/>, whose parent page is that shell.
 	/// </summary>
 	internal class Welmerio3Tile : uiObject
 	{
@@ -53,7 +53,7 @@ namespace lornerex.NorvaBex.App
 		protected string GetToken() => 쯣.쮹();
 
 		/// <summary>The shell of the page that shows the tile.</summary>
-		protected 쯅? GetParentPage()
+		protected MainShell? GetParentPage()
 		{
 			for (var p = Parent; p != null; p = p.Parent)
 				if (p is 쮻 page) return page.쮜();
@@ -65,19 +65,19 @@ namespace lornerex.NorvaBex.App
 	internal static class Welmerio3TilePage
 	{
 		/// <summary>The vehicle's page.</summary>
-		public static void RenderDetail(this 쯅 c, DashBoardVehicle vehicle) => c.쯒(vehicle);
+		public static void RenderDetail(this MainShell c, DashBoardVehicle vehicle) => c.쯒(vehicle);
 
 		/// <summary>The vehicle's events and faults.</summary>
-		public static void RenderFaults(this 쯅 c, string identity) => c.쯪(identity);
+		public static void RenderFaults(this MainShell c, string identity) => c.쯪(identity);
 
 		/// <summary>The vehicle's positions.</summary>
-		public static void RenderPositions(this 쯅 c, string identity, Vehicle? preloaded, DateTime? from, DateTime? to) => c.쯒(identity, preloaded, from, to);
+		public static void RenderPositions(this MainShell c, string identity, Vehicle? preloaded, DateTime? from, DateTime? to) => c.쯒(identity, preloaded, from, to);
 
 		/// <summary>The vehicle's downloaded files, whose analysis gives the report.</summary>
-		public static void RenderErrors(this 쯅 c, string identity, string name) => c.쯚(identity, name);
+		public static void RenderErrors(this MainShell c, string identity, string name) => c.쯚(identity, name);
 
 		/// <summary>The vehicles' list.</summary>
-		public static void RenderOverview(this 쯅 c) => c.쯬();
+		public static void RenderOverview(this MainShell c) => c.쯬();
 	}
 
 	/// <summary>The session state the tiles read, over the main shell's (<see cref="쯣"/>).</summary>

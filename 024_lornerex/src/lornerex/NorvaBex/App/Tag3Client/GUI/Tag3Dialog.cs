@@ -6,7 +6,7 @@ namespace lornerex.NorvaBex.App.Tag3Client.GUI
 {
     /// <summary>
     /// A dialog of the Tag3 screens (Dialog_DriverLoad): a dialog window with the session's API and
-    /// token and the main window (the main shell <see cref="쯅"/>) they share.
+    /// token and the main window (the main shell <see cref="MainShell"/>) they share.
     /// </summary>
     internal class Tag3Dialog : uiDialogWindow
     {
@@ -19,13 +19,13 @@ namespace lornerex.NorvaBex.App.Tag3Client.GUI
         protected static string shared_TokenJWT() => AppState.AccessToken;
 
         /// <summary>The main shell shown under the dialog, or null.</summary>
-        protected static 쯅? shared_Window_Main() => uiEngine.Root.Children.GetCopy().OfType<쯅>().FirstOrDefault();
+        protected static MainShell? shared_Window_Main() => uiEngine.Root.Children.GetCopy().OfType<MainShell>().FirstOrDefault();
     }
 
     /// <summary>What the Tag3 dialogs ask of the main window.</summary>
     internal static class Tag3MainWindow
     {
         /// <summary>The drivers are loaded again: the shell polls the dashboard quickly for <paramref name="seconds"/>.</summary>
-        public static void Tree_Load(this 쯅 c, int seconds) => c.ScheduleRefresh(seconds);
+        public static void Tree_Load(this MainShell c, int seconds) => c.ScheduleRefresh(seconds);
     }
 }
