@@ -36,7 +36,7 @@ namespace 쯒 {
 		private uiButton licenseButton;
 		private global::쯚.쯕 homePage = new(null, null);
 		private lornerex.NorvaBex.App.CustomUICommands.VehicleStatus vehiclesPage = new(null, null);
-		private global::쯚.쯽 driversPage = new(null, null);
+		private global::쯚.ImportPage driversPage = new(null, null);
 		private global::쯚.쯍 settingsPage = new(null, null);
 		private global::쯚.쮽 auxiliaryPage = new(null, null);
 		private global::쯚.쮊 secondAuxiliaryPage = new(null, null);
@@ -44,12 +44,12 @@ namespace 쯒 {
 		private global::쯚.쮚 messagesPage = new(null, null);
 		private global::쯚.screen_reportsList analyticsPage = new(null, null);
 		private global::쯚.쯉 extraRootPage = new(null, null);
-		private global::쯚.쯥 activityPage = new(null, null);
+		private global::쯚.GpsPositionsPage activityPage = new(null, null);
 		private global::쯚.쮰 driverActivityPage = new(null, null);
 		private global::쯚.쮡 fileListPage = new(null, null);
 		private global::쯚.쮑 downloadFilePage = new(null, null);
 		private global::쯚.쯯 secondFileListPage = new(null, null);
-		private global::쯚.쮤 singleItemPage = new(null, null);
+		private global::쯚.ImportSourcePage singleItemPage = new(null, null);
 		private global::쯚.VersionPage licensePage = new(null, null);
 
 		public MainShell(string c = null, uiStyle g = null): base(c, g) {
@@ -564,7 +564,7 @@ namespace 쯒 {
 		}
 
 		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardDriver d) {
-			var p = new global::쯚.쮍(null, null);
+			var p = new global::쯚.DriverSummaryPage(null, null);
 			p.쯒(d);
 			쯒(p, true);
 		}
@@ -580,7 +580,7 @@ namespace 쯒 {
 		/// history are left unchanged.
 		/// </summary>
 		public async Task<bool> 쯒(lornerex.NorvaBex.API.Interface.ReportInfo rep) {
-			var v = new global::쯚.쯤(null, null);
+			var v = new global::쯚.ReportViewPage(null, null);
 			if (await v.쯒(rep)) {
 				쯒(v, true);
 				return true;
@@ -589,7 +589,7 @@ namespace 쯒 {
 		}
 
 		public async Task<bool> 쯒(rep_Base rep) {
-			var v = new global::쯚.쯤(null, null);
+			var v = new global::쯚.ReportViewPage(null, null);
 			if (await v.쯒(rep)) {
 				쯒(v, true);
 				return true;
@@ -632,7 +632,7 @@ namespace 쯒 {
 		}
 
 		public void 쯪(string c) {
-			var p = new global::쯚.쮼(null, null);
+			var p = new global::쯚.VehicleMessagesPage(null, null);
 			p.쯒(c, null);
 			쯒(p, true);
 		}

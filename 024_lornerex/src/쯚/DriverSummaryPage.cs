@@ -7,7 +7,7 @@ using SkiaSharp;
 
 namespace 쯚
 {
-	internal class 쮍 : 쯒.쮻
+	internal class DriverSummaryPage : 쯒.쮻
 	{
 		private lornerex.App.UI.uiObject infoPanel;
 		private lornerex.App.UI.uiObject evaluationPanel;
@@ -75,7 +75,7 @@ namespace 쯚
 		private static readonly bbLoc NotConfiguredLoc = new bbLoc(a.nj.쮝쯖(), a.nj.쮝쯈(), bbLocalizationPriority.Normal, a.nj.쮝쮠());
 		private static readonly bbLoc NoRegulationLoc = new bbLoc(a.nj.쮝쯲(), a.nj.쮝쯹(), bbLocalizationPriority.Normal, a.nj.쮝쮧());
 		private static readonly bbLoc CardExpiredLoc = new bbLoc(a.nj.쮝쮋(), a.nj.쮝쯩(), bbLocalizationPriority.Normal, a.nj.쮝쮐());
-		public 쮍(string c = null, lornerex.App.UI.uiStyle g = null) : base(c, g)
+		public DriverSummaryPage(string c = null, lornerex.App.UI.uiStyle g = null) : base(c, g)
 		{
 			this.BuildLayout();
 		}

@@ -20,7 +20,7 @@ namespace 쯚;
 /// Form showing the GPS positions of a driver or a vehicle on a map,
 /// grouped into work intervals, with a per-position detail table.
 /// </summary>
-internal class 쯥 : global::쯒.쮻
+internal class GpsPositionsPage : global::쯒.쮻
 {
     // --------------------------------------------------
     // Constants
@@ -77,7 +77,7 @@ internal class 쯥 : global::쯒.쮻
     private List<DriverDataSource> driverSources = [];
     private readonly bbOSRMClient routeClient    = new();
 
-    public 쯥(string c = null, uiStyle g = null) : base(c, g)
+    public GpsPositionsPage(string c = null, uiStyle g = null) : base(c, g)
     {
         InitializeLayout();
     }

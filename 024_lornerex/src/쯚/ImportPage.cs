@@ -13,7 +13,7 @@ using SkiaSharp;
 
 namespace 쯚;
 
-internal class 쯽 : global::쯒.쮻
+internal class ImportPage : global::쯒.쮻
 {
 	private uiButton? importFilesButton;
 	private uiText? headerText;
@@ -63,7 +63,7 @@ internal class 쯽 : global::쯒.쮻
 	private static readonly bbLoc 쯏 = new(nameof(쯏), nameof(쯏), bbLocalizationPriority.Default);
 	private static readonly bbLoc 쮗 = new(nameof(쮗), nameof(쮗), bbLocalizationPriority.Default);
 
-	public 쯽(string? TabName = null, uiStyle? TabStyle = null) : base(TabName, TabStyle)
+	public ImportPage(string? TabName = null, uiStyle? TabStyle = null) : base(TabName, TabStyle)
 	{
 		BuildLayout();
 	}

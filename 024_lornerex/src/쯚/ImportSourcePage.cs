@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace 쯚
 {
-    class 쮤 : 쯒.쮻
+    class ImportSourcePage : 쯒.쮻
     {
         // ── Controls ─────────────────────────────────────────
         uiObject settingsPanel, statusPanel, actionsPanel;
@@ -24,7 +24,7 @@ namespace 쯚
         volatile bool refreshPending;
         volatile bool importSucceeded;
 
-        public 쮤(string Caption = null, uiStyle Style = null)
+        public ImportSourcePage(string Caption = null, uiStyle Style = null)
             : base(Caption, Style)
         {
             this.Build_Layout();
@@ -81,7 +81,7 @@ namespace 쯚
                 global::쯒.쯨.쯒(settingsPanel, string.IsNullOrWhiteSpace(item.Path) ? locPathNone.GetText() : locPath.GetText(null, [bbLocParam.Text(item.Path)]),
                              Select_ImportAppDir, false, string.IsNullOrWhiteSpace(item.Path), false, false);
                 global::쯒.쯨.쯒(settingsPanel, locRecursive.GetText(null, [bbLocParam.Text(쯚(item.Recursive))]), Select_ImportRecursive, false, false, false, false);
-                global::쯒.쯨.쯒(settingsPanel, 쯽.GetProcessedFilesModeCaption(item.SourceMode), Select_SourceMode, false, false, false, false);
+                global::쯒.쯨.쯒(settingsPanel, ImportPage.GetProcessedFilesModeCaption(item.SourceMode), Select_SourceMode, false, false, false, false);
             }
             else
             {
@@ -224,12 +224,12 @@ namespace 쯚
         async void Select_SourceMode(uiButton button)
         {
             if (item == null) return;
-            var _val = await global::Dialogs.ChoiceDialog.Show(쯽.쮫.GetText(),
+            var _val = await global::Dialogs.ChoiceDialog.Show(ImportPage.쮫.GetText(),
                     new uiComboItem[]
                     {
-                        new uiComboItem(a.nj.쯚쯠(), 쯽.쯼.GetText()),
-                        new uiComboItem(a.nj.쯦쯛(), 쯽.쯻.GetText()),
-                        new uiComboItem(a.nj.쮄쯏(), 쯽.쯑.GetText()),
+                        new uiComboItem(a.nj.쯚쯠(), ImportPage.쯼.GetText()),
+                        new uiComboItem(a.nj.쯦쯛(), ImportPage.쯻.GetText()),
+                        new uiComboItem(a.nj.쮄쯏(), ImportPage.쯑.GetText()),
                     },
                     item.SourceMode.ToString());
             if (_val == null) return;
@@ -409,7 +409,7 @@ namespace 쯚
                                         Name = file.Name,
                                         Size = file.Length,
                                         ReadBytes = () => File.ReadAllBytes(filepath),
-                                        AfterImport = () => 쯽.MoveOrDeleteProcessedFile(filepath, item.SourceMode, progress),
+                                        AfterImport = () => ImportPage.MoveOrDeleteProcessedFile(filepath, item.SourceMode, progress),
                                     });
                                 }
                             }

@@ -3,7 +3,7 @@ using lornerex.NorvaBex.API.Interface;
 
 namespace 쯚;
 
-internal partial class 쮼
+internal partial class VehicleMessagesPage
 {
 	/// <summary>
 	/// The messages button (shown on the messages tab): the vehicle's messages shown there that are

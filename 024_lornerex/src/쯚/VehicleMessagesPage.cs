@@ -11,7 +11,7 @@ using System.Linq;
 using a;
 
 namespace 쯚 {
-	internal partial class 쮼 : 쯒.쮻 {
+	internal partial class VehicleMessagesPage : 쯒.쮻 {
 		// ================================================================================
 		// ] Locales
 
@@ -66,7 +66,7 @@ namespace 쯚 {
 		// ================================================================================
 		// ] Constructors
 
-		public 쮼(string c = null, uiStyle g = null) : base(c, g) {
+		public VehicleMessagesPage(string c = null, uiStyle g = null) : base(c, g) {
 			messages = new List<Message>();
 			allEvents = new List<EventFaultItem>();
 			filteredEvents = new List<EventFaultItem>();
@@ -193,7 +193,7 @@ namespace 쯚 {
 			// without them does nothing.
 			if (vehicleIdentity != null && base.쯛() != null) {
 				bbAppProgress_ths progress = new bbAppProgress_ths(nj.쮄쯴());
-				uiDialog_Wait wait = uiDialog_Wait.Show(this, progress, 쮼.locLoading.GetText());
+				uiDialog_Wait wait = uiDialog_Wait.Show(this, progress, VehicleMessagesPage.locLoading.GetText());
 
 				try {
 					progress.WriteBegin(nj.쯻쮘(), ConsoleColor.DarkMagenta);

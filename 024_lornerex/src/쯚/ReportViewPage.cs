@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace 쯚
 {
-	class 쯤 : global::쯒.쮻
+	class ReportViewPage : global::쯒.쮻
 	{
 		private const string PrintModeOne = "ONE";
 		private const string PrintModeDuplex = "DUPLEX";
@@ -154,7 +154,7 @@ namespace 쯚
 		/// </summary>
 		/// <param name="c">Id instance.</param>
 		/// <param name="g">Grafický styl.</param>
-		public 쯤(string c = null, lornerex.App.UI.uiStyle g = null)
+		public ReportViewPage(string c = null, lornerex.App.UI.uiStyle g = null)
 			: base(c, g)
 		{
 			this.Setup.Padding(0);
