@@ -5,8 +5,8 @@ using 쯒;
 
 namespace Shell
 {
-	/// <summary>A page of the shell generation "Shell" (P0_Home), joined to the main shell's page <see cref="쮻"/>.</summary>
-	internal class ShellPage : 쮻
+	/// <summary>A page of the shell generation "Shell" (P0_Home), joined to the main shell's page <see cref="MainShellPage"/>.</summary>
+	internal class ShellPage : MainShellPage
 	{
 		public ShellPage(string? c = null, uiStyle? g = null) : base(c, g)
 		{

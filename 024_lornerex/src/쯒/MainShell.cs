@@ -30,9 +30,9 @@ namespace 쯒 {
 		private DateTime fastRefreshUntil = DateTime.MinValue;
 		private DateTime lastRefresh = DateTime.MinValue;
 		private bool refreshing;
-		private 쮻 currentPage;
+		private MainShellPage currentPage;
 		private DateTime lastStatusTime = DateTime.MinValue;
-		private Stack<쮻> history = new();
+		private Stack<MainShellPage> history = new();
 		private uiButton licenseButton;
 		private global::쯚.쯕 homePage = new(null, null);
 		private lornerex.NorvaBex.App.CustomUICommands.VehicleStatus vehiclesPage = new(null, null);
@@ -118,7 +118,7 @@ namespace 쯒 {
 		/// With i set, history is cleared and g is ignored; with g set, the outgoing page is pushed
 		/// so it can be returned to; with neither, history is left as it is.
 		/// </summary>
-		public void 쯒(쮻 c, bool g = false, bool i = false) {
+		public void 쯒(MainShellPage c, bool g = false, bool i = false) {
 			if (i)
 				history.Clear();
 			else if (g && currentPage != null)
@@ -240,7 +240,7 @@ namespace 쯒 {
 		/// <summary>
 		/// Only the page being shown may change the title; calls from other pages are ignored.
 		/// </summary>
-		public void 쯒(쮻 c) {
+		public void 쯒(MainShellPage c) {
 			if (c == currentPage)
 				쯒(c.쯪());
 		}

@@ -7,7 +7,7 @@ using lornerex.NorvaBex.API.Interface;
 
 namespace 쯚;
 
-internal partial class DriverDetailPage : 쮻
+internal partial class DriverDetailPage : MainShellPage
 {
     /// <summary>
     /// Localized texts for this screen. Each entry is registered with Override priority, so these

@@ -11,7 +11,7 @@ using SkiaSharp;
 
 namespace 쯚
 {
-    partial class DriverDetailPage : 쯒.쮻
+    partial class DriverDetailPage : 쯒.MainShellPage
     {
         public override void 쯒(uiObject c)
         {

@@ -8,7 +8,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 namespace 쯚;
 
-internal partial class DriverDetailPage : global::쯒.쮻
+internal partial class DriverDetailPage : global::쯒.MainShellPage
 {
     private lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline timeline;
     private bbDataSource messageSource;

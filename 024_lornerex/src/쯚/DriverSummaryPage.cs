@@ -7,7 +7,7 @@ using SkiaSharp;
 
 namespace 쯚
 {
-	internal class DriverSummaryPage : 쯒.쮻
+	internal class DriverSummaryPage : 쯒.MainShellPage
 	{
 		private lornerex.App.UI.uiObject infoPanel;
 		private lornerex.App.UI.uiObject evaluationPanel;

@@ -20,7 +20,7 @@ namespace 쯚;
 /// Form showing the GPS positions of a driver or a vehicle on a map,
 /// grouped into work intervals, with a per-position detail table.
 /// </summary>
-internal class GpsPositionsPage : global::쯒.쮻
+internal class GpsPositionsPage : global::쯒.MainShellPage
 {
     // --------------------------------------------------
     // Constants

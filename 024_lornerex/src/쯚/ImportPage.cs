@@ -13,7 +13,7 @@ using SkiaSharp;
 
 namespace 쯚;
 
-internal class ImportPage : global::쯒.쮻
+internal class ImportPage : global::쯒.MainShellPage
 {
 	private uiButton? importFilesButton;
 	private uiText? headerText;

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace 쯚
 {
-    class ImportSourcePage : 쯒.쮻
+    class ImportSourcePage : 쯒.MainShellPage
     {
         // ── Controls ─────────────────────────────────────────
         uiObject settingsPanel, statusPanel, actionsPanel;

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace 쯚
 {
-	class ReportViewPage : global::쯒.쮻
+	class ReportViewPage : global::쯒.MainShellPage
 	{
 		private const string PrintModeOne = "ONE";
 		private const string PrintModeDuplex = "DUPLEX";

@@ -11,7 +11,7 @@ using System.Linq;
 using a;
 
 namespace 쯚 {
-	internal partial class VehicleMessagesPage : 쯒.쮻 {
+	internal partial class VehicleMessagesPage : 쯒.MainShellPage {
 		// ================================================================================
 		// ] Locales
 

@@ -10,7 +10,7 @@ using SkiaSharp;
 
 namespace 쯚;
 
-internal class VersionPage : 쯒.쮻
+internal class VersionPage : 쯒.MainShellPage
 {
     private static readonly bbLoc PageTitle = new(a.nj.쮗쮧(), a.nj.쮗쮋(), bbLocalizationPriority.Highest, a.nj.쮗쯩());
 

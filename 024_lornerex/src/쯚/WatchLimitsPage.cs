@@ -9,7 +9,7 @@ namespace 쯚;
 /// documents, vehicle downloads and calibrations.
 /// Reads and writes <see cref="WatchLimitsSettings"/> via the server API.
 /// </summary>
-class WatchLimitsPage : 쯒.쮻 {
+class WatchLimitsPage : 쯒.MainShellPage {
     public WatchLimitsPage(string? name = null, lornerex.App.UI.uiStyle? style = null) : base(name, style) {
         this.InitializeControls();
     }

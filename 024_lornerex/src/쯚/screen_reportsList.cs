@@ -15,7 +15,7 @@ using a;
 
 namespace 쯚
 {
-    class screen_reportsList : 쯒.쮻
+    class screen_reportsList : 쯒.MainShellPage
     {
         public screen_reportsList(string c = null, uiStyle g = null) : base(c, g)
         {

@@ -8,7 +8,7 @@ namespace 쯚;
 /// The documents of one vehicle (shell: 쯚(DashBoardVehicle)): each document with the date it is
 /// valid until, in the warning colour within the warning days of the watch limits.
 /// </summary>
-internal class 쮎 : global::쯒.쮻
+internal class 쮎 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private uiObject panel;

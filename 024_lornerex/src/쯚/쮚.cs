@@ -9,7 +9,7 @@ namespace 쯚;
 /// The messages of the dashboard (time, kind, text); the shell's ways in show all of them
 /// (쮩), or only the errors (쮢), warnings (쯦) or information (쯣).
 /// </summary>
-internal class 쮚 : global::쯒.쮻
+internal class 쮚 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc timeLoc = new(nameof(timeLoc), nameof(timeLoc), bbLocalizationPriority.Default);

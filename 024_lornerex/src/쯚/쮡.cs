@@ -8,7 +8,7 @@ namespace 쯚;
 /// The downloaded files of one driver (shell: 쯒(identity, name)); a file opens its page
 /// (shell: 쯒(identity, DriverDownloadFileInfo)).
 /// </summary>
-internal class 쮡 : global::쯒.쮻
+internal class 쮡 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;

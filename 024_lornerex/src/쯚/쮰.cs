@@ -8,7 +8,7 @@ namespace 쯚;
 /// A driver's card downloads in a period (shell: 쯚(identity, Driver, from, to), opened from the
 /// driver's message page with the timeline selection).
 /// </summary>
-internal class 쮰 : global::쯒.쮻
+internal class 쮰 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;

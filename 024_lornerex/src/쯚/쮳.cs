@@ -9,7 +9,7 @@ namespace 쯚;
 /// errors, or open unknown (undocumented) periods, as the driver page counts them; a message opens
 /// the driver's message page on it.
 /// </summary>
-internal class 쮳 : global::쯒.쮻
+internal class 쮳 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;

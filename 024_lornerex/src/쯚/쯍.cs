@@ -7,7 +7,7 @@ namespace 쯚;
 /// The settings page of the shell's menu: the ways on to the watch limits (shell: 쮄), the
 /// program's log (쯫) and the version and update page (쯰).
 /// </summary>
-internal class 쯍 : global::쯒.쮻
+internal class 쯍 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private readonly uiObject panel;

@@ -10,7 +10,7 @@ namespace 쯚;
 /// shell's navigation: drivers, vehicles by last download / calibration / documents / errors,
 /// messages by kind, import, reports).
 /// </summary>
-internal class 쯕 : global::쯒.쮻
+internal class 쯕 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc companyLoc = new(nameof(companyLoc), nameof(companyLoc), bbLocalizationPriority.Default);

@@ -12,7 +12,7 @@ namespace 쯚;
 /// ("never" where there is none, as the drivers' dashboard shows them); a row opens the driver's
 /// page (shell: 쯒(DashBoardDriver)).
 /// </summary>
-internal class 쯨 : global::쯒.쮻
+internal class 쯨 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);

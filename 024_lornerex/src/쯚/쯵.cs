@@ -8,7 +8,7 @@ namespace 쯚;
 /// A driver's personal data (shell: 쯒(identity, Driver)); the driver is loaded unless the caller
 /// already has it.
 /// </summary>
-internal class 쯵 : global::쯒.쮻
+internal class 쯵 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);

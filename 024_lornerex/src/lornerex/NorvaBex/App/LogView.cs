@@ -3,7 +3,7 @@ using 쯒;
 
 namespace lornerex.NorvaBex.App
 {
-    class LogView : 쮻
+    class LogView : MainShellPage
     {
         public LogView(string name = null, uiStyle style = null) :
             base(name, style)

@@ -8,9 +8,9 @@ using 쯒;
 namespace lornerex.NorvaBex.App
 {
 	/// <summary>
-	/// A view of the main shell (<see cref="MainShell"/>): a shell page (<see cref="쮻"/>) under the names the views use.
+	/// A view of the main shell (<see cref="MainShell"/>): a shell page (<see cref="MainShellPage"/>) under the names the views use.
 	/// </summary>
-	internal class UIView : 쮻
+	internal class UIView : MainShellPage
 	{
 		public UIView(string? id = null, uiStyle? style = null) : base(id, style)
 		{

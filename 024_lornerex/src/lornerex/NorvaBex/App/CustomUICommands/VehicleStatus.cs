@@ -6,7 +6,7 @@ using SkiaSharp;
 
 namespace lornerex.NorvaBex.App.CustomUICommands;
 
-internal class VehicleStatus : global::쯒.쮻
+internal class VehicleStatus : global::쯒.MainShellPage
 {
     private static readonly bbLoc CaptionLoc = new(a.nj.쯏쯓(), a.nj.쯛쯜(), bbLocalizationPriority.MEDIUM, a.nj.쯏쮦());
     private static readonly bbLoc RegistrationNumberLoc = new(a.nj.쯏쯮(), a.nj.쮺쯵(), bbLocalizationPriority.MEDIUM, a.nj.쯏쮶());

@@ -8,12 +8,12 @@ namespace 쯒;
 /// Page base of the main shell (<see cref="MainShell"/>): the page's title, its action buttons, the
 /// steps the shell calls on navigation, and the session's API and token.
 /// </summary>
-internal class 쮻 : uiObject
+internal class MainShellPage : uiObject
 {
 	private MainShell shell;
 	private string title = "";
 
-	public 쮻(string c = null, uiStyle g = null) : base(c, g)
+	public MainShellPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		// A page fills the shell's content panel and scrolls vertically (a page that lays out a
 		// stretched child, as the log page, turns the scrolling off).
