@@ -34,21 +34,21 @@ namespace 쯒 {
 		private DateTime lastStatusTime = DateTime.MinValue;
 		private Stack<MainShellPage> history = new();
 		private uiButton licenseButton;
-		private global::쯚.쯕 homePage = new(null, null);
+		private global::쯚.HomePage homePage = new(null, null);
 		private lornerex.NorvaBex.App.CustomUICommands.VehicleStatus vehiclesPage = new(null, null);
 		private global::쯚.ImportPage driversPage = new(null, null);
-		private global::쯚.쯍 settingsPage = new(null, null);
+		private global::쯚.SettingsPage settingsPage = new(null, null);
 		private global::쯚.쮽 auxiliaryPage = new(null, null);
 		private global::쯚.쮊 secondAuxiliaryPage = new(null, null);
-		private global::쯚.쯨 extraPage = new(null, null);
-		private global::쯚.쮚 messagesPage = new(null, null);
+		private global::쯚.DriversPage extraPage = new(null, null);
+		private global::쯚.DashboardMessagesPage messagesPage = new(null, null);
 		private global::쯚.screen_reportsList analyticsPage = new(null, null);
 		private global::쯚.쯉 extraRootPage = new(null, null);
 		private global::쯚.GpsPositionsPage activityPage = new(null, null);
-		private global::쯚.쮰 driverActivityPage = new(null, null);
-		private global::쯚.쮡 fileListPage = new(null, null);
-		private global::쯚.쮑 downloadFilePage = new(null, null);
-		private global::쯚.쯯 secondFileListPage = new(null, null);
+		private global::쯚.DriverCardDownloadsPage driverActivityPage = new(null, null);
+		private global::쯚.DriverFileListPage fileListPage = new(null, null);
+		private global::쯚.DownloadFilePage downloadFilePage = new(null, null);
+		private global::쯚.VehicleFileListPage secondFileListPage = new(null, null);
 		private global::쯚.ImportSourcePage singleItemPage = new(null, null);
 		private global::쯚.VersionPage licensePage = new(null, null);
 
@@ -570,7 +570,7 @@ namespace 쯒 {
 		}
 
 		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
-			var p = new global::쯚.쮘(null, null);
+			var p = new global::쯚.VehiclePage(null, null);
 			p.쯒(d);
 			쯒(p, true);
 		}
@@ -598,13 +598,13 @@ namespace 쯒 {
 		}
 
 		public void 쯚(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
-			var p = new global::쯚.쮎(null, null);
+			var p = new global::쯚.VehicleDocumentsPage(null, null);
 			p.쯒(d);
 			쯒(p, true);
 		}
 
 		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Driver existingDriver = null) {
-			var p = new global::쯚.쯵(null, null);
+			var p = new global::쯚.DriverPersonalDataPage(null, null);
 			p.쯒(c, existingDriver);
 			쯒(p, true);
 		}
@@ -626,7 +626,7 @@ namespace 쯒 {
 		}
 
 		public void 쯒(string c, string g, 쯀 i = 쯀.쯒) {
-			var p = new global::쯚.쮳(null, null);
+			var p = new global::쯚.DriverEvaluationMessagesPage(null, null);
 			p.쯒(c, g, i);
 			쯒(p, true);
 		}

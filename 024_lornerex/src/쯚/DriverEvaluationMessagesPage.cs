@@ -9,14 +9,14 @@ namespace 쯚;
 /// errors, or open unknown (undocumented) periods, as the driver page counts them; a message opens
 /// the driver's message page on it.
 /// </summary>
-internal class 쮳 : global::쯒.MainShellPage
+internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;
 	private global::쯒.쯀 kind;
 	private uiObject list;
 
-	public 쮳(string c = null, uiStyle g = null) : base(c, g)
+	public DriverEvaluationMessagesPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		list = global::쯒.쯨.쯒(this);

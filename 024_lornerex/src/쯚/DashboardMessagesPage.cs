@@ -9,7 +9,7 @@ namespace 쯚;
 /// The messages of the dashboard (time, kind, text); the shell's ways in show all of them
 /// (쮩), or only the errors (쮢), warnings (쯦) or information (쯣).
 /// </summary>
-internal class 쮚 : global::쯒.MainShellPage
+internal class DashboardMessagesPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc timeLoc = new(nameof(timeLoc), nameof(timeLoc), bbLocalizationPriority.Default);
@@ -19,7 +19,7 @@ internal class 쮚 : global::쯒.MainShellPage
 	private MessageType? filter;
 	private DateTime lastDataChange = DateTime.MinValue;
 
-	public 쮚(string c = null, uiStyle g = null) : base(c, g)
+	public DashboardMessagesPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		base.쯒(title.GetText());
 		dataSource.Header.AddColumn(nameof(timeLoc)).WithCaption(timeLoc).WithWidth(ParseValue("160dip")).WithGetValue((LogMessage m) => m.Time);

@@ -10,7 +10,7 @@ namespace 쯚;
 /// shell's navigation: drivers, vehicles by last download / calibration / documents / errors,
 /// messages by kind, import, reports).
 /// </summary>
-internal class 쯕 : global::쯒.MainShellPage
+internal class HomePage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc companyLoc = new(nameof(companyLoc), nameof(companyLoc), bbLocalizationPriority.Default);
@@ -30,7 +30,7 @@ internal class 쯕 : global::쯒.MainShellPage
 	private readonly uiObject panel;
 	private DateTime shown = DateTime.MaxValue;
 
-	public 쯕(string c = null, uiStyle g = null) : base(c, g)
+	public HomePage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		panel = global::쯒.쯨.쯒(this);

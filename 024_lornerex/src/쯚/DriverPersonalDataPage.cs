@@ -8,7 +8,7 @@ namespace 쯚;
 /// A driver's personal data (shell: 쯒(identity, Driver)); the driver is loaded unless the caller
 /// already has it.
 /// </summary>
-internal class 쯵 : global::쯒.MainShellPage
+internal class DriverPersonalDataPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);
@@ -17,7 +17,7 @@ internal class 쯵 : global::쯒.MainShellPage
 	private static readonly bbLoc phoneLoc = new(nameof(phoneLoc), nameof(phoneLoc), bbLocalizationPriority.Default);
 	private uiObject panel;
 
-	public 쯵(string c = null, uiStyle g = null) : base(c, g)
+	public DriverPersonalDataPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		panel = global::쯒.쯨.쯒(this);

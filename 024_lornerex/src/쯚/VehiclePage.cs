@@ -8,7 +8,7 @@ namespace 쯚;
 /// One vehicle of the vehicle list (shell: 쯒(DashBoardVehicle)): its identification, last download
 /// and calibration, and the ways on to its downloaded files and its events.
 /// </summary>
-internal class 쮘 : global::쯒.MainShellPage
+internal class VehiclePage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc registrationLoc = new(nameof(registrationLoc), nameof(registrationLoc), bbLocalizationPriority.Default);
@@ -20,7 +20,7 @@ internal class 쮘 : global::쯒.MainShellPage
 	private DashBoardVehicle vehicle;
 	private uiObject panel;
 
-	public 쮘(string c = null, uiStyle g = null) : base(c, g)
+	public VehiclePage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		panel = global::쯒.쯨.쯒(this);

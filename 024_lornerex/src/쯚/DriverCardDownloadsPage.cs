@@ -8,7 +8,7 @@ namespace 쯚;
 /// A driver's card downloads in a period (shell: 쯚(identity, Driver, from, to), opened from the
 /// driver's message page with the timeline selection).
 /// </summary>
-internal class 쮰 : global::쯒.MainShellPage
+internal class DriverCardDownloadsPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;
@@ -16,7 +16,7 @@ internal class 쮰 : global::쯒.MainShellPage
 	private DateTime? to;
 	private uiObject list;
 
-	public 쮰(string c = null, uiStyle g = null) : base(c, g)
+	public DriverCardDownloadsPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		list = global::쯒.쯨.쯒(this);

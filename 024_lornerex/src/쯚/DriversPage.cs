@@ -12,7 +12,7 @@ namespace 쯚;
 /// ("never" where there is none, as the drivers' dashboard shows them); a row opens the driver's
 /// page (shell: 쯒(DashBoardDriver)).
 /// </summary>
-internal class 쯨 : global::쯒.MainShellPage
+internal class DriversPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);
@@ -22,7 +22,7 @@ internal class 쯨 : global::쯒.MainShellPage
 	private readonly bbDataSource dataSource = new();
 	private DateTime lastDataChange = DateTime.MinValue;
 
-	public 쯨(string c = null, uiStyle g = null) : base(c, g)
+	public DriversPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		base.쯒(title.GetText());
 		dataSource.Header.AddColumn(nameof(nameLoc)).WithCaption(nameLoc).WithWidth(ParseValue("300dip")).WithGetValue((DashBoardDriver d) => d.FullName);

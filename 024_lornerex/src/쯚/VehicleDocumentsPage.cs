@@ -8,12 +8,12 @@ namespace 쯚;
 /// The documents of one vehicle (shell: 쯚(DashBoardVehicle)): each document with the date it is
 /// valid until, in the warning colour within the warning days of the watch limits.
 /// </summary>
-internal class 쮎 : global::쯒.MainShellPage
+internal class VehicleDocumentsPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private uiObject panel;
 
-	public 쮎(string c = null, uiStyle g = null) : base(c, g)
+	public VehicleDocumentsPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		panel = global::쯒.쯨.쯒(this);

@@ -7,12 +7,12 @@ namespace 쯚;
 /// The settings page of the shell's menu: the ways on to the watch limits (shell: 쮄), the
 /// program's log (쯫) and the version and update page (쯰).
 /// </summary>
-internal class 쯍 : global::쯒.MainShellPage
+internal class SettingsPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private readonly uiObject panel;
 
-	public 쯍(string c = null, uiStyle g = null) : base(c, g)
+	public SettingsPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		panel = global::쯒.쯨.쯒(this);

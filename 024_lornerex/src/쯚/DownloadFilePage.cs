@@ -8,7 +8,7 @@ namespace 쯚;
 /// One downloaded file of a driver or vehicle (shell: 쯒(identity, DriverDownloadFileInfo /
 /// VehicleDownloadFileInfo)): the file is analysed and its name, time, signature check and message shown.
 /// </summary>
-internal class 쮑 : global::쯒.MainShellPage
+internal class DownloadFilePage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc fileLoc = new(nameof(fileLoc), nameof(fileLoc), bbLocalizationPriority.Default);
@@ -16,7 +16,7 @@ internal class 쮑 : global::쯒.MainShellPage
 	private static readonly bbLoc signatureLoc = new(nameof(signatureLoc), nameof(signatureLoc), bbLocalizationPriority.Default);
 	private uiObject panel;
 
-	public 쮑(string c = null, uiStyle g = null) : base(c, g)
+	public DownloadFilePage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		panel = global::쯒.쯨.쯒(this);
