@@ -5,17 +5,17 @@ using 쯒;
 
 namespace Shell
 {
-	/// <summary>The session state the "Shell" pages read, over the main shell's (<see cref="쯣"/>).</summary>
+	/// <summary>The session state the "Shell" pages read, over the main shell's (<see cref="ShellSession"/>).</summary>
 	internal static class ShellApp
 	{
-		public static DateTime Get_DashBoardTime() => 쯣.쮮();
+		public static DateTime Get_DashBoardTime() => ShellSession.쮮();
 
-		public static bool IsUpdate_Exist() => 쯣.zb();
+		public static bool IsUpdate_Exist() => ShellSession.zb();
 
-		public static CheckUpdate_Response LoadedUpdateInfo => 쯣.b_;
+		public static CheckUpdate_Response LoadedUpdateInfo => ShellSession.b_;
 
 		/// <summary>The day limits (the watch limits, their defaults while none are loaded).</summary>
-		public static WatchLimitsSettings Get_Settings() => 쯣.쮜() ?? new WatchLimitsSettings();
+		public static WatchLimitsSettings Get_Settings() => ShellSession.쮜() ?? new WatchLimitsSettings();
 	}
 
 	/// <summary>The update of the "Shell" pages, over <see cref="UpdateManager"/>.</summary>

@@ -40,7 +40,7 @@ namespace 쯒 {
 		private global::쯚.SettingsPage settingsPage = new(null, null);
 		private global::쯚.쮽 auxiliaryPage = new(null, null);
 		private global::쯚.쮊 secondAuxiliaryPage = new(null, null);
-		private global::쯚.DriversPage extraPage = new(null, null);
+		private global::쯚.DriversPage driverListPage = new(null, null);
 		private global::쯚.DashboardMessagesPage messagesPage = new(null, null);
 		private global::쯚.screen_reportsList analyticsPage = new(null, null);
 		private global::쯚.쯉 extraRootPage = new(null, null);
@@ -70,12 +70,12 @@ namespace 쯒 {
 			Add<uiObject>(BuildSidebar);
 			HeaderPanel = Add<uiObject>(BuildHeader);
 			ContentPanel = Add<uiObject>(c => c.Setup.Layout_Dock_Fill().Size_Fit().ColorBackground(backgroundColor));
-			AddMenuButton(menuHome, OnHomeClick, 쯟.쮜);
-			AddMenuButton(menuDrivers, OnDriversClick, 쯟.쯛);
-			AddMenuButton(menuVehicles, OnVehiclesClick, 쯟.찀);
-			AddMenuButton(menuMessages, OnMessagesClick, 쯟.쮹);
-			AddMenuButton(menuAnalytics, OnAnalyticsClick, 쯟.쮲);
-			AddMenuButton(menuSettings, OnSettingsClick, 쯟.쮢);
+			AddMenuButton(menuHome, OnHomeClick, ShellImages.쮜);
+			AddMenuButton(menuDrivers, OnDriversClick, ShellImages.쯛);
+			AddMenuButton(menuVehicles, OnVehiclesClick, ShellImages.찀);
+			AddMenuButton(menuMessages, OnMessagesClick, ShellImages.쮹);
+			AddMenuButton(menuAnalytics, OnAnalyticsClick, ShellImages.쮲);
+			AddMenuButton(menuSettings, OnSettingsClick, ShellImages.쮢);
 		}
 
 		public override void Animate(uiAnimationContext ac) {
@@ -84,10 +84,10 @@ namespace 쯒 {
 			// otherwise every ten seconds; the literals repeat FastRefreshSeconds and
 			// SlowRefreshSeconds, so a change to one must be made to both.
 			var sec = busy || DateTime.UtcNow < fastRefreshUntil ? 1 : 10;
-			// Polling starts only once both 쯣.찀() and 쯣.쮹() are non-null, and never overlaps a
+			// Polling starts only once both ShellSession.찀() and ShellSession.쮹() are non-null, and never overlaps a
 			// request still in flight, since refreshing stays true until LoadDashboardAsync
 			// finishes.
-			if (global::쯒.쯣.찀() != null && global::쯒.쯣.쮹() != null && !refreshing) {
+			if (global::쯒.ShellSession.찀() != null && global::쯒.ShellSession.쮹() != null && !refreshing) {
 				TimeSpan ts = DateTime.UtcNow - lastRefresh;
 				if (ts.TotalSeconds >= sec) {
 					// The timestamp is taken before the request is sent, so the interval runs from
@@ -98,17 +98,17 @@ namespace 쯒 {
 					LoadDashboardAsync();
 				}
 			}
-			// The busy flag is recomputed only when the status timestamp from 쯣.쮝() moves, not on
+			// The busy flag is recomputed only when the status timestamp from ShellSession.쮝() moves, not on
 			// every frame.
-			if (lastStatusTime != global::쯒.쯣.쮝()) {
-				lastStatusTime = global::쯒.쯣.쮝();
+			if (lastStatusTime != global::쯒.ShellSession.쮝()) {
+				lastStatusTime = global::쯒.ShellSession.쮝();
 				UpdateBusyState();
 			}
 		}
 
 		private void UpdateBusyState() {
 			// With no status loaded, busy keeps its previous value rather than being reset.
-			var status = global::쯒.쯣.쮲()?.Status;
+			var status = global::쯒.ShellSession.쮲()?.Status;
 			if (status != null)
 				busy = status.UpdateInProgress || status.PreparingFiles || status.FilesToLoad > 0 ||
 					  status.DriversToEvaluate > 0 || status.ReportsToBuild > 0;
@@ -150,21 +150,21 @@ namespace 쯒 {
 			try {
 				// Set inside the try so the finally always clears it, even if the request throws.
 				refreshing = true;
-				var response = await global::쯒.쯣.찀().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
-					Token = global::쯒.쯣.쮹()
+				var response = await global::쯒.ShellSession.찀().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
+					Token = global::쯒.ShellSession.쮹()
 				});
 				// A response carries only the sections that changed; each null section keeps the
 				// cached data untouched.
 				var d = response.Dashboard;
 				if (d != null) {
 					bool changed = false;
-					var cd = global::쯒.쯣.쮲();
+					var cd = global::쯒.ShellSession.쮲();
 					var t = DateTime.UtcNow;
 					// Each section updated gets its own timestamp t, so pages can tell which part
 					// changed since they last looked.
 					if (d.Status != null) {
 						cd.Status = d.Status;
-						global::쯒.쯣.쯚(t);
+						global::쯒.ShellSession.쯚(t);
 						changed = true;
 
 					}
@@ -175,22 +175,22 @@ namespace 쯒 {
 					}
 					if (d.Company != null) {
 						cd.Company = d.Company;
-						global::쯒.쯣.쮉(t);
+						global::쯒.ShellSession.쮉(t);
 						changed = true;
 					}
 					if (d.Messages != null) {
 						cd.Messages = d.Messages;
-						global::쯒.쯣.쯛(t);
+						global::쯒.ShellSession.쯛(t);
 						changed = true;
 					}
 					if (d.Drivers != null) {
 						cd.Drivers = d.Drivers;
-						global::쯒.쯣.쯪(t);
+						global::쯒.ShellSession.쯪(t);
 						changed = true;
 					}
 					if (d.Vehicles != null) {
 						cd.Vehicles = d.Vehicles;
-						global::쯒.쯣.쮜(t);
+						global::쯒.ShellSession.쮜(t);
 						changed = true;
 					}
 					if (d.RecentReports != null) {
@@ -199,7 +199,7 @@ namespace 쯒 {
 					}
 					// The overall timestamp moves only when at least one flagged section arrived.
 					if (changed)
-						global::쯒.쯣.쯒(t);
+						global::쯒.ShellSession.쯒(t);
 				}
 			} catch {
 			} finally {
@@ -246,7 +246,7 @@ namespace 쯒 {
 		}
 
 		public void 쯚(string c) {
-			global::쯒.쯣.쯪(c);
+			global::쯒.ShellSession.쯪(c);
 		}
 
 		private void GoBack() {
@@ -315,7 +315,7 @@ namespace 쯒 {
 			c.Fill = new uiFillLinearGradient(쯨.dqf, 쯨.찀, default(uiGradientDirection));
 			c.Add<uiObject>(logo => {
 				logo.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Padding(a.nj.쯚쯘());
-				logo.Add<uiImage>(img => img.Setup.Layout_Dock_Top(uiAlign.Center).Width_Fit().Height(a.nj.찀쮘(), null, null).Bitmap(쯟.쯚).Mode(uiImageSizeMode.Fit));
+				logo.Add<uiImage>(img => img.Setup.Layout_Dock_Top(uiAlign.Center).Width_Fit().Height(a.nj.찀쮘(), null, null).Bitmap(ShellImages.쯚).Mode(uiImageSizeMode.Fit));
 			});
 			licenseButton = c.Add<uiButton>(a.nj.쮜쮱(), SetupLicenseButton);
 			// Called here, after licenseButton is assigned, because the method returns early while
@@ -329,8 +329,8 @@ namespace 쯒 {
 			if (licenseButton == null)
 				return;
 			licenseButton.Setup.Caption(UpdateManager.GetVersionText());
-			// The warning colour is used when 쯣.zb() is true, otherwise the normal sidebar colour.
-			licenseButton.ColorNormalFore = (global::쯒.쯣.zb() ? licenseWarningColor : 쯨.쮩);
+			// The warning colour is used when ShellSession.zb() is true, otherwise the normal sidebar colour.
+			licenseButton.ColorNormalFore = (global::쯒.ShellSession.zb() ? licenseWarningColor : 쯨.쮩);
 		}
 
 		private void SetupLicenseButton(uiButton c) {
@@ -375,7 +375,7 @@ namespace 쯒 {
 			c
 				.Setup.Layout_Dock_Left()
 				.Width_Content()
-				.Image(쯟.쮩, a.nj.쯚쮷(), a.nj.쯚쮷())
+				.Image(ShellImages.쮩, a.nj.쯚쮷(), a.nj.쯚쮷())
 				.Border(SkiaSharp.SKColors.Transparent)
 				.ColorNormalBack(SkiaSharp.SKColors.Transparent)
 				.Margin(a.nj.쯛쮛())
@@ -406,11 +406,11 @@ namespace 쯒 {
 
 		public uiButton 쯚(string c, Action<uiButton> g, RES_BITMAP icon = null) {
 			// Action buttons always get an icon, falling back to a default when none is given.
-			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? 쯟.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
+			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? ShellImages.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
 		}
 
 		public uiButton 쯚(bbLoc c, Action<uiButton> g, RES_BITMAP icon = null) {
-			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? 쯟.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
+			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? ShellImages.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
 		}
 
 		public void 쯣() {
@@ -489,7 +489,7 @@ namespace 쯒 {
 		}
 
 		public void 쮺() {
-			쯒(extraPage, true);
+			쯒(driverListPage, true);
 		}
 
 		public void 쯏() {

@@ -46,10 +46,10 @@ namespace 쯒
 		public static RES_BITMAP GetSeverityBitmap(MessageSeverity c) =>
 				c switch
 				{
-					MessageSeverity.Info => 쯟.쮺,
-					MessageSeverity.Warning => 쯟.쯏,
-					MessageSeverity.Error => 쯟.쮗,
-					MessageSeverity.Critical => 쯟.쯞,
+					MessageSeverity.Info => ShellImages.쮺,
+					MessageSeverity.Warning => ShellImages.쯏,
+					MessageSeverity.Error => ShellImages.쮗,
+					MessageSeverity.Critical => ShellImages.쯞,
 					_ => null
 				};
 

@@ -11,12 +11,12 @@ namespace 쯒;
 
 /// <summary>
 /// Checks for, confirms, downloads and launches program updates, using the check result kept in
-/// 쯣.b_.
+/// ShellSession.b_.
 /// </summary>
 internal static class UpdateManager
 {
 	/// <summary>
-	/// Never throws: a failed check or an exception is only written as a yellow warning. 쯣.b_ is
+	/// Never throws: a failed check or an exception is only written as a yellow warning. ShellSession.b_ is
 	/// overwritten even when the result is not OK.
 	/// </summary>
 	public static async Task CheckForUpdatesAsync()
@@ -24,9 +24,9 @@ internal static class UpdateManager
 		try
 		{
 			// Check for updates
-			쯣.b_ = await bbApp.Server.Updating.CheckAsync();
-			if (!쯣.b_.OK)
-				bbApp.Progress.WriteWarning($"{nj.쯞쮊()}{쯣.b_.ErrorMessage}", ConsoleColor.Yellow);
+			ShellSession.b_ = await bbApp.Server.Updating.CheckAsync();
+			if (!ShellSession.b_.OK)
+				bbApp.Progress.WriteWarning($"{nj.쯞쮊()}{ShellSession.b_.ErrorMessage}", ConsoleColor.Yellow);
 		}
 		catch (Exception ex)
 		{
@@ -34,9 +34,9 @@ internal static class UpdateManager
 		}
 	}
 
-	public static string GetVersionText() => 쯣.zb()
-			? updateAvailableLoc.GetText(null, [bbLocParam.Text(쯣.쯦()), bbLocParam.Text(쯣.b_.Version.ToString())])
-			: currentVersionLoc.GetText(null, [bbLocParam.Text(쯣.쯦())]);
+	public static string GetVersionText() => ShellSession.zb()
+			? updateAvailableLoc.GetText(null, [bbLocParam.Text(ShellSession.쯦()), bbLocParam.Text(ShellSession.b_.Version.ToString())])
+			: currentVersionLoc.GetText(null, [bbLocParam.Text(ShellSession.쯦())]);
 
     /// <summary>
     /// Converts bytes to megabytes with binary divisors, so 5242880 gives 5 before the format and
@@ -52,13 +52,13 @@ internal static class UpdateManager
     private static readonly bbLoc downloadingLoc = new bbLoc(nj.쯛쮝(), nj.쯛쯶(), bbLocalizationPriority.High, nj.쯛쮯());
 
 	/// <summary>
-	/// Does nothing unless 쯣.zb() is true. The user must confirm before anything is downloaded.
+	/// Does nothing unless ShellSession.zb() is true. The user must confirm before anything is downloaded.
 	/// </summary>
 	public static async Task InstallUpdateAsync(uiObject c)
 	{
-        if (쯣.zb())
+        if (ShellSession.zb())
         {
-            CheckUpdate_Response update = 쯣.b_;
+            CheckUpdate_Response update = ShellSession.b_;
             if (await uiDialog_Confirm.Show(confirmMessageLoc.GetText(null, [bbLocParam.Text($"{update.Version}"), bbLocParam.Text(FormatMegabytes(update.FileSize))]), confirmTitleLoc.GetText(), confirmButtonLoc.GetText()))
             {
                 bbAppProgress_ths progress = new bbAppProgress_ths(nj.쯞쯉());

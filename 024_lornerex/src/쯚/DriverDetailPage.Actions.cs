@@ -30,7 +30,7 @@ namespace 쯚
 
 			System.Boolean Accpeted = await uiDialog_Confirm.Show(쯍.GetText(null, new()
 			{
-				bbLocParam.Text(global::쯒.쯣.쯬().GetText(Regulation)), 
+				bbLocParam.Text(global::쯒.ShellSession.쯬().GetText(Regulation)), 
 				bbLocParam.Text($"{Regulation.Time.ToLocalTime():dd.MM.yyyy HH:mm}"), 
 			}));
 
@@ -209,7 +209,7 @@ namespace 쯚
 					Message.REF_Context.Comment = NewComment;
 
 
-				global::쯒.쯣.쮫();
+				global::쯒.ShellSession.쮫();
 				base.쮜()?.쯒(10);
 
 				this.messageTable.Invalidate();

@@ -15,22 +15,22 @@ namespace 쯚
     {
         public override void 쯒(uiObject c)
         {
-            this.쮜().쯚(쮣, this.쯒, global::쯒.쯟.쯬);
-            this.button10 = this.쮜().쯚(쯎, this.쯚, global::쯒.쯟.쯣);
-            this.쮜().쯚(bed, this.쮲, global::쯒.쯟.쮲);
+            this.쮜().쯚(쮣, this.쯒, global::쯒.ShellImages.쯬);
+            this.button10 = this.쮜().쯚(쯎, this.쯚, global::쯒.ShellImages.쯣);
+            this.쮜().쯚(bed, this.쮲, global::쯒.ShellImages.쮲);
             this.쮜().쯣();
-            this.button12 = this.쮜().쯚(쯀, this.쮝, global::쯒.쯟.쯶);
-            this.button11 = this.쮜().쯚(쮻, this.쮜, global::쯒.쯟.쮝);
+            this.button12 = this.쮜().쯚(쯀, this.쮝, global::쯒.ShellImages.쯶);
+            this.button11 = this.쮜().쯚(쮻, this.쮜, global::쯒.ShellImages.쮝);
             this.쮜().쯣();
             this.button4 = this.쮜().쯚(쮓, this.쯪, null);
             this.button8 = this.쮜().쯚(쮑, this.쯦, null);
             this.button9 = this.쮜().쯚(쮡, this.쯬, null);
             this.button1 = this.쮜().쯚(쯵, this.쮹, null);
             this.button2 = this.쮜().쯚(쮳, this.쮩, null);
-            this.button3 = this.쮜().쯚(쮈, this.쯣, global::쯒.쯟.쯸);
+            this.button3 = this.쮜().쯚(쮈, this.쯣, global::쯒.ShellImages.쯸);
             this.button5 = this.쮜().쯚(쯽, this.쮢, null);
             this.button6 = this.쮜().쯚(쯾, this.쯛, null);
-            this.button7 = this.쮜().쯚(쮤, this.찀, global::쯒.쯟.쯸);
+            this.button7 = this.쮜().쯚(쮤, this.찀, global::쯒.ShellImages.쯸);
             this.찀();
         }
 
@@ -187,8 +187,8 @@ namespace 쯚
                 // Non-string values are left alone.
                 if (value_text != null)
                     c.Value = value_text == bec.GetText() ?
-                        global::쯒.쯟.쮗.Bitmap :
-                        global::쯒.쯟.쮺.Bitmap;
+                        global::쯒.ShellImages.쮗.Bitmap :
+                        global::쯒.ShellImages.쮺.Bitmap;
             }
 
             if (c.Value is MessageState message_state)
@@ -200,8 +200,8 @@ namespace 쯚
                     // an icon.
                     c.Value = c.Row != null ?
                         (message_state == MessageState.Valid ?
-                            global::쯒.쯟.쯑.Bitmap :
-                            global::쯒.쯟.쯰.Bitmap) :
+                            global::쯒.ShellImages.쯑.Bitmap :
+                            global::쯒.ShellImages.쯰.Bitmap) :
                         GetLocText(message_state);
                 }
             }
@@ -215,10 +215,10 @@ namespace 쯚
                         GetLocText(message_severity)
                         : message_severity switch
                         {
-                            MessageSeverity.Debug => global::쯒.쯟.쮺.Bitmap,
-                            MessageSeverity.Warn => global::쯒.쯟.쯏.Bitmap,
-                            MessageSeverity.Danger => global::쯒.쯟.쮗.Bitmap,
-                            MessageSeverity.Fatal => global::쯒.쯟.쯞.Bitmap,
+                            MessageSeverity.Debug => global::쯒.ShellImages.쮺.Bitmap,
+                            MessageSeverity.Warn => global::쯒.ShellImages.쯏.Bitmap,
+                            MessageSeverity.Danger => global::쯒.ShellImages.쮗.Bitmap,
+                            MessageSeverity.Fatal => global::쯒.ShellImages.쯞.Bitmap,
                             _ => a.nj.쮲(),
                         };
                 }
@@ -316,7 +316,7 @@ namespace 쯚
                 }
                 if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.RegulationEvaluationNode anchor_object_driver_regulation_result)
                 {
-                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.쯣.쯬().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
+                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.ShellSession.쯬().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
                 }
             }
             var driver_data_source = this.쮲();

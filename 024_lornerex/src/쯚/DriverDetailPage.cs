@@ -70,12 +70,12 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         c.Setup.Layout_Dock_Fill();
       }));
       this.tabs.OnTabClick += new Action<uiTabs>(this.쯒);
-      this.messagesPage = this.tabs.AddPage((string) bde, (uiBitmapResource) global::쯒.쯟.쮄);
-      this.messageDetailPage = this.tabs.AddPage((string) bdf, (uiBitmapResource) global::쯒.쯟.쯫);
-      this.eventsPage = this.tabs.AddPage((string) bdg, (uiBitmapResource) global::쯒.쯟.쮣);
-      this.documentsPage = this.tabs.AddPage((string) bdh, (uiBitmapResource) global::쯒.쯟.쮻);
-      this.regulationsPage = this.tabs.AddPage((string) bdi, (uiBitmapResource) global::쯒.쯟.쯀);
-      this.additionalPage = this.tabs.AddPage((string) bdj, (uiBitmapResource) global::쯒.쯟.쮅);
+      this.messagesPage = this.tabs.AddPage((string) bde, (uiBitmapResource) global::쯒.ShellImages.쮄);
+      this.messageDetailPage = this.tabs.AddPage((string) bdf, (uiBitmapResource) global::쯒.ShellImages.쯫);
+      this.eventsPage = this.tabs.AddPage((string) bdg, (uiBitmapResource) global::쯒.ShellImages.쮣);
+      this.documentsPage = this.tabs.AddPage((string) bdh, (uiBitmapResource) global::쯒.ShellImages.쮻);
+      this.regulationsPage = this.tabs.AddPage((string) bdi, (uiBitmapResource) global::쯒.ShellImages.쯀);
+      this.additionalPage = this.tabs.AddPage((string) bdj, (uiBitmapResource) global::쯒.ShellImages.쮅);
       this.additionalPage.Setup.ScrollingV(true);
       this.timeline.OnSelectionChanged += new uiTimeline.OnSelectionChangedDelegate(this.쯒);
       this.timeline.OnSelectObject += new uiTimeline.OnSelectObjectDelegate(this.쯒);
@@ -127,8 +127,8 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.documentTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnDocumentRowClick);
       this.regulationSource = new bbDataSource();
       bbDataHeader header3 = this.regulationSource.Header;
-      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::쯒.쯣.쯬().GetText(c)));
-      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::쯒.쯣.쯬().Find(c.RegulationName)?.Group ?? default)));
+      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::쯒.ShellSession.쯬().GetText(c)));
+      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::쯒.ShellSession.쯬().Find(c.RegulationName)?.Group ?? default)));
       // Hour % 24 is zero only when Hour is 0, so results at midnight are shown as a date without
       // a time.
       header3.AddColumn<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.Time.Hour % 24 == 0 ? c.Time.Date : c.Time)), "Item_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithSort(bbDataSortDirection.None);

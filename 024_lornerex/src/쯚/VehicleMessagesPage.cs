@@ -92,9 +92,9 @@ namespace 쯚 {
 			tabs = Add<uiTabs>(delegate(uiTabs control) {
 				control.Setup.Layout_Dock_Fill();
 			});
-			messagesPage = tabs.AddPage(locMessagesTab, global::쯒.쯟.쮄);
-			eventsPage = tabs.AddPage(locEventsTab, global::쯒.쯟.쯎);
-			summaryPage = tabs.AddPage(locSummaryTab, global::쯒.쯟.쮅);
+			messagesPage = tabs.AddPage(locMessagesTab, global::쯒.ShellImages.쮄);
+			eventsPage = tabs.AddPage(locEventsTab, global::쯒.ShellImages.쯎);
+			summaryPage = tabs.AddPage(locSummaryTab, global::쯒.ShellImages.쮅);
 			summaryPage.Setup.ScrollingV();
 
 			tabs.OnTabClick += OnTabClick;
@@ -414,7 +414,7 @@ namespace 쯚 {
 		// ================================================================================
 
 		public override void 쯒(uiObject c) {
-			base.쮜().쯚(locFilterButton, OnFilterClick, global::쯒.쯟.쯬);
+			base.쮜().쯚(locFilterButton, OnFilterClick, global::쯒.ShellImages.쯬);
 			mapButton = base.쮜().쯚(locMapButton, delegate (uiButton e) {
 				if (vehicleIdentity == null) {
 					return;
@@ -430,7 +430,7 @@ namespace 쯚 {
 				}
 
 				base.쮜()?.쯒(vehicleIdentity, vehicle, selectionBegin, selectionEnd);
-			}, global::쯒.쯟.쯣);
+			}, global::쯒.ShellImages.쯣);
 			base.쮜().쯣();
 			messagesButton = base.쮜().쯚(locMessagesButton, OnMessagesButtonClick, (RES_BITMAP)null);
 
@@ -501,13 +501,13 @@ namespace 쯚 {
 			// The kind column compares the text against the fault label to pick the fault icon;
 			// any other text gets the event icon.
 			if (c.Value is string text && c.Column?.Name == nj.쯶쯶()) {
-				c.Value = text == DriverDetailPage.bec.GetText() ? global::쯒.쯟.쮗.Bitmap : global::쯒.쯟.쮺.Bitmap;
+				c.Value = text == DriverDetailPage.bec.GetText() ? global::쯒.ShellImages.쮗.Bitmap : global::쯒.ShellImages.쮺.Bitmap;
 			}
 
 			if (c.Value is MessageState state && c.Column?.Name == nj.쮝쯔()) {
 				// A null row means a group or filter header, which gets text instead of an icon.
 				if (c.Row != null) {
-					c.Value = state != MessageState.Acknowledged ? global::쯒.쯟.쯰.Bitmap : global::쯒.쯟.쯑.Bitmap;
+					c.Value = state != MessageState.Acknowledged ? global::쯒.ShellImages.쯰.Bitmap : global::쯒.ShellImages.쯑.Bitmap;
 				} else {
 					c.Value = DriverDetailPage.GetLocText(state);
 				}
@@ -519,16 +519,16 @@ namespace 쯚 {
 				} else {
 					switch (severity) {
 						case MessageSeverity.Info:
-							c.Value = global::쯒.쯟.쮺.Bitmap;
+							c.Value = global::쯒.ShellImages.쮺.Bitmap;
 							break;
 						case MessageSeverity.Warning:
-							c.Value = global::쯒.쯟.쯏.Bitmap;
+							c.Value = global::쯒.ShellImages.쯏.Bitmap;
 							break;
 						case MessageSeverity.Error:
-							c.Value = global::쯒.쯟.쮗.Bitmap;
+							c.Value = global::쯒.ShellImages.쮗.Bitmap;
 							break;
 						case MessageSeverity.Critical:
-							c.Value = global::쯒.쯟.쯞.Bitmap;
+							c.Value = global::쯒.ShellImages.쯞.Bitmap;
 							break;
 						default:
 							c.Value = nj.쮲();

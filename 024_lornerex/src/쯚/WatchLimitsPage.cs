@@ -65,7 +65,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
     /// Shows the cached limits immediately, then overwrites them when the server load completes.
     /// </summary>
     public void RefreshLimits() {
-        this.ApplySettings(global::쯒.쯣.쮜());
+        this.ApplySettings(global::쯒.ShellSession.쮜());
         this.LoadSettings();
     }
 
@@ -99,7 +99,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
             WatchLimitsSettings loaded = await this.쯛().SettingLoad<WatchLimitsSettings>(this.찀(), WatchLimitsSettings.Descriptor);
             // Caches the loaded limits before showing them so other readers of the cache see the
             // same values as the page.
-            global::쯒.쯣.쯒(loaded);
+            global::쯒.ShellSession.쯒(loaded);
             this.ApplySettings(loaded);
         }
         catch
@@ -145,9 +145,9 @@ class WatchLimitsPage : 쯒.MainShellPage {
             await this.쯛().SettingSave<WatchLimitsSettings>(this.찀(), WatchLimitsSettings.Descriptor, watchLimitsSettings2);
             // The local cache is updated only after the server accepted the save, so a failed save
             // leaves the cached limits unchanged.
-            global::쯒.쯣.쯒(watchLimitsSettings2);
-            global::쯒.쯣.쮫();
-            global::쯒.쯣.쯼();
+            global::쯒.ShellSession.쯒(watchLimitsSettings2);
+            global::쯒.ShellSession.쮫();
+            global::쯒.ShellSession.쯼();
             this.쮜().쮹();
             this.쮜().쮩();
         }

@@ -48,9 +48,9 @@ namespace lornerex.NorvaBex.App
 		{
 		}
 
-		protected API_WELMERIO_INTERFACE? GetBackClient() => 쯣.찀();
+		protected API_WELMERIO_INTERFACE? GetBackClient() => ShellSession.찀();
 
-		protected string GetToken() => 쯣.쮹();
+		protected string GetToken() => ShellSession.쮹();
 
 		/// <summary>The shell of the page that shows the tile.</summary>
 		protected MainShell? GetParentPage()
@@ -80,15 +80,15 @@ namespace lornerex.NorvaBex.App
 		public static void RenderOverview(this MainShell c) => c.쯬();
 	}
 
-	/// <summary>The session state the tiles read, over the main shell's (<see cref="쯣"/>).</summary>
+	/// <summary>The session state the tiles read, over the main shell's (<see cref="ShellSession"/>).</summary>
 	internal static class Welmerio3Main
 	{
 		/// <summary>The day limits (the watch limits, their defaults while none are loaded).</summary>
-		public static WatchLimitsSettings GetBackConfiguration() => 쯣.쮜() ?? new WatchLimitsSettings();
+		public static WatchLimitsSettings GetBackConfiguration() => ShellSession.쮜() ?? new WatchLimitsSettings();
 
 		/// <summary>When the dashboard was last loaded.</summary>
-		public static DateTime GetLastPeriodicActionTime() => 쯣.쮮();
+		public static DateTime GetLastPeriodicActionTime() => ShellSession.쮮();
 
-		public static DashBoard? GetActualDashboard() => 쯣.쮲();
+		public static DashBoard? GetActualDashboard() => ShellSession.쮲();
 	}
 }

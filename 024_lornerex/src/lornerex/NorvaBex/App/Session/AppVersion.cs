@@ -15,7 +15,7 @@ internal static class AppVersion
   /// <summary>Offers an available update; without one, shows the version.</summary>
   internal static async Task ShowAsync( uiObject caller )
   {
-    if( 쯣.zb() )
+    if( ShellSession.zb() )
       await UpdateManager.InstallUpdateAsync( caller );
     else
       await uiDialog_Message.Show( caller, Caption(), bbApp.AppInfo.Name );

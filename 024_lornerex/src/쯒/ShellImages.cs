@@ -3,7 +3,7 @@ using lornerex.App.UI;
 namespace 쯒;
 
 /// <summary>Images of the obfuscated screens (the art does not ship: blank placeholders unless embedded).</summary>
-internal static class 쯟
+internal static class ShellImages
 {
 	public static readonly RES_BITMAP 쮄 = new RES_BITMAP_Placeholder(nameof(쮄) + ".png", 24, 24);
 	public static readonly RES_BITMAP 쮅 = new RES_BITMAP_Placeholder(nameof(쮅) + ".png", 24, 24);

@@ -10,7 +10,7 @@ namespace 쯒;
 /// check come from <see cref="AppState"/>; the times at which each dashboard section last changed
 /// are kept here (set by the shell's dashboard polling).
 /// </summary>
-internal static class 쯣
+internal static class ShellSession
 {
 	/// <summary>What is done with imported files (0 leaves them in place).</summary>
 	internal static readonly bbSetting<int> ym = new("Norm:Shell_Mode", 0, "Norm:Shell_Mode:Description");
