@@ -44,7 +44,7 @@ internal static class AppState
 
 	private static string sessionInfo = "";
 
-	private static 쯰 session = new 쯰();
+	private static SessionRegulationCatalog session = new SessionRegulationCatalog();
 
 	private static DashBoard dashboard = new DashBoard();
 
@@ -237,7 +237,7 @@ internal static class AppState
 		}
 	}
 
-	internal static 쯰 Session
+	internal static SessionRegulationCatalog Session
 	{
 		get
 		{

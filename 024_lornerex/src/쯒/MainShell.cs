@@ -625,7 +625,7 @@ namespace 쯒 {
 			v.쮩();
 		}
 
-		public void 쯒(string c, string g, 쯀 i = 쯀.쯒) {
+		public void 쯒(string c, string g, DriverErrorKind i = DriverErrorKind.쯒) {
 			var p = new global::쯚.DriverEvaluationMessagesPage(null, null);
 			p.쯒(c, g, i);
 			쯒(p, true);

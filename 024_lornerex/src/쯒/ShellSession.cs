@@ -44,7 +44,7 @@ internal static class ShellSession
 	/// <summary>Keeps the limits just loaded or saved (the watch limits page).</summary>
 	internal static void 쯒(WatchLimitsSettings c) => AppState.WatchLimits = c;
 
-	internal static 쯰 쯬() => AppState.Session;
+	internal static SessionRegulationCatalog 쯬() => AppState.Session;
 
 	internal static DateTime 쮝() => statusTime;
 

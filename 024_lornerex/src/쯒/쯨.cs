@@ -4,7 +4,7 @@ using SkiaSharp;
 namespace 쯒;
 
 /// <summary>The traffic-light state of a row (vehicles): fine, warning, error.</summary>
-internal enum 쯕
+internal enum TrafficLight
 {
 	쯒,
 	쯚,
@@ -116,13 +116,13 @@ internal static class 쯨
 	public static string 쯚(int days) => 쯒(days);
 
 	/// <summary>The icon of a state.</summary>
-	public static RES_BITMAP 쯒(쯕 c) => c switch
+	public static RES_BITMAP 쯒(TrafficLight c) => c switch
 	{
-		쯕.쮉 => AppIcons.SymbolStop,
-		쯕.쯚 => AppIcons.SymbolWarning,
+		TrafficLight.쮉 => AppIcons.SymbolStop,
+		TrafficLight.쯚 => AppIcons.SymbolWarning,
 		_ => AppIcons.SymbolCheck
 	};
 
 	/// <summary>The name of a state (the tooltip of its icon).</summary>
-	public static string 쯚(쯕 c) => c.ToString();
+	public static string 쯚(TrafficLight c) => c.ToString();
 }

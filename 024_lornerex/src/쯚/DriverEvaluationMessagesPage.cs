@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace 쯚;
 
 /// <summary>
-/// A driver's evaluation messages of one kind (shell: 쯒(identity, name, 쯀)): solved ones, open
+/// A driver's evaluation messages of one kind (shell: 쯒(identity, name, DriverErrorKind)): solved ones, open
 /// errors, or open unknown (undocumented) periods, as the driver page counts them; a message opens
 /// the driver's message page on it.
 /// </summary>
@@ -13,7 +13,7 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;
-	private global::쯒.쯀 kind;
+	private global::쯒.DriverErrorKind kind;
 	private uiObject list;
 
 	public DriverEvaluationMessagesPage(string c = null, uiStyle g = null) : base(c, g)
@@ -22,7 +22,7 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 		list = global::쯒.쯨.쯒(this);
 	}
 
-	public void 쯒(string c, string g, global::쯒.쯀 i)
+	public void 쯒(string c, string g, global::쯒.DriverErrorKind i)
 	{
 		identity = c;
 		kind = i;
@@ -33,11 +33,11 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 	private bool Shows(Message c)
 	{
 		var state = c.REF_Context?.State ?? default;
-		if (kind == global::쯒.쯀.쯒)
+		if (kind == global::쯒.DriverErrorKind.쯒)
 			return state == MessageState.Solved;
 		if (state == MessageState.Solved)
 			return false;
-		return (c.Class == MessageClass.Undocumented) == (kind == global::쯒.쯀.쮉);
+		return (c.Class == MessageClass.Undocumented) == (kind == global::쯒.DriverErrorKind.쮉);
 	}
 
 	public override async void 쯒()

@@ -394,7 +394,7 @@ namespace 쯚
 			// nothing at all is open. "No problems" needs all four counts to be zero.
 			if (errors > 0)
 			{
-				global::쯒.쯨.쯒(evaluationPanel, (errorsSolved > 0) ? Text(ErrorsWithSolvedLoc, bbLocParam.Number(errors), bbLocParam.Number(errorsSolved)) : Text(ErrorsLoc, bbLocParam.Number(errors)), _ => ShowErrors(global::쯒.쯀.쯚), false, true, false, false);
+				global::쯒.쯨.쯒(evaluationPanel, (errorsSolved > 0) ? Text(ErrorsWithSolvedLoc, bbLocParam.Number(errors), bbLocParam.Number(errorsSolved)) : Text(ErrorsLoc, bbLocParam.Number(errors)), _ => ShowErrors(global::쯒.DriverErrorKind.쯚), false, true, false, false);
 			}
 			else if (unknown == 0)
 			{
@@ -411,7 +411,7 @@ namespace 쯚
 
 			if (unknown > 0)
 			{
-				global::쯒.쯨.쯒(evaluationPanel, (unknownSolved > 0) ? Text(UnknownWithSolvedLoc, bbLocParam.Number(unknown), bbLocParam.Number(unknownSolved)) : Text(UnknownLoc, bbLocParam.Number(unknown)), _ => ShowErrors(global::쯒.쯀.쮉), false, true, false, false);
+				global::쯒.쯨.쯒(evaluationPanel, (unknownSolved > 0) ? Text(UnknownWithSolvedLoc, bbLocParam.Number(unknown), bbLocParam.Number(unknownSolved)) : Text(UnknownLoc, bbLocParam.Number(unknown)), _ => ShowErrors(global::쯒.DriverErrorKind.쮉), false, true, false, false);
 			}
 			else if (unknownSolved > 0)
 			{
@@ -568,9 +568,9 @@ namespace 쯚
 		}
 		private void OnShowSolvedErrors(lornerex.App.UI.uiButton c)
 		{
-			this.ShowErrors(global::쯒.쯀.쯒);
+			this.ShowErrors(global::쯒.DriverErrorKind.쯒);
 		}
-		private void ShowErrors(global::쯒.쯀 c)
+		private void ShowErrors(global::쯒.DriverErrorKind c)
 		{
 			if (currentDriver == null)
 			{

@@ -131,7 +131,7 @@ internal class ImportPage : global::쯒.MainShellPage
 			int days = (int)age.TotalDays;
 			status = days == 0 ? 쯏.GetText() : 쮗.GetText(null, [bbLocParam.Count(days)]);
 		}
-		string typeSuffix = c.Type == global::쯒.쮄.쯚 ? " *" : "";
+		string typeSuffix = c.Type == global::쯒.ImportSourceKind.쯚 ? " *" : "";
 		return $"{c.Name}{typeSuffix} ({status})";
 	}
 
@@ -257,7 +257,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		{
 			ImportItem item = new()
 			{
-				Type = result == "SCC 2.c" ? global::쯒.쮄.쯚 : default
+				Type = result == "SCC 2.c" ? global::쯒.ImportSourceKind.쯚 : default
 			};
 			await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
 			쮜()?.쮉(item.GUID);

@@ -250,9 +250,9 @@ internal partial class iduLayoutSection
         _foldButton?.Setup.Caption((_folding ? a.nj.쯚쮁() : a.nj.쯚쯙()) + _name.GetText());
     }
 
-    public 쮮 AddSubtitle(bbLoc? text = null)
+    public SectionSubtitle AddSubtitle(bbLoc? text = null)
     {
-        return 쮮.쯒(Content, text);
+        return SectionSubtitle.쯒(Content, text);
     }
 
     public uiControlText AddTextField(bbLoc caption, bbLoc? hint = null)

@@ -5,7 +5,7 @@ namespace lornerex.NorvaBex.API.Reporter;
 /// <summary>
 /// The regulations the session's API offers (loaded with the session), looked up by name, and the
 /// texts the screens show for a regulation: its description, or its name where the catalog does
-/// not know it. The session's instance is 쯒.쯰 (AppState.Session).
+/// not know it. The session's instance is 쯒.SessionRegulationCatalog (AppState.Session).
 /// </summary>
 internal class RegulationCatalog
 {

@@ -56,7 +56,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         this.쯒(CaptionLoc);
         this.dataSource = new bbDataSource();
         bbDataHeader header = this.dataSource.Header;
-        header.AddColumn(a.nj.쮝쯔()).WithCaption(StatusLoc).WithWidth(40).WithAlignment(bbDataColumnAlignment.CENTER).WithGetValue<DashBoardVehicle>(this.GetStatusValue).WithFilterType(bbDataFilterType.LIST, typeof(global::쯒.쯕));
+        header.AddColumn(a.nj.쮝쯔()).WithCaption(StatusLoc).WithWidth(40).WithAlignment(bbDataColumnAlignment.CENTER).WithGetValue<DashBoardVehicle>(this.GetStatusValue).WithFilterType(bbDataFilterType.LIST, typeof(global::쯒.TrafficLight));
         header.AddColumn(a.nj.쯏쮂()).WithCaption(RegistrationNumberLoc).WithWidth(this.ParseValue(a.nj.쯏쮙())).WithGetValue((DashBoardVehicle v) => v.Identification?.VehicleRegistrationNumber ?? a.nj.쮤());
         header.AddColumn(a.nj.쮺쮄()).WithCaption(a.nj.쮺쮄()).WithWidth(this.ParseValue(a.nj.쯏쯱())).WithGetValue((DashBoardVehicle v) => v.Identification?.VehicleIdentificationNumber ?? a.nj.쮤());
         header.AddColumn(a.nj.쯏쮛()).WithCaption(ErrorsLoc).WithWidth(this.ParseValue(a.nj.쯏쮬())).WithAlignment(bbDataColumnAlignment.RIGHT).WithGetValue((DashBoardVehicle v) => GetErrorCount(v));
@@ -345,34 +345,34 @@ internal class VehicleStatus : global::쯒.MainShellPage
     /// All error checks run before any warning check, so one error outranks any number of warnings.
     /// A missing download or calibration date counts as an error, not a warning.
     /// </summary>
-    private global::쯒.쯕 GetStatus(DashBoardVehicle vehicle)
+    private global::쯒.TrafficLight GetStatus(DashBoardVehicle vehicle)
     {
         if (GetErrorCount(vehicle) > 0)
         {
-            return global::쯒.쯕.쮉;
+            return global::쯒.TrafficLight.쮉;
         }
         DateTime utcNow = DateTime.UtcNow;
         DateTime dateTime = vehicle.EvaluationOverview?.LastVehicleDownload ?? DateTime.MinValue;
         if (dateTime == DateTime.MinValue)
         {
-            return global::쯒.쯕.쮉;
+            return global::쯒.TrafficLight.쮉;
         }
         double totalDays = (utcNow - dateTime).TotalDays;
         // The error check uses a strict comparison and the warning check below uses >=. Example:
         // with error days 28 and warn days 21, 28.5 days is an error and 21 days is a warning.
         if (totalDays > global::쯒.ShellSession.쮜().VehicleDownloadErrorDays)
         {
-            return global::쯒.쯕.쮉;
+            return global::쯒.TrafficLight.쮉;
         }
         dateTime = vehicle.EvaluationOverview?.NextCalibrationDate ?? DateTime.MinValue;
         if (dateTime == DateTime.MinValue)
         {
-            return global::쯒.쯕.쮉;
+            return global::쯒.TrafficLight.쮉;
         }
         double totalDays2 = (dateTime - utcNow).TotalDays;
         if (totalDays2 < global::쯒.ShellSession.쮜().CalibrationErrorDays)
         {
-            return global::쯒.쯕.쮉;
+            return global::쯒.TrafficLight.쮉;
         }
         // The list is materialized because it is scanned twice and GetDocuments is a lazy
         // iterator.
@@ -380,28 +380,28 @@ internal class VehicleStatus : global::쯒.MainShellPage
         // A document counts as expired at the exact instant of its ValidUntil.
         if (documents.Any(w => w.ValidUntil <= utcNow))
         {
-            return global::쯒.쯕.쮉;
+            return global::쯒.TrafficLight.쮉;
         }
         if (totalDays >= global::쯒.ShellSession.쮜().VehicleDownloadWarnDays)
         {
-            return global::쯒.쯕.쯚;
+            return global::쯒.TrafficLight.쯚;
         }
         if (totalDays2 <= global::쯒.ShellSession.쮜().CalibrationWarnDays)
         {
-            return global::쯒.쯕.쯚;
+            return global::쯒.TrafficLight.쯚;
         }
         // This can only catch documents that are not yet expired, because expired ones have
         // already returned above.
         if (documents.Any(w => (w.ValidUntil - utcNow).TotalDays <= global::쯒.ShellSession.쮜().DocumentWarnDays))
         {
-            return global::쯒.쯕.쯚;
+            return global::쯒.TrafficLight.쯚;
         }
-        return global::쯒.쯕.쯒;
+        return global::쯒.TrafficLight.쯒;
     }
 
     private void SetCellToolTip(GetCellToolTipEventArgs c)
     {
-        if (c.Row != null && c.Column?.Name == a.nj.쮝쯔() && c.Column.GetValue(c.Row.Data) is global::쯒.쯕 status)
+        if (c.Row != null && c.Column?.Name == a.nj.쮝쯔() && c.Column.GetValue(c.Row.Data) is global::쯒.TrafficLight status)
         {
             c.ToolTip = global::쯒.쯨.쯚(status);
         }
@@ -415,7 +415,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         {
             c.Value = ArchivedVehicleLoc.GetText(null, new List<bbLocParam> { bbLocParam.Text(registrationNumber) });
         }
-        if (c.Value is global::쯒.쯕 status && c.Column?.Name == a.nj.쮝쯔())
+        if (c.Value is global::쯒.TrafficLight status && c.Column?.Name == a.nj.쮝쯔())
         {
             // A null Row means the value is not for a table row, so it gets text instead of a
             // bitmap.

@@ -4,15 +4,15 @@ using lornerex.App.UI;
 namespace 쯒;
 
 /// <summary>The subtitle of a form section (<c>iduLayoutSection.AddSubtitle</c>): a text line below the section's title.</summary>
-internal class 쮮 : uiText
+internal class SectionSubtitle : uiText
 {
-	public 쮮(string c = null, uiStyle g = null) : base(c, g)
+	public SectionSubtitle(string c = null, uiStyle g = null) : base(c, g)
 	{
 	}
 
-	public static 쮮 쯒(uiObject c, bbLoc? text)
+	public static SectionSubtitle 쯒(uiObject c, bbLoc? text)
 	{
-		var subtitle = c.Add<쮮>(t => t.Setup
+		var subtitle = c.Add<SectionSubtitle>(t => t.Setup
 			.Layout_Dock_Top(uiAlign.Stretch)
 			.Width_Fit()
 			.Height_Content()

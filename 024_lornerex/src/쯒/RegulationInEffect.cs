@@ -7,11 +7,11 @@ namespace 쯒;
 /// group that started last at or before a date; the catalog's default of a group; and the date a
 /// regulation counts from when none is given (the records' own default).
 /// </summary>
-internal static class 쯏
+internal static class RegulationInEffect
 {
 	public static readonly DateTime apb = new DriverRegulation().Time;
 
-	public static DriverRegulation 쯒(IEnumerable<DriverRegulation> c, DateTime g, RegulationScope i, RegulationGroup group, 쯰 catalog) =>
+	public static DriverRegulation 쯒(IEnumerable<DriverRegulation> c, DateTime g, RegulationScope i, RegulationGroup group, SessionRegulationCatalog catalog) =>
 		c?.Where(r => r.RegulationScope == i && r.Time <= g && catalog.Find(r.RegulationName)?.Group == group).OrderByDescending(r => r.Time).FirstOrDefault();
 
 	public static string 쯒(RegulationGroup c) => AppState.Session.DefaultFor(c)?.Name ?? "";

@@ -1,6 +1,6 @@
 namespace 쯒;
 
 /// <summary>The session's regulation catalog (AppState.Session) under its obfuscated name; the screens hand it to the regulation lookups.</summary>
-internal class 쯰 : lornerex.NorvaBex.API.Reporter.RegulationCatalog
+internal class SessionRegulationCatalog : lornerex.NorvaBex.API.Reporter.RegulationCatalog
 {
 }

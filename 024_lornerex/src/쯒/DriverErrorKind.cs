@@ -1,7 +1,7 @@
 namespace 쯒;
 
 /// <summary>Which of a driver's evaluation errors the error page shows: solved, open errors, unknown.</summary>
-internal enum 쯀
+internal enum DriverErrorKind
 {
 	쯒,
 	쯚,
