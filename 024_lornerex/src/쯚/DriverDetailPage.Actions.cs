@@ -17,14 +17,14 @@ namespace 쯚
 
 			if (Regulation == null)
 			{
-				System.Boolean Noted = await uiDialog_Message.Show(this, 쯌.GetText());
+				await uiDialog_Message.Show(this, 쯌.GetText());
 				return;
 			}
 
 			// Refuses a rule already in the evaluation.
 			if (this.regulationSet.Contains(Regulation))
 			{
-				System.Boolean Noted = await uiDialog_Message.Show(this, 쯤.GetText());
+				await uiDialog_Message.Show(this, 쯤.GetText());
 				return;
 			}
 
