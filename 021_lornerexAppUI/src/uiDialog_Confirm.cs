@@ -27,7 +27,6 @@ public class uiDialog_Confirm : uiDialog_Window
   public static async Task<bool> Show(string question, string yesCaption = null, string noCaption = null)
   {
     var dlg = new uiDialog_Confirm(question, yesCaption, noCaption);
-    var r = await uiEngine.Root.ShowDialog(dlg);
-    return r;
+    return await uiEngine.Root.ShowDialog(dlg);
   }
 }

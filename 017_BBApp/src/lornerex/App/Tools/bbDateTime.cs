@@ -37,45 +37,38 @@ public class bbDateTime
         int ms = (datetime.Millisecond /100)*100;
         // The new DateTime built here has Kind Unspecified, whatever the Kind of the input. The
         // same holds for the other StartOf methods.
-        DateTime tmp = new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, datetime.Minute , datetime.Second, ms);
-        return tmp;
+        return new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, datetime.Minute , datetime.Second, ms);
     }
     
     
     public static DateTime StartOfTheSecond( DateTime datetime)
     {
-        DateTime tmp = new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, datetime.Minute , datetime.Second, 0);
-        return tmp;
+        return new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, datetime.Minute , datetime.Second, 0);
     }
 
     public static DateTime StartOfTheMinute(DateTime datetime)
     {
-        DateTime tmp = new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, datetime.Minute, 0, 0);
-        return tmp;
+        return new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, datetime.Minute, 0, 0);
     }
 
     public static DateTime StartOfTheHour(DateTime datetime)
     {
-        DateTime tmp = new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, 0, 0, 0);
-        return tmp;
+        return new DateTime(datetime.Year, datetime.Month, datetime.Day, datetime.Hour, 0, 0, 0);
     }
 
     public static DateTime StartOfTheDay(DateTime datetime)
     {
-        DateTime tmp = new DateTime(datetime.Year, datetime.Month, datetime.Day, 0, 0, 0, 0);
-        return tmp;
+        return new DateTime(datetime.Year, datetime.Month, datetime.Day, 0, 0, 0, 0);
     }
 
     public static DateTime StartOfTheMonth(DateTime datetime)
     {
-        DateTime tmp = new DateTime(datetime.Year, datetime.Month, 1, 0, 0, 0, 0);
-        return tmp;
+        return new DateTime(datetime.Year, datetime.Month, 1, 0, 0, 0, 0);
     }
 
     public static DateTime StartOfTheYear(DateTime datetime)
     {
-        DateTime tmp = new DateTime(datetime.Year, 1, 1, 0, 0, 0, 0);
-        return tmp;
+        return new DateTime(datetime.Year, 1, 1, 0, 0, 0, 0);
     }
 
     public static double MinuteSpan(DateTime start, DateTime end)

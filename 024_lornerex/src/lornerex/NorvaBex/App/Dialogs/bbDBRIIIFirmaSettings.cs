@@ -35,8 +35,7 @@ namespace lornerex.NorvaBex.App.Dialogs
         /// </summary>
         public static async Task<bool> ShowAsync(uiObject owner, string caption, bbDBRIIIFirma_ths firma)
         {
-            var result = await owner.ShowDialog(new DBRIIIFirmaDialog(caption, firma));
-            return result;
+            return await owner.ShowDialog(new DBRIIIFirmaDialog(caption, firma));
         }
         public DBRIIIFirmaDialog(string caption, bbDBRIIIFirma_ths firma) : base(null, null)
         {
