@@ -22,7 +22,7 @@ public class ShellNavigationTests
         shell.쯬();
         var vehicles = Shown(shell);
         shell.쯰();
-        Assert.IsType<쯚.VersionPage>(Shown(shell));
+        Assert.IsType<ShellPages.VersionPage>(Shown(shell));
 
         // A right click is back.
         var back = new uiEvent_Click(SKPoint.Empty, uiTouchSource.Mouse_Right);

@@ -34,23 +34,23 @@ namespace 쯒 {
 		private DateTime lastStatusTime = DateTime.MinValue;
 		private Stack<MainShellPage> history = new();
 		private uiButton licenseButton;
-		private global::쯚.HomePage homePage = new(null, null);
+		private global::ShellPages.HomePage homePage = new(null, null);
 		private lornerex.NorvaBex.App.CustomUICommands.VehicleStatus vehiclesPage = new(null, null);
-		private global::쯚.ImportPage driversPage = new(null, null);
-		private global::쯚.SettingsPage settingsPage = new(null, null);
-		private global::쯚.쮽 auxiliaryPage = new(null, null);
-		private global::쯚.쮊 secondAuxiliaryPage = new(null, null);
-		private global::쯚.DriversPage driverListPage = new(null, null);
-		private global::쯚.DashboardMessagesPage messagesPage = new(null, null);
-		private global::쯚.screen_reportsList analyticsPage = new(null, null);
-		private global::쯚.쯉 extraRootPage = new(null, null);
-		private global::쯚.GpsPositionsPage activityPage = new(null, null);
-		private global::쯚.DriverCardDownloadsPage driverActivityPage = new(null, null);
-		private global::쯚.DriverFileListPage fileListPage = new(null, null);
-		private global::쯚.DownloadFilePage downloadFilePage = new(null, null);
-		private global::쯚.VehicleFileListPage secondFileListPage = new(null, null);
-		private global::쯚.ImportSourcePage singleItemPage = new(null, null);
-		private global::쯚.VersionPage licensePage = new(null, null);
+		private global::ShellPages.ImportPage driversPage = new(null, null);
+		private global::ShellPages.SettingsPage settingsPage = new(null, null);
+		private global::ShellPages.쮽 auxiliaryPage = new(null, null);
+		private global::ShellPages.쮊 secondAuxiliaryPage = new(null, null);
+		private global::ShellPages.DriversPage driverListPage = new(null, null);
+		private global::ShellPages.DashboardMessagesPage messagesPage = new(null, null);
+		private global::ShellPages.screen_reportsList analyticsPage = new(null, null);
+		private global::ShellPages.쯉 extraRootPage = new(null, null);
+		private global::ShellPages.GpsPositionsPage activityPage = new(null, null);
+		private global::ShellPages.DriverCardDownloadsPage driverActivityPage = new(null, null);
+		private global::ShellPages.DriverFileListPage fileListPage = new(null, null);
+		private global::ShellPages.DownloadFilePage downloadFilePage = new(null, null);
+		private global::ShellPages.VehicleFileListPage secondFileListPage = new(null, null);
+		private global::ShellPages.ImportSourcePage singleItemPage = new(null, null);
+		private global::ShellPages.VersionPage licensePage = new(null, null);
 
 		public MainShell(string c = null, uiStyle g = null): base(c, g) {
 			BuildLayout();
@@ -537,15 +537,15 @@ namespace 쯒 {
 		}
 
 		public void 쮗() {
-			쯒(new global::쯚.쯟(null, null), true);
+			쯒(new global::ShellPages.쯟(null, null), true);
 		}
 
 		public void 쯞() {
-			쯒(new global::쯚.쮃(null, null), true);
+			쯒(new global::ShellPages.쮃(null, null), true);
 		}
 
 		public void 쮄() {
-			var p = new global::쯚.WatchLimitsPage(null, null);
+			var p = new global::ShellPages.WatchLimitsPage(null, null);
 			p.쮜();
 			쯒(p, true);
 		}
@@ -560,17 +560,17 @@ namespace 쯒 {
 		}
 
 		public void 쮣() {
-			쯒(new global::쯚.쮈(null, null), true);
+			쯒(new global::ShellPages.쮈(null, null), true);
 		}
 
 		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardDriver d) {
-			var p = new global::쯚.DriverSummaryPage(null, null);
+			var p = new global::ShellPages.DriverSummaryPage(null, null);
 			p.쯒(d);
 			쯒(p, true);
 		}
 
 		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
-			var p = new global::쯚.VehiclePage(null, null);
+			var p = new global::ShellPages.VehiclePage(null, null);
 			p.쯒(d);
 			쯒(p, true);
 		}
@@ -580,7 +580,7 @@ namespace 쯒 {
 		/// history are left unchanged.
 		/// </summary>
 		public async Task<bool> 쯒(lornerex.NorvaBex.API.Interface.ReportInfo rep) {
-			var v = new global::쯚.ReportViewPage(null, null);
+			var v = new global::ShellPages.ReportViewPage(null, null);
 			if (await v.쯒(rep)) {
 				쯒(v, true);
 				return true;
@@ -589,7 +589,7 @@ namespace 쯒 {
 		}
 
 		public async Task<bool> 쯒(rep_Base rep) {
-			var v = new global::쯚.ReportViewPage(null, null);
+			var v = new global::ShellPages.ReportViewPage(null, null);
 			if (await v.쯒(rep)) {
 				쯒(v, true);
 				return true;
@@ -598,19 +598,19 @@ namespace 쯒 {
 		}
 
 		public void 쯚(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
-			var p = new global::쯚.VehicleDocumentsPage(null, null);
+			var p = new global::ShellPages.VehicleDocumentsPage(null, null);
 			p.쯒(d);
 			쯒(p, true);
 		}
 
 		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Driver existingDriver = null) {
-			var p = new global::쯚.DriverPersonalDataPage(null, null);
+			var p = new global::ShellPages.DriverPersonalDataPage(null, null);
 			p.쯒(c, existingDriver);
 			쯒(p, true);
 		}
 
 		public void 쯒(string identity, (DateTime from, DateTime to)? period = null, string selectMessageIdentity = null) {
-			var v = new global::쯚.DriverDetailPage(null, null);
+			var v = new global::ShellPages.DriverDetailPage(null, null);
 			v.ShowDriver(identity, period, selectMessageIdentity);
 			쯒(v, true);
 		}
@@ -619,20 +619,20 @@ namespace 쯒 {
 		/// The message page is set up, shown, then given its final step once it is attached.
 		/// </summary>
 		public void 쯎() {
-			var v = new global::쯚.DriverDetailPage(null, null);
+			var v = new global::ShellPages.DriverDetailPage(null, null);
 			v.쮹();
 			쯒(v, true);
 			v.쮩();
 		}
 
 		public void 쯒(string c, string g, DriverErrorKind i = DriverErrorKind.쯒) {
-			var p = new global::쯚.DriverEvaluationMessagesPage(null, null);
+			var p = new global::ShellPages.DriverEvaluationMessagesPage(null, null);
 			p.쯒(c, g, i);
 			쯒(p, true);
 		}
 
 		public void 쯪(string c) {
-			var p = new global::쯚.VehicleMessagesPage(null, null);
+			var p = new global::ShellPages.VehicleMessagesPage(null, null);
 			p.쯒(c, null);
 			쯒(p, true);
 		}

@@ -8,9 +8,9 @@ using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.API.Localization;
 using SkiaSharp;
 
-namespace 쯚;
+namespace ShellPages;
 
-// The message part of the page 쯚.DriverDetailPage (its other parts: DriverDetailPage.Toolbar.cs, DriverDetailPage.Texts.cs, DriverDetailPage.Actions.cs,
+// The message part of the page ShellPages.DriverDetailPage (its other parts: DriverDetailPage.Toolbar.cs, DriverDetailPage.Texts.cs, DriverDetailPage.Actions.cs,
 // DriverDetailPage.cs with its constructor and fields, DriverDetailPage.Loading.cs).
 internal partial class DriverDetailPage
 {

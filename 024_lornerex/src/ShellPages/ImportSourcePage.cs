@@ -10,7 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace 쯚
+namespace ShellPages
 {
     class ImportSourcePage : 쯒.MainShellPage
     {

@@ -6,7 +6,7 @@ using lornerex.App.Data;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
-namespace 쯚;
+namespace ShellPages;
 
 internal partial class DriverDetailPage : global::쯒.MainShellPage
 {

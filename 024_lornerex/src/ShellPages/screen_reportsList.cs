@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 using 쯒;
 using a;
 
-namespace 쯚
+namespace ShellPages
 {
     class screen_reportsList : 쯒.MainShellPage
     {

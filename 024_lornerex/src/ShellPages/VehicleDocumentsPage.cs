@@ -2,7 +2,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// The documents of one vehicle (shell: 쯚(DashBoardVehicle)): each document with the date it is

@@ -5,7 +5,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 internal partial class DriverDetailPage : MainShellPage
 {

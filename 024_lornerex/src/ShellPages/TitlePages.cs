@@ -1,7 +1,7 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
 
-namespace 쯚;
+namespace ShellPages;
 
 // Pages the shell names and opens (쮽, 쮊 from its unattached menu handlers; 쯟 by 쮗, 쮃 by 쯞,
 // 쮈 by 쮣, 쯉 by 쯏) with no member called on them and nothing in the code telling what they

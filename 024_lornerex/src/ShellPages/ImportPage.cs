@@ -11,7 +11,7 @@ using lornerex.NorvaBex.Core.Services;
 using lornerex.NorvaBex.API.Interface;
 using SkiaSharp;
 
-namespace 쯚;
+namespace ShellPages;
 
 internal class ImportPage : global::쯒.MainShellPage
 {

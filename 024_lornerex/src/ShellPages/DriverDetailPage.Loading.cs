@@ -3,9 +3,9 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App.TimelinePages;
 
-namespace 쯚;
+namespace ShellPages;
 
-// The parts of the message page 쯚.DriverDetailPage that no file holds: loading the driver (live) or an
+// The parts of the message page ShellPages.DriverDetailPage that no file holds: loading the driver (live) or an
 // evaluation export (from a file), and the handlers of its action buttons (DriverDetailPage.Toolbar.cs, 쯒(uiObject)).
 internal partial class DriverDetailPage
 {

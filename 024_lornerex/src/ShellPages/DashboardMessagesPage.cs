@@ -3,7 +3,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// The messages of the dashboard (time, kind, text); the shell's ways in show all of them

@@ -1,7 +1,7 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// The settings page of the shell's menu: the ways on to the watch limits (shell: 쮄), the

@@ -4,7 +4,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// The drivers of the dashboard (shell: 쮺(), opened when an import is done): a table of the

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using a;
 
-namespace 쯚 {
+namespace ShellPages {
 	internal partial class VehicleMessagesPage : 쯒.MainShellPage {
 		// ================================================================================
 		// ] Locales

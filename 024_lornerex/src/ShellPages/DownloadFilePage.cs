@@ -2,7 +2,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// One downloaded file of a driver or vehicle (shell: 쯒(identity, DriverDownloadFileInfo /

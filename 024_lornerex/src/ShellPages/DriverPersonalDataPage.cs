@@ -2,7 +2,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// A driver's personal data (shell: 쯒(identity, Driver)); the driver is loaded unless the caller

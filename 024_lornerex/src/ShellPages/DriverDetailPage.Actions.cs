@@ -7,7 +7,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.Reports;
 
-namespace 쯚
+namespace ShellPages
 {
 	internal partial class DriverDetailPage
 	{

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 
-namespace 쯚
+namespace ShellPages
 {
 	class ReportViewPage : global::쯒.MainShellPage
 	{

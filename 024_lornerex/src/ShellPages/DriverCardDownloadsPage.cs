@@ -2,7 +2,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// A driver's card downloads in a period (shell: 쯚(identity, Driver, from, to), opened from the

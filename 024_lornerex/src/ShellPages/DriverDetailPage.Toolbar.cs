@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using 쯒;
-using 쯚;
+using ShellPages;
 using lornerex.App;
 using lornerex.App.Localization;
 using lornerex.App.ReporterEngine;
@@ -9,7 +9,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using SkiaSharp;
 
-namespace 쯚
+namespace ShellPages
 {
     partial class DriverDetailPage : 쯒.MainShellPage
     {

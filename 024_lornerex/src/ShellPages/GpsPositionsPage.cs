@@ -14,7 +14,7 @@ using SkiaSharp;
 
 #pragma warning disable CS8632
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// Form showing the GPS positions of a driver or a vehicle on a map,

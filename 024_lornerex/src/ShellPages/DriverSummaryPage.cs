@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API;
 using lornerex.NorvaBex.API.Interface;
 using SkiaSharp;
 
-namespace 쯚
+namespace ShellPages
 {
 	internal class DriverSummaryPage : 쯒.MainShellPage
 	{

@@ -2,20 +2,20 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
-/// The downloaded files of one driver (shell: 쯒(identity, name)); a file opens its page
-/// (shell: 쯒(identity, DriverDownloadFileInfo)).
+/// The downloaded files of one vehicle (shell: 쯚(identity, name)); a file opens its page
+/// (shell: 쯒(identity, VehicleDownloadFileInfo)).
 /// </summary>
-internal class DriverFileListPage : global::쯒.MainShellPage
+internal class VehicleFileListPage : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;
 	private string name;
 	private uiObject list;
 
-	public DriverFileListPage(string c = null, uiStyle g = null) : base(c, g)
+	public VehicleFileListPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
 		list = global::쯒.쯨.쯒(this);
@@ -34,7 +34,7 @@ internal class DriverFileListPage : global::쯒.MainShellPage
 		list.Clear();
 		if (identity == null || 쯛() == null)
 			return;
-		var response = await 쯛().DriverFilesLoadInfo(new API_DriverFilesLoadInfo_Request { Token = 찀(), DriverIdentity = identity });
+		var response = await 쯛().VehicleFilesLoadInfo(new API_VehicleFilesLoadInfo_Request { Token = 찀(), VehicleIdentity = identity });
 		foreach (var file in response.Files)
 		{
 			var f = file;

@@ -2,7 +2,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// A driver's evaluation messages of one kind (shell: 쯒(identity, name, DriverErrorKind)): solved ones, open

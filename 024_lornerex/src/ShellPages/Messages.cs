@@ -3,7 +3,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// The detail rows of one message on the message page (DriverDetailPage.ShowMessageInfo): text, class, severity,

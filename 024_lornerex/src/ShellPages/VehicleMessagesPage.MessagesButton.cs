@@ -1,7 +1,7 @@
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯚;
+namespace ShellPages;
 
 internal partial class VehicleMessagesPage
 {

@@ -8,7 +8,7 @@ using lornerex.App.Server.Update.API;
 using lornerex.App.UI;
 using SkiaSharp;
 
-namespace 쯚;
+namespace ShellPages;
 
 internal class VersionPage : 쯒.MainShellPage
 {

@@ -2,7 +2,7 @@ using a;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App;
 
-namespace 쯚;
+namespace ShellPages;
 
 /// <summary>
 /// Page for configuring the warning and error day thresholds for card downloads, card expiry,
