@@ -7,10 +7,10 @@ using SkiaSharp;
 
 namespace DataTableDemo
 {
-    internal class Form1 : bbForm
+    internal class DataTableForm : bbForm
     {
         private uiTable tbl;
-        public Form1(string text = null, uiStyle style = null) : base(text, style)
+        public DataTableForm(string text = null, uiStyle style = null) : base(text, style)
         {
             this.Style_FromThemeProperties_Set(bbUI.ThemeProperties[uiThemeType.Dark]);
             tbl = Add<uiTable>(ends =>
