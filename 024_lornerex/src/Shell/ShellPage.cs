@@ -22,20 +22,20 @@ namespace Shell
 		{
 		}
 
-		public override void 쯒(uiObject c) => Select(c);
+		public override void AddActionButtons(uiObject c) => Select(c);
 
-		protected override void 쯚() => OnUpdateLanguage();
+		protected override void ApplyLanguage() => OnUpdateLanguage();
 
-		protected void Set_Title(bbLoc c) => 쯒(c.GetText());
+		protected void Set_Title(bbLoc c) => SetTitle(c.GetText());
 
 		/// <summary>The host that opens the other pages: the main shell.</summary>
-		protected MainShell? GetT0() => 쮜();
+		protected MainShell? GetT0() => GetShell();
 
-		protected API_WELMERIO_INTERFACE GetAPI() => 쯛();
+		protected API_WELMERIO_INTERFACE GetAPI() => GetApi();
 
-		protected string GetToken() => 찀();
+		protected string GetToken() => GetAccessToken();
 
-		protected DashBoard Get_DashBoard() => 쮹();
+		protected DashBoard Get_DashBoard() => GetDashboard();
 	}
 
 	/// <summary>What the "Shell" pages ask of their host (GetT0()), by the main shell's navigation.</summary>

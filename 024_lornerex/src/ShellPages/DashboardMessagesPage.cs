@@ -21,14 +21,14 @@ internal class DashboardMessagesPage : global::쯒.MainShellPage
 
 	public DashboardMessagesPage(string c = null, uiStyle g = null) : base(c, g)
 	{
-		base.쯒(title.GetText());
+		base.SetTitle(title.GetText());
 		dataSource.Header.AddColumn(nameof(timeLoc)).WithCaption(timeLoc).WithWidth(ParseValue("160dip")).WithGetValue((LogMessage m) => m.Time);
 		dataSource.Header.AddColumn(nameof(typeLoc)).WithCaption(typeLoc).WithWidth(ParseValue("120dip")).WithGetValue((LogMessage m) => m.Type);
 		dataSource.Header.AddColumn(nameof(textLoc)).WithCaption(textLoc).WithFillWidth(true).WithGetValue((LogMessage m) => m.Text);
 		dataSource.Header.Sort(nameof(timeLoc), bbDataSortDirection.Descending);
 		var table = Add<uiTable>(t => t.Setup.Layout_Dock_Fill().Size_Fit());
 		table.SetDataSource(dataSource);
-		쯒();
+		PrepareToShow();
 	}
 
 	public void 쮩() => Show(null);
@@ -42,7 +42,7 @@ internal class DashboardMessagesPage : global::쯒.MainShellPage
 	private void Show(MessageType? c)
 	{
 		filter = c;
-		쯒();
+		PrepareToShow();
 	}
 
 	public override void Animate(uiAnimationContext ac)
@@ -51,13 +51,13 @@ internal class DashboardMessagesPage : global::쯒.MainShellPage
 		if (global::쯒.ShellSession.쮝() != lastDataChange)
 		{
 			lastDataChange = global::쯒.ShellSession.쮝();
-			쯒();
+			PrepareToShow();
 		}
 	}
 
-	public override void 쯒()
+	public override void PrepareToShow()
 	{
-		var messages = 쮹()?.Messages;
+		var messages = GetDashboard()?.Messages;
 		if (messages != null)
 			dataSource.Load(messages.Where(m => filter == null || m.Type == filter).ToList());
 	}

@@ -25,9 +25,9 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 	public async void 쯒(string c, DriverDownloadFileInfo g)
 	{
 		Show(g.FileName, g.DownloadTime, null);
-		if (쯛() == null)
+		if (GetApi() == null)
 			return;
-		var response = await 쯛().DriverFileAnalyze(new API_DriverFileAnalyze_Request { Token = 찀(), DriverIdentity = c, FullCardNumber = g.FullCardNumber, FileHash = g.FileHash });
+		var response = await GetApi().DriverFileAnalyze(new API_DriverFileAnalyze_Request { Token = GetAccessToken(), DriverIdentity = c, FullCardNumber = g.FullCardNumber, FileHash = g.FileHash });
 		var info = response.FileInfo?.DriverCardFileInfo;
 		Show(g.FileName, g.DownloadTime, info == null ? null : (info.SignatureOK, info.SignatureMessage));
 	}
@@ -35,16 +35,16 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 	public async void 쯒(string c, VehicleDownloadFileInfo g)
 	{
 		Show(g.FileName, g.DownloadTime, null);
-		if (쯛() == null)
+		if (GetApi() == null)
 			return;
-		var response = await 쯛().VehicleFileAnalyze(new API_VehicleFileAnalyze_Request { Token = 찀(), VehicleIdentity = c, FileHash = g.FileHash });
+		var response = await GetApi().VehicleFileAnalyze(new API_VehicleFileAnalyze_Request { Token = GetAccessToken(), VehicleIdentity = c, FileHash = g.FileHash });
 		var info = response.FileInfo?.VehicleFileInfo;
 		Show(g.FileName, g.DownloadTime, info == null ? null : (info.SignatureOK, info.SignatureMessage));
 	}
 
 	private void Show(string file, DateTime time, (bool ok, string message)? signature)
 	{
-		base.쯒($"{title.GetText()} {file}");
+		base.SetTitle($"{title.GetText()} {file}");
 		panel.Clear();
 		var list = global::쯒.쯨.쮉(panel);
 		global::쯒.쯨.쯒(list, fileLoc.GetText(), file);

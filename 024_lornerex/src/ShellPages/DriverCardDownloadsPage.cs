@@ -27,16 +27,16 @@ internal class DriverCardDownloadsPage : global::쯒.MainShellPage
 		identity = c;
 		from = g;
 		to = i;
-		base.쯒($"{title.GetText()} {preloaded?.PersonalInformation?.FullName}");
-		쯒();
+		base.SetTitle($"{title.GetText()} {preloaded?.PersonalInformation?.FullName}");
+		PrepareToShow();
 	}
 
-	public override async void 쯒()
+	public override async void PrepareToShow()
 	{
 		list.Clear();
-		if (identity == null || 쯛() == null)
+		if (identity == null || GetApi() == null)
 			return;
-		var response = await 쯛().DriverDownloadsLoad(new API_DriverDownloadsLoad_Request { Token = 찀(), DriverIdentity = identity, TimeBegin = from ?? DateTime.MinValue, TimeEnd = to ?? DateTime.MinValue });
+		var response = await GetApi().DriverDownloadsLoad(new API_DriverDownloadsLoad_Request { Token = GetAccessToken(), DriverIdentity = identity, TimeBegin = from ?? DateTime.MinValue, TimeEnd = to ?? DateTime.MinValue });
 		foreach (var download in response.Downloads)
 			global::쯒.쯨.쯒(list, $"{download.LastCardDownload.ToLocalTime():g} {download.FileName}", null, false);
 	}

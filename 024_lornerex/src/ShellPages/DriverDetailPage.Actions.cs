@@ -51,7 +51,7 @@ namespace ShellPages
 				return;
 
 			this.period = Interval;
-			this.쮜();
+			this.GetShell();
 		}
 
 		private async void PrintEvaluation()
@@ -147,7 +147,7 @@ namespace ShellPages
 
 				Report.Tables.Add(EventTable);
 
-				await base.쮜().쯒(Report);
+				await base.GetShell().쯒(Report);
 			}
 			catch (Exception Ex)
 			{
@@ -173,14 +173,14 @@ namespace ShellPages
 		{
 			// Without a driver identity or a server connection nothing is sent, and the caller
 			// gets false with no dialog.
-			if (this.driverIdentity == null || base.쯛() == null)
+			if (this.driverIdentity == null || base.GetApi() == null)
 				return false;
 
 			try
 			{
-				await base.쯛().MessageSetState(new()
+				await base.GetApi().MessageSetState(new()
 				{
-					Token = base.찀(),
+					Token = base.GetAccessToken(),
 
 					DriverIdentity = this.driverIdentity,
 
@@ -210,7 +210,7 @@ namespace ShellPages
 
 
 				global::쯒.ShellSession.쮫();
-				base.쮜()?.쯒(10);
+				base.GetShell()?.쯒(10);
 
 				this.messageTable.Invalidate();
 

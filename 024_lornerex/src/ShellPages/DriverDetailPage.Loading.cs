@@ -6,7 +6,7 @@ using lornerex.NorvaBex.App.TimelinePages;
 namespace ShellPages;
 
 // The parts of the message page ShellPages.DriverDetailPage that no file holds: loading the driver (live) or an
-// evaluation export (from a file), and the handlers of its action buttons (DriverDetailPage.Toolbar.cs, 쯒(uiObject)).
+// evaluation export (from a file), and the handlers of its action buttons (DriverDetailPage.Toolbar.cs, AddActionButtons(uiObject)).
 internal partial class DriverDetailPage
 {
 	private static readonly lornerex.App.Localization.bbLoc saveCommentLoc = new(nameof(saveCommentLoc), nameof(saveCommentLoc), lornerex.App.Localization.bbLocalizationPriority.Default);
@@ -15,11 +15,11 @@ internal partial class DriverDetailPage
 	/// <summary>Loads the driver named by driverIdentity with documents, data and evaluation, and shows it.</summary>
 	private async void 쯪()
 	{
-		if (driverIdentity == null || 쯛() == null)
+		if (driverIdentity == null || GetApi() == null)
 			return;
 		try
 		{
-			var response = await 쯛().DriverLoad(new API_DriverLoad_Request { Token = base.찀(), DriverIdentity = driverIdentity, Documents = true, Data = true, Evaluation = true });
+			var response = await GetApi().DriverLoad(new API_DriverLoad_Request { Token = base.GetAccessToken(), DriverIdentity = driverIdentity, Documents = true, Data = true, Evaluation = true });
 			Show(response.Driver);
 		}
 		catch (Exception ex)
@@ -31,12 +31,12 @@ internal partial class DriverDetailPage
 	/// <summary>Evaluates the loaded export with the page's regulations and shows the result.</summary>
 	private async void 쮢()
 	{
-		if (export == null || 쯛() == null)
+		if (export == null || GetApi() == null)
 			return;
 		try
 		{
 			export.Regulations = regulationSet.ToList();
-			var response = await 쯛().DriverEvaluateCustom(new API_DriverEvaluateCustom_Request { Token = base.찀(), Export = export });
+			var response = await GetApi().DriverEvaluateCustom(new API_DriverEvaluateCustom_Request { Token = base.GetAccessToken(), Export = export });
 			Show(response.Driver);
 		}
 		catch (Exception ex)
@@ -133,8 +133,8 @@ internal partial class DriverDetailPage
 		var edited = await lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.DialogToEdit(document);
 		if (edited == null)
 			return;
-		await 쯛().DriverDocumentSave(new API_DriverDocumentSave_Request { Token = base.찀(), DriverIdentity = driverIdentity, Document = edited });
-		쯒();
+		await GetApi().DriverDocumentSave(new API_DriverDocumentSave_Request { Token = base.GetAccessToken(), DriverIdentity = driverIdentity, Document = edited });
+		PrepareToShow();
 	}
 
 	/// <summary>The selected document is deleted after a confirmation.</summary>
@@ -144,8 +144,8 @@ internal partial class DriverDetailPage
 			return;
 		if (!await uiDialog_Confirm.Show(lornerex.NorvaBex.API.Localization.locDocuments.GetText(document.Type)))
 			return;
-		await 쯛().DriverDocumentDelete(new API_DriverDocumentDelete_Request { Token = base.찀(), DriverIdentity = driverIdentity, DocumentIdentity = document.Identity });
-		쯒();
+		await GetApi().DriverDocumentDelete(new API_DriverDocumentDelete_Request { Token = base.GetAccessToken(), DriverIdentity = driverIdentity, DocumentIdentity = document.Identity });
+		PrepareToShow();
 	}
 
 	/// <summary>A document is added for the selected document's period (checked against the undocumented periods).</summary>
@@ -157,8 +157,8 @@ internal partial class DriverDetailPage
 		if (document == null || !await lornerex.NorvaBex.App.Module.Driver._edit.DialogEdit.AskForConflict_UndocumentedPeriod(driver, document))
 			return;
 		document.Identity = Guid.NewGuid().ToString();
-		await 쯛().DriverDocumentSave(new API_DriverDocumentSave_Request { Token = base.찀(), DriverIdentity = driverIdentity, Document = document });
-		쯒();
+		await GetApi().DriverDocumentSave(new API_DriverDocumentSave_Request { Token = base.GetAccessToken(), DriverIdentity = driverIdentity, Document = document });
+		PrepareToShow();
 	}
 
 	private void 쯛(uiButton c) => AddRegulation();

@@ -13,24 +13,24 @@ namespace ShellPages
 {
     partial class DriverDetailPage : 쯒.MainShellPage
     {
-        public override void 쯒(uiObject c)
+        public override void AddActionButtons(uiObject c)
         {
-            this.쮜().쯚(쮣, this.쯒, global::쯒.ShellImages.쯬);
-            this.button10 = this.쮜().쯚(쯎, this.쯚, global::쯒.ShellImages.쯣);
-            this.쮜().쯚(bed, this.쮲, global::쯒.ShellImages.쮲);
-            this.쮜().쯣();
-            this.button12 = this.쮜().쯚(쯀, this.쮝, global::쯒.ShellImages.쯶);
-            this.button11 = this.쮜().쯚(쮻, this.쮜, global::쯒.ShellImages.쮝);
-            this.쮜().쯣();
-            this.button4 = this.쮜().쯚(쮓, this.쯪, null);
-            this.button8 = this.쮜().쯚(쮑, this.쯦, null);
-            this.button9 = this.쮜().쯚(쮡, this.쯬, null);
-            this.button1 = this.쮜().쯚(쯵, this.쮹, null);
-            this.button2 = this.쮜().쯚(쮳, this.쮩, null);
-            this.button3 = this.쮜().쯚(쮈, this.쯣, global::쯒.ShellImages.쯸);
-            this.button5 = this.쮜().쯚(쯽, this.쮢, null);
-            this.button6 = this.쮜().쯚(쯾, this.쯛, null);
-            this.button7 = this.쮜().쯚(쮤, this.찀, global::쯒.ShellImages.쯸);
+            this.GetShell().쯚(쮣, this.쯒, global::쯒.ShellImages.쯬);
+            this.button10 = this.GetShell().쯚(쯎, this.쯚, global::쯒.ShellImages.쯣);
+            this.GetShell().쯚(bed, this.쮲, global::쯒.ShellImages.쮲);
+            this.GetShell().쯣();
+            this.button12 = this.GetShell().쯚(쯀, this.쮝, global::쯒.ShellImages.쯶);
+            this.button11 = this.GetShell().쯚(쮻, this.쮜, global::쯒.ShellImages.쮝);
+            this.GetShell().쯣();
+            this.button4 = this.GetShell().쯚(쮓, this.쯪, null);
+            this.button8 = this.GetShell().쯚(쮑, this.쯦, null);
+            this.button9 = this.GetShell().쯚(쮡, this.쯬, null);
+            this.button1 = this.GetShell().쯚(쯵, this.쮹, null);
+            this.button2 = this.GetShell().쯚(쮳, this.쮩, null);
+            this.button3 = this.GetShell().쯚(쮈, this.쯣, global::쯒.ShellImages.쯸);
+            this.button5 = this.GetShell().쯚(쯽, this.쮢, null);
+            this.button6 = this.GetShell().쯚(쯾, this.쯛, null);
+            this.button7 = this.GetShell().쯚(쮤, this.찀, global::쯒.ShellImages.쯸);
             this.찀();
         }
 
@@ -46,7 +46,7 @@ namespace ShellPages
                 date_time_begin = timeline.SelectionTimeBegin;
                 date_time_end = timeline.SelectionTimeEnd;
             }
-            this.쮜()?.쯒(this.driverIdentity, this.driver, date_time_begin, date_time_end);
+            this.GetShell()?.쯒(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
         void 쮉(uiButton c)
@@ -59,7 +59,7 @@ namespace ShellPages
                 date_time_begin = timeline.SelectionTimeBegin;
                 date_time_end = timeline.SelectionTimeEnd;
             }
-            this.쮜()?.쯚(this.driverIdentity, this.driver, date_time_begin, date_time_end);
+            this.GetShell()?.쯚(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
         void 쯒(uiTabs c)
@@ -81,7 +81,7 @@ namespace ShellPages
             this.period = null;
 
             // Reset user interface before loading file
-            base.쯒(쯟.GetText(null));
+            base.SetTitle(쯟.GetText(null));
             this.찀();
         }
 

@@ -58,7 +58,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
     public DriverDetailPage(string name = null, uiStyle style = null)
       : base(name, style)
     {
-      base.쯒((string) bdc);
+      base.SetTitle((string) bdc);
       this.timeline = this.Add<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>((Action<lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline>) (c =>
       {
         c.Setup.Layout_Dock_Top(uiAlign.Top).Height("300dip");
@@ -238,7 +238,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       // The message groups are expanded only on the first load after a driver is chosen, so a
       // later refresh keeps the user's collapsed groups.
       this.expandOnLoad = true;
-      base.쯒(bdc.GetText());
+      base.SetTitle(bdc.GetText());
       this.쯪();
     }
 
@@ -279,7 +279,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
     /// Refreshes from whichever source is active: the loaded export when showsExport is set,
     /// otherwise the driver named by driverIdentity.
     /// </summary>
-    public override void 쯒()
+    public override void PrepareToShow()
     {
       if (this.showsExport)
         this.쮢();
@@ -287,9 +287,9 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         this.쯪();
     }
 
-    protected override void 쯚()
+    protected override void ApplyLanguage()
     {
-      base.쯒((string) bdc);
+      base.SetTitle((string) bdc);
       // This can be called while the base constructor is still running, before the tabs exist.
       // Only the title is set then.
       if (this.tabs == null)
@@ -371,7 +371,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         return;
       // In export mode the title names the export. Otherwise it shows the driver's full name, or
       // the current user's name if the card holds no name.
-      base.쯒(this.showsExport ? 쮅.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.exportName) }) : bdd.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.driver.PersonalInformation?.FullName?.ToString() ?? lornerex.NorvaBex.App.Session.User) }));
+      base.SetTitle(this.showsExport ? 쮅.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.exportName) }) : bdd.GetText((string) null, new List<bbLocParam>() { bbLocParam.Text(this.driver.PersonalInformation?.FullName?.ToString() ?? lornerex.NorvaBex.App.Session.User) }));
       if (this.period.HasValue)
       {
         TimeZoneInfo timeZone = this.timeline.TimeZone;
@@ -382,11 +382,11 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         // An end exactly at midnight is exclusive, so the caption shows the day before. For
         // example, the period 1–8 Mar with end 8 Mar 00:00 displays as ending on 7 Mar.
         DateTime lastDay = end.TimeOfDay == TimeSpan.Zero ? end.AddDays(-1.0) : end;
-        string caption = base.쯪();
-        base.쯒(caption + $"{start:g}~{lastDay:g}");
+        string caption = base.GetTitle();
+        base.SetTitle(caption + $"{start:g}~{lastDay:g}");
       }
       // The parent (if there is one) is updated with the final caption, including the period
       // suffix.
-      base.쮜()?.쯒(base.쯪());
+      base.GetShell()?.쯒(base.GetTitle());
     }
 }

@@ -26,8 +26,8 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 	{
 		identity = c;
 		kind = i;
-		base.쯒($"{title.GetText()} {g}");
-		쯒();
+		base.SetTitle($"{title.GetText()} {g}");
+		PrepareToShow();
 	}
 
 	private bool Shows(Message c)
@@ -40,17 +40,17 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 		return (c.Class == MessageClass.Undocumented) == (kind == global::쯒.DriverErrorKind.쮉);
 	}
 
-	public override async void 쯒()
+	public override async void PrepareToShow()
 	{
 		list.Clear();
-		if (identity == null || 쯛() == null)
+		if (identity == null || GetApi() == null)
 			return;
-		var driver = (await 쯛().DriverLoad(new API_DriverLoad_Request { Token = 찀(), DriverIdentity = identity, Evaluation = true })).Driver;
+		var driver = (await GetApi().DriverLoad(new API_DriverLoad_Request { Token = GetAccessToken(), DriverIdentity = identity, Evaluation = true })).Driver;
 		var messages = driver?.Evaluation?.RegulationEvaluations?.SelectMany(r => r.Messages).Where(m => m != null && Shows(m)).OrderByDescending(m => m.TimeBegin) ?? Enumerable.Empty<Message>();
 		foreach (var message in messages)
 		{
 			var m = message;
-			global::쯒.쯨.쯒(list, $"{m.TimeBegin.ToLocalTime():g} {m.GetText()}", _ => 쮜()?.쯒(identity, null, m.Identity), false);
+			global::쯒.쯨.쯒(list, $"{m.TimeBegin.ToLocalTime():g} {m.GetText()}", _ => GetShell()?.쯒(identity, null, m.Identity), false);
 		}
 	}
 }

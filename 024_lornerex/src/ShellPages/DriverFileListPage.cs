@@ -25,20 +25,20 @@ internal class DriverFileListPage : global::쯒.MainShellPage
 	{
 		identity = c;
 		name = g;
-		base.쯒($"{title.GetText()} {name}");
-		쯒();
+		base.SetTitle($"{title.GetText()} {name}");
+		PrepareToShow();
 	}
 
-	public override async void 쯒()
+	public override async void PrepareToShow()
 	{
 		list.Clear();
-		if (identity == null || 쯛() == null)
+		if (identity == null || GetApi() == null)
 			return;
-		var response = await 쯛().DriverFilesLoadInfo(new API_DriverFilesLoadInfo_Request { Token = 찀(), DriverIdentity = identity });
+		var response = await GetApi().DriverFilesLoadInfo(new API_DriverFilesLoadInfo_Request { Token = GetAccessToken(), DriverIdentity = identity });
 		foreach (var file in response.Files)
 		{
 			var f = file;
-			global::쯒.쯨.쯒(list, $"{f.DownloadTime.ToLocalTime():g} {f.FileName}", _ => 쮜()?.쯒(identity, f), false);
+			global::쯒.쯨.쯒(list, $"{f.DownloadTime.ToLocalTime():g} {f.FileName}", _ => GetShell()?.쯒(identity, f), false);
 		}
 	}
 }

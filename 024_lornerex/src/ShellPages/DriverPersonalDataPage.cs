@@ -25,14 +25,14 @@ internal class DriverPersonalDataPage : global::쯒.MainShellPage
 
 	public async void 쯒(string c, Driver g = null)
 	{
-		base.쯒(title.GetText());
-		if (g == null && 쯛() != null)
-			g = (await 쯛().DriverLoad(new API_DriverLoad_Request { Token = 찀(), DriverIdentity = c })).Driver;
+		base.SetTitle(title.GetText());
+		if (g == null && GetApi() != null)
+			g = (await GetApi().DriverLoad(new API_DriverLoad_Request { Token = GetAccessToken(), DriverIdentity = c })).Driver;
 		panel.Clear();
 		var info = g?.PersonalInformation;
 		if (info == null)
 			return;
-		base.쯒($"{title.GetText()} {info.FullName}");
+		base.SetTitle($"{title.GetText()} {info.FullName}");
 		var list = global::쯒.쯨.쮉(panel);
 		global::쯒.쯨.쯒(list, nameLoc.GetText(), info.FullName?.ToString());
 		global::쯒.쯨.쯒(list, birthLoc.GetText(), global::쯒.쯨.쯒(info.DateOfBirth) ? info.DateOfBirth.ToString("d") : "-");

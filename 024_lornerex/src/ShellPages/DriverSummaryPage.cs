@@ -81,7 +81,7 @@ namespace ShellPages
 		}
 		private void BuildLayout()
 		{
-			base.쯒(TitleLoc);
+			base.SetTitle(TitleLoc);
 			global::쯒.쯨.쯒(this, out infoHeader, InfoHeaderLoc);
 			infoPanel = global::쯒.쯨.쯒(this);
 			global::쯒.쯨.쯒(this, out evaluationHeader, EvaluationHeaderLoc);
@@ -100,7 +100,7 @@ namespace ShellPages
 				loadedDriver = null;
 			}
 			currentDriver = c;
-			base.쯒(c.FullName);
+			base.SetTitle(c.FullName);
 			// First paint uses dashboard data only; LoadDriver paints again once the full driver
 			// arrives.
 			this.UpdateView(c, null);
@@ -112,27 +112,27 @@ namespace ShellPages
 		/// </summary>
 		private async void LoadDriver()
 		{
-			if (currentDriver == null || this.쯛() == null)
+			if (currentDriver == null || this.GetApi() == null)
 			{
 				return;
 			}
 			try
 			{
 				// Both requests start before the await, so they run in parallel.
-				var driverTask = this.쯛().DriverLoad(
+				var driverTask = this.GetApi().DriverLoad(
 				new lornerex.NorvaBex.API.Interface.API_DriverLoad_Request
 				{
-					Token = this.찀(),
+					Token = this.GetAccessToken(),
 					DriverIdentity = currentDriver.Identity,
 
 					Documents = false,
 					Data = false,
 					Evaluation = false,
 				});
-				var regulationsTask = this.쯛().RegulationsLoad(
+				var regulationsTask = this.GetApi().RegulationsLoad(
 				new lornerex.NorvaBex.API.Interface.API_RegulationsLoad_Request
 				{
-					Token = this.찀()
+					Token = this.GetAccessToken()
 				});
 
 				await System.Threading.Tasks.Task.WhenAll(new System.Threading.Tasks.Task[]
@@ -430,23 +430,23 @@ namespace ShellPages
 			{
 				if (lastDownload < employmentEnd.Value)
 				{
-					global::쯒.쯨.쯒(warningsPanel, Text(DataAfterEmploymentEndLoc, bbLocParam.Text(employmentEnd.Value.ToLocalTime().ToString(a.nj.쯦쯪()))), _ => base.쮜()?.쯻(), false, true, false, false);
+					global::쯒.쯨.쯒(warningsPanel, Text(DataAfterEmploymentEndLoc, bbLocParam.Text(employmentEnd.Value.ToLocalTime().ToString(a.nj.쯦쯪()))), _ => base.GetShell()?.쯻(), false, true, false, false);
 					hasWarning = true;
 				}
 			}
 			else if (daysSinceDownload == int.MaxValue)
 			{
-				global::쯒.쯨.쯒(warningsPanel, NoCardDownloadLoc.GetText(null, null), _ => base.쮜()?.쯻(), false, true, false, false);
+				global::쯒.쯨.쯒(warningsPanel, NoCardDownloadLoc.GetText(null, null), _ => base.GetShell()?.쯻(), false, true, false, false);
 				hasWarning = true;
 			}
 			else if (downloadFlagged)
 			{
-				global::쯒.쯨.쯒(warningsPanel, CardDownloadCheckLoc.GetText(null, null), _ => base.쮜()?.쯻(), false, true, false, false);
+				global::쯒.쯨.쯒(warningsPanel, CardDownloadCheckLoc.GetText(null, null), _ => base.GetShell()?.쯻(), false, true, false, false);
 				hasWarning = true;
 			}
 			else if (daysSinceDownload >= global::쯒.ShellSession.쮜().CardDownloadWarnDays)
 			{
-				global::쯒.쯨.쯒(warningsPanel, Text(CardDownloadDaysLoc, bbLocParam.Count(daysSinceDownload)), _ => base.쮜()?.쯻(), false, true, false, false);
+				global::쯒.쯨.쯒(warningsPanel, Text(CardDownloadDaysLoc, bbLocParam.Count(daysSinceDownload)), _ => base.GetShell()?.쯻(), false, true, false, false);
 				hasWarning = true;
 			}
 			if (!configured)
@@ -527,9 +527,9 @@ namespace ShellPages
 				}
 			}
 		}
-		protected override void 쯚()
+		protected override void ApplyLanguage()
 		{
-			base.쯒(currentDriver != null ? currentDriver.FullName : TitleLoc.GetText(null, null));
+			base.SetTitle(currentDriver != null ? currentDriver.FullName : TitleLoc.GetText(null, null));
 			// The headers are null until BuildLayout has run; actionsHeader is created last, so it
 			// serves as the check.
 			if (actionsHeader == null)
@@ -546,7 +546,7 @@ namespace ShellPages
 				this.UpdateView(currentDriver, loadedDriver);
 			}
 		}
-		public override void 쯒()
+		public override void PrepareToShow()
 		{
 			this.LoadDriver();
 		}
@@ -556,7 +556,7 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.쮜()?.쯒(currentDriver.Identity, loadedDriver);
+			base.GetShell()?.쯒(currentDriver.Identity, loadedDriver);
 		}
 		private void OnShowInfringements(lornerex.App.UI.uiButton c)
 		{
@@ -564,7 +564,7 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.쮜()?.쯒(currentDriver.Identity, default((System.DateTime, System.DateTime)?), null);
+			base.GetShell()?.쯒(currentDriver.Identity, default((System.DateTime, System.DateTime)?), null);
 		}
 		private void OnShowSolvedErrors(lornerex.App.UI.uiButton c)
 		{
@@ -576,7 +576,7 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.쮜()?.쯒(currentDriver.Identity, currentDriver.FullName, c);
+			base.GetShell()?.쯒(currentDriver.Identity, currentDriver.FullName, c);
 		}
 		private void OnShowRecords(lornerex.App.UI.uiButton c)
 		{
@@ -584,14 +584,14 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.쮜()?.쯒(currentDriver.Identity, default(lornerex.NorvaBex.API.Interface.Driver), default(System.DateTime?), default(System.DateTime?));
+			base.GetShell()?.쯒(currentDriver.Identity, default(lornerex.NorvaBex.API.Interface.Driver), default(System.DateTime?), default(System.DateTime?));
 		}
 
 		private void OnDetail(lornerex.App.UI.uiButton c)
 		{
 			if (currentDriver != null)
 			{
-				base.쮜()?.쯒(currentDriver.Identity, currentDriver.FullName);
+				base.GetShell()?.쯒(currentDriver.Identity, currentDriver.FullName);
 			}
 		}
 		/// <summary>

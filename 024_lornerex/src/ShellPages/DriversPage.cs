@@ -24,7 +24,7 @@ internal class DriversPage : global::쯒.MainShellPage
 
 	public DriversPage(string c = null, uiStyle g = null) : base(c, g)
 	{
-		base.쯒(title.GetText());
+		base.SetTitle(title.GetText());
 		dataSource.Header.AddColumn(nameof(nameLoc)).WithCaption(nameLoc).WithWidth(ParseValue("300dip")).WithGetValue((DashBoardDriver d) => d.FullName);
 		dataSource.Header.AddColumn(nameof(lastUpdateLoc)).WithCaption(lastUpdateLoc).WithWidth(ParseValue("160dip")).WithGetValue((DashBoardDriver d) => d.LastUpdate);
 		dataSource.Header.AddColumn(nameof(lastCardDownloadLoc)).WithCaption(lastCardDownloadLoc).WithWidth(ParseValue("160dip")).WithGetValue((DashBoardDriver d) => DateOrNever(d.EvaluationOverview?.LastCardDownload));
@@ -34,9 +34,9 @@ internal class DriversPage : global::쯒.MainShellPage
 		table.OnRowActivate += (_, e) =>
 		{
 			if (e.Data is DashBoardDriver driver)
-				쮜()?.쯒(driver);
+				GetShell()?.쯒(driver);
 		};
-		쯒();
+		PrepareToShow();
 	}
 
 	private static object DateOrNever(DateTime? date) => ZWelmerio.Texts.IsValid(date ?? DateTime.MinValue) ? date : (object)CsLocalizationText.DownloadName_Nikdy;
@@ -47,13 +47,13 @@ internal class DriversPage : global::쯒.MainShellPage
 		if (global::쯒.ShellSession.쮝() != lastDataChange)
 		{
 			lastDataChange = global::쯒.ShellSession.쮝();
-			쯒();
+			PrepareToShow();
 		}
 	}
 
-	public override void 쯒()
+	public override void PrepareToShow()
 	{
-		var drivers = 쮹()?.Drivers;
+		var drivers = GetDashboard()?.Drivers;
 		if (drivers != null)
 			dataSource.Load(drivers.Where(d => !d.Archived).ToList());
 	}

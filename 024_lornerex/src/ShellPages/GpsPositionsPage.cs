@@ -84,7 +84,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
 
     private void InitializeLayout()
     {
-        base.쯒((string)TitleUnavailableText);
+        base.SetTitle((string)TitleUnavailableText);
 
         uiObject side = Add<uiObject>(c => c.Setup.Layout_Dock_Right(uiAlign.Stretch).Width(a.nj.쮄쯟(), null, null).Height_Fit());
         periodButton = global::쯒.쯨.쯒(side, (string)EntirePeriodText, OnPeriodClick, true, false, false, false);
@@ -124,14 +124,14 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         map = Add<uiMap>(SetupMap);
     }
 
-    public override void 쯒(uiObject parent)
+    public override void AddActionButtons(uiObject parent)
     {
         if (vehicleIdentity != null)
         {
-            base.쮜().쯚(OpenVehicleText, OnOpenVehicle, null);
+            base.GetShell().쯚(OpenVehicleText, OnOpenVehicle, null);
             return;
         }
-        base.쮜().쯚(OpenDriverText, OnOpenDriver, null);
+        base.GetShell().쯚(OpenDriverText, OnOpenDriver, null);
     }
 
     private void OnGetCellValue(object sender, GetCellValueEventArgs e)
@@ -188,7 +188,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     /// Drops any cached data and loads again from the API; without an identity there is nothing to
     /// load.
     /// </summary>
-    public override void 쯒()
+    public override void PrepareToShow()
     {
         if (driverIdentity == null && vehicleIdentity == null)
         {
@@ -199,7 +199,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         Load();
     }
 
-    protected override void 쯚()
+    protected override void ApplyLanguage()
     {
         // Guards against a call before InitializeLayout has created the controls.
         if (periodButton is null)
@@ -214,7 +214,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     private async void Load()
     {
         // Without an API client nothing is loaded and the view keeps its current data.
-        if (base.쯛() == null)
+        if (base.GetApi() == null)
         {
             return;
         }
@@ -226,9 +226,9 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
             progress.WriteBegin(a.nj.쯻쮘(), ConsoleColor.DarkMagenta);
             if (driverIdentity != null)
             {
-                API_DriverLoad_Response response = await base.쯛().DriverLoad(new API_DriverLoad_Request
+                API_DriverLoad_Response response = await base.GetApi().DriverLoad(new API_DriverLoad_Request
                 {
-                    Token = base.찀(),
+                    Token = base.GetAccessToken(),
                     DriverIdentity = driverIdentity,
                     Documents = false,
                     Data = true,
@@ -238,9 +238,9 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
             }
             else if (vehicleIdentity != null)
             {
-                API_VehicleLoad_Response response = await base.쯛().VehicleLoad(new API_VehicleLoad_Request
+                API_VehicleLoad_Response response = await base.GetApi().VehicleLoad(new API_VehicleLoad_Request
                 {
-                    Token = base.찀(),
+                    Token = base.GetAccessToken(),
                     VehicleIdentity = vehicleIdentity,
                     Data = true,
                     Evaluation = false
@@ -266,10 +266,10 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         string? name = vehicle is null
             ? driver?.PersonalInformation?.FullName?.ToString()
             : ((object)vehicle.Identification)?.ToString() ?? vehicle.Identity;
-        base.쯒(string.IsNullOrEmpty(name)
+        base.SetTitle(string.IsNullOrEmpty(name)
             ? TitleUnavailableText.GetText()
             : TitleText.GetText(null, [bbLocParam.Text(name)]));
-        base.쮜()?.쯒(base.쯪());
+        base.GetShell()?.쯒(base.GetTitle());
     }
 
     private void Reload()
@@ -1206,7 +1206,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     {
         if (vehicleIdentity != null)
         {
-            base.쮜()?.쯪(vehicleIdentity);
+            base.GetShell()?.쯪(vehicleIdentity);
         }
     }
 
@@ -1214,7 +1214,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     {
         if (driverIdentity != null)
         {
-            base.쮜()?.쯒(driverIdentity, default((DateTime, DateTime)?), null);
+            base.GetShell()?.쯒(driverIdentity, default((DateTime, DateTime)?), null);
         }
     }
 

@@ -70,12 +70,12 @@ internal class ImportPage : global::쯒.MainShellPage
 
 	private void OnDoneClicked(uiButton b)
 	{
-		쮜()?.쮺();
+		GetShell()?.쮺();
 	}
 
 	private void BuildLayout()
 	{
-		base.쯒((string)can);
+		base.SetTitle((string)can);
 
 		global::쯒.쯨.쯒(this, out headerText, (string)cao);
 
@@ -150,7 +150,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		{
 			// The GUID is copied to a local so each button's handler opens its own item.
 			string guid = item.GUID;
-			global::쯒.쯨.쯒(importsPanel, FormatImportItem(item), _ => base.쮜()?.쮉(guid), false, !string.IsNullOrEmpty(item.LastError), false, false);
+			global::쯒.쯨.쯒(importsPanel, FormatImportItem(item), _ => base.GetShell()?.쮉(guid), false, !string.IsNullOrEmpty(item.LastError), false, false);
 		}
 		global::쯒.쯨.쯒(importsPanel, cat.GetText(), OnNewImportClicked, false, false, false, false);
 		Invalidate_Layout();
@@ -199,7 +199,7 @@ internal class ImportPage : global::쯒.MainShellPage
 	{
 		// This guard allows only one card read at a time. isReadingCard is cleared only in Animate
 		// after the background task reports completion.
-		if (isReadingCard || 쯛() == null) return;
+		if (isReadingCard || GetApi() == null) return;
 		isReadingCard = true;
 		readersKey = "";
 		bbAppProgress_ths log = new bbAppProgress_ths("Driver Card Reader", null);
@@ -215,9 +215,9 @@ internal class ImportPage : global::쯒.MainShellPage
 				// and any other result ends the loop.
 				while (true)
 				{
-					API_FileSave_Response ec = await 쯛().FileSave(new API_FileSave_Request
+					API_FileSave_Response ec = await GetApi().FileSave(new API_FileSave_Request
 					{
-						Token = 찀(),
+						Token = GetAccessToken(),
 						Data = new FileData
 						{
 							FileName = name,
@@ -230,7 +230,7 @@ internal class ImportPage : global::쯒.MainShellPage
 					log.WriteMessage($"تکرار تلاش حل خطا", ConsoleColor.White);
 					await Task.Delay(10000);
 				}
-				await 쯛().FileSaveFinalize(new API_FileSaveFinalize_Request { Token = 찀() });
+				await GetApi().FileSaveFinalize(new API_FileSaveFinalize_Request { Token = GetAccessToken() });
 				log.WriteEnd($"[{name}]", ConsoleColor.DarkMagenta);
 				bytes = null!;
 				name = null!;
@@ -260,7 +260,7 @@ internal class ImportPage : global::쯒.MainShellPage
 				Type = result == "SCC 2.c" ? global::쯒.ImportSourceKind.쯚 : default
 			};
 			await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
-			쮜()?.쮉(item.GUID);
+			GetShell()?.쮉(item.GUID);
 		}
 	}
 
@@ -270,7 +270,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		// the UI thread.
 		isImportingFiles = true;
 		importFilesButton!.IsEnabled = false;
-		쮜().쯒(60);
+		GetShell().쯒(60);
 		bbAppProgress_ths log = new bbAppProgress_ths("Process", null);
 		uiDialog_Wait dlg = uiDialog_Wait.Show(this, log, 쮯.GetText(), true);
 		int total = files.Count;
@@ -307,9 +307,9 @@ internal class ImportPage : global::쯒.MainShellPage
 					// 100 waits of 100 ms so that a cancel is noticed within about 100 ms.
 					while (!log.CancelRequest)
 					{
-						API_FileSave_Response ec = await 쯛().FileSave(new API_FileSave_Request
+						API_FileSave_Response ec = await GetApi().FileSave(new API_FileSave_Request
 						{
-							Token = 찀(),
+							Token = GetAccessToken(),
 							Data = new FileData
 							{
 								FileName = fileName,
@@ -355,7 +355,7 @@ internal class ImportPage : global::쯒.MainShellPage
 				try
 				{
 					log.WriteMessage($"پایان فراخوانی", ConsoleColor.White);
-					await 쯛().FileSaveFinalize(new API_FileSaveFinalize_Request { Token = 찀() });
+					await GetApi().FileSaveFinalize(new API_FileSaveFinalize_Request { Token = GetAccessToken() });
 				}
 				catch { }
 			}
@@ -373,9 +373,9 @@ internal class ImportPage : global::쯒.MainShellPage
 	/// This reapplies all localized captions. Clearing both keys forces both panels to rebuild with
 	/// the new texts: the readers panel now, and the imports panel on the next Animate tick.
 	/// </summary>
-	protected override void 쯚()
+	protected override void ApplyLanguage()
 	{
-		base.쯒((string)can);
+		base.SetTitle((string)can);
 		if (importFilesButton == null) return;
 		headerText!.Setup.Text(cao.GetText());
 		importFilesButton.Setup.Caption(cap.GetText());
@@ -401,7 +401,7 @@ internal class ImportPage : global::쯒.MainShellPage
 			if (filesImportSucceeded)
 			{
 				filesImportSucceeded = false;
-				쮜()?.쮩();
+				GetShell()?.쮩();
 			}
 		}
 		// The readers and imports lists are polled at most once per second.
@@ -427,8 +427,8 @@ internal class ImportPage : global::쯒.MainShellPage
 			uiDialog_Error.Show(new Exception(j), null);
 		}
 		else
-			쮜()?.쮩();
-		쮜()?.쯒(60);
+			GetShell()?.쮩();
+		GetShell()?.쯒(60);
 	}
 
 	/// <summary>
@@ -486,7 +486,7 @@ internal class ImportPage : global::쯒.MainShellPage
 	{
 		// Picking is ignored while an import is running, so at most one import task runs at a
 		// time.
-		if (!isImportingFiles && 쯛() != null)
+		if (!isImportingFiles && GetApi() != null)
 		{
 			string[] files = await bbApp.Storage.PickFilesAsync((string)쯶, ["*"], true);
 			if (files.Length != 0)

@@ -36,7 +36,7 @@ namespace ShellPages
 
         void Build_Layout()
         {
-            base.쯒((string)locCaption);
+            base.SetTitle((string)locCaption);
             global::쯒.쯨.쯒(this, out settingsTitle, (string)locSettings);
             settingsPanel = global::쯒.쯨.쯒(this);
 
@@ -53,9 +53,9 @@ namespace ShellPages
         #region Refresh
         // ═════════════════════════════════════════════════════
 
-        protected override void 쯚()
+        protected override void ApplyLanguage()
         {
-            base.쯒((string)locCaption);
+            base.SetTitle((string)locCaption);
             if (settingsPanel == null) return;
             settingsTitle.Setup.Text(locSettings.GetText());
             statusTitle.Setup.Text(locStatus.GetText());
@@ -69,8 +69,8 @@ namespace ShellPages
         void Refresh_Tool()
         {
             if (item == null) return;
-            base.쯒(locTitle.GetText(null, [bbLocParam.Text(item.Name)]));
-            base.쮜()?.쯒(base.쯪());
+            base.SetTitle(locTitle.GetText(null, [bbLocParam.Text(item.Name)]));
+            base.GetShell()?.쯒(base.GetTitle());
 
             settingsPanel.Clear();
             global::쯒.쯨.쯒(settingsPanel, locName.GetText(null, [bbLocParam.Text(item.Name)]), Select_Name, false, false, false, false);
@@ -132,11 +132,11 @@ namespace ShellPages
             {
                 refreshPending = false;
                 Refresh_Tool();
-                base.쮜()?.쯒(30);
+                base.GetShell()?.쯒(30);
                 if (importSucceeded)
                 {
                     importSucceeded = false;
-                    base.쮜()?.쯦();
+                    base.GetShell()?.쯦();
                 }
             }
         }
@@ -153,7 +153,7 @@ namespace ShellPages
             item = await global::lornerex.NorvaBex.App.Services.ImportListStore.FindAsync(guid);
             if (item == null)
             {
-                base.쮜()?.쮩();
+                base.GetShell()?.쮩();
                 return;
             }
             Refresh_Tool();
@@ -202,7 +202,7 @@ namespace ShellPages
             if (_val)
             {
                 await global::lornerex.NorvaBex.App.Services.ImportListStore.RemoveAsync(item.GUID);
-                base.쮜()?.쮩();
+                base.GetShell()?.쮩();
             }
         }
 
@@ -337,7 +337,7 @@ namespace ShellPages
         /// </summary>
         void Start_Import(bool force)
         {
-            if (this.importRunning || this.item == null || base.쯛() == null) return;
+            if (this.importRunning || this.item == null || base.GetApi() == null) return;
             if (this.item.Type == global::쯒.ImportSourceKind.쯒)
             {
                 if (string.IsNullOrWhiteSpace(item.Path))
@@ -484,9 +484,9 @@ namespace ShellPages
                                 // file counts as neither sent nor duplicate.
                                 while (!progress.CancelRequest)
                                 {
-                                    var response = await base.쯛().FileSave(new API_FileSave_Request()
+                                    var response = await base.GetApi().FileSave(new API_FileSave_Request()
                                     {
-                                        Token = 찀(),
+                                        Token = GetAccessToken(),
                                         Data = new FileData()
                                         {
                                             FileName = file,
@@ -555,7 +555,7 @@ namespace ShellPages
                             try
                             {
                                 progress.WriteMessage(a.nj.쯫쯰(), ConsoleColor.White);
-                                await base.쯛().FileSaveFinalize(new API_FileSaveFinalize_Request() { Token = 찀() });
+                                await base.GetApi().FileSaveFinalize(new API_FileSaveFinalize_Request() { Token = GetAccessToken() });
                             }
                             catch { }
                         }

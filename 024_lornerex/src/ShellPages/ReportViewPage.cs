@@ -184,7 +184,7 @@ namespace ShellPages
 				return false;
 			}
 			this.report = d;
-			this.쯒(c.Name);
+			this.SetTitle(c.Name);
 			this.report.UI = new global::쯒.ReportUserInterface(this);
 			// Reports that build on open skip the parameter view on the first build.
 			this.report.IsParamsPrepared = d.BuildOnOpen;
@@ -245,7 +245,7 @@ namespace ShellPages
 			// loaded from or saved to settings.
 			this.canEditParams = false;
 			lornerex.NorvaBex.API.Interface.ReportInfo f = this.report.GetReportInfo(null);
-			this.쯒(f.Name);
+			this.SetTitle(f.Name);
 			this.report.UI = new global::쯒.ReportUserInterface(this);
 			// Marked prepared so the first build goes straight to the result instead of the
 			// parameter view.
@@ -469,7 +469,7 @@ namespace ShellPages
 				// The fallback rebuilds with parameters marked as not prepared and with no
 				// progress attached, so it returns the parameter view rather than a result.
 				this.report.IsParamsPrepared = false;
-				return await this.report.BuildToReporter(base.쯛(), base.찀(), this.parameters, null);
+				return await this.report.BuildToReporter(base.GetApi(), base.GetAccessToken(), this.parameters, null);
 			}
 			finally
 			{
@@ -485,7 +485,7 @@ namespace ShellPages
 		/// </summary>
 		private Task<lornerex.App.ReporterEngine.Reporter> BuildReport()
 		{
-			return this.report.BuildToReporter(base.쯛(), base.찀(), this.parameters, null);
+			return this.report.BuildToReporter(base.GetApi(), base.GetAccessToken(), this.parameters, null);
 		}
 
 		/// <summary>
@@ -669,7 +669,7 @@ namespace ShellPages
 					// the pieces.
 					string name = string.Join(
 						a.nj.쯞쮇(),
-						(base.쯪() + a.nj.쯪쮒() + DateTime.Now.ToString(a.nj.쮲쯎())).Split(Path.GetInvalidFileNameChars())
+						(base.GetTitle() + a.nj.쯪쮒() + DateTime.Now.ToString(a.nj.쮲쯎())).Split(Path.GetInvalidFileNameChars())
 					);
 					string path = await lornerex.App.bbApp.Storage.PickSaveFileAsync(saveZipText.GetText(), name + a.nj.쯑쯏(), new[] { a.nj.쮄쮹() });
 					// An empty or blank path means the save dialog was cancelled.
@@ -715,20 +715,20 @@ namespace ShellPages
 		/// <summary>
 		/// Obnoví titulek podle aktuálního reportu.
 		/// </summary>
-		protected override void 쯚()
+		protected override void ApplyLanguage()
 		{
 			if (this.report != null)
 			{
-				base.쯒(this.report.GetReportInfo(null).Name);
+				base.SetTitle(this.report.GetReportInfo(null).Name);
 			}
 		}
 
 		/// <summary>
 		/// Vyčistí zobrazené stránky a uvolní postavený report.
 		/// </summary>
-		public override void 쮉()
+		public override void OnLeave()
 		{
-			base.쮉();
+			base.OnLeave();
 			// Pages are cleared before the snapshot is disposed so the view does not keep drawing
 			// from a disposed reporter.
 			this.reportView.SetPages(new List<lornerex.App.UI.uiReportPage>());
@@ -739,9 +739,9 @@ namespace ShellPages
 		/// <summary>
 		/// Přebuilduje aktuální report a zobrazí ho.
 		/// </summary>
-		public override async void 쯒()
+		public override async void PrepareToShow()
 		{
-			base.쯒();
+			base.PrepareToShow();
 			try
 			{
 				// Nothing is rebuilt before a report has been opened.

@@ -18,14 +18,14 @@ internal class SettingsPage : global::쯒.MainShellPage
 		panel = global::쯒.쯨.쯒(this);
 	}
 
-	protected override void 쯚()
+	protected override void ApplyLanguage()
 	{
-		base.쯒(title.GetText());
+		base.SetTitle(title.GetText());
 		if (panel == null)
 			return;
 		panel.Clear();
-		global::쯒.쯨.쯒(panel, new WatchLimitsPage().쯪(), _ => 쮜()?.쮄(), false);
-		global::쯒.쯨.쯒(panel, new lornerex.NorvaBex.App.LogView().쯪(), _ => 쮜()?.쯫(), false);
-		global::쯒.쯨.쯒(panel, new VersionPage().쯪(), _ => 쮜()?.쯰(), false);
+		global::쯒.쯨.쯒(panel, new WatchLimitsPage().GetTitle(), _ => GetShell()?.쮄(), false);
+		global::쯒.쯨.쯒(panel, new lornerex.NorvaBex.App.LogView().GetTitle(), _ => GetShell()?.쯫(), false);
+		global::쯒.쯨.쯒(panel, new VersionPage().GetTitle(), _ => GetShell()?.쯰(), false);
 	}
 }

@@ -11,40 +11,40 @@ internal class 쮽 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	public 쮽(string c = null, uiStyle g = null) : base(c, g) { }
-	protected override void 쯚() => base.쯒(title.GetText());
+	protected override void ApplyLanguage() => base.SetTitle(title.GetText());
 }
 
 internal class 쮊 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	public 쮊(string c = null, uiStyle g = null) : base(c, g) { }
-	protected override void 쯚() => base.쯒(title.GetText());
+	protected override void ApplyLanguage() => base.SetTitle(title.GetText());
 }
 
 internal class 쯟 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	public 쯟(string c = null, uiStyle g = null) : base(c, g) { }
-	protected override void 쯚() => base.쯒(title.GetText());
+	protected override void ApplyLanguage() => base.SetTitle(title.GetText());
 }
 
 internal class 쮃 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	public 쮃(string c = null, uiStyle g = null) : base(c, g) { }
-	protected override void 쯚() => base.쯒(title.GetText());
+	protected override void ApplyLanguage() => base.SetTitle(title.GetText());
 }
 
 internal class 쮈 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	public 쮈(string c = null, uiStyle g = null) : base(c, g) { }
-	protected override void 쯚() => base.쯒(title.GetText());
+	protected override void ApplyLanguage() => base.SetTitle(title.GetText());
 }
 
 internal class 쯉 : global::쯒.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	public 쯉(string c = null, uiStyle g = null) : base(c, g) { }
-	protected override void 쯚() => base.쯒(title.GetText());
+	protected override void ApplyLanguage() => base.SetTitle(title.GetText());
 }

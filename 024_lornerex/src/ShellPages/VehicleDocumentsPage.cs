@@ -21,7 +21,7 @@ internal class VehicleDocumentsPage : global::쯒.MainShellPage
 
 	public void 쯒(DashBoardVehicle c)
 	{
-		base.쯒($"{title.GetText()} {c.Identification?.VehicleRegistrationNumber ?? c.Identity}");
+		base.SetTitle($"{title.GetText()} {c.Identification?.VehicleRegistrationNumber ?? c.Identity}");
 		panel.Clear();
 		var list = global::쯒.쯨.쮉(panel);
 		foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(c.Documents))

@@ -15,7 +15,7 @@ internal partial class VehicleMessagesPage
 		var open = messages.Where(IsInFilter).Where(m => m.REF_Context?.State != MessageState.Acknowledged).Select(m => m.Identity).ToList();
 		if (vehicle == null || open.Count == 0)
 			return;
-		await 쯛().VehicleMessageSetState(new API_VehicleMessageSetState_Request { Token = 찀(), VehicleIdentity = vehicle.Identity, MessageIdentities = open, State = MessageState.Acknowledged });
+		await GetApi().VehicleMessageSetState(new API_VehicleMessageSetState_Request { Token = GetAccessToken(), VehicleIdentity = vehicle.Identity, MessageIdentities = open, State = MessageState.Acknowledged });
 		LoadVehicle();
 	}
 }

@@ -71,7 +71,7 @@ namespace ShellPages {
 			allEvents = new List<EventFaultItem>();
 			filteredEvents = new List<EventFaultItem>();
 
-			base.쯒((string)locTitle);
+			base.SetTitle((string)locTitle);
 
 			// ]쯪 Timeline
 
@@ -181,7 +181,7 @@ namespace ShellPages {
 			filter = period;
 			firstLoad = true;
 
-			base.쯒(locTitle.GetText());
+			base.SetTitle(locTitle.GetText());
 
 			LoadVehicle();
 		}
@@ -191,15 +191,15 @@ namespace ShellPages {
 		private async void LoadVehicle() {
 			// Nothing loads until an identity is set and the API object is available; a reload
 			// without them does nothing.
-			if (vehicleIdentity != null && base.쯛() != null) {
+			if (vehicleIdentity != null && base.GetApi() != null) {
 				bbAppProgress_ths progress = new bbAppProgress_ths(nj.쮄쯴());
 				uiDialog_Wait wait = uiDialog_Wait.Show(this, progress, VehicleMessagesPage.locLoading.GetText());
 
 				try {
 					progress.WriteBegin(nj.쯻쮘(), ConsoleColor.DarkMagenta);
 
-					API_VehicleLoad_Response response = await base.쯛().VehicleLoad(new API_VehicleLoad_Request() {
-						Token = base.찀(),
+					API_VehicleLoad_Response response = await base.GetApi().VehicleLoad(new API_VehicleLoad_Request() {
+						Token = base.GetAccessToken(),
 						VehicleIdentity = vehicleIdentity,
 						Data = true,
 						Evaluation = true
@@ -271,18 +271,18 @@ namespace ShellPages {
 			}
 		}
 
-		public override void 쯒() {
+		public override void PrepareToShow() {
 			LoadVehicle();
 		}
 
 		private void UpdateTitle() {
 			if (vehicle == null) {
-				base.쯒(locTitle.GetText());
+				base.SetTitle(locTitle.GetText());
 				return;
 			}
 
 			string name = vehicle.Identification?.ToString() ?? vehicle.Identity ?? nj.쮲();
-			base.쯒(locVehicleTitle.GetText(null, new List<bbLocParam> { bbLocParam.Text(name) }));
+			base.SetTitle(locVehicleTitle.GetText(null, new List<bbLocParam> { bbLocParam.Text(name) }));
 
 			if (filter.HasValue) {
 				TimeZoneInfo zone = timeline.TimeZone;
@@ -295,7 +295,7 @@ namespace ShellPages {
 				// 7 Mar.
 				DateTime lastDay = end.TimeOfDay == TimeSpan.Zero ? end.AddDays(-1) : end;
 
-				base.쯒(base.쯪() + nj.쯶쯰() + begin.ToString(nj.쯦쯪()) + nj.쮉쮜() + lastDay.ToString(nj.쯦쯪()));
+				base.SetTitle(base.GetTitle() + nj.쯶쯰() + begin.ToString(nj.쯦쯪()) + nj.쮉쮜() + lastDay.ToString(nj.쯦쯪()));
 			}
 		}
 
@@ -303,7 +303,7 @@ namespace ShellPages {
 		/// Runs again after a language change: titles, tab captions, the summary and both tables
 		/// are rebuilt with the current texts.
 		/// </summary>
-		protected override void 쯚() {
+		protected override void ApplyLanguage() {
 			UpdateTitle();
 
 			// This can run before the tabs exist, so only the title is updated then.
@@ -401,7 +401,7 @@ namespace ShellPages {
 
 			UpdateTitle();
 
-			base.쮜()?.쯒(base.쯪());
+			base.GetShell()?.쯒(base.GetTitle());
 
 			// ]쯪 Transfer filter to data timeline
 			if (filter != null) {
@@ -413,9 +413,9 @@ namespace ShellPages {
 
 		// ================================================================================
 
-		public override void 쯒(uiObject c) {
-			base.쮜().쯚(locFilterButton, OnFilterClick, global::쯒.ShellImages.쯬);
-			mapButton = base.쮜().쯚(locMapButton, delegate (uiButton e) {
+		public override void AddActionButtons(uiObject c) {
+			base.GetShell().쯚(locFilterButton, OnFilterClick, global::쯒.ShellImages.쯬);
+			mapButton = base.GetShell().쯚(locMapButton, delegate (uiButton e) {
 				if (vehicleIdentity == null) {
 					return;
 				}
@@ -429,10 +429,10 @@ namespace ShellPages {
 					selectionEnd = timeline.SelectionTimeEnd;
 				}
 
-				base.쮜()?.쯒(vehicleIdentity, vehicle, selectionBegin, selectionEnd);
+				base.GetShell()?.쯒(vehicleIdentity, vehicle, selectionBegin, selectionEnd);
 			}, global::쯒.ShellImages.쯣);
-			base.쮜().쯣();
-			messagesButton = base.쮜().쯚(locMessagesButton, OnMessagesButtonClick, (RES_BITMAP)null);
+			base.GetShell().쯣();
+			messagesButton = base.GetShell().쯚(locMessagesButton, OnMessagesButtonClick, (RES_BITMAP)null);
 
 			UpdateGnssButton();
 			UpdateMessagesButton();
@@ -785,7 +785,7 @@ namespace ShellPages {
 
 				report.Tables.Add(table);
 
-				await base.쮜().쯒(report);
+				await base.GetShell().쯒(report);
 			} catch (Exception ex) {
 				await uiDialog_Error.Show(ex);
 			}

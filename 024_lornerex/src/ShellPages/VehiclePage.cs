@@ -30,7 +30,7 @@ internal class VehiclePage : global::쯒.MainShellPage
 	{
 		vehicle = c;
 		var registration = c.Identification?.VehicleRegistrationNumber ?? c.Identity;
-		base.쯒($"{title.GetText()} {registration}");
+		base.SetTitle($"{title.GetText()} {registration}");
 		panel.Clear();
 		var list = global::쯒.쯨.쮉(panel);
 		global::쯒.쯨.쯒(list, registrationLoc.GetText(), registration);
@@ -41,9 +41,9 @@ internal class VehiclePage : global::쯒.MainShellPage
 
 	private static string Date(DateTime? c) => c.HasValue && global::쯒.쯨.쯒(c.Value) ? c.Value.ToLocalTime().ToString("d") : "-";
 
-	public override void 쯒(uiObject c)
+	public override void AddActionButtons(uiObject c)
 	{
-		쮜()?.쯚(filesLoc, _ => { if (vehicle != null) 쮜()?.쯚(vehicle.Identity, vehicle.Identification?.VehicleRegistrationNumber ?? vehicle.Identity); });
-		쮜()?.쯚(eventsLoc, _ => { if (vehicle != null) 쮜()?.쯪(vehicle.Identity); });
+		GetShell()?.쯚(filesLoc, _ => { if (vehicle != null) GetShell()?.쯚(vehicle.Identity, vehicle.Identification?.VehicleRegistrationNumber ?? vehicle.Identity); });
+		GetShell()?.쯚(eventsLoc, _ => { if (vehicle != null) GetShell()?.쯪(vehicle.Identity); });
 	}
 }

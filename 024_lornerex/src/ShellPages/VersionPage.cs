@@ -66,7 +66,7 @@ internal class VersionPage : 쯒.MainShellPage
 
     private void Initialize()
     {
-        base.쯒((string)PageTitle);
+        base.SetTitle((string)PageTitle);
         global::쯒.쯨.쯒(this, out this.versionHeader, (string)VersionHeader);
         this.infoPanel = global::쯒.쯨.쯒(this);
         global::쯒.쯨.쯒(this, out this.releasesHeader, (string)ReleasesHeader);
@@ -187,7 +187,7 @@ internal class VersionPage : 쯒.MainShellPage
                 this.channel = newChannel;
                 await global::쯒.UpdateManager.CheckForUpdatesAsync();
                 this.RefreshInfo();
-                쮜()?.쮢();
+                GetShell()?.쮢();
             }
         }
         catch (Exception e)
@@ -238,7 +238,7 @@ internal class VersionPage : 쯒.MainShellPage
         return date.ToString(a.nj.쮢쮦(), (IFormatProvider?)bbApp.Loc.CurrentCulture);
     }
 
-    public override void 쯒()
+    public override void PrepareToShow()
     {
         this.LoadChannelAsync();
     }
@@ -248,11 +248,11 @@ internal class VersionPage : 쯒.MainShellPage
     /// call made before Initialize has created the panels, so the headers are not touched while
     /// unassigned.
     /// </summary>
-    protected override void 쯚()
+    protected override void ApplyLanguage()
     {
         // The title is set before the null check so it is refreshed even when the panels do not
         // exist yet.
-        base.쯒((string)PageTitle);
+        base.SetTitle((string)PageTitle);
         if (this.infoPanel == null)
         {
             return;

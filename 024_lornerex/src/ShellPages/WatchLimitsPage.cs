@@ -15,7 +15,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
     }
 
     private void InitializeControls() {
-        this.쯒((string)WatchLimitsPage.TitleLoc);
+        this.SetTitle((string)WatchLimitsPage.TitleLoc);
         this.layout = new global::NorvaBex.App.Layout.iduLayout(this);
         global::NorvaBex.App.Layout.iduLayoutSection cardGroup = this.layout.AddSection(WatchLimitsPage.CardGroupLoc, null, false, false);
         this.cardDownloadWarn = WatchLimitsPage.CreateDayField(cardGroup, WatchLimitsPage.DownloadWarnLoc);
@@ -38,7 +38,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
         }, nj.쮢쯥());
         this.layout.AddButton(WatchLimitsPage.CancelLoc, delegate(lornerex.App.UI.uiButton c) {
             // Null-conditional: cancelling does nothing if the page has no owner.
-            base.쮜()?.쮩();
+            base.GetShell()?.쮩();
         }, nj.쮢쯥());
         this.layout.AddButton(WatchLimitsPage.SaveLoc, delegate(lornerex.App.UI.uiButton c) {
             this.SaveClicked(c);
@@ -57,8 +57,8 @@ class WatchLimitsPage : 쯒.MainShellPage {
         });
     }
 
-    protected override void 쯚() {
-        this.쯒((string)WatchLimitsPage.TitleLoc);
+    protected override void ApplyLanguage() {
+        this.SetTitle((string)WatchLimitsPage.TitleLoc);
     }
 
     /// <summary>
@@ -90,13 +90,13 @@ class WatchLimitsPage : 쯒.MainShellPage {
     private async void LoadSettings() {
         // Without a server connection nothing is loaded and the page keeps the cached values
         // applied by RefreshLimits.
-        if (this.쯛() == null)
+        if (this.GetApi() == null)
         {
             return;
         }
         try
         {
-            WatchLimitsSettings loaded = await this.쯛().SettingLoad<WatchLimitsSettings>(this.찀(), WatchLimitsSettings.Descriptor);
+            WatchLimitsSettings loaded = await this.GetApi().SettingLoad<WatchLimitsSettings>(this.GetAccessToken(), WatchLimitsSettings.Descriptor);
             // Caches the loaded limits before showing them so other readers of the cache see the
             // same values as the page.
             global::쯒.ShellSession.쯒(loaded);
@@ -118,7 +118,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
     /// escapes the UI thread.
     /// </summary>
     private async void SaveClicked(lornerex.App.UI.uiButton c) {
-        if (this.쯛() == null)
+        if (this.GetApi() == null)
         {
             return;
         }
@@ -142,14 +142,14 @@ class WatchLimitsPage : 쯒.MainShellPage {
         c.Setup.Caption(WatchLimitsPage.SavingLoc.GetText());
         try
         {
-            await this.쯛().SettingSave<WatchLimitsSettings>(this.찀(), WatchLimitsSettings.Descriptor, watchLimitsSettings2);
+            await this.GetApi().SettingSave<WatchLimitsSettings>(this.GetAccessToken(), WatchLimitsSettings.Descriptor, watchLimitsSettings2);
             // The local cache is updated only after the server accepted the save, so a failed save
             // leaves the cached limits unchanged.
             global::쯒.ShellSession.쯒(watchLimitsSettings2);
             global::쯒.ShellSession.쮫();
             global::쯒.ShellSession.쯼();
-            this.쮜().쮹();
-            this.쮜().쮩();
+            this.GetShell().쮹();
+            this.GetShell().쮩();
         }
         catch (System.Exception ex)
         {

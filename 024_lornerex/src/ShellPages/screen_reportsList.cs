@@ -19,7 +19,7 @@ namespace ShellPages
     {
         public screen_reportsList(string c = null, uiStyle g = null) : base(c, g)
         {
-            base.쯒((string)screen_reportsList.locTitle);
+            base.SetTitle((string)screen_reportsList.locTitle);
         }
 
         private static readonly bbLoc locTitle = new bbLoc(nj.쯻쮁(), nj.쯛쮵(), bbLocalizationPriority.High, nj.쯻쯔());
@@ -61,13 +61,13 @@ namespace ShellPages
         {
             base.Initialize();
             // Initialize may run more than once, but the first load happens only once. Later
-            // reloads come from 쯒() and 쯚().
+            // reloads come from PrepareToShow() and ApplyLanguage().
             if (initialized) return;
             initialized = true;
             LoadReports();
         }
 
-        public override void 쯒()
+        public override void PrepareToShow()
         {
             LoadReports();
         }
@@ -75,12 +75,12 @@ namespace ShellPages
         private async Task LoadReports()
         {
             // With no API client available the screen keeps its current list.
-            if (쯛() == null) return;
+            if (GetApi() == null) return;
             try
             {
-                API_ReportsList_Response a = await 쯛().ReportsList(new API_ReportsList_Request()
+                API_ReportsList_Response a = await GetApi().ReportsList(new API_ReportsList_Request()
                 {
-                    Token = 찀(),
+                    Token = GetAccessToken(),
                     Language = bbApp.Loc.CurrentLanguage
                 });
                 // A null Infos list from the server is treated as no reports.
@@ -185,9 +185,9 @@ namespace ShellPages
             }
         }
 
-        protected override void 쯚()
+        protected override void ApplyLanguage()
         {
-            base.쯒((string)screen_reportsList.locTitle);
+            base.SetTitle((string)screen_reportsList.locTitle);
             // Before initialization only the title is refreshed; loading waits for Initialize.
             if (!initialized) return;
             LoadReports();
@@ -197,11 +197,11 @@ namespace ShellPages
         {
             try
             {
-                // Reports registered in rep_Factory are handled on the client through 쮜() and
+                // Reports registered in rep_Factory are handled on the client through GetShell() and
                 // never go to the server.
                 if (rep_Factory.Contains(c.ID))
                 {
-                    await 쮜().쯒(c);
+                    await GetShell().쯒(c);
                     return;
                 }
 
@@ -220,12 +220,12 @@ namespace ShellPages
 
                 var req = new API_ReportBuild_Request
                 {
-                    Token = 찀(),
+                    Token = GetAccessToken(),
                     ReportID = c.ID,
                     Params = c2
                 };
-                await 쯛().ReportBuild(req);
-                쮜()?.쯒(60);
+                await GetApi().ReportBuild(req);
+                GetShell()?.쯒(60);
 
                 uiWaitState_ths state = new uiWaitState_ths { State = locSending.GetText() };
                 // req.RequestID is read after ReportBuild and identifies the matching entry in the

@@ -126,16 +126,16 @@ namespace 쯒 {
 			// The outgoing page is told it is leaving only when a different page takes its place,
 			// so reopening the current page does not trigger that call.
 			if (currentPage != null && currentPage != c)
-				currentPage.쮉();
+				currentPage.OnLeave();
 			currentPage = c;
-			c.쯚(this);
+			c.SetShell(this);
 			// Content and action panels are rebuilt on every navigation, including a reopen of the
 			// same page.
 			ContentPanel.Clear();
 			ContentPanel.Add(c);
-			쯒(c.쯪());
+			쯒(c.GetTitle());
 			ActionPanel.Clear();
-			c.쯒(ActionPanel);
+			c.AddActionButtons(ActionPanel);
 			// backButton is null during BuildLayout, before the header exists, so this step is
 			// skipped then.
 			if (backButton != null) {
@@ -228,7 +228,7 @@ namespace 쯒 {
 		public void 쮩() {
 			if (history.Count > 0) {
 				var c = history.Pop();
-				c.쯒();
+				c.PrepareToShow();
 				쯒(c, false, false);
 			}
 		}
@@ -242,7 +242,7 @@ namespace 쯒 {
 		/// </summary>
 		public void 쯒(MainShellPage c) {
 			if (c == currentPage)
-				쯒(c.쯪());
+				쯒(c.GetTitle());
 		}
 
 		public void 쯚(string c) {
@@ -484,7 +484,7 @@ namespace 쯒 {
 		/// Navigation pushes history, so back returns to the page that opened the license view.
 		/// </summary>
 		public void 쯰() {
-			licensePage.쯒();
+			licensePage.PrepareToShow();
 			쯒(licensePage, true);
 		}
 
@@ -546,7 +546,7 @@ namespace 쯒 {
 
 		public void 쮄() {
 			var p = new global::ShellPages.WatchLimitsPage(null, null);
-			p.쮜();
+			p.GetShell();
 			쯒(p, true);
 		}
 
@@ -556,7 +556,7 @@ namespace 쯒 {
 		public void 쯫() {
 			var p = new lornerex.NorvaBex.App.LogView(null, null);
 			쯒(p, true);
-			p.쮜();
+			p.GetShell();
 		}
 
 		public void 쮣() {

@@ -23,50 +23,50 @@ internal class MainShellPage : uiObject
 	public override void Initialize()
 	{
 		base.Initialize();
-		bbApp.Loc.Changed += 쯚;
-		쯚();
+		bbApp.Loc.Changed += ApplyLanguage;
+		ApplyLanguage();
 	}
 
 	/// <summary>The shell that shows the page.</summary>
-	public MainShell 쮜() => shell;
+	public MainShell GetShell() => shell;
 
 	/// <summary>Called by the shell when it shows the page.</summary>
-	public void 쯚(MainShell c) => shell = c;
+	public void SetShell(MainShell c) => shell = c;
 
 	/// <summary>The page's title.</summary>
-	public string 쯪() => title;
+	public string GetTitle() => title;
 
 	/// <summary>Sets the title; the shell shows it while the page is current.</summary>
-	public void 쯒(string c)
+	public void SetTitle(string c)
 	{
 		title = c ?? "";
 		shell?.쯒(this);
 	}
 
 	/// <summary>Prepares the page before it is shown again.</summary>
-	public virtual void 쯒()
+	public virtual void PrepareToShow()
 	{
 	}
 
 	/// <summary>The page is left for another.</summary>
-	public virtual void 쮉()
+	public virtual void OnLeave()
 	{
 	}
 
 	/// <summary>Adds the page's buttons to the shell's action panel.</summary>
-	public virtual void 쯒(uiObject c)
+	public virtual void AddActionButtons(uiObject c)
 	{
 	}
 
 	/// <summary>The language changed: texts are set again.</summary>
-	protected virtual void 쯚()
+	protected virtual void ApplyLanguage()
 	{
 	}
 
 	/// <summary>The dashboard the shell keeps loaded.</summary>
-	public DashBoard 쮹() => AppState.Dashboard;
+	public DashBoard GetDashboard() => AppState.Dashboard;
 
-	public API_WELMERIO_INTERFACE 쯛() => AppState.Api;
+	public API_WELMERIO_INTERFACE GetApi() => AppState.Api;
 
-	public string 찀() => AppState.AccessToken;
+	public string GetAccessToken() => AppState.AccessToken;
 }

@@ -156,7 +156,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
         // Runs after the save so the refreshed view includes the new document; a missing view is
         // skipped.
         global::쯒.ShellSession.쮫();
-        (owner as MainShellPage)?.쮜()?.쯒(10);
+        (owner as MainShellPage)?.GetShell()?.쯒(10);
         return true;
     }
 

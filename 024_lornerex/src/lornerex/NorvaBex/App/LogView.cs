@@ -8,7 +8,7 @@ namespace lornerex.NorvaBex.App
         public LogView(string name = null, uiStyle style = null) :
             base(name, style)
         {
-            this.쯒(a.nj.쯻쯪());
+            this.SetTitle(a.nj.쯻쯪());
             // Vertical scrolling is off so the stretched log panel, not the view, handles
             // overflow.
             Setup.ScrollingV(false);

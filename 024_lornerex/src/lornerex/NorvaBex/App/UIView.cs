@@ -17,9 +17,9 @@ namespace lornerex.NorvaBex.App
 		}
 
 		/// <summary>The shell that shows the view.</summary>
-		protected MainShell? Shell() => 쮜();
+		protected MainShell? Shell() => GetShell();
 
-		protected void SetTitle(bbLoc title) => 쯒(title.GetText());
+		protected void SetTitle(bbLoc title) => SetTitle(title.GetText());
 
 		/// <summary>The view is shown (again).</summary>
 		public virtual void OnActivated()
@@ -31,9 +31,9 @@ namespace lornerex.NorvaBex.App
 		{
 		}
 
-		public override void 쯒() => OnActivated();
+		public override void PrepareToShow() => OnActivated();
 
-		protected override void 쯚() => OnLanguageChanged();
+		protected override void ApplyLanguage() => OnLanguageChanged();
 	}
 
 	/// <summary>What the views ask of the main shell, by the names they use.</summary>

@@ -56,7 +56,7 @@ namespace lornerex.NorvaBex.App
 		protected MainShell? GetParentPage()
 		{
 			for (var p = Parent; p != null; p = p.Parent)
-				if (p is MainShellPage page) return page.쮜();
+				if (p is MainShellPage page) return page.GetShell();
 			return null;
 		}
 	}

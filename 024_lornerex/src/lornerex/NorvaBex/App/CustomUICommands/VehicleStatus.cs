@@ -53,7 +53,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
 
     private void Initialize()
     {
-        this.쯒(CaptionLoc);
+        this.SetTitle(CaptionLoc);
         this.dataSource = new bbDataSource();
         bbDataHeader header = this.dataSource.Header;
         header.AddColumn(a.nj.쮝쯔()).WithCaption(StatusLoc).WithWidth(40).WithAlignment(bbDataColumnAlignment.CENTER).WithGetValue<DashBoardVehicle>(this.GetStatusValue).WithFilterType(bbDataFilterType.LIST, typeof(global::쯒.TrafficLight));
@@ -95,13 +95,13 @@ internal class VehicleStatus : global::쯒.MainShellPage
         this.LoadVehicles();
     }
 
-    public override void 쯒(uiObject owner)
+    public override void AddActionButtons(uiObject owner)
     {
-        this.openButton = this.쮜()?.쯚(OpenLoc, this.OpenClicked);
-        this.showArchivedButton = this.쮜()?.쯚(this.GetShowArchivedCaption(), this.ShowArchivedClicked);
-        this.쮜()?.쯣();
-        this.archiveButton = this.쮜()?.쯚(ArchiveLoc, this.ArchiveClicked);
-        this.deleteButton = this.쮜()?.쯚(DeleteLoc, this.DeleteClicked, global::쯒.ShellImages.쯸);
+        this.openButton = this.GetShell()?.쯚(OpenLoc, this.OpenClicked);
+        this.showArchivedButton = this.GetShell()?.쯚(this.GetShowArchivedCaption(), this.ShowArchivedClicked);
+        this.GetShell()?.쯣();
+        this.archiveButton = this.GetShell()?.쯚(ArchiveLoc, this.ArchiveClicked);
+        this.deleteButton = this.GetShell()?.쯚(DeleteLoc, this.DeleteClicked, global::쯒.ShellImages.쯸);
         this.UpdateButtons();
     }
 
@@ -135,7 +135,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
 
     private async void ArchiveClicked(uiButton button)
     {
-        if (this.selectedVehicle != null && this.쯛() != null)
+        if (this.selectedVehicle != null && this.GetApi() != null)
         {
             // Falls back to Identity when there is no registration number to show in the question.
             string name = this.selectedVehicle.Identification?.VehicleRegistrationNumber ?? this.selectedVehicle.Identity;
@@ -144,9 +144,9 @@ internal class VehicleStatus : global::쯒.MainShellPage
             {
                 try
                 {
-                    await this.쯛().VehicleArchive(new API_VehicleArchive_Request
+                    await this.GetApi().VehicleArchive(new API_VehicleArchive_Request
                     {
-                        Token = this.찀(),
+                        Token = this.GetAccessToken(),
                         VehicleIdentity = this.selectedVehicle.Identity,
                         Archived = archive
                     });
@@ -155,7 +155,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
                     // flag is left as it was.
                     this.selectedVehicle.Archived = archive;
                     global::쯒.ShellSession.쯼();
-                    this.쮜()?.쯒(10);
+                    this.GetShell()?.쯒(10);
                     this.LoadVehicles();
                     this.UpdateButtons();
                 }
@@ -169,7 +169,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
 
     private async void DeleteClicked(uiButton button)
     {
-        if (this.selectedVehicle != null && this.쯛() != null)
+        if (this.selectedVehicle != null && this.GetApi() != null)
         {
             string name = this.selectedVehicle.Identification?.VehicleRegistrationNumber ?? this.selectedVehicle.Identity;
             // The && short-circuits, so the second confirmation appears only if the first is
@@ -178,16 +178,16 @@ internal class VehicleStatus : global::쯒.MainShellPage
             {
                 try
                 {
-                    await this.쯛().VehicleDelete(new API_VehicleDelete_Request
+                    await this.GetApi().VehicleDelete(new API_VehicleDelete_Request
                     {
-                        Token = this.찀(),
+                        Token = this.GetAccessToken(),
                         VehicleIdentity = this.selectedVehicle.Identity
                     });
                     // The selection is cleared before the reload because the deleted vehicle is
                     // gone, and clearing it disables the buttons that need a selection.
                     this.selectedVehicle = null;
                     global::쯒.ShellSession.쯼();
-                    this.쮜()?.쯒(10);
+                    this.GetShell()?.쯒(10);
                     this.LoadVehicles();
                     this.UpdateButtons();
                 }
@@ -212,9 +212,9 @@ internal class VehicleStatus : global::쯒.MainShellPage
         }
     }
 
-    protected override void 쯚()
+    protected override void ApplyLanguage()
     {
-        this.쯒(CaptionLoc);
+        this.SetTitle(CaptionLoc);
         // Returns early while the table has not been created yet. Otherwise refreshing would touch
         // an unset data source.
         if (this.table == null)
@@ -229,7 +229,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
     private void LoadVehicles()
     {
         // When no vehicle list is available, the rows already loaded are kept.
-        List<DashBoardVehicle>? vehicles = this.쮹()?.Vehicles;
+        List<DashBoardVehicle>? vehicles = this.GetDashboard()?.Vehicles;
         if (vehicles != null)
         {
             this.dataSource.Load((from w in vehicles
@@ -238,7 +238,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         }
     }
 
-    public override void 쯒()
+    public override void PrepareToShow()
     {
         this.LoadVehicles();
     }
@@ -536,7 +536,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
     {
         if (c.Data is DashBoardVehicle vehicle)
         {
-            this.쮜()?.쯒(vehicle);
+            this.GetShell()?.쯒(vehicle);
         }
     }
 
@@ -544,7 +544,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
     {
         if (this.selectedVehicle != null)
         {
-            this.쮜()?.쯒(this.selectedVehicle);
+            this.GetShell()?.쯒(this.selectedVehicle);
         }
     }
 
