@@ -8,14 +8,14 @@ namespace Shell
 	/// <summary>The session state the "Shell" pages read, over the main shell's (<see cref="ShellSession"/>).</summary>
 	internal static class ShellApp
 	{
-		public static DateTime Get_DashBoardTime() => ShellSession.쮮();
+		public static DateTime Get_DashBoardTime() => ShellSession.GetDashboardTime();
 
-		public static bool IsUpdate_Exist() => ShellSession.zb();
+		public static bool IsUpdate_Exist() => ShellSession.IsUpdateAvailable();
 
-		public static CheckUpdate_Response LoadedUpdateInfo => ShellSession.b_;
+		public static CheckUpdate_Response LoadedUpdateInfo => ShellSession.UpdateCheck;
 
 		/// <summary>The day limits (the watch limits, their defaults while none are loaded).</summary>
-		public static WatchLimitsSettings Get_Settings() => ShellSession.쮜() ?? new WatchLimitsSettings();
+		public static WatchLimitsSettings Get_Settings() => ShellSession.GetWatchLimits() ?? new WatchLimitsSettings();
 	}
 
 	/// <summary>The update of the "Shell" pages, over <see cref="UpdateManager"/>.</summary>

@@ -48,9 +48,9 @@ internal class DashboardMessagesPage : global::쯒.MainShellPage
 	public override void Animate(uiAnimationContext ac)
 	{
 		base.Animate(ac);
-		if (global::쯒.ShellSession.쮝() != lastDataChange)
+		if (global::쯒.ShellSession.GetStatusTime() != lastDataChange)
 		{
-			lastDataChange = global::쯒.ShellSession.쮝();
+			lastDataChange = global::쯒.ShellSession.GetStatusTime();
 			PrepareToShow();
 		}
 	}

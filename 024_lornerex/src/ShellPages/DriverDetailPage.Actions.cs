@@ -30,7 +30,7 @@ namespace ShellPages
 
 			System.Boolean Accpeted = await uiDialog_Confirm.Show(쯍.GetText(null, new()
 			{
-				bbLocParam.Text(global::쯒.ShellSession.쯬().GetText(Regulation)), 
+				bbLocParam.Text(global::쯒.ShellSession.GetRegulationCatalog().GetText(Regulation)), 
 				bbLocParam.Text($"{Regulation.Time.ToLocalTime():dd.MM.yyyy HH:mm}"), 
 			}));
 
@@ -209,7 +209,7 @@ namespace ShellPages
 					Message.REF_Context.Comment = NewComment;
 
 
-				global::쯒.ShellSession.쮫();
+				global::쯒.ShellSession.MarkSettingsChanged();
 				base.GetShell()?.쯒(10);
 
 				this.messageTable.Invalidate();

@@ -316,7 +316,7 @@ namespace ShellPages
                 }
                 if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.RegulationEvaluationNode anchor_object_driver_regulation_result)
                 {
-                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.ShellSession.쯬().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
+                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.ShellSession.GetRegulationCatalog().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
                 }
             }
             var driver_data_source = this.쮲();

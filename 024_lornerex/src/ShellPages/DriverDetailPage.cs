@@ -127,8 +127,8 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.documentTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnDocumentRowClick);
       this.regulationSource = new bbDataSource();
       bbDataHeader header3 = this.regulationSource.Header;
-      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::쯒.ShellSession.쯬().GetText(c)));
-      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::쯒.ShellSession.쯬().Find(c.RegulationName)?.Group ?? default)));
+      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::쯒.ShellSession.GetRegulationCatalog().GetText(c)));
+      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::쯒.ShellSession.GetRegulationCatalog().Find(c.RegulationName)?.Group ?? default)));
       // Hour % 24 is zero only when Hour is 0, so results at midnight are shown as a date without
       // a time.
       header3.AddColumn<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.Time.Hour % 24 == 0 ? c.Time.Date : c.Time)), "Item_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithSort(bbDataSortDirection.None);

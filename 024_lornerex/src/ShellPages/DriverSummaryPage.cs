@@ -444,7 +444,7 @@ namespace ShellPages
 				global::쯒.쯨.쯒(warningsPanel, CardDownloadCheckLoc.GetText(null, null), _ => base.GetShell()?.쯻(), false, true, false, false);
 				hasWarning = true;
 			}
-			else if (daysSinceDownload >= global::쯒.ShellSession.쮜().CardDownloadWarnDays)
+			else if (daysSinceDownload >= global::쯒.ShellSession.GetWatchLimits().CardDownloadWarnDays)
 			{
 				global::쯒.쯨.쯒(warningsPanel, Text(CardDownloadDaysLoc, bbLocParam.Count(daysSinceDownload)), _ => base.GetShell()?.쯻(), false, true, false, false);
 				hasWarning = true;
@@ -469,7 +469,7 @@ namespace ShellPages
 					global::쯒.쯨.쯒(warningsPanel, CardExpiredLoc.GetText(null, null), global::쯒.쯨.쯦, false);
 					hasWarning = true;
 				}
-				else if (daysToExpiry <= global::쯒.ShellSession.쮜().CardExpiryWarnDays)
+				else if (daysToExpiry <= global::쯒.ShellSession.GetWatchLimits().CardExpiryWarnDays)
 				{
 					global::쯒.쯨.쯒(warningsPanel, Text(CardExpiresLoc, bbLocParam.Count(daysToExpiry)), global::쯒.쯨.쯦, false);
 					hasWarning = true;
@@ -489,7 +489,7 @@ namespace ShellPages
 						hasWarning = true;
 						continue;
 					}
-					if (days <= global::쯒.ShellSession.쮜().DocumentWarnDays)
+					if (days <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays)
 					{
 						global::쯒.쯨.쯒(warningsPanel,
 						(days != 0)
@@ -516,10 +516,10 @@ namespace ShellPages
 			}
 			// The dashboard driver is picked up again only when the dashboard timestamp changes.
 			// This avoids rebuilding the view on every animation frame.
-			if (global::쯒.ShellSession.쮮() != lastDashBoardTime)
+			if (global::쯒.ShellSession.GetDashboardTime() != lastDashBoardTime)
 			{
-				lastDashBoardTime = global::쯒.ShellSession.쮮();
-				var updated = global::쯒.ShellSession.쮲()?.Drivers?.FirstOrDefault(IsCurrentDriver);
+				lastDashBoardTime = global::쯒.ShellSession.GetDashboardTime();
+				var updated = global::쯒.ShellSession.GetDashboard()?.Drivers?.FirstOrDefault(IsCurrentDriver);
 				if (updated != null)
 				{
 					currentDriver = updated;

@@ -45,9 +45,9 @@ internal class HomePage : global::쯒.MainShellPage
 	public override void Animate(uiAnimationContext ac)
 	{
 		base.Animate(ac);
-		if (shown != global::쯒.ShellSession.쮮())
+		if (shown != global::쯒.ShellSession.GetDashboardTime())
 		{
-			shown = global::쯒.ShellSession.쮮();
+			shown = global::쯒.ShellSession.GetDashboardTime();
 			Build();
 		}
 	}

@@ -279,7 +279,7 @@ internal class ImportPage : global::쯒.MainShellPage
 			int success = 0;
 			// Shell mode 0 leaves processed files in place. The browser always uses 0, so files
 			// there are never moved or deleted.
-			int shellMode = OperatingSystem.IsBrowser() ? 0 : await global::쯒.ShellSession.ym.GetValueAsync();
+			int shellMode = OperatingSystem.IsBrowser() ? 0 : await global::쯒.ShellSession.ProcessedFilesMode.GetValueAsync();
 			log.WriteBegin($"-- {total} --", ConsoleColor.DarkMagenta);
 			foreach (string path in files)
 			{
@@ -444,18 +444,18 @@ internal class ImportPage : global::쯒.MainShellPage
 
 	private async Task RefreshModeCaptionAsync()
 	{
-		int mode = await global::쯒.ShellSession.ym.GetValueAsync();
+		int mode = await global::쯒.ShellSession.ProcessedFilesMode.GetValueAsync();
 		processedFilesModeButton?.Setup.Caption(GetProcessedFilesModeCaption(mode));
 	}
 
 	private async void OnModeClicked(uiButton b)
 	{
-		int mode = await global::쯒.ShellSession.ym.GetValueAsync();
+		int mode = await global::쯒.ShellSession.ProcessedFilesMode.GetValueAsync();
 		string? result = await global::Dialogs.ChoiceDialog.Show(쮫.GetText(), [new uiComboItem("0", 쯼.GetText()), new uiComboItem("1", 쯻.GetText()), new uiComboItem("2", 쯑.GetText())], mode.ToString());
 		// The choice is saved only if the user picked an item and it parses as an integer.
 		if (result != null && int.TryParse(result, out int newMode))
 		{
-			await global::쯒.ShellSession.ym.SetValueAsync(newMode);
+			await global::쯒.ShellSession.ProcessedFilesMode.SetValueAsync(newMode);
 			processedFilesModeButton?.Setup.Caption(GetProcessedFilesModeCaption(newMode));
 		}
 	}

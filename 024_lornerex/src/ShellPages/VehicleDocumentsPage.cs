@@ -26,7 +26,7 @@ internal class VehicleDocumentsPage : global::쯒.MainShellPage
 		var list = global::쯒.쯨.쮉(panel);
 		foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(c.Documents))
 		{
-			var warn = (validUntil - DateTime.UtcNow).TotalDays <= global::쯒.ShellSession.쮜().DocumentWarnDays;
+			var warn = (validUntil - DateTime.UtcNow).TotalDays <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays;
 			global::쯒.쯨.쯒(list, name, validUntil.ToLocalTime().ToString("d"), warn ? global::쯒.쯨.쯬 : null);
 		}
 	}

@@ -83,16 +83,16 @@ internal class VersionPage : 쯒.MainShellPage
         // Clearing first lets this run repeatedly, from load, channel change and relocalization,
         // without duplicating rows.
         this.infoPanel.Clear();
-        if (global::쯒.ShellSession.zb())
+        if (global::쯒.ShellSession.IsUpdateAvailable())
         {
-            CheckUpdate_Response response = global::쯒.ShellSession.b_;
+            CheckUpdate_Response response = global::쯒.ShellSession.UpdateCheck;
             global::쯒.쯨.쯒(this.infoPanel, UpdateAvailableText.GetText((string?)null, new List<bbLocParam>(2)
             {
                 bbLocParam.Text(response.Version.ToString()),
                 bbLocParam.Text(global::쯒.UpdateManager.FormatMegabytes(response.FileSize))
             }), this.UpdateButton_Click, false, true, false, false);
         }
-        else if (global::쯒.ShellSession.b_?.OK ?? false)
+        else if (global::쯒.ShellSession.UpdateCheck?.OK ?? false)
         {
             global::쯒.쯨.쯒(this.infoPanel, UpToDateText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.dqa), false).Setup.FontBold();
         }
@@ -101,7 +101,7 @@ internal class VersionPage : 쯒.MainShellPage
             global::쯒.쯨.쯒(this.infoPanel, UpdateCheckFailedText.GetText((string?)null, (List<bbLocParam>?)null), default(SKColor?), false);
         }
         bbVersionRelease current = bbApp.Version.Current;
-        if (global::쯒.ShellSession.쯦() == a.nj.쯚쯷())
+        if (global::쯒.ShellSession.GetReleaseVersion() == a.nj.쯚쯷())
         {
             global::쯒.쯨.쯒(this.infoPanel, UnversionedText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.쮢), false);
         }
@@ -109,7 +109,7 @@ internal class VersionPage : 쯒.MainShellPage
         {
             global::쯒.쯨.쯒(this.infoPanel, CurrentVersionText.GetText((string?)null, new List<bbLocParam>(2)
             {
-                bbLocParam.Text(global::쯒.ShellSession.쯦()),
+                bbLocParam.Text(global::쯒.ShellSession.GetReleaseVersion()),
                 bbLocParam.Text(FormatDate(current.Date))
             }), new SKColor?(global::쯒.쯨.쮢), false);
         }

@@ -65,7 +65,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
     /// Shows the cached limits immediately, then overwrites them when the server load completes.
     /// </summary>
     public void RefreshLimits() {
-        this.ApplySettings(global::쯒.ShellSession.쮜());
+        this.ApplySettings(global::쯒.ShellSession.GetWatchLimits());
         this.LoadSettings();
     }
 
@@ -99,7 +99,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
             WatchLimitsSettings loaded = await this.GetApi().SettingLoad<WatchLimitsSettings>(this.GetAccessToken(), WatchLimitsSettings.Descriptor);
             // Caches the loaded limits before showing them so other readers of the cache see the
             // same values as the page.
-            global::쯒.ShellSession.쯒(loaded);
+            global::쯒.ShellSession.SetWatchLimits(loaded);
             this.ApplySettings(loaded);
         }
         catch
@@ -145,9 +145,9 @@ class WatchLimitsPage : 쯒.MainShellPage {
             await this.GetApi().SettingSave<WatchLimitsSettings>(this.GetAccessToken(), WatchLimitsSettings.Descriptor, watchLimitsSettings2);
             // The local cache is updated only after the server accepted the save, so a failed save
             // leaves the cached limits unchanged.
-            global::쯒.ShellSession.쯒(watchLimitsSettings2);
-            global::쯒.ShellSession.쮫();
-            global::쯒.ShellSession.쯼();
+            global::쯒.ShellSession.SetWatchLimits(watchLimitsSettings2);
+            global::쯒.ShellSession.MarkSettingsChanged();
+            global::쯒.ShellSession.MarkChanged();
             this.GetShell().쮹();
             this.GetShell().쮩();
         }

@@ -134,7 +134,7 @@ namespace ShellPages
             recentList.Clear();
             // Only finished or failed results are listed, newest first; an absent list counts as
             // empty, and the header is hidden with it.
-            var a = ShellSession.쮲()?.RecentReports?
+            var a = ShellSession.GetDashboard()?.RecentReports?
                 .Where(x => x.State == ReportResultState.Ready || x.State == ReportResultState.Error)
                 .OrderByDescending(x => x.Time)
                 .ToList() ?? new List<ReportResult>();
@@ -176,11 +176,11 @@ namespace ShellPages
         public override void Animate(uiAnimationContext ac)
         {
             base.Animate(ac);
-            // The recent list is rebuilt only when the stamp from ShellSession.쮝() changes, not on every
+            // The recent list is rebuilt only when the stamp from ShellSession.GetStatusTime() changes, not on every
             // animation frame.
-            if (ShellSession.쮝() != lastRecentUpdate)
+            if (ShellSession.GetStatusTime() != lastRecentUpdate)
             {
-                lastRecentUpdate = ShellSession.쮝();
+                lastRecentUpdate = ShellSession.GetStatusTime();
                 UpdateRecent();
             }
         }
@@ -250,7 +250,7 @@ namespace ShellPages
             var c2 = DateTime.UtcNow.AddSeconds(g);
             while (DateTime.UtcNow < c2)
             {
-                var a = ShellSession.쮲()?.RecentReports;
+                var a = ShellSession.GetDashboard()?.RecentReports;
                 if (a != null)
                     foreach (var item in a)
                     {

@@ -84,10 +84,10 @@ namespace 쯒 {
 			// otherwise every ten seconds; the literals repeat FastRefreshSeconds and
 			// SlowRefreshSeconds, so a change to one must be made to both.
 			var sec = busy || DateTime.UtcNow < fastRefreshUntil ? 1 : 10;
-			// Polling starts only once both ShellSession.찀() and ShellSession.쮹() are non-null, and never overlaps a
+			// Polling starts only once both ShellSession.GetApi() and ShellSession.GetAccessToken() are non-null, and never overlaps a
 			// request still in flight, since refreshing stays true until LoadDashboardAsync
 			// finishes.
-			if (global::쯒.ShellSession.찀() != null && global::쯒.ShellSession.쮹() != null && !refreshing) {
+			if (global::쯒.ShellSession.GetApi() != null && global::쯒.ShellSession.GetAccessToken() != null && !refreshing) {
 				TimeSpan ts = DateTime.UtcNow - lastRefresh;
 				if (ts.TotalSeconds >= sec) {
 					// The timestamp is taken before the request is sent, so the interval runs from
@@ -98,17 +98,17 @@ namespace 쯒 {
 					LoadDashboardAsync();
 				}
 			}
-			// The busy flag is recomputed only when the status timestamp from ShellSession.쮝() moves, not on
+			// The busy flag is recomputed only when the status timestamp from ShellSession.GetStatusTime() moves, not on
 			// every frame.
-			if (lastStatusTime != global::쯒.ShellSession.쮝()) {
-				lastStatusTime = global::쯒.ShellSession.쮝();
+			if (lastStatusTime != global::쯒.ShellSession.GetStatusTime()) {
+				lastStatusTime = global::쯒.ShellSession.GetStatusTime();
 				UpdateBusyState();
 			}
 		}
 
 		private void UpdateBusyState() {
 			// With no status loaded, busy keeps its previous value rather than being reset.
-			var status = global::쯒.ShellSession.쮲()?.Status;
+			var status = global::쯒.ShellSession.GetDashboard()?.Status;
 			if (status != null)
 				busy = status.UpdateInProgress || status.PreparingFiles || status.FilesToLoad > 0 ||
 					  status.DriversToEvaluate > 0 || status.ReportsToBuild > 0;
@@ -150,21 +150,21 @@ namespace 쯒 {
 			try {
 				// Set inside the try so the finally always clears it, even if the request throws.
 				refreshing = true;
-				var response = await global::쯒.ShellSession.찀().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
-					Token = global::쯒.ShellSession.쮹()
+				var response = await global::쯒.ShellSession.GetApi().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
+					Token = global::쯒.ShellSession.GetAccessToken()
 				});
 				// A response carries only the sections that changed; each null section keeps the
 				// cached data untouched.
 				var d = response.Dashboard;
 				if (d != null) {
 					bool changed = false;
-					var cd = global::쯒.ShellSession.쮲();
+					var cd = global::쯒.ShellSession.GetDashboard();
 					var t = DateTime.UtcNow;
 					// Each section updated gets its own timestamp t, so pages can tell which part
 					// changed since they last looked.
 					if (d.Status != null) {
 						cd.Status = d.Status;
-						global::쯒.ShellSession.쯚(t);
+						global::쯒.ShellSession.SetStatusTime(t);
 						changed = true;
 
 					}
@@ -175,22 +175,22 @@ namespace 쯒 {
 					}
 					if (d.Company != null) {
 						cd.Company = d.Company;
-						global::쯒.ShellSession.쮉(t);
+						global::쯒.ShellSession.SetCompanyTime(t);
 						changed = true;
 					}
 					if (d.Messages != null) {
 						cd.Messages = d.Messages;
-						global::쯒.ShellSession.쯛(t);
+						global::쯒.ShellSession.SetMessagesTime(t);
 						changed = true;
 					}
 					if (d.Drivers != null) {
 						cd.Drivers = d.Drivers;
-						global::쯒.ShellSession.쯪(t);
+						global::쯒.ShellSession.SetDriversTime(t);
 						changed = true;
 					}
 					if (d.Vehicles != null) {
 						cd.Vehicles = d.Vehicles;
-						global::쯒.ShellSession.쮜(t);
+						global::쯒.ShellSession.SetVehiclesTime(t);
 						changed = true;
 					}
 					if (d.RecentReports != null) {
@@ -199,7 +199,7 @@ namespace 쯒 {
 					}
 					// The overall timestamp moves only when at least one flagged section arrived.
 					if (changed)
-						global::쯒.ShellSession.쯒(t);
+						global::쯒.ShellSession.SetDashboardTime(t);
 				}
 			} catch {
 			} finally {
@@ -246,7 +246,7 @@ namespace 쯒 {
 		}
 
 		public void 쯚(string c) {
-			global::쯒.ShellSession.쯪(c);
+			global::쯒.ShellSession.SetUser(c);
 		}
 
 		private void GoBack() {
@@ -329,8 +329,8 @@ namespace 쯒 {
 			if (licenseButton == null)
 				return;
 			licenseButton.Setup.Caption(UpdateManager.GetVersionText());
-			// The warning colour is used when ShellSession.zb() is true, otherwise the normal sidebar colour.
-			licenseButton.ColorNormalFore = (global::쯒.ShellSession.zb() ? licenseWarningColor : 쯨.쮩);
+			// The warning colour is used when ShellSession.IsUpdateAvailable() is true, otherwise the normal sidebar colour.
+			licenseButton.ColorNormalFore = (global::쯒.ShellSession.IsUpdateAvailable() ? licenseWarningColor : 쯨.쮩);
 		}
 
 		private void SetupLicenseButton(uiButton c) {

@@ -66,9 +66,9 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
         {
             // Each picked driver is reloaded one by one with data, documents and evaluation off,
             // so only the base record comes back.
-            API_DriverLoad_Response api_DriverLoad_Response = await ShellSession.찀().DriverLoad(new API_DriverLoad_Request
+            API_DriverLoad_Response api_DriverLoad_Response = await ShellSession.GetApi().DriverLoad(new API_DriverLoad_Request
             {
-                Token = ShellSession.쮹(),
+                Token = ShellSession.GetAccessToken(),
                 DriverIdentity = item.Identity,
                 Data = false,
                 Documents = false,
@@ -96,9 +96,9 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
         List<Vehicle> list2 = new List<Vehicle>();
         foreach (DashBoardVehicle item in list)
         {
-            API_VehicleLoad_Response api_VehicleLoad_Response = await ShellSession.찀().VehicleLoad(new API_VehicleLoad_Request
+            API_VehicleLoad_Response api_VehicleLoad_Response = await ShellSession.GetApi().VehicleLoad(new API_VehicleLoad_Request
             {
-                Token = ShellSession.쮹(),
+                Token = ShellSession.GetAccessToken(),
                 VehicleIdentity = item.Identity,
                 Data = false,
                 Evaluation = false
@@ -146,16 +146,16 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
 
         // A fresh identity is set only after both checks pass, so each saved document is new.
         document.Identity = Guid.NewGuid().ToString();
-        await global::쯒.ShellSession.찀().DriverDocumentSave(new API_DriverDocumentSave_Request
+        await global::쯒.ShellSession.GetApi().DriverDocumentSave(new API_DriverDocumentSave_Request
         {
-            Token = global::쯒.ShellSession.쮹(),
+            Token = global::쯒.ShellSession.GetAccessToken(),
             DriverIdentity = driver.Identity,
             Document = document
         });
 
         // Runs after the save so the refreshed view includes the new document; a missing view is
         // skipped.
-        global::쯒.ShellSession.쮫();
+        global::쯒.ShellSession.MarkSettingsChanged();
         (owner as MainShellPage)?.GetShell()?.쯒(10);
         return true;
     }

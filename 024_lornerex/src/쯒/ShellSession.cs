@@ -13,7 +13,7 @@ namespace 쯒;
 internal static class ShellSession
 {
 	/// <summary>What is done with imported files (0 leaves them in place).</summary>
-	internal static readonly bbSetting<int> ym = new("Norm:Shell_Mode", 0, "Norm:Shell_Mode:Description");
+	internal static readonly bbSetting<int> ProcessedFilesMode = new("Norm:Shell_Mode", 0, "Norm:Shell_Mode:Description");
 
 	private static DateTime statusTime = DateTime.MinValue;
 	private static DateTime companyTime = DateTime.MinValue;
@@ -23,55 +23,55 @@ internal static class ShellSession
 	private static DateTime dashboardTime = DateTime.MinValue;
 	private static string user = "";
 
-	internal static CheckUpdate_Response b_
+	internal static CheckUpdate_Response UpdateCheck
 	{
 		get => AppState.UpdateCheck;
 		set => AppState.UpdateCheck = value;
 	}
 
-	internal static bool zb() => AppState.IsUpdateAvailable;
+	internal static bool IsUpdateAvailable() => AppState.IsUpdateAvailable;
 
-	internal static string 쯦() => AppState.ReleaseVersion;
+	internal static string GetReleaseVersion() => AppState.ReleaseVersion;
 
-	internal static API_WELMERIO_INTERFACE 찀() => AppState.Api;
+	internal static API_WELMERIO_INTERFACE GetApi() => AppState.Api;
 
-	internal static string 쮹() => AppState.AccessToken;
+	internal static string GetAccessToken() => AppState.AccessToken;
 
-	internal static DashBoard 쮲() => AppState.Dashboard;
+	internal static DashBoard GetDashboard() => AppState.Dashboard;
 
-	internal static WatchLimitsSettings 쮜() => AppState.WatchLimits;
+	internal static WatchLimitsSettings GetWatchLimits() => AppState.WatchLimits;
 
 	/// <summary>Keeps the limits just loaded or saved (the watch limits page).</summary>
-	internal static void 쯒(WatchLimitsSettings c) => AppState.WatchLimits = c;
+	internal static void SetWatchLimits(WatchLimitsSettings c) => AppState.WatchLimits = c;
 
-	internal static SessionRegulationCatalog 쯬() => AppState.Session;
+	internal static SessionRegulationCatalog GetRegulationCatalog() => AppState.Session;
 
-	internal static DateTime 쮝() => statusTime;
+	internal static DateTime GetStatusTime() => statusTime;
 
-	internal static DateTime 쮮() => dashboardTime;
+	internal static DateTime GetDashboardTime() => dashboardTime;
 
-	internal static void 쯚(DateTime t) => statusTime = t;
+	internal static void SetStatusTime(DateTime t) => statusTime = t;
 
-	internal static void 쮉(DateTime t) => companyTime = t;
+	internal static void SetCompanyTime(DateTime t) => companyTime = t;
 
-	internal static void 쯛(DateTime t) => messagesTime = t;
+	internal static void SetMessagesTime(DateTime t) => messagesTime = t;
 
-	internal static void 쯪(DateTime t) => driversTime = t;
+	internal static void SetDriversTime(DateTime t) => driversTime = t;
 
-	internal static void 쮜(DateTime t) => vehiclesTime = t;
+	internal static void SetVehiclesTime(DateTime t) => vehiclesTime = t;
 
-	internal static void 쯒(DateTime t)
+	internal static void SetDashboardTime(DateTime t)
 	{
 		dashboardTime = t;
 		AppState.LastSyncUtc = t;
 	}
 
 	/// <summary>The user shown by the shell.</summary>
-	internal static void 쯪(string c) => user = c ?? "";
+	internal static void SetUser(string c) => user = c ?? "";
 
 	/// <summary>Marks the data as changed by the user (a vehicle archived or deleted).</summary>
-	internal static void 쯼() => AppState.MarkChanged();
+	internal static void MarkChanged() => AppState.MarkChanged();
 
 	/// <summary>Marks the settings as changed (a comment saved).</summary>
-	internal static void 쮫() => AppState.MarkSettingsChanged();
+	internal static void MarkSettingsChanged() => AppState.MarkSettingsChanged();
 }

@@ -11,12 +11,12 @@ namespace 쯒;
 
 /// <summary>
 /// Checks for, confirms, downloads and launches program updates, using the check result kept in
-/// ShellSession.b_.
+/// ShellSession.UpdateCheck.
 /// </summary>
 internal static class UpdateManager
 {
 	/// <summary>
-	/// Never throws: a failed check or an exception is only written as a yellow warning. ShellSession.b_ is
+	/// Never throws: a failed check or an exception is only written as a yellow warning. ShellSession.UpdateCheck is
 	/// overwritten even when the result is not OK.
 	/// </summary>
 	public static async Task CheckForUpdatesAsync()
@@ -24,9 +24,9 @@ internal static class UpdateManager
 		try
 		{
 			// Check for updates
-			ShellSession.b_ = await bbApp.Server.Updating.CheckAsync();
-			if (!ShellSession.b_.OK)
-				bbApp.Progress.WriteWarning($"{nj.쯞쮊()}{ShellSession.b_.ErrorMessage}", ConsoleColor.Yellow);
+			ShellSession.UpdateCheck = await bbApp.Server.Updating.CheckAsync();
+			if (!ShellSession.UpdateCheck.OK)
+				bbApp.Progress.WriteWarning($"{nj.쯞쮊()}{ShellSession.UpdateCheck.ErrorMessage}", ConsoleColor.Yellow);
 		}
 		catch (Exception ex)
 		{
@@ -34,9 +34,9 @@ internal static class UpdateManager
 		}
 	}
 
-	public static string GetVersionText() => ShellSession.zb()
-			? updateAvailableLoc.GetText(null, [bbLocParam.Text(ShellSession.쯦()), bbLocParam.Text(ShellSession.b_.Version.ToString())])
-			: currentVersionLoc.GetText(null, [bbLocParam.Text(ShellSession.쯦())]);
+	public static string GetVersionText() => ShellSession.IsUpdateAvailable()
+			? updateAvailableLoc.GetText(null, [bbLocParam.Text(ShellSession.GetReleaseVersion()), bbLocParam.Text(ShellSession.UpdateCheck.Version.ToString())])
+			: currentVersionLoc.GetText(null, [bbLocParam.Text(ShellSession.GetReleaseVersion())]);
 
     /// <summary>
     /// Converts bytes to megabytes with binary divisors, so 5242880 gives 5 before the format and
@@ -52,13 +52,13 @@ internal static class UpdateManager
     private static readonly bbLoc downloadingLoc = new bbLoc(nj.쯛쮝(), nj.쯛쯶(), bbLocalizationPriority.High, nj.쯛쮯());
 
 	/// <summary>
-	/// Does nothing unless ShellSession.zb() is true. The user must confirm before anything is downloaded.
+	/// Does nothing unless ShellSession.IsUpdateAvailable() is true. The user must confirm before anything is downloaded.
 	/// </summary>
 	public static async Task InstallUpdateAsync(uiObject c)
 	{
-        if (ShellSession.zb())
+        if (ShellSession.IsUpdateAvailable())
         {
-            CheckUpdate_Response update = ShellSession.b_;
+            CheckUpdate_Response update = ShellSession.UpdateCheck;
             if (await uiDialog_Confirm.Show(confirmMessageLoc.GetText(null, [bbLocParam.Text($"{update.Version}"), bbLocParam.Text(FormatMegabytes(update.FileSize))]), confirmTitleLoc.GetText(), confirmButtonLoc.GetText()))
             {
                 bbAppProgress_ths progress = new bbAppProgress_ths(nj.쯞쯉());

@@ -48,9 +48,9 @@ namespace lornerex.NorvaBex.App
 		{
 		}
 
-		protected API_WELMERIO_INTERFACE? GetBackClient() => ShellSession.찀();
+		protected API_WELMERIO_INTERFACE? GetBackClient() => ShellSession.GetApi();
 
-		protected string GetToken() => ShellSession.쮹();
+		protected string GetToken() => ShellSession.GetAccessToken();
 
 		/// <summary>The shell of the page that shows the tile.</summary>
 		protected MainShell? GetParentPage()
@@ -84,11 +84,11 @@ namespace lornerex.NorvaBex.App
 	internal static class Welmerio3Main
 	{
 		/// <summary>The day limits (the watch limits, their defaults while none are loaded).</summary>
-		public static WatchLimitsSettings GetBackConfiguration() => ShellSession.쮜() ?? new WatchLimitsSettings();
+		public static WatchLimitsSettings GetBackConfiguration() => ShellSession.GetWatchLimits() ?? new WatchLimitsSettings();
 
 		/// <summary>When the dashboard was last loaded.</summary>
-		public static DateTime GetLastPeriodicActionTime() => ShellSession.쮮();
+		public static DateTime GetLastPeriodicActionTime() => ShellSession.GetDashboardTime();
 
-		public static DashBoard? GetActualDashboard() => ShellSession.쮲();
+		public static DashBoard? GetActualDashboard() => ShellSession.GetDashboard();
 	}
 }

@@ -15,7 +15,7 @@ internal static class AppVersion
   /// <summary>Offers an available update; without one, shows the version.</summary>
   internal static async Task ShowAsync( uiObject caller )
   {
-    if( ShellSession.zb() )
+    if( ShellSession.IsUpdateAvailable() )
       await UpdateManager.InstallUpdateAsync( caller );
     else
       await uiDialog_Message.Show( caller, Caption(), bbApp.AppInfo.Name );
