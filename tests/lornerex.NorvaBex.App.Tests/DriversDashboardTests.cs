@@ -60,7 +60,7 @@ public class DriversDashboardTests
         try
         {
             var shell = new MainShell();
-            shell.쮺();
+            shell.ShowDriverList();
             static IEnumerable<lornerex.App.UI.uiObject> All(lornerex.App.UI.uiObject o) => o.Children.GetCopy().SelectMany(All).Prepend(o);
             var source = All(shell.ContentPanel).OfType<lornerex.App.UI.uiTable>().Single().DataSource;
             var columns = source.Header.GetDisplayHeader();

@@ -16,12 +16,12 @@ public class ShellNavigationTests
     public void APageOpenedFromAnotherGoesBackToItAndBackWithoutHistoryLeadsHome()
     {
         var shell = new 쯒.MainShell();
-        shell.쯦();
+        shell.ShowHome();
         var home = Shown(shell);
         // From the menu (history cleared), then the version page from there (pushed).
-        shell.쯬();
+        shell.ShowVehicles();
         var vehicles = Shown(shell);
-        shell.쯰();
+        shell.ShowVersionPage();
         Assert.IsType<ShellPages.VersionPage>(Shown(shell));
 
         // A right click is back.

@@ -41,35 +41,35 @@ namespace Shell
 	/// <summary>What the "Shell" pages ask of their host (GetT0()), by the main shell's navigation.</summary>
 	internal static class ShellHost
 	{
-		public static uiButton Add_ToolButton(this MainShell c, bbLoc text, Action<uiButton> onClick, RES_BITMAP? icon) => c.쯚(text, onClick, icon);
+		public static uiButton Add_ToolButton(this MainShell c, bbLoc text, Action<uiButton> onClick, RES_BITMAP? icon) => c.AddActionButton(text, onClick, icon);
 
-		public static Task<bool> Open_Report(this MainShell c, ReportInfo report) => c.쯒(report);
+		public static Task<bool> Open_Report(this MainShell c, ReportInfo report) => c.OpenReport(report);
 
 		public static void Open_CompanyEdit(this MainShell c) => lornerex.NorvaBex.App.ShellCommands.EditCompany(c);
 
 		public static void Open_UserEdit(this MainShell c) => lornerex.NorvaBex.App.ShellCommands.EditProfile(c);
 
 		/// <summary>The import (card readers and files).</summary>
-		public static void Open_Download(this MainShell c) => c.쯻();
+		public static void Open_Download(this MainShell c) => c.ShowImport();
 
-		public static void Open_HotPlug(this MainShell c) => c.쯻();
+		public static void Open_HotPlug(this MainShell c) => c.ShowImport();
 
 		/// <summary>The drivers' list (the only driver list of the shell).</summary>
-		public static void Open_DriverDownloads(this MainShell c) => c.쮺();
+		public static void Open_DriverDownloads(this MainShell c) => c.ShowDriverList();
 
-		public static void Open_DriverInfringements(this MainShell c) => c.쮺();
+		public static void Open_DriverInfringements(this MainShell c) => c.ShowDriverList();
 
-		public static void Open_DriverCardExpiry(this MainShell c) => c.쮺();
+		public static void Open_DriverCardExpiry(this MainShell c) => c.ShowDriverList();
 
-		public static void Open_DriverWarnings(this MainShell c) => c.쮺();
+		public static void Open_DriverWarnings(this MainShell c) => c.ShowDriverList();
 
 		/// <summary>The vehicles' list, sorted by last download, errors, calibration or documents.</summary>
-		public static void Open_VehicleDownloads(this MainShell c) => c.쮮();
+		public static void Open_VehicleDownloads(this MainShell c) => c.ShowVehiclesByLastDownload();
 
-		public static void Open_VehicleEvents(this MainShell c) => c.쮫();
+		public static void Open_VehicleEvents(this MainShell c) => c.ShowVehiclesByErrors();
 
-		public static void Open_VehicleCalibration(this MainShell c) => c.쯸();
+		public static void Open_VehicleCalibration(this MainShell c) => c.ShowVehiclesByCalibration();
 
-		public static void Open_VehicleWarnings(this MainShell c) => c.쮨();
+		public static void Open_VehicleWarnings(this MainShell c) => c.ShowVehiclesByDocuments();
 	}
 }

@@ -7,7 +7,7 @@ namespace ShellPages;
 
 /// <summary>
 /// The messages of the dashboard (time, kind, text); the shell's ways in show all of them
-/// (쮩), or only the errors (쮢), warnings (쯦) or information (쯣).
+/// (ShowAll), or only the errors (ShowErrors), warnings (ShowWarnings) or information (ShowInformation).
 /// </summary>
 internal class DashboardMessagesPage : global::쯒.MainShellPage
 {
@@ -31,13 +31,13 @@ internal class DashboardMessagesPage : global::쯒.MainShellPage
 		PrepareToShow();
 	}
 
-	public void 쮩() => Show(null);
+	public void ShowAll() => Show(null);
 
-	public void 쮢() => Show(MessageType.Error);
+	public void ShowErrors() => Show(MessageType.Error);
 
-	public void 쯦() => Show(MessageType.Warning);
+	public void ShowWarnings() => Show(MessageType.Warning);
 
-	public void 쯣() => Show(MessageType.Information);
+	public void ShowInformation() => Show(MessageType.Information);
 
 	private void Show(MessageType? c)
 	{

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// One downloaded file of a driver or vehicle (shell: 쯒(identity, DriverDownloadFileInfo /
+/// One downloaded file of a driver or vehicle (shell: ShowDownloadFile(identity, DriverDownloadFileInfo /
 /// VehicleDownloadFileInfo)): the file is analysed and its name, time, signature check and message shown.
 /// </summary>
 internal class DownloadFilePage : global::쯒.MainShellPage

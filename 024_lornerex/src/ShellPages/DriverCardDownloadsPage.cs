@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// A driver's card downloads in a period (shell: 쯚(identity, Driver, from, to), opened from the
+/// A driver's card downloads in a period (shell: ShowDriverCardDownloads(identity, Driver, from, to), opened from the
 /// driver's message page with the timeline selection).
 /// </summary>
 internal class DriverCardDownloadsPage : global::쯒.MainShellPage

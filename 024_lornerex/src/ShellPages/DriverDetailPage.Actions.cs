@@ -147,7 +147,7 @@ namespace ShellPages
 
 				Report.Tables.Add(EventTable);
 
-				await base.GetShell().쯒(Report);
+				await base.GetShell().OpenReport(Report);
 			}
 			catch (Exception Ex)
 			{
@@ -210,7 +210,7 @@ namespace ShellPages
 
 
 				global::쯒.ShellSession.MarkSettingsChanged();
-				base.GetShell()?.쯒(10);
+				base.GetShell()?.RefreshFastFor(10);
 
 				this.messageTable.Invalidate();
 

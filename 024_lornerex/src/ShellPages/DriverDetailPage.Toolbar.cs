@@ -15,22 +15,22 @@ namespace ShellPages
     {
         public override void AddActionButtons(uiObject c)
         {
-            this.GetShell().쯚(쮣, this.쯒, global::쯒.ShellImages.쯬);
-            this.button10 = this.GetShell().쯚(쯎, this.쯚, global::쯒.ShellImages.쯣);
-            this.GetShell().쯚(bed, this.쮲, global::쯒.ShellImages.쮲);
-            this.GetShell().쯣();
-            this.button12 = this.GetShell().쯚(쯀, this.쮝, global::쯒.ShellImages.쯶);
-            this.button11 = this.GetShell().쯚(쮻, this.쮜, global::쯒.ShellImages.쮝);
-            this.GetShell().쯣();
-            this.button4 = this.GetShell().쯚(쮓, this.쯪, null);
-            this.button8 = this.GetShell().쯚(쮑, this.쯦, null);
-            this.button9 = this.GetShell().쯚(쮡, this.쯬, null);
-            this.button1 = this.GetShell().쯚(쯵, this.쮹, null);
-            this.button2 = this.GetShell().쯚(쮳, this.쮩, null);
-            this.button3 = this.GetShell().쯚(쮈, this.쯣, global::쯒.ShellImages.쯸);
-            this.button5 = this.GetShell().쯚(쯽, this.쮢, null);
-            this.button6 = this.GetShell().쯚(쯾, this.쯛, null);
-            this.button7 = this.GetShell().쯚(쮤, this.찀, global::쯒.ShellImages.쯸);
+            this.GetShell().AddActionButton(쮣, this.쯒, global::쯒.ShellImages.쯬);
+            this.button10 = this.GetShell().AddActionButton(쯎, this.쯚, global::쯒.ShellImages.쯣);
+            this.GetShell().AddActionButton(bed, this.쮲, global::쯒.ShellImages.쮲);
+            this.GetShell().AddActionSeparator();
+            this.button12 = this.GetShell().AddActionButton(쯀, this.쮝, global::쯒.ShellImages.쯶);
+            this.button11 = this.GetShell().AddActionButton(쮻, this.쮜, global::쯒.ShellImages.쮝);
+            this.GetShell().AddActionSeparator();
+            this.button4 = this.GetShell().AddActionButton(쮓, this.쯪, null);
+            this.button8 = this.GetShell().AddActionButton(쮑, this.쯦, null);
+            this.button9 = this.GetShell().AddActionButton(쮡, this.쯬, null);
+            this.button1 = this.GetShell().AddActionButton(쯵, this.쮹, null);
+            this.button2 = this.GetShell().AddActionButton(쮳, this.쮩, null);
+            this.button3 = this.GetShell().AddActionButton(쮈, this.쯣, global::쯒.ShellImages.쯸);
+            this.button5 = this.GetShell().AddActionButton(쯽, this.쮢, null);
+            this.button6 = this.GetShell().AddActionButton(쯾, this.쯛, null);
+            this.button7 = this.GetShell().AddActionButton(쮤, this.찀, global::쯒.ShellImages.쯸);
             this.찀();
         }
 
@@ -46,7 +46,7 @@ namespace ShellPages
                 date_time_begin = timeline.SelectionTimeBegin;
                 date_time_end = timeline.SelectionTimeEnd;
             }
-            this.GetShell()?.쯒(this.driverIdentity, this.driver, date_time_begin, date_time_end);
+            this.GetShell()?.ShowGpsPositions(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
         void 쮉(uiButton c)
@@ -59,7 +59,7 @@ namespace ShellPages
                 date_time_begin = timeline.SelectionTimeBegin;
                 date_time_end = timeline.SelectionTimeEnd;
             }
-            this.GetShell()?.쯚(this.driverIdentity, this.driver, date_time_begin, date_time_end);
+            this.GetShell()?.ShowDriverCardDownloads(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
         void 쯒(uiTabs c)

@@ -387,6 +387,6 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       }
       // The parent (if there is one) is updated with the final caption, including the period
       // suffix.
-      base.GetShell()?.쯒(base.GetTitle());
+      base.GetShell()?.SetTitleText(base.GetTitle());
     }
 }

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// A driver's evaluation messages of one kind (shell: 쯒(identity, name, DriverErrorKind)): solved ones, open
+/// A driver's evaluation messages of one kind (shell: ShowDriverErrors(identity, name, DriverErrorKind)): solved ones, open
 /// errors, or open unknown (undocumented) periods, as the driver page counts them; a message opens
 /// the driver's message page on it.
 /// </summary>
@@ -50,7 +50,7 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 		foreach (var message in messages)
 		{
 			var m = message;
-			global::쯒.쯨.쯒(list, $"{m.TimeBegin.ToLocalTime():g} {m.GetText()}", _ => GetShell()?.쯒(identity, null, m.Identity), false);
+			global::쯒.쯨.쯒(list, $"{m.TimeBegin.ToLocalTime():g} {m.GetText()}", _ => GetShell()?.ShowDriverDetail(identity, null, m.Identity), false);
 		}
 	}
 }

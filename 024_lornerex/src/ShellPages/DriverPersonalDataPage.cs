@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// A driver's personal data (shell: 쯒(identity, Driver)); the driver is loaded unless the caller
+/// A driver's personal data (shell: ShowDriverPersonalData(identity, Driver)); the driver is loaded unless the caller
 /// already has it.
 /// </summary>
 internal class DriverPersonalDataPage : global::쯒.MainShellPage

@@ -430,23 +430,23 @@ namespace ShellPages
 			{
 				if (lastDownload < employmentEnd.Value)
 				{
-					global::쯒.쯨.쯒(warningsPanel, Text(DataAfterEmploymentEndLoc, bbLocParam.Text(employmentEnd.Value.ToLocalTime().ToString(a.nj.쯦쯪()))), _ => base.GetShell()?.쯻(), false, true, false, false);
+					global::쯒.쯨.쯒(warningsPanel, Text(DataAfterEmploymentEndLoc, bbLocParam.Text(employmentEnd.Value.ToLocalTime().ToString(a.nj.쯦쯪()))), _ => base.GetShell()?.ShowImport(), false, true, false, false);
 					hasWarning = true;
 				}
 			}
 			else if (daysSinceDownload == int.MaxValue)
 			{
-				global::쯒.쯨.쯒(warningsPanel, NoCardDownloadLoc.GetText(null, null), _ => base.GetShell()?.쯻(), false, true, false, false);
+				global::쯒.쯨.쯒(warningsPanel, NoCardDownloadLoc.GetText(null, null), _ => base.GetShell()?.ShowImport(), false, true, false, false);
 				hasWarning = true;
 			}
 			else if (downloadFlagged)
 			{
-				global::쯒.쯨.쯒(warningsPanel, CardDownloadCheckLoc.GetText(null, null), _ => base.GetShell()?.쯻(), false, true, false, false);
+				global::쯒.쯨.쯒(warningsPanel, CardDownloadCheckLoc.GetText(null, null), _ => base.GetShell()?.ShowImport(), false, true, false, false);
 				hasWarning = true;
 			}
 			else if (daysSinceDownload >= global::쯒.ShellSession.GetWatchLimits().CardDownloadWarnDays)
 			{
-				global::쯒.쯨.쯒(warningsPanel, Text(CardDownloadDaysLoc, bbLocParam.Count(daysSinceDownload)), _ => base.GetShell()?.쯻(), false, true, false, false);
+				global::쯒.쯨.쯒(warningsPanel, Text(CardDownloadDaysLoc, bbLocParam.Count(daysSinceDownload)), _ => base.GetShell()?.ShowImport(), false, true, false, false);
 				hasWarning = true;
 			}
 			if (!configured)
@@ -556,7 +556,7 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.GetShell()?.쯒(currentDriver.Identity, loadedDriver);
+			base.GetShell()?.ShowDriverPersonalData(currentDriver.Identity, loadedDriver);
 		}
 		private void OnShowInfringements(lornerex.App.UI.uiButton c)
 		{
@@ -564,7 +564,7 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.GetShell()?.쯒(currentDriver.Identity, default((System.DateTime, System.DateTime)?), null);
+			base.GetShell()?.ShowDriverDetail(currentDriver.Identity, default((System.DateTime, System.DateTime)?), null);
 		}
 		private void OnShowSolvedErrors(lornerex.App.UI.uiButton c)
 		{
@@ -576,7 +576,7 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.GetShell()?.쯒(currentDriver.Identity, currentDriver.FullName, c);
+			base.GetShell()?.ShowDriverErrors(currentDriver.Identity, currentDriver.FullName, c);
 		}
 		private void OnShowRecords(lornerex.App.UI.uiButton c)
 		{
@@ -584,14 +584,14 @@ namespace ShellPages
 			{
 				return;
 			}
-			base.GetShell()?.쯒(currentDriver.Identity, default(lornerex.NorvaBex.API.Interface.Driver), default(System.DateTime?), default(System.DateTime?));
+			base.GetShell()?.ShowGpsPositions(currentDriver.Identity, default(lornerex.NorvaBex.API.Interface.Driver), default(System.DateTime?), default(System.DateTime?));
 		}
 
 		private void OnDetail(lornerex.App.UI.uiButton c)
 		{
 			if (currentDriver != null)
 			{
-				base.GetShell()?.쯒(currentDriver.Identity, currentDriver.FullName);
+				base.GetShell()?.ShowDriverFiles(currentDriver.Identity, currentDriver.FullName);
 			}
 		}
 		/// <summary>

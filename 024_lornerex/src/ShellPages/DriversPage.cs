@@ -7,10 +7,10 @@ using lornerex.NorvaBex.App;
 namespace ShellPages;
 
 /// <summary>
-/// The drivers of the dashboard (shell: 쮺(), opened when an import is done): a table of the
+/// The drivers of the dashboard (shell: ShowDriverList(), opened when an import is done): a table of the
 /// drivers not archived, with the card's last download and expiry of their evaluation overview
 /// ("never" where there is none, as the drivers' dashboard shows them); a row opens the driver's
-/// page (shell: 쯒(DashBoardDriver)).
+/// page (shell: ShowDriverSummary(DashBoardDriver)).
 /// </summary>
 internal class DriversPage : global::쯒.MainShellPage
 {
@@ -34,7 +34,7 @@ internal class DriversPage : global::쯒.MainShellPage
 		table.OnRowActivate += (_, e) =>
 		{
 			if (e.Data is DashBoardDriver driver)
-				GetShell()?.쯒(driver);
+				GetShell()?.ShowDriverSummary(driver);
 		};
 		PrepareToShow();
 	}

@@ -128,10 +128,10 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     {
         if (vehicleIdentity != null)
         {
-            base.GetShell().쯚(OpenVehicleText, OnOpenVehicle, null);
+            base.GetShell().AddActionButton(OpenVehicleText, OnOpenVehicle, null);
             return;
         }
-        base.GetShell().쯚(OpenDriverText, OnOpenDriver, null);
+        base.GetShell().AddActionButton(OpenDriverText, OnOpenDriver, null);
     }
 
     private void OnGetCellValue(object sender, GetCellValueEventArgs e)
@@ -269,7 +269,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         base.SetTitle(string.IsNullOrEmpty(name)
             ? TitleUnavailableText.GetText()
             : TitleText.GetText(null, [bbLocParam.Text(name)]));
-        base.GetShell()?.쯒(base.GetTitle());
+        base.GetShell()?.SetTitleText(base.GetTitle());
     }
 
     private void Reload()
@@ -1206,7 +1206,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     {
         if (vehicleIdentity != null)
         {
-            base.GetShell()?.쯪(vehicleIdentity);
+            base.GetShell()?.ShowVehicleMessages(vehicleIdentity);
         }
     }
 
@@ -1214,7 +1214,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
     {
         if (driverIdentity != null)
         {
-            base.GetShell()?.쯒(driverIdentity, default((DateTime, DateTime)?), null);
+            base.GetShell()?.ShowDriverDetail(driverIdentity, default((DateTime, DateTime)?), null);
         }
     }
 

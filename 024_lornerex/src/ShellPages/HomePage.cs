@@ -66,24 +66,24 @@ internal class HomePage : global::쯒.MainShellPage
 
 		var drivers = d.Drivers?.Count(x => !x.Archived) ?? 0;
 		global::쯒.쯨.쯒(panel, driversLoc.GetText());
-		global::쯒.쯨.쯒(panel, $"{driversLoc.GetText()}: {drivers}", _ => GetShell()?.쮺(), false);
-		global::쯒.쯨.쯒(panel, importLoc.GetText(), _ => GetShell()?.쯻(), false);
+		global::쯒.쯨.쯒(panel, $"{driversLoc.GetText()}: {drivers}", _ => GetShell()?.ShowDriverList(), false);
+		global::쯒.쯨.쯒(panel, importLoc.GetText(), _ => GetShell()?.ShowImport(), false);
 
 		var vehicles = d.Vehicles?.Where(x => !x.Archived).ToList() ?? new List<DashBoardVehicle>();
 		global::쯒.쯨.쯒(panel, $"{vehiclesLoc.GetText()}: {vehicles.Count}");
-		global::쯒.쯨.쯒(panel, lastDownloadLoc.GetText(), _ => GetShell()?.쮮(), false);
-		global::쯒.쯨.쯒(panel, calibrationLoc.GetText(), _ => GetShell()?.쯸(), false);
-		global::쯒.쯨.쯒(panel, documentsLoc.GetText(), _ => GetShell()?.쮨(), false, vehicles.Any(lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.HasDocumentWarning));
-		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => GetShell()?.쮫(), false, false, vehicles.Any(v => lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetErrorCount(v) > 0));
+		global::쯒.쯨.쯒(panel, lastDownloadLoc.GetText(), _ => GetShell()?.ShowVehiclesByLastDownload(), false);
+		global::쯒.쯨.쯒(panel, calibrationLoc.GetText(), _ => GetShell()?.ShowVehiclesByCalibration(), false);
+		global::쯒.쯨.쯒(panel, documentsLoc.GetText(), _ => GetShell()?.ShowVehiclesByDocuments(), false, vehicles.Any(lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.HasDocumentWarning));
+		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => GetShell()?.ShowVehiclesByErrors(), false, false, vehicles.Any(v => lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetErrorCount(v) > 0));
 
 		var messages = d.Messages ?? new List<LogMessage>();
 		global::쯒.쯨.쯒(panel, $"{messagesLoc.GetText()}: {messages.Count}");
-		global::쯒.쯨.쯒(panel, messagesLoc.GetText(), _ => GetShell()?.쮝(), false);
-		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => GetShell()?.쯶(), false, false, messages.Any(m => m.Type == MessageType.Error));
-		global::쯒.쯨.쯒(panel, warningsLoc.GetText(), _ => GetShell()?.쮯(), false, messages.Any(m => m.Type == MessageType.Warning));
-		global::쯒.쯨.쯒(panel, informationLoc.GetText(), _ => GetShell()?.쯼(), false);
+		global::쯒.쯨.쯒(panel, messagesLoc.GetText(), _ => GetShell()?.ShowAllMessages(), false);
+		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => GetShell()?.ShowErrorMessages(), false, false, messages.Any(m => m.Type == MessageType.Error));
+		global::쯒.쯨.쯒(panel, warningsLoc.GetText(), _ => GetShell()?.ShowWarningMessages(), false, messages.Any(m => m.Type == MessageType.Warning));
+		global::쯒.쯨.쯒(panel, informationLoc.GetText(), _ => GetShell()?.ShowInformationMessages(), false);
 
 		global::쯒.쯨.쯚(panel);
-		global::쯒.쯨.쯒(panel, reportsLoc.GetText(), _ => GetShell()?.쯑(), false);
+		global::쯒.쯨.쯒(panel, reportsLoc.GetText(), _ => GetShell()?.ShowReports(), false);
 	}
 }

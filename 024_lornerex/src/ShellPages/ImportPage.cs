@@ -70,7 +70,7 @@ internal class ImportPage : global::쯒.MainShellPage
 
 	private void OnDoneClicked(uiButton b)
 	{
-		GetShell()?.쮺();
+		GetShell()?.ShowDriverList();
 	}
 
 	private void BuildLayout()
@@ -150,7 +150,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		{
 			// The GUID is copied to a local so each button's handler opens its own item.
 			string guid = item.GUID;
-			global::쯒.쯨.쯒(importsPanel, FormatImportItem(item), _ => base.GetShell()?.쮉(guid), false, !string.IsNullOrEmpty(item.LastError), false, false);
+			global::쯒.쯨.쯒(importsPanel, FormatImportItem(item), _ => base.GetShell()?.ShowImportSource(guid), false, !string.IsNullOrEmpty(item.LastError), false, false);
 		}
 		global::쯒.쯨.쯒(importsPanel, cat.GetText(), OnNewImportClicked, false, false, false, false);
 		Invalidate_Layout();
@@ -260,7 +260,7 @@ internal class ImportPage : global::쯒.MainShellPage
 				Type = result == "SCC 2.c" ? global::쯒.ImportSourceKind.쯚 : default
 			};
 			await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
-			GetShell()?.쮉(item.GUID);
+			GetShell()?.ShowImportSource(item.GUID);
 		}
 	}
 
@@ -270,7 +270,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		// the UI thread.
 		isImportingFiles = true;
 		importFilesButton!.IsEnabled = false;
-		GetShell().쯒(60);
+		GetShell().RefreshFastFor(60);
 		bbAppProgress_ths log = new bbAppProgress_ths("Process", null);
 		uiDialog_Wait dlg = uiDialog_Wait.Show(this, log, 쮯.GetText(), true);
 		int total = files.Count;
@@ -401,7 +401,7 @@ internal class ImportPage : global::쯒.MainShellPage
 			if (filesImportSucceeded)
 			{
 				filesImportSucceeded = false;
-				GetShell()?.쮩();
+				GetShell()?.PopPage();
 			}
 		}
 		// The readers and imports lists are polled at most once per second.
@@ -427,8 +427,8 @@ internal class ImportPage : global::쯒.MainShellPage
 			uiDialog_Error.Show(new Exception(j), null);
 		}
 		else
-			GetShell()?.쮩();
-		GetShell()?.쯒(60);
+			GetShell()?.PopPage();
+		GetShell()?.RefreshFastFor(60);
 	}
 
 	/// <summary>

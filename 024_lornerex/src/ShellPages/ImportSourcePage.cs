@@ -70,7 +70,7 @@ namespace ShellPages
         {
             if (item == null) return;
             base.SetTitle(locTitle.GetText(null, [bbLocParam.Text(item.Name)]));
-            base.GetShell()?.쯒(base.GetTitle());
+            base.GetShell()?.SetTitleText(base.GetTitle());
 
             settingsPanel.Clear();
             global::쯒.쯨.쯒(settingsPanel, locName.GetText(null, [bbLocParam.Text(item.Name)]), Select_Name, false, false, false, false);
@@ -132,11 +132,11 @@ namespace ShellPages
             {
                 refreshPending = false;
                 Refresh_Tool();
-                base.GetShell()?.쯒(30);
+                base.GetShell()?.RefreshFastFor(30);
                 if (importSucceeded)
                 {
                     importSucceeded = false;
-                    base.GetShell()?.쯦();
+                    base.GetShell()?.ShowHome();
                 }
             }
         }
@@ -153,7 +153,7 @@ namespace ShellPages
             item = await global::lornerex.NorvaBex.App.Services.ImportListStore.FindAsync(guid);
             if (item == null)
             {
-                base.GetShell()?.쮩();
+                base.GetShell()?.PopPage();
                 return;
             }
             Refresh_Tool();
@@ -202,7 +202,7 @@ namespace ShellPages
             if (_val)
             {
                 await global::lornerex.NorvaBex.App.Services.ImportListStore.RemoveAsync(item.GUID);
-                base.GetShell()?.쮩();
+                base.GetShell()?.PopPage();
             }
         }
 

@@ -4,8 +4,8 @@ using lornerex.App.UI;
 namespace ShellPages;
 
 /// <summary>
-/// The settings page of the shell's menu: the ways on to the watch limits (shell: 쮄), the
-/// program's log (쯫) and the version and update page (쯰).
+/// The settings page of the shell's menu: the ways on to the watch limits (shell: ShowWatchLimits), the
+/// program's log (ShowLog) and the version and update page (ShowVersionPage).
 /// </summary>
 internal class SettingsPage : global::쯒.MainShellPage
 {
@@ -24,8 +24,8 @@ internal class SettingsPage : global::쯒.MainShellPage
 		if (panel == null)
 			return;
 		panel.Clear();
-		global::쯒.쯨.쯒(panel, new WatchLimitsPage().GetTitle(), _ => GetShell()?.쮄(), false);
-		global::쯒.쯨.쯒(panel, new lornerex.NorvaBex.App.LogView().GetTitle(), _ => GetShell()?.쯫(), false);
-		global::쯒.쯨.쯒(panel, new VersionPage().GetTitle(), _ => GetShell()?.쯰(), false);
+		global::쯒.쯨.쯒(panel, new WatchLimitsPage().GetTitle(), _ => GetShell()?.ShowWatchLimits(), false);
+		global::쯒.쯨.쯒(panel, new lornerex.NorvaBex.App.LogView().GetTitle(), _ => GetShell()?.ShowLog(), false);
+		global::쯒.쯨.쯒(panel, new VersionPage().GetTitle(), _ => GetShell()?.ShowVersionPage(), false);
 	}
 }

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// The documents of one vehicle (shell: 쯚(DashBoardVehicle)): each document with the date it is
+/// The documents of one vehicle (shell: ShowVehicleDocuments(DashBoardVehicle)): each document with the date it is
 /// valid until, in the warning colour within the warning days of the watch limits.
 /// </summary>
 internal class VehicleDocumentsPage : global::쯒.MainShellPage

@@ -5,8 +5,8 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// The downloaded files of one vehicle (shell: 쯚(identity, name)); a file opens its page
-/// (shell: 쯒(identity, VehicleDownloadFileInfo)).
+/// The downloaded files of one vehicle (shell: ShowVehicleFiles(identity, name)); a file opens its page
+/// (shell: ShowDownloadFile(identity, VehicleDownloadFileInfo)).
 /// </summary>
 internal class VehicleFileListPage : global::쯒.MainShellPage
 {
@@ -38,7 +38,7 @@ internal class VehicleFileListPage : global::쯒.MainShellPage
 		foreach (var file in response.Files)
 		{
 			var f = file;
-			global::쯒.쯨.쯒(list, $"{f.DownloadTime.ToLocalTime():g} {f.FileName}", _ => GetShell()?.쯒(identity, f), false);
+			global::쯒.쯨.쯒(list, $"{f.DownloadTime.ToLocalTime():g} {f.FileName}", _ => GetShell()?.ShowDownloadFile(identity, f), false);
 		}
 	}
 }

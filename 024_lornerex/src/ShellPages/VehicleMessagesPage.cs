@@ -401,7 +401,7 @@ namespace ShellPages {
 
 			UpdateTitle();
 
-			base.GetShell()?.쯒(base.GetTitle());
+			base.GetShell()?.SetTitleText(base.GetTitle());
 
 			// ]쯪 Transfer filter to data timeline
 			if (filter != null) {
@@ -414,8 +414,8 @@ namespace ShellPages {
 		// ================================================================================
 
 		public override void AddActionButtons(uiObject c) {
-			base.GetShell().쯚(locFilterButton, OnFilterClick, global::쯒.ShellImages.쯬);
-			mapButton = base.GetShell().쯚(locMapButton, delegate (uiButton e) {
+			base.GetShell().AddActionButton(locFilterButton, OnFilterClick, global::쯒.ShellImages.쯬);
+			mapButton = base.GetShell().AddActionButton(locMapButton, delegate (uiButton e) {
 				if (vehicleIdentity == null) {
 					return;
 				}
@@ -429,10 +429,10 @@ namespace ShellPages {
 					selectionEnd = timeline.SelectionTimeEnd;
 				}
 
-				base.GetShell()?.쯒(vehicleIdentity, vehicle, selectionBegin, selectionEnd);
+				base.GetShell()?.ShowGpsPositions(vehicleIdentity, vehicle, selectionBegin, selectionEnd);
 			}, global::쯒.ShellImages.쯣);
-			base.GetShell().쯣();
-			messagesButton = base.GetShell().쯚(locMessagesButton, OnMessagesButtonClick, (RES_BITMAP)null);
+			base.GetShell().AddActionSeparator();
+			messagesButton = base.GetShell().AddActionButton(locMessagesButton, OnMessagesButtonClick, (RES_BITMAP)null);
 
 			UpdateGnssButton();
 			UpdateMessagesButton();
@@ -785,7 +785,7 @@ namespace ShellPages {
 
 				report.Tables.Add(table);
 
-				await base.GetShell().쯒(report);
+				await base.GetShell().OpenReport(report);
 			} catch (Exception ex) {
 				await uiDialog_Error.Show(ex);
 			}

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
 /// <summary>
-/// One vehicle of the vehicle list (shell: 쯒(DashBoardVehicle)): its identification, last download
+/// One vehicle of the vehicle list (shell: ShowVehicle(DashBoardVehicle)): its identification, last download
 /// and calibration, and the ways on to its downloaded files and its events.
 /// </summary>
 internal class VehiclePage : global::쯒.MainShellPage
@@ -43,7 +43,7 @@ internal class VehiclePage : global::쯒.MainShellPage
 
 	public override void AddActionButtons(uiObject c)
 	{
-		GetShell()?.쯚(filesLoc, _ => { if (vehicle != null) GetShell()?.쯚(vehicle.Identity, vehicle.Identification?.VehicleRegistrationNumber ?? vehicle.Identity); });
-		GetShell()?.쯚(eventsLoc, _ => { if (vehicle != null) GetShell()?.쯪(vehicle.Identity); });
+		GetShell()?.AddActionButton(filesLoc, _ => { if (vehicle != null) GetShell()?.ShowVehicleFiles(vehicle.Identity, vehicle.Identification?.VehicleRegistrationNumber ?? vehicle.Identity); });
+		GetShell()?.AddActionButton(eventsLoc, _ => { if (vehicle != null) GetShell()?.ShowVehicleMessages(vehicle.Identity); });
 	}
 }

@@ -38,7 +38,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
         }, nj.쮢쯥());
         this.layout.AddButton(WatchLimitsPage.CancelLoc, delegate(lornerex.App.UI.uiButton c) {
             // Null-conditional: cancelling does nothing if the page has no owner.
-            base.GetShell()?.쮩();
+            base.GetShell()?.PopPage();
         }, nj.쮢쯥());
         this.layout.AddButton(WatchLimitsPage.SaveLoc, delegate(lornerex.App.UI.uiButton c) {
             this.SaveClicked(c);
@@ -148,8 +148,8 @@ class WatchLimitsPage : 쯒.MainShellPage {
             global::쯒.ShellSession.SetWatchLimits(watchLimitsSettings2);
             global::쯒.ShellSession.MarkSettingsChanged();
             global::쯒.ShellSession.MarkChanged();
-            this.GetShell().쮹();
-            this.GetShell().쮩();
+            this.GetShell().RefreshNow();
+            this.GetShell().PopPage();
         }
         catch (System.Exception ex)
         {

@@ -201,7 +201,7 @@ namespace ShellPages
                 // never go to the server.
                 if (rep_Factory.Contains(c.ID))
                 {
-                    await GetShell().쯒(c);
+                    await GetShell().OpenReport(c);
                     return;
                 }
 
@@ -225,7 +225,7 @@ namespace ShellPages
                     Params = c2
                 };
                 await GetApi().ReportBuild(req);
-                GetShell()?.쯒(60);
+                GetShell()?.RefreshFastFor(60);
 
                 uiWaitState_ths state = new uiWaitState_ths { State = locSending.GetText() };
                 // req.RequestID is read after ReportBuild and identifies the matching entry in the

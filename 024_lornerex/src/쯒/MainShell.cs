@@ -61,7 +61,7 @@ namespace 쯒 {
 			var path = System.IO.Path.Combine(lornerex.App.bbApp.AppInfo.DataPath, a.nj.쯛쯋());
 			var tempPath = System.IO.Path.Combine(lornerex.App.bbApp.AppInfo.DataPath, a.nj.쯛쯋(), a.nj.쯚쮔());
 			lornerex.NorvaBex.Core.Services.bbgServices.Current.Start(path, tempPath);
-			쯒(homePage, false, false);
+			ShowPage(homePage, false, false);
 		}
 
 
@@ -118,7 +118,7 @@ namespace 쯒 {
 		/// With i set, history is cleared and g is ignored; with g set, the outgoing page is pushed
 		/// so it can be returned to; with neither, history is left as it is.
 		/// </summary>
-		public void 쯒(MainShellPage c, bool g = false, bool i = false) {
+		public void ShowPage(MainShellPage c, bool g = false, bool i = false) {
 			if (i)
 				history.Clear();
 			else if (g && currentPage != null)
@@ -133,7 +133,7 @@ namespace 쯒 {
 			// same page.
 			ContentPanel.Clear();
 			ContentPanel.Add(c);
-			쯒(c.GetTitle());
+			SetTitleText(c.GetTitle());
 			ActionPanel.Clear();
 			c.AddActionButtons(ActionPanel);
 			// backButton is null during BuildLayout, before the header exists, so this step is
@@ -211,11 +211,11 @@ namespace 쯒 {
 		/// Fast polling lasts c seconds from now, 30 by default; a later call replaces the deadline
 		/// rather than extending it.
 		/// </summary>
-		public void 쯒(int c = 30) {
+		public void RefreshFastFor(int c = 30) {
 			fastRefreshUntil = DateTime.UtcNow.AddSeconds(c);
 		}
 
-		public void 쮹() {
+		public void RefreshNow() {
 			// Clearing lastRefresh makes the next Animate pass poll at once, since the time since
 			// MinValue always exceeds the interval.
 			lastRefresh = DateTime.MinValue;
@@ -225,39 +225,39 @@ namespace 쯒 {
 		/// The popped page is prepared before it is shown, and is reopened without pushing, so
 		/// going back does not add to history.
 		/// </summary>
-		public void 쮩() {
+		public void PopPage() {
 			if (history.Count > 0) {
 				var c = history.Pop();
 				c.PrepareToShow();
-				쯒(c, false, false);
+				ShowPage(c, false, false);
 			}
 		}
 
-		public void 쯒(string c) {
+		public void SetTitleText(string c) {
 			titleText.Setup.Text(c);
 		}
 
 		/// <summary>
 		/// Only the page being shown may change the title; calls from other pages are ignored.
 		/// </summary>
-		public void 쯒(MainShellPage c) {
+		public void UpdateTitle(MainShellPage c) {
 			if (c == currentPage)
-				쯒(c.GetTitle());
+				SetTitleText(c.GetTitle());
 		}
 
-		public void 쯚(string c) {
+		public void SetUser(string c) {
 			global::쯒.ShellSession.SetUser(c);
 		}
 
 		private void GoBack() {
 			if (history.Count > 0) {
-				쮩();
+				PopPage();
 				return;
 			}
 			// With no history, back leads to home and clears history; on home itself it does
 			// nothing.
 			if (currentPage != homePage)
-				쯒(homePage, false, true);
+				ShowPage(homePage, false, true);
 		}
 
 		/// <summary>
@@ -273,38 +273,38 @@ namespace 쯒 {
 		}
 
 		private void OnHomeClick(uiButton c) {
-			쯒(homePage, false, true);
+			ShowPage(homePage, false, true);
 		}
 
 		private void OnDriversClick(uiButton c) {
-			쯒(driversPage, false, true);
+			ShowPage(driversPage, false, true);
 		}
 
 		private void OnVehiclesClick(uiButton c) {
-			쯒(vehiclesPage, false, true);
+			ShowPage(vehiclesPage, false, true);
 		}
 
 		private void OnMessagesClick(uiButton c) {
-			쯒(messagesPage, false, true);
+			ShowPage(messagesPage, false, true);
 		}
 
 		private void OnAnalyticsClick(uiButton c) {
-			쯒(analyticsPage, false, true);
+			ShowPage(analyticsPage, false, true);
 		}
 
 		/// <summary>
 		/// Unlike the other menu targets, this one keeps the existing history.
 		/// </summary>
 		private void OnAuxiliaryClick(uiButton c) {
-			쯒(auxiliaryPage, false, false);
+			ShowPage(auxiliaryPage, false, false);
 		}
 
 		private void OnSettingsClick(uiButton c) {
-			쯒(settingsPage, false, true);
+			ShowPage(settingsPage, false, true);
 		}
 
 		private void OnSecondAuxiliaryClick(uiButton c) {
-			쯒(secondAuxiliaryPage, false, true);
+			ShowPage(secondAuxiliaryPage, false, true);
 		}
 
 		private void BuildSidebar(uiObject c) {
@@ -343,7 +343,7 @@ namespace 쯒 {
 		}
 
 		private void OnLicenseClick(uiButton c) {
-			쯰();
+			ShowVersionPage();
 		}
 
 		private void BuildMenuArea(uiObject c) {
@@ -404,237 +404,237 @@ namespace 쯒 {
 			});
 		}
 
-		public uiButton 쯚(string c, Action<uiButton> g, RES_BITMAP icon = null) {
+		public uiButton AddActionButton(string c, Action<uiButton> g, RES_BITMAP icon = null) {
 			// Action buttons always get an icon, falling back to a default when none is given.
 			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? ShellImages.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
 		}
 
-		public uiButton 쯚(bbLoc c, Action<uiButton> g, RES_BITMAP icon = null) {
+		public uiButton AddActionButton(bbLoc c, Action<uiButton> g, RES_BITMAP icon = null) {
 			return ActionPanel.Add<uiButton>(a.nj.쮜쮕(), (i) => i.Setup.Layout_Dock_Top().Caption(c).OnClick(g).Image((icon ?? ShellImages.쮯), a.nj.쯚쮷(), a.nj.쯚쮷()));
 		}
 
-		public void 쯣() {
+		public void AddActionSeparator() {
 			ActionPanel.Add<uiLine>(l => l.Setup.Layout_Dock_Top());
 		}
 
 
 
 
-		public void 쯦() {
-			쯒(homePage, false, true);
+		public void ShowHome() {
+			ShowPage(homePage, false, true);
 		}
 
-		public void 쯬() {
-			쯒(vehiclesPage, false, true);
+		public void ShowVehicles() {
+			ShowPage(vehiclesPage, false, true);
 		}
 
-		public void 쮲() {
-			쯒(messagesPage, false, true);
+		public void ShowMessages() {
+			ShowPage(messagesPage, false, true);
 		}
 
-		public void 쮝() {
-			messagesPage.쮩();
-			쯒(messagesPage, false, true);
+		public void ShowAllMessages() {
+			messagesPage.ShowAll();
+			ShowPage(messagesPage, false, true);
 		}
 
-		public void 쯶() {
-			messagesPage.쮢();
-			쯒(messagesPage, false, true);
+		public void ShowErrorMessages() {
+			messagesPage.ShowErrors();
+			ShowPage(messagesPage, false, true);
 		}
 
-		public void 쮯() {
-			messagesPage.쯦();
-			쯒(messagesPage, false, true);
+		public void ShowWarningMessages() {
+			messagesPage.ShowWarnings();
+			ShowPage(messagesPage, false, true);
 		}
 
-		public void 쮮() {
+		public void ShowVehiclesByLastDownload() {
 			vehiclesPage.SortByLastDownload();
-			쯒(vehiclesPage, false, true);
+			ShowPage(vehiclesPage, false, true);
 		}
 
-		public void 쯸() {
+		public void ShowVehiclesByCalibration() {
 			vehiclesPage.SortByCalibration();
-			쯒(vehiclesPage, false, true);
+			ShowPage(vehiclesPage, false, true);
 		}
 
-		public void 쮨() {
+		public void ShowVehiclesByDocuments() {
 			vehiclesPage.SortByDocuments();
-			쯒(vehiclesPage, false, true);
+			ShowPage(vehiclesPage, false, true);
 		}
 
-		public void 쮫() {
+		public void ShowVehiclesByErrors() {
 			vehiclesPage.SortByErrors();
-			쯒(vehiclesPage, false, true);
+			ShowPage(vehiclesPage, false, true);
 		}
 
-		public void 쯼() {
-			messagesPage.쯣();
-			쯒(messagesPage, false, true);
+		public void ShowInformationMessages() {
+			messagesPage.ShowInformation();
+			ShowPage(messagesPage, false, true);
 		}
 
-		public void 쯻() {
-			쯒(driversPage, true);
+		public void ShowImport() {
+			ShowPage(driversPage, true);
 		}
 
-		public void 쯑() {
-			쯒(analyticsPage, false, true);
+		public void ShowReports() {
+			ShowPage(analyticsPage, false, true);
 		}
 
 		/// <summary>
 		/// Navigation pushes history, so back returns to the page that opened the license view.
 		/// </summary>
-		public void 쯰() {
+		public void ShowVersionPage() {
 			licensePage.PrepareToShow();
-			쯒(licensePage, true);
+			ShowPage(licensePage, true);
 		}
 
-		public void 쮺() {
-			쯒(driverListPage, true);
+		public void ShowDriverList() {
+			ShowPage(driverListPage, true);
 		}
 
 		public void 쯏() {
-			쯒(extraRootPage, false, true);
+			ShowPage(extraRootPage, false, true);
 		}
 
-		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
+		public void ShowGpsPositions(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
 			activityPage.쯒(c, preloaded, g, i);
-			쯒(activityPage, true);
+			ShowPage(activityPage, true);
 		}
 
-		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Vehicle preloaded = null, DateTime? g = null, DateTime? i = null) {
+		public void ShowGpsPositions(string c, lornerex.NorvaBex.API.Interface.Vehicle preloaded = null, DateTime? g = null, DateTime? i = null) {
 			activityPage.쯒(c, preloaded, g, i);
-			쯒(activityPage, true);
+			ShowPage(activityPage, true);
 		}
 
-		public void 쯚(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
+		public void ShowDriverCardDownloads(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
 			driverActivityPage.쯒(c, preloaded, g, i);
-			쯒(driverActivityPage, true);
+			ShowPage(driverActivityPage, true);
 		}
 
-		public void 쯒(string c, string g) {
+		public void ShowDriverFiles(string c, string g) {
 			fileListPage.쯒(c, g);
-			쯒(fileListPage, true);
+			ShowPage(fileListPage, true);
 		}
 
-		public void 쯒(string c, lornerex.NorvaBex.API.Interface.DriverDownloadFileInfo g) {
+		public void ShowDownloadFile(string c, lornerex.NorvaBex.API.Interface.DriverDownloadFileInfo g) {
 			downloadFilePage.쯒(c, g);
-			쯒(downloadFilePage, true);
+			ShowPage(downloadFilePage, true);
 		}
 
-		public void 쯚(string c, string g) {
+		public void ShowVehicleFiles(string c, string g) {
 			secondFileListPage.쯒(c, g);
-			쯒(secondFileListPage, true);
+			ShowPage(secondFileListPage, true);
 		}
 
-		public void 쯒(string c, lornerex.NorvaBex.API.Interface.VehicleDownloadFileInfo g) {
+		public void ShowDownloadFile(string c, lornerex.NorvaBex.API.Interface.VehicleDownloadFileInfo g) {
 			downloadFilePage.쯒(c, g);
-			쯒(downloadFilePage, true);
+			ShowPage(downloadFilePage, true);
 		}
 
-		public void 쮉(string c) {
+		public void ShowImportSource(string c) {
 			singleItemPage.쯒(c);
-			쯒(singleItemPage, true);
+			ShowPage(singleItemPage, true);
 		}
 
 		public void 쮗() {
-			쯒(new global::ShellPages.쯟(null, null), true);
+			ShowPage(new global::ShellPages.쯟(null, null), true);
 		}
 
 		public void 쯞() {
-			쯒(new global::ShellPages.쮃(null, null), true);
+			ShowPage(new global::ShellPages.쮃(null, null), true);
 		}
 
-		public void 쮄() {
+		public void ShowWatchLimits() {
 			var p = new global::ShellPages.WatchLimitsPage(null, null);
 			p.GetShell();
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 
 		/// <summary>
-		/// Here the page is prepared after it is shown, unlike 쮄, which prepares it first.
+		/// Here the page is prepared after it is shown, unlike ShowWatchLimits, which prepares it first.
 		/// </summary>
-		public void 쯫() {
+		public void ShowLog() {
 			var p = new lornerex.NorvaBex.App.LogView(null, null);
-			쯒(p, true);
+			ShowPage(p, true);
 			p.GetShell();
 		}
 
 		public void 쮣() {
-			쯒(new global::ShellPages.쮈(null, null), true);
+			ShowPage(new global::ShellPages.쮈(null, null), true);
 		}
 
-		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardDriver d) {
+		public void ShowDriverSummary(lornerex.NorvaBex.API.Interface.DashBoardDriver d) {
 			var p = new global::ShellPages.DriverSummaryPage(null, null);
 			p.쯒(d);
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 
-		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
+		public void ShowVehicle(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
 			var p = new global::ShellPages.VehiclePage(null, null);
 			p.쯒(d);
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 
 		/// <summary>
 		/// Navigation happens only when the page loads the report; on false the current page and
 		/// history are left unchanged.
 		/// </summary>
-		public async Task<bool> 쯒(lornerex.NorvaBex.API.Interface.ReportInfo rep) {
+		public async Task<bool> OpenReport(lornerex.NorvaBex.API.Interface.ReportInfo rep) {
 			var v = new global::ShellPages.ReportViewPage(null, null);
 			if (await v.쯒(rep)) {
-				쯒(v, true);
+				ShowPage(v, true);
 				return true;
 			}
 			return false;
 		}
 
-		public async Task<bool> 쯒(rep_Base rep) {
+		public async Task<bool> OpenReport(rep_Base rep) {
 			var v = new global::ShellPages.ReportViewPage(null, null);
 			if (await v.쯒(rep)) {
-				쯒(v, true);
+				ShowPage(v, true);
 				return true;
 			}
 			return false;
 		}
 
-		public void 쯚(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
+		public void ShowVehicleDocuments(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
 			var p = new global::ShellPages.VehicleDocumentsPage(null, null);
 			p.쯒(d);
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 
-		public void 쯒(string c, lornerex.NorvaBex.API.Interface.Driver existingDriver = null) {
+		public void ShowDriverPersonalData(string c, lornerex.NorvaBex.API.Interface.Driver existingDriver = null) {
 			var p = new global::ShellPages.DriverPersonalDataPage(null, null);
 			p.쯒(c, existingDriver);
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 
-		public void 쯒(string identity, (DateTime from, DateTime to)? period = null, string selectMessageIdentity = null) {
+		public void ShowDriverDetail(string identity, (DateTime from, DateTime to)? period = null, string selectMessageIdentity = null) {
 			var v = new global::ShellPages.DriverDetailPage(null, null);
 			v.ShowDriver(identity, period, selectMessageIdentity);
-			쯒(v, true);
+			ShowPage(v, true);
 		}
 
 		/// <summary>
 		/// The message page is set up, shown, then given its final step once it is attached.
 		/// </summary>
-		public void 쯎() {
+		public void OpenEvaluationFile() {
 			var v = new global::ShellPages.DriverDetailPage(null, null);
 			v.쮹();
-			쯒(v, true);
+			ShowPage(v, true);
 			v.쮩();
 		}
 
-		public void 쯒(string c, string g, DriverErrorKind i = DriverErrorKind.쯒) {
+		public void ShowDriverErrors(string c, string g, DriverErrorKind i = DriverErrorKind.쯒) {
 			var p = new global::ShellPages.DriverEvaluationMessagesPage(null, null);
 			p.쯒(c, g, i);
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 
-		public void 쯪(string c) {
+		public void ShowVehicleMessages(string c) {
 			var p = new global::ShellPages.VehicleMessagesPage(null, null);
 			p.쯒(c, null);
-			쯒(p, true);
+			ShowPage(p, true);
 		}
 	}
 }

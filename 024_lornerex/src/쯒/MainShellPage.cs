@@ -40,7 +40,7 @@ internal class MainShellPage : uiObject
 	public void SetTitle(string c)
 	{
 		title = c ?? "";
-		shell?.쯒(this);
+		shell?.UpdateTitle(this);
 	}
 
 	/// <summary>Prepares the page before it is shown again.</summary>

@@ -156,7 +156,7 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
         // Runs after the save so the refreshed view includes the new document; a missing view is
         // skipped.
         global::쯒.ShellSession.MarkSettingsChanged();
-        (owner as MainShellPage)?.GetShell()?.쯒(10);
+        (owner as MainShellPage)?.GetShell()?.RefreshFastFor(10);
         return true;
     }
 

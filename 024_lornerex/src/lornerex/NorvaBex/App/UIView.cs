@@ -40,13 +40,13 @@ namespace lornerex.NorvaBex.App
 	internal static class ShellCommands
 	{
 		/// <summary>Polls the dashboard quickly for <paramref name="seconds"/>.</summary>
-		public static void ScheduleRefresh(this MainShell shell, int seconds) => shell.쯒(seconds);
+		public static void ScheduleRefresh(this MainShell shell, int seconds) => shell.RefreshFastFor(seconds);
 
 		/// <summary>Loads the dashboard at once.</summary>
-		public static void Reload(this MainShell shell) => shell.쮹();
+		public static void Reload(this MainShell shell) => shell.RefreshNow();
 
 		/// <summary>Synchronizes with the server now: the dashboard is loaded at once.</summary>
-		public static void Synchronize(this MainShell shell) => shell.쮹();
+		public static void Synchronize(this MainShell shell) => shell.RefreshNow();
 
 		/// <summary>Edits the signed-in user's company (<see cref="User.CompanyAdd"/>).</summary>
 		public static void EditCompany(this MainShell shell) => _ = uiWndDialog.Show(new User.CompanyAdd());

@@ -65,19 +65,19 @@ namespace lornerex.NorvaBex.App
 	internal static class Welmerio3TilePage
 	{
 		/// <summary>The vehicle's page.</summary>
-		public static void RenderDetail(this MainShell c, DashBoardVehicle vehicle) => c.쯒(vehicle);
+		public static void RenderDetail(this MainShell c, DashBoardVehicle vehicle) => c.ShowVehicle(vehicle);
 
 		/// <summary>The vehicle's events and faults.</summary>
-		public static void RenderFaults(this MainShell c, string identity) => c.쯪(identity);
+		public static void RenderFaults(this MainShell c, string identity) => c.ShowVehicleMessages(identity);
 
 		/// <summary>The vehicle's positions.</summary>
-		public static void RenderPositions(this MainShell c, string identity, Vehicle? preloaded, DateTime? from, DateTime? to) => c.쯒(identity, preloaded, from, to);
+		public static void RenderPositions(this MainShell c, string identity, Vehicle? preloaded, DateTime? from, DateTime? to) => c.ShowGpsPositions(identity, preloaded, from, to);
 
 		/// <summary>The vehicle's downloaded files, whose analysis gives the report.</summary>
-		public static void RenderErrors(this MainShell c, string identity, string name) => c.쯚(identity, name);
+		public static void RenderErrors(this MainShell c, string identity, string name) => c.ShowVehicleFiles(identity, name);
 
 		/// <summary>The vehicles' list.</summary>
-		public static void RenderOverview(this MainShell c) => c.쯬();
+		public static void RenderOverview(this MainShell c) => c.ShowVehicles();
 	}
 
 	/// <summary>The session state the tiles read, over the main shell's (<see cref="ShellSession"/>).</summary>

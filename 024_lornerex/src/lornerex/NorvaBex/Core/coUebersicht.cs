@@ -13,5 +13,5 @@ internal class coUebersicht : 쯒.MainShell
 	}
 
 	/// <summary>Called by the login window with the user that logged in.</summary>
-	public void winLogin_FormLogin(string user) => 쯚(user);
+	public void winLogin_FormLogin(string user) => SetUser(user);
 }

@@ -97,11 +97,11 @@ internal class VehicleStatus : global::쯒.MainShellPage
 
     public override void AddActionButtons(uiObject owner)
     {
-        this.openButton = this.GetShell()?.쯚(OpenLoc, this.OpenClicked);
-        this.showArchivedButton = this.GetShell()?.쯚(this.GetShowArchivedCaption(), this.ShowArchivedClicked);
-        this.GetShell()?.쯣();
-        this.archiveButton = this.GetShell()?.쯚(ArchiveLoc, this.ArchiveClicked);
-        this.deleteButton = this.GetShell()?.쯚(DeleteLoc, this.DeleteClicked, global::쯒.ShellImages.쯸);
+        this.openButton = this.GetShell()?.AddActionButton(OpenLoc, this.OpenClicked);
+        this.showArchivedButton = this.GetShell()?.AddActionButton(this.GetShowArchivedCaption(), this.ShowArchivedClicked);
+        this.GetShell()?.AddActionSeparator();
+        this.archiveButton = this.GetShell()?.AddActionButton(ArchiveLoc, this.ArchiveClicked);
+        this.deleteButton = this.GetShell()?.AddActionButton(DeleteLoc, this.DeleteClicked, global::쯒.ShellImages.쯸);
         this.UpdateButtons();
     }
 
@@ -155,7 +155,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
                     // flag is left as it was.
                     this.selectedVehicle.Archived = archive;
                     global::쯒.ShellSession.MarkChanged();
-                    this.GetShell()?.쯒(10);
+                    this.GetShell()?.RefreshFastFor(10);
                     this.LoadVehicles();
                     this.UpdateButtons();
                 }
@@ -187,7 +187,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
                     // gone, and clearing it disables the buttons that need a selection.
                     this.selectedVehicle = null;
                     global::쯒.ShellSession.MarkChanged();
-                    this.GetShell()?.쯒(10);
+                    this.GetShell()?.RefreshFastFor(10);
                     this.LoadVehicles();
                     this.UpdateButtons();
                 }
@@ -536,7 +536,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
     {
         if (c.Data is DashBoardVehicle vehicle)
         {
-            this.GetShell()?.쯒(vehicle);
+            this.GetShell()?.ShowVehicle(vehicle);
         }
     }
 
@@ -544,7 +544,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
     {
         if (this.selectedVehicle != null)
         {
-            this.GetShell()?.쯒(this.selectedVehicle);
+            this.GetShell()?.ShowVehicle(this.selectedVehicle);
         }
     }
 
