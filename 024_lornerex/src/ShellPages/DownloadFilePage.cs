@@ -22,7 +22,7 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 		panel = global::쯒.쯨.쯒(this);
 	}
 
-	public async void 쯒(string c, DriverDownloadFileInfo g)
+	public async void Load(string c, DriverDownloadFileInfo g)
 	{
 		Show(g.FileName, g.DownloadTime, null);
 		if (GetApi() == null)
@@ -32,7 +32,7 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 		Show(g.FileName, g.DownloadTime, info == null ? null : (info.SignatureOK, info.SignatureMessage));
 	}
 
-	public async void 쯒(string c, VehicleDownloadFileInfo g)
+	public async void Load(string c, VehicleDownloadFileInfo g)
 	{
 		Show(g.FileName, g.DownloadTime, null);
 		if (GetApi() == null)

@@ -22,7 +22,7 @@ internal class DriverCardDownloadsPage : global::쯒.MainShellPage
 		list = global::쯒.쯨.쯒(this);
 	}
 
-	public void 쯒(string c, Driver preloaded, DateTime? g, DateTime? i)
+	public void Load(string c, Driver preloaded, DateTime? g, DateTime? i)
 	{
 		identity = c;
 		from = g;

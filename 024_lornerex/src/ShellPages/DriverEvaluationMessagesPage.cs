@@ -22,7 +22,7 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 		list = global::쯒.쯨.쯒(this);
 	}
 
-	public void 쯒(string c, string g, global::쯒.DriverErrorKind i)
+	public void Load(string c, string g, global::쯒.DriverErrorKind i)
 	{
 		identity = c;
 		kind = i;

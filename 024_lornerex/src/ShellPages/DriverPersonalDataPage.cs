@@ -23,7 +23,7 @@ internal class DriverPersonalDataPage : global::쯒.MainShellPage
 		panel = global::쯒.쯨.쯒(this);
 	}
 
-	public async void 쯒(string c, Driver g = null)
+	public async void Load(string c, Driver g = null)
 	{
 		base.SetTitle(title.GetText());
 		if (g == null && GetApi() != null)

@@ -93,7 +93,7 @@ namespace ShellPages
 			detailButton = global::쯒.쯨.쯒(c, DetailButtonLoc, this.OnDetail, false, false, false, false);
 		}
 
-		public void 쯒(lornerex.NorvaBex.API.Interface.DashBoardDriver c)
+		public void Load(lornerex.NorvaBex.API.Interface.DashBoardDriver c)
 		{
 			if (currentDriver == null || currentDriver.Identity != c.Identity)
 			{
@@ -301,7 +301,7 @@ namespace ShellPages
 			var documents = driver?.PersonalDocuments ?? c?.PersonalDocuments;
 			var license = driver?.DrivingLicenseInfo;
 			AddRow(DrivingLicenseLoc.GetText(null, null),
-			쯒(license?.DrivingLicenseNumber, documents?.DrivingLicenseValidUntil));
+			FormatNumberAndDate(license?.DrivingLicenseNumber, documents?.DrivingLicenseValidUntil));
 			AddRow(PhoneLoc.GetText(null, null), personal?.Phone ?? c?.Phone);
 			AddRow(EmailLoc.GetText(null, null), personal?.Email ?? c?.Email);
 			AddRow(DriverRegulationLoc.GetText(null, null), FormatRegulation(driverRegulation, reportedSource == inherited));
@@ -331,43 +331,43 @@ namespace ShellPages
 
 			// docs
 			var documentRows = new System.Collections.Generic.List<(string Label, string Value)>();
-			var adr = 쯒(documents?.AdrNumber, documents?.AdrValidUntil);
+			var adr = FormatNumberAndDate(documents?.AdrNumber, documents?.AdrValidUntil);
 			if (adr != null)
 			{
 				documentRows.Add((AdrLoc.GetText(null, null), adr));
 			}
 
-			var professionalCard = 쯒(documents?.ProfessionalCardNumber, documents?.ProfessionalCardValidUntil);
+			var professionalCard = FormatNumberAndDate(documents?.ProfessionalCardNumber, documents?.ProfessionalCardValidUntil);
 			if (professionalCard != null)
 			{
 				documentRows.Add((ProfessionalCardLoc.GetText(null, null), professionalCard));
 			}
 
-			var idCard = 쯒(documents?.IdCardNumber, documents?.IdCardValidUntil);
+			var idCard = FormatNumberAndDate(documents?.IdCardNumber, documents?.IdCardValidUntil);
 			if (idCard != null)
 			{
 				documentRows.Add((IdCardLoc.GetText(null, null), idCard));
 			}
 
-			var passport = 쯒(documents?.PassportNumber, documents?.PassportValidUntil);
+			var passport = FormatNumberAndDate(documents?.PassportNumber, documents?.PassportValidUntil);
 			if (passport != null)
 			{
 				documentRows.Add((PassportLoc.GetText(null, null), passport));
 			}
 
-			var medicalExam = 쯒(null, documents?.MedicalExamValidUntil);
+			var medicalExam = FormatNumberAndDate(null, documents?.MedicalExamValidUntil);
 			if (medicalExam != null)
 			{
 				documentRows.Add((MedicalExamLoc.GetText(null, null), medicalExam));
 			}
 
-			var psychoTest = 쯒(null, documents?.PsychoTestValidUntil);
+			var psychoTest = FormatNumberAndDate(null, documents?.PsychoTestValidUntil);
 			if (psychoTest != null)
 			{
 				documentRows.Add((PsychoTestLoc.GetText(null, null), psychoTest));
 			}
 
-			var nightWorkExam = 쯒(null, documents?.NightWorkExamValidUntil);
+			var nightWorkExam = FormatNumberAndDate(null, documents?.NightWorkExamValidUntil);
 			if (nightWorkExam != null)
 			{
 				documentRows.Add((NightWorkExamLoc.GetText(null, null), nightWorkExam));
@@ -599,7 +599,7 @@ namespace ShellPages
 		/// missing, so callers can skip the row. A MinValue date counts as missing. Dates are
 		/// converted to local time before formatting.
 		/// </summary>
-		internal static string 쯒(string c, System.DateTime? g)
+		internal static string FormatNumberAndDate(string c, System.DateTime? g)
 		{
 			bool i = g != null && g.Value != System.DateTime.MinValue;
 			if (string.IsNullOrEmpty(c) && !i)

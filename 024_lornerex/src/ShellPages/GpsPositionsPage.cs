@@ -149,7 +149,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         }
     }
 
-    public void 쯒(string identity, Driver? preloaded = null, DateTime? from = null, DateTime? to = null)
+    public void Load(string identity, Driver? preloaded = null, DateTime? from = null, DateTime? to = null)
     {
         driverIdentity = identity;
         driver = preloaded;
@@ -167,7 +167,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         Load();
     }
 
-    public void 쯒(string identity, Vehicle? preloaded = null, DateTime? from = null, DateTime? to = null)
+    public void Load(string identity, Vehicle? preloaded = null, DateTime? from = null, DateTime? to = null)
     {
         vehicleIdentity = identity;
         vehicle = preloaded;

@@ -147,7 +147,7 @@ namespace ShellPages
         #region Loading / Saving
         // ═════════════════════════════════════════════════════
 
-        public async void 쯒(string guid)
+        public async void Load(string guid)
         {
             // If the item is not found, the panel is closed instead of showing empty settings.
             item = await global::lornerex.NorvaBex.App.Services.ImportListStore.FindAsync(guid);

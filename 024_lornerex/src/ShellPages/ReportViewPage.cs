@@ -175,7 +175,7 @@ namespace ShellPages
 		/// <summary>
 		/// Načte report podle metadata z tabulky (uiReportInfoTable)
 		/// </summary>
-		public async Task<bool> 쯒(lornerex.NorvaBex.API.Interface.ReportInfo c)
+		public async Task<bool> LoadReport(lornerex.NorvaBex.API.Interface.ReportInfo c)
 		{
 			this.canEditParams = true;
 			lornerex.NorvaBex.Reports.rep_Base ? d = lornerex.NorvaBex.Reports.rep_Factory.Create(c.ID);
@@ -238,7 +238,7 @@ namespace ShellPages
 		/// <summary>
 		/// Načte report podle class typu (rep_Base)
 		/// </summary>
-		public async Task<bool> 쯒(lornerex.NorvaBex.Reports.rep_Base c)
+		public async Task<bool> LoadReport(lornerex.NorvaBex.Reports.rep_Base c)
 		{
 			this.report = c;
 			// A report opened directly by instance has no report id, so its parameters are never

@@ -19,7 +19,7 @@ internal class VehicleDocumentsPage : global::쯒.MainShellPage
 		panel = global::쯒.쯨.쯒(this);
 	}
 
-	public void 쯒(DashBoardVehicle c)
+	public void Load(DashBoardVehicle c)
 	{
 		base.SetTitle($"{title.GetText()} {c.Identification?.VehicleRegistrationNumber ?? c.Identity}");
 		panel.Clear();

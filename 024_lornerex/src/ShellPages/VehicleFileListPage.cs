@@ -21,7 +21,7 @@ internal class VehicleFileListPage : global::쯒.MainShellPage
 		list = global::쯒.쯨.쯒(this);
 	}
 
-	public void 쯒(string c, string g)
+	public void Load(string c, string g)
 	{
 		identity = c;
 		name = g;

@@ -176,7 +176,7 @@ namespace ShellPages {
 
 		// ================================================================================
 
-		public void 쯒(string identity, System.Nullable<System.ValueTuple<DateTime, DateTime>> period = default) {
+		public void Load(string identity, System.Nullable<System.ValueTuple<DateTime, DateTime>> period = default) {
 			vehicleIdentity = identity;
 			filter = period;
 			firstLoad = true;

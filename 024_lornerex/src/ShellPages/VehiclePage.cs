@@ -26,7 +26,7 @@ internal class VehiclePage : global::쯒.MainShellPage
 		panel = global::쯒.쯨.쯒(this);
 	}
 
-	public void 쯒(DashBoardVehicle c)
+	public void Load(DashBoardVehicle c)
 	{
 		vehicle = c;
 		var registration = c.Identification?.VehicleRegistrationNumber ?? c.Identity;

@@ -497,42 +497,42 @@ namespace 쯒 {
 		}
 
 		public void ShowGpsPositions(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
-			activityPage.쯒(c, preloaded, g, i);
+			activityPage.Load(c, preloaded, g, i);
 			ShowPage(activityPage, true);
 		}
 
 		public void ShowGpsPositions(string c, lornerex.NorvaBex.API.Interface.Vehicle preloaded = null, DateTime? g = null, DateTime? i = null) {
-			activityPage.쯒(c, preloaded, g, i);
+			activityPage.Load(c, preloaded, g, i);
 			ShowPage(activityPage, true);
 		}
 
 		public void ShowDriverCardDownloads(string c, lornerex.NorvaBex.API.Interface.Driver preloaded = null, DateTime? g = null, DateTime? i = null) {
-			driverActivityPage.쯒(c, preloaded, g, i);
+			driverActivityPage.Load(c, preloaded, g, i);
 			ShowPage(driverActivityPage, true);
 		}
 
 		public void ShowDriverFiles(string c, string g) {
-			fileListPage.쯒(c, g);
+			fileListPage.Load(c, g);
 			ShowPage(fileListPage, true);
 		}
 
 		public void ShowDownloadFile(string c, lornerex.NorvaBex.API.Interface.DriverDownloadFileInfo g) {
-			downloadFilePage.쯒(c, g);
+			downloadFilePage.Load(c, g);
 			ShowPage(downloadFilePage, true);
 		}
 
 		public void ShowVehicleFiles(string c, string g) {
-			secondFileListPage.쯒(c, g);
+			secondFileListPage.Load(c, g);
 			ShowPage(secondFileListPage, true);
 		}
 
 		public void ShowDownloadFile(string c, lornerex.NorvaBex.API.Interface.VehicleDownloadFileInfo g) {
-			downloadFilePage.쯒(c, g);
+			downloadFilePage.Load(c, g);
 			ShowPage(downloadFilePage, true);
 		}
 
 		public void ShowImportSource(string c) {
-			singleItemPage.쯒(c);
+			singleItemPage.Load(c);
 			ShowPage(singleItemPage, true);
 		}
 
@@ -565,13 +565,13 @@ namespace 쯒 {
 
 		public void ShowDriverSummary(lornerex.NorvaBex.API.Interface.DashBoardDriver d) {
 			var p = new global::ShellPages.DriverSummaryPage(null, null);
-			p.쯒(d);
+			p.Load(d);
 			ShowPage(p, true);
 		}
 
 		public void ShowVehicle(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
 			var p = new global::ShellPages.VehiclePage(null, null);
-			p.쯒(d);
+			p.Load(d);
 			ShowPage(p, true);
 		}
 
@@ -581,7 +581,7 @@ namespace 쯒 {
 		/// </summary>
 		public async Task<bool> OpenReport(lornerex.NorvaBex.API.Interface.ReportInfo rep) {
 			var v = new global::ShellPages.ReportViewPage(null, null);
-			if (await v.쯒(rep)) {
+			if (await v.LoadReport(rep)) {
 				ShowPage(v, true);
 				return true;
 			}
@@ -590,7 +590,7 @@ namespace 쯒 {
 
 		public async Task<bool> OpenReport(rep_Base rep) {
 			var v = new global::ShellPages.ReportViewPage(null, null);
-			if (await v.쯒(rep)) {
+			if (await v.LoadReport(rep)) {
 				ShowPage(v, true);
 				return true;
 			}
@@ -599,13 +599,13 @@ namespace 쯒 {
 
 		public void ShowVehicleDocuments(lornerex.NorvaBex.API.Interface.DashBoardVehicle d) {
 			var p = new global::ShellPages.VehicleDocumentsPage(null, null);
-			p.쯒(d);
+			p.Load(d);
 			ShowPage(p, true);
 		}
 
 		public void ShowDriverPersonalData(string c, lornerex.NorvaBex.API.Interface.Driver existingDriver = null) {
 			var p = new global::ShellPages.DriverPersonalDataPage(null, null);
-			p.쯒(c, existingDriver);
+			p.Load(c, existingDriver);
 			ShowPage(p, true);
 		}
 
@@ -627,13 +627,13 @@ namespace 쯒 {
 
 		public void ShowDriverErrors(string c, string g, DriverErrorKind i = DriverErrorKind.쯒) {
 			var p = new global::ShellPages.DriverEvaluationMessagesPage(null, null);
-			p.쯒(c, g, i);
+			p.Load(c, g, i);
 			ShowPage(p, true);
 		}
 
 		public void ShowVehicleMessages(string c) {
 			var p = new global::ShellPages.VehicleMessagesPage(null, null);
-			p.쯒(c, null);
+			p.Load(c, null);
 			ShowPage(p, true);
 		}
 	}
