@@ -36,7 +36,7 @@ namespace ShellPages
 
 			if (Accpeted)
 			{
-				await this.쯒(regulationSet => regulationSet.Add(Regulation));
+				await this.ChangeRegulations(regulationSet => regulationSet.Add(Regulation));
 			}
 		}
 

@@ -13,7 +13,7 @@ internal partial class DriverDetailPage
 	private static readonly lornerex.App.Localization.bbLoc passwordLoc = new(nameof(passwordLoc), nameof(passwordLoc), lornerex.App.Localization.bbLocalizationPriority.Default);
 
 	/// <summary>Loads the driver named by driverIdentity with documents, data and evaluation, and shows it.</summary>
-	private async void 쯪()
+	private async void LoadDriver()
 	{
 		if (driverIdentity == null || GetApi() == null)
 			return;
@@ -29,7 +29,7 @@ internal partial class DriverDetailPage
 	}
 
 	/// <summary>Evaluates the loaded export with the page's regulations and shows the result.</summary>
-	private async void 쮢()
+	private async void EvaluateExport()
 	{
 		if (export == null || GetApi() == null)
 			return;
@@ -46,7 +46,7 @@ internal partial class DriverDetailPage
 	}
 
 	/// <summary>Picks an evaluation file (as the evaluation page writes it: <see cref="DesktopCore.EvaluationFile"/>) and evaluates it.</summary>
-	internal async void 쮩()
+	internal async void OpenEvaluationFile()
 	{
 		try
 		{
@@ -64,8 +64,8 @@ internal partial class DriverDetailPage
 			foreach (var regulation in export?.Regulations ?? new List<DriverRegulation>())
 				regulationSet.Add(regulation);
 			expandOnLoad = true;
-			this.찀();
-			쮢();
+			this.UpdateToolbar();
+			EvaluateExport();
 		}
 		catch (Exception ex)
 		{
@@ -96,11 +96,11 @@ internal partial class DriverDetailPage
 		LoadEvaluation();
 		SelectPendingMessage(node);
 		쯶();
-		this.찀();
+		this.UpdateToolbar();
 	}
 
 	/// <summary>The message rows' ways on (overview tab): the selected message is opened in the detail tab.</summary>
-	private void 쯪(uiButton c)
+	private void OpenSelectedMessage(uiButton c)
 	{
 		if (messageTable.SelectedRow is not Message message)
 			return;
@@ -119,14 +119,14 @@ internal partial class DriverDetailPage
 	private void 쯬() => SelectInterval();
 
 	/// <summary>The selected document's period is shown on the timeline.</summary>
-	private void 쮹(uiButton c)
+	private void ShowDocumentPeriod(uiButton c)
 	{
 		if (documentTable.SelectedRow is DriverDocument document)
 			OnDocumentRowClick(this, new RowClickEventArgs { Data = document });
 	}
 
 	/// <summary>The selected document is edited and saved.</summary>
-	private async void 쮩(uiButton c)
+	private async void EditDocument(uiButton c)
 	{
 		if (documentTable.SelectedRow is not DriverDocument document || driverIdentity == null)
 			return;
@@ -138,7 +138,7 @@ internal partial class DriverDetailPage
 	}
 
 	/// <summary>The selected document is deleted after a confirmation.</summary>
-	private async void 쯣(uiButton c)
+	private async void DeleteDocument(uiButton c)
 	{
 		if (documentTable.SelectedRow is not DriverDocument document || driverIdentity == null)
 			return;
@@ -149,7 +149,7 @@ internal partial class DriverDetailPage
 	}
 
 	/// <summary>A document is added for the selected document's period (checked against the undocumented periods).</summary>
-	private async void 쮢(uiButton c)
+	private async void AddDocument(uiButton c)
 	{
 		if (documentTable.SelectedRow is not DriverDocument selected || driverIdentity == null || driver == null)
 			return;
@@ -164,19 +164,19 @@ internal partial class DriverDetailPage
 	private void 쯛(uiButton c) => AddRegulation();
 
 	/// <summary>The selected regulation is taken out of the evaluation.</summary>
-	private async void 찀(uiButton c)
+	private async void RemoveRegulation(uiButton c)
 	{
 		if (regulationTable.SelectedRow is DriverRegulation regulation)
-			await 쯒(set => set.Remove(regulation));
+			await ChangeRegulations(set => set.Remove(regulation));
 	}
 
 	/// <summary>Changes the regulations of the evaluation and evaluates the driver (or the export) with them.</summary>
-	private async Task 쯒(Action<HashSet<DriverRegulation>> change)
+	private async Task ChangeRegulations(Action<HashSet<DriverRegulation>> change)
 	{
 		change(regulationSet);
 		if (export == null && driver != null)
 			export = new DriverEvaluationExport { Driver = driver, Data = new DriverEvaluationExportData { Sources = driver.DriverData.Sources.Select(DriverEvaluationExportSource.FromSource).ToList() }, EvaluationTime = DateTime.UtcNow };
-		쮢();
+		EvaluateExport();
 		await Task.CompletedTask;
 	}
 

@@ -103,7 +103,7 @@ internal partial class DriverDetailPage : MainShellPage
     /// <summary>
     /// Exposes the chosen time range. A null result means no range has been chosen.
     /// </summary>
-    private (DateTime, DateTime)? 쮮() => evaluationPeriod;
+    private (DateTime, DateTime)? GetEvaluationPeriod() => evaluationPeriod;
     /// <summary>
     /// Two handler shapes, one and two arguments, so the same refresh can be attached to events
     /// with different delegate signatures. The arguments are never read.
@@ -131,7 +131,7 @@ internal partial class DriverDetailPage : MainShellPage
     /// localized text appended between two fixed pieces. All others get only their plain name, so
     /// both branches start with the same base text.
     /// </summary>
-    private object 쯒(DriverRegulation c)
+    private object FormatRegulation(DriverRegulation c)
     {
         // Membership is tested with Contains, so the mark depends on how DriverRegulation defines
         // equality. If regulationSet is replaced or changed, already rendered rows keep their old text until
@@ -142,7 +142,7 @@ internal partial class DriverDetailPage : MainShellPage
     /// Message filter predicate. A message is kept only when its begin/end pair passes the shared
     /// time-range check, so messages and documents are filtered by exactly the same rule.
     /// </summary>
-    private bool 쯪(Message c)
+    private bool IsMessageInPeriod(Message c)
     {
         return IsInPeriod(c.TimeBegin, c.TimeEnd);
     }
@@ -150,7 +150,7 @@ internal partial class DriverDetailPage : MainShellPage
     /// Document counterpart of the message filter. It keeps the check in one place, so a change to
     /// the range rule affects both lists at once.
     /// </summary>
-    private bool 쯒(DriverDocument c)
+    private bool IsDocumentInPeriod(DriverDocument c)
     {
         return IsInPeriod(c.TimeBegin, c.TimeEnd);
     }
@@ -158,6 +158,6 @@ internal partial class DriverDetailPage : MainShellPage
     /// Button handlers ignore which button raised them; each button maps to one fixed action.
     /// </summary>
     private void 쮲(uiButton c) => 쯬();
-    private void 쮝(uiButton c) => 쮩();
+    private void 쮝(uiButton c) => OpenEvaluationFile();
 }
 #pragma warning restore

@@ -22,16 +22,16 @@ namespace ShellPages
             this.button12 = this.GetShell().AddActionButton(쯀, this.쮝, global::쯒.ShellImages.쯶);
             this.button11 = this.GetShell().AddActionButton(쮻, this.쮜, global::쯒.ShellImages.쮝);
             this.GetShell().AddActionSeparator();
-            this.button4 = this.GetShell().AddActionButton(쮓, this.쯪, null);
+            this.button4 = this.GetShell().AddActionButton(쮓, this.OpenSelectedMessage, null);
             this.button8 = this.GetShell().AddActionButton(쮑, this.쯦, null);
             this.button9 = this.GetShell().AddActionButton(쮡, this.쯬, null);
-            this.button1 = this.GetShell().AddActionButton(쯵, this.쮹, null);
-            this.button2 = this.GetShell().AddActionButton(쮳, this.쮩, null);
-            this.button3 = this.GetShell().AddActionButton(쮈, this.쯣, global::쯒.ShellImages.쯸);
-            this.button5 = this.GetShell().AddActionButton(쯽, this.쮢, null);
+            this.button1 = this.GetShell().AddActionButton(쯵, this.ShowDocumentPeriod, null);
+            this.button2 = this.GetShell().AddActionButton(쮳, this.EditDocument, null);
+            this.button3 = this.GetShell().AddActionButton(쮈, this.DeleteDocument, global::쯒.ShellImages.쯸);
+            this.button5 = this.GetShell().AddActionButton(쯽, this.AddDocument, null);
             this.button6 = this.GetShell().AddActionButton(쯾, this.쯛, null);
-            this.button7 = this.GetShell().AddActionButton(쮤, this.찀, global::쯒.ShellImages.쯸);
-            this.찀();
+            this.button7 = this.GetShell().AddActionButton(쮤, this.RemoveRegulation, global::쯒.ShellImages.쯸);
+            this.UpdateToolbar();
         }
 
         void 쯚(uiButton c)
@@ -64,7 +64,7 @@ namespace ShellPages
 
         void 쯒(uiTabs c)
         {
-            this.찀();
+            this.UpdateToolbar();
         }
 
 
@@ -72,7 +72,7 @@ namespace ShellPages
         /// The state must be cleared before the toolbar is refreshed, because the visibility rules
         /// read these fields.
         /// </summary>
-        public void 쮹()
+        public void ResetForExport()
         {
             // Reset current loadfile state
             this.showsExport = true;
@@ -82,10 +82,10 @@ namespace ShellPages
 
             // Reset user interface before loading file
             base.SetTitle(쯟.GetText(null));
-            this.찀();
+            this.UpdateToolbar();
         }
 
-        void 찀()
+        void UpdateToolbar()
         {
             // The flag is set by the reset below and marks that no file is currently loaded. Every
             // load-dependent button is hidden while it is true.

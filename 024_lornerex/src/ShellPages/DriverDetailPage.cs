@@ -63,7 +63,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       {
         c.Setup.Layout_Dock_Top(uiAlign.Top).Height("300dip");
       }));
-      this.timeline.GetFitInterval = new Func<(DateTime start, DateTime end)?>(this.쮮);
+      this.timeline.GetFitInterval = new Func<(DateTime start, DateTime end)?>(this.GetEvaluationPeriod);
       this.Add<uiSplitter>((Action<uiSplitter>) (c => c.Setup.Layout_Dock_Top(uiAlign.Top)));
       this.tabs = this.Add<uiTabs>((Action<uiTabs>) (c =>
       {
@@ -239,7 +239,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       // later refresh keeps the user's collapsed groups.
       this.expandOnLoad = true;
       base.SetTitle(bdc.GetText());
-      this.쯪();
+      this.LoadDriver();
     }
 
     private void SelectPendingMessage(lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.DriverNode tree)
@@ -282,9 +282,9 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
     public override void PrepareToShow()
     {
       if (this.showsExport)
-        this.쮢();
+        this.EvaluateExport();
       else
-        this.쯪();
+        this.LoadDriver();
     }
 
     protected override void ApplyLanguage()
@@ -338,7 +338,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       // Messages are flattened from all regulation evaluations, with null entries removed, before
       // the period filter runs. If there is no evaluation, the list is empty rather than null, so
       // later IndexOf and FirstOrDefault calls are safe to make.
-      this.messages = this.driver.Evaluation?.RegulationEvaluations?.SelectMany<DriverRegulationEvaluation, Message>((Func<DriverRegulationEvaluation, IEnumerable<Message>>) (q => (IEnumerable<Message>) q.Messages)).Where<Message>((Func<Message, bool>) (q => q != null)).Where<Message>(new Func<Message, bool>(this.쯪)).ToList<Message>() ?? new List<Message>();
+      this.messages = this.driver.Evaluation?.RegulationEvaluations?.SelectMany<DriverRegulationEvaluation, Message>((Func<DriverRegulationEvaluation, IEnumerable<Message>>) (q => (IEnumerable<Message>) q.Messages)).Where<Message>((Func<Message, bool>) (q => q != null)).Where<Message>(new Func<Message, bool>(this.IsMessageInPeriod)).ToList<Message>() ?? new List<Message>();
       // The data source is given a separate copied list, so replacing this.messages later does not
       // change the rows already loaded.
       this.messageSource.Load((IEnumerable<object>) this.messages.Cast<object>().ToList<object>());
@@ -348,7 +348,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         this.messageSource.ExpandAll();
         this.messageTable.Invalidate();
       }
-      List<DriverDocument> list = ((IEnumerable<DriverDocument>) (this.driver.Documents ?? new List<DriverDocument>())).Where<DriverDocument>(new Func<DriverDocument, bool>(this.쯒)).ToList<DriverDocument>();
+      List<DriverDocument> list = ((IEnumerable<DriverDocument>) (this.driver.Documents ?? new List<DriverDocument>())).Where<DriverDocument>(new Func<DriverDocument, bool>(this.IsDocumentInPeriod)).ToList<DriverDocument>();
       this.documentSource.Load((IEnumerable<object>) list.Cast<object>().ToList<object>());
       this.UpdateTitle();
       // An explicit period takes priority over the evaluation period. If neither is set, the

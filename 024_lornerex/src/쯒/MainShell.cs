@@ -620,9 +620,9 @@ namespace 쯒 {
 		/// </summary>
 		public void OpenEvaluationFile() {
 			var v = new global::ShellPages.DriverDetailPage(null, null);
-			v.쮹();
+			v.ResetForExport();
 			ShowPage(v, true);
-			v.쮩();
+			v.OpenEvaluationFile();
 		}
 
 		public void ShowDriverErrors(string c, string g, DriverErrorKind i = DriverErrorKind.쯒) {

@@ -9,10 +9,10 @@ namespace 쯒;
 /// </summary>
 internal static class RegulationInEffect
 {
-	public static readonly DateTime apb = new DriverRegulation().Time;
+	public static readonly DateTime DefaultTime = new DriverRegulation().Time;
 
-	public static DriverRegulation 쯒(IEnumerable<DriverRegulation> c, DateTime g, RegulationScope i, RegulationGroup group, SessionRegulationCatalog catalog) =>
+	public static DriverRegulation Find(IEnumerable<DriverRegulation> c, DateTime g, RegulationScope i, RegulationGroup group, SessionRegulationCatalog catalog) =>
 		c?.Where(r => r.RegulationScope == i && r.Time <= g && catalog.Find(r.RegulationName)?.Group == group).OrderByDescending(r => r.Time).FirstOrDefault();
 
-	public static string 쯒(RegulationGroup c) => AppState.Session.DefaultFor(c)?.Name ?? "";
+	public static string DefaultName(RegulationGroup c) => AppState.Session.DefaultFor(c)?.Name ?? "";
 }

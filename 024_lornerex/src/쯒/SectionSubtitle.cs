@@ -10,7 +10,7 @@ internal class SectionSubtitle : uiText
 	{
 	}
 
-	public static SectionSubtitle 쯒(uiObject c, bbLoc? text)
+	public static SectionSubtitle Add(uiObject c, bbLoc? text)
 	{
 		var subtitle = c.Add<SectionSubtitle>(t => t.Setup
 			.Layout_Dock_Top(uiAlign.Stretch)

@@ -252,7 +252,7 @@ internal partial class iduLayoutSection
 
     public SectionSubtitle AddSubtitle(bbLoc? text = null)
     {
-        return SectionSubtitle.쯒(Content, text);
+        return SectionSubtitle.Add(Content, text);
     }
 
     public uiControlText AddTextField(bbLoc caption, bbLoc? hint = null)

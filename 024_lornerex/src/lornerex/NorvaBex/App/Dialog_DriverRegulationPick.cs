@@ -60,7 +60,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
       DateTime? dateTime = _dt_1.Value;
       if (!dateTime.HasValue)
       {
-        return global::쯒.RegulationInEffect.apb;
+        return global::쯒.RegulationInEffect.DefaultTime;
       }
 
       return dateTime.GetValueOrDefault();
@@ -239,7 +239,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
 
     foreach (DriverRegulationComboModel item in _combo_1)
     {
-      DriverRegulation? actualRegulation = global::쯒.RegulationInEffect.쯒(_driverRegulation_OldRecords, dateTime.Value, Scope, item.Group, _api_Locale);
+      DriverRegulation? actualRegulation = global::쯒.RegulationInEffect.Find(_driverRegulation_OldRecords, dateTime.Value, Scope, item.Group, _api_Locale);
       if (actualRegulation != null)
       {
         item.Text.Selected = actualRegulation.RegulationName;
@@ -250,7 +250,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
       {
         // With no matching record, driver scope falls back to a per-group default, while company
         // scope gets the same value the extra "none"-style option was registered with.
-        item.Text.Selected = ((Scope == RegulationScope.Driver) ? global::쯒.RegulationInEffect.쯒(item.Group) : a.nj.쮲());
+        item.Text.Selected = ((Scope == RegulationScope.Driver) ? global::쯒.RegulationInEffect.DefaultName(item.Group) : a.nj.쮲());
 
         item.Combo.Value = Add_TimeZoneToCombo(item.Combo, TimeZoneInfo.Local.Id);
       }
