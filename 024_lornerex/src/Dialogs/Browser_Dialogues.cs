@@ -149,7 +149,7 @@ namespace Dialogs {
                }, key == selectedKey, false, false, false);
                // A colour entry is shown next to its button only when a colour is given.
                if (!string.IsNullOrEmpty(color)) {
-                  global::쯒.쯨.쯒(a, color, null, true);
+                  global::쯒.쯨.AddTextLine(a, color, null, true);
                }
             }
          });

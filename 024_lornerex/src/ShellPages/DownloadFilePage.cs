@@ -19,7 +19,7 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 	public DownloadFilePage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		panel = global::쯒.쯨.쯒(this);
+		panel = global::쯒.쯨.AddPanel(this);
 	}
 
 	public async void Load(string c, DriverDownloadFileInfo g)
@@ -46,10 +46,10 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 	{
 		base.SetTitle($"{title.GetText()} {file}");
 		panel.Clear();
-		var list = global::쯒.쯨.쮉(panel);
-		global::쯒.쯨.쯒(list, fileLoc.GetText(), file);
-		global::쯒.쯨.쯒(list, timeLoc.GetText(), global::쯒.쯨.쯒(time) ? time.ToLocalTime().ToString("g") : "-");
+		var list = global::쯒.쯨.AddRecordList(panel);
+		global::쯒.쯨.AddLabelValue(list, fileLoc.GetText(), file);
+		global::쯒.쯨.AddLabelValue(list, timeLoc.GetText(), global::쯒.쯨.IsSet(time) ? time.ToLocalTime().ToString("g") : "-");
 		if (signature.HasValue)
-			global::쯒.쯨.쯒(list, signatureLoc.GetText(), signature.Value.message, signature.Value.ok ? global::쯒.쯨.dqa : global::쯒.쯨.쯦);
+			global::쯒.쯨.AddRecord(list, signatureLoc.GetText(), signature.Value.message, signature.Value.ok ? global::쯒.쯨.dqa : global::쯒.쯨.쯦);
 	}
 }

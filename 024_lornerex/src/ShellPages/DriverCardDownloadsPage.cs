@@ -19,7 +19,7 @@ internal class DriverCardDownloadsPage : global::쯒.MainShellPage
 	public DriverCardDownloadsPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		list = global::쯒.쯨.쯒(this);
+		list = global::쯒.쯨.AddPanel(this);
 	}
 
 	public void Load(string c, Driver preloaded, DateTime? g, DateTime? i)
@@ -38,6 +38,6 @@ internal class DriverCardDownloadsPage : global::쯒.MainShellPage
 			return;
 		var response = await GetApi().DriverDownloadsLoad(new API_DriverDownloadsLoad_Request { Token = GetAccessToken(), DriverIdentity = identity, TimeBegin = from ?? DateTime.MinValue, TimeEnd = to ?? DateTime.MinValue });
 		foreach (var download in response.Downloads)
-			global::쯒.쯨.쯒(list, $"{download.LastCardDownload.ToLocalTime():g} {download.FileName}", null, false);
+			global::쯒.쯨.AddTextLine(list, $"{download.LastCardDownload.ToLocalTime():g} {download.FileName}", null, false);
 	}
 }

@@ -132,7 +132,7 @@ internal partial class DriverDetailPage
 
         if (m is null)
         {
-            global::쯒.쯨.쯒(messageDetail, 쯩.GetText(), null, false);
+            global::쯒.쯨.AddTextLine(messageDetail, 쯩.GetText(), null, false);
             return;
         }
 
@@ -159,11 +159,11 @@ internal partial class DriverDetailPage
             var stats = ActivityStats(d_activities, d_evaluation, m.TimeBegin, m.TimeEnd);
             if (stats.Count > 0)
             {
-                global::쯒.쯨.쯒(messageDetail, 쮏.GetText());
-                var t = global::쯒.쯨.쮉(messageDetail);
+                global::쯒.쯨.AddHeaderLine(messageDetail, 쮏.GetText());
+                var t = global::쯒.쯨.AddRecordList(messageDetail);
                 foreach (var (label, value, color) in stats)
                 {
-                    global::쯒.쯨.쯒(t, label, value.ToSmartString(true, 72), color);
+                    global::쯒.쯨.AddRecord(t, label, value.ToSmartString(true, 72), color);
                 }
             }
         }
@@ -171,19 +171,19 @@ internal partial class DriverDetailPage
         var citations = locMessageHelp.Citations(m.MessageID, null);
         if (citations.Count > 0)
         {
-            global::쯒.쯨.쯒(messageDetail, 쯹.GetText());
-            var t = global::쯒.쯨.쮉(messageDetail);
+            global::쯒.쯨.AddHeaderLine(messageDetail, 쯹.GetText());
+            var t = global::쯒.쯨.AddRecordList(messageDetail);
             foreach (var c in citations)
             {
-                global::쯒.쯨.쯒(t, c.Provision, Theme.GridFontColor, false);
-                global::쯒.쯨.쯒(t, c.Text, null, true);
+                global::쯒.쯨.AddTextLine(t, c.Provision, Theme.GridFontColor, false);
+                global::쯒.쯨.AddTextLine(t, c.Text, null, true);
             }
 
             // One shared line is shown once for all citations without a source id, since those get
             // no source button.
             if (citations.Any(c => string.IsNullOrEmpty(c.SourceId)))
             {
-                global::쯒.쯨.쯒(t, 쮧.GetText(), null, false);
+                global::쯒.쯨.AddTextLine(t, 쮧.GetText(), null, false);
             }
 
             // Grouping by SourceId gives one button per source, even when several provisions cite

@@ -333,7 +333,7 @@ namespace ShellPages
             // placeholder section is shown and every statistic is skipped.
             if (current_date_time_begin == DateTime.MinValue || current_date_time_end <= current_date_time_begin)
             {
-                global::쯒.쯨.쯒(this.additionalPage, 쯿.GetText(), null, false);
+                global::쯒.쯨.AddTextLine(this.additionalPage, 쯿.GetText(), null, false);
                 return;
             }
 
@@ -361,23 +361,23 @@ namespace ShellPages
             {
                 text += a.nj.쯶쯰() + text_anchor;
             }
-            global::쯒.쯨.쯒(this.additionalPage, text);
-            var record_list = global::쯒.쯨.쮉(this.additionalPage);
-            global::쯒.쯨.쯒(record_list, 쮖.GetText(), converted_date_time_begin.ToString(a.nj.쮉쯪()), null);
-            global::쯒.쯨.쯒(record_list, 쮪.GetText(), converted_date_time_end.ToString(a.nj.쮉쯪()), null);
+            global::쯒.쯨.AddHeaderLine(this.additionalPage, text);
+            var record_list = global::쯒.쯨.AddRecordList(this.additionalPage);
+            global::쯒.쯨.AddRecord(record_list, 쮖.GetText(), converted_date_time_begin.ToString(a.nj.쮉쯪()), null);
+            global::쯒.쯨.AddRecord(record_list, 쮪.GetText(), converted_date_time_end.ToString(a.nj.쮉쯪()), null);
             // The duration comes from the raw values, so it does not depend on the display zone.
-            global::쯒.쯨.쯒(record_list, bdo.GetText(), (current_date_time_end - current_date_time_begin).ToSmartString(true, 72, false), null);
+            global::쯒.쯨.AddRecord(record_list, bdo.GetText(), (current_date_time_end - current_date_time_begin).ToSmartString(true, 72, false), null);
             #endregion
 
             #region Activities and Modes.
             var activity_list = ActivityStats(driver_activities, driver_regulation_evaluation, date_time_begin, date_time_end);
             if (activity_list.Count > 0)
             {
-                global::쯒.쯨.쯒(this.additionalPage, 쮏.GetText());
-                var record_list_activities = global::쯒.쯨.쮉(this.additionalPage);
+                global::쯒.쯨.AddHeaderLine(this.additionalPage, 쮏.GetText());
+                var record_list_activities = global::쯒.쯨.AddRecordList(this.additionalPage);
                 foreach (var activity_info in activity_list)
                 {
-                    global::쯒.쯨.쯒(record_list_activities, activity_info.Item1, activity_info.Item2.ToSmartString(true, 72, false), activity_info.Item3);
+                    global::쯒.쯨.AddRecord(record_list_activities, activity_info.Item1, activity_info.Item2.ToSmartString(true, 72, false), activity_info.Item3);
                 }
             }
             #endregion
@@ -394,11 +394,11 @@ namespace ShellPages
             var nation_list = driver_data_source.NationsAndRegionsInternal.Sum((MediumTime)date_time_begin, (MediumTime)date_time_end).Where(k => k.Value > TimeSpan.Zero).OrderByDescending(k => k.Value).ToList();
             if (nation_list.Count > 0)
             {
-                global::쯒.쯨.쯒(this.additionalPage, 쯖.GetText());
-                var record_list_nations = global::쯒.쯨.쮉(this.additionalPage);
+                global::쯒.쯨.AddHeaderLine(this.additionalPage, 쯖.GetText());
+                var record_list_nations = global::쯒.쯨.AddRecordList(this.additionalPage);
                 foreach (var nation_n_timespan_pair in nation_list)
                 {
-                    global::쯒.쯨.쯒(record_list_nations, nation_n_timespan_pair.Key.ToAlpha2Code(), nation_n_timespan_pair.Value.ToSmartString(true, 72, false), null);
+                    global::쯒.쯨.AddRecord(record_list_nations, nation_n_timespan_pair.Key.ToAlpha2Code(), nation_n_timespan_pair.Value.ToSmartString(true, 72, false), null);
                 }
             }
             #endregion
@@ -437,9 +437,9 @@ namespace ShellPages
             }
             if (valid_odometer_interval)
             {
-                global::쯒.쯨.쯒(this.additionalPage, 쯈.GetText());
-                var record_list_vehicles = global::쯒.쯨.쮉(this.additionalPage);
-                global::쯒.쯨.쯒(record_list_vehicles, 쮠.GetText(), $"{distance_traveled}{a.nj.쮝쮥()}", null);
+                global::쯒.쯨.AddHeaderLine(this.additionalPage, 쯈.GetText());
+                var record_list_vehicles = global::쯒.쯨.AddRecordList(this.additionalPage);
+                global::쯒.쯨.AddRecord(record_list_vehicles, 쮠.GetText(), $"{distance_traveled}{a.nj.쮝쮥()}", null);
             }
             #endregion
         }

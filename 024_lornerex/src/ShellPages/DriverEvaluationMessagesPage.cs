@@ -19,7 +19,7 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 	public DriverEvaluationMessagesPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		list = global::쯒.쯨.쯒(this);
+		list = global::쯒.쯨.AddPanel(this);
 	}
 
 	public void Load(string c, string g, global::쯒.DriverErrorKind i)

@@ -18,7 +18,7 @@ internal class DriverFileListPage : global::쯒.MainShellPage
 	public DriverFileListPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		list = global::쯒.쯨.쯒(this);
+		list = global::쯒.쯨.AddPanel(this);
 	}
 
 	public void Load(string c, string g)

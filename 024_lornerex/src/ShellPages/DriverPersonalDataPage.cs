@@ -20,7 +20,7 @@ internal class DriverPersonalDataPage : global::쯒.MainShellPage
 	public DriverPersonalDataPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		panel = global::쯒.쯨.쯒(this);
+		panel = global::쯒.쯨.AddPanel(this);
 	}
 
 	public async void Load(string c, Driver g = null)
@@ -33,10 +33,10 @@ internal class DriverPersonalDataPage : global::쯒.MainShellPage
 		if (info == null)
 			return;
 		base.SetTitle($"{title.GetText()} {info.FullName}");
-		var list = global::쯒.쯨.쮉(panel);
-		global::쯒.쯨.쯒(list, nameLoc.GetText(), info.FullName?.ToString());
-		global::쯒.쯨.쯒(list, birthLoc.GetText(), global::쯒.쯨.쯒(info.DateOfBirth) ? info.DateOfBirth.ToString("d") : "-");
-		global::쯒.쯨.쯒(list, emailLoc.GetText(), info.Email);
-		global::쯒.쯨.쯒(list, phoneLoc.GetText(), info.Phone);
+		var list = global::쯒.쯨.AddRecordList(panel);
+		global::쯒.쯨.AddLabelValue(list, nameLoc.GetText(), info.FullName?.ToString());
+		global::쯒.쯨.AddLabelValue(list, birthLoc.GetText(), global::쯒.쯨.IsSet(info.DateOfBirth) ? info.DateOfBirth.ToString("d") : "-");
+		global::쯒.쯨.AddLabelValue(list, emailLoc.GetText(), info.Email);
+		global::쯒.쯨.AddLabelValue(list, phoneLoc.GetText(), info.Phone);
 	}
 }

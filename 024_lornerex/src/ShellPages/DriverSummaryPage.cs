@@ -82,14 +82,14 @@ namespace ShellPages
 		private void BuildLayout()
 		{
 			base.SetTitle(TitleLoc);
-			global::쯒.쯨.쯒(this, out infoHeader, InfoHeaderLoc);
-			infoPanel = global::쯒.쯨.쯒(this);
-			global::쯒.쯨.쯒(this, out evaluationHeader, EvaluationHeaderLoc);
-			evaluationPanel = global::쯒.쯨.쯒(this);
-			global::쯒.쯨.쯒(this, out warningsHeader, WarningsHeaderLoc);
-			warningsPanel = global::쯒.쯨.쯒(this);
-			global::쯒.쯨.쯒(this, out actionsHeader, ActionsHeaderLoc);
-			var c = global::쯒.쯨.쯒(this);
+			global::쯒.쯨.AddSectionHeader(this, out infoHeader, InfoHeaderLoc);
+			infoPanel = global::쯒.쯨.AddPanel(this);
+			global::쯒.쯨.AddSectionHeader(this, out evaluationHeader, EvaluationHeaderLoc);
+			evaluationPanel = global::쯒.쯨.AddPanel(this);
+			global::쯒.쯨.AddSectionHeader(this, out warningsHeader, WarningsHeaderLoc);
+			warningsPanel = global::쯒.쯨.AddPanel(this);
+			global::쯒.쯨.AddSectionHeader(this, out actionsHeader, ActionsHeaderLoc);
+			var c = global::쯒.쯨.AddPanel(this);
 			detailButton = global::쯒.쯨.쯒(c, DetailButtonLoc, this.OnDetail, false, false, false, false);
 		}
 
@@ -200,7 +200,7 @@ namespace ShellPages
 			{
 				if (!string.IsNullOrWhiteSpace(value))
 				{
-					global::쯒.쯨.쯒(infoPanel, label, value);
+					global::쯒.쯨.AddLabelValue(infoPanel, label, value);
 				}
 			}
 
@@ -238,7 +238,7 @@ namespace ShellPages
 			: int.MaxValue;
 			// Only a real download date is passed to the check; a flagged download gets its own
 			// warning, placed after the "never downloaded" case.
-			var downloadFlagged = (lastDownload != System.DateTime.MinValue) && !global::쯒.쯨.쯒(lastDownload);
+			var downloadFlagged = (lastDownload != System.DateTime.MinValue) && !global::쯒.쯨.IsSet(lastDownload);
 			var cardExpiry = evaluation?.CardExpiry ?? System.DateTime.MinValue;
 			// The cast truncates toward zero, so a card that expires in 12 hours gives 0 days and
 			// counts as still valid. Only a full day in the past gives a negative value.
@@ -327,7 +327,7 @@ namespace ShellPages
 					}
 				}
 			}
-			global::쯒.쯨.쯒(infoPanel, EmploymentLoc.GetText(null, null), employment);
+			global::쯒.쯨.AddLabelValue(infoPanel, EmploymentLoc.GetText(null, null), employment);
 
 			// docs
 			var documentRows = new System.Collections.Generic.List<(string Label, string Value)>();
@@ -376,18 +376,18 @@ namespace ShellPages
 			// The document separator appears only when at least one document row follows.
 			if (documentRows.Count > 0)
 			{
-				global::쯒.쯨.쯚(infoPanel);
+				global::쯒.쯨.AddSeparator(infoPanel);
 				foreach (var (label, value) in documentRows)
 				{
-					global::쯒.쯨.쯒(infoPanel, label, value);
+					global::쯒.쯨.AddLabelValue(infoPanel, label, value);
 				}
 			}
-			global::쯒.쯨.쯚(infoPanel);
+			global::쯒.쯨.AddSeparator(infoPanel);
 			global::쯒.쯨.쯒(infoPanel, EditLoc.GetText(null, null), this.OnEditDriver, false, false, false, false);
 			if (c?.Archived ?? driver?.Archived ?? false)
 			{
 				var archivedTime = driver?.ArchivedTime ?? System.DateTime.MinValue;
-				global::쯒.쯨.쯒(infoPanel, (archivedTime != System.DateTime.MinValue) ? Text(ArchivedAtLoc, bbLocParam.Text(archivedTime.ToLocalTime().ToString(a.nj.쯦쯪()))) : ArchivedLoc.GetText(null, null), global::쯒.쯨.쯦, false);
+				global::쯒.쯨.AddTextLine(infoPanel, (archivedTime != System.DateTime.MinValue) ? Text(ArchivedAtLoc, bbLocParam.Text(archivedTime.ToLocalTime().ToString(a.nj.쯦쯪()))) : ArchivedLoc.GetText(null, null), global::쯒.쯨.쯦, false);
 			}
 			evaluationPanel.Clear();
 			// Open errors take priority. Solved errors get their own row and button only when
@@ -400,12 +400,12 @@ namespace ShellPages
 			{
 				if (errorsSolved > 0)
 				{
-					global::쯒.쯨.쯒(evaluationPanel, Text(ErrorsSolvedLoc, bbLocParam.Number(errorsSolved)), default(SKColor?), false);
+					global::쯒.쯨.AddTextLine(evaluationPanel, Text(ErrorsSolvedLoc, bbLocParam.Number(errorsSolved)), default(SKColor?), false);
 					global::쯒.쯨.쯒(evaluationPanel, ShowSolvedLoc.GetText(null, null), this.OnShowSolvedErrors, false, false, false, false);
 				}
 				else if (unknownSolved == 0)
 				{
-					global::쯒.쯨.쯒(evaluationPanel, NoProblemsLoc.GetText(null, null), default(SKColor?), false);
+					global::쯒.쯨.AddTextLine(evaluationPanel, NoProblemsLoc.GetText(null, null), default(SKColor?), false);
 				}
 			}
 
@@ -415,7 +415,7 @@ namespace ShellPages
 			}
 			else if (unknownSolved > 0)
 			{
-				global::쯒.쯨.쯒(evaluationPanel, Text(UnknownSolvedLoc, bbLocParam.Number(unknownSolved)), default(SKColor?), false);
+				global::쯒.쯨.AddTextLine(evaluationPanel, Text(UnknownSolvedLoc, bbLocParam.Number(unknownSolved)), default(SKColor?), false);
 			}
 
 			global::쯒.쯨.쯒(evaluationPanel, InfringementsLoc.GetText(null, null), this.OnShowInfringements, false, false, false, false);
@@ -466,12 +466,12 @@ namespace ShellPages
 			{
 				if (daysToExpiry < 0)
 				{
-					global::쯒.쯨.쯒(warningsPanel, CardExpiredLoc.GetText(null, null), global::쯒.쯨.쯦, false);
+					global::쯒.쯨.AddTextLine(warningsPanel, CardExpiredLoc.GetText(null, null), global::쯒.쯨.쯦, false);
 					hasWarning = true;
 				}
 				else if (daysToExpiry <= global::쯒.ShellSession.GetWatchLimits().CardExpiryWarnDays)
 				{
-					global::쯒.쯨.쯒(warningsPanel, Text(CardExpiresLoc, bbLocParam.Count(daysToExpiry)), global::쯒.쯨.쯦, false);
+					global::쯒.쯨.AddTextLine(warningsPanel, Text(CardExpiresLoc, bbLocParam.Count(daysToExpiry)), global::쯒.쯨.쯦, false);
 					hasWarning = true;
 				}
 			}
@@ -503,7 +503,7 @@ namespace ShellPages
 			// The "no problems" row shows only when no branch above added a warning.
 			if (!hasWarning)
 			{
-				global::쯒.쯨.쯒(warningsPanel, NoProblemsLoc.GetText(null, null), default(SKColor?), false);
+				global::쯒.쯨.AddTextLine(warningsPanel, NoProblemsLoc.GetText(null, null), default(SKColor?), false);
 			}
 			base.Invalidate(0, false, false);
 		}

@@ -33,7 +33,7 @@ internal class HomePage : global::쯒.MainShellPage
 	public HomePage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		panel = global::쯒.쯨.쯒(this);
+		panel = global::쯒.쯨.AddPanel(this);
 	}
 
 	protected override void ApplyLanguage()
@@ -58,32 +58,32 @@ internal class HomePage : global::쯒.MainShellPage
 		var d = GetDashboard();
 		if (d == null)
 			return;
-		var list = global::쯒.쯨.쮉(panel);
-		global::쯒.쯨.쯒(list, companyLoc.GetText(), d.Company?.Name ?? "");
+		var list = global::쯒.쯨.AddRecordList(panel);
+		global::쯒.쯨.AddLabelValue(list, companyLoc.GetText(), d.Company?.Name ?? "");
 		var s = d.Status;
 		var busy = s != null && (s.UpdateInProgress || s.PreparingFiles || s.FilesToLoad > 0 || s.DriversToEvaluate > 0 || s.ReportsToBuild > 0);
-		global::쯒.쯨.쯒(list, busy ? busyLoc.GetText() : upToDateLoc.GetText(), s != null && global::쯒.쯨.쯒(s.UtcUpToDate) ? s.UtcUpToDate.ToLocalTime().ToString("g") : "-");
+		global::쯒.쯨.AddLabelValue(list, busy ? busyLoc.GetText() : upToDateLoc.GetText(), s != null && global::쯒.쯨.IsSet(s.UtcUpToDate) ? s.UtcUpToDate.ToLocalTime().ToString("g") : "-");
 
 		var drivers = d.Drivers?.Count(x => !x.Archived) ?? 0;
-		global::쯒.쯨.쯒(panel, driversLoc.GetText());
+		global::쯒.쯨.AddHeaderLine(panel, driversLoc.GetText());
 		global::쯒.쯨.쯒(panel, $"{driversLoc.GetText()}: {drivers}", _ => GetShell()?.ShowDriverList(), false);
 		global::쯒.쯨.쯒(panel, importLoc.GetText(), _ => GetShell()?.ShowImport(), false);
 
 		var vehicles = d.Vehicles?.Where(x => !x.Archived).ToList() ?? new List<DashBoardVehicle>();
-		global::쯒.쯨.쯒(panel, $"{vehiclesLoc.GetText()}: {vehicles.Count}");
+		global::쯒.쯨.AddHeaderLine(panel, $"{vehiclesLoc.GetText()}: {vehicles.Count}");
 		global::쯒.쯨.쯒(panel, lastDownloadLoc.GetText(), _ => GetShell()?.ShowVehiclesByLastDownload(), false);
 		global::쯒.쯨.쯒(panel, calibrationLoc.GetText(), _ => GetShell()?.ShowVehiclesByCalibration(), false);
 		global::쯒.쯨.쯒(panel, documentsLoc.GetText(), _ => GetShell()?.ShowVehiclesByDocuments(), false, vehicles.Any(lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.HasDocumentWarning));
 		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => GetShell()?.ShowVehiclesByErrors(), false, false, vehicles.Any(v => lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetErrorCount(v) > 0));
 
 		var messages = d.Messages ?? new List<LogMessage>();
-		global::쯒.쯨.쯒(panel, $"{messagesLoc.GetText()}: {messages.Count}");
+		global::쯒.쯨.AddHeaderLine(panel, $"{messagesLoc.GetText()}: {messages.Count}");
 		global::쯒.쯨.쯒(panel, messagesLoc.GetText(), _ => GetShell()?.ShowAllMessages(), false);
 		global::쯒.쯨.쯒(panel, errorsLoc.GetText(), _ => GetShell()?.ShowErrorMessages(), false, false, messages.Any(m => m.Type == MessageType.Error));
 		global::쯒.쯨.쯒(panel, warningsLoc.GetText(), _ => GetShell()?.ShowWarningMessages(), false, messages.Any(m => m.Type == MessageType.Warning));
 		global::쯒.쯨.쯒(panel, informationLoc.GetText(), _ => GetShell()?.ShowInformationMessages(), false);
 
-		global::쯒.쯨.쯚(panel);
+		global::쯒.쯨.AddSeparator(panel);
 		global::쯒.쯨.쯒(panel, reportsLoc.GetText(), _ => GetShell()?.ShowReports(), false);
 	}
 }

@@ -77,9 +77,9 @@ internal class ImportPage : global::쯒.MainShellPage
 	{
 		base.SetTitle((string)can);
 
-		global::쯒.쯨.쯒(this, out headerText, (string)cao);
+		global::쯒.쯨.AddSectionHeader(this, out headerText, (string)cao);
 
-		uiObject buttonRow = global::쯒.쯨.쯒(this);
+		uiObject buttonRow = global::쯒.쯨.AddPanel(this);
 
 		importFilesButton = global::쯒.쯨.쯒(buttonRow, (string)cap, OnPickFilesClicked, true, false, false, false);
 
@@ -91,24 +91,24 @@ internal class ImportPage : global::쯒.MainShellPage
 
 		if (!OperatingSystem.IsBrowser())
 		{
-			global::쯒.쯨.쯒(this, out uiText readersNote, (string)caq);
+			global::쯒.쯨.AddSectionHeader(this, out uiText readersNote, (string)caq);
 			readersNoteText = readersNote;
 
-			readersPanel = global::쯒.쯨.쯒(this);
+			readersPanel = global::쯒.쯨.AddPanel(this);
 
 			RefreshReaders();
 		}
 
 		if (!OperatingSystem.IsBrowser())
 		{
-			global::쯒.쯨.쯒(this, out uiText importsNote, (string)car);
+			global::쯒.쯨.AddSectionHeader(this, out uiText importsNote, (string)car);
 			importsNoteText = importsNote;
 
-			importsPanel = global::쯒.쯨.쯒(this);
+			importsPanel = global::쯒.쯨.AddPanel(this);
 		}
 
-		global::쯒.쯨.쯒(this, "Footer");
-		uiObject footer = global::쯒.쯨.쯒(this);
+		global::쯒.쯨.AddHeaderLine(this, "Footer");
+		uiObject footer = global::쯒.쯨.AddPanel(this);
 
 		doneButton = global::쯒.쯨.쯒(footer, (string)cas, OnDoneClicked, false, false, false, false);
 	}
@@ -170,7 +170,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		readersPanel.Clear();
 		if (readers.Count == 0)
 		{
-			global::쯒.쯨.쯒(readersPanel, 쯣.GetText(), default(SKColor?), false);
+			global::쯒.쯨.AddTextLine(readersPanel, 쯣.GetText(), default(SKColor?), false);
 			return;
 		}
 		foreach (bbgCardReader reader in readers)
@@ -186,10 +186,10 @@ internal class ImportPage : global::쯒.MainShellPage
 					readButton.IsEnabled = !isReadingCard;
 					break;
 				case bbgCardType.Unknown:
-					global::쯒.쯨.쯒(readersPanel, 쯬.GetText(null, [bbLocParam.Text(reader.ReaderName)]), global::쯒.쯨.쮢, false);
+					global::쯒.쯨.AddTextLine(readersPanel, 쯬.GetText(null, [bbLocParam.Text(reader.ReaderName)]), global::쯒.쯨.쮢, false);
 					break;
 				default:
-					global::쯒.쯨.쯒(readersPanel, 쮲.GetText(null, [bbLocParam.Text(reader.ReaderName)]), default(SKColor?), false);
+					global::쯒.쯨.AddTextLine(readersPanel, 쮲.GetText(null, [bbLocParam.Text(reader.ReaderName)]), default(SKColor?), false);
 					break;
 			}
 		}

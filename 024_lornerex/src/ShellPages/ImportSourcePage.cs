@@ -37,14 +37,14 @@ namespace ShellPages
         void Build_Layout()
         {
             base.SetTitle((string)locCaption);
-            global::쯒.쯨.쯒(this, out settingsTitle, (string)locSettings);
-            settingsPanel = global::쯒.쯨.쯒(this);
+            global::쯒.쯨.AddSectionHeader(this, out settingsTitle, (string)locSettings);
+            settingsPanel = global::쯒.쯨.AddPanel(this);
 
-            global::쯒.쯨.쯒(this, out statusTitle, (string)locStatus);
-            statusPanel = global::쯒.쯨.쯒(this);
+            global::쯒.쯨.AddSectionHeader(this, out statusTitle, (string)locStatus);
+            statusPanel = global::쯒.쯨.AddPanel(this);
 
-            global::쯒.쯨.쯒(this, out actionsTitle, (string)locActions);
-            actionsPanel = global::쯒.쯨.쯒(this);
+            global::쯒.쯨.AddSectionHeader(this, out actionsTitle, (string)locActions);
+            actionsPanel = global::쯒.쯨.AddPanel(this);
         }
 
         #endregion
@@ -100,17 +100,17 @@ namespace ShellPages
             // MinValue marks an item that has never been run.
             if (item.LastRun == DateTime.MinValue)
             {
-                global::쯒.쯨.쯒(statusPanel, locNeverRun.GetText(), (SKColor?)null, false);
+                global::쯒.쯨.AddTextLine(statusPanel, locNeverRun.GetText(), (SKColor?)null, false);
             }
             else
             {
                 // Whole days since the last run, rounded down. 36 hours gives 1.
                 var days = (int)(DateTime.UtcNow - item.LastRun).TotalDays;
-                global::쯒.쯨.쯒(statusPanel, locLastRun.GetText(null, [bbLocParam.Text(global::쯒.쯨.쯒(days)), bbLocParam.Text(item.LastRun.ToLocalTime().ToString(a.nj.쮉쯪()))]), (SKColor?)null, false);
+                global::쯒.쯨.AddTextLine(statusPanel, locLastRun.GetText(null, [bbLocParam.Text(global::쯒.쯨.FormatDays(days)), bbLocParam.Text(item.LastRun.ToLocalTime().ToString(a.nj.쮉쯪()))]), (SKColor?)null, false);
             }
             if (!string.IsNullOrEmpty(item.LastError))
             {
-                global::쯒.쯨.쯒(statusPanel, locLastError.GetText(null, [bbLocParam.Text(item.LastError)]), global::쯒.쯨.쯦, false);
+                global::쯒.쯨.AddTextLine(statusPanel, locLastError.GetText(null, [bbLocParam.Text(item.LastError)]), global::쯒.쯨.쯦, false);
             }
             actionsPanel.Clear();
             global::쯒.쯨.쯒(actionsPanel, locImport.GetText(), Import, true, false, false, false);

@@ -35,20 +35,20 @@ internal static class Messages
 
 	public static void FillRows(uiObject c, Message m, InfoTableInfo ti)
 	{
-		global::쯒.쯨.쯒(c, m.GetText(), null, true);
-		var rows = global::쯒.쯨.쮉(c);
-		global::쯒.쯨.쯒(rows, classLoc.GetText(), DriverDetailPage.쯒(m.Class));
-		global::쯒.쯨.쯒(rows, severityLoc.GetText(), DriverDetailPage.GetLocText(m.Severity));
-		global::쯒.쯨.쯒(rows, stateLoc.GetText(), DriverDetailPage.GetLocText(m.REF_Context?.State ?? default));
-		if (global::쯒.쯨.쯒(m.TimeBegin))
-			global::쯒.쯨.쯒(rows, beginLoc.GetText(), m.TimeBegin.ToLocalTime().ToString("g"));
-		if (global::쯒.쯨.쯒(m.TimeEnd))
-			global::쯒.쯨.쯒(rows, endLoc.GetText(), m.TimeEnd.ToLocalTime().ToString("g"));
-		if (global::쯒.쯨.쯒(m.TimeBegin) && global::쯒.쯨.쯒(m.TimeEnd))
-			global::쯒.쯨.쯒(rows, durationLoc.GetText(), (m.TimeEnd - m.TimeBegin).ToSmartString(true, 72, false));
-		global::쯒.쯨.쯒(rows, legalLoc.GetText(), m.GetLegalReferenceText());
+		global::쯒.쯨.AddTextLine(c, m.GetText(), null, true);
+		var rows = global::쯒.쯨.AddRecordList(c);
+		global::쯒.쯨.AddLabelValue(rows, classLoc.GetText(), DriverDetailPage.쯒(m.Class));
+		global::쯒.쯨.AddLabelValue(rows, severityLoc.GetText(), DriverDetailPage.GetLocText(m.Severity));
+		global::쯒.쯨.AddLabelValue(rows, stateLoc.GetText(), DriverDetailPage.GetLocText(m.REF_Context?.State ?? default));
+		if (global::쯒.쯨.IsSet(m.TimeBegin))
+			global::쯒.쯨.AddLabelValue(rows, beginLoc.GetText(), m.TimeBegin.ToLocalTime().ToString("g"));
+		if (global::쯒.쯨.IsSet(m.TimeEnd))
+			global::쯒.쯨.AddLabelValue(rows, endLoc.GetText(), m.TimeEnd.ToLocalTime().ToString("g"));
+		if (global::쯒.쯨.IsSet(m.TimeBegin) && global::쯒.쯨.IsSet(m.TimeEnd))
+			global::쯒.쯨.AddLabelValue(rows, durationLoc.GetText(), (m.TimeEnd - m.TimeBegin).ToSmartString(true, 72, false));
+		global::쯒.쯨.AddLabelValue(rows, legalLoc.GetText(), m.GetLegalReferenceText());
 		if (!string.IsNullOrEmpty(m.REF_Context?.Comment))
-			global::쯒.쯨.쯒(rows, commentLoc.GetText(), m.REF_Context.Comment);
+			global::쯒.쯨.AddLabelValue(rows, commentLoc.GetText(), m.REF_Context.Comment);
 		Action(c, archiveLoc, ti.ArchiveAsync, m);
 		Action(c, editLoc, ti.EditAsync, m);
 		Action(c, restoreLoc, ti.RestoreAsync, m);

@@ -15,7 +15,7 @@ internal class SettingsPage : global::쯒.MainShellPage
 	public SettingsPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		panel = global::쯒.쯨.쯒(this);
+		panel = global::쯒.쯨.AddPanel(this);
 	}
 
 	protected override void ApplyLanguage()

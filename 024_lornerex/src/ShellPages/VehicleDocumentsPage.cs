@@ -16,18 +16,18 @@ internal class VehicleDocumentsPage : global::쯒.MainShellPage
 	public VehicleDocumentsPage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		panel = global::쯒.쯨.쯒(this);
+		panel = global::쯒.쯨.AddPanel(this);
 	}
 
 	public void Load(DashBoardVehicle c)
 	{
 		base.SetTitle($"{title.GetText()} {c.Identification?.VehicleRegistrationNumber ?? c.Identity}");
 		panel.Clear();
-		var list = global::쯒.쯨.쮉(panel);
+		var list = global::쯒.쯨.AddRecordList(panel);
 		foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(c.Documents))
 		{
 			var warn = (validUntil - DateTime.UtcNow).TotalDays <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays;
-			global::쯒.쯨.쯒(list, name, validUntil.ToLocalTime().ToString("d"), warn ? global::쯒.쯨.쯬 : null);
+			global::쯒.쯨.AddRecord(list, name, validUntil.ToLocalTime().ToString("d"), warn ? global::쯒.쯨.쯬 : null);
 		}
 	}
 }

@@ -646,7 +646,7 @@ namespace ShellPages {
 			// A selection needs a set begin and a strictly later end; otherwise only the
 			// no-selection notice is shown.
 			if (tb == DateTime.MinValue || te <= tb) {
-				global::쯒.쯨.쯒(summaryPage, locNoSelection.GetText(), null, false);
+				global::쯒.쯨.AddTextLine(summaryPage, locNoSelection.GetText(), null, false);
 				return;
 			}
 
@@ -674,12 +674,12 @@ namespace ShellPages {
 
 			header += nj.쯶쯰() + groupName;
 
-			global::쯒.쯨.쯒(summaryPage, header);
+			global::쯒.쯨.AddHeaderLine(summaryPage, header);
 
-			uiObject period = global::쯒.쯨.쮉(summaryPage);
-			global::쯒.쯨.쯒(period, locFrom.GetText(), localBegin.ToString(nj.쮉쯪()), null);
-			global::쯒.쯨.쯒(period, locTo.GetText(), localEnd.ToString(nj.쮉쯪()), null);
-			global::쯒.쯨.쯒(period, locDuration.GetText(), (te - tb).ToSmartString(true, 72, false), null);
+			uiObject period = global::쯒.쯨.AddRecordList(summaryPage);
+			global::쯒.쯨.AddRecord(period, locFrom.GetText(), localBegin.ToString(nj.쮉쯪()), null);
+			global::쯒.쯨.AddRecord(period, locTo.GetText(), localEnd.ToString(nj.쮉쯪()), null);
+			global::쯒.쯨.AddRecord(period, locDuration.GetText(), (te - tb).ToSmartString(true, 72, false), null);
 
 			// ]쯪 Activities
 			if (activities != null) {
@@ -687,11 +687,11 @@ namespace ShellPages {
 				// the longest first.
 				var totals = SumActivities(activities, rangeBegin, rangeEnd).Where(c => c.Value > TimeSpan.Zero && c.Key != VehicleActivityType.None).OrderByDescending(c => c.Value).ToList();
 				if (totals.Count > 0) {
-					global::쯒.쯨.쯒(summaryPage, locActivities.GetText());
+					global::쯒.쯨.AddHeaderLine(summaryPage, locActivities.GetText());
 
-					uiObject group = global::쯒.쯨.쮉(summaryPage);
+					uiObject group = global::쯒.쯨.AddRecordList(summaryPage);
 					foreach (KeyValuePair<VehicleActivityType, TimeSpan> total in totals) {
-						global::쯒.쯨.쯒(group, lornerex.NorvaBex.App.GUI2.Localization_Extensions.ToLocalString(total.Key), total.Value.ToSmartString(true, 72, false), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(total.Key));
+						global::쯒.쯨.AddRecord(group, lornerex.NorvaBex.App.GUI2.Localization_Extensions.ToLocalString(total.Key), total.Value.ToSmartString(true, 72, false), lornerex.NorvaBex.App.GUI2.Localization_Extensions.LegendColor(total.Key));
 					}
 				}
 			}
@@ -702,11 +702,11 @@ namespace ShellPages {
 			if (nations != null) {
 				var totals = nations.Where(c => c.Value > TimeSpan.Zero).OrderByDescending(c => c.Value).ToList();
 				if (totals.Count > 0) {
-					global::쯒.쯨.쯒(summaryPage, locCountries.GetText());
+					global::쯒.쯨.AddHeaderLine(summaryPage, locCountries.GetText());
 
-					uiObject group = global::쯒.쯨.쮉(summaryPage);
+					uiObject group = global::쯒.쯨.AddRecordList(summaryPage);
 					foreach (KeyValuePair<Nation, TimeSpan> total in totals) {
-						global::쯒.쯨.쯒(group, total.Key.ToAlpha2Code(), total.Value.ToSmartString(true, 72, false), null);
+						global::쯒.쯨.AddRecord(group, total.Key.ToAlpha2Code(), total.Value.ToSmartString(true, 72, false), null);
 					}
 				}
 			}
@@ -737,10 +737,10 @@ namespace ShellPages {
 				}
 
 				if (maximum > minimum) {
-					global::쯒.쯨.쯒(summaryPage, locOdometer.GetText());
+					global::쯒.쯨.AddHeaderLine(summaryPage, locOdometer.GetText());
 
-					uiObject group = global::쯒.쯨.쮉(summaryPage);
-					global::쯒.쯨.쯒(group, locDistance.GetText(), (maximum - minimum) + nj.쮝쮥(), null);
+					uiObject group = global::쯒.쯨.AddRecordList(summaryPage);
+					global::쯒.쯨.AddRecord(group, locDistance.GetText(), (maximum - minimum) + nj.쮝쮥(), null);
 				}
 			}
 		}

@@ -23,7 +23,7 @@ internal class VehiclePage : global::쯒.MainShellPage
 	public VehiclePage(string c = null, uiStyle g = null) : base(c, g)
 	{
 		Setup.ScrollingV(true);
-		panel = global::쯒.쯨.쯒(this);
+		panel = global::쯒.쯨.AddPanel(this);
 	}
 
 	public void Load(DashBoardVehicle c)
@@ -32,14 +32,14 @@ internal class VehiclePage : global::쯒.MainShellPage
 		var registration = c.Identification?.VehicleRegistrationNumber ?? c.Identity;
 		base.SetTitle($"{title.GetText()} {registration}");
 		panel.Clear();
-		var list = global::쯒.쯨.쮉(panel);
-		global::쯒.쯨.쯒(list, registrationLoc.GetText(), registration);
-		global::쯒.쯨.쯒(list, vinLoc.GetText(), c.Identification?.VehicleIdentificationNumber ?? "");
-		global::쯒.쯨.쯒(list, lastDownloadLoc.GetText(), Date(c.EvaluationOverview?.LastVehicleDownload));
-		global::쯒.쯨.쯒(list, calibrationLoc.GetText(), Date(c.EvaluationOverview?.NextCalibrationDate));
+		var list = global::쯒.쯨.AddRecordList(panel);
+		global::쯒.쯨.AddLabelValue(list, registrationLoc.GetText(), registration);
+		global::쯒.쯨.AddLabelValue(list, vinLoc.GetText(), c.Identification?.VehicleIdentificationNumber ?? "");
+		global::쯒.쯨.AddLabelValue(list, lastDownloadLoc.GetText(), Date(c.EvaluationOverview?.LastVehicleDownload));
+		global::쯒.쯨.AddLabelValue(list, calibrationLoc.GetText(), Date(c.EvaluationOverview?.NextCalibrationDate));
 	}
 
-	private static string Date(DateTime? c) => c.HasValue && global::쯒.쯨.쯒(c.Value) ? c.Value.ToLocalTime().ToString("d") : "-";
+	private static string Date(DateTime? c) => c.HasValue && global::쯒.쯨.IsSet(c.Value) ? c.Value.ToLocalTime().ToString("d") : "-";
 
 	public override void AddActionButtons(uiObject c)
 	{

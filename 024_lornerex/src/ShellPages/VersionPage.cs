@@ -67,10 +67,10 @@ internal class VersionPage : 쯒.MainShellPage
     private void Initialize()
     {
         base.SetTitle((string)PageTitle);
-        global::쯒.쯨.쯒(this, out this.versionHeader, (string)VersionHeader);
-        this.infoPanel = global::쯒.쯨.쯒(this);
-        global::쯒.쯨.쯒(this, out this.releasesHeader, (string)ReleasesHeader);
-        this.releasesPanel = global::쯒.쯨.쯒(this);
+        global::쯒.쯨.AddSectionHeader(this, out this.versionHeader, (string)VersionHeader);
+        this.infoPanel = global::쯒.쯨.AddPanel(this);
+        global::쯒.쯨.AddSectionHeader(this, out this.releasesHeader, (string)ReleasesHeader);
+        this.releasesPanel = global::쯒.쯨.AddPanel(this);
         this.RefreshInfo();
         this.RefreshReleases();
         // This task is not awaited, so the constructor returns before the channel is known and the
@@ -94,20 +94,20 @@ internal class VersionPage : 쯒.MainShellPage
         }
         else if (global::쯒.ShellSession.UpdateCheck?.OK ?? false)
         {
-            global::쯒.쯨.쯒(this.infoPanel, UpToDateText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.dqa), false).Setup.FontBold();
+            global::쯒.쯨.AddTextLine(this.infoPanel, UpToDateText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.dqa), false).Setup.FontBold();
         }
         else
         {
-            global::쯒.쯨.쯒(this.infoPanel, UpdateCheckFailedText.GetText((string?)null, (List<bbLocParam>?)null), default(SKColor?), false);
+            global::쯒.쯨.AddTextLine(this.infoPanel, UpdateCheckFailedText.GetText((string?)null, (List<bbLocParam>?)null), default(SKColor?), false);
         }
         bbVersionRelease current = bbApp.Version.Current;
         if (global::쯒.ShellSession.GetReleaseVersion() == a.nj.쯚쯷())
         {
-            global::쯒.쯨.쯒(this.infoPanel, UnversionedText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.쮢), false);
+            global::쯒.쯨.AddTextLine(this.infoPanel, UnversionedText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.쮢), false);
         }
         else
         {
-            global::쯒.쯨.쯒(this.infoPanel, CurrentVersionText.GetText((string?)null, new List<bbLocParam>(2)
+            global::쯒.쯨.AddTextLine(this.infoPanel, CurrentVersionText.GetText((string?)null, new List<bbLocParam>(2)
             {
                 bbLocParam.Text(global::쯒.ShellSession.GetReleaseVersion()),
                 bbLocParam.Text(FormatDate(current.Date))
@@ -210,16 +210,16 @@ internal class VersionPage : 쯒.MainShellPage
             }
             if (!flag)
             {
-                global::쯒.쯨.쯚(this.releasesPanel);
+                global::쯒.쯨.AddSeparator(this.releasesPanel);
             }
             flag = false;
             if (release.IsUnreleased)
             {
-                global::쯒.쯨.쯒(this.releasesPanel, release.Text, new SKColor?(global::쯒.쯨.쯬), false);
+                global::쯒.쯨.AddTextLine(this.releasesPanel, release.Text, new SKColor?(global::쯒.쯨.쯬), false);
             }
             else
             {
-                global::쯒.쯨.쯒(this.releasesPanel, ReleaseHeaderText.GetText((string?)null, new List<bbLocParam>(2)
+                global::쯒.쯨.AddTextLine(this.releasesPanel, ReleaseHeaderText.GetText((string?)null, new List<bbLocParam>(2)
                 {
                     bbLocParam.Text(release.Version.ToString()),
                     bbLocParam.Text(FormatDate(release.Date))
@@ -228,7 +228,7 @@ internal class VersionPage : 쯒.MainShellPage
             // Newest entries come first within each release.
             foreach (bbVersionText item in release.Texts.OrderByDescending(text => text.Date))
             {
-                global::쯒.쯨.쯒(this.releasesPanel, item.Text, new SKColor?(global::쯒.쯨.쮢), true);
+                global::쯒.쯨.AddTextLine(this.releasesPanel, item.Text, new SKColor?(global::쯒.쯨.쮢), true);
             }
         }
     }

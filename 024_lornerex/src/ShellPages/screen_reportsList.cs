@@ -97,7 +97,7 @@ namespace ShellPages
         {
             global::쯒.쯨.쯒(c, g.Name, i => RunReport(g), true);
             if (!string.IsNullOrEmpty(g.Description))
-                global::쯒.쯨.쯒(c, g.Description, null, true);
+                global::쯒.쯨.AddTextLine(c, g.Description, null, true);
         }
 
         private void BuildList()
@@ -115,14 +115,14 @@ namespace ShellPages
 
             foreach (var group in list)
             {
-                global::쯒.쯨.쯒(this, group.Key);
-                var a = global::쯒.쯨.쯒(this);
+                global::쯒.쯨.AddHeaderLine(this, group.Key);
+                var a = global::쯒.쯨.AddPanel(this);
                 foreach (var item in group.OrderBy(x => x.SortOrder).ThenBy(x => x.Name))
                     AddReportButton(a, item);
             }
 
-            recentHeader = global::쯒.쯨.쯒(this, locRecent.GetText());
-            recentList = global::쯒.쯨.쯒(this);
+            recentHeader = global::쯒.쯨.AddHeaderLine(this, locRecent.GetText());
+            recentList = global::쯒.쯨.AddPanel(this);
             // Resetting the stamp makes the next Animate call refill the recent list, which
             // Clear() has just removed along with its container.
             lastRecentUpdate = DateTime.MinValue;

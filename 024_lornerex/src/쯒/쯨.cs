@@ -32,11 +32,11 @@ internal static class 쯨
 	public static readonly SKColor dqa = SKColors.ForestGreen;
 
 	/// <summary>A panel of the page, under the last one.</summary>
-	public static uiObject 쯒(uiObject c) =>
+	public static uiObject AddPanel(uiObject c) =>
 		c.Add<uiObject>(p => p.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Padding("8dip").Spacing("4dip"));
 
 	/// <summary>A section header with its text.</summary>
-	public static uiObject 쯒(uiObject c, out uiText header, string text)
+	public static uiObject AddSectionHeader(uiObject c, out uiText header, string text)
 	{
 		uiText t = null;
 		var row = c.Add<uiObject>(p =>
@@ -49,11 +49,11 @@ internal static class 쯨
 	}
 
 	/// <summary>A header text line.</summary>
-	public static uiObject 쯒(uiObject c, string text) =>
+	public static uiObject AddHeaderLine(uiObject c, string text) =>
 		c.Add<uiText>(x => x.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Text(text).FontBold());
 
 	/// <summary>A text line in a colour; bold when <paramref name="bold"/>.</summary>
-	public static uiText 쯒(uiObject c, string text, SKColor? color, bool bold)
+	public static uiText AddTextLine(uiObject c, string text, SKColor? color, bool bold)
 	{
 		return c.Add<uiText>(x =>
 		{
@@ -82,10 +82,10 @@ internal static class 쯨
 	}
 
 	/// <summary>A label/value row.</summary>
-	public static uiObject 쯒(uiObject c, string label, string value) => 쯒(c, label, value, null);
+	public static uiObject AddLabelValue(uiObject c, string label, string value) => AddRecord(c, label, value, null);
 
-	/// <summary>A record of a list (<see cref="쮉"/>): label and value, the value in a colour.</summary>
-	public static uiObject 쯒(uiObject c, string label, string value, SKColor? color)
+	/// <summary>A record of a list (<see cref="AddRecordList"/>): label and value, the value in a colour.</summary>
+	public static uiObject AddRecord(uiObject c, string label, string value, SKColor? color)
 	{
 		return c.Add<uiObject>(r =>
 		{
@@ -100,23 +100,23 @@ internal static class 쯨
 	}
 
 	/// <summary>A list of records.</summary>
-	public static uiObject 쮉(uiObject c) =>
+	public static uiObject AddRecordList(uiObject c) =>
 		c.Add<uiObject>(p => p.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Margin("12dip 0 0 0"));
 
 	/// <summary>A separating line.</summary>
-	public static void 쯚(uiObject c) => c.Add<uiLine>(l => l.Setup.Layout_Dock_Top());
+	public static void AddSeparator(uiObject c) => c.Add<uiLine>(l => l.Setup.Layout_Dock_Top());
 
 	/// <summary>True for a set date (not the "never" value).</summary>
-	public static bool 쯒(DateTime c) => c != DateTime.MinValue && c != DateTime.MaxValue;
+	public static bool IsSet(DateTime c) => c != DateTime.MinValue && c != DateTime.MaxValue;
 
 	/// <summary>A day count as text; int.MaxValue and int.MinValue (no date) give "-".</summary>
-	public static string 쯒(int days) => days == int.MaxValue || days == int.MinValue ? "-" : days.ToString();
+	public static string FormatDays(int days) => days == int.MaxValue || days == int.MinValue ? "-" : days.ToString();
 
 	/// <summary>A remaining day count as text (negative: overdue).</summary>
-	public static string 쯚(int days) => 쯒(days);
+	public static string FormatRemainingDays(int days) => FormatDays(days);
 
 	/// <summary>The icon of a state.</summary>
-	public static RES_BITMAP 쯒(TrafficLight c) => c switch
+	public static RES_BITMAP GetIcon(TrafficLight c) => c switch
 	{
 		TrafficLight.쮉 => AppIcons.SymbolStop,
 		TrafficLight.쯚 => AppIcons.SymbolWarning,
@@ -124,5 +124,5 @@ internal static class 쯨
 	};
 
 	/// <summary>The name of a state (the tooltip of its icon).</summary>
-	public static string 쯚(TrafficLight c) => c.ToString();
+	public static string GetName(TrafficLight c) => c.ToString();
 }

@@ -12,22 +12,22 @@ namespace lornerex.NorvaBex.App.Common
 		public static SKColor WarningColor => 쯨.쯬;
 
 		/// <summary>A header text.</summary>
-		public static uiObject AddText(this uiObject c, out uiText text, string caption) => 쯨.쯒(c, out text, caption);
+		public static uiObject AddText(this uiObject c, out uiText text, string caption) => 쯨.AddSectionHeader(c, out text, caption);
 
 		/// <summary>A panel of lines.</summary>
-		public static uiObject AddObject(this uiObject c) => 쯨.쯒(c);
+		public static uiObject AddObject(this uiObject c) => 쯨.AddPanel(c);
 
 		public static uiButton SendCaptionButton(this uiObject c, string caption, Action<uiButton> onClick, bool selected, bool warning, bool danger, bool disabled)
 			=> 쯨.쯒(c, caption, onClick, selected, warning, danger, disabled);
 
 		/// <summary>A label and its value.</summary>
-		public static uiObject SendValue(this uiObject c, string label, string? value) => 쯨.쯒(c, label, value ?? "");
+		public static uiObject SendValue(this uiObject c, string label, string? value) => 쯨.AddLabelValue(c, label, value ?? "");
 
 		/// <summary>A text line in a colour.</summary>
-		public static uiText SendValue(this uiObject c, string text, SKColor? color, bool bold) => 쯨.쯒(c, text, color, bold);
+		public static uiText SendValue(this uiObject c, string text, SKColor? color, bool bold) => 쯨.AddTextLine(c, text, color, bold);
 
 		/// <summary>A separating line.</summary>
-		public static void SendValueStrip(this uiObject c) => 쯨.쯚(c);
+		public static void SendValueStrip(this uiObject c) => 쯨.AddSeparator(c);
 	}
 
 	/// <summary>The documents of a vehicle with their dates (<see cref="VehicleStatus.GetDocuments(VehicleDocuments?)"/>).</summary>

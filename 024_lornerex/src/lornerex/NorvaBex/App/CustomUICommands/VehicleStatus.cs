@@ -66,7 +66,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
             // A missing or invalid download date becomes int.MaxValue, so the descending default
             // sort puts these vehicles first. FormatCellValue looks for this exact value to show
             // placeholder text in the error colour. The cast truncates, so 1.9 days shows as 1.
-            return (!global::쯒.쯨.쯒(dateTime)) ? new int?(int.MaxValue) : ((int)(DateTime.UtcNow - dateTime).TotalDays);
+            return (!global::쯒.쯨.IsSet(dateTime)) ? new int?(int.MaxValue) : ((int)(DateTime.UtcNow - dateTime).TotalDays);
         });
         // Expired documents have negative remaining days, so they are counted too. Example: with
         // DocumentWarnDays 30, documents valid for another 10 days or expired 5 days ago both
@@ -78,7 +78,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
             // A missing or invalid calibration date becomes int.MinValue, so an ascending
             // calibration sort lists these vehicles first. FormatCellValue looks for this exact
             // value. A past date gives a negative count, e.g. 3 days overdue is -3.
-            return (!global::쯒.쯨.쯒(dateTime)) ? new int?(int.MinValue) : ((int)(dateTime - DateTime.UtcNow).TotalDays);
+            return (!global::쯒.쯨.IsSet(dateTime)) ? new int?(int.MinValue) : ((int)(dateTime - DateTime.UtcNow).TotalDays);
         });
         this.table = this.Add<uiTable>(delegate (uiTable t)
         {
@@ -403,7 +403,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
     {
         if (c.Row != null && c.Column?.Name == a.nj.쮝쯔() && c.Column.GetValue(c.Row.Data) is global::쯒.TrafficLight status)
         {
-            c.ToolTip = global::쯒.쯨.쯚(status);
+            c.ToolTip = global::쯒.쯨.GetName(status);
         }
     }
 
@@ -419,7 +419,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         {
             // A null Row means the value is not for a table row, so it gets text instead of a
             // bitmap.
-            c.Value = ((c.Row != null) ? global::쯒.쯨.쯒(status).Bitmap : global::쯒.쯨.쯚(status));
+            c.Value = ((c.Row != null) ? global::쯒.쯨.GetIcon(status).Bitmap : global::쯒.쯨.GetName(status));
         }
         if (c.Value is int errorCount && c.Column?.Name == a.nj.쯏쮛())
         {
@@ -451,7 +451,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
             }
             else
             {
-                c.Value = global::쯒.쯨.쯒(downloadDays);
+                c.Value = global::쯒.쯨.FormatDays(downloadDays);
                 // A value equal to VehicleDownloadErrorDays is coloured as an error here.
                 if (downloadDays >= global::쯒.ShellSession.GetWatchLimits().VehicleDownloadErrorDays)
                 {
@@ -475,22 +475,22 @@ internal class VehicleStatus : global::쯒.MainShellPage
                 // A negative value is shown as its absolute number of overdue days, always in the
                 // error colour.
                 int overdueDays = Math.Abs(calibrationDays);
-                c.Value = global::쯒.쯨.쯒(overdueDays);
+                c.Value = global::쯒.쯨.FormatDays(overdueDays);
                 c.ForeColor = SKColor.Parse(a.nj.쮉쮻());
             }
             else if (calibrationDays == 0)
             {
-                c.Value = global::쯒.쯨.쯚(0);
+                c.Value = global::쯒.쯨.FormatRemainingDays(0);
                 c.ForeColor = SKColor.Parse(a.nj.쮉쮻());
             }
             else if (calibrationDays > 365)
             {
-                c.Value = global::쯒.쯨.쯚(calibrationDays);
+                c.Value = global::쯒.쯨.FormatRemainingDays(calibrationDays);
                 c.ForeColor = SKColor.Parse(a.nj.쮉쯀());
             }
             else
             {
-                c.Value = global::쯒.쯨.쯚(calibrationDays);
+                c.Value = global::쯒.쯨.FormatRemainingDays(calibrationDays);
                 // The error threshold is checked first, so a value at or below both thresholds
                 // gets the error colour.
                 if (calibrationDays <= global::쯒.ShellSession.GetWatchLimits().CalibrationErrorDays)
