@@ -50,6 +50,6 @@ internal class DownloadFilePage : global::쯒.MainShellPage
 		global::쯒.쯨.AddLabelValue(list, fileLoc.GetText(), file);
 		global::쯒.쯨.AddLabelValue(list, timeLoc.GetText(), global::쯒.쯨.IsSet(time) ? time.ToLocalTime().ToString("g") : "-");
 		if (signature.HasValue)
-			global::쯒.쯨.AddRecord(list, signatureLoc.GetText(), signature.Value.message, signature.Value.ok ? global::쯒.쯨.dqa : global::쯒.쯨.쯦);
+			global::쯒.쯨.AddRecord(list, signatureLoc.GetText(), signature.Value.message, signature.Value.ok ? global::쯒.쯨.SuccessColor : global::쯒.쯨.쯦);
 	}
 }

@@ -186,7 +186,7 @@ internal class ImportPage : global::쯒.MainShellPage
 					readButton.IsEnabled = !isReadingCard;
 					break;
 				case bbgCardType.Unknown:
-					global::쯒.쯨.AddTextLine(readersPanel, 쯬.GetText(null, [bbLocParam.Text(reader.ReaderName)]), global::쯒.쯨.쮢, false);
+					global::쯒.쯨.AddTextLine(readersPanel, 쯬.GetText(null, [bbLocParam.Text(reader.ReaderName)]), global::쯒.쯨.NoteColor, false);
 					break;
 				default:
 					global::쯒.쯨.AddTextLine(readersPanel, 쮲.GetText(null, [bbLocParam.Text(reader.ReaderName)]), default(SKColor?), false);

@@ -94,7 +94,7 @@ internal class VersionPage : 쯒.MainShellPage
         }
         else if (global::쯒.ShellSession.UpdateCheck?.OK ?? false)
         {
-            global::쯒.쯨.AddTextLine(this.infoPanel, UpToDateText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.dqa), false).Setup.FontBold();
+            global::쯒.쯨.AddTextLine(this.infoPanel, UpToDateText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.SuccessColor), false).Setup.FontBold();
         }
         else
         {
@@ -103,7 +103,7 @@ internal class VersionPage : 쯒.MainShellPage
         bbVersionRelease current = bbApp.Version.Current;
         if (global::쯒.ShellSession.GetReleaseVersion() == a.nj.쯚쯷())
         {
-            global::쯒.쯨.AddTextLine(this.infoPanel, UnversionedText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.쮢), false);
+            global::쯒.쯨.AddTextLine(this.infoPanel, UnversionedText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.NoteColor), false);
         }
         else
         {
@@ -111,7 +111,7 @@ internal class VersionPage : 쯒.MainShellPage
             {
                 bbLocParam.Text(global::쯒.ShellSession.GetReleaseVersion()),
                 bbLocParam.Text(FormatDate(current.Date))
-            }), new SKColor?(global::쯒.쯨.쮢), false);
+            }), new SKColor?(global::쯒.쯨.NoteColor), false);
         }
         // The channel row appears only after LoadChannelAsync has set a value; until then, or if
         // loading failed, the page shows no channel button.
@@ -228,7 +228,7 @@ internal class VersionPage : 쯒.MainShellPage
             // Newest entries come first within each release.
             foreach (bbVersionText item in release.Texts.OrderByDescending(text => text.Date))
             {
-                global::쯒.쯨.AddTextLine(this.releasesPanel, item.Text, new SKColor?(global::쯒.쯨.쮢), true);
+                global::쯒.쯨.AddTextLine(this.releasesPanel, item.Text, new SKColor?(global::쯒.쯨.NoteColor), true);
             }
         }
     }

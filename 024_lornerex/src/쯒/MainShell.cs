@@ -311,8 +311,8 @@ namespace 쯒 {
 			c
 				.Setup.Layout_Dock_Left()
 				.Width(a.nj.쯛쯐(), null, null)
-				.ColorBackground(쯨.쮹);
-			c.Fill = new uiFillLinearGradient(쯨.dqf, 쯨.찀, default(uiGradientDirection));
+				.ColorBackground(쯨.SidebarBack);
+			c.Fill = new uiFillLinearGradient(쯨.SidebarGradientStart, 쯨.SidebarGradientEnd, default(uiGradientDirection));
 			c.Add<uiObject>(logo => {
 				logo.Setup.Layout_Dock_Top().Width_Fit().Height_Content().Padding(a.nj.쯚쯘());
 				logo.Add<uiImage>(img => img.Setup.Layout_Dock_Top(uiAlign.Center).Width_Fit().Height(a.nj.찀쮘(), null, null).Bitmap(ShellImages.쯚).Mode(uiImageSizeMode.Fit));
@@ -330,7 +330,7 @@ namespace 쯒 {
 				return;
 			licenseButton.Setup.Caption(UpdateManager.GetVersionText());
 			// The warning colour is used when ShellSession.IsUpdateAvailable() is true, otherwise the normal sidebar colour.
-			licenseButton.ColorNormalFore = (global::쯒.ShellSession.IsUpdateAvailable() ? licenseWarningColor : 쯨.쮩);
+			licenseButton.ColorNormalFore = (global::쯒.ShellSession.IsUpdateAvailable() ? licenseWarningColor : 쯨.SidebarText);
 		}
 
 		private void SetupLicenseButton(uiButton c) {

@@ -19,17 +19,17 @@ internal enum TrafficLight
 internal static class 쯨
 {
 	/// <summary>Sidebar: background, gradient start and end, text.</summary>
-	public static readonly SKColor 쮹 = SKColor.Parse("#1F3A5F");
-	public static readonly SKColor dqf = SKColor.Parse("#24466F");
-	public static readonly SKColor 찀 = SKColor.Parse("#16293F");
-	public static readonly SKColor 쮩 = SKColors.White;
+	public static readonly SKColor SidebarBack = SKColor.Parse("#1F3A5F");
+	public static readonly SKColor SidebarGradientStart = SKColor.Parse("#24466F");
+	public static readonly SKColor SidebarGradientEnd = SKColor.Parse("#16293F");
+	public static readonly SKColor SidebarText = SKColors.White;
 
 	/// <summary>Notice, note, error, warning and success colours.</summary>
 	public static readonly SKColor 쯣 = SKColors.Gray;
-	public static readonly SKColor 쮢 = SKColors.DimGray;
+	public static readonly SKColor NoteColor = SKColors.DimGray;
 	public static readonly SKColor 쯦 = SKColors.Firebrick;
 	public static readonly SKColor 쯬 = SKColors.DarkOrange;
-	public static readonly SKColor dqa = SKColors.ForestGreen;
+	public static readonly SKColor SuccessColor = SKColors.ForestGreen;
 
 	/// <summary>A panel of the page, under the last one.</summary>
 	public static uiObject AddPanel(uiObject c) =>
@@ -90,7 +90,7 @@ internal static class 쯨
 		return c.Add<uiObject>(r =>
 		{
 			r.Setup.Layout_Dock_Top().Width_Fit().Height_Content();
-			r.Add<uiText>(x => x.Setup.Layout_Dock_Left().Width("12f").Height_Content().Text(label ?? "").ColorForeground(쮢));
+			r.Add<uiText>(x => x.Setup.Layout_Dock_Left().Width("12f").Height_Content().Text(label ?? "").ColorForeground(NoteColor));
 			r.Add<uiText>(x =>
 			{
 				x.Setup.Layout_Dock_Fill().Height_Content().Text(value ?? "");

@@ -182,11 +182,11 @@ internal partial class iduLayoutSection
                     .OnClick(OnFoldClick);
                 item.TextControl.Setup.FontBold();
                 item.ColorNormalBack  = SKColors.Transparent;
-                item.ColorHoverBack   = 쯨.쮢.WithAlpha(16);
-                item.ColorPressedBack = 쯨.쮢.WithAlpha(32);
-                item.ColorNormalFore  = 쯨.쮢;
-                item.ColorHoverFore   = 쯨.쮢;
-                item.ColorPressedFore = 쯨.쮢;
+                item.ColorHoverBack   = 쯨.NoteColor.WithAlpha(16);
+                item.ColorPressedBack = 쯨.NoteColor.WithAlpha(32);
+                item.ColorNormalFore  = 쯨.NoteColor;
+                item.ColorHoverFore   = 쯨.NoteColor;
+                item.ColorPressedFore = 쯨.NoteColor;
             });
             // Rebuilding the caption on name change keeps the fold marker in front of the
             // localized text.
@@ -202,7 +202,7 @@ internal partial class iduLayoutSection
                     .Height_Content()
                     .FontSize(a.nj.쮢쯨())
                     .FontBold()
-                    .ColorForeground(쯨.쮢)
+                    .ColorForeground(쯨.NoteColor)
                     .Padding(a.nj.쯚쯠())
                     .Margin(margin);
             });
