@@ -110,7 +110,7 @@ namespace ShellPages
 						Message.TimeEnd == DateTime.MinValue
 							? a.nj.쮉쮉()
 							: Message.TimeEnd.ToLocalTime().ToString(a.nj.쮉쯪()),
-						쯒(Message.Class),
+						GetLocText(Message.Class),
 						Message.GetLegalProvisionText(),
 						Message.GetLegalLawText(),
 						Message.GetText(),

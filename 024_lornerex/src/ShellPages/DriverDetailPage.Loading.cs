@@ -95,7 +95,7 @@ internal partial class DriverDetailPage
 		loadedOnce = true;
 		LoadEvaluation();
 		SelectPendingMessage(node);
-		쯶();
+		UpdateSelectionInfo();
 		this.UpdateToolbar();
 	}
 
@@ -110,13 +110,13 @@ internal partial class DriverDetailPage
 		쯒(tabs);
 	}
 
-	private void 쯦(uiButton c) => Info_Prev(c);
+	private void OnInfoPrevClick(uiButton c) => Info_Prev(c);
 
-	private void 쯬(uiButton c) => Info_Next(c);
+	private void OnInfoNextClick(uiButton c) => Info_Next(c);
 
-	private void 쮜(uiButton c) => PrintEvaluation();
+	private void OnPrintClick(uiButton c) => PrintEvaluation();
 
-	private void 쯬() => SelectInterval();
+	private void OnSelectInterval() => SelectInterval();
 
 	/// <summary>The selected document's period is shown on the timeline.</summary>
 	private void ShowDocumentPeriod(uiButton c)
@@ -161,7 +161,7 @@ internal partial class DriverDetailPage
 		PrepareToShow();
 	}
 
-	private void 쯛(uiButton c) => AddRegulation();
+	private void OnAddRegulationClick(uiButton c) => AddRegulation();
 
 	/// <summary>The selected regulation is taken out of the evaluation.</summary>
 	private async void RemoveRegulation(uiButton c)

@@ -108,13 +108,13 @@ internal partial class DriverDetailPage : MainShellPage
     /// Two handler shapes, one and two arguments, so the same refresh can be attached to events
     /// with different delegate signatures. The arguments are never read.
     /// </summary>
-    private void 쯒(object c) => 쯶();
-    private void 쯒(object c, object o) => 쯶();
+    private void OnRefreshSelectionInfo(object c) => UpdateSelectionInfo();
+    private void OnRefreshSelectionInfo(object c, object o) => UpdateSelectionInfo();
     /// <summary>
     /// Row-click handler. Only rows whose data is a Message react; clicks on any other row type are
     /// ignored and leave the selected page unchanged.
     /// </summary>
-    private void 쮜(object sender, RowClickEventArgs c)
+    private void OnMessageRowClick(object sender, RowClickEventArgs c)
     {
         if (c.Data is Message)
         {
@@ -157,7 +157,7 @@ internal partial class DriverDetailPage : MainShellPage
     /// <summary>
     /// Button handlers ignore which button raised them; each button maps to one fixed action.
     /// </summary>
-    private void 쮲(uiButton c) => 쯬();
-    private void 쮝(uiButton c) => OpenEvaluationFile();
+    private void OnSelectIntervalClick(uiButton c) => OnSelectInterval();
+    private void OnOpenEvaluationFileClick(uiButton c) => OpenEvaluationFile();
 }
 #pragma warning restore

@@ -15,21 +15,21 @@ namespace ShellPages
     {
         public override void AddActionButtons(uiObject c)
         {
-            this.GetShell().AddActionButton(쮣, this.쯒, global::쯒.ShellImages.쯬);
+            this.GetShell().AddActionButton(쮣, this.OnRefreshSelectionInfo, global::쯒.ShellImages.쯬);
             this.button10 = this.GetShell().AddActionButton(쯎, this.쯚, global::쯒.ShellImages.쯣);
-            this.GetShell().AddActionButton(bed, this.쮲, global::쯒.ShellImages.쮲);
+            this.GetShell().AddActionButton(bed, this.OnSelectIntervalClick, global::쯒.ShellImages.쮲);
             this.GetShell().AddActionSeparator();
-            this.button12 = this.GetShell().AddActionButton(쯀, this.쮝, global::쯒.ShellImages.쯶);
-            this.button11 = this.GetShell().AddActionButton(쮻, this.쮜, global::쯒.ShellImages.쮝);
+            this.button12 = this.GetShell().AddActionButton(쯀, this.OnOpenEvaluationFileClick, global::쯒.ShellImages.쯶);
+            this.button11 = this.GetShell().AddActionButton(쮻, this.OnPrintClick, global::쯒.ShellImages.쮝);
             this.GetShell().AddActionSeparator();
             this.button4 = this.GetShell().AddActionButton(쮓, this.OpenSelectedMessage, null);
-            this.button8 = this.GetShell().AddActionButton(쮑, this.쯦, null);
-            this.button9 = this.GetShell().AddActionButton(쮡, this.쯬, null);
+            this.button8 = this.GetShell().AddActionButton(쮑, this.OnInfoPrevClick, null);
+            this.button9 = this.GetShell().AddActionButton(쮡, this.OnInfoNextClick, null);
             this.button1 = this.GetShell().AddActionButton(쯵, this.ShowDocumentPeriod, null);
             this.button2 = this.GetShell().AddActionButton(쮳, this.EditDocument, null);
             this.button3 = this.GetShell().AddActionButton(쮈, this.DeleteDocument, global::쯒.ShellImages.쯸);
             this.button5 = this.GetShell().AddActionButton(쯽, this.AddDocument, null);
-            this.button6 = this.GetShell().AddActionButton(쯾, this.쯛, null);
+            this.button6 = this.GetShell().AddActionButton(쯾, this.OnAddRegulationClick, null);
             this.button7 = this.GetShell().AddActionButton(쮤, this.RemoveRegulation, global::쯒.ShellImages.쯸);
             this.UpdateToolbar();
         }
@@ -254,12 +254,12 @@ namespace ShellPages
                 // Message class
                 if (c.Column?.Name == a.nj.쯶쮩())
                 {
-                    c.Value = 쯒(message_class);
+                    c.Value = GetLocText(message_class);
                 }
             }
         }
 
-        internal static string 쯒(MessageClass message_class) => lornerex.NorvaBex.API.Localization.locMessageClasses.GetText(message_class);
+        internal static string GetLocText(MessageClass message_class) => lornerex.NorvaBex.API.Localization.locMessageClasses.GetText(message_class);
 
         DriverDataSource 쮲()
         {
@@ -323,7 +323,7 @@ namespace ShellPages
             return (driver_data_source?.ActivitiesInternal, null, driver_data_source != null ? 쯒(driver_data_source) : a.nj.쮲());
         }
 
-        void 쯶()
+        void UpdateSelectionInfo()
         {
             this.additionalPage.Clear();
 

@@ -77,9 +77,9 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.regulationsPage = this.tabs.AddPage((string) bdi, (uiBitmapResource) global::쯒.ShellImages.쯀);
       this.additionalPage = this.tabs.AddPage((string) bdj, (uiBitmapResource) global::쯒.ShellImages.쮅);
       this.additionalPage.Setup.ScrollingV(true);
-      this.timeline.OnSelectionChanged += new uiTimeline.OnSelectionChangedDelegate(this.쯒);
-      this.timeline.OnSelectObject += new uiTimeline.OnSelectObjectDelegate(this.쯒);
-      this.쯶();
+      this.timeline.OnSelectionChanged += new uiTimeline.OnSelectionChangedDelegate(this.OnRefreshSelectionInfo);
+      this.timeline.OnSelectObject += new uiTimeline.OnSelectObjectDelegate(this.OnRefreshSelectionInfo);
+      this.UpdateSelectionInfo();
       this.messageSource = new bbDataSource();
       bbDataHeader header1 = this.messageSource.Header;
       header1.AddColumn(nameof (Type)).WithCaption(bdr).WithWidth((float) (int) base.ParseValue("240")).WithGetValue<Message>((Func<Message, object>) (c => (object) c.GetLegalLawText())).WithGroup(true);
@@ -110,7 +110,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.messageTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.쯒);
       this.messageTable.GetCellToolTip += new EventHandler<GetCellToolTipEventArgs>(this.쯒);
       this.messageTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.쯪);
-      this.messageTable.OnRowActivate += new EventHandler<RowClickEventArgs>(this.쮜);
+      this.messageTable.OnRowActivate += new EventHandler<RowClickEventArgs>(this.OnMessageRowClick);
       this.documentSource = new bbDataSource();
       bbDataHeader header2 = this.documentSource.Header;
       header2.AddColumn<DriverDocument>((Func<DriverDocument, object>) (c => (object) c.Key), "Message_1").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
@@ -302,7 +302,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.regulationsPage.Caption = bdi.GetText();
       this.additionalPage.Caption = bdj.GetText();
       this.tabs.UpdateState();
-      this.쯶();
+      this.UpdateSelectionInfo();
       this.ShowMessageInfo();
     }
 

@@ -64,7 +64,7 @@ namespace ShellPages
             Refresh_Tool();
         }
 
-        internal static string 쯚(bool c) => (c ? locYes : locNo).GetText();
+        internal static string YesNoText(bool c) => (c ? locYes : locNo).GetText();
 
         void Refresh_Tool()
         {
@@ -80,7 +80,7 @@ namespace ShellPages
             {
                 global::쯒.쯨.쯒(settingsPanel, string.IsNullOrWhiteSpace(item.Path) ? locPathNone.GetText() : locPath.GetText(null, [bbLocParam.Text(item.Path)]),
                              Select_ImportAppDir, false, string.IsNullOrWhiteSpace(item.Path), false, false);
-                global::쯒.쯨.쯒(settingsPanel, locRecursive.GetText(null, [bbLocParam.Text(쯚(item.Recursive))]), Select_ImportRecursive, false, false, false, false);
+                global::쯒.쯨.쯒(settingsPanel, locRecursive.GetText(null, [bbLocParam.Text(YesNoText(item.Recursive))]), Select_ImportRecursive, false, false, false, false);
                 global::쯒.쯨.쯒(settingsPanel, ImportPage.GetProcessedFilesModeCaption(item.SourceMode), Select_SourceMode, false, false, false, false);
             }
             else
@@ -93,8 +93,8 @@ namespace ShellPages
                 global::쯒.쯨.쯒(settingsPanel, string.IsNullOrEmpty(item.SftpPassword) ? locPasswordNone.GetText() : locPasswordSet.GetText(),
                              Select_SftpPass, false, string.IsNullOrEmpty(item.SftpPassword), false, false);
                 global::쯒.쯨.쯒(settingsPanel, locSftpPath.GetText(null, [bbLocParam.Text(item.SftpPath)]), Select_SftpPath, false, false, false, false);
-                global::쯒.쯨.쯒(settingsPanel, locRecursive.GetText(null, [bbLocParam.Text(쯚(item.Recursive))]), Select_ImportRecursive, false, false, false, false);
-                global::쯒.쯨.쯒(settingsPanel, locDeleteAfter.GetText(null, [bbLocParam.Text(쯚(item.SftpDeleteAfter))]), Select_SftpDeleteA, false, false, false, false);
+                global::쯒.쯨.쯒(settingsPanel, locRecursive.GetText(null, [bbLocParam.Text(YesNoText(item.Recursive))]), Select_ImportRecursive, false, false, false, false);
+                global::쯒.쯨.쯒(settingsPanel, locDeleteAfter.GetText(null, [bbLocParam.Text(YesNoText(item.SftpDeleteAfter))]), Select_SftpDeleteA, false, false, false, false);
             }
             statusPanel.Clear();
             // MinValue marks an item that has never been run.

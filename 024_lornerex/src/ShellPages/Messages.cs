@@ -37,7 +37,7 @@ internal static class Messages
 	{
 		global::쯒.쯨.AddTextLine(c, m.GetText(), null, true);
 		var rows = global::쯒.쯨.AddRecordList(c);
-		global::쯒.쯨.AddLabelValue(rows, classLoc.GetText(), DriverDetailPage.쯒(m.Class));
+		global::쯒.쯨.AddLabelValue(rows, classLoc.GetText(), DriverDetailPage.GetLocText(m.Class));
 		global::쯒.쯨.AddLabelValue(rows, severityLoc.GetText(), DriverDetailPage.GetLocText(m.Severity));
 		global::쯒.쯨.AddLabelValue(rows, stateLoc.GetText(), DriverDetailPage.GetLocText(m.REF_Context?.State ?? default));
 		if (global::쯒.쯨.IsSet(m.TimeBegin))
