@@ -28,7 +28,7 @@ namespace Dialogs {
             textControl.Value = comment;
          }
       }
-      protected override void 쯒() {
+      protected override void Accept() {
          // A null control value is normalised here, so an accepted dialog never reports a null
          // comment.
          Comment = textControl.Value ?? a.nj.쮲();
@@ -51,7 +51,7 @@ namespace Dialogs {
       private List<string> selected = new List<string>();
       private bbDataSource dataSource;
       public ValueSelectDialog(IEnumerable<string> values, IEnumerable<string> preselected = null) : base((string)Title, null, null) {
-         쯪();
+         FitToWindow();
          dataSource = new bbDataSource();
          dataSource.Header.AddColumn<Row>(a => a.Value, a.nj.쯦쯼()).WithCaption(ValueCaption).WithFillWidth();
          table = Content.Add<uiTable>(t => t.Setup.Layout_Dock_Fill().Width(a.nj.쯞쯐()).Height_Fit());
@@ -67,7 +67,7 @@ namespace Dialogs {
             if (preselectedSet.Count > 0) { table.SelectData<Row>(delegate (Row r) { return preselectedSet.Contains(r.Value); }); }
          }
       }
-      protected override void 쯒() {
+      protected override void Accept() {
          selected = table.GetSelectedData<Row>().Select(a => a.Value).ToList();
          DialogResult.Accept();
       }
@@ -87,7 +87,7 @@ namespace Dialogs {
       private List<DashBoardDriver> selectedDrivers = new List<DashBoardDriver>();
       private bbDataSource dataSource;
       public DriverSelectDialog(IEnumerable<string> preselectedIdentities = null) : base((string)Title, null, null) {
-         쯪();
+         FitToWindow();
          BuildTable();
          if (preselectedIdentities != null) {
             HashSet<string> preselectedSet = new HashSet<string>(preselectedIdentities);
@@ -116,7 +116,7 @@ namespace Dialogs {
             dataSource.Load(drivers.Where(c => !c.Archived).ToList());
          }
       }
-      protected override void 쯒() {
+      protected override void Accept() {
          selectedDrivers = table.GetSelectedData<DashBoardDriver>();
          DialogResult.Accept();
       }

@@ -5,7 +5,7 @@ namespace 쯒;
 
 /// <summary>
 /// Dialog base of the 024 dialogs: a caption, a cancel and an accept button; accept runs
-/// <see cref="쯒()"/>, which decides whether the dialog is accepted.
+/// <see cref="Accept()"/>, which decides whether the dialog is accepted.
 /// </summary>
 internal class 쯼 : uiDialog_Window
 {
@@ -18,7 +18,7 @@ internal class 쯼 : uiDialog_Window
 	{
 		Setup.Caption(caption);
 		CancelButton = AddButton(locCancel, null, _ => DialogResult.Cancel());
-		acceptButton = AddButton(locAccept, null, _ => 쯒());
+		acceptButton = AddButton(locAccept, null, _ => Accept());
 		AcceptButton = acceptButton;
 	}
 
@@ -29,10 +29,10 @@ internal class 쯼 : uiDialog_Window
 	public uiButton 쯚() => acceptButton;
 
 	/// <summary>Lets the window take the whole free size (dialogs with a table).</summary>
-	public void 쯪() => WindowControl.Setup.Width_Fit().Height_Fit();
+	public void FitToWindow() => WindowControl.Setup.Width_Fit().Height_Fit();
 
 	/// <summary>Accept: checks and takes the values; accepts by default.</summary>
-	protected virtual void 쯒() => DialogResult.Accept();
+	protected virtual void Accept() => DialogResult.Accept();
 
 	/// <summary>Shows the dialog; true when it was accepted.</summary>
 	public static Task<bool> 쯒(쯼 dialog) => uiEngine.Root.ShowDialog(dialog);

@@ -282,7 +282,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   /// is required and must be strictly later than since. An equal until is rejected. Any failure
   /// shows a message and keeps the dialog open.
   /// </summary>
-  protected override async void 쯒()
+  protected override async void Accept()
   {
     if (!_dt_1.Value.HasValue)
     {

@@ -52,7 +52,7 @@ internal class uiDialog_TravelSettings : 쯒.쯼
     /// Accepts only when both fields hold a non-whitespace value; otherwise the warning is shown
     /// and the dialog stays open.
     /// </summary>
-    protected override void 쯒()
+    protected override void Accept()
     {
         if (string.IsNullOrWhiteSpace(textFirst.Value) || string.IsNullOrWhiteSpace(textSecond.Value))
         {
