@@ -105,9 +105,9 @@ internal partial class DriverDetailPage
 		if (messageTable.SelectedRow is not Message message)
 			return;
 		selectedMessageIndex = messages.IndexOf(message);
-		쯒(message);
+		SelectMessage(message);
 		tabs.SelectedPage = messageDetailPage;
-		쯒(tabs);
+		OnTabChanged(tabs);
 	}
 
 	private void OnInfoPrevClick(uiButton c) => Info_Prev(c);

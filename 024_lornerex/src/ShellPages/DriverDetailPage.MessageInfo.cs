@@ -42,7 +42,7 @@ internal partial class DriverDetailPage
             // period adds just its overlapping span.
             foreach (var sb in evaluation.SafetyRestsInternal.Items)
             {
-                d_sb += 쯒((DateTime)sb.TimeBegin, (DateTime)sb.TimeEnd, tb, te);
+                d_sb += Overlap((DateTime)sb.TimeBegin, (DateTime)sb.TimeEnd, tb, te);
             }
 
             System.TimeSpan d_wr = System.TimeSpan.Zero;
@@ -52,9 +52,9 @@ internal partial class DriverDetailPage
                 // Rest items that are not week rests are totalled as daily rest, so one list feeds
                 // two rows.
                 if (wr.IsWeekRest)
-                    d_wr += 쯒((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
+                    d_wr += Overlap((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
                 else
-                    d_dr += 쯒((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
+                    d_dr += Overlap((DateTime)wr.TimeBegin, (DateTime)wr.TimeEnd, tb, te);
             }
 
             // Evaluated rests are added only when non-zero, so an evaluation with no overlapping
@@ -155,7 +155,7 @@ internal partial class DriverDetailPage
             var d_evaluation = driver?.Evaluation?.RegulationEvaluations?.FirstOrDefault(e => e.PeriodName == m.TimePeriod);
             // Activities from the evaluation matching the message period take precedence;
             // FirstArchive is the fallback when none matches.
-            var d_activities = d_evaluation?.ActivitiesInternal ?? 쮲()?.ActivitiesInternal;
+            var d_activities = d_evaluation?.ActivitiesInternal ?? GetDefaultDataSource()?.ActivitiesInternal;
             var stats = ActivityStats(d_activities, d_evaluation, m.TimeBegin, m.TimeEnd);
             if (stats.Count > 0)
             {
@@ -213,7 +213,7 @@ internal partial class DriverDetailPage
         if (selectedMessageIndex > 0)
         {
             selectedMessageIndex--;
-            쯒(messages[selectedMessageIndex]);
+            SelectMessage(messages[selectedMessageIndex]);
         }
     }
 
@@ -225,7 +225,7 @@ internal partial class DriverDetailPage
         if (selectedMessageIndex < messages.Count - 1)
         {
             selectedMessageIndex++;
-            쯒(messages[selectedMessageIndex]);
+            SelectMessage(messages[selectedMessageIndex]);
         }
     }
 }

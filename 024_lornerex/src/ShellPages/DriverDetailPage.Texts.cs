@@ -114,7 +114,7 @@ internal partial class DriverDetailPage : MainShellPage
     /// Row-click handler. Only rows whose data is a Message react; clicks on any other row type are
     /// ignored and leave the selected page unchanged.
     /// </summary>
-    private void OnMessageRowClick(object sender, RowClickEventArgs c)
+    private void OnMessageRowActivate(object sender, RowClickEventArgs c)
     {
         if (c.Data is Message)
         {
@@ -123,7 +123,7 @@ internal partial class DriverDetailPage : MainShellPage
             tabs.SelectedPage = messageDetailPage;
             // Passing the page control only picks the one-argument overload; that overload
             // discards its argument and calls the same refresh as every other handler here.
-            쯒(tabs);
+            OnTabChanged(tabs);
         }
     }
     /// <summary>

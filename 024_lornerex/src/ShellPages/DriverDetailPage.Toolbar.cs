@@ -16,7 +16,7 @@ namespace ShellPages
         public override void AddActionButtons(uiObject c)
         {
             this.GetShell().AddActionButton(쮣, this.OnRefreshSelectionInfo, global::쯒.ShellImages.쯬);
-            this.button10 = this.GetShell().AddActionButton(쯎, this.쯚, global::쯒.ShellImages.쯣);
+            this.button10 = this.GetShell().AddActionButton(쯎, this.OnGpsPositionsClick, global::쯒.ShellImages.쯣);
             this.GetShell().AddActionButton(bed, this.OnSelectIntervalClick, global::쯒.ShellImages.쮲);
             this.GetShell().AddActionSeparator();
             this.button12 = this.GetShell().AddActionButton(쯀, this.OnOpenEvaluationFileClick, global::쯒.ShellImages.쯶);
@@ -34,7 +34,7 @@ namespace ShellPages
             this.UpdateToolbar();
         }
 
-        void 쯚(uiButton c)
+        void OnGpsPositionsClick(uiButton c)
         {
             if (this.driverIdentity == null) return;
             DateTime? date_time_begin = null;
@@ -49,7 +49,7 @@ namespace ShellPages
             this.GetShell()?.ShowGpsPositions(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
-        void 쮉(uiButton c)
+        void OnCardDownloadsClick(uiButton c)
         {
             if (this.driverIdentity == null) return;
             DateTime? date_time_begin = null;
@@ -62,7 +62,7 @@ namespace ShellPages
             this.GetShell()?.ShowDriverCardDownloads(this.driverIdentity, this.driver, date_time_begin, date_time_end);
         }
 
-        void 쯒(uiTabs c)
+        void OnTabChanged(uiTabs c)
         {
             this.UpdateToolbar();
         }
@@ -122,7 +122,7 @@ namespace ShellPages
             if (this.button9 != null) this.button9.IsVisible = show_preferences;
         }
 
-        (DateTime, DateTime)? 쯣()
+        (DateTime, DateTime)? GetSelectionPeriod()
         {
             if (this.timeline.SelectionTimeBegin != DateTime.MinValue && this.timeline.SelectionTimeEnd != DateTime.MinValue)
             {
@@ -152,7 +152,7 @@ namespace ShellPages
             }
         }
 
-        void 쯒(object sender, GetCellToolTipEventArgs c)
+        void OnGetCellToolTip(object sender, GetCellToolTipEventArgs c)
         {
             if (c.Row == null || c.Column == null)
             {
@@ -178,7 +178,7 @@ namespace ShellPages
             }
         }
 
-        void 쯒(object sender, GetCellValueEventArgs c)
+        void OnGetCellValue(object sender, GetCellValueEventArgs c)
         {
             if (c.Column?.Name == a.nj.쯶쯶())
             {
@@ -261,7 +261,7 @@ namespace ShellPages
 
         internal static string GetLocText(MessageClass message_class) => lornerex.NorvaBex.API.Localization.locMessageClasses.GetText(message_class);
 
-        DriverDataSource 쮲()
+        DriverDataSource GetDefaultDataSource()
         {
             var sources = this.driver?.DriverData?.Sources;
             if (sources == null)
@@ -278,7 +278,7 @@ namespace ShellPages
         /// 08:00–12:00 and 10:00–14:00 give 2 h. Disjoint or touching spans give TimeSpan.Zero,
         /// never a negative value.
         /// </summary>
-        static TimeSpan 쯒(DateTime a_dt, DateTime a_dt2, DateTime b_dt, DateTime b_dt2)
+        static TimeSpan Overlap(DateTime a_dt, DateTime a_dt2, DateTime b_dt, DateTime b_dt2)
         {
             if (a_dt < b_dt) {
                 a_dt = b_dt;
@@ -294,7 +294,7 @@ namespace ShellPages
             return a_dt2 - a_dt;
         }
 
-        static string 쯒(DriverDataSource driver_data_source)
+        static string GetDataSourceName(DriverDataSource driver_data_source)
         {
             if (driver_data_source.Source.SourceType == DriverDataSourceType.Internal && driver_data_source.Source.SourceName == a.nj.쯶쮺())
             {
@@ -303,7 +303,7 @@ namespace ShellPages
             return driver_data_source.Identity ?? a.nj.쮲();
         }
 
-        (DriverActivities activities, DriverRegulationEvaluation regulation_evaluation, string text) 쮝()
+        (DriverActivities activities, DriverRegulationEvaluation regulation_evaluation, string text) GetSelectionActivities()
         {
             // Walks up from the selected tree node. The nearest driver-data-source or
             // regulation-result ancestor decides which activities feed the statistics. Without a
@@ -312,15 +312,15 @@ namespace ShellPages
             {
                 if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.DriverDataSourceNode anchor_object_driver_data_source)
                 {
-                    return (anchor_object_driver_data_source.DataSource.ActivitiesInternal, null, 쯒(anchor_object_driver_data_source.DataSource));
+                    return (anchor_object_driver_data_source.DataSource.ActivitiesInternal, null, GetDataSourceName(anchor_object_driver_data_source.DataSource));
                 }
                 if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.RegulationEvaluationNode anchor_object_driver_regulation_result)
                 {
                     return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.ShellSession.GetRegulationCatalog().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
                 }
             }
-            var driver_data_source = this.쮲();
-            return (driver_data_source?.ActivitiesInternal, null, driver_data_source != null ? 쯒(driver_data_source) : a.nj.쮲());
+            var driver_data_source = this.GetDefaultDataSource();
+            return (driver_data_source?.ActivitiesInternal, null, driver_data_source != null ? GetDataSourceName(driver_data_source) : a.nj.쮲());
         }
 
         void UpdateSelectionInfo()
@@ -350,7 +350,7 @@ namespace ShellPages
             var converted_date_time_end = TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(current_date_time_end, DateTimeKind.Utc), time_zone_info);
 
             // Selection timespan.
-            var (driver_activities, driver_regulation_evaluation, text_anchor) = this.쮝();
+            var (driver_activities, driver_regulation_evaluation, text_anchor) = this.GetSelectionActivities();
             var text = 쯧.GetText();
             var display_name = this.driver?.PersonalInformation?.FullName?.ToString();
             if (!string.IsNullOrEmpty(display_name))
@@ -383,7 +383,7 @@ namespace ShellPages
             #endregion
 
             #region Nations.
-            var driver_data_source = this.쮲();
+            var driver_data_source = this.GetDefaultDataSource();
             if (driver_data_source == null)
             {
                 return;
@@ -444,18 +444,18 @@ namespace ShellPages
             #endregion
         }
 
-        void 쯪(object sender, RowClickEventArgs c)
+        void OnMessageRowClick(object sender, RowClickEventArgs c)
         {
             if (c.Data is Message message)
             {
                 // The index into the message list drives the previous and next enablement. IndexOf
                 // gives -1 for a message not in the list, which disables "previous".
                 this.selectedMessageIndex = this.messages.IndexOf(message);
-                this.쯒(message);
+                this.SelectMessage(message);
             }
         }
 
-        void 쯒(Message message)
+        void SelectMessage(Message message)
         {
             this.currentMessage = message;
             this.ShowMessageInfo();

@@ -69,7 +69,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       {
         c.Setup.Layout_Dock_Fill();
       }));
-      this.tabs.OnTabClick += new Action<uiTabs>(this.쯒);
+      this.tabs.OnTabClick += new Action<uiTabs>(this.OnTabChanged);
       this.messagesPage = this.tabs.AddPage((string) bde, (uiBitmapResource) global::쯒.ShellImages.쮄);
       this.messageDetailPage = this.tabs.AddPage((string) bdf, (uiBitmapResource) global::쯒.ShellImages.쯫);
       this.eventsPage = this.tabs.AddPage((string) bdg, (uiBitmapResource) global::쯒.ShellImages.쮣);
@@ -107,10 +107,10 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       }));
       this.messageTable.SetDataSource(this.messageSource);
       this.messageTable.SelectionMode = uiTableSelectionMode.Row;
-      this.messageTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.쯒);
-      this.messageTable.GetCellToolTip += new EventHandler<GetCellToolTipEventArgs>(this.쯒);
-      this.messageTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.쯪);
-      this.messageTable.OnRowActivate += new EventHandler<RowClickEventArgs>(this.OnMessageRowClick);
+      this.messageTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.OnGetCellValue);
+      this.messageTable.GetCellToolTip += new EventHandler<GetCellToolTipEventArgs>(this.OnGetCellToolTip);
+      this.messageTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnMessageRowClick);
+      this.messageTable.OnRowActivate += new EventHandler<RowClickEventArgs>(this.OnMessageRowActivate);
       this.documentSource = new bbDataSource();
       bbDataHeader header2 = this.documentSource.Header;
       header2.AddColumn<DriverDocument>((Func<DriverDocument, object>) (c => (object) c.Key), "Message_1").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140")));
@@ -123,7 +123,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         c.Name = "documents";
       }));
       this.documentTable.SetDataSource(this.documentSource);
-      this.documentTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.쯒);
+      this.documentTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.OnGetCellValue);
       this.documentTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnDocumentRowClick);
       this.regulationSource = new bbDataSource();
       bbDataHeader header3 = this.regulationSource.Header;
@@ -140,7 +140,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         c.Name = "regulations";
       }));
       this.regulationTable.SetDataSource(this.regulationSource);
-      this.regulationTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.쯒);
+      this.regulationTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.OnGetCellValue);
       this.regulationTable.OnRowClick += new EventHandler<RowClickEventArgs>(OnRegulationRowClick);
       this.eventSource = new bbDataSource();
       bbDataHeader header4 = this.eventSource.Header;
@@ -157,8 +157,8 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         c.Name = "events";
       }));
       this.eventTable.SetDataSource(this.eventSource);
-      this.eventTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.쯒);
-      this.eventTable.GetCellToolTip += new EventHandler<GetCellToolTipEventArgs>(this.쯒);
+      this.eventTable.GetCellValue += new EventHandler<GetCellValueEventArgs>(this.OnGetCellValue);
+      this.eventTable.GetCellToolTip += new EventHandler<GetCellToolTipEventArgs>(this.OnGetCellToolTip);
       this.eventTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnEventRowClick);
     }
 
@@ -268,11 +268,11 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       // The index is set before the detail is shown, because it is the index into this.messages
       // that steps through the messages one by one.
       this.selectedMessageIndex = this.messages.IndexOf(message);
-      this.쯒(message);
+      this.SelectMessage(message);
       this.tabs.SelectedPage = this.messageDetailPage;
       // The tab-click handler is called by hand because setting SelectedPage in code does not
       // raise OnTabClick.
-      this.쯒(this.tabs);
+      this.OnTabChanged(this.tabs);
     }
 
     /// <summary>

@@ -124,17 +124,17 @@ class WatchLimitsPage : 쯒.MainShellPage {
         }
         // Default instance used only as the per-field fallback source for ReadDays, not as the
         // saved value.
-        WatchLimitsSettings 쮣 = new WatchLimitsSettings();
+        WatchLimitsSettings defaults = new WatchLimitsSettings();
         WatchLimitsSettings watchLimitsSettings = new WatchLimitsSettings();
-        watchLimitsSettings.CardDownloadWarnDays = WatchLimitsPage.ReadDays(this.cardDownloadWarn, 쮣.CardDownloadWarnDays);
-        watchLimitsSettings.CardDownloadErrorDays = WatchLimitsPage.ReadDays(this.cardDownloadError, 쮣.CardDownloadErrorDays);
-        watchLimitsSettings.CardExpiryWarnDays = WatchLimitsPage.ReadDays(this.cardExpiryWarn, 쮣.CardExpiryWarnDays);
-        watchLimitsSettings.CardExpiryErrorDays = WatchLimitsPage.ReadDays(this.cardExpiryError, 쮣.CardExpiryErrorDays);
-        watchLimitsSettings.DocumentWarnDays = WatchLimitsPage.ReadDays(this.documentWarn, 쮣.DocumentWarnDays);
-        watchLimitsSettings.VehicleDownloadWarnDays = WatchLimitsPage.ReadDays(this.vehicleDownloadWarn, 쮣.VehicleDownloadWarnDays);
-        watchLimitsSettings.VehicleDownloadErrorDays = WatchLimitsPage.ReadDays(this.vehicleDownloadError, 쮣.VehicleDownloadErrorDays);
-        watchLimitsSettings.CalibrationWarnDays = WatchLimitsPage.ReadDays(this.calibrationWarn, 쮣.CalibrationWarnDays);
-        watchLimitsSettings.CalibrationErrorDays = WatchLimitsPage.ReadDays(this.calibrationError, 쮣.CalibrationErrorDays);
+        watchLimitsSettings.CardDownloadWarnDays = WatchLimitsPage.ReadDays(this.cardDownloadWarn, defaults.CardDownloadWarnDays);
+        watchLimitsSettings.CardDownloadErrorDays = WatchLimitsPage.ReadDays(this.cardDownloadError, defaults.CardDownloadErrorDays);
+        watchLimitsSettings.CardExpiryWarnDays = WatchLimitsPage.ReadDays(this.cardExpiryWarn, defaults.CardExpiryWarnDays);
+        watchLimitsSettings.CardExpiryErrorDays = WatchLimitsPage.ReadDays(this.cardExpiryError, defaults.CardExpiryErrorDays);
+        watchLimitsSettings.DocumentWarnDays = WatchLimitsPage.ReadDays(this.documentWarn, defaults.DocumentWarnDays);
+        watchLimitsSettings.VehicleDownloadWarnDays = WatchLimitsPage.ReadDays(this.vehicleDownloadWarn, defaults.VehicleDownloadWarnDays);
+        watchLimitsSettings.VehicleDownloadErrorDays = WatchLimitsPage.ReadDays(this.vehicleDownloadError, defaults.VehicleDownloadErrorDays);
+        watchLimitsSettings.CalibrationWarnDays = WatchLimitsPage.ReadDays(this.calibrationWarn, defaults.CalibrationWarnDays);
+        watchLimitsSettings.CalibrationErrorDays = WatchLimitsPage.ReadDays(this.calibrationError, defaults.CalibrationErrorDays);
         WatchLimitsSettings watchLimitsSettings2 = watchLimitsSettings;
         // Disables the button and shows the saving caption before the await, so the settings
         // cannot be submitted twice while the save is pending.
