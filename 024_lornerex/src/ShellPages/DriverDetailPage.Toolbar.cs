@@ -16,21 +16,21 @@ namespace ShellPages
         public override void AddActionButtons(uiObject c)
         {
             this.GetShell().AddActionButton(쮣, this.OnRefreshSelectionInfo, global::쯒.ShellImages.쯬);
-            this.button10 = this.GetShell().AddActionButton(쯎, this.OnGpsPositionsClick, global::쯒.ShellImages.쯣);
+            this.gpsPositionsButton = this.GetShell().AddActionButton(쯎, this.OnGpsPositionsClick, global::쯒.ShellImages.쯣);
             this.GetShell().AddActionButton(bed, this.OnSelectIntervalClick, global::쯒.ShellImages.쮲);
             this.GetShell().AddActionSeparator();
-            this.button12 = this.GetShell().AddActionButton(쯀, this.OnOpenEvaluationFileClick, global::쯒.ShellImages.쯶);
-            this.button11 = this.GetShell().AddActionButton(쮻, this.OnPrintClick, global::쯒.ShellImages.쮝);
+            this.openFileButton = this.GetShell().AddActionButton(쯀, this.OnOpenEvaluationFileClick, global::쯒.ShellImages.쯶);
+            this.printButton = this.GetShell().AddActionButton(쮻, this.OnPrintClick, global::쯒.ShellImages.쮝);
             this.GetShell().AddActionSeparator();
-            this.button4 = this.GetShell().AddActionButton(쮓, this.OpenSelectedMessage, null);
-            this.button8 = this.GetShell().AddActionButton(쮑, this.OnInfoPrevClick, null);
-            this.button9 = this.GetShell().AddActionButton(쮡, this.OnInfoNextClick, null);
-            this.button1 = this.GetShell().AddActionButton(쯵, this.ShowDocumentPeriod, null);
-            this.button2 = this.GetShell().AddActionButton(쮳, this.EditDocument, null);
-            this.button3 = this.GetShell().AddActionButton(쮈, this.DeleteDocument, global::쯒.ShellImages.쯸);
-            this.button5 = this.GetShell().AddActionButton(쯽, this.AddDocument, null);
-            this.button6 = this.GetShell().AddActionButton(쯾, this.OnAddRegulationClick, null);
-            this.button7 = this.GetShell().AddActionButton(쮤, this.RemoveRegulation, global::쯒.ShellImages.쯸);
+            this.openMessageButton = this.GetShell().AddActionButton(쮓, this.OpenSelectedMessage, null);
+            this.previousMessageButton = this.GetShell().AddActionButton(쮑, this.OnInfoPrevClick, null);
+            this.nextMessageButton = this.GetShell().AddActionButton(쮡, this.OnInfoNextClick, null);
+            this.documentPeriodButton = this.GetShell().AddActionButton(쯵, this.ShowDocumentPeriod, null);
+            this.editDocumentButton = this.GetShell().AddActionButton(쮳, this.EditDocument, null);
+            this.deleteDocumentButton = this.GetShell().AddActionButton(쮈, this.DeleteDocument, global::쯒.ShellImages.쯸);
+            this.addDocumentButton = this.GetShell().AddActionButton(쯽, this.AddDocument, null);
+            this.addRegulationButton = this.GetShell().AddActionButton(쯾, this.OnAddRegulationClick, null);
+            this.removeRegulationButton = this.GetShell().AddActionButton(쮤, this.RemoveRegulation, global::쯒.ShellImages.쯸);
             this.UpdateToolbar();
         }
 
@@ -92,34 +92,34 @@ namespace ShellPages
             var load_failed = this.showsExport;
 
             // Start/cancel loading.
-            if (this.button10 != null)
-                this.button10.IsVisible = load_failed == false;
-            if (this.button12 != null)
-                this.button12.IsVisible = load_failed == true;
+            if (this.gpsPositionsButton != null)
+                this.gpsPositionsButton.IsVisible = load_failed == false;
+            if (this.openFileButton != null)
+                this.openFileButton.IsVisible = load_failed == true;
 
             // Export report.
-            if (this.button11 != null)
-                this.button11.IsVisible = load_failed == false || this.export != null;
+            if (this.printButton != null)
+                this.printButton.IsVisible = load_failed == false || this.export != null;
 
             // Message/Violation navigation.
             var message_visble = this.tabs.SelectedPage == this.documentsPage && load_failed == false;
-            if (this.button1 != null) this.button1.IsVisible = message_visble;
-            if (this.button2 != null) this.button2.IsVisible = message_visble;
-            if (this.button3 != null) this.button3.IsVisible = message_visble;
-            if (this.button5 != null) this.button5.IsVisible = message_visble;
+            if (this.documentPeriodButton != null) this.documentPeriodButton.IsVisible = message_visble;
+            if (this.editDocumentButton != null) this.editDocumentButton.IsVisible = message_visble;
+            if (this.deleteDocumentButton != null) this.deleteDocumentButton.IsVisible = message_visble;
+            if (this.addDocumentButton != null) this.addDocumentButton.IsVisible = message_visble;
 
             // Activities navigation.
             var activities_visble = this.tabs.SelectedPage == this.regulationsPage && load_failed == false;
-            if (this.button6 != null) this.button6.IsVisible = activities_visble;
-            if (this.button7 != null) this.button7.IsVisible = activities_visble;
+            if (this.addRegulationButton != null) this.addRegulationButton.IsVisible = activities_visble;
+            if (this.removeRegulationButton != null) this.removeRegulationButton.IsVisible = activities_visble;
 
             // Overview navigation.
-            if (this.button4 != null) this.button4.IsVisible = this.tabs.SelectedPage == this.messagesPage && load_failed == false;
+            if (this.openMessageButton != null) this.openMessageButton.IsVisible = this.tabs.SelectedPage == this.messagesPage && load_failed == false;
 
             // Preferences navigation.
             var show_preferences = this.tabs.SelectedPage == this.messageDetailPage;
-            if (this.button8 != null) this.button8.IsVisible = show_preferences;
-            if (this.button9 != null) this.button9.IsVisible = show_preferences;
+            if (this.previousMessageButton != null) this.previousMessageButton.IsVisible = show_preferences;
+            if (this.nextMessageButton != null) this.nextMessageButton.IsVisible = show_preferences;
         }
 
         (DateTime, DateTime)? GetSelectionPeriod()
@@ -135,7 +135,7 @@ namespace ShellPages
         {
             base.Animate(ac);
 
-            if (this.button2 == null)
+            if (this.editDocumentButton == null)
             {
                 return;
             }
@@ -144,11 +144,11 @@ namespace ShellPages
             // The null check on the first button covers the next one, since both are created
             // together in the setup.
             var enable = this.documentTable.SelectedRow != null;
-            this.button2.IsEnabled = enable;
-            this.button3.IsEnabled = enable;
-            if (this.button5 != null)
+            this.editDocumentButton.IsEnabled = enable;
+            this.deleteDocumentButton.IsEnabled = enable;
+            if (this.addDocumentButton != null)
             {
-                this.button5.IsEnabled = enable;
+                this.addDocumentButton.IsEnabled = enable;
             }
         }
 
@@ -460,14 +460,14 @@ namespace ShellPages
             this.currentMessage = message;
             this.ShowMessageInfo();
 
-            if (this.button8 != null)
+            if (this.previousMessageButton != null)
             {
-                this.button8.IsEnabled = this.selectedMessageIndex > 0;
+                this.previousMessageButton.IsEnabled = this.selectedMessageIndex > 0;
             }
-            if (this.button9 != null)
+            if (this.nextMessageButton != null)
             {
                 // "Next" is disabled on the last message, and also when the list is empty.
-                this.button9.IsEnabled = this.selectedMessageIndex < this.messages.Count - 1;
+                this.nextMessageButton.IsEnabled = this.selectedMessageIndex < this.messages.Count - 1;
             }
 
             // Messages without both timestamps leave the timeline untouched.

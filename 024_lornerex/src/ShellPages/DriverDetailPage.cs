@@ -27,15 +27,15 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
     private uiTabPage regulationsPage;
     private uiTabPage additionalPage;
     private uiTabPage messageDetailPage;
-    private uiButton button1;
-    private uiButton button2;
-    private uiButton button3;
-    private uiButton button4;
-    private uiButton button5;
-    private uiButton button6;
-    private uiButton button7;
-    private uiButton button8;
-    private uiButton button9;
+    private uiButton documentPeriodButton;
+    private uiButton editDocumentButton;
+    private uiButton deleteDocumentButton;
+    private uiButton openMessageButton;
+    private uiButton addDocumentButton;
+    private uiButton addRegulationButton;
+    private uiButton removeRegulationButton;
+    private uiButton previousMessageButton;
+    private uiButton nextMessageButton;
     private uiObject messageDetail;
     private List<Message> messages = new List<Message>();
     private int selectedMessageIndex = -1;
@@ -49,9 +49,9 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
     private Driver driver;
     private (DateTime start, DateTime end)? evaluationPeriod;
     private string selectMessageIdentity;
-    private uiButton button10;
-    private uiButton button11;
-    private uiButton button12;
+    private uiButton gpsPositionsButton;
+    private uiButton printButton;
+    private uiButton openFileButton;
     private string regulationNodePrefix;
     private Message currentMessage;
 
