@@ -115,27 +115,27 @@ namespace 쯒 {
 		}
 
 		/// <summary>
-		/// With i set, history is cleared and g is ignored; with g set, the outgoing page is pushed
+		/// With clearHistory set, history is cleared and pushHistory is ignored; with pushHistory set, the outgoing page is pushed
 		/// so it can be returned to; with neither, history is left as it is.
 		/// </summary>
-		public void ShowPage(MainShellPage c, bool g = false, bool i = false) {
-			if (i)
+		public void ShowPage(MainShellPage page, bool pushHistory = false, bool clearHistory = false) {
+			if (clearHistory)
 				history.Clear();
-			else if (g && currentPage != null)
+			else if (pushHistory && currentPage != null)
 				history.Push(currentPage);
 			// The outgoing page is told it is leaving only when a different page takes its place,
 			// so reopening the current page does not trigger that call.
-			if (currentPage != null && currentPage != c)
+			if (currentPage != null && currentPage != page)
 				currentPage.OnLeave();
-			currentPage = c;
-			c.SetShell(this);
+			currentPage = page;
+			page.SetShell(this);
 			// Content and action panels are rebuilt on every navigation, including a reopen of the
 			// same page.
 			ContentPanel.Clear();
-			ContentPanel.Add(c);
-			SetTitleText(c.GetTitle());
+			ContentPanel.Add(page);
+			SetTitleText(page.GetTitle());
 			ActionPanel.Clear();
-			c.AddActionButtons(ActionPanel);
+			page.AddActionButtons(ActionPanel);
 			// backButton is null during BuildLayout, before the header exists, so this step is
 			// skipped then.
 			if (backButton != null) {
