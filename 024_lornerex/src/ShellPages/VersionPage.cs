@@ -86,7 +86,7 @@ internal class VersionPage : 쯒.MainShellPage
         if (global::쯒.ShellSession.IsUpdateAvailable())
         {
             CheckUpdate_Response response = global::쯒.ShellSession.UpdateCheck;
-            global::쯒.쯨.쯒(this.infoPanel, UpdateAvailableText.GetText((string?)null, new List<bbLocParam>(2)
+            global::쯒.쯨.쯒(this.infoPanel, UpdateAvailableText.GetText(null, new List<bbLocParam>(2)
             {
                 bbLocParam.Text(response.Version.ToString()),
                 bbLocParam.Text(global::쯒.UpdateManager.FormatMegabytes(response.FileSize))
@@ -94,30 +94,30 @@ internal class VersionPage : 쯒.MainShellPage
         }
         else if (global::쯒.ShellSession.UpdateCheck?.OK ?? false)
         {
-            global::쯒.쯨.AddTextLine(this.infoPanel, UpToDateText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.SuccessColor), false).Setup.FontBold();
+            global::쯒.쯨.AddTextLine(this.infoPanel, UpToDateText.GetText(), global::쯒.쯨.SuccessColor, false).Setup.FontBold();
         }
         else
         {
-            global::쯒.쯨.AddTextLine(this.infoPanel, UpdateCheckFailedText.GetText((string?)null, (List<bbLocParam>?)null), default(SKColor?), false);
+            global::쯒.쯨.AddTextLine(this.infoPanel, UpdateCheckFailedText.GetText(), default(SKColor?), false);
         }
         bbVersionRelease current = bbApp.Version.Current;
         if (global::쯒.ShellSession.GetReleaseVersion() == a.nj.쯚쯷())
         {
-            global::쯒.쯨.AddTextLine(this.infoPanel, UnversionedText.GetText((string?)null, (List<bbLocParam>?)null), new SKColor?(global::쯒.쯨.NoteColor), false);
+            global::쯒.쯨.AddTextLine(this.infoPanel, UnversionedText.GetText(), global::쯒.쯨.NoteColor, false);
         }
         else
         {
-            global::쯒.쯨.AddTextLine(this.infoPanel, CurrentVersionText.GetText((string?)null, new List<bbLocParam>(2)
+            global::쯒.쯨.AddTextLine(this.infoPanel, CurrentVersionText.GetText(null, new List<bbLocParam>(2)
             {
                 bbLocParam.Text(global::쯒.ShellSession.GetReleaseVersion()),
                 bbLocParam.Text(FormatDate(current.Date))
-            }), new SKColor?(global::쯒.쯨.NoteColor), false);
+            }), global::쯒.쯨.NoteColor, false);
         }
         // The channel row appears only after LoadChannelAsync has set a value; until then, or if
         // loading failed, the page shows no channel button.
         if (this.channel.HasValue)
         {
-            global::쯒.쯨.쯒(this.infoPanel, UpdateChannelText.GetText((string?)null, new List<bbLocParam>(1)
+            global::쯒.쯨.쯒(this.infoPanel, UpdateChannelText.GetText(null, new List<bbLocParam>(1)
             {
                 bbLocParam.Text(GetChannelName(this.channel.Value))
             }), this.ChannelButton_Click, false, false, false, true);
@@ -168,7 +168,7 @@ internal class VersionPage : 쯒.MainShellPage
                 new uiSelectItem((string)ChannelProductionText, bbUpdateChannel.Production),
                 new uiSelectItem((string)ChannelNoneText, bbUpdateChannel.None)
             };
-            uiSelectItem? selected = await uiDialog_Select.Show(SelectChannelTitle.GetText((string?)null, (List<bbLocParam>?)null), selItems, (object?)this.channel);
+            uiSelectItem? selected = await uiDialog_Select.Show(SelectChannelTitle.GetText(), selItems, (object?)this.channel);
             // The pattern test drops a cancelled dialog (null) and a pick equal to the current
             // channel, so re-selecting the same channel sends nothing to the server.
             if (selected?.Value is bbUpdateChannel newChannel && newChannel != this.channel)
@@ -177,7 +177,7 @@ internal class VersionPage : 쯒.MainShellPage
                 // for confirmation; leaving a null channel compares false and skips the prompt.
                 // Declining returns before the server is told, so the stored channel and the page
                 // stay unchanged.
-                if (newChannel < this.channel && !await uiDialog_Confirm.Show((newChannel == bbUpdateChannel.Test ? ConfirmTestChannelText : ConfirmChannelChangeText).GetText((string?)null, (List<bbLocParam>?)null), ConfirmYesText.GetText((string?)null, (List<bbLocParam>?)null), ConfirmNoText.GetText((string?)null, (List<bbLocParam>?)null)))
+                if (newChannel < this.channel && !await uiDialog_Confirm.Show((newChannel == bbUpdateChannel.Test ? ConfirmTestChannelText : ConfirmChannelChangeText).GetText(), ConfirmYesText.GetText(), ConfirmNoText.GetText()))
                 {
                     return;
                 }
@@ -215,27 +215,27 @@ internal class VersionPage : 쯒.MainShellPage
             flag = false;
             if (release.IsUnreleased)
             {
-                global::쯒.쯨.AddTextLine(this.releasesPanel, release.Text, new SKColor?(global::쯒.쯨.쯬), false);
+                global::쯒.쯨.AddTextLine(this.releasesPanel, release.Text, global::쯒.쯨.쯬, false);
             }
             else
             {
-                global::쯒.쯨.AddTextLine(this.releasesPanel, ReleaseHeaderText.GetText((string?)null, new List<bbLocParam>(2)
+                global::쯒.쯨.AddTextLine(this.releasesPanel, ReleaseHeaderText.GetText(null, new List<bbLocParam>(2)
                 {
                     bbLocParam.Text(release.Version.ToString()),
                     bbLocParam.Text(FormatDate(release.Date))
-                }), new SKColor?(global::쯒.쯨.쯬), false);
+                }), global::쯒.쯨.쯬, false);
             }
             // Newest entries come first within each release.
             foreach (bbVersionText item in release.Texts.OrderByDescending(text => text.Date))
             {
-                global::쯒.쯨.AddTextLine(this.releasesPanel, item.Text, new SKColor?(global::쯒.쯨.NoteColor), true);
+                global::쯒.쯨.AddTextLine(this.releasesPanel, item.Text, global::쯒.쯨.NoteColor, true);
             }
         }
     }
 
     private static string FormatDate(DateTime date)
     {
-        return date.ToString(a.nj.쮢쮦(), (IFormatProvider?)bbApp.Loc.CurrentCulture);
+        return date.ToString(a.nj.쮢쮦(), bbApp.Loc.CurrentCulture);
     }
 
     public override void PrepareToShow()
@@ -257,8 +257,8 @@ internal class VersionPage : 쯒.MainShellPage
         {
             return;
         }
-        this.versionHeader.Setup.Text(VersionHeader.GetText((string?)null, (List<bbLocParam>?)null));
-        this.releasesHeader.Setup.Text(ReleasesHeader.GetText((string?)null, (List<bbLocParam>?)null));
+        this.versionHeader.Setup.Text(VersionHeader.GetText());
+        this.releasesHeader.Setup.Text(ReleasesHeader.GetText());
         this.RefreshInfo();
         this.RefreshReleases();
     }

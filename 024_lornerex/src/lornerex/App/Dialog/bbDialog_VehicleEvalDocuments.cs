@@ -69,7 +69,7 @@ internal class bbDialog_VehicleEvalDocuments : bbDialog
             uiControlDateTime dcontrol = dpanel.Add<uiControlDateTime>(dlabel, ditem => ditem.Setup.IsUtcValue(true));
             // The hint text is rebound on language change, and the calendar caption joins the
             // field label with the hint.
-            dcontrol.LocBind(dhint, dtext => dcontrol.Setup.Hint(dtext).CalendarCaption(dlabel.GetText((string) null, (List<bbLocParam>) null) + "(unreadable-18)" + dtext));
+            dcontrol.LocBind(dhint, dtext => dcontrol.Setup.Hint(dtext).CalendarCaption(dlabel.GetText() + "(unreadable-18)" + dtext));
             return dcontrol;
         }
 
@@ -82,7 +82,7 @@ internal class bbDialog_VehicleEvalDocuments : bbDialog
             vehicleIdentity = dvehicle.Identity;
             // Without registration data the title falls back to the generic vehicle label instead
             // of staying empty.
-            SetTitle(dvehicle.Identification?.VehicleRegistrationNumber ?? vehicleLoc.GetText((string) null, (List<bbLocParam>) null));
+            SetTitle(dvehicle.Identification?.VehicleRegistrationNumber ?? vehicleLoc.GetText());
             registrationNumberControl.Value = dvehicle.Identification?.VehicleRegistrationNumber ?? "(unreadable-19)";
             // The internal identity stands in when no identification number is known, so the field
             // is never left empty.
@@ -141,7 +141,7 @@ internal class bbDialog_VehicleEvalDocuments : bbDialog
                 return;
             // Without a loaded vehicle the generic dialog title is used; otherwise the
             // registration number, or the vehicle label when it is empty.
-            SetTitle(this.vehicleIdentity == null ? titleLoc.GetText((string) null, (List<bbLocParam>) null) : (!string.IsNullOrEmpty(this.registrationNumberControl.Value) ? this.registrationNumberControl.Value : vehicleLoc.GetText((string) null, (List<bbLocParam>) null)));
+            SetTitle(this.vehicleIdentity == null ? titleLoc.GetText() : (!string.IsNullOrEmpty(this.registrationNumberControl.Value) ? this.registrationNumberControl.Value : vehicleLoc.GetText()));
         }
 
     /// <summary>
@@ -155,7 +155,7 @@ internal class bbDialog_VehicleEvalDocuments : bbDialog
             try
             {
                 dbutton.IsEnabled = false;
-                dbutton.Setup.Caption(savingLoc.GetText((string) null, (List<bbLocParam>) null));
+                dbutton.Setup.Caption(savingLoc.GetText());
                 // Only the three dates are sent; all three are written even if just one was
                 // edited.
                 await Api().VehicleDocumentsSave(new API_VehicleDocumentsSave_Request
@@ -178,9 +178,9 @@ internal class bbDialog_VehicleEvalDocuments : bbDialog
             }
             catch (Exception dex)
             {
-                dbutton.Setup.Caption(saveLoc.GetText((string) null, (List<bbLocParam>) null));
+                dbutton.Setup.Caption(saveLoc.GetText());
                 dbutton.IsEnabled = true;
-                uiDialog_Message.Show(this, saveErrorLoc.GetText((string) null, (List<bbLocParam>) null), dex.Message);
+                uiDialog_Message.Show(this, saveErrorLoc.GetText(), dex.Message);
             }
         }
 
