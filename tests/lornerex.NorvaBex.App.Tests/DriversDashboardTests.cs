@@ -1,6 +1,6 @@
 using lornerex.NorvaBex.API.Interface;
 using Xunit;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App.Tests;
 

@@ -25,7 +25,7 @@ public class LoginTests
         string company = "company-" + Guid.NewGuid().ToString("N");
         await Login(company, "anna", "secret1");
         Assert.Equal("anna", Session.User);
-        Assert.False(string.IsNullOrEmpty(쯒.AppState.AccessToken));
+        Assert.False(string.IsNullOrEmpty(ShellCore.AppState.AccessToken));
         Assert.Contains(uiEngine.Root.Children.GetCopy(), c => c is Core.coUebersicht);
 
         await Login(company, "anna", "secret1");
@@ -39,8 +39,8 @@ public class LoginTests
         await Login("company-" + Guid.NewGuid().ToString("N"), "anna", "secret1");
 
         // What the import page does with a card read in a reader.
-        await 쯒.AppState.Api.FileSave(new API_FileSave_Request { Token = 쯒.AppState.AccessToken, Data = new FileData("driver.ddd", Core.Tests.CardFiles.DriverCardFile(false)) });
-        await 쯒.AppState.Api.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = 쯒.AppState.AccessToken });
+        await ShellCore.AppState.Api.FileSave(new API_FileSave_Request { Token = ShellCore.AppState.AccessToken, Data = new FileData("driver.ddd", Core.Tests.CardFiles.DriverCardFile(false)) });
+        await ShellCore.AppState.Api.FileSaveFinalize(new API_FileSaveFinalize_Request { Token = ShellCore.AppState.AccessToken });
         for (int i = 0; i < 450 && !(Directory.Exists(archive) && Directory.EnumerateFiles(archive, "*", SearchOption.AllDirectories).Any()); i++)
             await Task.Delay(100);
 

@@ -10,12 +10,12 @@ public class ShellNavigationTests
 {
     public ShellNavigationTests(AppFixture app) { }
 
-    private static uiObject Shown(쯒.MainShell shell) => shell.ContentPanel.Children.GetCopy().Single();
+    private static uiObject Shown(ShellCore.MainShell shell) => shell.ContentPanel.Children.GetCopy().Single();
 
     [Fact]
     public void APageOpenedFromAnotherGoesBackToItAndBackWithoutHistoryLeadsHome()
     {
-        var shell = new 쯒.MainShell();
+        var shell = new ShellCore.MainShell();
         shell.ShowHome();
         var home = Shown(shell);
         // From the menu (history cleared), then the version page from there (pushed).

@@ -109,7 +109,7 @@ namespace Dialogs {
          table.SelectionMode = uiTableSelectionMode.Multi;
          // If no driver list is available the table stays empty, and accepting then returns an
          // empty list rather than null.
-         List<DashBoardDriver> drivers = global::쯒.ShellSession.GetDashboard()?.Drivers;
+         List<DashBoardDriver> drivers = global::ShellCore.ShellSession.GetDashboard()?.Drivers;
          if (drivers != null) {
             // Archived drivers are never loaded, so a preselected identity that belongs to an
             // archived driver matches no row and is dropped.

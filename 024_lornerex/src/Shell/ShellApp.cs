@@ -1,7 +1,7 @@
 using lornerex.App.Server.Update.API;
 using lornerex.App.UI;
 using lornerex.NorvaBex.App;
-using 쯒;
+using ShellCore;
 
 namespace Shell
 {

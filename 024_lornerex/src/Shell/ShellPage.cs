@@ -1,7 +1,7 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
-using 쯒;
+using ShellCore;
 
 namespace Shell
 {

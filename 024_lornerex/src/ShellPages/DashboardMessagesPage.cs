@@ -9,7 +9,7 @@ namespace ShellPages;
 /// The messages of the dashboard (time, kind, text); the shell's ways in show all of them
 /// (ShowAll), or only the errors (ShowErrors), warnings (ShowWarnings) or information (ShowInformation).
 /// </summary>
-internal class DashboardMessagesPage : global::쯒.MainShellPage
+internal class DashboardMessagesPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc timeLoc = new(nameof(timeLoc), nameof(timeLoc), bbLocalizationPriority.Default);
@@ -48,9 +48,9 @@ internal class DashboardMessagesPage : global::쯒.MainShellPage
 	public override void Animate(uiAnimationContext ac)
 	{
 		base.Animate(ac);
-		if (global::쯒.ShellSession.GetStatusTime() != lastDataChange)
+		if (global::ShellCore.ShellSession.GetStatusTime() != lastDataChange)
 		{
-			lastDataChange = global::쯒.ShellSession.GetStatusTime();
+			lastDataChange = global::ShellCore.ShellSession.GetStatusTime();
 			PrepareToShow();
 		}
 	}

@@ -8,7 +8,7 @@ namespace ShellPages;
 /// One downloaded file of a driver or vehicle (shell: ShowDownloadFile(identity, DriverDownloadFileInfo /
 /// VehicleDownloadFileInfo)): the file is analysed and its name, time, signature check and message shown.
 /// </summary>
-internal class DownloadFilePage : global::쯒.MainShellPage
+internal class DownloadFilePage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc fileLoc = new(nameof(fileLoc), nameof(fileLoc), bbLocalizationPriority.Default);

@@ -8,7 +8,7 @@ namespace ShellPages;
 /// A driver's card downloads in a period (shell: ShowDriverCardDownloads(identity, Driver, from, to), opened from the
 /// driver's message page with the timeline selection).
 /// </summary>
-internal class DriverCardDownloadsPage : global::쯒.MainShellPage
+internal class DriverCardDownloadsPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;

@@ -30,7 +30,7 @@ namespace ShellPages
 
 			System.Boolean Accpeted = await uiDialog_Confirm.Show(쯍.GetText(null, new()
 			{
-				bbLocParam.Text(global::쯒.ShellSession.GetRegulationCatalog().GetText(Regulation)), 
+				bbLocParam.Text(global::ShellCore.ShellSession.GetRegulationCatalog().GetText(Regulation)), 
 				bbLocParam.Text($"{Regulation.Time.ToLocalTime():dd.MM.yyyy HH:mm}"), 
 			}));
 
@@ -141,7 +141,7 @@ namespace ShellPages
 						((DateTime)Item.Key.TimeBegin).ToLocalTime().ToString(a.nj.쮉쯪()),
 						((DateTime)Item.TimeEnd).ToLocalTime().ToString(a.nj.쮉쯪()),
 						Item.VehicleRegistrationIdentification ?? a.nj.쮲(),
-						global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(Item.Key.Type),
+						global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(Item.Key.Type),
 					});
 				}
 
@@ -209,7 +209,7 @@ namespace ShellPages
 					Message.REF_Context.Comment = NewComment;
 
 
-				global::쯒.ShellSession.MarkSettingsChanged();
+				global::ShellCore.ShellSession.MarkSettingsChanged();
 				base.GetShell()?.RefreshFastFor(10);
 
 				this.messageTable.Invalidate();

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using 쯒;
+using ShellCore;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
@@ -136,7 +137,7 @@ internal partial class DriverDetailPage : MainShellPage
         // Membership is tested with Contains, so the mark depends on how DriverRegulation defines
         // equality. If regulationSet is replaced or changed, already rendered rows keep their old text until
         // they are formatted again.
-        return regulationSet.Contains(c) ? $"{(global::쯒.ShellSession.GetRegulationCatalog().GetText(c))}{a.nj.찀쯹()}{TextResources.CommonTexts.Inherited.GetText(null, null)}{a.nj.쯊()}" : global::쯒.ShellSession.GetRegulationCatalog().GetText(c);
+        return regulationSet.Contains(c) ? $"{(global::ShellCore.ShellSession.GetRegulationCatalog().GetText(c))}{a.nj.찀쯹()}{TextResources.CommonTexts.Inherited.GetText(null, null)}{a.nj.쯊()}" : global::ShellCore.ShellSession.GetRegulationCatalog().GetText(c);
     }
     /// <summary>
     /// Message filter predicate. A message is kept only when its begin/end pair passes the shared

@@ -11,26 +11,26 @@ using SkiaSharp;
 
 namespace ShellPages
 {
-    partial class DriverDetailPage : 쯒.MainShellPage
+    partial class DriverDetailPage : ShellCore.MainShellPage
     {
         public override void AddActionButtons(uiObject c)
         {
-            this.GetShell().AddActionButton(쮣, this.OnRefreshSelectionInfo, global::쯒.ShellImages.쯬);
-            this.gpsPositionsButton = this.GetShell().AddActionButton(쯎, this.OnGpsPositionsClick, global::쯒.ShellImages.쯣);
-            this.GetShell().AddActionButton(bed, this.OnSelectIntervalClick, global::쯒.ShellImages.쮲);
+            this.GetShell().AddActionButton(쮣, this.OnRefreshSelectionInfo, global::ShellCore.ShellImages.쯬);
+            this.gpsPositionsButton = this.GetShell().AddActionButton(쯎, this.OnGpsPositionsClick, global::ShellCore.ShellImages.쯣);
+            this.GetShell().AddActionButton(bed, this.OnSelectIntervalClick, global::ShellCore.ShellImages.쮲);
             this.GetShell().AddActionSeparator();
-            this.openFileButton = this.GetShell().AddActionButton(쯀, this.OnOpenEvaluationFileClick, global::쯒.ShellImages.쯶);
-            this.printButton = this.GetShell().AddActionButton(쮻, this.OnPrintClick, global::쯒.ShellImages.쮝);
+            this.openFileButton = this.GetShell().AddActionButton(쯀, this.OnOpenEvaluationFileClick, global::ShellCore.ShellImages.쯶);
+            this.printButton = this.GetShell().AddActionButton(쮻, this.OnPrintClick, global::ShellCore.ShellImages.쮝);
             this.GetShell().AddActionSeparator();
             this.openMessageButton = this.GetShell().AddActionButton(쮓, this.OpenSelectedMessage, null);
             this.previousMessageButton = this.GetShell().AddActionButton(쮑, this.OnInfoPrevClick, null);
             this.nextMessageButton = this.GetShell().AddActionButton(쮡, this.OnInfoNextClick, null);
             this.documentPeriodButton = this.GetShell().AddActionButton(쯵, this.ShowDocumentPeriod, null);
             this.editDocumentButton = this.GetShell().AddActionButton(쮳, this.EditDocument, null);
-            this.deleteDocumentButton = this.GetShell().AddActionButton(쮈, this.DeleteDocument, global::쯒.ShellImages.쯸);
+            this.deleteDocumentButton = this.GetShell().AddActionButton(쮈, this.DeleteDocument, global::ShellCore.ShellImages.쯸);
             this.addDocumentButton = this.GetShell().AddActionButton(쯽, this.AddDocument, null);
             this.addRegulationButton = this.GetShell().AddActionButton(쯾, this.OnAddRegulationClick, null);
-            this.removeRegulationButton = this.GetShell().AddActionButton(쮤, this.RemoveRegulation, global::쯒.ShellImages.쯸);
+            this.removeRegulationButton = this.GetShell().AddActionButton(쮤, this.RemoveRegulation, global::ShellCore.ShellImages.쯸);
             this.UpdateToolbar();
         }
 
@@ -187,8 +187,8 @@ namespace ShellPages
                 // Non-string values are left alone.
                 if (value_text != null)
                     c.Value = value_text == bec.GetText() ?
-                        global::쯒.ShellImages.쮗.Bitmap :
-                        global::쯒.ShellImages.쮺.Bitmap;
+                        global::ShellCore.ShellImages.쮗.Bitmap :
+                        global::ShellCore.ShellImages.쮺.Bitmap;
             }
 
             if (c.Value is MessageState message_state)
@@ -200,8 +200,8 @@ namespace ShellPages
                     // an icon.
                     c.Value = c.Row != null ?
                         (message_state == MessageState.Valid ?
-                            global::쯒.ShellImages.쯑.Bitmap :
-                            global::쯒.ShellImages.쯰.Bitmap) :
+                            global::ShellCore.ShellImages.쯑.Bitmap :
+                            global::ShellCore.ShellImages.쯰.Bitmap) :
                         GetLocText(message_state);
                 }
             }
@@ -215,10 +215,10 @@ namespace ShellPages
                         GetLocText(message_severity)
                         : message_severity switch
                         {
-                            MessageSeverity.Debug => global::쯒.ShellImages.쮺.Bitmap,
-                            MessageSeverity.Warn => global::쯒.ShellImages.쯏.Bitmap,
-                            MessageSeverity.Danger => global::쯒.ShellImages.쮗.Bitmap,
-                            MessageSeverity.Fatal => global::쯒.ShellImages.쯞.Bitmap,
+                            MessageSeverity.Debug => global::ShellCore.ShellImages.쮺.Bitmap,
+                            MessageSeverity.Warn => global::ShellCore.ShellImages.쯏.Bitmap,
+                            MessageSeverity.Danger => global::ShellCore.ShellImages.쮗.Bitmap,
+                            MessageSeverity.Fatal => global::ShellCore.ShellImages.쯞.Bitmap,
                             _ => a.nj.쮲(),
                         };
                 }
@@ -316,7 +316,7 @@ namespace ShellPages
                 }
                 if (anchor_object is lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline.RegulationEvaluationNode anchor_object_driver_regulation_result)
                 {
-                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::쯒.ShellSession.GetRegulationCatalog().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
+                    return (anchor_object_driver_regulation_result.Evaluation.ActivitiesInternal, anchor_object_driver_regulation_result.Evaluation, global::ShellCore.ShellSession.GetRegulationCatalog().GetCaption(anchor_object_driver_regulation_result.Evaluation.Regulation));
                 }
             }
             var driver_data_source = this.GetDefaultDataSource();

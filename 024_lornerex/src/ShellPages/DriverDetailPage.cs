@@ -8,7 +8,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 namespace ShellPages;
 
-internal partial class DriverDetailPage : global::쯒.MainShellPage
+internal partial class DriverDetailPage : global::ShellCore.MainShellPage
 {
     private lornerex.NorvaBex.App.TimelinePages.WelmerioTimeline timeline;
     private bbDataSource messageSource;
@@ -70,12 +70,12 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
         c.Setup.Layout_Dock_Fill();
       }));
       this.tabs.OnTabClick += new Action<uiTabs>(this.OnTabChanged);
-      this.messagesPage = this.tabs.AddPage((string) bde, (uiBitmapResource) global::쯒.ShellImages.쮄);
-      this.messageDetailPage = this.tabs.AddPage((string) bdf, (uiBitmapResource) global::쯒.ShellImages.쯫);
-      this.eventsPage = this.tabs.AddPage((string) bdg, (uiBitmapResource) global::쯒.ShellImages.쮣);
-      this.documentsPage = this.tabs.AddPage((string) bdh, (uiBitmapResource) global::쯒.ShellImages.쮻);
-      this.regulationsPage = this.tabs.AddPage((string) bdi, (uiBitmapResource) global::쯒.ShellImages.쯀);
-      this.additionalPage = this.tabs.AddPage((string) bdj, (uiBitmapResource) global::쯒.ShellImages.쮅);
+      this.messagesPage = this.tabs.AddPage((string) bde, (uiBitmapResource) global::ShellCore.ShellImages.쮄);
+      this.messageDetailPage = this.tabs.AddPage((string) bdf, (uiBitmapResource) global::ShellCore.ShellImages.쯫);
+      this.eventsPage = this.tabs.AddPage((string) bdg, (uiBitmapResource) global::ShellCore.ShellImages.쮣);
+      this.documentsPage = this.tabs.AddPage((string) bdh, (uiBitmapResource) global::ShellCore.ShellImages.쮻);
+      this.regulationsPage = this.tabs.AddPage((string) bdi, (uiBitmapResource) global::ShellCore.ShellImages.쯀);
+      this.additionalPage = this.tabs.AddPage((string) bdj, (uiBitmapResource) global::ShellCore.ShellImages.쮅);
       this.additionalPage.Setup.ScrollingV(true);
       this.timeline.OnSelectionChanged += new uiTimeline.OnSelectionChangedDelegate(this.OnRefreshSelectionInfo);
       this.timeline.OnSelectObject += new uiTimeline.OnSelectObjectDelegate(this.OnRefreshSelectionInfo);
@@ -127,8 +127,8 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.documentTable.OnRowClick += new EventHandler<RowClickEventArgs>(this.OnDocumentRowClick);
       this.regulationSource = new bbDataSource();
       bbDataHeader header3 = this.regulationSource.Header;
-      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::쯒.ShellSession.GetRegulationCatalog().GetText(c)));
-      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::쯒.ShellSession.GetRegulationCatalog().Find(c.RegulationName)?.Group ?? default)));
+      header3.AddColumn("Regulation.Requirement.Symbol").WithCaption(bdt).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) global::ShellCore.ShellSession.GetRegulationCatalog().GetText(c)));
+      header3.AddColumn("Regulation.Requirement.Group").WithCaption(bdu).WithGroup(true).WithGetValue<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) GetGroupText(global::ShellCore.ShellSession.GetRegulationCatalog().Find(c.RegulationName)?.Group ?? default)));
       // Hour % 24 is zero only when Hour is 0, so results at midnight are shown as a date without
       // a time.
       header3.AddColumn<DriverRegulation>((Func<DriverRegulation, object>) (c => (object) (c.Time.Hour % 24 == 0 ? c.Time.Date : c.Time)), "Item_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithSort(bbDataSortDirection.None);
@@ -144,7 +144,7 @@ internal partial class DriverDetailPage : global::쯒.MainShellPage
       this.regulationTable.OnRowClick += new EventHandler<RowClickEventArgs>(OnRegulationRowClick);
       this.eventSource = new bbDataSource();
       bbDataHeader header4 = this.eventSource.Header;
-      header4.AddColumn("Type").WithCaption(bdp).WithWidth((float) (int) base.ParseValue("180")).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(c.EventType))).WithFilterType(bbDataFilterType.Custom, typeof (string));
+      header4.AddColumn("Type").WithCaption(bdp).WithWidth((float) (int) base.ParseValue("180")).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(c.EventType))).WithFilterType(bbDataFilterType.Custom, typeof (string));
       header4.AddColumn("Event_0").WithCaption(bdm).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) (DateTime) c.Key.TimeBegin));
       header4.AddColumn("TimeEnd").WithCaption(bdn).WithWidth((float) (int) (base.ParseValue("120") + base.ParseValue("140"))).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) (DateTime) c.TimeEnd));
       header4.AddColumn("Event_2").WithCaption(bdo).WithWidth((float) (int) (base.ParseValue("160") + base.ParseValue("140"))).WithGetValue<DriverCardEventItem>((Func<DriverCardEventItem, object>) (c => (object) (c.TimeEnd - c.TimeBegin)));

@@ -9,11 +9,11 @@ namespace ShellPages;
 /// errors, or open unknown (undocumented) periods, as the driver page counts them; a message opens
 /// the driver's message page on it.
 /// </summary>
-internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
+internal class DriverEvaluationMessagesPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;
-	private global::쯒.DriverErrorKind kind;
+	private global::ShellCore.DriverErrorKind kind;
 	private uiObject list;
 
 	public DriverEvaluationMessagesPage(string c = null, uiStyle g = null) : base(c, g)
@@ -22,7 +22,7 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 		list = global::쯒.쯨.AddPanel(this);
 	}
 
-	public void Load(string c, string g, global::쯒.DriverErrorKind i)
+	public void Load(string c, string g, global::ShellCore.DriverErrorKind i)
 	{
 		identity = c;
 		kind = i;
@@ -33,11 +33,11 @@ internal class DriverEvaluationMessagesPage : global::쯒.MainShellPage
 	private bool Shows(Message c)
 	{
 		var state = c.REF_Context?.State ?? default;
-		if (kind == global::쯒.DriverErrorKind.쯒)
+		if (kind == global::ShellCore.DriverErrorKind.쯒)
 			return state == MessageState.Solved;
 		if (state == MessageState.Solved)
 			return false;
-		return (c.Class == MessageClass.Undocumented) == (kind == global::쯒.DriverErrorKind.쮉);
+		return (c.Class == MessageClass.Undocumented) == (kind == global::ShellCore.DriverErrorKind.쮉);
 	}
 
 	public override async void PrepareToShow()

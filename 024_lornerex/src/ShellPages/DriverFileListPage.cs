@@ -8,7 +8,7 @@ namespace ShellPages;
 /// The downloaded files of one driver (shell: ShowDriverFiles(identity, name)); a file opens its page
 /// (shell: ShowDownloadFile(identity, DriverDownloadFileInfo)).
 /// </summary>
-internal class DriverFileListPage : global::쯒.MainShellPage
+internal class DriverFileListPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;

@@ -8,7 +8,7 @@ namespace ShellPages;
 /// A driver's personal data (shell: ShowDriverPersonalData(identity, Driver)); the driver is loaded unless the caller
 /// already has it.
 /// </summary>
-internal class DriverPersonalDataPage : global::쯒.MainShellPage
+internal class DriverPersonalDataPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);

@@ -7,7 +7,7 @@ using SkiaSharp;
 
 namespace ShellPages
 {
-	internal class DriverSummaryPage : 쯒.MainShellPage
+	internal class DriverSummaryPage : ShellCore.MainShellPage
 	{
 		private lornerex.App.UI.uiObject infoPanel;
 		private lornerex.App.UI.uiObject evaluationPanel;
@@ -394,7 +394,7 @@ namespace ShellPages
 			// nothing at all is open. "No problems" needs all four counts to be zero.
 			if (errors > 0)
 			{
-				global::쯒.쯨.쯒(evaluationPanel, (errorsSolved > 0) ? Text(ErrorsWithSolvedLoc, bbLocParam.Number(errors), bbLocParam.Number(errorsSolved)) : Text(ErrorsLoc, bbLocParam.Number(errors)), _ => ShowErrors(global::쯒.DriverErrorKind.쯚), false, true, false, false);
+				global::쯒.쯨.쯒(evaluationPanel, (errorsSolved > 0) ? Text(ErrorsWithSolvedLoc, bbLocParam.Number(errors), bbLocParam.Number(errorsSolved)) : Text(ErrorsLoc, bbLocParam.Number(errors)), _ => ShowErrors(global::ShellCore.DriverErrorKind.쯚), false, true, false, false);
 			}
 			else if (unknown == 0)
 			{
@@ -411,7 +411,7 @@ namespace ShellPages
 
 			if (unknown > 0)
 			{
-				global::쯒.쯨.쯒(evaluationPanel, (unknownSolved > 0) ? Text(UnknownWithSolvedLoc, bbLocParam.Number(unknown), bbLocParam.Number(unknownSolved)) : Text(UnknownLoc, bbLocParam.Number(unknown)), _ => ShowErrors(global::쯒.DriverErrorKind.쮉), false, true, false, false);
+				global::쯒.쯨.쯒(evaluationPanel, (unknownSolved > 0) ? Text(UnknownWithSolvedLoc, bbLocParam.Number(unknown), bbLocParam.Number(unknownSolved)) : Text(UnknownLoc, bbLocParam.Number(unknown)), _ => ShowErrors(global::ShellCore.DriverErrorKind.쮉), false, true, false, false);
 			}
 			else if (unknownSolved > 0)
 			{
@@ -444,7 +444,7 @@ namespace ShellPages
 				global::쯒.쯨.쯒(warningsPanel, CardDownloadCheckLoc.GetText(null, null), _ => base.GetShell()?.ShowImport(), false, true, false, false);
 				hasWarning = true;
 			}
-			else if (daysSinceDownload >= global::쯒.ShellSession.GetWatchLimits().CardDownloadWarnDays)
+			else if (daysSinceDownload >= global::ShellCore.ShellSession.GetWatchLimits().CardDownloadWarnDays)
 			{
 				global::쯒.쯨.쯒(warningsPanel, Text(CardDownloadDaysLoc, bbLocParam.Count(daysSinceDownload)), _ => base.GetShell()?.ShowImport(), false, true, false, false);
 				hasWarning = true;
@@ -469,7 +469,7 @@ namespace ShellPages
 					global::쯒.쯨.AddTextLine(warningsPanel, CardExpiredLoc.GetText(null, null), global::쯒.쯨.쯦, false);
 					hasWarning = true;
 				}
-				else if (daysToExpiry <= global::쯒.ShellSession.GetWatchLimits().CardExpiryWarnDays)
+				else if (daysToExpiry <= global::ShellCore.ShellSession.GetWatchLimits().CardExpiryWarnDays)
 				{
 					global::쯒.쯨.AddTextLine(warningsPanel, Text(CardExpiresLoc, bbLocParam.Count(daysToExpiry)), global::쯒.쯨.쯦, false);
 					hasWarning = true;
@@ -489,7 +489,7 @@ namespace ShellPages
 						hasWarning = true;
 						continue;
 					}
-					if (days <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays)
+					if (days <= global::ShellCore.ShellSession.GetWatchLimits().DocumentWarnDays)
 					{
 						global::쯒.쯨.쯒(warningsPanel,
 						(days != 0)
@@ -516,10 +516,10 @@ namespace ShellPages
 			}
 			// The dashboard driver is picked up again only when the dashboard timestamp changes.
 			// This avoids rebuilding the view on every animation frame.
-			if (global::쯒.ShellSession.GetDashboardTime() != lastDashBoardTime)
+			if (global::ShellCore.ShellSession.GetDashboardTime() != lastDashBoardTime)
 			{
-				lastDashBoardTime = global::쯒.ShellSession.GetDashboardTime();
-				var updated = global::쯒.ShellSession.GetDashboard()?.Drivers?.FirstOrDefault(IsCurrentDriver);
+				lastDashBoardTime = global::ShellCore.ShellSession.GetDashboardTime();
+				var updated = global::ShellCore.ShellSession.GetDashboard()?.Drivers?.FirstOrDefault(IsCurrentDriver);
 				if (updated != null)
 				{
 					currentDriver = updated;
@@ -568,9 +568,9 @@ namespace ShellPages
 		}
 		private void OnShowSolvedErrors(lornerex.App.UI.uiButton c)
 		{
-			this.ShowErrors(global::쯒.DriverErrorKind.쯒);
+			this.ShowErrors(global::ShellCore.DriverErrorKind.쯒);
 		}
-		private void ShowErrors(global::쯒.DriverErrorKind c)
+		private void ShowErrors(global::ShellCore.DriverErrorKind c)
 		{
 			if (currentDriver == null)
 			{

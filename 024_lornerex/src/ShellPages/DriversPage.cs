@@ -12,7 +12,7 @@ namespace ShellPages;
 /// ("never" where there is none, as the drivers' dashboard shows them); a row opens the driver's
 /// page (shell: ShowDriverSummary(DashBoardDriver)).
 /// </summary>
-internal class DriversPage : global::쯒.MainShellPage
+internal class DriversPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc nameLoc = new(nameof(nameLoc), nameof(nameLoc), bbLocalizationPriority.Default);
@@ -44,9 +44,9 @@ internal class DriversPage : global::쯒.MainShellPage
 	public override void Animate(uiAnimationContext ac)
 	{
 		base.Animate(ac);
-		if (global::쯒.ShellSession.GetStatusTime() != lastDataChange)
+		if (global::ShellCore.ShellSession.GetStatusTime() != lastDataChange)
 		{
-			lastDataChange = global::쯒.ShellSession.GetStatusTime();
+			lastDataChange = global::ShellCore.ShellSession.GetStatusTime();
 			PrepareToShow();
 		}
 	}

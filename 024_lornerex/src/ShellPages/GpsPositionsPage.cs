@@ -20,7 +20,7 @@ namespace ShellPages;
 /// Form showing the GPS positions of a driver or a vehicle on a map,
 /// grouped into work intervals, with a per-position detail table.
 /// </summary>
-internal class GpsPositionsPage : global::쯒.MainShellPage
+internal class GpsPositionsPage : global::ShellCore.MainShellPage
 {
     // --------------------------------------------------
     // Constants
@@ -96,7 +96,7 @@ internal class GpsPositionsPage : global::쯒.MainShellPage
         header.AddColumn(a.nj.쯻찀(), null).WithCaption(CountryColumnCaption).WithWidth((int)ParseValue(a.nj.쯻쮹())).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<WorkInterval>(c => c.Country);
         header.AddColumn(a.nj.쯻쮩(), null).WithCaption(PositionsColumnCaption).WithWidth((int)ParseValue(a.nj.쯻쮢())).WithAlignment(bbDataColumnAlignment.Right).WithGetValue<WorkInterval>(c => c.Positions.Count);
         header.AddColumn(a.nj.쯻쯣(), null).WithCaption(DistanceColumnCaption).WithWidth((int)ParseValue(a.nj.쯻쯦())).WithAlignment(bbDataColumnAlignment.Right).WithGetValue<WorkInterval>(c => c.OdometerText);
-        header.AddColumn(a.nj.쯻쯬(), null).WithCaption(a.nj.쮲()).WithWidth(40f).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<WorkInterval>(c => c.HasRoute ? global::쯒.ShellImages.쮫.Bitmap : null);
+        header.AddColumn(a.nj.쯻쯬(), null).WithCaption(a.nj.쮲()).WithWidth(40f).WithAlignment(bbDataColumnAlignment.Center).WithGetValue<WorkInterval>(c => c.HasRoute ? global::ShellCore.ShellImages.쮫.Bitmap : null);
         header.Sort(a.nj.쯶쯪(), bbDataSortDirection.Descending);
 
         positionData = new bbDataSource();

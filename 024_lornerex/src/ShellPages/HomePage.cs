@@ -10,7 +10,7 @@ namespace ShellPages;
 /// shell's navigation: drivers, vehicles by last download / calibration / documents / errors,
 /// messages by kind, import, reports).
 /// </summary>
-internal class HomePage : global::쯒.MainShellPage
+internal class HomePage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc companyLoc = new(nameof(companyLoc), nameof(companyLoc), bbLocalizationPriority.Default);
@@ -45,9 +45,9 @@ internal class HomePage : global::쯒.MainShellPage
 	public override void Animate(uiAnimationContext ac)
 	{
 		base.Animate(ac);
-		if (shown != global::쯒.ShellSession.GetDashboardTime())
+		if (shown != global::ShellCore.ShellSession.GetDashboardTime())
 		{
-			shown = global::쯒.ShellSession.GetDashboardTime();
+			shown = global::ShellCore.ShellSession.GetDashboardTime();
 			Build();
 		}
 	}

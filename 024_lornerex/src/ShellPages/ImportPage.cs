@@ -13,7 +13,7 @@ using SkiaSharp;
 
 namespace ShellPages;
 
-internal class ImportPage : global::쯒.MainShellPage
+internal class ImportPage : global::ShellCore.MainShellPage
 {
 	private uiButton? importFilesButton;
 	private uiText? headerText;
@@ -131,7 +131,7 @@ internal class ImportPage : global::쯒.MainShellPage
 			int days = (int)age.TotalDays;
 			status = days == 0 ? 쯏.GetText() : 쮗.GetText(null, [bbLocParam.Count(days)]);
 		}
-		string typeSuffix = c.Type == global::쯒.ImportSourceKind.쯚 ? " *" : "";
+		string typeSuffix = c.Type == global::ShellCore.ImportSourceKind.쯚 ? " *" : "";
 		return $"{c.Name}{typeSuffix} ({status})";
 	}
 
@@ -257,7 +257,7 @@ internal class ImportPage : global::쯒.MainShellPage
 		{
 			ImportItem item = new()
 			{
-				Type = result == "SCC 2.c" ? global::쯒.ImportSourceKind.쯚 : default
+				Type = result == "SCC 2.c" ? global::ShellCore.ImportSourceKind.쯚 : default
 			};
 			await global::lornerex.NorvaBex.App.Services.ImportListStore.UpsertAsync(item);
 			GetShell()?.ShowImportSource(item.GUID);
@@ -279,7 +279,7 @@ internal class ImportPage : global::쯒.MainShellPage
 			int success = 0;
 			// Shell mode 0 leaves processed files in place. The browser always uses 0, so files
 			// there are never moved or deleted.
-			int shellMode = OperatingSystem.IsBrowser() ? 0 : await global::쯒.ShellSession.ProcessedFilesMode.GetValueAsync();
+			int shellMode = OperatingSystem.IsBrowser() ? 0 : await global::ShellCore.ShellSession.ProcessedFilesMode.GetValueAsync();
 			log.WriteBegin($"-- {total} --", ConsoleColor.DarkMagenta);
 			foreach (string path in files)
 			{
@@ -444,18 +444,18 @@ internal class ImportPage : global::쯒.MainShellPage
 
 	private async Task RefreshModeCaptionAsync()
 	{
-		int mode = await global::쯒.ShellSession.ProcessedFilesMode.GetValueAsync();
+		int mode = await global::ShellCore.ShellSession.ProcessedFilesMode.GetValueAsync();
 		processedFilesModeButton?.Setup.Caption(GetProcessedFilesModeCaption(mode));
 	}
 
 	private async void OnModeClicked(uiButton b)
 	{
-		int mode = await global::쯒.ShellSession.ProcessedFilesMode.GetValueAsync();
+		int mode = await global::ShellCore.ShellSession.ProcessedFilesMode.GetValueAsync();
 		string? result = await global::Dialogs.ChoiceDialog.Show(쮫.GetText(), [new uiComboItem("0", 쯼.GetText()), new uiComboItem("1", 쯻.GetText()), new uiComboItem("2", 쯑.GetText())], mode.ToString());
 		// The choice is saved only if the user picked an item and it parses as an integer.
 		if (result != null && int.TryParse(result, out int newMode))
 		{
-			await global::쯒.ShellSession.ProcessedFilesMode.SetValueAsync(newMode);
+			await global::ShellCore.ShellSession.ProcessedFilesMode.SetValueAsync(newMode);
 			processedFilesModeButton?.Setup.Caption(GetProcessedFilesModeCaption(newMode));
 		}
 	}

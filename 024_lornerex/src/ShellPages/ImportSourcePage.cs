@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace ShellPages
 {
-    class ImportSourcePage : 쯒.MainShellPage
+    class ImportSourcePage : ShellCore.MainShellPage
     {
         // ── Controls ─────────────────────────────────────────
         uiObject settingsPanel, statusPanel, actionsPanel;
@@ -76,7 +76,7 @@ namespace ShellPages
             global::쯒.쯨.쯒(settingsPanel, locName.GetText(null, [bbLocParam.Text(item.Name)]), Select_Name, false, false, false, false);
             // ROOT items use a local folder. Every other type uses SFTP settings, each with its
             // own set of rows.
-            if (item.Type == global::쯒.ImportSourceKind.쯒)
+            if (item.Type == global::ShellCore.ImportSourceKind.쯒)
             {
                 global::쯒.쯨.쯒(settingsPanel, string.IsNullOrWhiteSpace(item.Path) ? locPathNone.GetText() : locPath.GetText(null, [bbLocParam.Text(item.Path)]),
                              Select_ImportAppDir, false, string.IsNullOrWhiteSpace(item.Path), false, false);
@@ -338,7 +338,7 @@ namespace ShellPages
         void Start_Import(bool force)
         {
             if (this.importRunning || this.item == null || base.GetApi() == null) return;
-            if (this.item.Type == global::쯒.ImportSourceKind.쯒)
+            if (this.item.Type == global::ShellCore.ImportSourceKind.쯒)
             {
                 if (string.IsNullOrWhiteSpace(item.Path))
                 {
@@ -385,7 +385,7 @@ namespace ShellPages
                     var sentKeys = new HashSet<string>(item.SentKeys);
                     var foundKeys = new List<string>();
                     var items = new List<ImportFile>();
-                    if (item.Type == global::쯒.ImportSourceKind.쯒)
+                    if (item.Type == global::ShellCore.ImportSourceKind.쯒)
                     {
                         progress.WriteBegin(a.nj.쯫쯞(), ConsoleColor.DarkMagenta);
                         var option = item.Recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace ShellPages
 {
-	class ReportViewPage : global::쯒.MainShellPage
+	class ReportViewPage : global::ShellCore.MainShellPage
 	{
 		private const string PrintModeOne = "ONE";
 		private const string PrintModeDuplex = "DUPLEX";
@@ -185,7 +185,7 @@ namespace ShellPages
 			}
 			this.report = d;
 			this.SetTitle(c.Name);
-			this.report.UI = new global::쯒.ReportUserInterface(this);
+			this.report.UI = new global::ShellCore.ReportUserInterface(this);
 			// Reports that build on open skip the parameter view on the first build.
 			this.report.IsParamsPrepared = d.BuildOnOpen;
 			// Parameters are copied so values edited here never change the ReportInfo they came
@@ -213,16 +213,16 @@ namespace ShellPages
 			await this.LoadSavedParams();
 			// These warning thresholds are set after loading saved values, so they always come
 			// from current configuration and are marked fixed through SetParam.
-			this.SetParam(a.nj.쮄쯥(), global::쯒.ShellSession.GetWatchLimits().CardDownloadWarnDays);
-			this.SetParam(a.nj.쮄쯤(), global::쯒.ShellSession.GetWatchLimits().CardExpiryWarnDays);
-			this.SetParam(a.nj.쮄쯌(), global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays);
-			this.SetParam(a.nj.쮄쯍(), global::쯒.ShellSession.GetWatchLimits().VehicleDownloadWarnDays);
-			this.SetParam(a.nj.쮄쮊(), global::쯒.ShellSession.GetWatchLimits().CalibrationWarnDays);
+			this.SetParam(a.nj.쮄쯥(), global::ShellCore.ShellSession.GetWatchLimits().CardDownloadWarnDays);
+			this.SetParam(a.nj.쮄쯤(), global::ShellCore.ShellSession.GetWatchLimits().CardExpiryWarnDays);
+			this.SetParam(a.nj.쮄쯌(), global::ShellCore.ShellSession.GetWatchLimits().DocumentWarnDays);
+			this.SetParam(a.nj.쮄쯍(), global::ShellCore.ShellSession.GetWatchLimits().VehicleDownloadWarnDays);
+			this.SetParam(a.nj.쮄쮊(), global::ShellCore.ShellSession.GetWatchLimits().CalibrationWarnDays);
 			// If statement settings cannot be loaded, the night window parameters keep whatever
 			// value they already had.
 			try
 			{
-				lornerex.NorvaBex.App.StatementSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.StatementSettings.Descriptor);
+				lornerex.NorvaBex.App.StatementSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.StatementSettings.Descriptor);
 				// Minutes are formatted with a format string while hours are not, so a time of
 				// 6:05 keeps two minute digits.
 				this.SetParam(a.nj.쮄쯉(), settings.NightBegin.Hours + a.nj.쮣() + settings.NightBegin.Minutes.ToString(a.nj.쮜쯩()));
@@ -246,7 +246,7 @@ namespace ShellPages
 			this.canEditParams = false;
 			lornerex.NorvaBex.API.Interface.ReportInfo f = this.report.GetReportInfo(null);
 			this.SetTitle(f.Name);
-			this.report.UI = new global::쯒.ReportUserInterface(this);
+			this.report.UI = new global::ShellCore.ReportUserInterface(this);
 			// Marked prepared so the first build goes straight to the result instead of the
 			// parameter view.
 			this.report.IsParamsPrepared = true;
@@ -322,7 +322,7 @@ namespace ShellPages
 			{
 				try
 				{
-					lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
+					lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
 					if (settings.Reports.TryGetValue(this.reportId, out Dictionary<string, string> saved))
 					{
 						foreach (KeyValuePair<string, string> item in saved)
@@ -396,13 +396,13 @@ namespace ShellPages
 					{
 						// Settings are reloaded just before writing so changes made elsewhere to
 						// other reports are kept; only this report's entry is replaced.
-						lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
+						lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
 						settings.Reports[this.reportId] = current;
 						foreach (KeyValuePair<string, string> item in shared)
 						{
 							settings.Shared[item.Key] = item.Value;
 						}
-						await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingSave(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor, settings);
+						await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingSave(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor, settings);
 						// Baselines are updated only after a successful save; on failure the next
 						// rebuild tries again.
 						savedParams = current;
@@ -591,7 +591,7 @@ namespace ShellPages
 		{
 			try
 			{
-				lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
+				lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
 				// An empty stored mode counts as missing and falls back to the default below.
 				if (settings.Shared.TryGetValue(a.nj.쮄쯅(), out string mode) && !string.IsNullOrEmpty(mode))
 				{
@@ -611,9 +611,9 @@ namespace ShellPages
 		{
 			try
 			{
-				lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
+				lornerex.NorvaBex.App.ReportParamsSettings settings = await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingLoad(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor);
 				settings.Shared[a.nj.쮄쯅()] = c;
-				await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingSave(global::쯒.ShellSession.GetApi(), global::쯒.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor, settings);
+				await lornerex.NorvaBex.API.Interface.SettingApiExtensions.SettingSave(global::ShellCore.ShellSession.GetApi(), global::ShellCore.ShellSession.GetAccessToken(), lornerex.NorvaBex.App.ReportParamsSettings.Descriptor, settings);
 				// Keeps the local shared baseline in line so the next SaveParams does not treat
 				// the mode as a change.
 				this.savedShared[a.nj.쮄쯅()] = c;

@@ -7,7 +7,7 @@ namespace ShellPages;
 /// The settings page of the shell's menu: the ways on to the watch limits (shell: ShowWatchLimits), the
 /// program's log (ShowLog) and the version and update page (ShowVersionPage).
 /// </summary>
-internal class SettingsPage : global::쯒.MainShellPage
+internal class SettingsPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private readonly uiObject panel;

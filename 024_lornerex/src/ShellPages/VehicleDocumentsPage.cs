@@ -8,7 +8,7 @@ namespace ShellPages;
 /// The documents of one vehicle (shell: ShowVehicleDocuments(DashBoardVehicle)): each document with the date it is
 /// valid until, in the warning colour within the warning days of the watch limits.
 /// </summary>
-internal class VehicleDocumentsPage : global::쯒.MainShellPage
+internal class VehicleDocumentsPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private uiObject panel;
@@ -26,7 +26,7 @@ internal class VehicleDocumentsPage : global::쯒.MainShellPage
 		var list = global::쯒.쯨.AddRecordList(panel);
 		foreach (var (name, validUntil) in lornerex.NorvaBex.App.CustomUICommands.VehicleStatus.GetDocuments(c.Documents))
 		{
-			var warn = (validUntil - DateTime.UtcNow).TotalDays <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays;
+			var warn = (validUntil - DateTime.UtcNow).TotalDays <= global::ShellCore.ShellSession.GetWatchLimits().DocumentWarnDays;
 			global::쯒.쯨.AddRecord(list, name, validUntil.ToLocalTime().ToString("d"), warn ? global::쯒.쯨.쯬 : null);
 		}
 	}

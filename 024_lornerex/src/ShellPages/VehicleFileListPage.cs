@@ -8,7 +8,7 @@ namespace ShellPages;
 /// The downloaded files of one vehicle (shell: ShowVehicleFiles(identity, name)); a file opens its page
 /// (shell: ShowDownloadFile(identity, VehicleDownloadFileInfo)).
 /// </summary>
-internal class VehicleFileListPage : global::쯒.MainShellPage
+internal class VehicleFileListPage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private string identity;

@@ -11,7 +11,7 @@ using System.Linq;
 using a;
 
 namespace ShellPages {
-	internal partial class VehicleMessagesPage : 쯒.MainShellPage {
+	internal partial class VehicleMessagesPage : ShellCore.MainShellPage {
 		// ================================================================================
 		// ] Locales
 
@@ -92,9 +92,9 @@ namespace ShellPages {
 			tabs = Add<uiTabs>(delegate(uiTabs control) {
 				control.Setup.Layout_Dock_Fill();
 			});
-			messagesPage = tabs.AddPage(locMessagesTab, global::쯒.ShellImages.쮄);
-			eventsPage = tabs.AddPage(locEventsTab, global::쯒.ShellImages.쯎);
-			summaryPage = tabs.AddPage(locSummaryTab, global::쯒.ShellImages.쮅);
+			messagesPage = tabs.AddPage(locMessagesTab, global::ShellCore.ShellImages.쮄);
+			eventsPage = tabs.AddPage(locEventsTab, global::ShellCore.ShellImages.쯎);
+			summaryPage = tabs.AddPage(locSummaryTab, global::ShellCore.ShellImages.쮅);
 			summaryPage.Setup.ScrollingV();
 
 			tabs.OnTabClick += OnTabClick;
@@ -414,7 +414,7 @@ namespace ShellPages {
 		// ================================================================================
 
 		public override void AddActionButtons(uiObject c) {
-			base.GetShell().AddActionButton(locFilterButton, OnFilterClick, global::쯒.ShellImages.쯬);
+			base.GetShell().AddActionButton(locFilterButton, OnFilterClick, global::ShellCore.ShellImages.쯬);
 			mapButton = base.GetShell().AddActionButton(locMapButton, delegate (uiButton e) {
 				if (vehicleIdentity == null) {
 					return;
@@ -430,7 +430,7 @@ namespace ShellPages {
 				}
 
 				base.GetShell()?.ShowGpsPositions(vehicleIdentity, vehicle, selectionBegin, selectionEnd);
-			}, global::쯒.ShellImages.쯣);
+			}, global::ShellCore.ShellImages.쯣);
 			base.GetShell().AddActionSeparator();
 			messagesButton = base.GetShell().AddActionButton(locMessagesButton, OnMessagesButtonClick, (RES_BITMAP)null);
 
@@ -501,13 +501,13 @@ namespace ShellPages {
 			// The kind column compares the text against the fault label to pick the fault icon;
 			// any other text gets the event icon.
 			if (c.Value is string text && c.Column?.Name == nj.쯶쯶()) {
-				c.Value = text == DriverDetailPage.bec.GetText() ? global::쯒.ShellImages.쮗.Bitmap : global::쯒.ShellImages.쮺.Bitmap;
+				c.Value = text == DriverDetailPage.bec.GetText() ? global::ShellCore.ShellImages.쮗.Bitmap : global::ShellCore.ShellImages.쮺.Bitmap;
 			}
 
 			if (c.Value is MessageState state && c.Column?.Name == nj.쮝쯔()) {
 				// A null row means a group or filter header, which gets text instead of an icon.
 				if (c.Row != null) {
-					c.Value = state != MessageState.Acknowledged ? global::쯒.ShellImages.쯰.Bitmap : global::쯒.ShellImages.쯑.Bitmap;
+					c.Value = state != MessageState.Acknowledged ? global::ShellCore.ShellImages.쯰.Bitmap : global::ShellCore.ShellImages.쯑.Bitmap;
 				} else {
 					c.Value = DriverDetailPage.GetLocText(state);
 				}
@@ -519,16 +519,16 @@ namespace ShellPages {
 				} else {
 					switch (severity) {
 						case MessageSeverity.Info:
-							c.Value = global::쯒.ShellImages.쮺.Bitmap;
+							c.Value = global::ShellCore.ShellImages.쮺.Bitmap;
 							break;
 						case MessageSeverity.Warning:
-							c.Value = global::쯒.ShellImages.쯏.Bitmap;
+							c.Value = global::ShellCore.ShellImages.쯏.Bitmap;
 							break;
 						case MessageSeverity.Error:
-							c.Value = global::쯒.ShellImages.쮗.Bitmap;
+							c.Value = global::ShellCore.ShellImages.쮗.Bitmap;
 							break;
 						case MessageSeverity.Critical:
-							c.Value = global::쯒.ShellImages.쯞.Bitmap;
+							c.Value = global::ShellCore.ShellImages.쯞.Bitmap;
 							break;
 						default:
 							c.Value = nj.쮲();
@@ -548,7 +548,7 @@ namespace ShellPages {
 			}
 
 			if (c.Value is EventFaultType eventType && c.Column?.Name == nj.쮝쯃()) {
-				c.Value = global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(eventType);
+				c.Value = global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(eventType);
 			}
 
 			if (c.Value is EventFaultRecordPurpose purpose && c.Column?.Name == nj.쯏쯚()) {
@@ -778,7 +778,7 @@ namespace ShellPages {
 						item.IsEvent ? nj.쯶쯜() : nj.쯶쮵(),
 						item.TimeBegin == DateTime.MinValue ? nj.쮉쮉() : item.TimeBegin.ToLocalTime().ToString(nj.쮉쯪()),
 						item.TimeEnd == DateTime.MinValue ? nj.쮉쮉() : item.TimeEnd.ToLocalTime().ToString(nj.쮉쯪()),
-						global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(item.EventType),
+						global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(item.EventType),
 						GetPurposeText(item.Purpose)
 					});
 				}

@@ -8,7 +8,7 @@ namespace ShellPages;
 /// One vehicle of the vehicle list (shell: ShowVehicle(DashBoardVehicle)): its identification, last download
 /// and calibration, and the ways on to its downloaded files and its events.
 /// </summary>
-internal class VehiclePage : global::쯒.MainShellPage
+internal class VehiclePage : global::ShellCore.MainShellPage
 {
 	private static readonly bbLoc title = new(nameof(title), nameof(title), bbLocalizationPriority.Default);
 	private static readonly bbLoc registrationLoc = new(nameof(registrationLoc), nameof(registrationLoc), bbLocalizationPriority.Default);

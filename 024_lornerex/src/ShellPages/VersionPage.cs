@@ -10,7 +10,7 @@ using SkiaSharp;
 
 namespace ShellPages;
 
-internal class VersionPage : 쯒.MainShellPage
+internal class VersionPage : ShellCore.MainShellPage
 {
     private static readonly bbLoc PageTitle = new(a.nj.쮗쮧(), a.nj.쮗쮋(), bbLocalizationPriority.Highest, a.nj.쮗쯩());
 
@@ -83,16 +83,16 @@ internal class VersionPage : 쯒.MainShellPage
         // Clearing first lets this run repeatedly, from load, channel change and relocalization,
         // without duplicating rows.
         this.infoPanel.Clear();
-        if (global::쯒.ShellSession.IsUpdateAvailable())
+        if (global::ShellCore.ShellSession.IsUpdateAvailable())
         {
-            CheckUpdate_Response response = global::쯒.ShellSession.UpdateCheck;
+            CheckUpdate_Response response = global::ShellCore.ShellSession.UpdateCheck;
             global::쯒.쯨.쯒(this.infoPanel, UpdateAvailableText.GetText(null, new List<bbLocParam>(2)
             {
                 bbLocParam.Text(response.Version.ToString()),
-                bbLocParam.Text(global::쯒.UpdateManager.FormatMegabytes(response.FileSize))
+                bbLocParam.Text(global::ShellCore.UpdateManager.FormatMegabytes(response.FileSize))
             }), this.UpdateButton_Click, false, true, false, false);
         }
-        else if (global::쯒.ShellSession.UpdateCheck?.OK ?? false)
+        else if (global::ShellCore.ShellSession.UpdateCheck?.OK ?? false)
         {
             global::쯒.쯨.AddTextLine(this.infoPanel, UpToDateText.GetText(), global::쯒.쯨.SuccessColor, false).Setup.FontBold();
         }
@@ -101,7 +101,7 @@ internal class VersionPage : 쯒.MainShellPage
             global::쯒.쯨.AddTextLine(this.infoPanel, UpdateCheckFailedText.GetText(), default(SKColor?), false);
         }
         bbVersionRelease current = bbApp.Version.Current;
-        if (global::쯒.ShellSession.GetReleaseVersion() == a.nj.쯚쯷())
+        if (global::ShellCore.ShellSession.GetReleaseVersion() == a.nj.쯚쯷())
         {
             global::쯒.쯨.AddTextLine(this.infoPanel, UnversionedText.GetText(), global::쯒.쯨.NoteColor, false);
         }
@@ -109,7 +109,7 @@ internal class VersionPage : 쯒.MainShellPage
         {
             global::쯒.쯨.AddTextLine(this.infoPanel, CurrentVersionText.GetText(null, new List<bbLocParam>(2)
             {
-                bbLocParam.Text(global::쯒.ShellSession.GetReleaseVersion()),
+                bbLocParam.Text(global::ShellCore.ShellSession.GetReleaseVersion()),
                 bbLocParam.Text(FormatDate(current.Date))
             }), global::쯒.쯨.NoteColor, false);
         }
@@ -185,7 +185,7 @@ internal class VersionPage : 쯒.MainShellPage
                 // leaves this.channel at its old value and the error dialog below reports it.
                 await bbApp.Server.Updating.SetChannelAsync(newChannel);
                 this.channel = newChannel;
-                await global::쯒.UpdateManager.CheckForUpdatesAsync();
+                await global::ShellCore.UpdateManager.CheckForUpdatesAsync();
                 this.RefreshInfo();
                 GetShell()?.쮢();
             }
@@ -265,6 +265,6 @@ internal class VersionPage : 쯒.MainShellPage
 
     private void UpdateButton_Click(uiButton c)
     {
-        global::쯒.UpdateManager.InstallUpdateAsync(this);
+        global::ShellCore.UpdateManager.InstallUpdateAsync(this);
     }
 }

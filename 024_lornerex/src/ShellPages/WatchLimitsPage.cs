@@ -9,7 +9,7 @@ namespace ShellPages;
 /// documents, vehicle downloads and calibrations.
 /// Reads and writes <see cref="WatchLimitsSettings"/> via the server API.
 /// </summary>
-class WatchLimitsPage : 쯒.MainShellPage {
+class WatchLimitsPage : ShellCore.MainShellPage {
     public WatchLimitsPage(string? name = null, lornerex.App.UI.uiStyle? style = null) : base(name, style) {
         this.InitializeControls();
     }
@@ -65,7 +65,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
     /// Shows the cached limits immediately, then overwrites them when the server load completes.
     /// </summary>
     public void RefreshLimits() {
-        this.ApplySettings(global::쯒.ShellSession.GetWatchLimits());
+        this.ApplySettings(global::ShellCore.ShellSession.GetWatchLimits());
         this.LoadSettings();
     }
 
@@ -99,7 +99,7 @@ class WatchLimitsPage : 쯒.MainShellPage {
             WatchLimitsSettings loaded = await this.GetApi().SettingLoad<WatchLimitsSettings>(this.GetAccessToken(), WatchLimitsSettings.Descriptor);
             // Caches the loaded limits before showing them so other readers of the cache see the
             // same values as the page.
-            global::쯒.ShellSession.SetWatchLimits(loaded);
+            global::ShellCore.ShellSession.SetWatchLimits(loaded);
             this.ApplySettings(loaded);
         }
         catch
@@ -145,9 +145,9 @@ class WatchLimitsPage : 쯒.MainShellPage {
             await this.GetApi().SettingSave<WatchLimitsSettings>(this.GetAccessToken(), WatchLimitsSettings.Descriptor, watchLimitsSettings2);
             // The local cache is updated only after the server accepted the save, so a failed save
             // leaves the cached limits unchanged.
-            global::쯒.ShellSession.SetWatchLimits(watchLimitsSettings2);
-            global::쯒.ShellSession.MarkSettingsChanged();
-            global::쯒.ShellSession.MarkChanged();
+            global::ShellCore.ShellSession.SetWatchLimits(watchLimitsSettings2);
+            global::ShellCore.ShellSession.MarkSettingsChanged();
+            global::ShellCore.ShellSession.MarkChanged();
             this.GetShell().RefreshNow();
             this.GetShell().PopPage();
         }

@@ -10,12 +10,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using 쯒;
+using ShellCore;
 using a;
 
 namespace ShellPages
 {
-    class screen_reportsList : 쯒.MainShellPage
+    class screen_reportsList : ShellCore.MainShellPage
     {
         public screen_reportsList(string c = null, uiStyle g = null) : base(c, g)
         {

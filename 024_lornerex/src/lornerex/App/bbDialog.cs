@@ -2,7 +2,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.App;
 

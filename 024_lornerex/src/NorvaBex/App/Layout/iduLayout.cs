@@ -4,6 +4,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using SkiaSharp;
 using 쯒;
+using ShellCore;
 
 namespace NorvaBex.App.Layout;
 

@@ -41,7 +41,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
 
   private readonly string? companyCountry;
 
-  private readonly global::쯒.SessionRegulationCatalog _api_Locale;
+  private readonly global::ShellCore.SessionRegulationCatalog _api_Locale;
 
   private readonly List<DriverRegulation>? _driverRegulation_OldRecords;
 
@@ -60,7 +60,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
       DateTime? dateTime = _dt_1.Value;
       if (!dateTime.HasValue)
       {
-        return global::쯒.RegulationInEffect.DefaultTime;
+        return global::ShellCore.RegulationInEffect.DefaultTime;
       }
 
       return dateTime.GetValueOrDefault();
@@ -112,7 +112,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   /// A non-null until switches the dialog to two-group mode: it shows the title variant, the second
   /// date picker and the extra note.
   /// </summary>
-  public Dialog_DriverRegulationPick(RegulationInfo[] api_Regulations, global::쯒.SessionRegulationCatalog api_Locale, List<DriverRegulation> oldRecords, DateTime since, DateTime? until, RegulationScope scope = RegulationScope.Driver, string? companyCountry = null)
+  public Dialog_DriverRegulationPick(RegulationInfo[] api_Regulations, global::ShellCore.SessionRegulationCatalog api_Locale, List<DriverRegulation> oldRecords, DateTime since, DateTime? until, RegulationScope scope = RegulationScope.Driver, string? companyCountry = null)
     : base(until.HasValue ? _loc1.GetText() : _loc2.GetText(), null, null)
   {
     _api_Regulations = api_Regulations;
@@ -195,7 +195,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   {
     DriverRegulationComboModel model = new() { Group = group };
     Setup_AddLabel(parent, question);
-    model.Text = new global::쯒.RegulationSelector(parent.Add(delegate (uiControlText t)
+    model.Text = new global::ShellCore.RegulationSelector(parent.Add(delegate (uiControlText t)
     {
       ((uiObjectSetupBase<uiControlTextSetup>)t.Setup).Layout_Flow().Width_Content();
     }), group);
@@ -239,7 +239,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
 
     foreach (DriverRegulationComboModel item in _combo_1)
     {
-      DriverRegulation? actualRegulation = global::쯒.RegulationInEffect.Find(_driverRegulation_OldRecords, dateTime.Value, Scope, item.Group, _api_Locale);
+      DriverRegulation? actualRegulation = global::ShellCore.RegulationInEffect.Find(_driverRegulation_OldRecords, dateTime.Value, Scope, item.Group, _api_Locale);
       if (actualRegulation != null)
       {
         item.Text.Selected = actualRegulation.RegulationName;
@@ -250,7 +250,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
       {
         // With no matching record, driver scope falls back to a per-group default, while company
         // scope gets the same value the extra "none"-style option was registered with.
-        item.Text.Selected = ((Scope == RegulationScope.Driver) ? global::쯒.RegulationInEffect.DefaultName(item.Group) : a.nj.쮲());
+        item.Text.Selected = ((Scope == RegulationScope.Driver) ? global::ShellCore.RegulationInEffect.DefaultName(item.Group) : a.nj.쮲());
 
         item.Combo.Value = Add_TimeZoneToCombo(item.Combo, TimeZoneInfo.Local.Id);
       }
@@ -312,7 +312,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   /// Returns the dialog so the caller can read its properties, or null when the dialog was not
   /// accepted.
   /// </summary>
-  public static async Task<Dialog_DriverRegulationPick?> Show(RegulationInfo[] api_Regulations, global::쯒.SessionRegulationCatalog api_Locale, List<DriverRegulation> oldReoords, DateTime since, DateTime? until, RegulationScope scope = RegulationScope.Driver, string? companyCountry = null)
+  public static async Task<Dialog_DriverRegulationPick?> Show(RegulationInfo[] api_Regulations, global::ShellCore.SessionRegulationCatalog api_Locale, List<DriverRegulation> oldReoords, DateTime since, DateTime? until, RegulationScope scope = RegulationScope.Driver, string? companyCountry = null)
   {
     Dialog_DriverRegulationPick dialog_DriverRegulationPick = new(api_Regulations, api_Locale, oldReoords, since, until, scope, companyCountry);
     if (await global::쯒.쯼.쯒(dialog_DriverRegulationPick))
@@ -327,7 +327,7 @@ internal class Dialog_DriverRegulationPick : global::쯒.쯼
   {
     public RegulationGroup Group;
 
-    public global::쯒.RegulationSelector Text;
+    public global::ShellCore.RegulationSelector Text;
 
     public uiControlCombo Combo;
   }

@@ -3,7 +3,7 @@ namespace lornerex.NorvaBex.App;
 internal class ImportItem
 {
 	public string GUID { get; set; } = Guid.NewGuid().ToString();
-	public 쯒.ImportSourceKind Type { get; set; }
+	public ShellCore.ImportSourceKind Type { get; set; }
 	public string Name { get; set; } = a.nj.쯪쮦();
 	public string Path { get; set; } = a.nj.쮲();
 	public bool Recursive { get; set; }

@@ -1,5 +1,5 @@
 using lornerex.App.UI;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App
 {

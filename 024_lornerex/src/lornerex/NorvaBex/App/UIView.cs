@@ -3,7 +3,7 @@ using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.Core.Services;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App
 {

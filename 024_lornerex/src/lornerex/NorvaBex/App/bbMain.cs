@@ -1,5 +1,5 @@
 using lornerex.NorvaBex.API.Interface;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App;
 

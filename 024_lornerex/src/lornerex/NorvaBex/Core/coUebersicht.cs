@@ -3,10 +3,10 @@ using lornerex.App.UI;
 namespace lornerex.NorvaBex.Core;
 
 /// <summary>
-/// The overview the login opens: the main shell <see cref="쯒.MainShell"/> (which starts on its home
+/// The overview the login opens: the main shell <see cref="ShellCore.MainShell"/> (which starts on its home
 /// page), told which user logged in.
 /// </summary>
-internal class coUebersicht : 쯒.MainShell
+internal class coUebersicht : ShellCore.MainShell
 {
 	public coUebersicht(string c = null, uiStyle g = null) : base(c, g)
 	{

@@ -5,13 +5,13 @@ namespace lornerex.NorvaBex.API.Reporter;
 /// <summary>
 /// The regulations the session's API offers (loaded with the session), looked up by name, and the
 /// texts the screens show for a regulation: its description, or its name where the catalog does
-/// not know it. The session's instance is 쯒.SessionRegulationCatalog (AppState.Session).
+/// not know it. The session's instance is ShellCore.SessionRegulationCatalog (AppState.Session).
 /// </summary>
 internal class RegulationCatalog
 {
 	private RegulationInfo[] regulations = Array.Empty<RegulationInfo>();
 
-	public static RegulationCatalog GetInstance() => 쯒.AppState.Session;
+	public static RegulationCatalog GetInstance() => ShellCore.AppState.Session;
 
 	public async Task LoadAsync(API_WELMERIO_INTERFACE api, string token)
 	{

@@ -6,7 +6,7 @@ using SkiaSharp;
 
 namespace lornerex.NorvaBex.App.CustomUICommands;
 
-internal class VehicleStatus : global::쯒.MainShellPage
+internal class VehicleStatus : global::ShellCore.MainShellPage
 {
     private static readonly bbLoc CaptionLoc = new(a.nj.쯏쯓(), a.nj.쯛쯜(), bbLocalizationPriority.MEDIUM, a.nj.쯏쮦());
     private static readonly bbLoc RegistrationNumberLoc = new(a.nj.쯏쯮(), a.nj.쮺쯵(), bbLocalizationPriority.MEDIUM, a.nj.쯏쮶());
@@ -71,7 +71,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         // Expired documents have negative remaining days, so they are counted too. Example: with
         // DocumentWarnDays 30, documents valid for another 10 days or expired 5 days ago both
         // count, and one valid for 40 days does not.
-        header.AddColumn(a.nj.쮮쮖()).WithCaption(DocumentsLoc).WithWidth(this.ParseValue(a.nj.쯏쮷())).WithAlignment(bbDataColumnAlignment.RIGHT).WithGetValue((DashBoardVehicle v) => Enumerable.Count(GetDocuments(v.Documents), w => (w.ValidUntil - DateTime.UtcNow).TotalDays <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays));
+        header.AddColumn(a.nj.쮮쮖()).WithCaption(DocumentsLoc).WithWidth(this.ParseValue(a.nj.쯏쮷())).WithAlignment(bbDataColumnAlignment.RIGHT).WithGetValue((DashBoardVehicle v) => Enumerable.Count(GetDocuments(v.Documents), w => (w.ValidUntil - DateTime.UtcNow).TotalDays <= global::ShellCore.ShellSession.GetWatchLimits().DocumentWarnDays));
         header.AddColumn(a.nj.쯏쮌()).WithCaption(CalibrationLoc).WithWidth(this.ParseValue(a.nj.쮮쯧())).WithAlignment(bbDataColumnAlignment.RIGHT).WithGetValue(delegate (DashBoardVehicle v)
         {
             DateTime dateTime = v.EvaluationOverview?.NextCalibrationDate ?? DateTime.MinValue;
@@ -101,7 +101,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         this.showArchivedButton = this.GetShell()?.AddActionButton(this.GetShowArchivedCaption(), this.ShowArchivedClicked);
         this.GetShell()?.AddActionSeparator();
         this.archiveButton = this.GetShell()?.AddActionButton(ArchiveLoc, this.ArchiveClicked);
-        this.deleteButton = this.GetShell()?.AddActionButton(DeleteLoc, this.DeleteClicked, global::쯒.ShellImages.쯸);
+        this.deleteButton = this.GetShell()?.AddActionButton(DeleteLoc, this.DeleteClicked, global::ShellCore.ShellImages.쯸);
         this.UpdateButtons();
     }
 
@@ -154,7 +154,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
                     // UpdateButtons shows the new archive caption right away. On an exception the
                     // flag is left as it was.
                     this.selectedVehicle.Archived = archive;
-                    global::쯒.ShellSession.MarkChanged();
+                    global::ShellCore.ShellSession.MarkChanged();
                     this.GetShell()?.RefreshFastFor(10);
                     this.LoadVehicles();
                     this.UpdateButtons();
@@ -186,7 +186,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
                     // The selection is cleared before the reload because the deleted vehicle is
                     // gone, and clearing it disables the buttons that need a selection.
                     this.selectedVehicle = null;
-                    global::쯒.ShellSession.MarkChanged();
+                    global::ShellCore.ShellSession.MarkChanged();
                     this.GetShell()?.RefreshFastFor(10);
                     this.LoadVehicles();
                     this.UpdateButtons();
@@ -205,9 +205,9 @@ internal class VehicleStatus : global::쯒.MainShellPage
         // Polled on every animation frame. The list is reloaded only when the stamp differs from
         // the last one seen. lastDataChange starts at DateTime.MinValue, so the first stamp that
         // differs from it triggers a load.
-        if (global::쯒.ShellSession.GetStatusTime() != this.lastDataChange)
+        if (global::ShellCore.ShellSession.GetStatusTime() != this.lastDataChange)
         {
-            this.lastDataChange = global::쯒.ShellSession.GetStatusTime();
+            this.lastDataChange = global::ShellCore.ShellSession.GetStatusTime();
             this.LoadVehicles();
         }
     }
@@ -338,7 +338,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
 
     public static bool HasDocumentWarning(DashBoardVehicle vehicle)
     {
-        return Enumerable.Any(GetDocuments(vehicle.Documents), w => (w.ValidUntil - DateTime.UtcNow).TotalDays <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays);
+        return Enumerable.Any(GetDocuments(vehicle.Documents), w => (w.ValidUntil - DateTime.UtcNow).TotalDays <= global::ShellCore.ShellSession.GetWatchLimits().DocumentWarnDays);
     }
 
     /// <summary>
@@ -360,7 +360,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
         double totalDays = (utcNow - dateTime).TotalDays;
         // The error check uses a strict comparison and the warning check below uses >=. Example:
         // with error days 28 and warn days 21, 28.5 days is an error and 21 days is a warning.
-        if (totalDays > global::쯒.ShellSession.GetWatchLimits().VehicleDownloadErrorDays)
+        if (totalDays > global::ShellCore.ShellSession.GetWatchLimits().VehicleDownloadErrorDays)
         {
             return global::쯒.TrafficLight.쮉;
         }
@@ -370,7 +370,7 @@ internal class VehicleStatus : global::쯒.MainShellPage
             return global::쯒.TrafficLight.쮉;
         }
         double totalDays2 = (dateTime - utcNow).TotalDays;
-        if (totalDays2 < global::쯒.ShellSession.GetWatchLimits().CalibrationErrorDays)
+        if (totalDays2 < global::ShellCore.ShellSession.GetWatchLimits().CalibrationErrorDays)
         {
             return global::쯒.TrafficLight.쮉;
         }
@@ -382,17 +382,17 @@ internal class VehicleStatus : global::쯒.MainShellPage
         {
             return global::쯒.TrafficLight.쮉;
         }
-        if (totalDays >= global::쯒.ShellSession.GetWatchLimits().VehicleDownloadWarnDays)
+        if (totalDays >= global::ShellCore.ShellSession.GetWatchLimits().VehicleDownloadWarnDays)
         {
             return global::쯒.TrafficLight.쯚;
         }
-        if (totalDays2 <= global::쯒.ShellSession.GetWatchLimits().CalibrationWarnDays)
+        if (totalDays2 <= global::ShellCore.ShellSession.GetWatchLimits().CalibrationWarnDays)
         {
             return global::쯒.TrafficLight.쯚;
         }
         // This can only catch documents that are not yet expired, because expired ones have
         // already returned above.
-        if (documents.Any(w => (w.ValidUntil - utcNow).TotalDays <= global::쯒.ShellSession.GetWatchLimits().DocumentWarnDays))
+        if (documents.Any(w => (w.ValidUntil - utcNow).TotalDays <= global::ShellCore.ShellSession.GetWatchLimits().DocumentWarnDays))
         {
             return global::쯒.TrafficLight.쯚;
         }
@@ -453,11 +453,11 @@ internal class VehicleStatus : global::쯒.MainShellPage
             {
                 c.Value = global::쯒.쯨.FormatDays(downloadDays);
                 // A value equal to VehicleDownloadErrorDays is coloured as an error here.
-                if (downloadDays >= global::쯒.ShellSession.GetWatchLimits().VehicleDownloadErrorDays)
+                if (downloadDays >= global::ShellCore.ShellSession.GetWatchLimits().VehicleDownloadErrorDays)
                 {
                     c.ForeColor = SKColor.Parse(a.nj.쮉쮻());
                 }
-                else if (downloadDays >= global::쯒.ShellSession.GetWatchLimits().VehicleDownloadWarnDays)
+                else if (downloadDays >= global::ShellCore.ShellSession.GetWatchLimits().VehicleDownloadWarnDays)
                 {
                     c.ForeColor = SKColor.Parse(a.nj.쮜쯜());
                 }
@@ -493,11 +493,11 @@ internal class VehicleStatus : global::쯒.MainShellPage
                 c.Value = global::쯒.쯨.FormatRemainingDays(calibrationDays);
                 // The error threshold is checked first, so a value at or below both thresholds
                 // gets the error colour.
-                if (calibrationDays <= global::쯒.ShellSession.GetWatchLimits().CalibrationErrorDays)
+                if (calibrationDays <= global::ShellCore.ShellSession.GetWatchLimits().CalibrationErrorDays)
                 {
                     c.ForeColor = SKColor.Parse(a.nj.쮉쮻());
                 }
-                else if (calibrationDays <= global::쯒.ShellSession.GetWatchLimits().CalibrationWarnDays)
+                else if (calibrationDays <= global::ShellCore.ShellSession.GetWatchLimits().CalibrationWarnDays)
                 {
                     c.ForeColor = SKColor.Parse(a.nj.쮜쯜());
                 }

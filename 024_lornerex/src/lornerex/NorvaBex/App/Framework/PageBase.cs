@@ -3,7 +3,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App.Pages;
 using SkiaSharp;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App.Framework;
 

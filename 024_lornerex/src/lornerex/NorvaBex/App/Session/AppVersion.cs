@@ -1,6 +1,6 @@
 using lornerex.App;
 using lornerex.App.UI;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App;
 

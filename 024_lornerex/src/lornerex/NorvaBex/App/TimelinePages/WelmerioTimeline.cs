@@ -299,7 +299,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                 if (hit)
                 {
                     string vehicle = string.IsNullOrEmpty(item.VehicleRegistrationIdentification) ? StringTable.UnknownVehicle() : item.VehicleRegistrationIdentification;
-                    ctx.Timeline.ToolTipManager.Write($"{FormatInterval(ctx, (DateTime)item.Key.TimeBegin, (DateTime)item.TimeEnd)}{StringTable.TextSeparator()}{(global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(item.Key.Type))}{StringTable.TextSeparator()}{vehicle}", item.Key.Type.IsFault() ? SKColors.Red : SKColors.Orange);
+                    ctx.Timeline.ToolTipManager.Write($"{FormatInterval(ctx, (DateTime)item.Key.TimeBegin, (DateTime)item.TimeEnd)}{StringTable.TextSeparator()}{(global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(item.Key.Type))}{StringTable.TextSeparator()}{vehicle}", item.Key.Type.IsFault() ? SKColors.Red : SKColors.Orange);
                 }
             }
         }
@@ -2181,7 +2181,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     foreach (VehicleEvent vehicleEvent in eventsAndFaults.Events)
                     {
                         if (IsHit(vehicleEvent.TimeBegin, vehicleEvent.TimeEnd))
-                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, vehicleEvent.TimeBegin, vehicleEvent.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleEvent.GetText(null, new List<bbLocParam> { bbLocParam.Text(global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(vehicleEvent.Type)) }), SKColors.Orange);
+                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, vehicleEvent.TimeBegin, vehicleEvent.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleEvent.GetText(null, new List<bbLocParam> { bbLocParam.Text(global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(vehicleEvent.Type)) }), SKColors.Orange);
                     }
                 }
                 if (eventsAndFaults.Faults != null)
@@ -2189,7 +2189,7 @@ namespace lornerex.NorvaBex.App.TimelinePages
                     foreach (VehicleFault fault in eventsAndFaults.Faults)
                     {
                         if (IsHit(fault.TimeBegin, fault.TimeEnd))
-                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, fault.TimeBegin, fault.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleFault.GetText(null, new List<bbLocParam> { bbLocParam.Text(global::쯒.bbWelmerioAppEventFaultExtensions.ToLocalizedText(fault.Type)) }), SKColors.Yellow);
+                            ctx.Timeline.ToolTipManager.Write(FormatInterval(ctx, fault.TimeBegin, fault.TimeEnd) + StringTable.EventSeparator() + TimelineTexts.VehicleFault.GetText(null, new List<bbLocParam> { bbLocParam.Text(global::ShellCore.bbWelmerioAppEventFaultExtensions.ToLocalizedText(fault.Type)) }), SKColors.Yellow);
                     }
                 }
 

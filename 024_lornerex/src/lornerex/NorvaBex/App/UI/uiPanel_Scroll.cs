@@ -2,7 +2,7 @@ using lornerex.App;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App.UI;
 

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.API.Localization;
 using lornerex.NorvaBex.App.Module.Driver._edit;
 using SkiaSharp;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App;
 

@@ -1,6 +1,6 @@
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
-using 쯒;
+using ShellCore;
 
 namespace lornerex.NorvaBex.App.Tag3Client.GUI
 {

@@ -1,7 +1,7 @@
 using lornerex.App.UI;
 using SkiaSharp;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Rounded white pill that wraps its children, used to group tags.

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using 쯒;
 
 using lornerex.App;
 using lornerex.App.Localization;
@@ -8,7 +9,7 @@ using lornerex.NorvaBex.API.Interface;
 
 using SkiaSharp;
 
-namespace 쯒
+namespace ShellCore
 {
     /// <summary>
     /// Wraps a message panel and its content text so callers can set text and visibility without

@@ -1,7 +1,8 @@
 using lornerex.App.Localization;
 using lornerex.App.UI;
+using 쯒;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>The subtitle of a form section (<c>iduLayoutSection.AddSubtitle</c>): a text line below the section's title.</summary>
 internal class SectionSubtitle : uiText

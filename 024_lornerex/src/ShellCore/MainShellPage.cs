@@ -2,7 +2,7 @@ using lornerex.App;
 using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Page base of the main shell (<see cref="MainShell"/>): the page's title, its action buttons, the

@@ -3,7 +3,7 @@ using lornerex.App.Localization;
 using a;
 
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Release keys and localized release notes, with each note tied to a version key by its second

@@ -1,4 +1,4 @@
-namespace 쯒;
+namespace ShellCore;
 
 using lornerex.App.Localization;
 using lornerex.NorvaBex.API.Interface;

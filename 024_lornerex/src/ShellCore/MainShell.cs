@@ -4,8 +4,9 @@ using System.Threading.Tasks;
 using lornerex.App.Localization;
 using lornerex.App.UI;
 using lornerex.NorvaBex.Reports;
+using 쯒;
 
-namespace 쯒 {
+namespace ShellCore {
 	internal class MainShell: uiObject {
 		public uiObject MenuPanel { get; private set; }
 		public uiObject ActionPanel { get; private set; }
@@ -87,7 +88,7 @@ namespace 쯒 {
 			// Polling starts only once both ShellSession.GetApi() and ShellSession.GetAccessToken() are non-null, and never overlaps a
 			// request still in flight, since refreshing stays true until LoadDashboardAsync
 			// finishes.
-			if (global::쯒.ShellSession.GetApi() != null && global::쯒.ShellSession.GetAccessToken() != null && !refreshing) {
+			if (global::ShellCore.ShellSession.GetApi() != null && global::ShellCore.ShellSession.GetAccessToken() != null && !refreshing) {
 				TimeSpan ts = DateTime.UtcNow - lastRefresh;
 				if (ts.TotalSeconds >= sec) {
 					// The timestamp is taken before the request is sent, so the interval runs from
@@ -100,15 +101,15 @@ namespace 쯒 {
 			}
 			// The busy flag is recomputed only when the status timestamp from ShellSession.GetStatusTime() moves, not on
 			// every frame.
-			if (lastStatusTime != global::쯒.ShellSession.GetStatusTime()) {
-				lastStatusTime = global::쯒.ShellSession.GetStatusTime();
+			if (lastStatusTime != global::ShellCore.ShellSession.GetStatusTime()) {
+				lastStatusTime = global::ShellCore.ShellSession.GetStatusTime();
 				UpdateBusyState();
 			}
 		}
 
 		private void UpdateBusyState() {
 			// With no status loaded, busy keeps its previous value rather than being reset.
-			var status = global::쯒.ShellSession.GetDashboard()?.Status;
+			var status = global::ShellCore.ShellSession.GetDashboard()?.Status;
 			if (status != null)
 				busy = status.UpdateInProgress || status.PreparingFiles || status.FilesToLoad > 0 ||
 					  status.DriversToEvaluate > 0 || status.ReportsToBuild > 0;
@@ -150,21 +151,21 @@ namespace 쯒 {
 			try {
 				// Set inside the try so the finally always clears it, even if the request throws.
 				refreshing = true;
-				var response = await global::쯒.ShellSession.GetApi().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
-					Token = global::쯒.ShellSession.GetAccessToken()
+				var response = await global::ShellCore.ShellSession.GetApi().DashBoardLoad(new lornerex.NorvaBex.API.Interface.API_DashBoardLoad_Request() {
+					Token = global::ShellCore.ShellSession.GetAccessToken()
 				});
 				// A response carries only the sections that changed; each null section keeps the
 				// cached data untouched.
 				var d = response.Dashboard;
 				if (d != null) {
 					bool changed = false;
-					var cd = global::쯒.ShellSession.GetDashboard();
+					var cd = global::ShellCore.ShellSession.GetDashboard();
 					var t = DateTime.UtcNow;
 					// Each section updated gets its own timestamp t, so pages can tell which part
 					// changed since they last looked.
 					if (d.Status != null) {
 						cd.Status = d.Status;
-						global::쯒.ShellSession.SetStatusTime(t);
+						global::ShellCore.ShellSession.SetStatusTime(t);
 						changed = true;
 
 					}
@@ -175,22 +176,22 @@ namespace 쯒 {
 					}
 					if (d.Company != null) {
 						cd.Company = d.Company;
-						global::쯒.ShellSession.SetCompanyTime(t);
+						global::ShellCore.ShellSession.SetCompanyTime(t);
 						changed = true;
 					}
 					if (d.Messages != null) {
 						cd.Messages = d.Messages;
-						global::쯒.ShellSession.SetMessagesTime(t);
+						global::ShellCore.ShellSession.SetMessagesTime(t);
 						changed = true;
 					}
 					if (d.Drivers != null) {
 						cd.Drivers = d.Drivers;
-						global::쯒.ShellSession.SetDriversTime(t);
+						global::ShellCore.ShellSession.SetDriversTime(t);
 						changed = true;
 					}
 					if (d.Vehicles != null) {
 						cd.Vehicles = d.Vehicles;
-						global::쯒.ShellSession.SetVehiclesTime(t);
+						global::ShellCore.ShellSession.SetVehiclesTime(t);
 						changed = true;
 					}
 					if (d.RecentReports != null) {
@@ -199,7 +200,7 @@ namespace 쯒 {
 					}
 					// The overall timestamp moves only when at least one flagged section arrived.
 					if (changed)
-						global::쯒.ShellSession.SetDashboardTime(t);
+						global::ShellCore.ShellSession.SetDashboardTime(t);
 				}
 			} catch {
 			} finally {
@@ -246,7 +247,7 @@ namespace 쯒 {
 		}
 
 		public void SetUser(string c) {
-			global::쯒.ShellSession.SetUser(c);
+			global::ShellCore.ShellSession.SetUser(c);
 		}
 
 		private void GoBack() {
@@ -330,7 +331,7 @@ namespace 쯒 {
 				return;
 			licenseButton.Setup.Caption(UpdateManager.GetVersionText());
 			// The warning colour is used when ShellSession.IsUpdateAvailable() is true, otherwise the normal sidebar colour.
-			licenseButton.ColorNormalFore = (global::쯒.ShellSession.IsUpdateAvailable() ? licenseWarningColor : 쯨.SidebarText);
+			licenseButton.ColorNormalFore = (global::ShellCore.ShellSession.IsUpdateAvailable() ? licenseWarningColor : 쯨.SidebarText);
 		}
 
 		private void SetupLicenseButton(uiButton c) {

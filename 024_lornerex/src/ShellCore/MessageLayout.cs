@@ -7,7 +7,7 @@ using lornerex.NorvaBex.API.Interface;
 using SkiaSharp;
 
 
-namespace 쯒
+namespace ShellCore
 {
 	static class MessageLayout
 	{

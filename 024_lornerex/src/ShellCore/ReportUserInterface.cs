@@ -2,7 +2,7 @@ using lornerex.App.UI;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.Core;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Report-facing adapter: every prompt goes through a modal dialog, and a null or false result
@@ -146,16 +146,16 @@ internal class ReportUserInterface : API_REPORT_UI_INTERFACE
 
         // A fresh identity is set only after both checks pass, so each saved document is new.
         document.Identity = Guid.NewGuid().ToString();
-        await global::쯒.ShellSession.GetApi().DriverDocumentSave(new API_DriverDocumentSave_Request
+        await global::ShellCore.ShellSession.GetApi().DriverDocumentSave(new API_DriverDocumentSave_Request
         {
-            Token = global::쯒.ShellSession.GetAccessToken(),
+            Token = global::ShellCore.ShellSession.GetAccessToken(),
             DriverIdentity = driver.Identity,
             Document = document
         });
 
         // Runs after the save so the refreshed view includes the new document; a missing view is
         // skipped.
-        global::쯒.ShellSession.MarkSettingsChanged();
+        global::ShellCore.ShellSession.MarkSettingsChanged();
         (owner as MainShellPage)?.GetShell()?.RefreshFastFor(10);
         return true;
     }

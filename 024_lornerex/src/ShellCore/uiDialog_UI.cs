@@ -7,7 +7,7 @@ using lornerex.App.UI;
 using SkiaSharp;
 
 
-namespace 쯒
+namespace ShellCore
 {
 	internal class uiDialog_UI : uiDialog_Window
 	{

@@ -3,7 +3,7 @@ using lornerex.App.Server.Update.API;
 using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// The session state as the obfuscated screens read it: API, token, dashboard, limits and update

@@ -1,6 +1,6 @@
 using lornerex.App.UI;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>Images of the obfuscated screens (the art does not ship: blank placeholders unless embedded).</summary>
 internal static class ShellImages

@@ -1,7 +1,7 @@
 using lornerex.App.UI;
 using SkiaSharp;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Three-column row of label, "/" separator and value.

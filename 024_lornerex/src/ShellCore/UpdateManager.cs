@@ -7,7 +7,7 @@ using System;
 using System.Threading.Tasks;
 using a;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Checks for, confirms, downloads and launches program updates, using the check result kept in

@@ -1,4 +1,4 @@
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>Which of a driver's evaluation errors the error page shows: solved, open errors, unknown.</summary>
 internal enum DriverErrorKind

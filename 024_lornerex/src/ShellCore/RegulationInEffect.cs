@@ -1,6 +1,6 @@
 using lornerex.NorvaBex.API.Interface;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// The regulation in effect: of a driver's (or company's) regulation records, the one of a scope and

@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.App;
 using SkiaSharp;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Process-wide client state shared by the UI; every member is static, so one connection, token and

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Interface;
 using lornerex.NorvaBex.API.Localization;
 using SkiaSharp;
 
-namespace 쯒;
+namespace ShellCore;
 
 /// <summary>
 /// Read-only text field with a "..." action that opens a picker and stores the chosen regulation
