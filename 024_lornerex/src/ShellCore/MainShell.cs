@@ -81,7 +81,7 @@ namespace ShellCore {
 
 		public override void Animate(uiAnimationContext ac) {
 			base.Animate(ac);
-			// While busy or inside the window set by 쯒(int), the dashboard is polled every second,
+			// While busy or inside the window set by RefreshFastFor(int), the dashboard is polled every second,
 			// otherwise every ten seconds; the literals repeat FastRefreshSeconds and
 			// SlowRefreshSeconds, so a change to one must be made to both.
 			var sec = busy || DateTime.UtcNow < fastRefreshUntil ? 1 : 10;
