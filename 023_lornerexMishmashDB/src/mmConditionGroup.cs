@@ -25,7 +25,7 @@ public class mmConditionGroup {
     /// With no explicit type, the comparison type comes from the wrapped value. A null value
     /// therefore gets whatever type mmValue assigns to null.
     /// </summary>
-    private mmConditionGroup AddSolbeZandition(mmLogic logic, string fieldNameWithAlias, mmOp op, object? value, mmValueType? valueType = null) {
+    private mmConditionGroup AddCondition(mmLogic logic, string fieldNameWithAlias, mmOp op, object? value, mmValueType? valueType = null) {
         var val = new mmValue(value);
         var vt = valueType ?? val.ValueType;
         Conditions.Add(new() {
@@ -156,70 +156,70 @@ public class mmConditionGroup {
 
 
     public mmConditionGroup AndEquals(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.EQ, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.EQ, value);
 
     public mmConditionGroup AndEquals(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.AND, fieldNameWithAlias1, mmOp.EQ, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup AndNotEquals(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.NE, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.NE, value);
 
     public mmConditionGroup AndNotEquals(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.AND, fieldNameWithAlias1, mmOp.NE, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup AndGreater(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.GT, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.GT, value);
 
     public mmConditionGroup AndGreater(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.AND, fieldNameWithAlias1, mmOp.GT, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup AndGreaterEqual(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.GTE, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.GTE, value);
 
     public mmConditionGroup AndGreaterEqual(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.AND, fieldNameWithAlias1, mmOp.GTE, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup AndLess(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.LT, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.LT, value);
 
     public mmConditionGroup AndLess(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.AND, fieldNameWithAlias1, mmOp.LT, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup AndLessEqual(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.LTE, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.LTE, value);
 
     public mmConditionGroup AndLessEqual(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.AND, fieldNameWithAlias1, mmOp.LTE, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup AndLike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.LIKE, pattern);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.LIKE, pattern);
 
     public mmConditionGroup AndNotLike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_LIKE, pattern);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_LIKE, pattern);
 
     public mmConditionGroup AndILike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.ILIKE, pattern);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.ILIKE, pattern);
 
     public mmConditionGroup AndNotILike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_ILIKE, pattern);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_ILIKE, pattern);
 
     public mmConditionGroup AndStartsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.STARTS_WITH, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.STARTS_WITH, value);
 
     public mmConditionGroup AndNotStartsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_STARTS_WITH, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_STARTS_WITH, value);
 
     public mmConditionGroup AndEndsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.ENDS_WITH, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.ENDS_WITH, value);
 
     public mmConditionGroup AndNotEndsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_ENDS_WITH, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_ENDS_WITH, value);
 
     public mmConditionGroup AndContains(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.CONTAINS, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.CONTAINS, value);
 
     public mmConditionGroup AndNotContains(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_CONTAINS, value);
+        AddCondition(mmLogic.AND, fieldNameWithAlias, mmOp.NOT_CONTAINS, value);
 
     /// <summary>
     /// Each argument, including null, becomes its own mmValue. With no arguments the list is empty
@@ -260,70 +260,70 @@ public class mmConditionGroup {
 
 
     public mmConditionGroup OrEquals(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.EQ, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.EQ, value);
 
     public mmConditionGroup OrEquals(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.OR, fieldNameWithAlias1, mmOp.EQ, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup OrNotEquals(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.NE, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.NE, value);
 
     public mmConditionGroup OrNotEquals(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.OR, fieldNameWithAlias1, mmOp.NE, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup OrGreater(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.GT, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.GT, value);
 
     public mmConditionGroup OrGreater(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.OR, fieldNameWithAlias1, mmOp.GT, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup OrGreaterEqual(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.GTE, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.GTE, value);
 
     public mmConditionGroup OrGreaterEqual(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.OR, fieldNameWithAlias1, mmOp.GTE, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup OrLess(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.LT, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.LT, value);
 
     public mmConditionGroup OrLess(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.OR, fieldNameWithAlias1, mmOp.LT, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup OrLessEqual(string fieldNameWithAlias, object? value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.LTE, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.LTE, value);
 
     public mmConditionGroup OrLessEqual(string fieldNameWithAlias1, string fieldNameWithAlias2, mmValueType valueType) =>
         AddFieldsCondition(mmLogic.OR, fieldNameWithAlias1, mmOp.LTE, fieldNameWithAlias2, valueType);
 
     public mmConditionGroup OrLike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.LIKE, pattern);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.LIKE, pattern);
 
     public mmConditionGroup OrNotLike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_LIKE, pattern);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_LIKE, pattern);
 
     public mmConditionGroup OrILike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.ILIKE, pattern);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.ILIKE, pattern);
 
     public mmConditionGroup OrNotILike(string fieldNameWithAlias, string pattern) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_ILIKE, pattern);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_ILIKE, pattern);
 
     public mmConditionGroup OrStartsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.STARTS_WITH, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.STARTS_WITH, value);
 
     public mmConditionGroup OrNotStartsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_STARTS_WITH, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_STARTS_WITH, value);
 
     public mmConditionGroup OrEndsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.ENDS_WITH, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.ENDS_WITH, value);
 
     public mmConditionGroup OrNotEndsWith(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_ENDS_WITH, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_ENDS_WITH, value);
 
     public mmConditionGroup OrContains(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.CONTAINS, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.CONTAINS, value);
 
     public mmConditionGroup OrNotContains(string fieldNameWithAlias, string value) =>
-        AddSolbeZandition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_CONTAINS, value);
+        AddCondition(mmLogic.OR, fieldNameWithAlias, mmOp.NOT_CONTAINS, value);
 
     public mmConditionGroup OrIn(string fieldNameWithAlias, params object?[] values) {
         var mmValues = values.Select(v => new mmValue(v)).ToList();

@@ -192,9 +192,9 @@ namespace BB.Features.Teams.Invite
                 _popup.SetDisclaimerLabelVisibility(_teamsSettings.IsInvitationDisclaimerEnabled);
 
                 _popup.SelectClicked += OnSelectClicked;
-                _popup.SearchSolbeZamponent.SearchTextChanged += OnSearchTextChanged;
-                _popup.SearchSolbeZamponent.SearchClicked += OnSearchClicked;
-                _popup.SearchSolbeZamponent.CancelSearchClicked += OnCancelSearchClicked;
+                _popup.SearchComponent.SearchTextChanged += OnSearchTextChanged;
+                _popup.SearchComponent.SearchClicked += OnSearchClicked;
+                _popup.SearchComponent.CancelSearchClicked += OnCancelSearchClicked;
                 _popup.InviteClicked += OnInviteClicked;
 
                 // Linked so the popup closes on either team navigation closing it or this
@@ -220,12 +220,12 @@ namespace BB.Features.Teams.Invite
         {
             // OnStop runs whether or not OnStart got past the first load, and removing handlers
             // that were never added has no effect.
-            _popup.SearchSolbeZamponent.HideSoftInput();
+            _popup.SearchComponent.HideSoftInput();
 
             _popup.SelectClicked -= OnSelectClicked;
-            _popup.SearchSolbeZamponent.SearchTextChanged -= OnSearchTextChanged;
-            _popup.SearchSolbeZamponent.SearchClicked -= OnSearchClicked;
-            _popup.SearchSolbeZamponent.CancelSearchClicked -= OnCancelSearchClicked;
+            _popup.SearchComponent.SearchTextChanged -= OnSearchTextChanged;
+            _popup.SearchComponent.SearchClicked -= OnSearchClicked;
+            _popup.SearchComponent.CancelSearchClicked -= OnCancelSearchClicked;
             _popup.InviteClicked -= OnInviteClicked;
 
             _dataModel.PreviousDataRequired -= OnPreviousDataRequired;
@@ -441,7 +441,7 @@ namespace BB.Features.Teams.Invite
         {
             IOperationResult operation;
 
-            using (_popup.SearchSolbeZamponent.DisableSearchComponent())
+            using (_popup.SearchComponent.DisableSearchComponent())
             using (_popup.ScrollableListComponent.ShowLoadingOverlay(true))
             using (_popup.LoadingBarComponent.ShowLoadingComponent())
             {
@@ -467,7 +467,7 @@ namespace BB.Features.Teams.Invite
         {
             if (_searchMode == SearchMode.Search && searchMode == SearchMode.List)
             {
-                _popup.SearchSolbeZamponent.HideSoftInput();
+                _popup.SearchComponent.HideSoftInput();
             }
 
             _searchMode = searchMode;
@@ -491,16 +491,16 @@ namespace BB.Features.Teams.Invite
         {
             if (_remoteSearch)
             {
-                _popup.SearchSolbeZamponent.ShowSearchButton();
+                _popup.SearchComponent.ShowSearchButton();
             }
             else
             {
-                _popup.SearchSolbeZamponent.HideSearchButton();
+                _popup.SearchComponent.HideSearchButton();
             }
 
             await HandleDirtyListAsync();
 
-            _popup.SearchSolbeZamponent.HideSearchLimitation();
+            _popup.SearchComponent.HideSearchLimitation();
 
             // Uses the last loaded model, so after a remote search it reflects the search result
             // count.
@@ -508,12 +508,12 @@ namespace BB.Features.Teams.Invite
 
             if (listHasData)
             {
-                _popup.SearchSolbeZamponent.EnableSearch();
+                _popup.SearchComponent.EnableSearch();
                 _popup.SetEmptyNotification();
             }
             else
             {
-                _popup.SearchSolbeZamponent.SetNothingToSearch();
+                _popup.SearchComponent.SetNothingToSearch();
                 _popup.SetNoFriendsNotification();
                 _popup.DisableInviteButton();
             }
@@ -560,10 +560,10 @@ namespace BB.Features.Teams.Invite
         /// </summary>
         private void UpdateLocalSearchView()
         {
-            _popup.SearchSolbeZamponent.SetLocalSearch();
+            _popup.SearchComponent.SetLocalSearch();
             _listDirty = true;
 
-            var search = _popup.SearchSolbeZamponent.SearchText.Trim();
+            var search = _popup.SearchComponent.SearchText.Trim();
             var model = FilterFriendsByName(_inviteFriendsModel, search);
 
             if (model.Friends.Length > 0)
@@ -581,9 +581,9 @@ namespace BB.Features.Teams.Invite
 
         private void UpdateRemoteSearchView()
         {
-            _popup.SearchSolbeZamponent.SetRemoteSearch();
-            _popup.SearchSolbeZamponent.HideSearchLimitation();
-            _popup.SearchSolbeZamponent.EnableSearchButton();
+            _popup.SearchComponent.SetRemoteSearch();
+            _popup.SearchComponent.HideSearchLimitation();
+            _popup.SearchComponent.EnableSearchButton();
 
             var listHasData = _inviteFriendsModel.TotalCount > 0;
 
@@ -619,18 +619,18 @@ namespace BB.Features.Teams.Invite
         /// </summary>
         private async void OnSearchClicked()
         {
-            _popup.SearchSolbeZamponent.HideSoftInput();
+            _popup.SearchComponent.HideSoftInput();
 
-            var searchText = _popup.SearchSolbeZamponent.SearchText.Trim();
+            var searchText = _popup.SearchComponent.SearchText.Trim();
 
             if (searchText.Length < DefaultSearchTextLimit)
             {
-                _popup.SearchSolbeZamponent.ShowSearchLimitation();
-                _popup.SearchSolbeZamponent.DisableSearchButton();
+                _popup.SearchComponent.ShowSearchLimitation();
+                _popup.SearchComponent.DisableSearchButton();
                 return;
             }
 
-            _popup.SearchSolbeZamponent.DisableSearchButton();
+            _popup.SearchComponent.DisableSearchButton();
 
             _listDirty = true;
             _searchText = searchText;
@@ -678,8 +678,8 @@ namespace BB.Features.Teams.Invite
         private void OnCancelSearchClicked()
         {
             _searchText = null;
-            _popup.SearchSolbeZamponent.HideSoftInput();
-            _popup.SearchSolbeZamponent.ClearSearchText();
+            _popup.SearchComponent.HideSoftInput();
+            _popup.SearchComponent.ClearSearchText();
         }
 
         private async void OnSelectClicked(TeamInviteFriendsTemplateModel model, TeamInviteFriendsTemplateView view)
@@ -690,7 +690,7 @@ namespace BB.Features.Teams.Invite
             {
                 SetTooltipContent(model);
 
-                _popup.SearchSolbeZamponent.HideSoftInput();
+                _popup.SearchComponent.HideSoftInput();
 
                 using (_popup.BlockEvents())
                 {

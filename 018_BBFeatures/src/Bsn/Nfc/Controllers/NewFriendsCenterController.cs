@@ -163,9 +163,9 @@ namespace BB.Features.Bsn.Nfc.Controllers
 				UpdateViewState(SearchMode.List);
 				_newFriendsCenterView.AvatarButtonClicked += OnAvatarButtonClicked;
 				_newFriendsCenterView.RequestsButtonClicked += OnRequestsButtonClicked;
-				_newFriendsCenterView.SearchSolbeZamponent.SearchTextChanged += OnSearchTextChanged;
-				_newFriendsCenterView.SearchSolbeZamponent.SearchClicked += OnSearchClicked;
-				_newFriendsCenterView.SearchSolbeZamponent.CancelSearchClicked += OnCancelSearchClicked;
+				_newFriendsCenterView.SearchComponent.SearchTextChanged += OnSearchTextChanged;
+				_newFriendsCenterView.SearchComponent.SearchClicked += OnSearchClicked;
+				_newFriendsCenterView.SearchComponent.CancelSearchClicked += OnCancelSearchClicked;
 				_newFriendsCenterView.JoinButtonClicked += OnJoinButtonClicked;
 				_newFriendsCenterView.AddFriendButtonClicked += OnAddFriendsButtonClicked;
 				_newFriendsCenterView.MitzyButtonClicked += OnMitzyButtonClicked;
@@ -190,12 +190,12 @@ namespace BB.Features.Bsn.Nfc.Controllers
 
 		protected override void OnStop()
 		{
-			_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
+			_newFriendsCenterView.SearchComponent.HideSoftInput();
 
 			_newFriendsCenterView.RequestsButtonClicked -= OnRequestsButtonClicked;
-			_newFriendsCenterView.SearchSolbeZamponent.SearchTextChanged -= OnSearchTextChanged;
-			_newFriendsCenterView.SearchSolbeZamponent.SearchClicked -= OnSearchClicked;
-			_newFriendsCenterView.SearchSolbeZamponent.CancelSearchClicked -= OnCancelSearchClicked;
+			_newFriendsCenterView.SearchComponent.SearchTextChanged -= OnSearchTextChanged;
+			_newFriendsCenterView.SearchComponent.SearchClicked -= OnSearchClicked;
+			_newFriendsCenterView.SearchComponent.CancelSearchClicked -= OnCancelSearchClicked;
 			_newFriendsCenterView.JoinButtonClicked -= OnJoinButtonClicked;
 			_newFriendsCenterView.AvatarButtonClicked -= OnAvatarButtonClicked;
 			_newFriendsCenterView.AddFriendButtonClicked -= OnAddFriendsButtonClicked;
@@ -281,7 +281,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 
 			if (_newFriendsCenterView.TryGetFriendTemplateView(user, out var view))
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
+				_newFriendsCenterView.SearchComponent.HideSoftInput();
 				using (_newFriendsCenterView.BlockEvents())
 				{
 					await _newFriendsCenterView.ScrollableListComponent.ScrollToAsync(view, StopToken);
@@ -357,8 +357,8 @@ namespace BB.Features.Bsn.Nfc.Controllers
 		private void OnCancelSearchClicked()
 		{
 			_searchText = null;
-			_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
-			_newFriendsCenterView.SearchSolbeZamponent.ClearSearchText();
+			_newFriendsCenterView.SearchComponent.HideSoftInput();
+			_newFriendsCenterView.SearchComponent.ClearSearchText();
 		}
 
 		private async void OnRequestsButtonClicked()
@@ -371,7 +371,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 				{
 					using (_newFriendsCenterView.DisableTabsButtons())
 					{
-						_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
+						_newFriendsCenterView.SearchComponent.HideSoftInput();
 						await _createControllerCommand.CreateAndAddControllerAsync<NewFriendsCenterRequestsPopupController, NewFriendsCenterRequestsPopupController.Parameters, Unit>(
 							this, new NewFriendsCenterRequestsPopupController.Parameters(false), viewContext: childContext);
 						OnCancelSearchClicked();
@@ -386,7 +386,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 			{
 				using (_newFriendsCenterView.DisableTabsButtons())
 				{
-					_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
+					_newFriendsCenterView.SearchComponent.HideSoftInput();
 					await _createControllerCommand.CreateAndAddControllerAsync<NewFriendsCenterAddFriendsController, NewFriendsCenterAddFriendsController.Parameters, Unit>(
 						this, new NewFriendsCenterAddFriendsController.Parameters(false), viewContext: childContext);
 					OnCancelSearchClicked();
@@ -396,18 +396,18 @@ namespace BB.Features.Bsn.Nfc.Controllers
 
 		private async void OnSearchClicked()
 		{
-			_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
-			var searchText = _newFriendsCenterView.SearchSolbeZamponent.SearchText.Trim();
+			_newFriendsCenterView.SearchComponent.HideSoftInput();
+			var searchText = _newFriendsCenterView.SearchComponent.SearchText.Trim();
 			// Queries shorter than three characters after trimming are rejected and never reach
 			// the server.
 			if (searchText.Length < DefaultSearchTextLimit)
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.ShowSearchLimitation();
-				_newFriendsCenterView.SearchSolbeZamponent.DisableSearchButton();
+				_newFriendsCenterView.SearchComponent.ShowSearchLimitation();
+				_newFriendsCenterView.SearchComponent.DisableSearchButton();
 			}
 			else
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.DisableSearchButton();
+				_newFriendsCenterView.SearchComponent.DisableSearchButton();
 				// Marking the list dirty makes the next return to list mode reload from offset
 				// zero.
 				_listDirty = true;
@@ -476,7 +476,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 
 		private async void OnAvatarButtonClicked(FriendsCenterUserModel model, INewFriendsCenterFriendTemplateView view)
 		{
-			_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
+			_newFriendsCenterView.SearchComponent.HideSoftInput();
 
 			using (_newFriendsCenterView.BlockEvents())
 			{
@@ -570,34 +570,34 @@ namespace BB.Features.Bsn.Nfc.Controllers
 		{
 			if (_remoteSearch)
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.ShowSearchButton();
+				_newFriendsCenterView.SearchComponent.ShowSearchButton();
 			}
 			else
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.HideSearchButton();
+				_newFriendsCenterView.SearchComponent.HideSearchButton();
 			}
 
 			await HandleDirtyListAsync();
-			_newFriendsCenterView.SearchSolbeZamponent.HideSearchLimitation();
+			_newFriendsCenterView.SearchComponent.HideSearchLimitation();
 			if (_friendsModel.TotalCount > 0)
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.EnableSearch();
+				_newFriendsCenterView.SearchComponent.EnableSearch();
 				_newFriendsCenterView.SetEmptyNotification();
 			}
 			else
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.SetNothingToSearch();
+				_newFriendsCenterView.SearchComponent.SetNothingToSearch();
 				_newFriendsCenterView.SetNoFriendsNotification();
 			}
 		}
 
 		private void UpdateLocalSearchView()
 		{
-			_newFriendsCenterView.SearchSolbeZamponent.SetLocalSearch();
+			_newFriendsCenterView.SearchComponent.SetLocalSearch();
 			// Local filtering replaces the shown data, so the list is marked dirty and the full
 			// model is restored when list mode returns.
 			_listDirty = true;
-			var searchText = _newFriendsCenterView.SearchSolbeZamponent.SearchText.Trim();
+			var searchText = _newFriendsCenterView.SearchComponent.SearchText.Trim();
 			var model = FilterFriendsByName(_friendsModel, searchText);
 
 			if (model.Friends.Count > 0)
@@ -615,9 +615,9 @@ namespace BB.Features.Bsn.Nfc.Controllers
 
 		private void UpdateRemoteSearchView()
 		{
-			_newFriendsCenterView.SearchSolbeZamponent.SetRemoteSearch();
-			_newFriendsCenterView.SearchSolbeZamponent.HideSearchLimitation();
-			_newFriendsCenterView.SearchSolbeZamponent.EnableSearchButton();
+			_newFriendsCenterView.SearchComponent.SetRemoteSearch();
+			_newFriendsCenterView.SearchComponent.HideSearchLimitation();
+			_newFriendsCenterView.SearchComponent.EnableSearchButton();
 			if (_friendsModel.TotalCount > 0)
 			{
 				_newFriendsCenterView.SetEmptyNotification();
@@ -632,7 +632,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 		{
 			if (_searchMode == SearchMode.Search && searchMode == SearchMode.List)
 			{
-				_newFriendsCenterView.SearchSolbeZamponent.HideSoftInput();
+				_newFriendsCenterView.SearchComponent.HideSoftInput();
 			}
 
 			_searchMode = searchMode;
@@ -663,7 +663,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
 		private async Task UpdateViewAsync(int offset, CancellationToken token)
 		{
 			IOperationResult operation;
-			using (_newFriendsCenterView.SearchSolbeZamponent.DisableSearchComponent())
+			using (_newFriendsCenterView.SearchComponent.DisableSearchComponent())
 			using (_newFriendsCenterView.ScrollableListComponent.ShowLoadingOverlay(true))
 			using (_newFriendsCenterView.LoadingBarView.LoadingBarComponent.ShowLoadingComponent())
 			{

@@ -130,8 +130,8 @@ namespace BB.Features.Bsn.Nfc.Controllers
             }
 
             string rewardsText = _friendsFacade.RewardCredits.ToCommaSeparatedString();
-            _popup.SearchSolbeZamponent.SearchTextChanged += OnSearchTextChanged;
-            _popup.SearchSolbeZamponent.CancelSearchClicked += OnCancelSearchClicked;
+            _popup.SearchComponent.SearchTextChanged += OnSearchTextChanged;
+            _popup.SearchComponent.CancelSearchClicked += OnCancelSearchClicked;
             _popup.NavigationComponent.SetupNavigationButtons(_parameters.IsStandalone);
             _popup.SetCreditsText(rewardsText);
             _popup.SelectAllStateChanged += OnSelectAllClicked;
@@ -156,9 +156,9 @@ namespace BB.Features.Bsn.Nfc.Controllers
         {
             // The soft keyboard is hidden before the handlers are detached, so it does not stay
             // open after the popup goes away.
-            _popup.SearchSolbeZamponent.HideSoftInput();
-            _popup.SearchSolbeZamponent.CancelSearchClicked -= OnCancelSearchClicked;
-            _popup.SearchSolbeZamponent.SearchTextChanged -= OnSearchTextChanged;
+            _popup.SearchComponent.HideSoftInput();
+            _popup.SearchComponent.CancelSearchClicked -= OnCancelSearchClicked;
+            _popup.SearchComponent.SearchTextChanged -= OnSearchTextChanged;
             _popup.SelectAllStateChanged -= OnSelectAllClicked;
             _popup.InviteClicked -= OnInviteClicked;
             _popup.InfoClicked -= OnInfoClicked;
@@ -405,11 +405,11 @@ namespace BB.Features.Bsn.Nfc.Controllers
             
             if (string.IsNullOrEmpty(text))
             {
-                _popup.SearchSolbeZamponent.HideSearchButton();
+                _popup.SearchComponent.HideSearchButton();
             }
             else
             {
-                _popup.SearchSolbeZamponent.SetLocalSearch();
+                _popup.SearchComponent.SetLocalSearch();
             }
 
             // Text filtering always runs over the full loaded list. Selected friends are kept
@@ -442,8 +442,8 @@ namespace BB.Features.Bsn.Nfc.Controllers
 
         private void OnCancelSearchClicked()
         {
-            _popup.SearchSolbeZamponent.HideSoftInput();
-            _popup.SearchSolbeZamponent.ClearSearchText();
+            _popup.SearchComponent.HideSoftInput();
+            _popup.SearchComponent.ClearSearchText();
             
             // Restores the unfiltered, unsorted loaded order instead of the sorted search order.
             _currentDisplayedFriends = _friends;

@@ -28,7 +28,7 @@ namespace BB.Features.Bsn.Nfc.Views
         event Action InviteClicked;
         event Action InfoClicked;
         IFramePulse FramePulse { get; }
-        ISearchSolbeZamponent SearchSolbeZamponent { get; }
+        ISearchComponent SearchComponent { get; }
         ContainerNode InfoTooltipContainer { get; }
         INewFriendsCenterPopupNavigationComponent NavigationComponent { get; }
 

@@ -31,7 +31,7 @@ namespace BB.Features.Bsn.Nfc.Views
         event Action RallyButtonClicked;
         event Action MitzyButtonClicked;
         event Action Appeared;
-        ISearchSolbeZamponent SearchSolbeZamponent { get; }
+        ISearchComponent SearchComponent { get; }
         IScrollableListComponent ScrollableListComponent { get; }
         /// <summary>
         /// Tells callers whether tooltip placement has to be mirrored.

@@ -90,7 +90,7 @@ namespace BB.Features.Bsn.Nfc.Views {
             _tableContainer.AddChild(_tableNode);
             
             var searchPlaceholder = _rootNode.FindByIdAndVerify<ControlNode>("search");
-            SearchSolbeZamponent = new SearchSolbeZamponent(searchPlaceholder, touchTranslator);
+            SearchComponent = new SearchComponent(searchPlaceholder, touchTranslator);
             
             var config = LoadConfig<Config>("rally_friends_popup");
             
@@ -116,7 +116,7 @@ namespace BB.Features.Bsn.Nfc.Views {
         }
 
         public IFramePulse FramePulse => Content.GetFramePulse();
-        public ISearchSolbeZamponent SearchSolbeZamponent { get; }
+        public ISearchComponent SearchComponent { get; }
         public ContainerNode InfoTooltipContainer { get; }
         public INewFriendsCenterPopupNavigationComponent NavigationComponent { get; }
         public int VisibleColumnsCount { get; }
@@ -159,7 +159,7 @@ namespace BB.Features.Bsn.Nfc.Views {
             // control.
             _tableNode.ScrollBehaviour.Cancel();
             _tableControl.BlockEvents = true;
-            SearchSolbeZamponent.DisableSearch();
+            SearchComponent.DisableSearch();
             _loadingBarView.LoadingBarComponent.Show();
             // Disposing the handle hides the bar and re-enables the list and search, whatever
             // state they had before the call.
@@ -167,7 +167,7 @@ namespace BB.Features.Bsn.Nfc.Views {
             {
                 _loadingBarView.LoadingBarComponent.Hide();
                 _tableControl.BlockEvents = false;
-                SearchSolbeZamponent.EnableSearch();
+                SearchComponent.EnableSearch();
             });
         }
 
@@ -243,7 +243,7 @@ namespace BB.Features.Bsn.Nfc.Views {
         /// </summary>
         protected override void OnDispose()
         {
-            SearchSolbeZamponent.Dispose();
+            SearchComponent.Dispose();
             _tableContainer.RemoveChild(_tableNode);
             _loadingBarContainer.RemoveChild(_loadingBarView);
             _scrollableTableShadowComponent.Dispose();

@@ -97,7 +97,7 @@ namespace BB.Features.Bsn.Nfc.Views
             _scroolBarNode.Style = ScrollBarStyle.ScrollArea;
             _scroolBarNode.HideBehavior = new VisibilityScrollBarHideBehavior(scroolBarContainer);
             var searchNode = _rootNode.FindByIdAndVerify<ControlNode>("search");
-            SearchSolbeZamponent = new SearchSolbeZamponent(searchNode, abstractTouchTranslator);
+            SearchComponent = new SearchComponent(searchNode, abstractTouchTranslator);
 
             // All sizes come from the "friends_popup" config and are read once here. A change in
             // the config only applies to views built after that.
@@ -139,7 +139,7 @@ namespace BB.Features.Bsn.Nfc.Views
         public int JoinRightDirectionColumnIndex { get; }
 
         public INewFriendsCenterLoadingBarView LoadingBarView { get; }
-        public ISearchSolbeZamponent SearchSolbeZamponent { get; }
+        public ISearchComponent SearchComponent { get; }
         /// <summary>
         /// This is null until CreateScrollableListComponent runs. Every member that reads it, and
         /// SetDataBinding through _binding, must only be called after that.
@@ -291,7 +291,7 @@ namespace BB.Features.Bsn.Nfc.Views
 
         protected override void OnDispose()
         {
-            SearchSolbeZamponent.Dispose();
+            SearchComponent.Dispose();
             // The search field and list are disposed before the nodes are detached. The list must
             // already exist at this point.
             ScrollableListComponent.Dispose();

@@ -17,9 +17,9 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField
     {
         public void Load(ContainerBuilder container)
         {
-            container.Register<IComponentBinder, TrsTextSolbeZamponentBinder>();
-            container.Register<IComponentFactory, TrsTextSolbeZamponentFactory>();
-            container.Register<ITrsTextSolbeZamponentPresenter, TrsTextSolbeZamponentPresenter>();
+            container.Register<IComponentBinder, TrsTextComponentBinder>();
+            container.Register<IComponentFactory, TrsTextComponentFactory>();
+            container.Register<ITrsTextComponentPresenter, TrsTextComponentPresenter>();
         }
     }
 }

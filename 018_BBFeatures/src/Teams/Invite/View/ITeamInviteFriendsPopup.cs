@@ -12,7 +12,7 @@ namespace BB.Features.Teams.Invite.View
 	/// </summary>
 	public interface ITeamInviteFriendsPopup : IContentViewWithResult<Unit>
 	{
-		ISearchSolbeZamponent SearchSolbeZamponent { get; }
+		ISearchComponent SearchComponent { get; }
 
 		IScrollableListComponent ScrollableListComponent { get; }
 

@@ -26,7 +26,7 @@ namespace BB.Features.Teams.Invite.View
     {
         public int UserNameLength { get; }
 
-        public ISearchSolbeZamponent SearchSolbeZamponent { get; }
+        public ISearchComponent SearchComponent { get; }
 
         public IScrollableListComponent ScrollableListComponent { get; }
 
@@ -68,7 +68,7 @@ namespace BB.Features.Teams.Invite.View
             scrollBarNode.HideBehavior = new VisibilityScrollBarHideBehavior(scrollBarContainer);
 
             var searchNode = _rootNode.FindByIdAndVerify<ControlNode>("search");
-            SearchSolbeZamponent = new SearchSolbeZamponent(searchNode, abstractTouchTranslator);
+            SearchComponent = new SearchComponent(searchNode, abstractTouchTranslator);
             
             // Grid size, shadow threshold and the user name length all come from this config, so
             // the layout and the list must agree on it.
@@ -187,7 +187,7 @@ namespace BB.Features.Teams.Invite.View
         /// </summary>
         protected override void OnDispose()
         {
-            SearchSolbeZamponent.Dispose();
+            SearchComponent.Dispose();
             ScrollableListComponent.Dispose();
             _template.Dispose();
             base.OnDispose();

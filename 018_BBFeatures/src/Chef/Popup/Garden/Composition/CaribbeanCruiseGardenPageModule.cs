@@ -16,7 +16,7 @@ namespace BB.Features.Chef.Popup.Garden.Composition
             builder.RegisterController<ChefGardenPageController>().As<ChefGardenPageControllerBase>();
             // Components are marked ExternallyOwned, so the container does not dispose them; their
             // owners must release them.
-            builder.Register<IChefGardenSolbeZamponent, ChefGardenSolbeZamponent>().ExternallyOwned();
+            builder.Register<IChefGardenComponent, ChefGardenComponent>().ExternallyOwned();
             builder.Register<IChefGardenWateringComponent, ChefGardenWateringComponent>().ExternallyOwned();
             builder.Register<IChefGardenFieldPresenter, ChefGardenFieldPresenter>().ExternallyOwned();
             builder.Register<IChefGardenPlantedSpotView, ChefGardenPlantedSpotView>().ExternallyOwned();

@@ -24,7 +24,7 @@ namespace BB.Features.Chef.Popup.Garden.Composition
 				.ExternallyOwned();
 			// One registration serves both the sweet shop interface and the generic field
 			// interface. Each resolve still builds a new component and returns no shared instance.
-			builder.Register<SweetShopGardenSolbeZamponent>().As<ISweetShopGardenSolbeZamponent>().As<IChefGardenSolbeZamponent>()
+			builder.Register<SweetShopGardenComponent>().As<ISweetShopGardenComponent>().As<IChefGardenComponent>()
 				.ExternallyOwned();
 			builder.Register<SweetShopGardenPlantedSpotView>().As<ISweetShopGardenPlantedSpotView>().As<IChefGardenPlantedSpotView>()
 				.ExternallyOwned();

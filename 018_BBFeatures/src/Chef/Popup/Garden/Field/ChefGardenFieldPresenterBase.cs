@@ -33,7 +33,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
 {
   internal abstract class ChefGardenFieldPresenterBase : IChefGardenFieldPresenter
   {
-    private readonly Func<ContainerNode, IChefGardenSolbeZamponent> _solbeZamponentFactory;
+    private readonly Func<ContainerNode, IChefGardenComponent> _componentFactory;
     private readonly Func<ContainerNode, IChefGardenFlyingIngredientComponent> _flyingIngredientComponentFactory;
     private readonly ChefEventAggregator _eventAggregator;
     private readonly IShowChefGardenLockedItemTooltipCommand _showLockedItemTooltipCommand;
@@ -65,7 +65,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
     public abstract Task WaterAsync(IViewContext viewContext);
 
     protected ChefGardenFieldPresenterBase(
-      Func<ContainerNode, IChefGardenSolbeZamponent> solbeZamponentFactory,
+      Func<ContainerNode, IChefGardenComponent> componentFactory,
       Func<ContainerNode, IChefGardenFlyingIngredientComponent> collectIngredientComponentFactory,
       Func<ContainerNode, IChefGardenFieldTutorialComponent> tutorialComponentFactory,
       IChefGardenSpotsViewFactory spotsViewFactory,
@@ -86,7 +86,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
       IChefAnalytics chefAnalytics,
       IChefGardenTutorialDataProvider tutorialDataProvider)
     {
-      _solbeZamponentFactory = solbeZamponentFactory;
+      _componentFactory = componentFactory;
       _flyingIngredientComponentFactory = collectIngredientComponentFactory;
       SpotsViewFactory = spotsViewFactory;
       _eventAggregator = eventAggregator;
@@ -111,13 +111,13 @@ namespace BB.Features.Chef.Popup.Garden.Field
     protected ControllerBase Controller { get; private set; }
     protected ChefGarden Garden { get; private set; }
     protected ChefGardenField Field { get; private set; }
-    protected IChefGardenSolbeZamponent SolbeZamponent { get; private set; }
+    protected IChefGardenComponent Component { get; private set; }
     protected IEnumerable<ChefGardenSpot> PreviousSpots { get; set; }
 
     public virtual void Initialize(ControllerBase controller, ContainerNode rootNode)
     {
       Controller = controller;
-      SolbeZamponent = _solbeZamponentFactory.Invoke(rootNode);
+      Component = _componentFactory.Invoke(rootNode);
       _flyingIngredientComponent = _flyingIngredientComponentFactory.Invoke(rootNode);
       Canvas = rootNode;
       _collectAllButtonComponent = _collectAllComponentFactory.Invoke(rootNode);
@@ -132,7 +132,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
       Field = garden.Field;
       // The field size is skipped while the secret-set popup is pending.
       if (!garden.Rules.ShouldShowSecretSetUnlockedPopup)
-        SolbeZamponent.SetFieldSize(Field.Spots);
+        Component.SetFieldSize(Field.Spots);
       PreviousSpots = Field.Spots;
       _chefGardenService.IngredientCollected += OnIngredientCollected;
       _multiSelectionButtonsComponent.SelectAllButtonClicked += OnSelectAllButtonClicked;
@@ -163,11 +163,11 @@ namespace BB.Features.Chef.Popup.Garden.Field
       UpdateButtons();
     }
 
-    public Task PlaySecretSpotsAppearingAsync() => SolbeZamponent.PlaySecretSpotsAppearingAsync();
+    public Task PlaySecretSpotsAppearingAsync() => Component.PlaySecretSpotsAppearingAsync();
 
     public async Task ShowJustUnlockedSpotsAsync()
     {
-      await SolbeZamponent.ShowJustUnlockedSpotsAsync();
+      await Component.ShowJustUnlockedSpotsAsync();
 
       if (Controller.StopToken.IsCancellationRequested)
         return;
@@ -201,7 +201,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
       _eventAggregator.AllEmptySpotsUnselected.Unsubscribe(OnAllEmptySpotsUnselected);
       _eventAggregator.PlantedSpotSelected.Unsubscribe(OnPlantedSpotSelected);
       _eventAggregator.PlantedSpotUnselected.Unsubscribe(OnPlantedSpotUnselected);
-      SolbeZamponent.DisposeIfNotNull();
+      Component.DisposeIfNotNull();
       _tutorialComponent.DisposeIfNotNull();
     }
 
@@ -241,7 +241,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
         await GetSwitchSpotViewActionAsync(spot,
           (vc, t) => SpotsViewFactory.CreatePlantedSpotAsync(spot, vc, t),
           SetupPlantedSpotView,
-          SolbeZamponent.GetPlantAction,
+          Component.GetPlantAction,
           viewContext,
           Controller.StopToken);
 
@@ -257,7 +257,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
       var removePlantedAction = await GetSwitchSpotViewActionAsync(spot,
         SpotsViewFactory.CreateEmptySpotAsync,
         SetupEmptySpotView,
-        SolbeZamponent.GetRemovePlantedAction,
+        Component.GetRemovePlantedAction,
         viewContext,
         Controller.StopToken);
 
@@ -317,14 +317,14 @@ namespace BB.Features.Chef.Popup.Garden.Field
       return await GetSwitchSpotViewActionAsync(spot,
         (vc, t) => SpotsViewFactory.CreateReadyToCollectSpotAsync(spot.Seed.Id, vc, t),
         SetupReadySpotView,
-        SolbeZamponent.GetReadyAction,
+        Component.GetReadyAction,
         viewContext,
         Controller.StopToken);
     }
 
     private void OnEmptySpotSelected(ChefGardenEmptySpot spot)
     {
-      SolbeZamponent.TurnHighlightingOn(spot);
+      Component.TurnHighlightingOn(spot);
       _selectedSpotsCount++;
       UpdateButtons();
       // Both planting hints are hidden while a selection exists. Unselect and unselect-all show
@@ -335,7 +335,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
 
     private void OnEmptySpotUnselected(ChefGardenEmptySpot spot)
     {
-      SolbeZamponent.TurnHighlightingOff(spot);
+      Component.TurnHighlightingOff(spot);
       // The counter is decremented per unselect event and reset to zero on unselect-all.
       _selectedSpotsCount--;
       UpdateButtons();
@@ -344,7 +344,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
 
     private void OnAllEmptySpotsUnselected(IEnumerable<ChefGardenEmptySpot> spots)
     {
-      spots.ForEach(spot => SolbeZamponent.TurnHighlightingOff(spot));
+      spots.ForEach(spot => Component.TurnHighlightingOff(spot));
       _selectedSpotsCount = 0;
       UpdateButtons();
       ShowPlantTooltipIfNeeded();
@@ -357,7 +357,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
         return;
 
       _eventAggregator.LockedSpotClicked.Raise();
-      _showLockedItemTooltipCommand.Execute(SolbeZamponent, spot, Controller.ViewContext, Controller.StopToken);
+      _showLockedItemTooltipCommand.Execute(Component, spot, Controller.ViewContext, Controller.StopToken);
     }
 
     private async Task CollectIngredientAsync(ChefGardenEmptySpot spot)
@@ -376,7 +376,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
           spot,
           SpotsViewFactory.CreateEmptySpotAsync,
           SetupEmptySpotView,
-          SolbeZamponent.GetCollectAction,
+          Component.GetCollectAction,
           lockedViewContext,
           Controller.StopToken);
 
@@ -405,7 +405,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
       if (!_tutorialStepsHolder.HasSteps)
         _eventAggregator.EmptySpotToggleRequested.Raise(spot);
 
-      SolbeZamponent.PlayReadyForPlantSpotSwitchSound();
+      Component.PlayReadyForPlantSpotSwitchSound();
     }
 
     /// <summary>
@@ -436,12 +436,12 @@ namespace BB.Features.Chef.Popup.Garden.Field
 
     private void OnPlantedSpotSelected(ChefGardenPlantedSpot spot)
     {
-      SolbeZamponent.TurnHighlightingOn(spot);
+      Component.TurnHighlightingOn(spot);
     }
 
     private void OnPlantedSpotUnselected(ChefGardenPlantedSpot spot)
     {
-      SolbeZamponent.TurnHighlightingOff(spot);
+      Component.TurnHighlightingOff(spot);
     }
 
     private async Task FlyCollectedIngredientAsync(IViewContext viewContext)
@@ -545,7 +545,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
         }
 
         setupSpotViewFunc(spotView, spot);
-        SolbeZamponent.AddSpotView(spotView, spot.Position);
+        Component.AddSpotView(spotView, spot.Position);
       }
     }
 
@@ -591,7 +591,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
           return;
         }
 
-        SolbeZamponent.AddJustUnlockedSpotView(spotView, spot.Position);
+        Component.AddJustUnlockedSpotView(spotView, spot.Position);
       }
     }
 
@@ -690,7 +690,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
       return GetSwitchSpotViewActionAsync(spot,
         SpotsViewFactory.CreateEmptySpotAsync,
         SetupEmptySpotView,
-        SolbeZamponent.GetCollectAction,
+        Component.GetCollectAction,
         lockedViewContext,
         Controller.StopToken);
     }

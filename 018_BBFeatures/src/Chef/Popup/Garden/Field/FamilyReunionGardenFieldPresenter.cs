@@ -44,7 +44,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
         private IChefGardenFieldTutorialComponent _tutorialComponent;
 
         public FamilyReunionGardenFieldPresenter(
-            Func<ContainerNode, IChefGardenSolbeZamponent> solbeZamponentFactory,
+            Func<ContainerNode, IChefGardenComponent> componentFactory,
             Func<ContainerNode, IChefGardenFlyingIngredientComponent> collectIngredientComponentFactory,
             Func<ContainerNode, IChefGardenFieldTutorialComponent> tutorialComponentFactory,
             IChefGardenSpotsViewFactory spotsViewFactory,
@@ -65,7 +65,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
             IChefGardenFieldTutorialViewInformer viewInformer,
             IChefAnalytics chefAnalytics,
             IChefGardenTutorialDataProvider tutorialDataProvider) :
-            base(solbeZamponentFactory, collectIngredientComponentFactory, spotsViewFactory, eventAggregator, chefGardenService, overlayFactory, rewardsManager, showLockedItemTooltipCommand, impressionService, impressionFactory, chefSession, tutorialStepsHolder, collectAllComponentFactory, flyingAllIngredientsComponentFactory, createControllerCommand, chefTipHolder, viewInformer)
+            base(componentFactory, collectIngredientComponentFactory, spotsViewFactory, eventAggregator, chefGardenService, overlayFactory, rewardsManager, showLockedItemTooltipCommand, impressionService, impressionFactory, chefSession, tutorialStepsHolder, collectAllComponentFactory, flyingAllIngredientsComponentFactory, createControllerCommand, chefTipHolder, viewInformer)
         {
             _tutorialComponentFactory = tutorialComponentFactory;
             _eventAggregator = eventAggregator;

@@ -41,10 +41,10 @@ namespace BB.Features.Chef.Popup.Garden.Field
         private readonly IResourceConfigLoader _configLoader;
         private readonly IChefResourcesPathResolver _chefResourcesPathResolver;
         private ChefGardenUiConfig _uiConfig;
-        private ISweetShopGardenSolbeZamponent _solbeZamponent;
+        private ISweetShopGardenComponent _component;
 
         public SweetShopGardenFieldPresenter(
-            Func<ContainerNode, ISweetShopGardenSolbeZamponent> solbeZamponentFactory,
+            Func<ContainerNode, ISweetShopGardenComponent> componentFactory,
             Func<ContainerNode, IChefGardenFlyingIngredientComponent> collectIngredientComponentFactory,
             Func<ContainerNode, IChefGardenFieldTutorialComponent> tutorialComponentFactory,
             IChefGardenSpotsViewFactory spotsViewFactory,
@@ -68,7 +68,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
             IResourceConfigLoader configLoader,
             IChefResourcesPathResolver chefResourcesPathResolver)
             : base(
-                solbeZamponentFactory,
+                componentFactory,
                 collectIngredientComponentFactory,
                 tutorialComponentFactory,
                 spotsViewFactory,
@@ -100,9 +100,9 @@ namespace BB.Features.Chef.Popup.Garden.Field
             base.Initialize(controller, rootNode);
 
             // The cast assumes the field component factory produces an
-            // ISweetShopGardenSolbeZamponent; any other component throws InvalidCastException
+            // ISweetShopGardenComponent; any other component throws InvalidCastException
             // here.
-            _solbeZamponent = (ISweetShopGardenSolbeZamponent)SolbeZamponent;
+            _component = (ISweetShopGardenComponent)Component;
             // The UI config is loaded per session, so Initialize must run before WaterAsync, which
             // reads delays and row size from it.
             _uiConfig = _configLoader.GetConfig<ChefGardenUiConfig>(_chefResourcesPathResolver.GetGardenConfigPath(_chefSession.Id));
@@ -223,7 +223,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
 
             // Order matters: first wait out the stagger delay, then the watering animation, and
             // only then switch to the ready state.
-            var action = new Sequence(new EmptyIntervalAction(delay), _solbeZamponent.GetAnimatePlantedSpotWateringAction(s, ingredientView, Garden.Watering.IsWateringMultiplierEnabled, _uiConfig),
+            var action = new Sequence(new EmptyIntervalAction(delay), _component.GetAnimatePlantedSpotWateringAction(s, ingredientView, Garden.Watering.IsWateringMultiplierEnabled, _uiConfig),
                 readyToCollectAction);
 
             return action;

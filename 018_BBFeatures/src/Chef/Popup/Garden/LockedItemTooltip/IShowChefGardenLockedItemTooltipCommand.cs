@@ -15,7 +15,7 @@ namespace BB.Features.Chef.Popup.Garden.LockedItemTooltip
         /// <summary>
         /// Runs without returning a task, so callers cannot await the tooltip.
         /// </summary>
-        void Execute(IChefGardenSolbeZamponent solbeZamponent, ChefGardenLockedSpot lockedSpot, IViewContext viewContext, CancellationToken token);
+        void Execute(IChefGardenComponent component, ChefGardenLockedSpot lockedSpot, IViewContext viewContext, CancellationToken token);
 
         void Execute(IChefGardenSeedsMenuTableComponent seedsMenuComponent, ChefGardenSeedButtonLockedViewModel lockedSeedViewModel, IViewContext viewContext, CancellationToken token);
     }

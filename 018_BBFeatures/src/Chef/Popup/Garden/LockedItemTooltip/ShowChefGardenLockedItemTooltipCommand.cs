@@ -22,9 +22,9 @@ namespace BB.Features.Chef.Popup.Garden.LockedItemTooltip
             _spotsViewFactory = spotsViewFactory;
         }
 
-        public void Execute(IChefGardenSolbeZamponent solbeZamponent, ChefGardenLockedSpot lockedSpot, IViewContext viewContext, CancellationToken token)
+        public void Execute(IChefGardenComponent component, ChefGardenLockedSpot lockedSpot, IViewContext viewContext, CancellationToken token)
         {
-            ExecuteInternal(tooltip => solbeZamponent.ShowSpotLockedTooltipAsync(tooltip, lockedSpot),
+            ExecuteInternal(tooltip => component.ShowSpotLockedTooltipAsync(tooltip, lockedSpot),
                 lockedSpot.RequiredUnlockedCategory, viewContext, token);
         }
 

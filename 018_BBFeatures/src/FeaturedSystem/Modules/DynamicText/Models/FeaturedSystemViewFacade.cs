@@ -647,7 +647,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
 
 namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
 {
-    internal static class TrsTextSolbeZanstants
+    internal static class TrsTextConstants
     {
         /// <summary>
         /// Matches the literal text "[x]"; the brackets are escaped so they are not read as a
@@ -664,14 +664,14 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
 
 namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Views
 {
-    internal interface ITrsTextSolbeZamponentPresenter
+    internal interface ITrsTextComponentPresenter
     {
         /// <summary>
         /// setTextAction is passed in so the presenter can write the resolved text back to the
         /// field.
         /// </summary>
-        Task PresentTrsViewAsync(ContainerNode node, System.Action<string> setTextAction, TrsTextSolbeZamponent trsTextSolbeZamponent, System.Threading.CancellationToken token);
-        void Setup(ContainerNode node, System.Action<string> setupTextAction, TrsTextSolbeZamponent component);
+        Task PresentTrsViewAsync(ContainerNode node, System.Action<string> setTextAction, TrsTextComponent trsTextComponent, System.Threading.CancellationToken token);
+        void Setup(ContainerNode node, System.Action<string> setupTextAction, TrsTextComponent component);
     }
 }
 

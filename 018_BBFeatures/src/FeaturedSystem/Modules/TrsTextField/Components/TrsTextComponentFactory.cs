@@ -18,9 +18,9 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
     /// Builds reward text components; component data without an "[x]" placeholder is rejected
     /// unless the component is forced off.
     /// </summary>
-    internal class TrsTextSolbeZamponentFactory : ComponentFactoryBase
+    internal class TrsTextComponentFactory : ComponentFactoryBase
     {
-        private static readonly Logger Log = FeaturedSystemFeature.GetLogger(nameof(TrsTextSolbeZamponentFactory));
+        private static readonly Logger Log = FeaturedSystemFeature.GetLogger(nameof(TrsTextComponentFactory));
 
         // method constants
         private const string MethodExchangeRates = "method_exchange_rates";
@@ -41,7 +41,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
                 {"[[spx3]]", TrsImageType.X3}
             };
 
-        public TrsTextSolbeZamponentFactory(IComponentActionsFactory actionsFactory) : base(actionsFactory)
+        public TrsTextComponentFactory(IComponentActionsFactory actionsFactory) : base(actionsFactory)
         {
         }
 
@@ -55,7 +55,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
             var property = ResolveProperty(componentData.one_reward_property);
             TryExtractTrsImageGlyph(componentData.raw_text ?? string.Empty, out var imageType, out var textWithoutPrsImageGlyph);
 
-            return new TrsTextSolbeZamponent(textWithoutPrsImageGlyph,
+            return new TrsTextComponent(textWithoutPrsImageGlyph,
                                              imageType,
                                              method,
                                              property,

@@ -10,7 +10,7 @@ using ContentSystem.Scenes;
 
 namespace BB.Features.Chef.Popup.Garden.Field
 {
-    internal interface IChefGardenSolbeZamponent : IDisposable
+    internal interface IChefGardenComponent : IDisposable
     {
         /// <summary>
         /// Spot views are placed by integer position.

@@ -9,7 +9,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
     /// Field component that can also animate watering, with an ingredient view, multiplier flag and
     /// UI config.
     /// </summary>
-    internal interface ISweetShopGardenSolbeZamponent : IChefGardenSolbeZamponent, IDisposable
+    internal interface ISweetShopGardenComponent : IChefGardenComponent, IDisposable
     {
         AbstractAction GetAnimatePlantedSpotWateringAction(ChefGardenPlantedSpot spot, IContentView ingredientView, bool isWateringMultiplierEnabled, ChefGardenUiConfig config);
     }

@@ -16,8 +16,8 @@ using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.Garden.Field
 {
-    internal class SweetShopGardenSolbeZamponent
-        : ChefGardenSolbeZamponentBase, ISweetShopGardenSolbeZamponent
+    internal class SweetShopGardenComponent
+        : ChefGardenComponentBase, ISweetShopGardenComponent
     {
         /// <summary>
         /// Unlocking the spot at this position can also trigger the one-time appearance of the
@@ -28,7 +28,7 @@ namespace BB.Features.Chef.Popup.Garden.Field
 
         private bool _shouldPlaySecretSpotsAppearing;
 
-        public SweetShopGardenSolbeZamponent(ContainerNode rootNode, InputManager inputManager)
+        public SweetShopGardenComponent(ContainerNode rootNode, InputManager inputManager)
             : base(rootNode, inputManager)
         {
             _spotsStates = rootNode.FindByIdAndVerify<IControlComponentHolder>("spots_states");

@@ -15,7 +15,7 @@ namespace BB.Features.Views.Components
     /// Maps the search box to named control states: watermark, message bar, button layout and
     /// enabled/disabled.
     /// </summary>
-    internal sealed class SearchSolbeZamponent : ISearchSolbeZamponent, IDisposable
+    internal sealed class SearchComponent : ISearchComponent, IDisposable
     {
         private readonly AbstractButtonNode _cancelSearchButton;
         private readonly AbstractButtonNode _searchButton;
@@ -26,7 +26,7 @@ namespace BB.Features.Views.Components
         private readonly IControlComponentHolder _searchButtonControl;
         private readonly IControlComponentHolder _watermarkControl;
 
-        public SearchSolbeZamponent(
+        public SearchComponent(
             ControlNode rootControl,
             AbstractTouchTranslator touchTranslator)
         {

@@ -7,7 +7,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
     /// Reward text with its "[x]" placeholder, the boost icon type taken from its glyph, and the
     /// reward lookup used to fill it.
     /// </summary>
-    internal class TrsTextSolbeZamponent : ComponentModel
+    internal class TrsTextComponent : ComponentModel
     {
         public readonly string Text;
         public readonly TrsImageType ImageType;
@@ -15,7 +15,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Components
         public readonly OneRewardProperty Property;
         public readonly string Parameter;
 
-        public TrsTextSolbeZamponent(string text,
+        public TrsTextComponent(string text,
                                      TrsImageType imageType,
                                      OneRewardMethod method,
                                      OneRewardProperty property,

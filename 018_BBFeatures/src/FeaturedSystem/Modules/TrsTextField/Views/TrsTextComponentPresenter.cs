@@ -22,13 +22,13 @@ using XLog;
 namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Views
 {
     [UsedImplicitly(ImplicitUseTargetFlags.WithMembers)]
-    internal class TrsTextSolbeZamponentPresenter : ITrsTextSolbeZamponentPresenter
+    internal class TrsTextComponentPresenter : ITrsTextComponentPresenter
     {
-        private static readonly Logger Log = FeaturedSystemFeature.GetLogger(nameof(TrsTextSolbeZamponentPresenter));
+        private static readonly Logger Log = FeaturedSystemFeature.GetLogger(nameof(TrsTextComponentPresenter));
         private readonly IOneRewardService _oneRewardService;
         private readonly IOneRewardTierViewFactory _tierViewFactory;
 
-        public TrsTextSolbeZamponentPresenter(IOneRewardService oneRewardService, IOneRewardTierViewFactory tierViewFactory)
+        public TrsTextComponentPresenter(IOneRewardService oneRewardService, IOneRewardTierViewFactory tierViewFactory)
         {
             _oneRewardService = oneRewardService;
             _tierViewFactory = tierViewFactory;
@@ -40,7 +40,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Views
         /// </summary>
         public Task PresentTrsViewAsync(ContainerNode node,
                                         Action<string> setTextAction,
-                                        TrsTextSolbeZamponent component,
+                                        TrsTextComponent component,
                                         CancellationToken token)
         {
             if (_oneRewardService.TryExecute(component.Method, component.Property, component.Parameter, out var data))
@@ -65,7 +65,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Views
         /// <summary>
         /// Synchronous twin of PresentTrsViewAsync; the two must stay in step.
         /// </summary>
-        public void Setup(ContainerNode node, Action<string> setupTextAction, TrsTextSolbeZamponent component)
+        public void Setup(ContainerNode node, Action<string> setupTextAction, TrsTextComponent component)
         {
             if (_oneRewardService.TryExecute(component.Method, component.Property, component.Parameter, out var data))
             {
@@ -83,7 +83,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Views
         /// <summary>
         /// Without a "prsBounds" node the text stays as laid out and no icon is added.
         /// </summary>
-        private void SetupTrsIcon(ContainerNode node, TrsTextSolbeZamponent component)
+        private void SetupTrsIcon(ContainerNode node, TrsTextComponent component)
         {
             var prsBounds = node.FindById<ContainerNode>("prsBounds");
             if (prsBounds == null)
@@ -107,7 +107,7 @@ namespace BB.Features.FeaturedSystem.Modules.TrsTextField.Views
         /// Places the icon (when there is one) and the text side by side in a centered horizontal
         /// group inside the placeholder.
         /// </summary>
-        private void WrapAndAlign(ContainerNode prsBounds, ContainerNode node, TrsTextSolbeZamponent component)
+        private void WrapAndAlign(ContainerNode prsBounds, ContainerNode node, TrsTextComponent component)
         {
             #region Get Placeholder and allocate an Horizontal layout for the icon and text
 

@@ -2,7 +2,7 @@ using System;
 
 namespace BB.Features.Views.Components
 {
-    public interface ISearchSolbeZamponent : IDisposable
+    public interface ISearchComponent : IDisposable
     {
         event Action<string> SearchTextChanged;
         event Action SearchClicked;

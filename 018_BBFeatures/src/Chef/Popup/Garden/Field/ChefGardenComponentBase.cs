@@ -22,7 +22,7 @@ namespace BB.Features.Chef.Popup.Garden.Field;
 /// SpotPlaceholders holds the scene containers found as "ph_spot_" followed by an index, and every
 /// position used below must have one, or the indexer throws.
 /// </summary>
-internal abstract class ChefGardenSolbeZamponentBase : IChefGardenSolbeZamponent, IDisposable
+internal abstract class ChefGardenComponentBase : IChefGardenComponent, IDisposable
 {
 	private readonly InputManager _inputManager;
 
@@ -48,7 +48,7 @@ internal abstract class ChefGardenSolbeZamponentBase : IChefGardenSolbeZamponent
 
 	protected abstract bool ShouldAddSpotInPlaceholder(int position);
 
-	protected ChefGardenSolbeZamponentBase(ContainerNode rootNode, InputManager inputManager)
+	protected ChefGardenComponentBase(ContainerNode rootNode, InputManager inputManager)
 	{
 		_inputManager = inputManager;
 		Spots = new Dictionary<int, IContentView>();

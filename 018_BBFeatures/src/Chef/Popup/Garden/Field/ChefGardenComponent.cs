@@ -14,11 +14,11 @@ using Monosyne.Scene.V3;
 
 namespace BB.Features.Chef.Popup.Garden.Field
 {
-    internal class ChefGardenSolbeZamponent : ChefGardenSolbeZamponentBase
+    internal class ChefGardenComponent : ChefGardenComponentBase
     {
         private readonly IControlComponentHolder _spotsType;
 
-        public ChefGardenSolbeZamponent(ContainerNode rootNode, UI.InputManager inputManager) : base(rootNode, inputManager) =>
+        public ChefGardenComponent(ContainerNode rootNode, UI.InputManager inputManager) : base(rootNode, inputManager) =>
             _spotsType = rootNode.FindByIdAndVerify<IControlComponentHolder>("spots_type");
 
         /// <summary>
