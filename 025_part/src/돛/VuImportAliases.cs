@@ -1,4 +1,4 @@
-// The obfuscated member names under which the VU download importer 돎.덴 (_.cs) reads the VU
+// The obfuscated member names under which the VU download importer 돎.덴 (VuImporter.cs) reads the VU
 // records: aliases over the readable fields, one line each.
 
 namespace TachoData
@@ -235,7 +235,7 @@ namespace 돛
 
     /// <summary>
     /// A second generation event record read under its own obfuscated name by one of the importer's
-    /// converters (_.cs); its fields as the converter reads them: mg/mh the driver slot's card at
+    /// converters (VuImporter.cs); its fields as the converter reads them: mg/mh the driver slot's card at
     /// the begin/end, 돛/돇 the co-driver slot's.
     /// </summary>
     internal class 뎂 : VuEventRecordGen2

@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Interface;
 namespace 돎;
 
 /// <summary>
-/// The merges of the VU download import (_.cs): each takes one part of a download into the
+/// The merges of the VU download import (VuImporter.cs): each takes one part of a download into the
 /// vehicle's data. The technical ones replace what is stored; the others add what is missing.
 /// </summary>
 internal static partial class 덴
