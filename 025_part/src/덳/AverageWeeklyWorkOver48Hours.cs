@@ -2,7 +2,7 @@ using 덳;
 
 namespace 덳;
 
-class 돘 : 돖.뎻
+class AverageWeeklyWorkOver48Hours : 돖.뎻
 {
     double length;
 
@@ -10,8 +10,8 @@ class 돘 : 돖.뎻
     public double 돢() { return length; }
     public void 덷(double value) { length = value; }
 
-    public 돘() { }
-    public 돘(DateTime from, DateTime to, double minutes) : this()
+    public AverageWeeklyWorkOver48Hours() { }
+    public AverageWeeklyWorkOver48Hours(DateTime from, DateTime to, double minutes) : this()
     {
         this.덷(from);
         this.돎(to);

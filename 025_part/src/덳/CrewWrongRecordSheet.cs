@@ -4,7 +4,7 @@ namespace 덳;
 /// Report entry for a wrong record sheet used by the crew; it has a middle severity level.
 /// </summary>
 [돛.뎚]
-internal class 뎟
+internal class CrewWrongRecordSheet
     : 뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena maximálně povolená doba řízení dne.</summary>
-    internal class 뎠 : 돖.뎂
+    internal class DailyDrivingOver10Hours : 돖.뎂
     {
         /// <summary>
         /// Measured driving time of the day in minutes; the grading in 돛 reads it.
@@ -17,8 +17,8 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 뎠() { }
-        public 뎠(DateTime start, DateTime end, double drivingDuration)
+        public DailyDrivingOver10Hours() { }
+        public DailyDrivingOver10Hours(DateTime start, DateTime end, double drivingDuration)
         {
             this.덷(start);
             this.돎(end);

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Doba do vyhovuje.</summary>
-    internal class 돠 : 돖.뎂
+    internal class DailyRestUnder11Hours : 돖.뎂
     {
         /// <summary>
         /// Measured daily rest in minutes, checked against the 11-hour rule.
@@ -17,11 +17,11 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 돠() { }
+        public DailyRestUnder11Hours() { }
         ///<param name="start">Začátek pověření</param>
         ///<param name="end">Konec pověření</param>
         /// <param name="restDuration">Délka</param>
-        public 돠(DateTime start, DateTime end, double restDuration)
+        public DailyRestUnder11Hours(DateTime start, DateTime end, double restDuration)
         {
             this.덷(start);
             this.돎(end);

@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Odpočinek, který se nepovažuje za TOD se příliš často opakuje.</summary>
-    internal class 뎕 : 돖.뎂
+    internal class DailyRestUnder11HoursOverThreeTimes : 돖.뎂
     {
         /// <summary>
         /// Number of events, stored as a double to fit the 돢/덷 shape of the other types.
@@ -18,8 +18,8 @@ namespace 덳
         public double 돢() => count;
         public void 덷(double value) => count = value;
 
-        public 뎕() { }
-        public 뎕(DateTime start, DateTime end, 돛.뎓 events)
+        public DailyRestUnder11HoursOverThreeTimes() { }
+        public DailyRestUnder11HoursOverThreeTimes(DateTime start, DateTime end, 돛.뎓 events)
         {
             this.덷(start);
             this.돎(end);
@@ -35,8 +35,8 @@ namespace 덳
             // ignore first three
             for (int i = 3; i < sorted.Count; i++)
             {
-                // Only 돠 events count; other kinds are skipped without changing the minimum.
-                var rest = sorted[i] as 돠;
+                // Only DailyRestUnder11Hours events count; other kinds are skipped without changing the minimum.
+                var rest = sorted[i] as DailyRestUnder11Hours;
 
                 if (rest != null)
                     shortestRest = Math.Min(shortestRest, rest.돢());
@@ -51,7 +51,7 @@ namespace 덳
 
         public override global::돛.ei.ek 돛()
         {
-            // Bounds are inclusive, unlike the strict ones in 돠.
+            // Bounds are inclusive, unlike the strict ones in DailyRestUnder11Hours.
             if (this.shortestRest >= 600)
                 return global::돛.ei.ek.돎;
             else if (this.shortestRest >= 510)

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Doba do vyhovuje.</summary>
-    internal class 뎏 : 돖.뎂
+    internal class DailyRestUnder9Hours : 돖.뎂
     {
         /// <summary>
         /// Measured daily rest in minutes; a smaller value is a worse breach.
@@ -17,11 +17,11 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 뎏() { }
+        public DailyRestUnder9Hours() { }
         ///<param name="start">Začátek pověření</param>
         ///<param name="end">Konec pověření</param>
         /// <param name="restDuration">Délka</param>
-        public 뎏(DateTime start, DateTime end, double restDuration)
+        public DailyRestUnder9Hours(DateTime start, DateTime end, double restDuration)
         {
             this.덷(start);
             this.돎(end);

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     ///<summary>Překročena maximálně povolená doba řízení dne s posádkou rozšířenou o jednoho člena.</summary>
-    internal class 덽 : 돖.뎂
+    internal class ExtendedDailyDrivingOver9Hours : 돖.뎂
     {
         /// <summary>
         /// Measured driving time of the day in minutes for a crew extended by one member.
@@ -17,14 +17,14 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 덽() { }
-        public 덽(DateTime start, DateTime end, double drivingDuration)
+        public ExtendedDailyDrivingOver9Hours() { }
+        public ExtendedDailyDrivingOver9Hours(DateTime start, DateTime end, double drivingDuration)
         {
             this.덷(start);
             this.돎(end);
             this.덷(drivingDuration);
             // 540 minutes is the 9-hour limit named in the message, one hour below the single-day
-            // case in 뎠.
+            // case in DailyDrivingOver10Hours.
             this.덷(540, drivingDuration);
 
 

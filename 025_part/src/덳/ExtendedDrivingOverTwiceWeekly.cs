@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Řízení s odchylkami, které se nepočítá jako TOD se příliš často opakuje.</summary>
-    internal class 뎌 : 돖.뎂
+    internal class ExtendedDrivingOverTwiceWeekly : 돖.뎂
     {
         /// <summary>
         /// Number of events, held as a double like the other types.
@@ -18,8 +18,8 @@ namespace 덳
         public double 돢() => count;
         public void 덷(double value) => count = value;
 
-        public 뎌() { }
-        public 뎌(DateTime start, DateTime end, 돛.뎓 events)
+        public ExtendedDrivingOverTwiceWeekly() { }
+        public ExtendedDrivingOverTwiceWeekly(DateTime start, DateTime end, 돛.뎓 events)
         {
             this.덷(start);
             this.돎(end);
@@ -35,8 +35,8 @@ namespace 덳
             // ignore first two
             for (int i = 2; i < sorted.Count; i++)
             {
-                // Only 덽 events count toward the longest driving.
-                var driving = sorted[i] as 덽;
+                // Only ExtendedDailyDrivingOver9Hours events count toward the longest driving.
+                var driving = sorted[i] as ExtendedDailyDrivingOver9Hours;
 
                 if (driving != null)
                     longestDriving = Math.Max(longestDriving, driving.돢());
@@ -51,7 +51,7 @@ namespace 덳
 
         public override global::돛.ei.ek 돛()
         {
-            // Same 600 and 660 steps as 덽 itself.
+            // Same 600 and 660 steps as ExtendedDailyDrivingOver9Hours itself.
             if (this.longestDriving < 600)
                 return global::돛.ei.ek.돎;
             else if (this.longestDriving < 660)

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena povolená doba řízení za dva týdny (90 hodin).</summary>
-    internal class 뎸 : 돖.뎂
+    internal class FortnightlyDrivingOver90Hours : 돖.뎂
     {
         /// <summary>
         /// Measured driving over two weeks in minutes.
@@ -17,8 +17,8 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 뎸() { }
-        public 뎸(DateTime start, DateTime end, double drivingDuration)
+        public FortnightlyDrivingOver90Hours() { }
+        public FortnightlyDrivingOver90Hours(DateTime start, DateTime end, double drivingDuration)
         {
             this.덷(start);
             this.돎(end);

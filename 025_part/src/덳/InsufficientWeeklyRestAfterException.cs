@@ -5,12 +5,12 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena doba mezi TOD - poslední předchozí TOD bez bezpečné zastávky a této chyby řízení nebo vícedenního odpočinku < 23 h.</summary>
-    internal class 뎞 : 돖.뎂
+    internal class InsufficientWeeklyRestAfterException : 돖.뎂
     {
         public override global::돛.ei.el 돎() => global::돛.ei.el.뎙;
 
-        public 뎞() { }
-        public 뎞(DateTime start, DateTime end)
+        public InsufficientWeeklyRestAfterException() { }
+        public InsufficientWeeklyRestAfterException(DateTime start, DateTime end)
         {
             this.덷(start);
             this.돎(end);

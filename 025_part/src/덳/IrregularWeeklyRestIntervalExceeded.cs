@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Předchozí TOD - poslední předchozí TOD, resp. před více jak 2- týdenním odpočinkem se na rozdíl od PDO48 nepočítá se jako TOD (odpočinek <= 168 hodin).</summary>
-    internal class 뎈 : 돖.뎂
+    internal class IrregularWeeklyRestIntervalExceeded : 돖.뎂
     {
         /// <summary>
         /// Minutes between rests, graded against 6 × 2880 = 17280 minutes.
@@ -17,8 +17,8 @@ namespace 덳
         public double 돢() => interval;
         public void 덷(double value) => interval = value;
 
-        public 뎈() { }
-        public 뎈(DateTime start, DateTime end, double restInterval)
+        public IrregularWeeklyRestIntervalExceeded() { }
+        public IrregularWeeklyRestIntervalExceeded(DateTime start, DateTime end, double restInterval)
         {
             this.덷(start);
             this.돎(end);

@@ -1,6 +1,6 @@
 namespace 덳;
 
-class 돊 : 돖.뎻
+class MissingBreakShiftUnder9Hours : 돖.뎻
 {
     double length;
 
@@ -8,8 +8,8 @@ class 돊 : 돖.뎻
     public double 돢() { return length; }
     public void 덷(double value) { length = value; }
 
-    public 돊() { }
-    public 돊(DateTime from, DateTime to, double minutes) : this()
+    public MissingBreakShiftUnder9Hours() { }
+    public MissingBreakShiftUnder9Hours(DateTime from, DateTime to, double minutes) : this()
     {
         this.덷(from);
         this.돎(to);

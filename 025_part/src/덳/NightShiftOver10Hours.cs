@@ -1,6 +1,6 @@
 namespace 덳;
 
-class 돍 : 돖.뎻
+class NightShiftOver10Hours : 돖.뎻
 {
     double length;
 
@@ -8,8 +8,8 @@ class 돍 : 돖.뎻
     public double 돢() { return length; }
     public void 덷(double value) { length = value; }
 
-    public 돍() { }
-    public 돍(DateTime from, DateTime to, double minutes) : this()
+    public NightShiftOver10Hours() { }
+    public NightShiftOver10Hours(DateTime from, DateTime to, double minutes) : this()
     {
         this.덷(from);
         this.돎(to);

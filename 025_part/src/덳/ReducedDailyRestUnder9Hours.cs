@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Doba do vyhovuje (zkrácený odpočinek).</summary>
-    internal class 뎐 : 돖.뎂
+    internal class ReducedDailyRestUnder9Hours : 돖.뎂
     {
         /// <summary>
         /// Measured rest in minutes for the shortened-rest case.
@@ -17,16 +17,16 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 뎐() { }
+        public ReducedDailyRestUnder9Hours() { }
         ///<param name="start">Začátek pověření</param>
         ///<param name="end">Konec pověření</param>
         /// <param name="restDuration">Délka</param>
-        public 뎐(DateTime start, DateTime end, double restDuration)
+        public ReducedDailyRestUnder9Hours(DateTime start, DateTime end, double restDuration)
         {
             this.덷(start);
             this.돎(end);
             this.덷(restDuration);
-            // Same 540-minute limit as 뎏, but a different message and paragraph text.
+            // Same 540-minute limit as DailyRestUnder9Hours, but a different message and paragraph text.
             this.덷(540, restDuration);
             this.뎔().Add(bbLocParam.MinToHMShort(restDuration));
         }
@@ -36,7 +36,7 @@ namespace 덳
 
         public override global::돛.ei.ek 돛()
         {
-            // Same 480 and 420 minute steps as 뎏, so both shortened-rest kinds grade alike.
+            // Same 480 and 420 minute steps as DailyRestUnder9Hours, so both shortened-rest kinds grade alike.
             if (this.돢() >= 480)
                 return global::돛.ei.ek.돎;
             else if (this.돢() >= 420)

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Porušena doba odpočinku řízením.</summary>
-    internal class 돁 : 돖.뎂
+    internal class RestBrokenByDriving : 돖.뎂
     {
         public override global::돛.ei.el 돎() => global::돛.ei.el.뎡;
 
@@ -13,11 +13,11 @@ namespace 덳
         /// The parameterless constructor also creates the dr comment, so a new instance always
         /// carries it.
         /// </summary>
-        public 돁()
+        public RestBrokenByDriving()
         {
             this.ckq = new dr();
         }
-        public 돁(DateTime start, DateTime end, double drivingDuration)
+        public RestBrokenByDriving(DateTime start, DateTime end, double drivingDuration)
         {
             this.덷(start);
             this.돎(end);

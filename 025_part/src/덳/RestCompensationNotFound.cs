@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Nepovolený odpočinek před nebo po Zvláštní podmínce dopravy.</summary>
-    internal class 뎒 : 돖.뎂
+    internal class RestCompensationNotFound : 돖.뎂
     {
         /// <summary>
         /// Measured rest in minutes, shown in the message only; no limit is recorded and grading
@@ -18,8 +18,8 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 뎒() { }
-        public 뎒(DateTime start, DateTime end, double restDuration)
+        public RestCompensationNotFound() { }
+        public RestCompensationNotFound(DateTime start, DateTime end, double restDuration)
         {
             this.덷(start);
             this.돎(end);

@@ -4,7 +4,7 @@ using lornerex.App.Localization;
 namespace 덳
 {
     /// <summary>Dvě zkrácené TOD <= 160 hodin (jiná, nepravidelná doba odpočinku).</summary>
-    internal class 뎯 : 돖.뎂
+    internal class TwoReducedWeeklyRests : 돖.뎂
     {
         /// <summary>
         /// Minutes of the first shortened rest; the constructor copies it from that rest.
@@ -30,8 +30,8 @@ namespace 덳
         public 돖.덲 돬() => secondRest;
         public void 돎(돖.덲 value) => secondRest = value;
 
-        public 뎯() { }
-        public 뎯(DateTime start, DateTime end, 돖.덲 first, 돖.덲 second)
+        public TwoReducedWeeklyRests() { }
+        public TwoReducedWeeklyRests(DateTime start, DateTime end, 돖.덲 first, 돖.덲 second)
         {
             this.덷(start);
             this.돎(end);

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena povolená doba řízení za týden (56 hodin).</summary>
-    internal class 뎊 : 돖.뎂
+    internal class WeeklyDrivingOver56Hours : 돖.뎂
     {
         /// <summary>
         /// Measured weekly driving time in minutes.
@@ -17,8 +17,8 @@ namespace 덳
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
 
-        public 뎊() { }
-        public 뎊(DateTime start, DateTime end, double drivingDuration)
+        public WeeklyDrivingOver56Hours() { }
+        public WeeklyDrivingOver56Hours(DateTime start, DateTime end, double drivingDuration)
         {
             this.덷(start);
             this.돎(end);

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena povolená doba mezi TOD - dva posunuté TOD <= 168 hodin (víkendový odpočinek).</summary>
-    internal class 뎶 : 돖.뎂
+    internal class WeeklyRestIntervalExceeded : 돖.뎂
     {
         /// <summary>
         /// Minutes between the two rests; grading measures how far this exceeds 8640.
@@ -17,8 +17,8 @@ namespace 덳
         public double 돢() => interval;
         public void 덷(double value) => interval = value;
 
-        public 뎶() { }
-        public 뎶(DateTime start, DateTime end, double restInterval, double otherInterval)
+        public WeeklyRestIntervalExceeded() { }
+        public WeeklyRestIntervalExceeded(DateTime start, DateTime end, double restInterval, double otherInterval)
         {
             this.덷(start);
             this.돎(end);

@@ -2,7 +2,7 @@ using 덳;
 
 namespace 덳;
 
-class 돕 : 돖.뎻
+class WeeklyWorkOver60Hours : 돖.뎻
 {
     double length;
 
@@ -10,8 +10,8 @@ class 돕 : 돖.뎻
     public double 돢() { return length; }
     public void 덷(double value) { length = value; }
 
-    public 돕() { }
-    public 돕(DateTime from, DateTime to, double minutes) : this()
+    public WeeklyWorkOver60Hours() { }
+    public WeeklyWorkOver60Hours(DateTime from, DateTime to, double minutes) : this()
     {
         this.덷(from);
         this.돎(to);

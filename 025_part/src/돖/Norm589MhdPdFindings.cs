@@ -451,7 +451,7 @@ namespace 돖
             {
                 if (tracker.MinutesSinceLastRest(shift.뎔()) > 8640.0)
                 {
-                    덷(context, data, new 덳.뎶(tracker.LastRest().cho, shift.뎔(), tracker.MinutesSinceLastRest(shift.뎔()), MaxShiftValue(data, tracker.LastRest().cho, shift.뎔())));
+                    덷(context, data, new 덳.WeeklyRestIntervalExceeded(tracker.LastRest().cho, shift.뎔(), tracker.MinutesSinceLastRest(shift.뎔()), MaxShiftValue(data, tracker.LastRest().cho, shift.뎔())));
                 }
 
                 tracker.ResetWith(rest);
@@ -462,7 +462,7 @@ namespace 돖
             // h), too short to count as the second half of a double rest.
             if (tracker.HasRegularRest() && tracker.MinutesSinceLastRest(shift.뎔()) > 8640.0 && rest.돛() < 4140.0)
             {
-                덷(context, data, new 덳.뎞(rest.chn, rest.cho));
+                덷(context, data, new 덳.InsufficientWeeklyRestAfterException(rest.chn, rest.cho));
             }
 
             // 17280 min is 12 days. A regular rest that old no longer anchors pairing, so it is
@@ -471,7 +471,7 @@ namespace 돖
             {
                 if (tracker.MinutesSinceLastRest(shift.뎔()) > 8640.0)
                 {
-                    덷(context, data, new 덳.뎈(tracker.LastRegularRest().cho, shift.뎔(), tracker.MinutesSinceRegularRest(shift.뎔())));
+                    덷(context, data, new 덳.IrregularWeeklyRestIntervalExceeded(tracker.LastRegularRest().cho, shift.뎔(), tracker.MinutesSinceRegularRest(shift.뎔())));
                 }
 
                 tracker.SetHasRegularRest(false);
@@ -483,7 +483,7 @@ namespace 돖
             {
                 if (tracker.MinutesSinceLastRest(shift.뎔()) > 8640.0)
                 {
-                    덷(context, data, new 덳.뎶(tracker.LastRest().cho, shift.뎔(), tracker.MinutesSinceLastRest(shift.뎔()), MaxShiftValue(data, tracker.LastRest().cho, shift.뎔())));
+                    덷(context, data, new 덳.WeeklyRestIntervalExceeded(tracker.LastRest().cho, shift.뎔(), tracker.MinutesSinceLastRest(shift.뎔()), MaxShiftValue(data, tracker.LastRest().cho, shift.뎔())));
                 }
 
                 tracker.AddRest(rest);
@@ -797,7 +797,7 @@ namespace 돖
 
             foreach (돎.돗 interval in base.돖(context, data, shift))
             {
-                덷(context, data, new 덳.돁(interval.chn, interval.cho, data.돎().덷(interval.chn, interval.cho, new string[1] {
+                덷(context, data, new 덳.RestBrokenByDriving(interval.chn, interval.cho, data.돎().덷(interval.chn, interval.cho, new string[1] {
                     d.hb.돫()
                 }, string.Empty)));
             }
@@ -821,12 +821,12 @@ namespace 돖
                 });
                 if (dailyRest < 540.0)
                 {
-                    덷(context, data, new 덳.뎏(shift.덷(), shift.덷().AddHours(24.0), dailyRest));
+                    덷(context, data, new 덳.DailyRestUnder9Hours(shift.덷(), shift.덷().AddHours(24.0), dailyRest));
                 }
 
                 if (dailyRest >= 540.0 && dailyRest < 660.0)
                 {
-                    덷(context, data, new 덳.돠(shift.덷(), shift.덷().AddHours(24.0), dailyRest));
+                    덷(context, data, new 덳.DailyRestUnder11Hours(shift.덷(), shift.덷().AddHours(24.0), dailyRest));
                 }
             }
 
@@ -837,7 +837,7 @@ namespace 돖
                 });
                 if (dailyRest < 540.0)
                 {
-                    덷(context, data, new 덳.뎐(shift.덷(), shift.덷().AddHours(30.0), dailyRest));
+                    덷(context, data, new 덳.ReducedDailyRestUnder9Hours(shift.덷(), shift.덷().AddHours(30.0), dailyRest));
                 }
 
                 CheckMultiManningDriving(context, data, shift);
@@ -848,12 +848,12 @@ namespace 돖
             });
             if (driving > 600.0)
             {
-                덷(context, data, new 덳.뎠(shift.덷(), shift.돤(), driving));
+                덷(context, data, new 덳.DailyDrivingOver10Hours(shift.덷(), shift.돤(), driving));
             }
 
             if (driving > 540.0)
             {
-                덷(context, data, new 덳.덽(shift.덷(), shift.돤(), driving));
+                덷(context, data, new 덳.ExtendedDailyDrivingOver9Hours(shift.덷(), shift.돤(), driving));
             }
         }
 
@@ -896,7 +896,7 @@ namespace 돖
             돛.덿 previous = data.뎛().덷(week);
             if (previous != null && week.뎜() != null && previous.뎜() != null && week.뎜().돛() < 2700.0 && previous.뎜().돛() < 2700.0 && (!IsWeekMultiManning(data, previous) || !IsWeekMultiManning(data, week)))
             {
-                덷(context, data, new 덳.뎯(previous.덷(), week.돎(), previous.뎜(), week.뎜()));
+                덷(context, data, new 덳.TwoReducedWeeklyRests(previous.덷(), week.돎(), previous.뎜(), week.뎜()));
             }
 
             double driving = data.돎().덷(week.덷(), week.돎(), new string[2] {
@@ -905,7 +905,7 @@ namespace 돖
             }, string.Empty);
             if (driving > 3360.0)
             {
-                덷(context, data, new 덳.뎊(week.덷(), week.돎(), driving));
+                덷(context, data, new 덳.WeeklyDrivingOver56Hours(week.덷(), week.돎(), driving));
             }
 
             if (previous != null)
@@ -916,22 +916,22 @@ namespace 돖
                 }, string.Empty);
                 if (twoWeekDriving > 5400.0)
                 {
-                    덷(context, data, new 덳.뎸(previous.덷(), week.돎(), twoWeekDriving));
+                    덷(context, data, new 덳.FortnightlyDrivingOver90Hours(previous.덷(), week.돎(), twoWeekDriving));
                 }
             }
 
-            돛.뎓 extendedDays = data.뎚().돎(week.덷(), week.돎(), typeof(덳.덽));
+            돛.뎓 extendedDays = data.뎚().돎(week.덷(), week.돎(), typeof(덳.ExtendedDailyDrivingOver9Hours));
             if (extendedDays.Count > 2)
             {
-                덷(context, data, new 덳.뎌(week.덷(), week.돎(), extendedDays));
+                덷(context, data, new 덳.ExtendedDrivingOverTwiceWeekly(week.덷(), week.돎(), extendedDays));
             }
 
             foreach (덲 rest in data.돏().덷(week))
             {
-                돛.뎓 reducedRests = data.뎚().돎(rest.돛(data), rest.cho, typeof(덳.돠));
+                돛.뎓 reducedRests = data.뎚().돎(rest.돛(data), rest.cho, typeof(덳.DailyRestUnder11Hours));
                 if (reducedRests.Count > 3)
                 {
-                    덷(context, data, new 덳.뎕(rest.돛(data), rest.chn, reducedRests));
+                    덷(context, data, new 덳.DailyRestUnder11HoursOverThreeTimes(rest.돛(data), rest.chn, reducedRests));
                 }
             }
         }
@@ -940,7 +940,7 @@ namespace 돖
         {
             if (!notice.돇())
             {
-                덷(context, data, new 덳.뎒(notice.clc, notice.clf, notice.돖()));
+                덷(context, data, new 덳.RestCompensationNotFound(notice.clc, notice.clf, notice.돖()));
             }
         }
 

@@ -126,7 +126,7 @@ class 덾 : global::돛.뎴
         // hours.
         if (data.돎().덷(intervals, new string[] { d.hb.돗() }, d.hb.돐()) > 0 && minutes > 600)
         {
-            덷(context, data, new 덳.돍(item.덷(), item.돤(), minutes));
+            덷(context, data, new 덳.NightShiftOver10Hours(item.덷(), item.돤(), minutes));
         }
 
         // More than 540 minutes (nine hours) of work needs the 45-minute break rules; exactly 540
@@ -141,7 +141,7 @@ class 덾 : global::돛.뎴
         // 3600 minutes is sixty hours; exactly sixty is not flagged.
         if (minutes > 3600)
         {
-            덷(context, data, new 돕(item.덷(), item.돎(), minutes));
+            덷(context, data, new WeeklyWorkOver60Hours(item.덷(), item.돎(), minutes));
         }
     }
 
@@ -156,7 +156,7 @@ class 덾 : global::돛.뎴
         // Seventeen reference weeks against a limit of 48 × 60 = 2880 minutes.
         foreach ((DateTime from, DateTime to, double minutes) in global::돎.뎰.덷(data, 17, 48 * 60, new string[] { d.hb.돗() }))
         {
-            덷(context, data, new 돘(from, to, minutes));
+            덷(context, data, new AverageWeeklyWorkOver48Hours(from, to, minutes));
         }
     }
 
@@ -229,7 +229,7 @@ class 덾 : global::돛.뎴
 
         protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.돡.ea state)
         {
-            norm.덷(context, data, new 덳.돊(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+            norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }
     }
 
@@ -320,7 +320,7 @@ class 덾 : global::돛.뎴
 
         protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.돡.ea state)
         {
-            norm.덷(context, data, new 덳.뎷(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+            norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }
     }
 }
