@@ -13,7 +13,7 @@ public class Sk462MhdNormTests
         var findings = NormEvaluation.Findings(new[] { d.hb.돒뎲() },
             (240, d.hb.돫()), (45, d.hb.돐()), (240, d.hb.돫()), (480, d.hb.돐()), (240, d.hb.돫()), (45, d.hb.돐()), (240, d.hb.돫()), (1440, d.hb.돐()));
 
-        var finding = Assert.Single(findings.OfType<뎙.뎑>());
+        var finding = Assert.Single(findings.OfType<뎙.DailyRestUnder11Hours>());
         Assert.Equal(new DateTime(2026, 1, 5, 6, 0, 0), finding.뎳());
     }
 }

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 
 namespace 뎙
 {
-    class 뎄 : 돖.뎦
+    class AverageWorkingTimeOver48Hours : 돖.뎦
     {
         private double minutes;
 
@@ -23,7 +23,7 @@ namespace 뎙
             minutes = value;
         }
 
-        public 뎄()
+        public AverageWorkingTimeOver48Hours()
         {
         }
 
@@ -31,7 +31,7 @@ namespace 뎙
         /// Stores the period and average minutes and adds the value in hours and minutes as a
         /// message parameter.
         /// </summary>
-        public 뎄(DateTime start, DateTime end, double value)
+        public AverageWorkingTimeOver48Hours(DateTime start, DateTime end, double value)
         {
             this.덷(start);
             this.돎(end);

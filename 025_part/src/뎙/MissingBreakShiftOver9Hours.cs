@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 
 namespace 뎙
 {
-    class 덮 : 돖.뎦
+    class MissingBreakShiftOver9Hours : 돖.뎦
     {
         private double minutes;
 
@@ -23,7 +23,7 @@ namespace 뎙
             minutes = value;
         }
 
-        public 덮()
+        public MissingBreakShiftOver9Hours()
         {
         }
 
@@ -31,7 +31,7 @@ namespace 뎙
         /// The value is the minutes worked when the break requirement was missed, added as hours
         /// and minutes to the message.
         /// </summary>
-        public 덮(DateTime start, DateTime end, double value)
+        public MissingBreakShiftOver9Hours(DateTime start, DateTime end, double value)
         {
             this.덷(start);
             this.돎(end);

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 
 namespace 뎙
 {
-    class 돐 : 돖.뎦
+    class MissingBreakShiftUnder9Hours : 돖.뎦
     {
         private double minutes;
 
@@ -23,7 +23,7 @@ namespace 뎙
             minutes = value;
         }
 
-        public 돐()
+        public MissingBreakShiftUnder9Hours()
         {
         }
 
@@ -31,7 +31,7 @@ namespace 뎙
         /// The value is the minutes worked when the 30-minute break for shorter shifts was missed,
         /// added as hours and minutes.
         /// </summary>
-        public 돐(DateTime start, DateTime end, double value)
+        public MissingBreakShiftUnder9Hours(DateTime start, DateTime end, double value)
         {
             this.덷(start);
             this.돎(end);

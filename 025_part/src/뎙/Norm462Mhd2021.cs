@@ -11,7 +11,7 @@ namespace 뎙
 {
     #region 9_13
     [돛.뎚]
-    class 돕 : Sk462Violation
+    class DeviceNotCompliantViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_ZarizeniNesplnujePodminky; }
 
@@ -31,7 +31,7 @@ namespace 뎙
 
     #region 9_16
     [돛.뎚]
-    class 돍 : Sk462Violation
+    class WeeklyRestInVehicleViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_TydenniOdpocinekVeVozidle; }
 
@@ -49,7 +49,7 @@ namespace 뎙
 
     #region 9_19
     [돛.뎚]
-    class 뎷 : Sk462Violation
+    class ReturnToResidenceViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_NavratDoMistaBydliste; }
 
@@ -67,7 +67,7 @@ namespace 뎙
 
     #region 9_22
     [돛.뎚]
-    class 돊 : Sk462Violation
+    class CabotageViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_Kabotaz; }
 
@@ -84,7 +84,7 @@ namespace 뎙
     #endregion
     #region 9_23
     [돛.뎚]
-    class 뎢 : Sk462Violation
+    class IdentityNotProvenViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_NeprokazaniTotoznosti; }
 
@@ -353,7 +353,7 @@ namespace 돖
 
             protected override void 덷(global::돎.뎅 data, 돛.뎴 norm, 돛.독 report, global::돎.돡.ea state)
             {
-                norm.덷(data, report, new 뎙.덯(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                norm.덷(data, report, new 뎙.DrivingBreakNotKept(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }
         }
 
@@ -372,7 +372,7 @@ namespace 돖
                 {
                     //ne vice nez 133 hodin
 
-                    this.덷(data, report, new 뎙.뎰(tracker.End(), shift.뎔(), minutes));
+                    this.덷(data, report, new 뎙.WeeklyRestNotFoundIn7Days(tracker.End(), shift.뎔(), minutes));
                 }
 
                 if (shift.덿())
@@ -480,7 +480,7 @@ namespace 돖
             double v6 = report.돎().덷(shift.덷(), shift.돤(), new[] { d.hb.돫() }, d.hb.돐());
             if (v6 > 600.0)
             {
-                this.덷(data, report, new 뎙.덴(shift.덷(), shift.돤(), v6));
+                this.덷(data, report, new 뎙.DailyDrivingOver10Hours(shift.덷(), shift.돤(), v6));
             }
 
             // Reset the reduced-rest flag before the check so that it reflects only the 24 hour
@@ -496,11 +496,11 @@ namespace 돖
                 // on the shift.
                 if (vv1 < 360.0)
                 {
-                    this.덷(data, report, new 뎙.뎟(shift.덷(), ge24, vv1));
+                    this.덷(data, report, new 뎙.DailyRestUnder6Hours(shift.덷(), ge24, vv1));
                 }
                 else if (vv1 < 660.0)
                 {
-                    this.덷(data, report, new 뎙.뎑(shift.덷(), ge24, vv1));
+                    this.덷(data, report, new 뎙.DailyRestUnder11Hours(shift.덷(), ge24, vv1));
                     shift.돇(true);
                 }
 
@@ -511,7 +511,7 @@ namespace 돖
             // when both are set.
             if (nextShift != null && shift.뎡() && nextShift.뎡())
             {
-                this.덷(data, report, new 뎙.돃(nextShift.덷(), shift.돛()));
+                this.덷(data, report, new 뎙.DailyRestUnder11HoursInTwoDays(nextShift.덷(), shift.돛()));
             }
 
         }
@@ -522,15 +522,15 @@ namespace 돖
             // More than 2880 minutes (48 h) of driving in a week is a violation.
             if (v6 > 2880.0)
             {
-                this.덷(data, report, new 뎙.뎅(week.덷(), week.돎(), v6));
+                this.덷(data, report, new 뎙.WeeklyDrivingOver48Hours(week.덷(), week.돎(), v6));
             }
 
-            var arr1d = report.뎚().돎(week.덷(), week.돎(), typeof(뎙.뎑));
+            var arr1d = report.뎚().돎(week.덷(), week.돎(), typeof(뎙.DailyRestUnder11Hours));
             // Reduced daily rests are allowed up to three times a week, so a fourth or later one
             // is reported.
             if (arr1d.Count > 3)
             {
-                this.덷(data, report, new 뎙.돡(week.덷(), week.돎(), arr1d));
+                this.덷(data, report, new 뎙.ReducedDailyRestOverThreeTimesWeekly(week.덷(), week.돎(), arr1d));
             }
         }
 
@@ -543,7 +543,7 @@ namespace 돖
         {
             if (!compensation.돇())
             {
-                this.덷(data, report, new 뎙.돆(compensation.clc, compensation.clf, compensation.돖()));
+                this.덷(data, report, new 뎙.RestCompensationNotFound(compensation.clc, compensation.clf, compensation.돖()));
             }
         }   
     }
@@ -563,7 +563,7 @@ namespace 돖
 }
 namespace 뎙
 {
-    class 덯 : 돖.돑
+    class DrivingBreakNotKept : 돖.돑
     {
         double drivingMinutes;
 
@@ -593,9 +593,9 @@ namespace 뎙
             breakMinutes = value;
         }
 
-        public 덯() { }
+        public DrivingBreakNotKept() { }
 
-        public 덯(DateTime start, DateTime end, double driving, double breaks)
+        public DrivingBreakNotKept(DateTime start, DateTime end, double driving, double breaks)
         {
             this.덷(start);
             this.돎(end);
@@ -642,7 +642,7 @@ namespace 뎙
         }
     }
 
-    class 덴 : 돖.돑
+    class DailyDrivingOver10Hours : 돖.돑
     {
         double drivingMinutes;
         public override el 돎()
@@ -660,9 +660,9 @@ namespace 뎙
             drivingMinutes = value;
         }
 
-        public 덴() { }
+        public DailyDrivingOver10Hours() { }
 
-        public 덴(DateTime start, DateTime end, double minutes)
+        public DailyDrivingOver10Hours(DateTime start, DateTime end, double minutes)
         {
             this.덷(start);
             this.돎(end);
@@ -706,7 +706,7 @@ namespace 뎙
         }
     }
 
-    class 뎅 : 돖.돑
+    class WeeklyDrivingOver48Hours : 돖.돑
     {
         double weeklyDrivingMinutes;
         public override el 돎()
@@ -724,9 +724,9 @@ namespace 뎙
             weeklyDrivingMinutes = value;
         }
 
-        public 뎅() { }
+        public WeeklyDrivingOver48Hours() { }
 
-        public 뎅(DateTime start, DateTime end, double minutes)
+        public WeeklyDrivingOver48Hours(DateTime start, DateTime end, double minutes)
         {
             this.덷(start);
             this.돎(end);
@@ -770,7 +770,7 @@ namespace 뎙
         }
     }
 
-    class 뎑 : 돖.돑
+    class DailyRestUnder11Hours : 돖.돑
     {
         double restMinutes;
         public override el 돎()
@@ -788,9 +788,9 @@ namespace 뎙
             restMinutes = value;
         }
 
-        public 뎑() { }
+        public DailyRestUnder11Hours() { }
 
-        public 뎑(DateTime start, DateTime end, double minutes)
+        public DailyRestUnder11Hours(DateTime start, DateTime end, double minutes)
         {
             this.덷(start);
             this.돎(end);
@@ -836,16 +836,16 @@ namespace 뎙
         }
     }
 
-    class 돃 : 돖.돑
+    class DailyRestUnder11HoursInTwoDays : 돖.돑
     {
-        public 돃() { }
+        public DailyRestUnder11HoursInTwoDays() { }
 
         public override el 돎()
         {
             return el.뎡;
         }
 
-        public 돃(DateTime start, DateTime end)
+        public DailyRestUnder11HoursInTwoDays(DateTime start, DateTime end)
         {
             덷(start);
             돎(end);
@@ -877,7 +877,7 @@ namespace 뎙
         }
     }
 
-    class 뎟 : 돖.돑
+    class DailyRestUnder6Hours : 돖.돑
     {
         double restMinutes;
         public override el 돎()
@@ -895,9 +895,9 @@ namespace 뎙
             restMinutes = value;
         }
 
-        public 뎟() { }
+        public DailyRestUnder6Hours() { }
 
-        public 뎟(DateTime start, DateTime end, double minutes)
+        public DailyRestUnder6Hours(DateTime start, DateTime end, double minutes)
         {
             this.덷(start);
             this.돎(end);
@@ -942,7 +942,7 @@ namespace 뎙
         }
     }
 
-    class 돡 : 돖.돑
+    class ReducedDailyRestOverThreeTimesWeekly : 돖.돑
     {
         double count;
 
@@ -961,9 +961,9 @@ namespace 뎙
             count = value;
         }
 
-        public 돡() { }
+        public ReducedDailyRestOverThreeTimesWeekly() { }
 
-        public 돡(DateTime start, DateTime end, List<ei> rests)
+        public ReducedDailyRestOverThreeTimesWeekly(DateTime start, DateTime end, List<ei> rests)
         {
             this.덷(start);
             this.돎(end);
@@ -1007,7 +1007,7 @@ namespace 뎙
         }
     }
 
-    class 돆 : 돖.돑
+    class RestCompensationNotFound : 돖.돑
     {
         double missingMinutes;
         public override el 돎()
@@ -1025,9 +1025,9 @@ namespace 뎙
             missingMinutes = value;
         }
 
-        public 돆() { }
+        public RestCompensationNotFound() { }
 
-        public 돆(DateTime start, DateTime end, double minutes)
+        public RestCompensationNotFound(DateTime start, DateTime end, double minutes)
         {
             this.덷(start);
             this.돎(end);
@@ -1061,7 +1061,7 @@ namespace 뎙
         }
     }
 
-    class 뎰 : 돖.돑
+    class WeeklyRestNotFoundIn7Days : 돖.돑
     {
         double minutesWithoutRest;
 
@@ -1080,9 +1080,9 @@ namespace 뎙
             minutesWithoutRest = value;
         }
 
-        public 뎰() { }
+        public WeeklyRestNotFoundIn7Days() { }
 
-        public 뎰(DateTime start, DateTime end, double minutes)
+        public WeeklyRestNotFoundIn7Days(DateTime start, DateTime end, double minutes)
         {
             this.덷(start);
             this.돎(end);

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 
 namespace 뎙
 {
-    class 돗 : 돖.뎦
+    class WeeklyWorkingTimeOver60Hours : 돖.뎦
     {
         private double minutes;
 
@@ -23,7 +23,7 @@ namespace 뎙
             minutes = value;
         }
 
-        public 돗()
+        public WeeklyWorkingTimeOver60Hours()
         {
         }
 
@@ -31,7 +31,7 @@ namespace 뎙
         /// Stores the week and worked minutes and adds them in hours and minutes as a message
         /// parameter.
         /// </summary>
-        public 돗(DateTime start, DateTime end, double value)
+        public WeeklyWorkingTimeOver60Hours(DateTime start, DateTime end, double value)
         {
             this.덷(start);
             this.돎(end);

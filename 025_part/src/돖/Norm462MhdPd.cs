@@ -96,7 +96,7 @@ namespace 돖
 
             protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 target, global::돎.돡.ea state)
             {
-                norm.덷(context, target, new 뎙.돐(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+                norm.덷(context, target, new 뎙.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
         }
 
@@ -198,7 +198,7 @@ namespace 돖
 
             protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 target, global::돎.돡.ea state)
             {
-                norm.덷(context, target, new 뎙.덮(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+                norm.덷(context, target, new 뎙.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
         }
 
@@ -360,7 +360,7 @@ namespace 돖
             // are summed.
             if (num > 60 * 60)
             {
-                this.덷(context, target, new 뎙.돗(week.덷(), week.돎(), num));
+                this.덷(context, target, new 뎙.WeeklyWorkingTimeOver60Hours(week.덷(), week.돎(), num));
             }
         }
 
@@ -374,7 +374,7 @@ namespace 돖
                 d.hb.돗()
             }))
             {
-                this.덷(context, target, new 뎙.뎄(item.Start, item.End, item.Minutes));
+                this.덷(context, target, new 뎙.AverageWorkingTimeOver48Hours(item.Start, item.End, item.Minutes));
             }
         }
     }
