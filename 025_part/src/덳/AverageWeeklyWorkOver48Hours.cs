@@ -2,7 +2,7 @@ using 덳;
 
 namespace 덳;
 
-class AverageWeeklyWorkOver48Hours : 돖.뎻
+class AverageWeeklyWorkOver48Hours : 돖.NormPdHunViolation
 {
     double length;
 

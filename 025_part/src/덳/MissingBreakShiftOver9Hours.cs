@@ -1,6 +1,6 @@
 namespace 덳;
 
-class MissingBreakShiftOver9Hours : 돖.뎻
+class MissingBreakShiftOver9Hours : 돖.NormPdHunViolation
 {
     double length;
 

@@ -1,6 +1,6 @@
 namespace 덳;
 
-class MissingBreakShiftUnder9Hours : 돖.뎻
+class MissingBreakShiftUnder9Hours : 돖.NormPdHunViolation
 {
     double length;
 

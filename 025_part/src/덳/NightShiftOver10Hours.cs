@@ -1,6 +1,6 @@
 namespace 덳;
 
-class NightShiftOver10Hours : 돖.뎻
+class NightShiftOver10Hours : 돖.NormPdHunViolation
 {
     double length;
 

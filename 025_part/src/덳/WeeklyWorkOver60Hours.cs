@@ -2,7 +2,7 @@ using 덳;
 
 namespace 덳;
 
-class WeeklyWorkOver60Hours : 돖.뎻
+class WeeklyWorkOver60Hours : 돖.NormPdHunViolation
 {
     double length;
 

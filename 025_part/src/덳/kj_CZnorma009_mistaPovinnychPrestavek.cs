@@ -6,7 +6,7 @@ using 덳;
 
 using 돛;
 
-// The EU 561 findings the list below hides, under their readable names (the evaluator 돖.돩 creates
+// The EU 561 findings the list below hides, under their readable names (the evaluator 돖.Norm561_2017 creates
 // them under these; the extended-driving aggregate is created by nothing yet).
 using de = Norm561Findings.ExtendedDrivingOverTwiceWeekly;
 using 독 = Norm561Findings.DailyDrivingOver9Hours;
@@ -17,7 +17,7 @@ using 뎺 = Norm561Findings.BreakNotTakenIrregular;
 
 namespace 덳;
 
-class 덲 : 돖.돩
+class 덲 : 돖.Norm561_2017
 {
     public override string 돇()
         => hb.돔돪();

@@ -13,7 +13,7 @@ namespace 덳;
 /// Registration of this standard's section, with its name and version text.
 /// </summary>
 class 돧
-    : 돖.뎼
+    : 돖.Norm589MhdPd
 {
     public override string 돇()
         => hb.뎴뎽();

@@ -3,7 +3,7 @@ using lornerex.NorvaBex.API.Localization;
 using Norm561;
 using 돛;
 
-// The EU 561/2006 findings the evaluator 돖.돩 reports that have no readable class in Norm561Findings;
+// The EU 561/2006 findings the evaluator 돖.Norm561_2017 reports that have no readable class in Norm561Findings;
 // each follows the CZ infringement type for the same message (NorvaBex/Core/_500/OdpocinekTypes.cs):
 // its limit, its parameters and its severity bands.
 namespace 덳

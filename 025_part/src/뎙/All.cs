@@ -9,7 +9,7 @@ namespace 뎙
   /// but never returned there.
   /// </summary>
   [돛.뎚]
-  class 돢 : 돖.돞
+  class 돢 : 돖.Norm165Violation
   {
     /// <summary>
     /// The only type here that overrides 돎().
@@ -36,7 +36,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎴 : 돖.돞
+  class 뎴 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepredlozenSpravnyPocetListyVytisku;
 
@@ -55,7 +55,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎽 : 돖.돞
+  class 뎽 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NespravnyDruhCinnosti;
 
@@ -69,7 +69,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 돬 : 돖.돞
+  class 돬 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_OsadkaNespravnyList;
 
@@ -86,7 +86,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 델 : 돖.돞
+  class 델 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_DruhyRidicChybneVlozeni;
 
@@ -103,7 +103,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎳 : 돖.돞
+  class 뎳 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaList;
 
@@ -117,7 +117,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 덹 : 돖.돞
+  class 덹 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaKartu;
 
@@ -142,7 +142,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎺 : 돖.돞
+  class 뎺 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiPoskozenychZaznamovychListu;
 
@@ -156,7 +156,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 독 : 돖.돞
+  class 독 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiZnecistenePoskozeneKarty;
 
@@ -170,7 +170,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 돤 : 돖.돞
+  class 돤 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_ListPouzivanDeleJak24;
 
@@ -184,7 +184,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎔 : 돖.돞
+  class 뎔 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepouzityZaznamovyList;
 
@@ -198,7 +198,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎫 : 돖.돞
+  class 뎫 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NeopravneneVyjmutiKarty;
 
@@ -212,7 +212,7 @@ namespace 뎙
   }
 
   [돛.뎚]
-  class 뎇 : 돖.돞
+  class 뎇 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_RizeniBezKartyRidice;
 

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 
 namespace 뎙
 {
-    class MissingBreakShiftOver9Hours : 돖.뎦
+    class MissingBreakShiftOver9Hours : 돖.Norm462MhdPdViolation
     {
         private double minutes;
 

@@ -131,7 +131,7 @@ namespace 돖
 
         public override 돛.돔 뎡()
         {
-            return new 뎆();
+            return new DriverWorkGroup();
         }
 
         #region new in 50

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 
 namespace 뎙
 {
-    class WeeklyWorkingTimeOver60Hours : 돖.뎦
+    class WeeklyWorkingTimeOver60Hours : 돖.Norm462MhdPdViolation
     {
         private double minutes;
 

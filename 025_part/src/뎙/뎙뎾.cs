@@ -8,7 +8,7 @@ namespace 뎙
     /// day's start to the last day's end, with the number of days.
     /// </summary>
     [돛.뎚]
-    class 뎾 : 돖.돞
+    class 뎾 : 돖.Norm165Violation
     {
         public 뎾() { }
 

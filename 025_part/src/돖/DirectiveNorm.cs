@@ -36,12 +36,12 @@ internal class DirectiveNorm : 돛.뎴
 
 	public override 돛.돔 뎡()
 	{
-		return new 뎭();
+		return new WorkingTimeGroup();
 	}
 
 	/// <summary>
 	/// Rebuilds this evaluation's segment list: each run of activity up to the next rest-type
-	/// record becomes one work segment, then rests taken from 뎆 evaluations are merged in as break
+	/// record becomes one work segment, then rests taken from DriverWorkGroup evaluations are merged in as break
 	/// markers.
 	/// </summary>
 	protected override void 덷(돎.뎅 analysis, 돛.독 evaluation)
@@ -72,7 +72,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 		foreach (돛.독 otherEvaluation in analysis.덳())
 		{
-			if (otherEvaluation.덷().뎡() is 뎆)
+			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
 				foreach (돠 rest in otherEvaluation.돛().덷())
 				{
@@ -88,7 +88,7 @@ internal class DirectiveNorm : 돛.뎴
 	}
 
 	/// <summary>
-	/// Shifts are copied from evaluations whose type is 뎆, so this rule set always uses the same
+	/// Shifts are copied from evaluations whose type is DriverWorkGroup, so this rule set always uses the same
 	/// shift bounds as those.
 	/// </summary>
 	public override void 돎(돎.뎅 analysis, 돛.독 evaluation)
@@ -97,7 +97,7 @@ internal class DirectiveNorm : 돛.뎴
 		돎.덮 intervals = new 돎.덮();
 		foreach (돛.독 otherEvaluation in analysis.덳())
 		{
-			if (otherEvaluation.덷().뎡() is 뎆)
+			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
 				foreach (돛.돎 otherShift in otherEvaluation.덳())
 				{

@@ -9,7 +9,7 @@ namespace 돖
     /// Working-time norm for public-transport drivers: breaks by shift length, a 60-hour weekly cap
     /// and a 48-hour average over 17 weeks.
     /// </summary>
-    class 돈 : 돛.뎴
+    class Norm462MhdPd : 돛.뎴
     {
         public static bbVersionText cbw = new bbVersionText(d.hb.돒돥(), d.hb.돒돣(), d.hb.돒돉(), bbLocalizationPriority.CZ, d.hb.돒돑());
 
@@ -221,11 +221,11 @@ namespace 돖
 
         public override 돛.돔 뎡()
         {
-            return new 뎭();
+            return new WorkingTimeGroup();
         }
 
         /// <summary>
-        /// Rebuilds the work and break timeline from every source of type 뎆, then appends the
+        /// Rebuilds the work and break timeline from every source of type DriverWorkGroup, then appends the
         /// unflagged periods.
         /// </summary>
         protected override void 덷(돎.뎅 context, 돛.독 target)
@@ -233,7 +233,7 @@ namespace 돖
             돎.덮 segments = new 돎.덮();
             foreach (돛.독 item in context.덳())
             {
-                if ((item.덷().뎡() is 뎆))
+                if ((item.덷().뎡() is DriverWorkGroup))
                 {
                     뎶 segmentStart = null;
                     foreach (뎶 current in item.돎())
@@ -267,7 +267,7 @@ namespace 돖
             }
             foreach (돛.독 item in context.덳())
             {
-                if ((item.덷().뎡() is 뎆))
+                if ((item.덷().뎡() is DriverWorkGroup))
                 {
                     foreach (돠 period in item.돛().덷())
                     {
@@ -283,7 +283,7 @@ namespace 돖
         }
 
         /// <summary>
-        /// Copies every shift of type-뎆 sources into the target, replacing any existing shifts.
+        /// Copies every shift of type-DriverWorkGroup sources into the target, replacing any existing shifts.
         /// </summary>
         public override void 돎(돎.뎅 context, 돛.독 target)
         {
@@ -291,7 +291,7 @@ namespace 돖
             돎.덮 shifts = new 돎.덮();
             foreach (돛.독 item in context.덳())
             {
-                if ((item.덷().뎡() is 뎆))
+                if ((item.덷().뎡() is DriverWorkGroup))
                 {
                     foreach (돛.돎 shift in item.덳())
                     {
@@ -345,7 +345,7 @@ namespace 돖
 
             // A shift with at most 540 worked minutes (nine hours) needs 30 minutes of break;
             // anything longer needs 45.
-            돎.돡 breakRule = ((num <= 540) ? new 돈.BreakRuleUpTo9Hours() : new 돈.BreakRuleOver9Hours());
+            돎.돡 breakRule = ((num <= 540) ? new Norm462MhdPd.BreakRuleUpTo9Hours() : new Norm462MhdPd.BreakRuleOver9Hours());
 
             breakRule.덷(context, this, target, target.돛(), shift, false);
         }

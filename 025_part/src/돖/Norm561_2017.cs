@@ -3,7 +3,7 @@ using 돚 = Norm561.IrregularNorm2017;
 
 namespace 돖
 {
-	internal class 돩 : 돛.뎴
+	internal class Norm561_2017 : 돛.뎴
 	{
 		private const double MinutesPerHour = 60.0;
 
@@ -34,7 +34,7 @@ namespace 돖
 		[System.Runtime.CompilerServices.SpecialName]
 		public override 돛.돔 뎡()
 		{
-			return new 뎆();
+			return new DriverWorkGroup();
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -1201,7 +1201,7 @@ namespace 돖
 
 		public static lornerex.App.bbVersionText 뎨 = new lornerex.App.bbVersionText(d.hb.돔돣(), d.hb.돔뎵(), d.hb.돔뎨());
 
-		public class cy : System.IComparable<돖.돩.cy>
+		public class cy : System.IComparable<돖.Norm561_2017.cy>
 		{
 			[System.Runtime.CompilerServices.SpecialName]
 			public double 덷()
@@ -1239,7 +1239,7 @@ namespace 돖
 				week = value;
 			}
 
-			public int CompareTo(돖.돩.cy other)
+			public int CompareTo(돖.Norm561_2017.cy other)
 			{
 				return (week.덷()).CompareTo((other.week).덷());
 			}
@@ -1281,7 +1281,7 @@ namespace 돖
 
 			private int carriedDeficit;
 
-			private System.Collections.Generic.List<돖.돩.cy> weekShares = new System.Collections.Generic.List<돩.cy>();
+			private System.Collections.Generic.List<돖.Norm561_2017.cy> weekShares = new System.Collections.Generic.List<Norm561_2017.cy>();
 
 			public System.Collections.Generic.List<돛.뎡> cct = new System.Collections.Generic.List<돛.뎡>();
 
@@ -1301,11 +1301,11 @@ namespace 돖
 
 			public override 돎.돗 덷()
 			{
-				return new 돖.돩.cz(chn, cho);
+				return new 돖.Norm561_2017.cz(chn, cho);
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
-			public System.Collections.Generic.List<돖.돩.cy> 돇()
+			public System.Collections.Generic.List<돖.Norm561_2017.cy> 돇()
 			{
 				return weekShares;
 			}
@@ -1314,7 +1314,7 @@ namespace 돖
 			public double 돖()
 			{
 				double remaining = base.돛();
-				foreach (돖.돩.cy share in weekShares)
+				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
 					remaining -= share.덷();
 				}
@@ -1333,7 +1333,7 @@ namespace 돖
 				if (weekShares.Count > 0)
 				{
 					double remaining = base.돛();
-					foreach (돖.돩.cy share in weekShares)
+					foreach (돖.Norm561_2017.cy share in weekShares)
 					{
 						remaining -= share.덷();
 					}
@@ -1356,7 +1356,7 @@ namespace 돖
 				if (weekShares.Count > 0)
 				{
 					double missing = 0.0;
-					foreach (돖.돩.cy share in weekShares)
+					foreach (돖.Norm561_2017.cy share in weekShares)
 					{
 						// Shortfall per week is required minus covered, so a 2700 requirement
 						// covered by 2000 adds 700.
@@ -1377,7 +1377,7 @@ namespace 돖
 				{
 					coveredMinutes = 돖();
 				}
-				돖.돩.cy share = new 돖.돩.cy();
+				돖.Norm561_2017.cy share = new 돖.Norm561_2017.cy();
 				share.덷(week);
 				share.돛().덷(this);
 				share.덷(requiredMinutes);
@@ -1390,7 +1390,7 @@ namespace 돖
 
 			public void 덷(돛.덿 week)
 			{
-				foreach (돖.돩.cy share in weekShares)
+				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
 					if (object.ReferenceEquals(share.돛(), week))
 					{
@@ -1406,7 +1406,7 @@ namespace 돖
 
 			public double 돎(돛.덿 week)
 			{
-				foreach (돖.돩.cy share in weekShares)
+				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
 					if (object.ReferenceEquals(share.돛(), week))
 					{
@@ -1421,8 +1421,8 @@ namespace 돖
 			{
 				// Picks the share whose week starts earliest, and returns 0 when the rest belongs
 				// to no week.
-				돖.돩.cy earliest = null;
-				foreach (돖.돩.cy share in weekShares)
+				돖.Norm561_2017.cy earliest = null;
+				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
 					if (earliest == null)
 					{
@@ -1443,7 +1443,7 @@ namespace 돖
 			[System.Runtime.CompilerServices.SpecialName]
 			public bool 덳()
 			{
-				foreach (돖.돩.cy share in weekShares)
+				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
 					if (share.돛().돖())
 					{

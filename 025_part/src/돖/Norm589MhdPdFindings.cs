@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace 덳
 {
-    internal class 돂 : 돖.도
+    internal class 돂 : 돖.Norm589MhdPdFinding
     {
         private double minutes;
 
@@ -72,7 +72,7 @@ namespace 덳
             return d.hb.뎡뎦();
         }
     }
-    internal class 덾 : 돖.도
+    internal class 덾 : 돖.Norm589MhdPdFinding
     {
         private double minutes;
 
@@ -141,7 +141,7 @@ namespace 덳
             return d.hb.뎡뎦();
         }
     }
-    internal class 뎻 : 돖.도
+    internal class 뎻 : 돖.Norm589MhdPdFinding
     {
         private double minutes;
 
@@ -242,7 +242,7 @@ namespace 돖
 
         public override 돛.돔 뎡()
         {
-            return new 뎆();
+            return new DriverWorkGroup();
         }
 
         public override List<돛.뎽> 덳()

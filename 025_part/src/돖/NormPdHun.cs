@@ -6,7 +6,7 @@ namespace 돖;
 /// Labour-law norm: night shifts over ten hours, weeks over sixty hours, seventeen-week averages
 /// over forty-eight hours, and missing work breaks.
 /// </summary>
-class 덾 : global::돛.뎴
+class NormPdHun : global::돛.뎴
 {
     public static lornerex.App.bbVersionText cgm = new lornerex.App.bbVersionText(d.hb.돔덱(), d.hb.돒뎾(), d.hb.돔뎎());
     public static lornerex.App.bbVersionText cgn = new lornerex.App.bbVersionText(d.hb.돔뎋(), d.hb.돒돣(), d.hb.돔돥(), lornerex.App.Localization.bbLocalizationPriority.LOWER_WITH_NOTE, d.hb.돔돉());
@@ -17,7 +17,7 @@ class 덾 : global::돛.뎴
     public override string 덷() { return d.hb.뎓뎴(); }
     public override bool 돎() { return true; }
     public override string 뎜() { return (string)lornerex.NorvaBex.API.Localization.locMessages.n_PD_HUN_norma; }
-    public override 돛.돔 뎡() { return new 뎭(); }
+    public override 돛.돔 뎡() { return new WorkingTimeGroup(); }
 
     /// <summary>
     /// Builds intervals from the first entry not of either closing kind up to the next entry that
@@ -59,8 +59,8 @@ class 덾 : global::돛.뎴
 
         foreach (돛.독 period in context.덳())
         {
-            // Only periods of type 뎆 add their non-flagged blocks as extra marked spans.
-            if (period.덷().뎡() is 뎆)
+            // Only periods of type DriverWorkGroup add their non-flagged blocks as extra marked spans.
+            if (period.덷().뎡() is DriverWorkGroup)
             {
                 foreach (돠 block in period.돛().덷())
                 {
@@ -80,12 +80,12 @@ class 덾 : global::돛.뎴
     {
         data.덳().Clear();
 
-        // Shifts from every 뎆 period are gathered into one collection before a shift is made per
+        // Shifts from every DriverWorkGroup period are gathered into one collection before a shift is made per
         // interval.
         돎.덮 intervals = new 돎.덮();
         foreach (돛.독 period in context.덳())
         {
-            if (period.덷().뎡() is 뎆)
+            if (period.덷().뎡() is DriverWorkGroup)
             {
                 foreach (돛.돎 shift in period.덳())
                 {
@@ -131,7 +131,7 @@ class 덾 : global::돛.뎴
 
         // More than 540 minutes (nine hours) of work needs the 45-minute break rules; exactly 540
         // still uses the 30-minute rules.
-        돎.돡 breaks = minutes > 540 ? new 덾.BreakOver9Hours() : new 덾.BreakUpTo9Hours();
+        돎.돡 breaks = minutes > 540 ? new NormPdHun.BreakOver9Hours() : new NormPdHun.BreakUpTo9Hours();
         breaks.덷(context, this, data, data.돛(), item, false);
     }
 

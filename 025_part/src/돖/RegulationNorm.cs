@@ -204,7 +204,7 @@ internal class RegulationNorm : 돛.뎴
 
 	public override 돛.돔 뎡()
 	{
-		return new 뎭();
+		return new WorkingTimeGroup();
 	}
 
 	protected override void 덷(global::돎.뎅 analysis, 돛.독 evaluation)
@@ -241,7 +241,7 @@ internal class RegulationNorm : 돛.뎴
 		}
 		foreach (돛.독 otherEvaluation in analysis.덳())
 		{
-			if (otherEvaluation.덷().뎡() is 뎆)
+			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
 				foreach (돠 rest in otherEvaluation.돛().덷())
 				{
@@ -262,7 +262,7 @@ internal class RegulationNorm : 돛.뎴
 		global::돎.덮 intervals = new global::돎.덮();
 		foreach (돛.독 otherEvaluation in analysis.덳())
 		{
-			if (otherEvaluation.덷().뎡() is 뎆)
+			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
 				foreach (돛.돎 otherShift in otherEvaluation.덳())
 				{

@@ -33,7 +33,7 @@ internal class Sk462Norm : 돛.뎴
 
     public override 돛.돔 뎡()
     {
-        return new 뎭();
+        return new WorkingTimeGroup();
     }
 
     public override 돛.돎 덷(global::돎.뎅 context, 돛.독 document, DateTime jízda)

@@ -27,7 +27,7 @@ class 돂
 
 
     public override 돛.돔 뎡()
-        => new 뎆();
+        => new DriverWorkGroup();
 
     public override bool 뎙()
         => true;

@@ -155,7 +155,7 @@ namespace 돛 {
             // An empty code skips the search and returns the fallback name.
             if (a.Length > 0) {
                 foreach (뎴 item in global::돎.뎑.돛()) {
-                    if (item.뎡() is global::돖.뎭 && item.돎() && item.덷() == a) {
+                    if (item.뎡() is global::돖.WorkingTimeGroup && item.돎() && item.덷() == a) {
                         return item.돇();
                     }
                 }

@@ -73,9 +73,9 @@ namespace lornerex.NorvaBex.Mishmash
         }
 
         /// <summary>
-        /// The driving-time group (돖.뎆, whose norms are the EU regulations 561/2006 and AETR) is
+        /// The driving-time group (돖.DriverWorkGroup, whose norms are the EU regulations 561/2006 and AETR) is
         /// "EU"; the working-time group is "Other".
         /// </summary>
-        public string GetCode() => group is global::돖.뎆 ? "EU" : "Other";
+        public string GetCode() => group is global::돖.DriverWorkGroup ? "EU" : "Other";
     }
 }

@@ -3,7 +3,7 @@ namespace 돖
   /// <summary>
   /// Group registered automatically because it derives directly from 돛.돔.
   /// </summary>
-  class 뎆 : 돛.돔
+  class DriverWorkGroup : 돛.돔
   {
     public override string 덷() => d.hb.뎚뎌();
 
@@ -14,7 +14,7 @@ namespace 돖
     public override string 돇() => d.hb.돒뎽();
 
     /// <summary>
-    /// Returns 100.0, where the group in Tasks.cs returns 200.0.
+    /// Returns 100.0, where the group WorkingTimeGroup returns 200.0.
     /// </summary>
     public override double 돖() => 100.0;
 

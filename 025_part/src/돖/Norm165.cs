@@ -3,16 +3,16 @@ using System;
 namespace 돖
 {
   /// <summary>
-  /// Norm found by reflection and assigned to group 뎆; its evaluation hooks do nothing, so it
+  /// Norm found by reflection and assigned to group DriverWorkGroup; its evaluation hooks do nothing, so it
   /// produces no result of its own.
   /// </summary>
-  class 뎿 : 돛.뎴
+  class Norm165 : 돛.뎴
   {
     public static lornerex.App.bbVersionText car = new lornerex.App.bbVersionText(d.hb.돒덹(), d.hb.돒뎺(), d.hb.돒독());
     public static lornerex.App.bbVersionText cas = new lornerex.App.bbVersionText(d.hb.돒돤(), d.hb.돒뎔(), d.hb.돒독());
 
     /// <summary>
-    /// The same code that 돞 reports from 돏(), which links its violation types to this norm.
+    /// The same code that Norm165Violation reports from 돏(), which links its violation types to this norm.
     /// </summary>
     public override string 돇() => d.hb.돒델();
 
@@ -22,7 +22,7 @@ namespace 돖
 
     public override string 뎜() => (string) lornerex.NorvaBex.API.Localization.locMessages.n_165_norma;
 
-    public override 돛.돔 뎡() => new 돖.뎆();
+    public override 돛.돔 뎡() => new 돖.DriverWorkGroup();
     /// <summary>
     /// Returns null for every record and date.
     /// </summary>

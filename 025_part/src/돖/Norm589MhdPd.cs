@@ -4,12 +4,12 @@ namespace 돖;
 
 /// <summary>
 /// Working-time rules of NV 589/2006 for regular public transport (MHD PD), the norm its findings
-/// 덳.돂/덾/뎻 (base 돖.도) belong to; a norm section registers it under its own code and name
+/// 덳.돂/덾/뎻 (base 돖.Norm589MhdPdFinding) belong to; a norm section registers it under its own code and name
 /// (덳.돧). Shifts and work are built as for the directive, from the driving norm's days; a shift
 /// over 13 hours of work, or over 10 hours with at least 3 hours of it at night (22:00 to 06:00),
 /// and a 26-week average over 48 hours a week are reported. There is no weekly limit.
 /// </summary>
-internal abstract class 뎼 : DirectiveNorm
+internal abstract class Norm589MhdPd : DirectiveNorm
 {
 	protected override bool 덷(DateTime date, out DateTime nightStart, out DateTime nightEnd)
 	{

@@ -7,7 +7,7 @@ namespace 돖
   /// <summary>
   /// Group picked up by reflection like any direct subclass of 돛.돔.
   /// </summary>
-  class 뎭 : 돛.돔
+  class WorkingTimeGroup : 돛.돔
   {
     public override string 덷() => d.hb.뎚뎒();
 
@@ -18,7 +18,7 @@ namespace 돖
     public override string 돇() => d.hb.돒돬();
 
     /// <summary>
-    /// Returns 200.0, where the group in Digest.cs returns 100.0.
+    /// Returns 200.0, where the group DriverWorkGroup returns 100.0.
     /// </summary>
     public override double 돖() => 200.0;
 
