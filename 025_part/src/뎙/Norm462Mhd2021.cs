@@ -430,7 +430,7 @@ namespace 돖
             // amount. For example, a 600 minute rest owes 60 minutes.
             if (!shift.뎽().돛() && shift.뎳() < 660.0)
             {
-                report.돀().clj.Add(new 돛.덵(shift.cjb(), 1, 660.0 - shift.뎳(), data.bzx.덷(this.뎡().덷(), shift.cjb())));
+                report.돀().clj.Add(new 돛.CompensationPeriod(shift.cjb(), 1, 660.0 - shift.뎳(), data.bzx.덷(this.뎡().덷(), shift.cjb())));
             }
 
             base.돛(data, report, shift);
@@ -539,7 +539,7 @@ namespace 돖
             base.돇(data, report);
         }
 
-        public override void 덷(돎.뎅 data, 돛.독 report, 돛.덵 compensation)
+        public override void 덷(돎.뎅 data, 돛.독 report, 돛.CompensationPeriod compensation)
         {
             if (!compensation.돇())
             {

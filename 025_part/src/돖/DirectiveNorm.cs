@@ -253,7 +253,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(돎.뎅 analysis, 돛.독 evaluation, 돛.덵 period)
+	public override void 덷(돎.뎅 analysis, 돛.독 evaluation, 돛.CompensationPeriod period)
 	{
 	}
 

@@ -375,10 +375,10 @@ namespace 돖
 
 		private void AddCompensationPeriods(돎.뎅 analysis, 돛.독 result, cz firstRest, cz secondRest, cz targetRest)
 		{
-			돛.덵 firstCompensation = new 돛.덵(firstRest.cho, 1, firstRest.뎡(), analysis.bzx.덷(this.뎡().덷(), firstRest.cho));
+			돛.CompensationPeriod firstCompensation = new 돛.CompensationPeriod(firstRest.cho, 1, firstRest.뎡(), analysis.bzx.덷(this.뎡().덷(), firstRest.cho));
 			firstCompensation.cli.Add(new 돎.돗(targetRest.chn, targetRest.chn.AddMinutes(firstRest.뎡())));
 			result.돀().clj.Add(firstCompensation);
-			돛.덵 secondCompensation = new 돛.덵(secondRest.cho, 1, secondRest.뎡(), analysis.bzx.덷(this.뎡().덷(), secondRest.cho));
+			돛.CompensationPeriod secondCompensation = new 돛.CompensationPeriod(secondRest.cho, 1, secondRest.뎡(), analysis.bzx.덷(this.뎡().덷(), secondRest.cho));
 			secondCompensation.cli.Add(new 돎.돗(targetRest.chn.AddMinutes(firstRest.뎡()), targetRest.chn.AddMinutes(firstRest.뎡() + secondRest.뎡())));
 			result.돀().clj.Add(secondCompensation);
 			((돎.돗)targetRest).덷(firstRest.뎡() + secondRest.뎡());
@@ -703,7 +703,7 @@ namespace 돖
 			double missing = weeklyRest.뎡();
 			if (missing > 0.0)
 			{
-				result.돀().clj.Add(new 돛.덵(weeklyRest.cho, 3, missing, analysis.bzx.덷(this.뎡().덷(), rest.cho)));
+				result.돀().clj.Add(new 돛.CompensationPeriod(weeklyRest.cho, 3, missing, analysis.bzx.덷(this.뎡().덷(), rest.cho)));
 			}
 		}
 
@@ -1048,7 +1048,7 @@ namespace 돖
 			}
 		}
 
-		public override void 덷(돎.뎅 analysis, 돛.독 result, 돛.덵 compensation)
+		public override void 덷(돎.뎅 analysis, 돛.독 result, 돛.CompensationPeriod compensation)
 		{
 			if (!compensation.돇())
 			{

@@ -738,12 +738,12 @@ namespace 돖
             {
                 if (rest.돛() < 2700.0)
                 {
-                    data.돀().clj.Add(new 돛.덵(rest.cho, 3, 2700.0 - rest.돛(), context.bzx.덷(뎡().덷(), rest.cho)));
+                    data.돀().clj.Add(new 돛.CompensationPeriod(rest.cho, 3, 2700.0 - rest.돛(), context.bzx.덷(뎡().덷(), rest.cho)));
                 }
             }
             else if (rest.돛() < 5400.0)
             {
-                data.돀().clj.Add(new 돛.덵(rest.cho, 3, 5400.0 - rest.돛(), context.bzx.덷(뎡().덷(), rest.cho)));
+                data.돀().clj.Add(new 돛.CompensationPeriod(rest.cho, 3, 5400.0 - rest.돛(), context.bzx.덷(뎡().덷(), rest.cho)));
             }
         }
 
@@ -936,7 +936,7 @@ namespace 돖
             }
         }
 
-        public override void 덷(돎.뎅 context, 돛.독 data, 돛.덵 notice)
+        public override void 덷(돎.뎅 context, 돛.독 data, 돛.CompensationPeriod notice)
         {
             if (!notice.돇())
             {

@@ -145,7 +145,7 @@ class NormPdHun : global::돛.뎴
         }
     }
 
-    public override void 덷(돎.뎅 context, 돛.독 data, 돛.덵 item)
+    public override void 덷(돎.뎅 context, 돛.독 data, 돛.CompensationPeriod item)
     {
     }
 

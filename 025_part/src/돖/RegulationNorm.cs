@@ -321,7 +321,7 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(global::돎.뎅 analysis, 돛.독 evaluation, 돛.덵 period)
+	public override void 덷(global::돎.뎅 analysis, 돛.독 evaluation, 돛.CompensationPeriod period)
 	{
 	}
 

@@ -31,7 +31,7 @@ namespace 돛
         public global::돖.뎁 돏() => (global::돖.뎁)RestPeriods;
 
         /// <summary>The rest compensations owed and the surplus rest that can cover them.</summary>
-        public 돒 돀() => Extras;
+        public CompensationPeriodManager 돀() => Extras;
 
         /// <summary>The breaks the break check counted.</summary>
         public global::돖.뎐 돛() => Events;

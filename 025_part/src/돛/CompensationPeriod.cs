@@ -6,7 +6,7 @@ namespace 돛;
 /// 보상 기간
 /// 처음 미복무의 시작는 제외
 /// </summary>
-internal class 덵
+internal class CompensationPeriod
 {
 	/// <summary>
 	/// 기간 시작일
@@ -101,7 +101,7 @@ internal class 덵
 	/// The end is measured from the start converted through the time zone; e.g. with n근무주간 = 2, clf
 	/// falls 21 days after that converted start.
 	/// </summary>
-	public 덵(DateTime n서일, int n근무주간, double n보상시간, TimeZoneInfo nTimeZone)
+	public CompensationPeriod(DateTime n서일, int n근무주간, double n보상시간, TimeZoneInfo nTimeZone)
 	{
 		clc = n서일;
 		

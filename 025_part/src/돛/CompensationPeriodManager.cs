@@ -5,12 +5,12 @@ namespace 돛;
 /// <summary>
 /// 보상 기간 관리 객체
 /// </summary>
-internal class 돒
+internal class CompensationPeriodManager
 {
 	/// <summary>
 	/// 보상 기간 목록
 	/// </summary>
-	public List<덵> clj = new();
+	public List<CompensationPeriod> clj = new();
 
 	/// <summary>
 	/// 공제 대상 구간
@@ -20,7 +20,7 @@ internal class 돒
 	/// <summary>
 	/// 보상시간 공제
 	/// </summary>
-    public void 덷(덵 n보상기간, 돗 r, List<돗> nd삭제예정)
+    public void 덷(CompensationPeriod n보상기간, 돗 r, List<돗> nd삭제예정)
     {
 		//빈 구간이면 건너뛰기
 		if (r.돖())
@@ -113,7 +113,7 @@ internal class 돒
 	/// 보상시간 공제(1건)
 	/// </summary>
 	/// <param name="n보상기간"></param>
-	public void 덷(덵 n보상기간)
+	public void 덷(CompensationPeriod n보상기간)
 	{
 		// New intervals are collected during the loop and added afterwards, so the collection
 		// being iterated is not changed mid-loop.
@@ -208,7 +208,7 @@ internal class 돒
 	/// </summary>
 	/// <param name="nStart"></param>
 	/// <returns></returns>
-	public 덵 덷(DateTime nStart)
+	public CompensationPeriod 덷(DateTime nStart)
 	{
         foreach (var b기간 in this.clj)
         {

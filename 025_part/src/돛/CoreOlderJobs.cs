@@ -88,7 +88,7 @@ namespace 돛
             }
             driver.DriverData = await dbc.DriverLoadData(connection, driverIdentity) ?? new DriverData();
             Company company = await dbc.CompanyLoad(connection, dbc.CompanyID);
-            var regulations = 뎹.덷(driver, company);
+            var regulations = RegulationRegistry.덷(driver, company);
             var evaluation = new DriverEvaluation { Time = DateTime.UtcNow, State = DriverEvaluationState.UpToDate };
             foreach (DriverDataSource source in driver.DriverData.Sources)
             {

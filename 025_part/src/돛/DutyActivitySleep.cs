@@ -845,7 +845,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nd산출"></param>
-	public virtual void 덷(global::돎.뎅 n해당체계, 독 n필터, 덵 nd보상기간)
+	public virtual void 덷(global::돎.뎅 n해당체계, 독 n필터, CompensationPeriod nd보상기간)
 	{
 	}
 

@@ -32,7 +32,7 @@ namespace 돛
 
         public global::돖.RestPeriodList RestPeriods { get; set; } = new global::돖.RestPeriodList();
 
-        public 돒 Extras { get; set; } = new 돒();
+        public CompensationPeriodManager Extras { get; set; } = new CompensationPeriodManager();
 
         public 뎓 Alerts { get; set; } = new 뎓();
 

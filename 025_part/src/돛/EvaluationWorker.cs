@@ -14,7 +14,7 @@ namespace 돛
     /// Background worker that evaluates one waiting driver and one waiting vehicle per pass. Work
     /// queued in the lock collections is resumed before any new search.
     /// </summary>
-    class 돞 : bbBackgroundTask_ths
+    class EvaluationWorker : bbBackgroundTask_ths
     {
         // ================================================================
         // 필드
@@ -35,7 +35,7 @@ namespace 돛
         private readonly 뎿 driverLocks = new 뎿();   // 운전자 식별자 + 평가 잠금
         private readonly 뎿 vehicleLocks = new 뎿();  // 차량 식별자 + 평가 잠금
 
-        public 돞(돝 owner, bbAppProgress_ths? progress = null) :
+        public EvaluationWorker(돝 owner, bbAppProgress_ths? progress = null) :
             base(d.hb.뎓뎆(), progress)
         {
             this.owner = owner;

@@ -79,8 +79,8 @@ namespace 돛
 					// Regulations are always computed from the configured company, even when no
 					// optional parts are requested.
 					Company company = await this.dbc.CompanyLoad(db, this.dbc.CompanyID);
-					loadedDriver.InheritedRegulations = 뎹.돎(loadedDriver, company);
-					loadedDriver.EffectiveRegulations = 뎹.덷(loadedDriver, company);
+					loadedDriver.InheritedRegulations = RegulationRegistry.돎(loadedDriver, company);
+					loadedDriver.EffectiveRegulations = RegulationRegistry.덷(loadedDriver, company);
 				}
 				driver = loadedDriver;
 			}

@@ -17,7 +17,7 @@ namespace 돛
         internal bb.NorvaBex.API.API_DATABASE dbc;
         internal 뎨 dbd;
         internal 돉 dbe;
-        internal 돞 dbf;
+        internal EvaluationWorker dbf;
         internal 돩 dbg;
         internal 뎆 dbh;
 
@@ -83,7 +83,7 @@ namespace 돛
             // storage is handed in: the core keeps a vehicle's files in its database).
             dbj = new VehicleService(this, null);
 
-            dbf = new 돞(this);
+            dbf = new EvaluationWorker(this);
             dbf.Run();
 
             dbg = new 돩(this, dbb.IOfolder);
@@ -109,7 +109,7 @@ namespace 돛
         { 
 
             // Load all regulations data
-            var regulations_data = 뎹.돛();
+            var regulations_data = RegulationRegistry.돛();
 
             // Load the main settings
             var sett_default = WelmerioSettings.Load(Path.Combine(lornerex.App.ViewerApp.MainDirectory,     WelmerioSettings.FileName));
@@ -146,7 +146,7 @@ namespace 돛
 
         public System.Collections.Generic.List<bb.NorvaBex.API.Interface.DriverRegulation> 돖(string countryCode)
         {
-            return 뎹.덷(countryCode);
+            return RegulationRegistry.덷(countryCode);
         }
 
         public async Task 덷(string personalID, string mediaId, bool forceDownload = false)

@@ -21,7 +21,7 @@ namespace 돛
         internal API_DATABASE Database => dbc;
 
         /// <summary>The evaluation queue, where an imported driver or vehicle is marked for evaluation.</summary>
-        internal 돞 ReportQueue => dbf;
+        internal EvaluationWorker ReportQueue => dbf;
 
         /// <summary>The dashboard caches, told of each imported driver or vehicle.</summary>
         internal DashboardSync Synchronizer => new(dbh);

@@ -21,7 +21,7 @@ namespace 돛
         internal static void InitializeOverview(DriverEvaluation evaluation, DriverEvaluationOverview overview) => 덷(evaluation, overview);
 
         /// <summary>The evaluation queue, where a driver is marked for evaluation.</summary>
-        internal 돞 GetTriggers() => dbf;
+        internal EvaluationWorker GetTriggers() => dbf;
 
         /// <summary>The licence's count limits (the dashboard monitor's context.License).</summary>
         internal lornerex.NorvaBex.API.API_WELMERIO_CORE License => dbb;

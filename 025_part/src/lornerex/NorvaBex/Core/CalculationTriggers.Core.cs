@@ -28,7 +28,7 @@ namespace lornerex.NorvaBex.Core
         /// <summary>The driver's effective regulations: its own, else its company's defaults.</summary>
         private static class DeclareParser
         {
-            internal static List<DriverRegulation> PerformValidation(Driver driver, Company company) => 돛.뎹.덷(driver, company);
+            internal static List<DriverRegulation> PerformValidation(Driver driver, Company company) => 돛.RegulationRegistry.덷(driver, company);
         }
 
         /// <summary>Hidden text of the triggers: each accessor returns its own name.</summary>

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace 돛 {
-    internal static class 뎹 {
+    internal static class RegulationRegistry {
         private const string dpr = "561";
 
         private const string dps = "2002_15_ES";
