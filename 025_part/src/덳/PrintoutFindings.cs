@@ -5,7 +5,7 @@ namespace 덳
 {
     /// <summary>Nepředložení správného počtu výtisků ve správném čase.</summary>
     [돛.뎚]
-    internal class 뎅 : 뎍
+    internal class PrintoutsNotPresented : 뎍
     {
         public override bbLoc 덳() => locMessages.n_AETR_msg_NepredlozenSpravnyPocetListyVytisku;
 
@@ -25,7 +25,7 @@ namespace 덳
 
     ///<summary>Nevyhotovení výtisku.</summary>
     [돛.뎚]
-    internal class 뎑 : 뎍
+    internal class PrintoutNotMade : 뎍
     {
         public override bbLoc 덳() => locMessages.n_AETR_msg_NevyhotoveniVytisku;
 
@@ -45,12 +45,12 @@ namespace 덳
 
     ///<summary>Chybný druh činnosti.</summary>
     [돛.뎚]
-    internal class 돃 : 뎍
+    internal class WrongActivityType : 뎍
     {
         public override bbLoc 덳() => locMessages.n_AETR_msg_NespravnyDruhCinnosti;
 
         /// <summary>
-        /// Always the heaviest grade, like 뎅.
+        /// Always the heaviest grade, like PrintoutsNotPresented.
         /// </summary>
         public override global::돛.ei.ek 돛() => global::돛.ei.ek.돇;
 

@@ -5,7 +5,7 @@ namespace 뎛;
 /// here.
 /// </summary>
 [돛.뎚]
-class du
+class DriverCardNotPresented
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()
@@ -31,7 +31,7 @@ class du
 /// Report entry for a driver who did not make sure the equipment worked and was used properly.
 /// </summary>
 [돛.뎚]
-class 돎
+class EquipmentUseNotEnsured
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()
@@ -54,7 +54,7 @@ class 돎
 /// Report entry for an operator who did not hand over the required records.
 /// </summary>
 [돛.뎚]
-class dv
+class RequiredRecordsNotPresented
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()
