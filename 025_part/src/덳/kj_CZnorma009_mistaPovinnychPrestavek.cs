@@ -73,7 +73,7 @@ class 덲 : 돖.Norm561_2017
     /// at least 15 minutes.
     /// </summary>
     class KontrolaPrestavek
-        : global::돎.돡
+        : global::돎.BreakEvaluatorBase
     {
         /// <summary>
         /// Only these four check values count; the last one counts only before corrections are
@@ -89,7 +89,7 @@ class 덲 : 돖.Norm561_2017
         /// Returns the day total only when its kind matches; the fill flag is set once the driving
         /// time, plus that total where it counts, exceeds 270 minutes.
         /// </summary>
-        protected override double 덷(돛.독 kniha, global::돎.돡.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
+        protected override double 덷(돛.독 kniha, global::돎.BreakEvaluatorBase.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
         {
             if (((global::돎.돐)celkem_dny).돎() == hb.돫())
             {
@@ -112,7 +112,7 @@ class 덲 : 돖.Norm561_2017
         /// An error always counts as a full 45 minute break; otherwise a part under 15 minutes
         /// counts as zero.
         /// </summary>
-        protected override double 덷(global::돎.돡.ea primarni_nastaveni, double nepl_vstup, bool chyba, out bool hod_bez_kor, out bool dop)
+        protected override double 덷(global::돎.BreakEvaluatorBase.ea primarni_nastaveni, double nepl_vstup, bool chyba, out bool hod_bez_kor, out bool dop)
         {
             if (chyba)
             {
@@ -202,7 +202,7 @@ class 덲 : 돖.Norm561_2017
         /// Turns the result into a report entry carrying the period start, start time, driving
         /// minutes and break minutes.
         /// </summary>
-        protected override void 덷(global::돎.뎅 ridic, 돛.뎴 kategorie, 돛.독 kniha, global::돎.돡.ea uprava)
+        protected override void 덷(global::돎.뎅 ridic, 돛.뎴 kategorie, 돛.독 kniha, global::돎.BreakEvaluatorBase.ea uprava)
         {
             kategorie.덷(ridic, kniha, new 뎁(((global::돎.돐)uprava.뎙()).덷(), ((global::돎.돐)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
         }

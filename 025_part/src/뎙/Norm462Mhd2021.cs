@@ -287,14 +287,14 @@ namespace 돖
         /// Break rule: at most 240 minutes (4 h) of driving before a qualifying break. A full rest
         /// counts as the whole 30 minutes, and a part counts only if it is 15 minutes or longer.
         /// </summary>
-        private class BreakEvaluator : global::돎.돡
+        private class BreakEvaluator : global::돎.BreakEvaluatorBase
         {
             protected override bool 덷(string activity, bool flag)
             {
                 return activity == d.hb.뎚돬() || activity == d.hb.뎚뎴() || activity == d.hb.돐();
             }
 
-            protected override double 덷(돛.독 report, global::돎.돡.ea state, 뎶 stop, out bool exceeded)
+            protected override double 덷(돛.독 report, global::돎.BreakEvaluatorBase.ea state, 뎶 stop, out bool exceeded)
             {
                 if (((global::돎.돐)stop).돎() == d.hb.돫())
                 {
@@ -309,7 +309,7 @@ namespace 돖
                 return 0.0;
             }
 
-            protected override double 덷(global::돎.돡.ea state, double breakMinutes, bool fullRest, out bool counted, out bool complete)
+            protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double breakMinutes, bool fullRest, out bool counted, out bool complete)
             {
                 if (fullRest)
                 {
@@ -351,7 +351,7 @@ namespace 돖
                 breaks.덷()[1].돎(15.0);
             }
 
-            protected override void 덷(global::돎.뎅 data, 돛.뎴 norm, 돛.독 report, global::돎.돡.ea state)
+            protected override void 덷(global::돎.뎅 data, 돛.뎴 norm, 돛.독 report, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(data, report, new 뎙.DrivingBreakNotKept(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }

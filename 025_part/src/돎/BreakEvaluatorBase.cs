@@ -5,7 +5,7 @@ using 돖;
 
 namespace 돎
 {
-    abstract class 돡
+    abstract class BreakEvaluatorBase
     {
         protected abstract bool 덷(string 작업코드, bool 시작부);
         protected abstract double 덷(global::돛.독 일단위자료, ea 일단위분석결과, 뎶 현재로그항목, out bool 강우의종료);
@@ -487,7 +487,7 @@ namespace 돎
             /// States flagged for splitting have their spans reduced before they are added to the
             /// result.
             /// </summary>
-            public void 덷(돡 처리기, global::돛.독 일단위자료, 뎐 결과)
+            public void 덷(BreakEvaluatorBase 처리기, global::돛.독 일단위자료, 뎐 결과)
             {
                 foreach (ea 상태 in 확정목록)
                 {

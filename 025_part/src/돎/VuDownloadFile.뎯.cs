@@ -1,7 +1,7 @@
 namespace 돎;
 
 /// <summary>
-/// The VU download file under its obfuscated name and member names, as the VU importer 덴 (VuImporter.cs)
+/// The VU download file under its obfuscated name and member names, as the VU importer 돎.VuImporter
 /// reads it: aka-akc the overviews, akd-akf the days, akg-aki events and faults, akl-akn technical
 /// data (first generation, second, second version 2). A day list with no block read is null, as
 /// the importer tests.

@@ -9,7 +9,7 @@ namespace 돎;
 /// The merges of the VU download import (VuImporter.cs): each takes one part of a download into the
 /// vehicle's data. The technical ones replace what is stored; the others add what is missing.
 /// </summary>
-internal static partial class 덴
+internal static partial class VuImporter
 {
     /// <summary>The vehicle's identification (VIN, registration) from the download's overview.</summary>
     private static void 덷(Vehicle vehicle, 뎯 download)

@@ -9,7 +9,7 @@ using lornerex.NorvaBex.API.Interface;
 
 namespace 돎;
 
-internal static partial class 덴
+internal static partial class VuImporter
 {
     /// <summary>
     /// The issuing state is written both on the card info and inside its identification. This keeps

@@ -14,7 +14,7 @@ namespace 돖
         public static bbVersionText cbw = new bbVersionText(d.hb.돒돥(), d.hb.돒돣(), d.hb.돒돉(), bbLocalizationPriority.CZ, d.hb.돒돑());
 
 
-        private class BreakRuleUpTo9Hours : global::돎.돡
+        private class BreakRuleUpTo9Hours : global::돎.BreakEvaluatorBase
         {
             protected override bool 덷(string activity, bool flag)
             {
@@ -25,7 +25,7 @@ namespace 돖
             /// Counts a record's minutes only for the three work activities; limitReached turns
             /// true once the running total would pass 360 minutes, six hours of work.
             /// </summary>
-            protected override double 덷(돛.독 target, global::돎.돡.ea state, 뎶 record, out bool limitReached)
+            protected override double 덷(돛.독 target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
             {
                 if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
                 {
@@ -44,7 +44,7 @@ namespace 돖
             /// Maps a break to the credit it earns: 30 or more counts 30, 15 to 29 counts 15 and is
             /// accepted only after at least 15 minutes already credited, under 15 counts nothing.
             /// </summary>
-            protected override double 덷(global::돎.돡.ea state, double breakLength, bool forced, out bool accepted, out bool complete)
+            protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double breakLength, bool forced, out bool accepted, out bool complete)
             {
                 if (forced)
                 {
@@ -94,20 +94,20 @@ namespace 돖
                 breaks.덷()[1].돎(15);
             }
 
-            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 target, global::돎.돡.ea state)
+            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 target, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(context, target, new 뎙.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
         }
 
-        private class BreakRuleOver9Hours : global::돎.돡
+        private class BreakRuleOver9Hours : global::돎.BreakEvaluatorBase
         {
             protected override bool 덷(string activity, bool flag)
             {
                 return activity == d.hb.뎚뎴() || activity == d.hb.돐() || activity == d.hb.뎚돆();
             }
 
-            protected override double 덷(돛.독 target, global::돎.돡.ea state, 뎶 record, out bool limitReached)
+            protected override double 덷(돛.독 target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
             {
                 if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
                 {
@@ -126,7 +126,7 @@ namespace 돖
             /// Same scheme with a 45-minute target: 30 to 44 needs 15 minutes already credited, 15
             /// to 29 needs 30, so 15 + 30 or 3 × 15 complete it.
             /// </summary>
-            protected override double 덷(global::돎.돡.ea state, double breakLength, bool forced, out bool accepted, out bool complete)
+            protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double breakLength, bool forced, out bool accepted, out bool complete)
             {
                 if (forced)
                 {
@@ -196,7 +196,7 @@ namespace 돖
                 breaks.덷()[2].돎(15);
             }
 
-            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 target, global::돎.돡.ea state)
+            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 target, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(context, target, new 뎙.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
@@ -345,7 +345,7 @@ namespace 돖
 
             // A shift with at most 540 worked minutes (nine hours) needs 30 minutes of break;
             // anything longer needs 45.
-            돎.돡 breakRule = ((num <= 540) ? new Norm462MhdPd.BreakRuleUpTo9Hours() : new Norm462MhdPd.BreakRuleOver9Hours());
+            돎.BreakEvaluatorBase breakRule = ((num <= 540) ? new Norm462MhdPd.BreakRuleUpTo9Hours() : new Norm462MhdPd.BreakRuleOver9Hours());
 
             breakRule.덷(context, this, target, target.돛(), shift, false);
         }

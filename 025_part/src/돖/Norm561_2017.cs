@@ -1534,14 +1534,14 @@ namespace 돖
 			}
 		}
 
-		private class StandardBreakCheck : global::돎.돡
+		private class StandardBreakCheck : global::돎.BreakEvaluatorBase
 		{
 			protected override bool 덷(string activity, bool includeOtherWork)
 			{
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.독 result, global::돎.돡.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.독 result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1571,7 +1571,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override double 덷(global::돎.돡.ea state, double minutes, bool forced, out bool complete, out bool split)
+			protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double minutes, bool forced, out bool complete, out bool split)
 			{
 				if (forced)
 				{
@@ -1604,20 +1604,20 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.돡.ea state)
+			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				rule.덷(analysis, result, new Norm561Findings.BreakNotTaken(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
 			}
 		}
 
-		private class OtherWorkBreakCheck : global::돎.돡
+		private class OtherWorkBreakCheck : global::돎.BreakEvaluatorBase
 		{
 			protected override bool 덷(string activity, bool includeOtherWork)
 			{
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.독 result, global::돎.돡.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.독 result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1645,7 +1645,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override double 덷(global::돎.돡.ea state, double minutes, bool forced, out bool complete, out bool split)
+			protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double minutes, bool forced, out bool complete, out bool split)
 			{
 				if (forced)
 				{
@@ -1666,16 +1666,16 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.돡.ea state)
+			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
 			}
 		}
 
-		private class MixedBreakCheck : global::돎.돡
+		private class MixedBreakCheck : global::돎.BreakEvaluatorBase
 		{
-			protected bool HasShortenedLimit(global::돎.돡.ea state)
+			protected bool HasShortenedLimit(global::돎.BreakEvaluatorBase.ea state)
 			{
 				// The shortened 180 minute limit applies only when the flag is not set and some
 				// time has already been counted.
@@ -1687,7 +1687,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.독 result, global::돎.돡.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.독 result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1729,7 +1729,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override double 덷(global::돎.돡.ea state, double minutes, bool forced, out bool complete, out bool split)
+			protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double minutes, bool forced, out bool complete, out bool split)
 			{
 				if (forced)
 				{
@@ -1748,7 +1748,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.돡.ea state)
+			protected override void 덷(global::돎.뎅 analysis, 돛.뎴 rule, 돛.독 result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);

@@ -1091,7 +1091,7 @@ namespace 돖
             }
         }
 
-        private class BreakChecker : global::돎.돡
+        private class BreakChecker : global::돎.BreakEvaluatorBase
         {
             public int ReportCount;
 
@@ -1099,7 +1099,7 @@ namespace 돖
             /// The irregular limit applies only from 1 Jan 2014, only when the state's flag is set
             /// and its other flag is clear, and only when irregular time has been accumulated.
             /// </summary>
-            protected bool IsIrregularNorm(돛.독 data, global::돎.돡.ea state)
+            protected bool IsIrregularNorm(돛.독 data, global::돎.BreakEvaluatorBase.ea state)
             {
                 if (state.뎙() != null && ((global::돎.돐)state.뎙()).덷() < new System.DateTime(2014, 1, 1))
                 {
@@ -1135,7 +1135,7 @@ namespace 돖
             /// irregular norm. Non-driving activities add nothing and are checked only once a run
             /// has started.
             /// </summary>
-            protected override double 덷(돛.독 data, global::돎.돡.ea state, 뎶 activity, out bool exceeded)
+            protected override double 덷(돛.독 data, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
             {
                 if (((global::돎.돐)activity).돎() == d.hb.돫())
                 {
@@ -1181,7 +1181,7 @@ namespace 돖
             /// 30-minute break counts only after an earlier part of at least 15 min, giving the 15
             /// + 30 split. A 15-minute part does not reset the total on its own.
             /// </summary>
-            protected override double 덷(global::돎.돡.ea state, double breakMinutes, bool forced, out bool counts, out bool complete)
+            protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double breakMinutes, bool forced, out bool counts, out bool complete)
             {
                 if (forced)
                 {
@@ -1242,7 +1242,7 @@ namespace 돖
             /// Reports the exceeded driving under the irregular or the regular norm, using the same
             /// test as the limit itself.
             /// </summary>
-            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.돡.ea state)
+            protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
             {
                 ReportCount++;
                 if (IsIrregularNorm(data, state))

@@ -131,7 +131,7 @@ class NormPdHun : global::돛.뎴
 
         // More than 540 minutes (nine hours) of work needs the 45-minute break rules; exactly 540
         // still uses the 30-minute rules.
-        돎.돡 breaks = minutes > 540 ? new NormPdHun.BreakOver9Hours() : new NormPdHun.BreakUpTo9Hours();
+        돎.BreakEvaluatorBase breaks = minutes > 540 ? new NormPdHun.BreakOver9Hours() : new NormPdHun.BreakUpTo9Hours();
         breaks.덷(context, this, data, data.돛(), item, false);
     }
 
@@ -163,14 +163,14 @@ class NormPdHun : global::돛.뎴
     /// <summary>
     /// Break rules for shifts up to nine hours: 30 minutes in total, either whole or as 15 + 15.
     /// </summary>
-    private class BreakUpTo9Hours : global::돎.돡
+    private class BreakUpTo9Hours : global::돎.BreakEvaluatorBase
     {
         protected override bool 덷(string kind, bool flag)
         {
             return kind == d.hb.뎚뎴() || kind == d.hb.돐() || kind == d.hb.뎚돆();
         }
 
-        protected override double 덷(돛.독 data, global::돎.돡.ea state, 뎶 item, out bool exceeded)
+        protected override double 덷(돛.독 data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
         {
             if (((global::돎.돐)item).돎() == d.hb.돗())
             {
@@ -183,7 +183,7 @@ class NormPdHun : global::돛.뎴
             return 0;
         }
 
-        protected override double 덷(global::돎.돡.ea state, double minutes, bool closing, out bool counted, out bool complete)
+        protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double minutes, bool closing, out bool counted, out bool complete)
         {
             if (closing)
             {
@@ -227,7 +227,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[1].돎(15);
         }
 
-        protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.돡.ea state)
+        protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }
@@ -236,14 +236,14 @@ class NormPdHun : global::돛.뎴
     /// <summary>
     /// Break rules for shifts over nine hours: 45 minutes, whole or split into 15-minute parts.
     /// </summary>
-    private class BreakOver9Hours : global::돎.돡
+    private class BreakOver9Hours : global::돎.BreakEvaluatorBase
     {
         protected override bool 덷(string kind, bool flag)
         {
             return kind == d.hb.뎚뎴() || kind == d.hb.돐() || kind == d.hb.뎚돆();
         }
 
-        protected override double 덷(돛.독 data, global::돎.돡.ea state, 뎶 item, out bool exceeded)
+        protected override double 덷(돛.독 data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
         {
             if (((global::돎.돐)item).돎() == d.hb.돗())
             {
@@ -255,7 +255,7 @@ class NormPdHun : global::돛.뎴
             return 0;
         }
 
-        protected override double 덷(global::돎.돡.ea state, double minutes, bool closing, out bool counted, out bool complete)
+        protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double minutes, bool closing, out bool counted, out bool complete)
         {
             if (closing)
             {
@@ -318,7 +318,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[2].돎(15);
         }
 
-        protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.돡.ea state)
+        protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }

@@ -15,14 +15,14 @@ internal class RegulationNorm : 돛.뎴
 	/// <summary>
 	/// Break check for shifts of at most 9 hours of work: 30 minutes, or two parts of at least 15.
 	/// </summary>
-	private class ShortShiftBreakCheck : global::돎.돡
+	private class ShortShiftBreakCheck : global::돎.BreakEvaluatorBase
 	{
 		protected override bool 덷(string activityType, bool flag)
 		{
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.독 evaluation, global::돎.돡.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
 		{
 			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
@@ -39,7 +39,7 @@ internal class RegulationNorm : 돛.뎴
 		/// Maps a rest to break credit. A 15–29 min rest counts only if an earlier counted part
 		/// already holds at least 15 minutes, so 15 + 15 makes up 30.
 		/// </summary>
-		protected override double 덷(global::돎.돡.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
+		protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
 		{
 			if (fullRest)
 			{
@@ -84,7 +84,7 @@ internal class RegulationNorm : 돛.뎴
 			intervals.덷()[1].돎(15.0);
 		}
 
-		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.돡.ea state)
+		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -93,14 +93,14 @@ internal class RegulationNorm : 돛.뎴
 	/// <summary>
 	/// Break check for shifts over 9 hours of work: 45 minutes, or parts of at least 15.
 	/// </summary>
-	private class LongShiftBreakCheck : global::돎.돡
+	private class LongShiftBreakCheck : global::돎.BreakEvaluatorBase
 	{
 		protected override bool 덷(string activityType, bool flag)
 		{
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.독 evaluation, global::돎.돡.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
 		{
 			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
@@ -112,7 +112,7 @@ internal class RegulationNorm : 돛.뎴
 			return 0.0;
 		}
 
-		protected override double 덷(global::돎.돡.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
+		protected override double 덷(global::돎.BreakEvaluatorBase.ea state, double restMinutes, bool fullRest, out bool counted, out bool satisfied)
 		{
 			if (fullRest)
 			{
@@ -177,7 +177,7 @@ internal class RegulationNorm : 돛.뎴
 			}
 		}
 
-		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.돡.ea state)
+		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -308,7 +308,7 @@ internal class RegulationNorm : 돛.뎴
 	{
 		// Both 돫 and 돗 count towards the 9-hour shift length that picks the break rule.
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), new string[] { d.hb.돫(), d.hb.돗() }, d.hb.돐());
-		global::돎.돡 breakCheck = ((!(shiftWork > 540.0)) ? new ShortShiftBreakCheck() : new LongShiftBreakCheck());
+		global::돎.BreakEvaluatorBase breakCheck = ((!(shiftWork > 540.0)) ? new ShortShiftBreakCheck() : new LongShiftBreakCheck());
 		breakCheck.덷(analysis, this, evaluation, evaluation.돛(), shift, false);
 	}
 

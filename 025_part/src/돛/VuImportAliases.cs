@@ -1,4 +1,4 @@
-// The obfuscated member names under which the VU download importer 돎.덴 (VuImporter.cs) reads the VU
+// The obfuscated member names under which the VU download importer 돎.VuImporter (VuImporter.cs) reads the VU
 // records: aliases over the readable fields, one line each.
 
 namespace TachoData

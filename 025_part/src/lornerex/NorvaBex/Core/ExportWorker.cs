@@ -19,7 +19,7 @@ using ImportBatch = 돛.뎋;
 using ImportKind = 돛.덼;
 using DriverCardFile = lornerex.NorvaBex.Cards.bbCardFileGen1;
 using VehicleUnitFile = 돎.뎯;
-using VehicleDataMerger = 돎.덴;
+using VehicleDataMerger = 돎.VuImporter;
 
 namespace lornerex.NorvaBex.Core
 {
