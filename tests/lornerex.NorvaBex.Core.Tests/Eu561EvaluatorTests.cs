@@ -15,8 +15,8 @@ public class Eu561EvaluatorTests
     /// </summary>
     private static List<돛.ei> Evaluate(Action<Action<DateTime, DateTime, string>, DateTime> wednesday = null)
     {
-        돎.뎅.덷();
-        var context = new 돎.뎅();
+        돎.DriverEvaluation.덷();
+        var context = new 돎.DriverEvaluation();
         context.bzx.RebuildDefault();
         for (int day = 0; day < 5; day++)
         {
@@ -88,8 +88,8 @@ public class Eu561EvaluatorTests
     [InlineData(false)]
     public void LastDayBeforeRegularWeeklyRest_ReportedPeriodLeavesTheLastTwoHoursOut(bool reported)
     {
-        돎.뎅.덷();
-        var context = new 돎.뎅();
+        돎.DriverEvaluation.덷();
+        var context = new 돎.DriverEvaluation();
         context.bzx.RebuildDefault();
         DateTime t = Monday.AddHours(6);
         void Add(DateTime to, string code) { context.덷(code, t, to, false); t = to; }

@@ -14,7 +14,7 @@ public class NormAssignmentTests
     [Fact]
     public void AfterTheSecondOverlaidPeriod_ThePrimaryNormInForceResumes()
     {
-        돎.뎅.덷();
+        돎.DriverEvaluation.덷();
         var registry = new 돛.뎺();
         DateTime monday = new DateTime(2026, 1, 5);
         registry.AddEntry(1, new DateTime(2000, 1, 1), d.hb.뎚뎱(), d.hb.뎚뎗(), TimeZoneInfo.Local.Id);
@@ -25,7 +25,7 @@ public class NormAssignmentTests
             new 돛.돇(monday.AddHours(8), monday.AddHours(10), 돛.돇.eh.돎, string.Empty, string.Empty),
             new 돛.돇(monday.AddHours(32), monday.AddHours(34), 돛.돇.eh.돎, string.Empty, string.Empty),
         });
-        string group = 돎.뎑.돛(d.hb.돒뎲()).뎜().덷();
+        string group = 돎.EvaluationTypeRegistry.돛(d.hb.돒뎲()).뎜().덷();
 
         Assert.True(registry.HasTargetKey(group, d.hb.돔돪(), monday.AddHours(9)));
         Assert.True(registry.HasTargetKey(group, d.hb.뎚뎗(), monday.AddHours(11)));

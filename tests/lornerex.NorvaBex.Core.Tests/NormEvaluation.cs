@@ -9,8 +9,8 @@ internal static class NormEvaluation
     /// </summary>
     public static List<돛.ei> Findings(string[] norms, params (double Minutes, string Code)[] activities)
     {
-        돎.뎅.덷();
-        var context = new 돎.뎅();
+        돎.DriverEvaluation.덷();
+        var context = new 돎.DriverEvaluation();
         for (int i = 0; i < norms.Length; i++)
             context.bzx.AddEntry(i + 1, new DateTime(2000, 1, 1), d.hb.뎚뎱(), norms[i], TimeZoneInfo.Local.Id);
         context.bzx.Rebuild(null);

@@ -50,8 +50,8 @@ public class EvaluationDataTests
         var list = data.돎();
         list.덷(new 돖.뎶(list, t, t, d.hb.돫()));
         list.덷(new 돖.뎶(list, t.AddHours(10), t, d.hb.돐()));
-        돎.뎅.덷();
-        var context = new 돎.뎅();
+        돎.DriverEvaluation.덷();
+        var context = new 돎.DriverEvaluation();
         var rest = new 돖.덲(t.AddHours(10), t.AddHours(21));
         Assert.Null(rest.덷(context, data));
 

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 뎙
 {
   /// <summary>
-  /// The 돛.뎚 attribute is what lets 뎑.덷(DateTime) offer this type; without it the type is loaded
+  /// The 돛.뎚 attribute is what lets EvaluationTypeRegistry.덷(DateTime) offer this type; without it the type is loaded
   /// but never returned there.
   /// </summary>
   [돛.뎚]

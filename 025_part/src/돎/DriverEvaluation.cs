@@ -8,11 +8,11 @@ namespace 돎
   /// <summary>
   /// Holds one driver's evaluation; the static 덷() must have run before any instance is created.
   /// </summary>
-  class 뎅
+  class DriverEvaluation
   {
     private 돛.돤 records;
 
-    private 뎅.cr progressHandler;
+    private DriverEvaluation.cr progressHandler;
 
     public 돛.뎺 bzx = new 돛.뎺();
 
@@ -53,7 +53,7 @@ namespace 돎
     public static lornerex.App.bbVersionText bzv = new lornerex.App.bbVersionText(d.hb.뎚뎛(), d.hb.뎚돏(), d.hb.뎚돀());
     public static lornerex.App.bbVersionText bzw = new lornerex.App.bbVersionText(d.hb.뎚뎚(), d.hb.뎚돏(), d.hb.뎚뎓());
 
-    public 뎅()
+    public DriverEvaluation()
     {
       // Throws InvalidOperationException unless the static 덷() has already loaded the registry.
       돎();
@@ -65,22 +65,22 @@ namespace 돎
     public static void 덷()
     {
       
-      if (뎅.initialized){ return; }
-      뎑.덷();
-      뎅.initialized = true;
+      if (DriverEvaluation.initialized){ return; }
+      EvaluationTypeRegistry.덷();
+      DriverEvaluation.initialized = true;
     }
 
     internal static void 돎()
     {
-      if (!뎅.initialized)
+      if (!DriverEvaluation.initialized)
       {
         throw new InvalidOperationException(d.hb.뎚돖());
       }
     }
 
-    public static DateTime 돛() => 뎅.evaluationDate;
+    public static DateTime 돛() => DriverEvaluation.evaluationDate;
 
-    public static void 덷(DateTime date) => 뎅.evaluationDate = date;
+    public static void 덷(DateTime date) => DriverEvaluation.evaluationDate = date;
 
     public 덮 돇()
     {
@@ -307,9 +307,9 @@ namespace 돎
     /// <summary>
     /// Delegate.Combine and Delegate.Remove accept a null handler list, so no null check is needed.
     /// </summary>
-    public void 덷(뎅.cr handler) => this.progressHandler = (뎅.cr) Delegate.Combine(this.progressHandler, handler);
+    public void 덷(DriverEvaluation.cr handler) => this.progressHandler = (DriverEvaluation.cr) Delegate.Combine(this.progressHandler, handler);
 
-    public void 돎(뎅.cr handler) => this.progressHandler = (뎅.cr) Delegate.Remove(this.progressHandler, handler);
+    public void 돎(DriverEvaluation.cr handler) => this.progressHandler = (DriverEvaluation.cr) Delegate.Remove(this.progressHandler, handler);
 
     public void 덷(string message, int percent)
     {
@@ -364,10 +364,10 @@ namespace 돎
   }
 
   /// <summary>
-  /// Registry filled by reflection over this assembly; every public getter requires 뎅.덷() to have
+  /// Registry filled by reflection over this assembly; every public getter requires DriverEvaluation.덷() to have
   /// run.
   /// </summary>
-  static class 뎑
+  static class EvaluationTypeRegistry
   {
     private static List<돛.돔> groups = new List<돛.돔>();
     private static List<돛.뎴> norms = new List<돛.뎴>();
@@ -381,27 +381,27 @@ namespace 돎
 
     public static List<돛.돔> 돎()
     {
-      뎅.돎();
-      return 뎑.groups;
+      DriverEvaluation.돎();
+      return EvaluationTypeRegistry.groups;
     }
 
     public static List<돛.뎴> 돛()
     {
-      뎅.돎();
-      return 뎑.norms;
+      DriverEvaluation.돎();
+      return EvaluationTypeRegistry.norms;
     }
 
     public static List<돛.돢> 돇()
     {
-      뎅.돎();
-      return 뎑.normEntries;
+      DriverEvaluation.돎();
+      return EvaluationTypeRegistry.normEntries;
     }
 
     private static void LoadNorms()
     {
-      Assembly _Assembly = typeof (뎑).Assembly;
-      뎑.norms.Clear();
-      뎑.groups.Clear();
+      Assembly _Assembly = typeof (EvaluationTypeRegistry).Assembly;
+      EvaluationTypeRegistry.norms.Clear();
+      EvaluationTypeRegistry.groups.Clear();
       foreach (Type type in _Assembly.GetTypes())
       {
         // Any non-abstract descendant of 돛.뎴 becomes a norm, each created through its
@@ -409,24 +409,24 @@ namespace 돎
         if (type.IsSubclassOf(typeof (돛.뎴)) && !type.IsAbstract)
         {
           object instance = Activator.CreateInstance(type);
-          뎑.norms.Add(instance as 돛.뎴);
+          EvaluationTypeRegistry.norms.Add(instance as 돛.뎴);
         }
         // Only direct subclasses of 돛.돔 become groups.
         if (type.BaseType == typeof (돛.돔))
         {
           object instance = Activator.CreateInstance(type);
-          뎑.groups.Add(instance as 돛.돔);
+          EvaluationTypeRegistry.groups.Add(instance as 돛.돔);
         }
       }
-      뎑.groups.Sort();
-      뎑.normEntries.Clear();
+      EvaluationTypeRegistry.groups.Sort();
+      EvaluationTypeRegistry.normEntries.Clear();
       // Each norm adds one entry, and each of its sub-norms adds another flagged true that reuses
       // the parent's date, group and other fields.
-      foreach (돛.뎴 norm in 뎑.norms)
+      foreach (돛.뎴 norm in EvaluationTypeRegistry.norms)
       {
-        뎑.normEntries.Add(new 돛.돢(norm.돇(), norm.돖(), norm.덷(), false, norm.뎜(), norm.뎡(), norm.돛()));
+        EvaluationTypeRegistry.normEntries.Add(new 돛.돢(norm.돇(), norm.돖(), norm.덷(), false, norm.뎜(), norm.뎡(), norm.돛()));
         foreach (돛.뎽 subNorm in norm.덳())
-          뎑.normEntries.Add(new 돛.돢(subNorm.덷(), norm.돖(), norm.덷(), true, subNorm.돎(), norm.뎡(), norm.돛()));
+          EvaluationTypeRegistry.normEntries.Add(new 돛.돢(subNorm.덷(), norm.돖(), norm.덷(), true, subNorm.돎(), norm.뎡(), norm.돛()));
       }
     }
 
@@ -436,12 +436,12 @@ namespace 돎
     /// </summary>
     public static 돛.뎴 덷(string code)
     {
-      뎅.돎();
+      DriverEvaluation.돎();
       돛.뎴 found = null;
       DateTime dateTime = DateTime.MinValue;
-      foreach (돛.뎴 norm in 뎑.돛())
+      foreach (돛.뎴 norm in EvaluationTypeRegistry.돛())
       {
-        if (norm.돇() == code && norm.돖() > dateTime && norm.돖() <= 뎅.돛())
+        if (norm.돇() == code && norm.돖() > dateTime && norm.돖() <= DriverEvaluation.돛())
         {
           found = norm;
           dateTime = norm.돖();
@@ -452,8 +452,8 @@ namespace 돎
 
     public static 돛.돔 돎(string code)
     {
-      뎅.돎();
-      foreach (돛.돔 group in 뎑.돎())
+      DriverEvaluation.돎();
+      foreach (돛.돔 group in EvaluationTypeRegistry.돎())
       {
         if (group.덷() == code)
           return group;
@@ -463,12 +463,12 @@ namespace 돎
 
     public static 돛.돢 돛(string code)
     {
-      뎅.돎();
+      DriverEvaluation.돎();
       돛.돢 found = null;
       DateTime dateTime = DateTime.MinValue;
-      foreach (돛.돢 entry in 뎑.돇())
+      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
       {
-        if (entry.덷() == code && entry.돎() > dateTime && entry.돎() <= 뎅.돛())
+        if (entry.덷() == code && entry.돎() > dateTime && entry.돎() <= DriverEvaluation.돛())
         {
           found = entry;
           dateTime = entry.돎();
@@ -481,15 +481,15 @@ namespace 돎
     /// Reference comparison, so an entry counts as current only if it is the exact object the dated
     /// lookup returns.
     /// </summary>
-    private static bool IsCurrent(돛.돢 entry) => ReferenceEquals(뎑.돛(entry.덷()), entry);
+    private static bool IsCurrent(돛.돢 entry) => ReferenceEquals(EvaluationTypeRegistry.돛(entry.덷()), entry);
 
     public static 돛.돢[] 덷(bool includeSubNorms)
     {
-      뎅.돎();
+      DriverEvaluation.돎();
       List<돛.돢> list = new List<돛.돢>();
-      foreach (돛.돢 entry in 뎑.돇())
+      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
       {
-        if (뎑.IsCurrent(entry) && !entry.뎙())
+        if (EvaluationTypeRegistry.IsCurrent(entry) && !entry.뎙())
         {
           if (entry.돖())
           {
@@ -510,10 +510,10 @@ namespace 돎
     /// </summary>
     public static string 돇(string code)
     {
-      뎅.돎();
+      DriverEvaluation.돎();
       if (code == d.hb.돏())
         return d.hb.돏();
-      foreach (돛.돢 entry in 뎑.돇())
+      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
       {
         if (entry.덷() == code)
           return entry.뎡();
@@ -523,10 +523,10 @@ namespace 돎
 
     public static string 돖(string code)
     {
-      뎅.돎();
+      DriverEvaluation.돎();
       if (code == d.hb.돏())
         return d.hb.돏();
-      foreach (돛.돢 entry in 뎑.돇())
+      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
       {
         if (entry.덷() == code)
           return entry.뎜().돎();
@@ -536,20 +536,20 @@ namespace 돎
 
     public static List<돛.ei> 뎜()
     {
-      뎅.돎();
-      return 뎑.violationTypes;
+      DriverEvaluation.돎();
+      return EvaluationTypeRegistry.violationTypes;
     }
 
     private static void LoadViolationTypes()
     {
-      Assembly _Assembly = typeof (뎑).Assembly;
-      뎑.violationTypes.Clear();
+      Assembly _Assembly = typeof (EvaluationTypeRegistry).Assembly;
+      EvaluationTypeRegistry.violationTypes.Clear();
       foreach (Type type in _Assembly.GetTypes())
       {
         if (type.IsSubclassOf(typeof (돛.ei)) && !type.IsAbstract)
         {
           object instance = Activator.CreateInstance(type);
-          뎑.violationTypes.Add(instance as 돛.ei);
+          EvaluationTypeRegistry.violationTypes.Add(instance as 돛.ei);
         }
       }
     }
@@ -560,9 +560,9 @@ namespace 돎
     /// </summary>
     public static 돛.ei[] 덷(DateTime date)
     {
-      뎅.돎();
+      DriverEvaluation.돎();
       List<돛.ei> result = new List<돛.ei>();
-      foreach (돛.ei violationType in 뎑.뎜())
+      foreach (돛.ei violationType in EvaluationTypeRegistry.뎜())
       {
         object[] customAttributes = violationType.GetType().GetCustomAttributes(typeof (돛.뎚), true);
         if (customAttributes != null && customAttributes.Length != 0 && (Activator.CreateInstance(violationType.GetType()) is 돛.ei instance && date >= instance.뎡()) && date <= instance.뎙())
@@ -576,8 +576,8 @@ namespace 돎
     /// </summary>
     public static 돛.ei 뎜(string code)
     {
-      뎅.돎();
-      foreach (돛.ei violationType in 뎑.뎜())
+      DriverEvaluation.돎();
+      foreach (돛.ei violationType in EvaluationTypeRegistry.뎜())
       {
         if (violationType.돢() == code)
           return Activator.CreateInstance(violationType.GetType()) as 돛.ei;

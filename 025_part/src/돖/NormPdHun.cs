@@ -23,7 +23,7 @@ class NormPdHun : global::돛.뎴
     /// Builds intervals from the first entry not of either closing kind up to the next entry that
     /// is of one, then writes each as a start marker plus a closing entry.
     /// </summary>
-    protected override void 덷(돎.뎅 context, 돛.독 data)
+    protected override void 덷(돎.DriverEvaluation context, 돛.독 data)
     {
         돎.덮 intervals = new 돎.덮();
         뎶? start = null;
@@ -76,7 +76,7 @@ class NormPdHun : global::돛.뎴
         data.돎().덷(true);
     }
 
-    public override void 돎(돎.뎅 context, 돛.독 data)
+    public override void 돎(돎.DriverEvaluation context, 돛.독 data)
     {
         data.덳().Clear();
 
@@ -103,7 +103,7 @@ class NormPdHun : global::돛.뎴
         }
     }
 
-    public override void 돛(돎.뎅 context, 돛.독 data)
+    public override void 돛(돎.DriverEvaluation context, 돛.독 data)
     {
     }
 
@@ -118,7 +118,7 @@ class NormPdHun : global::돛.뎴
         return true;
     }
 
-    public override void 돎(돎.뎅 context, 돛.독 data, 돛.돎 item)
+    public override void 돎(돎.DriverEvaluation context, 돛.독 data, 돛.돎 item)
     {
         double minutes = data.돎().덷(item.덷(), item.돤(), new string[] { d.hb.돗() }, d.hb.돐());
         돎.덮 intervals = data.돇().돛(item.덷(), item.돤());
@@ -135,7 +135,7 @@ class NormPdHun : global::돛.뎴
         breaks.덷(context, this, data, data.돛(), item, false);
     }
 
-    public override void 덷(돎.뎅 context, 돛.독 data, 돛.덿 item)
+    public override void 덷(돎.DriverEvaluation context, 돛.독 data, 돛.덿 item)
     {
         double minutes = data.돎().덷(item.덷(), item.돎(), new string[] { d.hb.돗() }, d.hb.돐());
         // 3600 minutes is sixty hours; exactly sixty is not flagged.
@@ -145,11 +145,11 @@ class NormPdHun : global::돛.뎴
         }
     }
 
-    public override void 덷(돎.뎅 context, 돛.독 data, 돛.CompensationPeriod item)
+    public override void 덷(돎.DriverEvaluation context, 돛.독 data, 돛.CompensationPeriod item)
     {
     }
 
-    public override void 돇(돎.뎅 context, 돛.독 data)
+    public override void 돇(돎.DriverEvaluation context, 돛.독 data)
     {
         base.돇(context, data);
 
@@ -227,7 +227,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[1].돎(15);
         }
 
-        protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
+        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }
@@ -318,7 +318,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[2].돎(15);
         }
 
-        protected override void 덷(global::돎.뎅 context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
+        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }

@@ -84,7 +84,7 @@ internal class RegulationNorm : 돛.뎴
 			intervals.덷()[1].돎(15.0);
 		}
 
-		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
+		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -177,7 +177,7 @@ internal class RegulationNorm : 돛.뎴
 			}
 		}
 
-		protected override void 덷(global::돎.뎅 analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
+		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -207,7 +207,7 @@ internal class RegulationNorm : 돛.뎴
 		return new WorkingTimeGroup();
 	}
 
-	protected override void 덷(global::돎.뎅 analysis, 돛.독 evaluation)
+	protected override void 덷(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
 	{
 		global::돎.덮 intervals = new global::돎.덮();
 		global::돎.돐 shiftStart = null;
@@ -256,7 +256,7 @@ internal class RegulationNorm : 돛.뎴
 		evaluation.돎().덷(true);
 	}
 
-	public override void 돎(global::돎.뎅 analysis, 돛.독 evaluation)
+	public override void 돎(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
 	{
 		evaluation.덳().Clear();
 		global::돎.덮 intervals = new global::돎.덮();
@@ -279,7 +279,7 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 돛(global::돎.뎅 analysis, 돛.독 evaluation)
+	public override void 돛(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
 	{
 	}
 
@@ -304,7 +304,7 @@ internal class RegulationNorm : 돛.뎴
 		return true;
 	}
 
-	public override void 돎(global::돎.뎅 analysis, 돛.독 evaluation, 돛.돎 shift)
+	public override void 돎(global::돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.돎 shift)
 	{
 		// Both 돫 and 돗 count towards the 9-hour shift length that picks the break rule.
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), new string[] { d.hb.돫(), d.hb.돗() }, d.hb.돐());
@@ -312,7 +312,7 @@ internal class RegulationNorm : 돛.뎴
 		breakCheck.덷(analysis, this, evaluation, evaluation.돛(), shift, false);
 	}
 
-	public override void 덷(global::돎.뎅 analysis, 돛.독 evaluation, 돛.덿 week)
+	public override void 덷(global::돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.덿 week)
 	{
 		double workMinutes = evaluation.돎().덷(week.덷(), week.돎(), new string[] { d.hb.돗() }, d.hb.돐());
 		if (workMinutes > 3600.0)
@@ -321,11 +321,11 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(global::돎.뎅 analysis, 돛.독 evaluation, 돛.CompensationPeriod period)
+	public override void 덷(global::돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.CompensationPeriod period)
 	{
 	}
 
-	public override void 돇(global::돎.뎅 analysis, 돛.독 evaluation)
+	public override void 돇(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
 	{
 		base.돇(analysis, evaluation);
 		// 17 weeks at a 2880-minute (48 h) average limit.

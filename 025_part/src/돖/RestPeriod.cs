@@ -70,7 +70,7 @@ namespace 돖
         }
 
         public global::돛.Marker FindMarker(
-          global::돎.뎅 context,
+          global::돎.DriverEvaluation context,
           global::돛.EntityData data)
         {
             // Looks up the day record four hours (240 minutes) after the rest starts, then a

@@ -477,13 +477,13 @@ namespace 돛
         }
 
         /// <summary>
-        /// One empty set of timelines per owner from 돎.뎑.돎(). Entries added earlier are discarded.
+        /// One empty set of timelines per owner from 돎.EvaluationTypeRegistry.돎(). Entries added earlier are discarded.
         /// </summary>
         public void Reset()
         {
             Owners = new List<OwnerTimelines>();
 
-            foreach (돔 owner in global::돎.뎑.돎())
+            foreach (돔 owner in global::돎.EvaluationTypeRegistry.돎())
             {
                 Owners.Add(new OwnerTimelines(owner));
             }
@@ -496,8 +496,8 @@ namespace 돛
         /// </summary>
         public void AddEntry(long id, DateTime validFrom, string kind, string targetKey, string timeZoneId)
         {
-            돢 target = global::돎.뎑.돛(targetKey);
-            if (target == null) target = global::돎.뎑.돛(d.hb.뎚뎗());
+            돢 target = global::돎.EvaluationTypeRegistry.돛(targetKey);
+            if (target == null) target = global::돎.EvaluationTypeRegistry.돛(d.hb.뎚뎗());
             OwnerTimelines timelines = this.Find(target.뎜().덷());
 
             if (timelines == null)
@@ -536,7 +536,7 @@ namespace 돛
         /// </summary>
         public void RebuildDefault()
         {
-            돢 target = global::돎.뎑.돛(d.hb.뎚뎗());
+            돢 target = global::돎.EvaluationTypeRegistry.돛(d.hb.뎚뎗());
             OwnerTimelines timelines = this.Find(target.뎜().덷());
             if (timelines == null)
             {
@@ -561,7 +561,7 @@ namespace 돛
         /// Entities for all target keys in the context range, or 1990–2099 when caa is empty. Keys
         /// are not deduplicated across owners, so one entity can appear more than once.
         /// </summary>
-        public 뎴[] GetEntities(global::돎.뎅 context)
+        public 뎴[] GetEntities(global::돎.DriverEvaluation context)
         {
             List<뎴> entities = new List<뎴>();
             foreach (OwnerTimelines timelines in Owners)
@@ -571,7 +571,7 @@ namespace 돛
                 else keys = timelines.Merged.GetTargetKeys(new DateTime(1990, 1, 1), new DateTime(2099, 1, 1));
                 foreach (string key in keys)
                 {
-                    뎴 entity = global::돎.뎑.덷(key);
+                    뎴 entity = global::돎.EvaluationTypeRegistry.덷(key);
                     if (entity != null) entities.Add(entity);
                 }
             }
@@ -579,7 +579,7 @@ namespace 돛
             return entities.ToArray();
         }
 
-        public 돬[] GetPeriods(global::돎.뎅 context, string ownerKey, DateTime from, DateTime to)
+        public 돬[] GetPeriods(global::돎.DriverEvaluation context, string ownerKey, DateTime from, DateTime to)
         {
             OwnerTimelines timelines = this.Find(ownerKey);
             if (timelines == null) return new 돬[0];
@@ -589,7 +589,7 @@ namespace 돛
         /// <summary>
         /// wholeRange ignores the context and uses MinDate..MaxDate.
         /// </summary>
-        public 돬[] GetPeriods(global::돎.뎅 context, string ownerKey, bool wholeRange)
+        public 돬[] GetPeriods(global::돎.DriverEvaluation context, string ownerKey, bool wholeRange)
         {
             if (wholeRange == false)
             {

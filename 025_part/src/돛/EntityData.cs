@@ -53,7 +53,7 @@ namespace 돛
         /// Replaces the contents. Skips null entities, those whose 뎙() is true, and those whose
         /// 덷(context) yields null.
         /// </summary>
-        public void Load(global::돎.뎅 context)
+        public void Load(global::돎.DriverEvaluation context)
         {
             this.Clear();
             foreach (뎴 entity in context.bzx.GetEntities(context))

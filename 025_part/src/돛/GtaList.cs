@@ -347,7 +347,7 @@ internal class 뎓 : List<ei>
 	{
         // The entry object comes from the factory for the type string, so its concrete class
         // depends on n유형.
-        var gta = global::돎.뎑.뎜(n유형);
+        var gta = global::돎.EvaluationTypeRegistry.뎜(n유형);
         gta.덷(n로그온);
         gta.덷(n로그인);
         gta.돎(n로그오프);

@@ -30,7 +30,7 @@ namespace 돛
         /// <summary>Loads the norm registry the engine runs on (once per process): the core's regulation lists read it from its start on.</summary>
         internal 뎨()
         {
-            global::돎.뎅.덷();
+            global::돎.DriverEvaluation.덷();
         }
 
         internal RegulationInfo[] 덷() => GetSupportedRegulations();

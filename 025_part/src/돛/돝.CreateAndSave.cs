@@ -48,7 +48,7 @@ namespace 돛
 			// Log in before the setup calls below run on the new instance.
 			result.dbc = await API_DATABASE.FROM_COMPANY_LOGIN(core.Database, company, userName, password, option);
 			// The norm and regulation registry the driver loads and evaluations read (loaded once).
-			global::돎.뎅.덷();
+			global::돎.DriverEvaluation.덷();
 			result.돛();
 			result.돛(context);
 			return result;

@@ -4,7 +4,7 @@ namespace 돛
     internal class 돤 : List<독>
     {
         /// <summary>Evaluates every norm assigned to the driver in the recorded span.</summary>
-        public void 덷(global::돎.뎅 체계)
+        public void 덷(global::돎.DriverEvaluation 체계)
         {
             Clear();
             foreach (뎴 규범 in 체계.bzx.GetEntities(체계))

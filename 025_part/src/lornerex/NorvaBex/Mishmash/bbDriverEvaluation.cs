@@ -6,13 +6,13 @@ namespace lornerex.NorvaBex.Mishmash
 {
     /// <summary>
     /// One driver's evaluation under the names the evaluator's readable form (bbWelmerio_Core_Engine_API)
-    /// uses: the evaluation context 돎.뎅 with its norm assignments (DriverRegulations = AssignmentRegistry),
+    /// uses: the evaluation context 돎.DriverEvaluation with its norm assignments (DriverRegulations = AssignmentRegistry),
     /// fed the activities as change points; Finish runs every assigned norm, each giving a
     /// bbDriverRegulationEvaluation.
     /// </summary>
     internal class bbDriverEvaluation
     {
-        private global::돎.뎅 context;
+        private global::돎.DriverEvaluation context;
         private readonly List<(string Type, DateTime Time, bool CoDriver)> changes = new();
         private readonly bbDriverActivityList undocumented = new();
         private readonly bbDriverActivityList crewPeriods = new();
@@ -24,8 +24,8 @@ namespace lornerex.NorvaBex.Mishmash
         /// <summary>Loads the norm registry (once per process) and opens a new context.</summary>
         public void Initialize()
         {
-            global::돎.뎅.덷();
-            context = new global::돎.뎅();
+            global::돎.DriverEvaluation.덷();
+            context = new global::돎.DriverEvaluation();
             DriverRegulations = new bbDriverRegulations(context.bzx);
         }
 

@@ -4,22 +4,22 @@ namespace lornerex.NorvaBex.Mishmash
 {
     /// <summary>
     /// The regulations the evaluation engine knows, under the names the evaluator's readable form
-    /// (bbWelmerio_Core_Engine_API) uses: the norm registry 돎.뎑.
+    /// (bbWelmerio_Core_Engine_API) uses: the norm registry 돎.EvaluationTypeRegistry.
     /// </summary>
     internal static class bbRegulations
     {
         /// <summary>The current norm entries (with the sub-norms if asked), the registry loaded first.</summary>
         public static bbRegulation[] GetClasses(bool includeSubNorms)
         {
-            global::돎.뎅.덷();
-            return global::돎.뎑.덷(includeSubNorms).Select(entry => new bbRegulation(entry)).ToArray();
+            global::돎.DriverEvaluation.덷();
+            return global::돎.EvaluationTypeRegistry.덷(includeSubNorms).Select(entry => new bbRegulation(entry)).ToArray();
         }
 
         /// <summary>The norm in force under the name, or null.</summary>
         public static bbRegulationNorm Instantiate(string name)
         {
-            global::돎.뎅.덷();
-            global::돛.뎴 norm = global::돎.뎑.덷(name);
+            global::돎.DriverEvaluation.덷();
+            global::돛.뎴 norm = global::돎.EvaluationTypeRegistry.덷(name);
             return norm == null ? null : new bbRegulationNorm(norm);
         }
     }
