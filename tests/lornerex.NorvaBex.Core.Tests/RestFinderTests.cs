@@ -30,7 +30,7 @@ public class EvaluationDataTests
     {
         // Rest 2 h then another rest code 3 h (one run of 5 h), driving 1 h, rest 4 h, driving.
         var t = new DateTime(2026, 1, 5, 0, 0, 0);
-        var data = new 돛.독();
+        var data = new 돛.EvaluationData();
         var list = data.돎();
         void Add(double hours, string code) => list.덷(new 돖.뎶(list, t.AddHours(hours), t, code));
         Add(0, d.hb.돐()); Add(2, d.hb.뎚뎴()); Add(5, d.hb.돫()); Add(6, d.hb.돐()); Add(10, d.hb.돫()); Add(11, d.hb.돫());
@@ -46,7 +46,7 @@ public class EvaluationDataTests
         // Driving from 00:00, a rest from 10:00; the activity in force at 14:00 started at 10:00.
         // Of the places 20 h before, 23 h after and 25 h after it, the last within a day counts.
         var t = new DateTime(2026, 1, 5, 0, 0, 0);
-        var data = new 돛.독();
+        var data = new 돛.EvaluationData();
         var list = data.돎();
         list.덷(new 돖.뎶(list, t, t, d.hb.돫()));
         list.덷(new 돖.뎶(list, t.AddHours(10), t, d.hb.돐()));

@@ -38,7 +38,7 @@ class 덲 : 돖.Norm561_2017
     /// Runs the break check for this standard; recommendations are switched off, so only violations
     /// are produced.
     /// </summary>
-    public override void 돎(global::돎.DriverEvaluation ridic, 돛.독 kniha, 돛.돎 urad)
+    public override void 돎(global::돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 돛.돎 urad)
     {
         덲.KontrolaPrestavek t = new();
 
@@ -55,7 +55,7 @@ class 덲 : 돖.Norm561_2017
     /// After the base processing, report entries of the excluded types are dropped from the book so
     /// this standard does not list them.
     /// </summary>
-    public override void 돇(global::돎.DriverEvaluation ridic, 돛.독 kniha)
+    public override void 돇(global::돎.DriverEvaluation ridic, 돛.EvaluationData kniha)
     {
         base.돇(ridic, kniha);
 
@@ -89,7 +89,7 @@ class 덲 : 돖.Norm561_2017
         /// Returns the day total only when its kind matches; the fill flag is set once the driving
         /// time, plus that total where it counts, exceeds 270 minutes.
         /// </summary>
-        protected override double 덷(돛.독 kniha, global::돎.BreakEvaluatorBase.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
+        protected override double 덷(돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
         {
             if (((global::돎.돐)celkem_dny).돎() == hb.돫())
             {
@@ -202,7 +202,7 @@ class 덲 : 돖.Norm561_2017
         /// Turns the result into a report entry carrying the period start, start time, driving
         /// minutes and break minutes.
         /// </summary>
-        protected override void 덷(global::돎.DriverEvaluation ridic, 돛.뎴 kategorie, 돛.독 kniha, global::돎.BreakEvaluatorBase.ea uprava)
+        protected override void 덷(global::돎.DriverEvaluation ridic, 돛.뎴 kategorie, 돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea uprava)
         {
             kategorie.덷(ridic, kniha, new 뎁(((global::돎.돐)uprava.뎙()).덷(), ((global::돎.돐)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
         }

@@ -136,7 +136,7 @@ namespace 돖
 
         #region new in 50
 
-        protected override void 덷(돎.DriverEvaluation data, 돛.독 report)
+        protected override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report)
         {
             report.돎().Clear();
 
@@ -178,7 +178,7 @@ namespace 돖
         /// one and 12 hours (720) in total, then one 6 hour part in 24 hours, and finally a 6 hour
         /// rest with no 24 hour window. Reordering them changes which rest is chosen.
         /// </summary>
-        private void PlanRestTransfer(돎.DriverEvaluation data, 돛.독 report, 돛.돎 shift, 뎶 lastStop, ref 뎶 doNextTydne)
+        private void PlanRestTransfer(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift, 뎶 lastStop, ref 뎶 doNextTydne)
         {
             돎.뎄 normaPresun0_15_24 = new 돎.뎄(lastStop, 24, 15);
             if (normaPresun0_15_24.돀() >= 660.0)
@@ -222,7 +222,7 @@ namespace 돖
         /// Returns null when the base search finds no last stop. Otherwise the shift ends at the
         /// chosen rest, or at the report's closing time when no rest was placed.
         /// </summary>
-        public 돛.돎 돎(돎.DriverEvaluation data, 돛.독 report, DateTime afterStart)
+        public 돛.돎 돎(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
         {
             뎶 lastStop = base.돎(data, report, afterStart);
             if (lastStop == null) return null;
@@ -241,7 +241,7 @@ namespace 돖
         }
         #endregion new in 50
 
-        public override 돛.돎 덷(돎.DriverEvaluation data, 돛.독 report, DateTime afterStart)
+        public override 돛.돎 덷(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
         {
             return this.돎(data, report, afterStart);
         }
@@ -294,7 +294,7 @@ namespace 돖
                 return activity == d.hb.뎚돬() || activity == d.hb.뎚뎴() || activity == d.hb.돐();
             }
 
-            protected override double 덷(돛.독 report, global::돎.BreakEvaluatorBase.ea state, 뎶 stop, out bool exceeded)
+            protected override double 덷(돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state, 뎶 stop, out bool exceeded)
             {
                 if (((global::돎.돐)stop).돎() == d.hb.돫())
                 {
@@ -351,7 +351,7 @@ namespace 돖
                 breaks.덷()[1].돎(15.0);
             }
 
-            protected override void 덷(global::돎.DriverEvaluation data, 돛.뎴 norm, 돛.독 report, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation data, 돛.뎴 norm, 돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(data, report, new 뎙.DrivingBreakNotKept(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }
@@ -361,7 +361,7 @@ namespace 돖
         /// Only shifts ending in a weekly rest, or with a rest of at least 2100 minutes (35 h),
         /// reset the tracker.
         /// </summary>
-        private void CheckWeeklyRest(돎.DriverEvaluation data, 돛.독 report, 돛.돎 shift, 돉.WeeklyRestTracker tracker)
+        private void CheckWeeklyRest(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift, 돉.WeeklyRestTracker tracker)
         {
             if (shift.덿() || shift.뎳() >= 2100.0)
             {
@@ -390,7 +390,7 @@ namespace 돖
 
         }
 
-        private void CheckWeeklyRests(돎.DriverEvaluation data, 돛.독 report)
+        private void CheckWeeklyRests(돎.DriverEvaluation data, 돛.EvaluationData report)
         {
             if (report.덳().Count == 0)
             {
@@ -414,17 +414,17 @@ namespace 돖
             }
         }
 
-        private void CheckEarlyWeeks(돎.DriverEvaluation data, 돛.독 report)
+        private void CheckEarlyWeeks(돎.DriverEvaluation data, 돛.EvaluationData report)
         {
         }
 
-        public override void 돛(돎.DriverEvaluation data, 돛.독 report)
+        public override void 돛(돎.DriverEvaluation data, 돛.EvaluationData report)
         {
             this.CheckWeeklyRests(data, report);
             this.CheckEarlyWeeks(data, report);
         }
 
-        public override void 돛(돎.DriverEvaluation data, 돛.독 report, 돛.돎 shift)
+        public override void 돛(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift)
         {
             // Any daily rest under 660 minutes (11 h) is queued for compensation by the missing
             // amount. For example, a 600 minute rest owes 60 minutes.
@@ -436,7 +436,7 @@ namespace 돖
             base.돛(data, report, shift);
         }
 
-        public override void 돇(돎.DriverEvaluation data, 돛.독 report, 돛.돎 shift)
+        public override void 돇(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift)
         {
             돎.돗 exeption = shift.델();
             if (shift.덿())
@@ -460,7 +460,7 @@ namespace 돖
 
         }
 
-        public override void 덷(돎.DriverEvaluation data, 돛.독 report, 덲 rest)
+        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, 덲 rest)
         {
             // Only the part of a rest beyond 2100 minutes (35 h) can serve as compensation.
             if (rest.돛() > 2100.0)
@@ -470,7 +470,7 @@ namespace 돖
             }
         }
 
-        public override void 돎(돎.DriverEvaluation data, 돛.독 report, 돛.돎 shift)
+        public override void 돎(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift)
         {
             var eval = new 돉.BreakEvaluator();
 
@@ -516,7 +516,7 @@ namespace 돖
 
         }
 
-        public override void 덷(돎.DriverEvaluation data, 돛.독 report, 돛.덿 week)
+        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.덿 week)
         {
             double v6 = report.돎().덷(week.덷(), week.돎(), new[] { d.hb.돫() }, d.hb.돐());
             // More than 2880 minutes (48 h) of driving in a week is a violation.
@@ -534,12 +534,12 @@ namespace 돖
             }
         }
 
-        public override void 돇(돎.DriverEvaluation data, 돛.독 report)
+        public override void 돇(돎.DriverEvaluation data, 돛.EvaluationData report)
         {
             base.돇(data, report);
         }
 
-        public override void 덷(돎.DriverEvaluation data, 돛.독 report, 돛.CompensationPeriod compensation)
+        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.CompensationPeriod compensation)
         {
             if (!compensation.돇())
             {

@@ -8,7 +8,7 @@ internal static class 뎟
     /// Marks up to 60 minutes of work after a closing entry near start, stopping at the second
     /// closing entry that follows work.
     /// </summary>
-    public static void 덷(DriverEvaluation context, global::돛.독 data, DateTime start, DateTime end)
+    public static void 덷(DriverEvaluation context, global::돛.EvaluationData data, DateTime start, DateTime end)
     {
         global::돖.뎶? item = data.돎().덷(start, true);
         if (item == null)
@@ -83,7 +83,7 @@ internal static class 뎟
     /// Marks short work, at most 60 minutes in total, on both sides of a closing entry found within
     /// one hour after start.
     /// </summary>
-    public static void 돎(DriverEvaluation context, global::돛.독 data, DateTime start, DateTime end)
+    public static void 돎(DriverEvaluation context, global::돛.EvaluationData data, DateTime start, DateTime end)
     {
         global::돖.뎶? item = data.돎().덷(start, true);
         if (item == null)
@@ -196,7 +196,7 @@ internal static class 뎟
         }
     }
 
-    public static void 덷(DriverEvaluation context, global::돛.독 data)
+    public static void 덷(DriverEvaluation context, global::돛.EvaluationData data)
     {
     }
 }

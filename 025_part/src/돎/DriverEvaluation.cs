@@ -10,7 +10,7 @@ namespace 돎
   /// </summary>
   class DriverEvaluation
   {
-    private 돛.돤 records;
+    private 돛.EvaluationResults records;
 
     private DriverEvaluation.cr progressHandler;
 
@@ -57,7 +57,7 @@ namespace 돎
     {
       // Throws InvalidOperationException unless the static 덷() has already loaded the registry.
       돎();
-      this.records = new 돛.돤();
+      this.records = new 돛.EvaluationResults();
     }
     /// <summary>
     /// Calling this again does nothing, so norms and violation types are loaded only once.
@@ -107,12 +107,12 @@ namespace 돎
       return this.activities;
     }
 
-    public 돛.돤 덳()
+    public 돛.EvaluationResults 덳()
     {
       return this.records;
     }
 
-    public void 덷(돛.돤 newRecords) => this.records = newRecords;
+    public void 덷(돛.EvaluationResults newRecords) => this.records = newRecords;
 
     public void 뎛()
     {
@@ -127,7 +127,7 @@ namespace 돎
     {
       돛.뎓 allViolations = new 돛.뎓();
       allViolations.AddRange((IEnumerable<돛.ei>) this.돀());
-      foreach (돛.독 record in this.덳())
+      foreach (돛.EvaluationData record in this.덳())
         allViolations.AddRange((IEnumerable<돛.ei>) record.뎚());
       return allViolations;
     }

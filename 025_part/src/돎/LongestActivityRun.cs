@@ -11,7 +11,7 @@ namespace 돎
         /// entry type resets the run. Entries ending at or before the start are skipped, and the
         /// loop stops at the first entry starting at or after the end.
         /// </summary>
-        public static double 덷(독 일단위자료, System.DateTime 시작시각, System.DateTime 끝시각)
+        public static double 덷(EvaluationData 일단위자료, System.DateTime 시작시각, System.DateTime 끝시각)
         {
             double 최대 = 0;
             double 임시 = 0;

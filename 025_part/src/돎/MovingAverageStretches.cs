@@ -11,7 +11,7 @@ namespace 돎
         /// Returns stretches of days whose moving average over 이동평균크기 days is above 기준기온, each with
         /// its highest average. An empty day list gives an empty result.
         /// </summary>
-        public static List<(DateTime, DateTime, double)> 덷(독 일단위자료, int 이동평균크기, double 기준기온, string[] 로그필터)
+        public static List<(DateTime, DateTime, double)> 덷(EvaluationData 일단위자료, int 이동평균크기, double 기준기온, string[] 로그필터)
         {
             var 결과 = new List<(DateTime, DateTime, double)>();
             int 일총계 = 일단위자료.뎛().Count;

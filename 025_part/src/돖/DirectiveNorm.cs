@@ -44,7 +44,7 @@ internal class DirectiveNorm : 돛.뎴
 	/// record becomes one work segment, then rests taken from DriverWorkGroup evaluations are merged in as break
 	/// markers.
 	/// </summary>
-	protected override void 덷(돎.DriverEvaluation analysis, 돛.독 evaluation)
+	protected override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		돎.덮 intervals = new 돎.덮();
 		돎.돐 shiftStart = null;
@@ -70,7 +70,7 @@ internal class DirectiveNorm : 돛.뎴
 			evaluation.돎().덷(interval.chn, interval.chn, d.hb.돗(), bl: true);
 			evaluation.돎().덷(interval.cho, interval.chn, d.hb.돐(), bl: false);
 		}
-		foreach (돛.독 otherEvaluation in analysis.덳())
+		foreach (돛.EvaluationData otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
@@ -91,11 +91,11 @@ internal class DirectiveNorm : 돛.뎴
 	/// Shifts are copied from evaluations whose type is DriverWorkGroup, so this rule set always uses the same
 	/// shift bounds as those.
 	/// </summary>
-	public override void 돎(돎.DriverEvaluation analysis, 돛.독 evaluation)
+	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		evaluation.덳().Clear();
 		돎.덮 intervals = new 돎.덮();
-		foreach (돛.독 otherEvaluation in analysis.덳())
+		foreach (돛.EvaluationData otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
@@ -114,7 +114,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 돛(돎.DriverEvaluation analysis, 돛.독 evaluation)
+	public override void 돛(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 	}
 
@@ -134,7 +134,7 @@ internal class DirectiveNorm : 돛.뎴
 	/// stretch above 360 minutes (6 h) before that point is reported. A rest counts when it is at
 	/// least 15 minutes or directly follows a 뎚돆 segment.
 	/// </summary>
-	private void CheckBreaks(돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.돎 shift, double requiredBreak, bool longShift)
+	private void CheckBreaks(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift, double requiredBreak, bool longShift)
 	{
 		double workMinutes = 0.0;
 		double breakMinutes = 0.0;
@@ -221,7 +221,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 돎(돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.돎 shift)
+	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift)
 	{
 		돎.덮 nightIntervals = evaluation.돇().돛(shift.덷(), shift.돤());
 		double nightWork = evaluation.돎().덷(nightIntervals, new string[] { d.hb.돗() }, d.hb.돐());
@@ -243,7 +243,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.덿 week)
+	public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.덿 week)
 	{
 		double workMinutes = evaluation.돎().덷(week.덷(), week.돎(), new string[] { d.hb.돗() }, string.Empty);
 		// 3600 minutes is 60 hours.
@@ -253,17 +253,17 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.CompensationPeriod period)
+	public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.CompensationPeriod period)
 	{
 	}
 
-	public override void 돇(돎.DriverEvaluation analysis, 돛.독 evaluation)
+	public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		base.돇(analysis, evaluation);
 		this.CheckAverageWorkingTime(analysis, evaluation);
 	}
 
-	protected virtual void CheckAverageWorkingTime(돎.DriverEvaluation analysis, 돛.독 evaluation)
+	protected virtual void CheckAverageWorkingTime(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		// 17 weeks is about four months; 2880 minutes is the 48-hour weekly average limit.
 		foreach (var period in global::돎.뎰.덷(evaluation, 17, 2880.0, new string[] { d.hb.돗() }))

@@ -26,17 +26,17 @@ namespace 돖
     /// <summary>
     /// Returns null for every record and date.
     /// </summary>
-    public override 돛.돎 덷(돎.DriverEvaluation evaluation, 돛.독 record, DateTime date) => null;
+    public override 돛.돎 덷(돎.DriverEvaluation evaluation, 돛.EvaluationData record, DateTime date) => null;
 
-    public override void 돇(돎.DriverEvaluation evaluation, 돛.독 record, 돛.돎 result)
+    public override void 돇(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 돛.돎 result)
     {
     }
 
-    public override void 돎(돎.DriverEvaluation evaluation, 돛.독 record, 덲 context)
+    public override void 돎(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 덲 context)
     {
     }
 
-    public override void 덷(돎.DriverEvaluation evaluation, 돛.독 record, 덲 context)
+    public override void 덷(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 덲 context)
     {
     }
   }

@@ -25,7 +25,7 @@ namespace 돖
             /// Counts a record's minutes only for the three work activities; limitReached turns
             /// true once the running total would pass 360 minutes, six hours of work.
             /// </summary>
-            protected override double 덷(돛.독 target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
+            protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
             {
                 if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
                 {
@@ -94,7 +94,7 @@ namespace 돖
                 breaks.덷()[1].돎(15);
             }
 
-            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 target, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(context, target, new 뎙.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
@@ -107,7 +107,7 @@ namespace 돖
                 return activity == d.hb.뎚뎴() || activity == d.hb.돐() || activity == d.hb.뎚돆();
             }
 
-            protected override double 덷(돛.독 target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
+            protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
             {
                 if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
                 {
@@ -196,7 +196,7 @@ namespace 돖
                 breaks.덷()[2].돎(15);
             }
 
-            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 target, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(context, target, new 뎙.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
@@ -228,10 +228,10 @@ namespace 돖
         /// Rebuilds the work and break timeline from every source of type DriverWorkGroup, then appends the
         /// unflagged periods.
         /// </summary>
-        protected override void 덷(돎.DriverEvaluation context, 돛.독 target)
+        protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData target)
         {
             돎.덮 segments = new 돎.덮();
-            foreach (돛.독 item in context.덳())
+            foreach (돛.EvaluationData item in context.덳())
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
                 {
@@ -265,7 +265,7 @@ namespace 돖
                 target.돎().덷(segment.chn, segment.chn, d.hb.돗(), false);
                 target.돎().덷(segment.cho, segment.chn, d.hb.돐(), true);
             }
-            foreach (돛.독 item in context.덳())
+            foreach (돛.EvaluationData item in context.덳())
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
                 {
@@ -285,11 +285,11 @@ namespace 돖
         /// <summary>
         /// Copies every shift of type-DriverWorkGroup sources into the target, replacing any existing shifts.
         /// </summary>
-        public override void 돎(돎.DriverEvaluation context, 돛.독 target)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData target)
         {
             target.덳().Clear();
             돎.덮 shifts = new 돎.덮();
-            foreach (돛.독 item in context.덳())
+            foreach (돛.EvaluationData item in context.덳())
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
                 {
@@ -308,7 +308,7 @@ namespace 돖
             }
         }
 
-        public override void 돛(돎.DriverEvaluation context, 돛.독 target)
+        public override void 돛(돎.DriverEvaluation context, 돛.EvaluationData target)
         {
         }
 
@@ -334,7 +334,7 @@ namespace 돖
             return true;
         }
 
-        public override void 돎(돎.DriverEvaluation context, 돛.독 target, 돛.돎 shift)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData target, 돛.돎 shift)
         {
             double num = target.돎().덷(shift.덷(), shift.돤(), new[]
             {
@@ -350,7 +350,7 @@ namespace 돖
             breakRule.덷(context, this, target, target.돛(), shift, false);
         }
 
-        public override void 덷(돎.DriverEvaluation context, 돛.독 target, 돛.덿 week)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData target, 돛.덿 week)
         {
             double num = target.돎().덷(week.덷(), week.돎(), new[]
             {
@@ -364,7 +364,7 @@ namespace 돖
             }
         }
 
-        public override void 돇(돎.DriverEvaluation context, 돛.독 target)
+        public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData target)
         {
             base.돇(context, target);
             // Each rolling 17-week window averaging over 48 × 60 = 2880 minutes a week becomes a

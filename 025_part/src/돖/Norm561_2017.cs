@@ -46,7 +46,7 @@ namespace 돖
 			};
 		}
 
-		protected override 돛.뎴.em 덷(돎.DriverEvaluation analysis, 돛.독 result, 돛.돬 entry)
+		protected override 돛.뎴.em 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돬 entry)
 		{
 			// Entries of this activity kind receive the fixed result instead of the base
 			// evaluation.
@@ -57,19 +57,19 @@ namespace 돖
 			return base.덷(analysis, result, entry);
 		}
 
-		protected override void 덷(돎.DriverEvaluation analysis, 돛.독 result, System.DateTime from, System.DateTime to)
+		protected override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime from, System.DateTime to)
 		{
 			global::돎.뎟.돎(analysis, result, from, to);
 		}
 
-		protected override void 돎(돎.DriverEvaluation analysis, 돛.독 result, System.DateTime from, System.DateTime to)
+		protected override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime from, System.DateTime to)
 		{
 			// Both activity pairs are merged across the same from and to window before evaluation.
 			result.돎().덷(d.hb.돫(), d.hb.돗(), from, to);
 			result.돎().덷(d.hb.뎚돃(), d.hb.뎚뎟(), from, to);
 		}
 
-		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎 day, 뎶 start, ref 뎶 next)
+		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, 뎶 start, ref 뎶 next)
 		{
 			돎.뎄 rest = new 돎.뎄(start, 24, 180.0);
 			// A rest of 660 minutes (11 hours) or more within the 24 hours is taken as a regular
@@ -108,7 +108,7 @@ namespace 돖
 			next = rest.뎡().돇();
 		}
 
-		private void FindMultiManningDailyRest(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎 day, 뎶 start, ref 뎶 next)
+		private void FindMultiManningDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, 뎶 start, ref 뎶 next)
 		{
 			// With several crew members, the rest is searched within 30 hours, first for 540
 			// minutes and then for 420.
@@ -133,7 +133,7 @@ namespace 돖
 			next = rest.뎡().돇();
 		}
 
-		public 돛.돎 돎(돎.DriverEvaluation analysis, 돛.독 result, System.DateTime time)
+		public 돛.돎 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
 		{
 			뎶 start = base.돎(analysis, result, time);
 			if (start == null)
@@ -163,12 +163,12 @@ namespace 돖
 			return day;
 		}
 
-		public override 돛.돎 덷(돎.DriverEvaluation analysis, 돛.독 result, System.DateTime time)
+		public override 돛.돎 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
 		{
 			return this.돎(analysis, result, time);
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎 day)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
 		{
 			base.덷(analysis, result, day);
 			day.돇(day.덹());
@@ -206,7 +206,7 @@ namespace 돖
 			return found;
 		}
 
-		private void BuildRestPeriods(돎.DriverEvaluation analysis, 돛.독 result)
+		private void BuildRestPeriods(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			뎁 rests = result.돏();
 			((돎.덮)rests).덷((돎.돗)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
@@ -292,7 +292,7 @@ namespace 돖
 			return found;
 		}
 
-		private void AssignRestsToWeeks(돎.DriverEvaluation analysis, 돛.독 result)
+		private void AssignRestsToWeeks(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			뎁 rests = result.돏();
 			// Shortfalls from reduced rests build up until a regular rest is found, and that rest
@@ -355,7 +355,7 @@ namespace 돖
 			return rest.돀();
 		}
 
-		private string GetRestPlace(돎.DriverEvaluation analysis, 돛.독 result, 돛.덿 week)
+		private string GetRestPlace(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.덿 week)
 		{
 			if (week == null)
 			{
@@ -373,7 +373,7 @@ namespace 돖
 			return entry.cnc;
 		}
 
-		private void AddCompensationPeriods(돎.DriverEvaluation analysis, 돛.독 result, cz firstRest, cz secondRest, cz targetRest)
+		private void AddCompensationPeriods(돎.DriverEvaluation analysis, 돛.EvaluationData result, cz firstRest, cz secondRest, cz targetRest)
 		{
 			돛.CompensationPeriod firstCompensation = new 돛.CompensationPeriod(firstRest.cho, 1, firstRest.뎡(), analysis.bzx.덷(this.뎡().덷(), firstRest.cho));
 			firstCompensation.cli.Add(new 돎.돗(targetRest.chn, targetRest.chn.AddMinutes(firstRest.뎡())));
@@ -384,7 +384,7 @@ namespace 돖
 			((돎.돗)targetRest).덷(firstRest.뎡() + secondRest.뎡());
 		}
 
-		private void CheckConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.독 result, 돛.덿 week)
+		private void CheckConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.덿 week)
 		{
 			돛.덿 previous = result.뎛().덷(week);
 			// Only a pair that follows a regular week is examined, so a run of reduced weeks is
@@ -506,7 +506,7 @@ namespace 돖
 			AddCompensationPeriods(analysis, result, firstRest, secondRest, thirdRest);
 		}
 
-		private void CheckAllConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.독 result)
+		private void CheckAllConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			foreach (돛.덿 week in result.뎛())
 			{
@@ -514,7 +514,7 @@ namespace 돖
 			}
 		}
 
-		private void CheckRestInterval(돎.DriverEvaluation analysis, 돛.독 result, cz previous, cz next)
+		private void CheckRestInterval(돎.DriverEvaluation analysis, 돛.EvaluationData result, cz previous, cz next)
 		{
 			// The gap runs from the end of the previous weekly rest to the start of the next; 8640
 			// minutes is 6 days and 17280 is 12.
@@ -551,7 +551,7 @@ namespace 돖
 			}
 		}
 
-		private void CheckRestIntervals(돎.DriverEvaluation analysis, 돛.독 result)
+		private void CheckRestIntervals(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			for (int index = 1; index < result.돏().덷().Count; index++)
 			{
@@ -561,7 +561,7 @@ namespace 돖
 			}
 		}
 
-		private System.Collections.Generic.List<cz> GetRestsWithin(돛.독 result, 돛.덿 week)
+		private System.Collections.Generic.List<cz> GetRestsWithin(돛.EvaluationData result, 돛.덿 week)
 		{
 			System.Collections.Generic.List<cz> found = new System.Collections.Generic.List<cz>();
 			foreach (cz rest in result.돏().덷())
@@ -574,7 +574,7 @@ namespace 돖
 			return found;
 		}
 
-		private void ShiftCompensation(돛.독 result, cz rest)
+		private void ShiftCompensation(돛.EvaluationData result, cz rest)
 		{
 			cz previous = (cz)rest.돎(result);
 			if (previous == null)
@@ -605,7 +605,7 @@ namespace 돖
 			}
 		}
 
-		private void AssignUnassignedWeeks(돎.DriverEvaluation analysis, 돛.독 result)
+		private void AssignUnassignedWeeks(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			foreach (돛.덿 week in result.뎛())
 			{
@@ -625,7 +625,7 @@ namespace 돖
 			}
 		}
 
-		public override void 돛(돎.DriverEvaluation analysis, 돛.독 result)
+		public override void 돛(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			if (result.덳().Count <= 0)
 			{
@@ -657,7 +657,7 @@ namespace 돖
 			return base.덷(time, out start, out end);
 		}
 
-		public override void 돇(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎 day)
+		public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
 		{
 			돎.돗 rest = day.델();
 			if (rest.돛() > 660.0)
@@ -668,7 +668,7 @@ namespace 돖
 			}
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.독 result, 덲 rest)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 덲 rest)
 		{
 			cz weeklyRest = rest as cz;
 			double excess = weeklyRest.뎜();
@@ -689,7 +689,7 @@ namespace 돖
 			}
 		}
 
-		public override void 돎(돎.DriverEvaluation analysis, 돛.독 result, 덲 rest)
+		public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, 덲 rest)
 		{
 			if (base.덷(analysis, rest.chn, rest.cho) == 0.0)
 			{
@@ -707,7 +707,7 @@ namespace 돖
 			}
 		}
 
-		public override void 돎(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎 day)
+		public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
 		{
 			// Picks the break checker: with other work and more than 60 minutes of a long pause,
 			// the mixed checker applies its 180 minute limit while a shortened limit is in effect.
@@ -729,7 +729,7 @@ namespace 돖
 			standardCheck.덷(analysis, this, result, result.돛(), day, hasOtherWork);
 		}
 
-		private void CheckSplitIntervals(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎 day)
+		private void CheckSplitIntervals(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
 		{
 			if (day.독() <= 360.0)
 			{
@@ -741,7 +741,7 @@ namespace 돖
 			}
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.독 result, 돛.돎[] days, 돎.돗 previousRest, 돎.돗 nextRest)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎[] days, 돎.돗 previousRest, 돎.돗 nextRest)
 		{
 			System.Collections.Generic.List<돛.ei> reducedRests = new System.Collections.Generic.List<돛.ei>();
 			Norm561Findings.RestPeriodsGroup group = new Norm561Findings.RestPeriodsGroup();
@@ -935,7 +935,7 @@ namespace 돖
 			return 0.0;
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.독 result, 돛.덿 week)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.덿 week)
 		{
 			돛.덿 previous = result.뎛().덷(week);
 			// Weekly checks apply only when more than 7200 minutes (5 days) of the week fall under
@@ -1048,7 +1048,7 @@ namespace 돖
 			}
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.독 result, 돛.CompensationPeriod compensation)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.CompensationPeriod compensation)
 		{
 			if (!compensation.돇())
 			{
@@ -1056,7 +1056,7 @@ namespace 돖
 			}
 		}
 
-		public override void 돇(돎.DriverEvaluation analysis, 돛.독 result)
+		public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			base.돇(analysis, result);
 			foreach (돎.돗 period in analysis.돇().덷())
@@ -1072,7 +1072,7 @@ namespace 돖
 			CheckBorderEntries(analysis, result);
 		}
 
-		private void CheckBorderEntries(돎.DriverEvaluation analysis, 돛.독 result)
+		private void CheckBorderEntries(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			if (analysis.뎜().Count == 0)
 			{
@@ -1541,7 +1541,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.독 result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1604,7 +1604,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.독 result, global::돎.BreakEvaluatorBase.ea state)
+			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				rule.덷(analysis, result, new Norm561Findings.BreakNotTaken(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
 			}
@@ -1617,7 +1617,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.독 result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1666,7 +1666,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.독 result, global::돎.BreakEvaluatorBase.ea state)
+			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
@@ -1687,7 +1687,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.독 result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1748,7 +1748,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.독 result, global::돎.BreakEvaluatorBase.ea state)
+			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);

@@ -257,7 +257,7 @@ namespace 돖
         /// Records of this one activity type are handled here and return a fixed result. Everything
         /// else goes to the base class.
         /// </summary>
-        protected override 돛.뎴.em 덷(돎.DriverEvaluation context, 돛.독 data, 돛.돬 record)
+        protected override 돛.뎴.em 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돬 record)
         {
             if (record.돖().돛() == d.hb.뎚뎗())
             {
@@ -267,12 +267,12 @@ namespace 돖
             return base.덷(context, data, record);
         }
 
-        protected override void 덷(돎.DriverEvaluation context, 돛.독 data, System.DateTime from, System.DateTime to)
+        protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from, System.DateTime to)
         {
             global::돎.뎟.돎(context, data, from, to);
         }
 
-        protected override void 돎(돎.DriverEvaluation context, 돛.독 data, System.DateTime from, System.DateTime to)
+        protected override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from, System.DateTime to)
         {
             data.돎().덷(d.hb.돫(), d.hb.돗(), from, to);
             data.돎().덷(d.hb.뎚돃(), d.hb.뎚뎟(), from, to);
@@ -284,7 +284,7 @@ namespace 돖
         /// total, such as 3 h + 9 h. Then a 7 h (420 min) block. Failing all, the fallback rest of
         /// at least 420 min is used.
         /// </summary>
-        private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.독 data, 돛.돎 shift, 뎶 first, ref 뎶 lastActivity)
+        private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, 뎶 first, ref 뎶 lastActivity)
         {
             돎.뎄 rest = new 돎.뎄(first, 24, 180.0);
             if (rest.돀() >= 660.0)
@@ -322,7 +322,7 @@ namespace 돖
         /// Multi-manning uses a 30 h window: a 9 h (540 min) rest first, then 7 h, then the
         /// fallback.
         /// </summary>
-        private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.독 data, 돛.돎 shift, 뎶 first, ref 뎶 lastActivity)
+        private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, 뎶 first, ref 뎶 lastActivity)
         {
             돎.뎄 rest = new 돎.뎄(first, 30, 540.0);
             if (!rest.돎())
@@ -352,7 +352,7 @@ namespace 돖
         /// is none. The shift ends at the end of its daily rest, or at the data end when no rest
         /// was found.
         /// </summary>
-        public 돛.돎 돎(돎.DriverEvaluation context, 돛.독 data, System.DateTime from)
+        public 돛.돎 돎(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
         {
             뎶 first = base.돎(context, data, from);
             if (first == null)
@@ -385,12 +385,12 @@ namespace 돖
             return shift;
         }
 
-        public override 돛.돎 덷(돎.DriverEvaluation context, 돛.독 data, System.DateTime from)
+        public override 돛.돎 덷(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
         {
             return 돎(context, data, from);
         }
 
-        private double MaxShiftValue(돛.독 data, System.DateTime from, System.DateTime to)
+        private double MaxShiftValue(돛.EvaluationData data, System.DateTime from, System.DateTime to)
         {
             double max = 0.0;
             foreach (돛.돎 shift in data.덳())
@@ -411,7 +411,7 @@ namespace 돖
         /// tracker restarts from this rest. Otherwise the checks rely on the pairing of regular and
         /// double rests.
         /// </summary>
-        private void TrackWeeklyRest(돎.DriverEvaluation context, 돛.독 data, 돛.돎 shift, WeeklyRestTracker tracker)
+        private void TrackWeeklyRest(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, WeeklyRestTracker tracker)
         {
             // A positive irregular-norm time in the shift selects the irregular path. On the
             // regular path any earlier regular rest is forgotten first.
@@ -493,7 +493,7 @@ namespace 돖
             tracker.AddRest(rest);
         }
 
-        private void DetectWeeklyRests(돎.DriverEvaluation context, 돛.독 data)
+        private void DetectWeeklyRests(돎.DriverEvaluation context, 돛.EvaluationData data)
         {
             if (data.덳().Count == 0)
             {
@@ -517,7 +517,7 @@ namespace 돖
         /// for a double rest) on each side of the week, so a long rest cannot count in full for
         /// neighbouring weeks. Rests with cne set are skipped.
         /// </summary>
-        private void AssignWeeklyRest(돎.DriverEvaluation context, 돛.덿 week, 돛.독 data)
+        private void AssignWeeklyRest(돎.DriverEvaluation context, 돛.덿 week, 돛.EvaluationData data)
         {
             돎.덮 candidates = new 돎.덮();
             돎.돗 range = new 돎.돗(week.덷(), week.돎());
@@ -634,7 +634,7 @@ namespace 돖
         /// The rest with cne set absorbs the other. The index is not advanced after a merge, so the
         /// merged rest is compared with its new neighbour.
         /// </summary>
-        private void MergeRests(돎.DriverEvaluation context, 돛.독 data)
+        private void MergeRests(돎.DriverEvaluation context, 돛.EvaluationData data)
         {
             data.돏().돛(true);
             int i = 0;
@@ -662,7 +662,7 @@ namespace 돖
             }
         }
 
-        private void ProcessWeeks(돎.DriverEvaluation context, 돛.독 data)
+        private void ProcessWeeks(돎.DriverEvaluation context, 돛.EvaluationData data)
         {
             foreach (돛.덿 week in data.뎛())
             {
@@ -673,7 +673,7 @@ namespace 돖
             global::돎.뎟.덷(context, data);
         }
 
-        public override void 돛(돎.DriverEvaluation context, 돛.독 data)
+        public override void 돛(돎.DriverEvaluation context, 돛.EvaluationData data)
         {
             DetectWeeklyRests(context, data);
             ProcessWeeks(context, data);
@@ -701,7 +701,7 @@ namespace 돖
         /// <summary>
         /// Time in the shift's interval beyond the first 660 min (11 h) is marked.
         /// </summary>
-        public override void 돇(돎.DriverEvaluation context, 돛.독 data, 돛.돎 shift)
+        public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift)
         {
             돎.돗 interval = shift.델();
             if (interval.돛() > 660.0)
@@ -716,7 +716,7 @@ namespace 돖
         /// rest (2400 min) lacks 2700 - 2400 = 300 min. A double rest is measured against 5400 min.
         /// Weeks with zero relevant time are skipped.
         /// </summary>
-        public override void 돎(돎.DriverEvaluation context, 돛.독 data, 덲 rest)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 덲 rest)
         {
             if (!rest.cne)
             {
@@ -751,7 +751,7 @@ namespace 돖
         /// Marks only the part of a rest beyond its required length: 45 h for a rest before a
         /// double or one with cne set, 90 h for a double, and 24 h otherwise.
         /// </summary>
-        public override void 덷(돎.DriverEvaluation context, 돛.독 data, 덲 rest)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 덲 rest)
         {
             WeeklyRest weeklyRest = rest as WeeklyRest;
             if (weeklyRest.PrecedesDouble)
@@ -787,7 +787,7 @@ namespace 돖
             }
         }
 
-        private void CheckMultiManningDriving(돎.DriverEvaluation context, 돛.독 data, 돛.돎 shift)
+        private void CheckMultiManningDriving(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift)
         {
             // Multi-manning driving is checked only above 360 min (6 h).
             if (shift.독() <= 360.0)
@@ -809,7 +809,7 @@ namespace 돖
         /// time. Driving over 600 min (10 h) and over 540 min (9 h) both report, so 10.5 h of
         /// driving produces both entries.
         /// </summary>
-        public override void 돎(돎.DriverEvaluation context, 돛.독 data, 돛.돎 shift)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift)
         {
             double irregular = 덷(context, d.hb.돔뎿(), shift.덷(), shift.cjb());
             BreakChecker checker = new BreakChecker();
@@ -861,7 +861,7 @@ namespace 돖
         /// True only when the week has at least one shift and all of its shifts are multi-manning.
         /// An empty week gives false.
         /// </summary>
-        private bool IsWeekMultiManning(돛.독 data, 돛.덿 week)
+        private bool IsWeekMultiManning(돛.EvaluationData data, 돛.덿 week)
         {
             bool result = false;
             foreach (돛.돎 shift in data.덳())
@@ -886,7 +886,7 @@ namespace 돖
         /// over 3360 min (56 h), two-week driving over 5400 min (90 h), more than 2 days of over 9
         /// h driving, and more than 3 reduced daily rests between weekly rests are reported.
         /// </summary>
-        public override void 덷(돎.DriverEvaluation context, 돛.독 data, 돛.덿 week)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.덿 week)
         {
             if (context.bzx.덷(뎡().덷(), d.hb.돒뎦(), week.덷(), week.돎()) < 7200.0)
             {
@@ -936,7 +936,7 @@ namespace 돖
             }
         }
 
-        public override void 덷(돎.DriverEvaluation context, 돛.독 data, 돛.CompensationPeriod notice)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.CompensationPeriod notice)
         {
             if (!notice.돇())
             {
@@ -1099,7 +1099,7 @@ namespace 돖
             /// The irregular limit applies only from 1 Jan 2014, only when the state's flag is set
             /// and its other flag is clear, and only when irregular time has been accumulated.
             /// </summary>
-            protected bool IsIrregularNorm(돛.독 data, global::돎.BreakEvaluatorBase.ea state)
+            protected bool IsIrregularNorm(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
             {
                 if (state.뎙() != null && ((global::돎.돐)state.뎙()).덷() < new System.DateTime(2014, 1, 1))
                 {
@@ -1135,7 +1135,7 @@ namespace 돖
             /// irregular norm. Non-driving activities add nothing and are checked only once a run
             /// has started.
             /// </summary>
-            protected override double 덷(돛.독 data, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
+            protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
             {
                 if (((global::돎.돐)activity).돎() == d.hb.돫())
                 {
@@ -1242,7 +1242,7 @@ namespace 돖
             /// Reports the exceeded driving under the irregular or the regular norm, using the same
             /// test as the limit itself.
             /// </summary>
-            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
             {
                 ReportCount++;
                 if (IsIrregularNorm(data, state))

@@ -23,7 +23,7 @@ class NormPdHun : global::돛.뎴
     /// Builds intervals from the first entry not of either closing kind up to the next entry that
     /// is of one, then writes each as a start marker plus a closing entry.
     /// </summary>
-    protected override void 덷(돎.DriverEvaluation context, 돛.독 data)
+    protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data)
     {
         돎.덮 intervals = new 돎.덮();
         뎶? start = null;
@@ -57,7 +57,7 @@ class NormPdHun : global::돛.뎴
             data.돎().덷(interval.cho, interval.chn, d.hb.돐(), true);
         }
 
-        foreach (돛.독 period in context.덳())
+        foreach (돛.EvaluationData period in context.덳())
         {
             // Only periods of type DriverWorkGroup add their non-flagged blocks as extra marked spans.
             if (period.덷().뎡() is DriverWorkGroup)
@@ -76,14 +76,14 @@ class NormPdHun : global::돛.뎴
         data.돎().덷(true);
     }
 
-    public override void 돎(돎.DriverEvaluation context, 돛.독 data)
+    public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data)
     {
         data.덳().Clear();
 
         // Shifts from every DriverWorkGroup period are gathered into one collection before a shift is made per
         // interval.
         돎.덮 intervals = new 돎.덮();
-        foreach (돛.독 period in context.덳())
+        foreach (돛.EvaluationData period in context.덳())
         {
             if (period.덷().뎡() is DriverWorkGroup)
             {
@@ -103,7 +103,7 @@ class NormPdHun : global::돛.뎴
         }
     }
 
-    public override void 돛(돎.DriverEvaluation context, 돛.독 data)
+    public override void 돛(돎.DriverEvaluation context, 돛.EvaluationData data)
     {
     }
 
@@ -118,7 +118,7 @@ class NormPdHun : global::돛.뎴
         return true;
     }
 
-    public override void 돎(돎.DriverEvaluation context, 돛.독 data, 돛.돎 item)
+    public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 item)
     {
         double minutes = data.돎().덷(item.덷(), item.돤(), new string[] { d.hb.돗() }, d.hb.돐());
         돎.덮 intervals = data.돇().돛(item.덷(), item.돤());
@@ -135,7 +135,7 @@ class NormPdHun : global::돛.뎴
         breaks.덷(context, this, data, data.돛(), item, false);
     }
 
-    public override void 덷(돎.DriverEvaluation context, 돛.독 data, 돛.덿 item)
+    public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.덿 item)
     {
         double minutes = data.돎().덷(item.덷(), item.돎(), new string[] { d.hb.돗() }, d.hb.돐());
         // 3600 minutes is sixty hours; exactly sixty is not flagged.
@@ -145,11 +145,11 @@ class NormPdHun : global::돛.뎴
         }
     }
 
-    public override void 덷(돎.DriverEvaluation context, 돛.독 data, 돛.CompensationPeriod item)
+    public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.CompensationPeriod item)
     {
     }
 
-    public override void 돇(돎.DriverEvaluation context, 돛.독 data)
+    public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data)
     {
         base.돇(context, data);
 
@@ -170,7 +170,7 @@ class NormPdHun : global::돛.뎴
             return kind == d.hb.뎚뎴() || kind == d.hb.돐() || kind == d.hb.뎚돆();
         }
 
-        protected override double 덷(돛.독 data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
+        protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
         {
             if (((global::돎.돐)item).돎() == d.hb.돗())
             {
@@ -227,7 +227,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[1].돎(15);
         }
 
-        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
+        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }
@@ -243,7 +243,7 @@ class NormPdHun : global::돛.뎴
             return kind == d.hb.뎚뎴() || kind == d.hb.돐() || kind == d.hb.뎚돆();
         }
 
-        protected override double 덷(돛.독 data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
+        protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
         {
             if (((global::돎.돐)item).돎() == d.hb.돗())
             {
@@ -318,7 +318,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[2].돎(15);
         }
 
-        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.독 data, global::돎.BreakEvaluatorBase.ea state)
+        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }

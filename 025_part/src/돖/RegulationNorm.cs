@@ -22,7 +22,7 @@ internal class RegulationNorm : 돛.뎴
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
 		{
 			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
@@ -84,7 +84,7 @@ internal class RegulationNorm : 돛.뎴
 			intervals.덷()[1].돎(15.0);
 		}
 
-		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
+		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -100,7 +100,7 @@ internal class RegulationNorm : 돛.뎴
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
 		{
 			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
@@ -177,7 +177,7 @@ internal class RegulationNorm : 돛.뎴
 			}
 		}
 
-		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.독 evaluation, global::돎.BreakEvaluatorBase.ea state)
+		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -207,7 +207,7 @@ internal class RegulationNorm : 돛.뎴
 		return new WorkingTimeGroup();
 	}
 
-	protected override void 덷(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
+	protected override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		global::돎.덮 intervals = new global::돎.덮();
 		global::돎.돐 shiftStart = null;
@@ -239,7 +239,7 @@ internal class RegulationNorm : 돛.뎴
 			evaluation.돎().덷(interval.chn, interval.chn, d.hb.돗(), bl: false);
 			evaluation.돎().덷(interval.cho, interval.chn, d.hb.돐(), bl: true);
 		}
-		foreach (돛.독 otherEvaluation in analysis.덳())
+		foreach (돛.EvaluationData otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
@@ -256,11 +256,11 @@ internal class RegulationNorm : 돛.뎴
 		evaluation.돎().덷(true);
 	}
 
-	public override void 돎(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
+	public override void 돎(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		evaluation.덳().Clear();
 		global::돎.덮 intervals = new global::돎.덮();
-		foreach (돛.독 otherEvaluation in analysis.덳())
+		foreach (돛.EvaluationData otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
@@ -279,7 +279,7 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 돛(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
+	public override void 돛(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 	}
 
@@ -304,7 +304,7 @@ internal class RegulationNorm : 돛.뎴
 		return true;
 	}
 
-	public override void 돎(global::돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.돎 shift)
+	public override void 돎(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift)
 	{
 		// Both 돫 and 돗 count towards the 9-hour shift length that picks the break rule.
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), new string[] { d.hb.돫(), d.hb.돗() }, d.hb.돐());
@@ -312,7 +312,7 @@ internal class RegulationNorm : 돛.뎴
 		breakCheck.덷(analysis, this, evaluation, evaluation.돛(), shift, false);
 	}
 
-	public override void 덷(global::돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.덿 week)
+	public override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.덿 week)
 	{
 		double workMinutes = evaluation.돎().덷(week.덷(), week.돎(), new string[] { d.hb.돗() }, d.hb.돐());
 		if (workMinutes > 3600.0)
@@ -321,11 +321,11 @@ internal class RegulationNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(global::돎.DriverEvaluation analysis, 돛.독 evaluation, 돛.CompensationPeriod period)
+	public override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.CompensationPeriod period)
 	{
 	}
 
-	public override void 돇(global::돎.DriverEvaluation analysis, 돛.독 evaluation)
+	public override void 돇(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		base.돇(analysis, evaluation);
 		// 17 weeks at a 2880-minute (48 h) average limit.

@@ -384,12 +384,12 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nd gta list"></param>
-	protected virtual em 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 돬 nd유형)
+	protected virtual em 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돬 nd유형)
 	{
 		return em.돎;
 	}
 
-	protected virtual void 돎(global::돎.DriverEvaluation n해당체계, 독 n필터, 돬 nd유형)
+	protected virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돬 nd유형)
 	{
 		//이 관리구분과 같은 유형은 건너뛰기
 		if (this.뎛() == nd유형.돖().돛())
@@ -413,7 +413,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="nd        "></param>
 	/// <param name="n필터"></param>
-	protected virtual void 돖(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	protected virtual void 돖(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		//해당 필터 유형을 포함한 리스트를 순회
 		foreach (var nGTA in n해당체계.bzx.덷(n해당체계, this.뎡().덷(), false))
@@ -435,7 +435,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="nd        "></param>
 	/// <param name="n필터"></param>
-	protected virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	protected virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		foreach (var t in n해당체계.caa)
 		{			
@@ -448,7 +448,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="nd        "></param>
 	/// <param name="n필터"></param>
-	protected virtual void 뎜(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	protected virtual void 뎜(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		// The base items are built first, the linked records are merged in, and the list is
 		// finalised with 덷(true).
@@ -464,7 +464,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="n체재 시작"></param>
 	/// <param name="n체재 종료"></param>
-	protected virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, DateTime n서일, DateTime n종료일)
+	protected virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n서일, DateTime n종료일)
 	{
 	}
 
@@ -475,7 +475,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="n체재 시작"></param>
 	/// <param name="n체재 종료"></param>
-	protected virtual void 돎(global::돎.DriverEvaluation n해당체계, 독 n필터, DateTime n서일, DateTime n종료일)
+	protected virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n서일, DateTime n종료일)
 	{
 	}
 
@@ -484,7 +484,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	protected virtual void 뎡(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	protected virtual void 뎡(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		// Type 돛 releases always reset settlement; type 돎 releases apply only when 뎜() is false.
 		foreach (var o해제 in n해당체계.뎡())
@@ -511,7 +511,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="n기준"></param>
 	/// <returns></returns>
-	public virtual 뎶 돎(global::돎.DriverEvaluation n해당체계, 독 n필터, DateTime n기준)
+	public virtual 뎶 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n기준)
 	{	
 		//지정 일자의 이전 시점
 		var gta = n필터.돎().돎(n기준, true);
@@ -533,7 +533,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n서일"></param>
 	/// <param name="n종료일"></param>
 	/// <returns></returns>
-	public virtual bool 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 뎶 n아이템, double n서일, double n종료일)
+	public virtual bool 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 뎶 n아이템, double n서일, double n종료일)
 	{
 		//지정 아이템의 인덱스 얻기
 		var nStart = n필터.돎().IndexOf((돐)n아이템);
@@ -620,7 +620,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
 	/// <returns></returns>
-	protected List<돗> 돖(global::돎.DriverEvaluation n해당체계, 독 n필터, 돎 nDura)
+	protected List<돗> 돖(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 nDura)
 	{
 		var nRet = new List<돗>();
 
@@ -685,7 +685,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n리스트"></param>
 	/// <param name="n시작"></param>
 	/// <param name="n종료"></param>
-	private static void 덷(독 n필터, List<돗> n리스트, DateTime n시작, DateTime n종료)
+	private static void 덷(EvaluationData n필터, List<돗> n리스트, DateTime n시작, DateTime n종료)
 	{
 		var r = n필터.돎().덷(n시작, true);
 
@@ -717,7 +717,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	public virtual 돎 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, DateTime n기준)
+	public virtual 돎 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n기준)
 	{
 		return null;
 	}
@@ -728,7 +728,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 돎 nDura)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 nDura)
 	{
 	}
 
@@ -737,7 +737,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
     /// <param name="nArg"></param>
     /// <param name="nFilter"></param>
-	public virtual void 돎(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		var nStart = ((덻)n필터.돎()).덷();
 
@@ -779,7 +779,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당체계"></param>
 	/// <param name="n필터"></param>
-	public virtual void 돛(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	public virtual void 돛(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 	}
 
@@ -789,7 +789,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
-	public virtual void 돎(global::돎.DriverEvaluation n해당체계, 독 n필터, 돎 nDura)
+	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 nDura)
 	{
 	}
 
@@ -799,7 +799,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n항목"></param>
-	public void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, ei n항목)
+	public void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, ei n항목)
 	{
 		// Entries with zero time in this category are not added.
 		if (this.덷(n해당체계, n항목.뎳(), n항목.덹()) == 0)
@@ -815,7 +815,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="nArg    "></param>
 	/// <param name="nFilter"></param>
 	/// <param name="n현재"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 돗 n현재)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돗 n현재)
 	{
 	}
 
@@ -825,7 +825,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="nArg    "></param>
 	/// <param name="nFilter"></param>
 	/// <param name="n대상"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 돎[] n대상, 돗 ngtacurrent, 돗 ngtanext)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎[] n대상, 돗 ngtacurrent, 돗 ngtanext)
 	{
 	}
 
@@ -835,7 +835,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nd산출"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 덿 n주간)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 덿 n주간)
 	{
 	}
 
@@ -845,7 +845,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nd산출"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, CompensationPeriod nd보상기간)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, CompensationPeriod nd보상기간)
 	{
 	}
 
@@ -854,7 +854,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당체계"></param>
 	/// <param name="n필터"></param>
-	public virtual void 돇(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	public virtual void 돇(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		if (n필터.덳().Count > 0)
 		{
@@ -899,7 +899,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 돛(global::돎.DriverEvaluation n해당체계, 독 n필터, 돎 n대상)
+	public virtual void 돛(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 n대상)
 	{
     }
 
@@ -909,7 +909,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 돇(global::돎.DriverEvaluation n해당체계, 독 n필터, 돎 n대상)
+	public virtual void 돇(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 n대상)
 	{
     }
 
@@ -919,7 +919,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, 독 n필터, 덲 n대상)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 덲 n대상)
 	{
     }
 
@@ -929,7 +929,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 돎(global::돎.DriverEvaluation n해당체계, 독 n필터, 덲 n대상)
+	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 덲 n대상)
 	{
     }
 
@@ -938,7 +938,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	public virtual void 돏(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	public virtual void 돏(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		//다중 유형 등록/삭제 처리
 		//순서가 바뀌지 않아야 한다
@@ -964,9 +964,9 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <returns></returns>
-	public virtual 독 덷(global::돎.DriverEvaluation n해당체계)
+	public virtual EvaluationData 덷(global::돎.DriverEvaluation n해당체계)
 	{
-		var nFilter = new 독(this);
+		var nFilter = new EvaluationData(this);
 
         // 기초 목록
         뎜(n해당체계, nFilter);
@@ -1006,7 +1006,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	private void 덳(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	private void 덳(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{   
 		this.뎙(n해당체계, n필터);
 		n필터.돏().뎜();
@@ -1020,7 +1020,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	private void 뎙(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	private void 뎙(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		n필터.뎛().Clear();
 
@@ -1088,7 +1088,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	private void 뎛(global::돎.DriverEvaluation n해당체계, 독 n필터)
+	private void 뎛(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
 		if (n필터.돎().Count == 0)
 		{

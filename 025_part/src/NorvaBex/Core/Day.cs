@@ -1,6 +1,6 @@
 using NorvaBex.Time;
 using NorvaBex.Views;
-using 독 = 돛.독;
+using 독 = 돛.EvaluationData;
 using 뎄 = 돎.뎄;
 using 돋 = 돎.돋;
 using 뎃 = 돎.뎃;

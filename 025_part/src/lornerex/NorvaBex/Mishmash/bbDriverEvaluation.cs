@@ -51,7 +51,7 @@ namespace lornerex.NorvaBex.Mishmash
         /// <summary>
         /// Adds the activities, the undocumented periods (context.돇()) and the places (context.뎜())
         /// to the context, prepares it and evaluates each norm assigned to the driver in the
-        /// recorded span through the context's own record list (context.뎛()), each result with its norm (독.덷()).
+        /// recorded span through the context's own record list (context.뎛()), each result with its norm (EvaluationData.덷()).
         /// </summary>
         public void Finish()
         {
@@ -67,7 +67,7 @@ namespace lornerex.NorvaBex.Mishmash
             context.덷(false);
             context.뎛();
             evaluations.Clear();
-            foreach (global::돛.독 result in context.덳()) evaluations.Add(new bbDriverRegulationEvaluation(result.덷(), result));
+            foreach (global::돛.EvaluationData result in context.덳()) evaluations.Add(new bbDriverRegulationEvaluation(result.덷(), result));
         }
 
         public List<bbDriverRegulationEvaluation> GetRegulationEvaluations() => evaluations;
@@ -175,13 +175,13 @@ namespace lornerex.NorvaBex.Mishmash
         public static DateTime GetDateTime(DateTime? time) => time ?? DateTime.MinValue;
     }
 
-    /// <summary>The result of one norm for the driver: the norm 돛.뎴 and its result 돛.독.</summary>
+    /// <summary>The result of one norm for the driver: the norm 돛.뎴 and its result 돛.EvaluationData.</summary>
     internal class bbDriverRegulationEvaluation
     {
         private readonly global::돛.뎴 norm;
-        private readonly global::돛.독 result;
+        private readonly global::돛.EvaluationData result;
 
-        internal bbDriverRegulationEvaluation(global::돛.뎴 norm, global::돛.독 result)
+        internal bbDriverRegulationEvaluation(global::돛.뎴 norm, global::돛.EvaluationData result)
         {
             this.norm = norm;
             this.result = result;
@@ -197,7 +197,7 @@ namespace lornerex.NorvaBex.Mishmash
         public List<lornerex.NorvaBex.Messages.bbCoreMessage> GetMessages()
             => result.뎚().Select(finding => (lornerex.NorvaBex.Messages.bbCoreMessage)new lornerex.NorvaBex.Messages.bbCoreMessageFinding(finding)).ToList();
 
-        /// <summary>The result's rests (독.돏()); a rest counts as the week's rest when a week (독.뎛()) is assigned it.</summary>
+        /// <summary>The result's rests (EvaluationData.돏()); a rest counts as the week's rest when a week (EvaluationData.뎛()) is assigned it.</summary>
         public lornerex.NorvaBex.analyzer.bbDriverWeeklyRests GetWeeklyRests()
         {
             var rests = new lornerex.NorvaBex.analyzer.bbDriverWeeklyRests();
@@ -206,19 +206,19 @@ namespace lornerex.NorvaBex.Mishmash
             return rests;
         }
 
-        /// <summary>The result's compensations owed (독.돀().clj) and where they were placed.</summary>
+        /// <summary>The result's compensations owed (EvaluationData.돀().clj) and where they were placed.</summary>
         public bbDriverWeeklyRestCompensations GetWeeklyRestCompensations() => new()
         {
             Items = result.돀().clj.Select(owed => new bbDriverWeeklyRestCompensation { TimeBegin = owed.clc, TimeEnd = owed.clf, Time = owed.cle, Intervals = owed.cli.Select(part => new bbDriverActivity(part.chn, part.cho)).ToList() }).ToList()
         };
 
-        // Empty: 독 keeps no AETR days with their criterion end.
+        // Empty: EvaluationData keeps no AETR days with their criterion end.
         public List<bbDriverAetrDay> GetAETRDays() => new();
 
-        // Empty: 독 keeps no safety rests.
+        // Empty: EvaluationData keeps no safety rests.
         public bbDriverActivityList GetSafetyRests() => new();
 
-        /// <summary>The norm's night windows (독.돇()).</summary>
+        /// <summary>The norm's night windows (EvaluationData.돇()).</summary>
         public bbDriverActivityList GetNightPeriods()
         {
             var nights = new bbDriverActivityList();

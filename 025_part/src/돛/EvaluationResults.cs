@@ -1,7 +1,7 @@
 namespace 돛
 {
     /// <summary>The results of an evaluation, one per norm that applies to the driver.</summary>
-    internal class 돤 : List<독>
+    internal class EvaluationResults : List<EvaluationData>
     {
         /// <summary>Evaluates every norm assigned to the driver in the recorded span.</summary>
         public void 덷(global::돎.DriverEvaluation 체계)
@@ -11,7 +11,7 @@ namespace 돛
             {
                 if (규범 != null && !규범.뎙())
                 {
-                    독 결과 = 규범.덷(체계);
+                    EvaluationData 결과 = 규범.덷(체계);
                     if (결과 != null)
                     {
                         Add(결과);

@@ -1,9 +1,9 @@
 namespace 돛
 {
-    internal partial class 독
+    internal partial class EvaluationData
     {
         /// <summary>The evaluation data of the norm.</summary>
-        public 독(뎴 규범값) : base(규범값)
+        public EvaluationData(뎴 규범값) : base(규범값)
         {
             RestPeriods = new global::돖.뎁();
         }

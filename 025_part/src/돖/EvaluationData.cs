@@ -8,13 +8,13 @@ namespace 돛
     /// engine's own types, so EntityData's Weeks (and its Places) stay empty. The four named
     /// period sets are EntityData's four unnamed ones in their order of declaration.
     /// </summary>
-    internal partial class 독 : EntityData
+    internal partial class EvaluationData : EntityData
     {
         private readonly 덿목록 주목록 = new 덿목록();
 
         private readonly 돎목록 일목록 = new 돎목록();
 
-        public 독() : this(null)
+        public EvaluationData() : this(null)
         {
         }
 
