@@ -11,9 +11,9 @@ public class RestFinderTests
         // driving again from 05:00 the next day; the driving code separates the rests.
         var t = new DateTime(2026, 1, 5, 6, 0, 0);
         var list = new 돎.덻();
-        void Add(double hours, string code) => list.덷(new 돖.뎶(list, t.AddHours(hours), t, code));
+        void Add(double hours, string code) => list.덷(new 돖.ActivityEntry(list, t.AddHours(hours), t, code));
         Add(0, d.hb.돫()); Add(4, d.hb.돐()); Add(7, d.hb.돫()); Add(14, d.hb.돐()); Add(23, d.hb.돫()); Add(26, d.hb.돫());
-        var first = (돖.뎶)list[0];
+        var first = (돖.ActivityEntry)list[0];
 
         var split = new 돎.뎄(first, 24, 180.0);
         Assert.Equal(540.0, split.돀());
@@ -32,7 +32,7 @@ public class EvaluationDataTests
         var t = new DateTime(2026, 1, 5, 0, 0, 0);
         var data = new 돛.EvaluationData();
         var list = data.돎();
-        void Add(double hours, string code) => list.덷(new 돖.뎶(list, t.AddHours(hours), t, code));
+        void Add(double hours, string code) => list.덷(new 돖.ActivityEntry(list, t.AddHours(hours), t, code));
         Add(0, d.hb.돐()); Add(2, d.hb.뎚뎴()); Add(5, d.hb.돫()); Add(6, d.hb.돐()); Add(10, d.hb.돫()); Add(11, d.hb.돫());
 
         Assert.Equal(300.0, 돎.돆.덷(data, t, t.AddHours(11)));
@@ -48,11 +48,11 @@ public class EvaluationDataTests
         var t = new DateTime(2026, 1, 5, 0, 0, 0);
         var data = new 돛.EvaluationData();
         var list = data.돎();
-        list.덷(new 돖.뎶(list, t, t, d.hb.돫()));
-        list.덷(new 돖.뎶(list, t.AddHours(10), t, d.hb.돐()));
+        list.덷(new 돖.ActivityEntry(list, t, t, d.hb.돫()));
+        list.덷(new 돖.ActivityEntry(list, t.AddHours(10), t, d.hb.돐()));
         돎.DriverEvaluation.덷();
         var context = new 돎.DriverEvaluation();
-        var rest = new 돖.덲(t.AddHours(10), t.AddHours(21));
+        var rest = new 돖.EvaluationRest(t.AddHours(10), t.AddHours(21));
         Assert.Null(rest.덷(context, data));
 
         context.뎜().Add(new 돛.뎔 { cna = t.AddHours(-10), cnc = "CZ" });

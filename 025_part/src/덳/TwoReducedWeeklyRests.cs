@@ -22,16 +22,16 @@ namespace 덳
         /// <summary>
         /// References to the two rests so 돔 can list them in the description.
         /// </summary>
-        private 돖.덲 firstRest;
-        public 돖.덲 뎽() => firstRest;
-        public void 덷(돖.덲 value) => firstRest = value;
+        private 돖.EvaluationRest firstRest;
+        public 돖.EvaluationRest 뎽() => firstRest;
+        public void 덷(돖.EvaluationRest value) => firstRest = value;
 
-        private 돖.덲 secondRest;
-        public 돖.덲 돬() => secondRest;
-        public void 돎(돖.덲 value) => secondRest = value;
+        private 돖.EvaluationRest secondRest;
+        public 돖.EvaluationRest 돬() => secondRest;
+        public void 돎(돖.EvaluationRest value) => secondRest = value;
 
         public TwoReducedWeeklyRests() { }
-        public TwoReducedWeeklyRests(DateTime start, DateTime end, 돖.덲 first, 돖.덲 second)
+        public TwoReducedWeeklyRests(DateTime start, DateTime end, 돖.EvaluationRest first, 돖.EvaluationRest second)
         {
             this.덷(start);
             this.돎(end);

@@ -89,7 +89,7 @@ class 덲 : 돖.Norm561_2017
         /// Returns the day total only when its kind matches; the fill flag is set once the driving
         /// time, plus that total where it counts, exceeds 270 minutes.
         /// </summary>
-        protected override double 덷(돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea primarni_nastaveni, 돖.뎶 celkem_dny, out bool zda_dopln)
+        protected override double 덷(돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea primarni_nastaveni, 돖.ActivityEntry celkem_dny, out bool zda_dopln)
         {
             if (((global::돎.돐)celkem_dny).돎() == hb.돫())
             {

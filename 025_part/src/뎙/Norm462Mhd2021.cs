@@ -142,7 +142,7 @@ namespace 돖
 
             for (int i=0; i < data.caa.Count; i++)
             {
-                뎶 stop = data.caa.돎(i);
+                ActivityEntry stop = data.caa.돎(i);
 
                 report.돎().덷(stop.덷(report.돎()));
                 
@@ -150,7 +150,7 @@ namespace 돖
                 {
                     // If this stop repeats at the same time in the following week, it is closed
                     // there instead of here.
-                    뎶 doDalsiTydne = stop.덷(d.hb.돫()); //pokud se stop opakuje, zakonci v nasledujicim tydnu
+                    ActivityEntry doDalsiTydne = stop.덷(d.hb.돫()); //pokud se stop opakuje, zakonci v nasledujicim tydnu
 
                     DateTime sktartDalsi = ((돎.돐)stop).돛(); //pocatek v nasledujicim tydnu
 
@@ -160,7 +160,7 @@ namespace 돖
                     {
                         //stop ve stejne dobe next tydne ukoncuje tuto stop
 
-                        뎶 sto = new 뎶(report.돎(), sktartDalsi, stop.덷(), d.hb.뎚델());
+                        ActivityEntry sto = new ActivityEntry(report.돎(), sktartDalsi, stop.덷(), d.hb.뎚델());
                         report.돎().덷((sto));
                         // Minus one because the loop's i++ lands on the matching stop next, so the
                         // stops in between are skipped rather than closed twice.
@@ -178,7 +178,7 @@ namespace 돖
         /// one and 12 hours (720) in total, then one 6 hour part in 24 hours, and finally a 6 hour
         /// rest with no 24 hour window. Reordering them changes which rest is chosen.
         /// </summary>
-        private void PlanRestTransfer(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift, 뎶 lastStop, ref 뎶 doNextTydne)
+        private void PlanRestTransfer(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift, ActivityEntry lastStop, ref ActivityEntry doNextTydne)
         {
             돎.뎄 normaPresun0_15_24 = new 돎.뎄(lastStop, 24, 15);
             if (normaPresun0_15_24.돀() >= 660.0)
@@ -224,13 +224,13 @@ namespace 돖
         /// </summary>
         public 돛.돎 돎(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
         {
-            뎶 lastStop = base.돎(data, report, afterStart);
+            ActivityEntry lastStop = base.돎(data, report, afterStart);
             if (lastStop == null) return null;
 
             돛.돎 result = new 돛.돎(report, ((돎.돐)lastStop).덷());
             // Cleared first so that a failed placement does not leave a stale end in place.
             result.cjb(false);
-            뎶 doDalsiTydne = null;
+            ActivityEntry doDalsiTydne = null;
             this.PlanRestTransfer(data, report, result, lastStop, ref doDalsiTydne);
             if (doDalsiTydne != null)
                 result.cjb(((돎.돐)doDalsiTydne).덷());
@@ -294,7 +294,7 @@ namespace 돖
                 return activity == d.hb.뎚돬() || activity == d.hb.뎚뎴() || activity == d.hb.돐();
             }
 
-            protected override double 덷(돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state, 뎶 stop, out bool exceeded)
+            protected override double 덷(돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state, ActivityEntry stop, out bool exceeded)
             {
                 if (((global::돎.돐)stop).돎() == d.hb.돫())
                 {
@@ -379,11 +379,11 @@ namespace 돖
                 {
                     // A weekly rest marked on the shift exempts the following 10080 minutes, which
                     // is 7 days.
-                    report.돏().덷().Add(new 덲(shift.뎔(), shift.뎔().AddMinutes(10080)));
+                    report.돏().덷().Add(new EvaluationRest(shift.뎔(), shift.뎔().AddMinutes(10080)));
                 }
                 else
                 {
-                    report.돏().덷().Add(new 덲(shift.델()));
+                    report.돏().덷().Add(new EvaluationRest(shift.델()));
                 }
                 tracker.Set(shift.cjb(), shift.뎳());
             }
@@ -399,7 +399,7 @@ namespace 돖
 
             // Activity in the 135 hours before the report start is exempt, since data before that
             // point is not available.
-            var exemption = new 덲(((돎.덻)report.돎()).덷().AddHours(-135), ((돎.덻)report.돎()).덷());
+            var exemption = new EvaluationRest(((돎.덻)report.돎()).덷().AddHours(-135), ((돎.덻)report.돎()).덷());
 
             report.돏().덷().Add(exemption);
 
@@ -460,7 +460,7 @@ namespace 돖
 
         }
 
-        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, 덲 rest)
+        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, EvaluationRest rest)
         {
             // Only the part of a rest beyond 2100 minutes (35 h) can serve as compensation.
             if (rest.돛() > 2100.0)

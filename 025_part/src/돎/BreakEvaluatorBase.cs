@@ -8,7 +8,7 @@ namespace 돎
     abstract class BreakEvaluatorBase
     {
         protected abstract bool 덷(string 작업코드, bool 시작부);
-        protected abstract double 덷(global::돛.EvaluationData 일단위자료, ea 일단위분석결과, 뎶 현재로그항목, out bool 강우의종료);
+        protected abstract double 덷(global::돛.EvaluationData 일단위자료, ea 일단위분석결과, ActivityEntry 현재로그항목, out bool 강우의종료);
         protected abstract double 덷(ea 일단위분석결과, double 금일강우량, bool 강우의종료, out bool 벌어짐, out bool 소진);
         protected abstract void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, ea 일단위분석결과);
 
@@ -119,9 +119,9 @@ namespace 돎
             // state is then cleared for the next block.
             분할기록.돇(상태);
             상태.뎛().뎜();
-            상태.덷((뎶)null);
+            상태.덷((ActivityEntry)null);
             상태.돎(0d);
-            상태.돎((뎶)null);
+            상태.돎((ActivityEntry)null);
             상태.덷(0d);
         }
 
@@ -134,8 +134,8 @@ namespace 돎
         protected 돖.뎈 덷(DriverEvaluation 구간정보, global::돛.EvaluationData 일단위자료, global::돛.돎 주기간)
         {
             돖.뎈 로그 = new 돖.뎈();
-            뎶 멈춤로그 = 일단위자료.돎().덷(주기간.덷(), true);
-            뎶 다음로그 = 일단위자료.돎().덷(주기간.돤(), true);
+            ActivityEntry 멈춤로그 = 일단위자료.돎().덷(주기간.덷(), true);
+            ActivityEntry 다음로그 = 일단위자료.돎().덷(주기간.돤(), true);
 
             if (멈춤로그 == null || 다음로그 == null)
             {
@@ -146,7 +146,7 @@ namespace 돎
             int 끝색인 = 일단위자료.돎().IndexOf((돐)다음로그);
             for (int i = 시작색인; i <= 끝색인; i++)
             {
-                뎶 이로그 = 일단위자료.돎().돎(i).덷(로그);
+                ActivityEntry 이로그 = 일단위자료.돎().돎(i).덷(로그);
                 이로그.돎(((돐)이로그).돎() == d.hb.뎚뎴());
                 로그.덷(이로그);
             }
@@ -158,7 +158,7 @@ namespace 돎
                 덷(로그, 구간.cho);
             }
             로그.돛();
-            foreach (뎶 가지 in 로그)
+            foreach (ActivityEntry 가지 in 로그)
             {
                 if (this.덷(((돐)가지).돎(), 덷(구간정보, ((돐)가지).덷())))
                 {
@@ -175,12 +175,12 @@ namespace 돎
         /// </summary>
         private static void 덷(돖.뎈 로그, DateTime 시각)
         {
-            뎶 찾은항목 = 로그.덷(시각, false);
+            ActivityEntry 찾은항목 = 로그.덷(시각, false);
             if (찾은항목 == null || ((돐)찾은항목).돛() <= 시각)
             {
                 return;
             }
-            뎶 새항목 = 찾은항목.덷(로그);
+            ActivityEntry 새항목 = 찾은항목.덷(로그);
             ((돐)새항목).덷(시각);
             로그.덷(새항목);
         }
@@ -205,10 +205,10 @@ namespace 돎
         /// it either stores a snapshot or rolls back to an earlier snapshot, and the confirmed
         /// states are then written into 결과.
         /// </summary>
-        public void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, 뎐 결과, global::돛.돎 주기간, bool 시작조건)
+        public void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, CountedBreaks 결과, global::돛.돎 주기간, bool 시작조건)
         {
             돖.뎈 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
-            뎶 현재항목 = null;
+            ActivityEntry 현재항목 = null;
             돎 분할기록 = new 돎();
             ea 상태 = new ea();
             상태.덷(주기간.돖());
@@ -240,7 +240,7 @@ namespace 돎
                     double 구간길이 = this.덷(상태, ((돐)현재항목).돖(), 현재항목.뎙(), out 분할필요, out 종료필요);
                     if (구간길이 > 0)
                     {
-                        상태.뎛().덷(new 돠(((돐)현재항목).덷(), 구간길이, 현재항목.돛()));
+                        상태.뎛().덷(new CountedBreak(((돐)현재항목).덷(), 구간길이, 현재항목.돛()));
                     }
                 }
                 if (현재항목.뎙())
@@ -318,8 +318,8 @@ namespace 돎
             double 누적값;
             bool 분할필요;
             bool 종료필요;
-            뎶 첫항목;
-            뎶 끝항목;
+            ActivityEntry 첫항목;
+            ActivityEntry 끝항목;
             덮 구간 = new 덮();
 
             public int 덷() { return 색인; }
@@ -343,11 +343,11 @@ namespace 돎
             public bool 뎡() { return 종료필요; }
             public void 돇(bool 값) { 종료필요 = 값; }
 
-            public 뎶 뎙() { return 첫항목; }
-            public void 덷(뎶 값) { 첫항목 = 값; }
+            public ActivityEntry 뎙() { return 첫항목; }
+            public void 덷(ActivityEntry 값) { 첫항목 = 값; }
 
-            public 뎶 덳() { return 끝항목; }
-            public void 돎(뎶 값) { 끝항목 = 값; }
+            public ActivityEntry 덳() { return 끝항목; }
+            public void 돎(ActivityEntry 값) { 끝항목 = 값; }
 
             public 덮 뎛() { return 구간; }
             public void 덷(덮 값) { 구간 = 값; }
@@ -367,9 +367,9 @@ namespace 돎
                 복사본.끝항목 = 끝항목;
                 복사본.분할필요 = 분할필요;
                 복사본.종료필요 = 종료필요;
-                foreach (돠 가지 in 구간.덷())
+                foreach (CountedBreak 가지 in 구간.덷())
                 {
-                    복사본.뎛().덷(new 돠(가지.chn, 가지.돛(), 가지.돎()));
+                    복사본.뎛().덷(new CountedBreak(가지.chn, 가지.돛(), 가지.돎()));
                 }
                 return 복사본;
             }
@@ -487,7 +487,7 @@ namespace 돎
             /// States flagged for splitting have their spans reduced before they are added to the
             /// result.
             /// </summary>
-            public void 덷(BreakEvaluatorBase 처리기, global::돛.EvaluationData 일단위자료, 뎐 결과)
+            public void 덷(BreakEvaluatorBase 처리기, global::돛.EvaluationData 일단위자료, CountedBreaks 결과)
             {
                 foreach (ea 상태 in 확정목록)
                 {

@@ -10,7 +10,7 @@ internal static class 뎟
     /// </summary>
     public static void 덷(DriverEvaluation context, global::돛.EvaluationData data, DateTime start, DateTime end)
     {
-        global::돖.뎶? item = data.돎().덷(start, true);
+        global::돖.ActivityEntry? item = data.돎().덷(start, true);
         if (item == null)
         {
             item = data.돎().돎(start, true);
@@ -27,7 +27,7 @@ internal static class 뎟
 
         // Looks back at most one hour for an earlier closing entry to begin from.
         DateTime limit = start.AddHours(-1);
-        for (global::돖.뎶? previous = item.뎡(); previous != null && !previous.돎() && ((돐)previous).돛() >= limit; previous = previous.뎡())
+        for (global::돖.ActivityEntry? previous = item.뎡(); previous != null && !previous.돎() && ((돐)previous).돛() >= limit; previous = previous.뎡())
         {
             if (((돐)previous).돎() == d.hb.돐())
             {
@@ -85,7 +85,7 @@ internal static class 뎟
     /// </summary>
     public static void 돎(DriverEvaluation context, global::돛.EvaluationData data, DateTime start, DateTime end)
     {
-        global::돖.뎶? item = data.돎().덷(start, true);
+        global::돖.ActivityEntry? item = data.돎().덷(start, true);
         if (item == null)
         {
             item = data.돎().돎(start, true);
@@ -120,9 +120,9 @@ internal static class 뎟
         DateTime from = ((돐)item).덷().AddHours(-1);
         DateTime until = ((돐)item).덷().AddHours(+24);
 
-        global::돖.뎶? first = item;
+        global::돖.ActivityEntry? first = item;
         double minutes = 0;
-        for (global::돖.뎶? previous = item.뎡(); previous != null && !previous.돎() && ((돐)previous).돎() != d.hb.돐(); previous = previous.뎡())
+        for (global::돖.ActivityEntry? previous = item.뎡(); previous != null && !previous.돎() && ((돐)previous).돎() != d.hb.돐(); previous = previous.뎡())
         {
             if (((돐)previous).덷() < from)
             {
@@ -141,8 +141,8 @@ internal static class 뎟
             first = previous;
         }
 
-        global::돖.뎶? next = item.뎜();
-        global::돖.뎶? last = item;
+        global::돖.ActivityEntry? next = item.뎜();
+        global::돖.ActivityEntry? last = item;
         while (true)
         {
             if (next == null)
@@ -181,7 +181,7 @@ internal static class 뎟
             {
                 continue;
             }
-            global::돖.뎶 entry = data.돎().돎(index);
+            global::돖.ActivityEntry entry = data.돎().돎(index);
             // Entries covered by the 뎚돔 kind in context are left unmarked.
             if (context.뎙().덷(((돐)entry).덷(), ((돐)entry).돛(), d.hb.뎚돔()))
             {

@@ -228,8 +228,8 @@ namespace 돎
     {
       foreach (돛.뎡 shift in this.cac)
       {
-        돖.뎶 firstInterval = this.caa.덷(shift.돎(), true);
-        돖.뎶 lastInterval = this.caa.덷(shift.돛(), true);
+        돖.ActivityEntry firstInterval = this.caa.덷(shift.돎(), true);
+        돖.ActivityEntry lastInterval = this.caa.덷(shift.돛(), true);
         int firstIndex = this.caa.IndexOf((돐) firstInterval);
         int lastIndex = this.caa.IndexOf((돐) lastInterval);
         // A start that matches no interval is scanned from the first interval.
@@ -248,7 +248,7 @@ namespace 돎
         shift.돖(shift.돛());
         for (int index = firstIndex; index <= lastIndex; ++index)
         {
-          돖.뎶 interval = this.caa.돎(index);
+          돖.ActivityEntry interval = this.caa.돎(index);
           if (shift.뎚() > ((돐) interval).덷())
             shift.돇(((돐) interval).덷());
           if (shift.뎓() < ((돐) interval).돛())

@@ -32,12 +32,12 @@ namespace 돎
             return ((돐)chj[0].덷).덷();
         }
 
-        public 뎶 돇()
+        public ActivityEntry 돇()
         {
             return chj[chj.Count - 1].덷.뎜();
         }
 
-        public void 덷(뎶 항목, double 첫값, double 둘째값)
+        public void 덷(ActivityEntry 항목, double 첫값, double 둘째값)
         {
             chj.Add(new 뎃(항목, 첫값, 둘째값));
         }

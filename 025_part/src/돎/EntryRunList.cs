@@ -100,7 +100,7 @@ namespace 돎
         /// Only one type adds a sample. It returns null when no run starts before 시각, and 로그 is
         /// left at the entry after the run.
         /// </summary>
-        돋 덷(ref 뎶 로그, DateTime 시각)
+        돋 덷(ref ActivityEntry 로그, DateTime 시각)
         {
             돋 많이진행할때구한여러개의돋 = null;
             while (로그 != null && ((돐)로그).덷() < 시각 && !덷(((돐)로그).돎()))
@@ -127,7 +127,7 @@ namespace 돎
             return 많이진행할때구한여러개의돋;
         }
 
-        돋 돎(ref 뎶 로그, DateTime 시각)
+        돋 돎(ref ActivityEntry 로그, DateTime 시각)
         {
             return 덷(ref 로그, 시각);
         }
@@ -141,7 +141,7 @@ namespace 돎
         /// Collects runs that start within 일 hours after the first entry and whose first sum is at
         /// least 최소초장.
         /// </summary>
-        public 뎄(뎶 로그, int 일, double 최소초장)
+        public 뎄(ActivityEntry 로그, int 일, double 최소초장)
         {
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddHours(일);
@@ -159,7 +159,7 @@ namespace 돎
         /// <summary>
         /// Keeps only the first qualifying run within ten years.
         /// </summary>
-        public 뎄(뎶 로그, double 최소초장)
+        public 뎄(ActivityEntry 로그, double 최소초장)
         {
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddYears(10);
@@ -179,7 +179,7 @@ namespace 돎
         /// Rebuilds the list and stops after the first run reaching 답지무시기준, even if that run is
         /// below 최소초장.
         /// </summary>
-        public void 덷(뎶 로그, double 최소초장, double 답지무시기준)
+        public void 덷(ActivityEntry 로그, double 최소초장, double 답지무시기준)
         {
             this.덷().Clear();
             DateTime 날짜 = ((돐)로그).덷();

@@ -8,11 +8,11 @@ namespace 돎
     /// </summary>
     class 뎃
     {
-        public 뎶 덷;
+        public ActivityEntry 덷;
         public double chi;
         public double 돎;
 
-        public 뎃(뎶 항목, double 첫값, double 둘째값)
+        public 뎃(ActivityEntry 항목, double 첫값, double 둘째값)
         {
             this.덷 = 항목;
             this.chi = 첫값;

@@ -74,7 +74,7 @@ internal class DirectiveNorm : 돛.뎴
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
-				foreach (돠 rest in otherEvaluation.돛().덷())
+				foreach (CountedBreak rest in otherEvaluation.돛().덷())
 				{
 					if (!rest.돎())
 					{
@@ -138,8 +138,8 @@ internal class DirectiveNorm : 돛.뎴
 	{
 		double workMinutes = 0.0;
 		double breakMinutes = 0.0;
-		뎶 first = evaluation.돎().덷(shift.덷(), true);
-		뎶 last = evaluation.돎().덷(shift.cjb(), true);
+		ActivityEntry first = evaluation.돎().덷(shift.덷(), true);
+		ActivityEntry last = evaluation.돎().덷(shift.cjb(), true);
 		// No segment at either shift bound means nothing can be checked.
 		if (first == null || last == null)
 		{

@@ -28,13 +28,13 @@ namespace 돛
         public 돎목록 덳() => 일목록;
 
         /// <summary>The rest periods (weekly rest candidates).</summary>
-        public global::돖.뎁 돏() => (global::돖.뎁)RestPeriods;
+        public global::돖.EvaluationRestList 돏() => (global::돖.EvaluationRestList)RestPeriods;
 
         /// <summary>The rest compensations owed and the surplus rest that can cover them.</summary>
         public CompensationPeriodManager 돀() => Extras;
 
         /// <summary>The breaks the break check counted.</summary>
-        public global::돖.뎐 돛() => Events;
+        public global::돖.CountedBreaks 돛() => Events;
 
         /// <summary>The night windows the norm gives each day (the directive norms read them as such).</summary>
         public global::돎.덮 돇() => FirstPeriods;
@@ -103,7 +103,7 @@ namespace 돛
     internal class 덿목록 : List<덿>
     {
         /// <summary>The week the rest is assigned to as its weekly rest, or null.</summary>
-        public 덿 덷(global::돖.덲 휴식) => Find(주 => 주.뎜() == 휴식);
+        public 덿 덷(global::돖.EvaluationRest 휴식) => Find(주 => 주.뎜() == 휴식);
 
         /// <summary>The week before the given one, or null.</summary>
         public 덿 덷(덿 주)
@@ -123,27 +123,27 @@ namespace 돛
 
 namespace 돖
 {
-    /// <summary>The activity list of an evaluation: 뎶 entries as change points of 돎.덻.</summary>
+    /// <summary>The activity list of an evaluation: ActivityEntry entries as change points of 돎.덻.</summary>
     internal class 뎈 : global::돎.덻
     {
-        public new 뎶 덷(DateTime 시각, bool 포함) => base.덷(시각, 포함) as 뎶;
+        public new ActivityEntry 덷(DateTime 시각, bool 포함) => base.덷(시각, 포함) as ActivityEntry;
 
-        public new 뎶 돎(DateTime 시각, bool 포함) => base.돎(시각, 포함) as 뎶;
+        public new ActivityEntry 돎(DateTime 시각, bool 포함) => base.돎(시각, 포함) as ActivityEntry;
 
-        public 뎶 돎(int 첨자) => this[첨자] as 뎶;
+        public ActivityEntry 돎(int 첨자) => this[첨자] as ActivityEntry;
 
-        public new 뎶 돛(global::돎.돐 구간) => base.돛(구간) as 뎶;
+        public new ActivityEntry 돛(global::돎.돐 구간) => base.돛(구간) as ActivityEntry;
 
         /// <summary>The entries that start within [시작, 끝).</summary>
-        public 뎶[] 돎(DateTime 시작, DateTime 끝) => FindAll(구간 => 구간.덷() >= 시작 && 구간.덷() < 끝).ConvertAll(구간 => 구간 as 뎶).ToArray();
+        public ActivityEntry[] 돎(DateTime 시작, DateTime 끝) => FindAll(구간 => 구간.덷() >= 시작 && 구간.덷() < 끝).ConvertAll(구간 => 구간 as ActivityEntry).ToArray();
 
-        protected override global::돎.돐 돛(DateTime 시작, string 구간코드) => new 뎶(this, 시작, 시작, 구간코드);
+        protected override global::돎.돐 돛(DateTime 시작, string 구간코드) => new ActivityEntry(this, 시작, 시작, 구간코드);
 
         /// <summary>A copy whose parts are copies bound to it.</summary>
         public new 뎈 덷()
         {
             뎈 복사본 = new 뎈();
-            foreach (뎶 구간 in this)
+            foreach (ActivityEntry 구간 in this)
             {
                 ((global::돎.덻)복사본).덷(구간.덷(복사본));
             }
@@ -156,7 +156,7 @@ namespace 돖
         /// </summary>
         public void 덷(DateTime 시각, DateTime 기록, string 구간코드, bool bl)
         {
-            뎶 구간 = base.덷(시각) as 뎶;
+            ActivityEntry 구간 = base.덷(시각) as ActivityEntry;
             if (구간 != null)
             {
                 if (bl)
@@ -169,7 +169,7 @@ namespace 돖
                 }
                 return;
             }
-            ((global::돎.덻)this).덷(new 뎶(this, 시각, 기록, 구간코드));
+            ((global::돎.덻)this).덷(new ActivityEntry(this, 시각, 기록, 구간코드));
         }
 
         /// <summary>The last parts with the code before the time, cut to the given minutes in all.</summary>
@@ -252,26 +252,26 @@ namespace 돖
             {
                 return;
             }
-            뎶 구간 = 덷(시작, true);
+            ActivityEntry 구간 = 덷(시작, true);
             if (구간 != null)
             {
                 if (((global::돎.돐)구간).돎() == 이전코드)
                 {
                     if (((global::돎.돐)구간).덷() < 시작)
                     {
-                        구간 = new 뎶(this, 시작, 구간.돇(), 새코드);
+                        구간 = new ActivityEntry(this, 시작, 구간.돇(), 새코드);
                         ((global::돎.덻)this).덷(구간);
                     }
                     if (((global::돎.돐)구간).돛() > 끝)
                     {
-                        뎶 뒤 = new 뎶(this, 끝, 구간.돇(), 이전코드);
+                        ActivityEntry 뒤 = new ActivityEntry(this, 끝, 구간.돇(), 이전코드);
                         ((global::돎.덻)this).덷(뒤);
                     }
                 }
             }
             else
             {
-                구간 = this[0] as 뎶;
+                구간 = this[0] as ActivityEntry;
             }
             while (((global::돎.돐)구간).돛() <= 끝)
             {
@@ -287,7 +287,7 @@ namespace 돖
             }
             if (((global::돎.돐)구간).덷() < 끝 && ((global::돎.돐)구간).돎() == 이전코드 && ((global::돎.돐)구간).돛() > 끝)
             {
-                ((global::돎.덻)this).덷(new 뎶(this, 끝, 구간.돇(), 이전코드));
+                ((global::돎.덻)this).덷(new ActivityEntry(this, 끝, 구간.돇(), 이전코드));
                 ((global::돎.돐)구간).덷(새코드);
             }
         }
@@ -299,8 +299,8 @@ namespace 돖
             {
                 return;
             }
-            뎶 처음 = 덷(시작, true);
-            뎶 마지막 = 덷(끝, true);
+            ActivityEntry 처음 = 덷(시작, true);
+            ActivityEntry 마지막 = 덷(끝, true);
             if (마지막 == null || 처음 == 마지막)
             {
                 return;
@@ -316,7 +316,7 @@ namespace 돖
                     첨자++;
                 }
             }
-            ((global::돎.덻)this).덷(new 뎶(this, 시작, DateTime.MinValue, 구간코드));
+            ((global::돎.덻)this).덷(new ActivityEntry(this, 시작, DateTime.MinValue, 구간코드));
             ((global::돎.돐)마지막).덷(끝);
             ((global::돎.덻)this).덷(마지막);
             덷(true, true, true, 0, d.hb.돐());

@@ -32,11 +32,11 @@ namespace 돖
     {
     }
 
-    public override void 돎(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 덲 context)
+    public override void 돎(돎.DriverEvaluation evaluation, 돛.EvaluationData record, EvaluationRest context)
     {
     }
 
-    public override void 덷(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 덲 context)
+    public override void 덷(돎.DriverEvaluation evaluation, 돛.EvaluationData record, EvaluationRest context)
     {
     }
   }

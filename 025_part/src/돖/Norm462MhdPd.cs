@@ -25,7 +25,7 @@ namespace 돖
             /// Counts a record's minutes only for the three work activities; limitReached turns
             /// true once the running total would pass 360 minutes, six hours of work.
             /// </summary>
-            protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
+            protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, ActivityEntry record, out bool limitReached)
             {
                 if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
                 {
@@ -107,7 +107,7 @@ namespace 돖
                 return activity == d.hb.뎚뎴() || activity == d.hb.돐() || activity == d.hb.뎚돆();
             }
 
-            protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, 뎶 record, out bool limitReached)
+            protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, ActivityEntry record, out bool limitReached)
             {
                 if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
                 {
@@ -235,8 +235,8 @@ namespace 돖
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
                 {
-                    뎶 segmentStart = null;
-                    foreach (뎶 current in item.돎())
+                    ActivityEntry segmentStart = null;
+                    foreach (ActivityEntry current in item.돎())
                     {
                         // A segment opens on the first record that is not one of the three pause
                         // activities.
@@ -269,7 +269,7 @@ namespace 돖
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
                 {
-                    foreach (돠 period in item.돛().덷())
+                    foreach (CountedBreak period in item.돛().덷())
                     {
                         if (!period.돎())
                         {

@@ -69,7 +69,7 @@ namespace 돖
 			result.돎().덷(d.hb.뎚돃(), d.hb.뎚뎟(), from, to);
 		}
 
-		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, 뎶 start, ref 뎶 next)
+		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, ActivityEntry start, ref ActivityEntry next)
 		{
 			돎.뎄 rest = new 돎.뎄(start, 24, 180.0);
 			// A rest of 660 minutes (11 hours) or more within the 24 hours is taken as a regular
@@ -108,7 +108,7 @@ namespace 돖
 			next = rest.뎡().돇();
 		}
 
-		private void FindMultiManningDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, 뎶 start, ref 뎶 next)
+		private void FindMultiManningDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, ActivityEntry start, ref ActivityEntry next)
 		{
 			// With several crew members, the rest is searched within 30 hours, first for 540
 			// minutes and then for 420.
@@ -135,14 +135,14 @@ namespace 돖
 
 		public 돛.돎 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
 		{
-			뎶 start = base.돎(analysis, result, time);
+			ActivityEntry start = base.돎(analysis, result, time);
 			if (start == null)
 			{
 				return null;
 			}
 			돛.돎 day = new 돛.돎(result, ((돎.돐)start).덷());
 			day.cjb(this.덷(analysis, result, start, 60.0, 360.0));
-			뎶 next = null;
+			ActivityEntry next = null;
 			if (!day.돖())
 			{
 				FindDailyRest(analysis, result, day, start, ref next);
@@ -191,7 +191,7 @@ namespace 돖
 			day.cjb(day.뎙() + difference);
 		}
 
-		private cz FindLastLongRest(뎁 rests, System.DateTime from, System.DateTime to, int minMinutes = 1440)
+		private cz FindLastLongRest(EvaluationRestList rests, System.DateTime from, System.DateTime to, int minMinutes = 1440)
 		{
 			cz found = null;
 			foreach (cz rest in rests.덷())
@@ -208,7 +208,7 @@ namespace 돖
 
 		private void BuildRestPeriods(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
-			뎁 rests = result.돏();
+			EvaluationRestList rests = result.돏();
 			((돎.덮)rests).덷((돎.돗)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
 			foreach (돛.돎 day in result.덳())
 			{
@@ -254,7 +254,7 @@ namespace 돖
 			}
 		}
 
-		private cz FindRegularRest(뎁 rests, System.DateTime from, System.DateTime to)
+		private cz FindRegularRest(EvaluationRestList rests, System.DateTime from, System.DateTime to)
 		{
 			cz found = null;
 			foreach (cz rest in rests.덷())
@@ -279,7 +279,7 @@ namespace 돖
 			return found;
 		}
 
-		private cz FindReducedRest(뎁 rests, System.DateTime from, System.DateTime to)
+		private cz FindReducedRest(EvaluationRestList rests, System.DateTime from, System.DateTime to)
 		{
 			cz found = null;
 			foreach (cz rest in rests.덷())
@@ -294,7 +294,7 @@ namespace 돖
 
 		private void AssignRestsToWeeks(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
-			뎁 rests = result.돏();
+			EvaluationRestList rests = result.돏();
 			// Shortfalls from reduced rests build up until a regular rest is found, and that rest
 			// then records the accumulated total.
 			int deficit = 0;
@@ -668,7 +668,7 @@ namespace 돖
 			}
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 덲 rest)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, EvaluationRest rest)
 		{
 			cz weeklyRest = rest as cz;
 			double excess = weeklyRest.뎜();
@@ -689,7 +689,7 @@ namespace 돖
 			}
 		}
 
-		public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, 덲 rest)
+		public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, EvaluationRest rest)
 		{
 			if (base.덷(analysis, rest.chn, rest.cho) == 0.0)
 			{
@@ -1251,7 +1251,7 @@ namespace 돖
 			private 돛.덿 week;
 		}
 
-		public class cz : 덲
+		public class cz : EvaluationRest
 		{
 			[System.Runtime.CompilerServices.SpecialName]
 			public bool 돎()
@@ -1395,7 +1395,7 @@ namespace 돖
 					if (object.ReferenceEquals(share.돛(), week))
 					{
 						weekShares.Remove(share);
-						week.덷((덲)null);
+						week.덷((EvaluationRest)null);
 						// The loop breaks right after Remove, because continuing the foreach over
 						// the modified list would throw.
 						cne = weekShares.Count > 0;
@@ -1541,7 +1541,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1617,7 +1617,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{
@@ -1687,7 +1687,7 @@ namespace 돖
 				return activity == d.hb.뎚뎴() || activity == d.hb.돐() || (activity == d.hb.돋() && includeOtherWork);
 			}
 
-			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool limitReached)
+			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool limitReached)
 			{
 				if (((global::돎.돐)activity).돎() == d.hb.돫())
 				{

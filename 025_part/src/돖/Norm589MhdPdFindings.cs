@@ -284,7 +284,7 @@ namespace 돖
         /// total, such as 3 h + 9 h. Then a 7 h (420 min) block. Failing all, the fallback rest of
         /// at least 420 min is used.
         /// </summary>
-        private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, 뎶 first, ref 뎶 lastActivity)
+        private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, ActivityEntry first, ref ActivityEntry lastActivity)
         {
             돎.뎄 rest = new 돎.뎄(first, 24, 180.0);
             if (rest.돀() >= 660.0)
@@ -322,7 +322,7 @@ namespace 돖
         /// Multi-manning uses a 30 h window: a 9 h (540 min) rest first, then 7 h, then the
         /// fallback.
         /// </summary>
-        private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, 뎶 first, ref 뎶 lastActivity)
+        private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, ActivityEntry first, ref ActivityEntry lastActivity)
         {
             돎.뎄 rest = new 돎.뎄(first, 30, 540.0);
             if (!rest.돎())
@@ -354,7 +354,7 @@ namespace 돖
         /// </summary>
         public 돛.돎 돎(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
         {
-            뎶 first = base.돎(context, data, from);
+            ActivityEntry first = base.돎(context, data, from);
             if (first == null)
             {
                 return null;
@@ -363,7 +363,7 @@ namespace 돖
             돛.돎 shift = new 돛.돎(data, ((돎.돐)first).덷());
             // The arguments 60 and 360 are minute values passed to the base search.
             shift.cjb(덷(context, data, first, 60.0, 360.0));
-            뎶 last = null;
+            ActivityEntry last = null;
             if (!shift.돖())
             {
                 FindDailyRestSingleDriver(context, data, shift, first, ref last);
@@ -640,8 +640,8 @@ namespace 돖
             int i = 0;
             while (i < data.돏().덷().Count - 1)
             {
-                덲 current = data.돏().덷()[i] as 덲;
-                덲 next = data.돏().덷()[i + 1] as 덲;
+                EvaluationRest current = data.돏().덷()[i] as EvaluationRest;
+                EvaluationRest next = data.돏().덷()[i + 1] as EvaluationRest;
                 if (current.cne != next.cne && current.cho == next.chn)
                 {
                     if (current.cne)
@@ -716,7 +716,7 @@ namespace 돖
         /// rest (2400 min) lacks 2700 - 2400 = 300 min. A double rest is measured against 5400 min.
         /// Weeks with zero relevant time are skipped.
         /// </summary>
-        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 덲 rest)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, EvaluationRest rest)
         {
             if (!rest.cne)
             {
@@ -751,7 +751,7 @@ namespace 돖
         /// Marks only the part of a rest beyond its required length: 45 h for a rest before a
         /// double or one with cne set, 90 h for a double, and 24 h otherwise.
         /// </summary>
-        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 덲 rest)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, EvaluationRest rest)
         {
             WeeklyRest weeklyRest = rest as WeeklyRest;
             if (weeklyRest.PrecedesDouble)
@@ -926,7 +926,7 @@ namespace 돖
                 덷(context, data, new 덳.ExtendedDrivingOverTwiceWeekly(week.덷(), week.돎(), extendedDays));
             }
 
-            foreach (덲 rest in data.돏().덷(week))
+            foreach (EvaluationRest rest in data.돏().덷(week))
             {
                 돛.뎓 reducedRests = data.뎚().돎(rest.돛(data), rest.cho, typeof(덳.DailyRestUnder11Hours));
                 if (reducedRests.Count > 3)
@@ -944,7 +944,7 @@ namespace 돖
             }
         }
 
-        private class WeeklyRest : 덲
+        private class WeeklyRest : EvaluationRest
         {
             public bool PrecedesDouble;
 
@@ -1135,7 +1135,7 @@ namespace 돖
             /// irregular norm. Non-driving activities add nothing and are checked only once a run
             /// has started.
             /// </summary>
-            protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
+            protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool exceeded)
             {
                 if (((global::돎.돐)activity).돎() == d.hb.돫())
                 {

@@ -26,8 +26,8 @@ class NormPdHun : global::돛.뎴
     protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data)
     {
         돎.덮 intervals = new 돎.덮();
-        뎶? start = null;
-        foreach (뎶 entry in context.caa)
+        ActivityEntry? start = null;
+        foreach (ActivityEntry entry in context.caa)
         {
             if (start == null)
             {
@@ -62,7 +62,7 @@ class NormPdHun : global::돛.뎴
             // Only periods of type DriverWorkGroup add their non-flagged blocks as extra marked spans.
             if (period.덷().뎡() is DriverWorkGroup)
             {
-                foreach (돠 block in period.돛().덷())
+                foreach (CountedBreak block in period.돛().덷())
                 {
                     if (!block.돎())
                     {
@@ -170,7 +170,7 @@ class NormPdHun : global::돛.뎴
             return kind == d.hb.뎚뎴() || kind == d.hb.돐() || kind == d.hb.뎚돆();
         }
 
-        protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
+        protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, ActivityEntry item, out bool exceeded)
         {
             if (((global::돎.돐)item).돎() == d.hb.돗())
             {
@@ -243,7 +243,7 @@ class NormPdHun : global::돛.뎴
             return kind == d.hb.뎚뎴() || kind == d.hb.돐() || kind == d.hb.뎚돆();
         }
 
-        protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, 뎶 item, out bool exceeded)
+        protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, ActivityEntry item, out bool exceeded)
         {
             if (((global::돎.돐)item).돎() == d.hb.돗())
             {

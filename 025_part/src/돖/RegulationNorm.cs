@@ -22,7 +22,7 @@ internal class RegulationNorm : 돛.뎴
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool exceeded)
 		{
 			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
@@ -100,7 +100,7 @@ internal class RegulationNorm : 돛.뎴
 			return activityType == d.hb.뎚뎴() || activityType == d.hb.돐() || activityType == d.hb.뎚돆();
 		}
 
-		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, 뎶 activity, out bool exceeded)
+		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool exceeded)
 		{
 			if (((global::돎.돐)activity).돎() == d.hb.돗())
 			{
@@ -229,7 +229,7 @@ internal class RegulationNorm : 돛.뎴
 		// other record.
 		if (shiftStart != null && analysis.caa.Count > 0)
 		{
-			뎶 lastActivity = analysis.caa.돎(analysis.caa.Count - 1);
+			ActivityEntry lastActivity = analysis.caa.돎(analysis.caa.Count - 1);
 			intervals.덷(new global::돎.돗(shiftStart.덷(), (((global::돎.돐)lastActivity).돎() == d.hb.돐()) ? ((global::돎.돐)lastActivity).덷() : ((global::돎.돐)lastActivity).돛()));
 		}
 		evaluation.돎().Clear();
@@ -243,7 +243,7 @@ internal class RegulationNorm : 돛.뎴
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
-				foreach (돠 rest in otherEvaluation.돛().덷())
+				foreach (CountedBreak rest in otherEvaluation.돛().덷())
 				{
 					if (!rest.돎())
 					{

@@ -76,7 +76,7 @@ namespace 돖
             // Looks up the day record four hours (240 minutes) after the rest starts, then a
             // marker within a day (1440 minutes) of that record's time. Returns null when no
             // record is found.
-            뎶 record = data.DayRecords.덷(this.chn.AddMinutes(240.0), true);
+            ActivityEntry record = data.DayRecords.덷(this.chn.AddMinutes(240.0), true);
             return record == null ? null : context.뎜().FindNear(record.덷(), 1440);
         }
 

@@ -45,11 +45,11 @@ internal class Sk462Norm : 돛.뎴
     {
     }
 
-    public override void 돎(global::돎.DriverEvaluation context, 돛.EvaluationData document, 덲 jezdci)
+    public override void 돎(global::돎.DriverEvaluation context, 돛.EvaluationData document, EvaluationRest jezdci)
     {
     }
 
-    public override void 덷(global::돎.DriverEvaluation context, 돛.EvaluationData document, 덲 jezdci)
+    public override void 덷(global::돎.DriverEvaluation context, 돛.EvaluationData document, EvaluationRest jezdci)
     {
     }
 

@@ -47,12 +47,12 @@ class 돂
        
     }
 
-    public override void 돎(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 덲 urad)
+    public override void 돎(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, EvaluationRest urad)
     {
         
     }
 
-    public override void 덷(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 덲 urad)
+    public override void 덷(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, EvaluationRest urad)
     {
         
     }

@@ -511,7 +511,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="n기준"></param>
 	/// <returns></returns>
-	public virtual 뎶 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n기준)
+	public virtual ActivityEntry 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n기준)
 	{	
 		//지정 일자의 이전 시점
 		var gta = n필터.돎().돎(n기준, true);
@@ -533,7 +533,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n서일"></param>
 	/// <param name="n종료일"></param>
 	/// <returns></returns>
-	public virtual bool 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 뎶 n아이템, double n서일, double n종료일)
+	public virtual bool 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, ActivityEntry n아이템, double n서일, double n종료일)
 	{
 		//지정 아이템의 인덱스 얻기
 		var nStart = n필터.돎().IndexOf((돐)n아이템);
@@ -919,7 +919,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 덲 n대상)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationRest n대상)
 	{
     }
 
@@ -929,7 +929,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 덲 n대상)
+	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationRest n대상)
 	{
     }
 
@@ -952,7 +952,7 @@ internal abstract class 뎴 : IComparable
 		}
 
 		//궤적 반영
-		foreach (덲 s in n필터.돏().덷())
+		foreach (EvaluationRest s in n필터.돏().덷())
 		{
 			this.돎(n해당체계, n필터, s);
 			this.덷(n해당체계, n필터, s);

@@ -14,7 +14,7 @@ namespace 돛
 
         public global::돖.뎈 DayRecords { get; set; } = new global::돖.뎈();
 
-        public global::돖.뎐 Events { get; set; } = new global::돖.뎐();
+        public global::돖.CountedBreaks Events { get; set; } = new global::돖.CountedBreaks();
 
         public global::돖.뎕 Places { get; set; } = new global::돖.뎕();
 

@@ -5,7 +5,7 @@ namespace 돛
         /// <summary>The evaluation data of the norm.</summary>
         public EvaluationData(뎴 규범값) : base(규범값)
         {
-            RestPeriods = new global::돖.뎁();
+            RestPeriods = new global::돖.EvaluationRestList();
         }
 
         /// <summary>The norm the data is evaluated under.</summary>
@@ -15,8 +15,8 @@ namespace 돛
     internal partial class 덿
     {
         /// <summary>The weekly rest the week is assigned to, or null.</summary>
-        public global::돖.덲 뎜() => WeeklyRest as global::돖.덲;
+        public global::돖.EvaluationRest 뎜() => WeeklyRest as global::돖.EvaluationRest;
 
-        public void 덷(global::돖.덲 휴식) => WeeklyRest = 휴식;
+        public void 덷(global::돖.EvaluationRest 휴식) => WeeklyRest = 휴식;
     }
 }

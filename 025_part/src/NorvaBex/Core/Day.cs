@@ -5,8 +5,8 @@ using 뎄 = 돎.뎄;
 using 돋 = 돎.돋;
 using 뎃 = 돎.뎃;
 using 돐 = 돎.돐;
-using 뎶 = 돖.뎶;
-using 덲 = 돖.덲;
+using 뎶 = 돖.ActivityEntry;
+using 덲 = 돖.EvaluationRest;
 using 돗 = 돎.돗;
 namespace NorvaBex.Core;
 /// <summary>

@@ -201,7 +201,7 @@ namespace lornerex.NorvaBex.Mishmash
         public lornerex.NorvaBex.analyzer.bbDriverWeeklyRests GetWeeklyRests()
         {
             var rests = new lornerex.NorvaBex.analyzer.bbDriverWeeklyRests();
-            foreach (global::돖.덲 rest in result.돏().덷().OfType<global::돖.덲>())
+            foreach (global::돖.EvaluationRest rest in result.돏().덷().OfType<global::돖.EvaluationRest>())
                 rests.GetTemplates().Add(new lornerex.NorvaBex.analyzer.bbDriverWeeklyRest { IntervalBegin = rest.chn, IntervalEnd = rest.cho, Done = result.뎛().덷(rest) != null });
             return rests;
         }

@@ -4,13 +4,13 @@ namespace 돖
     /// One activity entry of the evaluation's activity list: a change point of 돎.덻 with the time it
     /// was recorded and a mark the evaluators set on entries they have taken into account.
     /// </summary>
-    internal class 뎶 : global::돎.돐
+    internal class ActivityEntry : global::돎.돐
     {
         private readonly DateTime 기록시각;
 
         private bool 표시;
 
-        public 뎶(global::돎.덻 소유자, DateTime 시작, DateTime 기록, string 구간코드) : base(소유자, 시작, 구간코드)
+        public ActivityEntry(global::돎.덻 소유자, DateTime 시작, DateTime 기록, string 구간코드) : base(소유자, 시작, 구간코드)
         {
             기록시각 = 기록;
         }
@@ -18,7 +18,7 @@ namespace 돖
         public DateTime 돇() => 기록시각;
 
         /// <summary>A copy of the part bound to the given list.</summary>
-        public override 뎶 덷(global::돎.덻 소유자) => new 뎶(소유자, ((global::돎.돐)this).덷(), 기록시각, ((global::돎.돐)this).돎()) { 표시 = 표시 };
+        public override ActivityEntry 덷(global::돎.덻 소유자) => new ActivityEntry(소유자, ((global::돎.돐)this).덷(), 기록시각, ((global::돎.돐)this).돎()) { 표시 = 표시 };
 
         public new bool 돎() => 표시;
 
@@ -31,15 +31,15 @@ namespace 돖
 
         public void 돎(bool 값) => 강제 = 값;
 
-        public new 뎶 뎜() => base.뎜() as 뎶;
+        public new ActivityEntry 뎜() => base.뎜() as ActivityEntry;
 
         /// <summary>Whether the entry is part of a daily rest (it carries the daily-rest code).</summary>
         public new bool 돛() => ((global::돎.돐)this).돎() == d.hb.뎚뎴();
 
         /// <summary>The first part after this one with the code, or null.</summary>
-        public new 뎶 덷(string 구간코드)
+        public new ActivityEntry 덷(string 구간코드)
         {
-            for (뎶 구간 = 뎜(); 구간 != null; 구간 = 구간.뎜())
+            for (ActivityEntry 구간 = 뎜(); 구간 != null; 구간 = 구간.뎜())
             {
                 if (((global::돎.돐)구간).돎() == 구간코드)
                 {
@@ -49,7 +49,7 @@ namespace 돖
             return null;
         }
 
-        public new 뎶 뎡() => base.뎡() as 뎶;
+        public new ActivityEntry 뎡() => base.뎡() as ActivityEntry;
 
         /// <summary>
         /// Minutes of this entry that fall inside from..to; the last entry (where the data ends) runs

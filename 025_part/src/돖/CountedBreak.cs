@@ -4,11 +4,11 @@ namespace 돖
     /// A break counted by a break check: from its start for the minutes counted, and whether the
     /// activity entry it was taken in is part of a daily rest.
     /// </summary>
-    internal class 돠 : global::돎.돗
+    internal class CountedBreak : global::돎.돗
     {
         private readonly bool 일휴식;
 
-        public 돠(DateTime 시작, double 분, bool 일휴식값) : base(시작, 분)
+        public CountedBreak(DateTime 시작, double 분, bool 일휴식값) : base(시작, 분)
         {
             일휴식 = 일휴식값;
         }
