@@ -11,7 +11,7 @@ internal static class UtlDB
     public static string ss_ND_clockutil_minutes => nameof(ss_ND_clockutil_minutes);
     public static string ss_ND_clockutil_seconds => nameof(ss_ND_clockutil_seconds);
     public static string ss_N_s_r_c_i_k_p_t_error => nameof(ss_N_s_r_c_i_k_p_t_error);
-    // The activity names the day (Day, the engine day 돛.돎) reads from its activity list are the
+    // The activity names the day (Day, the engine day 돛.EvaluationDay) reads from its activity list are the
     // engine's activity codes: break, driving and daily rest.
     public static string ss_btn_checkin => d.hb.돐();
     public static string ss_btn_checkout => nameof(ss_btn_checkout);

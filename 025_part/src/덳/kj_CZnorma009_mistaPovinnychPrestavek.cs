@@ -38,7 +38,7 @@ class 덲 : 돖.Norm561_2017
     /// Runs the break check for this standard; recommendations are switched off, so only violations
     /// are produced.
     /// </summary>
-    public override void 돎(global::돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 돛.돎 urad)
+    public override void 돎(global::돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 돛.EvaluationDay urad)
     {
         덲.KontrolaPrestavek t = new();
 

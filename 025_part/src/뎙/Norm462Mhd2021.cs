@@ -178,7 +178,7 @@ namespace 돖
         /// one and 12 hours (720) in total, then one 6 hour part in 24 hours, and finally a 6 hour
         /// rest with no 24 hour window. Reordering them changes which rest is chosen.
         /// </summary>
-        private void PlanRestTransfer(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift, ActivityEntry lastStop, ref ActivityEntry doNextTydne)
+        private void PlanRestTransfer(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift, ActivityEntry lastStop, ref ActivityEntry doNextTydne)
         {
             돎.뎄 normaPresun0_15_24 = new 돎.뎄(lastStop, 24, 15);
             if (normaPresun0_15_24.돀() >= 660.0)
@@ -222,12 +222,12 @@ namespace 돖
         /// Returns null when the base search finds no last stop. Otherwise the shift ends at the
         /// chosen rest, or at the report's closing time when no rest was placed.
         /// </summary>
-        public 돛.돎 돎(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
+        public 돛.EvaluationDay 돎(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
         {
             ActivityEntry lastStop = base.돎(data, report, afterStart);
             if (lastStop == null) return null;
 
-            돛.돎 result = new 돛.돎(report, ((돎.돐)lastStop).덷());
+            돛.EvaluationDay result = new 돛.EvaluationDay(report, ((돎.돐)lastStop).덷());
             // Cleared first so that a failed placement does not leave a stale end in place.
             result.cjb(false);
             ActivityEntry doDalsiTydne = null;
@@ -241,7 +241,7 @@ namespace 돖
         }
         #endregion new in 50
 
-        public override 돛.돎 덷(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
+        public override 돛.EvaluationDay 덷(돎.DriverEvaluation data, 돛.EvaluationData report, DateTime afterStart)
         {
             return this.돎(data, report, afterStart);
         }
@@ -361,7 +361,7 @@ namespace 돖
         /// Only shifts ending in a weekly rest, or with a rest of at least 2100 minutes (35 h),
         /// reset the tracker.
         /// </summary>
-        private void CheckWeeklyRest(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift, 돉.WeeklyRestTracker tracker)
+        private void CheckWeeklyRest(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift, 돉.WeeklyRestTracker tracker)
         {
             if (shift.덿() || shift.뎳() >= 2100.0)
             {
@@ -424,7 +424,7 @@ namespace 돖
             this.CheckEarlyWeeks(data, report);
         }
 
-        public override void 돛(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift)
+        public override void 돛(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift)
         {
             // Any daily rest under 660 minutes (11 h) is queued for compensation by the missing
             // amount. For example, a 600 minute rest owes 60 minutes.
@@ -436,7 +436,7 @@ namespace 돖
             base.돛(data, report, shift);
         }
 
-        public override void 돇(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift)
+        public override void 돇(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift)
         {
             돎.돗 exeption = shift.델();
             if (shift.덿())
@@ -470,7 +470,7 @@ namespace 돖
             }
         }
 
-        public override void 돎(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.돎 shift)
+        public override void 돎(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift)
         {
             var eval = new 돉.BreakEvaluator();
 
@@ -506,7 +506,7 @@ namespace 돖
 
             }
 
-            돛.돎 nextShift = report.덳().돎(shift);
+            돛.EvaluationDay nextShift = report.덳().돎(shift);
             // The flags are read from this shift and the next one, and a violation is reported
             // when both are set.
             if (nextShift != null && shift.뎡() && nextShift.뎡())
@@ -516,7 +516,7 @@ namespace 돖
 
         }
 
-        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.덿 week)
+        public override void 덷(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationWeek week)
         {
             double v6 = report.돎().덷(week.덷(), week.돎(), new[] { d.hb.돫() }, d.hb.돐());
             // More than 2880 minutes (48 h) of driving in a week is a violation.

@@ -131,7 +131,7 @@ namespace 돎
         /// that no entry straddles a span edge. Entries starting inside a span are retyped. An
         /// empty log is returned if either end entry is missing.
         /// </summary>
-        protected 돖.뎈 덷(DriverEvaluation 구간정보, global::돛.EvaluationData 일단위자료, global::돛.돎 주기간)
+        protected 돖.뎈 덷(DriverEvaluation 구간정보, global::돛.EvaluationData 일단위자료, global::돛.EvaluationDay 주기간)
         {
             돖.뎈 로그 = new 돖.뎈();
             ActivityEntry 멈춤로그 = 일단위자료.돎().덷(주기간.덷(), true);
@@ -205,7 +205,7 @@ namespace 돎
         /// it either stores a snapshot or rolls back to an earlier snapshot, and the confirmed
         /// states are then written into 결과.
         /// </summary>
-        public void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, CountedBreaks 결과, global::돛.돎 주기간, bool 시작조건)
+        public void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, CountedBreaks 결과, global::돛.EvaluationDay 주기간, bool 시작조건)
         {
             돖.뎈 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
             ActivityEntry 현재항목 = null;

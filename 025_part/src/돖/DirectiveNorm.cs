@@ -99,7 +99,7 @@ internal class DirectiveNorm : 돛.뎴
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
-				foreach (돛.돎 otherShift in otherEvaluation.덳())
+				foreach (돛.EvaluationDay otherShift in otherEvaluation.덳())
 				{
 					intervals.덷(new 돎.돗(otherShift.덷(), otherShift.돤()));
 				}
@@ -107,7 +107,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 		foreach (돎.돗 interval in intervals.덷())
 		{
-			돛.돎 shift = new 돛.돎(evaluation, interval.chn);
+			돛.EvaluationDay shift = new 돛.EvaluationDay(evaluation, interval.chn);
 			shift.cjb(interval.cho);
 			shift.덷(bl: true);
 			evaluation.덳().Add(shift);
@@ -134,7 +134,7 @@ internal class DirectiveNorm : 돛.뎴
 	/// stretch above 360 minutes (6 h) before that point is reported. A rest counts when it is at
 	/// least 15 minutes or directly follows a 뎚돆 segment.
 	/// </summary>
-	private void CheckBreaks(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift, double requiredBreak, bool longShift)
+	private void CheckBreaks(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationDay shift, double requiredBreak, bool longShift)
 	{
 		double workMinutes = 0.0;
 		double breakMinutes = 0.0;
@@ -221,7 +221,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift)
+	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationDay shift)
 	{
 		돎.덮 nightIntervals = evaluation.돇().돛(shift.덷(), shift.돤());
 		double nightWork = evaluation.돎().덷(nightIntervals, new string[] { d.hb.돗() }, d.hb.돐());
@@ -243,7 +243,7 @@ internal class DirectiveNorm : 돛.뎴
 		}
 	}
 
-	public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.덿 week)
+	public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationWeek week)
 	{
 		double workMinutes = evaluation.돎().덷(week.덷(), week.돎(), new string[] { d.hb.돗() }, string.Empty);
 		// 3600 minutes is 60 hours.

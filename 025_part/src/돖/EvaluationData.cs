@@ -10,9 +10,9 @@ namespace 돛
     /// </summary>
     internal partial class EvaluationData : EntityData
     {
-        private readonly 덿목록 주목록 = new 덿목록();
+        private readonly EvaluationWeekList 주목록 = new EvaluationWeekList();
 
-        private readonly 돎목록 일목록 = new 돎목록();
+        private readonly EvaluationDayList 일목록 = new EvaluationDayList();
 
         public EvaluationData() : this(null)
         {
@@ -22,10 +22,10 @@ namespace 돛
         public global::돖.뎈 돎() => DayRecords;
 
         /// <summary>The weeks of the evaluated span.</summary>
-        public 덿목록 뎛() => 주목록;
+        public EvaluationWeekList 뎛() => 주목록;
 
         /// <summary>The days (duty periods) of the evaluated span.</summary>
-        public 돎목록 덳() => 일목록;
+        public EvaluationDayList 덳() => 일목록;
 
         /// <summary>The rest periods (weekly rest candidates).</summary>
         public global::돖.EvaluationRestList 돏() => (global::돖.EvaluationRestList)RestPeriods;
@@ -53,16 +53,16 @@ namespace 돛
     }
 
     /// <summary>The days of an evaluation in time order.</summary>
-    internal class 돎목록 : List<돎>
+    internal class EvaluationDayList : List<EvaluationDay>
     {
         /// <summary>The days that start within [시작, 끝) (the first commit's DayList.GetStartingBetween): between two rests, the last runs into the later one.</summary>
-        public 돎[] 덷(DateTime 시작, DateTime 끝) => 돎(시작, 끝);
+        public EvaluationDay[] 덷(DateTime 시작, DateTime 끝) => 돎(시작, 끝);
 
         /// <summary>The days that start within [시작, 끝).</summary>
-        public 돎[] 돎(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
+        public EvaluationDay[] 돎(DateTime 시작, DateTime 끝) => FindAll(일 => 일.덷() >= 시작 && 일.덷() < 끝).ToArray();
 
         /// <summary>The day after the given one, or null.</summary>
-        public 돎 돎(돎 일)
+        public EvaluationDay 돎(EvaluationDay 일)
         {
             int 첨자 = IndexOf(일);
             return 첨자 >= 0 && 첨자 + 1 < Count ? this[첨자 + 1] : null;
@@ -70,13 +70,13 @@ namespace 돛
     }
 
     /// <summary>A week of an evaluation (the first commit's Week): from its start (덷()) to its end (돎()).</summary>
-    internal partial class 덿 : Week
+    internal partial class EvaluationWeek : Week
     {
         private bool 보상필요;
 
         private bool 보상됨;
 
-        public 덿(DateTime 시작) : base(시작)
+        public EvaluationWeek(DateTime 시작) : base(시작)
         {
         }
 
@@ -100,20 +100,20 @@ namespace 돛
     }
 
     /// <summary>The weeks of an evaluation in time order.</summary>
-    internal class 덿목록 : List<덿>
+    internal class EvaluationWeekList : List<EvaluationWeek>
     {
         /// <summary>The week the rest is assigned to as its weekly rest, or null.</summary>
-        public 덿 덷(global::돖.EvaluationRest 휴식) => Find(주 => 주.뎜() == 휴식);
+        public EvaluationWeek 덷(global::돖.EvaluationRest 휴식) => Find(주 => 주.뎜() == 휴식);
 
         /// <summary>The week before the given one, or null.</summary>
-        public 덿 덷(덿 주)
+        public EvaluationWeek 덷(EvaluationWeek 주)
         {
             int 첨자 = IndexOf(주);
             return 첨자 > 0 ? this[첨자 - 1] : null;
         }
 
         /// <summary>The week after the given one, or null.</summary>
-        public 덿 돎(덿 주)
+        public EvaluationWeek 돎(EvaluationWeek 주)
         {
             int 첨자 = IndexOf(주);
             return 첨자 >= 0 && 첨자 + 1 < Count ? this[첨자 + 1] : null;

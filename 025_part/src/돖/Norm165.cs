@@ -26,9 +26,9 @@ namespace 돖
     /// <summary>
     /// Returns null for every record and date.
     /// </summary>
-    public override 돛.돎 덷(돎.DriverEvaluation evaluation, 돛.EvaluationData record, DateTime date) => null;
+    public override 돛.EvaluationDay 덷(돎.DriverEvaluation evaluation, 돛.EvaluationData record, DateTime date) => null;
 
-    public override void 돇(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 돛.돎 result)
+    public override void 돇(돎.DriverEvaluation evaluation, 돛.EvaluationData record, 돛.EvaluationDay result)
     {
     }
 

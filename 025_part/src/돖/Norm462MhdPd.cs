@@ -293,7 +293,7 @@ namespace 돖
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
                 {
-                    foreach (돛.돎 shift in item.덳())
+                    foreach (돛.EvaluationDay shift in item.덳())
                     {
                         shifts.덷(new 돎.돗(shift.덷(), shift.돤()));
                     }
@@ -301,7 +301,7 @@ namespace 돖
             }
             foreach (돎.돗 range in shifts.덷())
             {
-                돛.돎 shift = new 돛.돎(target, range.chn);
+                돛.EvaluationDay shift = new 돛.EvaluationDay(target, range.chn);
                 shift.cjb(range.cho);
                 shift.덷(true);
                 target.덳().Add(shift);
@@ -334,7 +334,7 @@ namespace 돖
             return true;
         }
 
-        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData target, 돛.돎 shift)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData target, 돛.EvaluationDay shift)
         {
             double num = target.돎().덷(shift.덷(), shift.돤(), new[]
             {
@@ -350,7 +350,7 @@ namespace 돖
             breakRule.덷(context, this, target, target.돛(), shift, false);
         }
 
-        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData target, 돛.덿 week)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData target, 돛.EvaluationWeek week)
         {
             double num = target.돎().덷(week.덷(), week.돎(), new[]
             {

@@ -69,7 +69,7 @@ namespace 돖
 			result.돎().덷(d.hb.뎚돃(), d.hb.뎚뎟(), from, to);
 		}
 
-		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, ActivityEntry start, ref ActivityEntry next)
+		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day, ActivityEntry start, ref ActivityEntry next)
 		{
 			돎.뎄 rest = new 돎.뎄(start, 24, 180.0);
 			// A rest of 660 minutes (11 hours) or more within the 24 hours is taken as a regular
@@ -108,7 +108,7 @@ namespace 돖
 			next = rest.뎡().돇();
 		}
 
-		private void FindMultiManningDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day, ActivityEntry start, ref ActivityEntry next)
+		private void FindMultiManningDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day, ActivityEntry start, ref ActivityEntry next)
 		{
 			// With several crew members, the rest is searched within 30 hours, first for 540
 			// minutes and then for 420.
@@ -133,14 +133,14 @@ namespace 돖
 			next = rest.뎡().돇();
 		}
 
-		public 돛.돎 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
+		public 돛.EvaluationDay 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
 		{
 			ActivityEntry start = base.돎(analysis, result, time);
 			if (start == null)
 			{
 				return null;
 			}
-			돛.돎 day = new 돛.돎(result, ((돎.돐)start).덷());
+			돛.EvaluationDay day = new 돛.EvaluationDay(result, ((돎.돐)start).덷());
 			day.cjb(this.덷(analysis, result, start, 60.0, 360.0));
 			ActivityEntry next = null;
 			if (!day.돖())
@@ -163,12 +163,12 @@ namespace 돖
 			return day;
 		}
 
-		public override 돛.돎 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
+		public override 돛.EvaluationDay 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime time)
 		{
 			return this.돎(analysis, result, time);
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day)
 		{
 			base.덷(analysis, result, day);
 			day.돇(day.덹());
@@ -210,7 +210,7 @@ namespace 돖
 		{
 			EvaluationRestList rests = result.돏();
 			((돎.덮)rests).덷((돎.돗)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
-			foreach (돛.돎 day in result.덳())
+			foreach (돛.EvaluationDay day in result.덳())
 			{
 				if (day.덿())
 				{
@@ -298,7 +298,7 @@ namespace 돖
 			// Shortfalls from reduced rests build up until a regular rest is found, and that rest
 			// then records the accumulated total.
 			int deficit = 0;
-			foreach (돛.덿 week in result.뎛())
+			foreach (돛.EvaluationWeek week in result.뎛())
 			{
 				cz rest = FindRegularRest(rests, week.덷(), week.돎());
 				if (rest != null)
@@ -321,7 +321,7 @@ namespace 돖
 			}
 		}
 
-		private double GetRestMinutes(돛.덿 week)
+		private double GetRestMinutes(돛.EvaluationWeek week)
 		{
 			if (week == null)
 			{
@@ -341,7 +341,7 @@ namespace 돖
 			return 0.0;
 		}
 
-		private bool HasThirdEntryKind(돛.덿 week)
+		private bool HasThirdEntryKind(돛.EvaluationWeek week)
 		{
 			if (week == null)
 			{
@@ -355,7 +355,7 @@ namespace 돖
 			return rest.돀();
 		}
 
-		private string GetRestPlace(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.덿 week)
+		private string GetRestPlace(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationWeek week)
 		{
 			if (week == null)
 			{
@@ -384,16 +384,16 @@ namespace 돖
 			((돎.돗)targetRest).덷(firstRest.뎡() + secondRest.뎡());
 		}
 
-		private void CheckConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.덿 week)
+		private void CheckConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationWeek week)
 		{
-			돛.덿 previous = result.뎛().덷(week);
+			돛.EvaluationWeek previous = result.뎛().덷(week);
 			// Only a pair that follows a regular week is examined, so a run of reduced weeks is
 			// judged once, from its first week.
 			if (previous != null && GetRestMinutes(previous) < 2700.0)
 			{
 				return;
 			}
-			돛.덿 first = week;
+			돛.EvaluationWeek first = week;
 			if (HasThirdEntryKind(first))
 			{
 				return;
@@ -410,7 +410,7 @@ namespace 돖
 			{
 				return;
 			}
-			돛.덿 second = result.뎛().돎(first);
+			돛.EvaluationWeek second = result.뎛().돎(first);
 			if (second == null)
 			{
 				return;
@@ -453,7 +453,7 @@ namespace 돖
 					placeCheckDone = true;
 				}
 			}
-			돛.덿 third = result.뎛().돎(second);
+			돛.EvaluationWeek third = result.뎛().돎(second);
 			if (third == null)
 			{
 				// With no third week yet, both reduced weeks are marked as needing compensation
@@ -508,7 +508,7 @@ namespace 돖
 
 		private void CheckAllConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
-			foreach (돛.덿 week in result.뎛())
+			foreach (돛.EvaluationWeek week in result.뎛())
 			{
 				CheckConsecutiveReducedRests(analysis, result, week);
 			}
@@ -561,7 +561,7 @@ namespace 돖
 			}
 		}
 
-		private System.Collections.Generic.List<cz> GetRestsWithin(돛.EvaluationData result, 돛.덿 week)
+		private System.Collections.Generic.List<cz> GetRestsWithin(돛.EvaluationData result, 돛.EvaluationWeek week)
 		{
 			System.Collections.Generic.List<cz> found = new System.Collections.Generic.List<cz>();
 			foreach (cz rest in result.돏().덷())
@@ -586,7 +586,7 @@ namespace 돖
 			{
 				return;
 			}
-			돛.덿 week = rest.돇()[0].돛();
+			돛.EvaluationWeek week = rest.돇()[0].돛();
 			if (!previous.덷(week.덷(), week.돎()))
 			{
 				return;
@@ -607,7 +607,7 @@ namespace 돖
 
 		private void AssignUnassignedWeeks(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
-			foreach (돛.덿 week in result.뎛())
+			foreach (돛.EvaluationWeek week in result.뎛())
 			{
 				if (week.뎜() == null)
 				{
@@ -657,7 +657,7 @@ namespace 돖
 			return base.덷(time, out start, out end);
 		}
 
-		public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
+		public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day)
 		{
 			돎.돗 rest = day.델();
 			if (rest.돛() > 660.0)
@@ -707,7 +707,7 @@ namespace 돖
 			}
 		}
 
-		public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
+		public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day)
 		{
 			// Picks the break checker: with other work and more than 60 minutes of a long pause,
 			// the mixed checker applies its 180 minute limit while a shortened limit is in effect.
@@ -729,7 +729,7 @@ namespace 돖
 			standardCheck.덷(analysis, this, result, result.돛(), day, hasOtherWork);
 		}
 
-		private void CheckSplitIntervals(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎 day)
+		private void CheckSplitIntervals(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day)
 		{
 			if (day.독() <= 360.0)
 			{
@@ -741,7 +741,7 @@ namespace 돖
 			}
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돎[] days, 돎.돗 previousRest, 돎.돗 nextRest)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay[] days, 돎.돗 previousRest, 돎.돗 nextRest)
 		{
 			System.Collections.Generic.List<돛.ei> reducedRests = new System.Collections.Generic.List<돛.ei>();
 			Norm561Findings.RestPeriodsGroup group = new Norm561Findings.RestPeriodsGroup();
@@ -761,7 +761,7 @@ namespace 돖
 			{
 				allowedExtensions = 2;
 			}
-			foreach (돛.돎 day in days)
+			foreach (돛.EvaluationDay day in days)
 			{
 				// A day may use an extension only while some remain, with driving of at most 420
 				// minutes and the flag set.
@@ -894,7 +894,7 @@ namespace 돖
 			{
 				return;
 			}
-			돛.돎 lastDay = days[days.Length - 1];
+			돛.EvaluationDay lastDay = days[days.Length - 1];
 			lastDay.뎴();
 			// Driving left over at the end of the last day is moved to one of two collections,
 			// depending on the check for that day's span.
@@ -913,7 +913,7 @@ namespace 돖
 			}
 		}
 
-		private double GetRestMinutesOrDefault(돛.덿 week)
+		private double GetRestMinutesOrDefault(돛.EvaluationWeek week)
 		{
 			if (week == null)
 			{
@@ -935,9 +935,9 @@ namespace 돖
 			return 0.0;
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.덿 week)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationWeek week)
 		{
-			돛.덿 previous = result.뎛().덷(week);
+			돛.EvaluationWeek previous = result.뎛().덷(week);
 			// Weekly checks apply only when more than 7200 minutes (5 days) of the week fall under
 			// this rule.
 			if (analysis.bzx.덷(this.뎡().덷(), this.돇(), week.덷(), week.돎()) > 7200.0)
@@ -987,14 +987,14 @@ namespace 돖
 						this.덷(analysis, result, new 덳.뎘(previous.덷(), week.돎(), fortnightDriving));
 					}
 				}
-				돛.돎[] days = result.덳().돎(week.덷(), week.돎());
+				돛.EvaluationDay[] days = result.덳().돎(week.덷(), week.돎());
 				System.Collections.Generic.List<돛.ei> extendedDays = new System.Collections.Generic.List<돛.ei>();
 				Norm561Findings.DrivingTimesGroup group = new Norm561Findings.DrivingTimesGroup();
 				group.덷(week.덷());
 				group.돎(week.돎());
 				group.덷(false);
 				group.돎(false);
-				foreach (돛.돎 day in days)
+				foreach (돛.EvaluationDay day in days)
 				{
 					double dailyDriving = day.돒();
 					double excludedDaily = result.뎜().돇(day.덷(), day.cjb());
@@ -1085,7 +1085,7 @@ namespace 돖
 			// recorded span.
 			for (int index = 1; index < result.덳().Count - 1; index++)
 			{
-				돛.돎 day = result.덳()[index];
+				돛.EvaluationDay day = result.덳()[index];
 				System.DateTime start = day.덷();
 				System.DateTime end = day.돤();
 				if (HasEntryNear(analysis, true, start) && HasEntryNear(analysis, false, end))
@@ -1228,13 +1228,13 @@ namespace 돖
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
-			public 돛.덿 돛()
+			public 돛.EvaluationWeek 돛()
 			{
 				return week;
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
-			public void 덷(돛.덿 value)
+			public void 덷(돛.EvaluationWeek value)
 			{
 				week = value;
 			}
@@ -1248,7 +1248,7 @@ namespace 돖
 
 			private double coveredMinutes;
 
-			private 돛.덿 week;
+			private 돛.EvaluationWeek week;
 		}
 
 		public class cz : EvaluationRest
@@ -1367,7 +1367,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			public void 덷(돛.덿 week, double requiredMinutes)
+			public void 덷(돛.EvaluationWeek week, double requiredMinutes)
 			{
 				cne = true;
 				// Coverage is capped at the unclaimed remainder, so a second week sharing the same
@@ -1388,7 +1388,7 @@ namespace 돖
 				weekShares.Sort();
 			}
 
-			public void 덷(돛.덿 week)
+			public void 덷(돛.EvaluationWeek week)
 			{
 				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
@@ -1404,7 +1404,7 @@ namespace 돖
 				}
 			}
 
-			public double 돎(돛.덿 week)
+			public double 돎(돛.EvaluationWeek week)
 			{
 				foreach (돖.Norm561_2017.cy share in weekShares)
 				{
@@ -1453,7 +1453,7 @@ namespace 돖
 				return false;
 			}
 
-			public bool 돛(돛.덿 week)
+			public bool 돛(돛.EvaluationWeek week)
 			{
 				return 덷(week.돎().AddDays(-2.0), week.돎());
 			}
@@ -1494,7 +1494,7 @@ namespace 돖
 				hasThirdEntryKind = value;
 			}
 
-			public 돛.뎜 돇(돛.덿 week)
+			public 돛.뎜 돇(돛.EvaluationWeek week)
 			{
 				foreach (돛.뎡 entry in cct)
 				{

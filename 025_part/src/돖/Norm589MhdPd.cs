@@ -19,7 +19,7 @@ internal abstract class Norm589MhdPd : DirectiveNorm
 		return true;
 	}
 
-	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift)
+	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationDay shift)
 	{
 		string[] work = new string[] { d.hb.돗() };
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), work, d.hb.돐());
@@ -34,7 +34,7 @@ internal abstract class Norm589MhdPd : DirectiveNorm
 		}
 	}
 
-	public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.덿 week)
+	public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationWeek week)
 	{
 	}
 

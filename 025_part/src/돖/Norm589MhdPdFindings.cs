@@ -284,7 +284,7 @@ namespace 돖
         /// total, such as 3 h + 9 h. Then a 7 h (420 min) block. Failing all, the fallback rest of
         /// at least 420 min is used.
         /// </summary>
-        private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, ActivityEntry first, ref ActivityEntry lastActivity)
+        private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift, ActivityEntry first, ref ActivityEntry lastActivity)
         {
             돎.뎄 rest = new 돎.뎄(first, 24, 180.0);
             if (rest.돀() >= 660.0)
@@ -322,7 +322,7 @@ namespace 돖
         /// Multi-manning uses a 30 h window: a 9 h (540 min) rest first, then 7 h, then the
         /// fallback.
         /// </summary>
-        private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, ActivityEntry first, ref ActivityEntry lastActivity)
+        private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift, ActivityEntry first, ref ActivityEntry lastActivity)
         {
             돎.뎄 rest = new 돎.뎄(first, 30, 540.0);
             if (!rest.돎())
@@ -352,7 +352,7 @@ namespace 돖
         /// is none. The shift ends at the end of its daily rest, or at the data end when no rest
         /// was found.
         /// </summary>
-        public 돛.돎 돎(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
+        public 돛.EvaluationDay 돎(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
         {
             ActivityEntry first = base.돎(context, data, from);
             if (first == null)
@@ -360,7 +360,7 @@ namespace 돖
                 return null;
             }
 
-            돛.돎 shift = new 돛.돎(data, ((돎.돐)first).덷());
+            돛.EvaluationDay shift = new 돛.EvaluationDay(data, ((돎.돐)first).덷());
             // The arguments 60 and 360 are minute values passed to the base search.
             shift.cjb(덷(context, data, first, 60.0, 360.0));
             ActivityEntry last = null;
@@ -385,7 +385,7 @@ namespace 돖
             return shift;
         }
 
-        public override 돛.돎 덷(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
+        public override 돛.EvaluationDay 덷(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from)
         {
             return 돎(context, data, from);
         }
@@ -393,7 +393,7 @@ namespace 돖
         private double MaxShiftValue(돛.EvaluationData data, System.DateTime from, System.DateTime to)
         {
             double max = 0.0;
-            foreach (돛.돎 shift in data.덳())
+            foreach (돛.EvaluationDay shift in data.덳())
             {
                 if (shift.돤() >= from && shift.돤() < to)
                 {
@@ -411,7 +411,7 @@ namespace 돖
         /// tracker restarts from this rest. Otherwise the checks rely on the pairing of regular and
         /// double rests.
         /// </summary>
-        private void TrackWeeklyRest(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift, WeeklyRestTracker tracker)
+        private void TrackWeeklyRest(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift, WeeklyRestTracker tracker)
         {
             // A positive irregular-norm time in the shift selects the irregular path. On the
             // regular path any earlier regular rest is forgotten first.
@@ -517,7 +517,7 @@ namespace 돖
         /// for a double rest) on each side of the week, so a long rest cannot count in full for
         /// neighbouring weeks. Rests with cne set are skipped.
         /// </summary>
-        private void AssignWeeklyRest(돎.DriverEvaluation context, 돛.덿 week, 돛.EvaluationData data)
+        private void AssignWeeklyRest(돎.DriverEvaluation context, 돛.EvaluationWeek week, 돛.EvaluationData data)
         {
             돎.덮 candidates = new 돎.덮();
             돎.돗 range = new 돎.돗(week.덷(), week.돎());
@@ -664,7 +664,7 @@ namespace 돖
 
         private void ProcessWeeks(돎.DriverEvaluation context, 돛.EvaluationData data)
         {
-            foreach (돛.덿 week in data.뎛())
+            foreach (돛.EvaluationWeek week in data.뎛())
             {
                 AssignWeeklyRest(context, week, data);
             }
@@ -701,7 +701,7 @@ namespace 돖
         /// <summary>
         /// Time in the shift's interval beyond the first 660 min (11 h) is marked.
         /// </summary>
-        public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift)
+        public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift)
         {
             돎.돗 interval = shift.델();
             if (interval.돛() > 660.0)
@@ -723,7 +723,7 @@ namespace 돖
                 return;
             }
 
-            돛.덿 week = data.뎛().덷(rest);
+            돛.EvaluationWeek week = data.뎛().덷(rest);
             if (week == null)
             {
                 return;
@@ -787,7 +787,7 @@ namespace 돖
             }
         }
 
-        private void CheckMultiManningDriving(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift)
+        private void CheckMultiManningDriving(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift)
         {
             // Multi-manning driving is checked only above 360 min (6 h).
             if (shift.독() <= 360.0)
@@ -809,7 +809,7 @@ namespace 돖
         /// time. Driving over 600 min (10 h) and over 540 min (9 h) both report, so 10.5 h of
         /// driving produces both entries.
         /// </summary>
-        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 shift)
+        public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift)
         {
             double irregular = 덷(context, d.hb.돔뎿(), shift.덷(), shift.cjb());
             BreakChecker checker = new BreakChecker();
@@ -861,10 +861,10 @@ namespace 돖
         /// True only when the week has at least one shift and all of its shifts are multi-manning.
         /// An empty week gives false.
         /// </summary>
-        private bool IsWeekMultiManning(돛.EvaluationData data, 돛.덿 week)
+        private bool IsWeekMultiManning(돛.EvaluationData data, 돛.EvaluationWeek week)
         {
             bool result = false;
-            foreach (돛.돎 shift in data.덳())
+            foreach (돛.EvaluationDay shift in data.덳())
             {
                 if (shift.덷() >= week.덷() && shift.덷() < week.돎())
                 {
@@ -886,14 +886,14 @@ namespace 돖
         /// over 3360 min (56 h), two-week driving over 5400 min (90 h), more than 2 days of over 9
         /// h driving, and more than 3 reduced daily rests between weekly rests are reported.
         /// </summary>
-        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.덿 week)
+        public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationWeek week)
         {
             if (context.bzx.덷(뎡().덷(), d.hb.돒뎦(), week.덷(), week.돎()) < 7200.0)
             {
                 return;
             }
 
-            돛.덿 previous = data.뎛().덷(week);
+            돛.EvaluationWeek previous = data.뎛().덷(week);
             if (previous != null && week.뎜() != null && previous.뎜() != null && week.뎜().돛() < 2700.0 && previous.뎜().돛() < 2700.0 && (!IsWeekMultiManning(data, previous) || !IsWeekMultiManning(data, week)))
             {
                 덷(context, data, new 덳.TwoReducedWeeklyRests(previous.덷(), week.돎(), previous.뎜(), week.뎜()));
@@ -979,7 +979,7 @@ namespace 돖
 
             private WeeklyRest lastRegularRest;
 
-            private 돛.돎 shift;
+            private 돛.EvaluationDay shift;
 
             public WeeklyRest LastRest()
             {
@@ -1001,12 +1001,12 @@ namespace 돖
                 lastRegularRest = value;
             }
 
-            public 돛.돎 Shift()
+            public 돛.EvaluationDay Shift()
             {
                 return shift;
             }
 
-            public void SetShift(돛.돎 value)
+            public void SetShift(돛.EvaluationDay value)
             {
                 shift = value;
             }

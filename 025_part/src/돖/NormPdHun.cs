@@ -87,7 +87,7 @@ class NormPdHun : global::돛.뎴
         {
             if (period.덷().뎡() is DriverWorkGroup)
             {
-                foreach (돛.돎 shift in period.덳())
+                foreach (돛.EvaluationDay shift in period.덳())
                 {
                     intervals.덷(new 돎.돗(shift.덷(), shift.돤()));
                 }
@@ -96,7 +96,7 @@ class NormPdHun : global::돛.뎴
 
         foreach (돎.돗 interval in intervals.덷())
         {
-            돛.돎 shift = new 돛.돎(data, interval.chn);
+            돛.EvaluationDay shift = new 돛.EvaluationDay(data, interval.chn);
             shift.cjb(interval.cho);
             shift.덷(true);
             data.덳().Add(shift);
@@ -118,7 +118,7 @@ class NormPdHun : global::돛.뎴
         return true;
     }
 
-    public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 item)
+    public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay item)
     {
         double minutes = data.돎().덷(item.덷(), item.돤(), new string[] { d.hb.돗() }, d.hb.돐());
         돎.덮 intervals = data.돇().돛(item.덷(), item.돤());
@@ -135,7 +135,7 @@ class NormPdHun : global::돛.뎴
         breaks.덷(context, this, data, data.돛(), item, false);
     }
 
-    public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.덿 item)
+    public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationWeek item)
     {
         double minutes = data.돎().덷(item.덷(), item.돎(), new string[] { d.hb.돗() }, d.hb.돐());
         // 3600 minutes is sixty hours; exactly sixty is not flagged.

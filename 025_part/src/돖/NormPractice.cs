@@ -11,9 +11,9 @@ class NormPractice : 돛.뎴
     public override 돛.돔 뎡() { return new WorkingTimeGroup(); }
     public override bool 뎙() { return true; }
 
-    public override 돛.돎 덷(돎.DriverEvaluation context, 돛.EvaluationData data, DateTime day) { return null; }
+    public override 돛.EvaluationDay 덷(돎.DriverEvaluation context, 돛.EvaluationData data, DateTime day) { return null; }
 
-    public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돎 item) { }
+    public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay item) { }
     public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, EvaluationRest item) { }
     public override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, EvaluationRest item) { }
 }

@@ -264,7 +264,7 @@ internal class RegulationNorm : 돛.뎴
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
 			{
-				foreach (돛.돎 otherShift in otherEvaluation.덳())
+				foreach (돛.EvaluationDay otherShift in otherEvaluation.덳())
 				{
 					intervals.덷(new global::돎.돗(otherShift.덷(), otherShift.돤()));
 				}
@@ -272,7 +272,7 @@ internal class RegulationNorm : 돛.뎴
 		}
 		foreach (global::돎.돗 interval in intervals.덷())
 		{
-			돛.돎 shift = new 돛.돎(evaluation, interval.chn);
+			돛.EvaluationDay shift = new 돛.EvaluationDay(evaluation, interval.chn);
 			shift.cjb(interval.cho);
 			shift.덷(bl: true);
 			evaluation.덳().Add(shift);
@@ -304,7 +304,7 @@ internal class RegulationNorm : 돛.뎴
 		return true;
 	}
 
-	public override void 돎(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.돎 shift)
+	public override void 돎(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationDay shift)
 	{
 		// Both 돫 and 돗 count towards the 9-hour shift length that picks the break rule.
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), new string[] { d.hb.돫(), d.hb.돗() }, d.hb.돐());
@@ -312,7 +312,7 @@ internal class RegulationNorm : 돛.뎴
 		breakCheck.덷(analysis, this, evaluation, evaluation.돛(), shift, false);
 	}
 
-	public override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.덿 week)
+	public override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationWeek week)
 	{
 		double workMinutes = evaluation.돎().덷(week.덷(), week.돎(), new string[] { d.hb.돗() }, d.hb.돐());
 		if (workMinutes > 3600.0)

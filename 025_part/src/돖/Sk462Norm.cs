@@ -36,12 +36,12 @@ internal class Sk462Norm : 돛.뎴
         return new WorkingTimeGroup();
     }
 
-    public override 돛.돎 덷(global::돎.DriverEvaluation context, 돛.EvaluationData document, DateTime jízda)
+    public override 돛.EvaluationDay 덷(global::돎.DriverEvaluation context, 돛.EvaluationData document, DateTime jízda)
     {
         return null;
     }
 
-    public override void 돇(global::돎.DriverEvaluation context, 돛.EvaluationData document, 돛.돎 file)
+    public override void 돇(global::돎.DriverEvaluation context, 돛.EvaluationData document, 돛.EvaluationDay file)
     {
     }
 

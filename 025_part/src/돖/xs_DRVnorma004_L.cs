@@ -37,12 +37,12 @@ class 돂
     /// <summary>
     /// Always returns null, so this standard never yields a result.
     /// </summary>
-    public override 돛.돎? 덷(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, DateTime order)
+    public override 돛.EvaluationDay? 덷(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, DateTime order)
     {
         return null;
     }
 
-    public override void 돇(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 돛.돎 urad)
+    public override void 돇(돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 돛.EvaluationDay urad)
     {
        
     }

@@ -620,7 +620,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
 	/// <returns></returns>
-	protected List<돗> 돖(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 nDura)
+	protected List<돗> 돖(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay nDura)
 	{
 		var nRet = new List<돗>();
 
@@ -717,7 +717,7 @@ internal abstract class 뎴 : IComparable
 	/// </summary>
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
-	public virtual 돎 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n기준)
+	public virtual EvaluationDay 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, DateTime n기준)
 	{
 		return null;
 	}
@@ -728,7 +728,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 nDura)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay nDura)
 	{
 	}
 
@@ -789,7 +789,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
-	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 nDura)
+	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay nDura)
 	{
 	}
 
@@ -825,7 +825,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="nArg    "></param>
 	/// <param name="nFilter"></param>
 	/// <param name="n대상"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎[] n대상, 돗 ngtacurrent, 돗 ngtanext)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay[] n대상, 돗 ngtacurrent, 돗 ngtanext)
 	{
 	}
 
@@ -835,7 +835,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nd산출"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 덿 n주간)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationWeek n주간)
 	{
 	}
 
@@ -899,7 +899,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 돛(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 n대상)
+	public virtual void 돛(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay n대상)
 	{
     }
 
@@ -909,7 +909,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n대상"></param>
-	public virtual void 돇(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돎 n대상)
+	public virtual void 돇(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay n대상)
 	{
     }
 
@@ -1039,14 +1039,14 @@ internal abstract class 뎴 : IComparable
 		//근무 설정일 범위 설정하기
 		while (시작 < 종료)
 		{
-			var ngtazone = new 덿(시작);
+			var ngtazone = new EvaluationWeek(시작);
 			n필터.뎛().Add(ngtazone);
 
 			시작 = 시작.AddDays(7);
 		}
 
 		//주기별로 종료일 결정하기
-		덿 ngtaold = null;
+		EvaluationWeek ngtaold = null;
 		foreach (var ngtazone in n필터.뎛())
 		{
 			var tz = n해당체계.bzx.덷(this.뎡().덷(), ngtazone.덷());

@@ -12,7 +12,7 @@ namespace 돛
         public 뎴 덷() => Entity;
     }
 
-    internal partial class 덿
+    internal partial class EvaluationWeek
     {
         /// <summary>The weekly rest the week is assigned to, or null.</summary>
         public global::돖.EvaluationRest 뎜() => WeeklyRest as global::돖.EvaluationRest;

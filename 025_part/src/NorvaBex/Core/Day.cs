@@ -296,7 +296,7 @@ internal class Day
     {
         get
         {
-            var currindex = owner.덳().IndexOf(this as 돛.돎);
+            var currindex = owner.덳().IndexOf(this as 돛.EvaluationDay);
             return currindex < owner.돎().Count - 1;
         }
     }
@@ -308,7 +308,7 @@ internal class Day
     {
         get
         {
-            var currindex = owner.덳().IndexOf(this as 돛.돎);
+            var currindex = owner.덳().IndexOf(this as 돛.EvaluationDay);
             if (currindex == -1)
                 throw new Exception(UtlDB.ss_tagdate_notfound);
 
@@ -322,7 +322,7 @@ internal class Day
     {
         get
         {
-            var currindex = owner.덳().IndexOf(this as 돛.돎);
+            var currindex = owner.덳().IndexOf(this as 돛.EvaluationDay);
             if (currindex == -1)
                 throw new Exception(UtlDB.ss_tagdate_notfound);
 

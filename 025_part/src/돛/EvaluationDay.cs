@@ -5,7 +5,7 @@ namespace 돛
     /// the Day's Date) to the start of the next one (cjb(), its End), with the daily rest its norm found (뎽()) and whether it was driven by a
     /// crew (돖()).
     /// </summary>
-    internal class 돎 : global::NorvaBex.Core.Day
+    internal class EvaluationDay : global::NorvaBex.Core.Day
     {
         private readonly EvaluationData 소유자;
 
@@ -13,7 +13,7 @@ namespace 돛
 
         private bool 휴무;
 
-        public 돎(EvaluationData 자료, DateTime 시작) : base(자료, 시작)
+        public EvaluationDay(EvaluationData 자료, DateTime 시작) : base(자료, 시작)
         {
             소유자 = 자료;
             End = 시작;
@@ -74,7 +74,7 @@ namespace 돛
         /// <summary>Whether the day runs to the end of the recorded activities.</summary>
         public bool 덿() => End >= ((global::돎.덻)소유자.돎()).돎();
 
-        // The per-day values the 561 norm sets once the days are built (돖.Norm561_2017.덷(DriverEvaluation, EvaluationData, 돎)) and its
+        // The per-day values the 561 norm sets once the days are built (돖.Norm561_2017.덷(DriverEvaluation, EvaluationData, EvaluationDay)) and its
         // checks read: duty, rest within 24/25/30 hours, whether the whole day ran under the
         // irregular variant, the day's driving, the smaller of 뎚() and 뎙() and the part of 뎚()
         // over 뎙() (which 뎴() replaces by the driving the day may run over to reach a weekly rest).
@@ -155,7 +155,7 @@ namespace 돛
 
         private double 합계(DateTime 끝, string[] 코드들)
         {
-            돎 다음 = 소유자.덳().돎(this);
+            EvaluationDay 다음 = 소유자.덳().돎(this);
             if (다음 != null && 다음.덷() < 끝)
             {
                 끝 = 다음.덷();
