@@ -107,7 +107,7 @@ public class Eu561EvaluatorTests
         Add(t.AddMinutes(45), d.hb.돐());
         Add(t.AddMinutes(120), d.hb.돫());
         if (reported)
-            context.덷(friday, t, 돛.돇.eh.뎡, string.Empty, string.Empty);
+            context.덷(friday, t, 돛.ReportedPeriod.eh.뎡, string.Empty, string.Empty);
         Add(Monday.AddDays(6).AddHours(18), d.hb.돐());
         Add(t.AddHours(4), d.hb.돫());
         Add(Monday.AddDays(8), d.hb.돐());

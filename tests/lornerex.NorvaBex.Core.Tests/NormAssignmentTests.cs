@@ -22,8 +22,8 @@ public class NormAssignmentTests
         registry.AddEntry(3, new DateTime(2000, 1, 1), d.hb.뎚뎠(), d.hb.돔돪(), TimeZoneInfo.Local.Id);
         registry.Rebuild(new[]
         {
-            new 돛.돇(monday.AddHours(8), monday.AddHours(10), 돛.돇.eh.돎, string.Empty, string.Empty),
-            new 돛.돇(monday.AddHours(32), monday.AddHours(34), 돛.돇.eh.돎, string.Empty, string.Empty),
+            new 돛.ReportedPeriod(monday.AddHours(8), monday.AddHours(10), 돛.ReportedPeriod.eh.돎, string.Empty, string.Empty),
+            new 돛.ReportedPeriod(monday.AddHours(32), monday.AddHours(34), 돛.ReportedPeriod.eh.돎, string.Empty, string.Empty),
         });
         string group = 돎.EvaluationTypeRegistry.돛(d.hb.돒뎲()).뎜().덷();
 

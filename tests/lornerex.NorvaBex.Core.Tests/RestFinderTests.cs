@@ -55,9 +55,9 @@ public class EvaluationDataTests
         var rest = new 돖.EvaluationRest(t.AddHours(10), t.AddHours(21));
         Assert.Null(rest.덷(context, data));
 
-        context.뎜().Add(new 돛.뎔 { cna = t.AddHours(-10), cnc = "CZ" });
-        context.뎜().Add(new 돛.뎔 { cna = t.AddHours(33), cnc = "SK" });
-        context.뎜().Add(new 돛.뎔 { cna = t.AddHours(35), cnc = "AT" });
+        context.뎜().Add(new 돛.PlaceEntry { cna = t.AddHours(-10), cnc = "CZ" });
+        context.뎜().Add(new 돛.PlaceEntry { cna = t.AddHours(33), cnc = "SK" });
+        context.뎜().Add(new 돛.PlaceEntry { cna = t.AddHours(35), cnc = "AT" });
         Assert.Equal("SK", rest.덷(context, data).cnc);
     }
 }

@@ -22,17 +22,17 @@ namespace 돎
 
     public 돖.뎈 caa = new 돖.뎈();
 
-    public 돛.돌 cab = new 돛.돌();
+    public 돛.EvaluationSettings cab = new 돛.EvaluationSettings();
 
-    public 돛.뎙 cac = new 돛.뎙();
+    public 돛.DriverShiftList cac = new 돛.DriverShiftList();
 
     private readonly 덮 primaryIntervals = new 덮();
 
     private readonly 덮 scheduledIntervals = new 덮();
 
-    private readonly 돛.뎫 items = new 돛.뎫();
+    private readonly 돛.PlaceEntryList items = new 돛.PlaceEntryList();
 
-    private 돛.돖 activities = new 돛.돖();
+    private 돛.ReportedPeriodList activities = new 돛.ReportedPeriodList();
 
     private 돛.뎓 ownViolations = new 돛.뎓();
 
@@ -92,17 +92,17 @@ namespace 돎
       return this.scheduledIntervals;
     }
 
-    public 돛.뎫 뎜()
+    public 돛.PlaceEntryList 뎜()
     {
       return this.items;
     }
 
-    public 돛.돇[] 뎡()
+    public 돛.ReportedPeriod[] 뎡()
     {
       return this.activities.ToArray();
     }
 
-    internal 돛.돖 뎙()
+    internal 돛.ReportedPeriodList 뎙()
     {
       return this.activities;
     }
@@ -212,11 +212,11 @@ namespace 돎
     public void 덷(
       DateTime start,
       DateTime end,
-      돛.돇.eh type,
+      돛.ReportedPeriod.eh type,
       string text,
       string note)
     {
-      돛.돇 activity = new 돛.돇(start, end, type, text, note);
+      돛.ReportedPeriod activity = new 돛.ReportedPeriod(start, end, type, text, note);
       this.activities.Add(activity);
     }
 
@@ -226,7 +226,7 @@ namespace 돎
     /// </summary>
     private void ApplyShifts()
     {
-      foreach (돛.뎡 shift in this.cac)
+      foreach (돛.DriverShift shift in this.cac)
       {
         돖.ActivityEntry firstInterval = this.caa.덷(shift.돎(), true);
         돖.ActivityEntry lastInterval = this.caa.덷(shift.돛(), true);

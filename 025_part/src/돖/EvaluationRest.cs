@@ -25,6 +25,6 @@ namespace 돖
         public EvaluationRest 돎(global::돛.EvaluationData 자료) => GetPrevious(자료) as EvaluationRest;
 
         /// <summary>The place entry of the rest (RestPeriod.FindMarker), or null.</summary>
-        public global::돛.뎔 덷(global::돎.DriverEvaluation 체계, global::돛.EvaluationData 자료) => FindMarker(체계, 자료) as global::돛.뎔;
+        public global::돛.PlaceEntry 덷(global::돎.DriverEvaluation 체계, global::돛.EvaluationData 자료) => FindMarker(체계, 자료) as global::돛.PlaceEntry;
     }
 }

@@ -365,7 +365,7 @@ namespace 돖
 			{
 				return null;
 			}
-			돛.뎔 entry = week.뎜().덷(analysis, result);
+			돛.PlaceEntry entry = week.뎜().덷(analysis, result);
 			if (entry == null)
 			{
 				return null;
@@ -434,7 +434,7 @@ namespace 돖
 			System.DateTime periodEnd = periodStart.AddDays(21.0);
 			// The 21-day window covers the two reduced weeks plus the following week, in which
 			// compensation must fall.
-			foreach (돛.뎡 entry in analysis.cac)
+			foreach (돛.DriverShift entry in analysis.cac)
 			{
 				if (entry.뎚() >= periodStart && entry.뎓() <= periodEnd && entry.뎛() == global::돛.뎜.뎜)
 				{
@@ -900,7 +900,7 @@ namespace 돖
 			// depending on the check for that day's span.
 			if (lastDay.돔() > 0.0)
 			{
-				if (analysis.뎙().덷(lastDay.덷(), lastDay.cjb(), global::돛.돇.eh.뎡))
+				if (analysis.뎙().덷(lastDay.덷(), lastDay.cjb(), global::돛.ReportedPeriod.eh.뎡))
 				{
 					돎.덮 remaining = result.돎().덷(lastDay.돤(), d.hb.돫(), lastDay.돔());
 					remaining.돎(System.DateTime.MinValue, lastDay.덷());
@@ -1116,7 +1116,7 @@ namespace 돖
 
 		private static bool HasEntryNear(돎.DriverEvaluation analysis, bool isStart, System.DateTime time)
 		{
-			foreach (돛.뎔 entry in analysis.뎜())
+			foreach (돛.PlaceEntry entry in analysis.뎜())
 			{
 				if (entry.덷() == isStart)
 				{
@@ -1283,7 +1283,7 @@ namespace 돖
 
 			private System.Collections.Generic.List<돖.Norm561_2017.cy> weekShares = new System.Collections.Generic.List<Norm561_2017.cy>();
 
-			public System.Collections.Generic.List<돛.뎡> cct = new System.Collections.Generic.List<돛.뎡>();
+			public System.Collections.Generic.List<돛.DriverShift> cct = new System.Collections.Generic.List<돛.DriverShift>();
 
 			private bool hasFirstEntryKind = false;
 
@@ -1496,7 +1496,7 @@ namespace 돖
 
 			public 돛.뎜 돇(돛.EvaluationWeek week)
 			{
-				foreach (돛.뎡 entry in cct)
+				foreach (돛.DriverShift entry in cct)
 				{
 					// Both bounds are exclusive, so an entry exactly at the week start or end does
 					// not count.
@@ -1510,7 +1510,7 @@ namespace 돖
 
 			public void 덷(돎.DriverEvaluation analysis)
 			{
-				foreach (돛.뎡 entry in analysis.cac)
+				foreach (돛.DriverShift entry in analysis.cac)
 				{
 					// Both bounds are inclusive, so an entry stamped at the rest's start or end is
 					// collected and sets the flags.

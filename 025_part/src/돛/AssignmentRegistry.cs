@@ -407,10 +407,10 @@ namespace 돛
 
         /// <summary>
         /// Rebuilds Merged from scratch. It copies Primary's entries, then, for each activity of
-        /// kind 돇.eh.돎 whose Secondary target at its start is not Owner.뎙(), overlays that target
+        /// kind ReportedPeriod.eh.돎 whose Secondary target at its start is not Owner.뎙(), overlays that target
         /// and zone over the activity span and marks the activity with 덷(true).
         /// </summary>
-        private void Merge(돇[] activities)
+        private void Merge(ReportedPeriod[] activities)
         {
             Merged.Entries.Clear();
             foreach (AssignmentEntry entry in Primary.Entries)
@@ -421,9 +421,9 @@ namespace 돛
             }
             if (activities != null)
             {
-                foreach (돇 activity in activities)
+                foreach (ReportedPeriod activity in activities)
                 {
-                    if (activity.돛() == 돇.eh.돎)
+                    if (activity.돛() == ReportedPeriod.eh.돎)
                     {
                         AssignmentEntry current = this.Secondary.GetEntryAt(activity.덷());
                         if (current.Target != Owner.뎙())
@@ -446,7 +446,7 @@ namespace 돛
         /// Primary and Secondary must be prepared before Merge reads them through GetEntryAt and
         /// copying. Only Primary gets a start entry.
         /// </summary>
-        internal void Rebuild(돇[] activities)
+        internal void Rebuild(ReportedPeriod[] activities)
         {
             Primary.Prepare(true);
             this.Secondary.Prepare(false);
@@ -521,7 +521,7 @@ namespace 돛
             }
         }
 
-        public void Rebuild(돇[] activities)
+        public void Rebuild(ReportedPeriod[] activities)
         {
             foreach (OwnerTimelines timelines in Owners)
             {

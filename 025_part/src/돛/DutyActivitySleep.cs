@@ -489,11 +489,11 @@ internal abstract class 뎴 : IComparable
 		// Type 돛 releases always reset settlement; type 돎 releases apply only when 뎜() is false.
 		foreach (var o해제 in n해당체계.뎡())
 		{
-			if (o해제.돛() == global::돛.돇.eh.돛)
+			if (o해제.돛() == global::돛.ReportedPeriod.eh.돛)
 			{
 				this.덷(n해당체계, n필터, o해제.덷(), o해제.돎());
 			}
-			if (o해제.돛() == global::돛.돇.eh.돎)
+			if (o해제.돛() == global::돛.ReportedPeriod.eh.돎)
 			{
 				if (!o해제.뎜())
 				{

@@ -28,7 +28,7 @@ namespace 돛
         public 돬[] 덷(global::돎.DriverEvaluation 체계, string 그룹, bool 전체) => GetPeriods(체계, 그룹, 전체);
 
         /// <summary>Rebuilds the merged assignments with the driver's activities.</summary>
-        public void 덷(돇[] 활동) => Rebuild(활동);
+        public void 덷(ReportedPeriod[] 활동) => Rebuild(활동);
     }
 
     /// <summary>An assignment of a norm entry from a time on, in a time zone.</summary>

@@ -32,7 +32,7 @@ namespace lornerex.NorvaBex.Mishmash
         /// <summary>A period of the kind (ferry or train crossing, out of scope) reported for the driver.</summary>
         public void AddEntry(DateTime begin, DateTime end, bbDriverRegulationCode code, string scope, string text)
         {
-            var kind = code == bbDriverRegulationCode.Ferry ? global::돛.돇.eh.뎡 : global::돛.돇.eh.돛;
+            var kind = code == bbDriverRegulationCode.Ferry ? global::돛.ReportedPeriod.eh.뎡 : global::돛.ReportedPeriod.eh.돛;
             context.덷(begin, end, kind, text, scope);
         }
 
@@ -63,7 +63,7 @@ namespace lornerex.NorvaBex.Mishmash
                 if (sorted[i].CoDriver) crewPeriods.AddInterval(new bbDriverActivity(sorted[i].Time, sorted[i + 1].Time));
             }
             foreach (bbDriverActivity gap in undocumented.GetIntervals()) context.돇().덷(new global::돎.돗(gap.IntervalBegin, gap.IntervalEnd));
-            foreach (bbTachographNationAndRegionItem place in nationsAndRegions) context.뎜().Add(new global::돛.뎔 { cna = place.Time, cnc = place.Nation });
+            foreach (bbTachographNationAndRegionItem place in nationsAndRegions) context.뎜().Add(new global::돛.PlaceEntry { cna = place.Time, cnc = place.Nation });
             context.덷(false);
             context.뎛();
             evaluations.Clear();

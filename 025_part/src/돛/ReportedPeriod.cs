@@ -7,7 +7,7 @@ namespace 돛
     /// evaluation treats it), with its text and note; 덷(bool) marks it as taken into the
     /// assignments.
     /// </summary>
-    internal class 돇
+    internal class ReportedPeriod
     {
         public enum eh { 돎, 돛, 뎡 }
 
@@ -18,7 +18,7 @@ namespace 돛
         private readonly string 비고;
         private bool 반영;
 
-        public 돇(DateTime 시작, DateTime 끝, eh 종류값, string 내용값, string 비고값)
+        public ReportedPeriod(DateTime 시작, DateTime 끝, eh 종류값, string 내용값, string 비고값)
         {
             시작시각 = 시작;
             끝시각 = 끝;
@@ -42,10 +42,10 @@ namespace 돛
     }
 
     /// <summary>The reported periods of an evaluation.</summary>
-    internal class 돖 : List<돇>
+    internal class ReportedPeriodList : List<ReportedPeriod>
     {
         /// <summary>Whether a period of the kind overlaps the window.</summary>
-        public bool 덷(DateTime 시작, DateTime 끝, 돇.eh 종류) => Exists(기간 => 기간.돛() == 종류 && 기간.덷() < 끝 && 기간.돎() > 시작);
+        public bool 덷(DateTime 시작, DateTime 끝, ReportedPeriod.eh 종류) => Exists(기간 => 기간.돛() == 종류 && 기간.덷() < 끝 && 기간.돎() > 시작);
 
         /// <summary>Whether a period with the text overlaps the window.</summary>
         public bool 덷(DateTime 시작, DateTime 끝, string 내용) => Exists(기간 => 기간.덳() == 내용 && 기간.덷() < 끝 && 기간.돎() > 시작);
@@ -55,7 +55,7 @@ namespace 돛
     /// A shift of the driver from 돎() to 돛(), with its label and kind; the evaluation widens it
     /// (뎚()..뎓()) to the activities it covers.
     /// </summary>
-    internal class 뎡
+    internal class DriverShift
     {
         private DateTime 시작시각;
         private DateTime 끝시각;
@@ -84,14 +84,14 @@ namespace 돛
     }
 
     /// <summary>The shifts of an evaluation.</summary>
-    internal class 뎙 : List<뎡>
+    internal class DriverShiftList : List<DriverShift>
     {
     }
 
     /// <summary>A place entry of the driver (a Marker): its time, place and whether it was entered at the start of a day.</summary>
-    internal class 뎔 : Marker
+    internal class PlaceEntry : Marker
     {
-        public 뎔() : base(DateTime.MinValue, d.hb.돏(), d.hb.돛뎪(), d.hb.돏()) { }
+        public PlaceEntry() : base(DateTime.MinValue, d.hb.돏(), d.hb.돛뎪(), d.hb.돏()) { }
 
         public DateTime cna { get => Time; set => Time = value; }
         public string cnc { get => Code; set => Code = value; }
@@ -101,12 +101,12 @@ namespace 돛
     }
 
     /// <summary>The place entries of an evaluation.</summary>
-    internal class 뎫 : MarkerList
+    internal class PlaceEntryList : MarkerList
     {
     }
 
     /// <summary>The evaluation's further settings.</summary>
-    internal class 돌
+    internal class EvaluationSettings
     {
     }
 }
