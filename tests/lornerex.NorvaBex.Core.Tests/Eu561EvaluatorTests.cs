@@ -13,7 +13,7 @@ public class Eu561EvaluatorTests
     /// 06:00 the next day (Friday's rest is still going on where the data ends); `wednesday` adds to
     /// Wednesday.
     /// </summary>
-    private static List<돛.ei> Evaluate(Action<Action<DateTime, DateTime, string>, DateTime> wednesday = null)
+    private static List<돛.Finding> Evaluate(Action<Action<DateTime, DateTime, string>, DateTime> wednesday = null)
     {
         돎.DriverEvaluation.덷();
         var context = new 돎.DriverEvaluation();

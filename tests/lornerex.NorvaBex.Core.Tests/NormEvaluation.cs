@@ -7,7 +7,7 @@ internal static class NormEvaluation
     /// driver assigned the norms given (from 2000, in that order), the activities added one after
     /// the other from Monday 2026-01-05 06:00, then prepared and evaluated; the findings.
     /// </summary>
-    public static List<돛.ei> Findings(string[] norms, params (double Minutes, string Code)[] activities)
+    public static List<돛.Finding> Findings(string[] norms, params (double Minutes, string Code)[] activities)
     {
         돎.DriverEvaluation.덷();
         var context = new 돎.DriverEvaluation();

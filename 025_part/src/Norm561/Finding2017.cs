@@ -11,7 +11,7 @@ namespace Norm561
     /// Common base for every 2017-norm finding; fixes the norm name and the date from which the
     /// norm applies.
     /// </summary>
-    internal abstract class Finding2017 : ei
+    internal abstract class Finding2017 : Finding
     {
         [SpecialName]
         public override string 뎛()

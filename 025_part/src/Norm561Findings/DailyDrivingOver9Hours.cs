@@ -54,12 +54,12 @@ namespace Norm561Findings
         /// The rest minutes are stored only for grading and never shown; the message shows the
         /// driving time against the 540-minute limit.
         /// </summary>
-        public DailyDrivingOver9Hours(DateTime start, DateTime end, double driving, double rest, List<ei> findings) {
+        public DailyDrivingOver9Hours(DateTime start, DateTime end, double driving, double rest, List<Finding> findings) {
             base.덷(start);
             base.돎(end);
             this.SetDrivingMinutes(driving);
             this.SetRestMinutes(rest);
-            ckx.AddRange((IEnumerable<ei>)findings);
+            ckx.AddRange((IEnumerable<Finding>)findings);
             this.덷(540.0, driving);
             this.뎔().Add(bbLocParam.MinToHMShort(driving));
         }

@@ -40,11 +40,11 @@ namespace Norm561Findings
         /// <summary>
         /// The message parameter reads the stored count, so it always matches Occurrences.
         /// </summary>
-        public ExtendedDrivingOverTwiceWeekly(DateTime start, DateTime end, List<ei> findings) {
+        public ExtendedDrivingOverTwiceWeekly(DateTime start, DateTime end, List<Finding> findings) {
             base.덷(start);
             this.돎(end);
             this.SetOccurrences((double)findings.Count);
-            ckx.AddRange((IEnumerable<ei>)findings);
+            ckx.AddRange((IEnumerable<Finding>)findings);
             this.뎔().Add(bbLocParam.Number(this.Occurrences(), (string)null));
         }
 

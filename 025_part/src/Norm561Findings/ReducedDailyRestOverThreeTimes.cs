@@ -41,13 +41,13 @@ namespace Norm561Findings
         /// The count of findings is both stored and passed as the numeric message parameter; an
         /// empty list yields a count of zero.
         /// </summary>
-        public ReducedDailyRestOverThreeTimes(DateTime start, DateTime end, List<ei> findings) {
+        public ReducedDailyRestOverThreeTimes(DateTime start, DateTime end, List<Finding> findings) {
             base.덷(start);
             this.돎(end);
             this.SetOccurrences((double)findings.Count);
             // The triggering findings are attached as children so they can be shown under this
             // aggregate.
-            ckx.AddRange((IEnumerable<ei>)findings);
+            ckx.AddRange((IEnumerable<Finding>)findings);
             this.뎔().Add(bbLocParam.Number((double)findings.Count, (string)null));
         }
 

@@ -24,7 +24,7 @@ class AverageWeeklyWorkOver48Hours : 돖.NormPdHunViolation
     /// Severity steps at 2940 and 3120 minutes, i.e. forty-nine and fifty-two hours.
     /// </summary>
     public override ek 돛() { return 돢() < 2940 ? ek.돎 : 돢() < 3120 ? ek.돛 : ek.돇; }
-    public override ej 덷() { return global::돛.ei.ej.덷; }
+    public override ej 덷() { return global::돛.Finding.ej.덷; }
     public override string 돇() { return d.hb.뎴덹(); }
     public override string 돖() { return d.hb.돢뎉(); }
 }

@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.돎;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.돎;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -31,19 +31,19 @@ namespace 덳
         }
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaRizeniDelsiJak10Hodin;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Grades by measured driving: under 660 minutes (11 h) is the lightest grade, under
             // 720 (12 h) the middle one, 720 or more the heaviest.
             if (this.돢() < 660)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (this.돢() < 720)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢뎢();
 

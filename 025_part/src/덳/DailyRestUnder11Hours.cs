@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎡;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎡;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -33,18 +33,18 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaOdpocinkuPod11Hodin;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Thresholds are strict: exactly 600 minutes falls to the middle grade and exactly 510
             // to the heaviest.
             if (this.돢() > 600)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (this.돢() > 510)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
         }
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.돎;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.돎;
 
         public override string 돇() => d.hb.돢덻();
 

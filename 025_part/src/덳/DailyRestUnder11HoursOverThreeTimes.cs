@@ -13,7 +13,7 @@ namespace 덳
         /// </summary>
         private double count;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎡;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎡;
 
         public double 돢() => count;
         public void 덷(double value) => count = value;
@@ -29,7 +29,7 @@ namespace 덳
 
             // Sorted into a copy by 뎳 so the three skipped are the earliest, leaving the stored
             // list in its original order.
-            List<global::돛.ei> sorted = new(events);
+            List<global::돛.Finding> sorted = new(events);
             sorted.Sort((first, second) => first.뎳().CompareTo(second.뎳()));
 
             // ignore first three
@@ -49,18 +49,18 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaOdpocinkuPod11HodinMeziDvemaTODViceNez3x;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Bounds are inclusive, unlike the strict ones in DailyRestUnder11Hours.
             if (this.shortestRest >= 600)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (this.shortestRest >= 510)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢덻();
 

@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎡;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎡;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -34,18 +34,18 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaDobaOdpocinkuMene9Hodin;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Grading runs downward: 480 minutes or more is lightest, 420 or more is middle,
             // anything shorter is heaviest.
             if (this.돢() >= 480)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (this.돢() >= 420)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
         }
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢덻();
 

@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.돇;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.돇;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -30,21 +30,21 @@ namespace 덳
         }
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaRizeniVeDvouTydnechViceNez90Hodin;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Steps at 6000 (100 h), 6300 (105 h) and 6750 (112.5 h); 6750 or more is the heaviest
             // grade.
             if (this.duration < 6000)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (this.duration < 6300)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else if (this.duration < 6750)
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
             else
-                return global::돛.ei.ek.돖;
+                return global::돛.Finding.ek.돖;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢뎢();
 

@@ -22,7 +22,7 @@ class MissingBreakShiftOver9Hours : 돖.NormPdHunViolation
     /// Severity steps at 390 and 420 minutes of work without the required break.
     /// </summary>
     public override ek 돛() { return 돢() < 390 ? ek.돎 : 돢() < 420 ? ek.돛 : ek.돇; }
-    public override ej 덷() { return global::돛.ei.ej.덷; }
+    public override ej 덷() { return global::돛.Finding.ej.덷; }
     public override string 돇() { return d.hb.뎴독(); }
     public override string 돖() { return d.hb.돎뎯(); }
 }

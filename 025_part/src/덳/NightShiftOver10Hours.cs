@@ -22,7 +22,7 @@ class NightShiftOver10Hours : 돖.NormPdHunViolation
     /// Severity by minutes: under 630 lowest, under 660 middle, 660 or more highest.
     /// </summary>
     public override ek 돛() { return 돢() < 630 ? ek.돎 : 돢() < 660 ? ek.돛 : ek.돇; }
-    public override ej 덷() { return global::돛.ei.ej.덷; }
+    public override ej 덷() { return global::돛.Finding.ej.덷; }
     public override string 돇() { return d.hb.뎴뎺(); }
     public override string 돖() { return d.hb.돎뎯(); }
 }

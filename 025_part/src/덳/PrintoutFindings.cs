@@ -12,9 +12,9 @@ namespace 덳
         /// <summary>
         /// Always the heaviest grade.
         /// </summary>
-        public override global::돛.ei.ek 돛() => global::돛.ei.ek.돇;
+        public override global::돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.돇;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
         public override string 돇() => d.hb.뎴돎();
 
@@ -32,9 +32,9 @@ namespace 덳
         /// <summary>
         /// Always the lightest grade, unlike the other printout types.
         /// </summary>
-        public override global::돛.ei.ek 돛() => global::돛.ei.ek.돎;
+        public override global::돛.Finding.ek 돛() => global::돛.Finding.ek.돎;
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.돇;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
         public override string 돇() => d.hb.뎴돤();
 
@@ -52,9 +52,9 @@ namespace 덳
         /// <summary>
         /// Always the heaviest grade, like PrintoutsNotPresented.
         /// </summary>
-        public override global::돛.ei.ek 돛() => global::돛.ei.ek.돇;
+        public override global::돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.돇;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
         public override string 돇() => d.hb.뎴돎();
 

@@ -7,7 +7,7 @@ namespace 덳
     /// <summary>Porušena doba odpočinku řízením.</summary>
     internal class RestBrokenByDriving : 돖.뎂
     {
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎡;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎡;
 
         /// <summary>
         /// The parameterless constructor also creates the dr comment, so a new instance always
@@ -29,18 +29,18 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_AETR_msg_PorusenaOsadkaRizenim;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Over 60 gives the heaviest grade, over 30 the middle one, 30 or less the lightest.
             if (this.뎺() > 60)
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
             else if (this.뎺() > 30)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돎뎯();
 

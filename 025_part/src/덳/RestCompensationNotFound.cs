@@ -13,7 +13,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎙;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎙;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -33,9 +33,9 @@ namespace 덳
         /// <summary>
         /// Always the middle grade, whatever the duration.
         /// </summary>
-        public override global::돛.ei.ek 돛() => global::돛.ei.ek.돛;
+        public override global::돛.Finding.ek 돛() => global::돛.Finding.ek.돛;
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢덻();
 

@@ -11,7 +11,7 @@ namespace 덳
         /// </summary>
         private double firstDuration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎙;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎙;
         public double 돢() => firstDuration;
         public void 덷(double value) => firstDuration = value;
 
@@ -57,7 +57,7 @@ namespace 덳
             ? this.ToString() + d.hb.뎡뎋() + this.뎽().ToString() + d.hb.뎴돒() + this.돬().ToString() + d.hb.뎡돥()
             : base.돔();
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Grades by the longer of the two rests: 2520 minutes (42 h) or more is lightest, 2160
             // (36 h) or more is middle.
@@ -66,14 +66,14 @@ namespace 덳
                 longest = this.secondDuration;
 
             if (longest >= 2520)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (longest >= 2160)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢덻();
 

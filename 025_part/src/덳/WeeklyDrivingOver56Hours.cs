@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double duration;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.돛;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.돛;
 
         public double 돢() => duration;
         public void 덷(double value) => duration = value;
@@ -30,21 +30,21 @@ namespace 덳
         }
         public override bbLoc 덳() => locMessages.n_AETR_msg_DobaRizeniVTydnuViceNez56Hodin;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // Four grades: under 3600 (60 h), under 3900 (65 h), under 4200 (70 h), then the
             // heaviest.
             if (this.duration < 3600)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (this.duration < 3900)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else if (this.duration < 4200)
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
             else
-                return global::돛.ei.ek.돖;
+                return global::돛.Finding.ek.돖;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢뎢();
 

@@ -12,7 +12,7 @@ namespace 덳
         /// </summary>
         private double interval;
 
-        public override global::돛.ei.el 돎() => global::돛.ei.el.뎙;
+        public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎙;
 
         public double 돢() => interval;
         public void 덷(double value) => interval = value;
@@ -33,20 +33,20 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_AETR_msg_PrekrocenaDobaMeziTOD;
 
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             // 8640 minutes is 144 hours; a 9000-minute interval gives excess 360, the middle
             // grade.
             double excess = this.돢() - 8640;
             if (excess < 180)
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             else if (excess < 720)
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             else
-                return global::돛.ei.ek.돇;
+                return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+        public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
         public override string 돇() => d.hb.돢덻();
 

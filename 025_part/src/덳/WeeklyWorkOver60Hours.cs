@@ -24,7 +24,7 @@ class WeeklyWorkOver60Hours : 돖.NormPdHunViolation
     /// Severity steps at 3660 and 4200 minutes, i.e. sixty-one and seventy hours.
     /// </summary>
     public override ek 돛() { return 돢() < 3660 ? ek.돎 : 돢() < 4200 ? ek.돛 : ek.돇; }
-    public override ej 덷() { return global::돛.ei.ej.덷; }
+    public override ej 덷() { return global::돛.Finding.ej.덷; }
     public override string 돇() { return d.hb.뎴덹(); }
     public override string 돖() { return d.hb.뎛독(); }
 }

@@ -11,8 +11,8 @@ namespace 덳;
 class 뎁
     : 돖.돨
 {
-    public override global::돛.ei.el 돎()
-        => global::돛.ei.el.돖;
+    public override global::돛.Finding.el 돎()
+        => global::돛.Finding.el.돖;
 
     public double 돢() => doba_minut;
     public void 덷(double value) => doba_minut = value;
@@ -42,17 +42,17 @@ class 뎁
     /// <summary>
     /// Severity grows with the driving time: below 300 minutes, then 300 to 359, then 360 and more.
     /// </summary>
-    public override global::돛.ei.ek 돛()
+    public override global::돛.Finding.ek 돛()
     {
         if (this.돢() < 300)
-            return global::돛.ei.ek.돎;
+            return global::돛.Finding.ek.돎;
         else if (this.돢() < 360)
-            return global::돛.ei.ek.돛;
+            return global::돛.Finding.ek.돛;
         else
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
     }
 
-    public override global::돛.ei.ej 덷() => global::돛.ei.ej.덷;
+    public override global::돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
     public override string 뎛()
         => lornerex.NorvaBex.API.Localization.locMessages.law_CZ_Z111_1994;

@@ -17,11 +17,11 @@ class 뎄
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_NepouzityZaznamovyList;
 
-    public override global::돛.ei.ek 돛()
-        => global::돛.ei.ek.돇;
+    public override global::돛.Finding.ek 돛()
+        => global::돛.Finding.ek.돇;
 
-    public override global::돛.ei.ej 덷()
-        => global::돛.ei.ej.돇;
+    public override global::돛.Finding.ej 덷()
+        => global::돛.Finding.ej.돇;
 
     public override string 돇()
         => d.hb.뎴돎();

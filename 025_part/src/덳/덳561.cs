@@ -26,14 +26,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaRizeniProdlouzenaNad9Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 600.0) return ei.ek.돎;
-            if (minutes < 660.0) return ei.ek.돛;
-            return ei.ek.돇;
+            if (minutes < 600.0) return Finding.ek.돎;
+            if (minutes < 660.0) return Finding.ek.돛;
+            return Finding.ek.돇;
         }
 
-        public override ei.ej 덷() => ei.ej.돎;
+        public override Finding.ej 덷() => Finding.ej.돎;
 
         public override string 돇() => nameof(뎔);
 
@@ -61,15 +61,15 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_PrekroceniDenniDobyRizeni10Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes >= 900.0 && restMinutes < 270.0) return ei.ek.돖;
-            if (minutes >= 720.0) return ei.ek.돇;
-            if (minutes >= 660.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes >= 900.0 && restMinutes < 270.0) return Finding.ek.돖;
+            if (minutes >= 720.0) return Finding.ek.돇;
+            if (minutes >= 660.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(돤);
 
@@ -90,12 +90,12 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_NenalezenaNahradaOdpocinku;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            return ei.ek.돛;
+            return Finding.ek.돛;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎝);
 
@@ -115,15 +115,15 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_PorusenaOsadkaRizenim;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
             double minutes = (덹() - 뎳()).TotalMinutes;
-            if (minutes > 60.0) return ei.ek.돇;
-            if (minutes > 30.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes > 60.0) return Finding.ek.돇;
+            if (minutes > 30.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎣);
 
@@ -148,14 +148,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinkuPod11Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes > 600.0) return ei.ek.돎;
-            if (minutes > 510.0) return ei.ek.돛;
-            return ei.ek.돇;
+            if (minutes > 600.0) return Finding.ek.돎;
+            if (minutes > 510.0) return Finding.ek.돛;
+            return Finding.ek.돇;
         }
 
-        public override ei.ej 덷() => ei.ej.돎;
+        public override Finding.ej 덷() => Finding.ej.돎;
 
         public override string 돇() => nameof(덿);
 
@@ -177,12 +177,12 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_NenalezenDenniOdpocinek25;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            return ei.ek.돖;
+            return Finding.ek.돖;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎇);
 
@@ -204,12 +204,12 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_NenalezenDenniOdpocinek24;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            return ei.ek.돖;
+            return Finding.ek.돖;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎫);
 
@@ -231,12 +231,12 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_NenalezenDenniOdpocinek30;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            return ei.ek.돖;
+            return Finding.ek.돖;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(돌);
 
@@ -261,14 +261,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinkuVPrubehu25Pod9Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 420.0) return ei.ek.돇;
-            if (minutes < 480.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes < 420.0) return Finding.ek.돇;
+            if (minutes < 480.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(돝);
 
@@ -293,14 +293,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinkuVPrubehu24Pod9Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 420.0) return ei.ek.돇;
-            if (minutes < 480.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes < 420.0) return Finding.ek.돇;
+            if (minutes < 480.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎨);
 
@@ -325,14 +325,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinku30Pod9Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 420.0) return ei.ek.돇;
-            if (minutes < 480.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes < 420.0) return Finding.ek.돇;
+            if (minutes < 480.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(돣);
 
@@ -346,7 +346,7 @@ namespace 덳
 
         public 뎧() { }
 
-        public 뎧(DateTime start, DateTime end, double rest, List<ei> reduced)
+        public 뎧(DateTime start, DateTime end, double rest, List<Finding> reduced)
         {
             base.덷(start);
             base.돎(end);
@@ -358,14 +358,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinkuVPrubehu25Pod11Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 510.0) return ei.ek.돇;
-            if (minutes < 600.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes < 510.0) return Finding.ek.돇;
+            if (minutes < 600.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎧);
 
@@ -379,7 +379,7 @@ namespace 덳
 
         public 뎹() { }
 
-        public 뎹(DateTime start, DateTime end, double rest, List<ei> reduced)
+        public 뎹(DateTime start, DateTime end, double rest, List<Finding> reduced)
         {
             base.덷(start);
             base.돎(end);
@@ -391,14 +391,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinkuVPrubehu24Pod11Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 510.0) return ei.ek.돇;
-            if (minutes < 600.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes < 510.0) return Finding.ek.돇;
+            if (minutes < 600.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎹);
 
@@ -424,14 +424,14 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaOdpocinkuDelenaNedostatecna;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (secondMinutes < 420.0) return ei.ek.돇;
-            if (secondMinutes < 480.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (secondMinutes < 420.0) return Finding.ek.돇;
+            if (secondMinutes < 480.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎵);
 
@@ -456,15 +456,15 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaRizeniVTydnuViceNez56Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes >= 4200.0) return ei.ek.돖;
-            if (minutes >= 3900.0) return ei.ek.돇;
-            if (minutes >= 3600.0) return ei.ek.돛;
-            return ei.ek.돎;
+            if (minutes >= 4200.0) return Finding.ek.돖;
+            if (minutes >= 3900.0) return Finding.ek.돇;
+            if (minutes >= 3600.0) return Finding.ek.돛;
+            return Finding.ek.돎;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎥);
 
@@ -489,15 +489,15 @@ namespace 덳
 
         public override bbLoc 덳() => locMessages.n_561_2017_msg_DobaRizeniVeDvouTydnechViceNez90Hodin;
 
-        public override ei.ek 돛()
+        public override Finding.ek 돛()
         {
-            if (minutes < 6000.0) return ei.ek.돎;
-            if (minutes < 6300.0) return ei.ek.돛;
-            if (minutes < 6750.0) return ei.ek.돇;
-            return ei.ek.돖;
+            if (minutes < 6000.0) return Finding.ek.돎;
+            if (minutes < 6300.0) return Finding.ek.돛;
+            if (minutes < 6750.0) return Finding.ek.돇;
+            return Finding.ek.돖;
         }
 
-        public override ei.ej 덷() => ei.ej.덷;
+        public override Finding.ej 덷() => Finding.ej.덷;
 
         public override string 돇() => nameof(뎘);
 

@@ -14,16 +14,16 @@ namespace 뎙
     /// <summary>
     /// The only type here that overrides 돎().
     /// </summary>
-    public override 돛.ei.el 돎() => global::돛.ei.el.덵;
+    public override 돛.Finding.el 돎() => global::돛.Finding.el.덵;
 
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedolozeneRezimyCinnostiRidice;
 
     /// <summary>
     /// Serious, so each occurrence adds 10 points to the yearly score.
     /// </summary>
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.덷;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.덷;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -40,12 +40,12 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepredlozenSpravnyPocetListyVytisku;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
     /// <summary>
     /// Unlike 돢, which returns 덷, this returns 돇.
     /// </summary>
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢돧();
 
@@ -59,9 +59,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NespravnyDruhCinnosti;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -76,9 +76,9 @@ namespace 뎙
     /// <summary>
     /// Medium severity, worth 5 points in the yearly score.
     /// </summary>
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돛;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돛;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -93,9 +93,9 @@ namespace 뎙
     /// <summary>
     /// Medium severity, like 돬, with the same 돇() and 돖() codes.
     /// </summary>
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돛;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돛;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -107,9 +107,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaList;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -121,9 +121,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaKartu;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -146,9 +146,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiPoskozenychZaznamovychListu;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -160,9 +160,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiZnecistenePoskozeneKarty;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -174,9 +174,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_ListPouzivanDeleJak24;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -188,9 +188,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepouzityZaznamovyList;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -202,9 +202,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NeopravneneVyjmutiKarty;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 
@@ -216,9 +216,9 @@ namespace 뎙
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_RizeniBezKartyRidice;
 
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.돇;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
     public override string 돇() => d.hb.돢덲();
 

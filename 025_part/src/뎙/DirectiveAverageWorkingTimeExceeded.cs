@@ -12,9 +12,9 @@ internal class DirectiveAverageWorkingTimeExceeded : 돖.DirectiveViolation
 {
 	private double minutes;
 
-	public override 돛.ei.el 돎()
+	public override 돛.Finding.el 돎()
 	{
-		return global::돛.ei.el.돀;
+		return global::돛.Finding.el.돀;
 	}
 
 	public double Minutes()
@@ -47,22 +47,22 @@ internal class DirectiveAverageWorkingTimeExceeded : 돖.DirectiveViolation
 	/// <summary>
 	/// Below 2940 (49 h) lowest, below 3120 (52 h) middle, else highest.
 	/// </summary>
-	public override 돛.ei.ek 돛()
+	public override 돛.Finding.ek 돛()
 	{
 		if (Minutes() < 2940.0)
 		{
-			return global::돛.ei.ek.돎;
+			return global::돛.Finding.ek.돎;
 		}
 		if (Minutes() < 3120.0)
 		{
-			return global::돛.ei.ek.돛;
+			return global::돛.Finding.ek.돛;
 		}
-		return global::돛.ei.ek.돇;
+		return global::돛.Finding.ek.돇;
 	}
 
-	public override 돛.ei.ej 덷()
+	public override 돛.Finding.ej 덷()
 	{
-		return global::돛.ei.ej.덷;
+		return global::돛.Finding.ej.덷;
 	}
 
 	public override string 돇()

@@ -13,9 +13,9 @@ internal class DirectiveMissingBreakLongShift : 돖.DirectiveViolation
 {
 	private double minutes;
 
-	public override 돛.ei.el 돎()
+	public override 돛.Finding.el 돎()
 	{
-		return global::돛.ei.el.뎜;
+		return global::돛.Finding.el.뎜;
 	}
 
 	public double Minutes()
@@ -48,22 +48,22 @@ internal class DirectiveMissingBreakLongShift : 돖.DirectiveViolation
 	/// <summary>
 	/// Below 390 (6.5 h) lowest, below 420 (7 h) middle, else highest.
 	/// </summary>
-	public override 돛.ei.ek 돛()
+	public override 돛.Finding.ek 돛()
 	{
 		if (Minutes() < 390.0)
 		{
-			return global::돛.ei.ek.돎;
+			return global::돛.Finding.ek.돎;
 		}
 		if (Minutes() < 420.0)
 		{
-			return global::돛.ei.ek.돛;
+			return global::돛.Finding.ek.돛;
 		}
-		return global::돛.ei.ek.돇;
+		return global::돛.Finding.ek.돇;
 	}
 
-	public override 돛.ei.ej 덷()
+	public override 돛.Finding.ej 덷()
 	{
-		return global::돛.ei.ej.덷;
+		return global::돛.Finding.ej.덷;
 	}
 
 	public override string 돇()
@@ -85,9 +85,9 @@ internal class DirectiveMissingBreakShortShift : 돖.DirectiveViolation
 {
 	private double minutes;
 
-	public override 돛.ei.el 돎()
+	public override 돛.Finding.el 돎()
 	{
-		return global::돛.ei.el.뎜;
+		return global::돛.Finding.el.뎜;
 	}
 
 	public double Minutes()
@@ -120,22 +120,22 @@ internal class DirectiveMissingBreakShortShift : 돖.DirectiveViolation
 	/// <summary>
 	/// Same bands as the long-shift case: 6.5 h and 7 h.
 	/// </summary>
-	public override 돛.ei.ek 돛()
+	public override 돛.Finding.ek 돛()
 	{
 		if (Minutes() < 390.0)
 		{
-			return global::돛.ei.ek.돎;
+			return global::돛.Finding.ek.돎;
 		}
 		if (Minutes() < 420.0)
 		{
-			return global::돛.ei.ek.돛;
+			return global::돛.Finding.ek.돛;
 		}
-		return global::돛.ei.ek.돇;
+		return global::돛.Finding.ek.돇;
 	}
 
-	public override 돛.ei.ej 덷()
+	public override 돛.Finding.ej 덷()
 	{
-		return global::돛.ei.ej.덷;
+		return global::돛.Finding.ej.덷;
 	}
 
 	public override string 돇()

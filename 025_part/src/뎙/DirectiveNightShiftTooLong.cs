@@ -12,9 +12,9 @@ internal class DirectiveNightShiftTooLong : 돖.DirectiveViolation
 {
 	private double minutes;
 
-	public override 돛.ei.el 돎()
+	public override 돛.Finding.el 돎()
 	{
-		return global::돛.ei.el.돏;
+		return global::돛.Finding.el.돏;
 	}
 
 	public double Minutes()
@@ -47,22 +47,22 @@ internal class DirectiveNightShiftTooLong : 돖.DirectiveViolation
 	/// <summary>
 	/// Below 630 (10.5 h) lowest, below 660 (11 h) middle, else highest.
 	/// </summary>
-	public override 돛.ei.ek 돛()
+	public override 돛.Finding.ek 돛()
 	{
 		if (Minutes() < 630.0)
 		{
-			return global::돛.ei.ek.돎;
+			return global::돛.Finding.ek.돎;
 		}
 		if (Minutes() < 660.0)
 		{
-			return global::돛.ei.ek.돛;
+			return global::돛.Finding.ek.돛;
 		}
-		return global::돛.ei.ek.돇;
+		return global::돛.Finding.ek.돇;
 	}
 
-	public override 돛.ei.ej 덷()
+	public override 돛.Finding.ej 덷()
 	{
-		return global::돛.ei.ej.덷;
+		return global::돛.Finding.ej.덷;
 	}
 
 	public override string 돇()

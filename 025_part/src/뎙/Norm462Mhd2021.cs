@@ -548,7 +548,7 @@ namespace 돖
         }   
     }
 
-    internal abstract class 돑 : global::돛.ei
+    internal abstract class 돑 : global::돛.Finding
     {
         public override string 뎛()
         {
@@ -963,7 +963,7 @@ namespace 뎙
 
         public ReducedDailyRestOverThreeTimesWeekly() { }
 
-        public ReducedDailyRestOverThreeTimesWeekly(DateTime start, DateTime end, List<ei> rests)
+        public ReducedDailyRestOverThreeTimesWeekly(DateTime start, DateTime end, List<Finding> rests)
         {
             this.덷(start);
             this.돎(end);

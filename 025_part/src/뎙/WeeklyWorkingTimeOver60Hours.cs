@@ -8,9 +8,9 @@ namespace 뎙
     {
         private double minutes;
 
-        public override 돛.ei.el 돎()
+        public override 돛.Finding.el 돎()
         {
-            return global::돛.ei.el.돀;
+            return global::돛.Finding.el.돀;
         }
 
         public double 돢()
@@ -48,24 +48,24 @@ namespace 뎙
         /// Severity by weekly total: under 3900 minutes (65 h) lowest, under 4200 (70 h) middle,
         /// otherwise highest.
         /// </summary>
-        public override 돛.ei.ek 돛()
+        public override 돛.Finding.ek 돛()
         {
             if (this.돢() < 3900)
             {
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             }
 
             if (this.돢() < 4200)
             {
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             }
 
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
         }
 
-        public override 돛.ei.ej 덷()
+        public override 돛.Finding.ej 덷()
         {
-            return global::돛.ei.ej.덷;
+            return global::돛.Finding.ej.덷;
         }
 
         public override string 돇()

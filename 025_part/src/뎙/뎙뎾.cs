@@ -21,9 +21,9 @@ namespace 뎙
 
         public override bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NebylVlozenSymbolZemeDigi;
 
-        public override 돛.ei.ek 돛() => global::돛.ei.ek.돎;
+        public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돎;
 
-        public override 돛.ei.ej 덷() => global::돛.ei.ej.돇;
+        public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
         public override string 돇() => nameof(뎾);
 

@@ -11,11 +11,11 @@ class DriverCardNotPresented
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_NepredlozenaKartaRidiceDigi;
 
-    public override global::돛.ei.ek 돛()
-        => global::돛.ei.ek.돇;
+    public override global::돛.Finding.ek 돛()
+        => global::돛.Finding.ek.돇;
 
-    public override global::돛.ei.ej 덷()
-        => global::돛.ei.ej.돇;
+    public override global::돛.Finding.ej 덷()
+        => global::돛.Finding.ej.돇;
 
     public override string 돇()
         => d.hb.뎴돎();
@@ -37,11 +37,11 @@ class EquipmentUseNotEnsured
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_RidicNezajistilFungovaniAPouziti;
 
-    public override global::돛.ei.ek 돛()
-        => global::돛.ei.ek.돇;
+    public override global::돛.Finding.ek 돛()
+        => global::돛.Finding.ek.돇;
 
-    public override global::돛.ei.ej 덷()
-        => global::돛.ei.ej.돇;
+    public override global::돛.Finding.ej 덷()
+        => global::돛.Finding.ej.돇;
 
     public override string 돇()
         => d.hb.뎚돟();
@@ -60,11 +60,11 @@ class RequiredRecordsNotPresented
     public override lornerex.App.Localization.bbLoc 덳()
         => lornerex.NorvaBex.API.Localization.locMessages.n_AETR_msg_DopravceNepredlozilPozadovaneZaznamy;
 
-    public override global::돛.ei.ek 돛()
-        => global::돛.ei.ek.돇;
+    public override global::돛.Finding.ek 돛()
+        => global::돛.Finding.ek.돇;
 
-    public override global::돛.ei.ej 덷()
-        => global::돛.ei.ej.돇;
+    public override global::돛.Finding.ej 덷()
+        => global::돛.Finding.ej.돇;
 
     public override string 돇()
         => d.hb.뎴뎔();

@@ -126,9 +126,9 @@ namespace 돎
     public 돛.뎓 돏()
     {
       돛.뎓 allViolations = new 돛.뎓();
-      allViolations.AddRange((IEnumerable<돛.ei>) this.돀());
+      allViolations.AddRange((IEnumerable<돛.Finding>) this.돀());
       foreach (돛.EvaluationData record in this.덳())
-        allViolations.AddRange((IEnumerable<돛.ei>) record.뎚());
+        allViolations.AddRange((IEnumerable<돛.Finding>) record.뎚());
       return allViolations;
     }
 
@@ -145,10 +145,10 @@ namespace 돎
       return this.caa != null && this.caa.Count > 1 ? (int) Math.Round((((덻) this.caa).돎() - ((덻) this.caa).덷()).TotalDays) : 0;
     }
 
-    public int 덷(돛.ei.ek severity)
+    public int 덷(돛.Finding.ek severity)
     {
       int count = 0;
-      foreach (돛.ei violation in this.돏())
+      foreach (돛.Finding violation in this.돏())
       {
         // Counts only violations whose 덷() is still default and whose severity matches.
         if (violation.덷() == default && violation.돛() == severity)
@@ -160,7 +160,7 @@ namespace 돎
     public int 뎓()
     {
       int count = 0;
-      foreach (돛.ei violation in this.돏())
+      foreach (돛.Finding violation in this.돏())
       {
         if (violation.덷() == default)
           ++count;
@@ -174,9 +174,9 @@ namespace 돎
     /// </summary>
     public double 덵()
     {
-      int seriousCount = this.덷(global::돛.ei.ek.돇);
-      int mediumCount = this.덷(global::돛.ei.ek.돛);
-      int minorCount = this.덷(global::돛.ei.ek.돎);
+      int seriousCount = this.덷(global::돛.Finding.ek.돇);
+      int mediumCount = this.덷(global::돛.Finding.ek.돛);
+      int minorCount = this.덷(global::돛.Finding.ek.돎);
       double points = seriousCount * 10 + mediumCount * 5 + minorCount;
       double days = this.뎚();
       // A span of zero days gives a score of 0 and avoids dividing by zero.
@@ -372,7 +372,7 @@ namespace 돎
     private static List<돛.돔> groups = new List<돛.돔>();
     private static List<돛.뎴> norms = new List<돛.뎴>();
     private static List<돛.돢> normEntries = new List<돛.돢>();
-    private static List<돛.ei> violationTypes = new List<돛.ei>();
+    private static List<돛.Finding> violationTypes = new List<돛.Finding>();
     internal static void 덷()
     {
       LoadNorms();
@@ -534,7 +534,7 @@ namespace 돎
       return d.hb.돉() + code + d.hb.돉();
     }
 
-    public static List<돛.ei> 뎜()
+    public static List<돛.Finding> 뎜()
     {
       DriverEvaluation.돎();
       return EvaluationTypeRegistry.violationTypes;
@@ -546,10 +546,10 @@ namespace 돎
       EvaluationTypeRegistry.violationTypes.Clear();
       foreach (Type type in _Assembly.GetTypes())
       {
-        if (type.IsSubclassOf(typeof (돛.ei)) && !type.IsAbstract)
+        if (type.IsSubclassOf(typeof (돛.Finding)) && !type.IsAbstract)
         {
           object instance = Activator.CreateInstance(type);
-          EvaluationTypeRegistry.violationTypes.Add(instance as 돛.ei);
+          EvaluationTypeRegistry.violationTypes.Add(instance as 돛.Finding);
         }
       }
     }
@@ -558,14 +558,14 @@ namespace 돎
     /// Only types marked with 돛.뎚 whose validity range includes date, both ends inclusive. Each
     /// call returns new instances.
     /// </summary>
-    public static 돛.ei[] 덷(DateTime date)
+    public static 돛.Finding[] 덷(DateTime date)
     {
       DriverEvaluation.돎();
-      List<돛.ei> result = new List<돛.ei>();
-      foreach (돛.ei violationType in EvaluationTypeRegistry.뎜())
+      List<돛.Finding> result = new List<돛.Finding>();
+      foreach (돛.Finding violationType in EvaluationTypeRegistry.뎜())
       {
         object[] customAttributes = violationType.GetType().GetCustomAttributes(typeof (돛.뎚), true);
-        if (customAttributes != null && customAttributes.Length != 0 && (Activator.CreateInstance(violationType.GetType()) is 돛.ei instance && date >= instance.뎡()) && date <= instance.뎙())
+        if (customAttributes != null && customAttributes.Length != 0 && (Activator.CreateInstance(violationType.GetType()) is 돛.Finding instance && date >= instance.뎡()) && date <= instance.뎙())
           result.Add(instance);
       }
       return result.ToArray();
@@ -574,13 +574,13 @@ namespace 돎
     /// <summary>
     /// Returns a new instance, never the registered one; an unknown code throws.
     /// </summary>
-    public static 돛.ei 뎜(string code)
+    public static 돛.Finding 뎜(string code)
     {
       DriverEvaluation.돎();
-      foreach (돛.ei violationType in EvaluationTypeRegistry.뎜())
+      foreach (돛.Finding violationType in EvaluationTypeRegistry.뎜())
       {
         if (violationType.돢() == code)
-          return Activator.CreateInstance(violationType.GetType()) as 돛.ei;
+          return Activator.CreateInstance(violationType.GetType()) as 돛.Finding;
       }
       throw new Exception(d.hb.뎚덵() + code + d.hb.뎚돒());
     }

@@ -7,7 +7,7 @@ namespace 돖;
 /// <summary>
 /// Shared base for the directive's violations, binding them to its norm text and code.
 /// </summary>
-internal abstract class DirectiveViolation : 돛.ei
+internal abstract class DirectiveViolation : 돛.Finding
 {
 	public override string 뎛()
 	{

@@ -3,7 +3,7 @@ namespace 돖
   /// <summary>
   /// Abstract, so the violation type loader skips it and registers only its concrete subclasses.
   /// </summary>
-  abstract class Norm165Violation : 돛.ei
+  abstract class Norm165Violation : 돛.Finding
   {
     public override string 뎛() => (string) lornerex.NorvaBex.API.Localization.locMessages.n_165_norma;
 

@@ -5,7 +5,7 @@ namespace 돖
     /// <summary>
     /// Shared base for this norm's violations, supplying the norm title and two common keys.
     /// </summary>
-    abstract class Norm462MhdPdViolation : 돛.ei
+    abstract class Norm462MhdPdViolation : 돛.Finding
     {
         public override string 뎛()
         {

@@ -743,7 +743,7 @@ namespace 돖
 
 		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay[] days, 돎.돗 previousRest, 돎.돗 nextRest)
 		{
-			System.Collections.Generic.List<돛.ei> reducedRests = new System.Collections.Generic.List<돛.ei>();
+			System.Collections.Generic.List<돛.Finding> reducedRests = new System.Collections.Generic.List<돛.Finding>();
 			Norm561Findings.RestPeriodsGroup group = new Norm561Findings.RestPeriodsGroup();
 			group.덷(previousRest.cho);
 			group.돎(nextRest.chn);
@@ -772,7 +772,7 @@ namespace 돖
 					double extendedRestMinutes = day.뎓();
 					if (restMinutes < 660.0)
 					{
-						돛.ei reducedRest = new 덳.덿(day.덷(), day.덷().AddHours(24.0), restMinutes);
+						돛.Finding reducedRest = new 덳.덿(day.덷(), day.덷().AddHours(24.0), restMinutes);
 						this.덷(analysis, result, reducedRest);
 						reducedRests.Add(reducedRest);
 						reducedRest.덷(group);
@@ -782,13 +782,13 @@ namespace 돖
 					{
 						if (extended)
 						{
-							돛.ei longDay = new 덳.뎇(day.덷(), day.돤(), day.돀());
+							돛.Finding longDay = new 덳.뎇(day.덷(), day.돤(), day.돀());
 							this.덷(analysis, result, longDay);
 							allowedExtensions--;
 						}
 						else
 						{
-							돛.ei longDay = new 덳.뎫(day.덷(), day.돤(), day.돀());
+							돛.Finding longDay = new 덳.뎫(day.덷(), day.돤(), day.돀());
 							this.덷(analysis, result, longDay);
 						}
 					}
@@ -802,7 +802,7 @@ namespace 돖
 							{
 								if (extendedRestMinutes < 540.0)
 								{
-									돛.ei shortRest = new 덳.돝(day.덷(), day.덷().AddHours(24.0), extendedRestMinutes);
+									돛.Finding shortRest = new 덳.돝(day.덷(), day.덷().AddHours(24.0), extendedRestMinutes);
 									this.덷(analysis, result, shortRest);
 									allowedExtensions--;
 									shortRest.덷(group);
@@ -815,7 +815,7 @@ namespace 돖
 							}
 							else if (restMinutes < 540.0)
 							{
-								돛.ei shortRest = new 덳.뎨(day.덷(), day.덷().AddHours(24.0), restMinutes);
+								돛.Finding shortRest = new 덳.뎨(day.덷(), day.덷().AddHours(24.0), restMinutes);
 								this.덷(analysis, result, shortRest);
 								shortRest.덷(group);
 								group.ckx.돇();
@@ -827,7 +827,7 @@ namespace 돖
 						{
 							if (extendedRestMinutes < 660.0)
 							{
-								돛.ei tooManyReduced = new 덳.뎧(day.덷(), day.덷().AddHours(25.0), extendedRestMinutes, reducedRests);
+								돛.Finding tooManyReduced = new 덳.뎧(day.덷(), day.덷().AddHours(25.0), extendedRestMinutes, reducedRests);
 								this.덷(analysis, result, tooManyReduced);
 								tooManyReduced.덷(group);
 								group.ckx.돇();
@@ -838,7 +838,7 @@ namespace 돖
 						}
 						else if (restMinutes < 660.0)
 						{
-							돛.ei tooManyReduced = new 덳.뎹(day.덷(), day.덷().AddHours(24.0), restMinutes, reducedRests);
+							돛.Finding tooManyReduced = new 덳.뎹(day.덷(), day.덷().AddHours(24.0), restMinutes, reducedRests);
 							this.덷(analysis, result, tooManyReduced);
 							tooManyReduced.덷(group);
 							group.ckx.돇();
@@ -849,7 +849,7 @@ namespace 돖
 					}
 					else if (day.덳() < 180.0 || day.뎛() < 540.0)
 					{
-						돛.ei splitRest = new 덳.뎵(day.덷(), day.덷().AddHours(24.0), day.덳(), day.뎛());
+						돛.Finding splitRest = new 덳.뎵(day.덷(), day.덷().AddHours(24.0), day.덳(), day.뎛());
 						this.덷(analysis, result, splitRest);
 						splitRest.덷(group);
 						group.ckx.Add(splitRest);
@@ -863,7 +863,7 @@ namespace 돖
 					// and rest needs 540 minutes within 30 hours.
 					if (day.돀() > 1380.0)
 					{
-						돛.ei longDay = new 덳.돌(day.덷(), day.돤(), day.돀());
+						돛.Finding longDay = new 덳.돌(day.덷(), day.돤(), day.돀());
 						this.덷(analysis, result, longDay);
 					}
 					else if (crewRestMinutes < 540.0)
@@ -878,8 +878,8 @@ namespace 돖
 			// only when nothing is removed, so no item is skipped.
 			while (index < group.ckx.Count)
 			{
-				돛.ei item = group.ckx[index];
-				if (!group.델() && item.덷() == global::돛.ei.ej.돎)
+				돛.Finding item = group.ckx[index];
+				if (!group.델() && item.덷() == global::돛.Finding.ej.돎)
 				{
 					group.ckx.Remove(item);
 				}
@@ -988,7 +988,7 @@ namespace 돖
 					}
 				}
 				돛.EvaluationDay[] days = result.덳().돎(week.덷(), week.돎());
-				System.Collections.Generic.List<돛.ei> extendedDays = new System.Collections.Generic.List<돛.ei>();
+				System.Collections.Generic.List<돛.Finding> extendedDays = new System.Collections.Generic.List<돛.Finding>();
 				Norm561Findings.DrivingTimesGroup group = new Norm561Findings.DrivingTimesGroup();
 				group.덷(week.덷());
 				group.돎(week.돎());
@@ -1003,7 +1003,7 @@ namespace 돖
 					// reach 600 minutes before a violation is reported.
 					if (dailyDriving > 540.0)
 					{
-						돛.ei extendedDay = new 덳.뎔(day.덷(), day.돤(), dailyDriving);
+						돛.Finding extendedDay = new 덳.뎔(day.덷(), day.돤(), dailyDriving);
 						this.덷(analysis, result, extendedDay);
 						extendedDay.덷(group);
 						group.ckx.Add(extendedDay);
@@ -1013,7 +1013,7 @@ namespace 돖
 					{
 						if (dailyDriving > 600.0)
 						{
-							돛.ei overLimit = new 덳.돤(day.덷(), day.돤(), dailyDriving, day.뎙());
+							돛.Finding overLimit = new 덳.돤(day.덷(), day.돤(), dailyDriving, day.뎙());
 							this.덷(analysis, result, overLimit);
 							overLimit.덷(group);
 							group.ckx.돇();
@@ -1023,7 +1023,7 @@ namespace 돖
 					}
 					else if (dailyDriving > 540.0)
 					{
-						돛.ei tooManyExtended = new Norm561Findings.DailyDrivingOver9Hours(day.덷(), day.돤(), dailyDriving, day.뎙(), extendedDays);
+						돛.Finding tooManyExtended = new Norm561Findings.DailyDrivingOver9Hours(day.덷(), day.돤(), dailyDriving, day.뎙(), extendedDays);
 						this.덷(analysis, result, tooManyExtended);
 						tooManyExtended.덷(group);
 						group.ckx.돇();
@@ -1035,8 +1035,8 @@ namespace 돖
 				int index = 0;
 				while (index < group.ckx.Count)
 				{
-					돛.ei item = group.ckx[index];
-					if (!group.델() && item.덷() == global::돛.ei.ej.돎)
+					돛.Finding item = group.ckx[index];
+					if (!group.델() && item.덷() == global::돛.Finding.ej.돎)
 					{
 						group.ckx.Remove(item);
 					}

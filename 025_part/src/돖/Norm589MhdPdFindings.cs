@@ -7,9 +7,9 @@ namespace 덳
     {
         private double minutes;
 
-        public override global::돛.ei.el 돎()
+        public override global::돛.Finding.el 돎()
         {
-            return global::돛.ei.el.뎛;
+            return global::돛.Finding.el.뎛;
         }
 
         public double 돢()
@@ -42,24 +42,24 @@ namespace 덳
         /// <summary>
         /// Severity by shift length: under 840 min (14 h), under 960 min (16 h), or above.
         /// </summary>
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             if (돢() < 840.0)
             {
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             }
 
             if (돢() < 960.0)
             {
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             }
 
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷()
+        public override global::돛.Finding.ej 덷()
         {
-            return global::돛.ei.ej.덷;
+            return global::돛.Finding.ej.덷;
         }
 
         public override string 돇()
@@ -76,9 +76,9 @@ namespace 덳
     {
         private double minutes;
 
-        public override global::돛.ei.el 돎()
+        public override global::돛.Finding.el 돎()
         {
-            return global::돛.ei.el.돏;
+            return global::돛.Finding.el.돏;
         }
 
         public double 돢()
@@ -111,24 +111,24 @@ namespace 덳
         /// <summary>
         /// Night-shift severity: under 660 min (11 h), under 780 min (13 h), or above.
         /// </summary>
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             if (돢() < 660.0)
             {
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             }
 
             if (돢() < 780.0)
             {
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             }
 
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷()
+        public override global::돛.Finding.ej 덷()
         {
-            return global::돛.ei.ej.덷;
+            return global::돛.Finding.ej.덷;
         }
 
         public override string 돇()
@@ -145,9 +145,9 @@ namespace 덳
     {
         private double minutes;
 
-        public override global::돛.ei.el 돎()
+        public override global::돛.Finding.el 돎()
         {
-            return global::돛.ei.el.돀;
+            return global::돛.Finding.el.돀;
         }
 
         public double 돢()
@@ -180,24 +180,24 @@ namespace 덳
         /// <summary>
         /// Severity of the 26-week average: under 2940 min (49 h), under 3120 min (52 h), or above.
         /// </summary>
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             if (돢() < 2940.0)
             {
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             }
 
             if (돢() < 3120.0)
             {
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             }
 
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷()
+        public override global::돛.Finding.ej 덷()
         {
-            return global::돛.ei.ej.덷;
+            return global::돛.Finding.ej.덷;
         }
 
         public override string 뎛()
@@ -1267,7 +1267,7 @@ namespace 돖
             return (string)locMessages.n_AETR_norma_nepravidelna;
         }
     }
-    internal abstract class 뎂 : global::돛.ei
+    internal abstract class 뎂 : global::돛.Finding
     {
         public override string 뎛()
         {
@@ -1295,9 +1295,9 @@ namespace 덳
 
         private double extraMinutes;
 
-        public override global::돛.ei.el 돎()
+        public override global::돛.Finding.el 돎()
         {
-            return global::돛.ei.el.돖;
+            return global::돛.Finding.el.돖;
         }
 
         public double 돢()
@@ -1342,24 +1342,24 @@ namespace 덳
         /// <summary>
         /// Severity of uninterrupted driving: under 300 min (5 h), under 360 min (6 h), or above.
         /// </summary>
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             if (돢() < 300.0)
             {
-                return global::돛.ei.ek.돎;
+                return global::돛.Finding.ek.돎;
             }
 
             if (돢() < 360.0)
             {
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             }
 
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷()
+        public override global::돛.Finding.ej 덷()
         {
-            return global::돛.ei.ej.덷;
+            return global::돛.Finding.ej.덷;
         }
 
         public override string 돇()
@@ -1378,9 +1378,9 @@ namespace 덳
 
         private double extraMinutes;
 
-        public override global::돛.ei.el 돎()
+        public override global::돛.Finding.el 돎()
         {
-            return global::돛.ei.el.돖;
+            return global::돛.Finding.el.돖;
         }
 
         public double 돢()
@@ -1426,19 +1426,19 @@ namespace 덳
         /// The irregular variant has no lowest level: under 270 min it is the middle level,
         /// otherwise the highest.
         /// </summary>
-        public override global::돛.ei.ek 돛()
+        public override global::돛.Finding.ek 돛()
         {
             if (돢() < 270.0)
             {
-                return global::돛.ei.ek.돛;
+                return global::돛.Finding.ek.돛;
             }
 
-            return global::돛.ei.ek.돇;
+            return global::돛.Finding.ek.돇;
         }
 
-        public override global::돛.ei.ej 덷()
+        public override global::돛.Finding.ej 덷()
         {
-            return global::돛.ei.ej.덷;
+            return global::돛.Finding.ej.덷;
         }
 
         public override string 돇()

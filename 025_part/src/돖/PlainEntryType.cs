@@ -4,14 +4,14 @@ using 돎;
 namespace 돖;
 
 /// <summary>
-/// Entry type whose action is ei.ej.돖; its display strings are built from ckp and the base text.
+/// Entry type whose action is Finding.ej.돖; its display strings are built from ckp and the base text.
 /// </summary>
 [돛.뎚]
-internal class 뎸 : 돛.ei
+internal class 뎸 : 돛.Finding
 {
     public override string 뎛() => ckp;
-    public override 돛.ei.ej 덷() => global::돛.ei.ej.돖;
-    public override 돛.ei.ek 돛() => global::돛.ei.ek.덷;
+    public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돖;
+    public override 돛.Finding.ek 돛() => global::돛.Finding.ek.덷;
     public override string 돇() => d.hb.돏();
     public override string 돖() => d.hb.돏();
     public override string 돏() => d.hb.돔돦();

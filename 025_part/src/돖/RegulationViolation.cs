@@ -7,7 +7,7 @@ namespace 돖;
 /// <summary>
 /// Shared base for the regulation's violations, binding them to its norm text and code.
 /// </summary>
-internal abstract class RegulationViolation : 돛.ei
+internal abstract class RegulationViolation : 돛.Finding
 {
 	public override string 뎛()
 	{

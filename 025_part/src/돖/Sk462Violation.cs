@@ -8,7 +8,7 @@ namespace 돖;
 /// Common base for every offence of this norm. It fixes the norm name and the 돏 text once, so each
 /// subclass only supplies its own message and its classification values.
 /// </summary>
-internal abstract class Sk462Violation : ei
+internal abstract class Sk462Violation : Finding
 {
     public override string 뎛()
     {

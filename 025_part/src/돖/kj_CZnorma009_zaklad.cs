@@ -6,7 +6,7 @@ namespace 돖;
 /// Common base for this standard's report entries, which supplies the standard name and its code.
 /// </summary>
 abstract class 돨
-    : 돛.ei
+    : 돛.Finding
 {
     public override string 뎛()
         => lornerex.NorvaBex.API.Localization.locMessages.n_CZ13_norma;

@@ -799,7 +799,7 @@ internal abstract class 뎴 : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="n항목"></param>
-	public void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, ei n항목)
+	public void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, Finding n항목)
 	{
 		// Entries with zero time in this category are not added.
 		if (this.덷(n해당체계, n항목.뎳(), n항목.덹()) == 0)

@@ -70,17 +70,17 @@ namespace 돛
         }
 
         /// <summary>
-        /// Alerts of kind ei.ej.돖 whose 돤().덷(date) holds, gathered across all entities in list
+        /// Alerts of kind Finding.ej.돖 whose 돤().덷(date) holds, gathered across all entities in list
         /// order.
         /// </summary>
-        public ei[] GetPrimaryAlerts(DateTime date)
+        public Finding[] GetPrimaryAlerts(DateTime date)
         {
-            List<ei> alerts = new List<ei>();
+            List<Finding> alerts = new List<Finding>();
             foreach (EntityData data in this)
             {
-                foreach (ei alert in data.Alerts)
+                foreach (Finding alert in data.Alerts)
                 {
-                    if (alert.덷() == ei.ej.돖 && alert.돤().덷(date) == true)
+                    if (alert.덷() == Finding.ej.돖 && alert.돤().덷(date) == true)
                     {
                         alerts.Add(alert);
                     }
@@ -90,16 +90,16 @@ namespace 돛
         }
 
         /// <summary>
-        /// As GetPrimaryAlerts, for kind ei.ej.돇.
+        /// As GetPrimaryAlerts, for kind Finding.ej.돇.
         /// </summary>
-        public ei[] GetSecondaryAlerts(DateTime date)
+        public Finding[] GetSecondaryAlerts(DateTime date)
         {
-            List<ei> alerts = new List<ei>();
+            List<Finding> alerts = new List<Finding>();
             foreach (EntityData data in this)
             {
-                foreach (ei alert in data.Alerts)
+                foreach (Finding alert in data.Alerts)
                 {
-                    if (alert.덷() == ei.ej.돇 && alert.돤().덷(date) == true)
+                    if (alert.덷() == Finding.ej.돇 && alert.돤().덷(date) == true)
                     {
                         alerts.Add(alert);
                     }
@@ -111,11 +111,11 @@ namespace 돛
         /// <summary>
         /// Finds the entity whose Alerts holds this alert, matching with ==; null if none.
         /// </summary>
-        public EntityData FindOwner(ei alert)
+        public EntityData FindOwner(Finding alert)
         {
             foreach (EntityData data in this)
             {
-                foreach (ei item in data.Alerts)
+                foreach (Finding item in data.Alerts)
                 {
                     if (item == alert) return data;
                 }

@@ -6,7 +6,7 @@ namespace 돛;
 /// <summary>
 /// GTA list
 /// </summary>
-internal class 뎓 : List<ei>
+internal class 뎓 : List<Finding>
 {
     /// <summary>
     /// Keeps entries whose 덹() value falls after n서일 and at or before n종료일, so an entry landing
@@ -35,7 +35,7 @@ internal class 뎓 : List<ei>
     /// <param name="n행위"></param>
     /// <param name="n반영만"></param>
     /// <returns></returns>
-    public 뎓 덷(DateTime n서일, DateTime n종료일, ei.ej n행위, bool n반영만)
+    public 뎓 덷(DateTime n서일, DateTime n종료일, Finding.ej n행위, bool n반영만)
 	{
         var gta = new 뎓();
         foreach (var t in this)
@@ -120,7 +120,7 @@ internal class 뎓 : List<ei>
     /// <param name="n보상종류"></param>
     /// <param name="n반영만"></param>
     /// <returns></returns>
-    public 뎓 덷(DateTime n서일, DateTime n종료일, ei.el n보상종류, bool n반영만)
+    public 뎓 덷(DateTime n서일, DateTime n종료일, Finding.el n보상종류, bool n반영만)
     {
         var gta = new 뎓();
         foreach (var t in this)
@@ -199,7 +199,7 @@ internal class 뎓 : List<ei>
 	/// 첫번째 수면연습 GTA 얻기
 	/// </summary>
 	/// <returns></returns>
-	public ei 덷()
+	public Finding 덷()
 	{
         // Returns the first entry in list order where 뎧() is true, or null if none exists.
         foreach (var o in this)
@@ -216,7 +216,7 @@ internal class 뎓 : List<ei>
     /// Looks up an entry by type string and both exact timestamps; returns the first match in list
     /// order, or null.
     /// </summary>
-    public ei 덷(string n유형, DateTime n로그인, DateTime n로그오프)
+    public Finding 덷(string n유형, DateTime n로그인, DateTime n로그오프)
     {
         foreach (var o in this)
         {
@@ -291,7 +291,7 @@ internal class 뎓 : List<ei>
                         }
                     }
                 }
-                else if (o.덷() == ei.ej.덷)
+                else if (o.덷() == Finding.ej.덷)
                 {
 	                gtas.Add(o);	
                 }

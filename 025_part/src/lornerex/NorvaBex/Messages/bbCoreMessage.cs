@@ -79,15 +79,15 @@ namespace lornerex.NorvaBex.Messages
     }
 
     /// <summary>
-    /// A finding of the evaluation engine (돛.ei) as a message: an offence computed from the
+    /// A finding of the evaluation engine (돛.Finding) as a message: an offence computed from the
     /// tachograph data, its grade (돎 lowest … 덷 highest) as the severity, its hidden legal
     /// reference as the law code.
     /// </summary>
     internal class bbCoreMessageFinding : bbCoreMessage
     {
-        private readonly global::돛.ei finding;
+        private readonly global::돛.Finding finding;
 
-        public bbCoreMessageFinding(global::돛.ei finding)
+        public bbCoreMessageFinding(global::돛.Finding finding)
         {
             this.finding = finding;
             SetTimeBegin(finding.뎳());
@@ -103,13 +103,13 @@ namespace lornerex.NorvaBex.Messages
         /// exceeded, compensation not found) are of the kind 뎙; every other kind has no class of
         /// its own here.
         /// </summary>
-        public override bbCoreMessageClass GetClass() => finding.돎() == global::돛.ei.el.뎙 ? bbCoreMessageClass.WeeklyRest : bbCoreMessageClass.TachoCalculation;
+        public override bbCoreMessageClass GetClass() => finding.돎() == global::돛.Finding.el.뎙 ? bbCoreMessageClass.WeeklyRest : bbCoreMessageClass.TachoCalculation;
 
         public override bbCoreMessageSeverity GetSeverity() => finding.돛() switch
         {
-            global::돛.ei.ek.돎 => bbCoreMessageSeverity.Warning,
-            global::돛.ei.ek.돛 => bbCoreMessageSeverity.Fault,
-            global::돛.ei.ek.돇 => bbCoreMessageSeverity.Offence,
+            global::돛.Finding.ek.돎 => bbCoreMessageSeverity.Warning,
+            global::돛.Finding.ek.돛 => bbCoreMessageSeverity.Fault,
+            global::돛.Finding.ek.돇 => bbCoreMessageSeverity.Offence,
             _ => bbCoreMessageSeverity.Felony,
         };
 

@@ -15,7 +15,7 @@ namespace 돛
     /// measured, the text parameters, the findings it is built from, and the norm, severity,
     /// category and kind each finding type gives.
     /// </summary>
-    internal abstract class ei
+    internal abstract class Finding
     {
         /// <summary>Severity grade of a finding.</summary>
         public enum ek { 돎, 돛, 돇, 돖, 덷 }
@@ -34,7 +34,7 @@ namespace 돛
 
         private long id;
         private string note = "";
-        private ei parent;
+        private Finding parent;
         private bool enabled = true;
 
         /// <summary>The findings this one is built from.</summary>
@@ -56,9 +56,9 @@ namespace 돛
         public void 돎(string value) => note = value;
 
         /// <summary>The group finding this one is listed under, or null.</summary>
-        public ei 뎽() => parent;
+        public Finding 뎽() => parent;
 
-        public void 덷(ei group) => parent = group;
+        public void 덷(Finding group) => parent = group;
 
         private bool escalated;
         private bool keepMembers;
