@@ -66,7 +66,7 @@ class 덲 : 돖.Norm561_2017
     /// Entry types removed from the results in the method above; adding a type here hides it for
     /// this standard.
     /// </summary>
-    static readonly Type[] vyrazene_typy = [typeof(de), typeof(독), typeof(돤), typeof(뎔), typeof(돔), typeof(뎥), typeof(뎘), typeof(덹), typeof(뎺)];
+    static readonly Type[] vyrazene_typy = [typeof(de), typeof(독), typeof(돤), typeof(뎔), typeof(NormGroup), typeof(뎥), typeof(뎘), typeof(덹), typeof(뎺)];
 
     /// <summary>
     /// Break check that keeps 45 minutes of break within the driving period, counting only parts of
@@ -202,7 +202,7 @@ class 덲 : 돖.Norm561_2017
         /// Turns the result into a report entry carrying the period start, start time, driving
         /// minutes and break minutes.
         /// </summary>
-        protected override void 덷(global::돎.DriverEvaluation ridic, 돛.뎴 kategorie, 돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea uprava)
+        protected override void 덷(global::돎.DriverEvaluation ridic, 돛.Norm kategorie, 돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea uprava)
         {
             kategorie.덷(ridic, kniha, new 뎁(((global::돎.돐)uprava.뎙()).덷(), ((global::돎.돐)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
         }

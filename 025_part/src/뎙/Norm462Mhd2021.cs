@@ -105,7 +105,7 @@ namespace 뎙
 
 namespace 돖
 {
-    internal class 돉 : 뎴
+    internal class 돉 : Norm
     {
         public static bbVersionText cbi = new bbVersionText(d.hb.돒뎮(), d.hb.돒뎆(), d.hb.돒뎭());
         public static bbVersionText cbj = new bbVersionText(d.hb.돒뎿(), d.hb.돒돞(), d.hb.돒돪());
@@ -129,7 +129,7 @@ namespace 돖
         }
         #endregion
 
-        public override 돛.돔 뎡()
+        public override 돛.NormGroup 뎡()
         {
             return new DriverWorkGroup();
         }
@@ -351,7 +351,7 @@ namespace 돖
                 breaks.덷()[1].돎(15.0);
             }
 
-            protected override void 덷(global::돎.DriverEvaluation data, 돛.뎴 norm, 돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation data, 돛.Norm norm, 돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(data, report, new 뎙.DrivingBreakNotKept(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }

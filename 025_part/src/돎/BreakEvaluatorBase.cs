@@ -10,7 +10,7 @@ namespace 돎
         protected abstract bool 덷(string 작업코드, bool 시작부);
         protected abstract double 덷(global::돛.EvaluationData 일단위자료, ea 일단위분석결과, ActivityEntry 현재로그항목, out bool 강우의종료);
         protected abstract double 덷(ea 일단위분석결과, double 금일강우량, bool 강우의종료, out bool 벌어짐, out bool 소진);
-        protected abstract void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, ea 일단위분석결과);
+        protected abstract void 덷(DriverEvaluation 구간정보, global::돛.Norm 기록, global::돛.EvaluationData 일단위자료, ea 일단위분석결과);
 
         /// <summary>
         /// Splits a required break of 전체분 minutes (default 45) across two spans so the front part
@@ -105,7 +105,7 @@ namespace 돎
         /// state's spans, first and last entries and both totals. Zero or negative totals leave
         /// everything untouched.
         /// </summary>
-        protected void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, 돎 분할기록, ea 상태, bool 처리여부)
+        protected void 덷(DriverEvaluation 구간정보, global::돛.Norm 기록, global::돛.EvaluationData 일단위자료, 돎 분할기록, ea 상태, bool 처리여부)
         {
             if (상태.돖() <= 0)
             {
@@ -205,7 +205,7 @@ namespace 돎
         /// it either stores a snapshot or rolls back to an earlier snapshot, and the confirmed
         /// states are then written into 결과.
         /// </summary>
-        public void 덷(DriverEvaluation 구간정보, global::돛.뎴 기록, global::돛.EvaluationData 일단위자료, CountedBreaks 결과, global::돛.EvaluationDay 주기간, bool 시작조건)
+        public void 덷(DriverEvaluation 구간정보, global::돛.Norm 기록, global::돛.EvaluationData 일단위자료, CountedBreaks 결과, global::돛.EvaluationDay 주기간, bool 시작조건)
         {
             돖.뎈 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
             ActivityEntry 현재항목 = null;

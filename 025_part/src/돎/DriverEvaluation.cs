@@ -369,9 +369,9 @@ namespace 돎
   /// </summary>
   static class EvaluationTypeRegistry
   {
-    private static List<돛.돔> groups = new List<돛.돔>();
-    private static List<돛.뎴> norms = new List<돛.뎴>();
-    private static List<돛.돢> normEntries = new List<돛.돢>();
+    private static List<돛.NormGroup> groups = new List<돛.NormGroup>();
+    private static List<돛.Norm> norms = new List<돛.Norm>();
+    private static List<돛.NormEntry> normEntries = new List<돛.NormEntry>();
     private static List<돛.Finding> violationTypes = new List<돛.Finding>();
     internal static void 덷()
     {
@@ -379,19 +379,19 @@ namespace 돎
       LoadViolationTypes();
     }
 
-    public static List<돛.돔> 돎()
+    public static List<돛.NormGroup> 돎()
     {
       DriverEvaluation.돎();
       return EvaluationTypeRegistry.groups;
     }
 
-    public static List<돛.뎴> 돛()
+    public static List<돛.Norm> 돛()
     {
       DriverEvaluation.돎();
       return EvaluationTypeRegistry.norms;
     }
 
-    public static List<돛.돢> 돇()
+    public static List<돛.NormEntry> 돇()
     {
       DriverEvaluation.돎();
       return EvaluationTypeRegistry.normEntries;
@@ -404,29 +404,29 @@ namespace 돎
       EvaluationTypeRegistry.groups.Clear();
       foreach (Type type in _Assembly.GetTypes())
       {
-        // Any non-abstract descendant of 돛.뎴 becomes a norm, each created through its
+        // Any non-abstract descendant of 돛.Norm becomes a norm, each created through its
         // parameterless constructor.
-        if (type.IsSubclassOf(typeof (돛.뎴)) && !type.IsAbstract)
+        if (type.IsSubclassOf(typeof (돛.Norm)) && !type.IsAbstract)
         {
           object instance = Activator.CreateInstance(type);
-          EvaluationTypeRegistry.norms.Add(instance as 돛.뎴);
+          EvaluationTypeRegistry.norms.Add(instance as 돛.Norm);
         }
-        // Only direct subclasses of 돛.돔 become groups.
-        if (type.BaseType == typeof (돛.돔))
+        // Only direct subclasses of 돛.NormGroup become groups.
+        if (type.BaseType == typeof (돛.NormGroup))
         {
           object instance = Activator.CreateInstance(type);
-          EvaluationTypeRegistry.groups.Add(instance as 돛.돔);
+          EvaluationTypeRegistry.groups.Add(instance as 돛.NormGroup);
         }
       }
       EvaluationTypeRegistry.groups.Sort();
       EvaluationTypeRegistry.normEntries.Clear();
       // Each norm adds one entry, and each of its sub-norms adds another flagged true that reuses
       // the parent's date, group and other fields.
-      foreach (돛.뎴 norm in EvaluationTypeRegistry.norms)
+      foreach (돛.Norm norm in EvaluationTypeRegistry.norms)
       {
-        EvaluationTypeRegistry.normEntries.Add(new 돛.돢(norm.돇(), norm.돖(), norm.덷(), false, norm.뎜(), norm.뎡(), norm.돛()));
+        EvaluationTypeRegistry.normEntries.Add(new 돛.NormEntry(norm.돇(), norm.돖(), norm.덷(), false, norm.뎜(), norm.뎡(), norm.돛()));
         foreach (돛.뎽 subNorm in norm.덳())
-          EvaluationTypeRegistry.normEntries.Add(new 돛.돢(subNorm.덷(), norm.돖(), norm.덷(), true, subNorm.돎(), norm.뎡(), norm.돛()));
+          EvaluationTypeRegistry.normEntries.Add(new 돛.NormEntry(subNorm.덷(), norm.돖(), norm.덷(), true, subNorm.돎(), norm.뎡(), norm.돛()));
       }
     }
 
@@ -434,12 +434,12 @@ namespace 돎
     /// Returns the norm with this code and the latest date not after the evaluation date, or null
     /// if there is none. With equal dates the first one found wins.
     /// </summary>
-    public static 돛.뎴 덷(string code)
+    public static 돛.Norm 덷(string code)
     {
       DriverEvaluation.돎();
-      돛.뎴 found = null;
+      돛.Norm found = null;
       DateTime dateTime = DateTime.MinValue;
-      foreach (돛.뎴 norm in EvaluationTypeRegistry.돛())
+      foreach (돛.Norm norm in EvaluationTypeRegistry.돛())
       {
         if (norm.돇() == code && norm.돖() > dateTime && norm.돖() <= DriverEvaluation.돛())
         {
@@ -450,10 +450,10 @@ namespace 돎
       return found;
     }
 
-    public static 돛.돔 돎(string code)
+    public static 돛.NormGroup 돎(string code)
     {
       DriverEvaluation.돎();
-      foreach (돛.돔 group in EvaluationTypeRegistry.돎())
+      foreach (돛.NormGroup group in EvaluationTypeRegistry.돎())
       {
         if (group.덷() == code)
           return group;
@@ -461,12 +461,12 @@ namespace 돎
       return null;
     }
 
-    public static 돛.돢 돛(string code)
+    public static 돛.NormEntry 돛(string code)
     {
       DriverEvaluation.돎();
-      돛.돢 found = null;
+      돛.NormEntry found = null;
       DateTime dateTime = DateTime.MinValue;
-      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
+      foreach (돛.NormEntry entry in EvaluationTypeRegistry.돇())
       {
         if (entry.덷() == code && entry.돎() > dateTime && entry.돎() <= DriverEvaluation.돛())
         {
@@ -481,13 +481,13 @@ namespace 돎
     /// Reference comparison, so an entry counts as current only if it is the exact object the dated
     /// lookup returns.
     /// </summary>
-    private static bool IsCurrent(돛.돢 entry) => ReferenceEquals(EvaluationTypeRegistry.돛(entry.덷()), entry);
+    private static bool IsCurrent(돛.NormEntry entry) => ReferenceEquals(EvaluationTypeRegistry.돛(entry.덷()), entry);
 
-    public static 돛.돢[] 덷(bool includeSubNorms)
+    public static 돛.NormEntry[] 덷(bool includeSubNorms)
     {
       DriverEvaluation.돎();
-      List<돛.돢> list = new List<돛.돢>();
-      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
+      List<돛.NormEntry> list = new List<돛.NormEntry>();
+      foreach (돛.NormEntry entry in EvaluationTypeRegistry.돇())
       {
         if (EvaluationTypeRegistry.IsCurrent(entry) && !entry.뎙())
         {
@@ -513,7 +513,7 @@ namespace 돎
       DriverEvaluation.돎();
       if (code == d.hb.돏())
         return d.hb.돏();
-      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
+      foreach (돛.NormEntry entry in EvaluationTypeRegistry.돇())
       {
         if (entry.덷() == code)
           return entry.뎡();
@@ -526,7 +526,7 @@ namespace 돎
       DriverEvaluation.돎();
       if (code == d.hb.돏())
         return d.hb.돏();
-      foreach (돛.돢 entry in EvaluationTypeRegistry.돇())
+      foreach (돛.NormEntry entry in EvaluationTypeRegistry.돇())
       {
         if (entry.덷() == code)
           return entry.뎜().돎();

@@ -11,7 +11,7 @@ namespace 돖;
 /// Working-time rule set for the road-transport directive: builds shifts, checks breaks and night
 /// work per shift, weekly hours per week and a 17-week average at the end.
 /// </summary>
-internal class DirectiveNorm : 돛.뎴
+internal class DirectiveNorm : 돛.Norm
 {
 	private const int ReferencePeriodWeeks = 17;
 
@@ -34,7 +34,7 @@ internal class DirectiveNorm : 돛.뎴
 		return locMessages.n_2002_15_ES_norma;
 	}
 
-	public override 돛.돔 뎡()
+	public override 돛.NormGroup 뎡()
 	{
 		return new WorkingTimeGroup();
 	}

@@ -1,9 +1,9 @@
 namespace 돖
 {
   /// <summary>
-  /// Group registered automatically because it derives directly from 돛.돔.
+  /// Group registered automatically because it derives directly from 돛.NormGroup.
   /// </summary>
-  class DriverWorkGroup : 돛.돔
+  class DriverWorkGroup : 돛.NormGroup
   {
     public override string 덷() => d.hb.뎚뎌();
 

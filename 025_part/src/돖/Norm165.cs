@@ -6,7 +6,7 @@ namespace 돖
   /// Norm found by reflection and assigned to group DriverWorkGroup; its evaluation hooks do nothing, so it
   /// produces no result of its own.
   /// </summary>
-  class Norm165 : 돛.뎴
+  class Norm165 : 돛.Norm
   {
     public static lornerex.App.bbVersionText car = new lornerex.App.bbVersionText(d.hb.돒덹(), d.hb.돒뎺(), d.hb.돒독());
     public static lornerex.App.bbVersionText cas = new lornerex.App.bbVersionText(d.hb.돒돤(), d.hb.돒뎔(), d.hb.돒독());
@@ -22,7 +22,7 @@ namespace 돖
 
     public override string 뎜() => (string) lornerex.NorvaBex.API.Localization.locMessages.n_165_norma;
 
-    public override 돛.돔 뎡() => new 돖.DriverWorkGroup();
+    public override 돛.NormGroup 뎡() => new 돖.DriverWorkGroup();
     /// <summary>
     /// Returns null for every record and date.
     /// </summary>

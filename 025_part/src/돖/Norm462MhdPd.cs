@@ -9,7 +9,7 @@ namespace 돖
     /// Working-time norm for public-transport drivers: breaks by shift length, a 60-hour weekly cap
     /// and a 48-hour average over 17 weeks.
     /// </summary>
-    class Norm462MhdPd : 돛.뎴
+    class Norm462MhdPd : 돛.Norm
     {
         public static bbVersionText cbw = new bbVersionText(d.hb.돒돥(), d.hb.돒돣(), d.hb.돒돉(), bbLocalizationPriority.CZ, d.hb.돒돑());
 
@@ -94,7 +94,7 @@ namespace 돖
                 breaks.덷()[1].돎(15);
             }
 
-            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(context, target, new 뎙.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
@@ -196,7 +196,7 @@ namespace 돖
                 breaks.덷()[2].돎(15);
             }
 
-            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
             {
                 norm.덷(context, target, new 뎙.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
             }
@@ -219,7 +219,7 @@ namespace 돖
             return (string)locMessages.n_462_MHD_PD_norma;
         }
 
-        public override 돛.돔 뎡()
+        public override 돛.NormGroup 뎡()
         {
             return new WorkingTimeGroup();
         }

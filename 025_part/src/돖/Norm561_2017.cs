@@ -3,7 +3,7 @@ using 돚 = Norm561.IrregularNorm2017;
 
 namespace 돖
 {
-	internal class Norm561_2017 : 돛.뎴
+	internal class Norm561_2017 : 돛.Norm
 	{
 		private const double MinutesPerHour = 60.0;
 
@@ -32,7 +32,7 @@ namespace 돖
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public override 돛.돔 뎡()
+		public override 돛.NormGroup 뎡()
 		{
 			return new DriverWorkGroup();
 		}
@@ -46,13 +46,13 @@ namespace 돖
 			};
 		}
 
-		protected override 돛.뎴.em 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돬 entry)
+		protected override 돛.Norm.em 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돬 entry)
 		{
 			// Entries of this activity kind receive the fixed result instead of the base
 			// evaluation.
 			if (entry.돖().돛() == d.hb.돒뎦())
 			{
-				return global::돛.뎴.em.돎;
+				return global::돛.Norm.em.돎;
 			}
 			return base.덷(analysis, result, entry);
 		}
@@ -1604,7 +1604,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
+			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				rule.덷(analysis, result, new Norm561Findings.BreakNotTaken(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
 			}
@@ -1666,7 +1666,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
+			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
@@ -1748,7 +1748,7 @@ namespace 돖
 				return 0.0;
 			}
 
-			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
+			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
 				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);

@@ -223,7 +223,7 @@ namespace 덳
 }
 namespace 돖
 {
-    internal class 뎪 : 돛.뎴
+    internal class 뎪 : 돛.Norm
     {
         public override string 돇()
         {
@@ -240,7 +240,7 @@ namespace 돖
             return (string)locMessages.n_AETR_norma;
         }
 
-        public override 돛.돔 뎡()
+        public override 돛.NormGroup 뎡()
         {
             return new DriverWorkGroup();
         }
@@ -257,11 +257,11 @@ namespace 돖
         /// Records of this one activity type are handled here and return a fixed result. Everything
         /// else goes to the base class.
         /// </summary>
-        protected override 돛.뎴.em 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돬 record)
+        protected override 돛.Norm.em 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돬 record)
         {
             if (record.돖().돛() == d.hb.뎚뎗())
             {
-                return global::돛.뎴.em.돎;
+                return global::돛.Norm.em.돎;
             }
 
             return base.덷(context, data, record);
@@ -1242,7 +1242,7 @@ namespace 돖
             /// Reports the exceeded driving under the irregular or the regular norm, using the same
             /// test as the limit itself.
             /// </summary>
-            protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
+            protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
             {
                 ReportCount++;
                 if (IsIrregularNorm(data, state))

@@ -6,7 +6,7 @@ namespace 돖;
 /// Labour-law norm: night shifts over ten hours, weeks over sixty hours, seventeen-week averages
 /// over forty-eight hours, and missing work breaks.
 /// </summary>
-class NormPdHun : global::돛.뎴
+class NormPdHun : global::돛.Norm
 {
     public static lornerex.App.bbVersionText cgm = new lornerex.App.bbVersionText(d.hb.돔덱(), d.hb.돒뎾(), d.hb.돔뎎());
     public static lornerex.App.bbVersionText cgn = new lornerex.App.bbVersionText(d.hb.돔뎋(), d.hb.돒돣(), d.hb.돔돥(), lornerex.App.Localization.bbLocalizationPriority.LOWER_WITH_NOTE, d.hb.돔돉());
@@ -17,7 +17,7 @@ class NormPdHun : global::돛.뎴
     public override string 덷() { return d.hb.뎓뎴(); }
     public override bool 돎() { return true; }
     public override string 뎜() { return (string)lornerex.NorvaBex.API.Localization.locMessages.n_PD_HUN_norma; }
-    public override 돛.돔 뎡() { return new WorkingTimeGroup(); }
+    public override 돛.NormGroup 뎡() { return new WorkingTimeGroup(); }
 
     /// <summary>
     /// Builds intervals from the first entry not of either closing kind up to the next entry that
@@ -227,7 +227,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[1].돎(15);
         }
 
-        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
+        protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }
@@ -318,7 +318,7 @@ class NormPdHun : global::돛.뎴
             breaks.덷()[2].돎(15);
         }
 
-        protected override void 덷(global::돎.DriverEvaluation context, 돛.뎴 norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
+        protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
         {
             norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
         }

@@ -10,7 +10,7 @@ namespace 돖;
 /// Rule set for the national regulation; unlike the directive, a rest shorter than 15 minutes does
 /// not close a shift and night runs 22:00 to 05:00 or 06:00.
 /// </summary>
-internal class RegulationNorm : 돛.뎴
+internal class RegulationNorm : 돛.Norm
 {
 	/// <summary>
 	/// Break check for shifts of at most 9 hours of work: 30 minutes, or two parts of at least 15.
@@ -84,7 +84,7 @@ internal class RegulationNorm : 돛.뎴
 			intervals.덷()[1].돎(15.0);
 		}
 
-		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
+		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -177,7 +177,7 @@ internal class RegulationNorm : 돛.뎴
 			}
 		}
 
-		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.뎴 norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
+		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
 			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
 		}
@@ -202,7 +202,7 @@ internal class RegulationNorm : 돛.뎴
 		return locMessages.n_462_norma;
 	}
 
-	public override 돛.돔 뎡()
+	public override 돛.NormGroup 뎡()
 	{
 		return new WorkingTimeGroup();
 	}

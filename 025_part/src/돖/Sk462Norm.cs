@@ -9,7 +9,7 @@ namespace 돖;
 /// Regulation entry for this norm. Every offence type is defined separately as a subclass of
 /// Sk462Violation, so this class carries only identity, display name, version and factory members.
 /// </summary>
-internal class Sk462Norm : 돛.뎴
+internal class Sk462Norm : 돛.Norm
 {
     public override string 돇()
     {
@@ -31,7 +31,7 @@ internal class Sk462Norm : 돛.뎴
         return (string)locMessages.n_462SK_norma;
     }
 
-    public override 돛.돔 뎡()
+    public override 돛.NormGroup 뎡()
     {
         return new WorkingTimeGroup();
     }

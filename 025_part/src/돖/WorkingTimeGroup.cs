@@ -5,9 +5,9 @@ using lornerex.NorvaBex.API.Localization;
 namespace 돖
 {
   /// <summary>
-  /// Group picked up by reflection like any direct subclass of 돛.돔.
+  /// Group picked up by reflection like any direct subclass of 돛.NormGroup.
   /// </summary>
-  class WorkingTimeGroup : 돛.돔
+  class WorkingTimeGroup : 돛.NormGroup
   {
     public override string 덷() => d.hb.뎚뎒();
 

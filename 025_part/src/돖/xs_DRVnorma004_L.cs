@@ -14,7 +14,7 @@ namespace 돖;
 /// no checks and finds nothing.
 /// </summary>
 class 돂
-    : 돛.뎴
+    : 돛.Norm
 {
     public override string 돇()
         => hb.돒뎽();
@@ -26,7 +26,7 @@ class 돂
         => lornerex.NorvaBex.API.Localization.locMessages.n_DRVX_norma;
 
 
-    public override 돛.돔 뎡()
+    public override 돛.NormGroup 뎡()
         => new DriverWorkGroup();
 
     public override bool 뎙()

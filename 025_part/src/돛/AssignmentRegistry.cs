@@ -14,7 +14,7 @@ namespace 돛
 
         public override DateTime 돎() => ValidFrom;
 
-        public override 돢 돛() => Target;
+        public override NormEntry 돛() => Target;
 
         public override string 돇() => TimeZoneId;
 
@@ -22,7 +22,7 @@ namespace 돛
 
         public DateTime ValidFrom { get; set; } = DateTime.MinValue;
 
-        public 돢 Target { get; set; }
+        public NormEntry Target { get; set; }
 
         /// <summary>
         /// Starts with the identifier from d.hb.뎚뎍(). If that identifier cannot be resolved,
@@ -90,10 +90,10 @@ namespace 돛
     /// </summary>
     internal class AssignmentTimeline
     {
-        public 돔 Owner = null;
+        public NormGroup Owner = null;
         public List<AssignmentEntry> Entries = new List<AssignmentEntry>();
 
-        public AssignmentTimeline(돔 owner)
+        public AssignmentTimeline(NormGroup owner)
         {
             Owner = owner;
         }
@@ -335,7 +335,7 @@ namespace 돛
         /// <summary>
         /// Before the first entry, falls back to Owner.뎙().
         /// </summary>
-        public 돢 GetTargetAt(DateTime time)
+        public NormEntry GetTargetAt(DateTime time)
         {
             AssignmentEntry entry = this.FindBefore(time, true);
             if (entry == null) return Owner.뎙();
@@ -392,12 +392,12 @@ namespace 돛
     /// </summary>
     internal class OwnerTimelines
     {
-        public 돔 Owner = null;
+        public NormGroup Owner = null;
         public AssignmentTimeline Merged = null;
         public AssignmentTimeline Primary = null;
         public AssignmentTimeline Secondary = null;
 
-        public OwnerTimelines(돔 owner)
+        public OwnerTimelines(NormGroup owner)
         {
             Owner = owner;
             Merged = new AssignmentTimeline(owner);
@@ -483,7 +483,7 @@ namespace 돛
         {
             Owners = new List<OwnerTimelines>();
 
-            foreach (돔 owner in global::돎.EvaluationTypeRegistry.돎())
+            foreach (NormGroup owner in global::돎.EvaluationTypeRegistry.돎())
             {
                 Owners.Add(new OwnerTimelines(owner));
             }
@@ -496,7 +496,7 @@ namespace 돛
         /// </summary>
         public void AddEntry(long id, DateTime validFrom, string kind, string targetKey, string timeZoneId)
         {
-            돢 target = global::돎.EvaluationTypeRegistry.돛(targetKey);
+            NormEntry target = global::돎.EvaluationTypeRegistry.돛(targetKey);
             if (target == null) target = global::돎.EvaluationTypeRegistry.돛(d.hb.뎚뎗());
             OwnerTimelines timelines = this.Find(target.뎜().덷());
 
@@ -536,7 +536,7 @@ namespace 돛
         /// </summary>
         public void RebuildDefault()
         {
-            돢 target = global::돎.EvaluationTypeRegistry.돛(d.hb.뎚뎗());
+            NormEntry target = global::돎.EvaluationTypeRegistry.돛(d.hb.뎚뎗());
             OwnerTimelines timelines = this.Find(target.뎜().덷());
             if (timelines == null)
             {
@@ -561,9 +561,9 @@ namespace 돛
         /// Entities for all target keys in the context range, or 1990–2099 when caa is empty. Keys
         /// are not deduplicated across owners, so one entity can appear more than once.
         /// </summary>
-        public 뎴[] GetEntities(global::돎.DriverEvaluation context)
+        public Norm[] GetEntities(global::돎.DriverEvaluation context)
         {
-            List<뎴> entities = new List<뎴>();
+            List<Norm> entities = new List<Norm>();
             foreach (OwnerTimelines timelines in Owners)
             {
                 string[] keys = null;
@@ -571,7 +571,7 @@ namespace 돛
                 else keys = timelines.Merged.GetTargetKeys(new DateTime(1990, 1, 1), new DateTime(2099, 1, 1));
                 foreach (string key in keys)
                 {
-                    뎴 entity = global::돎.EvaluationTypeRegistry.덷(key);
+                    Norm entity = global::돎.EvaluationTypeRegistry.덷(key);
                     if (entity != null) entities.Add(entity);
                 }
             }

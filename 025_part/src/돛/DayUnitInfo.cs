@@ -53,11 +53,11 @@ internal class 돬
 	public double 돇() => (logOff - logOn).TotalMinutes;
 
 	/// <summary>
-	/// 돢 정보
+	/// NormEntry 정보
 	/// </summary>
-	private 돢 kind = null;
-	public 돢 돖() => kind;
-	public void 덷(돢 n) => kind = n;
+	private NormEntry kind = null;
+	public NormEntry 돖() => kind;
+	public void 덷(NormEntry n) => kind = n;
 
 	/// <summary>
 	/// 보상 설정 시간대
@@ -93,7 +93,7 @@ internal class 돬
 		this.덷(n시뮬.돇());
 	}
 
-	public 돬(DateTime n로그인, DateTime n로그오프, 돢 n돠, string n타임존)
+	public 돬(DateTime n로그인, DateTime n로그오프, NormEntry n돠, string n타임존)
 	{
 		this.덷(0);
 		this.덷(n로그인);

@@ -10,7 +10,7 @@ namespace 돛
     /// </summary>
     internal class EntityData
     {
-        public 뎴 Entity { get; set; } = null;
+        public Norm Entity { get; set; } = null;
 
         public global::돖.뎈 DayRecords { get; set; } = new global::돖.뎈();
 
@@ -36,7 +36,7 @@ namespace 돛
 
         public 뎓 Alerts { get; set; } = new 뎓();
 
-        public EntityData(뎴 entity)
+        public EntityData(Norm entity)
         {
             Entity = entity;
         }
@@ -56,7 +56,7 @@ namespace 돛
         public void Load(global::돎.DriverEvaluation context)
         {
             this.Clear();
-            foreach (뎴 entity in context.bzx.GetEntities(context))
+            foreach (Norm entity in context.bzx.GetEntities(context))
             {
                 if (entity != null && entity.뎙() == false)
                 {

@@ -3,13 +3,13 @@ namespace 돛
     internal partial class EvaluationData
     {
         /// <summary>The evaluation data of the norm.</summary>
-        public EvaluationData(뎴 규범값) : base(규범값)
+        public EvaluationData(Norm 규범값) : base(규범값)
         {
             RestPeriods = new global::돖.EvaluationRestList();
         }
 
         /// <summary>The norm the data is evaluated under.</summary>
-        public 뎴 덷() => Entity;
+        public Norm 덷() => Entity;
     }
 
     internal partial class EvaluationWeek

@@ -7,7 +7,7 @@ namespace 돛
         public void 덷(global::돎.DriverEvaluation 체계)
         {
             Clear();
-            foreach (뎴 규범 in 체계.bzx.GetEntities(체계))
+            foreach (Norm 규범 in 체계.bzx.GetEntities(체계))
             {
                 if (규범 != null && !규범.뎙())
                 {

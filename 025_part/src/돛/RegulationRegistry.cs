@@ -16,7 +16,7 @@ namespace 돛 {
         public static readonly DateTime dpq = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>All regulations (the registry's entries), as the older core's start loads them.</summary>
-        public static IEnumerable<뎴> 돛() => global::돎.EvaluationTypeRegistry.돛();
+        public static IEnumerable<Norm> 돛() => global::돎.EvaluationTypeRegistry.돛();
 
         private static readonly Dictionary<string, string> dpt = new Dictionary<string, string>
         {
@@ -154,7 +154,7 @@ namespace 돛 {
         private static string 돎(string a) {
             // An empty code skips the search and returns the fallback name.
             if (a.Length > 0) {
-                foreach (뎴 item in global::돎.EvaluationTypeRegistry.돛()) {
+                foreach (Norm item in global::돎.EvaluationTypeRegistry.돛()) {
                     if (item.뎡() is global::돖.WorkingTimeGroup && item.돎() && item.덷() == a) {
                         return item.돇();
                     }

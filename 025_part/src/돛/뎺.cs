@@ -38,7 +38,7 @@ namespace 돛
 
         public abstract DateTime 돎();
 
-        public abstract 돢 돛();
+        public abstract NormEntry 돛();
 
         public abstract string 돇();
     }

@@ -175,13 +175,13 @@ namespace lornerex.NorvaBex.Mishmash
         public static DateTime GetDateTime(DateTime? time) => time ?? DateTime.MinValue;
     }
 
-    /// <summary>The result of one norm for the driver: the norm 돛.뎴 and its result 돛.EvaluationData.</summary>
+    /// <summary>The result of one norm for the driver: the norm 돛.Norm and its result 돛.EvaluationData.</summary>
     internal class bbDriverRegulationEvaluation
     {
-        private readonly global::돛.뎴 norm;
+        private readonly global::돛.Norm norm;
         private readonly global::돛.EvaluationData result;
 
-        internal bbDriverRegulationEvaluation(global::돛.뎴 norm, global::돛.EvaluationData result)
+        internal bbDriverRegulationEvaluation(global::돛.Norm norm, global::돛.EvaluationData result)
         {
             this.norm = norm;
             this.result = result;
@@ -229,9 +229,9 @@ namespace lornerex.NorvaBex.Mishmash
 
     internal class bbDriverRegulationIdentity
     {
-        private readonly global::돛.뎴 norm;
+        private readonly global::돛.Norm norm;
 
-        internal bbDriverRegulationIdentity(global::돛.뎴 norm)
+        internal bbDriverRegulationIdentity(global::돛.Norm norm)
         {
             this.norm = norm;
         }

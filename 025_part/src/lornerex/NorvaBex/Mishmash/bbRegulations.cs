@@ -19,17 +19,17 @@ namespace lornerex.NorvaBex.Mishmash
         public static bbRegulationNorm Instantiate(string name)
         {
             global::돎.DriverEvaluation.덷();
-            global::돛.뎴 norm = global::돎.EvaluationTypeRegistry.덷(name);
+            global::돛.Norm norm = global::돎.EvaluationTypeRegistry.덷(name);
             return norm == null ? null : new bbRegulationNorm(norm);
         }
     }
 
-    /// <summary>A norm entry of the registry (돛.돢).</summary>
+    /// <summary>A norm entry of the registry (돛.NormEntry).</summary>
     internal class bbRegulation
     {
-        private readonly global::돛.돢 entry;
+        private readonly global::돛.NormEntry entry;
 
-        internal bbRegulation(global::돛.돢 entry)
+        internal bbRegulation(global::돛.NormEntry entry)
         {
             this.entry = entry;
         }
@@ -48,12 +48,12 @@ namespace lornerex.NorvaBex.Mishmash
         public bool IsMiniDaily() => entry.돖();
     }
 
-    /// <summary>A norm of the registry (돛.뎴).</summary>
+    /// <summary>A norm of the registry (돛.Norm).</summary>
     internal class bbRegulationNorm
     {
-        private readonly global::돛.뎴 norm;
+        private readonly global::돛.Norm norm;
 
-        internal bbRegulationNorm(global::돛.뎴 norm)
+        internal bbRegulationNorm(global::돛.Norm norm)
         {
             this.norm = norm;
         }
@@ -62,12 +62,12 @@ namespace lornerex.NorvaBex.Mishmash
         public bool IsDefault() => norm.돇() == d.hb.뎚뎗();
     }
 
-    /// <summary>A norm group (돛.돔).</summary>
+    /// <summary>A norm group (돛.NormGroup).</summary>
     internal class bbRegulationGroup
     {
-        private readonly global::돛.돔 group;
+        private readonly global::돛.NormGroup group;
 
-        internal bbRegulationGroup(global::돛.돔 group)
+        internal bbRegulationGroup(global::돛.NormGroup group)
         {
             this.group = group;
         }

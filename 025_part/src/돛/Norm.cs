@@ -7,7 +7,7 @@ namespace 돛;
 /// <summary>
 /// Duty, Activity, Sleep
 /// </summary>
-internal abstract class 돔 : IComparable
+internal abstract class NormGroup : IComparable
 {
 	/// <summary>
 	/// 아이디
@@ -44,13 +44,13 @@ internal abstract class 돔 : IComparable
 	/// 유형 얻기
 	/// </summary>
 	/// <returns></returns>
-	public 돢 뎡() => global::돎.EvaluationTypeRegistry.돛(돛());
+	public NormEntry 뎡() => global::돎.EvaluationTypeRegistry.돛(돛());
 
 	/// <summary>
 	/// 하부 유형 얻기
 	/// </summary>
 	/// <returns></returns>
-	public 돢 뎙() => global::돎.EvaluationTypeRegistry.돛(돇());
+	public NormEntry 뎙() => global::돎.EvaluationTypeRegistry.돛(돇());
 
 	/// <summary>
 	/// 비교
@@ -59,7 +59,7 @@ internal abstract class 돔 : IComparable
 	/// <returns></returns>
 	public int CompareTo(object obj)
 	{
-		var z = obj as 돔;
+		var z = obj as NormGroup;
 		if (돖() == z.돖())
 		{
 			return 돎().CompareTo(z.돎());
@@ -74,7 +74,7 @@ internal abstract class 돔 : IComparable
 /// <summary>
 /// 유형, 하부 유형
 /// </summary>
-internal class 돢 : IComparable
+internal class NormEntry : IComparable
 {
 	/// <summary>
 	/// 아이디
@@ -99,7 +99,7 @@ internal class 돢 : IComparable
 	/// 아이디(쉬운 표기)
 	/// </summary>
 	/// <returns></returns>
-	public string 돛() => 뎴.돎(this.덷());
+	public string 돛() => Norm.돎(this.덷());
 
 	public string 돇() => name;
 	public void 덷(string nStr) => name = nStr;
@@ -114,9 +114,9 @@ internal class 돢 : IComparable
 	/// <summary>
 	/// 연결된 객체
 	/// </summary>
-	private 돔 owner = null;
+	private NormGroup owner = null;
 
-	public 돔 뎜() => owner;
+	public NormGroup 뎜() => owner;
 
 	/// <summary>
 	/// 지정번호
@@ -139,7 +139,7 @@ internal class 돢 : IComparable
 	/// <param name="n작성일자"></param>
 	/// <param name="n이름"></param>
 	/// <param name="n등록"></param>
-	public 돢(string n아이디, DateTime n작성일자, string n이름, bool n등록, string nIndex, 돔 n객체, bool n수동 = false)
+	public NormEntry(string n아이디, DateTime n작성일자, string n이름, bool n등록, string nIndex, NormGroup n객체, bool n수동 = false)
 	{
 		id = n아이디;
 		createdDate = n작성일자;
@@ -159,8 +159,8 @@ internal class 돢 : IComparable
 
 	public int CompareTo(object obj)
 	{
-		var 대상 = obj as 돢;
-		// Orders by name and index joined together; obj must be a 돢.
+		var 대상 = obj as NormEntry;
+		// Orders by name and index joined together; obj must be a NormEntry.
 		return 덳().CompareTo(대상.덳());
 	}
 }
@@ -168,7 +168,7 @@ internal class 돢 : IComparable
 /// <summary>
 /// DSA
 /// </summary>
-internal abstract class 뎴 : IComparable
+internal abstract class Norm : IComparable
 {
 	/// <summary>
 	/// 아이디
@@ -189,7 +189,7 @@ internal abstract class 뎴 : IComparable
 	/// 유형
 	/// </summary>
 	/// <returns></returns>
-	public abstract 돔 뎡();
+	public abstract NormGroup 뎡();
 
 	/// <summary>
 	/// 표시
@@ -296,7 +296,7 @@ internal abstract class 뎴 : IComparable
     /// <returns></returns>
     public int CompareTo(object obj)
     {
-		var z = obj as 뎴;
+		var z = obj as Norm;
         // Compares by type first, then by name within the same type.
         if (this.뎡() == z.뎡())
         {
