@@ -15,7 +15,7 @@ public class NormAssignmentTests
     public void AfterTheSecondOverlaidPeriod_ThePrimaryNormInForceResumes()
     {
         돎.DriverEvaluation.덷();
-        var registry = new 돛.뎺();
+        var registry = new 돛.NormAssignments();
         DateTime monday = new DateTime(2026, 1, 5);
         registry.AddEntry(1, new DateTime(2000, 1, 1), d.hb.뎚뎱(), d.hb.뎚뎗(), TimeZoneInfo.Local.Id);
         registry.AddEntry(2, monday.AddHours(12), d.hb.뎚뎱(), d.hb.돒뎲(), TimeZoneInfo.Local.Id);

@@ -51,7 +51,7 @@ namespace 덳
         /// <summary>
         /// Comment attached to this infringement type, returning the controller-decision text.
         /// </summary>
-        public class dr : global::돛.돀
+        public class dr : global::돛.FindingComment
         {
             public override string 덷() => locMessages.n_AETR_cmt_RozhodnutiKontrolora;
         }

@@ -14,7 +14,7 @@ namespace 돎
 
     private DriverEvaluation.cr progressHandler;
 
-    public 돛.뎺 bzx = new 돛.뎺();
+    public 돛.NormAssignments bzx = new 돛.NormAssignments();
 
     public 돃 bzy = new 돃();
 

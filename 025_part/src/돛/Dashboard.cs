@@ -11,7 +11,7 @@ class Dashboard
     /// Builds a <see cref="DashboardStatus"/> snapshot from the pending work counts
     /// and the running state of the update workers.
     /// </summary>
-    public async Task<lornerex.NorvaBex.API.Interface.DashboardStatus> GetStatusAsync(뎆 Database)
+    public async Task<lornerex.NorvaBex.API.Interface.DashboardStatus> GetStatusAsync(DashboardWorker Database)
     {
         var dashboard = new DashboardStatus {
             UtcUpToDate = DateTime.UtcNow,
@@ -26,7 +26,7 @@ class Dashboard
 
     /// <summary>
     /// The same snapshot for the dashboard monitor, as the monitor asks for it: the only monitor is
-    /// the core's dashboard worker 뎆 (its context the core, its collectors the dashboard caches).
+    /// the core's dashboard worker DashboardWorker (its context the core, its collectors the dashboard caches).
     /// </summary>
-    public Task<DashboardStatus> GetStatusAsync(NorvaBex.Receiver.DashBoardMonitor monitor) => GetStatusAsync((뎆)monitor);
+    public Task<DashboardStatus> GetStatusAsync(NorvaBex.Receiver.DashBoardMonitor monitor) => GetStatusAsync((DashboardWorker)monitor);
 }

@@ -114,7 +114,7 @@ internal class DashboardDriverCache
 		dashBoardDriver.Archived = g.Archived;
 		DashBoardDriver dashBoardDriver2 = dashBoardDriver;
 		dashBoardDriver2.EvaluationOverview = await context.dbc.DriverLoadEvaluationOverview(connection, identity);
-		뎧.덷(dashBoardDriver2.EvaluationOverview, g.CompanyInformation.EmploymentEndDate);
+		CoreClock.덷(dashBoardDriver2.EvaluationOverview, g.CompanyInformation.EmploymentEndDate);
 		DriverEvaluation driverEvaluation = await context.dbc.DriverLoadEvaluationMetadata(connection, identity);
 		if (driverEvaluation != null)
 		{

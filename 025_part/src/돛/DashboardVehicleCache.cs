@@ -87,7 +87,7 @@ namespace 돛
             {
                 v.State = evaluation.State;
                 v.LastEvaluationTime = evaluation.Time;
-                뎧.덷(v.EvaluationOverview, evaluation.Time, vehicle.Archived);
+                CoreClock.덷(v.EvaluationOverview, evaluation.Time, vehicle.Archived);
             }
 
             return v;

@@ -41,7 +41,7 @@ namespace 돛
         protected internal readonly 뎓 ckx = new();
 
         /// <summary>The comment attached to the finding type, or null.</summary>
-        protected internal 돀 ckq;
+        protected internal FindingComment ckq;
 
         /// <summary>Minutes of the interval the finding covers.</summary>
         public double 뎺() => (덹() - 뎳()).TotalMinutes;

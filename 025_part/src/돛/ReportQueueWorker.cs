@@ -15,18 +15,18 @@ namespace 돛;
 /// </summary>
 internal class ReportQueueWorker(돝 context, string storeName, lornerex.App.bbAppProgress_ths progress = null) : lornerex.App.bbBackgroundTask_ths(d.hb.뎓돑(), progress)
 {
-    private readonly 뎦 queue = new();
+    private readonly PendingReportRequests queue = new();
     private 돝 workerContext = context;
 
-    private readonly 돑 resultStore = new(storeName);
+    private readonly BuiltReports resultStore = new(storeName);
 
 
-    private 뎦 Queue()
+    private PendingReportRequests Queue()
     {
         return queue;
     }
 
-    private 돑 ResultStore()
+    private BuiltReports ResultStore()
     {
         return resultStore;
     }

@@ -13,7 +13,7 @@ namespace 돛
     internal partial class VehicleService
     {
         private readonly lornerex.NorvaBex.API.API_DATABASE vehicle_data;
-        private readonly 돉 downloadImporter;
+        private readonly ImportWorker downloadImporter;
         private readonly IVehicleStorageProvider storageProvider;
 
         internal VehicleService(돝 core, IVehicleStorageProvider storageProvider)

@@ -16,10 +16,10 @@ namespace 돛
         internal bb.NorvaBex.API.API_WELMERIO_CORE dbb;
         internal bb.NorvaBex.API.API_DATABASE dbc;
         internal 뎨 dbd;
-        internal 돉 dbe;
+        internal ImportWorker dbe;
         internal EvaluationWorker dbf;
         internal 돩 dbg;
-        internal 뎆 dbh;
+        internal DashboardWorker dbh;
 
         /// <summary>
         /// Only the most recent 64 log messages are kept; older entries are dropped.
@@ -73,7 +73,7 @@ namespace 돛
             // instance and may use it.
             dbd = new 뎨();
 
-            dbe = new 돉(this);
+            dbe = new ImportWorker(this);
             _ = dbe.RunAsync();
 
             // The driver triggers (archiving a driver queues it for evaluation).
@@ -89,7 +89,7 @@ namespace 돛
             dbg = new 돩(this, dbb.IOfolder);
             dbg.Run();
 
-            dbh = new 뎆(this);
+            dbh = new DashboardWorker(this);
             dbh.Run();
         }
 
@@ -574,7 +574,7 @@ namespace 돛
 
             // The open state is judged against a window starting 90 days before the evaluation
             // time.
-            overview.UndocumentedOpenState = 뎧.덷(undocumentedPeriod, evaluation.Time.AddDays(-90));
+            overview.UndocumentedOpenState = CoreClock.덷(undocumentedPeriod, evaluation.Time.AddDays(-90));
         }
 
         private static void 덷(bb.NorvaBex.API.Interface.DriverEvaluation evaluation, bb.NorvaBex.API.Interface.DriverEvaluationOverview overview)
@@ -638,7 +638,7 @@ namespace 돛
             var k = i != null && (DateTime)i.TimeEnd > (DateTime)i.TimeBegin;
 
             overview.UndocumentedEdge = k ? (DateTime)i.TimeEnd : DateTime.MinValue;
-            overview.UndocumentedOpenState = k ? 뎧.덷(undocumentedPeriod, overview.UndocumentedEdge) : -1;
+            overview.UndocumentedOpenState = k ? CoreClock.덷(undocumentedPeriod, overview.UndocumentedEdge) : -1;
         }
 
         internal async Task 돛(lornerex.MishmashDB.mmConnection db, string licensePlate)
@@ -717,7 +717,7 @@ namespace 돛
             if (evaluation == null || evaluation.Time == DateTime.MinValue) return;
             if (o.Archived) return;
 
-            var now = 뎧.덷();
+            var now = CoreClock.덷();
             // Example: an evaluation time of 1 March gives an edge 90 days earlier, in early
             // December, and only undocumented time after the edge is considered.
             var edge = evaluation.Time.AddDays(-90);
@@ -749,7 +749,7 @@ namespace 돛
             // An undocumented period ending within dpz of the later of the last download and the
             // 90-day window edge is treated as still open and extended to now; otherwise a new
             // period starting at the later of the last download and the edge is created.
-            if (period != null && period.TimeEnd >= begin - 뎧.dpz)
+            if (period != null && period.TimeEnd >= begin - CoreClock.dpz)
             {
                 period.TimeEnd = now;
             }

@@ -7,7 +7,7 @@ namespace 돛
 {
     /// <summary>
     /// The core's jobs under the names its readable import worker (lornerex.NorvaBex.Core.ExportWorker,
-    /// the readable form of 돉) calls on its CoreService.
+    /// the readable form of ImportWorker) calls on its CoreService.
     /// </summary>
     internal partial class 돝
     {
@@ -34,7 +34,7 @@ namespace 돛
         internal Task SetEvaluationState(mmConnection connection, string identity, VehicleEvaluationState state) => SaveEvaluationStateAsync(connection, identity, state);
 
         /// <summary>The dashboard worker's driver and vehicle caches.</summary>
-        internal class DashboardSync(뎆 dashboard)
+        internal class DashboardSync(DashboardWorker dashboard)
         {
             public DashboardDriverCache Drivers() => dashboard.덷();
 

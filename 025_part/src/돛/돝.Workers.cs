@@ -9,12 +9,12 @@ namespace 돛
     /// <summary>
     /// The jobs of the core that its workers and the API reach under these names: the dashboard's
     /// loads, decoding and re-importing the
-    /// stored files (evaluator 뎨, import worker 돉).
+    /// stored files (evaluator 뎨, import worker ImportWorker).
     /// </summary>
     internal partial class 돝
     {
         /// <summary>The vehicle cache of the dashboard worker, reached as _Agent_Vehicles.Current().</summary>
-        private 뎆 _Agent_Vehicles => dbh;
+        private DashboardWorker _Agent_Vehicles => dbh;
 
         internal Task<Driver> 덷(string identity, bool loadDocuments, bool loadData, bool loadEvaluation, bool waitForProcessing)
             => LoadDriverAsync(identity, loadDocuments, loadData, loadEvaluation, waitForProcessing);

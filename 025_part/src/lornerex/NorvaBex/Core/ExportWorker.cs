@@ -9,7 +9,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
-// The core's generation of the names this worker uses (the core runs it as 돛.돉, under the names the core calls).
+// The core's generation of the names this worker uses (the core runs it as 돛.ImportWorker, under the names the core calls).
 using CoreService = 돛.돝;
 using ExportHandler = 돛.IdentityLimitGuard;
 using FileAnalyzer = 돛.뎨;

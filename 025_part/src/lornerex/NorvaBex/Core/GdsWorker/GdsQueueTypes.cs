@@ -8,7 +8,7 @@ namespace lornerex.NorvaBex.API.Database.Define { }
 
 namespace 돛
 {
-    /// <summary>A file waiting for import, with what its decoding found (the import worker 돉 queues it).</summary>
+    /// <summary>A file waiting for import, with what its decoding found (the import worker ImportWorker queues it).</summary>
     internal class 덱
     {
         public FileData 덷() => Data;

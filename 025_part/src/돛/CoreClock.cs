@@ -7,7 +7,7 @@ namespace 돛
     /// The core's clock and its history and message-state checks, under the names the core calls
     /// them by; the checks are SystemMonitor's.
     /// </summary>
-    internal static class 뎧
+    internal static class CoreClock
     {
         /// <summary>How long after its end a message still counts as open (MessageEditExpiry).</summary>
         public static TimeSpan dpz => SystemMonitor.MessageEditExpiry;

@@ -1,7 +1,7 @@
 namespace 돛
 {
     /// <summary>A comment attached to a finding type (Finding.ckq): its text.</summary>
-    internal abstract class 돀
+    internal abstract class FindingComment
     {
         public abstract string 덷();
     }

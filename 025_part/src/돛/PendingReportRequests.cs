@@ -7,7 +7,7 @@ namespace 돛
     /// <summary>
     /// The report requests waiting for the report queue worker (ReportQueueWorker), first in first out.
     /// </summary>
-    internal class 뎦
+    internal class PendingReportRequests
     {
         private readonly ConcurrentQueue<돈> requests = new();
 

@@ -4,7 +4,7 @@ namespace 돛
     /// The driver's norm assignments per group (the evaluation context's bzx): the assignment
     /// registry under the names the norms call it by.
     /// </summary>
-    internal class 뎺 : AssignmentRegistry
+    internal class NormAssignments : AssignmentRegistry
     {
         /// <summary>Time zone in force for the group at the time.</summary>
         public TimeZoneInfo 덷(string 그룹, DateTime 시각) => GetTimeZone(그룹, 시각);

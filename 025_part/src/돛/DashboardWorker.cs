@@ -11,9 +11,9 @@ namespace 돛
     /// dashboard caches), which refreshes the marked entries once a second and all of them every ten
     /// minutes, and builds the dashboard from what changed since a given time.
     /// </summary>
-    internal class 뎆 : NorvaBex.Receiver.DashBoardMonitor
+    internal class DashboardWorker : NorvaBex.Receiver.DashBoardMonitor
     {
-        public 뎆(돝 context, bbAppProgress_ths progress = null) : base(context, progress)
+        public DashboardWorker(돝 context, bbAppProgress_ths progress = null) : base(context, progress)
         {
         }
 

@@ -10,9 +10,9 @@ namespace 돛
     /// driver-card or vehicle-unit file is analysed and queued by driver or vehicle, then imported
     /// batch by batch; each imported driver or vehicle is queued for evaluation).
     /// </summary>
-    internal class 돉 : lornerex.NorvaBex.Core.ExportWorker
+    internal class ImportWorker : lornerex.NorvaBex.Core.ExportWorker
     {
-        public 돉(돝 core, bbAppProgress_ths progress = null) : base(core, progress)
+        public ImportWorker(돝 core, bbAppProgress_ths progress = null) : base(core, progress)
         {
         }
 

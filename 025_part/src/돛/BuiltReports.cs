@@ -14,7 +14,7 @@ namespace 돛
     /// one folder per company and user holds each report's file and its result record
     /// (RequestID.json beside RequestID.pdf).
     /// </summary>
-    internal class 돑(string storeName)
+    internal class BuiltReports(string storeName)
     {
         private readonly ConcurrentDictionary<string, string> folders = new(StringComparer.Ordinal);
 
