@@ -16,31 +16,31 @@ namespace lornerex.NorvaBex.Core.GdsWorker
     internal class GdsDataAggregator
     {
         private readonly SemaphoreSlim semaphore = new SemaphoreSlim(1, 1);
-        private System.Collections.Generic.List<뎎> driverGroups = new System.Collections.Generic.List<뎎>();
-        private System.Collections.Generic.List<뎎> vehicleGroups = new System.Collections.Generic.List<뎎>();
+        private System.Collections.Generic.List<QueuedFileGroup> driverGroups = new System.Collections.Generic.List<QueuedFileGroup>();
+        private System.Collections.Generic.List<QueuedFileGroup> vehicleGroups = new System.Collections.Generic.List<QueuedFileGroup>();
 
         private long totalBytes;
         public long TotalBytes => Interlocked.Read(ref totalBytes);
 
         // The names the readable import worker (ExportWorker) calls.
         public long GetQueuedBytes() => TotalBytes;
-        public Task EnqueueAsync(덱 data, bool rebuild) => AddAsync(data, rebuild);
-        public Task<뎋> DequeueAsync(API_DATABASE database) => TakeNextAsync(database);
+        public Task EnqueueAsync(QueuedFile data, bool rebuild) => AddAsync(data, rebuild);
+        public Task<ImportBatch> DequeueAsync(API_DATABASE database) => TakeNextAsync(database);
 
-        private List<뎎> DriverGroups
+        private List<QueuedFileGroup> DriverGroups
         {
             get => driverGroups;
             set => driverGroups = value;
         }
-        private List<뎎> VehicleGroups
+        private List<QueuedFileGroup> VehicleGroups
         {
             get => vehicleGroups;
             set => vehicleGroups = value;
         }
-        private void AddDriverData(덱 data, bool flag)
+        private void AddDriverData(QueuedFile data, bool flag)
         {
             string c = data.돎().DriverCardFileInfo.CardInformations.CardIdentification.ToDriverIdentity();
-            foreach (뎎 n in this.DriverGroups)
+            foreach (QueuedFileGroup n in this.DriverGroups)
             {
                 // Groups are keyed by driver identity and flag together, so the same driver with
                 // different flags forms two separate groups.
@@ -50,16 +50,16 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                     return;
                 }
             }
-            뎎 group = new 뎎();
+            QueuedFileGroup group = new QueuedFileGroup();
             group.덷(덼.덷);
             group.덷(c);
             group.덷(flag);
             group.돇().Add(data);
             this.DriverGroups.Add(group);
         }
-        private void AddVehicleData(덱 data, bool flag)
+        private void AddVehicleData(QueuedFile data, bool flag)
         {
-            foreach (뎎 n in this.VehicleGroups)
+            foreach (QueuedFileGroup n in this.VehicleGroups)
             {
                 // Groups are keyed by vehicle identity and flag together; an existing match
                 // receives the data instead of a new group being created.
@@ -69,7 +69,7 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                     return;
                 }
             }
-            뎎 group = new 뎎();
+            QueuedFileGroup group = new QueuedFileGroup();
             group.덷(덼.돎);
             group.덷(data.돎().VehicleFileInfo.Vehicle.Identity);
             group.덷(flag);
@@ -79,7 +79,7 @@ namespace lornerex.NorvaBex.Core.GdsWorker
         /// <summary>
         /// GDS 데이터 수신 시 누적 처리 (비동기 스레드 안전)
         /// </summary>
-        public async Task AddAsync(덱 data, bool flag = false)
+        public async Task AddAsync(QueuedFile data, bool flag = false)
         {
             await semaphore.WaitAsync();
             try
@@ -101,17 +101,17 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 semaphore.Release();
             }
         }
-        private async Task<뎋> TakeDriverGroupAsync(API_DATABASE database)
+        private async Task<ImportBatch> TakeDriverGroupAsync(API_DATABASE database)
         {
             // The semaphore is held across the lock call, so no data can be added to a group while
             // it is being taken.
             await semaphore.WaitAsync();
             try
             {
-                var result = new 뎋();
+                var result = new ImportBatch();
                 // Iterates over a copy because the matching group is removed from the live list
                 // inside the loop.
-                foreach (뎎 n in this.DriverGroups.ToList())
+                foreach (QueuedFileGroup n in this.DriverGroups.ToList())
                 {
                     try
                     {
@@ -139,13 +139,13 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 semaphore.Release();
             }
         }
-        private async Task<뎋> TakeVehicleGroupAsync(API_DATABASE database)
+        private async Task<ImportBatch> TakeVehicleGroupAsync(API_DATABASE database)
         {
             await semaphore.WaitAsync();
             try
             {
-                var result = new 뎋();
-                foreach (뎎 n in this.VehicleGroups.ToList())
+                var result = new ImportBatch();
+                foreach (QueuedFileGroup n in this.VehicleGroups.ToList())
                 {
                     try
                     {
@@ -167,12 +167,12 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 semaphore.Release();
             }
         }
-        private void SubtractBytes(뎎 group)
+        private void SubtractBytes(QueuedFileGroup group)
         {
             // Sums the same per-item sizes that were added on receipt, so taking a group lowers
             // the total by exactly what that group added.
             long num = 0;
-            foreach (덱 n in group.돇())
+            foreach (QueuedFile n in group.돇())
             {
                 num += (n.덷()?.Bytes?.Length ?? 0);
             }
@@ -181,7 +181,7 @@ namespace lornerex.NorvaBex.Core.GdsWorker
         /// <summary>
         /// 처리 잠금을 얻은 누적 GDS 데이터 그룹 하나를 꺼내 목록에서 제거 (비동기 스레드 안전)
         /// </summary>
-        public async Task<뎋> TakeNextAsync(API_DATABASE database)
+        public async Task<ImportBatch> TakeNextAsync(API_DATABASE database)
         {
             // Driver groups always take priority; vehicle groups are tried only when no driver
             // group could be locked.

@@ -9,7 +9,7 @@ namespace lornerex.NorvaBex.API.Database.Define { }
 namespace 돛
 {
     /// <summary>A file waiting for import, with what its decoding found (the import worker ImportWorker queues it).</summary>
-    internal class 덱
+    internal class QueuedFile
     {
         public FileData 덷() => Data;
 
@@ -21,9 +21,9 @@ namespace 돛
     }
 
     /// <summary>The queued files of one driver or vehicle, imported as one batch (rebuild: files already stored, imported again).</summary>
-    internal class 뎎
+    internal class QueuedFileGroup
     {
-        private readonly List<덱> files = new();
+        private readonly List<QueuedFile> files = new();
         private 덼 kind;
         private string identity;
         private bool rebuild;
@@ -38,27 +38,27 @@ namespace 돛
 
         public bool 돛() => rebuild;
 
-        public List<덱> 돇() => files;
+        public List<QueuedFile> 돇() => files;
 
         // The names the readable import worker (ExportWorker) reads.
         public 덼 Kind => kind;
         public string Identity => identity;
         public bool Rebuild => rebuild;
-        public List<덱> Files => files;
+        public List<QueuedFile> Files => files;
     }
 
     /// <summary>A group taken from the queue together with the data-processing lock held for its driver or vehicle.</summary>
-    internal class 뎋
+    internal class ImportBatch
     {
-        private 뎎 group;
+        private QueuedFileGroup group;
         private mmLock processingLock;
 
-        public void 덷(뎎 value) => group = value;
+        public void 덷(QueuedFileGroup value) => group = value;
 
         public void 덷(mmLock value) => processingLock = value;
 
         // The names the readable import worker (ExportWorker) reads.
-        public 뎎 Group => group;
+        public QueuedFileGroup Group => group;
         public mmLock Lease => processingLock;
     }
 }
