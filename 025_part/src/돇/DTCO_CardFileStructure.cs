@@ -94,7 +94,7 @@ namespace 돎
         /// counts handed to later files are read from anp once it has been registered, so anp has
         /// to stay first.
         /// </summary>
-        internal 뎉(뎁 structure)
+        internal 뎉(CardFileSet structure)
         {
             structure.덷(anp, 0x0501, 뎕.돎, true, 0, false, false);
             // The certificate files pass true as the last argument, unlike the data files.
@@ -195,7 +195,7 @@ namespace 돎
         /// gets its own status and is not treated as an error. A file that fails the check returns
         /// the exception message as the result.
         /// </summary>
-        public global::덷.덳 덷(뎁 structure, lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
+        public global::덷.덳 덷(CardFileSet structure, lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
             try
             {
@@ -303,7 +303,7 @@ namespace 돎
 
 namespace 돇
 {
-    internal class 뎹 : global::돎.뎌
+    internal class 뎹 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("VuConfiguration", false, " = ", null)]
@@ -336,7 +336,7 @@ namespace 돇
         /// Builds the first generation part, the second generation part or both, depending on which
         /// generation has file 0x0501. A card that has neither is rejected.
         /// </summary>
-        public 뎧(global::돎.뎁 structure) : base(structure)
+        public 뎧(global::돎.CardFileSet structure) : base(structure)
         {
             if (structure.덷(0x0501, global::돎.뎕.덷) != null)
             {
@@ -675,7 +675,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎣 : global::돎.뎌
+    internal class 뎣 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardApplicationIdentification", false, " = ", null)]
@@ -690,7 +690,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎥 : global::돎.뎌
+    internal class 뎥 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("CardCertificate", false, " = ", null)]
@@ -705,7 +705,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎘 : global::돎.뎌
+    internal class 뎘 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("MemberStateCertificate", false, " = ", null)]
@@ -720,7 +720,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎝 : global::돎.뎌
+    internal class 뎝 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardControlActivityData", false, " = ", null)]
@@ -749,7 +749,7 @@ namespace 돇
         /// Registers the four first generation files in order. The count for 1292 depends on aoq,
         /// which is read from file 1281, so 1281 has to be registered first.
         /// </summary>
-        protected 뎾(global::돎.뎁 structure) : base(structure)
+        protected 뎾(global::돎.CardFileSet structure) : base(structure)
         {
             structure.덷(this.aou, 1281, global::돎.뎕.덷, true, 0, false, false);
             structure.덷(this.aov, 49408, global::돎.뎕.덷, true, 0, false, false);
@@ -773,7 +773,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 데 : global::돎.뎌
+    internal class 데 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.돝 aoy = new global::돎.돝();
@@ -787,7 +787,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎲 : global::돎.뎌
+    internal class 뎲 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("CardCertificate", false, " = ", null)]
@@ -802,7 +802,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎮 : global::돎.뎌
+    internal class 뎮 : global::돎.CardFileReader
     {
         #region Stucture
         [lornerex.NorvaBex.Tools.bbTreezNode("MemberStateCertificate", false, " = ", null)]
@@ -817,7 +817,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎆 : global::돎.뎌
+    internal class 뎆 : global::돎.CardFileReader
     {
         #region Stucture
         [lornerex.NorvaBex.Tools.bbTreezNode("CardIdentification", false, " = ", null)]
@@ -836,7 +836,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎭 : global::돎.뎌
+    internal class 뎭 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.뎣 apd = new global::돎.뎣();
@@ -850,7 +850,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎿 : global::돎.뎌
+    internal class 뎿 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.덺 ape = new global::돎.덺();
@@ -864,7 +864,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돞 : global::돎.뎌
+    internal class 돞 : global::돎.CardFileReader
     {
         #region Structure
         public global::돛.돋 apf = new global::돛.돋();
@@ -877,7 +877,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돪 : global::돎.뎌
+    internal class 돪 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.뎝 apg = new global::돎.뎝();
@@ -891,7 +891,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 덼 : global::돎.뎌
+    internal class 덼 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.데 aph = new global::돎.데();
@@ -905,7 +905,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 덱 : global::돎.뎌
+    internal class 덱 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.뎆 api = new global::돎.뎆();
@@ -919,7 +919,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎎 : global::돎.뎌
+    internal class 뎎 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.덱 apj = new global::돎.덱();
@@ -933,7 +933,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎋 : global::돎.뎌
+    internal class 뎋 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.돓 apk = new global::돎.돓();
@@ -947,7 +947,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돥 : global::돎.뎌
+    internal class 돥 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.덾 apl = new global::돎.덾();
@@ -961,7 +961,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돉 : global::돎.뎌
+    internal class 돉 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.뎻 apm = new global::돎.뎻();
@@ -975,7 +975,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돑 : global::돎.뎌
+    internal class 돑 : global::돎.CardFileReader
     {
         #region Structure
         public global::덷.뎃 apn = new global::덷.뎃();
@@ -1010,7 +1010,7 @@ namespace 돇
         #endregion
 
         #region constructor
-        protected 돈(global::돎.뎁 structure) : base(structure)
+        protected 돈(global::돎.CardFileSet structure) : base(structure)
         {
         }
         #endregion
@@ -1066,7 +1066,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎦 : global::돎.뎌
+    internal class 뎦 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.뎺 aqd = new global::돎.뎺();
@@ -1080,7 +1080,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돩 : global::돎.뎌
+    internal class 돩 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.돌 aqe = new global::돎.돌();

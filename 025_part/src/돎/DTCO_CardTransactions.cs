@@ -33,10 +33,10 @@ namespace 돎
             return generation;
         }
 
-        private 뎁 files = new 뎁();
+        private CardFileSet files = new CardFileSet();
 
         [System.Runtime.CompilerServices.SpecialName]
-        public 뎁 뎙()
+        public CardFileSet 뎙()
         {
             return files;
         }
@@ -91,7 +91,7 @@ namespace 돎
         #endregion
 
         #region Constructor
-        protected 돜(뎁 structure)
+        protected 돜(CardFileSet structure)
         {
             files = structure;
             cardType = structure.돛();
@@ -106,7 +106,7 @@ namespace 돎
         #region Static methods
         static public bool 덷(Stream stream)
         {
-            return 뎁.돇(stream);
+            return CardFileSet.돇(stream);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace 돎
         /// </summary>
         public static 돜 돎(Stream stream)
         {
-            뎁 structure = new 뎁();
+            CardFileSet structure = new CardFileSet();
             structure.뎜(stream);
             뎊 kind = structure.돛();
             // The returned generation value is not used here.

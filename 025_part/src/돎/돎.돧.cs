@@ -6,7 +6,7 @@ using lornerex.NorvaBex.Tools.Tacho;
 namespace 돇
 {
     /// <summary>EF_Application_Identification of a first generation driver card.</summary>
-    internal class DriverApplicationIdentificationG1 : global::돎.뎌
+    internal class DriverApplicationIdentificationG1 : global::돎.CardFileReader
     {
         public global::돎.DriverCardApplicationIdentification alj = new global::돎.DriverCardApplicationIdentification();
 
@@ -17,7 +17,7 @@ namespace 돇
     }
 
     /// <summary>EF_Identification of a first generation driver card.</summary>
-    internal class DriverIdentificationG1 : global::돎.뎌
+    internal class DriverIdentificationG1 : global::돎.CardFileReader
     {
         public global::돎.CardIdentification alm = new global::돎.CardIdentification();
 
@@ -31,7 +31,7 @@ namespace 돇
     }
 
     /// <summary>EF_Card_Download of a first generation driver card.</summary>
-    internal class DriverCardDownloadG1 : global::돎.뎌
+    internal class DriverCardDownloadG1 : global::돎.CardFileReader
     {
         public global::돛.뎬 alo = new global::돛.뎬();
 
@@ -42,7 +42,7 @@ namespace 돇
     }
 
     /// <summary>EF_Driving_Licence_Info of a first generation driver card.</summary>
-    internal class DrivingLicenceInfoG1 : global::돎.뎌
+    internal class DrivingLicenceInfoG1 : global::돎.CardFileReader
     {
         public global::뎡.뎌 alp = new global::뎡.뎌();
 
@@ -53,7 +53,7 @@ namespace 돇
     }
 
     /// <summary>EF_Driver_Activity_Data of a first generation driver card.</summary>
-    internal class DriverActivityG1 : global::돎.뎌
+    internal class DriverActivityG1 : global::돎.CardFileReader
     {
         public global::돎.뎆 als = new global::돎.뎆();
 
@@ -64,7 +64,7 @@ namespace 돇
     }
 
     /// <summary>EF_Current_Usage of a first generation driver card.</summary>
-    internal class CurrentUsageG1 : global::돎.뎌
+    internal class CurrentUsageG1 : global::돎.CardFileReader
     {
         public global::돎.덾 alv = new global::돎.덾();
 
@@ -98,7 +98,7 @@ namespace 돎
         public global::돇.돉 amk = new global::돇.돉();
         public global::돇.돑 aml = new global::돇.돑();
 
-        internal 돧(뎁 structure)
+        internal 돧(CardFileSet structure)
         {
             structure.덷(ama, bbTacho_File.Gen1_Driver_EF_Application_Identification, 뎕.덷, true, 0, false, false);
             structure.덷(alz, bbTacho_File.Gen1_Driver_EF_Card_Certificate, 뎕.덷, true, 0, false, false);
@@ -121,7 +121,7 @@ namespace 돎
         /// recovered with the root key, the card certificate with it, and the file signature with
         /// the card key.
         /// </summary>
-        public global::덷.덳 덷(뎁 structure, Tacho_StructureSet unit)
+        public global::덷.덳 덷(CardFileSet structure, Tacho_StructureSet unit)
         {
             try
             {

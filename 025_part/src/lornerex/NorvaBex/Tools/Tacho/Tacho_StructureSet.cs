@@ -73,7 +73,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
 
         public ushort 덷() => Type_First;
 
-        public global::돎.뎕 돇() => global::돎.뎁.덷(Type_Last);
+        public global::돎.뎕 돇() => global::돎.CardFileSet.덷(Type_Last);
 
         public byte[] 돖() => Binary;
 

@@ -5,17 +5,17 @@ using lornerex.NorvaBex.Tools.Tacho;
 namespace 돎
 {
     /// <summary>
-    /// The card file set under its obfuscated name: bbTacho_File, with the calls of the card model
+    /// The card file set: bbTacho_File, with the calls of the card model under their obfuscated names
     /// (register a file reader, look up a set, card type, generation, read, write).
     /// </summary>
-    internal class 뎁 : bbTacho_File
+    internal class CardFileSet : bbTacho_File
     {
         internal static bbTacho_DataType 덷(뎕 generation) => generation == 뎕.돎 ? bbTacho_DataType.Gen2 : bbTacho_DataType.Gen1;
 
         internal static 뎕 덷(bbTacho_DataType generation) => generation == bbTacho_DataType.Gen2 ? 뎕.돎 : 뎕.덷;
 
         /// <summary>Attempt_Apply_V1C_Data: reads the set into the reader; false when it is absent and not mandatory.</summary>
-        public bool 덷(뎌 reader, ushort fileId, 뎕 generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
+        public bool 덷(CardFileReader reader, ushort fileId, 뎕 generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
             => Attempt_Apply_V1C_Data(reader, fileId, 덷(generation), mandatory, count, anyGeneration, fullLength);
 
         /// <summary>The set of this identifier and generation, or null.</summary>
@@ -39,10 +39,10 @@ namespace 돎
     }
 
     /// <summary>
-    /// The reader of one card file under its obfuscated name: V1C_Wrapper, whose Read the
-    /// obfuscated readers implement as 덷.
+    /// The reader of one card file: V1C_Wrapper, whose Read the obfuscated readers implement
+    /// as 덷.
     /// </summary>
-    internal abstract class 뎌 : V1C_Wrapper
+    internal abstract class CardFileReader : V1C_Wrapper
     {
         public abstract void 덷(Stream stream, int count = 0);
 
