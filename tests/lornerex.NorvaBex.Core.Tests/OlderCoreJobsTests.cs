@@ -18,7 +18,7 @@ public class OlderCoreJobsTests : CoreFolderTest
     private async Task<(API_WELMERIO_CORE core, API_DATABASE db)> LoginAsync()
     {
         var core = new API_WELMERIO_CORE();
-        var db = await core.덷(folder, "ACME", "anna", "secret", true, false, null, null);
+        var db = await core.OpenCompanyDatabaseAsync(folder, "ACME", "anna", "secret", true, false, null, null);
         await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret" });
         return (core, db);
     }

@@ -128,7 +128,7 @@ namespace 돛
             var core = new bb.NorvaBex.API.API_WELMERIO_CORE();
 
             // And the data provider
-            var provider = await core.덷(ini, company, user, null, false, vehicleSettings, sett, regulations_data);
+            var provider = await core.OpenCompanyDatabaseAsync(ini, company, user, null, false, vehicleSettings, sett, regulations_data);
 
             // Core and provider must be assigned before the internal start below, because that
             // start uses the core to create the workers.

@@ -59,14 +59,14 @@ namespace lornerex.NorvaBex.API
         }
 
         /// <summary>
-        /// The older generation's start (the old core 돝's 덷): a core with no database yet; 덷 then
-        /// opens the database in the folder and logs the company's user in.
+        /// The older generation's start (the old core 돝's 덷): a core with no database yet;
+        /// OpenCompanyDatabaseAsync then opens the database in the folder and logs the company's user in.
         /// </summary>
         internal API_WELMERIO_CORE() : this(null, null)
         {
         }
 
-        internal async Task<API_DATABASE> 덷(string databaseFolder, string companyId, string user, string password, bool enableCreateCompany, bool vehicleSettings, 돛.WelmerioSettings settings, object regulations)
+        internal async Task<API_DATABASE> OpenCompanyDatabaseAsync(string databaseFolder, string companyId, string user, string password, bool enableCreateCompany, bool vehicleSettings, 돛.WelmerioSettings settings, object regulations)
         {
             Registration.TypeRegistry.Init();
             Database = await MishmashDB.mmDB_SQLite.CreateAsync(System.IO.Path.Combine(databaseFolder, d.hb.돔뎟()), d.hb.돔돡());
