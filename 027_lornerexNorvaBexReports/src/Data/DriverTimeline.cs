@@ -25,24 +25,24 @@ namespace lornerex.NorvaBex.Reports.Data
     {
         private readonly Driver driver;
         private readonly DriverTimelineOptions options;
-        private readonly 깬.긝 regulations;
-        private readonly 깬.긱 cardRecords;
-        private readonly 깬.김 activities;
-        private readonly 깬.긪 shiftBuilder;
-        private readonly 깬.깩 nightWork;
-        private readonly 깬.깃 documents;
+        private readonly DriverTimelineParts.Regulations regulations;
+        private readonly DriverTimelineParts.CardRecords cardRecords;
+        private readonly DriverTimelineParts.Activities activities;
+        private readonly DriverTimelineParts.Shifts shiftBuilder;
+        private readonly DriverTimelineParts.NightWork nightWork;
+        private readonly DriverTimelineParts.Documents documents;
         private readonly HashSet<DateTime> holidays;
 
         private DriverTimeline(Driver driver, DriverTimelineOptions options)
         {
             this.driver = driver;
             this.options = options;
-            regulations = new 깬.긝(driver, options.Catalog);
-            cardRecords = new 깬.긱(driver);
-            activities = new 깬.김(driver, regulations, cardRecords, options.ActivitySource);
-            shiftBuilder = new 깬.긪(regulations, activities);
-            nightWork = new 깬.깩(regulations, options.NightBegin, options.NightEnd);
-            documents = new 깬.깃(driver);
+            regulations = new DriverTimelineParts.Regulations(driver, options.Catalog);
+            cardRecords = new DriverTimelineParts.CardRecords(driver);
+            activities = new DriverTimelineParts.Activities(driver, regulations, cardRecords, options.ActivitySource);
+            shiftBuilder = new DriverTimelineParts.Shifts(regulations, activities);
+            nightWork = new DriverTimelineParts.NightWork(regulations, options.NightBegin, options.NightEnd);
+            documents = new DriverTimelineParts.Documents(driver);
             // Holidays are stored as bare dates, so lookups ignore time of day and duplicate
             // entries collapse into one.
             holidays = [.. options.Holidays.Select(d => d.Date)];
@@ -66,11 +66,11 @@ namespace lornerex.NorvaBex.Reports.Data
         }
 
         /// <summary>Časová zóna platná v danom okamihu (UTC).</summary>
-        public TimeZoneInfo ZoneAt(DateTime utc) => regulations.깬(utc);
+        public TimeZoneInfo ZoneAt(DateTime utc) => regulations.GetTimeZone(utc);
 
         /// <summary>Regulačné obdobia pre zvolenú skupinu a rozsah.</summary>
         public IReadOnlyList<RegulationPeriod> RegulationPeriods(RegulationGroup group, DateTime from, DateTime to) =>
-            regulations.깬(group, RegulationScope.Settlement, from, to);
+            regulations.GetPeriods(group, RegulationScope.Settlement, from, to);
 
         /// <summary>Kalendárne dni rozsahu v zóne platnej na jeho začiatku.</summary>
         public IReadOnlyList<TimeInterval> Days(DateTime from, DateTime to) =>
@@ -78,42 +78,42 @@ namespace lornerex.NorvaBex.Reports.Data
 
         /// <summary>Činnosť vodiča v danom UTC rozsahu.</summary>
         public IReadOnlyList<ActivityInterval> Activities(DateTime from, DateTime to) =>
-            activities.깬(from, to);
+            activities.GetActivities(from, to);
 
         /// <summary>Služby v danom rozsahu podľa spôsobu výberu.</summary>
         public IReadOnlyList<Shift> Shifts(DateTime from, DateTime to, ShiftSelection select = ShiftSelection.StartsInRange) =>
-            shiftBuilder.깬(from, to, select);
+            shiftBuilder.GetShifts(from, to, select);
 
         /// <summary>Bezpečnostné prestávky v danom rozsahu.</summary>
         public IReadOnlyList<TimeInterval> SafetyBreaks(DateTime from, DateTime to) =>
-            shiftBuilder.깬(from, to);
+            shiftBuilder.GetUncoveredSafetyRests(from, to);
 
         /// <summary>Obdobia nočnej práce v danom rozsahu.</summary>
         public IReadOnlyList<TimeInterval> NightPeriods(DateTime from, DateTime to) =>
-            nightWork.깬(from, to);
+            nightWork.GetBreaks(from, to);
 
         /// <summary>Dokumenty v danom UTC rozsahu.</summary>
         public IReadOnlyList<DocumentInterval> Documents(DateTime from, DateTime to) =>
-            documents.깬(from, to);
+            documents.GetDocuments(from, to);
 
         /// <summary>Použitie vozidiel v danom rozsahu.</summary>
         public IReadOnlyList<VehicleUse> Vehicles(DateTime from, DateTime to) =>
-            cardRecords.김(from, to);
+            cardRecords.GetVehicleUses(from, to);
 
         /// <summary>Stavy z karty vodiča v danom rozsahu.</summary>
         public IReadOnlyList<StateInterval> States(DateTime from, DateTime to) =>
-            cardRecords.깩(from, to);
+            cardRecords.GetStates(from, to);
 
         /// <summary>Značky začiatku a konca služby v danom rozsahu.</summary>
         public IReadOnlyList<ShiftMark> ShiftMarks(DateTime from, DateTime to) =>
-            cardRecords.깃(from, to);
+            cardRecords.GetShiftMarks(from, to);
 
         /// <summary>Služba ohraničená najbližšími značkami začiatku a konca, vzdialenými najviac <paramref name="tolerance"/> od začiatku služby a od začiatku odpočinku. Ak niektorá chýba alebo koniec nie je po začiatku, <c>null</c>.</summary>
         public TimeInterval? MarkedShift(Shift shift, TimeSpan tolerance)
         {
             // The window is widened by the tolerance on both sides, so marks slightly before the
             // shift start or slightly after the rest begin are still found.
-            var marks = cardRecords.깃(shift.From - tolerance, shift.RestBegin + tolerance);
+            var marks = cardRecords.GetShiftMarks(shift.From - tolerance, shift.RestBegin + tolerance);
             // The cast to a nullable type makes FirstOrDefault return null when no mark lies
             // within tolerance, rather than a default mark. On equal distance, the earlier mark in
             // the list wins.
@@ -143,7 +143,7 @@ namespace lornerex.NorvaBex.Reports.Data
                 // Breaks are taken in time order, so the cap keeps the earliest ones. With a
                 // 30-minute limit and breaks of 20 and 15 minutes, the result is the first break
                 // in full and the first 10 minutes of the second.
-                foreach (var safetyBreak in shiftBuilder.깬(shift.From, shift.RestBegin).OrderBy(x => x.From))
+                foreach (var safetyBreak in shiftBuilder.GetUncoveredSafetyRests(shift.From, shift.RestBegin).OrderBy(x => x.From))
                 {
                     if (remaining <= TimeSpan.Zero)
                         break;
@@ -158,16 +158,16 @@ namespace lornerex.NorvaBex.Reports.Data
         /// <summary>Vypočíta súhrny za rozsah podľa zadaných pravidiel.</summary>
         public WorkSummary Summarize(DateTime from, DateTime to, SummaryRules rules)
         {
-            var raw = activities.깬(from, to);
-            var docs = documents.깬(from, to);
-            var shifts = shiftBuilder.깬(from, to);
+            var raw = activities.GetActivities(from, to);
+            var docs = documents.GetDocuments(from, to);
+            var shifts = shiftBuilder.GetUncoveredSafetyRests(from, to);
             // Breaks are read one hour beyond the range, so a break that crosses a range edge is
             // judged by its full length before being clipped.
             var margin = TimeSpan.FromHours(1);
             // Adjacent or overlapping break records are merged, so they count as one break when
             // compared with the limit.
-            var neighbourhood = activities.깬(from - margin, to + margin).Where(a => a.Type == WorkActivity.Break).Select(a => new TimeInterval(a.From, a.To)).Merge();
-            var neighbourShifts = shiftBuilder.깬(from - margin, to + margin);
+            var neighbourhood = activities.GetActivities(from - margin, to + margin).Where(a => a.Type == WorkActivity.Break).Select(a => new TimeInterval(a.From, a.To)).Merge();
+            var neighbourShifts = shiftBuilder.GetUncoveredSafetyRests(from - margin, to + margin);
             // A short break is break time outside shifts that is shorter than the limit. A zero or
             // negative limit turns this off. Clipping happens after the length check, so a
             // 40-minute break under a 45-minute limit counts only for its part inside the range.
@@ -176,7 +176,7 @@ namespace lornerex.NorvaBex.Reports.Data
                 : [];
             // Overlapping selection includes a shift that began before the range, so its part
             // inside the range is still counted.
-            var selected = shiftBuilder.깬(from, to, ShiftSelection.Overlapping);
+            var selected = shiftBuilder.GetShifts(from, to, ShiftSelection.Overlapping);
             var safety = rules.SafetyBreakLimit is { } limit
                 ? LimitSafetyBreaks(selected, limit).Clip(from, to).ToList()
                 : shifts;
@@ -241,7 +241,7 @@ namespace lornerex.NorvaBex.Reports.Data
             {
                 business.NotWorkedOther = TimeSpan.Zero;
             }
-            business.WorkedAtNight = worked.SumOverlap(nightWork.깬(from, to));
+            business.WorkedAtNight = worked.SumOverlap(nightWork.GetBreaks(from, to));
             // The zone valid at the range start is used for the whole range.
             var zone = ZoneAt(from);
             if (rules.DayAttribution == DayAttribution.WholeByStart)
