@@ -280,7 +280,7 @@ public class NationsAndRegions
             if (current.NationAndRegion.Nation == Nation.Undefined)
                 continue;
 
-            DateTime begin = (DateTime)current.Time;
+            DateTime begin = current.Time;
             DateTime end = i < items.Count - 1
                 ? (DateTime)items[i + 1].Time
                 : (DateTime)timeEnd;

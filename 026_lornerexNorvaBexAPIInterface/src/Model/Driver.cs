@@ -440,7 +440,7 @@ public class DriverActivities
 		var items = GetSortedActivities();
 		for (int i = 0; i < items.Count; i++)
 		{
-			DateTime b = (DateTime)items[i].Time;
+			DateTime b = items[i].Time;
 			DateTime e = i < items.Count - 1 ? (DateTime)items[i + 1].Time : DateTime.UtcNow;
 			if (b < begin) b = begin;
 			if (e > end) e = end;
