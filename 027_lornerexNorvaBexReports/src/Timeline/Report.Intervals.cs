@@ -64,7 +64,7 @@ namespace lornerex.NorvaBex.Reports.Timeline
          foreach (DriverDataSource a in sources)
             foreach (KeyValuePair<MediumTime, NationAndRegion> kv in a.NationsAndRegionsInternal.Dictionary)
             {
-               DateTime time = (DateTime)kv.Key;
+               DateTime time = kv.Key;
                // The range is half-open, so an entry at exactly "to" belongs to the next range.
                if (time < from || time >= to)
                   continue;

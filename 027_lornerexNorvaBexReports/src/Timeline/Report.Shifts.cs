@@ -36,11 +36,11 @@ namespace lornerex.NorvaBex.Reports.Timeline
 
             foreach (AetrDayInterval aetrDayInterval in DriverRegulationEvaluation.AetrDaysInternal.Items)
             {
-               DateTime from = (DateTime)aetrDayInterval.TimeBegin;
+               DateTime from = aetrDayInterval.TimeBegin;
                // A shift runs from its begin to its rest begin. "end" is where its day ends, after
                // the rest.
-               DateTime to = (DateTime)aetrDayInterval.RestBegin;
-               DateTime end = (DateTime)aetrDayInterval.TimeEnd;
+               DateTime to = aetrDayInterval.RestBegin;
+               DateTime end = aetrDayInterval.TimeEnd;
 
                // A shift belongs only to the period its start falls in. Because periods do not
                // overlap, it is added at most once.
