@@ -39,22 +39,22 @@ namespace lornerex.NorvaBex.Core.GdsWorker
         }
         private void AddDriverData(QueuedFile data, bool flag)
         {
-            string c = data.돎().DriverCardFileInfo.CardInformations.CardIdentification.ToDriverIdentity();
+            string c = data.GetInfo().DriverCardFileInfo.CardInformations.CardIdentification.ToDriverIdentity();
             foreach (QueuedFileGroup n in this.DriverGroups)
             {
                 // Groups are keyed by driver identity and flag together, so the same driver with
                 // different flags forms two separate groups.
-                if (n.덷() == c && n.돛() == flag)
+                if (n.GetIdentity() == c && n.GetRebuild() == flag)
                 {
-                    n.돇().Add(data);
+                    n.GetFiles().Add(data);
                     return;
                 }
             }
             QueuedFileGroup group = new QueuedFileGroup();
-            group.덷(덼.덷);
-            group.덷(c);
-            group.덷(flag);
-            group.돇().Add(data);
+            group.SetKind(덼.덷);
+            group.SetIdentity(c);
+            group.SetRebuild(flag);
+            group.GetFiles().Add(data);
             this.DriverGroups.Add(group);
         }
         private void AddVehicleData(QueuedFile data, bool flag)
@@ -63,17 +63,17 @@ namespace lornerex.NorvaBex.Core.GdsWorker
             {
                 // Groups are keyed by vehicle identity and flag together; an existing match
                 // receives the data instead of a new group being created.
-                if ((n.덷() == data.돎().VehicleFileInfo.Vehicle.Identity && n.돛() == flag))
+                if ((n.GetIdentity() == data.GetInfo().VehicleFileInfo.Vehicle.Identity && n.GetRebuild() == flag))
                 {
-                    n.돇().Add(data);
+                    n.GetFiles().Add(data);
                     return;
                 }
             }
             QueuedFileGroup group = new QueuedFileGroup();
-            group.덷(덼.돎);
-            group.덷(data.돎().VehicleFileInfo.Vehicle.Identity);
-            group.덷(flag);
-            group.돇().Add(data);
+            group.SetKind(덼.돎);
+            group.SetIdentity(data.GetInfo().VehicleFileInfo.Vehicle.Identity);
+            group.SetRebuild(flag);
+            group.GetFiles().Add(data);
             this.VehicleGroups.Add(group);
         }
         /// <summary>
@@ -85,16 +85,16 @@ namespace lornerex.NorvaBex.Core.GdsWorker
             try
             {
                 // DriverCardFileInfo 또는 VehicleFileInfo가 있는 경우만 처리
-                if (data.돎().DriverCardFileInfo != null)
+                if (data.GetInfo().DriverCardFileInfo != null)
                 {
                     this.AddDriverData(data, flag);
                 }
-                if (data.돎().VehicleFileInfo != null)
+                if (data.GetInfo().VehicleFileInfo != null)
                 {
                     this.AddVehicleData(data, flag);
                 }
                 // A download without a byte payload adds zero to the total.
-                Interlocked.Add(ref totalBytes, data.덷()?.Bytes?.Length ?? 0);
+                Interlocked.Add(ref totalBytes, data.GetData()?.Bytes?.Length ?? 0);
             }
             finally
             {
@@ -115,12 +115,12 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 {
                     try
                     {
-                        result.덷(n);
+                        result.SetGroup(n);
                         // If the lock cannot be taken, the exception is swallowed, the group stays
                         // queued and the next group is tried, so one busy driver does not block
                         // the others.
-                        var mmLock = await database.DriverOpenDataProcessingLockAsync(n.덷());
-                        result.덷(mmLock);
+                        var mmLock = await database.DriverOpenDataProcessingLockAsync(n.GetIdentity());
+                        result.SetProcessingLock(mmLock);
                         // The group is removed only after the lock is held, so a failed lock
                         // attempt never drops queued data.
                         this.DriverGroups.Remove(n);
@@ -149,9 +149,9 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 {
                     try
                     {
-                        result.덷(n);
-                        var mmLock = await database.VehicleOpenDataProcessingLockAsync(n.덷());
-                        result.덷(mmLock);
+                        result.SetGroup(n);
+                        var mmLock = await database.VehicleOpenDataProcessingLockAsync(n.GetIdentity());
+                        result.SetProcessingLock(mmLock);
                         this.VehicleGroups.Remove(n);
                         this.SubtractBytes(n);
                         return result;
@@ -172,9 +172,9 @@ namespace lornerex.NorvaBex.Core.GdsWorker
             // Sums the same per-item sizes that were added on receipt, so taking a group lowers
             // the total by exactly what that group added.
             long num = 0;
-            foreach (QueuedFile n in group.돇())
+            foreach (QueuedFile n in group.GetFiles())
             {
-                num += (n.덷()?.Bytes?.Length ?? 0);
+                num += (n.GetData()?.Bytes?.Length ?? 0);
             }
             Interlocked.Add(ref totalBytes, -num);
         }
@@ -213,11 +213,11 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 int total = 0;
                 foreach (var group in DriverGroups)
                 {
-                    total += group.돇().Count;
+                    total += group.GetFiles().Count;
                 }
                 foreach (var group in VehicleGroups)
                 {
-                    total += group.돇().Count;
+                    total += group.GetFiles().Count;
                 }
                 return total;
             }

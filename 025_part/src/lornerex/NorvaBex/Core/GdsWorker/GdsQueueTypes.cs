@@ -11,9 +11,9 @@ namespace 돛
     /// <summary>A file waiting for import, with what its decoding found (the import worker ImportWorker queues it).</summary>
     internal class QueuedFile
     {
-        public FileData 덷() => Data;
+        public FileData GetData() => Data;
 
-        public FileInfo 돎() => Info;
+        public FileInfo GetInfo() => Info;
 
         // The readable import worker (ExportWorker) fills a queued file by name.
         public FileData Data { get; set; }
@@ -28,17 +28,17 @@ namespace 돛
         private string identity;
         private bool rebuild;
 
-        public void 덷(덼 value) => kind = value;
+        public void SetKind(덼 value) => kind = value;
 
-        public void 덷(string value) => identity = value;
+        public void SetIdentity(string value) => identity = value;
 
-        public void 덷(bool value) => rebuild = value;
+        public void SetRebuild(bool value) => rebuild = value;
 
-        public string 덷() => identity;
+        public string GetIdentity() => identity;
 
-        public bool 돛() => rebuild;
+        public bool GetRebuild() => rebuild;
 
-        public List<QueuedFile> 돇() => files;
+        public List<QueuedFile> GetFiles() => files;
 
         // The names the readable import worker (ExportWorker) reads.
         public 덼 Kind => kind;
@@ -53,9 +53,9 @@ namespace 돛
         private QueuedFileGroup group;
         private mmLock processingLock;
 
-        public void 덷(QueuedFileGroup value) => group = value;
+        public void SetGroup(QueuedFileGroup value) => group = value;
 
-        public void 덷(mmLock value) => processingLock = value;
+        public void SetProcessingLock(mmLock value) => processingLock = value;
 
         // The names the readable import worker (ExportWorker) reads.
         public QueuedFileGroup Group => group;
