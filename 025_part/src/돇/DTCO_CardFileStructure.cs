@@ -199,11 +199,11 @@ namespace 돎
         {
             try
             {
-                if (unit.뎜() == null || unit.뎜().Length == 0)
+                if (unit.GetSignature() == null || unit.GetSignature().Length == 0)
                 {
                     return global::덷.덳.뎜();
                 }
-                if (unit.돖() == null || unit.돖().Length == 0)
+                if (unit.GetBinary() == null || unit.GetBinary().Length == 0)
                 {
                     return global::덷.덳.돖();
                 }
@@ -211,7 +211,7 @@ namespace 돎
                 {
                     throw new Exception(hb.돇뎅());
                 }
-                anr.amq.덷(unit.돖(), unit.뎜());
+                anr.amq.덷(unit.GetBinary(), unit.GetSignature());
                 return global::덷.덳.뎡();
             }
             catch (Exception ex)
@@ -631,7 +631,7 @@ namespace 돇
         /// </summary>
         protected override global::덷.덳 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
-            if (unit.돇() == global::돎.뎕.덷)
+            if (unit.GetGeneration() == global::돎.뎕.덷)
             {
                 if (aoo == null)
                 {
@@ -642,7 +642,7 @@ namespace 돇
                     return aoo.덷(base.뎙(), unit);
                 }
             }
-            else if (unit.돇() == global::돎.뎕.돎)
+            else if (unit.GetGeneration() == global::돎.뎕.돎)
             {
                 if (aop == null)
                 {

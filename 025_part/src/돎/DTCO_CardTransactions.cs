@@ -64,7 +64,7 @@ namespace 돎
             /* Compute the validity of all the units. */
             foreach (lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit in files.덷())
             {
-                switch (unit.덷())
+                switch (unit.GetFileId())
                 {
                     // Files 0x0005, 0x0002, 0x2F00 and 0x2F01 are given the default status without
                     // a signature check. They also do not affect the card status.
@@ -72,12 +72,12 @@ namespace 돎
                     case 0x0002:
                     case 0x2F00:
                     case 0x2F01:
-                        unit.덷(global::덷.덳.돇());
+                        unit.SetStatus(global::덷.덳.돇());
                         break;
                     default:
-                        unit.덷(this.덷(unit));
+                        unit.SetStatus(this.덷(unit));
                         /* Adjust the signature status symbol of the card. */
-                        signatureStatus.덷(unit.뎡());
+                        signatureStatus.덷(unit.GetStatus());
                         break;
                 }
             }

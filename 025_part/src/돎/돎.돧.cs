@@ -125,17 +125,17 @@ namespace 돎
         {
             try
             {
-                if (unit.뎜() == null || unit.뎜().Length == 0)
+                if (unit.GetSignature() == null || unit.GetSignature().Length == 0)
                 {
                     return global::덷.덳.뎜();
                 }
-                if (unit.돖() == null || unit.돖().Length == 0)
+                if (unit.GetBinary() == null || unit.GetBinary().Length == 0)
                 {
                     return global::덷.덳.돖();
                 }
                 var signature = new global::덷.DataSignature();
-                signature.Read(unit.뎜());
-                signature.Verify(aly.aos, alz.aor, unit.돖());
+                signature.Read(unit.GetSignature());
+                signature.Verify(aly.aos, alz.aor, unit.GetBinary());
                 return global::덷.덳.뎡();
             }
             catch (Exception ex)

@@ -68,21 +68,21 @@ namespace lornerex.NorvaBex.Tools.Tacho
             Signature = aBytes;
         }
 
-        // The calls of the card model under their obfuscated names.
+        // The calls of the card model.
         private global::덷.덳 m_Status = global::덷.덳.돇();
 
-        public ushort 덷() => Type_First;
+        public ushort GetFileId() => Type_First;
 
-        public global::돎.뎕 돇() => global::돎.CardFileSet.덷(Type_Last);
+        public global::돎.뎕 GetGeneration() => global::돎.CardFileSet.덷(Type_Last);
 
-        public byte[] 돖() => Binary;
+        public byte[] GetBinary() => Binary;
 
-        public byte[] 뎜() => Signature;
+        public byte[] GetSignature() => Signature;
 
         /// <summary>The signature status of the set.</summary>
-        public global::덷.덳 뎡() => m_Status;
+        public global::덷.덳 GetStatus() => m_Status;
 
-        public void 덷(global::덷.덳 status) => m_Status = status;
+        public void SetStatus(global::덷.덳 status) => m_Status = status;
     }
 
     /// <summary>
