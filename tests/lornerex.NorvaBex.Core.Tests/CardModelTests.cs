@@ -83,7 +83,7 @@ public class CardModelTests
         {
             var model = 돎.돜.덷(data);
             model.뎛();
-            var status = model.뎙().덷().ToDictionary(set => set.Type_First, set => set.GetStatus().Level());
+            var status = model.뎙().GetSets().ToDictionary(set => set.Type_First, set => set.GetStatus().Level());
             Assert.Equal(덷.뎙.덷, status[0x0520]);
             Assert.Equal(덷.뎙.덷, status[0x0504]);
             Assert.Equal(덷.뎙.돖, status[0x0501]);

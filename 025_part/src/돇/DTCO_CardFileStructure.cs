@@ -96,39 +96,39 @@ namespace 돎
         /// </summary>
         internal 뎉(CardFileSet structure)
         {
-            structure.덷(anp, 0x0501, 뎕.돎, true, 0, false, false);
+            structure.TryApply(anp, 0x0501, 뎕.돎, true, 0, false, false);
             // The certificate files pass true as the last argument, unlike the data files.
-            structure.덷(anq, 0xC100, 뎕.돎, false, 0, false, true);
-            structure.덷(anr, 0xC101, 뎕.돎, true, 0, false, true);
-            structure.덷(ans, 0xC108, 뎕.돎, true, 0, false, true);
-            structure.덷(ant, 0xC109, 뎕.돎, false, 0, false, true);
-            structure.덷(anu, 0x0520, 뎕.돎, true, 0, false, false);
-            structure.덷(anv, 0x050E, 뎕.돎, false, 0, false, false);
-            structure.덷(anw, 0x0521, 뎕.돎, false, 0, false, false);
+            structure.TryApply(anq, 0xC100, 뎕.돎, false, 0, false, true);
+            structure.TryApply(anr, 0xC101, 뎕.돎, true, 0, false, true);
+            structure.TryApply(ans, 0xC108, 뎕.돎, true, 0, false, true);
+            structure.TryApply(ant, 0xC109, 뎕.돎, false, 0, false, true);
+            structure.TryApply(anu, 0x0520, 뎕.돎, true, 0, false, false);
+            structure.TryApply(anv, 0x050E, 뎕.돎, false, 0, false, false);
+            structure.TryApply(anw, 0x0521, 뎕.돎, false, 0, false, false);
             // The record count for this file comes from the application identification read above.
             // Registering it before anp would pass whatever anp held by default.
-            structure.덷(anx, 0x0502, 뎕.돎, true, (int)anp.amo.acn, false, false);
-            structure.덷(any, 0x0503, 뎕.돎, true, (int)anp.amo.돎, false, false);
-            structure.덷(anz, 0x0504, 뎕.돎, true, (int)anp.amo.aco, false, false);
-            structure.덷(aoa, 0x0505, 뎕.돎, true, (int)anp.amo.acp, false, false);
-            structure.덷(aob, 0x0506, 뎕.돎, true, (int)anp.amo.돛, false, false);
-            structure.덷(aoc, 0x0507, 뎕.돎, true, 0, false, false);
-            structure.덷(aod, 0x0508, 뎕.돎, true, 0, false, false);
-            structure.덷(aoe, 0x0522, 뎕.돎, true, (int)anp.amo.돖, false, false);
-            structure.덷(aof, 0x0523, 뎕.돎, true, (int)anp.amo.뎜, false, false);
-            structure.덷(aog, 0x0524, 뎕.돎, true, (int)anp.amo.돇, false, false);
+            structure.TryApply(anx, 0x0502, 뎕.돎, true, (int)anp.amo.acn, false, false);
+            structure.TryApply(any, 0x0503, 뎕.돎, true, (int)anp.amo.돎, false, false);
+            structure.TryApply(anz, 0x0504, 뎕.돎, true, (int)anp.amo.aco, false, false);
+            structure.TryApply(aoa, 0x0505, 뎕.돎, true, (int)anp.amo.acp, false, false);
+            structure.TryApply(aob, 0x0506, 뎕.돎, true, (int)anp.amo.돛, false, false);
+            structure.TryApply(aoc, 0x0507, 뎕.돎, true, 0, false, false);
+            structure.TryApply(aod, 0x0508, 뎕.돎, true, 0, false, false);
+            structure.TryApply(aoe, 0x0522, 뎕.돎, true, (int)anp.amo.돖, false, false);
+            structure.TryApply(aof, 0x0523, 뎕.돎, true, (int)anp.amo.뎜, false, false);
+            structure.TryApply(aog, 0x0524, 뎕.돎, true, (int)anp.amo.돇, false, false);
             // The files from 0x0525 to 0x0530 are registered only when this call returns true for
             // aoh. Their counts come from aoh.ani, so they cannot be registered before it.
-            if (structure.덷(aoh, 0x0525, 뎕.돎, false, 0, false, false))
+            if (structure.TryApply(aoh, 0x0525, 뎕.돎, false, 0, false, false))
             {
                 // This count is the same one used for EF_Places above (anp.amo.돛), so both files
                 // are sized alike.
-                structure.덷(aoi, 0x0526, 뎕.돎, false, (int)anp.amo.돛, false, false);
+                structure.TryApply(aoi, 0x0526, 뎕.돎, false, (int)anp.amo.돛, false, false);
                 // This count is the same one used for EF_GNSS_Places above (anp.amo.돇).
-                structure.덷(aoj, 0x0527, 뎕.돎, false, (int)anp.amo.돇, false, false);
-                structure.덷(aok, 0x0528, 뎕.돎, false, (int)aoh.ani.돎, false, false);
-                structure.덷(aol, 0x0529, 뎕.돎, false, (int)aoh.ani.돛, false, false);
-                structure.덷(aom, 0x0530, 뎕.돎, false, (int)aoh.ani.돇, false, false);
+                structure.TryApply(aoj, 0x0527, 뎕.돎, false, (int)anp.amo.돇, false, false);
+                structure.TryApply(aok, 0x0528, 뎕.돎, false, (int)aoh.ani.돎, false, false);
+                structure.TryApply(aol, 0x0529, 뎕.돎, false, (int)aoh.ani.돛, false, false);
+                structure.TryApply(aom, 0x0530, 뎕.돎, false, (int)aoh.ani.돇, false, false);
             }
         }
         #endregion
@@ -338,11 +338,11 @@ namespace 돇
         /// </summary>
         public 뎧(global::돎.CardFileSet structure) : base(structure)
         {
-            if (structure.덷(0x0501, global::돎.뎕.덷) != null)
+            if (structure.FindSet(0x0501, global::돎.뎕.덷) != null)
             {
                 aoo = new global::돎.돧(structure);
             }
-            if (structure.덷(0x0501, global::돎.뎕.돎) != null)
+            if (structure.FindSet(0x0501, global::돎.뎕.돎) != null)
             {
                 aop = new global::돎.뎉(structure);
             }
@@ -751,10 +751,10 @@ namespace 돇
         /// </summary>
         protected 뎾(global::돎.CardFileSet structure) : base(structure)
         {
-            structure.덷(this.aou, 1281, global::돎.뎕.덷, true, 0, false, false);
-            structure.덷(this.aov, 49408, global::돎.뎕.덷, true, 0, false, false);
-            structure.덷(this.aow, 49416, global::돎.뎕.덷, true, 0, false, false);
-            structure.덷(this.aox, 1292, global::돎.뎕.덷, true, (int)this.aou.aoq.adb, false, false);
+            structure.TryApply(this.aou, 1281, global::돎.뎕.덷, true, 0, false, false);
+            structure.TryApply(this.aov, 49408, global::돎.뎕.덷, true, 0, false, false);
+            structure.TryApply(this.aow, 49416, global::돎.뎕.덷, true, 0, false, false);
+            structure.TryApply(this.aox, 1292, global::돎.뎕.덷, true, (int)this.aou.aoq.adb, false, false);
         }
         #endregion
 

@@ -62,7 +62,7 @@ namespace 돎
             /* Compute the validity of the signature over the whole card. */
             signatureStatus = this.덷();
             /* Compute the validity of all the units. */
-            foreach (lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit in files.덷())
+            foreach (lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit in files.GetSets())
             {
                 switch (unit.GetFileId())
                 {
@@ -94,19 +94,19 @@ namespace 돎
         protected 돜(CardFileSet structure)
         {
             files = structure;
-            cardType = structure.돛();
-            generation = structure.돇();
+            cardType = structure.GetCardType();
+            generation = structure.GetGeneration();
             // Files 2 and 5 are registered as first generation files with the second-to-last flag
             // set, unlike the card-specific files.
-            structure.덷(aqo, 2, 뎕.덷, false, 0, true, false);
-            structure.덷(aqp, 5, 뎕.덷, false, 0, true, false);
+            structure.TryApply(aqo, 2, 뎕.덷, false, 0, true, false);
+            structure.TryApply(aqp, 5, 뎕.덷, false, 0, true, false);
         }
         #endregion
 
         #region Static methods
         static public bool 덷(Stream stream)
         {
-            return CardFileSet.돇(stream);
+            return CardFileSet.IsCardFile(stream);
         }
 
         /// <summary>
@@ -116,10 +116,10 @@ namespace 돎
         public static 돜 돎(Stream stream)
         {
             CardFileSet structure = new CardFileSet();
-            structure.뎜(stream);
-            뎊 kind = structure.돛();
+            structure.ReadFrom(stream);
+            뎊 kind = structure.GetCardType();
             // The returned generation value is not used here.
-            structure.돇();
+            structure.GetGeneration();
             switch (kind)
             {
                 case 0:
@@ -141,7 +141,7 @@ namespace 돎
         #region Instance methods
         public byte[] 돏()
         {
-            return files.돎();
+            return files.ToBinary();
         }
 
         public abstract lornerex.NorvaBex.API.Interface.TachoCardInfo 돖();

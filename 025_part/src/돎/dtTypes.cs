@@ -59,7 +59,7 @@ internal class DataBlockHeader
         global::덷.뎜.덷(stream, out tag);
         // The tag is validated before the kind and the length are read, so a bad tag leaves the
         // stream just after the tag.
-        if (!CardFileSet.덷(tag)) { throw new Exception((string)돜.aqj + d.hb.돎덮() + (string)UnknownTagText + tag.ToString(d.hb.돇뎶())); }
+        if (!CardFileSet.IsKnownFileId(tag)) { throw new Exception((string)돜.aqj + d.hb.돎덮() + (string)UnknownTagText + tag.ToString(d.hb.돇뎶())); }
 
         byte rawKind;
         global::덷.뎜.덷(stream, out rawKind);

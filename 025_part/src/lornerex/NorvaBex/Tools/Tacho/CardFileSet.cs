@@ -5,37 +5,37 @@ using lornerex.NorvaBex.Tools.Tacho;
 namespace 돎
 {
     /// <summary>
-    /// The card file set: bbTacho_File, with the calls of the card model under their obfuscated names
+    /// The card file set: bbTacho_File, with the calls of the card model
     /// (register a file reader, look up a set, card type, generation, read, write).
     /// </summary>
     internal class CardFileSet : bbTacho_File
     {
-        internal static bbTacho_DataType 덷(뎕 generation) => generation == 뎕.돎 ? bbTacho_DataType.Gen2 : bbTacho_DataType.Gen1;
+        internal static bbTacho_DataType ToDataType(뎕 generation) => generation == 뎕.돎 ? bbTacho_DataType.Gen2 : bbTacho_DataType.Gen1;
 
-        internal static 뎕 덷(bbTacho_DataType generation) => generation == bbTacho_DataType.Gen2 ? 뎕.돎 : 뎕.덷;
+        internal static 뎕 ToGeneration(bbTacho_DataType generation) => generation == bbTacho_DataType.Gen2 ? 뎕.돎 : 뎕.덷;
 
         /// <summary>Attempt_Apply_V1C_Data: reads the set into the reader; false when it is absent and not mandatory.</summary>
-        public bool 덷(CardFileReader reader, ushort fileId, 뎕 generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
-            => Attempt_Apply_V1C_Data(reader, fileId, 덷(generation), mandatory, count, anyGeneration, fullLength);
+        public bool TryApply(CardFileReader reader, ushort fileId, 뎕 generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
+            => Attempt_Apply_V1C_Data(reader, fileId, ToDataType(generation), mandatory, count, anyGeneration, fullLength);
 
         /// <summary>The set of this identifier and generation, or null.</summary>
-        public Tacho_StructureSet 덷(ushort fileId, 뎕 generation) => Get_Matching_Structure_Of(fileId, 덷(generation));
+        public Tacho_StructureSet FindSet(ushort fileId, 뎕 generation) => Get_Matching_Structure_Of(fileId, ToDataType(generation));
 
         /// <summary>All sets in file order.</summary>
-        public IEnumerable<Tacho_StructureSet> 덷() => StructureSets;
+        public IEnumerable<Tacho_StructureSet> GetSets() => StructureSets;
 
-        public 뎊 돛() => (뎊)Get_Card_Type();
+        public 뎊 GetCardType() => (뎊)Get_Card_Type();
 
-        public 뎕 돇() => 덷(Get_Data_Generation());
+        public 뎕 GetGeneration() => ToGeneration(Get_Data_Generation());
 
-        public static bool 돇(Stream stream) => IsTachoFile(stream);
+        public static bool IsCardFile(Stream stream) => IsTachoFile(stream);
 
         /// <summary>Whether the identifier is a known card file identifier.</summary>
-        public static bool 덷(ushort fileId) => Is_Known_File_Identifier(fileId);
+        public static bool IsKnownFileId(ushort fileId) => Is_Known_File_Identifier(fileId);
 
-        public void 뎜(Stream stream) => Read_From_File(stream);
+        public void ReadFrom(Stream stream) => Read_From_File(stream);
 
-        public byte[] 돎() => To_Binary();
+        public byte[] ToBinary() => To_Binary();
     }
 
     /// <summary>
