@@ -158,7 +158,7 @@ namespace 돛
 
             // 1. Get the current driver record
             var driverRes = await dbc.API.driver_get(personalID);
-            var driver    = 덷(dbd, driverRes.핑1);
+            var driver    = 덷(dbd, driverRes.Result);
             if (driver == null) return;
 
             // 2. Ensure directory and initialize/update the DriverDocument record
@@ -173,9 +173,9 @@ namespace 돛
             if (forceDownload || !File.Exists(Path.Combine(dir.FullName, mediaId)))
             {
                 var r = await dbc.API.file_load(mediaId);
-                if (r.핑0 == default)
+                if (r.Error == default)
                 {
-                    File.WriteAllBytes(Path.Combine(dir.FullName, mediaId), r.핑1.Data);
+                    File.WriteAllBytes(Path.Combine(dir.FullName, mediaId), r.Result.Data);
                 }
             }
 
@@ -188,7 +188,7 @@ namespace 돛
         public async Task<bb.NorvaBex.API.Interface.CompanyDetails> 뎜()
         {
             var r = await dbc.API.company_description_get();
-            return r.핑1;
+            return r.Result;
         }
 
         public async Task 덷(bb.NorvaBex.API.Interface.CompanyDetails data)
@@ -239,7 +239,7 @@ namespace 돛
         public async Task<bb.NorvaBex.API.Interface.CompanyUser> 뎜(string personalID)
         {
             var r = await dbc.API.companyuser_get(personalID);
-            return r.핑1;
+            return r.Result;
         }
 
         public async Task 덷(string personalID, string mediaId, string fileUploadName)
@@ -251,7 +251,7 @@ namespace 돛
 
             // 1. Get the current user record
             var userRes = await dbc.API.companyuser_get(personalID);
-            var companyUser = userRes.핑1;
+            var companyUser = userRes.Result;
             if (companyUser == null) return;
 
             // 2. Ensure directory and initialize/update the Document record
@@ -267,9 +267,9 @@ namespace 돛
             if (!File.Exists(Path.Combine(dir.FullName, mediaId)))
             {
                 var r = await dbc.API.file_load(mediaId);
-                if (r.핑0 == default)
+                if (r.Error == default)
                 {
-                    File.WriteAllBytes(Path.Combine(dir.FullName, mediaId), r.핑1.Data);
+                    File.WriteAllBytes(Path.Combine(dir.FullName, mediaId), r.Result.Data);
 
                     // Add a document entry for this file
                     var doc = new bb.NorvaBex.API.Interface.DriverDocument
@@ -283,7 +283,7 @@ namespace 돛
                         DriverUID             = null,
                     };
                     
-                    var entryResult = dbc.API.cache_add_binary_entry(r.핑1.Data, doc);
+                    var entryResult = dbc.API.cache_add_binary_entry(r.Result.Data, doc);
                 }
             }
         }
@@ -291,7 +291,7 @@ namespace 돛
         public async Task<bb.NorvaBex.API.Interface.SettingRecord>  덷(bb.NorvaBex.API.Interface.SettingScope target, string path, string key)
         {
             var r = await dbc.API.cfg_get(target, path, key);
-            return r.핑1;
+            return r.Result;
         }
 
         public async Task 덷(bb.NorvaBex.API.Interface.SettingScope target, string path, bb.NorvaBex.API.Interface.SettingRecord value)
@@ -303,7 +303,7 @@ namespace 돛
         public async Task<bb.NorvaBex.API.Interface.Holidays> 뎡()
         {
             var r = await dbc.API.holidays_get();
-            return r.핑1;
+            return r.Result;
         }
 
         public async Task 덷(bb.NorvaBex.API.Interface.Holidays holidays)
@@ -314,7 +314,7 @@ namespace 돛
         public async Task<bb.NorvaBex.API.Interface.FileSaveResult> 덷(bb.NorvaBex.API.Interface.FileData file)
         {
             var r = await dbc.API.file_save(file);
-            return r.핑1;
+            return r.Result;
         }
 
         public Task 뎙()
@@ -327,7 +327,7 @@ namespace 돛
         {
             var r = await dbc.API.driver_get(personalID);
 
-            var driver = 덷(dbd, r.핑1);
+            var driver = 덷(dbd, r.Result);
             if (driver == null) return;
 
             Ģ(driver, NoDataState);
@@ -437,9 +437,9 @@ namespace 돛
                 // The load uses the stored source name without the added extension, while the
                 // local copy is saved under the extended name.
                 var r = await dbc.API.file_load(driver.LastDriverDataSourceFile);
-                if (r.핑0 == default)
+                if (r.Error == default)
                 {
-                    File.WriteAllBytes(filePath, r.핑1.Data);   
+                    File.WriteAllBytes(filePath, r.Result.Data);   
                 }
             }
 
@@ -504,7 +504,7 @@ namespace 돛
         {
             var r = await dbc.API.vehicle_get(licensePlate);
 
-            var vehicle = r.핑1;
+            var vehicle = r.Result;
             if (vehicle == null) return;
 
             Ĝ(vehicle, NoDataState);
@@ -668,22 +668,22 @@ namespace 돛
                 var t = await dbc.API.message_new(request.LicensePlate, request.UID_Array, request.ReferenceDate, request.Class, request.HandlingState, request.Comment);
                 // A failed create or state update stops here, so no message is read back and
                 // nothing is forwarded.
-                if (t.핑0 != default) return;
+                if (t.Error != default) return;
             }
             else
             {
                 var r = await dbc.API.message_set_state(request.LicensePlate, request.Identity, request.ReferenceDate, request.HandlingState, request.Comment);
-                if (r.핑0 != default) return;
+                if (r.Error != default) return;
             }
 
             var q = await dbc.API.message_get(request.LicensePlate, request.Identity, request.ReferenceDate);
-            if (q.핑0 != default) return;
+            if (q.Error != default) return;
 
             try
             {
                 // Only the first source receives the updated message; any failure there is
                 // swallowed so the state change already saved still stands.
-                await dbc.dbe.Values.ElementAt(0).db_σ(q.핑1);
+                await dbc.dbe.Values.ElementAt(0).db_σ(q.Result);
             }
             catch { }
         }
@@ -788,7 +788,7 @@ namespace 돛
 
             var r = await dbc.API.vehicle_get(licensePlate);
 
-            var v = r.핑1;
+            var v = r.Result;
             if (v == null) return;
 
             await 덷(db, v.LicensePlate, v.Evaluation);

@@ -6,7 +6,7 @@ namespace lornerex.NorvaBex.API
 {
     /// <summary>
     /// The older database API (API_DATABASE.API) the older core's jobs call: each call is one job
-    /// on its own connection of the company database, answered as (핑0, 핑1): the failure (null
+    /// on its own connection of the company database, answered as (Error, Result): the failure (null
     /// when there was none) and the result.
     /// </summary>
     public class API
@@ -24,7 +24,7 @@ namespace lornerex.NorvaBex.API
             dbc0 = database;
         }
 
-        private async Task<(Exception 핑0, T 핑1)> Run<T>(Func<mmConnection, Task<T>> job, bool write = false)
+        private async Task<(Exception Error, T Result)> Run<T>(Func<mmConnection, Task<T>> job, bool write = false)
         {
             try
             {
@@ -46,7 +46,7 @@ namespace lornerex.NorvaBex.API
         #region Drivers and vehicles
 
         /// <summary>The driver with its data, in the form an evaluation takes (its own regulations).</summary>
-        public Task<(Exception 핑0, DriverEvaluationExport 핑1)> driver_get(string personalID) => Run(async con =>
+        public Task<(Exception Error, DriverEvaluationExport Result)> driver_get(string personalID) => Run(async con =>
         {
             var driver = Found(await dbc0.DriverLoadMetadataOnly(con, personalID), personalID);
             var data = await dbc0.DriverLoadData(con, personalID) ?? new DriverData();
@@ -59,7 +59,7 @@ namespace lornerex.NorvaBex.API
             };
         });
 
-        public Task<(Exception 핑0, bool 핑1)> driver_set(string personalID, Driver driver) => Run(async con =>
+        public Task<(Exception Error, bool Result)> driver_set(string personalID, Driver driver) => Run(async con =>
         {
             driver.PersonID = personalID;
             await dbc0.DriverSaveAsync(con, driver, mmSaveOptions.Upsert);
@@ -67,7 +67,7 @@ namespace lornerex.NorvaBex.API
         }, true);
 
         /// <summary>The vehicle with its data and evaluation.</summary>
-        public Task<(Exception 핑0, Vehicle 핑1)> vehicle_get(string licensePlate) => Run(async con =>
+        public Task<(Exception Error, Vehicle Result)> vehicle_get(string licensePlate) => Run(async con =>
         {
             var vehicle = Found(await dbc0.VehicleLoadMetadataOnly(con, licensePlate), licensePlate);
             vehicle.VehicleData = await dbc0.VehicleLoadData(con, licensePlate);
@@ -79,7 +79,7 @@ namespace lornerex.NorvaBex.API
 
         #region Company
 
-        public Task<(Exception 핑0, CompanyDetails 핑1)> company_description_get() => Run(async con =>
+        public Task<(Exception Error, CompanyDetails Result)> company_description_get() => Run(async con =>
         {
             var company = Found(await dbc0.CompanyLoad(con, dbc0.CompanyID), dbc0.CompanyID);
             return new CompanyDetails
@@ -98,21 +98,21 @@ namespace lornerex.NorvaBex.API
         /// <summary>The company details as the text of their file.</summary>
         public string 덵(CompanyDetails data) => JsonSerializer.Serialize(data);
 
-        public Task<(Exception 핑0, CompanyUser 핑1)> companyuser_get(string personalID)
+        public Task<(Exception Error, CompanyUser Result)> companyuser_get(string personalID)
             => Run(async con => Found(await dbc0.UserLoad(con, personalID), personalID));
 
-        public Task<(Exception 핑0, SettingRecord 핑1)> cfg_get(SettingScope target, string path, string key)
+        public Task<(Exception Error, SettingRecord Result)> cfg_get(SettingScope target, string path, string key)
             => Run(con => dbc0.SettingLoad(con, target, path, key));
 
-        public Task<(Exception 핑0, bool 핑1)> cfg_set(SettingScope target, string path, SettingRecord value) => Run(async con =>
+        public Task<(Exception Error, bool Result)> cfg_set(SettingScope target, string path, SettingRecord value) => Run(async con =>
         {
             await dbc0.SettingSave(con, target, path, value);
             return true;
         }, true);
 
-        public Task<(Exception 핑0, Holidays 핑1)> holidays_get() => Run(con => dbc0.HolidaysLoad(con));
+        public Task<(Exception Error, Holidays Result)> holidays_get() => Run(con => dbc0.HolidaysLoad(con));
 
-        public Task<(Exception 핑0, bool 핑1)> holidays_set(Holidays holidays) => Run(async con =>
+        public Task<(Exception Error, bool Result)> holidays_set(Holidays holidays) => Run(async con =>
         {
             await dbc0.HolidaysSave(con, holidays);
             return true;
@@ -129,10 +129,10 @@ namespace lornerex.NorvaBex.API
             return Path.Combine(dbc0.MediaPath, mediaId);
         }
 
-        public Task<(Exception 핑0, FileData 핑1)> file_load(string mediaId)
+        public Task<(Exception Error, FileData Result)> file_load(string mediaId)
             => Run(async con => new FileData(mediaId, await File.ReadAllBytesAsync(MediaFile(mediaId))));
 
-        public Task<(Exception 핑0, FileSaveResult 핑1)> file_save(FileData file) => Run(async con =>
+        public Task<(Exception Error, FileSaveResult Result)> file_save(FileData file) => Run(async con =>
         {
             if (file?.Bytes == null) return FileSaveResult.Error;
             if (file.Bytes.LongLength > FileLimits.MaxFileBytes) return FileSaveResult.FileTooLarge;
@@ -143,10 +143,10 @@ namespace lornerex.NorvaBex.API
         });
 
         /// <summary>Keeps the content as a file and the document naming it among the company's documents.</summary>
-        public Task<(Exception 핑0, DriverDocument 핑1)> cache_add_text_entry(string content, DriverDocument doc)
+        public Task<(Exception Error, DriverDocument Result)> cache_add_text_entry(string content, DriverDocument doc)
             => cache_add_binary_entry(System.Text.Encoding.UTF8.GetBytes(content ?? ""), doc);
 
-        public Task<(Exception 핑0, DriverDocument 핑1)> cache_add_binary_entry(byte[] data, DriverDocument doc) => Run(async con =>
+        public Task<(Exception Error, DriverDocument Result)> cache_add_binary_entry(byte[] data, DriverDocument doc) => Run(async con =>
         {
             if (string.IsNullOrEmpty(doc.Identity)) doc.Identity = $"{Guid.NewGuid():N}{mediaSuffix}";
             Directory.CreateDirectory(dbc0.MediaPath);
@@ -160,7 +160,7 @@ namespace lornerex.NorvaBex.API
         #region Message handlings of vehicles
 
         /// <summary>A handling (state and comment) for each named message of the vehicle.</summary>
-        public Task<(Exception 핑0, bool 핑1)> message_new(string licensePlate, List<string> identities, DateTime referenceDate, MessageClass messageClass, MessageState? state, string comment) => Run(async con =>
+        public Task<(Exception Error, bool Result)> message_new(string licensePlate, List<string> identities, DateTime referenceDate, MessageClass messageClass, MessageState? state, string comment) => Run(async con =>
         {
             foreach (var identity in identities ?? new())
                 await con.ReplaceAsync(ContextTable, new Message_External { ID = identity, LicensePlate = licensePlate, State = state ?? MessageState.None, Comment = comment ?? "" });
@@ -168,7 +168,7 @@ namespace lornerex.NorvaBex.API
         }, true);
 
         /// <summary>Sets the handling of one message; a null state or comment keeps the stored one.</summary>
-        public Task<(Exception 핑0, bool 핑1)> message_set_state(string licensePlate, string identity, DateTime referenceDate, MessageState? state, string comment) => Run(async con =>
+        public Task<(Exception Error, bool Result)> message_set_state(string licensePlate, string identity, DateTime referenceDate, MessageState? state, string comment) => Run(async con =>
         {
             var row = await con.SelectAsync<Message_External>(ContextTable, null, t => t.ID == identity && t.LicensePlate == licensePlate)
                 ?? new Message_External { ID = identity, LicensePlate = licensePlate, State = MessageState.None };
@@ -179,7 +179,7 @@ namespace lornerex.NorvaBex.API
         }, true);
 
         /// <summary>The message of the vehicle's evaluation with its handling.</summary>
-        public Task<(Exception 핑0, Message 핑1)> message_get(string licensePlate, string identity, DateTime referenceDate) => Run(async con =>
+        public Task<(Exception Error, Message Result)> message_get(string licensePlate, string identity, DateTime referenceDate) => Run(async con =>
         {
             var evaluation = Found(await dbc0.VehicleLoadEvaluation(con, licensePlate), licensePlate);
             var message = Found(evaluation.Messages.Find(t => t.Identity == identity), identity);
