@@ -180,7 +180,7 @@ namespace 돛
             }
 
             // 4. Save the modified driver record back to the database.
-            əβ음(dbc.API.dbc0.dbe0.db0, dir.FullName, driver.ToDriverData().ToDriverDataTyped(), false/*refreshFromSourceNotParsed*/);
+            əβ음(dbc.API.Database.ObjectStore.db0, dir.FullName, driver.ToDriverData().ToDriverDataTyped(), false/*refreshFromSourceNotParsed*/);
             
             await dbc.API.driver_set(personalID, driver);
         }
@@ -444,7 +444,7 @@ namespace 돛
             }
 
             // 3. Save the modified driver record back to the database.
-            xrβ음(dbc.API.dbc0.dbe0.db0, driver.PersonID, driver.ToDriverData().ToDriverDataTyped());
+            xrβ음(dbc.API.Database.ObjectStore.db0, driver.PersonID, driver.ToDriverData().ToDriverDataTyped());
         }
 
         private static bool 덷(bb.NorvaBex.API.Interface.Driver previous, bb.NorvaBex.API.Interface.Driver current)

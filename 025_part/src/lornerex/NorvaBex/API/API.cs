@@ -17,18 +17,18 @@ namespace lornerex.NorvaBex.API
         /// <summary>The older core's table of message handlings (see 돝's context load).</summary>
         internal const string ContextTable = "Context_Message_A";
 
-        public API_DATABASE dbc0 { get; }
+        public API_DATABASE Database { get; }
 
         internal API(API_DATABASE database)
         {
-            dbc0 = database;
+            Database = database;
         }
 
         private async Task<(Exception Error, T Result)> Run<T>(Func<mmConnection, Task<T>> job, bool write = false)
         {
             try
             {
-                using var con = await dbc0.OpenConnectionAsync();
+                using var con = await Database.OpenConnectionAsync();
                 if (write) await con.BeginTransactionAsync();
                 var r = await job(con);
                 if (write) await con.CommitAsync();
@@ -48,8 +48,8 @@ namespace lornerex.NorvaBex.API
         /// <summary>The driver with its data, in the form an evaluation takes (its own regulations).</summary>
         public Task<(Exception Error, DriverEvaluationExport Result)> driver_get(string personalID) => Run(async con =>
         {
-            var driver = Found(await dbc0.DriverLoadMetadataOnly(con, personalID), personalID);
-            var data = await dbc0.DriverLoadData(con, personalID) ?? new DriverData();
+            var driver = Found(await Database.DriverLoadMetadataOnly(con, personalID), personalID);
+            var data = await Database.DriverLoadData(con, personalID) ?? new DriverData();
             return new DriverEvaluationExport
             {
                 Driver = driver,
@@ -62,16 +62,16 @@ namespace lornerex.NorvaBex.API
         public Task<(Exception Error, bool Result)> driver_set(string personalID, Driver driver) => Run(async con =>
         {
             driver.PersonID = personalID;
-            await dbc0.DriverSaveAsync(con, driver, mmSaveOptions.Upsert);
+            await Database.DriverSaveAsync(con, driver, mmSaveOptions.Upsert);
             return true;
         }, true);
 
         /// <summary>The vehicle with its data and evaluation.</summary>
         public Task<(Exception Error, Vehicle Result)> vehicle_get(string licensePlate) => Run(async con =>
         {
-            var vehicle = Found(await dbc0.VehicleLoadMetadataOnly(con, licensePlate), licensePlate);
-            vehicle.VehicleData = await dbc0.VehicleLoadData(con, licensePlate);
-            vehicle.Evaluation = await dbc0.VehicleLoadEvaluation(con, licensePlate) ?? new VehicleEvaluation();
+            var vehicle = Found(await Database.VehicleLoadMetadataOnly(con, licensePlate), licensePlate);
+            vehicle.VehicleData = await Database.VehicleLoadData(con, licensePlate);
+            vehicle.Evaluation = await Database.VehicleLoadEvaluation(con, licensePlate) ?? new VehicleEvaluation();
             return vehicle;
         });
 
@@ -81,7 +81,7 @@ namespace lornerex.NorvaBex.API
 
         public Task<(Exception Error, CompanyDetails Result)> company_description_get() => Run(async con =>
         {
-            var company = Found(await dbc0.CompanyLoad(con, dbc0.CompanyID), dbc0.CompanyID);
+            var company = Found(await Database.CompanyLoad(con, Database.CompanyID), Database.CompanyID);
             return new CompanyDetails
             {
                 Name = company.Name,
@@ -99,22 +99,22 @@ namespace lornerex.NorvaBex.API
         public string 덵(CompanyDetails data) => JsonSerializer.Serialize(data);
 
         public Task<(Exception Error, CompanyUser Result)> companyuser_get(string personalID)
-            => Run(async con => Found(await dbc0.UserLoad(con, personalID), personalID));
+            => Run(async con => Found(await Database.UserLoad(con, personalID), personalID));
 
         public Task<(Exception Error, SettingRecord Result)> cfg_get(SettingScope target, string path, string key)
-            => Run(con => dbc0.SettingLoad(con, target, path, key));
+            => Run(con => Database.SettingLoad(con, target, path, key));
 
         public Task<(Exception Error, bool Result)> cfg_set(SettingScope target, string path, SettingRecord value) => Run(async con =>
         {
-            await dbc0.SettingSave(con, target, path, value);
+            await Database.SettingSave(con, target, path, value);
             return true;
         }, true);
 
-        public Task<(Exception Error, Holidays Result)> holidays_get() => Run(con => dbc0.HolidaysLoad(con));
+        public Task<(Exception Error, Holidays Result)> holidays_get() => Run(con => Database.HolidaysLoad(con));
 
         public Task<(Exception Error, bool Result)> holidays_set(Holidays holidays) => Run(async con =>
         {
-            await dbc0.HolidaysSave(con, holidays);
+            await Database.HolidaysSave(con, holidays);
             return true;
         }, true);
 
@@ -126,7 +126,7 @@ namespace lornerex.NorvaBex.API
         {
             if (string.IsNullOrWhiteSpace(mediaId) || mediaId != Path.GetFileName(mediaId))
                 throw new ArgumentException(mediaId, nameof(mediaId));
-            return Path.Combine(dbc0.MediaPath, mediaId);
+            return Path.Combine(Database.MediaPath, mediaId);
         }
 
         public Task<(Exception Error, FileData Result)> file_load(string mediaId)
@@ -137,7 +137,7 @@ namespace lornerex.NorvaBex.API
             if (file?.Bytes == null) return FileSaveResult.Error;
             if (file.Bytes.LongLength > FileLimits.MaxFileBytes) return FileSaveResult.FileTooLarge;
             var path = MediaFile(file.FileName);
-            Directory.CreateDirectory(dbc0.MediaPath);
+            Directory.CreateDirectory(Database.MediaPath);
             await File.WriteAllBytesAsync(path, file.Bytes);
             return FileSaveResult.Success;
         });
@@ -149,9 +149,9 @@ namespace lornerex.NorvaBex.API
         public Task<(Exception Error, DriverDocument Result)> cache_add_binary_entry(byte[] data, DriverDocument doc) => Run(async con =>
         {
             if (string.IsNullOrEmpty(doc.Identity)) doc.Identity = $"{Guid.NewGuid():N}{mediaSuffix}";
-            Directory.CreateDirectory(dbc0.MediaPath);
+            Directory.CreateDirectory(Database.MediaPath);
             await File.WriteAllBytesAsync(MediaFile(doc.Identity), data ?? Array.Empty<byte>());
-            await dbc0.dbe0.SaveAsync(con, dbc0.DocumentsFolder, doc, mmSaveOptions.Upsert);
+            await Database.ObjectStore.SaveAsync(con, Database.DocumentsFolder, doc, mmSaveOptions.Upsert);
             return doc;
         }, true);
 
@@ -181,7 +181,7 @@ namespace lornerex.NorvaBex.API
         /// <summary>The message of the vehicle's evaluation with its handling.</summary>
         public Task<(Exception Error, Message Result)> message_get(string licensePlate, string identity, DateTime referenceDate) => Run(async con =>
         {
-            var evaluation = Found(await dbc0.VehicleLoadEvaluation(con, licensePlate), licensePlate);
+            var evaluation = Found(await Database.VehicleLoadEvaluation(con, licensePlate), licensePlate);
             var message = Found(evaluation.Messages.Find(t => t.Identity == identity), identity);
             var row = await con.SelectAsync<Message_External>(ContextTable, null, t => t.ID == identity && t.LicensePlate == licensePlate);
             if (row != null) message.REF_Context = row;

@@ -28,7 +28,7 @@ namespace lornerex.NorvaBex.API
         public Dictionary<string, IDataSource> dbe { get; } = new();
 
         /// <summary>The object store.</summary>
-        public mmDB dbe0 => database;
+        public mmDB ObjectStore => database;
 
         /// <summary>The folder of the files the older API keeps (downloads, document contents).</summary>
         internal string MediaPath => Path.Combine(companyPath, "Media");
