@@ -650,9 +650,9 @@ namespace 돛
 
             // After the first evaluation, each source is asked about the plate; the first that
             // reports data triggers one re-evaluation and context reload, then the loop stops.
-            foreach (var r in dbc.dbe.Values)
+            foreach (var r in dbc.DataSources.Values)
             {
-                if (!await r.db_μ(licensePlate)) continue;
+                if (!await r.HoldsVehicleData(licensePlate)) continue;
 
                 await 덷(db, licensePlate, VehicleEvaluationState.NoData);
                 await 덷(db, licensePlate);
@@ -683,7 +683,7 @@ namespace 돛
             {
                 // Only the first source receives the updated message; any failure there is
                 // swallowed so the state change already saved still stands.
-                await dbc.dbe.Values.ElementAt(0).db_σ(q.Result);
+                await dbc.DataSources.Values.ElementAt(0).MessageHandlingChanged(q.Result);
             }
             catch { }
         }

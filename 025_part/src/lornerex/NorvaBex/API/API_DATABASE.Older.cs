@@ -10,13 +10,13 @@ namespace lornerex.NorvaBex.API
     public partial class API_DATABASE
     {
         /// <summary>
-        /// A source of vehicle data outside the store: whether it holds data of a vehicle (db_μ) and
-        /// taking a message whose handling changed (db_σ).
+        /// A source of vehicle data outside the store: whether it holds data of a vehicle and taking a
+        /// message whose handling changed.
         /// </summary>
         public interface IDataSource
         {
-            Task<bool> db_μ(string licensePlate);
-            Task db_σ(Message message);
+            Task<bool> HoldsVehicleData(string licensePlate);
+            Task MessageHandlingChanged(Message message);
         }
 
         private API api;
@@ -25,7 +25,7 @@ namespace lornerex.NorvaBex.API
         public API API => api ??= new API(this);
 
         /// <summary>The vehicle data sources by name (none are registered).</summary>
-        public Dictionary<string, IDataSource> dbe { get; } = new();
+        public Dictionary<string, IDataSource> DataSources { get; } = new();
 
         /// <summary>The object store.</summary>
         public mmDB ObjectStore => database;
