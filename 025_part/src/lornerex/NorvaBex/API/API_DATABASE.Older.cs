@@ -51,9 +51,9 @@ namespace lornerex.NorvaBex.API
             await con.ReplaceAsync(MessagesFolder, message);
         }
 
-        private string MessagesFolder => cnv + nameof(RecipientMessage);
+        private string MessagesFolder => CompanyPrefix + nameof(RecipientMessage);
 
         /// <summary>The store folder of the company's own documents.</summary>
-        internal string DocumentsFolder => cnv + "Documents";
+        internal string DocumentsFolder => CompanyPrefix + "Documents";
     }
 }

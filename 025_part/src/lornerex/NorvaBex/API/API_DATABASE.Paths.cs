@@ -11,7 +11,7 @@ namespace lornerex.NorvaBex.API
         /// <summary>The object store.</summary>
         internal mmDB Db { get => database; private init => database = value; }
         internal mmDB Database => database;
-        private mmDB cns => database;
+        private mmDB store => database;
 
         /// <summary>The store's root folder.</summary>
         internal string RootPath { get; private init; } = "";
@@ -20,8 +20,8 @@ namespace lornerex.NorvaBex.API
         internal string CompanyPath { get => companyFolder; private init => companyFolder = value; }
 
         /// <summary>The company's folder as a prefix of the names below it.</summary>
-        private string cnv => companyFolder + "\\";
-        private string ColName => cnv;
+        private string CompanyPrefix => companyFolder + "\\";
+        private string ColName => CompanyPrefix;
 
         /// <summary>The vehicles' folder as a prefix of their identities.</summary>
         private string Top => ColName + d.hb.돔뎈() + "\\";
