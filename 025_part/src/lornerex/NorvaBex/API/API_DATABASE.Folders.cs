@@ -4,15 +4,15 @@ using lornerex.NorvaBex.API.Interface;
 namespace lornerex.NorvaBex.API
 {
     /// <summary>
-    /// The names the API_DATABASE partials .3 (driver cache) and .7 (vehicles by their number)
-    /// use for the store and its folders.
+    /// The names the API_DATABASE partials DriverCards (driver cache) and VehiclesByNumber (vehicles
+    /// by their number) use for the store and its folders.
     /// </summary>
     public partial class API_DATABASE
     {
-        /// <summary>The object store, under its type's name (.3 calls its loads through it).</summary>
+        /// <summary>The object store, under its type's name (DriverCards calls its loads through it).</summary>
         private mmDB mmDB => database;
 
-        /// <summary>The company's folder, the root of the driver paths of .3.</summary>
+        /// <summary>The company's folder, the root of the driver paths of DriverCards.</summary>
         private string String_CachePath => companyFolder;
 
         /// <summary>The vehicles' folder (a vehicle's number follows).</summary>
@@ -28,7 +28,7 @@ namespace lornerex.NorvaBex.API
         private static string db지역 => d.hb.돔뎈();
         private static string db사령실 => d.hb.돔뎈();
 
-        /// <summary>The lock folders (as acquireLockAsync and acquireTimedLockAsync of .4 take them).</summary>
+        /// <summary>The lock folders (as acquireLockAsync and acquireTimedLockAsync of Drivers take them).</summary>
         private static string db락 => d.hb.돔덽();
         private static string db락블럭 => d.hb.돔뎏();
     }
