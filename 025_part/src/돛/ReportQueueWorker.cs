@@ -47,7 +47,7 @@ internal class ReportQueueWorker(돝 context, string storeName, lornerex.App.bbA
     private async Task RunReport(돈 request)
     {
         ReportResult reportResult = await ResultStore().덷(request.돛(), request.돇(), request.돖(), request.뎜());
-        List<ReportInfo> list = workerContext.dbb.dqk.덷();
+        List<ReportInfo> list = workerContext.dbb.ReportRegistry.GetDefaultReportInfos();
         ReportInfo reportInfo = list.FirstOrDefault((ReportInfo ReportInfoObject) => ReportInfoObject.ID == request.뎜());
         if (reportInfo != null)
         {
@@ -64,7 +64,7 @@ internal class ReportQueueWorker(돝 context, string storeName, lornerex.App.bbA
             // closes the stream before the state is set to Complete.
             using (FileStream outputStream = new FileStream(reportResult.FullFileName, FileMode.Create, FileAccess.Write))
             {
-                await workerContext.dbb.dqk.덷(request.뎜(), workerContext.dbb, request.돎(), request.뎡(), outputStream, reportResult);
+                await workerContext.dbb.ReportRegistry.BuildReportAsync(request.뎜(), workerContext.dbb, request.돎(), request.뎡(), outputStream, reportResult);
             }
 
             reportResult.State = lornerex.NorvaBex.API.Interface.ReportResultState.Complete;

@@ -26,8 +26,8 @@ namespace lornerex.NorvaBex.API
         internal void Prms(int MaxDriverCardFileSize, int MaxVehicleUnitFileSize) { MaxDriverCardFileSize_Value = MaxDriverCardFileSize; MaxVehicleUnitFileSize_Value = MaxVehicleUnitFileSize; }
 
         internal readonly Registration.ReportRegistry reportRegistry =  new Registration.ReportRegistry();
-        /// <summary>The report registry under the name the report queue worker calls.</summary>
-        internal Registration.ReportRegistry dqk => reportRegistry;
+        /// <summary>The report registry the report queue worker calls.</summary>
+        internal Registration.ReportRegistry ReportRegistry => reportRegistry;
         private 돛.돝 company = null;
         private string companyId;
         private readonly 돛.뎨 evaluationCache = new();

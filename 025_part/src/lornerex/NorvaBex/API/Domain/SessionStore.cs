@@ -49,11 +49,11 @@ namespace lornerex.NorvaBex.API.Registration
 
         public List<ReportInfo> Get(string? language) => GetReportInfos(language);
 
-        /// <summary>The reports in the default language, under the name the report queue worker calls.</summary>
-        public List<ReportInfo> 덷() => GetReportInfos(null);
+        /// <summary>The reports in the default language, as the report queue worker lists them.</summary>
+        public List<ReportInfo> GetDefaultReportInfos() => GetReportInfos(null);
 
-        /// <summary>Builds a report, under the name the report queue worker calls; the token is the one the report reads its data with.</summary>
-        public Task 덷(string reportId, Interface.API_WELMERIO_INTERFACE api, string token, List<ReportParam> prms, System.IO.Stream stream, ReportResult result)
+        /// <summary>Builds a report for the report queue worker; the token is the one the report reads its data with.</summary>
+        public Task BuildReportAsync(string reportId, Interface.API_WELMERIO_INTERFACE api, string token, List<ReportParam> prms, System.IO.Stream stream, ReportResult result)
             => BuildAsync(reportId, api, token, prms, stream, result);
     }
 }
