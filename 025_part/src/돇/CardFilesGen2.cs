@@ -10,7 +10,7 @@ namespace 돇
     {
         public global::돎.DriverCardApplicationIdentification amo = new global::돎.DriverCardApplicationIdentification(true);
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amo.덷(stream);
         }
@@ -21,7 +21,7 @@ namespace 돇
     {
         public global::돛.뎪 amp = new global::돛.뎪();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amp.Read(stream, count);
         }
@@ -32,7 +32,7 @@ namespace 돇
     {
         public global::돛.뎪 amq = new global::돛.뎪();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amq.Read(stream, count);
         }
@@ -43,7 +43,7 @@ namespace 돇
     {
         public global::돛.뎪 amr = new global::돛.뎪();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amr.Read(stream, count);
         }
@@ -54,7 +54,7 @@ namespace 돇
     {
         public global::돛.뎪 ams = new global::돛.뎪();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ams.Read(stream, count);
         }
@@ -65,7 +65,7 @@ namespace 돇
     {
         public global::돛.뎬 amv = new global::돛.뎬();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amv.덷(stream, 4);
         }
@@ -76,7 +76,7 @@ namespace 돇
     {
         public global::뎡.뎌 amw = new global::뎡.뎌();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amw.덷(stream);
         }
@@ -87,7 +87,7 @@ namespace 돇
     {
         public global::돎.뎝 amx = new global::돎.뎝();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amx.덷(stream, count);
         }
@@ -98,7 +98,7 @@ namespace 돇
     {
         public global::돎.데 amy = new global::돎.데();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amy.덷(stream, count);
         }
@@ -109,7 +109,7 @@ namespace 돇
     {
         public global::돎.뎆 amz = new global::돎.뎆();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amz.덷(stream, count);
         }
@@ -120,7 +120,7 @@ namespace 돇
     {
         public global::돎.덱 ana = new global::돎.덱(true);
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ana.덷(stream, count);
         }
@@ -131,7 +131,7 @@ namespace 돇
     {
         public global::돎.돓 anb = new global::돎.돓(true);
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anb.덷(stream, count);
         }
@@ -142,7 +142,7 @@ namespace 돇
     {
         public global::돎.덾 anc = new global::돎.덾();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anc.덷(stream);
         }
@@ -153,7 +153,7 @@ namespace 돇
     {
         public global::돎.뎻 anh = new global::돎.뎻();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anh.덷(stream);
         }
@@ -164,7 +164,7 @@ namespace 돇
     {
         public global::돎.CardSpecificConditions ane = new global::돎.CardSpecificConditions();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ane.덷(stream, count);
         }
@@ -175,7 +175,7 @@ namespace 돇
     {
         public global::돎.CardVehicleUnitsUsed anf = new global::돎.CardVehicleUnitsUsed();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anf.덷(stream, count);
         }
@@ -186,7 +186,7 @@ namespace 돇
     {
         public global::돎.CardGnssAccumulatedDriving ang = new global::돎.CardGnssAccumulatedDriving();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ang.덷(stream, count);
         }
@@ -197,7 +197,7 @@ namespace 돇
     {
         public global::돎.DriverCardApplicationIdentificationV2 ani = new global::돎.DriverCardApplicationIdentificationV2();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ani.덷(stream);
         }
@@ -208,7 +208,7 @@ namespace 돇
     {
         public global::돎.CardAuthenticationRecords anj = new global::돎.CardAuthenticationRecords();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anj.덷(stream, count);
         }
@@ -219,7 +219,7 @@ namespace 돇
     {
         public global::돎.CardAuthenticationRecords ank = new global::돎.CardAuthenticationRecords();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ank.덷(stream, count);
         }
@@ -230,7 +230,7 @@ namespace 돇
     {
         public global::돎.CardBorderCrossings anl = new global::돎.CardBorderCrossings();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anl.덷(stream, count);
         }
@@ -241,7 +241,7 @@ namespace 돇
     {
         public global::돎.CardLoadUnloadOperations anm = new global::돎.CardLoadUnloadOperations();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             anm.덷(stream, count);
         }
@@ -252,7 +252,7 @@ namespace 돇
     {
         public global::돎.CardLoadTypeEntries ann = new global::돎.CardLoadTypeEntries();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             ann.덷(stream, count);
         }
@@ -265,7 +265,7 @@ namespace 돇
 
         public global::돎.DriverCardHolderIdentification amu = new global::돎.DriverCardHolderIdentification();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             amt.덷(stream);
             amu.덷(stream);

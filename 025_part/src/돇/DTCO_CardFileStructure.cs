@@ -311,7 +311,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.ano.덷(stream, count);
         }
@@ -683,7 +683,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.aoq.덷(stream);
         }
@@ -698,7 +698,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             this.aor.돎(stream);
         }
@@ -713,7 +713,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             this.aos.돎(stream);
         }
@@ -728,7 +728,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.aot.덷(stream, count);
         }
@@ -780,7 +780,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.aoy.덷(stream);
         }
@@ -795,7 +795,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             this.aoz.돎(stream);
         }
@@ -810,7 +810,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             this.apa.돎(stream);
         }
@@ -828,7 +828,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.apb.덷(stream);
             this.apc.덷(stream);
@@ -843,7 +843,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             apd.덷(stream);
         }
@@ -857,7 +857,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             ape.덷(stream, count);
         }
@@ -870,7 +870,7 @@ namespace 돇
         public global::돛.돋 apf = new global::돛.돋();
         #endregion
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             apf.덷(stream);
         }
@@ -884,7 +884,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.apg.덷(stream, count);
         }
@@ -898,7 +898,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.aph.덷(stream, count);
         }
@@ -912,7 +912,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.api.덷(stream, count);
         }
@@ -926,7 +926,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.apj.덷(stream, count);
         }
@@ -940,7 +940,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             this.apk.덷(stream, count);
         }
@@ -954,7 +954,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             apl.덷(stream);
         }
@@ -968,7 +968,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             apm.덷(stream);
         }
@@ -982,7 +982,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             apn.덷(stream);
         }
@@ -1073,7 +1073,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             aqd.덷(stream);
         }
@@ -1087,7 +1087,7 @@ namespace 돇
         #endregion
 
         #region Interpretation
-        public override void 덷(Stream stream, int count)
+        public override void ReadData(Stream stream, int count)
         {
             aqe.덷(stream);
         }

@@ -10,7 +10,7 @@ namespace 돇
     {
         public global::돎.DriverCardApplicationIdentification alj = new global::돎.DriverCardApplicationIdentification();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             alj.덷(stream);
         }
@@ -23,7 +23,7 @@ namespace 돇
 
         public global::돎.DriverCardHolderIdentification aln = new global::돎.DriverCardHolderIdentification();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             alm.덷(stream);
             aln.덷(stream);
@@ -35,7 +35,7 @@ namespace 돇
     {
         public global::돛.뎬 alo = new global::돛.뎬();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             alo.덷(stream, 4);
         }
@@ -46,7 +46,7 @@ namespace 돇
     {
         public global::뎡.뎌 alp = new global::뎡.뎌();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             alp.덷(stream);
         }
@@ -57,7 +57,7 @@ namespace 돇
     {
         public global::돎.뎆 als = new global::돎.뎆();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             als.덷(stream, count);
         }
@@ -68,7 +68,7 @@ namespace 돇
     {
         public global::돎.덾 alv = new global::돎.덾();
 
-        public override void 덷(Stream stream, int count = 0)
+        public override void ReadData(Stream stream, int count = 0)
         {
             alv.덷(stream);
         }

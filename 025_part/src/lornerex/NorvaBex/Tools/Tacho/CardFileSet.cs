@@ -40,15 +40,15 @@ namespace 돎
 
     /// <summary>
     /// The reader of one card file: V1C_Wrapper, whose Read the obfuscated readers implement
-    /// as 덷.
+    /// as ReadData.
     /// </summary>
     internal abstract class CardFileReader : V1C_Wrapper
     {
-        public abstract void 덷(Stream stream, int count = 0);
+        public abstract void ReadData(Stream stream, int count = 0);
 
-        public override void Read(Stream oStream, int iCount = 0) => 덷(oStream, iCount);
+        public override void Read(Stream oStream, int iCount = 0) => ReadData(oStream, iCount);
 
         /// <summary>The set the reader was read from.</summary>
-        public Tacho_StructureSet 덷() => StructureSet;
+        public Tacho_StructureSet GetStructureSet() => StructureSet;
     }
 }
