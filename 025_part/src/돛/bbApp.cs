@@ -217,7 +217,7 @@ namespace 돛
             string newMediaId = $"{Guid.NewGuid():N}{bb.NorvaBex.API.API.mediaSuffix}";
             string filePath = Path.Combine(dir.FullName, newMediaId);
 
-            string fileContent = dbc.API.덵(data);
+            string fileContent = dbc.API.CompanyDetailsText(data);
             File.WriteAllText(filePath, fileContent);
 
             // The document points to the full path of the written file, overriding the generic

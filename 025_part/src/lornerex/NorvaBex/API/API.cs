@@ -96,7 +96,7 @@ namespace lornerex.NorvaBex.API
         });
 
         /// <summary>The company details as the text of their file.</summary>
-        public string 덵(CompanyDetails data) => JsonSerializer.Serialize(data);
+        public string CompanyDetailsText(CompanyDetails data) => JsonSerializer.Serialize(data);
 
         public Task<(Exception Error, CompanyUser Result)> companyuser_get(string personalID)
             => Run(async con => Found(await Database.UserLoad(con, personalID), personalID));
