@@ -16,20 +16,20 @@ namespace lornerex.NorvaBex.API
         private string String_CachePath => companyFolder;
 
         /// <summary>The vehicles' folder (a vehicle's number follows).</summary>
-        private static string db순번 => d.hb.돔뎈() + "\\";
+        private static string VehicleNumbersFolder => d.hb.돔뎈() + "\\";
 
         /// <summary>Below a vehicle: the contexts of its evaluation's messages.</summary>
-        private const string db인증정보 = Constants.VEHICLE_EVALUATION_MESSAGE;
+        private const string MessageContextsKey = Constants.VEHICLE_EVALUATION_MESSAGE;
 
         /// <summary>Below a vehicle: the overview of its evaluation.</summary>
-        private const string db평가요약 = Constants.VEHICLE_EVALUATION_OVERVIEW;
+        private const string EvaluationOverviewKey = Constants.VEHICLE_EVALUATION_OVERVIEW;
 
         /// <summary>The vehicles' folder, where vehicles are saved and listed.</summary>
-        private static string db지역 => d.hb.돔뎈();
-        private static string db사령실 => d.hb.돔뎈();
+        private static string VehicleSaveFolder => d.hb.돔뎈();
+        private static string VehicleListFolder => d.hb.돔뎈();
 
         /// <summary>The lock folders (as acquireLockAsync and acquireTimedLockAsync of Drivers take them).</summary>
-        private static string db락 => d.hb.돔덽();
-        private static string db락블럭 => d.hb.돔뎏();
+        private static string LockFolder => d.hb.돔덽();
+        private static string BlockLockFolder => d.hb.돔뎏();
     }
 }
