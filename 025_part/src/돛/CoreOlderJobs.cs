@@ -50,7 +50,7 @@ namespace 돛
             foreach (var file in Directory.EnumerateFiles(folder))
             {
                 var id = new DriverDataSourceIdentification { SourceType = DriverDataSourceType.File, SourceName = Path.GetFileName(file) };
-                var source = data.Sources.FirstOrDefault(id.동);
+                var source = data.Sources.FirstOrDefault(id.Matches);
                 if (source != null && !refreshFromSourceNotParsed) continue;
                 if (source == null) data.Sources.Add(source = new DriverDataSource { Identity = id.Identity, Source = id });
                 source.LastDownload = File.GetLastWriteTimeUtc(file);

@@ -16,7 +16,7 @@ namespace 돛
         public static void Merge(DriverData data, global::돇.뎧 card, string fullCardNumber, DateTime lastCardDownload)
         {
             var id = new DriverDataSourceIdentification { SourceType = DriverDataSourceType.Card, SourceName = fullCardNumber };
-            DriverDataSource source = data.Sources.FirstOrDefault(id.동);
+            DriverDataSource source = data.Sources.FirstOrDefault(id.Matches);
             if (source == null) data.Sources.Add(source = new DriverDataSource { Identity = id.Identity, Source = id });
 
             var records = new List<global::돎.뎲>();

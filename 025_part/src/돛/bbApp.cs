@@ -475,7 +475,7 @@ namespace 돛
 
             // Only the post-processing evaluate source is accepted; an export without it throws
             // instead of evaluating against another source.
-            var src = driver.DriverData?.Sources.FirstOrDefault(t => identification.동(t));
+            var src = driver.DriverData?.Sources.FirstOrDefault(t => identification.Matches(t));
 
             if (src == null)
             {

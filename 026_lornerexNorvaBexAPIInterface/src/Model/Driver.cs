@@ -206,7 +206,7 @@ public class DriverDataSourceIdentification
 	public string Identity => $"{SourceType}_{SourceName}";
 
 	/// <summary>Whether the source is the one this identifies (same type and name).</summary>
-	public bool 동(DriverDataSource? source) => source?.Source != null && source.Source.SourceType == SourceType && source.Source.SourceName == SourceName;
+	public bool Matches(DriverDataSource? source) => source?.Source != null && source.Source.SourceType == SourceType && source.Source.SourceName == SourceName;
 }
 
 /// <summary>
