@@ -34,10 +34,10 @@ namespace lornerex.NorvaBex.API.Interface
 		[System.Text.Json.Serialization.JsonIgnore]
 		public List<string> UID_Array { get => MessageIdentities; set => MessageIdentities = value; }
 
-		/// <summary>The request under the name of the download service's form, whose message ids are 커_COMM_UID.</summary>
+		/// <summary>The request under the name of the download service's form, whose message ids are COMM_UID.</summary>
 		[System.Text.Json.Serialization.JsonIgnore]
 		public API_VehicleMessageSetState_Request Req => this;
 		[System.Text.Json.Serialization.JsonIgnore]
-		public List<string> 커_COMM_UID => MessageIdentities;
+		public List<string> COMM_UID => MessageIdentities;
 	}
 }

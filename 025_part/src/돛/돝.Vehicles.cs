@@ -130,7 +130,7 @@ namespace 돛
             using (mmConnection connection = await dbc.OpenConnectionAsync())
             {
                 MessageContext? param;
-                foreach(var uid in request.Req.커_COMM_UID)
+                foreach(var uid in request.Req.COMM_UID)
                 {
                     param = await dbc.MessageContextLoad(connection, uid);
 
