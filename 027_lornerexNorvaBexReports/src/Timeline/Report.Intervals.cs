@@ -91,7 +91,7 @@ namespace lornerex.NorvaBex.Reports.Timeline
          foreach (DriverDataSource source in sources)
             foreach (KeyValuePair<MediumTime, NationAndRegion> kvp in source.NationsAndRegionsInternal.Dictionary)
                if (kvp.Value.Nation != Nation.Unknown)
-                  nations[(DateTime)kvp.Key] = kvp.Value.Nation;
+                  nations[kvp.Key] = kvp.Value.Nation;
 
          List<StateInterval> states = new List<StateInterval>();
          List<KeyValuePair<DateTime, Nation>> changes = nations.ToList();

@@ -76,7 +76,7 @@ namespace lornerex.NorvaBex.Reports.Timeline
 
             List<TimeInterval> safetyRests = new List<TimeInterval>();
             foreach (SmallTimeInterval safetyRest in DriverRegulationEvaluation.SafetyRestsInternal.Items)
-               safetyRests.Add(new TimeInterval((DateTime)safetyRest.TimeBegin, (DateTime)safetyRest.TimeEnd));
+               safetyRests.Add(new TimeInterval(safetyRest.TimeBegin, safetyRest.TimeEnd));
             clippedSafetyRests.AddRange(TimeTools.Clip(safetyRests, from, to));
 
             // Activities are cut at the clipped end, so actual rests cannot reach past this
