@@ -287,10 +287,10 @@ public class NationsAndRegions
 
             // ořízni interval na zadaný rozsah
             if (begin < (DateTime)timeBegin)
-                begin = (DateTime)timeBegin;
+                begin = timeBegin;
 
             if (end > (DateTime)timeEnd)
-                end = (DateTime)timeEnd;
+                end = timeEnd;
 
             // Entries entirely outside the range are dropped after clipping, as are later entries
             // at or past timeEnd.
