@@ -160,7 +160,7 @@ namespace lornerex.NorvaBex.Reports.Data
         {
             var raw = activities.GetActivities(from, to);
             var docs = documents.GetDocuments(from, to);
-            var shifts = shiftBuilder.GetUncoveredSafetyRests(from, to);
+            var uncoveredSafetyRests = shiftBuilder.GetUncoveredSafetyRests(from, to);
             // Breaks are read one hour beyond the range, so a break that crosses a range edge is
             // judged by its full length before being clipped.
             var margin = TimeSpan.FromHours(1);
@@ -179,7 +179,7 @@ namespace lornerex.NorvaBex.Reports.Data
             var selected = shiftBuilder.GetShifts(from, to, ShiftSelection.Overlapping);
             var safety = rules.SafetyBreakLimit is { } limit
                 ? LimitSafetyBreaks(selected, limit).Clip(from, to).ToList()
-                : shifts;
+                : uncoveredSafetyRests;
             List<TimeInterval> ActivityIntervals(WorkActivity type) => raw.Where(x => x.Type == type).Select(x => new TimeInterval(x.From, x.To)).ToList();
             List<TimeInterval> DocumentIntervals(params DriverDocumentType[] types) => docs.Where(d => types.Contains(d.Type)).Select(x => new TimeInterval(x.From, x.To)).ToList();
             var driving = ActivityIntervals(WorkActivity.Driving);
