@@ -17,7 +17,7 @@ namespace ContentSystem
 
 
         /// <summary>
-        /// The game's content provider's form (017 BingoBlitzGame): nothing else to run on dispose.
+        /// The game's content provider's form (BB.App BingoBlitzGame): nothing else to run on dispose.
         /// </summary>
         public ContentHierarchy(ContentNode root) : this(root, null)
         {

@@ -1,4 +1,4 @@
 using System.Runtime.CompilerServices;
 
-// The NUnit tests of 010's payment providers make purchases with GooglePlayPurchase's internal constructor.
+// The NUnit tests of BB.App.GooglePlay's payment providers make purchases with GooglePlayPurchase's internal constructor.
 [assembly: InternalsVisibleTo("BB.App.GooglePlay.Tests")]

@@ -31,7 +31,7 @@ namespace Ioc
         }
 
         /// <summary>
-        /// Five service types at once (014's PvpModule registers its path resolver so).
+        /// Five service types at once (BB.Bingo's PvpModule registers its path resolver so).
         /// </summary>
         public static IResolveRegistrationInfo As<T1, T2, T3, T4, T5>(this IAsRegistrationInfo<IResolveRegistrationInfo> registrationInfo)
         {

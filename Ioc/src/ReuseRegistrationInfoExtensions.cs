@@ -3,7 +3,7 @@ namespace Ioc
     public static class ReuseRegistrationInfoExtensions
     {
         /// <summary>
-        /// The tag-list form of InstancePerMatchingLifetimeScope (014's SecondChanceModule passes its
+        /// The tag-list form of InstancePerMatchingLifetimeScope (BB.Bingo's SecondChanceModule passes its
         /// scope name in an object array); the registration keeps the first name.
         /// </summary>
         public static T InstancePerMatchingLifetimeScope<T>(this IReuseRegistrationInfo<T> info, params object[] scopeNames)

@@ -174,7 +174,7 @@ namespace PackageAttributes
         /// </summary>
         FriendCenter                     = NewFriendsCenter,
         /// <summary>
-        /// The tournament bingo-inflow round summary's preload (014 PlayerTournamentViewsFactory).
+        /// The tournament bingo-inflow round summary's preload (BB.Bingo PlayerTournamentViewsFactory).
         /// </summary>
         Assets                           = PlayerTournamentRoundSummary,
         NFCTutorialMap                   = NewFriendsCenter,
@@ -222,15 +222,15 @@ namespace PackageAttributes
         WEIGHT_2322496 = 2322496,
         WEIGHT_16777216 = 16777216,
         General = Initial,
-        // The menu panel's bundle (017 Panels/Side/Menu MenuPanelPathResolver); no package list names it by weight.
+        // The menu panel's bundle (BB.App Panels/Side/Menu MenuPanelPathResolver); no package list names it by weight.
         CheckpointSmallHD = 1L << 38,
-        // The Facelift map's friends panel preload (017 FaceliftMapPanelUserInterfaceController),
+        // The Facelift map's friends panel preload (BB.App FaceliftMapPanelUserInterfaceController),
         // on the condition the legacy map picks NewFriendsCenter or FriendsCenter.
         FriendsCenterFeature = NewFriendsCenter,
         RelationsFeature = FriendsCenter,
         // The Facelift map's own featured dock bundle, preloaded before its dock is created.
         FaceliftFeaturedDockPartial = 1L << 39,
-        // The new friends centre's bundle as 017's OpenFriendsCenterCommand preloads it.
+        // The new friends centre's bundle as BB.App's OpenFriendsCenterCommand preloads it.
         FriendCenterNew = NewFriendsCenter
     }
 }

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 namespace lornerex.App.UI
 {
     /// <summary>
-    /// Dialog window with the yes/cancel buttons of the 024 dialogs: Cancel closes it, Yes runs
+    /// Dialog window with the yes/cancel buttons of the lornerex.NorvaBex.App dialogs: Cancel closes it, Yes runs
     /// <see cref="d_YesNoCustomCancel_Yes"/>, which accepts by default.
     /// </summary>
     public class uiDialogWindow : uiDialog_Window

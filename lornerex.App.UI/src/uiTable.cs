@@ -46,7 +46,7 @@ namespace lornerex.App.UI
         public event EventHandler<RowClickEventArgs> OnRowClick;
         public event EventHandler<RowClickEventArgs> OnRowActivate;
         public event EventHandler OnSelectionChanged;
-        /// <summary>The same event as <see cref="OnSelectionChanged"/>, under the name the 024 dialogs use.</summary>
+        /// <summary>The same event as <see cref="OnSelectionChanged"/>, under the name the lornerex.NorvaBex.App dialogs use.</summary>
         public event EventHandler SelectionChanged { add => OnSelectionChanged += value; remove => OnSelectionChanged -= value; }
         /// <summary>The table draws no status bar; dialogs that switch it off set false.</summary>
         public bool ShowStatusBar { get; set; }

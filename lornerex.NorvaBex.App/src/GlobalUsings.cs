@@ -1,4 +1,4 @@
-// Other names of 026 model types used by the screens.
+// Other names of lornerex.NorvaBex.API.Interface model types used by the screens.
 global using TachoCardFileInfo = lornerex.NorvaBex.API.Interface.DriverCardFileInfo;
 global using uiDialog_CheckMessages = Dialogs.CommentDialog;
 global using UI_Downloads_Export_Drivers = Dialogs.DriverSelectDialog;

@@ -34,7 +34,7 @@ namespace BB.App.Tests
     {
         internal const string Config = "slots:\n  machine_timeout_ms: 5000\nremote_assets:\n  default_size_policy: ignore\n  trackable_size_policy: ignore\ngame:\n  daily_tournament_city_id: 90\nstage_data:\n  assets_url: assets/\n  assets_path: '{resolution}/{packageName}'\n  assets_versions_url: assets/\n  assets_versions_path: versions\n  fs_assets_url: assets/\n  fs_assets_path: '{resolution}/featured'\n";
 
-        /// <summary>What the platform (006/010) hands the game; outside the map's and the games' jobs.</summary>
+        /// <summary>What the platform (BB.XA, BB.App.GooglePlay) hands the game; outside the map's and the games' jobs.</summary>
         private static readonly Type[] PlatformServices =
         {
             typeof(BB.Environment.IUserAgentProvider), typeof(BB.Device.IDeviceInfo), typeof(BB.Device.IScreenInfo), typeof(BB.Environment.IBrowser),

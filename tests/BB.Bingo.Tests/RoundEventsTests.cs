@@ -36,7 +36,7 @@ namespace BB.Bingo.Tests
                 b.RegisterInstance(Defaults<BB.Features.Rewards.IRewardViewFactory>.Create());
                 b.RegisterInstance(Defaults<BB.Features.StyleUi.IStyleUiViewFactory>.Create());
                 b.Register<BB.Features.CityFreeRounds.FreeRoundRewardFacade>();
-                // The game's optional resources (018 ResourcesModule): the promo badge's scene.
+                // The game's optional resources (BB.Features ResourcesModule): the promo badge's scene.
                 b.RegisterInstance(Defaults<BB.Features.Resources.ICreateOptionalResourceCommand>.With(("ExecuteAsync", Task.FromResult(new OperationResult<IContentPromoBadgeView>(promoBadge)))));
                 b.RegisterDelegate<BB.Bingo.Common.Session.IBingoSession>(c => new BB.Bingo.Common.Session.BingoSession(
                     new RoomModel { CityId = 1 }, c.Resolve<System.Func<int, BB.Features.City.ICityFacade>>(), c.Resolve<BB.Features.Communication.GameSession>()));
@@ -47,7 +47,7 @@ namespace BB.Bingo.Tests
 
                 Assert.Contains(bffBadge.Content, room.Canvas.Children);
 
-                // The room's promo badges are made by trying their paths in order (014's own priority command).
+                // The room's promo badges are made by trying their paths in order (BB.Bingo's own priority command).
                 var promo = room.Scope.Resolve<IPromoBadgeViewFactory>().CreateRoundPromoBadgeViewAsync("spring", CancellationToken.None).Result;
                 Assert.Same(promoBadge, promo.Result);
             }

@@ -34,7 +34,7 @@ namespace BB.Features.Tests
     public class InventoryTests
     {
         /// <summary>
-        /// The inventory as 017's AuthScopeUpdatedModules composes it (InventoryModule; Passport is the newer
+        /// The inventory as BB.App's AuthScopeUpdatedModules composes it (InventoryModule; Passport is the newer
         /// profile, and nothing composes Inventory's older copies).
         /// </summary>
         [Fact]

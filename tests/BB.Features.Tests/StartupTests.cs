@@ -42,7 +42,7 @@ namespace BB.Features.Tests
         }
 
         /// <summary>
-        /// The game's 018 composition lists (FrameworkModules, FeaturesModules) load into one container: each module's
+        /// The game's BB.Features composition lists (FrameworkModules, FeaturesModules) load into one container: each module's
         /// registrations are of types that implement the services they are registered as.
         /// </summary>
         [Fact]

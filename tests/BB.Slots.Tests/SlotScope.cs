@@ -60,7 +60,7 @@ namespace BB.Slots.Tests
                 GameInfo = new BB.Features.Models.GameInfoModel { LastPlayedBingoCityId = -1 },
                 CityLevels = new System.Collections.Generic.Dictionary<int, CityProgressModel> { { cityId, new CityProgressModel { Level = 1 } } }
             };
-            // The game's composition: its infrastructure and 018's framework and feature modules in the
+            // The game's composition: its infrastructure and BB.Features' framework and feature modules in the
             // root container, with the game, its frame pulse, event aggregator,
             // event stream, thread guard and thread environments as the game registers them (one thread
             // on the engine stand-in).

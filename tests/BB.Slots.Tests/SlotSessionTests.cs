@@ -118,7 +118,7 @@ namespace BB.Slots.Tests
                 b.RegisterInstance(Answers.Of<BB.Environment.ISystemSettings>());
                 b.RegisterInstance(Answers.Of<IScreenInfo>());
                 b.RegisterInstance(Answers.Of<BB.Environment.IClipboard>());
-                // The store's billing as the Android host composes it (010's payments module, on the
+                // The store's billing as the Android host composes it (BB.App.GooglePlay's payments module, on the
                 // billing stand-in); nothing is bought here.
                 new BB.App.GooglePlay.Composition.GooglePlayPaymentsModule().Load(b);
                 b.RegisterInstance<InAppPurchases.Android.Common.IActivity>(new GameActivity());
@@ -148,7 +148,7 @@ namespace BB.Slots.Tests
                     var errors = c.Resolve<IErrorHandler>();
                     return () => new NetworkExecutionStrategyBuilder(errors, null, null, null, null, null, new IErrorDescriptionToErrorCodeConverter[0]);
                 });
-                // The city lookup (018's CityModule composes CityFacade) is not on this path: the answer earns
+                // The city lookup (BB.Features' CityModule composes CityFacade) is not on this path: the answer earns
                 // no collection items, so the preloader does not call it.
                 b.RegisterInstance<Func<int, BB.Features.Communication.GameSession, ICityFacade>>((id, session) => null);
             }))

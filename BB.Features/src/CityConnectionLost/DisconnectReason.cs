@@ -11,12 +11,12 @@ namespace BB.Features.CityConnectionLost
         ConnectionLost,
         FiredFromDedicatedRoom,
         InitializationFailed,
-        // The legacy map panel (017 Map/) shows these.
+        // The legacy map panel (BB.App Map/) shows these.
         StorageMigration,
         CityIsBusy,
-        // The slots game (017 Games/) reports it.
+        // The slots game (BB.App Games/) reports it.
         UnknownError,
-        // 017's Facelift map panel: a bingo room message from the next round, and a room not found (code 109).
+        // BB.App's Facelift map panel: a bingo room message from the next round, and a room not found (code 109).
         BingoRoomMessageFromNextRound,
         RoomNotFound
     }

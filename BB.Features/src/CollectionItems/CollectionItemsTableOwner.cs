@@ -7,7 +7,7 @@ namespace BB.Features.CollectionItems
         CityTierPopup,
         HistoryRack,
         Collectibles,
-        // The names 014's Collectibles table (ForTable) and collection rack (Rack) give themselves.
+        // The names BB.Bingo's Collectibles table (ForTable) and collection rack (Rack) give themselves.
         ForTable = Collectibles,
         Rack = HistoryRack,
     }

@@ -4,7 +4,7 @@ namespace BB.Features.DailyTournaments
     {
         Close,
         Play,
-        // The result 014's daily tournament summary closes the bingo room on.
+        // The result BB.Bingo's daily tournament summary closes the bingo room on.
         Default = Close
     }
 }

@@ -8,9 +8,9 @@ namespace BB.Features.Decoration
         FeaturedDock = 0,
         Map,
         CityAchievement,
-        // 017's Facelift featured deck popup.
+        // BB.App's Facelift featured deck popup.
         FullScreenPopup,
-        // The legacy map (017 Map/) names the map panel's and the city banner's places so.
+        // The legacy map (BB.App Map/) names the map panel's and the city banner's places so.
         Right = Map,
         MapCityBanner = CityAchievement
     }

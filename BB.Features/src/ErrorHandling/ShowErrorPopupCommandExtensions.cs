@@ -9,7 +9,7 @@ namespace BB.Features.ErrorHandling
     public static class ShowErrorPopupCommandExtensions
     {
         /// <summary>
-        /// The form that names the popup's configuration action (014's women soccer side widget).
+        /// The form that names the popup's configuration action (BB.Bingo's women soccer side widget).
         /// </summary>
         public static Task ExecuteAsync(this IShowErrorPopupCommand command, int errorCode, IViewContext viewContext,
             CancellationToken cancellationToken, Action<IErrorPopup> action)

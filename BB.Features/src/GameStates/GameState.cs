@@ -17,21 +17,21 @@ namespace BB.Features.GameStates {
         HudStart,
         Login,
         Banned = UserBanned,
-        // The legacy map's animation service (017 Map/Bingo) holds it while a city's progress plays.
+        // The legacy map's animation service (BB.App Map/Bingo) holds it while a city's progress plays.
         LevelInProgress = 13,
-        // The legacy map's lobby flow (017 Map/) enters the lobby so when not back from a game.
+        // The legacy map's lobby flow (BB.App Map/) enters the lobby so when not back from a game.
         Normal = Lobby,
-        // The modal state of the new friends center map tutorial (017 Tutorial/Common/Friends/Nfc).
+        // The modal state of the new friends center map tutorial (BB.App Tutorial/Common/Friends/Nfc).
         NfcMap = 14,
-        // The legacy games (017 Games/GameController) enter their room's state so.
+        // The legacy games (BB.App Games/GameController) enter their room's state so.
         MainUi = Game,
-        // The names 017's Facelift lobby flow reads: a game loading or running, back on the map from a
+        // The names BB.App's Facelift lobby flow reads: a game loading or running, back on the map from a
         // game, and the lobby.
         GameLoading = Game,
         GameRunning = Game,
         GameMap = BackToLobby,
         GameLobby = Lobby,
-        // The modal state of the friends centre (017 OpenFriendsCenterCommand).
+        // The modal state of the friends centre (BB.App OpenFriendsCenterCommand).
         FriendCenter = 15
     }
 }

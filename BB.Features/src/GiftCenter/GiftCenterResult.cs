@@ -10,7 +10,7 @@ namespace BB.Features.GiftCenter {
         NoSocialNetworkPermissions,
         CityLoadingStarted,
         Closed,
-        // The legacy map's animation service (017 Map/Bingo) skips its flow on it.
+        // The legacy map's animation service (BB.App Map/Bingo) skips its flow on it.
         Selection
     }
 }

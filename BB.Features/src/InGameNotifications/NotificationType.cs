@@ -10,17 +10,17 @@ namespace BB.Features.InGameNotifications
         Teams,
         NfcPlayingFriends,
         InGameNotification,
-        // The legacy map panel (017 Map/) disables it while the map starts.
+        // The legacy map panel (BB.App Map/) disables it while the map starts.
         All,
-        // The profile incentive notifications 017's Facelift map panel holds back while it starts.
+        // The profile incentive notifications BB.App's Facelift map panel holds back while it starts.
         ProfileIncentive,
-        // The notifications 017's OpenFriendsCenterCommand holds back while a friends tutorial runs.
+        // The notifications BB.App's OpenFriendsCenterCommand holds back while a friends tutorial runs.
         Tutorial,
-        // The names 014's room modules mute while a round runs: the Bsn friends' notifications and
+        // The names BB.Bingo's room modules mute while a round runs: the Bsn friends' notifications and
         // the NFC playing-friends ones.
         FriendAvailable = Bsn,
         NfcInGameNotification = NfcPlayingFriends,
-        // The in-room notifications 014's ExplanationVideo module holds back while its video plays.
+        // The in-room notifications BB.Bingo's ExplanationVideo module holds back while its video plays.
         ExplanationVideo = ProfileIncentive + 1
     }
 }

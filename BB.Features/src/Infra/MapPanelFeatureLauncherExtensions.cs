@@ -1,7 +1,7 @@
 namespace BB.Features.Infra
 {
     /// <summary>
-    /// The call form of 017's Facelift map panel, which hands its options by reference; the
+    /// The call form of BB.App's Facelift map panel, which hands its options by reference; the
     /// launcher's options replace them.
     /// </summary>
     public static class MapPanelFeatureLauncherExtensions

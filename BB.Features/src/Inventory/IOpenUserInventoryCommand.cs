@@ -11,7 +11,7 @@ namespace BB.Features.Inventory
 		public Task ExecuteAsync(ControllerBase controller, InventoryTab initialTab, int cityId = default, IViewContext viewContext = default, bool editProfileRequested = false, int tierNumber = default);
 
 		/// <summary>
-		/// The menu panel's form (017 Panels/Side/Menu): the inventory opens on its first tab.
+		/// The menu panel's form (BB.App Panels/Side/Menu): the inventory opens on its first tab.
 		/// </summary>
 		public Task ExecuteAsync(ControllerBase controller) => ExecuteAsync(controller, default(InventoryTab));
 	}

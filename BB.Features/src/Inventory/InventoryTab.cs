@@ -17,7 +17,7 @@ namespace BB.Features.Inventory
 		// The collection pass winning popup's decor tabs (a city's, the general one).
 		CityDecor,
 		Decor,
-		// The menu panel (017 Panels/Side/Menu) opens the inventory on it.
+		// The menu panel (BB.App Panels/Side/Menu) opens the inventory on it.
 		Booster
 	}
 }

@@ -8,9 +8,9 @@ namespace BB.Features.InviteFriends
         InviteFriendsTab,
         RallyFriendsTab,
         SearchFriendsTab,
-        // The friends center tab the map friends tutorial (017 Tutorial/Common/Friends) opens on.
+        // The friends center tab the map friends tutorial (BB.App Tutorial/Common/Friends) opens on.
         MyFriends,
-        // The name of InviteFriendsTab that 017's friends panel opens the invite popup on.
+        // The name of InviteFriendsTab that BB.App's friends panel opens the invite popup on.
         Email = InviteFriendsTab,
     }
 }

@@ -8,7 +8,7 @@ namespace BB.Features.LinkTrackerService
     {
         Facebook,
         Other,
-        // The name of Other that 017's friends centre's "others" button (the text communicator) uses.
+        // The name of Other that BB.App's friends centre's "others" button (the text communicator) uses.
         TextCommunicator = Other
     }
 }

@@ -27,7 +27,7 @@ namespace BB.Features.Resources
             where TResource : IContentView;
 
         /// <summary>
-        /// The form with a path alone (017's star gained popup): the default download settings.
+        /// The form with a path alone (BB.App's star gained popup): the default download settings.
         /// </summary>
         Task<OperationResult<TResource>> ExecuteAsync<TResource>(string path, CancellationToken token)
             where TResource : IContentView => ExecuteAsync<TResource>(path, DownloadSettings.Default, token);
@@ -36,7 +36,7 @@ namespace BB.Features.Resources
             where TResource : IContentView;
 
         /// <summary>
-        /// The form 014's announcer command calls: the default download settings.
+        /// The form BB.Bingo's announcer command calls: the default download settings.
         /// </summary>
         Task<OperationResult<TResource>> CreateAsync<TResource>(string path, CancellationToken token)
             where TResource : IContentView => ExecuteAsync<TResource>(path, DownloadSettings.Default, token);

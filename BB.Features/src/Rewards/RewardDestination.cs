@@ -31,7 +31,7 @@ namespace BB.Features.Rewards
         // Where the pyramid mini-game shows its rewards: the top panel's jackpot, the in-game tiles.
         TopPanel,
         InGameUi,
-        // The name 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        // The name BB.Bingo's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
         Room = RoomBadge,
         // The name the daub-o-meter's round summary reads for a reward shown in the round summary.
         Round = RoundSummary,

@@ -11,13 +11,13 @@ namespace BB.Features.SaveUpGame
         DeepLink = 3,
         // The pick crab balance widget's click in the room: a source of its own.
         UserClick = 4,
-        // The room's own places a save-up game opens from (014's room modules).
+        // The room's own places a save-up game opens from (BB.Bingo's room modules).
         Room = BingoRoom,
         BcsWidget = 5,
         BuyCardIndicator = 6,
         InGameMenuSaveUp = 7,
         Modifier = 8,
-        // The names 014's Dice widgets open the game from: the pre-round widget in the room (InGame)
+        // The names BB.Bingo's Dice widgets open the game from: the pre-round widget in the room (InGame)
         // and the event's top widget, a dock item (DynamicDock).
         InGame = BingoRoom,
         DynamicDock = FeaturedDock,

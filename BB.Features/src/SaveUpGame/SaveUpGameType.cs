@@ -16,10 +16,10 @@ namespace BB.Features.SaveUpGame
         // The names the room badges of Blast (SuperMasterSaveUp) and HiddenObjects (BCS) open their game by.
         SuperMasterSaveUp = Blast,
         BCS = HiddenObjects,
-        // The names 014's Dice pre-round widget (DiceRoom) and top widget (BagesProgression) open the dice game by.
+        // The names BB.Bingo's Dice pre-round widget (DiceRoom) and top widget (BagesProgression) open the dice game by.
         DiceRoom = Dice,
         BagesProgression = Dice,
-        // The name 014's Craft room badge opens the craft game by.
+        // The name BB.Bingo's Craft room badge opens the craft game by.
         SymbolsInvestment = Craft
     }
 }

@@ -10,9 +10,9 @@ namespace BB.Features.Tutorial
         NotAvailable,
         Completed,
         Error,
-        // The name of Completed that 017's Facelift lobby flow reads (the first-time map tutorial was shown).
+        // The name of Completed that BB.App's Facelift lobby flow reads (the first-time map tutorial was shown).
         Started = Completed,
-        // 014's first-time buy cards tutorial: the controller was stopped before the tutorial started.
+        // BB.Bingo's first-time buy cards tutorial: the controller was stopped before the tutorial started.
         Aborted = 1521
 
         #endregion

@@ -25,9 +25,9 @@ namespace BB.Features.Utils
         Teams               = 13,
 
         #endregion,
-        // The legacy map (017 Map/Animations) opened as a feature.
+        // The legacy map (BB.App Map/Animations) opened as a feature.
         Map = 14,
-        // The top panel opened as a feature (017 Games/BingoGameController checks it).
+        // The top panel opened as a feature (BB.App Games/BingoGameController checks it).
         TopPanel = 15
     }
 }

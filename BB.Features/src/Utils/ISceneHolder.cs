@@ -56,7 +56,7 @@ namespace BB.Features.Utils
         /// Another name of SlotsView, the slot machine's scene, which the slots city tutorial lists.
         /// </summary>
         SlotsGame = SlotsView,
-        // The legacy map and games (017 Map/, Games/, Panels/Side/Menu) name one scene per side, the map's.
+        // The legacy map and games (BB.App Map/, Games/, Panels/Side/Menu) name one scene per side, the map's.
         Bingo = BingoMap,
         Slots = SlotsMap,
         Slot = SlotsMap,
@@ -70,10 +70,10 @@ namespace BB.Features.Utils
         FtueRound = StandaloneRound,
         SelectBet = StandaloneRound,
         /// <summary>
-        /// 017's Facelift world: its islands scene.
+        /// BB.App's Facelift world: its islands scene.
         /// </summary>
         Facelift = Islands,
-        // The map tutorials (017 Tutorial/) name the bingo and slots maps so.
+        // The map tutorials (BB.App Tutorial/) name the bingo and slots maps so.
         Map = BingoMap,
         MapOverlay = BingoMap,
         Basic = BingoMap,
@@ -81,9 +81,9 @@ namespace BB.Features.Utils
         Advanced = SlotsMap,
         // AuthScopeController hides the scene behind the menu while the session loads.
         Menu = 12,
-        // 014's room chat tutorial names the bingo room's scene so.
+        // BB.Bingo's room chat tutorial names the bingo room's scene so.
         BingoSceneID = BingoView,
-        // 014's first-time buy cards tutorial names the bingo room's scene so.
+        // BB.Bingo's first-time buy cards tutorial names the bingo room's scene so.
         Game = BingoView
     }
 

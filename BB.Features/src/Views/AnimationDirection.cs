@@ -6,10 +6,10 @@ namespace BB.Features.Views
         Down,
         Left,
         Right,
-        // The legacy map's lock label (017 Map/) names the key's flight so.
+        // The legacy map's lock label (BB.App Map/) names the key's flight so.
         RightToLeft = Left,
         LeftToRight = Right,
-        // The legacy map's sections controller (017 Map/) scrolls by these.
+        // The legacy map's sections controller (BB.App Map/) scrolls by these.
         Top = Up,
         Bottom = Down
     }

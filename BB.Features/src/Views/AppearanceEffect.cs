@@ -11,7 +11,7 @@ namespace BB.Features.Views
         Shake = 4,
         Animate = Animated,
         None = Static,
-        // The legacy map's milestone view (017 Map/Views) names Animated so.
+        // The legacy map's milestone view (BB.App Map/Views) names Animated so.
         Animation = Animated
     }
 }

@@ -5,7 +5,7 @@ using Core;
 namespace BB.Assets
 {
     /// <summary>
-    /// The call form of 017's Facelift islands: the cancellation token named token.
+    /// The call form of BB.App's Facelift islands: the cancellation token named token.
     /// </summary>
     public static class AsyncUiFactoryExtensions
     {

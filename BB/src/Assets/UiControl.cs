@@ -29,7 +29,7 @@ namespace BB.Assets
 		}
 
 		/// <summary>
-		/// Puts a child view into one of this view's placeholders (014's CommunalSymbolCardView).
+		/// Puts a child view into one of this view's placeholders (BB.Bingo's CommunalSymbolCardView).
 		/// </summary>
 		protected static void AddChild(ContainerNode placeholder, IContentView child)
 		{

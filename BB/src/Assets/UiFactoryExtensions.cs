@@ -17,7 +17,7 @@ namespace BB.Assets
 		}
 
 		/// <summary>
-		/// 014's CommunalSymbol views factory asks for a view it manages itself (pooled): manageable is
+		/// BB.Bingo's CommunalSymbol views factory asks for a view it manages itself (pooled): manageable is
 		/// whether the view is initialized on creation.
 		/// </summary>
 		public static TView Create<TView>(this IUiFactory uiFactory, string path, bool manageable) where TView : IContentView

@@ -22,7 +22,7 @@ namespace BB.Commands
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: viewNode);
 
-        // The legacy HUD's forms (017 Hud/HudController): the canvas as parent.
+        // The legacy HUD's forms (BB.App Hud/HudController): the canvas as parent.
         public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
             ControllerBase thisController, TParameters parameters, IViewContext viewContext = null, ContainerNode parent = null)
             where TController : ControllerBase =>
@@ -83,7 +83,7 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: viewContext, canvas: container ?? attachPoint);
 
-        // The call form of 018's coloring studio: the view context as childViewContext, the canvas as
+        // The call form of BB.Features' coloring studio: the view context as childViewContext, the canvas as
         // contentParent (the container keeps it apart from the viewContext/contentContainer form).
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
@@ -92,7 +92,7 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 viewContext: childViewContext, canvas: contentParent, container: container);
 
-        // The call form of 018's blast minigame: the command's own order, the token as stopToken.
+        // The call form of BB.Features' blast minigame: the command's own order, the token as stopToken.
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
             Action<TController> prepareAction, Action addAction, IViewContext viewContext, ContainerNode canvas,
@@ -101,7 +101,7 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, TResult>(thisController, parameters,
                 prepareAction, addAction, viewContext, canvas, cancellationToken: stopToken);
 
-        // The call forms of 017's Facelift lobby: the view context as popupViewContext, the canvas as
+        // The call forms of BB.App's Facelift lobby: the view context as popupViewContext, the canvas as
         // contentContainer, rootNode or parent, the prepare action as onCreated, the token as token.
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, Action<TController> onCreated = null, IViewContext viewContext = null,
@@ -167,7 +167,7 @@ namespace BB.Commands
                 addAction: afterControllerAdded, viewContext: viewContext, cancellationToken: token);
 
         /// <summary>
-        /// 017's friends centre opening: the add action as onPanelOpened, the token as stopToken.
+        /// BB.App's friends centre opening: the add action as onPanelOpened, the token as stopToken.
         /// </summary>
         public static Task<OperationResult<TResult>> CreateAndAddControllerAsync<TController, TParameters, TResult>(
             this ICreateControllerCommand command, ControllerBase thisController, TParameters parameters,
@@ -187,7 +187,7 @@ namespace BB.Commands
                 viewContext: viewContext, cancellationToken: stopToken);
 
         /// <summary>
-        /// 017's Facelift map panel names the canvas parentNode.
+        /// BB.App's Facelift map panel names the canvas parentNode.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, ContainerNode parentNode, IViewContext viewContext)
@@ -195,7 +195,7 @@ namespace BB.Commands
             command.CreateAndAddController<TController>(thisController, viewContext: viewContext, canvas: parentNode);
 
         /// <summary>
-        /// 014's pre-game rack module names the parent controller controller, the canvas viewRoot and
+        /// BB.Bingo's pre-game rack module names the parent controller controller, the canvas viewRoot and
         /// the container parentContainer.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
@@ -203,7 +203,7 @@ namespace BB.Commands
             where TController : ControllerBase =>
             command.CreateAndAddController<TController>(controller, viewContext: viewContext, canvas: viewRoot, container: parentContainer);
 
-        // The story trail mini game's form (014): a child controller with a unit result, in the given context.
+        // The story trail mini game's form (BB.Bingo): a child controller with a unit result, in the given context.
         public static Task<OperationResult<Monosyne.Unit>> CreateAndAddControllerAsync<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, IViewContext context = null, CancellationToken token = default)
             where TController : ControllerWithResultBase<Monosyne.Unit> =>
@@ -216,7 +216,7 @@ namespace BB.Commands
             command.CreateAndAddControllerAsync<TController, TParameters, Monosyne.Unit>(thisController, parameters, viewContext: context, cancellationToken: token);
 
         /// <summary>
-        /// 014's ball caller names the canvas canvasNode.
+        /// BB.Bingo's ball caller names the canvas canvasNode.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, IViewContext viewContext, ContainerNode canvasNode, Action<TController> prepareAction = null)
@@ -224,7 +224,7 @@ namespace BB.Commands
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, canvasNode);
 
         /// <summary>
-        /// 014's Chef room module names the canvas container. The synchronous command takes no overlay settings:
+        /// BB.Bingo's Chef room module names the canvas container. The synchronous command takes no overlay settings:
         /// the unused overlaySettings only keeps this signature apart from the canvasNode form above.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
@@ -240,7 +240,7 @@ namespace BB.Commands
                 canvas: container, cancellationToken: token, overlaySettings: overlaySettings);
 
         /// <summary>
-        /// 014's HiddenObjects module names the canvas rootPlaceholder.
+        /// BB.Bingo's HiddenObjects module names the canvas rootPlaceholder.
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
             ControllerBase thisController, ContainerNode rootPlaceholder, IViewContext viewContext = null,
@@ -249,7 +249,7 @@ namespace BB.Commands
             command.CreateAndAddController<TController>(thisController, prepareAction, viewContext, rootPlaceholder);
 
         /// <summary>
-        /// 014's minions round controller names the canvas parentNode.
+        /// BB.Bingo's minions round controller names the canvas parentNode.
         /// </summary>
         public static Task<OperationResult<TController>> CreateControllerAsync<TController, TParameters>(
             this ICreateControllerCommand command, TParameters parameters, ContainerNode parentNode)
@@ -257,7 +257,7 @@ namespace BB.Commands
             command.CreateControllerAsync<TController, TParameters>(parameters, canvas: parentNode);
 
         /// <summary>
-        /// 014's puzzle rack names the parent controller parent.
+        /// BB.Bingo's puzzle rack names the parent controller parent.
         /// </summary>
         public static TController CreateAndAddController<TController, TParameters>(this ICreateControllerCommand command,
             ControllerBase parent, TParameters parameters)
@@ -265,7 +265,7 @@ namespace BB.Commands
             command.CreateAndAddController<TController, TParameters>(parent, parameters, prepareAction: null);
 
         /// <summary>
-        /// 014's room tutorial module factory names the canvas view.
+        /// BB.Bingo's room tutorial module factory names the canvas view.
         /// </summary>
         public static TController CreateController<TController>(this ICreateControllerCommand command,
             IViewContext viewContext, ContainerNode view)
@@ -273,7 +273,7 @@ namespace BB.Commands
             command.CreateController<TController>(viewContext: viewContext, canvas: view);
 
         /// <summary>
-        /// 014's coloring room module names the canvas parentView (the view context required keeps
+        /// BB.Bingo's coloring room module names the canvas parentView (the view context required keeps
         /// this form apart from the rootPlaceholder one).
         /// </summary>
         public static TController CreateAndAddController<TController>(this ICreateControllerCommand command,
@@ -283,7 +283,7 @@ namespace BB.Commands
     }
 
     /// <summary>
-    /// 014's thanksgiving and catch-and-fire modules' call forms: an async initializer run on the
+    /// BB.Bingo's thanksgiving and catch-and-fire modules' call forms: an async initializer run on the
     /// created controller, the parent controller as parentController or parent, the parameters as
     /// createParameters, the prepare action as onCreate, the canvas as parentNode, the token as token.
     /// </summary>

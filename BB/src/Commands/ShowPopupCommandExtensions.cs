@@ -44,7 +44,7 @@ namespace BB.Commands
         }
 
         /// <summary>
-        /// The form 014's announcer command calls with a view it has already loaded: the view is
+        /// The form BB.Bingo's announcer command calls with a view it has already loaded: the view is
         /// shown modally after the created callback. The overlay covers only the making of a view
         /// (as in the flow form), so with the view made none is shown.
         /// </summary>

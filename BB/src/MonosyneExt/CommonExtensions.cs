@@ -108,7 +108,7 @@ namespace BB.MonosyneExt
         }
 
         /// <summary>
-        /// A whole number held in a double (014's team summary rounds its trophies with Math.Round).
+        /// A whole number held in a double (BB.Bingo's team summary rounds its trophies with Math.Round).
         /// </summary>
         public static string ToCommaSeparatedString(this double value) => ((long) value).ToCommaSeparatedString();
 

@@ -34,7 +34,7 @@ namespace BB.SocialNetwork
         OutdatedOrInvalidToken,
         SessionLost,
         NewUser,
-        // 017's friends centre: an error it expects and ignores.
+        // BB.App's friends centre: an error it expects and ignores.
         Expected,
 
         // Other names callers use for the values above.

@@ -77,7 +77,7 @@ namespace BB.Utils
         }
 
         /// <summary>
-        /// The form 014's coloring summary runs a step of its own by (an async step under a
+        /// The form BB.Bingo's coloring summary runs a step of its own by (an async step under a
         /// condition): the same as WithTask with a condition.
         /// </summary>
         public static Flow WithAction(this Flow flow, Func<Task> action, bool condition, string name = default)

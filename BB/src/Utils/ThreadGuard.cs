@@ -84,7 +84,7 @@ namespace BB.Utils
             Game = 1,
             Background = 2,
             UNITY_MAIN_THREAD = Main,
-            // The map's sections manager (017 Map/Sections) names the view thread so.
+            // The map's sections manager (BB.App Map/Sections) names the view thread so.
             Unity = Main,
             NewBackground = Background
         }

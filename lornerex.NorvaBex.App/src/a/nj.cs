@@ -1,4 +1,4 @@
-// Hidden-string accessors of 024 (the encoded table is not in the sources): each placeholder returns its own name.
+// Hidden-string accessors of lornerex.NorvaBex.App (the encoded table is not in the sources): each placeholder returns its own name.
 namespace a;
 
 internal static class nj

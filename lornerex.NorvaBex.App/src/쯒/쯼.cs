@@ -4,7 +4,7 @@ using lornerex.App.UI;
 namespace 쯒;
 
 /// <summary>
-/// Dialog base of the 024 dialogs: a caption, a cancel and an accept button; accept runs
+/// Dialog base of the lornerex.NorvaBex.App dialogs: a caption, a cancel and an accept button; accept runs
 /// <see cref="Accept()"/>, which decides whether the dialog is accepted.
 /// </summary>
 internal class 쯼 : uiDialog_Window

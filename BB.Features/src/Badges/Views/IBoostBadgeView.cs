@@ -36,9 +36,9 @@ namespace BB.Features.Badges.Views
         RoomRelatedGlobalBoost,
         Inactive,
         InactiveHighlighted,
-        // The Bff boost badge's background (014 RoundEvents RoomBadgeViewFactory).
+        // The Bff boost badge's background (BB.Bingo RoundEvents RoomBadgeViewFactory).
         Rectangle,
-        // Names 014's room boosts badge (RoundEvents BoostsBadgeController) reads.
+        // Names BB.Bingo's room boosts badge (RoundEvents BoostsBadgeController) reads.
         Transp = Critical,
         Colored = Normal,
     }

@@ -20,23 +20,23 @@ namespace BB.Features.Boosts.Models
         CardDiscount = 152,
         Balloons = 153,
         MoreXp = 154,
-        // The women soccer room feature's names for WomenSoccer (014 RoomModules/WomenSoccer).
+        // The women soccer room feature's names for WomenSoccer (BB.Bingo RoomModules/WomenSoccer).
         WomanSoccer = WomenSoccer,
         WomensFootballBoost = WomenSoccer,
         Soccer = WomenSoccer,
         WomenSoccer3SymbolInterval = WomenSoccer,
         // The lightning boost the women soccer feature bar's timer shows: a kind of its own.
         LightningBoost = 155,
-        // The dice boost under the name 014's Dice round summary reads its expiration by.
+        // The dice boost under the name BB.Bingo's Dice round summary reads its expiration by.
         DiceBuffer = DoubleDice,
-        // The thanksgiving room feature's names for its progress boost (014 RoomModules/Thanksgiving:
+        // The thanksgiving room feature's names for its progress boost (BB.Bingo RoomModules/Thanksgiving:
         // module controller, mini game, widgets and feature bar).
         Thanksgiving = ThanksgivingProgress,
         Progress = ThanksgivingProgress,
         BirdsBoost = ThanksgivingProgress,
         Mods = ThanksgivingProgress,
         Collect = ThanksgivingProgress,
-        // The bee's fast mode under the names 014's Bee widget (FastBee), module controller
+        // The bee's fast mode under the names BB.Bingo's Bee widget (FastBee), module controller
         // (FastGameBoost) and map (BingoBeeBoost) read it by.
         FastBee = BeeFastMode,
         FastGameBoost = BeeFastMode,

@@ -18,9 +18,9 @@ namespace BB.Features.Chef.Popup
 		OpenLeaderBoard,
 		OpenGarden,
 		OpenFeatureArea,
-		// The name of OpenRestaurant (the chef's main view) that 017's Facelift chef widget uses.
+		// The name of OpenRestaurant (the chef's main view) that BB.App's Facelift chef widget uses.
 		MainView = OpenRestaurant,
-		// The names 014's room tip result handler opens the dish and the garden by.
+		// The names BB.Bingo's room tip result handler opens the dish and the garden by.
 		DishScreen = OpenDish,
 		GardenScreen = OpenGarden
 	}

@@ -10,9 +10,9 @@ namespace BB.Features.Chef.Popup
 		Deeplink = 2,
 		Inventory = 3,
 		RoomTip = 4,
-		// 017's Facelift chef lobby widget.
+		// BB.App's Facelift chef lobby widget.
 		Lobby = 5,
-		// The name 014's room tip result handler gives the room tip source.
+		// The name BB.Bingo's room tip result handler gives the room tip source.
 		TipClick = RoomTip
 	}
 }

@@ -6,7 +6,7 @@ namespace BB.Features.City.Models
         FtueBcs,
         Ftue,
         Normal,
-        // The legacy HUD (017 Hud/): a room with others is Regular; its scripted tutorial round is played alone.
+        // The legacy HUD (BB.App Hud/): a room with others is Regular; its scripted tutorial round is played alone.
         Multiplayer = Regular,
         Single = 4,
         // The Facelift HUD's name of the scripted tutorial round (the legacy HUD starts it as Single).

@@ -10,7 +10,7 @@ namespace BB.Features.City.Models
         Slots,
         Seasonal,
         SeasonalChallenge,
-        // The legacy map's high roller room (017 Map/Sections).
+        // The legacy map's high roller room (BB.App Map/Sections).
         HighRoller
     }
 }

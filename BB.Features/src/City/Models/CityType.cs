@@ -18,13 +18,13 @@ namespace BB.Features.City.Models
         /// </summary>
         None = Unknown,
         SweepstakesGold = 4,
-        // The legacy slots map (017 Map/Slots) names Slots so; its lobby flow reads Bonus.
+        // The legacy slots map (BB.App Map/Slots) names Slots so; its lobby flow reads Bonus.
         Slot = Slots,
         Bonus = 5,
-        // 017's Facelift lobby: the mystery city its lobby flow shows first, and its featured dock's type.
+        // BB.App's Facelift lobby: the mystery city its lobby flow shows first, and its featured dock's type.
         Mystery = 6,
         Facelift = 7,
-        // 014's ShadowCardController: the city type whose collected items count whether or not they exist (as SweepstakesGold in CardAnimationViewFactory).
+        // BB.Bingo's ShadowCardController: the city type whose collected items count whether or not they exist (as SweepstakesGold in CardAnimationViewFactory).
         Country = SweepstakesGold
     }
 }

@@ -12,11 +12,11 @@ namespace BB.Features.City.Models
         Images = Card,
         // The older name SecondChancePopupControllerFactory reads for the default collection (Card, as elsewhere).
         Standard = Card,
-        // The names 014's SecondChanceBadgeController (PUZZLE) and CollectionMechanicsPathResolver
+        // The names BB.Bingo's SecondChanceBadgeController (PUZZLE) and CollectionMechanicsPathResolver
         // (CollectionCards) read.
         PUZZLE = Puzzle,
         CollectionCards = Card,
-        // 014's ShadowCardController: the card (flag) collection, shown with the card tint as its default.
+        // BB.Bingo's ShadowCardController: the card (flag) collection, shown with the card tint as its default.
         Flags = Card
     }
 }

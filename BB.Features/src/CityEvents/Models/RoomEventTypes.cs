@@ -58,7 +58,7 @@ namespace BB.Features.CityEvents.Models
         BetterAmount = 29,
 
         DaubToCollectHosChestPromo = 30,
-        // The name 014's HosModule registers the chest promo by.
+        // The name BB.Bingo's HosModule registers the chest promo by.
         DaubToCollectHosChest = DaubToCollectHosChestPromo,
 
         PyramidChestPromo = 31,

@@ -37,15 +37,15 @@ namespace BB.Features.Communication.Authentication
         // The standalone tutorial's side panel (its login) and menu panel (linking an unauthenticated user).
         Standalone = 29,
         Unauthenticated = 30,
-        // 017's Facelift lobby: the featured popup, the options menu's login mode popup and the social bubble.
+        // BB.App's Facelift lobby: the featured popup, the options menu's login mode popup and the social bubble.
         FeaturedPopup = 31,
         FaceliftMenu = 32,
         SocialBubble = 33,
-        // The name of MapLobby that 017's legacy map, menu panel and Facelift map lobby flow use.
+        // The name of MapLobby that BB.App's legacy map, menu panel and Facelift map lobby flow use.
         Lobby = MapLobby,
-        // 014's FeaturedSystemModuleController logs in from the featured room's end of round.
+        // BB.Bingo's FeaturedSystemModuleController logs in from the featured room's end of round.
         FeaturedRoomEndRound = 34,
-        // 017's friends centre (relinking the social account) and friends panel (connecting to Facebook).
+        // BB.App's friends centre (relinking the social account) and friends panel (connecting to Facebook).
         RelinkSocialNetwork = 35,
         FriendsCenter = 36,
         Quests = 37

@@ -13,7 +13,7 @@ namespace BB.Features.Communication.City
         /// Join user and source UUID are optional and default to null.
         /// </summary>
         /// <summary>
-        /// The legacy HUD's form (017 Hud/HudController): the rooms it opens itself (its scripted round, a city it
+        /// The legacy HUD's form (BB.App Hud/HudController): the rooms it opens itself (its scripted round, a city it
         /// loads) name no join source.
         /// </summary>
         public CityConnectionSettings(int cityId) : this(cityId, null)

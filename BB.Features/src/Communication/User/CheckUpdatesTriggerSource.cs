@@ -7,10 +7,10 @@ namespace BB.Features.Communication.User
     {
         None = 0,
         Lobby = 1,
-        // The legacy map panel (017 Map/) checks at once and daily.
+        // The legacy map panel (BB.App Map/) checks at once and daily.
         ImmediateCheck = 2,
         DailyCheck = 3,
-        // 017's Facelift map panel: a balance unlocked after a game, and the start of the app.
+        // BB.App's Facelift map panel: a balance unlocked after a game, and the start of the app.
         OnBalanceUnlocked = 4,
         AppStart = 5,
         // AuthScopeController checks once when the session starts.

@@ -24,7 +24,7 @@ namespace BB.Features.Composition.Infra
                                         .AsSelf()
                                         .As<TContentView>()
                                         .ExternallyOwned();
-            // A view that names no scene of its own (014's room views, made from the paths their
+            // A view that names no scene of its own (BB.Bingo's room views, made from the paths their
             // path resolvers give) is registered without metadata: making it by type alone fails
             // where the UI factory looks the metadata up, not when the module loads.
             if (typeof(TImpl).GetSceneAttribute() == null)

@@ -7,7 +7,7 @@ namespace BB.Features.Composition.Infra
     /// </summary>
     public static class PlatformContainerKeys
     {
-        /// <summary>The frame pulse (registered under 012's <see cref="Pulsers.GamePulser"/>).</summary>
+        /// <summary>The frame pulse (registered under BB's <see cref="Pulsers.GamePulser"/>).</summary>
         public const string FramePulse = Pulsers.GamePulser;
     }
 }

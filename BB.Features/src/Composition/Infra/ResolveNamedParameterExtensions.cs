@@ -4,7 +4,7 @@ using Ioc;
 namespace BB.Features.Composition.Infra
 {
     /// <summary>
-    /// The call form WithResolveNamedParameter(paramType:, componentKey:) that 014's round mini-games
+    /// The call form WithResolveNamedParameter(paramType:, componentKey:) that BB.Bingo's round mini-games
     /// module uses; forwards to ContainerExtensions.WithResolveNamedParameter(parameterType, resolveKey).
     /// </summary>
     public static class ResolveNamedParameterExtensions

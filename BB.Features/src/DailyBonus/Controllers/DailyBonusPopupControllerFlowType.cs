@@ -8,8 +8,8 @@ namespace BB.Features.DailyBonus.Controllers
     {
         DailyBonusFlow = 1,
         ProposeToBuyWheelFlow = 2,
-        // Names of DailyBonusFlow that 017's Facelift daily bonus widget and map tutorial use (the
-        // 018 widget opens the same popup with DailyBonusFlow).
+        // Names of DailyBonusFlow that BB.App's Facelift daily bonus widget and map tutorial use (the
+        // BB.Features widget opens the same popup with DailyBonusFlow).
         OpenWithoutAcceptance = DailyBonusFlow,
         Normal = DailyBonusFlow,
     }

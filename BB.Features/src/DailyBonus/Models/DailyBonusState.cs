@@ -11,7 +11,7 @@ namespace BB.Features.DailyBonus.Models
         ReadyToSpin,
         CoolingDown,
         InWheel,
-        // The name of ReadyToCollect that 017's bingo map daily bonus tutorial reads.
+        // The name of ReadyToCollect that BB.App's bingo map daily bonus tutorial reads.
         Current = ReadyToCollect,
     }
 }

@@ -8,7 +8,7 @@ namespace BB.Features.Facelift.Model
         Undefined,
         Classic,
         Modern,
-        // The lobby setting under which 017's Facelift map panel uses its round result controller.
+        // The lobby setting under which BB.App's Facelift map panel uses its round result controller.
         NoBalanceV2,
         // AuthScopeController's name of the facelift world map.
         World = Modern

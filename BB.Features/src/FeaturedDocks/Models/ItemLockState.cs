@@ -8,7 +8,7 @@ namespace BB.Features.FeaturedDocks.Models
 		Locked,
 		Unlocking,
 		Unlocked,
-		// The name of Locked that 017's Facelift chef widget view reads (its "inactive" state).
+		// The name of Locked that BB.App's Facelift chef widget view reads (its "inactive" state).
 		Inactive = Locked
 	}
 }

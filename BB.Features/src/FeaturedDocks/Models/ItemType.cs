@@ -23,7 +23,7 @@ namespace BB.Features.FeaturedDocks.Models
 		// Read by the gradual unlock lockers (CollapsedFeaturedDocksItemsLocker, SpecialEventsItemLocker).
 		SeasonalRoom,
 		SpecialEvents,
-		// The dice meta challenge's points counter that 014's DiceMeta BFF widget keeps.
+		// The dice meta challenge's points counter that BB.Bingo's DiceMeta BFF widget keeps.
 		MetaChallengeDice
 	}
 }

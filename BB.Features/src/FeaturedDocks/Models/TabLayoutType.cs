@@ -7,7 +7,7 @@ namespace BB.Features.FeaturedDocks.Models
 	{
 		Default = 1,
 		Elite = 2,
-		// The name of Elite that 017's Facelift featured deck uses for the elite tab.
+		// The name of Elite that BB.App's Facelift featured deck uses for the elite tab.
 		Bookmark = Elite,
 	}
 }

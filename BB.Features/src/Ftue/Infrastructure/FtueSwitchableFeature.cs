@@ -9,7 +9,7 @@ namespace BB.Features.Ftue.Infrastructure {
     public enum FtueSwitchableFeature {
         None = 0,
         DailyBonusAutoOpen = 1 << 0,
-        // 017's first-time map tutorial: the daily bonus reward when the map failed to load.
+        // BB.App's first-time map tutorial: the daily bonus reward when the map failed to load.
         MapFailedToLoadReward = 1 << 1
     }
 }

@@ -16,7 +16,7 @@ namespace BB.Features.Ftue.Infrastructure {
         PowerupWidgetByDoubleDaub,
         LobbyPowerupWidget,
         WhereToPlayTutorial,
-        // The big win tutorial the bingo map's mandatory tutorial waits for (017 Tutorial/BingoMap).
+        // The big win tutorial the bingo map's mandatory tutorial waits for (BB.App Tutorial/BingoMap).
         BigWinTutorialStep,
 
         // Names the standalone tutorial uses for the scripted rounds it plays.
@@ -26,17 +26,17 @@ namespace BB.Features.Ftue.Infrastructure {
         // welcome round, and the finished step after its last round.
         CitySelection = PreScriptedRound,
         Intro = ScriptedRound,
-        // The first-time map tutorial's names (017 Tutorial/BingoMap/Ftue): its lobby help, its
+        // The first-time map tutorial's names (BB.App Tutorial/BingoMap/Ftue): its lobby help, its
         // first milestone finger and its powerup widget hint.
         MapHelpBuildings = Lobby,
         FirstMilestoneNotCompleted = FingerOnFirstMilestoneCities,
         MapTutorialHintPowerupWidget = LobbyPowerupWidget,
         // AuthScopeController's name of the tutorial city's round.
         Bingo = ScriptedRound,
-        // The first-run step that brings the player online, which 014's room chat tutorial waits
+        // The first-run step that brings the player online, which BB.Bingo's room chat tutorial waits
         // for (no converter names it yet, so it is never pending).
         TapToOnline = 1521,
-        // 014's first-time city tutorial (RoomModules/FtueTutorial): no pending step, and the buy
+        // BB.Bingo's first-time city tutorial (RoomModules/FtueTutorial): no pending step, and the buy
         // cards screen's step.
         None = Undefined,
         BuyCards = Bcs

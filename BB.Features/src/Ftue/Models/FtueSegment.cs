@@ -5,7 +5,7 @@ namespace BB.Features.Ftue.Models {
     /// </summary>
     public enum FtueSegment {
         OneRoundTutorial,
-        // The segment 017's first-time map tutorial checks.
+        // The segment BB.App's first-time map tutorial checks.
         A
     }
 }

@@ -10,7 +10,7 @@ namespace BB.Features.MapMilestones.Models
         Bronze,
         Silver,
         Gold,
-        // The names of the three objectives, in order, that 017's Facelift island milestone view reads.
+        // The names of the three objectives, in order, that BB.App's Facelift island milestone view reads.
         Island = Bronze,
         Plant = Silver,
         Kiosk = Gold

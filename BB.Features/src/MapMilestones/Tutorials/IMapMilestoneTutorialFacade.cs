@@ -15,7 +15,7 @@ namespace BB.Features.MapMilestones.Tutorials
         void CompleteFirstStarReceivedStep();
 
         /// <summary>
-        /// The map tutorial's milestone steps (017 MapMilestoneTutorialController), each offered
+        /// The map tutorial's milestone steps (BB.App MapMilestoneTutorialController), each offered
         /// until its step is completed.
         /// </summary>
         bool IsRuleBookStepAvailable { get; }

@@ -7,7 +7,7 @@ namespace BB.Features.MetaChallenge.Common
     {
         Elementary,
         Dice,
-        // The names 014's MetaChallenge room widgets open the (non-dice) challenge by: the BFF
+        // The names BB.Bingo's MetaChallenge room widgets open the (non-dice) challenge by: the BFF
         // widget (Pass) and the top widget (Challenge).
         Pass = Elementary,
         Challenge = Elementary

@@ -15,7 +15,7 @@ namespace BB.Features.Models.Collections
         Size6 = Small,
         Size9 = FasterProgression,
         NotSet = Unknown,
-        // The names 014's room collection tables and racks read: by count (CollectionMechanics),
+        // The names BB.Bingo's room collection tables and racks read: by count (CollectionMechanics),
         // Medium (the 9-item size) and BigTier (the 18-item one) (Collectibles).
         _6 = Small,
         _9 = FasterProgression,

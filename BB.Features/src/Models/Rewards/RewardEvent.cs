@@ -250,18 +250,18 @@ namespace BB.Features.Models.Rewards
         ShadowCard = 1061,
         /// <summary>A featured purchase of any other kind: the store's purchase source.</summary>
         Shop = Purchase,
-        /// <summary>Rewards the legacy map's lobby flow (017 Map/) recovers after a lost room.</summary>
+        /// <summary>Rewards the legacy map's lobby flow (BB.App Map/) recovers after a lost room.</summary>
         LobbyRecovered = 1062,
-        /// <summary>The horse race's general reward offer and the pick crab's item win (014 RoomModules).</summary>
+        /// <summary>The horse race's general reward offer and the pick crab's item win (BB.Bingo RoomModules).</summary>
         HorseRaceGeneralRewardOffer = 1201,
         PickCrabItemWin = 1202,
-        // Names 014's room modules claim their rewards under: Blast (MiniGameSaveUp), ScratchCards
+        // Names BB.Bingo's room modules claim their rewards under: Blast (MiniGameSaveUp), ScratchCards
         // (TINY_GAME_CLAIM), HiddenObjects (its daub rewards), and the branded chests.
         MiniGameSaveUp = Blast,
         TINY_GAME_CLAIM = ScratchCards,
         HiddenObjects = HiddenObjectsDaub,
         BrandedChestModifier = BrandedChest,
-        /// <summary>The round summary's names (014 RoomModules): the match-two-daubs reward under a
+        /// <summary>The round summary's names (BB.Bingo RoomModules): the match-two-daubs reward under a
         /// plural name, the hammer's progress bar egg (Hammer) and ladder final (HammerBig) rewards;
         /// Winning, claimed with the ladder's final reward, has a role of its own.</summary>
         MatchTwoDaubs = MatchTwoDaub,
@@ -279,7 +279,7 @@ namespace BB.Features.Models.Rewards
         TriviaModeSummaryBigModePrize = 1304,
         /// <summary>The minions round summary's name of its creature round credits.</summary>
         CreatureRoundCredits = MinionsCreatureRoundCredits,
-        /// <summary>The dice round summary's names (014 RoomModules/Dice): its daub points rewards
+        /// <summary>The dice round summary's names (BB.Bingo RoomModules/Dice): its daub points rewards
         /// (DiceBuyRound) and the boost rewards of the mod's round end, a role of its own.</summary>
         DiceBuyRound = DiceDaub,
         ModRoundEnd = 1421,
@@ -300,12 +300,12 @@ namespace BB.Features.Models.Rewards
         /// credits and its won chest rewards.</summary>
         BonusGameFinish = DoorsCredits,
         BonusGameWin = DoorsChest,
-        // 014's room mini games: the prizes of the mini game's bet paid at the round's end (a role of
+        // BB.Bingo's room mini games: the prizes of the mini game's bet paid at the round's end (a role of
         // its own: the mini game claims all of them when it stops, so as Round it would take the
         // round's rewards from the round summary), and the mini game's own rewards, claimed at once.
         RoundEnds = 1055,
         BonusGame = BingoMiniGame,
-        // The name 014's Lightning round summary claims the mini-game's win rewards by.
+        // The name BB.Bingo's Lightning round summary claims the mini-game's win rewards by.
         LightningMiniGame = LightningWin,
         /// <summary>The coloring and craft round summaries' names of their daub rewards (the items
         /// won on the round's cards).</summary>

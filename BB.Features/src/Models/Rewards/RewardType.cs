@@ -234,7 +234,7 @@ namespace BB.Features.Models.Rewards
         LastBingoCardCompleted = 1098,
         BingoCardCompleted = 1099,
         RewardsMapLockOpenedPopupRevealing = 1100,
-        // Kinds 014's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
+        // Kinds BB.Bingo's room badge factory (RoundEvents RoomBadgeViewFactory) reads.
         MetaChallengeExtraPoint = 1101,
         AlbumMoPoints = 1102,
         ScratchCard = 1103,
@@ -275,7 +275,7 @@ namespace BB.Features.Models.Rewards
         Woo = 1113,
         // The pyramid mini-game's promo tile and its round-summary prize.
         Promo = 1114,
-        // The match-two-daubs round summary flies these two into the collection table (014 RoomModules).
+        // The match-two-daubs round summary flies these two into the collection table (BB.Bingo RoomModules).
         Truffle = 1221,
         MultipleItems = 1222,
         // The trivia mini-game's kinds: a collected increment, the trivia chest and the next-question
@@ -288,7 +288,7 @@ namespace BB.Features.Models.Rewards
         TimeChargedBy15Sec = 1501,
         Prizepool = 1502,
         TimefreezePowerup = 1503,
-        // The pirate mini-game's kinds (014 RoomModules/Pirate): the map piece an item can hold,
+        // The pirate mini-game's kinds (BB.Bingo RoomModules/Pirate): the map piece an item can hold,
         // gem packs (shown without a text) and the tier completion's small-value wins.
         MapPiece = 1401,
         GemPacks = 1402,
@@ -301,13 +301,13 @@ namespace BB.Features.Models.Rewards
         CurrencyWithCalculatedExtraMultiplier = 1407,
         // The thanksgiving milestones' additional reward (a kind of its own).
         TicketVIPSpin = 1408,
-        // The bee's bonus items and extra loot (014 RoomModules/Bee): kinds of their own.
+        // The bee's bonus items and extra loot (BB.Bingo RoomModules/Bee): kinds of their own.
         BonusItems = 1421,
         ExtraLoot = 1422,
-        // A dropped collection card (014's RoundSummaryRewardsAnimationsFactory): it flies like a card
+        // A dropped collection card (BB.Bingo's RoundSummaryRewardsAnimationsFactory): it flies like a card
         // but is a kind of its own.
         CollectionsDrop = 1441,
-        // The gacha room feature's kinds (014 RoomModules/Gacha): the egg its spins and mixer prizes give,
+        // The gacha room feature's kinds (BB.Bingo RoomModules/Gacha): the egg its spins and mixer prizes give,
         // which fills its progress bar (its mini-game, mixer and round summary read it); its currency
         // prizes fly as Coins and CreditsHand (a credits prize of its own); its time prizes show their
         // amount as a duration.
@@ -316,13 +316,13 @@ namespace BB.Features.Models.Rewards
         TimeLimited = 1444,
         Time = 1445,
         TimeBoost = 1446,
-        // Kinds of their own 014's Lightning mini-game flies or shows in its summary (the boosts' fly
+        // Kinds of their own BB.Bingo's Lightning mini-game flies or shows in its summary (the boosts' fly
         // asset, the magic card shown with no item id, the pearl placed in the centre).
         SuperBoost = 1461,
         FeatureBoost = 1462,
         MagicCard = 1463,
         Pearl = 1464,
-        // 014's hearts-or-spades summary (HosState): the mini-game's own reward, flown with no sound.
+        // BB.Bingo's hearts-or-spades summary (HosState): the mini-game's own reward, flown with no sound.
         HosReal = 1481
     }
 }

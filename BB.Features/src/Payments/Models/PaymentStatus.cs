@@ -22,7 +22,7 @@ namespace BB.Features.Payments.Models
         /// </summary>
         FacebookPurchaseIsPendingAndWillBeRefunded,
         FacebookPurchaseIsPending,
-        // The names 014's bee purchase reads a featured payment's ticket by: a purchase done
+        // The names BB.Bingo's bee purchase reads a featured payment's ticket by: a purchase done
         // (Completed) and one still running, a state of its own.
         PURCHASED = Completed,
         PURCHASE_IN_PROGRESS = 1421

@@ -11,7 +11,7 @@ namespace BB.Features.PlayerTournament.Analytics
         BingoRoom,
         ClientMethod,
         AuthIndex,
-        // 014's room module opens the tournament from these (sources of their own): the pre-round
+        // BB.Bingo's room module opens the tournament from these (sources of their own): the pre-round
         // bff widget, the pre-round feature badge and the became-participant popup of the round end.
         PreRoundButton = 1461,
         BingoLobby = 1462,

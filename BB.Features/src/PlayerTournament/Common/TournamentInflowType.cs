@@ -7,7 +7,7 @@ namespace BB.Features.PlayerTournament.Common
 	{
 		DaubToCollect = 1,
 		Bingos = 2,
-		// 014's room module reads the older names: Limited and BingoButton are the bingo inflow (points per
+		// BB.Bingo's room module reads the older names: Limited and BingoButton are the bingo inflow (points per
 		// bingo, one round reward), Unlimited the modifier inflow (points per collected item).
 		Limited = Bingos,
 		BingoButton = Bingos,

@@ -7,7 +7,7 @@ namespace BB.Features.PlayerTournament.Views
     {
         Close,
         ShowLeaderBoard,
-        // The name 014's tournament room module reads: the popup's button that opens the tournament board.
+        // The name BB.Bingo's tournament room module reads: the popup's button that opens the tournament board.
         GoToTournament = ShowLeaderBoard
     }
 }

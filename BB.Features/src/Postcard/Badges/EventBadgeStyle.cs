@@ -7,7 +7,7 @@ namespace BB.Features.Postcard.Badges
     {
         Event,
         MegaEvent,
-        // Names 014's Bff room event badge (RoundEvents BffRoomEventBadgeView) reads.
+        // Names BB.Bingo's Bff room event badge (RoundEvents BffRoomEventBadgeView) reads.
         Default = Event,
         Mega = MegaEvent
     }

@@ -31,7 +31,7 @@ namespace BB.Features.PowerUps.Models
         Treasure = 23,
         Undefined = 24,
         wildDaubOneNumber = 25,
-        // The quick pick 014's dynamic pattern daub strategy checks for: a power-up of its own.
+        // The quick pick BB.Bingo's dynamic pattern daub strategy checks for: a power-up of its own.
         QuickPick = 1421
     }
 }

@@ -9,7 +9,7 @@ namespace BB.Features.Pvp.Common
         FeaturedDock = 1,
         BingoRoom = 2,
         DeepLink = 3,
-        // 014's pre-round balance widget in the room.
+        // BB.Bingo's pre-round balance widget in the room.
         RoomWidget = 4,
     }
 }

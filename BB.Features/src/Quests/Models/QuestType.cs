@@ -10,7 +10,7 @@ namespace BB.Features.Quests.Models
         Repeatable = 2,
         Sweepstakes = 3,
         Community = 4,
-        // The name 014's Bff quest badge (RoundEvents BffQuestBadgeView) reads; 018's QuestBadgeView shows Community so.
+        // The name BB.Bingo's Bff quest badge (RoundEvents BffQuestBadgeView) reads; BB.Features' QuestBadgeView shows Community so.
         Global = Community,
     }
 }

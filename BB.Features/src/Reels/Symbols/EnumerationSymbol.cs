@@ -29,7 +29,7 @@ namespace BB.Features.Reels.Symbols
 		}
 
 		/// <summary>
-		/// The form 014's slots mini game reels call (index and row span): one column wide.
+		/// The form BB.Bingo's slots mini game reels call (index and row span): one column wide.
 		/// </summary>
 		public EnumerationSymbol(int index, int height) : this(index, height, 1)
 		{

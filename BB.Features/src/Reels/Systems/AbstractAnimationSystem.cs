@@ -69,7 +69,7 @@ namespace BB.Features.Reels.Systems
         }
 
         /// <summary>
-        /// The form 014's slots mini game reels call: the action runs at its own speed (scale 1).
+        /// The form BB.Bingo's slots mini game reels call: the action runs at its own speed (scale 1).
         /// </summary>
         protected void SetAnimationInfo(Entity entity, AbstractIntervalAction action) => SetAnimationInfo(entity, action, 1);
 

@@ -10,7 +10,7 @@ namespace BB.Features.Resources.Loader
         AskForRetry,
         AskForRetryMandatory,
         TryUntilSuccess,
-        // The legacy map panel (017 Map/) preloads with it.
+        // The legacy map panel (BB.App Map/) preloads with it.
         Activity
     }
 }

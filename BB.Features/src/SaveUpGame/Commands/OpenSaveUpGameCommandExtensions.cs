@@ -7,7 +7,7 @@ namespace BB.Features.SaveUpGame.Commands
     public static class OpenSaveUpGameCommandExtensions
     {
         /// <summary>
-        /// The form 014's coloring room badge calls, naming the game's type game and the token
+        /// The form BB.Bingo's coloring room badge calls, naming the game's type game and the token
         /// cancel.
         /// </summary>
         public static Task ExecuteAsync(this IOpenSaveUpGameCommand command, ControllerBase controller, SaveUpGameType game,

@@ -9,6 +9,6 @@ public enum ScratchCardsCardType
     Bronze = 1,
     Silver = 2,
     Gold = 3,
-    // The name 014's start mini-game badge view shows its default state for.
+    // The name BB.Bingo's start mini-game badge view shows its default state for.
     Available = Default
 }

@@ -34,10 +34,10 @@ namespace BB.Features.Store.Impression
         CardPurchase,
         FreeCoins,
         CornerExchange,
-        // 017's Facelift balance widgets, which name no source of their own.
+        // BB.App's Facelift balance widgets, which name no source of their own.
         Unknown,
         Default = Unknown,
-        // 014's room mini games open the store when the balance is short for the bet.
+        // BB.Bingo's room mini games open the store when the balance is short for the bet.
         Minigame = MiniGameBalanceChecked
     }
 }

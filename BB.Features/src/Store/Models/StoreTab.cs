@@ -17,9 +17,9 @@ namespace BB.Features.Store.Models
         PowerUps,
         Boosts,
         Money,
-        // The name of Coins that 017's Facelift coins and power-ups widgets use.
+        // The name of Coins that BB.App's Facelift coins and power-ups widgets use.
         Chips = Coins,
-        // The legacy games' store tabs (017 Games/GameController).
+        // The legacy games' store tabs (BB.App Games/GameController).
         BingoCash = 6,
         BingoPoints = 7
     }

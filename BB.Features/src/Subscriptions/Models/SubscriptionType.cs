@@ -18,7 +18,7 @@ namespace BB.Features.Subscriptions.Models
         /// </summary>
         Undefined = Unknown,
         /// <summary>
-        /// The name of Elite that 017's Facelift featured deck uses.
+        /// The name of Elite that BB.App's Facelift featured deck uses.
         /// </summary>
         LuxuryEliteBookmark = Elite
     }

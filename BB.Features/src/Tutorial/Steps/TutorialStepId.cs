@@ -14,7 +14,7 @@ namespace BB.Features.Tutorial.Steps
 
         ObjectiveCompleteRewardsTutorial = 11502,
         /// <summary>
-        /// The popup on the first star a bingo city gives (017 Map/Bingo ShowBingoStarGainedPopupCommand).
+        /// The popup on the first star a bingo city gives (BB.App Map/Bingo ShowBingoStarGainedPopupCommand).
         /// </summary>
         FirstStarReceived = 11503,
         /// <summary>
@@ -38,7 +38,7 @@ namespace BB.Features.Tutorial.Steps
         FriendsCenterTutorialCompleted = 15101,
         SearchFriendsTutorialCompleted = 15102,
         ChatFriendsTutorialCompleted = 15200,
-        // The room chat tutorial's add-Blitzy-to-friends step (014 RoomModules/Tutorial/Chat).
+        // The room chat tutorial's add-Blitzy-to-friends step (BB.Bingo RoomModules/Tutorial/Chat).
         AddBlitzyToFriendsStepId = 15201,
 
         NfcTutorialCompleted = 15300,
@@ -86,7 +86,7 @@ namespace BB.Features.Tutorial.Steps
         None = NestedStep,
 
         /// <summary>
-        /// The names 017's map tutorials give the steps they do not report (nested and placeholder
+        /// The names BB.App's map tutorials give the steps they do not report (nested and placeholder
         /// steps).
         /// </summary>
         Undefined = NestedStep,
@@ -94,7 +94,7 @@ namespace BB.Features.Tutorial.Steps
         NoId = NestedStep,
         Empty = NestedStep,
         /// <summary>
-        /// The steps of 017's map tutorials (bingo and slots maps, the first-time map tutorial, the
+        /// The steps of BB.App's map tutorials (bingo and slots maps, the first-time map tutorial, the
         /// map milestone, the friends and new friends center tutorials) and its teams badge, after
         /// the last numbered block.
         /// </summary>

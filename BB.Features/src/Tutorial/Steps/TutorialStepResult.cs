@@ -7,11 +7,11 @@ namespace BB.Features.Tutorial.Steps
         /// </summary>
         Continue,
         StopTutorial,
-        // The names 017's first-time map daily bonus step sets: its result unless skipped, and skipped
+        // The names BB.App's first-time map daily bonus step sets: its result unless skipped, and skipped
         // (the rest of the tutorial is completed).
         Origin = Continue,
         Skip = StopTutorial,
-        // The names 014's first-time buy cards screen steps set (skipping ends the tutorial).
+        // The names BB.Bingo's first-time buy cards screen steps set (skipping ends the tutorial).
         Completed = Continue,
         Skipped = StopTutorial
     }

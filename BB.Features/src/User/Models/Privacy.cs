@@ -13,7 +13,7 @@ namespace BB.Features.User.Models
         /// The profile sync's name of Friends.
         /// </summary>
         FriendsOnlyCanContact = Friends,
-        // 017's friends panel and centre's names of JustMe and Friends.
+        // BB.App's friends panel and centre's names of JustMe and Friends.
         Private = JustMe,
         FacebookFriends = Friends
     }

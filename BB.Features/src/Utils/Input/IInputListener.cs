@@ -15,7 +15,7 @@ namespace BB.Features.Utils.Input
     {
         Propagate,
         Ignore,
-        // The legacy map's city unlock animator (017 Map/Bingo) registers these.
+        // The legacy map's city unlock animator (BB.App Map/Bingo) registers these.
         Preview,
         Active
     }
@@ -33,7 +33,7 @@ namespace BB.Features.Utils.Input
         Wheel = 8,
         Gesture = 16,
         Any = uint.MaxValue,
-        // The legacy map's city unlock animator (017 Map/Bingo) listens for these.
+        // The legacy map's city unlock animator (BB.App Map/Bingo) listens for these.
         TapClick = 32,
         Unlock = 64
     }

@@ -4,7 +4,7 @@ namespace BB.Features.Video.Player
     {
         Bink,
         Hls,
-        // The player 014's explanation videos ask for.
+        // The player BB.Bingo's explanation videos ask for.
         ExoPlayer
     }
 }

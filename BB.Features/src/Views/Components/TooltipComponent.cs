@@ -51,7 +51,7 @@ namespace BB.Features.Views.Components
         }
 
         /// <summary>
-        /// The names 014's Merge item view gives the touch, wheel and point checks.
+        /// The names BB.Bingo's Merge item view gives the touch, wheel and point checks.
         /// </summary>
         public TooltipComponent(
             InputManager inputManager,

@@ -14,7 +14,7 @@ namespace BB.Features.Views.Generic
     {
         Quit,
         Resume,
-        // The bingo game (017 Games/) reads the confirmation so.
+        // The bingo game (BB.App Games/) reads the confirmation so.
         YesTapped = Quit
     }
 }

@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 namespace JetBrains.Annotations
 {
-    // The range annotation 014's Lightning jackpot widget view puts on a parameter; like the
+    // The range annotation BB.Bingo's Lightning jackpot widget view puts on a parameter; like the
     // others beside it, Conditional and without trace in compiled metadata.
     [AttributeUsage(
         AttributeTargets.Field | AttributeTargets.Parameter | AttributeTargets.Property |

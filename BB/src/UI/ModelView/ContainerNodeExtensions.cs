@@ -66,7 +66,7 @@ namespace BB.UI.ModelView
         /// interleave; with count 2 and index 1 the placeholder gets 1 and the layers get 3, 5, 7.
         /// </summary>
         /// <summary>
-        /// 014's Chef round summary names the layer id pattern prefix.
+        /// BB.Bingo's Chef round summary names the layer id pattern prefix.
         /// </summary>
         public static IDisposable ExtractLayersTo(this ContainerNode node, ContainerNode destination,
             AbstractNode placeholder, string prefix) =>

@@ -83,7 +83,7 @@ namespace BB.UI.ShowingBehavior
         DestroyPrevious = HideCurrent,
         BlockUntilShown = AwaitShowing,
         UseFullScreen = Fullscreen,
-        // The room features' maximized widget popups (014 PlainTrail, WomenSoccer): a fade of the background.
+        // The room features' maximized widget popups (BB.Bingo PlainTrail, WomenSoccer): a fade of the background.
         BackgroundFade = Fade,
         Crossfade = Fade,
         // The choose-your-reward popup's and the market's fullscreen popups' names; no showing
@@ -189,7 +189,7 @@ namespace BB.UI.ShowingBehavior
         ShowWhileIgnoringInputManager = DeferDelayed,
         ShowWhileIgnoringParentState = ShowActive,
         SafeAreaVisible = CloseRunningState,
-        // The menu panel's names (017 Panels/Side/Menu): an animated show over the overlay.
+        // The menu panel's names (BB.App Panels/Side/Menu): an animated show over the overlay.
         ShowingVfx = AnimatedShow,
         UseBackBlueOverlay = ShowOverlay,
         // The standalone tutorial's menu panel: nothing reads these, so they share the last bits like the names above.
@@ -233,7 +233,7 @@ namespace BB.UI.ShowingBehavior
         // The hammer mini-game's fade held until its content has loaded; nothing reads it, so it
         // shares the last bits like the names above.
         DelayShowAnimatedAtLoad = DeferDelayed,
-        // 017's friends panel and centre: a popup cancelled with its context, the main menu opened behind it
+        // BB.App's friends panel and centre: a popup cancelled with its context, the main menu opened behind it
         // and a silent show; nothing reads them, so they share bits like the names above.
         ContextCancellable = ListenStopPopupIfControllerIsDead,
         OpenMainMenu = DeferDelayed,

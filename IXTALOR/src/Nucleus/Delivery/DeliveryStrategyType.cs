@@ -10,7 +10,7 @@ namespace IXTALOR.Nucleus.Delivery {
         /// Messages are sent without a delivery task and without asking for a receipt.
         /// </summary>
         FireAndForgetWithoutConfirmation,
-        // The delivery guarantees the game's configuration names (017 IxtalorModuleHelper.ConvertToDeliveryStrategy):
+        // The delivery guarantees the game's configuration names (BB.App IxtalorModuleHelper.ConvertToDeliveryStrategy):
         // a receipt covering every earlier message, one receipt per message in order, no receipt.
         AtLeastOnce = Multiple,
         ExactlyOnce = Individual,

@@ -1,4 +1,4 @@
-// Stand-in for the Monosyne game engine: how a container aligns what it renders (017's Facelift world view centres its content). Nothing is drawn.
+// Stand-in for the Monosyne game engine: how a container aligns what it renders (BB.App's Facelift world view centres its content). Nothing is drawn.
 namespace Monosyne
 {
     public enum RenderAlignmentMode

@@ -7,7 +7,7 @@ namespace BB.Bingo.Room.Common.PriorityService
     {
         /// <summary>
         /// The call forms RegisterItemFor(setId, priority, append:) of the pre-game rack module (the service adds a new
-        /// item to its set's end anyway) and RegisterItemFor(setId, priority, useDisable:) of 014's
+        /// item to its set's end anyway) and RegisterItemFor(setId, priority, useDisable:) of BB.Bingo's
         /// HiddenObjectsModuleController (useDisable is the item's availability flag).
         /// </summary>
         public static ObservablePriorityItem<TPriority> RegisterItemFor<TPriority>(this IBingoRoomPriorityService service,

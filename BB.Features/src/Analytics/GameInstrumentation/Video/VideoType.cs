@@ -8,7 +8,7 @@ namespace BB.Features.Analytics.GameInstrumentation.Video
         FeaturedSystemVideo,
 
         CityVideo,
-        // The kind 014's explanation videos report under.
+        // The kind BB.Bingo's explanation videos report under.
         Other
     }
 }

@@ -75,7 +75,7 @@ namespace BB.Features.Bsn.Nfc.Controllers
         {
             public readonly bool IsStandalone;
 
-            // 017's OpenFriendsCenterCommand names the flag requestsReceived: the popup opened alone on the
+            // BB.App's OpenFriendsCenterCommand names the flag requestsReceived: the popup opened alone on the
             // received requests.
             public Parameters(bool requestsReceived)
             {

@@ -10,7 +10,7 @@ namespace BB.Features.Bsn.Shared.Models
         PendingInvitation,
         // Another name the header view uses for the new invitations' separator.
         Invitation = NewInvitation,
-        // 017's friends centre requests: the headers of the new and the viewed invitations.
+        // BB.App's friends centre requests: the headers of the new and the viewed invitations.
         New = NewInvitation,
         Old = PendingInvitation
     }

@@ -13,7 +13,7 @@ namespace BB.Features.Bsn.Shared.Views
 		Other    = 1 << 0,
 		Facebook = 1 << 1,
 		All      = Other | Facebook,
-		// 017's friends centre: the copy-link button a social account gets.
+		// BB.App's friends centre: the copy-link button a social account gets.
 		CopyLink = 1 << 2
 	}
 }

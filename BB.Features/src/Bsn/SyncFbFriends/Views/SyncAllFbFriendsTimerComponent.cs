@@ -38,7 +38,7 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
         /// countdown stops later.
         /// </summary>
         /// <summary>
-        /// The form 017's friends centre sync button calls: the timer stays shown once it expires.
+        /// The form BB.App's friends centre sync button calls: the timer stays shown once it expires.
         /// </summary>
         public void SetupTimer(DateTime expirationDate)
         {

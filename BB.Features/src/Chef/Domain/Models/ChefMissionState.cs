@@ -8,7 +8,7 @@ namespace BB.Features.Chef.Domain.Models
         CoolOff,
         InProgress,
         Completed,
-        // The names 017's Facelift chef widget reads: a mission waiting for its start, running, done.
+        // The names BB.App's Facelift chef widget reads: a mission waiting for its start, running, done.
         Scheduled = CoolOff,
         Active = InProgress,
         Cleared = Completed

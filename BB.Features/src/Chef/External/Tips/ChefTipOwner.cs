@@ -8,7 +8,7 @@ public enum ChefTipOwner
     BuyCardsScreen,
     CollectIngredientsPopup,
     GardenPage,
-    // The names 014's room tip controllers give the buy cards screen, where they show (dish tip: Room,
+    // The names BB.Bingo's room tip controllers give the buy cards screen, where they show (dish tip: Room,
     // garden tip: InRoom).
     Room = BuyCardsScreen,
     InRoom = BuyCardsScreen

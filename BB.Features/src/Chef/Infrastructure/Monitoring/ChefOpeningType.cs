@@ -7,7 +7,7 @@ namespace BB.Features.Chef.Infrastructure.Monitoring
 		/// </summary>
 		InsteadOfMap = 0,
 		RegularPopup = 1,
-		// The legacy HUD (017 Hud/) opens the chef in place of the map, the 0 value.
+		// The legacy HUD (BB.App Hud/) opens the chef in place of the map, the 0 value.
 		Default = InsteadOfMap,
 		// The Facelift HUD's name: its chef screen also replaces the map panel.
 		Hud = InsteadOfMap

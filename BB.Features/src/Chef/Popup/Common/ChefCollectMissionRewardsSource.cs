@@ -7,7 +7,7 @@ namespace BB.Features.Chef.Popup.Common
 		/// </summary>
 		FeatureArea = 1,
 		Tip = 2,
-		// The name 014's room tip result handler uses for a tip shown in the room.
+		// The name BB.Bingo's room tip result handler uses for a tip shown in the room.
 		TipInRoom = Tip
 	}
 }

@@ -5,7 +5,7 @@ namespace BB.Features.Communication.Authentication.Dto
         None,
         Album,
         Chef,
-        // The name 014's ChefRoomModuleController asks the pre-game rack for the Chef badge by.
+        // The name BB.Bingo's ChefRoomModuleController asks the pre-game rack for the Chef badge by.
         PreGameChef = Chef
     }
 }

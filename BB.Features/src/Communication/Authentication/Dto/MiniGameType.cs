@@ -6,7 +6,7 @@ namespace BB.Features.Communication.Authentication.Dto
         MoleMiner,
         MonkeyShakesTheTree,
         Slots,
-        // 014's mini game factory names the two betting games so.
+        // BB.Bingo's mini game factory names the two betting games so.
         Monkey = MonkeyShakesTheTree,
         Mole = MoleMiner
     }

@@ -11,7 +11,7 @@ namespace BB.Features.Communication.Gifts.Dto
         Generic,
         Rally,
         IncentivizedInvites,
-        // The name of Invite that 017's friends centre sends its invitations with.
+        // The name of Invite that BB.App's friends centre sends its invitations with.
         InviteFriend = Invite
     }
 }

@@ -28,7 +28,7 @@ namespace BB.Features.FeaturedSystem.Actions.Model
 		TimeCounterFinished = 1000,
 
 		/// <summary>
-		/// A feature's own action that its custom handler takes (014's bee purchase popup closes on
+		/// A feature's own action that its custom handler takes (BB.Bingo's bee purchase popup closes on
 		/// it).
 		/// </summary>
 		CustomFeature = 1421

@@ -9,7 +9,7 @@ namespace BB.Features.Inventory.CollectionItems.Models
 		Inventory,
 		InRoom,
 		CollectionItemArrow,
-		// The collection pass channel 014's collection rack reports.
+		// The collection pass channel BB.Bingo's collection rack reports.
 		CollectionPass
 	}
 }

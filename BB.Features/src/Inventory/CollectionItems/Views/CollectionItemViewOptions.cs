@@ -16,7 +16,7 @@ namespace BB.Features.Inventory.CollectionItems.Views
 		AccentBadge = 1 << 4,
 		Royalty = 1 << 5,
 		Count = 1 << 6,
-		// The looks 014's room collection tables ask for: Collectibles (FrontSide, HighLight) and the
+		// The looks BB.Bingo's room collection tables ask for: Collectibles (FrontSide, HighLight) and the
 		// collection rack (HighlightCitySynchronization, SwitchOff).
 		FrontSide = 1 << 7,
 		HighLight = 1 << 8,

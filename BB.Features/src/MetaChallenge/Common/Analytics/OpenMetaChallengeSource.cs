@@ -14,11 +14,11 @@ namespace BB.Features.MetaChallenge.Common.Analytics
         AutomationDeeplink,
         MobearnDeeplink,
         FavoriteGamesDeeplink,
-        // The legacy map's lobby flow (017 Map/) opens the challenge by itself.
+        // The legacy map's lobby flow (BB.App Map/) opens the challenge by itself.
         Autolaunch,
-        // 017's Facelift lobby flow.
+        // BB.App's Facelift lobby flow.
         Lobby,
-        // 014's room widgets: DiceMeta's round start and BFF widget, MetaChallenge's BFF and top widgets.
+        // BB.Bingo's room widgets: DiceMeta's round start and BFF widget, MetaChallenge's BFF and top widgets.
         RoundStart,
         BffWidget,
         RoomWidget

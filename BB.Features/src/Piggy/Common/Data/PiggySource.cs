@@ -8,7 +8,7 @@ namespace BB.Features.Piggy.Common.Data
 		Undefined,
 		Lobby,
 		City,
-		// The piggy opened from the bingo room (014 RoomModules/Piggy): a source of its own.
+		// The piggy opened from the bingo room (BB.Bingo RoomModules/Piggy): a source of its own.
 		Game
 	}
 }

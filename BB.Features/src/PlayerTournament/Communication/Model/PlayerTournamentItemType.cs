@@ -13,7 +13,7 @@ namespace BB.Features.PlayerTournament.Communication.Model
         Big = 2,
         Super = 3,
         Mega = 4,
-        // 014's room module reads the older names. Its converter maps the four tracker modifiers to
+        // BB.Bingo's room module reads the older names. Its converter maps the four tracker modifiers to
         // Ticker1..4 and the rewards divide by the server's points per item of the same type, so
         // they are the four item sizes; its views factory maps TrackedCredits and TrackerBoxes* to
         // the same four trackers.

@@ -8,7 +8,7 @@ namespace BB.Features.SocialNetwork.Friends.Analytics
         Chat = 1,
         InvitePopup = 2,
         FriendRequestsTab = 3,
-        // 017's friends centre requests: the reward shown to a player with no friends.
+        // BB.App's friends centre requests: the reward shown to a player with no friends.
         NoFriendsReward = 4
     }
 

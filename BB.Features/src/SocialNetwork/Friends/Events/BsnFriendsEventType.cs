@@ -12,7 +12,7 @@ namespace BB.Features.SocialNetwork.Friends.Events
         Unfriended,
         Tutorial,
         ProfileUpdated,
-        // The events 017's friends centre reloads its page on.
+        // The events BB.App's friends centre reloads its page on.
         All,
         ListUpdate
     }

@@ -62,7 +62,7 @@ namespace BB.Features.Teams.Common.Events
 		LeaveTeam,
 		CancelRequest,
 		SwitchTeam,
-		// The names 017's map teams badge reads.
+		// The names BB.App's map teams badge reads.
 		Joined = JoinTeam,
 		Left = LeaveTeam,
 		Changed = SwitchTeam,

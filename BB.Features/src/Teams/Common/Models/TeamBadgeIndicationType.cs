@@ -12,7 +12,7 @@ namespace BB.Features.Teams.Common.Models
 		RequestToTeamApproved,
 		FinishedJourney = PrevCycleRewards,
 		JourneyInProgress = CurrentCycleRewards,
-		// The name of ActiveInvitations that 017's map teams badge reads.
+		// The name of ActiveInvitations that BB.App's map teams badge reads.
 		MemberInvitation = ActiveInvitations,
 	}
 }

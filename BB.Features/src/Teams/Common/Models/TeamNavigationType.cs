@@ -18,7 +18,7 @@ namespace BB.Features.Teams.Common.Models
 		InviteToTeamPopup,
 		InvitationsTeamRequestCenter,
 		Stay = None,
-		// The name of JoinPopup that 017's map teams badge opens a new team with.
+		// The name of JoinPopup that BB.App's map teams badge opens a new team with.
 		JoinTeam = JoinPopup
 	}
 }

@@ -18,7 +18,7 @@ namespace BB.Features.User.Avatar.Models
         /// Another name for OnlineStatus.
         /// </summary>
         OnlineIndication = OnlineStatus,
-        // 017's friends centre's names: the social (Facebook) and BB friend badges, and badges of their own.
+        // BB.App's friends centre's names: the social (Facebook) and BB friend badges, and badges of their own.
         IsFacebook = SocialIcon,
         Vip = SocialIcon,
         AchievementBadge = BbIcon,

@@ -91,7 +91,7 @@ namespace BB.Bingo.Room.Modules.Features.FlyAnimator
         public readonly Action FlyCompletedAction;
         
         /// <summary>
-        /// The form without a scale (014's Merge and BingoProgressive): the item keeps its size.
+        /// The form without a scale (BB.Bingo's Merge and BingoProgressive): the item keeps its size.
         /// </summary>
         public ItemFlyAnimationParameters(Monosyne.Vector2D fromPoint, Monosyne.Vector2D toPoint, float moveItemDurationMs)
             : this(fromPoint, toPoint, moveItemDurationMs, new Monosyne.Vector2D(1f, 1f))

@@ -7,7 +7,7 @@ namespace BB.Features.Chef.External.Announcements.StartCooking
     {
         None,
         GoToLobby,
-        // The choice 014's ChefRoomModuleController reads to send the player back to the map.
+        // The choice BB.Bingo's ChefRoomModuleController reads to send the player back to the map.
         Next = GoToLobby
     }
 }

@@ -7,7 +7,7 @@ namespace BB.Features.Chef.External.Announcements.StartCooking
     {
         Info,
         GoToLobby,
-        // The after-round popup of 014's ChefRoomModuleController, whose Next sends the player to the map.
+        // The after-round popup of BB.Bingo's ChefRoomModuleController, whose Next sends the player to the map.
         AfterRoundIngredients = GoToLobby
     }
 }

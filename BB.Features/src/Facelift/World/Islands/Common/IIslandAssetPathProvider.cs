@@ -30,7 +30,7 @@ namespace BB.Features.Facelift.World.Islands.Common
 		/// </summary>
 		string GetCloudPath(string asset, string id);
 		/// <summary>
-		/// The scene of an island's whole clouds bundle (017's WorldViewFactory loads it as one view).
+		/// The scene of an island's whole clouds bundle (BB.App's WorldViewFactory loads it as one view).
 		/// </summary>
 		string GetCloudsPath(string asset);
 

@@ -10,7 +10,7 @@ namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel
 		/// </summary>
 		Small = 0,
 		Big,
-		// The name 014's puzzle rack gives the big (full-width) slider.
+		// The name BB.Bingo's puzzle rack gives the big (full-width) slider.
 		Full = Big
 	}
 }

@@ -11,7 +11,7 @@ namespace BB.Features.Inventory.CollectionItems.CollectionPuzzles.Panel
 		Default = 0,
 		VerticalScaling = 1,
 		HorizontalScaling = 2,
-		// The small puzzle 014's puzzle rack shows.
+		// The small puzzle BB.Bingo's puzzle rack shows.
 		Small = 3
 	}
 }

@@ -10,7 +10,7 @@ namespace BB.Features.MetaChallenge.Common.Communication.Model
         Big,
         Super,
         Mega,
-        // The name 014's round summary item icon gives the normal item.
+        // The name BB.Bingo's round summary item icon gives the normal item.
         Medium = Normal
     }
 }

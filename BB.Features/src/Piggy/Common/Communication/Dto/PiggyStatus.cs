@@ -12,12 +12,12 @@ namespace BB.Features.Piggy.Common.Communication.Dto
 		// older names: TopPanel's PiggyWidgetController reads Regular/Promo
 		Regular = Active,
 		Promo = Maxed,
-		// older names: 017's FaceliftPiggyWidgetController reads None/Inactive/Collecting/Completed
+		// older names: BB.App's FaceliftPiggyWidgetController reads None/Inactive/Collecting/Completed
 		None = Disabled,
 		Inactive = Locked,
 		Collecting = Active,
 		Completed = Maxed,
-		// older names: 014's PiggyBingoInfoConverter reads Unknown/MaxedOut
+		// older names: BB.Bingo's PiggyBingoInfoConverter reads Unknown/MaxedOut
 		Unknown = Disabled,
 		MaxedOut = Maxed
 	}

@@ -9,7 +9,7 @@ namespace BB.Features.TopPanel.Widgets.Decorations.Common
         Credits,
         Boosts,
         Powerups,
-        // The name of Credits that 017's Facelift credits widget uses.
+        // The name of Credits that BB.App's Facelift credits widget uses.
         CreditsBalance = Credits
     }
 }
