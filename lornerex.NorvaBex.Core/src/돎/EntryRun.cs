@@ -10,7 +10,7 @@ namespace 돎
     /// the first entry, and 돇() returns the entry after the last one. The start and next-entry
     /// calls require a non-empty list.
     /// </summary>
-    class 돋
+    class EntryRun
     {
         public List<뎃> chj = new List<뎃>();
         public double 덷()

@@ -12,8 +12,8 @@ namespace 돎
     /// </summary>
     class 뎄
     {
-        List<돋> 목록 = new List<돋>();
-        public List<돋> 덷() { return 목록; }
+        List<EntryRun> 목록 = new List<EntryRun>();
+        public List<EntryRun> 덷() { return 목록; }
 
         public bool 돎()
         {
@@ -26,15 +26,15 @@ namespace 돎
         }
 
 
-        public 돋 돇()
+        public EntryRun 돇()
         {
             if (this.돎()) return null;
             return this.덷()[this.덷().Count - 1];
         }
 
-        public 돋 돖()
+        public EntryRun 돖()
         {
-            돋 구한값 = null;
+            EntryRun 구한값 = null;
             foreach (var 표본 in 목록)
             {
                 if (구한값 == null)
@@ -45,9 +45,9 @@ namespace 돎
             return 구한값;
         }
 
-        public 돋 뎜()
+        public EntryRun 뎜()
         {
-            돋 구한값내용 = null;
+            EntryRun 구한값내용 = null;
             foreach (var 표본 in 목록)
             {
                 if (구한값내용 == null)
@@ -58,9 +58,9 @@ namespace 돎
             return 구한값내용;
         }
 
-        public 돋 뎡()
+        public EntryRun 뎡()
         {
-            돋 구한값 = null;
+            EntryRun 구한값 = null;
             foreach (var 표본 in 목록)
             {
                 if (구한값 == null)
@@ -71,9 +71,9 @@ namespace 돎
             return 구한값;
         }
 
-        public 돋 뎙()
+        public EntryRun 뎙()
         {
-            돋 구한값 = null;
+            EntryRun 구한값 = null;
             foreach (var 표본 in 목록)
             {
                 if (구한값 == null)
@@ -100,9 +100,9 @@ namespace 돎
         /// Only one type adds a sample. It returns null when no run starts before 시각, and 로그 is
         /// left at the entry after the run.
         /// </summary>
-        돋 덷(ref ActivityEntry 로그, DateTime 시각)
+        EntryRun 덷(ref ActivityEntry 로그, DateTime 시각)
         {
-            돋 많이진행할때구한여러개의돋 = null;
+            EntryRun 많이진행할때구한여러개의돋 = null;
             while (로그 != null && ((돐)로그).덷() < 시각 && !덷(((돐)로그).돎()))
             {
                 로그 = 로그.뎜();
@@ -116,7 +116,7 @@ namespace 돎
             // The run is not cut at 시각; it continues as long as entries do not separate.
             while (로그 != null && 덷(((돐)로그).돎()))
             {
-                많이진행할때구한여러개의돋 ??= new 돋();
+                많이진행할때구한여러개의돋 ??= new EntryRun();
 
                 if (((돐)로그).돎() == d.hb.돐())
                 {
@@ -127,7 +127,7 @@ namespace 돎
             return 많이진행할때구한여러개의돋;
         }
 
-        돋 돎(ref ActivityEntry 로그, DateTime 시각)
+        EntryRun 돎(ref ActivityEntry 로그, DateTime 시각)
         {
             return 덷(ref 로그, 시각);
         }
@@ -145,7 +145,7 @@ namespace 돎
         {
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddHours(일);
-            돋 돋 = this.돎(ref 로그, 다음날짜);
+            EntryRun 돋 = this.돎(ref 로그, 다음날짜);
             while (돋 != null)
             {
                 if (돋.덷() >= 최소초장)
@@ -163,7 +163,7 @@ namespace 돎
         {
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddYears(10);
-            돋 돋 = this.돎(ref 로그, 다음날짜);
+            EntryRun 돋 = this.돎(ref 로그, 다음날짜);
             while (돋 != null)
             {
                 if (돋.덷() >= 최소초장)
@@ -184,7 +184,7 @@ namespace 돎
             this.덷().Clear();
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddYears(10);
-            돋 돋 = null;
+            EntryRun 돋 = null;
             돋 = this.돎(ref 로그, 다음날짜);
             while (돋 != null)
             {
@@ -253,7 +253,7 @@ namespace 돎
         /// <summary>
         /// Drops every run starting after the given one. It throws if that run is not in the list.
         /// </summary>
-        public void 덷(돋 돋)
+        public void 덷(EntryRun 돋)
         {
             this.덳();
             int 위치 = this.덷().IndexOf(돋);
@@ -295,11 +295,11 @@ namespace 돎
         /// After the start sort, this returns the latest run whose first sum is at least 좌표값, or
         /// null.
         /// </summary>
-        public 돋 돎(double 좌표값)
+        public EntryRun 돎(double 좌표값)
         {
             this.덳();
 
-            돋 구한값 = null;
+            EntryRun 구한값 = null;
             foreach (var 표본 in this.덷())
             {
                 if (표본.덷() >= 좌표값)
@@ -312,7 +312,7 @@ namespace 돎
 
         public double 뎓()
         {
-            돋 돋 = this.뎡();
+            EntryRun 돋 = this.뎡();
             if (돋 == null)
             {
                 return 0;
@@ -320,25 +320,25 @@ namespace 돎
             return 돋.돎();
         }
 
-        public class eb : IComparer<돋>
+        public class eb : IComparer<EntryRun>
         {
-            public int Compare(돋 x, 돋 y)
+            public int Compare(EntryRun x, EntryRun y)
             {
                 return x.돛().CompareTo(y.돛());
             }
         }
 
-        public class ec : IComparer<돋>
+        public class ec : IComparer<EntryRun>
         {
-            public int Compare(돋 x, 돋 y)
+            public int Compare(EntryRun x, EntryRun y)
             {
                 return -x.덷().CompareTo(y.덷());
             }
         }
 
-        public class ed : IComparer<돋>
+        public class ed : IComparer<EntryRun>
         {
-            public int Compare(돋 x, 돋 y)
+            public int Compare(EntryRun x, EntryRun y)
             {
                 return -x.돎().CompareTo(y.돎());
             }

@@ -2,7 +2,7 @@ using NorvaBex.Time;
 using NorvaBex.Views;
 using 독 = 돛.EvaluationData;
 using 뎄 = 돎.뎄;
-using 돋 = 돎.돋;
+using EntryRun = 돎.EntryRun;
 using 뎃 = 돎.뎃;
 using 돐 = 돎.돐;
 using 뎶 = 돖.ActivityEntry;
@@ -352,7 +352,7 @@ internal class Day
     /// </summary>
     public void SetSteps(뎄 aSet)
     {
-        foreach (돋 tr in aSet.덷())
+        foreach (EntryRun tr in aSet.덷())
             foreach (뎃 ss in tr.chj)
                 ((돐)ss.덷).덷(UtlDB.ss_workingsegment_f);
 
