@@ -15,11 +15,11 @@ public class RestFinderTests
         Add(0, d.hb.돫()); Add(4, d.hb.돐()); Add(7, d.hb.돫()); Add(14, d.hb.돐()); Add(23, d.hb.돫()); Add(26, d.hb.돫());
         var first = (돖.ActivityEntry)list[0];
 
-        var split = new 돎.뎄(first, 24, 180.0);
+        var split = new 돎.EntryRunList(first, 24, 180.0);
         Assert.Equal(540.0, split.돀());
         Assert.Equal(720.0, split.뎚());
-        Assert.False(new 돎.뎄(first, 24, 540.0).돛());
-        Assert.True(new 돎.뎄(first, 24, 600.0).돎());
+        Assert.False(new 돎.EntryRunList(first, 24, 540.0).돛());
+        Assert.True(new 돎.EntryRunList(first, 24, 600.0).돎());
     }
 }
 

@@ -180,7 +180,7 @@ namespace 돖
         /// </summary>
         private void PlanRestTransfer(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift, ActivityEntry lastStop, ref ActivityEntry doNextTydne)
         {
-            돎.뎄 normaPresun0_15_24 = new 돎.뎄(lastStop, 24, 15);
+            돎.EntryRunList normaPresun0_15_24 = new 돎.EntryRunList(lastStop, 24, 15);
             if (normaPresun0_15_24.돀() >= 660.0)
             {
                 normaPresun0_15_24.덷(1);
@@ -192,7 +192,7 @@ namespace 돖
             }
 
 
-            var normaPresun3_180_24 = new 돎.뎄(lastStop, 24, 180);
+            var normaPresun3_180_24 = new 돎.EntryRunList(lastStop, 24, 180);
             // The split is applied before the check because the 480 and 720 minute tests read the
             // three-part result.
             normaPresun3_180_24.덷(3);
@@ -204,7 +204,7 @@ namespace 돖
                 return;
             }
 
-            var normaPresun1_360_24 = new 돎.뎄(lastStop, 24, 360);
+            var normaPresun1_360_24 = new 돎.EntryRunList(lastStop, 24, 360);
             if (!normaPresun1_360_24.돎())
             {
                 normaPresun1_360_24.덷(1);
@@ -213,7 +213,7 @@ namespace 돖
                 return;
             }
 
-            var normaPresun1_360 = new 돎.뎄(lastStop, 360);
+            var normaPresun1_360 = new 돎.EntryRunList(lastStop, 360);
             shift.덷(normaPresun1_360);
             doNextTydne = normaPresun1_360.뎡().돇();
         }

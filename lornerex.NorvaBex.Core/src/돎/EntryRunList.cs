@@ -10,7 +10,7 @@ namespace 돎
     /// Activity runs over a log. Extremes and sorts compare runs by first-value sum, second-value
     /// sum or start time.
     /// </summary>
-    class 뎄
+    class EntryRunList
     {
         List<EntryRun> 목록 = new List<EntryRun>();
         public List<EntryRun> 덷() { return 목록; }
@@ -135,13 +135,13 @@ namespace 돎
         public static lornerex.App.bbVersionText chk = new lornerex.App.bbVersionText(d.hb.뎚덹(), d.hb.뎚뎺(), d.hb.뎚독());
         public static lornerex.App.bbVersionText chl = new lornerex.App.bbVersionText(d.hb.뎚돤(), d.hb.뎚뎔(), d.hb.뎚뎫());
 
-        public 뎄() { }
+        public EntryRunList() { }
 
         /// <summary>
         /// Collects runs that start within 일 hours after the first entry and whose first sum is at
         /// least 최소초장.
         /// </summary>
-        public 뎄(ActivityEntry 로그, int 일, double 최소초장)
+        public EntryRunList(ActivityEntry 로그, int 일, double 최소초장)
         {
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddHours(일);
@@ -159,7 +159,7 @@ namespace 돎
         /// <summary>
         /// Keeps only the first qualifying run within ten years.
         /// </summary>
-        public 뎄(ActivityEntry 로그, double 최소초장)
+        public EntryRunList(ActivityEntry 로그, double 최소초장)
         {
             DateTime 날짜 = ((돐)로그).덷();
             DateTime 다음날짜 = 날짜.AddYears(10);

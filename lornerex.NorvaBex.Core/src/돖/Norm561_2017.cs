@@ -71,7 +71,7 @@ namespace 돖
 
 		private void FindDailyRest(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day, ActivityEntry start, ref ActivityEntry next)
 		{
-			돎.뎄 rest = new 돎.뎄(start, 24, 180.0);
+			돎.EntryRunList rest = new 돎.EntryRunList(start, 24, 180.0);
 			// A rest of 660 minutes (11 hours) or more within the 24 hours is taken as a regular
 			// daily rest.
 			if (rest.돀() >= 660.0)
@@ -92,7 +92,7 @@ namespace 돖
 			}
 			// The rest search is rebuilt for the 420 minute attempt, so the split settings from
 			// the previous try do not carry over.
-			rest = new 돎.뎄(start, 24, 180.0);
+			rest = new 돎.EntryRunList(start, 24, 180.0);
 			rest.덷(420.0);
 			rest.덷(2);
 			if (!rest.돎())
@@ -101,7 +101,7 @@ namespace 돖
 				next = rest.뎡().돇();
 				return;
 			}
-			rest = new 돎.뎄();
+			rest = new 돎.EntryRunList();
 			rest.덷(start, 180.0, 420.0);
 			rest.덷(2);
 			day.덷(rest);
@@ -112,7 +112,7 @@ namespace 돖
 		{
 			// With several crew members, the rest is searched within 30 hours, first for 540
 			// minutes and then for 420.
-			돎.뎄 rest = new 돎.뎄(start, 30, 540.0);
+			돎.EntryRunList rest = new 돎.EntryRunList(start, 30, 540.0);
 			if (!rest.돎())
 			{
 				rest.덷(1);
@@ -120,7 +120,7 @@ namespace 돖
 				next = rest.뎡().돇();
 				return;
 			}
-			rest = new 돎.뎄(start, 30, 420.0);
+			rest = new 돎.EntryRunList(start, 30, 420.0);
 			if (!rest.돎())
 			{
 				rest.돎(1);
@@ -128,7 +128,7 @@ namespace 돖
 				next = rest.뎡().돇();
 				return;
 			}
-			rest = new 돎.뎄(start, 420.0);
+			rest = new 돎.EntryRunList(start, 420.0);
 			day.덷(rest);
 			next = rest.뎡().돇();
 		}

@@ -286,7 +286,7 @@ namespace 돖
         /// </summary>
         private void FindDailyRestSingleDriver(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift, ActivityEntry first, ref ActivityEntry lastActivity)
         {
-            돎.뎄 rest = new 돎.뎄(first, 24, 180.0);
+            돎.EntryRunList rest = new 돎.EntryRunList(first, 24, 180.0);
             if (rest.돀() >= 660.0)
             {
                 rest.덷(1);
@@ -304,7 +304,7 @@ namespace 돖
                 return;
             }
 
-            rest = new 돎.뎄(first, 24, 420.0);
+            rest = new 돎.EntryRunList(first, 24, 420.0);
             if (!rest.돎())
             {
                 rest.덷(1);
@@ -313,7 +313,7 @@ namespace 돖
                 return;
             }
 
-            rest = new 돎.뎄(first, 420.0);
+            rest = new 돎.EntryRunList(first, 420.0);
             shift.덷(rest);
             lastActivity = rest.뎡().돇();
         }
@@ -324,7 +324,7 @@ namespace 돖
         /// </summary>
         private void FindDailyRestMultiManning(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift, ActivityEntry first, ref ActivityEntry lastActivity)
         {
-            돎.뎄 rest = new 돎.뎄(first, 30, 540.0);
+            돎.EntryRunList rest = new 돎.EntryRunList(first, 30, 540.0);
             if (!rest.돎())
             {
                 rest.돎(1);
@@ -333,7 +333,7 @@ namespace 돖
                 return;
             }
 
-            rest = new 돎.뎄(first, 30, 420.0);
+            rest = new 돎.EntryRunList(first, 30, 420.0);
             if (!rest.돎())
             {
                 rest.덷(1);
@@ -342,7 +342,7 @@ namespace 돖
                 return;
             }
 
-            rest = new 돎.뎄(first, 420.0);
+            rest = new 돎.EntryRunList(first, 420.0);
             shift.덷(rest);
             lastActivity = rest.뎡().돇();
         }

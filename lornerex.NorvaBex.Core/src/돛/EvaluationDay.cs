@@ -38,13 +38,13 @@ namespace 돛
         public void 덷(bool bl) => 휴무 = bl;
 
         /// <summary>The daily rest runs the norm found for the day (the Day's Steps).</summary>
-        public global::돎.뎄 뎽() => Steps;
+        public global::돎.EntryRunList 뎽() => Steps;
 
         /// <summary>
         /// Keeps the daily rest the norm found and marks its entries with the daily-rest code, the
         /// code the per-day rest sums count and later day searches pass over (Day.SetSteps).
         /// </summary>
-        public void 덷(global::돎.뎄 휴식값) => SetSteps(휴식값);
+        public void 덷(global::돎.EntryRunList 휴식값) => SetSteps(휴식값);
 
         /// <summary>End of the duty: where the daily rest (its latest run) starts, or the day's end (Day.FirstStepStart).</summary>
         public DateTime 돤() => FirstStepStart;

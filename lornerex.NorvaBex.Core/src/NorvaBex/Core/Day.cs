@@ -1,7 +1,7 @@
 using NorvaBex.Time;
 using NorvaBex.Views;
 using 독 = 돛.EvaluationData;
-using 뎄 = 돎.뎄;
+using EntryRunList = 돎.EntryRunList;
 using EntryRun = 돎.EntryRun;
 using 뎃 = 돎.뎃;
 using 돐 = 돎.돐;
@@ -178,8 +178,8 @@ internal class Day
         this.BreakMinutes = 60d;
     }
 
-    뎄 steps = new 뎄();
-    public 뎄 Steps
+    EntryRunList steps = new EntryRunList();
+    public EntryRunList Steps
     {
         get { return steps; }
     }
@@ -350,7 +350,7 @@ internal class Day
     /// Renames the punches of every step to the working-segment name before keeping the set;
     /// planned minutes change only when the set's 돛 flag is set.
     /// </summary>
-    public void SetSteps(뎄 aSet)
+    public void SetSteps(EntryRunList aSet)
     {
         foreach (EntryRun tr in aSet.덷())
             foreach (뎃 ss in tr.chj)
