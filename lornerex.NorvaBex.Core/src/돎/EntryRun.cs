@@ -12,7 +12,7 @@ namespace 돎
     /// </summary>
     class EntryRun
     {
-        public List<뎃> chj = new List<뎃>();
+        public List<LogEntry> chj = new List<LogEntry>();
         public double 덷()
         {
             double 구한값 = 0;
@@ -39,15 +39,15 @@ namespace 돎
 
         public void 덷(ActivityEntry 항목, double 첫값, double 둘째값)
         {
-            chj.Add(new 뎃(항목, 첫값, 둘째값));
+            chj.Add(new LogEntry(항목, 첫값, 둘째값));
         }
 
         /// <summary>
         /// Picks the entry with the latest start. On equal starts the first one wins.
         /// </summary>
-        public 뎃 돖()
+        public LogEntry 돖()
         {
-            뎃 구한값 = null;
+            LogEntry 구한값 = null;
             foreach (var 표본 in chj)
             {
                 if (구한값 == null)

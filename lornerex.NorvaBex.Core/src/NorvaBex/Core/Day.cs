@@ -3,7 +3,7 @@ using NorvaBex.Views;
 using 독 = 돛.EvaluationData;
 using EntryRunList = 돎.EntryRunList;
 using EntryRun = 돎.EntryRun;
-using 뎃 = 돎.뎃;
+using LogEntry = 돎.LogEntry;
 using 돐 = 돎.돐;
 using 뎶 = 돖.ActivityEntry;
 using 덲 = 돖.EvaluationRest;
@@ -353,7 +353,7 @@ internal class Day
     public void SetSteps(EntryRunList aSet)
     {
         foreach (EntryRun tr in aSet.덷())
-            foreach (뎃 ss in tr.chj)
+            foreach (LogEntry ss in tr.chj)
                 ((돐)ss.덷).덷(UtlDB.ss_workingsegment_f);
 
         steps = aSet;
