@@ -154,7 +154,7 @@ class 덲 : 돖.Norm561_2017
 
             for (int i = 0; i < primarni_vstup.덷().Count; i++)
             {
-                global::돎.돗 ri = primarni_vstup.덷()[i];
+                global::돎.Span ri = primarni_vstup.덷()[i];
                 del += ri.돛();
 
                 // The first part that brings the sum to 45 is kept, and everything after it is
@@ -177,7 +177,7 @@ class 덲 : 돖.Norm561_2017
 
             for (int i = 0; i < primarni_vstup.덷().Count; i++)
             {
-                global::돎.돗 ri = primarni_vstup.덷()[i];
+                global::돎.Span ri = primarni_vstup.덷()[i];
 
                 if (ri.돛() - od_smaz >= 15)
                 {

@@ -438,7 +438,7 @@ namespace 돖
 
         public override void 돇(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift)
         {
-            돎.돗 exeption = shift.델();
+            돎.Span exeption = shift.델();
             if (shift.덿())
             {
                 // A weekly rest exemption moves to start where the old one ended and then runs for
@@ -465,7 +465,7 @@ namespace 돖
             // Only the part of a rest beyond 2100 minutes (35 h) can serve as compensation.
             if (rest.돛() > 2100.0)
             {
-                돎.돗 exeption = new 돎.돗(rest.chn.AddMinutes(2100), rest.cho);
+                돎.Span exeption = new 돎.Span(rest.chn.AddMinutes(2100), rest.cho);
                 report.돀().clk.덷(exeption);
             }
         }

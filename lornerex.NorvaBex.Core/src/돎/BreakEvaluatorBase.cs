@@ -17,7 +17,7 @@ namespace 돎
         /// is at least 최소분 (default 15) and the parts sum to 전체분. If the sum of both lengths is
         /// under 전체분, nothing changes.
         /// </summary>
-        public static void 덷(돗 앞구간, 돗 뒤구간, double 전체분 = 45d, double 최소분 = 15d, bool 뒤우선 = true)
+        public static void 덷(Span 앞구간, Span 뒤구간, double 전체분 = 45d, double 최소분 = 15d, bool 뒤우선 = true)
         {
             double 앞길이 = 앞구간.돛();
             double 뒤길이 = 뒤구간.돛();
@@ -68,7 +68,7 @@ namespace 돎
             // Sorts descending by length, so element 0 is the longest span.
             적설구간.돛(false);
 
-            돗 돗구 = 적설구간.덷()[0];
+            Span 돗구 = 적설구간.덷()[0];
 
             if (적설구간.덷().Count == 1)
             {
@@ -84,7 +84,7 @@ namespace 돎
             적설구간.덷().Remove(돗구);
 
             적설구간.돎(false);
-            돗 늘수면 = 적설구간.덷()[0];
+            Span 늘수면 = 적설구간.덷()[0];
 
             적설구간.덷().Clear();
             덷(늘수면, 돗구, 45, 15, true);
@@ -152,7 +152,7 @@ namespace 돎
             }
             // Splitting at both the start and the end of every span means the containment test
             // below sees whole entries only.
-            foreach (돗 구간 in 구간정보.돖().덷())
+            foreach (Span 구간 in 구간정보.돖().덷())
             {
                 덷(로그, 구간.chn);
                 덷(로그, 구간.cho);
@@ -190,7 +190,7 @@ namespace 돎
         /// </summary>
         private static bool 덷(DriverEvaluation 구간정보, DateTime 시각)
         {
-            foreach (돗 구간 in 구간정보.돖().덷())
+            foreach (Span 구간 in 구간정보.돖().덷())
             {
                 if (구간.chn <= 시각 && 시각 < 구간.cho)
                 {

@@ -280,7 +280,7 @@ namespace 돎
         }
         else if (dateTime != DateTime.MinValue)
         {
-          this.돖().덷(new 돗(dateTime, keyValuePair.Key));
+          this.돖().덷(new Span(dateTime, keyValuePair.Key));
           dateTime = DateTime.MinValue;
         }
       }

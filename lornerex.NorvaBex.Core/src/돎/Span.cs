@@ -7,7 +7,7 @@ namespace 돎
     /// <summary>
     /// A time span. It is unbounded by default, and chq decides whether it counts in totals.
     /// </summary>
-    class 돗
+    class Span
     {
         public DateTime chn = DateTime.MinValue;
         public DateTime cho = DateTime.MaxValue;
@@ -19,19 +19,19 @@ namespace 돎
             return chn.ToString() + d.hb.돈() + cho.ToString();
         }
 
-        public 돗(DateTime 시작시각, DateTime 끝시각)
+        public Span(DateTime 시작시각, DateTime 끝시각)
         {
             chn = 시작시각;
             cho = 끝시각;
         }
 
-        public 돗(DateTime 시작시각, double 지속분)
+        public Span(DateTime 시작시각, double 지속분)
         {
             chn = 시작시각;
             cho = 시작시각.AddMinutes(지속분);
         }
 
-        public 돗(DateTime 시작시각, DateTime 끝시각, string 구간종류)
+        public Span(DateTime 시작시각, DateTime 끝시각, string 구간종류)
         {
             chn = 시작시각;
             cho = 끝시각;
@@ -87,7 +87,7 @@ namespace 돎
             return false;
         }
 
-        public bool 덷(돗 다른가지)
+        public bool 덷(Span 다른가지)
         {
             return this.덷(다른가지.chn, 다른가지.cho);
         }
@@ -110,7 +110,7 @@ namespace 돎
         }
 
         //돗베이스_차집합
-        public void 덷(돗 다른돗, out 돗 돗나머지)
+        public void 덷(Span 다른돗, out Span 돗나머지)
         {
             돗나머지 = null;
 
@@ -141,7 +141,7 @@ namespace 돎
                 {
                     if (다른돗.cho < cho)
                     {
-                        돗나머지 = new 돗(다른돗.cho, cho, chp);
+                        돗나머지 = new Span(다른돗.cho, cho, chp);
                     }
                     cho = 다른돗.chn;
                 }
@@ -164,9 +164,9 @@ namespace 돎
             }
         }
 
-        public virtual 돗 덷()
+        public virtual Span 덷()
         {
-            return new 돗(chn, cho, chp);
+            return new Span(chn, cho, chp);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace 돎
     {
         DateTime 시작한계 = DateTime.MinValue;
         DateTime 끝한계 = DateTime.MaxValue;
-        List<돗> 구간목록 = new List<돗>();
+        List<Span> 구간목록 = new List<Span>();
 
         public 덮() { }
 
@@ -24,12 +24,12 @@ namespace 돎
             끝한계 = 끝시각;
         }
 
-        public List<돗> 덷()
+        public List<Span> 덷()
         {
             return 구간목록;
         }
 
-        public void 덷(List<돗> 다른초장)
+        public void 덷(List<Span> 다른초장)
         {
             구간목록 = 다른초장;
         }
@@ -38,7 +38,7 @@ namespace 돎
         /// Clamps and merges the new span. Spans touching at an endpoint are joined. Nothing is
         /// added when an existing span already covers it.
         /// </summary>
-        public virtual void 덷(돗 새돗)
+        public virtual void 덷(Span 새돗)
         {
             if (새돗.cho < 시작한계)
             {
@@ -56,7 +56,7 @@ namespace 돎
             {
                 새돗.cho = 끝한계;
             }
-            List<돗> 지워질가지 = new List<돗>();
+            List<Span> 지워질가지 = new List<Span>();
             foreach (var 돗 in 구간목록)
             {
                 if (돗.chn >= 새돗.chn && 돗.cho <= 새돗.cho)
@@ -101,7 +101,7 @@ namespace 돎
         /// its tail is added after the loop so that the list is not changed while it is being
         /// iterated.
         /// </summary>
-        public virtual void 돎(돗 붙일초장)
+        public virtual void 돎(Span 붙일초장)
         {
             if (붙일초장.cho < 시작한계)
             {
@@ -119,8 +119,8 @@ namespace 돎
             {
                 붙일초장.cho = 끝한계;
             }
-            List<돗> 지워질가지 = new List<돗>();
-            List<돗> 추가할가지 = new List<돗>();
+            List<Span> 지워질가지 = new List<Span>();
+            List<Span> 추가할가지 = new List<Span>();
             foreach (var 돗 in this.구간목록)
             {
                 if (돗.chn >= 붙일초장.chn && 돗.cho <= 붙일초장.cho)
@@ -129,7 +129,7 @@ namespace 돎
                 }
                 else if (붙일초장.chn > 돗.chn && 붙일초장.cho < 돗.cho)
                 {
-                    돗 복사된돗 = 돗.덷();
+                    Span 복사된돗 = 돗.덷();
                     복사된돗.chn = 붙일초장.cho;
                     복사된돗.cho = 돗.cho;
                     추가할가지.Add(복사된돗);
@@ -267,7 +267,7 @@ namespace 돎
         public 덮 돖()
         {
             덮 구한값 = new 덮(시작한계, 끝한계);
-            구한값.덷(new 돗(시작한계, 끝한계));
+            구한값.덷(new Span(시작한계, 끝한계));
             foreach (var 돗 in this.덷())
             {
                 구한값.돎(돗);
@@ -351,7 +351,7 @@ namespace 돎
             구간목록.Sort(new ef(bl));
         }
 
-        public class ee : IComparer<돗>
+        public class ee : IComparer<Span>
         {
             int 방향 = 1;
 
@@ -367,13 +367,13 @@ namespace 돎
                 }
             }
 
-            public int Compare(돗 x, 돗 y)
+            public int Compare(Span x, Span y)
             {
                 return 방향 * x.돛().CompareTo(y.돛());
             }
         }
 
-        public class ef : IComparer<돗>
+        public class ef : IComparer<Span>
         {
             int 방향 = 1;
 
@@ -389,7 +389,7 @@ namespace 돎
                 }
             }
 
-            public int Compare(돗 x, 돗 y)
+            public int Compare(Span x, Span y)
             {
                 return 방향 * x.chn.CompareTo(y.chn);
             }

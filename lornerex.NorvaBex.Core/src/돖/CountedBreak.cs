@@ -4,7 +4,7 @@ namespace 돖
     /// A break counted by a break check: from its start for the minutes counted, and whether the
     /// activity entry it was taken in is part of a daily rest.
     /// </summary>
-    internal class CountedBreak : global::돎.돗
+    internal class CountedBreak : global::돎.Span
     {
         private readonly bool 일휴식;
 

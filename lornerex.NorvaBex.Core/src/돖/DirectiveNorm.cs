@@ -58,14 +58,14 @@ internal class DirectiveNorm : 돛.Norm
 			}
 			if (shiftStart != null && (activity.돎() == d.hb.돐() || activity.돎() == d.hb.돋()))
 			{
-				intervals.덷(new 돎.돗(shiftStart.덷(), activity.덷()));
+				intervals.덷(new 돎.Span(shiftStart.덷(), activity.덷()));
 				shiftStart = null;
 			}
 		}
 		// Cleared first so a second run does not stack segments onto the last one.
 		evaluation.돎().Clear();
 		intervals.돛(true);
-		foreach (돎.돗 interval in intervals.덷())
+		foreach (돎.Span interval in intervals.덷())
 		{
 			evaluation.돎().덷(interval.chn, interval.chn, d.hb.돗(), bl: true);
 			evaluation.돎().덷(interval.cho, interval.chn, d.hb.돐(), bl: false);
@@ -101,11 +101,11 @@ internal class DirectiveNorm : 돛.Norm
 			{
 				foreach (돛.EvaluationDay otherShift in otherEvaluation.덳())
 				{
-					intervals.덷(new 돎.돗(otherShift.덷(), otherShift.돤()));
+					intervals.덷(new 돎.Span(otherShift.덷(), otherShift.돤()));
 				}
 			}
 		}
-		foreach (돎.돗 interval in intervals.덷())
+		foreach (돎.Span interval in intervals.덷())
 		{
 			돛.EvaluationDay shift = new 돛.EvaluationDay(evaluation, interval.chn);
 			shift.cjb(interval.cho);

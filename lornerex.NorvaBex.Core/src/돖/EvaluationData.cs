@@ -191,7 +191,7 @@ namespace 돖
                     continue;
                 }
                 double 취함 = 길이 < 남은분 ? 길이 : 남은분;
-                구한값.덷(new global::돎.돗(끝.AddMinutes(-취함), 끝));
+                구한값.덷(new global::돎.Span(끝.AddMinutes(-취함), 끝));
                 남은분 -= 취함;
             }
             return 구한값;
@@ -345,7 +345,7 @@ namespace 돖
         public double 덷(global::돎.덮 구간들, string[] 코드들, string 기본코드)
         {
             double 구한값 = 0;
-            foreach (global::돎.돗 구간 in 구간들.덷())
+            foreach (global::돎.Span 구간 in 구간들.덷())
             {
                 구한값 += 덷(구간.chn, 구간.cho, 코드들, 기본코드);
             }

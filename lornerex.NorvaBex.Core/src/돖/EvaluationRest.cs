@@ -12,11 +12,11 @@ namespace 돖
         {
         }
 
-        public EvaluationRest(global::돎.돗 구간) : base(구간)
+        public EvaluationRest(global::돎.Span 구간) : base(구간)
         {
         }
 
-        public override global::돎.돗 덷() => new EvaluationRest(chn, cho);
+        public override global::돎.Span 덷() => new EvaluationRest(chn, cho);
 
         /// <summary>End of what precedes this rest (RestPeriod.GetPrecedingEnd).</summary>
         public DateTime 돛(global::돛.EvaluationData 자료) => GetPrecedingEnd(자료);

@@ -248,7 +248,7 @@ namespace 돖
                         // of the other two pause activities; shorter pauses stay inside it.
                         if (segmentStart != null && (((돎.돐)current).돎() == d.hb.돐() && ((돎.돐)current).돖() >= 15 || (((돎.돐)current).돎() == d.hb.돋() || ((돎.돐)current).돎() == d.hb.뎚뎴())))
                         {
-                            segments.덷(new 돎.돗(((돎.돐)segmentStart).덷(), ((돎.돐)current).덷()));
+                            segments.덷(new 돎.Span(((돎.돐)segmentStart).덷(), ((돎.돐)current).덷()));
                             segmentStart = null;
                         }
                     }
@@ -258,7 +258,7 @@ namespace 돖
             // duplicates.
             target.돎().Clear();
             segments.돛(true);
-            foreach (돎.돗 segment in segments.덷())
+            foreach (돎.Span segment in segments.덷())
             {
                 // Each segment is written as a work record at its start and a flagged pause record
                 // at its end.
@@ -295,11 +295,11 @@ namespace 돖
                 {
                     foreach (돛.EvaluationDay shift in item.덳())
                     {
-                        shifts.덷(new 돎.돗(shift.덷(), shift.돤()));
+                        shifts.덷(new 돎.Span(shift.덷(), shift.돤()));
                     }
                 }
             }
-            foreach (돎.돗 range in shifts.덷())
+            foreach (돎.Span range in shifts.덷())
             {
                 돛.EvaluationDay shift = new 돛.EvaluationDay(target, range.chn);
                 shift.cjb(range.cho);

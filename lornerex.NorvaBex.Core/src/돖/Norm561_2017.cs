@@ -198,7 +198,7 @@ namespace 돖
 			{
 				// The start must be strictly after from and at or before to; the last match wins,
 				// so the latest qualifying rest is returned.
-				if (rest.chn > from && rest.chn <= to && ((돎.돗)rest).돛() >= minMinutes)
+				if (rest.chn > from && rest.chn <= to && ((돎.Span)rest).돛() >= minMinutes)
 				{
 					found = rest;
 				}
@@ -209,16 +209,16 @@ namespace 돖
 		private void BuildRestPeriods(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			EvaluationRestList rests = result.돏();
-			((돎.덮)rests).덷((돎.돗)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
+			((돎.덮)rests).덷((돎.Span)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
 			foreach (돛.EvaluationDay day in result.덳())
 			{
 				if (day.덿())
 				{
-					((돎.덮)rests).덷((돎.돗)new cz(day.돤(), day.돤().AddDays(7.0)));
+					((돎.덮)rests).덷((돎.Span)new cz(day.돤(), day.돤().AddDays(7.0)));
 				}
 				else if (day.돬().돛() > 1440.0)
 				{
-					((돎.덮)rests).덷((돎.돗)new cz(day.돬()));
+					((돎.덮)rests).덷((돎.Span)new cz(day.돬()));
 				}
 			}
 			int index = 0;
@@ -376,12 +376,12 @@ namespace 돖
 		private void AddCompensationPeriods(돎.DriverEvaluation analysis, 돛.EvaluationData result, cz firstRest, cz secondRest, cz targetRest)
 		{
 			돛.CompensationPeriod firstCompensation = new 돛.CompensationPeriod(firstRest.cho, 1, firstRest.뎡(), analysis.bzx.덷(this.뎡().덷(), firstRest.cho));
-			firstCompensation.cli.Add(new 돎.돗(targetRest.chn, targetRest.chn.AddMinutes(firstRest.뎡())));
+			firstCompensation.cli.Add(new 돎.Span(targetRest.chn, targetRest.chn.AddMinutes(firstRest.뎡())));
 			result.돀().clj.Add(firstCompensation);
 			돛.CompensationPeriod secondCompensation = new 돛.CompensationPeriod(secondRest.cho, 1, secondRest.뎡(), analysis.bzx.덷(this.뎡().덷(), secondRest.cho));
-			secondCompensation.cli.Add(new 돎.돗(targetRest.chn.AddMinutes(firstRest.뎡()), targetRest.chn.AddMinutes(firstRest.뎡() + secondRest.뎡())));
+			secondCompensation.cli.Add(new 돎.Span(targetRest.chn.AddMinutes(firstRest.뎡()), targetRest.chn.AddMinutes(firstRest.뎡() + secondRest.뎡())));
 			result.돀().clj.Add(secondCompensation);
-			((돎.돗)targetRest).덷(firstRest.뎡() + secondRest.뎡());
+			((돎.Span)targetRest).덷(firstRest.뎡() + secondRest.뎡());
 		}
 
 		private void CheckConsecutiveReducedRests(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationWeek week)
@@ -522,7 +522,7 @@ namespace 돖
 			bool allowed = this.돎(analysis, d.hb.돒돩(), previous.cho, next.chn);
 			// The exception that permits a longer gap applies only when the preceding rest was
 			// regular, at 2700 minutes or more.
-			if (allowed && ((돎.돗)previous).돛() < 2700.0)
+			if (allowed && ((돎.Span)previous).돛() < 2700.0)
 			{
 				allowed = false;
 			}
@@ -543,11 +543,11 @@ namespace 돖
 					this.덷(analysis, result, new Norm561Findings.ExceededTimeBetweenWeeklyRests12(previous.cho, next.chn, gapMinutes));
 				}
 				// 4140 minutes is 2700 plus 1440, the rest required after an allowed extended gap.
-				if (((돎.돗)next).돛() < 4140.0)
+				if (((돎.Span)next).돛() < 4140.0)
 				{
 					this.덷(analysis, result, new Norm561Findings.InsufficientWeeklyRest69(next.chn, next.cho));
 				}
-				result.뎙().덷(new 돎.돗(previous.cho, next.cho));
+				result.뎙().덷(new 돎.Span(previous.cho, next.cho));
 			}
 		}
 
@@ -659,12 +659,12 @@ namespace 돖
 
 		public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay day)
 		{
-			돎.돗 rest = day.델();
+			돎.Span rest = day.델();
 			if (rest.돛() > 660.0)
 			{
 				// Any daily rest beyond 11 hours is recorded as surplus, starting 11 hours into
 				// the rest.
-				result.돀().clk.덷(new 돎.돗(rest.chn.AddHours(11.0), rest.cho));
+				result.돀().clk.덷(new 돎.Span(rest.chn.AddHours(11.0), rest.cho));
 			}
 		}
 
@@ -680,12 +680,12 @@ namespace 돖
 					// minutes; otherwise it is taken from the end of the rest.
 					System.DateTime from = weeklyRest.chn.AddMinutes(weeklyRest.돇()[0].덷());
 					System.DateTime to = from.AddMinutes(excess);
-					result.돀().clk.덷(new 돎.돗(from, to));
+					result.돀().clk.덷(new 돎.Span(from, to));
 					return;
 				}
 				System.DateTime start = weeklyRest.cho.AddMinutes(-excess);
 				System.DateTime end = weeklyRest.cho;
-				result.돀().clk.덷(new 돎.돗(start, end));
+				result.돀().clk.덷(new 돎.Span(start, end));
 			}
 		}
 
@@ -735,13 +735,13 @@ namespace 돖
 			{
 				return;
 			}
-			foreach (돎.돗 period in base.돖(analysis, result, day))
+			foreach (돎.Span period in base.돖(analysis, result, day))
 			{
 				this.덷(analysis, result, new 덳.뎣(period.chn, period.cho));
 			}
 		}
 
-		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay[] days, 돎.돗 previousRest, 돎.돗 nextRest)
+		public override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.EvaluationDay[] days, 돎.Span previousRest, 돎.Span nextRest)
 		{
 			System.Collections.Generic.List<돛.Finding> reducedRests = new System.Collections.Generic.List<돛.Finding>();
 			Norm561Findings.RestPeriodsGroup group = new Norm561Findings.RestPeriodsGroup();
@@ -1059,7 +1059,7 @@ namespace 돖
 		public override void 돇(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			base.돇(analysis, result);
-			foreach (돎.돗 period in analysis.돇().덷())
+			foreach (돎.Span period in analysis.돇().덷())
 			{
 				if (period.돛() > 5.0)
 				{
@@ -1291,7 +1291,7 @@ namespace 돖
 
 			private bool hasThirdEntryKind = false;
 
-			public cz(돎.돗 period) : base(period.chn, period.cho)
+			public cz(돎.Span period) : base(period.chn, period.cho)
 			{
 			}
 
@@ -1299,7 +1299,7 @@ namespace 돖
 			{
 			}
 
-			public override 돎.돗 덷()
+			public override 돎.Span 덷()
 			{
 				return new 돖.Norm561_2017.cz(chn, cho);
 			}

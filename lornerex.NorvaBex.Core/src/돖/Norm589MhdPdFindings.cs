@@ -435,7 +435,7 @@ namespace 돖
             }
             else
             {
-                돎.돗 interval = shift.델();
+                돎.Span interval = shift.델();
                 // An interval that the context already reports for this check is skipped, so the
                 // same rest is never added twice.
                 if (context.뎙().덷(interval.chn, interval.cho, d.hb.돔돞()))
@@ -520,7 +520,7 @@ namespace 돖
         private void AssignWeeklyRest(돎.DriverEvaluation context, 돛.EvaluationWeek week, 돛.EvaluationData data)
         {
             돎.덮 candidates = new 돎.덮();
-            돎.돗 range = new 돎.돗(week.덷(), week.돎());
+            돎.Span range = new 돎.Span(week.덷(), week.돎());
             foreach (WeeklyRest rest in data.돏().덷())
             {
                 if (!rest.cne && range.덷(rest.chn, rest.cho))
@@ -703,7 +703,7 @@ namespace 돖
         /// </summary>
         public override void 돇(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay shift)
         {
-            돎.돗 interval = shift.델();
+            돎.Span interval = shift.델();
             if (interval.돛() > 660.0)
             {
                 interval.chn = interval.chn.AddMinutes(660.0);
@@ -758,7 +758,7 @@ namespace 돖
             {
                 if (weeklyRest.돛() > 2700.0)
                 {
-                    data.돀().clk.덷(new 돎.돗(weeklyRest.chn.AddHours(45.0), weeklyRest.cho));
+                    data.돀().clk.덷(new 돎.Span(weeklyRest.chn.AddHours(45.0), weeklyRest.cho));
                 }
 
                 return;
@@ -768,7 +768,7 @@ namespace 돖
             {
                 if (weeklyRest.돛() > 5400.0)
                 {
-                    data.돀().clk.덷(new 돎.돗(weeklyRest.chn.AddHours(90.0), weeklyRest.cho));
+                    data.돀().clk.덷(new 돎.Span(weeklyRest.chn.AddHours(90.0), weeklyRest.cho));
                 }
 
                 return;
@@ -778,12 +778,12 @@ namespace 돖
             {
                 if (rest.돛() > 2700.0)
                 {
-                    data.돀().clk.덷(new 돎.돗(rest.chn.AddHours(45.0), rest.cho));
+                    data.돀().clk.덷(new 돎.Span(rest.chn.AddHours(45.0), rest.cho));
                 }
             }
             else if (rest.돛() > 1440.0)
             {
-                data.돀().clk.덷(new 돎.돗(rest.chn.AddHours(24.0), rest.cho));
+                data.돀().clk.덷(new 돎.Span(rest.chn.AddHours(24.0), rest.cho));
             }
         }
 
@@ -795,7 +795,7 @@ namespace 돖
                 return;
             }
 
-            foreach (돎.돗 interval in base.돖(context, data, shift))
+            foreach (돎.Span interval in base.돖(context, data, shift))
             {
                 덷(context, data, new 덳.RestBrokenByDriving(interval.chn, interval.cho, data.돎().덷(interval.chn, interval.cho, new string[1] {
                     d.hb.돫()
@@ -955,7 +955,7 @@ namespace 돖
                 return PrecedesDouble || IsDouble;
             }
 
-            public WeeklyRest(돎.돗 interval) : base(interval.chn, interval.cho)
+            public WeeklyRest(돎.Span interval) : base(interval.chn, interval.cho)
             {
             }
 
@@ -963,7 +963,7 @@ namespace 돖
             {
             }
 
-            public override 돎.돗 덷()
+            public override 돎.Span 덷()
             {
                 return new WeeklyRest(chn, cho)
                 {

@@ -42,7 +42,7 @@ class NormPdHun : global::돛.Norm
                 // kind opens and closes it at once.
                 if (((돎.돐)entry).돎() == d.hb.돐() || ((돎.돐)entry).돎() == d.hb.돋())
                 {
-                    intervals.덷(new 돎.돗(((돎.돐)start).덷(), ((돎.돐)entry).덷()));
+                    intervals.덷(new 돎.Span(((돎.돐)start).덷(), ((돎.돐)entry).덷()));
                     start = null;
                 }
             }
@@ -51,7 +51,7 @@ class NormPdHun : global::돛.Norm
         data.돎().Clear();
         // Sorted before writing, so markers are appended in time order.
         intervals.돛(true);
-        foreach (돎.돗 interval in intervals.덷())
+        foreach (돎.Span interval in intervals.덷())
         {
             data.돎().덷(interval.chn, interval.chn, d.hb.돗(), false);
             data.돎().덷(interval.cho, interval.chn, d.hb.돐(), true);
@@ -89,12 +89,12 @@ class NormPdHun : global::돛.Norm
             {
                 foreach (돛.EvaluationDay shift in period.덳())
                 {
-                    intervals.덷(new 돎.돗(shift.덷(), shift.돤()));
+                    intervals.덷(new 돎.Span(shift.덷(), shift.돤()));
                 }
             }
         }
 
-        foreach (돎.돗 interval in intervals.덷())
+        foreach (돎.Span interval in intervals.덷())
         {
             돛.EvaluationDay shift = new 돛.EvaluationDay(data, interval.chn);
             shift.cjb(interval.cho);

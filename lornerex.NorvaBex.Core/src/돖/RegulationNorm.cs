@@ -221,7 +221,7 @@ internal class RegulationNorm : 돛.Norm
 			// shift.
 			if (shiftStart != null && ((activity.돎() == d.hb.돐() && activity.돖() >= 15.0) || activity.돎() == d.hb.돋()))
 			{
-				intervals.덷(new global::돎.돗(shiftStart.덷(), activity.덷()));
+				intervals.덷(new global::돎.Span(shiftStart.덷(), activity.덷()));
 				shiftStart = null;
 			}
 		}
@@ -230,11 +230,11 @@ internal class RegulationNorm : 돛.Norm
 		if (shiftStart != null && analysis.caa.Count > 0)
 		{
 			ActivityEntry lastActivity = analysis.caa.돎(analysis.caa.Count - 1);
-			intervals.덷(new global::돎.돗(shiftStart.덷(), (((global::돎.돐)lastActivity).돎() == d.hb.돐()) ? ((global::돎.돐)lastActivity).덷() : ((global::돎.돐)lastActivity).돛()));
+			intervals.덷(new global::돎.Span(shiftStart.덷(), (((global::돎.돐)lastActivity).돎() == d.hb.돐()) ? ((global::돎.돐)lastActivity).덷() : ((global::돎.돐)lastActivity).돛()));
 		}
 		evaluation.돎().Clear();
 		intervals.돛(true);
-		foreach (global::돎.돗 interval in intervals.덷())
+		foreach (global::돎.Span interval in intervals.덷())
 		{
 			evaluation.돎().덷(interval.chn, interval.chn, d.hb.돗(), bl: false);
 			evaluation.돎().덷(interval.cho, interval.chn, d.hb.돐(), bl: true);
@@ -266,11 +266,11 @@ internal class RegulationNorm : 돛.Norm
 			{
 				foreach (돛.EvaluationDay otherShift in otherEvaluation.덳())
 				{
-					intervals.덷(new global::돎.돗(otherShift.덷(), otherShift.돤()));
+					intervals.덷(new global::돎.Span(otherShift.덷(), otherShift.돤()));
 				}
 			}
 		}
-		foreach (global::돎.돗 interval in intervals.덷())
+		foreach (global::돎.Span interval in intervals.덷())
 		{
 			돛.EvaluationDay shift = new 돛.EvaluationDay(evaluation, interval.chn);
 			shift.cjb(interval.cho);

@@ -7,12 +7,12 @@ namespace 돖
     /// A rest span from chn to cho, ordered by chn. Registered is set only by
     /// RestPeriodList.AddPeriod.
     /// </summary>
-    internal class RestPeriod : global::돎.돗, IComparable
+    internal class RestPeriod : global::돎.Span, IComparable
     {
         public bool Registered = false;
 
         public RestPeriod(
-          global::돎.돗 period)
+          global::돎.Span period)
           : base(period.chn, period.cho)
         {
         }
@@ -115,7 +115,7 @@ namespace 돖
         /// <summary>
         /// The copy keeps both bounds; Registered starts false.
         /// </summary>
-        public override global::돎.돗 덷()
+        public override global::돎.Span 덷()
         {
             return new RestPeriod(this.chn, this.cho);
         }
@@ -139,9 +139,9 @@ namespace 돖
         public void AddPeriod(
           RestPeriod period)
         {
-            this.돎((global::돎.돗)period);
+            this.돎((global::돎.Span)period);
             period.Registered = true;
-            this.덷().Add((global::돎.돗)period);
+            this.덷().Add((global::돎.Span)period);
         }
 
         /// <summary>

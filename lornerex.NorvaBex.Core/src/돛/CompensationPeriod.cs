@@ -51,7 +51,7 @@ internal class CompensationPeriod
 	/// <summary>
 	/// 보상 기간 공제 구간
 	/// </summary>
-	public List<돗> cli = new();
+	public List<Span> cli = new();
 
 	/// <summary>
 	/// 최종 공제일(보상 종료일)

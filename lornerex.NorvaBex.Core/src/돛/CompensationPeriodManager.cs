@@ -20,7 +20,7 @@ internal class CompensationPeriodManager
 	/// <summary>
 	/// 보상시간 공제
 	/// </summary>
-    public void 덷(CompensationPeriod n보상기간, 돗 r, List<돗> nd삭제예정)
+    public void 덷(CompensationPeriod n보상기간, Span r, List<Span> nd삭제예정)
     {
 		//빈 구간이면 건너뛰기
 		if (r.돖())
@@ -70,7 +70,7 @@ internal class CompensationPeriodManager
 			n보상기간.cli.Add(r복제);
 
 			//나머지 비보상구간으로 등록
-			돗 rNew = null;
+			Span rNew = null;
 			// Whatever is left after taking out the copy comes back as rNew and is queued for
 			// registration once the loop has finished.
 			r.덷(r복제, out rNew);
@@ -100,7 +100,7 @@ internal class CompensationPeriodManager
 			n보상기간.cli.Add(r복제);
 
 			//나머지 비보상구간으로 등록
-			돗 rNew = null;
+			Span rNew = null;
 			r.덷(r복제, out rNew);
 			if (rNew != null)
 			{
@@ -117,7 +117,7 @@ internal class CompensationPeriodManager
 	{
 		// New intervals are collected during the loop and added afterwards, so the collection
 		// being iterated is not changed mid-loop.
-		List<돗> nd삭제예정 = new List<돗>();
+		List<Span> nd삭제예정 = new List<Span>();
 		foreach (var r in this.clk.덷())
 		{
 			this.덷(n보상기간, r, nd삭제예정);

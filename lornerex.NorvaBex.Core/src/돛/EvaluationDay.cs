@@ -50,10 +50,10 @@ namespace 돛
         public DateTime 돤() => FirstStepStart;
 
         /// <summary>The daily rest: its latest run as far as the norm's search window reached.</summary>
-        public global::돎.돗 델() => new global::돎.돗(돤(), Steps.뎡()?.덷() ?? 0d);
+        public global::돎.Span 델() => new global::돎.Span(돤(), Steps.뎡()?.덷() ?? 0d);
 
         /// <summary>The whole rest from the end of the duty to the next duty period.</summary>
-        public global::돎.돗 돬() => new global::돎.돗(돤(), End);
+        public global::돎.Span 돬() => new global::돎.Span(돤(), End);
 
         /// <summary>Start of that rest.</summary>
         public DateTime 뎔() => 돬().chn;

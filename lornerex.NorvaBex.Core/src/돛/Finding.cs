@@ -138,7 +138,7 @@ namespace 돛
         public virtual string 돢() => 돇();
 
         /// <summary>The interval the finding covers.</summary>
-        public global::돎.돗 돤() => new global::돎.돗(뎳(), 덹());
+        public global::돎.Span 돤() => new global::돎.Span(뎳(), 덹());
 
         /// <summary>Name a finding type that carries its own name is listed under (see 뎛()).</summary>
         protected internal string ckp = "";

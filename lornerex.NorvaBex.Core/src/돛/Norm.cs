@@ -620,9 +620,9 @@ internal abstract class Norm : IComparable
 	/// <param name="n필터"></param>
 	/// <param name="nDura"></param>
 	/// <returns></returns>
-	protected List<돗> 돖(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay nDura)
+	protected List<Span> 돖(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay nDura)
 	{
-		var nRet = new List<돗>();
+		var nRet = new List<Span>();
 
 		//nStart : 기간의 실제 시작 시점
 		var nStart = nDura.덷();
@@ -640,7 +640,7 @@ internal abstract class Norm : IComparable
 		}
 
 		//기간 내 정보 순서대로 쌓기
-		var nEle = new List<돗>();
+		var nEle = new List<Span>();
 		foreach (var r in n해당체계.돖().덷())
 		{
 			//해당 기간 + nTemp와 겹치는 것들만 list 생성
@@ -685,7 +685,7 @@ internal abstract class Norm : IComparable
 	/// <param name="n리스트"></param>
 	/// <param name="n시작"></param>
 	/// <param name="n종료"></param>
-	private static void 덷(EvaluationData n필터, List<돗> n리스트, DateTime n시작, DateTime n종료)
+	private static void 덷(EvaluationData n필터, List<Span> n리스트, DateTime n시작, DateTime n종료)
 	{
 		var r = n필터.돎().덷(n시작, true);
 
@@ -703,7 +703,7 @@ internal abstract class Norm : IComparable
 			// before the gap end.
 			if (((돐)r).돎() == d.hb.돫() && ((돐)r).돛() > n시작)
 			{
-				n리스트.Add(new 돗(n시작, n종료));
+				n리스트.Add(new Span(n시작, n종료));
 				return;
 			}
 
@@ -815,7 +815,7 @@ internal abstract class Norm : IComparable
 	/// <param name="nArg    "></param>
 	/// <param name="nFilter"></param>
 	/// <param name="n현재"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돗 n현재)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, Span n현재)
 	{
 	}
 
@@ -825,7 +825,7 @@ internal abstract class Norm : IComparable
 	/// <param name="nArg    "></param>
 	/// <param name="nFilter"></param>
 	/// <param name="n대상"></param>
-	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay[] n대상, 돗 ngtacurrent, 돗 ngtanext)
+	public virtual void 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, EvaluationDay[] n대상, Span ngtacurrent, Span ngtanext)
 	{
 	}
 
@@ -871,13 +871,13 @@ internal abstract class Norm : IComparable
 		//연속된 근무 사이 구간 점검
 		for (int i = 0; i < n필터.돏().덷().Count - 1; i++)
 		{
-			돗 r이전 = n필터.돏().덷()[i];
-			돗 r다음 = n필터.돏().덷()[i + 1];
+			Span r이전 = n필터.돏().덷()[i];
+			Span r다음 = n필터.돏().덷()[i + 1];
 			var n대상 = n필터.덳().덷(r이전.cho, r다음.chn);
 			this.덷(n해당체계, n필터, n대상, r이전, r다음);
 		}
 
-		foreach (돗 r in n필터.돏().덷())
+		foreach (Span r in n필터.돏().덷())
 		{
 			this.덷(n해당체계, n필터, r);
 		}
@@ -1112,7 +1112,7 @@ internal abstract class Norm : IComparable
 				var dt새서일 = TimeZoneInfo.ConvertTimeToUtc(tOffSTrt, tz);
 				var dt새종료일 = TimeZoneInfo.ConvertTimeToUtc(tOffEnd, tz);
 
-				n필터.돇().덷(new 돗(dt새서일, dt새종료일));
+				n필터.돇().덷(new Span(dt새서일, dt새종료일));
 			}
 
 			//하루 추가

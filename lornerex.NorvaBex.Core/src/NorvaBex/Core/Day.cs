@@ -7,7 +7,7 @@ using LogEntry = 돎.LogEntry;
 using 돐 = 돎.돐;
 using 뎶 = 돖.ActivityEntry;
 using 덲 = 돖.EvaluationRest;
-using 돗 = 돎.돗;
+using Span = 돎.Span;
 namespace NorvaBex.Core;
 /// <summary>
 /// One workday in an owner's day list, with its time span, minute counters and planned steps.
@@ -184,13 +184,13 @@ internal class Day
         get { return steps; }
     }
 
-    public 돗 WorkSegment
+    public Span WorkSegment
     {
-        get { return new 돗(this.FirstStepStart, End); }
+        get { return new Span(this.FirstStepStart, End); }
     }
-    public 돗 LastSegment
+    public Span LastSegment
     {
-        get { return new 돗(this.LastStepStart, End); }
+        get { return new Span(this.LastStepStart, End); }
     }
     public double BreakThreshold
     {

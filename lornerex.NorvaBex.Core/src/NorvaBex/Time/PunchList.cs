@@ -1,5 +1,5 @@
 using 덮 = 돎.덮;
-using 돗 = 돎.돗;
+using 돗 = 돎.Span;
 namespace NorvaBex.Time;
 /// <summary>
 /// Punches ordered by time. The previous and next links are only valid after Refresh, so every

@@ -1,10 +1,10 @@
-using 돗 = 돎.돗;
+using Span = 돎.Span;
 using NorvaBex.Time;
 namespace NorvaBex.Views;
 /// <summary>
 /// A segment that knows whether it is the last one of its set.
 /// </summary>
-internal class ViewSegment : 돗
+internal class ViewSegment : Span
 {
     bool isLast;
     public bool IsLast
@@ -13,7 +13,7 @@ internal class ViewSegment : 돗
         set { isLast = value; }
     }
 
-    public override 돗 덷()
+    public override Span 덷()
     {
         return new ViewSegment(chn, this.돛(), this.IsLast);
     }

@@ -1,5 +1,5 @@
 using 덮 = 돎.덮;
-using 돗 = 돎.돗;
+using 돗 = 돎.Span;
 using NorvaBex.Time;
 namespace NorvaBex.Views;
 internal class ViewSegmentSet : 덮

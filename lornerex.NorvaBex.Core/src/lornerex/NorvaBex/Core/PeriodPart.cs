@@ -219,12 +219,12 @@ namespace lornerex.NorvaBex.Core {
    }
   }
 
-  public 돎.돗 Range
+  public 돎.Span Range
   {
    get
    {
     return 
-    new 돎.돗(this.From, this.To);
+    new 돎.Span(this.From, this.To);
    }
   }
 

@@ -62,7 +62,7 @@ namespace lornerex.NorvaBex.Mishmash
                 context.덷(bbDriverActivityTypes.ToCode(sorted[i].Type), sorted[i].Time, sorted[i + 1].Time, false);
                 if (sorted[i].CoDriver) crewPeriods.AddInterval(new bbDriverActivity(sorted[i].Time, sorted[i + 1].Time));
             }
-            foreach (bbDriverActivity gap in undocumented.GetIntervals()) context.돇().덷(new global::돎.돗(gap.IntervalBegin, gap.IntervalEnd));
+            foreach (bbDriverActivity gap in undocumented.GetIntervals()) context.돇().덷(new global::돎.Span(gap.IntervalBegin, gap.IntervalEnd));
             foreach (bbTachographNationAndRegionItem place in nationsAndRegions) context.뎜().Add(new global::돛.PlaceEntry { cna = place.Time, cnc = place.Nation });
             context.덷(false);
             context.뎛();
@@ -222,7 +222,7 @@ namespace lornerex.NorvaBex.Mishmash
         public bbDriverActivityList GetNightPeriods()
         {
             var nights = new bbDriverActivityList();
-            foreach (global::돎.돗 night in result.돇().덷()) nights.AddInterval(new bbDriverActivity(night.chn, night.cho));
+            foreach (global::돎.Span night in result.돇().덷()) nights.AddInterval(new bbDriverActivity(night.chn, night.cho));
             return nights;
         }
     }

@@ -338,7 +338,7 @@ namespace lornerex.NorvaBex.Core.Imp {
                               string defaultKey)
   {
    double total = 0;
-   foreach(돎.돗 range in ranges.덷())
+   foreach(돎.Span range in ranges.덷())
     total += this.CollectPeriods(range.chn, range.cho, defaultKey).Sum(keys);
    return total;
   }
