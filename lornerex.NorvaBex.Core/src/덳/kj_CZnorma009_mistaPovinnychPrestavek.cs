@@ -146,7 +146,7 @@ class 덲 : 돖.Norm561_2017
         /// Trims the break parts so that they add up to exactly 45 minutes; parts after the one
         /// that reaches 45 are dropped.
         /// </summary>
-        protected override void 덷(global::돎.덮 primarni_vstup)
+        protected override void 덷(global::돎.SpanSet primarni_vstup)
         {
             double del = 0;
 

@@ -331,7 +331,7 @@ namespace 돖
                 return 0.0;
             }
 
-            protected override void 덷(global::돎.덮 breaks)
+            protected override void 덷(global::돎.SpanSet breaks)
             {
                 if (breaks.덷().Count <= 0)
                 {

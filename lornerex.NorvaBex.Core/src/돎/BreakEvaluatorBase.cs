@@ -61,7 +61,7 @@ namespace 돎
         /// Otherwise the longest span becomes the back part, and the earliest remaining span
         /// becomes the front part for the 45/15 split.
         /// </summary>
-        protected void 덷(덮 적설구간, int 최대길이 = 45)
+        protected void 덷(SpanSet 적설구간, int 최대길이 = 45)
         {
             if (적설구간.덷().Count == 0) return;
 
@@ -95,7 +95,7 @@ namespace 돎
 
             적설구간.덷().Add(돗구);
         }
-        protected virtual void 덷(덮 적설구간)
+        protected virtual void 덷(SpanSet 적설구간)
         {
             this.덷(적설구간, 45);
         }
@@ -320,7 +320,7 @@ namespace 돎
             bool 종료필요;
             ActivityEntry 첫항목;
             ActivityEntry 끝항목;
-            덮 구간 = new 덮();
+            SpanSet 구간 = new SpanSet();
 
             public int 덷() { return 색인; }
             public void 덷(int 값) { 색인 = 값; }
@@ -349,8 +349,8 @@ namespace 돎
             public ActivityEntry 덳() { return 끝항목; }
             public void 돎(ActivityEntry 값) { 끝항목 = 값; }
 
-            public 덮 뎛() { return 구간; }
-            public void 덷(덮 값) { 구간 = 값; }
+            public SpanSet 뎛() { return 구간; }
+            public void 덷(SpanSet 값) { 구간 = 값; }
 
             /// <summary>
             /// Deep-copies the span list so snapshots do not share spans with the live state. 보조값
@@ -495,7 +495,7 @@ namespace 돎
                     {
                         처리기.덷(상태.뎛());
                     }
-                    ((덮)결과).덷(상태.뎛());
+                    ((SpanSet)결과).덷(상태.뎛());
                 }
             }
         }

@@ -26,9 +26,9 @@ namespace 돎
 
     public 돛.DriverShiftList cac = new 돛.DriverShiftList();
 
-    private readonly 덮 primaryIntervals = new 덮();
+    private readonly SpanSet primaryIntervals = new SpanSet();
 
-    private readonly 덮 scheduledIntervals = new 덮();
+    private readonly SpanSet scheduledIntervals = new SpanSet();
 
     private readonly 돛.PlaceEntryList items = new 돛.PlaceEntryList();
 
@@ -82,12 +82,12 @@ namespace 돎
 
     public static void 덷(DateTime date) => DriverEvaluation.evaluationDate = date;
 
-    public 덮 돇()
+    public SpanSet 돇()
     {
       return this.primaryIntervals;
     }
 
-    public 덮 돖()
+    public SpanSet 돖()
     {
       return this.scheduledIntervals;
     }

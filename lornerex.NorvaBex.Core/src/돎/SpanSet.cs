@@ -10,15 +10,15 @@ namespace 돎
     /// A set of spans clamped to [시작한계, 끝한계]. Adding merges overlaps and removing subtracts. Added
     /// spans are mutated in place.
     /// </summary>
-    class 덮
+    class SpanSet
     {
         DateTime 시작한계 = DateTime.MinValue;
         DateTime 끝한계 = DateTime.MaxValue;
         List<Span> 구간목록 = new List<Span>();
 
-        public 덮() { }
+        public SpanSet() { }
 
-        public 덮(DateTime 시작시각, DateTime 끝시각)
+        public SpanSet(DateTime 시작시각, DateTime 끝시각)
         {
             시작한계 = 시작시각;
             끝한계 = 끝시각;
@@ -88,7 +88,7 @@ namespace 돎
             }
         }
 
-        public virtual void 덷(덮 새초장)
+        public virtual void 덷(SpanSet 새초장)
         {
             foreach (var 초장가지 in 새초장.구간목록)
             {
@@ -238,9 +238,9 @@ namespace 돎
             }
         }
 
-        public 덮 돛(DateTime 시각1, DateTime 시각2)
+        public SpanSet 돛(DateTime 시각1, DateTime 시각2)
         {
-            덮 구한값 = new 덮();
+            SpanSet 구한값 = new SpanSet();
             foreach (var 초장가지 in 구간목록)
             {
                 if (초장가지.cho <= 시각1)
@@ -264,9 +264,9 @@ namespace 돎
         /// <summary>
         /// Complement within the limits: the full range minus every stored span.
         /// </summary>
-        public 덮 돖()
+        public SpanSet 돖()
         {
-            덮 구한값 = new 덮(시작한계, 끝한계);
+            SpanSet 구한값 = new SpanSet(시작한계, 끝한계);
             구한값.덷(new Span(시작한계, 끝한계));
             foreach (var 돗 in this.덷())
             {
@@ -331,7 +331,7 @@ namespace 돎
             return 구한값;
         }
 
-        public double 돎(덮 새초장)
+        public double 돎(SpanSet 새초장)
         {
             double 구한값 = 0;
             foreach (var 돗 in 새초장.덷())

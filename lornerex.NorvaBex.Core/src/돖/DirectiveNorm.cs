@@ -46,7 +46,7 @@ internal class DirectiveNorm : 돛.Norm
 	/// </summary>
 	protected override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
-		돎.덮 intervals = new 돎.덮();
+		돎.SpanSet intervals = new 돎.SpanSet();
 		돎.돐 shiftStart = null;
 		foreach (돎.돐 activity in analysis.caa)
 		{
@@ -94,7 +94,7 @@ internal class DirectiveNorm : 돛.Norm
 	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		evaluation.덳().Clear();
-		돎.덮 intervals = new 돎.덮();
+		돎.SpanSet intervals = new 돎.SpanSet();
 		foreach (돛.EvaluationData otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)
@@ -223,7 +223,7 @@ internal class DirectiveNorm : 돛.Norm
 
 	public override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation, 돛.EvaluationDay shift)
 	{
-		돎.덮 nightIntervals = evaluation.돇().돛(shift.덷(), shift.돤());
+		돎.SpanSet nightIntervals = evaluation.돇().돛(shift.덷(), shift.돤());
 		double nightWork = evaluation.돎().덷(nightIntervals, new string[] { d.hb.돗() }, d.hb.돐());
 		double shiftWork = evaluation.돎().덷(shift.덷(), shift.돤(), new string[] { d.hb.돗() }, d.hb.돐());
 		// Reported only when some of the shift's work falls in the night window and the shift

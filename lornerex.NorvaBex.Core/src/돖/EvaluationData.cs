@@ -37,16 +37,16 @@ namespace 돛
         public global::돖.CountedBreaks 돛() => Events;
 
         /// <summary>The night windows the norm gives each day (the directive norms read them as such).</summary>
-        public global::돎.덮 돇() => FirstPeriods;
+        public global::돎.SpanSet 돇() => FirstPeriods;
 
         /// <summary>The periods of an allowed longer gap between weekly rests.</summary>
-        public global::돎.덮 뎙() => SecondPeriods;
+        public global::돎.SpanSet 뎙() => SecondPeriods;
 
         /// <summary>Driving left out of the daily and weekly sums.</summary>
-        public global::돎.덮 뎜() => ThirdPeriods;
+        public global::돎.SpanSet 뎜() => ThirdPeriods;
 
         /// <summary>Driving carried over to the next day.</summary>
-        public global::돎.덮 뎡() => FourthPeriods;
+        public global::돎.SpanSet 뎡() => FourthPeriods;
 
         /// <summary>The findings of the norm.</summary>
         public 뎓 뎚() => Alerts;
@@ -173,9 +173,9 @@ namespace 돖
         }
 
         /// <summary>The last parts with the code before the time, cut to the given minutes in all.</summary>
-        public global::돎.덮 덷(DateTime 시각, string 구간코드, double 분)
+        public global::돎.SpanSet 덷(DateTime 시각, string 구간코드, double 분)
         {
-            global::돎.덮 구한값 = new global::돎.덮();
+            global::돎.SpanSet 구한값 = new global::돎.SpanSet();
             double 남은분 = 분;
             for (int 첨자 = Count - 1; 첨자 >= 0 && 남은분 > 0; 첨자--)
             {
@@ -342,7 +342,7 @@ namespace 돖
         }
 
         /// <summary>Minutes of the given codes inside each span of the set.</summary>
-        public double 덷(global::돎.덮 구간들, string[] 코드들, string 기본코드)
+        public double 덷(global::돎.SpanSet 구간들, string[] 코드들, string 기본코드)
         {
             double 구한값 = 0;
             foreach (global::돎.Span 구간 in 구간들.덷())

@@ -8,7 +8,7 @@ namespace 돖
     }
 
     /// <summary>The breaks an evaluation's break check counted.</summary>
-    internal class CountedBreaks : global::돎.덮
+    internal class CountedBreaks : global::돎.SpanSet
     {
     }
 }

@@ -5,6 +5,6 @@ namespace 돖;
 /// <summary>
 /// GTA 리스트
 /// </summary>
-internal class 뎕 : 덮
+internal class 뎕 : SpanSet
 {
 }

@@ -76,7 +76,7 @@ namespace 돖
             /// With one break or none there is nothing to trim. Otherwise one break of 30 or more
             /// suffices; if not, the first two are kept and the second is counted as 15.
             /// </summary>
-            protected override void 덷(global::돎.덮 breaks)
+            protected override void 덷(global::돎.SpanSet breaks)
             {
                 if (breaks.덷().Count <= 1)
                 {
@@ -164,7 +164,7 @@ namespace 돖
             /// Keeps the fewest breaks reaching 45: one of 45, else two summing to 45 (a second
             /// counted as 15 after a first of 30), else three counted at 15 each.
             /// </summary>
-            protected override void 덷(global::돎.덮 breaks)
+            protected override void 덷(global::돎.SpanSet breaks)
             {
                 if (breaks.덷().Count <= 1)
                 {
@@ -230,7 +230,7 @@ namespace 돖
         /// </summary>
         protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData target)
         {
-            돎.덮 segments = new 돎.덮();
+            돎.SpanSet segments = new 돎.SpanSet();
             foreach (돛.EvaluationData item in context.덳())
             {
                 if ((item.덷().뎡() is DriverWorkGroup))
@@ -288,7 +288,7 @@ namespace 돖
         public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData target)
         {
             target.덳().Clear();
-            돎.덮 shifts = new 돎.덮();
+            돎.SpanSet shifts = new 돎.SpanSet();
             foreach (돛.EvaluationData item in context.덳())
             {
                 if ((item.덷().뎡() is DriverWorkGroup))

@@ -209,16 +209,16 @@ namespace 돖
 		private void BuildRestPeriods(돎.DriverEvaluation analysis, 돛.EvaluationData result)
 		{
 			EvaluationRestList rests = result.돏();
-			((돎.덮)rests).덷((돎.Span)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
+			((돎.SpanSet)rests).덷((돎.Span)new cz(result.덳()[0].덷().AddDays(-2.0), result.덳()[0].덷()));
 			foreach (돛.EvaluationDay day in result.덳())
 			{
 				if (day.덿())
 				{
-					((돎.덮)rests).덷((돎.Span)new cz(day.돤(), day.돤().AddDays(7.0)));
+					((돎.SpanSet)rests).덷((돎.Span)new cz(day.돤(), day.돤().AddDays(7.0)));
 				}
 				else if (day.돬().돛() > 1440.0)
 				{
-					((돎.덮)rests).덷((돎.Span)new cz(day.돬()));
+					((돎.SpanSet)rests).덷((돎.Span)new cz(day.돬()));
 				}
 			}
 			int index = 0;
@@ -902,12 +902,12 @@ namespace 돖
 			{
 				if (analysis.뎙().덷(lastDay.덷(), lastDay.cjb(), global::돛.ReportedPeriod.eh.뎡))
 				{
-					돎.덮 remaining = result.돎().덷(lastDay.돤(), d.hb.돫(), lastDay.돔());
+					돎.SpanSet remaining = result.돎().덷(lastDay.돤(), d.hb.돫(), lastDay.돔());
 					remaining.돎(System.DateTime.MinValue, lastDay.덷());
 					result.뎜().덷(remaining);
 					return;
 				}
-				돎.덮 carried = result.돎().덷(lastDay.돤(), d.hb.돫(), lastDay.돔());
+				돎.SpanSet carried = result.돎().덷(lastDay.돤(), d.hb.돫(), lastDay.돔());
 				carried.돎(System.DateTime.MinValue, lastDay.덷());
 				result.뎡().덷(carried);
 			}

@@ -519,7 +519,7 @@ namespace 돖
         /// </summary>
         private void AssignWeeklyRest(돎.DriverEvaluation context, 돛.EvaluationWeek week, 돛.EvaluationData data)
         {
-            돎.덮 candidates = new 돎.덮();
+            돎.SpanSet candidates = new 돎.SpanSet();
             돎.Span range = new 돎.Span(week.덷(), week.돎());
             foreach (WeeklyRest rest in data.돏().덷())
             {
@@ -1220,7 +1220,7 @@ namespace 돖
             /// With two or more breaks, a first break of at least 45 min stands alone. Otherwise
             /// two parts are kept and the second is set to 15 min.
             /// </summary>
-            protected override void 덷(global::돎.덮 breaks)
+            protected override void 덷(global::돎.SpanSet breaks)
             {
                 if (breaks.덷().Count <= 1)
                 {

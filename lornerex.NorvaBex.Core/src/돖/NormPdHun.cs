@@ -25,7 +25,7 @@ class NormPdHun : global::돛.Norm
     /// </summary>
     protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data)
     {
-        돎.덮 intervals = new 돎.덮();
+        돎.SpanSet intervals = new 돎.SpanSet();
         ActivityEntry? start = null;
         foreach (ActivityEntry entry in context.caa)
         {
@@ -82,7 +82,7 @@ class NormPdHun : global::돛.Norm
 
         // Shifts from every DriverWorkGroup period are gathered into one collection before a shift is made per
         // interval.
-        돎.덮 intervals = new 돎.덮();
+        돎.SpanSet intervals = new 돎.SpanSet();
         foreach (돛.EvaluationData period in context.덳())
         {
             if (period.덷().뎡() is DriverWorkGroup)
@@ -121,7 +121,7 @@ class NormPdHun : global::돛.Norm
     public override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.EvaluationDay item)
     {
         double minutes = data.돎().덷(item.덷(), item.돤(), new string[] { d.hb.돗() }, d.hb.돐());
-        돎.덮 intervals = data.돇().돛(item.덷(), item.돤());
+        돎.SpanSet intervals = data.돇().돛(item.덷(), item.돤());
         // Flags only when at least one interval overlaps and work exceeds 600 minutes, i.e. ten
         // hours.
         if (data.돎().덷(intervals, new string[] { d.hb.돗() }, d.hb.돐()) > 0 && minutes > 600)
@@ -209,7 +209,7 @@ class NormPdHun : global::돛.Norm
             return 0;
         }
 
-        protected override void 덷(global::돎.덮 breaks)
+        protected override void 덷(global::돎.SpanSet breaks)
         {
             if (breaks.덷().Count <= 1)
             {
@@ -288,7 +288,7 @@ class NormPdHun : global::돛.Norm
             return 0;
         }
 
-        protected override void 덷(global::돎.덮 breaks)
+        protected override void 덷(global::돎.SpanSet breaks)
         {
             if (breaks.덷().Count <= 1)
             {

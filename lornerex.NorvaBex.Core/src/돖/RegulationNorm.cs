@@ -68,7 +68,7 @@ internal class RegulationNorm : 돛.Norm
 		/// Keeps the break parts that satisfy the rule: one of 30+ minutes, or else the two
 		/// largest, the second credited as 15.
 		/// </summary>
-		protected override void 덷(global::돎.덮 intervals)
+		protected override void 덷(global::돎.SpanSet intervals)
 		{
 			if (intervals.덷().Count <= 1)
 			{
@@ -149,7 +149,7 @@ internal class RegulationNorm : 돛.Norm
 		/// Keeps one 45+ part, or two parts summing to 45, or else three parts each credited 15 (3
 		/// × 15 = 45).
 		/// </summary>
-		protected override void 덷(global::돎.덮 intervals)
+		protected override void 덷(global::돎.SpanSet intervals)
 		{
 			if (intervals.덷().Count <= 1)
 			{
@@ -209,7 +209,7 @@ internal class RegulationNorm : 돛.Norm
 
 	protected override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
-		global::돎.덮 intervals = new global::돎.덮();
+		global::돎.SpanSet intervals = new global::돎.SpanSet();
 		global::돎.돐 shiftStart = null;
 		foreach (global::돎.돐 activity in analysis.caa)
 		{
@@ -259,7 +259,7 @@ internal class RegulationNorm : 돛.Norm
 	public override void 돎(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		evaluation.덳().Clear();
-		global::돎.덮 intervals = new global::돎.덮();
+		global::돎.SpanSet intervals = new global::돎.SpanSet();
 		foreach (돛.EvaluationData otherEvaluation in analysis.덳())
 		{
 			if (otherEvaluation.덷().뎡() is DriverWorkGroup)

@@ -131,7 +131,7 @@ namespace 돖
         }
     }
 
-    internal class RestPeriodList : global::돎.덮
+    internal class RestPeriodList : global::돎.SpanSet
     {
         /// <summary>
         /// 돎(period) runs before the period is flagged and added to 덷().

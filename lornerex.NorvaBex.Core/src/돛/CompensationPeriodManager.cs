@@ -15,7 +15,7 @@ internal class CompensationPeriodManager
 	/// <summary>
 	/// 공제 대상 구간
 	/// </summary>
-	public global::돎.덮 clk = new();
+	public global::돎.SpanSet clk = new();
 
 	/// <summary>
 	/// 보상시간 공제

@@ -18,13 +18,13 @@ namespace 돛
 
         public global::돖.뎕 Places { get; set; } = new global::돖.뎕();
 
-        public global::돎.덮 FirstPeriods { get; set; } = new global::돎.덮();
+        public global::돎.SpanSet FirstPeriods { get; set; } = new global::돎.SpanSet();
 
-        public global::돎.덮 SecondPeriods { get; set; } = new global::돎.덮();
+        public global::돎.SpanSet SecondPeriods { get; set; } = new global::돎.SpanSet();
 
-        public global::돎.덮 ThirdPeriods { get; set; } = new global::돎.덮();
+        public global::돎.SpanSet ThirdPeriods { get; set; } = new global::돎.SpanSet();
 
-        public global::돎.덮 FourthPeriods { get; } = new global::돎.덮();
+        public global::돎.SpanSet FourthPeriods { get; } = new global::돎.SpanSet();
 
         public 돛 Summary { get; set; } = new 돛();
 

@@ -1,4 +1,4 @@
-using 덮 = 돎.덮;
+using SpanSet = 돎.SpanSet;
 using 돗 = 돎.Span;
 namespace NorvaBex.Time;
 /// <summary>
@@ -272,9 +272,9 @@ internal abstract class PunchList : List<Punch>
     /// minutes are used up; the last span taken is trimmed so the total equals minutes when enough
     /// time exists.
     /// </summary>
-    public 덮 GetSegmentsBefore(DateTime before, string name, double minutes)
+    public SpanSet GetSegmentsBefore(DateTime before, string name, double minutes)
     {
-        덮 result = new 덮();
+        SpanSet result = new SpanSet();
         var prevPunch = this.FindBefore(before, false);
         while (prevPunch != null && minutes > 0)
         {

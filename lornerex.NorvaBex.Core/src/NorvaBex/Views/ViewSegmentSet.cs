@@ -1,8 +1,8 @@
-using 덮 = 돎.덮;
+using SpanSet = 돎.SpanSet;
 using 돗 = 돎.Span;
 using NorvaBex.Time;
 namespace NorvaBex.Views;
-internal class ViewSegmentSet : 덮
+internal class ViewSegmentSet : SpanSet
 {
     public void AddSegment(ViewSegment aSegment) { base.덷(aSegment); }
 
@@ -21,7 +21,7 @@ internal class ViewSegmentSet : 덮
         return tot;
     }
 
-    public double GetTotal(덮 aSet)
+    public double GetTotal(SpanSet aSet)
     {
         foreach (ViewSegment currseg in this.덷())
             currseg.chq = !currseg.IsLast;

@@ -333,7 +333,7 @@ namespace lornerex.NorvaBex.Core.Imp {
   /// <summary>
   /// Adds the per-range sums, so overlapping ranges count twice.
   /// </summary>
-  public double Sum(돎.덮 ranges,
+  public double Sum(돎.SpanSet ranges,
                               string[] keys,
                               string defaultKey)
   {
