@@ -35,8 +35,8 @@ public class EvaluationDataTests
         void Add(double hours, string code) => list.덷(new 돖.ActivityEntry(list, t.AddHours(hours), t, code));
         Add(0, d.hb.돐()); Add(2, d.hb.뎚뎴()); Add(5, d.hb.돫()); Add(6, d.hb.돐()); Add(10, d.hb.돫()); Add(11, d.hb.돫());
 
-        Assert.Equal(300.0, 돎.돆.덷(data, t, t.AddHours(11)));
-        Assert.Equal(240.0, 돎.돆.덷(data, t.AddHours(1), t.AddHours(11)));
+        Assert.Equal(300.0, 돎.LongestActivityRun.덷(data, t, t.AddHours(11)));
+        Assert.Equal(240.0, 돎.LongestActivityRun.덷(data, t.AddHours(1), t.AddHours(11)));
         Assert.Equal(540.0, list.덷(t, t.AddHours(11), new[] { d.hb.돐(), d.hb.뎚뎴() }, string.Empty));
     }
 

@@ -490,7 +490,7 @@ namespace 돖
             if (!shift.덿() && !shift.뎽().돛())
             {
                 DateTime ge24 = shift.덷().AddHours(24);
-                double vv1 = global::돎.돆.덷(report, shift.덷(), ge24);
+                double vv1 = global::돎.LongestActivityRun.덷(report, shift.덷(), ge24);
                 // A rest under 360 minutes (6 h) in 24 hours is reported as too short. From 360 up
                 // to 660 minutes it counts as a reduced rest, which is also reported and flagged
                 // on the shift.

@@ -4,7 +4,7 @@ using 돛;
 
 namespace 돎
 {
-    static class 돆
+    static class LongestActivityRun
     {
         /// <summary>
         /// Longest run of minutes of the three listed types, clipped to [시작시각, 끝시각). Any other
