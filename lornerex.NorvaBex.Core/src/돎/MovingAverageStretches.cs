@@ -5,7 +5,7 @@ using 돛;
 
 namespace 돎
 {
-    static class 뎰
+    static class MovingAverageStretches
     {
         /// <summary>
         /// Returns stretches of days whose moving average over 이동평균크기 days is above 기준기온, each with

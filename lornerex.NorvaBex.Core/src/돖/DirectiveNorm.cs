@@ -266,7 +266,7 @@ internal class DirectiveNorm : 돛.Norm
 	protected virtual void CheckAverageWorkingTime(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		// 17 weeks is about four months; 2880 minutes is the 48-hour weekly average limit.
-		foreach (var period in global::돎.뎰.덷(evaluation, 17, 2880.0, new string[] { d.hb.돗() }))
+		foreach (var period in global::돎.MovingAverageStretches.덷(evaluation, 17, 2880.0, new string[] { d.hb.돗() }))
 		{
 			this.덷(analysis, evaluation, new 뎙.DirectiveAverageWorkingTimeExceeded(period.Item1, period.Item2, period.Item3));
 		}

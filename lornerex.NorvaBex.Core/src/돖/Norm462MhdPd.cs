@@ -369,7 +369,7 @@ namespace 돖
             base.돇(context, target);
             // Each rolling 17-week window averaging over 48 × 60 = 2880 minutes a week becomes a
             // violation.
-            foreach ((DateTime Start, DateTime End, double Minutes) item in global::돎.뎰.덷(target, AveragingWeeks, 48 * 60, new[]
+            foreach ((DateTime Start, DateTime End, double Minutes) item in global::돎.MovingAverageStretches.덷(target, AveragingWeeks, 48 * 60, new[]
             {
                 d.hb.돗()
             }))

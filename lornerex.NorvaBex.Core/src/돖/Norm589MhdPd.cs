@@ -40,7 +40,7 @@ internal abstract class Norm589MhdPd : DirectiveNorm
 
 	protected override void CheckAverageWorkingTime(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
-		foreach (var period in global::돎.뎰.덷(evaluation, 26, 2880.0, new string[] { d.hb.돗() }))
+		foreach (var period in global::돎.MovingAverageStretches.덷(evaluation, 26, 2880.0, new string[] { d.hb.돗() }))
 		{
 			this.덷(analysis, evaluation, new 덳.뎻(period.Item1, period.Item2, period.Item3));
 		}

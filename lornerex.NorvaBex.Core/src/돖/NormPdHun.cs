@@ -154,7 +154,7 @@ class NormPdHun : global::돛.Norm
         base.돇(context, data);
 
         // Seventeen reference weeks against a limit of 48 × 60 = 2880 minutes.
-        foreach ((DateTime from, DateTime to, double minutes) in global::돎.뎰.덷(data, 17, 48 * 60, new string[] { d.hb.돗() }))
+        foreach ((DateTime from, DateTime to, double minutes) in global::돎.MovingAverageStretches.덷(data, 17, 48 * 60, new string[] { d.hb.돗() }))
         {
             덷(context, data, new AverageWeeklyWorkOver48Hours(from, to, minutes));
         }

@@ -329,7 +329,7 @@ internal class RegulationNorm : 돛.Norm
 	{
 		base.돇(analysis, evaluation);
 		// 17 weeks at a 2880-minute (48 h) average limit.
-		foreach (var period in global::돎.뎰.덷(evaluation, 17, 2880.0, new string[] { d.hb.돗() }))
+		foreach (var period in global::돎.MovingAverageStretches.덷(evaluation, 17, 2880.0, new string[] { d.hb.돗() }))
 		{
 			this.덷(analysis, evaluation, new 뎙.RegulationAverageWorkingTimeExceeded(period.Item1, period.Item2, period.Item3));
 		}
