@@ -2,7 +2,7 @@ using 돛;
 
 namespace 돎;
 
-internal static class 뎟
+internal static class ClosingWorkMarks
 {
     /// <summary>
     /// Marks up to 60 minutes of work after a closing entry near start, stopping at the second

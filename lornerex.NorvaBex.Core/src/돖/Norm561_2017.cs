@@ -59,7 +59,7 @@ namespace 돖
 
 		protected override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime from, System.DateTime to)
 		{
-			global::돎.뎟.돎(analysis, result, from, to);
+			global::돎.ClosingWorkMarks.돎(analysis, result, from, to);
 		}
 
 		protected override void 돎(돎.DriverEvaluation analysis, 돛.EvaluationData result, System.DateTime from, System.DateTime to)

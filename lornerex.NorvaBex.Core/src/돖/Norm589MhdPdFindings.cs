@@ -269,7 +269,7 @@ namespace 돖
 
         protected override void 덷(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from, System.DateTime to)
         {
-            global::돎.뎟.돎(context, data, from, to);
+            global::돎.ClosingWorkMarks.돎(context, data, from, to);
         }
 
         protected override void 돎(돎.DriverEvaluation context, 돛.EvaluationData data, System.DateTime from, System.DateTime to)
@@ -670,7 +670,7 @@ namespace 돖
             }
 
             MergeRests(context, data);
-            global::돎.뎟.덷(context, data);
+            global::돎.ClosingWorkMarks.덷(context, data);
         }
 
         public override void 돛(돎.DriverEvaluation context, 돛.EvaluationData data)
