@@ -52,10 +52,10 @@ namespace 돎
         /// Length minus the adjustment. Setting a length adds the adjustment back so that 돛()
         /// returns the value that was set.
         /// </summary>
-        public double 돛() { return 돟.덷(chn, cho) - this.돎(); }
+        public double 돛() { return EvaluationTime.덷(chn, cho) - this.돎(); }
         public void 돎(double 초) { cho = chn.AddMinutes(초 + this.돎()); }
 
-        public double 돇() { return 돟.덷(chn, cho); }
+        public double 돇() { return EvaluationTime.덷(chn, cho); }
         public void 돛(double 초) { chn = cho.AddMinutes(-초); }
 
         public bool 돖()

@@ -38,7 +38,7 @@ namespace 돎
         public DateTime 돛() => 뎜()?.덷() ?? 시작시각;
 
         /// <summary>Minutes from the start to the end.</summary>
-        public double 돖() => 돟.덷(시작시각, 돛());
+        public double 돖() => EvaluationTime.덷(시작시각, 돛());
 
         public int CompareTo(object 다른) => 시작시각.CompareTo(((돐)다른).시작시각);
 

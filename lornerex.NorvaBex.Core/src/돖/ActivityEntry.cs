@@ -59,7 +59,7 @@ namespace 돖
         {
             DateTime s = ((global::돎.돐)this).덷() > 시작 ? ((global::돎.돐)this).덷() : 시작;
             DateTime e = 뎜() != null && ((global::돎.돐)this).돛() < 끝 ? ((global::돎.돐)this).돛() : 끝;
-            return e > s ? global::돎.돟.덷(s, e) : 0d;
+            return e > s ? global::돎.EvaluationTime.덷(s, e) : 0d;
         }
     }
 }

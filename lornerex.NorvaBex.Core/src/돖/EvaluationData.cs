@@ -185,7 +185,7 @@ namespace 돖
                     continue;
                 }
                 DateTime 끝 = 구간.돛() < 시각 ? 구간.돛() : 시각;
-                double 길이 = global::돎.돟.덷(구간.덷(), 끝);
+                double 길이 = global::돎.EvaluationTime.덷(구간.덷(), 끝);
                 if (길이 <= 0)
                 {
                     continue;
@@ -356,7 +356,7 @@ namespace 돖
         {
             (Dictionary<string, double> 합계, string 기본코드) = ((Dictionary<string, double>, string))대상;
             string 코드 = 구간 == null ? 기본코드 : 구간.돎();
-            합계[코드] = (합계.TryGetValue(코드, out double 분) ? 분 : 0) + global::돎.돟.덷(길이);
+            합계[코드] = (합계.TryGetValue(코드, out double 분) ? 분 : 0) + global::돎.EvaluationTime.덷(길이);
         }
     }
 }

@@ -109,7 +109,7 @@ namespace 돖
           global::돛.EntityData data)
         {
             DateTime precedingEnd = this.GetPrecedingEnd(data);
-            return global::돎.돟.덷(precedingEnd, this.chn);
+            return global::돎.EvaluationTime.덷(precedingEnd, this.chn);
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ internal class CompensationPeriod
 		clc = n서일;
 		
 		//clf 계산용
-		var sdate = 돟.돎(clc, nTimeZone);
+		var sdate = EvaluationTime.돎(clc, nTimeZone);
 		
 		clf = sdate.AddDays(7 * (n근무주간 + 1));
 		cle = n보상시간;

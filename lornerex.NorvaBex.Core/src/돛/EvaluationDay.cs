@@ -88,7 +88,7 @@ namespace 돛
         private double 인정운전분;
 
         /// <summary>Minutes of the duty: from the first activity to where the daily rest starts.</summary>
-        public double 덹() => global::돎.돟.덷(Date, 돤());
+        public double 덹() => global::돎.EvaluationTime.덷(Date, 돤());
 
         /// <summary>Duty minutes as set for the checks.</summary>
         public double 돀() => 근무분;

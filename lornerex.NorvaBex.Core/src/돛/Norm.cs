@@ -1031,10 +1031,10 @@ internal abstract class Norm : IComparable
 		}
 
 		//기간 시작일 14일 이전부터
-		var 시작 = 돟.뎜(((덻)n필터.돎()).덷().AddDays(-14));
+		var 시작 = EvaluationTime.뎜(((덻)n필터.돎()).덷().AddDays(-14));
 
 		//기간 종료일 14일 이후까지
-		var 종료 = 돟.뎜(((덻)n필터.돎()).돎().AddDays(14));
+		var 종료 = EvaluationTime.뎜(((덻)n필터.돎()).돎().AddDays(14));
 
 		//근무 설정일 범위 설정하기
 		while (시작 < 종료)
@@ -1053,7 +1053,7 @@ internal abstract class Norm : IComparable
 
 			// Each zone's boundary is its start plus 2 days, converted through the time zone in
 			// force at that date.
-			var dt = 돟.돎(ngtazone.덷().AddDays(2), tz);
+			var dt = EvaluationTime.돎(ngtazone.덷().AddDays(2), tz);
 
 			//기간 설정하기
 			ngtazone.덷(dt);
@@ -1103,8 +1103,8 @@ internal abstract class Norm : IComparable
 
 		while (tStart < tEnd)
 		{
-			var tz = n해당체계.bzx.덷(this.뎡().덷(), 돟.돖(tStart));
-			var t기준 = 돟.덷(tStart, tz);
+			var tz = n해당체계.bzx.덷(this.뎡().덷(), EvaluationTime.돖(tStart));
+			var t기준 = EvaluationTime.덷(tStart, tz);
 			var 출타여부 = this.덷(t기준, out var tOffSTrt, out var tOffEnd);
 			if (출타여부)
 			{

@@ -307,10 +307,10 @@ namespace lornerex.NorvaBex.Core.Imp {
    MacroDayIntervalPart intervalPart = part as MacroDayIntervalPart;
    if(intervalPart == null)
    {
-    periods.Accumulate(periods.DefaultKey, global::돎.돟.덷(duration));
+    periods.Accumulate(periods.DefaultKey, global::돎.EvaluationTime.덷(duration));
     return;
    }
-   periods.Accumulate(intervalPart.돎(), global::돎.돟.덷(duration));
+   periods.Accumulate(intervalPart.돎(), global::돎.EvaluationTime.덷(duration));
   }
 
   public ProbationPeriods CollectPeriods

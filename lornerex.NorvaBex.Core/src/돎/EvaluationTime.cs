@@ -1,7 +1,7 @@
 namespace 돎
 {
     /// <summary>Time helpers of the evaluation.</summary>
-    internal static class 돟
+    internal static class EvaluationTime
     {
         /// <summary>Minutes from the first time to the second.</summary>
         public static double 덷(DateTime 시작시각, DateTime 끝시각) => (끝시각 - 시작시각).TotalMinutes;
