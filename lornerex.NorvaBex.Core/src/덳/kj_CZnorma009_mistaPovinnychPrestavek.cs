@@ -91,15 +91,15 @@ class 덲 : 돖.Norm561_2017
         /// </summary>
         protected override double 덷(돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea primarni_nastaveni, 돖.ActivityEntry celkem_dny, out bool zda_dopln)
         {
-            if (((global::돎.돐)celkem_dny).돎() == hb.돫())
+            if (((global::돎.ChangePoint)celkem_dny).돎() == hb.돫())
             {
-                double pp = ((global::돎.돐)celkem_dny).돖();
+                double pp = ((global::돎.ChangePoint)celkem_dny).돖();
 
                 // Example: 250 minutes of driving plus a 30 minute total gives 280, above 270, so
                 // filling in is needed.
                 zda_dopln = primarni_nastaveni.돖() + pp > 270;
 
-                return ((global::돎.돐)celkem_dny).돖();
+                return ((global::돎.ChangePoint)celkem_dny).돖();
             }
 
             zda_dopln = primarni_nastaveni.돖() > 270;
@@ -204,7 +204,7 @@ class 덲 : 돖.Norm561_2017
         /// </summary>
         protected override void 덷(global::돎.DriverEvaluation ridic, 돛.Norm kategorie, 돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea uprava)
         {
-            kategorie.덷(ridic, kniha, new 뎁(((global::돎.돐)uprava.뎙()).덷(), ((global::돎.돐)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
+            kategorie.덷(ridic, kniha, new 뎁(((global::돎.ChangePoint)uprava.뎙()).덷(), ((global::돎.ChangePoint)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
         }
     }
 }

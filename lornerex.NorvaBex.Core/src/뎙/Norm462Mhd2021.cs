@@ -146,17 +146,17 @@ namespace 돖
 
                 report.돎().덷(stop.덷(report.돎()));
                 
-                if (((돎.돐)stop).돎() == d.hb.돫())
+                if (((돎.ChangePoint)stop).돎() == d.hb.돫())
                 {
                     // If this stop repeats at the same time in the following week, it is closed
                     // there instead of here.
                     ActivityEntry doDalsiTydne = stop.덷(d.hb.돫()); //pokud se stop opakuje, zakonci v nasledujicim tydnu
 
-                    DateTime sktartDalsi = ((돎.돐)stop).돛(); //pocatek v nasledujicim tydnu
+                    DateTime sktartDalsi = ((돎.ChangePoint)stop).돛(); //pocatek v nasledujicim tydnu
 
                     // The repeat counts as the same stop only when it ends less than 10 minutes
                     // after the next week's start, which absorbs small clock drift between weeks.
-                    if (doDalsiTydne != null && (((돎.돐)doDalsiTydne).덷() - sktartDalsi).TotalMinutes < 10.0)
+                    if (doDalsiTydne != null && (((돎.ChangePoint)doDalsiTydne).덷() - sktartDalsi).TotalMinutes < 10.0)
                     {
                         //stop ve stejne dobe next tydne ukoncuje tuto stop
 
@@ -227,13 +227,13 @@ namespace 돖
             ActivityEntry lastStop = base.돎(data, report, afterStart);
             if (lastStop == null) return null;
 
-            돛.EvaluationDay result = new 돛.EvaluationDay(report, ((돎.돐)lastStop).덷());
+            돛.EvaluationDay result = new 돛.EvaluationDay(report, ((돎.ChangePoint)lastStop).덷());
             // Cleared first so that a failed placement does not leave a stale end in place.
             result.cjb(false);
             ActivityEntry doDalsiTydne = null;
             this.PlanRestTransfer(data, report, result, lastStop, ref doDalsiTydne);
             if (doDalsiTydne != null)
-                result.cjb(((돎.돐)doDalsiTydne).덷());
+                result.cjb(((돎.ChangePoint)doDalsiTydne).덷());
             else
                 result.cjb(((돎.덻)report.돎()).돎());
             
@@ -296,9 +296,9 @@ namespace 돖
 
             protected override double 덷(돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state, ActivityEntry stop, out bool exceeded)
             {
-                if (((global::돎.돐)stop).돎() == d.hb.돫())
+                if (((global::돎.ChangePoint)stop).돎() == d.hb.돫())
                 {
-                    double minutes = ((global::돎.돐)stop).돖();
+                    double minutes = ((global::돎.ChangePoint)stop).돖();
                     // Driving stops count toward the 240 minute limit. For other qualifying
                     // activities only the limit already reached is checked, and they add no
                     // driving.
@@ -353,7 +353,7 @@ namespace 돖
 
             protected override void 덷(global::돎.DriverEvaluation data, 돛.Norm norm, 돛.EvaluationData report, global::돎.BreakEvaluatorBase.ea state)
             {
-                norm.덷(data, report, new 뎙.DrivingBreakNotKept(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                norm.덷(data, report, new 뎙.DrivingBreakNotKept(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }
         }
 

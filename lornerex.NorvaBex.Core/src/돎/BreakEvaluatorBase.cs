@@ -142,12 +142,12 @@ namespace 돎
                 return 로그;
             }
 
-            int 시작색인 = 일단위자료.돎().IndexOf((돐)멈춤로그);
-            int 끝색인 = 일단위자료.돎().IndexOf((돐)다음로그);
+            int 시작색인 = 일단위자료.돎().IndexOf((ChangePoint)멈춤로그);
+            int 끝색인 = 일단위자료.돎().IndexOf((ChangePoint)다음로그);
             for (int i = 시작색인; i <= 끝색인; i++)
             {
                 ActivityEntry 이로그 = 일단위자료.돎().돎(i).덷(로그);
-                이로그.돎(((돐)이로그).돎() == d.hb.뎚뎴());
+                이로그.돎(((ChangePoint)이로그).돎() == d.hb.뎚뎴());
                 로그.덷(이로그);
             }
             // Splitting at both the start and the end of every span means the containment test
@@ -160,9 +160,9 @@ namespace 돎
             로그.돛();
             foreach (ActivityEntry 가지 in 로그)
             {
-                if (this.덷(((돐)가지).돎(), 덷(구간정보, ((돐)가지).덷())))
+                if (this.덷(((ChangePoint)가지).돎(), 덷(구간정보, ((ChangePoint)가지).덷())))
                 {
-                    ((돐)가지).덷(d.hb.뎚뎽());
+                    ((ChangePoint)가지).덷(d.hb.뎚뎽());
                 }
             }
             로그.덷(true, true, false, 0, d.hb.뎚뎽());
@@ -176,12 +176,12 @@ namespace 돎
         private static void 덷(돖.뎈 로그, DateTime 시각)
         {
             ActivityEntry 찾은항목 = 로그.덷(시각, false);
-            if (찾은항목 == null || ((돐)찾은항목).돛() <= 시각)
+            if (찾은항목 == null || ((ChangePoint)찾은항목).돛() <= 시각)
             {
                 return;
             }
             ActivityEntry 새항목 = 찾은항목.덷(로그);
-            ((돐)새항목).덷(시각);
+            ((ChangePoint)새항목).덷(시각);
             로그.덷(새항목);
         }
 
@@ -235,12 +235,12 @@ namespace 돎
                 // The split check runs only for an entry of that type with a positive total, or
                 // for an entry flagged by 뎙(). Because && binds before ||, a flagged entry is
                 // checked even when the total is zero.
-                if (((돐)현재항목).돎() == d.hb.뎚뎽() && 상태.돖() > 0 || 현재항목.뎙())
+                if (((ChangePoint)현재항목).돎() == d.hb.뎚뎽() && 상태.돖() > 0 || 현재항목.뎙())
                 {
-                    double 구간길이 = this.덷(상태, ((돐)현재항목).돖(), 현재항목.뎙(), out 분할필요, out 종료필요);
+                    double 구간길이 = this.덷(상태, ((ChangePoint)현재항목).돖(), 현재항목.뎙(), out 분할필요, out 종료필요);
                     if (구간길이 > 0)
                     {
-                        상태.뎛().덷(new CountedBreak(((돐)현재항목).덷(), 구간길이, 현재항목.돛()));
+                        상태.뎛().덷(new CountedBreak(((ChangePoint)현재항목).덷(), 구간길이, 현재항목.돛()));
                     }
                 }
                 if (현재항목.뎙())

@@ -20,16 +20,16 @@ internal static class ClosingWorkMarks
             return;
         }
         // Does nothing when the found entry lies 24 hours or more after start.
-        if ((((돐)item).덷() - start).TotalHours >= 24)
+        if ((((ChangePoint)item).덷() - start).TotalHours >= 24)
         {
             return;
         }
 
         // Looks back at most one hour for an earlier closing entry to begin from.
         DateTime limit = start.AddHours(-1);
-        for (global::돖.ActivityEntry? previous = item.뎡(); previous != null && !previous.돎() && ((돐)previous).돛() >= limit; previous = previous.뎡())
+        for (global::돖.ActivityEntry? previous = item.뎡(); previous != null && !previous.돎() && ((ChangePoint)previous).돛() >= limit; previous = previous.뎡())
         {
-            if (((돐)previous).돎() == d.hb.돐())
+            if (((ChangePoint)previous).돎() == d.hb.돐())
             {
                 item = previous;
                 break;
@@ -42,7 +42,7 @@ internal static class ClosingWorkMarks
         bool started = false;
         for (; item != null; item = item.뎜())
         {
-            if (((돐)item).돎() == d.hb.돐())
+            if (((ChangePoint)item).돎() == d.hb.돐())
             {
                 started = true;
                 if (hadWork)
@@ -61,13 +61,13 @@ internal static class ClosingWorkMarks
             {
                 continue;
             }
-            if (((돐)item).돎() != d.hb.돐())
+            if (((ChangePoint)item).돎() != d.hb.돐())
             {
                 // A segment is marked only while the running total stays within 60 minutes; the
                 // first segment that would exceed it ends the walk.
-                if (minutes + ((돐)item).돖() <= 60)
+                if (minutes + ((ChangePoint)item).돖() <= 60)
                 {
-                    minutes += ((돐)item).돖();
+                    minutes += ((ChangePoint)item).돖();
                     item.덷(true);
                 }
                 else
@@ -94,7 +94,7 @@ internal static class ClosingWorkMarks
         {
             return;
         }
-        if (((돐)item).돎() != d.hb.돐())
+        if (((ChangePoint)item).돎() != d.hb.돐())
         {
             DateTime limit = start.AddHours(+1);
             item = item.덷(d.hb.돐());
@@ -102,12 +102,12 @@ internal static class ClosingWorkMarks
             {
                 return;
             }
-            if (((돐)item).덷() > limit)
+            if (((ChangePoint)item).덷() > limit)
             {
                 return;
             }
         }
-        if (((돐)item).돎() != d.hb.돐())
+        if (((ChangePoint)item).돎() != d.hb.돐())
         {
             return;
         }
@@ -117,20 +117,20 @@ internal static class ClosingWorkMarks
         }
         // Looking back is limited to one hour before the closing entry, looking forward to 24
         // hours after it.
-        DateTime from = ((돐)item).덷().AddHours(-1);
-        DateTime until = ((돐)item).덷().AddHours(+24);
+        DateTime from = ((ChangePoint)item).덷().AddHours(-1);
+        DateTime until = ((ChangePoint)item).덷().AddHours(+24);
 
         global::돖.ActivityEntry? first = item;
         double minutes = 0;
-        for (global::돖.ActivityEntry? previous = item.뎡(); previous != null && !previous.돎() && ((돐)previous).돎() != d.hb.돐(); previous = previous.뎡())
+        for (global::돖.ActivityEntry? previous = item.뎡(); previous != null && !previous.돎() && ((ChangePoint)previous).돎() != d.hb.돐(); previous = previous.뎡())
         {
-            if (((돐)previous).덷() < from)
+            if (((ChangePoint)previous).덷() < from)
             {
                 first = item;
                 minutes = 0;
                 break;
             }
-            minutes += ((돐)previous).돖();
+            minutes += ((ChangePoint)previous).돖();
             // If the earlier work exceeds 60 minutes, nothing before the closing entry is marked.
             if (minutes > 60)
             {
@@ -149,16 +149,16 @@ internal static class ClosingWorkMarks
             {
                 break;
             }
-            if (((돐)next).덷() > until)
+            if (((ChangePoint)next).덷() > until)
             {
                 last = item;
                 break;
             }
-            if (((돐)next).돎() == d.hb.돐())
+            if (((ChangePoint)next).돎() == d.hb.돐())
             {
                 break;
             }
-            minutes += ((돐)next).돖();
+            minutes += ((ChangePoint)next).돖();
             // Both directions share one 60-minute budget; going over it drops the later segments.
             if (minutes > 60)
             {
@@ -177,21 +177,21 @@ internal static class ClosingWorkMarks
         int lastIndex = data.돎().IndexOf(last);
         for (int index = firstIndex; index <= lastIndex; index++)
         {
-            if (((돐)data.돎().돎(index)).돎() == d.hb.돐())
+            if (((ChangePoint)data.돎().돎(index)).돎() == d.hb.돐())
             {
                 continue;
             }
             global::돖.ActivityEntry entry = data.돎().돎(index);
             // Entries covered by the 뎚돔 kind in context are left unmarked.
-            if (context.뎙().덷(((돐)entry).덷(), ((돐)entry).돛(), d.hb.뎚돔()))
+            if (context.뎙().덷(((ChangePoint)entry).덷(), ((ChangePoint)entry).돛(), d.hb.뎚돔()))
             {
                 continue;
             }
             entry.덷(true);
             // The suffix is appended only once, so running this again keeps a single suffix.
-            if (!((돐)entry).돎().EndsWith(d.hb.뎚돢()))
+            if (!((ChangePoint)entry).돎().EndsWith(d.hb.뎚돢()))
             {
-                ((돐)entry).덷(((돐)entry).돎() + d.hb.뎚돢());
+                ((ChangePoint)entry).덷(((ChangePoint)entry).돎() + d.hb.뎚돢());
             }
         }
     }

@@ -230,8 +230,8 @@ namespace 돎
       {
         돖.ActivityEntry firstInterval = this.caa.덷(shift.돎(), true);
         돖.ActivityEntry lastInterval = this.caa.덷(shift.돛(), true);
-        int firstIndex = this.caa.IndexOf((돐) firstInterval);
-        int lastIndex = this.caa.IndexOf((돐) lastInterval);
+        int firstIndex = this.caa.IndexOf((ChangePoint) firstInterval);
+        int lastIndex = this.caa.IndexOf((ChangePoint) lastInterval);
         // A start that matches no interval is scanned from the first interval.
         if (firstIndex < 0)
           firstIndex = 0;
@@ -249,14 +249,14 @@ namespace 돎
         for (int index = firstIndex; index <= lastIndex; ++index)
         {
           돖.ActivityEntry interval = this.caa.돎(index);
-          if (shift.뎚() > ((돐) interval).덷())
-            shift.돇(((돐) interval).덷());
-          if (shift.뎓() < ((돐) interval).돛())
-            shift.돖(((돐) interval).돛());
+          if (shift.뎚() > ((ChangePoint) interval).덷())
+            shift.돇(((ChangePoint) interval).덷());
+          if (shift.뎓() < ((ChangePoint) interval).돛())
+            shift.돖(((ChangePoint) interval).돛());
           // The shift's label is copied onto each covered interval unless, in lower case, it
           // equals 뎚뎜().
           if (shift.뎜().ToLower() != d.hb.뎚뎜())
-            ((돐) interval).덷(shift.뎜());
+            ((ChangePoint) interval).덷(shift.뎜());
         }
       }
     }

@@ -29,7 +29,7 @@ namespace 돎
 
         public DateTime 돛()
         {
-            return ((돐)chj[0].덷).덷();
+            return ((ChangePoint)chj[0].덷).덷();
         }
 
         public ActivityEntry 돇()
@@ -52,7 +52,7 @@ namespace 돎
             {
                 if (구한값 == null)
                     구한값 = 표본;
-                else if (((돐)구한값.덷).덷() < ((돐)표본.덷).덷())
+                else if (((ChangePoint)구한값.덷).덷() < ((ChangePoint)표본.덷).덷())
                     구한값 = 표본;
             }
             return 구한값;

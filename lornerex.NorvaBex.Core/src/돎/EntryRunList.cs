@@ -103,24 +103,24 @@ namespace 돎
         EntryRun 덷(ref ActivityEntry 로그, DateTime 시각)
         {
             EntryRun 많이진행할때구한여러개의돋 = null;
-            while (로그 != null && ((돐)로그).덷() < 시각 && !덷(((돐)로그).돎()))
+            while (로그 != null && ((ChangePoint)로그).덷() < 시각 && !덷(((ChangePoint)로그).돎()))
             {
                 로그 = 로그.뎜();
             }
 
-            if (로그 == null || ((돐)로그).덷() >= 시각)
+            if (로그 == null || ((ChangePoint)로그).덷() >= 시각)
             {
                 return null;
             }
 
             // The run is not cut at 시각; it continues as long as entries do not separate.
-            while (로그 != null && 덷(((돐)로그).돎()))
+            while (로그 != null && 덷(((ChangePoint)로그).돎()))
             {
                 많이진행할때구한여러개의돋 ??= new EntryRun();
 
-                if (((돐)로그).돎() == d.hb.돐())
+                if (((ChangePoint)로그).돎() == d.hb.돐())
                 {
-                    많이진행할때구한여러개의돋.덷(로그, 로그.덷(((돐)로그).덷(), 시각), ((돐)로그).돖());
+                    많이진행할때구한여러개의돋.덷(로그, 로그.덷(((ChangePoint)로그).덷(), 시각), ((ChangePoint)로그).돖());
                 }
                 로그 = 로그.뎜();
             }
@@ -143,7 +143,7 @@ namespace 돎
         /// </summary>
         public EntryRunList(ActivityEntry 로그, int 일, double 최소초장)
         {
-            DateTime 날짜 = ((돐)로그).덷();
+            DateTime 날짜 = ((ChangePoint)로그).덷();
             DateTime 다음날짜 = 날짜.AddHours(일);
             EntryRun 돋 = this.돎(ref 로그, 다음날짜);
             while (돋 != null)
@@ -161,7 +161,7 @@ namespace 돎
         /// </summary>
         public EntryRunList(ActivityEntry 로그, double 최소초장)
         {
-            DateTime 날짜 = ((돐)로그).덷();
+            DateTime 날짜 = ((ChangePoint)로그).덷();
             DateTime 다음날짜 = 날짜.AddYears(10);
             EntryRun 돋 = this.돎(ref 로그, 다음날짜);
             while (돋 != null)
@@ -182,7 +182,7 @@ namespace 돎
         public void 덷(ActivityEntry 로그, double 최소초장, double 답지무시기준)
         {
             this.덷().Clear();
-            DateTime 날짜 = ((돐)로그).덷();
+            DateTime 날짜 = ((ChangePoint)로그).덷();
             DateTime 다음날짜 = 날짜.AddYears(10);
             EntryRun 돋 = null;
             돋 = this.돎(ref 로그, 다음날짜);

@@ -15,7 +15,7 @@ namespace 돎
         {
             double 최대 = 0;
             double 임시 = 0;
-            foreach (돐 로그 in 일단위자료.돎())
+            foreach (ChangePoint 로그 in 일단위자료.돎())
             {
                 if (로그.돛() <= 시작시각) continue;
                 if (로그.덷() >= 끝시각) break;

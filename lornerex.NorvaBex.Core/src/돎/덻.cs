@@ -5,7 +5,7 @@ namespace 돎
     /// <summary>
     /// A change point of a 덻 list: from its start the code applies until the next part starts.
     /// </summary>
-    internal class 돐 : IComparable
+    internal class ChangePoint : IComparable
     {
         public 덻 chv;
 
@@ -13,7 +13,7 @@ namespace 돎
 
         private string 코드;
 
-        public 돐(덻 소유자, DateTime 시작, string 구간코드)
+        public ChangePoint(덻 소유자, DateTime 시작, string 구간코드)
         {
             chv = 소유자;
             시작시각 = 시작;
@@ -29,10 +29,10 @@ namespace 돎
         public void 덷(string 구간코드) => 코드 = 구간코드;
 
         /// <summary>The next part of the owner list, or null.</summary>
-        public 돐 뎜() => chv?.돛(this);
+        public ChangePoint 뎜() => chv?.돛(this);
 
         /// <summary>The previous part of the owner list, or null.</summary>
-        public 돐 뎡() => chv?.돇(this);
+        public ChangePoint 뎡() => chv?.돇(this);
 
         /// <summary>The end: the start of the next part; the last part ends where it starts.</summary>
         public DateTime 돛() => 뎜()?.덷() ?? 시작시각;
@@ -40,16 +40,16 @@ namespace 돎
         /// <summary>Minutes from the start to the end.</summary>
         public double 돖() => EvaluationTime.덷(시작시각, 돛());
 
-        public int CompareTo(object 다른) => 시작시각.CompareTo(((돐)다른).시작시각);
+        public int CompareTo(object 다른) => 시작시각.CompareTo(((ChangePoint)다른).시작시각);
 
         /// <summary>A copy of the part bound to the given list.</summary>
-        public virtual 돐 덷(덻 소유자) => new 돐(소유자, 시작시각, 코드);
+        public virtual ChangePoint 덷(덻 소유자) => new ChangePoint(소유자, 시작시각, 코드);
     }
 
     /// <summary>
     /// A time-ordered list of change points; it starts at the first part and ends at the last.
     /// </summary>
-    internal class 덻 : List<돐>
+    internal class 덻 : List<ChangePoint>
     {
         public DateTime 덷() => Count == 0 ? DateTime.MinValue : this[0].덷();
 
@@ -57,16 +57,16 @@ namespace 돎
 
         public void 덷(int 첨자) => RemoveAt(첨자);
 
-        public void 돎(돐 구간) => Remove(구간);
+        public void 돎(ChangePoint 구간) => Remove(구간);
 
-        public void 덷(int 첨자, 돐 구간)
+        public void 덷(int 첨자, ChangePoint 구간)
         {
             구간.chv = this;
             Insert(첨자, 구간);
         }
 
         /// <summary>Adds the part after every part that starts at or before it.</summary>
-        public void 덷(돐 구간)
+        public void 덷(ChangePoint 구간)
         {
             int 첨자 = Count;
             while (첨자 > 0 && this[첨자 - 1].덷() > 구간.덷())
@@ -80,38 +80,38 @@ namespace 돎
         public void 돛()
         {
             Sort();
-            foreach (돐 구간 in this)
+            foreach (ChangePoint 구간 in this)
             {
                 구간.chv = this;
             }
         }
 
         /// <summary>The part that starts exactly at the time, or null.</summary>
-        public 돐 덷(DateTime 시각) => Find(구간 => 구간.덷() == 시각);
+        public ChangePoint 덷(DateTime 시각) => Find(구간 => 구간.덷() == 시각);
 
-        public 돐 돛(돐 구간)
+        public ChangePoint 돛(ChangePoint 구간)
         {
             int 첨자 = IndexOf(구간);
             return 첨자 >= 0 && 첨자 + 1 < Count ? this[첨자 + 1] : null;
         }
 
-        public 돐 돇(돐 구간)
+        public ChangePoint 돇(ChangePoint 구간)
         {
             int 첨자 = IndexOf(구간);
             return 첨자 > 0 ? this[첨자 - 1] : null;
         }
 
         /// <summary>The last part, or null.</summary>
-        public 돐 돇() => Count == 0 ? null : this[Count - 1];
+        public ChangePoint 돇() => Count == 0 ? null : this[Count - 1];
 
         /// <summary>The part in force at the time: the last that starts before it (or at it, if 포함).</summary>
-        public 돐 덷(DateTime 시각, bool 포함) => FindLast(구간 => 구간.덷() < 시각 || (포함 && 구간.덷() == 시각));
+        public ChangePoint 덷(DateTime 시각, bool 포함) => FindLast(구간 => 구간.덷() < 시각 || (포함 && 구간.덷() == 시각));
 
         /// <summary>The first part that starts after the time (or at it, if 포함).</summary>
-        public 돐 돎(DateTime 시각, bool 포함) => Find(구간 => 구간.덷() > 시각 || (포함 && 구간.덷() == 시각));
+        public ChangePoint 돎(DateTime 시각, bool 포함) => Find(구간 => 구간.덷() > 시각 || (포함 && 구간.덷() == 시각));
 
         /// <summary>A new part of the list's kind.</summary>
-        protected virtual 돐 돛(DateTime 시작, string 구간코드) => new 돐(this, 시작, 구간코드);
+        protected virtual ChangePoint 돛(DateTime 시작, string 구간코드) => new ChangePoint(this, 시작, 구간코드);
 
         /// <summary>
         /// Cuts the list to [시작, 끝): the part in force at the start is moved to it, parts from the end
@@ -120,11 +120,11 @@ namespace 돎
         public void 덷(DateTime 시작, DateTime 끝)
         {
             돛();
-            돐 앞 = null;
+            ChangePoint 앞 = null;
             bool 끝자름 = false;
             for (int 첨자 = 0; 첨자 < Count;)
             {
-                돐 구간 = this[첨자];
+                ChangePoint 구간 = this[첨자];
                 if (구간.덷() <= 시작)
                 {
                     앞 = 구간;
@@ -153,7 +153,7 @@ namespace 돎
         }
 
         /// <summary>Called for each stretch of 덷(from, to, target); part is null before the first part.</summary>
-        protected virtual void 덷(돐 구간, TimeSpan 길이, object 대상)
+        protected virtual void 덷(ChangePoint 구간, TimeSpan 길이, object 대상)
         {
         }
 
@@ -172,7 +172,7 @@ namespace 돎
             {
                 덷(null, this[0].덷() - 시작, 대상);
             }
-            foreach (돐 구간 in this)
+            foreach (ChangePoint 구간 in this)
             {
                 DateTime s = 구간.덷() > 시작 ? 구간.덷() : 시작;
                 DateTime e = 구간.돛() < 끝 ? 구간.돛() : 끝;

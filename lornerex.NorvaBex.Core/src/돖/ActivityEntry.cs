@@ -4,7 +4,7 @@ namespace 돖
     /// One activity entry of the evaluation's activity list: a change point of 돎.덻 with the time it
     /// was recorded and a mark the evaluators set on entries they have taken into account.
     /// </summary>
-    internal class ActivityEntry : global::돎.돐
+    internal class ActivityEntry : global::돎.ChangePoint
     {
         private readonly DateTime 기록시각;
 
@@ -18,7 +18,7 @@ namespace 돖
         public DateTime 돇() => 기록시각;
 
         /// <summary>A copy of the part bound to the given list.</summary>
-        public override ActivityEntry 덷(global::돎.덻 소유자) => new ActivityEntry(소유자, ((global::돎.돐)this).덷(), 기록시각, ((global::돎.돐)this).돎()) { 표시 = 표시 };
+        public override ActivityEntry 덷(global::돎.덻 소유자) => new ActivityEntry(소유자, ((global::돎.ChangePoint)this).덷(), 기록시각, ((global::돎.ChangePoint)this).돎()) { 표시 = 표시 };
 
         public new bool 돎() => 표시;
 
@@ -34,14 +34,14 @@ namespace 돖
         public new ActivityEntry 뎜() => base.뎜() as ActivityEntry;
 
         /// <summary>Whether the entry is part of a daily rest (it carries the daily-rest code).</summary>
-        public new bool 돛() => ((global::돎.돐)this).돎() == d.hb.뎚뎴();
+        public new bool 돛() => ((global::돎.ChangePoint)this).돎() == d.hb.뎚뎴();
 
         /// <summary>The first part after this one with the code, or null.</summary>
         public new ActivityEntry 덷(string 구간코드)
         {
             for (ActivityEntry 구간 = 뎜(); 구간 != null; 구간 = 구간.뎜())
             {
-                if (((global::돎.돐)구간).돎() == 구간코드)
+                if (((global::돎.ChangePoint)구간).돎() == 구간코드)
                 {
                     return 구간;
                 }
@@ -57,8 +57,8 @@ namespace 돖
         /// </summary>
         public double 덷(DateTime 시작, DateTime 끝)
         {
-            DateTime s = ((global::돎.돐)this).덷() > 시작 ? ((global::돎.돐)this).덷() : 시작;
-            DateTime e = 뎜() != null && ((global::돎.돐)this).돛() < 끝 ? ((global::돎.돐)this).돛() : 끝;
+            DateTime s = ((global::돎.ChangePoint)this).덷() > 시작 ? ((global::돎.ChangePoint)this).덷() : 시작;
+            DateTime e = 뎜() != null && ((global::돎.ChangePoint)this).돛() < 끝 ? ((global::돎.ChangePoint)this).돛() : 끝;
             return e > s ? global::돎.EvaluationTime.덷(s, e) : 0d;
         }
     }

@@ -47,8 +47,8 @@ internal class DirectiveNorm : 돛.Norm
 	protected override void 덷(돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		돎.SpanSet intervals = new 돎.SpanSet();
-		돎.돐 shiftStart = null;
-		foreach (돎.돐 activity in analysis.caa)
+		돎.ChangePoint shiftStart = null;
+		foreach (돎.ChangePoint activity in analysis.caa)
 		{
 			// A shift opens on the first record that is neither of the two rest-type codes and
 			// closes on the next one that is; an open run at the end of the records is dropped.
@@ -145,15 +145,15 @@ internal class DirectiveNorm : 돛.Norm
 		{
 			return;
 		}
-		int firstIndex = evaluation.돎().IndexOf((돎.돐)first);
-		int lastIndex = evaluation.돎().IndexOf((돎.돐)last);
-		돎.돐 activity = null;
+		int firstIndex = evaluation.돎().IndexOf((돎.ChangePoint)first);
+		int lastIndex = evaluation.돎().IndexOf((돎.ChangePoint)last);
+		돎.ChangePoint activity = null;
 		bool afterRest = false;
 		DateTime workStart = DateTime.MinValue;
 		DateTime workEnd = DateTime.MinValue;
 		for (int i = firstIndex; i < lastIndex; i++)
 		{
-			activity = (돎.돐)evaluation.돎().돎(i);
+			activity = (돎.ChangePoint)evaluation.돎().돎(i);
 			if (activity.돎() == d.hb.돗())
 			{
 				if (workMinutes == 0.0)

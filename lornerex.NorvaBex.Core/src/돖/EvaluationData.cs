@@ -132,12 +132,12 @@ namespace 돖
 
         public ActivityEntry 돎(int 첨자) => this[첨자] as ActivityEntry;
 
-        public new ActivityEntry 돛(global::돎.돐 구간) => base.돛(구간) as ActivityEntry;
+        public new ActivityEntry 돛(global::돎.ChangePoint 구간) => base.돛(구간) as ActivityEntry;
 
         /// <summary>The entries that start within [시작, 끝).</summary>
         public ActivityEntry[] 돎(DateTime 시작, DateTime 끝) => FindAll(구간 => 구간.덷() >= 시작 && 구간.덷() < 끝).ConvertAll(구간 => 구간 as ActivityEntry).ToArray();
 
-        protected override global::돎.돐 돛(DateTime 시작, string 구간코드) => new ActivityEntry(this, 시작, 시작, 구간코드);
+        protected override global::돎.ChangePoint 돛(DateTime 시작, string 구간코드) => new ActivityEntry(this, 시작, 시작, 구간코드);
 
         /// <summary>A copy whose parts are copies bound to it.</summary>
         public new 뎈 덷()
@@ -165,7 +165,7 @@ namespace 돖
                 }
                 if (기록 >= 구간.돇())
                 {
-                    ((global::돎.돐)구간).덷(구간코드);
+                    ((global::돎.ChangePoint)구간).덷(구간코드);
                 }
                 return;
             }
@@ -179,7 +179,7 @@ namespace 돖
             double 남은분 = 분;
             for (int 첨자 = Count - 1; 첨자 >= 0 && 남은분 > 0; 첨자--)
             {
-                global::돎.돐 구간 = this[첨자];
+                global::돎.ChangePoint 구간 = this[첨자];
                 if (구간.돎() != 구간코드 || 구간.덷() >= 시각)
                 {
                     continue;
@@ -255,14 +255,14 @@ namespace 돖
             ActivityEntry 구간 = 덷(시작, true);
             if (구간 != null)
             {
-                if (((global::돎.돐)구간).돎() == 이전코드)
+                if (((global::돎.ChangePoint)구간).돎() == 이전코드)
                 {
-                    if (((global::돎.돐)구간).덷() < 시작)
+                    if (((global::돎.ChangePoint)구간).덷() < 시작)
                     {
                         구간 = new ActivityEntry(this, 시작, 구간.돇(), 새코드);
                         ((global::돎.덻)this).덷(구간);
                     }
-                    if (((global::돎.돐)구간).돛() > 끝)
+                    if (((global::돎.ChangePoint)구간).돛() > 끝)
                     {
                         ActivityEntry 뒤 = new ActivityEntry(this, 끝, 구간.돇(), 이전코드);
                         ((global::돎.덻)this).덷(뒤);
@@ -273,11 +273,11 @@ namespace 돖
             {
                 구간 = this[0] as ActivityEntry;
             }
-            while (((global::돎.돐)구간).돛() <= 끝)
+            while (((global::돎.ChangePoint)구간).돛() <= 끝)
             {
-                if (((global::돎.돐)구간).돎() == 이전코드)
+                if (((global::돎.ChangePoint)구간).돎() == 이전코드)
                 {
-                    ((global::돎.돐)구간).덷(새코드);
+                    ((global::돎.ChangePoint)구간).덷(새코드);
                 }
                 구간 = 구간.뎜();
                 if (구간 == null)
@@ -285,10 +285,10 @@ namespace 돖
                     return;
                 }
             }
-            if (((global::돎.돐)구간).덷() < 끝 && ((global::돎.돐)구간).돎() == 이전코드 && ((global::돎.돐)구간).돛() > 끝)
+            if (((global::돎.ChangePoint)구간).덷() < 끝 && ((global::돎.ChangePoint)구간).돎() == 이전코드 && ((global::돎.ChangePoint)구간).돛() > 끝)
             {
                 ((global::돎.덻)this).덷(new ActivityEntry(this, 끝, 구간.돇(), 이전코드));
-                ((global::돎.돐)구간).덷(새코드);
+                ((global::돎.ChangePoint)구간).덷(새코드);
             }
         }
 
@@ -317,7 +317,7 @@ namespace 돖
                 }
             }
             ((global::돎.덻)this).덷(new ActivityEntry(this, 시작, DateTime.MinValue, 구간코드));
-            ((global::돎.돐)마지막).덷(끝);
+            ((global::돎.ChangePoint)마지막).덷(끝);
             ((global::돎.덻)this).덷(마지막);
             덷(true, true, true, 0, d.hb.돐());
         }
@@ -352,7 +352,7 @@ namespace 돖
             return 구한값;
         }
 
-        protected override void 덷(global::돎.돐 구간, TimeSpan 길이, object 대상)
+        protected override void 덷(global::돎.ChangePoint 구간, TimeSpan 길이, object 대상)
         {
             (Dictionary<string, double> 합계, string 기본코드) = ((Dictionary<string, double>, string))대상;
             string 코드 = 구간 == null ? 기본코드 : 구간.돎();

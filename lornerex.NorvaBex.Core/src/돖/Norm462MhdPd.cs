@@ -27,11 +27,11 @@ namespace 돖
             /// </summary>
             protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, ActivityEntry record, out bool limitReached)
             {
-                if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
+                if (((global::돎.ChangePoint)record).돎() == d.hb.돗() || ((global::돎.ChangePoint)record).돎() == d.hb.돫() || ((global::돎.ChangePoint)record).돎() == d.hb.뎚델())
                 {
-                    double num = ((global::돎.돐)record).돖();
+                    double num = ((global::돎.ChangePoint)record).돖();
                     limitReached = state.돖() + num > 360;
-                    return ((global::돎.돐)record).돖();
+                    return ((global::돎.ChangePoint)record).돖();
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace 돖
 
             protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
             {
-                norm.덷(context, target, new 뎙.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+                norm.덷(context, target, new 뎙.MissingBreakShiftUnder9Hours(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖()));
             }
         }
 
@@ -109,11 +109,11 @@ namespace 돖
 
             protected override double 덷(돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state, ActivityEntry record, out bool limitReached)
             {
-                if (((global::돎.돐)record).돎() == d.hb.돗() || ((global::돎.돐)record).돎() == d.hb.돫() || ((global::돎.돐)record).돎() == d.hb.뎚델())
+                if (((global::돎.ChangePoint)record).돎() == d.hb.돗() || ((global::돎.ChangePoint)record).돎() == d.hb.돫() || ((global::돎.ChangePoint)record).돎() == d.hb.뎚델())
                 {
-                    double num = ((global::돎.돐)record).돖();
+                    double num = ((global::돎.ChangePoint)record).돖();
                     limitReached = state.돖() + num > 360;
-                    return ((global::돎.돐)record).돖();
+                    return ((global::돎.ChangePoint)record).돖();
                 }
                 else
                 {
@@ -198,7 +198,7 @@ namespace 돖
 
             protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData target, global::돎.BreakEvaluatorBase.ea state)
             {
-                norm.덷(context, target, new 뎙.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+                norm.덷(context, target, new 뎙.MissingBreakShiftOver9Hours(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖()));
             }
         }
 
@@ -240,15 +240,15 @@ namespace 돖
                     {
                         // A segment opens on the first record that is not one of the three pause
                         // activities.
-                        if (segmentStart == null && ((돎.돐)current).돎() != d.hb.돐() && ((돎.돐)current).돎() != d.hb.돋() && ((돎.돐)current).돎() != d.hb.뎚뎴())
+                        if (segmentStart == null && ((돎.ChangePoint)current).돎() != d.hb.돐() && ((돎.ChangePoint)current).돎() != d.hb.돋() && ((돎.ChangePoint)current).돎() != d.hb.뎚뎴())
                         {
                             segmentStart = current;
                         }
                         // A segment closes at a pause record of at least 15 minutes or at either
                         // of the other two pause activities; shorter pauses stay inside it.
-                        if (segmentStart != null && (((돎.돐)current).돎() == d.hb.돐() && ((돎.돐)current).돖() >= 15 || (((돎.돐)current).돎() == d.hb.돋() || ((돎.돐)current).돎() == d.hb.뎚뎴())))
+                        if (segmentStart != null && (((돎.ChangePoint)current).돎() == d.hb.돐() && ((돎.ChangePoint)current).돖() >= 15 || (((돎.ChangePoint)current).돎() == d.hb.돋() || ((돎.ChangePoint)current).돎() == d.hb.뎚뎴())))
                         {
-                            segments.덷(new 돎.Span(((돎.돐)segmentStart).덷(), ((돎.돐)current).덷()));
+                            segments.덷(new 돎.Span(((돎.ChangePoint)segmentStart).덷(), ((돎.ChangePoint)current).덷()));
                             segmentStart = null;
                         }
                     }

@@ -140,7 +140,7 @@ namespace 돖
 			{
 				return null;
 			}
-			돛.EvaluationDay day = new 돛.EvaluationDay(result, ((돎.돐)start).덷());
+			돛.EvaluationDay day = new 돛.EvaluationDay(result, ((돎.ChangePoint)start).덷());
 			day.cjb(this.덷(analysis, result, start, 60.0, 360.0));
 			ActivityEntry next = null;
 			if (!day.돖())
@@ -153,7 +153,7 @@ namespace 돖
 			}
 			if (next != null)
 			{
-				day.cjb(((돎.돐)next).덷());
+				day.cjb(((돎.ChangePoint)next).덷());
 			}
 			else
 			{
@@ -1543,22 +1543,22 @@ namespace 돖
 
 			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool limitReached)
 			{
-				if (((global::돎.돐)activity).돎() == d.hb.돫())
+				if (((global::돎.ChangePoint)activity).돎() == d.hb.돫())
 				{
-					double duration = ((global::돎.돐)activity).돖();
-					((global::돎.돐)activity).덷();
+					double duration = ((global::돎.ChangePoint)activity).돖();
+					((global::돎.ChangePoint)activity).덷();
 					if (state.뎙() != null)
 					{
-						((global::돎.돐)state.뎙()).덷();
+						((global::돎.ChangePoint)state.뎙()).덷();
 					}
 					if (state.돛())
 					{
-						state.덷(state.돇() + result.돇().돇(((global::돎.돐)activity).덷(), ((global::돎.돐)activity).돛()));
+						state.덷(state.돇() + result.돇().돇(((global::돎.ChangePoint)activity).덷(), ((global::돎.ChangePoint)activity).돛()));
 					}
 					// Continuous driving is limited to 270 minutes (4.5 hours), counted with this
 					// activity's duration included.
 					limitReached = state.돖() + duration > 270.0;
-					return ((global::돎.돐)activity).돖();
+					return ((global::돎.ChangePoint)activity).돖();
 				}
 				if (state.뎙() != null)
 				{
@@ -1606,7 +1606,7 @@ namespace 돖
 
 			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
-				rule.덷(analysis, result, new Norm561Findings.BreakNotTaken(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+				rule.덷(analysis, result, new Norm561Findings.BreakNotTaken(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
 			}
 		}
 
@@ -1619,20 +1619,20 @@ namespace 돖
 
 			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool limitReached)
 			{
-				if (((global::돎.돐)activity).돎() == d.hb.돫())
+				if (((global::돎.ChangePoint)activity).돎() == d.hb.돫())
 				{
-					double duration = ((global::돎.돐)activity).돖();
-					((global::돎.돐)activity).덷();
+					double duration = ((global::돎.ChangePoint)activity).돖();
+					((global::돎.ChangePoint)activity).덷();
 					if (state.뎙() != null)
 					{
-						((global::돎.돐)state.뎙()).덷();
+						((global::돎.ChangePoint)state.뎙()).덷();
 					}
 					if (state.돛())
 					{
-						state.덷(state.돇() + result.돇().돇(((global::돎.돐)activity).덷(), ((global::돎.돐)activity).돛()));
+						state.덷(state.돇() + result.돇().돇(((global::돎.ChangePoint)activity).덷(), ((global::돎.ChangePoint)activity).돛()));
 					}
 					limitReached = state.돖() + duration > 270.0;
-					return ((global::돎.돐)activity).돖();
+					return ((global::돎.ChangePoint)activity).돖();
 				}
 				if (state.뎙() != null)
 				{
@@ -1668,7 +1668,7 @@ namespace 돖
 
 			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
-				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
+				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
 			}
 		}
@@ -1689,17 +1689,17 @@ namespace 돖
 
 			protected override double 덷(돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool limitReached)
 			{
-				if (((global::돎.돐)activity).돎() == d.hb.돫())
+				if (((global::돎.ChangePoint)activity).돎() == d.hb.돫())
 				{
-					double duration = ((global::돎.돐)activity).돖();
-					((global::돎.돐)activity).덷();
+					double duration = ((global::돎.ChangePoint)activity).돖();
+					((global::돎.ChangePoint)activity).덷();
 					if (state.뎙() != null)
 					{
-						((global::돎.돐)state.뎙()).덷();
+						((global::돎.ChangePoint)state.뎙()).덷();
 					}
 					if (state.돛())
 					{
-						state.덷(state.돇() + result.돇().돇(((global::돎.돐)activity).덷(), ((global::돎.돐)activity).돛()));
+						state.덷(state.돇() + result.돇().돇(((global::돎.ChangePoint)activity).덷(), ((global::돎.ChangePoint)activity).돛()));
 					}
 					if (!HasShortenedLimit(state))
 					{
@@ -1709,7 +1709,7 @@ namespace 돖
 					{
 						limitReached = state.돖() + duration > 180.0;
 					}
-					return ((global::돎.돐)activity).돖();
+					return ((global::돎.ChangePoint)activity).돖();
 				}
 				if (state.뎙() != null)
 				{
@@ -1750,7 +1750,7 @@ namespace 돖
 
 			protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm rule, 돛.EvaluationData result, global::돎.BreakEvaluatorBase.ea state)
 			{
-				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎());
+				Norm561Findings.BreakNotTakenIrregular warning = new Norm561Findings.BreakNotTakenIrregular(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎());
 				rule.덷(analysis, result, warning);
 			}
 		}

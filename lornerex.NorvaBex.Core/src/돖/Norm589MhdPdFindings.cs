@@ -360,7 +360,7 @@ namespace 돖
                 return null;
             }
 
-            돛.EvaluationDay shift = new 돛.EvaluationDay(data, ((돎.돐)first).덷());
+            돛.EvaluationDay shift = new 돛.EvaluationDay(data, ((돎.ChangePoint)first).덷());
             // The arguments 60 and 360 are minute values passed to the base search.
             shift.cjb(덷(context, data, first, 60.0, 360.0));
             ActivityEntry last = null;
@@ -375,7 +375,7 @@ namespace 돖
 
             if (last != null)
             {
-                shift.cjb(((돎.돐)last).덷());
+                shift.cjb(((돎.ChangePoint)last).덷());
             }
             else
             {
@@ -1101,7 +1101,7 @@ namespace 돖
             /// </summary>
             protected bool IsIrregularNorm(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
             {
-                if (state.뎙() != null && ((global::돎.돐)state.뎙()).덷() < new System.DateTime(2014, 1, 1))
+                if (state.뎙() != null && ((global::돎.ChangePoint)state.뎙()).덷() < new System.DateTime(2014, 1, 1))
                 {
                     return false;
                 }
@@ -1137,12 +1137,12 @@ namespace 돖
             /// </summary>
             protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool exceeded)
             {
-                if (((global::돎.돐)activity).돎() == d.hb.돫())
+                if (((global::돎.ChangePoint)activity).돎() == d.hb.돫())
                 {
-                    double duration = ((global::돎.돐)activity).돖();
+                    double duration = ((global::돎.ChangePoint)activity).돖();
                     if (state.돛())
                     {
-                        state.덷(state.돇() + data.돇().돇(((global::돎.돐)activity).덷(), ((global::돎.돐)activity).돛()));
+                        state.덷(state.돇() + data.돇().돇(((global::돎.ChangePoint)activity).덷(), ((global::돎.ChangePoint)activity).돛()));
                     }
 
                     if (!IsIrregularNorm(data, state))
@@ -1154,7 +1154,7 @@ namespace 돖
                         exceeded = state.돖() + duration > 180.0;
                     }
 
-                    return ((global::돎.돐)activity).돖();
+                    return ((global::돎.ChangePoint)activity).돖();
                 }
 
                 if (state.뎙() != null)
@@ -1247,11 +1247,11 @@ namespace 돖
                 ReportCount++;
                 if (IsIrregularNorm(data, state))
                 {
-                    norm.덷(context, data, new 덳.뎱(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                    norm.덷(context, data, new 덳.뎱(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
                     return;
                 }
 
-                norm.덷(context, data, new 덳.뎗(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                norm.덷(context, data, new 덳.뎗(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }
         }
     }

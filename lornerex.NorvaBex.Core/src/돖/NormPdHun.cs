@@ -31,7 +31,7 @@ class NormPdHun : global::돛.Norm
         {
             if (start == null)
             {
-                if (((돎.돐)entry).돎() != d.hb.돐() && ((돎.돐)entry).돎() != d.hb.돋())
+                if (((돎.ChangePoint)entry).돎() != d.hb.돐() && ((돎.ChangePoint)entry).돎() != d.hb.돋())
                 {
                     start = entry;
                 }
@@ -40,9 +40,9 @@ class NormPdHun : global::돛.Norm
             {
                 // Not an else branch, so an entry that opens an interval and is itself a closing
                 // kind opens and closes it at once.
-                if (((돎.돐)entry).돎() == d.hb.돐() || ((돎.돐)entry).돎() == d.hb.돋())
+                if (((돎.ChangePoint)entry).돎() == d.hb.돐() || ((돎.ChangePoint)entry).돎() == d.hb.돋())
                 {
-                    intervals.덷(new 돎.Span(((돎.돐)start).덷(), ((돎.돐)entry).덷()));
+                    intervals.덷(new 돎.Span(((돎.ChangePoint)start).덷(), ((돎.ChangePoint)entry).덷()));
                     start = null;
                 }
             }
@@ -172,9 +172,9 @@ class NormPdHun : global::돛.Norm
 
         protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, ActivityEntry item, out bool exceeded)
         {
-            if (((global::돎.돐)item).돎() == d.hb.돗())
+            if (((global::돎.ChangePoint)item).돎() == d.hb.돗())
             {
-                double length = ((global::돎.돐)item).돖();
+                double length = ((global::돎.ChangePoint)item).돖();
                 // Work above 360 minutes (six hours) without a counted break sets exceeded.
                 exceeded = state.돖() + length > 360;
                 return length;
@@ -229,7 +229,7 @@ class NormPdHun : global::돛.Norm
 
         protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
         {
-            norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+            norm.덷(context, data, new 덳.MissingBreakShiftUnder9Hours(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖()));
         }
     }
 
@@ -245,9 +245,9 @@ class NormPdHun : global::돛.Norm
 
         protected override double 덷(돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state, ActivityEntry item, out bool exceeded)
         {
-            if (((global::돎.돐)item).돎() == d.hb.돗())
+            if (((global::돎.ChangePoint)item).돎() == d.hb.돗())
             {
-                double length = ((global::돎.돐)item).돖();
+                double length = ((global::돎.ChangePoint)item).돖();
                 exceeded = state.돖() + length > 360;
                 return length;
             }
@@ -320,7 +320,7 @@ class NormPdHun : global::돛.Norm
 
         protected override void 덷(global::돎.DriverEvaluation context, 돛.Norm norm, 돛.EvaluationData data, global::돎.BreakEvaluatorBase.ea state)
         {
-            norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+            norm.덷(context, data, new 덳.MissingBreakShiftOver9Hours(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖()));
         }
     }
 }

@@ -24,12 +24,12 @@ internal class RegulationNorm : 돛.Norm
 
 		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool exceeded)
 		{
-			if (((global::돎.돐)activity).돎() == d.hb.돗())
+			if (((global::돎.ChangePoint)activity).돎() == d.hb.돗())
 			{
-				double workMinutes = ((global::돎.돐)activity).돖();
+				double workMinutes = ((global::돎.ChangePoint)activity).돖();
 				// Exceeded once the running work total passes 360 minutes (6 h).
 				exceeded = state.돖() + workMinutes > 360.0;
-				return ((global::돎.돐)activity).돖();
+				return ((global::돎.ChangePoint)activity).돖();
 			}
 			exceeded = state.돖() > 360.0;
 			return 0.0;
@@ -86,7 +86,7 @@ internal class RegulationNorm : 돛.Norm
 
 		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
-			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakShortShift(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖()));
 		}
 	}
 
@@ -102,11 +102,11 @@ internal class RegulationNorm : 돛.Norm
 
 		protected override double 덷(돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state, ActivityEntry activity, out bool exceeded)
 		{
-			if (((global::돎.돐)activity).돎() == d.hb.돗())
+			if (((global::돎.ChangePoint)activity).돎() == d.hb.돗())
 			{
-				double workMinutes = ((global::돎.돐)activity).돖();
+				double workMinutes = ((global::돎.ChangePoint)activity).돖();
 				exceeded = state.돖() + workMinutes > 360.0;
-				return ((global::돎.돐)activity).돖();
+				return ((global::돎.ChangePoint)activity).돖();
 			}
 			exceeded = state.돖() > 360.0;
 			return 0.0;
@@ -179,7 +179,7 @@ internal class RegulationNorm : 돛.Norm
 
 		protected override void 덷(global::돎.DriverEvaluation analysis, 돛.Norm norm, 돛.EvaluationData evaluation, global::돎.BreakEvaluatorBase.ea state)
 		{
-			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.돐)state.뎙()).덷(), ((global::돎.돐)state.덳()).돛(), state.돖()));
+			norm.덷(analysis, evaluation, new 뎙.RegulationMissingBreakLongShift(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖()));
 		}
 	}
 
@@ -210,8 +210,8 @@ internal class RegulationNorm : 돛.Norm
 	protected override void 덷(global::돎.DriverEvaluation analysis, 돛.EvaluationData evaluation)
 	{
 		global::돎.SpanSet intervals = new global::돎.SpanSet();
-		global::돎.돐 shiftStart = null;
-		foreach (global::돎.돐 activity in analysis.caa)
+		global::돎.ChangePoint shiftStart = null;
+		foreach (global::돎.ChangePoint activity in analysis.caa)
 		{
 			if (shiftStart == null && activity.돎() != d.hb.돐() && activity.돎() != d.hb.돋())
 			{
@@ -230,7 +230,7 @@ internal class RegulationNorm : 돛.Norm
 		if (shiftStart != null && analysis.caa.Count > 0)
 		{
 			ActivityEntry lastActivity = analysis.caa.돎(analysis.caa.Count - 1);
-			intervals.덷(new global::돎.Span(shiftStart.덷(), (((global::돎.돐)lastActivity).돎() == d.hb.돐()) ? ((global::돎.돐)lastActivity).덷() : ((global::돎.돐)lastActivity).돛()));
+			intervals.덷(new global::돎.Span(shiftStart.덷(), (((global::돎.ChangePoint)lastActivity).돎() == d.hb.돐()) ? ((global::돎.ChangePoint)lastActivity).덷() : ((global::돎.ChangePoint)lastActivity).돛()));
 		}
 		evaluation.돎().Clear();
 		intervals.돛(true);

@@ -517,7 +517,7 @@ internal abstract class Norm : IComparable
 		var gta = n필터.돎().돎(n기준, true);
 
 		//BSN, BN 영역은 제외
-		while ((gta != null) && ((((돐)gta).돎() == d.hb.돐()) || ((돐)gta).돎() == d.hb.뎚뎴() || gta.돎()))
+		while ((gta != null) && ((((ChangePoint)gta).돎() == d.hb.돐()) || ((ChangePoint)gta).돎() == d.hb.뎚뎴() || gta.돎()))
 		{
 			gta = n필터.돎().돛(gta);
 		}
@@ -536,7 +536,7 @@ internal abstract class Norm : IComparable
 	public virtual bool 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, ActivityEntry n아이템, double n서일, double n종료일)
 	{
 		//지정 아이템의 인덱스 얻기
-		var nStart = n필터.돎().IndexOf((돐)n아이템);
+		var nStart = n필터.돎().IndexOf((ChangePoint)n아이템);
 		// Returns false when the item is not in the list.
 		if (nStart == -1)
 		{
@@ -544,13 +544,13 @@ internal abstract class Norm : IComparable
 		}
 
 		//아이템 시작 기준 검색 시점
-		var nStartDate = ((돐)n아이템).덷().AddMinutes(n서일);
+		var nStartDate = ((ChangePoint)n아이템).덷().AddMinutes(n서일);
 
 		var t = DateTime.MinValue;
 
 		for (int i = nStart; i < n필터.돎().Count; i++)
 		{
-			var nTemp = (돐)n필터.돎().돎(i);
+			var nTemp = (ChangePoint)n필터.돎().돎(i);
 
 			//로그온이거나 검색 시점 이후라면 여기서 시작
 			if (nTemp.돎() == d.hb.돫() || nTemp.돛() > nStartDate)
@@ -697,11 +697,11 @@ internal abstract class Norm : IComparable
 		}
 
 		//종료 시점 전까지 순회
-		while (r != null && ((돐)r).덷() < n종료)
+		while (r != null && ((ChangePoint)r).덷() < n종료)
 		{
 			// The gap is recorded once, and only if a log-on ends after the gap start and begins
 			// before the gap end.
-			if (((돐)r).돎() == d.hb.돫() && ((돐)r).돛() > n시작)
+			if (((ChangePoint)r).돎() == d.hb.돫() && ((ChangePoint)r).돛() > n시작)
 			{
 				n리스트.Add(new Span(n시작, n종료));
 				return;

@@ -4,7 +4,7 @@ using 독 = 돛.EvaluationData;
 using EntryRunList = 돎.EntryRunList;
 using EntryRun = 돎.EntryRun;
 using LogEntry = 돎.LogEntry;
-using 돐 = 돎.돐;
+using ChangePoint = 돎.ChangePoint;
 using 뎶 = 돖.ActivityEntry;
 using 덲 = 돖.EvaluationRest;
 using Span = 돎.Span;
@@ -140,24 +140,24 @@ internal class Day
         var changeset = owner.돎().돎(this.Date, End);
         뎶? shortpunch = null;
         foreach (뎶 current in changeset)
-            if (((돐)current).돎() == UtlDB.ss_btn_shortpunch)
+            if (((ChangePoint)current).돎() == UtlDB.ss_btn_shortpunch)
                 shortpunch = current;
 
         if (shortpunch == null)
             return;
 
-        var today = ((돐)shortpunch).돛();
+        var today = ((ChangePoint)shortpunch).돛();
         var fromtimesegment = today.AddMinutes(-120);
         var tilltimesegment = today.AddMinutes(-60);
         var fromcompare = false;
         foreach (뎶 current in changeset)
         {
-            if (((돐)current).돎() != UtlDB.ss_btn_checkin)
+            if (((ChangePoint)current).돎() != UtlDB.ss_btn_checkin)
                 continue;
-            if (((돐)current).돖() < 30)
+            if (((ChangePoint)current).돖() < 30)
                 continue;
 
-            var dur = ((돐)current).돛();
+            var dur = ((ChangePoint)current).돛();
 
             if (dur >= fromtimesegment & dur <= tilltimesegment)
             {
@@ -354,7 +354,7 @@ internal class Day
     {
         foreach (EntryRun tr in aSet.덷())
             foreach (LogEntry ss in tr.chj)
-                ((돐)ss.덷).덷(UtlDB.ss_workingsegment_f);
+                ((ChangePoint)ss.덷).덷(UtlDB.ss_workingsegment_f);
 
         steps = aSet;
         if (aSet.돛() == true)

@@ -5,7 +5,7 @@ namespace lornerex.NorvaBex.analyzer
 {
     /// <summary>
     /// An activity a norm evaluated, under the name the evaluator's readable form
-    /// (bbWelmerio_Core_Engine_API) uses: a change point 돎.돐 of the norm's activity list (its start
+    /// (bbWelmerio_Core_Engine_API) uses: a change point 돎.ChangePoint of the norm's activity list (its start
     /// and the engine's activity code, read back as the readable type).
     /// </summary>
     internal class bbDriverActivity

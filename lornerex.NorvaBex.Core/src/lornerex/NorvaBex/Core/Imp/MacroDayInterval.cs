@@ -89,11 +89,11 @@ namespace lornerex.NorvaBex.Core.Imp {
   {
    this.돛();
    int index = 0;
-   돎.돐 before = null;
+   돎.ChangePoint before = null;
    bool cutEnd = false;
    for(; index < this.Count; )
    {
-    돎.돐 part = this[index];
+    돎.ChangePoint part = this[index];
     if(part.덷() <= from)
     {
      before = part;
@@ -115,7 +115,7 @@ namespace lornerex.NorvaBex.Core.Imp {
    }
    if(cutEnd)
    {
-    돎.돐 closing = new MacroDayIntervalPart(this, to, to, d.hb.돐());
+    돎.ChangePoint closing = new MacroDayIntervalPart(this, to, to, d.hb.돐());
     base.덷(closing);
    }
    this.돛();
@@ -298,7 +298,7 @@ namespace lornerex.NorvaBex.Core.Imp {
    return slice;
   }
 
-  protected override void 덷(돎.돐 part,
+  protected override void 덷(돎.ChangePoint part,
                           System.TimeSpan duration,
                           object target)
   {

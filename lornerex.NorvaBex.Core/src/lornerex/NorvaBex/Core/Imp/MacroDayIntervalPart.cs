@@ -2,7 +2,7 @@ using System;
 
 
 namespace lornerex.NorvaBex.Core.Imp {
- internal class MacroDayIntervalPart: 돎.돐
+ internal class MacroDayIntervalPart: 돎.ChangePoint
  {
   public MacroDayIntervalPart Clone(MacroDayInterval owner)
   {
