@@ -10,7 +10,7 @@ public class RestFinderTests
         // Driving from 06:00, a 3 h rest at 10:00, driving from 13:00, a 9 h rest at 20:00,
         // driving again from 05:00 the next day; the driving code separates the rests.
         var t = new DateTime(2026, 1, 5, 6, 0, 0);
-        var list = new 돎.덻();
+        var list = new 돎.ChangePointList();
         void Add(double hours, string code) => list.덷(new 돖.ActivityEntry(list, t.AddHours(hours), t, code));
         Add(0, d.hb.돫()); Add(4, d.hb.돐()); Add(7, d.hb.돫()); Add(14, d.hb.돐()); Add(23, d.hb.돫()); Add(26, d.hb.돫());
         var first = (돖.ActivityEntry)list[0];

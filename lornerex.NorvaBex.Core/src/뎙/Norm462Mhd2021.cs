@@ -235,7 +235,7 @@ namespace 돖
             if (doDalsiTydne != null)
                 result.cjb(((돎.ChangePoint)doDalsiTydne).덷());
             else
-                result.cjb(((돎.덻)report.돎()).돎());
+                result.cjb(((돎.ChangePointList)report.돎()).돎());
             
             return result;
         }
@@ -399,14 +399,14 @@ namespace 돖
 
             // Activity in the 135 hours before the report start is exempt, since data before that
             // point is not available.
-            var exemption = new EvaluationRest(((돎.덻)report.돎()).덷().AddHours(-135), ((돎.덻)report.돎()).덷());
+            var exemption = new EvaluationRest(((돎.ChangePointList)report.돎()).덷().AddHours(-135), ((돎.ChangePointList)report.돎()).덷());
 
             report.돏().덷().Add(exemption);
 
             var tracker = new 돉.WeeklyRestTracker();
             // The tracker is seeded as if a full 27000 minute (450 h) weekly rest ended at the
             // report start, so the first real gap is measured from there.
-            tracker.Set(((돎.덻)report.돎()).덷(), 27000.0);
+            tracker.Set(((돎.ChangePointList)report.돎()).덷(), 27000.0);
 
             for (int k = 0; k < report.덳().Count; k++)
             {

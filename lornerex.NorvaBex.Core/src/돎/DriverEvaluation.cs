@@ -142,7 +142,7 @@ namespace 돎
     /// </summary>
     public int 뎚()
     {
-      return this.caa != null && this.caa.Count > 1 ? (int) Math.Round((((덻) this.caa).돎() - ((덻) this.caa).덷()).TotalDays) : 0;
+      return this.caa != null && this.caa.Count > 1 ? (int) Math.Round((((ChangePointList) this.caa).돎() - ((ChangePointList) this.caa).덷()).TotalDays) : 0;
     }
 
     public int 덷(돛.Finding.ek severity)
@@ -189,7 +189,7 @@ namespace 돎
       this.activities.Clear();
     }
 
-    public void 덷(DateTime start, DateTime end) => ((덻) this.caa).덷(start, end);
+    public void 덷(DateTime start, DateTime end) => ((ChangePointList) this.caa).덷(start, end);
 
     /// <summary>
     /// Every call adds an entry to caa, but shifts keeps one entry per start time.

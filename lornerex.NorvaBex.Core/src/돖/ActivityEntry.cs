@@ -1,7 +1,7 @@
 namespace 돖
 {
     /// <summary>
-    /// One activity entry of the evaluation's activity list: a change point of 돎.덻 with the time it
+    /// One activity entry of the evaluation's activity list: a change point of 돎.ChangePointList with the time it
     /// was recorded and a mark the evaluators set on entries they have taken into account.
     /// </summary>
     internal class ActivityEntry : global::돎.ChangePoint
@@ -10,7 +10,7 @@ namespace 돖
 
         private bool 표시;
 
-        public ActivityEntry(global::돎.덻 소유자, DateTime 시작, DateTime 기록, string 구간코드) : base(소유자, 시작, 구간코드)
+        public ActivityEntry(global::돎.ChangePointList 소유자, DateTime 시작, DateTime 기록, string 구간코드) : base(소유자, 시작, 구간코드)
         {
             기록시각 = 기록;
         }
@@ -18,7 +18,7 @@ namespace 돖
         public DateTime 돇() => 기록시각;
 
         /// <summary>A copy of the part bound to the given list.</summary>
-        public override ActivityEntry 덷(global::돎.덻 소유자) => new ActivityEntry(소유자, ((global::돎.ChangePoint)this).덷(), 기록시각, ((global::돎.ChangePoint)this).돎()) { 표시 = 표시 };
+        public override ActivityEntry 덷(global::돎.ChangePointList 소유자) => new ActivityEntry(소유자, ((global::돎.ChangePoint)this).덷(), 기록시각, ((global::돎.ChangePoint)this).돎()) { 표시 = 표시 };
 
         public new bool 돎() => 표시;
 

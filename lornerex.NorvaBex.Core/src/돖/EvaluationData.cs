@@ -123,8 +123,8 @@ namespace 돛
 
 namespace 돖
 {
-    /// <summary>The activity list of an evaluation: ActivityEntry entries as change points of 돎.덻.</summary>
-    internal class 뎈 : global::돎.덻
+    /// <summary>The activity list of an evaluation: ActivityEntry entries as change points of 돎.ChangePointList.</summary>
+    internal class 뎈 : global::돎.ChangePointList
     {
         public new ActivityEntry 덷(DateTime 시각, bool 포함) => base.덷(시각, 포함) as ActivityEntry;
 
@@ -145,7 +145,7 @@ namespace 돖
             뎈 복사본 = new 뎈();
             foreach (ActivityEntry 구간 in this)
             {
-                ((global::돎.덻)복사본).덷(구간.덷(복사본));
+                ((global::돎.ChangePointList)복사본).덷(구간.덷(복사본));
             }
             return 복사본;
         }
@@ -169,7 +169,7 @@ namespace 돖
                 }
                 return;
             }
-            ((global::돎.덻)this).덷(new ActivityEntry(this, 시각, 기록, 구간코드));
+            ((global::돎.ChangePointList)this).덷(new ActivityEntry(this, 시각, 기록, 구간코드));
         }
 
         /// <summary>The last parts with the code before the time, cut to the given minutes in all.</summary>
@@ -248,7 +248,7 @@ namespace 돖
         /// <summary>Turns the old code into the new one within [시작, 끝], splitting parts at the window's edges.</summary>
         public void 덷(string 이전코드, string 새코드, DateTime 시작, DateTime 끝)
         {
-            if (이전코드 == 새코드 || Count == 0 || 끝 < ((global::돎.덻)this).덷() || 시작 > ((global::돎.덻)this).돎())
+            if (이전코드 == 새코드 || Count == 0 || 끝 < ((global::돎.ChangePointList)this).덷() || 시작 > ((global::돎.ChangePointList)this).돎())
             {
                 return;
             }
@@ -260,12 +260,12 @@ namespace 돖
                     if (((global::돎.ChangePoint)구간).덷() < 시작)
                     {
                         구간 = new ActivityEntry(this, 시작, 구간.돇(), 새코드);
-                        ((global::돎.덻)this).덷(구간);
+                        ((global::돎.ChangePointList)this).덷(구간);
                     }
                     if (((global::돎.ChangePoint)구간).돛() > 끝)
                     {
                         ActivityEntry 뒤 = new ActivityEntry(this, 끝, 구간.돇(), 이전코드);
-                        ((global::돎.덻)this).덷(뒤);
+                        ((global::돎.ChangePointList)this).덷(뒤);
                     }
                 }
             }
@@ -287,7 +287,7 @@ namespace 돖
             }
             if (((global::돎.ChangePoint)구간).덷() < 끝 && ((global::돎.ChangePoint)구간).돎() == 이전코드 && ((global::돎.ChangePoint)구간).돛() > 끝)
             {
-                ((global::돎.덻)this).덷(new ActivityEntry(this, 끝, 구간.돇(), 이전코드));
+                ((global::돎.ChangePointList)this).덷(new ActivityEntry(this, 끝, 구간.돇(), 이전코드));
                 ((global::돎.ChangePoint)구간).덷(새코드);
             }
         }
@@ -295,7 +295,7 @@ namespace 돖
         /// <summary>Sets the code over [시작, 끝], keeping what follows from 끝 on.</summary>
         public void 덷(string 구간코드, DateTime 시작, DateTime 끝)
         {
-            if (시작 >= ((global::돎.덻)this).돎() || 끝 <= ((global::돎.덻)this).덷())
+            if (시작 >= ((global::돎.ChangePointList)this).돎() || 끝 <= ((global::돎.ChangePointList)this).덷())
             {
                 return;
             }
@@ -316,9 +316,9 @@ namespace 돖
                     첨자++;
                 }
             }
-            ((global::돎.덻)this).덷(new ActivityEntry(this, 시작, DateTime.MinValue, 구간코드));
+            ((global::돎.ChangePointList)this).덷(new ActivityEntry(this, 시작, DateTime.MinValue, 구간코드));
             ((global::돎.ChangePoint)마지막).덷(끝);
-            ((global::돎.덻)this).덷(마지막);
+            ((global::돎.ChangePointList)this).덷(마지막);
             덷(true, true, true, 0, d.hb.돐());
         }
 

@@ -158,7 +158,7 @@ namespace 돖
 			else
 			{
 				// With no next activity, the day ends where the recorded data ends.
-				day.cjb(((돎.덻)result.돎()).돎());
+				day.cjb(((돎.ChangePointList)result.돎()).돎());
 			}
 			return day;
 		}

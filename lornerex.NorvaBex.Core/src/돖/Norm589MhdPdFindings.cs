@@ -379,7 +379,7 @@ namespace 돖
             }
             else
             {
-                shift.cjb(((돎.덻)data.돎()).돎());
+                shift.cjb(((돎.ChangePointList)data.돎()).돎());
             }
 
             return shift;
@@ -502,7 +502,7 @@ namespace 돖
 
             // Seeds the tracker with a 45 h rest that ends at the data start. Without it, the
             // first week would always be measured from the 365-day default.
-            WeeklyRest initial = new WeeklyRest(((돎.덻)data.돎()).덷().AddHours(-45.0), ((돎.덻)data.돎()).덷());
+            WeeklyRest initial = new WeeklyRest(((돎.ChangePointList)data.돎()).덷().AddHours(-45.0), ((돎.ChangePointList)data.돎()).덷());
             data.돏().덷().Add(initial);
             WeeklyRestTracker tracker = new WeeklyRestTracker();
             tracker.AddRest(initial);

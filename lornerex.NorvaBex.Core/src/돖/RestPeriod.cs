@@ -94,9 +94,9 @@ namespace 돖
             {
                 end = previous.cho;
             }
-            else if (((global::돎.덻)data.DayRecords).덷() != DateTime.MinValue)
+            else if (((global::돎.ChangePointList)data.DayRecords).덷() != DateTime.MinValue)
             {
-                end = ((global::돎.덻)data.DayRecords).덷();
+                end = ((global::돎.ChangePointList)data.DayRecords).덷();
             }
             if (end >= this.chn)
             {

@@ -567,7 +567,7 @@ namespace 돛
             foreach (OwnerTimelines timelines in Owners)
             {
                 string[] keys = null;
-                if (context.caa.Count > 0) keys = timelines.Merged.GetTargetKeys(((global::돎.덻)context.caa).덷(), ((global::돎.덻)context.caa).돎());
+                if (context.caa.Count > 0) keys = timelines.Merged.GetTargetKeys(((global::돎.ChangePointList)context.caa).덷(), ((global::돎.ChangePointList)context.caa).돎());
                 else keys = timelines.Merged.GetTargetKeys(new DateTime(1990, 1, 1), new DateTime(2099, 1, 1));
                 foreach (string key in keys)
                 {
@@ -593,7 +593,7 @@ namespace 돛
         {
             if (wholeRange == false)
             {
-                return this.GetPeriods(context, ownerKey, ((global::돎.덻)context.caa).덷(), ((global::돎.덻)context.caa).돎());
+                return this.GetPeriods(context, ownerKey, ((global::돎.ChangePointList)context.caa).덷(), ((global::돎.ChangePointList)context.caa).돎());
             }
             else
             {

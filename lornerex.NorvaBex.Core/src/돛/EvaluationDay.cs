@@ -72,7 +72,7 @@ namespace 돛
         public void 돇(bool 값) => 단축휴식 = 값;
 
         /// <summary>Whether the day runs to the end of the recorded activities.</summary>
-        public bool 덿() => End >= ((global::돎.덻)소유자.돎()).돎();
+        public bool 덿() => End >= ((global::돎.ChangePointList)소유자.돎()).돎();
 
         // The per-day values the 561 norm sets once the days are built (돖.Norm561_2017.덷(DriverEvaluation, EvaluationData, EvaluationDay)) and its
         // checks read: duty, rest within 24/25/30 hours, whether the whole day ran under the

@@ -739,7 +739,7 @@ internal abstract class Norm : IComparable
     /// <param name="nFilter"></param>
 	public virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터)
 	{
-		var nStart = ((덻)n필터.돎()).덷();
+		var nStart = ((ChangePointList)n필터.돎()).덷();
 
         //설정 아이템 생성
         n필터.덳().Clear();
@@ -1031,10 +1031,10 @@ internal abstract class Norm : IComparable
 		}
 
 		//기간 시작일 14일 이전부터
-		var 시작 = EvaluationTime.뎜(((덻)n필터.돎()).덷().AddDays(-14));
+		var 시작 = EvaluationTime.뎜(((ChangePointList)n필터.돎()).덷().AddDays(-14));
 
 		//기간 종료일 14일 이후까지
-		var 종료 = EvaluationTime.뎜(((덻)n필터.돎()).돎().AddDays(14));
+		var 종료 = EvaluationTime.뎜(((ChangePointList)n필터.돎()).돎().AddDays(14));
 
 		//근무 설정일 범위 설정하기
 		while (시작 < 종료)
@@ -1067,13 +1067,13 @@ internal abstract class Norm : IComparable
 		}
 
 		//삭제 항목
-		while ((n필터.뎛().Count > 0) && (n필터.뎛()[0].돎() < ((덻)n필터.돎()).덷()))
+		while ((n필터.뎛().Count > 0) && (n필터.뎛()[0].돎() < ((ChangePointList)n필터.돎()).덷()))
 		{
 			n필터.뎛().RemoveAt(0);
 		}
 
 		//삭제 항목
-		while ((n필터.뎛().Count > 0) && (n필터.뎛()[n필터.뎛().Count - 1].덷() > ((덻)n필터.돎()).돎()))
+		while ((n필터.뎛().Count > 0) && (n필터.뎛()[n필터.뎛().Count - 1].덷() > ((ChangePointList)n필터.돎()).돎()))
 		{
 			n필터.뎛().RemoveAt(n필터.뎛().Count - 1);
 		}
@@ -1098,8 +1098,8 @@ internal abstract class Norm : IComparable
 		n필터.돇().뎜();
 		// Every day from 7 days before to 7 days after the list range is checked for an off-duty
 		// window.
-		var tStart = ((덻)n필터.돎()).덷().AddDays(-7);
-		var tEnd = ((덻)n필터.돎()).돎().AddDays(7);
+		var tStart = ((ChangePointList)n필터.돎()).덷().AddDays(-7);
+		var tEnd = ((ChangePointList)n필터.돎()).돎().AddDays(7);
 
 		while (tStart < tEnd)
 		{

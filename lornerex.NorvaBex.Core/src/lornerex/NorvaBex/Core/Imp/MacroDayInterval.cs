@@ -1,7 +1,7 @@
 using System;
 
 
-using List = 돎.덻;
+using List = 돎.ChangePointList;
 
 namespace lornerex.NorvaBex.Core.Imp {
  /// <summary>

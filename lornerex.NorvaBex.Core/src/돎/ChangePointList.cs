@@ -3,17 +3,17 @@ using System.Collections.Generic;
 namespace 돎
 {
     /// <summary>
-    /// A change point of a 덻 list: from its start the code applies until the next part starts.
+    /// A change point of a ChangePointList: from its start the code applies until the next part starts.
     /// </summary>
     internal class ChangePoint : IComparable
     {
-        public 덻 chv;
+        public ChangePointList chv;
 
         private DateTime 시작시각;
 
         private string 코드;
 
-        public ChangePoint(덻 소유자, DateTime 시작, string 구간코드)
+        public ChangePoint(ChangePointList 소유자, DateTime 시작, string 구간코드)
         {
             chv = 소유자;
             시작시각 = 시작;
@@ -43,13 +43,13 @@ namespace 돎
         public int CompareTo(object 다른) => 시작시각.CompareTo(((ChangePoint)다른).시작시각);
 
         /// <summary>A copy of the part bound to the given list.</summary>
-        public virtual ChangePoint 덷(덻 소유자) => new ChangePoint(소유자, 시작시각, 코드);
+        public virtual ChangePoint 덷(ChangePointList 소유자) => new ChangePoint(소유자, 시작시각, 코드);
     }
 
     /// <summary>
     /// A time-ordered list of change points; it starts at the first part and ends at the last.
     /// </summary>
-    internal class 덻 : List<ChangePoint>
+    internal class ChangePointList : List<ChangePoint>
     {
         public DateTime 덷() => Count == 0 ? DateTime.MinValue : this[0].덷();
 
