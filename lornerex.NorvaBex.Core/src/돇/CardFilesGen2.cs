@@ -74,7 +74,7 @@ namespace 돇
     /// <summary>EF_Driving_Licence_Info.</summary>
     internal class 뎽 : global::돎.CardFileReader
     {
-        public global::뎡.뎌 amw = new global::뎡.뎌();
+        public global::뎡.CardDrivingLicenceInformation amw = new global::뎡.CardDrivingLicenceInformation();
 
         public override void ReadData(Stream stream, int count = 0)
         {

@@ -44,7 +44,7 @@ namespace 돇
     /// <summary>EF_Driving_Licence_Info of a first generation driver card.</summary>
     internal class DrivingLicenceInfoG1 : global::돎.CardFileReader
     {
-        public global::뎡.뎌 alp = new global::뎡.뎌();
+        public global::뎡.CardDrivingLicenceInformation alp = new global::뎡.CardDrivingLicenceInformation();
 
         public override void ReadData(Stream stream, int count = 0)
         {

@@ -65,7 +65,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public 덷.뎉 PROP_CardHolderName => abx;
     }
 
-    internal class Tacho_CardDrivingLicenceInformation : 뎡.뎌
+    internal class Tacho_CardDrivingLicenceInformation : 뎡.CardDrivingLicenceInformation
     {
         public void Read(Stream oStream) => 덷(oStream);
     }
