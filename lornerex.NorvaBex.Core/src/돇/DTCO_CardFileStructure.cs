@@ -824,7 +824,7 @@ namespace 돇
         public global::돎.CardIdentification apb = new global::돎.CardIdentification();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("WorkshopCardHolderIdentification", false, " = ", null)]
-        public global::돎.뎇 apc = new global::돎.뎇();
+        public global::돎.WorkshopCardHolderIdentification apc = new global::돎.WorkshopCardHolderIdentification();
         #endregion
 
         #region Interpretation

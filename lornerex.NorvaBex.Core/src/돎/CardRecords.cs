@@ -136,7 +136,7 @@ namespace 돎
     }
 
     /// <summary>The holder of a workshop card: workshop name and address, holder name, language.</summary>
-    class 뎇
+    class WorkshopCardHolderIdentification
     {
         public TachoData.NameRecord aca = new TachoData.NameRecord();
         public TachoData.AddressRecord acb = new TachoData.AddressRecord();
