@@ -776,7 +776,7 @@ namespace 돇
     internal class 데 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.돝 aoy = new global::돎.돝();
+        public global::돎.WorkshopCardApplicationIdentification aoy = new global::돎.WorkshopCardApplicationIdentification();
         #endregion
 
         #region Interpretation

@@ -238,7 +238,7 @@ namespace 돎
     /// and faults per type, activity structure length, vehicle, place and calibration record
     /// counts (11 bytes).
     /// </summary>
-    class 돝
+    class WorkshopCardApplicationIdentification
     {
         public TachoData.EquipmentType aen = new TachoData.EquipmentType();
         public ushort aeo;
