@@ -679,7 +679,7 @@ namespace 돇
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardApplicationIdentification", false, " = ", null)]
-        public global::돎.뎧 aoq = new global::돎.뎧();
+        public global::돎.ControlCardApplicationIdentification aoq = new global::돎.ControlCardApplicationIdentification();
         #endregion
 
         #region Interpretation

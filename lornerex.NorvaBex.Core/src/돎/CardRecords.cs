@@ -263,7 +263,7 @@ namespace 돎
     }
 
     /// <summary>The application identification of a control card: type, version, control records (5 bytes).</summary>
-    class 뎧
+    class ControlCardApplicationIdentification
     {
         public TachoData.EquipmentType acz = new TachoData.EquipmentType();
         public ushort ada;
