@@ -259,7 +259,7 @@ namespace 돎
         public DateTime 돛()
         {
             DateTime earliest = new DateTime(2099, 1, 1);
-            foreach (뎲 record in anz.amz.adr)
+            foreach (CardActivityDailyRecord record in anz.amz.adr)
             {
                 if (record.ado.돛 < earliest)
                 {
@@ -276,7 +276,7 @@ namespace 돎
         public DateTime 돇()
         {
             DateTime latest = DateTime.MinValue;
-            foreach (뎲 record in anz.amz.adr)
+            foreach (CardActivityDailyRecord record in anz.amz.adr)
             {
                 if (record.ado.돛 > latest)
                 {
@@ -476,7 +476,7 @@ namespace 돇
             DateTime latest = DateTime.MinValue;
             if (aoo != null)
             {
-                foreach (global::돎.뎲 record in aoo.amg.als.adr)
+                foreach (global::돎.CardActivityDailyRecord record in aoo.amg.als.adr)
                 {
                     if (record.ado.덷())
                     {
@@ -492,7 +492,7 @@ namespace 돇
             }
             if (aop != null)
             {
-                foreach (global::돎.뎲 record in aop.anz.amz.adr)
+                foreach (global::돎.CardActivityDailyRecord record in aop.anz.amz.adr)
                 {
                     if (record.ado.덷())
                     {

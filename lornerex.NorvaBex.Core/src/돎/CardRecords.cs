@@ -281,7 +281,7 @@ namespace 돎
     /// One day of the driver activity: previous record length, record length, date, presence
     /// counter, distance, then the activity changes up to the record length.
     /// </summary>
-    class 뎲
+    class CardActivityDailyRecord
     {
         public ushort adk;
         public ushort adl;
@@ -318,10 +318,10 @@ namespace 돎
     {
         public ushort adq;
         public ushort ads;
-        public List<뎲> adr = new List<뎲>();
+        public List<CardActivityDailyRecord> adr = new List<CardActivityDailyRecord>();
 
         /// <summary>Creates one day record before it is read.</summary>
-        protected virtual 뎲 NewRecord() => new 뎲();
+        protected virtual CardActivityDailyRecord NewRecord() => new CardActivityDailyRecord();
 
         public void 덷(Stream stream, int count)
         {

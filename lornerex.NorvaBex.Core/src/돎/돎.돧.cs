@@ -171,7 +171,7 @@ namespace 돎
         public DateTime 돖()
         {
             DateTime earliest = new DateTime(2099, 1, 1);
-            foreach (뎲 record in amg.als.adr)
+            foreach (CardActivityDailyRecord record in amg.als.adr)
             {
                 if (record.ado.돛 < earliest)
                 {
@@ -185,7 +185,7 @@ namespace 돎
         public DateTime 뎜()
         {
             DateTime latest = DateTime.MinValue;
-            foreach (뎲 record in amg.als.adr)
+            foreach (CardActivityDailyRecord record in amg.als.adr)
             {
                 if (record.ado.돛 > latest)
                 {

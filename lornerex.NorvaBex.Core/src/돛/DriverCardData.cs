@@ -19,10 +19,10 @@ namespace 돛
             DriverDataSource source = data.Sources.FirstOrDefault(id.Matches);
             if (source == null) data.Sources.Add(source = new DriverDataSource { Identity = id.Identity, Source = id });
 
-            var records = new List<global::돎.뎲>();
+            var records = new List<global::돎.CardActivityDailyRecord>();
             if (card.aoo != null) records.AddRange(card.aoo.amg.als.adr);
             if (card.aop != null) records.AddRange(card.aop.anz.amz.adr);
-            foreach (global::돎.뎲 record in records.Where(r => r.ado.덷()))
+            foreach (global::돎.CardActivityDailyRecord record in records.Where(r => r.ado.덷()))
             {
                 foreach (ActivityChangeInfo change in record.adp)
                     source.ActivitiesInternal.Dictionary[change.Time] = ToActivity(change);

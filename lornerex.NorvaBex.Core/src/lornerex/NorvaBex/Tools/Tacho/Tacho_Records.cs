@@ -83,7 +83,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public void Read(Stream oStream, int iCount) => 덷(oStream, iCount);
     }
 
-    internal class V1C_FileActivity_DailyRecord : 돎.뎲
+    internal class V1C_FileActivity_DailyRecord : 돎.CardActivityDailyRecord
     {
         public V1C_FileActivity_DailyRecord()
         {
@@ -97,9 +97,9 @@ namespace lornerex.NorvaBex.Tools.Tacho
     {
         public void Read(Stream oStream, int iCount) => 덷(oStream, iCount);
 
-        protected override 돎.뎲 NewRecord() => new V1C_FileActivity_DailyRecord();
+        protected override 돎.CardActivityDailyRecord NewRecord() => new V1C_FileActivity_DailyRecord();
 
-        public IEnumerable<돎.뎲> PROP_DailyRecords => adr;
+        public IEnumerable<돎.CardActivityDailyRecord> PROP_DailyRecords => adr;
     }
 
     internal class Tacho_CardVehiclesUsed : 돎.덱
