@@ -107,7 +107,7 @@ namespace 돇
     /// <summary>EF_Driver_Activity_Data.</summary>
     internal class 뎳 : global::돎.CardFileReader
     {
-        public global::돎.뎆 amz = new global::돎.뎆();
+        public global::돎.CardDriverActivity amz = new global::돎.CardDriverActivity();
 
         public override void ReadData(Stream stream, int count = 0)
         {

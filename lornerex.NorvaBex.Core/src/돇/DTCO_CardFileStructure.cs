@@ -908,7 +908,7 @@ namespace 돇
     internal class 덱 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.뎆 api = new global::돎.뎆();
+        public global::돎.CardDriverActivity api = new global::돎.CardDriverActivity();
         #endregion
 
         #region Interpretation

@@ -314,7 +314,7 @@ namespace 돎
     /// cyclic buffer of day records (count bytes). The buffer is unrolled from the oldest record
     /// and read up to the newest one.
     /// </summary>
-    class 뎆
+    class CardDriverActivity
     {
         public ushort adq;
         public ushort ads;

@@ -55,7 +55,7 @@ namespace 돇
     /// <summary>EF_Driver_Activity_Data of a first generation driver card.</summary>
     internal class DriverActivityG1 : global::돎.CardFileReader
     {
-        public global::돎.뎆 als = new global::돎.뎆();
+        public global::돎.CardDriverActivity als = new global::돎.CardDriverActivity();
 
         public override void ReadData(Stream stream, int count = 0)
         {

@@ -93,7 +93,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public Tacho_TimeReal PROP_ActivityRecordDate => (Tacho_TimeReal)ado;
     }
 
-    internal class Tacho_CardDriverActivity : 돎.뎆
+    internal class Tacho_CardDriverActivity : 돎.CardDriverActivity
     {
         public void Read(Stream oStream, int iCount) => 덷(oStream, iCount);
 
