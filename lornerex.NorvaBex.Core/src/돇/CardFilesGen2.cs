@@ -85,7 +85,7 @@ namespace 돇
     /// <summary>EF_Events_Data.</summary>
     internal class 돬 : global::돎.CardFileReader
     {
-        public global::돎.뎝 amx = new global::돎.뎝();
+        public global::돎.CardEventData amx = new global::돎.CardEventData();
 
         public override void ReadData(Stream stream, int count = 0)
         {

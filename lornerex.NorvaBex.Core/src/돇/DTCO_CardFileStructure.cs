@@ -880,7 +880,7 @@ namespace 돇
     internal class 돪 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.뎝 apg = new global::돎.뎝();
+        public global::돎.CardEventData apg = new global::돎.CardEventData();
         #endregion
 
         #region Interpretation

@@ -380,7 +380,7 @@ namespace 돎
     /// The events file of a card: the event records of each type group (count per group); the
     /// groups fill the whole file.
     /// </summary>
-    class 뎝
+    class CardEventData
     {
         public List<CardEventFaultRecord> afj = new List<CardEventFaultRecord>();
 
@@ -397,7 +397,7 @@ namespace 돎
     }
 
     /// <summary>The faults file of a card: the fault records of both type groups, read as the events file.</summary>
-    class 데 : 뎝
+    class 데 : CardEventData
     {
     }
 

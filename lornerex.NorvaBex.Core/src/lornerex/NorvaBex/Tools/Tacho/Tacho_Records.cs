@@ -70,7 +70,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public void Read(Stream oStream) => 덷(oStream);
     }
 
-    internal class Tacho_CardEventData : 돎.뎝
+    internal class Tacho_CardEventData : 돎.CardEventData
     {
         public void Read(Stream oStream, int iCount) => 덷(oStream, iCount);
 
