@@ -96,7 +96,7 @@ namespace 돇
     /// <summary>EF_Faults_Data.</summary>
     internal class 델 : global::돎.CardFileReader
     {
-        public global::돎.데 amy = new global::돎.데();
+        public global::돎.CardFaultData amy = new global::돎.CardFaultData();
 
         public override void ReadData(Stream stream, int count = 0)
         {

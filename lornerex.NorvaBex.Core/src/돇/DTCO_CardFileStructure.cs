@@ -894,7 +894,7 @@ namespace 돇
     internal class 덼 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.데 aph = new global::돎.데();
+        public global::돎.CardFaultData aph = new global::돎.CardFaultData();
         #endregion
 
         #region Interpretation

@@ -397,7 +397,7 @@ namespace 돎
     }
 
     /// <summary>The faults file of a card: the fault records of both type groups, read as the events file.</summary>
-    class 데 : CardEventData
+    class CardFaultData : CardEventData
     {
     }
 

@@ -78,7 +78,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public void Read_Gen2(Stream oStream, int iCount) => 덷(oStream, iCount);
     }
 
-    internal class Tacho_CardFaultData : 돎.데
+    internal class Tacho_CardFaultData : 돎.CardFaultData
     {
         public void Read(Stream oStream, int iCount) => 덷(oStream, iCount);
     }
