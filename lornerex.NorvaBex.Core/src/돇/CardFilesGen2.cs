@@ -118,7 +118,7 @@ namespace 돇
     /// <summary>EF_Vehicles_Used.</summary>
     internal class 덹 : global::돎.CardFileReader
     {
-        public global::돎.덱 ana = new global::돎.덱(true);
+        public global::돎.CardVehiclesUsed ana = new global::돎.CardVehiclesUsed(true);
 
         public override void ReadData(Stream stream, int count = 0)
         {

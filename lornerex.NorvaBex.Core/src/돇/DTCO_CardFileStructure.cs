@@ -922,7 +922,7 @@ namespace 돇
     internal class 뎎 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.덱 apj = new global::돎.덱();
+        public global::돎.CardVehiclesUsed apj = new global::돎.CardVehiclesUsed();
         #endregion
 
         #region Interpretation

@@ -439,15 +439,15 @@ namespace 돎
     }
 
     /// <summary>The vehicles used file: the pointer to the newest record, then count records.</summary>
-    class 덱
+    class CardVehiclesUsed
     {
         private readonly bool gen2;
 
-        public 덱() : this(false)
+        public CardVehiclesUsed() : this(false)
         {
         }
 
-        public 덱(bool secondGeneration)
+        public CardVehiclesUsed(bool secondGeneration)
         {
             gen2 = secondGeneration;
         }

@@ -102,7 +102,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public IEnumerable<돎.CardActivityDailyRecord> PROP_DailyRecords => adr;
     }
 
-    internal class Tacho_CardVehiclesUsed : 돎.덱
+    internal class Tacho_CardVehiclesUsed : 돎.CardVehiclesUsed
     {
         public Tacho_CardVehiclesUsed() : base(false)
         {
