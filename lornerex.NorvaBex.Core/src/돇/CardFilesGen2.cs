@@ -129,7 +129,7 @@ namespace 돇
     /// <summary>EF_Places.</summary>
     internal class 뎺 : global::돎.CardFileReader
     {
-        public global::돎.돓 anb = new global::돎.돓(true);
+        public global::돎.CardPlaceDailyWorkPeriod anb = new global::돎.CardPlaceDailyWorkPeriod(true);
 
         public override void ReadData(Stream stream, int count = 0)
         {

@@ -936,7 +936,7 @@ namespace 돇
     internal class 뎋 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.돓 apk = new global::돎.돓();
+        public global::돎.CardPlaceDailyWorkPeriod apk = new global::돎.CardPlaceDailyWorkPeriod();
         #endregion
 
         #region Interpretation

@@ -506,15 +506,15 @@ namespace 돎
     /// The places file: the pointer to the newest record (one byte in the first generation, two
     /// in the second), then count records.
     /// </summary>
-    class 돓
+    class CardPlaceDailyWorkPeriod
     {
         private readonly bool gen2;
 
-        public 돓() : this(false)
+        public CardPlaceDailyWorkPeriod() : this(false)
         {
         }
 
-        public 돓(bool secondGeneration)
+        public CardPlaceDailyWorkPeriod(bool secondGeneration)
         {
             gen2 = secondGeneration;
         }

@@ -122,7 +122,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         }
     }
 
-    internal class Tacho_CardPlaceDailyWorkPeriod : 돎.돓
+    internal class Tacho_CardPlaceDailyWorkPeriod : 돎.CardPlaceDailyWorkPeriod
     {
         public Tacho_CardPlaceDailyWorkPeriod() : base(false)
         {
