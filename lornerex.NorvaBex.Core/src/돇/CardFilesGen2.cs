@@ -140,7 +140,7 @@ namespace 돇
     /// <summary>EF_Current_Usage.</summary>
     internal class 독 : global::돎.CardFileReader
     {
-        public global::돎.덾 anc = new global::돎.덾();
+        public global::돎.CardCurrentUse anc = new global::돎.CardCurrentUse();
 
         public override void ReadData(Stream stream, int count = 0)
         {

@@ -950,7 +950,7 @@ namespace 돇
     internal class 돥 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.덾 apl = new global::돎.덾();
+        public global::돎.CardCurrentUse apl = new global::돎.CardCurrentUse();
         #endregion
 
         #region Interpretation

@@ -544,7 +544,7 @@ namespace 돎
     }
 
     /// <summary>The current use of a card: session open time and vehicle (19 bytes).</summary>
-    class 덾
+    class CardCurrentUse
     {
         public global::돛.뎬 agb = new global::돛.뎬();
         public global::돛.뎢 aga = new global::돛.뎢();

@@ -66,7 +66,7 @@ namespace 돇
     /// <summary>EF_Current_Usage of a first generation driver card.</summary>
     internal class CurrentUsageG1 : global::돎.CardFileReader
     {
-        public global::돎.덾 alv = new global::돎.덾();
+        public global::돎.CardCurrentUse alv = new global::돎.CardCurrentUse();
 
         public override void ReadData(Stream stream, int count = 0)
         {

@@ -142,7 +142,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         }
     }
 
-    internal class Tacho_CardCurrentUse : 돎.덾
+    internal class Tacho_CardCurrentUse : 돎.CardCurrentUse
     {
         public void Read(Stream oStream) => 덷(oStream);
     }
