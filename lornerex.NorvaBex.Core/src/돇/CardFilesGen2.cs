@@ -151,7 +151,7 @@ namespace 돇
     /// <summary>EF_Control_Activity_Data.</summary>
     internal class 돤 : global::돎.CardFileReader
     {
-        public global::돎.뎻 anh = new global::돎.뎻();
+        public global::돎.CardControlActivityDataRecord anh = new global::돎.CardControlActivityDataRecord();
 
         public override void ReadData(Stream stream, int count = 0)
         {

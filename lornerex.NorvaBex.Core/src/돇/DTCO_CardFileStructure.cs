@@ -964,7 +964,7 @@ namespace 돇
     internal class 돉 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.뎻 apm = new global::돎.뎻();
+        public global::돎.CardControlActivityDataRecord apm = new global::돎.CardControlActivityDataRecord();
         #endregion
 
         #region Interpretation

@@ -560,7 +560,7 @@ namespace 돎
     /// The last control of a card: control type, time, control card, vehicle, downloaded period
     /// begin and end (46 bytes).
     /// </summary>
-    class 뎻
+    class CardControlActivityDataRecord
     {
         public TachoData.ControlType agt = new TachoData.ControlType();
         public global::돛.뎬 agu = new global::돛.뎬();
@@ -825,9 +825,9 @@ namespace 돎
     }
 
     /// <summary>The control activity file of a control card: pointer to the newest record, then count records.</summary>
-    class 돂 : CardCyclicRecords<뎻>
+    class 돂 : CardCyclicRecords<CardControlActivityDataRecord>
     {
-        protected override void Read(뎻 record, Stream stream) => record.덷(stream);
+        protected override void Read(CardControlActivityDataRecord record, Stream stream) => record.덷(stream);
     }
 
     /// <summary>

@@ -147,7 +147,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public void Read(Stream oStream) => 덷(oStream);
     }
 
-    internal class Tacho_CardControlActivityDataRecord : 돎.뎻
+    internal class Tacho_CardControlActivityDataRecord : 돎.CardControlActivityDataRecord
     {
         public void Read(Stream oStream) => 덷(oStream);
     }
