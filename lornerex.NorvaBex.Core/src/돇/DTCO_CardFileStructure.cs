@@ -307,7 +307,7 @@ namespace 돇
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("VuConfiguration", false, " = ", null)]
-        public global::돎.동 ano = new global::돎.동();
+        public global::돎.CardVuConfigurations ano = new global::돎.CardVuConfigurations();
         #endregion
 
         #region Interpretation

@@ -734,7 +734,7 @@ namespace 돎
     }
 
     /// <summary>The VU configurations stored on a card: kept as the bytes of the file.</summary>
-    class 동
+    class CardVuConfigurations
     {
         public byte[] ahy = Array.Empty<byte>();
 
