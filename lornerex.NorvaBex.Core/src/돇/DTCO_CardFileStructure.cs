@@ -839,7 +839,7 @@ namespace 돇
     internal class 뎭 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.뎣 apd = new global::돎.뎣();
+        public global::돎.NoOfCalibrationsSinceDownload apd = new global::돎.NoOfCalibrationsSinceDownload();
         #endregion
 
         #region Interpretation

@@ -745,7 +745,7 @@ namespace 돎
     }
 
     /// <summary>The number of calibrations since the last download of a workshop card (2 bytes).</summary>
-    class 뎣
+    class NoOfCalibrationsSinceDownload
     {
         public ushort ahz;
 
