@@ -1028,7 +1028,7 @@ namespace 돇
         public override DateTime 돛()
         {
             DateTime earliest = new DateTime(2099, 1, 1);
-            foreach (global::돎.도 record in apt.ape.afu)
+            foreach (global::돎.WorkshopCardCalibrationRecord record in apt.ape.afu)
             {
                 if ((record.afo.돛 > new DateTime(1995, 1, 1))
                     && (record.afo.돛 < earliest))
@@ -1046,7 +1046,7 @@ namespace 돇
         public override DateTime 돇()
         {
             DateTime latest = DateTime.MinValue;
-            foreach (global::돎.도 record in apt.ape.afu)
+            foreach (global::돎.WorkshopCardCalibrationRecord record in apt.ape.afu)
             {
                 if ((record.afo.돛 < new DateTime(2050, 1, 1))
                     && (record.afo.돛 > latest))

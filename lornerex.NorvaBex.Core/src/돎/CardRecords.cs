@@ -757,7 +757,7 @@ namespace 돎
     /// odometer and time values, next calibration, VU part number, serial and sensor serial
     /// (105 bytes). afo is the new time value.
     /// </summary>
-    class 도
+    class WorkshopCardCalibrationRecord
     {
         public byte afa;
         public string afb = string.Empty;
@@ -808,7 +808,7 @@ namespace 돎
     {
         public ushort afq;
         public byte afr;
-        public List<도> afu = new List<도>();
+        public List<WorkshopCardCalibrationRecord> afu = new List<WorkshopCardCalibrationRecord>();
 
         public void 덷(Stream stream, int count)
         {
@@ -817,7 +817,7 @@ namespace 돎
             afu.Clear();
             for (int i = 0; i < count; i++)
             {
-                var record = new 도();
+                var record = new WorkshopCardCalibrationRecord();
                 record.덷(stream);
                 afu.Add(record);
             }
