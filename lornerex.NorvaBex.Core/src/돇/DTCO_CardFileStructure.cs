@@ -853,7 +853,7 @@ namespace 돇
     internal class 뎿 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.덺 ape = new global::돎.덺();
+        public global::돎.WorkshopCardCalibrationData ape = new global::돎.WorkshopCardCalibrationData();
         #endregion
 
         #region Interpretation

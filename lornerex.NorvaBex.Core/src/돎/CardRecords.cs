@@ -804,7 +804,7 @@ namespace 돎
     /// The calibration file of a workshop card: total calibrations, pointer to the newest record,
     /// then count calibration records.
     /// </summary>
-    class 덺
+    class WorkshopCardCalibrationData
     {
         public ushort afq;
         public byte afr;
