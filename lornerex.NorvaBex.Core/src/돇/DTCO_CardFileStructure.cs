@@ -724,7 +724,7 @@ namespace 돇
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardControlActivityData", false, " = ", null)]
-        public global::돎.돂 aot = new global::돎.돂();
+        public global::돎.ControlCardControlActivityData aot = new global::돎.ControlCardControlActivityData();
         #endregion
 
         #region Interpretation

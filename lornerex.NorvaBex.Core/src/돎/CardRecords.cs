@@ -825,7 +825,7 @@ namespace 돎
     }
 
     /// <summary>The control activity file of a control card: pointer to the newest record, then count records.</summary>
-    class 돂 : CardCyclicRecords<CardControlActivityDataRecord>
+    class ControlCardControlActivityData : CardCyclicRecords<CardControlActivityDataRecord>
     {
         protected override void Read(CardControlActivityDataRecord record, Stream stream) => record.덷(stream);
     }
