@@ -1069,7 +1069,7 @@ namespace 돇
     internal class 뎦 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.뎺 aqd = new global::돎.뎺();
+        public global::돎.CardIccIdentification aqd = new global::돎.CardIccIdentification();
         #endregion
 
         #region Interpretation

@@ -834,7 +834,7 @@ namespace 돎
     /// The ICC identification of a card (EF_ICC): clock stop, extended serial number, approval
     /// number, personaliser, embedder and IC identifier (25 bytes).
     /// </summary>
-    class 뎺
+    class CardIccIdentification
     {
         public byte abk;
         public global::덷.돑 abl = new global::덷.돑();

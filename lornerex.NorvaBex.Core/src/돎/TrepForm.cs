@@ -13,7 +13,7 @@ namespace 돎
 
 		public 덶 CardKind { get; set; }
 
-		public 뎺 Identification { get; set; } = new 뎺();
+		public CardIccIdentification Identification { get; set; } = new CardIccIdentification();
 
 		public 돌 CardData { get; set; } = new 돌();
 
@@ -38,7 +38,7 @@ namespace 돎
 
 		public 덶 CardKind { get; set; }
 
-		public 뎺 Identification { get; set; } = new 뎺();
+		public CardIccIdentification Identification { get; set; } = new CardIccIdentification();
 
 		public 돌 CardData { get; set; } = new 돌();
 	}
