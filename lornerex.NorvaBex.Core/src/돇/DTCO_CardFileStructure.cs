@@ -1083,7 +1083,7 @@ namespace 돇
     internal class 돩 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돎.돌 aqe = new global::돎.돌();
+        public global::돎.CardChipIdentification aqe = new global::돎.CardChipIdentification();
         #endregion
 
         #region Interpretation

@@ -856,7 +856,7 @@ namespace 돎
     }
 
     /// <summary>The chip identification of a card (EF_IC): IC serial number and manufacturing references (8 bytes).</summary>
-    class 돌
+    class CardChipIdentification
     {
         public uint ace;
         public uint acf;

@@ -15,7 +15,7 @@ namespace 돎
 
 		public CardIccIdentification Identification { get; set; } = new CardIccIdentification();
 
-		public 돌 CardData { get; set; } = new 돌();
+		public CardChipIdentification CardData { get; set; } = new CardChipIdentification();
 
 		public ReaderSlot(string readerName)
 		{
@@ -40,6 +40,6 @@ namespace 돎
 
 		public CardIccIdentification Identification { get; set; } = new CardIccIdentification();
 
-		public 돌 CardData { get; set; } = new 돌();
+		public CardChipIdentification CardData { get; set; } = new CardChipIdentification();
 	}
 }
