@@ -978,7 +978,7 @@ namespace 돇
     internal class 돑 : global::돎.CardFileReader
     {
         #region Structure
-        public global::덷.뎃 apn = new global::덷.뎃();
+        public global::덷.SpecificConditionsGen1 apn = new global::덷.SpecificConditionsGen1();
         #endregion
 
         #region Interpretation

@@ -880,7 +880,7 @@ namespace 덷
     }
 
     /// <summary>The first generation specific conditions of a card: the condition records that fill the file.</summary>
-    class 뎃
+    class SpecificConditionsGen1
     {
         public List<global::돎.CardSpecificConditionRecord> aib = new List<global::돎.CardSpecificConditionRecord>();
 

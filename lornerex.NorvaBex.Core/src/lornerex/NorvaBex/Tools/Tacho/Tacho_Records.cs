@@ -152,7 +152,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public void Read(Stream oStream) => 덷(oStream);
     }
 
-    internal class Tacho_SpecificConditionRecords : 덷.뎃
+    internal class Tacho_SpecificConditionRecords : 덷.SpecificConditionsGen1
     {
         public void Read(Stream oStream) => 덷(oStream);
     }
