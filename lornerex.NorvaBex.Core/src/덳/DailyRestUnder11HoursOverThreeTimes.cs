@@ -19,7 +19,7 @@ namespace 덳
         public void 덷(double value) => count = value;
 
         public DailyRestUnder11HoursOverThreeTimes() { }
-        public DailyRestUnder11HoursOverThreeTimes(DateTime start, DateTime end, 돛.뎓 events)
+        public DailyRestUnder11HoursOverThreeTimes(DateTime start, DateTime end, 돛.GtaList events)
         {
             this.덷(start);
             this.돎(end);

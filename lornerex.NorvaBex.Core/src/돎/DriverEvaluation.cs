@@ -34,7 +34,7 @@ namespace 돎
 
     private 돛.ReportedPeriodList activities = new 돛.ReportedPeriodList();
 
-    private 돛.뎓 ownViolations = new 돛.뎓();
+    private 돛.GtaList ownViolations = new 돛.GtaList();
 
     private readonly SortedDictionary<DateTime, (DateTime Konec, bool Rozvrhovy)> shifts = new SortedDictionary<DateTime, (DateTime, bool)>();
 
@@ -123,18 +123,18 @@ namespace 돎
     /// Returns a new list each call, with this evaluation's own violations first and then those of
     /// each record in record order.
     /// </summary>
-    public 돛.뎓 돏()
+    public 돛.GtaList 돏()
     {
-      돛.뎓 allViolations = new 돛.뎓();
+      돛.GtaList allViolations = new 돛.GtaList();
       allViolations.AddRange((IEnumerable<돛.Finding>) this.돀());
       foreach (돛.EvaluationData record in this.덳())
         allViolations.AddRange((IEnumerable<돛.Finding>) record.뎚());
       return allViolations;
     }
 
-    public 돛.뎓 돀() => this.ownViolations;
+    public 돛.GtaList 돀() => this.ownViolations;
 
-    public void 덷(돛.뎓 violations) => this.ownViolations = violations;
+    public void 덷(돛.GtaList violations) => this.ownViolations = violations;
 
     /// <summary>
     /// Rounded whole days between 덷() and 돎() of caa; zero when caa is null or holds fewer than two

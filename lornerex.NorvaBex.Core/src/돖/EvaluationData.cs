@@ -49,7 +49,7 @@ namespace 돛
         public global::돎.SpanSet 뎡() => FourthPeriods;
 
         /// <summary>The findings of the norm.</summary>
-        public 뎓 뎚() => Alerts;
+        public GtaList 뎚() => Alerts;
     }
 
     /// <summary>The days of an evaluation in time order.</summary>

@@ -920,7 +920,7 @@ namespace 돖
                 }
             }
 
-            돛.뎓 extendedDays = data.뎚().돎(week.덷(), week.돎(), typeof(덳.ExtendedDailyDrivingOver9Hours));
+            돛.GtaList extendedDays = data.뎚().돎(week.덷(), week.돎(), typeof(덳.ExtendedDailyDrivingOver9Hours));
             if (extendedDays.Count > 2)
             {
                 덷(context, data, new 덳.ExtendedDrivingOverTwiceWeekly(week.덷(), week.돎(), extendedDays));
@@ -928,7 +928,7 @@ namespace 돖
 
             foreach (EvaluationRest rest in data.돏().덷(week))
             {
-                돛.뎓 reducedRests = data.뎚().돎(rest.돛(data), rest.cho, typeof(덳.DailyRestUnder11Hours));
+                돛.GtaList reducedRests = data.뎚().돎(rest.돛(data), rest.cho, typeof(덳.DailyRestUnder11Hours));
                 if (reducedRests.Count > 3)
                 {
                     덷(context, data, new 덳.DailyRestUnder11HoursOverThreeTimes(rest.돛(data), rest.chn, reducedRests));

@@ -34,7 +34,7 @@ namespace 돛
 
         public CompensationPeriodManager Extras { get; set; } = new CompensationPeriodManager();
 
-        public 뎓 Alerts { get; set; } = new 뎓();
+        public GtaList Alerts { get; set; } = new GtaList();
 
         public EntityData(Norm entity)
         {

@@ -38,7 +38,7 @@ namespace 돛
         private bool enabled = true;
 
         /// <summary>The findings this one is built from.</summary>
-        protected internal readonly 뎓 ckx = new();
+        protected internal readonly GtaList ckx = new();
 
         /// <summary>The comment attached to the finding type, or null.</summary>
         protected internal FindingComment ckq;

@@ -6,15 +6,15 @@ namespace 돛;
 /// <summary>
 /// GTA list
 /// </summary>
-internal class 뎓 : List<Finding>
+internal class GtaList : List<Finding>
 {
     /// <summary>
     /// Keeps entries whose 덹() value falls after n서일 and at or before n종료일, so an entry landing
     /// exactly on the start is left out and one exactly on the end is kept.
     /// </summary>
-    public 뎓 덷(DateTime n서일, DateTime n종료일)
+    public GtaList 덷(DateTime n서일, DateTime n종료일)
     {
-        var gta = new 뎓();
+        var gta = new GtaList();
         foreach (var t in this)
         {
             // Half-open range (n서일, n종료일]; this matches 돎(DateTime, DateTime, Type) but not
@@ -35,9 +35,9 @@ internal class 뎓 : List<Finding>
     /// <param name="n행위"></param>
     /// <param name="n반영만"></param>
     /// <returns></returns>
-    public 뎓 덷(DateTime n서일, DateTime n종료일, Finding.ej n행위, bool n반영만)
+    public GtaList 덷(DateTime n서일, DateTime n종료일, Finding.ej n행위, bool n반영만)
 	{
-        var gta = new 뎓();
+        var gta = new GtaList();
         foreach (var t in this)
 		{
             if (t.덹() > n서일 && t.덹() <= n종료일)
@@ -70,9 +70,9 @@ internal class 뎓 : List<Finding>
 	/// <param name="n종료일"></param>
 	/// <param name="n타입"></param>
 	/// <returns></returns>
-	public 뎓 덷(DateTime n서일, DateTime n종료일, Type n타입)
+	public GtaList 덷(DateTime n서일, DateTime n종료일, Type n타입)
 	{
-		var gta = new 뎓();
+		var gta = new GtaList();
 		foreach (var t in this)
 		{
 			// Unlike 돎 with the same parameters, the end is strict here, so an entry at exactly
@@ -96,9 +96,9 @@ internal class 뎓 : List<Finding>
 	/// <param name="n종료일"></param>
 	/// <param name="n타입"></param>
 	/// <returns></returns>
-	public 뎓 돎(DateTime n서일, DateTime n종료일, Type n타입)
+	public GtaList 돎(DateTime n서일, DateTime n종료일, Type n타입)
 	{
-		var gta = new 뎓();
+		var gta = new GtaList();
 		foreach (var t in this)
 		{
 			if (t.덹() > n서일 && t.덹() <= n종료일)
@@ -120,9 +120,9 @@ internal class 뎓 : List<Finding>
     /// <param name="n보상종류"></param>
     /// <param name="n반영만"></param>
     /// <returns></returns>
-    public 뎓 덷(DateTime n서일, DateTime n종료일, Finding.el n보상종류, bool n반영만)
+    public GtaList 덷(DateTime n서일, DateTime n종료일, Finding.el n보상종류, bool n반영만)
     {
-        var gta = new 뎓();
+        var gta = new GtaList();
         foreach (var t in this)
         {
             if (t.덹() > n서일 && t.덹() <= n종료일)
@@ -151,9 +151,9 @@ internal class 뎓 : List<Finding>
     /// </summary>
     /// <param name="nTypes"></param>
     /// <returns></returns>
-    public 뎓 덷(Type[] nTypes)
+    public GtaList 덷(Type[] nTypes)
     {
-        var gtas = new 뎓();
+        var gtas = new GtaList();
         foreach (var gta in this)
         {
             // If nTypes holds the same type twice, a matching entry is added twice; an empty array
@@ -175,9 +175,9 @@ internal class 뎓 : List<Finding>
     /// <param name="n서일"></param>
     /// <param name="n종료일"></param>
     /// <returns></returns>
-    public 뎓 돎(DateTime n서일, DateTime n종료일)
+    public GtaList 돎(DateTime n서일, DateTime n종료일)
     {
-        var gta = new 뎓();
+        var gta = new GtaList();
         foreach (var o in this)
         {
             // Only entries where 뎧() is true are considered, within the range (n서일, n종료일].
@@ -272,9 +272,9 @@ internal class 뎓 : List<Finding>
     /// <summary>
     /// 대표 GTA 리스트 생성
     /// </summary>
-    public 뎓 돛()
+    public GtaList 돛()
     {
-        var gtas = new 뎓();
+        var gtas = new GtaList();
         foreach (var o in this)
         {
             if (o.뎽() != null)

@@ -63,7 +63,7 @@ namespace lornerex.NorvaBex.Core {
   /// -1 means no deviation has been set, and PercentText then returns the empty text.
   /// </summary>
   private int percent = -1;
-  public global::돛.뎓 Data = new global::돛.뎓();
+  public global::돛.GtaList Data = new global::돛.GtaList();
   private readonly List<bbLocParam> parameters = new List<bbLocParam>();
 
   private string note = d.hb.돏();
