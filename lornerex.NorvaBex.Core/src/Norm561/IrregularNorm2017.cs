@@ -8,7 +8,7 @@ namespace Norm561
     /// Finding that marks the irregular variant of the 2017 norm, used to tag evaluations run under
     /// the irregular regime.
     /// </summary>
-    internal class IrregularNorm2017 : 뎽
+    internal class IrregularNorm2017 : DayUnitInfo
     {
         [SpecialName]
         public override string 덷()

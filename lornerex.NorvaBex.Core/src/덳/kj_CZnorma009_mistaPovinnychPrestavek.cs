@@ -31,7 +31,7 @@ class 덲 : 돖.Norm561_2017
     public override string 뎜()
         => lornerex.NorvaBex.API.Localization.locMessages.n_CZ13_norma;
 
-    public override List<뎽> 덳()
+    public override List<DayUnitInfo> 덳()
         => [];
 
     /// <summary>

@@ -425,7 +425,7 @@ namespace 돎
       foreach (돛.Norm norm in EvaluationTypeRegistry.norms)
       {
         EvaluationTypeRegistry.normEntries.Add(new 돛.NormEntry(norm.돇(), norm.돖(), norm.덷(), false, norm.뎜(), norm.뎡(), norm.돛()));
-        foreach (돛.뎽 subNorm in norm.덳())
+        foreach (돛.DayUnitInfo subNorm in norm.덳())
           EvaluationTypeRegistry.normEntries.Add(new 돛.NormEntry(subNorm.덷(), norm.돖(), norm.덷(), true, subNorm.돎(), norm.뎡(), norm.돛()));
       }
     }

@@ -38,9 +38,9 @@ namespace 돖
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public override System.Collections.Generic.List<돛.뎽> 덳()
+		public override System.Collections.Generic.List<돛.DayUnitInfo> 덳()
 		{
-			return new System.Collections.Generic.List<돛.뎽>
+			return new System.Collections.Generic.List<돛.DayUnitInfo>
 			{
 				new 돚()
 			};

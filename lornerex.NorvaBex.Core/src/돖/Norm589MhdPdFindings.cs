@@ -245,9 +245,9 @@ namespace 돖
             return new DriverWorkGroup();
         }
 
-        public override List<돛.뎽> 덳()
+        public override List<돛.DayUnitInfo> 덳()
         {
-            return new List<돛.뎽>
+            return new List<돛.DayUnitInfo>
 			{
 				new 덺()
 			};
@@ -1255,7 +1255,7 @@ namespace 돖
             }
         }
     }
-    internal class 덺 : 돛.뎽
+    internal class 덺 : 돛.DayUnitInfo
     {
         public override string 덷()
         {

@@ -5,7 +5,7 @@ namespace 돛;
 /// <summary>
 /// 주어진 날짜의 단위 정보
 /// </summary>
-internal abstract class 뎽
+internal abstract class DayUnitInfo
 {
 	/// <summary>
 	/// Time 정보

@@ -230,7 +230,7 @@ internal abstract class Norm : IComparable
 	/// 하부 행위
 	/// </summary>
 	/// <returns></returns>
-	public virtual List<뎽> 덳() => new List<뎽>();
+	public virtual List<DayUnitInfo> 덳() => new List<DayUnitInfo>();
 
 	/// <summary>
 	/// 지정된 문자열 비교
