@@ -46,7 +46,7 @@ namespace 돖
 			};
 		}
 
-		protected override 돛.Norm.em 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.돬 entry)
+		protected override 돛.Norm.em 덷(돎.DriverEvaluation analysis, 돛.EvaluationData result, 돛.AssignmentPeriod entry)
 		{
 			// Entries of this activity kind receive the fixed result instead of the base
 			// evaluation.

@@ -257,7 +257,7 @@ namespace 돖
         /// Records of this one activity type are handled here and return a fixed result. Everything
         /// else goes to the base class.
         /// </summary>
-        protected override 돛.Norm.em 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.돬 record)
+        protected override 돛.Norm.em 덷(돎.DriverEvaluation context, 돛.EvaluationData data, 돛.AssignmentPeriod record)
         {
             if (record.돖().돛() == d.hb.뎚뎗())
             {

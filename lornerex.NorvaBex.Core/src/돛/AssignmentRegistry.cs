@@ -269,21 +269,21 @@ namespace 돛
         /// is always at least one period. With no entry in force at from, the opening period uses
         /// Owner.뎙() and d.hb.뎚뎍().
         /// </summary>
-        public 돬[] GetPeriods(DateTime from, DateTime to)
+        public AssignmentPeriod[] GetPeriods(DateTime from, DateTime to)
         {
             if (from < AssignmentRegistry.MinDate) from = AssignmentRegistry.MinDate;
             if (to > AssignmentRegistry.MaxDate) to = AssignmentRegistry.MaxDate;
             AssignmentEntry entry = this.FindBefore(from, true);
-            돬 period = new 돬(from, to, Owner.뎙(), d.hb.뎚뎍());
+            AssignmentPeriod period = new AssignmentPeriod(from, to, Owner.뎙(), d.hb.뎚뎍());
 
             if (entry != null)
             {
-                period = new 돬(entry, to);
+                period = new AssignmentPeriod(entry, to);
                 // Moves the opening period to begin at from rather than at the entry's own start.
                 period.덷(from);
             }
 
-            List<돬> periods = new List<돬>();
+            List<AssignmentPeriod> periods = new List<AssignmentPeriod>();
             foreach (AssignmentEntry item in Entries)
             {
                 // Each later change before to closes the current period with 돎(ValidFrom) and
@@ -293,7 +293,7 @@ namespace 돛
                 {
                     period.돎(item.ValidFrom);
                     periods.Add(period);
-                    period = new 돬(item, to);
+                    period = new AssignmentPeriod(item, to);
                 }
             }
             periods.Add(period);
@@ -359,7 +359,7 @@ namespace 돛
         public double SumByTargetId(string id, DateTime from, DateTime to)
         {
             double sum = 0;
-            foreach (돬 period in this.GetPeriods(from, to))
+            foreach (AssignmentPeriod period in this.GetPeriods(from, to))
             {
                 if (period.돖() != null && period.돖().덷() == id)
                 {
@@ -375,7 +375,7 @@ namespace 돛
         public double SumByTargetKey(string key, DateTime from, DateTime to)
         {
             double sum = 0;
-            foreach (돬 period in this.GetPeriods(from, to))
+            foreach (AssignmentPeriod period in this.GetPeriods(from, to))
             {
                 if (period.돖() != null && period.돖().돛() == key)
                 {
@@ -579,17 +579,17 @@ namespace 돛
             return entities.ToArray();
         }
 
-        public 돬[] GetPeriods(global::돎.DriverEvaluation context, string ownerKey, DateTime from, DateTime to)
+        public AssignmentPeriod[] GetPeriods(global::돎.DriverEvaluation context, string ownerKey, DateTime from, DateTime to)
         {
             OwnerTimelines timelines = this.Find(ownerKey);
-            if (timelines == null) return new 돬[0];
+            if (timelines == null) return new AssignmentPeriod[0];
             return timelines.Merged.GetPeriods(from, to);
         }
 
         /// <summary>
         /// wholeRange ignores the context and uses MinDate..MaxDate.
         /// </summary>
-        public 돬[] GetPeriods(global::돎.DriverEvaluation context, string ownerKey, bool wholeRange)
+        public AssignmentPeriod[] GetPeriods(global::돎.DriverEvaluation context, string ownerKey, bool wholeRange)
         {
             if (wholeRange == false)
             {

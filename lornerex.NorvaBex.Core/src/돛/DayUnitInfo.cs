@@ -23,7 +23,7 @@ internal abstract class DayUnitInfo
 /// <summary>
 /// 보상정보(Claimtime)
 /// </summary>
-internal class 돬
+internal class AssignmentPeriod
 {
 	/// <summary>
 	/// 고유 id
@@ -83,7 +83,7 @@ internal class 돬
 		}
 	}
 	
-	public 돬(델 n시뮬, DateTime n작성일자)
+	public AssignmentPeriod(델 n시뮬, DateTime n작성일자)
 	{
 		this.덷(n시뮬.덷());
 		this.덷(n시뮬.돎());
@@ -93,7 +93,7 @@ internal class 돬
 		this.덷(n시뮬.돇());
 	}
 
-	public 돬(DateTime n로그인, DateTime n로그오프, NormEntry n돠, string n타임존)
+	public AssignmentPeriod(DateTime n로그인, DateTime n로그오프, NormEntry n돠, string n타임존)
 	{
 		this.덷(0);
 		this.덷(n로그인);

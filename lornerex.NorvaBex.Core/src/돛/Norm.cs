@@ -384,12 +384,12 @@ internal abstract class Norm : IComparable
 	/// <param name="n해당 체계"></param>
 	/// <param name="n필터"></param>
 	/// <param name="nd gta list"></param>
-	protected virtual em 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돬 nd유형)
+	protected virtual em 덷(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, AssignmentPeriod nd유형)
 	{
 		return em.돎;
 	}
 
-	protected virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, 돬 nd유형)
+	protected virtual void 돎(global::돎.DriverEvaluation n해당체계, EvaluationData n필터, AssignmentPeriod nd유형)
 	{
 		//이 관리구분과 같은 유형은 건너뛰기
 		if (this.뎛() == nd유형.돖().돛())

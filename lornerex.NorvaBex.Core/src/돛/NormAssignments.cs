@@ -22,10 +22,10 @@ namespace 돛
         public double 돎(string 그룹, string 키, DateTime 시작, DateTime 끝) => SumByTargetKey(그룹, 키, 시작, 끝);
 
         /// <summary>The assignment periods of the group within the window.</summary>
-        public 돬[] 덷(global::돎.DriverEvaluation 체계, string 그룹, DateTime 시작, DateTime 끝) => GetPeriods(체계, 그룹, 시작, 끝);
+        public AssignmentPeriod[] 덷(global::돎.DriverEvaluation 체계, string 그룹, DateTime 시작, DateTime 끝) => GetPeriods(체계, 그룹, 시작, 끝);
 
         /// <summary>The assignment periods of the group over the recorded span, or over the whole range.</summary>
-        public 돬[] 덷(global::돎.DriverEvaluation 체계, string 그룹, bool 전체) => GetPeriods(체계, 그룹, 전체);
+        public AssignmentPeriod[] 덷(global::돎.DriverEvaluation 체계, string 그룹, bool 전체) => GetPeriods(체계, 그룹, 전체);
 
         /// <summary>Rebuilds the merged assignments with the driver's activities.</summary>
         public void 덷(ReportedPeriod[] 활동) => Rebuild(활동);
