@@ -8,7 +8,7 @@ namespace 돛
     /// One change point in a timeline: from ValidFrom on, the owner is on Target in TimeZoneId
     /// until the next entry starts. Sorting compares ValidFrom only.
     /// </summary>
-    internal class AssignmentEntry : 델, IComparable
+    internal class AssignmentEntry : NormAssignment, IComparable
     {
         public override long 덷() => Id;
 

@@ -83,7 +83,7 @@ internal class AssignmentPeriod
 		}
 	}
 	
-	public AssignmentPeriod(델 n시뮬, DateTime n작성일자)
+	public AssignmentPeriod(NormAssignment n시뮬, DateTime n작성일자)
 	{
 		this.덷(n시뮬.덷());
 		this.덷(n시뮬.돎());

@@ -32,7 +32,7 @@ namespace 돛
     }
 
     /// <summary>An assignment of a norm entry from a time on, in a time zone.</summary>
-    internal abstract class 델
+    internal abstract class NormAssignment
     {
         public abstract long 덷();
 
