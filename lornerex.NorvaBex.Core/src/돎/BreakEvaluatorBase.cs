@@ -131,9 +131,9 @@ namespace 돎
         /// that no entry straddles a span edge. Entries starting inside a span are retyped. An
         /// empty log is returned if either end entry is missing.
         /// </summary>
-        protected 돖.뎈 덷(DriverEvaluation 구간정보, global::돛.EvaluationData 일단위자료, global::돛.EvaluationDay 주기간)
+        protected 돖.EvaluationActivityList 덷(DriverEvaluation 구간정보, global::돛.EvaluationData 일단위자료, global::돛.EvaluationDay 주기간)
         {
-            돖.뎈 로그 = new 돖.뎈();
+            돖.EvaluationActivityList 로그 = new 돖.EvaluationActivityList();
             ActivityEntry 멈춤로그 = 일단위자료.돎().덷(주기간.덷(), true);
             ActivityEntry 다음로그 = 일단위자료.돎().덷(주기간.돤(), true);
 
@@ -173,7 +173,7 @@ namespace 돎
         /// Splits the entry that covers 시각 into two at that moment. Nothing happens when no entry
         /// is found or when the entry already ends at or before 시각.
         /// </summary>
-        private static void 덷(돖.뎈 로그, DateTime 시각)
+        private static void 덷(돖.EvaluationActivityList 로그, DateTime 시각)
         {
             ActivityEntry 찾은항목 = 로그.덷(시각, false);
             if (찾은항목 == null || ((ChangePoint)찾은항목).돛() <= 시각)
@@ -207,7 +207,7 @@ namespace 돎
         /// </summary>
         public void 덷(DriverEvaluation 구간정보, global::돛.Norm 기록, global::돛.EvaluationData 일단위자료, CountedBreaks 결과, global::돛.EvaluationDay 주기간, bool 시작조건)
         {
-            돖.뎈 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
+            돖.EvaluationActivityList 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
             ActivityEntry 현재항목 = null;
             돎 분할기록 = new 돎();
             ea 상태 = new ea();

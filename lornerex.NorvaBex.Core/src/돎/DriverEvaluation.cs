@@ -18,9 +18,9 @@ namespace 돎
 
     public 돃 bzy = new 돃();
 
-    public 돖.뎈 bzz = new 돖.뎈();
+    public 돖.EvaluationActivityList bzz = new 돖.EvaluationActivityList();
 
-    public 돖.뎈 caa = new 돖.뎈();
+    public 돖.EvaluationActivityList caa = new 돖.EvaluationActivityList();
 
     public 돛.EvaluationSettings cab = new 돛.EvaluationSettings();
 

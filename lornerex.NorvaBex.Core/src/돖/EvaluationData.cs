@@ -19,7 +19,7 @@ namespace 돛
         }
 
         /// <summary>The activities the norm evaluates.</summary>
-        public global::돖.뎈 돎() => DayRecords;
+        public global::돖.EvaluationActivityList 돎() => DayRecords;
 
         /// <summary>The weeks of the evaluated span.</summary>
         public EvaluationWeekList 뎛() => 주목록;
@@ -124,7 +124,7 @@ namespace 돛
 namespace 돖
 {
     /// <summary>The activity list of an evaluation: ActivityEntry entries as change points of 돎.ChangePointList.</summary>
-    internal class 뎈 : global::돎.ChangePointList
+    internal class EvaluationActivityList : global::돎.ChangePointList
     {
         public new ActivityEntry 덷(DateTime 시각, bool 포함) => base.덷(시각, 포함) as ActivityEntry;
 
@@ -140,9 +140,9 @@ namespace 돖
         protected override global::돎.ChangePoint 돛(DateTime 시작, string 구간코드) => new ActivityEntry(this, 시작, 시작, 구간코드);
 
         /// <summary>A copy whose parts are copies bound to it.</summary>
-        public new 뎈 덷()
+        public new EvaluationActivityList 덷()
         {
-            뎈 복사본 = new 뎈();
+            EvaluationActivityList 복사본 = new EvaluationActivityList();
             foreach (ActivityEntry 구간 in this)
             {
                 ((global::돎.ChangePointList)복사본).덷(구간.덷(복사본));

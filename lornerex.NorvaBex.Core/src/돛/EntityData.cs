@@ -12,7 +12,7 @@ namespace 돛
     {
         public Norm Entity { get; set; } = null;
 
-        public global::돖.뎈 DayRecords { get; set; } = new global::돖.뎈();
+        public global::돖.EvaluationActivityList DayRecords { get; set; } = new global::돖.EvaluationActivityList();
 
         public global::돖.CountedBreaks Events { get; set; } = new global::돖.CountedBreaks();
 
