@@ -7,7 +7,7 @@ namespace 돖;
 /// Entry type whose action is Finding.ej.돖; its display strings are built from ckp and the base text.
 /// </summary>
 [돛.뎚]
-internal class 뎸 : 돛.Finding
+internal class PlainEntryType : 돛.Finding
 {
     public override string 뎛() => ckp;
     public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돖;
