@@ -13,7 +13,7 @@ public class CzWorkingTimeNormTests
         var findings = NormEvaluation.Findings(new[] { d.hb.뎚뎗(), d.hb.뎴뎽() },
             (240, d.hb.돫()), (45, d.hb.돐()), (240, d.hb.돫()), (45, d.hb.돐()), (360, d.hb.돗()), (1440, d.hb.돐()));
 
-        var finding = Assert.Single(findings.OfType<덳.돂>());
+        var finding = Assert.Single(findings.OfType<덳.MhdPdShiftOver13Hours>());
         Assert.Equal(840, finding.돢());
     }
 }

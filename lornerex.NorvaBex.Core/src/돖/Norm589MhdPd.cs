@@ -26,7 +26,7 @@ internal abstract class Norm589MhdPd : DirectiveNorm
 		bool nightShift = evaluation.돎().덷(evaluation.돇().돛(shift.덷(), shift.돤()), work, d.hb.돐()) >= 180.0;
 		if (!nightShift && shiftWork > 780.0)
 		{
-			this.덷(analysis, evaluation, new 덳.돂(shift.덷(), shift.돤(), shiftWork));
+			this.덷(analysis, evaluation, new 덳.MhdPdShiftOver13Hours(shift.덷(), shift.돤(), shiftWork));
 		}
 		if (nightShift && shiftWork > 600.0)
 		{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace 덳
 {
-    internal class 돂 : 돖.Norm589MhdPdFinding
+    internal class MhdPdShiftOver13Hours : 돖.Norm589MhdPdFinding
     {
         private double minutes;
 
@@ -22,11 +22,11 @@ namespace 덳
             minutes = value;
         }
 
-        public 돂()
+        public MhdPdShiftOver13Hours()
         {
         }
 
-        public 돂(System.DateTime start, System.DateTime end, double duration)
+        public MhdPdShiftOver13Hours(System.DateTime start, System.DateTime end, double duration)
         {
             base.덷(start);
             돎(end);
