@@ -30,7 +30,7 @@ internal abstract class Norm589MhdPd : DirectiveNorm
 		}
 		if (nightShift && shiftWork > 600.0)
 		{
-			this.덷(analysis, evaluation, new 덳.덾(shift.덷(), shift.돤(), shiftWork));
+			this.덷(analysis, evaluation, new 덳.MhdPdNightShiftOver10Hours(shift.덷(), shift.돤(), shiftWork));
 		}
 	}
 

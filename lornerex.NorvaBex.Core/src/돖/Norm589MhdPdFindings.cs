@@ -72,7 +72,7 @@ namespace 덳
             return d.hb.뎡뎦();
         }
     }
-    internal class 덾 : 돖.Norm589MhdPdFinding
+    internal class MhdPdNightShiftOver10Hours : 돖.Norm589MhdPdFinding
     {
         private double minutes;
 
@@ -91,11 +91,11 @@ namespace 덳
             minutes = value;
         }
 
-        public 덾()
+        public MhdPdNightShiftOver10Hours()
         {
         }
 
-        public 덾(System.DateTime start, System.DateTime end, double duration)
+        public MhdPdNightShiftOver10Hours(System.DateTime start, System.DateTime end, double duration)
         {
             base.덷(start);
             돎(end);
