@@ -42,7 +42,7 @@ internal abstract class Norm589MhdPd : DirectiveNorm
 	{
 		foreach (var period in global::돎.MovingAverageStretches.덷(evaluation, 26, 2880.0, new string[] { d.hb.돗() }))
 		{
-			this.덷(analysis, evaluation, new 덳.뎻(period.Item1, period.Item2, period.Item3));
+			this.덷(analysis, evaluation, new 덳.MhdPdAverageWorkOver48HoursIn26Weeks(period.Item1, period.Item2, period.Item3));
 		}
 	}
 }

@@ -141,7 +141,7 @@ namespace 덳
             return d.hb.뎡뎦();
         }
     }
-    internal class 뎻 : 돖.Norm589MhdPdFinding
+    internal class MhdPdAverageWorkOver48HoursIn26Weeks : 돖.Norm589MhdPdFinding
     {
         private double minutes;
 
@@ -160,11 +160,11 @@ namespace 덳
             minutes = value;
         }
 
-        public 뎻()
+        public MhdPdAverageWorkOver48HoursIn26Weeks()
         {
         }
 
-        public 뎻(System.DateTime start, System.DateTime end, double duration)
+        public MhdPdAverageWorkOver48HoursIn26Weeks(System.DateTime start, System.DateTime end, double duration)
         {
             base.덷(start);
             돎(end);
