@@ -223,7 +223,7 @@ namespace 덳
 }
 namespace 돖
 {
-    internal class 뎪 : 돛.Norm
+    internal class AetrNorm : 돛.Norm
     {
         public override string 돇()
         {
