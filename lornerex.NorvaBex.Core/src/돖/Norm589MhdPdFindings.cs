@@ -249,7 +249,7 @@ namespace 돖
         {
             return new List<돛.DayUnitInfo>
 			{
-				new 덺()
+				new AetrIrregularDayUnit()
 			};
         }
 
@@ -1255,7 +1255,7 @@ namespace 돖
             }
         }
     }
-    internal class 덺 : 돛.DayUnitInfo
+    internal class AetrIrregularDayUnit : 돛.DayUnitInfo
     {
         public override string 덷()
         {
