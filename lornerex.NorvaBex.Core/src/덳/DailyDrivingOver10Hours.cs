@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena maximálně povolená doba řízení dne.</summary>
-    internal class DailyDrivingOver10Hours : 돖.뎂
+    internal class DailyDrivingOver10Hours : 돖.AetrFinding
     {
         /// <summary>
         /// Measured driving time of the day in minutes; the grading in 돛 reads it.

@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Odpočinek, který se nepovažuje za TOD se příliš často opakuje.</summary>
-    internal class DailyRestUnder11HoursOverThreeTimes : 돖.뎂
+    internal class DailyRestUnder11HoursOverThreeTimes : 돖.AetrFinding
     {
         /// <summary>
         /// Number of events, stored as a double to fit the 돢/덷 shape of the other types.

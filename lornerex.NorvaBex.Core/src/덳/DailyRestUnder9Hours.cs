@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Doba do vyhovuje.</summary>
-    internal class DailyRestUnder9Hours : 돖.뎂
+    internal class DailyRestUnder9Hours : 돖.AetrFinding
     {
         /// <summary>
         /// Measured daily rest in minutes; a smaller value is a worse breach.

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     ///<summary>Překročena maximálně povolená doba řízení dne s posádkou rozšířenou o jednoho člena.</summary>
-    internal class ExtendedDailyDrivingOver9Hours : 돖.뎂
+    internal class ExtendedDailyDrivingOver9Hours : 돖.AetrFinding
     {
         /// <summary>
         /// Measured driving time of the day in minutes for a crew extended by one member.

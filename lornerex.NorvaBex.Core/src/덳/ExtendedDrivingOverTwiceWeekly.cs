@@ -6,7 +6,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Řízení s odchylkami, které se nepočítá jako TOD se příliš často opakuje.</summary>
-    internal class ExtendedDrivingOverTwiceWeekly : 돖.뎂
+    internal class ExtendedDrivingOverTwiceWeekly : 돖.AetrFinding
     {
         /// <summary>
         /// Number of events, held as a double like the other types.

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena povolená doba řízení za dva týdny (90 hodin).</summary>
-    internal class FortnightlyDrivingOver90Hours : 돖.뎂
+    internal class FortnightlyDrivingOver90Hours : 돖.AetrFinding
     {
         /// <summary>
         /// Measured driving over two weeks in minutes.

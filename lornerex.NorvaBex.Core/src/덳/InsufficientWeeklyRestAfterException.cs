@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena doba mezi TOD - poslední předchozí TOD bez bezpečné zastávky a této chyby řízení nebo vícedenního odpočinku < 23 h.</summary>
-    internal class InsufficientWeeklyRestAfterException : 돖.뎂
+    internal class InsufficientWeeklyRestAfterException : 돖.AetrFinding
     {
         public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎙;
 

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Předchozí TOD - poslední předchozí TOD, resp. před více jak 2- týdenním odpočinkem se na rozdíl od PDO48 nepočítá se jako TOD (odpočinek <= 168 hodin).</summary>
-    internal class IrregularWeeklyRestIntervalExceeded : 돖.뎂
+    internal class IrregularWeeklyRestIntervalExceeded : 돖.AetrFinding
     {
         /// <summary>
         /// Minutes between rests, graded against 6 × 2880 = 17280 minutes.

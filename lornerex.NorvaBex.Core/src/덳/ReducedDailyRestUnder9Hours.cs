@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Doba do vyhovuje (zkrácený odpočinek).</summary>
-    internal class ReducedDailyRestUnder9Hours : 돖.뎂
+    internal class ReducedDailyRestUnder9Hours : 돖.AetrFinding
     {
         /// <summary>
         /// Measured rest in minutes for the shortened-rest case.

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Porušena doba odpočinku řízením.</summary>
-    internal class RestBrokenByDriving : 돖.뎂
+    internal class RestBrokenByDriving : 돖.AetrFinding
     {
         public override global::돛.Finding.el 돎() => global::돛.Finding.el.뎡;
 

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Nepovolený odpočinek před nebo po Zvláštní podmínce dopravy.</summary>
-    internal class RestCompensationNotFound : 돖.뎂
+    internal class RestCompensationNotFound : 돖.AetrFinding
     {
         /// <summary>
         /// Measured rest in minutes, shown in the message only; no limit is recorded and grading

@@ -4,7 +4,7 @@ using lornerex.App.Localization;
 namespace 덳
 {
     /// <summary>Dvě zkrácené TOD <= 160 hodin (jiná, nepravidelná doba odpočinku).</summary>
-    internal class TwoReducedWeeklyRests : 돖.뎂
+    internal class TwoReducedWeeklyRests : 돖.AetrFinding
     {
         /// <summary>
         /// Minutes of the first shortened rest; the constructor copies it from that rest.

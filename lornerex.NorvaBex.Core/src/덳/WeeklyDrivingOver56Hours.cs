@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena povolená doba řízení za týden (56 hodin).</summary>
-    internal class WeeklyDrivingOver56Hours : 돖.뎂
+    internal class WeeklyDrivingOver56Hours : 돖.AetrFinding
     {
         /// <summary>
         /// Measured weekly driving time in minutes.

@@ -5,7 +5,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Překročena povolená doba mezi TOD - dva posunuté TOD <= 168 hodin (víkendový odpočinek).</summary>
-    internal class WeeklyRestIntervalExceeded : 돖.뎂
+    internal class WeeklyRestIntervalExceeded : 돖.AetrFinding
     {
         /// <summary>
         /// Minutes between the two rests; grading measures how far this exceeds 8640.

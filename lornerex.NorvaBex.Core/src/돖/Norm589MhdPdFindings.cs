@@ -1267,7 +1267,7 @@ namespace 돖
             return (string)locMessages.n_AETR_norma_nepravidelna;
         }
     }
-    internal abstract class 뎂 : global::돛.Finding
+    internal abstract class AetrFinding : global::돛.Finding
     {
         public override string 뎛()
         {
@@ -1282,14 +1282,14 @@ namespace 돖
 }
 namespace 덳
 {
-    internal abstract class 뎍 : 돖.뎂
+    internal abstract class 뎍 : 돖.AetrFinding
     {
         public override string 돏()
         {
             return d.hb.뎴덵();
         }
     }
-    internal class 뎗 : 돖.뎂
+    internal class 뎗 : 돖.AetrFinding
     {
         private double minutes;
 
@@ -1372,7 +1372,7 @@ namespace 덳
             return d.hb.돏();
         }
     }
-    internal class 뎱 : 돖.뎂
+    internal class 뎱 : 돖.AetrFinding
     {
         private double minutes;
 
