@@ -1251,7 +1251,7 @@ namespace 돖
                     return;
                 }
 
-                norm.덷(context, data, new 덳.뎗(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                norm.덷(context, data, new 덳.AetrDrivingBreakNotKept(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
             }
         }
     }
@@ -1289,7 +1289,7 @@ namespace 덳
             return d.hb.뎴덵();
         }
     }
-    internal class 뎗 : 돖.AetrFinding
+    internal class AetrDrivingBreakNotKept : 돖.AetrFinding
     {
         private double minutes;
 
@@ -1320,11 +1320,11 @@ namespace 덳
             extraMinutes = value;
         }
 
-        public 뎗()
+        public AetrDrivingBreakNotKept()
         {
         }
 
-        public 뎗(System.DateTime start, System.DateTime end, double duration, double breakMinutes)
+        public AetrDrivingBreakNotKept(System.DateTime start, System.DateTime end, double duration, double breakMinutes)
         {
             base.덷(start);
             base.돎(end);
