@@ -1247,7 +1247,7 @@ namespace 돖
                 ReportCount++;
                 if (IsIrregularNorm(data, state))
                 {
-                    norm.덷(context, data, new 덳.뎱(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
+                    norm.덷(context, data, new 덳.AetrIrregularDrivingBreakNotKept(((global::돎.ChangePoint)state.뎙()).덷(), ((global::돎.ChangePoint)state.덳()).돛(), state.돖(), state.뎛().돎()));
                     return;
                 }
 
@@ -1372,7 +1372,7 @@ namespace 덳
             return d.hb.돏();
         }
     }
-    internal class 뎱 : 돖.AetrFinding
+    internal class AetrIrregularDrivingBreakNotKept : 돖.AetrFinding
     {
         private double minutes;
 
@@ -1403,11 +1403,11 @@ namespace 덳
             extraMinutes = value;
         }
 
-        public 뎱()
+        public AetrIrregularDrivingBreakNotKept()
         {
         }
 
-        public 뎱(System.DateTime start, System.DateTime end, double duration, double breakMinutes)
+        public AetrIrregularDrivingBreakNotKept(System.DateTime start, System.DateTime end, double duration, double breakMinutes)
         {
             base.덷(start);
             base.돎(end);
