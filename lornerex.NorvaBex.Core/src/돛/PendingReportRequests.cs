@@ -9,15 +9,15 @@ namespace 돛
     /// </summary>
     internal class PendingReportRequests
     {
-        private readonly ConcurrentQueue<돈> requests = new();
+        private readonly ConcurrentQueue<QueuedReportRequest> requests = new();
 
         public int 덷() => requests.Count;
 
         public void 덷(string company, string user, string token, string requestId, string reportId, List<ReportParam> parameters)
-            => requests.Enqueue(new 돈(company, user, token, requestId, reportId, parameters));
+            => requests.Enqueue(new QueuedReportRequest(company, user, token, requestId, reportId, parameters));
 
         /// <summary>The oldest waiting request, or null when none waits.</summary>
-        public 돈 돎() => requests.TryDequeue(out var request) ? request : null;
+        public QueuedReportRequest 돎() => requests.TryDequeue(out var request) ? request : null;
     }
 
     /// <summary>
@@ -25,7 +25,7 @@ namespace 돛
     /// per both), the API token the report reads its data with, the request and report IDs and
     /// the report's parameters.
     /// </summary>
-    internal class 돈(string company, string user, string token, string requestId, string reportId, List<ReportParam> parameters)
+    internal class QueuedReportRequest(string company, string user, string token, string requestId, string reportId, List<ReportParam> parameters)
     {
         public string 돛() => company;
         public string 돇() => user;

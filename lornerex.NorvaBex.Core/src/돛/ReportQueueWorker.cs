@@ -44,7 +44,7 @@ internal class ReportQueueWorker(돝 context, string storeName, lornerex.App.bbA
     }
 
 
-    private async Task RunReport(돈 request)
+    private async Task RunReport(QueuedReportRequest request)
     {
         ReportResult reportResult = await ResultStore().덷(request.돛(), request.돇(), request.돖(), request.뎜());
         List<ReportInfo> list = workerContext.dbb.ReportRegistry.GetDefaultReportInfos();
@@ -101,7 +101,7 @@ internal class ReportQueueWorker(돝 context, string storeName, lornerex.App.bbA
         {
             try
             {
-                돈 request = Queue().돎();
+                QueuedReportRequest request = Queue().돎();
                 if (request != null)
                 {
                     await RunReport(request);
