@@ -10,7 +10,7 @@ namespace Norm561Findings
     /// <summary>
     /// Driver age finding; its severity is fixed and does not depend on measured values.
     /// </summary>
-    [뎚]
+    [ReportedFinding]
     internal class DriverAge : Finding2017
     {
         [SpecialName]

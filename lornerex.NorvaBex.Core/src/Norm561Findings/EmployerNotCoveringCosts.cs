@@ -10,7 +10,7 @@ namespace Norm561Findings
     /// <summary>
     /// Employer not covering costs; a fixed finding with no measured minutes or counts.
     /// </summary>
-    [뎚]
+    [ReportedFinding]
     internal class EmployerNotCoveringCosts : Finding2017
     {
         [SpecialName]

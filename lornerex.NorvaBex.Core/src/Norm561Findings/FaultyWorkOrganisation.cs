@@ -10,7 +10,7 @@ namespace Norm561Findings
     /// <summary>
     /// Faulty work organisation or instruction; fixed severity, no parameters.
     /// </summary>
-    [뎚]
+    [ReportedFinding]
     internal class FaultyWorkOrganisation : Finding2017
     {
         [SpecialName]

@@ -10,7 +10,7 @@ namespace Norm561Findings
     /// <summary>
     /// No place of residence; fixed severity and category, no measured parameters.
     /// </summary>
-    [뎚]
+    [ReportedFinding]
     internal class NoPlaceOfResidence : Finding2017
     {
         [SpecialName]

@@ -10,7 +10,7 @@ namespace Norm561Findings
     /// <summary>
     /// Rest taken in the vehicle; fixed severity, nothing measured.
     /// </summary>
-    [뎚]
+    [ReportedFinding]
     internal class RestInVehicle : Finding2017
     {
         [SpecialName]

@@ -10,7 +10,7 @@ namespace Norm561Findings
     /// <summary>
     /// Wage linked to distance driven; fixed severity, no parameters.
     /// </summary>
-    [뎚]
+    [ReportedFinding]
     internal class WageLinkedToDistance : Finding2017
     {
         [SpecialName]

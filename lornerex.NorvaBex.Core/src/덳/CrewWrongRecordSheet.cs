@@ -3,7 +3,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for a wrong record sheet used by the crew; it has a middle severity level.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 internal class CrewWrongRecordSheet
     : 뎍
 {

@@ -4,7 +4,7 @@ using lornerex.NorvaBex.API.Localization;
 namespace 덳
 {
     /// <summary>Nepředložení správného počtu výtisků ve správném čase.</summary>
-    [돛.뎚]
+    [돛.ReportedFinding]
     internal class PrintoutsNotPresented : 뎍
     {
         public override bbLoc 덳() => locMessages.n_AETR_msg_NepredlozenSpravnyPocetListyVytisku;
@@ -24,7 +24,7 @@ namespace 덳
     }
 
     ///<summary>Nevyhotovení výtisku.</summary>
-    [돛.뎚]
+    [돛.ReportedFinding]
     internal class PrintoutNotMade : 뎍
     {
         public override bbLoc 덳() => locMessages.n_AETR_msg_NevyhotoveniVytisku;
@@ -44,7 +44,7 @@ namespace 덳
     }
 
     ///<summary>Chybný druh činnosti.</summary>
-    [돛.뎚]
+    [돛.ReportedFinding]
     internal class WrongActivityType : 뎍
     {
         public override bbLoc 덳() => locMessages.n_AETR_msg_NespravnyDruhCinnosti;

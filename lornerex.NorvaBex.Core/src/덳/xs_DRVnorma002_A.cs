@@ -7,7 +7,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for a second driver's card inserted wrongly; it has a middle severity level.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돡
     : 덳.뎍
 {

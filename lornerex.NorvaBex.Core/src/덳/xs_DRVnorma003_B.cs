@@ -10,7 +10,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for records that were not added to the card by hand.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돆
     : 덳.뎍
 {

@@ -8,7 +8,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for using damaged record sheets.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 뎰
     : 덳.뎍
 {

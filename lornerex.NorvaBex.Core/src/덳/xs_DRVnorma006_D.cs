@@ -8,7 +8,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for using a dirty or damaged card.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 뎃
     : 덳.뎍
 {

@@ -8,7 +8,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for a record sheet used for longer than 24 hours.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돋
     : 덳.뎍
 {

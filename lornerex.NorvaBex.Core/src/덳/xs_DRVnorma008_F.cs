@@ -10,7 +10,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for a record sheet that was not used.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 뎄
     : 덳.뎍
 {

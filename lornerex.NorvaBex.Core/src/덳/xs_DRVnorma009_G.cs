@@ -8,7 +8,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for removing the card when that was not allowed.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돗
     : 덳.뎍
 {

@@ -10,7 +10,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for driving without a driver card.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 덮
     : 덳.뎍
 {

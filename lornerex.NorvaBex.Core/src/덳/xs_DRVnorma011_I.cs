@@ -10,7 +10,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for printouts kept in poor condition.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돐
     : 덳.뎍
 {

@@ -5,7 +5,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for using equipment of an unapproved type.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 덻
     : 덳.뎍
 {

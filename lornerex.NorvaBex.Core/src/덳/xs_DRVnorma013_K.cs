@@ -9,7 +9,7 @@ namespace 덳;
 /// Report entry for using a card without being entitled to it; its severity level differs from the
 /// other card entries.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돫
     : 덳.뎍
 {

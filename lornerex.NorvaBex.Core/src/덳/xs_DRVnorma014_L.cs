@@ -8,7 +8,7 @@ namespace 덳;
 /// <summary>
 /// Report entry for a driver who holds more than one card.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class 돟
     : 덳.뎍
 {

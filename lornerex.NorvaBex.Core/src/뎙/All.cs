@@ -5,10 +5,10 @@ using lornerex.NorvaBex.API.Localization;
 namespace 뎙
 {
   /// <summary>
-  /// The 돛.뎚 attribute is what lets EvaluationTypeRegistry.덷(DateTime) offer this type; without it the type is loaded
+  /// The 돛.ReportedFinding attribute is what lets EvaluationTypeRegistry.덷(DateTime) offer this type; without it the type is loaded
   /// but never returned there.
   /// </summary>
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 돢 : 돖.Norm165Violation
   {
     /// <summary>
@@ -35,7 +35,7 @@ namespace 뎙
     public override System.DateTime 뎙() => new System.DateTime(2010, 1, 1);
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎴 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepredlozenSpravnyPocetListyVytisku;
@@ -54,7 +54,7 @@ namespace 뎙
     public override System.DateTime 뎙() => new System.DateTime(2010, 1, 1);
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎽 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NespravnyDruhCinnosti;
@@ -68,7 +68,7 @@ namespace 뎙
     public override string 돖() => d.hb.뎛독();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 돬 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_OsadkaNespravnyList;
@@ -85,7 +85,7 @@ namespace 뎙
     public override string 돖() => d.hb.돢뎉();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 델 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_DruhyRidicChybneVlozeni;
@@ -102,7 +102,7 @@ namespace 뎙
     public override string 돖() => d.hb.돢뎉();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎳 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaList;
@@ -116,7 +116,7 @@ namespace 뎙
     public override string 돖() => d.hb.돢뎁();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 덹 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaKartu;
@@ -141,7 +141,7 @@ namespace 뎙
     public override System.DateTime 뎙() => new System.DateTime(2000, 1, 1);
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎺 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiPoskozenychZaznamovychListu;
@@ -155,7 +155,7 @@ namespace 뎙
     public override string 돖() => d.hb.뎡뎦();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 독 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiZnecistenePoskozeneKarty;
@@ -169,7 +169,7 @@ namespace 뎙
     public override string 돖() => d.hb.뎡뎦();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 돤 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_ListPouzivanDeleJak24;
@@ -183,7 +183,7 @@ namespace 뎙
     public override string 돖() => d.hb.돎뎯();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎔 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepouzityZaznamovyList;
@@ -197,7 +197,7 @@ namespace 뎙
     public override string 돖() => d.hb.돎뎯();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎫 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NeopravneneVyjmutiKarty;
@@ -211,7 +211,7 @@ namespace 뎙
     public override string 돖() => d.hb.돎뎯();
   }
 
-  [돛.뎚]
+  [돛.ReportedFinding]
   class 뎇 : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_RizeniBezKartyRidice;

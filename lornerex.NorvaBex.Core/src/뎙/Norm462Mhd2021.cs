@@ -10,7 +10,7 @@ using 돖;
 namespace 뎙
 {
     #region 9_13
-    [돛.뎚]
+    [돛.ReportedFinding]
     class DeviceNotCompliantViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_ZarizeniNesplnujePodminky; }
@@ -30,7 +30,7 @@ namespace 뎙
 
 
     #region 9_16
-    [돛.뎚]
+    [돛.ReportedFinding]
     class WeeklyRestInVehicleViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_TydenniOdpocinekVeVozidle; }
@@ -48,7 +48,7 @@ namespace 뎙
     #endregion
 
     #region 9_19
-    [돛.뎚]
+    [돛.ReportedFinding]
     class ReturnToResidenceViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_NavratDoMistaBydliste; }
@@ -66,7 +66,7 @@ namespace 뎙
     #endregion
 
     #region 9_22
-    [돛.뎚]
+    [돛.ReportedFinding]
     class CabotageViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_Kabotaz; }
@@ -83,7 +83,7 @@ namespace 뎙
     }
     #endregion
     #region 9_23
-    [돛.뎚]
+    [돛.ReportedFinding]
     class IdentityNotProvenViolation : Sk462Violation
     {
         public override bbLoc 덳() { return lornerex.NorvaBex.API.Localization.locMessages.n_462SK_msg_NeprokazaniTotoznosti; }

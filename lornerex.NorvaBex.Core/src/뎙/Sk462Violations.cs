@@ -9,9 +9,9 @@ namespace 뎙;
 /// Each offence class below follows the same shape. 덳 gives the localized message, 돛 gives an ek
 /// value that varies per offence, and 덷 gives ej.돇 in every class. 돇 always gives d.hb.돢뎅, and 돖
 /// gives either 돎뎯 or 뎡뎦. 뎜 gives a per-offence d.hb text, and several offences share the same one.
-/// Every class carries the [뎚] attribute, so a new offence should copy it as well.
+/// Every class carries the [ReportedFinding] attribute, so a new offence should copy it as well.
 /// </summary>
-[뎚]
+[ReportedFinding]
 internal class UninstalledTachographViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -44,7 +44,7 @@ internal class UninstalledTachographViolation : Sk462Violation
         return d.hb.뎓덷();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class IncorrectlyRepairedTachographViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -77,7 +77,7 @@ internal class IncorrectlyRepairedTachographViolation : Sk462Violation
         return d.hb.뎓덷();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class DamagedRecordSheetsViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -110,7 +110,7 @@ internal class DamagedRecordSheetsViolation : Sk462Violation
         return d.hb.뎓덷();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class FifteenDaysWithoutCardViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -143,7 +143,7 @@ internal class FifteenDaysWithoutCardViolation : Sk462Violation
         return d.hb.뎓덷();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class UnreportedLossOrTheftViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -176,7 +176,7 @@ internal class UnreportedLossOrTheftViolation : Sk462Violation
         return d.hb.뎓덷();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class DirtyOrDamagedCardViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -209,7 +209,7 @@ internal class DirtyOrDamagedCardViolation : Sk462Violation
         return d.hb.돀뎜();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class UnauthorizedCardUseViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -242,7 +242,7 @@ internal class UnauthorizedCardUseViolation : Sk462Violation
         return d.hb.돀뎜();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class DriverCardNotPresentedViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -275,7 +275,7 @@ internal class DriverCardNotPresentedViolation : Sk462Violation
         return d.hb.돀덳();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class MissingWorkBreakViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -308,7 +308,7 @@ internal class MissingWorkBreakViolation : Sk462Violation
         return d.hb.돏돊();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class DataDestructionViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -341,7 +341,7 @@ internal class DataDestructionViolation : Sk462Violation
         return d.hb.돢뎑();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class MissingManualReasonPrintoutViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -374,7 +374,7 @@ internal class MissingManualReasonPrintoutViolation : Sk462Violation
         return d.hb.돢돃();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class MissingDutyRosterViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -407,7 +407,7 @@ internal class MissingDutyRosterViolation : Sk462Violation
         return d.hb.돢뎟();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class MissingDutyRosterUpTo50KmViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -440,7 +440,7 @@ internal class MissingDutyRosterUpTo50KmViolation : Sk462Violation
         return d.hb.돢뎟();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class OffenceRecordNotPresentedViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -473,7 +473,7 @@ internal class OffenceRecordNotPresentedViolation : Sk462Violation
         return d.hb.뎚뎨();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class MissingOtherEmployerViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -506,7 +506,7 @@ internal class MissingOtherEmployerViolation : Sk462Violation
         return d.hb.돏돡();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class DrivingTimeLimitViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -539,7 +539,7 @@ internal class DrivingTimeLimitViolation : Sk462Violation
         return d.hb.돏돍();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class RestPeriodViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -572,7 +572,7 @@ internal class RestPeriodViolation : Sk462Violation
         return d.hb.돏돍();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class BreaksViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -605,7 +605,7 @@ internal class BreaksViolation : Sk462Violation
         return d.hb.돏돍();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class WrongActivityTypeViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -638,7 +638,7 @@ internal class WrongActivityTypeViolation : Sk462Violation
         return d.hb.돢돡();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class CardNotReplacedViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -671,7 +671,7 @@ internal class CardNotReplacedViolation : Sk462Violation
         return d.hb.돏돕();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class UnreportedTheftViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -704,7 +704,7 @@ internal class UnreportedTheftViolation : Sk462Violation
         return d.hb.뎚뎧();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class InspectionRefusalViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -737,7 +737,7 @@ internal class InspectionRefusalViolation : Sk462Violation
         return d.hb.돏돋();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class CardLendingViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -770,7 +770,7 @@ internal class CardLendingViolation : Sk462Violation
         return d.hb.돢돆();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class NoEmploymentViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -803,7 +803,7 @@ internal class NoEmploymentViolation : Sk462Violation
         return d.hb.돢뎰();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class DistanceBonusViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -836,7 +836,7 @@ internal class DistanceBonusViolation : Sk462Violation
         return d.hb.뎓덷();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class RecordManipulationViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -869,7 +869,7 @@ internal class RecordManipulationViolation : Sk462Violation
         return d.hb.돀뎜();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class ForgeryViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -902,7 +902,7 @@ internal class ForgeryViolation : Sk462Violation
         return d.hb.돀덳();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class HackingViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -935,7 +935,7 @@ internal class HackingViolation : Sk462Violation
         return d.hb.돏돊();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class ForeignOrMultipleCardsViolation : Sk462Violation
 {
     public override bbLoc 덳()
@@ -968,7 +968,7 @@ internal class ForeignOrMultipleCardsViolation : Sk462Violation
         return d.hb.돀뎜();
     }
 }
-[뎚]
+[ReportedFinding]
 internal class RecordingEquipmentNotUsedViolation : Sk462Violation
 {
     public override bbLoc 덳()

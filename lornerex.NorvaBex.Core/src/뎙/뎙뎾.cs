@@ -7,7 +7,7 @@ namespace 뎙
     /// 165/2014, digital tachograph): one finding per run of days without them, from the first
     /// day's start to the last day's end, with the number of days.
     /// </summary>
-    [돛.뎚]
+    [돛.ReportedFinding]
     class 뎾 : 돖.Norm165Violation
     {
         public 뎾() { }

@@ -4,7 +4,7 @@ namespace 뎛;
 /// Report entry for a driver card that was not presented; it has the highest severity level used
 /// here.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class DriverCardNotPresented
     : 덳.뎍
 {
@@ -30,7 +30,7 @@ class DriverCardNotPresented
 /// <summary>
 /// Report entry for a driver who did not make sure the equipment worked and was used properly.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class EquipmentUseNotEnsured
     : 덳.뎍
 {
@@ -53,7 +53,7 @@ class EquipmentUseNotEnsured
 /// <summary>
 /// Report entry for an operator who did not hand over the required records.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 class RequiredRecordsNotPresented
     : 덳.뎍
 {

@@ -555,7 +555,7 @@ namespace 돎
     }
 
     /// <summary>
-    /// Only types marked with 돛.뎚 whose validity range includes date, both ends inclusive. Each
+    /// Only types marked with 돛.ReportedFinding whose validity range includes date, both ends inclusive. Each
     /// call returns new instances.
     /// </summary>
     public static 돛.Finding[] 덷(DateTime date)
@@ -564,7 +564,7 @@ namespace 돎
       List<돛.Finding> result = new List<돛.Finding>();
       foreach (돛.Finding violationType in EvaluationTypeRegistry.뎜())
       {
-        object[] customAttributes = violationType.GetType().GetCustomAttributes(typeof (돛.뎚), true);
+        object[] customAttributes = violationType.GetType().GetCustomAttributes(typeof (돛.ReportedFindingAttribute), true);
         if (customAttributes != null && customAttributes.Length != 0 && (Activator.CreateInstance(violationType.GetType()) is 돛.Finding instance && date >= instance.뎡()) && date <= instance.뎙())
           result.Add(instance);
       }

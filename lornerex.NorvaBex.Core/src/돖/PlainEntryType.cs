@@ -6,7 +6,7 @@ namespace 돖;
 /// <summary>
 /// Entry type whose action is Finding.ej.돖; its display strings are built from ckp and the base text.
 /// </summary>
-[돛.뎚]
+[돛.ReportedFinding]
 internal class PlainEntryType : 돛.Finding
 {
     public override string 뎛() => ckp;

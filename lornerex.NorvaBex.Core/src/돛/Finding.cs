@@ -6,7 +6,7 @@ namespace 돛
     /// Marks a finding class the evaluation reports (attribute on the finding types).
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    internal sealed class 뎚 : Attribute
+    internal sealed class ReportedFindingAttribute : Attribute
     {
     }
 
