@@ -867,7 +867,7 @@ namespace 돇
     internal class 돞 : global::돎.CardFileReader
     {
         #region Structure
-        public global::돛.돋 apf = new global::돛.돋();
+        public global::돛.SensorInstallationData apf = new global::돛.SensorInstallationData();
         #endregion
         #region Interpretation
         public override void ReadData(Stream stream, int count)

@@ -42,7 +42,7 @@ namespace 돛
     }
 
     /// <summary>The sensor installation data of a workshop card (the 16 byte key data).</summary>
-    class 돋
+    class SensorInstallationData
     {
         public byte[] aia = new byte[0];
 
