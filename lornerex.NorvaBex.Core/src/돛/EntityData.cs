@@ -26,7 +26,7 @@ namespace 돛
 
         public global::돎.SpanSet FourthPeriods { get; } = new global::돎.SpanSet();
 
-        public 돛 Summary { get; set; } = new 돛();
+        public EntitySummary Summary { get; set; } = new EntitySummary();
 
         public WeekList Weeks { get; set; } = new WeekList();
 
@@ -42,7 +42,7 @@ namespace 돛
         }
 
         /// <summary>The summary of the entity's data (nothing reads more of it than its presence).</summary>
-        internal class 돛
+        internal class EntitySummary
         {
         }
     }
