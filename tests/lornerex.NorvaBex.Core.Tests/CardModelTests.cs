@@ -15,8 +15,8 @@ public class CardModelTests
     {
         var data = CardFiles.DriverCardFile(gen2);
 
-        Assert.True(돎.돜.덷(new MemoryStream(data)));
-        var card = Assert.IsType<돇.뎧>(돎.돜.덷(data));
+        Assert.True(돎.TachographCard.덷(new MemoryStream(data)));
+        var card = Assert.IsType<돇.뎧>(돎.TachographCard.덷(data));
         Assert.Equal(gen2, card.aop != null);
         Assert.Equal(!gen2, card.aoo != null);
 
@@ -81,7 +81,7 @@ public class CardModelTests
         lornerex.NorvaBex.Tools.Tacho.bbTacho_Resources.Data = rootId.Concat(root.Modulus!).Concat(Fixed(Number(root.Exponent!), 8)).ToArray();
         try
         {
-            var model = 돎.돜.덷(data);
+            var model = 돎.TachographCard.덷(data);
             model.뎛();
             var status = model.뎙().GetSets().ToDictionary(set => set.Type_First, set => set.GetStatus().Level());
             Assert.Equal(덷.뎙.덷, status[0x0520]);

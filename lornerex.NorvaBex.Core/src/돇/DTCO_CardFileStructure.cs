@@ -321,7 +321,7 @@ namespace 돇
     /// <summary>
     /// Represents the standard tachograph driver card.
     /// </summary>
-    internal class 뎧 : global::돎.돜
+    internal class 뎧 : global::돎.TachographCard
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]
@@ -735,7 +735,7 @@ namespace 돇
         #endregion
     }
 
-    internal abstract class 뎾 : global::돎.돜
+    internal abstract class 뎾 : global::돎.TachographCard
     {
         #region Structure
         public 뎣 aou = new 뎣();
@@ -989,7 +989,7 @@ namespace 돇
         #endregion
     }
 
-    internal abstract class 돈 : global::돎.돜
+    internal abstract class 돈 : global::돎.TachographCard
     {
         #region Structure
         public 데 apo = new 데();

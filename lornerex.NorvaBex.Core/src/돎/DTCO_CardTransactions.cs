@@ -8,7 +8,7 @@ namespace 돎
     /// <summary>
     /// The root class of all EU tachograph cards.
     /// </summary>
-    internal abstract class 돜
+    internal abstract class TachographCard
     {
         #region Card properties
         private 뎊 cardType;
@@ -91,7 +91,7 @@ namespace 돎
         #endregion
 
         #region Constructor
-        protected 돜(CardFileSet structure)
+        protected TachographCard(CardFileSet structure)
         {
             files = structure;
             cardType = structure.GetCardType();
@@ -113,7 +113,7 @@ namespace 돎
         /// Parses the file set from the stream and builds a card object from it. Card type 0 is the
         /// only supported kind, and any other kind throws.
         /// </summary>
-        public static 돜 돎(Stream stream)
+        public static TachographCard 돎(Stream stream)
         {
             CardFileSet structure = new CardFileSet();
             structure.ReadFrom(stream);
@@ -129,7 +129,7 @@ namespace 돎
             }
         }
 
-        public static 돜 덷(byte[] data)
+        public static TachographCard 덷(byte[] data)
         {
             using (MemoryStream stream = new MemoryStream(data))
             {

@@ -59,12 +59,12 @@ internal class DataBlockHeader
         global::덷.뎜.덷(stream, out tag);
         // The tag is validated before the kind and the length are read, so a bad tag leaves the
         // stream just after the tag.
-        if (!CardFileSet.IsKnownFileId(tag)) { throw new Exception((string)돜.aqj + d.hb.돎덮() + (string)UnknownTagText + tag.ToString(d.hb.돇뎶())); }
+        if (!CardFileSet.IsKnownFileId(tag)) { throw new Exception((string)TachographCard.aqj + d.hb.돎덮() + (string)UnknownTagText + tag.ToString(d.hb.돇뎶())); }
 
         byte rawKind;
         global::덷.뎜.덷(stream, out rawKind);
         // The error text shows the tag and not the raw kind byte that failed the check.
-        if (!Enum.IsDefined(typeof(뎸), rawKind)) { throw new Exception((string)돜.aqj + d.hb.돎덮() + (string)UnknownKindText + tag.ToString(d.hb.돎뎊())); }
+        if (!Enum.IsDefined(typeof(뎸), rawKind)) { throw new Exception((string)TachographCard.aqj + d.hb.돎덮() + (string)UnknownKindText + tag.ToString(d.hb.돎뎊())); }
 
         kind = (뎸)rawKind;
         global::덷.뎜.덷(stream, out length);

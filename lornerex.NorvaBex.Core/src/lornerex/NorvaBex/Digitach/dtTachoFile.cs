@@ -10,7 +10,7 @@ public static class dtTachoFile
     {
         // Card detection runs first, so a stream that passes both checks is reported as a card
         // file.
-        if (global::돎.돜.덷(s)) { return dtTachoFileType.Card; }
+        if (global::돎.TachographCard.덷(s)) { return dtTachoFileType.Card; }
         if (global::돎.VuDownloadFile.IsVehicleUnitFile(s)) { return dtTachoFileType.Vehicle; }
         return dtTachoFileType.Unknown;
     }

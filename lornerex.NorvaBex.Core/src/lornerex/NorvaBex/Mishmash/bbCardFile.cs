@@ -4,13 +4,13 @@ namespace lornerex.NorvaBex.Mishmash
 {
     /// <summary>
     /// A tachograph card file under the name the evaluator's readable form (bbWelmerio_Core_Engine_API)
-    /// uses: the card model 돎.돜 read from the card file set (the driver card is Cards.bbCardFileGen1).
+    /// uses: the card model 돎.TachographCard read from the card file set (the driver card is Cards.bbCardFileGen1).
     /// </summary>
     internal class bbCardFile
     {
-        internal readonly global::돎.돜 Model;
+        internal readonly global::돎.TachographCard Model;
 
-        protected bbCardFile(global::돎.돜 model)
+        protected bbCardFile(global::돎.TachographCard model)
         {
             Model = model;
         }
@@ -18,7 +18,7 @@ namespace lornerex.NorvaBex.Mishmash
         /// <summary>Reads the card file set from the stream; a driver card gives a Cards.bbCardFileGen1.</summary>
         public static bbCardFile Parse(Stream stream)
         {
-            global::돎.돜 model = global::돎.돜.돎(stream);
+            global::돎.TachographCard model = global::돎.TachographCard.돎(stream);
             return model is global::돇.뎧 driverCard ? new lornerex.NorvaBex.Cards.bbCardFileGen1(driverCard) : new bbCardFile(model);
         }
 
