@@ -325,7 +325,7 @@ namespace 돇
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]
-        public global::돎.돧 aoo;
+        public global::돎.DriverCardStructureG1 aoo;
 
         [lornerex.NorvaBex.Tools.bbTreezNode("G2", false, " = ", null)]
         public global::돎.뎉 aop;
@@ -340,7 +340,7 @@ namespace 돇
         {
             if (structure.FindSet(0x0501, global::돎.뎕.덷) != null)
             {
-                aoo = new global::돎.돧(structure);
+                aoo = new global::돎.DriverCardStructureG1(structure);
             }
             if (structure.FindSet(0x0501, global::돎.뎕.돎) != null)
             {

@@ -13,7 +13,7 @@ namespace lornerex.NorvaBex.Cards
 
         /// <summary>The card's generation parts, shown in the file's tree (bbTreezualizerNode) as the card model shows them.</summary>
         [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]
-        public global::돎.돧 G1 => Card.aoo;
+        public global::돎.DriverCardStructureG1 G1 => Card.aoo;
 
         [lornerex.NorvaBex.Tools.bbTreezNode("G2", false, " = ", null)]
         public global::돎.뎉 G2 => Card.aop;

@@ -81,7 +81,7 @@ namespace 돎
     /// First generation driver card structure: its files are registered with the card file set in
     /// the order of the card, the counts taken from the application identification.
     /// </summary>
-    internal class 돧
+    internal class DriverCardStructureG1
     {
         public global::돇.DriverApplicationIdentificationG1 ama = new global::돇.DriverApplicationIdentificationG1();
         public global::돇.뎥 alz = new global::돇.뎥();
@@ -98,7 +98,7 @@ namespace 돎
         public global::돇.돉 amk = new global::돇.돉();
         public global::돇.돑 aml = new global::돇.돑();
 
-        internal 돧(CardFileSet structure)
+        internal DriverCardStructureG1(CardFileSet structure)
         {
             structure.TryApply(ama, bbTacho_File.Gen1_Driver_EF_Application_Identification, 뎕.덷, true, 0, false, false);
             structure.TryApply(alz, bbTacho_File.Gen1_Driver_EF_Card_Certificate, 뎕.덷, true, 0, false, false);
