@@ -105,7 +105,7 @@ namespace 돎
         /// state's spans, first and last entries and both totals. Zero or negative totals leave
         /// everything untouched.
         /// </summary>
-        protected void 덷(DriverEvaluation 구간정보, global::돛.Norm 기록, global::돛.EvaluationData 일단위자료, 돎 분할기록, ea 상태, bool 처리여부)
+        protected void 덷(DriverEvaluation 구간정보, global::돛.Norm 기록, global::돛.EvaluationData 일단위자료, StateSnapshots 분할기록, ea 상태, bool 처리여부)
         {
             if (상태.돖() <= 0)
             {
@@ -209,7 +209,7 @@ namespace 돎
         {
             돖.EvaluationActivityList 로그목록 = this.덷(구간정보, 일단위자료, 주기간);
             ActivityEntry 현재항목 = null;
-            돎 분할기록 = new 돎();
+            StateSnapshots 분할기록 = new StateSnapshots();
             ea 상태 = new ea();
             상태.덷(주기간.돖());
             상태.돎(시작조건);
@@ -379,7 +379,7 @@ namespace 돎
         /// Holds candidate snapshots, the indexes already restored, and confirmed states kept in
         /// index order.
         /// </summary>
-        protected class 돎
+        protected class StateSnapshots
         {
             List<ea> 후보목록 = new List<ea>();
             List<int> 사용된색인 = new List<int>();
