@@ -96,39 +96,39 @@ namespace 돎
         /// </summary>
         internal 뎉(CardFileSet structure)
         {
-            structure.TryApply(anp, 0x0501, 뎕.돎, true, 0, false, false);
+            structure.TryApply(anp, 0x0501, CardGeneration.돎, true, 0, false, false);
             // The certificate files pass true as the last argument, unlike the data files.
-            structure.TryApply(anq, 0xC100, 뎕.돎, false, 0, false, true);
-            structure.TryApply(anr, 0xC101, 뎕.돎, true, 0, false, true);
-            structure.TryApply(ans, 0xC108, 뎕.돎, true, 0, false, true);
-            structure.TryApply(ant, 0xC109, 뎕.돎, false, 0, false, true);
-            structure.TryApply(anu, 0x0520, 뎕.돎, true, 0, false, false);
-            structure.TryApply(anv, 0x050E, 뎕.돎, false, 0, false, false);
-            structure.TryApply(anw, 0x0521, 뎕.돎, false, 0, false, false);
+            structure.TryApply(anq, 0xC100, CardGeneration.돎, false, 0, false, true);
+            structure.TryApply(anr, 0xC101, CardGeneration.돎, true, 0, false, true);
+            structure.TryApply(ans, 0xC108, CardGeneration.돎, true, 0, false, true);
+            structure.TryApply(ant, 0xC109, CardGeneration.돎, false, 0, false, true);
+            structure.TryApply(anu, 0x0520, CardGeneration.돎, true, 0, false, false);
+            structure.TryApply(anv, 0x050E, CardGeneration.돎, false, 0, false, false);
+            structure.TryApply(anw, 0x0521, CardGeneration.돎, false, 0, false, false);
             // The record count for this file comes from the application identification read above.
             // Registering it before anp would pass whatever anp held by default.
-            structure.TryApply(anx, 0x0502, 뎕.돎, true, (int)anp.amo.acn, false, false);
-            structure.TryApply(any, 0x0503, 뎕.돎, true, (int)anp.amo.돎, false, false);
-            structure.TryApply(anz, 0x0504, 뎕.돎, true, (int)anp.amo.aco, false, false);
-            structure.TryApply(aoa, 0x0505, 뎕.돎, true, (int)anp.amo.acp, false, false);
-            structure.TryApply(aob, 0x0506, 뎕.돎, true, (int)anp.amo.돛, false, false);
-            structure.TryApply(aoc, 0x0507, 뎕.돎, true, 0, false, false);
-            structure.TryApply(aod, 0x0508, 뎕.돎, true, 0, false, false);
-            structure.TryApply(aoe, 0x0522, 뎕.돎, true, (int)anp.amo.돖, false, false);
-            structure.TryApply(aof, 0x0523, 뎕.돎, true, (int)anp.amo.뎜, false, false);
-            structure.TryApply(aog, 0x0524, 뎕.돎, true, (int)anp.amo.돇, false, false);
+            structure.TryApply(anx, 0x0502, CardGeneration.돎, true, (int)anp.amo.acn, false, false);
+            structure.TryApply(any, 0x0503, CardGeneration.돎, true, (int)anp.amo.돎, false, false);
+            structure.TryApply(anz, 0x0504, CardGeneration.돎, true, (int)anp.amo.aco, false, false);
+            structure.TryApply(aoa, 0x0505, CardGeneration.돎, true, (int)anp.amo.acp, false, false);
+            structure.TryApply(aob, 0x0506, CardGeneration.돎, true, (int)anp.amo.돛, false, false);
+            structure.TryApply(aoc, 0x0507, CardGeneration.돎, true, 0, false, false);
+            structure.TryApply(aod, 0x0508, CardGeneration.돎, true, 0, false, false);
+            structure.TryApply(aoe, 0x0522, CardGeneration.돎, true, (int)anp.amo.돖, false, false);
+            structure.TryApply(aof, 0x0523, CardGeneration.돎, true, (int)anp.amo.뎜, false, false);
+            structure.TryApply(aog, 0x0524, CardGeneration.돎, true, (int)anp.amo.돇, false, false);
             // The files from 0x0525 to 0x0530 are registered only when this call returns true for
             // aoh. Their counts come from aoh.ani, so they cannot be registered before it.
-            if (structure.TryApply(aoh, 0x0525, 뎕.돎, false, 0, false, false))
+            if (structure.TryApply(aoh, 0x0525, CardGeneration.돎, false, 0, false, false))
             {
                 // This count is the same one used for EF_Places above (anp.amo.돛), so both files
                 // are sized alike.
-                structure.TryApply(aoi, 0x0526, 뎕.돎, false, (int)anp.amo.돛, false, false);
+                structure.TryApply(aoi, 0x0526, CardGeneration.돎, false, (int)anp.amo.돛, false, false);
                 // This count is the same one used for EF_GNSS_Places above (anp.amo.돇).
-                structure.TryApply(aoj, 0x0527, 뎕.돎, false, (int)anp.amo.돇, false, false);
-                structure.TryApply(aok, 0x0528, 뎕.돎, false, (int)aoh.ani.돎, false, false);
-                structure.TryApply(aol, 0x0529, 뎕.돎, false, (int)aoh.ani.돛, false, false);
-                structure.TryApply(aom, 0x0530, 뎕.돎, false, (int)aoh.ani.돇, false, false);
+                structure.TryApply(aoj, 0x0527, CardGeneration.돎, false, (int)anp.amo.돇, false, false);
+                structure.TryApply(aok, 0x0528, CardGeneration.돎, false, (int)aoh.ani.돎, false, false);
+                structure.TryApply(aol, 0x0529, CardGeneration.돎, false, (int)aoh.ani.돛, false, false);
+                structure.TryApply(aom, 0x0530, CardGeneration.돎, false, (int)aoh.ani.돇, false, false);
             }
         }
         #endregion
@@ -338,11 +338,11 @@ namespace 돇
         /// </summary>
         public 뎧(global::돎.CardFileSet structure) : base(structure)
         {
-            if (structure.FindSet(0x0501, global::돎.뎕.덷) != null)
+            if (structure.FindSet(0x0501, global::돎.CardGeneration.덷) != null)
             {
                 aoo = new global::돎.DriverCardStructureG1(structure);
             }
-            if (structure.FindSet(0x0501, global::돎.뎕.돎) != null)
+            if (structure.FindSet(0x0501, global::돎.CardGeneration.돎) != null)
             {
                 aop = new global::돎.뎉(structure);
             }
@@ -631,7 +631,7 @@ namespace 돇
         /// </summary>
         protected override global::덷.덳 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
-            if (unit.GetGeneration() == global::돎.뎕.덷)
+            if (unit.GetGeneration() == global::돎.CardGeneration.덷)
             {
                 if (aoo == null)
                 {
@@ -642,7 +642,7 @@ namespace 돇
                     return aoo.덷(base.뎙(), unit);
                 }
             }
-            else if (unit.GetGeneration() == global::돎.뎕.돎)
+            else if (unit.GetGeneration() == global::돎.CardGeneration.돎)
             {
                 if (aop == null)
                 {
@@ -751,10 +751,10 @@ namespace 돇
         /// </summary>
         protected 뎾(global::돎.CardFileSet structure) : base(structure)
         {
-            structure.TryApply(this.aou, 1281, global::돎.뎕.덷, true, 0, false, false);
-            structure.TryApply(this.aov, 49408, global::돎.뎕.덷, true, 0, false, false);
-            structure.TryApply(this.aow, 49416, global::돎.뎕.덷, true, 0, false, false);
-            structure.TryApply(this.aox, 1292, global::돎.뎕.덷, true, (int)this.aou.aoq.adb, false, false);
+            structure.TryApply(this.aou, 1281, global::돎.CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(this.aov, 49408, global::돎.CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(this.aow, 49416, global::돎.CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(this.aox, 1292, global::돎.CardGeneration.덷, true, (int)this.aou.aoq.adb, false, false);
         }
         #endregion
 

@@ -57,7 +57,7 @@ namespace 돎
     /// <summary>
     /// Starts at 1, so zero is no named member and the second member is 2.
     /// </summary>
-    internal enum 뎕 : byte
+    internal enum CardGeneration : byte
     {
         덷 = 1,
         돎

@@ -25,10 +25,10 @@ namespace 돎
             cardType = value;
         }
 
-        private 뎕 generation = 뎕.덷;
+        private CardGeneration generation = CardGeneration.덷;
 
         [System.Runtime.CompilerServices.SpecialName]
-        public 뎕 뎡()
+        public CardGeneration 뎡()
         {
             return generation;
         }
@@ -98,8 +98,8 @@ namespace 돎
             generation = structure.GetGeneration();
             // Files 2 and 5 are registered as first generation files with the second-to-last flag
             // set, unlike the card-specific files.
-            structure.TryApply(aqo, 2, 뎕.덷, false, 0, true, false);
-            structure.TryApply(aqp, 5, 뎕.덷, false, 0, true, false);
+            structure.TryApply(aqo, 2, CardGeneration.덷, false, 0, true, false);
+            structure.TryApply(aqp, 5, CardGeneration.덷, false, 0, true, false);
         }
         #endregion
 

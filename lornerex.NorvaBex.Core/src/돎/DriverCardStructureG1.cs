@@ -100,20 +100,20 @@ namespace 돎
 
         internal DriverCardStructureG1(CardFileSet structure)
         {
-            structure.TryApply(ama, bbTacho_File.Gen1_Driver_EF_Application_Identification, 뎕.덷, true, 0, false, false);
-            structure.TryApply(alz, bbTacho_File.Gen1_Driver_EF_Card_Certificate, 뎕.덷, true, 0, false, false);
-            structure.TryApply(aly, bbTacho_File.Gen1_Driver_EF_CA_Certificate, 뎕.덷, true, 0, false, false);
-            structure.TryApply(amb, bbTacho_File.Gen1_Driver_EF_Identification, 뎕.덷, true, 0, false, false);
-            structure.TryApply(amc, bbTacho_File.Gen1_Driver_EF_Card_Download, 뎕.덷, false, 0, false, false);
-            structure.TryApply(amd, bbTacho_File.Gen1_Driver_EF_Driving_Licence_Info, 뎕.덷, false, 0, false, false);
-            structure.TryApply(ame, bbTacho_File.Gen1_Driver_EF_Events_Data, 뎕.덷, true, ama.alj.acn, false, false);
-            structure.TryApply(amf, bbTacho_File.Gen1_Driver_EF_Faults_Data, 뎕.덷, true, ama.alj.돎, false, false);
-            structure.TryApply(amg, bbTacho_File.Gen1_Driver_EF_Driver_Activity_Data, 뎕.덷, true, ama.alj.aco, false, false);
-            structure.TryApply(amh, bbTacho_File.Gen1_Driver_EF_Vehicles_Used, 뎕.덷, true, ama.alj.acp, false, false);
-            structure.TryApply(ami, bbTacho_File.Gen1_Driver_EF_Places, 뎕.덷, true, ama.alj.돛, false, false);
-            structure.TryApply(amj, bbTacho_File.Gen1_Driver_EF_Current_Usage, 뎕.덷, false, 0, false, false);
-            structure.TryApply(amk, bbTacho_File.Gen1_Driver_EF_Control_Activity_Data, 뎕.덷, true, 0, false, false);
-            structure.TryApply(aml, bbTacho_File.Gen1_Driver_EF_Specific_Conditions, 뎕.덷, true, 0, false, false);
+            structure.TryApply(ama, bbTacho_File.Gen1_Driver_EF_Application_Identification, CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(alz, bbTacho_File.Gen1_Driver_EF_Card_Certificate, CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(aly, bbTacho_File.Gen1_Driver_EF_CA_Certificate, CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(amb, bbTacho_File.Gen1_Driver_EF_Identification, CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(amc, bbTacho_File.Gen1_Driver_EF_Card_Download, CardGeneration.덷, false, 0, false, false);
+            structure.TryApply(amd, bbTacho_File.Gen1_Driver_EF_Driving_Licence_Info, CardGeneration.덷, false, 0, false, false);
+            structure.TryApply(ame, bbTacho_File.Gen1_Driver_EF_Events_Data, CardGeneration.덷, true, ama.alj.acn, false, false);
+            structure.TryApply(amf, bbTacho_File.Gen1_Driver_EF_Faults_Data, CardGeneration.덷, true, ama.alj.돎, false, false);
+            structure.TryApply(amg, bbTacho_File.Gen1_Driver_EF_Driver_Activity_Data, CardGeneration.덷, true, ama.alj.aco, false, false);
+            structure.TryApply(amh, bbTacho_File.Gen1_Driver_EF_Vehicles_Used, CardGeneration.덷, true, ama.alj.acp, false, false);
+            structure.TryApply(ami, bbTacho_File.Gen1_Driver_EF_Places, CardGeneration.덷, true, ama.alj.돛, false, false);
+            structure.TryApply(amj, bbTacho_File.Gen1_Driver_EF_Current_Usage, CardGeneration.덷, false, 0, false, false);
+            structure.TryApply(amk, bbTacho_File.Gen1_Driver_EF_Control_Activity_Data, CardGeneration.덷, true, 0, false, false);
+            structure.TryApply(aml, bbTacho_File.Gen1_Driver_EF_Specific_Conditions, CardGeneration.덷, true, 0, false, false);
         }
 
         /// <summary>

@@ -42,14 +42,14 @@ internal class DataBlockHeader
 
     public bool IsSignature => kind == 뎸.돎 || kind == 뎸.돇;
 
-    public 뎕 EntryType
+    public CardGeneration EntryType
     {
         get
         {
             // The default kind and 돎 map to one entry type, and 돛 and 돇 map to the other. Any
             // other defined kind throws.
-            if (kind == default(뎸) || kind == 뎸.돎) { return 뎕.덷; }
-            if (kind == 뎸.돛 || kind == 뎸.돇) { return 뎕.돎; }
+            if (kind == default(뎸) || kind == 뎸.돎) { return CardGeneration.덷; }
+            if (kind == 뎸.돛 || kind == 뎸.돇) { return CardGeneration.돎; }
             throw new Exception(d.hb.돇돁());
         }
     }
@@ -93,7 +93,7 @@ internal class SignatureEntry
         {
             // File type codes come in pairs: 0 for data and 1 for signature with one entry type, 2
             // and 3 with the other.
-            return (byte)(entryType == 뎕.덷 ? 0 : (entryType == 뎕.돎 ? 2 : throw new Exception(d.hb.돇뎸() + entryType.ToString())));
+            return (byte)(entryType == CardGeneration.덷 ? 0 : (entryType == CardGeneration.돎 ? 2 : throw new Exception(d.hb.돇뎸() + entryType.ToString())));
         }
     }
 
@@ -101,11 +101,11 @@ internal class SignatureEntry
     {
         get
         {
-            return (byte)(entryType == 뎕.덷 ? 1 : (entryType == 뎕.돎 ? 3 : throw new Exception(d.hb.돇뎕() + entryType.ToString())));
+            return (byte)(entryType == CardGeneration.덷 ? 1 : (entryType == CardGeneration.돎 ? 3 : throw new Exception(d.hb.돇뎕() + entryType.ToString())));
         }
     }
 
-    public 뎕 EntryType
+    public CardGeneration EntryType
     {
         get => entryType;
         set => entryType = value;
@@ -151,9 +151,9 @@ internal class SignatureEntry
     /// <summary>
     /// Tipo di entry
     /// </summary>
-    private 뎕 entryType = 뎕.덷;
+    private CardGeneration entryType = CardGeneration.덷;
 
-    public SignatureEntry(ushort tag, 뎕 entryType)
+    public SignatureEntry(ushort tag, CardGeneration entryType)
     {
         this.tag = tag;
         this.entryType = entryType;

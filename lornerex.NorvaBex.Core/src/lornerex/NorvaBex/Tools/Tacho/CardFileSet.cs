@@ -10,23 +10,23 @@ namespace 돎
     /// </summary>
     internal class CardFileSet : bbTacho_File
     {
-        internal static bbTacho_DataType ToDataType(뎕 generation) => generation == 뎕.돎 ? bbTacho_DataType.Gen2 : bbTacho_DataType.Gen1;
+        internal static bbTacho_DataType ToDataType(CardGeneration generation) => generation == CardGeneration.돎 ? bbTacho_DataType.Gen2 : bbTacho_DataType.Gen1;
 
-        internal static 뎕 ToGeneration(bbTacho_DataType generation) => generation == bbTacho_DataType.Gen2 ? 뎕.돎 : 뎕.덷;
+        internal static CardGeneration ToGeneration(bbTacho_DataType generation) => generation == bbTacho_DataType.Gen2 ? CardGeneration.돎 : CardGeneration.덷;
 
         /// <summary>Attempt_Apply_V1C_Data: reads the set into the reader; false when it is absent and not mandatory.</summary>
-        public bool TryApply(CardFileReader reader, ushort fileId, 뎕 generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
+        public bool TryApply(CardFileReader reader, ushort fileId, CardGeneration generation, bool mandatory, int count, bool anyGeneration, bool fullLength)
             => Attempt_Apply_V1C_Data(reader, fileId, ToDataType(generation), mandatory, count, anyGeneration, fullLength);
 
         /// <summary>The set of this identifier and generation, or null.</summary>
-        public Tacho_StructureSet FindSet(ushort fileId, 뎕 generation) => Get_Matching_Structure_Of(fileId, ToDataType(generation));
+        public Tacho_StructureSet FindSet(ushort fileId, CardGeneration generation) => Get_Matching_Structure_Of(fileId, ToDataType(generation));
 
         /// <summary>All sets in file order.</summary>
         public IEnumerable<Tacho_StructureSet> GetSets() => StructureSets;
 
         public 뎊 GetCardType() => (뎊)Get_Card_Type();
 
-        public 뎕 GetGeneration() => ToGeneration(Get_Data_Generation());
+        public CardGeneration GetGeneration() => ToGeneration(Get_Data_Generation());
 
         public static bool IsCardFile(Stream stream) => IsTachoFile(stream);
 

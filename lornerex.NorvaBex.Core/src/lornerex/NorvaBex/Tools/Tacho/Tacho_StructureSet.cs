@@ -73,7 +73,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
 
         public ushort GetFileId() => Type_First;
 
-        public global::돎.뎕 GetGeneration() => global::돎.CardFileSet.ToGeneration(Type_Last);
+        public global::돎.CardGeneration GetGeneration() => global::돎.CardFileSet.ToGeneration(Type_Last);
 
         public byte[] GetBinary() => Binary;
 
