@@ -99,7 +99,7 @@ namespace 돎
         돛
     }
 
-    internal enum 뎊
+    internal enum TachographCardType
     {
         덷,
         돎,

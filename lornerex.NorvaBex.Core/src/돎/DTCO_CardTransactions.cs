@@ -11,16 +11,16 @@ namespace 돎
     internal abstract class TachographCard
     {
         #region Card properties
-        private 뎊 cardType;
+        private TachographCardType cardType;
 
         [System.Runtime.CompilerServices.SpecialName]
-        public 뎊 뎜()
+        public TachographCardType 뎜()
         {
             return cardType;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        public void 덷(뎊 value)
+        public void 덷(TachographCardType value)
         {
             cardType = value;
         }
@@ -117,7 +117,7 @@ namespace 돎
         {
             CardFileSet structure = new CardFileSet();
             structure.ReadFrom(stream);
-            뎊 kind = structure.GetCardType();
+            TachographCardType kind = structure.GetCardType();
             // The returned generation value is not used here.
             structure.GetGeneration();
             switch (kind)

@@ -24,7 +24,7 @@ namespace 돎
         /// <summary>All sets in file order.</summary>
         public IEnumerable<Tacho_StructureSet> GetSets() => StructureSets;
 
-        public 뎊 GetCardType() => (뎊)Get_Card_Type();
+        public TachographCardType GetCardType() => (TachographCardType)Get_Card_Type();
 
         public CardGeneration GetGeneration() => ToGeneration(Get_Data_Generation());
 
