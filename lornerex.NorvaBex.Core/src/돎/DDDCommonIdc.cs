@@ -92,7 +92,7 @@ namespace 돎
         돇
     }
 
-    internal enum 뎈
+    internal enum VuFileNoteKind
     {
         덷,
         돎,

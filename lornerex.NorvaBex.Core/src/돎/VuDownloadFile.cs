@@ -463,7 +463,7 @@ internal partial class VuDownloadFile
             #region Overview
 
             //##Leggo le firme della Vu
-            if (Overview == null && OverviewG2 == null && OverviewG2_2 == null) { VerificationResult = new((string)FileHashCodeLabel); Notes.Add(new(뎈.돎, (string)FileHashCodeLabel)); return; }
+            if (Overview == null && OverviewG2 == null && OverviewG2_2 == null) { VerificationResult = new((string)FileHashCodeLabel); Notes.Add(new(VuFileNoteKind.돎, (string)FileHashCodeLabel)); return; }
 
 
             if (Overview != null)
@@ -609,7 +609,7 @@ internal partial class VuDownloadFile
         if (!VerificationResult.돛())
         {
             string se = (string)ContentMismatchText + d.hb.돈() + VerificationResult;
-            Notes.Add(new(뎈.돎, se));
+            Notes.Add(new(VuFileNoteKind.돎, se));
         }
 
     }

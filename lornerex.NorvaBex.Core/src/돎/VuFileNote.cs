@@ -11,13 +11,13 @@ internal class VuFileNote
     /// <summary>
     /// Kind and text are stored as given, with no check for null or empty text.
     /// </summary>
-    public VuFileNote(뎈 kind, string text)
+    public VuFileNote(VuFileNoteKind kind, string text)
     {
         Kind = kind;
         Text = text;
     }
 
-    public 뎈 Kind { get; set; }
+    public VuFileNoteKind Kind { get; set; }
 
     public string Text { get; set; }
 }
