@@ -3,7 +3,7 @@ namespace 돎
     /// <summary>
     /// Byte-backed codes 0 to 3 in declared order.
     /// </summary>
-    internal enum 뎸 : byte
+    internal enum DataBlockKind : byte
     {
         덷,
         돎,

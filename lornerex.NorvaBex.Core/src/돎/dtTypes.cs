@@ -31,16 +31,16 @@ internal abstract class SignedDataBlock
 internal class DataBlockHeader
 {
     private ushort tag;
-    private 뎸 kind;
+    private DataBlockKind kind;
     private ushort length;
 
     public ushort Tag => tag;
 
-    public 뎸 Kind => kind;
+    public DataBlockKind Kind => kind;
 
     public ushort Length => length;
 
-    public bool IsSignature => kind == 뎸.돎 || kind == 뎸.돇;
+    public bool IsSignature => kind == DataBlockKind.돎 || kind == DataBlockKind.돇;
 
     public CardGeneration EntryType
     {
@@ -48,8 +48,8 @@ internal class DataBlockHeader
         {
             // The default kind and 돎 map to one entry type, and 돛 and 돇 map to the other. Any
             // other defined kind throws.
-            if (kind == default(뎸) || kind == 뎸.돎) { return CardGeneration.덷; }
-            if (kind == 뎸.돛 || kind == 뎸.돇) { return CardGeneration.돎; }
+            if (kind == default(DataBlockKind) || kind == DataBlockKind.돎) { return CardGeneration.덷; }
+            if (kind == DataBlockKind.돛 || kind == DataBlockKind.돇) { return CardGeneration.돎; }
             throw new Exception(d.hb.돇돁());
         }
     }
@@ -64,9 +64,9 @@ internal class DataBlockHeader
         byte rawKind;
         global::덷.뎜.덷(stream, out rawKind);
         // The error text shows the tag and not the raw kind byte that failed the check.
-        if (!Enum.IsDefined(typeof(뎸), rawKind)) { throw new Exception((string)TachographCard.aqj + d.hb.돎덮() + (string)UnknownKindText + tag.ToString(d.hb.돎뎊())); }
+        if (!Enum.IsDefined(typeof(DataBlockKind), rawKind)) { throw new Exception((string)TachographCard.aqj + d.hb.돎덮() + (string)UnknownKindText + tag.ToString(d.hb.돎뎊())); }
 
-        kind = (뎸)rawKind;
+        kind = (DataBlockKind)rawKind;
         global::덷.뎜.덷(stream, out length);
     }
 
