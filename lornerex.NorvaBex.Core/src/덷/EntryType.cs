@@ -5,8 +5,8 @@ namespace 덷
 {
   class EntryType
   {
-    public 돎.덽 Type;
-    public 돎.덽 wv => Type;
+    public 돎.PlaceEntryType Type;
+    public 돎.PlaceEntryType wv => Type;
 
     public void 덷(Stream stream) => Read(stream);
     public static bbLoc EntryText1 = new bbLoc(d.hb.돛돆(), d.hb.돛뎰());
@@ -34,28 +34,28 @@ namespace 덷
       string text = d.hb.돉();
       switch (Type)
       {
-        case 돎.덽.덷:
+        case 돎.PlaceEntryType.덷:
           text = (string)EntryText2;
           break;
-        case 돎.덽.돎:
+        case 돎.PlaceEntryType.돎:
           text = (string)EntryText6;
           break;
-        case 돎.덽.돛:
+        case 돎.PlaceEntryType.돛:
           text = (string)EntryText3;
           break;
-        case 돎.덽.돇:
+        case 돎.PlaceEntryType.돇:
           text = (string)EntryText7;
           break;
-        case 돎.덽.돖:
+        case 돎.PlaceEntryType.돖:
           text = (string)EntryText1;
           break;
-        case 돎.덽.뎜:
+        case 돎.PlaceEntryType.뎜:
           text = (string)EntryText5;
           break;
-        case 돎.덽.뎡:
+        case 돎.PlaceEntryType.뎡:
           text = (string)EntryText4;
           break;
-        case 돎.덽.뎙:
+        case 돎.PlaceEntryType.뎙:
           text = (string)EntryText8;
           break;
       }
@@ -66,7 +66,7 @@ namespace 덷
     {
       뎜.덷(stream, out byte value);
       // The byte is cast without a range check, so unknown codes fall through to the default text.
-      Type = (돎.덽)value;
+      Type = (돎.PlaceEntryType)value;
     }
   }
 }

@@ -66,7 +66,7 @@ namespace 돎
     /// <summary>
     /// Byte-backed codes 0 to 7 by position.
     /// </summary>
-    internal enum 덽 : byte
+    internal enum PlaceEntryType : byte
     {
         덷,
         돎,

@@ -164,13 +164,13 @@ internal static partial class VuImporter
             if (place.Gnss == null || !place.Gnss.TimeStamp.덷()) continue;
             GNSSSource source = place.Type switch
             {
-                덽.덷 => GNSSSource.CardBegin,
-                덽.돎 => GNSSSource.CardEnd,
-                덽.돛 => GNSSSource.ManualBegin,
-                덽.돇 => GNSSSource.ManualEnd,
-                덽.돖 => GNSSSource.VUBegin,
-                덽.뎜 => GNSSSource.VUEnd,
-                덽.뎡 => GNSSSource.GNSSBegin,
+                PlaceEntryType.덷 => GNSSSource.CardBegin,
+                PlaceEntryType.돎 => GNSSSource.CardEnd,
+                PlaceEntryType.돛 => GNSSSource.ManualBegin,
+                PlaceEntryType.돇 => GNSSSource.ManualEnd,
+                PlaceEntryType.돖 => GNSSSource.VUBegin,
+                PlaceEntryType.뎜 => GNSSSource.VUEnd,
+                PlaceEntryType.뎡 => GNSSSource.GNSSBegin,
                 _ => GNSSSource.GNSSEnd,
             };
             vehicle.VehicleData.GNSSPositionsInternal.Dictionary.TryAdd(place.Gnss.TimeStamp.돛,
@@ -259,7 +259,7 @@ internal static partial class VuImporter
     private static string Key(DateTime time, int type = -1) => (type < 0 ? "" : type + "@") + time.ToString("yyyyMMddHHmmss");
 
     /// <summary>One place entry of a daily work period: the card, when, which entry, where.</summary>
-    private sealed record Place(Func<Vehicle, string> Card, DateTime Time, 덽 Type, byte Nation, byte Region, global::덷.GnssPlaceAuthRecord Gnss);
+    private sealed record Place(Func<Vehicle, string> Card, DateTime Time, PlaceEntryType Type, byte Nation, byte Region, global::덷.GnssPlaceAuthRecord Gnss);
 
     /// <summary>The valid place entries of all days, any generation.</summary>
     private static IEnumerable<Place> Places(뎯 download)

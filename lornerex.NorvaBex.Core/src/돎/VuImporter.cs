@@ -175,16 +175,16 @@ internal static partial class VuImporter
     /// Any source value not listed falls through to Manual. One value maps to the raw enum value 8,
     /// which has no named member.
     /// </summary>
-    private static NationAndRegionSource 덷(덽 source) => source switch
+    private static NationAndRegionSource 덷(PlaceEntryType source) => source switch
     {
-        덽.덷 => NationAndRegionSource.RegionIsDriver,
-        덽.돎 => NationAndRegionSource.RegionIsCoDriver,
-        덽.돛 => NationAndRegionSource.RegionIsOwner,
-        덽.돇 => NationAndRegionSource.RegionIsCompany,
-        덽.돖 => NationAndRegionSource.NationIsDriver,
-        덽.뎜 => NationAndRegionSource.NationIsCoDriver,
-        덽.뎡 => NationAndRegionSource.Null,
-        덽.뎙 => (NationAndRegionSource)8,
+        PlaceEntryType.덷 => NationAndRegionSource.RegionIsDriver,
+        PlaceEntryType.돎 => NationAndRegionSource.RegionIsCoDriver,
+        PlaceEntryType.돛 => NationAndRegionSource.RegionIsOwner,
+        PlaceEntryType.돇 => NationAndRegionSource.RegionIsCompany,
+        PlaceEntryType.돖 => NationAndRegionSource.NationIsDriver,
+        PlaceEntryType.뎜 => NationAndRegionSource.NationIsCoDriver,
+        PlaceEntryType.뎡 => NationAndRegionSource.Null,
+        PlaceEntryType.뎙 => (NationAndRegionSource)8,
         _ => NationAndRegionSource.Manual,
     };
 
