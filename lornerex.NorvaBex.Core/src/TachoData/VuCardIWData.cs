@@ -35,7 +35,7 @@ namespace TachoData
 
     class CardSlotNumber
     {
-        public 돎.덭 Slot;
+        public 돎.CardSlot Slot;
         public void CopyFrom(CardSlotNumber a)
         {
             this.Slot = a.Slot;
@@ -43,7 +43,7 @@ namespace TachoData
         public override string ToString()
         {
             string r;
-            if (this.Slot == 돎.덭.덷)
+            if (this.Slot == 돎.CardSlot.덷)
             {
                 r = (string)global::덷.돖.덼;
             }
@@ -62,15 +62,15 @@ namespace TachoData
             global::덷.뎜.덷(a, out b);
             if (b == 0)
             {
-                this.Slot = 돎.덭.덷;
+                this.Slot = 돎.CardSlot.덷;
             }
             else if (b == 1)
             {
-                this.Slot = 돎.덭.돎;
+                this.Slot = 돎.CardSlot.돎;
             }
             else
             {
-                this.Slot = 돎.덭.덷;
+                this.Slot = 돎.CardSlot.덷;
             }
         }
     }

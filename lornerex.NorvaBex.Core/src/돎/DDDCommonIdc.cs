@@ -11,7 +11,7 @@ namespace 돎
         돇
     }
 
-    internal enum 덭
+    internal enum CardSlot
     {
         덷,
         돎

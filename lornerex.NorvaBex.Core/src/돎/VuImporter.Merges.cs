@@ -109,9 +109,9 @@ internal static partial class VuImporter
             }
         }
 
-        static void AddInsertion(VehicleCard card, 덭 slot, DateTime insertion, DateTime withdrawal)
+        static void AddInsertion(VehicleCard card, CardSlot slot, DateTime insertion, DateTime withdrawal)
         {
-            MediumTimeIntervals insertions = slot == 덭.덷 ? card.DriverSlotCardInsertionsInternal : card.CoDriverSlotCardInsertionsInternal;
+            MediumTimeIntervals insertions = slot == CardSlot.덷 ? card.DriverSlotCardInsertionsInternal : card.CoDriverSlotCardInsertionsInternal;
             MediumTime begin = insertion;
             if (insertions.Items.Any(x => x.TimeBegin == begin)) return;
             insertions.Items.Add(new MediumTimeInterval { TimeBegin = begin, TimeEnd = withdrawal });
