@@ -136,7 +136,7 @@ namespace 돛
     /// <summary>
     /// Starts at 1, so a default zero value matches no named member.
     /// </summary>
-    internal enum 덼
+    internal enum ImportKind
     {
         덷 = 1,
         돎,

@@ -19,7 +19,7 @@ namespace 돛
         /// <summary>
         ///        Свойство DateTimeTag.
         /// </summary>
-        public 덼 DateTimeTag
+        public ImportKind DateTimeTag
         {
             get;
             set;

@@ -51,7 +51,7 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 }
             }
             QueuedFileGroup group = new QueuedFileGroup();
-            group.SetKind(덼.덷);
+            group.SetKind(ImportKind.덷);
             group.SetIdentity(c);
             group.SetRebuild(flag);
             group.GetFiles().Add(data);
@@ -70,7 +70,7 @@ namespace lornerex.NorvaBex.Core.GdsWorker
                 }
             }
             QueuedFileGroup group = new QueuedFileGroup();
-            group.SetKind(덼.돎);
+            group.SetKind(ImportKind.돎);
             group.SetIdentity(data.GetInfo().VehicleFileInfo.Vehicle.Identity);
             group.SetRebuild(flag);
             group.GetFiles().Add(data);

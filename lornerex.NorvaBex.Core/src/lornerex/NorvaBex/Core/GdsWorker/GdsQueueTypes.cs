@@ -3,7 +3,7 @@ using lornerex.MishmashDB;
 using lornerex.NorvaBex.API.Interface;
 using FileInfo = lornerex.NorvaBex.API.Interface.FileInfo;
 
-// The namespace GdsDataAggregator imports; it holds no type the aggregator uses (the group kind is 돛.덼).
+// The namespace GdsDataAggregator imports; it holds no type the aggregator uses (the group kind is 돛.ImportKind).
 namespace lornerex.NorvaBex.API.Database.Define { }
 
 namespace 돛
@@ -24,11 +24,11 @@ namespace 돛
     internal class QueuedFileGroup
     {
         private readonly List<QueuedFile> files = new();
-        private 덼 kind;
+        private ImportKind kind;
         private string identity;
         private bool rebuild;
 
-        public void SetKind(덼 value) => kind = value;
+        public void SetKind(ImportKind value) => kind = value;
 
         public void SetIdentity(string value) => identity = value;
 
@@ -41,7 +41,7 @@ namespace 돛
         public List<QueuedFile> GetFiles() => files;
 
         // The names the readable import worker (ExportWorker) reads.
-        public 덼 Kind => kind;
+        public ImportKind Kind => kind;
         public string Identity => identity;
         public bool Rebuild => rebuild;
         public List<QueuedFile> Files => files;
