@@ -69,9 +69,9 @@ public class CardDecodeTests
         var decoded = daily.activityChangeInfos.Select(c => (c.Time, c.Activity)).ToList();
         Assert.Equal(new[]
         {
-            (day, 돎.뎠.덷),
-            (day.AddHours(7), 돎.뎠.돇),
-            (day.AddHours(11.5), 돎.뎠.덷)
+            (day, 돎.ActivityKind.덷),
+            (day.AddHours(7), 돎.ActivityKind.돇),
+            (day.AddHours(11.5), 돎.ActivityKind.덷)
         }, decoded);
 
         // A vehicle unit download starts with a TREP header (0x76 0x01), no card file identifier.

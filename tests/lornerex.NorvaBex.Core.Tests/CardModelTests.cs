@@ -28,7 +28,7 @@ public class CardModelTests
 
         var daily = Assert.Single(gen2 ? card.aop!.anz.amz.adr : card.aoo!.amg.als.adr);
         Assert.Equal(Day, daily.ado.돛);
-        Assert.Equal(new[] { (Day, 돎.뎠.덷), (Day.AddHours(7), 돎.뎠.돇), (Day.AddHours(11.5), 돎.뎠.덷) },
+        Assert.Equal(new[] { (Day, 돎.ActivityKind.덷), (Day.AddHours(7), 돎.ActivityKind.돇), (Day.AddHours(11.5), 돎.ActivityKind.덷) },
             daily.adp.Select(c => (c.wr, c.wq)).ToArray());
         Assert.Equal(Day, card.돛());
         Assert.Equal(Day.AddDays(1), card.돇());

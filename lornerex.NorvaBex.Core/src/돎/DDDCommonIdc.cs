@@ -84,7 +84,7 @@ namespace 돎
         돎
     }
 
-    internal enum 뎠
+    internal enum ActivityKind
     {
         덷,
         돎,

@@ -123,7 +123,7 @@ internal static partial class VuImporter
         slot.WorkMode = (record.돒() ? VehicleActivityWorkMode.Team : VehicleActivityWorkMode.Solo);
         // Rest is the default, so a value that matches none of the checks below stays Rest.
         slot.Type = VehicleActivityType.Rest;
-        if (record.wq == 뎠.돇)
+        if (record.wq == ActivityKind.돇)
         {
             slot.Type = VehicleActivityType.Drive;
         }
@@ -133,12 +133,12 @@ internal static partial class VuImporter
             slot.Type = VehicleActivityType.Rest;
         }
 
-        if (record.wq == 뎠.돛)
+        if (record.wq == ActivityKind.돛)
         {
             slot.Type = VehicleActivityType.Work;
         }
 
-        if (record.wq == 뎠.돎)
+        if (record.wq == ActivityKind.돎)
         {
             slot.Type = VehicleActivityType.Availability;
         }

@@ -35,7 +35,7 @@ namespace 돛 {
 
     public bool SingleDriving;
 
-    public global::돎.뎠 Activity;
+    public global::돎.ActivityKind Activity;
 
     /// <summary>
     /// Activity Change Time
@@ -69,10 +69,10 @@ namespace 돛 {
     /// </summary>
     public string ActivityText => ((CrewCardStatus != global::돎.뎱.돛) ? (Activity switch
                 {
-                  global::돎.뎠.돛 => (string)global::덷.돖.돇,
-                  global::돎.뎠.덷 => (string)global::덷.돖.kb,
-                  global::돎.뎠.돇 => (string)global::덷.돖.뎜,
-                  global::돎.뎠.돎 => (string)global::덷.돖.돛,
+                  global::돎.ActivityKind.돛 => (string)global::덷.돖.돇,
+                  global::돎.ActivityKind.덷 => (string)global::덷.돖.kb,
+                  global::돎.ActivityKind.돇 => (string)global::덷.돖.뎜,
+                  global::돎.ActivityKind.돎 => (string)global::덷.돖.돛,
                   _ => d.hb.뎓돃()
                 }) : d.hb.돛돩());
 
@@ -110,10 +110,10 @@ namespace 돛 {
     }
 
     public override string ToString() => (Detailed ? DetailedString() : $"{(global::덷.뎜.덷(Value))}{d.hb.돎덮()}{Time.ToString()}"
-      + ((Activity == global::돎.뎠.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.kb)}{d.hb.돎덮()}" : "")
-      + ((Activity == global::돎.뎠.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
-      + ((Activity == global::돎.뎠.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
-      + ((Activity == global::돎.뎠.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.ActivityKind.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.kb)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.ActivityKind.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.ActivityKind.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
+      + ((Activity == global::돎.ActivityKind.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
       + ((Slot == global::돎.뎗.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
       + ((CardStatus == global::돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
       + ((CardStatus == global::돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
@@ -160,10 +160,10 @@ namespace 돛 {
       // reached.
       Activity = activity switch
       {
-        0 => global::돎.뎠.덷,
-        1 => global::돎.뎠.돎,
-        2 => global::돎.뎠.돛,
-        3 => global::돎.뎠.돇,
+        0 => global::돎.ActivityKind.덷,
+        1 => global::돎.ActivityKind.돎,
+        2 => global::돎.ActivityKind.돛,
+        3 => global::돎.ActivityKind.돇,
         _ => Activity,
       };
       // DayStart must be set by the constructor first, otherwise times are counted from
@@ -188,9 +188,9 @@ namespace 돛 {
 
     public string ActivitySymbol => (Activity switch
     {
-      global::돎.뎠.돎 => d.hb.돋(),
-      global::돎.뎠.돛 => d.hb.돗(),
-      global::돎.뎠.돇 => d.hb.돫(),
+      global::돎.ActivityKind.돎 => d.hb.돋(),
+      global::돎.ActivityKind.돛 => d.hb.돗(),
+      global::돎.ActivityKind.돇 => d.hb.돫(),
       _ => d.hb.돐(),
     });
 
@@ -208,7 +208,7 @@ namespace 돛 {
     /// <summary>The card bit: set when no card was inserted.</summary>
     public bool wp => CardBit == 1;
 
-    public global::돎.뎠 wq => Activity;
+    public global::돎.ActivityKind wq => Activity;
 
     public DateTime wr => Time;
 

@@ -70,9 +70,9 @@ namespace 돛
         private static DriverActivity ToActivity(ActivityChangeInfo change) => new DriverActivity(
             change.Activity switch
             {
-                global::돎.뎠.돎 => DriverActivityType.Availability,
-                global::돎.뎠.돛 => DriverActivityType.Work,
-                global::돎.뎠.돇 => DriverActivityType.Driving,
+                global::돎.ActivityKind.돎 => DriverActivityType.Availability,
+                global::돎.ActivityKind.돛 => DriverActivityType.Work,
+                global::돎.ActivityKind.돇 => DriverActivityType.Driving,
                 _ => DriverActivityType.Break,
             },
             change.SlotBit == 1 ? DriverActivitySlot.CoDriver : DriverActivitySlot.Driver,
