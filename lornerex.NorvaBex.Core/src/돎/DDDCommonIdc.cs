@@ -78,7 +78,7 @@ namespace 돎
         뎙
     }
 
-    internal enum 뎗
+    internal enum ActivitySlot
     {
         덷,
         돎

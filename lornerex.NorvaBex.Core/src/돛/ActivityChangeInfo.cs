@@ -28,7 +28,7 @@ namespace 돛 {
     public long SequenceNumber;
     public bool OutOfOrder;
     public bool ResetToMidnight;
-    public global::돎.뎗 Slot;
+    public global::돎.ActivitySlot Slot;
 
     public global::돎.뎱 CardStatus;
     public global::돎.뎱 CrewCardStatus;
@@ -59,7 +59,7 @@ namespace 돛 {
 
     public string SlotText => (Slot switch
           {
-            global::돎.뎗.덷 => (string)global::덷.돖.뎓, global::돎.뎗.돎 => (string)global::덷.돖.뎚,
+            global::돎.ActivitySlot.덷 => (string)global::덷.돖.뎓, global::돎.ActivitySlot.돎 => (string)global::덷.돖.뎚,
             _ => d.hb.뎓뎑()
           });
 
@@ -114,7 +114,7 @@ namespace 돛 {
       + ((Activity == global::돎.ActivityKind.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
       + ((Activity == global::돎.ActivityKind.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
       + ((Activity == global::돎.ActivityKind.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
-      + ((Slot == global::돎.뎗.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
+      + ((Slot == global::돎.ActivitySlot.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
       + ((CardStatus == global::돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
       + ((CardStatus == global::돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
       + ((CardStatus == global::돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎚덶()}" : "")
@@ -144,7 +144,7 @@ namespace 돛 {
       // The activity sits in bits 3 and 4 of the high byte, which are bits 11 and 12 of Value.
       byte activity = (byte)((high & 0x18) >> 3);
       ushort minutes = (ushort)(Value & 0x7FF);
-      Slot = (slotSet ? global::돎.뎗.돎 : global::돎.뎗.덷);
+      Slot = (slotSet ? global::돎.ActivitySlot.돎 : global::돎.ActivitySlot.덷);
       CardStatus = (cardSet ? global::돎.뎱.돎 : global::돎.뎱.덷);
       // The four card/crew combinations map to four states, so CardCrewInserted needs both bits
       // set.
@@ -194,7 +194,7 @@ namespace 돛 {
       _ => d.hb.돐(),
     });
 
-    public string SlotSymbol => (Slot == global::돎.뎗.덷) ? d.hb.돛돔() : d.hb.돛뎖();
+    public string SlotSymbol => (Slot == global::돎.ActivitySlot.덷) ? d.hb.돛돔() : d.hb.돛뎖();
 
     public bool CardCrewInserted => CardStatus == global::돎.뎱.돇;
 
