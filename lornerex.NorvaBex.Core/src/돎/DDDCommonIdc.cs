@@ -107,7 +107,7 @@ namespace 돎
         돇
     }
 
-    internal enum 뎱
+    internal enum ActivityCardStatus
     {
         덷,
         돎,

@@ -30,8 +30,8 @@ namespace 돛 {
     public bool ResetToMidnight;
     public global::돎.ActivitySlot Slot;
 
-    public global::돎.뎱 CardStatus;
-    public global::돎.뎱 CrewCardStatus;
+    public global::돎.ActivityCardStatus CardStatus;
+    public global::돎.ActivityCardStatus CrewCardStatus;
 
     public bool SingleDriving;
 
@@ -64,10 +64,10 @@ namespace 돛 {
           });
 
     /// <summary>
-    /// The activity name is shown only when CrewCardStatus is not global::돎.뎱.돛; in that case a fixed text
+    /// The activity name is shown only when CrewCardStatus is not global::돎.ActivityCardStatus.돛; in that case a fixed text
     /// stands in for it.
     /// </summary>
-    public string ActivityText => ((CrewCardStatus != global::돎.뎱.돛) ? (Activity switch
+    public string ActivityText => ((CrewCardStatus != global::돎.ActivityCardStatus.돛) ? (Activity switch
                 {
                   global::돎.ActivityKind.돛 => (string)global::덷.돖.돇,
                   global::돎.ActivityKind.덷 => (string)global::덷.돖.kb,
@@ -82,8 +82,8 @@ namespace 돛 {
     /// </summary>
     public string CardStatusText => (CrewCardStatus switch
           {
-            global::돎.뎱.덷 => (string)global::덷.돖.돀, global::돎.뎱.돎 => (string)global::덷.돖.돏,
-            global::돎.뎱.돛 => (string)global::덷.돖.뎛, global::돎.뎱.돇 => (string)global::덷.돖.덳,
+            global::돎.ActivityCardStatus.덷 => (string)global::덷.돖.돀, global::돎.ActivityCardStatus.돎 => (string)global::덷.돖.돏,
+            global::돎.ActivityCardStatus.돛 => (string)global::덷.돖.뎛, global::돎.ActivityCardStatus.돇 => (string)global::덷.돖.덳,
             _ => d.hb.뎓뎟()
           });
 
@@ -115,14 +115,14 @@ namespace 돛 {
       + ((Activity == global::돎.ActivityKind.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
       + ((Activity == global::돎.ActivityKind.돇) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎜)}{d.hb.돎덮()}" : "")
       + ((Slot == global::돎.ActivitySlot.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.뎓)}{d.hb.돛돡()}" : $"{d.hb.돎덮()}{(string)(global::덷.돖.뎚)}{d.hb.돛돡()}")
-      + ((CardStatus == global::돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
-      + ((CardStatus == global::돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
-      + ((CardStatus == global::돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎚덶()}" : "")
-      + ((CardStatus == global::돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎚덶()}" : "")
-      + ((CrewCardStatus == global::돎.뎱.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎓돗()}" : "")
-      + ((CrewCardStatus == global::돎.뎱.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎓돗()}" : "")
-      + ((CrewCardStatus == global::돎.뎱.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎓돗()}" : "")
-      + ((CrewCardStatus == global::돎.뎱.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎓돗()}" : "")
+      + ((CardStatus == global::돎.ActivityCardStatus.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == global::돎.ActivityCardStatus.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == global::돎.ActivityCardStatus.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎚덶()}" : "")
+      + ((CardStatus == global::돎.ActivityCardStatus.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎚덶()}" : "")
+      + ((CrewCardStatus == global::돎.ActivityCardStatus.덷) ? $"{(string)(global::덷.돖.돀)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == global::돎.ActivityCardStatus.돎) ? $"{(string)(global::덷.돖.돏)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == global::돎.ActivityCardStatus.돛) ? $"{(string)(global::덷.돖.뎛)}{d.hb.뎓돗()}" : "")
+      + ((CrewCardStatus == global::돎.ActivityCardStatus.돇) ? $"{(string)(global::덷.돖.덳)}{d.hb.뎓돗()}" : "")
       + ((!SingleDriving) ? $"{(string)(global::덷.돖.뎡)}{d.hb.돛돡()}" : $"{(string)(global::덷.돖.뎙)}{d.hb.돛돡()}")
       + $"{d.hb.뎚덶()}{SequenceNumber}{d.hb.뎡돥()}"
       + (OutOfOrder ? $"{d.hb.뎓덮()}" : "")
@@ -145,15 +145,15 @@ namespace 돛 {
       byte activity = (byte)((high & 0x18) >> 3);
       ushort minutes = (ushort)(Value & 0x7FF);
       Slot = (slotSet ? global::돎.ActivitySlot.돎 : global::돎.ActivitySlot.덷);
-      CardStatus = (cardSet ? global::돎.뎱.돎 : global::돎.뎱.덷);
+      CardStatus = (cardSet ? global::돎.ActivityCardStatus.돎 : global::돎.ActivityCardStatus.덷);
       // The four card/crew combinations map to four states, so CardCrewInserted needs both bits
       // set.
       CrewCardStatus = (crewSet switch
       {
-        false when !cardSet => global::돎.뎱.덷,
-        false when cardSet => global::돎.뎱.돎,
-        true when !cardSet => global::돎.뎱.돛,
-        _ => global::돎.뎱.돇,
+        false when !cardSet => global::돎.ActivityCardStatus.덷,
+        false when cardSet => global::돎.ActivityCardStatus.돎,
+        true when !cardSet => global::돎.ActivityCardStatus.돛,
+        _ => global::돎.ActivityCardStatus.돇,
       });
       SingleDriving = !crewSet;
       // Two bits always give 0..3, so the fallback arm that keeps the old Activity is never
@@ -196,11 +196,11 @@ namespace 돛 {
 
     public string SlotSymbol => (Slot == global::돎.ActivitySlot.덷) ? d.hb.돛돔() : d.hb.돛뎖();
 
-    public bool CardCrewInserted => CardStatus == global::돎.뎱.돇;
+    public bool CardCrewInserted => CardStatus == global::돎.ActivityCardStatus.돇;
 
-    public bool CrewCardCrewInserted => CrewCardStatus == global::돎.뎱.돇;
+    public bool CrewCardCrewInserted => CrewCardStatus == global::돎.ActivityCardStatus.돇;
 
-    public bool CardInserted => CardStatus == global::돎.뎱.돎;
+    public bool CardInserted => CardStatus == global::돎.ActivityCardStatus.돎;
 
     /// <summary>The slot: 0 driver, 1 co-driver.</summary>
     public int wm => SlotBit;
@@ -215,9 +215,9 @@ namespace 돛 {
     /// <summary>Whether the driving status is crew.</summary>
     public bool 돒() => !SingleDriving;
 
-    public bool CrewCardInserted => CrewCardStatus == global::돎.뎱.돎;
+    public bool CrewCardInserted => CrewCardStatus == global::돎.ActivityCardStatus.돎;
 
-    public bool CrewCardNotInserted => CrewCardStatus == global::돎.뎱.돛;
+    public bool CrewCardNotInserted => CrewCardStatus == global::돎.ActivityCardStatus.돛;
 
     /// <summary>
     /// Orders by time, then by SequenceNumber for equal times. Throws if obj is null or not an
