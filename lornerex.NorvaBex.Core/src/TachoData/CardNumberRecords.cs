@@ -9,7 +9,7 @@ namespace TachoData
     /// </summary>
     partial class EquipmentType
     {
-        public 돎.덶 Value;
+        public 돎.EquipmentKind Value;
 
         public void CopyFrom(EquipmentType a)
         {
@@ -21,39 +21,39 @@ namespace TachoData
             string r = d.hb.돛뎦();
             switch (Value)
             {
-                case 돎.덶.덷: r = (string)global::덷.돖.뎲; break;
-                case 돎.덶.돎: r = (string)global::덷.돖.돤; break;
-                case 돎.덶.돛: r = (string)global::덷.돖.뎭; break;
-                case 돎.덶.돇: r = (string)global::덷.돖.독; break;
-                case 돎.덶.돖: r = (string)global::덷.돖.뎺; break;
-                case 돎.덶.뎜: r = (string)global::덷.돖.뎔; break;
-                case 돎.덶.뎡: r = (string)global::덷.돖.뎆; break;
-                case 돎.덶.뎙: r = (string)global::덷.돖.뎫; break;
-                case 돎.덶.덳: r = (string)global::덷.돖.뎇; break;
-                case 돎.덶.뎛: r = (string)global::덷.돖.돌; break;
-                case 돎.덶.돏: r = (string)global::덷.돖.덿; break;
-                case 돎.덶.돀: r = (string)global::덷.돖.돣; break;
-                case 돎.덶.뎚: r = (string)global::덷.돖.뎵; break;
-                case 돎.덶.뎓: r = (string)global::덷.돖.뎨; break;
-                case 돎.덶.덵: r = (string)global::덷.돖.돝; break;
-                case 돎.덶.돒: r = (string)global::덷.돖.뎹; break;
-                case 돎.덶.돔: r = (string)global::덷.돖.뎘; break;
-                case 돎.덶.돢: r = (string)global::덷.돖.뎝; break;
-                case 돎.덶.뎴: r = (string)global::덷.돖.뎾; break;
-                case 돎.덶.뎽: r = (string)global::덷.돖.데; break;
-                case 돎.덶.돬: r = (string)global::덷.돖.뎮; break;
+                case 돎.EquipmentKind.덷: r = (string)global::덷.돖.뎲; break;
+                case 돎.EquipmentKind.돎: r = (string)global::덷.돖.돤; break;
+                case 돎.EquipmentKind.돛: r = (string)global::덷.돖.뎭; break;
+                case 돎.EquipmentKind.돇: r = (string)global::덷.돖.독; break;
+                case 돎.EquipmentKind.돖: r = (string)global::덷.돖.뎺; break;
+                case 돎.EquipmentKind.뎜: r = (string)global::덷.돖.뎔; break;
+                case 돎.EquipmentKind.뎡: r = (string)global::덷.돖.뎆; break;
+                case 돎.EquipmentKind.뎙: r = (string)global::덷.돖.뎫; break;
+                case 돎.EquipmentKind.덳: r = (string)global::덷.돖.뎇; break;
+                case 돎.EquipmentKind.뎛: r = (string)global::덷.돖.돌; break;
+                case 돎.EquipmentKind.돏: r = (string)global::덷.돖.덿; break;
+                case 돎.EquipmentKind.돀: r = (string)global::덷.돖.돣; break;
+                case 돎.EquipmentKind.뎚: r = (string)global::덷.돖.뎵; break;
+                case 돎.EquipmentKind.뎓: r = (string)global::덷.돖.뎨; break;
+                case 돎.EquipmentKind.덵: r = (string)global::덷.돖.돝; break;
+                case 돎.EquipmentKind.돒: r = (string)global::덷.돖.뎹; break;
+                case 돎.EquipmentKind.돔: r = (string)global::덷.돖.뎘; break;
+                case 돎.EquipmentKind.돢: r = (string)global::덷.돖.뎝; break;
+                case 돎.EquipmentKind.뎴: r = (string)global::덷.돖.뎾; break;
+                case 돎.EquipmentKind.뎽: r = (string)global::덷.돖.데; break;
+                case 돎.EquipmentKind.돬: r = (string)global::덷.돖.뎮; break;
             }
             return r;
         }
 
         /// <summary>
-        /// A byte that is not a defined enum value becomes 돎.덶.돬 instead of throwing, so unknown
+        /// A byte that is not a defined enum value becomes 돎.EquipmentKind.돬 instead of throwing, so unknown
         /// types still load.
         /// </summary>
-        public 돎.덶 ToEquipmentType(byte a)
+        public 돎.EquipmentKind ToEquipmentType(byte a)
         {
-            if (!Enum.IsDefined(typeof(돎.덶), a)) return 돎.덶.돬;
-            return (돎.덶)a;
+            if (!Enum.IsDefined(typeof(돎.EquipmentKind), a)) return 돎.EquipmentKind.돬;
+            return (돎.EquipmentKind)a;
         }
 
         public void Read(Stream a)
@@ -69,19 +69,19 @@ namespace TachoData
         /// </summary>
         public string GetShortText()
         {
-            if(this.Value== 돎.덶.돎)
+            if(this.Value== 돎.EquipmentKind.돎)
             {
                 return d.hb.돛돔();
             }
-            else if (this.Value == 돎.덶.돛)
+            else if (this.Value == 돎.EquipmentKind.돛)
             {
                 return d.hb.돛뎬();
             }
-            else if (this.Value == 돎.덶.돖)
+            else if (this.Value == 돎.EquipmentKind.돖)
             {
                 return d.hb.돛돬();
             }
-            else if (this.Value == 돎.덶.돇)
+            else if (this.Value == 돎.EquipmentKind.돇)
             {
                 return d.hb.돛뎖();
             }

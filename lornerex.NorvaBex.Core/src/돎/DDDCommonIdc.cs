@@ -20,7 +20,7 @@ namespace 돎
     /// <summary>
     /// Byte-backed, 21 members numbered 0 to 20 by position.
     /// </summary>
-    internal enum 덶 : byte
+    internal enum EquipmentKind : byte
     {
         덷,
         돎,

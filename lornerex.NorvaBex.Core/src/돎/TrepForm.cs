@@ -11,7 +11,7 @@ namespace 돎
 
 		public string ReaderName { get; }
 
-		public 덶 CardKind { get; set; }
+		public EquipmentKind CardKind { get; set; }
 
 		public CardIccIdentification Identification { get; set; } = new CardIccIdentification();
 
@@ -36,7 +36,7 @@ namespace 돎
 
 		public string ReaderName { get; set; }
 
-		public 덶 CardKind { get; set; }
+		public EquipmentKind CardKind { get; set; }
 
 		public CardIccIdentification Identification { get; set; } = new CardIccIdentification();
 

@@ -158,7 +158,7 @@ namespace lornerex.NorvaBex.Core
         /// application identification file. That byte is mapped to a card type; any value outside
         /// 1..7 maps to the default member. The card is left with that file selected.
         /// </summary>
-        public static global::돎.덶 GetCardType(lornerex.App.SmartCard.bbSmartCard card)
+        public static global::돎.EquipmentKind GetCardType(lornerex.App.SmartCard.bbSmartCard card)
         {
             using (System.IO.MemoryStream buffer = new System.IO.MemoryStream())
             {
@@ -170,21 +170,21 @@ namespace lornerex.NorvaBex.Core
                 switch (buffer.ToArray()[0])
                 {
                     case 1:
-                        return global::돎.덶.돎;
+                        return global::돎.EquipmentKind.돎;
                     case 2:
-                        return global::돎.덶.돛;
+                        return global::돎.EquipmentKind.돛;
                     case 3:
-                        return global::돎.덶.돇;
+                        return global::돎.EquipmentKind.돇;
                     case 4:
-                        return global::돎.덶.돖;
+                        return global::돎.EquipmentKind.돖;
                     case 5:
-                        return global::돎.덶.뎜;
+                        return global::돎.EquipmentKind.뎜;
                     case 6:
-                        return global::돎.덶.뎡;
+                        return global::돎.EquipmentKind.뎡;
                     case 7:
-                        return global::돎.덶.뎙;
+                        return global::돎.EquipmentKind.뎙;
                     default:
-                        return global::돎.덶.덷;
+                        return global::돎.EquipmentKind.덷;
                 }
             }
         }
@@ -467,8 +467,8 @@ namespace lornerex.NorvaBex.Core
         public void Download(lornerex.App.SmartCard.bbSmartCard card, System.IO.Stream output, bool writeDownloadTime)
         {
             this.GetProgress().WriteProgress(d.hb.돜(), 1, System.ConsoleColor.DarkYellow);
-            global::돎.덶 cardType = TachographCardDownloader.GetCardType(card);
-            if (cardType == global::돎.덶.돎)
+            global::돎.EquipmentKind cardType = TachographCardDownloader.GetCardType(card);
+            if (cardType == global::돎.EquipmentKind.돎)
             {
                 this.ExportCard(card, output, writeDownloadTime);
                 return;

@@ -9,7 +9,7 @@ namespace lornerex.NorvaBex.Core.Internal
         private readonly string readerName;
         private bool present;
         private bool connected;
-        private global::돎.덶 cardChipSn = bbeDriverCardSlot.NotConnected;
+        private global::돎.EquipmentKind cardChipSn = bbeDriverCardSlot.NotConnected;
         private cardchip_ths cardChip = new cardchip_ths();
         private cardinfo_ths cardInfo = new cardinfo_ths();
 
@@ -29,9 +29,9 @@ namespace lornerex.NorvaBex.Core.Internal
         public void SetConnected(bool value) => this.connected = value;
 
         /// <summary>The slot: no card, a card not identified yet, or the card's kind.</summary>
-        public global::돎.덶 GetCardChipSn() => this.cardChipSn;
+        public global::돎.EquipmentKind GetCardChipSn() => this.cardChipSn;
 
-        public void SetCardChipSn(global::돎.덶 value) => this.cardChipSn = value;
+        public void SetCardChipSn(global::돎.EquipmentKind value) => this.cardChipSn = value;
 
         public cardchip_ths GetCardChip() => this.cardChip;
 
@@ -44,19 +44,19 @@ namespace lornerex.NorvaBex.Core.Internal
 
     /// <summary>
     /// Slot states of a reader under readable names. A card's kind is the equipment type the card
-    /// reports (돎.덶, as TachographCardDownloader.GetCardType maps it); the two states before a
+    /// reports (돎.EquipmentKind, as TachographCardDownloader.GetCardType maps it); the two states before a
     /// card is identified are kept apart from every kind.
     /// </summary>
     internal static class bbeDriverCardSlot
     {
         /// <summary>No card in the slot (the reserved equipment type 0).</summary>
-        public const global::돎.덶 NotConnected = global::돎.덶.덷;
+        public const global::돎.EquipmentKind NotConnected = global::돎.EquipmentKind.덷;
 
         /// <summary>A card is in the slot but its kind is not read (yet).</summary>
-        public const global::돎.덶 Connected = (global::돎.덶)0xFF;
+        public const global::돎.EquipmentKind Connected = (global::돎.EquipmentKind)0xFF;
 
-        public const global::돎.덶 DriverCard = global::돎.덶.돎;
+        public const global::돎.EquipmentKind DriverCard = global::돎.EquipmentKind.돎;
 
-        public const global::돎.덶 CompanyCard = global::돎.덶.돖;
+        public const global::돎.EquipmentKind CompanyCard = global::돎.EquipmentKind.돖;
     }
 }

@@ -56,12 +56,12 @@ namespace lornerex.NorvaBex.Core.Internal
     /// </summary>
     internal class aCardReader
     {
-        private global::돎.덶 slot;
+        private global::돎.EquipmentKind slot;
         private string slotName;
         private cardinfo_ths cardInfo = new cardinfo_ths();
         private cardchip_ths card = new cardchip_ths();
 
-        public void SetSlot(global::돎.덶 value) => this.slot = value;
+        public void SetSlot(global::돎.EquipmentKind value) => this.slot = value;
 
         public string GetSlotName() => this.slotName;
 

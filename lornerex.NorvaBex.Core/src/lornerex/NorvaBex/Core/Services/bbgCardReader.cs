@@ -5,7 +5,7 @@ namespace lornerex.NorvaBex.Core.Services
 	public class bbgCardReader
 	{
 		private readonly string readerName;
-		private readonly 돎.덶 cardKind;
+		private readonly 돎.EquipmentKind cardKind;
 
 		public string ReaderName
 		{
@@ -15,7 +15,7 @@ namespace lornerex.NorvaBex.Core.Services
 			}
 		}
 
-		private 돎.덶 CardKind
+		private 돎.EquipmentKind CardKind
 		{
 			get
 			{
@@ -30,8 +30,8 @@ namespace lornerex.NorvaBex.Core.Services
 		{
 			get
 			{
-				if (CardKind == 돎.덶.돖) { return bbgCardType.Company; }
-				if (CardKind == 돎.덶.돎) { return bbgCardType.Driver; }
+				if (CardKind == 돎.EquipmentKind.돖) { return bbgCardType.Company; }
+				if (CardKind == 돎.EquipmentKind.돎) { return bbgCardType.Driver; }
 				return bbgCardType.Other;
 			}
 		}
@@ -50,7 +50,7 @@ namespace lornerex.NorvaBex.Core.Services
 		/// Values are fixed at construction; the reader cannot change card kind or serial
 		/// afterwards.
 		/// </summary>
-		internal bbgCardReader(string readerName, 돎.덶 cardContext, string cardChipSerialnumber)
+		internal bbgCardReader(string readerName, 돎.EquipmentKind cardContext, string cardChipSerialnumber)
 		{
 			this.readerName = readerName;
 			this.cardKind = cardContext;
