@@ -45,7 +45,7 @@ namespace 돎
         돬
     }
 
-    internal enum 뎏 : byte
+    internal enum SpecificConditionCode : byte
     {
         덷,
         돎,

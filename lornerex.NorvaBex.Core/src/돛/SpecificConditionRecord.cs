@@ -8,7 +8,7 @@ namespace 돛
   class SpecificConditionRecord : global::덷.뎺, IComparable
   {
     [bbTreezNode("SpecificConditionType", true, " = ", null)]
-    public global::돎.뎏 ConditionType;
+    public global::돎.SpecificConditionCode ConditionType;
 
     [bbTreezNode("EntryTime", true, " = ", null)]
     public 뎬 EntryTime = new 뎬();
@@ -29,16 +29,16 @@ namespace 돛
       string text = d.hb.돉();
       switch (ConditionType)
       {
-        case global::돎.뎏.돎:
+        case global::돎.SpecificConditionCode.돎:
           text = (string)ConditionText1;
           break;
-        case global::돎.뎏.돛:
+        case global::돎.SpecificConditionCode.돛:
           text = (string)ConditionText2;
           break;
-        case global::돎.뎏.돇:
+        case global::돎.SpecificConditionCode.돇:
           text = (string)ConditionText3;
           break;
-        case global::돎.뎏.돖:
+        case global::돎.SpecificConditionCode.돖:
           text = (string)ConditionText4;
           break;
       }
@@ -52,7 +52,7 @@ namespace 돛
       byte type;
       global::덷.뎜.덷(stream, out type);
       // The byte is cast without a range check, so unknown values fall back to the default text.
-      ConditionType = (global::돎.뎏)type;
+      ConditionType = (global::돎.SpecificConditionCode)type;
     }
 
     /// <summary>
