@@ -101,7 +101,7 @@ namespace TachoData
 
     class ManualInputFlag
     {
-        public 돎.뎍 Flag;
+        public 돎.ManualInputFlagValue Flag;
         public void CopyFrom(ManualInputFlag a)
         {
             this.Flag = a.Flag;
@@ -109,7 +109,7 @@ namespace TachoData
         public override string ToString()
         {
             string r;
-            if (this.Flag == 돎.뎍.덷)
+            if (this.Flag == 돎.ManualInputFlagValue.덷)
             {
                 r = (string)global::덷.돖.돞;
             }
@@ -128,11 +128,11 @@ namespace TachoData
             global::덷.뎜.덷(a, out b);
             if (b == 0)
             {
-                this.Flag = 돎.뎍.덷;
+                this.Flag = 돎.ManualInputFlagValue.덷;
             }
             else
             {
-                this.Flag = 돎.뎍.돎;
+                this.Flag = 돎.ManualInputFlagValue.돎;
             }
         }
     }

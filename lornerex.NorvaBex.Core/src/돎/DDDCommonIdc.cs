@@ -115,7 +115,7 @@ namespace 돎
         돇
     }
 
-    internal enum 뎍
+    internal enum ManualInputFlagValue
     {
         덷,
         돎
