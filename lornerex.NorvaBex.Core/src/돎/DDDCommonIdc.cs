@@ -121,7 +121,7 @@ namespace 돎
         돎
     }
 
-    internal enum 뎀
+    internal enum CardSlotStatus
     {
         덷,
         돎,

@@ -9,18 +9,18 @@ namespace TachoData.Vu
     /// </summary>
     class CardSlotsStatus : global::덷.뎺
     {
-        public 돎.뎀 DriverSlot;
-        public 돎.뎀 CoDriverSlot;
-        public string GetSlotText(돎.뎀 a)
+        public 돎.CardSlotStatus DriverSlot;
+        public 돎.CardSlotStatus CoDriverSlot;
+        public string GetSlotText(돎.CardSlotStatus a)
         {
             string r= d.hb.뎓덴();
             switch (a)
             {
-                case 돎.뎀.덷: r = (string)global::덷.돖.뎳; break;
-                case 돎.뎀.돎: r = (string)global::덷.돖.돬; break;
-                case 돎.뎀.돛: r = (string)global::덷.돖.뎽; break;
-                case 돎.뎀.돇: r = (string)global::덷.돖.델; break;
-                case 돎.뎀.돖: r = (string)global::덷.돖.덹; break;
+                case 돎.CardSlotStatus.덷: r = (string)global::덷.돖.뎳; break;
+                case 돎.CardSlotStatus.돎: r = (string)global::덷.돖.돬; break;
+                case 돎.CardSlotStatus.돛: r = (string)global::덷.돖.뎽; break;
+                case 돎.CardSlotStatus.돇: r = (string)global::덷.돖.델; break;
+                case 돎.CardSlotStatus.돖: r = (string)global::덷.돖.덹; break;
             }
             return r;
         }
@@ -32,15 +32,15 @@ namespace TachoData.Vu
         /// <summary>
         /// Only 0 to 4 are accepted; any other nibble throws, which aborts the whole read.
         /// </summary>
-        public 돎.뎀 ToSlotCardType(byte a)
+        public 돎.CardSlotStatus ToSlotCardType(byte a)
         {
             switch (a)
             {
-                case 0: return 돎.뎀.덷;
-                case 1: return 돎.뎀.돎;
-                case 2: return 돎.뎀.돛;
-                case 3: return 돎.뎀.돇;
-                case 4: return 돎.뎀.돖;
+                case 0: return 돎.CardSlotStatus.덷;
+                case 1: return 돎.CardSlotStatus.돎;
+                case 2: return 돎.CardSlotStatus.돛;
+                case 3: return 돎.CardSlotStatus.돇;
+                case 4: return 돎.CardSlotStatus.돖;
                 default: throw new Exception(d.hb.뎓뎅() + a.ToString() + d.hb.뎡돥());
             }
         }
