@@ -145,7 +145,7 @@ namespace 돛
         Vehicle = 돎
     }
 
-    internal enum 뎜
+    internal enum ActionKind
     {
         덷,
         돎,

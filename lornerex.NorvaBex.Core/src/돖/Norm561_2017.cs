@@ -436,7 +436,7 @@ namespace 돖
 			// compensation must fall.
 			foreach (돛.DriverShift entry in analysis.cac)
 			{
-				if (entry.뎚() >= periodStart && entry.뎓() <= periodEnd && entry.뎛() == global::돛.뎜.뎜)
+				if (entry.뎚() >= periodStart && entry.뎓() <= periodEnd && entry.뎛() == global::돛.ActionKind.뎜)
 				{
 					placeCheckDone = true;
 				}
@@ -1494,7 +1494,7 @@ namespace 돖
 				hasThirdEntryKind = value;
 			}
 
-			public 돛.뎜 돇(돛.EvaluationWeek week)
+			public 돛.ActionKind 돇(돛.EvaluationWeek week)
 			{
 				foreach (돛.DriverShift entry in cct)
 				{
@@ -1505,7 +1505,7 @@ namespace 돖
 						return entry.뎛();
 					}
 				}
-				return global::돛.뎜.덷;
+				return global::돛.ActionKind.덷;
 			}
 
 			public void 덷(돎.DriverEvaluation analysis)
@@ -1517,15 +1517,15 @@ namespace 돖
 					if (entry.돎() >= chn && entry.돎() <= cho)
 					{
 						cct.Add(entry);
-						if (entry.뎛() == global::돛.뎜.돎)
+						if (entry.뎛() == global::돛.ActionKind.돎)
 						{
 							돎(true);
 						}
-						if (entry.뎛() == global::돛.뎜.돛)
+						if (entry.뎛() == global::돛.ActionKind.돛)
 						{
 							돛(true);
 						}
-						if (entry.뎛() == global::돛.뎜.돖)
+						if (entry.뎛() == global::돛.ActionKind.돖)
 						{
 							돇(true);
 						}

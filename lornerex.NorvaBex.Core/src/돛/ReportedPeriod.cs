@@ -62,7 +62,7 @@ namespace 돛
         private DateTime 덮인시작;
         private DateTime 덮인끝;
         private string 이름 = d.hb.돏();
-        private 뎜 종류 = global::돛.뎜.덷;
+        private ActionKind 종류 = global::돛.ActionKind.덷;
 
         public string ckg = d.hb.돏();
 
@@ -80,7 +80,7 @@ namespace 돛
 
         public string 뎜() => 이름;
 
-        public 뎜 뎛() => 종류;
+        public ActionKind 뎛() => 종류;
     }
 
     /// <summary>The shifts of an evaluation.</summary>

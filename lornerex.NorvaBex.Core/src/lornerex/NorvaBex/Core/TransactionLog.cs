@@ -269,21 +269,21 @@ namespace lornerex.NorvaBex.Core {
   /// <summary>
   /// The code order must match ActionText, so the kind and the text of an action stay consistent.
   /// </summary>
-  public global::돛.뎜 ActionKind
+  public global::돛.ActionKind ActionKind
   {
     get
     {
       if (action == d.hb.돛뎘())
-        return global::돛.뎜.돎;
+        return global::돛.ActionKind.돎;
       if (action == d.hb.돎돋())
-        return global::돛.뎜.돛;
+        return global::돛.ActionKind.돛;
       if (action == d.hb.뎚뎮())
-        return global::돛.뎜.돇;
+        return global::돛.ActionKind.돇;
       if (action == d.hb.돛뎖())
-        return global::돛.뎜.돖;
+        return global::돛.ActionKind.돖;
       if (action == d.hb.돛뎆())
-        return global::돛.뎜.뎜;
-      return global::돛.뎜.덷;
+        return global::돛.ActionKind.뎜;
+      return global::돛.ActionKind.덷;
     }
   }
 
