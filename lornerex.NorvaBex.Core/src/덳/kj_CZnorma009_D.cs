@@ -9,7 +9,7 @@ namespace 덳;
 /// break minutes.
 /// </summary>
 class 뎁
-    : 돖.돨
+    : 돖.Cz13NormFinding
 {
     public override global::돛.Finding.el 돎()
         => global::돛.Finding.el.돖;

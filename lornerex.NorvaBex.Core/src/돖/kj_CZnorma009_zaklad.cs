@@ -5,7 +5,7 @@ namespace 돖;
 /// <summary>
 /// Common base for this standard's report entries, which supplies the standard name and its code.
 /// </summary>
-abstract class 돨
+abstract class Cz13NormFinding
     : 돛.Finding
 {
     public override string 뎛()
@@ -14,5 +14,5 @@ abstract class 돨
     public override string 돏()
         => hb.돔돪();
 
-    protected 돨() { }
+    protected Cz13NormFinding() { }
 }
