@@ -13,7 +13,7 @@ namespace 돖;
 /// Placeholder for this standard: it reports that it applies and provides its settings, but it runs
 /// no checks and finds nothing.
 /// </summary>
-class 돂
+class DrvxPlaceholderNorm
     : 돛.Norm
 {
     public override string 돇()
