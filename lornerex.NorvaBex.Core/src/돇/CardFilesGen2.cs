@@ -6,7 +6,7 @@ using System.IO;
 namespace 돇
 {
     /// <summary>EF_Application_Identification.</summary>
-    internal class 뎚 : global::돎.CardFileReader
+    internal class DriverApplicationIdentificationG2 : global::돎.CardFileReader
     {
         public global::돎.DriverCardApplicationIdentification amo = new global::돎.DriverCardApplicationIdentification(true);
 
@@ -17,7 +17,7 @@ namespace 돇
     }
 
     /// <summary>EF_CardMA_Certificate.</summary>
-    internal class 뎓 : global::돎.CardFileReader
+    internal class CardMaCertificateG2 : global::돎.CardFileReader
     {
         public global::돛.뎪 amp = new global::돛.뎪();
 
@@ -28,7 +28,7 @@ namespace 돇
     }
 
     /// <summary>EF_CardSign_Certificate.</summary>
-    internal class 덵 : global::돎.CardFileReader
+    internal class CardSignCertificateG2 : global::돎.CardFileReader
     {
         public global::돛.뎪 amq = new global::돛.뎪();
 
@@ -39,7 +39,7 @@ namespace 돇
     }
 
     /// <summary>EF_CA_Certificate.</summary>
-    internal class 돒 : global::돎.CardFileReader
+    internal class CaCertificateG2 : global::돎.CardFileReader
     {
         public global::돛.뎪 amr = new global::돛.뎪();
 
@@ -50,7 +50,7 @@ namespace 돇
     }
 
     /// <summary>EF_Link_Certificate.</summary>
-    internal class 돔 : global::돎.CardFileReader
+    internal class LinkCertificateG2 : global::돎.CardFileReader
     {
         public global::돛.뎪 ams = new global::돛.뎪();
 
@@ -61,7 +61,7 @@ namespace 돇
     }
 
     /// <summary>EF_Card_Download.</summary>
-    internal class 뎴 : global::돎.CardFileReader
+    internal class DriverCardDownloadG2 : global::돎.CardFileReader
     {
         public global::돛.뎬 amv = new global::돛.뎬();
 
@@ -72,7 +72,7 @@ namespace 돇
     }
 
     /// <summary>EF_Driving_Licence_Info.</summary>
-    internal class 뎽 : global::돎.CardFileReader
+    internal class DrivingLicenceInfoG2 : global::돎.CardFileReader
     {
         public global::뎡.CardDrivingLicenceInformation amw = new global::뎡.CardDrivingLicenceInformation();
 
@@ -83,7 +83,7 @@ namespace 돇
     }
 
     /// <summary>EF_Events_Data.</summary>
-    internal class 돬 : global::돎.CardFileReader
+    internal class EventsDataG2 : global::돎.CardFileReader
     {
         public global::돎.CardEventData amx = new global::돎.CardEventData();
 
@@ -94,7 +94,7 @@ namespace 돇
     }
 
     /// <summary>EF_Faults_Data.</summary>
-    internal class 델 : global::돎.CardFileReader
+    internal class FaultsDataG2 : global::돎.CardFileReader
     {
         public global::돎.CardFaultData amy = new global::돎.CardFaultData();
 
@@ -105,7 +105,7 @@ namespace 돇
     }
 
     /// <summary>EF_Driver_Activity_Data.</summary>
-    internal class 뎳 : global::돎.CardFileReader
+    internal class DriverActivityG2 : global::돎.CardFileReader
     {
         public global::돎.CardDriverActivity amz = new global::돎.CardDriverActivity();
 
@@ -116,7 +116,7 @@ namespace 돇
     }
 
     /// <summary>EF_Vehicles_Used.</summary>
-    internal class 덹 : global::돎.CardFileReader
+    internal class VehiclesUsedG2 : global::돎.CardFileReader
     {
         public global::돎.CardVehiclesUsed ana = new global::돎.CardVehiclesUsed(true);
 
@@ -127,7 +127,7 @@ namespace 돇
     }
 
     /// <summary>EF_Places.</summary>
-    internal class 뎺 : global::돎.CardFileReader
+    internal class PlacesG2 : global::돎.CardFileReader
     {
         public global::돎.CardPlaceDailyWorkPeriod anb = new global::돎.CardPlaceDailyWorkPeriod(true);
 
@@ -138,7 +138,7 @@ namespace 돇
     }
 
     /// <summary>EF_Current_Usage.</summary>
-    internal class 독 : global::돎.CardFileReader
+    internal class CurrentUsageG2 : global::돎.CardFileReader
     {
         public global::돎.CardCurrentUse anc = new global::돎.CardCurrentUse();
 
@@ -149,7 +149,7 @@ namespace 돇
     }
 
     /// <summary>EF_Control_Activity_Data.</summary>
-    internal class 돤 : global::돎.CardFileReader
+    internal class ControlActivityDataG2 : global::돎.CardFileReader
     {
         public global::돎.CardControlActivityDataRecord anh = new global::돎.CardControlActivityDataRecord();
 
@@ -160,7 +160,7 @@ namespace 돇
     }
 
     /// <summary>EF_Specific_Conditions.</summary>
-    internal class 뎔 : global::돎.CardFileReader
+    internal class SpecificConditionsG2 : global::돎.CardFileReader
     {
         public global::돎.CardSpecificConditions ane = new global::돎.CardSpecificConditions();
 
@@ -171,7 +171,7 @@ namespace 돇
     }
 
     /// <summary>EF_VehicleUnits_Used.</summary>
-    internal class 뎫 : global::돎.CardFileReader
+    internal class VehicleUnitsUsedG2 : global::돎.CardFileReader
     {
         public global::돎.CardVehicleUnitsUsed anf = new global::돎.CardVehicleUnitsUsed();
 
@@ -182,7 +182,7 @@ namespace 돇
     }
 
     /// <summary>EF_GNSS_Places.</summary>
-    internal class 뎇 : global::돎.CardFileReader
+    internal class GnssPlacesG2 : global::돎.CardFileReader
     {
         public global::돎.CardGnssAccumulatedDriving ang = new global::돎.CardGnssAccumulatedDriving();
 
@@ -193,7 +193,7 @@ namespace 돇
     }
 
     /// <summary>EF_Application_Identification_V2.</summary>
-    internal class 돌 : global::돎.CardFileReader
+    internal class DriverApplicationIdentificationV2 : global::돎.CardFileReader
     {
         public global::돎.DriverCardApplicationIdentificationV2 ani = new global::돎.DriverCardApplicationIdentificationV2();
 
@@ -204,7 +204,7 @@ namespace 돇
     }
 
     /// <summary>EF_Places_Authentication.</summary>
-    internal class 덿 : global::돎.CardFileReader
+    internal class PlacesAuthenticationG2 : global::돎.CardFileReader
     {
         public global::돎.CardAuthenticationRecords anj = new global::돎.CardAuthenticationRecords();
 
@@ -215,7 +215,7 @@ namespace 돇
     }
 
     /// <summary>EF_GNSS_Places_Authentication.</summary>
-    internal class 돣 : global::돎.CardFileReader
+    internal class GnssPlacesAuthenticationG2 : global::돎.CardFileReader
     {
         public global::돎.CardAuthenticationRecords ank = new global::돎.CardAuthenticationRecords();
 
@@ -226,7 +226,7 @@ namespace 돇
     }
 
     /// <summary>EF_Border_Crossings.</summary>
-    internal class 뎵 : global::돎.CardFileReader
+    internal class BorderCrossingsG2 : global::돎.CardFileReader
     {
         public global::돎.CardBorderCrossings anl = new global::돎.CardBorderCrossings();
 
@@ -237,7 +237,7 @@ namespace 돇
     }
 
     /// <summary>EF_Load_Unload_Operations.</summary>
-    internal class 뎨 : global::돎.CardFileReader
+    internal class LoadUnloadOperationsG2 : global::돎.CardFileReader
     {
         public global::돎.CardLoadUnloadOperations anm = new global::돎.CardLoadUnloadOperations();
 
@@ -248,7 +248,7 @@ namespace 돇
     }
 
     /// <summary>EF_Load_Type_Entries.</summary>
-    internal class 돝 : global::돎.CardFileReader
+    internal class LoadTypeEntriesG2 : global::돎.CardFileReader
     {
         public global::돎.CardLoadTypeEntries ann = new global::돎.CardLoadTypeEntries();
 
@@ -259,7 +259,7 @@ namespace 돇
     }
 
     /// <summary>EF_Identification: the card identification and the driver card holder identification.</summary>
-    internal class 돢 : global::돎.CardFileReader
+    internal class DriverIdentificationG2 : global::돎.CardFileReader
     {
         public global::돎.CardIdentification amt = new global::돎.CardIdentification();
 

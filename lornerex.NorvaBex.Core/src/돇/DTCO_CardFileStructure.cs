@@ -13,76 +13,76 @@ namespace 돎
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Application_Identification", true, " : ", "SignatureValue")]
-        public global::돇.뎚 anp = new global::돇.뎚();
+        public global::돇.DriverApplicationIdentificationG2 anp = new global::돇.DriverApplicationIdentificationG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_CardMA_Certificate", true, " : ", "SignatureValue")]
-        public global::돇.뎓 anq = new global::돇.뎓();
+        public global::돇.CardMaCertificateG2 anq = new global::돇.CardMaCertificateG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_CardSign_Certificate", true, " : ", "SignatureValue")]
-        public global::돇.덵 anr = new global::돇.덵();
+        public global::돇.CardSignCertificateG2 anr = new global::돇.CardSignCertificateG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_CA_Certificate", true, " : ", "SignatureValue")]
-        public global::돇.돒 ans = new global::돇.돒();
+        public global::돇.CaCertificateG2 ans = new global::돇.CaCertificateG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Link_Certificate", true, " : ", "SignatureValue")]
-        public global::돇.돔 ant = new global::돇.돔();
+        public global::돇.LinkCertificateG2 ant = new global::돇.LinkCertificateG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Identification", true, " : ", "SignatureValue")]
-        public global::돇.돢 anu = new global::돇.돢();
+        public global::돇.DriverIdentificationG2 anu = new global::돇.DriverIdentificationG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Card_Download", true, " : ", "SignatureValue")]
-        public global::돇.뎴 anv = new global::돇.뎴();
+        public global::돇.DriverCardDownloadG2 anv = new global::돇.DriverCardDownloadG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Driving_Licence_Info", true, " : ", "SignatureValue")]
-        public global::돇.뎽 anw = new global::돇.뎽();
+        public global::돇.DrivingLicenceInfoG2 anw = new global::돇.DrivingLicenceInfoG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Events_Data", true, " : ", "SignatureValue")]
-        public global::돇.돬 anx = new global::돇.돬();
+        public global::돇.EventsDataG2 anx = new global::돇.EventsDataG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Faults_Data", true, " : ", "SignatureValue")]
-        public global::돇.델 any = new global::돇.델();
+        public global::돇.FaultsDataG2 any = new global::돇.FaultsDataG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Driver_Activity_Data", true, " : ", "SignatureValue")]
-        public global::돇.뎳 anz = new global::돇.뎳();
+        public global::돇.DriverActivityG2 anz = new global::돇.DriverActivityG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Vehicles_Used", true, " : ", "SignatureValue")]
-        public global::돇.덹 aoa = new global::돇.덹();
+        public global::돇.VehiclesUsedG2 aoa = new global::돇.VehiclesUsedG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Places", true, " : ", "SignatureValue")]
-        public global::돇.뎺 aob = new global::돇.뎺();
+        public global::돇.PlacesG2 aob = new global::돇.PlacesG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Current_Usage", true, " : ", "SignatureValue")]
-        public global::돇.독 aoc = new global::돇.독();
+        public global::돇.CurrentUsageG2 aoc = new global::돇.CurrentUsageG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Control_Activity_Data", true, " : ", "SignatureValue")]
-        public global::돇.돤 aod = new global::돇.돤();
+        public global::돇.ControlActivityDataG2 aod = new global::돇.ControlActivityDataG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Specific_Conditions", true, " : ", "SignatureValue")]
-        public global::돇.뎔 aoe = new global::돇.뎔();
+        public global::돇.SpecificConditionsG2 aoe = new global::돇.SpecificConditionsG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_VehicleUnits_Used", true, " : ", "SignatureValue")]
-        public global::돇.뎫 aof = new global::돇.뎫();
+        public global::돇.VehicleUnitsUsedG2 aof = new global::돇.VehicleUnitsUsedG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_GNSS_Places", true, " : ", "SignatureValue")]
-        public global::돇.뎇 aog = new global::돇.뎇();
+        public global::돇.GnssPlacesG2 aog = new global::돇.GnssPlacesG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Application_Identification_V2", true, " : ", "SignatureValue")]
-        public global::돇.돌 aoh = new global::돇.돌();
+        public global::돇.DriverApplicationIdentificationV2 aoh = new global::돇.DriverApplicationIdentificationV2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Places_Authentication", true, " : ", "SignatureValue")]
-        public global::돇.덿 aoi = new global::돇.덿();
+        public global::돇.PlacesAuthenticationG2 aoi = new global::돇.PlacesAuthenticationG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_GNSS_Places_Authentication", true, " : ", "SignatureValue")]
-        public global::돇.돣 aoj = new global::돇.돣();
+        public global::돇.GnssPlacesAuthenticationG2 aoj = new global::돇.GnssPlacesAuthenticationG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Border_Crossings", true, " : ", "SignatureValue")]
-        public global::돇.뎵 aok = new global::돇.뎵();
+        public global::돇.BorderCrossingsG2 aok = new global::돇.BorderCrossingsG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Load_Unload_Operations", true, " : ", "SignatureValue")]
-        public global::돇.뎨 aol = new global::돇.뎨();
+        public global::돇.LoadUnloadOperationsG2 aol = new global::돇.LoadUnloadOperationsG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Load_Type_Entries", true, " : ", "SignatureValue")]
-        public global::돇.돝 aom = new global::돇.돝();
+        public global::돇.LoadTypeEntriesG2 aom = new global::돇.LoadTypeEntriesG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_VU_Configuration", true, " : ", "SignatureValue")]
         public global::돇.뎹 aon = new global::돇.뎹();
