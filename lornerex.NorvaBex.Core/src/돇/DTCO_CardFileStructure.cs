@@ -690,7 +690,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎥 : global::돎.CardFileReader
+    internal class CardCertificateG1 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("CardCertificate", false, " = ", null)]
@@ -705,7 +705,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎘 : global::돎.CardFileReader
+    internal class CaCertificateG1 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("MemberStateCertificate", false, " = ", null)]
@@ -739,8 +739,8 @@ namespace 돇
     {
         #region Structure
         public 뎣 aou = new 뎣();
-        public 뎥 aov = new 뎥();
-        public 뎘 aow = new 뎘();
+        public CardCertificateG1 aov = new CardCertificateG1();
+        public CaCertificateG1 aow = new CaCertificateG1();
         public 뎝 aox = new 뎝();
         #endregion
 
@@ -877,7 +877,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돪 : global::돎.CardFileReader
+    internal class EventsDataG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardEventData apg = new global::돎.CardEventData();
@@ -891,7 +891,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 덼 : global::돎.CardFileReader
+    internal class FaultsDataG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardFaultData aph = new global::돎.CardFaultData();
@@ -919,7 +919,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎎 : global::돎.CardFileReader
+    internal class VehiclesUsedG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardVehiclesUsed apj = new global::돎.CardVehiclesUsed();
@@ -933,7 +933,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎋 : global::돎.CardFileReader
+    internal class PlacesG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardPlaceDailyWorkPeriod apk = new global::돎.CardPlaceDailyWorkPeriod();
@@ -961,7 +961,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돉 : global::돎.CardFileReader
+    internal class ControlActivityDataG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardControlActivityDataRecord apm = new global::돎.CardControlActivityDataRecord();
@@ -975,7 +975,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돑 : global::돎.CardFileReader
+    internal class SpecificConditionsG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::덷.SpecificConditionsGen1 apn = new global::덷.SpecificConditionsGen1();
@@ -999,14 +999,14 @@ namespace 돇
         public 뎭 aps = new 뎭();
         public 뎿 apt = new 뎿();
         public 돞 apu = new 돞();
-        public 돪 apv = new 돪();
-        public 덼 apw = new 덼();
+        public EventsDataG1 apv = new EventsDataG1();
+        public FaultsDataG1 apw = new FaultsDataG1();
         public 덱 apx = new 덱();
-        public 뎎 apy = new 뎎();
-        public 뎋 apz = new 뎋();
+        public VehiclesUsedG1 apy = new VehiclesUsedG1();
+        public PlacesG1 apz = new PlacesG1();
         public 돥 aqa = new 돥();
-        public 돉 aqb = new 돉();
-        public 돑 aqc = new 돑();
+        public ControlActivityDataG1 aqb = new ControlActivityDataG1();
+        public SpecificConditionsG1 aqc = new SpecificConditionsG1();
         #endregion
 
         #region constructor

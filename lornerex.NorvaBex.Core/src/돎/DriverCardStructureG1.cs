@@ -84,19 +84,19 @@ namespace 돎
     internal class DriverCardStructureG1
     {
         public global::돇.DriverApplicationIdentificationG1 ama = new global::돇.DriverApplicationIdentificationG1();
-        public global::돇.뎥 alz = new global::돇.뎥();
-        public global::돇.뎘 aly = new global::돇.뎘();
+        public global::돇.CardCertificateG1 alz = new global::돇.CardCertificateG1();
+        public global::돇.CaCertificateG1 aly = new global::돇.CaCertificateG1();
         public global::돇.DriverIdentificationG1 amb = new global::돇.DriverIdentificationG1();
         public global::돇.DriverCardDownloadG1 amc = new global::돇.DriverCardDownloadG1();
         public global::돇.DrivingLicenceInfoG1 amd = new global::돇.DrivingLicenceInfoG1();
-        public global::돇.돪 ame = new global::돇.돪();
-        public global::돇.덼 amf = new global::돇.덼();
+        public global::돇.EventsDataG1 ame = new global::돇.EventsDataG1();
+        public global::돇.FaultsDataG1 amf = new global::돇.FaultsDataG1();
         public global::돇.DriverActivityG1 amg = new global::돇.DriverActivityG1();
-        public global::돇.뎎 amh = new global::돇.뎎();
-        public global::돇.뎋 ami = new global::돇.뎋();
+        public global::돇.VehiclesUsedG1 amh = new global::돇.VehiclesUsedG1();
+        public global::돇.PlacesG1 ami = new global::돇.PlacesG1();
         public global::돇.CurrentUsageG1 amj = new global::돇.CurrentUsageG1();
-        public global::돇.돉 amk = new global::돇.돉();
-        public global::돇.돑 aml = new global::돇.돑();
+        public global::돇.ControlActivityDataG1 amk = new global::돇.ControlActivityDataG1();
+        public global::돇.SpecificConditionsG1 aml = new global::돇.SpecificConditionsG1();
 
         internal DriverCardStructureG1(CardFileSet structure)
         {
