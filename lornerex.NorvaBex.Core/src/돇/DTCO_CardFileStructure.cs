@@ -675,7 +675,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎣 : global::돎.CardFileReader
+    internal class ControlApplicationIdentificationG1 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardApplicationIdentification", false, " = ", null)]
@@ -720,7 +720,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎝 : global::돎.CardFileReader
+    internal class ControllerActivityDataG1 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("ControlCardControlActivityData", false, " = ", null)]
@@ -735,13 +735,13 @@ namespace 돇
         #endregion
     }
 
-    internal abstract class 뎾 : global::돎.TachographCard
+    internal abstract class ControlCardG1 : global::돎.TachographCard
     {
         #region Structure
-        public 뎣 aou = new 뎣();
+        public ControlApplicationIdentificationG1 aou = new ControlApplicationIdentificationG1();
         public CardCertificateG1 aov = new CardCertificateG1();
         public CaCertificateG1 aow = new CaCertificateG1();
-        public 뎝 aox = new 뎝();
+        public ControllerActivityDataG1 aox = new ControllerActivityDataG1();
         #endregion
 
         #region constructor
@@ -749,7 +749,7 @@ namespace 돇
         /// Registers the four first generation files in order. The count for 1292 depends on aoq,
         /// which is read from file 1281, so 1281 has to be registered first.
         /// </summary>
-        protected 뎾(global::돎.CardFileSet structure) : base(structure)
+        protected ControlCardG1(global::돎.CardFileSet structure) : base(structure)
         {
             structure.TryApply(this.aou, 1281, global::돎.CardGeneration.덷, true, 0, false, false);
             structure.TryApply(this.aov, 49408, global::돎.CardGeneration.덷, true, 0, false, false);
