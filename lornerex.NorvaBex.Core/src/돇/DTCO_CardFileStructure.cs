@@ -773,7 +773,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 데 : global::돎.CardFileReader
+    internal class WorkshopApplicationIdentificationG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.WorkshopCardApplicationIdentification aoy = new global::돎.WorkshopCardApplicationIdentification();
@@ -787,7 +787,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎲 : global::돎.CardFileReader
+    internal class WorkshopCardCertificateG1 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("CardCertificate", false, " = ", null)]
@@ -802,7 +802,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎮 : global::돎.CardFileReader
+    internal class WorkshopCaCertificateG1 : global::돎.CardFileReader
     {
         #region Stucture
         [lornerex.NorvaBex.Tools.bbTreezNode("MemberStateCertificate", false, " = ", null)]
@@ -817,7 +817,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎆 : global::돎.CardFileReader
+    internal class WorkshopIdentificationG1 : global::돎.CardFileReader
     {
         #region Stucture
         [lornerex.NorvaBex.Tools.bbTreezNode("CardIdentification", false, " = ", null)]
@@ -836,7 +836,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎭 : global::돎.CardFileReader
+    internal class WorkshopCardDownloadG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.NoOfCalibrationsSinceDownload apd = new global::돎.NoOfCalibrationsSinceDownload();
@@ -850,7 +850,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎿 : global::돎.CardFileReader
+    internal class WorkshopCalibrationG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.WorkshopCardCalibrationData ape = new global::돎.WorkshopCardCalibrationData();
@@ -864,7 +864,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돞 : global::돎.CardFileReader
+    internal class WorkshopSensorInstallationDataG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돛.SensorInstallationData apf = new global::돛.SensorInstallationData();
@@ -905,7 +905,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 덱 : global::돎.CardFileReader
+    internal class WorkshopDriverActivityG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardDriverActivity api = new global::돎.CardDriverActivity();
@@ -947,7 +947,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돥 : global::돎.CardFileReader
+    internal class WorkshopCurrentUsageG1 : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardCurrentUse apl = new global::돎.CardCurrentUse();
@@ -989,28 +989,28 @@ namespace 돇
         #endregion
     }
 
-    internal abstract class 돈 : global::돎.TachographCard
+    internal abstract class WorkshopCardG1 : global::돎.TachographCard
     {
         #region Structure
-        public 데 apo = new 데();
-        public 뎲 app = new 뎲();
-        public 뎮 apq = new 뎮();
-        public 뎆 apr = new 뎆();
-        public 뎭 aps = new 뎭();
-        public 뎿 apt = new 뎿();
-        public 돞 apu = new 돞();
+        public WorkshopApplicationIdentificationG1 apo = new WorkshopApplicationIdentificationG1();
+        public WorkshopCardCertificateG1 app = new WorkshopCardCertificateG1();
+        public WorkshopCaCertificateG1 apq = new WorkshopCaCertificateG1();
+        public WorkshopIdentificationG1 apr = new WorkshopIdentificationG1();
+        public WorkshopCardDownloadG1 aps = new WorkshopCardDownloadG1();
+        public WorkshopCalibrationG1 apt = new WorkshopCalibrationG1();
+        public WorkshopSensorInstallationDataG1 apu = new WorkshopSensorInstallationDataG1();
         public EventsDataG1 apv = new EventsDataG1();
         public FaultsDataG1 apw = new FaultsDataG1();
-        public 덱 apx = new 덱();
+        public WorkshopDriverActivityG1 apx = new WorkshopDriverActivityG1();
         public VehiclesUsedG1 apy = new VehiclesUsedG1();
         public PlacesG1 apz = new PlacesG1();
-        public 돥 aqa = new 돥();
+        public WorkshopCurrentUsageG1 aqa = new WorkshopCurrentUsageG1();
         public ControlActivityDataG1 aqb = new ControlActivityDataG1();
         public SpecificConditionsG1 aqc = new SpecificConditionsG1();
         #endregion
 
         #region constructor
-        protected 돈(global::돎.CardFileSet structure) : base(structure)
+        protected WorkshopCardG1(global::돎.CardFileSet structure) : base(structure)
         {
         }
         #endregion
