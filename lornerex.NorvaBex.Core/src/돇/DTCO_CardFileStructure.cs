@@ -85,7 +85,7 @@ namespace 돎
         public global::돇.LoadTypeEntriesG2 aom = new global::돇.LoadTypeEntriesG2();
 
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_VU_Configuration", true, " : ", "SignatureValue")]
-        public global::돇.뎹 aon = new global::돇.뎹();
+        public global::돇.VuConfigurationG2 aon = new global::돇.VuConfigurationG2();
         #endregion
 
         #region Constructor
@@ -303,7 +303,7 @@ namespace 돎
 
 namespace 돇
 {
-    internal class 뎹 : global::돎.CardFileReader
+    internal class VuConfigurationG2 : global::돎.CardFileReader
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("VuConfiguration", false, " = ", null)]
