@@ -1066,7 +1066,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 뎦 : global::돎.CardFileReader
+    internal class IccFile : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardIccIdentification aqd = new global::돎.CardIccIdentification();
@@ -1080,7 +1080,7 @@ namespace 돇
         #endregion
     }
 
-    internal class 돩 : global::돎.CardFileReader
+    internal class IcFile : global::돎.CardFileReader
     {
         #region Structure
         public global::돎.CardChipIdentification aqe = new global::돎.CardChipIdentification();

@@ -85,9 +85,9 @@ namespace 돎
         #endregion
 
         #region Structure
-        public global::돇.뎦 aqo = new global::돇.뎦();
+        public global::돇.IccFile aqo = new global::돇.IccFile();
 
-        public global::돇.돩 aqp = new global::돇.돩();
+        public global::돇.IcFile aqp = new global::돇.IcFile();
         #endregion
 
         #region Constructor
