@@ -16,7 +16,7 @@ public class CardModelTests
         var data = CardFiles.DriverCardFile(gen2);
 
         Assert.True(돎.TachographCard.덷(new MemoryStream(data)));
-        var card = Assert.IsType<돇.뎧>(돎.TachographCard.덷(data));
+        var card = Assert.IsType<돇.DriverCard>(돎.TachographCard.덷(data));
         Assert.Equal(gen2, card.aop != null);
         Assert.Equal(!gen2, card.aoo != null);
 

@@ -25,7 +25,7 @@ public class CoreFileImportTests : CoreFolderTest
     public async Task SavedDriverCardFile_BecomesTheDriversActivitiesAndEvaluation()
     {
         var data = CardFiles.DriverCardFile(false);
-        string identity = ((돇.뎧)돎.TachographCard.덷(data)).뎜().Identity;
+        string identity = ((돇.DriverCard)돎.TachographCard.덷(data)).뎜().Identity;
         var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
 
         Driver driver = await ImportAsync(data, identity);
@@ -48,7 +48,7 @@ public class CoreFileImportTests : CoreFolderTest
     public async Task ImportedDriver_IsListedWithTheCardsLastDownloadAndExpiry()
     {
         var data = CardFiles.DriverCardFile(false);
-        string identity = ((돇.뎧)돎.TachographCard.덷(data)).뎜().Identity;
+        string identity = ((돇.DriverCard)돎.TachographCard.덷(data)).뎜().Identity;
         var day = new DateTime(2026, 3, 2, 0, 0, 0, DateTimeKind.Utc);
         var (core, token) = await LoginAsync();
         await core.FileSave(new API_FileSave_Request { Token = token, Data = new FileData("driver.ddd", data) });
@@ -70,7 +70,7 @@ public class CoreFileImportTests : CoreFolderTest
     public async Task CardsPlacesConditionsEventsAndVehiclesUsed_AreKeptAfterANewStart()
     {
         var data = CardFiles.DriverCardFile(false, records: true);
-        string identity = ((돇.뎧)돎.TachographCard.덷(data)).뎜().Identity;
+        string identity = ((돇.DriverCard)돎.TachographCard.덷(data)).뎜().Identity;
         var day = CardFiles.Day;
         Assert.Equal(DriverEvaluationState.UpToDate, (await ImportAsync(data, identity))?.Evaluation?.State);
 
@@ -115,7 +115,7 @@ public class CoreFileImportTests : CoreFolderTest
     {
         var data = CardFiles.DriverCardFile(false);
         var (core, token) = await LoginAsync();
-        var driver = await ImportAsync(core, token, data, ((돇.뎧)돎.TachographCard.덷(data)).뎜().Identity);
+        var driver = await ImportAsync(core, token, data, ((돇.DriverCard)돎.TachographCard.덷(data)).뎜().Identity);
         for (int i = 0; i < 150 && (await core.DashBoardLoad(new API_DashBoardLoad_Request { Token = token })).Dashboard.Drivers is not { Count: > 0 }; i++)
             await Task.Delay(100);
 
@@ -137,7 +137,7 @@ public class CoreFileImportTests : CoreFolderTest
     public async Task ImportedCardFile_IsInTheDriversFileListAndDownloadsWithItsData()
     {
         var data = CardFiles.DriverCardFile(false);
-        string identity = ((돇.뎧)돎.TachographCard.덷(data)).뎜().Identity;
+        string identity = ((돇.DriverCard)돎.TachographCard.덷(data)).뎜().Identity;
         Assert.Equal(DriverEvaluationState.UpToDate, (await ImportAsync(data, identity))?.Evaluation?.State);
         var (core, token) = await LoginAsync();
 
@@ -153,7 +153,7 @@ public class CoreFileImportTests : CoreFolderTest
     public async Task CardFileSavedAfterAnImportedOne_IsImportedAndEvaluatedToo()
     {
         var data = CardFiles.DriverCardFile(false);
-        string identity = ((돇.뎧)돎.TachographCard.덷(data)).뎜().Identity;
+        string identity = ((돇.DriverCard)돎.TachographCard.덷(data)).뎜().Identity;
         var core = await API_WELMERIO_CORE.CreateAsync(folder);
         var token = (await core.Login(new API_Login_Request { CompanyID = "ACME", User = "anna", Password = "secret", EnableCreateCompany = true })).Token;
 

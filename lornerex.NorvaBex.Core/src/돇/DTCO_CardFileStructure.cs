@@ -321,7 +321,7 @@ namespace 돇
     /// <summary>
     /// Represents the standard tachograph driver card.
     /// </summary>
-    internal class 뎧 : global::돎.TachographCard
+    internal class DriverCard : global::돎.TachographCard
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]
@@ -336,7 +336,7 @@ namespace 돇
         /// Builds the first generation part, the second generation part or both, depending on which
         /// generation has file 0x0501. A card that has neither is rejected.
         /// </summary>
-        public 뎧(global::돎.CardFileSet structure) : base(structure)
+        public DriverCard(global::돎.CardFileSet structure) : base(structure)
         {
             if (structure.FindSet(0x0501, global::돎.CardGeneration.덷) != null)
             {

@@ -123,7 +123,7 @@ namespace 돎
             switch (kind)
             {
                 case 0:
-                    return new global::돇.뎧(structure);
+                    return new global::돇.DriverCard(structure);
                 default:
                     throw new Exception(hb.돇돃());
             }

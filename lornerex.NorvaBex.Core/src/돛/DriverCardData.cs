@@ -13,7 +13,7 @@ namespace 돛
     /// </summary>
     internal static class DriverCardData
     {
-        public static void Merge(DriverData data, global::돇.뎧 card, string fullCardNumber, DateTime lastCardDownload)
+        public static void Merge(DriverData data, global::돇.DriverCard card, string fullCardNumber, DateTime lastCardDownload)
         {
             var id = new DriverDataSourceIdentification { SourceType = DriverDataSourceType.Card, SourceName = fullCardNumber };
             DriverDataSource source = data.Sources.FirstOrDefault(id.Matches);

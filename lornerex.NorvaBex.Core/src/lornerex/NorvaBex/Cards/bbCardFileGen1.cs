@@ -1,15 +1,15 @@
 namespace lornerex.NorvaBex.Cards
 {
     /// <summary>
-    /// A driver card file under the name the evaluator's readable form uses: the driver card model 돇.뎧.
+    /// A driver card file under the name the evaluator's readable form uses: the driver card model 돇.DriverCard.
     /// </summary>
     internal class bbCardFileGen1 : lornerex.NorvaBex.Mishmash.bbCardFile
     {
-        internal bbCardFileGen1(global::돇.뎧 model) : base(model)
+        internal bbCardFileGen1(global::돇.DriverCard model) : base(model)
         {
         }
 
-        internal global::돇.뎧 Card => (global::돇.뎧)Model;
+        internal global::돇.DriverCard Card => (global::돇.DriverCard)Model;
 
         /// <summary>The card's generation parts, shown in the file's tree (bbTreezualizerNode) as the card model shows them.</summary>
         [lornerex.NorvaBex.Tools.bbTreezNode("G1", false, " = ", null)]

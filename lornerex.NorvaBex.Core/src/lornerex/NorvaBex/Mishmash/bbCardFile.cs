@@ -19,7 +19,7 @@ namespace lornerex.NorvaBex.Mishmash
         public static bbCardFile Parse(Stream stream)
         {
             global::돎.TachographCard model = global::돎.TachographCard.돎(stream);
-            return model is global::돇.뎧 driverCard ? new lornerex.NorvaBex.Cards.bbCardFileGen1(driverCard) : new bbCardFile(model);
+            return model is global::돇.DriverCard driverCard ? new lornerex.NorvaBex.Cards.bbCardFileGen1(driverCard) : new bbCardFile(model);
         }
 
         /// <summary>Checks the signatures of the card and its files.</summary>
