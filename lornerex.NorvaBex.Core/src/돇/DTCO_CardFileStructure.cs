@@ -9,7 +9,7 @@ namespace 돎
     /// <summary>
     /// Second generation driver card structure.
     /// </summary>
-    internal class 뎉
+    internal class DriverCardG2
     {
         #region Structure
         [lornerex.NorvaBex.Tools.bbTreezNode("EF_Application_Identification", true, " : ", "SignatureValue")]
@@ -94,7 +94,7 @@ namespace 돎
         /// counts handed to later files are read from anp once it has been registered, so anp has
         /// to stay first.
         /// </summary>
-        internal 뎉(CardFileSet structure)
+        internal DriverCardG2(CardFileSet structure)
         {
             structure.TryApply(anp, 0x0501, CardGeneration.돎, true, 0, false, false);
             // The certificate files pass true as the last argument, unlike the data files.
@@ -328,7 +328,7 @@ namespace 돇
         public global::돎.DriverCardStructureG1 aoo;
 
         [lornerex.NorvaBex.Tools.bbTreezNode("G2", false, " = ", null)]
-        public global::돎.뎉 aop;
+        public global::돎.DriverCardG2 aop;
         #endregion
 
         #region Constructor
@@ -344,7 +344,7 @@ namespace 돇
             }
             if (structure.FindSet(0x0501, global::돎.CardGeneration.돎) != null)
             {
-                aop = new global::돎.뎉(structure);
+                aop = new global::돎.DriverCardG2(structure);
             }
             if (aoo == null && aop == null)
             {

@@ -16,7 +16,7 @@ namespace lornerex.NorvaBex.Cards
         public global::돎.DriverCardStructureG1 G1 => Card.aoo;
 
         [lornerex.NorvaBex.Tools.bbTreezNode("G2", false, " = ", null)]
-        public global::돎.뎉 G2 => Card.aop;
+        public global::돎.DriverCardG2 G2 => Card.aop;
 
         public string GetName() => Card.돎();
 
