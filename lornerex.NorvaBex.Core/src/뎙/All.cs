@@ -9,7 +9,7 @@ namespace 뎙
   /// but never returned there.
   /// </summary>
   [돛.ReportedFinding]
-  class 돢 : 돖.Norm165Violation
+  class UndocumentedDriverActivities : 돖.Norm165Violation
   {
     /// <summary>
     /// The only type here that overrides 돎().
@@ -36,14 +36,14 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎴 : 돖.Norm165Violation
+  class SheetsOrPrintoutsNotPresented : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepredlozenSpravnyPocetListyVytisku;
 
     public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돇;
 
     /// <summary>
-    /// Unlike 돢, which returns 덷, this returns 돇.
+    /// Unlike UndocumentedDriverActivities, which returns 덷, this returns 돇.
     /// </summary>
     public override 돛.Finding.ej 덷() => global::돛.Finding.ej.돇;
 
@@ -55,7 +55,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎽 : 돖.Norm165Violation
+  class WrongActivityType : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NespravnyDruhCinnosti;
 
@@ -69,7 +69,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 돬 : 돖.Norm165Violation
+  class CrewWrongRecordSheet : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_OsadkaNespravnyList;
 
@@ -86,12 +86,12 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 델 : 돖.Norm165Violation
+  class SecondDriverCardInsertedWrongly : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_DruhyRidicChybneVlozeni;
 
     /// <summary>
-    /// Medium severity, like 돬, with the same 돇() and 돖() codes.
+    /// Medium severity, like CrewWrongRecordSheet, with the same 돇() and 돖() codes.
     /// </summary>
     public override 돛.Finding.ek 돛() => global::돛.Finding.ek.돛;
 
@@ -103,7 +103,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎳 : 돖.Norm165Violation
+  class RecordsNotAddedToSheet : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaList;
 
@@ -117,7 +117,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 덹 : 돖.Norm165Violation
+  class RecordsNotAddedToCard : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NedoplnilZaznamyNaKartu;
 
@@ -142,7 +142,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎺 : 돖.Norm165Violation
+  class DamagedRecordSheetsUsed : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiPoskozenychZaznamovychListu;
 
@@ -156,7 +156,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 독 : 돖.Norm165Violation
+  class DirtyOrDamagedCardUsed : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_PouzitiZnecistenePoskozeneKarty;
 
@@ -170,7 +170,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 돤 : 돖.Norm165Violation
+  class RecordSheetUsedOver24Hours : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_ListPouzivanDeleJak24;
 
@@ -184,7 +184,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎔 : 돖.Norm165Violation
+  class RecordSheetNotUsed : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NepouzityZaznamovyList;
 
@@ -198,7 +198,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎫 : 돖.Norm165Violation
+  class UnauthorizedCardRemoval : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_NeopravneneVyjmutiKarty;
 
@@ -212,7 +212,7 @@ namespace 뎙
   }
 
   [돛.ReportedFinding]
-  class 뎇 : 돖.Norm165Violation
+  class DrivingWithoutDriverCard : 돖.Norm165Violation
   {
     public override lornerex.App.Localization.bbLoc 덳() => lornerex.NorvaBex.API.Localization.locMessages.n_165_msg_RizeniBezKartyRidice;
 

@@ -1063,7 +1063,7 @@ namespace 돖
 			{
 				if (period.돛() > 5.0)
 				{
-					뎙.돢 warning = new 뎙.돢();
+					뎙.UndocumentedDriverActivities warning = new 뎙.UndocumentedDriverActivities();
 					warning.덷(period.chn);
 					warning.돎(period.cho);
 					this.덷(analysis, result, warning);
