@@ -8,7 +8,7 @@ namespace 덳;
 /// Report entry for a second driver's card inserted wrongly; it has a middle severity level.
 /// </summary>
 [돛.ReportedFinding]
-class 돡
+class SecondDriverCardInsertedWrongly
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

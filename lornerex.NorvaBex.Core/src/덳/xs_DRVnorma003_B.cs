@@ -11,7 +11,7 @@ namespace 덳;
 /// Report entry for records that were not added to the card by hand.
 /// </summary>
 [돛.ReportedFinding]
-class 돆
+class RecordsNotAddedToCard
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -9,7 +9,7 @@ namespace 덳;
 /// Report entry for using damaged record sheets.
 /// </summary>
 [돛.ReportedFinding]
-class 뎰
+class DamagedRecordSheetsUsed
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -9,7 +9,7 @@ namespace 덳;
 /// Report entry for using a dirty or damaged card.
 /// </summary>
 [돛.ReportedFinding]
-class 뎃
+class DirtyOrDamagedCardUsed
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

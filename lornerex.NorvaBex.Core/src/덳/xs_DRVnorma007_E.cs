@@ -9,7 +9,7 @@ namespace 덳;
 /// Report entry for a record sheet used for longer than 24 hours.
 /// </summary>
 [돛.ReportedFinding]
-class 돋
+class RecordSheetUsedOver24Hours
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -11,7 +11,7 @@ namespace 덳;
 /// Report entry for a record sheet that was not used.
 /// </summary>
 [돛.ReportedFinding]
-class 뎄
+class RecordSheetNotUsed
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

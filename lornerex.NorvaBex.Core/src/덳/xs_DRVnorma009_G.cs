@@ -9,7 +9,7 @@ namespace 덳;
 /// Report entry for removing the card when that was not allowed.
 /// </summary>
 [돛.ReportedFinding]
-class 돗
+class UnauthorizedCardRemoval
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

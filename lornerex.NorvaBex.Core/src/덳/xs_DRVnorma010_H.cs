@@ -11,7 +11,7 @@ namespace 덳;
 /// Report entry for driving without a driver card.
 /// </summary>
 [돛.ReportedFinding]
-class 덮
+class DrivingWithoutDriverCard
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

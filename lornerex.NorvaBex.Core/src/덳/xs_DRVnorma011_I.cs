@@ -11,7 +11,7 @@ namespace 덳;
 /// Report entry for printouts kept in poor condition.
 /// </summary>
 [돛.ReportedFinding]
-class 돐
+class PrintoutsInPoorCondition
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -6,7 +6,7 @@ namespace 덳;
 /// Report entry for using equipment of an unapproved type.
 /// </summary>
 [돛.ReportedFinding]
-class 덻
+class UnapprovedEquipmentTypeUsed
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -10,7 +10,7 @@ namespace 덳;
 /// other card entries.
 /// </summary>
 [돛.ReportedFinding]
-class 돫
+class UnauthorizedCardUse
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()

@@ -9,7 +9,7 @@ namespace 덳;
 /// Report entry for a driver who holds more than one card.
 /// </summary>
 [돛.ReportedFinding]
-class 돟
+class DriverHoldsSeveralCards
     : 덳.뎍
 {
     public override lornerex.App.Localization.bbLoc 덳()
