@@ -105,7 +105,7 @@ namespace 뎙
 
 namespace 돖
 {
-    internal class 돉 : Norm
+    internal class Norm462Mhd2021 : Norm
     {
         public static bbVersionText cbi = new bbVersionText(d.hb.돒뎮(), d.hb.돒뎆(), d.hb.돒뎭());
         public static bbVersionText cbj = new bbVersionText(d.hb.돒뎿(), d.hb.돒돞(), d.hb.돒돪());
@@ -361,7 +361,7 @@ namespace 돖
         /// Only shifts ending in a weekly rest, or with a rest of at least 2100 minutes (35 h),
         /// reset the tracker.
         /// </summary>
-        private void CheckWeeklyRest(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift, 돉.WeeklyRestTracker tracker)
+        private void CheckWeeklyRest(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift, Norm462Mhd2021.WeeklyRestTracker tracker)
         {
             if (shift.덿() || shift.뎳() >= 2100.0)
             {
@@ -403,7 +403,7 @@ namespace 돖
 
             report.돏().덷().Add(exemption);
 
-            var tracker = new 돉.WeeklyRestTracker();
+            var tracker = new Norm462Mhd2021.WeeklyRestTracker();
             // The tracker is seeded as if a full 27000 minute (450 h) weekly rest ended at the
             // report start, so the first real gap is measured from there.
             tracker.Set(((돎.ChangePointList)report.돎()).덷(), 27000.0);
@@ -472,7 +472,7 @@ namespace 돖
 
         public override void 돎(돎.DriverEvaluation data, 돛.EvaluationData report, 돛.EvaluationDay shift)
         {
-            var eval = new 돉.BreakEvaluator();
+            var eval = new Norm462Mhd2021.BreakEvaluator();
 
             eval.덷(data, this, report, report.돛(), shift, false);
 
@@ -548,7 +548,7 @@ namespace 돖
         }   
     }
 
-    internal abstract class 돑 : global::돛.Finding
+    internal abstract class Norm462Mhd2021Finding : global::돛.Finding
     {
         public override string 뎛()
         {
@@ -563,7 +563,7 @@ namespace 돖
 }
 namespace 뎙
 {
-    class DrivingBreakNotKept : 돖.돑
+    class DrivingBreakNotKept : 돖.Norm462Mhd2021Finding
     {
         double drivingMinutes;
 
@@ -642,7 +642,7 @@ namespace 뎙
         }
     }
 
-    class DailyDrivingOver10Hours : 돖.돑
+    class DailyDrivingOver10Hours : 돖.Norm462Mhd2021Finding
     {
         double drivingMinutes;
         public override el 돎()
@@ -706,7 +706,7 @@ namespace 뎙
         }
     }
 
-    class WeeklyDrivingOver48Hours : 돖.돑
+    class WeeklyDrivingOver48Hours : 돖.Norm462Mhd2021Finding
     {
         double weeklyDrivingMinutes;
         public override el 돎()
@@ -770,7 +770,7 @@ namespace 뎙
         }
     }
 
-    class DailyRestUnder11Hours : 돖.돑
+    class DailyRestUnder11Hours : 돖.Norm462Mhd2021Finding
     {
         double restMinutes;
         public override el 돎()
@@ -836,7 +836,7 @@ namespace 뎙
         }
     }
 
-    class DailyRestUnder11HoursInTwoDays : 돖.돑
+    class DailyRestUnder11HoursInTwoDays : 돖.Norm462Mhd2021Finding
     {
         public DailyRestUnder11HoursInTwoDays() { }
 
@@ -877,7 +877,7 @@ namespace 뎙
         }
     }
 
-    class DailyRestUnder6Hours : 돖.돑
+    class DailyRestUnder6Hours : 돖.Norm462Mhd2021Finding
     {
         double restMinutes;
         public override el 돎()
@@ -942,7 +942,7 @@ namespace 뎙
         }
     }
 
-    class ReducedDailyRestOverThreeTimesWeekly : 돖.돑
+    class ReducedDailyRestOverThreeTimesWeekly : 돖.Norm462Mhd2021Finding
     {
         double count;
 
@@ -1007,7 +1007,7 @@ namespace 뎙
         }
     }
 
-    class RestCompensationNotFound : 돖.돑
+    class RestCompensationNotFound : 돖.Norm462Mhd2021Finding
     {
         double missingMinutes;
         public override el 돎()
@@ -1061,7 +1061,7 @@ namespace 뎙
         }
     }
 
-    class WeeklyRestNotFoundIn7Days : 돖.돑
+    class WeeklyRestNotFoundIn7Days : 돖.Norm462Mhd2021Finding
     {
         double minutesWithoutRest;
 
