@@ -8,7 +8,7 @@ namespace 덳;
 /// Report entry for a missing break while driving; it stores the driving minutes and the missing
 /// break minutes.
 /// </summary>
-class 뎁
+class DrivingBreakNotKept
     : 돖.Cz13NormFinding
 {
     public override global::돛.Finding.el 돎()
@@ -22,9 +22,9 @@ class 뎁
     public void 돎(double value) => doba_chyb = value;
     private double doba_chyb;
 
-    public 뎁() { }
+    public DrivingBreakNotKept() { }
 
-    public 뎁(DateTime latka, DateTime zacatek, double minuty, double chyby)
+    public DrivingBreakNotKept(DateTime latka, DateTime zacatek, double minuty, double chyby)
     {
         this.덷(latka);
         this.돎(zacatek);

@@ -17,7 +17,7 @@ using 뎺 = Norm561Findings.BreakNotTakenIrregular;
 
 namespace 덳;
 
-class 덲 : 돖.Norm561_2017
+class NormCz13 : 돖.Norm561_2017
 {
     public override string 돇()
         => hb.돔돪();
@@ -40,7 +40,7 @@ class 덲 : 돖.Norm561_2017
     /// </summary>
     public override void 돎(global::돎.DriverEvaluation ridic, 돛.EvaluationData kniha, 돛.EvaluationDay urad)
     {
-        덲.KontrolaPrestavek t = new();
+        NormCz13.KontrolaPrestavek t = new();
 
         t.덷(ridic, this, kniha, kniha.돛(), urad, /* delat_doporuceni: */ false);
     }
@@ -204,7 +204,7 @@ class 덲 : 돖.Norm561_2017
         /// </summary>
         protected override void 덷(global::돎.DriverEvaluation ridic, 돛.Norm kategorie, 돛.EvaluationData kniha, global::돎.BreakEvaluatorBase.ea uprava)
         {
-            kategorie.덷(ridic, kniha, new 뎁(((global::돎.ChangePoint)uprava.뎙()).덷(), ((global::돎.ChangePoint)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
+            kategorie.덷(ridic, kniha, new DrivingBreakNotKept(((global::돎.ChangePoint)uprava.뎙()).덷(), ((global::돎.ChangePoint)uprava.덳()).돛(), uprava.돖(), uprava.뎛().돎()));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace 덳;
 /// <summary>
 /// Registration of this standard's section, with its name and version text.
 /// </summary>
-class 돧
+class NormCz13Pd
     : 돖.Norm589MhdPd
 {
     public override string 돇()

@@ -5,7 +5,7 @@ namespace 돖;
 /// <summary>
 /// Working-time rules of NV 589/2006 for regular public transport (MHD PD), the norm its findings
 /// 덳.MhdPdShiftOver13Hours, MhdPdNightShiftOver10Hours and MhdPdAverageWorkOver48HoursIn26Weeks (base 돖.Norm589MhdPdFinding) belong to; a norm section registers it under its own code and name
-/// (덳.돧). Shifts and work are built as for the directive, from the driving norm's days; a shift
+/// (덳.NormCz13Pd). Shifts and work are built as for the directive, from the driving norm's days; a shift
 /// over 13 hours of work, or over 10 hours with at least 3 hours of it at night (22:00 to 06:00),
 /// and a 26-week average over 48 hours a week are reported. There is no weekly limit.
 /// </summary>
