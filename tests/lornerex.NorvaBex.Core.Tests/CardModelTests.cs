@@ -84,11 +84,11 @@ public class CardModelTests
             var model = 돎.TachographCard.덷(data);
             model.뎛();
             var status = model.뎙().GetSets().ToDictionary(set => set.Type_First, set => set.GetStatus().Level());
-            Assert.Equal(덷.뎙.덷, status[0x0520]);
-            Assert.Equal(덷.뎙.덷, status[0x0504]);
-            Assert.Equal(덷.뎙.돖, status[0x0501]);
-            Assert.Equal(덷.뎙.돎, status[0x0505]);
-            Assert.Equal(덷.뎙.돖, model.덳().Level());
+            Assert.Equal(덷.ValidationLevel.덷, status[0x0520]);
+            Assert.Equal(덷.ValidationLevel.덷, status[0x0504]);
+            Assert.Equal(덷.ValidationLevel.돖, status[0x0501]);
+            Assert.Equal(덷.ValidationLevel.돎, status[0x0505]);
+            Assert.Equal(덷.ValidationLevel.돖, model.덳().Level());
         }
         finally
         {

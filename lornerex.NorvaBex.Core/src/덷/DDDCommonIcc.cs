@@ -48,7 +48,7 @@ namespace 덷
     /// <summary>
     /// Implicit values start at zero; reordering members changes the stored codes.
     /// </summary>
-    internal enum 뎙
+    internal enum ValidationLevel
     {
         덷,
         돎,

@@ -9,7 +9,7 @@ using lornerex.NorvaBex.Tools;
 namespace 덷
 {
   /// <summary>
-  /// Outcome of a check. Merge lets several checks fold into one result, so the order of the 뎙
+  /// Outcome of a check. Merge lets several checks fold into one result, so the order of the ValidationLevel
   /// values decides which outcome wins.
   /// </summary>
   class ValidationResult
@@ -21,12 +21,12 @@ namespace 덷
     public static bbLoc WarningText = new bbLoc(d.hb.돎뎉(), d.hb.돎돜(), bbLocalizationPriority.Default);
     public static bbLoc CustomPrefix = new bbLoc(d.hb.돎돘(), d.hb.돎돕(), bbLocalizationPriority.Default);
 
-    private 뎙 level;
+    private ValidationLevel level;
     #endregion
 
     #region Property Accessors
 
-    public 뎙 Level()
+    public ValidationLevel Level()
     {
       return level;
     }
@@ -38,28 +38,28 @@ namespace 덷
 
     public bool IsInvalid()
     {
-      return level == 뎙.돇;
+      return level == ValidationLevel.돇;
     }
 
     #endregion
 
     /// <summary>
-    /// A bare message is stored at level 뎙.돖, the same level Custom uses, so ToString adds
+    /// A bare message is stored at level ValidationLevel.돖, the same level Custom uses, so ToString adds
     /// CustomPrefix to it.
     /// </summary>
     public ValidationResult(string Value)
     {
-      level = 뎙.돖;
+      level = ValidationLevel.돖;
       message = Value;
     }
-    public ValidationResult(뎙 Value, string Value2)
+    public ValidationResult(ValidationLevel Value, string Value2)
     {
       level = Value;
       message = Value2;
     }
 
     /// <summary>
-    /// Keeps whichever result has the higher 뎙 value, and takes its message with it. On equal
+    /// Keeps whichever result has the higher ValidationLevel value, and takes its message with it. On equal
     /// levels the current message stays.
     /// </summary>
     public void Merge(ValidationResult a)
@@ -77,26 +77,26 @@ namespace 덷
     /// </summary>
     private string message = d.hb.돏();
 
-    public static ValidationResult Valid() { return new ValidationResult(뎙.덷, ValidText); }
-    public static ValidationResult Unchecked() { return new ValidationResult(뎙.돎, UncheckedText); }
-    public static ValidationResult Warning() { return new ValidationResult(뎙.돛, WarningText); }
-    public static ValidationResult Invalid() { return new ValidationResult(뎙.돇, InvalidText); }
-    public static ValidationResult Custom(string Value) { return new ValidationResult(뎙.돖, Value); }
+    public static ValidationResult Valid() { return new ValidationResult(ValidationLevel.덷, ValidText); }
+    public static ValidationResult Unchecked() { return new ValidationResult(ValidationLevel.돎, UncheckedText); }
+    public static ValidationResult Warning() { return new ValidationResult(ValidationLevel.돛, WarningText); }
+    public static ValidationResult Invalid() { return new ValidationResult(ValidationLevel.돇, InvalidText); }
+    public static ValidationResult Custom(string Value) { return new ValidationResult(ValidationLevel.돖, Value); }
 
     #region ToString
     public override string ToString()
     {
-      // Only 뎙.돖 shows the stored message. Every other known level shows its fixed localized text,
+      // Only ValidationLevel.돖 shows the stored message. Every other known level shows its fixed localized text,
       // and an unknown level falls back to the enum name.
-      if (level == 뎙.돖)
+      if (level == ValidationLevel.돖)
         return CustomPrefix + message;
-      if (level == default(뎙))
+      if (level == default(ValidationLevel))
         return ValidText;
-      if (level == 뎙.돎)
+      if (level == ValidationLevel.돎)
         return UncheckedText;
-      if (level == 뎙.돛)
+      if (level == ValidationLevel.돛)
         return WarningText;
-      if (level == 뎙.돇)
+      if (level == ValidationLevel.돇)
         return InvalidText;
       return d.hb.돎뎸() + level.ToString();
     }

@@ -9,27 +9,27 @@ namespace 덷
         {
         }
 
-        public 덳(뎙 level, string message) : base(level, message)
+        public 덳(ValidationLevel level, string message) : base(level, message)
         {
         }
 
         /// <summary>Checked and valid.</summary>
-        public static 덳 뎡() => new 덳(뎙.덷, ValidText);
+        public static 덳 뎡() => new 덳(ValidationLevel.덷, ValidText);
 
         /// <summary>Not checked (the default).</summary>
-        public static 덳 돇() => new 덳(뎙.돎, UncheckedText);
+        public static 덳 돇() => new 덳(ValidationLevel.돎, UncheckedText);
 
         /// <summary>A file that carries no signature: nothing to check.</summary>
-        public static 덳 뎜() => new 덳(뎙.돎, UncheckedText);
+        public static 덳 뎜() => new 덳(ValidationLevel.돎, UncheckedText);
 
         /// <summary>A signature without data: a warning.</summary>
-        public static 덳 돖() => new 덳(뎙.돛, WarningText);
+        public static 덳 돖() => new 덳(ValidationLevel.돛, WarningText);
 
         /// <summary>Keeps the worse of the two.</summary>
         public void 덷(덳 other) => Merge(other);
 
         /// <summary>Whether the outcome is not a failure (neither invalid nor an error message).</summary>
-        public bool 돛() => Level() < 뎙.돇;
+        public bool 돛() => Level() < ValidationLevel.돇;
     }
 }
 

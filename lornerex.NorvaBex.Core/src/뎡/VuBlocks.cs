@@ -73,9 +73,9 @@ namespace 돛
         {
             if (overview == null || overview.MemberStateCertificate.Length != 194 || overview.VuCertificate.Length != 194)
             {
-                return new global::덷.덳(global::덷.뎙.돖, "No first generation certificates");
+                return new global::덷.덳(global::덷.ValidationLevel.돖, "No first generation certificates");
             }
-            return new global::덷.덳(global::덷.뎙.돎, "No first generation root key");
+            return new global::덷.덳(global::덷.ValidationLevel.돎, "No first generation root key");
         }
     }
 

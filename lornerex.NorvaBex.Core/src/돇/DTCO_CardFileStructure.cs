@@ -148,11 +148,11 @@ namespace 돎
                 global::돛.뎪 caCertificate = ans.amr;
                 if (signCertificate == null)
                 {
-                    return new global::덷.덳(global::덷.뎙.돖, hb.돇덯());
+                    return new global::덷.덳(global::덷.ValidationLevel.돖, hb.돇덯());
                 }
                 if (caCertificate == null)
                 {
-                    return new global::덷.덳(global::덷.뎙.돖, hb.돇덺());
+                    return new global::덷.덳(global::덷.ValidationLevel.돖, hb.돇덺());
                 }
                 // Both certificates are run through 돎() before their fields are compared, because
                 // the comparison relies on values that 돎() provides.
@@ -186,7 +186,7 @@ namespace 돎
             }
             catch (Exception ex)
             {
-                return new global::덷.덳(global::덷.뎙.돖, ex.Message);
+                return new global::덷.덳(global::덷.ValidationLevel.돖, ex.Message);
             }
         }
 

@@ -23,11 +23,11 @@ namespace QDF.Common
     {
         public DataTreezValidationAna(string message) : base(message) { }
 
-        private DataTreezValidationAna(global::덷.뎙 level, string message) : base(level, message) { }
+        private DataTreezValidationAna(global::덷.ValidationLevel level, string message) : base(level, message) { }
 
-        public static DataTreezValidationAna DataTreezVoid() => new(global::덷.뎙.돎, nameof(DataTreezVoid));
+        public static DataTreezValidationAna DataTreezVoid() => new(global::덷.ValidationLevel.돎, nameof(DataTreezVoid));
 
-        public static DataTreezValidationAna DataTreezValid() => new(global::덷.뎙.덷, nameof(DataTreezValid));
+        public static DataTreezValidationAna DataTreezValid() => new(global::덷.ValidationLevel.덷, nameof(DataTreezValid));
     }
 
     /// <summary>
