@@ -69,13 +69,13 @@ namespace 돛
         /// The first generation chain starts at the European root key, which is not part of the
         /// sources, so the member state certificate cannot be opened and the block stays unchecked.
         /// </summary>
-        public global::덷.덳 덷(global::뎡.돜 overview)
+        public global::덷.SignatureStatus 덷(global::뎡.돜 overview)
         {
             if (overview == null || overview.MemberStateCertificate.Length != 194 || overview.VuCertificate.Length != 194)
             {
-                return new global::덷.덳(global::덷.ValidationLevel.돖, "No first generation certificates");
+                return new global::덷.SignatureStatus(global::덷.ValidationLevel.돖, "No first generation certificates");
             }
-            return new global::덷.덳(global::덷.ValidationLevel.돎, "No first generation root key");
+            return new global::덷.SignatureStatus(global::덷.ValidationLevel.돎, "No first generation root key");
         }
     }
 
@@ -95,16 +95,16 @@ namespace 돛
             SignatureValue = Signature.돛()?.Value ?? new byte[0];
         }
 
-        public global::덷.덳 덷(global::뎡.뎯 certificate)
+        public global::덷.SignatureStatus 덷(global::뎡.뎯 certificate)
         {
             try
             {
                 certificate.덷(SignedData, SignatureValue);
-                return global::덷.덳.뎡();
+                return global::덷.SignatureStatus.뎡();
             }
             catch (Exception ex)
             {
-                return new global::덷.덳(ex.Message);
+                return new global::덷.SignatureStatus(ex.Message);
             }
         }
     }

@@ -140,7 +140,7 @@ namespace 돎
         /// card certificate is missing, the result carries a message. Any exception is turned into
         /// a failed result that holds the exception message.
         /// </summary>
-        internal global::덷.덳 덷()
+        internal global::덷.SignatureStatus 덷()
         {
             try
             {
@@ -148,11 +148,11 @@ namespace 돎
                 global::돛.뎪 caCertificate = ans.amr;
                 if (signCertificate == null)
                 {
-                    return new global::덷.덳(global::덷.ValidationLevel.돖, hb.돇덯());
+                    return new global::덷.SignatureStatus(global::덷.ValidationLevel.돖, hb.돇덯());
                 }
                 if (caCertificate == null)
                 {
-                    return new global::덷.덳(global::덷.ValidationLevel.돖, hb.돇덺());
+                    return new global::덷.SignatureStatus(global::덷.ValidationLevel.돖, hb.돇덺());
                 }
                 // Both certificates are run through 돎() before their fields are compared, because
                 // the comparison relies on values that 돎() provides.
@@ -182,11 +182,11 @@ namespace 돎
                 body = caCertificate.덷();
                 signature = caCertificate.돖;
                 rootCertificate.덷(body, signature);
-                return global::덷.덳.뎡();
+                return global::덷.SignatureStatus.뎡();
             }
             catch (Exception ex)
             {
-                return new global::덷.덳(global::덷.ValidationLevel.돖, ex.Message);
+                return new global::덷.SignatureStatus(global::덷.ValidationLevel.돖, ex.Message);
             }
         }
 
@@ -195,28 +195,28 @@ namespace 돎
         /// gets its own status and is not treated as an error. A file that fails the check returns
         /// the exception message as the result.
         /// </summary>
-        public global::덷.덳 덷(CardFileSet structure, lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
+        public global::덷.SignatureStatus 덷(CardFileSet structure, lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
             try
             {
                 if (unit.GetSignature() == null || unit.GetSignature().Length == 0)
                 {
-                    return global::덷.덳.뎜();
+                    return global::덷.SignatureStatus.뎜();
                 }
                 if (unit.GetBinary() == null || unit.GetBinary().Length == 0)
                 {
-                    return global::덷.덳.돖();
+                    return global::덷.SignatureStatus.돖();
                 }
                 if (anr == null || anr.amq == null)
                 {
                     throw new Exception(hb.돇뎅());
                 }
                 anr.amq.덷(unit.GetBinary(), unit.GetSignature());
-                return global::덷.덳.뎡();
+                return global::덷.SignatureStatus.뎡();
             }
             catch (Exception ex)
             {
-                return new global::덷.덳(ex.Message);
+                return new global::덷.SignatureStatus(ex.Message);
             }
         }
         #endregion
@@ -611,7 +611,7 @@ namespace 돇
         /// The whole-card chain check exists only for the second generation part. Without it, the
         /// default status is returned.
         /// </summary>
-        protected override global::덷.덳 덷()
+        protected override global::덷.SignatureStatus 덷()
         {
             if (aop != null)
             {
@@ -619,7 +619,7 @@ namespace 돇
             }
             else
             {
-                return global::덷.덳.돇();
+                return global::덷.SignatureStatus.돇();
             }
         }
         #endregion
@@ -629,7 +629,7 @@ namespace 돇
         /// The signature check for a unit is sent to the generation the unit belongs to. If that
         /// generation's part is missing, or the generation is unknown, an exception is thrown.
         /// </summary>
-        protected override global::덷.덳 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
+        protected override global::덷.SignatureStatus 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit)
         {
             if (unit.GetGeneration() == global::돎.CardGeneration.덷)
             {
@@ -759,9 +759,9 @@ namespace 돇
         #endregion
 
         #region Advanced methods
-        protected override global::덷.덳 덷()
+        protected override global::덷.SignatureStatus 덷()
         {
-            return global::덷.덳.돇();
+            return global::덷.SignatureStatus.돇();
         }
         #endregion
 
@@ -1016,9 +1016,9 @@ namespace 돇
         #endregion
 
         #region 돜 overrides
-        protected override global::덷.덳 덷()
+        protected override global::덷.SignatureStatus 덷()
         {
-            return global::덷.덳.돇();
+            return global::덷.SignatureStatus.돇();
         }
 
         /// <summary>

@@ -41,15 +41,15 @@ namespace 돎
             return files;
         }
 
-        private global::덷.덳 signatureStatus = global::덷.덳.돇();
+        private global::덷.SignatureStatus signatureStatus = global::덷.SignatureStatus.돇();
         [System.Runtime.CompilerServices.SpecialName]
-        public global::덷.덳 덳()
+        public global::덷.SignatureStatus 덳()
         {
             return signatureStatus;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
-        public void 덷(global::덷.덳 value)
+        public void 덷(global::덷.SignatureStatus value)
         {
             signatureStatus = value;
         }
@@ -72,7 +72,7 @@ namespace 돎
                     case 0x0002:
                     case 0x2F00:
                     case 0x2F01:
-                        unit.SetStatus(global::덷.덳.돇());
+                        unit.SetStatus(global::덷.SignatureStatus.돇());
                         break;
                     default:
                         unit.SetStatus(this.덷(unit));
@@ -158,9 +158,9 @@ namespace 돎
         public static lornerex.App.bbVersionText aqi = new lornerex.App.bbVersionText(hb.돇돐(), hb.돇덻(), hb.돇돫());
         public static lornerex.App.Localization.bbLoc aqj = new lornerex.App.Localization.bbLoc(hb.돇돟(), hb.돖덷(), lornerex.App.Localization.bbLocalizationPriority.Normal, null);
 
-        protected abstract global::덷.덳 덷();
+        protected abstract global::덷.SignatureStatus 덷();
 
-        protected abstract global::덷.덳 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit);
+        protected abstract global::덷.SignatureStatus 덷(lornerex.NorvaBex.Tools.Tacho.Tacho_StructureSet unit);
         #endregion
     }
 }

@@ -121,26 +121,26 @@ namespace 돎
         /// recovered with the root key, the card certificate with it, and the file signature with
         /// the card key.
         /// </summary>
-        public global::덷.덳 덷(CardFileSet structure, Tacho_StructureSet unit)
+        public global::덷.SignatureStatus 덷(CardFileSet structure, Tacho_StructureSet unit)
         {
             try
             {
                 if (unit.GetSignature() == null || unit.GetSignature().Length == 0)
                 {
-                    return global::덷.덳.뎜();
+                    return global::덷.SignatureStatus.뎜();
                 }
                 if (unit.GetBinary() == null || unit.GetBinary().Length == 0)
                 {
-                    return global::덷.덳.돖();
+                    return global::덷.SignatureStatus.돖();
                 }
                 var signature = new global::덷.DataSignature();
                 signature.Read(unit.GetSignature());
                 signature.Verify(aly.aos, alz.aor, unit.GetBinary());
-                return global::덷.덳.뎡();
+                return global::덷.SignatureStatus.뎡();
             }
             catch (Exception ex)
             {
-                return new global::덷.덳(ex.Message);
+                return new global::덷.SignatureStatus(ex.Message);
             }
         }
 

@@ -28,7 +28,7 @@ internal partial class VuDownloadFile
     public List<global::뎡.돊> ActivitiesG2_2 = new();
 
     public List<VuFileNote> Notes = new();
-    public global::덷.덳 VerificationResult = global::덷.덳.돇();
+    public global::덷.SignatureStatus VerificationResult = global::덷.SignatureStatus.돇();
 
     [lornerex.NorvaBex.Tools.bbTreezNode("VuEventsAndFaults", true, " : ", "SignatureValue")]
     public global::뎡.뎢 EventsAndFaults;

@@ -22,7 +22,7 @@ internal abstract class SignedDataBlock
     }
 
     [lornerex.NorvaBex.Tools.bbTreezName("SignatureValue")]
-    public string SignatureValue => signature != null ? signature.Result.ToString() : global::덷.덳.돖().ToString();
+    public string SignatureValue => signature != null ? signature.Result.ToString() : global::덷.SignatureStatus.돖().ToString();
 }
 
 /// <summary>
@@ -83,7 +83,7 @@ internal class SignatureEntry
     private byte[] data;
     private byte[] signature;
 
-    private global::덷.덳 result;
+    private global::덷.SignatureStatus result;
 
     public ushort Tag => tag;
 
@@ -142,7 +142,7 @@ internal class SignatureEntry
     /// <summary>
     /// The result of the verification
     /// </summary>
-    public global::덷.덳 Result
+    public global::덷.SignatureStatus Result
     {
         get => result;
         set => result = value;
@@ -159,7 +159,7 @@ internal class SignatureEntry
         this.entryType = entryType;
         // A new entry starts with the result from factory 돇, the same default that VuDownloadFile
         // starts with.
-        result = global::덷.덳.돇();
+        result = global::덷.SignatureStatus.돇();
     }
 
     public override string ToString()

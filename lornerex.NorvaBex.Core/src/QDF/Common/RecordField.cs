@@ -16,10 +16,10 @@ namespace QDF.Common
     }
 
     /// <summary>
-    /// The outcome of a block's signature check: the signature status 덷.덳 under the reader's
+    /// The outcome of a block's signature check: the signature status 덷.SignatureStatus under the reader's
     /// names (void = not checked yet).
     /// </summary>
-    internal class DataTreezValidationAna : global::덷.덳
+    internal class DataTreezValidationAna : global::덷.SignatureStatus
     {
         public DataTreezValidationAna(string message) : base(message) { }
 

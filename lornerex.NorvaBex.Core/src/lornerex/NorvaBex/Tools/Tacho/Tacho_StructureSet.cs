@@ -69,7 +69,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         }
 
         // The calls of the card model.
-        private global::덷.덳 m_Status = global::덷.덳.돇();
+        private global::덷.SignatureStatus m_Status = global::덷.SignatureStatus.돇();
 
         public ushort GetFileId() => Type_First;
 
@@ -80,9 +80,9 @@ namespace lornerex.NorvaBex.Tools.Tacho
         public byte[] GetSignature() => Signature;
 
         /// <summary>The signature status of the set.</summary>
-        public global::덷.덳 GetStatus() => m_Status;
+        public global::덷.SignatureStatus GetStatus() => m_Status;
 
-        public void SetStatus(global::덷.덳 status) => m_Status = status;
+        public void SetStatus(global::덷.SignatureStatus status) => m_Status = status;
     }
 
     /// <summary>

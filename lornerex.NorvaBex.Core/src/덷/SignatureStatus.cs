@@ -1,32 +1,32 @@
 namespace 덷
 {
     /// <summary>
-    /// The signature status of a card and its files under its obfuscated name: ValidationResult.
+    /// The signature status of a card and its files: a ValidationResult.
     /// </summary>
-    class 덳 : ValidationResult
+    class SignatureStatus : ValidationResult
     {
-        public 덳(string message) : base(message)
+        public SignatureStatus(string message) : base(message)
         {
         }
 
-        public 덳(ValidationLevel level, string message) : base(level, message)
+        public SignatureStatus(ValidationLevel level, string message) : base(level, message)
         {
         }
 
         /// <summary>Checked and valid.</summary>
-        public static 덳 뎡() => new 덳(ValidationLevel.덷, ValidText);
+        public static SignatureStatus 뎡() => new SignatureStatus(ValidationLevel.덷, ValidText);
 
         /// <summary>Not checked (the default).</summary>
-        public static 덳 돇() => new 덳(ValidationLevel.돎, UncheckedText);
+        public static SignatureStatus 돇() => new SignatureStatus(ValidationLevel.돎, UncheckedText);
 
         /// <summary>A file that carries no signature: nothing to check.</summary>
-        public static 덳 뎜() => new 덳(ValidationLevel.돎, UncheckedText);
+        public static SignatureStatus 뎜() => new SignatureStatus(ValidationLevel.돎, UncheckedText);
 
         /// <summary>A signature without data: a warning.</summary>
-        public static 덳 돖() => new 덳(ValidationLevel.돛, WarningText);
+        public static SignatureStatus 돖() => new SignatureStatus(ValidationLevel.돛, WarningText);
 
         /// <summary>Keeps the worse of the two.</summary>
-        public void 덷(덳 other) => Merge(other);
+        public void 덷(SignatureStatus other) => Merge(other);
 
         /// <summary>Whether the outcome is not a failure (neither invalid nor an error message).</summary>
         public bool 돛() => Level() < ValidationLevel.돇;
