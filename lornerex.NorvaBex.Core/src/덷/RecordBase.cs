@@ -54,7 +54,7 @@ namespace 덷
     /// <summary>
     /// The base of the times the records hold: 1970-01-01 00:00 UTC.
     /// </summary>
-    internal static class 뎡
+    internal static class TimeBase
     {
         public static readonly DateTime 덷 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
     }

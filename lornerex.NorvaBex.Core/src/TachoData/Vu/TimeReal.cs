@@ -45,7 +45,7 @@ namespace TachoData.Vu
             // Big-endian assembly, for example bytes 00 01 00 00 give 65536 seconds, about 18.2
             // hours after the base.
             uint c = r0 * 16777216u + r1 * 65536u + r2 * 256u + r3;
-            this.Value = global::덷.뎡.덷.AddSeconds((double)c);
+            this.Value = global::덷.TimeBase.덷.AddSeconds((double)c);
         }
         public void Write(System.IO.Stream a)
         {
@@ -56,7 +56,7 @@ namespace TachoData.Vu
         {
             // Times before the base or more than uint.MaxValue seconds after it do not fit; the
             // cast to uint does not range-check them.
-            TimeSpan ts = a.Subtract(global::덷.뎡.덷);
+            TimeSpan ts = a.Subtract(global::덷.TimeBase.덷);
             byte[] t = BitConverter.GetBytes((uint)ts.TotalSeconds);
             // BitConverter gives host byte order, so it is reversed on little-endian hosts to
             // match the big-endian layout that Read expects.
