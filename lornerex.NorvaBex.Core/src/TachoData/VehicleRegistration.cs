@@ -25,7 +25,7 @@ namespace TachoData.Vu
     /// <summary>
     /// Fixed 14 byte field: one code page byte followed by 13 text bytes.
     /// </summary>
-    class VehicleRegistrationNumber : global::덷.뎺
+    class VehicleRegistrationNumber : global::덷.StreamRecord
     {
         public CodePage TextCodePage;
         public VehicleRegistrationNumber()
@@ -68,7 +68,7 @@ namespace TachoData.Vu
     /// <summary>
     /// Fixed 15 byte field: one nation byte and then the 14 byte registration number.
     /// </summary>
-    class VehicleRegistrationIdentification : global::덷.뎺
+    class VehicleRegistrationIdentification : global::덷.StreamRecord
     {
         [lornerex.NorvaBex.Tools.bbTreezNode("VehicleRegistrationNation", true, " = ")]
         public NationNumeric Nation;

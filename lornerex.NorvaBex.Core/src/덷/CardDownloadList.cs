@@ -7,7 +7,7 @@ namespace 덷;
 /// <summary>
 /// A list of card download entries, built from DownloadTime.
 /// </summary>
-class CardDownloadList : 독<global::돛.ActivityChangeInfo>
+class CardDownloadList : StreamRecordArray<global::돛.ActivityChangeInfo>
 {
 	public DateTime DownloadTime { get; set; } = DateTime.MinValue;
 

@@ -7,7 +7,7 @@ namespace 덷;
 /// <summary>
 /// A list of current use times. 덷() returns the list kind 뎡.
 /// </summary>
-class CurrentUseTimeList : 독<CurrentUseTime>
+class CurrentUseTimeList : StreamRecordArray<CurrentUseTime>
 {
     public override 덹 덷()
     {

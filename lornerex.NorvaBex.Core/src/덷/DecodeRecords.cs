@@ -822,11 +822,11 @@ namespace 돛
 
 namespace 덷
 {
-  abstract class DataRecord : 뎺
+  abstract class DataRecord : StreamRecord
   {
     public abstract void Read(Stream FileData, int Length);
 
-    /// <summary>A data record is also a record of the record arrays (독&lt;T&gt;).</summary>
+    /// <summary>A data record is also a record of the record arrays (StreamRecordArray&lt;T&gt;).</summary>
     public override void 덷(Stream stream, int length = -1) => Read(stream, length);
   }
 

@@ -5,7 +5,7 @@ namespace 덷;
 /// <summary>
 /// A list of driving licence entries. 덷() returns the list kind 뎜.
 /// </summary>
-class DrivingLicenceInfoList : 덷.독<global::뎡.CardDrivingLicenceInformation>
+class DrivingLicenceInfoList : 덷.StreamRecordArray<global::뎡.CardDrivingLicenceInformation>
 {
     public override 덹 덷()
     {

@@ -93,7 +93,7 @@ namespace 덷
     /// Base of a record the decoders read from a stream; length is the record's size where the
     /// format gives one.
     /// </summary>
-    internal abstract class 뎺
+    internal abstract class StreamRecord
     {
         public abstract void 덷(Stream stream, int length = -1);
 
@@ -105,7 +105,7 @@ namespace 덷
     /// A record array: the record type byte, the size of one record, the number of records, then
     /// the records. 덷() names the record type the array holds.
     /// </summary>
-    internal abstract class 독<T> : 뎺 where T : 뎺, new()
+    internal abstract class StreamRecordArray<T> : StreamRecord where T : StreamRecord, new()
     {
         public global::덷.덹 RecordType;
         public ushort RecordSize;

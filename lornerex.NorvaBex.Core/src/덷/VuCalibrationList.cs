@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// A list of calibration records. 덷() returns the list kind 뎚.
 /// </summary>
-class VuCalibrationList : 독<VuCalibrationRecord>
+class VuCalibrationList : StreamRecordArray<VuCalibrationRecord>
 {
     public override 덹 덷()
     {

@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// A list of card insertion and withdrawal records. 덷() returns the list kind 뎓.
 /// </summary>
-class VuCardIWList : 독<VuCardIWRecord>
+class VuCardIWList : StreamRecordArray<VuCardIWRecord>
 {
     public override 덹 덷()
     {

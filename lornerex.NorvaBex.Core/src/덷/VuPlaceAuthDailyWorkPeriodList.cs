@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// A list of authenticated place records. It shares the list kind 뎫 with the plain place list.
 /// </summary>
-class VuPlaceAuthDailyWorkPeriodList : 독<VuPlaceAuthDailyWorkPeriodRecord>
+class VuPlaceAuthDailyWorkPeriodList : StreamRecordArray<VuPlaceAuthDailyWorkPeriodRecord>
 {
 	public override 덹 덷()
 	{

@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// A list of VU place records. 덷() returns the list kind 뎫.
 /// </summary>
-class VuPlaceDailyWorkPeriodList : 독<돛.VuPlaceDailyWorkPeriodRecord>
+class VuPlaceDailyWorkPeriodList : StreamRecordArray<돛.VuPlaceDailyWorkPeriodRecord>
 {
     public override 덹 덷()
     {

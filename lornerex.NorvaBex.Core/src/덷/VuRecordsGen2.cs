@@ -8,7 +8,7 @@ using lornerex.NorvaBex.Tools;
 
 namespace 돛
 {
-    partial class VuIdentificationGen2 : 덷.뎺
+    partial class VuIdentificationGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -56,12 +56,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuIdentificationGen2Entry : 독<돛.VuIdentificationGen2> { public override 덹 덷() { return 덹.독; } }
+    class VuIdentificationGen2Entry : StreamRecordArray<돛.VuIdentificationGen2> { public override 덹 덷() { return 덹.독; } }
 }
 
 namespace 돛
 {
-    partial class VuIdentificationGen2V2 : 덷.뎺
+    partial class VuIdentificationGen2V2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -111,17 +111,17 @@ namespace 돛
 
 namespace 덷
 {
-    class VuIdentificationGen2V2Entry : 독<돛.VuIdentificationGen2V2> { public override 덹 덷() { return 덹.독; } }
+    class VuIdentificationGen2V2Entry : StreamRecordArray<돛.VuIdentificationGen2V2> { public override 덹 덷() { return 덹.독; } }
 }
 
 namespace 덷
 {
-    class RecordEntryA : 독<돛.덮> { public override 덹 덷() { return 덹.뎴; } }
+    class RecordEntryA : StreamRecordArray<돛.덮> { public override 덹 덷() { return 덹.뎴; } }
 }
 
 namespace 돛
 {
-    partial class VuTimeAdjustmentGnssRecord : 덷.뎺
+    partial class VuTimeAdjustmentGnssRecord : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -145,12 +145,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuTimeAdjustmentGnssEntry : 독<돛.VuTimeAdjustmentGnssRecord> { public override 덹 덷() { return 덹.뎇; } }
+    class VuTimeAdjustmentGnssEntry : StreamRecordArray<돛.VuTimeAdjustmentGnssRecord> { public override 덹 덷() { return 덹.뎇; } }
 }
 
 namespace 돛
 {
-    partial class VuTimeAdjustmentRecordGen2 : 덷.뎺
+    partial class VuTimeAdjustmentRecordGen2 : 덷.StreamRecord
     {
         [bbTreezNode("oldTimeValue", true, " = ", null)]
         public 뎬 OldTimeValue = new 뎬();
@@ -185,12 +185,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuTimeAdjustmentGen2Entry : 독<돛.VuTimeAdjustmentRecordGen2> { public override 덹 덷() { return 덹.돌; } }
+    class VuTimeAdjustmentGen2Entry : StreamRecordArray<돛.VuTimeAdjustmentRecordGen2> { public override 덹 덷() { return 덹.돌; } }
 }
 
 namespace 돛
 {
-    partial class VuOverSpeedingEventRecordGen2 : 덷.뎺
+    partial class VuOverSpeedingEventRecordGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -234,17 +234,17 @@ namespace 돛
 
 namespace 덷
 {
-    class VuOverSpeedingEventGen2Entry : 독<돛.VuOverSpeedingEventRecordGen2> { public override 덹 덷() { return 덹.뎔; } }
+    class VuOverSpeedingEventGen2Entry : StreamRecordArray<돛.VuOverSpeedingEventRecordGen2> { public override 덹 덷() { return 덹.뎔; } }
 }
 
 namespace 덷
 {
-    class RecordEntryB : 독<돛.돃> { public override 덹 덷() { return 덹.돤; } }
+    class RecordEntryB : StreamRecordArray<돛.돃> { public override 덹 덷() { return 덹.돤; } }
 }
 
 namespace 돛
 {
-    partial class VuEventRecordGen2 : 덷.뎺
+    partial class VuEventRecordGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -294,7 +294,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuEventGen2Entry : 독<돛.VuEventRecordGen2> { public override 덹 덷() { return 덹.델; } }
+    class VuEventGen2Entry : StreamRecordArray<돛.VuEventRecordGen2> { public override 덹 덷() { return 덹.델; } }
 }
 
 namespace 덷
@@ -319,7 +319,7 @@ namespace 덷
 
 namespace 돛
 {
-    partial class VuFaultRecordGen2 : 덷.뎺
+    partial class VuFaultRecordGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -366,17 +366,17 @@ namespace 돛
 
 namespace 덷
 {
-    class VuFaultGen2Entry : 독<돛.VuFaultRecordGen2> { public override 덹 덷() { return 덹.뎺; } }
+    class VuFaultGen2Entry : StreamRecordArray<돛.VuFaultRecordGen2> { public override 덹 덷() { return 덹.뎺; } }
 }
 
 namespace 덷
 {
-    class RecordEntryC : 독<돛.덺> { public override 덹 덷() { return 덹.덳; } }
+    class RecordEntryC : StreamRecordArray<돛.덺> { public override 덹 덷() { return 덹.덳; } }
 }
 
 namespace 돛
 {
-    class VuControlActivityRecordGen2 : 덷.뎺
+    class VuControlActivityRecordGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -428,12 +428,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuControlActivityGen2Entry : 독<돛.VuControlActivityRecordGen2> { public override 덹 덷() { return 덹.돢; } }
+    class VuControlActivityGen2Entry : StreamRecordArray<돛.VuControlActivityRecordGen2> { public override 덹 덷() { return 덹.돢; } }
 }
 
 namespace 돛
 {
-    partial class VuCompanyLocksRecordGen2 : 덷.뎺
+    partial class VuCompanyLocksRecordGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -482,7 +482,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuCompanyLocksGen2Entry : 독<돛.VuCompanyLocksRecordGen2> { public override 덹 덷() { return 덹.돔; } }
+    class VuCompanyLocksGen2Entry : StreamRecordArray<돛.VuCompanyLocksRecordGen2> { public override 덹 덷() { return 덹.돔; } }
 }
 
 namespace 덷
@@ -537,7 +537,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VuDownloadActivityDataGen2 : 덷.뎺
+    class VuDownloadActivityDataGen2 : 덷.StreamRecord
     {
         public override string ToString()
         {
@@ -577,32 +577,32 @@ namespace 돛
 
 namespace 덷
 {
-    class VuDownloadActivityGen2Entry : 독<돛.VuDownloadActivityDataGen2> { public override 덹 덷() { return 덹.돬; } }
+    class VuDownloadActivityGen2Entry : StreamRecordArray<돛.VuDownloadActivityDataGen2> { public override 덹 덷() { return 덹.돬; } }
 }
 
 namespace 덷
 {
-    class RecordEntryD : 독<돛.덯> { public override 덹 덷() { return 덹.돛; } }
+    class RecordEntryD : StreamRecordArray<돛.덯> { public override 덹 덷() { return 덹.돛; } }
 }
 
 namespace 덷
 {
-    class RecordEntryE : 독<돛.뎖> { public override 덹 덷() { return 덹.뎽; } }
+    class RecordEntryE : StreamRecordArray<돛.뎖> { public override 덹 덷() { return 덹.뎽; } }
 }
 
 namespace 덷
 {
-    class RecordEntryF : 독<돛.돊> { public override 덹 덷() { return 덹.돀; } }
+    class RecordEntryF : StreamRecordArray<돛.돊> { public override 덹 덷() { return 덹.돀; } }
 }
 
 namespace 덷
 {
-    class RecordEntryG : 독<돛.뎢> { public override 덹 덷() { return 덹.뎹; } }
+    class RecordEntryG : StreamRecordArray<돛.뎢> { public override 덹 덷() { return 덹.뎹; } }
 }
 
 namespace 덷
 {
-    class RecordEntryH : 독<global::뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
+    class RecordEntryH : StreamRecordArray<global::뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
 }
 
 namespace 덷
@@ -1002,7 +1002,7 @@ namespace 덷
 
 namespace 돛
 {
-    class VehicleIdentificationNumber : 덷.뎺
+    class VehicleIdentificationNumber : 덷.StreamRecord
     {
         public string Value = string.Empty;
 

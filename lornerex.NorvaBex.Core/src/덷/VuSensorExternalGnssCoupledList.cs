@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// A list of coupled external GNSS sensors. 덷() returns the list kind 뎵.
 /// </summary>
-class VuSensorExternalGnssCoupledList : 독<VuSensorExternalGnssCoupledRecord>
+class VuSensorExternalGnssCoupledList : StreamRecordArray<VuSensorExternalGnssCoupledRecord>
 {
     public override 덹 덷()
     {

@@ -6,7 +6,7 @@ namespace 덷;
 /// <summary>
 /// A list of paired sensor records. 덷() returns the list kind 돣.
 /// </summary>
-class VuSensorPairedList : 독<VuSensorPairedRecord>
+class VuSensorPairedList : StreamRecordArray<VuSensorPairedRecord>
 {
     public override 덹 덷()
     {

@@ -129,7 +129,7 @@ namespace 돛
 namespace 덷
 {
     /// <summary>A record kept as its bytes (records the program does not look into).</summary>
-    internal class VuRawRecord : 뎺
+    internal class VuRawRecord : StreamRecord
     {
         public byte[] Data = new byte[0];
 
@@ -139,7 +139,7 @@ namespace 덷
     }
 
     /// <summary>A record array whose records are kept as bytes; 덷() is the record type it holds.</summary>
-    internal class VuRawRecordArray : 독<VuRawRecord>
+    internal class VuRawRecordArray : StreamRecordArray<VuRawRecord>
     {
         private readonly 덹 type;
 
@@ -149,7 +149,7 @@ namespace 덷
     }
 
     /// <summary>A record array of times (current date and time, date of the day downloaded).</summary>
-    internal class VuTimeRecordArray : 독<global::돛.뎬>
+    internal class VuTimeRecordArray : StreamRecordArray<global::돛.뎬>
     {
         private readonly 덹 type;
 
@@ -165,13 +165,13 @@ namespace 덷
     }
 
     /// <summary>OdometerValueMidnightRecordArray.</summary>
-    internal class VuOdometerRecordArray : 독<global::돛.덴>
+    internal class VuOdometerRecordArray : StreamRecordArray<global::돛.덴>
     {
         public override 덹 덷() => 덹.뎜;
     }
 
     /// <summary>SpecificConditionRecordArray.</summary>
-    internal class VuSpecificConditionRecordArray : 독<global::돛.SpecificConditionRecord>
+    internal class VuSpecificConditionRecordArray : StreamRecordArray<global::돛.SpecificConditionRecord>
     {
         public override 덹 덷() => 덹.뎛;
     }
@@ -196,7 +196,7 @@ namespace 덷
     /// VuActivityDailyRecordArray: the activity changes of the day downloaded, each timed against
     /// that day, so Day must be set before the array is read.
     /// </summary>
-    internal class VuActivityChangeRecordArray : 뎺
+    internal class VuActivityChangeRecordArray : StreamRecord
     {
         public DateTime Day;
         public 덹 RecordType;
@@ -465,7 +465,7 @@ namespace 뎡
         [bbTreezNode("VuActivityDailyRecordArray", false)]
         public global::덷.VuActivityChangeRecordArray ActivityChanges = new();
         [bbTreezNode("VuPlaceDailyWorkPeriodRecordArray", false)]
-        public global::덷.뎺 Places = new global::덷.VuPlaceDailyWorkPeriodList();
+        public global::덷.StreamRecord Places = new global::덷.VuPlaceDailyWorkPeriodList();
         [bbTreezNode("VuGNSSADRecordArray", false)]
         public global::덷.VuRawRecordArray GnssRecords = new(global::덷.덹.뎳);
         [bbTreezNode("VuSpecificConditionRecordArray", false)]

@@ -29,7 +29,7 @@ namespace 뎡
     /// The driving licence information of a driver card: issuing authority, issuing nation and
     /// licence number (16 characters).
     /// </summary>
-    class CardDrivingLicenceInformation : global::덷.뎺
+    class CardDrivingLicenceInformation : global::덷.StreamRecord
     {
         [bbTreezNode("DrivingLicenceIssuingAuthority", true, " = ")]
         public TachoData.NameRecord ade = new TachoData.NameRecord();

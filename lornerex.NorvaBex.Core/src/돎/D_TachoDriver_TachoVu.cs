@@ -10,7 +10,7 @@ namespace 돛
 	/// Overspeed control block: two four-byte times followed by a one-byte count. The length
 	/// argument is ignored because the size is fixed.
 	/// </summary>
-	internal class VuOverSpeedingControlData : 덷.뎺
+	internal class VuOverSpeedingControlData : 덷.StreamRecord
 	{
 		[bbTreezNode("LastOverspeedControlTime")]
 		public 뎬 LastOverspeedControlTime = new 뎬();

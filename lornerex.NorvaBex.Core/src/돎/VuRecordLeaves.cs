@@ -87,7 +87,7 @@ namespace 돎
     /// A first generation calibration record of the vehicle unit (167 bytes): the same fields as
     /// 돛.VuCalibrationRecord without the seal data, under their obfuscated names.
     /// </summary>
-    internal class 돬 : global::덷.뎺
+    internal class 돬 : global::덷.StreamRecord
     {
         public 돒 aap = new();
         public global::덷.뎊 aaq = new();

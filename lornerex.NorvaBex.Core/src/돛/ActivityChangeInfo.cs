@@ -5,7 +5,7 @@ namespace 돛 {
   /// <summary>
   /// Coded activity change of a day
   /// </summary>
-  class ActivityChangeInfo : global::덷.뎺, IComparable {
+  class ActivityChangeInfo : global::덷.StreamRecord, IComparable {
     /// <summary>
     /// Coded activity change value
     /// </summary>

@@ -8,7 +8,7 @@ namespace 돛;
 /// The vehicle used before this card insertion. The registration field is 15 bytes and the
 /// withdrawal time is 4 bytes.
 /// </summary>
-class PreviousVehicleInfo : 덷.뎺
+class PreviousVehicleInfo : 덷.StreamRecord
 {
     /// <summary>
     /// The source has no generation field, so the generation is forced to 1. Objects are shared,

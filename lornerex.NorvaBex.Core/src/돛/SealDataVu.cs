@@ -7,7 +7,7 @@ namespace 돛;
 /// <summary>
 /// Always reads exactly five seal records, whatever length is passed.
 /// </summary>
-class SealDataVu : 덷.뎺
+class SealDataVu : 덷.StreamRecord
 {
     [bbTreezNode("sealRecords", false)]
     private 덷.SealRecord[] SealRecords = new 덷.SealRecord[5];

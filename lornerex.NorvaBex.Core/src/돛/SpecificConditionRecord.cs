@@ -5,7 +5,7 @@ using lornerex.NorvaBex.Tools;
 
 namespace 돛
 {
-  class SpecificConditionRecord : global::덷.뎺, IComparable
+  class SpecificConditionRecord : global::덷.StreamRecord, IComparable
   {
     [bbTreezNode("SpecificConditionType", true, " = ", null)]
     public global::돎.SpecificConditionCode ConditionType;

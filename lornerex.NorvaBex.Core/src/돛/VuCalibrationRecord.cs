@@ -8,7 +8,7 @@ namespace 돛;
 /// <summary>
 /// workshop - 작업장
 /// </summary>
-partial class VuCalibrationRecord : 덷.뎺
+partial class VuCalibrationRecord : 덷.StreamRecord
 {
     /// <summary>
     /// Objects are assigned by reference, not cloned. Seal data is reset to empty because the

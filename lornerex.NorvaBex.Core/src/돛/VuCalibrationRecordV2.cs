@@ -9,7 +9,7 @@ namespace 돛;
 /// <summary>
 /// 작업장카드 및 제조사/부품업체 카드 - 캘리 용
 /// </summary>
-partial class VuCalibrationRecordV2 : 덷.뎺
+partial class VuCalibrationRecordV2 : 덷.StreamRecord
 {
     /// <summary>
     /// Same as the version 1 copy. Fields that exist only in version 2 (sensor serials, load type,

@@ -6,7 +6,7 @@ namespace 돛;
 /// <summary>
 /// A card insertion and withdrawal record from the vehicle unit.
 /// </summary>
-partial class VuCardIWRecord : global::덷.뎺
+partial class VuCardIWRecord : global::덷.StreamRecord
 {
     /// <summary>
     /// The source record carries no generation, so it is set to 1. Field objects are assigned by

@@ -8,7 +8,7 @@ namespace 돛;
 /// Card number and generation come first, then the authenticated place record. The length argument
 /// is ignored.
 /// </summary>
-class VuPlaceAuthDailyWorkPeriodRecord : 덷.뎺
+class VuPlaceAuthDailyWorkPeriodRecord : 덷.StreamRecord
 {
     [bbTreezNode("FullCardNumberAndGeneration", false)]
     public 덷.뎻 FullCardNumberAndGeneration = new();

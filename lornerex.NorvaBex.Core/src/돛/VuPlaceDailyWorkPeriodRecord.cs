@@ -6,7 +6,7 @@ namespace 돛;
 /// <summary>
 /// Card number and generation come first, then the place record, read in stream order.
 /// </summary>
-class VuPlaceDailyWorkPeriodRecord : 덷.뎺
+class VuPlaceDailyWorkPeriodRecord : 덷.StreamRecord
 {
     [bbTreezNode("FullCardNumberAndGeneration", false)]
     public 덷.뎻 FullCardNumberAndGeneration = new();

@@ -7,7 +7,7 @@ namespace 돛;
 /// A coupled external GNSS sensor. The serial comes first, then a 16-byte approval number, then a
 /// 4-byte date.
 /// </summary>
-partial class VuSensorExternalGnssCoupledRecord : 덷.뎺
+partial class VuSensorExternalGnssCoupledRecord : 덷.StreamRecord
 {
     [bbTreezNode("sensorSerialNumber", false)]
     public SensorGnssSerialNumber SerialNumber = new();

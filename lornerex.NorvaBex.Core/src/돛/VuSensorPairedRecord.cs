@@ -8,7 +8,7 @@ namespace 돛;
 /// A paired sensor. The serial comes first, then a 16-byte approval number, then a 4-byte pairing
 /// date. The length argument is ignored.
 /// </summary>
-partial class VuSensorPairedRecord : global::덷.뎺
+partial class VuSensorPairedRecord : global::덷.StreamRecord
 {
     [bbTreezNode("sensorSerialNumber", false)]
     public global::돛.SensorSerialNumber SerialNumber = new();

@@ -7,7 +7,7 @@ namespace TachoData.Vu
     /// One byte holds both slots: the low nibble is the driver slot and the high nibble the
     /// co-driver slot.
     /// </summary>
-    class CardSlotsStatus : global::덷.뎺
+    class CardSlotsStatus : global::덷.StreamRecord
     {
         public 돎.CardSlotStatus DriverSlot;
         public 돎.CardSlotStatus CoDriverSlot;

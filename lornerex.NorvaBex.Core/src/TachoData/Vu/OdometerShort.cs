@@ -5,7 +5,7 @@ namespace TachoData.Vu
     /// <summary>
     /// Three byte big-endian unsigned value; the length parameter b is ignored.
     /// </summary>
-    partial class OdometerShort : global::덷.뎺
+    partial class OdometerShort : global::덷.StreamRecord
     {
         public uint Value;
         public void CopyFrom(OdometerShort a)

@@ -7,7 +7,7 @@ namespace TachoData.Vu
     /// <summary>
     /// Four byte big-endian count of seconds added to a base time.
     /// </summary>
-    class TimeReal : global::덷.뎺
+    class TimeReal : global::덷.StreamRecord
     {
         public void CopyFrom(TimeReal a)
         {

@@ -5,7 +5,7 @@ namespace TachoData.Vu
     /// <summary>
     /// Two four byte times, minimum first and then maximum; the order matches the record layout.
     /// </summary>
-    class VuDownloadablePeriod : global::덷.뎺
+    class VuDownloadablePeriod : global::덷.StreamRecord
     {
         public VuDownloadablePeriod()
         {
