@@ -11,9 +11,9 @@ class CardDownloadList : StreamRecordArray<global::돛.ActivityChangeInfo>
 {
 	public DateTime DownloadTime { get; set; } = DateTime.MinValue;
 
-	public override 덹 덷()
+	public override RecordType 덷()
 	{
-		return 덹.돎;
+		return RecordType.돎;
 	}
 
 	public override global::돛.ActivityChangeInfo 돎()

@@ -9,8 +9,8 @@ namespace 덷;
 /// </summary>
 class CurrentUseTimeList : StreamRecordArray<CurrentUseTime>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎡;
+        return RecordType.뎡;
     }
 } // END class CurrentUseTimeList

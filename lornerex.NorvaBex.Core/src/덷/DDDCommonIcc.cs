@@ -4,7 +4,7 @@ namespace 덷
     /// Byte-backed, so it holds at most 256 codes; it has 37 now, numbered 0 to 36 in declared
     /// order.
     /// </summary>
-    internal enum 덹 : byte
+    internal enum RecordType : byte
     {
         덷,
         돎,

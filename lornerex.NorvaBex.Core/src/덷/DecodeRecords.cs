@@ -770,9 +770,9 @@ namespace 덷
 {
   class EuropeanCertificatesBlock : DataRecordBlock<global::뎡.EuropeanCertificateRecord>
   {
-    public override 덹 Tag()
+    public override RecordType Tag()
     {
-      return 덹.돖;
+      return RecordType.돖;
     }
   }
 }
@@ -788,9 +788,9 @@ namespace 덷
 {
   class CaCertificatesBlock : DataRecordBlock<global::뎡.CaCertificateRecord>
   {
-    public override 덹 Tag()
+    public override RecordType Tag()
     {
-      return 덹.돒;
+      return RecordType.돒;
     }
   }
 }
@@ -799,9 +799,9 @@ namespace 덷
 {
   class DddBlock : DataRecordBlock<global::돛.돍>
   {
-    public override 덹 Tag()
+    public override RecordType Tag()
     {
-      return 덹.돏;
+      return RecordType.돏;
     }
   }
 }
@@ -844,7 +844,7 @@ namespace 덷
     #endregion
 
     #region Properties - Accessors
-    public abstract 덹 Tag();
+    public abstract RecordType Tag();
     /// <summary>
     /// Throws on an empty block. First and Last assume at least one record was read.
     /// </summary>
@@ -869,16 +869,16 @@ namespace 덷
     #region Methods
 
     /// <summary>
-    /// The tag byte must name a defined 덹 value and also equal this block's Tag(). Otherwise
+    /// The tag byte must name a defined RecordType value and also equal this block's Tag(). Otherwise
     /// nothing further is read.
     /// </summary>
     public void Read(Stream FileData)
     {
       byte Temp = 0;
       뎜.덷(FileData, out Temp);
-      if (!Enum.IsDefined(typeof(덹), Temp))
+      if (!Enum.IsDefined(typeof(RecordType), Temp))
         throw new System.Exception(d.hb.돎덴() + Temp.ToString(d.hb.데()));
-      tag = (덹)Temp;
+      tag = (RecordType)Temp;
       if (tag != Tag())
         throw new System.Exception(d.hb.돎뎅() + tag.ToString() + d.hb.돎뎑() + Tag().ToString());
       뎜.덷(FileData, out recordLength);
@@ -901,7 +901,7 @@ namespace 덷
     #endregion
 
     #region Variable Declarations
-    public 덹 tag;// Tag
+    public RecordType tag;// Tag
     public ushort recordLength;// Length of a record
     public ushort recordCount;// Number of records
     #endregion
@@ -955,7 +955,7 @@ namespace 덷
 {
   class EventsBlock : DataRecordBlock<global::돛.EventRecord>
   {
-    public override 덹 Tag() { return 덹.덿; }
+    public override RecordType Tag() { return RecordType.덿; }
   }
 }
 
@@ -991,7 +991,7 @@ namespace 덷
 {
   class IdentificationsBlock : DataRecordBlock<global::돛.IdentificationRecord>
   {
-    public override 덹 Tag() { return 덹.덹; }
+    public override RecordType Tag() { return RecordType.덹; }
   }
 }
 
@@ -1028,11 +1028,11 @@ namespace 덷
 {
   class CardIdentificationsBlock : DataRecordBlock<global::돛.CardIdentificationRecord>
   {
-    public override 덹 Tag() { return 덹.덵; }
+    public override RecordType Tag() { return RecordType.덵; }
   }
   class ApplicationIdentificationBlock : DataRecordBlock<global::돛.뎑>
   {
-    public override 덹 Tag() { return 덹.뎛; }
+    public override RecordType Tag() { return RecordType.뎛; }
   }
 }
 
@@ -1078,7 +1078,7 @@ namespace 덷
 {
   class FaultsBlock : DataRecordBlock<global::돛.FaultRecord>
   {
-    public override 덹 Tag() { return 덹.뎨; }
+    public override RecordType Tag() { return RecordType.뎨; }
   }
 }
 
@@ -1176,7 +1176,7 @@ namespace 덷
 {
   class PlaceAuthBlock : DataRecordBlock<global::돛.PlaceAuthRecord>
   {
-    public override 덹 Tag() { return 덹.돝; }
+    public override RecordType Tag() { return RecordType.돝; }
   }
 }
 
@@ -1215,7 +1215,7 @@ namespace 덷
 {
   class PlacesBlock : DataRecordBlock<global::돛.PlaceRecord>
   {
-    public override 덹 Tag() { return 덹.뎳; }
+    public override RecordType Tag() { return RecordType.뎳; }
   }
 }
 
@@ -1254,6 +1254,6 @@ namespace 덷
 {
   class GnssPlacesAuthBlock : DataRecordBlock<global::돛.GnssPlaceAuthRecord>
   {
-    public override 덹 Tag() { return 덹.뎳; }
+    public override RecordType Tag() { return RecordType.뎳; }
   }
 }

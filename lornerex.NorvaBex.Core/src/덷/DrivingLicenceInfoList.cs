@@ -7,8 +7,8 @@ namespace 덷;
 /// </summary>
 class DrivingLicenceInfoList : 덷.StreamRecordArray<global::뎡.CardDrivingLicenceInformation>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎜;
+        return RecordType.뎜;
     }
 }

@@ -107,12 +107,12 @@ namespace 덷
     /// </summary>
     internal abstract class StreamRecordArray<T> : StreamRecord where T : StreamRecord, new()
     {
-        public global::덷.덹 RecordType;
+        public global::덷.RecordType RecordType;
         public ushort RecordSize;
         public List<T> Records = new();
 
         /// <summary>The record type the array is meant to hold.</summary>
-        public abstract global::덷.덹 덷();
+        public abstract global::덷.RecordType 덷();
 
         /// <summary>Creates one record before it is read; a list may hand each record its context.</summary>
         public virtual T 돎() => new T();
@@ -120,7 +120,7 @@ namespace 덷
         public override void 덷(Stream stream, int length = -1)
         {
             global::덷.뎜.덷(stream, out byte type);
-            RecordType = (global::덷.덹)type;
+            RecordType = (global::덷.RecordType)type;
             global::덷.뎜.덷(stream, out RecordSize);
             global::덷.뎜.덷(stream, out ushort count);
             Records = new List<T>(count);

@@ -8,8 +8,8 @@ namespace 덷;
 /// </summary>
 class VuCalibrationList : StreamRecordArray<VuCalibrationRecord>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎚;
+        return RecordType.뎚;
     }
 }

@@ -11,9 +11,9 @@ class VuCalibrationV2List : StreamRecordArray<VuCalibrationRecordV2>
     /// <summary>
     /// A list of version 2 calibration records. It shares the list kind 뎚 with version 1.
     /// </summary>
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎚;
+        return RecordType.뎚;
     }
 
 } // END class VuCalibrationV2List

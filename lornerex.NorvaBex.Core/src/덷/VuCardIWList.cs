@@ -8,8 +8,8 @@ namespace 덷;
 /// </summary>
 class VuCardIWList : StreamRecordArray<VuCardIWRecord>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎓;
+        return RecordType.뎓;
     }
 } // END class VuCardIWList

@@ -8,8 +8,8 @@ namespace 덷;
 /// </summary>
 class VuPlaceAuthDailyWorkPeriodList : StreamRecordArray<VuPlaceAuthDailyWorkPeriodRecord>
 {
-	public override 덹 덷()
+	public override RecordType 덷()
 	{
-		return 덹.뎫;
+		return RecordType.뎫;
 	}
 } // END class VuPlaceAuthDailyWorkPeriodList

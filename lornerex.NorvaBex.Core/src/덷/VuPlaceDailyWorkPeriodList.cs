@@ -8,8 +8,8 @@ namespace 덷;
 /// </summary>
 class VuPlaceDailyWorkPeriodList : StreamRecordArray<돛.VuPlaceDailyWorkPeriodRecord>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎫;
+        return RecordType.뎫;
     }
 } // END class VuPlaceDailyWorkPeriodList

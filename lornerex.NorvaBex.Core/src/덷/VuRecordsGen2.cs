@@ -56,7 +56,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuIdentificationGen2Entry : StreamRecordArray<돛.VuIdentificationGen2> { public override 덹 덷() { return 덹.독; } }
+    class VuIdentificationGen2Entry : StreamRecordArray<돛.VuIdentificationGen2> { public override RecordType 덷() { return RecordType.독; } }
 }
 
 namespace 돛
@@ -111,12 +111,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuIdentificationGen2V2Entry : StreamRecordArray<돛.VuIdentificationGen2V2> { public override 덹 덷() { return 덹.독; } }
+    class VuIdentificationGen2V2Entry : StreamRecordArray<돛.VuIdentificationGen2V2> { public override RecordType 덷() { return RecordType.독; } }
 }
 
 namespace 덷
 {
-    class RecordEntryA : StreamRecordArray<돛.덮> { public override 덹 덷() { return 덹.뎴; } }
+    class RecordEntryA : StreamRecordArray<돛.덮> { public override RecordType 덷() { return RecordType.뎴; } }
 }
 
 namespace 돛
@@ -145,7 +145,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuTimeAdjustmentGnssEntry : StreamRecordArray<돛.VuTimeAdjustmentGnssRecord> { public override 덹 덷() { return 덹.뎇; } }
+    class VuTimeAdjustmentGnssEntry : StreamRecordArray<돛.VuTimeAdjustmentGnssRecord> { public override RecordType 덷() { return RecordType.뎇; } }
 }
 
 namespace 돛
@@ -185,7 +185,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuTimeAdjustmentGen2Entry : StreamRecordArray<돛.VuTimeAdjustmentRecordGen2> { public override 덹 덷() { return 덹.돌; } }
+    class VuTimeAdjustmentGen2Entry : StreamRecordArray<돛.VuTimeAdjustmentRecordGen2> { public override RecordType 덷() { return RecordType.돌; } }
 }
 
 namespace 돛
@@ -234,12 +234,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuOverSpeedingEventGen2Entry : StreamRecordArray<돛.VuOverSpeedingEventRecordGen2> { public override 덹 덷() { return 덹.뎔; } }
+    class VuOverSpeedingEventGen2Entry : StreamRecordArray<돛.VuOverSpeedingEventRecordGen2> { public override RecordType 덷() { return RecordType.뎔; } }
 }
 
 namespace 덷
 {
-    class RecordEntryB : StreamRecordArray<돛.돃> { public override 덹 덷() { return 덹.돤; } }
+    class RecordEntryB : StreamRecordArray<돛.돃> { public override RecordType 덷() { return RecordType.돤; } }
 }
 
 namespace 돛
@@ -294,7 +294,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuEventGen2Entry : StreamRecordArray<돛.VuEventRecordGen2> { public override 덹 덷() { return 덹.델; } }
+    class VuEventGen2Entry : StreamRecordArray<돛.VuEventRecordGen2> { public override RecordType 덷() { return RecordType.델; } }
 }
 
 namespace 덷
@@ -366,12 +366,12 @@ namespace 돛
 
 namespace 덷
 {
-    class VuFaultGen2Entry : StreamRecordArray<돛.VuFaultRecordGen2> { public override 덹 덷() { return 덹.뎺; } }
+    class VuFaultGen2Entry : StreamRecordArray<돛.VuFaultRecordGen2> { public override RecordType 덷() { return RecordType.뎺; } }
 }
 
 namespace 덷
 {
-    class RecordEntryC : StreamRecordArray<돛.덺> { public override 덹 덷() { return 덹.덳; } }
+    class RecordEntryC : StreamRecordArray<돛.덺> { public override RecordType 덷() { return RecordType.덳; } }
 }
 
 namespace 돛
@@ -428,7 +428,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuControlActivityGen2Entry : StreamRecordArray<돛.VuControlActivityRecordGen2> { public override 덹 덷() { return 덹.돢; } }
+    class VuControlActivityGen2Entry : StreamRecordArray<돛.VuControlActivityRecordGen2> { public override RecordType 덷() { return RecordType.돢; } }
 }
 
 namespace 돛
@@ -482,7 +482,7 @@ namespace 돛
 
 namespace 덷
 {
-    class VuCompanyLocksGen2Entry : StreamRecordArray<돛.VuCompanyLocksRecordGen2> { public override 덹 덷() { return 덹.돔; } }
+    class VuCompanyLocksGen2Entry : StreamRecordArray<돛.VuCompanyLocksRecordGen2> { public override RecordType 덷() { return RecordType.돔; } }
 }
 
 namespace 덷
@@ -577,32 +577,32 @@ namespace 돛
 
 namespace 덷
 {
-    class VuDownloadActivityGen2Entry : StreamRecordArray<돛.VuDownloadActivityDataGen2> { public override 덹 덷() { return 덹.돬; } }
+    class VuDownloadActivityGen2Entry : StreamRecordArray<돛.VuDownloadActivityDataGen2> { public override RecordType 덷() { return RecordType.돬; } }
 }
 
 namespace 덷
 {
-    class RecordEntryD : StreamRecordArray<돛.덯> { public override 덹 덷() { return 덹.돛; } }
+    class RecordEntryD : StreamRecordArray<돛.덯> { public override RecordType 덷() { return RecordType.돛; } }
 }
 
 namespace 덷
 {
-    class RecordEntryE : StreamRecordArray<돛.뎖> { public override 덹 덷() { return 덹.뎽; } }
+    class RecordEntryE : StreamRecordArray<돛.뎖> { public override RecordType 덷() { return RecordType.뎽; } }
 }
 
 namespace 덷
 {
-    class RecordEntryF : StreamRecordArray<돛.돊> { public override 덹 덷() { return 덹.돀; } }
+    class RecordEntryF : StreamRecordArray<돛.돊> { public override RecordType 덷() { return RecordType.돀; } }
 }
 
 namespace 덷
 {
-    class RecordEntryG : StreamRecordArray<돛.뎢> { public override 덹 덷() { return 덹.뎹; } }
+    class RecordEntryG : StreamRecordArray<돛.뎢> { public override RecordType 덷() { return RecordType.뎹; } }
 }
 
 namespace 덷
 {
-    class RecordEntryH : StreamRecordArray<global::뎡.뎕> { public override 덹 덷() { return 덹.돇; } }
+    class RecordEntryH : StreamRecordArray<global::뎡.뎕> { public override RecordType 덷() { return RecordType.돇; } }
 }
 
 namespace 덷

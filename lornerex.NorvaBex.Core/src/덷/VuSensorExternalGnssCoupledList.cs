@@ -8,8 +8,8 @@ namespace 덷;
 /// </summary>
 class VuSensorExternalGnssCoupledList : StreamRecordArray<VuSensorExternalGnssCoupledRecord>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.뎵;
+        return RecordType.뎵;
     }
 } // END class VuSensorExternalGnssCoupledList

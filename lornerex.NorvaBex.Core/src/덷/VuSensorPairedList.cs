@@ -8,8 +8,8 @@ namespace 덷;
 /// </summary>
 class VuSensorPairedList : StreamRecordArray<VuSensorPairedRecord>
 {
-    public override 덹 덷()
+    public override RecordType 덷()
     {
-        return 덹.돣;
+        return RecordType.돣;
     }
 } // END class VuSensorPairedList

@@ -141,21 +141,21 @@ namespace 덷
     /// <summary>A record array whose records are kept as bytes; 덷() is the record type it holds.</summary>
     internal class VuRawRecordArray : StreamRecordArray<VuRawRecord>
     {
-        private readonly 덹 type;
+        private readonly RecordType type;
 
-        public VuRawRecordArray(덹 type) { this.type = type; }
+        public VuRawRecordArray(RecordType type) { this.type = type; }
 
-        public override 덹 덷() => type;
+        public override RecordType 덷() => type;
     }
 
     /// <summary>A record array of times (current date and time, date of the day downloaded).</summary>
     internal class VuTimeRecordArray : StreamRecordArray<global::돛.뎬>
     {
-        private readonly 덹 type;
+        private readonly RecordType type;
 
-        public VuTimeRecordArray(덹 type) { this.type = type; }
+        public VuTimeRecordArray(RecordType type) { this.type = type; }
 
-        public override 덹 덷() => type;
+        public override RecordType 덷() => type;
     }
 
     /// <summary>VehicleIdentificationNumberRecordArray; 돛() is its last record.</summary>
@@ -167,19 +167,19 @@ namespace 덷
     /// <summary>OdometerValueMidnightRecordArray.</summary>
     internal class VuOdometerRecordArray : StreamRecordArray<global::돛.덴>
     {
-        public override 덹 덷() => 덹.뎜;
+        public override RecordType 덷() => RecordType.뎜;
     }
 
     /// <summary>SpecificConditionRecordArray.</summary>
     internal class VuSpecificConditionRecordArray : StreamRecordArray<global::돛.SpecificConditionRecord>
     {
-        public override 덹 덷() => 덹.뎛;
+        public override RecordType 덷() => RecordType.뎛;
     }
 
     /// <summary>MemberStateCertificateRecordArray; 돛() is its last certificate.</summary>
     internal class VuMemberStateCertificateRecordArray : DataRecordBlock<global::뎡.뎞>
     {
-        public override 덹 Tag() => 덹.돖;
+        public override RecordType Tag() => RecordType.돖;
 
         public global::뎡.뎞 돛() => records.Count > 0 ? Last() : null;
     }
@@ -187,7 +187,7 @@ namespace 덷
     /// <summary>VuCertificateRecordArray; 돛() is its last certificate.</summary>
     internal class VuCertificateRecordArray : DataRecordBlock<global::뎡.뎯>
     {
-        public override 덹 Tag() => 덹.돒;
+        public override RecordType Tag() => RecordType.돒;
 
         public global::뎡.뎯 돛() => records.Count > 0 ? Last() : null;
     }
@@ -199,7 +199,7 @@ namespace 덷
     internal class VuActivityChangeRecordArray : StreamRecord
     {
         public DateTime Day;
-        public 덹 RecordType;
+        public RecordType RecordType;
         public ushort RecordSize;
 
         [bbTreezNode("ActivityChangeInfos", false)]
@@ -208,7 +208,7 @@ namespace 덷
         public override void 덷(System.IO.Stream stream, int length = -1)
         {
             뎜.덷(stream, out byte type);
-            RecordType = (덹)type;
+            RecordType = (RecordType)type;
             뎜.덷(stream, out RecordSize);
             뎜.덷(stream, out ushort count);
             for (int i = 0; i < count; i++)
@@ -233,13 +233,13 @@ namespace 덷
     internal class 덱 : VuCalibrationV2List { }
 
     /// <summary>VuCardRecordArray.</summary>
-    internal class 뎫 : VuRawRecordArray { public 뎫() : base(덹.덵) { } }
+    internal class 뎫 : VuRawRecordArray { public 뎫() : base(RecordType.덵) { } }
 
     /// <summary>VuITSConsentRecordArray.</summary>
-    internal class 뎔 : VuRawRecordArray { public 뎔() : base(덹.덹) { } }
+    internal class 뎔 : VuRawRecordArray { public 뎔() : base(RecordType.덹) { } }
 
     /// <summary>VuPowerSupplyInterruptionRecordArray.</summary>
-    internal class 돤 : VuRawRecordArray { public 돤() : base(덹.덿) { } }
+    internal class 돤 : VuRawRecordArray { public 돤() : base(RecordType.덿) { } }
 
     /// <summary>
     /// The download block that ends a file: the selection of what was downloaded (its length is
@@ -457,7 +457,7 @@ namespace 뎡
         protected 뎷(byte subType) : base(0x76, subType) { }
 
         [bbTreezNode("DateOfDayDownloadedRecordArray", false)]
-        public global::덷.VuTimeRecordArray 덷 = new(global::덷.덹.뎡);
+        public global::덷.VuTimeRecordArray 덷 = new(global::덷.RecordType.뎡);
         [bbTreezNode("OdometerValueMidnightRecordArray", false)]
         public global::덷.VuOdometerRecordArray OdometerMidnight = new();
         [bbTreezNode("VuCardIWRecordArray", false)]
@@ -467,7 +467,7 @@ namespace 뎡
         [bbTreezNode("VuPlaceDailyWorkPeriodRecordArray", false)]
         public global::덷.StreamRecord Places = new global::덷.VuPlaceDailyWorkPeriodList();
         [bbTreezNode("VuGNSSADRecordArray", false)]
-        public global::덷.VuRawRecordArray GnssRecords = new(global::덷.덹.뎳);
+        public global::덷.VuRawRecordArray GnssRecords = new(global::덷.RecordType.뎳);
         [bbTreezNode("VuSpecificConditionRecordArray", false)]
         public global::덷.VuSpecificConditionRecordArray SpecificConditions = new();
 

@@ -23,7 +23,7 @@ namespace QDF.Elements
 
     internal class DateOfDayDownloadedRecordArray : VuTimeRecordArray
     {
-        public DateOfDayDownloadedRecordArray() : base(덹.뎡) { }
+        public DateOfDayDownloadedRecordArray() : base(RecordType.뎡) { }
 
         /// <summary>The last day of the array (an unset time while nothing is read).</summary>
         public TachoData.Vu.TimeReal timeRealRecordLast => 돛() ?? new global::돛.뎬();
@@ -62,7 +62,7 @@ namespace QDF.Elements
     /// <summary>A record array whose records are kept as their bytes.</summary>
     internal class RawRecordArray : VuRawRecordArray
     {
-        public RawRecordArray(덹 type) : base(type) { }
+        public RawRecordArray(RecordType type) : base(type) { }
 
         public void Read(Stream stream) => 덷(stream);
     }
@@ -73,9 +73,9 @@ namespace QDF.Elements
 
     internal class VuControlActivityRecordArray : VuControlActivityGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuGNSSRecords : RawRecordArray { public VuGNSSRecords() : base(덹.뎳) { } }
+    internal class VuGNSSRecords : RawRecordArray { public VuGNSSRecords() : base(RecordType.뎳) { } }
 
-    internal class VuGNSSRecords2 : RawRecordArray { public VuGNSSRecords2() : base(덹.뎳) { } }
+    internal class VuGNSSRecords2 : RawRecordArray { public VuGNSSRecords2() : base(RecordType.뎳) { } }
 
     internal class VuFaultRecordsArray : VuFaultGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
@@ -93,16 +93,16 @@ namespace QDF.Elements
 
     internal class VuIdentificationRecordArray : VuIdentificationGen2Entry { public void Read(Stream stream) => 덷(stream); }
 
-    internal class VuCardRecordArray : RawRecordArray { public VuCardRecordArray() : base(덹.덵) { } }
+    internal class VuCardRecordArray : RawRecordArray { public VuCardRecordArray() : base(RecordType.덵) { } }
 
-    internal class VuITSConsentRecordArray : RawRecordArray { public VuITSConsentRecordArray() : base(덹.덹) { } }
+    internal class VuITSConsentRecordArray : RawRecordArray { public VuITSConsentRecordArray() : base(RecordType.덹) { } }
 
-    internal class VuPowerSupplyInterruptionRecordArray : RawRecordArray { public VuPowerSupplyInterruptionRecordArray() : base(덹.덿) { } }
+    internal class VuPowerSupplyInterruptionRecordArray : RawRecordArray { public VuPowerSupplyInterruptionRecordArray() : base(RecordType.덿) { } }
 
     /// <summary>A record array of records read by their own Read(stream).</summary>
     internal abstract class RecordArray<T> : List<T> where T : new()
     {
-        public 덹 recordType;
+        public RecordType recordType;
         public ushort recordSize;
         public ushort noOfRecords;
 
@@ -110,7 +110,7 @@ namespace QDF.Elements
 
         public void Read(Stream stream)
         {
-            recordType = (덹)Common.RecordField.ReadByte(stream);
+            recordType = (RecordType)Common.RecordField.ReadByte(stream);
             recordSize = Common.RecordField.ReadUshort(stream);
             noOfRecords = Common.RecordField.ReadUshort(stream);
             for (int i = 0; i < noOfRecords; i++)
