@@ -59,7 +59,7 @@ namespace TachoData
         public void Read(Stream a)
         {
             byte _b;
-            global::덷.뎜.덷(a, out _b);
+            global::덷.RecordStreamHelper.덷(a, out _b);
 
             this.Value = this.ToEquipmentType(_b);
         }
@@ -102,7 +102,7 @@ namespace TachoData
         }
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.Value);
+            global::덷.RecordStreamHelper.덷(a, out this.Value);
         }
         public override string ToString()
         {
@@ -124,7 +124,7 @@ namespace TachoData
         }
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.Value);
+            global::덷.RecordStreamHelper.덷(a, out this.Value);
         }
         public override string ToString()
         {
@@ -164,15 +164,15 @@ namespace TachoData
         public void Read(System.IO.Stream a)
         {
             byte[] t;
-            global::덷.뎜.덷(a, out t, 14);
+            global::덷.RecordStreamHelper.덷(a, out t, 14);
             // A code page of -1 is passed when decoding, since no code page byte comes before this
             // field.
-            this.DriverIdentification = global::덷.뎜.덷(t, -1);
+            this.DriverIdentification = global::덷.RecordStreamHelper.덷(t, -1);
             this.ReplacementIndex.Read(a);
             this.RenewalIndex.Read(a);
             // The two index characters are read before the check, so the stream stays aligned even
             // when the identification is rejected.
-            if (!global::덷.뎜.덷(this.DriverIdentification))
+            if (!global::덷.RecordStreamHelper.덷(this.DriverIdentification))
             {
                 this.DriverIdentification = d.hb.돏();
                 // Once IsUnknown is set, ToString ignores the stored parts; CopyFrom does not
@@ -235,12 +235,12 @@ namespace TachoData
         public byte CodePageId;
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.CodePageId);
+            global::덷.RecordStreamHelper.덷(a, out this.CodePageId);
             byte[] t;
-            global::덷.뎜.덷(a, out t, 35);
+            global::덷.RecordStreamHelper.덷(a, out t, 35);
             // Trimmed here, while AddressRecord keeps its padding, so the two records are not
             // compared the same way.
-            this.Text = global::덷.뎜.덷(t, (int)this.CodePageId).Trim();
+            this.Text = global::덷.RecordStreamHelper.덷(t, (int)this.CodePageId).Trim();
         }
         public override string ToString()
         {
@@ -288,10 +288,10 @@ namespace TachoData
         }
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.CodePageId);
+            global::덷.RecordStreamHelper.덷(a, out this.CodePageId);
             byte[] t;
-            global::덷.뎜.덷(a, out t, 35);
-            this.Text = global::덷.뎜.덷(t, (int)this.CodePageId);
+            global::덷.RecordStreamHelper.덷(a, out t, 35);
+            this.Text = global::덷.RecordStreamHelper.덷(t, (int)this.CodePageId);
         }
         public override string ToString()
         {
@@ -364,7 +364,7 @@ namespace TachoData
 
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.NoOfLocks);
+            global::덷.RecordStreamHelper.덷(a, out this.NoOfLocks);
             VuCompanyLocksRecord t;
             // Read does not clear Records, so calling it twice appends to what is already there.
             for (int i = 1; i <= this.NoOfLocks; ++i)
@@ -402,7 +402,7 @@ namespace TachoData
         public void Read(System.IO.Stream a)
         {
             byte b;
-            global::덷.뎜.덷(a, out b);
+            global::덷.RecordStreamHelper.덷(a, out b);
             this.CardDownloading = ((b & 0x80) > 0);
             this.VuDownloading = ((b & 0x40) > 0);
             this.Printing = ((b & 0x20) > 0);
@@ -458,7 +458,7 @@ namespace TachoData
         public List<VuControlActivityRecord> Records = new List<VuControlActivityRecord>();
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.NoOfControls);
+            global::덷.RecordStreamHelper.덷(a, out this.NoOfControls);
             VuControlActivityRecord t;
 
             for (int i = 1; i <= this.NoOfControls; ++i)

@@ -16,14 +16,14 @@ namespace TachoData
         {
             // Reads exactly one byte from the stream; no range check is done here, so out-of-table
             // values survive into Value.
-            global::덷.뎜.덷(a, out Value);
+            global::덷.RecordStreamHelper.덷(a, out Value);
         }
         public void Write(System.IO.Stream a)
         {
             // Writes back the same single byte, so Read followed by Write round-trips any value
             // unchanged.
             var x = new byte[] { Value };
-            global::덷.뎜.덷(a, x, 1);
+            global::덷.RecordStreamHelper.덷(a, x, 1);
         }
         /// <summary>
         /// Values 0 to 56 each map to a name; everything from 57 upward falls through to the

@@ -15,7 +15,7 @@ namespace TachoData
         }
         public void Read(System.IO.Stream a)
         {
-            global::덷.뎜.덷(a, out this.Value);
+            global::덷.RecordStreamHelper.덷(a, out this.Value);
         }
     }
 }
@@ -43,8 +43,8 @@ namespace TachoData.Vu
             // decoded.
             this.TextCodePage.Read(a);
             byte[] raw;
-            global::덷.뎜.덷(a, out raw, 13);
-            string s = global::덷.뎜.덷(raw, (int)this.TextCodePage.Value);
+            global::덷.RecordStreamHelper.덷(a, out raw, 13);
+            string s = global::덷.RecordStreamHelper.덷(raw, (int)this.TextCodePage.Value);
             this.Text = d.hb.돏();
             // Every '?' and space is dropped, including inner ones, so the stored Text is not the
             // same as the raw decoded string.

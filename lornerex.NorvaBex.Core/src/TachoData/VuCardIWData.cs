@@ -59,7 +59,7 @@ namespace TachoData
         public void Read(System.IO.Stream a)
         {
             byte b;
-            global::덷.뎜.덷(a, out b);
+            global::덷.RecordStreamHelper.덷(a, out b);
             if (b == 0)
             {
                 this.Slot = 돎.CardSlot.덷;
@@ -125,7 +125,7 @@ namespace TachoData
         public void Read(System.IO.Stream a)
         {
             byte b;
-            global::덷.뎜.덷(a, out b);
+            global::덷.RecordStreamHelper.덷(a, out b);
             if (b == 0)
             {
                 this.Flag = 돎.ManualInputFlagValue.덷;
@@ -242,8 +242,8 @@ namespace TachoData
             int i;
             VuCardIWRecord t;
             byte t1, t2;
-            global::덷.뎜.덷(a, out t1);
-            global::덷.뎜.덷(a, out t2);
+            global::덷.RecordStreamHelper.덷(a, out t1);
+            global::덷.RecordStreamHelper.덷(a, out t2);
             // For example bytes 01 02 give 256 + 2 = 258 records.
             NoOfIWRecords = (ushort)(256 * t1 + t2);
             for (i = 1; i <= this.NoOfIWRecords; ++i)

@@ -13,8 +13,8 @@ namespace 덷
     public void Read(Stream stream)
     {
       // The count is a big-endian 16-bit value; zero reads no changes.
-      뎜.덷(stream, out byte high);
-      뎜.덷(stream, out byte low);
+      RecordStreamHelper.덷(stream, out byte high);
+      RecordStreamHelper.덷(stream, out byte low);
       Count = (ushort)(high * 256 + low);
       for (int i = 1; i <= Count; i++)
       {

@@ -12,7 +12,7 @@ class AuthenticationStatus
     public void Read(Stream stream)
     {
         byte b;
-        뎜.덷(stream, out b);
+        RecordStreamHelper.덷(stream, out b);
 
         // Suspect is the default, so unknown bytes are never reported as authenticated.
         Value = Status.suspect;

@@ -11,7 +11,7 @@ class CalibrationSealData // 캘리용 seal data
     public byte Value = 0;
 	public void Read(Stream stream)
 	{
-		뎜.덷(stream, out Value);
+		RecordStreamHelper.덷(stream, out Value);
 	}
 	public override string ToString()
 	{

@@ -16,9 +16,9 @@ class CalibrationVrn // calibration VRN
     public void Read(Stream stream)
     {
         byte[] rawData;
-        뎜.덷(stream, out rawData, 12);
+        RecordStreamHelper.덷(stream, out rawData, 12);
 
-        Value = 뎜.덷(rawData, -1);
+        Value = RecordStreamHelper.덷(rawData, -1);
     }
 
     public override string ToString()

@@ -34,9 +34,9 @@ namespace 돎
     {
         public byte[] aic = new byte[2];
 
-        public void 덷(Stream stream) => global::덷.뎜.덷(stream, out aic, 2);
+        public void 덷(Stream stream) => global::덷.RecordStreamHelper.덷(stream, out aic, 2);
 
-        public override string ToString() => global::덷.뎜.덷(aic);
+        public override string ToString() => global::덷.RecordStreamHelper.덷(aic);
     }
 }
 
@@ -46,7 +46,7 @@ namespace 돛
     class 돍 : RawRecord
     {
         /// <summary>The record as text (a vehicle identification number).</summary>
-        public string tw => data == null ? string.Empty : global::덷.뎜.덷(data, -1).Trim();
+        public string tw => data == null ? string.Empty : global::덷.RecordStreamHelper.덷(data, -1).Trim();
 
         public void 덷(Stream stream, int length = 17) => Read(stream, length);
     }

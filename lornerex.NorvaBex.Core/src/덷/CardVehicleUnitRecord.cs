@@ -22,7 +22,7 @@ namespace 덷
       // The layout is time (4 bytes), manufacturer code, one device ID byte, software version.
       TimeStamp.덷(stream, 4);
       ManufacturerCode.덷(stream);
-      뎜.덷(stream, out DeviceId);
+      RecordStreamHelper.덷(stream, out DeviceId);
       VuSoftwareVersion.덷(stream);
     }
 

@@ -17,7 +17,7 @@ namespace 덷
 
 		public void Read(Stream stream)
 		{
-			뎜.덷(stream, out Value);
+			RecordStreamHelper.덷(stream, out Value);
 		}
 
 		public bbLoc GetCategory()
@@ -284,7 +284,7 @@ namespace 덷
 
 		public void Read(Stream stream)
 		{
-			뎜.덷(stream, out Value);
+			RecordStreamHelper.덷(stream, out Value);
 		}
 
 		public bbLoc GetPurpose()
@@ -404,7 +404,7 @@ namespace 덷
 		{
 			// The count is one byte, so at most 255 records follow; the loop runs exactly that
 			// many times and reads the records back to back.
-			뎜.덷(stream, out NoOfVuFaults);
+			RecordStreamHelper.덷(stream, out NoOfVuFaults);
 			for (int i = 1; i <= NoOfVuFaults; i++)
 			{
 				VuFaultRecord item = new VuFaultRecord();
@@ -425,7 +425,7 @@ namespace 덷
 
 		public void Read(Stream stream)
 		{
-			뎜.덷(stream, out Value);
+			RecordStreamHelper.덷(stream, out Value);
 		}
 	}
 
@@ -494,7 +494,7 @@ namespace 덷
 
 		public void Read(Stream stream)
 		{
-			뎜.덷(stream, out NoOfVuEvents);
+			RecordStreamHelper.덷(stream, out NoOfVuEvents);
 			for (int i = 1; i <= NoOfVuEvents; i++)
 			{
 				VuEventRecord item = new VuEventRecord();
@@ -518,7 +518,7 @@ namespace 덷
 
 		public void Read(Stream stream)
 		{
-			뎜.덷(stream, out Value);
+			RecordStreamHelper.덷(stream, out Value);
 		}
 	}
 }

@@ -154,10 +154,10 @@ namespace 덷
     public void Write(Stream Data)
     {
       nationNumeric.돎(Data);
-      뎜.덷(Data, nationAlpha, 3);
-      뎜.덷(Data, keySerialNumber, 1);
-      뎜.덷(Data, additionalInfo, 2);
-      뎜.덷(Data, caIdentifier, 1);
+      RecordStreamHelper.덷(Data, nationAlpha, 3);
+      RecordStreamHelper.덷(Data, keySerialNumber, 1);
+      RecordStreamHelper.덷(Data, additionalInfo, 2);
+      RecordStreamHelper.덷(Data, caIdentifier, 1);
     }
   }
 }
@@ -293,15 +293,15 @@ namespace 덷
     /// </summary>
     public void Write(Stream Data)
     {
-      뎜.덷(Data, signature, 128);
-      뎜.덷(Data, publicKeyRemainder, 58);
+      RecordStreamHelper.덷(Data, signature, 128);
+      RecordStreamHelper.덷(Data, publicKeyRemainder, 58);
       authorityReference.Write(Data);
     }
 
     public void Read(Stream Data)
     {
-      뎜.덷(Data, out signature, 128);
-      뎜.덷(Data, out publicKeyRemainder, 58);
+      RecordStreamHelper.덷(Data, out signature, 128);
+      RecordStreamHelper.덷(Data, out publicKeyRemainder, 58);
       authorityReference.Read(Data);
     }
 
@@ -351,7 +351,7 @@ namespace 덷
       publicKeyRemainder.CopyTo(H_Input, 106);
       // Any mismatch throws, so a returned CertificateContent always passed the hash check.
       var TKCAH = SHA1.Create().ComputeHash(H_Input);
-      if (!뎜.덷(TKCAH, H))
+      if (!RecordStreamHelper.덷(TKCAH, H))
         throw new System.Exception(d.hb.돎뎬());
       var PKKM = new CertificateContent();
       PKKM.Read(H_Input);
@@ -395,7 +395,7 @@ namespace 덷
     #region Methods
     public void Read(Stream Data)
     {
-      뎜.덷(Data, out signature, 128);
+      RecordStreamHelper.덷(Data, out signature, 128);
     }
 
     public void Read(byte[] Data)
@@ -410,7 +410,7 @@ namespace 덷
 
     public void Write(Stream Data)
     {
-      뎜.덷(Data, signature, signature.Length);
+      RecordStreamHelper.덷(Data, signature, signature.Length);
     }
 
     /// <summary>
@@ -465,7 +465,7 @@ namespace 덷
         throw new System.Exception(d.hb.돎덯());
       var RecoveredH_Part = new byte[20];
       Array.Copy(H, H.Length - 20, RecoveredH_Part, 0, 20);
-      if (!뎜.덷(SHA1.Create().ComputeHash(Data), RecoveredH_Part))
+      if (!RecordStreamHelper.덷(SHA1.Create().ComputeHash(Data), RecoveredH_Part))
         throw new System.Exception(d.hb.돎덯());
     }
     #endregion
@@ -490,9 +490,9 @@ namespace 덷
     /// </summary>
     public void Read(Stream Data)
     {
-      뎜.덷(Data, out serialNumber);
-      뎜.덷(Data, out monthYear);
-      뎜.덷(Data, out type);
+      RecordStreamHelper.덷(Data, out serialNumber);
+      RecordStreamHelper.덷(Data, out monthYear);
+      RecordStreamHelper.덷(Data, out type);
       manufacturerCode.덷(Data);
       var Thousands = (monthYear & 0xF000) >> 12;
       var Hundreds = (monthYear & 0x0F00) >> 8;
@@ -521,10 +521,10 @@ namespace 덷
     public void Read(Stream Data)
     {
       nationNumeric.덷(Data);
-      뎜.덷(Data, out nationAlpha, 3);
-      뎜.덷(Data, out keySerialNumber);
-      뎜.덷(Data, out additionalInfo, 2);
-      뎜.덷(Data, out caIdentifier);
+      RecordStreamHelper.덷(Data, out nationAlpha, 3);
+      RecordStreamHelper.덷(Data, out keySerialNumber);
+      RecordStreamHelper.덷(Data, out additionalInfo, 2);
+      RecordStreamHelper.덷(Data, out caIdentifier);
     }
   }
 }
@@ -559,7 +559,7 @@ namespace 덷
 
     public void Read(Stream Data)
     {
-      뎜.덷(Data, out applicationId, 6);
+      RecordStreamHelper.덷(Data, out applicationId, 6);
       equipmentType.덷(Data);
     }
   }
@@ -594,7 +594,7 @@ namespace 돛
     void ExpectTag(Stream Data, byte 값)
     {
       byte TagValue = 0;
-      global::덷.뎜.덷(Data, out TagValue);
+      global::덷.RecordStreamHelper.덷(Data, out TagValue);
       if (TagValue != 값)
         throw new System.Exception(d.hb.뎓덾() + 값.ToString(d.hb.돎뎊()) + d.hb.뎓뎻() + TagValue.ToString(d.hb.돎뎊()));
     }
@@ -602,7 +602,7 @@ namespace 돛
     void ExpectTag(Stream Data, ushort 값)
     {
       ushort TagValue = 0;
-      global::덷.뎜.덷(Data, out TagValue);
+      global::덷.RecordStreamHelper.덷(Data, out TagValue);
       if (TagValue != 값)
         throw new System.Exception(d.hb.뎓덾() + 값.ToString(d.hb.돇뎶()) + d.hb.뎓뎻() + TagValue.ToString(d.hb.돇뎶()));
     }
@@ -614,18 +614,18 @@ namespace 돛
     int ReadLength(Stream Data)
     {
       byte Value = 0;
-      global::덷.뎜.덷(Data, out Value);
+      global::덷.RecordStreamHelper.덷(Data, out Value);
       if (Value <= 0x80)
         return Value;
       if (Value == 0x81)
       {
-        global::덷.뎜.덷(Data, out Value);
+        global::덷.RecordStreamHelper.덷(Data, out Value);
         return Value;
       }
       if (Value == 0x82)
       {
         ushort 값 = 0;
-        global::덷.뎜.덷(Data, out 값);
+        global::덷.RecordStreamHelper.덷(Data, out 값);
         return 값;
       }
       throw new System.Exception(d.hb.뎓뎀());
@@ -676,7 +676,7 @@ namespace 돛
         Length = ReadLength(MemoryStream);
         ExpectTag(MemoryStream, (ushort)0x5F29);
         Length = ReadLength(MemoryStream);
-        global::덷.뎜.덷(MemoryStream, out profileIdentifier);
+        global::덷.RecordStreamHelper.덷(MemoryStream, out profileIdentifier);
         ExpectTag(MemoryStream, (byte)0x42);
         Length = ReadLength(MemoryStream);
         authorityReference.Read(MemoryStream);
@@ -687,10 +687,10 @@ namespace 돛
         Length = ReadLength(MemoryStream);
         ExpectTag(MemoryStream, (byte)0x06);
         Length = ReadLength(MemoryStream);
-        global::덷.뎜.덷(MemoryStream, out domainParameters, Length);
+        global::덷.RecordStreamHelper.덷(MemoryStream, out domainParameters, Length);
         ExpectTag(MemoryStream, (byte)0x86);
         Length = ReadLength(MemoryStream);
-        global::덷.뎜.덷(MemoryStream, out publicPoint, Length);
+        global::덷.RecordStreamHelper.덷(MemoryStream, out publicPoint, Length);
         ExpectTag(MemoryStream, (ushort)0x5F20);
         Length = ReadLength(MemoryStream);
         holderReference.Read(MemoryStream);
@@ -704,7 +704,7 @@ namespace 돛
         bodyLength = (int)MemoryStream.Position - bodyOffset;
         ExpectTag(MemoryStream, (ushort)0x5F37);
         Length = ReadLength(MemoryStream);
-        global::덷.뎜.덷(MemoryStream, out signature, Length);
+        global::덷.RecordStreamHelper.덷(MemoryStream, out signature, Length);
         parsed = true;
       }
     }
@@ -752,7 +752,7 @@ namespace 돛
 
     public override void Read(Stream Data, int Length)
     {
-      global::덷.뎜.덷(Data, out rawData, Length);
+      global::덷.RecordStreamHelper.덷(Data, out rawData, Length);
     }
 
     #endregion
@@ -814,7 +814,7 @@ namespace 돛
 
     public override void Read(Stream FileData, int Length)
     {
-      global::덷.뎜.덷(FileData, out data, Length);
+      global::덷.RecordStreamHelper.덷(FileData, out data, Length);
     }
 
   }
@@ -875,14 +875,14 @@ namespace 덷
     public void Read(Stream FileData)
     {
       byte Temp = 0;
-      뎜.덷(FileData, out Temp);
+      RecordStreamHelper.덷(FileData, out Temp);
       if (!Enum.IsDefined(typeof(RecordType), Temp))
         throw new System.Exception(d.hb.돎덴() + Temp.ToString(d.hb.데()));
       tag = (RecordType)Temp;
       if (tag != Tag())
         throw new System.Exception(d.hb.돎뎅() + tag.ToString() + d.hb.돎뎑() + Tag().ToString());
-      뎜.덷(FileData, out recordLength);
-      뎜.덷(FileData, out recordCount);
+      RecordStreamHelper.덷(FileData, out recordLength);
+      RecordStreamHelper.덷(FileData, out recordCount);
       // A record count of zero leaves the list unchanged. Records are appended, so a second Read
       // call adds to the existing ones.
       for (int i = 0; i < recordCount; i++)
@@ -969,7 +969,7 @@ namespace 돛
     {
       cardNumberAndGen.덷(Data);
       byte Value;
-      global::덷.뎜.덷(Data, out Value);
+      global::덷.RecordStreamHelper.덷(Data, out Value);
       // Any non-zero byte counts as consent.
       consent = Value > 0;
     }
@@ -1112,7 +1112,7 @@ namespace 덷
     /// </summary>
     public void Read(Stream Data)
     {
-      뎜.덷(Data, out raw);
+      RecordStreamHelper.덷(Data, out raw);
       value = e.덷;
       if (raw == 1)
         value = e.돎;
@@ -1125,7 +1125,7 @@ namespace 덷
     public void Write(Stream Data)
     {
       var Temp = new byte[1] { raw };
-      뎜.덷(Data, Temp, 1);
+      RecordStreamHelper.덷(Data, Temp, 1);
     }
 
     public override string ToString()

@@ -64,7 +64,7 @@ namespace 덷
 
     public void Read(Stream stream)
     {
-      뎜.덷(stream, out byte value);
+      RecordStreamHelper.덷(stream, out byte value);
       // The byte is cast without a range check, so unknown codes fall through to the default text.
       Type = (돎.PlaceEntryType)value;
     }

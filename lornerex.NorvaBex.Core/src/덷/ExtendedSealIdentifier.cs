@@ -12,8 +12,8 @@ class ExtendedSealIdentifier
     {
         // manufacturer code raw value - byte[2]
         // sealIdentifier - byte[8]
-        뎜.덷(stream, out ManufacturerCode, 2);
-        뎜.덷(stream, out this.SealIdentifier, 8);
+        RecordStreamHelper.덷(stream, out ManufacturerCode, 2);
+        RecordStreamHelper.덷(stream, out this.SealIdentifier, 8);
     }
 
     // 제조사 코드

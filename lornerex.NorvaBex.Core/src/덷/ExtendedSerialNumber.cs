@@ -25,8 +25,8 @@ partial class ExtendedSerialNumber
     /// </summary>
     public void Read(Stream stream)
     {
-        뎜.덷(stream, out SerialNumber);
-        뎜.덷(stream, out MonthYear);
+        RecordStreamHelper.덷(stream, out SerialNumber);
+        RecordStreamHelper.덷(stream, out MonthYear);
         Type.덷(stream);
         ManufacturerCode.덷(stream);
         // Converts the BCD digits to a decimal number. Example: 0x0923 becomes 923.

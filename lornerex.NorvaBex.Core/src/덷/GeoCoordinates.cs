@@ -42,12 +42,12 @@ class GeoCoordinates
         double Degree = 0;
         double Minute = 0;
 
-        뎜.돎(stream, out RawLatitude);
+        RecordStreamHelper.돎(stream, out RawLatitude);
         this.SplitRaw(RawLatitude, out Degree, out Minute);
         // Seconds are always 0 here because the raw value holds no seconds.
         Latitude = this.ToDegrees(Degree, Minute, 0);
 
-        뎜.돎(stream, out RawLongitude);
+        RecordStreamHelper.돎(stream, out RawLongitude);
         this.SplitRaw(RawLongitude, out Degree, out Minute);
         Longitude = this.ToDegrees(Degree, Minute, 0);
     }

@@ -12,7 +12,7 @@ class GnssAccuracy
     public byte nm => Value;
     public void Read(Stream stream)
     {
-        뎜.덷(stream, out Value);
+        RecordStreamHelper.덷(stream, out Value);
     }
     public override string ToString()
     {

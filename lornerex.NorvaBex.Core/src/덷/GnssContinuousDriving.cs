@@ -18,7 +18,7 @@ namespace 덷
     /// </summary>
     public void Read(Stream stream, int count)
     {
-      뎜.덷(stream, out PointerNewestRecord);
+      RecordStreamHelper.덷(stream, out PointerNewestRecord);
       // The pointer is stored as read and does not reorder Records, which keep stream order.
       for (int i = 1; i <= count; i++)
       {

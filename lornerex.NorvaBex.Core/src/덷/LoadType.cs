@@ -62,7 +62,7 @@ class LoadType
     public void Read(Stream stream)
     {
         byte b;
-        뎜.덷(stream, out b);
+        RecordStreamHelper.덷(stream, out b);
 
         this.Value = this.ToKind(b);
     }

@@ -4,10 +4,10 @@ using lornerex.NorvaBex.Core;
 namespace 덷
 {
     /// <summary>
-    /// The stream reader of the record decoders under its obfuscated name; the work is done by
+    /// The stream reader of the record decoders; the work is done by
     /// BinaryStreamHelper.
     /// </summary>
-    internal class 뎜 : BinaryStreamHelper
+    internal class RecordStreamHelper : BinaryStreamHelper
     {
         public static void 덷(Stream stream, out byte value) => Read(stream, out value);
 
@@ -119,10 +119,10 @@ namespace 덷
 
         public override void 덷(Stream stream, int length = -1)
         {
-            global::덷.뎜.덷(stream, out byte type);
+            global::덷.RecordStreamHelper.덷(stream, out byte type);
             RecordType = (global::덷.RecordType)type;
-            global::덷.뎜.덷(stream, out RecordSize);
-            global::덷.뎜.덷(stream, out ushort count);
+            global::덷.RecordStreamHelper.덷(stream, out RecordSize);
+            global::덷.RecordStreamHelper.덷(stream, out ushort count);
             Records = new List<T>(count);
             for (int i = 0; i < count; i++)
             {

@@ -64,7 +64,7 @@ namespace 덷
     public void Read(Stream stream)
     {
       // Reads a single byte, which limits the code to 0..255.
-      뎜.덷(stream, out Code);
+      RecordStreamHelper.덷(stream, out Code);
     }
   }
 }

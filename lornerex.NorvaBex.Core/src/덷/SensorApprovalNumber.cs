@@ -13,8 +13,8 @@ partial class SensorApprovalNumber
 	public void Read(Stream stream)
 	{
 		byte[] rawData;
-		뎜.덷(stream, out rawData, 16);
-		Value = 뎜.덷(rawData, -1);
+		RecordStreamHelper.덷(stream, out rawData, 16);
+		Value = RecordStreamHelper.덷(rawData, -1);
 	}
 
 	public override string ToString()

@@ -13,10 +13,10 @@ class SensorExternalGnssApprovalNumber
 	public void Read(Stream stream)
 	{
 		byte[] rawData;
-		뎜.덷(stream, out rawData, 16);
+		RecordStreamHelper.덷(stream, out rawData, 16);
 
 		// Passing -1 as the length converts the whole buffer.
-		Value = 뎜.덷(rawData, -1);
+		Value = RecordStreamHelper.덷(rawData, -1);
 	}
 
 	public override string ToString()

@@ -17,7 +17,7 @@ namespace 덷
     /// </summary>
     public void Read(Stream stream, int count)
     {
-      뎜.덷(stream, out PointerNewestRecord);
+      RecordStreamHelper.덷(stream, out PointerNewestRecord);
       for (int i = 1; i <= count; i++)
       {
         global::돛.SpecificConditionRecord item = new global::돛.SpecificConditionRecord();

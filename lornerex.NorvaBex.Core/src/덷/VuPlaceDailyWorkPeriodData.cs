@@ -14,7 +14,7 @@ namespace 덷
     public void Read(Stream stream)
     {
       // The count is a single byte, so at most 255 records are read; zero reads none.
-      뎜.덷(stream, out RecordCount);
+      RecordStreamHelper.덷(stream, out RecordCount);
       for (int i = 1; i <= RecordCount; i++)
       {
         VuPlaceDailyWorkPeriodRecord item = new VuPlaceDailyWorkPeriodRecord();

@@ -47,7 +47,7 @@ namespace 돛
         public override void 덷(Stream stream, int length = 64)
         {
             BeginDate.덷(stream, 4);
-            global::덷.뎜.덷(stream, out Speeds, 60);
+            global::덷.RecordStreamHelper.덷(stream, out Speeds, 60);
         }
 
         public override string ToString() => BeginDate.ToString();
@@ -58,7 +58,7 @@ namespace 돛
     {
         public byte[] Value = new byte[0];
 
-        public override void 덷(Stream stream, int length = -1) => global::덷.뎜.덷(stream, out Value, length);
+        public override void 덷(Stream stream, int length = -1) => global::덷.RecordStreamHelper.덷(stream, out Value, length);
     }
 }
 
@@ -95,8 +95,8 @@ namespace 덷
 
         public void 덷(Stream stream)
         {
-            뎜.덷(stream, out byte[] bytes, 16);
-            Value = 뎜.덷(bytes, -1).Trim();
+            RecordStreamHelper.덷(stream, out byte[] bytes, 16);
+            Value = RecordStreamHelper.덷(bytes, -1).Trim();
         }
 
         public override string ToString() => Value;
@@ -107,7 +107,7 @@ namespace 덷
     {
         public byte Value;
 
-        public void 덷(Stream stream) => 뎜.덷(stream, out Value);
+        public void 덷(Stream stream) => RecordStreamHelper.덷(stream, out Value);
 
         public override string ToString() => Value.ToString();
     }
@@ -119,8 +119,8 @@ namespace 덷
 
         public void 덷(Stream stream)
         {
-            뎜.덷(stream, out byte[] bytes, 2);
-            Value = 뎜.덷(bytes, -1);
+            RecordStreamHelper.덷(stream, out byte[] bytes, 2);
+            Value = RecordStreamHelper.덷(bytes, -1);
         }
 
         public override string ToString() => Value;

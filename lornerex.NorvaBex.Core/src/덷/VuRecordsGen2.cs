@@ -312,7 +312,7 @@ namespace 덷
         public void Read(Stream a)
         {
             ManufacturerCode.덷(a);
-            뎜.덷(a, out ManufacturerSpecificErrorCode, 3);
+            RecordStreamHelper.덷(a, out ManufacturerSpecificErrorCode, 3);
         }
     }
 }
@@ -493,7 +493,7 @@ namespace 덷
         
         public void Read(Stream a)
         {
-            뎜.덷(a, out Value);
+            RecordStreamHelper.덷(a, out Value);
         }
 
         public override string ToString()
@@ -618,7 +618,7 @@ namespace 덷
         /// </summary>
         public void Read(Stream a)
         {
-            뎜.덷(a, out Kind);
+            RecordStreamHelper.덷(a, out Kind);
 
             if (Kind == 1 || Kind == 2 || Kind == 3)
             {
@@ -635,7 +635,7 @@ namespace 덷
         /// </summary>
         public void Write(Stream a)
         {
-            뎜.돎(a, Kind);
+            RecordStreamHelper.돎(a, Kind);
             Time.Write(a);
         }
     }
@@ -698,8 +698,8 @@ namespace 덷
             {
                 byte eb, dc;
 
-                뎜.덷(a, out eb);
-                뎜.덷(a, out dc);
+                RecordStreamHelper.덷(a, out eb);
+                RecordStreamHelper.덷(a, out dc);
 
                 // Tags 1, 3, 4 and 5 carry no payload here; their length byte is read but not used
                 // to skip anything, so a nonzero length would misalign the stream.
@@ -737,7 +737,7 @@ namespace 덷
                     // Tag 6 carries one slot byte; 1 selects the driver slot and 2 the codriver
                     // slot, and any other value aborts the whole read.
                     byte dl;
-                    뎜.덷(a, out dl);
+                    RecordStreamHelper.덷(a, out dl);
 
                     if (dl != 1 && dl != 2)
                     {
@@ -765,17 +765,17 @@ namespace 덷
         {
             if (Overview)
             {
-                뎜.돎(a, (byte)1);
-                뎜.돎(a, (byte)0);
+                RecordStreamHelper.돎(a, (byte)1);
+                RecordStreamHelper.돎(a, (byte)0);
             }
 
             if (ActivityDates.Count > 0)
             {
-                뎜.돎(a, (byte)2);
+                RecordStreamHelper.돎(a, (byte)2);
                 // The length byte is Count * 5 cast to byte, so more than 51 activity dates wrap
                 // the length (52 entries give 260, written as 4) and the request no longer matches
                 // what Read expects.
-                뎜.돎(a, (byte)(ActivityDates.Count * 5));
+                RecordStreamHelper.돎(a, (byte)(ActivityDates.Count * 5));
 
                 foreach (var ali in ActivityDates)
                 {
@@ -785,36 +785,36 @@ namespace 덷
 
             if (EventsAndFaults)
             {
-                뎜.돎(a, (byte)3);
-                뎜.돎(a, (byte)0);
+                RecordStreamHelper.돎(a, (byte)3);
+                RecordStreamHelper.돎(a, (byte)0);
             }
 
             if (DetailedSpeed)
             {
-                뎜.돎(a, (byte)4);
-                뎜.돎(a, (byte)0);
+                RecordStreamHelper.돎(a, (byte)4);
+                RecordStreamHelper.돎(a, (byte)0);
             }
 
             if (TechnicalData)
             {
-                뎜.돎(a, (byte)5);
-                뎜.돎(a, (byte)0);
+                RecordStreamHelper.돎(a, (byte)5);
+                RecordStreamHelper.돎(a, (byte)0);
             }
 
             // Driver and codriver slots are written as two separate tag 6 records with length 1,
             // each naming one slot, which Read accepts as two records.
             if (CardDownloadDriverSlot)
             {
-                뎜.돎(a, (byte)6);
-                뎜.돎(a, (byte)1);
-                뎜.돎(a, (byte)1);
+                RecordStreamHelper.돎(a, (byte)6);
+                RecordStreamHelper.돎(a, (byte)1);
+                RecordStreamHelper.돎(a, (byte)1);
             }
 
             if (CardDownloadCodriverSlot)
             {
-                뎜.돎(a, (byte)6);
-                뎜.돎(a, (byte)1);
-                뎜.돎(a, (byte)2);
+                RecordStreamHelper.돎(a, (byte)6);
+                RecordStreamHelper.돎(a, (byte)1);
+                RecordStreamHelper.돎(a, (byte)2);
             }
         }
 
@@ -988,7 +988,7 @@ namespace 덷
         /// </summary>
         public void Read(Stream a)
         {
-            뎜.덷(a, out data, 2);
+            RecordStreamHelper.덷(a, out data, 2);
         }
 
         public override string ToString()
@@ -1013,9 +1013,9 @@ namespace 돛
         {
             byte[] c;
 
-            global::덷.뎜.덷(a, out c, 17);
+            global::덷.RecordStreamHelper.덷(a, out c, 17);
 
-            Value = global::덷.뎜.덷(c, -1);
+            Value = global::덷.RecordStreamHelper.덷(c, -1);
         }
 
         public override string ToString()

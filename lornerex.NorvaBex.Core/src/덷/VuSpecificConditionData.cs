@@ -17,8 +17,8 @@ namespace 덷
     /// </summary>
     public void Read(Stream stream)
     {
-      뎜.덷(stream, out byte high);
-      뎜.덷(stream, out byte low);
+      RecordStreamHelper.덷(stream, out byte high);
+      RecordStreamHelper.덷(stream, out byte low);
       RecordCount = (ushort)(high * 256 + low);
       for (int i = 1; i <= RecordCount; i++)
       {

@@ -38,8 +38,8 @@ namespace 돛
 
         public void 돇(Stream stream)
         {
-            global::덷.뎜.덷(stream, out byte readType);
-            global::덷.뎜.덷(stream, out byte readSubType);
+            global::덷.RecordStreamHelper.덷(stream, out byte readType);
+            global::덷.RecordStreamHelper.덷(stream, out byte readSubType);
             if (readType != type || readSubType != subType)
             {
                 throw new InvalidDataException(GetType().Name + ": block " + readType.ToString("X2") + readSubType.ToString("X2") + " found, " + type.ToString("X2") + subType.ToString("X2") + " expected");
@@ -50,7 +50,7 @@ namespace 돛
             돎(stream);
             long end = stream.Position;
             stream.Position = start;
-            global::덷.뎜.덷(stream, out SignedData, (int)(end - start));
+            global::덷.RecordStreamHelper.덷(stream, out SignedData, (int)(end - start));
             ReadSignature(stream);
         }
     }
@@ -63,7 +63,7 @@ namespace 돛
     {
         protected VuBlockGen1(byte type, byte subType) : base(type, subType) { }
 
-        protected override void ReadSignature(Stream stream) => global::덷.뎜.덷(stream, out SignatureValue, 128);
+        protected override void ReadSignature(Stream stream) => global::덷.RecordStreamHelper.덷(stream, out SignatureValue, 128);
 
         /// <summary>
         /// The first generation chain starts at the European root key, which is not part of the
@@ -119,7 +119,7 @@ namespace 돛
         public void Read(Stream stream)
         {
             BeginDate.덷(stream, 4);
-            global::덷.뎜.덷(stream, out Speeds, 60);
+            global::덷.RecordStreamHelper.덷(stream, out Speeds, 60);
         }
 
         public override string ToString() => BeginDate.ToString();
@@ -133,9 +133,9 @@ namespace 덷
     {
         public byte[] Data = new byte[0];
 
-        public override void 덷(System.IO.Stream stream, int length = -1) => 뎜.덷(stream, out Data, length);
+        public override void 덷(System.IO.Stream stream, int length = -1) => RecordStreamHelper.덷(stream, out Data, length);
 
-        public override string ToString() => 뎜.덷(Data);
+        public override string ToString() => RecordStreamHelper.덷(Data);
     }
 
     /// <summary>A record array whose records are kept as bytes; 덷() is the record type it holds.</summary>
@@ -207,10 +207,10 @@ namespace 덷
 
         public override void 덷(System.IO.Stream stream, int length = -1)
         {
-            뎜.덷(stream, out byte type);
+            RecordStreamHelper.덷(stream, out byte type);
             RecordType = (RecordType)type;
-            뎜.덷(stream, out RecordSize);
-            뎜.덷(stream, out ushort count);
+            RecordStreamHelper.덷(stream, out RecordSize);
+            RecordStreamHelper.덷(stream, out ushort count);
             for (int i = 0; i < count; i++)
             {
                 global::돛.ActivityChangeInfo change = new(Day, false);
@@ -269,11 +269,11 @@ namespace 뎡
 
         public void 돇(Stream stream)
         {
-            global::덷.뎜.덷(stream, out byte type);
-            global::덷.뎜.덷(stream, out byte subType);
+            global::덷.RecordStreamHelper.덷(stream, out byte type);
+            global::덷.RecordStreamHelper.덷(stream, out byte subType);
             if (type != 0x76 || subType != 0x00) { throw new InvalidDataException(nameof(뎉)); }
-            global::덷.뎜.덷(stream, out Generation);
-            global::덷.뎜.덷(stream, out Version);
+            global::덷.RecordStreamHelper.덷(stream, out Generation);
+            global::덷.RecordStreamHelper.덷(stream, out Version);
         }
     }
 
@@ -303,8 +303,8 @@ namespace 뎡
 
         protected override void ReadUnsigned(Stream stream)
         {
-            global::덷.뎜.덷(stream, out MemberStateCertificate, 194);
-            global::덷.뎜.덷(stream, out VuCertificate, 194);
+            global::덷.RecordStreamHelper.덷(stream, out MemberStateCertificate, 194);
+            global::덷.RecordStreamHelper.덷(stream, out VuCertificate, 194);
         }
 
         public override void 돎(Stream stream)
@@ -434,7 +434,7 @@ namespace 뎡
         {
             덷.덷(stream, 4);
             OdometerMidnight.덷(stream, 0);
-            global::덷.뎜.덷(stream, out ushort count);
+            global::덷.RecordStreamHelper.덷(stream, out ushort count);
             for (int i = 0; i < count; i++)
             {
                 global::덷.돍 record = new();
@@ -580,7 +580,7 @@ namespace 뎡
 
         public override void 돎(Stream stream)
         {
-            global::덷.뎜.덷(stream, out ushort count);
+            global::덷.RecordStreamHelper.덷(stream, out ushort count);
             for (int i = 0; i < count; i++)
             {
                 global::돛.VuDetailedSpeedBlock block = new();

@@ -44,8 +44,8 @@ namespace 뎡
         {
             ade.Read(stream);
             adf.덷(stream);
-            global::덷.뎜.덷(stream, out byte[] number, 16);
-            adg = global::덷.뎜.덷(number, -1).Trim();
+            global::덷.RecordStreamHelper.덷(stream, out byte[] number, 16);
+            adg = global::덷.RecordStreamHelper.덷(number, -1).Trim();
         }
 
         public override string ToString() => adg;
@@ -69,8 +69,8 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            global::덷.뎜.덷(stream, out byte[] code, 2);
-            abw = global::덷.뎜.덷(code, -1).Trim();
+            global::덷.RecordStreamHelper.덷(stream, out byte[] code, 2);
+            abw = global::덷.RecordStreamHelper.덷(code, -1).Trim();
         }
 
         public override string ToString() => abw;
@@ -195,21 +195,21 @@ namespace 돎
         public void 덷(Stream stream)
         {
             acl.Read(stream);
-            global::덷.뎜.덷(stream, out acm);
-            global::덷.뎜.덷(stream, out acn);
-            global::덷.뎜.덷(stream, out 돎);
-            global::덷.뎜.덷(stream, out aco);
-            global::덷.뎜.덷(stream, out acp);
+            global::덷.RecordStreamHelper.덷(stream, out acm);
+            global::덷.RecordStreamHelper.덷(stream, out acn);
+            global::덷.RecordStreamHelper.덷(stream, out 돎);
+            global::덷.RecordStreamHelper.덷(stream, out aco);
+            global::덷.RecordStreamHelper.덷(stream, out acp);
             if (!gen2)
             {
-                global::덷.뎜.덷(stream, out byte places);
+                global::덷.RecordStreamHelper.덷(stream, out byte places);
                 돛 = places;
                 return;
             }
-            global::덷.뎜.덷(stream, out 돛);
-            global::덷.뎜.덷(stream, out 돇);
-            global::덷.뎜.덷(stream, out 돖);
-            global::덷.뎜.덷(stream, out 뎜);
+            global::덷.RecordStreamHelper.덷(stream, out 돛);
+            global::덷.RecordStreamHelper.덷(stream, out 돇);
+            global::덷.RecordStreamHelper.덷(stream, out 돖);
+            global::덷.RecordStreamHelper.덷(stream, out 뎜);
         }
     }
 
@@ -226,10 +226,10 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            global::덷.뎜.덷(stream, out 돎);
-            global::덷.뎜.덷(stream, out 돛);
-            global::덷.뎜.덷(stream, out 돇);
-            global::덷.뎜.덷(stream, out 돖);
+            global::덷.RecordStreamHelper.덷(stream, out 돎);
+            global::덷.RecordStreamHelper.덷(stream, out 돛);
+            global::덷.RecordStreamHelper.덷(stream, out 돇);
+            global::덷.RecordStreamHelper.덷(stream, out 돖);
         }
     }
 
@@ -252,13 +252,13 @@ namespace 돎
         public void 덷(Stream stream)
         {
             aen.Read(stream);
-            global::덷.뎜.덷(stream, out aeo);
-            global::덷.뎜.덷(stream, out aep);
-            global::덷.뎜.덷(stream, out aeq);
-            global::덷.뎜.덷(stream, out aer);
-            global::덷.뎜.덷(stream, out aes);
-            global::덷.뎜.덷(stream, out aet);
-            global::덷.뎜.덷(stream, out aeu);
+            global::덷.RecordStreamHelper.덷(stream, out aeo);
+            global::덷.RecordStreamHelper.덷(stream, out aep);
+            global::덷.RecordStreamHelper.덷(stream, out aeq);
+            global::덷.RecordStreamHelper.덷(stream, out aer);
+            global::덷.RecordStreamHelper.덷(stream, out aes);
+            global::덷.RecordStreamHelper.덷(stream, out aet);
+            global::덷.RecordStreamHelper.덷(stream, out aeu);
         }
     }
 
@@ -272,8 +272,8 @@ namespace 돎
         public void 덷(Stream stream)
         {
             acz.Read(stream);
-            global::덷.뎜.덷(stream, out ada);
-            global::덷.뎜.덷(stream, out adb);
+            global::덷.RecordStreamHelper.덷(stream, out ada);
+            global::덷.RecordStreamHelper.덷(stream, out adb);
         }
     }
 
@@ -293,11 +293,11 @@ namespace 돎
         public void 덷(Stream stream)
         {
             long start = stream.Position;
-            global::덷.뎜.덷(stream, out adk);
-            global::덷.뎜.덷(stream, out adl);
+            global::덷.RecordStreamHelper.덷(stream, out adk);
+            global::덷.RecordStreamHelper.덷(stream, out adl);
             ado.덷(stream, 4);
-            global::덷.뎜.덷(stream, out adm);
-            global::덷.뎜.덷(stream, out adn);
+            global::덷.RecordStreamHelper.덷(stream, out adm);
+            global::덷.RecordStreamHelper.덷(stream, out adn);
             while (stream.Position < start + adl)
             {
                 var change = new global::돛.ActivityChangeInfo(ado.돛, false);
@@ -325,9 +325,9 @@ namespace 돎
 
         public void 덷(Stream stream, int count)
         {
-            global::덷.뎜.덷(stream, out adq);
-            global::덷.뎜.덷(stream, out ads);
-            global::덷.뎜.덷(stream, out byte[] cyclic, count);
+            global::덷.RecordStreamHelper.덷(stream, out adq);
+            global::덷.RecordStreamHelper.덷(stream, out ads);
+            global::덷.RecordStreamHelper.덷(stream, out byte[] cyclic, count);
             adr.Clear();
             if (count == 0)
             {
@@ -429,11 +429,11 @@ namespace 돎
             age.덷(stream, 4);
             agf.덷(stream, 4);
             agg.덷(stream);
-            global::덷.뎜.덷(stream, out agh);
+            global::덷.RecordStreamHelper.덷(stream, out agh);
             if (gen2)
             {
-                global::덷.뎜.덷(stream, out byte[] vin, 17);
-                agi = global::덷.뎜.덷(vin, -1).Trim();
+                global::덷.RecordStreamHelper.덷(stream, out byte[] vin, 17);
+                agi = global::덷.RecordStreamHelper.덷(vin, -1).Trim();
             }
         }
     }
@@ -457,7 +457,7 @@ namespace 돎
 
         public void 덷(Stream stream, int count)
         {
-            global::덷.뎜.덷(stream, out agj);
+            global::덷.RecordStreamHelper.덷(stream, out agj);
             agk.Clear();
             for (int i = 0; i < count; i++)
             {
@@ -491,7 +491,7 @@ namespace 돎
         public void 덷(Stream stream)
         {
             agl.덷(stream, 4);
-            global::덷.뎜.덷(stream, out agm);
+            global::덷.RecordStreamHelper.덷(stream, out agm);
             agn.덷(stream);
             ago.덷(stream);
             agp.덷(stream);
@@ -526,11 +526,11 @@ namespace 돎
         {
             if (gen2)
             {
-                global::덷.뎜.덷(stream, out agr);
+                global::덷.RecordStreamHelper.덷(stream, out agr);
             }
             else
             {
-                global::덷.뎜.덷(stream, out byte pointer);
+                global::덷.RecordStreamHelper.덷(stream, out byte pointer);
                 agr = pointer;
             }
             ags.Clear();
@@ -589,7 +589,7 @@ namespace 돎
         public void 덷(Stream stream)
         {
             agz.덷(stream, 4);
-            global::덷.뎜.덷(stream, out aha);
+            global::덷.RecordStreamHelper.덷(stream, out aha);
         }
     }
 
@@ -612,7 +612,7 @@ namespace 돎
 
         public void 덷(Stream stream, int count)
         {
-            global::덷.뎜.덷(stream, out ahd);
+            global::덷.RecordStreamHelper.덷(stream, out ahd);
             ahe.Clear();
             for (int i = 0; i < count; i++)
             {
@@ -638,7 +638,7 @@ namespace 돎
         {
             record.ahf.덷(stream, 4);
             record.ahg.덷(stream);
-            global::덷.뎜.덷(stream, out record.ahh);
+            global::덷.RecordStreamHelper.덷(stream, out record.ahh);
             record.ahi.덷(stream);
         }
     }
@@ -673,7 +673,7 @@ namespace 돎
         protected override void Read(CardAuthenticationRecord record, Stream stream)
         {
             record.ahm.덷(stream, 4);
-            global::덷.뎜.덷(stream, out record.ahn);
+            global::덷.RecordStreamHelper.덷(stream, out record.ahn);
         }
     }
 
@@ -711,7 +711,7 @@ namespace 돎
         protected override void Read(CardLoadUnloadRecord record, Stream stream)
         {
             record.ahs.덷(stream, 4);
-            global::덷.뎜.덷(stream, out record.aht);
+            global::덷.RecordStreamHelper.덷(stream, out record.aht);
             record.ahu.덷(stream);
             record.ahv.덷(stream);
         }
@@ -729,7 +729,7 @@ namespace 돎
         protected override void Read(CardLoadTypeRecord record, Stream stream)
         {
             record.ahw.덷(stream, 4);
-            global::덷.뎜.덷(stream, out record.ahx);
+            global::덷.RecordStreamHelper.덷(stream, out record.ahx);
         }
     }
 
@@ -740,7 +740,7 @@ namespace 돎
 
         public void 덷(Stream stream, int count)
         {
-            global::덷.뎜.덷(stream, out ahy, (int)(stream.Length - stream.Position));
+            global::덷.RecordStreamHelper.덷(stream, out ahy, (int)(stream.Length - stream.Position));
         }
     }
 
@@ -749,7 +749,7 @@ namespace 돎
     {
         public ushort ahz;
 
-        public void 덷(Stream stream) => global::덷.뎜.덷(stream, out ahz);
+        public void 덷(Stream stream) => global::덷.RecordStreamHelper.덷(stream, out ahz);
     }
 
     /// <summary>
@@ -778,23 +778,23 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            global::덷.뎜.덷(stream, out afa);
-            global::덷.뎜.덷(stream, out byte[] vin, 17);
-            afb = global::덷.뎜.덷(vin, -1).Trim();
+            global::덷.RecordStreamHelper.덷(stream, out afa);
+            global::덷.RecordStreamHelper.덷(stream, out byte[] vin, 17);
+            afb = global::덷.RecordStreamHelper.덷(vin, -1).Trim();
             afc.덷(stream);
-            global::덷.뎜.덷(stream, out afd);
-            global::덷.뎜.덷(stream, out afe);
-            global::덷.뎜.덷(stream, out aff);
-            global::덷.뎜.덷(stream, out byte[] tyre, 15);
-            afg = global::덷.뎜.덷(tyre, -1).Trim();
-            global::덷.뎜.덷(stream, out afh);
+            global::덷.RecordStreamHelper.덷(stream, out afd);
+            global::덷.RecordStreamHelper.덷(stream, out afe);
+            global::덷.RecordStreamHelper.덷(stream, out aff);
+            global::덷.RecordStreamHelper.덷(stream, out byte[] tyre, 15);
+            afg = global::덷.RecordStreamHelper.덷(tyre, -1).Trim();
+            global::덷.RecordStreamHelper.덷(stream, out afh);
             afi.덷(stream);
             afj.덷(stream);
             afk.덷(stream, 4);
             afo.덷(stream, 4);
             afl.덷(stream, 4);
-            global::덷.뎜.덷(stream, out byte[] partNumber, 16);
-            afm = global::덷.뎜.덷(partNumber, -1).Trim();
+            global::덷.RecordStreamHelper.덷(stream, out byte[] partNumber, 16);
+            afm = global::덷.RecordStreamHelper.덷(partNumber, -1).Trim();
             afn.Read(stream);
             afp.Read(stream);
         }
@@ -812,8 +812,8 @@ namespace 돎
 
         public void 덷(Stream stream, int count)
         {
-            global::덷.뎜.덷(stream, out afq);
-            global::덷.뎜.덷(stream, out afr);
+            global::덷.RecordStreamHelper.덷(stream, out afq);
+            global::덷.RecordStreamHelper.덷(stream, out afr);
             afu.Clear();
             for (int i = 0; i < count; i++)
             {
@@ -845,13 +845,13 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            global::덷.뎜.덷(stream, out abk);
+            global::덷.RecordStreamHelper.덷(stream, out abk);
             abl.덷(stream);
-            global::덷.뎜.덷(stream, out byte[] approval, 8);
-            abm = global::덷.뎜.덷(approval, -1).Trim();
-            global::덷.뎜.덷(stream, out abn);
-            global::덷.뎜.덷(stream, out abo, 5);
-            global::덷.뎜.덷(stream, out abs, 2);
+            global::덷.RecordStreamHelper.덷(stream, out byte[] approval, 8);
+            abm = global::덷.RecordStreamHelper.덷(approval, -1).Trim();
+            global::덷.RecordStreamHelper.덷(stream, out abn);
+            global::덷.RecordStreamHelper.덷(stream, out abo, 5);
+            global::덷.RecordStreamHelper.덷(stream, out abs, 2);
         }
     }
 
@@ -863,8 +863,8 @@ namespace 돎
 
         public void 덷(Stream stream)
         {
-            global::덷.뎜.덷(stream, out ace);
-            global::덷.뎜.덷(stream, out acf);
+            global::덷.RecordStreamHelper.덷(stream, out ace);
+            global::덷.RecordStreamHelper.덷(stream, out acf);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out Value);
+			덷.RecordStreamHelper.덷(stream, out Value);
 		}
 	}
 }
@@ -139,7 +139,7 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out NoOfVuOverSpeedingEvents);
+			덷.RecordStreamHelper.덷(stream, out NoOfVuOverSpeedingEvents);
 			for (int i = 1; i <= NoOfVuOverSpeedingEvents; i++)
 			{
 				VuOverSpeedingEventRecord item = new VuOverSpeedingEventRecord();
@@ -211,7 +211,7 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out NoOfVuTimeAdjustments);
+			덷.RecordStreamHelper.덷(stream, out NoOfVuTimeAdjustments);
 			for (int i = 1; i <= NoOfVuTimeAdjustments; i++)
 			{
 				VuTimeAdjustmentRecord item = new VuTimeAdjustmentRecord();

@@ -16,8 +16,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte[] bytes, 16);
-			Value = 덷.뎜.덷(bytes);
+			덷.RecordStreamHelper.덷(stream, out byte[] bytes, 16);
+			Value = 덷.RecordStreamHelper.덷(bytes);
 		}
 
 		public override string ToString()
@@ -72,7 +72,7 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out Value);
+			덷.RecordStreamHelper.덷(stream, out Value);
 		}
 	}
 
@@ -96,9 +96,9 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out SerialNumber);
-			덷.뎜.덷(stream, out MonthYear);
-			덷.뎜.덷(stream, out Type);
+			덷.RecordStreamHelper.덷(stream, out SerialNumber);
+			덷.RecordStreamHelper.덷(stream, out MonthYear);
+			덷.RecordStreamHelper.덷(stream, out Type);
 			// Each nibble of MonthYear is read as one decimal digit and the stored value is
 			// replaced. For example, raw 0x0325 becomes 325, read as month 03 and year 25. Nibbles
 			// above 9 are not checked.
@@ -130,8 +130,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte[] bytes, 4);
-			Value = 덷.뎜.덷(bytes);
+			덷.RecordStreamHelper.덷(stream, out byte[] bytes, 4);
+			Value = 덷.RecordStreamHelper.덷(bytes);
 		}
 
 		public override string ToString()
@@ -184,8 +184,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte[] bytes, 8);
-			Value = 덷.뎜.덷(bytes);
+			덷.RecordStreamHelper.덷(stream, out byte[] bytes, 8);
+			Value = 덷.RecordStreamHelper.덷(bytes);
 		}
 	}
 
@@ -242,8 +242,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out KeyA, 8);
-			덷.뎜.덷(stream, out KeyB, 8);
+			덷.RecordStreamHelper.덷(stream, out KeyA, 8);
+			덷.RecordStreamHelper.덷(stream, out KeyB, 8);
 		}
 	}
 }
@@ -264,8 +264,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte[] bytes, 8);
-			Value = 덷.뎜.덷(bytes);
+			덷.RecordStreamHelper.덷(stream, out byte[] bytes, 8);
+			Value = 덷.RecordStreamHelper.덷(bytes);
 		}
 
 		public override string ToString()
@@ -369,7 +369,7 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out Value);
+			덷.RecordStreamHelper.덷(stream, out Value);
 		}
 	}
 
@@ -387,8 +387,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte high);
-			덷.뎜.덷(stream, out byte low);
+			덷.RecordStreamHelper.덷(stream, out byte high);
+			덷.RecordStreamHelper.덷(stream, out byte low);
 			// The bytes are combined by hand, so the result does not depend on the machine's byte
 			// order.
 			Value = (ushort)(high * 256 + low);
@@ -406,8 +406,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte high);
-			덷.뎜.덷(stream, out byte low);
+			덷.RecordStreamHelper.덷(stream, out byte high);
+			덷.RecordStreamHelper.덷(stream, out byte low);
 			Value = (ushort)(high * 256 + low);
 		}
 	}
@@ -423,8 +423,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte high);
-			덷.뎜.덷(stream, out byte low);
+			덷.RecordStreamHelper.덷(stream, out byte high);
+			덷.RecordStreamHelper.덷(stream, out byte low);
 			Value = (ushort)(high * 256 + low);
 		}
 	}
@@ -438,8 +438,8 @@ namespace 돎
 
 		public void Read(Stream stream)
 		{
-			덷.뎜.덷(stream, out byte[] bytes, 15);
-			Value = 덷.뎜.덷(bytes);
+			덷.RecordStreamHelper.덷(stream, out byte[] bytes, 15);
+			Value = 덷.RecordStreamHelper.덷(bytes);
 		}
 
 		public override string ToString()

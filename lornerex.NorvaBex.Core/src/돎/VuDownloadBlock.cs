@@ -1,4 +1,4 @@
-using VuReader = 덷.뎜;
+using VuReader = 덷.RecordStreamHelper;
 using lornerex.NorvaBex.Tools;
 using lornerex.NorvaBex.API.Interface;
 using 돎;

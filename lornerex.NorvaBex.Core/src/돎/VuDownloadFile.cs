@@ -1,7 +1,7 @@
 using lornerex.App;
 using lornerex.App.Localization;
 using lornerex.NorvaBex.API.Interface;
-using VuReader = 덷.뎜;
+using VuReader = 덷.RecordStreamHelper;
 
 namespace 돎;
 

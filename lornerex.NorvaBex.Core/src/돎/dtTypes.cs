@@ -56,18 +56,18 @@ internal class DataBlockHeader
 
     public void Read(Stream stream)
     {
-        global::덷.뎜.덷(stream, out tag);
+        global::덷.RecordStreamHelper.덷(stream, out tag);
         // The tag is validated before the kind and the length are read, so a bad tag leaves the
         // stream just after the tag.
         if (!CardFileSet.IsKnownFileId(tag)) { throw new Exception((string)TachographCard.aqj + d.hb.돎덮() + (string)UnknownTagText + tag.ToString(d.hb.돇뎶())); }
 
         byte rawKind;
-        global::덷.뎜.덷(stream, out rawKind);
+        global::덷.RecordStreamHelper.덷(stream, out rawKind);
         // The error text shows the tag and not the raw kind byte that failed the check.
         if (!Enum.IsDefined(typeof(DataBlockKind), rawKind)) { throw new Exception((string)TachographCard.aqj + d.hb.돎덮() + (string)UnknownKindText + tag.ToString(d.hb.돎뎊())); }
 
         kind = (DataBlockKind)rawKind;
-        global::덷.뎜.덷(stream, out length);
+        global::덷.RecordStreamHelper.덷(stream, out length);
     }
 
     public static bbLoc UnknownTagText = new(d.hb.돇뎈(), d.hb.돇뎞());

@@ -96,7 +96,7 @@ namespace 돛 {
     private string DetailedString()
     {
       StringBuilder stringBuilder = new StringBuilder();
-      stringBuilder.Append($"{(global::덷.뎜.덷(Value))}{d.hb.돎덮()}{Time.ToString(d.hb.뎓돡())}{d.hb.뎓돆()}");
+      stringBuilder.Append($"{(global::덷.RecordStreamHelper.덷(Value))}{d.hb.돎덮()}{Time.ToString(d.hb.뎓돡())}{d.hb.뎓돆()}");
       stringBuilder.Append(SlotText.PadRight(16, '.'));
       stringBuilder.Append(d.hb.뎓돆());
       stringBuilder.Append(ActivityText);
@@ -109,7 +109,7 @@ namespace 돛 {
       return stringBuilder.ToString();
     }
 
-    public override string ToString() => (Detailed ? DetailedString() : $"{(global::덷.뎜.덷(Value))}{d.hb.돎덮()}{Time.ToString()}"
+    public override string ToString() => (Detailed ? DetailedString() : $"{(global::덷.RecordStreamHelper.덷(Value))}{d.hb.돎덮()}{Time.ToString()}"
       + ((Activity == global::돎.ActivityKind.덷) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.kb)}{d.hb.돎덮()}" : "")
       + ((Activity == global::돎.ActivityKind.돎) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돛)}{d.hb.돎덮()}" : "")
       + ((Activity == global::돎.ActivityKind.돛) ? $"{d.hb.돎덮()}{(string)(global::덷.돖.돇)}{d.hb.돎덮()}" : "")
@@ -135,8 +135,8 @@ namespace 돛 {
     /// </summary>
     public override void 덷(System.IO.Stream stream, int size = 0)
     {
-      global::덷.뎜.덷(stream, out byte high);
-      global::덷.뎜.덷(stream, out byte low);
+      global::덷.RecordStreamHelper.덷(stream, out byte high);
+      global::덷.RecordStreamHelper.덷(stream, out byte low);
       Value = (ushort)(high * 256 + low);
       bool slotSet = (high & 0x80) > 0;
       bool cardSet = (high & 0x40) > 0;

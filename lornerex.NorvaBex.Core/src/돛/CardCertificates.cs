@@ -46,6 +46,6 @@ namespace 돛
     {
         public byte[] aia = new byte[0];
 
-        public void 덷(Stream stream) => global::덷.뎜.덷(stream, out aia, 16);
+        public void 덷(Stream stream) => global::덷.RecordStreamHelper.덷(stream, out aia, 16);
     }
 }

@@ -50,7 +50,7 @@ namespace 돛
       // The time comes before the type byte in this record, so the two reads must keep this order.
       EntryTime.덷(stream, 4);
       byte type;
-      global::덷.뎜.덷(stream, out type);
+      global::덷.RecordStreamHelper.덷(stream, out type);
       // The byte is cast without a range check, so unknown values fall back to the default text.
       ConditionType = (global::돎.SpecificConditionCode)type;
     }

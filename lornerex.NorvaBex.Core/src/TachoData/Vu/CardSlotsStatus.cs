@@ -48,7 +48,7 @@ namespace TachoData.Vu
         public override void 덷(Stream a, int b = 1)
         {
             byte _b;
-            global::덷.뎜.덷(a, out _b);
+            global::덷.RecordStreamHelper.덷(a, out _b);
             // For example 0x21 gives driver slot 1 and co-driver slot 2.
             byte tvr = (byte)(_b & 0x0f);
             byte ktgypos = (byte)((_b & 0xf0) >> 4);

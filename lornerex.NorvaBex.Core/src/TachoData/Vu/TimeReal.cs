@@ -35,13 +35,13 @@ namespace TachoData.Vu
         public override void 덷(System.IO.Stream a, int b = 4)
         {
             byte r0;
-            global::덷.뎜.덷(a, out r0);
+            global::덷.RecordStreamHelper.덷(a, out r0);
             byte r1;
-            global::덷.뎜.덷(a, out r1);
+            global::덷.RecordStreamHelper.덷(a, out r1);
             byte r2;
-            global::덷.뎜.덷(a, out r2);
+            global::덷.RecordStreamHelper.덷(a, out r2);
             byte r3;
-            global::덷.뎜.덷(a, out r3);
+            global::덷.RecordStreamHelper.덷(a, out r3);
             // Big-endian assembly, for example bytes 00 01 00 00 give 65536 seconds, about 18.2
             // hours after the base.
             uint c = r0 * 16777216u + r1 * 65536u + r2 * 256u + r3;
@@ -50,7 +50,7 @@ namespace TachoData.Vu
         public void Write(System.IO.Stream a)
         {
             var x = this.GetBytes();
-            global::덷.뎜.덷(a, x, x.Length);
+            global::덷.RecordStreamHelper.덷(a, x, x.Length);
         }
         public static byte[] ToBytes(System.DateTime a)
         {
