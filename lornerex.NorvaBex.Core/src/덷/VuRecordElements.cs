@@ -89,7 +89,7 @@ namespace 뎡
 namespace 덷
 {
     /// <summary>A second generation VU approval number (16 characters).</summary>
-    internal partial class 돩
+    internal partial class VuApprovalNumberGen2
     {
         public string Value = string.Empty;
 
@@ -103,7 +103,7 @@ namespace 덷
     }
 
     /// <summary>The VU abilities (one byte; bit 0 set: the unit supports the second generation).</summary>
-    internal partial class 돈
+    internal partial class VuAbility
     {
         public byte Value;
 
@@ -113,7 +113,7 @@ namespace 덷
     }
 
     /// <summary>The digital map version (two characters).</summary>
-    internal partial class 뎦
+    internal partial class DigitalMapVersion
     {
         public string Value = string.Empty;
 

@@ -28,11 +28,11 @@ namespace 돛
         [bbTreezNode("vuManufacturingDate", true, " = ", null)]
         public global::뎡.덲 ManufacturingDate = new global::뎡.덲();
         [bbTreezNode("vuApproproavalNumnber", true, " = ", null)]
-        public 덷.돩 ApprovalNumber = new 덷.돩();
+        public 덷.VuApprovalNumberGen2 ApprovalNumber = new 덷.VuApprovalNumberGen2();
         [bbTreezNode("vuGeneration", true, " = ", null)]
         public 덷.GenerationNumber Generation = new 덷.GenerationNumber();
         [bbTreezNode("vuAbility", true, " = ", null)]
-        public 덷.돈 Ability = new 덷.돈();
+        public 덷.VuAbility Ability = new 덷.VuAbility();
 
         /// <summary>
         /// Field order follows the byte layout of the record; reordering these reads shifts every
@@ -81,13 +81,13 @@ namespace 돛
         [bbTreezNode("vuManufacturingDate", true, " = ", null)]
         public global::뎡.덲 ManufacturingDate = new global::뎡.덲();
         [bbTreezNode("vuApproproavalNumnber", true, " = ", null)]
-        public 덷.돩 ApprovalNumber = new 덷.돩();
+        public 덷.VuApprovalNumberGen2 ApprovalNumber = new 덷.VuApprovalNumberGen2();
         [bbTreezNode("vuGeneration", true, " = ", null)]
         public 덷.GenerationNumber Generation = new 덷.GenerationNumber();
         [bbTreezNode("vuAbility", true, " = ", null)]
-        public 덷.돈 Ability = new 덷.돈();
+        public 덷.VuAbility Ability = new 덷.VuAbility();
         [bbTreezNode("vuDigitalMapVersion", true, " = ", null)]
-        public 덷.뎦 DigitalMapVersion = new 덷.뎦();
+        public 덷.DigitalMapVersion DigitalMapVersion = new 덷.DigitalMapVersion();
         
         /// <summary>
         /// Same layout as the identification record above with the digital map version appended

@@ -44,17 +44,17 @@ namespace 덷
         public string qv => Value;
     }
 
-    internal partial class 돩
+    internal partial class VuApprovalNumberGen2
     {
         public string rf => Value;
     }
 
-    internal partial class 돈
+    internal partial class VuAbility
     {
         public byte rd => Value;
     }
 
-    internal partial class 뎦
+    internal partial class DigitalMapVersion
     {
         public string re => Value;
     }
@@ -257,8 +257,8 @@ namespace 돛
         public 뎸 rj => SerialNumber;
         public global::돎.뎛 rk => SoftwareIdentification;
         public global::뎡.덲 rl => ManufacturingDate;
-        public global::덷.돩 rm => ApprovalNumber;
-        public global::덷.돈 ro => Ability;
+        public global::덷.VuApprovalNumberGen2 rm => ApprovalNumber;
+        public global::덷.VuAbility ro => Ability;
     }
 
     partial class VuIdentificationGen2V2
@@ -269,9 +269,9 @@ namespace 돛
         public 뎸 rs => SerialNumber;
         public global::돎.뎛 rt => SoftwareIdentification;
         public global::뎡.덲 ru => ManufacturingDate;
-        public global::덷.돩 rv => ApprovalNumber;
-        public global::덷.돈 rx => Ability;
-        public global::덷.뎦 ry => DigitalMapVersion;
+        public global::덷.VuApprovalNumberGen2 rv => ApprovalNumber;
+        public global::덷.VuAbility rx => Ability;
+        public global::덷.DigitalMapVersion ry => DigitalMapVersion;
     }
 }
 
