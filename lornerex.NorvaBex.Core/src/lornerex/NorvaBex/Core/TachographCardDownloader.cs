@@ -274,7 +274,7 @@ namespace lornerex.NorvaBex.Core
         /// </summary>
         private void WriteDownloadTimestamp(lornerex.App.SmartCard.bbSmartCard card, ushort fileId)
         {
-            global::뎡.돧 record = new global::뎡.돧();
+            global::뎡.CardDownloadRecord record = new global::뎡.CardDownloadRecord();
             record.돛 = System.DateTime.UtcNow;
             card.SelectFileID(fileId);
             card.Write(record.돎());

@@ -4,7 +4,7 @@ namespace 뎡;
 /// The card download record (EF Card_Download, file 050E): the time of the last card download,
 /// written to the card as a TimeReal (4 bytes) before the file is exported.
 /// </summary>
-internal class 돧
+internal class CardDownloadRecord
 {
     /// <summary>Time of the download.</summary>
     public System.DateTime 돛;
