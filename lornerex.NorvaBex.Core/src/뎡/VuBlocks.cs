@@ -95,7 +95,7 @@ namespace 돛
             SignatureValue = Signature.돛()?.Value ?? new byte[0];
         }
 
-        public global::덷.SignatureStatus 덷(global::뎡.뎯 certificate)
+        public global::덷.SignatureStatus 덷(global::뎡.VuCertificateGen2 certificate)
         {
             try
             {
@@ -177,19 +177,19 @@ namespace 덷
     }
 
     /// <summary>MemberStateCertificateRecordArray; 돛() is its last certificate.</summary>
-    internal class VuMemberStateCertificateRecordArray : DataRecordBlock<global::뎡.뎞>
+    internal class VuMemberStateCertificateRecordArray : DataRecordBlock<global::뎡.MemberStateCertificateGen2>
     {
         public override RecordType Tag() => RecordType.돖;
 
-        public global::뎡.뎞 돛() => records.Count > 0 ? Last() : null;
+        public global::뎡.MemberStateCertificateGen2 돛() => records.Count > 0 ? Last() : null;
     }
 
     /// <summary>VuCertificateRecordArray; 돛() is its last certificate.</summary>
-    internal class VuCertificateRecordArray : DataRecordBlock<global::뎡.뎯>
+    internal class VuCertificateRecordArray : DataRecordBlock<global::뎡.VuCertificateGen2>
     {
         public override RecordType Tag() => RecordType.돒;
 
-        public global::뎡.뎯 돛() => records.Count > 0 ? Last() : null;
+        public global::뎡.VuCertificateGen2 돛() => records.Count > 0 ? Last() : null;
     }
 
     /// <summary>
@@ -254,10 +254,10 @@ namespace 덷
 namespace 뎡
 {
     /// <summary>The vehicle unit certificate of a second generation overview.</summary>
-    internal class 뎯 : global::돛.뎪 { }
+    internal class VuCertificateGen2 : global::돛.뎪 { }
 
     /// <summary>The member state certificate of a second generation overview.</summary>
-    internal class 뎞 : global::돛.뎪 { }
+    internal class MemberStateCertificateGen2 : global::돛.뎪 { }
 
     /// <summary>Download interface version (0x7600): generation and version, unsigned.</summary>
     internal class 뎉

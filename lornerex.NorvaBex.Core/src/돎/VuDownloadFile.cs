@@ -487,8 +487,8 @@ internal partial class VuDownloadFile
 
             if (OverviewG2 != null)
             {
-                global::뎡.뎯 from_EC = OverviewG2.agz.돛();
-                global::뎡.뎞 from_Rotation = OverviewG2.agy.돛();
+                global::뎡.VuCertificateGen2 from_EC = OverviewG2.agz.돛();
+                global::뎡.MemberStateCertificateGen2 from_Rotation = OverviewG2.agy.돛();
 
                 if (from_EC == null) { throw new Exception(d.hb.돇뎪()); }
                 if (from_Rotation == null) { throw new Exception(d.hb.돇덺()); }
@@ -546,8 +546,8 @@ internal partial class VuDownloadFile
 
             if (OverviewG2_2 != null)
             {
-                global::뎡.뎯 from_EC = OverviewG2_2.ahj.돛();
-                global::뎡.뎞 from_Rotation = OverviewG2_2.ahi.돛();
+                global::뎡.VuCertificateGen2 from_EC = OverviewG2_2.ahj.돛();
+                global::뎡.MemberStateCertificateGen2 from_Rotation = OverviewG2_2.ahi.돛();
 
                 if (from_EC == null) { throw new Exception(d.hb.돇뎪()); }
                 if (from_Rotation == null) { throw new Exception(d.hb.돇덺()); }

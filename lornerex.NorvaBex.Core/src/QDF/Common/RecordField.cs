@@ -64,10 +64,10 @@ namespace QDF.Common
     /// </summary>
     internal class VuCertificateChain
     {
-        public global::뎡.뎞 memberStateCertificate;
-        public global::뎡.뎯 vuCertificate;
+        public global::뎡.MemberStateCertificateGen2 memberStateCertificate;
+        public global::뎡.VuCertificateGen2 vuCertificate;
 
-        public VuCertificateChain(global::뎡.뎞 memberStateCertificate, global::뎡.뎯 vuCertificate)
+        public VuCertificateChain(global::뎡.MemberStateCertificateGen2 memberStateCertificate, global::뎡.VuCertificateGen2 vuCertificate)
         {
             this.memberStateCertificate = memberStateCertificate;
             this.vuCertificate = vuCertificate;
