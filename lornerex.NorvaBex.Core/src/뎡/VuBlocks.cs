@@ -221,25 +221,25 @@ namespace 덷
     }
 
     /// <summary>VuIdentificationRecordArray of the second version.</summary>
-    internal class 돦 : VuIdentificationGen2V2Entry { }
+    internal class VuIdentificationRecordArrayV2 : VuIdentificationGen2V2Entry { }
 
     /// <summary>VuSensorPairedRecordArray.</summary>
-    internal class 돉 : VuSensorPairedList { }
+    internal class VuSensorPairedRecordArray : VuSensorPairedList { }
 
     /// <summary>VuSensorExternalGNSSCoupledRecordArray.</summary>
-    internal class 뎋 : VuSensorExternalGnssCoupledList { }
+    internal class VuSensorExternalGnssCoupledRecordArray : VuSensorExternalGnssCoupledList { }
 
     /// <summary>VuCalibrationRecordArray of the second version.</summary>
-    internal class 덱 : VuCalibrationV2List { }
+    internal class VuCalibrationRecordArrayV2 : VuCalibrationV2List { }
 
     /// <summary>VuCardRecordArray.</summary>
-    internal class 뎫 : VuRawRecordArray { public 뎫() : base(RecordType.덵) { } }
+    internal class VuCardRecordArray : VuRawRecordArray { public VuCardRecordArray() : base(RecordType.덵) { } }
 
     /// <summary>VuITSConsentRecordArray.</summary>
-    internal class 뎔 : VuRawRecordArray { public 뎔() : base(RecordType.덹) { } }
+    internal class VuITSConsentRecordArray : VuRawRecordArray { public VuITSConsentRecordArray() : base(RecordType.덹) { } }
 
     /// <summary>VuPowerSupplyInterruptionRecordArray.</summary>
-    internal class 돤 : VuRawRecordArray { public 돤() : base(RecordType.덿) { } }
+    internal class VuPowerSupplyInterruptionRecordArray : VuRawRecordArray { public VuPowerSupplyInterruptionRecordArray() : base(RecordType.덿) { } }
 
     /// <summary>
     /// The download block that ends a file: the selection of what was downloaded (its length is
@@ -629,17 +629,17 @@ namespace 뎡
         [bbTreezNode("VuIdentificationRecordArray")]
         public global::덷.VuIdentificationGen2Entry IdentificationRecords = new();
         [bbTreezNode("VuSensorPairedRecordArray")]
-        public global::덷.돉 SensorPairedRecords = new();
+        public global::덷.VuSensorPairedRecordArray SensorPairedRecords = new();
         [bbTreezNode("VuSensorExternalGNSSCoupledRecordArray")]
-        public global::덷.뎋 SensorExternalGnssCoupledRecords = new();
+        public global::덷.VuSensorExternalGnssCoupledRecordArray SensorExternalGnssCoupledRecords = new();
         [bbTreezNode("VuCalibrationRecordArray")]
         public global::덷.VuCalibrationList CalibrationRecords = new();
         [bbTreezNode("VuCardRecordArray")]
-        public global::덷.뎫 CardRecords = new();
+        public global::덷.VuCardRecordArray CardRecords = new();
         [bbTreezNode("VuITSConsentRecordArray")]
-        public global::덷.뎔 ItsConsentRecords = new();
+        public global::덷.VuITSConsentRecordArray ItsConsentRecords = new();
         [bbTreezNode("VuPowerSupplyInterruptionRecordArray")]
-        public global::덷.돤 PowerSupplyInterruptionRecords = new();
+        public global::덷.VuPowerSupplyInterruptionRecordArray PowerSupplyInterruptionRecords = new();
 
         public override void 돎(Stream stream)
         {

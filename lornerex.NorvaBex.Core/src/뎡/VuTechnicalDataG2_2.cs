@@ -9,31 +9,31 @@ internal partial class VuTechnicalDataG2_2 : 돛.VuBlockGen2
     /// VuIdentificationRecordArray
     /// </summary>
     [lornerex.NorvaBex.Tools.bbTreezNode("VuIdentificationRecordArray")]
-    public 덷.돦 IdentificationRecords = new();
+    public 덷.VuIdentificationRecordArrayV2 IdentificationRecords = new();
     /// <summary>
     /// VuSensorPairedRecordArray
     /// </summary>
     [lornerex.NorvaBex.Tools.bbTreezNode("VuSensorPairedRecordArray")]
-    public 덷.돉 SensorPairedRecords = new();
+    public 덷.VuSensorPairedRecordArray SensorPairedRecords = new();
     /// <summary>
     /// VuSensorExternalGNSSCoupledRecordArray
     /// </summary>
     [lornerex.NorvaBex.Tools.bbTreezNode("VuSensorExternalGNSSCoupledRecordArray")]
-    public 덷.뎋 SensorExternalGnssCoupledRecords = new();
+    public 덷.VuSensorExternalGnssCoupledRecordArray SensorExternalGnssCoupledRecords = new();
     /// <summary>
     /// VuCalibrationRecordArray
     /// </summary>
     [lornerex.NorvaBex.Tools.bbTreezNode("VuCalibrationRecordArray")]
-    public 덷.덱 CalibrationRecords = new();
+    public 덷.VuCalibrationRecordArrayV2 CalibrationRecords = new();
 
     [lornerex.NorvaBex.Tools.bbTreezNode("VuCardRecordArray")]
-    public 덷.뎫 CardRecords = new();
+    public 덷.VuCardRecordArray CardRecords = new();
 
     [lornerex.NorvaBex.Tools.bbTreezNode("VuITSConsentRecordArray")]
-    public 덷.뎔 ItsConsentRecords = new();
+    public 덷.VuITSConsentRecordArray ItsConsentRecords = new();
 
     [lornerex.NorvaBex.Tools.bbTreezNode("VuPowerSupplyInterruptionRecordArray")]
-    public 덷.돤 PowerSupplyInterruptionRecords = new();
+    public 덷.VuPowerSupplyInterruptionRecordArray PowerSupplyInterruptionRecords = new();
 
     /// <summary>
     /// The constructor arguments 118 and 53 are the two bytes of tag 0x7635 (0x76 = 118, 0x35 =
