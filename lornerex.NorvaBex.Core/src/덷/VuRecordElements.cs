@@ -39,7 +39,7 @@ namespace 돛
     internal class 돊 : TachoData.Vu.VehicleRegistrationNumber { }
 
     /// <summary>One detailed speed block: the minute it begins and the 60 speeds of that minute.</summary>
-    internal class 덮 : 덷.StreamRecord
+    internal class DetailedSpeedBlockRecord : 덷.StreamRecord
     {
         public 뎬 BeginDate = new();
         public byte[] Speeds = new byte[60];
@@ -54,7 +54,7 @@ namespace 돛
     }
 
     /// <summary>A signature record (its length is the record size).</summary>
-    internal class 덺 : 덷.StreamRecord
+    internal class SignatureRecord : 덷.StreamRecord
     {
         public byte[] Value = new byte[0];
 

@@ -116,7 +116,7 @@ namespace 덷
 
 namespace 덷
 {
-    class RecordEntryA : StreamRecordArray<돛.덮> { public override RecordType 덷() { return RecordType.뎴; } }
+    class RecordEntryA : StreamRecordArray<돛.DetailedSpeedBlockRecord> { public override RecordType 덷() { return RecordType.뎴; } }
 }
 
 namespace 돛
@@ -371,7 +371,7 @@ namespace 덷
 
 namespace 덷
 {
-    class RecordEntryC : StreamRecordArray<돛.덺> { public override RecordType 덷() { return RecordType.덳; } }
+    class RecordEntryC : StreamRecordArray<돛.SignatureRecord> { public override RecordType 덷() { return RecordType.덳; } }
 }
 
 namespace 돛
