@@ -30,7 +30,7 @@ namespace 덷
 namespace 돎
 {
     /// <summary>A card structure version (two bytes).</summary>
-    class 덿
+    class CardStructureVersion
     {
         public byte[] aic = new byte[2];
 
@@ -43,7 +43,7 @@ namespace 돎
 namespace 돛
 {
     /// <summary>A record of a data block kept as its bytes.</summary>
-    class 돍 : RawRecord
+    class VinRecord : RawRecord
     {
         /// <summary>The record as text (a vehicle identification number).</summary>
         public string tw => data == null ? string.Empty : global::덷.RecordStreamHelper.덷(data, -1).Trim();
@@ -55,7 +55,7 @@ namespace 돛
     /// The application identification of a card in a data block: the driver card application
     /// identification, of the second generation when the record is long enough.
     /// </summary>
-    class 뎑 : global::덷.DataRecord
+    class ApplicationIdentificationRecord : global::덷.DataRecord
     {
         public global::돎.DriverCardApplicationIdentification applicationIdentification = new global::돎.DriverCardApplicationIdentification();
 

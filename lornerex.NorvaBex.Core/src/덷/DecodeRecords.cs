@@ -797,7 +797,7 @@ namespace 덷
 
 namespace 덷
 {
-  class DddBlock : DataRecordBlock<global::돛.돍>
+  class DddBlock : DataRecordBlock<global::돛.VinRecord>
   {
     public override RecordType Tag()
     {
@@ -1018,7 +1018,7 @@ namespace 돛
     #region Variable Declarations
     [bbTreezNode("cardNumberAndGenerationInformation")] public global::덷.뎻 cardNumberAndGenerationInformation = new global::덷.뎻();
     [bbTreezNode("cardExtendedSerialNumber")] public global::덷.돑 cardExtendedSerialNumber = new global::덷.돑();
-    [bbTreezNode("cardStructureVersion", true)] public global::돎.덿 cardStructureVersion = new global::돎.덿();
+    [bbTreezNode("cardStructureVersion", true)] public global::돎.CardStructureVersion cardStructureVersion = new global::돎.CardStructureVersion();
     [bbTreezNode("cardNumber", true)] public global::덷.뎞 cardNumber = new global::덷.뎞();
     #endregion
   }
@@ -1030,7 +1030,7 @@ namespace 덷
   {
     public override RecordType Tag() { return RecordType.덵; }
   }
-  class ApplicationIdentificationBlock : DataRecordBlock<global::돛.뎑>
+  class ApplicationIdentificationBlock : DataRecordBlock<global::돛.ApplicationIdentificationRecord>
   {
     public override RecordType Tag() { return RecordType.뎛; }
   }

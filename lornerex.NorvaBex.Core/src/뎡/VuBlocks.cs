@@ -161,7 +161,7 @@ namespace 덷
     /// <summary>VehicleIdentificationNumberRecordArray; 돛() is its last record.</summary>
     internal class VuVinRecordArray : DddBlock
     {
-        public global::돛.돍 돛() => records.Count > 0 ? Last() : null;
+        public global::돛.VinRecord 돛() => records.Count > 0 ? Last() : null;
     }
 
     /// <summary>OdometerValueMidnightRecordArray.</summary>
@@ -285,7 +285,7 @@ namespace 뎡
         public byte[] MemberStateCertificate = new byte[0];
         public byte[] VuCertificate = new byte[0];
         [bbTreezNode("VehicleIdentificationNumber", true)]
-        public global::돛.돍 agq = new();
+        public global::돛.VinRecord agq = new();
         [bbTreezNode("VehicleRegistrationIdentification", false)]
         public global::돛.뎢 agr = new();
         [bbTreezNode("CurrentDateTime", true)]

@@ -94,7 +94,7 @@ namespace 돎
         public global::덷.뎕 aar = new();
         public global::덷.뎯 aas = new();
         public global::돛.뎬 aat = new();
-        public global::돛.돍 aau = new();
+        public global::돛.VinRecord aau = new();
         public global::돛.뎢 aav = new();
         public 돔 aaw = new();
         public 돢 aax = new();

@@ -88,7 +88,7 @@ partial class VuCalibrationRecord : 덷.StreamRecord
     [bbTreezNode("WorkshopCardExpiryDate", true)]
     public 뎬 WorkshopCardExpiryDate = new();
     [bbTreezNode("VehicleIdentificationNumber", true)]
-    public 돍 VehicleIdentificationNumber = new();
+    public VinRecord VehicleIdentificationNumber = new();
     [bbTreezNode("VehicleRegistrationIdentification", false)]
     public 뎢 VehicleRegistration = new();
     [bbTreezNode("WVehicleCharacteristicConstant", true)]

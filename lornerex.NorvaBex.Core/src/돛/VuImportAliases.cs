@@ -188,7 +188,7 @@ namespace 돛
         public global::덷.뎕 pi => WorkshopAddress;
         public global::덷.뎯 pj => WorkshopCardNumber;
         public 뎬 pk => WorkshopCardExpiryDate;
-        public 돍 pl => VehicleIdentificationNumber;
+        public VinRecord pl => VehicleIdentificationNumber;
         public 뎢 pm => VehicleRegistration;
         public global::돎.돔 pn => WVehicleCharacteristicConstant;
         public global::돎.돢 po => KConstant;
@@ -206,7 +206,7 @@ namespace 돛
         public global::덷.뎕 py => WorkshopAddress;
         public global::덷.뎯 pz => WorkshopCardNumber;
         public 뎬 qa => WorkshopCardExpiryDate;
-        public 돍 qb => VehicleIdentificationNumber;
+        public VinRecord qb => VehicleIdentificationNumber;
         public 뎢 qc => VehicleRegistration;
         public global::돎.돔 qd => WVehicleCharacteristicConstant;
         public global::돎.돢 qe => KConstant;

@@ -39,7 +39,7 @@ namespace QDF.Elements
         public void Load(Stream stream) => Common.RecordField.Read(stream, out bytes, 194);
     }
 
-    internal class Vin : global::돛.돍 { }
+    internal class Vin : global::돛.VinRecord { }
 
     internal class VehicleRegistration : global::돛.뎢 { }
 
