@@ -132,8 +132,8 @@ namespace 돎
 
 namespace 뎡
 {
-    /// <summary>A sensor pairing date (a time record) under its obfuscated name.</summary>
-    internal class 뎁 : 돛.뎬
+    /// <summary>A sensor pairing date (a time record).</summary>
+    internal class SensorPairingDate : 돛.뎬
     {
     }
 }

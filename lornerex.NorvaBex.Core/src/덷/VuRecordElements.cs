@@ -82,8 +82,8 @@ namespace 뎡
     /// <summary>The VU manufacturing date under its obfuscated name.</summary>
     internal class 덲 : VuManufacturingDate { }
 
-    /// <summary>A current date and time record under its obfuscated name.</summary>
-    internal class 뎕 : 돛.뎬 { }
+    /// <summary>A current date and time record.</summary>
+    internal class CurrentDateTime : 돛.뎬 { }
 }
 
 namespace 덷

@@ -602,7 +602,7 @@ namespace 덷
 
 namespace 덷
 {
-    class RecordEntryH : StreamRecordArray<global::뎡.뎕> { public override RecordType 덷() { return RecordType.돇; } }
+    class RecordEntryH : StreamRecordArray<global::뎡.CurrentDateTime> { public override RecordType 덷() { return RecordType.돇; } }
 }
 
 namespace 덷

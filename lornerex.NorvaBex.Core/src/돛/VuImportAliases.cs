@@ -223,7 +223,7 @@ namespace 돛
     {
         public SensorSerialNumber qw => SerialNumber;
         public global::덷.SensorApprovalNumber qx => ApprovalNumber;
-        public global::뎡.뎁 qy => PairingDate;
+        public global::뎡.SensorPairingDate qy => PairingDate;
     }
 
     partial class VuSensorExternalGnssCoupledRecord

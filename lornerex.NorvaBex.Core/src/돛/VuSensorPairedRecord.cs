@@ -15,7 +15,7 @@ partial class VuSensorPairedRecord : global::덷.StreamRecord
     [bbTreezNode("sensorApprovalNumber", true)]
     public global::덷.SensorApprovalNumber ApprovalNumber = new();
     [bbTreezNode("sensorPairingDate", true)]
-    public global::뎡.뎁 PairingDate = new();
+    public global::뎡.SensorPairingDate PairingDate = new();
 
     public override void 덷(Stream stream, int length)
     {
