@@ -76,13 +76,13 @@ class LoadType
         switch (Value)
         {
             case Kind.NotDefined:
-                result = (string)돖.뎧;
+                result = 돖.뎧;
                 break;
             case Kind.Passengers:
-                result = (string)돖.뎣;
+                result = 돖.뎣;
                 break;
             case Kind.Goods:
-                result = (string)돖.뎥;
+                result = 돖.뎥;
                 break;
         }
 

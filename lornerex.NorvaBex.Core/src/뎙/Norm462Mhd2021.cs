@@ -125,7 +125,7 @@ namespace 돖
 
         public override string 뎜()
         {
-            return (string)lornerex.NorvaBex.API.Localization.locMessages.n_462_MHD_2021_norma;
+            return lornerex.NorvaBex.API.Localization.locMessages.n_462_MHD_2021_norma;
         }
         #endregion
 
@@ -552,7 +552,7 @@ namespace 돖
     {
         public override string 뎛()
         {
-            return (string)lornerex.NorvaBex.API.Localization.locMessages.n_462_MHD_2021_norma;
+            return lornerex.NorvaBex.API.Localization.locMessages.n_462_MHD_2021_norma;
         }
 
         public override string 돏()
