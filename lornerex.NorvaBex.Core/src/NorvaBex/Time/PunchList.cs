@@ -1,5 +1,5 @@
 using SpanSet = 돎.SpanSet;
-using 돗 = 돎.Span;
+using Span = 돎.Span;
 namespace NorvaBex.Time;
 /// <summary>
 /// Punches ordered by time. The previous and next links are only valid after Refresh, so every
@@ -288,10 +288,10 @@ internal abstract class PunchList : List<Punch>
                 var totalMins = (end - prevPunch.Time).TotalMinutes;
                 if (totalMins >= minutes)
                 {
-                    result.덷(new 돗(end.AddMinutes(-minutes), end));
+                    result.덷(new Span(end.AddMinutes(-minutes), end));
                     return result;
                 }
-                result.덷(new 돗(end.AddMinutes(-totalMins), end));
+                result.덷(new Span(end.AddMinutes(-totalMins), end));
                 minutes -= totalMins;
                 prevPunch = prevPunch.Previous;
             }

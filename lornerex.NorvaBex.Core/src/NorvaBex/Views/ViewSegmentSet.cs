@@ -1,5 +1,5 @@
 using SpanSet = 돎.SpanSet;
-using 돗 = 돎.Span;
+using Span = 돎.Span;
 using NorvaBex.Time;
 namespace NorvaBex.Views;
 internal class ViewSegmentSet : SpanSet
