@@ -139,7 +139,7 @@ namespace BB.App.Tests
                 Assert.True(slot.Hidden);
                 Assert.Empty(placeholder.Children);
                 Docks(Chef());
-                await AgeGateTests.TickUntil(game, () => placeholder.Children.Count > 0);
+                await AgeGateTests.TickUntil(game, () => !slot.Hidden && placeholder.Children.Count > 0);
 
                 Assert.False(slot.Hidden);
                 Assert.Single(placeholder.Children);
