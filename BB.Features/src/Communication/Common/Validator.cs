@@ -20,7 +20,7 @@ namespace BB.Features.Communication.Common
             return FixedTimeEquals(MD5.Hash(payload + _randomBean.Rand + _secreteHash), signature);
         }
 
-        private static bool FixedTimeEquals(string expected, string actual)
+        internal static bool FixedTimeEquals(string expected, string actual)
         {
             if (expected == null || actual == null)
             {

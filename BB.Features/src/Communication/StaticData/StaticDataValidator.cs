@@ -15,7 +15,7 @@ namespace BB.Features.Communication.StaticData
 
         public bool Validate(string payload, string signature)
         {
-            return MD5.Hash(_secreteHash + payload) == signature;
+            return Validator.FixedTimeEquals(MD5.Hash(_secreteHash + payload), signature);
         }
     }
 }
