@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
+using AndroidX.Work;
+using BB.App.Android.Notifications;
 using BB.App.GooglePlay.Composition;
 using BB.App.GooglePlay.Notifications;
 using BB.Environment;
@@ -65,6 +69,23 @@ namespace BB.App.GooglePlay.Tests
                 var shown = await ShownAsync(application, "Free cards");
                 Assert.NotNull(shown);
                 Assert.Equal("Your free cards are ready", shown.Extras.GetString(Notification.ExtraText));
+            }
+        }
+
+        [Fact]
+        public void A_reminder_thirty_days_ahead_is_held_back_thirty_days()
+        {
+            new AndroidLocalNotificationsScheduler<GooglePlayReminderService>().Schedule(new[]
+            {
+                new LocalNotification(2, TimeSpan.FromDays(30), new LocalNotificationMessage("Monthly cards", "Come back for them", 1, null))
+            });
+
+            // The stand-in's WorkManager keeps enqueued work, with its initial delay, until it runs.
+            var pending = (System.Collections.IDictionary)typeof(WorkManager).GetField("_pending", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WorkManager.Instance);
+            var delayField = typeof(WorkRequest).GetField("InitialDelay", BindingFlags.NonPublic | BindingFlags.Instance);
+            lock (pending)
+            {
+                Assert.Contains(pending.Values.Cast<(WorkRequest Request, Timer Timer)>(), e => (TimeSpan)delayField.GetValue(e.Request) > TimeSpan.FromDays(29));
             }
         }
     }

@@ -35,9 +35,8 @@ namespace BB.App.Android.Notifications
                     // notification to 10s
                     var timeSpan = notification.DeliveryTime - DateTime.Now;
                     // Example: delivery in 400 ms becomes 10000 ms. A time already in the past
-                    // gives a negative delay, which is passed through unchanged. A span above
-                    // int.MaxValue ms (about 24.8 days) overflows the int cast.
-                    var delayInMilliseconds = (int)(timeSpan.TotalMilliseconds >= 0 && timeSpan.TotalMilliseconds < 1000 ? 10000 : timeSpan.TotalMilliseconds);
+                    // gives a negative delay, which is passed through unchanged.
+                    var delayInMilliseconds = (long)(timeSpan.TotalMilliseconds >= 0 && timeSpan.TotalMilliseconds < 1000 ? 10000 : timeSpan.TotalMilliseconds);
 
                     var workRequest = OneTimeWorkRequest.Builder
                                                         .From<TService>()
