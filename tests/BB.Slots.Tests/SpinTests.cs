@@ -151,6 +151,58 @@ namespace BB.Slots.Tests
         }
 
         /// <summary>
+        /// A spin that starts bonus spins shows no chest (the chest's nodes skip it), so its win
+        /// goes to the win meter even when the answer carries chest data.
+        /// </summary>
+        [Fact]
+        public async Task A_spins_win_goes_to_the_win_meter_when_the_spin_starts_bonus_spins_and_carries_chest_data()
+        {
+            using (var slot = OpenMachine(coins: 10_000))
+            {
+                var holder = slot.Scope.Resolve<ISlotDataModelsHolder>();
+                var events = slot.Scope.Resolve<Common.Flow.MachineEventsAggregator>();
+                holder.SetNewFlowData(new Common.Flow.Modules.Common.Processors.IFlowProcessorData[]
+                {
+                    new Common.Flow.Modules.BlitzyTreasure.Data.BlitzyTreasureData(true, new BB.Features.Models.Rewards.RewardModel[0], null),
+                    new Common.Flow.Modules.BonusSpin.Data.BonusSpinResultData(0, new[] { 3, 7, 1, 0, 12 }, 5, 0, 0, 1, new int[0])
+                });
+                Common.Flow.Modules.Common.Data.WinIndicatorData shown = null;
+                events.UpdateWinIndicator.Subscribe(w => shown = w.Item1);
+                var chest = new Chest();
+                var meter = new Common.Flow.Modules.BlitzyTreasure.Data.BlitzyTreasureWinMeterAggregatorWrapper(
+                    slot.Scope.Resolve<IBettingManager>(), holder, new ApparatusOn(), chest, events);
+
+                var win = meter.AddWinAsync(new Common.Flow.Modules.Common.Data.WinIndicatorData(0, 60, 60), CancellationToken.None);
+                events.WinIndicatorUpdated.Raise();
+                await win;
+
+                Assert.Equal(60, shown?.AnimateTo);
+                Assert.Null(chest.Amount);
+            }
+        }
+
+        private sealed class ApparatusOn : Common.Reels.IApparatusManager
+        {
+            public int PreviousApparatusId => -1;
+            public bool IsApparatusActive => true;
+            public Common.Reels.IApparatus ActiveApparatus => null;
+            public Common.Reels.IApparatus ActivateApparatus(int id, bool disposePrevious) => null;
+            public void DeactivateCurrentApparatus(bool dispose) { }
+            public void RunActiveApparatus() { }
+        }
+
+        /// <summary>Keeps the amount the chest's roll-up was asked to show.</summary>
+        private sealed class Chest : Common.Flow.Modules.BlitzyTreasure.Services.IBlitzyTreasureChestAnimationService
+        {
+            public long? Amount;
+            public Task ShowChestAppearAnimationAsync(Monosyne.Scene.V3.ContainerNode container) => Task.CompletedTask;
+            public Task ShowInitialWinAmountAnimationAsync(long amount) { Amount = amount; return Task.CompletedTask; }
+            public Task ShowChestOpenAnimationAsync(System.Collections.Generic.IReadOnlyList<BB.Features.Models.Rewards.RewardModel> rewards) => Task.CompletedTask;
+            public void SetResultingWinAmount(System.Collections.Generic.IReadOnlyList<BB.Features.Models.Rewards.RewardModel> rewards) { }
+            public void Reset() { }
+        }
+
+        /// <summary>
         /// The reels flow: a node that takes another node's result and also waits for a node that
         /// skipped its work in the round (listed before the result's node) still runs.
         /// </summary>

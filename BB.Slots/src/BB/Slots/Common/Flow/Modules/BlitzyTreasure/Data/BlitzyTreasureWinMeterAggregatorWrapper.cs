@@ -64,7 +64,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Data
 
         public async Task AddWinAsync(WinIndicatorData data, CancellationToken token)
         {
-            if (_dataModelsHolder.CurrentFlowData.GetFirstOfTypeOrDefault<BlitzyTreasureData>() != null)
+            if (_dataModelsHolder.CurrentFlowData.GetFirstOfTypeOrDefault<BlitzyTreasureData>() != null && !_dataModelsHolder.CurrentFlowData.IsPresent<BonusSpin.Data.BonusSpinResultData>())
             {
                 // With no active apparatus there is nothing to animate, so the win is only
                 // recorded.

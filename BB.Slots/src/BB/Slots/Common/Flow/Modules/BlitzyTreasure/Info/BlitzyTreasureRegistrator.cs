@@ -46,7 +46,7 @@ namespace BB.Slots.Common.Flow.Modules.BlitzyTreasure.Info
             // The feature supplies its own big win decorator and win meter aggregator in place of
             // the default ones.
             registrar.RegisterService<IBigWinPopupDecorator, BlitzyTreasureBigWinPopupDecorator>();
-            // The wrapper routes payline wins to the chest roll-up whenever chest data is present.
+            // The wrapper routes payline wins to the chest roll-up whenever the chest is shown.
             registrar.RegisterService<IWinMeterAggregator, BlitzyTreasureWinMeterAggregatorWrapper>();
             registrar.RegisterService<IOpenBlitzyTreasureDuplicatesConverterCommand, OpenBlitzyTreasureDuplicatesConverterCommand>();
         }
