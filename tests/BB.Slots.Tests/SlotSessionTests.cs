@@ -221,6 +221,18 @@ namespace BB.Slots.Tests
         }
 
         /// <summary>
+        /// A machine's colour data need not colour every part of the bottom panel: a part it has
+        /// no colour for is shown in white, as with no colour data at all.
+        /// </summary>
+        [Fact]
+        public void A_bottom_panel_part_the_machines_colour_data_has_no_colour_for_is_white()
+        {
+            var colors = new BB.Slots.Common.Views.Bottom.V1.ColorDataView(new ContainerNode(new TestGame()), null);
+
+            Assert.Same(BB.Slots.Common.Ui.UiColor.White, colors.GetUiColor(BB.Slots.Common.Views.Conventions.ColorDataConventionIds.BetButtonColorId));
+        }
+
+        /// <summary>
         /// The game's content on the engine stand-in: the game's package is not part of its code, so
         /// each scene the game asks for is a blank placeholder scene (DECISIONS rule 7).
         /// </summary>

@@ -30,8 +30,11 @@ namespace BB.Slots.Common.Views.Bottom.V1
 
         public UiColor GetUiColor(string containerId)
         {
-            // An id not present leaves node null, and the next line then throws.
-            _cache.TryGetValue(containerId, out var node);
+            // An id not present gets white, as when no colour data is loaded.
+            if (!_cache.TryGetValue(containerId, out var node))
+            {
+                return UiColor.White;
+            }
 
             return new UiColor(node.TransformModel.Color, node.ColorCorrectionModel.ColorOffset);
         }
