@@ -64,9 +64,9 @@ namespace BB.Slots.Common.Flow.Modules.ProgressiveJackpot.Views
             if (eligibility == JackpotEligibility.NotEligible)
             {
                 string text;
-                // Gifted together with bonus uses the fixed text. Gifted alone or neither uses
-                // localized text 3101 or 3102.
-                if (isGiftedSpin && isBonusSpin)
+                // A spin neither gifted nor bonus uses the fixed text. A gifted spin uses localized
+                // text 3101, a bonus spin 3102.
+                if (!isGiftedSpin && !isBonusSpin)
                 {
                     text = NotEligibleText;
                 }
