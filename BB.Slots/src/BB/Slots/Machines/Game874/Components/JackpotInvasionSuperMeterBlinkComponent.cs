@@ -82,8 +82,7 @@ namespace BB.Slots.Machines.Game874.Components
                         sound = "progress_complete";
                     }
 
-                    // Only looks up the sound; no play call is made here.
-                    _soundModel.GetCustomSound(sound);
+                    _soundModel.GetCustomSound(sound).Play();
                     var bar = apparatus.BackGroup.Container.FindById<IControlComponentHolder>("progress_anim");
 
                     if (bar != null && bar.HasState(state))
