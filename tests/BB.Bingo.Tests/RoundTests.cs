@@ -131,6 +131,31 @@ namespace BB.Bingo.Tests
                 Assert.Equal(3000, balls.TimeFromStartMs);
             }
         }
+
+        [Fact]
+        public void The_stats_panel_opened_while_a_round_runs_shows_the_players_and_cards_counted_so_far()
+        {
+            using (var room = new BingoScope(new RoomServer()))
+            {
+                var events = room.Scope.Resolve<BingoEventAggregator>();
+                var session = new BB.Bingo.Common.Session.BingoSession(new RoomModel { CityId = 1 }, id => Defaults<BB.Features.City.ICityFacade>.With(("City",
+                    new BB.Features.City.Models.CityModel { MergedCityInfo = BB.Features.City.Models.MergedCityInfo.Empty })), new BB.Features.Communication.GameSession());
+                session.Round.State = BingoRoundState.InProgress;
+                events.Room.BingoRoundStatistic.PlayersCountChanged.Raise(120);
+                events.Room.BingoRoundStatistic.CardsCountChanged.Raise(300);
+
+                var scene = room.BlankScene("stats");
+                var stats = new BB.Bingo.RoomBasis.Stats.StatsTable.StatsTableController(Defaults<IBingoRoomLayoutView>.Create(), events, session,
+                    Defaults<BB.Bingo.Room.Common.Sounds.IBingoRoomSoundsPlayer>.Create(),
+                    Defaults<BB.Bingo.RoomBasis.Stats.Common.IStatsViewsFactory>.With(("CreateStatsView", new BB.Bingo.RoomBasis.Stats.StatsTable.Views.StatsView(scene, null))),
+                    Defaults<BB.Bingo.RoomBasis.Stats.Common.IStatsInfoProvider>.With(("InfoModel", new BB.Bingo.RoomBasis.Stats.Common.Models.StatsInfoModel(10, 3))));
+                stats.Initialize();
+                stats.Start();
+
+                string Text(string id) => BB.MonosyneExt.NodeExtensions.GetText(scene.FindById<AbstractTextRendererNode>(id));
+                Assert.Equal(("120", "300"), (Text("txt_players_num"), Text("txt_cards_num")));
+            }
+        }
     }
 
     public class RoundCardsTests

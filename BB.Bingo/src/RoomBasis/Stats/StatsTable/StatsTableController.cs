@@ -75,6 +75,9 @@ namespace BB.Bingo.RoomBasis.Stats.StatsTable
         {
             _layoutView.SetView<IStatsView>(_statsView);
 
+            // Reset runs before the replayed events are applied to the view, so it does not clear them.
+            _statsView.Reset();
+
             // Replaying subscriptions deliver the current counts immediately so the panel fills in
             // when started mid-round.
             _eventAggregator.Room.BingoRoundStatistic.PlayersCountChanged.SubscribeWithReplay(OnPlayersCountChanged);
@@ -87,9 +90,6 @@ namespace BB.Bingo.RoomBasis.Stats.StatsTable
             _eventAggregator.Room.CardsBuying.Subscribe(OnCardsBuying);
             _eventAggregator.Room.RoundStateChanged.SubscribeWithReplay(OnRoundStateChanged);
             _eventAggregator.Service.UserWon.Subscribe(OnUserWon);
-
-            // Reset runs after the replayed events have already been applied to the view.
-            _statsView.Reset();
 
             if (IsInfoButtonAllowed)
             {
