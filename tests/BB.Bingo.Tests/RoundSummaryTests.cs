@@ -290,5 +290,25 @@ namespace BB.Bingo.Tests
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : IContentView { view = Create<TView>(initialize); return true; }
         }
+
+        /// <summary>
+        /// The VIP XP step of the round summary takes the icon out of its state view and hands it to the fly view: the icon
+        /// stays whole for the fly animation.
+        /// </summary>
+        [Fact]
+        public void The_vip_xp_icon_taken_from_the_state_view_stays_whole_for_the_fly_view()
+        {
+            var game = new TestGame();
+            var root = new ControlNode(game);
+            root.AddChild(new ContainerNode(game) { Id = "vip_xp_ph" });
+            root.AddChild(new TextRendererNode(game) { Id = "tf_vip_xp_text" });
+            var stateView = new BB.Bingo.RoomModules.VipXp.RoundSummary.Views.VipXpStateView(root, null);
+            var icon = new BB.Features.Resources.Remote.RemoteResourceContentView(new ContainerNode(game), null);
+            stateView.SetIcon(icon);
+
+            stateView.RemoveIcon(icon);
+
+            Assert.False(icon.Content.IsDisposed);
+        }
     }
 }

@@ -80,8 +80,8 @@ namespace BB.Bingo.RoomModules.VipXp.RoundSummary
                     stateView.SetXpPercentage(_vipXpReward.Options.VipXpReward.VipXpPercentageText);
                 }).WithTask(stateView.ShowVipXpAsync).WithTask(stateView.HideVipXpAsync).WithVoid(() =>
                 {
-                    // Removing uses the destroy mode, so the same icon object passed on to the fly
-                    // view must stay usable after this. Change this order with care.
+                    // Removing detaches the icon without destroying it, so the same icon object
+                    // passed on to the fly view stays usable. Change this order with care.
                     stateView.RemoveIcon(vipXpIcon);
                     flyRewardView.SetIcon(vipXpIcon);
                 }).WithTask(() => ShowRewardAnimationAsync(flyRewardView)).Run();

@@ -55,9 +55,8 @@ namespace BB.Bingo.RoomModules.VipXp.RoundSummary.Views
 
         public void RemoveIcon(IContentView icon)
         {
-            // Destroys the icon through its parent. Any later use of the same icon depends on the
-            // content system's destroy mode.
-            _vipXpPlaceholder.RemoveChild(icon, ComponentRemoveMode.Destroy);
+            // Detaches the icon without destroying it, so the fly view can take it next.
+            _vipXpPlaceholder.RemoveChild(icon, ComponentRemoveMode.Detach);
         }
     }
 }
