@@ -183,5 +183,22 @@ namespace BB.Bingo.Tests
             public bool TryCreate<TView>(out TView view, bool initialize = true) where TView : BB.Assets.IContentView { view = Create<TView>(initialize); return true; }
             public bool TryCreate<TView>(string path, out TView view, bool initialize = true) where TView : BB.Assets.IContentView { view = Create<TView>(initialize); return true; }
         }
+
+        /// <summary>
+        /// The city's PvP block with items on the cards: the PvP info keeps those items, which the PvP badge of the buy-card
+        /// screen follows.
+        /// </summary>
+        [Fact]
+        public void The_city_pvp_items_on_cards_reach_the_pvp_info()
+        {
+            var pvp = new BB.Bingo.RoomModules.Pvp.Common.PvpDataConverter().ToInfoModel(new BB.Features.Pvp.Common.Communication.CityPvpDto
+            {
+                itemsOnCards = new Dictionary<int, Dictionary<int, BB.Features.Communication.Authentication.Dto.ItemsOnCardsDto>>
+                    { [1] = new Dictionary<int, BB.Features.Communication.Authentication.Dto.ItemsOnCardsDto> { [2] = new BB.Features.Communication.Authentication.Dto.ItemsOnCardsDto { current = 3, show = true } } }
+            });
+
+            var items = Assert.Single(pvp.ItemsOnCards);
+            Assert.Equal(3, items.ItemsAmountCurrent);
+        }
     }
 }

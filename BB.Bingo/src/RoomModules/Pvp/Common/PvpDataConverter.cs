@@ -1,6 +1,7 @@
 namespace BB.Bingo.RoomModules.Pvp.Common
 {
     using System;
+    using Bingo.Room.Modules.Common;
     using Bingo.Room.Modules.Common.Models;
     using Features.Pvp.Common.Communication;
     using Models;
@@ -12,7 +13,7 @@ namespace BB.Bingo.RoomModules.Pvp.Common
     {
         public PvpInfoModel ToInfoModel(CityPvpDto dto)
         {
-            return new PvpInfoModel(dto.id,  dto.themeName, new System.Collections.Generic.List<RoundItemsModel>());
+            return new PvpInfoModel(dto.id,  dto.themeName, dto.itemsOnCards?.ToRoundItemsModels() ?? new System.Collections.Generic.List<RoundItemsModel>());
         }
 
         public PvpGameData ToGameData(CityPvpDto dto)
