@@ -84,5 +84,23 @@ namespace BB.Bingo.Tests
                 Assert.Equal(2000, game.NonMobileBehaviour.SpinDuration);
             }
         }
+
+        /// <summary>A hearts-or-spades round that starts with one life lights that life, and the wrong card that costs it switches it off.</summary>
+        [Fact]
+        public void A_hearts_or_spades_round_with_one_life_lights_it_and_switches_it_off()
+        {
+            var game = new TestGame();
+            var root = new Monosyne.Scene.V3.ContainerNode(game);
+            var life = new Monosyne.Scene.V3.ControlNode(game) { Id = "life_1" };
+            life.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("on"));
+            life.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("off"));
+            root.AddChild(life);
+            var lives = new BB.Bingo.RoomModules.HeartsOrSpades.MiniGame.Views.LivesIndicators(root);
+
+            lives.SwitchOnLives(1);
+            Assert.True(life.StateMachine.FindStateById("on").IsActive);
+            lives.SwitchOffOneLife();
+            Assert.True(life.StateMachine.FindStateById("off").IsActive);
+        }
     }
 }

@@ -40,12 +40,12 @@ namespace BB.Bingo.RoomModules.HeartsOrSpades.MiniGame.Views
         }
 
         /// <summary>
-        /// A count of 0 or 1 lights nothing, so a single life is never shown or lost. Ids start at
-        /// 1. Calling this again adds the same ids to the list a second time.
+        /// A count of 0 lights nothing. Ids start at 1. Calling this again adds the same ids to the
+        /// list a second time.
         /// </summary>
         public void SwitchOnLives(int livesCount)
         {
-            if (livesCount <= 1)
+            if (livesCount < 1)
             {
                 return;
             }
