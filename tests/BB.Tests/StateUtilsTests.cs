@@ -26,5 +26,19 @@ namespace BB.Tests
             Assert.True(node.WaitForStateAsync("shown").IsCompleted);
             Assert.False(node.WaitForStateAsync("shown", WaitForStateCondition.BecameIfIs).IsCompleted);
         }
+
+        [Fact]
+        public void Waiting_for_a_state_not_yet_entered_waits_although_its_parent_is_active()
+        {
+            var node = new ControlNode(new TestGame());
+            var anim = new ExclusiveState("anim");
+            node.StateMachine.AddState(anim);
+            anim.AddState(new ExclusiveState("in") { EnterAction = new EmptyIntervalAction(1000) });
+            anim.AddState(new ExclusiveState("static") { EnterAction = new EmptyIntervalAction(1000) });
+            node.ToState("anim");
+            node.ToState("in");
+
+            Assert.False(node.WaitForStateAsync("static").IsCompleted);
+        }
     }
 }

@@ -96,8 +96,8 @@ namespace BB.MonosyneExt.Utils
                     if (state == toState)
                         return Task.CompletedTask;
 
-                    foreach (var child in state.Children)
-                        if (child == toState)
+                    foreach (var child in toState.Children)
+                        if (child == state)
                             return Task.CompletedTask;
                 }
             }
