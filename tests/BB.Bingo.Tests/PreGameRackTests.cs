@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -153,6 +154,48 @@ namespace BB.Bingo.Tests
                 await selectBundle.SetModeAsync(mode, true, false);
                 Assert.Equal(taken, rack.BundleViews);
             }
+        }
+
+        /// <summary>
+        /// Stars won in the room's city while the rack's stars widget is still loading animate the widget once it is there.
+        /// </summary>
+        [Fact]
+        public async Task Stars_won_while_the_stars_widget_loads_animate_it_once_it_is_there()
+        {
+            var game = new TestGame();
+            var stars = new StarsEvents();
+            var loading = new TaskCompletionSource<Core.IOperationResult<BB.Bingo.RoomBasis.Header.HeaderTable.Regular.Views.IStarsBffWidgetView>>();
+            var session = Defaults<BB.Bingo.Common.Session.IBingoSession>.With(("City", new BB.Features.City.Models.CityModel { Id = 1 }),
+                ("StarsProgress", new BB.Features.Stars.Models.StarsProgressInfo(new BB.Features.Models.Collections.StarsProgressItem { StarsAmount = 2 },
+                    new BB.Features.City.Models.StarsProgressModel(0, new[] { 1, 2, 3 }, 0), 0)));
+            var layout = Defaults<BB.Bingo.Room.Common.Layout.IBingoRoomLayoutView>.With(("GetView", Defaults<IPurchaseBundlesBaseView>.With(
+                ("PurchaseBundlesView", Defaults<IPurchaseBundleRackView>.With(("GetOverCardSelectionRackPlaceholder", new ContainerNode(game)))))));
+            var widget = new BB.Bingo.RoomBasis.Header.HeaderTable.Regular.StarsBffWidgetController(stars, session, Defaults<BB.Features.Inventory.IOpenUserInventoryCommand>.Create(),
+                Defaults<BB.Bingo.RoomBasis.Header.Common.IHeaderViewsFactory>.With(("CreateStarsBffWidgetViewAsync", loading.Task)), layout);
+            widget.Initialize();
+            widget.Start();
+
+            stars.StarsAdded(1, 1);
+            var view = new StarsView(game);
+            loading.SetResult(new Core.OperationResult<BB.Bingo.RoomBasis.Header.HeaderTable.Regular.Views.IStarsBffWidgetView>(view));
+
+            await BingoScope.Until(() => view.Milestone == 2, () => { });
+        }
+
+        private sealed class StarsEvents : BB.Features.Stars.IStarsProgressEventProducer
+        {
+            public Action<int, long> StarsAdded = (city, amount) => { };
+            event Action<int, long> BB.Features.Stars.IStarsProgressEventProducer.StarsAdded { add => StarsAdded += value; remove => StarsAdded -= value; }
+            public event Action<int, int> ProgressAdded;
+        }
+
+        private sealed class StarsView : BB.Assets.ContentView, BB.Bingo.RoomBasis.Header.HeaderTable.Regular.Views.IStarsBffWidgetView
+        {
+            public int Milestone;
+            public StarsView(Monosyne.Game game) : base(new ContainerNode(game), null) { }
+            public event Action Clicked;
+            public Task ChangeStateAsync(int milestone, CancellationToken token) { Milestone = milestone; return Task.CompletedTask; }
+            public void SetState(int starsAmount) { }
         }
 
         private static IEnumerable<AbstractNode> Ancestors(AbstractNode node)

@@ -127,9 +127,9 @@ namespace BB.Bingo.RoomBasis.Header.HeaderTable.Regular
             _animationQueueCancellationTokenSource = System.Threading.CancellationTokenSource.CreateLinkedTokenSource(StopToken);
             _animationQueue = new ActionsExecutionQueue(_animationQueueCancellationTokenSource.Token);
             _eventProducer.StarsAdded += OnStarsAdded;
-            // Subscribing before the view exists means a stars event can queue an animation while
-            // _starsBffWidgetView is still null.
-            await ShowStarsBffWidgetViewAsync();
+            // The view loads through the queue, so a stars event while it loads animates it once
+            // it is there.
+            await _animationQueue.EnqueueAndExecuteAsync(ShowStarsBffWidgetViewAsync);
         }
 
         protected override void OnStop()
