@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using System.Reflection;
+using BB.Bingo.Tests;
 using BB.Slots.Common.Data;
 using BB.Slots.Common.Data.Betting;
 using BB.Slots.Common.Flow;
@@ -20,23 +20,6 @@ namespace BB.Slots.Tests
 {
     public class JackpotTests
     {
-        /// <summary>A part of the machine that answers the named members with the given values, any other with its type's default.</summary>
-        public class Answers<T> : DispatchProxy
-        {
-            private (string Member, object Value)[] _values;
-
-            public static T With(params (string Member, object Value)[] values)
-            {
-                var proxy = Create<T, Answers<T>>();
-                ((Answers<T>) (object) proxy)._values = values;
-                return proxy;
-            }
-
-            protected override object Invoke(MethodInfo method, object[] args) =>
-                _values.FirstOrDefault(v => v.Member == method.Name.Replace("get_", "")).Value
-                ?? (method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null);
-        }
-
         private static ControlNode Node(ContainerNode parent, string id, params string[] states)
         {
             var node = new ControlNode(parent.Game) { Id = id };
@@ -59,12 +42,12 @@ namespace BB.Slots.Tests
             sounds.Initialize(new ContainerNode(game), slotSounds);
             var background = new ControlNode(game);
             var meter = Node(background, "progress_anim", "glow_1", "glow_2", "win");
-            var apparatus = Answers<IApparatus>.With(("Id", 1), ("BackGroup", Answers<IBackgroundGroupView>.With(
-                ("Container", background), ("PersonalProgressiveView", Answers<IPersonalProgressiveView>.With()))));
+            var apparatus = Defaults<IApparatus>.With(("Id", 1), ("BackGroup", Defaults<IBackgroundGroupView>.With(
+                ("Container", background), ("PersonalProgressiveView", Defaults<IPersonalProgressiveView>.Create()))));
             var aggregator = new MachineEventsAggregator();
             var component = new JackpotInvasionSuperMeterBlinkComponent(aggregator,
-                Answers<IPersonalProgressiveV2DataRepository>.With(("HasPersonalProgress", true), ("GetPersonalProgress", new PersonalProgressV2(1, 15, 60, null, null))),
-                Answers<IBettingManager>.With(("ActiveBet", new SpinBet { Index = 1 })), sounds);
+                Defaults<IPersonalProgressiveV2DataRepository>.With(("HasPersonalProgress", true), ("GetPersonalProgress", new PersonalProgressV2(1, 15, 60, null, null))),
+                Defaults<IBettingManager>.With(("ActiveBet", new SpinBet { Index = 1 })), sounds);
             component.Initialize();
             component.Start();
 
