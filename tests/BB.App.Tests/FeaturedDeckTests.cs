@@ -144,5 +144,37 @@ namespace BB.App.Tests
                 Assert.False(slot.Hidden);
                 Assert.Single(placeholder.Children);
             });
+
+        /// <summary>
+        /// A meta event's lobby icon, as the lobby's meta events widget (MetaEventsLobbyWidgetController) creates it through
+        /// the icon factory for the dock's first event and adds it: the pick-a-pack event's icon, with no new items counted
+        /// for the event, keeps its red dot hidden.
+        /// </summary>
+        [Fact]
+        public Task A_meta_event_icon_keeps_its_red_dot_hidden_while_the_event_counts_no_new_items() =>
+            MapAndGamesTests.InPlayerScope(b => b.RegisterController<Lobby>(), async (game, auth, hud, viewContext, canvas, selected) =>
+            {
+                // The pick-a-pack event's icon scene (blank: the art is not part of the game's code).
+                const string folder = "dynamic/features/pick_a_pack/main/themes/spring/fd_icon_facelift", path = folder + "/scene.object";
+                auth.Resolve<ContentSystem.IDymanicContentRegistrar>().RegisterContent(folder,
+                    new BB.Assets.ContentBuilder(game).Build(new Monosyne.Storage.FileStorage(System.IO.Path.GetTempPath()), ""));
+                var lobby = auth.Resolve<ICreateControllerCommand>().CreateAndAddController<Lobby>(hud, viewContext: viewContext, canvas: canvas);
+                var placeholder = new ContainerNode(game) { Id = "widget_ph" };
+                canvas.AddChild(placeholder);
+                // The dock's pick-a-pack event (id 5) with no badges: no timer and no new items.
+                var item = new BB.Features.FeaturedDocks.Models.Item(new BB.Features.FeaturedDocks.Models.Badge[0])
+                    { Id = 5, Type = BB.Features.FeaturedDocks.Models.ItemType.PickPack, ResourcePath = path };
+                var icon = await auth.Resolve<BB.App.Facelift.UserInterface.Widgets.MetaEvents.IMetaEventsLobbyWidgetControllerFactory>().CreateControllerAsync(
+                    new BB.Features.Facelift.UserInterface.Featured.Models.FeaturedMetaEventModel(item, BB.Features.Facelift.UserInterface.Featured.Models.MetaEventTypes.PickPack),
+                    placeholder, lobby.StopToken);
+                lobby.AddController(icon.Result);
+
+                IEnumerable<AbstractNode> Tree(AbstractNode node) => new[] { node }.Concat(node.Children.SelectMany(Tree));
+                Monosyne.Scene.Components.IControlComponentHolder RedDot() =>
+                    Tree(placeholder).OfType<Monosyne.Scene.Components.IControlComponentHolder>().FirstOrDefault(n => ((AbstractNode) n).Id == "rdn_stm");
+                await AgeGateTests.TickUntil(game, () => RedDot() != null);
+
+                Assert.True(BB.MonosyneExt.Utils.StateUtils.InState(RedDot(), "empty"));
+            });
     }
 }

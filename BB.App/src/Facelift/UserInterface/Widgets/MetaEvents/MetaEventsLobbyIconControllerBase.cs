@@ -164,8 +164,7 @@ namespace BB.App.Facelift.UserInterface.Widgets.MetaEvents
 
         protected void ResetBadges()
         {
-            // Zero is still rendered as "0" and the dot is shown, not hidden.
-            SetRedDotNotification(0);
+            MetaEventWidgetView.HideRedDotNotification();
             MetaEventWidgetView.HideCountdown();
         }
     }
