@@ -217,5 +217,32 @@ namespace BB.App.Tests
             root.AddChild(new ControlNode(game) { Id = "tooltip" });
             return new TutorialTooltip(root, null);
         }
+
+        /// <summary>
+        /// The map's lobby flow at app launch (FtueMapLobbyFlowService in the player's scope of the game's composition): with
+        /// the login's first-time data switching the daily bonus' auto opening on and the bonus ready, the daily bonus opens
+        /// once the map has rendered its first frame.
+        /// </summary>
+        [Fact]
+        public Task The_daily_bonus_opens_at_app_launch_when_the_logins_first_time_data_switches_its_auto_opening_on()
+        {
+            var opened = new System.Collections.Generic.List<string>();
+            return MapAndGamesTests.InPlayerScope(b => b.RegisterInstance(TournamentsTests.Answers.Of<BB.Features.DailyBonus.Commands.IOpenDailyBonusCommand>(("ExecuteAsync",
+                (Func<object[], object>)(args => { opened.Add((string)args[1]); return Task.CompletedTask; })))), async (game, auth, hud, viewContext, canvas, selected) =>
+            {
+                // The login's first-time data: the daily bonus opens by itself; the bonus is ready and the map is drawn.
+                auth.Resolve<IFtueInfoCollector>().TryCollect(new BB.Features.Communication.Authentication.Dto.FtueDto
+                {
+                    uncompletedSteps = new string[0], enabledFeatures = new[] { "dailyBonusAutoOpeningEnabled" },
+                    stepsContext = new BB.Features.Communication.Authentication.Dto.FtueStepsContextDto()
+                });
+                auth.Resolve<BB.Features.Communication.GameSession>().DailyBonus = new DailyBonusModel { NextDate = DateTime.MinValue };
+                auth.Resolve<BB.App.Map.IMapFirstFrameTask>().ProcessFrameRendered();
+
+                await auth.Resolve<IFtueMapLobbyFlowService>().TryOpenDailyBonusAsync(hud);
+
+                Assert.Equal(new[] { "AppLaunchAction" }, opened);
+            });
+        }
     }
 }

@@ -8,8 +8,6 @@ namespace BB.Features.Ftue.Infrastructure {
     [Flags]
     public enum FtueSwitchableFeature {
         None = 0,
-        DailyBonusAutoOpen = 1 << 0,
-        // BB.App's first-time map tutorial: the daily bonus reward when the map failed to load.
-        MapFailedToLoadReward = 1 << 1
+        DailyBonusAutoOpen = 1 << 0
     }
 }

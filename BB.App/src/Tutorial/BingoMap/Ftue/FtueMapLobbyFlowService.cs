@@ -93,8 +93,8 @@ namespace BB.App.Tutorial.BingoMap.Ftue
 
         public async Task TryOpenDailyBonusAsync(ControllerBase controller)
         {
-            // The daily bonus opens only when the feature switch is on and a bonus is ready.
-            if (_infoFacade.IsFeatureEnabled(FtueSwitchableFeature.MapFailedToLoadReward) && _dailyBonusFacade.DailyBonus.Ready)
+            // The daily bonus opens only when its auto-open switch is on and a bonus is ready.
+            if (_infoFacade.IsFeatureEnabled(FtueSwitchableFeature.DailyBonusAutoOpen) && _dailyBonusFacade.DailyBonus.Ready)
             {
                 // Waits for the map's first rendered frame so the popup does not open over an
                 // unrendered map. It bails if the controller was stopped meanwhile.
