@@ -43,4 +43,14 @@ public class IOTests
         Assert.Equal("1", values.GetValue("a"));
         Assert.Equal("two", values.GetValue("b"));
     }
+
+    [Fact]
+    public void ABigEndianNumberIsReadTwiceTheSameAndLeavesItsBytesAsTheyWere()
+    {
+        var bytes = new byte[] { 1, 2 };
+        var converter = new bbBitIOConverter(bbBitIOEndianness.BigEndian);
+        Assert.Equal(0x0102, converter.ToInt16(bytes));
+        Assert.Equal(0x0102, converter.ToInt16(bytes));
+        Assert.Equal(new byte[] { 1, 2 }, bytes);
+    }
 }

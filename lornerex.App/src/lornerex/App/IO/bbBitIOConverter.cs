@@ -41,8 +41,8 @@ namespace lornerex.App.IO
 
 			if (IsSystemEndian) return value;
 
-			// Reverses in place and returns the same array; in ToX methods this can be the
-			// caller's own array when SubBytes returns it.
+			// Reverses in place and returns the same array; ToX methods pass it a copy from
+			// SubBytes, so the caller's array is left as it was.
 			Array.Reverse(value);
 
 			return value;
@@ -53,10 +53,10 @@ namespace lornerex.App.IO
 		/// </summary>
 		static byte[] SubBytes(byte[] data, int startindex, int length)
 		{
-			// Returns the input array itself rather than a copy when the whole array is requested,
-			// so a later in-place reverse would change the caller's data.
+			// A copy even when the whole array is requested, so a later in-place reverse leaves
+			// the caller's data alone.
 			if (startindex == 0 && data.Length == length)
-				return data;
+				return (byte[])data.Clone();
 
 			byte[] ret = new byte[length];
 			// Throws when startindex plus length runs past the end of data, so a short buffer
