@@ -79,7 +79,8 @@ namespace BB.Features.Tests
             {
                 _player.DatePopups++;
                 var date = _player.BirthDates.Dequeue();
-                WaitUntilShowedAsync().ContinueWith(_ => DoClose(date));
+                // DateTime.MinValue stands for the player closing the popup without a date.
+                WaitUntilShowedAsync().ContinueWith(_ => { if (date == DateTime.MinValue) Cancel(); else DoClose(date); });
                 return this;
             }
 
@@ -237,6 +238,30 @@ namespace BB.Features.Tests
         {
             Assert.Equal(17, AgeGateVerifier.GetFullYears(new DateTime(2000, 1, 1), new DateTime(2017, 12, 31)));
             Assert.Equal(18, AgeGateVerifier.GetFullYears(new DateTime(2000, 1, 1), new DateTime(2018, 1, 1)));
+        }
+
+        [Fact]
+        public async Task Closing_the_age_popup_refuses_access_without_a_failed_try_and_the_next_launch_asks_again()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "g18-agegate-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var player = new Player();
+                player.BirthDates.Enqueue(DateTime.MinValue);
+                player.BirthDates.Enqueue(DateTime.Now.AddYears(-30));
+                var errors = new Errors();
+                Assert.False(await RunAgeGateAsync(root, player, errors));
+                Assert.Equal(1, player.DatePopups);
+                Assert.Empty(player.Messages);
+                Assert.Empty(errors.Codes);
+
+                Assert.True(await RunAgeGateAsync(root, player, errors));
+                Assert.Equal(2, player.DatePopups);
+            }
+            finally
+            {
+                if (Directory.Exists(root)) Directory.Delete(root, true);
+            }
         }
     }
 }

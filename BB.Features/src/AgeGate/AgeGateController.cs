@@ -131,10 +131,10 @@ namespace BB.Features.AgeGate
         {
             var result = false;
 
-            // A stop that was already requested gives a plain failure without showing a popup.
+            // A stop that was already requested gives a cancelled result without showing a popup.
             if (cancellationToken.IsCancellationRequested)
             {
-                return new OperationResult<bool>(false);
+                return new OperationResult<bool>();
             }
 
             var currentYear = Time.Now.Year;
@@ -152,11 +152,11 @@ namespace BB.Features.AgeGate
 
             if (operationResult.IsCompleted)
             {
-                // A popup that did not complete counts as an unacceptable date.
                 result = _ageGateVerifier.IsBirthDateAcceptable(operationResult.Result);
             }
 
-            return new OperationResult<bool>(result);
+            // A popup that did not complete gives a cancelled result, not an unacceptable date.
+            return operationResult.IsCompleted ? new OperationResult<bool>(result) : new OperationResult<bool>();
         }
 
         private void OnDateChanged(IAgeGatePopup popup, int year, int month)
