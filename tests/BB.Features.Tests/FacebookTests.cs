@@ -5,11 +5,17 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Controllers;
+using BB.Features.Assets.Common;
+using BB.Features.Bsn.SyncFbFriends.Models;
+using BB.Features.Bsn.SyncFbFriends.Views;
 using BB.Features.Composition.Infra;
 using BB.Features.FeaturedSystem.Features;
 using BB.Features.FeaturedSystem.Triggering;
 using BB.Features.SocialNetwork;
 using BB.Features.SocialNetwork.Facebook;
+using BB.Features.User.Avatar;
+using BB.Features.User.Avatar.Views;
+using BB.Features.User.Models;
 using BB.SocialNetwork;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
@@ -23,8 +29,10 @@ using Facebook.Common.Model;
 using Ioc;
 using Ioc.Autofac;
 using Monosyne;
+using Monosyne.Fsm;
 using Monosyne.Platform;
 using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.Widgets;
 using Monosyne.Threading;
 using Xunit;
 
@@ -132,6 +140,32 @@ namespace BB.Features.Tests
                 await Assert.ThrowsAsync<SocialNetworkException>(() => socialNetwork.InviteNonPlayingFriendsAsync(new Invite()));
                 Assert.Single(notices.Triggered);
             }
+        }
+
+        [Fact]
+        public void A_sync_friend_cell_bound_again_to_the_same_friend_shows_the_new_selection()
+        {
+            var game = new TestGame();
+            // The cell's scene (not part of the game's code), as its view reads it.
+            var scene = new ContainerNode(game);
+            scene.AddChild(new ContainerNode(game) { Id = "avatar_placeholder" });
+            var check = new CheckBoxNode(game) { Id = "check" };
+            scene.AddChild(check);
+            scene.AddChild(new TextRendererNode(game) { Id = "txt_name" });
+            var mark = new ControlNode(game) { Id = "mark" };
+            scene.AddChild(mark);
+            mark.StateMachine.AddState(new ExclusiveState("static"));
+            mark.StateMachine.AddState(new ExclusiveState("hidden"));
+            var cell = new NewFriendsCenterSyncFbFriendTemplateView(scene, null,
+                TournamentsTests.Answers.Of<IUserAvatarViewFactory>(("Create", TournamentsTests.Answers.Of<IUserAvatarView>(("Content", new ContainerNode(game))))),
+                TournamentsTests.Answers.Of<IUserAvatarViewModelFactory>(), TournamentsTests.Answers.Of<ICommonSounds>());
+            var ann = new UserProfileModel { UserId = "8", UserName = "Ann" };
+
+            cell.SetData(new FriendToSyncViewModel(new SyncUserModel("8", ann, true, 0, 5), true));
+            cell.SetData(new FriendToSyncViewModel(new SyncUserModel("8", ann, true, 0, 5), false));
+
+            Assert.False(check.Checked);
+            Assert.True(mark.StateMachine.FindStateById("hidden").IsActive);
         }
     }
 }

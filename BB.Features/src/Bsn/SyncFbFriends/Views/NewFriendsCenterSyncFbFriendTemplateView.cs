@@ -63,8 +63,6 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
         {
             if(_currentUserId != model.UserId)
             {
-                // The model is kept only on a user change, so for the same user the earlier
-                // model's Selected is still the one read below.
                 _model = model;
                 
                 _userName.SetTextInToBounds(model.Name);
@@ -73,7 +71,7 @@ namespace BB.Features.Bsn.SyncFbFriends.Views
                 _currentUserId = model.UserId;
             }
             
-            _selectedCheckBox.Checked = _model.Selected;
+            _selectedCheckBox.Checked = model.Selected;
             SetupSelectItem();
         }
 
