@@ -284,5 +284,22 @@ namespace BB.Features.Tests
                 Assert.Equal("good luck", Assert.IsType<SendMessageDto>(sent.Request).text);
             }
         }
+
+        [Fact]
+        public void A_full_message_list_tells_the_table_the_oldest_row_is_gone_when_a_new_message_comes_in()
+        {
+            var model = new MessageList(new AgeGateTests.TestGame()).DataModel;
+            var tableRows = 0;
+            model.RowsInserted += (row, count) => tableRows += count;
+            model.RowsRemoved += (row, count) => tableRows -= count;
+
+            for (var i = 0; i <= new ChatConfig().MessageChatThreshold; i++)
+            {
+                model.AddMessage(new MessageModel { UserId = "8", UserName = "Ann", Message = "hello " + i, MessageWithEncodedSmilies = "hello " + i, AchievementBadge = EmptyAchievementBadge.Default });
+            }
+
+            Assert.Equal(new ChatConfig().MessageChatThreshold, model.RowsCount);
+            Assert.Equal(model.RowsCount, tableRows);
+        }
     }
 }

@@ -78,6 +78,7 @@ namespace BB.Features.Chat.Messages
             // settings, which keeps the lock short.
             model.BuildViewModel(_emoticonsEnabled, _fontSize);
 
+            var full = false;
             lock (_syncRoot)
             {
                 // When the list is full, the oldest message is dropped before appending, so the
@@ -85,14 +86,23 @@ namespace BB.Features.Chat.Messages
                 if (_messages.Count == _treshold)
                 {
                     _messages.RemoveAt(0);
+                    full = true;
                 }
 
                 _messages.Add(model);
             }
 
             // Each addition is reported as one row inserted at the top, the slot where the newest
-            // message appears.
-            _threadEnvironment.MarshalAsync(() => InsertRow(0));
+            // message appears; a dropped oldest message first as its bottom row removed.
+            _threadEnvironment.MarshalAsync(() =>
+            {
+                if (full)
+                {
+                    OnRowsRemoved(_treshold - 1, 1);
+                }
+
+                InsertRow(0);
+            });
         }
 
         public void SetParameters(int fontSize, bool emoticonsEnabled)
