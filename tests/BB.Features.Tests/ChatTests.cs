@@ -10,6 +10,7 @@ using BB.Features.AchievementBadges.Badges;
 using BB.Environment;
 using BB.Features.Chat.Communication;
 using BB.Features.Chat.Composition;
+using BB.Features.Chat.Moderation;
 using BB.Features.Chat.Moderation.Admin;
 using BB.Features.Chat.Dto;
 using BB.Features.Chat.Messenger;
@@ -300,6 +301,26 @@ namespace BB.Features.Tests
 
             Assert.Equal(new ChatConfig().MessageChatThreshold, model.RowsCount);
             Assert.Equal(model.RowsCount, tableRows);
+        }
+
+        [Fact]
+        public async Task A_block_the_server_refuses_leaves_the_player_unblocked()
+        {
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ChatModule().Load(builder);
+                builder.RegisterInstance(TournamentsTests.Answers.Of<IChatApi>(("BlockUserAsync", Task.FromException<BlockUserResponse>(new InvalidOperationException("refused")))));
+                builder.RegisterInstance(DispatchProxy.Create<IBrowser, NoSmilies>());
+                builder.RegisterInstance(DispatchProxy.Create<IAdminPage, NoSmilies>());
+                builder.RegisterInstance(new GameSession { GameInfo = new GameInfoModel() });
+                builder.Build();
+                var moderation = container.Resolve<IModerationFacade>();
+
+                await Assert.ThrowsAsync<InvalidOperationException>(() => moderation.BlockUserAsync("9"));
+
+                Assert.False(moderation.IsBlocked("9"));
+            }
         }
     }
 }

@@ -38,8 +38,8 @@ namespace BB.Features.Chat.Moderation
 
 		public Task BlockUserAsync(string userId)
 		{
-			// The local list is updated before the request is sent and is not rolled back if the
-			// request fails.
+			// The local list is updated only once the request succeeds, so a failed request leaves
+			// it as the server has it.
 			return BlockUserInternalAsync(
 				userId,
 				() => _chatApi.BlockUserAsync(userId),
@@ -131,21 +131,21 @@ namespace BB.Features.Chat.Moderation
 			}).ToArray();
 		}
 
-		private static Task BlockUserInternalAsync(
+		private static async Task BlockUserInternalAsync(
 			string userId,
 			Func<Task> request,
 			Action repositoryAction,
 			object syncRoot,
 			string actionName)
 		{
-			// repositoryAction runs under the lock, but the request starts after the lock is
-			// released, so the request is never held under the lock.
+			// repositoryAction runs under the lock once the request has succeeded, so the request
+			// is never held under the lock.
 			Log.Info($"{actionName} user: `{userId}`");
+			await request();
 			lock (syncRoot)
 			{
 				repositoryAction();
 			}
-			return request();
 		}
 	}
 }
