@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using BB.Commands;
 using BB.Controllers;
 using BB.Features.CityDisconnect;
 using BB.Features.Communication.EndRound.Model;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
+using BB.Features.Views.Generic;
+using Core;
+using Monosyne;
 using Xunit;
 
 namespace BB.Features.Tests
@@ -18,6 +22,7 @@ namespace BB.Features.Tests
             public event Action Changed = delegate { };
             public event Action<PendingResultModel> PendingResultReceived = delegate { };
             public void Receive(string roundId) => PendingResultReceived(new PendingResultModel { RoundId = roundId });
+            public void Change() => Changed();
         }
 
         private class DataHolder : IRoundPendingDataHolder
@@ -61,6 +66,37 @@ namespace BB.Features.Tests
 
             Assert.Equal(new[] { "r1", "r2" }, command.Rounds);
             Assert.DoesNotContain(1056, errors.Codes);
+        }
+
+        /// <summary>The popups shown: each oops popup's message.</summary>
+        private static IShowPopupCommand Popups(List<string> messages)
+        {
+            IOopsPopup popup = null;
+            Func<object[], object> same = _ => popup;
+            popup = TournamentsTests.Answers.Of<IOopsPopup>(("WithConfiguration", same), ("WithButtonText", same), ("WithTitle", same),
+                ("WithMessage", (Func<object[], object>)(args => { messages.Add((string)args[0]); return popup; })));
+            return TournamentsTests.Answers.Of<IShowPopupCommand>(("CreateAndShowPopupAsync", (Func<object[], object>)(args =>
+            {
+                ((Action<IOopsPopup>)args[2])(popup);
+                return Task.FromResult(new OperationResult<Unit>());
+            })));
+        }
+
+        [Fact]
+        public void A_claim_of_a_round_the_server_has_no_transaction_for_shows_that_the_refund_was_already_provided()
+        {
+            var producer = new Producer();
+            var messages = new List<string>();
+            var holder = new DataHolder();
+            var controller = new ProcessRoundResultController(producer, new FirstFailsCommand(), holder, new Errors(), Popups(messages));
+            controller.Initialize();
+            controller.Start();
+
+            holder.PendingError = PendingError.BingoClaimAlreadyProcessed;
+            producer.Change();
+
+            Assert.Equal(new[] { "Your balance has been updated with refund for last round" }, messages);
+            Assert.Equal(PendingError.NoError, holder.PendingError);
         }
     }
 }

@@ -117,6 +117,7 @@ namespace BB.Features.CityDisconnect
                 case PendingError.BingoProcessRoundInvalid:
                     errorCode = Errors.BingoProcessRoundInvalid;
                     break;
+                case PendingError.BingoClaimAlreadyProcessed:
                 case PendingError.BingoProcessRoundEmpty:
                 case PendingError.BingoProcessRoundException:
                     errorCode = Errors.BingoClaimAlreadyProcessed;
