@@ -98,5 +98,21 @@ namespace BB.Features.Tests
             Assert.Equal(new[] { "Your balance has been updated with refund for last round" }, messages);
             Assert.Equal(PendingError.NoError, holder.PendingError);
         }
+
+        [Fact]
+        public void A_disconnect_of_a_round_the_server_has_already_processed_shows_that_the_balance_was_updated()
+        {
+            var producer = new Producer();
+            var messages = new List<string>();
+            var holder = new DataHolder();
+            var controller = new ProcessRoundResultController(producer, new FirstFailsCommand(), holder, new Errors(), Popups(messages));
+            controller.Initialize();
+            controller.Start();
+
+            holder.PendingError = PendingError.BingoDisconnectAlreadyProcessed;
+            producer.Change();
+
+            Assert.Equal(new[] { "Thanks for playing! your Account Balance has been updated automatically following your last Bingo round." }, messages);
+        }
     }
 }

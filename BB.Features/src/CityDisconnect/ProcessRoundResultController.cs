@@ -117,6 +117,9 @@ namespace BB.Features.CityDisconnect
                 case PendingError.BingoProcessRoundInvalid:
                     errorCode = Errors.BingoProcessRoundInvalid;
                     break;
+                case PendingError.BingoDisconnectAlreadyProcessed:
+                    errorCode = Errors.BingoDisconnectAlreadyProcessed;
+                    break;
                 case PendingError.BingoClaimAlreadyProcessed:
                 case PendingError.BingoProcessRoundEmpty:
                 case PendingError.BingoProcessRoundException:
