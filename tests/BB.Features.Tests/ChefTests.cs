@@ -569,5 +569,46 @@ namespace BB.Features.Tests
 
             Assert.Equal("Resume", music.Last);
         }
+
+        [Fact]
+        public async Task Chef_dock_icon_whose_update_no_longer_has_an_expiry_badge_hides_its_timer_and_shows_no_expired_badge()
+        {
+            var game = new AgeGateTests.TestGame();
+            game.Initialize();
+            ControlNode Holder(string id, params string[] states)
+            {
+                var node = new ControlNode(game) { Id = id };
+                foreach (var state in states)
+                    node.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState(state));
+                return node;
+            }
+            // The nodes of the chef's dock icon that its badges look up.
+            var icon = new ContainerNode(game);
+            icon.AddChild(Holder("banner_new_indicator", "default", "show", "show_new"));
+            icon.AddChild(Holder("arrow_mc", "default", "show"));
+            icon.AddChild(Holder("mft_tip", "hide", "show_new"));
+            var expiry = Holder("expired_asset", "default", "timer", "badge");
+            icon.AddChild(expiry);
+            icon.AddChild(Holder("tf_expires", "expires", "expires_in"));
+            icon.AddChild(new TextRendererNode(game) { Id = "tf_time" });
+            game.AddComponent(icon);
+            var ends = DateTime.Now.AddSeconds(2);
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ChefModule().Load(builder);
+                builder.Build();
+                using (var badges = container.Resolve<Func<ContainerNode, BB.Features.Chef.External.FeaturedDocks.IChefDockIconBadgesComponent>>()(icon))
+                {
+                    // The chef's dock item first has an expiry time, then only its ready-to-cook label.
+                    badges.Update(new BB.Features.FeaturedDocks.Models.Badge[] { new BB.Features.FeaturedDocks.Models.TimeBadge(BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.ExpiredIn, ends) });
+                    badges.Update(new[] { new BB.Features.FeaturedDocks.Models.Badge(BB.Features.FeaturedDocks.Models.CardInfo.BadgeType.Label) });
+                    await AgeGateTests.TickUntil(game, () => DateTime.Now > ends.AddMilliseconds(500));
+
+                    Assert.Equal("default", expiry.StateMachine.GetActiveStates().Single(s => s.Id != "root").Id);
+                }
+            }
+        }
     }
 }

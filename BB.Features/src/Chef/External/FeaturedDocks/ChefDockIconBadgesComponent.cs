@@ -45,8 +45,8 @@ namespace BB.Features.Chef.External.FeaturedDocks
 
         public void Update(IReadOnlyCollection<Badge> badges)
         {
-            // Each call starts from default states so badges absent from this set disappear. The
-            // expiry states are not reset here, so they keep their last state.
+            // Each call starts from default states so badges absent from this set disappear,
+            // including a running expiry timer.
             Reset();
             
             foreach (Badge b in badges)
@@ -93,6 +93,8 @@ namespace BB.Features.Chef.External.FeaturedDocks
             _readyToCookIndicationState.ToState("default");
             _firstDishArrowState.ToState("default");
             _firstTimeReadyToCookIndicationState.ToState("hide");
+            _chefExpiredState.ToState("default");
+            _chefExpirationCountdown.Reset();
         }
         private void ShowReadyToCookIndication()
         {
