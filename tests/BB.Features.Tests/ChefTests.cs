@@ -610,5 +610,20 @@ namespace BB.Features.Tests
                 }
             }
         }
+
+        [Fact]
+        public void Chef_dish_credits_animation_loads_its_particles_from_the_kitchen_like_the_other_particles_views()
+        {
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ChefModule().Load(builder);
+                builder.Build();
+
+                var path = container.Resolve<IChefResourcesPathResolver>().GetCreditAnimationParticlesViewPath(5, BB.Features.Chef.Popup.Main.CollectRewards.ChefFlyRewardsAnimationOwner.DishArea);
+
+                Assert.EndsWith("/meta/kitchen/credit_animation_particles.object", path);
+            }
+        }
     }
 }

@@ -491,7 +491,7 @@ namespace BB.Features.Chef.Infrastructure
             return CombinePath(
                 format: "dynamic/features/chef/restaurants/{0}/meta/kitchen",
                 chefId: chefId,
-                objectName: "credit_animation_patricles.object");
+                objectName: "credit_animation_particles.object");
         }
 
         public string GetMidTierGiftCreditAnimationParticlesViewPath(
