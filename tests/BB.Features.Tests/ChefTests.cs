@@ -625,5 +625,39 @@ namespace BB.Features.Tests
                 Assert.EndsWith("/meta/kitchen/credit_animation_particles.object", path);
             }
         }
+
+        [Fact]
+        public async Task Kitchen_menu_card_of_a_dish_on_promo_shows_the_time_left_until_the_promo_ends()
+        {
+            var game = new AgeGateTests.TestGame();
+            var session = new ChefSession(5, FunctionalityType.Default);
+            var server = DispatchProxy.Create<IChefApi, Server>();
+            // The salad's promo ends in a day and half an hour; the pizza has none.
+            var endTime = DateTimeOffset.UtcNow.AddDays(1).AddMinutes(30).ToUnixTimeSeconds();
+            ((Server)(object)server).Data = JsonConvert.DeserializeObject<ChefGetDataResponseDto>(DataAnswer.Replace(
+                "{ id: 10, amount: 0, cookState: 'ready_to_cook', categoryId: 100 }",
+                "{ id: 10, amount: 0, cookState: 'ready_to_cook', categoryId: 100, promo: { endTime: " + endTime + ", percent: 20, ruleId: 1 } }"));
+            // The nodes of the dish card's scene that the promo banner looks up.
+            var card = new ContainerNode(game);
+            var sign = new ControlNode(game) { Id = "promo_sign" };
+            sign.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("show"));
+            sign.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("hide"));
+            card.AddChild(sign);
+            var timer = new TextRendererNode(game) { Id = "tf_promo_timer" };
+            card.AddChild(timer);
+
+            using (var container = Compose(session, server, new Navigation()))
+            using (var chef = container.OpenScope("Chef"))
+            {
+                await chef.Resolve<IRequestChefGetDataCommand>().ExecuteAsync(null, CancellationToken.None);
+                using (var promo = chef.Resolve<BB.Features.Chef.Popup.Common.Menu.Item.IChefMenuDishPromoPresenter>())
+                {
+                    promo.SetupView(card);
+                    promo.SetData(session.Restaurant.AllDishes[10]);
+
+                    Assert.StartsWith("1d 0h", timer.TextRenderer.Text);
+                }
+            }
+        }
     }
 }

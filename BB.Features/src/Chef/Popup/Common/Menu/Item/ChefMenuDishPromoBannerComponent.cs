@@ -15,7 +15,7 @@ namespace BB.Features.Chef.Popup.Common.Menu.Item
     internal class ChefMenuDishPromoBannerComponent : IChefMenuDishPromoBannerComponent
     {
         private readonly AbstractTextRendererNode _countdownText;
-        private readonly Countdown _countdown;
+        protected readonly Countdown _countdown;
         
         protected readonly IControlComponentHolder PromoBanner;
 
@@ -38,6 +38,7 @@ namespace BB.Features.Chef.Popup.Common.Menu.Item
             var isPromoEnabled = dish.Promo != null && !dish.Category.AllDishesHavePromo;
 
             PromoBanner.ToState(isPromoEnabled ? "show" : "hide");
+            if (isPromoEnabled) _countdown.Start(dish.Promo.EndTime);
         }
 
         /// <summary>

@@ -37,6 +37,7 @@ namespace BB.Features.Chef.Popup.Main.Menu.Main.Item
 		{
 			bool showPromoBanner = dish.Promo != null && !dish.Category.AllDishesHavePromo; 
 			PromoBanner.ToState(showPromoBanner ? "show" : "hide");
+			if (showPromoBanner) _countdown.Start(dish.Promo.EndTime);
 		}
 	}
 }
