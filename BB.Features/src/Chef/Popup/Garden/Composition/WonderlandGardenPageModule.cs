@@ -22,7 +22,7 @@ namespace BB.Features.Chef.Popup.Garden.Composition
 
             // Exposes this world's controller through the shared page controller type, the same
             // way the other world does.
-            builder.RegisterController<WonderlandGardenPageController>().As<ChefGardenPageController>();
+            builder.RegisterController<WonderlandGardenPageController>().As<ChefGardenPageControllerBase>();
             builder.Register<IChefGardenFieldPresenter, ChefGardenFieldPresenter>().ExternallyOwned();
             builder.Register<IChefGardenEmptySpotView, ChefGardenEmptySpotView>().ExternallyOwned();
         }
