@@ -172,9 +172,11 @@ namespace BB.App.Tests
                 IEnumerable<AbstractNode> Tree(AbstractNode node) => new[] { node }.Concat(node.Children.SelectMany(Tree));
                 Monosyne.Scene.Components.IControlComponentHolder RedDot() =>
                     Tree(placeholder).OfType<Monosyne.Scene.Components.IControlComponentHolder>().FirstOrDefault(n => ((AbstractNode) n).Id == "rdn_stm");
-                await AgeGateTests.TickUntil(game, () => RedDot() != null);
+                bool In(string state) => RedDot() != null && BB.MonosyneExt.Utils.StateUtils.InState(RedDot(), state);
+                // The icon's first badge update runs once its view is on the canvas.
+                await AgeGateTests.TickUntil(game, () => In("empty") || In("shown"));
 
-                Assert.True(BB.MonosyneExt.Utils.StateUtils.InState(RedDot(), "empty"));
+                Assert.True(In("empty"));
             });
     }
 }
