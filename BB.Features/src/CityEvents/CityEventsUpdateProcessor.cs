@@ -139,19 +139,13 @@ namespace BB.Features.CityEvents
 
             foreach (var ev in events)
             {
-                // An event id seen earlier in this batch is not matched again against the existing
-                // list.
-                processed.Add(ev.EventId);
-
                 existing
                     .Where(ex => !processed.Contains(ex.EventId)) // Skip if duplicate found already
                     .Where(ex => ex.CityId == ev.CityId) // Error should appear only if 2 events are for the same city
                     .Where(ex => ex.EventId == ev.EventId && ex.BlitzEventType != ev.BlitzEventType)
                     .ForEach(duplicate => 
                     {
-                        // This adds a city id to a set of event ids, so it suppresses a later
-                        // event whose id equals this city id.
-                        processed.Add(duplicate.CityId);
+                        processed.Add(duplicate.EventId);
 
                         var message = $"Duplicated city event ids found. First event - EventId: {duplicate.EventId}, BlitzEventType: {duplicate.BlitzEventType}, CityId: {duplicate.CityId}," +
                                       $" second event - EventId: {ev.EventId}, BlitzEventType: {ev.BlitzEventType}, CityId: {ev.CityId}";
@@ -163,6 +157,10 @@ namespace BB.Features.CityEvents
                             message
                         ));
                     });
+
+                // An event id seen earlier in this batch is not matched again against the existing
+                // list.
+                processed.Add(ev.EventId);
             }
         }
     }
