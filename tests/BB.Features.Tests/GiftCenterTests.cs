@@ -392,5 +392,34 @@ namespace BB.Features.Tests
 
             Assert.Equal(new[] { UpdatePopupType.UpdateToPlay }, updates);
         }
+
+        /// <summary>
+        /// The player sends one card, then another with the same message and reward type: the server names the
+        /// friends who can take each card, and the send screen shows those of the card asked for.
+        /// </summary>
+        [Fact]
+        public async Task Friends_for_a_second_card_are_the_servers_friends_for_that_card_not_the_firsts()
+        {
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new GiftCenterModule().Load(builder);
+                builder.RegisterInstance(Answers.Of<IGiftCenterSettings>(("SupportsGiftsWithoutSocialFeatures", false)));
+                builder.RegisterInstance(Answers.Of<BB.Features.SocialNetwork.Friends.Communication.ISocialNetworkFriendsCenterApi>());
+                builder.RegisterInstance(Answers.Of<BB.Features.SocialNetwork.Friends.ISocialNetworkFriendsDataConverter>());
+                builder.RegisterInstance(Answers.Of<BB.Features.Communication.Friends.IFriendsApi>(("GetAllFriendsAsync", (Func<object[], object>)(args =>
+                    Task.FromResult(new BB.Features.Communication.Friends.Dto.GetAllFriendsResponse { friends = new[]
+                    {
+                        new BB.Features.Communication.Friends.Dto.UsersDto { userId = "friend of " + ((GiftableItem)args[3]).Id, avatar = new BB.Features.User.Avatar.Dtos.UserAvatarDto() }
+                    } })))));
+                builder.Build();
+
+                var friends = container.Resolve<BB.Features.GiftCenter.Communication.IFriendsProvider>();
+                await friends.GetFriendsAsync(MessageType.Gift, RewardType.Collection, new GiftableItem { Id = 501 });
+                var second = await friends.GetFriendsAsync(MessageType.Gift, RewardType.Collection, new GiftableItem { Id = 777 });
+
+                Assert.Equal(new[] { "friend of 777" }, second.Select(f => f.UserId));
+            }
+        }
     }
 }

@@ -8,8 +8,8 @@ using BB.Features.Models.Rewards;
 namespace BB.Features.GiftCenter.Communication
 {
 	/// <summary>
-	/// Decorator that keeps friends lists per message type and reward type for the life of this
-	/// instance, with no expiry.
+	/// Decorator that keeps friends lists per message type, reward type and item for the life of
+	/// this instance, with no expiry.
 	/// </summary>
 	public class FriendsCache : IFriendsProvider
 	{
@@ -18,7 +18,7 @@ namespace BB.Features.GiftCenter.Communication
 		private readonly IFriendsProvider _provider;
 		
 		private readonly SemaphoreSlim _inGameSemaphore = new SemaphoreSlim(1);
-		private readonly Dictionary<int, FriendViewModel[]> _inGameFriendsCache = new Dictionary<int, FriendViewModel[]>();
+		private readonly Dictionary<(int, int), FriendViewModel[]> _inGameFriendsCache = new Dictionary<(int, int), FriendViewModel[]>();
 
 
 		public FriendsCache(IFriendsProvider provider)
@@ -29,10 +29,9 @@ namespace BB.Features.GiftCenter.Communication
 		public async Task<FriendViewModel[]> GetFriendsAsync(MessageType messageType, RewardType rewardType, GiftableItem giftableItem)
 		{
 			// Packs both enums into one key, e.g. messageType 2 and rewardType 7 give 20007;
-			// reward values of 10000 or more would collide with the next message type.
-			// giftableItem is not part of the key, so a cached list is returned whatever item is
-			// asked for.
-			var key = (KeyOffset * (int) messageType) + (int) rewardType;
+			// reward values of 10000 or more would collide with the next message type. The item's
+			// id goes with it, as the friends the server gives depend on the item.
+			var key = ((KeyOffset * (int) messageType) + (int) rewardType, giftableItem?.Id ?? 0);
 			try
 			{
 				// Calls are serialized, so concurrent requests for a missing key fetch from the
