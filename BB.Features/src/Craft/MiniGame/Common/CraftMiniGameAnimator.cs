@@ -170,9 +170,9 @@ namespace BB.Features.Craft.MiniGame.Common
         {
             var popupView = levelContext.PopupView;
             var flyOffset = levelContext.Config.RewardFlyOffset;
-            // Craft currency flies to the market balance; every other reward flies to the common
-            // rewards target.
-            var flyTarget = reward.Type == RewardType.CraftCurrency
+            // Craft market currency flies to the market balance; every other reward flies to the
+            // common rewards target.
+            var flyTarget = reward.Type == RewardType.CraftMarketCurrency
                 ? popupView.MarketView.BalanceComponent.SymbolsFlyTarget
                 : popupView.RewardsFlyTarget;
             var animations = new List<AbstractAction>
@@ -187,7 +187,7 @@ namespace BB.Features.Craft.MiniGame.Common
                 flyRewardView.GetHideAction()
             };
 
-            if (reward.Type == RewardType.CraftCurrency)
+            if (reward.Type == RewardType.CraftMarketCurrency)
             {
                 // Market balance counts up only after the symbol lands and hides.
                 animations.Add(popupView.MarketView.BalanceComponent.GetBalanceChangeAction(
