@@ -163,6 +163,49 @@ namespace BB.Features.Tests
         }
 
         [Fact]
+        public async Task A_craft_dock_icon_shows_the_players_balances_once_its_view_arrives()
+        {
+            var game = new AgeGateTests.TestGame();
+            var counters = new List<string>();
+            var view = Answers.Of<BB.Features.Craft.FeaturedDocks.ICraftDockView>(("Content", new ContainerNode(game)),
+                ("AsNewCounter", (Func<object[], object>)(a => { counters.Add("event " + a[0]); return null; })),
+                ("AsNewMarketCounter", (Func<object[], object>)(a => { counters.Add("market " + a[0]); return null; })));
+            // The icon's art arrives from the remote loader after a download; its lock wrapper does not load here.
+            var arrived = new TaskCompletionSource<OperationResult<BB.Features.Craft.FeaturedDocks.ICraftDockView>>();
+            var loader = Answers.Of<BB.Assets.Download.IRemoteResourceLoader>(("IsLoaded", true), ("LoadAsync", (Func<object[], object>)(a =>
+                (string)a[0] == "craft_icon" ? (object)arrived.Task : Task.FromResult(new OperationResult<ILockableDockWrapperView>()))));
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new BB.Features.Craft.Composition.CraftModule().Load(builder);
+                builder.RegisterInstance(loader);
+                builder.Build();
+                Action<FeaturedDockIconContext> updated = null;
+                var icon = new BB.Features.Craft.FeaturedDocks.CraftFeaturedDockIconController(
+                    new FeaturedDockIconControllerBase.Parameters(new FeaturedDockIconContext(null, null)),
+                    Answers.Of<IFeaturedDockIconContextProvidersHolder>(("Get", Answers.Of<IFeaturedDockIconContextProvider>(
+                        ("add_Updated", (Func<object[], object>)(a => updated = (Action<FeaturedDockIconContext>)a[0]))))),
+                    new FeaturedDockEventAggregator(), new BB.Features.FeaturedDocks.Composition.DockIconWrapperFactory(container),
+                    Answers.Of<BB.Features.Craft.Common.ICraftDataProvider>(("IsContextInitialized", true), ("SymbolsBalance", 7), ("MarketSymbolsBalance", 3)),
+                    null, new IFeaturedDockCustomClickHandler[0]);
+                game.Initialize();
+                icon.SetCanvas(new ContainerNode(game));
+                icon.Initialize();
+                icon.Start();
+
+                // The dock's craft item, whose badges carry no balances.
+                updated(new FeaturedDockIconContext(new BB.Features.FeaturedDocks.Models.Item(Array.Empty<BB.Features.FeaturedDocks.Models.Badge>())
+                    { Type = BB.Features.FeaturedDocks.Models.ItemType.Craft, ResourcePath = "craft_icon", IconWrapperResourcePath = "craft_wrapper" },
+                    Answers.Of<IFeaturedDockIconComponent>()));
+                arrived.SetResult(new OperationResult<BB.Features.Craft.FeaturedDocks.ICraftDockView>(view));
+
+                await AgeGateTests.TickUntil(game, () => counters.Count == 2);
+                Assert.Equal(new[] { "event 7", "market 3" }, counters);
+                icon.Stop();
+            }
+        }
+
+        [Fact]
         public void A_slots_tab_page_without_items_leaves_the_other_pages_in_the_dock()
         {
             var items = Answers.Of<IFeaturedDocksItemModelFactory>(("Create", (Func<object[], object>)(args =>

@@ -59,6 +59,8 @@ namespace BB.Features.Craft.FeaturedDocks
                         break;
                 }
             }
+
+            DockIconCreated?.Invoke();
         }
     }
 }
