@@ -46,6 +46,18 @@ namespace BB.Features.Tests
         }
 
         [Fact]
+        public void On_wifi_the_download_queue_runs_in_the_unlimited_mode()
+        {
+            var modes = new System.Collections.Generic.List<RemoteResources.DownloadMode>();
+            var queue = TournamentsTests.Answers.Of<IRemoteResourceDownloadQueue>(("SwitchDownloadMode", (Func<object[], object>) (args => { modes.Add((RemoteResources.DownloadMode) args[0]); return null; })));
+            var monitor = TournamentsTests.Answers.Of<Core.Network.INetworkStatusMonitor>(("Status", new Core.Network.NetworkStatus(Core.Network.NetworkConnection.Wifi)));
+
+            new RemoteResourceManager(null, queue, null, null, monitor, null);
+
+            Assert.Equal(new[] { RemoteResources.DownloadMode.Ethernet }, modes);
+        }
+
+        [Fact]
         public async Task A_failed_preload_tried_once_gives_up_after_one_attempt()
         {
             var preload = new FailingOncePreload();

@@ -20,10 +20,10 @@ namespace BB.Features.Resources.Remote
 
                     return DownloadMode.Cellular;
 
-                // Wifi maps to the cellular download mode.
+                // Wifi is not metered, so it maps to the unlimited (Ethernet) download mode.
                 case NetworkConnection.Wifi:
 
-                    return DownloadMode.Cellular;
+                    return DownloadMode.Ethernet;
 
                 default:
 
