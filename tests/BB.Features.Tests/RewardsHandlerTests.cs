@@ -188,6 +188,22 @@ namespace BB.Features.Tests
         }
 
         [Fact]
+        public void A_claimed_boost_is_activated_once_and_a_boost_from_a_container_at_claim_finish()
+        {
+            var activated = new List<BB.Features.Boosts.Models.BoostType>();
+            var boosts = Answers.Of<BB.Features.Boosts.IBoostsEventDispatcher>(("Activate", (Func<object[], object>) (args => { activated.Add(((BB.Features.Boosts.Models.BoostModel) args[0]).Type); return null; })));
+            var repository = new RewardsRepository(Answers.Of<IThreadGuard>());
+            repository.Add(new RewardModel { Id = 1, Event = RewardEvent.Gift, Type = RewardType.DoubleDiceBoost, Options = new RewardOptionsModel() });
+            repository.Add(new RewardModel { Id = 2, Event = RewardEvent.Gift, Type = RewardType.RewardContainer, Options = new RewardOptionsModel
+                { Rewards = new[] { new RewardModel { Id = 3, Event = RewardEvent.Gift, Type = RewardType.BalloonsBoost, Options = new RewardOptionsModel() } } } });
+
+            new RewardsManager(repository, new RewardsDispatcher(Answers.Of<IUserInfoEventDispatcher>(("Boosts", boosts)), Array.Empty<IRewardPreDispatchProcessor>()))
+                .ClaimAll(RewardEvent.Gift);
+
+            Assert.Equal(new[] { BB.Features.Boosts.Models.BoostType.DoubleDice, BB.Features.Boosts.Models.BoostType.Balloons }, activated);
+        }
+
+        [Fact]
         public async Task A_level_up_in_the_lobby_opens_the_level_up_popup_which_claims_the_level_and_its_rewards()
         {
             var level = new RewardModel { Id = 1, Event = RewardEvent.LevelUp, Type = RewardType.Level, Amount = 12 };

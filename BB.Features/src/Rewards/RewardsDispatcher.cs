@@ -366,14 +366,14 @@ namespace BB.Features.Rewards
                         _dispatcher.Chef.DispatchExtraDishRewardLimitedReceived(group.ToArray());
                         break;
                     case RewardType.DoubleDiceBoost:
-                        // Boost rewards get no work from their own claim: each one in the group
-                        // goes back through the full Dispatch, processors included, so it is only
-                        // applied at claim finish. Hooks see each boost one at a time, not the
-                        // group.
-                        group.ForEach(Dispatch);
+                        // A top-level boost was already activated by its own claim. A boost from
+                        // inside a container, which Dispatch does not unpack, goes back through the
+                        // full Dispatch, processors included, so it is applied at claim finish.
+                        // Hooks see each boost one at a time, not the group.
+                        group.Where(rewardContainerRewards.Contains).ForEach(Dispatch);
                         break;
                     case RewardType.BalloonsBoost:
-                        group.ForEach(Dispatch);
+                        group.Where(rewardContainerRewards.Contains).ForEach(Dispatch);
                         break;
                     case RewardType.Powerups:
                         _dispatcher.PowerUps.DispatchClaimFinished(group.ToArray());
