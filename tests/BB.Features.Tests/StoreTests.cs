@@ -181,7 +181,13 @@ namespace BB.Features.Tests
                 new StoreModule().Load(builder);
                 new ShowingBehaviorModule().Load(builder);
                 builder.RegisterInstance<Game>(game);
-                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                // The loading spinner the player sees, noted where it shows and hides among the popup's steps.
+                builder.RegisterInstance(Answers.Of<IOverlayFactory>(("Show", (Func<object[], object>) (args =>
+                {
+                    var text = ((OverlaySettings) args[1]).Text;
+                    if (text != null) popup.Calls.Add(text);
+                    return new Monosyne.Utils.DisposableSource(() => { if (text != null) popup.Calls.Add("hidden " + text); });
+                }))));
                 builder.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
                 builder.RegisterDelegate<INetworkExecutionStrategyBuilder>(c =>
                     new NetworkExecutionStrategyBuilder(null, null, null, null, null, null, Array.Empty<IErrorDescriptionToErrorCodeConverter>()));
@@ -239,7 +245,7 @@ namespace BB.Features.Tests
             }
 
             Assert.Equal(1, server.Calls);
-            Assert.Equal(new[] { "content" }, popup.Calls);
+            Assert.Equal(new[] { "Loading...", "hidden Loading...", "content" }, popup.Calls);
             Assert.Same(popup, popup.TabView);
             Assert.Equal(new[] { "coins_100", "coins_500" }, popup.Tiles.Select(tile => popup.Made.Single(made => ReferenceEquals(made.View, tile)).Model.Id));
         }

@@ -104,11 +104,11 @@ namespace BB.Features.Store.Commands
                         return OperationResult.Cancelled;
                     }
 
-                    using (_overlayFactory.Show(lockedViewContext, OverlaySettings.SpinnerOverlayWithText("Loading...")))
+                    using (var overlay = _overlayFactory.Show(lockedViewContext, OverlaySettings.SpinnerOverlayWithText("Loading...")))
                     {
-                        // The overlay is disposed as soon as opening finishes, so the store popup
-                        // is never covered by the spinner.
-                        result = await OpenStoreAsync(controller, tab, openingContext, lockedViewContext, token);
+                        // The overlay is disposed as soon as loading finishes, before the store
+                        // popup is created, so the popup is never covered by the spinner.
+                        result = await OpenStoreAsync(controller, tab, openingContext, lockedViewContext, overlay, token);
                     }
 
                     if (token.IsCancellationRequested)
@@ -132,7 +132,7 @@ namespace BB.Features.Store.Commands
         /// Returns Completed without a new session when the storefront is already open, and only
         /// asks it to switch to the requested tab.
         /// </summary>
-        private async Task<IOperationResult> OpenStoreAsync(ControllerBase controller, StoreTab tab, StoreOpeningContext openingContext, IViewContext viewContext, CancellationToken token)
+        private async Task<IOperationResult> OpenStoreAsync(ControllerBase controller, StoreTab tab, StoreOpeningContext openingContext, IViewContext viewContext, System.IDisposable overlay, CancellationToken token)
         {
             if (_sceneHolder.CheckIfOpened(FeatureSceneType.StoreFront))
             {
@@ -197,6 +197,7 @@ namespace BB.Features.Store.Commands
                         _storeViewConfigProvider.ViewConfigModel = storeStartSessionResponseModel.StoreViewConfigModel;
                         _storeAnalytics.SendStoreIsOpening(storeStartSessionResponseModel.StoreModel, tab);
                         var parameters = new StorePopupController.Parameters(storeStartSessionResponseModel.StoreModel, tab, openingContext);
+                        overlay.Dispose();
                         // In-game notifications stay disabled for as long as the store popup is
                         // awaited.
                         using (_notificationService.Disable())
