@@ -251,6 +251,29 @@ namespace BB.Features.Tests
         }
 
         [Fact]
+        public void A_closed_tab_puts_its_scroll_content_back_in_the_tab_undisposed()
+        {
+            var game = new AgeGateTests.TestGame();
+            var tab = new ContainerNode(game);
+            var scroll = new ControlNode(game) { Id = "scroll_content" };
+            foreach (var side in new[] { "left", "right" })
+            {
+                var arrow = new ControlNode(game) { Id = "arrow_" + side };
+                var button = new Monosyne.Scene.V3.Widgets.ButtonNode(game) { Id = $"arrows_{side}_btn" };
+                button.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("off"));
+                arrow.AddChild(button);
+                scroll.AddChild(arrow);
+            }
+            tab.AddChild(scroll);
+            var table = new TileTableComponent(tab, new TilesTableModel(new List<TileViewModel>(), new Dictionary<int, ITileView>()), null, Answers.Of<BB.Device.IScreenInfo>(), null, null);
+
+            table.Dispose();
+
+            Assert.Same(tab, scroll.Parent);
+            Assert.False(scroll.IsDisposed);
+        }
+
+        [Fact]
         public void A_tab_whose_info_popup_feature_is_broken_still_opens_without_the_info_button()
         {
             var converter = new StoreModelConverter(

@@ -737,7 +737,7 @@ namespace BB.Features.Store.MainPopup.Views.TileTable
             // removals, then _scrollContent is put back where the anti-scale node was. This throws
             // if the node has no ContainerNode parent.
             var parent = (ContainerNode) _antiScaleNode.Parent;
-            _scrollContent.RemoveFromParent(ComponentRemoveMode.Dispose);
+            _scrollContent.RemoveFromParent(ComponentRemoveMode.KeepAlive);
             parent.RemoveChild(_antiScaleNode, ComponentRemoveMode.DisposeNoNotify);
             parent.AddChild(_scrollContent);
         }
