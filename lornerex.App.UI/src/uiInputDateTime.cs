@@ -228,6 +228,9 @@ namespace lornerex.App.UI
         {
             if (TextInput == null) return;
 
+            // Text still shows the committed value: nothing was edited.
+            if (TextInput.Text == FormatValueForDisplay(committedValue)) { SyncIsValidVisual(); return; }
+
             // Prázdný text
             if (string.IsNullOrWhiteSpace(TextInput.Text))
             {

@@ -54,4 +54,28 @@ public class InputTests
             combo.Remove();
         }
     }
+
+    [Fact]
+    public void DateSetInCodeKeepsItsTimeWhenLeftUnedited()
+    {
+        bbApp.Media = new lornerex.App.UI.Desktop.bbMedia_Desktop();   // as bbApp_Desktop.Start sets it
+        var input = uiEngine.Root.Add<uiInputDateTime>();
+        try
+        {
+            // The field shows the date only; tabbing through it edits nothing.
+            var value = new System.DateTime(2024, 3, 5, 14, 30, 0);
+            input.Value = value;
+            int changes = 0;
+            input.OnValueChanged += _ => changes++;
+            input.TextInput.IsFocused = true;
+            input.TextInput.IsFocused = false;
+
+            Assert.Equal(value, input.Value);
+            Assert.Equal(0, changes);
+        }
+        finally
+        {
+            input.Remove();
+        }
+    }
 }
