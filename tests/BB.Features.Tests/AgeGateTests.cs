@@ -14,6 +14,8 @@ using BB.Features.Composition;
 using BB.Features.ErrorHandling;
 using BB.Features.ErrorHandling.ErrorReporter;
 using BB.Features.Settings;
+using BB.Features.Utils;
+using BB.Features.Views.Generic;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
 using Core.Settings;
@@ -24,7 +26,9 @@ using EventStream;
 using Ioc;
 using Ioc.Autofac;
 using Monosyne;
+using Monosyne.Content;
 using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.Layout;
 using Monosyne.Platform;
 using Monosyne.Threading;
 using Xunit;
@@ -262,6 +266,26 @@ namespace BB.Features.Tests
             {
                 if (Directory.Exists(root)) Directory.Delete(root, true);
             }
+        }
+
+        [Fact]
+        public void The_age_exit_popup_frame_takes_the_size_of_its_content_and_the_frame_around_it()
+        {
+            var game = new TestGame();
+            game.Initialize();
+            var scenes = new ContentManager(game, null);
+            var title = TournamentsTests.Answers.Of<IFrameTitleView>(("Content", new LinearLayoutGroupNode(game)));
+            var frame = new PopupFrame(scenes.Load<ContainerNode>("frame.object"), null, TournamentsTests.Answers.Of<IFrameTitleViewFactory>(("Create", title)));
+            // The frame's scene puts 40 pixels across and 60 down around its content placeholder.
+            frame.Content.BoundingRect = new Rectangle(0, 0, 540, 360);
+            frame.Content.FindById<ControlNode>("content_placeholder").BoundingRect = new Rectangle(0, 0, 500, 300);
+            var content = scenes.Load<ContainerNode>("age_gate_exit.object");
+            content.BoundingRect = new Rectangle(0, 0, 400, 200);
+
+            var popup = new AgeGateErrorPopup(content, null,
+                TournamentsTests.Answers.Of<IUiFactory>(("Create", frame)), TournamentsTests.Answers.Of<IPopupKeyboardSettings>());
+
+            Assert.Equal(new Rectangle(0, 0, 440, 260), popup.Content.BoundingRect);
         }
     }
 }

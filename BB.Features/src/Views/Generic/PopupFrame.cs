@@ -82,7 +82,7 @@ namespace BB.Features.Views.Generic
             var popupRootNodeY = (float)Math.Ceiling(_offset.Y - (popupSize.Height + contentDeltaHeitht) / 2f);
 
             Content.TransformModel.Position = new Vector2D(popupRootNodeX, popupRootNodeY);
-            Content.BoundingRect = popupSize;
+            Content.BoundingRect = new Rectangle(popupSize.X, popupSize.Y, popupSize.Width + contentDeltaWidth, popupSize.Height + contentDeltaHeitht);
         }
 
         public void RemoveContent()
