@@ -118,4 +118,17 @@ public class Eu561EvaluatorTests
         if (reported)
             Assert.DoesNotContain(findings.OfType<덳.뎔>(), f => f.뎳() == friday);
     }
+
+    /// <summary>
+    /// Twelve days and 90 minutes between weekly rests (17370 min) under the irregular variant of
+    /// the 2017 norm, which Norm561_2017.CheckRestInterval reports for a gap over 17280 minutes: the
+    /// finding is graded in the lowest violation band, as the six-day finding's smallest excess is.
+    /// </summary>
+    [Fact]
+    public void TimeBetweenWeeklyRestsJustOverTwelveDays_IsGradedInTheLowestBand()
+    {
+        var finding = new Norm561Findings.ExceededTimeBetweenWeeklyRests12(Monday, Monday.AddMinutes(17370), 17370);
+
+        Assert.Equal(돛.Finding.ek.돎, finding.돛());
+    }
 }

@@ -58,7 +58,7 @@ namespace Norm561Findings
             double num = minutesBetweenRests - 17280.0;
             if (num < 180.0)
             {
-                return ek.덷;
+                return ek.돎;
             }
             return ek.돇;
         }
