@@ -222,6 +222,55 @@ namespace BB.Features.Tests
             }
         }
 
+        /// <summary>The tutorial's first step blocks the duel's bingo button, which is clickable until then, so it can't be pressed before a pattern is valid.</summary>
+        [Fact]
+        public void The_tutorials_start_blocks_the_bingo_button_until_the_pattern_is_valid()
+        {
+            var game = new AgeGateTests.TestGame();
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                builder.RegisterInstance<IThreadEnvironment>(new CurrentThreadEnvironment()).Keyed(Threads.Game);
+                builder.RegisterInstance(game.FramePulse).Keyed(Pulsers.GamePulser);
+                builder.Build();
+                var modules = new PvpModulesList();
+                // The bingo button's scene: its button and its states.
+                var scene = new ContainerNode(game);
+                scene.AddChild(new Monosyne.Scene.V3.Widgets.ButtonNode(game) { Id = "bingo_btn" });
+                scene.AddChild(new ControlNode(game) { Id = "bingo_btn_states" });
+                using (var duel = container.OpenScope(PvpConstants.DuelScope, b =>
+                {
+                    new PvpDuelCompositionModule().Load(b);
+                    modules.Modules.ForEach(m => m.Load(b));
+                    b.RegisterInstance(scene);
+                    b.RegisterInstance(Answers.Of<Monosyne.Content.IHierarchicContentManager>());
+                }))
+                using (var steps = new CancellationTokenSource())
+                {
+                    var tutorial = new BB.Features.Pvp.Duel.Modules.Tutorial.PvpTutorialInfoProvider(null, null)
+                    {
+                        Tutorial = BB.Features.Pvp.Duel.Modules.Tutorial.Models.PvpTutorialModel.Create(new BB.Features.Pvp.Duel.Modules.Tutorial.Models.PvpTutorialConfig(), null)
+                    };
+                    duel.Update(b =>
+                    {
+                        modules.Modules.Single(m => m.ModuleId == "PvpCardsModule").LoadAtBootstrap(b, null);
+                        modules.Modules.Single(m => m.ModuleId == "PvpTutorialModule").LoadAtBootstrap(b, tutorial);
+                        b.Register<BB.Features.Pvp.Duel.Modules.Tutorial.Events.Handlers.PvpTutorialStartedEventHandler>();
+                    });
+                    duel.Resolve<BB.Features.Pvp.Duel.Layout.IPvpDuelViewHolder<BB.Features.Pvp.Duel.Modules.Tutorial.Views.IPvpTutorialView>>().SetView(
+                        Answers.Of<BB.Features.Pvp.Duel.Modules.Tutorial.Views.IPvpTutorialView>(("FadeComponent", new BB.Features.Pvp.Duel.Modules.Tutorial.Views.PvpTutorialFadeComponent(new ContainerNode(game), 0))));
+                    var button = duel.Resolve<BB.Features.Pvp.Duel.Modules.Cards.Views.IPvpBingoButtonView>();
+                    Assert.False(button.Content.BlockEvents);
+
+                    duel.Resolve<BB.Features.Pvp.Duel.Modules.Tutorial.Events.Handlers.PvpTutorialStartedEventHandler>()
+                        .HandleAsync(new BB.Features.Pvp.Duel.Modules.Tutorial.Events.PvpTutorialEvent("TutorialStarted"), steps.Token);
+
+                    Assert.True(button.Content.BlockEvents);
+                    steps.Cancel();
+                }
+            }
+        }
+
         /// <summary>The pvp popup: the lobby, duel and matching areas, and the background music.</summary>
         private class PvpPopup : PopupViewBase<Unit>, IPvpPopupView
         {

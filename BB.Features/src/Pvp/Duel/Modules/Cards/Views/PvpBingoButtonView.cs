@@ -21,8 +21,8 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Views
         private readonly IControlComponentHolder _buttonStates;
 
         /// <summary>
-        /// Set only through ForceBlockEvents; it does not change Content.BlockEvents by itself, it
-        /// only stops UnblockEvents from clearing it.
+        /// Set only through ForceBlockEvents, which also sets Content.BlockEvents; while set it stops
+        /// UnblockEvents from clearing it.
         /// </summary>
         private bool _isForceBlocked;
 
@@ -57,7 +57,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Views
         public void UnblockEvents()
         {
             // While the force block is set, unblocking is ignored, so events stay blocked until
-            // ForceBlockEvents(false) clears the flag and UnblockEvents is called again.
+            // ForceBlockEvents(false) clears the flag and unblocks them.
             if (_isForceBlocked)
             {
                 return;
@@ -67,7 +67,7 @@ namespace BB.Features.Pvp.Duel.Modules.Cards.Views
         }
 
         /// <inheritdoc />
-        public void ForceBlockEvents(bool isBlocked) => _isForceBlocked = isBlocked;
+        public void ForceBlockEvents(bool isBlocked) => Content.BlockEvents = _isForceBlocked = isBlocked;
 
         /// <inheritdoc />
         public void ShowBingoAlert() => _buttonStates.ToState("bingo_alert");
