@@ -22,17 +22,16 @@ namespace BB.Features.PickPack.Views
         }
 
         /// <summary>
-        /// Returns the type's default instead of the object passed in, so callers get null for
-        /// reference types.
+        /// Returns the object passed in without taking ownership of it.
         /// </summary>
         public T AddOwnership<T>(T obj) where T : IDisposable
         {
-            return default(T);
+            return obj;
         }
 
         public T RemoveOwnership<T>(T obj) where T : IDisposable
         {
-            return default(T);
+            return obj;
         }
 
         public void Dispose()
