@@ -234,6 +234,8 @@ namespace lornerex.App.UI
     {
       if (TextInput == null) return;
       var txt = TextInput.Text ?? string.Empty;
+      // Text still shows the committed value: nothing was edited.
+      if (txt == FormatNumber(committedValue)) { SyncIsValidVisual(); return; }
       if (string.IsNullOrWhiteSpace(txt))
       {
         committedValue = null;

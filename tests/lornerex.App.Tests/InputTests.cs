@@ -78,4 +78,27 @@ public class InputTests
             input.Remove();
         }
     }
+
+    [Fact]
+    public void NumberSetInCodeKeepsItsDecimalsWhenLeftUnedited()
+    {
+        bbApp.Media = new lornerex.App.UI.Desktop.bbMedia_Desktop();   // as bbApp_Desktop.Start sets it
+        var input = uiEngine.Root.Add<uiInputNumber>();
+        try
+        {
+            // The field shows two decimal places; tabbing through it edits nothing.
+            input.Value = 1.234m;
+            int changes = 0;
+            input.OnValueChanged += _ => changes++;
+            input.TextInput.IsFocused = true;
+            input.TextInput.IsFocused = false;
+
+            Assert.Equal(1.234m, input.Value);
+            Assert.Equal(0, changes);
+        }
+        finally
+        {
+            input.Remove();
+        }
+    }
 }
