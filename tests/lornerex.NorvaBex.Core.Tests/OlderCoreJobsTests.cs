@@ -112,6 +112,34 @@ public class OlderCoreJobsTests : CoreFolderTest
         Assert.True(periods[1].IsDynamic);
     }
 
+    private class DataSource : API_DATABASE.IDataSource
+    {
+        public Message Changed;
+        public Task<bool> HoldsVehicleData(string licensePlate) => Task.FromResult(false);
+        public Task MessageHandlingChanged(Message message) { Changed = message; return Task.CompletedTask; }
+    }
+
+    /// <summary>A state request without an identity makes a handling for its listed message, which is read back and handed to the data source.</summary>
+    [Fact]
+    public async Task NewMessageHandling_IsForwardedToTheDataSource()
+    {
+        var (core, db) = await LoginAsync();
+        using (var con = await db.OpenConnectionAsync())
+        {
+            await con.BeginTransactionAsync();
+            await db.VehicleSave(con, new Vehicle { Identity = "V1" }, mmSaveOptions.Upsert);
+            await db.VehicleSaveEvaluationComplete(con, "V1", new VehicleEvaluation { Messages = { Error("M1", new DateTime(2024, 2, 1)) } });
+            await con.CommitAsync();
+        }
+        var company = (돛.돝)typeof(API_WELMERIO_CORE).GetField("company", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(core)!;
+        var source = new DataSource();
+        company.dbc.DataSources["S"] = source;
+
+        await company.덷(new API_VehicleMessageSetState_Request { LicensePlate = "V1", UID_Array = { "M1" }, HandlingState = MessageState.Solved });
+
+        Assert.Equal(("M1", MessageState.Solved), (source.Changed?.Identity, source.Changed?.REF_Context?.State));
+    }
+
     /// <summary>
     /// A vehicle's downloads: one the download service describes as uploaded (end time set), one
     /// imported from a file (no upload times); both are listed.

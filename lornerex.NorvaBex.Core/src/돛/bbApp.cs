@@ -676,7 +676,7 @@ namespace 돛
                 if (r.Error != default) return;
             }
 
-            var q = await dbc.API.message_get(request.LicensePlate, request.Identity, request.ReferenceDate);
+            var q = await dbc.API.message_get(request.LicensePlate, request.Identity ?? request.UID_Array?.FirstOrDefault(), request.ReferenceDate);
             if (q.Error != default) return;
 
             try
