@@ -140,6 +140,16 @@ public class OlderCoreJobsTests : CoreFolderTest
         Assert.Equal(("M1", MessageState.Solved), (source.Changed?.Identity, source.Changed?.REF_Context?.State));
     }
 
+    [Fact]
+    public async Task VehicleFileLoadData_OfAVehicleNotStored_GivesNoDownload()
+    {
+        var (core, _) = await LoginAsync();
+
+        var response = await core.VehicleFileLoadData(new API_VehicleFileLoadData_Request { VehicleIdentity = "V9", FileHash = "H1" });
+
+        Assert.Null(response.Download);
+    }
+
     /// <summary>
     /// A vehicle's downloads: one the download service describes as uploaded (end time set), one
     /// imported from a file (no upload times); both are listed.

@@ -34,7 +34,7 @@ public async Task<List<Vehicle_Download>> GetVehicle_Downloads(mmConnection con,
     var r = await database.LoadAsync<Vehicle>(con, Top, vehicleIdentity, mmLoadOptions.LoadAll);
     // A vehicle without downloads yields null rather than an empty list, and callers check for
     // null before iterating.
-    if (false == hm.exists(r.Downloads))
+    if (false == hm.exists(r?.Downloads))
         return null;
     return r.Downloads.evaluate<Vehicle_Download>();
 }
