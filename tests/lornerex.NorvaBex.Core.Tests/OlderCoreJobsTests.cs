@@ -150,6 +150,19 @@ public class OlderCoreJobsTests : CoreFolderTest
         Assert.Null(response.Download);
     }
 
+    [Fact]
+    public async Task DriverCardEvaluationLoad_ReadsTheEvaluationBesideTheDriverDetails()
+    {
+        var (_, db) = await LoginAsync();
+        using var con = await db.OpenConnectionAsync();
+        await db.ObjectStore.SaveAsync(con, db.CompanyPath + "/D1", new DriverData { Identity = "About" });
+        await db.ObjectStore.SaveAsync(con, db.CompanyPath + "/D1", new DriverEvaluation { Time = new DateTime(2024, 3, 1) });
+
+        var evaluation = await db.DriverCard_Evaluation_LoadName(con, "D1");
+
+        Assert.Equal(new DateTime(2024, 3, 1), evaluation?.Time);
+    }
+
     /// <summary>
     /// A vehicle's downloads: one the download service describes as uploaded (end time set), one
     /// imported from a file (no upload times); both are listed.

@@ -190,10 +190,10 @@ public partial class API_DATABASE
     public async Task<DriverEvaluation>
         DriverCard_Evaluation_LoadName(mmConnection mmConnection, string String_MasterCachePath)
     {
-        // This reads the same "About" record in the same folder as Driver_LoadData, only typed as
-        // DriverEvaluation, so both methods depend on that one stored record.
+        // The evaluation sits in the same folder as the driver details ("About" of Driver_LoadData),
+        // under its own fixed identity "Evaluation".
         var DriverEvaluation    = await mmDB.LoadAsync<DriverEvaluation>(
-            mmConnection, $"{this.String_CachePath}/{String_MasterCachePath}", "About", mmLoadOptions.Complete);
+            mmConnection, $"{this.String_CachePath}/{String_MasterCachePath}", "Evaluation", mmLoadOptions.Complete);
         return(DriverEvaluation);
     }
 
