@@ -34,4 +34,13 @@ public class LabourCodeNormTests
         var poruseni = Assert.IsType<PracovniDobaVTydnuViceNez60Hodin>(Assert.Single(new NormaZakonikPrace().Kontroluj(Week(13)).Poruseni()));
         Assert.Equal(3900, poruseni.getDoba());
     }
+
+    [Fact]
+    public void ShiftOver13Hours_IsGradedByItsOwnLength()
+    {
+        var t = new DateTime(2026, 1, 5, 6, 0, 0);
+        Assert.Equal(Zavaznost.Nizka, new DelkaSmenyPrekracuje13Hodin(t, t.AddHours(13.5), 810).get_zavaznost());
+        Assert.Equal(Zavaznost.Stredni, new DelkaSmenyPrekracuje13Hodin(t, t.AddHours(15), 900).get_zavaznost());
+        Assert.Equal(Zavaznost.Vysoka, new DelkaSmenyPrekracuje13Hodin(t, t.AddHours(17), 1020).get_zavaznost());
+    }
 }

@@ -702,11 +702,13 @@ namespace lornerex.NorvaBex.Core.Poruseni
 
         override public Zavaznost get_zavaznost()
         {
-            if (this.getDoba() < 3660)
+            // 840 minutes = 14 hours and 960 minutes = 16 hours, measured against the 13-hour
+            // shift limit.
+            if (this.getDoba() < 840)
             {
                 return Zavaznost.Nizka;
             }
-            if (this.getDoba() < 4200)
+            if (this.getDoba() < 960)
             {
                 return Zavaznost.Stredni;
             }
