@@ -34,6 +34,16 @@ public class CardModelTests
         Assert.Equal(Day.AddDays(1), card.돇());
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void DriverCardFileName_StartsWithTheFirstNameInitial(bool gen2)
+    {
+        var card = 돎.TachographCard.덷(CardFiles.DriverCardFile(gen2));
+
+        Assert.StartsWith(d.hb.돇돍() + "E" + d.hb.돇뎩() + "Mustermann", card.돎());
+    }
+
     private static byte[] Fixed(BigInteger value, int size) { var b = value.ToByteArray(isUnsigned: true, isBigEndian: true); var r = new byte[size]; b.CopyTo(r, size - b.Length); return r; }
 
     private static BigInteger Number(byte[] bytes) => new BigInteger(bytes, isUnsigned: true, isBigEndian: true);

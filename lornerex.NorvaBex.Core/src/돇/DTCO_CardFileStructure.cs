@@ -225,14 +225,14 @@ namespace 돎
         /// <summary>
         /// Builds the download file name from the first-name field, the surname and the card
         /// number, then adds a time stamp from the current local time. The first-name part becomes
-        /// its character at index 1, so a value of length one would throw.
+        /// its initial.
         /// </summary>
         public string 돎()
         {
             string name = string.Empty;
             if (anu.amu.abx.돎.us != hb.돏())
             {
-                name = Convert.ToString(anu.amu.abx.돎.us[1]);
+                name = Convert.ToString(anu.amu.abx.돎.us[0]);
             }
             else
             {

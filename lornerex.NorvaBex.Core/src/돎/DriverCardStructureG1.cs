@@ -150,7 +150,7 @@ namespace 돎
             string name;
             if (amb.aln.abx.돎.us != hb.돏())
             {
-                name = Convert.ToString(amb.aln.abx.돎.us[1]);
+                name = Convert.ToString(amb.aln.abx.돎.us[0]);
             }
             else
             {
