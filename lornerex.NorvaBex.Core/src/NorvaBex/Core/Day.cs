@@ -376,8 +376,10 @@ internal class Day
         this.End = day.End;
         this.IsHoliday = day.IsHoliday;
         this.IsAbsent = day.IsAbsent;
+        this.OvertimeMinutes = day.OvertimeMinutes;
         this.AdjustedMinutes = day.AdjustedMinutes;
         this.NightMinutes = day.NightMinutes;
+        this.HolidayMinutes = day.HolidayMinutes;
         this.SickMinutes = day.SickMinutes;
         this.VacationMinutes = day.VacationMinutes;
         this.CorrectionMinutes = day.CorrectionMinutes;
