@@ -13,4 +13,16 @@ public class DayTests
 
         Assert.Equal((90d, 480d, 30d), (copy.OvertimeMinutes, copy.HolidayMinutes, copy.NightMinutes));
     }
+
+    [Fact]
+    public void HasNext_IsFalseForTheLastDay()
+    {
+        var data = new 돛.EvaluationData();
+        var t = new DateTime(2026, 1, 5, 6, 0, 0);
+        for (int h = 0; h < 3; h++) data.돎().덷(t.AddHours(h), t, "code" + h, false);
+        var day = new 돛.EvaluationDay(data, t);
+        data.덳().Add(day);
+
+        Assert.False(day.HasNext);
+    }
 }

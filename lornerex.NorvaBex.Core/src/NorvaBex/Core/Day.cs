@@ -297,7 +297,7 @@ internal class Day
         get
         {
             var currindex = owner.덳().IndexOf(this as 돛.EvaluationDay);
-            return currindex < owner.돎().Count - 1;
+            return currindex < owner.덳().Count - 1;
         }
     }
 
