@@ -44,6 +44,15 @@ public class CardModelTests
         Assert.StartsWith(d.hb.돇돍() + "E" + d.hb.돇뎩() + "Mustermann", card.돎());
     }
 
+    [Fact]
+    public void FirstGenerationIdentsName_StartsWithTheSurnameInitial()
+    {
+        var file = new lornerex.NorvaBex.Tools.Tacho.bbTacho_File();
+        file.Read_From_File(new MemoryStream(CardFiles.DriverCardFile(false)));
+
+        Assert.StartsWith("C_M_Erika_", new lornerex.NorvaBex.Tools.Tacho.V1C_Card(file).Get_Idents_Name());
+    }
+
     private static byte[] Fixed(BigInteger value, int size) { var b = value.ToByteArray(isUnsigned: true, isBigEndian: true); var r = new byte[size]; b.CopyTo(r, size - b.Length); return r; }
 
     private static BigInteger Number(byte[] bytes) => new BigInteger(bytes, isUnsigned: true, isBigEndian: true);

@@ -382,7 +382,7 @@ namespace lornerex.NorvaBex.Tools.Tacho
         }
 
         /// <summary>
-        /// Builds an export file name: a character of the surname, the first names and the card
+        /// Builds an export file name: the initial of the surname, the first names and the card
         /// number, joined by the separator and canonicalised. The operation prefix and the current
         /// local date and time are then applied through the format string. Two exports in the same
         /// minute get the same name.
@@ -392,11 +392,9 @@ namespace lornerex.NorvaBex.Tools.Tacho
             string sName = string.Empty;
             string sId = string.Empty;
 
-            // Index 1 is the second character. A defined surname shorter than two characters
-            // throws here.
             if (V1C_PROP_EF_Identification.PROP_DriverCardHolderIdentification.PROP_CardHolderName.PROP_HolderSurname.Value != d.s_Name_Undefined)
             {
-                sId = System.Convert.ToString(V1C_PROP_EF_Identification.PROP_DriverCardHolderIdentification.PROP_CardHolderName.PROP_HolderSurname.Value[1]);
+                sId = System.Convert.ToString(V1C_PROP_EF_Identification.PROP_DriverCardHolderIdentification.PROP_CardHolderName.PROP_HolderSurname.Value[0]);
             }
             else
             {
