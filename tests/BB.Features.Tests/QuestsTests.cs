@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BB.Assets;
 using BB.Commands;
 using BB.Controllers;
+using BB.Features.Badges.Views;
 using BB.Features.Composition;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.GameLinks;
@@ -21,6 +23,8 @@ using BB.Features.QuestsV2.QuestsScreen.Tabs.DailyTab.Views.Components.TileTable
 using BB.Features.QuestsV2.QuestsScreen.Views;
 using BB.Features.QuestsV2.QuestsScreen.Views.Components;
 using BB.Features.QuestsV2.QuestsScreen.Views.ErrorPopup;
+using BB.Features.Rewards;
+using BB.Features.Rewards.Views.RewardsTable;
 using BB.Features.StyleUi;
 using BB.UI.ShowingBehavior;
 using BB.Utils;
@@ -29,6 +33,7 @@ using Ioc;
 using Ioc.Autofac;
 using Monosyne;
 using Monosyne.Scene.V3;
+using Monosyne.Scene.V3.Widgets;
 using Monosyne.Threading;
 using Xunit;
 
@@ -86,6 +91,52 @@ namespace BB.Features.Tests
         {
             public static T Of<T>() => Create<T, Unused>();
             protected override object Invoke(System.Reflection.MethodInfo targetMethod, object[] args) => throw new NotSupportedException(targetMethod.Name);
+        }
+
+        /// <summary>The player's touches, as the shared touch translator reports them.</summary>
+        private class Touches : Monosyne.Input.AbstractTouchTranslator
+        {
+            public void Tap(float x, float y) => RaiseTranslated(new Monosyne.Events.TouchEvent(new Monosyne.Input.Touch(default, true, 0, new Vector2D(x, y), 0)));
+        }
+
+        /// <summary>A quest badge on the nodes of its scene; each rewards table it makes is an empty view.</summary>
+        private static QuestBadgeView Badge(Game game, Touches touches, out ControlNode tip, out ContainerNode rewards)
+        {
+            var root = new ContainerNode(game);
+            root.AddChild(tip = new ControlNode(game) { Id = "tip" });
+            tip.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("default"));
+            tip.StateMachine.AddState(new Monosyne.Fsm.ExclusiveState("show"));
+            tip.AddChild(new ContainerNode(game) { Id = "reward_size" });
+            tip.AddChild(rewards = new ContainerNode(game) { Id = "reward_ph" });
+            var button = new ButtonNode(game) { Id = "quest_btn" };
+            button.AddChild(new ControlNode(game) { Id = "bg_states" });
+            button.AddChild(new ProgressBarNode(game) { Id = "progress" });
+            button.AddChild(new BitmapTextNode(game) { Id = "progress_txt" });
+            button.AddChild(new MultilineBitmapTextNode(game) { Id = "badge_txt" });
+            var badge = new ControlNode(game) { Id = "badge" };
+            badge.AddChild(button);
+            root.AddChild(badge);
+            var tables = TournamentsTests.Answers.Of<IRewardsTableViewFactory>(("Create", (Func<object[], object>)(_ =>
+                TournamentsTests.Answers.Of<IRewardsTableView>(("Content", new ContainerNode(game))))));
+            return new QuestBadgeView(root, null, touches, tables);
+        }
+
+        private static bool Shown(ControlNode tip) => tip.StateMachine.GetActiveStates().Any(s => s.Id == "show");
+
+        [Fact]
+        public void Quest_badge_closes_its_tip_on_a_tap_elsewhere_only_until_it_is_disposed()
+        {
+            var game = new AgeGateTests.TestGame();
+            var touches = new Touches();
+            var badge = Badge(game, touches, out var tip, out _);
+            tip.StateMachine.SendEvent("show");
+            touches.Tap(500, 500);
+            Assert.False(Shown(tip));
+
+            tip.StateMachine.SendEvent("show");
+            badge.Dispose();
+            touches.Tap(500, 500);
+            Assert.True(Shown(tip));
         }
 
         private static DailyTileDto Tile(string id, int current, int goal) => new DailyTileDto

@@ -28,6 +28,7 @@ namespace BB.Features.Badges.Views
         protected static readonly Logger Log = LogManager.Default.GetLogger("QuestBadgeView");
 
         protected readonly IRewardsTableViewFactory _rewardsViewFactory;
+        private readonly AbstractTouchTranslator _touchTranslator;
 
         private ControlNode _tip;
         private ControlNode _badge;
@@ -69,10 +70,17 @@ namespace BB.Features.Badges.Views
             : base(rootNode, contentManager)
         {
             _rewardsViewFactory = rewardsViewFactory;
+            _touchTranslator = touchTranslator;
 
             // Every touch the translator reports reaches this view, so taps outside the badge can
             // close the tip.
             touchTranslator.Translated += OnTouchTranslated;
+        }
+
+        protected override void OnDispose()
+        {
+            _touchTranslator.Translated -= OnTouchTranslated;
+            base.OnDispose();
         }
 
         /// <summary>
