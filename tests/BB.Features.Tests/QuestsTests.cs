@@ -9,6 +9,7 @@ using BB.Features.Badges.Views;
 using BB.Features.Composition;
 using BB.Features.ErrorHandling;
 using BB.Features.FeaturedSystem.GameLinks;
+using BB.Features.Quests.Models;
 using BB.Features.QuestsV2.Composition;
 using BB.Features.QuestsV2.QuestsScreen;
 using BB.Features.QuestsV2.QuestsScreen.Common;
@@ -137,6 +138,17 @@ namespace BB.Features.Tests
             badge.Dispose();
             touches.Tap(500, 500);
             Assert.True(Shown(tip));
+        }
+
+        [Fact]
+        public void Quest_badge_given_data_again_shows_one_rewards_table()
+        {
+            var game = new AgeGateTests.TestGame();
+            var badge = Badge(game, new Touches(), out _, out var rewards);
+            var quest = new QuestModel { Title = "Daub 5", Progress = 1, ProgressGoal = 5, Rewards = new BB.Features.Models.Rewards.RewardModel[0] };
+            badge.SetData(quest);
+            badge.SetData(quest);
+            Assert.Single(rewards.Children);
         }
 
         private static DailyTileDto Tile(string id, int current, int goal) => new DailyTileDto

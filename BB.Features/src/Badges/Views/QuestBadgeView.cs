@@ -164,8 +164,8 @@ namespace BB.Features.Badges.Views
 
             rewardsView.AddRewards(rewards, RewardDestination.Default);
 
-            // A new rewards table is added on each call, and earlier children are left in the
-            // placeholder.
+            // A new rewards table is made on each call, so the earlier one is destroyed first.
+            _reward_ph.RemoveAllChildren(Monosyne.Components.ComponentRemoveMode.Destroy);
             _reward_ph.AddChild(rewardsView);
         }
 
