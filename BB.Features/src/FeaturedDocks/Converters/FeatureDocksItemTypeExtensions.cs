@@ -34,6 +34,10 @@ namespace BB.Features.FeaturedDocks.Converters
         return ItemType.HiddenObjects;
         case "pickPack":
         return ItemType.PickPack;
+        case "pickCrab":
+        return ItemType.PickCrab;
+        case "pvp":
+        return ItemType.Pvp;
         default:
         return ItemType.City;
       }
