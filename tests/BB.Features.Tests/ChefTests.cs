@@ -659,5 +659,41 @@ namespace BB.Features.Tests
                 }
             }
         }
+
+        [Fact]
+        public async Task Header_switch_asked_again_while_the_new_header_loads_shows_only_the_later_switchs_header()
+        {
+            var session = new ChefSession(5, FunctionalityType.Default)
+            {
+                Restaurant = new RestaurantModel(5, "Bistro", false, ChefCompletionState.Regular, 0, default, 100, null, null, false, false, false)
+            };
+            var aggregator = new ChefEventAggregator();
+            var headers = new List<AgeGateTests.Root>();
+            var loads = new List<TaskCompletionSource<OperationResult<AgeGateTests.Root>>>();
+            var create = TournamentsTests.Answers.Of<ICreateControllerCommand>(
+                ("CreateAndAddController", (Func<object[], object>)(a => { var h = new AgeGateTests.Root(); headers.Add(h); ((ControllerBase)a[0]).AddController(h); return h; })),
+                ("CreateControllerAsync", (Func<object[], object>)(a => { var l = new TaskCompletionSource<OperationResult<AgeGateTests.Root>>(); loads.Add(l); return l.Task; })));
+            var controller = new BB.Features.Chef.Popup.Main.Headers.ChefHeadersController<AgeGateTests.Root, AgeGateTests.Root>(session, aggregator,
+                TournamentsTests.Answers.Of<BB.Features.Chef.Popup.Main.Infrastructure.PlaceholderProviders.IChefMainPagePlaceholderProvider>(), create);
+            controller.Initialize();
+            controller.Start();
+
+            // The restaurant goes into a cook-off and back out before the cook-off header has loaded; the later switch's header loads first.
+            var regular = session.Restaurant;
+            session.Restaurant = new RestaurantModel(5, "Bistro", false, ChefCompletionState.CookOffEggHunt, 0, default, 100, null, null, false, false, false);
+            var first = aggregator.SwitchHeaderRequested.Fire();
+            session.Restaurant = regular;
+            var second = aggregator.SwitchHeaderRequested.Fire();
+            foreach (var load in loads.AsEnumerable().Reverse().ToArray())
+            {
+                var header = new AgeGateTests.Root();
+                header.Initialize();
+                headers.Add(header);
+                load.SetResult(new OperationResult<AgeGateTests.Root>(header));
+            }
+            await Task.WhenAll(first, second);
+
+            Assert.Same(headers[1], Assert.Single(headers.Where(h => h.Parent == controller)));
+        }
     }
 }

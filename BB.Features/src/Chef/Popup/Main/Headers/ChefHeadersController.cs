@@ -27,6 +27,7 @@ namespace BB.Features.Chef.Popup.Main.Headers
         /// Header type the current child was built for; Undefined while a swap is in progress.
         /// </summary>
         private ChefHeaderType _currentHeaderType;
+        private int _switchesCount;
 
         public ChefHeadersController(ChefSession session, ChefEventAggregator eventAggregator, IChefMainPagePlaceholderProvider placeholderProvider, ICreateControllerCommand createControllerCommand)
         {
@@ -92,13 +93,21 @@ namespace BB.Features.Chef.Popup.Main.Headers
 
             // The old header is destroyed before the new one loads, so for a moment no header is
             // shown.
-            RemoveController(CurrentHeaderController, dispose: true);
+            RemoveIfNotNull(CurrentHeaderController, dispose: true);
             CurrentHeaderController = null;
             // Marked Undefined so that a later request is not skipped if this creation fails or is
             // cancelled.
             _currentHeaderType = ChefHeaderType.Undefined;
+            var switchNumber = ++_switchesCount;
 
             var result = await CreateHeaderControllerAsync();
+            // A switch asked while this header loaded supersedes this one, so only the later
+            // switch's header is attached.
+            if (switchNumber != _switchesCount)
+            {
+                result.Result?.Dispose();
+                return;
+            }
             // On a failed or cancelled creation no header is attached and the type stays
             // Undefined.
             if (result.IsCompleted)
