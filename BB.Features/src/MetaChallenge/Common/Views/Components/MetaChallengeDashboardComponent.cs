@@ -44,15 +44,15 @@ namespace BB.Features.MetaChallenge.Common.Views.Components
         }
 
         /// <summary>
-        /// The current and next texts get the same value before the animation, and the max text
-        /// changes only once the "anim" state has finished, so the old max shows during the
-        /// animation.
+        /// The next text gets the new round before the animation, and the current and max texts
+        /// change only once the "anim" state has finished, so the old round and max show during
+        /// the animation.
         /// </summary>
         public async Task PlayRoundUpdateAnimationAsync(int current, int max)
         {
-            _currentRoundText.SetText(current.ToCommaSeparatedString());
             _nextRoundText.SetText(current.ToCommaSeparatedString());
             await _roundContainerStates.ToStateAsync("anim");
+            _currentRoundText.SetText(current.ToCommaSeparatedString());
             _maxRoundText.SetText(max.ToCommaSeparatedString());
         }
     }
