@@ -13,9 +13,9 @@ namespace BB.Features.MapMilestones.Animators
     public interface IRewardFlightAnimator
     {
         /// <summary>
-        /// Raised when the reward reaches the destination view.
+        /// Raised with the flight's context when the reward reaches the destination view.
         /// </summary>
-        event Action WidgetReached;
+        event Action<IAnimationContext> WidgetReached;
 
         Task PlayAsync(RewardModel rewardModel, IMapMilestoneObjectiveView objectiveView, ICollectibleView destinationView, IAnimationContext context);
     }

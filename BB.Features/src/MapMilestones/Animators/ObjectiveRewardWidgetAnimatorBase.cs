@@ -67,9 +67,12 @@ namespace BB.Features.MapMilestones.Animators {
 
         private async Task PlayCollectAnimationInternalAsync(Registration registration, RewardModel reward, IMapMilestoneObjectiveView view,
             TCollectibleView widget) {
-            // Fires for every widget-reached event of the shared flight animator while subscribed,
-            // so concurrent flights can set off each other's handlers.
-            async void OnWidgetReachedAction() {
+            // The flight animator is shared by concurrent flights, so only this flight's arrival
+            // counts.
+            async void OnWidgetReachedAction(IAnimationContext context) {
+                if (context != registration) {
+                    return;
+                }
                 RewardReachedWidget.Invoke(reward);
                 await widget.CollectAnimationAsync();
             }

@@ -29,7 +29,7 @@ namespace BB.Features.MapMilestones.Animators
     /// </summary>
     public class OneByOneRewardFlightAnimator : IRewardFlightAnimator
     {
-        public event Action WidgetReached = delegate { };
+        public event Action<IAnimationContext> WidgetReached = delegate { };
         private readonly IMapMilestoneViewsFactory _viewsFactory;
 
         public OneByOneRewardFlightAnimator(IMapMilestoneViewsFactory viewsFactory)
@@ -80,7 +80,7 @@ namespace BB.Features.MapMilestones.Animators
                 // WhenAny with a 75-frame wait launches the next copy after at most 75 frames,
                 // while this copy's flight keeps running in the background.
                 await Task.WhenAny(
-                    ShowSingleRewardFlyAnimationAsync(flyReward, true, p0, p1, p2, p3, framePulse, token),
+                    ShowSingleRewardFlyAnimationAsync(flyReward, true, p0, p1, p2, p3, framePulse, token, context),
                     GameTimer.Wait(75, framePulse, token));
 
                 // With a single copy, the first flight is awaited only up to the 75-frame wait
@@ -98,7 +98,7 @@ namespace BB.Features.MapMilestones.Animators
                     flyReward = flyRewards[flyRewardIndex];
                     canvas.AddChild(flyReward);
                     await Task.WhenAny(
-                        ShowSingleRewardFlyAnimationAsync(flyReward, false, p0, p1, p2, p3, framePulse, token),
+                        ShowSingleRewardFlyAnimationAsync(flyReward, false, p0, p1, p2, p3, framePulse, token, context),
                         GameTimer.Wait(75, framePulse, token));
                 }
 
@@ -106,7 +106,7 @@ namespace BB.Features.MapMilestones.Animators
                 canvas.AddChild(flyReward);
                 // The last copy is awaited to the end, so the method returns only after the
                 // trail's tail has faded.
-                await ShowSingleRewardFlyAnimationAsync(flyReward, false, p0, p1, p2, p3, framePulse, token);
+                await ShowSingleRewardFlyAnimationAsync(flyReward, false, p0, p1, p2, p3, framePulse, token, context);
             }
             finally
             {
@@ -134,7 +134,8 @@ namespace BB.Features.MapMilestones.Animators
             Vector2D p2,
             Vector2D p3,
             IFramePulse framePulse,
-            CancellationToken token)
+            CancellationToken token,
+            IAnimationContext context)
         {
             var moveAction = new CubicBezierMoveAction(
                     flyReward.Content,
@@ -155,7 +156,7 @@ namespace BB.Features.MapMilestones.Animators
 
             if (fireWidgetReached)
             {
-                WidgetReached();
+                WidgetReached(context);
             }
 
             await Task.WhenAll(flyReward.ShowSparklesAsync(true), flyReward.FadeAwayAsync())

@@ -23,7 +23,7 @@ namespace BB.Features.MapMilestones.Animators
     /// </summary>
     public class SingleRewardFlightAnimator : IRewardFlightAnimator
     {
-        public event Action WidgetReached = delegate { };
+        public event Action<IAnimationContext> WidgetReached = delegate { };
         private readonly IMapMilestoneViewsFactory _viewsFactory;
 
         public SingleRewardFlightAnimator(IMapMilestoneViewsFactory viewsFactory)
@@ -88,7 +88,7 @@ namespace BB.Features.MapMilestones.Animators
 
                 // Raised after the move finishes and before the fade, so counters update as the
                 // reward arrives.
-                WidgetReached();
+                WidgetReached(context);
 
                 await Task.WhenAll(flyReward.ShowSparklesAsync(true), flyReward.FadeAwayAsync())
                     .WithFastCancellation(token);
