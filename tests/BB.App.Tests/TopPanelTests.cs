@@ -37,6 +37,7 @@ using BB.Features.Tests;
 using BB.Features.TopPanel.Composition;
 using BB.Features.TopPanel.Views;
 using BB.Features.TopPanel.Widgets.Decorations.Common.Composition;
+using BB.Features.TopPanel.Widgets.Piggy;
 using BB.Features.TopPanel.Widgets.Piggy.Views;
 using BB.Features.User.Inventory.Coins;
 using BB.Features.User.Inventory.Credits;
@@ -269,6 +270,48 @@ namespace BB.App.Tests
                     piggyWidget.Button.DoClick();
                     Assert.IsType<OpenPiggyEvent>(Assert.Single(lobby.Events));
                 }
+            }
+        }
+
+        /// <summary>The top panel's piggy widget clicked while the piggy is locked: the click opens nothing.</summary>
+        [Fact]
+        public async Task The_top_panels_piggy_widget_clicked_while_the_piggy_is_locked_opens_nothing()
+        {
+            var game = new AgeGateTests.TestGame();
+            var piggyWidget = new PiggyWidget(game);
+            var info = new PiggyInfoModel(PiggyStatus.Locked, OneRewardTier.None, 0, new PiggyTimerModel[0], new PiggyPromoModel[0],
+                "", false, PiggySource.Undefined, 4);
+
+            using (IContainer container = new AutofacContainer())
+            {
+                var builder = container.CreateBuilder();
+                new ShowingBehaviorModule().Load(builder);
+                builder.RegisterInstance<Game>(game);
+                builder.RegisterController<PiggyWidgetController>();
+                builder.RegisterInstance(new PiggyEventsAggregator());
+                builder.RegisterInstance(Answers.Of<IPiggyService>(("Info", info)));
+                builder.RegisterInstance<IPiggyWidgetView>(piggyWidget);
+                builder.RegisterInstance(Answers.Of<IPiggyViewsFactory>());
+                builder.RegisterInstance(Answers.Of<IPiggyWidgetViewPathResolver>());
+                builder.RegisterDelegate<IUiFactory>(c => new AgeGateTests.ContainerUiFactory(c.Resolve<IContainer>()));
+                builder.RegisterDelegate<IOverlayFactory>(c => new AgeGateTests.NoOverlay());
+                builder.Register<IControllerFactory, ControllerFactory>();
+                builder.Register<ICreateControllerCommand, CreateControllerCommand>();
+                builder.Build();
+
+                game.Initialize();
+                var canvas = new ContainerNode(game);
+                game.AddComponent(canvas);
+                var viewContext = new ViewContext(canvas, new NavigationStack(), new ThreadGuard(new CurrentThreadEnvironment()),
+                    Answers.Of<IEventStream>(), container.Resolve<IShowingBehaviorManager>());
+                var lobby = container.Resolve<IControllerFactory>().CreateEx<Lobby>().WithCanvas(canvas).WithContext(viewContext).Build();
+                lobby.Start();
+                container.Resolve<ICreateControllerCommand>().CreateAndAddController<PiggyWidgetController, PiggyWidgetController.Parameters>(lobby,
+                    new PiggyWidgetController.Parameters(true), contentContainer: canvas);
+                await AgeGateTests.TickUntil(game, () => piggyWidget.Shown?.Status == PiggyStatus.Locked);
+
+                piggyWidget.Button.DoClick();
+                Assert.DoesNotContain(lobby.Events, e => e is OpenPiggyEvent);
             }
         }
 

@@ -222,13 +222,14 @@ namespace BB.Features.TopPanel.Widgets.Piggy
         }
 
         /// <summary>
-        /// Clicks do nothing while disabled; a status not listed here throws.
+        /// Clicks do nothing while disabled or locked; a status not listed here throws.
         /// </summary>
         protected override void OnClicked()
         {
             switch (_piggyService.Info.Status)
             {
                 case PiggyStatus.Disabled:
+                case PiggyStatus.Locked:
                     break;
                 case PiggyStatus.Regular:
                 case PiggyStatus.Promo:
