@@ -1,3 +1,4 @@
+using System.Threading;
 using BB.MonosyneExt.Utils;
 using Monosyne;
 using Monosyne.Actions.Interval;
@@ -25,6 +26,18 @@ namespace BB.Tests
 
             Assert.True(node.WaitForStateAsync("shown").IsCompleted);
             Assert.False(node.WaitForStateAsync("shown", WaitForStateCondition.BecameIfIs).IsCompleted);
+        }
+
+        [Fact]
+        public void Changing_with_a_token_to_a_state_without_an_enter_action_enters_it()
+        {
+            var node = new ControlNode(new TestGame());
+            node.StateMachine.AddState(new ExclusiveState("shown"));
+
+            var changing = node.ToStateAsync("shown", CancellationToken.None);
+            ((FramePulse) node.FramePulse).Pulsate(16);
+
+            Assert.True(changing.IsCompleted && node.InState("shown"));
         }
 
         [Fact]

@@ -238,7 +238,7 @@ namespace BB.MonosyneExt.Utils
                 new AbstractIntervalAction[]
                     {
                         new FuncIntervalAction(() => holder.ToState(stateId), true),
-                        new EmptyIntervalAction(toState.EnterAction.DurationInMilliseconds)
+                        new EmptyIntervalAction(toState.EnterAction?.DurationInMilliseconds ?? 0)
                     });
 
             return sequence;
