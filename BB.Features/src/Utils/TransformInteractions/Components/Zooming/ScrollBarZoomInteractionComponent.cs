@@ -89,6 +89,7 @@ namespace BB.Features.Utils.TransformInteractions.Components.Zooming
                     StartUsing();
                     break;
                 case UpEvent _:
+                case CancelTouchEvent _:
                     StopUsing();
                     break;
             }
