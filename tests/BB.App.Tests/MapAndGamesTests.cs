@@ -173,6 +173,24 @@ namespace BB.App.Tests
             });
         }
 
+        /// <summary>
+        /// A round's stars played on the map to their end (not cancelled): the city's labels are released and its labels
+        /// and achievements redrawn from the city's data.
+        /// </summary>
+        [Fact]
+        public async Task A_stars_animation_that_plays_to_its_end_redraws_the_citys_labels_and_achievements()
+        {
+            var updated = new List<string>();
+            Func<object[], object> Record(string name) => args => { updated.Add(name + " " + args[0]); return null; };
+            var processor = new BB.App.Map.Processors.Animation.StarsAnimationProcessor(11, Answers.Of<BB.App.Map.Processors.IMapCitiesProgressAnimator>(),
+                Answers.Of<BB.App.Map.Animations.ILockedLabelsManager>(),
+                Answers.Of<BB.App.Map.Sections.IMapSectionsManager>(("UpdateCityLabels", Record("labels")), ("UpdateCityAchievements", Record("achievements"))));
+
+            await processor.ProcessAnimationAsync(new[] { new BB.Features.Stars.Models.AnimationData { CityId = 11, Amount = 3 } }, default);
+
+            Assert.Equal(new[] { "labels 11", "achievements 11" }, updated);
+        }
+
         /// <summary>Starts BingoGameController on the bingo city and runs the test's part once the city has asked for a room.</summary>
         private static Task InBingoCity(Action<ContainerBuilder> register, Func<Game, IContainer, BingoGameController, List<int>, Task> run,
             Task<global::ApiCommunication.Network.UniformResponse<BB.Features.Communication.City.Model.SelectRoomResponse>> room = null) =>

@@ -38,13 +38,11 @@ namespace BB.App.Map.Processors.Animation
 
             await _animator.ShowStarsProgressAsync(_cityId, totalStarsAmount, stopToken);
 
-            // Label data is released whether or not the animation was cancelled.
+            // Label data is released and the view refreshed whether or not the animation was
+            // cancelled.
             _lockedLabelsManager.ReleaseLabelData(_cityId);
-            if (stopToken.IsCancellationRequested)
-            {
-                _mapSectionsManager.UpdateCityLabels(_cityId);
-                _mapSectionsManager.UpdateCityAchievements(_cityId);
-            }
+            _mapSectionsManager.UpdateCityLabels(_cityId);
+            _mapSectionsManager.UpdateCityAchievements(_cityId);
         }
     }
 }
