@@ -7,6 +7,7 @@ using BB.Bingo.RoomModules.CatchAndFire;
 using BB.Bingo.RoomModules.CatchAndFire.Common;
 using BB.Bingo.RoomModules.CatchAndFire.Common.Models;
 using BB.Bingo.RoomModules.CatchAndFire.RoundSummary;
+using BB.Bingo.RoomModules.CatchAndFire.ScrollableMap;
 using BB.Features.Communication.Authentication.Dto;
 using BB.Features.Communication.Rewards.Dto;
 using BB.Features.Composition.Infra;
@@ -95,6 +96,34 @@ namespace BB.Bingo.Tests
             Assert.InRange(model.CurrentProgress, 60.1f, 61f);
             Assert.True(model.IsTierRecomplete());
             Assert.False(model.IsTierEndReached);
+        }
+
+        /// <summary>
+        /// The mini game's map scrolled from 0 to 10 points (10 a section) over a second: a tenth of a second in, the
+        /// map is on its way, short of 10, and the scroll goes on.
+        /// </summary>
+        [Fact]
+        public async System.Threading.Tasks.Task The_mini_games_map_scroll_reports_the_progress_on_the_way_and_ends_at_its_target()
+        {
+            var (map, pulse) = Map();
+
+            var scroll = map.ScrollToProgressAsync(10, 1000, default);
+            pulse.Pulsate(100f);
+
+            Assert.InRange(map.Progress, 0.1f, 9.9f);
+            Assert.False(scroll.IsCompleted);
+            pulse.Pulsate(1000f);
+            Assert.Equal(10f, map.Progress);
+            Assert.Same(scroll, await System.Threading.Tasks.Task.WhenAny(scroll, System.Threading.Tasks.Task.Delay(5000)));
+        }
+
+        /// <summary>The mini game's map over a 100-wide section, set up at progress 0 of 30 with 10 points a section, and its frame pulse.</summary>
+        private static (CatchAndFireScrollableMapComponent, Monosyne.FramePulse) Map()
+        {
+            var root = new Monosyne.Scene.V3.ContainerNode(new TestGame()) { BoundingRect = new Monosyne.Rectangle(0, 0, 100, 100) };
+            var map = new CatchAndFireScrollableMapComponent(root);
+            map.SetupProgress(0, 30, 10);
+            return (map, (Monosyne.FramePulse)root.Children.OfType<Monosyne.Scene.V3.Widgets.TableNode>().Single().FramePulse);
         }
 
         /// <summary>The mini game's model as the info provider builds it from the city's modules (levels 3 and 4 are tier 2's).</summary>

@@ -133,6 +133,7 @@ namespace BB.Bingo.RoomModules.CatchAndFire.ScrollableMap
 
             _scrollProgress = progress;
             _scrollOffset = ConvertProgressToOffset(_scrollProgress);
+            _scrollThreshold = _scrollOffset;
 
             ScrollMap(scrollDurationMs);
 
