@@ -117,6 +117,23 @@ namespace BB.Bingo.Tests
             Assert.Same(scroll, await System.Threading.Tasks.Task.WhenAny(scroll, System.Threading.Tasks.Task.Delay(5000)));
         }
 
+        /// <summary>
+        /// The mini game's map scrolled from 0 to 10 points: its start and its first step each tell the map's listeners
+        /// the progress once.
+        /// </summary>
+        [Fact]
+        public void Each_step_of_the_mini_games_map_scroll_reports_its_progress_once()
+        {
+            var (map, pulse) = Map();
+            var seen = new List<float>();
+            map.ScrollEvent += seen.Add;
+
+            map.ScrollToProgressAsync(10, 1000, default);
+            pulse.Pulsate(100f);
+
+            Assert.Equal(2, seen.Count);
+        }
+
         /// <summary>The mini game's map over a 100-wide section, set up at progress 0 of 30 with 10 points a section, and its frame pulse.</summary>
         private static (CatchAndFireScrollableMapComponent, Monosyne.FramePulse) Map()
         {

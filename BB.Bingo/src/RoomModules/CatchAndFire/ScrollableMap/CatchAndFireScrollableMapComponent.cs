@@ -125,10 +125,6 @@ namespace BB.Bingo.RoomModules.CatchAndFire.ScrollableMap
 
             _scrollTaskSource.TrySetResult(Unit.Nothing);
 
-            // The handler is attached here and detached after the await, on top of the handler the
-            // constructor attached.
-            _sectionsTable.Scroll += OnMapScroll;
-
             _scrollTaskSource = new TaskCompletionSource<Unit>();
 
             _scrollProgress = progress;
@@ -139,8 +135,6 @@ namespace BB.Bingo.RoomModules.CatchAndFire.ScrollableMap
 
             // Completes when OnMapScroll reaches the target offset or when the token cancels.
             await _scrollTaskSource.Task.WithFastCancellationSafe(token);
-
-            _sectionsTable.Scroll -= OnMapScroll;
         }
 
         public void AddChildToProgress(IContentView view, float position)
