@@ -41,6 +41,15 @@ namespace BB.Tests
         }
 
         [Fact]
+        public void A_state_without_an_enter_action_lasts_no_time()
+        {
+            var node = new ControlNode(new TestGame());
+            node.StateMachine.AddState(new ExclusiveState("shown"));
+
+            Assert.Equal(0, node.FindStateDuration("shown"));
+        }
+
+        [Fact]
         public void Waiting_for_a_state_not_yet_entered_waits_although_its_parent_is_active()
         {
             var node = new ControlNode(new TestGame());

@@ -285,8 +285,8 @@ namespace BB.MonosyneExt.Utils
 
         public static float FindStateDuration(this IControlComponentHolder holder, string stateId)
         {
-            // Gives the duration in milliseconds; the state needs an enter action.
-            return GetStateById(holder, stateId).EnterAction.DurationInMilliseconds;
+            // Gives the duration in milliseconds; a state without an enter action lasts none.
+            return GetStateById(holder, stateId).EnterAction?.DurationInMilliseconds ?? 0;
         }
 
         /// <summary>
